@@ -1,0 +1,11 @@
+namespace Kies.Common.DeviceServiceLib.FirmwareUpdate.FirmwareUpdateAgentHelper
+{
+    /// <summary>
+    /// The value comes from the agent's nSupportObex field. 0 is the fallback when the cast fails.
+    /// </summary>
+    public enum ObexSupport
+    {
+        Obex_NotSupportDevice,
+        Obex_SupportDevice
+    }
+}

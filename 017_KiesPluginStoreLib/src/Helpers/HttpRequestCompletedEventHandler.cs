@@ -1,0 +1,7 @@
+namespace Kies.Plugin.StoreLib.Helpers
+{
+    /// <summary>
+    /// Signature for HTTP completion events.
+    /// </summary>
+    public delegate void HttpRequestCompletedEventHandler(object sender, HttpRequestDataEventArgs args);
+}

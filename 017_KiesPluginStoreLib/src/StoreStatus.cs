@@ -1,0 +1,12 @@
+namespace Kies.Plugin.StoreLib
+{
+    /// <summary>
+    /// Load state of the store.
+    /// </summary>
+    public enum StoreStatus
+    {
+        NotLoaded,
+        Normal,
+        Error
+    }
+}

@@ -1,0 +1,21 @@
+using System.Windows.Controls;
+
+using System.Windows;
+using CalleVex.Common.Permissions;
+using CalleVex.UI.Behavior;
+
+namespace StoreUI_ko_KR.Resources
+{
+    public partial class BlitControl : UserControl
+    {
+        #region Construtors
+        /// <summary>
+        /// Empty placeholder control; it only loads its XAML.
+        /// </summary>
+        public BlitControl()
+        {
+            InitializeComponent();
+        }
+        #endregion Constructors
+    }
+}

@@ -1,0 +1,79 @@
+namespace CalleVex.Update.Util
+{
+    //*************************************
+    //Version結果列挙型
+    //*************************************
+
+    public enum VERSION_RESULT
+    {
+
+        /// <summary>
+        /// Only the first value is fixed at 0, and the rest count up in order. Inserting a member
+        /// in the middle changes the numbers of the ones after it.
+        /// </summary>
+        EQUALS              = 0,    //同バージョン
+        GREATER_THAN        ,   //クラウドの方が新しい
+        LESS_THAN           ,   //ローカルの方が新しい
+        FAIL                    //失敗
+
+    }
+
+
+    //*************************************
+    //アップデート結果列挙型
+    //*************************************
+
+    public enum UPDATE_RESULT
+    {
+        /// <summary>
+        /// FAIL is 0, so a default or uninitialised UPDATE_RESULT reads as FAIL.
+        /// </summary>
+        FAIL,                       //通信エラー
+        COMPLETE_END,               //アップデート完了（アップデートをしたケース）
+        LOCALIS_LATEST          ,   //アラートをだしてアプリ起動
+        LOCALIS_OLD             ,   //アップデートモジュールの更新をしてアプリ起動（アップデート無し）
+        NETWORK_DISCONNECT      ,   //アプリ起動（ネットワーク未接続）
+        SERVER_NOTFOUND         ,
+        FILE_DOWN_FAIL          ,
+        FILE_ACCESS_FAIL        ,   //ファイルアクセスエラー
+        NETWORK_CONNECT         ,   //ネットワーク接続
+
+
+    }
+
+    //*************************************
+    //アップデートモード列挙型
+    //*************************************
+
+    public enum UPDATE_MODE
+    {
+        /// <summary>
+        /// The values are implicit, counting up from 0 in declaration order.
+        /// </summary>
+        DONE_UPDATE         ,       //アップデートサーバにバージョン問い合わせ
+        MAINSTAAGE_UPDATE   ,       //本体アップデート
+        AGENT_UPDATE        ,       //エージェントアップデート
+
+
+    }
+
+    //*************************************
+    //クラウドリクエスト結果コード列挙型
+    //*************************************
+
+    public enum URLREQUEST_RESULT
+    {
+        /// <summary>
+        /// These values are explicit codes, so casting a reply code such as 300 maps directly onto
+        /// a member. Any other number casts to an unnamed value.
+        /// </summary>
+        QUERY_SUCCESS               = 200,      //アップデートがある
+        QUERY_INVALIDE_VERSION      = 300,      //アップデートは無い
+        QUERY_ERR_VERPARAM          = 400,      //アップデートサーバのクエリパラメータエラー
+        QUERY_ERR_MODEPARAM         = 500,      //アップデートサーバのクエリパラメータエラー
+        QUERY_FAIL                  = 999,      //ネットワーク接続はできないはず・・・・
+
+    }
+
+
+}

@@ -1,0 +1,13 @@
+namespace CalleVex.Widget.AStore.Controllers
+{
+    /// <summary>
+    /// Kind of application package being handled.
+    /// </summary>
+    public enum AStoreApplType
+    {
+        Native_App,
+        Native_Widget,
+        Java_App,
+        Agent_App,
+    }
+}

@@ -1,0 +1,13 @@
+namespace CalleVex.Widget.AStore.Controllers
+{
+    /// <summary>
+    /// Popups raised through the popup event.
+    /// </summary>
+    public enum AStorePopupIs
+    {
+        DeviceSelection,
+        ProcessAlive,
+        InstallWM,
+        WebDownloadWM
+    }
+}

@@ -1,0 +1,11 @@
+namespace CalleVex.Widget.AStore.Controllers
+{
+    /// <summary>
+    /// Whether a user is signed in.
+    /// </summary>
+    public enum AStoreUserLoginState
+    {
+        Login,
+        Logout
+    }
+}

@@ -1,0 +1,11 @@
+namespace CalleVex.Widget.AStore.Models
+{
+    public class Comment : AStoreModelBase
+    {
+        public string ID{ get; set; }
+        public string Name { get; set; }
+        public string Date { get; set; }
+        public string Content { get; set; }
+        public string ButtonAuthYN { get; set; }
+    }
+}

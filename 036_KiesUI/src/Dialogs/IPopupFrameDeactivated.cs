@@ -1,0 +1,15 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media.Animation;
+using Kies.Locale.String;
+
+namespace Kies.UI.Dialogs
+{
+    /// <summary>
+    /// Called when the popup frame loses activation.
+    /// </summary>
+    public interface IPopupFrameDeactivated
+    {
+        void Deactivated();
+    }
+}

@@ -1,0 +1,23 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
+using System.Windows.Media.Animation;
+
+using CalleVex.UI.Utils;
+using CalleVex.UI.Controls;
+using CalleVex.Common.Resources;
+using CalleVex.Widget.MyDiary.ViewModel;
+
+namespace CalleVex.Widget.MyDiary.View
+{
+    public partial class MyDiaryMainWindowView : UserControl
+    {
+        /// <summary>
+        /// The rest of this partial class is declared in another file.
+        /// </summary>
+        public MyDiaryMainWindowView()
+        {
+            InitializeComponent();
+        }
+    }
+}

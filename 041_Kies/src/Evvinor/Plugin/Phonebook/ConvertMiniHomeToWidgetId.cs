@@ -1,0 +1,12 @@
+using System.Diagnostics.CodeAnalysis;
+
+namespace Evvinor.Plugin.Phonebook
+{
+    /// <summary>
+    /// Plain holder for the converted widget id bytes.
+    /// </summary>
+    public class ConvertMiniHomeToWidgetId : IConvertMiniHomeToWidgetId
+    {
+        public byte[] MiniHomeToWidgetId { get; set; }
+    }
+}

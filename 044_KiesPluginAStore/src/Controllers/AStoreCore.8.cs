@@ -1,0 +1,335 @@
+using System;
+using System.Xml.Linq;
+using System.Security;
+using System.Linq;
+using System.IO;
+using System.Collections.Generic;
+using Kies.Plugin.AStore.Models.ServerData;
+using Kies.Plugin.AStore.Models;
+using Kies.Plugin.AStore.Views;
+using Kies.Plugin.AStore.Properties;
+using Kies.Plugin.AStore.Controllers.Commons;
+using Kies.Plugin.AStore.Controllers.StoreDataParser;
+using Kies.Plugin.AStore.Controllers.Utils;
+using Kies.Plugin.AStore.Models.CommonResource;
+using Kies.Plugin.AStore.Views.Popup;
+using Kies.Plugin.AStore.ViewModels;
+using Kies.MVVM.Commands;
+using Kies.MVVM.UI;
+using Kies.MVVM.PastelDialog;
+using System.Windows;
+
+namespace Kies.Plugin.AStore.Controllers
+{
+    public abstract partial class AStoreCore
+    {
+        public delegate void AStoreWebDownloadEventHandler(object sender, AStoreWebDownloadEventArgs args);    // Delegation for AStoreDownloadButton (Search)
+
+        /// <summary>
+        /// Returns true for a null item without running any check. For a non-null item, an empty
+        /// Key makes it fail and skips the connection and compatibility tests. Only one of those
+        /// two can fail, because the second is an else branch. The platform version is compared
+        /// last.
+        /// </summary>
+        private bool CheckInstallPossibility(DownloadStatusItem item)
+        {
+            bool isSuccess = true;
+
+            // The connected device's group ID, matched with Contains against the item's
+            // AvailableDevice.
+            string deviceModel = AStoreDeviceEngineUtil.GetConnectedDeviceGrpID();
+
+            if (item != null)
+            {
+                if (string.IsNullOrEmpty(item.Key))
+                {
+                    isSuccess = false;
+                }
+
+                if (isSuccess && !AStoreDeviceEngineUtil.IsDeviceConnected())
+                {
+                    AStoreLogger.Error(string.Format("[AStoreCore] Failed to install {0} because device is not connected!", item.ProductName));
+
+                    // Connection and compatibility failures keep the item and only set its error
+                    // text, so it stays in the download lists.
+                    DownloadManager.UpdateErrorMessage(item.Key, StringResource.CConnectPhoneToInstall);
+
+                    OpenMessageLayerPopup(AStoreMessageBoxNormal.DeviceNotConnected, null);
+                    isSuccess = false;
+                }
+                else if (isSuccess && !item.AvailableDevice.Contains(deviceModel))
+                {
+                    AStoreLogger.Error(string.Format("[AStoreCore] Failed to install {0} because appl is not compatible with connected device : {1}!", item.ProductName, deviceModel));
+
+                    DownloadManager.UpdateErrorMessage(item.Key, StringResource.InCompatibleMsg);
+
+                    OpenMessageLayerPopup(AStoreMessageBoxNormal.IncompatibleApp, null);
+                    isSuccess = false;
+                }
+
+                string deviceModelPre = AStoreDeviceEngineUtil.GetConnectedDeviceIMEI(true);
+
+                string deviceModelFullMatch = AStoreDeviceEngineUtil.GetClippedIMEI(item.Imei);
+
+                var deviceVer = AStoreDeviceEngineUtil.GetConnectedPlatformVersion();
+
+                // A positive result means the app needs a newer platform than the connected one,
+                // as the log lines below state.
+                int osVerCompareResult = AStoreUtil.ComparePlatformVersion(AStoreDeviceEngineUtil.GetConnectedDevicePlatform().ToString(), item.PlatformVer, deviceVer);
+
+                // a free Android app may be installed even if the device's platform version is lower than required
+                if (osVerCompareResult > 0)
+                {
+                    // The platform name is compared case-insensitively. The price must parse to
+                    // exactly zero, and both TnbYn and RentalYn must be false. Then the failure is
+                    // only logged and isSuccess is left as it was.
+                    if (AStoreDeviceEngineUtil.GetConnectedDevicePlatform().ToString().ToLowerInvariant() == "Android".ToLowerInvariant()
+                        && AStoreDataParsingUtil.ParseDoubleValue(item.SellingPrice) == 0 && !item.TnbYn && !item.RentalYn)
+                    {
+                        AStoreLogger.Error(string.Format("[AStoreCore] Failed to install {0} because appl's platfrom version {1} is higher than device's platform version {2}. BUT pass this check because of free Android app!", item.ProductName, item.PlatformVer, deviceVer));
+                    }
+                    else
+                    {
+                        AStoreLogger.Error(string.Format("[AStoreCore] Failed to install {0} because appl's platfrom version {1} is higher than device's platform version {2}", item.ProductName, item.PlatformVer, deviceVer));
+
+                        // Unlike the failures above, this one takes the item out of both manager
+                        // lists instead of setting an error text.
+                        DownloadManager.RemoveDownloadItem(item.Key, DownloadManagerType.Both, true);
+
+                        OpenMessageLayerPopup(AStoreMessageBoxNormal.InvalidatedPlatformVer, new AStoreSimpleArgs(item.PlatformVer), null);
+                        isSuccess = false;
+                    }
+                }
+
+                if (isSuccess)
+                {
+                    isSuccess = true;
+                }
+            }
+
+            return isSuccess;
+        }
+
+        /// <summary>
+        /// The item at index zero of _installList is treated as the one being installed. Nothing
+        /// happens when the list is null or empty.
+        /// </summary>
+        private void RemoveCurrentInstallItem()
+        {
+            if (_installList != null && _installList.Count > 0)
+            {
+                RemoveInstallItem(_installList[0]);
+            }
+        }
+
+        /// <summary>
+        /// Null items and items not in _installList are ignored, so a second call for the same item
+        /// does nothing.
+        /// </summary>
+        protected void RemoveInstallItem(DownloadStatusItem item)
+        {
+            if (item != null && _installList.Contains(item))
+            {
+                _installList.Remove(item);
+                AStoreLogger.Information(string.Format("[AStoreCore] {0} is removed from _installList!", item.ProductName));
+            }
+        }
+
+        /// <summary>
+        /// Ready items with no Key match in _downloadList are removed from both manager lists and
+        /// from the download list. Items still downloading are cancelled. Both sets are gathered
+        /// first and acted on after the loop, so the manager's list is not changed while it is
+        /// being enumerated.
+        /// </summary>
+        private void RemoveAllReadyDownloadItems()
+        {
+            List<DownloadStatusItem> _removeFromDownladStatusList = new List<DownloadStatusItem>();
+            List<DownloadStatusItem> _cancelDownloadStatusList = new List<DownloadStatusItem>();
+            bool _isExistInternalDownloadItem;
+
+            foreach (var item in DownloadManager.GetAllItemList(DownloadManagerType.DownloadStatus))
+            {
+                if (item != null && item.Status == SideLoadingStatus.Ready)
+                {
+                    _isExistInternalDownloadItem = false;
+                    foreach (var item2 in _downloadList)
+                    {
+                        // A Ready item with a null Key never matches here, so it is always
+                        // removed.
+                        if (item.Key != null && item.Key == item2.Key)
+                        {
+                            _isExistInternalDownloadItem = true;
+                        }
+                    }
+                    if (!_isExistInternalDownloadItem)
+                    {
+                        _removeFromDownladStatusList.Add(item);
+                    }
+                }
+                else if (item != null && item.Status == SideLoadingStatus.Download)
+                {
+                    _cancelDownloadStatusList.Add(item);
+                }
+            }
+
+            foreach (var item in _removeFromDownladStatusList)
+            {
+                if (item != null)
+                {
+                    DownloadManager.RemoveDownloadItem(item.Key, DownloadManagerType.Both, true);
+                    RemoveDownloadListItem(item);
+                }
+            }
+
+            foreach (var item in _cancelDownloadStatusList)
+            {
+                if (item != null)
+                {
+                    CancelDownloadPackage(item.Key);
+                }
+            }
+        }
+
+        // comes in the response of onItemDownloadCompleted to process purchase complete callback error
+        private void ProcessPurchaseCompleteCallbackError(DownloadStatusItem item, string errorMsg)
+        {
+            if (item != null)
+            {
+                // remove download list item
+                RemoveDownloadListItem(item);
+
+                //remove from my download list
+                DownloadManager.RemoveDownloadItem(item.Key, DownloadManagerType.MyDownloads, true);
+
+                // Update app status to Download in order to RESTART
+                DownloadManager.UpdateErrorMessage(item.Key, errorMsg);
+            }
+
+            // Remove from pending queue
+            __pendingPurchaseJobArg = null;
+
+            // Show error ui
+            OpenMessageLayerPopup(AStoreMessageBoxNormal.ErrorMessage, new AStoreSimpleArgs(errorMsg), null);
+        }
+
+        /// <summary>
+        /// fileSize is in megabytes, with '.' as the decimal point and no thousands separator. The
+        /// download is allowed only if free space on the download folder's drive is at least three
+        /// times the size. For example, "10.5" gives 11010048 bytes and needs 33030144 free. A null
+        /// or unparsable size counts as 0 and always passes.
+        /// </summary>
+        private bool CheckRepositoryCapacity(string fileSize)
+        {
+            bool isEnough = true;
+
+            double res = 0;
+            try
+            {
+                if (Properties.Settings.Default.DefaultAppDownloadFolder != null)
+                {
+                    // The first character is taken as the drive letter. An empty path or one
+                    // starting with a backslash throws and lands in the catch.
+                    string rootDrive = Properties.Settings.Default.DefaultAppDownloadFolder.Substring(0, 1);
+                    DriveInfo driveInfo = new DriveInfo(rootDrive);
+
+                    if (driveInfo != null)
+                    {
+                        double freeSpace = driveInfo.TotalFreeSpace;
+                        if (fileSize != null)
+                            double.TryParse(fileSize, System.Globalization.NumberStyles.AllowDecimalPoint, System.Globalization.CultureInfo.CreateSpecificCulture("en-GB"), out res);
+
+                        res = Math.Floor(res * 1024 * 1024);
+
+                        if (freeSpace < (res * 3))
+                        {
+                            AStoreLogger.Information(string.Format("[AStoreCore] Total Free Space of {0} : {1}, fileSize : {2}. Cannot download app!!", rootDrive, freeSpace, res * 2.5));
+                            isEnough = false;
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                AStoreLogger.Error(string.Format("[AStoreCore] An exception has occurred while check local respository capacity! fileSize : {0}, Culture : {1}", fileSize, System.Globalization.CultureInfo.CurrentCulture), ex);
+                // A failed check lets the download go ahead rather than block it.
+                isEnough = true;
+            }
+
+            return isEnough;
+        }
+
+
+        /// <summary>
+        /// Stores the deviceId of the first device, in document order, whose ID contains none of
+        /// "TST", "TEST" or "VD-" (case-sensitive). If devices exist but all are rejected,
+        /// "NoDevice" is stored. If there are none, an empty string is stored.
+        /// </summary>
+        private void GetStoreDefaultDeviceId(XDocument xDoc)
+        {
+            string strStoreDefaultDeviceId = string.Empty;
+            try
+            {
+                if (xDoc != null && xDoc.Root != null)
+                {
+                    var deviceGrpList = xDoc.Root.Element("deviceGroupList");
+                    if (deviceGrpList != null)
+                    {
+                        foreach (var deviceGrp in deviceGrpList.Descendants("deviceGroup"))
+                        {
+                            if (deviceGrp != null)
+                            {
+                                foreach (var deviceList in deviceGrp.Descendants("deviceList"))
+                                {
+                                    if (deviceList != null)
+                                    {
+                                        foreach (var device in deviceList.Descendants("device"))
+                                        {
+                                            if (device != null)
+                                            {
+                                                // A device without a deviceId element yields null
+                                                // here. The Contains call below then throws, and the
+                                                // catch leaves the value null.
+                                                strStoreDefaultDeviceId = (string)device.Element("deviceId");
+                                            }
+
+                                            if (!strStoreDefaultDeviceId.Contains("TST") && !strStoreDefaultDeviceId.Contains("TEST") && !strStoreDefaultDeviceId.Contains("VD-"))
+                                            {
+                                                StoreDefaultDeviceId = strStoreDefaultDeviceId;
+                                                return;
+                                            }
+                                            // This reset after each rejection means that running
+                                            // out of devices leaves "NoDevice" rather than the
+                                            // last rejected ID.
+                                            strStoreDefaultDeviceId = "NoDevice";
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            catch
+            {
+                AStoreLogger.Error("[AStoreCore] Invalid DeviceList form in StoreInitDataEx!!");
+            }
+
+            // The value is null only when a device had no deviceId, and StoreDefaultDeviceId then
+            // keeps its previous value. Other exceptions still store whatever value had been
+            // reached.
+            if (strStoreDefaultDeviceId != null)
+            {
+                StoreDefaultDeviceId = strStoreDefaultDeviceId;
+            }
+        }
+
+        private void ShootModelLoaded<TModel>(ModelLoadedEventArgs e)
+        {
+            // Copying to a local keeps the null check and the call on the same delegate if
+            // handlers are removed in between.
+            EventHandler<ModelLoadedEventArgs> handler = cg;
+            if (handler != null)
+                handler(this, e);
+        }
+    }
+}

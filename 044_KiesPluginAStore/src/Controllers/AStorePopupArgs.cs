@@ -1,0 +1,15 @@
+using System.Windows;
+
+namespace Kies.Plugin.AStore.Controllers
+{
+    public abstract class AStorePopupArgs : AStoreManagedArgs
+    {
+        /// <summary>
+        /// Protected, so only subclasses can create popup arguments.
+        /// </summary>
+        protected AStorePopupArgs()
+        {
+
+        }
+    }
+}

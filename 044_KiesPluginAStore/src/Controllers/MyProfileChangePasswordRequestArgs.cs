@@ -1,0 +1,28 @@
+using System.Windows;
+using Kies.Plugin.AStore.Controllers.Commons;
+
+namespace Kies.Plugin.AStore.Controllers
+{	
+    /// <summary>
+    /// 비밀번호 변경
+    /// </summary>
+    public class MyProfileChangePasswordRequestArgs : AStoreRequestArgs 
+	{
+        public readonly string CurrentPW;
+        public readonly string NewPW;
+
+        public MyProfileChangePasswordRequestArgs(string currentPW, string newPW)
+		{
+            CurrentPW = currentPW;
+            NewPW = newPW;
+		}
+
+        protected override string GenerateArgumentStrings(string args)
+        {
+            // newPassword is written before currentPassword, the reverse of the constructor's
+            // parameter order.
+            string arg = string.Format("{0}&{1}={2}&{3}={4}", args, "newPassword", NewPW, "currentPassword", CurrentPW);
+            return base.GenerateArgumentStrings(arg);
+        }
+	}
+}

@@ -1,0 +1,111 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Xml.Linq;
+using Evvinor.Plugin.AStore.Controllers;
+using Evvinor.Plugin.AStore.Controllers.Utils;
+using Evvinor.Plugin.AStore.Models;
+using System.Windows;
+
+namespace Evvinor.Plugin.AStore.ViewModels
+{
+    /// <summary>
+    /// Loads the product's promotional event and the items that belong to it.
+    /// </summary>
+    public class DetailTabEventViewModel : PageItemViewModelBase
+    {
+        #region Private Member
+        private ProductEvent _productEvent;
+        private AStoreDetailTabRequestArgs _args;
+
+        #endregion
+        #region Public Member - Properties
+
+        public ProductEvent ProductEvent
+        {
+            get { return _productEvent; }
+            set
+            {
+                _productEvent = value;
+                OnPropertyChanged("ProductEvent");
+            }
+        }
+        #endregion
+        #region Override Functions
+        public override void LoadModel()
+        {
+            ManagedViewModelBase.Manager.DoManagerJob(AStoreManagerJob.ProductEvent, this, _args, CallbackEvent);
+        }
+        #endregion
+
+        #region Constructor and Destructor and Init
+        public DetailTabEventViewModel(string productID)
+        {
+            _args = new AStoreDetailTabRequestArgs(productID, string.Empty, string.Empty, "1");
+            IsLoading = true;
+        }
+        ~DetailTabEventViewModel()
+        {
+        }
+        #endregion
+        #region The Callback for Event.as
+        /// <summary>
+        /// ProductEvent is replaced on every response; on failure it becomes null, which clears any
+        /// earlier event.
+        /// </summary>
+        private void CallbackEvent(int requestID, XDocument xDoc)
+        {
+            string resultCode = string.Empty;
+            ProductEvent item = null;
+
+            try
+            {
+                resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                switch (resultCode)
+                {
+                    case "0":
+                        item = new ProductEvent();
+                        item.DiscountYN = AStoreUtil.GetElementValue(xDoc.Root, "discountYn");
+                        item.FreeYN = AStoreUtil.GetElementValue(xDoc.Root, "freeYn");
+                        item.RatePercent = AStoreUtil.GetElementValue(xDoc.Root, "ratePercent");
+                        item.AvailEndDate = AStoreUtil.GetElementValue(xDoc.Root, "availEndDate");
+                        item.EventExplain = AStoreUtil.GetElementValue(xDoc.Root, "eventExplain");
+
+                        // Each "product" child of the root becomes one item; with no such children
+                        // the event still appears, with an empty list.
+                        ObservableCollection<Product> collection = new ObservableCollection<Product>();
+                        Product tmp;
+                        foreach (XElement node in xDoc.Root.Elements("product"))
+                        {
+                            tmp = new Product();
+                            tmp.ContentImgSmall = AStoreUtil.GetElementValue(node, "contentImgfileNm");
+                            tmp.ProductName = AStoreUtil.GetElementValue(node, "productName");
+                            tmp.CategoryName = AStoreUtil.GetElementValue(node, "categoryName");
+                            tmp.AverageRating = AStoreUtil.GetElementValue(node, "averageRating");
+                            tmp.NormalPrice = AStoreUtil.GetElementValue(node, "normalPrice");
+                            collection.Add(tmp);
+                        }
+                        // The list is attached only after every node has been read, so bindings
+                        // never see a half-built list.
+                        item.Products = collection;
+                        break;
+                    default:
+                        AStoreLogger.Error(string.Format("[DetailTabEventViewModel] An unhandled resultCode for productEvent.as - resultCode : {0}", resultCode));
+                        item = null;
+                        break;
+                }
+            }
+            catch (Exception ex)
+            {
+                // If parsing throws, item stays null, or holds only the fields read so far if the
+                // throw came later, and is still assigned below.
+                AStoreLogger.Error("[DetailTabEventViewModel] An exception has occurred while parse response of event.as!", ex);
+            }
+
+            ProductEvent = item;
+            // Cleared after ProductEvent is set, so the view never shows a finished load without
+            // its data.
+            IsLoading = false;
+        }
+        #endregion
+    }
+}

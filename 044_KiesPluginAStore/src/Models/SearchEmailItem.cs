@@ -1,0 +1,11 @@
+namespace Kies.Plugin.AStore.Models
+{
+    /// <summary>
+    /// Holds one e-mail search entry; the string is stored as given, null included.
+    /// </summary>
+    public class SearchEmailItem
+    {
+        public string Searchemail { get; set; }
+        public SearchEmailItem(string email){Searchemail = email;}
+    }
+}

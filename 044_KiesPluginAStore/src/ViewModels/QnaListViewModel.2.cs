@@ -1,0 +1,279 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Windows.Controls;
+using System.Windows.Media;
+using System.Xml.Linq;
+using Kies.MVVM;
+using Kies.Plugin.AStore.Controllers;
+using Kies.Plugin.AStore.Controllers.Utils;
+using Kies.Plugin.AStore.Models;
+using Kies.UI.Util;
+
+namespace Kies.Plugin.AStore.ViewModels
+{
+    /// <summary>
+    /// View model for the paged question list: opens details, changes pages, deletes checked
+    /// questions and opens the online support page.
+    /// </summary>
+    public class QnaListViewModel : PageViewModelBase
+    {
+        private QuestionList questionList;
+
+        private RelayCommand deleteClickCommmand;
+        private RelayCommand qnaListItemClickCommand;
+        private RelayCommand _listPagingChangedCommand;
+        private RelayCommand _onlineSupportStrCommand;
+
+        private MyPageMenuControlViewModel _myPageMenuControlViewModel;
+        private string _currentPageNumber;
+
+        public System.Windows.Input.ICommand OnlineSupportStrCommand
+        {
+            get
+            {
+                if (this._onlineSupportStrCommand == null)
+                {
+                    this._onlineSupportStrCommand = new RelayCommand((param) => OnlineSupportClicked(param));
+                }
+                return this._onlineSupportStrCommand;
+            }
+        }
+
+        /// <summary>
+        /// Number of delete replies still expected; non-zero means a delete is running and further
+        /// delete clicks are ignored.
+        /// </summary>
+        private int _deleteCount = 0;
+
+        public QnaDetailViewModel CurrentQnaDetailVM { get; set; }
+
+        public System.Windows.Input.ICommand DeleteClickCommmand
+        {
+            get
+            {
+                if (this.deleteClickCommmand == null)
+                {
+                    this.deleteClickCommmand = new RelayCommand((param) => OnDeleteClicked(param));
+                }
+                return this.deleteClickCommmand;
+            }
+        }
+
+        public System.Windows.Input.ICommand QnaListItemClickCommand
+        {
+            get
+            {
+                if (this.qnaListItemClickCommand == null)
+                    this.qnaListItemClickCommand = new RelayCommand((param) => OnQnaListItemClicked(param));
+                return this.qnaListItemClickCommand;
+            }
+        }
+
+        public System.Windows.Input.ICommand ListPagingChangedCommand
+        {
+            get
+            {
+                if (this._listPagingChangedCommand == null)
+                {
+                    this._listPagingChangedCommand = new RelayCommand((param) => OnListPagingChanged(param));
+                }
+                return this._listPagingChangedCommand;
+            }
+        }
+
+        public QuestionList QuestionList
+        {
+            get
+            {
+                return questionList;
+            }
+            set
+            {
+                this.questionList = value;
+                OnPropertyChanged("QuestionList");
+            }
+        }
+
+        public string CurrentPageNumber
+        {
+            get
+            {
+                return this._currentPageNumber;
+            }
+            set
+            {
+                this._currentPageNumber = value;
+                OnPropertyChanged("CurrentPageNumber");
+            }
+        }
+
+        public MyPageMenuControlViewModel MyPageMenuControlViewModel
+        {
+            get
+            {
+                this._myPageMenuControlViewModel = new MyPageMenuControlViewModel(PersonalizeInfo.QnAList);
+                return this._myPageMenuControlViewModel;
+            }
+        }
+
+        public QnaListViewModel(AStoreQnaListRequestArgs args, string pageTitle)
+            : base(pageTitle)
+        {
+            this._currentArgument = args;
+            // The page number starts from the request arguments so the first load and the pager
+            // agree.
+            this._currentPageNumber = args.PageNo;
+        }
+
+        protected override void OnModelLoaded(object sender, ModelLoadedEventArgs e)
+        {
+            if (e.ServiceType == AStoreServiceRequest.myQnaList && e.RequestID == _requestID)
+            {
+                if (e.Model != null && e.Model is QuestionList)
+                {
+                    QuestionList questionList = e.Model as QuestionList;
+                    this.QuestionList = questionList;
+                }
+
+                base.OnModelLoaded(sender, e);
+            }
+        }
+
+        private void OnlineSupportClicked(object param)
+        {
+            // The support page is chosen by the manager's current GALSAREN and opened over HTTPS.
+            string url = string.Format("http://www.appstore.example/mypage/myQnA.as?galsaren={0}", Manager.CurrentGALSAREN);
+            url = url.Replace("http://", "https://");
+
+            if (AStoreUtil.IsValidUrl(url))
+            {
+                try
+                {
+                    Process.Start(url);
+                }
+                catch (Exception e)
+                {
+                    AStoreLogger.Error("[QnaListViewModel] An exception has occurred while start process!", e);
+                }
+            }
+            else
+            {
+                AStoreLogger.Error(string.Format("[QnaListViewModel] Invalid URL : {0}", url));
+            }
+        }
+
+        /// <summary>
+        /// Reads check box states straight from the ListView's generated item containers rather
+        /// than from the items.
+        /// </summary>
+        private void OnDeleteClicked(object param)
+        {
+            if (this._deleteCount != 0)
+            {
+                return;
+            }
+
+            ListView listView = param as ListView;
+
+            if (listView != null)
+            {
+                List<string> deletedQuestionIdList = new List<string>();
+                foreach (Question item in listView.Items)
+                {
+                    ListViewItem listViewItem = listView.ItemContainerGenerator.ContainerFromItem(item) as ListViewItem;
+                    // A container that is not realized yet yields no check box; the whole delete
+                    // is then abandoned, not just that row.
+                    CheckBox checkBox = VisualTreeSearch.GetDescendantByType((Visual)listViewItem, typeof(CheckBox)) as CheckBox;
+                    if (checkBox == null)
+                    {
+                        return;
+                    }
+
+                    var mod = checkBox.IsChecked;
+                    if (mod == true)
+                    {
+                        var objValue = checkBox.DataContext;
+                        deletedQuestionIdList.Add(((Question)objValue).QuestionID);
+                    }
+                }
+
+                if (deletedQuestionIdList.Count == 0)
+                {
+                    return;
+                }
+
+                // The counter is set to the number of IDs sent, and each success reply lowers it
+                // by one.
+                this._deleteCount = deletedQuestionIdList.Count;
+                IsLoading = true;
+
+                AStoreMyQnaDeleteRequestArgs args = new AStoreMyQnaDeleteRequestArgs(deletedQuestionIdList);
+                Manager.DoManagerJob(AStoreManagerJob.DeleteQna, this,
+                    args, CallbackMyQnaDelete);
+            }
+        }
+
+        private void OnQnaListItemClicked(object sender)
+        {
+            this.GoToQnaDetailView(sender);
+        }
+
+        private void GoToQnaDetailView(object param)
+        {
+            Question qna = param as Question;
+            if (qna != null)
+            {
+                Navigate(PageName.MyQnaDetail, new AStoreQnaDetailRequestArgs(qna.QuestionID, qna.OrderID, qna.ShopID));
+            }
+        }
+
+        /// <summary>
+        /// Writes the new page number into the shared request arguments before reloading, so
+        /// LoadModel asks for the chosen page.
+        /// </summary>
+        private void OnListPagingChanged(object param)
+        {
+            string pageNumber = param as string;
+            if (pageNumber != null)
+            {
+                this.CurrentPageNumber = pageNumber;
+
+                AStoreQnaListRequestArgs args = (AStoreQnaListRequestArgs)this._currentArgument;
+                args.PageNo = this._currentPageNumber;
+
+                LoadModel();
+            }
+        }
+
+        /// <summary>
+        /// Reloads the list only once the counter reaches zero. A non-zero resultCode or a parse
+        /// error is logged without lowering the counter, and IsLoading is not reset here.
+        /// </summary>
+        private void CallbackMyQnaDelete(int requestID, XDocument xDoc)
+        {
+            string resultCode = string.Empty;
+            try
+            {
+                resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                switch (resultCode)
+                {
+                    case "0":
+                        this._deleteCount--;
+                        if (this._deleteCount == 0)
+                        {
+                            LoadModel();
+                        }
+                        break;
+                    default:
+                        AStoreLogger.Error(string.Format("[QnaListViewModel] An unhandled resultCode for myQnaDelete.as - resultCode : {0}", resultCode));
+                        break;
+                }
+            }
+            catch (Exception e)
+            {
+                AStoreLogger.Error("[QnaListViewModel] An exception has occurred while parse response of myQnaDelete.as!", e);
+            }
+        }
+    }
+}

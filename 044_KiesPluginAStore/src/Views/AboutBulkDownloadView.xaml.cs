@@ -1,0 +1,18 @@
+using Kies.Plugin.AStore.Controllers.Utils;
+using Kies.Plugin.AStore.Models.CommonResource;
+using System.Windows.Controls;
+
+namespace Kies.Plugin.AStore.Views
+{
+    /// <summary>
+    /// AboutBulkDownloadView.xaml에 대한 상호 작용 논리
+    /// </summary>
+    public partial class AboutBulkDownloadView : UserControl
+    {
+        public AboutBulkDownloadView()
+        {
+            // Only loads the XAML. There is no code-behind logic.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,18 @@
+namespace Kies.Plugin.AStore.Views.Dialogs
+{
+	using System.Windows.Controls;
+
+	/// <summary>
+	/// EmailRecommended.xaml에 대한 상호 작용 논리
+	/// </summary>
+	public partial class EmailRecommended : UserControl
+	{
+		/// <summary>
+		/// Layout-only notice; it has no behaviour of its own.
+		/// </summary>
+		public EmailRecommended()
+		{
+			this.InitializeComponent();
+		}
+	}
+}

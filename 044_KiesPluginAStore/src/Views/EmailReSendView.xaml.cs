@@ -1,0 +1,17 @@
+using Kies.Plugin.AStore.Controllers.Utils;
+using Kies.Plugin.AStore.Models.CommonResource;
+using System.Windows.Controls;
+
+namespace Kies.Plugin.AStore.Views
+{
+    /// <summary>
+    /// EmailReSendView.xaml에 대한 상호 작용 논리
+    /// </summary>
+    public partial class EmailReSendView : UserControl
+    {
+        public EmailReSendView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using Kies.Plugin.AStore.ViewModels;
+using Kies.Plugin.AStore.Components.Control.Render;
+using Kies.Plugin.AStore.ViewModels.Items;
+using Kies.Plugin.AStore.Util;
+using Kies.UI.Util;
+using Kies.Plugin.AStore.Popups;
+using Kies.LocaleManager;
+using Kies.LocaleManager.Items;
+using Kies.Plugin.AStore.Components.Controller.Model.Member;
+using Kies.Plugin.AStore.Models.Message.OutMessage;
+using Kies.Plugin.AStore.Components;
+
+
+namespace Kies.Plugin.AStore.Views
+{
+    /// <summary>
+    /// 개인정보 뷰
+    /// </summary>
+    public partial class PersonalProfileView : UserControl
+    {
+        /// <summary>
+        /// The constructor attaches no handlers. All fields and status panels are declared in XAML.
+        /// </summary>
+        public PersonalProfileView()
+        {
+            // XAML 정의 초기화
+            InitializeComponent();
+        }
+
+    }
+}

@@ -1,0 +1,25 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media.Animation;
+using Kies.UI.Events;
+using System.Windows.Controls.Primitives;
+using Kies.Plugin.AStore.Controllers;
+using Kies.Plugin.AStore.Controllers.Utils;
+using Kies.Plugin.AStore.Models;
+using Kies.Plugin.AStore.ViewModels;
+using Kies.UI.Menu;
+using Kies.Plugin.AStore.Views.CommonViews;
+
+namespace Kies.Plugin.AStore.Views
+{
+    public partial class SignInView : UserControl
+    {
+        /// <summary>
+        /// Contains no logic; the view is just its XAML.
+        /// </summary>
+        public SignInView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using Kies.Plugin.AStore.Controllers.Commons;
+using Kies.Plugin.AStore.Models.Contect.Common;
+using Kies.Plugin.AStore.Models.DataStore;
+using Kies.Plugin.AStore.Models.LogicalDataModel;
+using Kies.Plugin.AStore.ViewModels.Event;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Kies.Plugin.AStore.Views
+{
+    /// <summary>
+    /// StampEventView.xaml에 대한 상호 작용 논리
+    /// </summary>
+    public partial class StampEventView : UserControl
+    {
+        public StampEventView()
+        {
+            // Only loads the XAML. The stamp event view has no code-behind logic.
+            InitializeComponent();
+        }
+    }
+}

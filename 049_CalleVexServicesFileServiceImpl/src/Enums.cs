@@ -1,0 +1,44 @@
+namespace CalleVex.Services.FileServiceImpl
+{
+    /// <summary>
+    /// Defines the types of files that affects to the UI.
+    /// </summary>
+    public enum FileType
+    {
+        /// <summary>
+        /// The unsupported file type.
+        /// </summary>
+        eNotSupport,
+        /// <summary>
+        /// The file node.
+        /// </summary>
+        eFile,
+        /// <summary>
+        /// The folder node.
+        /// </summary>
+        eFolder,
+        /// <summary>
+        /// The drive node.
+        /// </summary>
+        eDrive,
+        /// <summary>
+        /// The my-computer node.
+        /// </summary>
+        eMyComputer
+    }
+
+    /// <summary>
+    /// Defines the types of phone's drives.
+    /// </summary>
+    public enum PhoneDriveTypes
+    {
+        /// <summary>
+        /// The phone's internal memeory.
+        /// </summary>
+        Internal,
+        /// <summary>
+        /// The phone's external memeory.
+        /// </summary>
+        External
+    }
+}

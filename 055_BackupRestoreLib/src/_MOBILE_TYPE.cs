@@ -1,0 +1,16 @@
+namespace BackupRestoreLib
+{
+	using System;
+	
+	/// <summary>The _MOBILE_TYPE defines the mobile platform types.</summary>
+	/// <remarks>Use this type to set parameters and call methods instead of passing Int32 directly.</remarks>
+	public enum _MOBILE_TYPE
+	{
+		/// <summary>
+		/// These cross COM as plain integers, so the numbers must not change.
+		/// </summary>
+		SYMBIAN = 0,
+		WINDOWS_MOBILE = 1,
+		UNKNOWN = 2
+	}
+}

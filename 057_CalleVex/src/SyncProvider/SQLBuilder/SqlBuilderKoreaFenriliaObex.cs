@@ -1,0 +1,226 @@
+using System;
+using System.Data.OleDb;
+using System.Windows;
+using CalleVex.Common.Data;
+using CalleVex.Services.DeviceDataServiceImpl;
+using CalleVex.Services.DeviceDataServiceImpl.Calendar;
+
+namespace SyncProvider.SQLBuilder
+{
+    class SqlBuilderKoreaFenriliaObex : SQLBuilderBase
+    {
+        protected override int InsertAppointment(OleDbConnection conn, CalendarItem c, string sSuid)
+        {
+            string szSQL = "";
+            string szSQLValues = "";
+
+            OleDbCommand cmd;
+            if (c.CalendarType == CalendarEnumType.Appointment)
+            {
+                if (string.IsNullOrEmpty(sSuid))
+                {
+                    szSQL = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
+                    szSQLValues = string.Format("VALUES('{0}','{1}','{2}','{3}'",
+                                                c.Type, MakeInsertableString(c.Subject), c.StartTime, c.EndTime);
+                }
+                else
+                {
+                    szSQL = "INSERT INTO CALENDAR_EVENT(SUID,TYPE,SUBJECT,START_DATE,END_DATE";
+                    szSQLValues = string.Format("VALUES('{0}','{1}','{2}','{3}','{4}'",
+                            sSuid, c.Type, MakeInsertableString(c.Subject), c.StartTime, c.EndTime);
+                }
+
+                if (c.Detail != null && c.Detail.Length != 0)
+                {
+                    szSQL += ",DETAIL";
+                    szSQLValues += String.Format(",'{0}'", MakeInsertableString(c.Detail.Substring(0, Math.Min(c.Detail.Length, 255))));
+                }
+
+                if (c.Location != null && c.Location.Length != 0)
+                {
+                    szSQL += ",LOCATION";
+                    szSQLValues += String.Format(",'{0}'", MakeInsertableString(c.Location));
+                }
+
+                if (c.AlarmType != null && c.AlarmType.Length != 0)
+                {
+                    szSQL += ",ALARM_TYPE";
+                    szSQLValues += String.Format(",'{0}'", c.AlarmType);
+                }
+
+                szSQL += ",ALARM_VALUE";
+                szSQLValues += String.Format(",'{0}'", c.AlarmMinutes);
+
+                if (c.RecurrenceType != null && c.RecurrenceType.Length != 0)
+                {
+                    szSQL += ",RECURRENCE_TYPE";
+                    szSQLValues += String.Format(",'{0}'", c.RecurrenceType);
+                }
+
+                szSQL += ",RECURRENCE_EVERY ";
+                szSQLValues += String.Format(",'{0}'", c.RecurrenceEvery);
+
+                szSQL += ",RECURRENCE_FLAG";
+                szSQLValues += String.Format(",'{0}'", c.RecurrenceFlag);
+
+
+                if (c.RecurrenceExpireType != null && c.RecurrenceExpireType.Length != 0)
+                {
+                    szSQL += ",RECURRENCE_EXPIRE_TYPE ";
+                    szSQLValues += String.Format(",'{0}'", c.RecurrenceExpireType);
+                }
+
+                szSQL += ",RECURRENCE_EXPIRE_VALUE";
+                szSQLValues += String.Format(",'{0}'", c.RecurrenceExpireValue);
+
+
+                if (c.RecurrenceExpireDate != DateTime.MinValue)
+                {
+                    szSQL += ",RECURRENCE_EXPIRE_DATE";
+                    szSQLValues += String.Format(",'{0}'", c.RecurrenceExpireDate);
+                }
+
+                if (c.Priority != null && c.Priority.Length != 0)
+                {
+                    szSQL += ",PRIORITY";
+                    szSQLValues += String.Format(",'{0}'", GetPrioritySchedule(c.PriorityType));
+                }
+
+                if (c.DoneState != null && c.DoneState.Length != 0)
+                {
+                    szSQL += ",DONE_STATE";
+                    szSQLValues += String.Format(",'{0}'", c.DoneState);
+                }
+
+
+                szSQL += ",ISALLDAY";
+                szSQLValues += String.Format(",'{0}'", c.IsAllDay.ToString().ToUpper());
+
+                if (c.AlarmTargetDate != DateTime.MinValue)
+                {
+                    szSQL += ",ALARM_TARGET_DATE";
+                    szSQLValues += String.Format(",'{0}'", c.AlarmTargetDate);
+                }
+                szSQL += ",ALARM_BEFORETARGET_VALUE ";
+                szSQLValues += String.Format(",'{0}'", c.AlarmBeforeTargetValue);
+
+                if (c.AlarmBeforeTargetTime != DateTime.MinValue)
+                {
+                    szSQL += ",ALARM_BEFORETARGET_TIME ";
+                    szSQLValues += String.Format(",'{0}'", c.AlarmBeforeTargetTime);
+                }
+
+                if (c.RecurrenceEveryDate != DateTime.MinValue)
+                {
+                    szSQL += ",RECURRENCE_EVERY_DATE ";
+                    szSQLValues += String.Format(",'{0}'", c.RecurrenceEveryDate);
+                }
+
+                if (c.Attendees != null && c.Attendees.Length != 0)
+                {
+                    szSQL += ",ATTENDEES";
+                    szSQLValues += String.Format(",'{0}'", c.Attendees);
+                }
+            }
+
+            szSQL += ")";
+            szSQLValues += ")";
+
+            string szSQLResult = szSQL + szSQLValues;
+            try
+            {
+                cmd = new OleDbCommand(szSQLResult, conn);
+                cmd.ExecuteNonQuery();
+            }
+            catch (Exception e)
+            {
+                DebugPrint(e.ToString());
+            }
+            return 1;
+        }
+
+        protected override int UpdateAppointment(OleDbConnection conn, CalendarItem c, string Uri)
+        {
+            string szSQLResult = "";
+     
+            if (c.CalendarType == CalendarEnumType.Appointment)
+            {
+                szSQLResult = String.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'",
+                                            c.Type, MakeInsertableString(c.Subject), c.StartTime, c.EndTime);
+
+                if (c.Detail != null)
+                {
+                    szSQLResult += ",DETAIL='" + MakeInsertableString(c.Detail) + "'";
+                }
+
+                if (c.Location != null)
+                {
+                    szSQLResult += ",LOCATION='" + MakeInsertableString(c.Location) + "'";
+                }
+
+                if (c.AlarmType != null && c.AlarmType.Length != 0)
+                {
+                    szSQLResult += ",ALARM_TYPE='" + c.AlarmType + "'";
+                }
+
+                szSQLResult += ",ALARM_VALUE='" + c.AlarmMinutes + "'";
+
+                if (c.RecurrenceType != null && c.RecurrenceType.Length != 0)
+                {
+                    szSQLResult += ",RECURRENCE_TYPE= '" + c.RecurrenceType + "'";
+                }
+
+                szSQLResult += ",RECURRENCE_EVERY ='" + c.RecurrenceEvery + "'";
+
+                szSQLResult += ",RECURRENCE_FLAG= '" + c.RecurrenceFlag + "'";
+
+
+                if (c.RecurrenceExpireType != null && c.RecurrenceExpireType.Length != 0)
+                {
+                    szSQLResult += ",RECURRENCE_EXPIRE_TYPE ='" + c.RecurrenceExpireType + "'";
+                }
+
+                szSQLResult += ",RECURRENCE_EXPIRE_VALUE='" + c.RecurrenceExpireValue + "'";
+
+                if (c.RecurrenceExpireDate != DateTime.MinValue)
+                {
+                    szSQLResult += ",RECURRENCE_EXPIRE_DATE='" + c.RecurrenceExpireDate + "'";
+                }
+
+                if (c.Priority != null && c.Priority.Length != 0)
+                {
+                    szSQLResult += ",PRIORITY='" + GetPrioritySchedule(c.PriorityType) + "'";
+                }
+
+                szSQLResult += ",ISALLDAY='" + c.IsAllDay.ToString().ToUpper() + "'";
+
+                if (c.AlarmTargetDate != DateTime.MinValue)
+                {
+                    szSQLResult += ",ALARM_TARGET_DATE='" + c.AlarmTargetDate + "'";
+                }
+
+                szSQLResult += ",ALARM_BEFORETARGET_VALUE ='" + c.AlarmBeforeTargetValue + "'";
+                if (c.AlarmBeforeTargetTime != DateTime.MinValue)
+                {
+                    szSQLResult += ",ALARM_BEFORETARGET_TIME ='" + c.AlarmBeforeTargetTime + "'";
+                }
+
+                if (c.RecurrenceEveryDate != DateTime.MinValue)
+                {
+                    szSQLResult += ",RECURRENCE_EVERY_DATE ='" + c.RecurrenceEveryDate + "'";
+                }
+                if (c.Attendees != null && c.Attendees.Length != 0)
+                {
+                    szSQLResult += ",ATTENDEES='" + c.Attendees + "'";
+                }
+            }
+
+            szSQLResult += " where SUID = ?";
+            OleDbCommand cmd = new OleDbCommand(szSQLResult, conn);
+            cmd.Parameters.AddWithValue("@SUID", (object)Uri ?? DBNull.Value);
+            cmd.ExecuteNonQuery();
+
+            return 1;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace AgentInstaller
+{
+    public partial class App : Application
+    {
+    }
+}

@@ -1,0 +1,12 @@
+namespace Evvinor.Plugin.MusicManager
+{
+    /// <summary>
+    /// Image source address paired with its downloaded album art bytes.
+    /// </summary>
+    internal interface IThumbImage
+    {
+        string ImageURI { set; get; }
+
+        byte[] AlbumArt { set; get; }
+    }
+}

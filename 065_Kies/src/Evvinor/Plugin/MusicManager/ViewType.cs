@@ -1,0 +1,9 @@
+namespace Evvinor.Plugin.MusicManager
+{
+    public enum ViewType : int
+    {
+        AlbumInfo  = 0,
+        ArtistInfo = 1,
+        MediaInfo  = 2
+    }
+}

@@ -1,0 +1,16 @@
+using System.Windows.Controls;
+using System.Windows;
+using Kies.ViewModel.MusicManager;
+
+namespace Kies.Plugin.MusicManager.Views
+{
+    public partial class RichInfoView : UserControl
+    {
+        public RichInfoView()
+        {
+            // Loads the XAML layout; the named controls are null until this runs.
+            InitializeComponent();
+        }
+
+    }
+}

@@ -1,0 +1,114 @@
+namespace CalleVex.Media
+{
+    #region DXT_MEDIA_TYPE
+    /// <summary>
+    /// DXT Definition Media Type
+    /// </summary>
+    /// <remarks>MEDIA_TYPE(4)=0x1(high order 1byte) + MEDIA_TYPE(3) + MEDIA_TYPE(2) + MEDIA_TYPE(1)</remarks>
+    public enum EMediaType
+    {
+        /// <summary>
+        /// The top byte is the category (audio 0x01, video 0x02, photo 0x04 and so on) and the
+        /// lower 24 bits pick the format, so value &amp; 0xFF000000 gives the category member.
+        /// MT_UNKNOWN_PDF has no category byte.
+        /// </summary>
+        MT_UNKNOWN      = 0x00000000,
+        MT_UNKNOWN_PDF  = 0x00000001,
+
+        // MEDIA_TYPE(3) : AUDIO
+        MT_AUDIO                = 0x01000000,    // 16777216 (0x1000000)
+        MT_AUDIO_MP3            = 0x01000001,    // 16777217 (0x1000001)
+        MT_AUDIO_WMA            = 0x01000002,    // 16777218 (0x1000002)
+        MT_AUDIO_OGG            = 0x01000004,    // 16777220 (0x1000004)
+        MT_AUDIO_WAV            = 0x01000008,    // 16777224 (0x1000008)
+        MT_AUDIO_ASF            = 0x01000010,    // 16777232 (0x1000010)
+        MT_AUDIO_M4A            = 0x01000020,    // 16777248 (0x1000020)
+        MT_AUDIO_FLC            = 0x01000040,    // 16777280 (0x1000040)
+        MT_AUDIO_CDA            = 0x01000100,    // 16777472 (0x1000100)
+        MT_AUDIO_AMR            = 0x01000200,    // 16777728 (0x1000200)
+        MT_AUDIO_QCP            = 0x01000400,    // 16778240 (0x1000400)
+        MT_AUDIO_MID            = 0x01000800,    // 16779264 (0x1000800)
+        MT_AUDIO_MMF            = 0x01001000,    // 16781312 (0x1001000)
+        MT_AUDIO_IMY            = 0x01002000,    // 16785408 (0x1002000)
+        MT_AUDIO_MA2            = 0x01004000,    // 16793600 (0x1004000)
+        MT_AUDIO_MA3            = 0x01008000,    // 16809984 (0x1008000)
+        MT_AUDIO_MA5            = 0x01010000,    // 16842752 (0x1010000)
+        /// <summary>
+        /// Not a single bit: combines MMF, MA2, MA3 and MA5 (0x1000 | 0x4000 | 0x8000 | 0x10000),
+        /// so a mask test for any of those also matches this value.
+        /// </summary>
+        MT_AUDIO_RINGTONE       = 0x0101D000,    // 16896000 (0x101D000)
+        /// <summary>
+        /// Combines IMY, MA3, MA5 and bit 0x20000, which no member names.
+        /// </summary>
+        MT_AUDIO_SMP            = 0x0103A000,    // 17014784 (0x103A000)
+
+        // MEDIA_TYPE(3) : VIDEO
+        MT_VIDEO                = 0x02000000,    // 33554432 (0x2000000)
+        MT_VIDEO_MPG            = 0x02000001,    // 33554433 (0x2000001)
+        MT_VIDEO_AVI            = 0x02000002,    // 33554434 (0x2000002)
+        MT_VIDEO_SVI            = 0x02000004,    // 33554436 (0x2000004)
+        MT_VIDEO_WMV            = 0x02000008,    // 33554440 (0x2000008)
+        MT_VIDEO_M4V            = 0x02000010,    // 33554448 (0x2000010)
+        MT_VIDEO_MOV            = 0x02000020,    // 33554464 (0x2000020)
+        MT_VIDEO_SMF            = 0x02000040,    // 33554496 (0x2000040)
+        MT_VIDEO_SDC            = 0x02000080,    // 33554560 (0x2000080)
+        MT_VIDEO_RM             = 0x02000100,    // 33554688 (0x2000100)
+        MT_VIDEO_MKV            = 0x02000200,    // 33554944 (0x2000200)
+        MT_VIDEO_SKM            = 0x02000400,    // 33555456 (0x2000400)
+        MT_VIDEO_K3G            = 0x02000800,    // 33556480 (0x2000800)
+        MT_VIDEO_ASF            = 0x02001000,    // 33558528 (0x2001000)
+        MT_VIDEO_FLV            = 0x02002000,    // 33562624 (0x2002000)
+        MT_VIDEO_3GP            = 0x02004000,    // 33570816 (0x2004000)
+        MT_VIDEO_DIVX           = 0x02008000,    // 33587200 (0x2008000)
+        MT_VIDEO_SMI            = 0x02010000,    // 33619968 (0x2010000)
+        /// <summary>
+        /// Low byte 0x3B leaves out the SVI (0x4), SMF (0x40) and SDC (0x80) bits; every bit from
+        /// 0x100 up is set.
+        /// </summary>
+        MT_VIDEO_ALL            = 0x02FFFF3B,		//  50331451 (0x2FFFF3B)
+
+        // MEDIA_TYPE(3)=PHOTO (0x4)
+        MT_PHOTO                = 0x04000000,    // 67108864 (0x4000000)
+        MT_PHOTO_JPG            = 0x04000001,    // 67108865 (0x4000001)
+        MT_PHOTO_BMP            = 0x04000002,    // 67108866 (0x4000002)
+        MT_PHOTO_GIF            = 0x04000004,    // 67108868 (0x4000004)
+        MT_PHOTO_PNG            = 0x04000008,    // 67108872 (0x4000008)
+        MT_PHOTO_TIF            = 0x04000010,    // 67108880 (0x4000010)
+        MT_PHOTO_MGI            = 0x04000020,    // 67108896 (0x4000020)
+        MT_PHOTO_ASL            = 0x04000040,    // 67108928 (0x4000040)
+        MT_PHOTO_PSD            = 0x04000080,    // 67108992 (0x4000080)
+        /// <summary>
+        /// All 24 format bits are set, so a mask test matches every photo subtype.
+        /// </summary>
+        MT_PHOTO_ALL            = 0x04FFFFFF,		//  83886079 (0x4FFFFFF)
+
+        MT_TEXT                 = 0x08000000,    // 134217728(0x8000000)
+        MT_UCC                  = 0x10000000,    // 268435456(0x10000000)
+        MT_UCC_UCI              = 0x10000001,    // 268435457(0x10000001)
+	    MT_UCC_DNSE             = 0x10000002, 	
+
+        MT_FLASH                = 0x20000000,    // 536870912(0x20000000)
+        MT_FLASH_SWF            = 0x20000001,    // 536870913(0x20000001)
+        MT_OFFICE               = 0x40000000,    // 1073741824 (0x40000000)
+        /// <summary>
+        /// Office subtypes share bits (PPT 0x01 and XLS 0x11 both set 0x01), so compare them by
+        /// equality, not by mask.
+        /// </summary>
+        MT_OFFICE_PPT           = 0x40000001,    // 1073741825 (0x40000001)
+        MT_OFFICE_PPTX          = 0x40000002,    // 1073741826 (0x40000002)
+        MT_OFFICE_XLS           = 0x40000011,    // 1073741841 (0x40000011)
+        MT_OFFICE_XLSX          = 0x40000012,    // 1073741842 (0x40000012)
+        MT_OFFICE_DOC           = 0x40000021,    // 1073741857 (0x40000021)
+        MT_OFFICE_DOCX          = 0x40000022,    // 1073741858 (0x40000022)
+
+        /// <summary>
+        /// Same value as MT_TEXT: the two cannot be told apart, switch cases on both will not
+        /// compile, and ToString may return either name.
+        /// </summary>
+        MT_PHONE                = 0x08000000,   // 134217728 (0x8000000)
+        MT_PHONE_VCF            = 0x08000001,   // 134217729 (0x8000001)
+        MT_PHONE_SPB            = 0x08000002,   // 134217730 (0x8000002)
+    }
+    #endregion
+}

@@ -1,0 +1,21 @@
+namespace Kies.Common.DeviceServiceLib.Interface.DeviceDataService
+{
+    /// <summary>
+    /// 동기화 아이템 변경작업 종류
+    /// </summary>
+    public enum SYNC_CHANGELOG_TYPE
+    {
+        /// <summary>
+        /// The values are explicit, so keep them unchanged when adding members.
+        /// </summary>
+        SYNC_CHANGELOG_NONE = 0,
+        SYNC_CHANGELOG_CONFLICT = 1,
+        SYNC_CHANGELOG_ADD = 2,
+        SYNC_CHANGELOG_DELETE = 3,
+        SYNC_CHANGELOG_REPLACE = 4,
+        SYNC_CHANGELOG_MOVE = 5,
+        SYNC_CHANGELOG_MERGE = 6,
+        SYNC_CHANGELOG_ESTIMATION = 7,
+    }
+
+}

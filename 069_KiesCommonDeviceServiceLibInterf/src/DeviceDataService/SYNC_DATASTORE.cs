@@ -1,0 +1,21 @@
+namespace Kies.Common.DeviceServiceLib.Interface.DeviceDataService
+{
+    public enum SYNC_DATASTORE
+    {
+        SYNC_DS_PHONEBOOK = 0,
+        SYNC_DS_CALENDAR = 1,
+        SYNC_DS_TASK = 2,
+        SYNC_DS_MEMO = 3,
+        SYNC_DS_MESSAGE = 4,
+        SYNC_DS_FILE = 5,
+        SYNC_DS_DDAY = 6,
+        SYNC_DS_MMS = 7,
+        /// <summary>
+        /// MAX is 8, but 9 and 10 follow it; a loop bounded by MAX never reaches them.
+        /// </summary>
+        SYNC_DS_MAX = 8,
+        SYNC_DS_MYDIARY_ANYLOG = 9,
+        SUNC_DS_MYDIARY_DIARY = 10,
+    };
+
+}

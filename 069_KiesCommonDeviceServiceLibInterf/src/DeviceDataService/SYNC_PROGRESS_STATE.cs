@@ -1,0 +1,19 @@
+namespace Kies.Common.DeviceServiceLib.Interface.DeviceDataService
+{
+    public enum SYNC_PROGRESS_STATE
+    {
+        PROGRESS_STATE_INIT = 0,
+        PROGRESS_STATE_PREPARING = 1,
+        PROGRESS_STATE_CONNECTING = 2,
+        PROGRESS_STATE_RECEIVING = 3,
+        PROGRESS_STATE_SENDING = 4,
+        PROGRESS_STATE_CLOSING = 5,
+        PROGRESS_STATE_END = 6,
+        PROGRESS_STATE_CANCEL = 7,
+        /// <summary>
+        /// An end marker, not a real state.
+        /// </summary>
+        PROGRESS_STAE_MAX = 8
+    };
+
+}

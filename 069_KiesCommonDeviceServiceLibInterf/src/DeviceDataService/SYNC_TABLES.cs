@@ -1,0 +1,33 @@
+namespace Kies.Common.DeviceServiceLib.Interface.DeviceDataService
+{
+    public enum SYNC_TABLES
+    {
+        SYNCTB_PHONEBOOK = 0,
+        SYNCTB_PHONEBOOK_SIM = 1,
+        SYNCTB_PHONEBOOK_USIM = 2,
+        SYNCTB_GROUP = 3,
+        SYNCTB_GROUP_JOIN = 4, /* GroupChange*/
+        SYNCTB_SCHEDULE = 5,
+        SYNCTB_ANNIVERSARY = 6,
+        SYNCTB_DDAY = 7,
+        SYNCTB_TASK = 8,
+        SYNCTB_MEMO = 9,
+        SYNCTB_SMS = 10,
+        SYNCTB_MMS = 11,
+        SYNCTB_EMAIL = 12,
+        SYNCTB_FILE_INFO = 13,
+        SYNCTB_FOLDER = 14,
+        SYNCTB_FILE = 15,
+        SYNCTB_FILE_TYPE = 16,
+        /// <summary>
+        /// MAX is 17, but 18 to 21 follow it; a loop bounded by MAX skips them.
+        /// </summary>
+        SYNCTB_MAX = 17,
+        SYNCTB_MYDIARY_ANYLOG = 18,
+        SYNCTB_MYDIARY_DIARY = 19,
+
+        SYNCTB_SCHEDULE_GROUP = 20,
+        SYNCTB_TASK_GROUP = 21,
+    }
+
+}

@@ -1,0 +1,17 @@
+using System.Windows;
+
+namespace Kies.Common.DeviceServiceLib.Interface.DeviceManagement
+{
+    /// <summary>
+    /// None comes last, so it is 3 and not the default; a fresh field of this type reads
+    /// MainConnection.
+    /// </summary>
+    public enum CompositeInfo
+    {
+        MainConnection,
+        SubConnection,
+        VolumConnection,
+        None
+    }
+
+}

@@ -1,0 +1,48 @@
+using Kies.Plugin.DeviceHost.Popup;
+using System.Windows;
+using Kies.Locale;
+using System.Timers;
+using Kies.Util;
+using Kies.Common.Util;
+using Kies.Common.DeviceServiceLib.DeviceDataService.BNR;
+using Kies.Plugin.DeviceHost.Constants;
+using Kies.Common.MainUI;
+using Kies.Common.DeviceServiceLib.DeviceDataService.DRM.Data;
+using Kies.Plugin.DeviceHost.ImportExport.Device.Content;
+using Kies;
+using Kies.Multimedia;
+using Kies.Common.DeviceServiceLib.DeviceDataService.DRM;
+using Kies.Extension.DeviceHost;
+using Kies.Common.DeviceServiceLib.DeviceDataService;
+using Kies.Common.Pims.Utility.StreamEncryption;
+using Runtime = Kies.StreamRuntimeTimeHelper;
+using ImportMdg = Kies.MdgConverterService.ImportMdg;
+using SmemoNote = Kies.ParserLogic.SmemoNote;
+using TmemoTask = Kies.ParserLogic.TmemoTask;
+
+namespace Kies.Plugin.DeviceHost
+{
+    /// <summary>
+    /// A step that takes one untyped argument; the bool it returns is that step's result.
+    /// </summary>
+    public delegate bool CustomTaskFunc(object param);
+
+    /// <summary>
+    /// Tells whether a date is the start or the end of a range.
+    /// </summary>
+    public enum DatePosition
+    {
+        Start,
+        End
+    }
+
+    /// <summary>
+    /// Whether the open dialog picks files or a folder; None shows no dialog.
+    /// </summary>
+    public enum OpenDialogType
+    {
+        None,
+        Files,
+        Folder
+    }
+}

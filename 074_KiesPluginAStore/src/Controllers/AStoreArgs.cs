@@ -1,0 +1,1397 @@
+#region
+
+using System;
+using System.Collections.Generic;
+using System.Xml.Linq;
+
+using Kies.Plugin.AStore.Models;
+using Settings=Kies.Plugin.AStore.Properties.Settings;
+
+#endregion
+
+namespace Kies.Plugin.AStore.Controllers
+{
+    public sealed class AStorePurchaseHistoryListRequestArgs : AStoreDeviceInfoRequstArgs
+    {
+        private string _perPage;
+        public string PerPage
+        {
+            get { return _perPage; }
+            set { _perPage = value; }
+        }
+
+        private string _pageNo;
+        public string PageNo
+        {
+            get { return _pageNo; }
+            set { _pageNo = value; }
+        }
+
+        private string _status;
+        public string Status
+        {
+            get { return _status; }
+            set { _status = value; }
+        }
+
+        private string _sortby;
+        public string Sortby
+        {
+            get { return _sortby; }
+            set { _sortby = value; }
+        }
+
+        /// <summary>
+        /// Defaults are page "1", status "01" and sort "08", with the page size from
+        /// PurchaseHistoryListCount. All values are strings and are copied into the query as given.
+        /// </summary>
+        public AStorePurchaseHistoryListRequestArgs():this(Settings.Default.PurchaseHistoryListCount, "1", "01", "08")
+        {
+        }
+
+        public AStorePurchaseHistoryListRequestArgs(string pageNo, string status, string sortby):this(Settings.Default.PurchaseHistoryListCount, pageNo, status, sortby)
+        {
+        }
+
+        public AStorePurchaseHistoryListRequestArgs(string perPage, string pageNo, string status, string sortby)
+        {
+            PerPage = perPage;
+            PageNo = pageNo;
+            Status = status;
+            Sortby = sortby;
+        }
+
+        protected override string GenerateArgumentStrings(string args)
+        {
+            // The pairs are appended after the incoming args, and the base adds its part
+            // afterwards. With a count of 20 the defaults give
+            // "args&perPage=20&pageNo=1&status=01&sortby=08".
+            var argument = string.Format("{0}&{1}={2}&{3}={4}&{5}={6}&{7}={8}", args, "perPage", PerPage,
+                                                                                        "pageNo", PageNo,
+                                                                                        "status", Status,
+                                                                                        "sortby", Sortby);
+
+            return base.GenerateArgumentStrings(argument);
+        }
+    }
+
+    public sealed class AStoreWishListRequestArgs : AStoreDeviceInfoRequstArgs
+    {
+        private string _perPage;
+        public string PerPage
+        {
+            get { return _perPage; }
+            set { _perPage = value; }
+        }
+
+        private string _pageNo;
+        public string PageNo
+        {
+            get { return _pageNo; }
+            set { _pageNo = value; }
+        }
+
+        /// <summary>
+        /// No defaults here. Both values are sent exactly as given, and a null renders as an empty
+        /// value.
+        /// </summary>
+        public AStoreWishListRequestArgs(string perPage, string pageNo)
+        {            
+            PerPage = perPage;
+            PageNo = pageNo;
+        }
+
+        protected override string GenerateArgumentStrings(string args)
+        {
+            var argument = string.Format("{0}&{1}={2}&{3}={4}", args, 
+                                                                 "perPage", PerPage,
+                                                                 "pageNo", PageNo);
+
+            return base.GenerateArgumentStrings(argument);
+        }
+    }
+    public class AStoreAddWishListRequestArgs : AStoreRequestArgs
+    {
+        private string _productId;
+
+        public string ProductId
+        {
+            get { return _productId; }
+            set { _productId = value; }
+        }
+
+        private string _categoryId;
+
+        public string CategoryId
+        {
+            get { return _categoryId; }
+            set { _categoryId = value; }
+        }
+
+        /// <summary>
+        /// Not used when building the query. It is only carried for whoever handles the response.
+        /// </summary>
+        private Action<int, XDocument> _callback;
+        public Action<int, XDocument> Callback
+        {
+            get
+            {
+                return _callback;
+            }
+            set
+            {
+                _callback = value;
+            }
+        }
+
+        /// <summary>
+        /// Leaves Callback null.
+        /// </summary>
+        public AStoreAddWishListRequestArgs(string productId, string categoryId)
+        {
+            _productId = productId;
+            _categoryId = categoryId;
+        }
+
+        public AStoreAddWishListRequestArgs(string productId, string categoryId,Action<int, XDocument> callback)
+        {
+            _productId = productId;
+            _categoryId = categoryId;
+            _callback = callback;
+        }
+
+        protected override string GenerateArgumentStrings(string args)
+        {
+            var argument = string.Format("{0}&{1}={2}&{3}={4}", args, "productId", _productId, 
+                                                                        "categoryId", _categoryId);
+
+            return base.GenerateArgumentStrings(argument);
+        }
+    }
+    public class AStoreDeleteWishListRequestArgs : AStoreRequestArgs
+    {
+        /// <summary>
+        /// The caller's list instance is kept, not copied, so later changes to it are visible here.
+        /// No query pairs are added by this class.
+        /// </summary>
+        private List<string> _wishItemIdList;
+
+        public List<string> WishItemIdList
+        {
+            get { return _wishItemIdList; }
+            set { _wishItemIdList = value; }
+        }
+
+        public AStoreDeleteWishListRequestArgs(List<string> wishItemIdList)
+        {
+            _wishItemIdList = wishItemIdList;
+        }
+    }
+    public sealed class AStoreMyQnaDeleteRequestArgs : AStoreRequestArgs
+    {
+        /// <summary>
+        /// The caller's list is kept by reference, and this class adds nothing to the query.
+        /// </summary>
+        private List<string> _qnaIdList;
+
+        public List<string> QnaIdList
+        {
+            get
+            {
+                return _qnaIdList;
+            }
+            set
+            {
+                _qnaIdList = value;
+            }
+        }
+
+        public AStoreMyQnaDeleteRequestArgs(List<string> list)
+        {
+            _qnaIdList = list;
+        }
+    }
+    public class AStoreMyQnaDeleteItemRequestArgs : AStoreRequestArgs
+    {
+        public readonly string QnaId;
+
+        public AStoreMyQnaDeleteItemRequestArgs(string qnaId)
+        {
+            QnaId = qnaId;
+        }
+
+        protected override string GenerateArgumentStrings(string args)
+        {
+            var argument = string.Format("{0}&{1}={2}", args, "qnaId", QnaId);
+
+            return base.GenerateArgumentStrings(argument);
+        }
+    }
+    public class AStoreDeleteWishItemRequestArgs : AStoreRequestArgs
+    {
+        public readonly string WishItemId;
+
+        public AStoreDeleteWishItemRequestArgs(string wishItemId)
+        {
+            WishItemId = wishItemId;
+        }
+
+        protected override string GenerateArgumentStrings(string args)
+        {
+            var argument = string.Format("{0}&{1}={2}", args, "wishItemId", WishItemId);
+
+            return base.GenerateArgumentStrings(argument);
+        }
+    }
+    public class AStoreProductListRequestArgs : AStoreDeviceInfoRequstArgs
+    {
+        private string _perPage;
+        public string PerPage
+        {
+            get { return _perPage; }
+            set { _perPage = value; }
+        }
+
+        private string _pageNo;
+        public string PageNo
+        {
+            get { return _pageNo; }
+            set { _pageNo = value; }
+        }
+
+        private string _status;
+        public string Status
+        {
+            get { return _status; }
+            set { _status = value; }
+        }
+
+        private string _sortby;
+        public string Sortby
+        {
+            get { return _sortby; }
+            set { _sortby = value; }
+        }
+
+        /// <summary>
+        /// Chains through the one-argument constructor: sort "06", page "1", status "01", and the
+        /// CategoryListCount page size.
+        /// </summary>
+        public AStoreProductListRequestArgs():this("06")
+        {
+
+        }
+
+        public AStoreProductListRequestArgs(string sortby):this("1", "01", sortby)
+        {
+
+        }
+
+        /// <summary>
+        /// Every shorter overload ends here, so the page size always comes from CategoryListCount
+        /// unless the four-argument form is used.
+        /// </summary>
+        public AStoreProductListRequestArgs(string pageNo, string status, string sortby) : this(Settings.Default.CategoryListCount, pageNo, status, sortby)
+        {                        
+        }
+
+        public AStoreProductListRequestArgs(string perPage, string pageNo, string status, string sortby)
+        {
+            PerPage = perPage;
+            PageNo = pageNo;
+            Status = status;
+            Sortby = sortby;
+        }
+
+        protected override string GenerateArgumentStrings(string args)
+        {            
+            // Subclasses call this after appending their own pairs, so their keys appear before
+            // perPage in the final query.
+            var argument = string.Format("{0}&{1}={2}&{3}={4}&{5}={6}&{7}={8}", args, "perPage", PerPage, 
+                                                                            "pageNo", PageNo,
+                                                                            "status", Status,
+                                                                            "sortby", Sortby);
+
+            return base.GenerateArgumentStrings(argument);
+        }
+    }
+
+    public class AStoreSearchResultListRequestArgs : AStoreProductListRequestArgs
+    {
+        private bool _isReload;
+
+        private string _searchKeyword;
+        public string SearchKeyword
+        {
+            get { return _searchKeyword; }
+            set { _searchKeyword = value; }
+        }
+
+        private string _categoryId;
+        public string CategoryId
+        {
+            get { return _categoryId; }
+            set { _categoryId = value; }
+        }
+
+        public bool IsReload
+        {
+            get { return _isReload; }
+            set { _isReload = value; }
+        }
+
+        /// <summary>
+        /// base("06") goes through AStoreProductListRequestArgs(sortby), so this overload takes its
+        /// page size from CategoryListCount, not SearchListCount. It starts at page "1" with status
+        /// "01". IsReload stays false.
+        /// </summary>
+        public AStoreSearchResultListRequestArgs(string searchKeyword)
+            : base("06")
+        {
+            _searchKeyword = searchKeyword;
+        }
+
+        public AStoreSearchResultListRequestArgs(string searchKeyword, string pageNo, string status, string sortby)
+            : base(Settings.Default.SearchListCount, pageNo, status, sortby)
+        {
+            _searchKeyword = searchKeyword;
+
+        }
+
+        /// <summary>
+        /// Only this overload sets IsReload to true. The shorter overloads leave it false.
+        /// </summary>
+        public AStoreSearchResultListRequestArgs(string searchKeyword, string categoryId, string pageNo, string status, string sortby)
+            : base(Settings.Default.SearchListCount, pageNo, status, sortby)
+        {
+            _searchKeyword = searchKeyword;
+            _categoryId = categoryId;
+            _isReload = true;
+        }
+
+        protected override string GenerateArgumentStrings(string args)
+        {
+            string argument = string.Empty;
+
+            // A null or empty category sends only the keyword. Otherwise categoryId follows the
+            // keyword. Either way the product-list pairs (perPage, pageNo, status, sortby) are
+            // appended afterwards by the base class.
+            if (string.IsNullOrEmpty(_categoryId))
+            {
+                argument = string.Format("{0}&{1}={2}", args, "keyword", _searchKeyword);
+            }
+            else
+            {
+                argument = string.Format("{0}&{1}={2}&{3}={4}", args, "keyword", _searchKeyword,
+                                                                "categoryId", _categoryId);
+            }
+
+            return base.GenerateArgumentStrings(argument);
+        }
+    }
+
+    /// <summary>
+    /// Sends only the keyword on top of the device-info part.
+    /// </summary>
+    public class SearchResultCategoryListRequestArgs : AStoreDeviceInfoRequstArgs
+    {
+        private string _searchKeyword;
+        public string SearchKeyword
+        {
+            get { return _searchKeyword; }
+            set { _searchKeyword = value; }
+        }
+
+        public SearchResultCategoryListRequestArgs(string searchKeyword)
+        {
+            _searchKeyword = searchKeyword;
+        }
+
+        protected override string GenerateArgumentStrings(string args)
+        {
+            var argument = string.Format("{0}&{1}={2}", args, "keyword", _searchKeyword);
+            return base.GenerateArgumentStrings(argument);
+        }
+    }
+
+    public class AStoreCategoryProductListRequestArgs : AStoreProductListRequestArgs
+    {
+        private string _categoryId;
+        public string CategoryId
+        {
+            get { return _categoryId; }
+            set { _categoryId = value; }
+        }
+
+        private string _categoryName;
+        public string CategoryName
+        {
+            get { return _categoryName; }
+            set { _categoryName = value; }
+        }
+
+        /// <summary>
+        /// Uses the base default constructor, which fills in page "1", status "01", sort "06" and
+        /// the CategoryListCount page size.
+        /// </summary>
+        public AStoreCategoryProductListRequestArgs(string categoryId, string categoryName)
+        {
+            _categoryId = categoryId;
+            _categoryName = categoryName;
+        }
+
+        public AStoreCategoryProductListRequestArgs(string categoryId, string categoryName,
+                                                       string pageNo, string status, string sortby)
+            : base(pageNo, status, sortby)
+        {
+            _categoryId = categoryId;
+            _categoryName = categoryName;
+        }
+
+        public AStoreCategoryProductListRequestArgs(string categoryId, string categoryName,
+                                                       string perPage, string pageNo, string status, string sortby)
+            : base(perPage, pageNo, status, sortby)
+        {
+            _categoryId = categoryId;
+            _categoryName = categoryName;
+        }
+
+        protected override string GenerateArgumentStrings(string args)
+        {
+            // categoryId is written before the base pairs. For example, args "X", category "C",
+            // page "2", status "01", sort "06" and a count of 20 give
+            // "X&categoryId=C&perPage=20&pageNo=2&status=01&sortby=06" before the device-info base
+            // adds its part. CategoryName is not sent.
+            var argument = string.Format("{0}&{1}={2}", args, "categoryId", CategoryId);
+
+            return base.GenerateArgumentStrings(argument);
+        }
+    }
+
+    /// <summary>
+    /// This class adds no query pairs. The parent category id and name are only carried on the
+    /// object, and the request sends the same categoryId and paging pairs as its base.
+    /// </summary>
+    public class AStoreSubCategoryProductListRequestArgs : AStoreCategoryProductListRequestArgs
+    {
+        private string _parentCategoryId;
+        public string ParentCategoryId
+        {
+            get { return _parentCategoryId; }
+            set { _parentCategoryId = value; }
+        }
+
+        private string _parentCategoryName;
+        public string ParentCategoryName
+        {
+            get { return _parentCategoryName; }
+            set { _parentCategoryName = value; }
+        }
+
+        public AStoreSubCategoryProductListRequestArgs(string categoryId, string categoryName, 
+                                                        string parentCategoryId, string parentCategoryName)
+            : base(categoryId, categoryName)
+        {
+            _parentCategoryId = parentCategoryId;
+            _parentCategoryName = parentCategoryName;
+        }
+
+        public AStoreSubCategoryProductListRequestArgs(string categoryId, string categoryName,
+                                                       string parentCategoryId, string parentCategoryName, 
+                                                       string pageNo, string status, string sortby)
+            : base(categoryId, categoryName, pageNo, status, sortby)
+        {
+            _parentCategoryId = parentCategoryId;
+            _parentCategoryName = parentCategoryName;
+        }
+
+        public AStoreSubCategoryProductListRequestArgs(string categoryId, string categoryName,
+                                                       string parentCategoryId, string parentCategoryName,
+                                                       string perPage,
+                                                       string pageNo, string status, string sortby)
+            : base(categoryId, categoryName, perPage, pageNo, status, sortby)
+        {
+            _parentCategoryId = parentCategoryId;
+            _parentCategoryName = parentCategoryName;
+        }
+    }
+
+    /// <summary>
+    /// Sends only categoryId on top of the device-info part.
+    /// </summary>
+    public class AStoreCategoryProductTop5ListRequstArgs : AStoreDeviceInfoRequstArgs
+    {
+        private string _categoryId;
+
+        public string CategoryId
+        {
+            get { return _categoryId; }
+            set { _categoryId = value; }
+        }
+
+        public AStoreCategoryProductTop5ListRequstArgs(string categoryId)
+        {
+            CategoryId = categoryId;
+        }
+
+        protected override string GenerateArgumentStrings(string args)
+        {
+            var argument = string.Format("{0}&{1}={2}", args, "categoryId", CategoryId);
+
+            return base.GenerateArgumentStrings(argument);
+        }
+    }
+
+    public class AStoreBannerProductListRequestArgs : AStoreDeviceInfoRequstArgs
+    {
+        /// <summary>
+        /// Both fields start as empty strings, so they are non-null unless a caller assigns null.
+        /// </summary>
+        private string _bannerListId = string.Empty;
+        public string BannerListId
+        {
+            get { return _bannerListId; }
+            set { _bannerListId = value; }
+        }
+
+        private string _bannerListTitle = string.Empty;
+        public string BannerListTitle
+        {
+            get { return _bannerListTitle; }
+            set { _bannerListTitle = value; }
+        }
+
+        /// <summary>
+        /// deviceId is handed to the base constructor rather than stored here.
+        /// </summary>
+        public AStoreBannerProductListRequestArgs(string bannerListId, string bannerListTitle, string deviceId)
+            : base(deviceId)
+        {
+            BannerListId = bannerListId;
+            BannerListTitle = bannerListTitle;
+        }
+
+        /// <summary>
+        /// Only bannerListId is sent. The title is carried but never added to the query.
+        /// </summary>
+        protected override string GenerateArgumentStrings(string args)
+        {
+            var argument = string.Format("{0}&{1}={2}", args, 
+                                                        "bannerListId", BannerListId);
+
+            return base.GenerateArgumentStrings(argument);
+        }
+    }
+    public class AStoreProductDetailRequestArgs : AStoreDeviceInfoRequstArgs
+    {        
+        private string _productId;
+        public string ProductId
+        {
+            get { return _productId; }
+            set { _productId = value; }
+        }
+
+        private string _productName;
+        public string ProductName
+        {
+            get { return _productName; }
+            set { _productName = value; }
+        }
+
+        private string _categoryId;
+        public string CategoryId
+        {
+            get { return _categoryId; }
+            set { _categoryId = value; }
+        }
+
+        private string _categoryName;
+        public string CategoryName
+        {
+            get { return _categoryName; }
+            set { _categoryName = value; }
+        }
+
+        /// <summary>
+        /// No setter. This is null unless the five-argument constructor was used.
+        /// </summary>
+        private ProductList _products;
+        public ProductList Products
+        {
+            get { return _products; }
+        }
+
+        public AStoreProductDetailRequestArgs(string productId, string productName, string categoryId, string categoryName)
+        {            
+            _productId = productId;
+            _productName = productName;
+            _categoryId = categoryId;
+            _categoryName = categoryName;
+        }
+
+        /// <summary>
+        /// Chains to the four-argument constructor first, so the four names are set before the
+        /// product list is attached.
+        /// </summary>
+        public AStoreProductDetailRequestArgs(string productId, string productName, string categoryId, string categoryName,ProductList products):this(productId,productName,categoryId,categoryName)
+        {
+            _products = products;
+        }
+
+        /// <summary>
+        /// Only productId and categoryId are sent. ProductName, CategoryName and Products are
+        /// carried on the object and stay out of the query.
+        /// </summary>
+        protected override string GenerateArgumentStrings(string args)
+        {            
+            var argument = string.Format("{0}&{1}={2}&{3}={4}", args, 
+                                                                "productId", ProductId,
+                                                                "categoryId", CategoryId);
+
+            return base.GenerateArgumentStrings(argument);
+        }
+    }
+
+    public class AStoreProductListBySellerRequestArgs : AStoreProductListRequestArgs
+    {
+        private string _sellerId;
+        public string SellerId
+        {
+            get { return _sellerId; }
+            set { _sellerId = value; }
+        }
+
+        /// <summary>
+        /// A fixed page size of "10" and page "1" are used here instead of a settings value.
+        /// DeviceId is assigned after the base constructors have run.
+        /// </summary>
+        public AStoreProductListBySellerRequestArgs(string sellerId, string deviceId):base("10", "1", "01", "03")
+        {
+            SellerId = sellerId;
+            DeviceId = deviceId;           
+        }
+        
+        protected override string GenerateArgumentStrings(string args)
+        {
+            var argument = string.Format("{0}&{1}={2}", args, "sellerId", SellerId);
+
+            return base.GenerateArgumentStrings(argument);
+        }
+    }
+    public class AStoreQnaListRequestArgs : AStoreRequestArgs
+    {
+        private string _perPage;
+        public string PerPage
+        {
+            get { return _perPage; }
+            set { _perPage = value; }
+        }
+
+        private string _pageNo;
+        public string PageNo
+        {
+            get { return _pageNo; }
+            set { _pageNo = value; }
+        }
+
+        /// <summary>
+        /// Defaults to page "1" with the page size from QnaListCount.
+        /// </summary>
+        public AStoreQnaListRequestArgs()
+            : this(Settings.Default.QnaListCount, "1")
+        {
+
+        }
+        public AStoreQnaListRequestArgs(string pageNo) : this(Settings.Default.QnaListCount, pageNo)
+        {
+
+        }
+
+        public AStoreQnaListRequestArgs(string perPage, string pageNo)
+        {
+            _perPage = perPage;
+            _pageNo = pageNo;
+        }
+
+        protected override string GenerateArgumentStrings(string args)
+        {
+            var argument = string.Format("{0}&{1}={2}&{3}={4}", args, "perPage", PerPage,
+                                                                        "pageNo", PageNo);
+
+            return base.GenerateArgumentStrings(argument);
+        }
+    }
+
+    public class AStoreQnaDetailRequestArgs : AStoreRequestArgs
+    {
+        private string _qnaId;
+        public string QnaId
+        {
+            get { return _qnaId; }
+            set { _qnaId = value; }
+        }
+
+        private string _orderId;
+        public string OrderId
+        {
+            get { return _orderId; }
+            set { _orderId = value; }
+        }
+        
+        private string _shopId;
+        public string ShopId
+        {
+            get { return _shopId; }
+            set { _shopId = value; }
+        }
+
+
+        /// <summary>
+        /// orderId and shopId become empty strings, so the request still carries "orderId=" and
+        /// "shopId=" with empty values rather than omitting them.
+        /// </summary>
+        public AStoreQnaDetailRequestArgs(string qnaId)
+        {
+            _qnaId = qnaId;
+            _orderId = string.Empty;
+            _shopId = string.Empty;
+        }
+
+        public AStoreQnaDetailRequestArgs(string qnaId, string orderId, string shopId)
+        {
+            _qnaId = qnaId;
+            _orderId = orderId;
+            _shopId = shopId;
+        }
+
+        protected override string GenerateArgumentStrings(string args)
+        {
+            // All three pairs are always written, in this order, even when orderId and shopId are
+            // empty.
+            var argument = string.Format("{0}&{1}={2}&{3}={4}&{5}={6}", args, "qnaId", _qnaId,
+                                                                            "orderId", _orderId,
+                                                                            "shopId", _shopId);
+
+            return base.GenerateArgumentStrings(argument);
+        }
+    }
+
+    /// <summary>
+    /// No override here, so SeeAllType is not sent. The query is exactly that of
+    /// AStoreProductListRequestArgs.
+    /// </summary>
+    public class AStoreSeeAllListRequestArgs : AStoreProductListRequestArgs
+    {
+        private string _seeAllType;
+        public string SeeAllType
+        {
+            get { return _seeAllType; }
+            set { _seeAllType = value; }
+        }
+
+        /// <summary>
+        /// Goes through the base default constructor: page "1", status "01", sort "06", with
+        /// perPage from CategoryListCount.
+        /// </summary>
+        public AStoreSeeAllListRequestArgs(string seeAllType)
+        {
+            SeeAllType = seeAllType;
+        }
+
+        public AStoreSeeAllListRequestArgs(string seeAllType, string perPage, string pageNo, string status, string sortby)
+            : base(perPage, pageNo, status, sortby)
+        {
+            SeeAllType = seeAllType;
+        }
+    }
+
+    /// <summary>
+    /// Abstract base for free and paid completions. It also implements IDownloadStatusItem, so the
+    /// same object that builds the completion query carries the download key.
+    /// </summary>
+    public abstract class AStorePurchaseCompleteRequestArgs : AStoreDeviceInfoRequstArgs, IDownloadStatusItem
+    {
+        private string _productId;
+        private string _categoryId;
+        private string _freeTrialDownYn;
+        private string _galsaren;
+        private string _mnc;
+        private string _csc;
+
+        /// <summary>
+        /// WishItemId is not part of the query built here.
+        /// </summary>
+        private string _wishItemId;
+        public string WishItemId
+        {
+            get { return _wishItemId; }
+            set { _wishItemId = value; }
+        }
+
+        private readonly string _itemKey;
+
+        public AStorePurchaseCompleteRequestArgs(string productId, string categoryId, string freeTrialDownYn, string key, string galsaren, string mnc, string csc)
+        {
+            _productId = productId;
+            _categoryId = categoryId;
+            _freeTrialDownYn = freeTrialDownYn;
+            _galsaren = galsaren;
+            _mnc = mnc;
+            _csc = csc;
+
+            // The key is exposed through GetItemKey only and is never put in the query.
+            _itemKey = key;
+        }
+
+        protected override string GenerateArgumentStrings(string args)
+        {
+            // Shared by every purchase-completion request. These six pairs are appended after any
+            // pairs a subclass has already added to args. null fields render as empty values.
+            var argument = string.Format("{0}&{1}={2}&{3}={4}&{5}={6}&{7}={8}&{9}={10}&{11}={12}", args,
+                                                                                            "productId",_productId,
+                                                                                            "categoryId", _categoryId,
+                                                                                            "freeTrialDownYn", _freeTrialDownYn,
+                                                                                            "galsaren", _galsaren,
+                                                                                            "mnc", _mnc,
+                                                                                            "csc", _csc);
+
+            return base.GenerateArgumentStrings(argument);
+        }
+
+        #region Implementation of IDownloadStatusItem
+
+        /// <summary>
+        /// Returns the key passed to the constructor unchanged. It is read-only after construction.
+        /// </summary>
+        public string GetItemKey
+        {
+            get { return _itemKey; }
+        }
+
+        #endregion
+    }
+    public class AStoreFreePurchaseCompleteRequestArgs : AStorePurchaseCompleteRequestArgs
+    {
+
+        public AStoreFreePurchaseCompleteRequestArgs(string productId, string categoryId, string freeTrialDownYn, string  key, string galsaren, string mnc, string csc)
+            : base(productId, categoryId, freeTrialDownYn, key, galsaren, mnc, csc)
+        {
+        }
+
+        protected override string GenerateArgumentStrings(string args)
+        {
+            // The free purchase adds no pairs of its own. Formatting with "{0}" passes args
+            // through unchanged, so the request carries only the shared purchase pairs from the
+            // base class.
+            string argument = string.Format("{0}", args);
+                                                                                            
+
+            return base.GenerateArgumentStrings(argument);
+        }
+    }
+
+    /// <summary>
+    /// Adds payment fields to the shared purchase fields. These pairs come before productId and the
+    /// others because the base appends its own after them.
+    /// </summary>
+    public class AStorePaidPurchaseCompleteRequestArgs : AStorePurchaseCompleteRequestArgs
+    {
+        private string _totalAmount;   
+        private string _guid;
+        private string _easyBuySettlement;
+        private string _isCompatible;
+        private string _couponIssuedSeq;
+
+        /// <summary>
+        /// Optional. Leave it null or empty to omit cvsCode from the query.
+        /// </summary>
+        public string CvsCode { get; set; }
+
+        public string EasyBuySettlement
+        {
+            get { return _easyBuySettlement; }
+            set { _easyBuySettlement = value; }
+        }
+
+        public AStorePaidPurchaseCompleteRequestArgs(string productId, string categoryId, string freeTrialDownYn,
+                                                     string totalAmount, string guid, string easyBuySetlement,
+                                                     string isCompatible, string couponIssuedSeq, string key, string galsaren, string mnc, string csc)
+            : base(productId, categoryId, freeTrialDownYn, key, galsaren, mnc, csc)
+        {
+            _totalAmount = totalAmount;            
+            _guid = guid;
+            _easyBuySettlement = easyBuySetlement;
+            _isCompatible = isCompatible;
+            _couponIssuedSeq = couponIssuedSeq;    
+        }
+
+        protected override string GenerateArgumentStrings(string args)
+        {
+            var argument = string.Format("{0}&{1}={2}&{3}={4}&{5}={6}&{7}={8}&{9}={10}", args, "totalAmount", _totalAmount,
+                                                                                            "guid", _guid,
+                                                                                            "easyBuySettlement", _easyBuySettlement,
+                                                                                            "isCompatible", _isCompatible,
+                                                                                            "couponIssuedSeq", _couponIssuedSeq);
+
+            // cvsCode is the only optional pair and is appended only when non-empty. Every other
+            // pair is always written, and a null value renders as an empty "key=" because
+            // string.Format treats null arguments as empty.
+            if (!string.IsNullOrEmpty(CvsCode))
+            {
+                argument = string.Format("{0}&{1}={2}", argument, "cvsCode", this.CvsCode);
+            }
+
+            return base.GenerateArgumentStrings(argument);
+        }
+    }
+
+    /// <summary>
+    /// Cyber-cash payment. Its three pairs precede all paid and shared purchase pairs in the final
+    /// query.
+    /// </summary>
+    public class AStoreCyberCashPurchaseCompleteRequestArgs : AStorePaidPurchaseCompleteRequestArgs
+    {
+        private string _paymentTypeId;
+        private string _cashId;
+        private string _cashPw;        
+
+        public AStoreCyberCashPurchaseCompleteRequestArgs(string productId, 
+                                                        string categoryId, 
+                                                        string freeTrialDownYn,
+                                                        string totalAmount, 
+                                                        string guid, 
+                                                        string easyBuySetlement,
+                                                        string isCompatible, 
+                                                        string couponIssuedSeq, 
+                                                        string key,
+                                                        string galsaren,
+                                                        string mnc,
+                                                        string csc,
+                                                        string paymentTypeId,
+                                                        string cashId,
+                                                        string cashPw)
+            : base(productId, categoryId, freeTrialDownYn, totalAmount, guid, easyBuySetlement, isCompatible, couponIssuedSeq, key, galsaren, mnc, csc)
+        {
+            _paymentTypeId = paymentTypeId;
+            _cashId = cashId;
+            _cashPw = cashPw;            
+        }
+
+        protected override string GenerateArgumentStrings(string args)
+        {
+            // Only cashId and cashPw are percent-encoded here, and a null one becomes an empty
+            // value. These pairs come first, followed by the paid pairs (totalAmount … cvsCode),
+            // then the shared purchase pairs (productId … csc), and then whatever the device-info
+            // base adds.
+            var argument = string.Format("{0}&{1}={2}&{3}={4}&{5}={6}", args, "paymentTypeId", _paymentTypeId,
+                                                                                 "cashId", Uri.EscapeDataString(_cashId ?? string.Empty),
+                                                                                 "cashPw", Uri.EscapeDataString(_cashPw ?? string.Empty));
+
+            return base.GenerateArgumentStrings(argument);
+        }
+        
+    }
+
+    /// <summary>
+    /// Prepaid payment. paymentTypeId is written before the paid and shared purchase pairs.
+    /// </summary>
+    public class AStorePrePaidPurchaseCompleteRequestArgs : AStorePaidPurchaseCompleteRequestArgs
+    {
+        private string _paymentTypeId;
+
+        public AStorePrePaidPurchaseCompleteRequestArgs(string productId,
+                                                        string categoryId,
+                                                        string freeTrialDownYn,
+                                                        string totalAmount,
+                                                        string guid,
+                                                        string easyBuySetlement,
+                                                        string isCompatible,
+                                                        string couponIssuedSeq,
+                                                        string key,
+                                                        string galsaren,
+                                                        string mnc,
+                                                        string csc,
+                                                        string paymentTypeId)
+            : base(productId, categoryId, freeTrialDownYn, totalAmount, guid, easyBuySetlement, isCompatible, couponIssuedSeq, key, galsaren, mnc, csc)
+        {
+            _paymentTypeId = paymentTypeId;            
+        }
+
+        protected override string GenerateArgumentStrings(string args)
+        {
+            var argument = string.Format("{0}&{1}={2}", args, "paymentTypeId", _paymentTypeId);
+
+            return base.GenerateArgumentStrings(argument);
+        }
+    }
+
+
+    public class AStorePurchaseRequestArgs : AStoreDeviceInfoRequstArgs
+    {
+        private string _productId;
+        public string ProductId
+        {
+            get { return _productId; }
+            set { _productId = value; }
+        }
+
+        public AStorePurchaseRequestArgs(string productId)
+        {
+            _productId = productId;
+        }
+
+        protected override string GenerateArgumentStrings(string args)
+        {
+            var argument = string.Format("{0}&{1}={2}", args, "productId", ProductId);
+            return base.GenerateArgumentStrings(argument);
+        }
+    }
+    
+    public class AStoreMyCouponListRequestArgs : AStoreRequestArgs
+    {
+        private string _perPage;
+        public string PerPage
+        {
+            get { return _perPage; }
+            set { _perPage = value; }
+        }
+
+        private string _pageNo;
+        public string PageNo
+        {
+            get { return _pageNo; }
+            set { _pageNo = value; }
+        }
+
+        /// <summary>
+        /// Defaults to page "1" with the page size from VoucherListCount.
+        /// </summary>
+        public AStoreMyCouponListRequestArgs()
+            :this(Settings.Default.VoucherListCount, "1")
+        {
+
+        }
+        public AStoreMyCouponListRequestArgs(string pageNo) : this(Settings.Default.VoucherListCount, pageNo)
+        {
+
+        }
+
+        public AStoreMyCouponListRequestArgs(string perPage, string pageNo)
+        {
+            _perPage = perPage;
+            _pageNo = pageNo;
+        }
+
+        protected override string GenerateArgumentStrings(string args)
+        {
+            var argument = string.Format("{0}&{1}={2}&{3}={4}", args, "perPage", PerPage,
+                                                                        "pageNo", PageNo);
+
+            return base.GenerateArgumentStrings(argument);
+        }
+    }
+
+    public class AStoreSignUpRequestArgs : AStoreRequestArgs
+    {
+    }
+
+    /// <summary>
+    /// Sealed download request that sends deviceId, galsaren, mnc and csc from its own fields, because
+    /// it derives from AStoreRequestArgs rather than the device-info args.
+    /// </summary>
+    public sealed class AStoreDownloadRequestArgs : AStoreRequestArgs, IDownloadStatusItem
+    {
+        private readonly string _downParam;        
+        private readonly string _galsaren;
+        private readonly string _mnc;
+        private readonly string _csc;
+        private readonly string _deviceId;
+
+        /// <summary>
+        /// Used only for GetItemKey and never sent.
+        /// </summary>
+        private readonly string _itemKey;
+
+        public AStoreDownloadRequestArgs(string downParam, string key, string deviceId, string galsaren, string mnc, string csc)
+        {
+            _downParam = downParam;
+            _deviceId = deviceId;    
+            _galsaren = galsaren;
+            _mnc = mnc;
+            _csc = csc;            
+
+            _itemKey = key;
+        }
+
+        protected override string GenerateArgumentStrings(string args)
+        {
+            // _downParam is inserted verbatim with no "key=" before it, so it must already be a
+            // complete query fragment such as "a=1&b=2". Only the fixed pairs after it get names
+            // here, and nothing in it is escaped.
+            string argument = string.Format("{0}&{1}&{2}={3}&{4}={5}&{6}={7}&{8}={9}", args, _downParam,
+                                                                        "deviceId", _deviceId,
+                                                                        "galsaren", _galsaren,
+                                                                        "mnc", _mnc,
+                                                                        "csc", _csc);          
+
+            return base.GenerateArgumentStrings(argument);
+        }
+        
+        #region Implementation of IDownloadStatusItem
+
+        public string GetItemKey
+        {
+            get { return _itemKey; }
+        }
+
+        #endregion
+    }
+
+    /// <summary>
+    /// Redownload completion. Like the purchase completions, it carries a download key alongside
+    /// the query pairs.
+    /// </summary>
+    public class AStoreReDownloadCompleteRequestArgs : AStoreDeviceInfoRequstArgs, IDownloadStatusItem
+    {
+        private string _shopId;
+        private string _productId;
+        private string _deviceId;
+        private string _orderId;
+        private string _emailId;
+        private string _galsaren;
+        private string _mnc;
+        private string _csc;
+
+        /// <summary>
+        /// Exposed through GetItemKey and not added to the query.
+        /// </summary>
+        private string _itemKey;
+
+        public AStoreReDownloadCompleteRequestArgs(string shopId, string productId, string deviceId, string orderId, string emailId, string key, string galsaren, string mnc, string csc)
+        {
+            _shopId = shopId;
+            _productId = productId;
+            _deviceId = deviceId;
+            _orderId = orderId;
+            _emailId = emailId;
+            _itemKey = key;
+
+            _galsaren = galsaren;
+            _mnc = mnc;
+            _csc = csc;
+        }
+
+        protected override string GenerateArgumentStrings(string args)
+        {
+            // _emailId is sent under the key "userId", not "emailId". deviceId comes from this
+            // class's own field, set only through this constructor.
+            var argument = string.Format("{0}&{1}={2}&{3}={4}&{5}={6}&{7}={8}&{9}={10}&{11}={12}&{13}={14}&{15}={16}", args, "shopId", _shopId,
+                                                                                            "productId", _productId,
+                                                                                            "orderId", _orderId,
+                                                                                            "userId", _emailId,
+                                                                                            "deviceId", _deviceId,
+                                                                                            "galsaren", _galsaren,
+                                                                                            "mnc", _mnc,
+                                                                                            "csc", _csc);
+
+            return base.GenerateArgumentStrings(argument);
+        }
+
+        #region Implementation of IDownloadStatusItem
+
+        public string GetItemKey
+        {
+            get { return _itemKey; }
+        }
+
+        #endregion
+    }
+
+    /// <summary>
+    /// Install request carrying orderId and imei, plus the download key for status tracking.
+    /// </summary>
+    public class AStoreInstallRequestArgs : AStoreRequestArgs, IDownloadStatusItem
+    {
+        private readonly string OrderId;
+        private readonly string Imei;
+
+        private readonly string _itemKey;
+
+        public AStoreInstallRequestArgs(string orderId, string imei, string key)
+        {
+            OrderId = orderId;
+            Imei = imei;
+
+            _itemKey = key;
+
+        }
+
+        protected override string GenerateArgumentStrings(string args)
+        {
+            var argument = string.Format("?{0}&{1}={2}&{3}={4}", args, "orderId", OrderId, 
+                                                                        "imei", Imei);
+            return base.GenerateArgumentStrings(argument); 
+        }
+
+        #region Implementation of IDownloadStatusItem
+
+        public string GetItemKey
+        {
+            get { return _itemKey; }
+        }
+
+        #endregion
+    }
+
+    public class MemberProfileModifyArgs : AStoreRequestArgs 
+    {
+        /// <summary>
+        /// Read-only reference to the caller's MemberProfile instance. Later edits to that object
+        /// change what is sent.
+        /// </summary>
+        public readonly MemberProfile profileModel;
+        public readonly Action<int, XDocument> Callback;
+
+        public MemberProfileModifyArgs(MemberProfile profileModels, Action<int, System.Xml.Linq.XDocument> callback)
+            : base()
+        {
+            profileModel = profileModels;
+            Callback = callback;
+        }
+
+        protected override string GenerateArgumentStrings(string args)
+        {
+            // profileModel is dereferenced here, so a null profile throws when the query is built,
+            // not in the constructor. NewsAgreementYN is sent under the key "emailAgreement".
+            var argument = string.Format("?{0}&{1}={2}&{3}={4}&{5}={6}&{7}={8}&{9}={10}&{11}={12}&{13}={14}", args,
+                                                                            "firstName", profileModel.FirstName,  
+                                                                            "lastName", profileModel.LastName,  
+                                                                            "genderCode", profileModel.GenderCode,  
+                                                                            "birthYear", profileModel.BirthYear,  
+                                                                            "birthMonth", profileModel.BirthMonth,  
+                                                                            "birthDate", profileModel.BirthDate,  
+                                                                            "emailAgreement", profileModel.NewsAgreementYN);
+            return base.GenerateArgumentStrings(argument);
+        }
+    }
+
+    /// <summary>
+    /// Only carries the purchase data, and adds no query pairs.
+    /// </summary>
+    public class AskTheSellerArgs : AStoreRequestArgs
+    {
+        public readonly PurchaseProduct PurchaseProductData;
+
+        public AskTheSellerArgs(PurchaseProduct product)
+            : base()
+        {
+            PurchaseProductData = product;
+        }
+    }
+    /// <summary>
+    /// No override here, so none of these fields are turned into query pairs by this class.
+    /// </summary>
+    public class UserLoginRequestArgs : AStoreRequestArgs
+    {
+        public readonly string userId;
+        public readonly string emailId;
+        public readonly string password;
+        public readonly bool ReloadYn;
+
+        private bool _nameAuthYn;
+        public bool NameAuthYn
+        {
+            get { return _nameAuthYn; }
+            set { _nameAuthYn = value; }
+        }
+
+        private int _realAge;
+        public int RealAge
+        {
+            get { return _realAge; }
+            set { _realAge = value; }
+        }
+
+        public AStoreSignInNextJobArgs NextJobArgs { get; set; }
+
+        /// <summary>
+        /// ReloadYn is true here and in the name-auth overload. Only the bool overload lets a
+        /// caller set it false.
+        /// </summary>
+        public UserLoginRequestArgs(string strEmailId, string strUserId, string strPassword)
+        {
+            userId = strUserId;
+            emailId = strEmailId;
+            password = strPassword;
+            this.ReloadYn = true;
+        }
+
+        /// <summary>
+        /// The only overload that sets NameAuthYn and RealAge. Elsewhere they stay false and 0
+        /// unless set through the properties.
+        /// </summary>
+        public UserLoginRequestArgs(string strEmailId, string strUserId, string strPassword, bool nameAuthYn, int realAge)
+        {
+            userId = strUserId;
+            emailId = strEmailId;
+            password = strPassword;
+            this.NameAuthYn = nameAuthYn;
+            this.RealAge = realAge;
+            ReloadYn = true;
+        }
+
+        public UserLoginRequestArgs(string strEmailId, string strUserId, string strPassword, bool reloadYn)
+        {
+            userId = strUserId;
+            emailId = strEmailId;
+            password = strPassword;
+            this.ReloadYn = reloadYn;
+        }
+    }
+    /// <summary>
+    /// Sign-in with id and password. Both are escaped when the query is built.
+    /// </summary>
+    public class AStoreSignInRequestArgs : AStoreRequestArgs
+    {
+        public readonly string Id;
+        public readonly string Password;
+
+        public AStoreSignInRequestArgs(string id, string password)
+        {
+            Id = id;
+            Password = password;
+        }
+
+        protected override string GenerateArgumentStrings(string args)
+        {
+            // Both values are percent-encoded, so characters like '&', '=' or '+' in a password
+            // cannot split or corrupt the query. A null becomes an empty value rather than the
+            // text "null" or a thrown exception.
+            var argument = string.Format("{0}&{1}={2}&{3}={4}", args, "Id", Uri.EscapeDataString(Id ?? string.Empty), 
+                                                                       "password", Uri.EscapeDataString(Password ?? string.Empty));
+            return base.GenerateArgumentStrings(argument);
+        }
+    }
+
+    public class MyProfileChangePasswordRequestArgs : AStoreRequestArgs
+    {
+        public readonly string CurrentPW;
+        public readonly string NewPW;
+
+        public MyProfileChangePasswordRequestArgs(string currentPW, string newPW)
+        {
+            CurrentPW = currentPW;
+            NewPW = newPW;
+        }
+
+        protected override string GenerateArgumentStrings(string args)
+        {
+            // newPassword is written before currentPassword. Both are percent-encoded, and a null
+            // becomes an empty value.
+            var argument = string.Format("{0}&{1}={2}&{3}={4}", args, "newPassword", Uri.EscapeDataString(NewPW ?? string.Empty),
+                                                                        "currentPassword", Uri.EscapeDataString(CurrentPW ?? string.Empty));
+
+            return base.GenerateArgumentStrings(argument);
+        }
+    }    
+}

@@ -1,0 +1,570 @@
+namespace Kies.Plugin.AStore.Controllers
+{
+#region About Manager
+/// <summary>
+/// Members without explicit values number from 0 in declaration order. Inserting or reordering
+/// members shifts every later value wherever these enums are cast or stored as integers.
+/// </summary>
+public enum AStoreDataRepository
+{
+    /// <summary>
+    /// data is from web server
+    /// </summary>
+    WebServer,
+    /// <summary>
+    /// data is from local DB
+    /// </summary>
+    LocalDB
+} 
+/// <summary>
+/// default(AStoreJobResult) is OK, the first member, not None.
+/// </summary>
+public enum AStoreJobResult
+{
+    OK,
+    RequestOK,
+    Canceled,
+    Failed,
+    None
+}
+public enum AStoreManagerJob
+{
+    NeedCheckDisclaimer,
+    CheckDisclaimer,
+    PluginInit,
+    StoreInit,
+    StoreChange,
+    LoadModel,
+    ReloadModel,
+    SignIn,
+    SignOut,
+    SignUpSuccess,
+    PurchaseApp,
+    PurchaseAppFromSignIn,
+    ReDownloadApp,
+    PurchaseCompleteApp,
+    PurchaseCancel,
+    WebDownloadWM,
+    OneClickInstallWM,
+    InstallApp,
+    DeleteApp,
+    SortMyDownApp,
+    FilterMyDownApp,
+    SearchMyDownApp,
+    PropertyMyDownApp,
+    PhoneSelected,
+    SearchDeviceStyle,
+    LoadWishListPanel,
+    AddWishList,
+    DeleteWishList,
+    MemberProfile,
+    UpdateProfile,
+    ChangePassword,
+    NavigateProfileModify,
+    ReceiptInfo,
+    SendEMail,
+    DeleteQna,
+    CreateIssue,
+    DeleteEasyBuySetting,
+    SubmitComment,
+    ModifyComment,
+    DeleteComment,
+    SubmitMyRate,
+    ProductDesc,
+    ProductScreenShot,
+    ProductScreenMovie,
+    ProductCommentList,
+    ProductEvent,
+    EligibleCouponList,
+    SendRecommendEmail,
+    SellerProductList,
+    ContinueAvailPlatform
+}
+/// <summary>
+/// An unset request reads as ERROR, the first member.
+/// </summary>
+public enum AStoreServiceRequest
+{
+    ERROR,
+    localDonwloadData,
+    countryList,
+    storeCommonEx2,
+    stringResources,
+    disclaimer,
+    termsNCondition,
+    searchDeviceStyle,
+    footerNationality,
+    categoryList,
+    topProductList,
+    mainBanner,
+    mainNewProduct,
+    mainFeatured,
+    categoryProductList,
+    subCategoryProductList,
+    categoryProductTop5List,
+    subCategoryProductTop5List,
+    mainNewProductSeeAll,
+    mainFeaturedSeeAll,
+    productListBySeller,
+    productDetail,
+    alsoBoughtProduct,
+    alsoBoughtProductPage,
+    description,
+    screenShot,
+    screenMovie,
+    productCommentList,
+    productEvent,
+    searchQueryCompletion,
+    searchResultIndexList,
+    searchResultCategoryList,
+    downLoad,
+    findEmailList,
+    issuePassword,
+    memberProfile,
+    purchaseHistoryList,
+    purchaseHistoryDetail,
+    receiptInfo,
+    reportAnIssue,
+    wishList,
+    wishListControl,
+    myCouponList,
+    eligibleCouponList,
+    myQnaList,
+    myQnaView,
+    purchasePayment,
+    purchaseComplete,
+    checkCashBalance,
+    purchaseCyberCashComplete,
+    registerPPC,
+    purchasePPCComplete,
+    checkPrePaidCard,
+    recommendEmail,
+    apiInfo,
+    bannerList,
+    signUp,
+    signUpSfc,
+    existID,
+    updateProfile,
+    changePassword,
+    login,
+    logOut,
+    ospSignUp,
+    myPhoneList,
+    insertDevice,
+    deleteDevice,
+    addWishItem,
+    deleteWishItem,
+    resetEasyBuySetting,
+    createProductComment,
+    updateProductComment,
+    deleteProductComment,
+    ratingRegister,
+    createCoupon,
+    createIssue,
+    myQnaDelete,
+    receiptEmailSend,
+    purchaseYn,
+    install,
+    rightIssueRequest,
+    rightDownload,
+    normalAppRIRequest,
+    nameAuthSetting
+}
+/// <summary>
+/// None is 0, so an unset dimmed status means not dimmed.
+/// </summary>
+public enum AStoreItemDimmedStatus
+{
+    None,
+    DeviceNotConnected,
+    NotCompatible,
+    InstalledOtherDevice,
+    NotCompatiblePlatformVer
+}
+public enum AStorePopupIs
+{
+    DeviceSelection,
+    ProcessAlive,
+    InstallWM,
+    WebDownloadWM,
+}
+public enum AStoreDeviceIs
+{
+    Connected,
+    Disconnected,
+    NotSupported,
+    InvalidConnection,
+    AirPlaneMode,
+    DummyConnected,
+    DummyDisconnected
+}
+/// <summary>
+/// The default value is LeftUpper, not Error, because Error is the last member.
+/// </summary>
+public enum AStorePlatformVersionComparision
+{
+    LeftUpper,
+    Equal,
+    RightUpper,
+    Error
+}
+#endregion
+#region About AStore Info
+/// <summary>
+/// An unset field reads as NotInitialized, the first member.
+/// </summary>
+public enum StoreState
+{
+    NotInitialized,
+    PluginInitialized,
+    StoreInitializing,
+    StoreInitialized
+}
+public enum AStoreUserLoginState
+{
+    Login,
+    Logout
+}
+public enum AStorePlatformType
+{
+    Unknown,
+    Windows_Mobile,
+    Symbian,
+    Bada,
+    SLP,
+    Android
+}
+#endregion
+#region AstoreLayerPopup
+public enum LayerPopupType
+{
+    Normal,
+    Top
+}
+public enum MessageBoxPopupName
+{
+    Error_Network,
+    Error_Msg,
+    Alert_AvailableDevice,
+    Alert_ConnectYourPhone,
+    Alert_AlreadyBought,
+    InvalidatedPlatformVer
+}
+public enum LayerPopupName
+{
+    MessageBox,
+    EmailMessageBox,
+    EmailRecommended,
+    SellerMoreProduct,
+    SourceCodeCopy,
+    TermsNConditions,
+    PropertiesWindow,
+    ViewEligibleItems,
+    ServiceAvailability,
+    SelectDefaultPhone,
+    AvailablePlatform,
+    PlatformConfirm,
+    SupportPhoneCorfirm,
+    Receipt,
+    ReportAnIssue,
+    CurrentStore,
+    Authentication,
+    SignIn
+}
+public delegate void MessageBoxLayerPopupResultEventHandler(System.Windows.MessageBoxResult result);
+#endregion
+#region AstosreMessageBox
+public enum AStoreMessageBoxNormal
+{
+    NormalError,
+    NetworkError,
+    NetworkErrorWithCode,
+    DisconnectError,
+    ExceedMaxAppCountError,
+    InstallingOtherAppError,
+    InsufficientMemoryError,
+    LicenseFileError,
+    UserCancelError,
+    UnsablePackageError,
+    InstallError,
+    DownloadExpiredError,
+    AirPlaneModeError,
+    ErrorMessage,
+    InfoMessage,
+    DeviceNotConnected,
+    NotServiceStore,
+    ConflictVersion,
+    DeleteMyDownApp,
+    DeleteMyDownMultipleApp,
+    KillProcess,
+    PasswordChanged,
+    IncompatibleApp,
+    NotSupportedApp,
+    NotSupportedDevice,
+    NotSupportedAndroid,
+    InvalidConnection,
+    InvalidNameField,
+    InvalidPassword,
+    AllFieldsRequired,
+    ConfirmModifyProfile,
+    ReceiptEmailSend,
+    RegisterSuccess,
+    AlreadyInWishlist,
+    ConfirmSubmitComment,
+    ConfirmDeleteComment,
+    ConfirmModifyComment,
+    SpecialCharComment,
+    ProhibitComment,
+    NotSupportedProduct,
+    WaitingService,
+    SessionDisconnect,
+    CreditCardCannotUsed,
+    AlreadyBought,
+    OverMaxJobCount,
+    InsufficientDiskSpace,
+    ReceiptPrintError,
+    ConfirmDeleteEasyBuy,
+    ConfirmSourceCodeCopy,
+    AlreadyMyDownloads,
+    InvalidatedPlatformVer,
+    WinMobileMultiInstall,
+    LimitedAge,
+}
+public enum AStoreMessageBoxEx
+{
+    ConflictAcount,
+    ChangeStore,
+    CheckPlatformVer
+}
+#endregion
+#region AStore Page
+public enum PageName
+{
+    Main,
+    MainNewProductSeeAll,
+    MainHotProductSeeAll,
+    MainTopProductSeeAll,
+    SearchResultList,
+    WishListSeeAll,
+    PurchaseHistoryList,
+    MyVoucherList,
+    MyQnaList,
+    MyProfile,
+    CategoryProductList,
+    SubCategoryProductList,
+    PurchaseHistoryDetail,
+    ProfileModify,
+    MyQnaDetail,
+    AskTheSeller,
+    ProductDetail,
+    AgainProductDetail,
+    DirectProductDetail,
+    SignUp,
+    SignUpAdditional,
+    SignUpSuccess,
+    ChangeTemporaryPassword,
+    FindAccount,
+    BannerProductList
+}
+public enum PopupName
+{
+    Disclaimer,
+    CurrentStore,
+    SelectPhone,
+    SignInODCMember,
+    CardSetting,
+    NoRegisteredPhone,
+    PurchaseNPayment,
+    MyDownProperties,
+    MyDownDeleteApps,
+    ProgressPopup,
+    ProgressPopupForWebDownload,
+    EligibleItems,
+    Receipt,
+    DeviceSelection,
+    CheckingAccount,
+    PrePaidCardSetting
+}
+#endregion
+#region CommonEngine
+/// <summary>
+/// An unset code reads as OK, the first member.
+/// </summary>
+public enum ServerErrorCodeType
+{
+    OK,
+    Not_Found_404,
+    Unknown
+}
+public enum ExpirationType
+{
+    Year,
+    Month,
+    Day,
+    Min,
+    Sec
+}
+public enum AStoreViewEligibleSort
+{
+    Bestselling,
+    Alphabetical,
+    /// <summary>
+    /// Price
+    /// </summary>
+    Price,
+    /// <summary>
+    /// Upload Date.
+    /// </summary>
+    MostRecent,
+    Rating
+}
+public enum AStoreOtherChannel
+{
+    ODC, OSP, Seller
+}
+#endregion
+#region InitializeEngine
+public enum SelectedPhoneStatus
+{
+    NoneOrAll,  
+    UserSelected,       // from DeviceSelection Popup
+    DeviceConnected     // when mobile connected
+}
+public enum DisclaimerType
+{
+    Checked,
+    UnChecked,
+    VersionUpdated
+}
+public enum AStoreSignInNextJobType
+{
+    None,
+    Purchase,
+    PurchaseNameVerification,
+    PurchaseHistory,
+    CardSetting,
+    AddWishList,
+    PrePaidCardSetting,
+    RecommendEmail
+}
+public enum FlashFrameName
+{
+    SelectCountryStore,
+    PluginUpdate,
+    PreparingService,
+    ErrorCase,
+    EmergencyServerStop
+}
+#endregion
+#region InstallEngine
+/// <summary>
+/// Sideload and install event args share this type, so one value set covers both flows.
+/// </summary>
+public enum AStoreInstallStatus
+{
+    Sideloading,
+    SideloadingSuccess,
+    SideloadingFail,
+    Installing,
+    InstallSuccess,
+    InstallFail
+}
+/// <summary>
+/// None is 0, so default(AStoreInstallError) means no error in both event-args types.
+/// </summary>
+public enum AStoreInstallError
+{
+    None,
+    Fail,
+    Disconnect,
+    ExceedMaxAppCount,
+    InstallingOtherApp,
+    LackMemory,
+    LicenseFileError,
+    RecvPhoneCall,
+    UnusableAppPackage,
+    DeviceNotConnected,
+    EmptyQueue,
+    RightsIssueError,
+    UserCanceled,
+    DrmNetworkError,
+}
+/// <summary>
+/// The default is None, which is a separate value from NotInstalled.
+/// </summary>
+public enum SideLoadingStatus
+{
+    None,
+    Installed,
+    NotInstalled,
+    Ready,
+    Download,
+    Sideloading,
+    Install,
+    Error,
+    Cancel
+}
+/// <summary>
+/// The trailing comments record each member's implicit integer value; keep them in step if members
+/// move.
+/// </summary>
+public enum AStoreApplType
+{
+    Native_App,         // 0
+    Native_Widget,      // 1
+    Java_App,           // 2
+    Agent_App,          // 3
+    Theme_App,          // 4
+}
+#endregion
+#region MyDownloadsEngine
+public enum TabTypes
+{
+    ApplicationStore,
+    MyDownloads
+}
+public enum AStoreMyDownSort
+{
+    RecentlyDownloaded,
+    Alphabetical,
+    RecentlyUpdated
+}
+public enum AStoreMyDownFilter
+{
+    All,
+    ReadToUpdate,
+    NotInstalled
+}
+public enum DownloadManagerType
+{
+    DownloadStatus,
+    MyDownloads,
+    Both
+}
+/// <summary>
+/// GetItemKey is a property despite its name; implementers return the item's key through it.
+/// </summary>
+public interface IDownloadStatusItem
+{
+    string GetItemKey { get; }
+}
+public enum WaitingItemMode
+{
+    FreeMode,
+    PaidMode,
+    ReDownMode
+}
+public enum AStoreBootingType
+{
+    MarketingWebStoreMain,
+    MarketingWebProductDetail,
+    MarketingWebAutoSignUp
+}
+public enum AStoreWebDownloadStatus
+{
+    Downloading,
+    DownloadSuccess,
+    DownloadFail
+}
+#endregion
+}

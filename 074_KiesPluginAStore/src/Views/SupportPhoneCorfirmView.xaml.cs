@@ -1,0 +1,20 @@
+using System.Windows.Controls;
+
+namespace Kies.Plugin.AStore.Views
+{
+    public partial class SupportPhoneCorfirmView : UserControl
+    {
+
+        #region Public Methods
+
+        /// <summary>
+        /// Only loads the XAML, which holds an empty grid.
+        /// </summary>
+        public SupportPhoneCorfirmView()
+        {
+            InitializeComponent();
+        }
+
+        #endregion
+    }
+}

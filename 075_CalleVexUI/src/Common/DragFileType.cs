@@ -1,0 +1,18 @@
+namespace CalleVex.UI.Common
+{
+    /// <summary>
+    /// File type list
+    /// </summary>
+    public enum DragFileType
+    {
+        /// <summary>
+        /// Default value before the dragged file type is known.
+        /// </summary>
+        NotSet,
+        Image,
+        Music,
+        Video,
+        FSO,
+        UnKnown
+    }
+}

@@ -1,0 +1,12 @@
+namespace CalleVex.UI.Controls
+{
+    using System.Windows.Controls;
+
+    public partial class BottomSeparator : UserControl
+    {
+        public BottomSeparator()
+        {
+            this.InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
+using System.Windows.Media.Animation;
+using CalleVex.Common.Resources;
+using CalleVex.Services.DeviceDataServiceImpl;
+using CalleVex.Common;
+using CalleVex.Common.Interfaces.BackupRestore;
+using CalleVex.Services.BackupRestoreImpl;
+using CalleVex;
+using CalleVex.Common.Interfaces.DeviceData;
+
+
+
+namespace CalleVex.UI.Controls.EasyStart.BackupRestore
+{
+    public partial class RestoreFileGuide : UserControl
+    {
+        /// <summary>
+        /// Guide page with no content or behaviour of its own.
+        /// </summary>
+        public RestoreFileGuide()
+        {
+            InitializeComponent();
+        }
+    }
+
+}

@@ -1,0 +1,11 @@
+using System.Windows;
+using System.Windows.Controls;
+using CalleVex.UI.Controls.Style;
+
+namespace CalleVex.UI.Controls
+{
+    /// <summary>
+    /// Idle is 0, so a freshly created value starts as Idle.
+    /// </summary>
+    public enum PatternInputMode { Idle, Busy, Finish }
+}

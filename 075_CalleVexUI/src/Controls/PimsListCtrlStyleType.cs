@@ -1,0 +1,14 @@
+using System.Windows.Controls;
+
+namespace CalleVex.UI.Controls
+{
+    /// <summary>
+    /// None is 0 and the default; Radio is 1 and ButtonList is 2.
+    /// </summary>
+    public enum PimsListCtrlStyleType
+    {
+        None,
+        Radio,
+        ButtonList,
+    }
+}

@@ -1,0 +1,10 @@
+using System.Windows.Controls;
+using FENLEVEL.Utility.AdapterHelper.Interface;
+
+namespace CalleVex.UI.Controls
+{
+    /// <summary>
+    /// SYMBIAN is 0, so an unset value reads as SYMBIAN, not WINDOWSMOBILE.
+    /// </summary>
+    public enum SmartphoneType { SYMBIAN, WINDOWSMOBILE }
+}

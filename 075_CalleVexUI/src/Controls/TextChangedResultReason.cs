@@ -1,0 +1,9 @@
+using System.Windows.Controls;
+
+namespace CalleVex.UI.Controls
+{
+    /// <summary>
+    /// LOSTFOCUS is 0 and the default; ENTER is 1 and ESC is 2.
+    /// </summary>
+    public enum TextChangedResultReason { LOSTFOCUS, ENTER, ESC }
+}

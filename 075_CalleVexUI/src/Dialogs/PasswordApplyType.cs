@@ -1,0 +1,18 @@
+using System.Windows;
+using System.Windows.Controls;
+using CalleVex.Common.Interfaces.DeviceManagement;
+using CalleVex.Exceptions;
+
+
+namespace CalleVex.UI.Dialogs
+{
+    /// <summary>
+    /// Lock is 0, so an unassigned value means Lock.
+    /// </summary>
+    public enum PasswordApplyType
+    {
+        Lock,
+        Modified,
+        Unlock
+    }
+}

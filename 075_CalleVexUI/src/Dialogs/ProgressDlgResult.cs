@@ -1,0 +1,14 @@
+using System.Timers;
+using System.Windows;
+using System.Windows.Controls;
+using CalleVex.CommonControl;
+namespace CalleVex.UI.Dialogs
+{
+    public enum ProgressDlgResult
+    { 
+        /// <summary>
+        /// Cancel is 0, so an unset result reads as Cancel.
+        /// </summary>
+        Cancel, CheckNow, CheckLater
+    }
+}

@@ -1,0 +1,14 @@
+using System.Timers;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using CalleVex.CommonControl;
+
+namespace CalleVex.UI.Dialogs
+{
+    /// <summary>
+    /// Transfer is 0 and therefore the default WorkType.
+    /// </summary>
+    public enum WorkType { Transfer, Loading, Delete }
+
+}

@@ -1,0 +1,14 @@
+namespace CalleVex.UI.Dialogs {
+    public enum ePIMSAppType {
+        /// <summary>
+        /// MessageViewer is pinned to 0; the rest follow as 1 to 6, Memo being 6.
+        /// </summary>
+        MessageViewer = 0,
+        MessageSender,
+        Phonebook,
+        Schedule,
+        MyDiary,
+        Timetable,
+        Memo
+    };
+}

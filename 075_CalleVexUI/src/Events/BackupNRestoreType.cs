@@ -1,0 +1,14 @@
+namespace CalleVex.UI.Events
+{
+    #region using
+
+
+    #endregion using
+
+    /// <summary>
+    /// None is 0, so a default value selects none of Backup, Restore or Firmware.
+    /// </summary>
+    public enum BackupNRestoreType { None, Backup, Restore, Firmware }
+
+
+}

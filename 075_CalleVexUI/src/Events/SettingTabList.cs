@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+using System.Windows;
+
+namespace CalleVex.UI.Events
+{
+    /// <summary>
+    /// General is 0 and the default tab value; Update is last at 4.
+    /// </summary>
+    public enum SettingTabList { General, Background, WidgetManager, ToWeb, Update }
+
+}

@@ -1,0 +1,241 @@
+namespace CalleVex.UI.Events
+{
+    #region using
+
+    using System.Windows;
+
+    using CalleVex.Common;
+    using CalleVex.Common.Interfaces.DeviceManagement;
+    using CalleVex.Device.Devices.PortableMediaDevices;
+    using CalleVex.Interfaces.DeviceManagement;
+
+
+    #endregion using
+
+    /// <summary>
+    /// Values are implicit and count from 0 in declared order, so inserting a member mid-list
+    /// shifts the number of every member after it.
+    /// </summary>
+    public enum WidgetEventName
+    {
+        /// <summary>
+        /// PlayMusic is 0, so a default WidgetEventName reads as PlayMusic.
+        /// </summary>
+        PlayMusic, StopMusic,
+
+        PlayCD,
+
+        PlayVideo,
+
+        ViewPhoto, EditPhoto,
+
+        EditVideo,
+
+        PopupSubFrame,
+
+        PopupWidget, IsWidgetPopup,
+
+        /// <summary>
+        /// Widget_PhoneBook is 10 here but 8 in WidgetEventDestination, so casting between the two
+        /// enums mismatches names.
+        /// </summary>
+        Widget_PhoneBook,
+
+        FirmwareUpdate,
+
+        DeviceProperty,
+
+        /// <summary>
+        /// DeviceBrowser is 13 here but the last member of WidgetEventDestination.
+        /// </summary>
+        DeviceBrowser,
+        DeviceBrowserClose,
+
+        DeviceTransfer,
+        DeviceUploadFile,
+        DeviceFileTransfer,
+
+        DeviceProgressInfo,
+
+        DeviceModeChange,
+
+        DownloadsFile,
+
+        /// <summary>
+        /// PopupContactAddress is 21 here and 10 in WidgetEventDestination; same name, unrelated
+        /// values.
+        /// </summary>
+        PopupContactAddress,
+        PopupContactClose,
+
+        WidgetDockChanged,
+        PhoneBookWidgetkUnSkewed,
+
+        PopupMemoOpen,
+        PopupMemoClose,
+        PopupMemoClosed,
+
+        PopupTaskOpen,
+        PopupTaskClose,
+        PopupTaskClosed,
+
+        CloseCastPopup,
+
+        PopupCalendarOepn,
+        PopupCalendarClose,
+        PopupCalendarClosed,
+
+        CloseCastSettingPopup,
+        AddCastGroupItem,
+
+        PopupTimetableClose,
+        PopupTimetableClosed,
+
+        PopupDDayOpen,
+        PopupDDayClose,
+        PopupDDayClosed,
+
+        PopupSyncSettingOepn,
+        PopupSyncSettingClose,
+        PopupSyncSettingClosed,
+
+        PopupOutlookFolderTreeViewOepn,
+        PopupOutlookFolderTreeViewClose,
+        PopupOutlookFolderTreeViewClosed,
+
+        PopupNewFolderOepn,
+        PopupNewFolderClose,
+        PopupNewFolderClosed,
+
+        PopupBackupRestore,
+
+        RefreshGrid,
+
+        PassTarget,
+
+        DataCast_Unsubscribe,
+
+        PopupTimeSettingClosed,
+
+        DataCast_ClosePostItem,
+
+        PopupMyComputer,
+
+        CloseCDRipProgressWnd,
+
+        CDBurning, AudioCDBurning,
+
+        PopupOnlineShop, AddDuplicateData, AlbumPlay, MultipleAlbumPlay,
+
+        PopupCalendarEventContentsClosed,
+
+        PopupCalendarTimerSettingClosed,
+
+        PopupPhoneBookWidget,
+
+        PhoneBookDataInsert_Message,
+
+        MessageSenderSetData,
+
+        PopupRecoveryPopupPanel,
+
+        Devicedisconnected,
+
+        ToWebFlickrChangeUser,
+        ToWebFlickrAddUser,
+
+        ToWebCheckUser,
+        ToWebFacebookChangeUser,
+
+        DockHasWidget,
+
+        MaintstageCloseAndUpdateStart,
+
+        TimetablePopupClose,
+
+        PopupEasyGuide,
+
+        SetCheckSameitemStart,
+
+        /// <summary>
+        /// Four consecutive values declared on one line; grouping on a line has no effect on
+        /// numbering.
+        /// </summary>
+        PasswordApply, PasswordChange, PhotoSlideShow, ViewPhotoSelected,
+
+        SpecialPageNavigate,
+
+        ContentsMgrToWeb,
+
+        OpenToWebDialog, PhonebookFileOpenMyComputer,
+
+        ActiveKies,
+
+        ViewMessageManagerDraft,
+
+        ChangeMessageItemViewMode,
+
+        RefreshContentsMgr,
+
+        ToWebClosed,
+
+        PopupSimpleBrowser,
+
+        AddFileToContentsManager,
+
+        Control_CTMMonitoringFolder,
+
+        SMAS,
+
+        UnlimitedFile_Login, DeleteGroupItem,
+
+        PopupAlertMessage,
+
+        PhonebookEvent, MyDiaryEvent,
+
+        PopupSettingWidget,
+
+        PopupFirmwareUpdate,
+
+        RefreshDevice,
+
+        StartPBEzStartOutllook, ExecutePBEzOutlook, ClosePBEzStartOutlookPopup,
+
+        StartScheEzStartOutllook, ExecuteScheEzOutlook, CloseScheEzStartOutlookPopup,
+
+        CloseKies, InitDeviceManagement,
+
+        LiveUpdate,
+
+        DisableLeftMenu,
+
+        /// <summary>
+        /// Both names on this line still take consecutive values, like members on separate lines.
+        /// </summary>
+        CalendarDataInsert_Message, ToWebFacebookAddUser,
+        PhonebookSent,
+        CalendarSent,
+        MemoSent,
+        SMSSent,
+        MMSSent,
+        PhotoSent,
+        VideoSent,
+        MusicSent,
+        
+        PopupMDGTransfer,
+        StartPBDtoDTransfer,
+        ClosePBDtoDTransfer,
+
+        StartCalendarDtoDTransfer,
+        CloseCalendarDtoDTransfer,
+
+        CheckPhonebookBnrR,
+        StartPhonebookBnR,
+        EndPhonebookBnR,
+
+        /// <summary>
+        /// Last member, so adding names after it leaves all existing values unchanged.
+        /// </summary>
+        CheckPimsWidgetActive
+    }
+}

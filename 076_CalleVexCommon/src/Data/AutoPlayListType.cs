@@ -1,0 +1,19 @@
+namespace CalleVex.Common.Data
+{
+    using System.Windows;
+    using System.Windows.Controls;
+
+    /// <summary>
+    /// Ordinal values follow declaration order, so inserting a member shifts every later value.
+    /// </summary>
+    public enum AutoPlayListType
+    {
+        Recently_Imported,
+        Recently_Played,
+        Mostly_Played,
+        Recently_Modified,
+        Purchased_Music,
+        Highest_Rated,
+        Ringtone_Files
+    }
+}

@@ -1,0 +1,18 @@
+namespace CalleVex.Common.Data
+{
+    using System.Windows;
+
+    using CalleVex.Common.Interfaces;
+
+    /// <summary>
+    /// NONE is -1 so that no valid calendar type can be mistaken for the unset state.
+    /// </summary>
+    public enum CalendarEnumType
+    {
+        CALENDARTYPE_NONE = -1,
+        CALENDARTYPE_SCHEDULE = 0,
+        CALENDARTYPE_DDAY = 1,
+        CALENDARTYPE_TODO = 2,
+        CALENDARTYPE_ANNIVERSARY = 3
+    }
+}

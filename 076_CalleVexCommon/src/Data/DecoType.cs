@@ -1,0 +1,16 @@
+using System;
+
+namespace CalleVex.Common.Data
+{
+    /// <summary>
+    /// Explicit values keep serialized data stable.
+    /// </summary>
+    [Serializable]
+    public enum DecoType
+    {
+        NONE = 0,
+        TEXT = 1,
+        IMAGE = 2,
+        PICTURE = 3,
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+
+namespace CalleVex.Common.Data
+{
+    /// <summary>
+    /// Explicit values keep serialized diaries stable.
+    /// </summary>
+    [Serializable]
+    public enum DiaryType
+    {
+        Today = 0,      /* 오늘의 일기 */
+        Diary = 1,      /* 일기 */
+        Anylog = 2,     /* 낙서장 */
+        Mission = 3,    /* 미션 */
+    }
+}

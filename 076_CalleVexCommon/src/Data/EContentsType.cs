@@ -1,0 +1,26 @@
+using System.Windows;
+
+using CalleVex.Common.Data;
+
+namespace CalleVex.Common.Data
+{
+    /// <summary>
+    /// Reserved is pinned at 10, which leaves 5 to 9 free so that new members can be added before
+    /// it without moving it.
+    /// </summary>
+    public enum EContentsType
+    {
+        [StringValue("Music")]
+        Music,
+        [StringValue("Video")]
+        Video,
+        [StringValue("Photo")]
+        Photo,
+        [StringValue("Streaming")]
+        Streaming,
+        [StringValue("App")]
+        App,
+        [StringValue("Reserved")]
+        Reserved = 10
+    }
+}

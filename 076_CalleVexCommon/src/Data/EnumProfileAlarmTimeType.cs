@@ -1,0 +1,23 @@
+using System;
+
+namespace CalleVex.Common.Data
+{
+    /// <summary>
+    /// Serialized by ordinal, so the order of members must not change.
+    /// </summary>
+    [Serializable]
+    public enum EnumProfileAlarmTimeType
+    {
+        Boolean,
+
+        ALARM_TIME_TYPE,
+
+        ALARM_TIME_LIST_TYPE,
+
+        ALARM_TIME_LIST_TYPE_B,
+
+        ALARM_TIME_TYPE_B,
+
+        ALARM_TIME_TYPE_COMPOSIT,
+    }
+}

@@ -1,0 +1,14 @@
+namespace CalleVex.Common.Data
+{
+    /// <summary>
+    /// INBOX is 0 and is the default for a zeroed field.
+    /// </summary>
+    public enum FolderType
+    {   // 두페이스 C++ Enum 값에서 보고 수정한 Enum 값
+        INBOX,
+        SENT,
+        DRAFT,
+        OUTBOX,
+        RESERVED
+    }
+}

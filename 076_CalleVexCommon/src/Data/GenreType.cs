@@ -1,0 +1,42 @@
+namespace CalleVex.Common.Data
+{
+    /// <summary>
+    /// Ordinals depend on alphabetical declaration order, so inserting a genre shifts every later
+    /// value.
+    /// </summary>
+    public enum GenreType
+    {
+        AVNTG,
+        BLUES,
+        CAJUN,
+        CELT,
+        CHILD,
+        CLASS,
+        COMDY,
+        CTRY,
+        EASY,
+        ELEC,
+        ENVIR,
+        EXRCS,
+        FOLK,
+        GAY,
+        GSPL,
+        HOLID,
+        JAZZ,
+        LATIN,
+        MARCH,
+        MISC,
+        MST,
+        NUAGE,
+        RnB,
+        RAP,
+        REGG,
+        ROCK,
+        SFX,
+        SPOKN,
+        VIDEO,
+        VOCAL,
+        WOMEN,
+        WORLD
+    }
+}

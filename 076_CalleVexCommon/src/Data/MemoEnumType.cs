@@ -1,0 +1,21 @@
+namespace CalleVex.Common.Data
+{
+    /// <summary>
+    /// The H and B modes correspond to SMSMode Home and Business.
+    /// </summary>
+    public enum MemoEnumType
+    {
+        NORMAL_TEXT_MEMO,               /* 일반 텍스트 메모  */
+        H_MODE_CALLING_TEXT_MEMO,       /* H 모드 통화중 텍스트 메모 */
+        H_MODE_VOICE_MEMO,          /* H 모드 음성 메모 */
+        H_MODE_CALLING_VOICE_MEMO,      /* H 모드 통화중 음성 메모 */
+        H_MODE_CALLIN_REFUSE_VOICE_MEMO,    /* H 모드 수신전화 음성 메모 */
+        B_MODE_CALLING_TEXT_MEMO,       /* B 모드 통화중 텍스트 메모 */
+        B_MODE_VOICE_MEMO,          /* B 모드 음성 메모 */
+        B_MODE_CALLING_VOICE_MEMO,      /* B 모드 통화중 음성 메모 */
+        B_MODE_CALLIN_REFUSE_VOICE_MEMO,    /* B 모드 수신전화 음성 메모 */
+        MEMOTYPE_TEXT,              /* 텍스트 메모 */
+        MEMOTYPE_VOICE,             /* 보이스 메모 */
+        MEMOTYPE_CALLING            /* 메모를 남길 전화번호 */
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+
+namespace CalleVex.Common.Data
+{
+    /// <summary>
+    /// Explicit values keep stored data stable.
+    /// </summary>
+    [Serializable]
+    public enum MemoryType
+    {
+        Internal = 0,
+        External = 1
+    }
+}

@@ -1,0 +1,13 @@
+namespace CalleVex.Common.Data
+{
+    /// <summary>
+    /// None, the default, means no operation has run yet.
+    /// </summary>
+    public enum OperationMode
+    {
+        None,   // 하나도 실행되지 않았을 때
+        Insert,
+        Delete,
+        Update
+    }
+}

@@ -1,0 +1,13 @@
+namespace CalleVex.Common.Data
+{
+    /// <summary>
+    /// NONE is -1, so lower non-negative values mean higher priority.
+    /// </summary>
+    public enum PriorityEnumType
+    {
+        NONE = -1,
+        HIGH = 0,   /* 높은 우선순위 */
+        NORMAL = 1, /* 보통 우선순위 */
+        LOW = 2,    /* 낮은 우선순위 */
+    }
+}

@@ -1,0 +1,13 @@
+namespace CalleVex.Common.Data
+{
+    /// <summary>
+    /// The ordinal follows declaration order.
+    /// </summary>
+    public enum SMSType
+    {
+        SMS,
+        EMS,
+        SOS,
+        DeliveryReport,
+    }
+}

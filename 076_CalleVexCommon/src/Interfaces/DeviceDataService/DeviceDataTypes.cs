@@ -1,0 +1,244 @@
+namespace CalleVex.Common.Interfaces.DeviceDataService
+{
+    using System;
+    using System.Collections.Generic;
+
+    /// <summary>
+    /// SIM is pinned to 3, so the first three members count up from zero to 2 and SIM stays 3 even
+    /// if a member is inserted before it.
+    /// </summary>
+    public enum StorageLocationType
+    {
+        None,
+        Local,
+        Phone,
+        SIM = 3
+    }
+
+    public enum SIMType
+    {
+        None,
+        SIM,
+        SIM2,
+        USIM
+    }
+
+    public enum TargetVolume
+    {
+        System,
+        Internal,
+        External,
+        Osp
+    }
+
+    public enum ServiceResponseType
+    {
+        None,
+        Save,
+        DontSave,
+        Cancel
+    }
+
+    public enum ServiceState
+    {
+        None,
+        Ready,
+        Loading,
+        Locked,
+        Loaded,
+        Saving,
+        Saved,
+        Closing,
+        Closed,
+        Failed,
+        NotSupport
+    }
+
+    /// <summary>
+    /// Values are matched by position, so adding a member anywhere but the end shifts every later
+    /// value.
+    /// </summary>
+    public enum SerivceErrorReason
+    {
+        None,
+        User,
+        Successed,
+        LoadingFailed,
+        InvalidContent,
+        NotFound,
+        InvalidAccount,
+        MemoryFull,
+        WMSavingError,
+        Fatal_DBFileIsExist,
+        Disconnected,
+        Timeout,
+        Device,
+        Unknown
+    }
+
+    public enum WidgetListViewStyle
+    {
+        None,
+        NormalView,
+        GroupView,
+        CardView
+    }
+
+    public enum SaveFailReason
+    {
+        None,
+        Success,        // 성공
+        NoPermissionFile,  // 파일 권한 없음
+        NoPermissionFolder,    // 폴더 권한 없음
+        Impossible
+    }
+
+    public enum SYNC_RESOLVE_TYPE
+    {
+        /// <summary>
+        /// Values are fixed explicitly from 0 to 3, so reordering the members does not change what
+        /// each one is worth.
+        /// </summary>
+        SYNC_RESOLVE_PROMPT = 0x00,
+        SYNC_RESOLVE_CONFLICT = 0x01,
+        SYNC_RESOLVE_REPLACE = 0x02,
+        SYNC_RESOLVE_MAINTAIN = 0x03, 
+    }
+
+    public enum SYNC_STATE
+    {
+        /// <summary>
+        /// SYNC_STATE_END is the zero value, so a SYNC_STATE field left at its default reads as
+        /// ended rather than as not yet started.
+        /// </summary>
+        SYNC_STATE_END, 
+        SYNC_STATE_PREPARING,
+        SYNC_STATE_RECEIVING,
+        SYNC_STATE_RECEIVING_BLOCKED, 
+        SYNC_STATE_SENDING,
+        SYNC_STATE_SENDING_BLOCKED,
+        SYNC_STATE_PREPARED,
+        SYNC_STATE_SENDLOG_CHECKED,
+        SYNC_STATE_RECEIVELOG_CHECK_BLOCKED, 
+        SYNC_STATE_RECEIVELOG_CHECKED
+    }
+
+    //sync state
+    public struct SYNC_RESULT
+    {
+        /// <summary>
+        /// Every field in this struct is eight bytes wide, so a freshly defaulted result has all
+        /// flags at zero and both enum fields at their first member.
+        /// </summary>
+        public ulong actionID;
+        public SYNC_CHANGELOG_TYPE cltype; //action type (ADD, REPLACE, DELETE) 
+        public SYNC_TABLES dataType;  //data type (PHONEBOOK, SCHEDULE, TASK etc)
+        /// <summary>
+        /// Zero means not set and any other value means set, so test it against zero rather than
+        /// against one.
+        /// </summary>
+        public Int64 isBlocked; //blocking flag
+        public Int64 isSending; //sync result element flag
+        public ulong leftCount;            //AHSYNC_CHANGELOG holding remain count.
+        public ulong luid;           //luid after action is completed
+        public ulong tempLUID;           //temporary luid after action is completed
+    };    
+    
+    public enum SYNC_TABLES
+    {
+        SYNCTB_PHONEBOOK,
+        SYNCTB_PHONEBOOK_SIM,
+        SYNCTB_PHONEBOOK_USIM,
+        SYNCTB_GROUP,
+        SYNCTB_GROUP_JOIN,
+        SYNCTB_SCHEDULE,
+        SYNCTB_ANNIVERSARY,
+        SYNCTB_DDAY,
+        SYNCTB_TASK,
+        SYNCTB_MEMO,
+        SYNCTB_SMS,
+        SYNCTB_MMS,
+        SYNCTB_EMAIL,
+        SYNCTB_FILE_INFO,
+        SYNCTB_FOLDER,
+        SYNCTB_FILE,
+        SYNCTB_FILE_TYPE,
+        /// <summary>
+        /// SYNCTB_MAX sits in the middle of the list, so the two diary tables after it are numbered
+        /// above it; a loop that stops at SYNCTB_MAX skips them.
+        /// </summary>
+        SYNCTB_MAX,
+        SYNCTB_MYDIARY_ANYLOG,
+        SYNCTB_MYDIARY_DIARY
+    }
+
+    public enum SYNC_DATASTORE
+    {
+        SYNC_DS_PHONEBOOK,
+        SYNC_DS_CALENDAR,
+        SYNC_DS_TASK,
+        SYNC_DS_MEMO,
+        SYNC_DS_MESSAGE,
+        SYNC_DS_FILE,
+        SYNC_DS_DDAY,
+        SYNC_DS_MMS,
+        /// <summary>
+        /// SYNC_DS_MAX is not the last member; the two diary stores come after it and fall outside
+        /// any range bounded by it.
+        /// </summary>
+        SYNC_DS_MAX,
+        SYNC_DS_MYDIARY_ANYLOG,
+        SUNC_DS_MYDIARY_DIARY,
+
+    };
+
+    public enum SYNC_CHANGELOG_TYPE
+    {
+        SYNC_CHANGELOG_NONE,
+        SYNC_CHANGELOG_CONFLICT,
+        SYNC_CHANGELOG_ADD,
+        SYNC_CHANGELOG_DELETE,
+        SYNC_CHANGELOG_REPLACE,
+        SYNC_CHANGELOG_MOVE,
+        SYNC_CHANGELOG_MERGE,
+        SYNC_CHANGELOG_ESTIMATION
+    };
+
+    public enum SYNC_SETTING {
+        SYNC_SETTING_NOSYNC,
+        SYNC_SETTING_TWOWAY,
+        SYNC_SETTING_ONEWAY_TO,
+        SYNC_SETTING_ONEWAY_FROM
+    };
+
+    public enum SYNC_TARGET_TYPE
+    {
+        SYNC_TARGET_PHONE,
+        SYNC_TARGET_OUTLOOK
+    }
+
+    // 폰과 PC Sync 시 진행 상태 정보 확인용, 기존 SyncState와는 차이가 있음 
+    public enum SYNC_PROGRESS_STATE
+    {
+        PROGRESS_STATE_INIT,
+        PROGRESS_STATE_PREPARING,
+        PROGRESS_STATE_CONNECTING,
+        PROGRESS_STATE_RECEIVING,
+        PROGRESS_STATE_SENDING,
+        PROGRESS_STATE_CLOSING,
+        PROGRESS_STATE_END,
+        PROGRESS_STATE_CANCEL,
+        PROGRESS_STAE_MAX
+    };
+
+    public delegate void SyncProgressHandler(List<SYNC_REPORT> syncReport);
+
+    public enum TwoPhoneModeType
+    {
+        None,
+        Home,
+        Business
+    }
+
+    public delegate void UnInstallCompleted(IAStoreEx astore, bool result);
+}

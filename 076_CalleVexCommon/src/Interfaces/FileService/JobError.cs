@@ -1,0 +1,30 @@
+namespace CalleVex.Common.Interfaces.FileService
+{
+    /// <summary>
+    /// 응용프로그램 작업상태
+    /// .NET BackgroundWorker
+    /// .PC Studio DefaultError
+    /// DIRECTORY_NOT_EMPTY 처리 목록화
+    /// </summary>
+    public enum JobError
+    {
+        /// <summary>
+        /// None is the zero value, separate from Success, so a job whose Error has not been set
+        /// does not read as successful.
+        /// </summary>
+        None,
+        Success,
+        Fail,
+        /// <summary>
+        /// Busy is returned while another operation is in progress.
+        /// </summary>
+        Busy,           // 다른 Operate 진행 
+        NotSupported,
+        Unexpected,
+        DeviceDisconnected, //Run Down
+        NotEnoughDisk,
+        Protected,
+        PathNotFound,
+        NotJoinDosirak //로우데이터 다운로드
+    }
+}

@@ -1,0 +1,48 @@
+using System.Windows;
+using System.Windows.Forms;
+
+namespace CalleVex.Common.Util.CSVUtil
+{
+    public enum CSVMode
+    {
+        Import,
+        Export
+    } ;
+
+    public enum SourceType
+    {
+        Unknown,
+        MS,
+        NPS,
+        PCLink,
+        PMP,
+        PMP_NoGrp,
+        SPS,
+        Nokia,
+        LG
+    } ;
+
+    public enum DelimiterType
+    {
+        /// <summary>
+        /// Comma is 0, so an uninitialized DelimiterType means Comma.
+        /// </summary>
+        Comma = 0,
+        Tab = 1
+    } ;
+
+    public enum ExportFormat
+    {
+        /// <summary>
+        /// Numbering starts at 1, so default(ExportFormat) is 0 and matches no named member.
+        /// </summary>
+        CSV = 1,
+        Excel = 2,
+    };
+
+    public enum ImportExportMode
+    {
+        CSV,
+        VCARD
+    };
+}

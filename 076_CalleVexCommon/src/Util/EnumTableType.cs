@@ -1,0 +1,10 @@
+namespace CalleVex.Common.Util
+{
+    public enum EnumTableType
+    {
+        /// <summary>
+        /// None is 0, so an unset field of this type reads as None.
+        /// </summary>
+        None, Calendar, Memo, Message, PhoneBook, Timetable
+    };
+}

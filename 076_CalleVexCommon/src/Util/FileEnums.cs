@@ -1,0 +1,16 @@
+namespace CalleVex.Common.Util
+{
+    public enum PIMSType
+    {
+        /// <summary>
+        /// Only PIMS_MEMO is numbered. Inserting a member shifts the value of every member after
+        /// it.
+        /// </summary>
+        PIMS_MEMO=0,PIMS_SCHEDULER, PIMS_TODO, PIMS_DDAY, PIMS_TIMETABLE,PIMS_TIMETABLE_INFO,PIMS_MEMORIAL
+    }
+
+    public enum ZipType
+    {
+        non = 0, GZip = 1
+    }
+}

@@ -1,0 +1,16 @@
+namespace CalleVex.Common.Util
+{
+    public enum LOG_LEVEL
+    {
+        DEBUG,
+        INFO,
+        WARN,
+        ERROR,
+        FATAL,
+        /// <summary>
+        /// MAX is 5, the count of the levels above it. It serves as a bound, not as a level to log
+        /// at.
+        /// </summary>
+        MAX
+    } ;
+}

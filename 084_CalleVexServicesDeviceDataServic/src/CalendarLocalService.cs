@@ -1,0 +1,1897 @@
+using CalleVex.Common;
+using CalleVex.Common.Data;
+using CalleVex.Common.Interfaces.DeviceDataService;
+using CalleVex.Common.Interfaces.DeviceManagement;
+using CalleVex.Common.Resources;
+using CalleVex.Common.Util;
+using CalleVex.Services.DeviceDataServiceImpl.Calendar;
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Security.AccessControl;
+using System.Threading;
+using System.Xml.Serialization;
+
+namespace CalleVex.Services.DeviceDataServiceImpl
+{
+	public class CalendarLocalService : PimsLocalServiceBase
+	{
+		private const string _rgbKey = "<encryption-key>";
+
+		private const string _rgbIV = "<encryption-iv>";
+
+		private CalendarItems _data;
+
+		private string _guestDBPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\Quavilor\\Kies\\Guest.dat";
+
+		private string _currentDBVersion = "Version:1.15;";
+
+		private string _superKey = "<super-key>";
+
+		public CalendarLocalService(string filePath, string modelName, OnStateChanged stateChanged)
+			: base(filePath, modelName, stateChanged)
+		{
+		}
+
+		public CalendarLocalService(string filePath, string modelName, OnStateChanged stateChanged, string password)
+			: this(filePath, modelName, stateChanged)
+		{
+			base.InputPassword = password;
+			this._data = new CalendarItems();
+		}
+
+		public override object GetItems()
+		{
+			return this._data;
+		}
+
+		public override void RequestLoadData()
+		{
+			if (base.State == ServiceState.Loading || base.State == ServiceState.Saving)
+			{
+				Trace.Assert(condition: false, "Exceptional case");
+				return;
+			}
+			Thread thread = new Thread(LoadFileThread);
+			thread.IsBackground = true;
+			base._autoResetEvent.Reset();
+			thread.Start();
+			base.State = ServiceState.Loading;
+		}
+
+		private void LoadFileThread()
+		{
+			_data.Items.Clear();
+			if (base.State != ServiceState.Loading)
+			{
+				_autoResetEvent.WaitOne(new TimeSpan(0, 0, 10));
+			}
+			FileInfo fileInfo = new FileInfo(base._filePath);
+			ServiceState serviceState = default(ServiceState);
+			try
+			{
+				SaveButtonActive = false;
+				if (fileInfo.Extension.ToLower() == ".ssc")
+				{
+					SaveButtonActive = true;
+					serviceState = LoadSSCThread();
+				}
+				else if (fileInfo.Extension.ToLower() == ".nsf")
+				{
+					LoadNPSFileThread(CalendarEnumType.Appointment);
+				}
+				else if (fileInfo.Extension.ToLower() == ".ntf")
+				{
+					LoadNPSFileThread(CalendarEnumType.Task);
+				}
+				else if (fileInfo.Extension.ToLower() == ".naf")
+				{
+					LoadNPSFileThread(CalendarEnumType.DDay);
+				}
+				else
+				{
+					if (!(fileInfo.Extension.ToLower() == ".dif"))
+					{
+						throw new InvalidDataException();
+					}
+					LoadDIFThread();
+				}
+				if (serviceState != 0)
+				{
+					base.State = serviceState;
+				}
+				else
+				{
+					base.State = ServiceState.Loaded;
+				}
+			}
+			catch
+			{
+				base.State = ServiceState.Failed;
+			}
+		}
+
+		public override SaveFailReason RequestSaveData(object obj)
+		{
+			if (base.State == ServiceState.Loading || base.State == ServiceState.Saving)
+			{
+				Trace.Assert(condition: false, "Exceptional case");
+				return default(SaveFailReason);
+			}
+			DirectoryInfo directoryInfo = new DirectoryInfo(base._filePath);
+			if (Directory.Exists(base._filePath) || File.Exists(base._filePath))
+			{
+				DirectorySecurity accessControl = directoryInfo.GetAccessControl();
+				if (accessControl.AreAccessRulesProtected)
+				{
+					return SaveFailReason.SeucrityCommitFail;
+				}
+				FileInfo fileInfo = new FileInfo(base._filePath);
+				if (fileInfo.IsReadOnly)
+				{
+					return SaveFailReason.ReadonlyCommitFail;
+				}
+			}
+			else
+			{
+				FileInfo fileInfo2 = new FileInfo(base._filePath);
+				if (fileInfo2.Directory.Attributes == FileAttributes.ReadOnly)
+				{
+					return SaveFailReason.ReadonlyCommitFail;
+				}
+				directoryInfo = new DirectoryInfo(fileInfo2.Directory.FullName);
+				DirectorySecurity accessControl2 = directoryInfo.GetAccessControl();
+				if (accessControl2.AreAccessRulesProtected)
+				{
+					return SaveFailReason.SeucrityCommitFail;
+				}
+			}
+			_data = (obj as CalendarItems).Clone() as CalendarItems;
+			Thread thread = new Thread(SaveFileThread);
+			thread.IsBackground = true;
+			_autoResetEvent.Reset();
+			thread.Start();
+			base.State = ServiceState.Saving;
+			return SaveFailReason.OK;
+		}
+
+		private ServiceState LoadSSCThread()
+		{
+			StreamCrypto streamCrypto = null;
+			try
+			{
+				streamCrypto = new StreamCrypto(base._filePath);
+				streamCrypto.Initialize();
+				HeaderData headerData = streamCrypto.GetHeaderData();
+				XmlSerializer xmlSerializer = new XmlSerializer(typeof(CalendarItems));
+				CalendarItems calendarItems = (CalendarItems)xmlSerializer.Deserialize(streamCrypto.LoadStream());
+				IDeviceProfile deviceProfileFromFile = GetDeviceProfileFromFile(calendarItems.GetProfileContent());
+				_data.Items.Clear();
+				_data.ModelName = calendarItems.ModelName;
+				if (headerData.version == _currentDBVersion)
+				{
+					if (!string.IsNullOrEmpty(headerData.password) && (base.InputPassword == null || base.InputPassword != headerData.password))
+					{
+						ServiceEventArgs serviceEventArgs = new ServiceEventArgs();
+						serviceEventArgs.Password = headerData.password;
+						base._eventArgs = serviceEventArgs;
+						return ServiceState.RequestPassword;
+					}
+					_data.SerialNumber = calendarItems.SerialNumber;
+					_data.CodePage = calendarItems.CodePage;
+					_data.EventDiscMaxBytes = calendarItems.EventDiscMaxBytes;
+					_data.DDayDiscMaxBytes = calendarItems.DDayDiscMaxBytes;
+					_data.TodoDiscMaxBytes = calendarItems.TodoDiscMaxBytes;
+					_data.IsSupportEvent = calendarItems.IsSupportEvent;
+					_data.IsSupportTask = calendarItems.IsSupportTask;
+					_data.IsSupportDDay = calendarItems.IsSupportDDay;
+					_data.IsSupportLunar = calendarItems.IsSupportLunar;
+					_data.IsSuperSet = calendarItems.IsSuperSet;
+					_data.IsSupportMultiAccount = calendarItems.IsSupportMultiAccount;
+					_data.Platform = calendarItems.Platform;
+					_data.ProfileContent = calendarItems.ProfileContent;
+					if (deviceProfileFromFile == null)
+					{
+						if (_data.IsSuperSet)
+						{
+							DefaultSupportSetting();
+						}
+						else
+						{
+							_data.SupportDataFields = calendarItems.SupportDataFields;
+							_data.SupportTodoType = calendarItems.SupportTodoType;
+							_data.SupportDDayType = calendarItems.SupportDDayType;
+						}
+					}
+					else
+					{
+						GetProfileFromFile(deviceProfileFromFile);
+					}
+				}
+				else
+				{
+					_data.IsSuperSet = true;
+					DefaultSupportSetting();
+				}
+				calendarItems.ClearFlags();
+				foreach (CalendarItem item in calendarItems.Items)
+				{
+					_data.AddItem(item);
+				}
+				_data.IsSynced = calendarItems.IsSynced;
+				streamCrypto.Close();
+			}
+			catch (Exception ex)
+			{
+				streamCrypto.Close();
+				Trace.WriteLine(ex.StackTrace);
+				return ServiceState.Failed;
+			}
+			return ServiceState.Loaded;
+		}
+
+		private ServiceState LoadNPSFileThread(CalendarEnumType type)
+		{
+			try
+			{
+				CalendarDBHandler calendarDBHandler = new CalendarDBHandler(null, true);
+				string sourceFileName = _filePath;
+				calendarDBHandler.OpenDB(sourceFileName);
+				string text = "Calendar";
+				string text2 = "CALENDAR_EVENT";
+				switch (type)
+				{
+				case CalendarEnumType.Appointment:
+					text = "Calendar";
+					text2 = "CALENDAR_EVENT";
+					break;
+				case CalendarEnumType.Task:
+					text = "TASK";
+					text2 = "TASK";
+					break;
+				case CalendarEnumType.DDay:
+					text = "Dday";
+					text2 = "DDAY";
+					break;
+				default:
+					return ServiceState.Failed;
+				}
+				CalendarItems value = calendarDBHandler.readCalendarDataFromTable(text, text2) as CalendarItems;
+				if (value != null)
+				{
+					foreach (CalendarItem item in value.Items)
+					{
+						_data.AddItem(item);
+					}
+				}
+				calendarDBHandler.CloseDB();
+				_data.IsSuperSet = true;
+				DefaultSupportSetting();
+				if (value == null)
+				{
+					return ServiceState.Failed;
+				}
+				return ServiceState.Loaded;
+			}
+			catch (Exception ex)
+			{
+				ExecptionLog(ex.Message, ex.StackTrace);
+				return ServiceState.Failed;
+			}
+		}
+
+		private void LoadDIFThread()
+		{
+			ImportPrePIMSData importPrePIMSData = new ImportPrePIMSData(base._filePath);
+			List<object> list = new List<object>();
+			importPrePIMSData.LoadPMPFile(PIMSType.Event, list);
+			importPrePIMSData.LoadPMPFile(PIMSType.Task, list);
+			foreach (CalendarItem item in list)
+			{
+				_data.AddItem(item);
+			}
+			_data.IsSuperSet = true;
+			DefaultSupportSetting();
+		}
+
+		private void DefaultSupportSetting()
+		{
+			if (_data != null)
+			{
+				_data.IsSupportEvent = true;
+				_data.IsSupportTask = true;
+				_data.IsSupportDDay = true;
+				_data.IsSupportLunar = true;
+				SupportType supportType = new SupportType();
+				supportType.StartDate = true;
+				supportType.StartTime = true;
+				supportType.EndDate = true;
+				supportType.EndTime = true;
+				supportType.Category = false;
+				supportType.Subject = true;
+				supportType.SubjectMaxBytes = 0;
+				supportType.Location = true;
+				supportType.LocationMaxBytes = 0;
+				supportType.Content = true;
+				supportType.ContentMaxBytes = 0;
+				supportType.Status = false;
+				supportType.Sensitivity = false;
+				supportType.Alarm = true;
+				supportType.AlarmValue = false;
+				supportType.IsSupportIconType = true;
+				supportType.Status = true;
+				supportType.Sensitivity = true;
+				supportType.IsSupportCalendarIcon = true;
+				supportType.IsSupportRedexclamationmark = true;
+				supportType.IsSupportGreenexclamationmark = true;
+				supportType.IsSupportBlueexclamationmark = true;
+				supportType.IsSupportBouquet = true;
+				supportType.IsSupportCar = true;
+				supportType.IsSupportHeart = true;
+				supportType.IsSupportBeer = true;
+				supportType.IsSupportStart = true;
+				supportType.IsSupportBook = true;
+				supportType.IsSupportYellowflower = true;
+				supportType.IsSupportMilk = true;
+				supportType.IsSupportbirthdaycake = true;
+				supportType.IsSupportPresentbox = true;
+				supportType.IsSupportRedbouquet = true;
+				supportType.IsSupportCocktail = true;
+				supportType.IsSupportRabbit = true;
+				supportType.IsSupportMonkey = true;
+				supportType.IsSupportBeerbottle = true;
+				supportType.IsSupportJoystick = true;
+				DetailInfoData detailInfoData = new DetailInfoData();
+				detailInfoData.Name = "Free";
+				detailInfoData.DisplayName = Res.SCH_Status_Free;
+				supportType.StatusArray.Add(detailInfoData);
+				DetailInfoData detailInfoData2 = new DetailInfoData();
+				detailInfoData2.Name = "Tentative";
+				detailInfoData2.DisplayName = Res.SCH_Status_Tentative;
+				supportType.StatusArray.Add(detailInfoData2);
+				DetailInfoData detailInfoData3 = new DetailInfoData();
+				detailInfoData3.Name = "Busy";
+				detailInfoData3.DisplayName = Res.SCH_Status_Busy;
+				supportType.StatusArray.Add(detailInfoData3);
+				DetailInfoData detailInfoData4 = new DetailInfoData();
+				detailInfoData4.Name = "OutofOffice";
+				detailInfoData4.DisplayName = Res.SCH_Status_OutOfOffice;
+				supportType.StatusArray.Add(detailInfoData4);
+				DetailInfoData detailInfoData5 = new DetailInfoData();
+				detailInfoData5.Name = "None";
+				detailInfoData5.DisplayName = Res.SCH_MainWnd_None;
+				DetailInfoData detailInfoData6 = new DetailInfoData();
+				detailInfoData6.Name = "Normal";
+				detailInfoData6.DisplayName = Res.SCH_Todo_Normal;
+				DetailInfoData detailInfoData7 = new DetailInfoData();
+				detailInfoData7.Name = "Personal";
+				detailInfoData7.DisplayName = Res.SCH_Todo_Personal;
+				DetailInfoData detailInfoData8 = new DetailInfoData();
+				detailInfoData8.Name = "Private";
+				detailInfoData8.DisplayName = Res.SCH_Todo_Private;
+				DetailInfoData detailInfoData9 = new DetailInfoData();
+				detailInfoData9.Name = "Confidential";
+				detailInfoData9.DisplayName = Res.SCH_Todo_Contidential;
+				supportType.SensitivityArray.Add(detailInfoData5);
+				supportType.SensitivityArray.Add(detailInfoData6);
+				supportType.SensitivityArray.Add(detailInfoData7);
+				supportType.SensitivityArray.Add(detailInfoData8);
+				supportType.SensitivityArray.Add(detailInfoData9);
+				supportType.ProfileAlarmTimeType = EnumProfileAlarmTimeType.OnBefore;
+				List<AlarmInfoData> list = new List<AlarmInfoData>();
+				list.Add(ReturnAlarmInfoData(booleanType: false, "0", Res.SCH_MainWnd_None, "None", "None"));
+				list.Add(ReturnAlarmInfoData(booleanType: false, "1", Res.SCH_Recurrence_AtTheDay, "0", "OnTime"));
+				list.Add(ReturnAlarmInfoData(booleanType: false, "2", "1 " + Res.SCH_DetailWindow_Day + " " + Res.SCH_Before, "1", "Day"));
+				list.Add(ReturnAlarmInfoData(booleanType: false, "3", "3 " + Res.SCH_DetailWindow_Day + " " + Res.SCH_Before, "3", "Day"));
+				list.Add(ReturnAlarmInfoData(booleanType: false, "4", "7 " + Res.SCH_DetailWindow_Day + " " + Res.SCH_Before, "7", "Day"));
+				supportType.AlarmInfoDatas = list;
+				supportType.ProfileAlarmSupportDate = EnumProfileAlarmSupportDate.BothAll;
+				supportType.Recurrence = true;
+				supportType.RecurrenceIsPattern = true;
+				List<string> list2 = new List<string>();
+				list2.Add(Res.SCH_MainWnd_Repeat_Off);
+				list2.Add(Res.SCH_MainWnd_Repeat_EveryDay);
+				list2.Add(Res.SCH_MainWnd_Repeat_EveryWeek);
+				list2.Add(Res.SCH_MainWnd_Repeat_EveryTwoWeeks);
+				list2.Add(Res.SCH_MainWnd_Repeat_EveryMonth);
+				list2.Add(Res.SCH_EveryHundred);
+				list2.Add(Res.SCH_MainWnd_Repeat_EveryYear);
+				list2.Add(Res.SCH_PatternEdit);
+				supportType.RecurrenceTypesArray = list2;
+				RepeatSupportType repeatSupportType = new RepeatSupportType();
+				repeatSupportType.RecurrenceExpiryDate = true;
+				repeatSupportType.RecurrenceNoEndDate = true;
+				foreach (string item in list2)
+				{
+					supportType.repeatInfoDictionary.Add(item, repeatSupportType);
+				}
+				_data.CodePage = 1200;
+				_data.EventDiscMaxBytes = 0;
+				_data.TodoDiscMaxBytes = 0;
+				_data.DDayDiscMaxBytes = 0;
+				_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Scheduler, ScheduleEnumType.Schedule, supportType));
+				_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Work, ScheduleEnumType.Business, supportType));
+				_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Appointment, ScheduleEnumType.Appointment, supportType));
+				_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Important, ScheduleEnumType.Important, supportType));
+				_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Individual, ScheduleEnumType.Personal, supportType));
+				_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Habit, ScheduleEnumType.Lesson, supportType));
+				_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Scheduler, ScheduleEnumType.Schedule, supportType));
+				_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Anniversary, ScheduleEnumType.Anniversary, supportType));
+				_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Holiday, ScheduleEnumType.Holiday, supportType));
+				_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Special, ScheduleEnumType.SpecialOccasion, supportType));
+				_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Other, ScheduleEnumType.Miscellaneous, supportType));
+				_data.SupportTodoType.StartDate = true;
+				_data.SupportTodoType.StartTime = true;
+				_data.SupportTodoType.EndDate = true;
+				_data.SupportTodoType.EndTime = true;
+				_data.SupportTodoType.Category = false;
+				_data.SupportTodoType.Title = true;
+				_data.SupportTodoType.TitleMaxBytes = 0;
+				_data.SupportTodoType.Content = true;
+				_data.SupportTodoType.ContentMaxBytes = 0;
+				_data.SupportTodoType.Priority = true;
+				_data.SupportTodoType.ProrityArray.Add(Res.SCH_MainWnd_Priority_High);
+				_data.SupportTodoType.ProrityArray.Add(Res.VEW_QUALITY_MIDDLE);
+				_data.SupportTodoType.ProrityArray.Add(Res.SCH_MainWnd_Priority_Low);
+				_data.SupportTodoType.Sensitivity = true;
+				_data.SupportTodoType.SensitivityArray.Add(detailInfoData5);
+				_data.SupportTodoType.SensitivityArray.Add(detailInfoData6);
+				_data.SupportTodoType.SensitivityArray.Add(detailInfoData7);
+				_data.SupportTodoType.SensitivityArray.Add(detailInfoData8);
+				_data.SupportTodoType.SensitivityArray.Add(detailInfoData9);
+				_data.SupportTodoType.Alarm = true;
+				_data.SupportTodoType.AlarmValue = false;
+				_data.SupportTodoType.ProfileAlarmTimeType = EnumProfileAlarmTimeType.OnBefore;
+				_data.SupportTodoType.AlarmInfoDatas = list;
+				_data.SupportTodoType.ProfileAlarmSupportDate = EnumProfileAlarmSupportDate.BothAll;
+				_data.SupportTodoType.Recurrence = true;
+				_data.SupportTodoType.RecurrenceTypesArray = list2;
+				foreach (string item2 in list2)
+				{
+					_data.SupportTodoType.repeatInfoDictionary.Add(item2, repeatSupportType);
+				}
+				_data.SupportDDayType.Content = true;
+				_data.SupportDDayType.ContentMaxBytes = 0;
+				_data.SupportDDayType.BeginDate = true;
+				_data.SupportDDayType.EndDate = true;
+				_data.SupportDDayType.Alarm = true;
+				_data.SupportDDayType.ProfileAlarmTimeType = EnumProfileAlarmTimeType.BeforeOnTime;
+				_data.SupportDDayType.AlarmInfoDatas = list;
+				_data.SupportDDayType.ProfileAlarmSupportDate = EnumProfileAlarmSupportDate.BothAll;
+			}
+		}
+
+		private AlarmInfoData ReturnAlarmInfoData(bool booleanType, string name, string displayName, string value, string type)
+		{
+			AlarmInfoData alarmInfoData = new AlarmInfoData();
+			alarmInfoData.IsBooleanType = booleanType;
+			alarmInfoData.Name = name;
+			alarmInfoData.DisplayName = displayName;
+			alarmInfoData.Value = value;
+			alarmInfoData.Type = type;
+			return alarmInfoData;
+		}
+
+		private void SaveFileThread()
+		{
+			if (base.State != ServiceState.Saving)
+			{
+				_autoResetEvent.WaitOne(new TimeSpan(0, 0, 10));
+			}
+			FileInfo fileInfo = new FileInfo(base._filePath);
+			try
+			{
+				if (fileInfo.Extension.ToLower() == ".ssc")
+				{
+					SaveButtonActive = true;
+					SaveSSCFile();
+				}
+				base.State = ServiceState.Saved;
+			}
+			catch
+			{
+				ServiceEventArgs serviceEventArgs = new ServiceEventArgs();
+				serviceEventArgs.err = SerivceErrorReason.FILE_NOTFOUND;
+				base._eventArgs = serviceEventArgs;
+				serviceEventArgs.PrevState = base.State;
+				base.State = ServiceState.Failed;
+			}
+		}
+
+		public string GetFileNameWithExt(string filename)
+		{
+			if (filename == null || filename == "")
+			{
+				return "";
+			}
+			char[] separator = new char[1]
+			{
+				'\\'
+			};
+			string[] array = filename.Split(separator, StringSplitOptions.RemoveEmptyEntries);
+			string result = "";
+			if (array.Length > 0)
+			{
+				result = array[array.Length - 1];
+			}
+			return result;
+		}
+
+		private void SaveSSCFile()
+		{
+			MemoryStream memoryStream = new MemoryStream();
+			foreach (CalendarItem item in _data.Items)
+			{
+				item.IsSaved = true;
+			}
+			_data.Name = GetFileNameWithExt(_filePath);
+			XmlSerializer xmlSerializer = new XmlSerializer(typeof(CalendarItems));
+			xmlSerializer.Serialize(memoryStream, _data);
+			StreamCrypto streamCrypto = new StreamCrypto(_filePath);
+			HeaderData headerData = new HeaderData(_currentDBVersion, base.InputPassword, _superKey, null);
+			new FileInfo(_filePath);
+			if (!streamCrypto.SaveToFileStream(headerData, memoryStream))
+			{
+				streamCrypto.Close();
+				memoryStream.Close();
+				throw new InvalidDataException();
+			}
+			streamCrypto.Close();
+			memoryStream.Close();
+		}
+
+		public static string GetDeviceProfileFilePath(string modelName)
+		{
+			return GetDeviceProfileFilePath(modelName, doCheckExist: true);
+		}
+
+		public static string GetDeviceProfileFilePath(string modelName, bool doCheckExist)
+		{
+			if (modelName == null || modelName.Length == 0)
+			{
+				return "";
+			}
+			string result = null;
+			string text = modelName;
+			string text2 = PROFILECATEGORY_DEVICE.PROFILECATEGORY_DEVICE_CALENDAR.ToString();
+			text = GetValidModelName(modelName);
+			string text3 = "";
+			string folderPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
+			string text4 = folderPath + "\\Quavilor\\DeviceProfile\\Cache\\";
+			text4 += text;
+			text3 = text4;
+			text4 += "\\";
+			text4 += text2;
+			text4 += ".xml";
+			if (File.Exists(text4) || !doCheckExist)
+			{
+				if (!Directory.Exists(text3))
+				{
+					text4 = text4.Replace("Cache\\", "Static\\");
+				}
+				return text4;
+			}
+			text4 = text4.Replace("Cache\\", "Static\\");
+			if (File.Exists(text4))
+			{
+				result = text4;
+			}
+			return result;
+		}
+
+		private static string GetValidModelName(string inputPath)
+		{
+			string text = inputPath;
+			text = text.Replace("()", "");
+			text = text.Replace("(SIM)", "");
+			text = text.Replace("(SIM1)", "");
+			text = text.Replace("(SIM2)", "");
+			return text;
+		}
+
+		public static IDeviceProfile GetDeviceProfileFromFile(string filePath)
+		{
+			if (!File.Exists(filePath))
+			{
+				return null;
+			}
+			IDeviceProfile result = null;
+			IDeviceManagement deviceManagement = ServiceManager.Resolve<IDeviceManagement>();
+			deviceManagement.GetDeviceProfile(-1, filePath, out result);
+			return result;
+		}
+
+		public void GetProfileFromFile(IDeviceProfile profile)
+		{
+			try
+			{
+				if (profile != null)
+				{
+					DataFieldInfo fieldInfo = profile.GetFieldInfo(589824);
+					if (fieldInfo != null)
+					{
+						_data.EventMaxCount = ((!int.TryParse(fieldInfo.value, out int result)) ? new int() : result);
+					}
+					fieldInfo = profile.GetFieldInfo(589914);
+					if (fieldInfo != null)
+					{
+						_data.IsSupportLunar = (fieldInfo.value.ToUpper() == "TRUE");
+					}
+					else
+					{
+						_data.IsSupportLunar = false;
+					}
+					fieldInfo = profile.GetFieldInfo(589915);
+					if (fieldInfo != null)
+					{
+						_data.IsSupportDynamicEndDate = (fieldInfo.value.ToUpper() == "TRUE");
+					}
+					else
+					{
+						_data.IsSupportDynamicEndDate = false;
+					}
+					fieldInfo = profile.GetFieldInfo(589922);
+					_data.IsSupportMultiAccount = (fieldInfo != null);
+					for (int num = _data.SupportDataFields.Count - 1; num >= 0; num--)
+					{
+						_data.SupportDataFields.RemoveAt(num);
+					}
+					_data.SupportDataFields = new List<SupportDataFieldWrapper>();
+					_data.SupportDDayType = new SupportDDayType();
+					_data.SupportTodoType = new SupportTodoType();
+					if (profile.CheckItem(589854) && CheckSupportField(profile, "Schedule"))
+					{
+						SupportType supportType = new SupportType();
+						GetProfileByDataField(profile, "Schedule", supportType);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Scheduler, ScheduleEnumType.Schedule, supportType));
+					}
+					if (profile.CheckItem(589858) && CheckSupportField(profile, "Appointment"))
+					{
+						SupportType supportType2 = new SupportType();
+						GetProfileByDataField(profile, "Appointment", supportType2);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Appointment, ScheduleEnumType.Appointment, supportType2));
+					}
+					if (profile.CheckItem(589856) && CheckSupportField(profile, "Miscellaneous"))
+					{
+						SupportType supportType3 = new SupportType();
+						GetProfileByDataField(profile, "Miscellaneous", supportType3);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Other, ScheduleEnumType.Miscellaneous, supportType3));
+					}
+					if (profile.CheckItem(589855) && CheckSupportField(profile, "Anniversary"))
+					{
+						SupportType supportType4 = new SupportType();
+						GetProfileByDataField(profile, "Anniversary", supportType4);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Anniversary, ScheduleEnumType.Anniversary, supportType4));
+					}
+					if (profile.CheckItem(589859) && CheckSupportField(profile, "Business"))
+					{
+						SupportType supportType5 = new SupportType();
+						GetProfileByDataField(profile, "Business", supportType5);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Work, ScheduleEnumType.Business, supportType5));
+					}
+					if (profile.CheckItem(589860) && CheckSupportField(profile, "BussinessTrip"))
+					{
+						SupportType supportType6 = new SupportType();
+						GetProfileByDataField(profile, "BussinessTrip", supportType6);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_TraverlForWork, ScheduleEnumType.BusinessTrip, supportType6));
+					}
+					if (profile.CheckItem(589861) && CheckSupportField(profile, "Birthday"))
+					{
+						SupportType supportType7 = new SupportType();
+						GetProfileByDataField(profile, "Birthday", supportType7);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Birthday, ScheduleEnumType.Birthday, supportType7));
+					}
+					if (profile.CheckItem(589862) && CheckSupportField(profile, "Crammer"))
+					{
+						SupportType supportType8 = new SupportType();
+						GetProfileByDataField(profile, "Crammer", supportType8);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Arcademy, ScheduleEnumType.Cramschool, supportType8));
+					}
+					if (profile.CheckItem(589863) && CheckSupportField(profile, "Circle"))
+					{
+						SupportType supportType9 = new SupportType();
+						GetProfileByDataField(profile, "Circle", supportType9);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Circle, ScheduleEnumType.Circle, supportType9));
+					}
+					if (profile.CheckItem(589864) && CheckSupportField(profile, "Club"))
+					{
+						SupportType supportType10 = new SupportType();
+						GetProfileByDataField(profile, "Club", supportType10);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_BigFamily, ScheduleEnumType.Club, supportType10));
+					}
+					if (profile.CheckItem(589865) && CheckSupportField(profile, "Drive"))
+					{
+						SupportType supportType11 = new SupportType();
+						GetProfileByDataField(profile, "Drive", supportType11);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Driver, ScheduleEnumType.DrivingTest, supportType11));
+					}
+					if (profile.CheckItem(589866) && CheckSupportField(profile, "Dinner"))
+					{
+						SupportType supportType12 = new SupportType();
+						GetProfileByDataField(profile, "Dinner", supportType12);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Dinner, ScheduleEnumType.Dinner, supportType12));
+					}
+					if (profile.CheckItem(589867) && CheckSupportField(profile, "Education"))
+					{
+						SupportType supportType13 = new SupportType();
+						GetProfileByDataField(profile, "Education", supportType13);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_School, ScheduleEnumType.Education, supportType13));
+					}
+					if (profile.CheckItem(589868) && CheckSupportField(profile, "Examination"))
+					{
+						SupportType supportType14 = new SupportType();
+						GetProfileByDataField(profile, "Examination", supportType14);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Test, ScheduleEnumType.Examination, supportType14));
+					}
+					if (profile.CheckItem(589869) && CheckSupportField(profile, "Feast"))
+					{
+						SupportType supportType15 = new SupportType();
+						GetProfileByDataField(profile, "Feast", supportType15);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Mess, ScheduleEnumType.Feast, supportType15));
+					}
+					if (profile.CheckItem(589870) && CheckSupportField(profile, "Famble"))
+					{
+						SupportType supportType16 = new SupportType();
+						GetProfileByDataField(profile, "Famble", supportType16);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Bet, ScheduleEnumType.Gambling, supportType16));
+					}
+					if (profile.CheckItem(589857) && CheckSupportField(profile, "Holiday"))
+					{
+						SupportType supportType17 = new SupportType();
+						GetProfileByDataField(profile, "Holiday", supportType17);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Holiday, ScheduleEnumType.Holiday, supportType17));
+					}
+					if (profile.CheckItem(589871) && CheckSupportField(profile, "Hobby"))
+					{
+						SupportType supportType18 = new SupportType();
+						GetProfileByDataField(profile, "Hobby", supportType18);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Hobby, ScheduleEnumType.Hobby, supportType18));
+					}
+					if (profile.CheckItem(589872) && CheckSupportField(profile, "HairSalon"))
+					{
+						SupportType supportType19 = new SupportType();
+						GetProfileByDataField(profile, "HairSalon", supportType19);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_HairBeautyShop, ScheduleEnumType.BeautyShop, supportType19));
+					}
+					if (profile.CheckItem(589873) && CheckSupportField(profile, "Important"))
+					{
+						SupportType supportType20 = new SupportType();
+						GetProfileByDataField(profile, "Important", supportType20);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Important, ScheduleEnumType.Important, supportType20));
+					}
+					if (profile.CheckItem(589874) && CheckSupportField(profile, "Karaoke"))
+					{
+						SupportType supportType21 = new SupportType();
+						GetProfileByDataField(profile, "Karaoke", supportType21);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Song, ScheduleEnumType.Karaoke, supportType21));
+					}
+					if (profile.CheckItem(589875) && CheckSupportField(profile, "Lesson"))
+					{
+						SupportType supportType22 = new SupportType();
+						GetProfileByDataField(profile, "Lesson", supportType22);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Habit, ScheduleEnumType.Lesson, supportType22));
+					}
+					if (profile.CheckItem(589876) && CheckSupportField(profile, "Meeting"))
+					{
+						SupportType supportType23 = new SupportType();
+						GetProfileByDataField(profile, "Meeting", supportType23);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Metting, ScheduleEnumType.Meeting, supportType23));
+					}
+					if (profile.CheckItem(589877) && CheckSupportField(profile, "Personal"))
+					{
+						SupportType supportType24 = new SupportType();
+						GetProfileByDataField(profile, "Personal", supportType24);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Individual, ScheduleEnumType.Personal, supportType24));
+					}
+					if (profile.CheckItem(589878) && CheckSupportField(profile, "Private"))
+					{
+						SupportType supportType25 = new SupportType();
+						GetProfileByDataField(profile, "Private", supportType25);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Private, ScheduleEnumType.Private, supportType25));
+					}
+					if (profile.CheckItem(589888) && CheckSupportField(profile, "SpecialOccasion"))
+					{
+						SupportType supportType26 = new SupportType();
+						GetProfileByDataField(profile, "SpecialOccasion", supportType26);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Special, ScheduleEnumType.SpecialOccasion, supportType26));
+					}
+					if (profile.CheckItem(589879) && CheckSupportField(profile, "SideJob"))
+					{
+						SupportType supportType27 = new SupportType();
+						GetProfileByDataField(profile, "SideJob", supportType27);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_, ScheduleEnumType.SpareTimeJob, supportType27));
+					}
+					if (profile.CheckItem(589880) && CheckSupportField(profile, "Sports"))
+					{
+						SupportType supportType28 = new SupportType();
+						GetProfileByDataField(profile, "Sports", supportType28);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Sports, ScheduleEnumType.Sports, supportType28));
+					}
+					if (profile.CheckItem(589881) && CheckSupportField(profile, "Shopping"))
+					{
+						SupportType supportType29 = new SupportType();
+						GetProfileByDataField(profile, "Shopping", supportType29);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Shopping, ScheduleEnumType.Shopping, supportType29));
+					}
+					if (profile.CheckItem(589882) && CheckSupportField(profile, "SickDay"))
+					{
+						SupportType supportType30 = new SupportType();
+						GetProfileByDataField(profile, "SickDay", supportType30);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Hospital, ScheduleEnumType.sickDay, supportType30));
+					}
+					if (profile.CheckItem(589883) && CheckSupportField(profile, "Travel"))
+					{
+						SupportType supportType31 = new SupportType();
+						GetProfileByDataField(profile, "Travel", supportType31);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Travel, ScheduleEnumType.Travel, supportType31));
+					}
+					if (profile.CheckItem(589884) && CheckSupportField(profile, "Training"))
+					{
+						SupportType supportType32 = new SupportType();
+						GetProfileByDataField(profile, "Training", supportType32);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_1, ScheduleEnumType.Training, supportType32));
+					}
+					if (profile.CheckItem(589885) && CheckSupportField(profile, "Viewing"))
+					{
+						SupportType supportType33 = new SupportType();
+						GetProfileByDataField(profile, "Viewing", supportType33);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_2, ScheduleEnumType.Viewing, supportType33));
+					}
+					if (profile.CheckItem(589886) && CheckSupportField(profile, "Wedding"))
+					{
+						SupportType supportType34 = new SupportType();
+						GetProfileByDataField(profile, "Wedding", supportType34);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Wedding, ScheduleEnumType.Wedding, supportType34));
+					}
+					if (profile.CheckItem(589887) && CheckSupportField(profile, "Event"))
+					{
+						SupportType supportType35 = new SupportType();
+						GetProfileByDataField(profile, "Event", supportType35);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Event, ScheduleEnumType.Event, supportType35));
+					}
+					if (profile.CheckItem(589889) && CheckSupportField(profile, "Memo"))
+					{
+						SupportType supportType36 = new SupportType();
+						GetProfileByDataField(profile, "Memo", supportType36);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.MEM_MainTitle, ScheduleEnumType.Memo, supportType36));
+					}
+					fieldInfo = profile.GetFieldInfo(589830);
+					if (fieldInfo != null)
+					{
+						_data.TaskMaxCount = ((!int.TryParse(fieldInfo.value, out int result2)) ? new int() : result2);
+					}
+					fieldInfo = profile.GetFieldInfo(589890);
+					if (fieldInfo != null)
+					{
+						_data.SupportTodoType.Category = true;
+						_data.CodePage = ImportPrePIMSData.Charset2CodePage(fieldInfo.charset);
+						_data.SupportTodoType.CategoryMaxBytes = fieldInfo.maxLength;
+					}
+					fieldInfo = profile.GetFieldInfo(589891);
+					if (fieldInfo != null)
+					{
+						_data.SupportTodoType.Title = true;
+						_data.SupportTodoType.TitleMaxBytes = fieldInfo.maxLength;
+						_data.CodePage = ImportPrePIMSData.Charset2CodePage(fieldInfo.charset);
+					}
+					fieldInfo = profile.GetFieldInfo(589892);
+					if (fieldInfo != null)
+					{
+						_data.SupportTodoType.Content = true;
+						_data.CodePage = ImportPrePIMSData.Charset2CodePage(fieldInfo.charset);
+						_data.SupportTodoType.ContentMaxBytes = fieldInfo.maxLength;
+					}
+					fieldInfo = profile.GetFieldInfo(589893);
+					if (fieldInfo != null)
+					{
+						string dataType = fieldInfo.dataType;
+						if (dataType == "Date")
+						{
+							_data.SupportTodoType.StartDate = true;
+						}
+						else if (dataType == "Time")
+						{
+							_data.SupportTodoType.StartTime = true;
+						}
+						else if (dataType == "DateTime")
+						{
+							_data.SupportTodoType.StartDate = true;
+							_data.SupportTodoType.StartTime = true;
+						}
+					}
+					fieldInfo = profile.GetFieldInfo(589894);
+					if (fieldInfo != null)
+					{
+						string dataType2 = fieldInfo.dataType;
+						if (dataType2 == "Date")
+						{
+							_data.SupportTodoType.EndDate = true;
+						}
+						else if (dataType2 == "Time")
+						{
+							_data.SupportTodoType.EndTime = true;
+						}
+						else if (dataType2 == "DateTime")
+						{
+							_data.SupportTodoType.EndDate = true;
+							_data.SupportTodoType.EndTime = true;
+						}
+					}
+					fieldInfo = profile.GetFieldInfo(589895);
+					if (fieldInfo != null)
+					{
+						_data.SupportTodoType.Priority = true;
+						string dataType3 = fieldInfo.dataType;
+						if (dataType3 != null)
+						{
+							EnumInfo enumInfo = profile.GetEnumInfo(589920, dataType3);
+							if (enumInfo != null)
+							{
+								foreach (EnumElement element in enumInfo.elements)
+								{
+									switch (element.name)
+									{
+									case "Low":
+										_data.SupportTodoType.ProrityArray.Add(Res.SCH_MainWnd_Priority_Low);
+										break;
+									case "Normal":
+										_data.SupportTodoType.ProrityArray.Add(Res.VEW_QUALITY_MIDDLE);
+										break;
+									case "High":
+										_data.SupportTodoType.ProrityArray.Add(Res.SCH_MainWnd_Priority_High);
+										break;
+									}
+								}
+							}
+						}
+					}
+					fieldInfo = profile.GetFieldInfo(589896);
+					if (fieldInfo != null)
+					{
+						_data.SupportTodoType.Done = true;
+						string dataType4 = fieldInfo.dataType;
+						if (dataType4 != null)
+						{
+							EnumInfo enumInfo2 = profile.GetEnumInfo(589920, dataType4);
+							if (enumInfo2 != null)
+							{
+								foreach (EnumElement element2 in enumInfo2.elements)
+								{
+									switch (element2.name)
+									{
+									case "Done":
+										_data.SupportTodoType.DoneArray.Add(Res.SCH_MainWnd_Done);
+										break;
+									case "Undone":
+										_data.SupportTodoType.DoneArray.Add(Res.SCH_MainWnd_UnDone);
+										break;
+									}
+								}
+							}
+						}
+					}
+					fieldInfo = profile.GetFieldInfo(589897);
+					new List<EnumElement>();
+					_data.SupportTodoType.Recurrence = false;
+					if (fieldInfo != null)
+					{
+						_data.SupportTodoType.Recurrence = true;
+						EnumInfo enumInfo3 = profile.GetEnumInfo(589919, fieldInfo.dataType);
+						foreach (EnumElement element3 in enumInfo3.elements)
+						{
+							if (element3 != null)
+							{
+								string text = "";
+								switch (element3.name)
+								{
+								case "None":
+									text = Res.SCH_MainWnd_None;
+									break;
+								case "Daily":
+									text = Res.SCH_Recurrence_Daily;
+									break;
+								case "Weekly":
+									text = Res.SCH_Recurrence_Weekly;
+									break;
+								case "ByWeekly":
+									text = Res.SCH_MainWnd_Repeat_EveryTwoWeeks;
+									break;
+								case "Monthly":
+									text = Res.SCH_Recurrence_Monthly;
+									break;
+								case "Yearly":
+									text = Res.SCH_Recurrence_Yearly;
+									break;
+								}
+								_data.SupportTodoType.RecurrenceTypesArray.Add(text);
+								RepeatSupportType repeatSupportType = new RepeatSupportType();
+								string type = element3.type;
+								EnumInfo enumInfo4 = profile.GetEnumInfo(589919, type);
+								foreach (EnumElement element4 in enumInfo4.elements)
+								{
+									switch (element4.name)
+									{
+									case "Every":
+										repeatSupportType.RecurrenceEvery = true;
+										_data.SupportTodoType.RecurrenceIsPattern = true;
+										break;
+									case "ExceptWeekends":
+										repeatSupportType.RecurrenceExceptWeekend = true;
+										break;
+									case "DayOfWeek":
+										repeatSupportType.RecurrenceDayOfWeek = true;
+										break;
+									case "Week":
+										repeatSupportType.RecurrenceWeek = true;
+										break;
+									case "Month":
+										repeatSupportType.RecurrenceMonth = true;
+										break;
+									case "Day":
+										repeatSupportType.RecurrenceDay = true;
+										break;
+									case "Date":
+										repeatSupportType.RecurrenceDate = true;
+										break;
+									case "ExpiryDate":
+										repeatSupportType.RecurrenceExpiryDate = true;
+										break;
+									case "NoEndDate":
+										repeatSupportType.RecurrenceNoEndDate = true;
+										break;
+									}
+								}
+								_data.SupportTodoType.repeatInfoDictionary.Add(text, repeatSupportType);
+							}
+						}
+					}
+					fieldInfo = profile.GetFieldInfo(589898);
+					_data.SupportTodoType.Alarm = false;
+					if (fieldInfo != null)
+					{
+						_data.SupportTodoType.Alarm = true;
+						string dataType5 = fieldInfo.dataType;
+						if (dataType5 != null)
+						{
+							EnumInfo enumInfo5 = profile.GetEnumInfo(589919, dataType5);
+							if (enumInfo5 != null)
+							{
+								foreach (EnumElement element5 in enumInfo5.elements)
+								{
+									switch (element5.name)
+									{
+									case "None":
+										_data.SupportTodoType.AlarmTypesArray.Add(Res.SCH_MainWnd_None);
+										break;
+									case "Minute":
+										_data.SupportTodoType.AlarmTypesArray.Add(Res.SCH_DetailWindow_Minute);
+										break;
+									case "Hour":
+										_data.SupportTodoType.AlarmTypesArray.Add(Res.SCH_DetailWindow_Hour);
+										break;
+									case "Day":
+										_data.SupportTodoType.AlarmTypesArray.Add(Res.SCH_DetailWindow_Day);
+										break;
+									case "Week":
+										_data.SupportTodoType.AlarmTypesArray.Add(Res.SCH_DetailWindow_Week);
+										break;
+									}
+								}
+							}
+						}
+					}
+					fieldInfo = profile.GetFieldInfo(589903);
+					if (fieldInfo != null)
+					{
+						_data.SupportTodoType.AlarmValue = true;
+					}
+					fieldInfo = profile.GetFieldInfo(589900);
+					if (fieldInfo != null)
+					{
+						string dataType6 = fieldInfo.dataType;
+						_data.SupportTodoType.ProfileAlarmTimeType = (EnumProfileAlarmTimeType)Enum.Parse(typeof(EnumProfileAlarmTimeType), dataType6);
+						if (_data.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.OnBefore || _data.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.After || _data.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.BeforeOnTime || _data.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.AfterOnTime || _data.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.Integrated)
+						{
+							EnumInfo enumInfo6 = profile.GetEnumInfo(589919, dataType6);
+							foreach (EnumElement element6 in enumInfo6.elements)
+							{
+								AlarmInfoData alarmInfoData = new AlarmInfoData();
+								alarmInfoData.Name = element6.name;
+								alarmInfoData.Value = element6.value.ToString();
+								alarmInfoData.Type = element6.type;
+								if (_data.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.OnBefore || _data.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.BeforeOnTime || _data.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.Integrated)
+								{
+									switch (alarmInfoData.Type)
+									{
+									case "Minute":
+										alarmInfoData.DisplayName = alarmInfoData.Value + " " + Res.SCH_DetailWindow_Minute + " " + Res.SCH_Before;
+										break;
+									case "Hour":
+										alarmInfoData.DisplayName = alarmInfoData.Value + " " + Res.SCH_DetailWindow_Hour + " " + Res.SCH_Before;
+										break;
+									case "None":
+										alarmInfoData.DisplayName = Res.SCH_MainWnd_None;
+										break;
+									case "OnTime":
+										if (_data.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.OnBefore)
+										{
+											alarmInfoData.DisplayName = Res.SCH_Recurrence_AtTheDay;
+										}
+										else
+										{
+											alarmInfoData.DisplayName = Res.SCH_MainWnd_AtTheTime;
+										}
+										break;
+									case "DueTime":
+										alarmInfoData.DisplayName = Res.SCH_MainWnd_OnDueDate;
+										break;
+									case "Day":
+										alarmInfoData.DisplayName = alarmInfoData.Value + " " + Res.SCH_DetailWindow_Day + " " + Res.SCH_Before;
+										break;
+									case "Week":
+										alarmInfoData.DisplayName = alarmInfoData.Value + " " + Res.SCH_DetailWindow_Week + " " + Res.SCH_Before;
+										break;
+									case "StartDate":
+										alarmInfoData.DisplayName = Res.SCH_StartDate;
+										break;
+									case "EndDate":
+										alarmInfoData.DisplayName = Res.SCH_EndDate;
+										break;
+									case "DirectInput":
+										alarmInfoData.DisplayName = Res.CMN_DirectInput;
+										break;
+									}
+								}
+								else if (_data.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.After || _data.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.AfterOnTime)
+								{
+									switch (alarmInfoData.Type)
+									{
+									case "Week":
+										alarmInfoData.DisplayName = Res.SCH_Alarm_WeekBefore;
+										break;
+									case "Day":
+										alarmInfoData.DisplayName = Res.SCH_Alarm_DayBefore;
+										break;
+									case "Minute":
+										alarmInfoData.DisplayName = Res.SCH_Alarm_MinuteBefore;
+										break;
+									case "Hour":
+										alarmInfoData.DisplayName = Res.SCH_Alarm_HourBefore;
+										break;
+									case "None":
+										alarmInfoData.DisplayName = Res.SCH_MainWnd_None;
+										break;
+									case "OnTime":
+										alarmInfoData.DisplayName = Res.SCH_MainWnd_AtTheTime;
+										break;
+									}
+								}
+								_data.SupportTodoType.AlarmInfoDatas.Add(alarmInfoData);
+							}
+						}
+						else if (_data.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.OnlyCustom)
+						{
+							AlarmInfoData alarmInfoData2 = new AlarmInfoData();
+							alarmInfoData2.IsBooleanType = true;
+						}
+					}
+					fieldInfo = profile.GetFieldInfo(589901);
+					DataFieldInfo fieldInfo2 = profile.GetFieldInfo(589902);
+					if (fieldInfo != null && fieldInfo2 != null)
+					{
+						_data.SupportTodoType.ProfileAlarmSupportDate = EnumProfileAlarmSupportDate.BothAll;
+					}
+					else if (fieldInfo != null && fieldInfo2 == null)
+					{
+						_data.SupportTodoType.ProfileAlarmSupportDate = EnumProfileAlarmSupportDate.Date;
+					}
+					else if (fieldInfo == null && fieldInfo2 != null)
+					{
+						_data.SupportTodoType.ProfileAlarmSupportDate = EnumProfileAlarmSupportDate.Time;
+					}
+					else
+					{
+						_data.SupportTodoType.ProfileAlarmSupportDate = EnumProfileAlarmSupportDate.Undefined;
+					}
+					fieldInfo = profile.GetFieldInfo(589899);
+					if (fieldInfo != null)
+					{
+						_data.SupportTodoType.Sensitivity = true;
+						string dataType7 = fieldInfo.dataType;
+						if (dataType7 != null)
+						{
+							EnumInfo enumInfo7 = profile.GetEnumInfo(589920, dataType7);
+							if (enumInfo7 != null)
+							{
+								foreach (EnumElement element7 in enumInfo7.elements)
+								{
+									DetailInfoData detailInfoData = new DetailInfoData();
+									detailInfoData.Name = element7.name;
+									detailInfoData.Value = element7.value;
+									switch (element7.name)
+									{
+									case "Normal":
+										detailInfoData.DisplayName = Res.SCH_Todo_Normal;
+										break;
+									case "Personal":
+										detailInfoData.DisplayName = Res.SCH_Todo_Personal;
+										break;
+									case "Private":
+										detailInfoData.DisplayName = Res.SCH_Todo_Private;
+										break;
+									case "Confidential":
+										detailInfoData.DisplayName = Res.SCH_Todo_Contidential;
+										break;
+									}
+									_data.SupportTodoType.SensitivityArray.Add(detailInfoData);
+								}
+							}
+						}
+					}
+					fieldInfo = profile.GetFieldInfo(589904);
+					if (fieldInfo != null && fieldInfo.value.ToUpper() == "TRUE")
+					{
+						_data.SupportTodoType.SuportLunar = true;
+					}
+					fieldInfo = profile.GetFieldInfo(589831);
+					if (fieldInfo != null)
+					{
+						_data.DDayMaxCount = ((!int.TryParse(fieldInfo.value, out int result3)) ? new int() : result3);
+					}
+					fieldInfo = profile.GetFieldInfo(589906);
+					if (fieldInfo != null && fieldInfo.dataType.ToUpper() != "NONE")
+					{
+						_data.SupportDDayType.BeginDate = true;
+					}
+					_data.SupportDDayType.EndDate = profile.CheckItem(589907);
+					fieldInfo = profile.GetFieldInfo(589905);
+					if (fieldInfo != null)
+					{
+						_data.SupportDDayType.Content = true;
+						_data.CodePage = ImportPrePIMSData.Charset2CodePage(fieldInfo.charset);
+						_data.SupportDDayType.ContentMaxBytes = fieldInfo.maxLength;
+					}
+					fieldInfo = profile.GetFieldInfo(589908);
+					_data.SupportDDayType.Alarm = false;
+					if (fieldInfo != null)
+					{
+						_data.SupportDDayType.Alarm = true;
+						string dataType8 = fieldInfo.dataType;
+						if (dataType8 != null)
+						{
+							EnumInfo enumInfo8 = profile.GetEnumInfo(589921, dataType8);
+							if (enumInfo8 != null)
+							{
+								foreach (EnumElement element8 in enumInfo8.elements)
+								{
+									switch (element8.name)
+									{
+									case "None":
+										_data.SupportDDayType.AlarmTypesArray.Add(Res.SCH_MainWnd_None);
+										break;
+									case "Minute":
+										_data.SupportDDayType.AlarmTypesArray.Add(Res.SCH_DetailWindow_Minute);
+										break;
+									case "Hour":
+										_data.SupportDDayType.AlarmTypesArray.Add(Res.SCH_DetailWindow_Hour);
+										break;
+									case "Day":
+										_data.SupportDDayType.AlarmTypesArray.Add(Res.SCH_DetailWindow_Day);
+										break;
+									case "Week":
+										_data.SupportDDayType.AlarmTypesArray.Add(Res.SCH_DetailWindow_Week);
+										break;
+									}
+								}
+							}
+						}
+					}
+					fieldInfo = profile.GetFieldInfo(589912);
+					if (fieldInfo != null)
+					{
+						_data.SupportDDayType.AlarmValue = true;
+					}
+					fieldInfo = profile.GetFieldInfo(589909);
+					if (fieldInfo != null)
+					{
+						string dataType9 = fieldInfo.dataType;
+						_data.SupportDDayType.ProfileAlarmTimeType = (EnumProfileAlarmTimeType)Enum.Parse(typeof(EnumProfileAlarmTimeType), dataType9);
+						if (_data.SupportDDayType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.OnBefore || _data.SupportDDayType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.After || _data.SupportDDayType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.BeforeOnTime || _data.SupportDDayType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.AfterOnTime)
+						{
+							EnumInfo enumInfo9 = profile.GetEnumInfo(589921, dataType9);
+							foreach (EnumElement element9 in enumInfo9.elements)
+							{
+								AlarmInfoData alarmInfoData3 = new AlarmInfoData();
+								alarmInfoData3.Name = element9.name;
+								alarmInfoData3.Value = element9.value.ToString();
+								alarmInfoData3.Type = element9.type;
+								if (_data.SupportDDayType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.OnBefore || _data.SupportDDayType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.BeforeOnTime)
+								{
+									switch (alarmInfoData3.Type)
+									{
+									case "Minute":
+										alarmInfoData3.DisplayName = alarmInfoData3.Value + " " + Res.SCH_DetailWindow_Minute + " " + Res.SCH_Before;
+										break;
+									case "Hour":
+										alarmInfoData3.DisplayName = alarmInfoData3.Value + " " + Res.SCH_DetailWindow_Hour + " " + Res.SCH_Before;
+										break;
+									case "None":
+										alarmInfoData3.DisplayName = Res.SCH_MainWnd_None;
+										break;
+									case "OnTime":
+										if (_data.SupportDDayType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.BeforeOnTime)
+										{
+											alarmInfoData3.DisplayName = Res.SCH_MainWnd_AtTheTime;
+										}
+										else
+										{
+											alarmInfoData3.DisplayName = Res.SCH_Recurrence_AtTheDay;
+										}
+										break;
+									case "Day":
+										alarmInfoData3.DisplayName = alarmInfoData3.Value + " " + Res.SCH_DetailWindow_Day + " " + Res.SCH_Before;
+										break;
+									}
+								}
+								else if (_data.SupportDDayType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.After || _data.SupportDDayType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.AfterOnTime)
+								{
+									switch (alarmInfoData3.Type)
+									{
+									case "Week":
+										alarmInfoData3.DisplayName = Res.SCH_Alarm_WeekBefore;
+										break;
+									case "Day":
+										alarmInfoData3.DisplayName = Res.SCH_Alarm_DayBefore;
+										break;
+									case "Minute":
+										alarmInfoData3.DisplayName = Res.SCH_Alarm_MinuteBefore;
+										break;
+									case "Hour":
+										alarmInfoData3.DisplayName = Res.SCH_Alarm_HourBefore;
+										break;
+									case "None":
+										alarmInfoData3.DisplayName = Res.SCH_MainWnd_None;
+										break;
+									case "OnTime":
+										alarmInfoData3.DisplayName = Res.SCH_MainWnd_AtTheTime;
+										break;
+									}
+								}
+								_data.SupportDDayType.AlarmInfoDatas.Add(alarmInfoData3);
+							}
+						}
+						else if (_data.SupportDDayType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.OnlyCustom)
+						{
+							AlarmInfoData alarmInfoData4 = new AlarmInfoData();
+							alarmInfoData4.IsBooleanType = true;
+						}
+					}
+					fieldInfo = profile.GetFieldInfo(589910);
+					DataFieldInfo fieldInfo3 = profile.GetFieldInfo(589911);
+					if (fieldInfo != null && fieldInfo3 != null)
+					{
+						_data.SupportDDayType.ProfileAlarmSupportDate = EnumProfileAlarmSupportDate.BothAll;
+					}
+					else if (fieldInfo != null && fieldInfo3 == null)
+					{
+						_data.SupportDDayType.ProfileAlarmSupportDate = EnumProfileAlarmSupportDate.Date;
+					}
+					else if (fieldInfo == null && fieldInfo3 != null)
+					{
+						_data.SupportDDayType.ProfileAlarmSupportDate = EnumProfileAlarmSupportDate.Time;
+					}
+					else
+					{
+						_data.SupportDDayType.ProfileAlarmSupportDate = EnumProfileAlarmSupportDate.Undefined;
+					}
+					fieldInfo = profile.GetFieldInfo(589913);
+					if (fieldInfo != null && fieldInfo.value.ToUpper() == "TRUE")
+					{
+						_data.SupportDDayType.SuportLunar = true;
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				Trace.WriteLine($"[DeviceInfoCalendar] {ex.StackTrace}");
+			}
+		}
+
+		private void GetProfileByDataField(IDeviceProfile profile, string strDataField, SupportType supportType)
+		{
+			if (profile != null)
+			{
+				DataFieldInfo fieldInfo = profile.GetFieldInfo(589836, strDataField);
+				if (fieldInfo != null)
+				{
+					supportType.Category = true;
+					_data.CodePage = ImportPrePIMSData.Charset2CodePage(fieldInfo.charset);
+					supportType.CategoryMaxBytes = fieldInfo.maxLength;
+				}
+				fieldInfo = profile.GetFieldInfo(589832, strDataField);
+				if (fieldInfo != null)
+				{
+					string dataType = fieldInfo.dataType;
+					if (dataType == "Date")
+					{
+						supportType.StartDate = true;
+					}
+					else if (dataType == "Time")
+					{
+						supportType.StartTime = true;
+					}
+					else if (dataType == "DateTime")
+					{
+						supportType.StartDate = true;
+						supportType.StartTime = true;
+					}
+				}
+				fieldInfo = profile.GetFieldInfo(589833, strDataField);
+				if (fieldInfo != null)
+				{
+					string dataType2 = fieldInfo.dataType;
+					if (dataType2 == "Date")
+					{
+						supportType.EndDate = true;
+					}
+					else if (dataType2 == "Time")
+					{
+						supportType.EndTime = true;
+					}
+					else if (dataType2 == "DateTime")
+					{
+						supportType.EndDate = true;
+						supportType.EndTime = true;
+					}
+				}
+				fieldInfo = profile.GetFieldInfo(589837, strDataField);
+				if (fieldInfo != null)
+				{
+					supportType.Subject = true;
+					_data.CodePage = ImportPrePIMSData.Charset2CodePage(fieldInfo.charset);
+					supportType.SubjectMaxBytes = fieldInfo.maxLength;
+				}
+				fieldInfo = profile.GetFieldInfo(589838, strDataField);
+				if (fieldInfo != null)
+				{
+					supportType.Location = true;
+					_data.CodePage = ImportPrePIMSData.Charset2CodePage(fieldInfo.charset);
+					supportType.LocationMaxBytes = fieldInfo.maxLength;
+				}
+				fieldInfo = profile.GetFieldInfo(589839, strDataField);
+				if (fieldInfo != null)
+				{
+					supportType.Content = true;
+					_data.CodePage = ImportPrePIMSData.Charset2CodePage(fieldInfo.charset);
+					supportType.ContentMaxBytes = fieldInfo.maxLength;
+				}
+				fieldInfo = profile.GetFieldInfo(589840, strDataField);
+				if (fieldInfo != null)
+				{
+					supportType.AllDay = true;
+				}
+				Trace.WriteLine("[DeviceInfoCalendar] GetProfileByDataField field : AllDay");
+				fieldInfo = profile.GetFieldInfo(589841, strDataField);
+				if (fieldInfo != null)
+				{
+					supportType.Status = true;
+					string dataType3 = fieldInfo.dataType;
+					if (dataType3 != null)
+					{
+						EnumInfo enumInfo = profile.GetEnumInfo(589919, dataType3);
+						if (enumInfo != null)
+						{
+							foreach (EnumElement element in enumInfo.elements)
+							{
+								DetailInfoData detailInfoData = new DetailInfoData();
+								detailInfoData.Name = element.name;
+								detailInfoData.Value = element.value;
+								detailInfoData.Type = element.type;
+								switch (element.name)
+								{
+								case "Free":
+									detailInfoData.DisplayName = Res.SCH_Status_Free;
+									break;
+								case "Tentative":
+									detailInfoData.DisplayName = Res.SCH_Status_Tentative;
+									break;
+								case "Busy":
+									detailInfoData.DisplayName = Res.SCH_Status_Busy;
+									break;
+								case "OutofOffice":
+									detailInfoData.DisplayName = Res.SCH_Status_OutOfOffice;
+									break;
+								}
+								supportType.StatusArray.Add(detailInfoData);
+							}
+						}
+					}
+				}
+				Trace.WriteLine("[DeviceInfoCalendar] GetProfileByDataField field : Status");
+				fieldInfo = profile.GetFieldInfo(589842, strDataField);
+				if (fieldInfo != null)
+				{
+					supportType.Sensitivity = true;
+					string dataType4 = fieldInfo.dataType;
+					if (dataType4 != null)
+					{
+						EnumInfo enumInfo2 = profile.GetEnumInfo(589919, dataType4);
+						if (enumInfo2 != null)
+						{
+							foreach (EnumElement element2 in enumInfo2.elements)
+							{
+								DetailInfoData detailInfoData2 = new DetailInfoData();
+								detailInfoData2.Name = element2.name;
+								detailInfoData2.Value = element2.value;
+								switch (element2.name)
+								{
+								case "Normal":
+									detailInfoData2.DisplayName = Res.SCH_Todo_Normal;
+									break;
+								case "Personal":
+									detailInfoData2.DisplayName = Res.SCH_Todo_Personal;
+									break;
+								case "Private":
+									detailInfoData2.DisplayName = Res.SCH_Todo_Private;
+									break;
+								case "Confidential":
+									detailInfoData2.DisplayName = Res.SCH_Todo_Contidential;
+									break;
+								}
+								supportType.SensitivityArray.Add(detailInfoData2);
+							}
+						}
+					}
+				}
+				fieldInfo = profile.GetFieldInfo(589843, strDataField);
+				if (fieldInfo != null)
+				{
+					supportType.Holiday = (fieldInfo.value.ToUpper() == "TRUE");
+				}
+				fieldInfo = profile.GetFieldInfo(589850, strDataField);
+				if (fieldInfo != null)
+				{
+					supportType.Attendees = true;
+					supportType.AttendeesMaxBytes = fieldInfo.maxLength;
+				}
+				fieldInfo = profile.GetFieldInfo(589851, strDataField);
+				if (fieldInfo != null)
+				{
+					supportType.Priority = true;
+				}
+				fieldInfo = profile.GetFieldInfo(589845, strDataField);
+				supportType.Alarm = false;
+				if (fieldInfo != null)
+				{
+					supportType.Alarm = true;
+					string dataType5 = fieldInfo.dataType;
+					if (dataType5 != null)
+					{
+						EnumInfo enumInfo3 = profile.GetEnumInfo(589919, dataType5);
+						if (enumInfo3 != null)
+						{
+							foreach (EnumElement element3 in enumInfo3.elements)
+							{
+								switch (element3.name)
+								{
+								case "None":
+									supportType.AlarmTypesArray.Add(Res.SCH_MainWnd_None);
+									break;
+								case "Minute":
+									supportType.AlarmTypesArray.Add(Res.SCH_DetailWindow_Minute);
+									break;
+								case "Hour":
+									supportType.AlarmTypesArray.Add(Res.SCH_DetailWindow_Hour);
+									break;
+								case "Day":
+									supportType.AlarmTypesArray.Add(Res.SCH_DetailWindow_Day);
+									break;
+								case "Week":
+									supportType.AlarmTypesArray.Add(Res.SCH_DetailWindow_Week);
+									break;
+								}
+							}
+						}
+					}
+				}
+				Trace.WriteLine("[DeviceInfoCalendar] GetProfileByDataField field : Alarm");
+				fieldInfo = profile.GetFieldInfo(589849, strDataField);
+				if (fieldInfo != null)
+				{
+					supportType.AlarmValue = true;
+				}
+				Trace.WriteLine("[DeviceInfoCalendar] GetProfileByDataField field : Alarm/Value");
+				fieldInfo = profile.GetFieldInfo(589846, strDataField);
+				if (fieldInfo != null)
+				{
+					string dataType6 = fieldInfo.dataType;
+					Trace.WriteLine("[DeviceInfoCalendar] GetProfileByDataField field : Alarm/AlarmTime ==> " + dataType6);
+					supportType.ProfileAlarmTimeType = (EnumProfileAlarmTimeType)Enum.Parse(typeof(EnumProfileAlarmTimeType), dataType6);
+					if (supportType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.OnBefore || supportType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.After || supportType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.BeforeOnTime || supportType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.AfterOnTime)
+					{
+						EnumInfo enumInfo4 = profile.GetEnumInfo(589919, dataType6);
+						foreach (EnumElement element4 in enumInfo4.elements)
+						{
+							AlarmInfoData alarmInfoData = new AlarmInfoData();
+							alarmInfoData.Name = element4.name;
+							alarmInfoData.Value = element4.value.ToString();
+							alarmInfoData.Type = element4.type;
+							if (supportType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.OnBefore || supportType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.BeforeOnTime)
+							{
+								switch (alarmInfoData.Type)
+								{
+								case "Minute":
+									if (alarmInfoData.Value == "0")
+									{
+										alarmInfoData.DisplayName = Res.SCH_MainWnd_AtTheTime;
+										break;
+									}
+									alarmInfoData.DisplayName = alarmInfoData.Value + " " + Res.SCH_DetailWindow_Minute + " " + Res.SCH_Before;
+									break;
+								case "Hour":
+									alarmInfoData.DisplayName = alarmInfoData.Value + " " + Res.SCH_DetailWindow_Hour + " " + Res.SCH_Before;
+									break;
+								case "Day":
+									alarmInfoData.DisplayName = alarmInfoData.Value + " " + Res.SCH_DetailWindow_Day + " " + Res.SCH_Before;
+									break;
+								case "Week":
+									alarmInfoData.DisplayName = alarmInfoData.Value + " " + Res.SCH_DetailWindow_Week + " " + Res.SCH_Before;
+									break;
+								case "None":
+									alarmInfoData.DisplayName = Res.SCH_MainWnd_None;
+									break;
+								case "OnTime":
+									if (supportType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.BeforeOnTime)
+									{
+										alarmInfoData.DisplayName = Res.SCH_MainWnd_AtTheTime;
+									}
+									else
+									{
+										alarmInfoData.DisplayName = Res.SCH_Recurrence_AtTheDay;
+									}
+									break;
+								}
+							}
+							else if (supportType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.After || supportType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.AfterOnTime)
+							{
+								switch (alarmInfoData.Type)
+								{
+								case "Week":
+									alarmInfoData.DisplayName = Res.SCH_Alarm_WeekBefore;
+									break;
+								case "Day":
+									alarmInfoData.DisplayName = Res.SCH_Alarm_DayBefore;
+									break;
+								case "Minute":
+									alarmInfoData.DisplayName = Res.SCH_Alarm_MinuteBefore;
+									break;
+								case "Hour":
+									alarmInfoData.DisplayName = Res.SCH_Alarm_HourBefore;
+									break;
+								case "None":
+									alarmInfoData.DisplayName = Res.SCH_MainWnd_None;
+									break;
+								case "OnTime":
+									alarmInfoData.DisplayName = Res.SCH_MainWnd_AtTheTime;
+									break;
+								}
+							}
+							supportType.AlarmInfoDatas.Add(alarmInfoData);
+						}
+					}
+					else if (supportType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.OnlyCustom)
+					{
+						AlarmInfoData alarmInfoData2 = new AlarmInfoData();
+						alarmInfoData2.IsBooleanType = true;
+					}
+				}
+				Trace.WriteLine("[DeviceInfoCalendar] GetProfileByDataField field : Alarm/AlarmTime");
+				DataFieldInfo fieldInfo2 = profile.GetFieldInfo(589847, strDataField);
+				DataFieldInfo fieldInfo3 = profile.GetFieldInfo(589848, strDataField);
+				if (fieldInfo2 != null && fieldInfo3 != null && fieldInfo3.dataType.ToUpper() != "NOTSUPPORT")
+				{
+					supportType.ProfileAlarmSupportDate = EnumProfileAlarmSupportDate.BothAll;
+				}
+				else if (fieldInfo2 != null && fieldInfo3 == null)
+				{
+					supportType.ProfileAlarmSupportDate = EnumProfileAlarmSupportDate.Date;
+				}
+				else if (fieldInfo2 == null && fieldInfo3 != null && fieldInfo3.dataType.ToUpper() != "NOTSUPPORT")
+				{
+					supportType.ProfileAlarmSupportDate = EnumProfileAlarmSupportDate.Time;
+				}
+				else
+				{
+					supportType.ProfileAlarmSupportDate = EnumProfileAlarmSupportDate.Undefined;
+				}
+				Trace.WriteLine("[DeviceInfoCalendar] GetProfileByDataField field : Alarm/DateTime");
+				fieldInfo = profile.GetFieldInfo(589834, strDataField);
+				new List<EnumElement>();
+				supportType.Recurrence = false;
+				if (fieldInfo != null)
+				{
+					supportType.Recurrence = true;
+					EnumInfo enumInfo5 = profile.GetEnumInfo(589919, fieldInfo.dataType);
+					foreach (EnumElement element5 in enumInfo5.elements)
+					{
+						if (element5 != null)
+						{
+							string text = "";
+							switch (element5.name)
+							{
+							case "None":
+								text = Res.SCH_MainWnd_None;
+								break;
+							case "Daily":
+								text = Res.SCH_Recurrence_Daily;
+								break;
+							case "Workday":
+								text = Res.SCH_Recurrence_Daily + "(" + Res.SCH_ExceptWeekend + ")";
+								break;
+							case "Weekly":
+								text = Res.SCH_Recurrence_Weekly;
+								break;
+							case "Fortnightly":
+							case "ByWeekly":
+								text = Res.SCH_MainWnd_Repeat_EveryTwoWeeks;
+								break;
+							case "Monthly":
+								text = Res.SCH_Recurrence_Monthly;
+								break;
+							case "MonthlyNth":
+								text = Res.SCH_Recurrence_Monthly;
+								break;
+							case "Yearly":
+								text = Res.SCH_Recurrence_Yearly;
+								break;
+							case "EveryHundred":
+								text = Res.SCH_EveryHundred;
+								break;
+							}
+							supportType.RecurrenceTypesArray.Add(text);
+							RepeatSupportType repeatSupportType = new RepeatSupportType();
+							string type = element5.type;
+							EnumInfo enumInfo6 = profile.GetEnumInfo(589919, type);
+							if (enumInfo6 == null)
+							{
+								continue;
+							}
+							foreach (EnumElement element6 in enumInfo6.elements)
+							{
+								switch (element6.name)
+								{
+								case "Every":
+									repeatSupportType.RecurrenceEvery = true;
+									supportType.RecurrenceIsPattern = true;
+									break;
+								case "ExceptWeekends":
+									repeatSupportType.RecurrenceExceptWeekend = true;
+									break;
+								case "DayOfWeek":
+									repeatSupportType.RecurrenceDayOfWeek = true;
+									break;
+								case "Week":
+									repeatSupportType.RecurrenceWeek = true;
+									break;
+								case "Month":
+									repeatSupportType.RecurrenceMonth = true;
+									break;
+								case "Day":
+									repeatSupportType.RecurrenceDay = true;
+									break;
+								case "Date":
+									repeatSupportType.RecurrenceDate = true;
+									break;
+								case "ExpiryDate":
+									repeatSupportType.RecurrenceExpiryDate = true;
+									break;
+								case "NoEndDate":
+									repeatSupportType.RecurrenceNoEndDate = true;
+									break;
+								}
+							}
+							supportType.repeatInfoDictionary.Add(text, repeatSupportType);
+						}
+					}
+				}
+				Trace.WriteLine("[DeviceInfoCalendar] GetProfileByDataField field : Repeat");
+				fieldInfo = profile.GetFieldInfo(589844, strDataField);
+				if (fieldInfo != null && fieldInfo.dataType.ToUpper() != "NOTSUPPORT")
+				{
+					string dataType7 = fieldInfo.dataType;
+					if (dataType7 != null)
+					{
+						EnumInfo enumInfo7 = profile.GetEnumInfo(589919, dataType7);
+						if (enumInfo7 != null)
+						{
+							supportType.IsSupportIconType = true;
+							foreach (EnumElement element7 in enumInfo7.elements)
+							{
+								switch (element7.name.ToUpper())
+								{
+								case "CALENDAR":
+									supportType.IsSupportCalendarIcon = true;
+									break;
+								case "REDEXCLAMATIONMARK":
+									supportType.IsSupportRedexclamationmark = true;
+									break;
+								case "GREENEXCLAMATIONMARK":
+									supportType.IsSupportGreenexclamationmark = true;
+									break;
+								case "BLUEEXCLAMATIONMARK":
+									supportType.IsSupportBlueexclamationmark = true;
+									break;
+								case "BOUQUET":
+									supportType.IsSupportBouquet = true;
+									break;
+								case "CAR":
+									supportType.IsSupportCar = true;
+									break;
+								case "HEART":
+									supportType.IsSupportHeart = true;
+									break;
+								case "BEER":
+									supportType.IsSupportBeer = true;
+									break;
+								case "START":
+									supportType.IsSupportStart = true;
+									break;
+								case "BOOK":
+									supportType.IsSupportBook = true;
+									break;
+								case "YELLOWFLOWER":
+									supportType.IsSupportYellowflower = true;
+									break;
+								case "MILK":
+									supportType.IsSupportMilk = true;
+									break;
+								case "BIRTHDAYCAKE":
+									supportType.IsSupportbirthdaycake = true;
+									break;
+								case "PRESENTBOX":
+									supportType.IsSupportPresentbox = true;
+									break;
+								case "REDBOUQUET":
+									supportType.IsSupportRedbouquet = true;
+									break;
+								case "COCKTAIL":
+									supportType.IsSupportCocktail = true;
+									break;
+								case "RABBIT":
+									supportType.IsSupportRabbit = true;
+									break;
+								case "MONKEY":
+									supportType.IsSupportMonkey = true;
+									break;
+								case "BEERBOTTLE":
+									supportType.IsSupportBeerbottle = true;
+									break;
+								case "JOYSTICK":
+									supportType.IsSupportJoystick = true;
+									break;
+								}
+							}
+						}
+					}
+				}
+				Trace.WriteLine("[DeviceInfoCalendar] GetProfileByDataField field : Icon");
+				fieldInfo = profile.GetFieldInfo(589853, strDataField);
+				if (fieldInfo != null && fieldInfo.value.ToUpper() == "TRUE")
+				{
+					supportType.IsSupportLunar = true;
+				}
+			}
+		}
+
+		public bool CheckSupportField(IDeviceProfile profile, string subPath)
+		{
+			DataFieldInfo fieldInfo = profile.GetFieldInfo(589852, subPath);
+			if (fieldInfo != null && fieldInfo.value.ToLower() == "false")
+			{
+				return false;
+			}
+			return true;
+		}
+	}
+}

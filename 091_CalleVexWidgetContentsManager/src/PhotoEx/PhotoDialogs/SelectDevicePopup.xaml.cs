@@ -1,0 +1,20 @@
+using System.Windows;
+using System.Windows.Controls;
+using CalleVex.Network.PCLink;
+using CalleVex.Network.PCLink.Client;
+
+namespace CalleVex.Widget.ContentsManager.PhotoEx.PhotoDialogs
+{
+    public partial class SelectDevicePopup : UserControl
+    {
+
+        /// <summary>
+        /// Only initializes the four device buttons laid out in the markup.
+        /// </summary>
+        public SelectDevicePopup()
+        {
+            InitializeComponent();
+        }
+
+    }
+}

@@ -1,0 +1,39 @@
+using Kies.Interface.Multimedia.Metadata;
+
+namespace Kies.Common.Metadata.AMG
+{
+    /// <summary>
+    /// A style as an id and name pair. Both start null.
+    /// </summary>
+    public sealed class StyleInfo : IStyleInfo
+    {
+        #region Id
+
+        public string Id
+        {
+            get;
+            set;
+        }
+
+        #endregion // Id
+
+        #region Name
+
+        public string Name
+        {
+            get;
+            set;
+        }
+
+        #endregion // Name
+
+        #region Constructors
+
+        public StyleInfo()
+        {
+
+        }
+
+        #endregion // Constructors
+    }
+}

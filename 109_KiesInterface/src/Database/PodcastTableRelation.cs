@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+
+namespace Kies.Interface.Database
+{
+    /// <summary>
+    /// Maps each podcast relation type to the relation name and the parent and child columns that
+    /// join the two tables.
+    /// </summary>
+    public class PodcastTableRelation
+    {
+        public string RelationName;
+        public string ParentColummn;
+        public string ChildColummn;
+        /// <summary>
+        /// Both entries join on a column with the same name in parent and child. Only two relation
+        /// types have an entry, so a lookup by any other key throws KeyNotFoundException.
+        /// </summary>
+        public static Dictionary<PodcastRELATIONTYPE, PodcastTableRelation> RelationColumnName = new Dictionary<PodcastRELATIONTYPE, PodcastTableRelation>()
+        {
+            { PodcastRELATIONTYPE.PODCASTRELATION_EPISODE_OF_PODCASTCHANNEL, 
+                new PodcastTableRelation(){RelationName = "EpisodeInChannel",
+                ParentColummn = "ChannelURL",
+                ChildColummn = "ChannelURL"}
+            },
+
+            { PodcastRELATIONTYPE.PODCASTRELATION_MEDIA_OF_PODCASTCHANNEL,
+                new PodcastTableRelation(){RelationName = "MediaInEpisode",
+                ParentColummn = "PostGuid",
+                ChildColummn = "PostGuid"}
+            },
+
+        };
+    }
+}

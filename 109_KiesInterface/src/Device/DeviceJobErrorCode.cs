@@ -1,0 +1,73 @@
+using System;
+
+namespace Kies.Interface.Device
+{
+	/*
+     * Job Error
+     */
+	public enum DeviceJobError
+	{
+        /// <summary>
+        /// None (0) and Success (1) are different values, so zero does not mean success.
+        /// </summary>
+        None = 0,
+        Success = 1,
+        Fail = 2,
+        Busy = 3,
+        NotSupported = 4,
+        Unexpected = 5,
+        DeviceDisconnected = 6,
+        NotEnoughDisk = 7,
+        Protected = 8, 
+        PathNotFound = 9,
+        ObjectTooLarge = 10,
+        NotInstallCodec = 11,
+        NotSupportDRMFile = 12
+	};
+
+    /*
+     * Job State
+     */
+    public enum DeviceJobState
+    {
+        /// <summary>
+        /// Canceled, Interrupted, Done and AbnormalTerminated are end states.
+        /// </summary>
+        Standby = 0,
+        Running = 1,
+        Canceled = 2,
+        Interrupted = 3,
+        Done = 4,
+        AbnormalTerminated = 5
+    };
+
+    /// <summary>
+    /// Codes are grouped in ranges: 0-6 general, 2xx exceptions and reboot, 3xx storage, 4xx
+    /// application checks.
+    /// </summary>
+    public enum BackupRestoreState
+	{
+        // Success
+		Success = 0,
+        // Failed
+		Failed = 1,
+        // Busy
+		Busy = 2,
+        
+        // Already Exist
+		AlreadyExist = 5,
+        // Not Enough Memory
+		NotEnoughMemory = 6,
+
+        // Exception
+		Exception = 201,
+        // Reboot
+		Reboot = 202,
+
+        // No SD Card
+		NoSDCard = 301,
+
+        // Verify on. NonTested App Exist
+        AppVerifyOn = 401
+	};
+}

@@ -1,0 +1,418 @@
+using System;
+using System.Collections.Generic;
+using Kies.Interface.Multimedia;
+
+namespace Kies.Interface.Device
+{
+    /// <summary>
+    /// FUS_START event
+    /// </summary>
+    public delegate void FUSStartHandler(int nBinaryType);
+
+    /// <summary>
+    /// Values 0x00-0x04 are implicit, so inserting a member before ModeBackupApplicationReady would
+    /// clash with the explicit 0x05.
+    /// </summary>
+    public enum BackupRestoreMode
+    {
+        ModeBackup = 0x00,
+        ModeRestoreReady,
+        ModeRestoreStart,
+        ModeRestoreCancel,
+        ModeRestoreFinish,
+        ModeBackupApplicationReady = 0x05,
+        ModeBackupApplicationStart = 0x06,
+        ModeRestoreApplicationStart = 0x07,
+        ModeRestore = 0x08,
+    }
+
+    /// <summary>
+    /// Combine content kinds with |. UNKNOWN covers all low 16 bits, so it overlaps every flag from
+    /// CONFIGURATION to OTHERS.
+    /// </summary>
+    [Flags]
+    public enum BackupRestoreContent
+    {
+        NONE = 0x00000000,
+        CONFIGURATION = 0x00000001,
+        BOOKMARK = 0x00000002,
+        PHONEBOOK = 0x00000004,
+        CALENDAR = 0x00000008,
+        MEMO = 0x00000010,
+        TASK = 0x00000020,
+        PHONEBOOKGROUP = 0x00000080,
+        MUSIC = 0x00000100,
+        PHOTO = 0x00000200,
+        VIDEO = 0x00000400,
+        OTHERS = 0x00000800,
+        /// <summary>
+        /// The high bits here do not mean the same as in BackupRestoreItem: 0x01000000 is MINIDIARY
+        /// there and 0x04000000 is EBOOK.
+        /// </summary>
+        PODCAST = 0x01000000,
+        SMS = 0x04000000,
+        MMS = 0x08000000,
+        ETC = 0x10000000,
+        UNKNOWN = 0x0000FFFF
+    }
+
+    /// <summary>
+    /// Unsigned so SMEMO2 can use bit 31 (0x80000000). A signed int cannot hold that value as a
+    /// positive flag.
+    /// </summary>
+    [Flags]
+    public enum BackupRestoreItem : uint
+    {
+        NONE = 0x00000000,
+        CONFIGURATION = 0x00000001,
+        BOOKMARK = 0x00000002,
+        PHONEBOOK = 0x00000004,
+        CALENDAR = 0x00000008,
+        MEMO = 0x00000010,
+        TASK = 0x00000020,
+        /// <summary>
+        /// Has no counterpart in BackupRestoreContent, which lists SMS and MMS separately.
+        /// </summary>
+        MESSAGE = 0x00000040,
+        PHONEBOOKGROUP = 0x00000080,
+        MUSIC = 0x00000100,
+        PHOTO = 0x00000200,
+        VIDEO = 0x00000400,
+        OTHERS = 0x00000800,
+
+        EMAIL = 0x00001000,
+        ACCOUNT = 0x00002000,
+        NETWORK = 0x00004000,
+        CALL = 0x00008000,
+        APPLICATION = 0x00010000,
+        DRM = 0x00020000,
+        SNOTE = 0x00040000,
+        SPLANNER = 0x00080000,
+        TMEMO2 = 0x00100000,
+        JAVA = 0x00200000,
+        NAVIGATION = 0x00400000,
+        WIDGET = 0x00800000,
+        MINIDIARY = 0x01000000,
+        PENMEMO = 0x02000000,
+        EBOOK = 0x04000000,
+        CALENDARGROUP = 0x08000000,
+        TASKGROUP = 0x10000000,
+        MUSICPLAYLIST = 0x20000000,
+        SMEMO = 0x40000000,
+        SMEMO2 = 0x80000000
+    }
+
+    [Flags]
+    public enum BackupRestoreWMItem : int
+    {
+        NONE = 0x00000000,
+        WMMYDOC = 0x00000001,
+        WMPIMS = 0x00000002
+    }
+
+    public enum DeviceOperation
+    {
+        Synchronizing,
+        Transferring,
+        Editing,
+        Playing,
+        Burning,
+        Ripping,
+        Activity,
+        FirmwareUpdate
+    }
+
+    /// <summary>
+    /// No explicit values, so the order fixes the numbers, with NONE last.
+    /// </summary>
+    public enum ConnectionMode
+    {
+        Modem,
+        FENLEVEL, // Mass Storage Class, Windows Explorer Mode
+        MMDA,
+        MTP, // Media Transfer Protocol
+        BLUETOOTH,
+        HSP, // Quavilor Print
+        NETWORK,
+        SYMBIAN_S60,
+        WINDOWS_MOBILE,
+        NONE
+    }
+
+    public enum DeviceType
+    {
+        PHONE,
+        MP3,
+        CAMERA,
+        CAMCORDER,
+        ETC,
+        WATCH
+    }
+
+    public enum DeviceConnectMode
+    {
+        Cable,
+        Bluetooth,
+        WiFi
+    }
+
+    /// <summary>
+    /// Gaps between values leave room to add codes inside each range.
+    /// </summary>
+    public enum DeviceConnectionErrorCode
+    {
+        Opened = 0,
+        Closed = 1,
+        Closing = 2,
+        Error = 100,
+        UnknownError = 200,
+        NotifyMessage = 300
+    }
+
+    /// <summary>
+    /// Declared values run 0x00-0x11. RESERVED (0x12) comes just after the last key type.
+    /// </summary>
+    public enum EmergencyKeyType
+    {
+        UNKNOWN = 0x00,
+
+        NO_TOUCH_KOREA = 0x01,
+        TOUCH_KOREA = 0x02,
+        WINKR = 0x03,
+        WINCE = 0x04,
+        NORMAL = 0x05,
+
+        ANDROID_OK = 0x06,
+        ANDROID_HOME = 0x07,
+        ANDROID_TWO_BUTTON = 0x08,
+
+        ANDROID_TWO_BUTTON_HOME = 0x09,
+        ABROAD_CDMA = 0x0A,
+        ANDROID_UPDOWN_PWR_OFF = 0x0B,
+        ANDROID_POWER_ONLY = 0x0C,
+        ANDROID_UP_HOME_PWR = 0x0D,
+        BROADCOM_DOWN_NINE = 0x0E,
+        DOWN_HOLD_CABLE = 0x0F,
+        ANDROID_NUM_PWR = 0x10,
+        ANDROID_AUTO_REBOOT = 0x11,
+
+        RESERVED = 0x12
+    }
+
+    /// <summary>
+    /// Progress events carry the percentage in the progress argument of DownloadResultFunc.
+    /// </summary>
+    public enum DownloadInfo
+    {
+        NOT_READY = 0x00,
+        BATTERY_ERROR = 0x01,
+
+        CHECK_BINARY = 0x02,
+        DOWN_START = 0x03,
+        DOWN_ERROR = 0x04,
+
+        PROGRESS = 0x05,
+        FINISH = 0x06,
+
+        WAIT_START = 0x07,
+        WAIT_END = 0x08,
+
+        FOTA_RESTART = 0x09,
+        FOTA_DELETE = 0x0A,
+    }
+    public delegate void DownloadResultFunc(DownloadInfo ex, double progress, string displayStr);
+
+    /// <summary>
+    /// The numbers differ from DownloadInfo. Progress is 0x03 here and 0x05 there, so values cannot
+    /// be cast between the two.
+    /// </summary>
+    public enum DownInfo
+    {
+        NoDevice = 0x00,
+        DownloadError = 0x01,
+        DownStart = 0x02,
+        Progress = 0x03,
+        FileStart = 0x04,
+        FileEnd = 0x05,
+        CryptStart = 0x06,
+        CryptoEnd = 0x07,
+        CryptoError = 0x08,
+        UnzipStart = 0x09,
+        Finish = 0x0a
+    }
+
+    public delegate void DownResultFunc(DownInfo ex, double progress, string displayStr);
+
+    /// <summary>
+    /// Firmware update check error
+    /// </summary>
+    public enum ErrorType
+    {
+        NoError = 0x00,
+        LatestVersion,
+        NotSupportFirmware,
+        Internet,
+        IncorrectXML,
+        NoValidData,
+        EmptyResponse,
+        Etc,
+        LimitFusService
+    }
+
+    /// <summary>
+    /// Firmware update check completed event
+    /// </summary>
+    public delegate void CallCheckUpdateDeviceCompletedHandler(IFUSUpdateDeviceInfo info, IFUSFirmwareException firmwareException);
+
+    /// <summary>
+    /// FUS_CLOSE_CONNECT_ALL event
+    /// </summary>
+    public delegate void FUSCloseConnectAllDeviceHandler();
+
+    /// <summary>
+    /// FUS_LOCAL_POPUP event
+    /// </summary>
+    public delegate void FUSLocalPopUpEventHandler();
+
+    public delegate void DeviceEventHandler(IDeviceHelper deviceHelper);
+
+    public delegate void DeviceOpenedEventHandler(IDeviceInfo device);
+
+    public delegate void DirectEventHandler(object sender, FileServiceEventArgs e);
+
+    public delegate void BeginFuncDelegate(object state);
+
+    public delegate bool ExecCallback(CallbackInfo info);
+
+    public enum DisconnectionOrigin
+    {
+        ViaCableRemove,
+        ViaDeviceSecureWindow,
+        ViaDisconnectionButton,
+        ViaIncommingCall,
+        ViaInternetConnector
+    }
+
+    public enum CallStatus
+    {
+        List = 0x00,
+        Create,
+        Delete,
+        Progress,
+        Cancel,
+        Rename,
+        MetaData,
+        End
+    }
+
+    /// <summary>
+    /// Success is zero. Duplicate reports an item that already exists.
+    /// </summary>
+    public enum CallError
+    {
+        Success = 0x00,
+        Fail,
+        NotEnoughMemory,
+        Duplicate,
+        NotInstallCodec,
+        NotSupportDRMFile,
+        PathNotFound,
+        NotSupportUnlimitPackage,
+        CallingError
+    }
+
+    public enum EventMode
+    {
+        Created = 0x00,
+        Deleted,
+        Ended,
+        Canceled,
+        Updated,
+        PlaylistUpdate,
+        BnRCreated
+    }
+
+    /// <summary>
+    /// Selects which key the duplicate cache compares: local source, target path or PUOID.
+    /// </summary>
+    public enum CompareDuplicateCache
+    {
+        LocalSource = 0x00,
+        TargetPath,
+        PUOID
+    }
+
+    public enum ConvertPopupResult
+    {
+        None = 0x00,
+        YesConvert,
+        YesSkip,
+        No
+    }
+
+    public enum AsyncCommandType
+    {
+        None = 0x00,
+        Import,
+        Export,
+        TransferOtherDevice
+    }
+
+    public enum AsyncObexStatus
+    {
+        Ok = 0x00,
+        AsyncWorking,
+        InvalidCatgegory,
+        Fail,
+        None
+    }
+
+    public enum AsyncObexType
+    {
+        Phonebook = 0x00,
+        Calendar,
+        SMS,
+        MMS,
+        Task,
+        Memo,
+        SPlanner,
+        SMemo,
+        CallLog,
+        Etc
+    }
+
+    /// <summary>
+    /// Data type of an attribute
+    /// </summary>
+    public enum DataType
+    {
+        None = 0x00,
+        Boolean,
+        Number,
+        Char,
+        Float,
+        PhoneNumber,
+        String,
+        DateTime,
+        Enumeration
+    }
+
+    /// <summary>
+    /// Internal and external default folders for one media type, with the longest name allowed.
+    /// </summary>
+    public struct DefaultFolder
+    {
+        public int MaxNameLen;
+        public EMediaType MediaType;
+        public string InternalDefaultFolder;
+        public string ExternalDefaultFolder;
+    }
+
+    public struct AudioCodecInfo
+    {
+        public string audioCodec;
+        public int samplingrates;
+        public int bitrates;
+        public int channels;
+    }
+}

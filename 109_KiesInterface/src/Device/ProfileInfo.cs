@@ -1,0 +1,1075 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+
+namespace Kies.Interface.Device
+{
+    /// <summary>
+    /// Values are implicit, from PHONEBOOK at 0 to SIM3 at 13, so inserting a member shifts every
+    /// later value. default(PrivacyLockType) is PHONEBOOK.
+    /// </summary>
+    public enum PrivacyLockType
+    {
+        PHONEBOOK,
+        CALENDAR,
+        MESSAGE,
+        FILE,
+        /// <summary>
+        /// FILE_OPEN is an alias sharing the value 3 with FILE, and TASK continues from it as 4.
+        /// Since two names share 3, turning that value back into a string can give either name, so
+        /// compare values rather than names.
+        /// </summary>
+        FILE_OPEN = FILE,
+        TASK,
+        MEMO,
+        METADATA,
+        SIM,
+        DDAY,
+        MMS,
+        SIM2,
+        MyDiary,
+        SMEMO,
+        SIM3
+    }
+
+    public enum ProfileCategory
+    {
+        /// <summary>
+        /// Device is 0 and therefore default(ProfileCategory); the other members are 1 to 3.
+        /// </summary>
+        Device
+        ,
+        Contents
+        ,
+        PhoneBook
+        ,
+        Memo
+    }
+
+    /// <summary>
+    /// PROFILECATEGORY_DEVICE is obsolute.
+    /// use PROFILECATEGORY_DEVICEINFO and PROFILECATEGORY_DEVICEINFO_H instead.
+    /// </summary>
+    public enum PROFILECATEGORY_DEVICE
+    {
+        /// <summary>
+        /// Values are implicit from ModelName at 0, so declaration order is the numbering and only
+        /// appending at the end keeps existing values.
+        /// </summary>
+        ModelName,
+        BaseModel,
+        FriendlyName,
+        ProductLineup,
+        OS,
+        Platform,
+        Language,
+        Operator,
+        PID,
+        VID,
+        TargetMarket,
+        LoadingMode,
+        LCDWidth,
+        LCDHeight,
+        ConnectModes,
+        BackUpOnly,
+        DualSim,
+        TripleSim,
+        SimEncoding,
+        TwoNumber,
+        TwoPhoneMode,
+        TwoPhoneService,
+        SupportExternal,
+        TimeCoordinate,
+        DaylightSavingTime,
+        ConnectModeUSB,
+        ConnectModeUSBPCLink,
+        ConnectModeUSBRemovable,
+        ConnectModeUSBMediaDevice,
+        ConnectModeUSBInternet,
+        ConnectModeBT,
+        ConnectModeBTPCLink,
+        StartApp,
+        Memo,
+        Phonebook,
+        SIMPhonebook,
+        Calendar,
+        Task,
+        MessageManager,
+        MessageManagerMMS,
+        MessageSender,
+        TimeTable,
+        MyDiary,
+        EmailSync,
+        ContentsStore,
+        AppStore,
+        FileManagement,
+        Podcast,
+        Datacast,
+        SMemo,
+        SMemo2,
+        TMemo2,
+        SNote,
+        SNote3,
+        Music,
+        Photo,
+        Playlist,
+        Ebook,
+        Video,
+        StoryAlbum,
+        MusicSquare,
+        EndApp,
+        MediaSync,
+        MediaSyncOption,
+        BackupRestore,
+        Lock,
+        Browsing,
+        FirmwareUpdate,
+        FirmwareVersion,
+        ImageCodec,
+        ModelImage,
+        SupportPatternLock,
+        SupportSIMPhonebook,
+        InternetConnector,
+        EnableDriveAfterConnection,
+        FirmwareUpdate2,
+        SupportApp,
+        CrashPlatformPath,
+        CrashPlatformFile,
+        CrashAppsPath,
+        CrashAppsFile,
+        EncryptWifiConnection,
+        EncryptAllData,
+    }
+
+    /// <summary>
+    /// A zero value of this type, such as default or an unset field, matches no named member
+    /// because the first member starts at 86016. The same holds for every category enum below whose
+    /// first value is nonzero.
+    /// </summary>
+    public enum PROFILECATEGORY_DEVICEINFO
+    {
+        /// <summary>
+        /// Platform, PlatformVersion and ASyncPims follow as 86017, 86018 and 86019. ASyncPims here
+        /// is 86019 while PROFILECATEGORY_DEVICEINFO_H.ASyncPims is 2424832, so the two same-named
+        /// members are not interchangeable.
+        /// </summary>
+        UserFriendlyDisplayName = 86016,
+        Platform,
+        PlatformVersion,
+        ASyncPims
+    }
+
+    public enum PROFILECATEGORY_DEVICEINFO_H
+    {
+        ASyncPims = 2424832
+    }
+
+    public enum PROFILECATEGORY_BACKUPRESTORE
+    {
+        /// <summary>
+        /// 0x14000 is 81920, so the decimal values that follow are the same consecutive numbers the
+        /// compiler would assign without them.
+        /// </summary>
+        BackupRestore = 0x14000,
+        BackupRestoreVersion = 81921,
+        BackupRestorePlatform = 81922,
+        ContentPhonebook = 81923,
+        PBBackupType = 81924,
+        PBBackupVersion = 81925,
+        PBBackupSupportVersion = 81926,
+        ContentCalendar = 81927,
+        CalBackupType = 81928,
+        CalBackupVersion = 81929,
+        CalBackupSupportVersion = 81930,
+        CalDetail = 81931,
+        ContentMemo = 81932,
+        MemoBackupType = 81933,
+        MemoBackupVersion = 81934,
+        MemoBackupSupportVersion = 81935,
+        MemoTargetPath = 81936,
+        ContentTask = 81937,
+        TaskBackupType = 81938,
+        TaskBackupVersion = 81939,
+        TaskBackupSupportVersion = 81940,
+        TaskTargetPath = 81941,
+        ContentConfiguration = 81942,
+        ConfigBackupType = 81943,
+        ConfigBackupVersion = 81944,
+        ConfigBackupSupportVersion = 81945,
+        ConfigTargetPath = 81946,
+        ContentBookmark = 81947,
+        BookmarkBackupType = 81948,
+        BookmarkBackupVersion = 81949,
+        BookmarkTargetPath = 81950,
+        ContentMessage = 81951,
+        MessageBackupType = 81952,
+        MessageBackupVersion = 81953,
+        MessageBackupSupportVersion = 81954,
+        MessageTargetPath = 81955,
+        ContentMusic = 81956,
+        MusicFileExtension = 81957,
+        MusicTargetPath = 81958,
+        MusicExcludePath = 81959,
+        ContentMusicSetting = 81960,
+        MusicSettingBackupType = 81961,
+        MusicSettingBackupVersion = 81962,
+        MusicSettingBackupSupportVersion = 81963,
+        MusicSettingTargetPath = 81964,
+        ContentMusicPlaylist = 81965,
+        MusicPlaylistFileExtension = 81966,
+        MusicPlaylistTargetPath = 81967,
+        ContentVideo = 81968,
+        VideoFileExtension = 81969,
+        VideoTargetPath = 81970,
+        VideoExcludePath = 81971,
+        ContentVideoSetting = 81972,
+        VideoSettingBackupType = 81973,
+        VideoSettingBackupVersion = 81974,
+        VideoSettingBackupSupportVersion = 81975,
+        VideoSettingTargetPath = 81976,
+        ContentPhoto = 81977,
+        PhotoFileExtension = 81978,
+        PhotoTargetPath = 81979,
+        PhotoExcludePath = 81980,
+        ContentPhotoSetting = 81981,
+        PhotoSettingBackupType = 81982,
+        PhotoSettingBackupVersion = 81983,
+        PhotoSettingBackupSupportVersion = 81984,
+        PhotoSettingTargetPath = 81985,
+        ContentOthers = 81986,
+        OthersFileExtension = 81987,
+        OthersTargetPath = 81988,
+        OthersExcludePath = 81989,
+        ContentOthersSetting = 81990,
+        OtherSettingBackupType = 81991,
+        OtherSettingBackupVersion = 81992,
+        OtherSettingBackupSupportVersion = 81993,
+        OtherSettingTargetPath = 81994,
+        ContentAccount = 81995,
+        AccountBackupType = 81996,
+        AccountBackupVersion = 81997,
+        AccountBackupSupportVersion = 81998,
+        AccountTargetPath = 81999,
+        AccountDetail = 82000,
+        ContentNetwork = 82001,
+        NetworkBackupType = 82002,
+        NetworkBackupVersion = 82003,
+        NetworkBackupSupportVersion = 82004,
+        NetworkTargetPath = 82005,
+        NetworkDetail = 82006,
+        ContentEmail = 82007,
+        EmailBackupType = 82008,
+        EmailBackupVersion = 82009,
+        EmailBackupSupportVersion = 82010,
+        EmailTargetPath = 82011,
+        EmailDetail = 82012,
+        ContentCall = 82013,
+        CallBackupType = 82014,
+        CallBackupVersion = 82015,
+        CallBackupSupportVersion = 82016,
+        CallTargetPath = 82017,
+        ContentApplication = 82018,
+        ApplicationBackupType = 82019,
+        ApplicationBackupVersion = 82020,
+        ApplicationBackupSupportVersion = 82021,
+        ApplicationTargetPath = 82022,
+        ApplicationFileExtension = 82023,
+        ApplicationRestoreMetaData = 82024,
+        ContentDRM = 82025,
+        DRMBackupType = 82026,
+        DRMBackupVersion = 82027,
+        DRMBackupSupportVersion = 82028,
+        DRMTargetPath = 82029,
+        DRMFileExtension = 82030,
+        Configuration = 82031,
+        Target = 82032,
+        ContentNavigation = 82033,
+        NavigationBackupType = 82034,
+        NavigationBackupversion = 82035,
+        NavigationSupportVersion = 82036,
+        NavigationTargetPath = 82037,
+        NavigationFileExtension = 82038,
+        ContentJava = 82039,
+        JavaBackupType = 82040,
+        JavaBackupVersion = 82041,
+        JavaBackupSupportVersion = 82042,
+        JavaTargetPath = 82043,
+        JavaFileExtension = 82044,
+        JavaRestoreMetaData = 82045,
+        ContentWidget = 82046,
+        WidgetBackupType = 82047,
+        WidgetBackupVersion = 82048,
+        WidgetBackupSupportVersion = 82049,
+        WidgetTargetPath = 82050,
+        WidgetFileExtension = 82051,
+        /// <summary>
+        /// From this member on, values are implicit, each one more than the member above:
+        /// WidgetRestoreMetaData is 82052 and AsyncRadioCompatinbility is 82114. Inserting a member
+        /// anywhere below this line shifts the value of every member after it.
+        /// </summary>
+        WidgetRestoreMetaData,
+        ContentMinidiary,
+        ContentPenmemo,
+        ContentEBook,
+        ContentEbookSetting,
+        ContentSMemo,
+        ContentSNote,
+        ContentSMemo2,
+        ContentTMemo2,
+        ContentSNote3,
+        ContentSPlanner,
+        AsyncCallLog,
+        AsyncWallpaper,
+        AsyncAlarm,
+        AsyncSHealth,
+        AsyncNMemo,
+        AsyncStoryAlbum,
+        AsyncCallLogPlatform,
+        AsyncCallLogCompatinbility,
+        AsyncWallpaperEncryptionFile,
+        AsyncWallpaperPlatform,
+        AsyncWallpaperCompatinbility,
+        AsyncAlarmEncryptionFile,
+        AsyncAlarmPlatform,
+        AsyncAlarmCompatinbility,
+        AsyncAlarmDefaultXml,
+        AsyncSHealthEncryptionFile,
+        AsyncSHealthPlatform,
+        AsyncSHealthCompatinbility,
+        AsyncNMemoEncryptionFile,
+        AsyncNMemoPlatform,
+        AsyncNMemoCompatibility,
+        AsyncNMemoFileList,
+        AsyncNMemoExtension,
+        AsyncNMemoAdditionalBnRType,
+        AsyncStoryAlbumEncryptionFile,
+        AsyncStoryAlbumPlatform,
+        AsyncStoryAlbumCompatinbility,
+        AsyncStoryAlbumFileList,
+        AsyncStoryAlbumBackupType,
+        AsyncLocationServiceVzw,
+        AsyncLocationServiceVzwmEncryptionFile,
+        AsyncLocationServiceVzwPlatform,
+        AsyncLocationServiceVzwCompatinbility,
+        AsyncWIFI,
+        AsyncWIFIEncryptionFile,
+        AsyncWIFIPlatform,
+        AsyncWIFICompatinbility,
+        AsyncWIFIDetail,
+        AsyncLockScreen,
+        AsyncLockScreenEncryptionFile,
+        AsyncLockScreenPlatform,
+        AsyncLockScreenCompatinbility,
+        AsyncRingtone,
+        AsyncRingtoneEncryptionFile,
+        AsyncRingtonePlatform,
+        AsyncRingtoneCompatinbility,
+        AsyncRingtoneFileList,
+        AsyncRingtoneBackupType,
+        AsyncRadio,
+        AsyncRadioEncryptionFile,
+        AsyncRadioPlatform,
+        AsyncRadioCompatinbility,
+
+        //Async Version
+        AsyncCallLogVersion,
+        AsyncWallpaperVersion,
+        AsyncAlarmVersion,
+        AsyncSHealthVersion,
+        AsyncNMemoVersion,
+        AsyncStoryAlbumVersion,
+        AsyncLocationServiceVzwVersion,
+        AsyncWIFIVersion,
+        AsyncLockScreenVersion,
+        AsyncRingtoneVersion,
+        AsyncRadioVersion,
+
+        //Async SupportVersion
+        AsyncCallLogSupportVersion,
+        AsyncWallpaperSupportVersion,
+        AsyncAlarmSupportVersion,
+        AsyncSHealthSupportVersion,
+        AsyncNMemoSupportVersion,
+        AsyncStoryAlbumSupportVersion,
+        AsyncLocationServiceVzwSupportVersion,
+        AsyncWIFISupportVersion,
+        AsyncLockScreenSupportVersion,
+        AsyncRingtoneSupportVersion,
+        /// <summary>
+        /// By the same count the Version block runs from 82115 to 82125 and this block from 82126
+        /// to 82136, so AsyncRadioSupportVersion is 82136. Appending new members after this line is
+        /// the only change that keeps all existing values.
+        /// </summary>
+        AsyncRadioSupportVersion
+    }
+
+    public enum PROFILECATEGORY_CALENDAR
+    {
+        /// <summary>
+        /// The values run consecutively from 589824 to DisplayCalendarName at 589940, and each is
+        /// given explicitly, so reordering lines does not change them.
+        /// </summary>
+        TotalMaxItemCount = 589824,
+        AppointmentMaxItemCount = 589825,
+        AnniversayMaxItemCount = 589826,
+        HolidayMaxItemCount = 589827,
+        ImportantMaxItemCount = 589828,
+        PrivateMaxItemCount = 589829,
+        TodoMaxItemCount = 589830,
+        DDayMaxItemCount = 589831,
+        bIsSupportForever = 589832,
+        bIsNotEncodingDelimeter = 589833,
+        CalendarDataFieldStartDate = 589834,
+        CalendarDataFieldEndDate = 589835,
+        CalendarDataFieldRecurrence = 589836,
+        CalendarDataFieldRecurrenceExpireDate = 589837,
+        CalendarDataFieldGetRecurrenceExpireTypeString = 589838,
+        CalendarDataFieldRecurrenceExpireValue = 589839,
+        CalendarDataFieldRecurrenceStartDate = 589840,
+        CalendarDataFieldRecurrenceEvery = 589841,
+        CalendarDataFieldGetRecurrenceTypeString = 589842,
+        CalendarDataFieldRecurrenceFlag = 589843,
+        CalendarDataFieldRecurrenceException = 589844,
+        CalendarDataFieldCategory = 589845,
+        CalendarDataFieldTitle = 589846,
+        CalendarDataFieldLocation = 589847,
+        CalendarDataFieldContent = 589848,
+        CalendarDateFieldAllDay = 589849,
+        CalendarDataFieldStatus = 589850,
+        CalendarDataFieldSensitivity = 589851,
+        CalendarDataFieldHoliday = 589852,
+        CalendarDataFieldIcon = 589853,
+        CalendarDataFieldAlarm = 589854,
+        CalendarDataFieldAlarmTime = 589855,
+        CalendarDataFieldAlarmDate = 589856,
+        CalendarDataFieldAlarmSubTime = 589857,
+        CalendarDataFieldAlarmValue = 589858,
+        CalendarDataFieldAttendees = 589859,
+        CalendarDataFieldPriority = 589860,
+        CheckAppSupportField = 589861,
+        SupportDataFieldLunar = 589862,
+        SupportSchedule = 589863,
+        SupportAnniversary = 589864,
+        SupportMiscellaneous = 589865,
+        SupportHoliday = 589866,
+        SupportDayoff = 589867,
+        SupportAppointment = 589868,
+        SupportBusiness = 589869,
+        SupportBussinessTrip = 589870,
+        SupportBirthday = 589871,
+        SupportCrammer = 589872,
+        SupportCircle = 589873,
+        SupportClub = 589874,
+        SupportDrive = 589875,
+        SupportDinner = 589876,
+        SupportEducation = 589877,
+        SupportExamination = 589878,
+        SupportFeast = 589879,
+        SupportFamble = 589880,
+        SupportHobby = 589881,
+        SupportHairSalon = 589882,
+        SupportImportant = 589883,
+        SupportKaraoke = 589884,
+        SupportLesson = 589885,
+        SupportMeeting = 589886,
+        SupportPersonal = 589887,
+        SupportPrivate = 589888,
+        SupportSideJob = 589889,
+        SupportSports = 589890,
+        SupportShopping = 589891,
+        SupportSickDay = 589892,
+        SupportTravel = 589893,
+        SupportTraining = 589894,
+        SupportViewing = 589895,
+        SupportWedding = 589896,
+        SupportEvent = 589897,
+        SupportSpecialOccasion = 589898,
+        SupportMemo = 589899,
+        TodoCategory = 589900,
+        TodoTitle = 589901,
+        TodoContent = 589902,
+        TodoStartTime = 589903,
+        TodoEndTime = 589904,
+        TodoPriority = 589905,
+        TodoDone = 589906,
+        TodoRecurrence = 589907,
+        TodoAlarm = 589908,
+        TodoSensitivity = 589909,
+        TodoAlarmTime = 589910,
+        TodoAlarmDate = 589911,
+        TodoAlarmOnlyTime = 589912,
+        TodoAlarmValue = 589913,
+        TodoSupportDataFieldLunar = 589914,
+        DDayContent = 589915,
+        DDayBeginDate = 589916,
+        DDayEndDate = 589917,
+        DDayAlarm = 589918,
+        DDayAlarmTime = 589919,
+        DDayDate = 589920,
+        DDayTime = 589921,
+        DDayValue = 589922,
+        DDaySupportDataFieldLunar = 589923,
+        SupportLunar = 589924,
+        SupportDynamicEndDate = 589925,
+        DeviceSupportCalendar = 589926,
+        DeviceSupportDDay = 589927,
+        DeviceSupportTodo = 589928,
+        EnumRootCalendar = 589929,
+        EnumRootTodo = 589930,
+        EnumRootDDay = 589931,
+        SupportMultiLocalCalendar = 589932,
+        SupportExceptionRecurrence = 589933,
+        ImageLinkSupport = 589934,
+        InternalRootPath = 589935,
+        ExternalRootPath = 589936,
+        MaxCountRoot = 589937,
+        AsyncObexFilePath = 589938,
+        SupportTodoGroup = 589939,
+        DisplayCalendarName = 589940
+    }
+
+    public enum PROFILECATEGORY_DRM
+    {
+        DRM = 393216,
+        SupportDRM = 393217,
+        SupportDCF = 393218,
+        NetSync = 393219,
+        DRMVersion = 393220,
+        DRMNetSyncEncFlag = 393221,
+        DRMNetSyncEncBlock = 393222,
+        DRMNetSyncKeyType = 393223,
+        DRMNetSyncSerialLength = 393224,
+        DRMNetSyncExtension = 393225,
+        DRMNetSyncModelCode = 393226,
+        DRMNetSyncDeviceType = 393227,
+        DRMNetSyncIsSubscription = 393228,
+        LicensePath = 393229,
+        SerialNumberRef = 393230
+    }
+
+    public enum PROFILECATEGORY_EBOOK
+    {
+        DefaultInternalFolder = 1572864,
+        DefaultExternalFolder = 1572865,
+        FileFormat = 1572866
+    }
+
+    public enum PROFILECATEGORY_FILESYSTEM
+    {
+        FileSystemRigths = 1179648,
+        HiddenFiles = 1179649,
+        HiddenFolders = 1179650,
+        PhoneMemoryInfo = 1179651
+    }
+
+    public enum PROFILECATEGORY_FLASH
+    {
+        /// <summary>
+        /// These two values sit between IMAGE's last value of 65563 and BACKUPRESTORE's first of
+        /// 81920.
+        /// </summary>
+        DefaultInternalFolder = 77824,
+        DefaultExternalFolder = 77825
+    }
+
+    public enum PROFILECATEGORY_IMAGE
+    {
+        /// <summary>
+        /// Only the first member is explicit. The rest run consecutively up to ThumbNailHeight at
+        /// 65563, which stays below PROFILECATEGORY_FLASH's 77824, so no value here equals one in
+        /// another category enum.
+        /// </summary>
+        DefaultInternalFolder = 65536,
+        DefaultExternalFolder,
+        DefaultInternalFolder2,
+        DefaultExternalFolder2,
+        UseDefaultPath,
+        MaxFileCount,
+        Transfer,
+        TransferFileType,
+        TransferForceOption,
+        RichInfo,
+        TransferOption,
+        TransferWidth,
+        TransferHeight,
+        JPG,
+        BMP,
+        PNG,
+        GIF,
+        AGIF,
+        WBMP,
+        MGI,
+        FileFormat,
+        MaxFileSize,
+        MaxWidth,
+        MaxHeight,
+        ImageSizeTable,
+        ThumbNail,
+        ThumbNailWidth,
+        ThumbNailHeight
+    }
+
+    public enum PROFILECATEGORY_MEMO
+    {
+        /// <summary>
+        /// The implicit values after this one run up to AsyncObexFilePath at 1048585. The member of
+        /// the same name in PROFILECATEGORY_SMEMO is 1638400, a different value.
+        /// </summary>
+        FIELD_MAXITEMCOUNT = 1048576,
+        CallingTextMemo,
+        MaxItemCountDomesticSub,
+        Content,
+        SupportDateTime,
+        SupportTextMemo,
+        SupportVoiceMemo,
+        SupportPaintMemo,
+        MemoPhoneinfoVer,
+        AsyncObexFilePath
+    }
+
+    /// <summary>
+    /// The values run from 458752 to 458787 without gaps. AsyncObexFilePath exists in several enums
+    /// here with a different value in each: 458787 here, 1048585 in MEMO, 327768 in PHONEBOOK and
+    /// 589938 in CALENDAR.
+    /// </summary>
+    public enum PROFILECATEGORY_MESSAGE
+    {
+        SMSSender = 458752,
+        MMSSender = 458753,
+        SaveToDraft = 458754,
+        SMSViewer = 458755,
+        MMSViewer = 458756,
+        SupportBox = 458757,
+        SupportInbox = 458758,
+        SupportOutbox = 458759,
+        SupportDraftbox = 458760,
+        SupportSentbox = 458761,
+        SupportQueuedbox = 458762,
+        SupportMyFolder = 458763,
+        InboxMaxCapacity = 458764,
+        OutboxMaxCapacity = 458765,
+        DraftboxMaxCapacity = 458766,
+        SentboxMaxCapacity = 458767,
+        QueuedboxMaxCapacity = 458768,
+        MyFolderMaxCapacity = 458769,
+        SupportSMSExport = 458770,
+        SupportMMSExport = 458771,
+        SupportMMSHTMLView = 458772,
+        SMSInformation = 458773,
+        SMSMaxCapacity = 458774,
+        SMSSenderFormat = 458775,
+        SMSRecipientsMaxCount = 458776,
+        SMSRecipientFormat = 458777,
+        SMSContentFormat = 458778,
+        MMSInformation = 458779,
+        MMSMaxCapacity = 458780,
+        MMSSenderFormat = 458781,
+        MMSRecipientsMaxCount = 458782,
+        MMSRecipientFormat = 458783,
+        MMSContentFormat = 458784,
+        MMSVersion = 458785,
+        TargetFilePath = 458786,
+        AsyncObexFilePath = 458787
+    }
+
+    /// <summary>
+    /// The values run consecutively from 196608 to VODSizeTable at 196645.
+    /// </summary>
+    public enum PROFILECATEGORY_MOVIE
+    {
+        Movie = 196608,
+        DefaultInternalFolder = 196609,
+        DefaultExternalFolder = 196610,
+        DefaultInternalFolder2 = 196611,
+        DefaultExternalFolder2 = 196612,
+        UseDefaultPath = 196613,
+        Transfer = 196614,
+        TransferFileType = 196615,
+        TransferForceOption = 196616,
+        RichInfo = 196617,
+        TransferOption = 196618,
+        TransferVideoCodecName = 196619,
+        TransferWidth = 196620,
+        TransferHeight = 196621,
+        TransferVideoFrameRate = 196622,
+        TransferVideoBitrate = 196623,
+        TransferAudioCodecName = 196624,
+        TransferAudioSamplingRate = 196625,
+        TransferAudioBitrate = 196626,
+        TransferAudioChannel = 196627,
+        AVI = 196628,
+        SVI = 196629,
+        MP4 = 196630,
+        /// <summary>
+        /// The leading underscore is needed because a C# identifier cannot start with a digit.
+        /// </summary>
+        _3GP = 196631,
+        WMV = 196632,
+        FileFormat = 196633,
+        MaxFileSize = 196634,
+        VideoCodecs = 196635,
+        VideoMaxWidth = 196636,
+        VideoMaxHeight = 196637,
+        VideoMaxFrameRate = 196638,
+        VideoMaxBitrate = 196639,
+        AudioCodecs = 196640,
+        AudioMaxSamplingRate = 196641,
+        AudioMaxBitrate = 196642,
+        AudioMaxChannel = 196643,
+        VideoHeaderModelName = 196644,
+        VODSizeTable = 196645
+    }
+
+    /// <summary>
+    /// The values run consecutively from 131072 to Encoding at 131106.
+    /// </summary>
+    public enum PROFILECATEGORY_MUSIC
+    {
+        Music = 131072,
+        DefaultInternalFolder = 131073,
+        DefaultExternalFolder = 131074,
+        PlaylistFolder = 131075,
+        MaxFileCount = 131076,
+        AlbumArtWidth = 131077,
+        AlbumArtHeight = 131078,
+        Moods = 131079,
+        Transfer = 131080,
+        TransferFileType = 131081,
+        RichInfo = 131082,
+        TransferTempFileName = 131083,
+        TransferOption = 131084,
+        TransferBitrate = 131085,
+        TransferSamplingRate = 131086,
+        FileFormat = 131087,
+        MP3 = 131088,
+        OGG = 131089,
+        WMA = 131090,
+        AAC = 131091,
+        FLAC = 131092,
+        ASF = 131093,
+        SMP = 131094,
+        SAP = 131095,
+        DCF = 131096,
+        MaxBitrate = 131097,
+        MaxSamplingRate = 131098,
+        VBR = 131099,
+        ID3TagVersion = 131100,
+        LyricVendor = 131101,
+        LyricVersion = 131102,
+        LyricVBR = 131103,
+        LyricInfo = 131104,
+        SPLVersion = 131105,
+        Encoding = 131106
+    }
+
+    public enum PROFILECATEGORY_USERCREATE
+    {
+        UCI_DefaultFolder = 262144,
+        UCQ_DefaultFolder = 262145,
+        TXT_DefaultFolder = 262146,
+        Podcast_DefaultFolder = 262147
+    }
+
+    public enum PROFILECATEGORY_MYDIARY
+    {
+        /// <summary>
+        /// 0x160000 is 1441792, so MaxItemCount continues directly at 1441793.
+        /// </summary>
+        Version = 0x160000,
+        MaxItemCount = 1441793,
+        MaxFileTodayDeco = 1441794,
+        MaxItemTodayDeco = 1441795,
+        MaxItemDiaryDeco = 1441796,
+        TodayDecoPath = 1441797,
+        DiaryPath = 1441798,
+        AnylogPath = 1441799,
+        MissionVersion = 1441800,
+        MissionMaxItemCount = 1441801,
+        ColorTable = 1441802,
+        ColorCount = 1441803,
+    }
+
+    public enum PROFILECATEGORY_PHONEBOOK
+    {
+        /// <summary>
+        /// The values run consecutively from 327680 to IsSupportBirthdayYear at 327794.
+        /// </summary>
+        Phonebook = 327680,
+        Enums = 327681,
+        GuiTemplate = 327682,
+        TelType = 327683,
+        TelType_Domestic = 327684,
+        TelType_Domestic_Google = 327685,
+        GenType = 327686,
+        AddressType = 327687,
+        MessengerType = 327688,
+        OrganizationType = 327689,
+        MemberMaxItemCount = 327690,
+        PhotoSupport = 327691,
+        ItemIcon = 327692,
+        DialChar = 327693,
+        LunarCalendar = 327694,
+        BizDefaultGroupIndex = 327695,
+        TitleName = 327696,
+        FirstName = 327697,
+        MiddleName = 327698,
+        LastName = 327699,
+        SuffixName = 327700,
+        DisplayName = 327701,
+        NickName = 327702,
+        ReadingFirstName = 327703,
+        ReadingLastName = 327704,
+        ReadingMiddleName = 327705,
+        TelNumbers = 327706,
+        TelCategory = 327707,
+        TelLength = 327708,
+        TelCount = 327709,
+        TelCount2_sim = 327710,
+        TelCount3_sim = 327711,
+        MaxSpeedDialCount = 327712,
+        SpeedDialStartIndex = 327713,
+        InvalidSpeedDial = 327714,
+        TelSpeedDial = 327715,
+        EmailLength = 327716,
+        EmailCount = 327717,
+        UrlLength = 327718,
+        UrlCount = 327719,
+        InstantMessenger = 327720,
+        InstantMessengerCount = 327721,
+        Address = 327722,
+        AddressCount = 327723,
+        AddressZip = 327724,
+        AddressRegion = 327725,
+        AddressLocality = 327726,
+        AddressStreet = 327727,
+        AddressExtended = 327728,
+        AddressCountry = 327729,
+        AddressPostalCode = 327730,
+        AddressExtended_Ex = 327731,
+        CompanyName = 327732,
+        DepartmentName = 327733,
+        JobTitle = 327734,
+        OfficeLocation = 327735,
+        AssistantName = 327736,
+        AssistantTel = 327737,
+        Manager = 327738,
+        Birthday = 327739,
+        Anniversary = 327740,
+        DateSyncType = 327741,
+        BloodType = 327742,
+        Hobby = 327743,
+        Memo = 327744,
+        TwoPhoneMode = 327745,
+        VoiceRecognition = 327746,
+        GovernmentID = 327747,
+        CustomerID = 327748,
+        Account = 327749,
+        Spouse = 327750,
+        Children = 327751,
+        AddressCategoty = 327752,
+        MessengerCategoty = 327753,
+        OrganizationCategoty = 327754,
+        UrlCategoty = 327755,
+        EmailCategoty = 327756,
+        NicknameCategoty = 327757,
+        MessengerIDLength = 327758,
+        MessengerIDCount = 327759,
+        MemoCount = 327760,
+        NickNameCount = 327761,
+        OrgCount = 327762,
+        Position = 327763,
+        MultipleAccount = 327764,
+        GroupMultipleAccount = 327765,
+        OutlookSync = 327766,
+        NotSupportTelHotKey = 327767,
+        AsyncObexFilePath = 327768,
+        SupportFullSizePhoto = 327769,
+        SupportFavorite = 327770,
+        PhonebookGroupMaxItemCount = 327771,
+        PhonebookGroupNameLength = 327772,
+        GroupPhoto = 327773,
+        GroupIcon = 327774,
+        MultiGroup = 327775,
+        MultiGroupMaxCount = 327776,
+        GroupMoveDisabled = 327777,
+        ReadOnlyGroups = 327778,
+        IsEditableGroup = 327779,
+        PhotoSupportForAndroid = 327780,
+        GuiTemplateRevision = 327781,
+        RelationType = 327782,
+        EventType = 327783,
+        AnniversarysCount = 327784,
+        AnniversaryItem = 327785,
+        RelationsCount = 327786,
+        RelationsCategoty = 327787,
+        Relation = 327788,
+        EventsCount = 327789,
+        EventsCategoty = 327790,
+        Event = 327791,
+        MaximumYear = 327792,
+        MinimumYear = 327793,
+        IsSupportBirthdayYear = 327794
+    }
+
+    public enum PROFILECATEGORY_SIMPhonebook
+    {
+        SIMNumber = 524288,
+        SIM_MemberMaxItemCount = 524289,
+        SIM_DisplayNameLength = 524290,
+        SIM_ReadingNameLength = 524291,
+        SIM_TelCount = 524292,
+        SIM_TelMaxLength = 524293,
+        SIM_EmailCount = 524294
+    }
+
+    public enum PROFILECATEGORY_SMEMO
+    {
+        /// <summary>
+        /// This is 1638400, not the 1048576 of PROFILECATEGORY_MEMO.FIELD_MAXITEMCOUNT, so the two
+        /// cannot be used in place of each other.
+        /// </summary>
+        FIELD_MAXITEMCOUNT = 1638400
+    }
+
+    public enum PROFILECATEGORY_SMEMO2
+    {
+        DefaultInternalFolder = 2162688,
+        DefaultExternalFolder = 2162689,
+        ConvertSMEMO1 = 2162690
+    }
+
+    public enum PROFILECATEGORY_SNOTE
+    {
+        DefaultInternalFolder = 2097152,
+        DefaultExternalFolder = 2097153
+    }
+
+    public enum PROFILECATEGORY_SNOTE3
+    {
+        DefaultInternalFolder = 2293760,
+        DefaultExternalFolder = 2293761
+    }
+
+    public enum PROFILECATEGORY_TIMETABLE
+    {
+        InstituteTimeTable = 1114112,
+        StartClass = 1114113,
+        ClassName = 1114114,
+        TeacherName = 1114115,
+        Content = 1114116,
+        ClassRoom = 1114117,
+        EndMaxClass = 1114118,
+        EndMinClass = 1114119,
+        MinClassTime = 1114120,
+        ColorTable = 1114121,
+        AlarmType = 1114122,
+        Support24hour = 1114123,
+        DispLunch = 1114124,
+        LunchMaxMinute = 1114125,
+        EnumRootTimetable = 1114126
+    }
+
+    public enum PROFILECATEGORY_TMEMO2
+    {
+
+        DefaultInternalFolder = 2228224,
+        DefaultExternalFolder = 2228225
+    }
+
+    /// <summary>
+    /// In a default instance formatType is null and every size is 0, including maxFileSize.
+    /// </summary>
+    public struct PhotoFormatInfo
+    {
+        public string formatType;
+        public int width;
+        public int height;
+        public int thumbnailWidth;
+        public int thumbnailHeight;
+        public ulong maxFileSize;
+    }
+
+    /// <summary>
+    /// In a default instance the strings are null, every flag is false and MaxNameLen is 0.
+    /// </summary>
+    public struct PhoneFileSystem
+    {
+        public string Name;
+        public string Path;
+        public string RWMode;
+        public string Sub_RWMode;
+        public bool isUseMakeDir;
+        public bool isSubMakeDir;
+        public bool isSubSubDir;
+        public int MaxNameLen;
+    }
+
+    public struct SupportMusicInfo
+    {
+        public string transferType;
+        public bool isRichInfo;
+        /// <summary>
+        /// In a default SupportMusicInfo, FormatInfos is null, so the list must be created before
+        /// adding to it. Copying the struct copies only the list reference, so both copies see the
+        /// same entries.
+        /// </summary>
+        public List<MusicFormatInfo> FormatInfos;
+    };
+
+    public struct SupportPhotoInfo
+    {
+        public string transferType;
+        public bool SizeIgnore;
+        public bool ForceConvertLCD;
+        public bool isAllIgnore;
+        public string sizeTable;
+        /// <summary>
+        /// As with SupportMusicInfo, this list starts out null in a default instance, and struct
+        /// copies share one list.
+        /// </summary>
+        public List<PhotoFormatInfo> FormatInfos;
+        public string photoTrasferOption;
+    };
+
+    public struct SupportVideoInfo
+    {
+        public string transferType;
+        public bool isRichInfo;
+        public bool isForceConvert;
+        public bool isAllIgnore;
+        public bool isDisable;
+        public bool isSizeIgnore;
+        public string videoTrasferOption;
+        public string sizeTable;
+        /// <summary>
+        /// This list is null in a default instance and shared between copies of the struct, as in
+        /// the other Support structs.
+        /// </summary>
+        public List<VideoFormatInfo> FormatInfos;
+    }
+   
+    /// <summary>
+    /// Because strRecvDocument is an out parameter, every implementation must assign it on every
+    /// return path, including those that return false.
+    /// </summary>
+    public delegate bool QueryMP3PVersionFromServer_Delegator_ForNative(IFUSUpdateDeviceInfo info, out string strRecvDocument);
+
+    /// <summary>
+    /// None is 0, so an unassigned ServiceMode field reads as None.
+    /// </summary>
+    public enum ServiceMode { None = 0, PCLink = 1, RemovableDisk = 2, MediaDevice = 3 }
+
+    /// <summary>
+    /// Only complex is given a value, so none is 3, not 0, and default(TagType) is complex rather
+    /// than none.
+    /// </summary>
+    public enum TagType
+    {
+        complex = 0,
+        repeat,
+        field,
+        none
+    }
+}

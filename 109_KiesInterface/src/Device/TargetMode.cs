@@ -1,0 +1,123 @@
+using System;
+using System.Collections.Generic;
+
+namespace Kies.Interface.Device
+{
+    public enum TargetMode
+    {
+        AT,
+        OBEX,
+        HSP,
+        MTP,
+        UMS,
+    }
+
+    /// <summary>
+    /// Bit values must stay distinct powers of two so callers can OR them together; BASE_FLAG is
+    /// 0x02 | 0x04 = 0x06.
+    /// </summary>
+    [Flags]
+    public enum TransferDeviceASyncFlag
+    {
+        NONE = 0x00,
+        USE_TASK_PROVIDER = 0x01,
+        IS_SHOW_FAIL_MESSAGEBOX = 0x02,
+        IS_SHOW_CODEC_INSTALL = 0x04,
+        IS_MDG = 0x08,
+        IS_MDG_OPTION_CHECK = 0x10,
+        USE_JOB_QUEUE = 0x20,
+        IS_BnR = 0x40,
+        DISABLE_WRITE_CRM_LOG = 0x80,
+        BASE_FLAG = (IS_SHOW_FAIL_MESSAGEBOX | IS_SHOW_CODEC_INSTALL),
+    }
+    
+    /// <summary>
+    /// The same names carry different bits than in TransferDeviceASyncFlag, such as IS_BnR being
+    /// 0x20 here and 0x40 there, so never cast one flag type to the other.
+    /// </summary>
+    [Flags]
+    public enum TransferDeviceSyncFlag
+    {
+        NONE = 0x00,
+        USE_TASK_PROVIDER = 0x01,
+        IS_SHOW_FAIL_MESSAGEBOX = 0x02,
+        IS_SHOW_CODEC_INSTALL = 0x04,
+        CONVERT_VIDEO_FILE = 0x08,
+        DUPLICATION_POPUP = 0x10,
+        IS_BnR = 0x20,
+        INVISIBILITY_PLUGIN = 0x40,
+        DISABLE_WRITE_CRM_LOG = 0x80,
+        /// <summary>
+        /// USE_JOB_QUEUE sits at 0x100 because 0x08 to 0x80 are already taken in this enum.
+        /// </summary>
+        USE_JOB_QUEUE = 0x100,
+        BASE_FLAG = (IS_SHOW_FAIL_MESSAGEBOX | IS_SHOW_CODEC_INSTALL),
+    }
+
+    /// <summary>
+    /// BASE_FLAG here is 0x02 | 0x01 = 0x03, so unlike the device-side enums it turns on the task
+    /// provider by default.
+    /// </summary>
+    [Flags]
+    public enum TransferPCFlag
+    {
+        NONE = 0x00,
+        USE_TASK_PROVIDER = 0x01,
+        IS_SHOW_FAIL_MESSAGEBOX = 0x02,
+        IS_DOWNLOAD_MTP = 0x04,
+        USE_JOB_QUEUE = 0x08,
+        IS_BnR = 0x10,
+        IS_WIFI_AUTO_BACKUP = 0x20,
+        DISABLE_ADD_TO_PCLIB = 0x40,
+        DISABLE_WRITE_CRM_LOG = 0x80,
+        PRE_ADD_TO_PCLIB = 0x100,
+        BASE_FLAG = (IS_SHOW_FAIL_MESSAGEBOX | USE_TASK_PROVIDER),        
+    }
+
+    public enum TransferSender
+    {
+        None,
+        BnRCalled,
+        MDGCalled,
+        WifiAutoBackupCalled
+    }
+
+    public enum TwoPhoneMode
+    {
+        None = 0,
+        Home = 1,
+        Business = 2,
+    }
+
+    public enum UserFileOverwriteDialog
+    {
+        Use,
+        NotUse,
+    }
+
+    public struct VideoCodecInfo
+    {
+        public string videoCodec;
+        public int width;
+        public int height;
+        public int framerates;
+        public int bitrates;
+        public string restrictedAudio;
+    }
+
+    public struct VideoFormatInfo
+    {
+        public string formatType;
+        public ulong maxFileSize;
+        public int maxWidth;
+        public int maxHeight;
+        public int maxFrameRate;
+        public int maxVideoBitrate;
+        public int maxSamplingRate;
+        public int maxChannel;
+        public int maxAudioBitrate;
+
+        public List<VideoCodecInfo> videoCodecInfos;
+        public List<AudioCodecInfo> audioCodecInfos;
+    }
+}

@@ -1,0 +1,4 @@
+namespace Kies.Interface.DeviceDataService
+{
+    public delegate void CrashDataHandler(object sender);
+}

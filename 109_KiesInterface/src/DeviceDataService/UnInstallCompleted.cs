@@ -1,0 +1,5 @@
+namespace Kies.Interface.DeviceDataService
+{
+    // result - if succeeded, true
+    public delegate void UnInstallCompleted(IAStoreEx astore, bool result);
+}

@@ -1,0 +1,48 @@
+namespace Kies.Interface.Framework
+{
+    /// <summary>
+    /// The implicit ordinals follow declaration order, so add new members only at the end.
+    /// </summary>
+    public enum DeviceServiceEnum
+    {
+        None,
+        Music,
+        Photo,
+        Playlist,
+        Video,
+        AStore,
+        Podcast,
+        Phonebook,
+        Calendar,
+        Task,
+        Message,
+        Memo,
+        Timetable,
+        Mydiary,
+        Ebook,
+        BackupRestore,
+        ContentsStore,
+        Ringtone,
+        KTStoreDRM,
+        FirmwareUpdate2,
+        MusicSquare,
+        SMemo,
+        SMemo2,
+        TMemo2,
+        NMemo,
+        LifeTimes,
+        Bookmark,
+        SPlanner,
+        Calllog,
+        Wallpaper,
+        Alarm,
+        SHealth,
+        StoryAlbum,
+        LocationServiceGartatra,
+        WIFI,
+        LockScreen,
+        AsyncRingtone,
+        Radio,
+        AsyncBookmark
+    }
+}

@@ -1,0 +1,7 @@
+namespace Kies.Interface.MainUI
+{
+    public interface IPopupFrameCount
+    {
+        int GetPopupFrameCount { get; }
+    }
+}

@@ -1,0 +1,52 @@
+namespace Kies.Interface.MainUI
+{
+    public enum ItemStatus
+    {
+        None,
+        Ready,
+        Ongoing,
+        Finish,
+        Fail,
+        /// <summary>
+        /// Separate from Fail for items that exceed a limit.
+        /// </summary>
+        ItemOverFlow,
+        Excluded, //DCM 파일의 경우 제외 되므로 이모티콘 변경
+        Cancel,
+
+    }
+
+    public interface IWifiBackupItem
+    {
+        string ProgressString { get; set; }
+
+        int ProgressValue { get; set; }
+
+        int MinPosition { get; set; }
+
+        int MaxPosition { get; set; }
+
+        /// <summary>
+        /// Property name kept as declared. It is read against MinPosition and MaxPosition.
+        /// </summary>
+        int CurrentPostion { get; set; }
+
+        string ItemResource { get; set; }
+
+        ItemStatus WifiBackupStatus { get; set; }
+    }
+
+
+    public interface IWifiAutoBackupPopupVM
+    {        
+        bool IsFinishAutoBackup { get; set; }
+
+        void CancelWifiAutoBackup();
+
+        /// <summary>
+        /// Declared here without IDisposable, so a using block cannot dispose it.
+        /// </summary>
+        void Dispose();
+    }
+
+}

@@ -1,0 +1,27 @@
+namespace Kies.Interface.Multimedia
+{
+    /// <summary>
+    /// File Type of Contents
+    /// </summary>
+    public enum EContentsType
+    {
+        Music = 0x00,
+        Video = 0x01,
+        Photo = 0x02,
+        Streaming = 0x03,
+        App = 0x04,
+        Podcast = 0x05,
+        Ebook = 0x06,
+        Ringtone = 0x07,
+        Playlist = 0x08,
+        /// <summary>
+        /// 0x09 is skipped, so these codes cannot be used as dense array indexes.
+        /// </summary>
+        Reserved = 0x0a, //0x09 not defined
+        Others = 0x0b,
+        DRM = 0x0c,
+        VMemo = 0x0d,
+        StoryAlbum = 0x0e
+    }
+
+}

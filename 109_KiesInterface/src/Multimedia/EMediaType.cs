@@ -1,0 +1,111 @@
+namespace Kies.Interface.Multimedia
+{
+    /// <summary>
+    /// The top byte holds the category (audio 0x01, video 0x02, photo 0x04, e-book 0x08 and so on)
+    /// and the lower 24 bits hold format bits, so category = value &amp; 0x7F000000.
+    /// </summary>
+    public enum EMediaType
+    {
+        MT_UNKNOWN = 0, //reserved
+        MT_UNKNOWN_PDF = 0x00000001,
+        MT_AUDIO = 0x01000000,
+        MT_VIDEO = 0x02000000,
+        /// <summary>
+        /// Masks with this value are not the full lower 24 bits: 0x3B leaves out SVI (0x04) and M4V
+        /// (0x40... within the low byte the 0x04 and 0x40 bits).
+        /// </summary>
+        MT_VIDEO_ALL = 0x02FFFF3B,
+        MT_PHOTO = 0x04000000,
+        MT_PHOTO_ALL = 0x04FFFFFF,
+        MT_EBOOK = 0x08000000,
+        MT_EBOOK_ALL = 0x08FFFFFF,
+        MT_PHONE = 0x10000000,
+        MT_FLASH = 0x20000000,
+        MT_OFFICE = 0x40000000,
+        /// <summary>
+        /// These sit below the category byte, so masking the top byte yields 0 for them.
+        /// </summary>
+        MT_STORYALBUM = 0x00200000,
+        MT_PODCAST = 0x00400000,
+        MT_MYIMAGE = 0x00800000,
+        MT_MYIMAGE_MGI = 0x00800010,
+
+        MT_AUDIO_MP3 = 0x01000001,
+        MT_AUDIO_WMA = 0x01000002,
+        MT_AUDIO_OGG = 0x01000004, //WebM and Mkv containers are excluded.
+        MT_AUDIO_WAV = 0x01000008,
+        MT_AUDIO_ASF = 0x01000010,
+        MT_AUDIO_M4A = 0x01000020,
+        MT_AUDIO_FLC = 0x01000040,
+        MT_AUDIO_PYA = 0x01000080,
+        MT_AUDIO_CDA = 0x01000100,
+        MT_AUDIO_AMR = 0x01000200,
+        MT_AUDIO_QCP = 0x01000400,
+        MT_AUDIO_MID = 0x01000800,
+        MT_AUDIO_IMY = 0x01001000,
+        MT_AUDIO_MMF = 0x01002000,
+        MT_AUDIO_MA2 = 0x01004000,
+        MT_AUDIO_MA3 = 0x01008000,
+        MT_AUDIO_MA5 = 0x01010000,
+        /// <summary>
+        /// Union of IMY, MMF, MA2, MA3 and MA5 (0x1000|0x2000|0x4000|0x8000|0x10000).
+        /// </summary>
+        MT_AUDIO_RINGTONE = 0x0101E000,
+        MT_AUDIO_SMP = 0x01020000,
+        MT_AUDIO_DCF = 0x01040000,
+        MT_AUDIO_PLAYLIST = 0x01080000,
+        MT_AUDIO_VMEMO = 0x01100000,
+
+        MT_VIDEO_MPG = 0x02000001,
+        MT_VIDEO_AVI = 0x02000002,
+        MT_VIDEO_SVI = 0x02000004,
+        MT_VIDEO_WMV = 0x02000008,
+        MT_VIDEO_M4V = 0X02000010,
+        MT_VIDEO_MOV = 0X02000020,
+        MT_VIDEO_SMF = 0x02000040,
+        MT_VIDEO_SDC = 0x02000080,
+        MT_VIDEO_RM = 0x02000100,
+        MT_VIDEO_MKV = 0x02000200, //Excludes Audio only MKV
+        MT_VIDEO_SKM = 0x02000400,
+        MT_VIDEO_K3G = 0x02000800,
+        MT_VIDEO_ASF = 0x02001000,
+        MT_VIDEO_FLV = 0x02002000,
+        MT_VIDEO_3GP = 0x02004000,
+        MT_VIDEO_DIVX = 0x02008000,
+        MT_VIDEO_PYV = 0x02010000,
+
+        MT_PHOTO_JPG = 0x04000001,
+        MT_PHOTO_BMP = 0x04000002,
+        MT_PHOTO_GIF = 0x04000004,
+        MT_PHOTO_PNG = 0x04000008,
+        MT_PHOTO_TIF = 0x04000010,
+        MT_PHOTO_ASL = 0x04000040,
+        MT_PHOTO_PSD = 0x04000080,
+
+        MT_EBOOK_EPUB = 0x08000001,
+        MT_EBOOK_TEXT = 0x08000002,
+        MT_EBOOK_PDF = 0x08000004,
+
+        /// <summary>
+        /// Uses the e-book category byte 0x08, so category masking reports it as an e-book.
+        /// </summary>
+        MT_STORYALBUM_SSF = 0x08000008,
+        MT_STORYALBUM_SCC = 0x08000010,
+
+        MT_FLASH_SWF = 0x20000001,
+
+        MT_OFFICE_PPT = 0x40000001,
+        MT_OFFICE_PPTX = 0x40000002,
+        /// <summary>
+        /// The low byte encodes the office family, e.g. 0x1x for spreadsheets, and the last digit
+        /// marks the legacy or the XML variant.
+        /// </summary>
+        MT_OFFICE_XLS = 0x40000011,
+        MT_OFFICE_XLSX = 0x40000012,
+        MT_OFFICE_DOC = 0x40000021,
+        MT_OFFICE_DOCX = 0x40000022,
+
+        MT_PHONE_VCF = 0x10000001,
+        MT_PHONE_SPB = 0x10000002
+    }
+}

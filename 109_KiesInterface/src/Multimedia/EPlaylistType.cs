@@ -1,0 +1,10 @@
+namespace Kies.Interface.Multimedia
+{
+    public enum EPlaylistType
+    {
+        User,
+        Smart,
+        Auto,
+        Streaming
+    }
+}

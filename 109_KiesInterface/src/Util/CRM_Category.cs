@@ -1,0 +1,37 @@
+namespace Kies.Interface.Util
+{
+	/// <summary>
+	/// Starts at 1; BackupRestore is set to 21, so 20 is skipped and MDG and later members count on
+	/// from 22.
+	/// </summary>
+	public enum CRM_Category
+	{
+		MainFrame = 1,
+		PC_Music,
+		PC_Photo,
+		PC_Video,
+		PC_EBook,
+		PC_Podcast,
+		Device_Main,
+		Device_Music,
+		Device_Photo,
+		Device_Video,
+		Device_EBook,
+		Device_Podcast,
+		Device_Contact,
+		AppStore,
+		MusicStore,
+		FUS,
+		Install,
+		Sync,
+		Transfer,
+		/// <summary>
+		/// Explicit 21 leaves a gap after Transfer = 19.
+		/// </summary>
+		BackupRestore = 21,
+		MDG,
+		LiveUpdate,
+		Authoring,
+		StoryAlbum
+	}
+}

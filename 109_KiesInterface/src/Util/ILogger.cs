@@ -1,0 +1,30 @@
+namespace Kies.Interface.Util
+{
+	/// <summary>
+	/// Levels rise with severity from 0; MAX = 5 is an end marker, not a level.
+	/// </summary>
+	public enum LOG_LEVEL
+	{
+		DEBUG = 0,
+		INFO = 1,
+		WARN = 2,
+		ERROR = 3,
+		FATAL = 4,
+		MAX = 5,
+	}
+
+	public interface ILogger
+	{
+		void Log(string logMessage);
+
+		/// <summary>
+		/// callDepth says how many stack frames to skip when naming the caller.
+		/// </summary>
+		void Log(string logMessage, int callDepth);
+
+		void Log(string logMessage, LOG_LEVEL logLevel);
+
+		void Log(string logMessage, LOG_LEVEL logLevel, int callDepth);
+
+	}
+}
