@@ -84,7 +84,7 @@ namespace KiesLogger
     {
         private const double programVer = 2.4;
         private string closeMessage;
-        private KiesDebugMonitor kiesDebugMonitor;
+        private KiesDebugMoniter kiesDebugMonitor;
         private bool _isCollectingNow = false;
         private List<string> _debugMessages = new List<string>();
 
@@ -195,9 +195,9 @@ namespace KiesLogger
             Bitmap captureBitmap = ScreenCapture.Capture();
             captureBitmap.Save(string.Format("{0}\\startScreen.png", Path.TempSaveDirectoryPath), System.Drawing.Imaging.ImageFormat.Png);
 
-            kiesDebugMonitor = KiesDebugMonitor.GetKiesDebugMonitor();
+            kiesDebugMonitor = KiesDebugMoniter.GetKiesDebugMoniter();
             
-            kiesDebugMonitor.FilteredProcessList = KiesDebugMonitor.DefaultFilterdProcessList;
+            kiesDebugMonitor.FilteredProcessList = KiesDebugMoniter.DefaultFilterdProcessList;
             kiesDebugMonitor.OnOutputDebugString += kiesDebugMonitor_OnOutputDebugString;
             kiesDebugMonitor.DebugInfoListUse = true;
             kiesDebugMonitor.Start();
@@ -205,7 +205,7 @@ namespace KiesLogger
 
         }
 
-        private void kiesDebugMonitor_OnOutputDebugString(DebugInfo debugInfo)
+        private void kiesDebugMonitor_OnOutputDebugString(int pid, string processName, string text)
         {
         }
 

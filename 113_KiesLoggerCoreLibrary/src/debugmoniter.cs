@@ -459,6 +459,11 @@ namespace KiesLogger_CoreLibrary
             }
         }
 
+        public void ClearDebugInfoList()
+        {
+            DebugInfoList.Clear();
+        }
+
         public bool Save(string directoryPath, string fileName)
         {
             bool ret = false;
