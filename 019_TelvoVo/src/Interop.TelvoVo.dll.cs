@@ -533,6 +533,16 @@ namespace TelvoVo
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
         [System.Runtime.InteropServices.DispId(19)]
         public virtual extern void SetDumpSpare([System.Runtime.InteropServices.In()] int iType);
+        
+        public virtual extern event _ISuwon3GEventsGA_InitProgressEventHandler InitProgress;
+        
+        public virtual extern event _ISuwon3GEventsGA_ProgressEventHandler Progress;
+        
+        public virtual extern event _ISuwon3GEventsGA_TraceEventHandler Trace;
+        
+        public virtual extern event _ISuwon3GEventsGA_FinishedEventHandler Finished;
+        
+        public virtual extern event _ISuwon3GEventsGA_ErrorEventHandler Error;
     }
     
     /// <summary>
