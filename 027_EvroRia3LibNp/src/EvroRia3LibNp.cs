@@ -112,6 +112,12 @@ namespace EvroRia3LibNp
 		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(20)] 
 		public virtual extern void SetSMDBinaryPath([In, MarshalAs(UnmanagedType.BStr)] string bstrPath);
 
+		public virtual extern event _IFenriliaLinuxNp3GEvents_InitProgressEventHandler InitProgress;
+		public virtual extern event _IFenriliaLinuxNp3GEvents_ProgressEventHandler Progress;
+		public virtual extern event _IFenriliaLinuxNp3GEvents_TraceEventHandler Trace;
+		public virtual extern event _IFenriliaLinuxNp3GEvents_FinishedEventHandler Finished;
+		public virtual extern event _IFenriliaLinuxNp3GEvents_ErrorEventHandler Error;
+		public virtual extern event _IFenriliaLinuxNp3GEvents_EndEventHandler End;
 	}
 
 	/// <summary>
@@ -676,7 +682,8 @@ namespace EvroRia3LibNp
 
 		public void Dispose()
 		{
-			Finalize();
+			// C# cannot call Finalize directly; reflection runs this class's finalizer.
+			typeof(object).GetMethod("Finalize", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(this, null);
 			GC.SuppressFinalize(this); 
 		}
 	}

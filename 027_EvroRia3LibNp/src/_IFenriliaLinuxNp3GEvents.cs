@@ -55,4 +55,10 @@ namespace EvroRia3LibNp {
 
     [ComVisibleAttribute(false)]
     public delegate void _IFenriliaLinuxNp3GEvents_ProgressEventHandler([In()] int iStep);
+
+    [ComVisibleAttribute(false)]
+    public delegate void _IFenriliaLinuxNp3GEvents_TraceEventHandler([In()] int iNum, [In()] [MarshalAs(UnmanagedType.BStr)] string bstrMsg);
+
+    [ComVisibleAttribute(false)]
+    public delegate void _IFenriliaLinuxNp3GEvents_ErrorEventHandler([In()] [MarshalAs(UnmanagedType.BStr)] string bstrMsg);
 }
