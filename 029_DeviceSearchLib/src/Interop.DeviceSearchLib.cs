@@ -645,6 +645,12 @@ namespace DeviceSearchLib {
     [System.Runtime.InteropServices.TypeLibTypeAttribute(((short)(2)))]
     public class BluetoothCWClass : DeviceSearchLib.IBluetoothCW, DeviceSearchLib.BluetoothCW, DeviceSearchLib._IBluetoothCWEvents_Event {
         
+        public virtual extern event DeviceSearchLib._IBluetoothCWEvents_InitTestEventHandler InitTest;
+        
+        public virtual extern event DeviceSearchLib._IBluetoothCWEvents_EnumBTEventHandler EnumBT;
+        
+        public virtual extern event DeviceSearchLib._IBluetoothCWEvents_BTErrorEventHandler BTError;
+        
         /// <summary>
         /// The extern InternalCall body means the runtime forwards the call to the COM object. The
         /// DispId must match the type library.
@@ -665,6 +671,14 @@ namespace DeviceSearchLib {
     [System.Runtime.InteropServices.TypeLibTypeAttribute(((short)(2)))]
     [System.Runtime.InteropServices.GuidAttribute("C3FD36E4-95FE-45FE-98CF-89925EE287B1")]
     public class DeviceSearchClass : DeviceSearchLib.IDeviceSearch, DeviceSearchLib.DeviceSearch, DeviceSearchLib._IDeviceSearchEvents_Event {
+        
+        public virtual extern event DeviceSearchLib._IDeviceSearchEvents_SearchDeviceEventEventHandler SearchDeviceEvent;
+        
+        public virtual extern event DeviceSearchLib._IDeviceSearchEvents_SearchCompleteEventEventHandler SearchCompleteEvent;
+        
+        public virtual extern event DeviceSearchLib._IDeviceSearchEvents_SelectSmartPhoneEventHandler SelectSmartPhone;
+        
+        public virtual extern event DeviceSearchLib._IDeviceSearchEvents_PairingCompleteEventEventHandler PairingCompleteEvent;
         
         /// <summary>
         /// DispIds on this class must stay equal to those on IDeviceSearch, because both describe
