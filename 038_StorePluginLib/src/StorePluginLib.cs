@@ -161,7 +161,7 @@ namespace StorePluginLib
     /// </summary>
     [ComImport()]
     [TypeLibType(TypeLibTypeFlags.FHidden)]
-    [Guid("6E86CCB0-17BD-48D5-A6BF-172158AF6F53")]
+    [Guid("52EFADBA-C292-44DB-B1C5-487292EE6FCD")]
     public interface _IContainerPluginEvents
     {
         [TypeLibFunc(TypeLibFuncFlags.FRestricted)]
