@@ -879,6 +879,17 @@ namespace DeviceErrorRecoveryLib
         DERWrapper,
         _IDERWrapperEvents_Event
     {
+        public virtual extern event _IDERWrapperEvents_DetectedErrorDevicesEventEventHandler DetectedErrorDevicesEvent;
+        public virtual extern event _IDERWrapperEvents_DetectedQuavilorDevicesEventEventHandler DetectedQuavilorDevicesEvent;
+        public virtual extern event _IDERWrapperEvents_DetectedQuavilorDevicesDisconnectEventEventHandler DetectedQuavilorDevicesDisconnectEvent;
+        public virtual extern event _IDERWrapperEvents_RecoveryProgressBeginEventEventHandler RecoveryProgressBeginEvent;
+        public virtual extern event _IDERWrapperEvents_RecoveryProgressRunningEventEventHandler RecoveryProgressRunningEvent;
+        public virtual extern event _IDERWrapperEvents_RecoveryProgressEndEventEventHandler RecoveryProgressEndEvent;
+        public virtual extern event _IDERWrapperEvents_InstallProgressBeginEventEventHandler InstallProgressBeginEvent;
+        public virtual extern event _IDERWrapperEvents_InstallProgressRunningEventEventHandler InstallProgressRunningEvent;
+        public virtual extern event _IDERWrapperEvents_InstallProgressEndEventEventHandler InstallProgressEndEvent;
+        public virtual extern event _IDERWrapperEvents_DetectedRemoveDevicesEventEventHandler DetectedRemoveDevicesEvent;
+        public virtual extern event _IDERWrapperEvents_DetectedErrorWinMobileEventEventHandler DetectedErrorWinMobileEvent;
 
         /// <summary>
         /// InternalCall methods have no managed body. The runtime forwards each call to the COM

@@ -8,6 +8,15 @@ namespace DeviceErrorRecoveryLib
     /// handlers.
     /// </summary>
     [ComVisible(false)]
+    public delegate void _IDERWrapperEvents_DetectedErrorDevicesEventEventHandler([In][MarshalAs(UnmanagedType.BStr)] string instanceID, [In] int nPID);
+
+    [ComVisible(false)]
+    public delegate void _IDERWrapperEvents_DetectedQuavilorDevicesEventEventHandler([In][MarshalAs(UnmanagedType.BStr)] string instanceID, [In] int fQuavilorDevice, [In] int nIndex);
+
+    [ComVisible(false)]
+    public delegate void _IDERWrapperEvents_DetectedQuavilorDevicesDisconnectEventEventHandler([In][MarshalAs(UnmanagedType.BStr)] string instanceID, [In] int fQuavilorDevice, [In] int nIndex);
+
+    [ComVisible(false)]
     public delegate void _IDERWrapperEvents_RecoveryProgressBeginEventEventHandler([In] int nTotalSize);
 
     [ComVisible(false)]
@@ -24,6 +33,12 @@ namespace DeviceErrorRecoveryLib
 
     [ComVisible(false)]
     public delegate void _IDERWrapperEvents_InstallProgressEndEventEventHandler();
+
+    [ComVisible(false)]
+    public delegate void _IDERWrapperEvents_DetectedRemoveDevicesEventEventHandler([In][MarshalAs(UnmanagedType.BStr)] string instanceID, [In] int nPID);
+
+    [ComVisible(false)]
+    public delegate void _IDERWrapperEvents_DetectedErrorWinMobileEventEventHandler([In][MarshalAs(UnmanagedType.BStr)] string instanceID, [In] int nPID);
 
     /// <summary>
     /// Source interface that the native component calls through IDispatch. Dispatch goes only by
