@@ -146,25 +146,13 @@ namespace DeviceSearchLib {
         
         /// <summary>
         /// Cleanup run by Dispose: unadvises every helper still attached and releases the
-        /// connection point, so the next add starts over through Init. The native object may
-        /// already be gone when this runs, so its errors are ignored.
+        /// connection point, so the next add starts over through Init.
         /// </summary>
         private void Finalize() {
-            System.Threading.Monitor.Enter(this);
-            try {
-                if ((this.m_ConnectionPoint != null)) {
-                    foreach (DeviceSearchLib._IDeviceSearchEvents_SinkHelper sinkHelper in this.m_aEventSinkHelpers) {
-                        this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
-                    }
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_ConnectionPoint);
-                }
-            }
-            catch (System.Exception) {
-            }
-            finally {
+            lock (this) {
+                DeviceSearchLib._EventProviderCleanup.Release(this.m_ConnectionPoint, this.m_aEventSinkHelpers, sinkHelper => ((DeviceSearchLib._IDeviceSearchEvents_SinkHelper)(sinkHelper)).m_dwCookie);
                 this.m_ConnectionPoint = null;
                 this.m_aEventSinkHelpers = null;
-                System.Threading.Monitor.Exit(this);
             }
         }
     }
@@ -190,21 +178,31 @@ namespace DeviceSearchLib {
         /// Same cleanup as _IDeviceSearchEvents_EventProvider.Finalize.
         /// </summary>
         private void Finalize() {
-            System.Threading.Monitor.Enter(this);
-            try {
-                if ((this.m_ConnectionPoint != null)) {
-                    foreach (DeviceSearchLib._IBluetoothCWEvents_SinkHelper sinkHelper in this.m_aEventSinkHelpers) {
-                        this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
-                    }
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_ConnectionPoint);
-                }
-            }
-            catch (System.Exception) {
-            }
-            finally {
+            lock (this) {
+                DeviceSearchLib._EventProviderCleanup.Release(this.m_ConnectionPoint, this.m_aEventSinkHelpers, sinkHelper => ((DeviceSearchLib._IBluetoothCWEvents_SinkHelper)(sinkHelper)).m_dwCookie);
                 this.m_ConnectionPoint = null;
                 this.m_aEventSinkHelpers = null;
-                System.Threading.Monitor.Exit(this);
+            }
+        }
+    }
+    
+    /// <summary>
+    /// Shared by the providers' cleanup. The native object may already be gone when it runs, so
+    /// its errors are ignored.
+    /// </summary>
+    internal static class _EventProviderCleanup {
+        
+        internal static void Release(System.Runtime.InteropServices.ComTypes.IConnectionPoint connectionPoint, System.Collections.ArrayList sinkHelpers, System.Converter<object, int> cookieOf) {
+            if ((connectionPoint == null)) {
+                return;
+            }
+            try {
+                foreach (object sinkHelper in sinkHelpers) {
+                    connectionPoint.Unadvise(cookieOf(sinkHelper));
+                }
+                System.Runtime.InteropServices.Marshal.ReleaseComObject(connectionPoint);
+            }
+            catch (System.Exception) {
             }
         }
     }
