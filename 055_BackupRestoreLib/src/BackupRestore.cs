@@ -106,6 +106,7 @@ namespace BackupRestoreLib
 	/// client program to implement a callback. It defines the signatures of 
 	/// callback methods (event handlers) that are implemented by the client.</summary>
 	[ComVisible(false)]
+	[ComEventInterface(typeof(_IBackupRestoreEvents), typeof(_IBackupRestoreEvents_EventProvider))]
 	public interface _IBackupRestoreEvents_Event
 	{
 		#region _IBackupRestoreEvents_Event Members
