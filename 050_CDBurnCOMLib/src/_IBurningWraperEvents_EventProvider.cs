@@ -675,7 +675,7 @@ namespace CDBurnCOMLib
         {
             // Runs the teardown now; SuppressFinalize then keeps the finalizer from running it a
             // second time.
-            Finalize();
+            typeof(object).GetMethod("Finalize", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(this, null);
             System.GC.SuppressFinalize(this);
         }
     }
