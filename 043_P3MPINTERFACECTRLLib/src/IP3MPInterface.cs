@@ -60,5 +60,14 @@ namespace P3MPINTERFACECTRLLib
         void TenForward();
         [DispId(80), MethodImpl(MethodImplOptions.InternalCall)]
         void TenReverse();
+        /// <summary>
+        /// The properties the players use (URL to open, position and length in seconds, volume
+        /// 0..100). Their numbers in the player's type library are not known here, so they carry no
+        /// DispId and follow the methods.
+        /// </summary>
+        string URL { [MethodImpl(MethodImplOptions.InternalCall)] [param: MarshalAs(UnmanagedType.BStr)] set; }
+        double CurrentPosition { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+        double Duration { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        int Volume { [MethodImpl(MethodImplOptions.InternalCall)] set; }
     }
 }

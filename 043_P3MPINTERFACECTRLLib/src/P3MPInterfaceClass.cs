@@ -9,7 +9,7 @@ namespace P3MPINTERFACECTRLLib
     /// _DIP3MPInterfaceEvent to the .NET events on this class.
     /// </summary>
     [ComImport, Guid("02AAB237-8E24-46CE-BD71-AB4F4DF52E3C"), ComSourceInterfaces("P3MPINTERFACECTRLLib._DIP3MPInterfaceEvent\0\0"), ClassInterface(ClassInterfaceType.None), TypeLibType(TypeLibTypeFlags.FCanCreate)]
-    public class P3MPInterfaceClass : IP3MPInterface, P3MPInterface, _DIP3MPInterfaceEvent_Event
+    public partial class P3MPInterfaceClass : IP3MPInterface, P3MPInterface, _DIP3MPInterfaceEvent_Event
     {
         [MethodImpl(MethodImplOptions.InternalCall), DispId(0x1b)]
         public virtual extern void close();
@@ -70,5 +70,9 @@ namespace P3MPINTERFACECTRLLib
         public virtual extern void TenForward();
         [MethodImpl(MethodImplOptions.InternalCall), DispId(80)]
         public virtual extern void TenReverse();
+        public virtual extern string URL { [MethodImpl(MethodImplOptions.InternalCall)] [param: MarshalAs(UnmanagedType.BStr)] set; }
+        public virtual extern double CurrentPosition { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+        public virtual extern double Duration { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        public virtual extern int Volume { [MethodImpl(MethodImplOptions.InternalCall)] set; }
     }
 }

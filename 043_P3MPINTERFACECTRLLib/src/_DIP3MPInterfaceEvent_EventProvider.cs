@@ -924,7 +924,7 @@ namespace P3MPINTERFACECTRLLib
 
         public void Dispose()
         {
-            this.Finalize();
+            typeof(object).GetMethod("Finalize", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(this, null);
             // Suppressing finalization after the explicit cleanup stops the same work from running
             // a second time on the finalizer thread.
             GC.SuppressFinalize(this);
