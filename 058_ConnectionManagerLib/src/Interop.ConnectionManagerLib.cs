@@ -297,7 +297,8 @@ namespace ConnectionManagerLib
 		CONNECTION_TYPE_VIRTUAL_UMS,
 		CONNECTION_TYPE_NET,
 		CONNECTION_TYPE_WIFI,
-		CONNECTION_TYPE_WPD
+		CONNECTION_TYPE_WPD,
+		CONNECTION_TYPE_OBEX
 	}
 
 	/// <summary>
@@ -309,8 +310,10 @@ namespace ConnectionManagerLib
 	[ClassInterface(ClassInterfaceType.None)]
 	[ComSourceInterfaces("ConnectionManagerLib._IConnectionEvent\0ConnectionManagerLib.IConnectionEvent\0\0")]
 	[ComImport]
-	public class ConnectionClass : IConnection, Connection, _IConnectionEvent_Event, IConnectionEvent_Event
+	public class ConnectionClass : IConnection, Connection, _IConnectionEvent_Event
 	{
+		public virtual extern event _IConnectionEvent_OnDeviceDisconnectEventHandler OnDeviceDisconnect;
+
 		/// <summary>
 		/// DispId values must match those in the type library, or calls reach the wrong member.
 		/// </summary>
