@@ -15,17 +15,11 @@ namespace CmdAgentLib {
     public interface ICommandAgent {
         void StartProcessAndWait(string bstrCommand, int lToken);
     }
-    [Guid("5CABB702-F325-4781-BEBD-B84F8EFB44A9")]
-    public interface _ICommandAgentEvents {
-        void FileProgressChanged(IFileProgress a);
-    }
     [TypeLibType(TypeLibTypeFlags.FHidden)]
     [Guid("02B7AB5D-25F3-8147-BEBD-B84F8EFB44A9")]
     public interface _ICommandAgentEvents_Event {
         event _ICommandAgentEvents_FileProgressChangedEventHandler FileProgressChanged;
     }
-    [Guid("F70F4644-320B-4B0F-8E60-68071F552D25")]
-    public delegate void _ICommandAgentEvents_FileProgressChangedEventHandler(IFileProgress a);
     [TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual)]
     [Guid("F4AB18D5-1C32-44C7-A703-CFF78DE08247")]
     [ClassInterface(ClassInterfaceType.None)]
@@ -47,36 +41,6 @@ namespace CmdAgentLib {
             this.m_dwCookie = 0;
             this.m_FileProgressChangedDelegate = null;
         }
-    }
-    [TypeLibType(TypeLibTypeFlags.FPreDeclId)]
-    [Guid("0136C48D-3DE0-442D-AE7C-D3FE12292B1C")]
-    public interface IFileProgress {
-        /// <summary>
-        /// With PreserveSig the HRESULT comes back as the int result instead of being thrown, so
-        /// callers must check it before using the out value.
-        /// </summary>
-        [PreserveSig()]
-        int GetByteCountCopiedSoFar(out ulong ulBytes);
-        [PreserveSig()]
-        int GetByteCountTotal(out ulong ulBytes);
-        [PreserveSig()]
-        int GetDisplayName(out string pbstrDisplayName);
-        [PreserveSig()]
-        int GetFileAttributesForDisplay(out List<string> lstFileAttributes);
-        [PreserveSig()]
-        int GetControlVisibility(out short bShow);
-        [PreserveSig()]
-        int GetProgressPercentage(out uint ulPercentage);
-        [PreserveSig()]
-        int GetVisualProgressTotal(out uint ulVisualProgress);
-        [PreserveSig()]
-        int GetVisualProgressCurrent(out uint ulVisualProgress);
-        [PreserveSig()]
-        int GetFinishedOperationSuccessfully(out short bFinishedOperationSuccessfully);
-        [PreserveSig()]
-        int GetLastReturnedResult(out uint ulLastReturnedResult);
-        [PreserveSig()]
-        int GetReturnStatus(out RETURN_STATUS eReturnStatus);
     }
     [TypeLibType(TypeLibTypeFlags.FAppObject)]
     [ComConversionLoss()]
