@@ -71,6 +71,9 @@ namespace ConnectionManagerLib
 					m_aEventSinkHelpers = null;
 				}
 			}
+			catch (Exception)
+			{
+			}
 			finally
 			{
 				Monitor.Exit(this);
@@ -98,6 +101,9 @@ namespace ConnectionManagerLib
 					m_ConnectionPoint = null;
 					m_aEventSinkHelpers = null;
 				}
+			}
+			catch (Exception)
+			{
 			}
 			finally
 			{
