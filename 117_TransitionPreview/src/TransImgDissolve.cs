@@ -48,5 +48,14 @@ namespace TransitionPreview
             return true;
         }
 
+        /// <summary>
+        /// Fades the previous image out and the next one in over the same range as Diffusion,
+        /// without the jitter.
+        /// </summary>
+        public bool FadeOutIn(Bitmap prev_b, Bitmap next_b, Bitmap org_b, int nBrightness)
+        {
+            return Diffusion(prev_b, next_b, org_b, nBrightness, 0);
+        }
+
     }
 }

@@ -75,7 +75,7 @@ namespace TransitionPreview
                 fsize_y = Convert.ToDouble(fsize_y * m_nScreenWidth / fsize_x);
                 fsize_x = Convert.ToDouble(m_nScreenWidth);
                 m_nStartX = Convert.ToInt32((m_nScreenWidth - fsize_x) / 2);
-                m_nStartY = Convert.ToInt32((fsize_y - m_nScreenHeight) / 2);
+                m_nStartY = Convert.ToInt32((m_nScreenHeight - fsize_y) / 2);
             }
 
             // Sizes are rounded only here, after both clamps, so the clamps compare against
