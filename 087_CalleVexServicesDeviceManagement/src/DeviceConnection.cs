@@ -4273,7 +4273,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                 if (BtAddr.Length != 0)
                 {
                     DeviceSearchLib.DeviceSearch dummy = new DeviceSearchLib.DeviceSearchClass();
-                    dummy.EnableDUNService(BtAddr, ref modemname, ref modemcid);
+                    dummy.EnableDUNService(BtAddr, out modemname, out modemcid);
                     return true;
                 }
             }

@@ -15,6 +15,7 @@ using CalleVex.Services.DeviceManagementImpl.CoreWraper;
 using DeviceManagerLib;
 using Microsoft.Win32;
 using CalleVex.Common.Interfaces.DeviceManagement;
+using IDeviceProfile = CalleVex.Common.Interfaces.DeviceManagement.IDeviceProfile;
 using DeviceSearchLib;
 using System.Windows.Threading;
 using System.Diagnostics;
@@ -550,7 +551,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                         if (deviceConnectionID == device_conn.DeviceConnectionID)
                         {
                             targetDeviceConnection = device_conn;
-                            return dev;
+                            return (Device)dev;
                         }
                     }
                 }
@@ -561,7 +562,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                         if (deviceConnectionID == device_conn.DeviceConnectionID)
                         {
                             targetDeviceConnection = device_conn;
-                            return dev;
+                            return (Device)dev;
                         }
                     }
                 }

@@ -1,7 +1,6 @@
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Util;
 using CalleVex.Media;
-using CalleVex.Media.Content;
 using CalleVex.Services.DeviceManagementImpl.TypeConverter;
 using System;
 using System.Collections.Generic;
@@ -35,7 +34,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                 // Setting the core reads version and category from the document at once, so
                 // Version is only meaningful after this setter has run.
                 _DeviceProfile = value;
-                ((DeviceManagerLib.IDeviceProfile)_DeviceProfile).GetDocumentInfo(ref _version, ref _category);
+                ((DeviceManagerLib.IDeviceProfile)_DeviceProfile).GetDocumentInfo(out _version, out _category);
             }
         }
 

@@ -431,6 +431,69 @@ namespace  CalleVex.Services.DeviceManagementImpl.CoreWraper
         
         #region method
 
+        /// <summary>
+        /// Creates the hidden window whose handle receives the device manager's messages, frees
+        /// every device slot, creates the device manager for this process and registers this
+        /// window with it, and subscribes to the recovery wrapper's events.
+        /// </summary>
+        public CoreDeviceManagerHandler()
+        {
+            Title = "CORE_EVENT_WATCHER";
+            this.Left = -10000;
+            this.Top = -10000;
+            this.Width = 0;
+            this.Height = 0;
+            ShowInTaskbar = false;
+            this.Show();
+            this.Hide();
+
+            _deviceList = new STRUCTDEVICEINFO[MAX_DEVICE];
+            for (int i = 0; i < MAX_DEVICE; i++)
+            {
+                _deviceList[i].did = -1;
+            }
+            m_mcInfo = new ModeChangeInfo();
+            m_ModechangeDID = -1;
+            DeviceAnimationTimeout = new DispatcherTimer();
+            delayedEventQueue = new List<Win32Event>();
+
+            _hwndSource = PresentationSource.FromVisual(this) as HwndSource;
+            _hwndSource.AddHook(new HwndSourceHook(WIN32MessageHookProc));
+
+            IDeviceManagerFactory factory = new DeviceManagerFactoryClass();
+            _deviceManager = factory.CreateDeviceManager((uint)Process.GetCurrentProcess().Id);
+            _deviceManager.RegisterDeviceMonitor((uint)(int)_hwndSource.Handle, WIN32Message.UM_DEVICECHANGE, 0xFFFFFFFF);
+            _deviceManager.SetNewDeviceHandler((uint)(int)_hwndSource.Handle);
+
+            try
+            {
+                DERWrapperInstance = new DERWrapperClass();
+                _DetectedErrorDevicesEvent = new _IDERWrapperEvents_DetectedErrorDevicesEventEventHandler(DERWrapper_DetectedErrorDevicesEvent);
+                _DetectedQuavilorDevicesEvent = new _IDERWrapperEvents_DetectedQuavilorDevicesEventEventHandler(DERWrapper_DetectedQuavilorDevicesEvent);
+                _DetectedQuavilorDevicesDisconnecntEvent = new _IDERWrapperEvents_DetectedQuavilorDevicesDisconnectEventEventHandler(DERWrapper_DetectedQuavilorDevicesDisconnectEvent);
+                _ProgressBeginEvent = new _IDERWrapperEvents_InstallProgressBeginEventEventHandler(DERWrapper_ProgressBeginEvent);
+                _ProgressRunningEvent = new _IDERWrapperEvents_InstallProgressRunningEventEventHandler(DERWrapper_ProgressRunnigEvent);
+                _ProgressEndEvent = new _IDERWrapperEvents_InstallProgressEndEventEventHandler(DERWrapper_ProgressEndEvent);
+                _DetectedRemoveDevicesEvent = new _IDERWrapperEvents_DetectedRemoveDevicesEventEventHandler(DERWrapper_DetectedRemoveDevicesEvent);
+                _DetectedErrorWindMobileEvent = new _IDERWrapperEvents_DetectedErrorWinMobileEventEventHandler(DERWrapper_DetectedErrorWindMobileEvent);
+                DERWrapperInstance.DetectedErrorDevicesEvent += _DetectedErrorDevicesEvent;
+                DERWrapperInstance.DetectedQuavilorDevicesEvent += _DetectedQuavilorDevicesEvent;
+                DERWrapperInstance.DetectedQuavilorDevicesDisconnectEvent += _DetectedQuavilorDevicesDisconnecntEvent;
+                DERWrapperInstance.InstallProgressBeginEvent += _ProgressBeginEvent;
+                DERWrapperInstance.InstallProgressRunningEvent += _ProgressRunningEvent;
+                DERWrapperInstance.InstallProgressEndEvent += _ProgressEndEvent;
+                DERWrapperInstance.DetectedRemoveDevicesEvent += _DetectedRemoveDevicesEvent;
+                DERWrapperInstance.DetectedErrorWinMobileEvent += _DetectedErrorWindMobileEvent;
+                DERWrapperInstance.Init(1);
+            }
+            catch (COMException ex)
+            {
+                OBRARENLogger.Log(ex.StackTrace);
+            }
+
+            _createMirrorDB = new Thread(CreateDB);
+        }
+
         public void Clear()
         {
             if (_deviceManager != null)
@@ -1665,7 +1728,7 @@ namespace  CalleVex.Services.DeviceManagementImpl.CoreWraper
             }
          }
 
-        public bool GetDeviceProfile(int deviceID, String category, out DeviceProfile devProfile)
+        public bool GetDeviceProfile(int deviceID, String category, out DeviceManagerLib.DeviceProfile devProfile)
         {
             try
             {
@@ -1693,7 +1756,7 @@ namespace  CalleVex.Services.DeviceManagementImpl.CoreWraper
             return true;
         }
 
-        public bool SetDeviceProfile(int deviceID, String category, string path, out DeviceProfile devProfile)
+        public bool SetDeviceProfile(int deviceID, String category, string path, out DeviceManagerLib.DeviceProfile devProfile)
         {
             try
             {
