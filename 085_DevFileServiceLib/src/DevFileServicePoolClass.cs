@@ -10,7 +10,7 @@ namespace DevFileServiceLib{
 	[ComSourceInterfaces("DevFileServiceLib._IDevFileServiceEvents\0DevFileServiceLib.IDevFileServiceEvents\0\0")]
 	[TypeLibType(TypeLibTypeFlags.FCanCreate)]
 	[ComImport()]
-	public class DevFileServicePoolClass : IDevFileServicePool, DevFileServicePool, _IDevFileServiceEvents_Event, IDevFileServiceEvents_Event
+	public partial class DevFileServicePoolClass : IDevFileServicePool, DevFileServicePool, _IDevFileServiceEvents_Event, IDevFileServiceEvents_Event
 	{[DispId(1)]
 		[return: MarshalAs(UnmanagedType.Interface)]
 		public virtual extern IDevFileService QueryDevFileService([In] uint deviceID, [In] uint driveIndex, [In] uint connectionModeIndex, [In, MarshalAs(UnmanagedType.Struct)] object pProfileInfo);
