@@ -294,7 +294,7 @@ namespace CDBurnCOMLib
 	[ClassInterface(ClassInterfaceType.None)]
 	[ComImport]
 	[TypeLibType(TypeLibTypeFlags.FCanCreate)]
-	public class BurningWraperClass : IBurningWraper, BurningWraper, _IBurningWraperEvents_Event
+	public partial class BurningWraperClass : IBurningWraper, BurningWraper, _IBurningWraperEvents_Event
 	{
 		/// <summary>
 		/// The DispIds on this class must match those on IBurningWraper one for one. Declaration
