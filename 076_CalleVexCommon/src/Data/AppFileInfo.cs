@@ -10,7 +10,6 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
 
-using FENLEVEL;
 
 namespace CalleVex.Common.Data
 {

@@ -879,7 +879,7 @@ namespace CalleVex.Common.Data
         {
           count++;
         }
-        else if (type == CalendarEnumType.CALENDARTYPE_EVENT)
+        else if (type == CalendarEnumType.CALENDARTYPE_SCHEDULE)
         {
           if ((item.CalendarType == type) && (item.Type != "1"))
           {
@@ -924,7 +924,7 @@ namespace CalleVex.Common.Data
       int count = 0;
       foreach (CalendarItem item in this.Items)
       {
-        if (item.CalendarType == CalendarEnumType.CALENDARTYPE_EVENT)
+        if (item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
         {
           count++;
         }

@@ -11,7 +11,6 @@ using CalleVex.Common.Util;
 using CalleVex.Common.VideoConverter;
 using System.Threading;
 using System.Windows.Media;
-using CalleVex.Xceed.Wpf.DataGrid;
 
 namespace CalleVex.Common.Data
 {

@@ -5,7 +5,6 @@ namespace CalleVex.Common.Data
     using System.Diagnostics;
     using CalleVex.Common;
     using CalleVex.Common.Interfaces.DeviceManagement;
-    using CalleVex.Common.Mobile;
     using CalleVex.Common.Resources;
     using CalleVex.Common.Util;
 

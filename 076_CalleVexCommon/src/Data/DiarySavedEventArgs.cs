@@ -1,7 +1,5 @@
 using System;
 using CalleVex.Common.Interfaces.DeviceDataService;
-using CalleVex.Common.Services;
-using FENLEVEL.GMNC.Service.ModelContainer;
 
 namespace CalleVex.Common.Data
 {

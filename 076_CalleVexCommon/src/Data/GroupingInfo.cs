@@ -2,22 +2,6 @@ namespace CalleVex.Common.Data
 {
     #region CM GroupingInfo
 
-    /// <summary>
-    /// Only Artist has an explicit value. Inserting or reordering members changes the number of
-    /// every member after it.
-    /// </summary>
-    public enum CMGroupingType
-    {
-        Artist = 0,
-        Album,
-        Genre,
-        All,
-        Favorites,
-        Playlists,
-        PersonalAlbum,
-        None
-    }
-
     public class CMGroupingInfo
     {
         public string Title { get; set; }

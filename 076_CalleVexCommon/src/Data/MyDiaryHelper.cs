@@ -3,7 +3,6 @@ using System.Diagnostics;
 
 using CalleVex.Common.Interfaces;
 using CalleVex.Common.Interfaces.DeviceDataService;
-using CalleVex.Common.Helper;
 
 namespace CalleVex.Common.Data
 {

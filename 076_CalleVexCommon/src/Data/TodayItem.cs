@@ -7,18 +7,6 @@ using CalleVex.Common.Resources;
 namespace CalleVex.Common.Data
 {
     /// <summary>
-    /// The ordinal values (None=0, Schedule=1, Anniversary=2, DDay=3) matter if this type is
-    /// serialized by number.
-    /// </summary>
-    public enum TodayType
-    {
-        None,
-        Schedule,
-        Anniversary,
-        DDay
-    }
-
-    /// <summary>
     /// Wraps either a calendar event or a D-day item. Type decides which wrapped object backs
     /// Content and Date.
     /// </summary>

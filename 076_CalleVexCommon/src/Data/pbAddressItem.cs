@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Util;
-using CalleVex.Common.Utility;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 

@@ -6,7 +6,6 @@ using CalleVex.Common.Util;
 using System.Windows.Controls;
 using System.Windows;
 using System.ComponentModel;
-using CalleVex.Common.Utility;
 
 namespace CalleVex.Common.Data
 {

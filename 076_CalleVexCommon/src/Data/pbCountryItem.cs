@@ -2,7 +2,6 @@ using System.Windows.Controls;
 using System.Windows;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Util;
-using CalleVex.Common.Utility;
 
 namespace CalleVex.Common.Data
 {

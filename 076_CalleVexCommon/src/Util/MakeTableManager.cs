@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
 using CalleVex.Common.Data;
-using CalleVex.Common.Print;
 using CalleVex.Common.Interfaces;
 using CalleVex.Common.Resources;
 using System.Diagnostics;
@@ -291,7 +290,7 @@ namespace CalleVex.Common.Util
                 // 구분
                 cell = table.RowGroups[0].Rows[indexNumber].Cells[2];
                 p = (Paragraph)cell.Blocks.FirstBlock;
-                if (calendar.CalendarType == CalendarEnumType.CALENDARTYPE_SCHDULE)
+                if (calendar.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                 {
                     ((Run)p.Inlines.FirstInline).Text = Res.SCH_Event;
                 }
@@ -344,7 +343,7 @@ namespace CalleVex.Common.Util
                 // 구분
                 cell = table.RowGroups[0].Rows[indexNumber].Cells[2];
                 p = (Paragraph)cell.Blocks.FirstBlock;
-                if (item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHDULE)
+                if (item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                 {
                     ((Run)p.Inlines.FirstInline).Text = Res.SCH_Event;
                 }

@@ -4,7 +4,6 @@ using CalleVex.Common.Interfaces.DeviceDataService;
 using System.IO;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Markup;
-using CalleVex.Common.Interfaces.PluginService;
 
 namespace CalleVex.Common.Util
 {

@@ -143,13 +143,6 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         InstallTimeout = 10                                 // 설치 시간 초과
     }
 
-    public enum TargetVolume
-    {
-        VOLUME_INTERNAL,
-        VOLUME_EXTERNAL,
-        VOLUME_LOCATION,
-    }
-
     public delegate void InstallCompleted(IAStoreEx astore, InstallResult result);
     public delegate void JobCompleted(IAStore astore, bool isSucceeded);
     public delegate void JobCompletedInstall(IAStore astore, int rValue);

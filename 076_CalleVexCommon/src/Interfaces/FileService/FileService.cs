@@ -1,7 +1,7 @@
 using System;
 using DevFileServiceLib;
-using IFileInfo_ = CalleVex.Common.Interfaces.DeviceData.IFileInfo;
-using IFileJobInfo_ = CalleVex.Common.Interfaces.DeviceData.IFileJobInfo;
+using IFileInfo_ = CalleVex.Common.Interfaces.FileService.IFileInfo_;
+using IFileJobInfo_ = CalleVex.Common.Interfaces.FileService.IFileJobInfo_;
 
 namespace CalleVex.Common.Interfaces.FileService
 {

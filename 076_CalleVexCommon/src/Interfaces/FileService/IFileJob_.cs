@@ -1,4 +1,4 @@
-using CalleVex.Common.Data.PhotoInfo;
+using static CalleVex.Common.Data.PhotoInfo;
 namespace CalleVex.Common.Interfaces.FileService
 {
     using System;

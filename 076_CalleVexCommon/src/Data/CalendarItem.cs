@@ -1,0 +1,214 @@
+using System;
+using System.Text.RegularExpressions;
+using System.Xml.Serialization;
+
+namespace CalleVex.Common.Data
+{
+    /// <summary>
+    /// One calendar entry: a schedule, a to-do, a D-day or an anniversary, as CalendarType says.
+    /// The string-typed fields carry the device's own values ("Minute"/"Hour" alarms, "SOLAR"/"LUNAR"
+    /// dates, "SET" holidays).
+    /// </summary>
+    [Serializable]
+    public class CalendarItem : ICloneable
+    {
+        public CalendarItem()
+        {
+            Type = "";
+            Subject = "";
+            Detail = "";
+            Location = "";
+            StartTime = DateTime.Now;
+            EndTime = DateTime.Now;
+            AlarmType = "";
+            RecurrenceType = "";
+            RecurrenceExpireType = "";
+            RecurrenceExpireDate = DateTime.MinValue;
+            Priority = "";
+            DoneState = "";
+            IsHoliday = "";
+            AlarmTargetDate = DateTime.MinValue;
+            AlarmBeforeTargetTime = DateTime.MinValue;
+            RecurrenceEveryDate = DateTime.MinValue;
+            Sensitivity = "";
+            Status = "";
+            DateType = "SOLAR";
+            CategoryNames = "";
+            SyncAccountName = "";
+            CalendarType = CalendarEnumType.CALENDARTYPE_NONE;
+            PriorityType = PriorityEnumType.NONE;
+        }
+
+        /// <summary>
+        /// Schedule, to-do, D-day or anniversary.
+        /// </summary>
+        public CalendarEnumType CalendarType { get; set; }
+
+        /// <summary>
+        /// Key of the item in its list, given by CalendarItems.
+        /// </summary>
+        public int UniqueID { get; set; }
+
+        /// <summary>
+        /// Record id on the device.
+        /// </summary>
+        public int RecordID { get; set; }
+
+        public int SUID { get; set; }
+
+        /// <summary>
+        /// Device category of the entry; "1" marks an anniversary.
+        /// </summary>
+        public string Type { get; set; }
+
+        public string Subject { get; set; }
+
+        [XmlIgnore]
+        public string Detail { get; set; }
+
+        /// <summary>
+        /// The text a list shows: the detail for a D-day, else the subject.
+        /// </summary>
+        public string ListContent
+        {
+            get { return CalendarType == CalendarEnumType.CALENDARTYPE_DDAY ? Detail : Subject; }
+            set { }
+        }
+
+        public string Location { get; set; }
+
+        public DateTime StartTime { get; set; }
+
+        public DateTime EndTime { get; set; }
+
+        /// <summary>
+        /// "year. month. day" of StartTime, without zero padding.
+        /// </summary>
+        public string StartDateString
+        {
+            get { return ToDateString(StartTime); }
+        }
+
+        /// <summary>
+        /// "year. month. day" of EndTime, without zero padding.
+        /// </summary>
+        public string EndDateString
+        {
+            get { return ToDateString(EndTime); }
+        }
+
+        public string AlarmType { get; set; }
+
+        public int AlarmMinutes { get; set; }
+
+        public int AlarmAlertType { get; set; }
+
+        public DateTime AlarmTargetDate { get; set; }
+
+        public int AlarmBeforeTargetValue { get; set; }
+
+        public DateTime AlarmBeforeTargetTime { get; set; }
+
+        public string RecurrenceType { get; set; }
+
+        public int RecurrenceEvery { get; set; }
+
+        public int RecurrenceFlag { get; set; }
+
+        public DateTime RecurrenceEveryDate { get; set; }
+
+        public string RecurrenceExpireType { get; set; }
+
+        public int RecurrenceExpireValue { get; set; }
+
+        public DateTime RecurrenceExpireDate { get; set; }
+
+        public string Priority { get; set; }
+
+        public PriorityEnumType PriorityType { get; set; }
+
+        public string DoneState { get; set; }
+
+        public bool IsAllDay { get; set; }
+
+        /// <summary>
+        /// "SET" when the anniversary is a holiday.
+        /// </summary>
+        public string IsHoliday { get; set; }
+
+        public string Sensitivity { get; set; }
+
+        public string Status { get; set; }
+
+        /// <summary>
+        /// "SOLAR" or "LUNAR".
+        /// </summary>
+        public string DateType { get; set; }
+
+        /// <summary>
+        /// Category names joined by ", ".
+        /// </summary>
+        public string CategoryNames { get; set; }
+
+        public string IconType { get; set; }
+
+        public string SyncAccountName { get; set; }
+
+        /// <summary>
+        /// When a D-day was last saved.
+        /// </summary>
+        public DateTime SavedTime { get; set; }
+
+        /// <summary>
+        /// Check state in a list view.
+        /// </summary>
+        public bool IsChecked { get; set; }
+
+        public bool IsSaved { get; set; }
+
+        public bool IsUpdate { get; set; }
+
+        /// <summary>
+        /// Marks a placeholder item that is not saved.
+        /// </summary>
+        public bool IsDummy { get; set; }
+
+        /// <summary>
+        /// True on a copy made by Clone until the list takes it back.
+        /// </summary>
+        public bool IsClone { get; set; }
+
+        public override string ToString()
+        {
+            return string.Format("{0} {1} {2} {3}", Subject, Location, StartTime, EndTime);
+        }
+
+        /// <summary>
+        /// A member-wise copy, marked as a clone.
+        /// </summary>
+        public object Clone()
+        {
+            CalendarItem copy = (CalendarItem)MemberwiseClone();
+            copy.IsClone = true;
+            return copy;
+        }
+
+        /// <summary>
+        /// The text on one line: escaped "\r", "\n" and "\t" sequences are removed and each
+        /// whitespace character becomes a space. Null and empty come back as they are.
+        /// </summary>
+        public static string SimpleString(string OrgStr)
+        {
+            if (string.IsNullOrEmpty(OrgStr))
+                return OrgStr;
+
+            string text = Regex.Replace(OrgStr, @"\\r|\\n|\\t", "");
+            return Regex.Replace(text, @"\s", " ");
+        }
+
+        private static string ToDateString(DateTime date)
+        {
+            return date.Year + ". " + date.Month + ". " + date.Day;
+        }
+    }
+}
