@@ -19,5 +19,7 @@ namespace CalleVex.Common.Data
         ALARM_TIME_TYPE_B,
 
         ALARM_TIME_TYPE_COMPOSIT,
+
+        ALARM_TIME,
     }
 }
