@@ -479,7 +479,7 @@ namespace CalleVex.Common.Data
 
     private void Log(string msg)
     {
-      OBRARENLogger.Log(msg, LogLevel.Error);
+      OBRARENLogger.Log(msg, LOG_LEVEL.ERROR);
     }
 
     public List<string> CommonType { get; set; }

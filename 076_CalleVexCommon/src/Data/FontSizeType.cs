@@ -11,5 +11,6 @@ namespace CalleVex.Common.Data
         SMALL = 0,
         MIDDLE = 1,
         BIG = 2,
+        NORMAL = 3,
     }
 }

@@ -16,6 +16,7 @@ namespace CalleVex.Common.Data
         B_MODE_CALLIN_REFUSE_VOICE_MEMO,    /* B 모드 수신전화 음성 메모 */
         MEMOTYPE_TEXT,              /* 텍스트 메모 */
         MEMOTYPE_VOICE,             /* 보이스 메모 */
-        MEMOTYPE_CALLING            /* 메모를 남길 전화번호 */
+        MEMOTYPE_CALLING,            /* 메모를 남길 전화번호 */
+        H_MODE_TEXT_MEMO
     }
 }

@@ -167,7 +167,7 @@ namespace CalleVex.Common.Data
             // change nothing, including item flags.
             if (CopePage == 0)
             {
-                DataFieldInfo info = profile.GetFieldInfo((int)DeviceProfileField.MEMO_MAX_COUNT);
+                DataFieldInfo info = profile.GetFieldInfo((int)PROFILECATEGORY_MEMO.FIELD_MAXITEMCOUNT);
                 if (info != null && info.value.Length > 0)
                 {
                     // Int32.Parse throws on a value that is not a number. MEMO_MAX_COUNT takes
@@ -177,20 +177,20 @@ namespace CalleVex.Common.Data
                 else
                 {
 
-                    info = profile.GetFieldInfo((int)DeviceProfileField.TEXTMEMO_MAX_COUNT);
+                    info = profile.GetFieldInfo((int)PROFILECATEGORY_MEMO.SupportTextMemo);
                     if (info != null && info.value.Length > 0)
                     {
                         this.MemoMaxCount = Int32.Parse(info.value);
                     }
                 }
 
-                info = profile.GetFieldInfo((int)DeviceProfileField.MEMO_CALLINGTEXTMAXCOUNT);
+                info = profile.GetFieldInfo((int)PROFILECATEGORY_MEMO.CallingTextMemo);
                 if (info != null && info.value.Length > 0)
                 {
                     this.MemoCallingTextMaxCount = Int32.Parse(info.value);
                 }
 
-                info = profile.GetFieldInfo((int)DeviceProfileField.MEMO_PHONEINFO_VERSION);
+                info = profile.GetFieldInfo((int)PROFILECATEGORY_MEMO.MemoPhoneinfoVer);
                 if (info != null && info.value.Length > 0)
                 {
                     this.MemoPhoneinfoVersion = Int32.Parse(info.value);
@@ -207,7 +207,7 @@ namespace CalleVex.Common.Data
                     ManageTextMemoIntegrated = false;
                 }
 
-                info = profile.GetFieldInfo((int)DeviceProfileField.MEMO_CONTENTS_MAX_LENGTH);
+                info = profile.GetFieldInfo((int)PROFILECATEGORY_MEMO.Content);
                 if (info != null)
                 {
                     MemoMaxBytes = info.maxLength;
@@ -222,7 +222,7 @@ namespace CalleVex.Common.Data
 
                 // The device supports memo dates if this field exists at all. Its value is not
                 // read.
-                info = profile.GetFieldInfo((int)DeviceProfileField.PIMCONTACT_ARGS_SUPPORT_DATETIME_FORMAT);
+                info = profile.GetFieldInfo((int)PROFILECATEGORY_MEMO.SupportDateTime);
                 if (info != null)
                 {
                     this.SupportDateTime = true;

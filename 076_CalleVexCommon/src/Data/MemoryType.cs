@@ -9,6 +9,7 @@ namespace CalleVex.Common.Data
     public enum MemoryType
     {
         Internal = 0,
-        External = 1
+        External = 1,
+        Phone = 2
     }
 }

@@ -10,6 +10,7 @@
 #region Reference
 using System;
 using System.Collections.Generic;
+using CalleVex.Common.Interfaces;
 using CalleVex.Common.Interfaces.DeviceDataService;
 using System.Xml;
 #endregion

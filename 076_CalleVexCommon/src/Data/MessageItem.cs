@@ -332,7 +332,7 @@ namespace CalleVex.Common.Data
                     item.id = itemInfo.id;
                     item.charset = itemInfo.charSet;
                     item.type = (uint)itemInfo.eContTypeEnum;
-                    if (item.type != (uint)MlmMmsEContType.MMT_SMILTEXT)
+                    if (item.type != (uint)tagContentType.MLMCT_SMIL)
                     {
                         item.size = itemInfo.fileSize;
                         item.fileName = itemInfo.fileName;

@@ -25,12 +25,12 @@ namespace CalleVex.Common.Data
                     string _strBase;
                     string _strListSide;
 
-                    if (_thisList[idxBase].itemType != PhoneBookListItem.LIST_ITEM_TYPE.Group)                        
+                    if (_thisList[idxBase].itemType != PhoneBookListItem.type.Group)                        
                         _strBase = _thisList[idxBase].phonebookItem.FirstName;
                     else
                         _strBase = _thisList[idxBase].groupItem.GroupName;
 
-                    if (_thisList[idxListSide].itemType != PhoneBookListItem.LIST_ITEM_TYPE.Group)                        
+                    if (_thisList[idxListSide].itemType != PhoneBookListItem.type.Group)                        
                         _strListSide = _thisList[idxListSide].phonebookItem.FirstName;
                     else
                         _strListSide = _thisList[idxListSide].groupItem.GroupName;
@@ -77,14 +77,14 @@ namespace CalleVex.Common.Data
                     endIndx = i - 1;
                 }
 
-                if (returnValue == false && this[i].itemType == PhoneBookListItem.LIST_ITEM_TYPE.Group && this[i].groupItem.GroupName == groupName)
+                if (returnValue == false && this[i].itemType == PhoneBookListItem.type.Group && this[i].groupItem.GroupName == groupName)
                 {
                     returnValue = true;
 
                     startIndx = i;
 
                     // next item is group item, then this index is end index
-                    if (i < this.Count - 1 && this[i + 1].itemType == PhoneBookListItem.LIST_ITEM_TYPE.Group)
+                    if (i < this.Count - 1 && this[i + 1].itemType == PhoneBookListItem.type.Group)
                     {
                         endIndx = i;
                         break;
@@ -92,7 +92,7 @@ namespace CalleVex.Common.Data
                 }
 
                 // end Index of group
-                if (returnValue == true && this[i].itemType == PhoneBookListItem.LIST_ITEM_TYPE.Group && this[i].groupItem.GroupName != groupName)
+                if (returnValue == true && this[i].itemType == PhoneBookListItem.type.Group && this[i].groupItem.GroupName != groupName)
                 {
                     break;
                 }
@@ -116,7 +116,7 @@ namespace CalleVex.Common.Data
             PhoneBookListItem returnValue = null;
 
             //item을 포함하는 그룹을 찾는다.
-            if (item.itemType == PhoneBookListItem.LIST_ITEM_TYPE.Group)
+            if (item.itemType == PhoneBookListItem.type.Group)
                 returnValue = item;
             else
             {
@@ -126,7 +126,7 @@ namespace CalleVex.Common.Data
 
                 for (int i = indx - 1; i >= 0; i--)
                 {
-                    if (this[i].itemType == PhoneBookListItem.LIST_ITEM_TYPE.Group)
+                    if (this[i].itemType == PhoneBookListItem.type.Group)
                     {
                         returnValue = this[i];
                         break;

@@ -247,17 +247,17 @@ namespace CalleVex.Common.Data
 
             switch (this.ContentsType)
             {
-                case ((int)EContentsType.MUSIC):
+                case ((int)EContentsType.Music):
                     {
                         type = DBManager._tableEnum.TableMusic;
                         break;
                     }
-                case ((int)EContentsType.PHOTO):
+                case ((int)EContentsType.Photo):
                     {
                         type = DBManager._tableEnum.TablePhoto;
                         break;
                     }
-                case ((int)EContentsType.VIDEO):
+                case ((int)EContentsType.Video):
                     {
                         type = DBManager._tableEnum.TableVideo;
                         break;
@@ -277,17 +277,17 @@ namespace CalleVex.Common.Data
 
             switch (this.ContentsType)
             {
-                case ((int)EContentsType.MUSIC):
+                case ((int)EContentsType.Music):
                     {
                         type = DBManager._tableEnum.TableMusic;
                         break;
                     }
-                case ((int)EContentsType.PHOTO):
+                case ((int)EContentsType.Photo):
                     {
                         type = DBManager._tableEnum.TablePhoto;
                         break;
                     }
-                case ((int)EContentsType.VIDEO):
+                case ((int)EContentsType.Video):
                     {
                         type = DBManager._tableEnum.TableVideo;
                         break;
@@ -337,17 +337,17 @@ namespace CalleVex.Common.Data
 
             switch (ContentsType)
             {
-                case ((int)EContentsType.MUSIC):
+                case ((int)EContentsType.Music):
                     {
                         targetFormatString = "MusicManager";
                         break;
                     }
-                case ((int)EContentsType.PHOTO):
+                case ((int)EContentsType.Photo):
                     {
                         targetFormatString = "PhotoManager";
                         break;
                     }
-                case ((int)EContentsType.VIDEO):
+                case ((int)EContentsType.Video):
                     {
                         targetFormatString = "VideoManager";
                         break;

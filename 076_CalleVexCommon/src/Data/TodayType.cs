@@ -12,5 +12,6 @@ namespace CalleVex.Common.Data
         DDay = 1,       /* D-Day로 설정 */
         Schedule = 2,   /* 일정으로 설정 */
         Anniversary = 3, /* 기념일로 설정 */
+        All = 4,
     }
 }

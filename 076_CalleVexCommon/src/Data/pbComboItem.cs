@@ -245,7 +245,7 @@ namespace CalleVex.Common.Data
         /// <returns></returns>
         public static pbComboItems GetTelComboItems(IDeviceProfile profile)
         {
-            DataFieldInfo field_info = profile.GetFieldInfo((int)AddressBookDataField.ADDRESSBOOK_FIELD.FIELD_TEL);
+            DataFieldInfo field_info = profile.GetFieldInfo((int)PROFILECATEGORY_PHONEBOOK.TelNumbers);
             // Stays empty when the profile has no tel field.
             string utilPhType = string.Empty;
             if (field_info != null)
@@ -279,7 +279,7 @@ namespace CalleVex.Common.Data
         public static pbComboItems GetAddressComboItems(IDeviceProfile profile)
         {
             // A profile without an address field gives an empty list, not null.
-            DataFieldInfo field_info = profile.GetFieldInfo((int)AddressBookDataField.ADDRESSBOOK_FIELD.FIELD_ADDR);
+            DataFieldInfo field_info = profile.GetFieldInfo((int)PROFILECATEGORY_PHONEBOOK.Address);
             if (field_info == null)
                 return new pbComboItems();
 
@@ -297,7 +297,7 @@ namespace CalleVex.Common.Data
         {
             // A URL field is required, but its data type is not used; the general type path is
             // always taken.
-            DataFieldInfo field_info = profile.GetFieldInfo((int)AddressBookDataField.ADDRESSBOOK_FIELD.FIELD_URL);
+            DataFieldInfo field_info = profile.GetFieldInfo((int)PROFILECATEGORY_PHONEBOOK.UrlCount);
             if (field_info == null)
                 return new pbComboItems();
 
@@ -315,7 +315,7 @@ namespace CalleVex.Common.Data
         {
             // A profile without a messenger field returns an empty list and leaves prevComboItems
             // unchanged.
-            DataFieldInfo field_info = profile.GetFieldInfo((int)AddressBookDataField.ADDRESSBOOK_FIELD.FIELD_MSGR);
+            DataFieldInfo field_info = profile.GetFieldInfo((int)PROFILECATEGORY_PHONEBOOK.InstantMessenger);
             if (field_info == null)
                 return new pbComboItems();
 
@@ -337,7 +337,7 @@ namespace CalleVex.Common.Data
         public static pbComboItems GetOrgCombItems(IDeviceProfile profile)
         {
             // A profile without an organization field gives an empty list.
-            DataFieldInfo field_info = profile.GetFieldInfo((int)AddressBookDataField.ADDRESSBOOK_FIELD.FIELD_ORG);
+            DataFieldInfo field_info = profile.GetFieldInfo((int)PROFILECATEGORY_PHONEBOOK.OrgCount);
             if (field_info == null)
                 return new pbComboItems();
 
@@ -356,7 +356,7 @@ namespace CalleVex.Common.Data
         /// <returns>emunTypePath</returns>
         private static PROFILECATEGORY_PHONEBOOK GetValidtypeEnumPath(IDeviceProfile profile, string categoryName, PROFILECATEGORY_PHONEBOOK defaultVal)
         {
-            IProfileItem rootProfileItem = profile.GetProfileItem((int)PhonebookItem.PROFILE_KEY_OBJECT.ENUM_TYPE_OF_PHONEBOOK);
+            IProfileItem rootProfileItem = profile.GetProfileItem((int)PROFILECATEGORY_PHONEBOOK.Enums);
             if ((rootProfileItem == null) || (string.IsNullOrEmpty(categoryName)))
             {
                 return defaultVal;

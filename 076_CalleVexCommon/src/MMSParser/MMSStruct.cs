@@ -23,7 +23,8 @@ namespace CalleVex.Common.MMSParser
         MLMSMILMT_TEXT,
         MLMSMILMT_IMG,
         MLMSMILMT_AUDIO,
-        MLMSMILMT_VIDEO
+        MLMSMILMT_VIDEO,
+        MLMSMILMT_NONE = -1
     };
 
     /// <summary>

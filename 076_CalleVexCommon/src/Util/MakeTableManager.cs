@@ -166,7 +166,7 @@ namespace CalleVex.Common.Util
                     return;
                 }
         
-                if(book.itemType != PhoneBooKListItemType.GROUP)
+                if(book.itemType != PhoneBookListItem.type.Group)
                 {
                     PhonebookItem itemBook = book.phonebookItem;
                     // 번호
@@ -203,7 +203,7 @@ namespace CalleVex.Common.Util
                         // Only the first address whose type is not UNDEFINED is printed.
                         // International addresses put the smallest unit first, and the others put
                         // the country first.
-                        if(itemAddr.AddrType != AddressType.UNDEFINED)
+                        if(itemAddr.AddrType != NormalData.TYPE.None)
                         {
                             if (itemAddr.DomesticType == Addresses.DOMESTIC_TYPE.International)
                             {
@@ -687,7 +687,7 @@ namespace CalleVex.Common.Util
                         string address = string.Empty;
                         foreach (Addresses item2 in phbkItem.Address)
                         {
-                            if (item2.AddrType != AddressType.UNDEFINED)
+                            if (item2.AddrType != NormalData.TYPE.None)
                             {
                                 if (item2.DomesticType == Addresses.DOMESTIC_TYPE.International)
                                 {
@@ -762,7 +762,7 @@ namespace CalleVex.Common.Util
                         string address = string.Empty;
                         foreach (Addresses item2 in item.Address)
                         {
-                            if (item2.AddrType != AddressType.UNDEFINED)
+                            if (item2.AddrType != NormalData.TYPE.None)
                             {
                                 if (item2.DomesticType == Addresses.DOMESTIC_TYPE.International)
                                 {
@@ -902,7 +902,7 @@ namespace CalleVex.Common.Util
                 {
                     // Exactly two address entries are read. An array with fewer than two entries
                     // throws here.
-                    if (item.Address[x].AddrType != AddressType.UNDEFINED)
+                    if (item.Address[x].AddrType != NormalData.TYPE.None)
                     {
                         if (string.IsNullOrEmpty(item.Address[x].AddrExt) == false || string.IsNullOrEmpty(item.Address[x].AddrStreet) == false
                         || string.IsNullOrEmpty(item.Address[x].AddrLocality) == false || string.IsNullOrEmpty(item.Address[x].AddrCountry) == false)
@@ -951,12 +951,12 @@ namespace CalleVex.Common.Util
             // shown only when the profile returns field info for it.
             if (_deviceprofile != null)
             {
-                dstInfo = _deviceprofile.GetFieldInfo((int)PhonebookUtilies.TelephonyFieldID.BIRTHDAY);
+                dstInfo = _deviceprofile.GetFieldInfo((int)PROFILECATEGORY_PHONEBOOK.Birthday);
                 if (dstInfo != null)
                 {
                     bBirthday = true;
                 }
-                dstInfo = _deviceprofile.GetFieldInfo((int)PhonebookUtilies.TelephonyFieldID.ANNIVERSARY);
+                dstInfo = _deviceprofile.GetFieldInfo((int)PROFILECATEGORY_PHONEBOOK.Anniversary);
                 if (dstInfo != null)
                 {
                     bAnniversary = true;
@@ -1261,7 +1261,7 @@ namespace CalleVex.Common.Util
                         string address = string.Empty;
                         foreach (Addresses item2 in item.Address)
                         {
-                            if (item2.AddrType != AddressType.UNDEFINED)
+                            if (item2.AddrType != NormalData.TYPE.None)
                             {
                                 if (item2.DomesticType == Addresses.DOMESTIC_TYPE.International)
                                 {

@@ -229,8 +229,8 @@ namespace CalleVex.Common.Util.CSVUtil
             // Any delimiter type other than comma falls back to tab.
             switch (_delimiter)
             {
-                case DelimiterType.TAB: return "\t";
-                case DelimiterType.COMMA: return ",";
+                case DelimiterType.Tab: return "\t";
+                case DelimiterType.Comma: return ",";
                 default: return "\t";
             }
         }
@@ -1039,7 +1039,7 @@ namespace CalleVex.Common.Util.CSVUtil
                                     // For Korean, hyphens are stripped on import. Export puts them
                                     // back through SetHypenNumber, so a number makes the round
                                     // trip in that language.
-                                    if (PhonebookItem.CurrentLanguage == LANGUAGE.LANGUAGE_KO && result.TelNum[i].TelNum.Contains('-'))
+                                    if (PhonebookItem.CurrentLanguage == ProgramLanguage.Korea && result.TelNum[i].TelNum.Contains('-'))
                                         result.TelNum[i].TelNum = result.TelNum[i].TelNum.Replace("-", null);
 
                                     // An ItemTypeIndex of -1 or less means the mapping carries no
@@ -2557,7 +2557,7 @@ namespace CalleVex.Common.Util.CSVUtil
                 for (int i = 0; i < 14; i++)
                 {
                     stringValue.Add(item.TelNum[i].GetTypeString());                //9    type     
-                    if (PhonebookItem.CurrentLanguage == LANGUAGE.LANGUAGE_KO)
+                    if (PhonebookItem.CurrentLanguage == ProgramLanguage.Korea)
                         stringValue.Add(GetValue(SetHypenNumber(item.TelNum[i].TelNum)));  //10  
                     else
                         stringValue.Add(GetValue(item.TelNum[i].TelNum));                //9    tel          
