@@ -1,0 +1,117 @@
+using System;
+using System.IO;
+using Microsoft.Win32;
+
+namespace CalleVex.Common.Util
+{
+    /// <summary>
+    /// The program's settings in the registry, under its key in HKEY_CURRENT_USER; a widget's
+    /// own values lie under Widgets\CalleVex.Widget.{name}.{name}Widget.
+    /// </summary>
+    public static class RegistryManager
+    {
+        private static readonly string _root = "HKEY_CURRENT_USER\\Software\\Quavilor\\Kies";
+
+        private const string SettingGeneralSectionName = "\\Setting\\SETTING_GENERAL";
+        private const string DownloadPathKeyName = "SETTING_GENERAL_DOWNLOADPATH";
+
+        /// <summary>
+        /// Folder the program is installed in.
+        /// </summary>
+        public static string WorkingFolder
+        {
+            get { return GetData("", "WorkingFolder"); }
+            set { SetValue("", "WorkingFolder", value); }
+        }
+
+        /// <summary>
+        /// Country code of the installed version ("KR", ...).
+        /// </summary>
+        public static string Region
+        {
+            get { return GetData("", "Region"); }
+            set { SetValue("", "Region", value); }
+        }
+
+        /// <summary>
+        /// The text of value <paramref name="key"/> under the root key plus
+        /// <paramref name="section"/> ("" for the root itself), or "" when it is not set.
+        /// </summary>
+        public static string GetData(string section, string key)
+        {
+            object value = Registry.GetValue(_root + section, key, null);
+            return value == null ? string.Empty : value.ToString();
+        }
+
+        public static void SetValue(string section, string key, string value)
+        {
+            Registry.SetValue(_root + section, key, value ?? string.Empty, RegistryValueKind.String);
+        }
+
+        /// <summary>
+        /// True unless the installer marked the program as not installed from the web ("0").
+        /// </summary>
+        public static bool IsWebInstallVer()
+        {
+            int flag;
+            return !int.TryParse(GetData("", "IsWebInstalld"), out flag) || flag != 0;
+        }
+
+        /// <summary>
+        /// True when the contents manager is set to use the real AMG metadata server.
+        /// </summary>
+        public static bool IsRealAMGServer()
+        {
+            int flag;
+            return int.TryParse(GetData(WidgetSection("ContentsManager"), "AMGRealServer"), out flag) && flag != 0;
+        }
+
+        public static string GetLastestOpenedFilePath(string widgetName)
+        {
+            return GetData(WidgetSection(widgetName), "LastestOpenedFilePath");
+        }
+
+        public static void SetLastestOpenedFilePath(string widgetName, string filePath)
+        {
+            SetValue(WidgetSection(widgetName), "LastestOpenedFilePath", filePath);
+        }
+
+        /// <summary>
+        /// The "Applications" folder in the download folder of the settings, made when missing; ""
+        /// when no download folder is set or the folder cannot be made.
+        /// </summary>
+        public static string GetDownloadAppFolderPath()
+        {
+            string downloadFolder = GetData(SettingGeneralSectionName, DownloadPathKeyName);
+            if (downloadFolder.Length == 0)
+                return string.Empty;
+
+            string path = downloadFolder + "\\Applications";
+            try
+            {
+                Directory.CreateDirectory(path);
+            }
+            catch (Exception)
+            {
+                return string.Empty;
+            }
+            return path;
+        }
+
+        /// <summary>
+        /// The lowest level the log writes; DEBUG when it is not set or out of range.
+        /// </summary>
+        public static LOG_LEVEL GetLogLevel()
+        {
+            int level;
+            if (!int.TryParse(GetData("", "LogLevel"), out level) || level < 0 || level >= (int)LOG_LEVEL.MAX)
+                return LOG_LEVEL.DEBUG;
+            return (LOG_LEVEL)level;
+        }
+
+        private static string WidgetSection(string widgetName)
+        {
+            return string.Format("\\Widgets\\CalleVex.Widget.{0}.{0}Widget", widgetName);
+        }
+    }
+}
