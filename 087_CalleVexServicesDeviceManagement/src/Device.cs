@@ -63,7 +63,7 @@ namespace CalleVex.Services.DeviceManagementImpl
         private SortOfDevice _deviceSort;
         private Boolean _isWorking;
         private String _deviceStateMsg = "";
-        private TypeOfAppName _pcstudioType = TypeOfAppName.PCSTUDIO;
+        private TypeOfAppName _pcstudioType = TypeOfAppName.PCStudio;
         private bool _isSupportPatternLock;
         private PhoneInfoParser _phoneInfoParser = new PhoneInfoParser();
         private bool _isKiesMode = true;
@@ -106,7 +106,7 @@ namespace CalleVex.Services.DeviceManagementImpl
         {
             foreach (IDeviceConnection con in DeviceConnectionList)
             {
-                if (con.ConnectionMode == ConnectionMode.MODEM)
+                if (con.ConnectionMode == ConnectionMode.Modem)
                 {
                     return con;
                 }
@@ -202,7 +202,7 @@ namespace CalleVex.Services.DeviceManagementImpl
 
             // An SDP state already set, for example through the SDP setter, is kept. Only NONE
             // triggers a fresh lookup.
-            if (_sdp == SDPSTATE.NONE)
+            if (_sdp == SDPSTATE.UNKNOWN)
             {
                 _sdp = GetSDP(deviceID);
                 _sdpBase = GetSDPBase(deviceID);
@@ -245,7 +245,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                 foreach (String mode in modes)
                 {
                     if (mode == "AT")
-                        _supportMode.Add(ConnectionMode.MODEM);
+                        _supportMode.Add(ConnectionMode.Modem);
                     else if (mode == "UMS")
                         _supportMode.Add(ConnectionMode.UMS);
                     else if (mode == "MTP")
@@ -279,7 +279,7 @@ namespace CalleVex.Services.DeviceManagementImpl
             // including when the list is empty.
             foreach (ConnectionMode mode in _supportMode)
             {
-                if (mode == ConnectionMode.MODEM)
+                if (mode == ConnectionMode.Modem)
                     return false;
             }
             return true;
@@ -343,7 +343,7 @@ namespace CalleVex.Services.DeviceManagementImpl
             //get 
             foreach (IDeviceConnection conn in DeviceConnectionList)
             {
-                if (conn.ConnectionMode == ConnectionMode.MODEM)
+                if (conn.ConnectionMode == ConnectionMode.Modem)
                 {
                     strModemPort = conn.GetDeviceDBProperty("ModemPort");
                     break;
@@ -369,14 +369,14 @@ namespace CalleVex.Services.DeviceManagementImpl
             int index = DESCON.IndexOf("SDP");
             if (index < 0)
             {
-                return SDPSTATE.NONE;
+                return SDPSTATE.UNKNOWN;
             }
 
             String buf = DESCON.Substring(index);
             index = buf.IndexOf(')');
             if (index < 0)
             {
-                return SDPSTATE.NONE;
+                return SDPSTATE.UNKNOWN;
             }
 
             // buf starts at "SDP", so skipping four characters drops "SDP(" and the length stops
@@ -396,7 +396,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                 return SDPSTATE.STATIC;
             }
 
-            return SDPSTATE.NONE;
+            return SDPSTATE.UNKNOWN;
         }
 
         private SDPSTATE GetSDP(int did)
@@ -408,7 +408,7 @@ namespace CalleVex.Services.DeviceManagementImpl
             //example CDMA Bada device
             SDPSTATE sdp = GetSDPFromDevConInfo(did);
             // A state found in DEVCONINFO takes priority over the model DB.
-            if (sdp != SDPSTATE.NONE)
+            if (sdp != SDPSTATE.UNKNOWN)
             {
                 return sdp;
             }
@@ -429,13 +429,13 @@ namespace CalleVex.Services.DeviceManagementImpl
                 else if (a == "Dynamic")
                     sdp = SDPSTATE.DYNAMIC;
                 else
-                    sdp = SDPSTATE.NONE;
+                    sdp = SDPSTATE.UNKNOWN;
 
                 return sdp;
             }
             catch (Exception)
             {
-                sdp = SDPSTATE.NONE;
+                sdp = SDPSTATE.UNKNOWN;
             }
             return sdp;
         }
@@ -852,7 +852,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                         connection = new DeviceConnection(deviceID, this);
 
                         //Order MODEM Connection first in DeviceConnectionList
-                        if ((connection.ConnectionMode == ConnectionMode.MODEM) && _deviceConnectionList.Count > 0)
+                        if ((connection.ConnectionMode == ConnectionMode.Modem) && _deviceConnectionList.Count > 0)
                         {
                             //Due to RNDIS connection don't have ModelName in DB
                             //i assume RNDIS connection is most next of MODEM
@@ -1276,7 +1276,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                     {
                         for (int i = 0; i < _supportMode.Count; i++)
                         {
-                            if (_supportMode[i] == ConnectionMode.MODEM)
+                            if (_supportMode[i] == ConnectionMode.Modem)
                             {
                                 return true;
                             }
@@ -1295,7 +1295,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                     Boolean ret = false;
                     foreach (IDeviceConnection connection in _deviceConnectionList)
                     {
-                        if (connection.ConnectionMode == ConnectionMode.MODEM)
+                        if (connection.ConnectionMode == ConnectionMode.Modem)
                         {
                             ret = true;
                             break;
@@ -1459,7 +1459,7 @@ namespace CalleVex.Services.DeviceManagementImpl
             {
                 // "0" is written both to the registry and through the parent, so the stored value
                 // and the in-memory connection property agree.
-                if (conn.ConnectionMode != ConnectionMode.MODEM)
+                if (conn.ConnectionMode != ConnectionMode.Modem)
                 {
                     key = String.Format(@"HKEY_CURRENT_USER\Software\Quavilor\Kies\DeviceDB\{0:D}", conn.DeviceConnectionID);
                     Registry.SetValue(key, "UMSLockInfo", "0", RegistryValueKind.String);
@@ -1496,7 +1496,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                 // Removable volumes are counted here as internal and Fixed ones as external. Only
                 // a Removable volume whose hardware id lacks "CARD" can be chosen, and the last
                 // such one wins.
-                if (conn.VolumeInfo == VolumeInfo.Removable)
+                if (conn.VolumeInfo == VolumeInfo.External)
                 {
                     CountInternal++;
                     if (!conn.HardwareID.Contains("CARD")) //internal storage isn't card!
@@ -1504,7 +1504,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                         FileOpenConnection = conn;
                     }
                 }
-                else if (conn.VolumeInfo == VolumeInfo.Fixed)
+                else if (conn.VolumeInfo == VolumeInfo.Internal)
                 {
                     CountExternal++;
                 }
@@ -1516,14 +1516,14 @@ namespace CalleVex.Services.DeviceManagementImpl
             {
                 foreach (IDeviceConnection conn in DeviceConnectionList)
                 {
-                    if (conn == FileOpenConnection && conn.VolumeInfo == VolumeInfo.Removable)
+                    if (conn == FileOpenConnection && conn.VolumeInfo == VolumeInfo.External)
                     {
-                        conn.VolumeInfo = VolumeInfo.Fixed;
+                        conn.VolumeInfo = VolumeInfo.Internal;
 
                         conn.SetDeviceDBProperty("IsInternalMemory", "true");
 
                         // The Netsync device info is set only for a MOBILE connection in UMS mode.
-                        if (conn.TypeOfDevice != ConnectedDeviceType.MOBILE || conn.ConnectionMode != ConnectionMode.UMS) //v20n don't use netsync
+                        if (conn.TypeOfDevice != ConnectedDeviceType.PHONE || conn.ConnectionMode != ConnectionMode.UMS) //v20n don't use netsync
                         {
                             //set blank from this connection 
                             break;
@@ -1544,7 +1544,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                 {
                     return true;
                 }
-                else if (connection.TypeOfDevice == ConnectedDeviceType.MOBILE)
+                else if (connection.TypeOfDevice == ConnectedDeviceType.PHONE)
                 {
                     //back compatiable
                     String sampleKey = connection.GetModelDBProperty("DCAProgID");

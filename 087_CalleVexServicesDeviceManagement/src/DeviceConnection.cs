@@ -15,9 +15,7 @@ using CalleVex.Common;
 using CalleVex.Common.Data;
 using CalleVex.Common.Util;
 using CalleVex.Common.Resources;
-using CalleVex.Common.Exceptions;
 using CalleVex.Common.Interfaces.DeviceManagement;
-using CalleVex.Common.Interfaces.Log;
 
 
 using CalleVex.Services.DeviceManagementImpl.CoreWraper;
@@ -166,7 +164,7 @@ namespace CalleVex.Services.DeviceManagementImpl
         {
             foreach (IDeviceConnection conn in this.Parent.DeviceConnectionList)
             {
-                if (conn.ConnectionMode == ConnectionMode.MODEM)
+                if (conn.ConnectionMode == ConnectionMode.Modem)
                 {
                     if (conn.CanBeBrowsed) return true;
                     else return false;
@@ -212,20 +210,20 @@ namespace CalleVex.Services.DeviceManagementImpl
                     // Internal memory reports CARD when the parent's MODEM connection is already
                     // browsable. Otherwise it reports PHONE.
                     if (FindCanbeBrowsedModem())
-                        _volumeinfo = VolumeInfo.CARD;
+                        _volumeinfo = VolumeInfo.External;
                     else
-                        _volumeinfo = VolumeInfo.PHONE;
+                        _volumeinfo = VolumeInfo.Internal;
 
                 }
                 else if (isInternalMemory == "false")
                 {
-                    _volumeinfo = VolumeInfo.CARD;
+                    _volumeinfo = VolumeInfo.External;
 
                 }
 
 
                 else if ((isInternalMemory == "") && (ConnectMode == "UMS"))
-                    _volumeinfo = VolumeInfo.CARD;
+                    _volumeinfo = VolumeInfo.External;
 
 
 
@@ -239,18 +237,18 @@ namespace CalleVex.Services.DeviceManagementImpl
                 String deviceName = GetDeviceDBProperty("NAME");
                 if (deviceName.Contains("Card"))
                 {
-                    _volumeinfo = VolumeInfo.CARD;
+                    _volumeinfo = VolumeInfo.External;
                 }
                 else if (deviceName.Contains("Phone"))
                 {
-                    _volumeinfo = VolumeInfo.PHONE;
+                    _volumeinfo = VolumeInfo.Internal;
                 }
                 else if (deviceName.Contains("OSP"))
                 {
-                    _volumeinfo = VolumeInfo.MTP_OSP;
+                    _volumeinfo = VolumeInfo.OSP;
                 }
                 else
-                    _volumeinfo = VolumeInfo.PHONE;
+                    _volumeinfo = VolumeInfo.Internal;
             }
 
             // WM connections look up a per-index value such as IsInternalMemory0 or
@@ -270,10 +268,10 @@ namespace CalleVex.Services.DeviceManagementImpl
                     }
                     else if (hardew_isInternalMemeory == "true")
                     {
-                        VolumeInfo = VolumeInfo.PHONE;
+                        VolumeInfo = VolumeInfo.Internal;
                     }
                     else
-                        VolumeInfo = VolumeInfo.CARD;
+                        VolumeInfo = VolumeInfo.External;
                 }
             }
         }
@@ -316,7 +314,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                     _drive = String.Format(@"({0:s}:\)", currentDrive);
                 }
             }
-            else if (_volumeinfo == VolumeInfo.PHONE)
+            else if (_volumeinfo == VolumeInfo.Internal)
             {
                 String currentDrive = (String)Microsoft.Win32.Registry.GetValue(DeviceDB, "InternalDrive", "");
                 if (currentDrive != null && currentDrive.Length > 0)
@@ -325,7 +323,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                 }
 
             }
-            else if (_volumeinfo == VolumeInfo.CARD)
+            else if (_volumeinfo == VolumeInfo.External)
             {
                 String currentDrive = (String)Microsoft.Win32.Registry.GetValue(DeviceDB, "ExternalDrive", "");
                 if (currentDrive != null && currentDrive.Length > 0)
@@ -364,7 +362,7 @@ namespace CalleVex.Services.DeviceManagementImpl
             _saveAll = false;
             _notsaveAll = false;
 
-            _compositeInfo = CompositeInfo.NONCOMPOSITE;
+            _compositeInfo = CompositeInfo.None;
             _serviceMode = ServiceMode.UNCLASSIFIED;
 
 
@@ -376,14 +374,14 @@ namespace CalleVex.Services.DeviceManagementImpl
             // its default.
             if (ConnectMode != null)
             {
-                if (ConnectMode == "MODEM") _connectionMode = ConnectionMode.MODEM;
+                if (ConnectMode == "MODEM") _connectionMode = ConnectionMode.Modem;
                 else if (ConnectMode == "MTP") _connectionMode = ConnectionMode.MTP;
                 else if (ConnectMode == "UMS")
                 {
                     _connectionMode = ConnectionMode.UMS;
                     _modeDesc = "Mass Storage"; // For PC Studio 4
                 }
-                else if (ConnectMode == "UMS_MMDA") _connectionMode = ConnectionMode.UMS_MMDA;
+                else if (ConnectMode == "UMS_MMDA") _connectionMode = ConnectionMode.MMDA;
                 else if (ConnectMode == "BLUETOOTH") _connectionMode = ConnectionMode.BLUETOOTH;
                 else if (ConnectMode == "SYMBIAN_S60")
                 {
@@ -392,7 +390,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                 }
                 else if (ConnectMode == "WM")
                 {
-                    _connectionMode = ConnectionMode.WM;
+                    _connectionMode = ConnectionMode.WINDOWS_MOBILE;
                     _modeDesc = "PC Studio";
                 }
             }
@@ -481,16 +479,16 @@ namespace CalleVex.Services.DeviceManagementImpl
             // The mode string is checked for "1" before "2", so a value that contains both maps to
             // HOME.
             if (curTwoPhoneMode.Contains("1"))
-                _currentTwoPhoneMode = TwoPhoneMode.HOME;
+                _currentTwoPhoneMode = TwoPhoneMode.Home;
             else if (curTwoPhoneMode.Contains("2"))
-                _currentTwoPhoneMode = TwoPhoneMode.BUSINESS;
+                _currentTwoPhoneMode = TwoPhoneMode.Business;
 
             // For every mode other than BLUETOOTH and WM, this loop re-reads USBHARDWAREID and
             // keeps going until the value is non-empty. The constructor does not return before
             // that happens.
             do
             {
-                if ((ConnectionMode == ConnectionMode.BLUETOOTH) || (ConnectionMode == ConnectionMode.WM))
+                if ((ConnectionMode == ConnectionMode.BLUETOOTH) || (ConnectionMode == ConnectionMode.WINDOWS_MOBILE))
                 {
                     break;
                 }
@@ -573,28 +571,28 @@ namespace CalleVex.Services.DeviceManagementImpl
         {
             switch (op)
             {
-                case DeviceConnectionOperation.SYNCHRONIZING:
+                case DeviceConnectionOperation.Synchronizing:
                     _syncCount++;
                     break;
-                case DeviceConnectionOperation.TRANSFERRING:
+                case DeviceConnectionOperation.Transferring:
                     _transCount++;
                     break;
-                case DeviceConnectionOperation.EDITING:
+                case DeviceConnectionOperation.Editing:
                     _editCount++;
                     break;
-                case DeviceConnectionOperation.PLAYING:
+                case DeviceConnectionOperation.Playing:
                     _playCount++;
                     break;
-                case DeviceConnectionOperation.BURNING:
+                case DeviceConnectionOperation.Burning:
                     _burnCount++;
                     break;
-                case DeviceConnectionOperation.RIPPING:
+                case DeviceConnectionOperation.Ripping:
                     _ripCount++;
                     break;
-                case DeviceConnectionOperation.ACTIVING:
+                case DeviceConnectionOperation.Activity:
                     _activeCount++;
                     break;
-                case DeviceConnectionOperation.FIRMWAREUPDATE:
+                case DeviceConnectionOperation.FirmwareUpdate:
                     _firmwareUpdate++;
                     break;
 
@@ -615,28 +613,28 @@ namespace CalleVex.Services.DeviceManagementImpl
         {
             switch (op)
             {
-                case DeviceConnectionOperation.SYNCHRONIZING:
+                case DeviceConnectionOperation.Synchronizing:
                     _syncCount = (_syncCount > 0) ? --_syncCount : _syncCount;
                     break;
-                case DeviceConnectionOperation.TRANSFERRING:
+                case DeviceConnectionOperation.Transferring:
                     _transCount = (_transCount > 0) ? --_transCount : _transCount;
                     break;
-                case DeviceConnectionOperation.EDITING:
+                case DeviceConnectionOperation.Editing:
                     _editCount = (_editCount > 0) ? --_editCount : _editCount;
                     break;
-                case DeviceConnectionOperation.PLAYING:
+                case DeviceConnectionOperation.Playing:
                     _playCount = (_playCount > 0) ? --_playCount : _playCount;
                     break;
-                case DeviceConnectionOperation.BURNING:
+                case DeviceConnectionOperation.Burning:
                     _burnCount = (_burnCount > 0) ? --_burnCount : _burnCount;
                     break;
-                case DeviceConnectionOperation.RIPPING:
+                case DeviceConnectionOperation.Ripping:
                     _ripCount = (_ripCount > 0) ? --_ripCount : _ripCount;
                     break;
-                case DeviceConnectionOperation.ACTIVING:
+                case DeviceConnectionOperation.Activity:
                     _activeCount = (_activeCount > 0) ? --_activeCount : _activeCount;
                     break;
-                case DeviceConnectionOperation.FIRMWAREUPDATE:
+                case DeviceConnectionOperation.FirmwareUpdate:
                     _firmwareUpdate = (_firmwareUpdate > 0) ? --_firmwareUpdate : _firmwareUpdate;
                     break;
             }
@@ -657,34 +655,34 @@ namespace CalleVex.Services.DeviceManagementImpl
             uint count = 0;
             switch (op)
             {
-                case DeviceConnectionOperation.SYNCHRONIZING:
+                case DeviceConnectionOperation.Synchronizing:
                     count = _syncCount;
                     break;
-                case DeviceConnectionOperation.TRANSFERRING:
+                case DeviceConnectionOperation.Transferring:
                     count = _transCount;
                     break;
 
-                case DeviceConnectionOperation.EDITING:
+                case DeviceConnectionOperation.Editing:
                     count = _editCount;
                     break;
 
-                case DeviceConnectionOperation.PLAYING:
+                case DeviceConnectionOperation.Playing:
                     count = _playCount;
                     break;
 
-                case DeviceConnectionOperation.BURNING:
+                case DeviceConnectionOperation.Burning:
                     count = _burnCount;
                     break;
 
-                case DeviceConnectionOperation.RIPPING:
+                case DeviceConnectionOperation.Ripping:
                     count = _ripCount;
                     break;
 
-                case DeviceConnectionOperation.ACTIVING:
+                case DeviceConnectionOperation.Activity:
                     count = _activeCount;
                     break;
 
-                case DeviceConnectionOperation.FIRMWAREUPDATE:
+                case DeviceConnectionOperation.FirmwareUpdate:
                     count = _firmwareUpdate;
                     break;
             }
@@ -731,7 +729,7 @@ namespace CalleVex.Services.DeviceManagementImpl
             {
                 if (_parent.IsCompositeDevice)
                 {
-                    if (ConnectionMode == ConnectionMode.MODEM)
+                    if (ConnectionMode == ConnectionMode.Modem)
                     {
                         _parent.ModelName = ModelName;
                     }
@@ -743,7 +741,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                     if (!Parent.Parent.ExecuteByFirmwareUpdate())
                     {
                         _parent.ModelName = ModelName;
-                        if (ConnectionMode == ConnectionMode.MODEM)
+                        if (ConnectionMode == ConnectionMode.Modem)
                         {
                             string ClientName = GetModelDBProperty("DCAProgID").ToUpper();
                             if (ClientName.Contains("OBEX"))
@@ -776,7 +774,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                 if (success)
                 {
 
-                    _openState = OpenState.OPENED;
+                    _openState = OpenState.Opened;
 
                     DeviceConnectionEventArgs eArg = new DeviceConnectionEventArgs(DeviceConnectionErrorCode.Success,
                                                                                   "DeviceConnection Instance Opend");
@@ -806,7 +804,7 @@ namespace CalleVex.Services.DeviceManagementImpl
         /// </summary>
         public void Open()
         {
-            _openState = OpenState.OPENED;
+            _openState = OpenState.Opened;
             DeviceConnectionEventArgs eArg = new DeviceConnectionEventArgs(DeviceConnectionErrorCode.Success,
                                                                           "DeviceConnection Instance Opend");
             this.OpenStateEvent(this, eArg);
@@ -818,7 +816,7 @@ namespace CalleVex.Services.DeviceManagementImpl
         /// </summary>
         public List<String> Closing()
         {
-            _openState = OpenState.CLOSEING;
+            _openState = OpenState.Closing;
             DeviceConnectionEventArgs eArg = new DeviceConnectionEventArgs(DeviceConnectionErrorCode.InConfirmClosingStep,
                                                                           "DeviceConnection Instance Closing");
             eArg.fromWidgets.Clear();
@@ -833,9 +831,9 @@ namespace CalleVex.Services.DeviceManagementImpl
         /// </summary>
         public void Close()
         {
-            if (_openState != OpenState.CLOSED)
+            if (_openState != OpenState.Closed)
             {
-                _openState = OpenState.CLOSED;
+                _openState = OpenState.Closed;
 
                 DeviceConnectionEventArgs eArg = new DeviceConnectionEventArgs(DeviceConnectionErrorCode.ClosedNormal,
                                                                               "DeviceConnection Instance Closed");
@@ -1184,7 +1182,7 @@ namespace CalleVex.Services.DeviceManagementImpl
 
             if (lockresponse == 0) // success
             {
-                lsresponse = LockResponseInfo.SUCCESS;
+                lsresponse = LockResponseInfo.Success;
             }
             else if (lockresponse == 1) // password does not match
             {
@@ -1192,7 +1190,7 @@ namespace CalleVex.Services.DeviceManagementImpl
             }
             else if (lockresponse == 2) // fail
             {
-                lsresponse = LockResponseInfo.RESPONCE_FAIL;
+                lsresponse = LockResponseInfo.Failed;
             }
 
             return lsresponse;
@@ -1341,12 +1339,12 @@ namespace CalleVex.Services.DeviceManagementImpl
                 return;
             }
 
-            if (this._connectionMode == ConnectionMode.MODEM)
+            if (this._connectionMode == ConnectionMode.Modem)
             {
                 string checklock = this.GetCheckLock().ToUpper();
                 if (checklock == "TRUE")
                 {
-                    Parent.Lock = LockInfo.LOCKED;
+                    Parent.Lock = LockInfo.Locked;
                 }
                 else if (checklock == "DEVICE")
                 {
@@ -1415,7 +1413,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                 Parent.Lock = LockInfo.UNLOCK;
                 return;
             }
-            Parent.Lock = LockInfo.LOCKED;
+            Parent.Lock = LockInfo.Locked;
         }
 
         /// <summary>
@@ -1423,7 +1421,7 @@ namespace CalleVex.Services.DeviceManagementImpl
         /// </summary>
         public void SetDeviceConnectionLockState()
         {
-            if (this._connectionMode != ConnectionMode.MODEM)
+            if (this._connectionMode != ConnectionMode.Modem)
             {
                 return;
             }
@@ -1432,7 +1430,7 @@ namespace CalleVex.Services.DeviceManagementImpl
             string checklock = this.GetCheckLock().ToUpper();
             if (checklock == "TRUE")
             {
-                Parent.ConnectionLock = LockInfo.LOCKED;
+                Parent.ConnectionLock = LockInfo.Locked;
             }
             else if (checklock == "DEVICE")
             {
@@ -1454,7 +1452,7 @@ namespace CalleVex.Services.DeviceManagementImpl
         /// </summary>
         public void SetDevicePrivacyLockState()
         {
-            if (_connectionMode == ConnectionMode.MODEM)
+            if (_connectionMode == ConnectionMode.Modem)
             {
                 string checklock = this.GetCheckLock().ToUpper();
                 if (checklock == "FUNCTION")
@@ -1471,7 +1469,7 @@ namespace CalleVex.Services.DeviceManagementImpl
             }
             if (CheckPrivacyValue())
             {
-                Parent.PrivacyLock = LockInfo.LOCKED;
+                Parent.PrivacyLock = LockInfo.Locked;
             }
             else
             {
@@ -1514,7 +1512,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                 if ((item.name == "USB") && !Parent.IsBluetoothMode)
                 {
 
-                    if ((ConnectionMode == ConnectionMode.UMS_MMDA) || (ConnectionMode == ConnectionMode.SYMBIAN_S60) || (ConnectionMode == ConnectionMode.WM))
+                    if ((ConnectionMode == ConnectionMode.MMDA) || (ConnectionMode == ConnectionMode.SYMBIAN_S60) || (ConnectionMode == ConnectionMode.WINDOWS_MOBILE))
                     {
                         IProfileItem tmp = profile.GetProfileItem((int)FirstTagIndex.Portable);
                         // A missing Portable or UMS section returns at once. That also skips the
@@ -1569,7 +1567,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                             }
                         }
                     }
-                    else if (ConnectionMode == ConnectionMode.MODEM)
+                    else if (ConnectionMode == ConnectionMode.Modem)
                     {
                         String ClientName = GetModelDBProperty("DCAProgID");
 
@@ -1687,7 +1685,7 @@ namespace CalleVex.Services.DeviceManagementImpl
             {
                 // SYMBIAN_S60 and WM use MEDIASYNC only on the OSP volume. So SetVolumeInfo must
                 // already have run for these modes to get MEDIASYNC.
-                if ((_connectionMode == ConnectionMode.SYMBIAN_S60) || (_connectionMode == ConnectionMode.WM))
+                if ((_connectionMode == ConnectionMode.SYMBIAN_S60) || (_connectionMode == ConnectionMode.WINDOWS_MOBILE))
                 {
                     if (VolumeInfo == VolumeInfo.OSP)
                         _serviceMode = ServiceMode.MEDIASYNC;
@@ -1766,7 +1764,7 @@ namespace CalleVex.Services.DeviceManagementImpl
         {
             if (profile == null)
             {
-                if (ConnectionMode == ConnectionMode.MODEM)
+                if (ConnectionMode == ConnectionMode.Modem)
                     this.CanBeBrowsed = false;
                 this.SetVolumeInfo(_deviceID);
                 return;
@@ -1982,9 +1980,9 @@ namespace CalleVex.Services.DeviceManagementImpl
             //두폰설정
             string_value = profile.GetPropertyValue((int)FieldIndex.TwinPhoneActiveState);
             if (string_value != null && (string_value.ToLower().Contains("home")))
-                _currentTwoPhoneMode = TwoPhoneMode.HOME;
+                _currentTwoPhoneMode = TwoPhoneMode.Home;
             else if (string_value != null && (string_value.ToLower().Contains("business")))
-                _currentTwoPhoneMode = TwoPhoneMode.BUSINESS;
+                _currentTwoPhoneMode = TwoPhoneMode.Business;
 
             string_value = profile.GetPropertyValue((int)FieldIndex.TwinPhoneServiceAvailability);
             if (string_value != null && string_value.ToLower().Contains("true"))
@@ -2022,7 +2020,7 @@ namespace CalleVex.Services.DeviceManagementImpl
             }
             else
             {
-            if (ConnectionMode == ConnectionMode.MODEM)
+            if (ConnectionMode == ConnectionMode.Modem)
             {
                 // Modem device can be accessed only when user value is set in device profile. (GT-S3100GSI)
                 try
@@ -2044,7 +2042,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                 }
 
             }
-            else if (ConnectionMode == ConnectionMode.UMS_MMDA)
+            else if (ConnectionMode == ConnectionMode.MMDA)
             {
                 if (_deviceProfileInfo.Operator != null && (_deviceProfileInfo.Operator.ToLower().Contains("skt")))
                 {
@@ -2063,7 +2061,7 @@ namespace CalleVex.Services.DeviceManagementImpl
             }
             else if (ConnectionMode == ConnectionMode.SYMBIAN_S60)
             {
-                if ((VolumeInfo != VolumeInfo.OSP) && (VolumeInfo != VolumeInfo.CARD))
+                if ((VolumeInfo != VolumeInfo.OSP) && (VolumeInfo != VolumeInfo.External))
                 {
                     this._canbebrowsed = false;
                 }
@@ -2071,7 +2069,7 @@ namespace CalleVex.Services.DeviceManagementImpl
             }
             else if (ConnectionMode == ConnectionMode.MTP)
             {
-                if (VolumeInfo == VolumeInfo.MTP_OSP)
+                if (VolumeInfo == VolumeInfo.OSP)
                     this._canbebrowsed = false;
             }
         }
@@ -2096,7 +2094,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                 char[] squrareBrackets = { '(', ')', ':', '\\' };
 
                 String deviceDriver = null;
-                if (VolumeInfo == VolumeInfo.PHONE)
+                if (VolumeInfo == VolumeInfo.Internal)
                 {
                     if (Drive == null)
                     {
@@ -2124,7 +2122,7 @@ namespace CalleVex.Services.DeviceManagementImpl
 			// Domestic-base UMS_MMDA connections take DRM flags from the operator name. Every
 			// other connection takes them from the SupportAppType string. The flags are OR-ed into
 			// supportDRM, so earlier bits are never cleared.
-			if (Parent.SDPBase != null && Parent.SDPBase.Contains("Domestic") && ConnectionMode == ConnectionMode.UMS_MMDA)
+			if (Parent.SDPBase != null && Parent.SDPBase.Contains("Domestic") && ConnectionMode == ConnectionMode.MMDA)
 			{
 				if (_deviceProfileInfo.Operator != null && _deviceProfileInfo.Operator != "")
 
@@ -2188,7 +2186,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                         char[] squrareBrackets = { '(', ')', ':', '\\' };
                         String deviceDriver = null;
 
-                        if (VolumeInfo == VolumeInfo.PHONE)
+                        if (VolumeInfo == VolumeInfo.Internal)
                         {
                             string currentDriver = Drive.TrimStart(squrareBrackets);
                             deviceDriver = currentDriver.TrimEnd(squrareBrackets);
@@ -2968,7 +2966,7 @@ namespace CalleVex.Services.DeviceManagementImpl
 
 						// Music entries are skipped for one operator's models, except on WM
 						// connections.
-						if (ModeManager.GetOperatorFromModelName(ModelName) != "RENLENIX" || ConnectionMode == ConnectionMode.WM)
+						if (ModeManager.GetOperatorFromModelName(ModelName) != "RENLENIX" || ConnectionMode == ConnectionMode.WINDOWS_MOBILE)
 						{
 						    String propName = String.Format(profile.ConvProfilePath((int)FieldIndex.AudioSelectBitrateEx), fileType);
 						    str_value = profile.GetPropertyValue(propName);
@@ -3133,7 +3131,7 @@ namespace CalleVex.Services.DeviceManagementImpl
 
                 foreach (IDeviceConnection dc in _parent.DeviceConnectionList)
                 {
-                    if (dc.ConnectionMode == ConnectionMode.MODEM) // modem
+                    if (dc.ConnectionMode == ConnectionMode.Modem) // modem
                     {
                         did = dc.DeviceConnectionID;
                         break;
@@ -3269,7 +3267,7 @@ namespace CalleVex.Services.DeviceManagementImpl
         public String GetFolderfromMemoryType(IDeviceProfile profile, int category)
         {
             String folder = null;
-            if (_volumeinfo == VolumeInfo.CARD) // MSM
+            if (_volumeinfo == VolumeInfo.External) // MSM
             {
                 folder = profile.GetPropertyValue(category + 1);
             }
@@ -3311,7 +3309,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                 string strSource = profile.GetAttributeValue((int)FieldIndex.AudioDefaultFolder, "source");
 
 				string[] arrSource = strSource.Split(':');
-				if (arrSource.Length >= 2 && ConnectionMode.WM == _connectionMode)
+				if (arrSource.Length >= 2 && ConnectionMode.WINDOWS_MOBILE == _connectionMode)
                 {
                     
                     IDeviceManagement dev_man = ServiceManager.Resolve<IDeviceManagement>();
@@ -3802,7 +3800,7 @@ namespace CalleVex.Services.DeviceManagementImpl
 
 
 
-            if ((ConnectionMode == ConnectionMode.MODEM) && (Parent.DeviceSort != SortOfDevice.MSM5XXX))
+            if ((ConnectionMode == ConnectionMode.Modem) && (Parent.DeviceSort != SortOfDevice.MSM5XXX))
             {
 
                 if (Parent.SDP == SDPSTATE.DEVICEPROFILE)
@@ -3829,7 +3827,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                     Parent.ProfilePath = GetDeviceDBProperty("ProfilePath");
                 }
             }
-            else if (ConnectionMode == ConnectionMode.UMS_MMDA)
+            else if (ConnectionMode == ConnectionMode.MMDA)
             {
 				// A composite UMS_MMDA device must have its drive enabled before it is updated. A
 				// non-composite one skips that step.
@@ -3896,7 +3894,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                         //bug 86812
                         foreach (DeviceConnection conn in _parent.DeviceConnectionList)
                         {
-                            if (conn._isProfileLoadComplete && conn.ConnectionMode != ConnectionMode.UMS_MMDA)
+                            if (conn._isProfileLoadComplete && conn.ConnectionMode != ConnectionMode.MMDA)
                             {
                                 DeviceProfileInfo devInfo = conn.GetDeviceProfileInfo() as DeviceProfileInfo;
                                 if (devInfo._DefaultFolder.Count == 0)
@@ -3924,7 +3922,7 @@ namespace CalleVex.Services.DeviceManagementImpl
 				_parent.Parent.EnableDrive((uint)this.DeviceConnectionID);
 
             }
-            else if (ConnectionMode == ConnectionMode.WM)
+            else if (ConnectionMode == ConnectionMode.WINDOWS_MOBILE)
 			{
                 if (Parent.SDP == SDPSTATE.DEVICEPROFILE)
                 {
@@ -4027,11 +4025,11 @@ namespace CalleVex.Services.DeviceManagementImpl
         /// </summary>
         public void SetDeviceProfile()
         {
-            if ((ConnectionMode != ConnectionMode.MODEM) && Parent.IsCompositeDevice && (!Parent.CheckCompleteConnect()))
+            if ((ConnectionMode != ConnectionMode.Modem) && Parent.IsCompositeDevice && (!Parent.CheckCompleteConnect()))
             {
                 return;
             }
-            if ((ConnectionMode == ConnectionMode.UMS_MMDA) && (Parent.ConnectionLock != LockInfo.UNLOCK))
+            if ((ConnectionMode == ConnectionMode.MMDA) && (Parent.ConnectionLock != LockInfo.UNLOCK))
             {
                 return;
             }
@@ -4055,7 +4053,7 @@ namespace CalleVex.Services.DeviceManagementImpl
             // registry path.
             SetQuickFixesModelDB(_deviceProfile);
 
-            if (ConnectionMode == ConnectionMode.MODEM)
+            if (ConnectionMode == ConnectionMode.Modem)
             {
                 CheckAccessibility("Device", this._deviceProfile, this.DeviceConnectionID);
             }
@@ -4088,7 +4086,7 @@ namespace CalleVex.Services.DeviceManagementImpl
             {
                 foreach (DeviceConnection devCon in Parent.DeviceConnectionList)
                 {
-                    if (devCon.ConnectionMode == ConnectionMode.UMS_MMDA)
+                    if (devCon.ConnectionMode == ConnectionMode.MMDA)
                     {
                         return devCon.GetDeviceProfileInfo();
                     }
@@ -4103,7 +4101,7 @@ namespace CalleVex.Services.DeviceManagementImpl
         {
             foreach (DeviceConnection devCon in Parent.DeviceConnectionList)
             {
-                if (devCon.ConnectionMode == ConnectionMode.MODEM)
+                if (devCon.ConnectionMode == ConnectionMode.Modem)
                 {
                     return devCon.GetDeviceProfileInfo();
                 }
@@ -4149,15 +4147,15 @@ namespace CalleVex.Services.DeviceManagementImpl
 
             switch (_connectionMode)
             {
-                case ConnectionMode.MODEM:
+                case ConnectionMode.Modem:
                     modeindex = 1; break;
                 case ConnectionMode.UMS:
                     modeindex = 2; break;
                 case ConnectionMode.MTP:
                     modeindex = 3; break;
-                case ConnectionMode.UMS_MMDA:
+                case ConnectionMode.MMDA:
                     modeindex = 4; break;
-                case ConnectionMode.WM:
+                case ConnectionMode.WINDOWS_MOBILE:
                     modeindex = 5; break;
 				case ConnectionMode.SYMBIAN_S60:
                     modeindex = 6; break;
@@ -4183,7 +4181,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                 {
                     foreach (IDeviceConnection devCon in _parent.DeviceConnectionList)
                     {
-                        if (devCon.ConnectionMode == ConnectionMode.UMS_MMDA)
+                        if (devCon.ConnectionMode == ConnectionMode.MMDA)
                         {
                             string strUMSLock = devCon.GetDeviceDBProperty("UMSLockInfo");
                             if (strUMSLock != "")
@@ -4203,7 +4201,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                     foreach (IDeviceConnection devCon in this._parent.DeviceConnectionList)
                     {
 
-                        if (devCon.ConnectionMode == ConnectionMode.MODEM)
+                        if (devCon.ConnectionMode == ConnectionMode.Modem)
                         {
                             String privacy_lock = devCon.GetDeviceDBProperty("PRIVACY_LOCK");
                             if (privacy_lock != "")

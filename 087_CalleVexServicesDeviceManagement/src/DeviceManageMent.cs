@@ -220,7 +220,7 @@ namespace CalleVex.Services.DeviceManagementImpl
             {
                 switch (TARGET)
                 {
-                    case ModechangeMode.Modem:
+                    case ModechangeMode.MODEM:
                         _deviceManagerNPSCore.TryModeChange(deviceID, MODECHANGE.ID_POPUP_MODECHANGE_MODEM);
                         break;
                     case ModechangeMode.PCManager:
@@ -833,7 +833,7 @@ namespace CalleVex.Services.DeviceManagementImpl
             {
                 foreach (var connection in device.DeviceConnectionList)
                 {
-                    if (connection.ConnectionMode == ConnectionMode.Symbian)
+                    if (connection.ConnectionMode == ConnectionMode.SYMBIAN_S60)
                     {
                         string model = connection.ModelName;
                         if (model == modelName)
@@ -1081,7 +1081,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                         device.IsWaiting = true;
                         device._parent = this;
                         _deviceList.Add(device);
-                        device.AddChildConnectionEx(deviceID, false, CompositeInfo.Main);
+                        device.AddChildConnectionEx(deviceID, false, CompositeInfo.MainConnection);
                         device.IsCompositeDevice = true;
                         device.IsKookpan = IsKookpan(deviceID);
 
@@ -1103,7 +1103,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                                 _deviceNotSupportModeList.Add(device);
 
                                 Trace.WriteLine("[DEVICE_EVENT_PREOPENED]DeviceManagementErrorCode.Connected - NotSupported Mode");
-                                DeviceManagementEventArgs args = new DeviceManagementEventArgs(DeviceManagementErrorCode.ConnectedNotSupportMode, "DeviceManageMent Instance Connected");
+                                DeviceManagementEventArgs args = new DeviceManagementEventArgs(DeviceManagementErrorCode.NotSupportMode, "DeviceManageMent Instance Connected");
                                 ConnectionEvent(device, args);
                                 return null;
                             }
@@ -1174,7 +1174,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                             device = GetParentDevice(deviceID);
                             if (device != null)
                             {
-                                device.AddChildConnectionEx(deviceID, true, CompositeInfo.Main);
+                                device.AddChildConnectionEx(deviceID, true, CompositeInfo.MainConnection);
 
                                 if (device.CheckCompleteConnect() == true)
                                 {
@@ -1187,7 +1187,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                                         _deviceNotSupportModeList.Add(device);
 
                                         Trace.WriteLine("[DEVICE_EVENT_PREOPENED]DeviceManagementErrorCode.Connected - NotSupported Mode");
-                                        DeviceManagementEventArgs args = new DeviceManagementEventArgs(DeviceManagementErrorCode.ConnectedNotSupportMode, "DeviceManageMent Instance Connected");
+                                        DeviceManagementEventArgs args = new DeviceManagementEventArgs(DeviceManagementErrorCode.NotSupportMode, "DeviceManageMent Instance Connected");
                                         ConnectionEvent(device, args);
 
                                         return null;
@@ -1249,7 +1249,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                         device.IsWaiting = true;
                         device._parent = this;
                         _deviceList.Add(device);
-                        device.AddChildConnectionEx(deviceID, false, CompositeInfo.Sub);
+                        device.AddChildConnectionEx(deviceID, false, CompositeInfo.SubConnection);
                         device.IsCompositeDevice = true;
                         device.IsKookpan = IsKookpan(deviceID);
                         // A sub interface that arrives before its main interface creates a waiting
@@ -1266,7 +1266,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                             device = GetParentDevice(deviceID);
                             if (device != null)
                             {
-                                device.AddChildConnectionEx(deviceID, false, CompositeInfo.Sub);
+                                device.AddChildConnectionEx(deviceID, false, CompositeInfo.SubConnection);
 
                                 if (device.CheckCompleteConnect() == true)
                                 {
@@ -1299,7 +1299,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                                 }
                                 else if (device.IsAddableDevice())
                                 {
-                                    DeviceManagementEventArgs args = new DeviceManagementEventArgs(DeviceManagementErrorCode.ConnectedExternalMemory, "DeviceManageMent Add ExternalMem");
+                                    DeviceManagementEventArgs args = new DeviceManagementEventArgs(DeviceManagementErrorCode.AddExternalMemory, "DeviceManageMent Add ExternalMem");
                                     ConnectionEvent(device, args);
                                 }
                             }
@@ -1353,17 +1353,17 @@ namespace CalleVex.Services.DeviceManagementImpl
                     {
                         device._parent = this;
                         device.IsCompositeVolume = true;
-                        device.AddChildConnectionForVolume(deviceID, CompositeInfo.Child, ConnectionMode.PrivacyLock, VolumeInfo.System);
+                        device.AddChildConnectionForVolume(deviceID, CompositeInfo.VolumConnection, ConnectionMode.PrivacyLock, VolumeInfo.System);
                     }
                     // The internal volume is skipped when it is the same drive as the system
                     // volume, so one drive is never added twice.
                     if (internalMemory != "" && systemMemory != internalMemory)
                     {
-                        device.AddChildConnectionForVolume(deviceID, CompositeInfo.Child, ConnectionMode.Mtp, VolumeInfo.InternalMemory);
+                        device.AddChildConnectionForVolume(deviceID, CompositeInfo.VolumConnection, ConnectionMode.MTP, VolumeInfo.Internal);
                     }
                     if (externalMemory != "")
                     {
-                        device.AddChildConnectionForVolume(deviceID, CompositeInfo.Child, ConnectionMode.Mtp, VolumeInfo.ExternalMemory);
+                        device.AddChildConnectionForVolume(deviceID, CompositeInfo.VolumConnection, ConnectionMode.MTP, VolumeInfo.External);
                     }
                 }
                 else if (isSymbian)
@@ -1383,15 +1383,15 @@ namespace CalleVex.Services.DeviceManagementImpl
                     {
                         device._parent = this;
                         device.IsCompositeVolume = true;
-                        device.AddChildConnectionForVolume(deviceID, CompositeInfo.Child, ConnectionMode.Symbian, VolumeInfo.System);
+                        device.AddChildConnectionForVolume(deviceID, CompositeInfo.VolumConnection, ConnectionMode.SYMBIAN_S60, VolumeInfo.System);
                     }
                     if (internalMemory != "")
                     {
-                        device.AddChildConnectionForVolume(deviceID, CompositeInfo.Child, ConnectionMode.Symbian, VolumeInfo.InternalMemory);
+                        device.AddChildConnectionForVolume(deviceID, CompositeInfo.VolumConnection, ConnectionMode.SYMBIAN_S60, VolumeInfo.Internal);
                     }
                     if (externalMemory != "")
                     {
-                        device.AddChildConnectionForVolume(deviceID, CompositeInfo.Child, ConnectionMode.Symbian, VolumeInfo.ExternalMemory);
+                        device.AddChildConnectionForVolume(deviceID, CompositeInfo.VolumConnection, ConnectionMode.SYMBIAN_S60, VolumeInfo.External);
                     }
                 }
                 else if (isWindowsMobile)
@@ -1405,11 +1405,11 @@ namespace CalleVex.Services.DeviceManagementImpl
                         {
                             device._parent = this;
                             device.IsCompositeVolume = true;
-                            device.AddChildConnectionForVolume(deviceID, CompositeInfo.Child, ConnectionMode.WindowsMobile, VolumeInfo.System);
+                            device.AddChildConnectionForVolume(deviceID, CompositeInfo.VolumConnection, ConnectionMode.WINDOWS_MOBILE, VolumeInfo.System);
                         }
                         else
                         {
-                            device.AddChildConnectionForVolume(deviceID, CompositeInfo.Child, ConnectionMode.WindowsMobile, VolumeInfo.ExternalMemory);
+                            device.AddChildConnectionForVolume(deviceID, CompositeInfo.VolumConnection, ConnectionMode.WINDOWS_MOBILE, VolumeInfo.External);
                         }
                     }
                 }
@@ -1667,12 +1667,12 @@ namespace CalleVex.Services.DeviceManagementImpl
             LockInfo conLockInfo = LockInfo.Unlocked;
             foreach (var con in device.DeviceConnectionList)
             {
-                if (con.ConnectionMode == ConnectionMode.Mtp)
+                if (con.ConnectionMode == ConnectionMode.MTP)
                 {
                     bFindMtp = true;
                 }
 
-                if (con.CompositeInfo == CompositeInfo.Main)
+                if (con.CompositeInfo == CompositeInfo.MainConnection)
                 {
                     string dcaProg = con.GetModelDBProperty("DCAProgID").ToUpper();
 
@@ -1771,7 +1771,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                             // OBEX phone mode.
                             if (dcaProgId.Contains("OBEX"))
                             {
-                                con.SetPhoneMode(TargetMode.Obex);
+                                con.SetPhoneMode(TargetMode.OBEX);
                             }
                         }
 
@@ -2253,7 +2253,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                                 _deviceNotSupportModeList.Add(device);
 
                                 Trace.WriteLine("[DEVICE_EVENT_PREOPENED]DeviceManagementErrorCode.Connected - NotSupported Mode");
-                                DeviceManagementEventArgs eventArgs = new DeviceManagementEventArgs(DeviceManagementErrorCode.ConnectedNotSupportMode, "DeviceManageMent Instance Connected");
+                                DeviceManagementEventArgs eventArgs = new DeviceManagementEventArgs(DeviceManagementErrorCode.NotSupportMode, "DeviceManageMent Instance Connected");
                                 ConnectionEvent(device, eventArgs);
                             }
                         }
@@ -2314,7 +2314,7 @@ namespace CalleVex.Services.DeviceManagementImpl
             {
                 if (targetDeviceConnection != null)
                 {
-                    DeviceManagementEventArgs eventArgs = new DeviceManagementEventArgs(DeviceManagementErrorCode.DisconnectedExternalMemory, "DeviceManageMent Remove ExternalMemory");
+                    DeviceManagementEventArgs eventArgs = new DeviceManagementEventArgs(DeviceManagementErrorCode.RemoveExternalMemory, "DeviceManageMent Remove ExternalMemory");
                     ConnectionEvent(targetDeviceConnection, eventArgs);
 
                     device.RemoveConnection(targetDeviceConnection);
@@ -2421,7 +2421,7 @@ namespace CalleVex.Services.DeviceManagementImpl
             string trace = string.Format("[CoreWraper]Device ID:{0:D} , Message:{1}", corewArgs.DeviceID, corewArgs.Message);
             Trace.WriteLine(trace);
 
-            DeviceManagementEventArgs eventArgs = new DeviceManagementEventArgs(DeviceManagementErrorCode.NotifyString, corewArgs.Message);
+            DeviceManagementEventArgs eventArgs = new DeviceManagementEventArgs(DeviceManagementErrorCode.NotifyMessage, corewArgs.Message);
             ConnectionEvent(this, eventArgs);
         }
         private void DeviceManageMent_NotSupportDevice(object sender, RoutedEventArgs args)
@@ -2441,7 +2441,7 @@ namespace CalleVex.Services.DeviceManagementImpl
             string trace = string.Format("[CoreWraper]Device ID:{0:D} , Message:{1}", corewArgs.DeviceID, corewArgs.Message);
             Trace.WriteLine(trace);
 
-            DeviceManagementEventArgs eventArgs = new DeviceManagementEventArgs(DeviceManagementErrorCode.SelectModeOnDevice, corewArgs.Message);
+            DeviceManagementEventArgs eventArgs = new DeviceManagementEventArgs(DeviceManagementErrorCode.SelectWantModeOnDevice, corewArgs.Message);
             eventArgs.ModelDisplayName = corewArgs.DisplayName;
             eventArgs.DeviceID = corewArgs.DeviceID;
             ConnectionEvent(this, eventArgs);
@@ -2497,21 +2497,21 @@ namespace CalleVex.Services.DeviceManagementImpl
         {
 
             DeviceEventArgsFromCoreWraper devArgs = args as DeviceEventArgsFromCoreWraper;
-            DeviceManagementEventArgs eventArgs = new DeviceManagementEventArgs(DeviceManagementErrorCode.ProgressBegin, devArgs.DeviceID, "DeviceManageMent Instance DetectedErrorDevices");
+            DeviceManagementEventArgs eventArgs = new DeviceManagementEventArgs(DeviceManagementErrorCode.RecoveryProgressBegin, devArgs.DeviceID, "DeviceManageMent Instance DetectedErrorDevices");
             ConnectionEvent(this, eventArgs);
         }
 
         private void DeviceManageMent_ProgressRunning(object sender, RoutedEventArgs args)
         {
             DeviceEventArgsFromCoreWraper devArgs = args as DeviceEventArgsFromCoreWraper;
-            DeviceManagementEventArgs eventArgs = new DeviceManagementEventArgs(DeviceManagementErrorCode.ProgressRunning, devArgs.DeviceID, "DeviceManageMent Instance DetectedErrorDevices");
+            DeviceManagementEventArgs eventArgs = new DeviceManagementEventArgs(DeviceManagementErrorCode.RecoveryProgressRunning, devArgs.DeviceID, "DeviceManageMent Instance DetectedErrorDevices");
             ConnectionEvent(this, eventArgs);
         }
 
         private void DeviceManageMent_ProgressEnd(object sender, RoutedEventArgs args)
         {
             DeviceEventArgsFromCoreWraper devArgs = args as DeviceEventArgsFromCoreWraper;
-            DeviceManagementEventArgs eventArgs = new DeviceManagementEventArgs(DeviceManagementErrorCode.ProgressEnd, devArgs.DeviceID, "DeviceManageMent Instance DetectedErrorDevices");
+            DeviceManagementEventArgs eventArgs = new DeviceManagementEventArgs(DeviceManagementErrorCode.RecoveryProgressEnd, devArgs.DeviceID, "DeviceManageMent Instance DetectedErrorDevices");
             ConnectionEvent(this, eventArgs);
         }
 
@@ -2521,14 +2521,14 @@ namespace CalleVex.Services.DeviceManagementImpl
             // For the UMS media events, the core puts a character code in DeviceID. For example,
             // 69 becomes 'E'. The drive letter travels as the event message.
             char drive = (char)(devArgs.DeviceID);
-            DeviceManagementEventArgs eventArgs = new DeviceManagementEventArgs(DeviceManagementErrorCode.UMSMediaAdded, drive.ToString());
+            DeviceManagementEventArgs eventArgs = new DeviceManagementEventArgs(DeviceManagementErrorCode.UMSAdded, drive.ToString());
             ConnectionEvent(this, eventArgs);
         }
         private void DeviceManageMent_UMSRemoved(object sender, RoutedEventArgs args)
         {
             DeviceEventArgsFromCoreWraper devArgs = args as DeviceEventArgsFromCoreWraper;
             char drive = (char)(devArgs.DeviceID);
-            DeviceManagementEventArgs eventArgs = new DeviceManagementEventArgs(DeviceManagementErrorCode.UMSMediaRemoved, drive.ToString());
+            DeviceManagementEventArgs eventArgs = new DeviceManagementEventArgs(DeviceManagementErrorCode.UMSRemoved, drive.ToString());
             ConnectionEvent(this, eventArgs);
         }
         #endregion

@@ -342,7 +342,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                 if (item != null)
                 {
                     di = new DataFieldInfo();
-                    di.tagType = TagType.DATA_FIELD;
+                    di.tagType = TagType.field;
 
                     val = item.GetAttribute("Name");
                     di.name = (val == null) ? "" : val;

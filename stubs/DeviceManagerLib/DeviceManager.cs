@@ -57,6 +57,31 @@ namespace DeviceManagerLib
         DEVICE_EVENT_SERIALPORT_END,
     }
 
+    /// <summary>
+    /// Error codes that GetDeviceError reports; 0 is no error.
+    /// </summary>
+    public enum DEVICE_ERROR_CODE
+    {
+        DEVICE_ERROR_NONE = 0,
+        DEVICE_ERROR_NORESPONSE,
+        DEVICE_ERROR_CALLING,
+        DEVICE_ERROR_NOTIDLE,
+        DEVICE_ERROR_RESTRICTEDSIM,
+        DEVICE_ERROR_NOTALLOW,
+        DEVICE_ERROR_NOTSUPPORT,
+        DEVICE_ERROR_FAILINIT,
+        DEVICE_ERROR_FAIL,
+        DEVICE_ERROR_WRONGDEVICE,
+        DEVICE_ERROR_LOW_BATTERY,
+        DEVICE_ERROR_LOCKED_DEVICE,
+        DEVICE_ERROR_NO_MEMORYCARD,
+        DEVICE_ERROR_INVALID_INSTALLATION,
+        DEVICE_ERROR_NOT_SUPPORT_MULTI,
+        DEVICE_ERROR_BTCONNECTION,
+        DEVICE_ERROR_SECURITYAREATAMPERING,
+        DEVICE_ERROR_NOT_SUPPORT_DEBUGMODE,
+    }
+
     public interface IDeviceManager
     {
         void RegisterDeviceMonitor(uint hWnd, uint msg, uint mask);

@@ -49,6 +49,33 @@ namespace CalleVex.Common.Util
         }
 
         /// <summary>
+        /// The value of <paramref name="key"/> as stored, or null when it is not set.
+        /// <paramref name="section"/> is under the root key, or a full key path.
+        /// </summary>
+        public static object GetValueEx(string section, string key, RegistryValueKind kind)
+        {
+            return Registry.GetValue(KeyPath(section), key, null);
+        }
+
+        public static void SetValueEx(string section, string key, object value, RegistryValueKind kind)
+        {
+            Registry.SetValue(KeyPath(section), key, value, kind);
+        }
+
+        /// <summary>
+        /// Marks whether the connected device needs device authentication.
+        /// </summary>
+        public static void SetDeviceAuthentication(bool required)
+        {
+            SetValue("", "DeviceAuthentication", required ? "1" : "0");
+        }
+
+        private static string KeyPath(string section)
+        {
+            return section.StartsWith("HKEY_", StringComparison.OrdinalIgnoreCase) ? section : _root + section;
+        }
+
+        /// <summary>
         /// True unless the installer marked the program as not installed from the web ("0").
         /// </summary>
         public static bool IsWebInstallVer()

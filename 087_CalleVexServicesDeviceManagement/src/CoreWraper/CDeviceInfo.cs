@@ -12,9 +12,6 @@ using System.Data.OleDb;
 using System.Windows.Threading;
 using Microsoft.Win32;
 using System.Security.Permissions;
-using CalleVex.Common.Helper.Diagnostics;
-using CalleVex.Common.Helper.ConfigurationHelper;
-using CalleVex.Common.Helper.ManagedHelpers;
 
 
 namespace CalleVex.Services.DeviceManagementImpl.CoreWraper
@@ -344,7 +341,7 @@ namespace CalleVex.Services.DeviceManagementImpl.CoreWraper
         public CONNECTIONSTATE GetConnectionState()
         {
             IConnection connection = new ConnectionClass();
-            CONNECTIONSTATE connectionState = CONNECTIONSTATE.CONNECTIONSTATE_NOT_READY;
+            CONNECTIONSTATE connectionState = CONNECTIONSTATE.CONNECTION_STATE_INIT;
 
             int pId = Process.GetCurrentProcess().Id;
             object tempObj = connection;
@@ -363,7 +360,7 @@ namespace CalleVex.Services.DeviceManagementImpl.CoreWraper
         public CONNECTIONTYPE GetConnectionType()
         {
             IConnection connection = new ConnectionClass();
-            CONNECTIONTYPE connectionType = CONNECTIONTYPE.CONNECTIONTYPE_ETC;
+            CONNECTIONTYPE connectionType = CONNECTIONTYPE.CONNECTION_TYPE_ETC;
 
             int pId = Process.GetCurrentProcess().Id;
             object tempObj = connection;
@@ -445,7 +442,7 @@ namespace CalleVex.Services.DeviceManagementImpl.CoreWraper
 
             if (GetDCAProgID().Length > 0)
             {
-                if (connectionType == CONNECTIONTYPE.CONNECTIONTYPE_AP)
+                if (connectionType == CONNECTIONTYPE.CONNECTION_TYPE_AP)
                 {
                     strType = "PHONEEXT";
                 }
@@ -467,7 +464,7 @@ namespace CalleVex.Services.DeviceManagementImpl.CoreWraper
             {
                 strType = "CAMERA";
             }            
-            else if (connectionType == CONNECTIONTYPE.CONNECTIONTYPE_MTP)
+            else if (connectionType == CONNECTIONTYPE.CONNECTION_TYPE_MTP)
             {
                 strType = "MTP";
             }
@@ -495,7 +492,7 @@ namespace CalleVex.Services.DeviceManagementImpl.CoreWraper
 
                    // A modem-connected phone counts as a modem device unless it is connected and
                    // its ProgID lacks "DeviceDataDU".
-                   if( state != CONNECTIONSTATE.CONNECTIONSTATE_CONNECTED || ProgID.Contains("DeviceDataDU") )
+                   if( state != CONNECTIONSTATE.CONNECTION_STATE_CONNECTED || ProgID.Contains("DeviceDataDU") )
                    {
                        return DEVICETYPE.DEVICE_TYPE_PHONE_MODEM;
                    }

@@ -1101,7 +1101,7 @@ namespace  CalleVex.Services.DeviceManagementImpl.CoreWraper
             //UMS NO DCA DTP : Message 
             if (supportType.Length == 0)
             {
-                if (connectionType == CONNECTIONTYPE.CONNECTIONMODE_USB &&
+                if (connectionType == CONNECTIONTYPE.CONNECTION_TYPE_USB &&
                     bpdModel == "EMERGENCY")
                 {
                     //22 case OK
@@ -1110,9 +1110,9 @@ namespace  CalleVex.Services.DeviceManagementImpl.CoreWraper
                 {
                     switch (connectionType)
                     {
-                        case CONNECTIONTYPE.CONNECTIONMODE_FENLEVEL:
-                        case CONNECTIONTYPE.CONNECTIONMODE_NSHELPER:
-                        case CONNECTIONTYPE.CONNECTIONMODE_PICTBRIDGE:
+                        case CONNECTIONTYPE.CONNECTION_TYPE_FENLEVEL:
+                        case CONNECTIONTYPE.CONNECTION_TYPE_NSHELPER:
+                        case CONNECTIONTYPE.CONNECTION_TYPE_PICTBRIDGE:
                             break;
                         default:
                             connection.Close();
@@ -1290,9 +1290,9 @@ namespace  CalleVex.Services.DeviceManagementImpl.CoreWraper
                         // If the model DB has none, the platform is derived from the operator
                         // name: "ADKR" for the listed operators, "ADGSM" otherwise.
                         if (strDCAProgID.ToUpper().Contains("MITSOBEX") &&
-                            (connectionType == CONNECTIONTYPE.CONNECTIONMODE_USB ||
-                             connectionType == CONNECTIONTYPE.CONNECTIONMODE_MODEM ||
-                             connectionType == CONNECTIONTYPE.CONNECTIONMODE_FOMA))
+                            (connectionType == CONNECTIONTYPE.CONNECTION_TYPE_USB ||
+                             connectionType == CONNECTIONTYPE.CONNECTION_TYPE_MODEM ||
+                             connectionType == CONNECTIONTYPE.CONNECTION_TYPE_FOMA))
                         {
                             string RegPath = string.Format("{0}\\{1}\\{2:D}", @"HKEY_CURRENT_USER\Software\Quavilor\Kies", "DeviceDB", did);
                             string DevicePlatform = deviceinfo.GetModelDBProperty("DevicePlatform");
@@ -1314,9 +1314,9 @@ namespace  CalleVex.Services.DeviceManagementImpl.CoreWraper
                                 }
                             }
                         }
-                        else if (((strDCAProgID.ToUpper().Contains("OBEX") && !strDCAProgID.ToUpper().Contains("ATOBEX")) && connectionType == CONNECTIONTYPE.CONNECTIONMODE_USB)
-                                 || connectionType == CONNECTIONTYPE.CONNECTIONMODE_MODEM
-                                 || connectionType == CONNECTIONTYPE.CONNECTIONMODE_FOMA)
+                        else if (((strDCAProgID.ToUpper().Contains("OBEX") && !strDCAProgID.ToUpper().Contains("ATOBEX")) && connectionType == CONNECTIONTYPE.CONNECTION_TYPE_USB)
+                                 || connectionType == CONNECTIONTYPE.CONNECTION_TYPE_MODEM
+                                 || connectionType == CONNECTIONTYPE.CONNECTION_TYPE_FOMA)
                         {
                             string RegPath = string.Format("{0}\\{1}\\{2:D}", @"HKEY_CURRENT_USER\Software\Quavilor\Kies", "DeviceDB", did);
                             string DevicePlatform = deviceinfo.GetModelDBProperty("DevicePlatform");
@@ -1331,7 +1331,7 @@ namespace  CalleVex.Services.DeviceManagementImpl.CoreWraper
                         }
                         else
                         {
-                            if (connectionType == CONNECTIONTYPE.CONNECTIONMODE_USB)
+                            if (connectionType == CONNECTIONTYPE.CONNECTION_TYPE_USB)
                             {
                                 if (strDCAProgID.ToUpper().Contains("DU"))
                                 {
@@ -1348,7 +1348,7 @@ namespace  CalleVex.Services.DeviceManagementImpl.CoreWraper
                                     }
                                 }
                             }
-                            else if (connectionType == CONNECTIONTYPE.CONNECTIONMODE_FENLEVEL)
+                            else if (connectionType == CONNECTIONTYPE.CONNECTION_TYPE_FENLEVEL)
                             {
                                 DEVICETYPE deviceType = deviceinfo.GetDeviceType();
                                 if (deviceType == DEVICETYPE.DEVICE_TYPE_MP3)
@@ -1362,7 +1362,7 @@ namespace  CalleVex.Services.DeviceManagementImpl.CoreWraper
                                     Microsoft.Win32.Registry.SetValue(RegPath, "DevicePlatform", "CAMERA");
                                 }
                             }
-                            else if (connectionType == CONNECTIONTYPE.CONNECTIONMODE_PICTBRIDGE)
+                            else if (connectionType == CONNECTIONTYPE.CONNECTION_TYPE_PICTBRIDGE)
                             {
                                 DEVICETYPE deviceType = deviceinfo.GetDeviceType();
                                 if (deviceType == DEVICETYPE.DEVICE_TYPE_MP3)
@@ -1371,7 +1371,7 @@ namespace  CalleVex.Services.DeviceManagementImpl.CoreWraper
                                     Microsoft.Win32.Registry.SetValue(RegPath, "DevicePlatform", "MP3");
                                 }
                             }
-                            else if (connectionType == CONNECTIONTYPE.CONNECTIONMODE_DMS)
+                            else if (connectionType == CONNECTIONTYPE.CONNECTION_TYPE_DMS)
                             {
                                 if (strDCAProgID.ToUpper().Contains("DU"))
                                 {
@@ -1379,7 +1379,7 @@ namespace  CalleVex.Services.DeviceManagementImpl.CoreWraper
                                     Microsoft.Win32.Registry.SetValue(RegPath, "DevicePlatform", "Qualcomm_Korea");
                                 }
                             }
-                            else if (connectionType == CONNECTIONTYPE.CONNECTIONMODE_DSPMP)
+                            else if (connectionType == CONNECTIONTYPE.CONNECTION_TYPE_DSPMP)
                             {
                                 if (strDCAProgID.ToUpper().Contains("DU"))
                                 {
@@ -1387,7 +1387,7 @@ namespace  CalleVex.Services.DeviceManagementImpl.CoreWraper
                                     Microsoft.Win32.Registry.SetValue(RegPath, "DevicePlatform", "Qualcomm_Korea");
                                 }
                             }
-                            else if (connectionType == CONNECTIONTYPE.CONNECTIONMODE_WMDC)
+                            else if (connectionType == CONNECTIONTYPE.CONNECTION_TYPE_WMDC)
                             {
                                 if (strDCAProgID.ToUpper().Contains("WM"))
                                 {
@@ -1413,7 +1413,7 @@ namespace  CalleVex.Services.DeviceManagementImpl.CoreWraper
                                     }
                                 }
                             }
-                            else if (connectionType == CONNECTIONTYPE.CONNECTIONMODE_SYMBIAN)
+                            else if (connectionType == CONNECTIONTYPE.CONNECTION_TYPE_SYMBIAN)
                             {
                                 if (strDCAProgID.ToUpper().Contains("SYM"))
                                 {
@@ -1425,7 +1425,7 @@ namespace  CalleVex.Services.DeviceManagementImpl.CoreWraper
                         }
                         // A storage device without a name gets a fixed name, which is also written
                         // back to the device DB.
-                        if(name.Length == 0 && connectionType == CONNECTIONTYPE.CONNECTIONMODE_FENLEVEL)
+                        if(name.Length == 0 && connectionType == CONNECTIONTYPE.CONNECTION_TYPE_FENLEVEL)
                         {
                             name = "MMC Storage";
                             _deviceManager.setDeviceDBProperty((uint)did, "Name", name);
@@ -1458,7 +1458,7 @@ namespace  CalleVex.Services.DeviceManagementImpl.CoreWraper
                         // The first supply mode change is made only for non-composite USB devices
                         // using the DU data adapter, and only when no mode change is already
                         // running.
-                        if (!_modechanging && strDCAProgID.Contains("DeviceDataDU") && connectionType == CONNECTIONTYPE.CONNECTIONMODE_USB
+                        if (!_modechanging && strDCAProgID.Contains("DeviceDataDU") && connectionType == CONNECTIONTYPE.CONNECTION_TYPE_USB
                             && !bCompositeDevice)
                         {
                             if (deviceinfo.GetModelDBProperty("Supply ModeChange") == "true")
@@ -1690,8 +1690,8 @@ namespace  CalleVex.Services.DeviceManagementImpl.CoreWraper
                         if ((curmode == MODECHANGE.UNKNOWN)
                              || (curmode == MODECHANGE.ID_POPUP_MODECHANGE_OPENED_MODEM))
                         {
-                            if ((connectionType == CONNECTIONTYPE.CONNECTIONMODE_USB) ||
-                             (connectionType == CONNECTIONTYPE.CONNECTIONMODE_PCSUITE))
+                            if ((connectionType == CONNECTIONTYPE.CONNECTION_TYPE_USB) ||
+                             (connectionType == CONNECTIONTYPE.CONNECTION_TYPE_PCSUITE))
                             {
                                 _deviceManager.CloseRequest((uint)deviceID);
                                 m_ModechangeDID = -1;
@@ -1846,8 +1846,8 @@ namespace  CalleVex.Services.DeviceManagementImpl.CoreWraper
                         if ((curmode == MODECHANGE.UNKNOWN)
                              || (curmode == MODECHANGE.ID_POPUP_MODECHANGE_OPENED_MODEM))
                         {
-                            if ((connectionType == CONNECTIONTYPE.CONNECTIONMODE_USB) ||
-                             (connectionType == CONNECTIONTYPE.CONNECTIONMODE_PCSUITE))
+                            if ((connectionType == CONNECTIONTYPE.CONNECTION_TYPE_USB) ||
+                             (connectionType == CONNECTIONTYPE.CONNECTION_TYPE_PCSUITE))
                             {
                                 _deviceManager.CloseRequest((uint)_deviceList[m_CurIndex].did);
                                 m_ModechangeDID = -1;
@@ -1942,7 +1942,7 @@ namespace  CalleVex.Services.DeviceManagementImpl.CoreWraper
         void SetCurrentMode(uint did)
         {
             String currentMode = _deviceManager.getDeviceDBProperty((uint)did, "CONNECTIONTYPE");
-            CONNECTIONSTATE state = CONNECTIONSTATE.CONNECTIONMODE_USB;
+            CONNECTIONSTATE state = CONNECTIONSTATE.CONNECTION_STATE_INIT;
 
 
             CDeviceInfo deviceinfoSupply = new CDeviceInfo((int)did);
@@ -1950,7 +1950,7 @@ namespace  CalleVex.Services.DeviceManagementImpl.CoreWraper
 
             // Any connection state other than connected is recorded as "MODEMCLOSED", whatever the
             // connection type.
-            if (state != CONNECTIONSTATE.CONNECTIONSTATE_CONNECTED)
+            if (state != CONNECTIONSTATE.CONNECTION_STATE_CONNECTED)
             {
                 currentMode = "MODEMCLOSED";
             }
@@ -2009,7 +2009,7 @@ namespace  CalleVex.Services.DeviceManagementImpl.CoreWraper
 
             }
             
-            CONNECTIONSTATE connectState = CONNECTIONSTATE.CONNECTIONMODE_USB;
+            CONNECTIONSTATE connectState = CONNECTIONSTATE.CONNECTION_STATE_INIT;
             Connection m_connection = null;
             int nPID = System.Diagnostics.Process.GetCurrentProcess().Id;
             object connectionObject = m_connection;
@@ -2022,13 +2022,13 @@ namespace  CalleVex.Services.DeviceManagementImpl.CoreWraper
             
             // Connected in the model's NPS mode counts as PC manager mode, before any substring
             // check.
-            if (nps_mode == strCurrentMode && connectState == CONNECTIONSTATE.CONNECTIONSTATE_CONNECTED)
+            if (nps_mode == strCurrentMode && connectState == CONNECTIONSTATE.CONNECTION_STATE_CONNECTED)
             {
                 return MODECHANGE.ID_POPUP_MODECHANGE_PCMANAGER;
             }
             else if (strCurrentMode.Contains("MODEM"))
             {
-                if (connectState != CONNECTIONSTATE.CONNECTIONSTATE_CONNECTED)
+                if (connectState != CONNECTIONSTATE.CONNECTION_STATE_CONNECTED)
                 {
                     return MODECHANGE.ID_POPUP_MODECHANGE_MODEM;
                 }
@@ -2066,13 +2066,13 @@ namespace  CalleVex.Services.DeviceManagementImpl.CoreWraper
             else if (strCurrentMode.Contains("HSP"))
             {
                 // For HSP, a connected link counts as PC manager mode, and anything else as modem.
-                CONNECTIONSTATE connectStateSupply = CONNECTIONSTATE.CONNECTIONMODE_USB;
+                CONNECTIONSTATE connectStateSupply = CONNECTIONSTATE.CONNECTION_STATE_INIT;
 
 
                 CDeviceInfo deviceinfoSupply = new CDeviceInfo((int)did);
                 connectStateSupply = deviceinfoSupply.GetConnectionState();
 
-                if (connectStateSupply == CONNECTIONSTATE.CONNECTIONSTATE_CONNECTED)
+                if (connectStateSupply == CONNECTIONSTATE.CONNECTION_STATE_CONNECTED)
                 {
                     return MODECHANGE.ID_POPUP_MODECHANGE_PCMANAGER;
                 }

@@ -9,7 +9,14 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         RemovableDisk,
         MediaDevice,
         Internet,
-        Volume
+        Volume,
+        // Used by the device management service.
+        IC_SYNC,
+        MEDIASYNC,
+        MODEM,
+        MP_SYNC,
+        UMS,
+        UNCLASSIFIED
     }
 
     public enum ConnectionMode
@@ -23,7 +30,19 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         NETWORK,
         SYMBIAN_S60,
         WINDOWS_MOBILE,
-        NONE
+        NONE,
+        // Used by the device management service.
+        BT_PAN,
+        BT_SPP,
+        MTP_BT,
+        Normal,
+        PCSync,
+        PrivacyLock,
+        RNDIS,
+        Saec,
+        Storage,
+        UMS,
+        WIFI
     }
 
     public enum OpenState
@@ -54,7 +73,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         MainConnection,
         SubConnection,
         VolumConnection,
-        None
+        None,
+        // Used by the device management service.
+        FRONT
     }
 
     public enum ConnectedDeviceType
@@ -63,7 +84,12 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         MP3,
         CAMERA,
         CAMCORDER,
-        ETC
+        ETC,
+        // Used by the device management service.
+        CompositeNormal,
+        Hub,
+        HubPhone,
+        Normal
     }
 
     public enum TypeOfAppName
@@ -120,7 +146,13 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         /// DeviceLocked and DeviceUnlocked are separate codes from Locked (3000) and Unlocked
         /// (4000).
         /// </summary>
-        DeviceUnlocked = 7001
+        DeviceUnlocked = 7001,
+        // Used by the device management service.
+        DeviceAuth,
+        DeviceManageMent_Instance_Unlocked,
+        DisconnectedLogically,
+        E_6000,
+        NotExistTunerPlugin
     }
 
     public enum SDPSTATE
@@ -128,7 +160,10 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         UNKNOWN,
         STATIC,
         CACHE,
-        DYNAMIC
+        DYNAMIC,
+        // Used by the device management service.
+        DEVICEPROFILE,
+        EMBEDED
     }
 
     /// <summary>
@@ -141,14 +176,26 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Locked,
         DeviceLock,
         FunctionLock,
-        None
+        None,
+        // Used by the device management service.
+        Certified,
+        ERROR,
+        Encrypted,
+        LOCKED_CHECK_FUNCTION,
+        UNLOCK,
+        UNLOCK_CHECK_FUNCTION,
+        Unlocked,
+        UnlockedByKies,
+        UnlockedByWidget
     }
 
     public enum LockResponseInfo
     {
         Success,
         Failed,
-        Expired
+        Expired,
+        // Used by the device management service.
+        PASSWORD_WRONG
     }
 
     public enum SortOfDevice
@@ -156,7 +203,13 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Unkonwn = 0, //xml에 정의된 디바이스가 아님(정의되지 않았음은 Category에 xml을 생성하지 않음)
         Qualcomm_Korea,
         Qualcomm_Abroad,
-        Brodcom3G
+        Brodcom3G,
+        // Used by the device management service.
+        BCM21XXX,
+        MSM5XXX,
+        MSM6XXX,
+        PHONE,
+        SORT_DEVICE
     }
 
     public enum DeviceConnectionOperation
@@ -170,7 +223,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         , ViaDeviceSecureWindow
         , ViaDisconnectionButton
         , ViaIncommingCall
-        , ViaInternetConnector
+        , ViaInternetConnector,
+        // Used by the device management service.
+        NoPhysicalLinked
     }
 
     public enum DeviceConnectionErrorCode
@@ -180,6 +235,10 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Error = 100,
         UnknownError = 200,
         NotifyMessage = 300,
+        // Used by the device management service.
+        ClosedNormal,
+        InConfirmClosingStep,
+        Success
     }
 
     public enum ModechangeMode
@@ -195,7 +254,12 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         MODEM,
         MUSIC,
         HOME,
-        BUSINESS
+        BUSINESS,
+        // Used by the device management service.
+        PCManager,
+        PCSync,
+        USBDebugging,
+        USBDebuggingkeep
     }
 
     public enum DataType
