@@ -57,12 +57,12 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     else if ((int)args.action.@params == (int)InternalBackupRestoreBusyState.DONE)
                     {
                         msgArgs.BnRState = BackupRestoreState.Done;
-                        msgArgs.BnRmode = BackupRestoreMode.Backup;
+                        msgArgs.BnRmode = BackupRestoreMode.ModeBackup;
                     }
                     else if ((int)args.action.@params == (int)InternalBackupRestoreBusyState.ERROR)
                     {
                         msgArgs.BnRState = BackupRestoreState.Error;
-                        msgArgs.BnRmode = BackupRestoreMode.Backup;
+                        msgArgs.BnRmode = BackupRestoreMode.ModeBackup;
                     }
                 }
                 else if (args.action.actionFlag == tagACTIONFLAG.ACTIONFLAG_PCSYNC_RESTORE_READY)

@@ -60,16 +60,16 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         if (arg.action.@params.ToString().Contains("0;"))
                         {
                             ar.BnRState = BackupRestoreState.Finish;
-                            ar.BnRmode = BackupRestoreMode.Backup;
+                            ar.BnRmode = BackupRestoreMode.ModeBackup;
                             ar.EventStringMessage = arg.action.@params.ToString();
-                            ar.BnRContent = BackupRestoreContent.Phonebook;
+                            ar.BnRContent = BackupRestoreContent.CATEGORY_PHONEBOOK;
                         }
                         else if (arg.action.@params.ToString().Contains("2;"))
                         {
                             ar.BnRState = BackupRestoreState.ProgressState;
-                            ar.BnRmode = BackupRestoreMode.Backup;
+                            ar.BnRmode = BackupRestoreMode.ModeBackup;
                             ar.EventStringMessage = arg.action.@params.ToString();
-                            ar.BnRContent = BackupRestoreContent.Phonebook;
+                            ar.BnRContent = BackupRestoreContent.CATEGORY_PHONEBOOK;
                         }
                     }
                     else if (arg.action.@params.ToString().Contains(";"))
@@ -81,28 +81,28 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         if (ar.EventStringMessage[0] == '2') 
                         {
                             ar.BnRState = BackupRestoreState.TransferState;
-                            ar.BnRmode = BackupRestoreMode.Backup;
+                            ar.BnRmode = BackupRestoreMode.ModeBackup;
                         }
                         else if (ar.EventStringMessage[0] == '0')
                         {
                             ar.BnRState = BackupRestoreState.Finish;
-                            ar.BnRmode = BackupRestoreMode.Backup;
+                            ar.BnRmode = BackupRestoreMode.ModeBackup;
                         }
                     }
                     else if ((int)arg.action.@params == 0)
                     {
                         ar.BnRState = BackupRestoreState.Finish;
-                        ar.BnRmode = BackupRestoreMode.Backup;
+                        ar.BnRmode = BackupRestoreMode.ModeBackup;
                     }
                     else if ((int)arg.action.@params == 2)
                     {
                         ar.BnRState = BackupRestoreState.TransferState;
-                        ar.BnRmode = BackupRestoreMode.Backup;
+                        ar.BnRmode = BackupRestoreMode.ModeBackup;
                     }
                     else if ((int)arg.action.@params == 1)
                     {
                         ar.BnRState = BackupRestoreState.ProgressState;
-                        ar.BnRmode = BackupRestoreMode.Backup;
+                        ar.BnRmode = BackupRestoreMode.ModeBackup;
                     }
                 }
                 else if (arg.action.actionFlag == DeviceDataServiceLib.tagACTIONFLAG.NCISDS_RESTORE_READY)
@@ -123,14 +123,14 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     }
                     if (arg.action.dataStore == DeviceDataServiceLib.tagDATASTORE.NCISDS_DATASTORE_PHONEBOOK && arg.action.dataType == DeviceDataServiceLib.tagDATATYPE.NCISDS_DATATYPE_TODO)
                     {
-                        ar.BnRContent = BackupRestoreContent.Phonebook;
+                        ar.BnRContent = BackupRestoreContent.CATEGORY_PHONEBOOK;
                     }
                 }
                 else if (arg.action.actionFlag == DeviceDataServiceLib.tagACTIONFLAG.NCISDS_RESTORE_START)
                 {
                     if (arg.action.dataStore == DeviceDataServiceLib.tagDATASTORE.NCISDS_DATASTORE_PHONEBOOK && arg.action.dataType == DeviceDataServiceLib.tagDATATYPE.NCISDS_DATATYPE_TODO)
                     {
-                        ar.BnRContent = BackupRestoreContent.Phonebook;
+                        ar.BnRContent = BackupRestoreContent.CATEGORY_PHONEBOOK;
                     }
                     // Restore start is always reported as a finished ExecuteAll step here,
                     // whatever the parameter holds.
@@ -186,16 +186,16 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         if (arg.action.@params.ToString().Contains("0;"))
                         {
                             ar.BnRState = BackupRestoreState.Finish;
-                            ar.BnRmode = BackupRestoreMode.Backup;
+                            ar.BnRmode = BackupRestoreMode.ModeBackup;
                             ar.EventStringMessage = arg.action.@params.ToString();
-                            ar.BnRContent = BackupRestoreContent.Phonebook;
+                            ar.BnRContent = BackupRestoreContent.CATEGORY_PHONEBOOK;
                         }
                         else if (arg.action.@params.ToString().Contains("2;"))
                         {
                             ar.BnRState = BackupRestoreState.ProgressState;
-                            ar.BnRmode = BackupRestoreMode.Backup;
+                            ar.BnRmode = BackupRestoreMode.ModeBackup;
                             ar.EventStringMessage = arg.action.@params.ToString();
-                            ar.BnRContent = BackupRestoreContent.Phonebook;
+                            ar.BnRContent = BackupRestoreContent.CATEGORY_PHONEBOOK;
                         }
 
                     }
@@ -205,39 +205,39 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         if (ar.EventStringMessage[0] == '2')
                         {
                             ar.BnRState = BackupRestoreState.TransferState;
-                            ar.BnRmode = BackupRestoreMode.Backup;
+                            ar.BnRmode = BackupRestoreMode.ModeBackup;
                         }
                         else if (ar.EventStringMessage[0] == '0')
                         {
                             ar.BnRState = BackupRestoreState.Finish;
-                            ar.BnRmode = BackupRestoreMode.Backup;
+                            ar.BnRmode = BackupRestoreMode.ModeBackup;
                         }
                         else if (ar.EventStringMessage[0] == '1')
                         {
                             ar.BnRState = BackupRestoreState.ProgressState;
-                            ar.BnRmode = BackupRestoreMode.Backup;
+                            ar.BnRmode = BackupRestoreMode.ModeBackup;
                         }
                     }
                     else if ((int)arg.action.@params == 0)
                     {
                         ar.BnRState = BackupRestoreState.Finish;
-                        ar.BnRmode = BackupRestoreMode.Backup;
+                        ar.BnRmode = BackupRestoreMode.ModeBackup;
                     }
                     else if ((int)arg.action.@params == 2)
                     {
                         ar.BnRState = BackupRestoreState.TransferState;
-                        ar.BnRmode = BackupRestoreMode.Backup;
+                        ar.BnRmode = BackupRestoreMode.ModeBackup;
                     }
                     else if ((int)arg.action.@params == 1)
                     {
                         ar.BnRState = BackupRestoreState.ProgressState;
-                        ar.BnRmode = BackupRestoreMode.Backup;
+                        ar.BnRmode = BackupRestoreMode.ModeBackup;
                     }
                 }
                 else if (arg.action.actionFlag == DeviceDataServiceLib.tagACTIONFLAG.NCISDS_BACKUP_FINISH)
                 {
                     ar.BnRState = BackupRestoreState.Finish;
-                    ar.BnRmode = BackupRestoreMode.Backup;
+                    ar.BnRmode = BackupRestoreMode.ModeBackup;
                     // Subscribers can recognise completion by this fixed message text rather than
                     // by engine parameters.
                     ar.EventStringMessage = "FINISH";
@@ -246,7 +246,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 {
                     if (arg.action.dataStore == DeviceDataServiceLib.tagDATASTORE.NCISDS_DATASTORE_PHONEBOOK && arg.action.dataType == DeviceDataServiceLib.tagDATATYPE.NCISDS_DATATYPE_TODO)
                     {
-                        ar.BnRContent = BackupRestoreContent.Phonebook;
+                        ar.BnRContent = BackupRestoreContent.CATEGORY_PHONEBOOK;
                     }
                     string[] infoString;
                     infoString = arg.action.@params.ToString().Split(';');
@@ -275,7 +275,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 {
                     if (arg.action.dataStore == DeviceDataServiceLib.tagDATASTORE.NCISDS_DATASTORE_PHONEBOOK && arg.action.dataType == DeviceDataServiceLib.tagDATATYPE.NCISDS_DATATYPE_TODO)
                     {
-                        ar.BnRContent = BackupRestoreContent.Phonebook;
+                        ar.BnRContent = BackupRestoreContent.CATEGORY_PHONEBOOK;
                     }
                     string[] infoString;
                     infoString = arg.action.@params.ToString().Split(';');
@@ -299,7 +299,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 {
                     if (arg.action.dataStore == DeviceDataServiceLib.tagDATASTORE.NCISDS_DATASTORE_PHONEBOOK && arg.action.dataType == DeviceDataServiceLib.tagDATATYPE.NCISDS_DATATYPE_TODO)
                     {
-                        ar.BnRContent = BackupRestoreContent.Phonebook;
+                        ar.BnRContent = BackupRestoreContent.CATEGORY_PHONEBOOK;
                     }
                     string[] infoString;
                     infoString = arg.action.@params.ToString().Split(';');
@@ -390,7 +390,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             {
                 this._CurrentMode = mode;
                 this._connection = connection;
-                if (content == BackupRestoreContent.Phonebook)
+                if (content == BackupRestoreContent.CATEGORY_PHONEBOOK)
                 {
                     this._key = DeviceDataProvider.MakeKeyForDictionary("BACKUPRESTORE", connection, DeviceDataServiceLib.tagDATASTORE.NCISDS_DATASTORE_PHONEBOOK);
                 }
@@ -405,7 +405,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     this._dataService = CoreDataEngineProvider.CreateCoreDataEngine(_key);
                 }
                 bool isInit = false;
-                if (content == BackupRestoreContent.Phonebook)
+                if (content == BackupRestoreContent.CATEGORY_PHONEBOOK)
                 {
                     isInit = _dataService.IsInitDataEngine("BACKUPRESTORE", connection, DeviceDataServiceLib.tagDATASTORE.NCISDS_DATASTORE_PHONEBOOK, WIN32Message.NPS_MAINLIST_LOADING);
                 }
@@ -421,7 +421,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 }
                 // The handler must match the one later removed: DeInitPhonebook for Phonebook,
                 // DeInit otherwise.
-                if (content == BackupRestoreContent.Phonebook)
+                if (content == BackupRestoreContent.CATEGORY_PHONEBOOK)
                 {
                     this._dataService.LoadingCallBack += new System.Windows.RoutedEventHandler(this._dataService_LoadingCallBackPhonebook);
                 }

@@ -280,7 +280,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 case BackupRestoreContent.Message:
                     category = PROFILECATEGORY_DEVICE.UNICA_PROFILECATEGORY_MESSAGE;
                     break;
-                case BackupRestoreContent.Music:
+                case BackupRestoreContent.CATEGORY_MUSIC:
                 case BackupRestoreContent.Picture:
                     category = PROFILECATEGORY_DEVICE.UNICA_PROFILECATEGORY_FILE;
                     break;
@@ -470,10 +470,10 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     type = ScheduleEnumType.CALENDAR_Untyped;
                     break;
                 case 1:
-                    type = ScheduleEnumType.CALENDAR_Meeting;
+                    type = ScheduleEnumType.SCHTYPE_MEETING;
                     break;
                 case 3:
-                    type = ScheduleEnumType.CALENDAR_Private;
+                    type = ScheduleEnumType.SCHTYPE_PRIVATE;
                     break;
                 case 4:
                     type = ScheduleEnumType.CALENDAR_Call;

@@ -111,8 +111,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             _deviceConnection = deviceConnection;
             this._isForceMakeChangeLog = isForceMakeChangeLog;
             // These widget types are locked together with this service when privacy lock applies.
-            _privacyLockTyprForWidgets.Add(PrivacyWidgetType.Calendar);
-            _privacyLockTyprForWidgets.Add(PrivacyWidgetType.Task);
+            _privacyLockTyprForWidgets.Add(PrivacyWidgetType.CALENDAR);
+            _privacyLockTyprForWidgets.Add(PrivacyWidgetType.TASK);
             _privacyLockTyprForWidgets.Add(PrivacyWidgetType.InternetCalendar); // #1596 imtem 18
 
             // With no connection, or with an unsupported device, no profile is read and no data
@@ -375,7 +375,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         {
                             SupportType support = new SupportType();
                             GetProfileByDataField("Appointment", support);
-                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Appointment, ScheduleEnumType.CAL_TYPE_APPOINTMENT, support));
+                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Appointment, ScheduleEnumType.SCHTYPE_APPOINTMENT, support));
                         }
 
                         if (this.DeviceProfileForApp.CheckItem(589856)
@@ -383,7 +383,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         {
                             SupportType support = new SupportType();
                             GetProfileByDataField("Miscellaneous", support);
-                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Other, ScheduleEnumType.CAL_TYPE_MISCELLANEOUS, support));
+                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Other, ScheduleEnumType.SCHTYPE_MISCELLANEOUS, support));
                         }
 
                         if (this.DeviceProfileForApp.CheckItem(589855)
@@ -391,7 +391,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         {
                             SupportType support = new SupportType();
                             GetProfileByDataField("Anniversary", support);
-                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Anniversary, ScheduleEnumType.CAL_TYPE_ANNIVERSARY, support));
+                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Anniversary, ScheduleEnumType.SCHTYPE_ANNIVERSARY, support));
                         }
 
                         if (this.DeviceProfileForApp.CheckItem(589859)
@@ -399,7 +399,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         {
                             SupportType support = new SupportType();
                             GetProfileByDataField("Business", support);
-                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Work, ScheduleEnumType.CAL_TYPE_BUSINESS, support));
+                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Work, ScheduleEnumType.SCHTYPE_BUSINESS, support));
                         }
 
                         if (this.DeviceProfileForApp.CheckItem(589860)
@@ -415,7 +415,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         {
                             SupportType support = new SupportType();
                             GetProfileByDataField("Birthday", support);
-                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Birthday, ScheduleEnumType.CAL_TYPE_BIRTHDAY, support));
+                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Birthday, ScheduleEnumType.SCHTYPE_BIRTHDAY, support));
                         }
 
                         if (this.DeviceProfileForApp.CheckItem(589862)
@@ -423,7 +423,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         {
                             SupportType support = new SupportType();
                             GetProfileByDataField("Crammer", support);
-                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Arcademy, ScheduleEnumType.CAL_TYPE_CRAMMER, support));
+                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Arcademy, ScheduleEnumType.SCHTYPE_CRAMMER, support));
                         }
 
                         if (this.DeviceProfileForApp.CheckItem(589863)
@@ -431,7 +431,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         {
                             SupportType support = new SupportType();
                             GetProfileByDataField("Circle", support);
-                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Circle, ScheduleEnumType.CAL_TYPE_CIRCLE, support));
+                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Circle, ScheduleEnumType.SCHTYPE_CIRCLE, support));
                         }
 
                         if (this.DeviceProfileForApp.CheckItem(589864)
@@ -439,7 +439,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         {
                             SupportType support = new SupportType();
                             GetProfileByDataField("Club", support);
-                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_BigFamily, ScheduleEnumType.CAL_TYPE_CLUB, support));
+                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_BigFamily, ScheduleEnumType.SCHTYPE_CLUB, support));
                         }
 
                         if (this.DeviceProfileForApp.CheckItem(589865)
@@ -447,7 +447,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         {
                             SupportType support = new SupportType();
                             GetProfileByDataField("Drive", support);
-                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Driver, ScheduleEnumType.CAL_TYPE_DRIVE, support));
+                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Driver, ScheduleEnumType.SCHTYPE_DRIVE, support));
                         }
 
                         if (this.DeviceProfileForApp.CheckItem(589866)
@@ -455,7 +455,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         {
                             SupportType support = new SupportType();
                             GetProfileByDataField("Dinner", support);
-                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Dinner, ScheduleEnumType.CAL_TYPE_DINNER, support));
+                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Dinner, ScheduleEnumType.SCHTYPE_DINNER, support));
                         }
 
                         if (this.DeviceProfileForApp.CheckItem(589867)
@@ -463,7 +463,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         {
                             SupportType support = new SupportType();
                             GetProfileByDataField("Education", support);
-                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_School, ScheduleEnumType.CAL_TYPE_EDUCATION, support));
+                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_School, ScheduleEnumType.SCHTYPE_EDUCATION, support));
                         }
 
                         if (this.DeviceProfileForApp.CheckItem(589868)
@@ -471,7 +471,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         {
                             SupportType support = new SupportType();
                             GetProfileByDataField("Examination", support);
-                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Test, ScheduleEnumType.CAL_TYPE_EXAMINATION, support));
+                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Test, ScheduleEnumType.SCHTYPE_EXAMINATION, support));
                         }
 
                         if (this.DeviceProfileForApp.CheckItem(589869)
@@ -487,7 +487,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         {
                             SupportType support = new SupportType();
                             GetProfileByDataField("Famble", support);
-                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Bet, ScheduleEnumType.CAL_TYPE_FAMBLE, support));
+                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Bet, ScheduleEnumType.SCHTYPE_FAMBLE, support));
                         }
 
                         // Holiday is checked here, out of item-number order. Moving it changes
@@ -497,7 +497,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         {
                             SupportType support = new SupportType();
                             GetProfileByDataField("Holiday", support);
-                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Holiday, ScheduleEnumType.CAL_TYPE_HOLIDAY, support));
+                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Holiday, ScheduleEnumType.SCHTYPE_HOLIDAY, support));
                         }
 
                         if (this.DeviceProfileForApp.CheckItem(589871)
@@ -505,7 +505,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         {
                             SupportType support = new SupportType();
                             GetProfileByDataField("Hobby", support);
-                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Hobby, ScheduleEnumType.CAL_TYPE_HOBBY, support));
+                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Hobby, ScheduleEnumType.SCHTYPE_HOBBY, support));
                         }
 
                         if (this.DeviceProfileForApp.CheckItem(589872)
@@ -513,7 +513,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         {
                             SupportType support = new SupportType();
                             GetProfileByDataField("HairSalon", support);
-                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_HairBeautyShop, ScheduleEnumType.CAL_TYPE_HAIRSALON, support));
+                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_HairBeautyShop, ScheduleEnumType.SCHTYPE_HAIRSALON, support));
                         }
 
                         if (this.DeviceProfileForApp.CheckItem(589873)
@@ -521,7 +521,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         {
                             SupportType support = new SupportType();
                             GetProfileByDataField("Important", support);
-                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Important, ScheduleEnumType.CAL_TYPE_IMPORTANT, support));
+                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Important, ScheduleEnumType.SCHTYPE_IMPORTANT, support));
                         }
 
                         if (this.DeviceProfileForApp.CheckItem(589874)
@@ -529,7 +529,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         {
                             SupportType support = new SupportType();
                             GetProfileByDataField("Karaoke", support);
-                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Song, ScheduleEnumType.CAL_TYPE_KARAOKE, support));
+                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Song, ScheduleEnumType.SCHTYPE_KARAOKE, support));
                         }
 
                         if (this.DeviceProfileForApp.CheckItem(589875)
@@ -545,7 +545,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         {
                             SupportType support = new SupportType();
                             GetProfileByDataField("Meeting", support);
-                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Metting, ScheduleEnumType.CAL_TYPE_MEETING, support));
+                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Metting, ScheduleEnumType.SCHTYPE_MEETING, support));
                         }
 
                         if (this.DeviceProfileForApp.CheckItem(589877)
@@ -561,7 +561,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         {
                             SupportType support = new SupportType();
                             GetProfileByDataField("Private", support);
-                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Private, ScheduleEnumType.CAL_TYPE_PRIVATE, support));
+                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Private, ScheduleEnumType.SCHTYPE_PRIVATE, support));
                         }
                         // SpecialOccasion also sits out of item-number order, ahead of SideJob.
                         if (this.DeviceProfileForApp.CheckItem(589888)
@@ -569,7 +569,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         {
                             SupportType support = new SupportType();
                             GetProfileByDataField("SpecialOccasion", support);
-                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Special, ScheduleEnumType.CAL_TYPE_SPECIALOCCASION, support));
+                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Special, ScheduleEnumType.SCHTYPE_SPECIALOCCASION, support));
                         }
 
                         if (this.DeviceProfileForApp.CheckItem(589879)
@@ -577,7 +577,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         {
                             SupportType support = new SupportType();
                             GetProfileByDataField("SideJob", support);
-                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_, ScheduleEnumType.CAL_TYPE_SIDEJOB, support));
+                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_, ScheduleEnumType.SCHTYPE_SIDEJOB, support));
                         }
 
                         if (this.DeviceProfileForApp.CheckItem(589880)
@@ -585,7 +585,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         {
                             SupportType support = new SupportType();
                             GetProfileByDataField("Sports", support);
-                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Sports, ScheduleEnumType.CAL_TYPE_SPORTS, support));
+                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Sports, ScheduleEnumType.SCHTYPE_SPORTS, support));
                         }
 
                         if (this.DeviceProfileForApp.CheckItem(589881)
@@ -593,7 +593,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         {
                             SupportType support = new SupportType();
                             GetProfileByDataField("Shopping", support);
-                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Shopping, ScheduleEnumType.CAL_TYPE_SHOPPING, support));
+                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Shopping, ScheduleEnumType.SCHTYPE_SHOPPING, support));
                         }
 
                         if (this.DeviceProfileForApp.CheckItem(589882)
@@ -601,7 +601,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         {
                             SupportType support = new SupportType();
                             GetProfileByDataField("SickDay", support);
-                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Hospital, ScheduleEnumType.CAL_TYPE_SICKDAY, support));
+                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Hospital, ScheduleEnumType.SCHTYPE_SICKDAY, support));
                         }
 
                         if (this.DeviceProfileForApp.CheckItem(589883)
@@ -609,7 +609,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         {
                             SupportType support = new SupportType();
                             GetProfileByDataField("Travel", support);
-                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Travel, ScheduleEnumType.CAL_TYPE_TRAVEL, support));
+                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Travel, ScheduleEnumType.SCHTYPE_TRAVEL, support));
                         }
 
                         if (this.DeviceProfileForApp.CheckItem(589884)
@@ -617,7 +617,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         {
                             SupportType support = new SupportType();
                             GetProfileByDataField("Training", support);
-                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_1, ScheduleEnumType.CAL_TYPE_TRAINING, support));
+                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_1, ScheduleEnumType.SCHTYPE_TRAINING, support));
                         }
 
                         if (this.DeviceProfileForApp.CheckItem(589885)
@@ -625,7 +625,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         {
                             SupportType support = new SupportType();
                             GetProfileByDataField("Viewing", support);
-                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_2, ScheduleEnumType.CAL_TYPE_VIEWING, support));
+                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_2, ScheduleEnumType.SCHTYPE_VIEWING, support));
                         }
 
                         if (this.DeviceProfileForApp.CheckItem(589886)
@@ -633,7 +633,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         {
                             SupportType support = new SupportType();
                             GetProfileByDataField("Wedding", support);
-                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Wedding, ScheduleEnumType.CAL_TYPE_WEDDING, support));
+                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Wedding, ScheduleEnumType.SCHTYPE_WEDDING, support));
                         }
 
                         if (this.DeviceProfileForApp.CheckItem(589887)
@@ -641,7 +641,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         {
                             SupportType support = new SupportType();
                             GetProfileByDataField("Event", support);
-                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Event, ScheduleEnumType.CAL_TYPE_EVENT, support));
+                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Event, ScheduleEnumType.SCHTYPE_EVENT, support));
                         }
                         // #1596 item18 START
                         if (this.DeviceProfileForApp.CheckItem(589889)
@@ -649,7 +649,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         {
                             SupportType support = new SupportType();
                             GetProfileByDataField("Memo", support);
-                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.MEM_MainTitle, ScheduleEnumType.CAL_TYPE_MEMO, support));
+                            deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.MEM_MainTitle, ScheduleEnumType.SCHTYPE_MEMO, support));
                         }
                         // #1596 item18 END
 
@@ -989,7 +989,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                                     // BOOLEAN_TYPE has none, and any other type adds no entries.
                                     if (deviceInfoCalendar.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.TIME_BEFORE ||
                                         deviceInfoCalendar.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.DATE_BEFORE ||
-                                        deviceInfoCalendar.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.TIME ||
+                                        deviceInfoCalendar.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.ALARM_TIME ||
                                         deviceInfoCalendar.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.DATE ||
                                         deviceInfoCalendar.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.TIME_RECUR)
                                     {
@@ -1003,7 +1003,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
                                             // Defect #12909 : Resolved typing to the time fields
                                             if ((deviceInfoCalendar.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.TIME_BEFORE)
-                                                || (deviceInfoCalendar.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.TIME)
+                                                || (deviceInfoCalendar.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.ALARM_TIME)
                                                 || (deviceInfoCalendar.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.TIME_RECUR))
                                             {
                                                 switch (infoData.Type)
@@ -1026,7 +1026,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                                                     // With the "before" types, it reads as "at the
                                                     // time".
                                                     case "OnTime":
-                                                        if (deviceInfoCalendar.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.TIME)
+                                                        if (deviceInfoCalendar.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.ALARM_TIME)
                                                         {
                                                             infoData.DisplayName = Res.SCH_Recurrence_AtTheDay;
                                                         }
@@ -1292,7 +1292,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                                     // TIME_RECUR adds no entries here.
                                     if (deviceInfoCalendar.SupportDDayType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.TIME_BEFORE ||
                                         deviceInfoCalendar.SupportDDayType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.DATE_BEFORE ||
-                                        deviceInfoCalendar.SupportDDayType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.TIME ||
+                                        deviceInfoCalendar.SupportDDayType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.ALARM_TIME ||
                                         deviceInfoCalendar.SupportDDayType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.DATE)
                                     {
                                         EnumInfo enumInfo = this.DeviceProfileDDay.GetEnumInfo(589921, dataType);
@@ -1305,7 +1305,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
                                             // Defect #12909 : Resolved typing to the time fields
                                             if ((deviceInfoCalendar.SupportDDayType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.TIME_BEFORE)
-                                                || (deviceInfoCalendar.SupportDDayType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.TIME))
+                                                || (deviceInfoCalendar.SupportDDayType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.ALARM_TIME))
                                             {
                                                 switch (infoData.Type)
                                                 {
@@ -1326,7 +1326,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                                                         break;
 
                                                     case "OnTime":
-                                                        if (deviceInfoCalendar.SupportDDayType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.TIME)
+                                                        if (deviceInfoCalendar.SupportDDayType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.ALARM_TIME)
                                                         {
                                                             infoData.DisplayName = Res.SCH_Recurrence_AtTheDay;
                                                         }
@@ -1528,7 +1528,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
 
                     //BMP_PIM2_Calendar_UI_Support_Event_Alarm_Type
-                    dummySupport.ProfileAlarmTimeType = EnumProfileAlarmTimeType.TIME;
+                    dummySupport.ProfileAlarmTimeType = EnumProfileAlarmTimeType.ALARM_TIME;
 
                     // The Name values "0" to "4" number the entries. Value holds the amount and
                     // Type holds the unit, for example "3" and "Day" is 3 days before. This same
@@ -1577,16 +1577,16 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     deviceInfoCalendar.DDayDiscMaxBytes = 0;
 
                     deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Scheduler, ScheduleEnumType.CAL_TYPE_SCHEDULER, dummySupport));
-                    deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Work, ScheduleEnumType.CAL_TYPE_BUSINESS, dummySupport));
-                    deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Appointment, ScheduleEnumType.CAL_TYPE_APPOINTMENT, dummySupport));
-                    deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Important, ScheduleEnumType.CAL_TYPE_IMPORTANT, dummySupport));
+                    deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Work, ScheduleEnumType.SCHTYPE_BUSINESS, dummySupport));
+                    deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Appointment, ScheduleEnumType.SCHTYPE_APPOINTMENT, dummySupport));
+                    deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Important, ScheduleEnumType.SCHTYPE_IMPORTANT, dummySupport));
                     deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Individual, ScheduleEnumType.CAL_TYPE_PERSONAL, dummySupport));
                     deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Habit, ScheduleEnumType.CAL_TYPE_LESSON, dummySupport));
                     deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Scheduler, ScheduleEnumType.CAL_TYPE_SCHEDULER, dummySupport));
-                    deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Anniversary, ScheduleEnumType.CAL_TYPE_ANNIVERSARY, dummySupport));
-                    deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Holiday, ScheduleEnumType.CAL_TYPE_HOLIDAY, dummySupport));
-                    deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Special, ScheduleEnumType.CAL_TYPE_SPECIALOCCASION, dummySupport));
-                    deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Other, ScheduleEnumType.CAL_TYPE_MISCELLANEOUS, dummySupport));
+                    deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Anniversary, ScheduleEnumType.SCHTYPE_ANNIVERSARY, dummySupport));
+                    deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Holiday, ScheduleEnumType.SCHTYPE_HOLIDAY, dummySupport));
+                    deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Special, ScheduleEnumType.SCHTYPE_SPECIALOCCASION, dummySupport));
+                    deviceInfoCalendar.SupportDataFields.Add(new SupportDataFieldWrapper((string)Res.SCH_MainWnd_CalTye_Other, ScheduleEnumType.SCHTYPE_MISCELLANEOUS, dummySupport));
 
 
                     //BMP_PIM2_Calendar_UI_Support_Task_StartDateTime
@@ -1645,7 +1645,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
                     // BMP_PIM2_Calendar_UI_Support_Task_Alarm_AlarmTime
                     // ITEM: AlarmTime
-                    deviceInfoCalendar.SupportTodoType.ProfileAlarmTimeType = EnumProfileAlarmTimeType.TIME;    //  ITEM: AlarmTime  , TYPE: TIME
+                    deviceInfoCalendar.SupportTodoType.ProfileAlarmTimeType = EnumProfileAlarmTimeType.ALARM_TIME;    //  ITEM: AlarmTime  , TYPE: TIME
 
                     deviceInfoCalendar.SupportTodoType.AlarmInfoDatas = infoDataList;
                     // End BMP_PIM2_Calendar_UI_Support_Task_Alarm_AlarmTime
@@ -1978,7 +1978,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                                     supportType.ProfileAlarmTimeType = (EnumProfileAlarmTimeType)Enum.Parse(typeof(EnumProfileAlarmTimeType), enumName);
                                     if (supportType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.TIME_BEFORE ||
                                         supportType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.DATE_BEFORE ||
-                                        supportType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.TIME ||
+                                        supportType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.ALARM_TIME ||
                                         supportType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.DATE)
                                     {
                                         EnumInfo enumInfo = this.DeviceProfileForApp.GetEnumInfo(589919, enumName);
@@ -1992,7 +1992,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                                             infoData.Type = element.type;
 
                                             // Defect #12909 : Resolved typing to the time fields
-                                            if ((supportType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.TIME_BEFORE) || (supportType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.TIME))
+                                            if ((supportType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.TIME_BEFORE) || (supportType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.ALARM_TIME))
                                             {
                                                 switch (infoData.Type)
                                                 {
@@ -2019,7 +2019,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                                                         break;
 
                                                     case "OnTime":
-                                                        if (supportType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.TIME)
+                                                        if (supportType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.ALARM_TIME)
                                                         {
                                                             infoData.DisplayName = Res.SCH_Recurrence_AtTheDay;
                                                         }

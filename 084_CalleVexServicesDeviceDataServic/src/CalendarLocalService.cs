@@ -87,7 +87,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				}
 				else if (fileInfo.Extension.ToLower() == ".naf")
 				{
-					LoadNPSFileThread(CalendarEnumType.DDay);
+					LoadNPSFileThread(CalendarEnumType.CALENDARTYPE_DDAY);
 				}
 				else
 				{
@@ -250,7 +250,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					text = "TASK";
 					text2 = "TASK";
 					break;
-				case CalendarEnumType.DDay:
+				case CalendarEnumType.CALENDARTYPE_DDAY:
 					text = "Dday";
 					text2 = "DDAY";
 					break;
@@ -410,17 +410,17 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				_data.EventDiscMaxBytes = 0;
 				_data.TodoDiscMaxBytes = 0;
 				_data.DDayDiscMaxBytes = 0;
-				_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Scheduler, ScheduleEnumType.Schedule, supportType));
-				_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Work, ScheduleEnumType.Business, supportType));
-				_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Appointment, ScheduleEnumType.Appointment, supportType));
-				_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Important, ScheduleEnumType.Important, supportType));
+				_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Scheduler, ScheduleEnumType.SCHTYPE_SCHEDULE, supportType));
+				_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Work, ScheduleEnumType.SCHTYPE_BUSINESS, supportType));
+				_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Appointment, ScheduleEnumType.SCHTYPE_APPOINTMENT, supportType));
+				_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Important, ScheduleEnumType.SCHTYPE_IMPORTANT, supportType));
 				_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Individual, ScheduleEnumType.Personal, supportType));
 				_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Habit, ScheduleEnumType.Lesson, supportType));
-				_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Scheduler, ScheduleEnumType.Schedule, supportType));
-				_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Anniversary, ScheduleEnumType.Anniversary, supportType));
-				_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Holiday, ScheduleEnumType.Holiday, supportType));
-				_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Special, ScheduleEnumType.SpecialOccasion, supportType));
-				_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Other, ScheduleEnumType.Miscellaneous, supportType));
+				_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Scheduler, ScheduleEnumType.SCHTYPE_SCHEDULE, supportType));
+				_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Anniversary, ScheduleEnumType.SCHTYPE_ANNIVERSARY, supportType));
+				_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Holiday, ScheduleEnumType.SCHTYPE_HOLIDAY, supportType));
+				_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Special, ScheduleEnumType.SCHTYPE_SPECIALOCCASION, supportType));
+				_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Other, ScheduleEnumType.SCHTYPE_MISCELLANEOUS, supportType));
 				_data.SupportTodoType.StartDate = true;
 				_data.SupportTodoType.StartTime = true;
 				_data.SupportTodoType.EndDate = true;
@@ -644,43 +644,43 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					{
 						SupportType supportType = new SupportType();
 						GetProfileByDataField(profile, "Schedule", supportType);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Scheduler, ScheduleEnumType.Schedule, supportType));
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Scheduler, ScheduleEnumType.SCHTYPE_SCHEDULE, supportType));
 					}
 					if (profile.CheckItem(589858) && CheckSupportField(profile, "Appointment"))
 					{
 						SupportType supportType2 = new SupportType();
 						GetProfileByDataField(profile, "Appointment", supportType2);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Appointment, ScheduleEnumType.Appointment, supportType2));
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Appointment, ScheduleEnumType.SCHTYPE_APPOINTMENT, supportType2));
 					}
 					if (profile.CheckItem(589856) && CheckSupportField(profile, "Miscellaneous"))
 					{
 						SupportType supportType3 = new SupportType();
 						GetProfileByDataField(profile, "Miscellaneous", supportType3);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Other, ScheduleEnumType.Miscellaneous, supportType3));
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Other, ScheduleEnumType.SCHTYPE_MISCELLANEOUS, supportType3));
 					}
 					if (profile.CheckItem(589855) && CheckSupportField(profile, "Anniversary"))
 					{
 						SupportType supportType4 = new SupportType();
 						GetProfileByDataField(profile, "Anniversary", supportType4);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Anniversary, ScheduleEnumType.Anniversary, supportType4));
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Anniversary, ScheduleEnumType.SCHTYPE_ANNIVERSARY, supportType4));
 					}
 					if (profile.CheckItem(589859) && CheckSupportField(profile, "Business"))
 					{
 						SupportType supportType5 = new SupportType();
 						GetProfileByDataField(profile, "Business", supportType5);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Work, ScheduleEnumType.Business, supportType5));
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Work, ScheduleEnumType.SCHTYPE_BUSINESS, supportType5));
 					}
 					if (profile.CheckItem(589860) && CheckSupportField(profile, "BussinessTrip"))
 					{
 						SupportType supportType6 = new SupportType();
 						GetProfileByDataField(profile, "BussinessTrip", supportType6);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_TraverlForWork, ScheduleEnumType.BusinessTrip, supportType6));
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_TraverlForWork, ScheduleEnumType.SCHTYPE_BUSINESSTRIP, supportType6));
 					}
 					if (profile.CheckItem(589861) && CheckSupportField(profile, "Birthday"))
 					{
 						SupportType supportType7 = new SupportType();
 						GetProfileByDataField(profile, "Birthday", supportType7);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Birthday, ScheduleEnumType.Birthday, supportType7));
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Birthday, ScheduleEnumType.SCHTYPE_BIRTHDAY, supportType7));
 					}
 					if (profile.CheckItem(589862) && CheckSupportField(profile, "Crammer"))
 					{
@@ -692,13 +692,13 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					{
 						SupportType supportType9 = new SupportType();
 						GetProfileByDataField(profile, "Circle", supportType9);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Circle, ScheduleEnumType.Circle, supportType9));
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Circle, ScheduleEnumType.SCHTYPE_CIRCLE, supportType9));
 					}
 					if (profile.CheckItem(589864) && CheckSupportField(profile, "Club"))
 					{
 						SupportType supportType10 = new SupportType();
 						GetProfileByDataField(profile, "Club", supportType10);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_BigFamily, ScheduleEnumType.Club, supportType10));
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_BigFamily, ScheduleEnumType.SCHTYPE_CLUB, supportType10));
 					}
 					if (profile.CheckItem(589865) && CheckSupportField(profile, "Drive"))
 					{
@@ -710,7 +710,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					{
 						SupportType supportType12 = new SupportType();
 						GetProfileByDataField(profile, "Dinner", supportType12);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Dinner, ScheduleEnumType.Dinner, supportType12));
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Dinner, ScheduleEnumType.SCHTYPE_DINNER, supportType12));
 					}
 					if (profile.CheckItem(589867) && CheckSupportField(profile, "Education"))
 					{
@@ -740,13 +740,13 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					{
 						SupportType supportType17 = new SupportType();
 						GetProfileByDataField(profile, "Holiday", supportType17);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Holiday, ScheduleEnumType.Holiday, supportType17));
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Holiday, ScheduleEnumType.SCHTYPE_HOLIDAY, supportType17));
 					}
 					if (profile.CheckItem(589871) && CheckSupportField(profile, "Hobby"))
 					{
 						SupportType supportType18 = new SupportType();
 						GetProfileByDataField(profile, "Hobby", supportType18);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Hobby, ScheduleEnumType.Hobby, supportType18));
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Hobby, ScheduleEnumType.SCHTYPE_HOBBY, supportType18));
 					}
 					if (profile.CheckItem(589872) && CheckSupportField(profile, "HairSalon"))
 					{
@@ -758,13 +758,13 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					{
 						SupportType supportType20 = new SupportType();
 						GetProfileByDataField(profile, "Important", supportType20);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Important, ScheduleEnumType.Important, supportType20));
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Important, ScheduleEnumType.SCHTYPE_IMPORTANT, supportType20));
 					}
 					if (profile.CheckItem(589874) && CheckSupportField(profile, "Karaoke"))
 					{
 						SupportType supportType21 = new SupportType();
 						GetProfileByDataField(profile, "Karaoke", supportType21);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Song, ScheduleEnumType.Karaoke, supportType21));
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Song, ScheduleEnumType.SCHTYPE_KARAOKE, supportType21));
 					}
 					if (profile.CheckItem(589875) && CheckSupportField(profile, "Lesson"))
 					{
@@ -776,7 +776,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					{
 						SupportType supportType23 = new SupportType();
 						GetProfileByDataField(profile, "Meeting", supportType23);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Metting, ScheduleEnumType.Meeting, supportType23));
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Metting, ScheduleEnumType.SCHTYPE_MEETING, supportType23));
 					}
 					if (profile.CheckItem(589877) && CheckSupportField(profile, "Personal"))
 					{
@@ -788,13 +788,13 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					{
 						SupportType supportType25 = new SupportType();
 						GetProfileByDataField(profile, "Private", supportType25);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Private, ScheduleEnumType.Private, supportType25));
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Private, ScheduleEnumType.SCHTYPE_PRIVATE, supportType25));
 					}
 					if (profile.CheckItem(589888) && CheckSupportField(profile, "SpecialOccasion"))
 					{
 						SupportType supportType26 = new SupportType();
 						GetProfileByDataField(profile, "SpecialOccasion", supportType26);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Special, ScheduleEnumType.SpecialOccasion, supportType26));
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Special, ScheduleEnumType.SCHTYPE_SPECIALOCCASION, supportType26));
 					}
 					if (profile.CheckItem(589879) && CheckSupportField(profile, "SideJob"))
 					{
@@ -806,43 +806,43 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					{
 						SupportType supportType28 = new SupportType();
 						GetProfileByDataField(profile, "Sports", supportType28);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Sports, ScheduleEnumType.Sports, supportType28));
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Sports, ScheduleEnumType.SCHTYPE_SPORTS, supportType28));
 					}
 					if (profile.CheckItem(589881) && CheckSupportField(profile, "Shopping"))
 					{
 						SupportType supportType29 = new SupportType();
 						GetProfileByDataField(profile, "Shopping", supportType29);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Shopping, ScheduleEnumType.Shopping, supportType29));
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Shopping, ScheduleEnumType.SCHTYPE_SHOPPING, supportType29));
 					}
 					if (profile.CheckItem(589882) && CheckSupportField(profile, "SickDay"))
 					{
 						SupportType supportType30 = new SupportType();
 						GetProfileByDataField(profile, "SickDay", supportType30);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Hospital, ScheduleEnumType.sickDay, supportType30));
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Hospital, ScheduleEnumType.SCHTYPE_SICKDAY, supportType30));
 					}
 					if (profile.CheckItem(589883) && CheckSupportField(profile, "Travel"))
 					{
 						SupportType supportType31 = new SupportType();
 						GetProfileByDataField(profile, "Travel", supportType31);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Travel, ScheduleEnumType.Travel, supportType31));
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Travel, ScheduleEnumType.SCHTYPE_TRAVEL, supportType31));
 					}
 					if (profile.CheckItem(589884) && CheckSupportField(profile, "Training"))
 					{
 						SupportType supportType32 = new SupportType();
 						GetProfileByDataField(profile, "Training", supportType32);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_1, ScheduleEnumType.Training, supportType32));
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_1, ScheduleEnumType.SCHTYPE_TRAINING, supportType32));
 					}
 					if (profile.CheckItem(589885) && CheckSupportField(profile, "Viewing"))
 					{
 						SupportType supportType33 = new SupportType();
 						GetProfileByDataField(profile, "Viewing", supportType33);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_2, ScheduleEnumType.Viewing, supportType33));
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_2, ScheduleEnumType.SCHTYPE_VIEWING, supportType33));
 					}
 					if (profile.CheckItem(589886) && CheckSupportField(profile, "Wedding"))
 					{
 						SupportType supportType34 = new SupportType();
 						GetProfileByDataField(profile, "Wedding", supportType34);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Wedding, ScheduleEnumType.Wedding, supportType34));
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Wedding, ScheduleEnumType.SCHTYPE_WEDDING, supportType34));
 					}
 					if (profile.CheckItem(589887) && CheckSupportField(profile, "Event"))
 					{
@@ -854,7 +854,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					{
 						SupportType supportType36 = new SupportType();
 						GetProfileByDataField(profile, "Memo", supportType36);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.MEM_MainTitle, ScheduleEnumType.Memo, supportType36));
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.MEM_MainTitle, ScheduleEnumType.SCHTYPE_MEMO, supportType36));
 					}
 					fieldInfo = profile.GetFieldInfo(589830);
 					if (fieldInfo != null)

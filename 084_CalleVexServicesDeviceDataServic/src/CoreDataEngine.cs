@@ -657,7 +657,7 @@ typeof(CoreDataEngine));
                         break;
                     case 0x80040004:
                         errorMessage = "Not found";
-                        reason = SerivceErrorReason.NOT_FOUND;
+                        reason = SerivceErrorReason.NotFound;
                         break;
                     case 0x80040005:
                         errorMessage = "Already exist";
@@ -696,7 +696,7 @@ typeof(CoreDataEngine));
                         break;
                     case 0x800705B4:
                         errorMessage = "Time out";
-                        reason = SerivceErrorReason.TIMEOUT;
+                        reason = SerivceErrorReason.Timeout;
                         break;
                     default:
                         errorMessage = "System.Runtime.InteropServices.COMException";

@@ -35,7 +35,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             {
                 // Only entries of this type are cleared and reloaded. Other calendar types already
                 // in data are kept.
-                data.ClearByType(CalendarEnumType.DDAY);
+                data.ClearByType(CalendarEnumType.CALENDARTYPE_DDAY);
 
                 int outVal;
                 DateTime dtValue;
@@ -49,7 +49,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     {
                         List<IProperty> lstProperty = lstDataItem[i].PropertyList;
                         CalendarItem conDDay = new CalendarItem();
-                        conDDay.CalendarType = CalendarEnumType.DDAY;
+                        conDDay.CalendarType = CalendarEnumType.CALENDARTYPE_DDAY;
                         for (int j = 0; j < lstProperty.Count; j++)
                         {
                             // Property values are cast, not converted, so a non-string value
@@ -142,7 +142,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         }
 
                         conDDay.IsSaved = true;
-                        conDDay.CalendarType = CalendarEnumType.DDAY;
+                        conDDay.CalendarType = CalendarEnumType.CALENDARTYPE_DDAY;
                         conDDay.PriorityType = PriorityEnumType.NoState;
 
                         data.AddItem(conDDay);
@@ -193,7 +193,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
             // Deletions are not written locally here. They are only counted so the early exit
             // below waits until every list is empty.
-            int deletedNum = args.ChangeLog.Deleted.FindAll(delegate(CalendarItem item) { return item.CalendarType == CalendarEnumType.DDAY; }).Count;
+            int deletedNum = args.ChangeLog.Deleted.FindAll(delegate(CalendarItem item) { return item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY; }).Count;
             // Progress restarts from the total set by MakeChangeLog, which must run first.
             _leftCount = _totalCount;
             // Add, Update, Delete전부 없는 경우 종료
@@ -223,7 +223,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             deviceActionHelper.SaveToDevice(compareResult.added,
                                             compareResult.updated,
                                             originalData.ChangeLog.Deleted,
-                                            CalendarEnumType.DDAY
+                                            CalendarEnumType.CALENDARTYPE_DDAY
                                             );
             ev.Result = originalData;
             return true;
@@ -239,16 +239,16 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             {// memory Data는 changelog를 가지고 있지 않으므로 모두 변경로그 edit-mode로 설정, 
                 foreach (CalendarItem item in newData.Items)
                 {
-                    if (item.CalendarType == CalendarEnumType.DDAY)
+                    if (item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
                         changeLogs.Added.Add(item);// 모두 edit-mode
 
                 }
             }
             else
             {// changelog-data -> original-change일 경우 false
-                changeLogs.Added = newData.ChangeLog.Added.FindAll(delegate(CalendarItem item) { return item.CalendarType == CalendarEnumType.DDAY; });
-                changeLogs.Updated = newData.ChangeLog.Updated.FindAll(delegate(CalendarItem item) { return item.CalendarType == CalendarEnumType.DDAY; });
-                changeLogs.Deleted = newData.ChangeLog.Deleted.FindAll(delegate(CalendarItem item) { return item.CalendarType == CalendarEnumType.DDAY; });
+                changeLogs.Added = newData.ChangeLog.Added.FindAll(delegate(CalendarItem item) { return item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY; });
+                changeLogs.Updated = newData.ChangeLog.Updated.FindAll(delegate(CalendarItem item) { return item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY; });
+                changeLogs.Deleted = newData.ChangeLog.Deleted.FindAll(delegate(CalendarItem item) { return item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY; });
             }
             // For example, 3 added, 1 updated and 2 deleted gives a total of 6, which is used for
             // progress reporting.
@@ -271,7 +271,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 DBhandler.OpenDB(targetPath);
                 CalendarItem item = (CalendarItem)listObject;
                 uint lastID = 0;
-                if (item.CalendarType == CalendarEnumType.DDAY)
+                if (item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
                 {
                     string addQuery = QueryHelper.GetInsertQuery(item);
                     DBhandler.ExecuteQuery(addQuery);
@@ -298,7 +298,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 // Same per-item open and close as AddItem. Only entries of this type are updated.
                 DBhandler.OpenDB(targetPath);
                 CalendarItem item = (CalendarItem)listObject;
-                if (item.CalendarType == CalendarEnumType.DDAY)
+                if (item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
                 {
                     string updateQuery = QueryHelper.GetUpdateQuery(item);
                     DBhandler.ExecuteQuery(updateQuery);

@@ -198,9 +198,9 @@ namespace CalleVex.Services.DeviceDataServiceImpl {
                                     if ((txtValue == "1"))
                                         dataSoltServ.PriorityType = PriorityEnumType.PRIORITY_IMPORT;
                                     else if ((txtValue == "2"))
-                                        dataSoltServ.PriorityType = PriorityEnumType.PRIORITY_NORMAL;
+                                        dataSoltServ.PriorityType = PriorityEnumType.NORMAL;
                                     else
-                                        dataSoltServ.PriorityType = PriorityEnumType.PRIORITY_LOW;
+                                        dataSoltServ.PriorityType = PriorityEnumType.LOW;
                                     break;
 
                                 case "DONE_STATE":

@@ -431,7 +431,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
                 List<object> ImportedData = new List<object>();
 
-                importPrePIMSData.LoadPMPFile(PIMSType.MEMO, ImportedData);
+                importPrePIMSData.LoadPMPFile(PIMSType.PIMS_MEMO, ImportedData);
 
                 foreach (object ImportData in ImportedData)
                 {

@@ -124,10 +124,10 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     temp = reader["FOLDER"].ToString();
                     switch (temp)
                     {
-                        case "Inbox": data.Folder = FolderType.Inbox; break;
-                        case "Outbox": data.Folder = FolderType.Outbox; break;
-                        case "Sent": data.Folder = FolderType.Sent; break;
-                        case "Draft": data.Folder = FolderType.Draft; break;
+                        case "Inbox": data.Folder = FolderType.INBOX; break;
+                        case "Outbox": data.Folder = FolderType.OUTBOX; break;
+                        case "Sent": data.Folder = FolderType.SENT; break;
+                        case "Draft": data.Folder = FolderType.DRAFT; break;
                     }
 
                     data.MyFolder = Int32.Parse(reader["MY_FOLDER"].ToString());
@@ -214,10 +214,10 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     temp = reader["FOLDER"].ToString();
                     switch (temp)
                     {
-                        case "Inbox": data.Folder = FolderType.Inbox; break;
-                        case "Outbox": data.Folder = FolderType.Outbox; break;
-                        case "Sent": data.Folder = FolderType.Sent; break;
-                        case "Draft": data.Folder = FolderType.Draft; break;
+                        case "Inbox": data.Folder = FolderType.INBOX; break;
+                        case "Outbox": data.Folder = FolderType.OUTBOX; break;
+                        case "Sent": data.Folder = FolderType.SENT; break;
+                        case "Draft": data.Folder = FolderType.DRAFT; break;
                     }
 
                     data.Subject = reader["SUBJECT"].ToString();

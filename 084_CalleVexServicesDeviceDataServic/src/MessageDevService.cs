@@ -325,7 +325,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         /// </summary>
         public override object GetItems()
         {
-            if (ServiceState.LOADED != State && ServiceState.PRIVATE_MODE != State)
+            if (ServiceState.Loaded != State && ServiceState.PRIVATE_MODE != State)
             {
                 throw new InvalidOperationException("DB isn't loaded yet!");
             }

@@ -123,7 +123,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
         public override object GetItems()
         {
-            if (State != ServiceState.LOADED && 
+            if (State != ServiceState.Loaded && 
                 State != ServiceState.UPDATED)
             {
                 throw new System.InvalidOperationException("DB isn't loaded yet!");
@@ -152,7 +152,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 isDiaryLoading = false;
                 // These early returns leave the method before the State assignment at the end, so
                 // a busy or unresolved service keeps its current state.
-                if (State == ServiceState.LOADING || State == ServiceState.SAVING) return;
+                if (State == ServiceState.Loading || State == ServiceState.Saving) return;
                 if (_deviceDataService == null)
                 {
                     return;
@@ -163,7 +163,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 {
                     // Either lock type blocks the load. The lock object is kept in PrivacyLcok and
                     // is not de-initialised, so the caller can still use it.
-                    if (privacyLock.CheckPrivacyLock(PrivacyWidgetType.MYDIARY)
+                    if (privacyLock.CheckPrivacyLock(PrivacyWidgetType.MyDiary)
                          || privacyLock.CheckPrivacyLock(PrivacyWidgetType.MY_SPACE_WIDGET))
                     {
                         Log("Mydiary is Locked.");
@@ -191,7 +191,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             }
             // State becomes LOADING even when the provider start threw, because WriteError
             // rethrows only after this point is skipped. On a normal path this always runs last.
-            State = ServiceState.LOADING;
+            State = ServiceState.Loading;
         }
 
         protected override void Dispose(bool isDisposing)
@@ -215,7 +215,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             try
             {
                 isCanceled = false;
-                if (State == ServiceState.LOADING || this.State == ServiceState.SAVING)
+                if (State == ServiceState.Loading || this.State == ServiceState.Saving)
                 { 
                     // A load or save in progress makes the request return UNKNOWN, and nothing is
                     // started.
@@ -229,14 +229,14 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 thread.Start(obj);
                 // State becomes SAVING only after the thread has started, so the thread may
                 // already be running under the previous state.
-                State = ServiceState.SAVING;
+                State = ServiceState.Saving;
             }
             catch (Exception e)
             {
                 this.WriteError(e);
             }
             
-            return SaveFailReason.SUCCESS;
+            return SaveFailReason.Success;
         }
 
         public SaveFailReason RequestSaveDB(object obj)
@@ -245,7 +245,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             try
             {
                 isCanceled = false;
-                if (State == ServiceState.LOADING || this.State == ServiceState.SAVING)
+                if (State == ServiceState.Loading || this.State == ServiceState.Saving)
                 {
                     return SaveFailReason.UNKNOWN;
                 }
@@ -262,7 +262,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 this.WriteError(e);
             }
 
-            return SaveFailReason.SUCCESS;
+            return SaveFailReason.Success;
         }
 
         public override void RequestCancelData()
@@ -272,7 +272,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 isCanceled = true;
                 // Only a load is actively cancelled. During a save, the isCanceled flag is checked
                 // between steps by the save thread itself.
-                if (State == ServiceState.LOADING)
+                if (State == ServiceState.Loading)
                 {
                     if (fileService != null)
                     {
@@ -1472,9 +1472,9 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 this.WriteError(e);
                 // State is set to LOADING right after this, so LOADED here does not last past the
                 // method.
-                State = ServiceState.LOADED;
+                State = ServiceState.Loaded;
             }
-            State = ServiceState.LOADING;
+            State = ServiceState.Loading;
         }
 
         void LoadScheduleDataThread()
@@ -1503,7 +1503,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             catch (Exception e)
             {
                 this.WriteError(e);
-                State = ServiceState.LOADED;
+                State = ServiceState.Loaded;
             }
             finally
             {
@@ -1537,7 +1537,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             catch (Exception e)
             {
                 this.WriteError(e);
-                State = ServiceState.LOADED;
+                State = ServiceState.Loaded;
             }
             finally
             {
@@ -1586,7 +1586,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             catch (Exception e)
             {
                 this.WriteError(e);
-                State = ServiceState.LOADED;
+                State = ServiceState.Loaded;
             }
             finally
             {
@@ -1619,7 +1619,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             catch (Exception e)
             {
                 this.WriteError(e);
-                State = ServiceState.LOADED;
+                State = ServiceState.Loaded;
             }
             finally
             {
@@ -1649,7 +1649,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             catch (Exception ex)
             {
                 this.WriteError(ex);
-                State = ServiceState.LOADED;
+                State = ServiceState.Loaded;
             }
             finally
             {
@@ -1676,7 +1676,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 // from worker threads.
                 dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
                 {
-                    State = ServiceState.LOADED;
+                    State = ServiceState.Loaded;
                     // This marks that the internal memory has loaded at least once. ReLoadDrive
                     // waits for it before reading external memory.
                     InternalMemoryLoad = true;
@@ -1707,7 +1707,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     Thread thread = new Thread(new ThreadStart(ReloadThread));
                     thread.SetApartmentState(ApartmentState.STA);
                     thread.Start();
-                    State = ServiceState.LOADING;
+                    State = ServiceState.Loading;
                 }
             }
             catch (Exception e)
@@ -1746,7 +1746,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             catch (Exception ex)
             {
                 this.WriteError(ex);
-                State = ServiceState.LOADED;
+                State = ServiceState.Loaded;
             }
             finally
             {
@@ -1773,10 +1773,10 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
                 // A round can also end after the state has moved to CHANGES_SAVED. PrevState tells
                 // whether that round was a load or a save.
-                if (this.State == ServiceState.LOADING ||
+                if (this.State == ServiceState.Loading ||
                     (
                         this.State == ServiceState.CHANGES_SAVED &&
-                        this.PrevState == ServiceState.LOADING
+                        this.PrevState == ServiceState.Loading
                     )
                    )
                 {
@@ -1807,10 +1807,10 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         loadDiary.Start();
                     }
                 }
-                else if (this.State == ServiceState.SAVING ||
+                else if (this.State == ServiceState.Saving ||
                     (
                     this.State == ServiceState.CHANGES_SAVED &&
-                        this.PrevState == ServiceState.SAVING
+                        this.PrevState == ServiceState.Saving
                     ))
                 {
                     // At the end of a save round the provider's sync status is closed before the
@@ -1846,7 +1846,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
                     // The timeout is armed only while loading. Counts reported during a save start
                     // no timer.
-                    if (this._state == ServiceState.LOADING)
+                    if (this._state == ServiceState.Loading)
                     {
                         this._timer = new DispatcherTimer();
                         // The load timeout grows with the item count the device reports: 50 s plus
@@ -2220,7 +2220,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
                 // An unsupported state adds the not-supported text. Otherwise a phone number opens
                 // a bracket, so for example "Model (number".
-                if (State == ServiceState.NONE || State == ServiceState.INVALID)
+                if (State == ServiceState.None || State == ServiceState.INVALID)
                 {
                     realName += " / ";
                     realName += Res.CMN_NotSupport;

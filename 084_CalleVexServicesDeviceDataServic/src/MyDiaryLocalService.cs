@@ -85,7 +85,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 finally
                 {
                     ClearData();
-                    State = ServiceState.READY;
+                    State = ServiceState.Ready;
                 }
             }
         }
@@ -93,7 +93,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         public override void RequestLoadData()
         {
             isCanceled = false;
-            if( State == ServiceState.WAITING || State == ServiceState.SAVING )
+            if( State == ServiceState.WAITING || State == ServiceState.Saving )
             {
                 Trace.Assert( false, "Exceptional case" );
                 return;
@@ -124,10 +124,10 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         public override SaveFailReason RequestSaveData( object obj )
         {
             isCanceled = false;
-            if ( State == ServiceState.WAITING || State == ServiceState.SAVING )
+            if ( State == ServiceState.WAITING || State == ServiceState.Saving )
             {
                 Trace.Assert( false, "Exceptional case" );
-                return SaveFailReason.NONE;
+                return SaveFailReason.None;
             }
 
             if ( null == serviceEvent )
@@ -136,7 +136,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             savedResult = new DiarySavedEventArgs( ( MyDiaryData )obj );
 
           savedResult.Args = serviceEvent;
-          savedResult.Response = ServiceResponseType.NONE;
+          savedResult.Response = ServiceResponseType.None;
 
             DiaryResult = savedResult;
 
@@ -171,7 +171,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             thread.IsBackground = true;
             _autoResetEvent.Reset();
             thread.Start();
-            State = ServiceState.SAVING;
+            State = ServiceState.Saving;
 
             if(this.State == ServiceState.FAIL)
             {
@@ -179,7 +179,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             }
             else
             {
-                return SaveFailReason.SUCCESS;
+                return SaveFailReason.Success;
             }
 
         }
@@ -191,7 +191,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
             FileInfo file = new FileInfo(_filePath);
 
-            ServiceState _nextState = ServiceState.NONE;
+            ServiceState _nextState = ServiceState.None;
 
             try
             {
@@ -207,11 +207,11 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 if (isCanceled)
                 {
                     ClearData();
-                    State = ServiceState.READY;
+                    State = ServiceState.Ready;
                     return;
                 }
 
-                if (_nextState != ServiceState.NONE)
+                if (_nextState != ServiceState.None)
                 {
                     State = _nextState;
                 }
@@ -229,7 +229,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         private ServiceState LoadKiesFileThread()
         {
             StreamCrypto crypto = null;
-            ServiceState next = ServiceState.NONE;
+            ServiceState next = ServiceState.None;
             try
             {
                 if (_data == null)
@@ -288,7 +288,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         private ServiceState LoadNPSFileThread()
         {
 
-            ServiceState _nextState = ServiceState.NONE;
+            ServiceState _nextState = ServiceState.None;
 
             if (_data == null)
                 _data = new MyDiaryData();
@@ -324,7 +324,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     break;
                 }
 
-                myDiaryHelper.AddTodayList(_data, item, TodayType.DDAY);
+                myDiaryHelper.AddTodayList(_data, item, TodayType.DDay);
 
             }
             
@@ -454,7 +454,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 _data = new MyDiaryData();
 
             FileStream f = null;
-            ServiceState next = ServiceState.NONE;
+            ServiceState next = ServiceState.None;
             try
             {
                 if (_data == null)

@@ -172,7 +172,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     objID = "SIMPhonebook";
                     appName = "SIM_PHONEBOOK";
                     dataType = tagDATATYPE.DATA_TYPE_SIM;
-                    _storageLocation = StorageLocationType.STORAGE_LOCATION_SIM;
+                    _storageLocation = StorageLocationType.SIM;
 
                     _simType = SIMType.SIMTYPE_GSM_SIM;
 
@@ -200,9 +200,9 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     objID = "SIMPhonebook2";
                     appName = "SIM_PHONEBOOK2";
                     dataType = tagDATATYPE.DATA_TYPE_SIM;
-                    _simType = SIMType.SIMTYPE_USIM;
+                    _simType = SIMType.USIM;
 
-                    _storageLocation = StorageLocationType.STORAGE_LOCATION_SIM;
+                    _storageLocation = StorageLocationType.SIM;
 
                     if (parser == null)
                     {
@@ -469,14 +469,14 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
             // Standard mode and SIM storage return the full data. Only phone storage in home or
             // business mode is filtered by mode.
-            if (_twoPhoneMode == TwoPhoneModeType.TWO_PHONE_MODE_STD || _storageLocation == StorageLocationType.STORAGE_LOCATION_SIM)
+            if (_twoPhoneMode == TwoPhoneModeType.TWO_PHONE_MODE_STD || _storageLocation == StorageLocationType.SIM)
             {
                 // A clone is returned, so callers cannot change the cached ah.
                 return ret.Clone();
             }
             else
             {
-                if (_twoPhoneMode == TwoPhoneModeType.TWO_PHONE_MODE_HOME)
+                if (_twoPhoneMode == TwoPhoneModeType.Home)
                 {
                     return FilterTwoPhoneData(PhonebookItem.TwoPhoneMode_Home);
                 }
@@ -491,15 +491,15 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         {
             // Null or empty data counts as 0 before any mode check is made.
             if (ah != null && !ah.IsEmpty)
-                if (_twoPhoneMode == TwoPhoneModeType.TWO_PHONE_MODE_STD || _storageLocation == StorageLocationType.STORAGE_LOCATION_SIM)
+                if (_twoPhoneMode == TwoPhoneModeType.TWO_PHONE_MODE_STD || _storageLocation == StorageLocationType.SIM)
                 {
                     return ah.dataList.Count();
                 }
-                else if (_twoPhoneMode == TwoPhoneModeType.TWO_PHONE_MODE_HOME)
+                else if (_twoPhoneMode == TwoPhoneModeType.Home)
                 {
                     return GetSpecificModeItemCount(PhonebookItem.TwoPhoneMode_Home);
                 }
-                else if (_twoPhoneMode == TwoPhoneModeType.TWO_PHONE_MODE_BUSINESS)
+                else if (_twoPhoneMode == TwoPhoneModeType.Business)
                 {
                     return GetSpecificModeItemCount(PhonebookItem.TwoPhoneMode_Business);
                 }
@@ -517,11 +517,11 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 {
                     if (_twoPhoneService)
                     {
-                        if (_twoPhoneMode == TwoPhoneModeType.TWO_PHONE_MODE_HOME)
+                        if (_twoPhoneMode == TwoPhoneModeType.Home)
                         {
                             return GetSpecificModeItemCount(PhonebookItem.TwoPhoneMode_Business);
                         }
-                        else if (_twoPhoneMode == TwoPhoneModeType.TWO_PHONE_MODE_BUSINESS)
+                        else if (_twoPhoneMode == TwoPhoneModeType.Business)
                         {
                             return GetSpecificModeItemCount(PhonebookItem.TwoPhoneMode_Home);
                         }
@@ -556,11 +556,11 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 {
                     if (_twoPhoneService)
                     {
-                        if (_twoPhoneMode == TwoPhoneModeType.TWO_PHONE_MODE_HOME)
+                        if (_twoPhoneMode == TwoPhoneModeType.Home)
                         {
                             return GetSpecificModeGroupItemCount(PhonebookItem.TwoPhoneMode_Business);
                         }
-                        else if (_twoPhoneMode == TwoPhoneModeType.TWO_PHONE_MODE_BUSINESS)
+                        else if (_twoPhoneMode == TwoPhoneModeType.Business)
                         {
                             return GetSpecificModeGroupItemCount(PhonebookItem.TwoPhoneMode_Home);
                         }

@@ -399,7 +399,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     case ZipType.ZIP_NONE:  //NO ZIP
                         crypto.LoadStream(fs);
                         break;
-                    case ZipType.ZIP_GZIP:
+                    case ZipType.GZip:
                         string tempfileName = System.IO.Path.GetTempFileName();
                         FileStream strFile = new FileStream(tempfileName, FileMode.Create);
 
@@ -465,7 +465,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
         void SaveSPBFile()
         {
-            ZipType ztype = ZipType.ZIP_GZIP;
+            ZipType ztype = ZipType.GZip;
 
             if (!Directory.Exists(_presnetLocalImagePath))
             {
@@ -509,7 +509,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             System.IO.FileStream fs3 = new System.IO.FileStream(gizipPath, System.IO.FileMode.Create);
             Stream stream = null;
 
-            if (ztype == ZipType.ZIP_GZIP)
+            if (ztype == ZipType.GZip)
             {
                 if (GZip.Zip(test, fs3))
                 {
@@ -1021,7 +1021,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             if (sTempBookField.Length > 0)
             {
                 pb.Address[0].AddrExt = sTempBookField;
-                pb.Address[0].AddrType = NormalData.TYPE.HOME;
+                pb.Address[0].AddrType = NormalData.TYPE.Home;
             }
 
             index++;

@@ -130,7 +130,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 		{
 			get
 			{
-                if (StorageLocation == StorageLocationType.Sim)
+                if (StorageLocation == StorageLocationType.SIM)
 				{
 					return string.Format("{0}({1})", ModelName, _simType);
 				} else
@@ -153,7 +153,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					modelName += PhoneNumber;
 				}
 
-                if (StorageLocation == StorageLocationType.Sim)
+                if (StorageLocation == StorageLocationType.SIM)
 				{
 					if (!modelName.Contains("("))
 					{
@@ -216,7 +216,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 // this connection ID are read instead. Missing values are treated as empty.
                 if (_deviceConnection != null && !string.IsNullOrEmpty(_deviceConnection.PhoneNumber))
 				{
-                    if (StorageLocation == StorageLocationType.Sim && _simType == SIMType.Two)
+                    if (StorageLocation == StorageLocationType.SIM && _simType == SIMType.Two)
 					{
 						phoneNumber = _deviceConnection.PhoneNumber2;
 					} else
@@ -227,7 +227,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				{
 					//PIM 정보에서 번호 가져오는거 조회
 					string key = string.Format(@"HKEY_CURRENT_USER\Software" + PimsEnvironment._addedPath + @"\DeviceDB\{0:D}", DeviceConnection.DeviceConnectionID);
-                    if (StorageLocation == StorageLocationType.Sim && _simType == SIMType.Two)
+                    if (StorageLocation == StorageLocationType.SIM && _simType == SIMType.Two)
 					{
 						phoneNumber = (string)Microsoft.Win32.Registry.GetValue(key, "PhoneNumber2", "");
 					} else
@@ -283,7 +283,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
 				// _prevState never records LOADING or SAVING. This keeps the fallback state a
 				// stable one even when LOADING is set twice, or SAVING follows LOADING.
-				if (_state != ServiceState.SAVING && _state != ServiceState.LOADING)
+				if (_state != ServiceState.Saving && _state != ServiceState.Loading)
 				{
 					_prevState = _state;
 				}
@@ -442,7 +442,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 		{
 			get
 			{
-				if (_viewType == WidgetListViewStyle.none)
+				if (_viewType == WidgetListViewStyle.None)
 				{
 					_viewType = WidgetListViewStyle.DataGrid;
 				}
@@ -632,7 +632,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 			Log("");
 			// A load that is already running is ignored unless a cancel was requested earlier. In
 			// that case the load starts again, beginning with a metadata reload.
-			if (State == ServiceState.LOADING || State == ServiceState.SAVING)
+			if (State == ServiceState.Loading || State == ServiceState.Saving)
 			{
 				if (!_isCancelFlag)
 				{
@@ -667,7 +667,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				_curDataStore.RequestCount(OnResponseCount, OnNotifyProgress);
 			}
 
-			State = ServiceState.LOADING;
+			State = ServiceState.Loading;
 		}
 
 		private bool OnReloadMetaDataForAcount(IService s, bool isEnd)
@@ -743,14 +743,14 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
         public void OnNotifyProgress(int totalCount, int remainCount, SerivceErrorReason reason)
         {
-            if (reason != SerivceErrorReason.NONE)
+            if (reason != SerivceErrorReason.None)
             {
                 // A non-NONE error reason during LOADING, during SAVING, or while closing out of a
                 // save cancels everything and skips the progress report. In other states the error
                 // is ignored and progress is still reported.
-                if (State == ServiceState.LOADING ||
-                    State == ServiceState.SAVING ||
-                    (State == ServiceState.CLOSING && PrevState == ServiceState.SAVING))
+                if (State == ServiceState.Loading ||
+                    State == ServiceState.Saving ||
+                    (State == ServiceState.Closing && PrevState == ServiceState.Saving))
                 {
                     ServiceEventArgs tempargs = new ServiceEventArgs();
                     tempargs.err = reason;
@@ -837,7 +837,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
             // After CLOSED the handlers are left attached and LOADED is not reported, so a closed
             // service never looks loaded again.
-            if (State == ServiceState.CLOSED)
+            if (State == ServiceState.Closed)
             {
                 return;
             }
@@ -845,7 +845,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 			_worker.DoWork -= new System.ComponentModel.DoWorkEventHandler(DoLoadingWork);
 			_worker.RunWorkerCompleted -= new System.ComponentModel.RunWorkerCompletedEventHandler(OnLoadingWorkCompleted);
 
-			State = ServiceState.LOADED;
+			State = ServiceState.Loaded;
 		}
 
 		/// <summary>
@@ -867,7 +867,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 			// A second cancel is a no-op. Also, a cancel with a reason is ignored unless a load or
 			// save is running. Disposal passes null so the cleanup always runs.
 			if (_isCancelFlag || // if already we're in out state
-				((State != ServiceState.LOADING && State != ServiceState.SAVING) && evReason != null))
+				((State != ServiceState.Loading && State != ServiceState.Saving) && evReason != null))
 			{
 				return false;
 			}
@@ -903,8 +903,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 			{
 				if (PrevState == ServiceState.INITED)
 				{
-					State = ServiceState.CLOSED;
-				} else if (State == ServiceState.LOADING)
+					State = ServiceState.Closed;
+				} else if (State == ServiceState.Loading)
 				{
 					State = ServiceState.INIT;
 				} else
@@ -953,7 +953,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 			_worker.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(OnSavingWorkCompletedInternal);
 			_worker.RunWorkerAsync(obj);
 
-			State = ServiceState.SAVING;
+			State = ServiceState.Saving;
 
 			return (SaveFailReason.SAVEFAIL_NONE);
 		}
@@ -1114,13 +1114,13 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				// that DoSavingWork catches its own exceptions, so this case is rare.
 				_data = (T)e.Result;
 				OnResponseAllSaved(sender, e);
-				State = ServiceState.SAVED;
+				State = ServiceState.Saved;
 			} catch (Exception excep) 
 			{
                 Log(excep.ToString());
 				if (e.Cancelled)
 				{
-					State = ServiceState.SAVED;
+					State = ServiceState.Saved;
 				} else if (!_isCancelFlag)//if cancel request was occured, _isCancelFlag must be true.
 				{
 					State = ServiceState.ERROR;
@@ -1234,7 +1234,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 			}
 
 			_eventArgs = closingEventArgs;
-			State = ServiceState.CLOSING;
+			State = ServiceState.Closing;
 
 			// DIRECTKILL skips the user's response, so the connection's SaveAll flags are left
 			// unchanged.
@@ -1265,11 +1265,11 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 {
                     _deviceConnection.SaveAll = false;
                     _deviceConnection.NotSaveAll = true;
-                    State = ServiceState.CLOSED;
+                    State = ServiceState.Closed;
                 }
             }
 
-            else if (closingEventArgs.closingResponse == ClosingResponseType.CANCEL)
+            else if (closingEventArgs.closingResponse == ClosingResponseType.Cancel)
             {
                 CancelClose();
             }
@@ -1283,9 +1283,9 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 			Log("");
 			// Cancelling a close restores the earlier state only if that state was stable.
 			// Otherwise the state stays CLOSING. Listeners are not notified.
-			if (_prevState != ServiceState.SAVING &&
-				_prevState != ServiceState.LOADING &&
-				_prevState != ServiceState.CLOSING)
+			if (_prevState != ServiceState.Saving &&
+				_prevState != ServiceState.Loading &&
+				_prevState != ServiceState.Closing)
 			{
 				_state = _prevState;
 			}
@@ -1372,7 +1372,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 			{
 				// CLOSED is reported only on an explicit Dispose, and before the handler is
 				// removed. During finalization no callbacks reach UI code.
-				State = ServiceState.CLOSED;
+				State = ServiceState.Closed;
 
 				if (OnStateChangedHandler != null)
 				{

@@ -278,7 +278,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             {
                 this.ResultOfSync = resultOfSync;
                 LockResponseInfo ret = CheckPassword(lockCode);
-                if (ret == LockResponseInfo.UNLOCKCODE_SUCCESS)
+                if (ret == LockResponseInfo.Success)
                     this.ResultOfSync(true);
                 else
                     this.ResultOfSync(false);

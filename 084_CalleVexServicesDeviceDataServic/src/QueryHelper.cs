@@ -26,7 +26,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
 			string dcaType = dcaTypeString;
 
-			if(calendarItem.CalendarType == CalendarEnumType.Schedule)
+			if(calendarItem.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
 			{
 				
 				if(dcaType=="Quavilor.DeviceService.DCA.DeviceDataDU")
@@ -105,7 +105,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 		{
 			string strQuery = string.Empty;
 			string dcaType = dcaTypeString;
-			if(calendarItem.CalendarType == CalendarEnumType.Schedule)
+			if(calendarItem.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
 			{
 				
 				strQuery = QueryHelper.CreateUpdateQuery(calendarItem);
@@ -193,7 +193,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             string strInsertColume = "";
 			string strInsertValue = "";
 
-			if(Item.CalendarType == CalendarEnumType.Schedule)
+			if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
 			{
 				//SCH에 대해서는 일단 반복설정/Flag 값이 없는 경우는 넣지 않았을때의 처리는 고려하지 않는다.
 				strInsertColume = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
@@ -340,7 +340,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             string strInsertColume = "";
 			string strInsertValue = "";
 
-			if(Item.CalendarType == CalendarEnumType.Schedule)
+			if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
 			{
 				//SCH에 대해서는 일단 반복설정/Flag 값이 없는 경우는 넣지 않았을때의 처리는 고려하지 않는다.
 				strInsertColume = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
@@ -389,7 +389,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				}
 
 				strInsertColume +=",PRIORITY";
-				strInsertValue +=",'" + QueryHelper.GetPrioritySchedule(PriorityEnumType.Normal) + "'";
+				strInsertValue +=",'" + QueryHelper.GetPrioritySchedule(PriorityEnumType.NORMAL) + "'";
 
 				strInsertColume +=",DONE_STATE";
 				strInsertValue +=",'0'";
@@ -484,7 +484,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 			string strInsertColume = "";
 			string strInsertValue = "";
 
-			if(Item.CalendarType == CalendarEnumType.Schedule)
+			if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
 			{
 				//SCH에 대해서는 일단 반복설정/Flag 값이 없는 경우는 넣지 않았을때의 처리는 고려하지 않는다.
 				strInsertColume = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
@@ -637,7 +637,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 			string strInsertColume = "";
 			string strInsertValue = "";
 
-			if(Item.CalendarType == CalendarEnumType.Schedule)
+			if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
 			{
 				//SCH에 대해서는 일단 반복설정/Flag 값이 없는 경우는 넣지 않았을때의 처리는 고려하지 않는다.
 				strInsertColume = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
@@ -715,7 +715,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 			string strInsertColume = "";
 			string strInsertValue = "";
 
-			if(Item.CalendarType == CalendarEnumType.Schedule)
+			if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
 			{
 				//SCH에 대해서는 일단 반복설정/Flag 값이 없는 경우는 넣지 않았을때의 처리는 고려하지 않는다.
 				strInsertColume = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
@@ -928,7 +928,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 			string strInsertColume = "";
 			string strInsertValue = "";
 
-			if (Item.CalendarType == CalendarEnumType.Schedule)
+			if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
 			{
 				strInsertColume = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
 				strInsertValue = string.Format("VALUES('{0}','{1}','{2}','{3}'", Item.Type, QueryHelper.MakeInsertableString(Item.Subject), Item.StartTime, Item.EndTime);
@@ -1053,7 +1053,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 			string strInsertColume = "";
 			string strInsertValue = "";
 
-			if(Item.CalendarType == CalendarEnumType.Schedule)
+			if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
 			{
 				//SCH에 대해서는 일단 반복설정/Flag 값이 없는 경우는 넣지 않았을때의 처리는 고려하지 않는다.
 				strInsertColume = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
@@ -1169,7 +1169,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 		{
 			string strQuery = "";
 			
-			if( Item.CalendarType == CalendarEnumType.Schedule )
+			if( Item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE )
 			{
 				string calendarType = string.Format("TYPE = '{0}', SUBJECT = '{1}', START_DATE = '{2}', END_DATE = '{3}', ALARM_TYPE='{4}', ALARM_VALUE='{5}'",
 					Item.Type, QueryHelper.MakeInsertableString(Item.Subject), Item.StartTime, Item.EndTime, Item.AlarmType, Item.AlarmMinutes);
@@ -1214,7 +1214,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 		{
 			string strQuery = "";
 
-			if(Item.CalendarType == CalendarEnumType.Schedule)
+			if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
 			{
 				strQuery = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', DETAIL = '{1}', START_DATE='{2}',END_DATE='{3}'", Item.Type, QueryHelper.MakeInsertableString(Item.Detail), Item.StartTime, Item.EndTime);
 
@@ -1316,7 +1316,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 		{
 			string strQuery = "";
 
-			if(Item.CalendarType == CalendarEnumType.Schedule)
+			if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
 			{
 				strQuery = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", Item.Type, QueryHelper.MakeInsertableString(Item.Subject), Item.StartTime, Item.EndTime);
 
@@ -1431,7 +1431,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 		{
 			string strQuery = "";
 
-			if(Item.CalendarType == CalendarEnumType.Schedule)
+			if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
 			{
 				strQuery = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", Item.Type, QueryHelper.MakeInsertableString(Item.Subject), Item.StartTime, Item.EndTime);
 
@@ -1488,7 +1488,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 		{
 			string strQuery = "";
 
-			if(Item.CalendarType == CalendarEnumType.Schedule)
+			if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
 			{
 				strQuery = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", Item.Type, QueryHelper.MakeInsertableString(Item.Subject), Item.StartTime, Item.EndTime);
 
@@ -1643,7 +1643,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 		{
 			string strQuery = "";
 
-			if(Item.CalendarType == CalendarEnumType.Schedule)
+			if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
 			{
 				strQuery = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", Item.Type, QueryHelper.MakeInsertableString(Item.Subject), Item.StartTime, Item.EndTime);
 
@@ -1743,7 +1743,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 		{
 			string strQuery = "";
 
-			if(Item.CalendarType == CalendarEnumType.Schedule)
+			if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
 			{
 				strQuery = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", Item.Type, QueryHelper.MakeInsertableString(Item.Subject), Item.StartTime, Item.EndTime);
 
@@ -1838,7 +1838,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 		{
 			string strQuery = "";
 
-			if(Item.CalendarType == CalendarEnumType.Schedule)
+			if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
 			{
 				strQuery = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", Item.Type, QueryHelper.MakeInsertableString(Item.Subject), Item.StartTime, Item.EndTime);
 				if(Item.DateType!= null && Item.DateType.Length>0)
@@ -1921,11 +1921,11 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 		{
 			string priority = "Normal";//Normal
 
-			if(priotiryType == PriorityEnumType.High)//High
+			if(priotiryType == PriorityEnumType.HIGH)//High
 			{
 				priority = "High";
 			}
-			else if(priotiryType == PriorityEnumType.Low)//Low
+			else if(priotiryType == PriorityEnumType.LOW)//Low
 			{
 				priority = "Low";
 			}
@@ -1957,11 +1957,11 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 		
 			string priority = "1";
 
-			if(priorityType == PriorityEnumType.High)//High
+			if(priorityType == PriorityEnumType.HIGH)//High
 			{
 				priority = "2";
 			}
-			else if(priorityType == PriorityEnumType.Low)//Low
+			else if(priorityType == PriorityEnumType.LOW)//Low
 			{
 				priority = "0";
 			}

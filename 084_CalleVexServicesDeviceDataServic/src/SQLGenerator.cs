@@ -22,7 +22,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             string tableststr = string.Empty;
             string valuestr = string.Empty;
 
-			if (Item.CalendarType == CalendarEnumType.Schedule)
+			if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
 			{
 				tableststr = @"INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
 				valuestr = String.Format(@"VALUES('{0}','{1}','{2}','{3}'", Item.Type, MakeInsertableString(Item.Subject), Item.StartTime, Item.EndTime);
@@ -160,7 +160,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     valuestr = valuestr + ",'" + MakeInsertableString(Item.Attendees) + "'";
                 }
             }
-            else if (Item.CalendarType == CalendarEnumType.ToDo)
+            else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
             {
                 tableststr = @"INSERT INTO TASK(SUBJECT,DETAIL,START_DATE,END_DATE";
                 valuestr = String.Format(@"VALUES('{0}','{1}','{2}','{3}'", MakeInsertableString(Item.Subject), MakeInsertableString(Item.Detail), Item.StartTime, Item.EndTime);
@@ -292,7 +292,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
             string query = string.Empty;
 
-            if (Item.CalendarType == CalendarEnumType.Schedule)
+            if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
             {
                 query = String.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", Item.Type, MakeInsertableString(Item.Subject), Item.StartTime, Item.EndTime);
                 if (Item.Detail != null && Item.Detail.Length > 0)
@@ -385,7 +385,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     query = query + ",ACCOUNT = '" +  MakeInsertableString(Item.SyncAccountName) + "'";
                 }
             }
-            else if (Item.CalendarType == CalendarEnumType.ToDo)
+            else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
             {
                 query = String.Format("Update TASK set SUBJECT = '{0}', DETAIL='{1}',START_DATE='{2}',END_DATE='{3}'", MakeInsertableString(Item.Subject),MakeInsertableString(Item.Detail), Item.StartTime, Item.EndTime);
                 if (TaskDictionary.ContainsKey("ALARM_TYPE") && Item.AlarmType != null && Item.AlarmType.Length > 0)
@@ -503,11 +503,11 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         static private string GetPriority(Common.Data.PriorityEnumType priotiryType)
         {
             string priorityStr = "Normal";
-            if (priotiryType == PriorityEnumType.High)
+            if (priotiryType == PriorityEnumType.HIGH)
             {
                 priorityStr = "High";
             }
-            else if (priotiryType == PriorityEnumType.Low)
+            else if (priotiryType == PriorityEnumType.LOW)
             {
                 priorityStr = "Low";
             }

@@ -206,7 +206,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     {
                         // A service whose initialization ran but left it in NONE would be
                         // initialized a second time here.
-                        if (service.State == ServiceState.NONE)
+                        if (service.State == ServiceState.None)
                             service.Initialize();
                     }
                 }
@@ -251,7 +251,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             #region first close SYNCING services
             foreach (IService service in this.Services)
             {
-                if (service.State != ServiceState.CLOSED && service.State != ServiceState.NONE)
+                if (service.State != ServiceState.Closed && service.State != ServiceState.None)
                 {
                     if (service.State == ServiceState.SYNCING || service.State == ServiceState.BACKGROUND_QUICK)
                     {
@@ -265,7 +265,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             #region close READY and ERROR services
             foreach (IService service in this.Services)
             {
-                if (service.State == ServiceState.READY 
+                if (service.State == ServiceState.Ready 
                     || service.State == ServiceState.ERROR)
                 {
                     // Only the first READY or ERROR service in the list is closed. To close the
@@ -304,7 +304,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 if (connection.ConnectionMode != ConnectionMode.MTP
                     && connection.ConnectionMode != ConnectionMode.MAPI
                     && connection.ConnectionMode != ConnectionMode.DISKEMUL
-                    && connection.ConnectionMode != ConnectionMode.PCSYNC)
+                    && connection.ConnectionMode != ConnectionMode.PCSync)
                 {
                     isAvailable = true;
                     break;
@@ -436,11 +436,11 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     else if ((connection as IDeviceConnection).CurrentTwoPhoneMode == TwoPhoneMode.GSM_2PHONE)
                         service.TwoPhoneMode = TwoPhoneModeType.GSM_2PHONE;
                     else
-                        service.TwoPhoneMode = TwoPhoneModeType.NONE;
+                        service.TwoPhoneMode = TwoPhoneModeType.None;
                 }
                 else
                 {
-                    service.TwoPhoneMode = TwoPhoneModeType.NONE;
+                    service.TwoPhoneMode = TwoPhoneModeType.None;
                 }
             }
             else if (category == PROFILECATEGORY_DEVICE.PROFILECATEGORY_DEVICE_MMS)
@@ -454,11 +454,11 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     else if ((connection as IDeviceConnection).CurrentTwoPhoneMode == TwoPhoneMode.GSM_2PHONE)
                         service.TwoPhoneMode = TwoPhoneModeType.GSM_2PHONE;
                     else
-                        service.TwoPhoneMode = TwoPhoneModeType.NONE;
+                        service.TwoPhoneMode = TwoPhoneModeType.None;
                 }
                 else
                 {
-                    service.TwoPhoneMode = TwoPhoneModeType.NONE;
+                    service.TwoPhoneMode = TwoPhoneModeType.None;
                 }
             }
             else if (category == PROFILECATEGORY_DEVICE.PROFILECATEGORY_DEVICE_MYDIARY)
@@ -487,11 +487,11 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     else if ((connection as IDeviceConnection).CurrentTwoPhoneMode == TwoPhoneMode.GSM_2PHONE)
                         service.TwoPhoneMode = TwoPhoneModeType.GSM_2PHONE;
                     else
-                        service.TwoPhoneMode = TwoPhoneModeType.NONE;
+                        service.TwoPhoneMode = TwoPhoneModeType.None;
                 }
                 else
                 {
-                    service.TwoPhoneMode = TwoPhoneModeType.NONE;
+                    service.TwoPhoneMode = TwoPhoneModeType.None;
                 }
 
                 service.SupportImageIcon = true;
@@ -625,7 +625,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             {
                 if (service.DeviceConnection != null &&
                     service.DeviceConnectionID == connection.DeviceConnectionID &&
-                    service.StorageLocation != StorageLocationType.NONE)
+                    service.StorageLocation != StorageLocationType.None)
                     return service;
             }
             return null;
@@ -900,7 +900,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     {
                         string msg2 = string.Format("Error Code:{0:D}({1:D}) , Message:{2}", args.ErrorCode, args.CoreErrorCode, args.EventStringMessage);
 
-                        ClosingActionType type = ClosingActionType.NONE;
+                        ClosingActionType type = ClosingActionType.None;
 
                         type = ClosingActionType.CLOSED;
 
@@ -954,7 +954,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                                     bool IsSyncing = false;
                                     foreach (IService iter in this.Services)
                                     {
-                                        if (iter.State == ServiceState.READY)
+                                        if (iter.State == ServiceState.Ready)
                                         {
                                             IsSyncing = true;
                                             break;
@@ -994,11 +994,11 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 }
 
                 DeviceConnectionEventArgs args = e as DeviceConnectionEventArgs;
-                ClosingActionType type = ClosingActionType.NONE;
+                ClosingActionType type = ClosingActionType.None;
 
                 Log(args.ErrorCode.ToString());
 
-                if (args.ErrorCode == DeviceConnectionErrorCode.CLOSED)
+                if (args.ErrorCode == DeviceConnectionErrorCode.Closed)
                 {
                     // Unsubscribes before OnClosing, so the closing work cannot get a second
                     // CLOSED event from this connection.
@@ -1124,7 +1124,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         [DebuggerStepThrough]
         public void SetDebugStateDisconnect(IService service, ClosingActionType type)
         {
-            DeviceConnectionEventArgs args = new DeviceConnectionEventArgs(DeviceConnectionErrorCode.CLOSED, "Closed");
+            DeviceConnectionEventArgs args = new DeviceConnectionEventArgs(DeviceConnectionErrorCode.Closed, "Closed");
             service.OnClosing(type, args);
         }
 

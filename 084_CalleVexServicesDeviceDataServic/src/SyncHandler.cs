@@ -281,7 +281,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 			SYNC_RESULT result = new SYNC_RESULT();
 			result.isSending = 0;
 			result.luid = 0;
-			result.cltype = SYNC_CHANGELOG_TYPE.CLTYPE_NONE;
+			result.cltype = SYNC_CHANGELOG_TYPE.SYNC_CHANGELOG_NONE;
 			try
 			{
 				if (_syncEngine == null)
@@ -295,7 +295,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				// as no change.
 				if (result.cltype == SYNC_CHANGELOG_TYPE.CLTYPE_CONFLICTDELETE)
 				{
-					result.cltype = SYNC_CHANGELOG_TYPE.CLTYPE_NONE;
+					result.cltype = SYNC_CHANGELOG_TYPE.SYNC_CHANGELOG_NONE;
 					_syncEngine.resolve(result.luid, SYNC_RESOLVE_TYPE.SYNC_RESOLVE_COLLISION_LATEST);
 				}
 
@@ -313,11 +313,11 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					{
 						switch (result.cltype)
 						{
-							case SYNC_CHANGELOG_TYPE.CLTYPE_NONE:
+							case SYNC_CHANGELOG_TYPE.SYNC_CHANGELOG_NONE:
 							case SYNC_CHANGELOG_TYPE.CLTYPE_CONFLICTDELETE:
 								break;
 
-							case SYNC_CHANGELOG_TYPE.CLTYPE_ADD:
+							case SYNC_CHANGELOG_TYPE.SYNC_CHANGELOG_ADD:
 								{
 									// SYNC_REPORT is copied out, changed and written back, because
 									// the list returns a copy of a value-type element.
@@ -327,7 +327,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 								}
 								break;
 
-							case SYNC_CHANGELOG_TYPE.CLTYPE_DELETE:
+							case SYNC_CHANGELOG_TYPE.SYNC_CHANGELOG_DELETE:
 								{
 									SYNC_REPORT TmpResult = _results[(int)_syncedTargetCount - 1];
 									TmpResult.remove++;
@@ -357,11 +357,11 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					// Received changes are tallied in mySelf, not in any entry of _results.
 					switch (result.cltype)
 					{
-						case SYNC_CHANGELOG_TYPE.CLTYPE_ADD:
+						case SYNC_CHANGELOG_TYPE.SYNC_CHANGELOG_ADD:
 							mySelf.add++;
 							break;
 
-						case SYNC_CHANGELOG_TYPE.CLTYPE_DELETE:
+						case SYNC_CHANGELOG_TYPE.SYNC_CHANGELOG_DELETE:
 							mySelf.remove++;
 							break;
 
@@ -369,7 +369,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 							mySelf.update++;
 							break;
 
-						case SYNC_CHANGELOG_TYPE.CLTYPE_NONE:
+						case SYNC_CHANGELOG_TYPE.SYNC_CHANGELOG_NONE:
 						case SYNC_CHANGELOG_TYPE.CLTYPE_CONFLICTDELETE:
 							break;
 					}
@@ -377,12 +377,12 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
 				if ((result.isBlocked == 0) && (result.leftCount == 0))
 				{
-					SetProgressLeftCount((result.cltype != SYNC_CHANGELOG_TYPE.CLTYPE_NONE), result.leftCount);
+					SetProgressLeftCount((result.cltype != SYNC_CHANGELOG_TYPE.SYNC_CHANGELOG_NONE), result.leftCount);
 					SyncNextTarget((UIntPtr)(uint)_syncDataStoreType, UIntPtr.Zero);
 				}
 				else if ((result.isBlocked == 0))
 				{
-					SetProgressLeftCount(result.cltype != SYNC_CHANGELOG_TYPE.CLTYPE_NONE, result.leftCount);
+					SetProgressLeftCount(result.cltype != SYNC_CHANGELOG_TYPE.SYNC_CHANGELOG_NONE, result.leftCount);
 					if (!SyncNext((UIntPtr)_elapsed, (UIntPtr)result.luid))
 					{
 						return false;
@@ -390,7 +390,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				}
 				else
 				{
-					SetProgressLeftCount(result.cltype != SYNC_CHANGELOG_TYPE.CLTYPE_NONE, result.leftCount);
+					SetProgressLeftCount(result.cltype != SYNC_CHANGELOG_TYPE.SYNC_CHANGELOG_NONE, result.leftCount);
 				}
 				return true;
 			}
@@ -741,7 +741,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 		{
 			try
 			{
-				SYNC_CHANGELOG_TYPE type = SYNC_CHANGELOG_TYPE.CLTYPE_NONE;
+				SYNC_CHANGELOG_TYPE type = SYNC_CHANGELOG_TYPE.SYNC_CHANGELOG_NONE;
 				uint count = _syncManager.GetChangelog(table, luid, out type);
 				cltype = type;
 				return count;

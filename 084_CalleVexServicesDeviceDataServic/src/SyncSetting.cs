@@ -376,7 +376,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
             handler.OpenDB(DBPATH);
             List<IDataItem> items = new List<IDataItem>();
-            if (_datastore == SYNC_DATASTORE.SYNC_DATASTORE_CALENDAR)
+            if (_datastore == SYNC_DATASTORE.SYNC_DS_CALENDAR)
             {
                 handler.readDataFromGuest("Schedule", "CALENDAR_EVENT", ref items);
             }

@@ -129,7 +129,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                                         calendarInfo.Priority = value;
                                         if (calendarInfo.Priority == null)
                                         {
-                                            calendarInfo.PriorityType = PriorityEnumType.Normal;
+                                            calendarInfo.PriorityType = PriorityEnumType.NORMAL;
                                             break;
                                         }
                                         // Matching ignores case: "high", "High" and "HIGH" all map
@@ -138,13 +138,13 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                                         switch (calendarInfo.Priority.ToUpper())
                                         {
                                             case "HIGH":
-                                                calendarInfo.PriorityType = PriorityEnumType.High;
+                                                calendarInfo.PriorityType = PriorityEnumType.HIGH;
                                                 break;
                                             case "LOW":
-                                                calendarInfo.PriorityType = PriorityEnumType.Low;
+                                                calendarInfo.PriorityType = PriorityEnumType.LOW;
                                                 break;
                                             case "NORMAL":
-                                                calendarInfo.PriorityType = PriorityEnumType.Normal;
+                                                calendarInfo.PriorityType = PriorityEnumType.NORMAL;
                                                 break;
                                             default:
                                                 calendarInfo.PriorityType = PriorityEnumType.Unknown;

@@ -367,7 +367,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             }
             catch (Exception ex)
             {
-                OBRARENLogger.Log(ex.Message + ex.StackTrace, LOG_LEVEL.LOG_FATAL);
+                OBRARENLogger.Log(ex.Message + ex.StackTrace, LOG_LEVEL.FATAL);
                 return null;
             }
 

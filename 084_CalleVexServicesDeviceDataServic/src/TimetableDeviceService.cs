@@ -264,7 +264,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             }
             catch (Exception e)
             {
-                OBRARENLogger.Log(string.Format("Error...i={0}", e.StackTrace), LOG_LEVEL.LOG_DEBUG);
+                OBRARENLogger.Log(string.Format("Error...i={0}", e.StackTrace), LOG_LEVEL.DEBUG);
             }           
         }
     }

@@ -76,7 +76,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
       }
 
       FileInfo fi = new FileInfo(_filePath);
-      ServiceState retState = ServiceState.STATE_NONE;
+      ServiceState retState = ServiceState.None;
 
       try
       {
@@ -103,7 +103,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         PimsEnvironment.Save(new PimsEnvironment { _recentFilePath = _filePath });
 
         // 동작 후 상태를 바꾼다.
-        if (retState != ServiceState.STATE_NONE)
+        if (retState != ServiceState.None)
         {
           State = retState;
         }

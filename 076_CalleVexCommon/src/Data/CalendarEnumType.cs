@@ -13,6 +13,15 @@ namespace CalleVex.Common.Data
         CALENDARTYPE_SCHEDULE = 0,
         CALENDARTYPE_DDAY = 1,
         CALENDARTYPE_TODO = 2,
-        CALENDARTYPE_ANNIVERSARY = 3
+        CALENDARTYPE_ANNIVERSARY = 3,
+        // Names that the device data service uses.
+        Appointment = 4,
+        Calendar = 5,
+        Normal = 6,
+        SMART_Phone = 7,
+        SmartDay = 8,
+        Task = 9,
+        Today = 10,
+        eTask = 11
     }
 }

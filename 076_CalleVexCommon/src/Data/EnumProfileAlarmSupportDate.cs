@@ -12,5 +12,14 @@ namespace CalleVex.Common.Data
         TimeOnly,
         DateOnly,
         DateTime,
+        // Names that the device data service uses.
+        ALARM_DATE,
+        ALARM_DATE_BOTH,
+        ALARM_NONE_DATE,
+        ALARM_RESET_DATE,
+        BothAll,
+        Date,
+        Time,
+        Undefined
     }
 }

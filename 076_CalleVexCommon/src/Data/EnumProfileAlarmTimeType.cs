@@ -21,5 +21,19 @@ namespace CalleVex.Common.Data
         ALARM_TIME_TYPE_COMPOSIT,
 
         ALARM_TIME,
+        // Names that the device data service uses.
+        After,
+        AfterOnTime,
+        BOOLEAN_TYPE,
+        BeforeOnTime,
+        DATE,
+        DATE_BEFORE,
+        Integrated,
+        Minute,
+        OnBefore,
+        OnTime,
+        OnlyCustom,
+        TIME_BEFORE,
+        TIME_RECUR
     }
 }

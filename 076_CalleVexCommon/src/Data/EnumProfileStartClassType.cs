@@ -13,5 +13,7 @@ namespace CalleVex.Common.Data
         STARTCLASS_TYPE_B,
 
         STARTCLASS_TYPE_C,
+        // Names that the device data service uses.
+        DRIVING
     }
 }

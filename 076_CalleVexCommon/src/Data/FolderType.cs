@@ -9,6 +9,9 @@ namespace CalleVex.Common.Data
         SENT,
         DRAFT,
         OUTBOX,
-        RESERVED
+        RESERVED,
+        // Names that the device data service uses.
+        DraftFolder,
+        InboxFolder
     }
 }

@@ -34,6 +34,8 @@ namespace CalleVex.Common.Data
         Address,
 
         // EtcIcon
-        EtcIcon
+        EtcIcon,
+        // Names that the device data service uses.
+        Iconetc
     }
 }

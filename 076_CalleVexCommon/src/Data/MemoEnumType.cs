@@ -17,6 +17,24 @@ namespace CalleVex.Common.Data
         MEMOTYPE_TEXT,              /* 텍스트 메모 */
         MEMOTYPE_VOICE,             /* 보이스 메모 */
         MEMOTYPE_CALLING,            /* 메모를 남길 전화번호 */
-        H_MODE_TEXT_MEMO
+        H_MODE_TEXT_MEMO,
+        // Names that the device data service uses.
+        Greeting,
+        MRA,
+        Memo,
+        MemoItem,
+        PrivacyMRA,
+        PrivacyMemo,
+        PrivacyVoiceMemo,
+        TextMemo_Old,
+        VoiceMemo,
+        VoiceMemo_2nd,
+        VoiceMemo_Old,
+        type_CDMA_Lock_memo,
+        type_CDMA_Memo,
+        type_Generic_Memo,
+        type_Memo,
+        type_iDEN_Lock_Memo,
+        type_iDEN_Memo
     }
 }

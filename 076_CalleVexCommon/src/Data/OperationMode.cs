@@ -8,6 +8,8 @@ namespace CalleVex.Common.Data
         None,   // 하나도 실행되지 않았을 때
         Insert,
         Delete,
-        Update
+        Update,
+        // Names that the device data service uses.
+        Preserve
     }
 }

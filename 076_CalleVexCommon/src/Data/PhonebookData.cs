@@ -31,7 +31,14 @@ namespace CalleVex.Common.Data
         {
             None = 0, Mobile, MobilePrivate, MobileBusiness, Landline, Landline2, LandlinePrivate, LandlinePrivate2, LandlineBusiness, LandlineBusiness2, Fax, FaxPrivate, FaxBusiness, Etc, Video, VideoPrivate, VideoBusiness,
             Pager, PushToTalk, DTMF, BBS, Modem, CarPhone, ISDN, PCS, VoiceMessage, VSecretary, Callback, TTYTDD, Telex, RadioTel, InternetPhone, InternetPhonePrivate, InternetPhoneBusiness, VOIP,
-            VOIPPrivate, VOIPBusiness, Company, Assistant, CompanyMain, Main, PagerBusiness, MMS, Custom
+            VOIPPrivate, VOIPBusiness, Company, Assistant, CompanyMain, Main, PagerBusiness, MMS, Custom,
+            // Names that the device data service uses.
+            HomeFax = 44,
+            OfficePager = 45,
+            PersonalEtc = 46,
+            TEL_OTHER = 47,
+            TYPEOTHER = 48,
+            Work = 49
         };
 
         /// <summary>

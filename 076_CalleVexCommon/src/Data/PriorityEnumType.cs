@@ -9,5 +9,10 @@ namespace CalleVex.Common.Data
         HIGH = 0,   /* 높은 우선순위 */
         NORMAL = 1, /* 보통 우선순위 */
         LOW = 2,    /* 낮은 우선순위 */
+        // Names that the device data service uses.
+        MID = 3,
+        NoState = 4,
+        PRIORITY_IMPORT = 5,
+        Unknown = 6
     }
 }

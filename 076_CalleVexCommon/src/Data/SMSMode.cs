@@ -6,6 +6,10 @@ namespace CalleVex.Common.Data
     public enum SMSMode
     {
         Home,
-        Business
+        Business,
+        // Names that the device data service uses.
+        BusinessMode,
+        HomeMode,
+        Office
     }
 }

@@ -13,5 +13,9 @@ namespace CalleVex.Common.Data
         Schedule = 2,   /* 일정으로 설정 */
         Anniversary = 3, /* 기념일로 설정 */
         All = 4,
+        // Names that the device data service uses.
+        Calendar = 5,
+        EVENT = 6,
+        Task = 7
     }
 }

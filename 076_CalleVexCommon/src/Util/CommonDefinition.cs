@@ -330,7 +330,10 @@ namespace CalleVex.Common.Util
         PhonebookGroupNameLength = 0x50055,
         GroupPhoto = 0x50056,
         GroupIcon = 0x50057,
-        MultiGroupMaxCount = 0x50058
+        MultiGroupMaxCount = 0x50058,
+        // Names that the device data service uses.
+        ANDROID_ACCOUNT = 327769,
+        WM_TELCATEGORY = 327770
     };
 
     public enum PROFILECATEGORY_SIMPhonebook
@@ -559,7 +562,19 @@ namespace CalleVex.Common.Util
         ModelImage,
         SupportPatternLock,
         InternetConnector,
-        SupportBackupRestore
+        SupportBackupRestore,
+        // Names that the device data service uses.
+        DEVICE,
+        PROFILECATEGORY_DEVICE_CALENDAR,
+        PROFILECATEGORY_DEVICE_MEMO,
+        PROFILECATEGORY_DEVICE_MMS,
+        PROFILECATEGORY_DEVICE_MYDIARY,
+        PROFILECATEGORY_DEVICE_PHONEBOOK,
+        PROFILECATEGORY_DEVICE_TIMETABLE,
+        UNICA_PROFILECATEGORY_CALENDAR,
+        UNICA_PROFILECATEGORY_FILE,
+        UNICA_PROFILECATEGORY_MESSAGE,
+        UNICA_PROFILECATEGORY_PHONEBOOK
     };
 
     public enum ViewerType

@@ -6,11 +6,18 @@ namespace CalleVex.Common.Util
         /// Only PIMS_MEMO is numbered. Inserting a member shifts the value of every member after
         /// it.
         /// </summary>
-        PIMS_MEMO=0,PIMS_SCHEDULER, PIMS_TODO, PIMS_DDAY, PIMS_TIMETABLE,PIMS_TIMETABLE_INFO,PIMS_MEMORIAL
+        PIMS_MEMO=0,PIMS_SCHEDULER, PIMS_TODO, PIMS_DDAY, PIMS_TIMETABLE,PIMS_TIMETABLE_INFO,PIMS_MEMORIAL,
+        // Names that the device data service uses.
+        Event = 7,
+        ITEM_SCHEDULE = 8,
+        ITEM_SCHEDULE_TIME = 9,
+        Task = 10
     }
 
     public enum ZipType
     {
-        non = 0, GZip = 1
+        non = 0, GZip = 1,
+        // Names that the device data service uses.
+        ZIP_NONE = 2
     }
 }

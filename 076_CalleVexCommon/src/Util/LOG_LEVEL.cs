@@ -11,6 +11,10 @@ namespace CalleVex.Common.Util
         /// MAX is 5, the count of the levels above it. It serves as a bound, not as a level to log
         /// at.
         /// </summary>
-        MAX
+        MAX,
+        // Names that the device data service uses.
+        APP,
+        ERR,
+        SDK
     } ;
 }

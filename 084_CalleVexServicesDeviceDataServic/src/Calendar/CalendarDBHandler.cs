@@ -43,7 +43,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Calendar
                 {
                     DataItem item = new DataItem();
                     CalendarItem scheduleItem = new CalendarItem();
-                    scheduleItem.CalendarType = CalendarEnumType.eSchedule;
+                    scheduleItem.CalendarType = CalendarEnumType.CALENDARTYPE_SCHEDULE;
                     foreach (string column in schema)
                     {
                         // A null entry ends the column list. Any names after it are ignored for
@@ -144,15 +144,15 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Calendar
                                 // maps to none, so schedules never get eLow here.
                                 if (itemString == "1")
                                 {
-                                    scheduleItem.PriorityType = PriorityEnumType.eNormal;
+                                    scheduleItem.PriorityType = PriorityEnumType.NORMAL;
                                 }
                                 else if (itemString == "2")
                                 {
-                                    scheduleItem.PriorityType = PriorityEnumType.eHigh;
+                                    scheduleItem.PriorityType = PriorityEnumType.HIGH;
                                 }
                                 else
                                 {
-                                    scheduleItem.PriorityType = PriorityEnumType.eNone;
+                                    scheduleItem.PriorityType = PriorityEnumType.NONE;
                                 }
                                 break;
                             case "DONE_STATE":
@@ -212,7 +212,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Calendar
                     scheduleItem.IsSaved = true;
                     // This sets the type again after the column loop, so the item always leaves
                     // with the schedule type.
-                    scheduleItem.CalendarType = CalendarEnumType.eSchedule;
+                    scheduleItem.CalendarType = CalendarEnumType.CALENDARTYPE_SCHEDULE;
                     list.AddItem(scheduleItem);
                 }
              
@@ -302,22 +302,22 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Calendar
                                 scheduleItem.Priority = itemString; //high, normal, low
                                 if (scheduleItem.Priority == null)
                                 {
-                                    scheduleItem.PriorityType = PriorityEnumType.eNormal;
+                                    scheduleItem.PriorityType = PriorityEnumType.NORMAL;
                                     break;
                                 }
                                 switch (scheduleItem.Priority.ToUpper())
                                 {
                                     case "HIGH":
-                                        scheduleItem.PriorityType = PriorityEnumType.eHigh;
+                                        scheduleItem.PriorityType = PriorityEnumType.HIGH;
                                         break;
                                     case "LOW":
-                                        scheduleItem.PriorityType = PriorityEnumType.eLow;
+                                        scheduleItem.PriorityType = PriorityEnumType.LOW;
                                         break;
                                     case "NORMAL":
-                                        scheduleItem.PriorityType = PriorityEnumType.eNormal;
+                                        scheduleItem.PriorityType = PriorityEnumType.NORMAL;
                                         break;
                                     default:
-                                        scheduleItem.PriorityType = PriorityEnumType.eNone;
+                                        scheduleItem.PriorityType = PriorityEnumType.NONE;
                                         break;
                                 }
                                 break;
@@ -399,7 +399,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Calendar
                 {
                     DataItem item = new DataItem();
                     CalendarItem scheduleItem = new CalendarItem();
-                    scheduleItem.CalendarType = CalendarEnumType.eDDay;
+                    scheduleItem.CalendarType = CalendarEnumType.CALENDARTYPE_DDAY;
                     foreach (string column in schema)
                     {
                         if (column == null) break;
@@ -483,8 +483,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Calendar
                     }
                     // IsSaved marks items loaded from the device table, which the edit path reads.
                     scheduleItem.IsSaved = true;
-                    scheduleItem.CalendarType = CalendarEnumType.eDDay;
-                    scheduleItem.PriorityType = PriorityEnumType.eNone;
+                    scheduleItem.CalendarType = CalendarEnumType.CALENDARTYPE_DDAY;
+                    scheduleItem.PriorityType = PriorityEnumType.NONE;
                     list.AddItem(scheduleItem);
                 }
                 rreader.Close();

@@ -289,7 +289,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Calendar
                     sQuery_VALUES +=  ",'" + MakeInsertableString(Item.CategoryNames) + "'";
                 }
             }
-            else if (Item.CalendarType == CalendarEnumType.Dday)
+            else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
             {
                 sQuery_INTO = "INSERT INTO DDAY(CONTENT";
                 sQuery_VALUES = string.Format("VALUES('{0}'", MakeInsertableString(Item.Detail));
@@ -560,7 +560,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Calendar
                     query += ",CATEGORIES = '" + MakeInsertableString(Item.CategoryNames) + "'";
                 }
             }
-            else if (Item.CalendarType == CalendarEnumType.Dday)
+            else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
             {
                 query = String.Format("Update DDAY set CONTENT ='{0}'", MakeInsertableString(Item.Detail));
 
@@ -628,11 +628,11 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Calendar
         private static string GetPriority(PriorityEnumType priotiryType)
         {
             string strPriority = "Normal";
-            if (priotiryType == PriorityEnumType.High)
+            if (priotiryType == PriorityEnumType.HIGH)
             {
                 strPriority = "High";
             }
-            else if (priotiryType == PriorityEnumType.Low)
+            else if (priotiryType == PriorityEnumType.LOW)
             {
                 strPriority = "Low";
             }
@@ -645,11 +645,11 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Calendar
         public static string GetPrioritySchedule(PriorityEnumType priorityType)
         {
             string strPriority = "1";
-            if (priorityType == PriorityEnumType.High)
+            if (priorityType == PriorityEnumType.HIGH)
             {
                 strPriority = "2";
             }
-            else if (priorityType == PriorityEnumType.Low)
+            else if (priorityType == PriorityEnumType.LOW)
             {
                 strPriority = "0";
             }

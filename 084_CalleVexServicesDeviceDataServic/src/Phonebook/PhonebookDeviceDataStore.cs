@@ -541,9 +541,9 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             // In two-phone mode, only old items of the current mode take part in the diff, and
             // every new item is stamped with that mode. SIM storage skips this.
-            if (this._twoPhoneMode != TwoPhoneModeType.NONE && this._storageLocation != StorageLocationType.SimCard)
+            if (this._twoPhoneMode != TwoPhoneModeType.None && this._storageLocation != StorageLocationType.SimCard)
             {
-                if (this._twoPhoneMode == TwoPhoneModeType.HOME)
+                if (this._twoPhoneMode == TwoPhoneModeType.Home)
                 {
                     //oldData에 대하여 BUSINESS 를 지운다.
                     oldData = this.FilterTwoPhoneData(oldData, PhonebookItem.TwoPhoneMode_Home);

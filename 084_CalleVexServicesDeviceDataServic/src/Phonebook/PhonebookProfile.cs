@@ -864,7 +864,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
             {
                 _infoProps[propName] = _deviceMetadataParser.GetProperty("SIM_PHONEBOOK", propName);
             }
-            else if (_profileSIMType == SIMType.SIM_2)
+            else if (_profileSIMType == SIMType.SIM2)
             {
                 _infoProps[propName] = _deviceMetadataParser.GetProperty("SIM_PHONEBOOK2", propName);
             }
@@ -1486,7 +1486,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
                                 break;
                             }
 
-                            if (im.Type == NormalData.TYPE.OTHER)
+                            if (im.Type == NormalData.TYPE.Other)
                             {
                                 // A messenger type of OTHER becomes the first type the phone lists
                                 // in its messenger combo.
@@ -1556,7 +1556,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
             keyValuePair = GetValidSimilarTelTypeKeyValuePair(validTypeList, usedTypeList, telItem, template); 
 
             if (keyValuePair.Value == null)
-                return TelNumbers.TEL_TYPE.TEL_NONE;
+                return TelNumbers.TEL_TYPE.None;
             string validTypeString;
             TelNumbers.TEL_TYPE validTelType;
             validTypeString = keyValuePair.Key;
@@ -1618,11 +1618,11 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
                 }
             }
 
-            TelNumbers.TEL_TYPE validTelType = TelNumbers.TEL_TYPE.TEL_NONE;
+            TelNumbers.TEL_TYPE validTelType = TelNumbers.TEL_TYPE.None;
             if (template == "WM")
             {
                 validTelType = GetEmptyTelTypeSlotForWindowMobile(validTypeList, usedTypeList);
-                if (validTelType == TelNumbers.TEL_TYPE.TEL_NONE)
+                if (validTelType == TelNumbers.TEL_TYPE.None)
                 {
                     return new KeyValuePair<string, pbComboItem>("", null);
                 }
@@ -1660,7 +1660,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
                     return TelNumbers.GetTelType(validTypeList[i]);
                 }
             }
-            return TelNumbers.TEL_TYPE.TEL_NONE;
+            return TelNumbers.TEL_TYPE.None;
         }
         /// <summary>
         /// This also replaces the static _validTelTypes with the list from GetRepeatEnumInfo,

@@ -91,7 +91,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.TimeTable
                         }
                         catch (Exception e)
                         {
-                            OBRARENLogger.Log(e.Message + e.StackTrace, LOG_LEVEL.Error);
+                            OBRARENLogger.Log(e.Message + e.StackTrace, LOG_LEVEL.ERROR);
                             continue;
                         }
 
@@ -146,7 +146,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.TimeTable
             }
             catch (Exception e)
             {
-                OBRARENLogger.Log(e.Message + e.StackTrace, LOG_LEVEL.Fatal);
+                OBRARENLogger.Log(e.Message + e.StackTrace, LOG_LEVEL.FATAL);
             }
             return resultItems;
         }
@@ -178,7 +178,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.TimeTable
                         }
                         catch (Exception e)
                         {
-                            OBRARENLogger.Log(e.Message + e.StackTrace, LOG_LEVEL.Error);
+                            OBRARENLogger.Log(e.Message + e.StackTrace, LOG_LEVEL.ERROR);
                             continue;
                         }
 
@@ -241,7 +241,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.TimeTable
             }
             catch (Exception e)
             {
-                OBRARENLogger.Log(e.Message + e.StackTrace, LOG_LEVEL.Fatal);
+                OBRARENLogger.Log(e.Message + e.StackTrace, LOG_LEVEL.FATAL);
             }
             return resultItem;
         }

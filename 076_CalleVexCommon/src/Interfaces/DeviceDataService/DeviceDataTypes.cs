@@ -12,7 +12,12 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         None,
         Local,
         Phone,
-        SIM = 3
+        SIM = 3,
+        // Names that the device data service uses.
+        Both = 4,
+        Device = 5,
+        SimCard = 6,
+        TERMINAL = 7
     }
 
     public enum SIMType
@@ -20,7 +25,15 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         None,
         SIM,
         SIM2,
-        USIM
+        USIM,
+        // Names that the device data service uses.
+        One,
+        SIM1,
+        SIMTYPE_GSM_SIM,
+        SIM_1,
+        SIM_NONE,
+        Two,
+        UNKNOWN
     }
 
     public enum TargetVolume
@@ -28,7 +41,12 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         System,
         Internal,
         External,
-        Osp
+        Osp,
+        // Names that the device data service uses.
+        KID_MEMORY,
+        MASS_MEMORY_STORAGE,
+        PHONE_STORAGE,
+        SECOND_MASS_MEMORY_STORAGE
     }
 
     public enum ServiceResponseType
@@ -36,7 +54,13 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         None,
         Save,
         DontSave,
-        Cancel
+        Cancel,
+        // Names that the device data service uses.
+        CANCELED,
+        FAIL,
+        OK,
+        SUCCESS,
+        USERCANCEL
     }
 
     public enum ServiceState
@@ -51,7 +75,62 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         Closing,
         Closed,
         Failed,
-        NotSupport
+        NotSupport,
+        // Names that the device data service uses.
+        ACTIVE,
+        BACKGROUND_QUICK,
+        BadInitialized,
+        CHANGES_SAVED,
+        COMPLETE,
+        COMPLETED,
+        CREATED,
+        DIRTY,
+        DONE,
+        ERROR,
+        Error,
+        FAIL,
+        IDLE,
+        INIT,
+        INITED,
+        INVALID,
+        Initialized,
+        IntervalRequirePassword,
+        LoadError,
+        MODEL_NOT_SUPPORTED,
+        NotSaved,
+        Opening,
+        PASSWD_WRONG,
+        PRIVACYLOCK,
+        PRIVACY_LOCKED,
+        PRIVATE_MODE,
+        RequestPassword,
+        RequirePassword,
+        SS_FAIL,
+        SS_LOADDATA,
+        SS_PASSWORD_FAIL,
+        SS_SAVEDATA,
+        SS_SUCCESS,
+        SS_WRITE_SUCCESS,
+        STATE_COMPLETED,
+        STATE_EMPTY,
+        STATE_INPUT_PASSWORD,
+        STATE_LOAD,
+        STATE_LOAD_FAILED,
+        STATE_LOAD_SUCCEEDED,
+        STATE_SAVE,
+        STATE_SAVE_SUCCEEDED,
+        SYNCING,
+        ServiceStateReady,
+        ServiceStateSavedAll,
+        StopOpen,
+        ToBeReset,
+        ToSave,
+        UPDATED,
+        Uninitialized,
+        Unknown,
+        WAITING,
+        WaitingUserResponse,
+        WillBeDisposed
     }
 
     /// <summary>
@@ -73,7 +152,31 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         Disconnected,
         Timeout,
         Device,
-        Unknown
+        Unknown,
+        // Names that the device data service uses.
+        ALREADY_EXIST,
+        CAN_NOT_WRITE_DATA,
+        COM_EXCEPTION,
+        Calendar,
+        Connected,
+        DEVICE_FULL,
+        DEVICE_NOT_READY,
+        ERROR_CANCELED,
+        Exception,
+        Exception_Timeout,
+        FAILED,
+        FILE_NOTFOUND,
+        FILE_NOT_FOUND,
+        NORMAL,
+        NOT_ENOUGH_MEMORY,
+        NO_ERROR,
+        PERMISSION_DENIED,
+        ProfileSelected,
+        ReadError,
+        TransferCancel,
+        UnknownError,
+        UserCallbackErrorReason,
+        UserCanceled
     }
 
     public enum WidgetListViewStyle
@@ -81,7 +184,10 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         None,
         NormalView,
         GroupView,
-        CardView
+        CardView,
+        // Names that the device data service uses.
+        DataGrid,
+        List
     }
 
     public enum SaveFailReason
@@ -90,7 +196,27 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         Success,        // 성공
         NoPermissionFile,  // 파일 권한 없음
         NoPermissionFolder,    // 폴더 권한 없음
-        Impossible
+        Impossible,
+        // Names that the device data service uses.
+        AuthorityProtect,
+        CANT_SAVE_READONLY,
+        CAN_NOT_CREATE,
+        DirectoryAccessDenied,
+        EXCEPTION_HANDLE,
+        FailToAccessDevice,
+        FileReadonlyDenied,
+        NoInitialData,
+        NoReason,
+        OK,
+        READ_ONLY_FILE_PATH,
+        ReadOnlyProtect,
+        ReadonlyCommitFail,
+        SAVEFAIL_NONE,
+        SUCCEESD,
+        SeucrityCommitFail,
+        UNKNOWN,
+        Unknown,
+        WINDOWS_PROTECTED
     }
 
     public enum SYNC_RESOLVE_TYPE
@@ -102,7 +228,9 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         SYNC_RESOLVE_PROMPT = 0x00,
         SYNC_RESOLVE_CONFLICT = 0x01,
         SYNC_RESOLVE_REPLACE = 0x02,
-        SYNC_RESOLVE_MAINTAIN = 0x03, 
+        SYNC_RESOLVE_MAINTAIN = 0x03,
+        // Names that the device data service uses.
+        SYNC_RESOLVE_COLLISION_LATEST = 4
     }
 
     public enum SYNC_STATE
@@ -189,7 +317,8 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         SYNC_DS_MAX,
         SYNC_DS_MYDIARY_ANYLOG,
         SUNC_DS_MYDIARY_DIARY,
-
+        // Names that the device data service uses.
+        SYNC_DATASTORE_CONTACT
     };
 
     public enum SYNC_CHANGELOG_TYPE
@@ -201,20 +330,28 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         SYNC_CHANGELOG_REPLACE,
         SYNC_CHANGELOG_MOVE,
         SYNC_CHANGELOG_MERGE,
-        SYNC_CHANGELOG_ESTIMATION
+        SYNC_CHANGELOG_ESTIMATION,
+        // Names that the device data service uses.
+        CLTYPE_CONFLICTDELETE,
+        CLTYPE_UPDATE
     };
 
     public enum SYNC_SETTING {
         SYNC_SETTING_NOSYNC,
         SYNC_SETTING_TWOWAY,
         SYNC_SETTING_ONEWAY_TO,
-        SYNC_SETTING_ONEWAY_FROM
+        SYNC_SETTING_ONEWAY_FROM,
+        // Names that the device data service uses.
+        SYNC_SETTING_NO,
+        SYNC_SETTING_YES
     };
 
     public enum SYNC_TARGET_TYPE
     {
         SYNC_TARGET_PHONE,
-        SYNC_TARGET_OUTLOOK
+        SYNC_TARGET_OUTLOOK,
+        // Names that the device data service uses.
+        SYNC_TARGET_PC
     }
 
     // 폰과 PC Sync 시 진행 상태 정보 확인용, 기존 SyncState와는 차이가 있음 
@@ -228,7 +365,14 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         PROGRESS_STATE_CLOSING,
         PROGRESS_STATE_END,
         PROGRESS_STATE_CANCEL,
-        PROGRESS_STAE_MAX
+        PROGRESS_STAE_MAX,
+        // Names that the device data service uses.
+        SYNC_PROGRESS_ENDED,
+        SYNC_PROGRESS_READY,
+        SYNC_PROGRESS_RECEIVING_DATA,
+        SYNC_PROGRESS_RUNNING,
+        SYNC_PROGRESS_SENDING_DATA,
+        SYNC_PROGRESS_START
     };
 
     public delegate void SyncProgressHandler(List<SYNC_REPORT> syncReport);
@@ -237,7 +381,21 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
     {
         None,
         Home,
-        Business
+        Business,
+        // Names that the device data service uses.
+        Both,
+        CDMA,
+        CDMA_2PHONE,
+        DataMode,
+        GSM,
+        GSM_2PHONE,
+        HomeMode,
+        Normal,
+        OfficeMode,
+        Primary,
+        Secondary,
+        TWO_PHONE_MODE_STD,
+        VoiceMode
     }
 
     public delegate void UnInstallCompleted(IAStoreEx astore, bool result);

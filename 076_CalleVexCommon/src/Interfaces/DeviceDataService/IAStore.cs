@@ -114,6 +114,9 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
     {
         MediaPartition = 0,
         AppInstallPartition = 1,
+        // Names that the device data service uses.
+        ExternalInternal_Memory = 2,
+        LastZero_Storage = 3
     }
 
     public enum FileType

@@ -100,7 +100,12 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         /// <summary>
         /// 증분백업 요청을 받았을 때 변경여부 반환 시 사용
         /// </summary>
-        CATEGORY_UNKNOWN = 0xFFFF
+        CATEGORY_UNKNOWN = 0xFFFF,
+        // Names that the device data service uses.
+        Contact = 65536,
+        Message = 65537,
+        Picture = 65538,
+        Schedule = 65539
     }
 
     /// <summary>
@@ -122,6 +127,13 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         ByUser_AskConfirm,
 
         ByUser_AskConfirmToCancelTransaction,
+        // Names that the device data service uses.
+        CLOSED,
+        CLOSED_BY_USER,
+        DIRECTKILL,
+        FORCE,
+        SYNCING_FROM_CRUSH,
+        USERCLOSING
     }
 
     public enum ClosingResponseType
@@ -133,6 +145,13 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         DontSave,
 
         Cancel,
+        // Names that the device data service uses.
+        APPEND,
+        CancelCloseAndCloseDevice,
+        NOTSAVEALL,
+        OK,
+        SAVEALL,
+        UPDATE
     }
 
     public enum BackupRestoreMode
@@ -141,6 +160,11 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         ModeRestoreReady,
         ModeRestoreStart,
         ModeRestoreCancel,
+        // Names that the device data service uses.
+        ConnectPhone,
+        ExecuteAll,
+        Overwrite,
+        Restore
     }
 
     /// <summary>
@@ -169,6 +193,14 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
 
         //복원시 단말 재부팅 요청
         Reboot = 202,
+        // Names that the device data service uses.
+        Done = 203,
+        Error = 204,
+        Fail = 205,
+        Finish = 206,
+        None = 207,
+        ProgressState = 208,
+        TransferState = 209
     }
 
     /// <summary>

@@ -63,7 +63,23 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         MMS,
         SIM2,
         MyDiary,
-        FILE = FILE_OPEN
+        FILE = FILE_OPEN,
+        // Names that the device data service uses.
+        APPS_DATA,
+        APPS_INSTALL,
+        APPS_SYNC,
+        InternetCalendar,
+        MUSIC,
+        MUSIC_ALL,
+        MY_SPACE_WIDGET,
+        PHOTO,
+        PRIVACY_PHONEBOOK,
+        PRIVATE_ODCPHONEBOOK,
+        PRIVATE_PHONEBOOK,
+        PRIVATE_SMS,
+        PrivacyMemo,
+        SCHEDULE,
+        VIDEO
     }
 
 }

@@ -16,7 +16,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         MODEM,
         MP_SYNC,
         UMS,
-        UNCLASSIFIED
+        UNCLASSIFIED,
+        // Names that the device data service uses.
+        SYNC
     }
 
     public enum ConnectionMode
@@ -42,7 +44,16 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Saec,
         Storage,
         UMS,
-        WIFI
+        WIFI,
+        // Names that the device data service uses.
+        ConnectionMode_Default,
+        ConnectionMode_NetCastPartner,
+        DEVICE_MODE_SERVICEATS,
+        DISKEMUL,
+        MAPI,
+        MassStorage,
+        Plug,
+        Quavilor
     }
 
     public enum OpenState
@@ -62,7 +73,15 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         UMS
     }
 
-    public enum TwoPhoneMode { None, Home, Business };
+    public enum TwoPhoneMode { None, Home, Business,
+        // Names that the device data service uses.
+        Both,
+        CDMA,
+        CDMA_2PHONE,
+        GSM_2PHONE,
+        Secondary,
+        iDEN
+    };
 
     /// <summary>
     /// None is the last member rather than the zero value, so a CompositeInfo left at its default
@@ -104,7 +123,12 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         External,
         System,
         WM_Drive,
-        OSP
+        OSP,
+        // Names that the device data service uses.
+        EtcVolume,
+        ExternalMemoryVolume,
+        None,
+        SystemVolume
     }
 
     // 현재 기기로 불가능한 Error Code는 이곳에 기입한다.
@@ -152,7 +176,29 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         DeviceManageMent_Instance_Unlocked,
         DisconnectedLogically,
         E_6000,
-        NotExistTunerPlugin
+        NotExistTunerPlugin,
+        // Names that the device data service uses.
+        BIOS_MODE_CONNECTED = 7007,
+        BIOS_MODE_DISCONNECTED = 7008,
+        DEVICE_ADDED = 7009,
+        DEVICE_REMOVED = 7010,
+        INITIALIZE = 7011,
+        MAC_WINDOWS_CONNECTED = 7012,
+        MAC_WINDOWS_DISCONNECTED = 7013,
+        MAC_WINDOWS_FAILURE = 7014,
+        MAC_WINDOWS_OS_UPGRADE_REQUEST_RECEIVED = 7015,
+        MAC_WINDOWS_UNSUPPORTED_SERVICE_MODE = 7016,
+        MAC_WINDOWS_USER_REQUEST_CANCELLED = 7017,
+        MAC_WINDOWS_USER_REQUEST_FAILED = 7018,
+        MAC_WINDOWS_USER_REQUEST_SUCCESS = 7019,
+        NONE = 7020,
+        SYSTEM_RESOURCE_FAILURE = 7021,
+        SYSTEM_RESOURCE_READY = 7022,
+        SYSTEM_RESOURCE_REMOVED = 7023,
+        TYPE_DEVICE_REMOVED = 7024,
+        WINMO_CONNECTED = 7025,
+        WINMO_DISCONNECTED = 7026,
+        WINMO_PB_COMPLETED = 7027
     }
 
     public enum SDPSTATE
@@ -186,7 +232,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         UNLOCK_CHECK_FUNCTION,
         Unlocked,
         UnlockedByKies,
-        UnlockedByWidget
+        UnlockedByWidget,
+        // Names that the device data service uses.
+        LockLocked
     }
 
     public enum LockResponseInfo
@@ -195,7 +243,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Failed,
         Expired,
         // Used by the device management service.
-        PASSWORD_WRONG
+        PASSWORD_WRONG,
+        // Names that the device data service uses.
+        UNLOCKCODE_NONE
     }
 
     public enum SortOfDevice
@@ -215,6 +265,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
     public enum DeviceConnectionOperation
     {
         Synchronizing, Transferring, Editing, Playing, Burning, Ripping, Activity, FirmwareUpdate,
+        // Names that the device data service uses.
+        PIM,
+        Read
     }    
 
     public enum DisconnectionOrigin
@@ -225,7 +278,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         , ViaIncommingCall
         , ViaInternetConnector,
         // Used by the device management service.
-        NoPhysicalLinked
+        NoPhysicalLinked,
+        // Names that the device data service uses.
+        BY_USER
     }
 
     public enum DeviceConnectionErrorCode
@@ -238,7 +293,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         // Used by the device management service.
         ClosedNormal,
         InConfirmClosingStep,
-        Success
+        Success,
+        // Names that the device data service uses.
+        CRASH = 304
     }
 
     public enum ModechangeMode

@@ -28,7 +28,9 @@ namespace CalleVex.Common.Util.CSVUtil
         /// Comma is 0, so an uninitialized DelimiterType means Comma.
         /// </summary>
         Comma = 0,
-        Tab = 1
+        Tab = 1,
+        // Names that the device data service uses.
+        AUTO_DETECT = 2
     } ;
 
     public enum ExportFormat
