@@ -1,5 +1,6 @@
 // Stand-in for the data-engine room of DeviceDataServiceLib (native device data-service COM
-// server), which prepares the data schema of a device and opens its data engines.
+// server), which prepares the data schema of a device and opens its data engines. No phone is
+// connected here: there is no schema to prepare and no engine to open.
 using System;
 
 namespace DeviceDataServiceLib
@@ -7,6 +8,7 @@ namespace DeviceDataServiceLib
     public interface IDataEngineRoom
     {
         void PrepareSchemaAll(uint deviceID);
+        IDataEngine OpenEngine(string applicationName, uint processID, uint deviceID, uint dataStoreID);
     }
 
     public interface DataEngineRoom : IDataEngineRoom
@@ -17,6 +19,14 @@ namespace DeviceDataServiceLib
     {
         public void PrepareSchemaAll(uint deviceID)
         {
+        }
+
+        /// <summary>
+        /// No device is connected, so there is no engine to open for any device id.
+        /// </summary>
+        public IDataEngine OpenEngine(string applicationName, uint processID, uint deviceID, uint dataStoreID)
+        {
+            return null;
         }
     }
 }

@@ -87,6 +87,7 @@ namespace DeviceManagerLib
         void RegisterDeviceMonitor(uint hWnd, uint msg, uint mask);
         void SetNewDeviceHandler(uint hWnd);
         Array GetAvailableDeviceList();
+        Array GetDeviceDBList();
         void GetIdentifyInfo(uint index, out string bpdModel, out string square);
         void CreateDeviceDB(uint index, out uint did);
         void InitDevice(uint cid);
@@ -151,6 +152,19 @@ namespace DeviceManagerLib
         public Array GetAvailableDeviceList()
         {
             return new uint[0];
+        }
+
+        /// <summary>
+        /// The ids of the devices that have a device database in this process.
+        /// </summary>
+        public Array GetDeviceDBList()
+        {
+            lock (deviceDB)
+            {
+                uint[] ids = new uint[deviceDB.Count];
+                deviceDB.Keys.CopyTo(ids, 0);
+                return ids;
+            }
         }
 
         public void GetIdentifyInfo(uint index, out string bpdModel, out string square)

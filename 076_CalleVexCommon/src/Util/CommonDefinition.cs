@@ -333,7 +333,15 @@ namespace CalleVex.Common.Util
         MultiGroupMaxCount = 0x50058,
         // Names that the device data service uses.
         ANDROID_ACCOUNT = 327769,
-        WM_TELCATEGORY = 327770
+        WM_TELCATEGORY = 327770,
+        ANNIVERSARY_TYPE = 327771,
+        DIV_ACCT_GROUP = 327772,
+        EMAIL = 327773,
+        GROUPNAME = 327774,
+        GROUP_COUNT = 327775,
+        TELEPHONE_H2 = 327776,
+        TELEPHONE_O2 = 327777,
+        URL = 327778
     };
 
     public enum PROFILECATEGORY_SIMPhonebook

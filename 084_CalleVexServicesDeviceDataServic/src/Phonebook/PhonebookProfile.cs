@@ -53,7 +53,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                var item = GetFieldInfoFromDeviceProfileCache((int)PROFILEFIELD_PHONEBOOK.GUITEMPLATE);
+                var item = GetFieldInfoFromDeviceProfileCache((int)PROFILECATEGORY_PHONEBOOK.GuiTemplate);
 
                 if (item != null && !string.IsNullOrEmpty(item.value))
                 {
@@ -132,7 +132,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileValueString((int)PROFILEFIELD_PHONEBOOK.MAX_ITEM_COUNT);
+                return GetProfileValueString((int)PROFILECATEGORY_PHONEBOOK.MemberMaxItemCount);
             }
         }
 
@@ -140,7 +140,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxCnt((int)PROFILEFIELD_PHONEBOOK.TELEPHONE_COUNT, (int)PROFILEFIELD_PHONEBOOK.TEL_CATEGORY);
+                return GetProfileMaxCnt((int)PROFILECATEGORY_PHONEBOOK.TelCount, (int)PROFILECATEGORY_PHONEBOOK.TelCategory);
             }
         }
 
@@ -148,7 +148,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxCnt((int)PROFILEFIELD_PHONEBOOK.EMAIL_COUNT);
+                return GetProfileMaxCnt((int)PROFILECATEGORY_PHONEBOOK.EmailCount);
             }
         }
 
@@ -156,7 +156,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxCnt((int)PROFILEFIELD_PHONEBOOK.IM_COUNT);
+                return GetProfileMaxCnt((int)PROFILECATEGORY_PHONEBOOK.InstantMessengerCount);
             }
         }
 
@@ -164,7 +164,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxCnt((int)PROFILEFIELD_PHONEBOOK.NOTE_COUNT);
+                return GetProfileMaxCnt((int)PROFILECATEGORY_PHONEBOOK.MemoCount);
             }
         }
 
@@ -172,7 +172,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxCnt((int)PROFILEFIELD_PHONEBOOK.ADDRESS_COUNT);
+                return GetProfileMaxCnt((int)PROFILECATEGORY_PHONEBOOK.AddressCount);
             }
         }
 
@@ -180,7 +180,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxCnt((int)PROFILEFIELD_PHONEBOOK.NICKNAME_COUNT);
+                return GetProfileMaxCnt((int)PROFILECATEGORY_PHONEBOOK.NickNameCount);
             }
         }
 
@@ -188,7 +188,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxCnt((int)PROFILEFIELD_PHONEBOOK.ORG_COUNT);
+                return GetProfileMaxCnt((int)PROFILECATEGORY_PHONEBOOK.OrgCount);
             }
         }
 
@@ -196,7 +196,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxCnt((int)PROFILEFIELD_PHONEBOOK.URL_COUNT);
+                return GetProfileMaxCnt((int)PROFILECATEGORY_PHONEBOOK.UrlCount);
             }
         }
 
@@ -204,7 +204,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileValueInt((int)PROFILEFIELD_PHONEBOOK.GROUP_COUNT, 100);
+                return GetProfileValueInt((int)PROFILECATEGORY_PHONEBOOK.GROUP_COUNT, 100);
             }
         }
 
@@ -212,7 +212,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxLength((int)PROFILEFIELD_PHONEBOOK.FIRSTNAME);
+                return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.FirstName);
             }
         }
 
@@ -220,7 +220,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxLength((int)PROFILEFIELD_PHONEBOOK.LASTNAME);
+                return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.LastName);
             }
         }
 
@@ -228,7 +228,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxLength((int)PROFILEFIELD_PHONEBOOK.MIDDLENAME);
+                return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.MiddleName);
             }
         }
 
@@ -236,7 +236,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxLength((int)PROFILEFIELD_PHONEBOOK.READING_FIRST_NAME);
+                return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.ReadingFirstName);
             }
         }
 
@@ -244,7 +244,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxLength((int)PROFILEFIELD_PHONEBOOK.READING_LAST_NAME);
+                return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.ReadingLastName);
             }
         }
 
@@ -252,7 +252,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxLength((int)PROFILEFIELD_PHONEBOOK.READING_MIDDLE_NAME);
+                return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.ReadingMiddleName);
             }
         }
 
@@ -260,7 +260,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxLength((int)PROFILEFIELD_PHONEBOOK.NICK_NAME);
+                return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.NickName);
             }
         }
 
@@ -268,7 +268,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxLength((int)PROFILEFIELD_PHONEBOOK.TELEPHONE_NUM);
+                return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.TelNumbers);
             }
         }
 
@@ -276,7 +276,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxLength((int)PROFILEFIELD_PHONEBOOK.EMAIL);
+                return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.EMAIL);
             }
         }
 
@@ -284,7 +284,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxLength((int)PROFILEFIELD_PHONEBOOK.IM);
+                return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.InstantMessenger);
             }
         }
 
@@ -292,7 +292,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxLength((int)PROFILEFIELD_PHONEBOOK.URL);
+                return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.URL);
             }
         }
 
@@ -300,7 +300,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxLength((int)PROFILEFIELD_PHONEBOOK.NOTE);
+                return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.Memo);
             }
         }
 
@@ -308,7 +308,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxLength((int)PROFILEFIELD_PHONEBOOK.NICKNAME);
+                return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.NickName);
             }
         }
 
@@ -316,7 +316,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxLength((int)PROFILEFIELD_PHONEBOOK.GROUPNAME);
+                return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.GROUPNAME);
             }
         }
 
@@ -324,7 +324,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxLength((int)PROFILEFIELD_PHONEBOOK.TITLE_NAME);
+                return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.TitleName);
             }
         }
 
@@ -332,7 +332,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxLength((int)PROFILEFIELD_PHONEBOOK.SUFFIX_NAME);
+                return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.SuffixName);
             }
         }
 
@@ -340,7 +340,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxLength((int)PROFILEFIELD_PHONEBOOK.SPOUSE);
+                return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.Spouse);
             }
         }
 
@@ -348,7 +348,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxLength((int)PROFILEFIELD_PHONEBOOK.CHILD);
+                return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.Children);
             }
         }
 
@@ -356,7 +356,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxLength((int)PROFILEFIELD_PHONEBOOK.ASSISTANT_NAME);
+                return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.AssistantName);
             }
         }
 
@@ -364,7 +364,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxLength((int)PROFILEFIELD_PHONEBOOK.ASSISTANT_MOBILE);
+                return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.AssistantTel);
             }
         }
 
@@ -372,7 +372,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxLength((int)PROFILEFIELD_PHONEBOOK.ORG_NAME);
+                return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.CompanyName);
             }
         }
 
@@ -380,7 +380,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxLength((int)PROFILEFIELD_PHONEBOOK.ORG_DEPARTMENT);
+                return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.DepartmentName);
             }
         }
 
@@ -388,7 +388,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxLength((int)PROFILEFIELD_PHONEBOOK.ORG_POSITION);
+                return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.Position);
             }
         }
 
@@ -396,7 +396,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxLength((int)PROFILEFIELD_PHONEBOOK.DISPLAY_JOB_TITLE);
+                return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.JobTitle);
             }
         }
 
@@ -404,7 +404,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxLength((int)PROFILEFIELD_PHONEBOOK.MANAGER_NAME);
+                return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.Manager);
             }
         }
 
@@ -412,7 +412,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxLength((int)PROFILEFIELD_PHONEBOOK.ADDR_EXT);
+                return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.AddressExtended);
             }
         }
 
@@ -420,7 +420,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxLength((int)PROFILEFIELD_PHONEBOOK.ADDR_COUNTRY);
+                return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.AddressCountry);
             }
         }
 
@@ -428,7 +428,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxLength((int)PROFILEFIELD_PHONEBOOK.ADDR_REGION);
+                return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.AddressRegion);
             }
         }
 
@@ -436,7 +436,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxLength((int)PROFILEFIELD_PHONEBOOK.ADDR_LOCALITY);
+                return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.AddressLocality);
             }
         }
 
@@ -444,7 +444,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxLength((int)PROFILEFIELD_PHONEBOOK.ADDR_STREET);
+                return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.AddressStreet);
             }
         }
 
@@ -452,7 +452,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxLength((int)PROFILEFIELD_PHONEBOOK.ADDR_POSTCODE);
+                return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.AddressPostalCode);
             }
         }
 
@@ -460,7 +460,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxLength((int)PROFILEFIELD_PHONEBOOK.ADDR_POBOX);
+                return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.AddressZip);
             }
         }
 
@@ -468,7 +468,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxLength((int)PROFILEFIELD_PHONEBOOK.MANAGER_NAME);
+                return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.Manager);
             }
         }
 
@@ -476,7 +476,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxLength((int)PROFILEFIELD_PHONEBOOK.OFFICIAL_ID);
+                return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.GovernmentID);
             }
         }
 
@@ -484,7 +484,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxLength((int)PROFILEFIELD_PHONEBOOK.ACCOUNT);
+                return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.Account);
             }
         }
 
@@ -492,7 +492,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxLength((int)PROFILEFIELD_PHONEBOOK.CUSTOMER_ID);
+                return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.CustomerID);
             }
         }
 
@@ -500,7 +500,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxLength((int)PROFILEFIELD_PHONEBOOK.HOBBY);
+                return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.Hobby);
             }
         }
 
@@ -508,7 +508,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileMaxLength((int)PROFILEFIELD_PHONEBOOK.BLOOD_TYPE);
+                return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.BloodType);
             }
         }
 
@@ -516,7 +516,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetCodePage((int)PROFILEFIELD_PHONEBOOK.FIRSTNAME);
+                return GetCodePage((int)PROFILECATEGORY_PHONEBOOK.FirstName);
             }
         }
 
@@ -524,7 +524,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetCodePage((int)PROFILEFIELD_PHONEBOOK.GROUPNAME);
+                return GetCodePage((int)PROFILECATEGORY_PHONEBOOK.GROUPNAME);
             }
         }
 
@@ -540,7 +540,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileEnabled((int)PROFILEFIELD_PHONEBOOK.GROUP_COUNT);
+                return GetProfileEnabled((int)PROFILECATEGORY_PHONEBOOK.GROUP_COUNT);
             }
         }
 
@@ -553,7 +553,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
                     return true;
                 }
 
-                return GetProfileEnabled((int)PROFILEFIELD_PHONEBOOK.PHOTO);
+                return GetProfileEnabled((int)PROFILECATEGORY_PHONEBOOK.PhotoSupport);
             }
         }
 
@@ -561,7 +561,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileEnabled((int)PROFILEFIELD_PHONEBOOK.ICON);
+                return GetProfileEnabled((int)PROFILECATEGORY_PHONEBOOK.ItemIcon);
             }
         }
 
@@ -571,9 +571,9 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
             {
                 if (GUITEMPLATE != "DOMESTIC")
                 {
-                    return GetProfileEnabled((int)PROFILEFIELD_PHONEBOOK.BIRTHDAY);
+                    return GetProfileEnabled((int)PROFILECATEGORY_PHONEBOOK.Birthday);
                 }
-                var item = GetFieldInfoFromDeviceProfileCache((int)PROFILEFIELD_PHONEBOOK.ANNIVERSARY_TYPE);
+                var item = GetFieldInfoFromDeviceProfileCache((int)PROFILECATEGORY_PHONEBOOK.ANNIVERSARY_TYPE);
                 // On the domestic template a non-empty anniversary type means the phone stores an
                 // anniversary instead of a birthday, so the two flags are always opposite there.
                 if (item != null && item.value.Length > 0)
@@ -591,9 +591,9 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
             {
                 if (GUITEMPLATE != "DOMESTIC")
                 {
-                    return GetProfileEnabled((int)PROFILEFIELD_PHONEBOOK.ANNIVERSARY);
+                    return GetProfileEnabled((int)PROFILECATEGORY_PHONEBOOK.Anniversary);
                 }
-                var item = GetFieldInfoFromDeviceProfileCache((int)PROFILEFIELD_PHONEBOOK.ANNIVERSARY_TYPE);
+                var item = GetFieldInfoFromDeviceProfileCache((int)PROFILECATEGORY_PHONEBOOK.ANNIVERSARY_TYPE);
                 if (item != null && item.value.Length > 0)
                 {
                     return true;
@@ -606,7 +606,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileEnabled((int)PROFILEFIELD_PHONEBOOK.LUNAR);
+                return GetProfileEnabled((int)PROFILECATEGORY_PHONEBOOK.LunarCalendar);
             }
         }
 
@@ -614,7 +614,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileValueString((int)PROFILEFIELD_PHONEBOOK.VALID_DIAL_CHAR, PhonebookItem.DefaultValidTelChars);
+                return GetProfileValueString((int)PROFILECATEGORY_PHONEBOOK.DialChar, PhonebookItem.DefaultValidTelChars);
             }
         }
 
@@ -622,7 +622,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileValueString((int)PROFILEFIELD_PHONEBOOK.ICON);
+                return GetProfileValueString((int)PROFILECATEGORY_PHONEBOOK.ItemIcon);
             }
         }
 
@@ -630,7 +630,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileValueString((int)PROFILEFIELD_PHONEBOOK.GROUP_ICON);
+                return GetProfileValueString((int)PROFILECATEGORY_PHONEBOOK.GroupIcon);
             }
         }
 
@@ -638,7 +638,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileEnabled((int)PROFILEFIELD_PHONEBOOK.SUFFIX_NAME);
+                return GetProfileEnabled((int)PROFILECATEGORY_PHONEBOOK.SuffixName);
             }
         }
 
@@ -646,7 +646,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileEnabled((int)PROFILEFIELD_PHONEBOOK.READING_FIRST_NAME);
+                return GetProfileEnabled((int)PROFILECATEGORY_PHONEBOOK.ReadingFirstName);
             }
         }
 
@@ -654,7 +654,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileEnabled((int)PROFILEFIELD_PHONEBOOK.READING_MIDDLE_NAME);
+                return GetProfileEnabled((int)PROFILECATEGORY_PHONEBOOK.ReadingMiddleName);
             }
         }
 
@@ -662,7 +662,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileEnabled((int)PROFILEFIELD_PHONEBOOK.READING_LAST_NAME);
+                return GetProfileEnabled((int)PROFILECATEGORY_PHONEBOOK.ReadingLastName);
             }
         }
 
@@ -670,7 +670,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileEnabled((int)PROFILEFIELD_PHONEBOOK.ADDRESS);
+                return GetProfileEnabled((int)PROFILECATEGORY_PHONEBOOK.Address);
             }
         }
 
@@ -680,8 +680,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
             {
                 // The field must exist and its value must parse to a non-zero number. A value that
                 // cannot be parsed counts as 0.
-                return GetProfileEnabled((int)PROFILEFIELD_PHONEBOOK.PHOTO_GROUP)
-                    && GetProfileValueInt((int)PROFILEFIELD_PHONEBOOK.PHOTO_GROUP) != 0;
+                return GetProfileEnabled((int)PROFILECATEGORY_PHONEBOOK.GroupPhoto)
+                    && GetProfileValueInt((int)PROFILECATEGORY_PHONEBOOK.GroupPhoto) != 0;
             }
         }
 
@@ -689,7 +689,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileEnabled((int)PROFILEFIELD_PHONEBOOK.NICK_NAME);
+                return GetProfileEnabled((int)PROFILECATEGORY_PHONEBOOK.NickName);
             }
         }
 
@@ -699,7 +699,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
             {
                 // This throws if the field is missing, because the default is "" only when the
                 // entry exists with a null value.
-                return GetProfileValueString((int)PROFILEFIELD_PHONEBOOK.DIV_ACCT_GROUP).ToUpper() == "TRUE";
+                return GetProfileValueString((int)PROFILECATEGORY_PHONEBOOK.DIV_ACCT_GROUP).ToUpper() == "TRUE";
             }
         }
 
@@ -720,7 +720,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             get
             {
-                return GetProfileEnabled((int)PROFILEFIELD_PHONEBOOK.ICON);
+                return GetProfileEnabled((int)PROFILECATEGORY_PHONEBOOK.ItemIcon);
             }
         }
 
@@ -729,7 +729,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
             get
             {
                 // This is true whenever the entry exists, even when its value is empty or false.
-                return GetFieldInfoFromDeviceProfileCache((int)PROFILEFIELD_PHONEBOOK.MULTI_ACCOUNT) != null;
+                return GetFieldInfoFromDeviceProfileCache((int)PROFILECATEGORY_PHONEBOOK.MultipleAccount) != null;
             }
         }
 
@@ -745,7 +745,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
                     return true;
                 }
 
-                item = _deviceProfile.GetFieldInfo((int)PROFILEFIELD_PHONEBOOK.OULOOK_SYNC);
+                item = _deviceProfile.GetFieldInfo((int)PROFILECATEGORY_PHONEBOOK.OutlookSync);
                 if (item == null)
                 {
                     // for phone sim, if there is no key in profile, it is enabled by default
@@ -820,7 +820,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
 
             // The template is read after _deviceProfile is set, because the cached lookup goes
             // through it.
-            DataFieldInfo guiTemplateInfo = GetFieldInfoFromDeviceProfileCache((int)PROFILEFIELD_PHONEBOOK.GUITEMPLATE);
+            DataFieldInfo guiTemplateInfo = GetFieldInfoFromDeviceProfileCache((int)PROFILECATEGORY_PHONEBOOK.GuiTemplate);
             // guiTemplateInfo.value must not be null when the entry exists, or ToUpper throws.
             GuiTemplate = (guiTemplateInfo != null) ? guiTemplateInfo.value.ToUpper() : "";
             IsDomestic = (GuiTemplate == "DOMESTIC");
@@ -1203,13 +1203,13 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
                 DataFieldInfo infoOffice = null;
                 DataFieldInfo infoHome = null;
 
-                infoHome = deviceProfile.GetFieldInfo((int)PROFILEFIELD_PHONEBOOK.TELEPHONE_H2);
+                infoHome = deviceProfile.GetFieldInfo((int)PROFILECATEGORY_PHONEBOOK.TELEPHONE_H2);
                 if (infoHome != null && infoHome.count > 0)
                 {
                     maxCnt++;
                 }
 
-                infoOffice = deviceProfile.GetFieldInfo((int)PROFILEFIELD_PHONEBOOK.TELEPHONE_O2);
+                infoOffice = deviceProfile.GetFieldInfo((int)PROFILECATEGORY_PHONEBOOK.TELEPHONE_O2);
                 if (infoOffice != null && infoOffice.count > 0)
                 {
                     maxCnt++;
@@ -1219,7 +1219,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
             }
             else
             {
-                Dictionary<string, int> dic = GetTypeCategoryMaxCountDic((int)PROFILEFIELD_PHONEBOOK.TEL_CATEGORY);
+                Dictionary<string, int> dic = GetTypeCategoryMaxCountDic((int)PROFILECATEGORY_PHONEBOOK.TelCategory);
                 if (dic == null || dic.Count == 0)
                 {
                     return TelNumCnt;
@@ -1242,7 +1242,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
 
             DataFieldInfo item = null;
 
-            item = _deviceProfile.GetFieldInfo((int)PROFILEFIELD_PHONEBOOK.EMAIL_COUNT);
+            item = _deviceProfile.GetFieldInfo((int)PROFILECATEGORY_PHONEBOOK.EmailCount);
             if (item != null)
             {
                 return item.count;
@@ -1471,7 +1471,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
                     }
                 }
 
-                var imType1 = _deviceProfile.GetFieldInfo((int)PROFILEFIELD_PHONEBOOK.IM_TYPE1);
+                var imType1 = _deviceProfile.GetFieldInfo((int)PROFILECATEGORY_PHONEBOOK.MessengerType);
                 if (imType1 != null)
                 {
                     var comboItems = pbComboItem.GetMessengerComboItems(_deviceProfile);
