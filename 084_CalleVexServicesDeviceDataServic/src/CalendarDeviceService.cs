@@ -101,10 +101,10 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         {
             // Created before anything else because GetProfileFromDevice and every later step write
             // into this object.
-            _cachedDataGroup = new CalendarItems();
+            _data = new CalendarItems();
 
             // #ADB_SMS2CALL# Set Connection Profile to Device Info
-            _cachedDataGroup.ModelName = deviceConnection.ModelName;
+            _data.ModelName = deviceConnection.ModelName;
 
         
             _isSupportDevice = isSupportedDevice;
@@ -132,10 +132,10 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     // all three off instead of throwing.
                     IsSupportApplication(_deviceConnection, out _eventSupported, out _taskSupported, out _ddaySupproted, _deviceProfileForApp);
                     // Copies the flags onto the snapshot so that callers of GetItems can see them.
-                    _cachedDataGroup.IsSupportEvent = _eventSupported;
-                    _cachedDataGroup.IsSupportTask = _taskSupported;
+                    _data.IsSupportEvent = _eventSupported;
+                    _data.IsSupportTask = _taskSupported;
                     // #1596 item 17 start
-                    _cachedDataGroup.IsSupportDDay = _ddaySupproted;
+                    _data.IsSupportDDay = _ddaySupproted;
                     // #1596 item 17 end
 
                     {
@@ -223,11 +223,11 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             // gets the live cached object, which sync may still be changing.
             if (this.State == ServiceState.IDLE)
             {
-                return _cachedDataGroup.Clone() as CalendarItems;
+                return _data.Clone() as CalendarItems;
             }
             else
             {
-                return _cachedDataGroup;
+                return _data;
             }
         }
 
@@ -262,7 +262,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         {
             // This is an alias, not a copy. Every write below changes the cached group that
             // GetItems hands out.
-            CalendarItems deviceInfoCalendar = _cachedDataGroup;
+            CalendarItems deviceInfoCalendar = _data;
 
             // The catch at the end swallows every exception. If a step throws, for example
             // Enum.Parse on an unknown alarm type or a null enum lookup, the remaining steps are
@@ -1709,7 +1709,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 supportType.Category = true;
                 // This overwrites the calendar-wide CodePage. The last field with a charset,
                 // across every category processed, decides the final value.
-                _cachedDataGroup.CodePage = ImportPrePIMSData.Charset2CodePage(dataFieldInfo.charset);
+                _data.CodePage = ImportPrePIMSData.Charset2CodePage(dataFieldInfo.charset);
                 supportType.CategoryMaxBytes = dataFieldInfo.maxLength;
 
             }
@@ -1778,7 +1778,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             if (dataFieldInfo != null)
             {
                 supportType.Subject = true;
-                _cachedDataGroup.CodePage = ImportPrePIMSData.Charset2CodePage(dataFieldInfo.charset);
+                _data.CodePage = ImportPrePIMSData.Charset2CodePage(dataFieldInfo.charset);
                 supportType.SubjectMaxBytes = dataFieldInfo.maxLength;
             }
             Trace.WriteLine("[DeviceInfoCalendar] GetProfileByDataField field : Subject");
@@ -1786,7 +1786,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             if (dataFieldInfo != null)
             {
                 supportType.Location = true;
-                _cachedDataGroup.CodePage = ImportPrePIMSData.Charset2CodePage(dataFieldInfo.charset);
+                _data.CodePage = ImportPrePIMSData.Charset2CodePage(dataFieldInfo.charset);
                 supportType.LocationMaxBytes = dataFieldInfo.maxLength;
             }
             Trace.WriteLine("[DeviceInfoCalendar] GetProfileByDataField field : Location");
@@ -1794,7 +1794,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             if (dataFieldInfo != null)
             {
                 supportType.Content = true;
-                _cachedDataGroup.CodePage = ImportPrePIMSData.Charset2CodePage(dataFieldInfo.charset);
+                _data.CodePage = ImportPrePIMSData.Charset2CodePage(dataFieldInfo.charset);
                 supportType.ContentMaxBytes = dataFieldInfo.maxLength;
             }
             Trace.WriteLine("[DeviceInfoCalendar] GetProfileByDataField field : Content");

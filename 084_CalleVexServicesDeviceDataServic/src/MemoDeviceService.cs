@@ -58,7 +58,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
         public override object GetItems()
         {
-            MemoItems memoItemSource = _items;
+            MemoItems memoItemSource = _data;
             // Items are handed out only once loading is ready or everything is saved; otherwise
             // callers get null, not a partial list.
             if (State != ServiceState.ServiceStateReady && State != ServiceState.ServiceStateSavedAll)
@@ -78,7 +78,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         /// </summary>
         public override int GetItemCount()
         {
-            MemoItems memoItemSource = _items;
+            MemoItems memoItemSource = _data;
             if (memoItemSource == null)
                 return 0;
 
@@ -98,7 +98,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         {
             // The field is read once into a local so the null check and the loop see the same
             // collection.
-            MemoItems memoItemSource = _items;
+            MemoItems memoItemSource = _data;
             if (memoItemSource == null)
                 return 0;
 
@@ -119,9 +119,9 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             for (int index = 0; index < _dataStores.Count; index++)
             {
                 PimsDeviceDataStoreBase<MemoItems> dataStore = (PimsDeviceDataStoreBase<MemoItems>)_dataStores[index];
-                // Each store loads into the shared _items by reference, so a later store may add
+                // Each store loads into the shared _data by reference, so a later store may add
                 // to or replace what an earlier store loaded.
-                dataStore.LoadDataFromDB(ref _items, null, null);
+                dataStore.LoadDataFromDB(ref _data, null, null);
             }
         }
 

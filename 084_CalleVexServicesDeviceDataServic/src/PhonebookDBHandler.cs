@@ -230,128 +230,128 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     if (item.Email[1].Value != null && item.Email[1].Value.Length > 0)
                     {
                         strFieldvalue = myReader["EMAIL_TYPE_1"].ToString();
-                        if (strFieldvalue.Length > 0) item.Email[1].Type = (NormalData.NORMAL_TYPE)NormalData.GetNormalType(strFieldvalue);
+                        if (strFieldvalue.Length > 0) item.Email[1].Type = (NormalData.TYPE)NormalData.GetNormalType(strFieldvalue);
                     }
                     item.Email[2].Value = myReader["EMAIL_ADDR_2"].ToString();
                     if (item.Email[2].Value != null && item.Email[2].Value.Length > 0)
                     {
                         strFieldvalue = myReader["EMAIL_TYPE_2"].ToString();
-                        if (strFieldvalue.Length > 0) item.Email[2].Type = (NormalData.NORMAL_TYPE)NormalData.GetNormalType(strFieldvalue);
+                        if (strFieldvalue.Length > 0) item.Email[2].Type = (NormalData.TYPE)NormalData.GetNormalType(strFieldvalue);
                     }
                     item.Email[3].Value = myReader["EMAIL_ADDR_3"].ToString();
                     if (item.Email[3].Value != null && item.Email[3].Value.Length > 0)
                     {
                         strFieldvalue = myReader["EMAIL_TYPE_3"].ToString();
-                        if (strFieldvalue.Length > 0) item.Email[3].Type = (NormalData.NORMAL_TYPE)NormalData.GetNormalType(strFieldvalue);
+                        if (strFieldvalue.Length > 0) item.Email[3].Type = (NormalData.TYPE)NormalData.GetNormalType(strFieldvalue);
                     }
                     item.Email[4].Value = myReader["EMAIL_ADDR_4"].ToString();
                     if (item.Email[4].Value != null && item.Email[4].Value.Length > 0)
                     {
                         strFieldvalue = myReader["EMAIL_TYPE_4"].ToString();
-                        if (strFieldvalue.Length > 0) item.Email[4].Type = (NormalData.NORMAL_TYPE)NormalData.GetNormalType(strFieldvalue);
+                        if (strFieldvalue.Length > 0) item.Email[4].Type = (NormalData.TYPE)NormalData.GetNormalType(strFieldvalue);
                     }
                     item.Email[5].Value = myReader["EMAIL_ADDR_5"].ToString();
                     if (item.Email[5].Value != null && item.Email[5].Value.Length > 0)
                     {
                         strFieldvalue = myReader["EMAIL_TYPE_5"].ToString();
-                        if (strFieldvalue.Length > 0) item.Email[5].Type = (NormalData.NORMAL_TYPE)NormalData.GetNormalType(strFieldvalue);
+                        if (strFieldvalue.Length > 0) item.Email[5].Type = (NormalData.TYPE)NormalData.GetNormalType(strFieldvalue);
                     }
                     item.Email[6].Value = myReader["EMAIL_ADDR_6"].ToString();
                     if (item.Email[6].Value != null && item.Email[6].Value.Length > 0)
                     {
                         strFieldvalue = myReader["EMAIL_TYPE_6"].ToString();
-                        if (strFieldvalue.Length > 0) item.Email[6].Type = (NormalData.NORMAL_TYPE)NormalData.GetNormalType(strFieldvalue);
+                        if (strFieldvalue.Length > 0) item.Email[6].Type = (NormalData.TYPE)NormalData.GetNormalType(strFieldvalue);
                     }
                     item.Email[7].Value = myReader["EMAIL_ADDR_7"].ToString();
                     if (item.Email[7].Value != null && item.Email[7].Value.Length > 0)
                     {
                         strFieldvalue = myReader["EMAIL_TYPE_7"].ToString();
-                        if (strFieldvalue.Length > 0) item.Email[7].Type = (NormalData.NORMAL_TYPE)NormalData.GetNormalType(strFieldvalue);
+                        if (strFieldvalue.Length > 0) item.Email[7].Type = (NormalData.TYPE)NormalData.GetNormalType(strFieldvalue);
                     }
                     item.Email[8].Value = myReader["EMAIL_ADDR_8"].ToString();
                     if (item.Email[8].Value != null && item.Email[8].Value.Length > 0)
                     {
                         strFieldvalue = myReader["EMAIL_TYPE_8"].ToString();
-                        if (strFieldvalue.Length > 0) item.Email[8].Type = (NormalData.NORMAL_TYPE)NormalData.GetNormalType(strFieldvalue);
+                        if (strFieldvalue.Length > 0) item.Email[8].Type = (NormalData.TYPE)NormalData.GetNormalType(strFieldvalue);
                     }
                     item.Email[9].Value = myReader["EMAIL_ADDR_9"].ToString();
                     if (item.Email[9].Value != null && item.Email[9].Value.Length > 0)
                     {
                         strFieldvalue = myReader["EMAIL_TYPE_9"].ToString();
-                        if (strFieldvalue.Length > 0) item.Email[9].Type = (NormalData.NORMAL_TYPE)NormalData.GetNormalType(strFieldvalue);
+                        if (strFieldvalue.Length > 0) item.Email[9].Type = (NormalData.TYPE)NormalData.GetNormalType(strFieldvalue);
                     }
 
                     item.Url[0].Value = myReader["URL_ADDR_0"].ToString();
                     if (item.Url[0].Value != null && item.Url[0].Value.Length > 0)
                     {
                         strFieldvalue = myReader["URL_TYPE_0"].ToString();
-                        if (strFieldvalue.Length > 0) item.Url[0].Type = (NormalData.NORMAL_TYPE)NormalData.GetNormalType(strFieldvalue);
+                        if (strFieldvalue.Length > 0) item.Url[0].Type = (NormalData.TYPE)NormalData.GetNormalType(strFieldvalue);
                     }
                     item.Url[1].Value = myReader["URL_ADDR_1"].ToString();
                     if (item.Url[1].Value != null && item.Url[1].Value.Length > 0)
                     {
                         strFieldvalue = myReader["URL_TYPE_1"].ToString();
-                        if (strFieldvalue.Length > 0) item.Url[1].Type = (NormalData.NORMAL_TYPE)NormalData.GetNormalType(strFieldvalue);
+                        if (strFieldvalue.Length > 0) item.Url[1].Type = (NormalData.TYPE)NormalData.GetNormalType(strFieldvalue);
                     }
                     item.Url[2].Value = myReader["URL_ADDR_2"].ToString();
                     if (item.Url[2].Value != null && item.Url[2].Value.Length > 0)
                     {
                         strFieldvalue = myReader["URL_TYPE_2"].ToString();
-                        if (strFieldvalue.Length > 0) item.Url[2].Type = (NormalData.NORMAL_TYPE)NormalData.GetNormalType(strFieldvalue);
+                        if (strFieldvalue.Length > 0) item.Url[2].Type = (NormalData.TYPE)NormalData.GetNormalType(strFieldvalue);
                     }
                     item.Url[3].Value = myReader["URL_ADDR_3"].ToString();
                     if (item.Url[3].Value != null && item.Url[3].Value.Length > 0)
                     {
                         strFieldvalue = myReader["URL_TYPE_3"].ToString();
-                        if (strFieldvalue.Length > 0) item.Url[3].Type = (NormalData.NORMAL_TYPE)NormalData.GetNormalType(strFieldvalue);
+                        if (strFieldvalue.Length > 0) item.Url[3].Type = (NormalData.TYPE)NormalData.GetNormalType(strFieldvalue);
                     }
                     item.Url[4].Value = myReader["URL_ADDR_4"].ToString();
                     if (item.Url[4].Value != null && item.Url[4].Value.Length > 0)
                     {
                         strFieldvalue = myReader["URL_TYPE_4"].ToString();
-                        if (strFieldvalue.Length > 0) item.Url[4].Type = (NormalData.NORMAL_TYPE)NormalData.GetNormalType(strFieldvalue);
+                        if (strFieldvalue.Length > 0) item.Url[4].Type = (NormalData.TYPE)NormalData.GetNormalType(strFieldvalue);
                     }
                     item.Url[5].Value = myReader["URL_ADDR_5"].ToString();
                     if (item.Url[5].Value != null && item.Url[5].Value.Length > 0)
                     {
                         strFieldvalue = myReader["URL_TYPE_5"].ToString();
-                        if (strFieldvalue.Length > 0) item.Url[5].Type = (NormalData.NORMAL_TYPE)NormalData.GetNormalType(strFieldvalue);
+                        if (strFieldvalue.Length > 0) item.Url[5].Type = (NormalData.TYPE)NormalData.GetNormalType(strFieldvalue);
                     }
                     item.Url[6].Value = myReader["URL_ADDR_6"].ToString();
                     if (item.Url[6].Value != null && item.Url[6].Value.Length > 0)
                     {
                         strFieldvalue = myReader["URL_TYPE_6"].ToString();
-                        if (strFieldvalue.Length > 0) item.Url[6].Type = (NormalData.NORMAL_TYPE)NormalData.GetNormalType(strFieldvalue);
+                        if (strFieldvalue.Length > 0) item.Url[6].Type = (NormalData.TYPE)NormalData.GetNormalType(strFieldvalue);
                     }
                     item.Url[7].Value = myReader["URL_ADDR_7"].ToString();
                     if (item.Url[7].Value != null && item.Url[7].Value.Length > 0)
                     {
                         strFieldvalue = myReader["URL_TYPE_7"].ToString();
-                        if (strFieldvalue.Length > 0) item.Url[7].Type = (NormalData.NORMAL_TYPE)NormalData.GetNormalType(strFieldvalue);
+                        if (strFieldvalue.Length > 0) item.Url[7].Type = (NormalData.TYPE)NormalData.GetNormalType(strFieldvalue);
                     }
                     item.Url[8].Value = myReader["URL_ADDR_8"].ToString();
                     if (item.Url[8].Value != null && item.Url[8].Value.Length > 0)
                     {
                         strFieldvalue = myReader["URL_TYPE_8"].ToString();
-                        if (strFieldvalue.Length > 0) item.Url[8].Type = (NormalData.NORMAL_TYPE)NormalData.GetNormalType(strFieldvalue);
+                        if (strFieldvalue.Length > 0) item.Url[8].Type = (NormalData.TYPE)NormalData.GetNormalType(strFieldvalue);
                     }
                     item.Url[9].Value = myReader["URL_ADDR_9"].ToString();
                     if (item.Url[9].Value != null && item.Url[9].Value.Length > 0)
                     {
                         strFieldvalue = myReader["URL_TYPE_9"].ToString();
-                        if (strFieldvalue.Length > 0) item.Url[9].Type = (NormalData.NORMAL_TYPE)NormalData.GetNormalType(strFieldvalue);
+                        if (strFieldvalue.Length > 0) item.Url[9].Type = (NormalData.TYPE)NormalData.GetNormalType(strFieldvalue);
                     }
 
                     item.Url[0].Value = myReader["URL_ADDR_0"].ToString();
                     if (item.Url[0].Value != null && item.Url[0].Value.Length > 0)
                     {
                         strFieldvalue = myReader["URL_TYPE_0"].ToString();
-                        if (strFieldvalue.Length > 0) item.Url[0].Type = (NormalData.NORMAL_TYPE)NormalData.GetNormalType(strFieldvalue);
+                        if (strFieldvalue.Length > 0) item.Url[0].Type = (NormalData.TYPE)NormalData.GetNormalType(strFieldvalue);
                     }
 
                     // 주소
                     strFieldvalue = myReader["ADDR_TYPE_0"].ToString();
-                    if (strFieldvalue.Length > 0) item.Address[0].AddrType = (NormalData.NORMAL_TYPE)NormalData.GetNormalType(strFieldvalue);
+                    if (strFieldvalue.Length > 0) item.Address[0].AddrType = (NormalData.TYPE)NormalData.GetNormalType(strFieldvalue);
                     item.Address[0].AddrExt = myReader["ADDR_EXTADDR_0"].ToString();
                     item.Address[0].AddrPobox = myReader["ADDR_POBOX_0"].ToString();
                     item.Address[0].AddrStreet = myReader["ADDR_STREET_0"].ToString();
@@ -361,7 +361,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     item.Address[0].AddrPostalCode = myReader["ADDR_POSTALCODE_0"].ToString();
 
                     strFieldvalue = myReader["ADDR_TYPE_1"].ToString();
-                    if (strFieldvalue.Length > 0) item.Address[1].AddrType = (NormalData.NORMAL_TYPE)NormalData.GetNormalType(strFieldvalue);
+                    if (strFieldvalue.Length > 0) item.Address[1].AddrType = (NormalData.TYPE)NormalData.GetNormalType(strFieldvalue);
                     item.Address[1].AddrExt = myReader["ADDR_EXTADDR_1"].ToString();
                     item.Address[1].AddrPobox = myReader["ADDR_POBOX_1"].ToString();
                     item.Address[1].AddrStreet = myReader["ADDR_STREET_1"].ToString();

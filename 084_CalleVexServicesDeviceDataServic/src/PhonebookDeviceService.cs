@@ -250,14 +250,14 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             // The profile content held by the previous data is carried over to the new result,
             // because the saved result arrives without it.
             string profileContent = "";
-            if (ah != null && !String.IsNullOrEmpty(ah.ProfileContent))
+            if (_data != null && !String.IsNullOrEmpty(_data.ProfileContent))
             {
-                profileContent = ah.ProfileContent;
+                profileContent = _data.ProfileContent;
             }
-            // This assumes e.Result is PhoneBookData. Any other type makes ah null and the next
+            // This assumes e.Result is PhoneBookData. Any other type makes _data null and the next
             // line throws.
-            ah = e.Result as PhoneBookData;
-            ah.ProfileContent = profileContent;
+            _data = e.Result as PhoneBookData;
+            _data.ProfileContent = profileContent;
         }
 
         #region SIM Profile
@@ -456,7 +456,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
         public override object GetItems()
         {
-            PhoneBookData ret = ah;
+            PhoneBookData ret = _data;
 
             // Items are handed out only in the completed or empty state. Any other state returns
             // null, not empty data.
@@ -465,13 +465,13 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 Log("State is invalid.");
                 return null;
             }
-            ah.SupportGroup = CheckGroupSupport(this);
+            _data.SupportGroup = CheckGroupSupport(this);
 
             // Standard mode and SIM storage return the full data. Only phone storage in home or
             // business mode is filtered by mode.
             if (_twoPhoneMode == TwoPhoneModeType.TWO_PHONE_MODE_STD || _storageLocation == StorageLocationType.SIM)
             {
-                // A clone is returned, so callers cannot change the cached ah.
+                // A clone is returned, so callers cannot change the cached _data.
                 return ret.Clone();
             }
             else
@@ -490,10 +490,10 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         public override int GetItemCount()
         {
             // Null or empty data counts as 0 before any mode check is made.
-            if (ah != null && !ah.IsEmpty)
+            if (_data != null && !_data.IsEmpty)
                 if (_twoPhoneMode == TwoPhoneModeType.TWO_PHONE_MODE_STD || _storageLocation == StorageLocationType.SIM)
                 {
-                    return ah.dataList.Count();
+                    return _data.dataList.Count();
                 }
                 else if (_twoPhoneMode == TwoPhoneModeType.Home)
                 {
@@ -511,7 +511,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
         public override int GetOtherModeItemCount()
         {
-            if (ah != null && !ah.IsEmpty)
+            if (_data != null && !_data.IsEmpty)
             {
                 if (_twoPhoneSupport)
                 {
@@ -549,7 +549,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         }
         public override int GetOtherModeGroupItemCount()
         {
-            if (ah != null)
+            if (_data != null)
             {
                 DataFieldInfo defaultGroupId;
                 if (_twoPhoneSupport)
@@ -622,7 +622,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         private int GetSpecificModeItemCount(String modeStr)
         {
             int count = 0;
-            PhoneBookData temp = ah;
+            PhoneBookData temp = _data;
             foreach (var p in temp.dataList)
             {
                 if (p.TwophoneMode == modeStr)
@@ -642,7 +642,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         private int GetSpecificModeGroupItemCount(String modeStr)
         {
             int count = 0;
-            PhoneBookData temp = ah;
+            PhoneBookData temp = _data;
             foreach (var p in temp.groupList)
             {
                 if (p.TwoPhoneMode == modeStr)
@@ -684,9 +684,9 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
         PhoneBookData FilterTwoPhoneData(String keyword)
         {
-            PhoneBookData ret = ah;
+            PhoneBookData ret = _data;
 
-            // The clone keeps the other properties of ah, while the three lists are replaced with
+            // The clone keeps the other properties of _data, while the three lists are replaced with
             // empty ones that are then filled by mode.
             PhoneBookData tmp = ret.Clone() as PhoneBookData;
             tmp.dataList = new PhonebookItems();

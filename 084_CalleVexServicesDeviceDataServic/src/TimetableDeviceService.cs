@@ -39,7 +39,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         public TimetableDeviceService(IDeviceConnection deviceConnection, OnStateChanged stateChanged, bool isSupportedDevice)
             : base(deviceConnection, "Timetable", stateChanged, isSupportedDevice)
         {
-            _dataInstance = new TimetableItems();
+            _data = new TimetableItems();
 
             _isSupportDevice = isSupportedDevice;
             _deviceConnection = deviceConnection;
@@ -80,11 +80,11 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
             if (this.State == ServiceState.DIRTY)
             {
-                return _dataInstance.CloneItems() as TimetableItems;
+                return _data.CloneItems() as TimetableItems;
             }
             else
             {
-                return _dataInstance as TimetableItems;
+                return _data as TimetableItems;
             }
         }
 
@@ -103,84 +103,84 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 _deviceProfileForApp = DeviceProfileForApp;
                 if (_deviceProfileForApp != null)
                 {
-                    tbsupport = this._deviceProfileForApp.GetFieldInfo(ProfileID.PROFILE_ID_SUPPORT_TIMETABLE);
+                    tbsupport = this._deviceProfileForApp.GetFieldInfo((int)PROFILECATEGORY_TIMETABLE.InstituteTimeTable);
                     if (tbsupport != null)
                     {
                         // The check is case-insensitive, so "true" and "True" also count. A
                         // present field with any other value turns the feature off.
                         if (tbsupport.value != null && tbsupport.value.ToUpper() == "TRUE")
-                            _dataInstance.SupportTimetable.HakWonTimetable = true;
+                            _data.SupportTimetable.HakWonTimetable = true;
                         else
-                            _dataInstance.SupportTimetable.HakWonTimetable = false;
+                            _data.SupportTimetable.HakWonTimetable = false;
                     }
 
-                    tbsupport = this._deviceProfileForApp.GetFieldInfo(ProfileID.PROFILE_ID_TIMETABLE_STARTCLASS);
+                    tbsupport = this._deviceProfileForApp.GetFieldInfo((int)PROFILECATEGORY_TIMETABLE.StartClass);
                     if (tbsupport != null)
                     {
                         var val = tbsupport.value;
                         // The profile value must name an EnumProfileStartClassType member.
                         // Anything else throws, and the catch below ends the whole profile read at
                         // this point.
-                        _dataInstance.SupportTimetable.StartClass = (EnumProfileStartClassType)Enum.Parse(typeof(EnumProfileStartClassType), val);
+                        _data.SupportTimetable.StartClass = (EnumProfileStartClassType)Enum.Parse(typeof(EnumProfileStartClassType), val);
                     }
 
                     int val_count = 0;
-                    tbsupport = this._deviceProfileForApp.GetFieldInfo(ProfileID.PROFILE_ID_TIMETABLE_SUBJECTNAME_COUNT);
+                    tbsupport = this._deviceProfileForApp.GetFieldInfo((int)PROFILECATEGORY_TIMETABLE.ClassName);
                     if (tbsupport != null && tbsupport.value != null && tbsupport.value != "")
                     {
                         // A present, non-empty field turns the feature on even when its number
                         // does not parse. In that case TryParse leaves val_count at 0, so the max
                         // bytes become 0.
-                        _dataInstance.SupportTimetable.ClassName = true;
+                        _data.SupportTimetable.ClassName = true;
                         // 최대 글자수 설정
                         Int32.TryParse(tbsupport.value, out val_count);
-                        _dataInstance.SupportTimetable.ClassNameMaxBytes = val_count;
+                        _data.SupportTimetable.ClassNameMaxBytes = val_count;
                     }
 
-                    tbsupport = this._deviceProfileForApp.GetFieldInfo(ProfileID.PROFILE_ID_TIMETABLE_TEACHERNAME_COUNT);
+                    tbsupport = this._deviceProfileForApp.GetFieldInfo((int)PROFILECATEGORY_TIMETABLE.TeacherName);
                     if (tbsupport != null && tbsupport.value != null && tbsupport.value != "")
                     {
-                        _dataInstance.SupportTimetable.TeacherName = true;
+                        _data.SupportTimetable.TeacherName = true;
                         // 최대 글자수 설정
                         Int32.TryParse(tbsupport.value, out val_count);
-                        _dataInstance.SupportTimetable.TeacherNameMaxBytes = val_count;
+                        _data.SupportTimetable.TeacherNameMaxBytes = val_count;
                     }
 
-                    tbsupport = this._deviceProfileForApp.GetFieldInfo(ProfileID.PROFILE_ID_TIMETABLE_CONTENT_COUNT);
+                    tbsupport = this._deviceProfileForApp.GetFieldInfo((int)PROFILECATEGORY_TIMETABLE.Content);
                     if (tbsupport != null && tbsupport.value != null && tbsupport.value != "")
                     {
-                        _dataInstance.SupportTimetable.Content = true;
+                        _data.SupportTimetable.Content = true;
                         // 최대 글자수 설정
                         Int32.TryParse(tbsupport.value, out val_count);
-                        _dataInstance.SupportTimetable.ContentMaxBytes = val_count;
+                        _data.SupportTimetable.ContentMaxBytes = val_count;
                     }
 
-                    tbsupport = this._deviceProfileForApp.GetFieldInfo(ProfileID.PROFILE_ID_TIMETABLE_CLASSROOM_COUNT);
+                    tbsupport = this._deviceProfileForApp.GetFieldInfo((int)PROFILECATEGORY_TIMETABLE.ClassRoom);
                     if (tbsupport != null && tbsupport.value != null && tbsupport.value != "")
                     {
-                        _dataInstance.SupportTimetable.ClassRoom = true;
+                        _data.SupportTimetable.ClassRoom = true;
                         // 최대 글자수 설정
                         Int32.TryParse(tbsupport.value, out val_count);
-                        _dataInstance.SupportTimetable.ClassRoomMaxBytes = val_count;
+                        _data.SupportTimetable.ClassRoomMaxBytes = val_count;
                     }
 
                     // EndMaxClass and EndMinClass come from separate profile fields. Each is set
                     // only when its own field is present and non-empty.
-                    tbsupport = this._deviceProfileForApp.GetFieldInfo(ProfileID.PROFILE_ID_TIMETABLE_ENDCLASSHOURS);
+                    tbsupport = this._deviceProfileForApp.GetFieldInfo((int)PROFILECATEGORY_TIMETABLE.EndMaxClass);
                     if (tbsupport != null && tbsupport.value != null && tbsupport.value != "")
                     {
                         Int32.TryParse(tbsupport.value, out val_count);
-                        _dataInstance.SupportTimetable.EndMaxClass = val_count;
+                        _data.SupportTimetable.EndMaxClass = val_count;
                     }
 
-                    tbsupport = this._deviceProfileForApp.GetFieldInfo(ProfileID.PROFILE_ID_TIMETABLE_ENDCLASSMINUTES);
+                    tbsupport = this._deviceProfileForApp.GetFieldInfo((int)PROFILECATEGORY_TIMETABLE.EndMinClass);
                     if (tbsupport != null && tbsupport.value != null && tbsupport.value != "")
                     {
                         Int32.TryParse(tbsupport.value, out val_count);
-                        _dataInstance.SupportTimetable.EndMinClass = val_count;
+                        _data.SupportTimetable.EndMinClass = val_count;
                     }
 
-                    tbsupport = this._deviceProfileForApp.GetFieldInfo(ProfileID.PROFILE_ID_TIMETABLE_COLORS);
+                    tbsupport = this._deviceProfileForApp.GetFieldInfo((int)PROFILECATEGORY_TIMETABLE.ColorTable);
                     if (tbsupport != null)
                     {
                         var colors = tbsupport.value;
@@ -191,15 +191,15 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                             string[] color = colors.Split(',');
                             foreach (string item in color)
                             {
-                                _dataInstance.SupportTimetable.Color.Add(item.Trim(' ').ToUpper());
+                                _data.SupportTimetable.Color.Add(item.Trim(' ').ToUpper());
                             }
                         }
                     }
 
-                    tbsupport = this._deviceProfileForApp.GetFieldInfo(ProfileID.PROFILE_ID_TIMETABLE_ALARMS);
+                    tbsupport = this._deviceProfileForApp.GetFieldInfo((int)PROFILECATEGORY_TIMETABLE.AlarmType);
                     if (tbsupport != null && tbsupport.value != null && tbsupport.value != "")
                     {
-                        _dataInstance.SupportTimetable.Alarm = true;
+                        _data.SupportTimetable.Alarm = true;
 
                         string[] alarms = tbsupport.value.Split(',');
                         foreach (string item in alarms)
@@ -235,28 +235,28 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                             }
                             // An entry whose text matches no case is still added, with Type and
                             // DisplayName left unset.
-                            _dataInstance.SupportTimetable.AlarmInfoDatas.Add(alarm);
+                            _data.SupportTimetable.AlarmInfoDatas.Add(alarm);
                         }
                     }
 
-                    tbsupport = this._deviceProfileForApp.GetFieldInfo(ProfileID.PROFILE_ID_TIMETABLE_SUPPORT24HOUR);
+                    tbsupport = this._deviceProfileForApp.GetFieldInfo((int)PROFILECATEGORY_TIMETABLE.Support24hour);
                     // These flags are only ever set to true here and are never reset to false.
                     if (tbsupport != null && tbsupport.value != null && tbsupport.value.ToUpper() == "TRUE")
                     {
-                        _dataInstance.SupportTimetable.Support24Hour = true;
+                        _data.SupportTimetable.Support24Hour = true;
                     }
 
-                    tbsupport = this._deviceProfileForApp.GetFieldInfo(ProfileID.PROFILE_ID_TIMETABLE_DISPLAYLUNCH);
+                    tbsupport = this._deviceProfileForApp.GetFieldInfo((int)PROFILECATEGORY_TIMETABLE.DispLunch);
                     if (tbsupport != null && tbsupport.value != null && tbsupport.value.ToUpper() == "TRUE")
                     {
-                        _dataInstance.SupportTimetable.DispLunch = true;
+                        _data.SupportTimetable.DispLunch = true;
                     }
 
-                    tbsupport = this._deviceProfileForApp.GetFieldInfo(ProfileID.PROFILE_ID_TIMETABLE_LUNCHMAXMINUTE);
+                    tbsupport = this._deviceProfileForApp.GetFieldInfo((int)PROFILECATEGORY_TIMETABLE.LunchMaxMinute);
                     if (tbsupport != null && tbsupport.value != null && tbsupport.value != "")
                     {
                         Int32.TryParse(tbsupport.value, out val_count);
-                        _dataInstance.SupportTimetable.LunchMaxMinute = val_count;
+                        _data.SupportTimetable.LunchMaxMinute = val_count;
                     }
                  
                     
