@@ -978,7 +978,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
         private void DebugLog(string msg)
         {
-            OBRARENLogger.Log(string.Format("{0} : [{1}][{2}]-{3}", DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"), "BackupRestoreService", Service != null ? Service.State.ToString() : "", msg), OBRARENLogger.ETHNRLogLevel.INFO);
+            OBRARENLogger.Log(string.Format("{0} : [{1}][{2}]-{3}", DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"), "BackupRestoreService", Service != null ? Service.State.ToString() : "", msg), LOG_LEVEL.INFO);
         }
 
         #endregion Non-public Methods

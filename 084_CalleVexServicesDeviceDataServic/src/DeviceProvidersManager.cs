@@ -440,7 +440,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         {
             // The index can be past the list once the chain is over, so a placeholder name is
             // logged then.
-            OBRARENLogger.Log(string.Format("[{0}/{1}]", (_providerList.Count == 0 || _providerList.Count <= _currProviderIndex) ? "Null Provider" : _providerList[_currProviderIndex].ToString(), msg), OBRARENLogger.Option.FUNCTION_LV);
+            OBRARENLogger.Log(string.Format("[{0}/{1}]", (_providerList.Count == 0 || _providerList.Count <= _currProviderIndex) ? "Null Provider" : _providerList[_currProviderIndex].ToString(), msg), LOG_LEVEL.DEBUG);
         }
 
         #region Default process handler

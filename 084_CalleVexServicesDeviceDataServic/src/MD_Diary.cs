@@ -40,7 +40,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
         private void Log(string strMsg)
         {
-            OBRARENLogger.Log("[MD_Diary] " + strMsg, DebugLevel.INFO);
+            OBRARENLogger.Log("[MD_Diary] " + strMsg, LOG_LEVEL.INFO);
         }
 
         /// <summary>

@@ -712,7 +712,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
         private void Log(string msg)
         {
-            OBRARENLogger.Log(msg, LogType.ERROR);
+            OBRARENLogger.Log(msg, LOG_LEVEL.ERROR);
         }
 
         /// <summary>
@@ -729,7 +729,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             {
                 msgLog += " " + e.Message;
             }
-            OBRARENLogger.Log(msgLog, LogType.ERROR);
+            OBRARENLogger.Log(msgLog, LOG_LEVEL.ERROR);
         }
     }
 }

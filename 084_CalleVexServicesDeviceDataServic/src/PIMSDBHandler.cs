@@ -215,7 +215,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 		}
 		private void Log(string strMsg)
 		{
-			OBRARENLogger.Log("[PIMSDBHandler] " + strMsg, DebugLevel.DBG);
+			OBRARENLogger.Log("[PIMSDBHandler] " + strMsg, LOG_LEVEL.DEBUG);
 		}
 		/// <summary>
 		/// Opens the per-connection sync file under the roaming AppData folder. The ID is

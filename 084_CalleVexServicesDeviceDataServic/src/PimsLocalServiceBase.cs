@@ -9,10 +9,7 @@ using CalleVex.Common.Data;
 using CalleVex.Common.Interfaces.DeviceDataService;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Util;
-using Interop.DeviceDataServiceLib;
-using Interop.SyncServiceLib;
 using System.Xml.Serialization;
-using Interop.DeviceServiceModelDBLib;
 
 namespace CalleVex.Services.DeviceDataServiceImpl
 {
@@ -83,6 +80,13 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         }
 
         public IDeviceConnection DeviceConnection { get { return null; } }
+
+        /// <summary>
+        /// A saved file has no device connection and no device data provider.
+        /// </summary>
+        public int DeviceConnectionID { get { return -1; } }
+
+        public IDataContainer DataProvider { get { return null; } }
 
         public bool IsSupportedDevice
         {

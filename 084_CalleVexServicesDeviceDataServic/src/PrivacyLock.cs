@@ -50,7 +50,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
         private void Log(string msg)
         {
-            OBRARENLogger.Log(string.Format("[PrivacyLock] {0}", msg), OBRARENLogger.TRACE_LEVEL.INFO);
+            OBRARENLogger.Log(string.Format("[PrivacyLock] {0}", msg), LOG_LEVEL.INFO);
         }
 
         /// <summary>

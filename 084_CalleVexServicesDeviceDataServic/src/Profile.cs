@@ -40,7 +40,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 		private void Log(string strMsg)
 		{
 			string strLog = "[Profile] " + strMsg;
-			OBRARENLogger.Log(strLog, OBRARENLogger.LogType.HiLevelTrace);
+			OBRARENLogger.Log(strLog, LOG_LEVEL.INFO);
 		}
 		#endregion // Internal Methods
 		#region Public Methods

@@ -377,12 +377,12 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
 				if ((result.isBlocked == 0) && (result.leftCount == 0))
 				{
-					SetProgressLeftCount((result.cltype != SYNC_CHANGELOG_TYPE.SYNC_CHANGELOG_NONE), result.leftCount);
+					SetProgressLeftCount((result.cltype != SYNC_CHANGELOG_TYPE.SYNC_CHANGELOG_NONE), (uint)result.leftCount);
 					SyncNextTarget((UIntPtr)(uint)_syncDataStoreType, UIntPtr.Zero);
 				}
 				else if ((result.isBlocked == 0))
 				{
-					SetProgressLeftCount(result.cltype != SYNC_CHANGELOG_TYPE.SYNC_CHANGELOG_NONE, result.leftCount);
+					SetProgressLeftCount(result.cltype != SYNC_CHANGELOG_TYPE.SYNC_CHANGELOG_NONE, (uint)result.leftCount);
 					if (!SyncNext((UIntPtr)_elapsed, (UIntPtr)result.luid))
 					{
 						return false;
@@ -390,7 +390,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				}
 				else
 				{
-					SetProgressLeftCount(result.cltype != SYNC_CHANGELOG_TYPE.SYNC_CHANGELOG_NONE, result.leftCount);
+					SetProgressLeftCount(result.cltype != SYNC_CHANGELOG_TYPE.SYNC_CHANGELOG_NONE, (uint)result.leftCount);
 				}
 				return true;
 			}

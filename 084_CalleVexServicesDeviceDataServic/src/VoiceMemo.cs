@@ -40,7 +40,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
         private void Log(string strMsg)
         {
-            OBRARENLogger.Log("[VoiceMemo] " + strMsg, DebugLevel.INFO);
+            OBRARENLogger.Log("[VoiceMemo] " + strMsg, LOG_LEVEL.INFO);
         }
 
         /// <summary>

@@ -1,7 +1,7 @@
 // Stand-in for SyncServiceLib, the interop of the native sync COM server that keeps the sync
-// targets of the PC (a phone, the PC, Outlook) and the change logs between them. The targets
-// are kept for the process; no change log is recorded here, so every target has no changes and
-// a sync run reports none.
+// targets of the PC (a phone, the PC, Outlook) and the change logs between them. Targets, their
+// properties and the change log are kept for the process; the sync engine exchanges no data
+// with a phone, so a sync run reports no change.
 using System;
 using System.Collections.Generic;
 using CalleVex.Common.Interfaces.DeviceDataService;
@@ -17,6 +17,13 @@ namespace SyncServiceLib
         void RemoveTarget(uint targetID);
         void GetTarget(uint targetID, out SYNC_TARGET_TYPE type, out SYNC_SETTING setting, out SYNC_RESOLVE_TYPE resolve, out uint deviceID);
         uint GetChangelogCount(uint targetID);
+        void SetTarget(uint targetID, SYNC_SETTING setting, SYNC_RESOLVE_TYPE resolve);
+        string GetTargetProperty(uint targetID, string name);
+        void SetTargetProperty(uint targetID, string name, string value);
+        void AddChangelog(SYNC_TABLES table, uint luid, SYNC_CHANGELOG_TYPE type, uint parent);
+        uint GetChangelog(SYNC_TABLES table, uint luid, out SYNC_CHANGELOG_TYPE type);
+        void PrepareSync(string dbPath, string password, int encrypted, SYNC_DATASTORE dataStore);
+        void CloseDB();
     }
 
     public interface NPSSyncManager : INPSSyncManager
@@ -32,7 +39,17 @@ namespace SyncServiceLib
             public SYNC_SETTING Setting;
             public SYNC_RESOLVE_TYPE Resolve;
             public uint DeviceID;
+            public Dictionary<string, string> Properties = new Dictionary<string, string>();
         }
+
+        private struct Change
+        {
+            public SYNC_TABLES Table;
+            public uint Luid;
+            public SYNC_CHANGELOG_TYPE Type;
+        }
+
+        private static readonly List<Change> changelog = new List<Change>();
 
         private static readonly List<Target> targets = new List<Target>();
         private static uint lastID;
@@ -109,8 +126,68 @@ namespace SyncServiceLib
             lock (targets)
             {
                 Get(targetID);
-                return 0;
+                return (uint)changelog.Count;
             }
+        }
+
+        public void SetTarget(uint targetID, SYNC_SETTING setting, SYNC_RESOLVE_TYPE resolve)
+        {
+            lock (targets)
+            {
+                Target target = Get(targetID);
+                target.Setting = setting;
+                target.Resolve = resolve;
+            }
+        }
+
+        public string GetTargetProperty(uint targetID, string name)
+        {
+            lock (targets)
+            {
+                string value;
+                return Get(targetID).Properties.TryGetValue(name, out value) ? value : "";
+            }
+        }
+
+        public void SetTargetProperty(uint targetID, string name, string value)
+        {
+            lock (targets)
+            {
+                Get(targetID).Properties[name] = value;
+            }
+        }
+
+        /// <summary>
+        /// Records a change of an item; a later change of the same item replaces it.
+        /// </summary>
+        public void AddChangelog(SYNC_TABLES table, uint luid, SYNC_CHANGELOG_TYPE type, uint parent)
+        {
+            lock (targets)
+            {
+                changelog.RemoveAll(c => c.Table == table && c.Luid == luid);
+                changelog.Add(new Change { Table = table, Luid = luid, Type = type });
+            }
+        }
+
+        /// <summary>
+        /// The number of changes logged for the item (0 or 1) and the kind of the last one.
+        /// </summary>
+        public uint GetChangelog(SYNC_TABLES table, uint luid, out SYNC_CHANGELOG_TYPE type)
+        {
+            lock (targets)
+            {
+                int index = changelog.FindIndex(c => c.Table == table && c.Luid == luid);
+                type = index < 0 ? SYNC_CHANGELOG_TYPE.SYNC_CHANGELOG_NONE : changelog[index].Type;
+                return index < 0 ? 0u : 1u;
+            }
+        }
+
+        public void PrepareSync(string dbPath, string password, int encrypted, SYNC_DATASTORE dataStore)
+        {
+        }
+
+        public void CloseDB()
+        {
         }
 
         private static Target Get(uint targetID)
@@ -132,6 +209,8 @@ namespace SyncServiceLib
         int StartSync2(uint targetID, string filter);
         SYNC_RESULT SyncNext();
         void resolve(ulong luid, SYNC_RESOLVE_TYPE resolve);
+        void EndSync();
+        void CloseDB();
     }
 
     public interface NPSSyncEngine : INPSSyncEngine
@@ -172,6 +251,14 @@ namespace SyncServiceLib
         }
 
         public void resolve(ulong luid, SYNC_RESOLVE_TYPE resolve)
+        {
+        }
+
+        public void EndSync()
+        {
+        }
+
+        public void CloseDB()
         {
         }
     }

@@ -77,6 +77,28 @@ namespace CalleVex.Common.Data
 
         public string Location { get; set; }
 
+        /// <summary>
+        /// People invited to a schedule, as the device writes them.
+        /// </summary>
+        public string Attendees { get; set; }
+
+        /// <summary>
+        /// The date a D-day counts from, and its kind ("SOLAR", "LUNAR", "LEAP").
+        /// </summary>
+        public DateTime BasicDate { get; set; }
+
+        public string BasicDateType { get; set; }
+
+        /// <summary>
+        /// Kind of the D-day's target date, as BasicDateType.
+        /// </summary>
+        public string TargetDateType { get; set; }
+
+        /// <summary>
+        /// How the device alerts a D-day.
+        /// </summary>
+        public string AlertType { get; set; }
+
         public DateTime StartTime { get; set; }
 
         public DateTime EndTime { get; set; }

@@ -664,6 +664,7 @@ namespace CalleVex.Common.Data
 
         // Email
         public NormalData[] Email { get; set; }
+        public string KeyEmail { get; set; }
         public NormalData[] Url { get; set; }
 
         // IM

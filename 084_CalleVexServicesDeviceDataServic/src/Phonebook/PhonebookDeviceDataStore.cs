@@ -616,7 +616,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
             MemDBTable phonebookMemTable = null;
             // The in-memory tables are dumped to XML only when the log level is below debug and
             // the model DB enables UseMemDB.
-            bool useMemDB = RegistryManager.GetLogLevel() < RegLogLevel.REGISTRY_DEBUG;
+            bool useMemDB = RegistryManager.GetLogLevel() < LOG_LEVEL.MAX;
             bool oldSupportGroup = data.SupportGroup;
             OBRARENLogger.Log("Old = " + oldSupportGroup);
             try
