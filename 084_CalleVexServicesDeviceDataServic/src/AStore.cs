@@ -5,7 +5,7 @@ using CalleVex.Common.Interfaces.DeviceDataService;
 using DeviceDataServiceLib;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Util;
-using AppInfo = CalleVex.Services.DeviceDataServiceImpl.Application.AppInfo;
+using AppInfo = CalleVex.Services.DeviceDataServiceImpl.AppInfo;
 
 namespace CalleVex.Services.DeviceDataServiceImpl
 {

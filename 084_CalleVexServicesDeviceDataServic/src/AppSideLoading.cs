@@ -2,6 +2,7 @@ using System;
 using CalleVex.Common.Interfaces.DeviceDataService;
 using DeviceDataServiceLib;
 using CalleVex.Common.Interfaces.DeviceManagement;
+using ConnectionMode = CalleVex.Common.Interfaces.DeviceManagement.ConnectionMode;
 using CalleVex.Common;
 using System.Runtime.InteropServices;
 using CalleVex.Common.Util;

@@ -9,7 +9,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
     /// </summary>
     public class CSVEncodingConfig
     {
-        public CSVUtil.DelimiterType DelimiterType { get; set; }
+        public CalleVex.Common.Util.CSVUtil.DelimiterType DelimiterType { get; set; }
 
         public System.Text.Encoding Encoding { get; set; }
     }

@@ -13,10 +13,10 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         
         public List<string[]> CSVItemList { get; set; }
 
-        public List<CSVUtil.MappingInfo> MappingData { get; set; }
+        public List<CalleVex.Common.Util.CSVUtil.MappingInfo> MappingData { get; set; }
 
 
-        public CSVPasringData(List<string[]> itemList, List<CSVUtil.MappingInfo> mappingList)
+        public CSVPasringData(List<string[]> itemList, List<CalleVex.Common.Util.CSVUtil.MappingInfo> mappingList)
         {
             CSVItemList = itemList;
             MappingData = mappingList;

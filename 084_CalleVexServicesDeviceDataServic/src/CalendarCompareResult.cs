@@ -4,7 +4,6 @@ using CalleVex.Common;
 using CalleVex.Common.Data;
 using CalleVex.Common.Util;
 using System.Data.OleDb;
-using CalleVex.Common.Device;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Interfaces.DeviceDataService;
 

@@ -5,7 +5,6 @@ using CalleVex.Common;
 using CalleVex.Common.Data;
 using CalleVex.Common.Interfaces.DeviceDataService;
 using CalleVex.Common.Interfaces.DeviceManagement;
-using CalleVex.Common.Interfaces.GConTagList;
 using DeviceDataServiceLib;
 
 namespace CalleVex.Services.DeviceDataServiceImpl
@@ -34,7 +33,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             {
                 // The count given here equals the number of DeleteItem calls made before
                 // EndSession.
-                ulong SessionId = _dataStore.StartSession((uint)TimetableUpdateMode.Delete, (uint)deleteItems.Count);
+                ulong SessionId = _dataStore.StartSession((uint)OperationMode.Delete, (uint)deleteItems.Count);
                 deleteItems.ForEach(item =>
                 {
                     _dataStore.DeleteItem((uint)item.RecordID);
@@ -51,7 +50,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
             if (added.Count > 0)
             {
-                ulong SessionId = _dataStore.StartSession((uint)TimetableUpdateMode.Insert, (uint)added.Count);
+                ulong SessionId = _dataStore.StartSession((uint)OperationMode.Insert, (uint)added.Count);
                 added.ForEach(item =>
                 {
                     _dataStore.CreateItem((uint)item.RecordID);
@@ -61,7 +60,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
             if (updated.Count > 0)
             {
-                ulong SessionId = _dataStore.StartSession((uint)TimetableUpdateMode.Modify, (uint)updated.Count);
+                ulong SessionId = _dataStore.StartSession((uint)OperationMode.Update, (uint)updated.Count);
                 updated.ForEach(item =>
                 {
                     _dataStore.UpdateItem((uint)item.RecordID);
@@ -79,7 +78,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             if (setting != null)
             {
                 // The session is sized for exactly one item.
-                ulong SessionId = _dataStore.StartSession((uint)TimetableUpdateMode.Insert, 1);
+                ulong SessionId = _dataStore.StartSession((uint)OperationMode.Insert, 1);
 
                 _dataStore.UpdateItemEx((tagDATATYPE)19, (uint)setting.RecoredID);
 

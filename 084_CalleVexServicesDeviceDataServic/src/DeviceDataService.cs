@@ -2,7 +2,6 @@ using System;
 using CalleVex.Common.Data;
 using CalleVex.Common.Interfaces.DeviceDataService;
 using CalleVex.Common.Interfaces.DeviceManagement;
-using CalleVex.Common.JobProcessing;
 using CalleVex.Common.Util;
 
 using CalleVex.Common;

@@ -5,12 +5,11 @@ using System.Collections.Generic;
 using System.Globalization;
 using CalleVex.Common;
 using CalleVex.Common.Data;
-using CalleVex.Common.Dba;
+using CalleVex.Common.Interfaces;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Interfaces.DeviceDataService;
 using CalleVex.Services.DeviceDataServiceImpl.Calendar;
 using DeviceDataServiceLib;
-using RDBMS;
 using System.ComponentModel;
 
 
@@ -46,7 +45,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl {
             try {
                 // Only phone-type items are cleared before the reload, so entries of other
                 // calendar types stay in the collection.
-                data.ClearByType((CalendarEnumType)ManagerType.SMART_Phone);
+                data.ClearByType((CalendarEnumType)CalendarEnumType.SMART_Phone);
                 int outValue;
                 DateTime outTime;
                 bool outPreDay;
@@ -302,7 +301,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl {
                                         // is stored as "LEAP" because the solar date alone can no
                                         // longer tell a leap month from a plain month.
                                         SolarLunarConverter.SolarToLunarCalendar(dataSoltServ.StartTime.Year, dataSoltServ.StartTime.Month, dataSoltServ.StartTime.Day,
-                                                                    ref bIsLeapMonth, ref LunarYear, ref LunarMonth, ref LunarDay);
+                                                                    out bIsLeapMonth, out LunarYear, out LunarMonth, out LunarDay);
 
                                         if (bIsLeapMonth) {
                                             dataSoltServ.DateType = "LEAP";
@@ -322,7 +321,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl {
 
                                 case "ATTENDEES":
                                     if (_deviceProfile != null) {
-                                        DataFieldInfo targetProfile = _deviceProfile.GetFieldInfo((int)FieldName.DeviceProfile);
+                                        DataFieldInfo targetProfile = _deviceProfile.GetFieldInfo((int)CalleVex.Common.Util.PROFILECATEGORY_DEVICE.Platform);
 
                                         // The attendee text format depends on the device profile.
                                         // Windows Mobile and Android have their own parsers, and
@@ -612,7 +611,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl {
             // Only phone-type deletions count. If there is nothing to add, update or delete,
             // ev.Result holds the data itself instead of a compare result, and false tells the
             // caller there is nothing to push.
-            int deleteCount = newData.ChangeLog.Deleted.FindAll(item => item.CalendarType == (CalendarEnumType)ManagerType.SMART_Phone).Count;
+            int deleteCount = newData.ChangeLog.Deleted.FindAll(item => item.CalendarType == (CalendarEnumType)CalendarEnumType.SMART_Phone).Count;
             // The remaining count starts at the total from MakeChangeLog and is counted down as
             // the device answers.
             _leftCount = _totalCount;
@@ -662,11 +661,11 @@ namespace CalleVex.Services.DeviceDataServiceImpl {
             }
             else {
                 changeLog.Added = newData.ChangeLog.Added.FindAll(
-                    item => item.CalendarType == (CalendarEnumType)ManagerType.SMART_Phone);
+                    item => item.CalendarType == (CalendarEnumType)CalendarEnumType.SMART_Phone);
                 changeLog.Updated = newData.ChangeLog.Updated.FindAll(
-                    item => item.CalendarType == (CalendarEnumType)ManagerType.SMART_Phone);
+                    item => item.CalendarType == (CalendarEnumType)CalendarEnumType.SMART_Phone);
                 changeLog.Deleted = newData.ChangeLog.Deleted.FindAll(
-                    item => item.CalendarType == (CalendarEnumType)ManagerType.SMART_Phone);
+                    item => item.CalendarType == (CalendarEnumType)CalendarEnumType.SMART_Phone);
             }
 
             // The total covers additions, updates and deletions, and is the start value for the
@@ -729,7 +728,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl {
                                 break;
 
                         }
-                        while (CalendarItem.CheckEmailFormat(s.Substring(nPos + 1)) == false);
+                        while (PhonebookItem.CheckEmailFormat(s.Substring(nPos + 1)) == false);
 
                         // A match at position 0 has no room for a name, so the entry is kept
                         // whole.
@@ -777,7 +776,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl {
                     uint OutID = 0;
                     CalendarItem item = (CalendarItem)changedItem;
 
-                    if (item.CalendarType == (CalendarEnumType)ManagerType.SMART_Phone) {
+                    if (item.CalendarType == (CalendarEnumType)CalendarEnumType.SMART_Phone) {
                         string qry = QueryHelper.GetInsertQuery(item);
 
                         // RecordID is taken from the last inserted id only when the insert
@@ -811,7 +810,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl {
 
                 CalendarItem item = (CalendarItem)changedItem;
 
-                if (item.CalendarType == (CalendarEnumType)ManagerType.SMART_Phone) {
+                if (item.CalendarType == (CalendarEnumType)CalendarEnumType.SMART_Phone) {
                     string qry = QueryHelper.GetUpdateQuery(item);
 
                     handler.ExecuteQuery(qry);

@@ -118,7 +118,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
         protected override void OnResponseLoadInternal(bool isEnd)
         {
-            string recentActionName = this._deviceDataProvider.LastActionResponse;
+            string recentActionName = this._deviceDataProvider.LastActionResponse.actionFlag.ToString();
 
             //  call progress
             this.NotifyProgressToService();
@@ -183,7 +183,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
         private void OnResponseReadInternal(bool isEnd)
         {
-            string recentActionName = this._deviceDataProvider.LastActionResponse;
+            string recentActionName = this._deviceDataProvider.LastActionResponse.actionFlag.ToString();
 
             //  call progress
             this.NotifyProgressToService();
@@ -200,7 +200,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             }
         }
 
-        internal override object MakeChangeLog(EntrySaveData oldData, CalleVex.Common.Interfaces.DeviceDataService.EntrySaveData newData)
+        internal override object MakeChangeLog(EntrySaveData oldData, EntrySaveData newData)
         {
             if (newData != null && newData.MMSList != null)
             {

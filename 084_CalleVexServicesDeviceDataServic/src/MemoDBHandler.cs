@@ -2,7 +2,6 @@ using System;
 using System.Data.OleDb;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common;
-using CalleVex.Common.Device;
 using CalleVex.Common.Data;
 using CalleVex.Common.Util;
 

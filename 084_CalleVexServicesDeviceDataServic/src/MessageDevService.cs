@@ -132,7 +132,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 }
 
                 //Phonebook 
-                if (null != _deviceProfileForApp && true == _deviceProfileForApp.CheckItem((uint)DEVICE_PROFILE_SECTION.SUPPORT_PHONEBOOK))
+                if (null != _deviceProfileForApp && true == _deviceProfileForApp.CheckItem((int)CalleVex.Common.Util.PROFILECATEGORY_DEVICE.Phonebook))
                 {
                     PhonebookDeviceDataStoreForMessageViewer phoneDataStore = new PhonebookDeviceDataStoreForMessageViewer(deviceConnection, "Phonebook", "PHONEBOOK", tagDATASTORE.T_DSTORE_PHONEBOOK, tagDATATYPE.T_DType_CONTACT);
                     _dataStores.Add(phoneDataStore);
@@ -156,7 +156,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 }
 
                 //MMS
-                if (null != _deviceProfileForApp && true == _deviceProfileForApp.CheckItem((uint)DEVICE_PROFILE_SECTION.SUPPORT_MMS) && deviceConnection.Platform.ToLower() != "space") // for Space
+                if (null != _deviceProfileForApp && true == _deviceProfileForApp.CheckItem((int)CalleVex.Common.Util.PROFILECATEGORY_MESSAGE.MMSViewer) && deviceConnection.Platform.ToLower() != "space") // for Space
                 {
                     _isSupportMMS = true;
                     MMSDeviceDataStore mmsDataStore = new MMSDeviceDataStore(deviceConnection, "MMS", "MMS", tagDATASTORE.T_DSTORE_MMS, tagDATATYPE.T_DType_MMS);
@@ -320,7 +320,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         }
 
         /// <summary>
-        /// Returns _stores only in the LOADED or PRIVATE_MODE states. Any other state throws, so
+        /// Returns _data only in the LOADED or PRIVATE_MODE states. Any other state throws, so
         /// callers must wait for loading to finish.
         /// </summary>
         public override object GetItems()
@@ -329,7 +329,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             {
                 throw new InvalidOperationException("DB isn't loaded yet!");
             }
-            return _stores;
+            return _data;
         }
     }
 

@@ -7,7 +7,6 @@ using System.Windows.Threading;
 
 using CalleVex.Common;
 using CalleVex.Common.Interfaces;
-using CalleVex.Common.Services;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Interfaces.DeviceDataService;
 using CalleVex.Common.Interfaces.DeviceManagement;
@@ -15,7 +14,6 @@ using CalleVex.Common.Interfaces.FileService;
 using CalleVex.Services.FileServiceImpl;
 using CalleVex.Common.Data;
 using System.IO;
-using CalleVex.Common.Utility;
 
 namespace CalleVex.Services.DeviceDataServiceImpl
 {    

@@ -4,7 +4,6 @@ using System.Windows;
 
 using CalleVex.Common;
 using CalleVex.Services.FileServiceImpl;
-using CalleVex.Common.Controls;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Interfaces.FileService;
 using CalleVex.Common.Data;

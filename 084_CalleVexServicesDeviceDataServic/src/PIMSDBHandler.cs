@@ -7,9 +7,6 @@ using System.Data;
 using Microsoft.Win32;
 using CalleVex.Common.Interfaces;
 using CalleVex.Common.Interfaces.DeviceDataService;
-using CalleVex.Common.Interfaces.Services;
-using CalleVex.MobileOffice.Model.DeviceDataService;
-using CalleVex.MobileOffice.Model.DeviceDataService.PIMSDBHandler;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Util;
 

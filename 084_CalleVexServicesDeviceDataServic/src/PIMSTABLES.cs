@@ -1,4 +1,3 @@
-using CalleVex.Common.Constants;
 
 namespace CalleVex.Services.DeviceDataServiceImpl
 {

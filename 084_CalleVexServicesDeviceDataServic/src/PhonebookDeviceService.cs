@@ -1,16 +1,11 @@
 using DeviceDataServiceLib;
-using DeviceDataServiceNativeType;
-using DevManageNativeType;
 using Microsoft.Win32;
 using CalleVex.Common;
 using CalleVex.Common.Data;
-using CalleVex.Common.Events;
 using CalleVex.Common.Interfaces.DeviceDataService;
 using CalleVex.Common.Interfaces.DeviceManagement;
-using CalleVex.Common.Interfaces.DeviceManagement.Connection;
 using CalleVex.Common.Util;
 using CalleVex.Services.DeviceDataServiceImpl.Phonebook;
-using CalleVex.Services.DeviceDataServiceImpl.SMS;
 using CalleVex.Services.FileServiceImpl;
 using System;
 using System.Collections.Concurrent;
@@ -270,7 +265,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             String validDialChar = PhonebookItem.DefaultValidTelChars;
             if (phonebookProfile != null)
             {
-                DataFieldInfo dfdialchar = phonebookProfile.GetFieldInfo((int)PhonebookAttributeId.ATTRID_VALID_DIALLING_CHAR);
+                DataFieldInfo dfdialchar = phonebookProfile.GetFieldInfo((int)PROFILECATEGORY_PHONEBOOK.DialChar);
                 if (dfdialchar != null)
                 {
                     validDialChar = dfdialchar.value;
@@ -403,7 +398,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             }
 
             DataFieldInfo datafieldDialChar = null;
-            datafieldDialChar = service.DeviceProfileForApp.GetFieldInfo((int)PhonebookAttributeId.ATTRID_GROUP);
+            datafieldDialChar = service.DeviceProfileForApp.GetFieldInfo((int)PROFILECATEGORY_PHONEBOOK.PhonebookGroupMaxItemCount);
 
             if (datafieldDialChar != null)
             {
@@ -428,7 +423,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             }
 
             DataFieldInfo dfGroupMaxCount = null;
-            dfGroupMaxCount = service.DeviceProfileForApp.GetFieldInfo((int)PhonebookAttributeId.ATTRID_GROUP);
+            dfGroupMaxCount = service.DeviceProfileForApp.GetFieldInfo((int)PROFILECATEGORY_PHONEBOOK.PhonebookGroupMaxItemCount);
 
             int groupMaxCount;
             if (dfGroupMaxCount != null)
@@ -568,7 +563,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         {
                             // In this branch an empty string falls back to the minimum. A null
                             // value would reach int.Parse.
-                            defaultGroupId = _deviceProfileForApp.GetFieldInfo((int)PhonebookAttributeId.ATTRID_BUSINESS_DEFAULT_GROUP_ID);
+                            defaultGroupId = _deviceProfileForApp.GetFieldInfo((int)PROFILECATEGORY_PHONEBOOK.BizDefaultGroupIndex);
                             if (defaultGroupId != null && defaultGroupId.value != "")
                             {
                                 return int.Parse(defaultGroupId.value);
@@ -579,7 +574,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     }
                     else
                     {
-                        defaultGroupId = _deviceProfileForApp.GetFieldInfo((int)PhonebookAttributeId.ATTRID_BUSINESS_DEFAULT_GROUP_ID);
+                        defaultGroupId = _deviceProfileForApp.GetFieldInfo((int)PROFILECATEGORY_PHONEBOOK.BizDefaultGroupIndex);
                         if (defaultGroupId != null)
                         {
                             if (defaultGroupId.value != null && (defaultGroupId.value.Length > 0))
@@ -655,7 +650,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             {
                 count++;
             }
-            DataFieldInfo defaultGroupId = _deviceProfileForApp.GetFieldInfo((int)PhonebookAttributeId.ATTRID_BUSINESS_DEFAULT_GROUP_ID);
+            DataFieldInfo defaultGroupId = _deviceProfileForApp.GetFieldInfo((int)PROFILECATEGORY_PHONEBOOK.BizDefaultGroupIndex);
             int defaultBizGroupId = PhoneBookGroupItem.TwoPhoneMode_OtherLeastNumber;
 
             if (defaultGroupId != null)

@@ -6,7 +6,6 @@ using System.Text;
 using System.Threading;
 using CalleVex.Common;
 using CalleVex.Common.Data;
-using CalleVex.Common.Exceptions;
 using CalleVex.Common.Interfaces.DeviceDataService;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Util;
@@ -1326,7 +1325,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             item.Hobby = olditem.Hobby;
             item.Memo = olditem.Memo;
             item.VoiceRecognition = (Boolean)olditem.VoiceRecognition;
-            item.TwophoneMode = (Int32)olditem.TwophoneMode;
+            item.TwophoneMode = olditem.TwophoneMode;
             //1.0 pb supports only image path. so no need to migrate.
             if (olditem.ThumbNailPath != null && File.Exists(olditem.ThumbNailPath))
             {

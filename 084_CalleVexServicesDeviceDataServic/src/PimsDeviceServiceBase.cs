@@ -16,7 +16,6 @@ using System.Threading;
 using CalleVex.Common;
 using CalleVex.Common.Interfaces.DeviceDataService;
 using CalleVex.Common.Util;
-using CalleVex.Common.Collection;
 using CalleVex.Common.Interfaces.DeviceManagement;
 
 namespace CalleVex.Services.DeviceDataServiceImpl

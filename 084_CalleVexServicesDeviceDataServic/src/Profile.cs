@@ -3,17 +3,13 @@ using System.Windows;
 
 using CalleVex.Common.Interfaces;
 using CalleVex.Common.Util;
-using CalleVex.Common.ErrorSystem;
 using CalleVex.Common.Interfaces.DeviceDataService;
-using CalleVex.Common.Interfaces.SchemaModel;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using DeviceDataServiceLib;
 using System.Security.Cryptography;
 using System.Xml.Serialization;
 using System.IO;
 using System.Windows.Controls;
-using WrapperDeviceDataServiceLib;
-using WrapperDeviceDataServiceLib.LocalCacheDB;
 
 namespace CalleVex.Services.DeviceDataServiceImpl
 {

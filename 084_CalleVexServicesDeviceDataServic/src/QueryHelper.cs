@@ -3,12 +3,8 @@
 using System;
 
 using CalleVex.Common;
-using CalleVex.Common.ServiceInfo;
-using CalleVex.Common.FormatTransformer;
 using CalleVex.Common.Interfaces.DeviceManagement;
-using CalleVex.Common.Exceptions;
 using CalleVex.Common.Data;
-using CalleVex.Common.Interfaces.Services;
 
 
 

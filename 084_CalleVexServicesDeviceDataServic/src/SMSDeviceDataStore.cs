@@ -32,7 +32,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             {
                 // Send support is recorded only when a connection exists; otherwise the flag keeps
                 // its prior value.
-                data.IsSupportSend = this._connection.CheckSupportApp((int)AppType.SMSSend);
+                data.IsSupportSend = this._connection.CheckSupportApp((int)CalleVex.Common.Util.PROFILECATEGORY_DEVICE.MessageSender);
             }
             // Unlike MMS, SMS needs no per-item read, so the whole list is filtered straight from
             // the stream.
@@ -100,7 +100,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             return isRequested;
         }
 
-        internal override object MakeChangeLog(EntrySaveData oldData, CalleVex.Common.Interfaces.DeviceDataService.EntrySaveData newData)
+        internal override object MakeChangeLog(EntrySaveData oldData, EntrySaveData newData)
         {
             if (newData != null && newData.SMSList != null)
             {

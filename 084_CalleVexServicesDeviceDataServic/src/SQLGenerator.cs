@@ -164,7 +164,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             {
                 tableststr = @"INSERT INTO TASK(SUBJECT,DETAIL,START_DATE,END_DATE";
                 valuestr = String.Format(@"VALUES('{0}','{1}','{2}','{3}'", MakeInsertableString(Item.Subject), MakeInsertableString(Item.Detail), Item.StartTime, Item.EndTime);
-                if (TaskDictionary.ContainsKey(CommonString.TASK_FIELD_ALARM_TYPE) && Item.AlarmType != null && Item.AlarmType.Length > 0)
+                if (TaskDictionary.ContainsKey("ALARM_TYPE") && Item.AlarmType != null && Item.AlarmType.Length > 0)
                 {
                     tableststr = tableststr + ",ALARM_TYPE";
                     valuestr = valuestr + ",'" + Item.AlarmType + "'";

@@ -321,7 +321,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         private bool IsBackUpOnlyDevice(IDevice device)
         {            
             IDeviceProfile dp = device.GetDeviceProfile("Device");      
-            DataFieldInfo fi = null != dp ? dp.GetFieldInfo((uint)KnownDataField.BACKUP_ONLY) : null;
+            DataFieldInfo fi = null != dp ? dp.GetFieldInfo((int)CalleVex.Common.Util.PROFILECATEGORY_DEVICE.BackUpOnly) : null;
             this.IsBackUpOnly = (null != fi);
             return IsBackUpOnly;
         }
@@ -655,8 +655,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             bool isDataStoreSIM = (strDataStoreSIM != null && strDataStoreSIM == "true");
 
             bool hasOutgoxField = ((service.DeviceProfileForApp != null) && 
-                (null != service.DeviceProfileForApp.GetFieldInfo((uint)KnownDataField.OUTGOX_ADDRESS) || 
-                 null != service.DeviceProfileForApp.GetFieldInfo((uint)KnownDataField.OUTGOX_NUMBER))) ;
+                (null != service.DeviceProfileForApp.GetFieldInfo((int)CalleVex.Common.Util.PROFILECATEGORY_MESSAGE.OUTGOX_ADDRESS) || 
+                 null != service.DeviceProfileForApp.GetFieldInfo((int)CalleVex.Common.Util.PROFILECATEGORY_MESSAGE.OUTGOX_NUMBER))) ;
             bool isReloadMetadata = false;
 
             if ( needReloadMetadata == true )

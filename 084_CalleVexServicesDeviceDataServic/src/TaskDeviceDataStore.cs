@@ -6,7 +6,6 @@ using DeviceDataServiceLib;
 using CalleVex.Common.Data;
 using CalleVex.Common;
 using CalleVex.Common.Interfaces.DeviceDataService;
-using CalleVex.Common.Libraries;
 using CalleVex.Services.DeviceDataServiceImpl.Calendar;
 using System.ComponentModel;
 using CalleVex.Common.Interfaces;

@@ -11,6 +11,7 @@ using CalleVex.Common.Data;
 using CalleVex.Common.Interfaces;
 using CalleVex.Common.Interfaces.DeviceDataService;
 using CalleVex.Common.Interfaces.DeviceManagement;
+using IDeviceProfile = CalleVex.Common.Interfaces.DeviceManagement.IDeviceProfile;
 using CalleVex.Common.Util;
 
 namespace CalleVex.Services.DeviceDataServiceImpl

@@ -12,10 +12,8 @@ using CalleVex.Common.Data;
 using CalleVex.Common.Interfaces;
 using CalleVex.Common.Interfaces.DeviceDataService;
 using CalleVex.Common.Interfaces.DeviceManagement;
-using CalleVex.Common.Interfaces.DevicePackageService;
 using CalleVex.Common.Util;
 using CalleVex.Common.Resources;
-using CalleVex.Common.Dac;
 using System.Xml.Serialization;
 using System.Windows.Forms;
 

@@ -13,7 +13,7 @@ namespace DeviceDataServiceLib
         void SetNotificationBufferSize(uint size);
         void SetNotificationMask(tagNPSDENG_NOTI_MASK mask);
         void RegisterCallbackWindow(uint hWnd, uint message, uint wParam, uint lParam);
-        void SetSyncStatus(tagDATATYPE dataType, tagSYNCSTATUS status);
+        void SetSyncStatus(tagDATASTORE dataStore, tagSYNCSTATUS status);
         uint Do(tagACTION action);
         void CancelAction(uint actionID);
         int PopNotification2(ref int dataStore, ref int dataType, ref tagACTION_RESPONSE response);
@@ -28,7 +28,7 @@ namespace DeviceDataServiceLib
     public interface IMemDataTable
     {
         object GetSchema();
-        int GetRecordCount();
+        uint GetRecordCount();
         object GetFirstRecord();
         object GetNextRecord();
         object GetRecord(uint luid);
@@ -67,7 +67,7 @@ namespace DeviceDataServiceLib
         void Init(uint handle, string imei);
         void Deinit();
         int Install(string appPath, string licensePath, string volume, string fileType, string appID, string option);
-        int Uninstall(string appID);
+        bool Uninstall(string appID);
         void GetMemorySize(out long available, out long total);
         void AppInstallPartitionMemorySize(string volume, ref long available, ref long total);
         int InstallSetting { get; }

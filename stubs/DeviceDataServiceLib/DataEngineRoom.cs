@@ -8,7 +8,7 @@ namespace DeviceDataServiceLib
     public interface IDataEngineRoom
     {
         void PrepareSchemaAll(uint deviceID);
-        IDataEngine OpenEngine(string applicationName, uint processID, uint deviceID, uint dataStoreID);
+        IDataEngine OpenEngine(string applicationName, uint processID, uint deviceID, tagDATASTORE dataStore);
     }
 
     public interface DataEngineRoom : IDataEngineRoom
@@ -24,7 +24,7 @@ namespace DeviceDataServiceLib
         /// <summary>
         /// No device is connected, so there is no engine to open for any device id.
         /// </summary>
-        public IDataEngine OpenEngine(string applicationName, uint processID, uint deviceID, uint dataStoreID)
+        public IDataEngine OpenEngine(string applicationName, uint processID, uint deviceID, tagDATASTORE dataStore)
         {
             return null;
         }

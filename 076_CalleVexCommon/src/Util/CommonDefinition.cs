@@ -443,6 +443,9 @@ namespace CalleVex.Common.Util
         SMSViewer,
         MMSViewer,
         SupportBox,
+        // Names that the device data service uses.
+        OUTGOX_ADDRESS = 458758,
+        OUTGOX_NUMBER = 458759
     };
 
     public enum PROFILECATEGORY_ASTORE

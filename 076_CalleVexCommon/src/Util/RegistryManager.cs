@@ -57,6 +57,15 @@ namespace CalleVex.Common.Util
             return Registry.GetValue(KeyPath(section), key, null);
         }
 
+        /// <summary>
+        /// The value of <paramref name="key"/> as stored, or <paramref name="defaultValue"/>
+        /// when it is not set.
+        /// </summary>
+        public static object GetDataEx(string section, string key, object defaultValue)
+        {
+            return Registry.GetValue(KeyPath(section), key, defaultValue) ?? defaultValue;
+        }
+
         public static void SetValueEx(string section, string key, object value, RegistryValueKind kind)
         {
             Registry.SetValue(KeyPath(section), key, value, kind);

@@ -795,7 +795,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
             {
                 var accessor = new ProfileAccessor(connection);
                 var deviceProf = accessor.GetDeviceProfile("Device");
-                var platform = deviceProf.GetPropertyValue((int)PROFILEPROPERTY_DEVICE.PLATFORM);
+                var platform = deviceProf.GetPropertyValue((int)PROFILECATEGORY_DEVICE.Platform);
                 if (platform != null)
                     IsPlatformSpace = (platform.ToLower() == "space");
                 else

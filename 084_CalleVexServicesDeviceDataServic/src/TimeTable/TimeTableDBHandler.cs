@@ -6,7 +6,6 @@ using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Interfaces.DeviceDataService;
 using CalleVex.Common.Data;
 using CalleVex.Common.Util;
-using CalleVex.Services.SyncServiceImpl;
 using CalleVex.Services.FileServiceImpl;
 
 
@@ -14,7 +13,6 @@ using System.Data.OleDb;
 using System.Data;
 
 
-using CalleVex.Services.SyncServiceImpl.Util;
 
 
 namespace CalleVex.Services.DeviceDataServiceImpl.TimeTable

@@ -53,7 +53,8 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         MAPI,
         MassStorage,
         Plug,
-        Quavilor
+        Quavilor,
+        BADA_USB
     }
 
     public enum OpenState
@@ -199,6 +200,15 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         WINMO_CONNECTED = 7025,
         WINMO_DISCONNECTED = 7026,
         WINMO_PB_COMPLETED = 7027
+    }
+
+    /// <summary>
+    /// Why a Windows device disconnected, as the core error code of MAC_WINDOWS_DISCONNECTED.
+    /// </summary>
+    public enum MAC_WINDOWS_DISCONNECT_REASON
+    {
+        NONE,
+        MULTISYNC_STARTED_SYNC_DEVICE_DISCONNECTED
     }
 
     public enum SDPSTATE
