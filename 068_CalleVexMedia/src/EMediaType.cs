@@ -34,6 +34,10 @@ namespace CalleVex.Media
         MT_AUDIO_MA3            = 0x01008000,    // 16809984 (0x1008000)
         MT_AUDIO_MA5            = 0x01010000,    // 16842752 (0x1010000)
         /// <summary>
+        /// An ASF audio file that the Windows Media reader found protected.
+        /// </summary>
+        MT_AUDIO_ASF_PROTECTED  = 0x01040000,    // 16973824 (0x1040000)
+        /// <summary>
         /// Not a single bit: combines MMF, MA2, MA3 and MA5 (0x1000 | 0x4000 | 0x8000 | 0x10000),
         /// so a mask test for any of those also matches this value.
         /// </summary>

@@ -348,9 +348,9 @@ namespace CalleVex.Media
 
                     // Rows.Find returns null for an unknown path, and the indexer then throws, so
                     // the catch below also covers a missing row.
-                    nID = Int32.Parse(DBManager.Instance.GetTable(DBManager._tableEnum.MUSIC_INFO)
+                    nID = Int32.Parse(DBManager.Instance.GetTable(DBManager._tableEnum.TableMusic)
                             .Rows.Find(musicInfo.FilePath)["NID"].ToString());
-                    MTPSyncDB.Instance.InsertLocalChangeLog(-1, nID, MTPSyncDB.SyncContentType.MUSIC_INFO, MTPSyncDB.ChangeLogType.UPDATE);
+                    MTPSyncDB.Instance.InsertLocalChangeLog(-1, nID, MTPSyncDB.SyncContentType.MUSIC_INFO, MTPSyncDB.ChangeLogType.Update);
                 }
                 catch (Exception)
                 {

@@ -207,6 +207,12 @@ namespace Un4seen.Bass
             return -1;
         }
 
+        public static int BASS_ChannelGetData(int handle, byte[] buffer, int length)
+        {
+            Fail(BASSError.BASS_ERROR_HANDLE);
+            return -1;
+        }
+
         public static int BASS_ChannelSetSync(int handle, BASSSync type, long param, SYNCPROC proc, IntPtr user)
         {
             Fail(BASSError.BASS_ERROR_HANDLE);
@@ -217,6 +223,27 @@ namespace Un4seen.Bass
         {
             Fail(BASSError.BASS_ERROR_HANDLE);
             return 0;
+        }
+    }
+
+    public static class Utils
+    {
+        /// <summary>
+        /// Seconds as clock text: "HHMMSS" gives hours:minutes:seconds, "MMSS" minutes:seconds
+        /// (minutes past 59 are kept), anything else the whole seconds.
+        /// </summary>
+        public static string FixTimespan(double seconds, string format)
+        {
+            TimeSpan span = TimeSpan.FromSeconds(Math.Max(0, Math.Floor(seconds)));
+            switch (format)
+            {
+                case "HHMMSS":
+                    return string.Format("{0:00}:{1:00}:{2:00}", (int)span.TotalHours, span.Minutes, span.Seconds);
+                case "MMSS":
+                    return string.Format("{0:00}:{1:00}", (int)span.TotalMinutes, span.Seconds);
+                default:
+                    return ((long)span.TotalSeconds).ToString();
+            }
         }
     }
 }

@@ -19,5 +19,7 @@ namespace CalleVex.Media.MetaData
         WMT_TYPE_QWORD = 4,
         WMT_TYPE_WORD = 5,
         WMT_TYPE_GUID = 6,
+        WMT_TYPE_BYTE = 7,
+        WMT_TYPE_DWORD_2 = 8,
     }
 }

@@ -5,7 +5,6 @@ using CalleVex.Media.DRM;
 using System.Runtime.InteropServices;
 using System.Text;
 using CalleVex.Media.Play;
-using AudioCD;
 
 namespace CalleVex.Media.MetaData
 {
@@ -105,7 +104,7 @@ namespace CalleVex.Media.MetaData
                 {
                     if (_mp3Lib.bIsProtected == 1f)
                     {
-                        musicInfo.FileStateValue = (int)CalleVex.Common.Data.MediaFileInfo.FileState.Unlisened;
+                        musicInfo.FileStateValue = (int)EFileState.DRMLicenseError;
                     }
                     else
                     {
@@ -119,11 +118,11 @@ namespace CalleVex.Media.MetaData
                         long expireDate = 0;
                         if (_drmManager.IsSubScription(musicInfo.FilePath, ref createDate, ref expireDate))
                         {
-                            musicInfo.MediaProperty = (int)CalleVex.Common.Data.MediaFileInfo.MediaPropertyKind.SubScription;
+                            musicInfo.MediaProperty = (int)EMediaProperty.MP_SUBSCRIPTION;
                         }
                         else
                         {
-                            musicInfo.MediaProperty = (int)CalleVex.Common.Data.MediaFileInfo.MediaPropertyKind.Purchase;
+                            musicInfo.MediaProperty = (int)EMediaProperty.MP_DRM_PROTECTED;
                         }
                     }
 

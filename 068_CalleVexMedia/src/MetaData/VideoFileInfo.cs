@@ -171,7 +171,7 @@ namespace CalleVex.Media.MetaData
         /// </summary>
         private static void ThumbnailWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            DataTable _fileList = DBManager.Instance.GetTable(DBManager._tableEnum.Contents);
+            DataTable _fileList = DBManager.Instance.GetTable(DBManager._tableEnum.TableVideo);
 
             foreach (DataRow row in _fileList.Rows)
             {
@@ -197,7 +197,7 @@ namespace CalleVex.Media.MetaData
 
                             row["Image"] = thumbBytes;
 
-                            DBManager.Instance.UpdateTable(DBManager._tableEnum.Contents, row);
+                            DBManager.Instance.UpdateTable(DBManager._tableEnum.TableVideo, row);
                         }
                     }
                     catch (Exception)

@@ -5,7 +5,6 @@ using System.IO;
 using System.Runtime.InteropServices;
 using CalleVex.Common.Data;
 using CalleVex.Media.DRM;
-using CalleVex.Common.Util.WAV;
 using CalleVex.Common.Util;
 using System.Runtime.InteropServices.ComTypes;
 
@@ -74,26 +73,27 @@ namespace CalleVex.Media.MetaData
             if (!Open(filePath, WM_OPEN_MODE.WM_READ))
             {
                 Close();
-                return CalleVex.Common.Data.EMediaType.MT_UNKNOWN;
+                return EMediaType.MT_UNKNOWN;
             }
 
             RetrieveAllAttribute();
             Close();
 
             if (this.hasVideo == true)
-                return CalleVex.Common.Data.EMediaType.MT_VIDEO;
+                return EMediaType.MT_VIDEO;
 
             if (this.hasAudio == true)
-                return CalleVex.Common.Data.EMediaType.MT_AUDIO;
+                return EMediaType.MT_AUDIO;
 
-            return CalleVex.Common.Data.EMediaType.MT_UNKNOWN;
+            return EMediaType.MT_UNKNOWN;
         }
 
         #region Get Audio Information
 
         public bool GetFileInfo(ref MusicInfo musicInfo)
         {
-            musicInfo.MediaType = EFolderTreeNodeItemMediaType.None;
+            // The caller has set the type found from the file name; it stays for an audio file.
+            int fileMediaType = musicInfo.MediaType;
             if (musicInfo.FilePath.Length == 0)
                 return false;
 
@@ -106,15 +106,16 @@ namespace CalleVex.Media.MetaData
             RetrieveAllAttribute();
             if (this.hasVideo == true)
             {
-                musicInfo.MediaType = EFolderTreeNodeItemMediaType.Video;
+                musicInfo.MediaType = (int)EMediaType.MT_VIDEO;
             }
             else if (this.hasAudio == true)
             {
-                musicInfo.MediaType = EFolderTreeNodeItemMediaType.Music;
+                // Protected ASF gets its own type, which the caller turns away.
+                musicInfo.MediaType = (this.isProtected && fileMediaType == (int)EMediaType.MT_AUDIO_ASF) ? (int)EMediaType.MT_AUDIO_ASF_PROTECTED : fileMediaType;
             }
             else
             {
-                musicInfo.MediaType = EFolderTreeNodeItemMediaType.None;
+                musicInfo.MediaType = (int)EMediaType.MT_UNKNOWN;
             }
 
             // Set Music information
@@ -138,7 +139,7 @@ namespace CalleVex.Media.MetaData
             musicInfo.IsVBR = this.isVBR;
             musicInfo.MoodType = this.moodType;
             if (isProtected == true)
-                musicInfo.MediaProperty = EMediaProperty.Protected;
+                musicInfo.MediaProperty = (int)EMediaProperty.MP_DRM_PROTECTED;
 
             Close();
             return true;

@@ -3,8 +3,6 @@ using System.Runtime.InteropServices;
 
 using CalleVex.Common.Util;
 using CalleVex.Common.Resources;
-using CalleVex.Media.Resources;
-using CalleVex.Media.WindowsPlayer_COM;
 
 namespace CalleVex.Media.MetaData
 {
@@ -14,7 +12,7 @@ namespace CalleVex.Media.MetaData
     /// </summary>
     public static class WM_LICENSE_STATE_DATA_Extension
     {
-        public static string GetLicenseString(byte[] value)
+        public static string GetLicenseString(this byte[] value)
         {
             // This default is what is returned if reading or formatting throws.
             string strLicense = DRM_LICENSE_STATE_DATA_Extension.UnknownLicense();

@@ -49,6 +49,15 @@ namespace CalleVex.Common.Util
         }
 
         /// <summary>
+        /// True only in the regions that have the lyrics service: KR, CN, HK and TW.
+        /// </summary>
+        public static bool IsLyricsServiceAvailable()
+        {
+            string region = Region.ToUpper();
+            return region == "KR" || region == "CN" || region == "HK" || region == "TW";
+        }
+
+        /// <summary>
         /// True unless the installer marked the program as not installed from the web ("0").
         /// </summary>
         public static bool IsWebInstallVer()
