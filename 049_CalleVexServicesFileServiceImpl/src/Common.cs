@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.IO;
 using DevFileServiceLib;
 using CalleVex.Common.Interfaces.FileService;
-using CalleVex.Common.Utilities;
 
 namespace CalleVex.Services.FileServiceImpl
 {

@@ -4,7 +4,7 @@ using System.Threading;
 using CalleVex.Common;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Interfaces.FileService;
-using CalleVex.Common.Data.PhotoInfo;
+using static CalleVex.Common.Data.PhotoInfo;
 
 namespace CalleVex.Services.FileServiceImpl
 {

@@ -2062,7 +2062,19 @@ namespace CalleVex.Services.FileServiceImpl
             return true;
         }
 
+        /// <summary>
+        /// Copying between a PC path and a file that is already on the PC goes through CopyTo, as
+        /// on the device side.
+        /// </summary>
+        public void Read(string localFilePath, ref IFileJob_ fileJob)
+        {
+            throw new NotSupportedException();
+        }
 
+        public void Write(string localFilePath, ref IFileJob_ fileJob)
+        {
+            throw new NotSupportedException();
+        }
 
         #endregion
     }

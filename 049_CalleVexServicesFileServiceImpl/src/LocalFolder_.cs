@@ -1154,7 +1154,7 @@ public class LocalFolder_ : DispatcherObject, IFolder_
 		}
     }
 
-	private void AsyncFileCopyCallback(long cur, long total, FileService_.FileCopyStatus status, JobError errorCode, IFileJob_ fileJob)
+	private void AsyncFileCopyCallback(long cur, long total, FileService_.FileCopyStatus status, DevFileServiceLib.JobError errorCode, IFileJob_ fileJob)
 	{
 		// Copy callbacks arrive off the UI thread, so the job events and the IsFolderProcessing
 		// changes are marshalled through the shared event dispatcher.

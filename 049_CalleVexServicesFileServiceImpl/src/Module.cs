@@ -4,10 +4,8 @@ using System.Windows.Media;
 using System.Runtime.InteropServices;
 
 using CalleVex.Common;
-using CalleVex.Common.ComponentManager;
 using CalleVex.Common.Interfaces;
 using CalleVex.Common.Interfaces.FileService;
-using CalleVex.ConfigurationFramework;
 using CalleVex.Services.FileServiceImpl.CoreWrapper;
 
 namespace CalleVex.Services.FileServiceImpl
