@@ -243,6 +243,24 @@ namespace FirmwareUpdate.Agent.Enum
         /// </summary>
         FoolProofMode = 5
     }
+
+    /// <summary>
+    /// Obex 지원 여부 (the helper reads nSupportObex into its own ObexSupport)
+    /// </summary>
+    public enum ObexSupport
+    {
+        Obex_NotSupportDevice = 0,
+        Obex_SupportDevice = 1
+    }
+
+    /// <summary>
+    /// The program that hosts the agent, handed to the native engine by SetCallerProgram
+    /// </summary>
+    public enum ProgramCaller
+    {
+        Kies = 0,
+        EzUpdater = 1
+    }
     #endregion
 
 #endregion

@@ -1,0 +1,48 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization;
+using Xunit;
+
+namespace FirmwareUpdate.Agent.Tests
+{
+    public class FirmwareUpdateAgentTests
+    {
+        private static byte[] Read(string path)
+        {
+            return File.ReadAllBytes(path);
+        }
+
+        // The constructors show a WPF window and call the native Agent.dll, neither of which runs
+        // under Mono; the step that the constructors take first is called on its own.
+        private static void CreateKeyAndIV()
+        {
+            object agent = FormatterServices.GetUninitializedObject(typeof(FirmwareUpdateAgent));
+            typeof(FirmwareUpdateAgent).GetMethod("CreatSaveKeyAndIVForCrypt", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(agent, null);
+        }
+
+        [Fact]
+        public void KeyAndIVAreWrittenTwiceAndAreTheSameEachTime()
+        {
+            string tempKey = Path.GetTempPath() + @"\zlrkqt";
+            string tempIV = Path.GetTempPath() + @"\dkdlqmdlrkqt";
+            string appData = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\Quavilor\Kies\FirmwareUpdate";
+            File.Delete(tempKey);
+            File.Delete(tempIV);
+
+            CreateKeyAndIV();
+            byte[] key = Read(tempKey);
+            byte[] iv = Read(tempIV);
+            Assert.Equal(32, key.Length);
+            Assert.Equal(16, iv.Length);
+            Assert.Equal(key, Read(appData + @"\zlrkqt"));
+            Assert.Equal(iv, Read(appData + @"\dkdlqmdlrkqt"));
+            Assert.NotEqual(key, iv);
+
+            CreateKeyAndIV();
+            Assert.Equal(key, Read(tempKey));
+            Assert.Equal(iv, Read(tempIV));
+        }
+    }
+}
