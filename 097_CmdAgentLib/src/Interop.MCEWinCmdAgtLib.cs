@@ -1,4 +1,4 @@
-namespace CmdAgentLib {
+namespace MCEWinCmdAgtLib {
     using System.Runtime.InteropServices;
     using System;
     using System.Collections;
@@ -93,7 +93,7 @@ namespace CmdAgentLib {
         eNoFileToProcess = 4,
     }
 }
-namespace CmdAgentLib {
+namespace MCEWinCmdAgtLib {
     using System.Runtime;
     using System.Runtime.InteropServices;
     using System.Runtime.InteropServices.ComTypes;
