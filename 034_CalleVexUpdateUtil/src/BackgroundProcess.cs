@@ -18,40 +18,6 @@ using CmdAgentLib;
 
 namespace CalleVex.Update.Util
 {
-    public delegate void DownloadStartEventHandler(
-        double downSize, string strVersion);
-
-    public delegate void FileDownloadStatusEventHandler(
-        double downSize, string fileName);
-
-    public delegate void FileCheckStatusEventHandler(
-        string fileName);
-
-    public delegate void InstallStartEventHandler(
-        double totalCount);
-
-    public delegate void CabinetNextExtractEventHandler(
-        string fileName);
-
-    public delegate void InstallCopyEventHandler(
-            string fileName);
-
-    public delegate void InstallRunEventHandler(
-            string fileName, bool bGap);
-
-    public delegate void CompleteEventHandler(
-        uint type, string strVersion, string verDescription);
-
-    public delegate void CheckFileEventHandler(
-        string fileName);
-
-    public delegate void InternetCheckEventHandler(
-        );
-
-    public delegate void FileSizeCheckEventHandler(
-        );
-       
-
     /// <summary>
     /// Background업데이트 수행 클래스.
     /// Agent, Mainstage업데이트 및 설치를 수행한다.
@@ -712,24 +678,14 @@ namespace CalleVex.Update.Util
              for  (int i = 0; i < ver2.Length; i++)
                 server_ver[i] = ver2[i];
 
-             if(int.Parse(server_ver[0]) > int.Parse(local_ver[0]))
-                 res = VERSION_RESULT.LESS_THAN;
-             else if(int.Parse(server_ver[1]) > int.Parse(local_ver[1]))
-                res = VERSION_RESULT.LESS_THAN;
-             else if(int.Parse(server_ver[2]) > int.Parse(local_ver[2]))
-                 res = VERSION_RESULT.LESS_THAN;
-             else if (int.Parse(server_ver[3]) > int.Parse(local_ver[3]))
-                res = VERSION_RESULT.LESS_THAN;
-             else if (int.Parse(server_ver[4]) > int.Parse(local_ver[4]))
-                res = VERSION_RESULT.LESS_THAN;
-             else if ((int.Parse(server_ver[0]) == int.Parse(local_ver[0])) &&
-                     (int.Parse(server_ver[1]) == int.Parse(local_ver[1])) &&
-                     (int.Parse(server_ver[2]) == int.Parse(local_ver[2])) &&
-                     (int.Parse(server_ver[3]) == int.Parse(local_ver[3])) &&
-                     (int.Parse(server_ver[4]) == int.Parse(local_ver[4])))
-                 res = VERSION_RESULT.EQUALS;
-             else
-                 res = VERSION_RESULT.GREATER_THAN;
+             // the first part that differs decides (a lower part counts only when the higher ones are equal)
+             for (int i = 0; i < 5 && res == VERSION_RESULT.EQUALS; i++)
+             {
+                 if (int.Parse(server_ver[i]) > int.Parse(local_ver[i]))
+                     res = VERSION_RESULT.LESS_THAN;
+                 else if (int.Parse(server_ver[i]) < int.Parse(local_ver[i]))
+                     res = VERSION_RESULT.GREATER_THAN;
+             }
 
              return res;
         }

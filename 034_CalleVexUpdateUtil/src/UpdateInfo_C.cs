@@ -38,6 +38,11 @@ namespace CalleVex.Update.Util
         FILE_ACCESS_FAIL        ,   //ファイルアクセスエラー
         NETWORK_CONNECT         ,   //ネットワーク接続
 
+        // the names under which BackgroundProcess reports the same results
+        MAINSTAGE_DONE          = COMPLETE_END,
+        AGENT_DONE              = LOCALIS_LATEST,
+        DONE_WITH_EXIT          = LOCALIS_OLD,
+
 
     }
 
@@ -73,6 +78,15 @@ namespace CalleVex.Update.Util
         QUERY_ERR_MODEPARAM         = 500,      //アップデートサーバのクエリパラメータエラー
         QUERY_FAIL                  = 999,      //ネットワーク接続はできないはず・・・・
 
+    }
+
+    //*************************************
+    //ネットワーク接続確認ポップアップの結果 (bConnectIntetnet)
+    //*************************************
+
+    public enum INTERNET_ERROR
+    {
+        INTERNET_ERROR_CLOSE        = 1,        //再試行: ダウンロードをやり直す
     }
 
 

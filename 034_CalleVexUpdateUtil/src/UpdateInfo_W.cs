@@ -23,6 +23,19 @@ namespace CalleVex.Update.Util
         FCOMMONAPPDATA = 0x1000,
         FTRAYAGENT = 0x2000,
         FSYMBIAN = 0x4000,
+
+        // the names under which BackgroundProcess reads the same bits
+        REGISTRATION = FREGISTER,
+        EXECUTE = FEXECUTE,
+        WINDOWS_BINARY = FSYSTEM32,
+        PROGRAM_FILES = FPROGRAMFILES,
+        USB_DRIVER = FUSBDRIVER,
+        NON_WIN7_DEPENDENCY = FXP,
+        WIN7_DEPENDENCY = FVISTA,
+        WIN_X86_DEPENDENCY = FX86,
+        APPLICATION_DATA = FAPPDATA,
+        COMMON_APPLICATION_DATA = FCOMMONAPPDATA,
+        SYMBIAN_SETUP = FSYMBIAN,
     }
 
 
