@@ -81,7 +81,9 @@ namespace Kies.MainUpdate.Util
 
 
     public delegate void InternetCheckEventHandler();
-    public delegate void KillProccessCheckEventHandler();
+    public delegate void KillProccessCheckEventHandler(string processName);
+    public delegate void DeleteFileCheckEventHandler(string fileName);
+    public delegate void SilentInstallStartEventHandler(string version);
     public delegate void DownloadStartEventHandler(double downTotalSize, string version);
     public delegate void CabinetNextExtractEventHandler(string fileName);
     public delegate void FileDownloadStatusEventHandler(double downSize, string fileName);

@@ -1,6 +1,6 @@
 using System;
 using System.Xml.XPath;
-using LiveUpdateUtil.Constants;
+using Kies.MainUpdate.Util;
 using Microsoft.Win32;
 
 namespace Kies.Update.Util
