@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Windows;
-using Kies.Update.Util;
+using Kies.MainUpdate.Util;
 
 namespace Kies.Update
 {

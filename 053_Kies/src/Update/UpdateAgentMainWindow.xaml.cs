@@ -9,7 +9,7 @@ using System.Windows.Threading;
 using System.Windows.Controls;
 using System.Windows.Media;
 using Microsoft.Win32;
-using Kies.Update.Util;
+using Kies.MainUpdate.Util;
 using Kies.Update.Properties;
 using System.Xml;
 using CabLib;
