@@ -3,6 +3,7 @@ using System.Data;
 using System.Windows;
 using Kies.Updater.ViewModel;
 using Kies.Updater.Util;
+using Kies.MainUpdate.Util;
 using System.Windows.Threading;
 using System.Threading;
 
@@ -166,8 +167,8 @@ namespace Kies.Updater
 
                     this.UpdateWithParamemerMode = true;
 
-                    LiveUpdateFileInfo fileInfo;
-                    fileInfo = new LiveUpdateFileInfo();
+                    FileInfo_S fileInfo;
+                    fileInfo = new FileInfo_S();
                     fileInfo.fileRealName = args[1];
                     fileInfo.filePath = args[2];
                     fileInfo.downloadPath = args[3];

@@ -4,6 +4,7 @@ using System.IO;
 using System.Diagnostics;
 using System.Net;
 using System.Windows;
+using Kies.MainUpdate.Util;
 
 namespace Kies.Updater.Util
 {
