@@ -35,15 +35,7 @@ namespace Kies.Updater.ViewModel
 
         private static LiveUpdateMode _liveUpdateMode = LiveUpdateMode.LIVEUPDATE;
         private static bool _isSilentUpdateMode = false;
-        private static string _silentUpdatePath = string.Empty;
-        private static string _silentUpdateVersion = string.Empty;
-        private static string _updateStatus = string.Empty;
         private static string _updateURL = string.Empty;
-        private static string _updateSDKVersion = string.Empty;
-        private static string _localVersion = string.Empty;
-        private static string _serverURL = string.Empty;
-        private static bool _updateWithParameter = false;
-        private static FileInfo_S _pluginFileInfo;
 
         private readonly string _runUpdaterPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
         private readonly string _language;
@@ -57,32 +49,28 @@ namespace Kies.Updater.ViewModel
             _liveUpdateMode = mode;
         }
 
+        // The arguments go on to the update process as they come.
         public static void SetSilentUpdateData(bool isSilentUpdateMode, string silentUpdatePath, string silentUpdateVersion)
         {
             _isSilentUpdateMode = isSilentUpdateMode;
-            _silentUpdatePath = silentUpdatePath;
-            _silentUpdateVersion = silentUpdateVersion;
+            LiveUpdateProcess.SetSilentUpdateData(isSilentUpdateMode, silentUpdatePath, silentUpdateVersion);
         }
 
         public static void SetPluginHostArgument(string updateStatus, string updateURL, string updateSDKVersion,
                                                  string localVersion, string serverURL, bool updateWithParameter)
         {
-            _updateStatus = updateStatus;
-            SetPluginArgument(updateURL, localVersion, serverURL, updateWithParameter);
-            _updateSDKVersion = updateSDKVersion;
+            _updateURL = updateURL;
+            LiveUpdateProcess.SetPluginArgument(updateStatus, updateURL, updateSDKVersion, localVersion, serverURL, updateWithParameter);
         }
 
         public static void SetPluginFileInfo(FileInfo_S fileInfo)
         {
-            _pluginFileInfo = fileInfo;
+            LiveUpdateProcess.SetList(new List<FileInfo_S> { fileInfo }, true);
         }
 
         public static void SetPluginArgument(string updateURL, string localVersion, string serverURL, bool updateWithParameter)
         {
-            _updateURL = updateURL;
-            _localVersion = localVersion;
-            _serverURL = serverURL;
-            _updateWithParameter = updateWithParameter;
+            SetPluginHostArgument("", updateURL, "", localVersion, serverURL, updateWithParameter);
         }
 
         public UpdateAgentVM()
@@ -236,20 +224,6 @@ namespace Kies.Updater.ViewModel
         {
             IsUpdating = true;
             State = Resources.MUA_DownAnalysis;
-
-            switch (_liveUpdateMode)
-            {
-                case LiveUpdateMode.SILENTUPDATE:
-                    LiveUpdateProcess.SetSilentUpdateData(_isSilentUpdateMode, _silentUpdatePath, _silentUpdateVersion);
-                    break;
-                case LiveUpdateMode.EACHPLUGINUPDATE:
-                    LiveUpdateProcess.SetList(new List<FileInfo_S> { _pluginFileInfo }, true);
-                    LiveUpdateProcess.SetPluginArgument("", _updateURL, "", _localVersion, _serverURL, _updateWithParameter);
-                    break;
-                default:
-                    LiveUpdateProcess.SetPluginArgument(_updateStatus, _updateURL, _updateSDKVersion, _localVersion, _serverURL, _updateWithParameter);
-                    break;
-            }
 
             _process = new LiveUpdateProcess();
             _process.UpdateTempFolderPath = Path.GetDirectoryName(_runUpdaterPath);

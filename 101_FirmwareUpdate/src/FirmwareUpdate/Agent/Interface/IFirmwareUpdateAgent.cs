@@ -1,49 +1,10 @@
-using FirmwareUpdate.Agent.Enum;
-
 namespace FirmwareUpdate.Agent.Interface
 {
     /// <summary>
-    /// The agent's side of the contract: the members that the FUS agent helper finds by name on
-    /// FirmwareUpdateAgent and calls.
+    /// Marks the firmware update agent. The FUS agent helper loads FirmwareUpdateAgent by name and
+    /// calls its members through reflection, so nothing calls through this interface.
     /// </summary>
     public interface IFirmwareUpdateAgent
     {
-        bool Initialize(string DeviceID, string ModelName, string DisplayName, string SwBinVersion, string HidBinVersion, string ProductCode, string NationCode, string DevicePlatform, string IsPhoneSave, string PhoneNumber, string SecurityID, string SecurityPassword, string EmergencyOTPCode, int type, string IMEI, int updateBinaryType, string MNC, string GALSAREN);
-        FUSUpdateInfo GetUpdateInfo(FUSUpdateBinaryType binaryType);
-        FUSUpdateInfo GetUpdateInfo_ZLog(FUSUpdateBinaryType binaryType);
-        bool StartFUS(int type, string isPhoneSave);
-        bool StartFUS(int type, string isPhoneSave, int updateBinaryType);
-        int StartFUS_Obex(int type, string isPhoneSave, int updateBinaryType, string strKiesDevconInfo);
-        int PostStartFUS_Obex();
-        bool IsRecoveryList();
-        bool IsAgentUpdate();
-        string GetDescriptionString();
-        string GetAddDescriptionString();
-        bool StartUpdateAgent();
-        bool ShowRecoveryMessageBox();
-        int ShowCheckBackupView(FUSUpdateBinaryType updateBinaryType);
-        bool ShowSNCheckForFbUpgrade();
-        void ShowFactoryNotSupportPopup(string modelname);
-        bool ShowFactoryBinaryUpdateCautionView();
-        bool ShowFactoryBinaryUpdateCautionView(string strDisplayModelName);
-        bool ShowFactoryCheckUpdateVersionPopup(string displayModelName, string currentVersion, string latestVersion);
-        bool ShowNoticeWindows(string displayModelName, string currentVersion, string latestVersion, string latestMRVersion, ref bool doNotNotify);
-        bool ShowNormalCautionWindow(out bool isSave);
-        bool ShowSizeCheckPopup(string dataMemory, long internalFreeSize);
-        bool ShowBatLevelCheckPopup(string batLevel);
-        void ShowSDCardCheckPopup();
-        void Terminate();
-        bool Predownload(bool p);
-        bool SetupFUS();
-        bool ShowAgentUpdateMessageBox();
-        bool ContinueBackupFlgFromWeb();
-        int SendBackUpFailLog(int BackupStatus);
-        bool QueryLatestMP3PVersionFromServer(string strModelName, string strDevicePlatform, string strCurrentFirmwareVersion, string strBuyerCode, string strProductNumber, out string strRecvDocument);
-        bool StartMP3PFus(string strModelName, string strDevicePlatform, string strCurrentFirmwareVersion, string strBuyerCode, string strProductNumber, string strTargetExternalDriveName);
-        void SendGLogAgent();
-        bool ObexBatteryCheck(string strBatteryCheck);
-        bool ObexMemSizeCheck(int nMemorySizeType, string strMemSizeCheck);
-        int ObexRootingCheck(string strRootingCheck);
-        void ShowFUSNotEnoughDisk(int nMode, int nNeedSize);
     }
 }
