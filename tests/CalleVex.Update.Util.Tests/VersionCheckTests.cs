@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -44,6 +45,11 @@ namespace CalleVex.Update.Util.Tests
             Registry.SetValue(Key, "LocalVer", localVersion);
             Registry.SetValue(Key, "Region", "KR");
             Registry.SetValue(Key, "UpdateMode", "A");
+            // Mono takes the application data folder, where the update log goes, from XDG_CONFIG_HOME.
+            string home = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "UpdateUtilTest" + Guid.NewGuid().ToString("N"))).FullName;
+            string config = Path.Combine(home, "config");
+            string previous = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
             try
             {
                 description = "";
@@ -54,6 +60,8 @@ namespace CalleVex.Update.Util.Tests
             }
             finally
             {
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", previous);
+                Directory.Delete(home, true);
                 listener.Close();
             }
         }

@@ -25,24 +25,37 @@ namespace FirmwareUpdate.Agent.Tests
         [Fact]
         public void KeyAndIVAreWrittenTwiceAndAreTheSameEachTime()
         {
+            // Mono takes the application data folder from XDG_CONFIG_HOME: keep it out of the profile.
+            string home = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "FirmwareUpdateAgentTest" + Guid.NewGuid().ToString("N"))).FullName;
+            string config = Path.Combine(home, "config");
+            string previous = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
             string tempKey = Path.GetTempPath() + @"\zlrkqt";
             string tempIV = Path.GetTempPath() + @"\dkdlqmdlrkqt";
-            string appData = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\Quavilor\Kies\FirmwareUpdate";
-            File.Delete(tempKey);
-            File.Delete(tempIV);
+            try
+            {
+                string appData = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\Quavilor\Kies\FirmwareUpdate";
 
-            CreateKeyAndIV();
-            byte[] key = Read(tempKey);
-            byte[] iv = Read(tempIV);
-            Assert.Equal(32, key.Length);
-            Assert.Equal(16, iv.Length);
-            Assert.Equal(key, Read(appData + @"\zlrkqt"));
-            Assert.Equal(iv, Read(appData + @"\dkdlqmdlrkqt"));
-            Assert.NotEqual(key, iv);
+                CreateKeyAndIV();
+                byte[] key = Read(tempKey);
+                byte[] iv = Read(tempIV);
+                Assert.Equal(32, key.Length);
+                Assert.Equal(16, iv.Length);
+                Assert.Equal(key, Read(appData + @"\zlrkqt"));
+                Assert.Equal(iv, Read(appData + @"\dkdlqmdlrkqt"));
+                Assert.NotEqual(key, iv);
 
-            CreateKeyAndIV();
-            Assert.Equal(key, Read(tempKey));
-            Assert.Equal(iv, Read(tempIV));
+                CreateKeyAndIV();
+                Assert.Equal(key, Read(tempKey));
+                Assert.Equal(iv, Read(tempIV));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", previous);
+                File.Delete(tempKey);
+                File.Delete(tempIV);
+                Directory.Delete(home, true);
+            }
         }
     }
 }
