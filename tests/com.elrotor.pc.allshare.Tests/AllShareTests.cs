@@ -1,0 +1,65 @@
+using System;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using com.elrotor.pc.allshare;
+using Xunit;
+
+namespace com.elrotor.pc.allshare.Tests
+{
+    // The device jobs of this library go through the native AllShare client library (ASFAPI),
+    // which is not had here; these tests cover what those jobs rest on and what runs without it.
+    public class AllShareTests
+    {
+        private static readonly Type Utilities =
+            typeof(ServiceConnector).Assembly.GetType("com.elrotor.pc.allshare.Utilities");
+
+        private static IntPtr ToNative(string s)
+        {
+            return (IntPtr)Utilities.GetMethod("Marshal_StringToHGlobalUTF8", BindingFlags.Static | BindingFlags.NonPublic)
+                .Invoke(null, new object[] { s });
+        }
+
+        private static string FromNative(IntPtr p)
+        {
+            return (string)Utilities.GetMethod("Marshal_PtrToStringUTF8", BindingFlags.Static | BindingFlags.NonPublic)
+                .Invoke(null, new object[] { p });
+        }
+
+        // Every device ID, name and path crosses to and from the native library this way.
+        [Fact]
+        public void Utf8StringsCrossToNativeMemoryAndBack()
+        {
+            string name = "Wohnzimmer-TV \u00e9\u00e8 \u30c6\u30ec\u30d3 [LED]";
+            IntPtr p = ToNative(name);
+            try
+            {
+                byte[] bytes = System.Text.Encoding.UTF8.GetBytes(name);
+                Assert.Equal(0, Marshal.ReadByte(p, bytes.Length));
+                Assert.Equal(name, FromNative(p));
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(p);
+            }
+
+            IntPtr empty = ToNative("");
+            try
+            {
+                Assert.Equal("", FromNative(empty));
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(empty);
+            }
+
+            Assert.Equal("", FromNative(IntPtr.Zero));
+        }
+
+        [Fact]
+        public void DeletingBeforeAnyProviderWasCreatedThrows()
+        {
+            Exception e = Assert.Throws<Exception>(() => ServiceConnector.deleteServiceProvider());
+            Assert.Equal("Service Provider does not exist.", e.Message);
+        }
+    }
+}
