@@ -272,7 +272,8 @@ namespace ConnectionManagerLib
 		CONNECTION_STATE_CLOSEING = 0x40,
 		CONNECTION_STATE_ERROR = 0x80,
 		CONNECTION_STATE_CORRUPTED = 0x100,
-		CONNECTION_EVENT_CALL = 0x200
+		CONNECTION_EVENT_CALL = 0x200,
+		CONNECTION_STATE_INIT = 0
 	}
 
 	[Guid("9BC3A377-3C8D-46BA-B56E-7B1803D5ADF5")]
@@ -297,7 +298,8 @@ namespace ConnectionManagerLib
 		CONNECTION_TYPE_VIRTUAL_UMS,
 		CONNECTION_TYPE_NET,
 		CONNECTION_TYPE_WIFI,
-		CONNECTION_TYPE_WPD
+		CONNECTION_TYPE_WPD,
+		CONNECTION_TYPE_OBEX
 	}
 
 	/// <summary>
@@ -309,8 +311,10 @@ namespace ConnectionManagerLib
 	[ClassInterface(ClassInterfaceType.None)]
 	[ComSourceInterfaces("ConnectionManagerLib._IConnectionEvent\0ConnectionManagerLib.IConnectionEvent\0\0")]
 	[ComImport]
-	public class ConnectionClass : IConnection, Connection, _IConnectionEvent_Event, IConnectionEvent_Event
+	public class ConnectionClass : IConnection, Connection, _IConnectionEvent_Event
 	{
+		public virtual extern event _IConnectionEvent_OnDeviceDisconnectEventHandler OnDeviceDisconnect;
+
 		/// <summary>
 		/// DispId values must match those in the type library, or calls reach the wrong member.
 		/// </summary>
