@@ -1,4 +1,4 @@
-namespace MCEWinCmdAgtLib {
+namespace CmdAgentLib {
     using System.Runtime.InteropServices;
     using System;
     using System.Collections;
@@ -57,7 +57,7 @@ namespace MCEWinCmdAgtLib {
         eNoFileToProcess = 4,
     }
 }
-namespace MCEWinCmdAgtLib {
+namespace CmdAgentLib {
     using System.Runtime;
     using System.Runtime.InteropServices;
     using System.Runtime.InteropServices.ComTypes;
