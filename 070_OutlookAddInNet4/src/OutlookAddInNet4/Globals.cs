@@ -5,7 +5,6 @@ using Microsoft.Office.Tools.Outlook;
 namespace OutlookAddInNet4
 {
     using Outlook = Microsoft.Office.Interop.Outlook;
-    using Office = Microsoft.Office.Core;
     [System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Tools.Office.ProgrammingModel.dll", "10.0.0.0")]
     internal sealed partial class Globals
@@ -17,6 +16,14 @@ namespace OutlookAddInNet4
         private Globals()
         {
         }
+
+        private static global::OutlookAddInNet4.ThisAddIn _ThisAddIn;
+
+        private static Microsoft.Office.Tools.Outlook.Factory _factory;
+
+        private static global::OutlookAddInNet4.ThisRibbonCollection _ThisRibbonCollection;
+
+        private static global::OutlookAddInNet4.ThisFormRegionCollection _ThisFormRegionCollection;
 
         internal static global::OutlookAddInNet4.ThisAddIn ThisAddIn
         {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Xml.Linq;
 
-using Office = Microsoft.Office.Core;
 
 namespace OutlookAddInNet4
 {
@@ -29,6 +28,18 @@ namespace OutlookAddInNet4
     [System.Security.Permissions.PermissionSetAttribute(System.Security.Permissions.SecurityAction.Demand, Name="FullTrust")]
     public sealed partial class ThisAddIn : Microsoft.Office.Tools.Outlook.OutlookAddInBase
     {
+        internal Microsoft.Office.Tools.CustomTaskPaneCollection CustomTaskPanes;
+
+        internal Microsoft.Office.Interop.Outlook.Application Application;
+
+        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Tools.Office.ProgrammingModel.dll", "10.0.0.0")]
+        public ThisAddIn(global::Microsoft.Office.Tools.Outlook.Factory factory, global::System.IServiceProvider serviceProvider) :
+                base(factory, serviceProvider, "AddIn", "ThisAddIn")
+        {
+            global::OutlookAddInNet4.Globals.Factory = factory;
+        }
+
         [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
         [System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Tools.Office.ProgrammingModel.dll", "10.0.0.0")]
@@ -190,6 +201,7 @@ namespace OutlookAddInNet4
             try
             {
                 StreamWriter FileWriter = File.AppendText(_sFileNameC);
+                FileWriter.NewLine = "\r\n";
                 foreach (ContactItem c in _contactItems)
                 {
                     sLine = GetContactsInfo(c, sLine);
@@ -237,6 +249,7 @@ namespace OutlookAddInNet4
             try
             {
                 FileWriter = File.AppendText(_sFileNameU);
+                FileWriter.NewLine = "\r\n";
             }
             catch
             {
@@ -261,6 +274,7 @@ namespace OutlookAddInNet4
             try
             {
                 FileWriter = File.AppendText(_sFileNameC);
+                FileWriter.NewLine = "\r\n";
             }
             catch
             {
@@ -320,6 +334,7 @@ namespace OutlookAddInNet4
             try
             {
                 FileWriter = File.AppendText(_sFileNameD);
+                FileWriter.NewLine = "\r\n";
             }
             catch
             {
@@ -590,5 +605,15 @@ namespace OutlookAddInNet4
         #endregion
 
 
+    }
+
+    [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Tools.Office.ProgrammingModel.dll", "10.0.0.0")]
+    internal sealed partial class ThisFormRegionCollection : Microsoft.Office.Tools.Outlook.FormRegionCollectionBase
+    {
+        public ThisFormRegionCollection(System.Collections.Generic.IList<Microsoft.Office.Tools.Outlook.IFormRegion> list) :
+                base(list)
+        {
+        }
     }
 }
