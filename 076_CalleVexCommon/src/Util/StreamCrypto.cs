@@ -317,6 +317,9 @@ namespace CalleVex.Common.Util
                     readBytes = fs.Read(arrBuffer, 0, 272);
                 }
 
+                // Each block is written once the next one is read; the last one goes without the
+                // zero bytes that pad it.
+                arrPlain = null;
                 while (true)
                 {
                     readBytes = fs.Read(arrBuffer, 0, 272);
@@ -324,22 +327,21 @@ namespace CalleVex.Common.Util
                     if (readBytes != 272)
                     {
                         int nStopPos = 0;
-                        arrPlain = Decrypt(arrBuffer, System.Text.Encoding.ASCII.GetBytes(_rgbKey), System.Text.Encoding.ASCII.GetBytes(_rgbIV));
-
-                        for (int i = 0; i < arrPlain.Length; i++)
+                        if (arrPlain != null)
                         {
-                            if (arrPlain[arrPlain.Length - i - 1] == 0)
+                            while (nStopPos < arrPlain.Length && arrPlain[arrPlain.Length - nStopPos - 1] == 0)
                             {
                                 nStopPos++;
                             }
-                        }
 
-                        _memoryStream.Write(arrPlain, 0, arrPlain.Length - nStopPos);
+                            _memoryStream.Write(arrPlain, 0, arrPlain.Length - nStopPos);
+                        }
                         break;
                     }
 
+                    if (arrPlain != null)
+                        _memoryStream.Write(arrPlain, 0, arrPlain.Length);
                     arrPlain = Decrypt(arrBuffer, System.Text.Encoding.ASCII.GetBytes(_rgbKey), System.Text.Encoding.ASCII.GetBytes(_rgbIV));
-                    _memoryStream.Write(arrPlain, 0, arrPlain.Length);
                 }
 
                 fs.Close();
@@ -379,6 +381,9 @@ namespace CalleVex.Common.Util
                     readBytes = fs.Read(arrBuffer, 0, 272);
                 }
 
+                // Each block is written once the next one is read; the last one goes without the
+                // zero bytes that pad it.
+                arrPlain = null;
                 while (true)
                 {
                     readBytes = fs.Read(arrBuffer, 0, 272);
@@ -386,22 +391,21 @@ namespace CalleVex.Common.Util
                     if (readBytes != 272)
                     {
                         int nStopPos = 0;
-                        arrPlain = Decrypt(arrBuffer, System.Text.Encoding.ASCII.GetBytes(_rgbKey), System.Text.Encoding.ASCII.GetBytes(_rgbIV));
-
-                        for (int i = 0; i < arrPlain.Length; i++)
+                        if (arrPlain != null)
                         {
-                            if (arrPlain[arrPlain.Length - i - 1] == 0)
+                            while (nStopPos < arrPlain.Length && arrPlain[arrPlain.Length - nStopPos - 1] == 0)
                             {
                                 nStopPos++;
                             }
-                        }
 
-                        outFileStream.Write(arrPlain, 0, arrPlain.Length - nStopPos);
+                            outFileStream.Write(arrPlain, 0, arrPlain.Length - nStopPos);
+                        }
                         break;
                     }
 
+                    if (arrPlain != null)
+                        outFileStream.Write(arrPlain, 0, arrPlain.Length);
                     arrPlain = Decrypt(arrBuffer, System.Text.Encoding.ASCII.GetBytes(_rgbKey), System.Text.Encoding.ASCII.GetBytes(_rgbIV));
-                    outFileStream.Write(arrPlain, 0, arrPlain.Length);
                 }
 
                 fs.Close();
