@@ -866,7 +866,7 @@ namespace CalleVex.Common.Data
     }
 
     /// <summary>
-    /// Type "1" items count only as anniversaries, and EVENT excludes them. For other types, items
+    /// Type "1" items count only as anniversaries, and SCHEDULE excludes them. For other types, items
     /// of that type are counted. NONE counts every item, since the anniversary branch is checked
     /// first.
     /// </summary>
