@@ -91,8 +91,13 @@ namespace DevFileServiceLib
         [DispId(23)]
         void ReInitialize([In, MarshalAs(UnmanagedType.Struct)] object pProfileInfo);
 
+        /// <summary>
+        /// Ends the service's session with the device (a COM method, not a destructor).
+        /// </summary>
         [DispId(24)]
+#pragma warning disable 0465
         void Finalize();
+#pragma warning restore 0465
     }
 
     /// <summary>
