@@ -1,7 +1,5 @@
 using System;
 using System.Threading;
-using Kies.Interface.Device.Events;
-using Kies.Interface.Device.Interfaces;
 
 namespace Kies.Interface.Device
 {

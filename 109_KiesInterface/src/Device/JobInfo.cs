@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Kies.Interface.MiscLibs.Base;	
 
 namespace Kies.Interface.Device
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Kies.Interface.Multimedia;
-using Kies.Interface.MiscLibs.Base;
 
 namespace Kies.Interface.Device
 {

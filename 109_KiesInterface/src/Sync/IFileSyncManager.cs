@@ -1,5 +1,4 @@
 using Kies.Interface.Device;
-using Kies.Interface.Protocol.Command;
 using System.Collections.Generic;
 
 namespace Kies.Interface.Sync

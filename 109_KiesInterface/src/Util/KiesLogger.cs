@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
-using Kies.Interface.IfProcess.Kies.Service;
 
 namespace Kies.Interface.Util
 {
