@@ -17,13 +17,13 @@ namespace Kies.Interface.Database
         /// </summary>
         public static Dictionary<PodcastRELATIONTYPE, PodcastTableRelation> RelationColumnName = new Dictionary<PodcastRELATIONTYPE, PodcastTableRelation>()
         {
-            { PodcastRELATIONTYPE.PODCASTRELATION_EPISODE_OF_PODCASTCHANNEL, 
+            { PodcastRELATIONTYPE.Channel_Episode, 
                 new PodcastTableRelation(){RelationName = "EpisodeInChannel",
                 ParentColummn = "ChannelURL",
                 ChildColummn = "ChannelURL"}
             },
 
-            { PodcastRELATIONTYPE.PODCASTRELATION_MEDIA_OF_PODCASTCHANNEL,
+            { PodcastRELATIONTYPE.Episode_Media,
                 new PodcastTableRelation(){RelationName = "MediaInEpisode",
                 ParentColummn = "PostGuid",
                 ChildColummn = "PostGuid"}

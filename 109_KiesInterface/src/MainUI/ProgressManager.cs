@@ -13,6 +13,7 @@ namespace Kies.Interface.MainUI
         Fail,
         Cancel,
         Exclude,
+        OTHER,
     }
 
     /// <summary>
