@@ -327,6 +327,7 @@ namespace Kies.Interface.Device {
 		string FirmwareVersion { get; }
 		string USBHWID { get; }
 		string MTPNEDLicPath { get; set; }
+		int MMDAFreeSize { get; }
 
 		DeviceType Type { get; }
 
