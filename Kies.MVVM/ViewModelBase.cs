@@ -9,7 +9,7 @@ namespace Kies.MVVM
     /// </summary>
     public abstract class ViewModelBase : INotifyPropertyChanged, IDisposable
     {
-        public virtual string DisplayName { get; protected set; }
+        public virtual string DisplayName { get; set; }
 
         public event PropertyChangedEventHandler PropertyChanged;
 
