@@ -3,6 +3,8 @@ using System.ComponentModel;
 using System.IO;
 using DevFileServiceLib;
 using CalleVex.Common.Interfaces.FileService;
+using JobState = DevFileServiceLib.JobState;
+using JobError = DevFileServiceLib.JobError;
 
 namespace CalleVex.Services.FileServiceImpl
 {

@@ -13,6 +13,7 @@ using CalleVex.Common.Resources;
 using CalleVex.Common.Util;
 using JobError = DevFileServiceLib.JobError;
 using JobState = DevFileServiceLib.JobState;
+using ConnectionMode = CalleVex.Common.Interfaces.DeviceManagement.ConnectionMode;
 using ProgressChangedEventArgs = CalleVex.Common.Interfaces.FileService.ProgressChangedEventArgs;
 
 namespace CalleVex.Services.FileServiceImpl

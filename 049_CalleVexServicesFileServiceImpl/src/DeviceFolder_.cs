@@ -17,6 +17,8 @@ using System.Collections.ObjectModel;
 using System.Windows.Threading;
 
 using JobState = DevFileServiceLib.JobState;
+using JobError = DevFileServiceLib.JobError;
+using ConnectionMode = CalleVex.Common.Interfaces.DeviceManagement.ConnectionMode;
 using ProgressChangedEventArgs = CalleVex.Common.Interfaces.FileService.ProgressChangedEventArgs;
 
 namespace CalleVex.Services.FileServiceImpl

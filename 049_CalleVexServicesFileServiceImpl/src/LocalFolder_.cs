@@ -17,6 +17,8 @@ using CalleVex.Common.Resources;
 using CalleVex.Common.Util;
 using CalleVex.Services.FileServiceImpl;
 using CalleVex.Services.FileServiceImpl.CoreWrapper;
+using JobState = DevFileServiceLib.JobState;
+using JobError = DevFileServiceLib.JobError;
 
 namespace CalleVex.Services.FileServiceImpl
 {

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Windows.Media;
 using CalleVex.Common.Interfaces.FileService;
 using DevFileServiceLib;
+using JobState = DevFileServiceLib.JobState;
+using JobError = DevFileServiceLib.JobError;
 using System.Windows;
 using System.IO;
 using System.Windows.Interop;

@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
-using System.IO;
 using System.Text;
 #endregion Using Directives
 
@@ -32,8 +31,7 @@ namespace CalleVex.Media.MetaData {
             _separator = separator;
             _rationalSeparator = rationalSeparator;
 
-            using (FileStream stream = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-            using (Image image = Image.FromStream(stream, false, false)) {
+            using (Image image = Image.FromFile(file)) {
                 foreach (PropertyItem item in image.PropertyItems) {
                     object name = _names[item.Id];
                     if (name == null || _properties.ContainsKey(name) || item.Value == null)
