@@ -92,7 +92,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 {
                     BackupRestoreEventArgs arg = new BackupRestoreEventArgs(BackupRestoreMode.Restore);
                     arg.BnRContent = _currentContentType;
-                    arg.BnRState = BackupRestoreState.Fail;
+                    arg.BnRState = BackupRestoreState.Failed;
                     BackupRestoreEvent(this, arg);
                     return;
                 }
@@ -250,7 +250,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 {
                     BackupRestoreEventArgs arg = new BackupRestoreEventArgs(BackupRestoreMode.Restore);
                     arg.BnRContent = _currentContentType;
-                    arg.BnRState = BackupRestoreState.Fail;
+                    arg.BnRState = BackupRestoreState.Failed;
                     BackupRestoreEvent(this, arg);
                 }
             }

@@ -83,7 +83,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				}
 				else if (fileInfo.Extension.ToLower() == ".ntf")
 				{
-					LoadNPSFileThread(CalendarEnumType.Task);
+					LoadNPSFileThread(CalendarEnumType.CALENDARTYPE_TODO);
 				}
 				else if (fileInfo.Extension.ToLower() == ".naf")
 				{
@@ -246,7 +246,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					text = "Calendar";
 					text2 = "CALENDAR_EVENT";
 					break;
-				case CalendarEnumType.Task:
+				case CalendarEnumType.CALENDARTYPE_TODO:
 					text = "TASK";
 					text2 = "TASK";
 					break;
@@ -285,8 +285,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 		{
 			ImportPrePIMSData importPrePIMSData = new ImportPrePIMSData(base._filePath);
 			List<object> list = new List<object>();
-			importPrePIMSData.LoadPMPFile(PIMSType.Event, list);
-			importPrePIMSData.LoadPMPFile(PIMSType.Task, list);
+			importPrePIMSData.LoadPMPFile(PIMSType.PIMS_SCHEDULER, list);
+			importPrePIMSData.LoadPMPFile(PIMSType.PIMS_TODO, list);
 			foreach (CalendarItem item in list)
 			{
 				_data.AddItem(item);
@@ -492,7 +492,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 			catch
 			{
 				ServiceEventArgs serviceEventArgs = new ServiceEventArgs();
-				serviceEventArgs.err = SerivceErrorReason.FILE_NOTFOUND;
+				serviceEventArgs.err = SerivceErrorReason.NotFound;
 				base._eventArgs = serviceEventArgs;
 				serviceEventArgs.PrevState = base.State;
 				base.State = ServiceState.Failed;

@@ -682,7 +682,7 @@ typeof(CoreDataEngine));
                         break;
                     case 0x8004006A:
                         errorMessage = "PIM file not exist";
-                        reason = SerivceErrorReason.FILE_NOT_FOUND;
+                        reason = SerivceErrorReason.NotFound;
                         break;
                     case 0x8004006B:
                     case 0x8004006D:

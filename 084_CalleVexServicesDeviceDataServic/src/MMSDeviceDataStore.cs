@@ -161,8 +161,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
                     // DataMode keeps home messages, VoiceMode keeps business messages, None keeps
                     // all. Contacts use the opposite pairing.
-                    if ((_twoPhoneMode == TwoPhoneModeType.DataMode && messageMMSInfo.Mode == SMSMode.HomeMode)
-                        || (_twoPhoneMode == TwoPhoneModeType.VoiceMode && messageMMSInfo.Mode == SMSMode.BusinessMode)
+                    if ((_twoPhoneMode == TwoPhoneModeType.DataMode && messageMMSInfo.Mode == SMSMode.Home)
+                        || (_twoPhoneMode == TwoPhoneModeType.VoiceMode && messageMMSInfo.Mode == SMSMode.Business)
                         || _twoPhoneMode == TwoPhoneModeType.None)
                     {
                         this._mmsList.Add(messageMMSInfo);

@@ -61,7 +61,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             MemoItems memoItemSource = _data;
             // Items are handed out only once loading is ready or everything is saved; otherwise
             // callers get null, not a partial list.
-            if (State != ServiceState.ServiceStateReady && State != ServiceState.ServiceStateSavedAll)
+            if (State != ServiceState.Ready && State != ServiceState.Saved)
             {
                 Log("State is invalid.");
                 Trace.WriteLine("[MemoDeviceService]Device Data == null");

@@ -157,7 +157,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
                 args.PrevState = State;
 
-                State = ServiceState.LoadError;
+                State = ServiceState.Failed;
 
                 
             }
@@ -204,7 +204,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             }
             catch
             {
-                State = ServiceState.LoadError;
+                State = ServiceState.Failed;
             }
 
         }
@@ -294,7 +294,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             }
             else
             {
-                returnState = ServiceState.LoadError;
+                returnState = ServiceState.Failed;
             }
 
             sc.Close();
@@ -344,7 +344,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             {
                 if (!this.ReadNPSMemo(_filePath))
                 {
-                    return ServiceState.LoadError;
+                    return ServiceState.Failed;
                 }
                 _data.CopePage = 1200;
                 _data.MemoMaxBytes = 510;
@@ -353,7 +353,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             catch (Exception e)
             {
                 Log(e.ToString());
-                return ServiceState.LoadError;
+                return ServiceState.Failed;
             }
             return ServiceState.Loaded;
         }
@@ -408,7 +408,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             {
                 if (!this.ReadPMPMemo(_filePath))
                 {
-                    return ServiceState.LoadError;
+                    return ServiceState.Failed;
                 }
                 _data.CopePage = 1200;
                 _data.MemoMaxBytes = 510;
@@ -418,7 +418,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             catch (Exception e)
             {
                 Log(e.ToString());
-                return ServiceState.LoadError;
+                return ServiceState.Failed;
             }
             return ServiceState.Loaded;
         }
@@ -507,7 +507,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             catch (Exception e)
             {
                 Log(e.ToString());
-                return ServiceState.LoadError;
+                return ServiceState.Failed;
             }
         }
     }

@@ -119,7 +119,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
                     // Any MODE other than "Home" is treated as Office, including an empty value.
                     if (temp == "Home") data.Mode = SMSMode.Home;
-                    else data.Mode = SMSMode.Office;
+                    else data.Mode = SMSMode.Business;
 
                     temp = reader["FOLDER"].ToString();
                     switch (temp)
@@ -384,7 +384,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         case "Home": mode = SMSMode.Home; break;
                         // Folder rows use "Business" for Office, unlike the MESSAGE table's
                         // "Home"-or-else rule; an unknown or empty value stays Home.
-                        case "Business": mode = SMSMode.Office; break;
+                        case "Business": mode = SMSMode.Business; break;
                         default: break;
                     }
                 }

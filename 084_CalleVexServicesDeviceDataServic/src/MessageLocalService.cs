@@ -88,7 +88,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
             State = ServiceState.SS_SAVEDATA;
 
-            if (State == ServiceState.SS_FAIL)
+            if (State == ServiceState.Failed)
             {
                 return SaveFailReason.FailToAccessDevice;
             }
@@ -116,7 +116,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     if (this._loadData == null)
                     {
                         _eventArgs = new ServiceEventArgs() { err = SerivceErrorReason.ReadError };
-                        State = ServiceState.SS_FAIL;
+                        State = ServiceState.Failed;
                         return;
                     }
 
@@ -131,7 +131,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     if (this._loadData == null)
                     {
                         _eventArgs = new ServiceEventArgs() { err = SerivceErrorReason.ReadError };
-                        State = ServiceState.SS_FAIL;
+                        State = ServiceState.Failed;
                         return;
                     }
 
@@ -180,7 +180,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             if (ret)
                 State = ServiceState.SS_WRITE_SUCCESS;
             else
-                State = ServiceState.SS_FAIL;
+                State = ServiceState.Failed;
 
         }
 
@@ -250,7 +250,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                                       };
                 if (sc != null)
                     sc.Close();
-                State = ServiceState.SS_FAIL;
+                State = ServiceState.Failed;
             }
 
             this.InputPassword = null;

@@ -1976,7 +1976,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         {
                             // For internal memory, a mass-storage system volume or an Etc volume
                             // is accepted, whichever comes first in the list.
-                            if (dc.VolumeInfo == VolumeInfo.SystemVolume &&
+                            if (dc.VolumeInfo == VolumeInfo.System &&
                                 dc.ConnectionMode == ConnectionMode.MassStorage)
                             {
                                 findDC = dc;
@@ -2007,7 +2007,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         {
                             if (type == MemoryType.Internal)
                             {
-                                if (dc.VolumeInfo == VolumeInfo.SystemVolume &&
+                                if (dc.VolumeInfo == VolumeInfo.System &&
                                     dc.ConnectionMode == ConnectionMode.MassStorage)
                                 {
                                     findDC = dc;

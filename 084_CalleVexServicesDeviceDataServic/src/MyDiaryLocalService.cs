@@ -173,7 +173,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             thread.Start();
             State = ServiceState.Saving;
 
-            if(this.State == ServiceState.FAIL)
+            if(this.State == ServiceState.Failed)
             {
                 return SaveFailReason.CANT_SAVE_READONLY;
             }
@@ -222,7 +222,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             }
             catch
             {
-                State = ServiceState.FAIL;
+                State = ServiceState.Failed;
             }
         }
 
@@ -467,7 +467,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             }
             catch ( Exception e )
             {
-                next = ServiceState.FAIL;
+                next = ServiceState.Failed;
                 System.Diagnostics.Trace.WriteLine(string.Format("{0} : [{1}]-{2}", DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"), "MyDiaryLocalService", string.Format("[{0}]:Message:{1}\r\n{0} : StacTrace:{2}", "Exception", e.Message, e.StackTrace)));
             }
             finally
@@ -544,7 +544,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             catch ( Exception e )
             {
                 System.Diagnostics.Trace.WriteLine(string.Format("{0} : [{1}]-{2}", DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"), "MyDiaryLocalService", string.Format("[{0}]:Message:{1}\r\n{0} : StacTrace:{2}", "Exception", e.Message, e.StackTrace)));
-                State = ServiceState.FAIL;
+                State = ServiceState.Failed;
             }
             finally
             {
@@ -569,12 +569,12 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             catch ( UnauthorizedAccessException e )
             {
                 System.Diagnostics.Trace.WriteLine(string.Format("{0} : [{1}]-{2}", DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"), "MyDiaryLocalService", string.Format("[{0}]:Message:{1}\r\n{0} : StacTrace:{2}", "Exception", e.Message, e.StackTrace)));
-                State = ServiceState.FAIL;
+                State = ServiceState.Failed;
             }
             catch (Exception e)
             {
                 System.Diagnostics.Trace.WriteLine(string.Format("{0} : [{1}]-{2}", DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"), "MyDiaryLocalService", string.Format("[{0}]:Message:{1}\r\n{0} : StacTrace:{2}", "Exception", e.Message, e.StackTrace)));
-                State = ServiceState.FAIL;
+                State = ServiceState.Failed;
             }
             finally
             {
@@ -605,7 +605,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             catch ( Exception e )
             {
                 System.Diagnostics.Trace.WriteLine(string.Format("{0} : [{1}]-{2}", DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"), "MyDiaryLocalService", string.Format("[{0}]:Message:{1}\r\n{0} : StacTrace:{2}", "Exception", e.Message, e.StackTrace)));
-                State = ServiceState.FAIL;
+                State = ServiceState.Failed;
             }
             finally
             {

@@ -184,7 +184,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     {
                         string strTemp2 = string.Format("GetDeviceProfileFromFile DeviceProfilePath = {0}", path);
                         Log(strTemp2);
-                        resultState = ServiceState.Error;
+                        resultState = ServiceState.Failed;
                     }
                 }
                 else
@@ -229,7 +229,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             }
             catch
             {
-                State = ServiceState.Error;
+                State = ServiceState.Failed;
             }
         }
 
@@ -301,7 +301,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             thrdSave.Start();
             State = ServiceState.Saving;
 
-            if (State == ServiceState.Error)
+            if (State == ServiceState.Failed)
                 return SaveFailReason.ReadOnlyProtect;
             else
                 return SaveFailReason.None;
@@ -364,7 +364,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 copyarg.err = SerivceErrorReason.ProfileSelected;
                 _eventArgs = copyarg;
                 copyarg.PrevState = State;
-                State = ServiceState.Error;
+                State = ServiceState.Failed;
             }
         }
         #endregion
@@ -1224,7 +1224,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             catch (Exception _excp)
             {
                 Log("VCARD Load Exception " + _excp.ToString());
-                resultState = ServiceState.Error;
+                resultState = ServiceState.Failed;
             }
 
             return resultState;

@@ -299,7 +299,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					// reason. An exception from that second call is not caught here and goes up to
 					// whoever set State.
 					_eventArgs = new ServiceEventArgs() { err = SerivceErrorReason.Exception };
-					_state = ServiceState.ERROR;
+					_state = ServiceState.Failed;
 
 					InvokeOnStateChangeCallback();
 				} finally
@@ -308,7 +308,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					// state falls back to the last state that was not LOADING or SAVING. INITED
 					// falls back to INIT, so a failed first load can be started again from
 					// scratch.
-					if (_state == ServiceState.ERROR)
+					if (_state == ServiceState.Failed)
 					{
 						if (_prevState == ServiceState.INITED)
 						{
@@ -565,7 +565,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				State = ServiceState.INITED;
 			} else
 			{
-				State = ServiceState.MODEL_NOT_SUPPORTED;
+				State = ServiceState.NotSupport;
 			}
 		}
 
@@ -641,7 +641,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
 			if (IsPrivacyLocked(_privacyLockTyprForWidgets))
 			{
-				State = ServiceState.PRIVACY_LOCKED;
+				State = ServiceState.Locked;
 				return;
 			}
 
@@ -688,7 +688,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             // The ERROR state itself is then rolled back by the State setter.
             if (totalCount < 0)
             {
-                State = ServiceState.ERROR;
+                State = ServiceState.Failed;
             }
 
 			if (_dataStores.Count == 1)
@@ -897,7 +897,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 			// rolls back to the previous state.
 			if (evReason.err != SerivceErrorReason.UserCanceled)
 			{
-				State = ServiceState.ERROR;
+				State = ServiceState.Failed;
 			} else
 			{
 				if (PrevState == ServiceState.INITED)
@@ -908,7 +908,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					State = ServiceState.INIT;
 				} else
 				{
-					State = ServiceState.ERROR;
+					State = ServiceState.Failed;
 				}
 			}
 
@@ -1122,7 +1122,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					State = ServiceState.Saved;
 				} else if (!_isCancelFlag)//if cancel request was occured, _isCancelFlag must be true.
 				{
-					State = ServiceState.ERROR;
+					State = ServiceState.Failed;
 				}
 			}
 		}
@@ -1478,8 +1478,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 		{
 			_timer.Stop();
 			_timer = null;
-			_eventArgs = new ServiceEventArgs() { err = SerivceErrorReason.Exception_Timeout };
-			State = ServiceState.ERROR;
+			_eventArgs = new ServiceEventArgs() { err = SerivceErrorReason.Timeout };
+			State = ServiceState.Failed;
 		}
 
         #endregion Methods

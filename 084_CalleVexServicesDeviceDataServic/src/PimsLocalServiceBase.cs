@@ -192,7 +192,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     ServiceEventArgs args = new ServiceEventArgs();
                     args.err = SerivceErrorReason.UserCallbackErrorReason;
                     this._eventArgs = args;
-                    _state = ServiceState.Error;
+                    _state = ServiceState.Failed;
                     InvokeOnStateChangeCallback();
                     _state = _prevState;
                     Log("-finished.");
@@ -200,7 +200,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 }
                 // Error is never left as the lasting state. A failure while Opening becomes
                 // StopOpen, and any other failure reverts to the previous state.
-                if (_state == ServiceState.Error)
+                if (_state == ServiceState.Failed)
                 {
                     if (_prevState == ServiceState.Opening)
                     {

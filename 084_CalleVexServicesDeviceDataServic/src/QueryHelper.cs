@@ -64,7 +64,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				strQuery = CalleVex.Services.DeviceDataServiceImpl.Calendar.SQLGenerator.GenerateCalendarAddQuery(_connection, calendarItem);
 			
 			}
-			else if(calendarItem.CalendarType == CalendarEnumType.Task)
+			else if(calendarItem.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
 			{
 				if(dcaType=="Quavilor.DeviceService.DCA.DeviceDataSYM")
 				{
@@ -144,7 +144,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
 				strQuery = CalleVex.Services.DeviceDataServiceImpl.Calendar.SQLGenerator.GenerateCalendarUpdatenQuery(_connection, calendarItem, "");
 			}
-			else if(calendarItem.CalendarType == CalendarEnumType.Task)
+			else if(calendarItem.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
 			{
 				if(dcaType=="Quavilor.DeviceService.DCA.DeviceDataObex")
 				{
@@ -426,7 +426,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				}
 
 			}
-			else if(Item.CalendarType == CalendarEnumType.Task)
+			else if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
 			{
 				strInsertColume = "INSERT INTO TASK(SUBJECT,DETAIL,START_DATE,END_DATE";
 
@@ -582,7 +582,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					strInsertValue +=",'" + Item.RecurrenceEveryDate + "'";
 				}
 			}
-			else if(Item.CalendarType == CalendarEnumType.Task)
+			else if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
 			{
 				strInsertColume = "INSERT INTO TASK(SUBJECT,DETAIL,START_DATE,END_DATE";
 
@@ -826,7 +826,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					strInsertValue +=",'" + QueryHelper.MakeInsertableString(Item.CategoryNames) + "'";
 				}
 			}
-			else if(Item.CalendarType == CalendarEnumType.Task)
+			else if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
 			{
 				strInsertColume = "INSERT INTO TASK(SUBJECT,DETAIL,START_DATE,END_DATE";
 
@@ -998,7 +998,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					strInsertValue +=",'" + Item.AlarmTargetDate + "'";
 				}
 			}
-			else if (Item.CalendarType == CalendarEnumType.Task)
+			else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
 			{
 				strInsertColume = "INSERT INTO TASK(SUBJECT,DETAIL,START_DATE,END_DATE";
 				strInsertValue = string.Format("VALUES('{0}','{1}','{2}','{3}'",QueryHelper.MakeInsertableString(Item.Subject), QueryHelper.MakeInsertableString(Item.Detail), Item.StartTime, Item.EndTime);
@@ -1180,7 +1180,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
 				strQuery = string.Format("Update CALENDAR_EVENT set {0},{1},{2},{3} where id = {4}", calendarType, recurrenceType, priorityDoneStateType, commonType, Item.RecordID); 
 			}
-			else if( Item.CalendarType == CalendarEnumType.Task )
+			else if( Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO )
 			{
 				strQuery = string.Format("Update TASK set SUBJECT = '{0}', DETAIL = '{1}', START_DATE = '{2}', END_DATE = '{3}', ALARM_TYPE ='{4}', PRIORITY = '{5}', DONE_STATE = '{6}', ALARM_TIME='{7}' where id = {8}",
 					QueryHelper.MakeInsertableString(Item.Subject), QueryHelper.MakeInsertableString(Item.Detail), Item.StartTime, Item.EndTime, Item.AlarmType, QueryHelper.GetPriority(Item.PriorityType), Item.DoneState, Item.AlarmTargetDate, Item.RecordID);
@@ -1390,7 +1390,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					strQuery +=",RECURRENCE_EVERY_DATE ='" + Item.RecurrenceEveryDate + "'"; 
 				}
 			}
-			else if(Item.CalendarType == CalendarEnumType.Task)
+			else if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
 			{
 				strQuery = string.Format("Update TASK set SUBJECT = '{0}', DETAIL='{1}',START_DATE='{2}',END_DATE='{3}'", QueryHelper.MakeInsertableString(Item.Subject), QueryHelper.MakeInsertableString(Item.Detail), Item.StartTime, Item.EndTime);
 
@@ -1568,7 +1568,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					strQuery +=",CATEGORIES = '" + QueryHelper.MakeInsertableString(Item.CategoryNames) + "'"; 
 				}
 			}
-			else if(Item.CalendarType == CalendarEnumType.Task)
+			else if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
 			{
 				strQuery = string.Format("Update TASK set SUBJECT = '{0}', DETAIL='{1}',START_DATE='{2}',END_DATE='{3}'", QueryHelper.MakeInsertableString(Item.Subject), QueryHelper.MakeInsertableString(Item.Detail), Item.StartTime, Item.EndTime);
 
@@ -1701,7 +1701,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				}
 
 			}
-			else if(Item.CalendarType == CalendarEnumType.Task)
+			else if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
 			{
 				strQuery = string.Format("Update TASK set SUBJECT = '{0}', DETAIL='{1}',START_DATE='{2}',END_DATE='{3}'", QueryHelper.MakeInsertableString(Item.Subject), QueryHelper.MakeInsertableString(Item.Detail), Item.StartTime, Item.EndTime);
 
@@ -1795,7 +1795,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					strQuery +=",ALARM_TARGET_DATE='" + Item.AlarmTargetDate + "'"; 
 				}
 			}
-			else if (Item.CalendarType == CalendarEnumType.Task)
+			else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
 			{
 				strQuery = string.Format("Update TASK set SUBJECT = '{0}', DETAIL='{1}',START_DATE='{2}',END_DATE='{3}'", QueryHelper.MakeInsertableString(Item.Subject), QueryHelper.MakeInsertableString(Item.Detail), Item.StartTime, Item.EndTime);
 

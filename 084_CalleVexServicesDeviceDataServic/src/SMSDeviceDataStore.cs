@@ -47,8 +47,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
                     // DataMode keeps home messages, VoiceMode keeps business messages, None keeps
                     // all.
-                    if ((_twoPhoneMode == TwoPhoneModeType.DataMode && smsInfo.Mode == SMSMode.HomeMode)
-                        || (_twoPhoneMode == TwoPhoneModeType.VoiceMode && smsInfo.Mode == SMSMode.BusinessMode)
+                    if ((_twoPhoneMode == TwoPhoneModeType.DataMode && smsInfo.Mode == SMSMode.Home)
+                        || (_twoPhoneMode == TwoPhoneModeType.VoiceMode && smsInfo.Mode == SMSMode.Business)
                         || _twoPhoneMode == TwoPhoneModeType.None)
                     {
                         data.MessageList.Add(smsInfo);

@@ -266,7 +266,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             foreach (IService service in this.Services)
             {
                 if (service.State == ServiceState.Ready 
-                    || service.State == ServiceState.ERROR)
+                    || service.State == ServiceState.Failed)
                 {
                     // Only the first READY or ERROR service in the list is closed. To close the
                     // others, Close has to be called again.

@@ -40,7 +40,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     #region DB 테이블에서 태스크 아이템을 읽어 CalendarInfo List에 담는다.
                     // Only Task entries are cleared, so other calendar types already held in data
                     // survive a reload and the task rows are added after them.
-                    data.ClearByType(CalendarEnumType.Task);
+                    data.ClearByType(CalendarEnumType.CALENDARTYPE_TODO);
 
                     int intResult;
 
@@ -54,7 +54,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         {
                             List<IProperty> columnList = calendarDBList[i].PropertyList;
                             CalendarItem calendarInfo = new CalendarItem();
-                            calendarInfo.CalendarType = CalendarEnumType.Task;
+                            calendarInfo.CalendarType = CalendarEnumType.CALENDARTYPE_TODO;
 
                             // Columns are matched by name, so their order in the stream doesn't
                             // matter except for the recurrence columns above. Unknown column names
@@ -228,7 +228,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                             // which separates them from items still pending in a change log.
                             calendarInfo.IsSaved = true;
 
-                            calendarInfo.CalendarType = CalendarEnumType.Task;
+                            calendarInfo.CalendarType = CalendarEnumType.CALENDARTYPE_TODO;
                             data.AddItem(calendarInfo);
                         }
                     }
@@ -285,7 +285,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
             // Deleted tasks are only counted here. Their removal goes to the device in
             // RequestSaveToDENG, not to the local database.
-            int deletedCount = (changeLog as CalendarItems.ChangeLogClass).Deleted.FindAll(delegate(CalendarItem item) { return item.CalendarType == CalendarEnumType.Task; }).Count;
+            int deletedCount = (changeLog as CalendarItems.ChangeLogClass).Deleted.FindAll(delegate(CalendarItem item) { return item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO; }).Count;
 
             // The remaining count starts at the total worked out in MakeChangeLog.
             this._leftCount = this._totalCount;
@@ -325,7 +325,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             CalendarItems calendarItemsData = ev.Argument as CalendarItems;
 
             DeviceActionHelper<CalendarItems> helper = new DeviceActionHelper<CalendarItems>(this, new ActionResultHandler(OnResponseSaveInternal));
-            helper.SaveToDevice(resultData.added, resultData.updated, calendarItemsData.ChangeLog.Deleted, CalendarEnumType.Task);
+            helper.SaveToDevice(resultData.added, resultData.updated, calendarItemsData.ChangeLog.Deleted, CalendarEnumType.CALENDARTYPE_TODO);
 
             // ev.Result is handed back as the item set once the compare result has been consumed.
             ev.Result = calendarItemsData;
@@ -350,7 +350,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             {
                 foreach (CalendarItem item in newData.Items)
                 {
-                    if (item.CalendarType == CalendarEnumType.Task)
+                    if (item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
                     {
                         changeLog.Added.Add(item);
                     }
@@ -358,9 +358,9 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             }
             else
             {
-                changeLog.Added = newData.ChangeLog.Added.FindAll(delegate(CalendarItem item) { return item.CalendarType == CalendarEnumType.Task; });
-                changeLog.Updated = newData.ChangeLog.Updated.FindAll(delegate(CalendarItem item) { return item.CalendarType == CalendarEnumType.Task; });
-                changeLog.Deleted = newData.ChangeLog.Deleted.FindAll(delegate(CalendarItem item) { return item.CalendarType == CalendarEnumType.Task; });
+                changeLog.Added = newData.ChangeLog.Added.FindAll(delegate(CalendarItem item) { return item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO; });
+                changeLog.Updated = newData.ChangeLog.Updated.FindAll(delegate(CalendarItem item) { return item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO; });
+                changeLog.Deleted = newData.ChangeLog.Deleted.FindAll(delegate(CalendarItem item) { return item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO; });
             }
 
             // The total covers added, updated and deleted tasks, and SaveDataToDB uses it to seed
@@ -377,14 +377,14 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         {
             // The count passed to StartSession includes only Task items, matching the number of
             // DeleteItem calls below.
-            int count = deleteItems.Count(item => item.CalendarType == CalendarEnumType.Task);
+            int count = deleteItems.Count(item => item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO);
 
             // Each delete request is sent inside one session group, and the group is closed once
             // all of them have been issued.
             ulong groupID = this.StartSession(2u, (uint)count);
             foreach (CalendarItem task in deleteItems)
             {
-                if (task.CalendarType == CalendarEnumType.Task)
+                if (task.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
                 {
                     _deviceDataProvider.DeleteItem((uint)task.RecordID, OnResponseSaveInternal);
                 }
@@ -409,7 +409,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 CalendarItem item = (CalendarItem)addedItem;
                 uint insertedRowID = 0;
 
-                if (item.CalendarType == CalendarEnumType.Task)
+                if (item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
                 {
                     string insertQuery = QueryHelper.GetInsertQuery(item);
                     dbHandler.ExecuteQuery(insertQuery);
@@ -442,7 +442,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
                 // Only tasks are written. Other calendar types in the list are skipped and left
                 // out of the result.
-                if (item.CalendarType == CalendarEnumType.Task)
+                if (item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
                 {
                     string updateQuery = QueryHelper.GetUpdateQuery(item);
                     dbHandler.ExecuteQuery(updateQuery);

@@ -51,8 +51,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
     public override void RequestLoadData()
     {
-      if (State == ServiceState.STATE_LOAD
-          || State == ServiceState.STATE_SAVE)
+      if (State == ServiceState.Loading
+          || State == ServiceState.Saving)
       {
         Trace.Assert(false, "Exceptional case");
         return;
@@ -65,12 +65,12 @@ namespace CalleVex.Services.DeviceDataServiceImpl
       thread.Start();
 
       // 상태를 바꾼다.
-      State = ServiceState.STATE_LOAD;
+      State = ServiceState.Loading;
     }
 
     private void LoadFileThread()
     {
-      if (State != ServiceState.STATE_LOAD)
+      if (State != ServiceState.Loading)
       {
         _autoResetEvent.WaitOne(TimeSpan.FromSeconds(10));
       }
@@ -109,19 +109,19 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         }
         else
         {
-          State = ServiceState.STATE_LOAD_SUCCEEDED;
+          State = ServiceState.Loaded;
         }
       }
       catch (Exception)
       {
-        State = ServiceState.STATE_LOAD_FAILED;
+        State = ServiceState.Failed;
       }
     }
 
     public override SaveFailReason RequestSaveData(object obj)
     {
-      if (State == ServiceState.STATE_LOAD
-          || State == ServiceState.STATE_SAVE)
+      if (State == ServiceState.Loading
+          || State == ServiceState.Saving)
       {
         Trace.Assert(false, "Exceptional case");
         return SaveFailReason.EXCEPTION_HANDLE;
@@ -166,15 +166,15 @@ namespace CalleVex.Services.DeviceDataServiceImpl
       _autoResetEvent.Reset();
       thread.Start();
 
-      State = ServiceState.STATE_SAVE;
+      State = ServiceState.Saving;
 
-      if (State == ServiceState.STATE_LOAD_FAILED)
+      if (State == ServiceState.Failed)
       {
         return SaveFailReason.READ_ONLY_FILE_PATH;
       }
       else
       {
-        return SaveFailReason.SUCCEESD;
+        return SaveFailReason.Success;
       }
 
     }
@@ -243,10 +243,10 @@ namespace CalleVex.Services.DeviceDataServiceImpl
       {
         pcStream.Close();
         ExecptionLog(ex.Message, ex.StackTrace);
-        return ServiceState.STATE_LOAD_FAILED;
+        return ServiceState.Failed;
       }
 
-      return ServiceState.STATE_LOAD_SUCCEEDED;
+      return ServiceState.Loaded;
     }
 
     /// <summary>
@@ -294,14 +294,14 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             DefaultSupportSetting();
             if (itemCollection is TimetableItems)
             {
-                return ServiceState.STATE_LOAD_SUCCEEDED;
+                return ServiceState.Loaded;
             }
-            return ServiceState.STATE_LOAD_FAILED;
+            return ServiceState.Failed;
         }
         catch (Exception ex)
         {
             ExecptionLog(ex.Message, ex.StackTrace);
-            return ServiceState.STATE_LOAD_FAILED;
+            return ServiceState.Failed;
         }
     }
 
@@ -314,8 +314,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             var importPrePIMSData = new ImportPrePIMSData(_filePath);
             var lstTT = new List<object>();
             var lstTableInfo = new List<object>();
-            importPrePIMSData.LoadPMPFile(PIMSType.ITEM_SCHEDULE, lstTT);
-            importPrePIMSData.LoadPMPFile(PIMSType.ITEM_SCHEDULE_TIME, lstTableInfo);
+            importPrePIMSData.LoadPMPFile(PIMSType.PIMS_TIMETABLE, lstTT);
+            importPrePIMSData.LoadPMPFile(PIMSType.PIMS_TIMETABLE_INFO, lstTableInfo);
 
             if (lstTableInfo.Count > 0)
             {
@@ -329,12 +329,12 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             }
             DefaultSupportSetting();
 
-            return ServiceState.STATE_LOAD_SUCCEEDED;
+            return ServiceState.Loaded;
         }
         catch (Exception ex)
         {
             ExecptionLog(ex.Message, ex.StackTrace);
-            return ServiceState.STATE_LOAD_FAILED;
+            return ServiceState.Failed;
         }
     }
 
@@ -385,7 +385,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
     private void SaveFileThread()
     {
-      if (State != ServiceState.STATE_SAVE)
+      if (State != ServiceState.Saving)
       {
         _autoResetEvent.WaitOne(TimeSpan.FromSeconds(10));
       }
@@ -401,7 +401,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         }
 
         // 동작 후 상태를 바꾼다.
-        State = ServiceState.STATE_SAVE_SUCCEEDED;
+        State = ServiceState.Saved;
       }
       catch (Exception)
       {
@@ -409,7 +409,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         args.err = SerivceErrorReason.CAN_NOT_WRITE_DATA;
         this._eventArgs = args;
         args.PrevState = State;
-        State = ServiceState.STATE_LOAD_FAILED;
+        State = ServiceState.Failed;
       }
     }
 

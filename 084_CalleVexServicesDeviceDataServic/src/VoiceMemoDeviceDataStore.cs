@@ -92,7 +92,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         case "MODE":
                             if (val == MemoItem.TwoPhoneMode_Home)
                             {
-                                if (_twoPhoneMode == TwoPhoneModeType.HomeMode)
+                                if (_twoPhoneMode == TwoPhoneModeType.Home)
                                 {
                                     info.MemoType = MemoEnumType.VoiceMemo;
                                     bIsDataVisible = true;
@@ -100,7 +100,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                             }
                             else if (val == MemoItem.TwoPhoneMode_Business)
                             {
-                                if (_twoPhoneMode == TwoPhoneModeType.OfficeMode)
+                                if (_twoPhoneMode == TwoPhoneModeType.Business)
                                 {
                                     info.MemoType = MemoEnumType.VoiceMemo_2nd;
                                     bIsDataVisible = true;
@@ -108,7 +108,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                             }
                             else
                             {
-                                if (_twoPhoneMode == TwoPhoneModeType.Normal || _twoPhoneMode == TwoPhoneModeType.HomeMode)
+                                if (_twoPhoneMode == TwoPhoneModeType.Normal || _twoPhoneMode == TwoPhoneModeType.Home)
                                 {
                                     info.MemoType = MemoEnumType.VoiceMemo;
                                     bIsDataVisible = true;

@@ -20,8 +20,6 @@ namespace CalleVex.Common.Data
         Normal = 6,
         SMART_Phone = 7,
         SmartDay = 8,
-        Task = 9,
-        Today = 10,
-        eTask = 11
+        Today = 10
     }
 }

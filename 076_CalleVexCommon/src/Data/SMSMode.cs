@@ -6,10 +6,6 @@ namespace CalleVex.Common.Data
     public enum SMSMode
     {
         Home,
-        Business,
-        // Names that the device data service uses.
-        BusinessMode,
-        HomeMode,
-        Office
+        Business
     }
 }

@@ -7,11 +7,6 @@ namespace CalleVex.Common.Util
         /// it.
         /// </summary>
         PIMS_MEMO=0,PIMS_SCHEDULER, PIMS_TODO, PIMS_DDAY, PIMS_TIMETABLE,PIMS_TIMETABLE_INFO,PIMS_MEMORIAL,
-        // Names that the device data service uses.
-        Event = 7,
-        ITEM_SCHEDULE = 8,
-        ITEM_SCHEDULE_TIME = 9,
-        Task = 10
     }
 
     public enum ZipType

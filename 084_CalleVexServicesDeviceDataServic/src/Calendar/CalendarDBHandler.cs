@@ -242,7 +242,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Calendar
                 {
                     DataItem item = new DataItem();
                     CalendarItem scheduleItem = new CalendarItem();
-                    scheduleItem.CalendarType = CalendarEnumType.eTask;
+                    scheduleItem.CalendarType = CalendarEnumType.CALENDARTYPE_TODO;
 
                     foreach (string column in schema)
                     {
@@ -372,7 +372,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Calendar
                     }
                     //Edit 했을때 Saved 읽어서 넣어줌
                     scheduleItem.IsSaved = true;
-                    scheduleItem.CalendarType = CalendarEnumType.eTask;
+                    scheduleItem.CalendarType = CalendarEnumType.CALENDARTYPE_TODO;
                     list.AddItem(scheduleItem);
                 }
 

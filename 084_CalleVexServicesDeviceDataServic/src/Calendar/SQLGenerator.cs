@@ -195,7 +195,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Calendar
                     sQuery_VALUES +=  ",'" + MakeInsertableString(Item.Attendees) + "'";
                 }
             }
-            else if (Item.CalendarType == CalendarEnumType.Task)
+            else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
             {
                 sQuery_INTO = "INSERT INTO TASK(SUBJECT,DETAIL,START_DATE,END_DATE";
                 sQuery_VALUES = string.Format("VALUES('{0}','{1}','{2}','{3}'", MakeInsertableString(Item.Subject), MakeInsertableString(Item.Detail), Item.StartTime, Item.EndTime);
@@ -482,7 +482,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Calendar
                     query += ",ACCOUNT = '" + MakeInsertableString(Item.SyncAccountName) + "'";
                 }
             }
-            else if (Item.CalendarType == CalendarEnumType.Task)
+            else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
             {
                 query = String.Format("Update TASK set SUBJECT = '{0}', DETAIL='{1}',START_DATE='{2}',END_DATE='{3}'", MakeInsertableString(Item.Subject), MakeInsertableString(Item.Detail), Item.StartTime, Item.EndTime);
 

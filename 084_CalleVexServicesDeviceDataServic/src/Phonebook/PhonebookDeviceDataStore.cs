@@ -541,7 +541,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             // In two-phone mode, only old items of the current mode take part in the diff, and
             // every new item is stamped with that mode. SIM storage skips this.
-            if (this._twoPhoneMode != TwoPhoneModeType.None && this._storageLocation != StorageLocationType.SimCard)
+            if (this._twoPhoneMode != TwoPhoneModeType.None && this._storageLocation != StorageLocationType.SIM)
             {
                 if (this._twoPhoneMode == TwoPhoneModeType.Home)
                 {
@@ -1286,7 +1286,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
             PhoneBookData deletedData = compareResult.deleted;
             PhoneBookData updatedData = compareResult.updated;
 
-            if (this._storageLocation != StorageLocationType.SimCard)
+            if (this._storageLocation != StorageLocationType.SIM)
             {
 
                 this.DeleteGroupsFromDevice(deletedData.groupList);

@@ -196,7 +196,6 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         // Names that the device data service uses.
         Done = 203,
         Error = 204,
-        Fail = 205,
         Finish = 206,
         None = 207,
         ProgressState = 208,

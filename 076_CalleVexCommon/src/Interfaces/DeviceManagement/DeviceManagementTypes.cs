@@ -128,8 +128,7 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         // Names that the device data service uses.
         EtcVolume,
         ExternalMemoryVolume,
-        None,
-        SystemVolume
+        None
     }
 
     // 현재 기기로 불가능한 Error Code는 이곳에 기입한다.
