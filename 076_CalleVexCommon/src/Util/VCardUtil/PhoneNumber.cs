@@ -67,7 +67,7 @@ namespace CalleVex.Common.Util.VCardUtil
     /// <summary>
     /// Decoding of vCard values.
     /// </summary>
-    public static class VCardUtil
+    public partial class VCardUtil
     {
         /// <summary>
         /// Text encoding of the decoded bytes of a quoted-printable value.
