@@ -220,7 +220,7 @@ namespace CalleVex.Services.FileServiceImpl
             // message and never reach the device.
             if (newName.Contains(@"\") || newName.Contains(@"/") || newName.Contains(@":") || newName.Contains(@"*") || newName.Contains(@"?") || newName.Contains(@"""") || newName.Contains(@"<") || newName.Contains(@">") || newName.Contains(@"|"))
             {
-                var jobInfo = new FileJobInfo_(JobState.Error, 0, 0, null, JobError.UnknownError, Res.CMN_MSG_RestrictFileName, true);
+                var jobInfo = new FileJobInfo_(JobState.AbnormalTerminated, 0, 0, null, JobError.Unexpected, Res.CMN_MSG_RestrictFileName, true);
                 fJob.SimulateJobEndEvent(jobInfo);
                 return;
             }
@@ -228,7 +228,7 @@ namespace CalleVex.Services.FileServiceImpl
             // the caller sees no error text.
             if (newName == "")
             {
-                var jobInfo = new FileJobInfo_(JobState.Error, 0, 0, null, JobError.NoError, "", true);
+                var jobInfo = new FileJobInfo_(JobState.AbnormalTerminated, 0, 0, null, JobError.None, "", true);
                 fJob.SimulateJobEndEvent(jobInfo);
                 return;
             }
@@ -242,13 +242,13 @@ namespace CalleVex.Services.FileServiceImpl
 
                 if (!FileService_.CanWrite(devProfile, Connection, ParentPath))
                 {
-                    var jobInfo = new FileJobInfo_(JobState.Error, 0, 0, null, JobError.FailFileType, Res.CMN_MSG_FileOperationFail, true);
+                    var jobInfo = new FileJobInfo_(JobState.AbnormalTerminated, 0, 0, null, JobError.NotSupported, Res.CMN_MSG_FileOperationFail, true);
                     fJob.SimulateJobEndEvent(jobInfo);
                     return;
                 }
                 if (nByteCount > FileService_.GetMaxNameLen(devProfile, Connection, newName))
                 {
-                    var jobInfo = new FileJobInfo_(JobState.Error, 0, 0, null, JobError.Fail, Res.CMN_ExceedFileLen, true);
+                    var jobInfo = new FileJobInfo_(JobState.AbnormalTerminated, 0, 0, null, JobError.Fail, Res.CMN_ExceedFileLen, true);
                     fJob.SimulateJobEndEvent(jobInfo);
                     return;
                 }
@@ -298,7 +298,7 @@ namespace CalleVex.Services.FileServiceImpl
                 {
                     // A denied delete is reported as Completed at 100 of 100 with a failure code,
                     // so listeners waiting for completion still fire.
-                    var jobInfo = new FileJobInfo_(JobState.Completed, 100, 100, null, JobError.Fail, Res.CMN_MSG_FileOperationFail, true);
+                    var jobInfo = new FileJobInfo_(JobState.Done, 100, 100, null, JobError.Fail, Res.CMN_MSG_FileOperationFail, true);
                     fJob.SimulateJobEndEvent(jobInfo); // Device 의 Delete Event를 강제로 발생 시키도록 한다.
                     return;
                 }
@@ -306,7 +306,7 @@ namespace CalleVex.Services.FileServiceImpl
                                                                                                 Connection.StructSerialize(devProfile.devInfo));
                 if (sh == null)
                 {
-                    var jobInfo = new FileJobInfo_(JobState.Completed, 100, 100, null, JobError.Fail, Res.CMN_MSG_FileOperationFail, true);
+                    var jobInfo = new FileJobInfo_(JobState.Done, 100, 100, null, JobError.Fail, Res.CMN_MSG_FileOperationFail, true);
                     fJob.SimulateJobEndEvent(jobInfo); // Device 의 Delete Event를 강제로 발생 시키도록 한다.
                     return;
                 }
@@ -366,7 +366,7 @@ namespace CalleVex.Services.FileServiceImpl
 
                         if (!FileService_.CanWrite(devProfile, Connection, ((DeviceFolder_)folder_target).FullPath))
                         {
-                            var jobInfo = new FileJobInfo_(JobState.Completed, 100, 100, null, JobError.FailFileType, Res.CMN_MSG_FileOperationFail, true);
+                            var jobInfo = new FileJobInfo_(JobState.Done, 100, 100, null, JobError.NotSupported, Res.CMN_MSG_FileOperationFail, true);
                             fJob.SimulateJobEndEvent(jobInfo);
                             return;
                         }
@@ -493,11 +493,11 @@ namespace CalleVex.Services.FileServiceImpl
             // Completed reports from either stage are dropped here, so the outer job never looks
             // finished after stage one; its end comes only through fileJobMTP_JobEnd when _step is
             // 1.
-            if (e.JobInfo.State == CalleVex.Common.Interfaces.FileService.JobState.Completed) return;
+            if (e.JobInfo.State == CalleVex.Common.Interfaces.FileService.JobState.Done) return;
             // Filejob 일 경우
             if (this._step == 0)
             {
-                if (e.JobInfo.State == CalleVex.Common.Interfaces.FileService.JobState.Error)
+                if (e.JobInfo.State == CalleVex.Common.Interfaces.FileService.JobState.AbnormalTerminated)
                 {
                     MessageBox.Show("Device->PC로 파일전송중 Device에서 에러가 발생했습니다.");
                 }
@@ -509,7 +509,7 @@ namespace CalleVex.Services.FileServiceImpl
             }
             else
             {
-                if (e.JobInfo.State == CalleVex.Common.Interfaces.FileService.JobState.Error)
+                if (e.JobInfo.State == CalleVex.Common.Interfaces.FileService.JobState.AbnormalTerminated)
                 {
                     MessageBox.Show("PC->Device로 파일전송중 Device에서 에러가 발생했습니다.");
                 }
@@ -551,7 +551,7 @@ namespace CalleVex.Services.FileServiceImpl
                 DeviceProfileInfo devProfile = (Connection).GetDeviceProfileInfo() as DeviceProfileInfo;
                 if (!FileService_.CanWrite(devProfile, Connection, ((IFileSystemObject_)folder_target).FullPath))
                 {
-                    var jobInfo = new FileJobInfo_(JobState.Completed, 100, 100, null, JobError.FailFileType, Res.CMN_MSG_FileOperationFail, true);
+                    var jobInfo = new FileJobInfo_(JobState.Done, 100, 100, null, JobError.NotSupported, Res.CMN_MSG_FileOperationFail, true);
                     fJob.SimulateJobEndEvent(jobInfo);
                     return;
                 }
@@ -572,7 +572,7 @@ namespace CalleVex.Services.FileServiceImpl
 
                 if (sh == null)
                 {
-                    var jobInfo = new FileJobInfo_(JobState.Completed, 100, 100, null, JobError.Fail, Res.CMN_MSG_FileOperationFail, true);
+                    var jobInfo = new FileJobInfo_(JobState.Done, 100, 100, null, JobError.Fail, Res.CMN_MSG_FileOperationFail, true);
                     fJob.SimulateJobEndEvent(jobInfo);
                     return;
                 }
@@ -598,7 +598,7 @@ namespace CalleVex.Services.FileServiceImpl
                         // transfer starts.
                         if (tmpMaxname.Length > 255)
                         {
-                            var jobInfo = new FileJobInfo_(JobState.Completed, 100, 100, null, JobError.Fail, Res.CMN_MSG_FileOperationFail, true);
+                            var jobInfo = new FileJobInfo_(JobState.Done, 100, 100, null, JobError.Fail, Res.CMN_MSG_FileOperationFail, true);
                             fJob.SimulateJobEndEvent(jobInfo);
                             return;
                         }
@@ -651,7 +651,7 @@ namespace CalleVex.Services.FileServiceImpl
             }
             catch (Exception ex)
             {
-                var jobInfo = new FileJobInfo_(JobState.Completed, 100, 100, null, JobError.Fail, Res.CMN_MSG_FileOperationFail, true);
+                var jobInfo = new FileJobInfo_(JobState.Done, 100, 100, null, JobError.Fail, Res.CMN_MSG_FileOperationFail, true);
                 fJob.SimulateJobEndEvent(jobInfo);
                 OBRARENLogger.Log(ex.Message + " : Exception Occured duing MoveTo()", LOG_LEVEL.ERROR);
             }

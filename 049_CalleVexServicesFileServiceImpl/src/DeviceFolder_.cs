@@ -294,8 +294,8 @@ namespace CalleVex.Services.FileServiceImpl
                 || name.Contains("*") || name.Contains("?") || name.Contains("\"")
                 || name.Contains("<") || name.Contains(">") || name.Contains("|"))
             {
-                FileJobInfo_ jobInfoTest = new FileJobInfo_(JobState.JOBSTATE_END, 0, 0, null, 
-                    JobError.JOBERROR_INVALID,Res.CMN_MSG_RestrictFileName, true);
+                FileJobInfo_ jobInfoTest = new FileJobInfo_(JobState.Done, 0, 0, null, 
+                    JobError.Unexpected,Res.CMN_MSG_RestrictFileName, true);
                 fileJob.SimulateJobEndEvent(jobInfoTest);
                 
                 return;
@@ -303,8 +303,8 @@ namespace CalleVex.Services.FileServiceImpl
             // An empty name counts as a no-op that succeeded, not as an error.
             if (name == "")
             {
-                FileJobInfo_ jobInfoTest = new FileJobInfo_(JobState.JOBSTATE_END, 0, 0, null,
-                    JobError.JOBERROR_NONE, "", true);
+                FileJobInfo_ jobInfoTest = new FileJobInfo_(JobState.Done, 0, 0, null,
+                    JobError.None, "", true);
                 fileJob.SimulateJobEndEvent(jobInfoTest);
 
                 return;
@@ -314,8 +314,8 @@ namespace CalleVex.Services.FileServiceImpl
             // and ends with a dot.
             if (name.StartsWith(".") && name.EndsWith("."))
             {
-                FileJobInfo_ jobInfoTest = new FileJobInfo_(JobState.JOBSTATE_END, 0, 0, null,
-                    JobError.JOBERROR_PARM, Res.CMN_Rename_Fail, true);
+                FileJobInfo_ jobInfoTest = new FileJobInfo_(JobState.Done, 0, 0, null,
+                    JobError.Unexpected, Res.CMN_Rename_Fail, true);
                 fileJob.SimulateJobEndEvent(jobInfoTest);
 
                 return;
@@ -326,8 +326,8 @@ namespace CalleVex.Services.FileServiceImpl
 
                 if (!FileService_.CanWrite(deviceinfo, this.Connection, this.FullPath))
                 {
-                    FileJobInfo_ jobInfo_ = new FileJobInfo_(JobState.JOBSTATE_FAILED, 100, 100, null,
-                        JobError.JOBERROR_PARM, Res.CMN_MSG_FileOperationFail, true);
+                    FileJobInfo_ jobInfo_ = new FileJobInfo_(JobState.AbnormalTerminated, 100, 100, null,
+                        JobError.Unexpected, Res.CMN_MSG_FileOperationFail, true);
                     fileJob.SimulateJobEndEvent(jobInfo_);
                     return;
                 }
@@ -338,8 +338,8 @@ namespace CalleVex.Services.FileServiceImpl
                     (uint)this.Connection.GetConnectionModeIndex(), this.Connection.StructSerialize(deviceinfo.devInfo));
                 if (devFileService == null)
                 {
-                    FileJobInfo_ jobInfo_ = new FileJobInfo_(JobState.JOBSTATE_FAILED, 100, 100, null,
-                        JobError.JOBERROR_PARM, Res.CMN_MSG_FileOperationFail, true);
+                    FileJobInfo_ jobInfo_ = new FileJobInfo_(JobState.AbnormalTerminated, 100, 100, null,
+                        JobError.Unexpected, Res.CMN_MSG_FileOperationFail, true);
                     fileJob.SimulateJobEndEvent(jobInfo_);
                     return;
                 }
@@ -385,8 +385,8 @@ namespace CalleVex.Services.FileServiceImpl
 
                 if (!FileService_.CanDelete(deviceinfo, this.Connection, this.ParentPath))
                 {
-                    FileJobInfo_ jobInfo_ = new FileJobInfo_(JobState.JOBSTATE_FAILED, 100, 100, null,
-                        JobError.JOBERROR_PARM, Res.CMN_MSG_FileOperationFail, true);
+                    FileJobInfo_ jobInfo_ = new FileJobInfo_(JobState.AbnormalTerminated, 100, 100, null,
+                        JobError.Unexpected, Res.CMN_MSG_FileOperationFail, true);
                     fileJob.SimulateJobEndEvent(jobInfo_);
                     return;
                 }
@@ -397,8 +397,8 @@ namespace CalleVex.Services.FileServiceImpl
                     (uint)this.Connection.GetConnectionModeIndex(), this.Connection.StructSerialize(deviceinfo.devInfo));
                 if (devFileService == null)
                 {
-                    FileJobInfo_ jobInfo_ = new FileJobInfo_(JobState.JOBSTATE_FAILED, 100, 100, null,
-                        JobError.JOBERROR_PARM, Res.CMN_MSG_FileOperationFail, true);
+                    FileJobInfo_ jobInfo_ = new FileJobInfo_(JobState.AbnormalTerminated, 100, 100, null,
+                        JobError.Unexpected, Res.CMN_MSG_FileOperationFail, true);
                     fileJob.SimulateJobEndEvent(jobInfo_);
                     return;
                 }
@@ -458,8 +458,8 @@ namespace CalleVex.Services.FileServiceImpl
 
                     if (!FileService_.CanWrite(deviceinfo, this.Connection, target.FullPath))
                     {
-                        FileJobInfo_ jobInfo_ = new FileJobInfo_(JobState.JOBSTATE_FAILED, 100, 100, null,
-                            JobError.JOBERROR_FSTYPE, Res.CMN_MSG_FileOperationFail, true);
+                        FileJobInfo_ jobInfo_ = new FileJobInfo_(JobState.AbnormalTerminated, 100, 100, null,
+                            JobError.NotSupported, Res.CMN_MSG_FileOperationFail, true);
                         fileJob.SimulateJobEndEvent(jobInfo_);
                         return;
                     }
@@ -607,7 +607,7 @@ namespace CalleVex.Services.FileServiceImpl
         /// </summary>
         private void fileJobMTP_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
-            if (e.JobInfo.State == CalleVex.Common.Interfaces.FileService.JobState.JOBSTATE_END)
+            if (e.JobInfo.State == CalleVex.Common.Interfaces.FileService.JobState.Done)
                 return;
 
             if (_step == 0)
@@ -643,8 +643,8 @@ namespace CalleVex.Services.FileServiceImpl
 
                 if (!FileService_.CanWrite(deviceinfo, this.Connection, target.FullPath))
                 {
-                    FileJobInfo_ jobInfo_ = new FileJobInfo_(JobState.JOBSTATE_FAILED, 100, 100, null,
-                        JobError.JOBERROR_FSTYPE, Res.CMN_MSG_FileOperationFail, true);
+                    FileJobInfo_ jobInfo_ = new FileJobInfo_(JobState.AbnormalTerminated, 100, 100, null,
+                        JobError.NotSupported, Res.CMN_MSG_FileOperationFail, true);
                     fileJob.SimulateJobEndEvent(jobInfo_);
                     return;
                 }
@@ -680,7 +680,7 @@ namespace CalleVex.Services.FileServiceImpl
                     DeviceFolder_ dstFolder = target as DeviceFolder_;
                     fileJob.DstConnection = dstFolder.Connection;
 
-                    if (this.Connection.ConnectionMode == ConnectionMode.MTP_MODE || (fileJob.SrcConnection != fileJob.DstConnection))
+                    if (this.Connection.ConnectionMode == ConnectionMode.MTP || (fileJob.SrcConnection != fileJob.DstConnection))
                     {
                         // Two-step path. Step 0 uploads to the temp folder under a private job
                         // whose events reach fileJobMTP_ProgressChanged and fileJobMTP_JobEnd. The
@@ -803,7 +803,7 @@ namespace CalleVex.Services.FileServiceImpl
                 {
                     // Failures here end the job without a final state and with a "cannot create
                     // folder" message.
-                    fileJob.SimulateJobEndEvent(new FileJobInfo_(JobState.JOBSTATE_NONE, 0, 0, null, JobError.JOBERROR_PARM, Res.SYN_CannotCreateFolder, false));
+                    fileJob.SimulateJobEndEvent(new FileJobInfo_(JobState.StandBy, 0, 0, null, JobError.Unexpected, Res.SYN_CannotCreateFolder, false));
                     return;
                 }
 
@@ -818,7 +818,7 @@ namespace CalleVex.Services.FileServiceImpl
             }
             catch (Exception ex)
             {
-                fileJob.SimulateJobEndEvent(new FileJobInfo_(JobState.JOBSTATE_NONE, 0, 0, null, JobError.JOBERROR_PARM, Res.SYN_CannotCreateFolder, false));
+                fileJob.SimulateJobEndEvent(new FileJobInfo_(JobState.StandBy, 0, 0, null, JobError.Unexpected, Res.SYN_CannotCreateFolder, false));
                 OBRARENLogger.Log(ex.Message + " : Exception Occured duing Rename()", LOG_LEVEL.ERROR);
             }
         }
@@ -834,7 +834,7 @@ namespace CalleVex.Services.FileServiceImpl
 
             if (_childListed == true)
             {
-                fileJob.SimulateJobEndEvent(new FileJobInfo_(JobState.JOBSTATE_END, 0, 0, null, JobError.JOBERROR_ALREADY_DONE, null, false));
+                fileJob.SimulateJobEndEvent(new FileJobInfo_(JobState.Done, 0, 0, null, JobError.Fail, null, false));
                 return;
             }
 

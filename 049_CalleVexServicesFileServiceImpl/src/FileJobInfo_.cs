@@ -36,13 +36,13 @@ namespace CalleVex.Services.FileServiceImpl
         /// Builds a snapshot from separate values; the transfer rate starts at zero and the file
         /// name stays null here.
         /// </summary>
-        public FileJobInfo_(DevFileServiceLib.JobState state, double max, double current, string description, DevFileServiceLib.JobError error, string errorMessage, bool cancelFlag)
+        public FileJobInfo_(DevFileServiceLib.JobState state, double max, double current, string description, DevFileServiceLib.JobError error, string errorMessage = null, bool cancelFlag = false)
         {
-            State = state;
+            State = (JobState)state;
             Max = max;
             Current = current;
             Description = description;
-            Error = error;
+            Error = (JobError)error;
             ErrorMessage = errorMessage;
             CancelFlag = cancelFlag;
             TransferRate = 0;
@@ -57,11 +57,11 @@ namespace CalleVex.Services.FileServiceImpl
         /// </summary>
         public FileJobInfo_(DevFileServiceLib.IJob job)
         {
-            State = job.State;
+            State = (JobState)job.State;
             Max = job.ProgressMax;
             Current = job.ProgressCurrent;
             Description = job.Description;
-            Error = job.Error;
+            Error = (JobError)job.Error;
             ErrorMessage = job.ErrorMessage;
             CancelFlag = job.CancelFlag;                                          
             TransferRate = job.TransferRate;

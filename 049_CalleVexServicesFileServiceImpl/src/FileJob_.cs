@@ -180,7 +180,7 @@ namespace CalleVex.Services.FileServiceImpl
             // -1 marks that no device has been assigned yet.
             DeviceID = -1;
             IsChanged = false;
-            MyImageSetType = MyImage.Invalid;
+            MyImageSetType = MyImage.NoImage;
         }
 
 
@@ -353,8 +353,8 @@ namespace CalleVex.Services.FileServiceImpl
             if(CurrentJob != null)
             {
                 // Only waiting or running jobs get Cancel; jobs in other states are left alone.
-                if (CurrentJob.State == DevFileServiceLib.JobState.JobState_WAIT ||
-                    CurrentJob.State == DevFileServiceLib.JobState.JobState_RUN)
+                if (CurrentJob.State == DevFileServiceLib.JobState.StandBy ||
+                    CurrentJob.State == DevFileServiceLib.JobState.Running)
                 {
                     // The value 1000 is passed through to the job's Cancel unchanged.
                     CurrentJob.Cancel(1000);

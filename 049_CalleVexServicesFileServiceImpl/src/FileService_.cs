@@ -108,7 +108,7 @@ namespace CalleVex.Services.FileServiceImpl
                             { }
                         }
 
-                        if (connection.VolumeInfo == VolumeInfo.External && connection.TypeOfDevice == ConnectedDeviceType.Phone && connection.ConnectionMode == ConnectionMode.Storage)//폰
+                        if (connection.VolumeInfo == VolumeInfo.External && connection.TypeOfDevice == ConnectedDeviceType.PHONE && connection.ConnectionMode == ConnectionMode.Storage)//폰
                         {
                             if(dpInfo.devInfo.license_Path == null || dpInfo.devInfo.license_Path == "" )
                             {           
@@ -141,7 +141,7 @@ namespace CalleVex.Services.FileServiceImpl
 			}
 			catch (System.Exception ex)
 			{
-				OBRARENLogger.Log(ex.Message + " : in QueryFileService", LOG_LEVEL.DBG);
+				OBRARENLogger.Log(ex.Message + " : in QueryFileService", LOG_LEVEL.DEBUG);
 			}
 
 			return ret;
@@ -169,7 +169,7 @@ namespace CalleVex.Services.FileServiceImpl
 			
 			switch (evt.ErrorCode)
 			{
-				case DeviceManagementErrorCode.MyComputerPlugInIn:
+				case DeviceManagementErrorCode.UMSAdded:
 				{
 					char tmpDrivename = evt.EventStringMessage.ToUpper()[0];
 					ObservableCollection<IFolder_> rootFolder = RootFolder(null);
@@ -200,7 +200,7 @@ namespace CalleVex.Services.FileServiceImpl
 
 					break;
 				}
-				case DeviceManagementErrorCode.MyComputerPlugOut:
+				case DeviceManagementErrorCode.UMSRemoved:
 				{
 					ObservableCollection<IFolder_> rootFolder = RootFolder(null);
 					if(rootFolder == null)
@@ -224,7 +224,7 @@ namespace CalleVex.Services.FileServiceImpl
 					}
 					break;
 				}
-				case DeviceManagementErrorCode.Connection:
+				case DeviceManagementErrorCode.Connected:
 				{	
 					foreach(IDeviceConnection con in dev.DeviceConnectionList)
 					{
@@ -232,7 +232,7 @@ namespace CalleVex.Services.FileServiceImpl
 					}
 					break;
 				}
-				case DeviceManagementErrorCode.DisConnection:
+				case DeviceManagementErrorCode.Disconnected:
 				{
 					foreach(IDeviceConnection con in dev.DeviceConnectionList)
 					{
@@ -411,7 +411,7 @@ namespace CalleVex.Services.FileServiceImpl
 				desktop.FileInfo = new FileInfo_(fileParentPath, disPlayName, (attr & FileAttributes.Directory) == FileAttributes.Directory, 
 					(attr & FileAttributes.Hidden) == FileAttributes.Hidden, (attr & FileAttributes.ReadOnly) == FileAttributes.ReadOnly, (attr & FileAttributes.System) == FileAttributes.System,
 					0, dirInfo.CreationTime, dirInfo.LastAccessTime, dirInfo.LastWriteTime);	
-				desktop.FileType = (int)FileType.Folder;
+				desktop.FileType = (int)DevFileServiceLib.FileType.FOLDER;
 				desktop.DisplayName = Res.SBR_Desktop;
 				IFileJob_ childListJob  = new FileJob_();
 				desktop.ListChild(ref childListJob);
@@ -454,7 +454,7 @@ namespace CalleVex.Services.FileServiceImpl
                             folder.DriveSpace = iDevFileService.get_DriveTotalSpace(j);
                             folder.FreeSpace = iDevFileService.get_DriveFreeSpace(j);
 
-                            folder.FileType = (int)FileType.Drive;
+                            folder.FileType = (int)DevFileServiceLib.FileType.DRIVE;
                             folder.Init(connection);
 
                             if (connection.VolumeInfo == VolumeInfo.External)
@@ -1208,7 +1208,7 @@ namespace CalleVex.Services.FileServiceImpl
 							if(_mediaFileMgr.GetMusicInfo(ref music)) //곡정보 얻기
 							{
 								DBManager.Instance.AddMusic(music, true);
-								DBManager.Instance.UpdateTable(DBManager._tableEnum.music);
+								DBManager.Instance.UpdateTable(DBManager._tableEnum.TableMusic);
 							}
 						}
 						else if ((file.FileMediaType & MediaTypeMask) == MediaTypeVideo)
@@ -1218,7 +1218,7 @@ namespace CalleVex.Services.FileServiceImpl
 							if(_mediaFileMgr.GetVideoInfo(ref video, true)) //곡정보 얻기
 							{
 								DBManager.Instance.AddVideo(video, true);
-								DBManager.Instance.UpdateTable(DBManager._tableEnum.video);
+								DBManager.Instance.UpdateTable(DBManager._tableEnum.TableVideo);
 							}
 						}
 						else if ((file.FileMediaType & MediaTypeMask) == MediaTypeImage)
@@ -1228,10 +1228,10 @@ namespace CalleVex.Services.FileServiceImpl
 							if(_mediaFileMgr.GetPhotoInfo(ref photo)) //곡정보 얻기
 							{
 								DBManager.Instance.AddPhoto(photo, true);
-								DBManager.Instance.UpdateTable(DBManager._tableEnum.photo);
+								DBManager.Instance.UpdateTable(DBManager._tableEnum.TablePhoto);
 							}
 
-							long itemID = DBManager.Instance.GetNID(targetFullPath, DBManager._tableEnum.photo);
+							long itemID = DBManager.Instance.GetNID(targetFullPath, DBManager._tableEnum.TablePhoto);
 
 							// w855 try to import keyword from MTP DB
 							CoreWrapper.DevFileServiceWrapper.EventDispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
@@ -1248,7 +1248,7 @@ namespace CalleVex.Services.FileServiceImpl
 
 									foreach (String keyword in keywords)
 									{
-										DBManager.Instance.AddFileKeyword(itemID, keyword, EContentsType.Image);
+										DBManager.Instance.AddFileKeyword(itemID, keyword, EContentsType.Photo);
 									}
 								};
 
@@ -1283,12 +1283,12 @@ namespace CalleVex.Services.FileServiceImpl
 											(attr & FileAttributes.Directory) == FileAttributes.Directory, (attr & FileAttributes.Hidden) == FileAttributes.Hidden,
 											(attr & FileAttributes.ReadOnly) == FileAttributes.ReadOnly, (attr & FileAttributes.System) == FileAttributes.System,
 											(ulong)file.Length, file.CreationTime, file.LastAccessTime, file.LastWriteTime);
-				ret.FileType = (int)(FileType.File);
+				ret.FileType = (int)(DevFileServiceLib.FileType.FILE);
 				ret.FileMediaType = (int)FileFormat.Instance.RetrieveFileMediaType(file.FullName);
 			}
 			catch (Exception err)
 			{
-				OBRARENLogger.Log(err.Message, LOG_LEVEL.DBG);
+				OBRARENLogger.Log(err.Message, LOG_LEVEL.DEBUG);
 				return null;
 			}
 
@@ -1307,7 +1307,7 @@ namespace CalleVex.Services.FileServiceImpl
 					Byte[] btImg = null;
 
 					int startTime = System.Environment.TickCount;
-					mp3Meta.GetArtworkImage(file.FullPath, ref btImg, ID3_PictureType.Other);
+					mp3Meta.GetArtworkImage(file.FullPath, out btImg, ID3_PictureType.ID3PT_ALBUMART);
 					int endTime = System.Environment.TickCount;
 					int elapsedTime = endTime - startTime;
 					Trace.WriteLine("GetArtworkImage elapsed time : " + elapsedTime.ToString());
@@ -1329,7 +1329,7 @@ namespace CalleVex.Services.FileServiceImpl
 							}
 							catch (Exception err)
 							{
-								OBRARENLogger.Log(err.Message + " : in GetImageFromFile", LOG_LEVEL.DBG);
+								OBRARENLogger.Log(err.Message + " : in GetImageFromFile", LOG_LEVEL.DEBUG);
 
 								Thread.Sleep(100);
 								ThreadPool.QueueUserWorkItem(new WaitCallback(ThumbnailWork), obj);
@@ -1401,7 +1401,7 @@ namespace CalleVex.Services.FileServiceImpl
 						}
 						catch (Exception err)
 						{
-							OBRARENLogger.Log(err.Message + " : in GetImageFromFile", LOG_LEVEL.DBG);
+							OBRARENLogger.Log(err.Message + " : in GetImageFromFile", LOG_LEVEL.DEBUG);
 
 							Thread.Sleep(100);
 							ThreadPool.QueueUserWorkItem(new WaitCallback(ThumbnailWork), obj);
@@ -1435,7 +1435,7 @@ namespace CalleVex.Services.FileServiceImpl
 						}
 						catch (Exception err)
 						{
-							OBRARENLogger.Log(err.Message + " : in GetImageFromFile", LOG_LEVEL.DBG);
+							OBRARENLogger.Log(err.Message + " : in GetImageFromFile", LOG_LEVEL.DEBUG);
 						}
 					}));
 				}
@@ -1458,11 +1458,11 @@ namespace CalleVex.Services.FileServiceImpl
 											(attr & FileAttributes.Directory) == FileAttributes.Directory, (attr & FileAttributes.Hidden) == FileAttributes.Hidden,
 											(attr & FileAttributes.ReadOnly) == FileAttributes.ReadOnly, (attr & FileAttributes.System) == FileAttributes.System,
 											(ulong)0, dir.CreationTime, dir.LastAccessTime, dir.LastWriteTime);
-				ret.FileType = (int)FileType.Folder;
+				ret.FileType = (int)DevFileServiceLib.FileType.FOLDER;
 			}
 			catch (Exception err)
 			{
-				OBRARENLogger.Log(err.Message, LOG_LEVEL.DBG);
+				OBRARENLogger.Log(err.Message, LOG_LEVEL.DEBUG);
 				return null;
 			}
 
@@ -1495,7 +1495,7 @@ namespace CalleVex.Services.FileServiceImpl
 			return new DeviceFile_(connection)
 			{
 				FileInfo = new FileInfo_(fileInfo),
-				FileType = (int)FileType.File,
+				FileType = (int)DevFileServiceLib.FileType.FILE,
 				FileMediaType = (int)FileFormat.Instance.RetrieveFileMediaType(fileInfo.fullPath)
 			};
 		}
@@ -1505,7 +1505,7 @@ namespace CalleVex.Services.FileServiceImpl
 			DeviceFolder_ ret = new DeviceFolder_(connection);
 
 			ret.FileInfo = new FileInfo_(fileInfo);			
-			ret.FileType = (int)FileType.Folder;
+			ret.FileType = (int)DevFileServiceLib.FileType.FOLDER;
 			if(connection.ConnectionMode == ConnectionMode.Normal)
 				ret.IsChildListed = true;
 	
@@ -1518,7 +1518,7 @@ namespace CalleVex.Services.FileServiceImpl
 			DeviceFile_ ret = new DeviceFile_(connection);
 
 			ret.FileInfo = new FileInfo_(folderPath, fileName, false, false, false, false, 0, DateTime.Today, DateTime.Today, DateTime.Today);				
-			ret.FileType = (int)FileType.File;
+			ret.FileType = (int)DevFileServiceLib.FileType.FILE;
 			ret.FileMediaType = (int)FileFormat.Instance.RetrieveFileMediaType(ret.FullPath);
 			return ret;
 		}
@@ -1536,7 +1536,7 @@ namespace CalleVex.Services.FileServiceImpl
 			}
 
 			ret.FileInfo = new FileInfo_(fParentPath, name, false, false, false, false, 0, DateTime.Today, DateTime.Today, DateTime.Today);
-			ret.FileType = (int)FileType.Folder;
+			ret.FileType = (int)DevFileServiceLib.FileType.FOLDER;
 			if (connection.ConnectionMode == ConnectionMode.Normal ||
 				connection.ConnectionMode == ConnectionMode.iPod1G2G ||
 				connection.ConnectionMode == ConnectionMode.GET40)
@@ -1958,7 +1958,7 @@ namespace CalleVex.Services.FileServiceImpl
 
             public void SimulateCopyDoneEvent(CopyDoneStatus status)
             {
-                FileCopyDoneEventArgs done = new FileCopyDoneEventArgs(status, DevFileServiceLib.JobError.NoError);
+                FileCopyDoneEventArgs done = new FileCopyDoneEventArgs(status, DevFileServiceLib.JobError.None);
 
                 var tmpEvent = CopyDone;
                 {
@@ -2078,7 +2078,7 @@ namespace CalleVex.Services.FileServiceImpl
 
             public void Fail()
 		    {
-			    FileChunk.FileCopyDoneEventArgs done = new FileChunk.FileCopyDoneEventArgs(FileChunk.CopyDoneStatus.Fail, DevFileServiceLib.JobError.FileWriteError);
+			    FileChunk.FileCopyDoneEventArgs done = new FileChunk.FileCopyDoneEventArgs(FileChunk.CopyDoneStatus.Fail, DevFileServiceLib.JobError.Fail);
 			    chunk_CopyDone(this, done);
 		    }
 
@@ -2109,7 +2109,7 @@ namespace CalleVex.Services.FileServiceImpl
 		    void chunk_Progress(object sender, FileChunk.FileCopyProgressEventArgs e)
 		    {
                 Current += e.Written;
-                _fileCopyProgress(Current, Total, FileCopyStatus.Progress, DevFileServiceLib.JobError.NoError, FileJob);
+                _fileCopyProgress(Current, Total, FileCopyStatus.Progress, DevFileServiceLib.JobError.None, FileJob);
 		    }
         }
 
@@ -2138,7 +2138,7 @@ namespace CalleVex.Services.FileServiceImpl
 				    }
 				    else // final file
 				    {
-					    _callback(cur + _totalCurrent, _total, FileCopyStatus.Done, DevFileServiceLib.JobError.NoError, fileJob);					
+					    _callback(cur + _totalCurrent, _total, FileCopyStatus.Done, DevFileServiceLib.JobError.None, fileJob);					
 				    }
 			    }
 			    else if (status == FileCopyStatus.Cancel || status == FileCopyStatus.Fail)
@@ -2168,7 +2168,7 @@ namespace CalleVex.Services.FileServiceImpl
                 }
                 else
                 {
-                    _callback(0, 0, FileCopyStatus.Done, DevFileServiceLib.JobError.NoError, _fileJob);
+                    _callback(0, 0, FileCopyStatus.Done, DevFileServiceLib.JobError.None, _fileJob);
                 }
             }
 
@@ -2784,7 +2784,7 @@ namespace CalleVex.Services.FileServiceImpl
 
         public static void NotifyDeviceDisconnectedStatus( int deviceID, int hardwareIndex )
         {
-            CoreWrapper.DevFileServiceWrapper._devFileServicePool.NotifyDeviceStatus((uint)deviceID, (uint)hardwareIndex, DevFileServiceLib.DeviceStatus.DEVICE_UNMOUNTED );
+            CoreWrapper.DevFileServiceWrapper._devFileServicePool.NotifyDeviceStatus((uint)deviceID, (uint)hardwareIndex, DevFileServiceLib.DeviceStatus.Disconnected );
         }
 
     }

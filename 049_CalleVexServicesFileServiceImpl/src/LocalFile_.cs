@@ -324,10 +324,10 @@ namespace CalleVex.Services.FileServiceImpl
                 newName.Contains(@"|") == true)
             {
                 jobInfo = new FileJobInfo_(
-                         JobState.JS_FINISHED,
+                         JobState.Done,
                          0.0, 0.0, null,
 
-                         JobError.JERR_NAME_CONFLICT,
+                         JobError.Fail,
                          Res.CMN_MSG_RestrictFileName);
 
 
@@ -338,10 +338,10 @@ namespace CalleVex.Services.FileServiceImpl
             if (newName == "")
             {
                 jobInfo = new FileJobInfo_(
-                        JobState.JS_FINISHED,
+                        JobState.Done,
                         0.0, 0.0, null,
 
-                        JobError.JERR_NONE,
+                        JobError.None,
                         "");
 
 
@@ -363,10 +363,10 @@ namespace CalleVex.Services.FileServiceImpl
                 
 
                 jobInfo = new FileJobInfo_(
-                         JobState.JS_FINISHED,
+                         JobState.Done,
                          0.0, 0.0, null,
 
-                         JobError.JERR_SUCCESS);
+                         JobError.Success);
 
                 fileJob.SimulateJobEndEvent(jobInfo);
                 return;
@@ -375,10 +375,10 @@ namespace CalleVex.Services.FileServiceImpl
             {
                 // 파일 상에 권한이 없는 경우.
                 jobInfo = new FileJobInfo_(
-                         JobState.JS_FINISHED,
+                         JobState.Done,
                          0.0, 0.0, null,
 
-                         JobError.JERR_DATATRANSFER,
+                         JobError.Fail,
                          Res.CMN_MSG_UnauthPath);
 
                 fileJob.SimulateJobEndEvent(jobInfo);
@@ -388,10 +388,10 @@ namespace CalleVex.Services.FileServiceImpl
             {
                 // 너무 긴 경로인 경우.
                 jobInfo = new FileJobInfo_(
-                         JobState.JS_FINISHED,
+                         JobState.Done,
                          0.0, 0.0, null,
 
-                         JobError.JERR_DATATRANSFER,
+                         JobError.Fail,
                          Res.CMN_MSG_PathTooLongException);
 
                 fileJob.SimulateJobEndEvent(jobInfo);
@@ -401,10 +401,10 @@ namespace CalleVex.Services.FileServiceImpl
             {
                 // 일반적인 오류.
                 jobInfo = new FileJobInfo_(
-                         JobState.JS_FINISHED,
+                         JobState.Done,
                          0.0, 0.0, null,
 
-                         JobError.JERR_DATATRANSFER,
+                         JobError.Fail,
                          Res.CMN_MSG_FileOperationFail);
 
                 fileJob.SimulateJobEndEvent(jobInfo);
@@ -449,10 +449,10 @@ namespace CalleVex.Services.FileServiceImpl
                 ((LocalFolder_)this.Parent).ChildList.Remove(this);
 
                 FileJobInfo_ jobInfo = new FileJobInfo_(
-                      JobState.JS_FINISHED,
+                      JobState.Done,
                       0.0, 0.0, null,
 
-                      JobError.JERR_SUCCESS);
+                      JobError.Success);
 
                 // The name is read before the tree event and after deletion; only the path string
                 // is used.
@@ -470,10 +470,10 @@ namespace CalleVex.Services.FileServiceImpl
             {
                 // 파일 상에 권한이 없는 경우.
                 FileJobInfo_ jobInfo = new FileJobInfo_(
-                                        JobState.JS_FINISHED,
+                                        JobState.Done,
                                         0.0, 0.0, null,
 
-                                        JobError.JERR_DATATRANSFER,
+                                        JobError.Fail,
                                         Res.CMN_MSG_UnauthPath);
 
                 fileJob.SimulateJobEndEvent(jobInfo);
@@ -483,10 +483,10 @@ namespace CalleVex.Services.FileServiceImpl
             {
                 // 너무 긴 경로인 경우.
                 FileJobInfo_ jobInfo = new FileJobInfo_(
-                                        JobState.JS_FINISHED,
+                                        JobState.Done,
                                         0.0, 0.0, null,
 
-                                        JobError.JERR_DATATRANSFER,
+                                        JobError.Fail,
                                         Res.CMN_MSG_PathTooLongException);
 
                 fileJob.SimulateJobEndEvent(jobInfo);
@@ -496,10 +496,10 @@ namespace CalleVex.Services.FileServiceImpl
             {
                 // 일반적인 오류.
                 FileJobInfo_ jobInfo = new FileJobInfo_(
-                                        JobState.JS_FINISHED,
+                                        JobState.Done,
                                         0.0, 0.0, null,
 
-                                        JobError.JERR_DATATRANSFER,
+                                        JobError.Fail,
                                         Res.CMN_MSG_FileOperationFail);
 
                 fileJob.SimulateJobEndEvent(jobInfo);
@@ -552,10 +552,10 @@ namespace CalleVex.Services.FileServiceImpl
                 {
 
                     FileJobInfo_ jobInfo = new FileJobInfo_(
-                        JobState.JS_FINISHED,
+                        JobState.Done,
                         100.0, 100.0, null,
 
-                        JobError.JERR_NAME_CONFLICT);
+                        JobError.Fail);
 
                     fileJob.SimulateJobEndEvent(jobInfo);
                     return;
@@ -577,17 +577,17 @@ namespace CalleVex.Services.FileServiceImpl
                         {
                             File.Move(this.FullPath, target_path);
                             FileJobInfo_ jobInfo = new FileJobInfo_(
-                                 JobState.JS_FINISHED,
+                                 JobState.Done,
                                  100.0, 100.0, null,
 
-                                 JobError.JERR_SUCCESS);
+                                 JobError.Success);
 
 							fileJob.SimulateProgressChangedEvent(jobInfo);
 							FileJobInfo_ jobInfo2 = new FileJobInfo_(
-								 JobState.JS_FINISHED,
+								 JobState.Done,
 								 100.0, 100.0, null,
 
-								 JobError.JERR_SUCCESS);
+								 JobError.Success);
 
 							fileJob.SimulateJobEndEvent(jobInfo2);
                         }
@@ -604,10 +604,10 @@ namespace CalleVex.Services.FileServiceImpl
                         // Reaching here needs paths that differ as uppercase strings yet compare
                         // equal under CompareTo; this ends as a data-transfer error.
                         FileJobInfo_ jobInfo = new FileJobInfo_(
-                                           JobState.JS_FINISHED,
+                                           JobState.Done,
                                            100.0, 100.0, null,
 
-                                           JobError.JERR_DATATRANSFER);
+                                           JobError.Fail);
 
                         fileJob.SimulateJobEndEvent(jobInfo);
                     }
@@ -616,10 +616,10 @@ namespace CalleVex.Services.FileServiceImpl
                 {
                     // 파일 상에 권한이 없는 경우.
                     FileJobInfo_ jobInfo = new FileJobInfo_(
-                             JobState.JS_FINISHED,
+                             JobState.Done,
                              0.0, 0.0, null,
 
-                             JobError.JERR_DATATRANSFER,
+                             JobError.Fail,
                              Res.CMN_MSG_UnauthPath);
 
                     fileJob.SimulateJobEndEvent(jobInfo);
@@ -629,10 +629,10 @@ namespace CalleVex.Services.FileServiceImpl
                 {
                     // 너무 긴 경로인 경우.
                     FileJobInfo_ jobInfo = new FileJobInfo_(
-                             JobState.JS_FINISHED,
+                             JobState.Done,
                              0.0, 0.0, null,
 
-                             JobError.JERR_DATATRANSFER,
+                             JobError.Fail,
                              Res.CMN_MSG_PathTooLongException);
 
                     fileJob.SimulateJobEndEvent(jobInfo);
@@ -642,10 +642,10 @@ namespace CalleVex.Services.FileServiceImpl
                 {
                     // 일반적인 오류.
                     FileJobInfo_ jobInfo = new FileJobInfo_(
-                             JobState.JS_FINISHED,
+                             JobState.Done,
                              0.0, 0.0, null,
 
-                             JobError.JERR_DATATRANSFER,
+                             JobError.Fail,
                              Res.CMN_MSG_FileOperationFail);
 
                     fileJob.SimulateJobEndEvent(jobInfo);
@@ -712,7 +712,7 @@ namespace CalleVex.Services.FileServiceImpl
         /// </summary>
         private void FileCopyForMove_JobEnd(object sender, JobEndEventArgs e)
         {
-            if ((e.JobInfo.State == CalleVex.Common.Interfaces.FileService.JobState.JS_FINISHED))
+            if ((e.JobInfo.State == CalleVex.Common.Interfaces.FileService.JobState.Done))
             {
                 IFileJob_ deleteJob = new FileJob_();
                 this.Delete(ref deleteJob);
@@ -791,7 +791,7 @@ namespace CalleVex.Services.FileServiceImpl
 
                     // A generic FILE type is narrowed to a not-supported media subtype before the
                     // branch tests on media type.
-                    if (this.FileMediaType == (int)FileFormat.eMediaType.FILE)
+                    if (this.FileMediaType == (int)EMediaType.MT_UNKNOWN)
                     {
                         this.FileMediaType = (int)FileFormat.Instance.RetrieveNotSupportMediaType(this.FullPath);
                     }
@@ -827,10 +827,10 @@ namespace CalleVex.Services.FileServiceImpl
                         if (this.FullPath.ToUpper() == target_path.ToUpper())
                         {
                             FileJobInfo_ jobInfo = new FileJobInfo_(
-                                JobState.JS_FINISHED,
+                                JobState.Done,
                                 100.0, 100.0, null,
 
-                                JobError.JERR_NAME_CONFLICT);
+                                JobError.Fail);
 
                             fileJob.SimulateJobEndEvent(jobInfo);
                             return;
@@ -851,10 +851,10 @@ namespace CalleVex.Services.FileServiceImpl
                         {
                             // 파일 상에 권한이 없는 경우.
                             FileJobInfo_ jobInfo = new FileJobInfo_(
-                                     JobState.JS_FINISHED,
+                                     JobState.Done,
                                      0.0, 0.0, null,
 
-                                     JobError.JERR_DATATRANSFER,
+                                     JobError.Fail,
                                      Res.CMN_MSG_UnauthPath);
 
                             fileJob.SimulateJobEndEvent(jobInfo);
@@ -864,10 +864,10 @@ namespace CalleVex.Services.FileServiceImpl
                         {
                             // 너무 긴 경로인 경우.
                             FileJobInfo_ jobInfo = new FileJobInfo_(
-                                     JobState.JS_FINISHED,
+                                     JobState.Done,
                                      0.0, 0.0, null,
 
-                                     JobError.JERR_DATATRANSFER,
+                                     JobError.Fail,
                                      Res.CMN_MSG_PathTooLongException);
 
                             fileJob.SimulateJobEndEvent(jobInfo);
@@ -877,10 +877,10 @@ namespace CalleVex.Services.FileServiceImpl
                         {
                             // 일반적인 오류.
                             FileJobInfo_ jobInfo = new FileJobInfo_(
-                                     JobState.JS_FINISHED,
+                                     JobState.Done,
                                      0.0, 0.0, null,
 
-                                     JobError.JERR_DATATRANSFER,
+                                     JobError.Fail,
                                      Res.CMN_MSG_FileOperationFail);
 
                             fileJob.SimulateJobEndEvent(jobInfo);
@@ -899,11 +899,11 @@ namespace CalleVex.Services.FileServiceImpl
                                 // -1 takes this branch regardless of market. The listed audio
                                 // types take it only on a Korea-market connection.
                                 if ((int)fileJob.MyImageSetType > -1 ||
-                                    (this.FileMediaType == (int)FileFormat.eMediaType.AUDIO_MP3BOOMBOX ||
-                                    this.FileMediaType == (int)FileFormat.eMediaType.AUDIO_MP3BOOMBOX_STR ||
-                                    this.FileMediaType == (int)FileFormat.eMediaType.AUDIO_MP3BOOMBOX_SINGLE ||
-                                    this.FileMediaType == (int)FileFormat.eMediaType.AUDIO_LG64COLOR ||
-                                    this.FileMediaType == (int)FileFormat.eMediaType.AUDIO_CUSTOMIZE) &&
+                                    (this.FileMediaType == (int)EMediaType.MT_AUDIO_MP3BOOMBOX ||
+                                    this.FileMediaType == (int)EMediaType.MT_AUDIO_MP3BOOMBOX_STR ||
+                                    this.FileMediaType == (int)EMediaType.MT_AUDIO_MP3BOOMBOX_SINGLE ||
+                                    this.FileMediaType == (int)EMediaType.MT_AUDIO_LG64COLOR ||
+                                    this.FileMediaType == (int)EMediaType.MT_AUDIO_CUSTOMIZE) &&
                                     (((DeviceFolder_)target).Connection.TargetMarket != null &&
                                      ((DeviceFolder_)target).Connection.TargetMarket.ToLower().Contains("korea")))
                                 {
@@ -911,7 +911,7 @@ namespace CalleVex.Services.FileServiceImpl
                                     // connection of the same parent device. If none exists,
                                     // finalConnection stays null and the folder's own connection
                                     // is used.
-                                    if (((DeviceFolder_)target).Connection.VolumeInfo == VolumeInfo.MemoryCard)
+                                    if (((DeviceFolder_)target).Connection.VolumeInfo == VolumeInfo.External)
                                     {
                                         finalConnection = GetMMDAConnection(((DeviceFolder_)target).Connection);
                                     }
@@ -929,15 +929,15 @@ namespace CalleVex.Services.FileServiceImpl
                                 // This branch handles DeviceDrive_ targets, but the condition and
                                 // the VolumeInfo check cast target to DeviceFolder_, as written.
                                 if ((int)fileJob.MyImageSetType > -1 ||
-                                    (this.FileMediaType == (int)FileFormat.eMediaType.AUDIO_MP3BOOMBOX ||
-                                    this.FileMediaType == (int)FileFormat.eMediaType.AUDIO_MP3BOOMBOX_STR ||
-                                    this.FileMediaType == (int)FileFormat.eMediaType.AUDIO_MP3BOOMBOX_SINGLE ||
-                                    this.FileMediaType == (int)FileFormat.eMediaType.AUDIO_LG64COLOR ||
-                                    this.FileMediaType == (int)FileFormat.eMediaType.AUDIO_CUSTOMIZE) &&
+                                    (this.FileMediaType == (int)EMediaType.MT_AUDIO_MP3BOOMBOX ||
+                                    this.FileMediaType == (int)EMediaType.MT_AUDIO_MP3BOOMBOX_STR ||
+                                    this.FileMediaType == (int)EMediaType.MT_AUDIO_MP3BOOMBOX_SINGLE ||
+                                    this.FileMediaType == (int)EMediaType.MT_AUDIO_LG64COLOR ||
+                                    this.FileMediaType == (int)EMediaType.MT_AUDIO_CUSTOMIZE) &&
                                     (((DeviceFolder_)target).Connection.TargetMarket != null &&
                                      ((DeviceFolder_)target).Connection.TargetMarket.ToLower().Contains("korea")))
                                 {
-                                    if (((DeviceFolder_)target).Connection.VolumeInfo == VolumeInfo.MemoryCard)
+                                    if (((DeviceFolder_)target).Connection.VolumeInfo == VolumeInfo.External)
                                     {
                                         finalConnection = GetMMDAConnection(((DeviceDrive_)target).Connection);
                                     }
@@ -965,10 +965,10 @@ namespace CalleVex.Services.FileServiceImpl
                             if (FileService_.CanWrite(dpInfo, dstConnection, target.FullPath) == false)
                             {
                                 FileJobInfo_ jobInfo = new FileJobInfo_(
-                                                       JobState.JS_FINISHED,
+                                                       JobState.Done,
                                                        100.0, 100.0, null,
 
-                                                       JobError.JERR_EXCEED_TRANSFER_SIZE,
+                                                       JobError.NotEnoughDisk,
                                                        Res.CMN_MSG_FileOperationFail, true);
 
                                 fileJob.SimulateJobEndEvent(jobInfo);
@@ -1001,7 +1001,7 @@ namespace CalleVex.Services.FileServiceImpl
                             ///////////////// Rich 정보를 보낼 것인지 먼저 체크 해보자. ///////////////
 
 
-                            if ((this.FileMediaType & (int)FileFormat.eMediaType.MEDIATYPE_MASK) == (int)FileFormat.eMediaType.AUDIO)
+                            if ((this.FileMediaType & (int)EMediaType.MT_MASK) == (int)EMediaType.MT_AUDIO)
                             {
                                 if (dpInfo._supportMediaType._MusicInfo.Count > 0)
                                 {
@@ -1009,7 +1009,7 @@ namespace CalleVex.Services.FileServiceImpl
                                         x = true;       // Rich 정보를 보낼 것이다.
                                 }
                             }
-                            else if ((this.FileMediaType & (int)FileFormat.eMediaType.MEDIATYPE_MASK) == (int)FileFormat.eMediaType.IMAGE)
+                            else if ((this.FileMediaType & (int)EMediaType.MT_MASK) == (int)EMediaType.MT_PHOTO)
                             {
                                 if (dpInfo._supportMediaType._ImageInfo.Count > 0)
                                 {
@@ -1017,7 +1017,7 @@ namespace CalleVex.Services.FileServiceImpl
                                         x = true;       // Rich 정보를 보낼 것이다.
                                 }
                             }
-                            else if ((this.FileMediaType & (int)FileFormat.eMediaType.MEDIATYPE_MASK) == (int)FileFormat.eMediaType.VIDEO)
+                            else if ((this.FileMediaType & (int)EMediaType.MT_MASK) == (int)EMediaType.MT_VIDEO)
                             {
                                 if (dpInfo._supportMediaType._VideoInfo.Count > 0)
                                 {
@@ -1048,12 +1048,12 @@ namespace CalleVex.Services.FileServiceImpl
                             lock (DevFileServiceWrapper._jobs)
                             {
                                 //Defulat Folder지원유무(Mp3 Player에서 지원)
-                                if ((this.FileMediaType & (int)FileFormat.eMediaType.MEDIATYPE_MASK) == (int)FileFormat.eMediaType.AUDIO &&
-                                    (this.FileMediaType != (int)FileFormat.eMediaType.AUDIO_MP3BOOMBOX) &&
-                                    (this.FileMediaType != (int)FileFormat.eMediaType.AUDIO_MP3BOOMBOX_STR) &&
-                                    (this.FileMediaType != (int)FileFormat.eMediaType.AUDIO_MP3BOOMBOX_SINGLE) &&
-                                    (this.FileMediaType != (int)FileFormat.eMediaType.AUDIO_LG64COLOR) &&
-                                    (this.FileMediaType != (int)FileFormat.eMediaType.AUDIO_CUSTOMIZE) &&
+                                if ((this.FileMediaType & (int)EMediaType.MT_MASK) == (int)EMediaType.MT_AUDIO &&
+                                    (this.FileMediaType != (int)EMediaType.MT_AUDIO_MP3BOOMBOX) &&
+                                    (this.FileMediaType != (int)EMediaType.MT_AUDIO_MP3BOOMBOX_STR) &&
+                                    (this.FileMediaType != (int)EMediaType.MT_AUDIO_MP3BOOMBOX_SINGLE) &&
+                                    (this.FileMediaType != (int)EMediaType.MT_AUDIO_LG64COLOR) &&
+                                    (this.FileMediaType != (int)EMediaType.MT_AUDIO_CUSTOMIZE) &&
                                     dev.ConnectionMode == DevFileServiceLib.ConnectionMode.BufferedIO &&
                                     dstConnection.TargetMarket != null && dpInfo._DefaultFolder.Count > 0
                                     )
@@ -1062,11 +1062,11 @@ namespace CalleVex.Services.FileServiceImpl
                                     // phone info, or for audio other than MP3, OGG or WMA.
                                     // Everything else goes through album-art and lyric updates and
                                     // the DRM or encryption handling.
-                                    if ((dstConnection.TypeOfDevice != ConnectedDeviceType.Mp3 &&
+                                    if ((dstConnection.TypeOfDevice != ConnectedDeviceType.MP3 &&
                                          dstConnection.Parent.PhoneInfoHelper.PhoneInfoElements.Count <= 0) ||
-                                        (this.FileMediaType != (int)FileFormat.eMediaType.AUDIO_MP3 &&
-                                         this.FileMediaType != (int)FileFormat.eMediaType.AUDIO_OGG &&
-                                         this.FileMediaType != (int)FileFormat.eMediaType.AUDIO_WMA))
+                                        (this.FileMediaType != (int)EMediaType.MT_AUDIO_MP3 &&
+                                         this.FileMediaType != (int)EMediaType.MT_AUDIO_OGG &&
+                                         this.FileMediaType != (int)EMediaType.MT_AUDIO_WMA))
                                     {
                                         job = dev.TransferFile(this.FullPath, target.FullPath, false, PlayListName, rich_info, false);
                                     }
@@ -1079,14 +1079,14 @@ namespace CalleVex.Services.FileServiceImpl
                                         MediaFileManager mediaFileManager = new MediaFileManager();
 
                                         //Mp3Player인 경우
-                                        if (dstConnection.TypeOfDevice == ConnectedDeviceType.Mp3)
+                                        if (dstConnection.TypeOfDevice == ConnectedDeviceType.MP3)
                                         {
 
                                             // This rewrites the local source file in place (album
                                             // art and lyrics) before it is sent.
                                             UpdateForMp3Player(dpInfo, this.FullPath, mediaFileManager, dstConnection.ModelName);
 
-                                        } //if(dstConnection.TypeOfDevice == ConnectedDeviceType.Mp3)
+                                        } //if(dstConnection.TypeOfDevice == ConnectedDeviceType.MP3)
 
                                         DRMManager DRMManager = new DRMManager();
                                         #region OMA DRM 처리
@@ -1094,7 +1094,7 @@ namespace CalleVex.Services.FileServiceImpl
                                         // A WMA file reported as OMA DRM is sent unchanged, and
                                         // all length, subscription and encryption handling below
                                         // is skipped.
-                                        if ((this.FileMediaType == (int)FileFormat.eMediaType.AUDIO_WMA) && (DRMManager.GetDRMType(this.FullPath) == (int)Media.DRM.DRMManager.DRMType.OmaDrm))
+                                        if ((this.FileMediaType == (int)EMediaType.MT_AUDIO_WMA) && (DRMManager.GetDRMType(this.FullPath) == (int)Media.DRM.DRMManager.DRMType.OmaDrm))
                                         {
                                             job = dev.TransferFile(this.FullPath, target.FullPath, false, PlayListName, rich_info, false);
                                             isOMADRM = true;
@@ -1173,10 +1173,10 @@ namespace CalleVex.Services.FileServiceImpl
 
                                             //전송하는 단말기가 mp3player 이며 mass storage 모드 이거나
                                             //전송하는 단말기가 korea용 단말기 이면서 암호화가 필요하고 전송하고자 하는 파일이 MP3이면 encryption 
-                                            if ((dstConnection.TypeOfDevice == ConnectedDeviceType.Mp3 &&
+                                            if ((dstConnection.TypeOfDevice == ConnectedDeviceType.MP3 &&
                                                 dstConnection.ConnectionMode == ConnectionMode.USBMassStorage)
                                                 || (isKTCN && IsNeedEncryption(dstConnection, dpInfo)
-                                                    && this.FileMediaType == (int)FileFormat.eMediaType.AUDIO_MP3)
+                                                    && this.FileMediaType == (int)EMediaType.MT_AUDIO_MP3)
                                                 )
                                             {
                                                 // The buffer is exactly the reported length. Raw
@@ -1191,7 +1191,7 @@ namespace CalleVex.Services.FileServiceImpl
                                                     // ".mp3" makes a second path, and the data is
                                                     // written to that one.
                                                     string tempPath = System.IO.Path.GetTempFileName();
-                                                    if (dstConnection.TypeOfDevice == ConnectedDeviceType.Mp3)
+                                                    if (dstConnection.TypeOfDevice == ConnectedDeviceType.MP3)
                                                     {
                                                         tempPath += ".mp3";
                                                     }
@@ -1231,17 +1231,17 @@ namespace CalleVex.Services.FileServiceImpl
                                     // keywords, joined as "a;b;" with a trailing separator. The
                                     // `as` cast assumes the service implements the MTP interface.
                                     if (dstConnection.ConnectionMode == ConnectionMode.USBMassStorage &&
-                                       (FileMediaType & (int)FileFormat.eMediaType.MEDIATYPE_MASK) == (int)FileFormat.eMediaType.IMAGE)
+                                       (FileMediaType & (int)EMediaType.MT_MASK) == (int)EMediaType.MT_PHOTO)
                                     {
                                         IDevFileServiceMTP mtpInterface = dev as IDevFileServiceMTP;
                                         StringBuilder keyword = new StringBuilder();
 
-                                        long nID = DBManager.Instance.GetNID(this.FullPath, DBManager._tableEnum.TABLE_IMAGE);
+                                        long nID = DBManager.Instance.GetNID(this.FullPath, DBManager._tableEnum.TablePhoto);
                                         // A negative nID means the image is not in the database,
                                         // so no keywords are added.
                                         if (nID >= 0)
                                         {
-                                            string[] items = DBManager.Instance.GetKeywordList(nID, EContentsType.CTYPE_PICTURE);
+                                            string[] items = DBManager.Instance.GetKeywordList(nID, EContentsType.Photo);
                                             if (items != null)
                                             {
                                                 foreach (string item in items)
@@ -1269,7 +1269,7 @@ namespace CalleVex.Services.FileServiceImpl
                                             // outer handlers.
                                             if (dstConnection.TargetMarket != null && dstConnection.TargetMarket.ToLower().Contains("korea") &&
                                                dstConnection.TypeOfDevice == ConnectedDeviceType.Standard ||
-                                               (dstConnection.TypeOfDevice == ConnectedDeviceType.Mp3
+                                               (dstConnection.TypeOfDevice == ConnectedDeviceType.MP3
                                                  || (dstConnection.ConnectionMode == ConnectionMode.CDMADataMode && dstConnection.ModelName != null &&
                                                      (dstConnection.ModelName.Substring(0, 3).ToLower() != "sch" ||
                                                      dstConnection.ModelName.Substring(0, 3).ToLower() != "sph" ||
@@ -1282,7 +1282,7 @@ namespace CalleVex.Services.FileServiceImpl
                                                 //변환되는 지정한 이미지 포멧을 가지면서 
                                                 //원본 이미지가 사이즈 보다크면 변화시킨 이미지로 대체 한다.
                                                 if ((int)fileJob.MyImageSetType < 0 &&
-                                                    this.FileMediaType != (int)FileFormat.eMediaType.IMAGE_WIDGET &&
+                                                    this.FileMediaType != (int)EMediaType.MT_PHOTO_WIDGET &&
                                                     dpInfo._supportMediaType._ImageInfo.Count > 0 &&
                                                     !dpInfo._supportMediaType._ImageInfo[0].isAllIgnore &&
                                                     !fileJob.IsBnRMode &&
@@ -1308,8 +1308,8 @@ namespace CalleVex.Services.FileServiceImpl
                                                 }
 
                                             }
-                                            else if ((FileMediaType & (int)FileFormat.eMediaType.MEDIATYPE_MASK) ==
-                                                     (int)FileFormat.eMediaType.IMAGE)
+                                            else if ((FileMediaType & (int)EMediaType.MT_MASK) ==
+                                                     (int)EMediaType.MT_PHOTO)
                                             {
                                                 string newImage = this.FullPath;
                                                 if (!fileJob.IsBnRMode &&
@@ -1335,7 +1335,7 @@ namespace CalleVex.Services.FileServiceImpl
                                             // file of the same name already exists on the target
                                             // drive.
                                             string pngFileName = null;
-                                            if (this.FileMediaType == (int)FileFormat.eMediaType.IMAGE_MGIIMAGE)
+                                            if (this.FileMediaType == (int)EMediaType.MT_PHOTO_MGI)
                                             {
                                                 //iPhone에서 PNG 파일 전송
                                                 pngFileName = GetMGIFilePath(dstConnection, this.FullPath, target.FullPath);
@@ -1354,14 +1354,14 @@ namespace CalleVex.Services.FileServiceImpl
                                         ///// 사이즈 조정 기능.../////
                                         if (dstConnection.TargetMarket != null && dstConnection.TargetMarket.ToLower().Contains("korea") &&
                                                dstConnection.TypeOfDevice == ConnectedDeviceType.Standard ||
-                                               (dstConnection.TypeOfDevice == ConnectedDeviceType.Mp3 || (dstConnection.ConnectionMode == ConnectionMode.CDMADataMode && dstConnection.ModelName != null &&
+                                               (dstConnection.TypeOfDevice == ConnectedDeviceType.MP3 || (dstConnection.ConnectionMode == ConnectionMode.CDMADataMode && dstConnection.ModelName != null &&
                                                      (dstConnection.ModelName.Substring(0, 3).ToLower() != "sch" ||
                                                      dstConnection.ModelName.Substring(0, 3).ToLower() != "sph" ||
                                                      dstConnection.ModelName.Substring(0, 2).ToLower() != "shw" &&
                                                      dstConnection.ModelName.Substring(3, 1) == "-"))))
                                         {
-                                            if ((FileMediaType & (int)FileFormat.eMediaType.MEDIATYPE_MASK) ==
-                                                     (int)FileFormat.eMediaType.IMAGE)
+                                            if ((FileMediaType & (int)EMediaType.MT_MASK) ==
+                                                     (int)EMediaType.MT_PHOTO)
                                             {
                                                 // This starts as null rather than the source path.
                                                 // When no resize happens, the check below fails and
@@ -1370,7 +1370,7 @@ namespace CalleVex.Services.FileServiceImpl
                                                 //변환되는 지정한 이미지 포멧을 가지면서 
                                                 //원본 이미지가 사이즈 보다크면 변화시킨 이미지로 대체 한다.
                                                 if ((int)fileJob.MyImageSetType < 0 &&
-                                                    this.FileMediaType != (int)FileFormat.eMediaType.IMAGE_WIDGET &&
+                                                    this.FileMediaType != (int)EMediaType.MT_PHOTO_WIDGET &&
                                                     dpInfo._supportMediaType._ImageInfo.Count > 0 &&
                                                     !dpInfo._supportMediaType._ImageInfo[0].isAllIgnore &&
                                                     !fileJob.IsBnRMode &&
@@ -1390,8 +1390,8 @@ namespace CalleVex.Services.FileServiceImpl
                                                 }
                                             }
                                         }
-                                        else if ((this.FileMediaType & (int)FileFormat.eMediaType.MEDIATYPE_MASK) ==
-                                                 (int)FileFormat.eMediaType.IMAGE)
+                                        else if ((this.FileMediaType & (int)EMediaType.MT_MASK) ==
+                                                 (int)EMediaType.MT_PHOTO)
                                         {
                                             string newImage = this.FullPath;
                                             if (!fileJob.IsBnRMode &&
@@ -1412,7 +1412,7 @@ namespace CalleVex.Services.FileServiceImpl
                                         }
 
                                         string pngFileName = null;
-                                        if (this.FileMediaType == (int)FileFormat.eMediaType.IMAGE_MGIIMAGE)
+                                        if (this.FileMediaType == (int)EMediaType.MT_PHOTO_MGI)
                                         {
                                             //iPhone에서 PNG 파일 전송
                                             pngFileName = GetMGIFilePath(dstConnection, this.FullPath, target.FullPath);
@@ -1452,7 +1452,7 @@ namespace CalleVex.Services.FileServiceImpl
                                             if (dstConnection.Parent.PhoneInfoHelper.PhoneInfoElements == null ||
                                                 dstConnection.Parent.PhoneInfoHelper.PhoneInfoElements.Count == 0)
                                             {
-                                                if ((this.FileMediaType & (int)FileFormat.eMediaType.MEDIATYPE_MASK) == (int)FileFormat.eMediaType.VIDEO)
+                                                if ((this.FileMediaType & (int)EMediaType.MT_MASK) == (int)EMediaType.MT_VIDEO)
                                                 {
                                                     _isUploadMode = true;
                                                 }
@@ -1492,10 +1492,10 @@ namespace CalleVex.Services.FileServiceImpl
                         {
                             // 파일 상에 권한이 없는 경우.
                             FileJobInfo_ jobInfo = new FileJobInfo_(
-                                     JobState.JS_FINISHED,
+                                     JobState.Done,
                                      0.0, 0.0, null,
 
-                                     JobError.JERR_DATATRANSFER,
+                                     JobError.Fail,
                                      Res.CMN_MSG_UnauthPath);
 
                             fileJob.SimulateJobEndEvent(jobInfo);
@@ -1505,10 +1505,10 @@ namespace CalleVex.Services.FileServiceImpl
                         {
                             // 너무 긴 경로인 경우.
                             FileJobInfo_ jobInfo = new FileJobInfo_(
-                                     JobState.JS_FINISHED,
+                                     JobState.Done,
                                      0.0, 0.0, null,
 
-                                     JobError.JERR_DATATRANSFER,
+                                     JobError.Fail,
                                      Res.CMN_MSG_PathTooLongException);
 
                             fileJob.SimulateJobEndEvent(jobInfo);
@@ -1518,10 +1518,10 @@ namespace CalleVex.Services.FileServiceImpl
                         {
                             // 일반적인 오류.
                             FileJobInfo_ jobInfo = new FileJobInfo_(
-                                     JobState.JS_FINISHED,
+                                     JobState.Done,
                                      0.0, 0.0, null,
 
-                                     JobError.JERR_DATATRANSFER,
+                                     JobError.Fail,
                                      Res.CMN_MSG_FileOperationFail);
 
                             fileJob.SimulateJobEndEvent(jobInfo);
@@ -1651,7 +1651,7 @@ namespace CalleVex.Services.FileServiceImpl
             try
             {
                 ////////////////////////AlbumArt 의 PictureSize 변경 후 업데이트처리
-                if (this.FileMediaType == (int)FileFormat.eMediaType.AUDIO_MP3)
+                if (this.FileMediaType == (int)EMediaType.MT_AUDIO_MP3)
                 {
                     MusicInfo musicInfo = new MusicInfo(fullPath);
                     MP3FileInfo tagReader = new MP3FileInfo();
@@ -1670,8 +1670,8 @@ namespace CalleVex.Services.FileServiceImpl
                         string pResizedFilePath = //임시파일의 width, height를 장치 정보에 맞게 resize한다.
                             DevFileServiceWrapper._devFileServicePool.ResizeAlbumArt(
                             temp,
-                            (uint)dpInfo._supportMediaType.albumArtWidth,
-                            (uint)dpInfo._supportMediaType.albumArtHeight
+                            (int)dpInfo._supportMediaType.albumArtWidth,
+                            (int)dpInfo._supportMediaType.albumArtHeight
                             );
 
                         File.Delete(temp);
@@ -1702,11 +1702,11 @@ namespace CalleVex.Services.FileServiceImpl
 
                 if ((MediaFileManager._lyricsInstance.HasLyrics(fullPath)) && RegistryManager.IsLyricsServiceAvailable())//mp3 플레이어 전송할때 가사임베딩
                 {
-                    if ((FileMediaType == (int)FileFormat.eMediaType.AUDIO_MP3) || (FileMediaType == (int)FileFormat.eMediaType.AUDIO_WMA))
+                    if ((FileMediaType == (int)EMediaType.MT_AUDIO_MP3) || (FileMediaType == (int)EMediaType.MT_AUDIO_WMA))
                     {
                         Lyrics.LyricsFileConvertToPlayerW(fullPath, dpInfo.ldbPlayerInfo.szName);
                     }
-                    else if ((FileMediaType == (int)FileFormat.eMediaType.AUDIO_OGG) && Lyrics.LyricsOggConvW(fullPath, dpInfo.ldbPlayerInfo.szName, fullPath + ".temp"))
+                    else if ((FileMediaType == (int)EMediaType.MT_AUDIO_OGG) && Lyrics.LyricsOggConvW(fullPath, dpInfo.ldbPlayerInfo.szName, fullPath + ".temp"))
                     {
                         // The original is replaced only when the OGG conversion reports success.
                         File.Delete(fullPath);
@@ -1821,9 +1821,9 @@ namespace CalleVex.Services.FileServiceImpl
                 if (status == FileService_.FileCopyStatus.Progress)
                 {
                     FileJobInfo_ jobInfo = new FileJobInfo_(
-                                       JobState.JS_FINISHED,
+                                       JobState.Done,
                                        (double)total, (double)cur, null,
-                                       JobError.JERR_NONE);
+                                       JobError.None);
 
                     ((FileJob_)fileJob).SimulateProgressChangedEvent(jobInfo);
                     return;
@@ -1832,18 +1832,18 @@ namespace CalleVex.Services.FileServiceImpl
                 {
                     FileJobInfo_ jobInfo = null;
                     // A failure without a specific code is reported as a data-transfer error.
-                    if (errorCode == JobError.JERR_NONE)
+                    if (errorCode == JobError.None)
                     {
                         jobInfo = new FileJobInfo_(
-                                  JobState.JS_FINISHED,
+                                  JobState.Done,
                                   100.0, 100.0, null,
 
-                                  JobError.JERR_DATATRANSFER);
+                                  JobError.Fail);
                     }
                     else
                     {
                         jobInfo = new FileJobInfo_(
-                                     JobState.JS_FINISHED,
+                                     JobState.Done,
                                      100.0, 100.0, null,
 
                                      errorCode);
@@ -1854,10 +1854,10 @@ namespace CalleVex.Services.FileServiceImpl
                 if (status == FileService_.FileCopyStatus.Cancel)
                 {
                     FileJobInfo_ jobInfo = new FileJobInfo_(
-                              JobState.JS_PAUSED,
+                              JobState.Interrupted,
                               100.0, 100.0, null,
 
-                              JobError.JERR_NONE);
+                              JobError.None);
 
                     ((FileJob_)fileJob).SimulateJobEndEvent(jobInfo);
                     return;
@@ -1872,10 +1872,10 @@ namespace CalleVex.Services.FileServiceImpl
                     }
 
                     FileJobInfo_ jobInfo = new FileJobInfo_(
-                     JobState.JS_FINISHED,
+                     JobState.Done,
                      100.0, 100.0, null,
 
-                     JobError.JERR_SUCCESS);
+                     JobError.Success);
 
                     ((FileJob_)fileJob).SimulateJobEndEvent(jobInfo);
                     return;

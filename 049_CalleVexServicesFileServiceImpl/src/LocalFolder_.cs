@@ -676,21 +676,21 @@ public class LocalFolder_ : DispatcherObject, IFolder_
 			newName.Contains(@"*") || newName.Contains(@"?") || newName.Contains(@"""") ||
 			newName.Contains(@"<") || newName.Contains(@">") || newName.Contains(@"|"))
 		{
-			fileJobInfo = new FileJobInfo_(JobState.JOB_END, 0, 0, null, JobError.SAME_NAME_EXIST, Res.CMN_MSG_RestrictFileName);
+			fileJobInfo = new FileJobInfo_(JobState.Done, 0, 0, null, JobError.Fail, Res.CMN_MSG_RestrictFileName);
 			fileJob.SimulateJobEndEvent(fileJobInfo);
 			return;
 		}
 
 		if (newName == "")
 		{
-			fileJobInfo = new FileJobInfo_(JobState.JOB_END, 0, 0, null, default(JobError), "");
+			fileJobInfo = new FileJobInfo_(JobState.Done, 0, 0, null, default(JobError), "");
 			fileJob.SimulateJobEndEvent(fileJobInfo);
 			return;
 		}
 
 		if (IsFolderProcessing)
 		{
-			fileJobInfo = new FileJobInfo_(JobState.JOB_END, 0, 0, null, JobError.OTHER, Res.CMN_MSG_UnauthFolder);
+			fileJobInfo = new FileJobInfo_(JobState.Done, 0, 0, null, JobError.Unexpected, Res.CMN_MSG_UnauthFolder);
 			fileJob.SimulateJobEndEvent(fileJobInfo);
 			return;
 		}
@@ -702,7 +702,7 @@ public class LocalFolder_ : DispatcherObject, IFolder_
 			{
 				if ((itemsParent.Parent as LocalFolder_).IsFolderProcessing)
 				{
-					fileJobInfo = new FileJobInfo_(JobState.JOB_END, 0, 0, null, JobError.OTHER, Res.CMN_MSG_UnauthFolder);
+					fileJobInfo = new FileJobInfo_(JobState.Done, 0, 0, null, JobError.Unexpected, Res.CMN_MSG_UnauthFolder);
 					fileJob.SimulateJobEndEvent(fileJobInfo);
 					return;
 				}
@@ -780,7 +780,7 @@ public class LocalFolder_ : DispatcherObject, IFolder_
 			{
 				Directory.Move(this.FullPath, targetPath);
 			}
-			fileJobInfo = new FileJobInfo_(JobState.JOB_END, 0, 0, null, JobError.NONE, null);
+			fileJobInfo = new FileJobInfo_(JobState.Done, 0, 0, null, JobError.None, null);
 			fileJob.SimulateJobEndEvent(fileJobInfo);
 		}
 		/// 관리자 권한 획득 실패
@@ -790,7 +790,7 @@ public class LocalFolder_ : DispatcherObject, IFolder_
 			FileWatcherStart();
 			ChildFileWatcherStart(this._childList);
 
-			fileJobInfo = new FileJobInfo_(JobState.JOB_END, 0, 0, null, JobError.ACCESS_DENIED, Res.CMN_MSG_UnauthPath);
+			fileJobInfo = new FileJobInfo_(JobState.Done, 0, 0, null, JobError.Protected, Res.CMN_MSG_UnauthPath);
 			fileJob.SimulateJobEndEvent(fileJobInfo);
 
 			OBRARENLogger.Log(e.Message + " : Exception Occured duing Rename()", LOG_LEVEL.WARN);
@@ -802,7 +802,7 @@ public class LocalFolder_ : DispatcherObject, IFolder_
 			FileWatcherStart();
 			ChildFileWatcherStart(this._childList);
 
-			fileJobInfo = new FileJobInfo_(JobState.JOB_END, 0, 0, null, JobError.ACCESS_DENIED, Res.CMN_MSG_PathTooLongException);
+			fileJobInfo = new FileJobInfo_(JobState.Done, 0, 0, null, JobError.Protected, Res.CMN_MSG_PathTooLongException);
 			fileJob.SimulateJobEndEvent(fileJobInfo);
 
 			OBRARENLogger.Log(e.Message + " : Exception Occured duing Rename()", LOG_LEVEL.WARN);
@@ -813,7 +813,7 @@ public class LocalFolder_ : DispatcherObject, IFolder_
 			FileWatcherStart();
 			ChildFileWatcherStart(this._childList);
 
-			fileJobInfo = new FileJobInfo_(JobState.JOB_END, 0, 0, null, JobError.ACCESS_DENIED, Res.CMN_MSG_FileOperationFail);
+			fileJobInfo = new FileJobInfo_(JobState.Done, 0, 0, null, JobError.Protected, Res.CMN_MSG_FileOperationFail);
 			fileJob.SimulateJobEndEvent(fileJobInfo);
 
 			OBRARENLogger.Log(e.Message + " : Exception Occured duing Rename()", LOG_LEVEL.WARN);
@@ -952,7 +952,7 @@ public class LocalFolder_ : DispatcherObject, IFolder_
 
 		if (IsFolderProcessing)
 		{
-			FileJobInfo_ unauthUseErrResult = new FileJobInfo_(JobState.JOB_END, 0, 0, null, JobError.OTHER, Res.CMN_MSG_UnauthFolder);
+			FileJobInfo_ unauthUseErrResult = new FileJobInfo_(JobState.Done, 0, 0, null, JobError.Unexpected, Res.CMN_MSG_UnauthFolder);
 			fileJob.SimulateJobEndEvent(unauthUseErrResult);
 			return;
 		}
@@ -994,12 +994,12 @@ public class LocalFolder_ : DispatcherObject, IFolder_
 
 			DeleteDirectory(deleteFullpath);
 
-            FileJobInfo_ fileJobInfo = new FileJobInfo_(JobState.JOB_END, 0, 0, null, JobError.NONE, null);
+            FileJobInfo_ fileJobInfo = new FileJobInfo_(JobState.Done, 0, 0, null, JobError.None, null);
             fileJob.SimulateJobEndEvent(fileJobInfo);
 		}
 		catch (UnauthorizedAccessException e)
 		{
-            FileJobInfo_ fileJobInfo = new FileJobInfo_(JobState.JOB_END, 0, 0, null, JobError.ACCESS_DENIED, Res.CMN_MSG_UnauthPath);
+            FileJobInfo_ fileJobInfo = new FileJobInfo_(JobState.Done, 0, 0, null, JobError.Protected, Res.CMN_MSG_UnauthPath);
             fileJob.SimulateJobEndEvent(fileJobInfo);
 
 			OBRARENLogger.Log(e.Message + " : Exception Occured duing Delete()", LOG_LEVEL.WARN);
@@ -1007,14 +1007,14 @@ public class LocalFolder_ : DispatcherObject, IFolder_
 		/// 32,767자 이상
 		catch (PathTooLongException e)
 		{
-            FileJobInfo_ fileJobInfo = new FileJobInfo_(JobState.JOB_END, 0, 0, null, JobError.ACCESS_DENIED, Res.CMN_MSG_PathTooLongException);
+            FileJobInfo_ fileJobInfo = new FileJobInfo_(JobState.Done, 0, 0, null, JobError.Protected, Res.CMN_MSG_PathTooLongException);
             fileJob.SimulateJobEndEvent(fileJobInfo);
 
             OBRARENLogger.Log(e.Message + " : Exception Occured duing Delete()", LOG_LEVEL.WARN);
 		}
 		catch (Exception e)
 		{
-            FileJobInfo_ fileJobInfo = new FileJobInfo_(JobState.JOB_END, 0, 0, null, JobError.ACCESS_DENIED, Res.CMN_MSG_FileOperationFail);
+            FileJobInfo_ fileJobInfo = new FileJobInfo_(JobState.Done, 0, 0, null, JobError.Protected, Res.CMN_MSG_FileOperationFail);
             fileJob.SimulateJobEndEvent(fileJobInfo);
 
 			OBRARENLogger.Log(e.Message + " : Exception Occured duing Delete()", LOG_LEVEL.WARN);
@@ -1088,10 +1088,10 @@ public class LocalFolder_ : DispatcherObject, IFolder_
                         this.FileWatcherStart();
                         this.ChildFileWatcherStart(this._childList);
                         // 목록갱신 작동 코드 유지를 위해서 이벤트는 발생시킴, 복사와 동일한 조건에 이벤트발생시킴.
-                        FileJobInfo_ updateJobInfo = new FileJobInfo_(JobState.JOB_END, 100, 100, null, JobError.NONE, null);
+                        FileJobInfo_ updateJobInfo = new FileJobInfo_(JobState.Done, 100, 100, null, JobError.None, null);
 						fileJob.SimulateProgressChangedEvent(updateJobInfo);
 
-						FileJobInfo_ fileJobInfo = new FileJobInfo_(JobState.JOB_END, 100, 100, null, JobError.NONE, null);
+						FileJobInfo_ fileJobInfo = new FileJobInfo_(JobState.Done, 100, 100, null, JobError.None, null);
 						fileJob.SimulateJobEndEvent(fileJobInfo);
 					}
 					else
@@ -1109,7 +1109,7 @@ public class LocalFolder_ : DispatcherObject, IFolder_
 			/// 관리자 권한 획득 실패
 			catch (UnauthorizedAccessException e)
 			{
-                FileJobInfo_ jobInfo = new FileJobInfo_(JobState.JOB_END, 0, 0, null, JobError.ACCESS_DENIED, Res.CMN_MSG_UnauthPath);
+                FileJobInfo_ jobInfo = new FileJobInfo_(JobState.Done, 0, 0, null, JobError.Protected, Res.CMN_MSG_UnauthPath);
                 fileJob.SimulateJobEndEvent(jobInfo);
 
                 OBRARENLogger.Log(e.Message + " : Exception Occured duing MoveTo()", LOG_LEVEL.WARN);
@@ -1117,14 +1117,14 @@ public class LocalFolder_ : DispatcherObject, IFolder_
 			/// 32,767자 이상
 			catch (PathTooLongException e)
 			{
-                FileJobInfo_ jobInfo = new FileJobInfo_(JobState.JOB_END, 0, 0, null, JobError.ACCESS_DENIED, Res.CMN_MSG_PathTooLongException);
+                FileJobInfo_ jobInfo = new FileJobInfo_(JobState.Done, 0, 0, null, JobError.Protected, Res.CMN_MSG_PathTooLongException);
                 fileJob.SimulateJobEndEvent(jobInfo);
 
                 OBRARENLogger.Log(e.Message + " : Exception Occured duing MoveTo()", LOG_LEVEL.WARN);
 			}
 			catch (Exception e)
 			{
-                FileJobInfo_ jobInfo = new FileJobInfo_(JobState.JOB_END, 0, 0, null, JobError.ACCESS_DENIED, Res.CMN_MSG_FileOperationFail);
+                FileJobInfo_ jobInfo = new FileJobInfo_(JobState.Done, 0, 0, null, JobError.Protected, Res.CMN_MSG_FileOperationFail);
                 fileJob.SimulateJobEndEvent(jobInfo);
 
                 OBRARENLogger.Log(e.Message + " : Exception Occured duing MoveTo()", LOG_LEVEL.WARN);
@@ -1162,9 +1162,9 @@ public class LocalFolder_ : DispatcherObject, IFolder_
 		// changes are marshalled through the shared event dispatcher.
 		DevFileServiceWrapper.EventDispatcher.Invoke(DispatcherPriority.Normal, new ChildListOperation(delegate()
 		{
-			if (status == FileService_.FileCopyStatus.Process)
+			if (status == FileService_.FileCopyStatus.Progress)
 			{
-				FileJobInfo_ fileJobInfo = new FileJobInfo_(JobState.JOB_END, total, cur, null, JobError.NONE, null);
+				FileJobInfo_ fileJobInfo = new FileJobInfo_(JobState.Done, total, cur, null, JobError.None, null);
                 (fileJob as FileJob_).SimulateProgressChangedEvent(fileJobInfo);
             }
 			else if (status == FileService_.FileCopyStatus.Fail)
@@ -1174,11 +1174,11 @@ public class LocalFolder_ : DispatcherObject, IFolder_
 				// ACCESS_DENIED so the UI always receives an error.
 				if (errorCode == default(JobError))
 				{
-					fileJobInfo = new FileJobInfo_(JobState.JOB_END, 100, 100, null, JobError.ACCESS_DENIED, null);
+					fileJobInfo = new FileJobInfo_(JobState.Done, 100, 100, null, JobError.Protected, null);
 				}
 				else
 				{
-					fileJobInfo = new FileJobInfo_(JobState.JOB_END, 100, 100, null, errorCode, null);
+					fileJobInfo = new FileJobInfo_(JobState.Done, 100, 100, null, errorCode, null);
 				}
 
                 IsFolderProcessing = false;
@@ -1187,7 +1187,7 @@ public class LocalFolder_ : DispatcherObject, IFolder_
 			}
 			else if (status == FileService_.FileCopyStatus.Cancel)
 			{
-				FileJobInfo_ fileJobInfo = new FileJobInfo_(JobState.JOB_CANCEL, 100, 100, null, default(JobError), null);
+				FileJobInfo_ fileJobInfo = new FileJobInfo_(JobState.Canceled, 100, 100, null, default(JobError), null);
                 (fileJob as FileJob_).SimulateJobEndEvent(fileJobInfo);
 
                 IsFolderProcessing = false;
@@ -1210,7 +1210,7 @@ public class LocalFolder_ : DispatcherObject, IFolder_
                     this.ChildFileWatcherStart(this._childList);
 				}
 
-				FileJobInfo_ fileJobInfo = new FileJobInfo_(JobState.JOB_END, 100, 100, null, JobError.NONE, null);
+				FileJobInfo_ fileJobInfo = new FileJobInfo_(JobState.Done, 100, 100, null, JobError.None, null);
                 (fileJob as FileJob_).SimulateJobEndEvent(fileJobInfo);
             }
 
@@ -1333,7 +1333,7 @@ public class LocalFolder_ : DispatcherObject, IFolder_
 			/// 관리자 권한 획득 실패
 			catch (UnauthorizedAccessException e)
 			{
-                FileJobInfo_ jobInfo = new FileJobInfo_(JobState.JOB_END, 0, 0, null, JobError.ACCESS_DENIED, Res.CMN_MSG_UnauthPath);
+                FileJobInfo_ jobInfo = new FileJobInfo_(JobState.Done, 0, 0, null, JobError.Protected, Res.CMN_MSG_UnauthPath);
                 fileJob.SimulateJobEndEvent(jobInfo);
 
                 OBRARENLogger.Log(e.Message + " : Exception Occured duing MoveTo()", LOG_LEVEL.WARN);
@@ -1341,14 +1341,14 @@ public class LocalFolder_ : DispatcherObject, IFolder_
 			/// 32,767자 이상
 			catch (PathTooLongException e)
 			{
-                FileJobInfo_ jobInfo = new FileJobInfo_(JobState.JOB_END, 0, 0, null, JobError.ACCESS_DENIED, Res.CMN_MSG_PathTooLongException);
+                FileJobInfo_ jobInfo = new FileJobInfo_(JobState.Done, 0, 0, null, JobError.Protected, Res.CMN_MSG_PathTooLongException);
                 fileJob.SimulateJobEndEvent(jobInfo);
 
                 OBRARENLogger.Log(e.Message + " : Exception Occured duing MoveTo()", LOG_LEVEL.WARN);
 			}
 			catch (Exception e)
 			{
-                FileJobInfo_ jobInfo = new FileJobInfo_(JobState.JOB_END, 0, 0, null, JobError.ACCESS_DENIED, Res.CMN_MSG_FileOperationFail);
+                FileJobInfo_ jobInfo = new FileJobInfo_(JobState.Done, 0, 0, null, JobError.Protected, Res.CMN_MSG_FileOperationFail);
                 fileJob.SimulateJobEndEvent(jobInfo);
 
                 OBRARENLogger.Log(e.Message + " : Exception Occured duing MoveTo()", LOG_LEVEL.WARN);
@@ -1381,7 +1381,7 @@ public class LocalFolder_ : DispatcherObject, IFolder_
 				{
                     // A device target that cannot be written to ends the job at once, without a
                     // transfer being queued.
-                    FileJobInfo_ unauthUseErrResult = new FileJobInfo_(JobState.JOB_END, 100, 100, null, JobError.OTHER, Res.CMN_MSG_FileOperationFail, true);
+                    FileJobInfo_ unauthUseErrResult = new FileJobInfo_(JobState.Done, 100, 100, null, JobError.Unexpected, Res.CMN_MSG_FileOperationFail, true);
 					fileJob.SimulateJobEndEvent(unauthUseErrResult);
 					return;
 				}
@@ -1409,7 +1409,7 @@ public class LocalFolder_ : DispatcherObject, IFolder_
 			}
 			catch (UnauthorizedAccessException e)
 			{
-                FileJobInfo_ jobInfo = new FileJobInfo_(JobState.JOB_END, 0, 0, null, JobError.ACCESS_DENIED, Res.CMN_MSG_UnauthPath);
+                FileJobInfo_ jobInfo = new FileJobInfo_(JobState.Done, 0, 0, null, JobError.Protected, Res.CMN_MSG_UnauthPath);
                 fileJob.SimulateJobEndEvent(jobInfo);
 
                 OBRARENLogger.Log(e.Message + " : Exception Occured duing MoveTo()", LOG_LEVEL.WARN);
@@ -1417,14 +1417,14 @@ public class LocalFolder_ : DispatcherObject, IFolder_
 			/// 32,767자 이상
 			catch (PathTooLongException e)
 			{
-                FileJobInfo_ jobInfo = new FileJobInfo_(JobState.JOB_END, 0, 0, null, JobError.ACCESS_DENIED, Res.CMN_MSG_PathTooLongException);
+                FileJobInfo_ jobInfo = new FileJobInfo_(JobState.Done, 0, 0, null, JobError.Protected, Res.CMN_MSG_PathTooLongException);
                 fileJob.SimulateJobEndEvent(jobInfo);
 
                 OBRARENLogger.Log(e.Message + " : Exception Occured duing MoveTo()", LOG_LEVEL.WARN);
 			}
 			catch (Exception e)
 			{
-                FileJobInfo_ jobInfo = new FileJobInfo_(JobState.JOB_END, 0, 0, null, JobError.ACCESS_DENIED, Res.CMN_MSG_FileOperationFail);
+                FileJobInfo_ jobInfo = new FileJobInfo_(JobState.Done, 0, 0, null, JobError.Protected, Res.CMN_MSG_FileOperationFail);
                 fileJob.SimulateJobEndEvent(jobInfo);
 
                 OBRARENLogger.Log(e.Message + " : Exception Occured duing MoveTo()", LOG_LEVEL.WARN);
@@ -1488,7 +1488,7 @@ public class LocalFolder_ : DispatcherObject, IFolder_
 		/// 관리자 권한 획득 실패
 		catch (UnauthorizedAccessException e)
 		{
-            FileJobInfo_ jobInfo = new FileJobInfo_(JobState.JOB_END, 0, 0, null, JobError.ACCESS_DENIED, Res.CMN_MSG_UnauthPath);
+            FileJobInfo_ jobInfo = new FileJobInfo_(JobState.Done, 0, 0, null, JobError.Protected, Res.CMN_MSG_UnauthPath);
             (fileJob as FileJob_).SimulateJobEndEvent(jobInfo);
 
             OBRARENLogger.Log(e.Message + " : Exception Occured duing CreateChildFolder()", LOG_LEVEL.WARN);
@@ -1496,14 +1496,14 @@ public class LocalFolder_ : DispatcherObject, IFolder_
 		/// 32,767자 이상
 		catch (PathTooLongException e)
 		{
-            FileJobInfo_ jobInfo = new FileJobInfo_(JobState.JOB_END, 0, 0, null, JobError.ACCESS_DENIED, Res.CMN_MSG_PathTooLongException);
+            FileJobInfo_ jobInfo = new FileJobInfo_(JobState.Done, 0, 0, null, JobError.Protected, Res.CMN_MSG_PathTooLongException);
             (fileJob as FileJob_).SimulateJobEndEvent(jobInfo);
 
             OBRARENLogger.Log(e.Message + " : Exception Occured duing CreateChildFolder()", LOG_LEVEL.WARN);
 		}
 		catch (Exception e)
 		{
-            FileJobInfo_ jobInfo = new FileJobInfo_(JobState.JOB_END, 0, 0, null, JobError.ACCESS_DENIED, Res.CMN_MSG_FileOperationFail);
+            FileJobInfo_ jobInfo = new FileJobInfo_(JobState.Done, 0, 0, null, JobError.Protected, Res.CMN_MSG_FileOperationFail);
             (fileJob as FileJob_).SimulateJobEndEvent(jobInfo);
 
             OBRARENLogger.Log(e.Message + " : Exception Occured duing CreateChildFolder()", LOG_LEVEL.WARN);
@@ -1524,7 +1524,7 @@ public class LocalFolder_ : DispatcherObject, IFolder_
 		// resets the flag to force a rebuild.
 		if (_childListed)
 		{
-            FileJobInfo_ fileJobInfo = new FileJobInfo_(JobState.JOB_END, 100, 100, null, JobError.NONE, null);
+            FileJobInfo_ fileJobInfo = new FileJobInfo_(JobState.Done, 100, 100, null, JobError.None, null);
             fileJob.SimulateJobEndEvent(fileJobInfo);
 			return;
 		}
@@ -1554,7 +1554,7 @@ public class LocalFolder_ : DispatcherObject, IFolder_
 			{
 				if (FileService_.ContainPrivacyLockDrive(this.Name.Substring(0, 1)))
 				{
-					FileJobInfo_ fileJobInfo = new FileJobInfo_(JobState.JOB_END, 0, 0, null, JobError.ACCESS_DENIED, Res.CMN_PrivacyLock_ReConnect);
+					FileJobInfo_ fileJobInfo = new FileJobInfo_(JobState.Done, 0, 0, null, JobError.Protected, Res.CMN_PrivacyLock_ReConnect);
 					fileJob.SimulateJobEndEvent(fileJobInfo);
 
 					return;
@@ -1562,14 +1562,14 @@ public class LocalFolder_ : DispatcherObject, IFolder_
 
 				if (FileService_.ContainHiddenDrive(this.Name.Substring(0, 1)))
 				{
-					FileJobInfo_ fileJobInfo = new FileJobInfo_(JobState.JOB_END, 0, 0, null, JobError.ACCESS_DENIED, Res.CMN_HiddenDrive);
+					FileJobInfo_ fileJobInfo = new FileJobInfo_(JobState.Done, 0, 0, null, JobError.Protected, Res.CMN_HiddenDrive);
 					fileJob.SimulateJobEndEvent(fileJobInfo);
 
 					return;
 				}
 
 				// On these drives only the SYSTEM folder at the root is listed.
-				if (FileService_.ContainSKTDrive(this.Name.Substring(0, 1)))
+				if (FileService_.ContainVELLAVANDrive(this.Name.Substring(0, 1)))
 				{
 					systemDir = true;
 				}
@@ -1671,7 +1671,7 @@ public class LocalFolder_ : DispatcherObject, IFolder_
 		{
             // Completion is always reported and the list is marked as listed, even if the listing
             // failed part-way through.
-            FileJobInfo_ fileJobInfo = new FileJobInfo_(JobState.JOB_END, 100, 100, null, JobError.NONE, null);
+            FileJobInfo_ fileJobInfo = new FileJobInfo_(JobState.Done, 100, 100, null, JobError.None, null);
             fileJob.SimulateJobEndEvent(fileJobInfo);
 
 			_childListed = true;

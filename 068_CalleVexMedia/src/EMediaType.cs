@@ -14,6 +14,10 @@ namespace CalleVex.Media
         /// </summary>
         MT_UNKNOWN      = 0x00000000,
         MT_UNKNOWN_PDF  = 0x00000001,
+        /// <summary>
+        /// The category byte: value &amp; MT_MASK gives MT_AUDIO, MT_VIDEO, MT_PHOTO and so on.
+        /// </summary>
+        MT_MASK         = unchecked((int)0xFF000000),
 
         // MEDIA_TYPE(3) : AUDIO
         MT_AUDIO                = 0x01000000,    // 16777216 (0x1000000)
@@ -37,6 +41,14 @@ namespace CalleVex.Media
         /// An ASF audio file that the Windows Media reader found protected.
         /// </summary>
         MT_AUDIO_ASF_PROTECTED  = 0x01040000,    // 16973824 (0x1040000)
+        /// <summary>
+        /// Device-side audio kinds of the file service; no reader here reports them.
+        /// </summary>
+        MT_AUDIO_MP3BOOMBOX     = 0x01080000,
+        MT_AUDIO_MP3BOOMBOX_STR = 0x01100000,
+        MT_AUDIO_MP3BOOMBOX_SINGLE = 0x01200000,
+        MT_AUDIO_LG64COLOR      = 0x01400000,
+        MT_AUDIO_CUSTOMIZE      = 0x01800000,
         /// <summary>
         /// Not a single bit: combines MMF, MA2, MA3 and MA5 (0x1000 | 0x4000 | 0x8000 | 0x10000),
         /// so a mask test for any of those also matches this value.
@@ -82,6 +94,10 @@ namespace CalleVex.Media
         MT_PHOTO_MGI            = 0x04000020,    // 67108896 (0x4000020)
         MT_PHOTO_ASL            = 0x04000040,    // 67108928 (0x4000040)
         MT_PHOTO_PSD            = 0x04000080,    // 67108992 (0x4000080)
+        /// <summary>
+        /// Device-side widget picture kind of the file service; no reader here reports it.
+        /// </summary>
+        MT_PHOTO_WIDGET         = 0x04000100,
         /// <summary>
         /// All 24 format bits are set, so a mask test matches every photo subtype.
         /// </summary>

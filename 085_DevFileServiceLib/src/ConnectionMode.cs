@@ -13,6 +13,7 @@ namespace DevFileServiceLib{
 		ConnectionMode_MTP = 3,
 		ConnectionMode_MMDA = 4,
 		ConnectionMode_WM = 5,
-		ConnectionMode_Symbian = 6
+		ConnectionMode_Symbian = 6,
+		BufferedIO = 7
 	}
 }

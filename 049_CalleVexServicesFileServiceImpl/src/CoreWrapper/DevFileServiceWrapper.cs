@@ -71,7 +71,7 @@ namespace CalleVex.Services.FileServiceImpl.CoreWrapper
         }
         private static void con_OpenStateEvent(object sender, DeviceConnectionEventArgs e)
         {
-            if (e.ErrorCode == DeviceConnectionErrorCode.Open)
+            if (e.ErrorCode == DeviceConnectionErrorCode.Opened)
             {
                 EventDispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new ChildListOperation(
                     delegate
@@ -82,7 +82,7 @@ namespace CalleVex.Services.FileServiceImpl.CoreWrapper
                         {
                             _devFileServicePool.NotifyDeviceStatus((uint)connection.DeviceConnectionID, 
                                 (uint)connection.HarewareIndex, 
-                                DeviceStatus.enumeBActive);
+                                DeviceStatus.Connected);
                         }
                     }));
             }

@@ -118,6 +118,39 @@ namespace CalleVex.Common.Util
             return (LOG_LEVEL)level;
         }
 
+        /// <summary>
+        /// Value <paramref name="key"/> under the root key plus <paramref name="section"/>, as text
+        /// when <paramref name="kind"/> is String; null when it is not set.
+        /// </summary>
+        public static object GetValueEx(string section, string key, RegistryValueKind kind)
+        {
+            object value = Registry.GetValue(_root + section, key, null);
+            if (value != null && kind == RegistryValueKind.String)
+                return value.ToString();
+            return value;
+        }
+
+        /// <summary>
+        /// Whether the file browsers show hidden files (general setting, "1" or "True").
+        /// </summary>
+        public static bool IsDisplayHideFile()
+        {
+            string value = GetData(SettingGeneralSectionName, "SETTING_GENERAL_DISPLAYHIDEFILE");
+            return value == "1" || string.Equals(value, "True", StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>
+        /// 0 for the product servers, 1 for the development servers (0 when not set).
+        /// </summary>
+        public static int IsDevServer
+        {
+            get
+            {
+                int flag;
+                return int.TryParse(GetData("", "IsDevServer"), out flag) ? flag : 0;
+            }
+        }
+
         private static string WidgetSection(string widgetName)
         {
             return string.Format("\\Widgets\\CalleVex.Widget.{0}.{0}Widget", widgetName);

@@ -23,7 +23,20 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         NETWORK,
         SYMBIAN_S60,
         WINDOWS_MOBILE,
-        NONE
+        NONE,
+        // Modes of storage and MP3-player connections that the file service tells apart.
+        Normal,
+        Storage,
+        MassStorage,
+        USBMassStorage,
+        BufferedIO,
+        Mini_DOS,
+        iPod1G2G,
+        GET40,
+        CDMADataMode,
+        OSD,
+        MTPForQuavilor,
+        Compatible
     }
 
     public enum OpenState
@@ -63,7 +76,8 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         MP3,
         CAMERA,
         CAMCORDER,
-        ETC
+        ETC,
+        Standard
     }
 
     public enum TypeOfAppName
@@ -178,6 +192,7 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Opened,
         Closed, Closing,
         Error = 100,
+        CanNotBeBrowsed,
         UnknownError = 200,
         NotifyMessage = 300,
     }
