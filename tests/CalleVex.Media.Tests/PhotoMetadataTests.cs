@@ -81,17 +81,15 @@ namespace CalleVex.Media.Tests
             return path;
         }
 
-        // The photo reader is used on its own: MediaFileManager's shared lyrics reader starts the
-        // native lyrics SDK on a thread, which is not there under Mono.
         [Fact]
         public void PhotoInfoReadsSizeThumbnailAndExifOfAJpeg()
         {
             string path = WriteJpeg("taken.jpg", 640, 480, ExifBlock("SGH-Test", 6, "2010:05:21 14:30:00"));
             var photo = new PhotoInfo(path);
 
-            Assert.True(new PhotoFileInfo().GetFileInfo(ref photo));
+            Assert.True(new MediaFileManager().GetPhotoInfo(ref photo));
 
-            Assert.Equal(EMediaType.MT_PHOTO, (EMediaType)(photo.MediaType & unchecked((int)0xFF000000)));
+            Assert.Equal(EMediaType.MT_PHOTO_JPG, (EMediaType)photo.MediaType);
             Assert.Equal(640, photo.Width);
             Assert.Equal(480, photo.Height);
             Assert.Equal("SGH-Test", photo.CameraModel);
@@ -103,17 +101,26 @@ namespace CalleVex.Media.Tests
         }
 
         [Fact]
-        public void DateTakenComesFromExifAndIsEmptyWithoutIt()
+        public void ExifReportNamesCameraAndDateAndRefusesPicturesWithoutExif()
         {
-            var reader = new PhotoFileInfo();
-            string taken = WriteJpeg("report.jpg", 32, 16, ExifBlock("SGH-Test", 1, "2011:01:02 03:04:05"));
-            string plain = WriteJpeg("plain.jpg", 32, 16, null);
+            var manager = new MediaFileManager();
+            string path = WriteJpeg("report.jpg", 32, 16, ExifBlock("SGH-Test", 1, "2011:01:02 03:04:05"));
+            string exif = null, location = null;
 
-            Assert.Equal(new DateTime(2011, 1, 2, 3, 4, 5).ToString(), reader.GetDatePhotoTaken(taken));
-            Assert.Equal(string.Empty, reader.GetDatePhotoTaken(plain));
+            Assert.True(manager.GetExifData(path, ref exif, ref location));
+            Assert.Contains("Camera Model : SGH-Test\n", exif);
+            Assert.Contains("Date : 2011:01:02 03:04:05\n", exif);
+            Assert.Contains("Orientation : Top Left\n", exif);
+            Assert.Equal(string.Empty, location);
+
+            string plain = WriteJpeg("plain.jpg", 32, 16, null);
+            exif = "unchanged";
+            Assert.False(manager.GetExifData(plain, ref exif, ref location));
+            Assert.Equal("unchanged", exif);
+            Assert.Equal(string.Empty, new PhotoFileInfo().GetDatePhotoTaken(plain));
 
             var notPhoto = new PhotoInfo(Path.ChangeExtension(plain, ".mp3"));
-            Assert.False(reader.GetFileInfo(ref notPhoto));
+            Assert.False(manager.GetPhotoInfo(ref notPhoto));
         }
     }
 }
