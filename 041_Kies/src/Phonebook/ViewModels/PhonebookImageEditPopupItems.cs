@@ -29,7 +29,7 @@ namespace Phonebook.ViewModels
         public int PhotoIndex { get { return (int)GetValue(PhotoIndexProperty); } set { SetValue(PhotoIndexProperty, value); } }
 
         public static readonly DependencyProperty PhotoLocalPathProperty =
-            DependencyProperty.Register("PhotoLocalPath", typeof(string), typeof(PhotoInfo), new UIPropertyMetadata("pack://application:,,,/Evvinor.Theme;Component/Images/Contact/contact_cardview_image.png"));
+            DependencyProperty.Register("PhotoLocalPath", typeof(string), typeof(PhotoInfo), new UIPropertyMetadata("pack://application:,,,/Kies.Theme;Component/Images/Contact/contact_cardview_image.png"));
         public string PhotoLocalPath { get { return (string)GetValue(PhotoLocalPathProperty); } set { SetValue(PhotoLocalPathProperty, value); } }
 
         public static readonly DependencyProperty PhotoTypeProperty =
@@ -75,7 +75,7 @@ namespace Phonebook.ViewModels
             }
         }
         // No-Image 로 롤백시킬 때 사용
-        private static string TmpIconPath = "pack://application:,,,/Evvinor.Theme;Component/Images/Contact/contact_cardview_image.png";
+        private static string TmpIconPath = "pack://application:,,,/Kies.Theme;Component/Images/Contact/contact_cardview_image.png";
 
         /// <summary>
         /// SelectedPhotoInfo is created here so the commands and the binding never see null. The

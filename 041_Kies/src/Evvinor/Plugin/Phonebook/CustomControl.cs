@@ -915,8 +915,8 @@ namespace Phonebook.ViewModels
         /// </summary>
         public void EditGroupDeleteImageClickCommand_Execute()
         {
-            SelectedPhotoInfo.PhotoLocalPath = "pack://application:,,,/Evvinor.Theme;Component/Images/Contact/contact_cardview_image.png";
-            SelectedIconImagePath = "pack://application:,,,/Evvinor.Theme;Component/Images/Contact/contact_cardview_image.png";
+            SelectedPhotoInfo.PhotoLocalPath = "pack://application:,,,/Kies.Theme;Component/Images/Contact/contact_cardview_image.png";
+            SelectedIconImagePath = "pack://application:,,,/Kies.Theme;Component/Images/Contact/contact_cardview_image.png";
         }
 
         public ICommand EditGroupImageClickCommand

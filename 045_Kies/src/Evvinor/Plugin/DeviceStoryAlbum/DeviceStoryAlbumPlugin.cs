@@ -57,8 +57,8 @@ namespace Evvinor.Plugin.DeviceStoryAlbum
 		{
 			base.PluginHost = pluginHost;
 			base.PluginName = Res.MNU_StoryAlbum;
-			base.PluginTreeIconPath = "pack://application:,,,/Evvinor.Theme;Component/Images/Main/iconSideBarStoryAlbum.png";
-			base.PluginTreeSelectedIconPath = "pack://application:,,,/Evvinor.Theme;Component/Images/Main/iconSideBarStoryAlbum_p.png";
+			base.PluginTreeIconPath = "pack://application:,,,/Kies.Theme;Component/Images/Main/iconSideBarStoryAlbum.png";
+			base.PluginTreeSelectedIconPath = "pack://application:,,,/Kies.Theme;Component/Images/Main/iconSideBarStoryAlbum_p.png";
 			PluginMainVM = new DeviceStoryAlbumViewVM(this);
 		}
 

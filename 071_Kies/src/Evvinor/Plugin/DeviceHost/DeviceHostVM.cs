@@ -61,10 +61,10 @@ namespace Evvinor.Plugin.DeviceHost
                 AddImportExportMultimediaItem(
                    Res.MNU_Photo, //title
                     Res.MNU_Photo, //uploadTitle
-                    @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/Photo.png",
-                    @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/Photo_d.png",
-                    @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/Photo.png",
-                    @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/Photo_d.png",
+                    @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/Photo.png",
+                    @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/Photo_d.png",
+                    @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/Photo.png",
+                    @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/Photo_d.png",
                     SendtoDeviceForPhoto_ClickCommand,
                     SendtoDeviceForFolderPhoto_ClickCommand,
                     UploadtoPCForPhoto_ClickCommand,
@@ -166,10 +166,10 @@ namespace Evvinor.Plugin.DeviceHost
                 AddImportExportMultimediaItem(
                     Res.MNU_Music, //title
                     Res.MNU_Music, //uploadTitle
-                    @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/Music.png",
-                    @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/Music_d.png",
-                    @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/Music.png",
-                    @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/Music_d.png",
+                    @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/Music.png",
+                    @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/Music_d.png",
+                    @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/Music.png",
+                    @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/Music_d.png",
                     SendtoDeviceForMusic_ClickCommand,
                     SendtoDeviceForFolderMusic_ClickCommand,
                     UploadtoPCForMusic_ClickCommand,
@@ -191,16 +191,16 @@ namespace Evvinor.Plugin.DeviceHost
                 AddImportExportMultimediaItem(
                    Res.MNU_Video, //title
                     Res.MNU_Video, //uploadTitle
-                    @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/Video.png",
-                    @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/Video_d.png",
-                    @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/Video.png",
-                    @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/Video_d.png",
+                    @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/Video.png",
+                    @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/Video_d.png",
+                    @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/Video.png",
+                    @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/Video_d.png",
                     SendtoDeviceForVideo_ClickCommand,
                     SendtoDeviceForFolderVideo_ClickCommand,
                     UploadtoPCForVideo_ClickCommand,
 
                     string.Format(Res.MSG_SelectFileStored, Res.MNU_Video),
-                    @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/Video_d.png",
+                    @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/Video_d.png",
                     string.Format(Res.MSG_AllExported, Res.MNU_Video),
                     "",
                     true,
@@ -223,10 +223,10 @@ namespace Evvinor.Plugin.DeviceHost
                     AddImportExportMultimediaItem(
                        Res.MNU_Ringtones, //title
                         Res.MNU_Ringtones, //uploadTitle
-                        @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/Host/device_ringtone_icon.png ",
-                        @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/Host/device_ringtone_icon_dim.png",
-                        @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/Host/device_ringtone_icon.png ",
-                        @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/Host/device_ringtone_icon_dim.png",
+                        @"pack://application:,,,/Kies.Theme;Component/Images/Device/Host/device_ringtone_icon.png ",
+                        @"pack://application:,,,/Kies.Theme;Component/Images/Device/Host/device_ringtone_icon_dim.png",
+                        @"pack://application:,,,/Kies.Theme;Component/Images/Device/Host/device_ringtone_icon.png ",
+                        @"pack://application:,,,/Kies.Theme;Component/Images/Device/Host/device_ringtone_icon_dim.png",
                         SendtoDeviceForRingTone_ClickCommand,
                         null,
                         string.Format(Res.MSG_SelectFileStored, Res.MNU_Ringtones),
@@ -242,10 +242,10 @@ namespace Evvinor.Plugin.DeviceHost
                     AddImportExportMultimediaItem(
                        Res.MNU_OwnImage, //title
                         Res.MNU_OwnImage, //uploadTitle
-                        @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/Host/device_myphoto_icon.png",
-                        @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/Host/device_myphoto_icon_dim.png",
-                        @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/Host/device_myphoto_icon.png",
-                        @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/Host/device_myphoto_icon_dim.png",
+                        @"pack://application:,,,/Kies.Theme;Component/Images/Device/Host/device_myphoto_icon.png",
+                        @"pack://application:,,,/Kies.Theme;Component/Images/Device/Host/device_myphoto_icon_dim.png",
+                        @"pack://application:,,,/Kies.Theme;Component/Images/Device/Host/device_myphoto_icon.png",
+                        @"pack://application:,,,/Kies.Theme;Component/Images/Device/Host/device_myphoto_icon_dim.png",
                         SendtoDeviceForMyImage_ClickCommand,
                         null,
                         string.Format(Res.MSG_SelectFileStored, Res.MNU_OwnImage),
@@ -277,10 +277,10 @@ namespace Evvinor.Plugin.DeviceHost
                             AddImportExportMultimediaItem(
                                 Res.MNU_VoiceMemo, //title
                                  Res.MNU_VoiceMemo, //uploadTitle
-                                 @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/Backup/device_voice_memo_icon.png",
-                                 @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/Backup/device_voice_memo_icon_dim.png",
-                                 @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/Backup/device_voice_memo_icon.png",
-                                 @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/Backup/device_voice_memo_icon_dim.png",
+                                 @"pack://application:,,,/Kies.Theme;Component/Images/Device/Backup/device_voice_memo_icon.png",
+                                 @"pack://application:,,,/Kies.Theme;Component/Images/Device/Backup/device_voice_memo_icon_dim.png",
+                                 @"pack://application:,,,/Kies.Theme;Component/Images/Device/Backup/device_voice_memo_icon.png",
+                                 @"pack://application:,,,/Kies.Theme;Component/Images/Device/Backup/device_voice_memo_icon_dim.png",
                                  null,
                                  UploadtoPCForVMemo_ClickCommand,
                                  null,
@@ -332,8 +332,8 @@ namespace Evvinor.Plugin.DeviceHost
                 // selected. Its title is a literal string rather than a resource.
                 AddImportExportTransferItem(
                         "일괄 다른기기로 전송",
-                        @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/Backup/device_backup_list_icon_24.png",
-                        @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/Backup/device_backup_list_icon_24_dim.png",
+                        @"pack://application:,,,/Kies.Theme;Component/Images/Device/Backup/device_backup_list_icon_24.png",
+                        @"pack://application:,,,/Kies.Theme;Component/Images/Device/Backup/device_backup_list_icon_24_dim.png",
                         Res.MNU_TransferAnotherDevice,
                         BatchTransferItemsCommand,
                         string.Format(Res.MSG_SelectedDeviceTransferred, "일괄 다른기기로 전송")
@@ -343,8 +343,8 @@ namespace Evvinor.Plugin.DeviceHost
                 {
                     AddImportExportTransferItem(
                         Res.MNU_Phonebook,
-                        @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/Phonebook.png",
-                        @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/Phonebook_d.png",
+                        @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/Phonebook.png",
+                        @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/Phonebook_d.png",
                         Res.MNU_TransferAnotherDevice,
                         PhonebookTransferToDeviceButtonClickCommand,
                         string.Format(Res.MSG_SelectedDeviceTransferred, Res.MNU_Phonebook)
@@ -357,8 +357,8 @@ namespace Evvinor.Plugin.DeviceHost
                     {
                         AddImportExportTransferItem(
                         Res.MNU_SPlanner,
-                        @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/SPlanner.png",
-                        @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/SPlanner_d.png",
+                        @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/SPlanner.png",
+                        @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/SPlanner_d.png",
                         Res.MNU_TransferAnotherDevice,
                         SPlannerTransferToDeviceButtonClickCommand,
                         string.Format(Res.MSG_SelectedDeviceTransferred, Res.MNU_SPlanner));
@@ -376,16 +376,16 @@ namespace Evvinor.Plugin.DeviceHost
                         {
                             AddImportExportTransferItem(
                             Res.MNU_TodoString,
-                            @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/Task.png",
-                            @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/Task_d.png",
+                            @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/Task.png",
+                            @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/Task_d.png",
                             Res.MNU_TransferAnotherDevice,
                             TaskTransferToDeviceButtonClickCommand,
                             string.Format(Res.MSG_SelectedDeviceTransferred, Res.MNU_TodoString));
                         }
                         AddImportExportTransferItem(
                             Res.MNU_Schedule,
-                            @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/Calendar.png",
-                            @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/Calendar_d.png",
+                            @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/Calendar.png",
+                            @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/Calendar_d.png",
                             Res.MNU_TransferAnotherDevice,
                             CalendarTransferToDeviceButtonClickCommand,
                             string.Format(Res.MSG_SelectedDeviceTransferred, Res.MNU_Schedule));
@@ -407,8 +407,8 @@ namespace Evvinor.Plugin.DeviceHost
                         {
                             AddImportExportTransferItem(
                             Res.MNU_Message,
-                            @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/Message.png",
-                            @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/Message_d.png",
+                            @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/Message.png",
+                            @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/Message_d.png",
                             Res.MNU_TransferAnotherDevice,
                             MessageTransferToDeviceButtonClickCommand,
                             string.Format(Res.MSG_SelectedDeviceTransferred, Res.MSG_SMSandMMS));
@@ -417,8 +417,8 @@ namespace Evvinor.Plugin.DeviceHost
                         {
                             AddImportExportTransferItem(
                             Res.MNU_Message,
-                            @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/Message.png",
-                            @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/Message_d.png",
+                            @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/Message.png",
+                            @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/Message_d.png",
                             Res.MNU_TransferAnotherDevice,
                             MessageTransferToDeviceButtonClickCommand,
                             string.Format(Res.MSG_SelectedDeviceTransferred, Res.MSG_SMS));
@@ -435,8 +435,8 @@ namespace Evvinor.Plugin.DeviceHost
                     {
                         AddImportExportTransferItem(
                             Res.MNU_Memo,
-                            @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/Memo.png",
-                            @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/Memo_d.png",
+                            @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/Memo.png",
+                            @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/Memo_d.png",
                             Res.MNU_TransferAnotherDevice,
                             MemoTransferToDeviceButtonClickCommand,
                             string.Format(Res.MSG_SelectedDeviceTransferred, Res.MNU_Memo));
@@ -448,8 +448,8 @@ namespace Evvinor.Plugin.DeviceHost
                     {
                         AddImportExportTransferItem(
                             Res.MNU_SMemo,
-                            @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/SMemo.png",
-                            @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/SMemo_d.png",
+                            @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/SMemo.png",
+                            @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/SMemo_d.png",
                             Res.MNU_TransferAnotherDevice,
                             SMemoTransferToDeviceButtonClickCommand,
                             string.Format(Res.MSG_SelectedDeviceTransferred, Res.MNU_SMemo));
@@ -464,8 +464,8 @@ namespace Evvinor.Plugin.DeviceHost
                     {
                         AddImportExportTransferItem(
                             Res.MNU_SMemo,
-                            @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/SMemo.png",
-                            @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/SMemo_d.png",
+                            @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/SMemo.png",
+                            @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/SMemo_d.png",
                             Res.MNU_TransferAnotherDevice,
                             SMemo2TransferToAnotherDeviceCommand,
                             string.Format(Res.MSG_SelectedDeviceTransferred, Res.MNU_SMemo));
@@ -480,8 +480,8 @@ namespace Evvinor.Plugin.DeviceHost
                     {
                         AddImportExportTransferItem(
                             Res.MNU_Memo,
-                            @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/TMemo.png",
-                            @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/TMemo_d.png",
+                            @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/TMemo.png",
+                            @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/TMemo_d.png",
                             Res.MNU_TransferAnotherDevice,
                             TMemo2TransferToAnotherDeviceCommand,
                             string.Format(Res.MSG_SelectedDeviceTransferred, Res.MNU_Memo));
@@ -496,8 +496,8 @@ namespace Evvinor.Plugin.DeviceHost
                     {
                         AddImportExportTransferItem(
                             Res.MNU_SNote,
-                            @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/SNote.png",
-                            @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/SNote_d.png",
+                            @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/SNote.png",
+                            @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/SNote_d.png",
                             Res.MNU_TransferAnotherDevice,
                             SNoteTransferToAnotherDeviceCommand,
                             string.Format(Res.MSG_SelectedDeviceTransferred, Res.MNU_SNote));
@@ -509,8 +509,8 @@ namespace Evvinor.Plugin.DeviceHost
                     {
                         AddImportExportTransferItem(
                             Res.MNU_SNote,
-                            @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/SNote.png",
-                            @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/SNote_d.png",
+                            @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/SNote.png",
+                            @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/SNote_d.png",
                             Res.MNU_TransferAnotherDevice,
                             SNoteTransferToAnotherDeviceCommand,
                             string.Format(Res.MSG_SelectedDeviceTransferred, Res.MNU_SNote));
@@ -528,8 +528,8 @@ namespace Evvinor.Plugin.DeviceHost
                     {
                         AddImportExportTransferItem(
                             Res.MNU_Photo,
-                            @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/Photo.png",
-                            @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/Photo_d.png",
+                            @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/Photo.png",
+                            @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/Photo_d.png",
                             Res.MNU_TransferAnotherDevice,
                             PhotoTransferToAnotherDeviceCommand,
                             string.Format(Res.MSG_SelectedDeviceTransferred, Res.MNU_Photo));
@@ -541,8 +541,8 @@ namespace Evvinor.Plugin.DeviceHost
                     {
                         AddImportExportTransferItem(
                             Res.MNU_Music,
-                            @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/Music.png",
-                            @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/Music_d.png",
+                            @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/Music.png",
+                            @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/Music_d.png",
                             Res.MNU_TransferAnotherDevice,
                             MusicTransferToAnotherDeviceCommand,
                             string.Format(Res.MSG_SelectedDeviceTransferred, Res.MNU_Music));
@@ -552,8 +552,8 @@ namespace Evvinor.Plugin.DeviceHost
                     {
                         AddImportExportTransferItem(
                             Res.MNU_Video,
-                            @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/Video.png",
-                            @"pack://application:,,,/Evvinor.Theme;Component/Images/Device/DataType/Large/Video_d.png",
+                            @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/Video.png",
+                            @"pack://application:,,,/Kies.Theme;Component/Images/Device/DataType/Large/Video_d.png",
                             Res.MNU_TransferAnotherDevice,
                             VideoTransferToAnotherDeviceCommand,
                             string.Format(Res.MSG_SelectedDeviceTransferred, Res.MNU_Video));
