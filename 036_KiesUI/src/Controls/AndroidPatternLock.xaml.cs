@@ -178,9 +178,8 @@ namespace Kies.UI.Controls
                 ui_cvsPatternLock.Children.RemoveAt(0);
 
             // Children 0 to 8 are taken to be the nine dot controls, so only the line paths added
-            // after them are removed. RemoveRange is given the full child count rather than the
-            // count of extra children.
-            ui_cvsPatternLock.Children.RemoveRange(9, ui_cvsPatternLock.Children.Count);
+            // after them are removed.
+            ui_cvsPatternLock.Children.RemoveRange(9, ui_cvsPatternLock.Children.Count - 9);
         }
 
         void DrawingConnectLine(int LastChecked)
