@@ -7,7 +7,6 @@ using System.Windows.Threading;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Collections.ObjectModel;
-using Kies.UI.Spirit;
 using System.Data;
 using System.Windows.Data;
 

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using Kies.Locale.String;
 
 namespace Kies.UI.Dialogs
 {

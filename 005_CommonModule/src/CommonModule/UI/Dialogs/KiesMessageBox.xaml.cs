@@ -6,7 +6,6 @@ using System.Windows.Media;
 
 using Kies.UI.Dialogs;
 using Microsoft.Win32;
-using CommonModule.Util;
 
 namespace CommonModule.UI.Dialogs
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using CommonModule.Util;
 using Microsoft.Win32;
 
 namespace CommonModule.UI.Dialogs

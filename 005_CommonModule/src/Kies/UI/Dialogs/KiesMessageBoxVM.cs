@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Input;
 
-using FirmwareUpdate.MVVM;
+using Kies.MVVM;
 using CommonModule.UI.Dialogs;
 
 namespace Kies.UI.Dialogs

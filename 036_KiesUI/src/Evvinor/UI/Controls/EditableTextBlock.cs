@@ -8,7 +8,8 @@ using System.ComponentModel;
 using System.Windows.Threading;
 using System.Collections.Generic;
 using System.Reflection;
-using Evvinor.Locale.Resources;
+using Kies.Locale.Resources;
+using Kies.UI.Controls;
 
 
 namespace Evvinor.UI.Controls

@@ -1,8 +1,9 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Evvinor.UI.Util;
-using Evvinor.Locale;
+using Kies.UI.Util;
+using Kies.Locale;
+using Kies.UI.Controls;
 using System.Windows.Threading;
 using System.Windows.Input;
 

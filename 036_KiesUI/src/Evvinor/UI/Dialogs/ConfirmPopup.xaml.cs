@@ -1,8 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using Evvinor.Interface.LazyPlugin;
-using Evvinor.UI.SlackCall;
+using Kies.UI.Dialogs;
 
 
 namespace Evvinor.UI.Dialogs
@@ -57,7 +56,7 @@ namespace Evvinor.UI.Dialogs
         #region IPopupFrame 実装
 
         #region ポップアップ画面を閉じる
-        public event IPopupFrame.Close Closed;
+        public event Close Closed;
 
         /// <summary>
         /// Raises Closed only when a handler is attached; with none, nothing happens.
@@ -71,7 +70,7 @@ namespace Evvinor.UI.Dialogs
         #endregion ポップアップ画面を閉じる
 
         #region ポップアップ画面のタイトル変更
-        public event IPopupFrame.SetTitle TitleChange;
+        public event SetTitle TitleChange;
 
         /// <summary>
         /// TitleChange is invoked without a null check, so calling this with no handler attached
