@@ -8,6 +8,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Media.Animation;
 using Kies.UI.Util;
+using Evvinor.UI.Controls;
 using System.Text.RegularExpressions;
 using System.Windows.Threading;
 using System.Windows.Input;

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Data;
 using Kies.Interface.Util;
+using Evvinor.UI.Controls;
 using System.Reflection;
 
 namespace Kies.UI.Controls

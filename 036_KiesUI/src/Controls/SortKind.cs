@@ -14,6 +14,11 @@ namespace Kies.UI.Controls
     public enum SortKind	// Sort Kind 선택
     {
         AllSort,			// 전체 Sort
-        MultiLevelSort		// Multi-Level Sort
+        MultiLevelSort,		// Multi-Level Sort
+        NONE,				// sort by the name alone, as last set
+        Level1,				// sort by the name alone
+        Multiple,			// the name, then the base sort list
+        NoColumn,			// no sortable columns: the name, then the base sort list
+        UserCustomize		// the name, then the caller's base sort list
     }
 }

@@ -100,6 +100,26 @@ namespace Kies.UI.Dialogs
             }
         }
 
+        private string _ModelName = "";
+        /// <summary>
+        /// The device model the popup is about, shown beside the title.
+        /// </summary>
+        public string ModelName
+        {
+            get
+            {
+                return _ModelName;
+            }
+            set
+            {
+                if (_ModelName != value)
+                {
+                    _ModelName = value;
+                    OnPropertyChanged("ModelName");
+                }
+            }
+        }
+
         private Visibility _CloseButtonVisibility = Visibility.Visible;
         public Visibility CloseButtonVisibility
         {

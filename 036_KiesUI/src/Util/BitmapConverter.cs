@@ -49,11 +49,11 @@ namespace Kies.UI.Util
             else
             {
                 // EContentsType
-                if (parameterArray[0].CompareTo("Music") == 0) imageType.contentsType = EContentsType.CONTENTS_MUSIC;
-                else if (parameterArray[0].CompareTo("Photo") == 0) imageType.contentsType = EContentsType.CONTENTS_PHOTO;
-                else if (parameterArray[0].CompareTo("Video") == 0) imageType.contentsType = EContentsType.CONTENTS_VIDEO;
-                else if (parameterArray[0].CompareTo("EBook") == 0) imageType.contentsType = EContentsType.CONTENTS_EBOOK;
-                else if (parameterArray[0].CompareTo("StoryAlbum") == 0) imageType.contentsType = EContentsType.CONTENTS_STORYALBUM;
+                if (parameterArray[0].CompareTo("Music") == 0) imageType.contentsType = EContentsType.Music;
+                else if (parameterArray[0].CompareTo("Photo") == 0) imageType.contentsType = EContentsType.Photo;
+                else if (parameterArray[0].CompareTo("Video") == 0) imageType.contentsType = EContentsType.Video;
+                else if (parameterArray[0].CompareTo("EBook") == 0) imageType.contentsType = EContentsType.Ebook;
+                else if (parameterArray[0].CompareTo("StoryAlbum") == 0) imageType.contentsType = EContentsType.StoryAlbum;
                 else return null;
 
                 if (parameterArray[1].CompareTo("Tableview") == 0) imageType.imageLocation = ImageLocation.TableImage;
@@ -79,19 +79,19 @@ namespace Kies.UI.Util
             {
                 switch (contentsType)
                 {
-                    case EContentsType.CONTENTS_MUSIC:
+                    case EContentsType.Music:
                         defaultImage.UriSource = new Uri("pack://application:,,,/Kies.Theme;Component/Images/Music/imgThumnailMusic.PNG");
                         break;
-                    case EContentsType.CONTENTS_PHOTO:
+                    case EContentsType.Photo:
                         defaultImage.UriSource = new Uri("pack://application:,,,/Kies.Theme;Component/Images/Photo/photo_thumbnail_large.PNG");
                         break;
-                    case EContentsType.CONTENTS_VIDEO:
+                    case EContentsType.Video:
                         defaultImage.UriSource = new Uri("pack://application:,,,/Kies.Theme;component/Images/Video/video_large_thumbnail.png");
                         break;
-                    case EContentsType.CONTENTS_EBOOK:
+                    case EContentsType.Ebook:
                         defaultImage.UriSource = new Uri("pack://application:,,,/Kies.Theme;component/Images/Ebook/ebook_thumbnail_default.PNG");
                         break;
-                    case EContentsType.CONTENTS_STORYALBUM:
+                    case EContentsType.StoryAlbum:
                         defaultImage.UriSource = new Uri("pack://application:,,,/Kies.Theme;component/Images/StoryAlbum/imgThumbnailStoryAlbum.png");
                         break;
                 }

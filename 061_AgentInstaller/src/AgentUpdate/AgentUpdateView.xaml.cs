@@ -8,7 +8,7 @@ using System.Reflection;
 using System.Diagnostics;
 
 using Microsoft.Win32;
-using CommonModule.UI.Dialogs;
+using Kies.UI.Dialogs;
 using CommonModule.Resources;
 using FirmwareUpdate.Agent.Common;
 using CmdAgentLib;

@@ -677,6 +677,8 @@ namespace Kies.Interface.Device {
 		Expired = 1,	//expired
 		None = 2,   // None event
 		Success = 3,	//success
+		PasswordNoty = 4,	// wrong password
+		CountOver = 5,	// too many wrong tries
 	}
 
 	/// <summary>

@@ -136,7 +136,9 @@ namespace Kies.Interface.Device
         NETWORK,
         SYMBIAN_S60,
         WINDOWS_MOBILE,
-        NONE
+        NONE,
+        AUTO_POPUP,
+        IntegratedMTP
     }
 
     public enum DeviceType

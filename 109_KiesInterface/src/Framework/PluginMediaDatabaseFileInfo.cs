@@ -18,7 +18,15 @@ namespace Kies.Interface.Framework
         DiscHost,
         AllShare,
         Test,
-        Etc
+        Etc,
+        Media,
+        ChildMedia,
+        File,
+        Application,
+        Communication,
+        Message,
+        Backup,
+        SideSyncApplication
     }
 
     /// <summary>

@@ -47,7 +47,7 @@ namespace Kies.UI.Util.Extensions
         /// A configured animation is cloned so each element gets its own instance. Without one, a
         /// default 350 ms animation that speeds up then slows down is built.
         /// </summary>
-        internal static DoubleAnimation GetItemTranslateTransfromAnimationClone(DependencyObject obj)
+        internal static DoubleAnimation GetItemTranslateTransfromAnimationClone(this DependencyObject obj)
         {
             var animation = GetItemTranslateTransfromAnimation(obj);
             if (animation == null)
@@ -65,7 +65,7 @@ namespace Kies.UI.Util.Extensions
         public static readonly DependencyProperty ItemAnimationCollectionProperty
             = DependencyProperty.RegisterAttached("ItemAnimationCollection", typeof(ItemAnimationCollection), typeof(UIElementAnimationExtension), new UIPropertyMetadata(null));
 
-        public static ItemAnimationCollection GetItemAnimationCollection(DependencyObject obj)
+        public static ItemAnimationCollection GetItemAnimationCollection(this DependencyObject obj)
         {
             return (ItemAnimationCollection)obj.GetValue(ItemAnimationCollectionProperty);
         }

@@ -6,8 +6,9 @@ using System.Windows.Media;
 
 using Kies.UI.Dialogs;
 using Microsoft.Win32;
+using CommonModule.Util;
 
-namespace CommonModule.UI.Dialogs
+namespace Kies.UI.Dialogs
 {
     /// <summary>
     /// KiesMessageBox.xaml에 대한 상호 작용 논리

@@ -5,7 +5,7 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using System.Windows.Forms;
 
-namespace CommonModule.UI.Dialogs
+namespace Kies.UI.Dialogs
 {
     /// <summary>
     /// KiesNotifyMessengerBox.xaml에 대한 상호 작용 논리

@@ -2,9 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
+using CommonModule.Util;
 using Microsoft.Win32;
 
-namespace CommonModule.UI.Dialogs
+namespace Kies.UI.Dialogs
 {
 	public partial class KiesPopupFrame : Window
 	{
@@ -205,7 +206,7 @@ namespace CommonModule.UI.Dialogs
 			{
 				ipfrm.Closed += new Close(ipf_Closed);
 				ipfrm.TitleChange += new SetTitle(ipf_TitleChange);
-				popupFrame.Topmost = ipfrm.Topmost;
+				popupFrame.Topmost = ipfrm is IPopupFrameTopmost && ((IPopupFrameTopmost)ipfrm).Topmost;
 			}
 
 			IPopupFrameXButton ipfxbtn = usercontrol as IPopupFrameXButton;
@@ -364,7 +365,7 @@ namespace CommonModule.UI.Dialogs
 			{
 				ipfrm.Closed += new Close(ipf_Closed);
 				ipfrm.TitleChange += new SetTitle(ipf_TitleChange);
-				popupFrame.Topmost = ipfrm.Topmost;
+				popupFrame.Topmost = ipfrm is IPopupFrameTopmost && ((IPopupFrameTopmost)ipfrm).Topmost;
 			}
 
 			IPopupFrameXButton ipfxbtn = usercontrol as IPopupFrameXButton;

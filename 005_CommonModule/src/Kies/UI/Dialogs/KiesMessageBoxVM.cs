@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Input;
 
 using Kies.MVVM;
-using CommonModule.UI.Dialogs;
 
 namespace Kies.UI.Dialogs
 {

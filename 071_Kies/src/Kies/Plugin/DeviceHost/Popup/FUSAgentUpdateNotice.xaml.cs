@@ -10,7 +10,7 @@ using Kies.Common.Util;
 
 namespace Kies.Plugin.DeviceHost.Popup
 {
-	public partial class FUSAgentUpdateNotice : UserControl, IPopupFrame
+	public partial class FUSAgentUpdateNotice : UserControl, IPopupFrame, IPopupFrameTopmost
 	{
 
 		#region IPopupFrame 멤버
