@@ -13,6 +13,9 @@ namespace Kies.Interface.MainUI
         ItemOverFlow,
         Excluded, //DCM 파일의 경우 제외 되므로 이모티콘 변경
         Cancel,
+        Complete,
+        Skip,
+        WaitingSkip,
 
     }
 
