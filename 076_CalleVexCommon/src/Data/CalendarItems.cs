@@ -479,7 +479,7 @@ namespace CalleVex.Common.Data
 
     private void Log(string msg)
     {
-      OBRARENLogger.Log(msg, LogLevel.Error);
+      OBRARENLogger.Log(msg, LOG_LEVEL.ERROR);
     }
 
     public List<string> CommonType { get; set; }
@@ -866,7 +866,7 @@ namespace CalleVex.Common.Data
     }
 
     /// <summary>
-    /// Type "1" items count only as anniversaries, and EVENT excludes them. For other types, items
+    /// Type "1" items count only as anniversaries, and SCHEDULE excludes them. For other types, items
     /// of that type are counted. NONE counts every item, since the anniversary branch is checked
     /// first.
     /// </summary>
@@ -879,7 +879,7 @@ namespace CalleVex.Common.Data
         {
           count++;
         }
-        else if (type == CalendarEnumType.CALENDARTYPE_EVENT)
+        else if (type == CalendarEnumType.CALENDARTYPE_SCHEDULE)
         {
           if ((item.CalendarType == type) && (item.Type != "1"))
           {
@@ -924,7 +924,7 @@ namespace CalleVex.Common.Data
       int count = 0;
       foreach (CalendarItem item in this.Items)
       {
-        if (item.CalendarType == CalendarEnumType.CALENDARTYPE_EVENT)
+        if (item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
         {
           count++;
         }
