@@ -39,6 +39,16 @@ namespace Kies.Common.Util
 		#endregion 
 		#region method
 		
+		/// <summary>
+		/// Name of the device that the host reported disconnected last.
+		/// </summary>
+		public string DisconnectDeviceName { get; private set; }
+
+		public void SetDisconnectDeviceName(string devname)
+		{
+			DisconnectDeviceName = devname;
+		}
+
 		//2013.8.10   传送CRM数据的方法
 		        public void SendCRMDataToServer()
         {

@@ -1,4 +1,3 @@
-using Kies.Interface.Phone.Api;
 using System;
 
 namespace Kies.Common.Util

@@ -15,7 +15,6 @@ using System.Reflection;
 using Kies.Locale.Resources;
 
 using Kies.UI.Dialogs;
-using Kies.Locale.Extensions;
 using Kies.Interface.Util;
 using Kies.Interface.Framework;
 

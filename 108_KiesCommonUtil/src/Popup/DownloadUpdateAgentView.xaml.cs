@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Kies.InterfaceModel.Entities;
 using Kies.UI.Dialogs;
 
 namespace Kies.Common.Util.Popup

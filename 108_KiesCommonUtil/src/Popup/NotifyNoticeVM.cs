@@ -6,11 +6,7 @@ using System.Windows.Input;
 using Microsoft.Win32;
 using Kies.UI.Dialogs;
 using Kies.Interface;
-using Kies.Core;
-using Kies.Utility;
 using Kies.Locale.Resources;
-using Kies.UI.WindowEx;
-using Kies.InterfaceModel.Entities;
 
 namespace Kies.Common.Util.Popup
 {

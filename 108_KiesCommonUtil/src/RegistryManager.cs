@@ -1,0 +1,58 @@
+using Microsoft.Win32;
+using Kies.Interface.Util;
+
+namespace Kies.Common.Util
+{
+    /// <summary>
+    /// The program's settings under HKEY_CURRENT_USER\Software\Quavilor\Kies2.0; a key is a
+    /// path below that root ("" for the root itself, "\Debug", ...).
+    /// </summary>
+    public static class RegistryManager
+    {
+        public const string Root = @"HKEY_CURRENT_USER\Software\Quavilor\Kies2.0";
+
+        /// <summary>
+        /// The value, or defaultValue when it is missing or of another type.
+        /// </summary>
+        public static T GetValue<T>(string key, string name, T defaultValue)
+        {
+            object value = Registry.GetValue(Root + key, name, defaultValue);
+            return value is T ? (T)value : defaultValue;
+        }
+
+        public static void SetValue<T>(string key, string name, T value, RegistryValueKind valueKind)
+        {
+            Registry.SetValue(Root + key, name, value, valueKind);
+        }
+
+        /// <summary>
+        /// Folder of the installed program.
+        /// </summary>
+        public static string WorkingFolder
+        {
+            get { return GetValue(string.Empty, "WorkingFolder", string.Empty); }
+        }
+
+        /// <summary>
+        /// Base address of the update server.
+        /// </summary>
+        public static string ServerURL
+        {
+            get { return GetValue(string.Empty, "ServerURL", string.Empty); }
+        }
+
+        /// <summary>
+        /// Logging level; DEBUG when it is missing or out of range.
+        /// </summary>
+        public static LOG_LEVEL LogLevel
+        {
+            get
+            {
+                int level = GetValue(string.Empty, "LogLevel", (int)LOG_LEVEL.DEBUG);
+                if (level < (int)LOG_LEVEL.DEBUG || level >= (int)LOG_LEVEL.MAX)
+                    level = (int)LOG_LEVEL.DEBUG;
+                return (LOG_LEVEL)level;
+            }
+        }
+    }
+}
