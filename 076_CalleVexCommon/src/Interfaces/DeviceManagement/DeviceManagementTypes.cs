@@ -54,7 +54,17 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         MassStorage,
         Plug,
         Quavilor,
-        BADA_USB
+        BADA_USB,
+        // Modes of storage and MP3-player connections that the file service tells apart.
+        USBMassStorage,
+        BufferedIO,
+        Mini_DOS,
+        iPod1G2G,
+        GET40,
+        CDMADataMode,
+        OSD,
+        MTPForQuavilor,
+        Compatible
     }
 
     public enum OpenState
@@ -109,7 +119,8 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         CompositeNormal,
         Hub,
         HubPhone,
-        Normal
+        Normal,
+        Standard
     }
 
     public enum TypeOfAppName
@@ -297,6 +308,7 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Opened,
         Closed, Closing,
         Error = 100,
+        CanNotBeBrowsed,
         UnknownError = 200,
         NotifyMessage = 300,
         // Used by the device management service.
