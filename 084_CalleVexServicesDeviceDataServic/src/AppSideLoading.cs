@@ -3,6 +3,7 @@ using CalleVex.Common.Interfaces.DeviceDataService;
 using DeviceDataServiceLib;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using ConnectionMode = CalleVex.Common.Interfaces.DeviceManagement.ConnectionMode;
+using FileType = CalleVex.Common.Interfaces.DeviceDataService.FileType;
 using CalleVex.Common;
 using System.Runtime.InteropServices;
 using CalleVex.Common.Util;
