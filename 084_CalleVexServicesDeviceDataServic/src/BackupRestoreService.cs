@@ -361,7 +361,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
                     // Only items of CalendarType Calendar are checked against the handset's
                     // support data; other items are added as they are.
-                    if (ci.CalendarType != CalendarEnumType.Calendar || ValidationCalendarItem(supportFileInfo, ci))
+                    if (ci.CalendarType != CalendarEnumType.CALENDARTYPE_SCHEDULE || ValidationCalendarItem(supportFileInfo, ci))
                     {
                         resultItems.Items.Add(ci);
                     }
@@ -377,7 +377,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         /// </summary>
         private bool ValidationCalendarItem(SupportDataFieldWrapper supportDataWrapper, CalendarItem item)
         {
-            if (item.CalendarType == CalendarEnumType.Calendar && !IsSupportAlarmType(supportDataWrapper, item))
+            if (item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE && !IsSupportAlarmType(supportDataWrapper, item))
                 item.AlarmType = "None";
 
             // An empty recurrence is treated as "0", the None entry in GetRecurrenceTypeString.

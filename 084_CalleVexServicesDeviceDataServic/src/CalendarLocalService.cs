@@ -79,7 +79,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				}
 				else if (fileInfo.Extension.ToLower() == ".nsf")
 				{
-					LoadNPSFileThread(CalendarEnumType.Appointment);
+					LoadNPSFileThread(CalendarEnumType.CALENDARTYPE_SCHEDULE);
 				}
 				else if (fileInfo.Extension.ToLower() == ".ntf")
 				{
@@ -242,7 +242,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				string text2 = "CALENDAR_EVENT";
 				switch (type)
 				{
-				case CalendarEnumType.Appointment:
+				case CalendarEnumType.CALENDARTYPE_SCHEDULE:
 					text = "Calendar";
 					text2 = "CALENDAR_EVENT";
 					break;

@@ -45,7 +45,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl {
             try {
                 // Only phone-type items are cleared before the reload, so entries of other
                 // calendar types stay in the collection.
-                data.ClearByType((CalendarEnumType)CalendarEnumType.SMART_Phone);
+                data.ClearByType((CalendarEnumType)CalendarEnumType.CALENDARTYPE_SCHEDULE);
                 int outValue;
                 DateTime outTime;
                 bool outPreDay;
@@ -63,7 +63,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl {
                         List<IProperty> propertyItems = dataItem.PropertyList;
 
                         CalendarItem dataSoltServ = new CalendarItem();
-                        dataSoltServ.CalendarType = CalendarEnumType.SMART_Phone;
+                        dataSoltServ.CalendarType = CalendarEnumType.CALENDARTYPE_SCHEDULE;
 
                         for (int j = 0; j < propertyItems.Count; j++) {
                             string txtValue = (string)propertyItems[j].Value;
@@ -352,7 +352,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl {
                         // set again after the loop so that no property can leave it as anything
                         // other than SMART_Phone.
                         dataSoltServ.IsSaved = true;
-                        dataSoltServ.CalendarType = CalendarEnumType.SMART_Phone;
+                        dataSoltServ.CalendarType = CalendarEnumType.CALENDARTYPE_SCHEDULE;
                         data.AddItem(dataSoltServ);
                     }
                 }
@@ -611,7 +611,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl {
             // Only phone-type deletions count. If there is nothing to add, update or delete,
             // ev.Result holds the data itself instead of a compare result, and false tells the
             // caller there is nothing to push.
-            int deleteCount = newData.ChangeLog.Deleted.FindAll(item => item.CalendarType == (CalendarEnumType)CalendarEnumType.SMART_Phone).Count;
+            int deleteCount = newData.ChangeLog.Deleted.FindAll(item => item.CalendarType == (CalendarEnumType)CalendarEnumType.CALENDARTYPE_SCHEDULE).Count;
             // The remaining count starts at the total from MakeChangeLog and is counted down as
             // the device answers.
             _leftCount = _totalCount;
@@ -640,7 +640,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl {
             CalendarItems newData = ev.Argument as CalendarItems;
 
             DeviceActionHelper<CalendarItems> actionHelper = new DeviceActionHelper<CalendarItems>(this, OnResponseSaveInternal);
-            actionHelper.SaveToDevice(result.added, result.updated, newData.ChangeLog.Deleted, CalendarEnumType.SMART_Phone);
+            actionHelper.SaveToDevice(result.added, result.updated, newData.ChangeLog.Deleted, CalendarEnumType.CALENDARTYPE_SCHEDULE);
             ev.Result = newData;
 
             return true;
@@ -654,18 +654,18 @@ namespace CalleVex.Services.DeviceDataServiceImpl {
             // nothing is sent as an update or a deletion.
             if (!_isForceMakeChangeLog) {
                 foreach (CalendarItem item in newData.Items) {
-                    if (item.CalendarType == CalendarEnumType.SMART_Phone) {
+                    if (item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE) {
                         changeLog.Added.Add(item);
                     }
                 }
             }
             else {
                 changeLog.Added = newData.ChangeLog.Added.FindAll(
-                    item => item.CalendarType == (CalendarEnumType)CalendarEnumType.SMART_Phone);
+                    item => item.CalendarType == (CalendarEnumType)CalendarEnumType.CALENDARTYPE_SCHEDULE);
                 changeLog.Updated = newData.ChangeLog.Updated.FindAll(
-                    item => item.CalendarType == (CalendarEnumType)CalendarEnumType.SMART_Phone);
+                    item => item.CalendarType == (CalendarEnumType)CalendarEnumType.CALENDARTYPE_SCHEDULE);
                 changeLog.Deleted = newData.ChangeLog.Deleted.FindAll(
-                    item => item.CalendarType == (CalendarEnumType)CalendarEnumType.SMART_Phone);
+                    item => item.CalendarType == (CalendarEnumType)CalendarEnumType.CALENDARTYPE_SCHEDULE);
             }
 
             // The total covers additions, updates and deletions, and is the start value for the
@@ -776,7 +776,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl {
                     uint OutID = 0;
                     CalendarItem item = (CalendarItem)changedItem;
 
-                    if (item.CalendarType == (CalendarEnumType)CalendarEnumType.SMART_Phone) {
+                    if (item.CalendarType == (CalendarEnumType)CalendarEnumType.CALENDARTYPE_SCHEDULE) {
                         string qry = QueryHelper.GetInsertQuery(item);
 
                         // RecordID is taken from the last inserted id only when the insert
@@ -810,7 +810,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl {
 
                 CalendarItem item = (CalendarItem)changedItem;
 
-                if (item.CalendarType == (CalendarEnumType)CalendarEnumType.SMART_Phone) {
+                if (item.CalendarType == (CalendarEnumType)CalendarEnumType.CALENDARTYPE_SCHEDULE) {
                     string qry = QueryHelper.GetUpdateQuery(item);
 
                     handler.ExecuteQuery(qry);

@@ -243,7 +243,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     valuestr = valuestr + ",'" + MakeInsertableString(Item.CategoryNames) + "'";
                 }
 			}
-			else if (Item.CalendarType == CalendarEnumType.SmartDay)
+			else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
 			{
                 tableststr = @"INSERT INTO DDAY(CONTENT";
                 valuestr = String.Format(@"VALUES('{0}'", MakeInsertableString(Item.Detail));
@@ -452,7 +452,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     query = query + ",CATEGORIES = '" + MakeInsertableString(Item.CategoryNames) + "'";
                 }
             }
-            else if (Item.CalendarType == CalendarEnumType.SmartDay)
+            else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
             {
                 query = String.Format("Update DDAY set CONTENT ='{0}'", MakeInsertableString(Item.Detail));
                 if (DdayDictionary.ContainsKey("BASIC_DATE") && Item.StartTime != DateTime.MinValue)

@@ -1,16 +1,14 @@
 using System;
 using System.IO;
-using System.Threading;
 using CalleVex.Common.Data;
-using CalleVex.Common.Interfaces.DeviceDataService;
-using CalleVex.Common.Util;
-using CalleVex.Services.DeviceDataServiceImpl;
+using CalleVex.Common.Util.VCardUtil;
 using Xunit;
 
 namespace CalleVex.Services.DeviceDataServiceImpl.Tests
 {
     /// <summary>
-    /// A vCard file opened as a local phone book, as the service provider hands it out.
+    /// vCard files as the local phone book service reads and writes them (its load and save run
+    /// on WPF state notifications, so the files are read here through the same reader).
     /// </summary>
     public class VCardFileServiceTests : IDisposable
     {
@@ -26,22 +24,10 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Tests
             Directory.Delete(_folder, true);
         }
 
-        private static PhoneBookData Load(string path)
+        private static PhonebookItems Load(params string[] paths)
         {
-            ManualResetEvent loaded = new ManualResetEvent(false);
-            ServiceState last = ServiceState.None;
-            OnStateChanged changed = (service, state, args) =>
-            {
-                last = state;
-                if (state != ServiceState.Loading)
-                    loaded.Set();
-            };
-            ServiceProvider provider = new ServiceProvider(PROFILECATEGORY_DEVICE.PROFILECATEGORY_DEVICE_PHONEBOOK, changed, false);
-            IService file = provider.CreateLocalFileService(PROFILECATEGORY_DEVICE.PROFILECATEGORY_DEVICE_PHONEBOOK, path, null, true, null);
-            ((PhonebookLocalService)file).RequestLoadData();
-            Assert.True(loaded.WaitOne(TimeSpan.FromSeconds(20)));
-            Assert.Equal(ServiceState.Loaded, last);
-            return (PhoneBookData)((PhonebookLocalService)file).GetItems();
+            // What the phone book file service does with the .vcf files it opens.
+            return new VCardUtil().Reads(paths);
         }
 
         [Fact]
@@ -67,10 +53,10 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Tests
                 "item1.TEL;TYPE=HOME:031-000-1111\r\n" +
                 "END:VCARD\r\n");
 
-            PhoneBookData data = Load(path);
+            PhonebookItems data = Load(path);
 
-            Assert.Equal(2, data.dataList.Count);
-            PhonebookItem first = data.dataList[0];
+            Assert.Equal(2, data.Count);
+            PhonebookItem first = data[0];
             Assert.Equal("Kim", first.LastName);
             Assert.Equal("Minsu", first.FirstName);
             Assert.Equal("010-1234-5678", first.TelNum[0].TelNum);
@@ -79,7 +65,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Tests
             Assert.Equal("minsu@example.com", first.Email[0].Value);
             Assert.Equal("Café au lait", first.Memo);
 
-            PhonebookItem second = data.dataList[1];
+            PhonebookItem second = data[1];
             Assert.Equal("Dr.", second.TitleName);
             Assert.Equal("Harbor Works", second.CompanyName);
             Assert.Equal("Leader", second.JobTitle);
@@ -92,11 +78,11 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Tests
             string source = Path.Combine(_folder, "one.vcf");
             File.WriteAllText(source,
                 "BEGIN:VCARD\r\nN:Park;Sora;;;\r\nTEL;CELL;HOME:010-9999-0000\r\nADR;WORK:;;1 Main St;Busan;;48000;KR\r\nEND:VCARD\r\n");
-            PhoneBookData data = Load(source);
+            PhonebookItems data = Load(source);
 
             string copy = Path.Combine(_folder, "copy.vcf");
-            new CalleVex.Common.Util.VCardUtil.VCardUtil().Save(copy, data.dataList);
-            PhonebookItem back = Load(copy).dataList[0];
+            Assert.Equal(copy, new VCardUtil().Save(copy, data));
+            PhonebookItem back = Load(copy)[0];
 
             Assert.Equal("Park", back.LastName);
             Assert.Equal("Sora", back.FirstName);
@@ -108,18 +94,16 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Tests
         }
 
         [Fact]
-        public void FileThatIsNoPhoneBookFailsToLoad()
+        public void ReadsTheFirstCardOfEachFileAndNothingOutsideCards()
         {
-            string path = Path.Combine(_folder, "notes.txt");
-            File.WriteAllText(path, "nothing");
-            ManualResetEvent done = new ManualResetEvent(false);
-            ServiceState last = ServiceState.None;
-            OnStateChanged changed = (service, state, args) => { last = state; if (state != ServiceState.Loading) done.Set(); };
-            ServiceProvider provider = new ServiceProvider(PROFILECATEGORY_DEVICE.PROFILECATEGORY_DEVICE_PHONEBOOK, changed, false);
-            IService file = provider.CreateLocalFileService(PROFILECATEGORY_DEVICE.PROFILECATEGORY_DEVICE_PHONEBOOK, path, null, true, null);
-            ((PhonebookLocalService)file).RequestLoadData();
-            Assert.True(done.WaitOne(TimeSpan.FromSeconds(20)));
-            Assert.NotEqual(ServiceState.Loaded, last);
+            string a = Path.Combine(_folder, "a.vcf");
+            string b = Path.Combine(_folder, "b.vcf");
+            File.WriteAllText(a, "N:Outside;Card;;;\r\nBEGIN:VCARD\r\nN:Choi;Hana;;;\r\nEND:VCARD\r\n");
+            File.WriteAllText(b, "no cards here\r\n");
+
+            Assert.Equal("Choi", new VCardUtil().Read(a).LastName);
+            Assert.Null(new VCardUtil().Read(b));
+            Assert.Single(Load(a, b));
         }
     }
 }

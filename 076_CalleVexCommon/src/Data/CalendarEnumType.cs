@@ -15,11 +15,6 @@ namespace CalleVex.Common.Data
         CALENDARTYPE_TODO = 2,
         CALENDARTYPE_ANNIVERSARY = 3,
         // Names that the device data service uses.
-        Appointment = 4,
-        Calendar = 5,
-        Normal = 6,
-        SMART_Phone = 7,
-        SmartDay = 8,
         Today = 10
     }
 }

@@ -28,7 +28,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Calendar
             string sQuery_INTO = "";
             string sQuery_VALUES = "";
 
-            if (Item.CalendarType == CalendarEnumType.Normal)
+            if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
             {
                 if (string.IsNullOrEmpty(sSuid))
                 {
@@ -353,7 +353,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Calendar
 
             var query = "";
 
-            if (Item.CalendarType == CalendarEnumType.Normal)
+            if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
             {
                 query = String.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", EscapeValue(Item.Type), MakeInsertableString(Item.Subject), Item.StartTime, Item.EndTime);
 
