@@ -125,6 +125,15 @@ namespace DeviceManagerLib
         void CheckCertifiedKey(uint did, string certKey, ref int result);
         string RequestSecurityKey(uint did);
         void CheckDevAuth(uint did, out int result);
+        void UpdateProfile(uint did, int force, int embedded);
+        void SetNewDeviceHandlerForce(uint hWnd);
+        void DisableConnect();
+        void FindVolumeFromMTP(string hardwareID);
+        void SearchSerialPort();
+        void ManualConnect(string hardwareID, uint connectionType);
+        void SetPIDForFsUSB(uint pid);
+        bool UploadFileByMTP(uint did, string sourcePath, string targetPath);
+        void AutoConnect(int disabled);
     }
 
     public interface DeviceManager : IDeviceManager
@@ -364,6 +373,47 @@ namespace DeviceManagerLib
         public void CheckDevAuth(uint did, out int result)
         {
             result = 0;
+        }
+
+        public void UpdateProfile(uint did, int force, int embedded)
+        {
+        }
+
+        public void SetNewDeviceHandlerForce(uint hWnd)
+        {
+            notifyWindow = hWnd;
+        }
+
+        public void DisableConnect()
+        {
+        }
+
+        public void FindVolumeFromMTP(string hardwareID)
+        {
+        }
+
+        public void SearchSerialPort()
+        {
+        }
+
+        public void ManualConnect(string hardwareID, uint connectionType)
+        {
+        }
+
+        public void SetPIDForFsUSB(uint pid)
+        {
+        }
+
+        /// <summary>
+        /// No device is connected to take the file.
+        /// </summary>
+        public bool UploadFileByMTP(uint did, string sourcePath, string targetPath)
+        {
+            return false;
+        }
+
+        public void AutoConnect(int disabled)
+        {
         }
     }
 
