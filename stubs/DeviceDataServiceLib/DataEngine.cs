@@ -18,6 +18,7 @@ namespace DeviceDataServiceLib
         void CancelAction(uint actionID);
         int PopNotification2(ref int dataStore, ref int dataType, ref tagACTION_RESPONSE response);
         void LoadDeviceProfile(string category, string path);
+        void EmptyNotification();
     }
 
     public interface IDataGate
@@ -37,6 +38,7 @@ namespace DeviceDataServiceLib
         void UpdateRecord(uint luid, Array values);
         void DeleteRecord(uint luid);
         void DeleteTable();
+        uint GetLuidBySuid(uint suid);
     }
 
     public interface IFileHandler
@@ -60,6 +62,8 @@ namespace DeviceDataServiceLib
         string AppPurchaseDate { get; }
         string AppExpirationDate { get; }
         string RecordID { get; }
+        string AppInstalledPath { get; }
+        int CurIndex { get; set; }
     }
 
     public interface IAppSideLoading
@@ -86,5 +90,6 @@ namespace DeviceDataServiceLib
         void TerminateWceloadProcess();
         bool IsWceloadProcessAlive();
         int GetCurrentProgress();
+        void GetAvailableAppCount(ushort fileType, out uint count);
     }
 }

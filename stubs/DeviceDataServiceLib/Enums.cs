@@ -107,6 +107,27 @@ namespace DeviceDataServiceLib
         tagACTIONFLAG_SEND,
         tagACTIONFLAG_SYNC,
         tagACTIONFLAG_TOTAL_RESPONSE_NUMBER,
+        AF_COUNT,
+        AF_CREATE,
+        AF_DELETE,
+        AF_END_MTP,
+        AF_END_MTP_IMPORT,
+        AF_END_MTP_IMPORT_WITHOUT_REBOOT,
+        AF_END_SESSION,
+        AF_GET_SYNC_HISTORY,
+        AF_GET_SYNC_ID,
+        AF_NONE,
+        AF_READ_GROUP,
+        AF_READ_MTP_STREAM,
+        AF_READ_MTP_STREAM_END,
+        AF_RELOAD_METADATA,
+        AF_SET_SYNC_ID,
+        AF_START_BACKUP,
+        AF_START_MTP,
+        AF_START_MTP_IMPORT,
+        AF_UPDATE,
+        AF_WRITE_MTP_STREAM,
+        AF_WRITE_MTP_STREAM_IMPORT,
     }
 
     public enum tagACTIONTYPE
@@ -213,6 +234,13 @@ namespace DeviceDataServiceLib
         tagDATASTORE_USER_DDAY,
         tagDATASTORE_USER_MYDIARY_MISSION,
         tagDATASTORE_VOICEMEMO,
+        DS_MMS,
+        DS_NPS,
+        DS_PHONEBOOK,
+        DS_PIM,
+        DS_PROFILE,
+        DS_SPECIAL,
+        DS_TASK,
     }
 
     public enum tagDATATYPE
@@ -288,6 +316,11 @@ namespace DeviceDataServiceLib
         tagDATATYPE_SMS,
         tagDATATYPE_USERDATA_DDAY,
         tagDATATYPE_USERDATA_DEFAULT,
+        DT_GROUP,
+        DT_MMS,
+        DT_PHONEBOOK,
+        DT_SMEMO,
+        DT_TASK,
     }
 
     public enum tagFUS
