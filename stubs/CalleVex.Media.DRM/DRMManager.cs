@@ -7,7 +7,7 @@ using System.IO;
 
 namespace CalleVex.Media.DRM
 {
-    public class DRMManager : IDisposable
+    public class DRMManager
     {
         public enum _enumDRMType
         {
@@ -109,11 +109,6 @@ namespace CalleVex.Media.DRM
         public bool UpdateLicense(string lpszDomain, string lpszUserNo, bool bRegDevice)
         {
             return false;
-        }
-
-        public void Dispose()
-        {
-            Close();
         }
     }
 
