@@ -122,5 +122,30 @@ namespace CalleVex.Media.Tests
             var notPhoto = new PhotoInfo(Path.ChangeExtension(plain, ".mp3"));
             Assert.False(manager.GetPhotoInfo(ref notPhoto));
         }
+
+        [Fact]
+        public void WirelessBitmapIsDecodedByHand()
+        {
+            // Type 0, fixed header 0, width 130 (two-byte multi-byte integer 0x81 0x02), height 2;
+            // each row is 17 bytes. Row 0: the first 8 pixels set (white), row 1: none (black).
+            var wbmp = new List<byte> { 0, 0, 0x81, 0x02, 2, 0xFF };
+            wbmp.AddRange(new byte[16]);
+            wbmp.AddRange(new byte[17]);
+            string path = Path.Combine(_dir, "logo.wbmp");
+            File.WriteAllBytes(path, wbmp.ToArray());
+            var photo = new PhotoInfo(path);
+
+            Assert.True(new MediaFileManager().GetPhotoInfo(ref photo));
+
+            Assert.Equal(EMediaType.MT_PHOTO_BMP, (EMediaType)photo.MediaType);
+            Assert.Equal(130, photo.Width);
+            Assert.Equal(2, photo.Height);
+            using (var thumb = new Bitmap(new MemoryStream(photo.Image)))
+            {
+                Assert.True(thumb.GetPixel(3, 0).GetBrightness() > 0.8f);
+                Assert.True(thumb.GetPixel(60, 0).GetBrightness() < 0.2f);
+                Assert.True(thumb.GetPixel(3, 1).GetBrightness() < 0.2f);
+            }
+        }
     }
 }
