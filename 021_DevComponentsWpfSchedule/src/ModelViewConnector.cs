@@ -277,6 +277,16 @@ namespace DevComponents.WpfSchedule
         }
 
         /// <summary>
+        /// Removes the custom items from the view's panels.
+        /// </summary>
+        public abstract void RemoveCustomItemsFromView();
+
+        /// <summary>
+        /// Returns the items control that holds the custom items of the view.
+        /// </summary>
+        protected abstract ItemsControl GetCustomItemsControl();
+
+        /// <summary>
         /// Updates a single custom item.
         /// </summary>
         /// <param name="element">Custom element</param>
