@@ -9,12 +9,10 @@ using DevComponents.WpfSchedule.Model;
 using System.Windows.Data;
 using System.ComponentModel;
 using System.Windows.Threading;
-using DevComponents.WpfSchedule.Commands;
 using System.Windows.Input;
 using System.Collections.ObjectModel;
 using DevComponents.WpfSchedule.Themes;
 using System.Windows.Media;
-using DevComponents.WpfEditors;
 
 namespace DevComponents.WpfSchedule
 {
@@ -1942,7 +1940,7 @@ namespace DevComponents.WpfSchedule
                 dayView.TimeRulerVisibility = (index == 0 ? Visibility.Visible : Visibility.Collapsed);
                 // The last index decides scroll bar visibility, so adding or removing an owner can
                 // change which existing column is treated as last.
-                dayView.VerticalScrollBarVisibility = (index == last ? ScrollBarVisibility.Auto : ScrollBarVisibility.AlwaysVisible);
+                dayView.VerticalScrollBarVisibility = (index == last ? ScrollBarVisibility.Auto : ScrollBarVisibility.Visible);
                 dayView.ParentView = this;
                 dayView.CalendarColor = color;
 
@@ -1950,7 +1948,7 @@ namespace DevComponents.WpfSchedule
                 weekView.DisplayedOwnerKey = DisplayedOwners[index];
                 weekView.OwnerName = name;
                 weekView.TimeRulerVisibility = (index == 0 ? Visibility.Visible : Visibility.Collapsed);
-                weekView.VerticalScrollBarVisibility = (index == last ? ScrollBarVisibility.Auto : ScrollBarVisibility.AlwaysVisible);
+                weekView.VerticalScrollBarVisibility = (index == last ? ScrollBarVisibility.Auto : ScrollBarVisibility.Visible);
                 weekView.ParentView = this;
                 weekView.CalendarColor = color;
 

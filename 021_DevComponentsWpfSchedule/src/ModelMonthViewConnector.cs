@@ -7,7 +7,6 @@ using DevComponents.WpfSchedule.Model;
 using System.Windows.Data;
 using System.Windows.Media;
 using System.Windows.Controls.Primitives;
-using DevComponents.WpfSchedule.Commands;
 
 namespace DevComponents.WpfSchedule
 {
@@ -165,7 +164,7 @@ namespace DevComponents.WpfSchedule
                     for (i = 0; i < itemsControl.Items.Count; i++)
                     {
                         current = itemsControl.ItemContainerGenerator.ContainerFromIndex(i) as UIElement;
-                        if (current != null && ModelViewConnector.IsElementInView(current, viewStartDate, viewEndDate))
+                        if (current != null && IsElementInView(current, viewStartDate, viewEndDate))
                         {
                             monthWeekPart = null;
                             // .Value throws if the element has no start time. Dates outside every
@@ -189,7 +188,7 @@ namespace DevComponents.WpfSchedule
                     {
                         while ((current = (generator.GenerateNext() as UIElement)) != null)
                         {
-                            if (ModelViewConnector.IsElementInView(current, viewStartDate, viewEndDate))
+                            if (IsElementInView(current, viewStartDate, viewEndDate))
                             {
                                 generator.PrepareItemContainer(current);
                                 monthWeekPart = null;
@@ -208,7 +207,7 @@ namespace DevComponents.WpfSchedule
             foreach (object item in itemsControl.Items)
             {
                 UIElement current = item as UIElement;
-                if (current != null && ModelViewConnector.IsElementInView(current, viewStartDate, viewEndDate))
+                if (current != null && IsElementInView(current, viewStartDate, viewEndDate))
                 {
                     MonthWeekPart monthWeekPart = null;
                     if (partDictionary.TryGetValue(CalendarView.GetStartTime(current).Value.Date, out monthWeekPart))
@@ -224,7 +223,7 @@ namespace DevComponents.WpfSchedule
         {
             DateTime viewStartDate = _MonthView.StartDate;
             DateTime viewEndDate = _MonthView.EndDate;
-            if (!ModelViewConnector.IsElementInView(element, viewStartDate, viewEndDate))
+            if (!IsElementInView(element, viewStartDate, viewEndDate))
             {
                 // An element that has left the view range is detached from its panel and loses its
                 // parent view.

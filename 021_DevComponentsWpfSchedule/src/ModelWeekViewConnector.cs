@@ -237,7 +237,7 @@ namespace DevComponents.WpfSchedule
                 }
                 // Containers are not generated yet, so they are generated here by hand, starting
                 // before the first item and moving forward.
-                var generator = itemsControl.ItemContainerGenerator;
+                System.Windows.Controls.Primitives.IItemContainerGenerator generator = itemsControl.ItemContainerGenerator;
                 if (generator != null)
                 {
                     generator.RemoveAll();

@@ -10,7 +10,7 @@ using System.Windows.Media;
 using DevComponents.WpfSchedule.Model;
 using System.Collections.Specialized;
 using System.Windows.Threading;
-using CalleVex.UI.Common;
+using CalleVex.Common.Util;
 
 using CalleVex.Common.Resources;
 

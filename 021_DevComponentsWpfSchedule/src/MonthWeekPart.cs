@@ -153,7 +153,7 @@ namespace DevComponents.WpfSchedule
             return resultContent;
         }
 
-        private string GetLunarDayFromSolar(DateTime date, bool isSupportLunar)
+        internal static string GetLunarDayFromSolar(DateTime date, bool isSupportLunar)
         {
             if (isSupportLunar == false)
             {
@@ -163,6 +163,7 @@ namespace DevComponents.WpfSchedule
             string resultContent = "";
 
             bool isLeapMonth = false;
+            int lunarYear = 0;
             int lunarMonth = 0;
             int lunarDate = 0;
 
@@ -170,10 +171,10 @@ namespace DevComponents.WpfSchedule
 
             // The converter's return value replaces flag. A value of 1 selects the month label,
             // and any other value selects the day label.
-            flag = SolarLunarConverter.SolarToLunarCalendar(date.Year, date.Month, date.Day, ref isLeapMonth, ref lunarMonth, ref lunarDate, ref flag);
+            flag = SolarLunarConverter.SolarToLunarCalendar(date.Year, date.Month, date.Day, out isLeapMonth, out lunarYear, out lunarMonth, out lunarDate);
             if (flag == 1)
             {
-                if (this.IsAsianContry() == true)
+                if (IsAsianContry() == true)
                 {
                     resultContent = string.Format("{0}{1}{2}", isLeapMonth ? Res.SCH_OutlookStyle_LeapMonth : "", lunarMonth, Res.SCH_OutlookStyle_Month);
                 }
@@ -184,7 +185,7 @@ namespace DevComponents.WpfSchedule
             }
             else
             {
-                if (this.IsAsianContry() == true)
+                if (IsAsianContry() == true)
                 {
                     resultContent = "(" + Res.SCH_OutlookStyle_LunarMonth + ")" + lunarDate.ToString();
                 }
@@ -197,7 +198,7 @@ namespace DevComponents.WpfSchedule
             return resultContent;
         }
 
-        private bool IsAsianContry()
+        private static bool IsAsianContry()
         {
 
             string language = RegistryManager.LanguageCulture;

@@ -1,14 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
 using DevComponents.WpfSchedule.Model;
-using DevComponents.WpfSchedule.Sample;
-using DevComponents.WpfSchedule.Utilities;
-using DevComponents.WpfEditors;
 using CalleVex.Common;
 using CalleVex.Common.Data;
-using CalleVex.UI;
-using CalleVex.UI.Util;
-using CalleVex.UI.Controls;
 
 namespace DevComponents.WpfSchedule
 {

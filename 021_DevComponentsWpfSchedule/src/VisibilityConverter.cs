@@ -111,7 +111,7 @@ namespace DevComponents.WpfSchedule
 
                     if ((view.AppointmentType == eAppointmentType.DDay)
                         || (calendarItem != null
-                            && calendarItem.CalendarType == CalendarEnumType.T
+                            && calendarItem.CalendarType == CalendarEnumType.CALENDARTYPE_TODO
                             && calendarItem.Type == "1"))
                     {
                         visibility = Visibility.Collapsed;

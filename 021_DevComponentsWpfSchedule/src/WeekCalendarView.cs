@@ -20,7 +20,7 @@ namespace DevComponents.WpfSchedule
     using global::System.Windows.Media.Imaging;
     using global::System.Windows.Navigation;
     using global::System.Windows.Shapes;
-    using CalleVex.UI.Common;
+    using CalleVex.Common.Util;
 
     public class WeekCalendarView : CalendarViewSelection, IDisposable
     {
@@ -604,7 +604,7 @@ namespace DevComponents.WpfSchedule
                 {
                     continue;
                 }
-                DayLabelButton dayLabelButton = VisualTreeSearch.GetDescendantByType(itemsPresenter, typeof(DayLabelButton)) as DayLabelButton;
+                DayLabelButton dayLabelButton = VisualTreeSearch.GetDescendantByType((Visual)itemsPresenter, typeof(DayLabelButton)) as DayLabelButton;
                 if (dayLabelButton != null)
                 {
                     dayLabelButton.ToggleLunarTextBlock(this.IsSupportLunar ? Visibility.Visible : Visibility.Collapsed);
@@ -695,7 +695,7 @@ namespace DevComponents.WpfSchedule
                     object itemsPresenter = ItemsControlControl.ItemContainerGenerator.ContainerFromIndex(i);
                     if (itemsPresenter != null)
                     {
-                        DayLabelButton dayLabelButton = VisualTreeSearch.GetDescendantByType(itemsPresenter, typeof(DayLabelButton)) as DayLabelButton;
+                        DayLabelButton dayLabelButton = VisualTreeSearch.GetDescendantByType((Visual)itemsPresenter, typeof(DayLabelButton)) as DayLabelButton;
                         if (dayLabelButton != null)
                         {
                             // Each day button is told whether exactly one day panel is shown,
@@ -724,7 +724,7 @@ namespace DevComponents.WpfSchedule
                     object itemsPresenter = ItemsControlControl.ItemContainerGenerator.ContainerFromIndex(i);
                     if (itemsPresenter != null)
                     {
-                        DayLabelButton dayLabelButton = VisualTreeSearch.GetDescendantByType(itemsPresenter, typeof(DayLabelButton)) as DayLabelButton;
+                        DayLabelButton dayLabelButton = VisualTreeSearch.GetDescendantByType((Visual)itemsPresenter, typeof(DayLabelButton)) as DayLabelButton;
                         if (dayLabelButton != null)
                         {
                             dayLabelButton.ToggleLunarTextBlock(visibility);

@@ -1,3 +1,5 @@
+using System;
+
 namespace DevComponents.WpfSchedule.Model
 {
     #region EventHandlers
@@ -9,4 +11,19 @@ namespace DevComponents.WpfSchedule.Model
 
     #endregion
 
+    /// <summary>
+    /// Provides data for the ReminderNotification event of the model.
+    /// </summary>
+    public class ReminderEventArgs : EventArgs
+    {
+        /// <summary>
+        /// Gets the reminder that is due.
+        /// </summary>
+        public readonly Reminder Reminder;
+
+        public ReminderEventArgs(Reminder reminder)
+        {
+            Reminder = reminder;
+        }
+    }
 }

@@ -5,11 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
 using System.Diagnostics.CodeAnalysis;
-using CalleVex.UI.Data;
-using DevComponents.WpfEditors;
 using System.Windows.Controls.Primitives;
-using DevComponents.WpfEditors.ValueEditors;
-using DevComponents.WpfEditors.Tagging;
 using System.Windows.Media.Effects;
 
 namespace DevComponents.WpfSchedule.Themes

@@ -25,6 +25,15 @@ namespace CalleVex.Common.Util
         }
 
         /// <summary>
+        /// Culture name of the language the user chose ("ko-KR", ...); "" when none is set.
+        /// </summary>
+        public static string LanguageCulture
+        {
+            get { return GetData("", "Language"); }
+            set { SetValue("", "Language", value); }
+        }
+
+        /// <summary>
         /// Country code of the installed version ("KR", ...).
         /// </summary>
         public static string Region
