@@ -152,3 +152,15 @@ namespace Microsoft.Synchronization
         }
     }
 }
+
+namespace Microsoft.Synchronization
+{
+    /// <summary>
+    /// A change of one unit (field) of an item; the sync providers keep a list of them in their item
+    /// metadata.
+    /// </summary>
+    [System.Serializable]
+    public class ChangeUnitChange
+    {
+    }
+}

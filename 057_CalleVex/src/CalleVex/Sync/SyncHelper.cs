@@ -7,7 +7,6 @@ using Microsoft.Win32;
 
 using Outlook = Microsoft.Office.Interop.Outlook;
 using Microsoft.Synchronization;
-using Microsoft.Synchronization.Data;
 using CalleVex.Common.Data;
 using CalleVex.Services;
 using CalleVex.PIMSync;
