@@ -22,7 +22,7 @@ namespace DevComponents.WpfSchedule
         public static readonly DependencyProperty EndTimeProperty =
             CalendarView.EndTimeProperty.AddOwner(typeof(AppointmentView));
         public static readonly DependencyProperty SubjectProperty =
-            DependencyProperty.Register("Subject", typeof(string), typeof(AppointmentView), new FrameworkPropertyMetadata(null, OnSubjectChanged));
+            DependencyProperty.Register("Subject", typeof(string), typeof(AppointmentView), new FrameworkPropertyMetadata(null));
         public static readonly DependencyProperty DescriptionProperty =
             DependencyProperty.Register("Description", typeof(string), typeof(AppointmentView), new FrameworkPropertyMetadata(null));
         public static readonly DependencyProperty CategoryColorProperty =
@@ -213,11 +213,6 @@ namespace DevComponents.WpfSchedule
             set { SetValue(AppointmentViewVisibilityProperty, value); }
         }
 
-        private static void OnSubjectChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
-        {
-            ((AppointmentView)d).Content = e.NewValue;
-        }
-
         private static void OnStyleResourceNameChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             string name = e.NewValue as string;
@@ -244,6 +239,11 @@ namespace DevComponents.WpfSchedule
         #endregion
 
         #region Appointment and events
+
+        static AppointmentView()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(AppointmentView), new FrameworkPropertyMetadata(typeof(AppointmentView)));
+        }
 
         /// <summary>
         /// Initializes a new instance of the AppointmentView class.

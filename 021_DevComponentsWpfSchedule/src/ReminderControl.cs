@@ -41,7 +41,8 @@ namespace DevComponents.WpfSchedule
         {
             Reminder = reminder;
             Appointment appointment = reminder.Appointment;
-            Content = appointment == null ? "" : appointment.Subject + "  " + appointment.StartTime.ToString("g");
+            Content = appointment == null ? "" : appointment.Subject + "  " + appointment.StartTime.ToString("g") + "  ("
+                + new Converters.StartTimeDueInConverter().Convert(appointment.StartTime, typeof(string), null, ScheduleSettings.GetActiveCulture()) + ")";
         }
 
         public Reminder Reminder { get; private set; }
