@@ -127,8 +127,6 @@ namespace DevComponents.WpfSchedule.Model
             OnPropertyChanged(new AppointmentTimePropertyChangedEventArgs(propertyName, oldValue, newValue));
             OnPropertyChanged(new PropertyChangedEventArgs("Local" + propertyName));
             OnPropertyChanged(new PropertyChangedEventArgs("IsMultiDayOrAllDayEvent"));
-            if (_Recurrence != null)
-                _Recurrence.ClearInstances();
             if (propertyName == "StartTime")
                 UpdateStartTimeNotification();
         }
@@ -464,6 +462,9 @@ namespace DevComponents.WpfSchedule.Model
         /// <param name="e">Event parameters</param>
         protected virtual void OnPropertyChanged(PropertyChangedEventArgs e)
         {
+            // The occurrences copy the appointment, so they are made again after any change.
+            if (_Recurrence != null)
+                _Recurrence.ClearInstances();
             PropertyChangedEventHandler handler = PropertyChanged;
             if (handler != null)
                 handler(this, e);

@@ -272,7 +272,6 @@ namespace DevComponents.WpfSchedule.Model
         /// </summary>
         public void Dispose()
         {
-            _IsContinueJob = true;
             foreach (Appointment appointment in _Attached)
                 Detach(appointment);
             _Attached.Clear();
