@@ -253,14 +253,19 @@ namespace DevComponents.WpfSchedule.Model
                 subHandler(this, new SubPropertyChangedEventArgs(this, e));
         }
 
+        private int _RepeatInterval = 1;
         /// <summary>
-        /// Checks that an interval is at least 1.
+        /// Gets or sets the number of days (daily, with all days), weeks or months between occurrences.
         /// </summary>
-        protected static int CheckInterval(int value)
+        public int RepeatInterval
         {
-            if (value < 1)
-                throw new ArgumentException("RepeatInterval must be at least 1");
-            return value;
+            get { return _RepeatInterval; }
+            set
+            {
+                if (value < 1)
+                    throw new ArgumentException("RepeatInterval must be at least 1");
+                SetValue(ref _RepeatInterval, value, "RepeatInterval");
+            }
         }
 
         /// <summary>
@@ -293,16 +298,6 @@ namespace DevComponents.WpfSchedule.Model
             get { return _RepeatOnDaysOfWeek; }
             set { SetValue(ref _RepeatOnDaysOfWeek, value, "RepeatOnDaysOfWeek"); }
         }
-
-        private int _RepeatInterval = 1;
-        /// <summary>
-        /// Gets or sets the number of days between occurrences, with RepeatOnDaysOfWeek All.
-        /// </summary>
-        public int RepeatInterval
-        {
-            get { return _RepeatInterval; }
-            set { SetValue(ref _RepeatInterval, CheckInterval(value), "RepeatInterval"); }
-        }
     }
 
     /// <summary>
@@ -324,16 +319,6 @@ namespace DevComponents.WpfSchedule.Model
         {
             get { return _RepeatOnDaysOfWeek; }
             set { SetValue(ref _RepeatOnDaysOfWeek, value, "RepeatOnDaysOfWeek"); }
-        }
-
-        private int _RepeatInterval = 1;
-        /// <summary>
-        /// Gets or sets the number of weeks between the weeks with occurrences.
-        /// </summary>
-        public int RepeatInterval
-        {
-            get { return _RepeatInterval; }
-            set { SetValue(ref _RepeatInterval, CheckInterval(value), "RepeatInterval"); }
         }
     }
 
@@ -381,16 +366,6 @@ namespace DevComponents.WpfSchedule.Model
         {
             get { return _RelativeDayOfWeek; }
             set { SetValue(ref _RelativeDayOfWeek, value, "RelativeDayOfWeek"); }
-        }
-
-        private int _RepeatInterval = 1;
-        /// <summary>
-        /// Gets or sets the number of months between occurrences.
-        /// </summary>
-        public int RepeatInterval
-        {
-            get { return _RepeatInterval; }
-            set { SetValue(ref _RepeatInterval, CheckInterval(value), "RepeatInterval"); }
         }
     }
 
