@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Data;
 using System.Globalization;
-using Kies.Plugin.StoreLib.Values;
 using Kies.Plugin.StoreLib.Utils;
 using System.Windows.Media.Imaging;
 using System.Windows;

@@ -5,3 +5,19 @@ namespace Kies.Plugin.StoreLib.Interfaces
     /// </summary>
     public delegate void ShortenURLEventHandler(object sender, ShortenURLEventArgs args);
 }
+
+namespace Kies.Plugin.StoreLib.Interfaces
+{
+    /// <summary>
+    /// The shortened URL of a finished shortening request.
+    /// </summary>
+    public class ShortenURLEventArgs : System.EventArgs
+    {
+        public ShortenURLEventArgs(string shortenedUrl)
+        {
+            ShortenedUrl = shortenedUrl;
+        }
+
+        public string ShortenedUrl { get; private set; }
+    }
+}

@@ -11,7 +11,6 @@ namespace Kies.Plugin.StoreLib.Utils
     using System.Runtime.InteropServices;
 
     using Kies.Interface.Util;
-    using Kies.MVVM.Utils;
 
     /// <summary>
     /// Builds thumbnail BitmapImages from web or local paths, decoding during construction so the
