@@ -272,27 +272,27 @@ namespace Kies.Plugin.DummyStorePlugin
 
         /// <summary>
         /// Maps a store type name, compared in lower case, to the update type. Any name not listed,
-        /// including "videostore", falls back to DUMMY_APPSTORE.
+        /// including "videostore", falls back to AStore.
         /// </summary>
         private UpdateTypeEnum SetWebInfo(string type)
         {
-            UpdateTypeEnum result = UpdateTypeEnum.DUMMY_APPSTORE;
+            UpdateTypeEnum result = UpdateTypeEnum.AStore;
 
             switch (type.ToLower())
             {
                 case "musicstore":
-                    result = UpdateTypeEnum.DUMMY_MUSIC;
+                    result = UpdateTypeEnum.MusicStore;
                     break;
                 case "ebookstore":
-                    result = UpdateTypeEnum.DUMMY_BOOK;
+                    result = UpdateTypeEnum.EbookStore;
                     break;
                 case "podcastservice":
-                    result = UpdateTypeEnum.DUMMY_PODCAST;
+                    result = UpdateTypeEnum.PodcastService;
                     break;
                 case "astore":
                 case "appstore":
                 case "quavilor apps":
-                    result = UpdateTypeEnum.DUMMY_APPSTORE; 
+                    result = UpdateTypeEnum.AStore; 
                     break;
             }
             return result;
