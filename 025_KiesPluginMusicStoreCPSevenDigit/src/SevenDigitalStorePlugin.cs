@@ -8,21 +8,12 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
 using Kies.Plugin.MusicStore.Core;
-using Kies.Interface.Framework.EventArgsFramework;
-using Kies.Interface.Framework.Capability;
-using MusicStore.Core.Helper;
-using System.Windows.Interactivity;
-using MusicStore.Core.Events;
 using Kies.Plugin.StoreLib.Models;
 using Kies.Plugin.StoreLib.SignIn;
 using Kies.Plugin.MusicStore.CP.SevenDigital.Core;
 using Kies.Plugin.StoreLib.Navigation;
-using Kies.Plugin.MusicStore.Core.SignIn;
 using System.Windows.Controls.Primitives;
-using Kies.Plugin.StoreLib.Base;
 using Kies.Interface.MainUI;
-using Kies.Interface.Framework.UICapabilities;
-using Kies.Interface.StoreService.ApplicationSearch;
 
 namespace Kies.Plugin.MusicStore.CP.SevenDigital
 {
@@ -63,7 +54,7 @@ namespace Kies.Plugin.MusicStore.CP.SevenDigital
             // The manager is created before registration so the store core exists when the host
             // sees the plugin.
             MusicStoreManager.Create(this, cpInfo);
-            Plugin.PluginHost.StoreManager.RegisterStorePlugin(StoreType.Store_Music, this);
+            Plugin.PluginHost.StoreManager.RegisterStorePlugin(StoreType.Music, this);
             // Any region other than "JP", including null, leaves the service unavailable; the
             // plugin is still registered.
             if (PluginHost.EnvironVar.Region != "JP")

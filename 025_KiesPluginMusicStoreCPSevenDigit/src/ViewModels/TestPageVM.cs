@@ -1,15 +1,9 @@
-using MusicStore.Core.Helper;
-using Kies.Interface.StoreService.Meta;
 using Kies.Plugin.MusicStore.Core;
 using Kies.Plugin.MusicStore.ViewModels;
 using Kies.Plugin.MusicStore.Views;
-using Kies.Plugin.StoreLib.Base;
 using Kies.Plugin.StoreLib.Models;
 using Kies.Plugin.StoreLib.Navigation;
 using Kies.Plugin.StoreLib.WebData;
-using Kies.UMSServices.MusicStore.Adult.Assemblers;
-using Kies.UMSServices.Services;
-using Kies.UMSServices.ShareInformation;
 using System.Windows;
 
 namespace Kies.Plugin.MusicStore.CP.SevenDigital.ViewModels
