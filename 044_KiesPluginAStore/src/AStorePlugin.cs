@@ -36,7 +36,7 @@ namespace Kies.Plugin.AStore
     /// FunctionRanking 등의 JS 함수 호출을 Native Callback으로 구현할 수 있도록 한
     /// Plugin Interface Porting Layer
     /// </summary>
-    public class AStorePlugin : PluginBase
+    public partial class AStorePlugin : PluginBase
     {
         private IPlugin _prevPlugin = null;
         private static AStoreManager _astoreManager = null;

@@ -6,7 +6,7 @@ using System.Windows;
 namespace Kies.Plugin.AStore.Controllers
 {
     // [START] Controller 전용
-    public sealed class AStoreListFilteringType
+    public sealed partial class AStoreListFilteringType
     {
         #region Private Member Variables
         private string _filteringCode;
@@ -38,7 +38,7 @@ namespace Kies.Plugin.AStore.Controllers
     /// This holds a sort code together with its display text. ToString returns the text for display
     /// in list controls.
     /// </summary>
-    public sealed class AStoreListSortingType
+    public sealed partial class AStoreListSortingType
     {
         #region Private Member Variables
         private string _sortingCode;
@@ -69,7 +69,7 @@ namespace Kies.Plugin.AStore.Controllers
     /// <summary>
     /// Manager Job Handler의 Argument 타입을 위한 기반 클래스.
     /// </summary>
-    public abstract class AStoreManagedArgs
+    public abstract partial class AStoreManagedArgs
     {
         /// <summary>
         /// 기본 생성자.
@@ -80,7 +80,7 @@ namespace Kies.Plugin.AStore.Controllers
     /// <summary>
     /// A-Store 상품 구매 전의 사용자 인증 진행을 위한 클래스.
     /// </summary>
-    public sealed class AStoreNameAuthArgs : AStoreManagedArgs
+    public sealed partial class AStoreNameAuthArgs : AStoreManagedArgs
     {
         /// <summary>
         /// 로그인 창 결과에 대한 Callback 이벤트 핸들러.
@@ -112,7 +112,7 @@ namespace Kies.Plugin.AStore.Controllers
     /// This asks for user authentication before a purchase. Callback receives the product to
     /// continue with once authentication is done.
     /// </summary>
-    public sealed class AStoreNameAuthForPurchaseArgs : AStoreManagedArgs
+    public sealed partial class AStoreNameAuthForPurchaseArgs : AStoreManagedArgs
     {
         public readonly Action<Product> Callback;
         public readonly Product CurrentProduct;
@@ -127,7 +127,7 @@ namespace Kies.Plugin.AStore.Controllers
     /// <summary>
     /// 유/무료 Disclaimer 확인 창을 요청하기 위한 클래스.
     /// </summary>
-    public sealed class AStoreDisclaimerArgs : AStoreManagedArgs
+    public sealed partial class AStoreDisclaimerArgs : AStoreManagedArgs
     {
         #region Private Member Variables
         private DisclaimerType _checkType;
@@ -158,7 +158,7 @@ namespace Kies.Plugin.AStore.Controllers
     /// <summary>
     /// 메시지 박스 팝업을 Controller에서 요청하기 위한 Class.
     /// </summary>
-    public class AStoreMessageBoxLayerPopupArgs : AStoreManagedArgs
+    public partial class AStoreMessageBoxLayerPopupArgs : AStoreManagedArgs
     {
         #region Private Member Variables
         private string _title;
@@ -225,7 +225,7 @@ namespace Kies.Plugin.AStore.Controllers
     /// <summary>
     /// 메시지 박스 팝업을 Controller에서 요청하기 위한 Class.
     /// </summary>
-    public sealed class AStoreMessageBoxLayerPopupExArgs : AStoreMessageBoxLayerPopupArgs
+    public sealed partial class AStoreMessageBoxLayerPopupExArgs : AStoreMessageBoxLayerPopupArgs
     {
         #region Private Member Variables
         private string _buttonText;
@@ -263,7 +263,7 @@ namespace Kies.Plugin.AStore.Controllers
     /// RequestID can be changed after construction, while the model and service type cannot.
     /// UriStringDic starts empty for each instance.
     /// </summary>
-    public class ModelLoadedEventArgs : EventArgs
+    public partial class ModelLoadedEventArgs : EventArgs
     {
         protected int _requestID;
         public int RequestID { get { return _requestID; } set { _requestID = value; } }
@@ -283,7 +283,7 @@ namespace Kies.Plugin.AStore.Controllers
     /// <summary>
     /// Manager와 View간 통신을 위한 Argument Class의 기반 클래스.
     /// </summary>
-    public abstract class AStoreMessageBoxArgs
+    public abstract partial class AStoreMessageBoxArgs
     {
         /// <summary>
         /// 기본 생성자.
@@ -294,7 +294,7 @@ namespace Kies.Plugin.AStore.Controllers
     /// <summary>
     /// 국가변경 요청을 Controller에서 할 때 사용하는 Class.
     /// </summary>
-    public class AStoreNextNationArgs : AStoreMessageBoxArgs
+    public partial class AStoreNextNationArgs : AStoreMessageBoxArgs
     {
         #region Private Member Variables
         private readonly string _nextNationName;
@@ -325,7 +325,7 @@ namespace Kies.Plugin.AStore.Controllers
     /// <summary>
     /// 국가변경 요청을 Controller에서 할 때 사용하는 Class.
     /// </summary>
-    public sealed class AStoreCurrentAndNextNationArgs : AStoreNextNationArgs
+    public sealed partial class AStoreCurrentAndNextNationArgs : AStoreNextNationArgs
     {
         #region Private Member Variables
         private readonly string _currentNationName;
@@ -360,7 +360,7 @@ namespace Kies.Plugin.AStore.Controllers
     /// <summary>
     /// PlatformVersion 확인 요청을 Controller에서 할 때 사용하는 Class.
     /// </summary>
-    public sealed class AStoreCheckPlatformVerArgs : AStoreMessageBoxArgs
+    public sealed partial class AStoreCheckPlatformVerArgs : AStoreMessageBoxArgs
     {
         #region Private Member Variables
         private readonly string _platformName;
@@ -393,7 +393,7 @@ namespace Kies.Plugin.AStore.Controllers
     /// <summary>
     /// Cinnamon Service Channel Job Handler의 Argument 타입을 위한 기반 클래스.
     /// </summary>
-    public class AStoreRequestArgs : AStoreManagedArgs
+    public partial class AStoreRequestArgs : AStoreManagedArgs
     {
         #region Properties
         /// <summary>
@@ -436,7 +436,7 @@ namespace Kies.Plugin.AStore.Controllers
     /// <summary>
     /// 국가변경 준비가 모두 완료된 후 Storemanager에 국가정보를 업데이트 하기 위한 Argument Class.
     /// </summary>
-    public sealed class AStoreStoreNationInfoArgs : AStoreManagedArgs
+    public sealed partial class AStoreStoreNationInfoArgs : AStoreManagedArgs
     {
         #region Private Member Variables
         private string _storeGALSAREN;
@@ -459,7 +459,7 @@ namespace Kies.Plugin.AStore.Controllers
     /// <summary>
     /// ServiceChannel에 간단한 정보를 요청할 때 사용하는
     /// </summary>
-    public class AStoreSimpleArgs : AStoreManagedArgs
+    public partial class AStoreSimpleArgs : AStoreManagedArgs
     {
         #region Properties
         /// <summary>
@@ -489,7 +489,7 @@ namespace Kies.Plugin.AStore.Controllers
     /// <summary>
     /// 상품 구매를 위한 Argument Class.
     /// </summary>
-    public sealed class AStorePurchaseArgs : AStoreManagedArgs
+    public sealed partial class AStorePurchaseArgs : AStoreManagedArgs
     {
         #region Private Member Variables
         private Product _purchaseProduct;
@@ -520,7 +520,7 @@ namespace Kies.Plugin.AStore.Controllers
     /// <summary>
     /// 비밀번호 변경을 위한 Argument Class.
     /// </summary>
-    public sealed class AStoreChangePasswordArgs : AStoreManagedArgs
+    public sealed partial class AStoreChangePasswordArgs : AStoreManagedArgs
     {
         #region Private Member Variables
         private string _emailId;
@@ -604,7 +604,7 @@ namespace Kies.Plugin.AStore.Controllers
     /// This carries the download items to be deleted in one request. The list is held by reference,
     /// not copied.
     /// </summary>
-    public sealed class AStoreMyDownDeleteArgs : AStoreManagedArgs
+    public sealed partial class AStoreMyDownDeleteArgs : AStoreManagedArgs
     {
         #region Private Member Variables
         private List<DownloadStatusItem> _appList;
@@ -626,7 +626,7 @@ namespace Kies.Plugin.AStore.Controllers
     /// <summary>
     /// This carries the single download item whose properties are requested.
     /// </summary>
-    public sealed class AStoreMyDownPropArgs : AStoreManagedArgs
+    public sealed partial class AStoreMyDownPropArgs : AStoreManagedArgs
     {
         #region Private Member Variables
         private DownloadStatusItem _item;
@@ -650,7 +650,7 @@ namespace Kies.Plugin.AStore.Controllers
     /// <summary>
     /// 메일 추천에 전송할 ISAPI 정보를 요청하기 위한 Argument Class.
     /// </summary>
-    public sealed class AStoreEmailRecommendArgs : AStoreManagedArgs
+    public sealed partial class AStoreEmailRecommendArgs : AStoreManagedArgs
     {
         #region Private Member Variables
         private Product _sendProduct;
@@ -693,7 +693,7 @@ namespace Kies.Plugin.AStore.Controllers
     #endregion Email 추천을 위한 Argument Class
 
     #region RequestArgs
-    public class AStoreGalsarenInfoRequestArgs : AStoreRequestArgs
+    public partial class AStoreGalsarenInfoRequestArgs : AStoreRequestArgs
     {
         private string _galsaren;
         public string GALSAREN
@@ -731,7 +731,7 @@ namespace Kies.Plugin.AStore.Controllers
         }
     }
 
-    public class AStoreDeviceInfoRequstArgs : AStoreRequestArgs
+    public partial class AStoreDeviceInfoRequstArgs : AStoreRequestArgs
     {
         private string _deviceId;
         public string DeviceId
@@ -773,7 +773,7 @@ namespace Kies.Plugin.AStore.Controllers
         }
     }
 
-    public class AStoreShopInfoRequestArgs : AStoreRequestArgs
+    public partial class AStoreShopInfoRequestArgs : AStoreRequestArgs
     {
         private string _shopId;
         public string ShopId
@@ -809,7 +809,7 @@ namespace Kies.Plugin.AStore.Controllers
         }
     }
 
-    public sealed class AStoreCreateCouponArgs : AStoreRequestArgs
+    public sealed partial class AStoreCreateCouponArgs : AStoreRequestArgs
     {
         private string _voucherNum;
         private string _productId;
@@ -831,7 +831,7 @@ namespace Kies.Plugin.AStore.Controllers
         }
     }
 
-    public sealed class AStoreCheckCashBalanceRequestArgs : AStoreRequestArgs
+    public sealed partial class AStoreCheckCashBalanceRequestArgs : AStoreRequestArgs
     {
         private string _paymentTypeId;
         private string _cashId;
@@ -889,7 +889,7 @@ namespace Kies.Plugin.AStore.Controllers
         }
     }
 
-    public sealed class AStoreRegisterPPCRequestArgs : AStoreRequestArgs
+    public sealed partial class AStoreRegisterPPCRequestArgs : AStoreRequestArgs
     {
         private string _paymentTypeId;
         private string _cardNum;

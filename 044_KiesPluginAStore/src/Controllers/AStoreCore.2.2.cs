@@ -442,11 +442,6 @@ namespace Kies.Plugin.AStore.Controllers
         public event EventHandler<EventArgs> PlguinInitialized;
 
         /// <summary>
-        /// It is called when model is loaded.
-        /// </summary>
-        public event EventHandler<ModelLoadedEventArgs> ModelLoaded;
-
-        /// <summary>
         /// It is called when the user login state is changed.
         /// </summary>
         public event EventHandler<LoginStateArgs> LoginStateChanged;

@@ -46,32 +46,6 @@ namespace Kies.Plugin.AStore.Controllers
 
             return retList;
         }
-
-        /// <summary>
-        /// 연령인증 필수 카테고리 ID 목록을 제공
-        /// </summary>
-        public List<string> NameAuthCategoryIDList
-        {
-            get { return _nameAuthCategoryIDList; }
-        }
-
-        /// <summary>
-        /// 사용자 실명인증 연령을 조회, 설정 할 수 있도록 함
-        /// </summary>
-        public int UserRealAge
-        {
-            get { return _userRealAge; }
-            set { _userRealAge = value; }
-        }
-
-        /// <summary>
-        /// 사용자 실명인증 여부를 조회, 설정 할 수 있도록 함
-        /// </summary>
-        public bool UserNameAuthYn
-        {
-            get { return _userNameAuthYn; }
-            set { _userNameAuthYn = value; }
-        }
         #endregion
 
         #region Service Callback Process Methods

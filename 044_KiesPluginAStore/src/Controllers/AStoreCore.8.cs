@@ -23,117 +23,6 @@ namespace Kies.Plugin.AStore.Controllers
 {
     public abstract partial class AStoreCore
     {
-        public delegate void AStoreWebDownloadEventHandler(object sender, AStoreWebDownloadEventArgs args);    // Delegation for AStoreDownloadButton (Search)
-
-        /// <summary>
-        /// Returns true for a null item without running any check. For a non-null item, an empty
-        /// Key makes it fail and skips the connection and compatibility tests. Only one of those
-        /// two can fail, because the second is an else branch. The platform version is compared
-        /// last.
-        /// </summary>
-        private bool CheckInstallPossibility(DownloadStatusItem item)
-        {
-            bool isSuccess = true;
-
-            // The connected device's group ID, matched with Contains against the item's
-            // AvailableDevice.
-            string deviceModel = AStoreDeviceEngineUtil.GetConnectedDeviceGrpID();
-
-            if (item != null)
-            {
-                if (string.IsNullOrEmpty(item.Key))
-                {
-                    isSuccess = false;
-                }
-
-                if (isSuccess && !AStoreDeviceEngineUtil.IsDeviceConnected())
-                {
-                    AStoreLogger.Error(string.Format("[AStoreCore] Failed to install {0} because device is not connected!", item.ProductName));
-
-                    // Connection and compatibility failures keep the item and only set its error
-                    // text, so it stays in the download lists.
-                    DownloadManager.UpdateErrorMessage(item.Key, StringResource.CConnectPhoneToInstall);
-
-                    OpenMessageLayerPopup(AStoreMessageBoxNormal.DeviceNotConnected, null);
-                    isSuccess = false;
-                }
-                else if (isSuccess && !item.AvailableDevice.Contains(deviceModel))
-                {
-                    AStoreLogger.Error(string.Format("[AStoreCore] Failed to install {0} because appl is not compatible with connected device : {1}!", item.ProductName, deviceModel));
-
-                    DownloadManager.UpdateErrorMessage(item.Key, StringResource.InCompatibleMsg);
-
-                    OpenMessageLayerPopup(AStoreMessageBoxNormal.IncompatibleApp, null);
-                    isSuccess = false;
-                }
-
-                string deviceModelPre = AStoreDeviceEngineUtil.GetConnectedDeviceIMEI(true);
-
-                string deviceModelFullMatch = AStoreDeviceEngineUtil.GetClippedIMEI(item.Imei);
-
-                var deviceVer = AStoreDeviceEngineUtil.GetConnectedPlatformVersion();
-
-                // A positive result means the app needs a newer platform than the connected one,
-                // as the log lines below state.
-                int osVerCompareResult = AStoreUtil.ComparePlatformVersion(AStoreDeviceEngineUtil.GetConnectedDevicePlatform().ToString(), item.PlatformVer, deviceVer);
-
-                // a free Android app may be installed even if the device's platform version is lower than required
-                if (osVerCompareResult > 0)
-                {
-                    // The platform name is compared case-insensitively. The price must parse to
-                    // exactly zero, and both TnbYn and RentalYn must be false. Then the failure is
-                    // only logged and isSuccess is left as it was.
-                    if (AStoreDeviceEngineUtil.GetConnectedDevicePlatform().ToString().ToLowerInvariant() == "Android".ToLowerInvariant()
-                        && AStoreDataParsingUtil.ParseDoubleValue(item.SellingPrice) == 0 && !item.TnbYn && !item.RentalYn)
-                    {
-                        AStoreLogger.Error(string.Format("[AStoreCore] Failed to install {0} because appl's platfrom version {1} is higher than device's platform version {2}. BUT pass this check because of free Android app!", item.ProductName, item.PlatformVer, deviceVer));
-                    }
-                    else
-                    {
-                        AStoreLogger.Error(string.Format("[AStoreCore] Failed to install {0} because appl's platfrom version {1} is higher than device's platform version {2}", item.ProductName, item.PlatformVer, deviceVer));
-
-                        // Unlike the failures above, this one takes the item out of both manager
-                        // lists instead of setting an error text.
-                        DownloadManager.RemoveDownloadItem(item.Key, DownloadManagerType.Both, true);
-
-                        OpenMessageLayerPopup(AStoreMessageBoxNormal.InvalidatedPlatformVer, new AStoreSimpleArgs(item.PlatformVer), null);
-                        isSuccess = false;
-                    }
-                }
-
-                if (isSuccess)
-                {
-                    isSuccess = true;
-                }
-            }
-
-            return isSuccess;
-        }
-
-        /// <summary>
-        /// The item at index zero of _installList is treated as the one being installed. Nothing
-        /// happens when the list is null or empty.
-        /// </summary>
-        private void RemoveCurrentInstallItem()
-        {
-            if (_installList != null && _installList.Count > 0)
-            {
-                RemoveInstallItem(_installList[0]);
-            }
-        }
-
-        /// <summary>
-        /// Null items and items not in _installList are ignored, so a second call for the same item
-        /// does nothing.
-        /// </summary>
-        protected void RemoveInstallItem(DownloadStatusItem item)
-        {
-            if (item != null && _installList.Contains(item))
-            {
-                _installList.Remove(item);
-                AStoreLogger.Information(string.Format("[AStoreCore] {0} is removed from _installList!", item.ProductName));
-            }
-        }
 
         /// <summary>
         /// Ready items with no Key match in _downloadList are removed from both manager lists and
@@ -188,28 +77,6 @@ namespace Kies.Plugin.AStore.Controllers
                     CancelDownloadPackage(item.Key);
                 }
             }
-        }
-
-        // comes in the response of onItemDownloadCompleted to process purchase complete callback error
-        private void ProcessPurchaseCompleteCallbackError(DownloadStatusItem item, string errorMsg)
-        {
-            if (item != null)
-            {
-                // remove download list item
-                RemoveDownloadListItem(item);
-
-                //remove from my download list
-                DownloadManager.RemoveDownloadItem(item.Key, DownloadManagerType.MyDownloads, true);
-
-                // Update app status to Download in order to RESTART
-                DownloadManager.UpdateErrorMessage(item.Key, errorMsg);
-            }
-
-            // Remove from pending queue
-            __pendingPurchaseJobArg = null;
-
-            // Show error ui
-            OpenMessageLayerPopup(AStoreMessageBoxNormal.ErrorMessage, new AStoreSimpleArgs(errorMsg), null);
         }
 
         /// <summary>
@@ -321,15 +188,6 @@ namespace Kies.Plugin.AStore.Controllers
             {
                 StoreDefaultDeviceId = strStoreDefaultDeviceId;
             }
-        }
-
-        private void ShootModelLoaded<TModel>(ModelLoadedEventArgs e)
-        {
-            // Copying to a local keeps the null check and the call on the same delegate if
-            // handlers are removed in between.
-            EventHandler<ModelLoadedEventArgs> handler = cg;
-            if (handler != null)
-                handler(this, e);
         }
     }
 }

@@ -10,10 +10,8 @@ namespace Kies.Plugin.AStore.Controllers
     /// <summary>
     /// A-Store 매니저에 이벤트를 전송할 때 파라미터로 전달되는 클래스들의 상위 클래스
     /// </summary>
-    public abstract class AStoreManagedArgs
+    public abstract partial class AStoreManagedArgs
     {
-        protected AStoreManagedArgs()
-        { }
     }
 
     /// <summary>
@@ -111,16 +109,8 @@ namespace Kies.Plugin.AStore.Controllers
     /// <summary>
     /// 이름 인증 Action이 CallBack으로 전달할 파라미터를 담는 클래스
     /// </summary>
-    public sealed class AStoreNameAuthArgs : AStoreManagedArgs
+    public sealed partial class AStoreNameAuthArgs
     {
-        public readonly Action<UserLoginRequestArgs> Callback; // <- type Action<T> equals delegate void Action(T value);
-        public readonly UserLoginRequestArgs Arg;
-
-        public AStoreNameAuthArgs(Action<UserLoginRequestArgs> callback, UserLoginRequestArgs arg)
-        {
-            this.Callback = callback;
-            this.Arg = arg;
-        }
     }
 
     /// <summary>
@@ -156,17 +146,8 @@ namespace Kies.Plugin.AStore.Controllers
     /// <summary>
     /// 제품 구매 명령 수행(AStoreCommandFactory -> KeyAuthRequestNameCommand)을 위한 데이터 Argument
     /// </summary>
-    public sealed class AStoreNameAuthForPurchaseArgs : AStoreManagedArgs
+    public sealed partial class AStoreNameAuthForPurchaseArgs
     {
-        public readonly Action<Product> Callback = null; // <- type Action<T> equals delegate void Action(T value);
-        public readonly Product CurrentProduct = null;
-
-        public AStoreNameAuthForPurchaseArgs(Action<Product> callback, Product product)
-        {
-            this.Callback = callback;
-            this.CurrentProduct = product;
-
-        }
     }
 
     /// <summary>
@@ -188,82 +169,15 @@ namespace Kies.Plugin.AStore.Controllers
     /// <summary>
     /// 유저 동의서 최초 약관 체크 후 나머지 남은 체크 동의서 항목을 띄우기 위한 명령 수행(AStoreCommandFactory -> CheckDisclaimerCommand)을 위한 데이터 Argument
     /// </summary>
-    public sealed class AStoreDisclaimerArgs : AStoreManagedArgs
+    public sealed partial class AStoreDisclaimerArgs
     {
-        private DisclaimerType _checkType = DisclaimerType.Approach;
-        public DisclaimerType CheckType
-        {
-            get
-            {
-                return _checkType;
-            }
-        }
-
-        public AStoreDisclaimerArgs(DisclaimerType checkType)
-        {
-            this._checkType = checkType;
-        }
     }
 
     /// <summary>
     /// A-Store에서 Kies의 Native Callback을 호출하기 위한 MessageBoxLayerPopup 명령
     /// </summary>
-    public class AStoreMessageBoxLayerPopupArgs : AStoreManagedArgs
+    public partial class AStoreMessageBoxLayerPopupArgs
     {
-        private string _title = string.Empty;
-        private string _message = string.Empty;
-        private MessageBoxButton _buttonType;
-        private MessageBoxImage _iconType;
-        private MessageBoxLayerPopupResultEventHandler _resultCallback;
-
-        public string Title
-        {
-            get
-            {
-                return _title;
-            }
-        }
-
-        public string Message
-        {
-            get
-            {
-                return _message;
-            }
-        }
-
-        public MessageBoxButton ButtonType
-        {
-            get
-            {
-                return _buttonType;
-            }
-        }
-
-        public MessageBoxImage IconType
-        {
-            get
-            {
-                return _iconType;
-            }
-        }
-
-        public MessageBoxLayerPopupResultEventHandler ResultCallback
-        {
-            get
-            {
-                return _resultCallback;
-            }
-        }
-
-        public AStoreMessageBoxLayerPopupArgs(string title, string message, MessageBoxButton buttonType, MessageBoxImage iconType, MessageBoxLayerPopupResultEventHandler resultCallback)
-        {
-            this._title = title;
-            this._message = message;
-            this._buttonType = buttonType;
-            this._iconType = iconType;
-            this._resultCallback = resultCallback;
-        }
     }
 
     /// <summary>
@@ -271,53 +185,11 @@ namespace Kies.Plugin.AStore.Controllers
     /// 
     /// 버튼 타입을 String Value로 변경할 수 있도록 기능 확장
     /// </summary>
-    public sealed class AStoreMessageBoxLayerPopupExArgs : AStoreMessageBoxLayerPopupArgs
+    public sealed partial class AStoreMessageBoxLayerPopupExArgs
     {
-        private string _buttonText = string.Empty;
-
-        public string ButtonText
-        {
-            get
-            {
-                return _buttonText;
-            }
-        }
-
-        public AStoreMessageBoxLayerPopupExArgs(string title, string message, string buttonText, MessageBoxImage iconType, MessageBoxLayerPopupResultEventHandler resultCallback)
-            : base(title, message, MessageBoxButton.OK, iconType, resultCallback)
-        {
-            this._buttonText = buttonText;
-        }
     }
 
-    public class ModelLoadedEventArgs : EventArgs
+    public partial class ModelLoadedEventArgs
     {
-        protected int _requestID;
-        public int RequestID
-        {
-            set
-            {
-                _requestID = value;
-            }
-
-            get
-            {
-                return _requestID;
-            }
-        }
-        public AStoreServiceRequest ServiceType { get; private set; }
-        public AStoreModelBase Model { get; private set; }
-
-        /// <summary>
-        /// The A-Store Application Callback Function에 구현된 JavaScript Engine의 Function으로 Callback 하기 위한 URI 리스트
-        /// </summary>
-        public Dictionary<AStoreServiceRequest, string> UriStringDic = new Dictionary<AStoreServiceRequest, string>();
-
-        public ModelLoadedEventArgs(int requestID, AStoreModelBase model, AStoreServiceRequest serviceType)
-        {
-            this._requestID = requestID;
-            this.Model = model;
-            this.ServiceType = serviceType;
-        }
     }
 }

@@ -18,7 +18,7 @@ namespace Kies.Plugin.AStore.Controllers
     using System.Collections.Generic;
     using System.Windows;
     #endregion
-    public sealed class AStoreManager : AStoreCore
+    public sealed partial class AStoreManager : AStoreCore
     {
         #region Events / Callbacks / Delegates
         public event EventHandler<ChangingTabArgs> TabChanging;

@@ -2,7 +2,7 @@ using System.Windows;
 
 namespace Kies.Plugin.AStore.Controllers
 {
-    public abstract class AStorePopupArgs : AStoreManagedArgs
+    public abstract partial class AStorePopupArgs : AStoreManagedArgs
     {
         /// <summary>
         /// Protected, so only subclasses can create popup arguments.

@@ -11,11 +11,8 @@ namespace Kies.Plugin.AStore.Controllers
 	/// Common base for popup argument types. The constructor is protected, so only subclasses can
 	/// create instances.
 	/// </summary>
-	public abstract class AStorePopupArgs : AStoreManagedArgs
+	public abstract partial class AStorePopupArgs
 	{
-		protected AStorePopupArgs()
-		{
-		}
 	}
 
 	/// <summary>

@@ -18,7 +18,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// Main store screen model. It owns the child panel view models and four popup slots, and it
     /// follows manager events between Activate and DeActivate.
     /// </summary>
-    public class AStoreMainViewModel : ManagedViewModelBase, IAStoreModelLoadable
+    public partial class AStoreMainViewModel : ManagedViewModelBase, IAStoreModelLoadable
     {
         MessageBoxLayerPopupResultEventHandler test;
 

@@ -13,7 +13,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// manager's current category as selection, and turns tree clicks into navigation to a product
     /// list.
     /// </summary>
-    public class CategoryViewModel : ManagedViewModelBase, IAStoreModelLoadable
+    public partial class CategoryViewModel : ManagedViewModelBase, IAStoreModelLoadable
     {
         private string _currentCategoryId = string.Empty;
         private ObservableCollection<Category> _categoryList;

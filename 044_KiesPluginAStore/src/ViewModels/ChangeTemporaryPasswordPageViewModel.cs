@@ -5,7 +5,7 @@ using Kies.Plugin.AStore.Views.Dialogs;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
-    internal sealed class ChangeTemporaryPasswordPageViewModel : PageViewModelBase
+    internal sealed partial class ChangeTemporaryPasswordPageViewModel : PageViewModelBase
     {
         private UserControl _changeTemporaryPasswordVM;
 

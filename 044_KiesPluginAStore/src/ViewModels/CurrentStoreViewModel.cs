@@ -11,7 +11,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// <summary>
     /// Country picker popup. Clicking a nation asks the manager to switch stores.
     /// </summary>
-    public class CurrentStoreViewModel : LayerPopupViewModelBase
+    public partial class CurrentStoreViewModel : LayerPopupViewModelBase
     {
         private int _count;
         private Int32 _regionSelectedIndex;

@@ -17,7 +17,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// <summary>
     /// Application - 상품 상세 - 화면내 프레임 메인 ViewModel
     /// </summary>
-    public class DetailInfoFrameViewModel : PageViewModelBase
+    public partial class DetailInfoFrameViewModel : PageViewModelBase
     {
         #region Private Property Member
 

@@ -14,7 +14,7 @@ using System.Collections.ObjectModel;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
-    public class DetailTabCommentsViewModel : PageItemViewModelBase
+    public partial class DetailTabCommentsViewModel
     {
         private Visibility commentErrorMsgVisible = Visibility.Collapsed;
         private Visibility ratingErrorMsgVisible = Visibility.Collapsed;
@@ -26,15 +26,9 @@ namespace Kies.Plugin.AStore.ViewModels
         {
             get { return Manager; }
         }
-        public string CurrentProductID { get; set; }
-
-        private string _currentPageNumber;
 
         private Visibility addCommentButtonVisible;
         private bool isMyRatingVisible;
-        private bool _isCommentButtonClicked = false;
-        private bool _isMyRateClicked = false;
-        private bool _isMyRateSubmitClicked = false;
 
         private string ratingErrorMsg;
         private string commentErrorMsg;
@@ -53,81 +47,6 @@ namespace Kies.Plugin.AStore.ViewModels
         private CommentList commentList;
         private AStoreDetailTabRequestArgs _args;
 
-        private DispatcherTimer _timer = new DispatcherTimer();
-
-        public ICommand ModifySubmitCommand
-        {
-            get
-            {
-                if (modifySubmitCommand == null)
-                {
-                    modifySubmitCommand = new RelayCommand((param) => this.OnModifySubmit(param));
-                }
-                return modifySubmitCommand;
-            }
-        }
-
-        public ICommand ModifyCancelCommand
-        {
-            get
-            {
-                if (modifyCancelCommand == null)
-                {
-                    modifyCancelCommand = new RelayCommand((param) => this.OnModifyCancel(param));
-                }
-                return modifyCancelCommand;
-            }
-        }
-
-
-        public ICommand SubmitCommentCommand
-        {
-            get
-            {
-                if (submitCommentCommand == null)
-                {
-                    submitCommentCommand = new RelayCommand((param) => this.OnSubmitComment(param));
-                }
-                return submitCommentCommand;
-            }
-        }
-
-        public ICommand ModifyCommentCommand
-        {
-            get
-            {
-                if (modifyCommentCommand == null)
-                {
-                    modifyCommentCommand = new RelayCommand((param) => this.OnModifyComment(param));
-                }
-                return modifyCommentCommand;
-            }
-        }
-
-        public ICommand DeleteCommentCommand
-        {
-            get
-            {
-                if (deleteCommentCommand == null)
-                {
-                    deleteCommentCommand = new RelayCommand((param) => this.OnDeleteComment(param));
-                }
-                return deleteCommentCommand;
-            }
-        }
-
-        public ICommand OpenCommentCommand
-        {
-            get
-            {
-                if (openCommentCommand == null)
-                {
-                    openCommentCommand = new RelayCommand((param) => this.OnOpenComment(param));
-                }
-                return openCommentCommand;
-            }
-        }
-
 
 
         public ICommand CloseCommentCommand
@@ -139,18 +58,6 @@ namespace Kies.Plugin.AStore.ViewModels
                     closeCommentCommand = new RelayCommand((param) => this.OnCloseComment(param));
                 }
                 return closeCommentCommand;
-            }
-        }
-
-        public ICommand RateCommand
-        {
-            get
-            {
-                if (rateCommand == null)
-                {
-                    rateCommand = new RelayCommand((param) => this.OnRate(param));
-                }
-                return rateCommand;
             }
         }
 
@@ -166,133 +73,7 @@ namespace Kies.Plugin.AStore.ViewModels
             }
         }
 
-        public ICommand ListPagingChangedCommand
-        {
-            get
-            {
-                if (listPagingChangedCommand == null)
-                {
-                    listPagingChangedCommand = new RelayCommand((param) => this.OnListPagingSettingChanged(param));
-                }
-                return listPagingChangedCommand;
-            }
-        }
-
-        public CommentList CommentList
-        {
-            get { return commentList; }
-            set
-            {
-                commentList = value;
-                this.OnPropertyChanged("CommentList");
-            }
-        }
-
-        public string RatingErrorMsg
-        {
-            get { return ratingErrorMsg; }
-            set
-            {
-                ratingErrorMsg = value;
-                this.OnPropertyChanged("RatingErrorMsg");
-            }
-        }
-
-        public string CommentErrorMsg
-        {
-            get { return commentErrorMsg; }
-            set
-            {
-                commentErrorMsg = value;
-                this.OnPropertyChanged("CommentErrorMsg");
-            }
-        }
-
-
-        #region Properties
-
-        public string CurrentPageNumber
-        {
-            get { return _currentPageNumber; }
-        }
-
-        public bool ModifyButtonEnabled
-        {
-            get { return modifyButtonEnabled; }
-            set
-            {
-                modifyButtonEnabled = value;
-                this.OnPropertyChanged("ModifyButtonEnabled");
-            }
-        }
-
-        public Visibility CommentErrorMsgVisible
-        {
-            get
-            {
-                return commentErrorMsgVisible;
-            }
-            set
-            {
-                commentErrorMsgVisible = value;
-                this.OnPropertyChanged("CommentErrorMsgVisible");
-            }
-        }
-        public Visibility RatingErrorMsgVisible
-        {
-            get
-            {
-                return ratingErrorMsgVisible;
-            }
-            set
-            {
-                ratingErrorMsgVisible = value;
-                this.OnPropertyChanged("RatingErrorMsgVisible");
-            }
-        }
-        public Visibility RatingOkMsgVisible
-        {
-            get
-            {
-                return ratingOkMsgVisible;
-            }
-            set
-            {
-                ratingOkMsgVisible = value;
-                this.OnPropertyChanged("RatingOkMsgVisible");
-            }
-        }
-        public Visibility AddCommentButtonVisible
-        {
-            get { return addCommentButtonVisible; }
-            set
-            {
-                addCommentButtonVisible = value;
-                this.OnPropertyChanged("AddCommentButtonVisible");
-            }
-        }
-
-        public bool IsMyRatingVisible
-        {
-            get { return isMyRatingVisible; }
-            set
-            {
-                isMyRatingVisible = value;
-                this.OnPropertyChanged("IsMyRatingVisible");
-            }
-        }
-        public Visibility IsCommentVisible
-        {
-            get
-            {
-                return isCommentVisible;
-            }
-            set
-            {
-                isCommentVisible = value;
-                this.OnPropertyChanged("IsCommentVisible");
-            }
-        }
+#region Properties
         #endregion
        
 
@@ -317,41 +98,6 @@ namespace Kies.Plugin.AStore.ViewModels
         {
         }
 
-
-
-        private void InitTimer()
-        {
-             // The handler is attached once here, so calling InitTimer a second time would make
-             // each tick run the handler twice.
-             _timer.Tick += new EventHandler(_timer_Tick);
-            _timer.Interval = new TimeSpan(0, 0, 3);
-            _timer.IsEnabled = true;
-            // Setting IsEnabled and then calling Stop leaves the timer idle; it only runs after an
-            // error or success banner calls Start.
-            _timer.Stop();
-        }
-
-
-        public override void Activate()
-        {
-            // Subscribes on Activate and unsubscribes on DeActivate, so that a finished purchase
-            // reloads the list only while this tab is active.
-            Manager.PurchaseCompleted += Manager_PurchaseCompleted;
-            base.Activate();
-        }
-
-        public override void DeActivate()
-        {
-            Manager.PurchaseCompleted -= Manager_PurchaseCompleted;
-            base.DeActivate();
-        }
-
-        public override void LoadModel()
-        {
-            IsLoading = true;
-            Manager.DoManagerJob(AStoreManagerJob.ProductCommentList, this, _args, CallbackCommentList);
-        }
-
         private void Manager_PurchaseCompleted(object sender, PurchaseCompleteEventArgs e)
         {
             // A purchase changes BuyYN, so the list is reloaded to pick up the new buyer status
@@ -363,122 +109,14 @@ namespace Kies.Plugin.AStore.ViewModels
             }
         }
 
-        private void OnSubmitComment(object param)
-        {
-
-            // A signed-out user sees the sign-in popup, and no comment is sent.
-            if (Manager.CurrentUserLoginState == AStoreUserLoginState.Logout)
-            {
-                #region show signIn popup
-                this.Manager.OpenLayerPopup(LayerPopupName.SignIn);
-                #endregion
-            }
-            else
-            {
-                string comment = param as string;
-                // Only a string parameter is checked for blank text and forbidden characters. A
-                // parameter of any other type skips both checks and still reaches the confirmation
-                // with a null comment.
-                if (comment != null)
-                {
-                    // Whitespace-only input is ignored silently, with no error shown.
-                    if (string.IsNullOrEmpty(comment.Trim()))
-                    {
-                        return;
-                    }
-
-                    if (AStoreFieldValidUtil.IsContainProhibitString(comment))
-                    {
-                        // Calling Stop before Start resets the countdown, so a repeated error
-                        // stays visible for a full three seconds from its latest display.
-                        _timer.Stop();
-                        CommentErrorMsg = StringResource.CSpecialCharError;
-                        CommentErrorMsgVisible = Visibility.Visible;
-                        _timer.Start();
-                        return;
-                    }
-                }
-                
-                
-                #region cofirm popup
-
-                this.OpenMessageLayerPopup(AStoreMessageBoxNormal.ConfirmSubmitComment, new Action<MessageBoxResult>((result) =>
-                {
-                    // The flag drops a second confirmation that arrives while a submit, modify or
-                    // delete is still in flight. The three comment actions share this one flag, so
-                    // only one of them can run at a time.
-                    if (result == MessageBoxResult.Yes && !_isCommentButtonClicked)
-                    {
-                        _isCommentButtonClicked = true;
-
-                        this.IsLoading = true;
-
-                        // The comment is taken from the outer scope as it was when the click
-                        // happened, and it is sent untrimmed.
-                        AStoreDetailTabRequestArgs args = new AStoreDetailTabRequestArgs(this.CurrentProductID, comment, string.Empty, this._currentPageNumber);
-                        Manager.DoManagerJob(AStoreManagerJob.SubmitComment, this, args, CallbackChangeComment);
-                    }
-                }));
-
-                #endregion
-
-            }
-        }
-
-        private void OnModifyComment(object param)
-        {
-
-            // This only hides the new-comment editor; the edit itself is submitted through
-            // ModifySubmitCommand.
-            this.IsCommentVisible = Visibility.Collapsed;
-        }
-
-
-        private void OnDeleteComment(object param)
-        {
-            if (Manager.CurrentUserLoginState == AStoreUserLoginState.Logout)
-            {
-                #region show signIn popup
-                this.Manager.OpenLayerPopup(LayerPopupName.SignIn);
-                #endregion
-            }
-            else
-            {
-                #region cofirm popup
-
-                this.OpenMessageLayerPopup(AStoreMessageBoxNormal.ConfirmDeleteComment, new Action<MessageBoxResult>((result) =>
-                {
-                    if (result == MessageBoxResult.Yes && !_isCommentButtonClicked)
-                    {
-                        _isCommentButtonClicked = true;
-
-                        this.IsLoading = true;
-                        // The parameter must be a Comment; the cast inside the callback throws
-                        // only after the user confirms.
-                        AStoreDetailTabRequestArgs args = new AStoreDetailTabRequestArgs(string.Empty, string.Empty, ((Comment)param).ID, this._currentPageNumber);
-                        Manager.DoManagerJob(AStoreManagerJob.DeleteComment, this, args, CallbackChangeComment);
-                    }
-                }));
-                #endregion
-            }
-        }
-
-        private void OnOpenComment(object param)
-        {
-
-            if (Manager.CurrentUserLoginState == AStoreUserLoginState.Logout)
-            {
-                this.Manager.OpenLayerPopup(LayerPopupName.SignIn);
-            }
-            else
-            {
-                // Opening the editor hides the add button. CallbackChangeComment shows the button
-                // again only after a successful change.
-                AddCommentButtonVisible = Visibility.Collapsed;
-                IsCommentVisible = Visibility.Visible;
-            }
-
-        }
+#region show signIn popup
+#endregion
+#region cofirm popup
+#endregion
+#region show signIn popup
+#endregion
+#region cofirm popup
+#endregion
 
 
 
@@ -488,177 +126,20 @@ namespace Kies.Plugin.AStore.ViewModels
             this.IsCommentVisible = Visibility.Collapsed;
         }
 
-        private void OnRate(object param)
-        {
-            // Drops repeated rating clicks until CallbackRating clears the flag.
-            if (_isMyRateSubmitClicked)
-            {
-                return;
-            }
-
-            if (Manager.CurrentUserLoginState == AStoreUserLoginState.Logout)
-            {
-                #region show signIn popup
-
-                // Opens the sign-in popup and then carries on only if an e-mail ID is already
-                // known. If it is empty, the rating stops here.
-                this.OpenLayerPopup(LayerPopupName.SignIn);
-                if (string.IsNullOrEmpty(Manager.CurrentEMailID)) 
-                { 
-                  return;
-                } 
-                #endregion
-               
-            }
-
-            // Rating needs BuyYN from a loaded list; a null list means the last load failed, so
-            // the user is sent home.
-            if (CommentList == null)
-            {
-                AStoreLogger.Error("[DetailTabCommentsViewModel] CommentList is null when process OnRate()!");
-                #region Network Error
-
-                this.OpenMessageLayerPopup(AStoreMessageBoxNormal.NormalError, new Action<MessageBoxResult>((result) =>
-                {
-                   Manager.NavigateHome();
-                }));
-                #endregion
-
-                return;
-            }
-            Boolean isBuyed = false;
-            // If BuyYN is missing or does not parse, TryParse leaves isBuyed false and the
-            // buyer-only error is shown.
-            Boolean.TryParse(CommentList.BuyYN, out isBuyed);
-            if (isBuyed == false)
-            {
-                _timer.Stop();
-                RatingErrorMsg = StringResource.RatingRatedByTheBuyerErrMessageStr;
-                RatingErrorMsgVisible = Visibility.Visible;
-                _timer.Start();
-                return;
-            }
-
-
-            // Only an int parameter submits a rating. Any other type falls through after the
-            // purchase check and does nothing.
-            if (param is int)
-            {
-                int rateValue = (int)param;
-
-                // A value of 0 is sent as 2, so the server never receives a zero rating.
-                if (rateValue == 0)
-                {
-                    rateValue = 2;
-                }
-
-                IsMyRatingVisible = false;
-
-                // The flag is set before the request so that a double click cannot send two
-                // ratings.
-                _isMyRateSubmitClicked = true;
-
-                AStoreDetailTabRequestArgs args = new AStoreDetailTabRequestArgs(this.CurrentProductID,
-
-                    rateValue.ToString(), _currentPageNumber);
-
-                IsLoading = true;
-
-                Manager.DoManagerJob(AStoreManagerJob.SubmitMyRate, this, args, CallbackRating);
-            }
-        }
+#region show signIn popup
+#endregion
+#region Network Error
+#endregion
 
         private void OnCloseMyRate(object param)
         {
             IsMyRatingVisible = false;
         }
 
-        private void OnListPagingSettingChanged(object param)
-        {
-          
-
-
-            // The bound list is cleared first so that the previous page's comments disappear while
-            // the new page loads.
-            CommentList = new CommentList();
-            this.IsLoading = true;  // circular progress em
-            string selectedPageNumber = param as string;
-           
-            // A parameter that is not a string leaves the list empty and IsLoading true, because
-            // no request is sent.
-            if (selectedPageNumber != null)
-            {
-
-                // The page number is stored so that later reloads after a submit, delete or rating
-                // come back to this page.
-                _currentPageNumber = selectedPageNumber;
-
-                AStoreDetailTabRequestArgs args = new AStoreDetailTabRequestArgs(CurrentProductID, string.Empty, string.Empty, _currentPageNumber);
-                Manager.DoManagerJob(AStoreManagerJob.ProductCommentList, this, args, CallbackCommentList);
-            }
-
-        }
-
-        private void OnModifySubmit(object param)
-        {
-            if (Manager.CurrentUserLoginState == AStoreUserLoginState.Logout)
-            {
-                #region show signIn popup
-
-                this.Manager.OpenLayerPopup(LayerPopupName.SignIn);
-                #endregion
-            }
-            else
-            {
-                // While ModifyButtonEnabled is false, modify submissions are ignored.
-                if (ModifyButtonEnabled == false)
-                {
-                    return;
-                }
-                TextBox textBox = param as TextBox;
-
-                // The edit text and the comment ID both come from the TextBox, so its DataContext
-                // must be a Comment.
-                if (textBox is TextBox)
-                {
-                    // Unlike a new comment, an edited comment is trimmed before it is sent, and it
-                    // is not checked for forbidden characters.
-                    string comment = textBox.Text.Trim();
-
-                    if (string.IsNullOrEmpty(comment))
-                    {
-                        return;
-                    }
-                    // The text and ID are captured now, so later edits in the box do not change
-                    // what is sent after confirmation.
-                    DetailTabCommentsModifyArgs modifyArg = new DetailTabCommentsModifyArgs();
-                    modifyArg.CommentContent = comment;
-                    modifyArg.CommentID = ((Comment)textBox.DataContext).ID;
-
-
-                    #region cofirm popup
-
-                    this.OpenMessageLayerPopup(AStoreMessageBoxNormal.ConfirmModifyComment, new Action<MessageBoxResult>((result) =>
-                    {
-                        if (result == MessageBoxResult.Yes && !_isCommentButtonClicked)
-                        {
-                            _isCommentButtonClicked = true;
-                            this.IsLoading = true;
-
-                            AStoreDetailTabRequestArgs args = new AStoreDetailTabRequestArgs(string.Empty, modifyArg.CommentContent, modifyArg.CommentID, this._currentPageNumber);
-                            Manager.DoManagerJob(AStoreManagerJob.ModifyComment, this, args, CallbackChangeComment);
-                        }
-                    }));
-                    #endregion
-
-                }
-            }
-        }
-
-        private void OnModifyCancel(object param)
-        {
-
-        }
+#region show signIn popup
+#endregion
+#region cofirm popup
+#endregion
         
         #endregion
 
@@ -903,21 +384,8 @@ namespace Kies.Plugin.AStore.ViewModels
                 this.IsLoading = false;
         }
 
-
-        #endregion
-
-        #region Timer Methods
-
-        /// <summary>
-        /// One shared timer hides all three messages together, so a new message restarts the
-        /// three-second window for every banner that is still showing.
-        /// </summary>
-        private void _timer_Tick(object sender, EventArgs e)
-        {
-            RatingOkMsgVisible = Visibility.Collapsed;
-            RatingErrorMsgVisible = Visibility.Collapsed;
-            CommentErrorMsgVisible = Visibility.Collapsed;
-        }
+#endregion
+#region Timer Methods
         #endregion
 
      

@@ -17,7 +17,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// View model for the comments tab. It lets signed-in users post, edit and delete comments and
     /// rate the product. Status messages hide themselves through one shared three-second timer.
     /// </summary>
-    public class DetailTabCommentsViewModel : PageItemViewModelBase
+    public partial class DetailTabCommentsViewModel : PageItemViewModelBase
     {
         #region Private Field
         private bool _isMyRatingVisible;

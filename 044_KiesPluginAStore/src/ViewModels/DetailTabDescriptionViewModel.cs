@@ -9,7 +9,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// <summary>
     /// View model for the description tab. It shows the product description and its update log.
     /// </summary>
-    public class DetailTabDescriptionViewModel : PageItemViewModelBase
+    public partial class DetailTabDescriptionViewModel : PageItemViewModelBase
     {
         private string _productDetailDescriptionString = string.Empty;
         private string _productUpdateLog = string.Empty;

@@ -8,7 +8,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// <summary>
     /// View model for the events tab. It holds the product's event model.
     /// </summary>
-    public class DetailTabEventViewModel : PageItemViewModelBase
+    public partial class DetailTabEventViewModel : PageItemViewModelBase
     {
         private ProductEvent _productEvent;
 

@@ -21,32 +21,12 @@ namespace Kies.Plugin.AStore.ViewModels
     /// Loads up to four promotional video links for a product, queries a YouTube feed for each, and
     /// publishes the results once every query has answered.
     /// </summary>
-    public class DetailTabScreenMovieViewModel : PageItemViewModelBase
+    public partial class DetailTabScreenMovieViewModel
     {
         IList<string> _screenMovies = null;
-        /// <summary>
-        /// Counts outstanding feed queries; set to the number of keys issued and decremented per
-        /// DataChanged, so YoutubeItems is published only when it returns to zero.
-        /// </summary>
-        private int _receivedCount = 0;
-        private List<IEnumerable> _receivedList = new List<IEnumerable>();
-        private IEnumerable _youtubeItems;
         private AStoreDetailTabRequestArgs _args = null;
 
         private ScreenShotImgList _listScreenShotImg;
-
-        private Visibility _youtubeVisibility = Visibility.Collapsed;
-        private RelayCommand onPlayCommand;
-
-        public IEnumerable YoutubeItems
-        {
-            get { return _youtubeItems; }
-            set
-            {
-                _youtubeItems = value;
-                OnPropertyChanged("YoutubeItems");
-            }
-        }
 
         public IList<string> ScreenMovies
         {
@@ -75,19 +55,6 @@ namespace Kies.Plugin.AStore.ViewModels
             }
         }
 
-        public Visibility YoutubeVisibility
-        {
-            get
-            {
-                return this._youtubeVisibility;
-            }
-            set
-            {
-                this._youtubeVisibility = value;
-                OnPropertyChanged("YoutubeVisibility");
-            }
-        }
-
         public DetailTabScreenMovieViewModel(string productID)
         {
             // The final "1" and the empty strings are passed through to the request unchanged.
@@ -98,25 +65,6 @@ namespace Kies.Plugin.AStore.ViewModels
         ~DetailTabScreenMovieViewModel()
         {
 
-        }
-
-        public override void LoadModel()
-        {
-            Manager.DoManagerJob(AStoreManagerJob.ProductScreenMovie, this, _args,
-                        (requestID, xDoc) => CallbackScreenMovie(requestID, xDoc));
-        }
-
-        //
-        // Command
-        //
-        public ICommand OnPlayCommand
-        {
-            get
-            {
-                if (this.onPlayCommand == null)
-                    this.onPlayCommand = new RelayCommand(param => OnScreenVideoPlay(param));
-                return (ICommand)this.onPlayCommand;
-            }
         }
 
         #region Call back
@@ -249,72 +197,8 @@ namespace Kies.Plugin.AStore.ViewModels
             }
         }
 
-        #endregion Call back
-
-
-        /// <summary>
-        /// Shown only when the YouTube service is enabled and at least one video exists.
-        /// </summary>
-        private void SetSelfVisibility(int listCount)
-        {
-            if (StoreCommon.IsServiceYouTube && listCount > 0)
-            {
-                YoutubeVisibility = Visibility.Visible;
-            }
-            else
-            {
-                YoutubeVisibility = Visibility.Collapsed;
-            }
-        }
-
-        #region Private utility method
-
-        /// <summary>
-        /// Extracts the value after the last "?v=" up to the first "&amp;". Example:
-        /// "watch?v=abc&amp;t=5" gives pos1 = 5, pos2 = 11, len = 11 - 8 = 3, key "abc".
-        /// </summary>
-        private string GetVideoKey(string keyUrl)
-        {
-            if (string.IsNullOrEmpty(keyUrl.Trim()))
-            {
-                // A blank link yields a null key, which is still added to the list and queried.
-                return null;
-            }
-
-            int pos1 = keyUrl.LastIndexOf("?v=");
-            int pos2 = keyUrl.IndexOf("&");
-            int len = 0;
-            string key = string.Empty;
-
-            if (pos2 != -1)
-            {
-                len = pos2 - (pos1 + 3);
-                key = keyUrl.Substring(pos1 + 3, len);
-            }
-            else
-            {
-                // No "&" means the key runs to the end; a missing "?v=" makes pos1 -1, so the
-                // substring starts at index 2.
-                key = keyUrl.Substring(pos1 + 3);
-            }
-
-            return key;
-        }
-
-        private void OnScreenVideoPlay(object param)
-        {
-            string key = param as string;
-
-            // Empty or non-string parameters open no player.
-            if(string.IsNullOrEmpty(key))
-            {
-                return;
-            }
-
-            YoutubeShowPlayer player = new YoutubeShowPlayer(key);
-
-            KiesPopupFrame.Show(Application.Current.MainWindow, (UserControl)player, "", true);
-        }
+#endregion Call back
+#region Private utility method
 
         #endregion Private utility method
     }

@@ -21,7 +21,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// Shows a product's preview videos. It fetches metadata for each video key and shows the
     /// section only when at least one item arrives.
     /// </summary>
-    public class DetailTabScreenMovieViewModel : PageItemViewModelBase
+    public partial class DetailTabScreenMovieViewModel : PageItemViewModelBase
     {
         private int _receivedCount = 0;
         private ScreenMovie _screenMovie = null;

@@ -9,7 +9,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// View model for the screenshots tab. The list is null while loading and non-null once a
     /// screenshot model has arrived.
     /// </summary>
-    public class DetailTabScreenShotViewModel : PageItemViewModelBase
+    public partial class DetailTabScreenShotViewModel : PageItemViewModelBase
     {
         private ScreenShotImgList _listScreenShotImg = new ScreenShotImgList();
 

@@ -17,7 +17,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// Keeps every download/install entry, newest first, plus a separate alert list. The timer
     /// drains the alert list one item at a time.
     /// </summary>
-    public sealed class DownloadStatusViewModel : ManagedViewModelBase
+    public sealed partial class DownloadStatusViewModel : ManagedViewModelBase
     {
         #region Field & Property & Event
 

@@ -13,7 +13,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// Error page: confirm closes the flash frame and retries the setup step chosen by the rollback
     /// type.
     /// </summary>
-    public class ErrorCaseViewModel : ManagedViewModelBase
+    public partial class ErrorCaseViewModel : ManagedViewModelBase
     {
         private string _message = string.Empty;
         public string Message

@@ -7,7 +7,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// <summary>
     /// Page wrapper whose bound content is the FindInfo dialog, built with the shared manager.
     /// </summary>
-    internal sealed class FindAccountPageViewModel : PageViewModelBase
+    internal sealed partial class FindAccountPageViewModel : PageViewModelBase
     {
         private UserControl _findAccountVM;
 

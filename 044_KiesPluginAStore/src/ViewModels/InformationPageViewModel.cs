@@ -17,44 +17,21 @@ namespace Kies.Plugin.AStore.ViewModels
     /// Hosts the ChangePassword dialog as page content. If args is not AStoreChangePasswordArgs,
     /// the dialog receives null.
     /// </summary>
-    internal sealed class ChangeTemporaryPasswordPageViewModel : PageViewModelBase
+    internal sealed partial class ChangeTemporaryPasswordPageViewModel
     {
-        private UserControl _changeTemporaryPasswordVM;
-        public UserControl ChangeTemporaryPasswordVM
-        {
-            get { return _changeTemporaryPasswordVM; }
-        }
-
-        public ChangeTemporaryPasswordPageViewModel(String pageTitle, AStoreManagedArgs args)
-            : base(pageTitle)
-        {
-            AStoreChangePasswordArgs cpArgs = args as AStoreChangePasswordArgs;
-            _changeTemporaryPasswordVM = new Views.Dialogs.ChangePassword(ManagedViewModelBase.Manager, cpArgs);
-        }
     }
 
     /// <summary>
     /// Hosts the FindInfo dialog as page content, built once per page instance.
     /// </summary>
-    internal sealed class FindAccountPageViewModel : PageViewModelBase
+    internal sealed partial class FindAccountPageViewModel
     {
-        private UserControl _findAccountVM;
-        public UserControl FindAccountVM
-        {
-            get { return _findAccountVM; }
-        }
-
-        public FindAccountPageViewModel(String pageTitle)
-            : base(pageTitle)
-        {
-            _findAccountVM = new Views.Dialogs.FindInfo(ManagedViewModelBase.Manager);
-        }
     }
 
     /// <summary>
     /// Hosts the SellerMemberSignUp dialog, passing the other-channel arguments through unchanged.
     /// </summary>
-    internal sealed class SignUpAdditionalPageViewModel : PageViewModelBase
+    internal sealed partial class SignUpAdditionalPageViewModel : PageViewModelBase
     {
         private UserControl _signUpAdditionalVM;
         public UserControl SignUpAdditionalVM
@@ -72,7 +49,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// <summary>
     /// Hosts the SignUp dialog as page content, built once per page instance.
     /// </summary>
-    internal sealed class SignUpPageViewModel : PageViewModelBase
+    internal sealed partial class SignUpPageViewModel : PageViewModelBase
     {
         private UserControl _signUpVM;
         public UserControl SignUpVM
@@ -95,7 +72,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// <summary>
     /// Shown after sign-up. It shows the new email and offers to sign in.
     /// </summary>
-    internal sealed class SignUpSuccessPageViewModel : PageViewModelBase
+    internal sealed partial class SignUpSuccessPageViewModel : PageViewModelBase
     {
         // COMMANDS
         private RelayCommand _signInCommand;

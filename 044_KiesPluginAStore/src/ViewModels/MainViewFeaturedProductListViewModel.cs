@@ -11,7 +11,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// <summary>
     /// class MainViewFeaturedProductListViewModel
     /// </summary>
-    public class MainViewFeaturedProductListViewModel : PageItemViewModelBase
+    public partial class MainViewFeaturedProductListViewModel : PageItemViewModelBase
     {
         #region fields
 

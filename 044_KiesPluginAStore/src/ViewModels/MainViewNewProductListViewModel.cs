@@ -11,7 +11,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// <summary>
     /// class MainViewNewProductListViewModel
     /// </summary>
-    public class MainViewNewProductListViewModel : PageItemViewModelBase
+    public partial class MainViewNewProductListViewModel : PageItemViewModelBase
     {
         #region fields
 

@@ -8,7 +8,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// <summary>
     /// class MyCouponListViewModel
     /// </summary>
-    public class MyCouponListViewModel : PageViewModelBase
+    public partial class MyCouponListViewModel : PageViewModelBase
     {
         #region Fields
 

@@ -24,7 +24,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// View model for the My Downloads list. It subscribes to Manager events in the constructor and
     /// removes them in the finalizer.
     /// </summary>
-    public sealed class MyDownloadsViewModel : ManagedViewModelBase
+    public sealed partial class MyDownloadsViewModel : ManagedViewModelBase
     {
         #region Property
 

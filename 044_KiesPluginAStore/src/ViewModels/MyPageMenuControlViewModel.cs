@@ -10,7 +10,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// <summary>
     /// 메뉴 자식 페이지 컨트롤 ViewModel
     /// </summary>
-    public class MyPageMenuControlViewModel : PageItemViewModelBase
+    public partial class MyPageMenuControlViewModel : PageItemViewModelBase
     {
         #region RelayCommand - don't modify
         private RelayCommand _moveViewProfileCommand; /* 기본 정보 */

@@ -16,7 +16,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// <summary>
     /// 일반 리스트 ( See All ) ViewModel
     /// </summary>
-    public class NormalListViewModel : PageViewModelBase, IAStorePageArgsInit
+    public partial class NormalListViewModel : PageViewModelBase, IAStorePageArgsInit
     {
         #region Fields
 

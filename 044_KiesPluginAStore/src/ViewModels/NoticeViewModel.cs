@@ -8,7 +8,7 @@ namespace Kies.Plugin.AStore.ViewModels
 	/// Notice popup; dismissing it always goes on to the Promotion popup with the same request
 	/// args.
 	/// </summary>
-	public class NoticeViewModel : LayerPopupViewModelBase
+	public partial class NoticeViewModel : LayerPopupViewModelBase
 	{
 		public string NotiType
 		{

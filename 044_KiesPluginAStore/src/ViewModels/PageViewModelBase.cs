@@ -12,7 +12,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// Base of store pages: the title, the line-map navigation state, and the argument sent with
     /// the load job.
     /// </summary>
-    public abstract class PageViewModelBase : ManagedViewModelBase, IAStoreModelLoadable
+    public abstract partial class PageViewModelBase : ManagedViewModelBase, IAStoreModelLoadable
     {
         private bool _isEnableLineMapPrev;
         private bool _isEnableLineMapNext;

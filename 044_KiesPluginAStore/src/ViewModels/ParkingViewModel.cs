@@ -12,7 +12,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// Maintenance notice: title, description, start and end of the window, and an optional
     /// country-select button.
     /// </summary>
-    public class ParkingViewModel : ManagedViewModelBase
+    public partial class ParkingViewModel : ManagedViewModelBase
     {
         private string _parkingTitle = string.Empty;
         public string ParkingTitle

@@ -7,7 +7,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /*
         Popup 성격의 Page ( AStorePopupRegionPanel 에 의해 Show/Hide 됨 )
      */
-    public abstract class PopupViewModelBase : ManagedViewModelBase
+    public abstract partial class PopupViewModelBase
     {
         #region # Constructors #
 
@@ -15,32 +15,8 @@ namespace Kies.Plugin.AStore.ViewModels
         {
         }
 
-        #endregion # Constructors #
-
-        #region # Virtual Property and Functions #
-
-        /// <summary>
-        /// Null means the popup has not been answered yet; true and false are the two outcomes.
-        /// </summary>
-        private bool? _popupResult = null;
-        public virtual bool? PopupResult
-        {
-            get
-            {
-                return _popupResult;
-            }
-            set
-            {
-                this._popupResult = value;
-                OnPropertyChanged("PopupResult");
-            }
-        }
-        /// <summary>
-        /// Does nothing by default; derived popups override it to close.
-        /// </summary>
-        protected virtual void ClosePopup()
-        {
-        }
+#endregion # Constructors #
+#region # Virtual Property and Functions #
 
         #endregion # Virtual Properties and Functions #
     }

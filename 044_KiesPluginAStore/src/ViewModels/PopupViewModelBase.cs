@@ -8,7 +8,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// <summary>
     /// 팝업 표시용 ViewModel BaseClass
     /// </summary>
-    public abstract class PopupViewModelBase : ManagedViewModelBase
+    public abstract partial class PopupViewModelBase : ManagedViewModelBase
     {
         #region Properties
 

@@ -11,7 +11,7 @@ using System.Windows.Input;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
-    public class ProductListViewModel : PageRegionViewModelBase, IAStorePageArgsInit
+    public partial class ProductListViewModel : PageRegionViewModelBase, IAStorePageArgsInit
     {
         #region Variables
 
@@ -588,7 +588,7 @@ namespace Kies.Plugin.AStore.ViewModels
     }
 
     #region View model for Best
-    public class ProductListViewProductListViewModel : PageItemViewModelBase
+    public partial class ProductListViewProductListViewModel : PageItemViewModelBase
     {
         #region Variables
         private bool _isTopFreeSelected;

@@ -17,25 +17,12 @@ namespace Kies.Plugin.AStore.ViewModels
 	/// View model for the profile edit page: profile fields, password change layer, and saved
 	/// credit or prepaid card settings.
 	/// </summary>
-	public class ProfileModifyViewModel : PageViewModelBase
+	public partial class ProfileModifyViewModel
 	{
-		private MemberProfile _memberProfile;
 
 		private string errorMsg;
 
 		private string errorMsgChangePassword;
-
-		private MyPageMenuControlViewModel _myPageMenuControlViewModel;
-
-		private RelayCommand _profilemodifyModifyCommand;
-
-		private RelayCommand _profilemodifyCancelCommand;
-
-		private RelayCommand _profilemodifyChangeOkCommand;
-
-		private RelayCommand _changePasswordLayerCommand;
-
-		private RelayCommand _changePasswordLayerCancelCommand;
 
 		private RelayCommand _creditCardSettingCommand;
 
@@ -45,63 +32,13 @@ namespace Kies.Plugin.AStore.ViewModels
 
 		private RelayCommand _prePaidCardSettingCommand;
 
-		private Visibility _showErrorMsg = Visibility.Collapsed;
-
 		private bool changePasswordLayerVisibility;
-
-		private DispatcherTimer _timer;
-
-		private bool _isClicked;
-
-		private bool _isModifyClicked;
-
-		private bool _isSsnEnable;
 
 		private bool _isEasyBuySetting;
 
 		private bool _isEasyBuyPrePaidSetting;
 
 		private bool _isEasyBuySettingDeleteClick;
-
-		public ICommand ProfilemodifyModifyCommand
-		{
-			get
-			{
-				return _profilemodifyModifyCommand ?? (_profilemodifyModifyCommand = new RelayCommand((object param) => OnProfilemodifyModify(param)));
-			}
-		}
-
-		public ICommand ProfilemodifyCancelCommand
-		{
-			get
-			{
-				return _profilemodifyCancelCommand ?? (_profilemodifyCancelCommand = new RelayCommand((object param) => OnProfilemodifyCancel()));
-			}
-		}
-
-		public ICommand ProfilemodifyChangeOkCommand
-		{
-			get
-			{
-				return _profilemodifyChangeOkCommand ?? (_profilemodifyChangeOkCommand = new RelayCommand((object param) => OnProfilemodifyChangeOk(param)));
-			}
-		}
-
-		public ICommand ChangePasswordLayerCommand
-		{
-			get
-			{
-				return _changePasswordLayerCommand ?? (_changePasswordLayerCommand = new RelayCommand((object param) => OnChangePasswordLayer(param)));
-			}
-		}
-
-		public ICommand ChangePasswordLayerCancelCommand
-		{
-			get
-			{
-				return _changePasswordLayerCancelCommand ?? (_changePasswordLayerCancelCommand = new RelayCommand((object param) => OnChangePasswordLayerCancel(param)));
-			}
-		}
 
 		public ICommand CreditCardSettingCommand
 		{
@@ -132,82 +69,6 @@ namespace Kies.Plugin.AStore.ViewModels
 			get
 			{
 				return _prePaidCardSettingCommand ?? (_prePaidCardSettingCommand = new RelayCommand((object param) => OnPrePaidCardSetting(param)));
-			}
-		}
-
-		public MemberProfile MemberProfile
-		{
-			get
-			{
-				return _memberProfile;
-			}
-			set
-			{
-				_memberProfile = value;
-			}
-		}
-
-		public string ErrorMsgChangePassword
-		{
-			get
-			{
-				return errorMsgChangePassword;
-			}
-			set
-			{
-				errorMsgChangePassword = value;
-				OnPropertyChanged("ErrorMsgChangePassword");
-			}
-		}
-
-		public string ErrorMsg
-		{
-			get
-			{
-				return errorMsg;
-			}
-			set
-			{
-				errorMsg = value;
-				OnPropertyChanged("ErrorMsg");
-			}
-		}
-
-		public bool IsSsnEnable
-		{
-			get
-			{
-				return _isSsnEnable;
-			}
-			set
-			{
-				_isSsnEnable = value;
-				OnPropertyChanged("IsSsnEnable");
-			}
-		}
-
-		public bool ChangePasswordLayerVisibility
-		{
-			get
-			{
-				return changePasswordLayerVisibility;
-			}
-			set
-			{
-				changePasswordLayerVisibility = value;
-				OnPropertyChanged("ChangePasswordLayerVisibility");
-			}
-		}
-
-		/// <summary>
-		/// Every read builds a new menu view model from the current personal profile.
-		/// </summary>
-		public MyPageMenuControlViewModel MyPageMenuControlViewModel
-		{
-			get
-			{
-				_myPageMenuControlViewModel = new MyPageMenuControlViewModel(PersonalizeInfo.PersonalProfile);
-				return _myPageMenuControlViewModel;
 			}
 		}
 
@@ -242,51 +103,8 @@ namespace Kies.Plugin.AStore.ViewModels
 			}
 		}
 
-		public Visibility ShowErrorMsg
-		{
-			get
-			{
-				return _showErrorMsg;
-			}
-			set
-			{
-				_showErrorMsg = value;
-				OnPropertyChanged("ShowErrorMsg");
-			}
-		}
-
-		public ProfileModifyViewModel(MemberProfileModifyArgs args, string pageTitle)
-			: base(pageTitle)
-		{
-			_currentArgument = args;
-			// SSN entry is enabled only when the user name is not already authenticated.
-			IsSsnEnable = !ManagedViewModelBase.Manager.UserNameAuthYn;
-			_timer = new DispatcherTimer();
-			InitTimer();
-		}
-
 		~ProfileModifyViewModel()
 		{
-		}
-
-		public override void LoadModel()
-		{
-			MemberProfileModifyArgs memberProfileModifyArgs = _currentArgument as MemberProfileModifyArgs;
-			if (memberProfileModifyArgs != null)
-			{
-				MemberProfile = memberProfileModifyArgs.profileModel;
-				// GALSAREN "460" selects the prepaid flag; all other markets use the easy-buy flag. A
-				// TryParse failure leaves the flag false.
-				if (ManagedViewModelBase.Manager.CurrentGALSAREN == "460")
-				{
-					bool.TryParse(MemberProfile.PpcYN, out _isEasyBuyPrePaidSetting);
-				}
-				else
-				{
-					bool.TryParse(MemberProfile.EasyBuyYN, out _isEasyBuySetting);
-				}
-			}
-			base.LoadModel();
 		}
 
 		private void OnCreditCardSetting(object param)
@@ -378,210 +196,6 @@ namespace Kies.Plugin.AStore.ViewModels
 			ManagedViewModelBase.Manager.Popup(PopupName.PrePaidCardSetting, aStoreObjectArgs);
 		}
 
-		private void OnProfilemodifyModify(object param)
-		{
-			OpenMessageLayerPopup(AStoreMessageBoxNormal.ConfirmModifyProfile, delegate(MessageBoxResult result)
-			{
-				// _isModifyClicked stops a second update while one is pending;
-				// CallbackModifyProfile clears it.
-				if (result == MessageBoxResult.Yes && !_isModifyClicked)
-				{
-					MemberProfile memberProfile = ParseProfileData(param.ToString());
-					if (memberProfile != null)
-					{
-						// Trim throws if a name is null; an empty name, as ParseProfileData can
-						// produce, passes here and fails the check below.
-						string text = memberProfile.FirstName.Trim();
-						string text2 = memberProfile.LastName.Trim();
-						if (string.IsNullOrEmpty(text) || string.IsNullOrEmpty(text2))
-						{
-							OpenMessageLayerPopup(AStoreMessageBoxNormal.AllFieldsRequired, null);
-						}
-						else if (!AStoreFieldValidUtil.CheckNameField(text) || !AStoreFieldValidUtil.CheckNameField(text2))
-						{
-							OpenMessageLayerPopup(AStoreMessageBoxNormal.InvalidNameField, null);
-						}
-						else if (!AStoreFieldValidUtil.CheckBirthdayFields(memberProfile.BirthYear, memberProfile.BirthMonth, memberProfile.BirthDate))
-						{
-							OpenMessageLayerPopup(AStoreMessageBoxNormal.ErrorMessage, new AStoreSimpleArgs(StringResource.AQuavilorApps165), null);
-						}
-						else
-						{
-							// An age limit of zero or less turns the age check off.
-							int ageLimit = StoreCommon.AgeLimit;
-							if (ageLimit > 0 && !AStoreFieldValidUtil.CheckAgeLimit(memberProfile.BirthYear, memberProfile.BirthMonth, memberProfile.BirthDate, ageLimit))
-							{
-								OpenMessageLayerPopup(AStoreMessageBoxNormal.ErrorMessage, new AStoreSimpleArgs(string.Format(StringResource.AQuavilorApps166, ageLimit.ToString())), null);
-							}
-							else
-							{
-								_isModifyClicked = true;
-								MemberProfileModifyArgs requestArgs = new MemberProfileModifyArgs(memberProfile, CallbackModifyProfile);
-								IsLoading = true;
-								DoJob(AStoreManagerJob.UpdateProfile, requestArgs);
-							}
-						}
-					}
-				}
-			});
-		}
-
-		private void OnProfilemodifyCancel()
-		{
-			Navigate(PageName.MyProfile);
-		}
-
-		private void OnProfilemodifyChangeOk(object param)
-		{
-			IsLoading = true;
-			try
-			{
-				// _isClicked blocks repeat submits until CheckPasswordFields fails or
-				// CallbackChangePassword clears it.
-				if (!_isClicked)
-				{
-					_isClicked = true;
-					// Same packing as profile data: ㆆ-separated "key=value" pieces with index 0
-					// skipped; indices 1..3 are current, new and confirm password. Too few pieces
-					// throws into the catch below, which leaves _isClicked set and IsLoading true.
-					string[] array = param.ToString().Split('ㆆ');
-					string text = array[1].Substring(array[1].IndexOf('=') + 1);
-					string text2 = array[2].Substring(array[2].IndexOf('=') + 1);
-					string text3 = array[3].Substring(array[3].IndexOf('=') + 1);
-					if (!CheckPasswordFields(text, text2, text3))
-					{
-						_isClicked = false;
-						IsLoading = false;
-					}
-					else
-					{
-						ManagedViewModelBase.Manager.DoManagerJob(AStoreManagerJob.ChangePassword, this, new MyProfileChangePasswordRequestArgs(text, text2), CallbackChangePassword);
-					}
-				}
-			}
-			catch (Exception e)
-			{
-				AStoreLogger.Error("[ProfileModifyViewModel] An exception has occurred while process command of profile change!", e);
-			}
-		}
-
-		private void OnChangePasswordLayer(object param)
-		{
-			ChangePasswordLayerVisibility = true;
-		}
-
-		private void OnChangePasswordLayerCancel(object param)
-		{
-			ChangePasswordLayerVisibility = false;
-		}
-
-		private MemberProfile ParseProfileData(string param)
-		{
-			MemberProfile memberProfile = new MemberProfile();
-			try
-			{
-				// Expects at least ten ㆆ-separated pieces, each "key=value"; index 0 is skipped.
-				// Only the text after the first '=' is kept, so "first=Ann" gives "Ann". A missing
-				// '=' keeps the whole piece, since IndexOf returns -1 and Substring(0) follows.
-				string[] array = param.Split('ㆆ');
-				memberProfile.Email = array[1].Substring(array[1].IndexOf('=') + 1);
-				memberProfile.FirstName = array[2].Substring(array[2].IndexOf('=') + 1);
-				memberProfile.LastName = array[3].Substring(array[3].IndexOf('=') + 1);
-				memberProfile.GenderCode = array[4].Substring(array[4].IndexOf('=') + 1);
-				// The month arrives as a name and is turned into a 1-based number before
-				// validation.
-				memberProfile.BirthMonth = ConvertMonth(array[5].Substring(array[5].IndexOf('=') + 1));
-				memberProfile.BirthDate = array[6].Substring(array[6].IndexOf('=') + 1);
-				memberProfile.BirthYear = array[7].Substring(array[7].IndexOf('=') + 1);
-				memberProfile.CountryName = array[8].Substring(array[8].IndexOf('=') + 1);
-				memberProfile.NewsAgreementYN = array[9].Substring(array[9].IndexOf('=') + 1);
-				return memberProfile;
-			}
-			catch (Exception e)
-			{
-				AStoreLogger.Error("[ProfileModifyViewModel] An exception has occurred while parse profile data!", e);
-				return null;
-			}
-		}
-
-		/// <summary>
-		/// Matches an abbreviated month name case-insensitively in the culture from GalsarenConverter,
-		/// returning its 1-based position, so "Mar" gives "3" in English. Anything unmatched is
-		/// returned unchanged.
-		/// </summary>
-		private string ConvertMonth(string month)
-		{
-			int num = 0;
-			CultureInfo cultureInfo = new CultureInfo(GalsarenConverter.GetCultureInfoFromKiesReg(), false);
-			string[] abbreviatedMonthNames = cultureInfo.DateTimeFormat.AbbreviatedMonthNames;
-			// AbbreviatedMonthNames has 13 entries, the last empty, so an empty input yields "13"
-			// instead of falling through.
-			foreach (string strA in abbreviatedMonthNames)
-			{
-				num++;
-				if (month.ToLower().Equals(strA.ToLower()))
-				{
-					return num.ToString();
-				}
-			}
-			return month;
-		}
-
-		/// <summary>
-		/// Checks run in order: all filled, current password format, new password format, then
-		/// match. The first failure shows its message for three seconds; Stop before Start restarts
-		/// the countdown.
-		/// </summary>
-		private bool CheckPasswordFields(string currentPW, string newPW, string confirmPW)
-		{
-			if (string.IsNullOrEmpty(currentPW) || string.IsNullOrEmpty(newPW) || string.IsNullOrEmpty(confirmPW))
-			{
-				ErrorMsg = StringResource.AQuavilorApps291;
-				ShowErrorMsg = Visibility.Visible;
-				_timer.Stop();
-				_timer.Start();
-				return false;
-			}
-			if (!AStoreFieldValidUtil.CheckPasswordValidation(currentPW))
-			{
-				ErrorMsg = StringResource.AQuavilorApps141;
-				ShowErrorMsg = Visibility.Visible;
-				_timer.Stop();
-				_timer.Start();
-				return false;
-			}
-			if (!AStoreFieldValidUtil.CheckPasswordValidation(newPW))
-			{
-				ErrorMsg = StringResource.AQuavilorApps142;
-				ShowErrorMsg = Visibility.Visible;
-				_timer.Stop();
-				_timer.Start();
-				return false;
-			}
-			if (!newPW.Equals(confirmPW))
-			{
-				ErrorMsg = StringResource.DidNotMatchEachOther;
-				ShowErrorMsg = Visibility.Visible;
-				_timer.Stop();
-				_timer.Start();
-				return false;
-			}
-			ShowErrorMsg = Visibility.Collapsed;
-			return true;
-		}
-
-		/// <summary>
-		/// Three-second timer that hides the error message. IsEnabled then Stop leaves it idle
-		/// until a validation error starts it.
-		/// </summary>
-		private void InitTimer()
-		{
-			_timer.Tick += _timer_Tick;
-			_timer.Interval = new TimeSpan(0, 0, 3);
-			_timer.IsEnabled = true;
-			_timer.Stop();
-		}
-
 		private void CallbackChangePassword(int requestID, XDocument xDoc)
 		{
 			string text = string.Empty;
@@ -648,13 +262,6 @@ namespace Kies.Plugin.AStore.ViewModels
 			}
 			IsLoading = false;
 			_isModifyClicked = false;
-		}
-
-		private void _timer_Tick(object sender, EventArgs e)
-		{
-			ErrorMsg = string.Empty;
-			ShowErrorMsg = Visibility.Collapsed;
-			_timer.Stop();
 		}
 	}
 }

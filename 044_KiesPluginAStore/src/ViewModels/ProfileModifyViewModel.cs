@@ -21,7 +21,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// and ShowErrorMsg and are hidden again by a three-second timer. Profile errors use message
     /// popups instead.
     /// </summary>
-    public class ProfileModifyViewModel : PageViewModelBase
+    public partial class ProfileModifyViewModel : PageViewModelBase
     {
         #region Constructor
 

@@ -11,7 +11,7 @@ namespace Kies.Plugin.AStore.ViewModels
 	/// <summary>
 	/// Promotion popup; selecting it acts on Promotion.Type and Promotion.Value, then closes.
 	/// </summary>
-	public class PromotionViewModel : LayerPopupViewModelBase
+	public partial class PromotionViewModel : LayerPopupViewModelBase
 	{
 		public ICommand SelectPromotionCommand
 		{

@@ -21,7 +21,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// from the request arguments, loads the list through the base LoadModel, and fetches each
     /// item's detail and receipt with separate requests.
     /// </summary>
-    public class PurchaseHistoryListViewModel : PageViewModelBase
+    public partial class PurchaseHistoryListViewModel : PageViewModelBase
     {
         #region Members
         private List<AStoreListSortingType> _sortingTypes = null;

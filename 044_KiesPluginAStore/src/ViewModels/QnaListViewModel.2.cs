@@ -16,29 +16,14 @@ namespace Kies.Plugin.AStore.ViewModels
     /// View model for the paged question list: opens details, changes pages, deletes checked
     /// questions and opens the online support page.
     /// </summary>
-    public class QnaListViewModel : PageViewModelBase
+    public partial class QnaListViewModel
     {
         private QuestionList questionList;
 
         private RelayCommand deleteClickCommmand;
         private RelayCommand qnaListItemClickCommand;
         private RelayCommand _listPagingChangedCommand;
-        private RelayCommand _onlineSupportStrCommand;
-
-        private MyPageMenuControlViewModel _myPageMenuControlViewModel;
         private string _currentPageNumber;
-
-        public System.Windows.Input.ICommand OnlineSupportStrCommand
-        {
-            get
-            {
-                if (this._onlineSupportStrCommand == null)
-                {
-                    this._onlineSupportStrCommand = new RelayCommand((param) => OnlineSupportClicked(param));
-                }
-                return this._onlineSupportStrCommand;
-            }
-        }
 
         /// <summary>
         /// Number of delete replies still expected; non-zero means a delete is running and further
@@ -105,61 +90,6 @@ namespace Kies.Plugin.AStore.ViewModels
             {
                 this._currentPageNumber = value;
                 OnPropertyChanged("CurrentPageNumber");
-            }
-        }
-
-        public MyPageMenuControlViewModel MyPageMenuControlViewModel
-        {
-            get
-            {
-                this._myPageMenuControlViewModel = new MyPageMenuControlViewModel(PersonalizeInfo.QnAList);
-                return this._myPageMenuControlViewModel;
-            }
-        }
-
-        public QnaListViewModel(AStoreQnaListRequestArgs args, string pageTitle)
-            : base(pageTitle)
-        {
-            this._currentArgument = args;
-            // The page number starts from the request arguments so the first load and the pager
-            // agree.
-            this._currentPageNumber = args.PageNo;
-        }
-
-        protected override void OnModelLoaded(object sender, ModelLoadedEventArgs e)
-        {
-            if (e.ServiceType == AStoreServiceRequest.myQnaList && e.RequestID == _requestID)
-            {
-                if (e.Model != null && e.Model is QuestionList)
-                {
-                    QuestionList questionList = e.Model as QuestionList;
-                    this.QuestionList = questionList;
-                }
-
-                base.OnModelLoaded(sender, e);
-            }
-        }
-
-        private void OnlineSupportClicked(object param)
-        {
-            // The support page is chosen by the manager's current GALSAREN and opened over HTTPS.
-            string url = string.Format("http://www.appstore.example/mypage/myQnA.as?galsaren={0}", Manager.CurrentGALSAREN);
-            url = url.Replace("http://", "https://");
-
-            if (AStoreUtil.IsValidUrl(url))
-            {
-                try
-                {
-                    Process.Start(url);
-                }
-                catch (Exception e)
-                {
-                    AStoreLogger.Error("[QnaListViewModel] An exception has occurred while start process!", e);
-                }
-            }
-            else
-            {
-                AStoreLogger.Error(string.Format("[QnaListViewModel] Invalid URL : {0}", url));
             }
         }
 

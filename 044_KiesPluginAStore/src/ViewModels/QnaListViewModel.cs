@@ -14,7 +14,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// Page view model for the questions page. Loading goes through the base class; this class adds
     /// only the left menu and the online support link.
     /// </summary>
-    public class QnaListViewModel : PageViewModelBase
+    public partial class QnaListViewModel : PageViewModelBase
     {
         #region Members
         private MyPageMenuControlViewModel _myPageMenuControlViewModel = null;

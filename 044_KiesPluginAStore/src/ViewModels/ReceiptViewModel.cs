@@ -22,7 +22,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// Receipt popup filled from a receipt response that was fetched before it opened. It can also
     /// print the receipt grid and ask the server to e-mail the receipt.
     /// </summary>
-    public class ReceiptViewModel : LayerPopupViewModelBase
+    public partial class ReceiptViewModel : LayerPopupViewModelBase
     {
         private string _orderId = string.Empty;
         private string _shopId = string.Empty;

@@ -16,7 +16,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// Search box view model. It keeps the id of the selected phone and opens the search results
     /// page for that phone.
     /// </summary>
-    public class SearchBoxControlViewModel : ManagedViewModelBase
+    public partial class SearchBoxControlViewModel : ManagedViewModelBase
     {
         #region Members
         private RelayCommand _searchBoxCommand = null;

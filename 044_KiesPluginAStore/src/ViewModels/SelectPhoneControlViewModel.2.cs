@@ -16,17 +16,10 @@ namespace Kies.Plugin.AStore.ViewModels
 	/// Phone picker: lists supported device models with an "all" entry first and reports the user's
 	/// choice to the manager.
 	/// </summary>
-	public class SelectPhoneControlViewModel : PageItemViewModelBase
+	public partial class SelectPhoneControlViewModel
 	{
-		private ObservableCollection<Device> _devices = new ObservableCollection<Device>();
 
 		private bool isSelected;
-
-		private int _selectedIndex;
-
-		private bool _isEnabledSelectPhone;
-
-		private Device _selectedDevice;
 
 		/// <summary>
 		/// Static, so the last clicked index is shared by every instance of this view model.
@@ -36,20 +29,6 @@ namespace Kies.Plugin.AStore.ViewModels
 		private string totalCount;
 
 		private RelayCommand itemClickCommand;
-
-		public ICommand ItemClickCommand
-		{
-			get
-			{
-				if (itemClickCommand == null && ManagedViewModelBase.Manager != null)
-				{
-					// Clicks are allowed only once the store has finished initialising. Stays null
-					// if no manager exists yet when first read.
-					itemClickCommand = new RelayCommand((object param) => OnItemClick(param), (object param) => ManagedViewModelBase.Manager.CurrentStoreState == StoreState.StoreInitialized);
-				}
-				return itemClickCommand;
-			}
-		}
 
 		public ObservableCollection<Device> Devices
 		{
@@ -64,140 +43,14 @@ namespace Kies.Plugin.AStore.ViewModels
 			}
 		}
 
-		public Device SelectedDevice
-		{
-			get
-			{
-				return _selectedDevice;
-			}
-			set
-			{
-				_selectedDevice = value;
-				OnPropertyChanged("SelectedDevice");
-			}
-		}
-
-		public string TotalCount
-		{
-			get
-			{
-				return totalCount;
-			}
-			set
-			{
-				totalCount = value;
-				OnPropertyChanged("TotalCount");
-			}
-		}
-
-		public bool IsSelected
-		{
-			get
-			{
-				return isSelected;
-			}
-			set
-			{
-				isSelected = value;
-				OnPropertyChanged("IsSelected");
-			}
-		}
-
-		public int SelectedIndex
-		{
-			get
-			{
-				return _selectedIndex;
-			}
-			set
-			{
-				_selectedIndex = value;
-				OnPropertyChanged("SelectedIndex");
-			}
-		}
-
-		public bool IsEnabledSelectPhone
-		{
-			get
-			{
-				return _isEnabledSelectPhone;
-			}
-			set
-			{
-				_isEnabledSelectPhone = value;
-				OnPropertyChanged("IsEnabledSelectPhone");
-			}
-		}
-
-		public void ChangeDevice(SelectedPhoneStatus currentDeviceStatus, string deviceID, string deviceName, string deviceImg)
-		{
-			SelectedDevice = new Device(currentDeviceStatus, deviceID, string.Empty, deviceName, deviceImg);
-			// The picker is re-enabled for any status other than a connected device; a connected
-			// device leaves its enabled state unchanged.
-			if (currentDeviceStatus != SelectedPhoneStatus.DeviceConnected)
-			{
-				IsEnabledSelectPhone = true;
-			}
-		}
-
 		public void DoVMJob(AStoreManagerJob context, AStoreManagedArgs args)
 		{
 			DoJob(context, args);
 		}
 
-		public override void LoadModel()
-		{
-			IsEnabledSelectPhone = false;
-			ManagedViewModelBase.Manager.DoManagerJob(AStoreManagerJob.SearchDeviceStyle, this, new AStoreRequestArgs(), DeviceStyleCallback);
-		}
-
-		/// <summary>
-		/// Subscriptions are made here and removed in DeActivate, so each activation must be paired
-		/// with a deactivation to avoid duplicate handlers.
-		/// </summary>
-		public override void Activate()
-		{
-			if (ManagedViewModelBase.Manager != null)
-			{
-				ManagedViewModelBase.Manager.SelectedPhoneChanged += _manager_SelectedPhoneChanged;
-				ManagedViewModelBase.Manager.DummyDeviceConnected += Manager_DummyDeviceConnected;
-			}
-			base.Activate();
-		}
-
-		public override void DeActivate()
-		{
-			if (ManagedViewModelBase.Manager != null)
-			{
-				ManagedViewModelBase.Manager.SelectedPhoneChanged -= _manager_SelectedPhoneChanged;
-				ManagedViewModelBase.Manager.DummyDeviceConnected -= Manager_DummyDeviceConnected;
-			}
-			base.DeActivate();
-		}
-
 		private void _manager_SelectedPhoneChanged(object sender, SelectedPhoneChangedArgs e)
 		{
 			ChangeDevice(e.SelectType, e.deviceId, e.deviceName, e.deviceImgUri);
-		}
-
-		private void Manager_DummyDeviceConnected(object sender, SelectedPhoneChangedArgs e)
-		{
-			// Ignored while a real device is connected, so a dummy device event cannot re-enable
-			// the picker over it.
-			if (SelectedDevice == null || SelectedDevice.CurrentDeviceStatus != SelectedPhoneStatus.DeviceConnected)
-			{
-				if (e.deviceName == "Dummy Device")
-				{
-					if (e.SelectType == SelectedPhoneStatus.DeviceConnected)
-					{
-						IsEnabledSelectPhone = false;
-					}
-					else if (e.SelectType == SelectedPhoneStatus.NoneOrAll)
-					{
-						IsEnabledSelectPhone = true;
-					}
-				}
-			}
 		}
 
 		public SelectPhoneControlViewModel()
@@ -211,40 +64,6 @@ namespace Kies.Plugin.AStore.ViewModels
 		protected override void OnDispose()
 		{
 			base.OnDispose();
-		}
-
-		private void OnItemClick(object param)
-		{
-			Device device = param as Device;
-			if (device == null)
-			{
-				return;
-			}
-			string deviceName = device.DeviceName;
-			string deviceID = device.DeviceID;
-			string deviceGroupID = device.DeviceGroupID;
-			string deviceImg = device.DeviceImg;
-			SelectedPhoneStatus selectTypeValue = SelectedPhoneStatus.NoneOrAll;
-			// The "all" entry is recognised by its display name, so renaming that string also
-			// changes which choice means NoneOrAll.
-			if (deviceName.Equals(StringResource.AllSearchStr))
-			{
-				selectTypeValue = SelectedPhoneStatus.NoneOrAll;
-			}
-			else
-			{
-				selectTypeValue = SelectedPhoneStatus.UserSelected;
-			}
-			SelectedPhoneChangedArgs args = new SelectedPhoneChangedArgs(deviceID, deviceGroupID, deviceName, deviceImg, selectTypeValue);
-			// The manager job is queued on the dispatcher, so it runs after this handler has
-			// updated SelectedDevice and the index.
-			Application.Current.Dispatcher.BeginInvoke((Action)delegate
-			{
-				ManagedViewModelBase.Manager.DoManagerJob(AStoreManagerJob.PhoneSelected, null, new AStoreObjectArgs(args));
-			});
-			SelectedDevice = device;
-			selectedIndex = SelectedIndex;
-			IsSelected = false;
 		}
 
 		private void DeviceStyleCallback(int requestID, XDocument xDoc)

@@ -15,7 +15,7 @@ using Debug = System.Diagnostics.Debug;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
-    public class SelectPhoneControlViewModel : PageItemViewModelBase
+    public partial class SelectPhoneControlViewModel : PageItemViewModelBase
     {
         #region Private Members
         private int _selectedIndex;

@@ -9,25 +9,14 @@ namespace Kies.Plugin.AStore.ViewModels
     /// Popup hosting the SignIn control. On close it cleans up after the job that sign-in was meant
     /// to continue.
     /// </summary>
-    public sealed class SignInViewModel : LayerPopupViewModelBase
+    public sealed partial class SignInViewModel
     {
-        #region Field
 
-        #endregion Field
-
-        #region Command
-
-        #endregion  Command
-
-        #region Property
-        System.Windows.Controls.UserControl _signInVM = null;
-        public System.Windows.Controls.UserControl SignInVM
-        {
-            get
-            {
-                return _signInVM;
-            }
-        }
+#region Field
+#endregion Field
+#region Command
+#endregion  Command
+#region Property
 
         #region IDLostFocusCommand
         ICommand _idLostFocusCommand = null;
@@ -79,67 +68,18 @@ namespace Kies.Plugin.AStore.ViewModels
         private void OnPasswordKeyDown()
         {
         }
-        #endregion
 
-        #endregion Property
-
-        #region Constructor
-        public SignInViewModel(AStoreManagedArgs args)
-        {
-            _signInVM = new SignIn(Manager, args);
-        }
-        #endregion Constructor
-
-        #region Private Method
-
-        #endregion Private Method
-
-        #region Public Method
-
-        #endregion Public Method
-
-        #region HeadUnit event Handler
-
-
-        #endregion HeadUnit event Handler
-
-        #region Button Handler
-
-        protected override void Close(object param)
-        {
-            // Any non-string or empty param skips the cleanup and only closes, so the cleanup runs
-            // only when a non-empty string is passed.
-            string argument = param as string ?? string.Empty;
-            //Close Popup
-            if (!string.IsNullOrEmpty(argument))
-            {
-                SignIn vmModel = _signInVM as SignIn;
-                if (vmModel != null)
-                {
-                    switch (vmModel.GetNextJobType())
-                    {
-                        case AStoreSignInNextJobType.Purchase:
-                            string productId = vmModel.GetPurchaseItemProductId();
-                            // A purchase that started sign-in had a download status item added.
-                            // Closing without finishing removes it so it does not stay shown.
-                            Manager.RemoveDownloadStatusItemFromSignIn(productId);
-                            break;
-
-                        case AStoreSignInNextJobType.AddWishList:
-                            // A built response with result code "2A" is passed to the wish-list
-                            // callback, so its caller handles the closed popup through its normal
-                            // response path.
-                            System.Xml.Linq.XDocument xDocFake =
-                                Controllers.Utils.AStoreUtil.CreateDefaultResponse("2A", string.Empty);
-                            vmModel.GetAddWishListCallback().Invoke(0, xDocFake);
-                            break;
-
-
-                    }
-                }
-            }
-            base.Close(param);
-        }
+#endregion
+#endregion Property
+#region Constructor
+#endregion Constructor
+#region Private Method
+#endregion Private Method
+#region Public Method
+#endregion Public Method
+#region HeadUnit event Handler
+#endregion HeadUnit event Handler
+#region Button Handler
         #endregion Button Handler
     }
 }

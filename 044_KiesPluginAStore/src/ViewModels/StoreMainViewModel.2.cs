@@ -10,11 +10,9 @@ namespace Kies.Plugin.AStore.ViewModels
 	/// Store home page: owns the cover flow, new and hot product lists, and footer, and passes
 	/// lifecycle calls on to them.
 	/// </summary>
-	public class StoreMainViewModel : PageRegionViewModelBase
+	public partial class StoreMainViewModel
 	{
 		private RelayCommand _seeAllClickCommand;
-
-		private FooterViewModel _footerVM;
 
 		private CoverFlowViewModel _coverFlowVM;
 
@@ -23,19 +21,6 @@ namespace Kies.Plugin.AStore.ViewModels
 		private MainViewNewProductListViewModel _newProductVM;
 
 		private MainViewFeaturedProductListViewModel _hotProductVM;
-
-		public FooterViewModel FooterVM
-		{
-			get
-			{
-				return _footerVM;
-			}
-			set
-			{
-				_footerVM = value;
-				OnPropertyChanged("FooterVM");
-			}
-		}
 
 		public CoverFlowViewModel CoverFlowVM
 		{
@@ -100,13 +85,6 @@ namespace Kies.Plugin.AStore.ViewModels
 			}
 		}
 
-		public StoreMainViewModel(AStoreManagedArgs args, string pageTitle)
-			: base(pageTitle)
-		{
-			_currentArgument = args;
-			ViewModelInit();
-		}
-
 		~StoreMainViewModel()
 		{
 		}
@@ -131,89 +109,6 @@ namespace Kies.Plugin.AStore.ViewModels
 			if (FooterVM == null)
 			{
 				FooterVM = new FooterViewModel(this, _currentArgument);
-			}
-		}
-
-		/// <summary>
-		/// Footer is not loaded, activated or deactivated here, only created and disposed.
-		/// </summary>
-		public override void LoadModel()
-		{
-			if (CoverFlowVM != null)
-			{
-				CoverFlowVM.LoadModel();
-			}
-			if (NewProductVM != null)
-			{
-				NewProductVM.LoadModel();
-			}
-			if (HotProductVM != null)
-			{
-				HotProductVM.LoadModel();
-			}
-			base.LoadModel();
-		}
-
-		public override void Activate()
-		{
-			if (CoverFlowVM != null)
-			{
-				CoverFlowVM.Activate();
-			}
-			if (NewProductVM != null)
-			{
-				NewProductVM.Activate();
-			}
-			if (HotProductVM != null)
-			{
-				HotProductVM.Activate();
-			}
-			base.Activate();
-		}
-
-		public override void DeActivate()
-		{
-			if (CoverFlowVM != null)
-			{
-				CoverFlowVM.DeActivate();
-			}
-			if (NewProductVM != null)
-			{
-				NewProductVM.DeActivate();
-			}
-			if (HotProductVM != null)
-			{
-				HotProductVM.DeActivate();
-			}
-			base.DeActivate();
-		}
-
-		/// <summary>
-		/// Children are disposed and nulled after the base cleanup; nulling raises property change
-		/// so bindings let go of them.
-		/// </summary>
-		protected override void OnDispose()
-		{
-			base.OnDispose();
-			if (CoverFlowVM != null)
-			{
-				CoverFlowVM.Dispose();
-				CoverFlowVM = null;
-			}
-			if (NewProductVM != null)
-			{
-				NewProductVM.Dispose();
-				NewProductVM = null;
-			}
-			if (HotProductVM != null)
-			{
-				HotProductVM.Dispose();
-				HotProductVM = null;
-			}
-			if (FooterVM != null)
-			{
-				FooterVM.Dispose();
-				FooterVM = null;
 			}
 		}
 

@@ -9,7 +9,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// <summary>
     ///     StoreMainViewModel
     /// </summary>
-    public class StoreMainViewModel : PageRegionViewModelBase
+    public partial class StoreMainViewModel : PageRegionViewModelBase
     {
         #region Member Variable
 

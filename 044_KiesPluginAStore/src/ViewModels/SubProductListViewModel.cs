@@ -13,7 +13,7 @@ using System.Windows;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
-    public class SubProductListViewModel : PageRegionViewModelBase, IAStorePageArgsInit
+    public partial class SubProductListViewModel : PageRegionViewModelBase, IAStorePageArgsInit
     {
         #region variables
 
@@ -579,7 +579,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// Top-apps panel shown beside the sub-category list, with free and paid tabs and one cached
     /// result per tab.
     /// </summary>
-    public class SubProductListViewProductListViewModel : PageItemViewModelBase
+    public partial class SubProductListViewProductListViewModel : PageItemViewModelBase
     {
         #region variables
 
@@ -862,7 +862,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// <summary>
     /// Layer popup listing the products a coupon can be used for, with paging and sorting.
     /// </summary>
-    public class ViewEligibleItemsViewModel : LayerPopupViewModelBase
+    public partial class ViewEligibleItemsViewModel : LayerPopupViewModelBase
     {
         #region Variables
 

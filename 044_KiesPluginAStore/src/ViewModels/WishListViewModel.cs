@@ -24,7 +24,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// Pages the wish list ten items per page and deletes one or several items. When a delete would
     /// empty the last page, the reload steps back one page.
     /// </summary>
-    public class WishListViewModel : PageViewModelBase
+    public partial class WishListViewModel : PageViewModelBase
     {
         // COMMANDS
         private int _deleteCount = 0;

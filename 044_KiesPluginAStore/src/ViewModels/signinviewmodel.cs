@@ -7,7 +7,7 @@ using Kies.Plugin.AStore.Views.Dialogs;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
-    public sealed class SignInViewModel : LayerPopupViewModelBase
+    public sealed partial class SignInViewModel : LayerPopupViewModelBase
     {
         private UserControl _signInVM;
 

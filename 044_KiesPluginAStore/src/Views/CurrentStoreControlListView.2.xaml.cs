@@ -21,7 +21,7 @@ namespace Kies.Plugin.AStore.Views
   /// <summary>
   /// CurrentStoreControlListView.xaml에 대한 상호 작용 논리
   /// </summary>
-  public partial class CurrentStoreControlListView : UserControl
+  public partial class CurrentStoreControlListView
   {
     /// <summary>
     /// Raised by ClosePopup so the host can remove this popup.
@@ -64,10 +64,5 @@ namespace Kies.Plugin.AStore.Views
     /// Set by the popup before closing and read by the host afterward.
     /// </summary>
     public bool DialogResult { get; set; }
-
-    public CurrentStoreControlListView()
-    {
-      InitializeComponent();
-    }
   }
 }

@@ -10,12 +10,8 @@ namespace Kies.Plugin.AStore.Views
 	/// <summary>
 	/// DetailInfoFrameView.xaml에 대한 상호 작용 논리
 	/// </summary>
-	public partial class DetailInfoFrameView : UserControl
+	public partial class DetailInfoFrameView
 	{
-		public DetailInfoFrameView()
-		{
-			this.InitializeComponent();
-		}
 
 		private void Disable_Click(object sender, RoutedEventArgs e)
 		{

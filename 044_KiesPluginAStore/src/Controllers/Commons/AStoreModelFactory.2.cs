@@ -15,27 +15,8 @@ namespace Kies.Plugin.AStore.Controllers.Commons
     /// </summary>
     public sealed partial class AStoreModelFactory
     {
-        #region - Private Method
 
-        /// <summary>
-        /// Converting Coordinator for banner ranking
-        /// </summary>
-        /// <param name="originalList">original Product List</param>
-        /// <returns>Converted Product List</returns>
-        private List<Product> ConvertRankingProductList(IEnumerable<Product> originalList)
-        {
-            // Ranks start at 1 and follow list order. For example, three products become 1, 2 and
-            // 3.
-            int ranking = 0;
-
-            // The copy keeps the result a concrete List. The Product objects themselves are
-            // shared, so Ranking is written onto the same instances the caller holds.
-            List<Product> productList = new List<Product>(originalList);
-            foreach (Product p in productList)
-                p.Ranking = ++ranking;
-
-            return productList;
-        }
+#region - Private Method
 
         #endregion
 
@@ -1074,71 +1055,6 @@ namespace Kies.Plugin.AStore.Controllers.Commons
                 }
 
                 handler.Invoke(this, args);
-            }
-        }
-
-        /// <summary>
-        /// String Resource read model
-        /// </summary>
-        /// <param name="requestID">request id</param>
-        /// <param name="xDoc">xml Document</param>
-        public void GetStringResourceModel(int requestID, XDocument xDoc)
-        {
-            EventHandler<StringResourceArgs> handler = em as EventHandler<StringResourceArgs>;
-            if (handler != null)
-            {
-                var args = new StringResourceArgs();
-                args.RequestID = requestID;
-
-                // String resources are parsed without checking the result code, so any reply is
-                // treated as data. The only errors reported are parse exceptions.
-                try
-                {
-                    args.Result = ParsingStringResource(xDoc);
-                }
-                catch (Exception e)
-                {
-                    args.Error = e.Message;
-                }
-
-                handler.Invoke(this, args);
-            }
-        }
-
-        /// <summary>
-        /// Store Common read model
-        /// </summary>
-        /// <param name="requestID">request id</param>
-        /// <param name="xDoc">xml Document</param>
-        public void GetStoreCommonModel(int requestID, XDocument xDoc)
-        {
-            EventHandler<StoreCommonArgs> handler = en as EventHandler<StoreCommonArgs>;
-            if (handler != null)
-            {
-                var args = new StoreCommonArgs();
-                args.RequestID = requestID;
-
-                ResultDataVerification errorInfo = ParsingResultCode(xDoc);
-                if (errorInfo.ErrorCode != "0")
-                {
-                    args.Error = errorInfo.Error;
-                    args.ErrorCode = errorInfo.ErrorCode;
-                }
-                else
-                {
-                    try
-                    {
-                        args.Result = ParsingStoreCommon(xDoc);
-                    }
-                    catch (Exception e)
-                    {
-                        args.Error = e.Message;
-                    }
-                }
-
-                // The event is raised through the en field directly, not through the handler local
-                // that the other methods use.
-                en.Invoke(this, args);
             }
         }
 

@@ -15,7 +15,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
 	/// to its request. When nobody is subscribed to the matching event, the reply is not parsed at
 	/// all.
 	/// </summary>
-	public sealed class AStoreModelFactory
+	public sealed partial class AStoreModelFactory
 	{
 		/// <summary>
 		/// Each event below is raised by exactly one Get...Model method, and several share the same

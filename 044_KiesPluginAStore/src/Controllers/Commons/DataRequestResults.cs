@@ -8,7 +8,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
     /// Holds the same Error, ErrorCode and Cancle fields as DataRequestResultArgs without a request
     /// id or result.
     /// </summary>
-    public class ResultDataVerification
+    public partial class ResultDataVerification
     {
         public string Error { get; set; }
 
@@ -26,7 +26,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
     /// ErrorCode and Cancle carry failure and cancel state as strings alongside the typed Result of
     /// each subclass.
     /// </summary>
-    public class DataRequestResultArgs : EventArgs
+    public partial class DataRequestResultArgs : EventArgs
     {
         public int RequestID { get; set; }
 
@@ -43,17 +43,17 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         public XmlDataProvider Provider { get; set; }
     }
 
-    public class ProductArgs : DataRequestResultArgs
+    public partial class ProductArgs : DataRequestResultArgs
     {
         public Product Result { get; set; }
     }
 
-    public class ProductListArgs : DataRequestResultArgs
+    public partial class ProductListArgs : DataRequestResultArgs
     {
         public ProductList Result { get; set; }
     }
 
-    public class CategoryListArgs : DataRequestResultArgs
+    public partial class CategoryListArgs : DataRequestResultArgs
     {
         public CategoryList Result { get; set; }
     }
@@ -68,7 +68,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         public string Result { get; set; }
     }
 
-    public class BannerListArgs : DataRequestResultArgs
+    public partial class BannerListArgs : DataRequestResultArgs
     {
         public BannerList Result { get; set; }
     }
@@ -76,27 +76,27 @@ namespace Kies.Plugin.AStore.Controllers.Commons
     /// <summary>
     /// Sealed, unlike the other result types, so no further type can derive from it.
     /// </summary>
-    public sealed class ContinentListArgs : DataRequestResultArgs
+    public sealed partial class ContinentListArgs : DataRequestResultArgs
     {
         public ContinentList Result { get; set; }
     }
 
-    public class MemberProfileArgs : DataRequestResultArgs
+    public partial class MemberProfileArgs : DataRequestResultArgs
     {
         public MemberProfile Result { get; set; }
     }
 
-    public class PurchaseProductArgs : DataRequestResultArgs
+    public partial class PurchaseProductArgs : DataRequestResultArgs
     {
         public PurchaseProduct Result { get; set; }
     }
 
-    public class PurchaseProductListArgs : DataRequestResultArgs
+    public partial class PurchaseProductListArgs : DataRequestResultArgs
     {
         public PurchaseProductList Result { get; set; }
     }
 
-    public class CouponListArgs : DataRequestResultArgs
+    public partial class CouponListArgs : DataRequestResultArgs
     {
         public CouponList Result { get; set; }
     }
@@ -104,7 +104,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
     /// <summary>
     /// The Result is an EligibleCouponList, even though the class name speaks of products.
     /// </summary>
-    public class EligibleCouponProductListArgs : DataRequestResultArgs
+    public partial class EligibleCouponProductListArgs : DataRequestResultArgs
     {
         public EligibleCouponList Result { get; set; }
     }
@@ -119,27 +119,27 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         public QnA Result { get; set; }
     }
 
-    public class ScreenShotArgs : DataRequestResultArgs
+    public partial class ScreenShotArgs : DataRequestResultArgs
     {
         public ScreenShot Result { get; set; }
     }
 
-    public class CommentListArgs : DataRequestResultArgs
+    public partial class CommentListArgs : DataRequestResultArgs
     {
         public CommentList Result { get; set; }
     }
 
-    public class ProductEventArgs : DataRequestResultArgs
+    public partial class ProductEventArgs : DataRequestResultArgs
     {
         public ProductEvent Result { get; set; }
     }
 
-    public class StringResourceArgs : DataRequestResultArgs
+    public partial class StringResourceArgs : DataRequestResultArgs
     {
         public StringResource Result { get; set; }
     }
 
-    public class StoreCommonArgs : DataRequestResultArgs
+    public partial class StoreCommonArgs : DataRequestResultArgs
     {
         public StoreCommon Result { get; set; }
     }

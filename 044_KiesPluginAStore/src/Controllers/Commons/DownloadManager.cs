@@ -16,7 +16,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
     /// setters and otherwise do nothing, returning null, false or 0. Dispose puts it back in that
     /// state.
     /// </summary>
-    public static class DownloadManager
+    public static partial class DownloadManager
     {
         /// <summary>
         /// Process-wide list of file-size strings kept as plain strings. The same value may appear

@@ -9,7 +9,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
     /// new nation code also needs an entry in AStoreNationCodeToGALSAREN. Otherwise the lookups
     /// disagree, with one returning a value and another returning string.Empty for the same input.
     /// </summary>
-    public static class GalsarenConverter
+    public static partial class GalsarenConverter
     {
         /// <summary>
         /// Maps a mobile country code, passed as a string, to the store's lowercase nation code.

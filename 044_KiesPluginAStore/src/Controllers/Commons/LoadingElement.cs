@@ -15,7 +15,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
     /// <summary>
     /// This class displays the refreshing layout while the xml is downloaded
     /// </summary>
-    public class LoadingElement : System.Windows.Controls.Control
+    public partial class LoadingElement : System.Windows.Controls.Control
     {
         /// <summary>
         /// Receives the loaded document as its DataContext unless XmlDataProvider has been set.

@@ -6,7 +6,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
     /// Holds an HttpWebRequest. Each subclass adds the callback and data that its kind of request
     /// needs.
     /// </summary>
-    abstract class AStoreRequestItemBase
+    abstract partial class AStoreRequestItemBase
     {
         private System.Net.HttpWebRequest _request;
         public System.Net.HttpWebRequest Request
@@ -24,7 +24,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
     /// <summary>
     /// Request item whose callback takes an XDocument. Body is optional.
     /// </summary>
-    sealed class AStoreXmlRequestItem : AStoreRequestItemBase
+    sealed partial class AStoreXmlRequestItem : AStoreRequestItemBase
     {
         private Action<int, System.Xml.Linq.XDocument, object> _callback;
         public Action<int, System.Xml.Linq.XDocument, object> Callback
@@ -61,7 +61,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
     /// <summary>
     /// Download request item. It pairs the request with a progress callback and a Path.
     /// </summary>
-    sealed class AStoreDownRequestItem : AStoreRequestItemBase
+    sealed partial class AStoreDownRequestItem : AStoreRequestItemBase
     {
         private Action<DownArgs, int> _callback;
         public Action<DownArgs, int> Callback
@@ -88,7 +88,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
     /// <summary>
     /// Request item that carries only the request, with no callback or extra data.
     /// </summary>
-    sealed class AStoreAppRequestItem : AStoreRequestItemBase
+    sealed partial class AStoreAppRequestItem : AStoreRequestItemBase
     {
         public AStoreAppRequestItem(System.Net.HttpWebRequest request)
             : base(request)
@@ -99,7 +99,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
     /// <summary>
     /// Progress value and status, handed together to AStoreDownRequestItem's callback.
     /// </summary>
-    sealed class DownArgs
+    sealed partial class DownArgs
     {
         private int _progress;
         public int progress

@@ -12,7 +12,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
     /// <summary>
     /// AStore에서 사용하는 Registry 관리
     /// </summary>
-    public sealed class AStoreRegistryEngine
+    public sealed partial class AStoreRegistryEngine
     {
         #region << Constructor & destructor >>
 

@@ -3,7 +3,7 @@ namespace Kies.Plugin.AStore.Controllers.Utils
     using System;
     using System.Text.RegularExpressions;
 
-    public sealed class AStoreFieldValidUtil
+    public sealed partial class AStoreFieldValidUtil
     {
         /// <summary>
         /// Null throws. True when str holds any of # ; * { } &lt; &gt; &amp; or the sequence ./

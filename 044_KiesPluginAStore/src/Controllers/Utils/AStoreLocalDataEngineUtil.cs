@@ -14,7 +14,7 @@ namespace Kies.Plugin.AStore.Controllers.Utils
     /// <summary>
     ///  A AStore engine utility class closely related to DB, Request, Download items, and storage
     /// </summary>
-    public sealed class AStoreLocalDataEngineUtil
+    public sealed partial class AStoreLocalDataEngineUtil
     {
         // Get path without its extension
         public static string GetRawPath ( string path )

@@ -5,7 +5,7 @@ using System.Windows.Controls;
 
 namespace Kies.Plugin.AStore.Views.Controls
 {
-    public class AStoreImageToolTip : ToolTip
+    public partial class AStoreImageToolTip
     {
         #region [DependencyProperties]
         /// <summary>
@@ -88,31 +88,11 @@ namespace Kies.Plugin.AStore.Views.Controls
             get { return (string)GetValue(BottomImageProperty); }
             set { SetValue(BottomImageProperty, value);         }
         }
-        #endregion
 
-        #region [Constructors]                
-        /// <summary>
-        /// The default style key makes the control take its template from the theme style keyed by
-        /// this type. SetImage relies on that template holding the named images.
-        /// </summary>
-        static AStoreImageToolTip()
-        {
-            FrameworkElement.DefaultStyleKeyProperty.OverrideMetadata(typeof(AStoreImageToolTip),
-                                                                       new FrameworkPropertyMetadata(typeof(AStoreImageToolTip)));
-        }
-        #endregion
-
-        #region [Methods]
-        /// <summary>
-        /// Images are loaded only when the template is applied. Changing TopImage or BottomImage
-        /// later does not refresh the pictures that are already shown.
-        /// </summary>
-        public override void OnApplyTemplate()
-        {            
-            base.OnApplyTemplate();           
-           
-            this.SetImage();          
-        }
+#endregion
+#region [Constructors]                
+#endregion
+#region [Methods]
         private void SetImage()
         {
             var converter = new ImageSourceConverter();

@@ -8,7 +8,7 @@ namespace Kies.Plugin.AStore.Views.Controls
 	/// The template must name its parts ui_imgTop and ui_tbkContent. The values are copied once,
 	/// when the template is applied, because the properties have no change callbacks.
 	/// </summary>
-	public class AStoreImageToolTip : ToolTip
+	public partial class AStoreImageToolTip : ToolTip
 	{
 		public static readonly DependencyProperty BindingTitleProperty =
 						DependencyProperty.Register("BindingTitle", typeof(string), typeof(AStoreImageToolTip),

@@ -38,17 +38,10 @@ namespace Kies.Plugin.AStore.Views.Dialogs
     /// <summary>
     /// AStorePopupBrowsing.xaml에 대한 상호 작용 논리
     /// </summary>
-    public partial class AStorePopupBrowsing : UserControl, IPopupFrame, IPopupFrameClosing
+    public partial class AStorePopupBrowsing
     {
-        #region Global Variables
 
-        private Uri _uri;
-        private int _itemRequestId;
-        private bool _isStopDownload;
-        private Action<int> _successCallback;
-        private Action<int> _cancelCallback;
-
-        private WebBrowser _webBrowserCtrl;
+#region Global Variables
         private AStoreManager _manager;   
      
         /// <summary>
@@ -77,63 +70,12 @@ namespace Kies.Plugin.AStore.Views.Dialogs
         private Action<AStoreProductDetailRequestArgs> _callGoProductDetail;
         private Action<Product> _callbackPurchase;
         private Action<object> _callbackBulkDownload; 
-       
 
-
-        #endregion
-
-
-        /// <summary>
-        /// URL source
-        /// </summary>
-        public Uri UriSource
-        {
-            get { return _uri; }
-            set
-            {
-                _uri = value;
-                if (_webBrowserCtrl != null)
-                {
-                    _webBrowserCtrl.Source = value;
-                }
-            }
-        }
-
-        #region IPopupFrame members
-        public event Close Closed;
-        public bool DialogResult { get; set; }
-        public event SetTitle TitleChange;
-        #endregion
-
-        public PersonalProfileViewModel MemberProfileVM { get; set; }
+#endregion
+#region IPopupFrame members
+#endregion
         public PurchasePaymentViewModel PurchasePaymentVM { get; set; }
         public PurchasePaymentKrViewModel PurchaesPaymentKrVM { get; set; }
- 
-        
-        public void Closing(out bool Cancel)
-        {
-            Cancel = false;
-            if (_isStopDownload == true)
-            {
-                if (_cancelCallback != null)
-                {
-                    _cancelCallback(_itemRequestId);
-                    _isStopDownload = false;
-                }
-            }
-            this.Loaded -= new RoutedEventHandler(AStorePopupBrowsing_Loaded);
-            _webBrowserCtrl.Navigating -= new NavigatingCancelEventHandler(Frame_Navigating);
-            _webBrowserCtrl.LoadCompleted -= new LoadCompletedEventHandler(_webBrowserCtrl_LoadCompleted);
-        }
-        public void Close()
-        {
-            
-        }
-        public void SetTitle(string title)
-        {
-            if (TitleChange != null)
-            { TitleChange(title); }
-        }
 
         #region Constructor
 
@@ -516,51 +458,10 @@ namespace Kies.Plugin.AStore.Views.Dialogs
 
         }
 
-        #endregion
-
-        #region Private Method
-
-        /// <summary>
-        /// Url파라메터를 파싱하여 값을 반환
-        /// </summary>
-        /// <param name="strParams">전체 파라메터 문자열.</param>
-        /// <param name="paramKey">파라메터 Key값</param>
-        /// <returns>파라메터 Key의 값</returns>
-        private string GetValueFromParams(string strParams, string paramKey)
-        {
-            string paramValue = string.Empty;
-
-            paramKey = paramKey + "=";
-            string[] strParam = strParams.Split(new char[] { '&' });
-            foreach (string param in strParam)
-            {
-                if (param.ToUpperInvariant().Contains(paramKey.ToUpperInvariant()))
-                {
-                    paramValue = param.Split(new char[] { '=' })[1];
-                    break;
-                }
-            }
-            return paramValue.ToUpperInvariant();
-        }
-
-        /// <summary>
-        /// close popup
-        /// </summary>
-        public void ClosePopup()
-        {
-            if (Closed != null)
-            {
-                Closed();
-            }
-        }
-
-        #endregion
-
-
-        #region Cookie setting
-
-        [DllImport("wininet.dll", CharSet = CharSet.Auto, SetLastError = true)]
-        private static extern bool InternetSetCookie(string lpszUrlName, string lbszCookieName, string lpszCookieData);
+#endregion
+#region Private Method
+#endregion
+#region Cookie setting
 
         #endregion
     }

@@ -12,7 +12,7 @@ using System.Xml.Linq;
 
 namespace Kies.Plugin.AStore.Views.Dialogs
 {
-    public partial class SelectCoupon : UserControl
+    public partial class SelectCoupon
     {
         /// <summary>
         /// Holds the provider that coupon lists are loaded into; CallbackRefreshPurchasePayment
@@ -65,14 +65,6 @@ namespace Kies.Plugin.AStore.Views.Dialogs
         private string _currCouponID;
         private DispatcherTimer _timer;
 
-        public SelectCoupon()
-        {
-            this.InitializeComponent();
-
-            _timer = new DispatcherTimer();
-            this.InitTimer();
-        }
-
         private void InitTimer()
         {
             _timer.Tick += new EventHandler(_timer_Tick);
@@ -86,50 +78,6 @@ namespace Kies.Plugin.AStore.Views.Dialogs
 
             // _parent must be assigned before the template is applied, or this call throws.
             _parent.RequestPurchasePaymentData(new Action<int, XDocument>(this.CallbackRefreshPurchasePayment));
-        }
-
-        /// <summary>
-        /// Restores the radio check for the coupon applied last, matched against the hidden ID text
-        /// of each row.
-        /// </summary>
-        private void UserControl_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
-        {
-            if (this.Visibility == Visibility.Visible)
-            {
-                CheckBox CancelTarget = VisualTreeSearch.GetDescendantByName(_parent, "ui_chkDiscountCancel") as CheckBox;
-                Border containerTarget = VisualTreeSearch.FindByParentType(this, typeof(Border)) as Border;
-                ListView ucListView = this.FindName("ui_lsvCoupons") as ListView;
-                if (ucListView.ItemsSource == null) return;
-                foreach (XmlElement item in ucListView.ItemsSource)
-                {
-                    ListViewItem listitem = ucListView.ItemContainerGenerator.ContainerFromItem(item) as ListViewItem;
-                    // ContainerFromItem returns null for rows without a generated container, so
-                    // the scan stops at the first one.
-                    if (listitem == null) break;
-
-                    if (_currCouponID != null)
-                    {
-                        TextBlock tbCouponID = listitem.GetDescendantByName("ui_tbkCouponID") as TextBlock;
-                        if (tbCouponID.Text == _currCouponID)
-                        {
-                            RadioButton rdoRadioBox = listitem.GetDescendantByType(typeof(RadioButton)) as RadioButton;
-                            rdoRadioBox.IsChecked = true;
-                        }
-                    }
-                }
-            }
-        }
-
-        private void DirectInput_Checked(object sender, RoutedEventArgs e)
-        {
-            this.ui_btnInput.Visibility = System.Windows.Visibility.Visible;
-            this.ui_tbxDirectInput.Visibility = System.Windows.Visibility.Visible;
-        }
-
-        private void DirectInput_Unchecked(object sender, RoutedEventArgs e)
-        {
-            this.ui_btnInput.Visibility = System.Windows.Visibility.Collapsed;
-            this.ui_tbxDirectInput.Visibility = System.Windows.Visibility.Collapsed;
         }
 
         private void Ok_Click(object sender, RoutedEventArgs e)

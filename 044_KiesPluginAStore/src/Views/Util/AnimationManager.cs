@@ -8,7 +8,7 @@ namespace Kies.Plugin.AStore.Views.Util
     /// replaces what it was playing. The storyboard is a dispatcher object created on first use of
     /// this class, so call these methods from that thread.
     /// </summary>
-    public class AnimationManager
+    public partial class AnimationManager
     {
         private static readonly Storyboard CurrStoryBoard = new Storyboard();
         private static AnimationTimeline currentAnimation;

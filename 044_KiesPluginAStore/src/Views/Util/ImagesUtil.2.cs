@@ -18,26 +18,12 @@ namespace Kies.Plugin.AStore.Views.Util
     /// <summary>
     /// Loads web images through a process-wide cache and converts between WPF and GDI+ bitmaps.
     /// </summary>
-    public static class ImagesUtil
+    public static partial class ImagesUtil
     {
-        /// <summary>
-        /// Keyed by path and never pruned, so every distinct path stays loaded for the process
-        /// lifetime.
-        /// </summary>
-        public static Hashtable hashTable = new Hashtable();
 
         [DllImport("gdi32.dll")]
         [return: MarshalAs(UnmanagedType.Bool)]
         private static extern bool DeleteObject(IntPtr hObject);
-
-        /// <summary>
-        /// A zero size and PixelFormats.Default mean the cached image is returned without
-        /// conversion.
-        /// </summary>
-        public static BitmapSource GetCacheThumbNailImage(string path, BitmapCacheOption cacheOption, BitmapCreateOptions createOption)
-        {
-            return GetCacheThumbNailImage(path, cacheOption, createOption, new System.Drawing.Size(0, 0), PixelFormats.Default);
-        }
 
         /// <summary>
         /// size is not used; only pixelFormat affects the result.
@@ -211,38 +197,6 @@ namespace Kies.Plugin.AStore.Views.Util
                 }
                 return newFormatedBitmapSource;
             }
-        }
-
-        private static void BitmapImageDownloadFailed(object sender, ExceptionEventArgs e)
-        {
-            var bitmapImage = sender as BitmapImage;
-
-            // The UriSource is reset only once downloading has stopped, so the image retries that
-            // same URI.
-            if (!bitmapImage.IsDownloading)
-            {
-                bitmapImage.Dispatcher.BeginInvoke(DispatcherPriority.DataBind, new Action(() =>
-                {
-                    // DataBind priority queues the retry after the current failure handling.
-                    bitmapImage.UriSource = new Uri(bitmapImage.UriSource.ToString(), UriKind.RelativeOrAbsolute);
-                }));
-            }
-
-            // Handlers are removed, so a failed retry does not schedule another one.
-            bitmapImage.DownloadCompleted -= new EventHandler(BitmapImageDownloadCompleted);
-            bitmapImage.DownloadFailed -= new EventHandler<ExceptionEventArgs>(BitmapImageDownloadFailed);
-        }
-
-        private static void BitmapImageDownloadCompleted(object sender, EventArgs e)
-        {
-            var bitmapImage = sender as BitmapImage;
-
-            bitmapImage.DownloadCompleted -= new EventHandler(BitmapImageDownloadCompleted);
-            bitmapImage.DownloadFailed -= new EventHandler<ExceptionEventArgs>(BitmapImageDownloadFailed);
-
-            // Freezing happens only after download, because a frozen image could not finish
-            // downloading.
-            bitmapImage.Freeze();
         }
     }
 }

@@ -24,7 +24,7 @@ namespace Kies.Plugin.AStore.Views.Util
     /// Loads images through a process-wide cache keyed by path, and converts between WPF and
     /// System.Drawing bitmaps.
     /// </summary>
-    public static class ImagesUtil
+    public static partial class ImagesUtil
     {
         /// <summary>
         /// Keyed by the exact path string, so differently written paths to one file get separate

@@ -19,7 +19,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines.LocalDataEngine
     /// AStore LocalDB를 관리한다.
     /// AStoreLocalDbManager를 이용하여 LocalDB에 대한 Read/Insert/Update/Delete를 수행한다.
     /// </summary>
-    public sealed class AStoreLocalDataEngine
+    public sealed partial class AStoreLocalDataEngine
     {
         #region Fields (2)
 

@@ -1,6 +1,6 @@
-using Evvinor.Locale.Commons;
-using Evvinor.Plugin.AStore.ViewModels;
-using Evvinor.Plugin.AStore.Controllers.Utils;
+using Kies.Locale.Commons;
+using Kies.Plugin.AStore.ViewModels;
+using Kies.Plugin.AStore.Controllers.Utils;
 
 #region System Default NameSpace
 using System;
@@ -8,15 +8,15 @@ using System.Xml.Linq;
 using System.Linq;
 using System.Windows;
 using System.Timers;
-using Evvinor.Plugin.AStore.Models;
-using Evvinor.Plugin.AStore.Controllers.Programs;
-using Evvinor.Plugin.AStore.Controllers.Commons;
-using Evvinor.Plugin.AStore.Controllers.Engines;
-using Evvinor.Plugin.AStore.Controllers.Engines.LocalDataEngine;
-using StringResource = Evvinor.Plugin.AStore.Models.CommonResource.StringResource;
+using Kies.Plugin.AStore.Models;
+using Kies.Plugin.AStore.Controllers.Programs;
+using Kies.Plugin.AStore.Controllers.Commons;
+using Kies.Plugin.AStore.Controllers.Engines;
+using Kies.Plugin.AStore.Controllers.Engines.LocalDataEngine;
+using StringResource = Kies.Plugin.AStore.Models.CommonResource.StringResource;
 #endregion
 
-namespace Evvinor.Plugin.AStore.Controllers
+namespace Kies.Plugin.AStore.Controllers
 {
     public abstract partial class AStoreCore
     {

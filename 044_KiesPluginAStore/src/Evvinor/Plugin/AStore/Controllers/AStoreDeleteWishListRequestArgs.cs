@@ -1,13 +1,13 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
 
-namespace Evvinor.Plugin.AStore.Controllers
+namespace Kies.Plugin.AStore.Controllers
 {
     /// <summary>
     /// The list is stored as passed, not copied, so caller edits after construction are visible. A
     /// null list is accepted.
     /// </summary>
-    public class AStoreDeleteWishListRequestArgs : AStoreRequestArgs
+    public partial class AStoreDeleteWishListRequestArgs : AStoreRequestArgs
     {
         #region Private Field
         private List<string> _wishItemIdList;

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 
-namespace Evvinor.Plugin.AStore.Controllers
+namespace Kies.Plugin.AStore.Controllers
 {
-    public sealed class AStoreMyQnaDeleteRequestArgs : AStoreRequestArgs
+    public sealed partial class AStoreMyQnaDeleteRequestArgs : AStoreRequestArgs
     {
         #region Private Field
         private List<string> _qnaIdList;

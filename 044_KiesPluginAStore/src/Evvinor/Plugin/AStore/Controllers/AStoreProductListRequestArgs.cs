@@ -1,12 +1,12 @@
 using System.Xml.Serialization;
 
-namespace Evvinor.Plugin.AStore.Controllers
+namespace Kies.Plugin.AStore.Controllers
 {
     /// <summary>
     /// Base for catalog listings. Subclasses append their pairs first, then come these four paging
     /// pairs, then deviceId when set.
     /// </summary>
-    public class AStoreProductListRequestArgs : AStoreDeviceInfoRequstArgs
+    public partial class AStoreProductListRequestArgs : AStoreDeviceInfoRequstArgs
     {
         #region Private Field
         private string _perPage;

@@ -1,10 +1,10 @@
-namespace Evvinor.Plugin.AStore.Controllers
+namespace Kies.Plugin.AStore.Controllers
 {
     /// <summary>
     /// Derives from the shop variant, so generation chains orderId and productId, then shopId when
     /// set, then whatever the base classes add.
     /// </summary>
-    public sealed class AStorePurchaseDetailRequestArgs : AStoreShopInfoRequestArgs
+    public sealed partial class AStorePurchaseDetailRequestArgs : AStoreShopInfoRequestArgs
     {
         #region Private Field
         private string _orderId;

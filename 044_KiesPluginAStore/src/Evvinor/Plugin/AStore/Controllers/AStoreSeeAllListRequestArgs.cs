@@ -1,9 +1,9 @@
-namespace Evvinor.Plugin.AStore.Controllers
+namespace Kies.Plugin.AStore.Controllers
 {
     /// <summary>
     /// SeeAllType is only stored on the object. This class adds no argument pair for it.
     /// </summary>
-    public class AStoreSeeAllListRequestArgs : AStoreProductListRequestArgs
+    public partial class AStoreSeeAllListRequestArgs : AStoreProductListRequestArgs
     {
         #region Private Field
         private string _seeAllType;

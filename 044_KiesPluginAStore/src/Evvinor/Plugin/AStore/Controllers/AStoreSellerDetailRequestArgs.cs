@@ -1,4 +1,4 @@
-namespace Evvinor.Plugin.AStore.Controllers
+namespace Kies.Plugin.AStore.Controllers
 {
     public class AStoreSellerDetailRequestArgs : AStoreRequestArgs
     {

@@ -1,4 +1,4 @@
-namespace Evvinor.Plugin.AStore.Controllers
+namespace Kies.Plugin.AStore.Controllers
 {
     /// <summary>
     /// Same paging shape as the purchase history request, with start and end dates also held on the

@@ -1,10 +1,10 @@
-namespace Evvinor.Plugin.AStore.Controllers
+namespace Kies.Plugin.AStore.Controllers
 {
     /// <summary>
     /// Adds a parent category id and name to the base request. This class does not override
     /// argument generation, so it adds no pairs of its own.
     /// </summary>
-    public class AStoreSubCategoryProductListRequestArgs : AStoreCategoryProductListRequestArgs
+    public partial class AStoreSubCategoryProductListRequestArgs : AStoreCategoryProductListRequestArgs
     {
         #region Private Field
         private string _parentCategoryId;

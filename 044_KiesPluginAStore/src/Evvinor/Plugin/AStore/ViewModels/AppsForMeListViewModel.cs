@@ -1,11 +1,11 @@
 using System.Windows.Input;
-using Evvinor.MVVM;
-using Evvinor.Plugin.AStore.Controllers;
-using Evvinor.Plugin.AStore.Interfaces;
-using Evvinor.Plugin.AStore.Models;
-using Evvinor.Plugin.AStore.Models.CommonResource;
+using Kies.MVVM;
+using Kies.Plugin.AStore.Controllers;
+using Kies.Plugin.AStore.Interfaces;
+using Kies.Plugin.AStore.Models;
+using Kies.Plugin.AStore.Models.CommonResource;
 
-namespace Evvinor.Plugin.AStore.ViewModels
+namespace Kies.Plugin.AStore.ViewModels
 {
     /// <summary>
     /// Paged full list of recommended apps. The page shown is kept in both the request arguments

@@ -1,15 +1,15 @@
-using Evvinor.MVVM;
-using Evvinor.Plugin.AStore.Interfaces;
-using Evvinor.Plugin.AStore.Models;
-using Evvinor.Plugin.AStore.Controllers;
+using Kies.MVVM;
+using Kies.Plugin.AStore.Interfaces;
+using Kies.Plugin.AStore.Models;
+using Kies.Plugin.AStore.Controllers;
 using System.Windows.Input;
 using System.Windows;
-using Evvinor.Plugin.AStore.Properties;
+using Kies.Plugin.AStore.Properties;
 using System.Windows.Threading;
-using Evvinor.Plugin.AStore.Models.CommonResource;
-using Evvinor.Plugin.AStore.Controllers.Utils;
+using Kies.Plugin.AStore.Models.CommonResource;
+using Kies.Plugin.AStore.Controllers.Utils;
 
-namespace Evvinor.Plugin.AStore.ViewModels
+namespace Kies.Plugin.AStore.ViewModels
 {
     /// <summary>
     /// Main-page preview of recommended apps. It loads only when AStoreUtil.IsSmartAvailable() is

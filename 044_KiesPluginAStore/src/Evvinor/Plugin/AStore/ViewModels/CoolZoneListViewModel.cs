@@ -1,14 +1,14 @@
 using System;
 using System.Linq;
 using System.Windows.Input;
-using Evvinor.MVVM;
-using Evvinor.Plugin.AStore.Controllers;
-using Evvinor.Plugin.AStore.Interfaces;
-using Evvinor.Plugin.AStore.Models;
-using Evvinor.Plugin.AStore.Models.CommonResource;
+using Kies.MVVM;
+using Kies.Plugin.AStore.Controllers;
+using Kies.Plugin.AStore.Interfaces;
+using Kies.Plugin.AStore.Models;
+using Kies.Plugin.AStore.Models.CommonResource;
 using System.Collections.ObjectModel;
 
-namespace Evvinor.Plugin.AStore.ViewModels
+namespace Kies.Plugin.AStore.ViewModels
 {
     /// <summary>
     /// Themed product list split into tabs. Tabs are filtered for the selected device, and each

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Evvinor.MVVM;
-using Evvinor.Plugin.AStore.Interfaces;
-using Evvinor.Plugin.AStore.Models;
-using Evvinor.Plugin.AStore.Controllers;
+using Kies.MVVM;
+using Kies.Plugin.AStore.Interfaces;
+using Kies.Plugin.AStore.Models;
+using Kies.Plugin.AStore.Controllers;
 using System.Windows.Input;
 using System.Windows;
 using System.Collections.ObjectModel;
@@ -11,11 +11,11 @@ using System.Windows.Threading;
 using System.Net;
 using System.IO;
 using System.Threading;
-using Evvinor.Plugin.AStore.Properties;
-using Evvinor.Plugin.AStore.Models.CommonResource;
-using Evvinor.Plugin.AStore.Controllers.Utils;
+using Kies.Plugin.AStore.Properties;
+using Kies.Plugin.AStore.Models.CommonResource;
+using Kies.Plugin.AStore.Controllers.Utils;
 
-namespace Evvinor.Plugin.AStore.ViewModels
+namespace Kies.Plugin.AStore.ViewModels
 {
     /// <summary>
     /// Main-page preview of one tab. It shows the products and downloads their cover images on a

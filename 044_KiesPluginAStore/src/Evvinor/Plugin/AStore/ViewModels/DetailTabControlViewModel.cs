@@ -1,11 +1,11 @@
 using System;
-using Evvinor.Plugin.AStore.Controllers;
-using Evvinor.Plugin.AStore.Controllers.Utils;
-using Evvinor.Plugin.AStore.Models;
+using Kies.Plugin.AStore.Controllers;
+using Kies.Plugin.AStore.Controllers.Utils;
+using Kies.Plugin.AStore.Models;
 using System.Windows;
 using System.Windows.Controls;
 
-namespace Evvinor.Plugin.AStore.ViewModels
+namespace Kies.Plugin.AStore.ViewModels
 {
     /// <summary>
     /// Hosts one child view model per product detail tab and forwards load, activate, deactivate

@@ -1,36 +1,24 @@
 using System;
 using System.Xml.Linq;
-using Evvinor.Plugin.AStore.Controllers;
-using Evvinor.Plugin.AStore.Controllers.Utils;
+using Kies.Plugin.AStore.Controllers;
+using Kies.Plugin.AStore.Controllers.Utils;
 using System.Windows;
 
-namespace Evvinor.Plugin.AStore.ViewModels
+namespace Kies.Plugin.AStore.ViewModels
 {
     /// <summary>
     /// Loads the product's description text for the description tab with a single request.
     /// </summary>
-    public class DetailTabDescriptionViewModel : PageItemViewModelBase
+    public partial class DetailTabDescriptionViewModel
     {
         #region Private/Protected Member
         private string productDetailDescriptionString;
         private AStoreDetailTabRequestArgs _args;
-        #endregion
-        #region Public Member - Properties
-        public string ProductDetailDescriptionString
-        {
-            get { return productDetailDescriptionString; }
-            set
-            {
-                productDetailDescriptionString = value;
-                OnPropertyChanged("ProductDetailDescriptionString");
-            }
-        }
-        #endregion
-        #region Override Functions
-        public override void LoadModel()
-        {
-            ManagedViewModelBase.Manager.DoManagerJob(AStoreManagerJob.ProductDesc, this, _args, CallbackDescription);
-        }
+
+#endregion
+#region Public Member - Properties
+#endregion
+#region Override Functions
         #endregion
         #region Constructor and Destructor and Init
         public DetailTabDescriptionViewModel(string productID)

@@ -1,40 +1,26 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Xml.Linq;
-using Evvinor.Plugin.AStore.Controllers;
-using Evvinor.Plugin.AStore.Controllers.Utils;
-using Evvinor.Plugin.AStore.Models;
+using Kies.Plugin.AStore.Controllers;
+using Kies.Plugin.AStore.Controllers.Utils;
+using Kies.Plugin.AStore.Models;
 using System.Windows;
 
-namespace Evvinor.Plugin.AStore.ViewModels
+namespace Kies.Plugin.AStore.ViewModels
 {
     /// <summary>
     /// Loads the product's promotional event and the items that belong to it.
     /// </summary>
-    public class DetailTabEventViewModel : PageItemViewModelBase
+    public partial class DetailTabEventViewModel
     {
-        #region Private Member
-        private ProductEvent _productEvent;
+
+#region Private Member
         private AStoreDetailTabRequestArgs _args;
 
-        #endregion
-        #region Public Member - Properties
-
-        public ProductEvent ProductEvent
-        {
-            get { return _productEvent; }
-            set
-            {
-                _productEvent = value;
-                OnPropertyChanged("ProductEvent");
-            }
-        }
-        #endregion
-        #region Override Functions
-        public override void LoadModel()
-        {
-            ManagedViewModelBase.Manager.DoManagerJob(AStoreManagerJob.ProductEvent, this, _args, CallbackEvent);
-        }
+#endregion
+#region Public Member - Properties
+#endregion
+#region Override Functions
         #endregion
 
         #region Constructor and Destructor and Init

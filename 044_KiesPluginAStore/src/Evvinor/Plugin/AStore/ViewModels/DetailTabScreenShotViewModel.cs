@@ -1,50 +1,25 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
-using Evvinor.Plugin.AStore.Controllers;
-using Evvinor.Plugin.AStore.Controllers.Utils;
-using Evvinor.Plugin.AStore.Models;
+using Kies.Plugin.AStore.Controllers;
+using Kies.Plugin.AStore.Controllers.Utils;
+using Kies.Plugin.AStore.Models;
 using System.Windows;
 
-namespace Evvinor.Plugin.AStore.ViewModels
+namespace Kies.Plugin.AStore.ViewModels
 {
     /// <summary>
     /// Loads the product's screenshots for the screenshot tab.
     /// </summary>
-    public class DetailTabScreenShotViewModel : PageItemViewModelBase
+    public partial class DetailTabScreenShotViewModel
     {
         #region Private Member
         private AStoreDetailTabRequestArgs _args;
-        private ScreenShotImgList _listScreenShotImg;
-        #endregion
 
-        #region Public Member - Properties
-        public ScreenShotImgList ListScreenShotImg
-        {
-            // Returns an empty list rather than null before the first load, so bindings always
-            // have a list to read.
-            get
-            {
-                if (_listScreenShotImg == null)
-                {
-                    // This lazy creation raises no change notification.
-                    _listScreenShotImg = new ScreenShotImgList();
-                }
-                return _listScreenShotImg;
-            }
-            set
-            {
-                _listScreenShotImg = value;
-                OnPropertyChanged("ListScreenShotImg");
-            }
-        }
-        #endregion
-
-        #region Override Functions
-        public override void LoadModel()
-        {
-            ManagedViewModelBase.Manager.DoManagerJob(AStoreManagerJob.ProductScreenShot, this, _args, CallbackScreenShot);
-        }
+#endregion
+#region Public Member - Properties
+#endregion
+#region Override Functions
         #endregion
 
         #region Constructor and Destructor and Init

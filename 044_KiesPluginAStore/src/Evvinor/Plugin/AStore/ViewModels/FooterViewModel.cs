@@ -1,13 +1,13 @@
-using Evvinor.MVVM;
-using Evvinor.Plugin.AStore.Controllers;
-using Evvinor.Plugin.AStore.Controllers.Utils;
-using Evvinor.Plugin.AStore.Models;
-using Evvinor.Plugin.AStore.Models.CommonResource;
+using Kies.MVVM;
+using Kies.Plugin.AStore.Controllers;
+using Kies.Plugin.AStore.Controllers.Utils;
+using Kies.Plugin.AStore.Models;
+using Kies.Plugin.AStore.Models.CommonResource;
 using System;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
-namespace Evvinor.Plugin.AStore.ViewModels
+namespace Kies.Plugin.AStore.ViewModels
 {
 	/// <summary>
 	/// Footer of a store page: decides which region and social links are shown, opens footer links

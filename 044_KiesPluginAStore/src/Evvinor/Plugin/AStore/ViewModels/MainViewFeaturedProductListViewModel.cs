@@ -1,50 +1,26 @@
-using Evvinor.Plugin.AStore.Models;
-using Evvinor.Plugin.AStore.Controllers;
-using Evvinor.Plugin.AStore.Controllers.Utils;
+using Kies.Plugin.AStore.Models;
+using Kies.Plugin.AStore.Controllers;
+using Kies.Plugin.AStore.Controllers.Utils;
 using System.Windows;
-using Evvinor.Plugin.AStore.ViewModels;
-using Evvinor.MVVM;
+using Kies.Plugin.AStore.ViewModels;
+using Kies.MVVM;
 using System.Windows.Input;
 
-namespace Evvinor.Plugin.AStore.ViewModels
+namespace Kies.Plugin.AStore.ViewModels
 {
     /// <summary>
     /// Shows the featured product list on the main view and opens product details when an item is
     /// clicked.
     /// </summary>
-    public class MainViewFeaturedProductListViewModel : PageItemViewModelBase
+    public partial class MainViewFeaturedProductListViewModel
     {
         #region Private/Protected Member
 
         private ProductList productListItems;
         private ICommand itemClickCommand;
 
-        #endregion
-
-        #region Public Member - Properties
-
-        public ProductList ListItems
-        {
-            get { return productListItems; }
-            set
-            {
-                productListItems = value;
-                OnPropertyChanged("ListItems");
-            }
-        }
-
-        public ICommand ItemClickCommand
-        {
-            get
-            {
-                if (itemClickCommand == null)
-                {
-                    itemClickCommand = new RelayCommand(param => this.OnItemClick(param));
-                }
-
-                return itemClickCommand;
-            }
-        }
+#endregion
+#region Public Member - Properties
 
         #endregion
 
@@ -57,15 +33,9 @@ namespace Evvinor.Plugin.AStore.ViewModels
         ~MainViewFeaturedProductListViewModel()
         {
         }
-        #endregion
 
-        #region Override Functions
-        public override void LoadModel()
-        {
-            // Clears the old list first so stale items are not shown while the new request runs.
-            ListItems = null;
-            base.LoadModel();
-        }
+#endregion
+#region Override Functions
 
         protected override void OnModelLoaded(object sender, Controllers.ModelLoadedEventArgs e)
         {
@@ -87,25 +57,9 @@ namespace Evvinor.Plugin.AStore.ViewModels
                 base.OnModelLoaded(sender, e);
             }
         }
-        #endregion
 
-        #region Command
-        private void OnItemClick(object param)
-        {
-            GoToDetailView(param);
-        }
-
-        protected override void GoToDetailView(object param)
-        {
-            // Clicks on anything other than a Product are ignored.
-            if (param != null && param is Product)
-            {
-                Product selectedItem = param as Product;
-                AStoreProductDetailRequestArgs args = new AStoreProductDetailRequestArgs(selectedItem.ProductID, selectedItem.ProductName, selectedItem.CategoryID, selectedItem.CategoryName);
-
-                Navigate(PageName.DirectProductDetail, args);
-            }
-        }
+#endregion
+#region Command
         #endregion
     }
 }

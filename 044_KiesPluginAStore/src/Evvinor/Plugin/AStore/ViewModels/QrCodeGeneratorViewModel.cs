@@ -1,10 +1,10 @@
 using System;
-using Evvinor.MVVM;
-using Evvinor.Plugin.AStore.Controllers;
-using Evvinor.Plugin.AStore.Controllers.Utils;
-using Evvinor.Plugin.AStore.Models;
+using Kies.MVVM;
+using Kies.Plugin.AStore.Controllers;
+using Kies.Plugin.AStore.Controllers.Utils;
+using Kies.Plugin.AStore.Models;
 
-namespace Evvinor.Plugin.AStore.ViewModels
+namespace Kies.Plugin.AStore.ViewModels
 {
     /// <summary>
     /// Popup showing a QR code for a product's store page. Only AStoreObjectArgs carrying a Product

@@ -1,9 +1,9 @@
-using Evvinor.MVVM;
-using Evvinor.Plugin.AStore.Controllers;
-using Evvinor.Plugin.AStore.Models;
-using Evvinor.Plugin.AStore.Models.CommonResource;
+using Kies.MVVM;
+using Kies.Plugin.AStore.Controllers;
+using Kies.Plugin.AStore.Models;
+using Kies.Plugin.AStore.Models.CommonResource;
 
-namespace Evvinor.Plugin.AStore.ViewModels
+namespace Kies.Plugin.AStore.ViewModels
 {
     /// <summary>
     /// Popup with a seller's details. The title is fixed, and the data is requested as soon as it

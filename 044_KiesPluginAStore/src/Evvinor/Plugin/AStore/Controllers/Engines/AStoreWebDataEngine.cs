@@ -5,16 +5,16 @@ using System.Text;
 using System.Net;
 using System.Xml.Linq;
 using System.Windows.Resources;
-using Evvinor.Plugin.AStore.Controllers.Utils;
+using Kies.Plugin.AStore.Controllers.Utils;
 using System.IO;
 using System.Threading;
 using System.Windows;
-using Evvinor.Plugin.AStore.Properties;
+using Kies.Plugin.AStore.Properties;
 using System.Security.Cryptography;
-using Evvinor.Controls.Message.ViewModel;
+using Kies.Controls.Message.ViewModel;
 using System.Windows.Threading;
 
-namespace Evvinor.Plugin.AStore.Controllers.Engines
+namespace Kies.Plugin.AStore.Controllers.Engines
 {
     internal sealed class AStoreWebDataEngine
     {

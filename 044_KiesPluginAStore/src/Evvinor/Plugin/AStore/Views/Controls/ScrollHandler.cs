@@ -1,4 +1,4 @@
-namespace Evvinor.Plugin.AStore.Views.Controls
+namespace Kies.Plugin.AStore.Views.Controls
 {
     using System;
     using System.Windows;
