@@ -6,7 +6,7 @@ using System.Windows;
 namespace Kies.Plugin.AStore.Controllers
 {
     // [START] Controller 전용
-    public sealed partial class AStoreListFilteringType
+    public sealed class AStoreListFilteringType
     {
         #region Private Member Variables
         private string _filteringCode;
@@ -38,7 +38,7 @@ namespace Kies.Plugin.AStore.Controllers
     /// This holds a sort code together with its display text. ToString returns the text for display
     /// in list controls.
     /// </summary>
-    public sealed partial class AStoreListSortingType
+    public sealed class AStoreListSortingType
     {
         #region Private Member Variables
         private string _sortingCode;
@@ -731,7 +731,7 @@ namespace Kies.Plugin.AStore.Controllers
         }
     }
 
-    public partial class AStoreDeviceInfoRequstArgs : AStoreRequestArgs
+    public class AStoreDeviceInfoRequstArgs : AStoreRequestArgs
     {
         private string _deviceId;
         public string DeviceId
@@ -773,7 +773,7 @@ namespace Kies.Plugin.AStore.Controllers
         }
     }
 
-    public partial class AStoreShopInfoRequestArgs : AStoreRequestArgs
+    public class AStoreShopInfoRequestArgs : AStoreRequestArgs
     {
         private string _shopId;
         public string ShopId
@@ -809,7 +809,7 @@ namespace Kies.Plugin.AStore.Controllers
         }
     }
 
-    public sealed partial class AStoreCreateCouponArgs : AStoreRequestArgs
+    public sealed class AStoreCreateCouponArgs : AStoreRequestArgs
     {
         private string _voucherNum;
         private string _productId;
@@ -831,7 +831,7 @@ namespace Kies.Plugin.AStore.Controllers
         }
     }
 
-    public sealed partial class AStoreCheckCashBalanceRequestArgs : AStoreRequestArgs
+    public sealed class AStoreCheckCashBalanceRequestArgs : AStoreRequestArgs
     {
         private string _paymentTypeId;
         private string _cashId;
@@ -889,7 +889,7 @@ namespace Kies.Plugin.AStore.Controllers
         }
     }
 
-    public sealed partial class AStoreRegisterPPCRequestArgs : AStoreRequestArgs
+    public sealed class AStoreRegisterPPCRequestArgs : AStoreRequestArgs
     {
         private string _paymentTypeId;
         private string _cardNum;

@@ -14,6 +14,53 @@ namespace Kies.Plugin.AStore.Controllers
 {
 	public abstract partial class AStoreCore
 	{
+		
+		/// <summary>
+		/// Plugin 초기화 완료시 Event 발생 
+		/// </summary>
+		public event EventHandler<EventArgs> PlguinInitialized
+		{
+			// Subscribers are kept in a backing field. Dispose does not clear this one.
+			add { cf += value; }
+			remove { cf -= value; }
+		}
+
+		/// <summary>
+		/// Login 변경시 Event 발생 
+		/// </summary>
+		public event EventHandler<LoginStateArgs> LoginStateChanged
+		{
+			add { ch += value; }
+			remove { ch -= value; }
+		}
+		
+
+		/// <summary>
+		/// DropDown으로 Apps이벤트 발생 시 
+		/// </summary>
+		public event EventHandler<SelectedPhoneChangedArgs> SelectedPhoneChanged
+		{
+			add { ci += value; }
+			remove { ci -= value; }
+		}
+
+		/// <summary>
+		/// 구매 완료시
+		/// </summary>
+		public event EventHandler<PurchaseCompleteEventArgs> PurchaseCompleted
+		{
+			add { cj += value; }
+			remove { cj -= value; }
+		}
+
+		/// <summary>
+		/// 미연결 기기 상태 
+		/// </summary>
+		public event EventHandler<SelectedPhoneChangedArgs> DummyDeviceConnected
+		{
+			add { ck += value; }
+			remove { ck -= value; }
+		}
 
 		/// <summary>
 		/// Install 완료시
@@ -39,6 +86,34 @@ namespace Kies.Plugin.AStore.Controllers
 			remove { cn -= value; }
 		}
 
+		public event AStoreWebDownloadEventHandler AStoreWebDownloadHandler
+		{
+			add { co += value; }
+			remove { co -= value; }
+		}
+
+		/// <summary>
+		/// Null after Dispose.
+		/// </summary>
+		internal AStoreWebDataEngine WebDataEngine
+		{
+			get
+			{
+				return _webDataEngine;
+			}
+		}
+
+		public bool IsQA
+		{
+			get
+			{
+				if (_registryEngine == null)
+					return false;
+				else
+					return _registryEngine.IsQA;
+			}			
+		}
+
 		public bool IsTesting
 		{
 			get
@@ -47,6 +122,85 @@ namespace Kies.Plugin.AStore.Controllers
 					return false;
 				else
                     return _registryEngine.IsTesting;
+			}
+		}
+
+		public bool IsPaymentTesting
+		{
+			get
+			{
+				if (_registryEngine == null)
+					return false;
+				else
+					return _registryEngine.IsPaymentTesting;
+			}
+		}
+	
+		/// <summary>
+		/// No null check on _registryEngine, so unlike IsQA this throws once Dispose has run. The
+		/// same holds for the store address, nation, language, GALSAREN and cached credential properties
+		/// below.
+		/// </summary>
+		public bool IsGlobalFreeStore
+		{
+			get
+			{
+				return _registryEngine.IsGlobalFreeStore;
+			}
+		}
+
+		public string GetCurrentStoreAddress
+		{
+			get
+			{
+				return _registryEngine.GetCurrentStoreUri;
+			}
+		}
+
+		protected string GetCurrentStoreNation
+		{
+			get
+			{
+				return _registryEngine.GetCurrentStoreNationCode;
+			}
+		}
+
+		protected string GetKiesLanguage
+		{
+			get
+			{
+				return _registryEngine.KiesLanguage;
+			}
+		}
+
+		/// <summary>
+		/// Returns UnChecked when there is no registry engine. Otherwise the result depends on both
+		/// CurrentGALSAREN and the current StoreCommon.disclaimerVersion.
+		/// </summary>
+		protected DisclaimerType IsCurrentStoreCheckedDisclaimer
+		{
+			get
+			{
+				if (_registryEngine == null)
+					return DisclaimerType.UnChecked;
+				else
+					return _registryEngine.IsDisclaimerCheckedStore(CurrentGALSAREN, StoreCommon.disclaimerVersion);
+			}
+		}
+
+		public string PreviousGALSAREN
+		{
+			get
+			{
+				return _registryEngine.GetPreviousStoreGALSAREN;
+			}
+		}
+
+		public string CurrentGALSAREN
+		{
+			get
+			{
+				return _registryEngine.GetCurrentStoreGALSAREN;
 			}
 		}
 
@@ -88,9 +242,66 @@ namespace Kies.Plugin.AStore.Controllers
 			}
 		}
 
+		/// <summary>
+		/// Only code in this assembly can set this, while CurrentEMailID can be set only from
+		/// within this class.
+		/// </summary>
+		public String CurrentUserID
+		{
+			get;
+			internal set;
+		}
+
+		public String CurrentEMailID
+		{
+			get;
+			private set;
+		}
+
+		public String CurrentShopID { get; set; }
+
+		public String CurrentSelectedDeviceID { get; set; }
+
+		public String CurrentSelectedDeviceGrpID { get; set; }
+
+		public String CurrentSelectedDeviceName { get; set; }
+
 		public String CurrentSelectedDevicePlatform { get; set; }
 
 		public String CurrentSelectedDevicePlatformVer { get; set; }
+		
+		/// <summary>
+		/// These three payment flags are set only from within this class.
+		/// </summary>
+		public Boolean IsEnableCyberCash { get; private set; }
+
+		public Boolean IsEnablePrepaidCard { get; private set; }
+
+		public Boolean IsEnableCreditCard { get; private set; }
+
+		public SelectedPhoneStatus CurrentSelectPhoneStatus
+		{
+			get
+			{
+				return _currentSelectPhoneStatus;
+			}
+			set
+			{
+				_currentSelectPhoneStatus = value;
+			}
+		}
+
+		public AStoreUserLoginState CurrentUserLoginState
+		{
+			get
+			{
+				return _userLoginState;
+			}
+			set
+			{
+				_userLoginState = value;
+			}
+		}
 
 		/// <summary>
 		/// Returns the list itself, so callers that change it change the state kept here.
@@ -150,6 +361,356 @@ namespace Kies.Plugin.AStore.Controllers
             set
             {
                 _storeDefaultDeviceId = value;
+            }
+        }
+
+		/// <summary>
+		/// Maps each request type to the handler that gets the reply's request id, XML document and
+		/// caller object. Unmapped types log a critical error and return null.
+		/// </summary>
+		protected virtual Action<Int32, XDocument, Object> GetServiceCallBackFunction(AStoreServiceRequest serviceType)
+		{
+			Action<Int32, XDocument, Object> action = null;
+
+			switch (serviceType)
+			{
+				case AStoreServiceRequest.storeInitDataEx:
+					action = (requestID, param, obj) =>
+					{
+						CallbackStoreCommon(requestID, param, obj);
+					};
+					break;
+				case AStoreServiceRequest.footerNationality:
+					action = (requestID, param, obj) =>
+					{
+						// _modelFactory is checked when the reply arrives, not when the action is
+						// built. A reply that arrives after Dispose has nulled it is dropped
+						// without a call.
+						if (_modelFactory != null)
+						{
+							_modelFactory.GetContinentListModel(requestID, param, obj);
+						}
+					};
+					break;
+				case AStoreServiceRequest.categoryList:
+					action = (requestID, param, obj) =>
+					{
+						if (_modelFactory != null)
+						{
+							_modelFactory.GetCategoryListModel(requestID, param, obj);
+						}
+					};
+					break;
+				case AStoreServiceRequest.topProductList:
+					action = (requestID, param, obj) =>
+					{
+						if (_modelFactory != null)
+						{
+							_modelFactory.GetMainTopProductModel(requestID, param, obj);
+						}
+					};
+					break;
+				case AStoreServiceRequest.mainBanner:
+					action = (requestID, param, obj) =>
+					{
+						if (_modelFactory != null)
+						{
+							_modelFactory.GetBannerListModel(requestID, param, obj);
+						}
+					};
+					break;					
+				case AStoreServiceRequest.mainNewProduct:
+					action = (requestID, param, obj) =>
+					{
+						if (_modelFactory != null)
+						{
+							_modelFactory.GetMainNewProductModel(requestID, param, obj);
+						}
+					};
+					break;
+				case AStoreServiceRequest.mainFeatured:
+					action = (requestID, param, obj) =>
+					{
+						if (_modelFactory != null)
+						{
+							_modelFactory.GetMainHotProductListModel(requestID, param, obj);
+						}
+					};
+					break;
+				case AStoreServiceRequest.productDetail:
+					action = (requestID, param, obj) =>
+					{
+						if (_modelFactory != null)
+						{
+							_modelFactory.GetProductDetailModel(requestID, param, obj);
+						}
+					};
+					break;
+				case AStoreServiceRequest.sellerDetail:
+					action = (requestID, param, obj) =>
+					{
+						if (_modelFactory != null)
+						{
+							_modelFactory.GetSellerDetailModel(requestID, param, obj);
+						}
+					};
+					break;
+				case AStoreServiceRequest.sellerInfoDetail:
+					action = (requestID, param, obj) =>
+					{
+						if (_modelFactory != null)
+						{
+							_modelFactory.GetSellerInfoDetailModel(requestID, param, obj);
+						}
+					};
+					break;
+				case AStoreServiceRequest.categoryProductList:
+					action = (requestID, param, obj) =>
+					{
+						if (_modelFactory != null)
+						{
+							_modelFactory.GetProductListModel(requestID, param, obj);
+						}
+					};
+					break;
+				case AStoreServiceRequest.subCategoryProductList:
+					action = (requestID, param, obj) =>
+					{
+						if (_modelFactory != null)
+						{
+							_modelFactory.GetSubProductListModel(requestID, param, obj);
+						}
+					};
+					break;
+				case AStoreServiceRequest.mainNewProductSeeAll:
+					action = (requestID, param, obj) =>
+					{
+						if (_modelFactory != null)
+						{
+							_modelFactory.GetNewSeeAllListModel(requestID, param, obj);
+						}
+					};
+					break;
+				case AStoreServiceRequest.mainFeaturedSeeAll:
+					action = (requestID, param, obj) =>
+					{
+						if (_modelFactory != null)
+						{
+							_modelFactory.GetHotSeeAllListModel(requestID, param, obj);
+						}
+					};
+					break;
+				case AStoreServiceRequest.bannerList:
+					action = (requestID, param, obj) =>
+					{
+						if (_modelFactory != null)
+						{
+							_modelFactory.GetBannerProductListModel(requestID, param, obj);
+						}
+					};
+					break;						
+				case AStoreServiceRequest.purchaseHistoryList:
+					action = (requestID, param, obj) =>
+					{
+						if (_modelFactory != null)
+						{
+							_modelFactory.GetPurchaseProductListModel(requestID, param, obj);
+						}
+					};
+					break;						
+				case AStoreServiceRequest.purchaseHistoryDetail:
+					action = (requestID, param, obj) =>
+					{
+						if (_modelFactory != null)
+						{
+							_modelFactory.GetPurchaseProductModel(requestID, param, obj);
+						}
+					};
+					break;						
+				case AStoreServiceRequest.searchResultIndexListEx:
+					action = (requestID, param, obj) =>
+					{
+						if (_modelFactory != null)
+						{
+							_modelFactory.GetSearchResultListModel(requestID, param, obj);
+						}
+					};
+					break;
+                case AStoreServiceRequest.searchResultCategoryList:
+                    action = (requestID, param, obj) =>
+                    {
+                        if (_modelFactory != null)
+                        {
+                            _modelFactory.GetSearchResultCategoryListModel(requestID, param, obj);
+                        }
+                    };
+                    break;
+				case AStoreServiceRequest.memberProfile:
+					action = (requestID, param, obj) =>
+					{
+						if (_modelFactory != null)
+						{
+							_modelFactory.GetMemberProfileModel(requestID, param, obj);
+						}
+					};
+					break;
+				case AStoreServiceRequest.wishList:
+					action = (requestID, param, obj) =>
+					{
+						if (_modelFactory != null)
+						{
+							_modelFactory.GetWishListModel(requestID, param, obj);
+						}
+					};
+					break;
+				case AStoreServiceRequest.myCouponList:
+					action = (requestID, param, obj) =>
+					{
+						if (_modelFactory != null)
+						{
+							_modelFactory.GetCouponListModel(requestID, param, obj);
+						}
+					};
+					break;
+				case AStoreServiceRequest.eligibleCouponList:
+					action = (requestID, param, obj) =>
+					{
+						if (_modelFactory != null)
+						{
+							_modelFactory.GetEligibleCouponProductListModel(requestID, param, obj);
+						}
+					};
+					break;
+				case AStoreServiceRequest.purchaseCompleteEx:
+					action = (requestID, param, obj) =>
+					{
+						CallbackPurchaseComplete(requestID, param, obj);
+					};
+					break;
+				// PPC and cyber-cash completions share one handler.
+				case AStoreServiceRequest.purchasePPCComplete:
+				case AStoreServiceRequest.purchaseCyberCashComplete:
+					action = (requestID, param, obj) =>
+					{
+						CallbackCyberPpcPurchaseComplete(requestID, param, obj);
+					};
+					break;
+				case AStoreServiceRequest.purchaseMicroComplete:
+					action = (requestID, param, obj) =>
+					{
+						CallbackMicroPurchaseComplete(requestID, param, obj);
+					};
+					break;
+				case AStoreServiceRequest.downLoad:
+					action = (requestID, param, obj) =>
+					{
+						CallbackDownLoad(requestID, param, obj);
+					};
+					break;
+				case AStoreServiceRequest.installEx:
+					action = (requestID, param, obj) =>
+					{
+						CallbackInstall(requestID, param, obj);
+					};
+          break;
+        case AStoreServiceRequest.productListBySeller:
+          action = (requestID, param, obj) =>
+          {
+            if (_modelFactory != null)
+            {
+              _modelFactory.GetProductListBySellerModel(requestID, param, obj);
+            }
+          };
+          break;
+				case AStoreServiceRequest.notification:
+					action = (requestID, param, obj) =>
+					{
+						CallbackNotification(requestID, param, obj);
+					};
+					break;
+				case AStoreServiceRequest.mainProductList:
+					action = (requestID, param, obj) =>
+					{
+						if (_modelFactory != null)
+						{
+							_modelFactory.GetMainProductListModel(requestID, param, obj);
+						}
+					};
+					break;
+				case AStoreServiceRequest.description:
+					action = (requestID, param, obj) =>
+					{
+						if (_modelFactory != null)
+						{
+							_modelFactory.GetProductDetailDescModel(requestID, param, obj);
+						}
+					};
+				break;
+				case AStoreServiceRequest.screenShot:
+					action = (requestID, param, obj) =>
+					{
+						if (_modelFactory != null)
+						{
+							_modelFactory.GetProductDetailSShotModel(requestID, param, obj);
+						}
+					};
+				break;
+				case AStoreServiceRequest.screenMovie:
+					action = (requestID, param, obj) =>
+					{
+						if(_modelFactory != null)
+						{
+							_modelFactory.GetProductDetailMovieModel(requestID, param, obj);
+						}
+					};
+				break;
+				case AStoreServiceRequest.productEvent:
+					action = (requestID, param, obj) =>
+					{
+						if(_modelFactory != null)
+						{
+							_modelFactory.GetProductDetailEventModel(requestID, param, obj);
+						}
+					};
+				break;
+				case AStoreServiceRequest.productCommentList:
+					action = (requestID, param, obj) =>
+					{
+						if(_modelFactory != null)
+						{
+							_modelFactory.GetProductDetailCommentModel(requestID, param, obj);
+						}
+					};
+				break;
+				case AStoreServiceRequest.relatedApps:
+					action = (requestID, param, obj) =>
+					{
+						if(_modelFactory != null)
+						{
+							_modelFactory.GetRelatedAppsProductModel(requestID, param, obj);
+						}
+					};
+				break;
+				// Falls through to return null; a caller passing this result to RequestService
+				// would hand the web engine a null callback.
+				default:
+				AStoreLogger.CriticalError("[AStoreCore] GetServiceCallBackFunction default process!!");
+				break;
+			}
+			
+			return action;
+		}
+
+        /// <summary>
+        /// Records agreement under the same GALSAREN and disclaimerVersion pair that
+        /// IsCurrentStoreCheckedDisclaimer looks up. When there is no registry engine, nothing is
+        /// recorded.
+        /// </summary>
+        protected void AgreeStoreDisclaimer()
+        {
+            if (_registryEngine != null)
+            {
+                _registryEngine.AddDisclaimerCheckedStore(CurrentGALSAREN, StoreCommon.disclaimerVersion);
             }
         }
 
@@ -254,6 +815,92 @@ namespace Kies.Plugin.AStore.Controllers
 			// purchaseHistoryList handler.
 			AStorePurchaseHistoryListRequestArgs purchaseHistoryArgs = new AStorePurchaseHistoryListRequestArgs("200", "1", "05", "09");
 			RequestService(AStoreServiceRequest.purchaseHistoryList, CallbackPurchaseHistoryListForLimited, purchaseHistoryArgs);
+		}
+
+		/// <summary>
+		/// 사용된 객체를 Dispose함.
+		/// </summary>
+		public virtual void Dispose()
+		{
+			// The registry engine is only dropped here, not disposed. After this, IsQA, IsTesting
+			// and IsPaymentTesting return false, and IsCurrentStoreCheckedDisclaimer returns
+			// UnChecked. The other registry-backed properties throw NullReferenceException.
+			if (_registryEngine != null)
+			{
+				_registryEngine = null;
+			}
+
+			// Each engine is disposed and then set to null. Late callbacks that check for null
+			// before use then skip their work.
+			if (_localDataEngine != null)
+			{
+				_localDataEngine.Dispose();
+				_localDataEngine = null;
+			}
+
+			if (_deviceEngine != null)
+			{
+				_deviceEngine.Dispose();
+				_deviceEngine = null;
+			}			
+
+			if (_webDataEngine != null)
+			{
+				_webDataEngine.Dispose();
+				_webDataEngine = null;
+			}
+
+			if (_modelFactory != null)
+			{
+				_modelFactory.Dispose();
+				_modelFactory = null;
+			}
+	
+			// GetInvocationList returns a copy, so removing handlers from cg inside the loop
+			// doesn't disturb the loop. When it ends, cg is null.
+			if (cg != null)
+			{
+				EventHandler<ModelLoadedEventArgs> p_EventCommon;
+				foreach (Delegate itemCommon in cg.GetInvocationList())
+				{
+					p_EventCommon = (EventHandler<ModelLoadedEventArgs>)itemCommon;
+					cg -= p_EventCommon;
+				}
+			}
+
+			if (ch != null)
+			{
+				EventHandler<LoginStateArgs> p_EventCommon;
+				foreach (Delegate itemCommon in ch.GetInvocationList())
+				{
+					p_EventCommon = (EventHandler<LoginStateArgs>)itemCommon;
+					ch -= p_EventCommon;
+				}
+			}
+
+			if (ci != null)
+			{
+				EventHandler<SelectedPhoneChangedArgs> p_EventCommon;
+				foreach (Delegate itemCommon in ci.GetInvocationList())
+				{
+					p_EventCommon = (EventHandler<SelectedPhoneChangedArgs>)itemCommon;
+					ci -= p_EventCommon;
+				}
+			}
+
+			if (ck != null)
+			{
+				EventHandler<SelectedPhoneChangedArgs> p_EventCommon;
+				foreach (Delegate itemCommon in ck.GetInvocationList())
+				{
+					p_EventCommon = (EventHandler<SelectedPhoneChangedArgs>)itemCommon;
+					ck -= p_EventCommon;
+				}
+			}
+
+			// Subscribers are removed here only for ModelLoaded, LoginStateChanged,
+			// SelectedPhoneChanged and DummyDeviceConnected.
+			AStoreLogger.Information("AStoreCore is disposed");
 		}
 	}
 }

@@ -20,90 +20,14 @@ namespace Kies.Plugin.AStore.Controllers
     /// </summary>
     public abstract partial class AStoreCore
     {
-        #region ADS
-        /// <summary>
-        /// 연령인증 필수 카테고리를 계산하여 반환
-        /// </summary>
-        /// <param name="categories"></param>
-        /// <returns></returns>
-        private List<string> SetNameAuthCategoryList(IEnumerable<Category> categories)
-        {
-            // Collects IDs of categories and subcategories that require real-name age checks. Both
-            // kinds go into one flat list, so a subcategory is listed even when its parent is not.
-            // An empty input gives an empty list.
-            List<string> retList = new List<string>();
-            foreach (Category tCategory in categories)
-            {
-                if (tCategory.NameAuthYn)
-                    retList.Add(tCategory.CategoryID);
 
-                foreach (SubCategory tSub in tCategory.SubCategories)
-                {
-                    if (tSub.NameAuthYn)
-                        retList.Add(tSub.SubCategoryID);
-                }
-            }
-
-            return retList;
-        }
-        #endregion
-
-        #region Service Callback Process Methods
-        private void _modelFactory_GetContinentListCompleted(object sender, ContinentListArgs e)
-        {
-            // Each handler only tags the loaded result with the request kind it answers. Listeners
-            // tell results apart by that tag, so the kind must match the request that was made.
-            ShootModelLoaded<ContinentList>(new ModelLoadedEventArgs(e.RequestID, e.Result, AStoreServiceRequest.footerNationality));
-        }
-
-        private void _modelFactory_GetMainTopProductCompleted(object sender, ProductListArgs e)
-        {
-            ShootModelLoaded<ProductList>(new ModelLoadedEventArgs(e.RequestID, e.Result, AStoreServiceRequest.topProductList));
-        }
-
-        private void _modelFactory_GetMainHotProductListCompleted(object sender, ProductListArgs e)
-        {
-            ShootModelLoaded<ProductList>(new ModelLoadedEventArgs(e.RequestID, e.Result, AStoreServiceRequest.mainFeatured));
-        }
-
-        private void _modelFactory_GetMainNewProductListCompleted(object sender, ProductListArgs e)
-        {
-            ShootModelLoaded<ProductList>(new ModelLoadedEventArgs(e.RequestID, e.Result, AStoreServiceRequest.mainNewProduct));
-        }
-
-        private void _modelFactory_GetBannerListCompleted(object sender, BannerListArgs e)
-        {
-            ShootModelLoaded<BannerList>(new ModelLoadedEventArgs(e.RequestID, e.Result, AStoreServiceRequest.mainBanner));
-        }
-
-        private void _modelFactory_GetSearchResultListCompleted(object sender, ProductListArgs e)
-        {
-            ShootModelLoaded<ProductList>(new ModelLoadedEventArgs(e.RequestID, e.Result, AStoreServiceRequest.searchResultIndexList));
-        }
-
-        private void _modelFactory_GetSearchResultCategoryListCompleted(object sender, CategoryListArgs e)
-        {
-            ShootModelLoaded<CategoryList>(new ModelLoadedEventArgs(e.RequestID, e.Result, AStoreServiceRequest.searchResultCategoryList));
-        }
-
-        private void _modelFactory_GetEligibleCouponProductListCompleted(object sender, EligibleCouponProductListArgs e)
-        {
-            ShootModelLoaded<EligibleCouponList>(new ModelLoadedEventArgs(e.RequestID, e.Result, AStoreServiceRequest.eligibleCouponList));
-        }
-
-        private void _modelFactory_GetProductCompleted(object sender, ProductArgs e)
-        {
-            ShootModelLoaded<Product>(new ModelLoadedEventArgs(e.RequestID, e.Result, AStoreServiceRequest.productDetail));
-        }
+#region ADS
+#endregion
+#region Service Callback Process Methods
 
         private void _modelFactory_GetAlsoBoughtCompleted(object sender, ProductListArgs e)
         {
             ShootModelLoaded<ProductList>(new ModelLoadedEventArgs(e.RequestID, e.Result, AStoreServiceRequest.alsoBoughtProduct));
-        }
-
-        private void _modelFactory_GetProductListCompleted(object sender, ProductListArgs e)
-        {
-            ShootModelLoaded<ProductList>(new ModelLoadedEventArgs(e.RequestID, e.Result, AStoreServiceRequest.categoryProductList));
         }
 
         private void _modelFactory_GetProductTop5ListCompleted(object sender, ProductListArgs e)
@@ -111,54 +35,14 @@ namespace Kies.Plugin.AStore.Controllers
             ShootModelLoaded<ProductList>(new ModelLoadedEventArgs(e.RequestID, e.Result, AStoreServiceRequest.categoryProductTop5List));
         }
 
-        private void _modelFactory_GetSubProductListCompleted(object sender, ProductListArgs e)
-        {
-            ShootModelLoaded<ProductList>(new ModelLoadedEventArgs(e.RequestID, e.Result, AStoreServiceRequest.subCategoryProductList));
-        }
-
         private void _modelFactory_GetSubProductTop5ListCompleted(object sender, ProductListArgs e)
         {
             ShootModelLoaded<ProductList>(new ModelLoadedEventArgs(e.RequestID, e.Result, AStoreServiceRequest.subCategoryProductTop5List));
         }
 
-        private void _modelFactory_GetNewSeeAllListCompleted(object sender, ProductListArgs e)
-        {
-            ShootModelLoaded<ProductList>(new ModelLoadedEventArgs(e.RequestID, e.Result, AStoreServiceRequest.mainNewProductSeeAll));
-        }
-
-        private void _modelFactory_GetHotSeeAllListCompleted(object sender, ProductListArgs e)
-        {
-            ShootModelLoaded<ProductList>(new ModelLoadedEventArgs(e.RequestID, e.Result, AStoreServiceRequest.mainFeaturedSeeAll));
-        }
-
-        private void _modelFactory_GetBannerProductListCompleted(object sender, ProductListArgs e)
-        {
-            ShootModelLoaded<ProductList>(new ModelLoadedEventArgs(e.RequestID, e.Result, AStoreServiceRequest.bannerList));
-        }
-
-        private void _modelFactory_GetMemberProfileArgsCompleted(object sender, MemberProfileArgs e)
-        {
-            ShootModelLoaded<MemberProfile>(new ModelLoadedEventArgs(e.RequestID, e.Result, AStoreServiceRequest.memberProfile));
-        }
-
-        private void _modelFactory_GetWishListCompleted(object sender, ProductListArgs e)
-        {
-            ShootModelLoaded<ProductList>(new ModelLoadedEventArgs(e.RequestID, e.Result, AStoreServiceRequest.wishList));
-        }
-
         private void _modelFactory_GetWishListPanelCompleted(object sender, ProductListArgs e)
         {
             ShootModelLoaded<ProductList>(new ModelLoadedEventArgs(e.RequestID, e.Result, AStoreServiceRequest.wishListControl));
-        }
-
-        private void _modelFactory_GetPurchaseProductListCompleted(object sender, PurchaseProductListArgs e)
-        {
-            ShootModelLoaded<PurchaseProductList>(new ModelLoadedEventArgs(e.RequestID, e.Result, AStoreServiceRequest.purchaseHistoryList));
-        }
-
-        private void _modelFactory_GetPurchaseProductCompleted(object sender, PurchaseProductArgs e)
-        {
-            ShootModelLoaded<PurchaseProduct>(new ModelLoadedEventArgs(e.RequestID, e.Result, AStoreServiceRequest.purchaseHistoryDetail));
         }
 
         private void _modelFactory_GetQuestionListCompleted(object sender, QuestionListArgs e)
@@ -169,16 +53,6 @@ namespace Kies.Plugin.AStore.Controllers
         private void _modelFactory_GetQnADetailCompleted(object sender, QnADetailArgs e)
         {
             ShootModelLoaded<QnA>(new ModelLoadedEventArgs(e.RequestID, e.Result, AStoreServiceRequest.myQnaView));
-        }
-
-        private void _modelFactory_GetCouponListCompleted(object sender, CouponListArgs e)
-        {
-            ShootModelLoaded<CouponList>(new ModelLoadedEventArgs(e.RequestID, e.Result, AStoreServiceRequest.myCouponList));
-        }
-
-        private void _modelFactory_GetProductListBySellerCompleted(object sender, ProductListArgs e)
-        {
-            ShootModelLoaded<ProductList>(new ModelLoadedEventArgs(e.RequestID, e.Result, AStoreServiceRequest.productListBySeller));
         }
         #endregion
 
@@ -277,45 +151,6 @@ namespace Kies.Plugin.AStore.Controllers
             // Runs on every path, including after the catch, so the waiting queue keeps moving
             // even when a purchase fails.
             ShootWaitingItem();
-        }
-
-        private void DoDownloadCancelProcess(int requestID)
-        {
-            var retItem = DownloadManager.GetItemFromHashCode(requestID, DownloadManagerType.DownloadStatus);
-            if (retItem != null)
-            {
-                RemoveDownloadListItem(retItem);
-                // Removes the item from both download lists. The pending purchase arguments are
-                // cleared even when no item is found for the ID.
-                DownloadManager.RemoveDownloadItem(retItem.Key, DownloadManagerType.Both, true);
-            }
-            __pendingPurchaseJobArg = null;
-        }
-
-        private void DoPurchaseDownloadProcess(int requestID)
-        {
-            var retItem = DownloadManager.GetItemFromHashCode(requestID, DownloadManagerType.DownloadStatus);
-            // The pending purchase arguments may already have been cleared by a cancel or an
-            // earlier failure. With nothing to resend, the item is cancelled instead.
-            if (__pendingPurchaseJobArg != null)
-            {
-                int result;
-                // Resends the purchase as settled through the stored card setting, using the
-                // current PG type.
-                __pendingPurchaseJobArg.EasyBuySettlement = "true";
-                __pendingPurchaseJobArg.PGType = StoreCommon.PGType;
-                // The reply goes straight to CallbackDoDownloadProcess, not back to
-                // CallbackPurchaseComplete, so the card-setup popup cannot open a second time for
-                // the same item.
-                result = RequestService(AStoreServiceRequest.purchaseCompleteEx, new Action<int, XDocument>(CallbackDoDownloadProcess), __pendingPurchaseJobArg);
-                // Maps the new request ID to the same download item so the callback can find it
-                // with GetItemFromHashCode.
-                DownloadManager.InsertHashCodeToItem(retItem.Key, result, DownloadManagerType.DownloadStatus);
-            }
-            else
-            {
-                DoDownloadCancelProcess(requestID);
-            }
         }
 
         private void CallbackDoDownloadProcess(int requestID, XDocument xDoc)
@@ -528,52 +363,6 @@ namespace Kies.Plugin.AStore.Controllers
             // Starts the next queued install whatever the result of this one, including success.
             // On success, DoInstall has already been requested in the extraction callback.
             DoNextInstallJob();
-        }
-
-        /// <summary>
-        /// 패키지 압축을 정상적으로 처리된 후 Device Engine에 Install 요청
-        /// </summary>
-        /// <param name="path">Package를 압축한 파일경로</param>
-        private void CallbackExtractPackage(string path)
-        {
-            // The install list can be emptied while extraction runs, for example by a disconnect
-            // or a cancel. There is then no item to install.
-            if (_installList.Count == 0)
-            {
-                AStoreLogger.CriticalError("[AStoreCore] _installList is empty after extract package!");
-                return;
-            }
-
-            DownloadStatusItem retItem = _installList[0];
-            string strKey = retItem.Key;
-            try
-            {
-                // A missing file is checked before the empty-path test, so an empty path is also
-                // reported as "not found". Both cases end in the file error below.
-                if (!File.Exists(path))
-                    throw new Exception("Extracted package file not found!");
-
-                if (!string.IsNullOrEmpty(path))
-                {
-                    _deviceEngine.DoInstall(path, retItem.ProductName, retItem.ApplType, retItem.RealAppSize, retItem.AppId, retItem.AppVersion);
-                }
-                else
-                {
-                    throw new Exception("Extracted package file path is empty!");
-                }
-            }
-            catch (Exception e)
-            {
-                AStoreLogger.Error("[AStoreCore] An exception has occurred while process CallbackExtractPackage!", e);
-                DownloadManager.UpdateErrorMessage(strKey, CommonResource.StringResource.CFileError);
-                RemoveCurrentInstallItem();
-                OpenMessageLayerPopup(AStoreMessageBoxNormal.ErrorMessage, new AStoreSimpleArgs(CommonResource.StringResource.CFileError), null);
-                // On failure this item is removed and the queue moves on here. On success, the
-                // next job is left to the install flow.
-                DoNextInstallJob();
-            }
-
-            ShootWaitingItem();
         }
         #endregion
     }

@@ -259,6 +259,47 @@ namespace Kies.Plugin.AStore.Controllers
             ShootWaitingItem();
         }
 
+        private void DoDownloadCancelProcess(int requestID)
+        {
+            var retItem = DownloadManager.GetItemFromHashCode(requestID, DownloadManagerType.DownloadStatus);
+
+            if (retItem != null)
+            {
+                RemoveDownloadListItem(retItem);
+                // Removes the item from both manager lists, not just from DownloadStatus.
+                DownloadManager.RemoveDownloadItem(retItem.Key, DownloadManagerType.Both, true);
+            }
+            // Cleared whether or not an item was found, so a later DoPurchaseDownloadProcess
+            // cancels instead of resubmitting.
+            __pendingPurchaseJobArg = null;
+        }
+
+
+        private void DoPurchaseDownloadProcess(int requestID)
+        {
+            var item = DownloadManager.GetItemFromHashCode(requestID, DownloadManagerType.DownloadStatus);
+
+            if (__pendingPurchaseJobArg != null)
+            {
+                // Marks the pending purchase for settlement before it is sent again as
+                // purchaseCompleteEx.
+                __pendingPurchaseJobArg.EasyBuySettlement = "true";
+                __pendingPurchaseJobArg.PGType = StoreCommon.PGType;
+
+                var id = RequestService(AStoreServiceRequest.purchaseCompleteEx, CallbackDoDownloadProcess,
+                    __pendingPurchaseJobArg);
+                // Re-binds the item to the new request id so CallbackDoDownloadProcess can find it
+                // with GetItemFromHashCode when the purchaseCompleteEx reply arrives.
+                DownloadManager.InsertHashCodeToItem(item.Key, id, DownloadManagerType.DownloadStatus);
+            }
+            else
+            {
+                // With no pending purchase, the item is removed from both download lists and is
+                // not downloaded.
+                DoDownloadCancelProcess(requestID);
+            }
+        }
+
         protected void DoDownloadProcessInicis(string shopId, string orderId, string productId, string userId)
         {
             // The gateway flow finds the item by productId because no request id has been bound to
@@ -577,6 +618,69 @@ namespace Kies.Plugin.AStore.Controllers
             RefreshMyDownloadsItem(retItem, false);
             ShootWaitingItem();
             DoNextInstallJob();
+        }
+
+        private void CallbackExtractPackage(string path)
+        {
+            // Extraction reports back asynchronously. An empty list means no current job is left
+            // to install.
+            if (_installList.Count == 0)
+            {
+                AStoreLogger.CriticalError("[AStoreCore] _installList is empty after extract package!");
+                    return;
+            }
+
+            var item = _installList[0];
+            var key = item.Key;
+
+
+            try
+            {
+                // The extracted path must exist on disk before it is hashed and handed to the
+                // device engine.
+                if (!File.Exists(path))
+                {
+                    throw new Exception("Extracted package file not found!");
+                }
+            }
+            catch (Exception ex)
+            {
+                AStoreLogger.Error("[AStoreCore] An exception has occurred while process CallbackExtractPackage!", ex);
+                DownloadManager.UpdateErrorMessage(key, StringResource.CFileError);
+                RemoveCurrentInstallItem();
+                OpenMessageLayerPopup(AStoreMessageBoxNormal.ErrorMessage, new AStoreSimpleArgs(StringResource.CFileError),
+                    null);
+
+                // The failed item is dropped first, so the next job becomes the head of
+                // _installList.
+                DoNextInstallJob();
+            }
+
+            try
+            {
+                // The raw package hash is computed before install and passed to DoInstall. A
+                // failure here lands in the same catch as an install failure.
+                var hash = AStoreCryptoUtil.GetRawPackageHash(path);
+                if (!string.IsNullOrEmpty(path))
+                {
+                    _deviceEngine.DoInstall(path, item.ProductName, item.ApplType, item.RealAppSize, item.AppId,
+                        item.AppVersion, hash);
+                }
+                
+            }
+            catch (Exception ex)
+            {
+                AStoreLogger.Error(
+                    "[AStoreCore] An exception has occurred while process DoInstall in CallbackExtractPackage!", ex);
+                DownloadManager.UpdateErrorMessage(key, StringResource.CInstallError);
+                RemoveCurrentInstallItem();
+                OpenMessageLayerPopup(AStoreMessageBoxNormal.ErrorMessage,
+                    new AStoreSimpleArgs(StringResource.CInstallError), null);
+
+                DoNextInstallJob();
+            }
+            
+            ShootWaitingItem();
         }
 
         #endregion

@@ -1,6 +1,6 @@
 namespace Kies.Plugin.AStore.Controllers
 {
-    public partial class AStoreCreateIssueReqeustArgs : AStoreRequestArgs
+    public class AStoreCreateIssueReqeustArgs : AStoreRequestArgs
     {
         public readonly string OrderId;
         public readonly string ShopId;

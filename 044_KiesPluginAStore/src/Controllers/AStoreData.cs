@@ -4,20 +4,20 @@ using Kies.Plugin.AStore.ViewModels;
 
 namespace Kies.Plugin.AStore.Controllers
 {
-    public sealed partial class AStoreCloseException : Exception
+    public sealed class AStoreCloseException : Exception
     {
         public AStoreCloseException() { }
         public AStoreCloseException(string message)   : base(message) { }
         public AStoreCloseException(string message, Exception inner) : base(message, inner) { }
     }
 
-    public sealed partial class AStoreSessionException : Exception
+    public sealed class AStoreSessionException : Exception
     {
         public AStoreSessionException() { }
         public AStoreSessionException(string message) : base(message) { }
     } 
 
-    public sealed partial class AStoreParsingException : Exception
+    public sealed class AStoreParsingException : Exception
     {
         public AStoreParsingException() { }
         public AStoreParsingException(string message) : base(message) { }
@@ -27,7 +27,7 @@ namespace Kies.Plugin.AStore.Controllers
     /// Process-wide state shared by the plugin. The values live until they are set again or
     /// cleared.
     /// </summary>
-    public static partial class AStoreStatic
+    public static class AStoreStatic
     {
         public static bool IsRegistryGALSAREN { get; set; }
         public  static AStoreManager AStoreManagerRef { get; set; }

@@ -1,6 +1,6 @@
 namespace Kies.Plugin.AStore.Controllers
 {
-    public partial class AStoreDetailDeleteCommentRequestArgs : AStoreRequestArgs
+    public class AStoreDetailDeleteCommentRequestArgs : AStoreRequestArgs
 	{
         public readonly string CommentId;
 

@@ -2,7 +2,7 @@ using Kies.Plugin.AStore.Controllers.Commons;
 
 namespace Kies.Plugin.AStore.Controllers
 {
-    public partial class AStoreDetailModifyCommentRequestArgs : AStoreRequestArgs
+    public class AStoreDetailModifyCommentRequestArgs : AStoreRequestArgs
 	{
         public readonly string CommentId;
         public readonly string CommentText;

@@ -1,6 +1,6 @@
 namespace Kies.Plugin.AStore.Controllers
 {
-    public partial class AStoreDetailRatingRequestArgs : AStoreRequestArgs
+    public class AStoreDetailRatingRequestArgs : AStoreRequestArgs
 	{
         public readonly string ProductId;
         public readonly string Rating;

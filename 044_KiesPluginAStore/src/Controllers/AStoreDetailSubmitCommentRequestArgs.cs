@@ -2,7 +2,7 @@ using Kies.Plugin.AStore.Controllers.Commons;
 
 namespace Kies.Plugin.AStore.Controllers
 {
-    public partial class AStoreDetailSubmitCommentRequestArgs : AStoreRequestArgs
+    public class AStoreDetailSubmitCommentRequestArgs : AStoreRequestArgs
 	{
         public readonly string ProductId;
         public readonly string CommentText;

@@ -2,7 +2,7 @@ using Kies.Plugin.AStore.Controllers.Commons;
 
 namespace Kies.Plugin.AStore.Controllers
 {
-    public partial class AStoreDetailTabRequestArgs : AStoreRequestArgs
+    public class AStoreDetailTabRequestArgs : AStoreRequestArgs
     {
         public readonly string ProductId;
         public readonly string Comment;

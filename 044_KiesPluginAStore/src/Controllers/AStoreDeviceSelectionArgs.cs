@@ -2,7 +2,7 @@ using System.Windows;
 
 namespace Kies.Plugin.AStore.Controllers
 {
-    public partial class AStoreDeviceSelectionArgs : AStoreManagedArgs
+    public class AStoreDeviceSelectionArgs : AStoreManagedArgs
     {
         /// <summary>
         /// readonly fixes these references only, so the lists' contents can still change after

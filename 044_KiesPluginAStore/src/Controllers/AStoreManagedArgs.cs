@@ -97,7 +97,6 @@ namespace Kies.Plugin.AStore.Controllers
     /// AStore에서 Native Callback을 호출하기 위한 Procedure
     /// </summary>
     public delegate void NativeCallbackFunction(int request, object data);
-    public delegate void MessageBoxLayerPopupResultEventHandler(AStoreMessageBoxLayerPopupResult result);
     public delegate void DirectNavigateActionEventHandler(AStoreObjectArgs obj);
     public delegate void DirectNavigateForOptionInfoActionEventHandler(AStoreObjectArgs obj, AStoreOptionNormalType detailType);
     public delegate void DirectNavigateActionEventHandlerEmailRecommend(AStoreEmailRecommendArgs obj);

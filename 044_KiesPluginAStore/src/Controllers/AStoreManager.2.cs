@@ -31,19 +31,6 @@ namespace Kies.Plugin.AStore.Controllers
         private bool _isPurchaseClicked = false;
         private bool _isNotificationExist = false;
 
-        public AStoreManager(Kies.Interface.Framework.IPluginHost pluginHost) :
-            base(pluginHost)
-        {
-            // Registering this instance statically lets view models reach the manager; it must
-            // happen before the main view model is created and activated.
-            AStoreManager oThis = this;
-            AStoreStatic.AStoreManagerRef = oThis;
-            ManagedViewModelBase.Manager = oThis;
-            _mainShellVM = new AStoreMainViewModel();
-            _mainShellVM.Activate();
-            _navigationEngine = new Engines.AStoreNavigationEngine(10);
-        }
-
         protected override void InitializeStore()
         {
             NavigateHome();

@@ -11,7 +11,7 @@ namespace Kies.Plugin.AStore.Controllers
     /// Plain holder that derives from no args base. All three properties stay settable after
     /// construction.
     /// </summary>
-    public partial class AStoreMyDownloadsArgs
+    public class AStoreMyDownloadsArgs
     {
 
 		public AStoreMyDownFilter Filter

@@ -3,7 +3,7 @@ namespace Kies.Plugin.AStore.Controllers
     /// <summary>
     /// 이메일 추천
     /// </summary>
-    public partial class AStoreRecommendEmailRequestArgs : AStoreRequestArgs
+    public class AStoreRecommendEmailRequestArgs : AStoreRequestArgs
 	{
         public readonly string Addr;
         public readonly string ProductId;

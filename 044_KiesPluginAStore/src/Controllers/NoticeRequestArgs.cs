@@ -9,7 +9,7 @@ namespace Kies.Plugin.AStore.Controllers
     /// Holds notification and promotion fields. All start as empty strings but, being public
     /// fields, can be set to null by a caller.
     /// </summary>
-    public partial class NoticeRequestArgs : AStoreManagedArgs
+    public class NoticeRequestArgs : AStoreManagedArgs
     {
         public String NotificationType = String.Empty;
         public String NotificationValue = String.Empty;

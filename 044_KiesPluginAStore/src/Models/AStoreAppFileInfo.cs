@@ -11,7 +11,7 @@ using System.Runtime.InteropServices;
 
 namespace Kies.Plugin.AStore.Models
 {
-    public partial class AStoreAppFileInfo : AStoreModelBase
+    public class AStoreAppFileInfo : AStoreModelBase
     {
         private const int DATA_READ_BLOCK = 32768; //32 << 10
         private const int APP_DATA_RANGE_TO_HASH = 2048;

@@ -31,7 +31,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// <summary>
     /// Hosts the SellerMemberSignUp dialog, passing the other-channel arguments through unchanged.
     /// </summary>
-    internal sealed partial class SignUpAdditionalPageViewModel : PageViewModelBase
+    internal sealed class SignUpAdditionalPageViewModel : PageViewModelBase
     {
         private UserControl _signUpAdditionalVM;
         public UserControl SignUpAdditionalVM

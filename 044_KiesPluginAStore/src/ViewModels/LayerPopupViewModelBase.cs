@@ -9,7 +9,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// Base for layer popups. It holds the title, type and style, plus close and disconnect
     /// commands that subclasses can override.
     /// </summary>
-    public abstract partial class LayerPopupViewModelBase : ManagedViewModelBase
+    public abstract class LayerPopupViewModelBase : ManagedViewModelBase
     {
         protected bool _userSelected = false;
 

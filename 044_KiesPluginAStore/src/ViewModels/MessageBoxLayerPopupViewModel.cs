@@ -10,7 +10,7 @@ namespace Kies.Plugin.AStore.ViewModels
 	/// Message popup that mimics MessageBox: the chosen MessageBoxButton picks which buttons show,
 	/// and the result goes to the callback.
 	/// </summary>
-	public partial class MessageBoxLayerPopupViewModel : LayerPopupViewModelBase
+	public class MessageBoxLayerPopupViewModel : LayerPopupViewModelBase
 	{
 		public ICommand OKButtonCommand
 		{

@@ -19,7 +19,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// <summary>
     /// 내비게이션 ViewModel
     /// </summary>
-    public sealed partial class NavigationViewModel : ManagedViewModelBase
+    public sealed class NavigationViewModel : ManagedViewModelBase
     {
 
         #region RelayCommand

@@ -7,7 +7,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// <summary>
     /// 페이지 프레임 ViewModel
     /// </summary>
-    public sealed partial class PageFrameViewModel : ManagedViewModelBase
+    public sealed class PageFrameViewModel : ManagedViewModelBase
     {
         /// <summary>
         /// 페이지 전역 변수를 선언합니다.

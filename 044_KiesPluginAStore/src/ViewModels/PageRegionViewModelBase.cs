@@ -5,7 +5,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// <summary>
     /// Base for pages shown inside a region; it only forwards the page title.
     /// </summary>
-    public abstract partial class PageRegionViewModelBase : PageViewModelBase
+    public abstract class PageRegionViewModelBase : PageViewModelBase
     {
         #region # Constructors #
 

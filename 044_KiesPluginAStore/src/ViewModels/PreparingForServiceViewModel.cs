@@ -3,7 +3,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// <summary>
     /// Page with no state or commands of its own.
     /// </summary>
-    public partial class PreparingForServiceViewModel : ManagedViewModelBase
+    public class PreparingForServiceViewModel : ManagedViewModelBase
     {
         public PreparingForServiceViewModel()
         {

@@ -11,7 +11,7 @@ using System.Windows.Input;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
-    public partial class ProductListViewModel : PageRegionViewModelBase, IAStorePageArgsInit
+    public class ProductListViewModel : PageRegionViewModelBase, IAStorePageArgsInit
     {
         #region Variables
 

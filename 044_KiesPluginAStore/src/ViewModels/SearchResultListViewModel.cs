@@ -14,7 +14,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// View model for the search results page. A full load waits for two responses, the product
     /// list and the search category index, before the base class is told the page has loaded.
     /// </summary>
-    public partial class SearchResultListViewModel : PageViewModelBase, IAStorePageArgsInit
+    public class SearchResultListViewModel : PageViewModelBase, IAStorePageArgsInit
     {
         private string _currentPageNumber = string.Empty;
         private string _currentCategoryFilteringID = string.Empty;

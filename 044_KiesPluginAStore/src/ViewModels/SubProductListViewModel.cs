@@ -862,7 +862,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// <summary>
     /// Layer popup listing the products a coupon can be used for, with paging and sorting.
     /// </summary>
-    public partial class ViewEligibleItemsViewModel : LayerPopupViewModelBase
+    public class ViewEligibleItemsViewModel : LayerPopupViewModelBase
     {
         #region Variables
 

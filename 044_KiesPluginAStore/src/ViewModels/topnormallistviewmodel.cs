@@ -14,7 +14,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// Top product list that switches between the free ("02") and paid ("03") filters. The filter
     /// code is kept both here and in the stored request argument.
     /// </summary>
-    public partial class TopNormalListViewModel : PageViewModelBase
+    public class TopNormalListViewModel : PageViewModelBase
     {
         private string _currentFilteringType = string.Empty;
 

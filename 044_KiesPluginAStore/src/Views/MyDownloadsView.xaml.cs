@@ -9,7 +9,6 @@ using System.Windows.Media.Animation;
 using Kies.Plugin.AStore.Models.Contect;
 using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Properties;
-using Kies.UI.Controls.SortableListView;
 namespace Kies.Plugin.AStore.Views
 {
     /// <summary>

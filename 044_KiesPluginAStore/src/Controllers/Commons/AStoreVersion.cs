@@ -11,7 +11,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
     /// numbers, so "1.10" &gt; "1.9". When one list is a prefix of the other, the shorter is lower:
     /// "1.2" &lt; "1.2.0" and "1.2" != "1.2.0".
     /// </summary>
-    public sealed partial class AStoreVersion
+    public sealed class AStoreVersion
     {
         private string _version;
         private List<int> _versionList;

@@ -7,7 +7,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
     /// Runs ClickCommand as soon as the left button goes down. There is no release check and no
     /// click-count filter, so each press of a double-click runs the command.
     /// </summary>
-    public partial class ElementClickCommand
+    public class ElementClickCommand
     {
         #region Static Fields
 

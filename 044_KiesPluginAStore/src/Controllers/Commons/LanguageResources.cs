@@ -7,7 +7,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
 	/// Sets the shared texts in StringResource from the region of a culture code, not from its
 	/// language.
 	/// </summary>
-	internal sealed partial class LanguageResources
+	internal sealed class LanguageResources
 	{
 		public static void SetString(string cultureCode)
 		{

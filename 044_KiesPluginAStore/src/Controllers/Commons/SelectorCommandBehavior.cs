@@ -9,7 +9,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
     /// Attached behavior that runs ClickCommand on a left-button click. The button must be pressed
     /// and released on the same element, and a release with ClickCount above 1 is ignored.
     /// </summary>
-    public partial class SelectorCommandBehavior
+    public class SelectorCommandBehavior
     {
         #region Static Fields
 

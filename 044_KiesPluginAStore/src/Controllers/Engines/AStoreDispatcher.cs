@@ -99,7 +99,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
     /// <summary>
     /// Progress value and status, handed together to AStoreDownRequestItem's callback.
     /// </summary>
-    sealed partial class DownArgs
+    sealed class DownArgs
     {
         private int _progress;
         public int progress

@@ -13,11 +13,6 @@ namespace Kies.Plugin.AStore.Controllers.Engines
     abstract partial class AStoreRequestItemBase
     {
 
-        public AStoreRequestItemBase(HttpWebRequest request)
-        {
-            _request = request;
-        }
-
     }
 
     /// <summary>
@@ -47,13 +42,6 @@ namespace Kies.Plugin.AStore.Controllers.Engines
     /// </summary>
     sealed partial class AStoreDownRequestItem
     {
-
-        public AStoreDownRequestItem(HttpWebRequest request, Action<DownArgs, int> callback, string path)
-            : base(request)
-        {
-            _callback = callback;
-            _path = path;
-        }
     }
 
     /// <summary>
@@ -61,10 +49,5 @@ namespace Kies.Plugin.AStore.Controllers.Engines
     /// </summary>
     sealed partial class AStoreAppRequestItem
     {
-        public AStoreAppRequestItem(HttpWebRequest request)
-            : base(request)
-        {
-
-        }
     }
 }

@@ -8,7 +8,7 @@ namespace Kies.Plugin.AStore.Controllers.Utils
 	/// <summary>
 	/// Stateless conversions between Product, AStoreAppFileInfo, DataRow and DownloadStatusItem.
 	/// </summary>
-	public sealed partial class AStoreModelConvUtil
+	public sealed class AStoreModelConvUtil
 	{
 		/// <summary>
 		/// Not guarded by try/catch, so exceptions reach the caller; every other converter here

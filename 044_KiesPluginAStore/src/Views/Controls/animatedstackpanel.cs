@@ -13,7 +13,7 @@ namespace Kies.Plugin.AStore.Views.Controls
 	/// Stacks children and scrolls by whole items: _offset counts the items hidden before the first
 	/// shown one, and children move through animated TranslateTransforms.
 	/// </summary>
-	public partial class AnimatedStackPanel : Panel
+	public class AnimatedStackPanel : Panel
 	{
 		private readonly TimeSpan _AnimationLength = TimeSpan.FromMilliseconds(300);
 		private int _extent;

@@ -1,6 +1,6 @@
 namespace Kies.Plugin.AStore.Controllers
 {
-    public partial class AStoreFreePurchaseCompleteRequestArgs : AStorePurchaseCompleteRequestArgs
+    public class AStoreFreePurchaseCompleteRequestArgs : AStorePurchaseCompleteRequestArgs
     {
         /// <summary>
         /// Both constructors pass every value straight through; the second also passes rentalTerm.

@@ -4,7 +4,7 @@ namespace Kies.Plugin.AStore.Controllers
     /// Derives from the shop variant, so generation chains orderId and productId, then shopId when
     /// set, then whatever the base classes add.
     /// </summary>
-    public sealed partial class AStorePurchaseDetailRequestArgs : AStoreShopInfoRequestArgs
+    public sealed class AStorePurchaseDetailRequestArgs : AStoreShopInfoRequestArgs
     {
         #region Private Field
         private string _orderId;

@@ -1,6 +1,6 @@
 namespace Kies.Plugin.AStore.Controllers
 {
-    public partial class SearchResultCategoryListRequestArgs : AStoreDeviceInfoRequstArgs
+    public class SearchResultCategoryListRequestArgs : AStoreDeviceInfoRequstArgs
     {
         #region Private Field
         private string _searchKeyword;

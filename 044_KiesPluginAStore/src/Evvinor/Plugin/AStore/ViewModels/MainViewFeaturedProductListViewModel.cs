@@ -36,28 +36,6 @@ namespace Kies.Plugin.AStore.ViewModels
 
 #endregion
 #region Override Functions
-
-        protected override void OnModelLoaded(object sender, Controllers.ModelLoadedEventArgs e)
-        {
-            // Responses are ignored unless they are of the featured type and match the latest
-            // request ID, so late replies to older requests are dropped.
-            if (e.ServiceType == AStoreServiceRequest.mainFeatured &&
-                e.RequestID == _requestID)
-            {
-                // The list ends up null if the model is missing or of the wrong type.
-                ListItems = null;
-                if (e.Model != null &&
-                    e.Model is ProductList)
-                {
-                    ListItems = e.Model as ProductList;
-                }
-                
-                // Called only for matching responses, so the base only handles this view's own
-                // replies.
-                base.OnModelLoaded(sender, e);
-            }
-        }
-
 #endregion
 #region Command
         #endregion
