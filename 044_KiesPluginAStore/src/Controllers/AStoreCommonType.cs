@@ -204,7 +204,7 @@ namespace Kies.Plugin.AStore.Controllers {
 
     #region ETC
 
-    public interface IDownloadStatusItem {
+    public partial interface IDownloadStatusItem {
         /// <summary>
         /// A get-only property despite its method-like name.
         /// </summary>

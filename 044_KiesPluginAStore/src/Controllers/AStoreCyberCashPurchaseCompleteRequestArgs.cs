@@ -6,7 +6,7 @@ namespace Kies.Plugin.AStore.Controllers
 	/// Cyber-cash purchase completion. It adds paymentTypeId, cashId and cashPw to the
 	/// paid-purchase arguments.
 	/// </summary>
-	public class AStoreCyberCashPurchaseCompleteRequestArgs : AStorePaidPurchaseCompleteRequestArgs
+	public partial class AStoreCyberCashPurchaseCompleteRequestArgs : AStorePaidPurchaseCompleteRequestArgs
 	{
 		private string _paymentTypeId;
 		private string _cashId;

@@ -5,7 +5,7 @@ namespace Kies.Plugin.AStore.Controllers
     /// <summary>
     /// Download request. It also reports its item key through IDownloadStatusItem.
     /// </summary>
-    public sealed class AStoreDownloadRequestArgs : AStoreRequestArgs, IDownloadStatusItem
+    public sealed partial class AStoreDownloadRequestArgs : AStoreRequestArgs, IDownloadStatusItem
     {
         private readonly string _downParam;
         private readonly string _galsaren;

@@ -3,7 +3,7 @@ using Kies.Plugin.AStore.Properties;
 
 namespace Kies.Plugin.AStore.Controllers
 {
-    public class AStoreMyCouponListRequestArgs : AStoreRequestArgs
+    public partial class AStoreMyCouponListRequestArgs : AStoreRequestArgs
     {
         private string _perPage;
         private string _pageNo;

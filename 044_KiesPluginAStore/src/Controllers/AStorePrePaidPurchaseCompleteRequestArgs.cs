@@ -6,7 +6,7 @@ namespace Kies.Plugin.AStore.Controllers
     /// Prepaid-card purchase completion. It differs from the paid base only by the paymentTypeId
     /// pair.
     /// </summary>
-    public class AStorePrePaidPurchaseCompleteRequestArgs : AStorePaidPurchaseCompleteRequestArgs
+    public partial class AStorePrePaidPurchaseCompleteRequestArgs : AStorePaidPurchaseCompleteRequestArgs
     {
         private string _paymentTypeId;
         

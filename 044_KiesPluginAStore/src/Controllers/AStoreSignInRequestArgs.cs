@@ -1,6 +1,6 @@
 namespace Kies.Plugin.AStore.Controllers
 {
-    public class AStoreSignInRequestArgs : AStoreRequestArgs
+    public partial class AStoreSignInRequestArgs : AStoreRequestArgs
     {
         public readonly string Id;
         public readonly string Password;

@@ -6,7 +6,7 @@ namespace Kies.Plugin.AStore.Controllers
     /// <summary>
     /// 비밀번호 변경
     /// </summary>
-    public class MyProfileChangePasswordRequestArgs : AStoreRequestArgs 
+    public partial class MyProfileChangePasswordRequestArgs : AStoreRequestArgs 
 	{
         public readonly string CurrentPW;
         public readonly string NewPW;

@@ -6,7 +6,7 @@ namespace Kies.Plugin.AStore.Controllers
     /// <summary>
     /// 회원추가구성품
     /// </summary>
-    public class UserLoginRequestArgs : AStoreRequestArgs
+    public partial class UserLoginRequestArgs : AStoreRequestArgs
     {
         public readonly string userId;
         public readonly string emailId;

@@ -16,7 +16,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// Country picker shown when the store starts. Choosing a nation starts store initialisation
     /// for that nation.
     /// </summary>
-    public class InitCurrentStoreViewModel : ManagedViewModelBase
+    public partial class InitCurrentStoreViewModel : ManagedViewModelBase
     {
         private string _currentNationGALSAREN = string.Empty;
         private int _regionSelectedIndex = 0;

@@ -11,104 +11,12 @@ using Settings=Kies.Plugin.AStore.Properties.Settings;
 
 namespace Kies.Plugin.AStore.Controllers
 {
-    public sealed class AStorePurchaseHistoryListRequestArgs : AStoreDeviceInfoRequstArgs
+    public sealed partial class AStorePurchaseHistoryListRequestArgs
     {
-        private string _perPage;
-        public string PerPage
-        {
-            get { return _perPage; }
-            set { _perPage = value; }
-        }
-
-        private string _pageNo;
-        public string PageNo
-        {
-            get { return _pageNo; }
-            set { _pageNo = value; }
-        }
-
-        private string _status;
-        public string Status
-        {
-            get { return _status; }
-            set { _status = value; }
-        }
-
-        private string _sortby;
-        public string Sortby
-        {
-            get { return _sortby; }
-            set { _sortby = value; }
-        }
-
-        /// <summary>
-        /// Defaults are page "1", status "01" and sort "08", with the page size from
-        /// PurchaseHistoryListCount. All values are strings and are copied into the query as given.
-        /// </summary>
-        public AStorePurchaseHistoryListRequestArgs():this(Settings.Default.PurchaseHistoryListCount, "1", "01", "08")
-        {
-        }
-
-        public AStorePurchaseHistoryListRequestArgs(string pageNo, string status, string sortby):this(Settings.Default.PurchaseHistoryListCount, pageNo, status, sortby)
-        {
-        }
-
-        public AStorePurchaseHistoryListRequestArgs(string perPage, string pageNo, string status, string sortby)
-        {
-            PerPage = perPage;
-            PageNo = pageNo;
-            Status = status;
-            Sortby = sortby;
-        }
-
-        protected override string GenerateArgumentStrings(string args)
-        {
-            // The pairs are appended after the incoming args, and the base adds its part
-            // afterwards. With a count of 20 the defaults give
-            // "args&perPage=20&pageNo=1&status=01&sortby=08".
-            var argument = string.Format("{0}&{1}={2}&{3}={4}&{5}={6}&{7}={8}", args, "perPage", PerPage,
-                                                                                        "pageNo", PageNo,
-                                                                                        "status", Status,
-                                                                                        "sortby", Sortby);
-
-            return base.GenerateArgumentStrings(argument);
-        }
     }
 
-    public sealed class AStoreWishListRequestArgs : AStoreDeviceInfoRequstArgs
+    public sealed partial class AStoreWishListRequestArgs
     {
-        private string _perPage;
-        public string PerPage
-        {
-            get { return _perPage; }
-            set { _perPage = value; }
-        }
-
-        private string _pageNo;
-        public string PageNo
-        {
-            get { return _pageNo; }
-            set { _pageNo = value; }
-        }
-
-        /// <summary>
-        /// No defaults here. Both values are sent exactly as given, and a null renders as an empty
-        /// value.
-        /// </summary>
-        public AStoreWishListRequestArgs(string perPage, string pageNo)
-        {            
-            PerPage = perPage;
-            PageNo = pageNo;
-        }
-
-        protected override string GenerateArgumentStrings(string args)
-        {
-            var argument = string.Format("{0}&{1}={2}&{3}={4}", args, 
-                                                                 "perPage", PerPage,
-                                                                 "pageNo", PageNo);
-
-            return base.GenerateArgumentStrings(argument);
-        }
     }
     public class AStoreAddWishListRequestArgs : AStoreRequestArgs
     {
@@ -168,152 +76,20 @@ namespace Kies.Plugin.AStore.Controllers
             return base.GenerateArgumentStrings(argument);
         }
     }
-    public class AStoreDeleteWishListRequestArgs : AStoreRequestArgs
+    public partial class AStoreDeleteWishListRequestArgs
     {
-        /// <summary>
-        /// The caller's list instance is kept, not copied, so later changes to it are visible here.
-        /// No query pairs are added by this class.
-        /// </summary>
-        private List<string> _wishItemIdList;
-
-        public List<string> WishItemIdList
-        {
-            get { return _wishItemIdList; }
-            set { _wishItemIdList = value; }
-        }
-
-        public AStoreDeleteWishListRequestArgs(List<string> wishItemIdList)
-        {
-            _wishItemIdList = wishItemIdList;
-        }
     }
-    public sealed class AStoreMyQnaDeleteRequestArgs : AStoreRequestArgs
+    public sealed partial class AStoreMyQnaDeleteRequestArgs
     {
-        /// <summary>
-        /// The caller's list is kept by reference, and this class adds nothing to the query.
-        /// </summary>
-        private List<string> _qnaIdList;
-
-        public List<string> QnaIdList
-        {
-            get
-            {
-                return _qnaIdList;
-            }
-            set
-            {
-                _qnaIdList = value;
-            }
-        }
-
-        public AStoreMyQnaDeleteRequestArgs(List<string> list)
-        {
-            _qnaIdList = list;
-        }
     }
-    public class AStoreMyQnaDeleteItemRequestArgs : AStoreRequestArgs
+    public partial class AStoreMyQnaDeleteItemRequestArgs
     {
-        public readonly string QnaId;
-
-        public AStoreMyQnaDeleteItemRequestArgs(string qnaId)
-        {
-            QnaId = qnaId;
-        }
-
-        protected override string GenerateArgumentStrings(string args)
-        {
-            var argument = string.Format("{0}&{1}={2}", args, "qnaId", QnaId);
-
-            return base.GenerateArgumentStrings(argument);
-        }
     }
-    public class AStoreDeleteWishItemRequestArgs : AStoreRequestArgs
+    public partial class AStoreDeleteWishItemRequestArgs
     {
-        public readonly string WishItemId;
-
-        public AStoreDeleteWishItemRequestArgs(string wishItemId)
-        {
-            WishItemId = wishItemId;
-        }
-
-        protected override string GenerateArgumentStrings(string args)
-        {
-            var argument = string.Format("{0}&{1}={2}", args, "wishItemId", WishItemId);
-
-            return base.GenerateArgumentStrings(argument);
-        }
     }
-    public class AStoreProductListRequestArgs : AStoreDeviceInfoRequstArgs
+    public partial class AStoreProductListRequestArgs
     {
-        private string _perPage;
-        public string PerPage
-        {
-            get { return _perPage; }
-            set { _perPage = value; }
-        }
-
-        private string _pageNo;
-        public string PageNo
-        {
-            get { return _pageNo; }
-            set { _pageNo = value; }
-        }
-
-        private string _status;
-        public string Status
-        {
-            get { return _status; }
-            set { _status = value; }
-        }
-
-        private string _sortby;
-        public string Sortby
-        {
-            get { return _sortby; }
-            set { _sortby = value; }
-        }
-
-        /// <summary>
-        /// Chains through the one-argument constructor: sort "06", page "1", status "01", and the
-        /// CategoryListCount page size.
-        /// </summary>
-        public AStoreProductListRequestArgs():this("06")
-        {
-
-        }
-
-        public AStoreProductListRequestArgs(string sortby):this("1", "01", sortby)
-        {
-
-        }
-
-        /// <summary>
-        /// Every shorter overload ends here, so the page size always comes from CategoryListCount
-        /// unless the four-argument form is used.
-        /// </summary>
-        public AStoreProductListRequestArgs(string pageNo, string status, string sortby) : this(Settings.Default.CategoryListCount, pageNo, status, sortby)
-        {                        
-        }
-
-        public AStoreProductListRequestArgs(string perPage, string pageNo, string status, string sortby)
-        {
-            PerPage = perPage;
-            PageNo = pageNo;
-            Status = status;
-            Sortby = sortby;
-        }
-
-        protected override string GenerateArgumentStrings(string args)
-        {            
-            // Subclasses call this after appending their own pairs, so their keys appear before
-            // perPage in the final query.
-            var argument = string.Format("{0}&{1}={2}&{3}={4}&{5}={6}&{7}={8}", args, "perPage", PerPage, 
-                                                                            "pageNo", PageNo,
-                                                                            "status", Status,
-                                                                            "sortby", Sortby);
-
-            return base.GenerateArgumentStrings(argument);
-        }
     }
 
     public class AStoreSearchResultListRequestArgs : AStoreProductListRequestArgs
@@ -393,25 +169,8 @@ namespace Kies.Plugin.AStore.Controllers
     /// <summary>
     /// Sends only the keyword on top of the device-info part.
     /// </summary>
-    public class SearchResultCategoryListRequestArgs : AStoreDeviceInfoRequstArgs
+    public partial class SearchResultCategoryListRequestArgs
     {
-        private string _searchKeyword;
-        public string SearchKeyword
-        {
-            get { return _searchKeyword; }
-            set { _searchKeyword = value; }
-        }
-
-        public SearchResultCategoryListRequestArgs(string searchKeyword)
-        {
-            _searchKeyword = searchKeyword;
-        }
-
-        protected override string GenerateArgumentStrings(string args)
-        {
-            var argument = string.Format("{0}&{1}={2}", args, "keyword", _searchKeyword);
-            return base.GenerateArgumentStrings(argument);
-        }
     }
 
     public class AStoreCategoryProductListRequestArgs : AStoreProductListRequestArgs
@@ -472,48 +231,8 @@ namespace Kies.Plugin.AStore.Controllers
     /// This class adds no query pairs. The parent category id and name are only carried on the
     /// object, and the request sends the same categoryId and paging pairs as its base.
     /// </summary>
-    public class AStoreSubCategoryProductListRequestArgs : AStoreCategoryProductListRequestArgs
+    public partial class AStoreSubCategoryProductListRequestArgs
     {
-        private string _parentCategoryId;
-        public string ParentCategoryId
-        {
-            get { return _parentCategoryId; }
-            set { _parentCategoryId = value; }
-        }
-
-        private string _parentCategoryName;
-        public string ParentCategoryName
-        {
-            get { return _parentCategoryName; }
-            set { _parentCategoryName = value; }
-        }
-
-        public AStoreSubCategoryProductListRequestArgs(string categoryId, string categoryName, 
-                                                        string parentCategoryId, string parentCategoryName)
-            : base(categoryId, categoryName)
-        {
-            _parentCategoryId = parentCategoryId;
-            _parentCategoryName = parentCategoryName;
-        }
-
-        public AStoreSubCategoryProductListRequestArgs(string categoryId, string categoryName,
-                                                       string parentCategoryId, string parentCategoryName, 
-                                                       string pageNo, string status, string sortby)
-            : base(categoryId, categoryName, pageNo, status, sortby)
-        {
-            _parentCategoryId = parentCategoryId;
-            _parentCategoryName = parentCategoryName;
-        }
-
-        public AStoreSubCategoryProductListRequestArgs(string categoryId, string categoryName,
-                                                       string parentCategoryId, string parentCategoryName,
-                                                       string perPage,
-                                                       string pageNo, string status, string sortby)
-            : base(categoryId, categoryName, perPage, pageNo, status, sortby)
-        {
-            _parentCategoryId = parentCategoryId;
-            _parentCategoryName = parentCategoryName;
-        }
     }
 
     /// <summary>
@@ -678,131 +397,20 @@ namespace Kies.Plugin.AStore.Controllers
             return base.GenerateArgumentStrings(argument);
         }
     }
-    public class AStoreQnaListRequestArgs : AStoreRequestArgs
+    public partial class AStoreQnaListRequestArgs
     {
-        private string _perPage;
-        public string PerPage
-        {
-            get { return _perPage; }
-            set { _perPage = value; }
-        }
-
-        private string _pageNo;
-        public string PageNo
-        {
-            get { return _pageNo; }
-            set { _pageNo = value; }
-        }
-
-        /// <summary>
-        /// Defaults to page "1" with the page size from QnaListCount.
-        /// </summary>
-        public AStoreQnaListRequestArgs()
-            : this(Settings.Default.QnaListCount, "1")
-        {
-
-        }
-        public AStoreQnaListRequestArgs(string pageNo) : this(Settings.Default.QnaListCount, pageNo)
-        {
-
-        }
-
-        public AStoreQnaListRequestArgs(string perPage, string pageNo)
-        {
-            _perPage = perPage;
-            _pageNo = pageNo;
-        }
-
-        protected override string GenerateArgumentStrings(string args)
-        {
-            var argument = string.Format("{0}&{1}={2}&{3}={4}", args, "perPage", PerPage,
-                                                                        "pageNo", PageNo);
-
-            return base.GenerateArgumentStrings(argument);
-        }
     }
 
-    public class AStoreQnaDetailRequestArgs : AStoreRequestArgs
+    public partial class AStoreQnaDetailRequestArgs
     {
-        private string _qnaId;
-        public string QnaId
-        {
-            get { return _qnaId; }
-            set { _qnaId = value; }
-        }
-
-        private string _orderId;
-        public string OrderId
-        {
-            get { return _orderId; }
-            set { _orderId = value; }
-        }
-        
-        private string _shopId;
-        public string ShopId
-        {
-            get { return _shopId; }
-            set { _shopId = value; }
-        }
-
-
-        /// <summary>
-        /// orderId and shopId become empty strings, so the request still carries "orderId=" and
-        /// "shopId=" with empty values rather than omitting them.
-        /// </summary>
-        public AStoreQnaDetailRequestArgs(string qnaId)
-        {
-            _qnaId = qnaId;
-            _orderId = string.Empty;
-            _shopId = string.Empty;
-        }
-
-        public AStoreQnaDetailRequestArgs(string qnaId, string orderId, string shopId)
-        {
-            _qnaId = qnaId;
-            _orderId = orderId;
-            _shopId = shopId;
-        }
-
-        protected override string GenerateArgumentStrings(string args)
-        {
-            // All three pairs are always written, in this order, even when orderId and shopId are
-            // empty.
-            var argument = string.Format("{0}&{1}={2}&{3}={4}&{5}={6}", args, "qnaId", _qnaId,
-                                                                            "orderId", _orderId,
-                                                                            "shopId", _shopId);
-
-            return base.GenerateArgumentStrings(argument);
-        }
     }
 
     /// <summary>
     /// No override here, so SeeAllType is not sent. The query is exactly that of
     /// AStoreProductListRequestArgs.
     /// </summary>
-    public class AStoreSeeAllListRequestArgs : AStoreProductListRequestArgs
+    public partial class AStoreSeeAllListRequestArgs
     {
-        private string _seeAllType;
-        public string SeeAllType
-        {
-            get { return _seeAllType; }
-            set { _seeAllType = value; }
-        }
-
-        /// <summary>
-        /// Goes through the base default constructor: page "1", status "01", sort "06", with
-        /// perPage from CategoryListCount.
-        /// </summary>
-        public AStoreSeeAllListRequestArgs(string seeAllType)
-        {
-            SeeAllType = seeAllType;
-        }
-
-        public AStoreSeeAllListRequestArgs(string seeAllType, string perPage, string pageNo, string status, string sortby)
-            : base(perPage, pageNo, status, sortby)
-        {
-            SeeAllType = seeAllType;
-        }
     }
 
     /// <summary>
@@ -870,24 +478,8 @@ namespace Kies.Plugin.AStore.Controllers
 
         #endregion
     }
-    public class AStoreFreePurchaseCompleteRequestArgs : AStorePurchaseCompleteRequestArgs
+    public partial class AStoreFreePurchaseCompleteRequestArgs
     {
-
-        public AStoreFreePurchaseCompleteRequestArgs(string productId, string categoryId, string freeTrialDownYn, string  key, string galsaren, string mnc, string csc)
-            : base(productId, categoryId, freeTrialDownYn, key, galsaren, mnc, csc)
-        {
-        }
-
-        protected override string GenerateArgumentStrings(string args)
-        {
-            // The free purchase adds no pairs of its own. Formatting with "{0}" passes args
-            // through unchanged, so the request carries only the shared purchase pairs from the
-            // base class.
-            string argument = string.Format("{0}", args);
-                                                                                            
-
-            return base.GenerateArgumentStrings(argument);
-        }
     }
 
     /// <summary>
@@ -949,11 +541,8 @@ namespace Kies.Plugin.AStore.Controllers
     /// Cyber-cash payment. Its three pairs precede all paid and shared purchase pairs in the final
     /// query.
     /// </summary>
-    public class AStoreCyberCashPurchaseCompleteRequestArgs : AStorePaidPurchaseCompleteRequestArgs
+    public partial class AStoreCyberCashPurchaseCompleteRequestArgs
     {
-        private string _paymentTypeId;
-        private string _cashId;
-        private string _cashPw;        
 
         public AStoreCyberCashPurchaseCompleteRequestArgs(string productId, 
                                                         string categoryId, 
@@ -976,28 +565,14 @@ namespace Kies.Plugin.AStore.Controllers
             _cashId = cashId;
             _cashPw = cashPw;            
         }
-
-        protected override string GenerateArgumentStrings(string args)
-        {
-            // Only cashId and cashPw are percent-encoded here, and a null one becomes an empty
-            // value. These pairs come first, followed by the paid pairs (totalAmount … cvsCode),
-            // then the shared purchase pairs (productId … csc), and then whatever the device-info
-            // base adds.
-            var argument = string.Format("{0}&{1}={2}&{3}={4}&{5}={6}", args, "paymentTypeId", _paymentTypeId,
-                                                                                 "cashId", Uri.EscapeDataString(_cashId ?? string.Empty),
-                                                                                 "cashPw", Uri.EscapeDataString(_cashPw ?? string.Empty));
-
-            return base.GenerateArgumentStrings(argument);
-        }
         
     }
 
     /// <summary>
     /// Prepaid payment. paymentTypeId is written before the paid and shared purchase pairs.
     /// </summary>
-    public class AStorePrePaidPurchaseCompleteRequestArgs : AStorePaidPurchaseCompleteRequestArgs
+    public partial class AStorePrePaidPurchaseCompleteRequestArgs
     {
-        private string _paymentTypeId;
 
         public AStorePrePaidPurchaseCompleteRequestArgs(string productId,
                                                         string categoryId,
@@ -1015,13 +590,6 @@ namespace Kies.Plugin.AStore.Controllers
             : base(productId, categoryId, freeTrialDownYn, totalAmount, guid, easyBuySetlement, isCompatible, couponIssuedSeq, key, galsaren, mnc, csc)
         {
             _paymentTypeId = paymentTypeId;            
-        }
-
-        protected override string GenerateArgumentStrings(string args)
-        {
-            var argument = string.Format("{0}&{1}={2}", args, "paymentTypeId", _paymentTypeId);
-
-            return base.GenerateArgumentStrings(argument);
         }
     }
 
@@ -1047,48 +615,8 @@ namespace Kies.Plugin.AStore.Controllers
         }
     }
     
-    public class AStoreMyCouponListRequestArgs : AStoreRequestArgs
+    public partial class AStoreMyCouponListRequestArgs
     {
-        private string _perPage;
-        public string PerPage
-        {
-            get { return _perPage; }
-            set { _perPage = value; }
-        }
-
-        private string _pageNo;
-        public string PageNo
-        {
-            get { return _pageNo; }
-            set { _pageNo = value; }
-        }
-
-        /// <summary>
-        /// Defaults to page "1" with the page size from VoucherListCount.
-        /// </summary>
-        public AStoreMyCouponListRequestArgs()
-            :this(Settings.Default.VoucherListCount, "1")
-        {
-
-        }
-        public AStoreMyCouponListRequestArgs(string pageNo) : this(Settings.Default.VoucherListCount, pageNo)
-        {
-
-        }
-
-        public AStoreMyCouponListRequestArgs(string perPage, string pageNo)
-        {
-            _perPage = perPage;
-            _pageNo = pageNo;
-        }
-
-        protected override string GenerateArgumentStrings(string args)
-        {
-            var argument = string.Format("{0}&{1}={2}&{3}={4}", args, "perPage", PerPage,
-                                                                        "pageNo", PageNo);
-
-            return base.GenerateArgumentStrings(argument);
-        }
     }
 
     public class AStoreSignUpRequestArgs : AStoreRequestArgs
@@ -1099,50 +627,10 @@ namespace Kies.Plugin.AStore.Controllers
     /// Sealed download request that sends deviceId, galsaren, mnc and csc from its own fields, because
     /// it derives from AStoreRequestArgs rather than the device-info args.
     /// </summary>
-    public sealed class AStoreDownloadRequestArgs : AStoreRequestArgs, IDownloadStatusItem
+    public sealed partial class AStoreDownloadRequestArgs
     {
-        private readonly string _downParam;        
-        private readonly string _galsaren;
-        private readonly string _mnc;
-        private readonly string _csc;
-        private readonly string _deviceId;
 
-        /// <summary>
-        /// Used only for GetItemKey and never sent.
-        /// </summary>
-        private readonly string _itemKey;
-
-        public AStoreDownloadRequestArgs(string downParam, string key, string deviceId, string galsaren, string mnc, string csc)
-        {
-            _downParam = downParam;
-            _deviceId = deviceId;    
-            _galsaren = galsaren;
-            _mnc = mnc;
-            _csc = csc;            
-
-            _itemKey = key;
-        }
-
-        protected override string GenerateArgumentStrings(string args)
-        {
-            // _downParam is inserted verbatim with no "key=" before it, so it must already be a
-            // complete query fragment such as "a=1&b=2". Only the fixed pairs after it get names
-            // here, and nothing in it is escaped.
-            string argument = string.Format("{0}&{1}&{2}={3}&{4}={5}&{6}={7}&{8}={9}", args, _downParam,
-                                                                        "deviceId", _deviceId,
-                                                                        "galsaren", _galsaren,
-                                                                        "mnc", _mnc,
-                                                                        "csc", _csc);          
-
-            return base.GenerateArgumentStrings(argument);
-        }
-        
-        #region Implementation of IDownloadStatusItem
-
-        public string GetItemKey
-        {
-            get { return _itemKey; }
-        }
+#region Implementation of IDownloadStatusItem
 
         #endregion
     }
@@ -1291,107 +779,23 @@ namespace Kies.Plugin.AStore.Controllers
     /// <summary>
     /// No override here, so none of these fields are turned into query pairs by this class.
     /// </summary>
-    public class UserLoginRequestArgs : AStoreRequestArgs
+    public partial class UserLoginRequestArgs
     {
-        public readonly string userId;
-        public readonly string emailId;
-        public readonly string password;
-        public readonly bool ReloadYn;
-
-        private bool _nameAuthYn;
-        public bool NameAuthYn
-        {
-            get { return _nameAuthYn; }
-            set { _nameAuthYn = value; }
-        }
-
-        private int _realAge;
-        public int RealAge
-        {
-            get { return _realAge; }
-            set { _realAge = value; }
-        }
-
-        public AStoreSignInNextJobArgs NextJobArgs { get; set; }
-
-        /// <summary>
-        /// ReloadYn is true here and in the name-auth overload. Only the bool overload lets a
-        /// caller set it false.
-        /// </summary>
-        public UserLoginRequestArgs(string strEmailId, string strUserId, string strPassword)
-        {
-            userId = strUserId;
-            emailId = strEmailId;
-            password = strPassword;
-            this.ReloadYn = true;
-        }
-
-        /// <summary>
-        /// The only overload that sets NameAuthYn and RealAge. Elsewhere they stay false and 0
-        /// unless set through the properties.
-        /// </summary>
-        public UserLoginRequestArgs(string strEmailId, string strUserId, string strPassword, bool nameAuthYn, int realAge)
-        {
-            userId = strUserId;
-            emailId = strEmailId;
-            password = strPassword;
-            this.NameAuthYn = nameAuthYn;
-            this.RealAge = realAge;
-            ReloadYn = true;
-        }
-
-        public UserLoginRequestArgs(string strEmailId, string strUserId, string strPassword, bool reloadYn)
-        {
-            userId = strUserId;
-            emailId = strEmailId;
-            password = strPassword;
-            this.ReloadYn = reloadYn;
-        }
     }
     /// <summary>
     /// Sign-in with id and password. Both are escaped when the query is built.
     /// </summary>
-    public class AStoreSignInRequestArgs : AStoreRequestArgs
+    public partial class AStoreSignInRequestArgs
     {
-        public readonly string Id;
-        public readonly string Password;
 
         public AStoreSignInRequestArgs(string id, string password)
         {
             Id = id;
             Password = password;
         }
-
-        protected override string GenerateArgumentStrings(string args)
-        {
-            // Both values are percent-encoded, so characters like '&', '=' or '+' in a password
-            // cannot split or corrupt the query. A null becomes an empty value rather than the
-            // text "null" or a thrown exception.
-            var argument = string.Format("{0}&{1}={2}&{3}={4}", args, "Id", Uri.EscapeDataString(Id ?? string.Empty), 
-                                                                       "password", Uri.EscapeDataString(Password ?? string.Empty));
-            return base.GenerateArgumentStrings(argument);
-        }
     }
 
-    public class MyProfileChangePasswordRequestArgs : AStoreRequestArgs
+    public partial class MyProfileChangePasswordRequestArgs
     {
-        public readonly string CurrentPW;
-        public readonly string NewPW;
-
-        public MyProfileChangePasswordRequestArgs(string currentPW, string newPW)
-        {
-            CurrentPW = currentPW;
-            NewPW = newPW;
-        }
-
-        protected override string GenerateArgumentStrings(string args)
-        {
-            // newPassword is written before currentPassword. Both are percent-encoded, and a null
-            // becomes an empty value.
-            var argument = string.Format("{0}&{1}={2}&{3}={4}", args, "newPassword", Uri.EscapeDataString(NewPW ?? string.Empty),
-                                                                        "currentPassword", Uri.EscapeDataString(CurrentPW ?? string.Empty));
-
-            return base.GenerateArgumentStrings(argument);
-        }
     }    
 }

@@ -1,32 +1,7 @@
 namespace Kies.Plugin.AStore.Controllers
 {
+
 #region About Manager
-/// <summary>
-/// Members without explicit values number from 0 in declaration order. Inserting or reordering
-/// members shifts every later value wherever these enums are cast or stored as integers.
-/// </summary>
-public enum AStoreDataRepository
-{
-    /// <summary>
-    /// data is from web server
-    /// </summary>
-    WebServer,
-    /// <summary>
-    /// data is from local DB
-    /// </summary>
-    LocalDB
-} 
-/// <summary>
-/// default(AStoreJobResult) is OK, the first member, not None.
-/// </summary>
-public enum AStoreJobResult
-{
-    OK,
-    RequestOK,
-    Canceled,
-    Failed,
-    None
-}
 public enum AStoreManagerJob
 {
     NeedCheckDisclaimer,
@@ -170,24 +145,6 @@ public enum AStoreServiceRequest
     normalAppRIRequest,
     nameAuthSetting
 }
-/// <summary>
-/// None is 0, so an unset dimmed status means not dimmed.
-/// </summary>
-public enum AStoreItemDimmedStatus
-{
-    None,
-    DeviceNotConnected,
-    NotCompatible,
-    InstalledOtherDevice,
-    NotCompatiblePlatformVer
-}
-public enum AStorePopupIs
-{
-    DeviceSelection,
-    ProcessAlive,
-    InstallWM,
-    WebDownloadWM,
-}
 public enum AStoreDeviceIs
 {
     Connected,
@@ -208,23 +165,9 @@ public enum AStorePlatformVersionComparision
     RightUpper,
     Error
 }
+
 #endregion
 #region About AStore Info
-/// <summary>
-/// An unset field reads as NotInitialized, the first member.
-/// </summary>
-public enum StoreState
-{
-    NotInitialized,
-    PluginInitialized,
-    StoreInitializing,
-    StoreInitialized
-}
-public enum AStoreUserLoginState
-{
-    Login,
-    Logout
-}
 public enum AStorePlatformType
 {
     Unknown,
@@ -271,7 +214,6 @@ public enum LayerPopupName
     Authentication,
     SignIn
 }
-public delegate void MessageBoxLayerPopupResultEventHandler(System.Windows.MessageBoxResult result);
 #endregion
 #region AstosreMessageBox
 public enum AStoreMessageBoxNormal
@@ -329,12 +271,6 @@ public enum AStoreMessageBoxNormal
     InvalidatedPlatformVer,
     WinMobileMultiInstall,
     LimitedAge,
-}
-public enum AStoreMessageBoxEx
-{
-    ConflictAcount,
-    ChangeStore,
-    CheckPlatformVer
 }
 #endregion
 #region AStore Page
@@ -418,24 +354,9 @@ public enum AStoreViewEligibleSort
     MostRecent,
     Rating
 }
-public enum AStoreOtherChannel
-{
-    ODC, OSP, Seller
-}
+
 #endregion
 #region InitializeEngine
-public enum SelectedPhoneStatus
-{
-    NoneOrAll,  
-    UserSelected,       // from DeviceSelection Popup
-    DeviceConnected     // when mobile connected
-}
-public enum DisclaimerType
-{
-    Checked,
-    UnChecked,
-    VersionUpdated
-}
 public enum AStoreSignInNextJobType
 {
     None,
@@ -455,20 +376,9 @@ public enum FlashFrameName
     ErrorCase,
     EmergencyServerStop
 }
+
 #endregion
 #region InstallEngine
-/// <summary>
-/// Sideload and install event args share this type, so one value set covers both flows.
-/// </summary>
-public enum AStoreInstallStatus
-{
-    Sideloading,
-    SideloadingSuccess,
-    SideloadingFail,
-    Installing,
-    InstallSuccess,
-    InstallFail
-}
 /// <summary>
 /// None is 0, so default(AStoreInstallError) means no error in both event-args types.
 /// </summary>
@@ -490,21 +400,6 @@ public enum AStoreInstallError
     DrmNetworkError,
 }
 /// <summary>
-/// The default is None, which is a separate value from NotInstalled.
-/// </summary>
-public enum SideLoadingStatus
-{
-    None,
-    Installed,
-    NotInstalled,
-    Ready,
-    Download,
-    Sideloading,
-    Install,
-    Error,
-    Cancel
-}
-/// <summary>
 /// The trailing comments record each member's implicit integer value; keep them in step if members
 /// move.
 /// </summary>
@@ -523,48 +418,17 @@ public enum TabTypes
     ApplicationStore,
     MyDownloads
 }
-public enum AStoreMyDownSort
-{
-    RecentlyDownloaded,
-    Alphabetical,
-    RecentlyUpdated
-}
-public enum AStoreMyDownFilter
-{
-    All,
-    ReadToUpdate,
-    NotInstalled
-}
-public enum DownloadManagerType
-{
-    DownloadStatus,
-    MyDownloads,
-    Both
-}
 /// <summary>
 /// GetItemKey is a property despite its name; implementers return the item's key through it.
 /// </summary>
-public interface IDownloadStatusItem
+public partial interface IDownloadStatusItem
 {
-    string GetItemKey { get; }
-}
-public enum WaitingItemMode
-{
-    FreeMode,
-    PaidMode,
-    ReDownMode
 }
 public enum AStoreBootingType
 {
     MarketingWebStoreMain,
     MarketingWebProductDetail,
     MarketingWebAutoSignUp
-}
-public enum AStoreWebDownloadStatus
-{
-    Downloading,
-    DownloadSuccess,
-    DownloadFail
 }
 #endregion
 }

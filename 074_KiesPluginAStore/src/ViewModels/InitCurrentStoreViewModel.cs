@@ -18,7 +18,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// Store country picker. It downloads the continent and nation list and starts store init for
     /// the nation the user picks.
     /// </summary>
-    public class InitCurrentStoreViewModel : ManagedViewModelBase
+    public partial class InitCurrentStoreViewModel
     {
         #region Field
         ICommand currentStoreItemClickCommand;
@@ -28,114 +28,10 @@ namespace Kies.Plugin.AStore.ViewModels
         public string currentNationGALSAREN;
         int count = 0;
 
-        Visibility _isLoadingControlVisibility;
-        #endregion
-
-        #region Property
-
-        public ICommand CurrentStoreItemClickCommand
-        {
-            get
-            {
-                return currentStoreItemClickCommand ?? (currentStoreItemClickCommand = new RelayCommand((param) =>
-                {
-                    CurrentStoreItemClicked(param);
-                })
-                );
-            }
-        }
-
-        public ContinentList ContinentList
-        {
-            get
-            {
-                return continentList;
-            }
-            set
-            {
-                continentList = value;
-                OnPropertyChanged("ContinentList");
-            }
-        }
-        public string CurrentNationGALSAREN
-        {
-            get
-            {
-                return currentNationGALSAREN;
-            }
-            // The setter recomputes both selected indexes, so ContinentList with non-null
-            // Continents must already be set. The value must not be null when any nation exists.
-            set
-            {
-                currentNationGALSAREN = value;
-                SetSelectedIndex(currentNationGALSAREN);
-                OnPropertyChanged("CurrentNationGALSAREN");
-            }
-        }
-        public int RegionSelectedIndex
-        {
-            get
-            {
-                return regionSelectedIndex;
-            }
-            set
-            {
-                regionSelectedIndex = value;
-                OnPropertyChanged("RegionSelectedIndex");
-            }
-        }
-        /// <summary>
-        /// Each read increments count. The stored index is returned only on the read whose position
-        /// equals RegionSelectedIndex, and every other read gets -1. With RegionSelectedIndex 2,
-        /// reads give -1, -1, the index, then -1 after that.
-        /// </summary>
-        public int NationSelectedIndex
-        {
-            get
-            {
-                if (RegionSelectedIndex == count)
-                {
-                    count++;
-                    return nationSelectedIndex;
-                }
-                else
-                {
-                    count++;
-                    return -1;
-                }
-            }
-            set
-            {
-                nationSelectedIndex = value;
-                OnPropertyChanged("NationSelectedIndex");
-            }
-        }
-
-        public Visibility IsLoadingControlVisibility
-        {
-            get
-            {
-                return _isLoadingControlVisibility;
-            }
-            set
-            {
-                _isLoadingControlVisibility = value;
-                OnPropertyChanged("IsLoadingControlVisibility");
-            }
-        }
-
-        #endregion
-
-        #region Constructor
-        /// <summary>
-        /// The download starts at once, and the loading indicator stays visible until OnModelLoad
-        /// runs.
-        /// </summary>
-        public InitCurrentStoreViewModel()
-        {
-            IsLoadingControlVisibility = Visibility.Visible;
-            Manager.WebDataEngine.Request("http://uk-ms.appstore.example/common/footerNationality.as", OnModelLoad, string.Empty);
-        }
+#endregion
+#region Property
+#endregion
+#region Constructor
         #endregion
 
         #region Method
@@ -212,43 +108,6 @@ namespace Kies.Plugin.AStore.ViewModels
                 }
                 IsLoadingControlVisibility = Visibility.Collapsed;
                 base.OnModelLoaded(sender, e);
-            }
-        }
-        
-        private void CurrentStoreItemClicked(object sender)
-        {
-            var nation = sender as Nation;
-            // Anything that is not a Nation is ignored. The flash frame closes before the
-            // StoreInit job starts, and this view model disposes itself afterwards.
-            if (nation != null)
-            {
-                Manager.CloseFlashFrame();
-                DoJob(AStoreManagerJob.StoreInit, new AStoreStoreNationInfoArgs(nation.NationID));
-                this.Dispose();
-            }
-        }
-        /// <summary>
-        /// Counts nations within each continent until the id matches. A match at the third nation
-        /// of the second continent gives region 1, nation 2. Continents with null Nations do not
-        /// advance the region index. The region index changes through its property and raises
-        /// notifications, while the nation index is written to the field only.
-        /// </summary>
-        private void SetSelectedIndex(string galsaren)
-        {
-            nationSelectedIndex = 0;
-            regionSelectedIndex = 0;
-            foreach (var ct in ContinentList.Continents)
-            {
-                if (ct.Nations != null)
-                {
-                    foreach (var nt in ct.Nations)
-                    {
-                        if (galsaren.Equals(nt.NationID)) return;
-                        nationSelectedIndex++;
-                    }
-                    RegionSelectedIndex++;
-                    nationSelectedIndex = 0;
-                }
             }
         }
         #endregion

@@ -1,6 +1,6 @@
 namespace Kies.Plugin.AStore.Controllers
 {
-    public class AStoreDeleteWishItemRequestArgs : AStoreRequestArgs
+    public partial class AStoreDeleteWishItemRequestArgs : AStoreRequestArgs
     {
         public readonly string WishItemId;
 

@@ -7,7 +7,7 @@ namespace Kies.Plugin.AStore.Controllers
     /// The list is stored as passed, not copied, so caller edits after construction are visible. A
     /// null list is accepted.
     /// </summary>
-    public class AStoreDeleteWishListRequestArgs : AStoreRequestArgs
+    public partial class AStoreDeleteWishListRequestArgs : AStoreRequestArgs
     {
         #region Private Field
         private List<string> _wishItemIdList;

@@ -1,6 +1,6 @@
 namespace Kies.Plugin.AStore.Controllers
 {
-    public class AStoreFreePurchaseCompleteRequestArgs : AStorePurchaseCompleteRequestArgs
+    public partial class AStoreFreePurchaseCompleteRequestArgs : AStorePurchaseCompleteRequestArgs
     {
         /// <summary>
         /// Both constructors pass every value straight through; the second also passes rentalTerm.

@@ -1,6 +1,6 @@
 namespace Kies.Plugin.AStore.Controllers
 {
-    public class AStoreMyQnaDeleteItemRequestArgs : AStoreRequestArgs
+    public partial class AStoreMyQnaDeleteItemRequestArgs : AStoreRequestArgs
     {
         public readonly string QnaId;
 

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace Kies.Plugin.AStore.Controllers
 {
-    public sealed class AStoreMyQnaDeleteRequestArgs : AStoreRequestArgs
+    public sealed partial class AStoreMyQnaDeleteRequestArgs : AStoreRequestArgs
     {
         #region Private Field
         private List<string> _qnaIdList;

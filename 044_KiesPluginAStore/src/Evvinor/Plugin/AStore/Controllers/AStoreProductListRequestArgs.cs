@@ -6,7 +6,7 @@ namespace Kies.Plugin.AStore.Controllers
     /// Base for catalog listings. Subclasses append their pairs first, then come these four paging
     /// pairs, then deviceId when set.
     /// </summary>
-    public class AStoreProductListRequestArgs : AStoreDeviceInfoRequstArgs
+    public partial class AStoreProductListRequestArgs : AStoreDeviceInfoRequstArgs
     {
         #region Private Field
         private string _perPage;

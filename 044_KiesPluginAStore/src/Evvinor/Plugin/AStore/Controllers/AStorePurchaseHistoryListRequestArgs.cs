@@ -4,7 +4,7 @@ namespace Kies.Plugin.AStore.Controllers
     /// Paging and filter values are strings passed through unchanged. deviceId is appended after
     /// them by the base class, and only when set.
     /// </summary>
-    public sealed class AStorePurchaseHistoryListRequestArgs : AStoreDeviceInfoRequstArgs
+    public sealed partial class AStorePurchaseHistoryListRequestArgs : AStoreDeviceInfoRequstArgs
     {
         #region Private Field
         private string _perPage;

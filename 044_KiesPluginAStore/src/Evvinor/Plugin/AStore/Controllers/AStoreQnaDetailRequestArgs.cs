@@ -1,6 +1,6 @@
 namespace Kies.Plugin.AStore.Controllers
 {
-    public class AStoreQnaDetailRequestArgs : AStoreRequestArgs
+    public partial class AStoreQnaDetailRequestArgs : AStoreRequestArgs
     {
         #region Private Field
         private string _qnaId = string.Empty;

@@ -4,7 +4,7 @@ namespace Kies.Plugin.AStore.Controllers
     /// Fields start as empty strings, but every constructor assigns them, so a null argument still
     /// ends up null here.
     /// </summary>
-    public class AStoreQnaListRequestArgs : AStoreRequestArgs
+    public partial class AStoreQnaListRequestArgs : AStoreRequestArgs
     {
         #region Private Field
         private string _perPage = string.Empty;

@@ -3,7 +3,7 @@ namespace Kies.Plugin.AStore.Controllers
     /// <summary>
     /// SeeAllType is only stored on the object. This class adds no argument pair for it.
     /// </summary>
-    public class AStoreSeeAllListRequestArgs : AStoreProductListRequestArgs
+    public partial class AStoreSeeAllListRequestArgs : AStoreProductListRequestArgs
     {
         #region Private Field
         private string _seeAllType;

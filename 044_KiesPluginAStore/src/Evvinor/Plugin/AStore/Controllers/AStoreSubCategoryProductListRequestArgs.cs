@@ -4,7 +4,7 @@ namespace Kies.Plugin.AStore.Controllers
     /// Adds a parent category id and name to the base request. This class does not override
     /// argument generation, so it adds no pairs of its own.
     /// </summary>
-    public class AStoreSubCategoryProductListRequestArgs : AStoreCategoryProductListRequestArgs
+    public partial class AStoreSubCategoryProductListRequestArgs : AStoreCategoryProductListRequestArgs
     {
         #region Private Field
         private string _parentCategoryId;

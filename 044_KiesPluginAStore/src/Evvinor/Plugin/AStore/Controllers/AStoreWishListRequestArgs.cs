@@ -1,6 +1,6 @@
 namespace Kies.Plugin.AStore.Controllers
 {
-    public sealed class AStoreWishListRequestArgs : AStoreDeviceInfoRequstArgs
+    public sealed partial class AStoreWishListRequestArgs : AStoreDeviceInfoRequstArgs
     {
         #region Private Field
         private string _perPage;

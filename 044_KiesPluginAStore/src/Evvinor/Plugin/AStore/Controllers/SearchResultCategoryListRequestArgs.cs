@@ -1,6 +1,6 @@
 namespace Kies.Plugin.AStore.Controllers
 {
-    public class SearchResultCategoryListRequestArgs : AStoreDeviceInfoRequstArgs
+    public partial class SearchResultCategoryListRequestArgs : AStoreDeviceInfoRequstArgs
     {
         #region Private Field
         private string _searchKeyword;

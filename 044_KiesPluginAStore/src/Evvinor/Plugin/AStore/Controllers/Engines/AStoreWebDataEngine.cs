@@ -16,7 +16,7 @@ using System.Windows.Threading;
 
 namespace Kies.Plugin.AStore.Controllers.Engines
 {
-    internal sealed class AStoreWebDataEngine
+    internal sealed partial class AStoreWebDataEngine
     {
         #region Fields
 

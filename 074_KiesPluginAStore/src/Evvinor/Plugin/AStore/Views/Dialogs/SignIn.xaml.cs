@@ -2,13 +2,13 @@ using System;
 using System.Windows;
 using System.Xml.Linq;
 using System.Windows.Controls;
-using Evvinor.Plugin.AStore.Controllers;
+using Kies.Plugin.AStore.Controllers;
 using System.Security.Cryptography;
 using System.Windows.Threading;
-using Evvinor.Plugin.AStore.Controllers.Utils;
-using Evvinor.Plugin.AStore.Controllers.Commons;
+using Kies.Plugin.AStore.Controllers.Utils;
+using Kies.Plugin.AStore.Controllers.Commons;
 
-namespace Evvinor.Plugin.AStore.Views.Dialogs
+namespace Kies.Plugin.AStore.Views.Dialogs
 {
     /// <summary>
     /// SignIn.xaml에 대한 상호 작용 논리
