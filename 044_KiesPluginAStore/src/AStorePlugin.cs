@@ -8,22 +8,17 @@ using System.Windows.Controls;
 
 using Microsoft.Win32;
 using Kies.MVVMFramework.ViewModels;
-using Kies.MVVMFramework.Behavior;
 
 using Kies.Locale.Resources;
 
 using Kies.Interface;
 using Kies.Interface.Framework;
-using Kies.Interface.HwNotification;
 using Kies.Interface.StoreService;
 using Kies.UI.Dialogs;
-using Kies.UI.Extensions;
-using Kies.Utility;
 
 using Kies.Plugin.AStore.ViewModels;
 using Kies.Plugin.AStore.Views;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.EmailService;
 using Kies.Plugin.AStore.Properties;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Commons;

@@ -3,18 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Xml.Linq;
-using Kies.Plugin.AStore.Common;
-using Kies.Plugin.AStore.Common.DeviceManager;
 using Kies.Plugin.AStore.Common.Utils;
 using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Controllers.Engines;
-using Kies.Plugin.AStore.Controllers.Parsers;
 using Kies.Plugin.AStore.Controllers.Utils;
-using Kies.Plugin.AStore.Controllers.Web.Auth;
-using Kies.Plugin.AStore.Controllers.Web.Common;
 using Kies.Plugin.AStore.Models;
 using Kies.Plugin.AStore.Models.CommonResource;
-using Kies.Plugin.AStore.Models.MyQNA;
 
 namespace Kies.Plugin.AStore.Controllers
 {

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Threading;
-using System.Printing;
 
 using Kies.Plugin.AStore.Properties;
 using Kies.Plugin.AStore.Models;

@@ -8,13 +8,9 @@ using System.Xml.Linq;
 using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Controllers.Engines.DeviceEngine;
 using Kies.Plugin.AStore.Controllers.Engines.LocalDataEngine;
-using Kies.Plugin.AStore.Controllers.Requestors;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.AStoreRequestArgs;
 using Kies.Plugin.AStore.Models.CommonResource;
-using Kies.Plugin.AStore.Models.CommonResource.DownloadQueue;
-using Kies.Plugin.AStore.Views.LayerPopups;
 
 #endregion
 

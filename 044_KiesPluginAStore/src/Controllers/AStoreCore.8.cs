@@ -4,19 +4,14 @@ using System.Security;
 using System.Linq;
 using System.IO;
 using System.Collections.Generic;
-using Kies.Plugin.AStore.Models.ServerData;
 using Kies.Plugin.AStore.Models;
 using Kies.Plugin.AStore.Views;
 using Kies.Plugin.AStore.Properties;
 using Kies.Plugin.AStore.Controllers.Commons;
-using Kies.Plugin.AStore.Controllers.StoreDataParser;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models.CommonResource;
-using Kies.Plugin.AStore.Views.Popup;
 using Kies.Plugin.AStore.ViewModels;
-using Kies.MVVM.Commands;
 using Kies.MVVM.UI;
-using Kies.MVVM.PastelDialog;
 using System.Windows;
 
 namespace Kies.Plugin.AStore.Controllers

@@ -6,20 +6,10 @@ using System.Windows;
 using System.Windows.Threading;
 using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Controllers.Engines.LocalDataEngine;
-using Kies.Plugin.AStore.Controllers.Engines.NAccountEngine;
-using Kies.Plugin.AStore.Controllers.Engines.NAccountEngine.SOAP.DataTypes;
-using Kies.Plugin.AStore.Controllers.Engines.NetworkEngine;
-using Kies.Plugin.AStore.Controllers.Engines.StorageEngine;
-using Kies.Plugin.AStore.Controllers.Timing;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
 using Kies.Plugin.AStore.Models.CommonResource;
-using Kies.Plugin.AStore.Models.LocalData;
 using Kies.Plugin.AStore.ViewModels;
-using Kies.Plugin.AStore.Views.NowOnBenefitViewsAndPopups;
-using Kies.Plugin.AStore.Views.ResourceDictionarys;
-using Microsoft.Practices.Prism.PubSubEvents;
-using Kies.Plugin.AStore.Controllers.Engines.NAccountEngine.SOAP;
 
 namespace Kies.Plugin.AStore.Controllers
 {

@@ -5,8 +5,6 @@ namespace Kies.Plugin.AStore.Controllers
     using Kies.Plugin.AStore.Controllers.Commons;
     using Kies.Plugin.AStore.Controllers.Engines.DeviceEngine;
     using Kies.Plugin.AStore.Controllers.Engines.NavigationEngine;
-    using Kies.Plugin.AStore.Controllers.Engines.QuavilorDrmEngine;
-    using Kies.Plugin.AStore.Controllers.Engines.ServiceEngine;
     using Kies.Plugin.AStore.Controllers.Utils;
     using Kies.Plugin.AStore.Interfaces;
     using Kies.Plugin.AStore.Models;

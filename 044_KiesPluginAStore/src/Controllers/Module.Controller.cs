@@ -5,17 +5,10 @@ using System.Windows;
 using System.Timers;
 
 using Kies.Plugin.AStore.Controllers.Utils;
-using Kies.Plugin.AStore.Controllers.APIBridgeSvc;
-using Kies.Plugin.AStore.Controllers.APIBridgeSvc.ReqResArgs;
-using Kies.Plugin.AStore.Controllers.APIBridgeSvc.Structure;
 using Kies.Plugin.AStore.ViewModels;
 using Kies.Plugin.AStore.Models;
 using Kies.Plugin.AStore.Models.CommonResource;
-using Kies.Plugin.AStore.VirtualClasses;
 using Kies.Plugin.AStore.Controllers.Commons;
-using Kies.Plugin.AStore.Models.Model;
-using Kies.Plugin.AStore.VirtualClasses.Brokers;
-using Kies.Plugin.AStore.VirtualClasses.Adapters;
 
 namespace Kies.Plugin.AStore.Controllers
 {

@@ -5,11 +5,9 @@ using Kies.Plugin.AStore.Models;
 using Kies.Plugin.AStore.Resource.Localization.Properties;
 using Kies.MVVM;
 using System.Windows.Input;
-using Kies.Plugin.AStore.Controllers.Gateways;
 using Kies.Plugin.AStore.Interfaces;
 using System.Windows;
 using Kies.Plugin.AStore.Controllers.Commons;
-using ZXing;
 
 
 namespace Kies.Plugin.AStore.ViewModels

@@ -9,17 +9,13 @@ using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Models;
 using Kies.System;
 using Kies.Plugin.AStore.Controllers.Commons;
-using Kies.Plugin.AStore.Controllers.HtmlParse;
 using Kies.Plugin.AStore.Controllers.Utils;
-using Kies.Plugin.AStore.ViewModels.TabViewModel;
 using Kies.Plugin.AStore.Models.CommonResource;
-using Kies.Plugin.AStore.Controllers.Protocols;
 using Kies.Plugin.AStore.Models.Device;
 
 using System.Diagnostics;
 using System.ComponentModel;
 using Kies.Plugin.StoreLib.SNS;
-using Kies.Plugin.StoreLib.SNS.Facebook;
 
 using System.Web;
 

@@ -2,7 +2,6 @@ using System.Windows.Input;
 
 using Kies.MVVM;
 using Kies.Plugin.AStore.Controllers;
-using Kies.Plugin.AStore.Controllers.Network;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
 using Kies.Plugin.AStore.Models.CommonResource;

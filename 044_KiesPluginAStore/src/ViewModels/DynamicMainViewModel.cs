@@ -6,8 +6,6 @@ using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.MVVM;
 using System.Windows.Input;
 using Kies.Plugin.AStore.Models.CommonResource;
-using Kies.Plugin.AStore.Models.Common;
-using Kies.Plugin.AStore.Models.MessageModels;
 using Kies.Plugin.AStore.Properties;
 using Kies.Plugin.AStore.Interfaces;
 

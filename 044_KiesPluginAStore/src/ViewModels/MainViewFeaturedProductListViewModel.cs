@@ -4,7 +4,6 @@ using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Interop;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.JSon;
 
 namespace Kies.Plugin.AStore.ViewModels
 {

@@ -8,15 +8,12 @@ using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
 using Kies.Plugin.AStore.Models.CommonResource;
-using Kies.Plugin.AStore.View;
 using Kies.Plugin.AStore.Controllers.Commons;
-using Kies.Plugin.AStore.Controllers.Resource;
 using System.Collections.ObjectModel;
 using System.Windows.Controls;
 using System.Threading;
 using System.Windows.Threading;
 using System.Globalization;
-using Kies.Plugin.AStore.Save;
 
 namespace Kies.Plugin.AStore.ViewModels
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Kies.Plugin.AStore.Android;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Interfaces;
 using Kies.Plugin.AStore.Interfaces.AStore;

@@ -2,7 +2,6 @@ using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.MVVM;
 using System.Windows.Input;
-using Kies.Plugin.AStore.Models.MessageModels;
 using Kies.Plugin.AStore.Properties;
 using System.Windows;
 

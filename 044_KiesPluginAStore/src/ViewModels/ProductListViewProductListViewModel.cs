@@ -6,7 +6,6 @@ using Kies.MVVM;
 using System.Windows.Resources;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Controllers.API;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Properties;
 using Kies.Plugin.AStore.Models.CommonResource;

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 using Kies.MVVM;
-using Kies.MVVM.Common;
 
 using Kies.Plugin.AStore.Util;
 using Kies.Plugin.AStore.Models;

@@ -6,7 +6,6 @@ using Kies.Plugin.AStore.Models;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Controllers.Commons;
-using Kies.Plugin.AStore.Controllers.DTO;
 
 namespace Kies.Plugin.AStore.ViewModels
 {

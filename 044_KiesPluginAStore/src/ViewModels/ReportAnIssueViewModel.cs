@@ -8,7 +8,6 @@ namespace Kies.Plugin.AStore.ViewModels
     using Kies.MVVM;
     using System.Windows.Input;
     using Models;
-    using Models.WidgetResource;
     using System.Windows;
     using Models.CommonResource;
     using System.Windows.Threading;

@@ -7,7 +7,6 @@ using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models.CommonResource;
 
-using Kies.MVVM.Common;
 using Kies.MVVM;
 
 namespace Kies.Plugin.AStore.ViewModels

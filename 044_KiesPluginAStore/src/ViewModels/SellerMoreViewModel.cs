@@ -1,4 +1,3 @@
-using ASMultiLang;
 using Kies.MVVM;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;

@@ -4,12 +4,10 @@ using System.Linq;
 using System.Collections.ObjectModel;
 
 using Kies.Plugin.AStore.Controllers;
-using Kies.Plugin.AStore.Controllers.TextBindResouces;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
 using Kies.MVVM;
 using Kies.Plugin.AStore.Views.Controls;
-using Kies.Plugin.AStore.Views.Pages;
 
 using System.Xml.Linq;
 using System.Windows;

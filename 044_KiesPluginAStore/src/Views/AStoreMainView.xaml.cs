@@ -3,7 +3,6 @@ using System.Windows.Controls;
 
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Commons;
-using Kies.Plugin.AStore.Controllers.Pages;
 
 namespace Kies.Plugin.AStore.Views
 {

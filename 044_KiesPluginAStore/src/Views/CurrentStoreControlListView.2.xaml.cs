@@ -1,20 +1,13 @@
 using Kies.Plugin.AStore.Controllers.Utils;
 using System.Windows;
 using System.Windows.Controls;
-using Kies.Plugin.AStore.Models.ItemInfo;
-using Kies.Plugin.AStore.Controllers.Databases;
 using Kies.Plugin.AStore.Controllers.Items;
-using Kies.Plugin.AStore.Controllers.Managers;
-using Kies.Plugin.AStore.Models.RequestData;
 using Kies.Plugin.AStore.Controllers.Commons;
-using Kies.Plugin.AStore.Controllers.Utils.Worker;
 using System.Xml.Serialization;
 using StoreLib.Models;
 using Kies.Plugin.AStore.Views.Commons;
-using Kies.Plugin.AStore.Controllers.Setting;
 using Kies.Plugin.AStore.Properties;
 using Kies.UI.Dialogs;
-using Kies.Core;
 
 namespace Kies.Plugin.AStore.Views
 {

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using Kies.Plugin.AStore.ViewModels;
-using Kies.Plugin.AStore.Objects;
 using Kies.Plugin.AStore.Controllers.Commons;
 
 namespace Kies.Plugin.AStore.Views

@@ -6,7 +6,6 @@ using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Models;
 using System;
 using Kies.Plugin.AStore.Controllers.Utils;
-using Kies.Plugin.AStore.Controllers.TagView;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using System.ComponentModel;

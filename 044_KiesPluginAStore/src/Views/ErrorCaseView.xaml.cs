@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Xaml;
-using Kies.Plugin.AStore.Objects;
 using Kies.Plugin.AStore.Controllers;
 
 namespace Kies.Plugin.AStore.Views

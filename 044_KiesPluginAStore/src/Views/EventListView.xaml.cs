@@ -10,9 +10,7 @@ using System.Windows.Media.Animation;
 using System.Windows.Threading;
 
 using Kies.UI.Util;
-using Kies.UI.BaseClasses;
 
-using Kies.Plugin.AStore.Models.Contents;
 using Kies.Plugin.AStore.Models;
 
 namespace Kies.Plugin.AStore.Views

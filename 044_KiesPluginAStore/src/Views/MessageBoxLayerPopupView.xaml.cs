@@ -1,4 +1,3 @@
-using Kies.Plugin.AStore.Controllers.Mediators;
 using System.Windows;
 using System.Windows.Controls;
 namespace Kies.Plugin.AStore.Views

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using Kies.Plugin.AStore.Components.Control.Render;
 using Kies.Plugin.AStore.ViewModels;
 using Kies.Plugin.AStore.ViewModels.Items;
 using Kies.UI.Util;

@@ -1,12 +1,9 @@
-using Kies.Plugin.AStore.Models.DataStore;
-using Kies.Plugin.AStore.Models.LogicalDataModel;
 using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
-using Kies.Plugin.AStore.Models.Contect;
 using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Properties;
 namespace Kies.Plugin.AStore.Views

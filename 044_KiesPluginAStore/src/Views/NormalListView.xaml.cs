@@ -6,7 +6,6 @@ using System.ComponentModel;
 
 using System.Windows.Media.Animation;
 
-using Kies.UI.BaseClasses;
 using Kies.Plugin.AStore.Models;
 using Kies.Plugin.AStore.ViewModels;
 using Kies.UI.Util;

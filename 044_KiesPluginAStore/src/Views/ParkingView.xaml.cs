@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Kies.Plugin.AStore.Objects;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Commons;
 

@@ -2,16 +2,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using Kies.Plugin.AStore.ViewModels;
-using Kies.Plugin.AStore.Components.Control.Render;
 using Kies.Plugin.AStore.ViewModels.Items;
 using Kies.Plugin.AStore.Util;
 using Kies.UI.Util;
-using Kies.Plugin.AStore.Popups;
-using Kies.LocaleManager;
 using Kies.LocaleManager.Items;
-using Kies.Plugin.AStore.Components.Controller.Model.Member;
-using Kies.Plugin.AStore.Models.Message.OutMessage;
-using Kies.Plugin.AStore.Components;
 
 
 namespace Kies.Plugin.AStore.Views

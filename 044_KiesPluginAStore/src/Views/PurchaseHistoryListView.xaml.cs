@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Kies.Plugin.AStore.ViewModels.Item.Members;
 using System.Windows.Controls.Primitives;
 using Kies.Plugin.AStore.Views.Controls;
 using Kies.UI.Util;

@@ -5,7 +5,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Controls.Ribbon;
 using Microsoft.Win32;
 using System.Xaml;
-using Kies.Plugin.AStore.Objects;
 using Kies.Plugin.AStore.Controllers;
 
 namespace Kies.Plugin.AStore.Views

@@ -6,12 +6,10 @@ using System.ComponentModel;
 
 using System.Windows.Media.Animation;
 
-using Kies.UI.BaseClasses;
 using Kies.Plugin.AStore.Models;
 using Kies.Plugin.AStore.ViewModels;
 using Kies.UI.Util;
 using Kies.Plugin.AStore.Views.Controls;
-using Kies.Plugin.AStore.Models.Contents;
 
 namespace Kies.Plugin.AStore.Views
 {

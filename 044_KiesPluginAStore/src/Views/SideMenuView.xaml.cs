@@ -4,7 +4,6 @@ using System.Windows.Threading;
 using Kies.Plugin.AStore.ViewModels;
 using Kies.UI;
 using Kies.UI.Util;
-using Kies.Util.Reactive;
 
 namespace Kies.Plugin.AStore.Views
 {

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
-using Kies.Plugin.AStore.Controllers.Handlers;
 using Kies.Plugin.AStore.Models;
 using Kies.Plugin.AStore.ViewModels;
 

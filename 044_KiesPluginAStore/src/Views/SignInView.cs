@@ -1,14 +1,11 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using Kies.UI.Events;
 using System.Windows.Controls.Primitives;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
 using Kies.Plugin.AStore.ViewModels;
-using Kies.UI.Menu;
-using Kies.Plugin.AStore.Views.CommonViews;
 
 namespace Kies.Plugin.AStore.Views
 {

@@ -1,4 +1,3 @@
-using Kies.Plugin.AStore.Controllers.LCDManagers;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,7 +1,4 @@
 using Kies.Plugin.AStore.Controllers.Commons;
-using Kies.Plugin.AStore.Models.Contect.Common;
-using Kies.Plugin.AStore.Models.DataStore;
-using Kies.Plugin.AStore.Models.LogicalDataModel;
 using Kies.Plugin.AStore.ViewModels.Event;
 using System.Windows;
 using System.Windows.Controls;

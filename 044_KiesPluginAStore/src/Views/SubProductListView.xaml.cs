@@ -2,12 +2,10 @@ using System;
 using System.Windows.Controls;
 using Kies.Plugin.AStore.ViewModels.Items;
 using System.Windows;
-using Kies.Plugin.AStore.Components;
 using Kies.Plugin.AStore.Models;
 using Kies.UI.Util;
 using Kies.Plugin.AStore.Components.Controller;
 
-using ZXing;
 using Kies.Plugin.AStore.Util;
 using System.Windows.Media.Effects;
 using Kies.Plugin.AStore.ViewModels;

@@ -1,6 +1,5 @@
 using Kies.Plugin.AStore.Properties;
 using Kies.UI.Dialogs;
-using Kies.UI.Forms;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;

@@ -2,17 +2,14 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Windows;
 
-using Kies.Core;
 using Kies.MVVM;
 using Kies.MVVM.Commons;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Commons;
-using Kies.Plugin.AStore.Controllers.Utilities;
 using Kies.Plugin.AStore.Interfaces;
 using Kies.Plugin.AStore.Models;
 using Kies.Plugin.AStore.Views.Controls;
 using Kies.Plugin.AStore.Views.Dialogs;
-using Kies.Plugin.AStore.Views.Layers.Popup;
 using Kies.UI;
 
 namespace Kies.Plugin.AStore.ViewModels

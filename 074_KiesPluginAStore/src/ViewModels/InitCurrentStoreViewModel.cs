@@ -8,7 +8,6 @@ using System.Xml.Linq;
 using Kies.MVVM;
 using Kies.Plugin.AStore.Models;
 using Kies.Plugin.AStore.Models.CommonResource;
-using Kies.Plugin.AStore.Models.StaticModels;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
 

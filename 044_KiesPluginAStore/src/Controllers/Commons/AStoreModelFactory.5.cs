@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Kies.Plugin.AStore.DataStore;
 using System.Xml.Linq;
 using Kies.Plugin.AStore.Controllers.Utils;
-using Kies.Plugin.AStore.Service;
 using Kies.Plugin.AStore.Models;
 using System.Xml.XPath;
 

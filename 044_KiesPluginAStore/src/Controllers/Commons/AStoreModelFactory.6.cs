@@ -1,11 +1,9 @@
 using System;
 using System.Xml.Linq;
 using System.Windows.Forms;
-using System.Web.Security;
 using Microsoft.Win32;
 
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Controllers.ControlPanels;
 using Kies.Plugin.AStore.Controllers.Utils;
 
 namespace Kies.Plugin.AStore.Controllers.Commons

@@ -7,7 +7,6 @@ using Kies.Plugin.AStore.Properties;
 using System.Windows.Data;
 using System.Xml;
 using System.Text;
-using Kies.Plugin.AStore.Controllers.Popup;
 using System.Threading;
 
 namespace Kies.Plugin.AStore.Controllers.Commons

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Data;
 using System.Windows.Controls;
-using Kies.Plugin.AStore.Resources.Strings;
 
 namespace Kies.Plugin.AStore.Controllers.Converters
 {

@@ -1,7 +1,6 @@
 using Kies.Plugin.AStore.Controllers.Commons;
 using System;
 using System.Windows.Data;
-using Kies.Plugin.AStore.Resources.Strings;
 
 namespace Kies.Plugin.AStore.Controllers.Converters
 {

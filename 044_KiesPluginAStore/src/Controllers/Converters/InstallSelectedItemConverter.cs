@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
-using Kies.Plugin.AStore.Resources.Strings;
 
 namespace Kies.Plugin.AStore.Controllers.Converters
 {

@@ -6,7 +6,6 @@ namespace Kies.Plugin.AStore.Controllers.Engines
     using Kies.Plugin.AStore.Controllers.Commons;
     using Kies.Plugin.AStore.Controllers.Utils;
     using Kies.Plugin.AStore.Models.CommonResource;
-    using Kies.Plugin.AStore.Services.StoreLib;
     using Kies.Plugin.AStore.ViewModels;
 
     /// <summary>

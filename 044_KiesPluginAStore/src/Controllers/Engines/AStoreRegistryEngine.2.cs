@@ -9,7 +9,6 @@ using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
 using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Models.CommonResource;
-using Kies.Plugin.AStore.Models.StaticModels;
 
 namespace Kies.Plugin.AStore.Controllers.Engines
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Text;
-using AStoreMarshalLib;
 
 namespace Kies.Plugin.AStore.Controllers.Utils
 {

@@ -1,10 +1,8 @@
 using System;
 using System.Data;
-using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Security.Permissions;
-using Kies.Plugin.AStore.Controllers.Api;
 using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Models;
 using Kies.Plugin.AStore.Views;

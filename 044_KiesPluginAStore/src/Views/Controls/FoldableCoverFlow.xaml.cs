@@ -1,5 +1,4 @@
 using Kies.Plugin.AStore.Controllers;
-using Kies.Plugin.AStore.Controllers.TextBindResouces;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
 using Kies.Plugin.AStore.ViewModels;

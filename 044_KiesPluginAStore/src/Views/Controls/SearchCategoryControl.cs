@@ -4,7 +4,6 @@ using System;
 using System.Windows.Controls;
 using System.Windows;
 using Kies.Plugin.AStore.Application;
-using Kies.Plugin.AStore.Services;
 
 namespace Kies.Plugin.AStore.Views.Controls
 {

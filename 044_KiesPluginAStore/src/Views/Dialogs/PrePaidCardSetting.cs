@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Interop;
 using System.Xml.Linq;
 using Kies.UI.Controls;
-using Kies.UI.Events;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Models;
 using System.Windows.Input;

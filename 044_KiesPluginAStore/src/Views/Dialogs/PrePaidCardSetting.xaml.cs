@@ -1,5 +1,4 @@
 using Kies.Locale;
-using Kies.MVVM.Common;
 using Kies.UI.Dialogs;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;

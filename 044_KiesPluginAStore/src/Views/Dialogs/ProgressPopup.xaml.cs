@@ -3,7 +3,6 @@ using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Controllers.Engines.DeviceEngine;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models.CommonResource;
-using Kies.Plugin.AStore.Views.Tabs.MyDownloadsContent;
 using Kies.UI.Dialogs;
 using System;
 using System.Windows;

@@ -15,7 +15,6 @@ namespace Kies.Plugin.AStore.Controllers
     using Kies.Plugin.AStore.Properties;
     using Kies.Plugin.AStore.ViewModels;
     using Kies.MVVM.Controls;
-    using Kies.MVVM.Core;
 
     public abstract partial class AStoreCore
     {

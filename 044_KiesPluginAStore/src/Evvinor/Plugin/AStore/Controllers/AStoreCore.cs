@@ -9,7 +9,6 @@ using System.Linq;
 using System.Windows;
 using System.Timers;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Controllers.Programs;
 using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Controllers.Engines;
 using Kies.Plugin.AStore.Controllers.Engines.LocalDataEngine;

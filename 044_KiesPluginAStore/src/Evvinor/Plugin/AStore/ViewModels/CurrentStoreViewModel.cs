@@ -1,7 +1,6 @@
 using Kies.MVVM;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.StaticModels;
 using System;
 using System.Windows;
 using System.Windows.Input;

@@ -11,7 +11,6 @@ using System.Threading;
 using System.Windows;
 using Kies.Plugin.AStore.Properties;
 using System.Security.Cryptography;
-using Kies.Controls.Message.ViewModel;
 using System.Windows.Threading;
 
 namespace Kies.Plugin.AStore.Controllers.Engines
