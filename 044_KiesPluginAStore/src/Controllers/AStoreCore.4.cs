@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Threading;
-using System.Printing;
 
 using Kies.Plugin.AStore.Properties;
 using Kies.Plugin.AStore.Models;
@@ -77,8 +76,6 @@ namespace Kies.Plugin.AStore.Controllers
         {
             AStoreLogger.Information("AStoreCore is destroyed.");
         }
-
-        public abstract void RefreshUpdateNotInstalledCount(out int updateCount, out int notInstalledCount);
 
         #region private method
 
