@@ -588,7 +588,7 @@ namespace Kies.Plugin.AStore.ViewModels
     }
 
     #region View model for Best
-    public class ProductListViewProductListViewModel : PageItemViewModelBase
+    public partial class ProductListViewProductListViewModel : PageItemViewModelBase
     {
         #region Variables
         private bool _isTopFreeSelected;

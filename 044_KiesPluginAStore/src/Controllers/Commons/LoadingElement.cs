@@ -7,7 +7,6 @@ using Kies.Plugin.AStore.Properties;
 using System.Windows.Data;
 using System.Xml;
 using System.Text;
-using Kies.Plugin.AStore.Controllers.Popup;
 using System.Threading;
 
 namespace Kies.Plugin.AStore.Controllers.Commons
@@ -15,7 +14,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
     /// <summary>
     /// This class displays the refreshing layout while the xml is downloaded
     /// </summary>
-    public class LoadingElement : System.Windows.Controls.Control
+    public partial class LoadingElement : System.Windows.Controls.Control
     {
         /// <summary>
         /// Receives the loaded document as its DataContext unless XmlDataProvider has been set.

@@ -38,17 +38,10 @@ namespace Kies.Plugin.AStore.Views.Dialogs
     /// <summary>
     /// AStorePopupBrowsing.xaml에 대한 상호 작용 논리
     /// </summary>
-    public partial class AStorePopupBrowsing : UserControl, IPopupFrame, IPopupFrameClosing
+    public partial class AStorePopupBrowsing
     {
-        #region Global Variables
 
-        private Uri _uri;
-        private int _itemRequestId;
-        private bool _isStopDownload;
-        private Action<int> _successCallback;
-        private Action<int> _cancelCallback;
-
-        private WebBrowser _webBrowserCtrl;
+#region Global Variables
         private AStoreManager _manager;   
      
         /// <summary>
@@ -77,63 +70,12 @@ namespace Kies.Plugin.AStore.Views.Dialogs
         private Action<AStoreProductDetailRequestArgs> _callGoProductDetail;
         private Action<Product> _callbackPurchase;
         private Action<object> _callbackBulkDownload; 
-       
 
-
-        #endregion
-
-
-        /// <summary>
-        /// URL source
-        /// </summary>
-        public Uri UriSource
-        {
-            get { return _uri; }
-            set
-            {
-                _uri = value;
-                if (_webBrowserCtrl != null)
-                {
-                    _webBrowserCtrl.Source = value;
-                }
-            }
-        }
-
-        #region IPopupFrame members
-        public event Close Closed;
-        public bool DialogResult { get; set; }
-        public event SetTitle TitleChange;
-        #endregion
-
-        public PersonalProfileViewModel MemberProfileVM { get; set; }
+#endregion
+#region IPopupFrame members
+#endregion
         public PurchasePaymentViewModel PurchasePaymentVM { get; set; }
         public PurchasePaymentKrViewModel PurchaesPaymentKrVM { get; set; }
- 
-        
-        public void Closing(out bool Cancel)
-        {
-            Cancel = false;
-            if (_isStopDownload == true)
-            {
-                if (_cancelCallback != null)
-                {
-                    _cancelCallback(_itemRequestId);
-                    _isStopDownload = false;
-                }
-            }
-            this.Loaded -= new RoutedEventHandler(AStorePopupBrowsing_Loaded);
-            _webBrowserCtrl.Navigating -= new NavigatingCancelEventHandler(Frame_Navigating);
-            _webBrowserCtrl.LoadCompleted -= new LoadCompletedEventHandler(_webBrowserCtrl_LoadCompleted);
-        }
-        public void Close()
-        {
-            
-        }
-        public void SetTitle(string title)
-        {
-            if (TitleChange != null)
-            { TitleChange(title); }
-        }
 
         #region Constructor
 
@@ -306,190 +248,12 @@ namespace Kies.Plugin.AStore.Views.Dialogs
             #endregion
         }
 
-        #endregion
-
-        #region Event Handlatr
-        /// <summary>
-        /// Frame setting after loading
-        /// </summary>
-        /// <param name="sender"></param>
-        /// <param name="e"></param>
-        private void AStorePopupBrowsing_Loaded(object sender, RoutedEventArgs e)
-        {
-            try
-            {
-                WebBrowserOverlay overlay = new WebBrowserOverlay(_webBrowserPlacementTarget);
-                _webBrowserCtrl = overlay.WebBrowser;
-
-                _webBrowserCtrl.Navigating += new NavigatingCancelEventHandler(Frame_Navigating);
-
-                if (AStoreStatic.AStoreManagerRef.CurrentGALSAREN == "450")
-                {
-                    _webBrowserCtrl.LoadCompleted += new LoadCompletedEventHandler(_webBrowserCtrl_LoadCompleted);
-                }
-                if (UriSource != null)
-                {
-                    _webBrowserCtrl.Source = UriSource;
-                }
-            }
-            catch (Exception ex)
-            {
-                AStoreLogger.Error("[AStorePopupBrowsing] Error was Occured at AStorePopupBrowsing_Loaded \n", ex);
-            }
-        }
-
-        /// <summary>
-        /// 결과 데이터의 Url path 체크하여 처리.
-        /// </summary>
-        /// <param name="sender"></param>
-        /// <param name="e"></param>
-        private void Frame_Navigating(object sender, NavigatingCancelEventArgs e)
-        {
-            try
-            {
-                string originControlUrl = e.Uri.ToString();
-                string[] aftFilteringUrl = null;
-
-                #region 결과값 check
-                if (originControlUrl.Contains("https://") || originControlUrl.Contains("http://"))
-                {
-                    aftFilteringUrl = originControlUrl.Split(new char[] { '?' });
-
-                    // cancelInicisPayment.as (자물쇠 이미지가 보이는 창의 닫기 버튼을 눌러 닫았을 때..)
-                    if (aftFilteringUrl.Length < 2)
-                    {
-                        if (aftFilteringUrl.Length == 1 && aftFilteringUrl[0].Contains("cancelInicisPayment.as"))
-                        {
-                            AStoreLogger.Information("[AStorePopupBrowsing] Inicis credit card billing has been canceled!");
-                            PurchaesPaymentKrVM.CancelInicisPurchaseProcess();
-                            ClosePopup();
-                        }
-                        return;
-                    }
-
-                    // 자동 결재 수단 등록 쿼리 분석.
-                    if (aftFilteringUrl[0].Contains("/setEasyBuyInfoByPG.as") || aftFilteringUrl[0].Contains("/setEasyBuyInfoByRBS.as") || aftFilteringUrl[0].Contains("/setEasyBuyInfoByINI.as") ||
-                        aftFilteringUrl[0].Contains("/registSuccess.as") || aftFilteringUrl[0].Contains("/registFailure.as"))
-                    {
-                        string resultCode;
-                        if ((resultCode = GetValueFromParams(aftFilteringUrl[1], "Status")) != null)
-                        {
-                            switch (resultCode)
-                            {
-                                case "FAILED":
-                                case "FAIL":
-                                    break;
-
-                                case "AUTHORIZED":
-                                    if (MemberProfileVM != null)
-                                    {
-                                        MemberProfileVM.RefreshPersonalProfileForEasyBuySetting();
-                                        break;
-                                    }
-
-                                    if (PurchasePaymentVM != null)
-                                    {
-                                        Settings.Default.IsPgFlag = true;
-                                        PurchasePaymentVM.RefreshPurchasePaymentForEasyBuySetting();
-                                    }
-
-                                    break;
-                            }
-                        }
-                    }
-                    // Naming Authentication Response Data Parsing.
-                    if (aftFilteringUrl[0].Contains(@"resultNice.as"))
-                    {
-                        AStoreLogger.Information(string.Format("[AStorePopupBrowsing] Name Authentication Response Data Parsing"));
-
-                        string age = string.Empty;
-                        string resultCode = string.Empty;
-
-                        age = GetValueFromParams(aftFilteringUrl[1], "age");
-                        resultCode = GetValueFromParams(aftFilteringUrl[1], "resultCode");
-                        switch (resultCode)
-                        {
-                            case "0":
-                                AStoreLogger.Information(string.Format("[AStorePopupBrowsing] Name Authentication has been success!"));
-                                int realAge = int.Parse(age);
-                                if (realAge < StoreCommon.AgeLimit)
-                                {
-                                    Dispatcher.CurrentDispatcher.BeginInvoke(new Action(() =>
-                                    {
-                                        KiesMessageBox.Show(string.Format(StringResource.AQuavilorApps209, StoreCommon.AgeLimit), "Critical Error", MessageBoxButton.OK, MessageBoxImage.Hand);
-                                    }));
-                                    return;
-                                }
-                                if (_callbackPurchase != null || _callbackBulkDownload != null || _callAddWishLogin != null || _callGoProductDetail != null)
-                                {
-                                    AStoreLogger.Information(string.Format("[AStorePopupBrowsing] Name Authentication has been success! -  Purchase "));
-                                    if (_manager != null)
-                                    {
-                                        _manager.UserNameAuthYn = true;
-                                        _manager.UserRealAge = realAge;
-                                    }
-                                }
-                                else if (_callbackLogin != null)
-                                {
-                                    AStoreLogger.Information(string.Format("[AStorePopupBrowsing] Name Authentication has been success! - SignIn "));
-                                    _arg.NameAuthYn = true;
-                                    _arg.RealAge = realAge;
-                                }
-                                DoAfterNameCheckCallbackProcess();
-                                break;
-                        
-                            default:
-                                AStoreLogger.Information(string.Format("[AStorePopupBrowsing] NICE Name Authentication has been failed! ErrorCode = {0}", resultCode));
-                                break;
-                        }
-                    }
-                }
-                #endregion
-                #region Make Purchase Intent - Tstore Billing
-                else if (originControlUrl.Contains("smas://"))
-                {
-                    aftFilteringUrl = originControlUrl.Split(new char[] { '|' });
-                    
-                    string cmd;
-
-                    if ((cmd = GetValueFromParams(aftFilteringUrl[0], "Command")) != null)
-                    {
-                        switch (cmd)
-                        {
-                            // Purchase Complete
-                            case "PURCHASECOMPLETE":
-                                if (_successCallback != null)
-                                {
-                                    _isStopDownload = false;
-                                    Application.Current.Dispatcher.BeginInvoke(new Action(() => { _successCallback(_itemRequestId); }));
-                                }
-                                else
-                                {
-                                    _isStopDownload = true;
-                                }                                
-                                break;
-                            // Close TStore popFrame
-                            default:
-                            case "CLOSE":
-                                break;
-                        }
-                    }
-                    e.Cancel = true;
-                    ClosePopup();
-                }
 #endregion
-                else
-                {
-                    return;
-                }
-            }
-            catch (Exception ex)
-            {
-                AStoreLogger.Error(string.Format("[AStorePopupBrowsing] An exception has been occurred!! : {0}\n{1}", ex.Message, ex.StackTrace));
-                e.Cancel = true;
-                ClosePopup();
-            }
-        }
+#region Event Handlatr
+#region 결과값 check
+#endregion
+#region Make Purchase Intent - Tstore Billing
+#endregion
 
         private void DoAfterNameCheckCallbackProcess()
         {
@@ -516,51 +280,10 @@ namespace Kies.Plugin.AStore.Views.Dialogs
 
         }
 
-        #endregion
-
-        #region Private Method
-
-        /// <summary>
-        /// Url파라메터를 파싱하여 값을 반환
-        /// </summary>
-        /// <param name="strParams">전체 파라메터 문자열.</param>
-        /// <param name="paramKey">파라메터 Key값</param>
-        /// <returns>파라메터 Key의 값</returns>
-        private string GetValueFromParams(string strParams, string paramKey)
-        {
-            string paramValue = string.Empty;
-
-            paramKey = paramKey + "=";
-            string[] strParam = strParams.Split(new char[] { '&' });
-            foreach (string param in strParam)
-            {
-                if (param.ToUpperInvariant().Contains(paramKey.ToUpperInvariant()))
-                {
-                    paramValue = param.Split(new char[] { '=' })[1];
-                    break;
-                }
-            }
-            return paramValue.ToUpperInvariant();
-        }
-
-        /// <summary>
-        /// close popup
-        /// </summary>
-        public void ClosePopup()
-        {
-            if (Closed != null)
-            {
-                Closed();
-            }
-        }
-
-        #endregion
-
-
-        #region Cookie setting
-
-        [DllImport("wininet.dll", CharSet = CharSet.Auto, SetLastError = true)]
-        private static extern bool InternetSetCookie(string lpszUrlName, string lbszCookieName, string lpszCookieData);
+#endregion
+#region Private Method
+#endregion
+#region Cookie setting
 
         #endregion
     }
