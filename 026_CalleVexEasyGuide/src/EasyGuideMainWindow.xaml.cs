@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using CalleVex.Common.Resources;
-using CalleVex.Common.UI;
 using CalleVex.Common.Util;
 using System.Globalization;
 using System.Runtime.Remoting.Channels.Ipc;
