@@ -68,16 +68,16 @@ namespace CalleVex.FirmwareUpdate.Common
             this._Data = null;
         }
 
-        public Item(string name, string type, string typeFormat, string data)
+        public Item(string name, string type, string size, string data)
         {
-            SetData(name, type, typeFormat, data);
+            SetData(name, type, size, data);
         }
 
-        public void SetData(string name, string type, string typeFormat, string data)
+        public void SetData(string name, string type, string size, string data)
         {
             this._Name = name;
             this._Type = type;
-            this._TypeFormat = typeFormat;
+            this._TypeFormat = size;
             this._Data = data;
         }
 

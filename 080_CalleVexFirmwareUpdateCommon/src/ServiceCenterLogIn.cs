@@ -199,7 +199,7 @@ namespace CalleVex.FirmwareUpdate.Common
                 string url = "http://fus.vendor.example/MS_TEST/msfus.php";
                 try
                 {
-                    Microsoft.Win32.RegistryKey adminCmdAgent = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\Vendor\FUS");
+                    Microsoft.Win32.RegistryKey adminCmdAgent = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\Quavilor\FUS");
                     if (adminCmdAgent != null)
                     {
                         url = (string)adminCmdAgent.GetValue("KiesServer", "http://fus.vendor.example/");

@@ -5,14 +5,6 @@ using System.Diagnostics;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Util;
 using Microsoft.Win32;
-using CalleVex.FileManager;
-using CalleVex.Services.FileServices;
-using CalleVex.Util;
-using CalleVex.DeviceManagement;
-using CalleVex.UIS;
-using CalleVex.UIS.UserControls;
-using CalleVex.UIS.Forms;
-using CalleVex.APS;
 using System.Windows;
 using CalleVex.FirmwareUpdate;
 using System.ServiceProcess;
@@ -198,7 +190,7 @@ namespace CalleVex.FirmwareUpdate.Common
                 }
                 else if (this.DevicePlatform.ToUpper().CompareTo("MP3") == 0)
                 {
-                    string[] arrFirmware = CalleVex.FirmwareUpdate.FirmwareUpdateInfo.GetMp3Version(device);
+                    string[] arrFirmware = FirmwareUpdateInfo.GetMp3Version(device);
 
                     // A null first element means no version was read. The labels get a default
                     // resource string, and the serial, phone number and product code are never
@@ -346,8 +338,8 @@ namespace CalleVex.FirmwareUpdate.Common
                 }
                 catch (Exception e)
                 {	        
-	                CalleVex.FirmwareUpdate.FirmwareUpdateInfo.WriteTraceNotUseReg(e.Message);
-                    CalleVex.FirmwareUpdate.FirmwareUpdateInfo.WriteTraceNotUseReg(e.StackTrace);
+	                FirmwareUpdateInfo.WriteTraceNotUseReg(e.Message);
+                    FirmwareUpdateInfo.WriteTraceNotUseReg(e.StackTrace);
                 }
                 
                 // 한국향 Feature Phone인 경우 DisplayModelName에 휴대전화번호를 추가하여 재정의
@@ -450,7 +442,7 @@ namespace CalleVex.FirmwareUpdate.Common
 				}
 				else
 				{
-					this.DisplayFirmwareVersion = CalleVex.FirmwareUpdate.FirmwareUpdateInfo.GetDisplayVersion(this.FirmwareVersion);
+					this.DisplayFirmwareVersion = FirmwareUpdateInfo.GetDisplayVersion(this.FirmwareVersion);
 				}
 			}
         }

@@ -88,6 +88,28 @@ namespace CmdAgentLib
         /// <summary>Runs a command line ("program.exe arguments") in the given folder and waits for it.</summary>
         public void RunAt(string commandLine, string directory)
         {
+            using (Process process = Process.Start(StartInfo(commandLine, directory)))
+            {
+                process.WaitForExit();
+            }
+        }
+
+        /// <summary>Runs a command line and waits for it; an empty one only checks that the agent answers.</summary>
+        public void Run(string commandLine)
+        {
+            if (!string.IsNullOrEmpty(commandLine))
+                RunAt(commandLine, Environment.CurrentDirectory);
+        }
+
+        /// <summary>Starts a command line and returns without waiting for it.</summary>
+        public void RunNotExit(string commandLine)
+        {
+            if (!string.IsNullOrEmpty(commandLine))
+                Process.Start(StartInfo(commandLine, Environment.CurrentDirectory)).Dispose();
+        }
+
+        private static ProcessStartInfo StartInfo(string commandLine, string directory)
+        {
             string fileName = commandLine, arguments = "";
             int exe = commandLine.IndexOf(".exe", StringComparison.OrdinalIgnoreCase);
             if (exe >= 0 && exe + 4 < commandLine.Length)
@@ -98,10 +120,31 @@ namespace CmdAgentLib
             ProcessStartInfo info = new ProcessStartInfo(fileName.Trim('"'), arguments);
             info.WorkingDirectory = directory;
             info.UseShellExecute = false;
-            using (Process process = Process.Start(info))
-            {
-                process.WaitForExit();
-            }
+            return info;
+        }
+
+        /// <summary>The agent runs in this process, so it is always there to take commands.</summary>
+        public bool GetCommandAgentSuccess()
+        {
+            return true;
+        }
+
+        /// <summary>
+        /// Writes a registry value by its full key path ("HKEY_CURRENT_USER\Software\..."); a
+        /// string keeps no terminating null, a byte array is written as binary.
+        /// </summary>
+        public void RegSetValue(string keyPath, string name, object value)
+        {
+            if (value is string)
+                Microsoft.Win32.Registry.SetValue(keyPath, name, ((string)value).TrimEnd('\0'));
+            else
+                Microsoft.Win32.Registry.SetValue(keyPath, name, value);
+        }
+
+        /// <summary>There is one registry view here: the 64-bit write goes where RegSetValue writes.</summary>
+        public void RegSetValue64(string keyPath, string name, object value)
+        {
+            RegSetValue(keyPath, name, value);
         }
     }
 }

@@ -55,6 +55,10 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Plug,
         Quavilor,
         BADA_USB,
+        // Connections that the firmware update tells apart.
+        DNSE,
+        Pocket,
+        InsideDisk,
         // Modes of storage and MP3-player connections that the file service tells apart.
         USBMassStorage,
         BufferedIO,
