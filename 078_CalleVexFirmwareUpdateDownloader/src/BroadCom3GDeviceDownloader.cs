@@ -305,13 +305,13 @@ namespace CalleVex.FirmwareUpdate.Downloader
                 catch (System.Exception)
                 {
                     errorString = "PFS Exception";
-                    deviceConnection.SetPhoneMode(TargetMode.PHONE_MODE_NORMAL);
+                    deviceConnection.SetPhoneMode(TargetMode.NormalMode);
                     FirmwareUpdateInfo.WriteTraceNotUseReg(errorString);
                     return false;
                 }
             }
 
-            deviceConnection.SetPhoneMode(TargetMode.PHONE_MODE_NORMAL);
+            deviceConnection.SetPhoneMode(TargetMode.NormalMode);
             return bAT;
         }
 
@@ -530,7 +530,7 @@ namespace CalleVex.FirmwareUpdate.Downloader
                 Registry.SetValue(regKey.Name, "BatteryLv", strBatteryLevelCheck);
             }
 
-            deviceConnection.SetPhoneMode(TargetMode.PHONE_MODE_NORMAL);
+            deviceConnection.SetPhoneMode(TargetMode.NormalMode);
             return batteryLevelCheckValue;
 
         }

@@ -9,12 +9,10 @@ using System.Security.Permissions;
 using System.Security.Principal;
 using Microsoft.Win32;
 using CalleVex.FirmwareUpdate.Common;
-using CalleVex.Common.Logger;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Util;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Interfaces.FileService;
-using CalleVex.Services.FileServiceImpl.Utility;
 using CalleVex.Services.FileServiceImpl;
 
 namespace CalleVex.FirmwareUpdate.Downloader
@@ -126,7 +124,7 @@ namespace CalleVex.FirmwareUpdate.Downloader
             info.IsServiceCenter = isServiceCenterMode;
             info.FirmwareVersion = "ServiceCenterMode";
 
-            FirmwareUpdateInfo.FirmwareException firmwareException = new FirmwareUpdateInfo.FirmwareException(FirmwareUpdateInfo.FirmwareException.ErrorType.SUCCESS, "");
+            FirmwareUpdateInfo.FirmwareException firmwareException = new FirmwareUpdateInfo.FirmwareException(FirmwareUpdateInfo.FirmwareException.ErrorType.NoError, "");
             bool b = false;
 
             b = FirmwareUpdateInfo.GetUpdateInformation(ref info, ref firmwareException);
@@ -302,7 +300,7 @@ namespace CalleVex.FirmwareUpdate.Downloader
             if (deltaFile != null)
             {
                 // The delete only runs once Begin is called on the job.
-                deltaFile.Delete(out fileJob);
+                deltaFile.Delete(ref fileJob);
                 fileJob.Begin();
             }
         }
@@ -342,9 +340,9 @@ namespace CalleVex.FirmwareUpdate.Downloader
                         foreach (string s in files)
                         {
                             LocalFile_ src = (LocalFile_)FileService_.GetFileSystemObject(null, s);
-                            IFileJob_ fileJob;
+                            IFileJob_ fileJob = new FileJob_();
 
-                            src.CopyTo(dstFolder, out fileJob);
+                            src.CopyTo(dstFolder, ref fileJob);
                             fileJob.ProgressChanged += FileTransfer_Progress;
                             fileJob.JobEnd += FileTransfer_JobEnd;
                             // Each file starts its own job, and each job end that succeeds starts
@@ -386,11 +384,11 @@ namespace CalleVex.FirmwareUpdate.Downloader
         /// </summary>
         public void FileTransfer_JobEnd(object sender, CalleVex.Common.Interfaces.FileService.JobEndEventArgs e)
         {
-            if (e.JobInfo.Error != JobError.SUCCESS)
+            if (e.JobInfo.Error != JobError.Success)
             {
                 SendReport(DownInfo.DOWN_ERROR, 4, Res.FWU_Popup10);
             }
-            else if (e.JobInfo.Error == JobError.SUCCESS)
+            else if (e.JobInfo.Error == JobError.Success)
             {
                 // The readiness check runs on a background thread so the file service callback
                 // returns at once, and the thread does not keep the process alive on exit.
@@ -414,7 +412,7 @@ namespace CalleVex.FirmwareUpdate.Downloader
                 {
                     if (fotaLocResponse.Contains("External"))
                     {
-                        if (UpdateInfo.Device.DeviceConnectionList[i].VolumeInfo == VolumeInfo.EXTERNAL_SD)
+                        if (UpdateInfo.Device.DeviceConnectionList[i].VolumeInfo == VolumeInfo.External)
                         {
                             // A location marked External is matched to the external SD volume with
                             // the "External/" prefix removed; any other location is matched to the
@@ -426,7 +424,7 @@ namespace CalleVex.FirmwareUpdate.Downloader
                     }
                     else
                     {
-                        if (UpdateInfo.Device.DeviceConnectionList[i].VolumeInfo == VolumeInfo.INTERNAL_SD)
+                        if (UpdateInfo.Device.DeviceConnectionList[i].VolumeInfo == VolumeInfo.Internal)
                         {
                             fotaLoc = fotaLocResponse;
                             index = i;

@@ -48,7 +48,7 @@ namespace CalleVex.FirmwareUpdate.Downloader
         
         public override ConnectedDeviceType GetDeviceType()
         {
-            return ConnectedDeviceType.Mp3;
+            return ConnectedDeviceType.MP3;
         }
 
         public override void SetEmergencyKeyType()
@@ -272,12 +272,12 @@ namespace CalleVex.FirmwareUpdate.Downloader
         /// </summary>
         public void FileTransfer_JobEnd(object sender, JobEndEventArgs e)
         {
-            if (e.JobInfo.Error != JobError.NoError)
+            if (e.JobInfo.Error != JobError.Success)
             {
                 // 인터널러시 하드에러 발생
                 SendReport(DownInfo.DOWN_ERROR, 0, "");
             }
-            else if ((e.JobInfo.Error == JobError.NoError) && (m_nCnt == m_nTotalFileNum))
+            else if ((e.JobInfo.Error == JobError.Success) && (m_nCnt == m_nTotalFileNum))
             {
                 // 다운로드 완료
                 SendReport(DownInfo.FINISH, 0, "");

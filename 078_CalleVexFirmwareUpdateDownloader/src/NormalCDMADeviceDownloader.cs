@@ -238,7 +238,7 @@ namespace CalleVex.FirmwareUpdate.Downloader
                 Registry.SetValue(regKey.Name, "BatteryLv", strBatteryLevelCheck);
             }
 
-            deviceConnection.SetPhoneMode(TargetMode.PHONE_MODE_NORMAL);
+            deviceConnection.SetPhoneMode(TargetMode.NormalMode);
             return batteryLevelCheckValue;
 
         }

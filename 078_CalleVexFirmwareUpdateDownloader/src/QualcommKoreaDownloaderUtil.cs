@@ -7,7 +7,6 @@ using CalleVex.Common.Interfaces;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.FirmwareUpdate.Common;
 
-using FUSCRYPT;
 
 namespace CalleVex.FirmwareUpdate.Downloader
 {

@@ -30,7 +30,7 @@ namespace CalleVex.FirmwareUpdate.Downloader
 
         public override ConnectedDeviceType GetDeviceType()
         {
-            return DeviceDownloader.DeviceType.PHONE;
+            return ConnectedDeviceType.PHONE;
         }
 
         public override String GetCautionGuide1()

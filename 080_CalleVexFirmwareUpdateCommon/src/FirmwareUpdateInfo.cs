@@ -847,6 +847,9 @@ namespace CalleVex.FirmwareUpdate.Common
                 NoValidData,
                 EmptyResponse,
                 Etc,
+                Unknown,
+                UNKNOW_DEVICE,
+                PROTOCOLUNDEFINED,
             }
 
             public FirmwareException(FirmwareException.ErrorType error, String errMsg)

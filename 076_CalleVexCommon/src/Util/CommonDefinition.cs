@@ -574,6 +574,9 @@ namespace CalleVex.Common.Util
         SupportPatternLock,
         InternetConnector,
         SupportBackupRestore,
+        // Support flags that the firmware update checks.
+        SupportApp,
+        DEVICE_FUS_UPDATE,
         // Names that the device data service uses.
         DEVICE,
         PROFILECATEGORY_DEVICE_CALENDAR,

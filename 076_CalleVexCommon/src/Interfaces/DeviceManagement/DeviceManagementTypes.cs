@@ -59,6 +59,12 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         DNSE,
         Pocket,
         InsideDisk,
+        CDC,
+        PCOMM,
+        ACTIVE,
+        QUAVILOR_KIES_MODE,
+        WPD,
+        ODIN_MODE,
         // Modes of storage and MP3-player connections that the file service tells apart.
         USBMassStorage,
         BufferedIO,
@@ -85,7 +91,11 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         OBEX,
         HSP,
         MTP,
-        UMS
+        UMS,
+        // Modes that the firmware update switches a phone to.
+        ModemMode,
+        NormalMode,
+        PHONE_MODE_KIES
     }
 
     public enum TwoPhoneMode { None, Home, Business,
@@ -119,6 +129,11 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         CAMERA,
         CAMCORDER,
         ETC,
+        // Kinds of phone that the firmware update tells apart.
+        QUAVILOR_PHONE_GENERAL,
+        AppPhone,
+        SEC_QUAVILOR,
+        LEGACY,
         // Used by the device management service.
         CompositeNormal,
         Hub,
@@ -140,6 +155,8 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         System,
         WM_Drive,
         OSP,
+        // The removable disk of a phone, where the firmware update checks the free space.
+        VOLUME_REMOVABLE_DISK,
         // Names that the device data service uses.
         EtcVolume,
         ExternalMemoryVolume,
