@@ -18,8 +18,8 @@ using CalleVex.Common.Util;
 using CalleVex.Common.Interfaces.FileService;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Interfaces.DeviceDataService;
-using CalleVex.Common.Interfaces.Controls;
 using CalleVex.BackupRestore.SBU;
+using IBackupRestore = CalleVex.Common.Interfaces.DeviceDataService.IBackupRestore;
 using Microsoft.Win32;
 
 #endregion
@@ -83,7 +83,7 @@ namespace CalleVex.FirmwareUpdate
         BackupRestoreLib._IBackupRestoreEvents_ProgressEndEventEventHandler _ProgressEndEvent;
         BackupRestoreLib._IBackupRestoreEvents_SymbianBackupCompleteEventEventHandler _SymBackupCompleteEvent;
 
-        IDeviceManagement deviceMangement = new CalleVex.Services.DeviceManagementImpl.DeviceManagement();
+        IDeviceManagement deviceMangement = new CalleVex.Services.DeviceManagementImpl.DeviceManageMent();
 
         IBackupRestore _BackupRestore = null;
         IBackupRestore _BackupRestorePhonebook = null;
@@ -115,7 +115,7 @@ namespace CalleVex.FirmwareUpdate
         /// <summary>
         /// DeviceConnection
         /// </summary>
-        IDeviceConnection DeviceConnection { get; set; }
+        public IDeviceConnection DeviceConnection { get; set; }
 
         #endregion
 
