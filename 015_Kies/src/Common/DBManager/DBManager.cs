@@ -177,6 +177,7 @@ namespace Kies.Common.DBManager
             // Select Command
             string selectcmd = "select * from " + tableName;
             info.dataAdapter = new SQLiteDataAdapter(selectcmd, _dbConnect);
+            info.dataAdapter.RowUpdated += Adapter_RowUpdated;
 
             // Fill Table
             info.dataAdapter.Fill(_dataSet, tableName);
@@ -364,7 +365,7 @@ namespace Kies.Common.DBManager
             // Parameter validation
             if (String.IsNullOrEmpty(tableName) || _tableDataAdapterList == null)
             {
-                return ExecuteResult.Failed;
+                return ExecuteResult.CreateFailed;
             }
 
             bool doExist = false;
@@ -389,7 +390,7 @@ namespace Kies.Common.DBManager
                 }
                 else
                 {
-                    return ExecuteResult.Already_Exist_Table;
+                    return ExecuteResult.TableExists;
                 }
             }
 
@@ -450,7 +451,7 @@ namespace Kies.Common.DBManager
 
                 if (result == -1)
                 {
-                    return ExecuteResult.Failed;
+                    return ExecuteResult.CreateFailed;
                 }
 
                 // Loads the new, empty table into the DataSet and registers its adapter, so
@@ -460,10 +461,10 @@ namespace Kies.Common.DBManager
             catch (Exception e)
             {
                 OBRARENLogger.Log(e.ToString());
-                return ExecuteResult.Failed;
+                return ExecuteResult.CreateFailed;
             }
 
-            return ExecuteResult.Success;
+            return ExecuteResult.ExecuteSuccess;
         }
 
         /// <summary>
@@ -899,10 +900,10 @@ namespace Kies.Common.DBManager
             catch (Exception e)
             {
                 OBRARENLogger.Log(e.ToString());
-                return ExecuteResult.UnknownFail;
+                return ExecuteResult.UpdateFailed;
             }
 
-            return ExecuteResult.Success;
+            return ExecuteResult.ExecuteSuccess;
         }
 
         /// <summary>
@@ -918,7 +919,7 @@ namespace Kies.Common.DBManager
             catch (Exception e)
             {
                 OBRARENLogger.Log(e.ToString());
-                return ExecuteResult.UnknownFail;
+                return ExecuteResult.DeleteFailed;
             }
 
             if (this.IsTableExists(tableName))
@@ -931,7 +932,7 @@ namespace Kies.Common.DBManager
                 _tableDataAdapterList.Remove(info);
             }
 
-            return ExecuteResult.Success;
+            return ExecuteResult.ExecuteSuccess;
         }
         #endregion
 
