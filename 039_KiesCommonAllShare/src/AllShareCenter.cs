@@ -184,7 +184,7 @@ namespace Kies.Common.AllShare
 
             // On an internal service error the provider is deleted and the device finder is never
             // hooked up, so no devices will appear until a new search is started.
-            if (err == ERROR.SERVICE_INTERNAL_ERROR)
+            if (err == ERROR.SERVICE_NOT_CONNECTED)
             {
                 Log("ASF Not Excuted");
                 ServiceConnector.deleteServiceProvider();
@@ -197,7 +197,7 @@ namespace Kies.Common.AllShare
                 _deviceFinder = provider.getDeviceFinder();
                 DeviceFinder.DeviceAdded += new DeviceFinder.EventListener(deviceFinder_DeviceAdded);
                 DeviceFinder.DeviceRemoved += new DeviceFinder.EventListener(deviceFinder_DeviceRemoved);
-                List<Device> deviceList = _deviceFinder.getDevices(DeviceType.RENDERER);
+                List<Device> deviceList = _deviceFinder.getDevices(DeviceType.DEVICE_TYPE_AVPLAYER);
                 if (deviceList != null)
                 {
                     // The PC entry is added only when the first scan finds at least one renderer.

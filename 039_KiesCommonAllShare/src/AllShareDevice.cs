@@ -2,13 +2,6 @@ using System;
 using com.elrotor.pc.allshare.media;
 using com.elrotor.pc.allshare;
 using System.Diagnostics;
-using com.elrotor.pc.allshare.actionevent;
-using com.elrotor.pc.allshare.deviceevent;
-using com.elrotor.pc.allshare.communityevent;
-using com.elrotor.pc.allshare.pclistener;
-using com.elrotor.pc.allshare.desktop;
-using com.elrotor.pc.allshare.pcasf;
-using com.elrotor.pc.allshare.pcsac;
 using System.Threading;
 using Kies.MVVM;
 using Kies.Interface.AllShare;
@@ -315,7 +308,7 @@ namespace Kies.Common.AllShare
             // builder before this line.
             _playToContent = new Content(contentsbuilder);
             _playToContent.filepath = localPath;
-            _playToContent.contentType = ContentType.MUSIC;
+            _playToContent.contentType = ContentType.LOCAL_CONTENT;
             _playToContent.startingTime = 0;
             (_device as AVPlayer).stop();
             // The stop request is sent first and the thread is blocked for half a second so the
@@ -323,7 +316,7 @@ namespace Kies.Common.AllShare
             // caller.
             Thread.Sleep(500);
             ERROR ret = (_device as AVPlayer).play(_playToContent);
-            if (ERROR.GENEREAL_OK == ret)
+            if (ERROR.SUCCESS == ret)
             {
                 // The path is recorded only when the player accepts the request, so
                 // CurrentMediaPath keeps the last accepted file.
@@ -404,14 +397,14 @@ namespace Kies.Common.AllShare
 
             _playToContent = new Content(contentsbuilder);
             _playToContent.filepath = filePath;
-            _playToContent.contentType = ContentType.MUSIC;
+            _playToContent.contentType = ContentType.LOCAL_CONTENT;
             // The start offset is carried in the content, so playback starts at that point in the
             // same play request rather than by a separate seek.
             _playToContent.startingTime = (int)seekTime;
             (_device as AVPlayer).stop();
             Thread.Sleep(500);
             ERROR ret = (_device as AVPlayer).play(_playToContent);
-            if (ERROR.GENEREAL_OK == ret)
+            if (ERROR.SUCCESS == ret)
             {
                 _currentMediaPath = filePath;
             }
@@ -439,7 +432,7 @@ namespace Kies.Common.AllShare
         void AllShareDevice_DeviceChanged(AVPlayerState e, ERROR err)
         {
             Trace.WriteLine(string.Format("AllShareDevice_DeviceChanged(PlayState) : {0}", e));
-            if (err == ERROR.GENEREAL_OK)
+            if (err == ERROR.SUCCESS)
             {
                 // The AllShareState values are cast straight from AVPlayerState, so the two enums
                 // must keep the same numeric values.
@@ -468,7 +461,7 @@ namespace Kies.Common.AllShare
                 return;
             try
             {
-                if (err == ERROR.GENEREAL_OK)
+                if (err == ERROR.SUCCESS)
                 {
                     if (PlayState == AllShareState.PLAYING)
                     {
