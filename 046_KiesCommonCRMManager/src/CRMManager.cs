@@ -91,9 +91,10 @@ namespace Kies.Common.CRMManager
                     zip.EncodeUTF8 = true;
                     zip.AddStream(ZipStorer.Compression.Deflate, "KiesCRMData.xml", stream, DateTime.Now, string.Empty);
 
+                    // Close writes the zip's central directory, so it comes before the bytes are taken.
+                    zip.Close();
                     //Convert Zip file into Byte Stream
                     byte[] byteArray = ms.ToArray();
-                    zip.Close();
 
                     request.ContentType = "application/x-www-form-urlencoded";
                     //Specify the length of ByteStream
@@ -522,6 +523,16 @@ namespace Kies.Common.CRMManager
 			Init();
 		}
 
+		private string _disconnectDeviceName;
+
+		/// <summary>
+		/// Keeps the name of the device that was last disconnected.
+		/// </summary>
+		public void SetDisconnectDeviceName(string devname)
+		{
+			_disconnectDeviceName = devname;
+		}
+
 		/// <summary>
 		/// Records a successful action with no parameter.
 		/// </summary>
@@ -657,7 +668,7 @@ namespace Kies.Common.CRMManager
 
 				// Only TableExist is treated as failure here; any other result goes on to load the
 				// table.
-				if (result == ExecuteResult.TableExist)
+				if (result == ExecuteResult.TableExists)
 				{
 					OBRARENLogger.Log("[## DB ##] Failed to Create Table : " + tableSchema.TableName);
 					return false;
@@ -935,14 +946,14 @@ namespace Kies.Common.CRMManager
 			CRMDataTable.DefaultView.ToTable().DefaultView.ToTable().DefaultView.Sort = "ActionParam ASC";
 			CRMDataTable.DefaultView.ToTable().DefaultView.ToTable().DefaultView.ToTable().DefaultView.Sort = "IsSuccess ASC";
 
-            // The KiesRunCount category with a KiesVersion entry is always first, so every survey
+            // The MainFrame category with a KiesVersion entry is always first, so every survey
             // reports the version.
             XmlElement categoryElement = doc.CreateElement("Category");
             XmlAttribute categoryValue = doc.CreateAttribute("Value");
-            categoryValue.Value = ((int)CRM_Category.KiesRunCount).ToString();
+            categoryValue.Value = ((int)CRM_Category.MainFrame).ToString();
             categoryElement.SetAttributeNode(categoryValue);
             XmlAttribute categoryName_AT = doc.CreateAttribute("Name");
-            categoryName_AT.Value = CRM_Category.KiesRunCount.ToString();
+            categoryName_AT.Value = CRM_Category.MainFrame.ToString();
             categoryElement.SetAttributeNode(categoryName_AT);
 
             root.AppendChild(categoryElement);
@@ -1101,56 +1112,56 @@ namespace Kies.Common.CRMManager
 
             switch (categoryEnum)
             {
-                case CRM_Category.KiesRunCount:
+                case CRM_Category.MainFrame:
                     #region formating KiesRunCount
                     switch ((MainAction)action)
                     {
-                        case MainAction.ErrorCodeAction:
+                        case MainAction.ErrorLog:
                             level3name = "ErrorLog";
                             ccrDataType = "OA";
                             data = string.Format("{{\"usageObjKey\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
                             break;
-                        case MainAction.KiesRunCount:
+                        case MainAction.RunCount:
                             level3name = "RunCount";
                             ccrDataType = "SA";
                             data = "KiesRunCount";
                             break;
-                        case MainAction.LastUsedPluginAction:
+                        case MainAction.LastUsedPlugin:
                             level3name = "LastUsedPlugin";
                             ccrDataType = "SA";
                             data = actionParam;
                             break;
-                        case MainAction.AutoRunAction:
+                        case MainAction.AutoRun:
                             level3name = "UseCount";
                             ccrDataType = "SA";
                             data = "AutoRun";
                             break;
-                        case MainAction.AddOnAction:
+                        case MainAction.AutoConvert:
                             level3name = "UseCount";
                             ccrDataType = "SA";
                             data = "AutoConvert";
                             break;
-                        case MainAction.PluginUpdateTimeAction:
+                        case MainAction.UpdateDuration:
                             level3name = "UpdateDuration";
                             ccrDataType = "NA";
                             data = actionParam;
                             break;
-                        case MainAction.SelectedPluginAction:
+                        case MainAction.SelectedPlugin:
                             level3name = "SelectedPlugin";
                             ccrDataType = "SA";
                             data = actionParam;
                             break;
-                        case MainAction.AllShare:
+                        case MainAction.AllShareInstall:
                             level3name = "InstallCount";
                             ccrDataType = "SA";
                             data = "AllShare";
                             break;
-                        case MainAction.USBTrayAgent:
+                        case MainAction.TrayAgentRunCount:
                             level3name = "RunCount"; // 디바이스 사용의 경우 MDG 트래픽 때문에 RunCount와 UsageCount를 구분.
                             ccrDataType = "SA";
                             data = "USBTrayAgent";
                             break;
-                        case MainAction.WIFITrayAgent:
+                        case MainAction.WifiTrayAgentRunCount:
                             level3name = "RunCount"; // 디바이스 사용의 경우 MDG 트래픽 때문에 RunCount와 UsageCount를 구분.
                             ccrDataType = "SA";
                             data = "WiFiTrayAgent";
@@ -1160,11 +1171,11 @@ namespace Kies.Common.CRMManager
                     }
                     #endregion
                     break;
-                case CRM_Category.PCMusic:
+                case CRM_Category.PC_Music:
                     #region formating PCMusic
 					switch ((PCMusicAction)action)
                     {
-						case PCMusicAction.PlayMusicAction:
+						case PCMusicAction.PlayMusic:
 							level3name = "PlayMusicCount";
 							ccrDataType = "SA";
 							// File type parameters are uppercased so that "mp3" and "MP3" group as
@@ -1186,82 +1197,82 @@ namespace Kies.Common.CRMManager
 							ccrDataType = "SA";
 							data = "DetailView";
 							break;
-						case PCMusicAction.MusicDetailOnAction:
+						case PCMusicAction.OpenSideRichInfo:
 							level3name = "ViewRichInfoCount";
 							ccrDataType = "SA";
 							data = "Open";
 							break;
-						case PCMusicAction.MusicDetailInfoAction:
+						case PCMusicAction.SideAreaGetRichInfo:
 							level3name = "ViewRichInfoCount";
 							ccrDataType = "SA";
 							data = "Info";
 							break;
-						case PCMusicAction.MusicDetailMoreInfoAction:
+						case PCMusicAction.OpenMoreRichInfo:
 							level3name = "ViewRichInfoCount";
 							ccrDataType = "SA";
 							data = "MoreInfo";
 							break;
-						case PCMusicAction.MusicDetailAlbumAction:
+						case PCMusicAction.RichinfoAlbum:
 							level3name = "ViewRichInfoCount";
 							ccrDataType = "SA";
 							data = "Album";
 							break;
-						case PCMusicAction.MusicDetailArtistAction:
+						case PCMusicAction.RichinfoArtist:
 							level3name = "ViewRichInfoCount";
 							ccrDataType = "SA";
 							data = "Artist";
 							break;
-						case PCMusicAction.MusicDetailMediaAction:
+						case PCMusicAction.RichInfoMedia:
 							level3name = "ViewRichInfoCount";
 							ccrDataType = "SA";
 							data = "Media";
 							break;
-						case PCMusicAction.MusicSearchAction:
+						case PCMusicAction.SearchMusicToBuy:
 							level3name = "SearchMusicToBuy";
 							ccrDataType = "SA";
 							data = "SearchMusicToBuy";
 							break;
-						case PCMusicAction.NewListAction:
+						case PCMusicAction.NewPlaylist:
 							level3name = "NewListCount";
 							ccrDataType = "SA";
 							data = "Playlist";
 							break;
-						case PCMusicAction.NewSmartListAction:
+						case PCMusicAction.NewSmartPlaylist:
 							level3name = "NewListCount";
 							ccrDataType = "SA";
 							data = "SmartPlaylist";
 							break;
-						case PCMusicAction.SelectAllListAction:
+						case PCMusicAction.SelectAllList:
 							level3name = "SelectList";
 							ccrDataType = "SA";
 							data = "AllList";
 							break;
-						case PCMusicAction.SelectListAction:
+						case PCMusicAction.SelectPlaylist:
 							level3name = "SelectList";
 							ccrDataType = "SA";
 							data = "Playlist";
 							break;
-						case PCMusicAction.SelectSmartListAction:
+						case PCMusicAction.SelectSmartPlaylist:
 							level3name = "SelectList";
 							ccrDataType = "SA";
 							data = "SmartPlaylist";
 							break;
-						case PCMusicAction.GetLyricsAction:
+						case PCMusicAction.GetLyrics:
 							level3name = "Lyrics";
 							ccrDataType = "SA";
 							data = "GetLyrics";
 							break;
-						case PCMusicAction.SearchLyricsAction:
+						case PCMusicAction.SearchLyrics:
 							level3name = "Lyrics";
 							ccrDataType = "SA";
 							data = "SearchLyrics"; // 기존 검색하시겠습니까?
 							break;
-						case PCMusicAction.ViewLyricsAction:
+						case PCMusicAction.ViewLyrics:
 							level3name = "ViewLyrics";
 							ccrDataType = "SA";
 							data = success;
 							break;
-						case PCMusicAction.DeleteLyricsAction:
+						case PCMusicAction.DeleteLyrics:
 							level3name = "Lyrics";
 							ccrDataType = "SA";
 							data = "DeleteLyrics";
@@ -1271,11 +1282,11 @@ namespace Kies.Common.CRMManager
 					}
 					#endregion
                     break;
-                case CRM_Category.PCPhoto:
+                case CRM_Category.PC_Photo:
                     #region formating PCPhoto
 					switch ((PCPhotoAction)action)
 					{
-						case PCPhotoAction.OpenPhotoAction:
+						case PCPhotoAction.OpenPhoto:
 							level3name = "OpenPhotoCount";
 							ccrDataType = "SA";
 							data = actionParam.ToUpperInvariant();
@@ -1285,62 +1296,62 @@ namespace Kies.Common.CRMManager
 							ccrDataType = "SA";
 							data = "ListView";
 							break;
-						case PCPhotoAction.ThumbnailViewYearAction:
+						case PCPhotoAction.ThumbnailViewYear:
 							level3name = "ChangeViewCount";
 							ccrDataType = "SA";
 							data = "ThumbnailViewYear";
 							break;
-						case PCPhotoAction.ThumbnailViewMonthAction:
+						case PCPhotoAction.ThumbnailViewMonth:
 							level3name = "ChangeViewCount";
 							ccrDataType = "SA";
 							data = "ThumbnailViewMonth";
 							break;
-						case PCPhotoAction.ThumbnailViewDayAction:
+						case PCPhotoAction.ThumbnailViewDay:
 							level3name = "ChangeViewCount";
 							ccrDataType = "SA";
 							data = "ThumbnailViewDay";
 							break;
-						case PCPhotoAction.ThumbnailViewTagAction:
+						case PCPhotoAction.ThumbnailViewTag:
 							level3name = "ChangeViewCount";
 							ccrDataType = "SA";
 							data = "ThumbnailViewTag";
 							break;
-						case PCPhotoAction.ThumbnailViewFolderAction:
+						case PCPhotoAction.ThumbnailViewFolder:
 							level3name = "ChangeViewCount";
 							ccrDataType = "SA";
 							data = "ThumbnailViewFolder";
 							break;
-						case PCPhotoAction.PhotoNewPlaylistAction:
+						case PCPhotoAction.NewPlaylist:
 							level3name = "ExecutionCount";
 							ccrDataType = "SA";
 							data = "NewPlaylist";
 							break;
-						case PCPhotoAction.PhotoCreateTagAction:
+						case PCPhotoAction.CreateTag:
 							level3name = "CreateTag";
 							ccrDataType = "SA";
 							data = success;
 							break;
-						case PCPhotoAction.PhotoCheckStarAction:
+						case PCPhotoAction.CheckStar:
 							level3name = "ExecutionCount";
 							ccrDataType = "SA";
 							data = "CheckStar";
 							break;
-						case PCPhotoAction.PhotoRotationAction:
+						case PCPhotoAction.Rotation:
 							level3name = "ExecutionCount";
 							ccrDataType = "SA";
 							data = "Rotation";
 							break;
-						case PCPhotoAction.PhotoCollageAction:
+						case PCPhotoAction.Collage:
 							level3name = "ExecutionCount";
 							ccrDataType = "SA";
 							data = "Collage";
 							break;
-						case PCPhotoAction.PhotoEditorInstallationAction:
+						case PCPhotoAction.PhotoEditorInstalltaion:
 							level3name = "ExecutionCount";
 							ccrDataType = "SA";
 							data = "PhotoEditorInstalltaion";
 							break;
-						case PCPhotoAction.PhotoEditorExecutionAction:
+						case PCPhotoAction.PhotoEditorExecutionInKies:
 							level3name = "ExecutionCount";
 							ccrDataType = "SA";
 							data = "PhotoEditorExecutionInKies";
@@ -1350,11 +1361,11 @@ namespace Kies.Common.CRMManager
 					}
                     #endregion
                     break;
-                case CRM_Category.PCVideo:
+                case CRM_Category.PC_Video:
                     #region formating PCVideo
 					switch ((PCVideoAction)action)
 					{
-						case PCVideoAction.PlayVideoAction:
+						case PCVideoAction.PlayVideo:
 							level3name = "PlayVideoCount";
 							ccrDataType = "SA";
 							data = actionParam.ToUpperInvariant();
@@ -1364,57 +1375,57 @@ namespace Kies.Common.CRMManager
 							ccrDataType = "SA";
 							data = "ListView";
 							break;
-						case PCVideoAction.ThumbnailViewYearAction:
+						case PCVideoAction.ThumbnailViewYear:
 							level3name = "ChangeViewCount";
 							ccrDataType = "SA";
 							data = "ThumbnailViewYear";
 							break;
-						case PCVideoAction.ThumbnailViewMonthAction:
+						case PCVideoAction.ThumbnailViewMonth:
 							level3name = "ChangeViewCount";
 							ccrDataType = "SA";
 							data = "ThumbnailViewMonth";
 							break;
-						case PCVideoAction.ThumbnailViewDayAction:
+						case PCVideoAction.ThumbnailViewDay:
 							level3name = "ChangeViewCount";
 							ccrDataType = "SA";
 							data = "ThumbnailViewDay";
 							break;
-						case PCVideoAction.ThumbnailViewTagAction:
+						case PCVideoAction.ThumbnailViewTag:
 							level3name = "ChangeViewCount";
 							ccrDataType = "SA";
 							data = "ThumbnailViewTag";
 							break;
-						case PCVideoAction.ThumbnailViewFolderAction:
+						case PCVideoAction.ThumbnailViewFolder:
 							level3name = "ChangeViewCount";
 							ccrDataType = "SA";
 							data = "ThumbnailViewFolder";
 							break;
-						case PCVideoAction.PhotoNewPlaylistAction:
+						case PCVideoAction.NewPlaylist:
 							level3name = "ExecutionCount";
 							ccrDataType = "SA";
 							data = "NewPlaylist";
 							break;
-						case PCVideoAction.PhotoCreateTagAction:
+						case PCVideoAction.CreateTag:
 							level3name = "CreateTag";
 							ccrDataType = "SA";
 							data = success;
 							break;
-						case PCVideoAction.PhotoCheckStarAction:
+						case PCVideoAction.CheckStar:
 							level3name = "ExecutionCount";
 							ccrDataType = "SA";
 							data = "CheckStar";
 							break;
-						case PCVideoAction.VideoEncodingAction:
+						case PCVideoAction.VideoEncoding:
 							level3name = "VideoEncodingCount";
 							ccrDataType = "SA";
 							data = actionParam; // PC or Mobile
 							break;
-						case PCVideoAction.VideoEditorInstallationAction:
+						case PCVideoAction.VideoEditorInstalltaion:
 							level3name = "ExecutionCount";
 							ccrDataType = "SA";
 							data = "VideoEditorInstalltaion";
 							break;
-						case PCVideoAction.VideoEditorExecutionAction:
+						case PCVideoAction.VideoEditorExecutionInKies:
 							level3name = "ExecutionCount";
 							ccrDataType = "SA";
 							data = "VideoEditorInstalltaion";
@@ -1424,21 +1435,21 @@ namespace Kies.Common.CRMManager
 					}
                     #endregion
                     break;
-                case CRM_Category.PCEbook:
+                case CRM_Category.PC_EBook:
                     #region formating PCEbook
 					switch ((PCEbookAction)action)
 					{
-						case PCEbookAction.OpenFilesAction:
+						case PCEbookAction.OpenFile:
 							level3name = "OpenFileCount";
 							ccrDataType = "SA";
 							data = actionParam;
 							break;
-						case PCEbookAction.EbookRunAction:
+						case PCEbookAction.EbookRun:
 							level3name = "Count";
 							ccrDataType = "SA";
 							data = "EbookRun";
 							break;
-						case PCEbookAction.TransferEBookAction:
+						case PCEbookAction.TransferEBook:
 							level3name = "Count";
 							ccrDataType = "SA";
 							data = "TransferEBook";
@@ -1463,16 +1474,16 @@ namespace Kies.Common.CRMManager
 					}
                     #endregion
                     break;
-                case CRM_Category.PCPodCast:
+                case CRM_Category.PC_Podcast:
                     #region formating PCPodCast
 					switch ((PCPodcastAction)action)
 					{
-						case PCPodcastAction.SearchFeeds:
+						case PCPodcastAction.NewChannel:
 							level3name = "NewChannelCount";
 							ccrDataType = "SA";
 							data = actionParam;
 							break;
-						case PCPodcastAction.PodCastDownloadAction:
+						case PCPodcastAction.Download:
 							level3name = "DownloadCount";
 							ccrDataType = "SA";
 							data = "Download";
@@ -1482,46 +1493,46 @@ namespace Kies.Common.CRMManager
 					}
                     #endregion
                     break;
-                case CRM_Category.DMainCategory:
+                case CRM_Category.Device_Main:
                     #region formating DMainCategory
 					switch ((DMainAction)action)
 					{
-						case DMainAction.DeviceConnected:
+						case DMainAction.DeviceName:
 							level3name = "DeviceName";
 							ccrDataType = "SA";
 							data = actionParam;
 							break;
-						case DMainAction.AutoSyncAction:
+						case DMainAction.AutoSync:
 							level3name = "RunCount";
 							ccrDataType = "SA";
 							data = "AutoSync";
 							break;
-						case DMainAction.DeviceConnectedMusicSync:
+						case DMainAction.FileCopyTarget:
 							level3name = "DeviceName"; ////Not "MusicSync", as it is count for music sending executed or not
 							ccrDataType = "SA";
 							data = actionParam;
 							break;
-						case DMainAction.DeviceConnectedBnR:
+						case DMainAction.Backup:
 							level3name = "BackupContentsCount";
 							ccrDataType = "NA";
 							data = actionParam;
 							break;
-						case DMainAction.DeviceReInstallingAction:
+						case DMainAction.Restore:
 							level3name = "RestoreContentsCount";
 							ccrDataType = "NA";
 							data = actionParam;
 							break;
-						case DMainAction.DeviceConnectedViaWiFi:
+						case DMainAction.KiesViaWiFi:
 							level3name = "KiesViaWifiConnectCount";
 							ccrDataType = "SA";
 							data = actionParam;
 							break;
-						case DMainAction.FirmUpgradeAction:
+						case DMainAction.FirmUpgrade:
 							level3name = "RunCount";
 							ccrDataType = "SA";
 							data = "FirmUpgrade";
 							break;
-						case DMainAction.ConnErrorAction:
+						case DMainAction.ConnectStatus:
 							level3name = "ConnectionStatus";
 							ccrDataType = "OA";
 							// A successful connection always reports "(No Error)" whatever
@@ -1554,7 +1565,7 @@ namespace Kies.Common.CRMManager
 					}
                     #endregion
                     break;
-                case CRM_Category.DMusicCategory:
+                case CRM_Category.Device_Music:
                     #region formating DMusicCategory
 					switch ((DMusicAction)action)
 					{
@@ -1578,11 +1589,11 @@ namespace Kies.Common.CRMManager
 					}
                     #endregion
                     break;
-                case CRM_Category.DPhotoCategory:
+                case CRM_Category.Device_Photo:
                     #region formating DPhotoCategory
 					switch ((DPhotoAction)action)
 					{
-						case DPhotoAction.PlayPrviewAction:
+						case DPhotoAction.Preview:
 							level3name = "PreviewCount";
 							ccrDataType = "SA";
 							data = "Preview";
@@ -1592,11 +1603,11 @@ namespace Kies.Common.CRMManager
 					}
                     #endregion
                     break;
-                case CRM_Category.DVideoCategory:
+                case CRM_Category.Device_Video:
                     #region formating DVideoCategory
 					switch ((DVideoAction)action)
 					{
-						case DVideoAction.PlayPrviewAction:
+						case DVideoAction.Preview:
 							level3name = "PreviewCount";
 							ccrDataType = "SA";
 							data = "Preview";
@@ -1606,11 +1617,11 @@ namespace Kies.Common.CRMManager
 					}
                     #endregion
                     break;
-                case CRM_Category.DEbookCategory:
+                case CRM_Category.Device_EBook:
                     #region formating DEbookCategory
 					switch ((DEbookAction)action)
 					{
-						case DEbookAction.OpenFilesAction:
+						case DEbookAction.OpenFile:
 							level3name = "OpenFileCount";
 							ccrDataType = "SA";
                             // actionParam was already set to "(No Param)" when empty, so this
@@ -1620,12 +1631,12 @@ namespace Kies.Common.CRMManager
                             else
                                 data = "";
 							break;
-						case DEbookAction.EbookRunAction:
+						case DEbookAction.EbookRun:
 							level3name = "ExecutionCount";
 							ccrDataType = "SA";
 							data = "EbookRun";
 							break;
-						case DEbookAction.TransferEBookAction:
+						case DEbookAction.TransferEBook:
 							level3name = "ExecutionCount";
 							ccrDataType = "SA";
 							data = "TransferEBook";
@@ -1645,41 +1656,41 @@ namespace Kies.Common.CRMManager
 					}
                     #endregion
                     break;
-                case CRM_Category.DContacts:
+                case CRM_Category.Device_Contact:
                     #region formating DContacts
 					switch ((DContactAction) action)
 					{
-						case DContactAction.ImportContactsAction:
+						case DContactAction.Import:
 							level3name = "ExecutionCount";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Import\",\"Result\":\"{0}\"}}", success);
 							break;
-						case DContactAction.ExportContactsAction:
+						case DContactAction.Export:
 							level3name = "ExecutionCount";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Export\",\"Result\":\"{0}\"}}", success);
 							break;
-						case DContactAction.LoadContactsAction:
+						case DContactAction.Load:
 							level3name = "ExecutionCount";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Load\",\"Result\":\"{0}\"}}", success);
 							break;
-						case DContactAction.SaveContactsAction:
+						case DContactAction.Save:
 							level3name = "ExecutionCount";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Save\",\"Result\":\"{0}\"}}", success);
 							break;
-						case DContactAction.LoadContactsSIMContactsAction:
+						case DContactAction.LoadSIM:
 							level3name = "ExecutionCount";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"LoadSIM\",\"Result\":\"{0}\"}}", success);
 							break;
-						case DContactAction.SaveContactsSIMContactsAction:
+						case DContactAction.SaveSIM:
 							level3name = "ExecutionCount";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"SaveSIM\",\"Result\":\"{0}\"}}", success);
 							break;
-						case DContactAction.SaveContactsToDevice:
+						case DContactAction.SaveToDevice:
 							level3name = "ExecutionCount";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"SaveToDevice\",\"Result\":\"{0}\"}}", success);
@@ -1689,16 +1700,16 @@ namespace Kies.Common.CRMManager
 					}
 					#endregion
                     break;
-                case CRM_Category.DAppStore:
+                case CRM_Category.AppStore:
                     #region formating DAppStore
 					switch ((AppStoreAction) action)
 					{
-						case AppStoreAction.AppStoreInstallAction:
+						case AppStoreAction.AppsSaveToDeviceSuccess:
 							level3name = "TransferCount";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"{0}\",\"Result\":\"{1}\"}}", actionParam, success);
 							break;
-						case AppStoreAction.AppStoreUninstallAction:
+						case AppStoreAction.AppsSaveToDeviceFail:
 							level3name = "TransferCount";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"{0}\",\"Result\":\"{1}\"}}", actionParam, success);
@@ -1708,21 +1719,21 @@ namespace Kies.Common.CRMManager
 					}
 					#endregion
                     break;
-                case CRM_Category.InstallCategory:
+                case CRM_Category.Install:
                     #region formating InstallCategory
 					switch ((InstallerAction) action)
 					{
-						case InstallerAction.SetupInfo_InstallCategory:
+						case InstallerAction.Install:
 							level3name = "InstallCount";
 							ccrDataType = "S";
 							data = actionParam;
 							break;
-						case InstallerAction.Cpu_InstallCategory:
+						case InstallerAction.HWCPU:
 							level3name = "CPU";
 							ccrDataType = "S";
 							data = actionParam;
 							break;
-						case InstallerAction.Memory_InstallCategory:
+						case InstallerAction.HWMemory:
 							level3name = "Memory";
 							ccrDataType = "N";
 							// A memory value that does not parse is sent as 0, because type N is
@@ -1730,46 +1741,46 @@ namespace Kies.Common.CRMManager
 							_ = int.TryParse(actionParam, out param);
 							data = param.ToString();
 							break;
-						case InstallerAction.Win_InstallCategory:
+						case InstallerAction.OSVer:
 							level3name = "OSVersion";
 							ccrDataType = "S";
 							data = actionParam;
 							break;
-						case InstallerAction.Os_InstallCategory:
+						case InstallerAction.RegionCode:
 							level3name = "RegionCode";
 							ccrDataType = "S";
 							data = actionParam;
 							break;
-						case InstallerAction.Language_InstallCategory:
+						case InstallerAction.LangCode:
 							level3name = "LanguageCode";
 							ccrDataType = "S";
 							data = actionParam;
 							break;
-						// These cases use offsets past Language_InstallCategory, so the action
+						// These cases use offsets past LangCode, so the action
 						// values right after it must keep this order.
-						case InstallerAction.Language_InstallCategory + 1:
+						case InstallerAction.LangCode + 1:
 							level3name = "dotNETVersion";
 							ccrDataType = "S";
 							data = actionParam;
 							break;
-						case InstallerAction.Language_InstallCategory + 2:
+						case InstallerAction.LangCode + 2:
 							level3name = "BrowserVersion";
 							ccrDataType = "S";
 							data = actionParam;
 							break;
-						case InstallerAction.Language_InstallCategory + 3:
+						case InstallerAction.LangCode + 3:
 							level3name = "InstallDuration";
 							ccrDataType = "N";
 							// The duration goes into the JSON unquoted, so the stored text must be
 							// a plain number.
 							data = actionParam;
 							break;
-						case InstallerAction.Language_InstallCategory + 4:
+						case InstallerAction.LangCode + 4:
 							level3name = "OutlookVersion";
 							ccrDataType = "S";
 							data = actionParam;
 							break;
-						case InstallerAction.Language_InstallCategory + 5:
+						case InstallerAction.LangCode + 5:
 							level3name = "UserPrivilege";
 							ccrDataType = "S";
 							data = actionParam;
@@ -1779,7 +1790,7 @@ namespace Kies.Common.CRMManager
 					}
 					#endregion
                     break;
-                case CRM_Category.SynPimsCategory:
+                case CRM_Category.Sync:
                     #region formating PimsCategory
 					switch ((SyncAction) action)
 					{
@@ -1788,7 +1799,7 @@ namespace Kies.Common.CRMManager
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Outlook\",\"Type\":\"Contact\",\"Result\":\"{0}\"}}", success);
 							break;
-						case SyncAction.OutlookSchedSync:
+						case SyncAction.OutlookAppointmentSync:
 							level3name = "PimsSyncCount";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Outlook\",\"Type\":\"Appointment\",\"Result\":\"{0}\"}}", success);
@@ -1808,197 +1819,197 @@ namespace Kies.Common.CRMManager
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Yahoo\",\"Type\":\"Contact\",\"Result\":\"{0}\"}}", success);
 							break;
-						case SyncAction.WinXpContactSync:
+						case SyncAction.WinAddrSync:
 							level3name = "PimsSyncCount";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"WinAddr(XP)\",\"Type\":\"Contact\",\"Result\":\"{0}\"}}", success);
 							break;
-						case SyncAction.WinVistaContactSync:
+						case SyncAction.WinContactSync:
 							level3name = "PimsSyncCount";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"WinContact(Win7)\",\"Type\":\"Contact\",\"Result\":\"{0}\"}}", success);
 							break;
-						case SyncAction.OutlookContactFullSync:
+						case SyncAction.OutlookContactSyncAllFolder:
 							level3name = "PimsSyncCount";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Outlook\",\"Type\":\"Contact_AllFolder\",\"Result\":\"{0}\"}}", success);
 							break;
-						case SyncAction.OutlookSchedFullSync:
+						case SyncAction.OutlookContactSyncWithGroup:
 							level3name = "PimsSyncCount";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Outlook\",\"Type\":\"Contact_WithGroup\",\"Result\":\"{0}\"}}", success);
 							break;
-						case SyncAction.OutlookMemoFullSync:
+						case SyncAction.OutlookAppointmentSyncAllFolder:
 							level3name = "PimsSyncCount";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Outlook\",\"Type\":\"Appointment_AllFolder\",\"Result\":\"{0}\"}}", success);
 							break;
-						case SyncAction.OutlookScheduleSyncPeriod:
+						case SyncAction.OutlookAppointmentSyncPeriod:
 							level3name = "PimsSyncCount";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Outlook\",\"Type\":\"Appointment_Period\",\"Result\":\"{0}\"}}", success);
 							break;
-						case SyncAction.PhotoMd2KiesSyncCount:
+						case SyncAction.PhotoSync:
 							level3name = "MultimediaSyncCount";
 							ccrDataType = "SA";
 							data = "Photo";
 							break;
-						case SyncAction.MusicMd2KiesSyncCount:
+						case SyncAction.MusicSync:
 							level3name = "MultimediaSyncCount";
 							ccrDataType = "SA";
 							data = "Music";
 							break;
-						case SyncAction.VideoMd2KiesSyncCount:
+						case SyncAction.VideoSync:
 							level3name = "MultimediaSyncCount";
 							ccrDataType = "SA";
 							data = "Video";
 							break;
-						case SyncAction.PodcastMd2KiesSyncCount:
+						case SyncAction.PodCastSync:
 							level3name = "MultimediaSyncCount";
 							ccrDataType = "SA";
 							data = "PodCast";
 							break;
-						case SyncAction.EbookMd2KiesSyncCount:
+						case SyncAction.EbookSync:
 							level3name = "MultimediaSyncCount";
 							ccrDataType = "SA";
 							data = "Ebook";
 							break;
-						case SyncAction.ContactMd2KiesSyncCount:
+						case SyncAction.ImportContact:
 							level3name = "ImportPimsCount";
 							ccrDataType = "SA";
 							data = "Contact";
 							break;
-						case SyncAction.EventMd2KiesSyncCount:
+						case SyncAction.ImportAppointment:
 							level3name = "ImportPimsCount";
 							ccrDataType = "SA";
 							data = "Appointment";
 							break;
-						case SyncAction.TimetableMd2KiesSyncCount:
+						case SyncAction.ImportTimetable:
 							level3name = "ImportPimsCount";
 							ccrDataType = "SA";
 							data = "Timetable";
 							break;
-						case SyncAction.MemoMd2KiesSyncCount:
+						case SyncAction.ImportMemo:
 							level3name = "ImportPimsCount";
 							ccrDataType = "SA";
 							data = "Memo";
 							break;
-						case SyncAction.MydiaryMd2KiesSyncCount:
+						case SyncAction.ImportMydiary:
 							level3name = "ImportPimsCount";
 							ccrDataType = "SA";
 							data = "Mydiary";
 							break;
-						case SyncAction.MessageMd2KiesSyncCount:
+						case SyncAction.ImportMessage:
 							level3name = "ImportPimsCount";
 							ccrDataType = "SA"; ////Type with param
 							data = "Message_" + actionParam;
 							break;
-						case SyncAction.ContactKies2MdSycnCount:
+						case SyncAction.ExportContact:
 							level3name = "ExportPimsCount";
 							ccrDataType = "SA";
 							data = "Contact";
 							break;
-						case SyncAction.EventKies2MdSycnCount:
+						case SyncAction.ExportAppointment:
 							level3name = "ExportPimsCount";
 							ccrDataType = "SA";
 							data = "Appointment";
 							break;
-						case SyncAction.TimetableKies2MdSycnCount:
+						case SyncAction.ExportTimetable:
 							level3name = "ExportPimsCount";
 							ccrDataType = "SA";
 							data = "Timetable";
 							break;
-						case SyncAction.MemoKies2MdSycnCount:
+						case SyncAction.ExportMemo:
 							level3name = "ExportPimsCount";
 							ccrDataType = "SA";
 							data = "Memo";
 							break;
-						case SyncAction.MydiaryKies2MdSycnCount:
+						case SyncAction.ExportMydiary:
 							level3name = "ExportPimsCount";
 							ccrDataType = "SA";
 							data = "Mydiary";
 							break;
-						case SyncAction.MessageKies2MdSycnCount:
+						case SyncAction.ExportMessage:
 							level3name = "ExportPimsCount";
 							ccrDataType = "SA"; ////Type with param
 							data = "Message_" + actionParam;
 							break;
-						case SyncAction.Device2DeviceContactSyncCount:
+						case SyncAction.Device2DeviceContact:
 							level3name = "Device2DeviceCount";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Contact\",\"Result\":\"{0}\"}}", success);
 							break;
-						case SyncAction.Device2DeviceScheduleSyncCount:
+						case SyncAction.Device2DeviceAppointment:
 							level3name = "Device2DeviceCount";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Appointment\",\"Result\":\"{0}\"}}", success);
 							break;
-						case SyncAction.Import_KiesVcs: //// Contact
+						case SyncAction.ImportContactFileType: //// Contact
 							level3name = "ImportPimsFileType";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Contact\",\"FileType\":\"{0}\"}}", actionParam);
 							break;
-						case SyncAction.Import_KiesIcs: //// Appointment
+						case SyncAction.ImportAppointmentType: //// Appointment
 							level3name = "ImportPimsFileType";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Appointment\",\"FileType\":\"{0}\"}}", actionParam);
 							break;
-						case SyncAction.Export_KiesVcs: //// Contact
+						case SyncAction.ExportContactFileType: //// Contact
 							level3name = "ExportPimsFileType";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Contact\",\"FileType\":\"{0}\"}}", actionParam);
 							break;
-						case SyncAction.Export_KiesIcs: //// Appointment
+						case SyncAction.ExportAppointmentType: //// Appointment
 							level3name = "ExportPimsFileType";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Appointment\",\"FileType\":\"{0}\"}}", actionParam);
 							break;
-						case SyncAction.MusicSyncCount:
+						case SyncAction.ImportMusic:
 							level3name = "ImportMultimediaData";
 							ccrDataType = "SA";
 							data = "Music";
 							break;
-						case SyncAction.VideoSyncCount:
+						case SyncAction.ImportVideo:
 							level3name = "ImportMultimediaData";
 							ccrDataType = "SA";
 							data = "Video";
 							break;
-						case SyncAction.PhotoSyncCount:
+						case SyncAction.ImportPhoto:
 							level3name = "ImportMultimediaData";
 							ccrDataType = "SA";
 							data = "Photo";
 							break;
-						case SyncAction.MusicExportCount:
+						case SyncAction.ExportMusic:
 							level3name = "ExportMultimediaData";
 							ccrDataType = "SA";
 							data = "Music";
 							break;
-						case SyncAction.VideoExportCount:
+						case SyncAction.ExportVideo:
 							level3name = "ExportMultimediaData";
 							ccrDataType = "SA";
 							data = "Video";
 							break;
-						case SyncAction.PhotoExportCount:
+						case SyncAction.ExportPhoto:
 							level3name = "ExportMultimediaData";
 							ccrDataType = "SA";
 							data = "Photo";
 							break;
-						case SyncAction.OutlookToDoSync:
+						case SyncAction.OutlookTodoSync:
 							level3name = "PimsSyncCount";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Outlook\",\"Type\":\"Todo\",\"Result\":\"{0}\"}}", success);
 							break;
-						case SyncAction.OutlookToDoFullSync:
+						case SyncAction.OutlookTodoSyncAllFolder:
 							level3name = "PimsSyncCount";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Outlook\",\"Type\":\"Todo_AllFolder\",\"Result\":\"{0}\"}}", success);
 							break;
-						case SyncAction.OutlookToDoSyncPeriod:
+						case SyncAction.OutlookTodoSyncPeriod:
 							level3name = "PimsSyncCount";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Outlook\",\"Type\":\"Todo_Period\",\"Result\":\"{0}\"}}", success);
 							break;
-						case SyncAction.OutlookMemoFullFolderSync:
+						case SyncAction.OutlookMemoSyncAllFolder:
 							level3name = "PimsSyncCount";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Outlook\",\"Type\":\"Memo_AllFolder\",\"Result\":\"{0}\"}}", success);
@@ -2008,81 +2019,81 @@ namespace Kies.Common.CRMManager
 					}
 					#endregion
                     break;
-                case CRM_Category.MDGTransferCategory:
+                case CRM_Category.Transfer:
                     #region formating TransferCategory
 					switch ((TransferAction) action)
 					{
-						case TransferAction.MusicTransfer2PcFailedAction:
+						case TransferAction.MusicSaveToPCFail:
 							level3name = "TransferCount";
 							ccrDataType = "OA";
 							data = "{\"usageObjKey\":\"MusicSaveToPC\",\"Result\":\"Fail\"}";
 							break;
-						case TransferAction.MusicTransfer2PcSucceededAction:
+						case TransferAction.MusicSaveToPCSuccess:
 							level3name = "TransferCount";
 							ccrDataType = "OA";
 							data = "{\"usageObjKey\":\"MusicSaveToPC\",\"Result\":\"Success\"}";
 							break;
-						case TransferAction.MusicTransfer2MobileFailedAction:
+						case TransferAction.MusicSaveToDeviceFail:
 							level3name = "TransferCount";
 							ccrDataType = "OA";
 							data = "{\"usageObjKey\":\"MusicSaveToDevice\",\"Result\":\"Fail\"}";
 							break;
-						case TransferAction.MusicTransfer2MobileSucceededAction:
+						case TransferAction.MusicSaveToDeviceSuccess:
 							level3name = "TransferCount";
 							ccrDataType = "OA";
 							data = "{\"usageObjKey\":\"MusicSaveToDevice\",\"Result\":\"Success\"}";
 							break;
-						case TransferAction.PhotoTransfer2PcFailedAction:
+						case TransferAction.PhotoSaveToPCFail:
 							level3name = "TransferCount";
 							ccrDataType = "OA";
 							data = "{\"usageObjKey\":\"PhotoSaveToPC\",\"Result\":\"Fail\"}";
 							break;
-						case TransferAction.PhotoTransfer2PcSucceededAction:
+						case TransferAction.PhotoSaveToPCSuccess:
 							level3name = "TransferCount";
 							ccrDataType = "OA";
 							data = "{\"usageObjKey\":\"PhotoSaveToPC\",\"Result\":\"Success\"}";
 							break;
-						case TransferAction.PhotoTransfer2MobileFailedAction:
+						case TransferAction.PhotoSaveToDeviceFail:
 							level3name = "TransferCount";
 							ccrDataType = "OA";
 							data = "{\"usageObjKey\":\"PhotoSaveToDevice\",\"Result\":\"Fail\"}";
 							break;
-						case TransferAction.PhotoTransfer2MobileSucceededAction:
+						case TransferAction.PhotoSaveToDeviceSuccess:
 							level3name = "TransferCount";
 							ccrDataType = "OA";
 							data = "{\"usageObjKey\":\"PhotoSaveToDevice\",\"Result\":\"Success\"}";
 							break;
-						case TransferAction.VideoTransfer2PcFailedAction:
+						case TransferAction.VideoSaveToPCFail:
 							level3name = "TransferCount";
 							ccrDataType = "OA";
 							data = "{\"usageObjKey\":\"VideoSaveToPC\",\"Result\":\"Fail\"}";
 							break;
-						case TransferAction.VideoTransfer2PcSucceededAction:
+						case TransferAction.VideoSaveToPCSuccess:
 							level3name = "TransferCount";
 							ccrDataType = "OA";
 							data = "{\"usageObjKey\":\"VideoSaveToPC\",\"Result\":\"Success\"}";
 							break;
-						case TransferAction.VideoTransfer2MobileFailedAction:
+						case TransferAction.VideoSaveToDeviceFail:
 							level3name = "TransferCount";
 							ccrDataType = "OA";
 							data = "{\"usageObjKey\":\"VideoSaveToDevice\",\"Result\":\"Fail\"}";
 							break;
-						case TransferAction.VideoTransfer2MobileSucceededAction:
+						case TransferAction.VideoSaveToDeviceSuccess:
 							level3name = "TransferCount";
 							ccrDataType = "OA";
 							data = "{\"usageObjKey\":\"VideoSaveToDevice\",\"Result\":\"Success\"}";
 							break;
-						case TransferAction.Video2PcEncodeAction:
+						case TransferAction.VideoEncoding:
 							level3name = "VideoEncodingCount";
 							ccrDataType = "SA"; ////PC or Mobile
 							data = actionParam;
 							break;
-						case TransferAction.AppsTransfer2MobileSucceededAction:
+						case TransferAction.AppsSaveToDeviceSuccess:
 							level3name = "TransferCount";
 							ccrDataType = "OA";
 							data = "{\"usageObjKey\":\"AppsSaveToDevice\",\"Result\":\"Success\"}";
 							break;
-						case TransferAction.AppsTransfer2MobileFailedAction:
+						case TransferAction.AppsSaveToDeviceFail:
 							level3name = "TransferCount";
 							ccrDataType = "OA";
 							data = "{\"usageObjKey\":\"AppsSaveToDevice\",\"Result\":\"Fail\"}";
@@ -2092,141 +2103,141 @@ namespace Kies.Common.CRMManager
 					}
 					#endregion
                     break;
-                case CRM_Category.BackUpCategory:
+                case CRM_Category.BackupRestore:
                     #region formating BackUpCategory
 					switch ((BackUpAction) action)
 					{
-						case BackUpAction.PhonebookBackup:
+						case BackUpAction.Backup_cat_Phonebook:
 							level3name = "Backup";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Phonebook\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
-						case BackUpAction.CalendarBackup:
+						case BackUpAction.Backup_cat_Calendar:
 							level3name = "Backup";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Calendar\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
-						case BackUpAction.MemoBackup:
+						case BackUpAction.Backup_cat_Memo:
 							level3name = "Backup";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Memo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
-						case BackUpAction.TaskBackup:
+						case BackUpAction.Backup_cat_Task:
 							level3name = "Backup";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Task\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
-						case BackUpAction.MessageBackup:
+						case BackUpAction.Backup_cat_Message:
 							level3name = "Backup";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Message\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
-						case BackUpAction.EmailBackup:
+						case BackUpAction.Backup_cat_Email:
 							level3name = "Backup";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Email\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
-						case BackUpAction.SettingBackup:
+						case BackUpAction.Backup_cat_Configuration:
 							level3name = "Backup";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Configuration\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
-						case BackUpAction.BookmarkBackup:
+						case BackUpAction.Backup_cat_Bookmark:
 							level3name = "Backup";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Bookmark\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
-						case BackUpAction.MiniDiaryBackup:
+						case BackUpAction.Backup_cat_Minidiary:
 							level3name = "Backup";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Minidiary\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
-						case BackUpAction.MusicBackup:
+						case BackUpAction.Backup_cat_Music:
 							level3name = "Backup";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Music\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
-						case BackUpAction.PhotoBackup:
+						case BackUpAction.Backup_cat_Photo:
 							level3name = "Backup";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Photo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
-						case BackUpAction.VideoBackup:
+						case BackUpAction.Backup_cat_Video:
 							level3name = "Backup";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Video\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
-						case BackUpAction.RingtoneBackup:
+						case BackUpAction.Backup_cat_Others:
 							level3name = "Backup";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Others\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
-						case BackUpAction.AccountBackup:
+						case BackUpAction.Backup_cat_Account:
 							level3name = "Backup";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Account\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
-						case BackUpAction.NetworkBackup:
+						case BackUpAction.Backup_cat_Network:
 							level3name = "Backup";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Network\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
-						case BackUpAction.CallBackup:
+						case BackUpAction.Backup_cat_Call:
 							level3name = "Backup";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Call\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
-						case BackUpAction.AppBackup:
+						case BackUpAction.Backup_cat_Application:
 							level3name = "Backup";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Application\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
-						case BackUpAction.NavigationBackup:
+						case BackUpAction.Backup_cat_Navigation:
 							level3name = "Backup";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Navigation\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
-						case BackUpAction.DrmBackup:
+						case BackUpAction.Backup_cat_DRM:
 							level3name = "Backup";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"DRM\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
-						case BackUpAction.PenMemoBackup:
+						case BackUpAction.Backup_cat_PenMemo:
 							level3name = "Backup";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"PenMemo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
-						case BackUpAction.EBookBackup:
+						case BackUpAction.Backup_cat_EBook:
 							level3name = "Backup";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"EBook\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
-						case BackUpAction.SMemo1Backup:
+						case BackUpAction.Backup_cat_SMemo:
 							level3name = "Backup";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"SMemo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
-						case BackUpAction.SMemo21Backup:
+						case BackUpAction.Backup_cat_SNote:
 							level3name = "Backup";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"SNote\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
-						case BackUpAction.SMemo22Backup:
+						case BackUpAction.Backup_cat_SPlanner:
 							level3name = "Backup";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"SNote\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
-						case BackUpAction.SPlannerBackup:
+						case BackUpAction.Backup_cat_SMemo2:
 							level3name = "Backup";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"SPlanner\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
-						case BackUpAction.SMemo2Backup:
+						case BackUpAction.Backup_cat_TMemo2:
 							level3name = "Backup";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"SMemo2\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
-						case BackUpAction.TMemo2Backup:
+						case BackUpAction.Backup_cat_SNote3:
 							level3name = "Backup";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"TMemo2\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
@@ -2236,137 +2247,137 @@ namespace Kies.Common.CRMManager
 							// matched as a backup is tried as a restore before being rejected.
 							switch ((RestoreAction) action)
 							{
-								case RestoreAction.PhonebookRestore:
+								case RestoreAction.Restore_cat_Phonebook:
 									level3name = "Restore";
 									ccrDataType = "OA";
 									data = string.Format("{{\"usageObjKey\":\"Phonebook\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
-								case RestoreAction.CalendarRestore:
+								case RestoreAction.Restore_cat_Calendar:
 									level3name = "Restore";
 									ccrDataType = "OA";
 									data = string.Format("{{\"usageObjKey\":\"Calendar\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
-								case RestoreAction.MemoRestore:
+								case RestoreAction.Restore_cat_Memo:
 									level3name = "Restore";
 									ccrDataType = "OA";
 									data = string.Format("{{\"usageObjKey\":\"Memo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
-								case RestoreAction.TaskRestore:
+								case RestoreAction.Restore_cat_Task:
 									level3name = "Restore";
 									ccrDataType = "OA";
 									data = string.Format("{{\"usageObjKey\":\"Task\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
-								case RestoreAction.MessageRestore:
+								case RestoreAction.Restore_cat_Message:
 									level3name = "Restore";
 									ccrDataType = "OA";
 									data = string.Format("{{\"usageObjKey\":\"Message\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
-								case RestoreAction.EmailRestore:
+								case RestoreAction.Restore_cat_Email:
 									level3name = "Restore";
 									ccrDataType = "OA";
 									data = string.Format("{{\"usageObjKey\":\"Email\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
-								case RestoreAction.SettingRestore:
+								case RestoreAction.Restore_cat_Configuration:
 									level3name = "Restore";
 									ccrDataType = "OA";
 									data = string.Format("{{\"usageObjKey\":\"Configuration\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
-								case RestoreAction.BookmarkRestore:
+								case RestoreAction.Restore_cat_Bookmark:
 									level3name = "Restore";
 									ccrDataType = "OA";
 									data = string.Format("{{\"usageObjKey\":\"Bookmark\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
-								case RestoreAction.MiniDiaryRestore:
+								case RestoreAction.Restore_cat_Minidiary:
 									level3name = "Restore";
 									ccrDataType = "OA";
 									data = string.Format("{{\"usageObjKey\":\"Minidiary\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
-								case RestoreAction.MusicRestore:
+								case RestoreAction.Restore_cat_Music:
 									level3name = "Restore";
 									ccrDataType = "OA";
 									data = string.Format("{{\"usageObjKey\":\"Music\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
-								case RestoreAction.PhotoRestore:
+								case RestoreAction.Restore_cat_Photo:
 									level3name = "Restore";
 									ccrDataType = "OA";
 									data = string.Format("{{\"usageObjKey\":\"Photo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
-								case RestoreAction.VideoRestore:
+								case RestoreAction.Restore_cat_Video:
 									level3name = "Restore";
 									ccrDataType = "OA";
 									data = string.Format("{{\"usageObjKey\":\"Video\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
-								case RestoreAction.RingtoneRestore:
+								case RestoreAction.Restore_cat_Others:
 									level3name = "Restore";
 									ccrDataType = "OA";
 									data = string.Format("{{\"usageObjKey\":\"Others\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
-								case RestoreAction.AccountRestore:
+								case RestoreAction.Restore_cat_Account:
 									level3name = "Restore";
 									ccrDataType = "OA";
 									data = string.Format("{{\"usageObjKey\":\"Account\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
-								case RestoreAction.NetworkRestore:
+								case RestoreAction.Restore_cat_Network:
 									level3name = "Restore";
 									ccrDataType = "OA";
 									data = string.Format("{{\"usageObjKey\":\"Network\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
-								case RestoreAction.CallRestore:
+								case RestoreAction.Restore_cat_Call:
 									level3name = "Restore";
 									ccrDataType = "OA";
 									data = string.Format("{{\"usageObjKey\":\"Call\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
-								case RestoreAction.AppRestore:
+								case RestoreAction.Restore_cat_Application:
 									level3name = "Restore";
 									ccrDataType = "OA";
 									data = string.Format("{{\"usageObjKey\":\"Application\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
-								case RestoreAction.NavigationRestore:
+								case RestoreAction.Restore_cat_Navigation:
 									level3name = "Restore";
 									ccrDataType = "OA";
 									data = string.Format("{{\"usageObjKey\":\"Navigation\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
-								case RestoreAction.DrmRestore:
+								case RestoreAction.Restore_cat_DRM:
 									level3name = "Restore";
 									ccrDataType = "OA";
 									data = string.Format("{{\"usageObjKey\":\"DRM\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
-								case RestoreAction.PenMemoRestore:
+								case RestoreAction.Restore_cat_PenMemo:
 									level3name = "Restore";
 									ccrDataType = "OA";
 									data = string.Format("{{\"usageObjKey\":\"PenMemo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
-								case RestoreAction.EBookRestore:
+								case RestoreAction.Restore_cat_EBook:
 									level3name = "Restore";
 									ccrDataType = "OA";
 									data = string.Format("{{\"usageObjKey\":\"EBook\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
-								case RestoreAction.SMemo1Restore:
+								case RestoreAction.Restore_cat_SMemo:
 									level3name = "Restore";
 									ccrDataType = "OA";
 									data = string.Format("{{\"usageObjKey\":\"SMemo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
-								case RestoreAction.SMemo21Restore:
+								case RestoreAction.Restore_cat_SNote:
 									level3name = "Restore";
 									ccrDataType = "OA";
 									data = string.Format("{{\"usageObjKey\":\"SNote\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
-								case RestoreAction.SMemo22Restore:
+								case RestoreAction.Restore_cat_SPlanner:
 									level3name = "Restore";
 									ccrDataType = "OA";
 									data = string.Format("{{\"usageObjKey\":\"SNote\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
-								case RestoreAction.SPlannerRestore:
+								case RestoreAction.Restore_cat_SMemo2:
 									level3name = "Restore";
 									ccrDataType = "OA";
 									data = string.Format("{{\"usageObjKey\":\"SPlanner\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
-								case RestoreAction.SMemo2Restore:
+								case RestoreAction.Restore_cat_TMemo2:
 									level3name = "Restore";
 									ccrDataType = "OA";
 									data = string.Format("{{\"usageObjKey\":\"SMemo2\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
-								case RestoreAction.TMemo2Restore:
+								case RestoreAction.Restore_cat_SNote3:
 									level3name = "Restore";
 									ccrDataType = "OA";
 									data = string.Format("{{\"usageObjKey\":\"TMemo2\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
@@ -2378,56 +2389,56 @@ namespace Kies.Common.CRMManager
 					}
                     #endregion
                     break;
-                case CRM_Category.MDGCategory:
+                case CRM_Category.MDG:
                     #region formating MDGCategory
 					switch ((MDGAction) action)
 					{
-						case MDGAction.PhonebookBackup:
+						case MDGAction.MDG_Phonebook:
 							level3name = "BackupCount";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Phonebook\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", actionParam, success);
 							break;
-						case MDGAction.CalendarBackup:
+						case MDGAction.MDG_Calendar:
 							level3name = "BackupCount";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Calendar\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", actionParam, success);
 							break;
-						case MDGAction.MemoBackup:
+						case MDGAction.MDG_Memo:
 							level3name = "BackupCount";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Memo\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", actionParam, success);
 							break;
-						case MDGAction.MessageBackup:
+						case MDGAction.MDG_SMS:
 							level3name = "BackupCount";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"SMS\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", actionParam, success);
 							break;
-						case MDGAction.MMSBackup:
+						case MDGAction.MDG_MMS:
 							level3name = "BackupCount";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"MMS\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", actionParam, success);
 							break;
-						case MDGAction.MusicBackup:
+						case MDGAction.MDG_Music:
 							level3name = "BackupCount";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Music\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", actionParam, success);
 							break;
-						case MDGAction.PhotoBackup:
+						case MDGAction.MDG_Photo:
 							level3name = "BackupCount";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Photo\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", actionParam, success);
 							break;
-						case MDGAction.VideoBackup:
+						case MDGAction.MDG_Video:
 							level3name = "BackupCount";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Video\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", actionParam, success);
 							break;
-						case MDGAction.EtcBackup:
+						case MDGAction.MDG_Podcast:
 							level3name = "BackupCount";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Podcast\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", actionParam, success);
 							break;
-						case MDGAction.ACCBackup:
+						case MDGAction.MDG_UNKNOWN:
 							level3name = "BackupCount";
 							ccrDataType = "OA";
 							data = string.Format("{{\"usageObjKey\":\"Unknown\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", actionParam, success);
@@ -2437,27 +2448,27 @@ namespace Kies.Common.CRMManager
 							// unmatched actions are tried as info actions.
 							switch ((MDGInfoAction) action)
 							{
-								case MDGInfoAction.Country:
+								case MDGInfoAction.MDG_Country:
 									level3name = "Country";
 									ccrDataType = "SA";
 									data = actionParam;
 									break;
-								case MDGInfoAction.Execution:
+								case MDGInfoAction.MDG_Excute:
 									level3name = "RunCount";
 									ccrDataType = "SA";
 									data = "MDG_Execute";
 									break;
-								case MDGInfoAction.SourceDevice:
+								case MDGInfoAction.MDG_SourceDeviceName:
 									level3name = "Device_Source";
 									ccrDataType = "SA";
 									data = actionParam;
 									break;
-								case MDGInfoAction.TargetDevice:
+								case MDGInfoAction.MDG_TargetDeviceName:
 									level3name = "Device_Target";
 									ccrDataType = "SA";
 									data = actionParam;
 									break;
-								case MDGInfoAction.MobileVendor:
+								case MDGInfoAction.MDG_ThirdParty:
 									level3name = "Device_Vendor";
 									ccrDataType = "SA";
 									data = actionParam;
@@ -2469,7 +2480,7 @@ namespace Kies.Common.CRMManager
 					}
                     #endregion
                     break;
-                case CRM_Category.LiveUpdateCategory:
+                case CRM_Category.LiveUpdate:
                     #region formating LiveUpdateCategory
 					switch ((LiveUpdateAction) action)
 					{
@@ -2493,31 +2504,31 @@ namespace Kies.Common.CRMManager
 					}
 					#endregion
                     break;
-                case CRM_Category.ForcedInstallBundle:
+                case CRM_Category.StoryAlbum:
                     #region formating ForcedInstallBundle
 					switch ((StoryAlbumAction) action)
 					{
-						case StoryAlbumAction.ForcedInstallBundleDownloadCount:
+						case StoryAlbumAction.DownloadCount:
 							level3name = "StoryAlbum";
 							ccrDataType = "SA";
 							data = "DownloadCount";
 							break;
-						case StoryAlbumAction.ForcedInstallBundleAlbumOpenCount:
+						case StoryAlbumAction.AlbumOpenCount:
 							level3name = "StoryAlbum";
 							ccrDataType = "SA";
 							data = "AlbumOpenCount";
 							break;
-						case StoryAlbumAction.ForcedInstallBundleAddDevicePluginCount:
+						case StoryAlbumAction.AddDevicePluginCount:
 							level3name = "StoryAlbum";
 							ccrDataType = "SA";
 							data = "AddDevicePluginCount";
 							break;
-						case StoryAlbumAction.ForcedInstallBundleAddPCLibraryCount:
+						case StoryAlbumAction.AddPCLibraryCount:
 							level3name = "StoryAlbum";
 							ccrDataType = "SA";
 							data = "AddPCLibraryCount";
 							break;
-						case StoryAlbumAction.ForcedInstallBundleSaveToPCCount:
+						case StoryAlbumAction.SaveToPCCount:
 							level3name = "StoryAlbum";
 							ccrDataType = "SA";
 							data = "SaveToPCCount";
