@@ -42,6 +42,22 @@ namespace Kies.Common.Util
         }
 
         /// <summary>
+        /// Region code of the installation.
+        /// </summary>
+        public static string Region
+        {
+            get { return GetValue(string.Empty, "Region", string.Empty); }
+        }
+
+        /// <summary>
+        /// Version of the installed program.
+        /// </summary>
+        public static string LocalVersion
+        {
+            get { return GetValue(string.Empty, "LocalVer", string.Empty); }
+        }
+
+        /// <summary>
         /// Logging level; DEBUG when it is missing or out of range.
         /// </summary>
         public static LOG_LEVEL LogLevel
