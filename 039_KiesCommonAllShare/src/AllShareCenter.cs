@@ -302,7 +302,7 @@ namespace Kies.Common.AllShare
                 _currentSelectedDevice = _connectedDeviceList[Res.MNU_PC];
                 if (DeviceListChangedEvent != null)
                 {
-                    DeviceListChangedEvent(DeviceChangedType.Added, transientPCZero);
+                    DeviceListChangedEvent(DeviceChangedType.Connected, transientPCZero);
                 }
             }
 
@@ -365,7 +365,7 @@ namespace Kies.Common.AllShare
 
                     if (this.DeviceListChangedEvent != null)
                     {
-                        this.DeviceListChangedEvent(DeviceChangedType.Added, deviceTemp);
+                        this.DeviceListChangedEvent(DeviceChangedType.Connected, deviceTemp);
                     }
 
                     Log("New Device added - " + renderer.getName());
@@ -480,7 +480,7 @@ namespace Kies.Common.AllShare
 
                         if (this.DeviceListChangedEvent != null)
                         {
-                            this.DeviceListChangedEvent(DeviceChangedType.Removed, deviceTemp);
+                            this.DeviceListChangedEvent(DeviceChangedType.Disconnected, deviceTemp);
                         }
                     }
                 }
@@ -492,7 +492,7 @@ namespace Kies.Common.AllShare
             {
                 if (this.DeviceListChangedEvent != null)
                 {
-                    this.DeviceListChangedEvent(DeviceChangedType.Removed, _connectedDeviceList[Res.MNU_PC]);
+                    this.DeviceListChangedEvent(DeviceChangedType.Disconnected, _connectedDeviceList[Res.MNU_PC]);
                 }
 
                 _connectedDeviceList.Remove(Res.MNU_PC);

@@ -16,7 +16,7 @@ namespace Kies.Common.AllShare
 {
     /// <summary>
     /// View-model for one AllShare player; a null Device makes it a dummy entry standing for the
-    /// local PC, on which every playback command returns early or reports READY.
+    /// local PC, on which every playback command returns early or reports STOPPED.
     /// </summary>
     public class AllShareDevice : ViewModelBase, IAllShareDevice, IDisposable
     {
@@ -155,7 +155,7 @@ namespace Kies.Common.AllShare
             }
         }
 
-        AllShareState _playState = AllShareState.READY;
+        AllShareState _playState = AllShareState.STOPPED;
         public AllShareState PlayState
         {
             get
@@ -171,13 +171,13 @@ namespace Kies.Common.AllShare
                     catch
                     {
                         // A failed query is treated as the player being idle.
-                        _playState = AllShareState.READY;
+                        _playState = AllShareState.STOPPED;
                     }
                     return _playState;
                 }
                 else
                 {
-                    return AllShareState.READY;
+                    return AllShareState.STOPPED;
                 }
             }
         }
@@ -333,7 +333,7 @@ namespace Kies.Common.AllShare
             int count = 0;
             // Each PlayState read re-queries the device, and the loop waits until a state callback
             // reports an idle state.
-            while (PlayState != AllShareState.READY && PlayState != AllShareState.STOPPED && PlayState != AllShareState.PAUSED)
+            while (PlayState != AllShareState.STOPPED && PlayState != AllShareState.PAUSED)
             {
                 if (Application.Current == null)
                     break;
@@ -447,7 +447,7 @@ namespace Kies.Common.AllShare
             {
                 // Any error from the device is reported as a playback failure regardless of the
                 // reported state.
-                _playState = AllShareState.PLAY_FAIL;
+                _playState = AllShareState.ERROR;
             }
             if (_stateChanged != null)
             {
