@@ -22,7 +22,10 @@ namespace Kies.Common.Util
 
         public static void SetValue<T>(string key, string name, T value, RegistryValueKind valueKind)
         {
-            Registry.SetValue(Root + key, name, value, valueKind);
+            // A string value is stored as the value's text (Windows does so itself; Mono's
+            // emulated registry wants a string).
+            object data = valueKind == RegistryValueKind.String ? (object)value.ToString() : value;
+            Registry.SetValue(Root + key, name, data, valueKind);
         }
 
         /// <summary>
