@@ -11,9 +11,6 @@ using System.Diagnostics;
 using Kies.Interface.Multimedia.Metadata;
 using Kies.Common.Metadata;
 using System.Windows;
-using Kies.UI.ViewModel;
-using Kies.Interface.Content;
-using Kies.Common.Platform.Multimedia;
 
 namespace Kies.Common.MediaPlay
 {

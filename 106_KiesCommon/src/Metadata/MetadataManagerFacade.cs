@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using System.Windows.Media;
+using ImageMetadata = Kies.Interface.Multimedia.Metadata.ImageMetadata;
 
 using Kies.Locale.Resources;
 using Kies.Common.Util;

@@ -3,7 +3,6 @@ using System.IO;
 using System.Text;
 
 using Kies.Interface.Multimedia;
-using Kies.Interface.Multimedia.Imaging.JPEG;
 using Kies.Interface.Multimedia.Imaging.WBMP;
 using Kies.Locale.Resources;
 

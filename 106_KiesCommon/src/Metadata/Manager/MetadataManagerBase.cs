@@ -6,7 +6,6 @@ using Kies.Interface.Multimedia.Imaging;
 using System.Windows;
 using Kies.Common.MediaPlay;
 using Kies.Common.Util;
-using Kies.Common.Multimedia.Metadata;
 using Kies.Interface.Multimedia;
 
 namespace Kies.Common.Metadata.Manager
