@@ -1,6 +1,6 @@
 // Stand-in for the native OGG tag COM server (OGGFileInfoCOMLib), which cannot be had here.
 // It holds the tag fields that are set on it, but reads and writes no file: ReadFile,
-// WriteFile and the mood writers report failure (a value below 1).
+// WriteFile(Ex) and the mood writers report failure (a value below 1).
 namespace OGGFileInfoCOMLib
 {
     public class OGGFileInfoManagerClass
@@ -29,6 +29,16 @@ namespace OGGFileInfoCOMLib
         }
 
         public int WriteFile()
+        {
+            return 0;
+        }
+
+        public int WriteFileEx(int updateArtist)
+        {
+            return 0;
+        }
+
+        public int SetMoodInfoEx(string filePath, string moodInfo)
         {
             return 0;
         }

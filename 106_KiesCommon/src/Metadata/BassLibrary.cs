@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 using System.IO;
 
 using Un4seen.Bass;
-using Un4seen.Bass.AddOn.Mix;
 using Kies.Common.Metadata.DRM;
 using Kies.Common.MediaPlay;
 using Kies.Common.Util;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Text;
 using System.Xml;
 using Kies.Common.Metadata.DRM;
@@ -1401,18 +1402,68 @@ namespace Kies.Common.Metadata
 
         #endregion
 
+        /// <summary>
+        /// Unpacks the book's first entry with this file name, in whatever folder of the book, into
+        /// targetPath and returns where it went; an empty string when the book has no such entry.
+        /// </summary>
         private string Extract(string targetPath, string filePath, string fileName)
         {
-            return string.Empty;
+            string entryPath = GetZipEntryPath(filePath, fileName);
+            if (string.IsNullOrEmpty(entryPath))
+            {
+                return string.Empty;
+            }
+
+            CheckDirectory(targetPath);
+            string extracted = Path.Combine(targetPath, fileName);
+            using (ZipArchive zip = ZipFile.OpenRead(filePath))
+            {
+                zip.GetEntry(entryPath).ExtractToFile(extracted, true);
+            }
+            return extracted;
         }
 
+        /// <summary>
+        /// Puts the file into the book in place of the entry with the same file name; false when the
+        /// book has no such entry.
+        /// </summary>
         private bool Pack(string filePath, string addFilePath)
         {
+            string entryPath = GetZipEntryPath(filePath, Path.GetFileName(addFilePath));
+            if (string.IsNullOrEmpty(entryPath))
+            {
+                return false;
+            }
+
+            using (ZipArchive zip = ZipFile.Open(filePath, ZipArchiveMode.Update))
+            {
+                zip.GetEntry(entryPath).Delete();
+                zip.CreateEntryFromFile(addFilePath, entryPath);
+            }
             return true;
         }
 
+        /// <summary>
+        /// The full path inside the book of its first entry with this file name, or an empty
+        /// string.
+        /// </summary>
         private string GetZipEntryPath(string filePath, string entryName)
         {
+            if (string.IsNullOrEmpty(entryName))
+            {
+                return string.Empty;
+            }
+
+            using (ZipArchive zip = ZipFile.OpenRead(filePath))
+            {
+                foreach (ZipArchiveEntry entry in zip.Entries)
+                {
+                    if (entry.Name.Equals(entryName, StringComparison.OrdinalIgnoreCase))
+                    {
+                        return entry.FullName;
+                    }
+                }
+            }
             return string.Empty;
         }
     }
