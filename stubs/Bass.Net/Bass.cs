@@ -19,6 +19,8 @@ namespace Un4seen.Bass
         BASS_ERROR_INIT = 8,
         BASS_ERROR_DEVICE = 23,
         BASS_ERROR_UNKNOWN = -1,
+        BASS_ERROR_WMA_LICENSE = 1000,
+        BASS_ERROR_WMA_INDIVIDUAL = 1004,
     }
 
     [Flags]
@@ -31,6 +33,47 @@ namespace Un4seen.Bass
     public enum BASSStreamSystem
     {
         STREAMFILE_NOBUFFER = 0,
+        STREAMSYSTEM_DEFAULT = 0,
+    }
+
+    public enum BASSMode
+    {
+        BASS_POS_BYTES = 0,
+    }
+
+    public enum BASSStreamFilePosition
+    {
+        BASS_FILEPOS_END = 2,
+    }
+
+    public enum BASSConfig
+    {
+        BASS_CONFIG_NET_TIMEOUT = 11,
+    }
+
+    public enum BASSActive
+    {
+        BASS_ACTIVE_STOPPED = 0,
+        BASS_ACTIVE_PLAYING = 1,
+        BASS_ACTIVE_STALLED = 2,
+        BASS_ACTIVE_PAUSED = 3,
+    }
+
+    public delegate void DOWNLOADPROC(IntPtr buffer, int length, IntPtr user);
+
+    public static class Utils
+    {
+        /// <summary>
+        /// The seconds as "HH:MM:SS" or "MM:SS" (as the format names), e.g. 3725 as
+        /// "01:02:05".
+        /// </summary>
+        public static string FixTimespan(double seconds, string format)
+        {
+            TimeSpan t = TimeSpan.FromSeconds(seconds);
+            if (format == "HHMMSS")
+                return string.Format("{0:00}:{1:00}:{2:00}", (int)t.TotalHours, t.Minutes, t.Seconds);
+            return string.Format("{0:00}:{1:00}", (int)t.TotalMinutes, t.Seconds);
+        }
     }
 
     [Flags]
@@ -48,6 +91,7 @@ namespace Un4seen.Bass
     {
         BASS_ATTRIB_FREQ = 1,
         BASS_ATTRIB_VOL = 2,
+        BASS_ATTRIB_MUSIC_BPM = 0x103,
     }
 
     [Flags]
@@ -78,6 +122,7 @@ namespace Un4seen.Bass
         public int freq;
         public int chans;
         public int origres;
+        public int sample;
 
         public bool Is8bit { get { return false; } }
         public bool Is32bit { get { return false; } }
@@ -137,6 +182,18 @@ namespace Un4seen.Bass
             return 0;
         }
 
+        public static int BASS_StreamCreateURL(string url, int offset, BASSFlag flags, DOWNLOADPROC proc, IntPtr user)
+        {
+            Fail(BASSError.BASS_ERROR_INIT);
+            return 0;
+        }
+
+        public static long BASS_StreamGetFilePosition(int handle, BASSStreamFilePosition mode)
+        {
+            Fail(BASSError.BASS_ERROR_HANDLE);
+            return -1;
+        }
+
         public static int BASS_StreamCreateFileUser(BASSStreamSystem system, BASSFlag flags, BASS_FILEPROCS procs, IntPtr user)
         {
             Fail(BASSError.BASS_ERROR_INIT);
@@ -169,6 +226,11 @@ namespace Un4seen.Bass
             return -1;
         }
 
+        public static long BASS_ChannelGetLength(int handle, BASSMode mode)
+        {
+            return BASS_ChannelGetLength(handle);
+        }
+
         public static long BASS_ChannelGetPosition(int handle)
         {
             Fail(BASSError.BASS_ERROR_HANDLE);
@@ -176,6 +238,11 @@ namespace Un4seen.Bass
         }
 
         public static bool BASS_ChannelSetPosition(int handle, long pos)
+        {
+            return Fail(BASSError.BASS_ERROR_HANDLE);
+        }
+
+        public static bool BASS_ChannelSetPosition(int handle, double seconds)
         {
             return Fail(BASSError.BASS_ERROR_HANDLE);
         }
@@ -202,6 +269,18 @@ namespace Un4seen.Bass
         }
 
         public static int BASS_ChannelGetData(int handle, float[] buffer, int length)
+        {
+            Fail(BASSError.BASS_ERROR_HANDLE);
+            return -1;
+        }
+
+        public static int BASS_ChannelGetData(int handle, byte[] buffer, int length)
+        {
+            Fail(BASSError.BASS_ERROR_HANDLE);
+            return -1;
+        }
+
+        public static int BASS_ChannelGetData(int handle, IntPtr buffer, int length)
         {
             Fail(BASSError.BASS_ERROR_HANDLE);
             return -1;

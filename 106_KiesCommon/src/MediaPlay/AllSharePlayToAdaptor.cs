@@ -28,7 +28,7 @@ namespace Kies.Common.MediaPlay
         private TimeSpan _total = TimeSpan.FromSeconds(0);
         private TimeSpan _prevTime;
         private double _volume = 0.5;
-        private AllShareState prevState = AllShareState.UNSPECIFIED;
+        private AllShareState prevState = AllShareState.UNKNOWN;
         private bool _isForceStop = false;
         private event Action<IMediaPlayControl> _EndedEvent;
         private string prevSource = string.Empty;
@@ -58,14 +58,14 @@ namespace Kies.Common.MediaPlay
             switch (state)
             {
                 case AllShareState.PAUSED:
-                    if (this.CurrentPlayState != PlayStates.Pausing)
+                    if (this.CurrentPlayState != PlayStates.Pause)
                     {
                         this.Pause();
                     }
                     break;
 
                 case AllShareState.PLAYING:
-                    if (this.CurrentPlayState != PlayStates.Playing)
+                    if (this.CurrentPlayState != PlayStates.Play)
                     {
                         // Play is posted to the UI dispatcher and re-checks the player source when
                         // it runs, because the source can be cleared before the queued call
@@ -82,11 +82,11 @@ namespace Kies.Common.MediaPlay
                 case AllShareState.STOPPED:
                     // A stop requested through Stop sets _isForceStop, so only a stop the adaptor
                     // did not request counts as end of track.
-                    if (this.CurrentPlayState != PlayStates.Stopped && _isForceStop == false)
+                    if (this.CurrentPlayState != PlayStates.Stop && _isForceStop == false)
                     {
                         // A STOPPED that follows TRANSITIONING is not reported as Ended, because
                         // the device passes through it while loading a new track.
-                        if (_EndedEvent != null && prevState != AllShareState.TRANSITIONING)
+                        if (_EndedEvent != null && prevState != AllShareState.BUFFERING)
                         {
                             _EndedEvent(this);
                         }
@@ -113,7 +113,7 @@ namespace Kies.Common.MediaPlay
 
         public override EMediaType PlayerMediaType
         {
-            get { return EMediaType.Audio; }
+            get { return EMediaType.MT_AUDIO; }
         }
 
         public override string[] SupportedExtensions
@@ -194,7 +194,7 @@ namespace Kies.Common.MediaPlay
                             this.Stop();
                             break;
 
-                        case AllShareState.TRANSITIONING:
+                        case AllShareState.BUFFERING:
                             // While the device is loading, the request is refused and Source is
                             // rolled back so it still matches what the device is loading.
                             this.Source = this.prevSource;
@@ -231,7 +231,7 @@ namespace Kies.Common.MediaPlay
 
                         // UNSPECIFIED is treated like STOPPED: the same path is sent again from
                         // the start.
-                        case AllShareState.UNSPECIFIED:
+                        case AllShareState.UNKNOWN:
                         case AllShareState.STOPPED:
 
                             if (this.prevSource != Source)
@@ -278,7 +278,7 @@ namespace Kies.Common.MediaPlay
                             this.Stop();
                             break;
 
-                        case AllShareState.TRANSITIONING:
+                        case AllShareState.BUFFERING:
                             this.Source = this.prevSource;
                             return false;
                     }
@@ -304,11 +304,11 @@ namespace Kies.Common.MediaPlay
                             _pluginHost.AllShareCenter.CurrentSelectedDevice.ResumeMedia();
                             break;
 
-                        case AllShareState.TRANSITIONING:
+                        case AllShareState.BUFFERING:
                         case AllShareState.PLAYING:
                             return false;
 
-                        case AllShareState.UNSPECIFIED:
+                        case AllShareState.UNKNOWN:
 
                         case AllShareState.STOPPED:
                             if (CheckAllSharePlayable() == false)
@@ -436,7 +436,7 @@ namespace Kies.Common.MediaPlay
             if (this._pluginHost.AllShareCenter.CurrentSelectedDevice != null)
             {
                 if (this._pluginHost.AllShareCenter.CurrentSelectedDevice.PlayState != AllShareState.STOPPED &&
-                    this._pluginHost.AllShareCenter.CurrentSelectedDevice.PlayState != AllShareState.UNSPECIFIED)
+                    this._pluginHost.AllShareCenter.CurrentSelectedDevice.PlayState != AllShareState.UNKNOWN)
                 {
                     // Marks the stop as requested so the STOPPED callback does not raise Ended.
                     _isForceStop = true;
@@ -472,7 +472,7 @@ namespace Kies.Common.MediaPlay
 
             if (File.Exists(this.Source))
             {
-                if (this._pluginHost.AllShareCenter.CurrentSelectedDevice.PlayState != AllShareState.UNSPECIFIED &&
+                if (this._pluginHost.AllShareCenter.CurrentSelectedDevice.PlayState != AllShareState.UNKNOWN &&
                     this._pluginHost.AllShareCenter.CurrentSelectedDevice.PlayState != AllShareState.STOPPED)
                 {
                     this.Stop();
@@ -481,14 +481,14 @@ namespace Kies.Common.MediaPlay
                 EMediaType type = _pluginHost.FileFormatManager.RetrieveFileMediaType(Source);
                 // Both bits of the mask must be set to count as audio; one shared bit is not
                 // enough.
-                if ((type & EMediaType.AudioMask) == EMediaType.AudioMask)
+                if ((type & EMediaType.MT_AUDIO) == EMediaType.MT_AUDIO)
                 {
                     AudioMetadata metadata = null;
                     this._pluginHost.MetadataManager.GetAudioMetadata(this.Source, out metadata);
                     this._total = TimeSpan.FromSeconds(metadata.Duration);
                     this.IsOpen = true;
                 }
-                else if ((type & EMediaType.VideoMask) == EMediaType.VideoMask)
+                else if ((type & EMediaType.MT_VIDEO) == EMediaType.MT_VIDEO)
                 {
                     VideoMetadata metadata = null;
                     this._pluginHost.MetadataManager.GetVideoMetadata(this.Source, out metadata);

@@ -29,7 +29,7 @@ namespace Kies.Common.MediaPlay
         /// </summary>
         public BassPlayerAdaptor()
         {
-            this.BassManager._playState = BASSActive.BASS_ACTIVE_STALLED;
+            this.BassManager._playState = (int)BASSActive.BASS_ACTIVE_STALLED;
         }
 
         /// <summary>
@@ -283,7 +283,7 @@ namespace Kies.Common.MediaPlay
         {
             get
             {
-                return EMediaType.MUSIC;
+                return EMediaType.MT_AUDIO;
             }
         }
 

@@ -233,7 +233,7 @@ namespace Kies.Common.MediaPlay
                 {
                     // Only a different, still-active previous adaptor is closed. Closing the same
                     // adaptor would cut off the file about to be played on it.
-                    if (_prevPlayer != null&&CurrentPlayer!=_prevPlayer&& _prevPlayer.CurrentPlayState != PlayStates.Stopped)
+                    if (_prevPlayer != null&&CurrentPlayer!=_prevPlayer&& _prevPlayer.CurrentPlayState != PlayStates.Stop)
                     {
                         _prevPlayer.Close();
                     }
@@ -255,7 +255,7 @@ namespace Kies.Common.MediaPlay
                 {
                     // No adaptor accepts the path. The previous player is stopped but stays
                     // connected and remembered in _prevPlayer.
-                    if (_prevPlayer != null && _prevPlayer.CurrentPlayState != PlayStates.Stopped)
+                    if (_prevPlayer != null && _prevPlayer.CurrentPlayState != PlayStates.Stop)
                     {
                         _prevPlayer.Close();
                     }
@@ -378,7 +378,7 @@ namespace Kies.Common.MediaPlay
         {
             if (ProgressUpdated != null)
             {
-                if (CurrentPlayer != null && CurrentPlayer.CurrentPlayState != PlayStates.Stopped)
+                if (CurrentPlayer != null && CurrentPlayer.CurrentPlayState != PlayStates.Stop)
                 {
                     ProgressUpdated(CurrentPlayer);
                 }

@@ -75,7 +75,7 @@ namespace Kies.Common.MediaPlay
                         // Players whose PlayerMediaType includes the WMPVideo flag accept an
                         // ".asf" file only if its audio metadata can be read. For other players, a
                         // matching extension is enough.
-                        if ((PlayerMediaType & EMediaType.WMPVideo) == EMediaType.WMPVideo
+                        if ((PlayerMediaType & EMediaType.MT_VIDEO_WMV) == EMediaType.MT_VIDEO_WMV
                             && extension.ToLower() == ".asf")
                         {
                             MetadataManagerFacade mediaInfo = new MetadataManagerFacade();

@@ -20,7 +20,7 @@ namespace Kies.Common.MediaPlay
         #endregion
 
         #region public override EMediaType PlayerMediaType
-        public override EMediaType PlayerMediaType { get { return EMediaType.VD_MEDIA_TYPE_MP3; } }
+        public override EMediaType PlayerMediaType { get { return EMediaType.MT_AUDIO_MP3; } }
         #endregion
 
         #region Player Manager

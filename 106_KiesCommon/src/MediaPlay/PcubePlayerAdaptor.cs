@@ -26,7 +26,7 @@ namespace Kies.Common.MediaPlay
         #region Pcube 매니저
 
         public override EMediaType MediaType { get { return KiesSupportedMediaDefinitions.MusicDefinitions.GetMediaType(Source); } }
-        public override EMediaType PlayerMediaType { get { return EMediaType.VD_MEDIA_TYPE_MP3; } }
+        public override EMediaType PlayerMediaType { get { return EMediaType.MT_AUDIO_MP3; } }
         /// <summary>
         /// Ties this adaptor to the shared manager the first time it is used and sets the starting
         /// volume, which also raises VolumeChanged.

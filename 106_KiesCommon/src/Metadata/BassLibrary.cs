@@ -233,7 +233,7 @@ namespace Kies.Common.Metadata
 
         public int GetMusicStream(string filePath)
         {
-            EMediaProperty drmState = EMediaProperty.NON_DRM;
+            EMediaProperty drmState = EMediaProperty.MP_NON_DRM;
             return GetMusicStream(filePath, out drmState);
         }
 
@@ -246,7 +246,7 @@ namespace Kies.Common.Metadata
 
         public int GetMusicStream(string filePath, EMediaType mediaType)
         {
-            EMediaProperty drmState = EMediaProperty.NON_DRM;
+            EMediaProperty drmState = EMediaProperty.MP_NON_DRM;
             return GetMusicStream(filePath, mediaType, out drmState);
         }
 
@@ -261,9 +261,9 @@ namespace Kies.Common.Metadata
         public int GetMusicStream(string filePath, EMediaType mediaType, out EMediaProperty drmState)
         {
             int stream = 0;
-            drmState = EMediaProperty.NON_DRM;
+            drmState = EMediaProperty.MP_NON_DRM;
 
-            if (mediaType == EMediaType.MEDIA_TYPE_FLAC)
+            if (mediaType == EMediaType.MT_AUDIO_FLC)
             {
                 _audioDecoder.Open(filePath,false);
                 stream = Bass.BASS_StreamCreateFileUser(BASSStreamSystem.STREAMSYSTEM_DEFAULT, BASSFlag.BASS_STREAM_DECODE, _fileProcAudioDecoder, IntPtr.Zero);
@@ -274,12 +274,12 @@ namespace Kies.Common.Metadata
 
                 if (ret == 1) // DRM
                 {
-                    drmState = EMediaProperty.DRM;
+                    drmState = EMediaProperty.MP_DRM_PROTECTED;
                     stream = Bass.BASS_StreamCreateFileUser(BASSStreamSystem.STREAMSYSTEM_DEFAULT, BASSFlag.BASS_STREAM_DECODE, _fileProcSyteBex, IntPtr.Zero);
                 }
                 else if (ret == -1)
                 {
-                    drmState = EMediaProperty.DRM;
+                    drmState = EMediaProperty.MP_DRM_PROTECTED;
                 }
                 else // NON DRM
                 {

@@ -503,7 +503,7 @@ namespace Kies.Common.Metadata
                         {
                             if (str.StartsWith("XsYnCdRm"))
                             {
-                                eBookInfo.DRMProperty = EMediaProperty.Lock;
+                                eBookInfo.DRMProperty = EMediaProperty.MP_DRM_PROTECTED;
                                 break;
                             }
                         }
@@ -517,7 +517,7 @@ namespace Kies.Common.Metadata
             {
                 if(eBookInfo.DRM.Equals("RDZFNTM1MzE4NjA0MDAwMDAxMDNDQzA3OTAzODUtMzkwNTgzLTA5NQ=="))
                 {
-                    eBookInfo.DRMProperty = EMediaProperty.Lock;
+                    eBookInfo.DRMProperty = EMediaProperty.MP_DRM_PROTECTED;
                 }
             }
         }

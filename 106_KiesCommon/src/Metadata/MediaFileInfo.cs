@@ -210,13 +210,13 @@ namespace Kies.Common.Metadata
 				return false;
 			}
 
-            EMediaType emediaType = EMediaType.Media_Unknown;
+            EMediaType emediaType = EMediaType.MT_UNKNOWN;
 
             bool bSucceeded = false;
 
 			switch (emediaType)
 			{
-				case EMediaType.Media_WMA:
+				case EMediaType.MT_AUDIO_WMA:
 					WMAFileInfo wmaFileInfo = new WMAFileInfo();
 					bSucceeded = wmaFileInfo.SetFileInfo(musicInfo, updateLyrics, updateAlbumArt);
 					break;
@@ -271,20 +271,20 @@ namespace Kies.Common.Metadata
 
 		public bool UpdateAlbumArt(string filePath, byte[] imgBuffer, ID3_PictureType pictureType)
 		{
-			EMediaType emediaType = EMediaType.Media_Image;
+			EMediaType emediaType = EMediaType.MT_PHOTO;
 
-			if (emediaType != EMediaType.Media_MP3 && emediaType != EMediaType.Media_WMA)
+			if (emediaType != EMediaType.MT_AUDIO_MP3 && emediaType != EMediaType.MT_AUDIO_WMA)
 			{
 				return false;
 			}
 
 		    switch (emediaType)
 			{
-				case EMediaType.Media_WMA:
+				case EMediaType.MT_AUDIO_WMA:
 					WMAFileInfo wmaFileInfo = new WMAFileInfo();
 					wmaFileInfo.UpdateAlbumArt(filePath, imgBuffer, pictureType);
 					break;
-				case EMediaType.Media_MP3:
+				case EMediaType.MT_AUDIO_MP3:
 					break;
 			}
 			return true;

@@ -514,12 +514,12 @@ namespace Kies.Common.Metadata
 
         public static bool GetFileInfo(ref PhotoInfo photoInfo)
         {
-            EMediaType mediaType = EMediaType.MediaPhoto | EMediaType.PhotoBmp;
+            EMediaType mediaType = EMediaType.MT_PHOTO | EMediaType.MT_PHOTO_BMP;
 
-            EMediaType mask = EMediaType.MajorMask;
+            EMediaType mask = (EMediaType)0x7F000000;
             EMediaType typeChecker = (EMediaType)((uint)mediaType & (uint)mask);
 
-            if (typeChecker != EMediaType.MediaPhoto)
+            if (typeChecker != EMediaType.MT_PHOTO)
             {
                 return false;
             }
@@ -566,12 +566,12 @@ namespace Kies.Common.Metadata
         /// </summary>
         public static bool GetMinimalFileInfo(ref PhotoInfo photoInfo)
         {
-            EMediaType mediaType = EMediaType.MediaPhoto | EMediaType.PhotoBmp;
+            EMediaType mediaType = EMediaType.MT_PHOTO | EMediaType.MT_PHOTO_BMP;
 
-            EMediaType mask = EMediaType.MajorMask;
+            EMediaType mask = (EMediaType)0x7F000000;
             EMediaType typeChecker = (EMediaType)((uint)mediaType & (uint)mask);
 
-            if (typeChecker != EMediaType.MediaPhoto)
+            if (typeChecker != EMediaType.MT_PHOTO)
             {
                 return false;
             }

@@ -20,12 +20,12 @@ namespace Kies.Common.MediaPlay.Music
         /// Only melody-type extensions are listed, so this adaptor is picked only for files the
         /// music definitions mark as melody.
         /// </summary>
-        private string[] _supportedExtensions = KiesSupportedMediaDefinitions.MusicDefinitions.GetExtensions(info => info.MediaType == EMediaType.VD_MEDIA_TYPE_MELODY);
+        private string[] _supportedExtensions = KiesSupportedMediaDefinitions.MusicDefinitions.GetExtensions(info => info.MediaType == EMediaType.MT_AUDIO_RINGTONE);
 
         private Action<IMediaPlayControl> _canplaythrough;
         private Action<IMediaPlayControl, double> _volumeChanged;
         private TimeSpan _prevTime;
-        private PlayStates playState = PlayStates.STOPPED;
+        private PlayStates playState = PlayStates.Stop;
         private double _volume = 0.5;
 
         // 디코더
@@ -64,7 +64,7 @@ namespace Kies.Common.MediaPlay.Music
         /// 실제 이 플레이어가 실행되는 미디어 타입을 반환
         /// </summary>
         #region public override EMediaType PlayerMediaType
-        public override EMediaType PlayerMediaType { get { return EMediaType.VD_MEDIA_TYPE_MP3; } }
+        public override EMediaType PlayerMediaType { get { return EMediaType.MT_AUDIO_MP3; } }
         #endregion
 
         #endregion
@@ -136,7 +136,7 @@ namespace Kies.Common.MediaPlay.Music
             {
                 // The state is set before the queued decoder Play runs, so Close and Seek already
                 // treat the track as playing.
-                this.playState = PlayStates.PLAYING;
+                this.playState = PlayStates.Play;
 
                 System.Windows.Application.Current.Dispatcher.BeginInvoke((System.Action)(() =>
                 {
@@ -164,7 +164,7 @@ namespace Kies.Common.MediaPlay.Music
             // 오픈 성공시에 실행
             if ( this.IsOpen == true )
             {
-                playState = PlayStates.PLAYING;
+                playState = PlayStates.Play;
 
                 System.Windows.Application.Current.Dispatcher.BeginInvoke((System.Action)(() =>
                 {
@@ -184,7 +184,7 @@ namespace Kies.Common.MediaPlay.Music
         {
             // Only the state and base class change here; the decoder is not told to stop, and a
             // later Close uses the STOPPED state to pick the non-blocking path.
-            this.playState = PlayStates.STOPPED;
+            this.playState = PlayStates.Stop;
             return base.Stop();
         }
 		#endregion
@@ -230,7 +230,7 @@ namespace Kies.Common.MediaPlay.Music
             {
                 // When stopped, teardown is queued with BeginInvoke so this call never waits on
                 // the UI thread.
-                if ( playState == PlayStates.STOPPED )
+                if ( playState == PlayStates.Stop )
                 {
                     System.Windows.Application.Current.Dispatcher.BeginInvoke((System.Action)(() =>
                     {
@@ -268,7 +268,7 @@ namespace Kies.Common.MediaPlay.Music
 
             }
             // The state is reset even when there is no Application, and base.Close always runs.
-            playState = PlayStates.STOPPED;
+            playState = PlayStates.Stop;
             Debug.WriteLine(string.Format("{0} => Close ret : {1}", "MelodyPlayerAdaptor", true ));
 
             return base.Close();
@@ -372,11 +372,11 @@ namespace Kies.Common.MediaPlay.Music
                 MelodyDecoder.SetPosition(time.TotalSeconds);
             }));
 
-            if (playState == PlayStates.PLAYING)
+            if (playState == PlayStates.Play)
             {
                 MelodyDecoder.Play();
             }
-            else if (playState == PlayStates.PAUSED)
+            else if (playState == PlayStates.Pause)
             {
                 // When paused, playback starts and pauses again, so the decoder keeps the paused
                 // state at the new position.
@@ -409,7 +409,7 @@ namespace Kies.Common.MediaPlay.Music
 		#region public override bool Pause()
         public override bool Pause()
         {
-            this.playState = PlayStates.PAUSED;
+            this.playState = PlayStates.Pause;
             MelodyDecoder.Pause();
             return base.Pause();
         }

@@ -667,7 +667,7 @@ namespace Kies.Common.MediaPlay.Video
 		}
 
 		/// <summary>
-		/// Keeps the context menu in step with the chosen size. For Full and FULL_STRETCH, the Full
+		/// Keeps the context menu in step with the chosen size. For ScreenSize and FullScreen, the Full
 		/// item is checked only while in full-screen mode and unchecked otherwise. Afterwards the
 		/// main menu is updated.
 		/// </summary>
@@ -675,13 +675,13 @@ namespace Kies.Common.MediaPlay.Video
 		{
 			switch (screenType)
 			{
-			case VideoScreenSizeType.Large:
+			case VideoScreenSizeType.OriginalSize:
 				this.MenuItem_Checked(null, null);
 				break;
-			case VideoScreenSizeType.Medium_Large:
+			case VideoScreenSizeType.HalfSize:
 				this.MenuItem_Checked_1(null, null);
 				break;
-			case VideoScreenSizeType.Full:
+			case VideoScreenSizeType.ScreenSize:
 				if (this.IsFullScreenMode)
 				{
 					this.MenuItem_Checked_3(null, null);
@@ -691,7 +691,7 @@ namespace Kies.Common.MediaPlay.Video
 					this.MenuItem_Checked_2(null, null);
 				}
 				break;
-			case VideoScreenSizeType.FULL_STRETCH:
+			case VideoScreenSizeType.FullScreen:
 				if (this.IsFullScreenMode)
 				{
 					this.MenuItem_Checked_3(null, null);
@@ -707,8 +707,8 @@ namespace Kies.Common.MediaPlay.Video
 
 		/// <summary>
 		/// Parameter must be a boxed VideoScreenSizeType, or the cast throws before the try block.
-		/// Full and FULL_STRETCH leave the main menu as it is. For other sizes all four View items
-		/// are cleared, and only Large or Medium_Large checks one again. Any failure, such as a
+		/// ScreenSize and FullScreen leave the main menu as it is. For other sizes all four View items
+		/// are cleared, and only OriginalSize or HalfSize checks one again. Any failure, such as a
 		/// missing plugin host or menu item, is swallowed.
 		/// </summary>
 		public void CheckContextMenuOfVideoSize(object Parameter)
@@ -718,7 +718,7 @@ namespace Kies.Common.MediaPlay.Video
 			{
 				return;
 			}
-			if ((VideoScreenSizeType)Parameter == VideoScreenSizeType.FULL_STRETCH || (VideoScreenSizeType)Parameter == VideoScreenSizeType.Full)
+			if ((VideoScreenSizeType)Parameter == VideoScreenSizeType.FullScreen || (VideoScreenSizeType)Parameter == VideoScreenSizeType.ScreenSize)
 			{
 				return;
 			}
@@ -734,10 +734,10 @@ namespace Kies.Common.MediaPlay.Video
 				categorySubMenu4.IsChecked = false;
 				switch ((VideoScreenSizeType)Parameter)
 				{
-				case VideoScreenSizeType.Large:
+				case VideoScreenSizeType.OriginalSize:
 					categorySubMenu3.IsChecked = true;
 					break;
-				case VideoScreenSizeType.Medium_Large:
+				case VideoScreenSizeType.HalfSize:
 					categorySubMenu4.IsChecked = true;
 					break;
 				}

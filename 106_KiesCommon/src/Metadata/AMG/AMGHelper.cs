@@ -215,9 +215,9 @@ namespace Kies.Common.Metadata.AMG
                 // samples; every other type is routed by its DRM type.
                 switch (mediaType)
                 {
-                    case (EMediaType.FLAC):
-                    case (EMediaType.AAC):          // M4A
-                    case (EMediaType.VORBIS):
+                    case (EMediaType.MT_AUDIO_FLC):
+                    case (EMediaType.MT_AUDIO_M4A):          // M4A
+                    case (EMediaType.MT_AUDIO_OGG):
                         oalumPlayer = true;
                         break;
                     default :    // Check DRM Format

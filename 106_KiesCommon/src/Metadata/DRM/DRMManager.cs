@@ -29,6 +29,16 @@ namespace Kies.Common.Metadata.DRM
         }         
 
         /// <summary>
+        /// The player a DRM type needs: none for a file without DRM, the OGG (Bass) path for the
+        /// protected SMP music.
+        /// </summary>
+        public enum MediaPlayerType
+        {
+            idPLAYER_NONE = _enumDRMType.NonDRM,
+            idPLAYER_OGG = _enumDRMType.SMP,
+        }
+
+        /// <summary>
         /// Set by GetDRMType and used by Read, Seek, GetLength and Close to pick the backend, so
         /// detection must run on the file before those calls.
         /// </summary>

@@ -17,11 +17,8 @@ namespace Kies.Common.Metadata.Manager
         public override MetadataBase Read(string path, bool bThumbnail)
         {
             var metadata = (AudioMetadata)base.Read(path, bThumbnail);
-            // Only music, video and Wi-Fi display video stay editable; every other media type is
-            // marked read-only.
-            metadata.IsReadOnly = metadata.MediaType != EMediaType.MUSIC &&
-                                    metadata.MediaType != EMediaType.VIDEO &&
-                                    metadata.MediaType != EMediaType.WIFIDISPLAYVIDEO;
+            // Only music and video stay editable; every other media type is marked read-only.
+            metadata.IsReadOnly = ((int)metadata.MediaType & (int)(EMediaType.MT_AUDIO | EMediaType.MT_VIDEO)) == 0;
             // The title is always the file name without its extension, and it replaces whatever
             // the base read produced.
             metadata.Title = Path.GetFileNameWithoutExtension(path);
@@ -73,7 +70,7 @@ namespace Kies.Common.Metadata.Manager
             {
                 bIspported = true;
             }
-            else if (drmType == EMediaProperty.DRM)
+            else if (drmType == EMediaProperty.MP_DRM_PROTECTED)
             {
                 bIspported = true;
             }

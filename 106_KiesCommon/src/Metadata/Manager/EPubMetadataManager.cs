@@ -83,7 +83,7 @@ namespace Kies.Common.Metadata.Manager
             // Only files that report no DRM, or whose DRM check returned Error, are written.
             // Protected books always return false.
             eDRMType eDrmType = (eDRMType)this.DRMManager.GetDRMType(path);
-            if (eDrmType == eDRMType.Error || eDrmType == eDRMType.Null)
+            if (eDrmType == eDRMType.NoExist || eDrmType == eDRMType.NonDRM)
             {
                 EBookMetadata eMetaData = metaData as EBookMetadata;
                 // Metadata that is not EBookMetadata is not written, and false is returned.

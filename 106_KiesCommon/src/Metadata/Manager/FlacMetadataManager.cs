@@ -35,7 +35,7 @@ namespace Kies.Common.Metadata.Manager
                     // The sampling rate is taken from the stream frequency, for example 44100 Hz.
                     metadata.SamplingRate = Convert.ToInt32(BassLib.GetMusicFrequencyFromStream(stream));
                     metadata.BitRate = BassLib.GetMusicBitrateFromStream(stream);
-                    metadata.DRMProperty = EMediaProperty.None;
+                    metadata.DRMProperty = EMediaProperty.MP_NON_DRM;
                     // The stream is freed only on this path, so an exception above would leave it
                     // open.
                     BassLib.FreeMusicStream(stream);

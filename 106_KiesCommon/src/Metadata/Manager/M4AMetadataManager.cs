@@ -56,7 +56,7 @@ namespace Kies.Common.Metadata.Manager
             meta.SamplingRate = (int)t.SampleRate;
             meta.BitRate = t.Bitrate;
             // DRM is always reported as NORMAL for these files.
-            meta.DRMProperty = EMediaProperty.NORMAL;
+            meta.DRMProperty = EMediaProperty.MP_NON_DRM;
             meta.Album = t.Album;
             meta.Title = t.Title;
             meta.Artist = t.Artist;

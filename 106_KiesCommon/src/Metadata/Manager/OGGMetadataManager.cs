@@ -49,7 +49,7 @@ namespace Kies.Common.Metadata.Manager
                     meta.TrackNo = t.TrackNo;
                     meta.TotalTrack = t.TotalTrack;
                     meta.Year = t.Year;
-                    meta.DRMProperty = EMediaProperty.NORMAL;
+                    meta.DRMProperty = EMediaProperty.MP_NON_DRM;
                     // The library reports kbps, so 128 becomes 128000 bps. Consumers expect bps
                     // here.
                     meta.BitRate = (t.Bitrate * 1000); // Change kbps to bps; Care must be taken when changing the value for playlist inserting

@@ -27,7 +27,7 @@ namespace Kies.Common.Metadata.Manager
 		{
             AudioMetadata metadata = base.Read(path, bThumbnail) as AudioMetadata;
             metadata.Title = System.IO.Path.GetFileNameWithoutExtension(path);
-            metadata.DRMProperty = EMediaProperty.None;
+            metadata.DRMProperty = EMediaProperty.MP_NON_DRM;
             // Starts at -1 so the finally block has a value to free even if opening the stream
             // throws.
             int stream = -1;

@@ -47,7 +47,7 @@ namespace Kies.Common.Metadata.Manager
             {
                 WMAFileInfo fileInfo = FileInfoLib;
                 EMediaType eMediaType = fileInfo.GetFileType(path);
-                if (eMediaType == EMediaType.MUSIC)
+                if (eMediaType == EMediaType.MT_AUDIO)
                 {
                     return true;
                 }
@@ -88,7 +88,7 @@ namespace Kies.Common.Metadata.Manager
                 // PYA is always treated as DRM, whatever the file reports.
                 if (Path.GetExtension(path).ToLower().Equals(".pya"))
                 {
-                    meta.DRMProperty = EMediaProperty.DRM;
+                    meta.DRMProperty = EMediaProperty.MP_DRM_PROTECTED;
                 }
                 else
                 {
@@ -96,7 +96,7 @@ namespace Kies.Common.Metadata.Manager
                 }
 
                 // Any DRM state other than NORMAL makes the track read-only.
-                meta.IsReadOnly = (meta.DRMProperty != EMediaProperty.NORMAL);
+                meta.IsReadOnly = (meta.DRMProperty != EMediaProperty.MP_NON_DRM);
                 return meta;
             }
 
@@ -122,7 +122,7 @@ namespace Kies.Common.Metadata.Manager
                 t.FileName = audioMeta.FileName;
                 t.FilePath = audioMeta.FilePath;
                 t.FileSize = (ulong)audioMeta.FileSize;
-                t.MediaType = EMediaType.WMA;
+                t.MediaType = EMediaType.MT_AUDIO_WMA;
                 t.Title = audioMeta.Title;
                 t.Album = audioMeta.Album;
                 t.Artist = audioMeta.Artist;
