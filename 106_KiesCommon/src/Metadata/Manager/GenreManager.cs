@@ -65,14 +65,14 @@ namespace Kies.Common.Metadata.Manager
         private Dictionary<SGenreEnum, String> SGenreDictionary = new Dictionary<SGenreEnum, string>
             {
                 { SGenreEnum.None,                  "None" },
-                { SGenreEnum.AlternativeOrIndie,    "Alternative/Indie" },
+                { SGenreEnum.Alternative_Indie,    "Alternative/Indie" },
                 { SGenreEnum.Blues,                 "Blues" },
                 { SGenreEnum.Children,              "Children's" },
                 { SGenreEnum.Classical,             "Classical" },
-                { SGenreEnum.ComedySpoken,          "Comedy/Spoken" },
+                { SGenreEnum.Comedy_Spoken,          "Comedy/Spoken" },
                 { SGenreEnum.Country,               "Country" },
                 { SGenreEnum.Dance,                 "Dance" },
-                { SGenreEnum.EasyListening,         "Easy Listening" },
+                { SGenreEnum.Easy_Listening,         "Easy Listening" },
                 { SGenreEnum.Electronica,           "Electronica" },
                 { SGenreEnum.Folk,                  "Folk" },
                 { SGenreEnum.Religious,             "Religious" },
@@ -82,17 +82,17 @@ namespace Kies.Common.Metadata.Manager
                 { SGenreEnum.Latin,                 "Latin" },
                 { SGenreEnum.Others,                "Others" },
                 { SGenreEnum.Soundtrack,            "Soundtrack" },
-                { SGenreEnum.NewAge,                "New Age" },
+                { SGenreEnum.New_Age,                "New Age" },
                 { SGenreEnum.Pop,                   "Pop" },
-                { SGenreEnum.RBOrSoul,              "R&B/Soul" },
-                { SGenreEnum.RapOrHipHop,           "Rap/Hip Hop" },
+                { SGenreEnum.RnB_Soul,              "R&B/Soul" },
+                { SGenreEnum.Rap_Hip_Hop,           "Rap/Hip Hop" },
                 { SGenreEnum.Reggae,                "Reggae" },
                 { SGenreEnum.Rock,                  "Rock" },
                 { SGenreEnum.Trance,                "Trance" },
                 { SGenreEnum.Unknown,               "Unknown" },
                 { SGenreEnum.Vocal,                 "Vocal" },
                 { SGenreEnum.World,                 "World" },
-                { SGenreEnum.LanguageStudy,         "Language Study" },
+                { SGenreEnum.Language_Study,         "Language Study" },
                 { SGenreEnum.AudioBook,             "AudioBook" },
                 { SGenreEnum.Podcast,               "Podcast" },
                 { SGenreEnum.Ringtone,              "Ringtone" }
@@ -106,14 +106,14 @@ namespace Kies.Common.Metadata.Manager
         private Dictionary<SGenreEnum, String> SGenreImageDictionary = new Dictionary<SGenreEnum, string>
             {
                 { SGenreEnum.None,                  "None.png" },
-                { SGenreEnum.AlternativeOrIndie,    "Alternative_Indie.png" },
+                { SGenreEnum.Alternative_Indie,    "Alternative_Indie.png" },
                 { SGenreEnum.Blues,                 "Blues.png" },
                 { SGenreEnum.Children,              "Children.png" },
                 { SGenreEnum.Classical,             "Classical.png" },
-                { SGenreEnum.ComedySpoken,          "Comedy_Spoken.png" },
+                { SGenreEnum.Comedy_Spoken,          "Comedy_Spoken.png" },
                 { SGenreEnum.Country,               "Country.png" },
                 { SGenreEnum.Dance,                 "Dance.png" },
-                { SGenreEnum.EasyListening,         "Easy_Listening.png" },
+                { SGenreEnum.Easy_Listening,         "Easy_Listening.png" },
                 { SGenreEnum.Electronica,           "Electronica.png" },
                 { SGenreEnum.Folk,                  "Fork.png" },
                 { SGenreEnum.Religious,             "Religious.png" },
@@ -123,10 +123,10 @@ namespace Kies.Common.Metadata.Manager
                 { SGenreEnum.Latin,                 "Latin.png" },
                 { SGenreEnum.Others,                "Others.png" },
                 { SGenreEnum.Soundtrack,            "Soundtrack.png" },
-                { SGenreEnum.NewAge,                "New_Age.png" },
+                { SGenreEnum.New_Age,                "New_Age.png" },
                 { SGenreEnum.Pop,                   "Pop.png" },
-                { SGenreEnum.RBOrSoul,              "RnB_Soul.png" },
-                { SGenreEnum.RapOrHipHop,           "Rap_Hip_Hop.png" },
+                { SGenreEnum.RnB_Soul,              "RnB_Soul.png" },
+                { SGenreEnum.Rap_Hip_Hop,           "Rap_Hip_Hop.png" },
                 { SGenreEnum.Reggae,                "Reggae.png" },
                 { SGenreEnum.Rock,                  "Rock.png" },
                 { SGenreEnum.Trance,                "Trance.png" },
@@ -174,7 +174,7 @@ namespace Kies.Common.Metadata.Manager
             // The comparison ignores case but not spacing. "audiobook" is excluded, while "Audio
             // Book" and " Podcast " with surrounding spaces are not.
             string lowerID3Genre = genreName.ToLowerInvariant();
-            if (lowerID3Genre == SGenreDictionary[SGenreEnum.LanguageStudy].ToLowerInvariant()
+            if (lowerID3Genre == SGenreDictionary[SGenreEnum.Language_Study].ToLowerInvariant()
                 || lowerID3Genre == SGenreDictionary[SGenreEnum.AudioBook].ToLowerInvariant()
                 || lowerID3Genre == SGenreDictionary[SGenreEnum.Podcast].ToLowerInvariant()
                 || lowerID3Genre == SGenreDictionary[SGenreEnum.Ringtone].ToLowerInvariant())
@@ -211,7 +211,7 @@ namespace Kies.Common.Metadata.Manager
                 case "slowrock":
                 case "indie":
                 case "britpop":
-                    return SGenreDictionary[SGenreEnum.AlternativeOrIndie];
+                    return SGenreDictionary[SGenreEnum.Alternative_Indie];
                 case "blues":
                     return SGenreDictionary[SGenreEnum.Blues];
                 case "classical":
@@ -225,7 +225,7 @@ namespace Kies.Common.Metadata.Manager
                 case "humour":
                 case "satire":
                 case "speech":
-                    return SGenreDictionary[SGenreEnum.ComedySpoken];
+                    return SGenreDictionary[SGenreEnum.Comedy_Spoken];
                 case "country":
                 case "bluegrass":
                     return SGenreDictionary[SGenreEnum.Country];
@@ -246,7 +246,7 @@ namespace Kies.Common.Metadata.Manager
                 case "instrumentalpop":
                 case "polka":
                 case "easylistening":
-                    return SGenreDictionary[SGenreEnum.EasyListening];
+                    return SGenreDictionary[SGenreEnum.Easy_Listening];
                 case "trip-hop":
                 case "bass":
                 case "techno-industrial":
@@ -308,7 +308,7 @@ namespace Kies.Common.Metadata.Manager
                 case "ambient":
                 case "space":
                 case "meditative":
-                    return SGenreDictionary[SGenreEnum.NewAge];
+                    return SGenreDictionary[SGenreEnum.New_Age];
                 case "pop":
                 case "pop-folk":
                 case "top40":
@@ -323,11 +323,11 @@ namespace Kies.Common.Metadata.Manager
                 case "soul":
                 case "retro":
                 case "rhythmicsoul":
-                    return SGenreDictionary[SGenreEnum.RBOrSoul];
+                    return SGenreDictionary[SGenreEnum.RnB_Soul];
                 case "hip-hop":
                 case "rap":
                 case "gangsta":
-                    return SGenreDictionary[SGenreEnum.RapOrHipHop];
+                    return SGenreDictionary[SGenreEnum.Rap_Hip_Hop];
                 case "reggae":
                 case "ska":
                     return SGenreDictionary[SGenreEnum.Reggae];
@@ -392,6 +392,24 @@ namespace Kies.Common.Metadata.Manager
                 return id3Genre;
         }
 
+        /// <summary>
+        /// The Kies genre of an AMG genre code (such as "ROCK") and style id (such as "D 12118").
+        /// </summary>
+        public string ConvertAMGToQuavilorGenre(string amgGenre, string amgStyle)
+        {
+            return Map(amgGenre ?? string.Empty, amgStyle);
+        }
+
+        /// <summary>
+        /// The Kies genre of an album: its genre code and its first style.
+        /// </summary>
+        public string ConvertAMGToQuavilorGenre(global::AMG.Lasso.Album album)
+        {
+            string genre = album.Genre == null ? null : album.Genre.Code;
+            string style = album.Styles.Count > 0 ? album.Styles[0].Id : null;
+            return ConvertAMGToQuavilorGenre(genre, style);
+        }
+
         private string Map(string AMGGenre, string AMGStyle)
         {
             // AMGGenre must be non-null because Trim is called on it directly. A genre name that
@@ -433,13 +451,13 @@ namespace Kies.Common.Metadata.Manager
             switch (AMGGenreID)
             {
                 case 1: //// RAP
-                    return ReturnGenre(AMGStyleID, SGenreDictionary[SGenreEnum.RapOrHipHop]);
+                    return ReturnGenre(AMGStyleID, SGenreDictionary[SGenreEnum.Rap_Hip_Hop]);
                 case 20: //// ROCK
                     return ReturnGenreUnder20(AMGStyleID);
                 case 27: //// COUNTRY
                     return ReturnGenre(AMGStyleID, SGenreDictionary[SGenreEnum.Country]);
                 case 30: ////Easy Listening
-                    return ReturnGenre(AMGStyleID, SGenreDictionary[SGenreEnum.EasyListening]);
+                    return ReturnGenre(AMGStyleID, SGenreDictionary[SGenreEnum.Easy_Listening]);
                 case 41: //// BLUES
                     return ReturnGenre(AMGStyleID, SGenreDictionary[SGenreEnum.Blues]);
                 // No _Genre2DidMap entry produces 64, since "GSPL" maps to 14073. That means 64 is
@@ -452,7 +470,7 @@ namespace Kies.Common.Metadata.Manager
                 case 97: //// CHILDREN'S
                     return ReturnGenre(AMGStyleID, SGenreDictionary[SGenreEnum.Children]);
                 case 117: //// NEWAGE
-                    return ReturnGenre(AMGStyleID, SGenreDictionary[SGenreEnum.NewAge]);
+                    return ReturnGenre(AMGStyleID, SGenreDictionary[SGenreEnum.New_Age]);
                 case 131: //// VOCAL
                     return ReturnGenre(AMGStyleID, SGenreDictionary[SGenreEnum.Vocal]);
                 case 196: //// JAZZ
@@ -505,9 +523,9 @@ namespace Kies.Common.Metadata.Manager
                 case 13364: // RB
                 case 13365: // RB
                 case 13366: // RB
-                    return ReturnGenre(AMGStyleID, SGenreDictionary[SGenreEnum.RBOrSoul]);
+                    return ReturnGenre(AMGStyleID, SGenreDictionary[SGenreEnum.RnB_Soul]);
                 case 13831: // SPOKN
-                    return ReturnGenre(AMGStyleID, SGenreDictionary[SGenreEnum.ComedySpoken]);
+                    return ReturnGenre(AMGStyleID, SGenreDictionary[SGenreEnum.Comedy_Spoken]);
 
                 // These three codes sit inside the R&B number range but still resolve to
                 // "Unknown", the same result as the default case.
@@ -618,7 +636,7 @@ namespace Kies.Common.Metadata.Manager
                 case 13770:	//보아 - Alternative
                 case 13808:	//Maroon 5 - Alternative
                 case 13814:	//씸씸이 - Alternative
-                    return SGenreDictionary[SGenreEnum.AlternativeOrIndie];
+                    return SGenreDictionary[SGenreEnum.Alternative_Indie];
                 //////Pop
                 case 283:
                 case 404:
@@ -724,7 +742,7 @@ namespace Kies.Common.Metadata.Manager
                 case 7731:	//Trance (Tranceno)
                     return SGenreDictionary[SGenreEnum.Trance];
                 case 4382: //트랜스
-                    return SGenreDictionary[SGenreEnum.AlternativeOrIndie];
+                    return SGenreDictionary[SGenreEnum.Alternative_Indie];
                 default:
                     return ReturnGenre(styleNum, SGenreDictionary[SGenreEnum.Electronica]);
             }
@@ -741,12 +759,12 @@ namespace Kies.Common.Metadata.Manager
             {
                 case 7:	//Soul
                 case 13:	//R&B soul
-                    return SGenreDictionary[SGenreEnum.RBOrSoul];
+                    return SGenreDictionary[SGenreEnum.RnB_Soul];
                 case 72:	//일렉트로닉댄스
                 case 2894:	//House
                     return SGenreDictionary[SGenreEnum.Dance];
                 default:
-                    return ReturnGenre(styleNum, SGenreDictionary[SGenreEnum.RBOrSoul]);
+                    return ReturnGenre(styleNum, SGenreDictionary[SGenreEnum.RnB_Soul]);
             }
         }
         #endregion // StyneNum Under13334

@@ -178,6 +178,9 @@ namespace Kies.Interface.Multimedia.Metadata
 		string ConvertEmptyGenreToUnknownGenre(string id3Genre);
 
 		bool IsMoodAnalysisAvaiableGenre(string genreName);
+
+		string ConvertAMGToQuavilorGenre(string amgGenre, string amgStyle);
+		string ConvertAMGToQuavilorGenre(AMG.Lasso.Album album);
 	}
 
 	public interface ILyricsHelper
