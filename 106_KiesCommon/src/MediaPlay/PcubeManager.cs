@@ -90,6 +90,19 @@ namespace Kies.Common.MediaPlay
                 EndPositionEvent();
         }
 
+        /// <summary>
+        /// Creates the player on first use and joins its play-state, open-state and end-of-stream
+        /// events to the handlers above.
+        /// </summary>
+        private void InitPcube()
+        {
+            _pcube = new P3MPInterfaceClass();
+            _pcube.playStateChange += OnPlayStateChange;
+            _pcube.openStateChange += OnOpenStateChange;
+            _pcube.EndOfStream += (state) => EndPosition();
+            _isInit = true;
+        }
+
         //
         // Public Function
         public bool _isInit = false;

@@ -130,7 +130,7 @@ namespace Kies.Common.MediaPlay
                 if (!System.IO.File.Exists(_SourceList[0].ToString()))
                 {
                     ActionResponse arEncoding = new ActionResponse();
-                    arEncoding.Parameter.ErrorCode = BATErrorCode.VIDEO_NOT_FOUND;
+                    arEncoding.Parameter.ErrorCode = BATErrorCode.FileNotFound;
                     EndBATTestEvent(arEncoding);
                     return;
                 }
@@ -150,7 +150,7 @@ namespace Kies.Common.MediaPlay
                 if (this._plugIn != null && !string.IsNullOrEmpty(this._plugIn.BatActionID) && EndBATTestEvent != null)
                 {
                     ActionResponse arEncoding = new ActionResponse();
-                    arEncoding.Parameter.ErrorCode = BATErrorCode.NOT_ENOUGH_PC_SPACE;
+                    arEncoding.Parameter.ErrorCode = BATErrorCode.CannotWriteFile;
                     EndBATTestEvent(arEncoding);
                 }
                 return;
@@ -190,7 +190,7 @@ namespace Kies.Common.MediaPlay
                 this._SourceList.RemoveAt(0);
                 if (this._plugInHost != null && this._plugInHost.CRMManager != null)
                 {
-                    _plugInHost.CRMManager.AddAction(CRM_Category.PC, PCVideoAction.CONVER_TRANSFER, _modelName, true);
+                    _plugInHost.CRMManager.AddAction(CRM_Category.PC_Video, PCVideoAction.VideoEncoding, _modelName, true);
                 }
             }
             catch(Exception)
@@ -236,7 +236,7 @@ namespace Kies.Common.MediaPlay
                                 if (this._plugIn != null && !string.IsNullOrEmpty(this._plugIn.BatActionID) && EndBATTestEvent != null)
                                 {
                                     ActionResponse arEncoding = new ActionResponse();
-                                    arEncoding.Parameter.ErrorCode = BATErrorCode.NOT_ENOUGH_PC_SPACE;
+                                    arEncoding.Parameter.ErrorCode = BATErrorCode.CannotWriteFile;
                                     arEncoding.Parameter.ValidFileCount = this._encodingFileNum;
                                     arEncoding.Parameter.TotalValidFileSize = _encodedFileSize;
                                     EndBATTestEvent(arEncoding);
@@ -254,7 +254,7 @@ namespace Kies.Common.MediaPlay
                             if (this._plugIn != null && !string.IsNullOrEmpty(this._plugIn.BatActionID) && EndBATTestEvent != null)
                             {
                                 ActionResponse arEncoding = new ActionResponse();
-                                arEncoding.Parameter.ErrorCode = BATErrorCode.OK;
+                                arEncoding.Parameter.ErrorCode = BATErrorCode.Success;
                                 arEncoding.Parameter.ValidFileCount = this._encodingFileNum + 1;
                                 arEncoding.Parameter.TotalValidFileSize = _encodedFileSize;
                                 EndBATTestEvent(arEncoding);
@@ -287,7 +287,7 @@ namespace Kies.Common.MediaPlay
                         if (this._plugIn != null && !string.IsNullOrEmpty(this._plugIn.BatActionID) && EndBATTestEvent != null)
                         {
                             ActionResponse arEncoding = new ActionResponse();
-                            arEncoding.Parameter.ErrorCode = BATErrorCode.NOT_ENOUGH_PC_SPACE;
+                            arEncoding.Parameter.ErrorCode = BATErrorCode.CannotWriteFile;
                             arEncoding.Parameter.ValidFileCount = this._encodingFileNum + 1;
                             arEncoding.Parameter.TotalValidFileSize = _encodedFileSize;
                             EndBATTestEvent(arEncoding);
