@@ -1,0 +1,208 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using Kies.Common.Metadata;
+using Kies.Interface.Multimedia;
+using Kies.Interface.Multimedia.Metadata;
+using Kies.Interface.Util;
+using Microsoft.Win32;
+using Xunit;
+
+namespace Kies.Common.Multimedia.Tests
+{
+    public class MetadataTests : IDisposable
+    {
+        private readonly string _folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "MultimediaTest" + Guid.NewGuid().ToString("N"))).FullName;
+
+        static MetadataTests()
+        {
+            // The program's logger writes through OutputDebugString in kernel32, which Mono lacks:
+            // its level, read once from the registry, is set to FATAL for this run, so that it
+            // writes nothing; the setting is then put back as it was.
+            string root = Kies.Common.Util.RegistryManager.Root;
+            object previous = Registry.GetValue(root, "LogLevel", null);
+            Registry.SetValue(root, "LogLevel", (int)LOG_LEVEL.FATAL);
+            Kies.Common.Util.OBRARENLogger.Log(string.Empty, LOG_LEVEL.DEBUG);
+            if (previous != null)
+                Registry.SetValue(root, "LogLevel", previous);
+            else
+                Registry.CurrentUser.OpenSubKey(@"Software\Quavilor\Kies2.0", true).DeleteValue("LogLevel", false);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_folder, true);
+        }
+
+        #region files the tests write
+
+        private static byte[] Unicode(string s) { return Encoding.Unicode.GetBytes(s + "\0"); }
+
+        private static void AsfObject(BinaryWriter w, string guid, byte[] data)
+        {
+            w.Write(new Guid(guid).ToByteArray());
+            w.Write((long)(24 + data.Length));
+            w.Write(data);
+        }
+
+        /// <summary>
+        /// A WMA file: header with file and audio stream properties, title/author and extended
+        /// tags, then an empty data object.
+        /// </summary>
+        private string WriteWma(string title, string author, string album, uint track, double seconds)
+        {
+            var objects = new List<KeyValuePair<string, byte[]>>();
+            var ms = new MemoryStream(); var w = new BinaryWriter(ms);
+            w.Write(new byte[16]); w.Write(0L); w.Write(0L); w.Write(0L);
+            w.Write((long)(seconds * 1e7) + 30000000L); w.Write(0L); w.Write(3000L); w.Write(2); w.Write(0); w.Write(0); w.Write(128000);
+            objects.Add(new KeyValuePair<string, byte[]>("8CABDCA1-A947-11CF-8EE4-00C00C205365", ms.ToArray()));
+
+            ms = new MemoryStream(); w = new BinaryWriter(ms);
+            w.Write(new Guid("F8699E40-5B4D-11CF-A8FD-00805F5C442B").ToByteArray()); w.Write(new byte[16]); w.Write(0L);
+            w.Write(18); w.Write(0); w.Write((short)1); w.Write(0);
+            w.Write((short)0x161); w.Write((short)2); w.Write(44100); w.Write(16000); w.Write((short)1); w.Write((short)16); w.Write((short)0);
+            objects.Add(new KeyValuePair<string, byte[]>("B7DC0791-A9B7-11CF-8EE6-00C00C205365", ms.ToArray()));
+
+            ms = new MemoryStream(); w = new BinaryWriter(ms);
+            byte[][] texts = { Unicode(title), Unicode(author), Unicode(""), Unicode(""), Unicode("") };
+            foreach (byte[] t in texts) w.Write((short)t.Length);
+            foreach (byte[] t in texts) w.Write(t);
+            objects.Add(new KeyValuePair<string, byte[]>("75B22633-668E-11CF-A6D9-00AA0062CE6C", ms.ToArray()));
+
+            ms = new MemoryStream(); w = new BinaryWriter(ms);
+            w.Write((short)2);
+            w.Write((short)Unicode("WM/AlbumTitle").Length); w.Write(Unicode("WM/AlbumTitle")); w.Write((short)0); w.Write((short)Unicode(album).Length); w.Write(Unicode(album));
+            w.Write((short)Unicode("WM/TrackNumber").Length); w.Write(Unicode("WM/TrackNumber")); w.Write((short)3); w.Write((short)4); w.Write(track);
+            objects.Add(new KeyValuePair<string, byte[]>("D2D0A440-E307-11D2-97F0-00A0C95EA850", ms.ToArray()));
+
+            string path = Path.Combine(_folder, "song.wma");
+            using (var f = new BinaryWriter(File.Create(path)))
+            {
+                long size = 30;
+                foreach (var o in objects) size += 24 + o.Value.Length;
+                f.Write(new Guid("75B22630-668E-11CF-A6D9-00AA0062CE6C").ToByteArray()); f.Write(size); f.Write(objects.Count); f.Write((byte)1); f.Write((byte)2);
+                foreach (var o in objects) AsfObject(f, o.Key, o.Value);
+                AsfObject(f, "75B22636-668E-11CF-A6D9-00AA0062CE6C", new byte[26]);
+            }
+            return path;
+        }
+
+        private static byte[] Box(string type, params byte[][] parts)
+        {
+            var ms = new MemoryStream();
+            int size = 8;
+            foreach (byte[] p in parts) size += p.Length;
+            ms.Write(new[] { (byte)(size >> 24), (byte)(size >> 16), (byte)(size >> 8), (byte)size }, 0, 4);
+            ms.Write(Encoding.GetEncoding(28591).GetBytes(type), 0, 4);
+            foreach (byte[] p in parts) ms.Write(p, 0, p.Length);
+            return ms.ToArray();
+        }
+
+        private static byte[] Big(int value, int bytes)
+        {
+            byte[] b = new byte[bytes];
+            for (int i = 0; i < bytes; i++) b[bytes - 1 - i] = (byte)(value >> (8 * i));
+            return b;
+        }
+
+        /// <summary>
+        /// An MP4 file: a movie of the given length with one video track of the given size and
+        /// a title tag.
+        /// </summary>
+        private string WriteMp4(int width, int height, int seconds, string title)
+        {
+            byte[] mvhd = Box("mvhd", new byte[12], Big(1000, 4), Big(seconds * 1000, 4), new byte[80]);
+            byte[] hdlr = Box("hdlr", new byte[8], Encoding.ASCII.GetBytes("vide"), new byte[13]);
+            byte[] avc1 = Box("avc1", new byte[24], Big(width, 2), Big(height, 2), new byte[50]);
+            byte[] stsd = Box("stsd", new byte[4], Big(1, 4), avc1);
+            byte[] trak = Box("trak", Box("mdia", hdlr, Box("minf", Box("stbl", stsd))));
+            byte[] nam = Box("\u00a9nam", Box("data", Big(1, 4), new byte[4], Encoding.UTF8.GetBytes(title)));
+            byte[] udta = Box("udta", Box("meta", new byte[4], Box("ilst", nam)));
+            string path = Path.Combine(_folder, "clip.mp4");
+            using (var f = File.Create(path))
+            {
+                foreach (byte[] b in new[] { Box("ftyp", Encoding.ASCII.GetBytes("isom"), new byte[4]), Box("moov", mvhd, trak, udta), Box("mdat") })
+                    f.Write(b, 0, b.Length);
+            }
+            return path;
+        }
+
+        #endregion
+
+        /// <summary>
+        /// WMAMetadataManager, which the metadata facade picks for .wma, implements the artwork
+        /// interface with WPF image types that Mono cannot load, so the tags are read and written
+        /// through the reader it uses.
+        /// </summary>
+        [Fact]
+        public void WmaTagsAreReadAndWrittenBack()
+        {
+            string path = WriteWma("First Song", "The Band", "The Album", 3, 5);
+            var wma = new WMAFileInfo();
+
+            Assert.Equal(EMediaType.MT_AUDIO, wma.GetFileType(path));
+            MusicInfo music = new MusicInfo(path);
+            Assert.True(wma.GetFileInfo(ref music));
+            Assert.Equal("First Song", music.Title);
+            Assert.Equal("The Band", music.Artist);
+            Assert.Equal("The Album", music.Album);
+            Assert.Equal(3, music.TrackNo);
+            Assert.Equal(5, music.PlayLength);
+            Assert.Equal(44100f, music.SampleRate);
+
+            music.Title = "Renamed";
+            music.Album = "Other Album";
+            music.AlbumArtBuffer = new byte[] { 1, 2, 3 };
+            Assert.True(wma.SetFileInfo(music, false, true));
+
+            MusicInfo again = new MusicInfo(path);
+            Assert.True(wma.GetFileInfo(ref again));
+            Assert.Equal("Renamed", again.Title);
+            Assert.Equal("Other Album", again.Album);
+            Assert.Equal("The Band", again.Artist);
+            Assert.Equal(5, again.PlayLength);
+            Assert.Equal(new byte[] { 1, 2, 3 }, again.AlbumArtBuffer);
+        }
+
+        [Fact]
+        public void Mp4VideoFormatAndTitleAreRead()
+        {
+            string path = WriteMp4(640, 360, 12, "Holiday");
+
+            VideoMetadata video;
+            Assert.True(new MetadataManagerFacade().GetVideoMetadata(path, out video));
+            Assert.Equal(640, video.Width);
+            Assert.Equal(360, video.Height);
+            Assert.Equal(12, video.Duration);
+            Assert.Equal("Holiday", video.Title);
+        }
+
+        [Fact]
+        public void FilesThatAreNotWhatTheirExtensionSaysAreRefused()
+        {
+            string wma = Path.Combine(_folder, "fake.wma");
+            File.WriteAllText(wma, "not an asf file");
+            string mp4 = Path.Combine(_folder, "fake.mp4");
+            File.WriteAllText(mp4, "not an mp4 file either");
+            MusicInfo music = new MusicInfo(wma);
+            Assert.False(new WMAFileInfo().GetFileInfo(ref music));
+            Assert.Equal(EMediaType.MT_UNKNOWN, new WMAFileInfo().GetFileType(wma));
+            VideoMetadata video;
+            Assert.False(new MetadataManagerFacade().GetVideoMetadata(mp4, out video));
+        }
+
+        [Fact]
+        public void FormatsAreKnownByExtension()
+        {
+            var formats = new FileFormat();
+
+            Assert.Equal(EMediaType.MT_AUDIO_MP3, formats.RetrieveFileMediaType(@"C:\Music\a.MP3"));
+            Assert.Equal(EMediaType.MT_AUDIO_ASF, formats.RetrieveFileMediaType("b.asf"));
+            Assert.Equal("MP3", formats.GetMediaTypeString("a.mp3"));
+            Assert.Equal(EMediaType.MT_UNKNOWN, formats.RetrieveFileMediaType("notes.xyz"));
+            Assert.Null(formats.GetFileFormatInfo("notes.xyz"));
+            Assert.False(formats.KiesSupportFileFormat(".xyz"));
+        }
+    }
+}
