@@ -85,7 +85,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 finally
                 {
                     ClearData();
-                    State = ServiceState.READY;
+                    State = ServiceState.Ready;
                 }
             }
         }
@@ -93,7 +93,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         public override void RequestLoadData()
         {
             isCanceled = false;
-            if( State == ServiceState.WAITING || State == ServiceState.SAVING )
+            if( State == ServiceState.WAITING || State == ServiceState.Saving )
             {
                 Trace.Assert( false, "Exceptional case" );
                 return;
@@ -124,10 +124,10 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         public override SaveFailReason RequestSaveData( object obj )
         {
             isCanceled = false;
-            if ( State == ServiceState.WAITING || State == ServiceState.SAVING )
+            if ( State == ServiceState.WAITING || State == ServiceState.Saving )
             {
                 Trace.Assert( false, "Exceptional case" );
-                return SaveFailReason.NONE;
+                return SaveFailReason.None;
             }
 
             if ( null == serviceEvent )
@@ -136,7 +136,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             savedResult = new DiarySavedEventArgs( ( MyDiaryData )obj );
 
           savedResult.Args = serviceEvent;
-          savedResult.Response = ServiceResponseType.NONE;
+          savedResult.Response = ServiceResponseType.None;
 
             DiaryResult = savedResult;
 
@@ -171,15 +171,15 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             thread.IsBackground = true;
             _autoResetEvent.Reset();
             thread.Start();
-            State = ServiceState.SAVING;
+            State = ServiceState.Saving;
 
-            if(this.State == ServiceState.FAIL)
+            if(this.State == ServiceState.Failed)
             {
                 return SaveFailReason.CANT_SAVE_READONLY;
             }
             else
             {
-                return SaveFailReason.SUCCESS;
+                return SaveFailReason.Success;
             }
 
         }
@@ -191,7 +191,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
             FileInfo file = new FileInfo(_filePath);
 
-            ServiceState _nextState = ServiceState.NONE;
+            ServiceState _nextState = ServiceState.None;
 
             try
             {
@@ -207,11 +207,11 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 if (isCanceled)
                 {
                     ClearData();
-                    State = ServiceState.READY;
+                    State = ServiceState.Ready;
                     return;
                 }
 
-                if (_nextState != ServiceState.NONE)
+                if (_nextState != ServiceState.None)
                 {
                     State = _nextState;
                 }
@@ -222,14 +222,14 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             }
             catch
             {
-                State = ServiceState.FAIL;
+                State = ServiceState.Failed;
             }
         }
 
         private ServiceState LoadKiesFileThread()
         {
             StreamCrypto crypto = null;
-            ServiceState next = ServiceState.NONE;
+            ServiceState next = ServiceState.None;
             try
             {
                 if (_data == null)
@@ -288,7 +288,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         private ServiceState LoadNPSFileThread()
         {
 
-            ServiceState _nextState = ServiceState.NONE;
+            ServiceState _nextState = ServiceState.None;
 
             if (_data == null)
                 _data = new MyDiaryData();
@@ -324,7 +324,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     break;
                 }
 
-                myDiaryHelper.AddTodayList(_data, item, TodayType.DDAY);
+                myDiaryHelper.AddTodayList(_data, item, TodayType.DDay);
 
             }
             
@@ -454,7 +454,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 _data = new MyDiaryData();
 
             FileStream f = null;
-            ServiceState next = ServiceState.NONE;
+            ServiceState next = ServiceState.None;
             try
             {
                 if (_data == null)
@@ -467,7 +467,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             }
             catch ( Exception e )
             {
-                next = ServiceState.FAIL;
+                next = ServiceState.Failed;
                 System.Diagnostics.Trace.WriteLine(string.Format("{0} : [{1}]-{2}", DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"), "MyDiaryLocalService", string.Format("[{0}]:Message:{1}\r\n{0} : StacTrace:{2}", "Exception", e.Message, e.StackTrace)));
             }
             finally
@@ -544,7 +544,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             catch ( Exception e )
             {
                 System.Diagnostics.Trace.WriteLine(string.Format("{0} : [{1}]-{2}", DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"), "MyDiaryLocalService", string.Format("[{0}]:Message:{1}\r\n{0} : StacTrace:{2}", "Exception", e.Message, e.StackTrace)));
-                State = ServiceState.FAIL;
+                State = ServiceState.Failed;
             }
             finally
             {
@@ -569,12 +569,12 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             catch ( UnauthorizedAccessException e )
             {
                 System.Diagnostics.Trace.WriteLine(string.Format("{0} : [{1}]-{2}", DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"), "MyDiaryLocalService", string.Format("[{0}]:Message:{1}\r\n{0} : StacTrace:{2}", "Exception", e.Message, e.StackTrace)));
-                State = ServiceState.FAIL;
+                State = ServiceState.Failed;
             }
             catch (Exception e)
             {
                 System.Diagnostics.Trace.WriteLine(string.Format("{0} : [{1}]-{2}", DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"), "MyDiaryLocalService", string.Format("[{0}]:Message:{1}\r\n{0} : StacTrace:{2}", "Exception", e.Message, e.StackTrace)));
-                State = ServiceState.FAIL;
+                State = ServiceState.Failed;
             }
             finally
             {
@@ -605,7 +605,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             catch ( Exception e )
             {
                 System.Diagnostics.Trace.WriteLine(string.Format("{0} : [{1}]-{2}", DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"), "MyDiaryLocalService", string.Format("[{0}]:Message:{1}\r\n{0} : StacTrace:{2}", "Exception", e.Message, e.StackTrace)));
-                State = ServiceState.FAIL;
+                State = ServiceState.Failed;
             }
             finally
             {

@@ -7,9 +7,6 @@ using System.Data;
 using Microsoft.Win32;
 using CalleVex.Common.Interfaces;
 using CalleVex.Common.Interfaces.DeviceDataService;
-using CalleVex.Common.Interfaces.Services;
-using CalleVex.MobileOffice.Model.DeviceDataService;
-using CalleVex.MobileOffice.Model.DeviceDataService.PIMSDBHandler;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Util;
 
@@ -215,7 +212,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 		}
 		private void Log(string strMsg)
 		{
-			OBRARENLogger.Log("[PIMSDBHandler] " + strMsg, DebugLevel.DBG);
+			OBRARENLogger.Log("[PIMSDBHandler] " + strMsg, LOG_LEVEL.DEBUG);
 		}
 		/// <summary>
 		/// Opens the per-connection sync file under the roaming AppData folder. The ID is

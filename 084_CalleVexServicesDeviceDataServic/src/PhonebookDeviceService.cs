@@ -1,16 +1,11 @@
 using DeviceDataServiceLib;
-using DeviceDataServiceNativeType;
-using DevManageNativeType;
 using Microsoft.Win32;
 using CalleVex.Common;
 using CalleVex.Common.Data;
-using CalleVex.Common.Events;
 using CalleVex.Common.Interfaces.DeviceDataService;
 using CalleVex.Common.Interfaces.DeviceManagement;
-using CalleVex.Common.Interfaces.DeviceManagement.Connection;
 using CalleVex.Common.Util;
 using CalleVex.Services.DeviceDataServiceImpl.Phonebook;
-using CalleVex.Services.DeviceDataServiceImpl.SMS;
 using CalleVex.Services.FileServiceImpl;
 using System;
 using System.Collections.Concurrent;
@@ -172,7 +167,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     objID = "SIMPhonebook";
                     appName = "SIM_PHONEBOOK";
                     dataType = tagDATATYPE.DATA_TYPE_SIM;
-                    _storageLocation = StorageLocationType.STORAGE_LOCATION_SIM;
+                    _storageLocation = StorageLocationType.SIM;
 
                     _simType = SIMType.SIMTYPE_GSM_SIM;
 
@@ -200,9 +195,9 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     objID = "SIMPhonebook2";
                     appName = "SIM_PHONEBOOK2";
                     dataType = tagDATATYPE.DATA_TYPE_SIM;
-                    _simType = SIMType.SIMTYPE_USIM;
+                    _simType = SIMType.USIM;
 
-                    _storageLocation = StorageLocationType.STORAGE_LOCATION_SIM;
+                    _storageLocation = StorageLocationType.SIM;
 
                     if (parser == null)
                     {
@@ -250,14 +245,14 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             // The profile content held by the previous data is carried over to the new result,
             // because the saved result arrives without it.
             string profileContent = "";
-            if (ah != null && !String.IsNullOrEmpty(ah.ProfileContent))
+            if (_data != null && !String.IsNullOrEmpty(_data.ProfileContent))
             {
-                profileContent = ah.ProfileContent;
+                profileContent = _data.ProfileContent;
             }
-            // This assumes e.Result is PhoneBookData. Any other type makes ah null and the next
+            // This assumes e.Result is PhoneBookData. Any other type makes _data null and the next
             // line throws.
-            ah = e.Result as PhoneBookData;
-            ah.ProfileContent = profileContent;
+            _data = e.Result as PhoneBookData;
+            _data.ProfileContent = profileContent;
         }
 
         #region SIM Profile
@@ -270,7 +265,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             String validDialChar = PhonebookItem.DefaultValidTelChars;
             if (phonebookProfile != null)
             {
-                DataFieldInfo dfdialchar = phonebookProfile.GetFieldInfo((int)PhonebookAttributeId.ATTRID_VALID_DIALLING_CHAR);
+                DataFieldInfo dfdialchar = phonebookProfile.GetFieldInfo((int)PROFILECATEGORY_PHONEBOOK.DialChar);
                 if (dfdialchar != null)
                 {
                     validDialChar = dfdialchar.value;
@@ -403,7 +398,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             }
 
             DataFieldInfo datafieldDialChar = null;
-            datafieldDialChar = service.DeviceProfileForApp.GetFieldInfo((int)PhonebookAttributeId.ATTRID_GROUP);
+            datafieldDialChar = service.DeviceProfileForApp.GetFieldInfo((int)PROFILECATEGORY_PHONEBOOK.PhonebookGroupMaxItemCount);
 
             if (datafieldDialChar != null)
             {
@@ -428,7 +423,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             }
 
             DataFieldInfo dfGroupMaxCount = null;
-            dfGroupMaxCount = service.DeviceProfileForApp.GetFieldInfo((int)PhonebookAttributeId.ATTRID_GROUP);
+            dfGroupMaxCount = service.DeviceProfileForApp.GetFieldInfo((int)PROFILECATEGORY_PHONEBOOK.PhonebookGroupMaxItemCount);
 
             int groupMaxCount;
             if (dfGroupMaxCount != null)
@@ -456,7 +451,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
         public override object GetItems()
         {
-            PhoneBookData ret = ah;
+            PhoneBookData ret = _data;
 
             // Items are handed out only in the completed or empty state. Any other state returns
             // null, not empty data.
@@ -465,18 +460,18 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 Log("State is invalid.");
                 return null;
             }
-            ah.SupportGroup = CheckGroupSupport(this);
+            _data.SupportGroup = CheckGroupSupport(this);
 
             // Standard mode and SIM storage return the full data. Only phone storage in home or
             // business mode is filtered by mode.
-            if (_twoPhoneMode == TwoPhoneModeType.TWO_PHONE_MODE_STD || _storageLocation == StorageLocationType.STORAGE_LOCATION_SIM)
+            if (_twoPhoneMode == TwoPhoneModeType.TWO_PHONE_MODE_STD || _storageLocation == StorageLocationType.SIM)
             {
-                // A clone is returned, so callers cannot change the cached ah.
+                // A clone is returned, so callers cannot change the cached _data.
                 return ret.Clone();
             }
             else
             {
-                if (_twoPhoneMode == TwoPhoneModeType.TWO_PHONE_MODE_HOME)
+                if (_twoPhoneMode == TwoPhoneModeType.Home)
                 {
                     return FilterTwoPhoneData(PhonebookItem.TwoPhoneMode_Home);
                 }
@@ -490,16 +485,16 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         public override int GetItemCount()
         {
             // Null or empty data counts as 0 before any mode check is made.
-            if (ah != null && !ah.IsEmpty)
-                if (_twoPhoneMode == TwoPhoneModeType.TWO_PHONE_MODE_STD || _storageLocation == StorageLocationType.STORAGE_LOCATION_SIM)
+            if (_data != null && !_data.IsEmpty)
+                if (_twoPhoneMode == TwoPhoneModeType.TWO_PHONE_MODE_STD || _storageLocation == StorageLocationType.SIM)
                 {
-                    return ah.dataList.Count();
+                    return _data.dataList.Count();
                 }
-                else if (_twoPhoneMode == TwoPhoneModeType.TWO_PHONE_MODE_HOME)
+                else if (_twoPhoneMode == TwoPhoneModeType.Home)
                 {
                     return GetSpecificModeItemCount(PhonebookItem.TwoPhoneMode_Home);
                 }
-                else if (_twoPhoneMode == TwoPhoneModeType.TWO_PHONE_MODE_BUSINESS)
+                else if (_twoPhoneMode == TwoPhoneModeType.Business)
                 {
                     return GetSpecificModeItemCount(PhonebookItem.TwoPhoneMode_Business);
                 }
@@ -511,17 +506,17 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
         public override int GetOtherModeItemCount()
         {
-            if (ah != null && !ah.IsEmpty)
+            if (_data != null && !_data.IsEmpty)
             {
                 if (_twoPhoneSupport)
                 {
                     if (_twoPhoneService)
                     {
-                        if (_twoPhoneMode == TwoPhoneModeType.TWO_PHONE_MODE_HOME)
+                        if (_twoPhoneMode == TwoPhoneModeType.Home)
                         {
                             return GetSpecificModeItemCount(PhonebookItem.TwoPhoneMode_Business);
                         }
-                        else if (_twoPhoneMode == TwoPhoneModeType.TWO_PHONE_MODE_BUSINESS)
+                        else if (_twoPhoneMode == TwoPhoneModeType.Business)
                         {
                             return GetSpecificModeItemCount(PhonebookItem.TwoPhoneMode_Home);
                         }
@@ -549,18 +544,18 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         }
         public override int GetOtherModeGroupItemCount()
         {
-            if (ah != null)
+            if (_data != null)
             {
                 DataFieldInfo defaultGroupId;
                 if (_twoPhoneSupport)
                 {
                     if (_twoPhoneService)
                     {
-                        if (_twoPhoneMode == TwoPhoneModeType.TWO_PHONE_MODE_HOME)
+                        if (_twoPhoneMode == TwoPhoneModeType.Home)
                         {
                             return GetSpecificModeGroupItemCount(PhonebookItem.TwoPhoneMode_Business);
                         }
-                        else if (_twoPhoneMode == TwoPhoneModeType.TWO_PHONE_MODE_BUSINESS)
+                        else if (_twoPhoneMode == TwoPhoneModeType.Business)
                         {
                             return GetSpecificModeGroupItemCount(PhonebookItem.TwoPhoneMode_Home);
                         }
@@ -568,7 +563,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         {
                             // In this branch an empty string falls back to the minimum. A null
                             // value would reach int.Parse.
-                            defaultGroupId = _deviceProfileForApp.GetFieldInfo((int)PhonebookAttributeId.ATTRID_BUSINESS_DEFAULT_GROUP_ID);
+                            defaultGroupId = _deviceProfileForApp.GetFieldInfo((int)PROFILECATEGORY_PHONEBOOK.BizDefaultGroupIndex);
                             if (defaultGroupId != null && defaultGroupId.value != "")
                             {
                                 return int.Parse(defaultGroupId.value);
@@ -579,7 +574,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     }
                     else
                     {
-                        defaultGroupId = _deviceProfileForApp.GetFieldInfo((int)PhonebookAttributeId.ATTRID_BUSINESS_DEFAULT_GROUP_ID);
+                        defaultGroupId = _deviceProfileForApp.GetFieldInfo((int)PROFILECATEGORY_PHONEBOOK.BizDefaultGroupIndex);
                         if (defaultGroupId != null)
                         {
                             if (defaultGroupId.value != null && (defaultGroupId.value.Length > 0))
@@ -622,7 +617,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         private int GetSpecificModeItemCount(String modeStr)
         {
             int count = 0;
-            PhoneBookData temp = ah;
+            PhoneBookData temp = _data;
             foreach (var p in temp.dataList)
             {
                 if (p.TwophoneMode == modeStr)
@@ -642,7 +637,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         private int GetSpecificModeGroupItemCount(String modeStr)
         {
             int count = 0;
-            PhoneBookData temp = ah;
+            PhoneBookData temp = _data;
             foreach (var p in temp.groupList)
             {
                 if (p.TwoPhoneMode == modeStr)
@@ -655,7 +650,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             {
                 count++;
             }
-            DataFieldInfo defaultGroupId = _deviceProfileForApp.GetFieldInfo((int)PhonebookAttributeId.ATTRID_BUSINESS_DEFAULT_GROUP_ID);
+            DataFieldInfo defaultGroupId = _deviceProfileForApp.GetFieldInfo((int)PROFILECATEGORY_PHONEBOOK.BizDefaultGroupIndex);
             int defaultBizGroupId = PhoneBookGroupItem.TwoPhoneMode_OtherLeastNumber;
 
             if (defaultGroupId != null)
@@ -684,9 +679,9 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
         PhoneBookData FilterTwoPhoneData(String keyword)
         {
-            PhoneBookData ret = ah;
+            PhoneBookData ret = _data;
 
-            // The clone keeps the other properties of ah, while the three lists are replaced with
+            // The clone keeps the other properties of _data, while the three lists are replaced with
             // empty ones that are then filled by mode.
             PhoneBookData tmp = ret.Clone() as PhoneBookData;
             tmp.dataList = new PhonebookItems();

@@ -6,7 +6,6 @@ using System.Text;
 using System.Threading;
 using CalleVex.Common;
 using CalleVex.Common.Data;
-using CalleVex.Common.Exceptions;
 using CalleVex.Common.Interfaces.DeviceDataService;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Util;
@@ -185,7 +184,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     {
                         string strTemp2 = string.Format("GetDeviceProfileFromFile DeviceProfilePath = {0}", path);
                         Log(strTemp2);
-                        resultState = ServiceState.Error;
+                        resultState = ServiceState.Failed;
                     }
                 }
                 else
@@ -230,7 +229,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             }
             catch
             {
-                State = ServiceState.Error;
+                State = ServiceState.Failed;
             }
         }
 
@@ -302,7 +301,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             thrdSave.Start();
             State = ServiceState.Saving;
 
-            if (State == ServiceState.Error)
+            if (State == ServiceState.Failed)
                 return SaveFailReason.ReadOnlyProtect;
             else
                 return SaveFailReason.None;
@@ -365,7 +364,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 copyarg.err = SerivceErrorReason.ProfileSelected;
                 _eventArgs = copyarg;
                 copyarg.PrevState = State;
-                State = ServiceState.Error;
+                State = ServiceState.Failed;
             }
         }
         #endregion
@@ -399,7 +398,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     case ZipType.ZIP_NONE:  //NO ZIP
                         crypto.LoadStream(fs);
                         break;
-                    case ZipType.ZIP_GZIP:
+                    case ZipType.GZip:
                         string tempfileName = System.IO.Path.GetTempFileName();
                         FileStream strFile = new FileStream(tempfileName, FileMode.Create);
 
@@ -465,7 +464,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
         void SaveSPBFile()
         {
-            ZipType ztype = ZipType.ZIP_GZIP;
+            ZipType ztype = ZipType.GZip;
 
             if (!Directory.Exists(_presnetLocalImagePath))
             {
@@ -509,7 +508,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             System.IO.FileStream fs3 = new System.IO.FileStream(gizipPath, System.IO.FileMode.Create);
             Stream stream = null;
 
-            if (ztype == ZipType.ZIP_GZIP)
+            if (ztype == ZipType.GZip)
             {
                 if (GZip.Zip(test, fs3))
                 {
@@ -1021,7 +1020,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             if (sTempBookField.Length > 0)
             {
                 pb.Address[0].AddrExt = sTempBookField;
-                pb.Address[0].AddrType = NormalData.TYPE.HOME;
+                pb.Address[0].AddrType = NormalData.TYPE.Home;
             }
 
             index++;
@@ -1225,7 +1224,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             catch (Exception _excp)
             {
                 Log("VCARD Load Exception " + _excp.ToString());
-                resultState = ServiceState.Error;
+                resultState = ServiceState.Failed;
             }
 
             return resultState;
@@ -1326,7 +1325,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             item.Hobby = olditem.Hobby;
             item.Memo = olditem.Memo;
             item.VoiceRecognition = (Boolean)olditem.VoiceRecognition;
-            item.TwophoneMode = (Int32)olditem.TwophoneMode;
+            item.TwophoneMode = olditem.TwophoneMode;
             //1.0 pb supports only image path. so no need to migrate.
             if (olditem.ThumbNailPath != null && File.Exists(olditem.ThumbNailPath))
             {

@@ -61,21 +61,6 @@ namespace Un4seen.Bass
 
     public delegate void DOWNLOADPROC(IntPtr buffer, int length, IntPtr user);
 
-    public static class Utils
-    {
-        /// <summary>
-        /// The seconds as "HH:MM:SS" or "MM:SS" (as the format names), e.g. 3725 as
-        /// "01:02:05".
-        /// </summary>
-        public static string FixTimespan(double seconds, string format)
-        {
-            TimeSpan t = TimeSpan.FromSeconds(seconds);
-            if (format == "HHMMSS")
-                return string.Format("{0:00}:{1:00}:{2:00}", (int)t.TotalHours, t.Minutes, t.Seconds);
-            return string.Format("{0:00}:{1:00}", (int)t.TotalMinutes, t.Seconds);
-        }
-    }
-
     [Flags]
     public enum BASSInit
     {
@@ -296,6 +281,27 @@ namespace Un4seen.Bass
         {
             Fail(BASSError.BASS_ERROR_HANDLE);
             return 0;
+        }
+    }
+
+    public static class Utils
+    {
+        /// <summary>
+        /// Seconds as clock text: "HHMMSS" gives hours:minutes:seconds, "MMSS" minutes:seconds
+        /// (minutes past 59 are kept), anything else the whole seconds.
+        /// </summary>
+        public static string FixTimespan(double seconds, string format)
+        {
+            TimeSpan span = TimeSpan.FromSeconds(Math.Max(0, Math.Floor(seconds)));
+            switch (format)
+            {
+                case "HHMMSS":
+                    return string.Format("{0:00}:{1:00}:{2:00}", (int)span.TotalHours, span.Minutes, span.Seconds);
+                case "MMSS":
+                    return string.Format("{0:00}:{1:00}", (int)span.TotalMinutes, span.Seconds);
+                default:
+                    return ((long)span.TotalSeconds).ToString();
+            }
         }
     }
 }

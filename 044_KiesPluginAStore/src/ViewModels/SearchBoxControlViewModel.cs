@@ -7,7 +7,6 @@ using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models.CommonResource;
 
-using Kies.MVVM.Common;
 using Kies.MVVM;
 
 namespace Kies.Plugin.AStore.ViewModels
@@ -16,7 +15,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// Search box view model. It keeps the id of the selected phone and opens the search results
     /// page for that phone.
     /// </summary>
-    public class SearchBoxControlViewModel : ManagedViewModelBase
+    public partial class SearchBoxControlViewModel : ManagedViewModelBase
     {
         #region Members
         private RelayCommand _searchBoxCommand = null;

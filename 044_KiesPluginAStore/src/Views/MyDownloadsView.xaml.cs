@@ -1,15 +1,11 @@
-using Kies.Plugin.AStore.Models.DataStore;
-using Kies.Plugin.AStore.Models.LogicalDataModel;
 using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
-using Kies.Plugin.AStore.Models.Contect;
 using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Properties;
-using Kies.UI.Controls.SortableListView;
 namespace Kies.Plugin.AStore.Views
 {
     /// <summary>

@@ -1,10 +1,8 @@
 using System;
 using System.Data;
-using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Security.Permissions;
-using Kies.Plugin.AStore.Controllers.Api;
 using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Models;
 using Kies.Plugin.AStore.Views;
@@ -14,7 +12,7 @@ namespace Kies.Plugin.AStore.Controllers.Utils
     /// <summary>
     ///  A AStore engine utility class closely related to DB, Request, Download items, and storage
     /// </summary>
-    public sealed class AStoreLocalDataEngineUtil
+    public sealed partial class AStoreLocalDataEngineUtil
     {
         // Get path without its extension
         public static string GetRawPath ( string path )
