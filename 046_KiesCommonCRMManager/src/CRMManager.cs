@@ -646,9 +646,9 @@ namespace Kies.Common.CRMManager
 		}
 
 		/// <summary>
-		/// Creates the table from an XML schema stream and loads it with its primary key. Returns
-		/// false with a null table when the stream is null, the schema does not parse, the table
-		/// already exists, or it cannot be loaded.
+		/// Creates the table from an XML schema stream, or finds it already there, and loads it with
+		/// its primary key. Returns false with a null table when the stream is null, the schema does
+		/// not parse, the table cannot be created, or it cannot be loaded.
 		/// </summary>
 		public bool CreateTable(Stream xmlStream, string tableName, out DataTable dataTable)
 		{
@@ -666,9 +666,9 @@ namespace Kies.Common.CRMManager
 			{
 				result = _pluginHost.CoreDBManager.CreateTable(tableSchema);
 
-				// Only TableExist is treated as failure here; any other result goes on to load the
+				// Only CreateFailed is treated as failure here; any other result goes on to load the
 				// table.
-				if (result == ExecuteResult.TableExists)
+				if (result == ExecuteResult.CreateFailed)
 				{
 					OBRARENLogger.Log("[## DB ##] Failed to Create Table : " + tableSchema.TableName);
 					return false;

@@ -85,6 +85,13 @@ namespace Kies.Common.CRMManager.Tests
             Assert.Equal(2, crm.CRMDataTable.Rows.Count);
             Assert.Equal(2L, Convert.ToInt64(db.CommandExecuteScalar("select Count from CRMData where IsSuccess=1")));
 
+            // After a restart the table is found in the database and the counts go on.
+            var reopened = new Kies.Common.DBManager.DBManager();
+            host = new Host(typeof(IPluginHost), new Dictionary<string, object> { { "get_CoreDBManager", reopened }, { "get_EnvironVar", environ.GetTransparentProxy() } });
+            crm = new CRMManager((IPluginHost)host.GetTransparentProxy());
+            Assert.True(crm.AddAction(CRM_Category.PC_Music, PCMusicAction.PlayMusic, "mp3", true));
+            Assert.Equal(3L, Convert.ToInt64(reopened.CommandExecuteScalar("select Count from CRMData where IsSuccess=1")));
+
             // Every request goes through a proxy on this machine, which answers them all.
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -135,14 +142,14 @@ namespace Kies.Common.CRMManager.Tests
                 XmlDocument report = new XmlDocument();
                 report.Load(archive.GetEntry("KiesCRMData.xml").Open());
                 XmlNode music = report.SelectSingleNode("/KiesCRMData/Category[@Name='PC_Music']/Action[@Name='PlayMusic']/ActionParam[@Name='mp3']");
-                Assert.Equal("2", music.SelectSingleNode("IsSuccess[@Value='true']/Count").InnerText);
+                Assert.Equal("3", music.SelectSingleNode("IsSuccess[@Value='true']/Count").InnerText);
                 Assert.Equal("1", music.SelectSingleNode("IsSuccess[@Value='false']/Count").InnerText);
             }
             string survey = System.Text.Encoding.UTF8.GetString(bodies[1]);
             Assert.Contains("name=\"modelVer\";\r\n\r\n2.0.1", survey);
             Assert.Contains("PlayMusicCount", survey);
             // After a send the counts start again.
-            Assert.Equal(0L, Convert.ToInt64(db.CommandExecuteScalar("select count(*) from CRMData")));
+            Assert.Equal(0L, Convert.ToInt64(reopened.CommandExecuteScalar("select count(*) from CRMData")));
         }
     }
 }
