@@ -5,7 +5,6 @@ using Kies.Interface.Multimedia;
 using Kies.Locale.Resources;
 using System.Windows;
 using System.Windows.Input;
-using DeviceCommonLib;
 
 namespace Kies.Plugin.ContentsManagerLib
 {
@@ -189,7 +188,7 @@ namespace Kies.Plugin.ContentsManagerLib
         /// Starts as String to match the string compare list that every constructor loads. If these
         /// two disagree, the first switch to a string field would skip rebuilding the list.
         /// </summary>
-        private CompareType type = CompareType.String;
+        private CompareType type = CompareType.StringType;
 
         /// <summary>
         /// Starts as Artist, not the field at index 0. A later index assignment that maps to Artist
@@ -524,18 +523,18 @@ namespace Kies.Plugin.ContentsManagerLib
             {
                 case SmartPlayCondition.DiscNo:
                 case SmartPlayCondition.Year:
-                case SmartPlayCondition.BitRate:
-                case SmartPlayCondition.Rating:
-                case SmartPlayCondition.Count:
-                case SmartPlayCondition.PlayingTime:
-                case SmartPlayCondition.FileSize:
+                case SmartPlayCondition.Bitrate:
+                case SmartPlayCondition.UserRating:
+                case SmartPlayCondition.PlayCount:
+                case SmartPlayCondition.Duration:
+                case SmartPlayCondition.Size:
                 case SmartPlayCondition.TrackNo:
                     {
                         // The guard keeps the current compare list and selection when the user
                         // switches between two fields of the same kind, for example Year to
                         // TrackNo. The list is rebuilt and the selection reset to 0 only when the
                         // kind changes.
-                        if (type != CompareType.Int)
+                        if (type != CompareType.IntegerType)
                         {
                             this.CompareComboSource.Clear();
                             foreach (var str in strIntConditionCompare)
@@ -547,13 +546,13 @@ namespace Kies.Plugin.ContentsManagerLib
                             // The SmartCondition setter calls CheckInputControl(true) afterwards
                             // anyway, so the input is reset either way.
                             this.CompareComboBoxSelectedIndex = 0;
-                            type = CompareType.Int;
+                            type = CompareType.IntegerType;
                         }
                     }
                     break;
                 case SmartPlayCondition.FilePath:
                     {
-                        if (type != CompareType.FilePath)
+                        if (type != CompareType.FilePathType)
                         {
                             this.CompareComboSource.Clear();
                             foreach (var str in strFilePathConditionCompare)
@@ -561,7 +560,7 @@ namespace Kies.Plugin.ContentsManagerLib
                                 this.CompareComboSource.Add(str);
                             }
                             this.CompareComboBoxSelectedIndex = 0;
-                            type = CompareType.FilePath;
+                            type = CompareType.FilePathType;
                         }
                     }
                     break;
@@ -570,10 +569,10 @@ namespace Kies.Plugin.ContentsManagerLib
                 case SmartPlayCondition.AlbumArtist:
                 case SmartPlayCondition.Composer:
                 case SmartPlayCondition.Genre:
-                case SmartPlayCondition.FileFormat:
+                case SmartPlayCondition.MediaType:
                 case SmartPlayCondition.Title:
                     {
-                        if (type != CompareType.String)
+                        if (type != CompareType.StringType)
                         {
                             this.CompareComboSource.Clear();
                             foreach (var str in strStrConditionCompare)
@@ -581,15 +580,15 @@ namespace Kies.Plugin.ContentsManagerLib
                                 this.CompareComboSource.Add(str);
                             }
                             this.CompareComboBoxSelectedIndex = 0;
-                            type = CompareType.String;
+                            type = CompareType.StringType;
                         }
                     }
                     break;
                 case SmartPlayCondition.DateAdded:
                 case SmartPlayCondition.LastPlayed:
-                case SmartPlayCondition.UpdateDate:
+                case SmartPlayCondition.ModifideDate:
                     {
-                        if (type != CompareType.Date)
+                        if (type != CompareType.DateType)
                         {
                             this.CompareComboSource.Clear();
                             foreach (var str in strDateConditionCompare)
@@ -597,7 +596,7 @@ namespace Kies.Plugin.ContentsManagerLib
                                 this.CompareComboSource.Add(str);
                             }
                             this.CompareComboBoxSelectedIndex = 0;
-                            type = CompareType.Date;
+                            type = CompareType.DateType;
                         }
                     }
                     break;
@@ -658,8 +657,8 @@ namespace Kies.Plugin.ContentsManagerLib
                     // Index 4 in the numeric list is the range option. Entering or leaving it
                     // swaps between a one-box and a two-box control, so the typed values are
                     // cleared. Other compare changes keep what the user already typed.
-                    if (this.type == CompareType.Int && _compareComboBoxSelectedIndex == 4 ||
-                        this.type == CompareType.Int && prevCompareComboBoxSelectedIndex == 4)
+                    if (this.type == CompareType.IntegerType && _compareComboBoxSelectedIndex == 4 ||
+                        this.type == CompareType.IntegerType && prevCompareComboBoxSelectedIndex == 4)
                     {
                         bInit = true;
                     }
@@ -1462,13 +1461,13 @@ namespace Kies.Plugin.ContentsManagerLib
 
             // Numeric field with the range option (index 4). Each field gets its own two-value
             // control.
-            if (this.type == CompareType.Int && _compareComboBoxSelectedIndex == 4)//범위 내에 있을 때.. (range control ok)
+            if (this.type == CompareType.IntegerType && _compareComboBoxSelectedIndex == 4)//범위 내에 있을 때.. (range control ok)
             {
-                if (SmartCondition == SmartPlayCondition.BitRate)
+                if (SmartCondition == SmartPlayCondition.Bitrate)
                 {
                     InputControlType = InputType.BitrateRange;
                 }
-                else if (SmartCondition == SmartPlayCondition.PlayingTime)
+                else if (SmartCondition == SmartPlayCondition.Duration)
                 {
                     InputControlType = InputType.DefaultRange;
                     if (bInit)
@@ -1492,11 +1491,11 @@ namespace Kies.Plugin.ContentsManagerLib
                         DetailTextLength1 = 4;
                     }
                 }
-                else if (SmartCondition == SmartPlayCondition.Rating)
+                else if (SmartCondition == SmartPlayCondition.UserRating)
                 {
                     InputControlType = InputType.RatingRange;
                 }
-                else if (SmartCondition == SmartPlayCondition.FileSize)
+                else if (SmartCondition == SmartPlayCondition.Size)
                 {
                     InputControlType = InputType.FileSizeRange;
                 }
@@ -1514,7 +1513,7 @@ namespace Kies.Plugin.ContentsManagerLib
             }
             else
             {
-                if (this.type == CompareType.Date)
+                if (this.type == CompareType.DateType)
                 {
                     // Date compare indexes 4 and 5 are the "recent N months" and "recent N days"
                     // options. They use the number-plus-term control instead of a date. The method
@@ -1525,7 +1524,7 @@ namespace Kies.Plugin.ContentsManagerLib
                         return;
                     }
                 }
-                if (SmartCondition == SmartPlayCondition.BitRate)
+                if (SmartCondition == SmartPlayCondition.Bitrate)
                 {
                     InputControlType = InputType.Bitrate;
                 }
@@ -1539,7 +1538,7 @@ namespace Kies.Plugin.ContentsManagerLib
                         DetailTextLength1 = 4;
                     }
                 }
-                else if (this.type == CompareType.Date)
+                else if (this.type == CompareType.DateType)
                 {
                     if (bInit)
                     {
@@ -1549,11 +1548,11 @@ namespace Kies.Plugin.ContentsManagerLib
                     }
                     InputControlType = InputType.DateType;
                 }
-                else if (SmartCondition == SmartPlayCondition.Rating)
+                else if (SmartCondition == SmartPlayCondition.UserRating)
                 {
                     InputControlType = InputType.Rating;
                 }
-                else if (SmartCondition == SmartPlayCondition.FileSize)
+                else if (SmartCondition == SmartPlayCondition.Size)
                 {
                     InputControlType = InputType.FileSize;
                 }
@@ -1565,7 +1564,7 @@ namespace Kies.Plugin.ContentsManagerLib
                     }
                     InputControlType = InputType.FilePath;
                 }
-                else if (SmartCondition == SmartPlayCondition.FileFormat)
+                else if (SmartCondition == SmartPlayCondition.MediaType)
                 {
                     InputControlType = InputType.FileFormat;
                 }
@@ -1573,7 +1572,7 @@ namespace Kies.Plugin.ContentsManagerLib
                 {
                     InputControlType = InputType.Genre;
                 }
-                else if (SmartCondition == SmartPlayCondition.PlayingTime)
+                else if (SmartCondition == SmartPlayCondition.Duration)
                 {
                     InputControlType = InputType.Default;
                     if (bInit)
@@ -1664,13 +1663,13 @@ namespace Kies.Plugin.ContentsManagerLib
             ValidationRegEx1 = "";
 
             if (condition == SmartPlayCondition.DiscNo || condition == SmartPlayCondition.Year ||
-                condition == SmartPlayCondition.Count || condition == SmartPlayCondition.TrackNo ||
+                condition == SmartPlayCondition.PlayCount || condition == SmartPlayCondition.TrackNo ||
                 condition == SmartPlayCondition.DateAdded || condition == SmartPlayCondition.LastPlayed ||
-                condition == SmartPlayCondition.UpdateDate || condition == SmartPlayCondition.FileSize)
+                condition == SmartPlayCondition.ModifideDate || condition == SmartPlayCondition.Size)
             {
                 ValidationRegEx1 = @"[0-9]";
             }
-            else if (condition == SmartPlayCondition.PlayingTime)
+            else if (condition == SmartPlayCondition.Duration)
             {
                 ValidationRegEx1 = @"[0-9:]";
             }
@@ -1755,71 +1754,71 @@ namespace Kies.Plugin.ContentsManagerLib
         {
             switch (type)
             {
-                case EMediaType.File_Type_MP3:
+                case EMediaType.MT_AUDIO_MP3:
                     {
                         return 0;
                     }
-                case EMediaType.File_Type_WMA:
+                case EMediaType.MT_AUDIO_WMA:
                     {
                         return 1;
                     }
-                case EMediaType.File_Type_WAV:
+                case EMediaType.MT_AUDIO_WAV:
                     {
                         return 2;
                     }
-                case EMediaType.File_Type_ASF:
+                case EMediaType.MT_AUDIO_ASF:
                     {
                         return 3;
                     }
-                case EMediaType.File_Type_M4A:
+                case EMediaType.MT_AUDIO_M4A:
                     {
                         return 4;
                     }
-                case EMediaType.File_Type_FLAC:
+                case EMediaType.MT_AUDIO_FLC:
                     {
                         return 5;
                     }
-                case EMediaType.File_Type_CDA:
+                case EMediaType.MT_AUDIO_CDA:
                     {
                         return 6;
                     }
-                case EMediaType.File_Type_AMR:
+                case EMediaType.MT_AUDIO_AMR:
                     {
                         return 7;
                     }
-                case EMediaType.File_Type_QCP:
+                case EMediaType.MT_AUDIO_QCP:
                     {
                         return 8;
                     }
-                case EMediaType.File_Type_MID:
+                case EMediaType.MT_AUDIO_MID:
                     {
                         return 9;
                     }
-                case EMediaType.File_Type_MMF:
+                case EMediaType.MT_AUDIO_MMF:
                     {
                         return 10;
                     }
-                case EMediaType.File_Type_IMY:
+                case EMediaType.MT_AUDIO_IMY:
                     {
                         return 11;
                     }
-                case EMediaType.File_Type_MA2:
+                case EMediaType.MT_AUDIO_MA2:
                     {
                         return 12;
                     }
-                case EMediaType.File_Type_MA3:
+                case EMediaType.MT_AUDIO_MA3:
                     {
                         return 13;
                     }
-                case EMediaType.File_Type_MA5:
+                case EMediaType.MT_AUDIO_MA5:
                     {
                         return 14;
                     }
-                case EMediaType.File_Type_YCS:
+                case EMediaType.MT_AUDIO_YCS:
                     {
                         return 15;
                     }
-                case EMediaType.File_Type_SMP:
+                case EMediaType.MT_AUDIO_SMP:
                     {
                         return 16;
                     }

@@ -14,16 +14,13 @@ using Kies.Interface.Framework;
 using Kies.Interface.Multimedia;
 using Kies.Interface.MainUI;
 using Kies.Interface.Util;
-using Kies.Interface.Util.VerifyState;
 using Kies.MVVM;
 using Kies.UI.Dialogs;
 using Kies.Locale.Resources;
 using Kies.Interface.Multimedia.MediaPlay;
-using Kies.UI.Themes;
 using GongSolutions.Wpf.DragDrop;
 using Kies.UI.Util;
 using System.Windows.Threading;
-using Kies.Interface.Agent;
 using Kies.Common.Util;
 using Kies.Interface.AllShare;
 
@@ -101,7 +98,7 @@ namespace Kies.Plugin.ContentsManagerLib
                             // Pictures are pushed once as a single file with empty metadata. Music
                             // and video instead carry the current playback position across to the
                             // new target.
-                            if (MyContentsType == EContentsType.Picture)
+                            if (MyContentsType == EContentsType.Photo)
                             {
                                 if (device.ModelName == Res.MNU_PC)
                                 {
@@ -463,31 +460,31 @@ namespace Kies.Plugin.ContentsManagerLib
             EContentsType eContentsType;
             // Podcast and EPub are tested as sub-flags before the switch, so a Podcast or EPub
             // item goes to its own database even though its top byte also names a main kind.
-            if ((((int)mediaType & (int)EMediaType.Podcast) == (int)EMediaType.Podcast))
+            if ((((int)mediaType & (int)EMediaType.MT_PODCAST) == (int)EMediaType.MT_PODCAST))
             {
                 return GetProfitDB(EContentsType.Podcast);
             }
-            if ((((int)mediaType & (int)EMediaType.EPub) == (int)EMediaType.EPub))
+            if ((((int)mediaType & (int)EMediaType.MT_STORYALBUM) == (int)EMediaType.MT_STORYALBUM))
             {
                 return GetProfitDB(EContentsType.StoryAlbum);
             }
 
             switch (t)
             {
-                case EMediaType.Music:
+                case EMediaType.MT_AUDIO:
                     eContentsType = EContentsType.Music;
                     break;
 
-                case EMediaType.Video:
+                case EMediaType.MT_VIDEO:
                     eContentsType = EContentsType.Video;
                     break;
 
-                case EMediaType.Photo:
-                    eContentsType = EContentsType.Picture;
+                case EMediaType.MT_PHOTO:
+                    eContentsType = EContentsType.Photo;
                     break;
 
-                case EMediaType.EBook:
-                    eContentsType = EContentsType.EBook;
+                case EMediaType.MT_EBOOK:
+                    eContentsType = EContentsType.Ebook;
                     break;
 
                 // Any unrecognised top byte, including zero, falls back to the music database.
@@ -509,7 +506,7 @@ namespace Kies.Plugin.ContentsManagerLib
                 case EContentsType.Music:
                     return Plugin.PluginHost.MusicDB;
 
-                case EContentsType.Picture:
+                case EContentsType.Photo:
                     return Plugin.PluginHost.PhotoDB;
 
                 case EContentsType.Video:
@@ -519,7 +516,7 @@ namespace Kies.Plugin.ContentsManagerLib
                     return Plugin.PluginHost.PodcastDB;
                 case EContentsType.StoryAlbum:
                     return Plugin.PluginHost.StoryAlbumDB;
-                case EContentsType.EBook:
+                case EContentsType.Ebook:
                     return Plugin.PluginHost.EBookDB;
                 default:
                     return Plugin.PluginHost.MusicDB;
@@ -535,12 +532,12 @@ namespace Kies.Plugin.ContentsManagerLib
         {
             if (!Directory.Exists(folderName))
             {
-                return BATErrorCode.BAT_ERROR_NOT_EXIST_FOLDER;
+                return BATErrorCode.FolderNotFound;
             }
 
             if (!CheckValidFolder(folderName))
             {
-                return BATErrorCode.BAT_ERROR_INVALID_PATH;
+                return BATErrorCode.CannotAccessFolder;
             }
 
             string[] subfolderNames = null;
@@ -557,9 +554,9 @@ namespace Kies.Plugin.ContentsManagerLib
             // skipped too.
             if (subfolderNames == null)
             {
-                return BATErrorCode.BAT_ERROR_SUCCESS;
+                return BATErrorCode.Success;
             }
-            BATErrorCode resultCode = BATErrorCode.BAT_ERROR_SUCCESS;
+            BATErrorCode resultCode = BATErrorCode.Success;
             try
             {
                 bool isContinue = false;
@@ -592,7 +589,7 @@ namespace Kies.Plugin.ContentsManagerLib
                         try
                         {
                             BATErrorCode callResult = AddAllMediaFilesFolder(subfolderName, taskProvider, addMediaItemsParam, exceptFolder);
-                            if (callResult != BATErrorCode.BAT_ERROR_SUCCESS)
+                            if (callResult != BATErrorCode.Success)
                             {
                                 resultCode = callResult;
                             }
@@ -615,7 +612,7 @@ namespace Kies.Plugin.ContentsManagerLib
                 try
                 {
                     BATErrorCode callResult = GetAllMediaFiles(folderName, SearchOption.TopDirectoryOnly, taskProvider, addMediaItemsParam);
-                    if (callResult != BATErrorCode.BAT_ERROR_SUCCESS)
+                    if (callResult != BATErrorCode.Success)
                     {
                         resultCode = callResult;
                     }
@@ -687,7 +684,7 @@ namespace Kies.Plugin.ContentsManagerLib
 
             taskProvider.Title = string.Format(Res.MSG_SearchingFile, GetTrimmingPathName(folderName));
 
-            BATErrorCode resultCode = BATErrorCode.BAT_ERROR_SUCCESS;
+            BATErrorCode resultCode = BATErrorCode.Success;
             try
             {
                 bool isForceStop = false;
@@ -741,40 +738,40 @@ namespace Kies.Plugin.ContentsManagerLib
                                 EMediaType currentAddMediaType = (EMediaType)0;
 
                                 if (((object)this.Plugin).ToString() == "Kies.Plugin.PhotoManager.PhotoManager")
-                                    currentAddMediaType = EMediaType.Photo;
+                                    currentAddMediaType = EMediaType.MT_PHOTO;
                                 else if (((object)Plugin).ToString() == "Kies.Plugin.VideoManager.VideoManager")
-                                    currentAddMediaType = EMediaType.Video;
+                                    currentAddMediaType = EMediaType.MT_VIDEO;
                                 else if (((object)Plugin).ToString() == "Kies.Plugin.MusicManager.MusicManager")
-                                    currentAddMediaType = EMediaType.Music;
+                                    currentAddMediaType = EMediaType.MT_AUDIO;
                                 else if (((object)this.Plugin).ToString() == "Kies.Plugin.EBookManager.EBookManager")
-                                    currentAddMediaType = EMediaType.EBook;
+                                    currentAddMediaType = EMediaType.MT_EBOOK;
 
                                 if (currentAddMediaType == (currentAddMediaType & mediaType))
                                 {
                                     if (!File.Exists(fileName))
                                     {
-                                        resultCode = BATErrorCode.BAT_ERROR_NOT_EXIST_FILE;
+                                        resultCode = BATErrorCode.FileNotFound;
                                     }
                                     else
                                     {
                                         // A file that exists but was still rejected, for example a
                                         // duplicate, is counted as valid and not logged as a
                                         // failure.
-                                        resultCode = BATErrorCode.BAT_ERROR_SUCCESS;
+                                        resultCode = BATErrorCode.Success;
                                         try
                                         {
                                             FileInfo fi = new FileInfo(fileName);
                                             if (!fi.Exists)
-                                                resultCode = BATErrorCode.BAT_ERROR_INVALID_FILE;
+                                                resultCode = BATErrorCode.CannotReadFile;
                                         }
                                         catch (Exception ex)
                                         {
                                             Console.WriteLine(ex.Message + ex.InnerException);
-                                            resultCode = BATErrorCode.BAT_ERROR_INVALID_FILE;
+                                            resultCode = BATErrorCode.CannotReadFile;
                                         }
                                     }
 
-                                    if (resultCode != BATErrorCode.BAT_ERROR_SUCCESS)
+                                    if (resultCode != BATErrorCode.Success)
                                     {
                                         string limitStr1 = String.Format("{0:yyyy/MM/dd HH:mm:ss.fff} - BatActionID({1}) - File Add Fail({2})", DateTime.Now, this.Plugin.BatActionID, fileName);
                                         WriteBATLogMessage(this.Plugin.BatActionID, limitStr1, addMediaItemsParam.LogFilePath);

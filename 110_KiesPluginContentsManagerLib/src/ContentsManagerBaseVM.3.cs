@@ -7,7 +7,6 @@ using Kies.Interface.Multimedia.Metadata;
 using Kies.Interface.Util;
 using Kies.Locale.Resources;
 using Kies.MVVM;
-using Kies.Plugin.DeviceCommonLib;
 using Kies.UI.Dialogs;
 using System;
 using System.Collections;
@@ -70,7 +69,7 @@ namespace Kies.Plugin.ContentsManagerLib
                     KiesLogger.Log(ex.Message + ex.InnerException);
                 }
             }
-            else if (MyContentsType == EContentsType.Audio)
+            else if (MyContentsType == EContentsType.Music)
             {
                 // Unlike the other branches, audio has no catch, so a bad expression reaches the
                 // caller; the search text is first passed through the database manager's
@@ -286,7 +285,7 @@ namespace Kies.Plugin.ContentsManagerLib
 
             switch (this.MyContentsType)
             {
-                case EContentsType.Audio:
+                case EContentsType.Music:
                     info = string.Format(Res.MNU_MusicContentsInfo, countStr,
                         metadataManager.GetPlayLengthString(playLength),
                         metadataManager.GetFileSizeString(size));
@@ -419,7 +418,7 @@ namespace Kies.Plugin.ContentsManagerLib
 
             // Only external drops are checked file by file; items dragged from a media library
             // skip the checks and go straight to the helper.
-            if (!fromType.HasValue || fromType != DragFromType.Media)
+            if (!fromType.HasValue || fromType != DragFromType.PC)
             {
                 if(null != dataObject && dataObject.ContainsFileDropList())
                 {
@@ -453,7 +452,7 @@ namespace Kies.Plugin.ContentsManagerLib
                         }
 
                         var mediaType = Plugin.PluginHost.FileFormatManager.RetrieveFileMediaType(path);
-                        if ((mediaType & EMediaType.Ebook) <= 0)
+                        if ((mediaType & EMediaType.MT_EBOOK) <= 0)
                         {
                             isOnlyEbook = false;
                         }
@@ -499,7 +498,7 @@ namespace Kies.Plugin.ContentsManagerLib
                         files = RemoveTxtFile(files);
                         
                         // Items dragged from a media library are not added again to the library.
-                        if (fromType.HasValue && fromType == DragFromType.Media)
+                        if (fromType.HasValue && fromType == DragFromType.PC)
                         {
                             return;
                         }
@@ -564,7 +563,7 @@ namespace Kies.Plugin.ContentsManagerLib
             }
 
             List<String> txtFiles = fileList.FindAll(x => 
-                Plugin.PluginHost.FileFormatManager.RetrieveFileMediaType(x) == EMediaType.Txt);
+                Plugin.PluginHost.FileFormatManager.RetrieveFileMediaType(x) == EMediaType.MT_EBOOK_TEXT);
             try
             {
                 if (0 < txtFiles.Count)
@@ -760,7 +759,7 @@ namespace Kies.Plugin.ContentsManagerLib
                             imageUriPath = "pack://application:,,,/Kies.Theme;component/Images/Basic/drag_image_photo.png";
                         else if (Type == ManagerType.Video)
                             imageUriPath = "pack://application:,,,/Kies.Theme;component/Images/Basic/drag_image_video.png";
-                        else if (Type == ManagerType.Audio)
+                        else if (Type == ManagerType.Music)
                             return null;
 
                         MemoryStream resStream = new MemoryStream();
@@ -776,7 +775,7 @@ namespace Kies.Plugin.ContentsManagerLib
                         imageUriPath = "pack://application:,,,/Kies.Theme;component/Images/Basic/drag_image_photo.png";
                     else if (Type == ManagerType.Video)
                         imageUriPath = "pack://application:,,,/Kies.Theme;component/Images/Basic/drag_image_video.png";
-                    else if (Type == ManagerType.Audio)
+                    else if (Type == ManagerType.Music)
                         return null;
 
                     MemoryStream resStream = new MemoryStream();
@@ -808,7 +807,7 @@ namespace Kies.Plugin.ContentsManagerLib
 
         DragFromType IDragInfoObject.DragFrom
         {
-            get { return DragFromType.Media; }
+            get { return DragFromType.PC; }
         }
 
         public EContentsType DragContentsType
@@ -906,7 +905,7 @@ namespace Kies.Plugin.ContentsManagerLib
 
             if (String.IsNullOrEmpty(listName))
             {
-                response.Parameter.ErrorCode = BATErrorCode.ParameterError;
+                response.Parameter.ErrorCode = BATErrorCode.InvalidParameter;
                 this.EndBatTest(response);
                 return;
             }
@@ -915,7 +914,7 @@ namespace Kies.Plugin.ContentsManagerLib
             // The list is added without UI feedback, so the plugin tree is not moved during a
             // test.
             bool result = this.AddUserList(false, listName);
-            response.Parameter.ErrorCode = result ? BATErrorCode.NoError : BATErrorCode.UnknownError;
+            response.Parameter.ErrorCode = result ? BATErrorCode.Success : BATErrorCode.UnknownError;
             this.EndBatTest(response);
         }
 
@@ -944,7 +943,7 @@ namespace Kies.Plugin.ContentsManagerLib
                 if (null == newResponse)
                 {
                     newResponse = new ActionResponse();
-                    newResponse.Parameter.ErrorCode = BATErrorCode.TimeoutError;
+                    newResponse.Parameter.ErrorCode = BATErrorCode.TimeOut;
                 }
                 newResponse.ActionID = this.Plugin.BatActionID;
                 this.Plugin.PluginHost.SendBATResult(newResponse);

@@ -419,14 +419,14 @@ namespace Kies.Plugin.ContentsManagerLib
 
             if (string.IsNullOrEmpty(listName) || string.IsNullOrEmpty(filePath))
             {
-                response.Parameter.ErrorCode = BATErrorCode.PARAMETER_IS_NOT_VALID;
+                response.Parameter.ErrorCode = BATErrorCode.InvalidParameter;
                 EndBatTest(response);
                 return;
             }
 
             if (!UserListExist(MyContentsDB, listName))
             {
-                response.Parameter.ErrorCode = BATErrorCode.API_THERE_IS_NO_PLAYLIST;
+                response.Parameter.ErrorCode = BATErrorCode.NoPlaylist;
                 EndBatTest(response);
                 return;
             }
@@ -434,14 +434,14 @@ namespace Kies.Plugin.ContentsManagerLib
             DataRow playListDataRow = MyContentsDB.ContentsDataTable.Rows.Find(filePath);
             if (playListDataRow == null)
             {
-                response.Parameter.ErrorCode = BATErrorCode.API_THERE_IS_NO_SRC_FILE;
+                response.Parameter.ErrorCode = BATErrorCode.FileNotFound;
                 EndBatTest(response);
                 return;
             }
 
             bool bResult = MyContentsDB.AddToPlaylist(listName, filePath);
 
-            response.Parameter.ErrorCode = bResult ? BATErrorCode.NONE : BATErrorCode.FAIL;
+            response.Parameter.ErrorCode = bResult ? BATErrorCode.Success : BATErrorCode.Fail;
             EndBatTest(response);
         }
 
@@ -455,7 +455,7 @@ namespace Kies.Plugin.ContentsManagerLib
 
             if (string.IsNullOrEmpty(listName))
             {
-                response.Parameter.ErrorCode = BATErrorCode.PARAMETER_IS_NOT_VALID;
+                response.Parameter.ErrorCode = BATErrorCode.InvalidParameter;
                 EndBatTest(response);
                 return;
             }
@@ -465,14 +465,14 @@ namespace Kies.Plugin.ContentsManagerLib
                 MyContentsDB.ContentsDataTable.Rows == null ||
                 MyContentsDB.ContentsDataTable.Rows.Count == 0)
             {
-                response.Parameter.ErrorCode = BATErrorCode.FAIL;
+                response.Parameter.ErrorCode = BATErrorCode.Fail;
                 EndBatTest(response);
                 return;
             }
 
             if (!UserListExist(MyContentsDB, listName))
             {
-                response.Parameter.ErrorCode = BATErrorCode.API_THERE_IS_NO_PLAYLIST;
+                response.Parameter.ErrorCode = BATErrorCode.NoPlaylist;
                 EndBatTest(response);
                 return;
             }
@@ -489,7 +489,7 @@ namespace Kies.Plugin.ContentsManagerLib
                 }
                 bool bResult = AddLibraryItemsToPlaylist(listName, selectedItems, false);
                 // A failed add is reported here as API_THERE_IS_NO_PLAYLIST rather than FAIL.
-                response.Parameter.ErrorCode = bResult ? BATErrorCode.NONE : BATErrorCode.API_THERE_IS_NO_PLAYLIST;
+                response.Parameter.ErrorCode = bResult ? BATErrorCode.Success : BATErrorCode.NoPlaylist;
 
                 EndBatTest(response);
             }
@@ -505,20 +505,20 @@ namespace Kies.Plugin.ContentsManagerLib
 
             if (string.IsNullOrEmpty(listName))
             {
-                response.Parameter.ErrorCode = BATErrorCode.PARAMETER_IS_NOT_VALID;
+                response.Parameter.ErrorCode = BATErrorCode.InvalidParameter;
                 EndBatTest(response);
                 return;
             }
 
             if (!UserListExist(MyContentsDB, listName))
             {
-                response.Parameter.ErrorCode = BATErrorCode.API_THERE_IS_NO_PLAYLIST;
+                response.Parameter.ErrorCode = BATErrorCode.NoPlaylist;
                 EndBatTest(response);
                 return;
             }
 
             bool bResult = MyContentsDB.DeletePlaylist(listName);
-            response.Parameter.ErrorCode = bResult ? BATErrorCode.NONE : BATErrorCode.FAIL;
+            response.Parameter.ErrorCode = bResult ? BATErrorCode.Success : BATErrorCode.Fail;
             EndBatTest(response);
         }
 
@@ -633,7 +633,7 @@ namespace Kies.Plugin.ContentsManagerLib
         /// </summary>
         private void AllShareCenter_DeviceChanged(DeviceChangedType type, IAllShareDevice device)
         {
-            if (DeviceChangedType.DeviceAdded == type)
+            if (DeviceChangedType.Connected == type)
             {
                 Application.Current.Dispatcher.Invoke(() => {
                                                                   if (CheckSameAllShareDevice(device) == false)
@@ -642,7 +642,7 @@ namespace Kies.Plugin.ContentsManagerLib
                                                                   }
                                                               });
             }
-            else if (DeviceChangedType.DeviceRemoved == type)
+            else if (DeviceChangedType.Disconnected == type)
             {
                 IAllShareDevice remDevice = null;
                 foreach (IAllShareDevice each in AllShareDeviceList)
@@ -761,8 +761,8 @@ namespace Kies.Plugin.ContentsManagerLib
         public bool AskAllShareMediaChangeNPlay(string nextFilePath)
         {
             if (Plugin.PluginHost.AllShareCenter.CurrentSelectedDevice == null
-                || Plugin.PluginHost.AllShareCenter.CurrentSelectedDevice.PlayState == AllShareState.STOPED
-                || Plugin.PluginHost.AllShareCenter.CurrentSelectedDevice.PlayState == AllShareState.NONE)
+                || Plugin.PluginHost.AllShareCenter.CurrentSelectedDevice.PlayState == AllShareState.STOPPED
+                || Plugin.PluginHost.AllShareCenter.CurrentSelectedDevice.PlayState == AllShareState.UNKNOWN)
             {
                 return true;
             }
@@ -795,15 +795,15 @@ namespace Kies.Plugin.ContentsManagerLib
             // Music is the fallback label when the type matches none of audio, video or image.
             // Audio is checked first when several flags are set.
             string curMediaTypeString = Res.MNU_Music;
-            if ((curMediatype & EMediaType.MultimediaTypeAudio) == EMediaType.MultimediaTypeAudio)
+            if ((curMediatype & EMediaType.MT_AUDIO) == EMediaType.MT_AUDIO)
             {
                 curMediaTypeString = Res.MNU_Music;
             }
-            else if ((curMediatype & EMediaType.MultimediaTypeVideo) == EMediaType.MultimediaTypeVideo)
+            else if ((curMediatype & EMediaType.MT_VIDEO) == EMediaType.MT_VIDEO)
             {
                 curMediaTypeString = Res.MNU_Video;
             }
-            else if ((curMediatype & EMediaType.MultimediaTypeImage) == EMediaType.MultimediaTypeImage)
+            else if ((curMediatype & EMediaType.MT_PHOTO) == EMediaType.MT_PHOTO)
             {
                 curMediaTypeString = Res.MNU_Photo;
             }

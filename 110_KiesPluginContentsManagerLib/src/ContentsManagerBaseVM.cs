@@ -8,12 +8,10 @@ namespace Kies.Plugin.ContentsManagerLib
     using System.Diagnostics.CodeAnalysis;
     using System.IO;
     using System.Linq;
-    using Com.Quavilor.Sld.DeviceCommon;
     using GongSolutions.Wpf.DragDrop;
     using Kies.Interface.Database;
     using Kies.Interface.Framework;
     using Kies.Interface.MainUI;
-    using Kies.Interface.MainUI.Controls;
     using Kies.Interface.Multimedia;
     using Kies.Interface.Util;
     using Kies.Locale.Resources;
@@ -25,7 +23,6 @@ namespace Kies.Plugin.ContentsManagerLib
     using System.Windows.Controls;
     using System.Windows.Input;
     using System.Windows.Threading;
-    using DataGridChecker = Kies.Interface.MainUI.Controls.DataGridChecker;
     
     public abstract partial class ContentsManagerBaseVM : ViewModelBase, IDropTarget, IDragSource, IListBoxController, IDragInfoObject, IShowLoadingAnimation,
         IViewProperties, IViewInWindowsExplorer
@@ -58,7 +55,7 @@ namespace Kies.Plugin.ContentsManagerLib
                 }
             }
 
-            BATErrorCode validateError = BATErrorCode.BATERR_NO_ERROR;
+            BATErrorCode validateError = BATErrorCode.Success;
 
             // nSuccessCount is a field. It is reset here so that a batch response only reports
             // files deleted in this run.
@@ -110,20 +107,20 @@ namespace Kies.Plugin.ContentsManagerLib
                         // validateError keeps only the result of the last file processed. A later
                         // success clears an earlier failure code, so the response shows the
                         // outcome of the final item.
-                        validateError = BATErrorCode.BATERR_NO_ERROR;
+                        validateError = BATErrorCode.Success;
                         this.Plugin.StatusBarMessage = GetRefreshedContentInfo(SelectedItems);
                     }
                     else
                     {
                         if (!string.IsNullOrEmpty(this.Plugin.BatActionID))
                         {
-                            validateError = BATErrorCode.BATERR_PROPFIND_FAIL;
+                            validateError = BATErrorCode.Fail;
                             
                             // If the path is no longer in the contents table, the file is reported
                             // as already deleted instead of as a generic failure.
                             if (this.MyContentsDB.ContentsDataTable.Rows.Find(strFilePath) == null)
                             {
-                                validateError = BATErrorCode.BATERR_ALREADY_DELETED;
+                                validateError = BATErrorCode.FileNotFound;
                             }
                             string sLogMessage = string.Format("{0:yyyy/MM/dd HH:mm:ss.fff} - BatActionID({1}) - File Add Fail({2})", DateTime.Now, this.Plugin.BatActionID, strFilePath);
                             this.WriteBATLogMessage(this.Plugin.BatActionID, sLogMessage, parameter.LogFilePath);
@@ -313,7 +310,7 @@ namespace Kies.Plugin.ContentsManagerLib
                     Plugin.PluginHost.PluginTree.SelectPlaylist(Plugin, smartPlayStruct.Title);
                 }
 
-                Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PLUGIN_MUSIC, PCMusicAction.CREATE_PLAYLIST);
+                Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.NewPlaylist);
             }
         }
 
@@ -476,7 +473,7 @@ namespace Kies.Plugin.ContentsManagerLib
             
             // TagManagerVM is given a second database: the photo database for non-image screens
             // and the video database for the image screen.
-            if (this.MyContentsType != EContentsType.EContents_Image)
+            if (this.MyContentsType != EContentsType.Photo)
             {
                 IMediaDB image_db = this.Plugin.PluginHost.PhotoDB;
                 tagManager = new TagManagerVM(otherDb, image_db, this.SelectedItems, this.Plugin.PluginHost.CRMManager, this.MyContentsType);
@@ -601,13 +598,13 @@ namespace Kies.Plugin.ContentsManagerLib
                             }
                         }
 
-                        if (this.MyContentsType == EContentsType.EContents_Image)
+                        if (this.MyContentsType == EContentsType.Photo)
                         {
-                            this.Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PLUGIN_PHOTO, PCPhotoAction.PHOTO_FAVORITE, true);
+                            this.Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Photo, PCPhotoAction.CheckStar, true);
                         }
                         else
                         {
-                            this.Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PLUGIN_VIDEO, PCVideoAction.VIDEO_FAVORITE, true);
+                            this.Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Video, PCVideoAction.CheckStar, true);
                         }
                     }
                     else
@@ -619,13 +616,13 @@ namespace Kies.Plugin.ContentsManagerLib
                             SelectedItem = thumbnailDataContext;
                             SetDataRowValue(thumbnailDataContext, "IsChecked", !thumbnailDataContext.Row.Field<bool>("IsChecked"));
 
-                            if (this.MyContentsType == EContentsType.EContents_Image)
+                            if (this.MyContentsType == EContentsType.Photo)
                             {
-                                this.Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PLUGIN_PHOTO, PCPhotoAction.PHOTO_FAVORITE, true);
+                                this.Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Photo, PCPhotoAction.CheckStar, true);
                             }
                             else
                             {
-                                this.Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PLUGIN_VIDEO, PCVideoAction.VIDEO_FAVORITE, true);
+                                this.Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Video, PCVideoAction.CheckStar, true);
                             }
                         }
                         catch (Exception ex)

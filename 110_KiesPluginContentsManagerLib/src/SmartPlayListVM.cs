@@ -39,7 +39,7 @@ namespace Kies.Plugin.ContentsManagerLib
             LimitOrderComboSource = new ObservableCollection<string>(_LimitOrder);
             // A new playlist starts with an empty condition list, so ConfirmCommand_Execute can
             // clear and refill it without a null check on the list.
-            smartPlayStruct = new SmartPlaylistProperty("", EContentsType.NONE, true);
+            smartPlayStruct = new SmartPlaylistProperty("", EContentsType.None, true);
             smartPlayStruct.SmartPlaylistConditionList = new ObservableCollection<SmartPlaylistInfo>();
             ConditionStructs = new ObservableCollection<ConditionStruct>();
 
@@ -66,14 +66,14 @@ namespace Kies.Plugin.ContentsManagerLib
             {
                 // Bitrate is stored in bits per second and shown in kbps. For example, 128000
                 // becomes 128. Integer division drops any remainder, so 128500 also shows as 128.
-                if (E.ConditionType == SmartPlayCondition.BITRATE)
+                if (E.ConditionType == SmartPlayCondition.Bitrate)
                 {
                     int tmpIntValue1 = int.Parse(E.ConditionValue1);
                     tmpIntValue1 /= 1000;
                     E.ConditionValue1 = tmpIntValue1.ToString();
                     // The second value is only present for a BETWEEN comparison, so it is
                     // converted only then.
-                    if (E.ConditionItem == ConditionCompare.BETWEEN)
+                    if (E.ConditionItem == ConditionCompare.Range)
                     {
                         int tmpIntValue2 = int.Parse(E.ConditionValue2);
                         tmpIntValue2 /= 1000;
@@ -82,13 +82,13 @@ namespace Kies.Plugin.ContentsManagerLib
                 }
                 // File size is stored in bytes and shown in whole megabytes, rounded by the "0"
                 // format. For example, 5242880 becomes 5, and 7340032 becomes 7.
-                if (E.ConditionType == SmartPlayCondition.FILESIZE)
+                if (E.ConditionType == SmartPlayCondition.Size)
                 {
                     double tmpIntValue1 = double.Parse(E.ConditionValue1);
                     tmpIntValue1 /= 1024;
                     tmpIntValue1 /= 1024;
                     E.ConditionValue1 = tmpIntValue1.ToString("0");
-                    if (E.ConditionItem == ConditionCompare.BETWEEN)
+                    if (E.ConditionItem == ConditionCompare.Range)
                     {
                         double tmpIntValue2 = double.Parse(E.ConditionValue2);
                         tmpIntValue2 /= 1024;
@@ -98,7 +98,7 @@ namespace Kies.Plugin.ContentsManagerLib
                 }
                 // Play time is stored in seconds and shown as m:ss, or h:mm:ss once it reaches an
                 // hour. For example, 185 becomes "3:05" and 3725 becomes "1:02:05".
-                if (E.ConditionType == SmartPlayCondition.PLAYTIME)
+                if (E.ConditionType == SmartPlayCondition.Duration)
                 {
                     int tmpIntValue1 = int.Parse(E.ConditionValue1);
                     int tmpIntValue2 = 0;
@@ -127,7 +127,7 @@ namespace Kies.Plugin.ContentsManagerLib
                     // The second bound is decomposed the same way. All three parts are reset
                     // first, because the values left over from the first bound would otherwise
                     // carry into the result.
-                    if (E.ConditionItem == ConditionCompare.BETWEEN)
+                    if (E.ConditionItem == ConditionCompare.Range)
                     {
                         tmpIntValue3 = 0;
                         tmpIntValue2 = 0;
@@ -155,7 +155,7 @@ namespace Kies.Plugin.ContentsManagerLib
 
                 // In podcast playlists a CONDITION entry keeps the condition area visible; see the
                 // block at the end of this constructor.
-                if (playStruct.PlaylistType == EPlaylistType.PODCAST && E.ConditionType == SmartPlayCondition.CONDITION)
+                if (playStruct.PlaylistType == EPlaylistType.Podcast && E.ConditionType == SmartPlayCondition.DateAdded)
                 {
                     notValueType = false;
                 }
@@ -178,7 +178,7 @@ namespace Kies.Plugin.ContentsManagerLib
 
             // Podcast lists get a reduced editor. The condition toggle, the and/or choice, adding
             // rows and the limit section are all disabled or hidden.
-            if (playStruct.PlaylistType == EPlaylistType.PODCAST)
+            if (playStruct.PlaylistType == EPlaylistType.Podcast)
             {
                 IsEnabledConditonCheck = false;
                 IsEnabledAndOrComboBox = false;
@@ -540,9 +540,9 @@ namespace Kies.Plugin.ContentsManagerLib
 
                 // Integer-type conditions need text only for the recent/before date comparisons.
                 // Any other comparison counts as complete without input.
-                if (E.ConditionType == SmartPlayCondition.CONDITION || E.ConditionType == SmartPlayCondition.YEAR || E.ConditionType == SmartPlayCondition.BYYEAR)
+                if (E.ConditionType == SmartPlayCondition.DateAdded || E.ConditionType == SmartPlayCondition.ModifideDate || E.ConditionType == SmartPlayCondition.LastPlayed)
                 {
-                    if (E.ConditionItem == ConditionCompare.RECENT_DATE || E.ConditionItem == ConditionCompare.BEFORE_DATE)
+                    if (E.ConditionItem == ConditionCompare.Include || E.ConditionItem == ConditionCompare.NotInclude)
                     {
                         if (t.DetailText1 != "")
                         {
@@ -557,10 +557,10 @@ namespace Kies.Plugin.ContentsManagerLib
 
                 // For these types, BETWEEN needs both bounds filled in, and every other comparison
                 // needs the first value.
-                if (E.ConditionType == SmartPlayCondition.TITLE || E.ConditionType == SmartPlayCondition.PLAYTIME || E.ConditionType == SmartPlayCondition.ALBUM
-                    || E.ConditionType == SmartPlayCondition.FILESIZE || E.ConditionType == SmartPlayCondition.COMMENT || E.ConditionType == SmartPlayCondition.ARTIST)
+                if (E.ConditionType == SmartPlayCondition.DiscNo || E.ConditionType == SmartPlayCondition.Duration || E.ConditionType == SmartPlayCondition.PlayCount
+                    || E.ConditionType == SmartPlayCondition.Size || E.ConditionType == SmartPlayCondition.TrackNo || E.ConditionType == SmartPlayCondition.Year)
                 {
-                    if (E.ConditionItem == ConditionCompare.BETWEEN)
+                    if (E.ConditionItem == ConditionCompare.Range)
                     {
                         if (t.DetailText1 != "" && t.DetailText2 != "")
                         {
@@ -577,8 +577,8 @@ namespace Kies.Plugin.ContentsManagerLib
                     continue;
                 }
 
-                if (E.ConditionType == SmartPlayCondition.RECENT_ADD_ARTIST || E.ConditionType == SmartPlayCondition.RECENT_ADD_GENRE || E.ConditionType == SmartPlayCondition.RECENT_ADD_YEAR
-                    || E.ConditionType == SmartPlayCondition.GENRE_LIST || E.ConditionType == SmartPlayCondition.DATETIME || E.ConditionType == SmartPlayCondition.FILEPATH)
+                if (E.ConditionType == SmartPlayCondition.Album || E.ConditionType == SmartPlayCondition.AlbumArtist || E.ConditionType == SmartPlayCondition.Artist
+                    || E.ConditionType == SmartPlayCondition.Composer || E.ConditionType == SmartPlayCondition.FilePath || E.ConditionType == SmartPlayCondition.Title)
                 {
                     if (t.DetailText1 != "")
                     {
@@ -590,8 +590,8 @@ namespace Kies.Plugin.ContentsManagerLib
                 // These types are picked from combo boxes or ratings, so the row counts as
                 // complete without text. There is no break here, so later rows are still examined,
                 // but ok stays true.
-                if (E.ConditionType == SmartPlayCondition.BITRATE || E.ConditionType == SmartPlayCondition.GENRE
-                    || E.ConditionType == SmartPlayCondition.FORMAT || E.ConditionType == SmartPlayCondition.RATING)
+                if (E.ConditionType == SmartPlayCondition.Bitrate || E.ConditionType == SmartPlayCondition.Genre
+                    || E.ConditionType == SmartPlayCondition.MediaType || E.ConditionType == SmartPlayCondition.UserRating)
                 {
                     ok = true;
                 }
@@ -645,41 +645,41 @@ namespace Kies.Plugin.ContentsManagerLib
 
                     // The DetailText fields of the row itself are overwritten with stored-unit
                     // values. Reading them after this call gives stored units, not display units.
-                    if (E.ConditionType == SmartPlayCondition.GENRE)
+                    if (E.ConditionType == SmartPlayCondition.Genre)
                     {
 
                         t.DetailText1 = t.GenreSelectedItem.ToString();
 
                     }
 
-                    if (E.ConditionType == SmartPlayCondition.RATING)
+                    if (E.ConditionType == SmartPlayCondition.UserRating)
                     {
                         t.DetailText1 = t.Rating1.ToString();
 
-                        if (E.ConditionItem == ConditionCompare.BETWEEN)
+                        if (E.ConditionItem == ConditionCompare.Range)
                         {
                             t.DetailText2 = t.Rating2.ToString();
                         }
                     }
-                    if (E.ConditionType == SmartPlayCondition.ALBUMRATING)
+                    if (E.ConditionType == SmartPlayCondition.AlbumRating)
                     {
                         t.DetailText1 = t.AlbumRating1.ToString();
 
-                        if (E.ConditionItem == ConditionCompare.BETWEEN)
+                        if (E.ConditionItem == ConditionCompare.Range)
                         {
                             t.DetailText2 = t.AlbumRating2.ToString();
                         }
                     }
                     // This reverses the kbps display conversion from the constructor. For example,
                     // 128 becomes 128000.
-                    if (E.ConditionType == SmartPlayCondition.BITRATE)
+                    if (E.ConditionType == SmartPlayCondition.Bitrate)
                     {
                         t.DetailText1 = t.BitrateSelectedItem1.ToString();
                         int tmp = int.Parse(t.DetailText1);
                         tmp *= 1000;
                         t.DetailText1 = tmp.ToString();
 
-                        if (E.ConditionItem == ConditionCompare.BETWEEN)
+                        if (E.ConditionItem == ConditionCompare.Range)
                         {
                             t.DetailText2 = t.BitrateSelectedItem2.ToString();
                             tmp = int.Parse(t.DetailText2);
@@ -690,7 +690,7 @@ namespace Kies.Plugin.ContentsManagerLib
                     // The input is cut to 5 digits so the value times 1048576 stays within range.
                     // For example, 99999 MB gives 104856526848 bytes, which needs a long rather
                     // than an int.
-                    if (E.ConditionType == SmartPlayCondition.FILESIZE)
+                    if (E.ConditionType == SmartPlayCondition.Size)
                     {
                         if (t.DetailText1.Length > 5)
                         {
@@ -703,7 +703,7 @@ namespace Kies.Plugin.ContentsManagerLib
                         tmp *= 1024;
                         t.DetailText1 = tmp.ToString();
 
-                        if (E.ConditionItem == ConditionCompare.BETWEEN)
+                        if (E.ConditionItem == ConditionCompare.Range)
                         {
                             if (t.DetailText2.Length > 5)
                             {
@@ -721,7 +721,7 @@ namespace Kies.Plugin.ContentsManagerLib
                     // Accepts h:mm:ss, m:ss or a bare number. Each part is cut to its maximum
                     // width before parsing. For example, "1:02:05" gives 1*3600 + 2*60 + 5 = 3725
                     // seconds, and "3:05" gives 185.
-                    if (E.ConditionType == SmartPlayCondition.PLAYTIME)
+                    if (E.ConditionType == SmartPlayCondition.Duration)
                     {
                         string[] tmp = t.DetailText1.Split(':');
                         if (tmp.Length == 3)
@@ -777,7 +777,7 @@ namespace Kies.Plugin.ContentsManagerLib
                             t.DetailText1 = tmp11.ToString();
                         }
 
-                        if (E.ConditionItem == ConditionCompare.BETWEEN)
+                        if (E.ConditionItem == ConditionCompare.Range)
                         {
                             tmp = t.DetailText2.Split(':');
                             if (tmp.Length == 3)
@@ -836,17 +836,17 @@ namespace Kies.Plugin.ContentsManagerLib
                     }
                     // The selected file format index is saved as the numeric EMediaType value,
                     // through intToMediaType.
-                    if (E.ConditionType == SmartPlayCondition.FORMAT)
+                    if (E.ConditionType == SmartPlayCondition.MediaType)
                     {
                         int tmp = (int)intToMediaType(t.FileFormatSelectedItem);
                         t.DetailText1 = tmp.ToString();
                     }
-                    if (CheckIntegerType(E.ConditionType) == CompareType.INTEGER)
+                    if (CheckIntegerType(E.ConditionType) == CompareType.DateType)
                     {
                         // Recent/before date values pack the amount and the unit selection into
                         // one number: amount*10 + DateTermSelectedItem. For example, 3 with term 2
                         // becomes 32. This assumes DateTermSelectedItem is below 10.
-                        if (E.ConditionItem == ConditionCompare.RECENT_DATE || E.ConditionItem == ConditionCompare.BEFORE_DATE)
+                        if (E.ConditionItem == ConditionCompare.Include || E.ConditionItem == ConditionCompare.NotInclude)
                         {
                             int tmp = 0;
                             try
@@ -887,7 +887,7 @@ namespace Kies.Plugin.ContentsManagerLib
 
                     // A BETWEEN row is kept if either bound is filled. Other rows need the first
                     // value.
-                    if (E.ConditionItem == ConditionCompare.BETWEEN)
+                    if (E.ConditionItem == ConditionCompare.Range)
                     {
                         if (t.DetailText1 == "" && t.DetailText2 == "")
                         {
@@ -956,47 +956,47 @@ namespace Kies.Plugin.ContentsManagerLib
             switch (index)
             {
                 case 0:
-                    if (type == CompareType.DATE)
+                    if (type == CompareType.FilePathType)
                     {
-                        return ConditionCompare.RECENT_DATE;
+                        return ConditionCompare.Include;
                     }
-                    return ConditionCompare.EQUAL;
+                    return ConditionCompare.Equal;
                 case 1:
-                    if (type == CompareType.DATE)
+                    if (type == CompareType.FilePathType)
                     {
-                        return ConditionCompare.BEFORE_DATE;
+                        return ConditionCompare.NotInclude;
                     }
-                    return ConditionCompare.NOT_EQUAL;
+                    return ConditionCompare.NotEqual;
                 case 2:
-                    if (type == CompareType.STRING)
+                    if (type == CompareType.StringType)
                     {
-                        return ConditionCompare.RECENT_DATE;
+                        return ConditionCompare.Include;
                     }
-                    return ConditionCompare.GREATER;
+                    return ConditionCompare.Bigger;
                 case 3:
-                    if (type == CompareType.STRING)
+                    if (type == CompareType.StringType)
                     {
-                        return ConditionCompare.BEFORE_DATE;
+                        return ConditionCompare.NotInclude;
                     }
-                    return ConditionCompare.LESS;
+                    return ConditionCompare.Smaller;
                 case 4:
-                    if (type == CompareType.FLOAT)
+                    if (type == CompareType.IntegerType)
                     {
-                        return ConditionCompare.BETWEEN;
+                        return ConditionCompare.Range;
                     }
-                    if (type == CompareType.INTEGER)
+                    if (type == CompareType.DateType)
                     {
-                        return ConditionCompare.RECENT_DATE;
+                        return ConditionCompare.Include;
                     }
                     break;
                 case 5:
-                    if (type == CompareType.INTEGER)
+                    if (type == CompareType.DateType)
                     {
-                        return ConditionCompare.BEFORE_DATE;
+                        return ConditionCompare.NotInclude;
                     }
                     break;
             }
-            return ConditionCompare.NONE;
+            return ConditionCompare.None;
         }
 
         /// <summary>
@@ -1007,44 +1007,44 @@ namespace Kies.Plugin.ContentsManagerLib
         {
             switch (compare)
             {
-                case ConditionCompare.EQUAL:
+                case ConditionCompare.Equal:
                     return 0;
-                case ConditionCompare.NOT_EQUAL:
+                case ConditionCompare.NotEqual:
                     return 1;
-                case ConditionCompare.GREATER:
+                case ConditionCompare.Bigger:
                     return 2;
-                case ConditionCompare.LESS:
+                case ConditionCompare.Smaller:
                     return 3;
-                case ConditionCompare.RECENT_DATE:
-                    if (type == CompareType.STRING)
+                case ConditionCompare.Include:
+                    if (type == CompareType.StringType)
                     {
                         return 2;
                     }
-                    if (type == CompareType.INTEGER)
+                    if (type == CompareType.DateType)
                     {
                         return 4;
                     }
-                    if (type == CompareType.DATE)
+                    if (type == CompareType.FilePathType)
                     {
                         return 0;
                     }
                     break;
-                case ConditionCompare.BEFORE_DATE:
-                    if (type == CompareType.STRING)
+                case ConditionCompare.NotInclude:
+                    if (type == CompareType.StringType)
                     {
                         return 3;
                     }
-                    if (type == CompareType.INTEGER)
+                    if (type == CompareType.DateType)
                     {
                         return 5;
                     }
-                    if (type == CompareType.DATE)
+                    if (type == CompareType.FilePathType)
                     {
                         return 1;
                     }
                     break;
 
-                case ConditionCompare.BETWEEN:
+                case ConditionCompare.Range:
                     return 4;
 
             }
@@ -1060,123 +1060,123 @@ namespace Kies.Plugin.ContentsManagerLib
         {
             switch (condition)
             {
-                case SmartPlayCondition.DATETIME:
-                    return CompareType.DATE;
-                case SmartPlayCondition.YEAR:
-                case SmartPlayCondition.BYMONTH:
-                case SmartPlayCondition.BYYEAR:
-                case SmartPlayCondition.CONDITION:
-                    return CompareType.INTEGER;
-                case SmartPlayCondition.RECENT_ADD_YEAR:
-                case SmartPlayCondition.RECENT_ADD_ARTIST:
-                case SmartPlayCondition.RECENT_ADD_GENRE:
-                case SmartPlayCondition.GENRE_LIST:
-                case SmartPlayCondition.GENRE:
-                case SmartPlayCondition.FORMAT:
-                case SmartPlayCondition.FILEPATH:
-                    return CompareType.STRING;
-                case SmartPlayCondition.TITLE:
-                case SmartPlayCondition.ARTIST:
-                case SmartPlayCondition.BITRATE:
-                case SmartPlayCondition.RATING:
-                case SmartPlayCondition.ALBUMRATING:
-                case SmartPlayCondition.ALBUM:
-                case SmartPlayCondition.PLAYTIME:
-                case SmartPlayCondition.FILESIZE:
-                case SmartPlayCondition.COMMENT:
-                    return CompareType.FLOAT;
+                case SmartPlayCondition.FilePath:
+                    return CompareType.FilePathType;
+                case SmartPlayCondition.ModifideDate:
+                case SmartPlayCondition.LastSkipped:
+                case SmartPlayCondition.LastPlayed:
+                case SmartPlayCondition.DateAdded:
+                    return CompareType.DateType;
+                case SmartPlayCondition.Artist:
+                case SmartPlayCondition.Album:
+                case SmartPlayCondition.AlbumArtist:
+                case SmartPlayCondition.Composer:
+                case SmartPlayCondition.Genre:
+                case SmartPlayCondition.MediaType:
+                case SmartPlayCondition.Title:
+                    return CompareType.StringType;
+                case SmartPlayCondition.DiscNo:
+                case SmartPlayCondition.Year:
+                case SmartPlayCondition.Bitrate:
+                case SmartPlayCondition.UserRating:
+                case SmartPlayCondition.AlbumRating:
+                case SmartPlayCondition.PlayCount:
+                case SmartPlayCondition.Duration:
+                case SmartPlayCondition.Size:
+                case SmartPlayCondition.TrackNo:
+                    return CompareType.IntegerType;
                 default:
-                    return CompareType.NONE;
+                    return CompareType.None;
             }
         }
 
         /// <summary>
         /// The position in the condition combo maps to the condition type. SmartPlayConditionToInt
-        /// must stay its exact inverse. ALBUMRATING and BYMONTH have no position here.
+        /// must stay its exact inverse. AlbumRating and LastSkipped have no position here.
         /// </summary>
         public SmartPlayCondition IntToConvertSmartPlayCondition(int index)
         {
             switch (index)
             {
                 case 0:
-                    return SmartPlayCondition.RECENT_ADD_ARTIST;
+                    return SmartPlayCondition.Album;
                 case 1:
-                    return SmartPlayCondition.RECENT_ADD_YEAR;
+                    return SmartPlayCondition.Artist;
                 case 2:
-                    return SmartPlayCondition.RECENT_ADD_GENRE;
+                    return SmartPlayCondition.AlbumArtist;
                 case 3:
-                    return SmartPlayCondition.RATING;
+                    return SmartPlayCondition.UserRating;
                 case 4:
-                    return SmartPlayCondition.GENRE_LIST;
+                    return SmartPlayCondition.Composer;
                 case 5:
-                    return SmartPlayCondition.FILEPATH;
+                    return SmartPlayCondition.Title;
                 case 6:
-                    return SmartPlayCondition.TITLE;
+                    return SmartPlayCondition.DiscNo;
                 case 7:
-                    return SmartPlayCondition.ARTIST;
+                    return SmartPlayCondition.Year;
                 case 8:
-                    return SmartPlayCondition.BITRATE;
+                    return SmartPlayCondition.Bitrate;
                 case 9:
-                    return SmartPlayCondition.YEAR;
+                    return SmartPlayCondition.ModifideDate;
                 case 10:
-                    return SmartPlayCondition.GENRE;
+                    return SmartPlayCondition.Genre;
                 case 11:
-                    return SmartPlayCondition.PLAYTIME;
+                    return SmartPlayCondition.Duration;
                 case 12:
-                    return SmartPlayCondition.ALBUM;
+                    return SmartPlayCondition.PlayCount;
                 case 13:
-                    return SmartPlayCondition.BYYEAR;
+                    return SmartPlayCondition.LastPlayed;
                 case 14:
-                    return SmartPlayCondition.CONDITION;
+                    return SmartPlayCondition.DateAdded;
                 case 15:
-                    return SmartPlayCondition.COMMENT;
+                    return SmartPlayCondition.TrackNo;
                 case 16:
-                    return SmartPlayCondition.FILESIZE;
+                    return SmartPlayCondition.Size;
                 case 17:
-                    return SmartPlayCondition.FORMAT;
+                    return SmartPlayCondition.MediaType;
             }
-            return SmartPlayCondition.NONE;
+            return SmartPlayCondition.None;
         }
 
         public int SmartPlayConditionToInt(SmartPlayCondition condition)
         {
             switch (condition)
             {
-                case SmartPlayCondition.RECENT_ADD_ARTIST:
+                case SmartPlayCondition.Album:
                     return 0;
-                case SmartPlayCondition.RECENT_ADD_YEAR:
+                case SmartPlayCondition.Artist:
                     return 1;
-                case SmartPlayCondition.RECENT_ADD_GENRE:
+                case SmartPlayCondition.AlbumArtist:
                     return 2;
-                case SmartPlayCondition.RATING:
+                case SmartPlayCondition.UserRating:
                     return 3;
-                case SmartPlayCondition.GENRE_LIST:
+                case SmartPlayCondition.Composer:
                     return 4;
-                case SmartPlayCondition.FILEPATH:
+                case SmartPlayCondition.Title:
                     return 5;
-                case SmartPlayCondition.TITLE:
+                case SmartPlayCondition.DiscNo:
                     return 6;
-                case SmartPlayCondition.ARTIST:
+                case SmartPlayCondition.Year:
                     return 7;
-                case SmartPlayCondition.BITRATE:
+                case SmartPlayCondition.Bitrate:
                     return 8;
-                case SmartPlayCondition.YEAR:
+                case SmartPlayCondition.ModifideDate:
                     return 9;
-                case SmartPlayCondition.GENRE:
+                case SmartPlayCondition.Genre:
                     return 10;
-                case SmartPlayCondition.PLAYTIME:
+                case SmartPlayCondition.Duration:
                     return 11;
-                case SmartPlayCondition.ALBUM:
+                case SmartPlayCondition.PlayCount:
                     return 12;
-                case SmartPlayCondition.BYYEAR:
+                case SmartPlayCondition.LastPlayed:
                     return 13;
-                case SmartPlayCondition.CONDITION:
+                case SmartPlayCondition.DateAdded:
                     return 14;
-                case SmartPlayCondition.COMMENT:
+                case SmartPlayCondition.TrackNo:
                     return 15;
-                case SmartPlayCondition.FILESIZE:
+                case SmartPlayCondition.Size:
                     return 16;
-                case SmartPlayCondition.FORMAT:
+                case SmartPlayCondition.MediaType:
                     return 17;
             }
             return -1;
@@ -1187,31 +1187,31 @@ namespace Kies.Plugin.ContentsManagerLib
             switch (index)
             {
                 case 0:
-                    return LimitProperty.LIMITMEDIUM;
+                    return LimitProperty.NumOfItems;
                 case 1:
-                    return LimitProperty.TIME;
+                    return LimitProperty.Hour;
                 case 2:
-                    return LimitProperty.MINUTE;
+                    return LimitProperty.Minute;
                 case 3:
-                    return LimitProperty.FILESIZE;
+                    return LimitProperty.MegaBytes;
                 case 4:
-                    return LimitProperty.GIGABYTE;
+                    return LimitProperty.GigaBytes;
             }
-            return LimitProperty.NONE;
+            return LimitProperty.None;
         }
         private int LimitPropertyToInt(LimitProperty property)
         {
             switch (property)
             {
-                case LimitProperty.LIMITMEDIUM:
+                case LimitProperty.NumOfItems:
                     return 0;
-                case LimitProperty.TIME:
+                case LimitProperty.Hour:
                     return 1;
-                case LimitProperty.MINUTE:
+                case LimitProperty.Minute:
                     return 2;
-                case LimitProperty.FILESIZE:
+                case LimitProperty.MegaBytes:
                     return 3;
-                case LimitProperty.GIGABYTE:
+                case LimitProperty.GigaBytes:
                     return 4;
             }
             return -1;
@@ -1222,31 +1222,31 @@ namespace Kies.Plugin.ContentsManagerLib
             switch (index)
             {
                 case 0:
-                    return LimitType.RANDOM_SORT;
+                    return LimitType.Random;
                 case 1:
-                    return LimitType.SORT_BY_ARTIST;
+                    return LimitType.OrderByArtist;
                 case 2:
-                    return LimitType.SORT_BY_ALBUM;
+                    return LimitType.OrderByAlbum;
                 case 3:
-                    return LimitType.SORT_BY_SONGS;
+                    return LimitType.OrderBySong;
                 case 4:
-                    return LimitType.SORT_BY_COUNTS;
+                    return LimitType.OrderByPlayCounts;
             }
-            return LimitType.NONE;
+            return LimitType.None;
         }
         private int LimitTypeToInt(LimitType type)
         {
             switch (type)
             {
-                case LimitType.RANDOM_SORT:
+                case LimitType.Random:
                     return 0;
-                case LimitType.SORT_BY_ARTIST:
+                case LimitType.OrderByArtist:
                     return 1;
-                case LimitType.SORT_BY_ALBUM:
+                case LimitType.OrderByAlbum:
                     return 2;
-                case LimitType.SORT_BY_SONGS:
+                case LimitType.OrderBySong:
                     return 3;
-                case LimitType.SORT_BY_COUNTS:
+                case LimitType.OrderByPlayCounts:
                     return 4;
             }
             return -1;
@@ -1261,41 +1261,41 @@ namespace Kies.Plugin.ContentsManagerLib
             switch (index)
             {
                 case 0:
-                    return EMediaType.MP3AUDIO;
+                    return EMediaType.MT_AUDIO_MP3;
                 case 1:
-                    return EMediaType.WMAAUDIO;
+                    return EMediaType.MT_AUDIO_WMA;
                 case 2:
-                    return EMediaType.OGGAUDIO;
+                    return EMediaType.MT_AUDIO_WAV;
                 case 3:
-                    return EMediaType.APEAUDIO;
+                    return EMediaType.MT_AUDIO_ASF;
                 case 4:
-                    return EMediaType.FLACAUDIO;
+                    return EMediaType.MT_AUDIO_M4A;
                 case 5:
-                    return EMediaType.WAVAUDIO;
+                    return EMediaType.MT_AUDIO_FLC;
                 case 6:
-                    return EMediaType.MKAAUDIO;
+                    return EMediaType.MT_AUDIO_CDA;
                 case 7:
-                    return EMediaType.AVIVIDEO;
+                    return EMediaType.MT_AUDIO_AMR;
                 case 8:
-                    return EMediaType.MP4VIDEO;
+                    return EMediaType.MT_AUDIO_QCP;
                 case 9:
-                    return EMediaType.WMVVIDEO;
+                    return EMediaType.MT_AUDIO_MID;
                 case 10:
-                    return EMediaType.ASFVIDEO;
+                    return EMediaType.MT_AUDIO_MMF;
                 case 11:
-                    return EMediaType.VOBVIDEO;
+                    return EMediaType.MT_AUDIO_IMY;
                 case 12:
-                    return EMediaType.MPGVIDEO;
+                    return EMediaType.MT_AUDIO_MA2;
                 case 13:
-                    return EMediaType.MKVVIDEO;
+                    return EMediaType.MT_AUDIO_MA3;
                 case 14:
-                    return EMediaType.TSVIDEO;
+                    return EMediaType.MT_AUDIO_MA5;
                 case 15:
-                    return EMediaType.M2TSVIDEO;
+                    return EMediaType.MT_AUDIO_YCS;
                 case 16:
-                    return EMediaType.TPRVIDEO;
+                    return EMediaType.MT_AUDIO_SMP;
             }
-            return EMediaType.NONE;
+            return EMediaType.MT_UNKNOWN;
         }
 
         #endregion

@@ -26,7 +26,11 @@ namespace Kies.Interface.Framework
         Communication,
         Message,
         Backup,
-        SideSyncApplication
+        SideSyncApplication,
+        /// <summary>
+        /// A message from one plug-in to another named by its type's full name, whatever its category.
+        /// </summary>
+        PluginToPlugin
     }
 
     /// <summary>

@@ -5,6 +5,10 @@ namespace Kies.Interface.Multimedia
     /// </summary>
     public enum EContentsType
     {
+        /// <summary>
+        /// No type yet: a new smart playlist before it is given one.
+        /// </summary>
+        None = -1,
         Music = 0x00,
         Video = 0x01,
         Photo = 0x02,

@@ -52,6 +52,10 @@ namespace Kies.Interface.Multimedia
         /// </summary>
         MT_AUDIO_RINGTONE = 0x0101E000,
         MT_AUDIO_SMP = 0x01020000,
+        /// <summary>
+        /// The smart playlist file formats list YCS between MA5 and SMP.
+        /// </summary>
+        MT_AUDIO_YCS = 0x01200000,
         MT_AUDIO_DCF = 0x01040000,
         MT_AUDIO_PLAYLIST = 0x01080000,
         MT_AUDIO_VMEMO = 0x01100000,

@@ -5,6 +5,7 @@ namespace Kies.Interface.Multimedia
         User,
         Smart,
         Auto,
-        Streaming
+        Streaming,
+        Podcast
     }
 }

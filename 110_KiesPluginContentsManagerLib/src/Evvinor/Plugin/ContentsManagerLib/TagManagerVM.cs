@@ -9,17 +9,16 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Evvinor.Interface.Database;
-using Evvinor.Interface.Multimedia;
-using Evvinor.Interface.Util;
-using Evvinor.Locale.Localization;
-using Evvinor.Locale.Resources;
-using Evvinor.MVVM;
-using Evvinor.UI.Controls;
-using Evvinor.UI.Dialogs;
-using Evvinor.UI.Util;
+using Kies.Interface.Database;
+using Kies.Interface.Multimedia;
+using Kies.Interface.Util;
+using Kies.Locale.Resources;
+using Kies.MVVM;
+using Kies.UI.Controls;
+using Kies.UI.Dialogs;
+using Kies.UI.Util;
 
-namespace Evvinor.Plugin.ContentsManagerLib
+namespace Kies.Plugin.ContentsManagerLib
 {
     public class TagManagerVM : ViewModelBase
     {
@@ -690,11 +689,11 @@ namespace Evvinor.Plugin.ContentsManagerLib
         {
             if (this._contentsType == EContentsType.Photo)
             {
-                this._crmManager.AddAction(CRM_Category.Photo, PCPhotoAction.ModifyTag, param);
+                this._crmManager.AddAction(CRM_Category.PC_Photo, PCPhotoAction.CreateTag, param);
             }
             else
             {
-                this._crmManager.AddAction(CRM_Category.Video, PCVideoAction.ModifyTag, param);
+                this._crmManager.AddAction(CRM_Category.PC_Video, PCVideoAction.CreateTag, param);
             }
         }
         #region Private Methods

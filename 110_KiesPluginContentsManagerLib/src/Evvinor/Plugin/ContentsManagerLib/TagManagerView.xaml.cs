@@ -1,8 +1,8 @@
-namespace Evvinor.Plugin.ContentsManagerLib
+namespace Kies.Plugin.ContentsManagerLib
 {
     using System.Windows;
     using System.Windows.Controls;
-    using Evvinor.UI.Dialogs;
+    using Kies.UI.Dialogs;
 
     public partial class TagManagerView : UserControl, IPopupFrame
     {
