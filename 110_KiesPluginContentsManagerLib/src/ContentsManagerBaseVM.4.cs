@@ -460,7 +460,7 @@ namespace Kies.Plugin.ContentsManagerLib
                 return;
             }
 
-            // An empty library is reported as FAIL before the playlist is checked.
+            // An empty library is reported as Fail before the playlist is checked.
             if (MyContentsDB.ContentsDataTable == null ||
                 MyContentsDB.ContentsDataTable.Rows == null ||
                 MyContentsDB.ContentsDataTable.Rows.Count == 0)
@@ -488,7 +488,7 @@ namespace Kies.Plugin.ContentsManagerLib
                     i++;
                 }
                 bool bResult = AddLibraryItemsToPlaylist(listName, selectedItems, false);
-                // A failed add is reported here as API_THERE_IS_NO_PLAYLIST rather than FAIL.
+                // A failed add is reported here as NoPlaylist rather than Fail.
                 response.Parameter.ErrorCode = bResult ? BATErrorCode.Success : BATErrorCode.NoPlaylist;
 
                 EndBatTest(response);

@@ -23,6 +23,7 @@ namespace Kies.Plugin.ContentsManagerLib
     using System.Windows.Controls;
     using System.Windows.Input;
     using System.Windows.Threading;
+    using Evvinor.UI.Controls;
     
     public abstract partial class ContentsManagerBaseVM : ViewModelBase, IDropTarget, IDragSource, IListBoxController, IDragInfoObject, IShowLoadingAnimation,
         IViewProperties, IViewInWindowsExplorer

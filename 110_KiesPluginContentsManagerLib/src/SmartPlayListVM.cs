@@ -59,7 +59,7 @@ namespace Kies.Plugin.ContentsManagerLib
             LimitOrderComboSource = new ObservableCollection<string>(_LimitOrder);
             ConditionStructs = new ObservableCollection<ConditionStruct>();
             smartPlayStruct = playStruct;
-            // This flag stays true unless a podcast playlist contains a CONDITION entry. Once
+            // This flag stays true unless a podcast playlist contains a DateAdded entry. Once
             // false, it stays false for every row added after that one.
             bool notValueType = true;
             foreach (SmartPlaylistInfo E in playStruct.SmartPlaylistConditionList)
@@ -71,7 +71,7 @@ namespace Kies.Plugin.ContentsManagerLib
                     int tmpIntValue1 = int.Parse(E.ConditionValue1);
                     tmpIntValue1 /= 1000;
                     E.ConditionValue1 = tmpIntValue1.ToString();
-                    // The second value is only present for a BETWEEN comparison, so it is
+                    // The second value is only present for a Range comparison, so it is
                     // converted only then.
                     if (E.ConditionItem == ConditionCompare.Range)
                     {
@@ -153,7 +153,7 @@ namespace Kies.Plugin.ContentsManagerLib
                     }
                 }
 
-                // In podcast playlists a CONDITION entry keeps the condition area visible; see the
+                // In podcast playlists a DateAdded entry keeps the condition area visible; see the
                 // block at the end of this constructor.
                 if (playStruct.PlaylistType == EPlaylistType.Podcast && E.ConditionType == SmartPlayCondition.DateAdded)
                 {
@@ -183,7 +183,7 @@ namespace Kies.Plugin.ContentsManagerLib
                 IsEnabledConditonCheck = false;
                 IsEnabledAndOrComboBox = false;
                 IsEnabledAddTermsButton = false;
-                // The condition area is hidden only when no CONDITION entry was seen. Collapsing
+                // The condition area is hidden only when no DateAdded entry was seen. Collapsing
                 // it also flips NotChangeNotifyVisible to Visible through the ConditionVisibility
                 // setter.
                 if (notValueType)
@@ -555,7 +555,7 @@ namespace Kies.Plugin.ContentsManagerLib
                     break;
                 }
 
-                // For these types, BETWEEN needs both bounds filled in, and every other comparison
+                // For these types, Range needs both bounds filled in, and every other comparison
                 // needs the first value.
                 if (E.ConditionType == SmartPlayCondition.DiscNo || E.ConditionType == SmartPlayCondition.Duration || E.ConditionType == SmartPlayCondition.PlayCount
                     || E.ConditionType == SmartPlayCondition.Size || E.ConditionType == SmartPlayCondition.TrackNo || E.ConditionType == SmartPlayCondition.Year)
@@ -624,7 +624,7 @@ namespace Kies.Plugin.ContentsManagerLib
                 }
                 return;
             }
-            // When conditions are not editable (podcast without a CONDITION entry), the stored
+            // When conditions are not editable (podcast without a DateAdded entry), the stored
             // condition list is kept as it is.
             if (NotChangeNotifyVisible != Visibility.Visible)
             {
@@ -885,7 +885,7 @@ namespace Kies.Plugin.ContentsManagerLib
                         t.DetailText2 = "";
                     }
 
-                    // A BETWEEN row is kept if either bound is filled. Other rows need the first
+                    // A Range row is kept if either bound is filled. Other rows need the first
                     // value.
                     if (E.ConditionItem == ConditionCompare.Range)
                     {
@@ -948,8 +948,8 @@ namespace Kies.Plugin.ContentsManagerLib
         #region converting class member variable
         /// <summary>
         /// Maps a comparison combo index to a ConditionCompare. The meaning depends on the type.
-        /// DATE offers recent/before at 0 and 1. STRING offers them at 2 and 3. FLOAT has BETWEEN
-        /// at 4. INTEGER has recent/before at 4 and 5. Any other pairing gives NONE.
+        /// FilePathType offers Include/NotInclude at 0 and 1. StringType offers them at 2 and 3. IntegerType has Range
+        /// at 4. DateType has Include/NotInclude at 4 and 5. Any other pairing gives None.
         /// </summary>
         private ConditionCompare IntToConvertConditionCompare(int index, CompareType type)
         {
@@ -1053,7 +1053,7 @@ namespace Kies.Plugin.ContentsManagerLib
 
         /// <summary>
         /// Classifies a condition by how its comparisons are offered, which decides the layout of
-        /// the comparison combo. Types not listed give NONE, so their comparisons map to NONE or
+        /// the comparison combo. Types not listed give None, so their comparisons map to None or
         /// -1.
         /// </summary>
         private CompareType CheckIntegerType(SmartPlayCondition condition)
@@ -1253,8 +1253,8 @@ namespace Kies.Plugin.ContentsManagerLib
         }
 
         /// <summary>
-        /// The position in the file format combo maps to the media type. Indexes 0 to 6 are audio
-        /// formats and 7 to 16 are video formats. Any other index gives NONE.
+        /// The position in the file format combo maps to the media type. It is the inverse of
+        /// ConditionStruct.MediaTypeToInt. Any other index gives MT_UNKNOWN.
         /// </summary>
         private EMediaType intToMediaType(int index)
         {

@@ -368,7 +368,7 @@ namespace Kies.Plugin.ContentsManagerLib
                 if (TagString.Equals(Res.MSG_Tag) || TagString.Equals(noTag) || TagString.Equals(noTag.Replace(" ", null)))
                 {
                     string msg = "사용할 수 없는 태그입니다.";
-                    EvvinorMessageBox.Show(msg, Res.MNU_Notify);
+                    KiesMessageBox.Show(msg, Res.MNU_Notify);
                     return;
                 }
                 // Reload, usage report and reset follow the add even on failure, so the view
@@ -707,7 +707,7 @@ namespace Kies.Plugin.ContentsManagerLib
             if (MediaTagList.Count >= 10)
             {
                 string msg = Res.MSG_PhotoTagOverflow;
-                EvvinorMessageBox.Show(msg, Res.MNU_Notify);
+                KiesMessageBox.Show(msg, Res.MNU_Notify);
                 return false;
             }
             if (string.IsNullOrEmpty(tag) || MediaTagList.Count == 10) { return false; }
