@@ -5,9 +5,9 @@ using System.IO;
 using System.Globalization;
 using System.Windows.Media.Imaging;
 
-using Evvinor.Interface.Multimedia;
+using Kies.Interface.Multimedia;
 
-namespace Evvinor.Plugin.PhotoManager
+namespace Kies.Plugin.PhotoManager
 {
     /// <summary>
     /// XAML 컨트롤에 바인딩 되어 있는 ByteArray을 BitmapImage로 변경해주는 변환자

@@ -8,14 +8,14 @@ using System.Drawing;
 using System.Windows.Media.Imaging;
 using System.Collections;
 using System.Windows.Input;
-using Evvinor.MVVM;
+using Kies.MVVM;
 using System.IO;
 using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using System.Runtime.InteropServices;
 
-namespace Evvinor.Plugin.PhotoManager
+namespace Kies.Plugin.PhotoManager
 {
 	/// <summary>
 	/// The layout mirrors the native rectangle passed by ref to Face_GetDetectFaceEye4D. Field

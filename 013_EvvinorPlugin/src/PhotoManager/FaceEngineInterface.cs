@@ -3,7 +3,7 @@ using System.Windows.Interop;
 using System.Windows;
 using System.Runtime.InteropServices;
 
-namespace Evvinor.Plugin.PhotoManager
+namespace Kies.Plugin.PhotoManager
 {
 	public class FaceEngineInterface
 	{

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Media.Imaging;
 
-namespace Evvinor.Plugin.PhotoManager
+namespace Kies.Plugin.PhotoManager
 {
     /// <summary>
     /// Builds frame layouts for a collage canvas of ActualWidth by ActualHeight. ActualWidth and

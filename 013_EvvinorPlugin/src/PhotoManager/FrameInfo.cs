@@ -1,6 +1,6 @@
 using System.Windows;
 
-namespace Evvinor.Plugin.PhotoManager
+namespace Kies.Plugin.PhotoManager
 {
     /// <summary>
     /// Position, size and tilt of one collage slot. Angel is a rotation in degrees.

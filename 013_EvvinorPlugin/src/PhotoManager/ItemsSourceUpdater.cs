@@ -1,11 +1,9 @@
 using System;
 
-using Evvinor.UI.Controls;
-using Evvinor.Plugin.ContentsManagerLib;
-using Evvinor.Plugin.ContentsManagerLib.UI;
-using Evvinor.Plugin.ContentsManagerLib.ViewModel;
+using Kies.UI.Controls;
+using Kies.Plugin.ContentsManagerLib;
 
-namespace Evvinor.Plugin.PhotoManager
+namespace Kies.Plugin.PhotoManager
 {
     /// <summary>
     /// 리스트뷰(리스트박스)에 들어가는 Item Source를 업데이트 하는 속도를 높이기 위해 가상화를 시킨 클래스

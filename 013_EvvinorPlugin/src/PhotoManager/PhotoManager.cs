@@ -1,16 +1,16 @@
-namespace Evvinor.Plugin.PhotoManager
+namespace Kies.Plugin.PhotoManager
 {
-    using Evvinor.Interface.Framework;
-    using Evvinor.Locale.Resources;
+    using Kies.Interface.Framework;
+    using Kies.Locale.Resources;
     using System;
     using System.Collections.ObjectModel;
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Threading;
-    using Evvinor.MVVM;
-    using Evvinor.Plugin.PhotoManager.Util;
-    using Evvinor.Plugin.Properties;
-    using Evvinor.UI;
+    using Kies.MVVM;
+    using Kies.Plugin.PhotoManager.Util;
+    using Kies.Plugin.Properties;
+    using Kies.UI;
     using GongSolutions.Wpf.DragDrop;
 
     using Action = System.Action;
@@ -19,7 +19,7 @@ namespace Evvinor.Plugin.PhotoManager
     /// events and drag-and-drop to PhotoManagerVM, and persists column layout and sort order on
     /// close.
     /// </summary>
-    public class PhotoManager : Evvinor.Interface.Framework.PluginBase, IPlaylistFramework
+    public class PhotoManager : Kies.Interface.Framework.PluginBase, IPlaylistFramework
     {
         public ObservableCollection<IPluginPlaylist> _playlistList;
 
@@ -155,7 +155,7 @@ namespace Evvinor.Plugin.PhotoManager
             {
                 // In full mode the view and its list box controller are kept, so only the VM is
                 // unloaded and the view can be shown again without being rebuilt.
-                if ((null != PluginHost) && (!PluginHost.IsEvvinorFullMode))
+                if ((null != PluginHost) && (!PluginHost.IsKiesFullMode))
                 {
                     RemoveView();
                 }
@@ -165,7 +165,7 @@ namespace Evvinor.Plugin.PhotoManager
                 if (null != PluginMainVM)
                 {
                     PluginMainVM.UnloadPlugin();
-                    if ((null != PluginHost) && (!PluginHost.IsEvvinorFullMode))
+                    if ((null != PluginHost) && (!PluginHost.IsKiesFullMode))
                     {
                         ListBoxAttatch.RemoveListBoxController(PluginMainVM);
                     }
@@ -221,7 +221,7 @@ namespace Evvinor.Plugin.PhotoManager
             {
                 PluginMainVM.Dispose();
 
-                Evvinor.MVVM.ListBoxAttatch.RemoveListBoxController(PluginMainVM);
+                Kies.MVVM.ListBoxAttatch.RemoveListBoxController(PluginMainVM);
             }
 
             ItemsSourceUpdater.Instance.Dispose();
@@ -397,7 +397,7 @@ namespace Evvinor.Plugin.PhotoManager
                 }
                 catch (Exception ex)
                 {
-                    PluginHost.EvvinorLogger.Log("[PhotoManager.IsReadyToClose()] " + ex.Message);
+                    PluginHost.KiesLogger.Log("[PhotoManager.IsReadyToClose()] " + ex.Message);
                 }
             }
         }

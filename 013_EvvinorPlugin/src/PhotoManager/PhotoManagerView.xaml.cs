@@ -10,15 +10,14 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
-using Evvinor.UI.Util;
-using Evvinor.Interface.Util;
-using Evvinor.UI.Controls.Dialog;
-using Evvinor.UI.Controls;
+using Kies.UI.Util;
+using Kies.Interface.Util;
+using Kies.UI.Controls;
 using System.Windows.Threading;
-using Evvinor.Plugin.Properties;
-using Evvinor.Locale.Resources;
+using Kies.Plugin.Properties;
+using Kies.Locale.Resources;
 
-namespace Evvinor.Plugin.PhotoManager
+namespace Kies.Plugin.PhotoManager
 {
 	public partial class PhotoManagerView : UserControl
 	{
@@ -154,7 +153,7 @@ namespace Evvinor.Plugin.PhotoManager
 			{
 				return;
 			}
-			if (this.ui_lsvPhotoList.CurrentViewType == ViewType.List)
+			if (this.ui_lsvPhotoList.CurrentViewType == ViewType.LIST_VIEW)
 			{
 				// Deferred to Render priority so the sort runs after pending layout of the list
 				// view.
@@ -163,7 +162,7 @@ namespace Evvinor.Plugin.PhotoManager
 					((SortableListView)this.ui_lsvPhotoList).Sort(this.ListSortType, this.ui_lsvPhotoList);
 				}));
 			}
-			else if (this.ui_lsvPhotoList.CurrentViewType == ViewType.Thumbnail)
+			else if (this.ui_lsvPhotoList.CurrentViewType == ViewType.THUMBNAIL_VIEW)
 			{
 				// In thumbnail mode the order comes from the grouping source's SortDescriptions,
 				// so rebuilding them re-sorts the view.
@@ -310,7 +309,7 @@ namespace Evvinor.Plugin.PhotoManager
 		double SavebrdTabAreaWidth;
 		double SaveTabAreardbGridWidth;
 		double EmptyArea;
-		ViewType prevListViewKind = ViewType.Simple;
+		ViewType prevListViewKind = ViewType.NOT_SET;
 		private int currentHederindex = 0;
 
 		private List<SortableGridViewColumn> columnList = new List<SortableGridViewColumn>();
@@ -319,7 +318,7 @@ namespace Evvinor.Plugin.PhotoManager
 
 		public PhotoManagerView()
 		{
-			EvvinorLogger.Log("[Performance Test] PhotoManagerView(); - Start");
+			KiesLogger.Log("[Performance Test] PhotoManagerView(); - Start");
 			InitializeComponent();
 			InitPhotoListView();
 
@@ -411,7 +410,7 @@ namespace Evvinor.Plugin.PhotoManager
 			showDuplicatedbind.Mode = System.Windows.Data.BindingMode.TwoWay;
 			this.SetBinding(ShowDuplicatedProperty, showDuplicatedbind);
 
-			EvvinorLogger.Log("[Performance Test] PhotoManagerView(); - End");
+			KiesLogger.Log("[Performance Test] PhotoManagerView(); - End");
 
 			ListViewOverlayVirtualizerHelper.SetUpdater(this.ui_lsvPhotoList, ItemsSourceUpdater.Instance);
 		}
@@ -538,15 +537,15 @@ namespace Evvinor.Plugin.PhotoManager
 				}
 
 
-				if ((ViewType)(byte)Settings.Default.PhotoListViewType == ViewType.List)
+				if ((ViewType)(byte)Settings.Default.PhotoListViewType == ViewType.LIST_VIEW)
 				{
 					ui_rdb_List.IsChecked = true;
-					ChangeListType(ViewType.List);
+					ChangeListType(ViewType.LIST_VIEW);
 				}
 				else
 				{
 					ui_rdb_Thumbnail.IsChecked = true;
-					ChangeListType(ViewType.Thumbnail);
+					ChangeListType(ViewType.THUMBNAIL_VIEW);
 				}
 			}
 		}
@@ -1055,7 +1054,7 @@ namespace Evvinor.Plugin.PhotoManager
 			}
 			catch (Exception ex)
 			{
-				EvvinorLogger.Log(ex.ToString());
+				KiesLogger.Log(ex.ToString());
 				MessageBox.Show("err");
 			}
 
@@ -1237,7 +1236,7 @@ namespace Evvinor.Plugin.PhotoManager
 			SaveTabAreardbGridWidth = this.ui_btnAdd.ActualWidth + ui_btnDelete.ActualWidth + ui_btnSendToDevice.ActualWidth + ui_tbSearch.ActualWidth + ui_bdViewMode.ActualWidth;
 			EmptyArea = SavebrdTabAreaWidth - SaveTabAreardbGridWidth;
 			ui_panThumbnailSlider.Visibility = Visibility.Collapsed;
-			if (EmptyArea > Savescale_sliderWidth && ui_lsvPhotoList.CurrentViewType == ViewType.Thumbnail)
+			if (EmptyArea > Savescale_sliderWidth && ui_lsvPhotoList.CurrentViewType == ViewType.THUMBNAIL_VIEW)
 			{
 				ui_panThumbnailSlider.Visibility = Visibility.Visible;
 			}
@@ -1414,7 +1413,7 @@ namespace Evvinor.Plugin.PhotoManager
 				}
 				catch (Exception ex)
 				{
-					EvvinorLogger.Log("GroupCheckBox_Checked : " + ex.ToString());
+					KiesLogger.Log("GroupCheckBox_Checked : " + ex.ToString());
 				}
 			}
 		}
@@ -1489,14 +1488,14 @@ namespace Evvinor.Plugin.PhotoManager
 
 		private void ui_lsvPhotoList_PreviewMouseDown(object sender, MouseButtonEventArgs e)
 		{
-			if (this.ui_lsvPhotoList != null && this.ui_lsvPhotoList.CurrentViewType == ViewType.Thumbnail)
+			if (this.ui_lsvPhotoList != null && this.ui_lsvPhotoList.CurrentViewType == ViewType.THUMBNAIL_VIEW)
 			{
 				this.ui_lsvPhotoList.Focus();
 			}
 		}
 		private void ui_lsvPhotoList_PreviewKeyDown(object sender, KeyEventArgs e)
 		{
-			if (this.ui_lsvPhotoList != null && this.ui_lsvPhotoList.CurrentViewType == ViewType.Thumbnail)
+			if (this.ui_lsvPhotoList != null && this.ui_lsvPhotoList.CurrentViewType == ViewType.THUMBNAIL_VIEW)
 			{
 				return;
 			}
@@ -1518,7 +1517,7 @@ namespace Evvinor.Plugin.PhotoManager
 
 			// Only column clicks in list mode update the remembered sort, which
 			// SavePhotoSortMember later writes to settings.
-			if (this.ui_lsvPhotoList.CurrentViewType == ViewType.List)
+			if (this.ui_lsvPhotoList.CurrentViewType == ViewType.LIST_VIEW)
 			{
 				ListSortType = e;
 			}
@@ -1616,7 +1615,7 @@ namespace Evvinor.Plugin.PhotoManager
 				}
 				catch (Exception ex)
 				{
-					EvvinorLogger.Log(ex.Message);
+					KiesLogger.Log(ex.Message);
 				}
 
 				return n;
@@ -1756,7 +1755,7 @@ namespace Evvinor.Plugin.PhotoManager
 			ui_rdb_List.IsChecked = false;
 			ui_rdb_Thumbnail.IsChecked = false;
 
-			if (listViewKind == ViewType.List)
+			if (listViewKind == ViewType.LIST_VIEW)
 			{
 				Style listViewStyle = this.FindResource("stl_mdlPhotoListView") as Style;
 				if (listViewStyle != null)
@@ -1821,7 +1820,7 @@ namespace Evvinor.Plugin.PhotoManager
 		/// </summary>
 		private void ChangeGroupDescription()
 		{
-			if ((ViewType)(byte)Settings.Default.PhotoListViewType == ViewType.List)
+			if ((ViewType)(byte)Settings.Default.PhotoListViewType == ViewType.LIST_VIEW)
 			{
 				return;
 			}

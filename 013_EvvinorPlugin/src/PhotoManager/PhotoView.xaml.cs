@@ -1,16 +1,15 @@
-using Evvinor.Interface;
-using Evvinor.Plugin.PhotoManager.ViewModels;
-using Evvinor.UI;
-using Evvinor.UI.Controls;
+using Kies.Interface;
+using Kies.UI;
+using Kies.UI.Controls;
 using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
-using Evvinor.Common.Util;
+using Kies.Common.Util;
 using System.Windows.Threading;
 
-namespace Evvinor.Plugin.PhotoManager
+namespace Kies.Plugin.PhotoManager
 {
     public partial class PhotoView : UserControl
     {

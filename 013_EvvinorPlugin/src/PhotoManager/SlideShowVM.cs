@@ -1,4 +1,4 @@
-namespace Evvinor.Plugin.PhotoManager
+namespace Kies.Plugin.PhotoManager
 {
     using System;
     using System.Windows;
@@ -6,30 +6,20 @@ namespace Evvinor.Plugin.PhotoManager
     using System.Windows.Controls;
     using System.Windows.Input;
     
-    using Evvinor.MVVM;
-    using Evvinor.Locale.Resources;
-    using Evvinor.Plugin.Common;
-    using Evvinor.Plugin.Popup;
-    using Evvinor.Plugin.PhotoManager.MVVM;
+    using Kies.MVVM;
+    using Kies.Locale.Resources;
+    using Kies.Plugin.Popup;
 
-    using Evvinor.Interface.Framework;
-    using Evvinor.Interface.Common;
-    using Evvinor.Interface.Common.Database;
-    using Evvinor.Interface.Common.DataAccess;
-    using Evvinor.Interface.Core;
-    using Evvinor.Interface.Framework.PluginHost;
-    using Evvinor.Interface.Multimedia.MediaPlay;
-    using Evvinor.Interface.Multimedia.Imaging;
-    using Evvinor.Interface.Multimedia.Metadata;
-    using Evvinor.Interface.Multimedia.Metadata.Exif;
+    using Kies.Interface.Framework;
+    using Kies.Interface.Multimedia.MediaPlay;
+    using Kies.Interface.Multimedia.Imaging;
+    using Kies.Interface.Multimedia.Metadata;
     using System.Windows.Media.Imaging;
-    using Evvinor.Interface.Multimedia;
-    using Evvinor.Common.Util;
-    using Evvinor.Plugin.Properties;
+    using Kies.Interface.Multimedia;
+    using Kies.Common.Util;
+    using Kies.Plugin.Properties;
     
-    using Evvinor.UI.Commands;
-    using Evvinor.UI.Dialogs;
-    using Evvinor.UI.Windows;
+    using Kies.UI.Dialogs;
 
     public class SlideShowVM : ViewModelBase, ISlideShowController
     {
@@ -101,7 +91,7 @@ namespace Evvinor.Plugin.PhotoManager
         /// </summary>
         public void InitSlideShow()
         {
-            timerSlideShow.Interval = TimeSpan.FromSeconds(GetIntervalTime(Evvinor.Plugin.Properties.Settings.Default.SlideShowAnimationInterval));
+            timerSlideShow.Interval = TimeSpan.FromSeconds(GetIntervalTime(Kies.Plugin.Properties.Settings.Default.SlideShowAnimationInterval));
             timerSoundPlay.Interval = TimeSpan.FromSeconds(1);
             timerSlideShow.Tick += new EventHandler(timerSlideShow_Tick);
             timerSoundPlay.Tick += new EventHandler(timerSoundPlay_Tick);
@@ -144,7 +134,7 @@ namespace Evvinor.Plugin.PhotoManager
                 {
                     // Resets to the configured interval first, so a long clip from the previous
                     // slide does not carry over to this one.
-                    timerSlideShow.Interval = TimeSpan.FromSeconds(GetIntervalTime(Evvinor.Plugin.Properties.Settings.Default.SlideShowAnimationInterval));
+                    timerSlideShow.Interval = TimeSpan.FromSeconds(GetIntervalTime(Kies.Plugin.Properties.Settings.Default.SlideShowAnimationInterval));
                     _Plugin.PluginHost.Player.Source = audiodata;
                     _Plugin.PluginHost.Player.Seek(new TimeSpan(0));
                     _Plugin.PluginHost.Player.IsAudioJPEG = true;
@@ -163,13 +153,13 @@ namespace Evvinor.Plugin.PhotoManager
             {
                 // Photos without audio, or a tick while other audio is playing, fall back to the
                 // configured interval and re-arm audio handling for the next tick.
-                timerSlideShow.Interval = TimeSpan.FromSeconds(GetIntervalTime(Evvinor.Plugin.Properties.Settings.Default.SlideShowAnimationInterval));
+                timerSlideShow.Interval = TimeSpan.FromSeconds(GetIntervalTime(Kies.Plugin.Properties.Settings.Default.SlideShowAnimationInterval));
                 _RunAudioJPEGFlag = true;
             }
 
             ImageMetadata metadata = null;
             var getsucces = this.metadataManager.GetImageMetadata(this.PhotoListProvider.Current, out metadata);
-            this.DoSlideShowFunc(this.PhotoListProvider.Current, Evvinor.Plugin.Properties.Settings.Default.SlideShowAnimationType, getsucces && metadata.Exif != null ? metadata.Exif.RotationDegree : Rotation.Rotate0);
+            this.DoSlideShowFunc(this.PhotoListProvider.Current, Kies.Plugin.Properties.Settings.Default.SlideShowAnimationType, getsucces && metadata.Exif != null ? metadata.Exif.RotationDegree : Rotation.Rotate0);
 
             // The image is shown before advancing, so each tick displays the current photo and
             // then moves on to the next one.
@@ -187,7 +177,7 @@ namespace Evvinor.Plugin.PhotoManager
             }
             else
             {
-                timerSoundPlay.Interval = TimeSpan.FromSeconds(GetIntervalTime(Evvinor.Plugin.Properties.Settings.Default.SlideShowAnimationInterval));
+                timerSoundPlay.Interval = TimeSpan.FromSeconds(GetIntervalTime(Kies.Plugin.Properties.Settings.Default.SlideShowAnimationInterval));
             }
         }
 
@@ -343,7 +333,7 @@ namespace Evvinor.Plugin.PhotoManager
             // Settings are saved only when the dialog returns true; otherwise changes are not
             // written.
             if (result == true)
-                Evvinor.Plugin.Properties.Settings.Default.Save();
+                Kies.Plugin.Properties.Settings.Default.Save();
         }
 
         public ICommand CloseCommand
@@ -378,7 +368,7 @@ namespace Evvinor.Plugin.PhotoManager
             if (provider.CurrentIndex >= provider.LastIndex)
             {
                 bool last = this.LastIndex.Equals(this.PhotoListProvider.CurrentIndex);
-                if (GetIsRepeat(Evvinor.Plugin.Properties.Settings.Default.SlideShowIsRepeat))
+                if (GetIsRepeat(Kies.Plugin.Properties.Settings.Default.SlideShowIsRepeat))
                 {
                     if (last)
                     {
@@ -449,7 +439,7 @@ namespace Evvinor.Plugin.PhotoManager
                         }
                         else
                         {
-                            timerSlideShow.Interval = TimeSpan.FromSeconds(GetIntervalTime(Evvinor.Plugin.Properties.Settings.Default.SlideShowAnimationInterval));
+                            timerSlideShow.Interval = TimeSpan.FromSeconds(GetIntervalTime(Kies.Plugin.Properties.Settings.Default.SlideShowAnimationInterval));
                         }
                         // Advances at once so the next tick shows the photo after the one that was
                         // paused.

@@ -1,9 +1,9 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using Evvinor.UI.Dialogs;
+using Kies.UI.Dialogs;
 
-namespace Evvinor.Plugin.Popup
+namespace Kies.Plugin.Popup
 {
     public partial class NotificationPopup : UserControl
     {

@@ -1,10 +1,10 @@
-namespace Evvinor.Plugin.Views
+namespace Kies.Plugin.Views
 {
     using System.Windows.Controls;
 
-    using Evvinor.Interface.Multimedia.Metadata;
+    using Kies.Interface.Multimedia.Metadata;
 
-    using Locale = Evvinor.Locale.Resources.Res;
+    using Locale = Kies.Locale.Resources.Res;
 
     
 	public partial class PhotoEmptyView : UserControl

@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Data;
 using System.Windows.Controls;
 
-namespace Evvinor.Plugin.PhotoManager.Converters
+namespace Kies.Plugin.PhotoManager.Converters
 {
     public class PhotoGroupingTypeToBooleanConverter : IValueConverter
     {

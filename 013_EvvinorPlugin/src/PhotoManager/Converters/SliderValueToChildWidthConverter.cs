@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Data;
 using System.Globalization;
 
-namespace Evvinor.Plugin.PhotoManager.Converters
+namespace Kies.Plugin.PhotoManager.Converters
 {
     /// <summary>
     /// Convert Row Height based on listview.width and thumbnail width

@@ -1,9 +1,9 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using Evvinor.UI.Dialogs;
+using Kies.UI.Dialogs;
 
-namespace Evvinor.Plugin.PhotoManager.Popup
+namespace Kies.Plugin.PhotoManager.Popup
 {
     public partial class PhotoEditorInstallPopup : UserControl, IPopupFrame
     {

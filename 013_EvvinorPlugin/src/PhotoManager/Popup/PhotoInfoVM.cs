@@ -1,16 +1,14 @@
 using System;
 using System.Windows.Input;
 using System.Data;
-using Evvinor.Interface.Framework;
-using Evvinor.Interface.Database;
-using Evvinor.Interface.Multimedia.Metadata;
-using Evvinor.Interface.Database.Builder;
-using Evvinor.Interface.Log;
-using Evvinor.Interface.Multimedia;
-using Evvinor.MVVM;
-using Evvinor.UI.Dialogs;
+using Kies.Interface.Framework;
+using Kies.Interface.Database;
+using Kies.Interface.Multimedia.Metadata;
+using Kies.Interface.Multimedia;
+using Kies.MVVM;
+using Kies.UI.Dialogs;
 
-namespace Evvinor.Plugin.PhotoManager.Popup
+namespace Kies.Plugin.PhotoManager.Popup
 {
     /// <summary>
     /// View model for the single-photo details dialog: basic file data, EXIF and GPS fields, and
@@ -122,7 +120,7 @@ namespace Evvinor.Plugin.PhotoManager.Popup
                         }
                         catch (ArgumentException ea)
                         {
-                            Evvinor.UI.Dialogs.EvvinorMessageBox.Show(ea.Message, Evvinor.Locale.Resources.Res.MNU_Confirm, System.Windows.MessageBoxButton.OK);
+                            Kies.UI.Dialogs.KiesMessageBox.Show(ea.Message, Kies.Locale.Resources.Res.MNU_Confirm, System.Windows.MessageBoxButton.OK);
                             return false;
                         }
 

@@ -2,13 +2,13 @@ using System;
 using System.Data;
 using System.Collections.Generic;
 using System.Windows.Input;
-using Evvinor.MVVM;
-using Evvinor.Interface.Framework;
-using Evvinor.Interface.Database;
-using Evvinor.Interface.Multimedia;
-using Evvinor.Interface.Multimedia.Metadata;
+using Kies.MVVM;
+using Kies.Interface.Framework;
+using Kies.Interface.Database;
+using Kies.Interface.Multimedia;
+using Kies.Interface.Multimedia.Metadata;
 
-namespace Evvinor.Plugin.PhotoManager.Popup
+namespace Kies.Plugin.PhotoManager.Popup
 {
     /// <summary>
     /// Sums up a selection of DataRowView rows: count, distinct extensions and total size as
@@ -45,7 +45,7 @@ namespace Evvinor.Plugin.PhotoManager.Popup
             }
             counter = ilist.Count;
 
-            FileCount = string.Format(Evvinor.Locale.Resources.Res.MNU_TotalCount, counter);
+            FileCount = string.Format(Kies.Locale.Resources.Res.MNU_TotalCount, counter);
             // Drops the trailing ", ". With an empty list typeset is "" and Substring(0, -2)
             // throws, so at least one row is required.
             FileType = typeset.Substring(0, typeset.Length - 2);

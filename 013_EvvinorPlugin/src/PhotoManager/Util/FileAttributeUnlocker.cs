@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-namespace Evvinor.Plugin.PhotoManager.Util
+namespace Kies.Plugin.PhotoManager.Util
 {
     // 읽기 전용 파일 등의 작업을 위해 파일 잠금을 해제하는 클래스
     internal sealed class FileAttributeUnlocker : IDisposable

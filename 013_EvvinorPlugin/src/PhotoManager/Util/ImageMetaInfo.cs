@@ -2,7 +2,7 @@ using System.Collections.ObjectModel;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 
-namespace Evvinor.Plugin.PhotoManager.Util
+namespace Kies.Plugin.PhotoManager.Util
 {
     /// <summary>
     /// Metadata, thumbnail and color contexts read from one image.

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Evvinor.Interface.Util;
+using Kies.Interface.Util;
 
-namespace Evvinor.Plugin.PhotoManager.Util
+namespace Kies.Plugin.PhotoManager.Util
 {
     public sealed class TempFile : IDisposable
     {
@@ -34,7 +34,7 @@ namespace Evvinor.Plugin.PhotoManager.Util
                 }
                 catch (Exception e)
                 {
-                    EvvinorLogger.Log(e.ToString());
+                    KiesLogger.Log(e.ToString());
                 }
             }
             return false;
@@ -81,7 +81,7 @@ namespace Evvinor.Plugin.PhotoManager.Util
             }
             catch (Exception e)
             {
-                EvvinorLogger.Log(e.ToString());
+                KiesLogger.Log(e.ToString());
                 return null;
             }
             return tempFile;
