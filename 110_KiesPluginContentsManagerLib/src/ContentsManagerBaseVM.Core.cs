@@ -20,6 +20,7 @@ using Kies.Interface.Multimedia;
 using Kies.Interface.Util;
 using Kies.Locale.Resources;
 using Kies.MVVM;
+using Kies.UI.Dialogs;
 
 namespace Kies.Plugin.ContentsManagerLib
 {
@@ -335,6 +336,92 @@ namespace Kies.Plugin.ContentsManagerLib
             catch (Exception ex)
             {
                 KiesLogger.Log(ex.ToString());
+            }
+        }
+
+        #endregion
+
+        #region Plug-in life
+
+        /// <summary>
+        /// The plug-in is shown: the library is listed unless a playlist is open.
+        /// </summary>
+        public virtual void OnPluginLoaded()
+        {
+            if (ItemsTable == null && MyContentsDB != null)
+            {
+                ItemsTable = MyContentsDB.ContentsDataTable;
+            }
+            RefreshDefaultView();
+            Plugin.StatusBarMessage = GetRefreshedContentInfo(SelectedItems);
+        }
+
+        public virtual void UnloadPlugin()
+        {
+            if (bgwSearch != null && bgwSearch.IsBusy)
+            {
+                bgwSearch.CancelAsync();
+            }
+        }
+
+        public virtual void UnSetMainMenuCommand()
+        {
+        }
+
+        public virtual void OnPluginTreeItemSelected(bool isSelected)
+        {
+            if (isSelected)
+            {
+                Plugin.StatusBarMessage = GetRefreshedContentInfo(SelectedItems);
+            }
+        }
+
+        /// <summary>
+        /// Selecting a playlist lists its items; leaving it lists the whole library again.
+        /// </summary>
+        public virtual void OnPlaylistSelected(IPluginPlaylist playlist, bool isSelected)
+        {
+            if (MyContentsDB == null)
+            {
+                return;
+            }
+            if (isSelected && playlist != null)
+            {
+                SelectedPlaylist = playlist;
+                ItemsTable = MyContentsDB.GetPlaylistItemsTable(playlist.Name);
+            }
+            else if (!isSelected && (SelectedPlaylist == null || SelectedPlaylist == playlist))
+            {
+                SelectedPlaylist = null;
+                ItemsTable = MyContentsDB.ContentsDataTable;
+            }
+            RefreshDefaultView();
+            Plugin.StatusBarMessage = GetRefreshedContentInfo(SelectedItems);
+        }
+
+        /// <summary>
+        /// Deletes a playlist after asking, unless the user chose not to be asked again.
+        /// </summary>
+        public virtual void DeleteCommand_Execute(object sender)
+        {
+            IPluginPlaylist playlist = sender as IPluginPlaylist;
+            if (playlist == null || MyContentsDB == null)
+            {
+                return;
+            }
+            if (!Properties.Settings.Default.DoNotAskLaterPlaylist)
+            {
+                DeletePlaylistDialog dialog = new DeletePlaylistDialog();
+                dialog.DataContext = new DeletePlaylistDialogVM(MyContentsType != EContentsType.Photo);
+                KiesPopupFrame.Show(Application.Current.MainWindow, dialog, Res.MNU_Notice);
+                if (!dialog.DialogResult)
+                {
+                    return;
+                }
+            }
+            if (MyContentsDB.DeletePlaylist(playlist.Name) && SelectedPlaylist == playlist)
+            {
+                OnPlaylistSelected(playlist, false);
             }
         }
 

@@ -71,15 +71,15 @@ namespace Kies.Plugin.PhotoManager
             // 들어온 파라메터에 대한 디폴트 이미지타입을 파악
             if (str[0].CompareTo("Music") == 0)
             {
-                imageType.contentsType = EContentsType.CT_MUSIC;
+                imageType.contentsType = EContentsType.Music;
             }
             else if (str[0].CompareTo("Photo") == 0)
             {
-                imageType.contentsType = EContentsType.CT_PHOTO;
+                imageType.contentsType = EContentsType.Photo;
             }
             else if (str[0].CompareTo("Video") == 0)
             {
-                imageType.contentsType = EContentsType.CT_VIDEO;
+                imageType.contentsType = EContentsType.Video;
             }
             else
             {

@@ -43,7 +43,7 @@ namespace Kies.Plugin.PhotoManager
 
                 if (null != PluginMainVM)
                 {
-                    if (request.Action == ActionType.ContentsAdd)
+                    if (request.Action == BATAction.PCPhoto_Import)
                     {
                         string[] files = null;
 
@@ -77,19 +77,19 @@ namespace Kies.Plugin.PhotoManager
                             PluginMainVM.AddMediaItems(files, true, request.Parameter.LogFilePath, response);
                         }
                     }
-                    else if (request.Action == ActionType.ContentsPlaylist)
+                    else if (request.Action == BATAction.PCPhoto_AddList)
                     {
                         PluginMainVM.BAT_AddList(request.Parameter.Playlist, response);
                     }
-                    else if (request.Action == ActionType.ContentsPlaylistItemAdd)
+                    else if (request.Action == BATAction.PCPhoto_AddToList)
                     {
                         PluginMainVM.BAT_AddToList(request.Parameter.Playlist, request.Parameter.File, response);
                     }
-                    else if (request.Action == ActionType.ContentsPlaylistAllItemAdd)
+                    else if (request.Action == BATAction.PCPhoto_AddAllToList)
                     {
                         PluginMainVM.BAT_AddAllToList(request.Parameter.Playlist, response);
                     }
-                    else if (request.Action == ActionType.ContentsPlaylistDel)
+                    else if (request.Action == BATAction.PCPhoto_DeleteList)
                     {
                         // Playlist deletion is marshalled onto the UI thread synchronously, so the
                         // response is filled before DoBasicTest returns. The other actions run on
@@ -99,21 +99,21 @@ namespace Kies.Plugin.PhotoManager
                             PluginMainVM.BAT_DeleteList(request.Parameter.Playlist, response);
                         }));
                     }
-                    else if (request.Action == ActionType.ContentsDel)
+                    else if (request.Action == BATAction.PCPhoto_Delete)
                     {
                         PluginMainVM.BAT_Delete(request, response);
                     }
-                    else if (request.Action == ActionType.ContentsDelAll)
+                    else if (request.Action == BATAction.PCPhoto_DeleteAll)
                     {
                         PluginMainVM.BAT_DeleteAll(request, response);
                     }
-                    else if (request.Action == ActionType.ContentsDuplicated) // 중복항목
+                    else if (request.Action == BATAction.PCPhoto_ShowOverlap) // 중복항목
                     {
                         // Passing null runs the same path as the "show duplicates" command, with
                         // no command parameter.
                         PluginMainVM.ShowDuplicateItemsCommand_Execute(null);
                     }
-                    else if (request.Action == ActionType.ContentsAll) // 전체항목
+                    else if (request.Action == BATAction.PCPhoto_ShowAll) // 전체항목
                     {
                         PluginMainVM.ShowAllItemsCommand_Execute(null);
                     }

@@ -328,7 +328,7 @@ namespace Kies.Plugin.PhotoManager
             PhotoSettingPopup popup = new PhotoSettingPopup();
             popup.DataContext = new PhotoSettingPopupVM();
 
-            bool? result = EvvinorPopupFrame.Show(Application.Current.MainWindow, popup, Res.MNU_Setting, true, false, true);
+            bool? result = KiesPopupFrame.Show(Application.Current.MainWindow, popup, Res.MNU_Setting, true, false, true);
 
             // Settings are saved only when the dialog returns true; otherwise changes are not
             // written.

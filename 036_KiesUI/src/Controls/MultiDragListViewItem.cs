@@ -14,6 +14,12 @@ namespace Kies.UI.Controls
         private bool _selectOnMouseUp = false;
 
         /// <summary>
+        /// The item pressed and not yet moved or released, shared by all items; views clear it
+        /// when they unload.
+        /// </summary>
+        public static MultiDragListViewItem CurrentItem;
+
+        /// <summary>
         /// The item's check mark, kept with its selection by the list overlay.
         /// </summary>
         public static readonly DependencyProperty IsItemCheckedProperty =
@@ -30,6 +36,7 @@ namespace Kies.UI.Controls
             if (IsSelected && Keyboard.Modifiers == ModifierKeys.None)
             {
                 _selectOnMouseUp = true;
+                CurrentItem = this;
                 Focus();
                 e.Handled = true;
                 return;
@@ -41,6 +48,7 @@ namespace Kies.UI.Controls
         {
             base.OnMouseMove(e);
             _selectOnMouseUp = false;
+            CurrentItem = null;
         }
 
         protected override void OnMouseLeftButtonUp(MouseButtonEventArgs e)
@@ -50,6 +58,7 @@ namespace Kies.UI.Controls
                 _selectOnMouseUp = false;
                 base.OnMouseLeftButtonDown(e);
             }
+            CurrentItem = null;
             base.OnMouseLeftButtonUp(e);
         }
     }

@@ -77,10 +77,17 @@ namespace Kies.Plugin.PhotoManager
             // regardless of how rows change during the job.
             string[] filePaths = data.Select(d => GetFilePath(d)).ToArray();
 
-            Action<ITaskProvider, DataRowView> job = (tp, e) => CommonVMFunctions.RotateImage(helper, database, e, rotation, IsClockWise, (file, key, value) =>
+            Action<ITaskProvider, DataRowView> job = (tp, e) =>
             {
-                database.SetDataField(EMediaType.Image, file, key, value);
-            });
+                BitmapSource rotated = CommonVMFunctions.RotateImage(helper, database, e, rotation, IsClockWise, (file, key, value) =>
+                {
+                    database.SetDataRowValue(file, key, value);
+                });
+                if (rotated == null && photoManagerVM != null)
+                {
+                    photoManagerVM.IsRotateSuccess = false;
+                }
+            };
 
             Action<ITaskProvider> themeChange = (tp) =>
                 {
@@ -118,7 +125,7 @@ namespace Kies.Plugin.PhotoManager
         {
             Action<ITaskProvider, DataRowView> job = (tp, e) => CommonVMFunctions.AutoAdjustImage(helper, database, e, (file, key, value) =>
             {
-                database.SetDataField(EMediaType.Image, file, key, value);
+                database.SetDataRowValue(file, key, value);
             });
             AsyncJobParameter<DataRowView> param = new AsyncJobParameter<DataRowView>(data, job, null);
 
@@ -134,7 +141,7 @@ namespace Kies.Plugin.PhotoManager
         {
             Action<ITaskProvider, DataRowView> job = (tp, e) => CommonVMFunctions.UpdateImageDB(helper, database, e, originalImage, (file, key, value) =>
             {
-                database.SetDataField(EMediaType.Image, file, key, value);
+                database.SetDataRowValue(file, key, value);
             });
             IEnumerable<DataRowView> rows = new DataRowView[] { row };
             AsyncJobParameter<DataRowView> param = new AsyncJobParameter<DataRowView>(rows, job, null);
