@@ -48,6 +48,9 @@ namespace Kies.Plugin.ContentsManagerLib
         private RelayCommand _viewPropertiesCommand;
         private RelayCommand _viewInWindowsExplorerCommand;
         private RelayCommand _transferToDeviceMenuSelectByPlaylistCommand;
+        private RelayCommand _addFilesCommand;
+        private RelayCommand _addFolderCommand;
+        private RelayCommand _deleteItemsCommand;
 
         protected ContextMenu _userPlaylistContextMenu;
         protected ContextMenu _smartPlaylistContextMenu;
@@ -617,12 +620,70 @@ namespace Kies.Plugin.ContentsManagerLib
             worker.Start(parameter);
         }
 
+        public ICommand DeleteItemsCommand
+        {
+            get
+            {
+                return _deleteItemsCommand ?? (_deleteItemsCommand = new RelayCommand(execute => DeleteItemsCommand_Executed(), canexecute => SelectedItems != null && SelectedItems.Count > 0));
+            }
+        }
+
+        /// <summary>
+        /// Removes the selected items from the library, or from the open playlist, after asking
+        /// unless the user chose not to be asked again.
+        /// </summary>
+        public virtual void DeleteItemsCommand_Executed()
+        {
+            if (!Properties.Settings.Default.DoNotAskLater)
+            {
+                DeleteFileDialog dialog = new DeleteFileDialog();
+                dialog.DataContext = new DeleteFileDialogVM(Res.MSG_ListDelete);
+                KiesPopupFrame.Show(Application.Current.MainWindow, dialog, Res.MNU_Notice);
+                if (!dialog.DialogResult)
+                {
+                    return;
+                }
+            }
+            Thread worker = new Thread(DeleteItemsWorker);
+            worker.IsBackground = true;
+            worker.Start(null);
+        }
+
         public virtual void DeleteItemsWorkerThreadCompleted(ActionResponse response)
         {
             if (response != null)
             {
                 EndBatTest(response);
             }
+        }
+
+        public ICommand AddFilesCommand
+        {
+            get
+            {
+                return _addFilesCommand ?? (_addFilesCommand = new RelayCommand(execute => AddFilesCommand_Executed()));
+            }
+        }
+
+        public ICommand AddFolderCommand
+        {
+            get
+            {
+                return _addFolderCommand ?? (_addFolderCommand = new RelayCommand(execute => AddFolderCommand_Executed()));
+            }
+        }
+
+        /// <summary>
+        /// Adds the files that the user picks, those of this plug-in's type only.
+        /// </summary>
+        public virtual void AddFilesCommand_Executed()
+        {
+            AddMediaItems(AddFiles(false), true);
+        }
+
+        public virtual void AddFolderCommand_Executed()
+        {
+            AddMediaItems(AddFiles(true), true);
         }
 
         /// <summary>

@@ -62,6 +62,16 @@ namespace Kies.Plugin.PhotoManager
 
         public DataTable TagGroupingTable { get; private set; }
 
+        private PhotoEmptyViewVM _emptyViewVM;
+
+        /// <summary>
+        /// The texts and add commands of the view shown while the library has no photos.
+        /// </summary>
+        public PhotoEmptyViewVM EmptyViewVM
+        {
+            get { return _emptyViewVM ?? (_emptyViewVM = new PhotoEmptyViewVM(AddFilesCommand, AddFolderCommand)); }
+        }
+
         public ICommand ShowDuplicateItemsCommand
         {
             get

@@ -1543,6 +1543,14 @@ namespace Kies.Plugin.PhotoManager
 		/// </summary>
 		void ui_lsvPhotoList_SelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
+			// The view model acts on the photos selected here (open, slide show, information, turn).
+			PhotoManagerVM selectionVM = this.DataContext as PhotoManagerVM;
+			if (selectionVM != null)
+			{
+				selectionVM.SelectedItems = this.ui_lsvPhotoList.SelectedItems;
+				selectionVM.SelectedItem = this.ui_lsvPhotoList.SelectedItem;
+			}
+
 			if (this.groupCheckBoxList == null) { return; }
 
 			if (this.ui_lsvPhotoList.SelectedItems != null)

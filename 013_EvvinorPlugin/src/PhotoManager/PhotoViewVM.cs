@@ -27,6 +27,21 @@ namespace Kies.Plugin.PhotoManager
             }
         }
 
+        private string _currentImagePath;
+
+        /// <summary>
+        /// The file of the photo shown.
+        /// </summary>
+        public string CurrentImagePath
+        {
+            get { return _currentImagePath; }
+            set
+            {
+                _currentImagePath = value;
+                OnPropertyChanged("CurrentImagePath");
+            }
+        }
+
         public double SlideListWidth { get; private set; }
 
         public double SlideVisibleWidth { get; private set; }
