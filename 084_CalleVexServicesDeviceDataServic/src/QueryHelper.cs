@@ -3,12 +3,8 @@
 using System;
 
 using CalleVex.Common;
-using CalleVex.Common.ServiceInfo;
-using CalleVex.Common.FormatTransformer;
 using CalleVex.Common.Interfaces.DeviceManagement;
-using CalleVex.Common.Exceptions;
 using CalleVex.Common.Data;
-using CalleVex.Common.Interfaces.Services;
 
 
 
@@ -26,7 +22,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
 			string dcaType = dcaTypeString;
 
-			if(calendarItem.CalendarType == CalendarEnumType.Schedule)
+			if(calendarItem.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
 			{
 				
 				if(dcaType=="Quavilor.DeviceService.DCA.DeviceDataDU")
@@ -68,7 +64,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				strQuery = CalleVex.Services.DeviceDataServiceImpl.Calendar.SQLGenerator.GenerateCalendarAddQuery(_connection, calendarItem);
 			
 			}
-			else if(calendarItem.CalendarType == CalendarEnumType.Task)
+			else if(calendarItem.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
 			{
 				if(dcaType=="Quavilor.DeviceService.DCA.DeviceDataSYM")
 				{
@@ -105,7 +101,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 		{
 			string strQuery = string.Empty;
 			string dcaType = dcaTypeString;
-			if(calendarItem.CalendarType == CalendarEnumType.Schedule)
+			if(calendarItem.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
 			{
 				
 				strQuery = QueryHelper.CreateUpdateQuery(calendarItem);
@@ -148,7 +144,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
 				strQuery = CalleVex.Services.DeviceDataServiceImpl.Calendar.SQLGenerator.GenerateCalendarUpdatenQuery(_connection, calendarItem, "");
 			}
-			else if(calendarItem.CalendarType == CalendarEnumType.Task)
+			else if(calendarItem.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
 			{
 				if(dcaType=="Quavilor.DeviceService.DCA.DeviceDataObex")
 				{
@@ -193,7 +189,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             string strInsertColume = "";
 			string strInsertValue = "";
 
-			if(Item.CalendarType == CalendarEnumType.Schedule)
+			if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
 			{
 				//SCH에 대해서는 일단 반복설정/Flag 값이 없는 경우는 넣지 않았을때의 처리는 고려하지 않는다.
 				strInsertColume = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
@@ -340,7 +336,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             string strInsertColume = "";
 			string strInsertValue = "";
 
-			if(Item.CalendarType == CalendarEnumType.Schedule)
+			if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
 			{
 				//SCH에 대해서는 일단 반복설정/Flag 값이 없는 경우는 넣지 않았을때의 처리는 고려하지 않는다.
 				strInsertColume = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
@@ -389,7 +385,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				}
 
 				strInsertColume +=",PRIORITY";
-				strInsertValue +=",'" + QueryHelper.GetPrioritySchedule(PriorityEnumType.Normal) + "'";
+				strInsertValue +=",'" + QueryHelper.GetPrioritySchedule(PriorityEnumType.NORMAL) + "'";
 
 				strInsertColume +=",DONE_STATE";
 				strInsertValue +=",'0'";
@@ -430,7 +426,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				}
 
 			}
-			else if(Item.CalendarType == CalendarEnumType.Task)
+			else if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
 			{
 				strInsertColume = "INSERT INTO TASK(SUBJECT,DETAIL,START_DATE,END_DATE";
 
@@ -484,7 +480,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 			string strInsertColume = "";
 			string strInsertValue = "";
 
-			if(Item.CalendarType == CalendarEnumType.Schedule)
+			if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
 			{
 				//SCH에 대해서는 일단 반복설정/Flag 값이 없는 경우는 넣지 않았을때의 처리는 고려하지 않는다.
 				strInsertColume = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
@@ -586,7 +582,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					strInsertValue +=",'" + Item.RecurrenceEveryDate + "'";
 				}
 			}
-			else if(Item.CalendarType == CalendarEnumType.Task)
+			else if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
 			{
 				strInsertColume = "INSERT INTO TASK(SUBJECT,DETAIL,START_DATE,END_DATE";
 
@@ -637,7 +633,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 			string strInsertColume = "";
 			string strInsertValue = "";
 
-			if(Item.CalendarType == CalendarEnumType.Schedule)
+			if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
 			{
 				//SCH에 대해서는 일단 반복설정/Flag 값이 없는 경우는 넣지 않았을때의 처리는 고려하지 않는다.
 				strInsertColume = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
@@ -715,7 +711,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 			string strInsertColume = "";
 			string strInsertValue = "";
 
-			if(Item.CalendarType == CalendarEnumType.Schedule)
+			if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
 			{
 				//SCH에 대해서는 일단 반복설정/Flag 값이 없는 경우는 넣지 않았을때의 처리는 고려하지 않는다.
 				strInsertColume = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
@@ -830,7 +826,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					strInsertValue +=",'" + QueryHelper.MakeInsertableString(Item.CategoryNames) + "'";
 				}
 			}
-			else if(Item.CalendarType == CalendarEnumType.Task)
+			else if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
 			{
 				strInsertColume = "INSERT INTO TASK(SUBJECT,DETAIL,START_DATE,END_DATE";
 
@@ -928,7 +924,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 			string strInsertColume = "";
 			string strInsertValue = "";
 
-			if (Item.CalendarType == CalendarEnumType.Schedule)
+			if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
 			{
 				strInsertColume = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
 				strInsertValue = string.Format("VALUES('{0}','{1}','{2}','{3}'", Item.Type, QueryHelper.MakeInsertableString(Item.Subject), Item.StartTime, Item.EndTime);
@@ -1002,7 +998,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					strInsertValue +=",'" + Item.AlarmTargetDate + "'";
 				}
 			}
-			else if (Item.CalendarType == CalendarEnumType.Task)
+			else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
 			{
 				strInsertColume = "INSERT INTO TASK(SUBJECT,DETAIL,START_DATE,END_DATE";
 				strInsertValue = string.Format("VALUES('{0}','{1}','{2}','{3}'",QueryHelper.MakeInsertableString(Item.Subject), QueryHelper.MakeInsertableString(Item.Detail), Item.StartTime, Item.EndTime);
@@ -1053,7 +1049,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 			string strInsertColume = "";
 			string strInsertValue = "";
 
-			if(Item.CalendarType == CalendarEnumType.Schedule)
+			if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
 			{
 				//SCH에 대해서는 일단 반복설정/Flag 값이 없는 경우는 넣지 않았을때의 처리는 고려하지 않는다.
 				strInsertColume = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
@@ -1169,7 +1165,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 		{
 			string strQuery = "";
 			
-			if( Item.CalendarType == CalendarEnumType.Schedule )
+			if( Item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE )
 			{
 				string calendarType = string.Format("TYPE = '{0}', SUBJECT = '{1}', START_DATE = '{2}', END_DATE = '{3}', ALARM_TYPE='{4}', ALARM_VALUE='{5}'",
 					Item.Type, QueryHelper.MakeInsertableString(Item.Subject), Item.StartTime, Item.EndTime, Item.AlarmType, Item.AlarmMinutes);
@@ -1184,7 +1180,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
 				strQuery = string.Format("Update CALENDAR_EVENT set {0},{1},{2},{3} where id = {4}", calendarType, recurrenceType, priorityDoneStateType, commonType, Item.RecordID); 
 			}
-			else if( Item.CalendarType == CalendarEnumType.Task )
+			else if( Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO )
 			{
 				strQuery = string.Format("Update TASK set SUBJECT = '{0}', DETAIL = '{1}', START_DATE = '{2}', END_DATE = '{3}', ALARM_TYPE ='{4}', PRIORITY = '{5}', DONE_STATE = '{6}', ALARM_TIME='{7}' where id = {8}",
 					QueryHelper.MakeInsertableString(Item.Subject), QueryHelper.MakeInsertableString(Item.Detail), Item.StartTime, Item.EndTime, Item.AlarmType, QueryHelper.GetPriority(Item.PriorityType), Item.DoneState, Item.AlarmTargetDate, Item.RecordID);
@@ -1214,7 +1210,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 		{
 			string strQuery = "";
 
-			if(Item.CalendarType == CalendarEnumType.Schedule)
+			if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
 			{
 				strQuery = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', DETAIL = '{1}', START_DATE='{2}',END_DATE='{3}'", Item.Type, QueryHelper.MakeInsertableString(Item.Detail), Item.StartTime, Item.EndTime);
 
@@ -1316,7 +1312,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 		{
 			string strQuery = "";
 
-			if(Item.CalendarType == CalendarEnumType.Schedule)
+			if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
 			{
 				strQuery = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", Item.Type, QueryHelper.MakeInsertableString(Item.Subject), Item.StartTime, Item.EndTime);
 
@@ -1394,7 +1390,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					strQuery +=",RECURRENCE_EVERY_DATE ='" + Item.RecurrenceEveryDate + "'"; 
 				}
 			}
-			else if(Item.CalendarType == CalendarEnumType.Task)
+			else if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
 			{
 				strQuery = string.Format("Update TASK set SUBJECT = '{0}', DETAIL='{1}',START_DATE='{2}',END_DATE='{3}'", QueryHelper.MakeInsertableString(Item.Subject), QueryHelper.MakeInsertableString(Item.Detail), Item.StartTime, Item.EndTime);
 
@@ -1431,7 +1427,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 		{
 			string strQuery = "";
 
-			if(Item.CalendarType == CalendarEnumType.Schedule)
+			if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
 			{
 				strQuery = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", Item.Type, QueryHelper.MakeInsertableString(Item.Subject), Item.StartTime, Item.EndTime);
 
@@ -1488,7 +1484,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 		{
 			string strQuery = "";
 
-			if(Item.CalendarType == CalendarEnumType.Schedule)
+			if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
 			{
 				strQuery = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", Item.Type, QueryHelper.MakeInsertableString(Item.Subject), Item.StartTime, Item.EndTime);
 
@@ -1572,7 +1568,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					strQuery +=",CATEGORIES = '" + QueryHelper.MakeInsertableString(Item.CategoryNames) + "'"; 
 				}
 			}
-			else if(Item.CalendarType == CalendarEnumType.Task)
+			else if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
 			{
 				strQuery = string.Format("Update TASK set SUBJECT = '{0}', DETAIL='{1}',START_DATE='{2}',END_DATE='{3}'", QueryHelper.MakeInsertableString(Item.Subject), QueryHelper.MakeInsertableString(Item.Detail), Item.StartTime, Item.EndTime);
 
@@ -1643,7 +1639,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 		{
 			string strQuery = "";
 
-			if(Item.CalendarType == CalendarEnumType.Schedule)
+			if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
 			{
 				strQuery = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", Item.Type, QueryHelper.MakeInsertableString(Item.Subject), Item.StartTime, Item.EndTime);
 
@@ -1705,7 +1701,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				}
 
 			}
-			else if(Item.CalendarType == CalendarEnumType.Task)
+			else if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
 			{
 				strQuery = string.Format("Update TASK set SUBJECT = '{0}', DETAIL='{1}',START_DATE='{2}',END_DATE='{3}'", QueryHelper.MakeInsertableString(Item.Subject), QueryHelper.MakeInsertableString(Item.Detail), Item.StartTime, Item.EndTime);
 
@@ -1743,7 +1739,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 		{
 			string strQuery = "";
 
-			if(Item.CalendarType == CalendarEnumType.Schedule)
+			if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
 			{
 				strQuery = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", Item.Type, QueryHelper.MakeInsertableString(Item.Subject), Item.StartTime, Item.EndTime);
 
@@ -1799,7 +1795,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					strQuery +=",ALARM_TARGET_DATE='" + Item.AlarmTargetDate + "'"; 
 				}
 			}
-			else if (Item.CalendarType == CalendarEnumType.Task)
+			else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
 			{
 				strQuery = string.Format("Update TASK set SUBJECT = '{0}', DETAIL='{1}',START_DATE='{2}',END_DATE='{3}'", QueryHelper.MakeInsertableString(Item.Subject), QueryHelper.MakeInsertableString(Item.Detail), Item.StartTime, Item.EndTime);
 
@@ -1838,7 +1834,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 		{
 			string strQuery = "";
 
-			if(Item.CalendarType == CalendarEnumType.Schedule)
+			if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
 			{
 				strQuery = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", Item.Type, QueryHelper.MakeInsertableString(Item.Subject), Item.StartTime, Item.EndTime);
 				if(Item.DateType!= null && Item.DateType.Length>0)
@@ -1921,11 +1917,11 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 		{
 			string priority = "Normal";//Normal
 
-			if(priotiryType == PriorityEnumType.High)//High
+			if(priotiryType == PriorityEnumType.HIGH)//High
 			{
 				priority = "High";
 			}
-			else if(priotiryType == PriorityEnumType.Low)//Low
+			else if(priotiryType == PriorityEnumType.LOW)//Low
 			{
 				priority = "Low";
 			}
@@ -1957,11 +1953,11 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 		
 			string priority = "1";
 
-			if(priorityType == PriorityEnumType.High)//High
+			if(priorityType == PriorityEnumType.HIGH)//High
 			{
 				priority = "2";
 			}
-			else if(priorityType == PriorityEnumType.Low)//Low
+			else if(priorityType == PriorityEnumType.LOW)//Low
 			{
 				priority = "0";
 			}

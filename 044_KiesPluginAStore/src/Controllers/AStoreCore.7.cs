@@ -728,49 +728,5 @@ namespace Kies.Plugin.AStore.Controllers
                 this.OpenFlashFrame(FlashFrameName.ErrorCase, new AStoreRollbackArgs(CommonResource.StringResource.AQuavilorApps642, AStoreRollbackType.StoreInit));
             }
         }
-
-        /// <summary>
-        /// Only device-info requests are touched. With no device selected, the store's default
-        /// device ID is sent.
-        /// </summary>
-        private void SetSelectedDeviceInfo(AStoreRequestArgs args)
-        {
-            var item = args as AStoreDeviceInfoRequstArgs;
-
-            if (item != null)
-            {
-                // 디바이스 ID
-                if (string.IsNullOrEmpty(this.CurrentSelectedDeviceID))
-                {
-                    item.DeviceId = this.StoreDefaultDeviceId;
-                }
-                else
-                {
-                    item.DeviceId = this.CurrentSelectedDeviceID;
-                }
-            }
-        }
-
-        private void SetShopInfo(AStoreRequestArgs args)
-        {
-            var item = args as AStoreShopInfoRequestArgs;
-            if (item != null)
-            {
-                // UserReceipt.as 혹은 UserPurchaseDetail.as : 서버에서 shopIdParam 추가로 보냄.
-                if (args is AStoreReceiptRequestArgs || args is AStorePurchaseDetailRequestArgs)
-                {
-                    // For receipt and purchase-detail requests, a shop ID already set on the
-                    // request is kept.
-                    if (!string.IsNullOrEmpty(item.ShopId))
-                        return;
-                }
-
-                // Otherwise a non-null CurrentShopID overwrites whatever the request carried.
-                if (this.CurrentShopID != null)
-                {
-                    item.ShopId = this.CurrentShopID;
-                }
-            }
-        }
     }
 }

@@ -2,7 +2,6 @@ using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.MVVM;
 using System.Windows.Input;
-using Kies.Plugin.AStore.Models.MessageModels;
 using Kies.Plugin.AStore.Properties;
 using System.Windows;
 
@@ -12,7 +11,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// Maintenance notice: title, description, start and end of the window, and an optional
     /// country-select button.
     /// </summary>
-    public class ParkingViewModel : ManagedViewModelBase
+    public partial class ParkingViewModel : ManagedViewModelBase
     {
         private string _parkingTitle = string.Empty;
         public string ParkingTitle

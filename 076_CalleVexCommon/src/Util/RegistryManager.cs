@@ -25,6 +25,15 @@ namespace CalleVex.Common.Util
         }
 
         /// <summary>
+        /// Culture name of the language the user chose ("ko-KR", ...); "" when none is set.
+        /// </summary>
+        public static string LanguageCulture
+        {
+            get { return GetData("", "Language"); }
+            set { SetValue("", "Language", value); }
+        }
+
+        /// <summary>
         /// Country code of the installed version ("KR", ...).
         /// </summary>
         public static string Region
@@ -46,6 +55,42 @@ namespace CalleVex.Common.Util
         public static void SetValue(string section, string key, string value)
         {
             Registry.SetValue(_root + section, key, value ?? string.Empty, RegistryValueKind.String);
+        }
+
+        /// <summary>
+        /// The value of <paramref name="key"/> as stored, or <paramref name="defaultValue"/>
+        /// when it is not set.
+        /// </summary>
+        public static object GetDataEx(string section, string key, object defaultValue)
+        {
+            return Registry.GetValue(KeyPath(section), key, defaultValue) ?? defaultValue;
+        }
+
+        public static void SetValueEx(string section, string key, object value, RegistryValueKind kind)
+        {
+            Registry.SetValue(KeyPath(section), key, value, kind);
+        }
+
+        /// <summary>
+        /// Marks whether the connected device needs device authentication.
+        /// </summary>
+        public static void SetDeviceAuthentication(bool required)
+        {
+            SetValue("", "DeviceAuthentication", required ? "1" : "0");
+        }
+
+        private static string KeyPath(string section)
+        {
+            return section.StartsWith("HKEY_", StringComparison.OrdinalIgnoreCase) ? section : _root + section;
+        }
+
+        /// <summary>
+        /// True only in the regions that have the lyrics service: KR, CN, HK and TW.
+        /// </summary>
+        public static bool IsLyricsServiceAvailable()
+        {
+            string region = Region.ToUpper();
+            return region == "KR" || region == "CN" || region == "HK" || region == "TW";
         }
 
         /// <summary>
@@ -107,6 +152,40 @@ namespace CalleVex.Common.Util
             if (!int.TryParse(GetData("", "LogLevel"), out level) || level < 0 || level >= (int)LOG_LEVEL.MAX)
                 return LOG_LEVEL.DEBUG;
             return (LOG_LEVEL)level;
+        }
+
+        /// <summary>
+        /// Value <paramref name="key"/> under the root key plus <paramref name="section"/> (or under
+        /// <paramref name="section"/> when it is a full key path), as text when <paramref name="kind"/>
+        /// is String; null when it is not set.
+        /// </summary>
+        public static object GetValueEx(string section, string key, RegistryValueKind kind)
+        {
+            object value = Registry.GetValue(KeyPath(section), key, null);
+            if (value != null && kind == RegistryValueKind.String)
+                return value.ToString();
+            return value;
+        }
+
+        /// <summary>
+        /// Whether the file browsers show hidden files (general setting, "1" or "True").
+        /// </summary>
+        public static bool IsDisplayHideFile()
+        {
+            string value = GetData(SettingGeneralSectionName, "SETTING_GENERAL_DISPLAYHIDEFILE");
+            return value == "1" || string.Equals(value, "True", StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>
+        /// 0 for the product servers, 1 for the development servers (0 when not set).
+        /// </summary>
+        public static int IsDevServer
+        {
+            get
+            {
+                int flag;
+                return int.TryParse(GetData("", "IsDevServer"), out flag) ? flag : 0;
+            }
         }
 
         private static string WidgetSection(string widgetName)

@@ -28,7 +28,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Calendar
             string sQuery_INTO = "";
             string sQuery_VALUES = "";
 
-            if (Item.CalendarType == CalendarEnumType.Normal)
+            if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
             {
                 if (string.IsNullOrEmpty(sSuid))
                 {
@@ -195,7 +195,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Calendar
                     sQuery_VALUES +=  ",'" + MakeInsertableString(Item.Attendees) + "'";
                 }
             }
-            else if (Item.CalendarType == CalendarEnumType.Task)
+            else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
             {
                 sQuery_INTO = "INSERT INTO TASK(SUBJECT,DETAIL,START_DATE,END_DATE";
                 sQuery_VALUES = string.Format("VALUES('{0}','{1}','{2}','{3}'", MakeInsertableString(Item.Subject), MakeInsertableString(Item.Detail), Item.StartTime, Item.EndTime);
@@ -289,7 +289,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Calendar
                     sQuery_VALUES +=  ",'" + MakeInsertableString(Item.CategoryNames) + "'";
                 }
             }
-            else if (Item.CalendarType == CalendarEnumType.Dday)
+            else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
             {
                 sQuery_INTO = "INSERT INTO DDAY(CONTENT";
                 sQuery_VALUES = string.Format("VALUES('{0}'", MakeInsertableString(Item.Detail));
@@ -353,7 +353,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Calendar
 
             var query = "";
 
-            if (Item.CalendarType == CalendarEnumType.Normal)
+            if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
             {
                 query = String.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", EscapeValue(Item.Type), MakeInsertableString(Item.Subject), Item.StartTime, Item.EndTime);
 
@@ -482,7 +482,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Calendar
                     query += ",ACCOUNT = '" + MakeInsertableString(Item.SyncAccountName) + "'";
                 }
             }
-            else if (Item.CalendarType == CalendarEnumType.Task)
+            else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
             {
                 query = String.Format("Update TASK set SUBJECT = '{0}', DETAIL='{1}',START_DATE='{2}',END_DATE='{3}'", MakeInsertableString(Item.Subject), MakeInsertableString(Item.Detail), Item.StartTime, Item.EndTime);
 
@@ -560,7 +560,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Calendar
                     query += ",CATEGORIES = '" + MakeInsertableString(Item.CategoryNames) + "'";
                 }
             }
-            else if (Item.CalendarType == CalendarEnumType.Dday)
+            else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
             {
                 query = String.Format("Update DDAY set CONTENT ='{0}'", MakeInsertableString(Item.Detail));
 
@@ -628,11 +628,11 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Calendar
         private static string GetPriority(PriorityEnumType priotiryType)
         {
             string strPriority = "Normal";
-            if (priotiryType == PriorityEnumType.High)
+            if (priotiryType == PriorityEnumType.HIGH)
             {
                 strPriority = "High";
             }
-            else if (priotiryType == PriorityEnumType.Low)
+            else if (priotiryType == PriorityEnumType.LOW)
             {
                 strPriority = "Low";
             }
@@ -645,11 +645,11 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Calendar
         public static string GetPrioritySchedule(PriorityEnumType priorityType)
         {
             string strPriority = "1";
-            if (priorityType == PriorityEnumType.High)
+            if (priorityType == PriorityEnumType.HIGH)
             {
                 strPriority = "2";
             }
-            else if (priorityType == PriorityEnumType.Low)
+            else if (priorityType == PriorityEnumType.LOW)
             {
                 strPriority = "0";
             }

@@ -6,7 +6,6 @@ using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Interfaces.DeviceDataService;
 using CalleVex.Common.Data;
 using CalleVex.Common.Util;
-using CalleVex.Services.SyncServiceImpl;
 using CalleVex.Services.FileServiceImpl;
 
 
@@ -14,7 +13,6 @@ using System.Data.OleDb;
 using System.Data;
 
 
-using CalleVex.Services.SyncServiceImpl.Util;
 
 
 namespace CalleVex.Services.DeviceDataServiceImpl.TimeTable
@@ -91,7 +89,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.TimeTable
                         }
                         catch (Exception e)
                         {
-                            OBRARENLogger.Log(e.Message + e.StackTrace, LOG_LEVEL.Error);
+                            OBRARENLogger.Log(e.Message + e.StackTrace, LOG_LEVEL.ERROR);
                             continue;
                         }
 
@@ -146,7 +144,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.TimeTable
             }
             catch (Exception e)
             {
-                OBRARENLogger.Log(e.Message + e.StackTrace, LOG_LEVEL.Fatal);
+                OBRARENLogger.Log(e.Message + e.StackTrace, LOG_LEVEL.FATAL);
             }
             return resultItems;
         }
@@ -178,7 +176,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.TimeTable
                         }
                         catch (Exception e)
                         {
-                            OBRARENLogger.Log(e.Message + e.StackTrace, LOG_LEVEL.Error);
+                            OBRARENLogger.Log(e.Message + e.StackTrace, LOG_LEVEL.ERROR);
                             continue;
                         }
 
@@ -241,7 +239,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.TimeTable
             }
             catch (Exception e)
             {
-                OBRARENLogger.Log(e.Message + e.StackTrace, LOG_LEVEL.Fatal);
+                OBRARENLogger.Log(e.Message + e.StackTrace, LOG_LEVEL.FATAL);
             }
             return resultItem;
         }
