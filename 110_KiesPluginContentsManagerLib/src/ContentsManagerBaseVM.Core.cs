@@ -136,7 +136,10 @@ namespace Kies.Plugin.ContentsManagerLib
             {
                 _searchText = value ?? string.Empty;
                 OnPropertyChanged("SearchText");
-                OnSearchTextChanged();
+                if (ItemsTable != null)
+                {
+                    OnSearchTextChanged();
+                }
             }
         }
 

@@ -36,7 +36,10 @@ namespace Kies.Plugin.PhotoManager
                 _isStarMarkedView = value;
                 DefaultRowFilter = value ? "IsChecked = true" : string.Empty;
                 OnPropertyChanged("IsStarMarkedView");
-                OnSearchTextChanged();
+                if (ItemsTable != null)
+                {
+                    OnSearchTextChanged();
+                }
             }
         }
 
