@@ -51,6 +51,7 @@ namespace Kies.Plugin.ContentsManagerLib
         private RelayCommand _addFilesCommand;
         private RelayCommand _addFolderCommand;
         private RelayCommand _deleteItemsCommand;
+        private RelayCommand _tagManagerCommand;
 
         protected ContextMenu _userPlaylistContextMenu;
         protected ContextMenu _smartPlaylistContextMenu;
@@ -740,6 +741,26 @@ namespace Kies.Plugin.ContentsManagerLib
         #endregion
 
         #region Playlists
+
+        public ICommand TagManagerCommand
+        {
+            get
+            {
+                return _tagManagerCommand ?? (_tagManagerCommand = new RelayCommand(execute => TagManagerCommand_Executed(), canexecute => SelectedItems != null && SelectedItems.Count > 0));
+            }
+        }
+
+        /// <summary>
+        /// Opens the tag editor on the selected items; photos share their tags with the video
+        /// library and the other screens with the photo library, as UpdateTag does.
+        /// </summary>
+        public void TagManagerCommand_Executed()
+        {
+            IMediaDB otherDb = MyContentsType != EContentsType.Photo ? Plugin.PluginHost.PhotoDB : Plugin.PluginHost.VideoDB;
+            TagManagerView view = new TagManagerView();
+            view.DataContext = new TagManagerVM(MyContentsDB, otherDb, SelectedItems, Plugin.PluginHost.CRMManager, MyContentsType, Plugin.PluginName);
+            TagManagerPopupFrame.Show(Application.Current.MainWindow, view, Res.MNU_TagAdministrator);
+        }
 
         /// <summary>
         /// Adds the files to the playlist, adding to the library first those that it lacks.
