@@ -495,6 +495,13 @@ namespace Kies.Plugin.ContentsManagerLib
         public virtual void AddMediaItemsWorker(object addMediaItemsParameter)
         {
             AddMediaItemsParameter parameter = addMediaItemsParameter as AddMediaItemsParameter;
+            AddMediaItemsInFolderParameter folderParameter = addMediaItemsParameter as AddMediaItemsInFolderParameter;
+            if (folderParameter != null && !string.IsNullOrEmpty(folderParameter.SelectedPath))
+            {
+                // A folder add (an automatic scan among them) walks the folder like a dropped one.
+                folderParameter.SelectedFiles = new string[] { folderParameter.SelectedPath };
+                IsAutoScanAddWorking = folderParameter.IsAutoScan;
+            }
             if (parameter == null || parameter.SelectedFiles == null)
             {
                 return;
@@ -561,6 +568,7 @@ namespace Kies.Plugin.ContentsManagerLib
         public virtual void AddMediaItemsWorkerThreadCompleted(ActionResponse response)
         {
             IsAddItemWorking = false;
+            IsAutoScanAddWorking = false;
             if (!IsUserPlaylistSelected)
             {
                 RefreshDefaultView();
