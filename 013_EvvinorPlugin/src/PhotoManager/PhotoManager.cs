@@ -1,16 +1,16 @@
-namespace Evvinor.Plugin.PhotoManager
+namespace Kies.Plugin.PhotoManager
 {
-    using Evvinor.Interface.Framework;
-    using Evvinor.Locale.Resources;
+    using Kies.Interface.Framework;
+    using Kies.Locale.Resources;
     using System;
     using System.Collections.ObjectModel;
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Threading;
-    using Evvinor.MVVM;
-    using Evvinor.Plugin.PhotoManager.Util;
-    using Evvinor.Plugin.Properties;
-    using Evvinor.UI;
+    using Kies.MVVM;
+    using Kies.Plugin.PhotoManager.Util;
+    using Kies.Plugin.Properties;
+    using Kies.UI;
     using GongSolutions.Wpf.DragDrop;
 
     using Action = System.Action;
@@ -19,7 +19,7 @@ namespace Evvinor.Plugin.PhotoManager
     /// events and drag-and-drop to PhotoManagerVM, and persists column layout and sort order on
     /// close.
     /// </summary>
-    public class PhotoManager : Evvinor.Interface.Framework.PluginBase, IPlaylistFramework
+    public class PhotoManager : Kies.Interface.Framework.PluginBase, IPlaylistFramework
     {
         public ObservableCollection<IPluginPlaylist> _playlistList;
 
@@ -43,7 +43,7 @@ namespace Evvinor.Plugin.PhotoManager
 
                 if (null != PluginMainVM)
                 {
-                    if (request.Action == ActionType.ContentsAdd)
+                    if (request.Action == BATAction.PCPhoto_Import)
                     {
                         string[] files = null;
 
@@ -77,19 +77,19 @@ namespace Evvinor.Plugin.PhotoManager
                             PluginMainVM.AddMediaItems(files, true, request.Parameter.LogFilePath, response);
                         }
                     }
-                    else if (request.Action == ActionType.ContentsPlaylist)
+                    else if (request.Action == BATAction.PCPhoto_AddList)
                     {
                         PluginMainVM.BAT_AddList(request.Parameter.Playlist, response);
                     }
-                    else if (request.Action == ActionType.ContentsPlaylistItemAdd)
+                    else if (request.Action == BATAction.PCPhoto_AddToList)
                     {
                         PluginMainVM.BAT_AddToList(request.Parameter.Playlist, request.Parameter.File, response);
                     }
-                    else if (request.Action == ActionType.ContentsPlaylistAllItemAdd)
+                    else if (request.Action == BATAction.PCPhoto_AddAllToList)
                     {
                         PluginMainVM.BAT_AddAllToList(request.Parameter.Playlist, response);
                     }
-                    else if (request.Action == ActionType.ContentsPlaylistDel)
+                    else if (request.Action == BATAction.PCPhoto_DeleteList)
                     {
                         // Playlist deletion is marshalled onto the UI thread synchronously, so the
                         // response is filled before DoBasicTest returns. The other actions run on
@@ -99,21 +99,21 @@ namespace Evvinor.Plugin.PhotoManager
                             PluginMainVM.BAT_DeleteList(request.Parameter.Playlist, response);
                         }));
                     }
-                    else if (request.Action == ActionType.ContentsDel)
+                    else if (request.Action == BATAction.PCPhoto_Delete)
                     {
                         PluginMainVM.BAT_Delete(request, response);
                     }
-                    else if (request.Action == ActionType.ContentsDelAll)
+                    else if (request.Action == BATAction.PCPhoto_DeleteAll)
                     {
                         PluginMainVM.BAT_DeleteAll(request, response);
                     }
-                    else if (request.Action == ActionType.ContentsDuplicated) // 중복항목
+                    else if (request.Action == BATAction.PCPhoto_ShowOverlap) // 중복항목
                     {
                         // Passing null runs the same path as the "show duplicates" command, with
                         // no command parameter.
                         PluginMainVM.ShowDuplicateItemsCommand_Execute(null);
                     }
-                    else if (request.Action == ActionType.ContentsAll) // 전체항목
+                    else if (request.Action == BATAction.PCPhoto_ShowAll) // 전체항목
                     {
                         PluginMainVM.ShowAllItemsCommand_Execute(null);
                     }
@@ -155,7 +155,7 @@ namespace Evvinor.Plugin.PhotoManager
             {
                 // In full mode the view and its list box controller are kept, so only the VM is
                 // unloaded and the view can be shown again without being rebuilt.
-                if ((null != PluginHost) && (!PluginHost.IsEvvinorFullMode))
+                if ((null != PluginHost) && (!PluginHost.IsKiesFullMode))
                 {
                     RemoveView();
                 }
@@ -165,7 +165,7 @@ namespace Evvinor.Plugin.PhotoManager
                 if (null != PluginMainVM)
                 {
                     PluginMainVM.UnloadPlugin();
-                    if ((null != PluginHost) && (!PluginHost.IsEvvinorFullMode))
+                    if ((null != PluginHost) && (!PluginHost.IsKiesFullMode))
                     {
                         ListBoxAttatch.RemoveListBoxController(PluginMainVM);
                     }
@@ -221,7 +221,7 @@ namespace Evvinor.Plugin.PhotoManager
             {
                 PluginMainVM.Dispose();
 
-                Evvinor.MVVM.ListBoxAttatch.RemoveListBoxController(PluginMainVM);
+                Kies.MVVM.ListBoxAttatch.RemoveListBoxController(PluginMainVM);
             }
 
             ItemsSourceUpdater.Instance.Dispose();
@@ -397,7 +397,7 @@ namespace Evvinor.Plugin.PhotoManager
                 }
                 catch (Exception ex)
                 {
-                    PluginHost.EvvinorLogger.Log("[PhotoManager.IsReadyToClose()] " + ex.Message);
+                    PluginHost.KiesLogger.Log("[PhotoManager.IsReadyToClose()] " + ex.Message);
                 }
             }
         }
