@@ -6,7 +6,6 @@ using System.Diagnostics;
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
 using Kies.Common.DeviceServiceLib.Util;
 using Microsoft.Win32;
-using Kies.Interface.Generic;
 using Kies.Interface.Device;
 using Kies.Interface.Multimedia;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
@@ -15,14 +14,12 @@ using Kies.Common.Util;
 using System.Xml;
 using System.IO;
 using System.Runtime.InteropServices;
-using Kies.Common.DeviceServiceLib.RecordInterface;
 using System.Windows.Threading;
 using System.Security.Cryptography;
 using System.Windows.Media.Imaging;
 using System.Windows;
 using System.Threading;
 using Kies.Locale.Resources;
-using Kies.Interface.Observer;
 
 namespace Kies.Common.DeviceServiceLib.DeviceManagement
 {

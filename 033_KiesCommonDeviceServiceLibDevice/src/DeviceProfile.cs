@@ -4,15 +4,10 @@ using System.Collections.Generic;
 using DeviceManagerLib;
 using Kies.Interface.Device;
 using System.Windows;
-using Kies.Resource;
-using Kies.Common.Multimedia.Image;
-using Kies.Common.Multimedia.Image.BitmapConvert;
-using Kies.Common.Multimedia.Image.BitmapConvert.WpfImageToStreamConvert;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 using System.Diagnostics;
 using Kies.Common.DeviceServiceLib.DeviceManagement.TypeConverter;
 using Kies.Common.DeviceServiceLib.Util;
-using Kies.common;
 using IDeviceProfile = Kies.Interface.Device.IDeviceProfile;
 using IProfileItem = Kies.Interface.Device.IProfileItem;
 

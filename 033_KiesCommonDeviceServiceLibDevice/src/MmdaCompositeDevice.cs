@@ -4,7 +4,6 @@ using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 using Kies.Interface.Device;
 using DeviceManagerLib;
 using Kies.Common.DeviceServiceLib.Util;
-using Kies.Common.DeviceServiceLib.VFS;
 using System.Windows;
 using System.Runtime.InteropServices;
 using Kies.Interface;

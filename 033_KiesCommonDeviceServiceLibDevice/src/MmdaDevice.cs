@@ -7,7 +7,6 @@ using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
 using Kies.Interface.Device;
 using Kies.Common.DeviceServiceLib.DeviceManagement.CoreWraper;
 using DeviceDataServiceLib;
-using Kies.Backup;
 
 namespace Kies.Common.DeviceServiceLib.DeviceManagement
 {

@@ -9,8 +9,6 @@ using System.Windows.Threading;
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
 using DeviceDataServiceLib;
 using DeviceManagerLib;
-using Kies.Backup;
-using Quavilor.Kies.Common.SystemUtil;
 
 namespace Kies.Common.DeviceServiceLib.DeviceManagement
 {

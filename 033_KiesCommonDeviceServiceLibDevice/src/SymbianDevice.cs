@@ -3,7 +3,6 @@ using Kies.Common.DeviceServiceLib.DeviceManagement.CoreWraper;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 using System.Windows;
 using System.Windows.Threading;
-using Kies.Backup;
 using DeviceDataServiceLib;
 using DeviceManagerLib;
 

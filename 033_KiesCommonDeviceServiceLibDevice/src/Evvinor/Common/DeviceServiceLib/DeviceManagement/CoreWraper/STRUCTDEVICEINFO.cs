@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Evvinor.Common.DeviceServiceLib.DeviceManagement.CoreWraper
+namespace Kies.Common.DeviceServiceLib.DeviceManagement.CoreWraper
 {
     /// <summary>
     /// As a struct, plain assignment already copies all fields; the copying constructor gives the
