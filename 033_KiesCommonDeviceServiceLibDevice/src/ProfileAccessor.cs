@@ -7,6 +7,7 @@ using DeviceManagerLib;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 using Kies.Common.DeviceServiceLib.DeviceManagement.CoreWraper;
 using Microsoft.Win32;
+using IDeviceProfile = Kies.Interface.Device.IDeviceProfile;
 
 namespace Kies.Common.DeviceServiceLib.DeviceManagement
 {
