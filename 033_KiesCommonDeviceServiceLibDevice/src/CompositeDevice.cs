@@ -80,7 +80,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement
             if(removeCount != -1)
                 DeviceConnectionList.RemoveAt(removeCount);
 
-            if (DeviceConnectionList[0].CompositeInfo == CompositeInfo.SOURCE && DeviceConnectionList.Count == _supportMode.Count)
+            if (((IDeviceConnection)DeviceConnectionList[0]).CompositeInfo == CompositeInfo.SOURCE && DeviceConnectionList.Count == _supportMode.Count)
                 return true;
             return false;
         }

@@ -273,7 +273,10 @@ namespace ConnectionManagerLib
 		CONNECTION_STATE_ERROR = 0x80,
 		CONNECTION_STATE_CORRUPTED = 0x100,
 		CONNECTION_EVENT_CALL = 0x200,
-		CONNECTION_STATE_INIT = 0
+		CONNECTION_STATE_INIT = 0,
+		// Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+		NOTRUNNING = -1,
+		DISCONNECTED = CONNECTION_STATE_DISCONNECTED,
 	}
 
 	[Guid("9BC3A377-3C8D-46BA-B56E-7B1803D5ADF5")]
@@ -299,7 +302,19 @@ namespace ConnectionManagerLib
 		CONNECTION_TYPE_NET,
 		CONNECTION_TYPE_WIFI,
 		CONNECTION_TYPE_WPD,
-		CONNECTION_TYPE_OBEX
+		CONNECTION_TYPE_OBEX,
+		// Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+		CONNECTION_TYPE_FENLEVEL,
+		CONNECTION_TYPE_USB_DUN,
+		CONNECTION_TYPE_VSP,
+		CONNECTION_TYPE_SYMBIAN,
+		CONNECTION_TYPE_HSP,
+		CONNECTION_TYPE_ATOBEX,
+		CONNECTION_TYPE_MITSUBISHI,
+		CONNECTION_TYPE_ACM,
+		COMPOSITE,
+		MODEM = CONNECTION_TYPE_MODEM,
+		MTP = CONNECTION_TYPE_MTP,
 	}
 
 	/// <summary>

@@ -1215,7 +1215,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement.CoreWraper
                 int index = -1;
                 // This table maps the loop counter one-to-one onto slots, so indexes[i] is the
                 // same as i. Both loops therefore walk slots 0 to 9 in order.
-                var indexes = new uint[MAX_DEVICE] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9 };
+                var indexes = new uint[(int)MAX_DEVICE] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9 };
                 // The first pass looks for a slot that already holds this device, so that a
                 // reconnect reuses its slot instead of taking a new one.
                 for (uint i = 0; i < MAX_DEVICE; ++i)

@@ -148,11 +148,11 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement.CoreWraper
         /// </summary>
         public ACTION_RESPONSE(DeviceDataServiceLib.tagACTION_RESPONSE act)
         {
-            dataStore = act.dataStore;
-            dataType = act.dataType;
+            dataStore = (DATASTORE)act.dataStore;
+            dataType = (DATATYPE)act.dataType;
             luid = act.luid;
             response = act.response;
-            actionFlag = act.actionFlag;
+            actionFlag = (ACTIONFLAG)act.actionFlag;
             actionID = act.actionID;
             obj = act.@params;
 

@@ -17,7 +17,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement.CoreWraper
         DEVICE_TYPE_PHONE_MUSIC = 8,
         DEVICE_TYPE_PHONE_MTP = 9,
         DEVICE_TYPE_PHONE_PC = 10,
-        DEVICE_TYPE_PHONE_STORAGE = 11
+        DEVICE_TYPE_PHONE_STORAGE = 11,
+        // The id the core handler stores for a device that it cannot classify.
+        DEVICE_TYPE_INVALID = -1,
     };
 
     /// <summary>

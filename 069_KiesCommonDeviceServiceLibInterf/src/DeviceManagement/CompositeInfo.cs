@@ -11,7 +11,14 @@ namespace Kies.Common.DeviceServiceLib.Interface.DeviceManagement
         MainConnection,
         SubConnection,
         VolumConnection,
-        None
+        None,
+        // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+        COMPOSITE,
+        COMPOSITE_EXCEPT_MODEM,
+        QUAVILOR_MODEM,
+        SINGLE,
+        SOURCE,
+        NONE = None,
     }
 
 }

@@ -24,6 +24,17 @@ namespace Kies.Common.DeviceServiceLib.Interface.DeviceManagement
         CACHE = 2,				  // Cached SDP
         DYNAMIC = 3,				  // Dynamic SDP
         RUNTIME = 4,				  // Available
+        // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+        SDP_ON,
+        SDP_DISABLE,
+        SDP_ERROR,
+        BACKUP,
+        RESTORE,
+        NULL_SDP = UNKNOWN,
+        cache = CACHE,
+        dynamic = DYNAMIC,
+        Runtime = RUNTIME,
+        SDP_RUNTIME = RUNTIME,
     }
     public enum SortOfDevice
     {

@@ -65,6 +65,23 @@ namespace Kies.Common.DeviceServiceLib.Interface.DeviceManagement
         ITPolicyError = 9004,
         DeviceOpenedEvent = 9005,
         Kies4SupportDevice = 9006,
+        // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+        AUTO_CONNECTION_DEVICE_ERROR,
+        DEVICE_NO_RESPONSE_ERROR,
+        DEVICE_PASSWORD_MANAGE_FAIL,
+        DEVICE_PASSWORD_MANAGE_NONE,
+        DEVICE_PASSWORD_MANAGE_NONE_WAITING,
+        ERR_BUSY,
+        ERR_CALL,
+        ERR_EM_MODE,
+        ERR_ENABLEDRIVE_FAIL,
+        ERR_MMDA_CONNECTION,
+        ERR_NO_INUMBER_OR_NOT_CHARGE,
+        ERR_NO_KIESMODE,
+        MEMORYMOD_SWITCH_FAIL,
+        MEMORYROM_PROFILE_LOAD_FAIL,
+        PCCONNECTIONMODE_NOT_SUPPORTED_DEVICE,
+        PROFILE_LOAD_FAIL,
     }
 
 }

@@ -38,7 +38,10 @@ namespace Kies.Interface.Device
         Canceled = 2,
         Interrupted = 3,
         Done = 4,
-        AbnormalTerminated = 5
+        AbnormalTerminated = 5,
+        // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+        JOB_KEEP = Running,
+        JOB_FINISH = Done,
     };
 
     /// <summary>

@@ -665,6 +665,21 @@ namespace Kies.Interface.Device {
 		Locked,
 		DeviceLock,
 		FunctionLock,
+		// Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+		MDM_LOCKED,
+		REQUEST_LOCK_BACKUP,
+		REQUEST_LOCK_INSTALLATION,
+		UNLOCKED = Opened,
+		NOT_LOCKED = Opened,
+		UNLOCK = Opened,
+		NOT_LOCK = Opened,
+		STATUS_UNLOCK = Opened,
+		LOCK = Locked,
+		LOCKED = Locked,
+		DM_LOCK_MODE_DEVICE = DeviceLock,
+		DEVICE_LEVEL_LOCK = DeviceLock,
+		DM_LOCK_MODE_FUNCTION = FunctionLock,
+		FUNCTION_LEVEL_LOCK = FunctionLock,
 	}
 
 	/// <summary>
@@ -688,6 +703,21 @@ namespace Kies.Interface.Device {
 		Failed = 1, //common error
 		Expired = 2,	//expired
 		None = 3,   // None event
+		// Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+		RESPONSE_CONNECTED,
+		RESPONSE_PROCESSING,
+		RESPONSE_WRONG_PASSWORD,
+		Lock,
+		SUCCESS = Success,
+		OK = Success,
+		CHECK_OK = Success,
+		LOCK_RESPONSE_SUCCESS = Success,
+		Error = Failed,
+		CHECK_FAIL = Failed,
+		LOCK_RESPONSE_FAIL = Failed,
+		LOCK_RESPONSE_TIMEOUT = Expired,
+		RESPONSE_DEFAULT = None,
+		UNDEFINED = None,
 	}
 
 	/// <summary>
@@ -778,7 +808,11 @@ namespace Kies.Interface.Device {
 		Opening = 0,
 		Opened,
 		Closing,
-		Closed
+		Closed,
+		// Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+		OPENED = Opened,
+		CLOSING = Closing,
+		CLOSED = Closed,
 	}
 
 	/// <summary>

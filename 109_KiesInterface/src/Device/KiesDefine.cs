@@ -119,7 +119,15 @@ namespace Kies.Interface.Device
         Burning,
         Ripping,
         Activity,
-        FirmwareUpdate
+        FirmwareUpdate,
+        // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+        Synchronization = Synchronizing,
+        Transfer = Transferring,
+        Edit = Editing,
+        Play = Playing,
+        Burn = Burning,
+        Rip = Ripping,
+        Active = Activity,
     }
 
     /// <summary>
@@ -136,7 +144,28 @@ namespace Kies.Interface.Device
         NETWORK,
         SYMBIAN_S60,
         WINDOWS_MOBILE,
-        NONE
+        NONE,
+        // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+        UMS,
+        UMS_FENLEVEL,
+        MAIN,
+        MMDB,
+        CDROM,
+        MOUNTED,
+        A_UMS,
+        DEVICE_SENDONLY,
+        OBEX_MODE,
+        MASS_STORAGE,
+        QUAVILOR_MODE,
+        USB_NPS,
+        USB_UMS,
+        ADB,
+        OMCAGENT,
+        MODEM = Modem,
+        WM = WINDOWS_MOBILE,
+        WinMo = WINDOWS_MOBILE,
+        QUAVILOR_SYMBIAN = SYMBIAN_S60,
+        USB_MTP = MTP,
     }
 
     public enum DeviceType
@@ -146,14 +175,22 @@ namespace Kies.Interface.Device
         CAMERA,
         CAMCORDER,
         ETC,
-        WATCH
+        WATCH,
+        // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+        PMP,
+        UNKNOWN,
     }
 
     public enum DeviceConnectMode
     {
         Cable,
         Bluetooth,
-        WiFi
+        WiFi,
+        // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+        MEMORY_ROM,
+        NO_MEMORY_ROM,
+        NORMAL_ONLY,
+        NETWORK,
     }
 
     /// <summary>
@@ -166,7 +203,11 @@ namespace Kies.Interface.Device
         Closing = 2,
         Error = 100,
         UnknownError = 200,
-        NotifyMessage = 300
+        NotifyMessage = 300,
+        // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+        SUCCESS = Opened,
+        SUCCESS_CLOSED = Closed,
+        CLOSING = Closing,
     }
 
     /// <summary>
@@ -290,7 +331,9 @@ namespace Kies.Interface.Device
         ViaDeviceSecureWindow,
         ViaDisconnectionButton,
         ViaIncommingCall,
-        ViaInternetConnector
+        ViaInternetConnector,
+        // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+        ENABLEDRIVE,
     }
 
     public enum CallStatus

@@ -31,7 +31,19 @@ namespace Kies.Interface.Device
         SIM2,
         MyDiary,
         SMEMO,
-        SIM3
+        SIM3,
+        // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+        ADD_CONTACT,
+        REMOVE_CONTACT,
+        ADD_CALL_LOG,
+        ADD_SCHEDULE,
+        REMOVE_SCHEDULE,
+        SMS_OUT,
+        MMS_OUT,
+        STORAGE_WRITE,
+        STORAGE_COPY,
+        PUSH_DEL,
+        PUSH_INSTALL,
     }
 
     public enum ProfileCategory
@@ -141,6 +153,8 @@ namespace Kies.Interface.Device
         CrashAppsFile,
         EncryptWifiConnection,
         EncryptAllData,
+        // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+        FIRMWARE_ONLY,
     }
 
     /// <summary>
@@ -671,7 +685,13 @@ namespace Kies.Interface.Device
         MMSContentFormat = 458784,
         MMSVersion = 458785,
         TargetFilePath = 458786,
-        AsyncObexFilePath = 458787
+        AsyncObexFilePath = 458787,
+        // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+        SUPPORT_SENDWITHNUMBER_LOCK,
+        SUPPORT_SENDWITHNUMBER_UNLOCK,
+        SUPPORT_SENDWITHMSG_LOCK,
+        SUPPORT_CALLREJECTWITHMSG_UNLOCK,
+        SUPPORT_MSGCONTENTCASESENSITIVITY,
     }
 
     /// <summary>
@@ -1059,7 +1079,9 @@ namespace Kies.Interface.Device
     /// <summary>
     /// None is 0, so an unassigned ServiceMode field reads as None.
     /// </summary>
-    public enum ServiceMode { None = 0, PCLink = 1, RemovableDisk = 2, MediaDevice = 3 }
+    public enum ServiceMode { None = 0, PCLink = 1, RemovableDisk = 2, MediaDevice = 3,
+        // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+        FILEMANAGEMENT, UPGRADE, NOT_AVAILABLE, PCLINK = PCLink }
 
     /// <summary>
     /// Only complex is given a value, so none is 3, not 0, and default(TagType) is complex rather
@@ -1070,6 +1092,8 @@ namespace Kies.Interface.Device
         complex = 0,
         repeat,
         field,
-        none
+        none,
+        // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+        ELEMENT,
     }
 }

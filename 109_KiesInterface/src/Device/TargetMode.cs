@@ -10,6 +10,11 @@ namespace Kies.Interface.Device
         HSP,
         MTP,
         UMS,
+        // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+        PHONE,
+        MEMORY,
+        MODEM = AT,
+        MASS_STORAGE = UMS,
     }
 
     /// <summary>
@@ -87,6 +92,10 @@ namespace Kies.Interface.Device
         None = 0,
         Home = 1,
         Business = 2,
+        // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+        UNDEFINED = None,
+        HOME = Home,
+        BUSINESS = Business,
     }
 
     public enum UserFileOverwriteDialog

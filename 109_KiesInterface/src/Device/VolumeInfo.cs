@@ -14,5 +14,21 @@ namespace Kies.Interface.Device
         Bada = 6,
         Java = 7,
         Widget = 8,
+        // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+        NONE,
+        MediaStore1,
+        MediaStore2,
+        INTERNAL = Internal,
+        INTERNAL_MEMORY = Internal,
+        Internal_USB_Storage = Internal,
+        EXTERNAL = External,
+        EXTERNAL_MEMORY = External,
+        External_SD_Card = External,
+        MTP_OSP = OSP,
+        HIDDEN_OSP = OSP,
+        HIDDEN_GALAXY_APPS = Hidden,
+        HIDDEN_BADA = Bada,
+        HIDDEN_JRE = Java,
+        HIDDEN_WIDGET = Widget,
     }
 }

@@ -106,6 +106,13 @@ namespace Kies.Interface.Multimedia
         MT_OFFICE_DOCX = 0x40000022,
 
         MT_PHONE_VCF = 0x10000001,
-        MT_PHONE_SPB = 0x10000002
+        MT_PHONE_SPB = 0x10000002,
+        // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+        PLAYLISTS = 0x00100000,
+        UPDATEPACKAGE = 0x00080000,
+        ALL = 0x7FFFFFFF,
+        MUSIC = MT_AUDIO,
+        VIDEO = MT_VIDEO,
+        PHOTO = MT_PHOTO,
     }
 }
