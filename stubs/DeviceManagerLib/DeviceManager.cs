@@ -99,6 +99,15 @@ namespace DeviceManagerLib
         void CheckCertifiedKey(uint did, string certKey, ref int result);
         string RequestSecurityKey(uint did);
         void CheckDevAuth(uint did, out int result);
+        void UpdateProfile(uint did, int force, int runtime);
+        void SetNewDeviceHandlerForce(uint hWnd);
+        void DisableConnect();
+        void FindVolumeFromMTP(string hardwareID);
+        void SearchSerialPort();
+        void ManualConnect(string hardwareID, uint ctype);
+        void SetPIDForFsUSB(uint pid);
+        bool UploadFileByMTP(uint did, string srcPath, string dstPath);
+        void AutoConnect(int value);
     }
 
     public interface DeviceManager : IDeviceManager
@@ -325,6 +334,45 @@ namespace DeviceManagerLib
         public void CheckDevAuth(uint did, out int result)
         {
             result = 0;
+        }
+
+        public void UpdateProfile(uint did, int force, int runtime)
+        {
+        }
+
+        public void SetNewDeviceHandlerForce(uint hWnd)
+        {
+            notifyWindow = hWnd;
+        }
+
+        public void DisableConnect()
+        {
+        }
+
+        public void FindVolumeFromMTP(string hardwareID)
+        {
+        }
+
+        public void SearchSerialPort()
+        {
+        }
+
+        public void ManualConnect(string hardwareID, uint ctype)
+        {
+        }
+
+        public void SetPIDForFsUSB(uint pid)
+        {
+        }
+
+        // No device is connected, so nothing is uploaded.
+        public bool UploadFileByMTP(uint did, string srcPath, string dstPath)
+        {
+            return false;
+        }
+
+        public void AutoConnect(int value)
+        {
         }
     }
 

@@ -15,6 +15,8 @@ namespace DeviceManagerLib
         void GetFirstChildItem(out IProfileItem child);
         void NextItem(out IProfileItem next);
         void GetAttribute(string name, out string value);
+        string Value { get; }
+        void GetText(out string text);
     }
 
     public interface IEnumItem : IProfileItem
@@ -122,6 +124,16 @@ namespace DeviceManagerLib
         {
             XmlAttribute attribute = name == null ? null : element.Attributes[name];
             value = attribute == null ? null : attribute.Value;
+        }
+
+        public string Value
+        {
+            get { return element.HasAttribute("Value") ? element.GetAttribute("Value") : element.InnerText; }
+        }
+
+        public void GetText(out string text)
+        {
+            text = element.InnerText;
         }
 
         public int GetElementCount()

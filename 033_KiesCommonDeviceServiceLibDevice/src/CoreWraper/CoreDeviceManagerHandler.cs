@@ -2234,7 +2234,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement.CoreWraper
         {
             int authType = 0;
 
-            _deviceManager.CheckReady((uint)did, out authType);
+            _deviceManager.CheckReady((uint)did, ref authType);
 
             return authType;
         }
@@ -2243,7 +2243,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement.CoreWraper
         {
             int authType = 0;
 
-            _deviceManager.CheckIdle((uint)did, out authType);
+            _deviceManager.CheckIdle((uint)did, ref authType);
 
             return authType;
         }
@@ -2252,7 +2252,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement.CoreWraper
         {
             int authType = 0;
 
-            _deviceManager.EnableDrive((uint)did, out authType);
+            _deviceManager.EnableDrive((uint)did, ref authType);
 
             return authType;
         }
@@ -2330,7 +2330,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement.CoreWraper
         public int DisableDrive(uint did)
         {
             int authType = 0;
-            _deviceManager.DisableDrive(did, out authType);
+            _deviceManager.DisableDrive(did, ref authType);
             return authType;
         }
 
@@ -2343,7 +2343,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement.CoreWraper
         {
             int type = 0;
 
-            _deviceManager.CheckCertifiedKey(did, certkey, out type);
+            _deviceManager.CheckCertifiedKey(did, certkey, ref type);
 
             return type;
         }
