@@ -1,6 +1,5 @@
 using System;
 using Kies.Common.Metadata;
-using Kies.Common.DeviceServiceLib.Common;
 using Kies.Interface.Multimedia;
 using System.IO;
 

@@ -8,7 +8,6 @@ using System.Diagnostics;
 using System.Windows.Interop;
 using System.Windows.Threading;
 using System.Windows;
-using Kies.Common.DeviceServiceLib.Common;
 using Kies.Interface.Framework;
 using Kies.Interface.Util;
 using System.Threading;

@@ -5,7 +5,6 @@ using System.Windows;
 using System.IO;
 using Kies.Common.DeviceServiceLib.Util;
 using System.Runtime.InteropServices;
-using Kies.Common.DeviceServiceLib.Util.SapInfo;
 
 namespace Kies.Common.DeviceServiceLib.FileService
 {
