@@ -4566,6 +4566,14 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement
             return false;
         }
 
+        /// <summary>
+        /// A device of the Sprint operator (the operator name that the device reports).
+        /// </summary>
+        public bool IsSprint()
+        {
+            return !string.IsNullOrEmpty(this._operator) && this._operator.ToUpperInvariant().Contains("SPRINT");
+        }
+
         #region [Hidden Volume]
 
         private string GetHVID(int did)

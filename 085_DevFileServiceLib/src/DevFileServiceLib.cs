@@ -52,6 +52,37 @@ namespace DevFileServiceLib
 
         [DispId(6)]
         void RemoveDevFileService([In] uint deviceID, [In] uint driveIndex);
+
+        // Members that the Kies file service (105) calls, in the forms it calls them.
+        [DispId(7)]
+        [return: MarshalAs(UnmanagedType.Interface)]
+        IDevFileService QueryDevFileService([In] uint deviceID, [In] uint driveIndex, [In] uint connectionModeIndex);
+
+        [DispId(8)]
+        [return: MarshalAs(UnmanagedType.BStr)]
+        string ResizeImageFile([In, MarshalAs(UnmanagedType.BStr)] string lpSrcPath, [In, MarshalAs(UnmanagedType.BStr)] string targetName, [In] int nWidth, [In] int nHeight);
+
+        [DispId(9)]
+        int EncryptionMP3([In, MarshalAs(UnmanagedType.BStr)] string sourcePath, [In, MarshalAs(UnmanagedType.BStr)] string targetPath, [In, MarshalAs(UnmanagedType.BStr)] string devicePath, [In, MarshalAs(UnmanagedType.BStr)] string beginTime, [In, MarshalAs(UnmanagedType.BStr)] string expireTime, [In] int type);
+
+        [DispId(10)]
+        int EncryptionNetSyncFile([In, MarshalAs(UnmanagedType.BStr)] string sourcePath, [In, MarshalAs(UnmanagedType.BStr)] string targetPath, [In, MarshalAs(UnmanagedType.BStr)] string devicePath, [In, MarshalAs(UnmanagedType.BStr)] string beginTime, [In, MarshalAs(UnmanagedType.BStr)] string expireTime, [In] int type,
+            [In, MarshalAs(UnmanagedType.SafeArray)] byte[] deviceInfo, [In, MarshalAs(UnmanagedType.BStr)] string password, [In] int communityUse);
+
+        [DispId(11)]
+        int UpdateTimeTable([In] long currentTime, [In] long startLimit, [In] long limitCount, [In, MarshalAs(UnmanagedType.SafeArray)] byte[] deviceInfo, [In, MarshalAs(UnmanagedType.BStr)] string uid);
+
+        [DispId(12)]
+        int UpdateTimeTable2([In] long currentTime, [In] long startLimit, [In] long limitCount, [In, MarshalAs(UnmanagedType.SafeArray)] byte[] deviceInfo, [In, MarshalAs(UnmanagedType.BStr)] string uid, [In, MarshalAs(UnmanagedType.BStr)] string path);
+
+        [DispId(13)]
+        void ExecuteBrowser([In, MarshalAs(UnmanagedType.BStr)] string path);
+
+        [DispId(14)]
+        void FindWPDDevice([In, MarshalAs(UnmanagedType.BStr)] string hardwareID, [In] int volumeCount);
+
+        [DispId(15)]
+        void RegisterFileEvent([In] uint deviceID, [In] uint driveIndex, [In] uint modemIndex);
     }
 
     [ComImport]
@@ -93,5 +124,8 @@ namespace DevFileServiceLib
         /// </summary>
         [DispId(14)]
         string PUOID { [return: MarshalAs(UnmanagedType.BStr)] get; }
+
+        [DispId(15)]
+        string ObjectID { [return: MarshalAs(UnmanagedType.BStr)] get; }
     }
 }

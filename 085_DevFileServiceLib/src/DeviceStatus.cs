@@ -8,6 +8,8 @@ namespace DevFileServiceLib{
 		/// Connected is 0, so a default-initialized DeviceStatus reads as Connected.
 		/// </summary>
 		Connected = 0,
-		Disconnected = 1
+		Disconnected = 1,
+		// The status the Kies file service (105) sends for a device it registers.
+		NEW_DEVICE = 2
 	}
 }

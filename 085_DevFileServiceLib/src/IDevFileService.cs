@@ -93,6 +93,56 @@ namespace DevFileServiceLib
 
         [DispId(24)]
         void Finalize();
+
+        // Members that the Kies file service (105) calls, in the forms it calls them.
+        [DispId(25)]
+        IJob ListChild([In, MarshalAs(UnmanagedType.BStr)] string path, [In] uint listingOption);
+
+        [DispId(26)]
+        IJob GetMetaDataInfo([In, MarshalAs(UnmanagedType.BStr)] string path);
+
+        [DispId(27)]
+        IMetaDataInfo GetMetaDataInfo2([In, MarshalAs(UnmanagedType.BStr)] string path);
+
+        [DispId(28)]
+        IJob TransferFolder([In, MarshalAs(UnmanagedType.BStr)] string sourcePath, [In, MarshalAs(UnmanagedType.BStr)] string targetPath, [In, MarshalAs(UnmanagedType.BStr)] string filterExt);
+
+        [DispId(29)]
+        IJob TransferToPC([In, MarshalAs(UnmanagedType.BStr)] string sourcePath, [In, MarshalAs(UnmanagedType.BStr)] string targetPath);
+
+        [DispId(30)]
+        IJob TransferToDevice([In, MarshalAs(UnmanagedType.BStr)] string sourcePath, [In, MarshalAs(UnmanagedType.BStr)] string targetPath);
+
+        [DispId(31)]
+        IJob TransferToDevice2([In, MarshalAs(UnmanagedType.SafeArray)] byte[] memBufferInfo, [In] int length, [In, MarshalAs(UnmanagedType.BStr)] string targetPath);
+
+        [DispId(32)]
+        IJob TransferToDeviceForACEDB([In, MarshalAs(UnmanagedType.BStr)] string sourcePath, [In, MarshalAs(UnmanagedType.BStr)] string targetPath, [In, MarshalAs(UnmanagedType.SafeArray)] byte[] dbFile);
+
+        [DispId(33)]
+        ulong get_FileSize([In, MarshalAs(UnmanagedType.BStr)] string path, [In, MarshalAs(UnmanagedType.BStr)] string filterExt);
+
+        [DispId(34)]
+        [return: MarshalAs(UnmanagedType.BStr)]
+        string IsExistFileInDevice([In, MarshalAs(UnmanagedType.BStr)] string sourcePath, [In, MarshalAs(UnmanagedType.BStr)] string fileName, [In] bool isRecursive, [In] bool isUpload);
+
+        [DispId(35)]
+        IJob CreatePlaylist([In, MarshalAs(UnmanagedType.BStr)] string path, [In, MarshalAs(UnmanagedType.BStr)] string name);
+
+        [DispId(36)]
+        IJob DeletePlaylist([In, MarshalAs(UnmanagedType.BStr)] string path, [In, MarshalAs(UnmanagedType.BStr)] string name);
+
+        [DispId(37)]
+        IJob ListPlaylist([In, MarshalAs(UnmanagedType.BStr)] string path);
+
+        [DispId(38)]
+        IJob ListPlaylistItem([In, MarshalAs(UnmanagedType.BStr)] string path, [In, MarshalAs(UnmanagedType.BStr)] string name);
+
+        [DispId(39)]
+        IJob InsertPlaylistItem([In, MarshalAs(UnmanagedType.BStr)] string path, [In, MarshalAs(UnmanagedType.BStr)] string name, [In, MarshalAs(UnmanagedType.BStr)] string itemPath);
+
+        [DispId(40)]
+        IJob DeletePlaylistItem([In, MarshalAs(UnmanagedType.BStr)] string path, [In, MarshalAs(UnmanagedType.BStr)] string name, [In, MarshalAs(UnmanagedType.BStr)] string itemPath);
     }
 
     /// <summary>

@@ -50,5 +50,10 @@ namespace DevFileServiceLib
         void _InvokeEvent([In, ComAliasName("DevFileServiceLib.EventType")] EventType tEvent, [In, MarshalAs(UnmanagedType.Interface)] IFileInfo pFileInfo);
         [DispId(0x66), TypeLibFunc((short) 0x40)]
         void _TransferMelody([MarshalAs(UnmanagedType.BStr), In] string sourcePath, [MarshalAs(UnmanagedType.BStr), In] string targetDrive);
+        // The CRM error that the Kies file service (105) reports with each job event.
+        [DispId(0x71)]
+        uint CRMError { [DispId(0x71)]get; }
+        [DispId(0x72)]
+        string CRMErrorMessage { [return: MarshalAs(UnmanagedType.BStr)][DispId(0x72)]get; }
     }
 }

@@ -10,6 +10,7 @@ using Kies.Common.DeviceServiceLib.Interface.FileService;
 using Kies.Common.Multimedia;
 using Kies.Common.Util;
 using Kies.Interface.Device;
+using ConnectionMode = Kies.Interface.Device.ConnectionMode;
 using Kies.Interface.Multimedia;
 using Kies.Interface.Multimedia.Metadata;
 

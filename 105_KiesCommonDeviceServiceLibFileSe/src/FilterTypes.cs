@@ -1,6 +1,7 @@
 // Types of the file service's conversion chain that no file held: the tag of a filter parameter,
 // the call a last filter makes to hand its file on (FileService_.DoTransfer), and the record that
-// the ACEDB transfer serializes for the device (FileService_.GetMetaDataForACEDB).
+// the ACEDB transfer serializes for the device (FileService_.GetMetaDataForACEDB), and the memory
+// block of a buffer transfer.
 using System.Runtime.InteropServices;
 
 namespace Kies.Common.DeviceServiceLib.FileService
@@ -17,6 +18,14 @@ namespace Kies.Common.DeviceServiceLib.FileService
     }
 
     public delegate void DoTransferFile(FileJob_ fileJob, string convertedPath);
+
+    // A block of memory handed to the device file service (FileService_ TransferToDevice2).
+    [StructLayout(LayoutKind.Sequential)]
+    public struct MembufferInfo
+    {
+        public System.IntPtr pBuffer;
+        public uint nLength;
+    }
 
     [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
     public struct DBFileCommon

@@ -82,6 +82,9 @@ namespace Kies.Common.DeviceServiceLib.Interface.DeviceManagement
         MEMORYROM_PROFILE_LOAD_FAIL,
         PCCONNECTIONMODE_NOT_SUPPORTED_DEVICE,
         PROFILE_LOAD_FAIL,
+        // Codes that the file service part (105) reports.
+        NMS_DEVICE_CONNECT_ERROR,
+        NMS_DEVICE_REMOVED_STORAGE,
     }
 
 }

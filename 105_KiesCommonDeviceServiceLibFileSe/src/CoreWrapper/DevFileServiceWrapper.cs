@@ -132,7 +132,7 @@ namespace Kies.Common.DeviceServiceLib.FileService.CoreWrapper
 																					file.MetaDataInfo = DevFileServiceWrapper.ConvertMetaDataInfo(metaInfo);
 																				}
 
-																				jobObject.SimulateListedEvent(new JobInfo(job.State, job.Error, job.ErrorMessage, job.Description, job.CRMError, job.CRMErrorMessage), file);
+																				jobObject.SimulateListedEvent(new JobInfo((DeviceJobState)job.State, (DeviceJobError)job.Error, job.ErrorMessage, job.Description, job.CRMError, job.CRMErrorMessage), file);
 																			}
 																		}
 																		catch (System.Exception nError)
@@ -248,7 +248,7 @@ namespace Kies.Common.DeviceServiceLib.FileService.CoreWrapper
 																				file.MetaDataInfo = DevFileServiceWrapper.ConvertMetaDataInfo(metaInfo);
 																			}
 
-																			jobObject.SimulateCreatedEvent(new JobInfo(job.State, job.Error, job.ErrorMessage, job.Description, job.CRMError, job.CRMErrorMessage), file);
+																			jobObject.SimulateCreatedEvent(new JobInfo((DeviceJobState)job.State, (DeviceJobError)job.Error, job.ErrorMessage, job.Description, job.CRMError, job.CRMErrorMessage), file);
 																		}
 																	}));
 
@@ -278,7 +278,7 @@ namespace Kies.Common.DeviceServiceLib.FileService.CoreWrapper
 																			file.ObjectID = info.ObjectID;
 																			file.Size = (ulong)info.sizeHigh << 32 | info.sizeLow;
 
-																			jobObject.SimulateDeletedEvent(new JobInfo(job.State, job.Error, job.ErrorMessage, job.Description, job.CRMError, job.CRMErrorMessage), file);
+																			jobObject.SimulateDeletedEvent(new JobInfo((DeviceJobState)job.State, (DeviceJobError)job.Error, job.ErrorMessage, job.Description, job.CRMError, job.CRMErrorMessage), file);
 																		}
 																	}));
 		}
@@ -306,7 +306,7 @@ namespace Kies.Common.DeviceServiceLib.FileService.CoreWrapper
 				}
 				// The new full path keeps the old directory and swaps only the last segment.
 				string pathName = System.IO.Path.GetDirectoryName(path).TrimEnd('\\') + "\\" + newName;
-				jobObject.SimulateNameChangedEvent(new JobInfo(job.State, job.Error, job.ErrorMessage, job.Description, job.CRMError, job.CRMErrorMessage), pathName, newName, puoid);
+				jobObject.SimulateNameChangedEvent(new JobInfo((DeviceJobState)job.State, (DeviceJobError)job.Error, job.ErrorMessage, job.Description, job.CRMError, job.CRMErrorMessage), pathName, newName, puoid);
 			}
 		}
 
@@ -329,7 +329,7 @@ namespace Kies.Common.DeviceServiceLib.FileService.CoreWrapper
 				{
 					FileJob_ jobObject = DevFileServiceWrapper._jobs[job.ID];
 
-					jobObject.SimulateProgressChangedEvent(new JobInfo(job.State, job.Error, job.ErrorMessage, job.Description, job.CRMError, job.CRMErrorMessage), new ProgressInfo(job.ProgressCurrent, job.ProgressMax));
+					jobObject.SimulateProgressChangedEvent(new JobInfo((DeviceJobState)job.State, (DeviceJobError)job.Error, job.ErrorMessage, job.Description, job.CRMError, job.CRMErrorMessage), new ProgressInfo(job.ProgressCurrent, job.ProgressMax));
 				}
 			}
 		}
@@ -366,7 +366,7 @@ namespace Kies.Common.DeviceServiceLib.FileService.CoreWrapper
                                                                             // 이유는 위 Lock 이전에 Dispatcher에 BeginInvoke로 작업이 올라가 있을 수도 있기 때문
                                                                             Trace.WriteLine("JobEnd " + job.ID);
 
-                                                                            jobObject.SimulateJobEndEvent(new JobInfo(job.State, job.Error, job.ErrorMessage, job.Description, job.CRMError, job.CRMErrorMessage));
+                                                                            jobObject.SimulateJobEndEvent(new JobInfo((DeviceJobState)job.State, (DeviceJobError)job.Error, job.ErrorMessage, job.Description, job.CRMError, job.CRMErrorMessage));
 
                                                                             // Removing the job here is what makes later events
                                                                             // for this ID ignored or failing; it must stay after
@@ -399,7 +399,7 @@ namespace Kies.Common.DeviceServiceLib.FileService.CoreWrapper
                                                                             FileJob_ jobObject = DevFileServiceWrapper._jobs[job.ID];
                                                                             Trace.WriteLine("JobGetMetaData " + job.ID);
                                                                             IMetaDataInfo_ metaData = DevFileServiceWrapper.ConvertMetaDataInfo(info);
-                                                                            jobObject.SimulateMetaDataEvent(new JobInfo(job.State, job.Error, job.ErrorMessage, job.Description, job.CRMError, job.CRMErrorMessage), metaData);
+                                                                            jobObject.SimulateMetaDataEvent(new JobInfo((DeviceJobState)job.State, (DeviceJobError)job.Error, job.ErrorMessage, job.Description, job.CRMError, job.CRMErrorMessage), metaData);
                                                                         }
                                                                     }
 																}));

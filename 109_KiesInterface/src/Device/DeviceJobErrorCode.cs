@@ -22,7 +22,19 @@ namespace Kies.Interface.Device
         PathNotFound = 9,
         ObjectTooLarge = 10,
         NotInstallCodec = 11,
-        NotSupportDRMFile = 12
+        NotSupportDRMFile = 12,
+        // Names that the file service part (105) uses: its own errors first, then its names for the members above.
+        Processing = 13,
+        UserCanceled,
+        JOB_CANCELLED,
+        Wrong_Length,
+        ERROR_SYNC_BLOCKED_BY_POLICY,
+        ERROR_SYNC_BLOCKED_BY_ENCRYPTION,
+        NONE = None,
+        SUCCESS = Success,
+        JOB_ERROR = Fail,
+        FileNotFound = PathNotFound,
+        DRM_NOT_SUPPORT = NotSupportDRMFile,
 	};
 
     /*
@@ -42,6 +54,13 @@ namespace Kies.Interface.Device
         // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
         JOB_KEEP = Running,
         JOB_FINISH = Done,
+        // Names that the file service part (105) uses: its own state first, then its names for the members above.
+        FileFilter = 6,
+        Started = Running,
+        Finished = Done,
+        COMPLETED = Done,
+        CANCELED = Canceled,
+        FAILED = AbnormalTerminated,
     };
 
     /// <summary>

@@ -401,6 +401,8 @@ namespace Kies.Interface.Device {
 
 		void CheckAccessibility(string dataStore);
 		bool IsUsedPhoneinfo();
+		// Asked by the file service (105) to pick the folder of a Sprint device.
+		bool IsSprint();
 		void SetContentItem();
 		void SetVideoForceConvertOption(bool value);
 		void SetImageForceConvertOption(bool value);
@@ -655,6 +657,8 @@ namespace Kies.Interface.Device {
 		/// passes for those bits.
 		/// </summary>
 		All = 0xFF,
+		// Names that the file service part (105) uses for the members above.
+		RECURSIVE = Recursive,
 	}
 
 	/// <summary>

@@ -161,11 +161,17 @@ namespace Kies.Interface.Device
         USB_UMS,
         ADB,
         OMCAGENT,
+        USB,
+        WPD,
+        WPD_ST,
         MODEM = Modem,
         WM = WINDOWS_MOBILE,
         WinMo = WINDOWS_MOBILE,
         QUAVILOR_SYMBIAN = SYMBIAN_S60,
         USB_MTP = MTP,
+        MTP_USB = MTP,
+        ST_USB = UMS,
+        StorageMode = UMS,
     }
 
     public enum DeviceType
@@ -179,6 +185,12 @@ namespace Kies.Interface.Device
         // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
         PMP,
         UNKNOWN,
+        Portable,
+        MediaExtender,
+        Removable,
+        TV,
+        WirelessStorage,
+        Phone = PHONE,
     }
 
     public enum DeviceConnectMode
@@ -372,7 +384,11 @@ namespace Kies.Interface.Device
         Canceled,
         Updated,
         PlaylistUpdate,
-        BnRCreated
+        BnRCreated,
+        // Names that the file service part (105) uses for the members above.
+        EMOD_CREATED = Created,
+        EMOD_DELETED = Deleted,
+        EMOD_UPDATED = Updated,
     }
 
     /// <summary>

@@ -18,6 +18,7 @@ namespace Kies.Interface.Device
         NONE,
         MediaStore1,
         MediaStore2,
+        INTERNAL_EX,
         INTERNAL = Internal,
         INTERNAL_MEMORY = Internal,
         Internal_USB_Storage = Internal,

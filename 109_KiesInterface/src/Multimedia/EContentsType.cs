@@ -21,7 +21,10 @@ namespace Kies.Interface.Multimedia
         Others = 0x0b,
         DRM = 0x0c,
         VMemo = 0x0d,
-        StoryAlbum = 0x0e
+        StoryAlbum = 0x0e,
+        // Kinds that the file service part (105) asks default folders for.
+        Movie = 0x0f,
+        MovieVideo = 0x10,
     }
 
 }

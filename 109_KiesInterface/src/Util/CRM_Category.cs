@@ -32,6 +32,8 @@ namespace Kies.Interface.Util
 		MDG,
 		LiveUpdate,
 		Authoring,
-		StoryAlbum
+		StoryAlbum,
+		// Names that the file service part (105) uses for the members above.
+		Video = PC_Video,
 	}
 }

@@ -164,6 +164,8 @@ namespace Kies.Interface.Util
 		VideoSaveToDeviceSuccess,
 		VideoEncoding,
 		AppsSaveToDeviceSuccess,
-		AppsSaveToDeviceFail
+		AppsSaveToDeviceFail,
+		// The conversion action that the file service part (105) counts.
+		Conv,
 	}
 }
