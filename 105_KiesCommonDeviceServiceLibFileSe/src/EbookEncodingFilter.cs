@@ -3,9 +3,10 @@
 // XHTML chapter; the mimetype entry comes first and is stored uncompressed, as EPUB asks.
 using System;
 using System.IO;
-using System.IO.Compression;
 using System.Security;
 using System.Text;
+using ICSharpCode.SharpZipLib.Checksum;
+using ICSharpCode.SharpZipLib.Zip;
 
 namespace Kies.Common.DeviceServiceLib.FileService
 {
@@ -60,14 +61,15 @@ namespace Kies.Common.DeviceServiceLib.FileService
             if (File.Exists(targetPath))
                 File.Delete(targetPath);
 
-            using (ZipArchive zip = ZipFile.Open(targetPath, ZipArchiveMode.Create))
+            using (ZipOutputStream zip = new ZipOutputStream(File.Create(targetPath)))
             {
-                Add(zip, "mimetype", "application/epub+zip", CompressionLevel.NoCompression);
+                zip.UseZip64 = UseZip64.Off;
+                Add(zip, "mimetype", "application/epub+zip", true);
                 Add(zip, "META-INF/container.xml",
                     "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n" +
                     "<container version=\"1.0\" xmlns=\"urn:oasis:names:tc:opendocument:xmlns:container\">" +
                     "<rootfiles><rootfile full-path=\"OEBPS/content.opf\" media-type=\"application/oebps-package+xml\"/></rootfiles></container>",
-                    CompressionLevel.Optimal);
+                    false);
                 Add(zip, "OEBPS/content.opf",
                     "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n" +
                     "<package xmlns=\"http://www.idpf.org/2007/opf\" version=\"2.0\" unique-identifier=\"id\">" +
@@ -76,28 +78,37 @@ namespace Kies.Common.DeviceServiceLib.FileService
                     "<manifest><item id=\"ncx\" href=\"toc.ncx\" media-type=\"application/x-dtbncx+xml\"/>" +
                     "<item id=\"text\" href=\"text.xhtml\" media-type=\"application/xhtml+xml\"/></manifest>" +
                     "<spine toc=\"ncx\"><itemref idref=\"text\"/></spine></package>",
-                    CompressionLevel.Optimal);
+                    false);
                 Add(zip, "OEBPS/toc.ncx",
                     "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n" +
                     "<ncx xmlns=\"http://www.daisy.org/z3986/2005/ncx/\" version=\"2005-1\"><head/><docTitle><text>" + title + "</text></docTitle>" +
                     "<navMap><navPoint id=\"text\" playOrder=\"1\"><navLabel><text>" + title + "</text></navLabel>" +
                     "<content src=\"text.xhtml\"/></navPoint></navMap></ncx>",
-                    CompressionLevel.Optimal);
+                    false);
                 Add(zip, "OEBPS/text.xhtml",
                     "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n" +
                     "<html xmlns=\"http://www.w3.org/1999/xhtml\"><head><title>" + title + "</title></head><body>\n" +
                     body.ToString() + "</body></html>",
-                    CompressionLevel.Optimal);
+                    false);
             }
         }
 
-        private static void Add(ZipArchive zip, string name, string text, CompressionLevel level)
+        private static void Add(ZipOutputStream zip, string name, string text, bool stored)
         {
-            ZipArchiveEntry entry = zip.CreateEntry(name, level);
-            using (StreamWriter writer = new StreamWriter(entry.Open(), new UTF8Encoding(false)))
+            byte[] data = new UTF8Encoding(false).GetBytes(text);
+            ZipEntry entry = new ZipEntry(name);
+            entry.Size = data.Length;
+            if (stored)
             {
-                writer.Write(text);
+                Crc32 crc = new Crc32();
+                crc.Update(data);
+                entry.Crc = crc.Value;
+                entry.CompressedSize = data.Length;
+                entry.CompressionMethod = CompressionMethod.Stored;
             }
+            zip.PutNextEntry(entry);
+            zip.Write(data, 0, data.Length);
+            zip.CloseEntry();
         }
     }
 }
