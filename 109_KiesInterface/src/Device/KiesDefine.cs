@@ -145,6 +145,8 @@ namespace Kies.Interface.Device
         SYMBIAN_S60,
         WINDOWS_MOBILE,
         NONE,
+        AUTO_POPUP,
+        IntegratedMTP,
         // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
         UMS,
         UMS_FENLEVEL,
