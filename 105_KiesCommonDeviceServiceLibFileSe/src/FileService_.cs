@@ -39,6 +39,22 @@ namespace Kies.Common.DeviceServiceLib.FileService
         public event EventHandler<DirectFileEventArgs> DirectDeleteEvent;
         public event EventHandler<DirectFileEventArgs> DirectUpdateEvent;
 
+        /// <summary>
+        /// Creates the conversion filters that transfers run through and, once per process, the
+        /// job table, the event dispatcher and the native file service pool that
+        /// DevFileServiceWrapper reads.
+        /// </summary>
+        public FileService_(Kies.Interface.Framework.IPluginHost pluginHost)
+        {
+            _filterMgr = new FilterMgr(pluginHost);
+            if (DevFileServiceWrapper._jobs == null)
+                DevFileServiceWrapper._jobs = new Dictionary<Int32, FileJob_>();
+            if (DevFileServiceWrapper.EventDispatcher == null)
+                DevFileServiceWrapper.EventDispatcher = Dispatcher.CurrentDispatcher;
+            if (DevFileServiceWrapper._devFileServicePool == null)
+                DevFileServiceWrapper._devFileServicePool = new DevFileServicePoolClass();
+        }
+
         private void _devFileServicePool_AddedStorageObject(string hardwareID)
         {
             DeviceManagementEventArgs args = new DeviceManagementEventArgs(DeviceManagementErrorCode.NMS_DEVICE_CONNECT_ERROR, hardwareID);
