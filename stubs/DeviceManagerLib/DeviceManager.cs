@@ -239,9 +239,13 @@ namespace DeviceManagerLib
             profile = null;
         }
 
+        /// <summary>
+        /// The callers name a stored profile document here (device id -1); it is loaded from that
+        /// path, null when there is no such file.
+        /// </summary>
         public void GetTestDeviceProfile(string category, out DeviceProfile profile)
         {
-            profile = null;
+            profile = DeviceProfileClass.Load(category);
         }
 
         /// <summary>
