@@ -26,15 +26,6 @@ namespace Kies.Plugin.AStore.Controllers
 		}
 
 		/// <summary>
-		/// Data Loading 완료시 Event 발생 
-		/// </summary>
-		public event EventHandler<ModelLoadedEventArgs> ModelLoaded
-		{
-			add { cg += value; }
-			remove { cg -= value; }
-		}
-
-		/// <summary>
 		/// Login 변경시 Event 발생 
 		/// </summary>
 		public event EventHandler<LoginStateArgs> LoginStateChanged

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Kies.Plugin.AStore.Android;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Interfaces;
 using Kies.Plugin.AStore.Interfaces.AStore;
@@ -16,7 +15,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// <summary>
     /// 일반 리스트 ( See All ) ViewModel
     /// </summary>
-    public class NormalListViewModel : PageViewModelBase, IAStorePageArgsInit
+    public partial class NormalListViewModel : PageViewModelBase, IAStorePageArgsInit
     {
         #region Fields
 

@@ -4,12 +4,10 @@ using System.Linq;
 using System.Collections.ObjectModel;
 
 using Kies.Plugin.AStore.Controllers;
-using Kies.Plugin.AStore.Controllers.TextBindResouces;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
 using Kies.MVVM;
 using Kies.Plugin.AStore.Views.Controls;
-using Kies.Plugin.AStore.Views.Pages;
 
 using System.Xml.Linq;
 using System.Windows;
@@ -24,7 +22,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// Pages the wish list ten items per page and deletes one or several items. When a delete would
     /// empty the last page, the reload steps back one page.
     /// </summary>
-    public class WishListViewModel : PageViewModelBase
+    public partial class WishListViewModel : PageViewModelBase
     {
         // COMMANDS
         private int _deleteCount = 0;
