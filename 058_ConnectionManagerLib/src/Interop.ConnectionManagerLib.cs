@@ -303,11 +303,24 @@ namespace ConnectionManagerLib
 		CONNECTION_TYPE_WIFI,
 		CONNECTION_TYPE_WPD,
 		CONNECTION_TYPE_OBEX,
-		// Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+		/// <summary>
+		/// Connection types that the device manager reports and the callers test for.
+		/// </summary>
+		CONNECTION_TYPE_USB,
+		CONNECTION_TYPE_FOMA,
 		CONNECTION_TYPE_FENLEVEL,
+		CONNECTION_TYPE_NSHELPER,
+		CONNECTION_TYPE_PICTBRIDGE,
+		CONNECTION_TYPE_DMS,
+		CONNECTION_TYPE_DSPMP,
+		CONNECTION_TYPE_WMDC,
+		CONNECTION_TYPE_SYMBIAN,
+		CONNECTION_TYPE_PCSUITE,
+		CONNECTION_TYPE_AP,
+		CONNECTION_TYPE_ETC,
+		// Names that the device management part (033) uses: its own kinds first, then its names for the members above.
 		CONNECTION_TYPE_USB_DUN,
 		CONNECTION_TYPE_VSP,
-		CONNECTION_TYPE_SYMBIAN,
 		CONNECTION_TYPE_HSP,
 		CONNECTION_TYPE_ATOBEX,
 		CONNECTION_TYPE_MITSUBISHI,

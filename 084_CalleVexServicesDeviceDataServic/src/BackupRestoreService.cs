@@ -92,7 +92,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 {
                     BackupRestoreEventArgs arg = new BackupRestoreEventArgs(BackupRestoreMode.Restore);
                     arg.BnRContent = _currentContentType;
-                    arg.BnRState = BackupRestoreState.Fail;
+                    arg.BnRState = BackupRestoreState.Failed;
                     BackupRestoreEvent(this, arg);
                     return;
                 }
@@ -250,7 +250,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 {
                     BackupRestoreEventArgs arg = new BackupRestoreEventArgs(BackupRestoreMode.Restore);
                     arg.BnRContent = _currentContentType;
-                    arg.BnRState = BackupRestoreState.Fail;
+                    arg.BnRState = BackupRestoreState.Failed;
                     BackupRestoreEvent(this, arg);
                 }
             }
@@ -280,7 +280,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 case BackupRestoreContent.Message:
                     category = PROFILECATEGORY_DEVICE.UNICA_PROFILECATEGORY_MESSAGE;
                     break;
-                case BackupRestoreContent.Music:
+                case BackupRestoreContent.CATEGORY_MUSIC:
                 case BackupRestoreContent.Picture:
                     category = PROFILECATEGORY_DEVICE.UNICA_PROFILECATEGORY_FILE;
                     break;
@@ -361,7 +361,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
                     // Only items of CalendarType Calendar are checked against the handset's
                     // support data; other items are added as they are.
-                    if (ci.CalendarType != CalendarEnumType.Calendar || ValidationCalendarItem(supportFileInfo, ci))
+                    if (ci.CalendarType != CalendarEnumType.CALENDARTYPE_SCHEDULE || ValidationCalendarItem(supportFileInfo, ci))
                     {
                         resultItems.Items.Add(ci);
                     }
@@ -377,7 +377,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         /// </summary>
         private bool ValidationCalendarItem(SupportDataFieldWrapper supportDataWrapper, CalendarItem item)
         {
-            if (item.CalendarType == CalendarEnumType.Calendar && !IsSupportAlarmType(supportDataWrapper, item))
+            if (item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE && !IsSupportAlarmType(supportDataWrapper, item))
                 item.AlarmType = "None";
 
             // An empty recurrence is treated as "0", the None entry in GetRecurrenceTypeString.
@@ -470,10 +470,10 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     type = ScheduleEnumType.CALENDAR_Untyped;
                     break;
                 case 1:
-                    type = ScheduleEnumType.CALENDAR_Meeting;
+                    type = ScheduleEnumType.SCHTYPE_MEETING;
                     break;
                 case 3:
-                    type = ScheduleEnumType.CALENDAR_Private;
+                    type = ScheduleEnumType.SCHTYPE_PRIVATE;
                     break;
                 case 4:
                     type = ScheduleEnumType.CALENDAR_Call;
@@ -978,7 +978,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
         private void DebugLog(string msg)
         {
-            OBRARENLogger.Log(string.Format("{0} : [{1}][{2}]-{3}", DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"), "BackupRestoreService", Service != null ? Service.State.ToString() : "", msg), OBRARENLogger.ETHNRLogLevel.INFO);
+            OBRARENLogger.Log(string.Format("{0} : [{1}][{2}]-{3}", DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"), "BackupRestoreService", Service != null ? Service.State.ToString() : "", msg), LOG_LEVEL.INFO);
         }
 
         #endregion Non-public Methods

@@ -119,15 +119,15 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
                     // Any MODE other than "Home" is treated as Office, including an empty value.
                     if (temp == "Home") data.Mode = SMSMode.Home;
-                    else data.Mode = SMSMode.Office;
+                    else data.Mode = SMSMode.Business;
 
                     temp = reader["FOLDER"].ToString();
                     switch (temp)
                     {
-                        case "Inbox": data.Folder = FolderType.Inbox; break;
-                        case "Outbox": data.Folder = FolderType.Outbox; break;
-                        case "Sent": data.Folder = FolderType.Sent; break;
-                        case "Draft": data.Folder = FolderType.Draft; break;
+                        case "Inbox": data.Folder = FolderType.INBOX; break;
+                        case "Outbox": data.Folder = FolderType.OUTBOX; break;
+                        case "Sent": data.Folder = FolderType.SENT; break;
+                        case "Draft": data.Folder = FolderType.DRAFT; break;
                     }
 
                     data.MyFolder = Int32.Parse(reader["MY_FOLDER"].ToString());
@@ -214,10 +214,10 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     temp = reader["FOLDER"].ToString();
                     switch (temp)
                     {
-                        case "Inbox": data.Folder = FolderType.Inbox; break;
-                        case "Outbox": data.Folder = FolderType.Outbox; break;
-                        case "Sent": data.Folder = FolderType.Sent; break;
-                        case "Draft": data.Folder = FolderType.Draft; break;
+                        case "Inbox": data.Folder = FolderType.INBOX; break;
+                        case "Outbox": data.Folder = FolderType.OUTBOX; break;
+                        case "Sent": data.Folder = FolderType.SENT; break;
+                        case "Draft": data.Folder = FolderType.DRAFT; break;
                     }
 
                     data.Subject = reader["SUBJECT"].ToString();
@@ -384,7 +384,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         case "Home": mode = SMSMode.Home; break;
                         // Folder rows use "Business" for Office, unlike the MESSAGE table's
                         // "Home"-or-else rule; an unknown or empty value stays Home.
-                        case "Business": mode = SMSMode.Office; break;
+                        case "Business": mode = SMSMode.Business; break;
                         default: break;
                     }
                 }

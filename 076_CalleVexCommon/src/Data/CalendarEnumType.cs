@@ -13,6 +13,8 @@ namespace CalleVex.Common.Data
         CALENDARTYPE_SCHEDULE = 0,
         CALENDARTYPE_DDAY = 1,
         CALENDARTYPE_TODO = 2,
-        CALENDARTYPE_ANNIVERSARY = 3
+        CALENDARTYPE_ANNIVERSARY = 3,
+        // Names that the device data service uses.
+        Today = 10
     }
 }
