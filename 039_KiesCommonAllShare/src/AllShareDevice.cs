@@ -2,13 +2,6 @@ using System;
 using com.elrotor.pc.allshare.media;
 using com.elrotor.pc.allshare;
 using System.Diagnostics;
-using com.elrotor.pc.allshare.actionevent;
-using com.elrotor.pc.allshare.deviceevent;
-using com.elrotor.pc.allshare.communityevent;
-using com.elrotor.pc.allshare.pclistener;
-using com.elrotor.pc.allshare.desktop;
-using com.elrotor.pc.allshare.pcasf;
-using com.elrotor.pc.allshare.pcsac;
 using System.Threading;
 using Kies.MVVM;
 using Kies.Interface.AllShare;
@@ -23,7 +16,7 @@ namespace Kies.Common.AllShare
 {
     /// <summary>
     /// View-model for one AllShare player; a null Device makes it a dummy entry standing for the
-    /// local PC, on which every playback command returns early or reports READY.
+    /// local PC, on which every playback command returns early or reports STOPPED.
     /// </summary>
     public class AllShareDevice : ViewModelBase, IAllShareDevice, IDisposable
     {
@@ -162,7 +155,7 @@ namespace Kies.Common.AllShare
             }
         }
 
-        AllShareState _playState = AllShareState.READY;
+        AllShareState _playState = AllShareState.STOPPED;
         public AllShareState PlayState
         {
             get
@@ -178,13 +171,13 @@ namespace Kies.Common.AllShare
                     catch
                     {
                         // A failed query is treated as the player being idle.
-                        _playState = AllShareState.READY;
+                        _playState = AllShareState.STOPPED;
                     }
                     return _playState;
                 }
                 else
                 {
-                    return AllShareState.READY;
+                    return AllShareState.STOPPED;
                 }
             }
         }
@@ -315,7 +308,7 @@ namespace Kies.Common.AllShare
             // builder before this line.
             _playToContent = new Content(contentsbuilder);
             _playToContent.filepath = localPath;
-            _playToContent.contentType = ContentType.MUSIC;
+            _playToContent.contentType = ContentType.LOCAL_CONTENT;
             _playToContent.startingTime = 0;
             (_device as AVPlayer).stop();
             // The stop request is sent first and the thread is blocked for half a second so the
@@ -323,7 +316,7 @@ namespace Kies.Common.AllShare
             // caller.
             Thread.Sleep(500);
             ERROR ret = (_device as AVPlayer).play(_playToContent);
-            if (ERROR.GENEREAL_OK == ret)
+            if (ERROR.SUCCESS == ret)
             {
                 // The path is recorded only when the player accepts the request, so
                 // CurrentMediaPath keeps the last accepted file.
@@ -340,7 +333,7 @@ namespace Kies.Common.AllShare
             int count = 0;
             // Each PlayState read re-queries the device, and the loop waits until a state callback
             // reports an idle state.
-            while (PlayState != AllShareState.READY && PlayState != AllShareState.STOPPED && PlayState != AllShareState.PAUSED)
+            while (PlayState != AllShareState.STOPPED && PlayState != AllShareState.PAUSED)
             {
                 if (Application.Current == null)
                     break;
@@ -404,14 +397,14 @@ namespace Kies.Common.AllShare
 
             _playToContent = new Content(contentsbuilder);
             _playToContent.filepath = filePath;
-            _playToContent.contentType = ContentType.MUSIC;
+            _playToContent.contentType = ContentType.LOCAL_CONTENT;
             // The start offset is carried in the content, so playback starts at that point in the
             // same play request rather than by a separate seek.
             _playToContent.startingTime = (int)seekTime;
             (_device as AVPlayer).stop();
             Thread.Sleep(500);
             ERROR ret = (_device as AVPlayer).play(_playToContent);
-            if (ERROR.GENEREAL_OK == ret)
+            if (ERROR.SUCCESS == ret)
             {
                 _currentMediaPath = filePath;
             }
@@ -439,7 +432,7 @@ namespace Kies.Common.AllShare
         void AllShareDevice_DeviceChanged(AVPlayerState e, ERROR err)
         {
             Trace.WriteLine(string.Format("AllShareDevice_DeviceChanged(PlayState) : {0}", e));
-            if (err == ERROR.GENEREAL_OK)
+            if (err == ERROR.SUCCESS)
             {
                 // The AllShareState values are cast straight from AVPlayerState, so the two enums
                 // must keep the same numeric values.
@@ -454,7 +447,7 @@ namespace Kies.Common.AllShare
             {
                 // Any error from the device is reported as a playback failure regardless of the
                 // reported state.
-                _playState = AllShareState.PLAY_FAIL;
+                _playState = AllShareState.ERROR;
             }
             if (_stateChanged != null)
             {
@@ -468,7 +461,7 @@ namespace Kies.Common.AllShare
                 return;
             try
             {
-                if (err == ERROR.GENEREAL_OK)
+                if (err == ERROR.SUCCESS)
                 {
                     if (PlayState == AllShareState.PLAYING)
                     {
