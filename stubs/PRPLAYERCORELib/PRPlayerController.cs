@@ -4,9 +4,13 @@
 // has no protected content to decode, so a file's duration is 0.
 using System;
 using System.Diagnostics;
+using System.Runtime.InteropServices;
 
 namespace PRPLAYERCORELib
 {
+    // Created as "new PRPlayerController()" by the Kies file service (105), as an interop
+    // interface is.
+    [ComImport, Guid("6F1C2A8E-3B4D-4E5F-9A0B-1C2D3E4F5A6B"), CoClass(typeof(PRPlayerControllerClass))]
     public interface PRPlayerController
     {
         void DoIndividualization(int flags, int timeout);
@@ -17,6 +21,7 @@ namespace PRPLAYERCORELib
         /// <summary>Positions in 100-nanosecond units.</summary>
         void GetCurrentPositions(out long current, out long stop);
         void GetFileDuration(out long duration);
+        void TransferFileToDevice(string hardwareID, string targetPath, int timeout);
     }
 
     public class PRPlayerControllerClass : PRPlayerController
@@ -60,6 +65,14 @@ namespace PRPLAYERCORELib
         public void GetFileDuration(out long duration)
         {
             duration = 0;
+        }
+
+        /// <summary>
+        /// No device is connected to take the file.
+        /// </summary>
+        public void TransferFileToDevice(string hardwareID, string targetPath, int timeout)
+        {
+            throw new InvalidOperationException("No device is connected.");
         }
     }
 }
