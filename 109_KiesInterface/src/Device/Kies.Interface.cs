@@ -402,6 +402,8 @@ namespace Kies.Interface.Device {
 
 		void CheckAccessibility(string dataStore);
 		bool IsUsedPhoneinfo();
+		// Asked by the file service (105) to pick the folder of a Sprint device.
+		bool IsSprint();
 		void SetContentItem();
 		void SetVideoForceConvertOption(bool value);
 		void SetImageForceConvertOption(bool value);
@@ -656,6 +658,8 @@ namespace Kies.Interface.Device {
 		/// passes for those bits.
 		/// </summary>
 		All = 0xFF,
+		// Names that the file service part (105) uses for the members above.
+		RECURSIVE = Recursive,
 	}
 
 	/// <summary>
@@ -666,6 +670,21 @@ namespace Kies.Interface.Device {
 		Locked,
 		DeviceLock,
 		FunctionLock,
+		// Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+		MDM_LOCKED,
+		REQUEST_LOCK_BACKUP,
+		REQUEST_LOCK_INSTALLATION,
+		UNLOCKED = Opened,
+		NOT_LOCKED = Opened,
+		UNLOCK = Opened,
+		NOT_LOCK = Opened,
+		STATUS_UNLOCK = Opened,
+		LOCK = Locked,
+		LOCKED = Locked,
+		DM_LOCK_MODE_DEVICE = DeviceLock,
+		DEVICE_LEVEL_LOCK = DeviceLock,
+		DM_LOCK_MODE_FUNCTION = FunctionLock,
+		FUNCTION_LEVEL_LOCK = FunctionLock,
 	}
 
 	/// <summary>
@@ -691,6 +710,21 @@ namespace Kies.Interface.Device {
 		Failed = 1, //common error
 		Expired = 2,	//expired
 		None = 3,   // None event
+		// Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+		RESPONSE_CONNECTED,
+		RESPONSE_PROCESSING,
+		RESPONSE_WRONG_PASSWORD,
+		Lock,
+		SUCCESS = Success,
+		OK = Success,
+		CHECK_OK = Success,
+		LOCK_RESPONSE_SUCCESS = Success,
+		Error = Failed,
+		CHECK_FAIL = Failed,
+		LOCK_RESPONSE_FAIL = Failed,
+		LOCK_RESPONSE_TIMEOUT = Expired,
+		RESPONSE_DEFAULT = None,
+		UNDEFINED = None,
 	}
 
 	/// <summary>
@@ -781,7 +815,11 @@ namespace Kies.Interface.Device {
 		Opening = 0,
 		Opened,
 		Closing,
-		Closed
+		Closed,
+		// Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+		OPENED = Opened,
+		CLOSING = Closing,
+		CLOSED = Closed,
 	}
 
 	/// <summary>

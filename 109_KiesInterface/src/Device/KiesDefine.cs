@@ -119,7 +119,15 @@ namespace Kies.Interface.Device
         Burning,
         Ripping,
         Activity,
-        FirmwareUpdate
+        FirmwareUpdate,
+        // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+        Synchronization = Synchronizing,
+        Transfer = Transferring,
+        Edit = Editing,
+        Play = Playing,
+        Burn = Burning,
+        Rip = Ripping,
+        Active = Activity,
     }
 
     /// <summary>
@@ -138,7 +146,34 @@ namespace Kies.Interface.Device
         WINDOWS_MOBILE,
         NONE,
         AUTO_POPUP,
-        IntegratedMTP
+        IntegratedMTP,
+        // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+        UMS,
+        UMS_FENLEVEL,
+        MAIN,
+        MMDB,
+        CDROM,
+        MOUNTED,
+        A_UMS,
+        DEVICE_SENDONLY,
+        OBEX_MODE,
+        MASS_STORAGE,
+        QUAVILOR_MODE,
+        USB_NPS,
+        USB_UMS,
+        ADB,
+        OMCAGENT,
+        USB,
+        WPD,
+        WPD_ST,
+        MODEM = Modem,
+        WM = WINDOWS_MOBILE,
+        WinMo = WINDOWS_MOBILE,
+        QUAVILOR_SYMBIAN = SYMBIAN_S60,
+        USB_MTP = MTP,
+        MTP_USB = MTP,
+        ST_USB = UMS,
+        StorageMode = UMS,
     }
 
     public enum DeviceType
@@ -148,14 +183,28 @@ namespace Kies.Interface.Device
         CAMERA,
         CAMCORDER,
         ETC,
-        WATCH
+        WATCH,
+        // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+        PMP,
+        UNKNOWN,
+        Portable,
+        MediaExtender,
+        Removable,
+        TV,
+        WirelessStorage,
+        Phone = PHONE,
     }
 
     public enum DeviceConnectMode
     {
         Cable,
         Bluetooth,
-        WiFi
+        WiFi,
+        // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+        MEMORY_ROM,
+        NO_MEMORY_ROM,
+        NORMAL_ONLY,
+        NETWORK,
     }
 
     /// <summary>
@@ -168,7 +217,11 @@ namespace Kies.Interface.Device
         Closing = 2,
         Error = 100,
         UnknownError = 200,
-        NotifyMessage = 300
+        NotifyMessage = 300,
+        // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+        SUCCESS = Opened,
+        SUCCESS_CLOSED = Closed,
+        CLOSING = Closing,
     }
 
     /// <summary>
@@ -292,7 +345,9 @@ namespace Kies.Interface.Device
         ViaDeviceSecureWindow,
         ViaDisconnectionButton,
         ViaIncommingCall,
-        ViaInternetConnector
+        ViaInternetConnector,
+        // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+        ENABLEDRIVE,
     }
 
     public enum CallStatus
@@ -331,7 +386,11 @@ namespace Kies.Interface.Device
         Canceled,
         Updated,
         PlaylistUpdate,
-        BnRCreated
+        BnRCreated,
+        // Names that the file service part (105) uses for the members above.
+        EMOD_CREATED = Created,
+        EMOD_DELETED = Deleted,
+        EMOD_UPDATED = Updated,
     }
 
     /// <summary>
