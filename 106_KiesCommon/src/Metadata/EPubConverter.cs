@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using System.IO;
+using System.IO.Compression;
 using System.Xml;
 using Kies.Interface.Multimedia;
 
@@ -472,8 +473,24 @@ namespace Kies.Common.Metadata
             return true;
         }
 
+        /// <summary>
+        /// Starts the book with the "mimetype" entry, stored and first, as EPUB readers expect.
+        /// </summary>
         private bool CompressFile(DirectoryInfo tempDirectory, string outputFileName)
         {
+            try
+            {
+                using (ZipArchive zip = new ZipArchive(File.Create(outputFileName), ZipArchiveMode.Create))
+                {
+                    zip.CreateEntryFromFile(tempDirectory.FullName + @"\mimetype", "mimetype", CompressionLevel.NoCompression);
+                }
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(ex.ToString());
+                return false;
+            }
+
             return true;
         }
 
@@ -481,7 +498,15 @@ namespace Kies.Common.Metadata
         {
             try
             {
-                Directory.GetFiles(tempDirectory.FullName, "*.*", SearchOption.AllDirectories);
+                using (ZipArchive zip = ZipFile.Open(outputFileName, ZipArchiveMode.Update))
+                {
+                    foreach (string file in Directory.GetFiles(tempDirectory.FullName, "*.*", SearchOption.AllDirectories))
+                    {
+                        string entryName = file.Substring(tempDirectory.FullName.Length + 1).Replace('\\', '/');
+                        if (entryName != "mimetype")
+                            zip.CreateEntryFromFile(file, entryName);
+                    }
+                }
             }
             catch (Exception ex)
             {
