@@ -378,6 +378,13 @@ namespace Kies.Common.DeviceServiceLib.FirmwareUpdate.FirmwareUpdateAgentHelper
             this.AgentType.GetMethod("Terminate").Invoke(this.AgentInstance, null);
         }
 
+        public bool Predownload(bool p)
+        {
+            MethodInfo method = this.AgentType.GetMethod("Predownload", new Type[] { typeof(bool) });
+            object[] args = new object[] { p };
+            return (bool)method.Invoke(this.AgentInstance, args);
+        }
+
 
        public bool SetupFUS()
         {

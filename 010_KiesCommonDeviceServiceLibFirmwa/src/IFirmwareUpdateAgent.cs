@@ -31,9 +31,6 @@ namespace Kies.Common.DeviceServiceLib.FirmwareUpdate.FirmwareUpdateAgentHelper
         bool ShowBatLevelCheckPopup(string batLevel);
         void ShowSDCardCheckPopup();
         void Terminate();
-        /// <summary>
-        /// FUSAgentHelper as shown has no body for Predownload.
-        /// </summary>
         bool Predownload(bool p);
         bool SetupFUS();
         bool ShowAgentUpdateMessageBox();
