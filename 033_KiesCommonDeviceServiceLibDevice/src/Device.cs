@@ -6,7 +6,6 @@ using System.Diagnostics;
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
 using Kies.Common.DeviceServiceLib.Util;
 using Microsoft.Win32;
-using Kies.Interface.Generic;
 using Kies.Interface.Device;
 using Kies.Interface.Multimedia;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
@@ -15,14 +14,12 @@ using Kies.Common.Util;
 using System.Xml;
 using System.IO;
 using System.Runtime.InteropServices;
-using Kies.Common.DeviceServiceLib.RecordInterface;
 using System.Windows.Threading;
 using System.Security.Cryptography;
 using System.Windows.Media.Imaging;
 using System.Windows;
 using System.Threading;
 using Kies.Locale.Resources;
-using Kies.Interface.Observer;
 
 namespace Kies.Common.DeviceServiceLib.DeviceManagement
 {
@@ -4567,6 +4564,14 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement
             if (this._phoneInfoParser.PhoneInfoElements.Count > 0)
                 return true;
             return false;
+        }
+
+        /// <summary>
+        /// A device of the Sprint operator (the operator name that the device reports).
+        /// </summary>
+        public bool IsSprint()
+        {
+            return !string.IsNullOrEmpty(this._operator) && this._operator.ToUpperInvariant().Contains("SPRINT");
         }
 
         #region [Hidden Volume]

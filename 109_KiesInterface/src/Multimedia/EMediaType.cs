@@ -106,6 +106,32 @@ namespace Kies.Interface.Multimedia
         MT_OFFICE_DOCX = 0x40000022,
 
         MT_PHONE_VCF = 0x10000001,
-        MT_PHONE_SPB = 0x10000002
+        MT_PHONE_SPB = 0x10000002,
+        // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+        PLAYLISTS = MT_AUDIO_PLAYLIST,
+        UPDATEPACKAGE = 0x00080000,
+        ALL = 0x7FFFFFFF,
+        MUSIC = MT_AUDIO,
+        VIDEO = MT_VIDEO,
+        PHOTO = MT_PHOTO,
+        // Names that the file service part (105) uses: its own kinds first, then its names for the members above.
+        Video = 0x00040000,
+        MovieVideo = MT_VIDEO | Video,
+        MusicVideo = MT_VIDEO | 0x00080000,
+        MovieClip = MT_VIDEO | 0x00020000,
+        MusicPlaylist = MT_AUDIO_PLAYLIST,
+        None = MT_UNKNOWN,
+        Unknown = MT_UNKNOWN,
+        Music = MT_AUDIO,
+        Movie = MT_VIDEO,
+        Photo = MT_PHOTO,
+        Image = MT_PHOTO,
+        eBook = MT_EBOOK,
+        Contacts = MT_PHONE,
+        PlayList = MT_AUDIO_PLAYLIST,
+        MP3 = MT_AUDIO_MP3,
+        M4A = MT_AUDIO_M4A,
+        OGG = MT_AUDIO_OGG,
+        Ringtone = MT_AUDIO_RINGTONE,
     }
 }
