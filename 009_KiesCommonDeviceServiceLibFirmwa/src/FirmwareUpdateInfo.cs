@@ -1039,7 +1039,7 @@ namespace Kies.Common.DeviceServiceLib.FirmwareUpdate.Common
             if(IsRunningNativeFUSOrNot() && G_QueryMP3PVersionFromServerDelegator != null)
             {
                 string reply = "";
-                bool bResultValue = G_QueryMP3PVersionFromServerDelegator.Invoke((IFUSUpdateDeviceInfo) UpdateInfo, ref reply);
+                bool bResultValue = G_QueryMP3PVersionFromServerDelegator.Invoke((IFUSUpdateDeviceInfo) UpdateInfo, out reply);
 
                 if (!bResultValue)
                     throw new FirmwareException(ErrorType.ConnectionFail, Res.MSG_WebSyncLoginConnectFailRetry);

@@ -513,6 +513,8 @@ namespace Kies.Interface.Device {
 	}
 
 
+	public interface IFUSFirmwareUpdateInfo {
+	}
 	public interface IFUSFirmwareException {
 		ErrorType Error { get; set; }
 		string ErrorMessage { get; set; }

@@ -174,6 +174,9 @@ namespace Kies.Interface.Device
         MTP_USB = MTP,
         ST_USB = UMS,
         StorageMode = UMS,
+        // Names that the firmware update common part (009) uses for members above.
+        WiFi = NETWORK,
+        USBMSC = FENLEVEL,
     }
 
     public enum DeviceType
@@ -311,7 +314,14 @@ namespace Kies.Interface.Device
         NoValidData,
         EmptyResponse,
         Etc,
-        LimitFusService
+        LimitFusService,
+        // Names that the firmware update common part (009) uses for the members above.
+        GeneralError = Etc,
+        AlreadyUpgradedVersion = LatestVersion,
+        ConnectionFail = Internet,
+        XmlParseError = IncorrectXML,
+        SocketSendError = NoValidData,
+        SocketRecvError = EmptyResponse
     }
 
     /// <summary>
@@ -359,7 +369,11 @@ namespace Kies.Interface.Device
         Cancel,
         Rename,
         MetaData,
-        End
+        End,
+        // Names that the firmware update common part (009) uses for a transfer's end and cancel.
+        CancelCompleted,
+        Completed = End,
+        Canceling = Cancel
     }
 
     /// <summary>
@@ -375,7 +389,10 @@ namespace Kies.Interface.Device
         NotSupportDRMFile,
         PathNotFound,
         NotSupportUnlimitPackage,
-        CallingError
+        CallingError,
+        // Names that the firmware update common part (009) uses.
+        Cancel,
+        None = Success
     }
 
     public enum EventMode

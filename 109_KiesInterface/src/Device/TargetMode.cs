@@ -77,6 +77,7 @@ namespace Kies.Interface.Device
         DISABLE_WRITE_CRM_LOG = 0x80,
         PRE_ADD_TO_PCLIB = 0x100,
         BASE_FLAG = (IS_SHOW_FAIL_MESSAGEBOX | USE_TASK_PROVIDER),        
+        Unknown = NONE,
     }
 
     public enum TransferSender
