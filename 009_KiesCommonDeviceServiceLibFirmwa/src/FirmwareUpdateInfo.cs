@@ -34,6 +34,10 @@ namespace Kies.Common.DeviceServiceLib.FirmwareUpdate.Common
                 Error = error;
                 ErrorMessage = errMsg;
             }
+            public FirmwareException(ErrorType error)
+                : this(error, "")
+            {
+            }
             public void SetError(ErrorType error)
             {
                 Error = error;

@@ -166,6 +166,8 @@ namespace Kies.Interface.Device
         USB,
         WPD,
         WPD_ST,
+        // Kind that the firmware downloaders (007) use.
+        DeviceMode,
         MODEM = Modem,
         WM = WINDOWS_MOBILE,
         WinMo = WINDOWS_MOBILE,
@@ -195,6 +197,9 @@ namespace Kies.Interface.Device
         Removable,
         TV,
         WirelessStorage,
+        // Kinds that the firmware downloaders (007) use.
+        Broadcom,
+        SERIAL_DEVICE,
         Phone = PHONE,
     }
 
@@ -254,7 +259,13 @@ namespace Kies.Interface.Device
         ANDROID_NUM_PWR = 0x10,
         ANDROID_AUTO_REBOOT = 0x11,
 
-        RESERVED = 0x12
+        RESERVED = 0x12,
+        // Kinds that the firmware downloaders (007) use.
+        VolumeDown_PowerKey,
+        Tx_Rx_GND_PowerOn,
+        INTERNAL_VOLUME_DOWN,
+        EMERGENCY_KEY_TYPE_1,
+        EMERGENCY_KEY_TYPE_2
     }
 
     /// <summary>
@@ -277,6 +288,23 @@ namespace Kies.Interface.Device
 
         FOTA_RESTART = 0x09,
         FOTA_DELETE = 0x0A,
+        // Names that the firmware downloaders (007) use: their own kinds first, then their names for the members above.
+        EraseFlashMemory,
+        WaitDeviceReady,
+        DownloadingBinary,
+        CopyRetryBinary,
+        Error4,
+        DownFileListSetting,
+        DownBinary,
+        DownloadFFU,
+        SendingSWCversion,
+        DownloadInfo_END_FORMAT,
+        TIMEOUT,
+        ERROR = DOWN_ERROR,
+        DownloadInfo_ERR = DOWN_ERROR,
+        COMPLETE = FINISH,
+        END = FINISH,
+        DownloadInfo_END = FINISH,
     }
     public delegate void DownloadResultFunc(DownloadInfo ex, double progress, string displayStr);
 
@@ -321,7 +349,10 @@ namespace Kies.Interface.Device
         ConnectionFail = Internet,
         XmlParseError = IncorrectXML,
         SocketSendError = NoValidData,
-        SocketRecvError = EmptyResponse
+        SocketRecvError = EmptyResponse,
+        // Names that the firmware downloaders (007) use for members above.
+        None = NoError,
+        NOT_SUPPORT_APP = NotSupportFirmware
     }
 
     /// <summary>
@@ -358,6 +389,8 @@ namespace Kies.Interface.Device
         ViaInternetConnector,
         // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
         ENABLEDRIVE,
+        // Name that the firmware downloaders (007) use for a member above.
+        UserSelect = ViaDisconnectionButton,
     }
 
     public enum CallStatus
@@ -372,8 +405,13 @@ namespace Kies.Interface.Device
         End,
         // Names that the firmware update common part (009) uses for a transfer's end and cancel.
         CancelCompleted,
+        // Names that the firmware downloaders (007) use: their own kind first, then their names for the members above.
+        START,
         Completed = End,
-        Canceling = Cancel
+        Canceling = Cancel,
+        PROGRESS = Progress,
+        END = End,
+        CANCEL = Cancel
     }
 
     /// <summary>
@@ -392,7 +430,9 @@ namespace Kies.Interface.Device
         CallingError,
         // Names that the firmware update common part (009) uses.
         Cancel,
-        None = Success
+        None = Success,
+        // Name that the firmware downloaders (007) use.
+        FAIL = Fail
     }
 
     public enum EventMode

@@ -155,6 +155,8 @@ namespace Kies.Interface.Device
         EncryptAllData,
         // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
         FIRMWARE_ONLY,
+        // Kind that the firmware downloaders (007) ask about.
+        PROFILECATEGORY_DEVICE_SPEC_CHANGE,
     }
 
     /// <summary>

@@ -13,6 +13,9 @@ namespace Kies.Interface.Device
         // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
         PHONE,
         MEMORY,
+        // Kinds that the firmware downloaders (007) use.
+        FUS,
+        OPHONE,
         MODEM = AT,
         MASS_STORAGE = UMS,
     }
@@ -57,6 +60,10 @@ namespace Kies.Interface.Device
         /// </summary>
         USE_JOB_QUEUE = 0x100,
         BASE_FLAG = (IS_SHOW_FAIL_MESSAGEBOX | IS_SHOW_CODEC_INSTALL),
+        // Flags that the MP3 firmware downloader (007) uses.
+        UPDATE = 0x200,
+        RUN = 0x400,
+        TASKSCHE = 0x800,
     }
 
     /// <summary>

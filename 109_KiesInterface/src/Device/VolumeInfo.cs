@@ -31,5 +31,8 @@ namespace Kies.Interface.Device
         HIDDEN_BADA = Bada,
         HIDDEN_JRE = Java,
         HIDDEN_WIDGET = Widget,
+        // Names that the firmware downloaders (007) use for members above.
+        PHONE = Internal,
+        DRIVE_EXT_MEMORY = External,
     }
 }
