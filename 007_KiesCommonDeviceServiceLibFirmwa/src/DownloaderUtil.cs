@@ -453,6 +453,10 @@ namespace Kies.Common.DeviceServiceLib.FirmwareUpdate.Downloader
 			{
 				ret_util = new AndroidDownloaderUtil();
 			}
+			else if(devicePlatform.ToUpperInvariant() == "MP3")
+			{
+				ret_util = new MP3DownloaderUtil();
+			}
 
 			return ret_util;
 		}
