@@ -50,7 +50,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
         private void Log(string msg)
         {
-            OBRARENLogger.Log(string.Format("[PrivacyLock] {0}", msg), OBRARENLogger.TRACE_LEVEL.INFO);
+            OBRARENLogger.Log(string.Format("[PrivacyLock] {0}", msg), LOG_LEVEL.INFO);
         }
 
         /// <summary>
@@ -278,7 +278,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             {
                 this.ResultOfSync = resultOfSync;
                 LockResponseInfo ret = CheckPassword(lockCode);
-                if (ret == LockResponseInfo.UNLOCKCODE_SUCCESS)
+                if (ret == LockResponseInfo.Success)
                     this.ResultOfSync(true);
                 else
                     this.ResultOfSync(false);

@@ -3,17 +3,13 @@ using System.Windows;
 
 using CalleVex.Common.Interfaces;
 using CalleVex.Common.Util;
-using CalleVex.Common.ErrorSystem;
 using CalleVex.Common.Interfaces.DeviceDataService;
-using CalleVex.Common.Interfaces.SchemaModel;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using DeviceDataServiceLib;
 using System.Security.Cryptography;
 using System.Xml.Serialization;
 using System.IO;
 using System.Windows.Controls;
-using WrapperDeviceDataServiceLib;
-using WrapperDeviceDataServiceLib.LocalCacheDB;
 
 namespace CalleVex.Services.DeviceDataServiceImpl
 {
@@ -40,7 +36,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 		private void Log(string strMsg)
 		{
 			string strLog = "[Profile] " + strMsg;
-			OBRARENLogger.Log(strLog, OBRARENLogger.LogType.HiLevelTrace);
+			OBRARENLogger.Log(strLog, LOG_LEVEL.INFO);
 		}
 		#endregion // Internal Methods
 		#region Public Methods

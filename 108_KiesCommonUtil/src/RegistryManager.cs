@@ -22,7 +22,10 @@ namespace Kies.Common.Util
 
         public static void SetValue<T>(string key, string name, T value, RegistryValueKind valueKind)
         {
-            Registry.SetValue(Root + key, name, value, valueKind);
+            // A string value is stored as the value's text (Windows does so itself; Mono's
+            // emulated registry wants a string).
+            object data = valueKind == RegistryValueKind.String ? (object)value.ToString() : value;
+            Registry.SetValue(Root + key, name, data, valueKind);
         }
 
         /// <summary>
@@ -39,6 +42,22 @@ namespace Kies.Common.Util
         public static string ServerURL
         {
             get { return GetValue(string.Empty, "ServerURL", string.Empty); }
+        }
+
+        /// <summary>
+        /// Region code of the installation.
+        /// </summary>
+        public static string Region
+        {
+            get { return GetValue(string.Empty, "Region", string.Empty); }
+        }
+
+        /// <summary>
+        /// Version of the installed program.
+        /// </summary>
+        public static string LocalVersion
+        {
+            get { return GetValue(string.Empty, "LocalVer", string.Empty); }
         }
 
         /// <summary>

@@ -57,11 +57,37 @@ namespace DeviceManagerLib
         DEVICE_EVENT_SERIALPORT_END,
     }
 
+    /// <summary>
+    /// Error codes that GetDeviceError reports; 0 is no error.
+    /// </summary>
+    public enum DEVICE_ERROR_CODE
+    {
+        DEVICE_ERROR_NONE = 0,
+        DEVICE_ERROR_NORESPONSE,
+        DEVICE_ERROR_CALLING,
+        DEVICE_ERROR_NOTIDLE,
+        DEVICE_ERROR_RESTRICTEDSIM,
+        DEVICE_ERROR_NOTALLOW,
+        DEVICE_ERROR_NOTSUPPORT,
+        DEVICE_ERROR_FAILINIT,
+        DEVICE_ERROR_FAIL,
+        DEVICE_ERROR_WRONGDEVICE,
+        DEVICE_ERROR_LOW_BATTERY,
+        DEVICE_ERROR_LOCKED_DEVICE,
+        DEVICE_ERROR_NO_MEMORYCARD,
+        DEVICE_ERROR_INVALID_INSTALLATION,
+        DEVICE_ERROR_NOT_SUPPORT_MULTI,
+        DEVICE_ERROR_BTCONNECTION,
+        DEVICE_ERROR_SECURITYAREATAMPERING,
+        DEVICE_ERROR_NOT_SUPPORT_DEBUGMODE,
+    }
+
     public interface IDeviceManager
     {
         void RegisterDeviceMonitor(uint hWnd, uint msg, uint mask);
         void SetNewDeviceHandler(uint hWnd);
         Array GetAvailableDeviceList();
+        Array GetDeviceDBList();
         void GetIdentifyInfo(uint index, out string bpdModel, out string square);
         void CreateDeviceDB(uint index, out uint did);
         void InitDevice(uint cid);
@@ -99,15 +125,15 @@ namespace DeviceManagerLib
         void CheckCertifiedKey(uint did, string certKey, ref int result);
         string RequestSecurityKey(uint did);
         void CheckDevAuth(uint did, out int result);
-        void UpdateProfile(uint did, int force, int runtime);
+        void UpdateProfile(uint did, int force, int embedded);
         void SetNewDeviceHandlerForce(uint hWnd);
         void DisableConnect();
         void FindVolumeFromMTP(string hardwareID);
         void SearchSerialPort();
-        void ManualConnect(string hardwareID, uint ctype);
+        void ManualConnect(string hardwareID, uint connectionType);
         void SetPIDForFsUSB(uint pid);
-        bool UploadFileByMTP(uint did, string srcPath, string dstPath);
-        void AutoConnect(int value);
+        bool UploadFileByMTP(uint did, string sourcePath, string targetPath);
+        void AutoConnect(int disabled);
     }
 
     public interface DeviceManager : IDeviceManager
@@ -135,6 +161,19 @@ namespace DeviceManagerLib
         public Array GetAvailableDeviceList()
         {
             return new uint[0];
+        }
+
+        /// <summary>
+        /// The ids of the devices that have a device database in this process.
+        /// </summary>
+        public Array GetDeviceDBList()
+        {
+            lock (deviceDB)
+            {
+                uint[] ids = new uint[deviceDB.Count];
+                deviceDB.Keys.CopyTo(ids, 0);
+                return ids;
+            }
         }
 
         public void GetIdentifyInfo(uint index, out string bpdModel, out string square)
@@ -340,7 +379,7 @@ namespace DeviceManagerLib
             result = 0;
         }
 
-        public void UpdateProfile(uint did, int force, int runtime)
+        public void UpdateProfile(uint did, int force, int embedded)
         {
         }
 
@@ -361,7 +400,7 @@ namespace DeviceManagerLib
         {
         }
 
-        public void ManualConnect(string hardwareID, uint ctype)
+        public void ManualConnect(string hardwareID, uint connectionType)
         {
         }
 
@@ -369,13 +408,15 @@ namespace DeviceManagerLib
         {
         }
 
-        // No device is connected, so nothing is uploaded.
-        public bool UploadFileByMTP(uint did, string srcPath, string dstPath)
+        /// <summary>
+        /// No device is connected to take the file.
+        /// </summary>
+        public bool UploadFileByMTP(uint did, string sourcePath, string targetPath)
         {
             return false;
         }
 
-        public void AutoConnect(int value)
+        public void AutoConnect(int disabled)
         {
         }
     }

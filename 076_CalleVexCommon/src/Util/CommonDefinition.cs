@@ -330,7 +330,18 @@ namespace CalleVex.Common.Util
         PhonebookGroupNameLength = 0x50055,
         GroupPhoto = 0x50056,
         GroupIcon = 0x50057,
-        MultiGroupMaxCount = 0x50058
+        MultiGroupMaxCount = 0x50058,
+        // Names that the device data service uses.
+        ANDROID_ACCOUNT = 327769,
+        WM_TELCATEGORY = 327770,
+        ANNIVERSARY_TYPE = 327771,
+        DIV_ACCT_GROUP = 327772,
+        EMAIL = 327773,
+        GROUPNAME = 327774,
+        GROUP_COUNT = 327775,
+        TELEPHONE_H2 = 327776,
+        TELEPHONE_O2 = 327777,
+        URL = 327778
     };
 
     public enum PROFILECATEGORY_SIMPhonebook
@@ -432,6 +443,9 @@ namespace CalleVex.Common.Util
         SMSViewer,
         MMSViewer,
         SupportBox,
+        // Names that the device data service uses.
+        OUTGOX_ADDRESS = 458758,
+        OUTGOX_NUMBER = 458759
     };
 
     public enum PROFILECATEGORY_ASTORE
@@ -559,7 +573,19 @@ namespace CalleVex.Common.Util
         ModelImage,
         SupportPatternLock,
         InternetConnector,
-        SupportBackupRestore
+        SupportBackupRestore,
+        // Names that the device data service uses.
+        DEVICE,
+        PROFILECATEGORY_DEVICE_CALENDAR,
+        PROFILECATEGORY_DEVICE_MEMO,
+        PROFILECATEGORY_DEVICE_MMS,
+        PROFILECATEGORY_DEVICE_MYDIARY,
+        PROFILECATEGORY_DEVICE_PHONEBOOK,
+        PROFILECATEGORY_DEVICE_TIMETABLE,
+        UNICA_PROFILECATEGORY_CALENDAR,
+        UNICA_PROFILECATEGORY_FILE,
+        UNICA_PROFILECATEGORY_MESSAGE,
+        UNICA_PROFILECATEGORY_PHONEBOOK
     };
 
     public enum ViewerType

@@ -9,7 +9,16 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         RemovableDisk,
         MediaDevice,
         Internet,
-        Volume
+        Volume,
+        // Used by the device management service.
+        IC_SYNC,
+        MEDIASYNC,
+        MODEM,
+        MP_SYNC,
+        UMS,
+        UNCLASSIFIED,
+        // Names that the device data service uses.
+        SYNC
     }
 
     public enum ConnectionMode
@@ -24,10 +33,29 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         SYMBIAN_S60,
         WINDOWS_MOBILE,
         NONE,
-        // Modes of storage and MP3-player connections that the file service tells apart.
+        // Used by the device management service.
+        BT_PAN,
+        BT_SPP,
+        MTP_BT,
         Normal,
+        PCSync,
+        PrivacyLock,
+        RNDIS,
+        Saec,
         Storage,
+        UMS,
+        WIFI,
+        // Names that the device data service uses.
+        ConnectionMode_Default,
+        ConnectionMode_NetCastPartner,
+        DEVICE_MODE_SERVICEATS,
+        DISKEMUL,
+        MAPI,
         MassStorage,
+        Plug,
+        Quavilor,
+        BADA_USB,
+        // Modes of storage and MP3-player connections that the file service tells apart.
         USBMassStorage,
         BufferedIO,
         Mini_DOS,
@@ -56,7 +84,15 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         UMS
     }
 
-    public enum TwoPhoneMode { None, Home, Business };
+    public enum TwoPhoneMode { None, Home, Business,
+        // Names that the device data service uses.
+        Both,
+        CDMA,
+        CDMA_2PHONE,
+        GSM_2PHONE,
+        Secondary,
+        iDEN
+    };
 
     /// <summary>
     /// None is the last member rather than the zero value, so a CompositeInfo left at its default
@@ -67,7 +103,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         MainConnection,
         SubConnection,
         VolumConnection,
-        None
+        None,
+        // Used by the device management service.
+        FRONT
     }
 
     public enum ConnectedDeviceType
@@ -77,6 +115,11 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         CAMERA,
         CAMCORDER,
         ETC,
+        // Used by the device management service.
+        CompositeNormal,
+        Hub,
+        HubPhone,
+        Normal,
         Standard
     }
 
@@ -92,7 +135,11 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         External,
         System,
         WM_Drive,
-        OSP
+        OSP,
+        // Names that the device data service uses.
+        EtcVolume,
+        ExternalMemoryVolume,
+        None
     }
 
     // 현재 기기로 불가능한 Error Code는 이곳에 기입한다.
@@ -134,7 +181,44 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         /// DeviceLocked and DeviceUnlocked are separate codes from Locked (3000) and Unlocked
         /// (4000).
         /// </summary>
-        DeviceUnlocked = 7001
+        DeviceUnlocked = 7001,
+        // Used by the device management service.
+        DeviceAuth,
+        DeviceManageMent_Instance_Unlocked,
+        DisconnectedLogically,
+        E_6000,
+        NotExistTunerPlugin,
+        // Names that the device data service uses.
+        BIOS_MODE_CONNECTED = 7007,
+        BIOS_MODE_DISCONNECTED = 7008,
+        DEVICE_ADDED = 7009,
+        DEVICE_REMOVED = 7010,
+        INITIALIZE = 7011,
+        MAC_WINDOWS_CONNECTED = 7012,
+        MAC_WINDOWS_DISCONNECTED = 7013,
+        MAC_WINDOWS_FAILURE = 7014,
+        MAC_WINDOWS_OS_UPGRADE_REQUEST_RECEIVED = 7015,
+        MAC_WINDOWS_UNSUPPORTED_SERVICE_MODE = 7016,
+        MAC_WINDOWS_USER_REQUEST_CANCELLED = 7017,
+        MAC_WINDOWS_USER_REQUEST_FAILED = 7018,
+        MAC_WINDOWS_USER_REQUEST_SUCCESS = 7019,
+        NONE = 7020,
+        SYSTEM_RESOURCE_FAILURE = 7021,
+        SYSTEM_RESOURCE_READY = 7022,
+        SYSTEM_RESOURCE_REMOVED = 7023,
+        TYPE_DEVICE_REMOVED = 7024,
+        WINMO_CONNECTED = 7025,
+        WINMO_DISCONNECTED = 7026,
+        WINMO_PB_COMPLETED = 7027
+    }
+
+    /// <summary>
+    /// Why a Windows device disconnected, as the core error code of MAC_WINDOWS_DISCONNECTED.
+    /// </summary>
+    public enum MAC_WINDOWS_DISCONNECT_REASON
+    {
+        NONE,
+        MULTISYNC_STARTED_SYNC_DEVICE_DISCONNECTED
     }
 
     public enum SDPSTATE
@@ -142,7 +226,10 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         UNKNOWN,
         STATIC,
         CACHE,
-        DYNAMIC
+        DYNAMIC,
+        // Used by the device management service.
+        DEVICEPROFILE,
+        EMBEDED
     }
 
     /// <summary>
@@ -155,14 +242,30 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Locked,
         DeviceLock,
         FunctionLock,
-        None
+        None,
+        // Used by the device management service.
+        Certified,
+        ERROR,
+        Encrypted,
+        LOCKED_CHECK_FUNCTION,
+        UNLOCK,
+        UNLOCK_CHECK_FUNCTION,
+        Unlocked,
+        UnlockedByKies,
+        UnlockedByWidget,
+        // Names that the device data service uses.
+        LockLocked
     }
 
     public enum LockResponseInfo
     {
         Success,
         Failed,
-        Expired
+        Expired,
+        // Used by the device management service.
+        PASSWORD_WRONG,
+        // Names that the device data service uses.
+        UNLOCKCODE_NONE
     }
 
     public enum SortOfDevice
@@ -170,12 +273,21 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Unkonwn = 0, //xml에 정의된 디바이스가 아님(정의되지 않았음은 Category에 xml을 생성하지 않음)
         Qualcomm_Korea,
         Qualcomm_Abroad,
-        Brodcom3G
+        Brodcom3G,
+        // Used by the device management service.
+        BCM21XXX,
+        MSM5XXX,
+        MSM6XXX,
+        PHONE,
+        SORT_DEVICE
     }
 
     public enum DeviceConnectionOperation
     {
         Synchronizing, Transferring, Editing, Playing, Burning, Ripping, Activity, FirmwareUpdate,
+        // Names that the device data service uses.
+        PIM,
+        Read
     }    
 
     public enum DisconnectionOrigin
@@ -184,7 +296,11 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         , ViaDeviceSecureWindow
         , ViaDisconnectionButton
         , ViaIncommingCall
-        , ViaInternetConnector
+        , ViaInternetConnector,
+        // Used by the device management service.
+        NoPhysicalLinked,
+        // Names that the device data service uses.
+        BY_USER
     }
 
     public enum DeviceConnectionErrorCode
@@ -195,6 +311,12 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         CanNotBeBrowsed,
         UnknownError = 200,
         NotifyMessage = 300,
+        // Used by the device management service.
+        ClosedNormal,
+        InConfirmClosingStep,
+        Success,
+        // Names that the device data service uses.
+        CRASH = 304
     }
 
     public enum ModechangeMode
@@ -210,7 +332,12 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         MODEM,
         MUSIC,
         HOME,
-        BUSINESS
+        BUSINESS,
+        // Used by the device management service.
+        PCManager,
+        PCSync,
+        USBDebugging,
+        USBDebuggingkeep
     }
 
     public enum DataType
