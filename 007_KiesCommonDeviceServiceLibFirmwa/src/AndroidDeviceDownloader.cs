@@ -164,36 +164,22 @@ namespace Kies.Common.DeviceServiceLib.FirmwareUpdate.Downloader
             return true;
         }
 
+        /// <summary>
+        /// While flashing, the host must not take the phone's port back: auto-connect is off for
+        /// this process until ReStartDeviceSpecificService.
+        /// </summary>
         protected override void StopDeviceSpecificService()
         {
             this.StopCommonOtherModuleService();
-            try
-            {
-                if (this._deviceHelper != null)
-                {
-                    this._deviceHelper.DisableAutoConnectForFUS("04E8", "", (uint)Process.GetCurrentProcess().Id);
-                }
-            }
-            catch (Exception ex)
-            {
-                FirmwareUpdateInfo.WriteTrace(ex.ToString());
-            }
+            if (this._deviceHelper != null)
+                this._deviceHelper.DisableAutoConnectForFUS("04E8", "", (uint)Process.GetCurrentProcess().Id);
         }
 
         protected override void ReStartDeviceSpecificService()
         {
             this.StartCommonOtherModuleService();
-            try
-            {
-                if (this._deviceHelper != null)
-                {
-                    this._deviceHelper.EnableAutoConnect("04E8", "", (uint)Process.GetCurrentProcess().Id);
-                }
-            }
-            catch (Exception ex)
-            {
-                FirmwareUpdateInfo.WriteTrace(ex.ToString());
-            }
+            if (this._deviceHelper != null)
+                this._deviceHelper.EnableAutoConnect("04E8", "", (uint)Process.GetCurrentProcess().Id);
         }
 
         protected override void StartBinaryLoaderMgr()
