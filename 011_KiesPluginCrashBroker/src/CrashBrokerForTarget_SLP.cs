@@ -45,7 +45,7 @@ namespace Kies.Plugin.CrashBroker
 
         private bool Callback_ListFiles(CallbackInfo info)
         {
-            if (info.Status == CallStatus.FINISHED)
+            if (info.Status == CallStatus.End)
             {
                 // When no crash files were found, completion is raised at once and no transfer or
                 // delete follows.
@@ -63,12 +63,12 @@ namespace Kies.Plugin.CrashBroker
                     {
                         Directory.CreateDirectory(PATH_PC);
                     }
-                    _deviceHelper.TransferToPC(_conInfo, _listLoadingPath.ToArray(), _transferFileSize, PATH_PC, Callback_TransferToPC, TransferPCFlag.Overwrite);
+                    _deviceHelper.TransferToPC(_conInfo, _listLoadingPath.ToArray(), _transferFileSize, PATH_PC, Callback_TransferToPC, TransferPCFlag.NONE);
                 }
             }
-            else if (info.Status == CallStatus.PLEASE_WAIT && !info.FileInfo.IsDirectory && IsSLPCrashFile(info.FileInfo.Path.ToLowerInvariant()))
+            else if (info.Status == CallStatus.List && !info.FileInfo.IsDirectory && IsSLPCrashFile(info.FileInfo.Path.ToLowerInvariant()))
             {
-                // Matching files are gathered during PLEASE_WAIT callbacks and sent together in
+                // Matching files are gathered during List callbacks and sent together in
                 // one transfer when the listing finishes.
                 _listLoadingPath.Add(info.FileInfo.Path);
                 _transferFileSize += info.FileInfo.Size;
@@ -78,7 +78,7 @@ namespace Kies.Plugin.CrashBroker
 
         private bool Callback_TransferToPC(CallbackInfo info)
         {
-            if (info.Status == CallStatus.FINISHED)
+            if (info.Status == CallStatus.End)
             {
                 if (this.OnTransferPC_Finished != null)
                 {
@@ -103,14 +103,14 @@ namespace Kies.Plugin.CrashBroker
                     }
                 }
             }
-            else if (info.Status == CallStatus.TRANSFERRING)
+            else if (info.Status == CallStatus.Progress)
             {
                 if (this.OnTransferPC_ProgressChanged != null)
                 {
                     this.OnTransferPC_ProgressChanged(this, info.FileInfo.Path, info.Current);
                 }
             }
-            else if (info.Status == CallStatus.PROGRESS && info.Error == CallError.CALL_NONE && File.Exists(info.FileInfo.Path))
+            else if (info.Status == CallStatus.Create && info.Error == CallError.Success && File.Exists(info.FileInfo.Path))
             {
                 // Only paths that now exist on the PC are recorded, so files that failed to copy
                 // are left out of the returned list.

@@ -66,7 +66,7 @@ namespace Kies.Plugin.CrashBroker
         #region Windows Callback Event
         private bool Callback_ListFiles(CallbackInfo info)
         {
-            if (info.Status == CallStatus.Finished)
+            if (info.Status == CallStatus.End)
             {
                 OBRARENLogger.OutputDebugString("[jdoe]<Android> File listing ended");
                 // With no crash files found there is nothing to copy, so finishing is reported
@@ -92,7 +92,7 @@ namespace Kies.Plugin.CrashBroker
                           PATH_PC, Callback_TransferToPC, TransferPCFlag.NONE);
                 }
             }
-            else if (info.Status == CallStatus.Progress && !info.FileInfo.IsDirectory
+            else if (info.Status == CallStatus.List && !info.FileInfo.IsDirectory
                      && IsAndroidCrashFile(info.FileInfo.Path))
             {
                 OBRARENLogger.OutputDebugString(String.Format("[jdoe]<Android> {0} listed", info.FileInfo.Path));
@@ -107,7 +107,7 @@ namespace Kies.Plugin.CrashBroker
         {
             try
             {
-                if (info.Status == CallStatus.Finished)
+                if (info.Status == CallStatus.End)
                 {
                     OBRARENLogger.OutputDebugString("[jdoe]<Android> File transfer ended");
 
@@ -123,14 +123,14 @@ namespace Kies.Plugin.CrashBroker
                             try
                             {
                                 string log_source = string.Empty;
-                                if (_conInfo.ConnectionMode == ConnectionMode.USB)
+                                if (_conInfo.ConnectionMode == ConnectionMode.FENLEVEL)
                                 {
                                     // Over USB the phone is a mounted drive, so the log folder is
                                     // reached through the drive root; over WIFI only the relative
                                     // folder name is used.
                                     log_source = this._conInfo.Drive + PATH_REPORT;
                                 }
-                                else if (_conInfo.ConnectionMode == ConnectionMode.WIFI)
+                                else if (_conInfo.ConnectionMode == ConnectionMode.NETWORK)
                                 {
                                     log_source = PATH_REPORT;
                                 }
@@ -152,14 +152,14 @@ namespace Kies.Plugin.CrashBroker
                         
                     }
                 }
-                else if (info.Status == CallStatus.FileTransferProgress)
+                else if (info.Status == CallStatus.Progress)
                 {
                     if (this.OnTransferPC_ProgressChanged != null)
                     {
                         this.OnTransferPC_ProgressChanged(this, info.FileInfo.Path, info.Current);
                     }
                 }
-                else if (info.Status == CallStatus.Start && info.Error == CallError.None && File.Exists(info.FileInfo.Path))
+                else if (info.Status == CallStatus.Create && info.Error == CallError.Success && File.Exists(info.FileInfo.Path))
                 {
                     OBRARENLogger.OutputDebugString("[jdoe]<Android> Local Log Path is " + info.FileInfo.Path);
                     _logFiles.Add(info.FileInfo.Path);
