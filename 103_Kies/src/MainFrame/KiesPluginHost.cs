@@ -1728,7 +1728,7 @@ namespace Kies.MainFrame
 
                 switch (pluginInfo.CategoryType)
                 {
-                    case PluginCategoryEnum.DevicePlugin:
+                    case PluginCategoryEnum.Device:
                         {
                             // Inserts before the first entry with a larger OrderInCategory. Equal
                             // orders keep their load order, so two plug-ins with order 3 stay in
@@ -1758,7 +1758,7 @@ namespace Kies.MainFrame
                     case PluginCategoryEnum.BATCommand:
                         return false;
 
-                    case PluginCategoryEnum.DiscRipping:
+                    case PluginCategoryEnum.DiscHost:
                         if (this._discHostPluginInfo != null)
                         {
                             return false;
@@ -1967,7 +1967,7 @@ namespace Kies.MainFrame
         {
             if (this.PluginTree.CurrentPlugin != null)
             {
-                this.CRMManager.AddAction(Kies.Interface.Util.CRM_Category.Main, Kies.Interface.Util.MainAction.ClosePlugin, this.PluginTree.CurrentPlugin.ToString(), true);
+                this.CRMManager.AddAction(Kies.Interface.Util.CRM_Category.MainFrame, Kies.Interface.Util.MainAction.LastUsedPlugin, this.PluginTree.CurrentPlugin.ToString(), true);
             }
 
             //Mediaplayer

@@ -26,7 +26,16 @@ namespace Kies.Interface.Framework
         Communication,
         Message,
         Backup,
-        SideSyncApplication
+        SideSyncApplication,
+        /// <summary>
+        /// Categories of the main frame's tree and plug-in files: playlists, the PC side (device
+        /// hosts), contents sharing, and BAT test plug-ins and commands.
+        /// </summary>
+        Playlist,
+        PC,
+        ContentsSharing,
+        BATPlugin,
+        BATCommand
     }
 
     /// <summary>

@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 using Kies.UI.Dialogs;
+using DeviceSearchLib;
 
 
 namespace Kies.MainFrame.Popup
@@ -84,8 +85,8 @@ namespace Kies.MainFrame.Popup
             }
         }
 
-        private CONNECTSTATE _connectState;
-        public CONNECTSTATE ConnectState
+        private SEARCHEDCONNECTIONSTATE _connectState;
+        public SEARCHEDCONNECTIONSTATE ConnectState
         {
             get
             {

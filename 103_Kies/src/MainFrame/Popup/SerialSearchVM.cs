@@ -111,9 +111,9 @@ namespace Kies.MainFrame.Popup
             BitmapImage bitmapImage = null;
             try
             {
-                // Only ANDROID_PARTIALACTIVITED gets phone_01. Every other state falls back to
+                // Only a partly activated device (OPENING) gets phone_01. Every other state falls back to
                 // phone_02.
-                if (con_state == SEARCHEDCONNECTIONSTATE.ANDROID_PARTIALACTIVITED)
+                if (con_state == SEARCHEDCONNECTIONSTATE.SEARCHED_CONNECTION_STATE_OPENING)
                 {                    
                     bitmapImage = new BitmapImage(new Uri(@"pack://application:,,,/Kies.Theme;Component/Images/Device/phone_01.png"));                   
                 }
@@ -269,7 +269,7 @@ namespace Kies.MainFrame.Popup
                 item.IsSelected = true;
 
                 //디바이스가 connect 상태이면 Connect 버튼을 비활성화 하여 선택할 수 없게
-                if (item.ConnectState == SEARCHEDCONNECTIONSTATE.ICS_ACTIVATED)
+                if (item.ConnectState == SEARCHEDCONNECTIONSTATE.SEARCHED_CONNECTION_STATE_CONNECTED)
                 {
                     EnableConnectButton = true;
                 }

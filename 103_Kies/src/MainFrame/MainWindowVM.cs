@@ -1,0 +1,121 @@
+using System;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Windows;
+using System.Windows.Input;
+using Kies.Interface.Framework;
+using Kies.Locale.Resources;
+using Kies.MVVM;
+using Kies.Properties;
+
+namespace Kies.MainFrame
+{
+    public delegate void FinishDownloadTutorial();
+
+    /// <summary>
+    /// The main window's model: the plug-in tree and the view of the plug-in shown, the tool
+    /// menu's firmware recovery commands, the tutorial download and the closing of the frame.
+    /// </summary>
+    public class MainWindowVM : ViewModelBase
+    {
+        public const string TutorialFileName = "KiesTutorial.exe";
+
+        private RelayCommand _startRestoreMenuItemClickCommand;
+        private bool _closed;
+
+        public event FinishDownloadTutorial finishDownloadTutorialEvent;
+
+        public MainWindowVM(KiesPluginHost pluginHost)
+        {
+            PluginHost = pluginHost;
+            PluginTree = (PluginTree)pluginHost.PluginTree;
+            PluginTree.PropertyChanged += PluginTree_PropertyChanged;
+        }
+
+        public KiesPluginHost PluginHost { get; private set; }
+        public PluginTree PluginTree { get; private set; }
+
+        public object CurrentView
+        {
+            get { return PluginTree.CurrentPlugin != null ? PluginTree.CurrentPlugin.MainView : null; }
+        }
+
+        private void PluginTree_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == "CurrentPlugin")
+                OnPropertyChanged("CurrentView");
+        }
+
+        public ICommand StartRestoreMenuItemClickCommand
+        {
+            get
+            {
+                return _startRestoreMenuItemClickCommand ?? (_startRestoreMenuItemClickCommand = new RelayCommand(param => PluginHost.CreateRestoreView(), param => true));
+            }
+        }
+
+        public void SetRestoreMenu()
+        {
+            PluginHost.MainMenu.SetMenuCommand(Res.MNU_Tool, Res.MNU_EmergencyRecoveryFirmWare, StartRestoreMenuItemClickCommand);
+        }
+
+        public void SetFirmwareInitMenu()
+        {
+            PluginHost.MainMenu.SetMenuCommand(Res.MNU_Tool, Res.MNU_FirmwareUpdateInitialization, StartRestoreMenuItemClickCommand);
+        }
+
+        /// <summary>
+        /// Asks the update server for a newer plug-in host at once.
+        /// </summary>
+        public void UpdateConfirmCommand_Execute()
+        {
+            PluginHost.LiveUpdater.StartLiveUpdateService_CheckNewPluginHost();
+        }
+
+        /// <summary>
+        /// Fetches the tutorial from the update server into the default folder, reporting each
+        /// chunk and the whole size, and runs it once it is there.
+        /// </summary>
+        public void ExecuteDownloadTutorial(Action<double, double> downloadProgress)
+        {
+            string target = Path.Combine(PluginHost.EnvironVar.DefaultFolder, TutorialFileName);
+            WebClient client = new WebClient();
+            long received = 0;
+            client.Headers.Add("user-agent", "QUAVILOR_KIES");
+            client.DownloadProgressChanged += (sender, e) =>
+            {
+                downloadProgress(e.BytesReceived - received, e.TotalBytesToReceive);
+                received = e.BytesReceived;
+            };
+            client.DownloadFileCompleted += (sender, e) =>
+            {
+                client.Dispose();
+                if (finishDownloadTutorialEvent != null)
+                    finishDownloadTutorialEvent();
+                if (e.Error == null && !e.Cancelled)
+                    Process.Start(target);
+            };
+            client.DownloadFileAsync(new Uri(PluginHost.EnvironVar.ServerURL.TrimEnd('/') + "/" + TutorialFileName), target);
+        }
+
+        public void CloseMenuCommand_Execute()
+        {
+            Application.Current.MainWindow.Close();
+        }
+
+        /// <summary>
+        /// The main window has closed (or the host ends the program): the plug-ins and host
+        /// services end, once, and the settings are kept.
+        /// </summary>
+        public void ClosedCommand_Execute()
+        {
+            if (_closed)
+                return;
+            _closed = true;
+            PluginHost.CloseHostService();
+            Settings.Default.Save();
+        }
+    }
+}
