@@ -64,6 +64,7 @@ namespace Kies
                 mainWindow.Show();
             }
 
+            PluginHost.EnvironVar.InitDefaultFolder();
             PluginHost.CreateDefaultFolder();
             PluginHost.LoadPluginCoreModule();
             PluginHost.LoadPluginConfiguration();
