@@ -124,7 +124,7 @@ namespace Kies.MainFrame
                         webDownload.SetDownloadResType(SelectedLanguageInfo.Locale);
                         // A download that cannot start falls back to en-US. Otherwise the Finished
                         // event completes the flow later.
-                        if (!webDownload.StartDownloadFiles(UpdateTypeEnum.Language))
+                        if (!webDownload.StartDownloadFiles(UpdateTypeEnum.Res))
                         {
                             SetLanguageRegistryAndClose(DefaultLocale);
                         }

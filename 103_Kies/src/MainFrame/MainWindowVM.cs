@@ -7,8 +7,11 @@ using System.Windows;
 using System.Windows.Input;
 using Kies.Interface.Framework;
 using Kies.Locale.Resources;
+using Kies.MainFrame.Popup;
 using Kies.MVVM;
+using Kies.Popup;
 using Kies.Properties;
+using Kies.UI.Dialogs;
 
 namespace Kies.MainFrame
 {
@@ -21,6 +24,7 @@ namespace Kies.MainFrame
     public class MainWindowVM : ViewModelBase
     {
         public const string TutorialFileName = "KiesTutorial.exe";
+        public const string LicenseFileName = "License.html";
 
         private RelayCommand _startRestoreMenuItemClickCommand;
         private bool _closed;
@@ -32,6 +36,31 @@ namespace Kies.MainFrame
             PluginHost = pluginHost;
             PluginTree = (PluginTree)pluginHost.PluginTree;
             PluginTree.PropertyChanged += PluginTree_PropertyChanged;
+
+            PluginHost.MainMenu.SetMenuCommand(Res.MNU_Help, Res.MNU_KiesInfo, new RelayCommand(param => ShowProgramInfo(), param => true));
+            PluginHost.MainMenu.SetMenuCommand(Res.MNU_Help, Res.MNU_Update, new RelayCommand(param => UpdateConfirmCommand_Execute(), param => true));
+            PluginHost.MainMenu.SetMenuCommand(Res.MNU_Tool, Res.MNU_Language, new RelayCommand(param => ShowLanguageSelect(), param => true));
+        }
+
+        /// <summary>
+        /// Help > program information: the installed version and the licence file beside the
+        /// program.
+        /// </summary>
+        private void ShowProgramInfo()
+        {
+            ProgramInfo view = new ProgramInfo();
+            view.DataContext = new ProgramInfoVM(PluginHost.EnvironVar.LocalVer, Path.Combine(PluginHost.EnvironVar.InstallPath, LicenseFileName));
+            KiesPopupFrame.Show(Application.Current.MainWindow, view, Res.MNU_KiesInfo);
+        }
+
+        /// <summary>
+        /// Tool > language: the language of the program's texts.
+        /// </summary>
+        private void ShowLanguageSelect()
+        {
+            LanguageSelectPopup view = new LanguageSelectPopup();
+            view.DataContext = new LanguageSelectionPopupVM();
+            KiesPopupFrame.Show(Application.Current.MainWindow, view, Res.MNU_Language);
         }
 
         public KiesPluginHost PluginHost { get; private set; }
