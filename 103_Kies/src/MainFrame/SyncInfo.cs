@@ -4,7 +4,6 @@ using System;
 using System.Windows;
 using Kies.Locale.Resources;
 using Kies.UI.UserContorlBar;
-using Kies.MainFrame.Resources;
 
 namespace Kies.MainFrame
 {
