@@ -72,7 +72,7 @@ namespace Kies
                     {
                     }
 
-                    pluginHost.StoreManager.SendMessageToStorePlugin(StoreType.AStore, args);
+                    pluginHost.StoreManager.SendMessageToStorePlugin(StoreType.App, args);
                 }
             }));
         }
