@@ -11,6 +11,7 @@ using CalleVex.Common.Data;
 using CalleVex.Common.Interfaces;
 using CalleVex.Common.Interfaces.DeviceDataService;
 using CalleVex.Common.Interfaces.DeviceManagement;
+using IDeviceProfile = CalleVex.Common.Interfaces.DeviceManagement.IDeviceProfile;
 using CalleVex.Common.Util;
 
 namespace CalleVex.Services.DeviceDataServiceImpl
@@ -367,7 +368,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             }
             catch (Exception ex)
             {
-                OBRARENLogger.Log(ex.Message + ex.StackTrace, LOG_LEVEL.LOG_FATAL);
+                OBRARENLogger.Log(ex.Message + ex.StackTrace, LOG_LEVEL.FATAL);
                 return null;
             }
 

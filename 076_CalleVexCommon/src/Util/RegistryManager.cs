@@ -58,6 +58,33 @@ namespace CalleVex.Common.Util
         }
 
         /// <summary>
+        /// The value of <paramref name="key"/> as stored, or <paramref name="defaultValue"/>
+        /// when it is not set.
+        /// </summary>
+        public static object GetDataEx(string section, string key, object defaultValue)
+        {
+            return Registry.GetValue(KeyPath(section), key, defaultValue) ?? defaultValue;
+        }
+
+        public static void SetValueEx(string section, string key, object value, RegistryValueKind kind)
+        {
+            Registry.SetValue(KeyPath(section), key, value, kind);
+        }
+
+        /// <summary>
+        /// Marks whether the connected device needs device authentication.
+        /// </summary>
+        public static void SetDeviceAuthentication(bool required)
+        {
+            SetValue("", "DeviceAuthentication", required ? "1" : "0");
+        }
+
+        private static string KeyPath(string section)
+        {
+            return section.StartsWith("HKEY_", StringComparison.OrdinalIgnoreCase) ? section : _root + section;
+        }
+
+        /// <summary>
         /// True only in the regions that have the lyrics service: KR, CN, HK and TW.
         /// </summary>
         public static bool IsLyricsServiceAvailable()
@@ -128,12 +155,13 @@ namespace CalleVex.Common.Util
         }
 
         /// <summary>
-        /// Value <paramref name="key"/> under the root key plus <paramref name="section"/>, as text
-        /// when <paramref name="kind"/> is String; null when it is not set.
+        /// Value <paramref name="key"/> under the root key plus <paramref name="section"/> (or under
+        /// <paramref name="section"/> when it is a full key path), as text when <paramref name="kind"/>
+        /// is String; null when it is not set.
         /// </summary>
         public static object GetValueEx(string section, string key, RegistryValueKind kind)
         {
-            object value = Registry.GetValue(_root + section, key, null);
+            object value = Registry.GetValue(KeyPath(section), key, null);
             if (value != null && kind == RegistryValueKind.String)
                 return value.ToString();
             return value;

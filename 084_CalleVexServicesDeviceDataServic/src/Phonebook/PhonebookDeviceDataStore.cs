@@ -541,9 +541,9 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         {
             // In two-phone mode, only old items of the current mode take part in the diff, and
             // every new item is stamped with that mode. SIM storage skips this.
-            if (this._twoPhoneMode != TwoPhoneModeType.NONE && this._storageLocation != StorageLocationType.SimCard)
+            if (this._twoPhoneMode != TwoPhoneModeType.None && this._storageLocation != StorageLocationType.SIM)
             {
-                if (this._twoPhoneMode == TwoPhoneModeType.HOME)
+                if (this._twoPhoneMode == TwoPhoneModeType.Home)
                 {
                     //oldData에 대하여 BUSINESS 를 지운다.
                     oldData = this.FilterTwoPhoneData(oldData, PhonebookItem.TwoPhoneMode_Home);
@@ -616,7 +616,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
             MemDBTable phonebookMemTable = null;
             // The in-memory tables are dumped to XML only when the log level is below debug and
             // the model DB enables UseMemDB.
-            bool useMemDB = RegistryManager.GetLogLevel() < RegLogLevel.REGISTRY_DEBUG;
+            bool useMemDB = RegistryManager.GetLogLevel() < LOG_LEVEL.MAX;
             bool oldSupportGroup = data.SupportGroup;
             OBRARENLogger.Log("Old = " + oldSupportGroup);
             try
@@ -1286,7 +1286,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
             PhoneBookData deletedData = compareResult.deleted;
             PhoneBookData updatedData = compareResult.updated;
 
-            if (this._storageLocation != StorageLocationType.SimCard)
+            if (this._storageLocation != StorageLocationType.SIM)
             {
 
                 this.DeleteGroupsFromDevice(deletedData.groupList);

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Controllers.Downloads;
-using Kies.Plugin.AStore.Controllers.Sessions;
 using Kies.Plugin.AStore.ViewModels;
 using System.Collections.ObjectModel;
 using Kies.Plugin.AStore.Models;
@@ -16,7 +15,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
     /// setters and otherwise do nothing, returning null, false or 0. Dispose puts it back in that
     /// state.
     /// </summary>
-    public static class DownloadManager
+    public static partial class DownloadManager
     {
         /// <summary>
         /// Process-wide list of file-size strings kept as plain strings. The same value may appear
