@@ -28,6 +28,10 @@ namespace Kies.Interface.Framework
         Backup,
         SideSyncApplication,
         /// <summary>
+        /// A message from one plug-in to another named by its type's full name, whatever its category.
+        /// </summary>
+        PluginToPlugin,
+        /// <summary>
         /// Categories of the main frame's tree and plug-in files: playlists, the PC side (device
         /// hosts), contents sharing, and BAT test plug-ins and commands.
         /// </summary>
