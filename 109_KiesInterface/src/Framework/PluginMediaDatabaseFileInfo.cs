@@ -30,7 +30,16 @@ namespace Kies.Interface.Framework
         /// <summary>
         /// A message from one plug-in to another named by its type's full name, whatever its category.
         /// </summary>
-        PluginToPlugin
+        PluginToPlugin,
+        /// <summary>
+        /// Categories of the main frame's tree and plug-in files: playlists, the PC side (device
+        /// hosts), contents sharing, and BAT test plug-ins and commands.
+        /// </summary>
+        Playlist,
+        PC,
+        ContentsSharing,
+        BATPlugin,
+        BATCommand
     }
 
     /// <summary>
