@@ -1,6 +1,6 @@
 using System.Windows.Controls;
 
-namespace Evvinor.Plugin.AllShareController.View
+namespace Kies.Plugin.AllShareController.View
 {
     /// <summary>
     /// ASCMainView.xaml에 대한 상호 작용 논리
