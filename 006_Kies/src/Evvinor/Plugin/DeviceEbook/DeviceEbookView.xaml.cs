@@ -6,9 +6,9 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.ComponentModel;
 
-using Evvinor.Plugin.DeviceCommonLib;
-using Evvinor.UI.Controls;
-using Evvinor.Locale.Resources;
+using Kies.Plugin.DeviceCommonLib;
+using Kies.UI.Controls;
+using Kies.Locale.Resources;
 using System.Linq;
 
 
@@ -16,7 +16,7 @@ using System.Linq;
 
 
 
-namespace Evvinor.Plugin.DeviceEbook
+namespace Kies.Plugin.DeviceEbook
 {
     public partial class DeviceEbookView : UserControl
     {
@@ -940,7 +940,7 @@ namespace Evvinor.Plugin.DeviceEbook
             {
                 return;
             }
-            if (ui_listview.CurrentViewType == Evvinor.UI.Util.ViewType.List)
+            if (ui_listview.CurrentViewType == Kies.UI.Util.ViewType.List)
             {
                 ListSortType = e;
             }
