@@ -1,10 +1,4 @@
 using Un4seen.Bass;
-using Un4seen.Bass.AddOn.Cd;
-using Un4seen.Bass.AddOn.Enc;
-using Un4seen.Bass.AddOn.EncMp3;
-using Un4seen.Bass.AddOn.EncOgg;
-using Un4seen.Bass.AddOn.EncAac;
-using Un4seen.Bass.AddOn.Tags;
 
 namespace Kies.Plugin.DiscRipping
 {

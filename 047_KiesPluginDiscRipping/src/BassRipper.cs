@@ -31,7 +31,7 @@ namespace Kies.Plugin.DiscRipping
         private DiscRipping _plugin = null;
 
         private RippingTypeItem _rippingType = null;
-        private RipperType Type = RipperType.MUSIC;
+        private RipperType Type = RipperType.Bass;
         private List<RippingItem> _rippingItems = new List<RippingItem>();
 
         private int _curDrive = 0;
@@ -412,6 +412,12 @@ namespace Kies.Plugin.DiscRipping
         public void Stop()
         {
             _isCanceled = true;
+        }
+
+        public void Stop(bool IsDiscEject)
+        {
+            _isCanceled = true;
+            this.IsDiscEject = IsDiscEject;
         }
 
         /// <summary>

@@ -20,7 +20,6 @@ using Kies.Interface.MainUI;
 using Kies.Interface.Multimedia;
 using Kies.Interface.Multimedia.MediaPlay;
 using Kies.Interface.Multimedia.Metadata;
-using Kies.Interface.Multimedia.Playlist;
 using Kies.Interface.Util;
 using Kies.Locale.Resources;
 using Kies.MVVM;
@@ -2429,7 +2428,7 @@ namespace Kies.Plugin.DiscRipping
             foreach (FileNameTypeItem fi in config.FileNameTypeList)
             {
                 //디스크 구조 : Artist - TrackNo. Track - AlbumTitle - Title - Genre - Bitrate (MP3, WMA)
-                if (fi.Type == FileNameType.DiscArtist && fi.IsChecked && !string.IsNullOrEmpty(item.Artist))
+                if (fi.Type == FileNameType.AlbumArtist && fi.IsChecked && !string.IsNullOrEmpty(item.Artist))
                 {
                     _name += MakeString(_name, item.Artist.ToString(), config.Delimiter);
                 }

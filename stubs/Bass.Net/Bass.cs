@@ -83,6 +83,18 @@ namespace Un4seen.Bass
         public bool Is32bit { get { return false; } }
     }
 
+    public enum BASSActive
+    {
+        BASS_ACTIVE_STOPPED = 0,
+        BASS_ACTIVE_PLAYING = 1,
+    }
+
+    public enum BASSConfig
+    {
+        BASS_CONFIG_BUFFER = 0,
+        BASS_CONFIG_UPDATEPERIOD = 1,
+    }
+
     public sealed class BASS_INFO
     {
     }
@@ -98,7 +110,7 @@ namespace Un4seen.Bass
     {
         private static BASSError _lastError = BASSError.BASS_OK;
 
-        private static bool Fail(BASSError error)
+        internal static bool Fail(BASSError error)
         {
             _lastError = error;
             return false;
@@ -141,6 +153,17 @@ namespace Un4seen.Bass
         {
             Fail(BASSError.BASS_ERROR_INIT);
             return 0;
+        }
+
+        public static bool BASS_SetConfig(BASSConfig option, int newvalue)
+        {
+            return Fail(BASSError.BASS_ERROR_INIT);
+        }
+
+        public static BASSActive BASS_ChannelIsActive(int handle)
+        {
+            Fail(BASSError.BASS_ERROR_HANDLE);
+            return BASSActive.BASS_ACTIVE_STOPPED;
         }
 
         public static bool BASS_StreamFree(int handle)

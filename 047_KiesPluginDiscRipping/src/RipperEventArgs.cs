@@ -1,0 +1,70 @@
+using System;
+
+namespace Kies.Plugin.DiscRipping
+{
+    /// <summary>
+    /// Result of one ripped track (Item and Result), or of a whole run (SuccessCount and
+    /// FailedCount, with Result FAILED when the library reported an error).
+    /// </summary>
+    public class ResultEventArgs : EventArgs
+    {
+        public RipperType Type { get; private set; }
+        public RippingItem Item { get; private set; }
+        public ResultCode Result { get; private set; }
+        public int SuccessCount { get; private set; }
+        public int FailedCount { get; private set; }
+
+        public ResultEventArgs(RipperType type, RippingItem item, ResultCode result)
+        {
+            Type = type;
+            Item = item;
+            Result = result;
+        }
+
+        public ResultEventArgs(RipperType type, int successCount, int failedCount, bool isFail)
+        {
+            Type = type;
+            SuccessCount = successCount;
+            FailedCount = failedCount;
+            Result = isFail ? ResultCode.FAILED : ResultCode.SUCCESS;
+        }
+    }
+
+    /// <summary>
+    /// An error of the ripper: an exception (System) or the ripping library's code and text
+    /// (Library).
+    /// </summary>
+    public class ErrorEventArgs : EventArgs
+    {
+        public RipperType Type { get; private set; }
+        public ErrorType ErrorType { get; private set; }
+        public Exception Error { get; private set; }
+        public object ErrorCode { get; private set; }
+        public string Description { get; private set; }
+
+        public bool IsSDKError
+        {
+            get { return ErrorType == ErrorType.Library; }
+        }
+
+        public ErrorEventArgs(RipperType type, Exception error) : this(type, ErrorType.System, error)
+        {
+        }
+
+        public ErrorEventArgs(RipperType type, ErrorType errorType, Exception error)
+        {
+            Type = type;
+            ErrorType = errorType;
+            Error = error;
+            Description = error == null ? string.Empty : error.Message;
+        }
+
+        public ErrorEventArgs(RipperType type, ErrorType errorType, object errorCode)
+        {
+            Type = type;
+            ErrorType = errorType;
+            ErrorCode = errorCode;
+            Description = Convert.ToString(errorCode);
+        }
+    }
+}
