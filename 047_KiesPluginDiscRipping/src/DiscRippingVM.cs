@@ -2640,11 +2640,11 @@ namespace Kies.Plugin.DiscRipping
                 // Space Play / Stop / Pause
                 else if (e.Key == Key.Space && Keyboard.Modifiers == ModifierKeys.None)
                 {
-                    if (this.Plugin.PluginHost.Player.CurrentPlayState == PlayStates.Paused)
+                    if (this.Plugin.PluginHost.Player.CurrentPlayState == PlayStates.Pause)
                         this.Plugin.PluginHost.Player.Resume();
-                    else if (this.Plugin.PluginHost.Player.CurrentPlayState == PlayStates.Playing)
+                    else if (this.Plugin.PluginHost.Player.CurrentPlayState == PlayStates.Play)
                         this.Plugin.PluginHost.Player.Pause();
-                    else if (this.Plugin.PluginHost.Player.CurrentPlayState == PlayStates.Stopped)
+                    else if (this.Plugin.PluginHost.Player.CurrentPlayState == PlayStates.Stop)
                         this.Plugin.PluginHost.Player.Play();
                 }
                 else if (e.Key == Key.I && (Keyboard.Modifiers & ModifierKeys.Control) == ModifierKeys.Control)

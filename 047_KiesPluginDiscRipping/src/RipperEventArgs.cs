@@ -14,6 +14,11 @@ namespace Kies.Plugin.DiscRipping
         public int SuccessCount { get; private set; }
         public int FailedCount { get; private set; }
 
+        /// <summary>
+        /// Set when the ripping library reported an error during the run.
+        /// </summary>
+        public bool IsSDKError { get; private set; }
+
         public ResultEventArgs(RipperType type, RippingItem item, ResultCode result)
         {
             Type = type;
@@ -26,7 +31,8 @@ namespace Kies.Plugin.DiscRipping
             Type = type;
             SuccessCount = successCount;
             FailedCount = failedCount;
-            Result = isFail ? ResultCode.FAILED : ResultCode.SUCCESS;
+            IsSDKError = isFail;
+            Result = failedCount == 0 ? ResultCode.SUCCESS : ResultCode.FAILED;
         }
     }
 
@@ -40,12 +46,6 @@ namespace Kies.Plugin.DiscRipping
         public ErrorType ErrorType { get; private set; }
         public Exception Error { get; private set; }
         public object ErrorCode { get; private set; }
-        public string Description { get; private set; }
-
-        public bool IsSDKError
-        {
-            get { return ErrorType == ErrorType.Library; }
-        }
 
         public ErrorEventArgs(RipperType type, Exception error) : this(type, ErrorType.System, error)
         {
@@ -56,7 +56,6 @@ namespace Kies.Plugin.DiscRipping
             Type = type;
             ErrorType = errorType;
             Error = error;
-            Description = error == null ? string.Empty : error.Message;
         }
 
         public ErrorEventArgs(RipperType type, ErrorType errorType, object errorCode)
@@ -64,7 +63,6 @@ namespace Kies.Plugin.DiscRipping
             Type = type;
             ErrorType = errorType;
             ErrorCode = errorCode;
-            Description = Convert.ToString(errorCode);
         }
     }
 }

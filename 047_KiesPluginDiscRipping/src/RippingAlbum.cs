@@ -24,8 +24,8 @@ namespace Kies.Plugin.DiscRipping
         public string AlbumTitle { get; set; }
         public Genre Genre { get; set; }
         public string IssueYear { get; set; }
-        public int CDNumber { get; set; }
-        public int TotalDiscNumber { get; set; }
+        public string CDNumber { get; set; }
+        public string TotalDiscNumber { get; set; }
         public string ImageURI { get; set; }
         public byte[] AlbumArt { get; set; }
 
@@ -45,7 +45,7 @@ namespace Kies.Plugin.DiscRipping
             Artist = albumInfo.AMGAlbumInfo.Artist != null ? albumInfo.Artist : string.Empty;
             Genre = albumInfo.AMGAlbumInfo.Genre;
             IssueYear = albumInfo.Year;
-            TotalDiscNumber = albumInfo.AMGAlbumInfo.DiscCount;
+            TotalDiscNumber = albumInfo.AMGAlbumInfo.DiscCount.ToString();
             ImageURI = string.IsNullOrEmpty(albumInfo.ImageURI) ? string.Empty : imageUriPrefix + albumInfo.ImageURI;
             AlbumArt = albumInfo.AlbumArt;
         }

@@ -84,6 +84,11 @@ namespace Kies.Plugin.DiscRipping
             set { isChecked = value; OnPropertyChanged("IsChecked"); }
         }
 
+        /// <summary>
+        /// The state before the item started playing, given back when playing stops.
+        /// </summary>
+        public RippingItemState PreState { get; set; }
+
         public RippingItemState State
         {
             get { return state; }

@@ -54,6 +54,8 @@ namespace Kies.Interface.Multimedia.Metadata
 
 		IGenreManager GenreManager { get; }
 
+		IAMGWrapHelper AMGWrapHelper { get; }
+
 		IMoodManager MoodManager { get; }
 
 		/// <summary>
@@ -171,6 +173,11 @@ namespace Kies.Interface.Multimedia.Metadata
 		/// Maps an ID3 genre string onto this suite's own genre names.
 		/// </summary>
 		string ConvertID3GenreToQuavilorGenre(string id3Genre);
+
+		/// <summary>
+		/// Maps a catalogue (AMG) genre, with its style id, onto this suite's own genre names.
+		/// </summary>
+		string ConvertAMGToQuavilorGenre(string amgGenre, string styleId);
 
 		/// <summary>
 		/// Empty genre becomes the unknown genre name, so lists never show a blank genre.
