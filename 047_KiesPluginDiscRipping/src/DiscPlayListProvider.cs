@@ -28,7 +28,7 @@ namespace Kies.Plugin.DiscRipping
 
         public override BitmapImage Image
         {
-            get { return CurrentItem == null ? null : CurrentItem.AlbumArtImage; }
+            get { return CurrentItem == null ? null : CurrentItem.AlbumArtImage as BitmapImage; }
         }
     }
 }

@@ -42,7 +42,6 @@ namespace Kies.Plugin.DiscRipping
         }
 
         public string Delimiter { get; set; }
-        public bool IsUseFolderSelect { get; set; }
         public string SaveFolderPath { get; set; }
 
         public DiscRipping_OptionVM(DiscRippingVM owner, Setting config, IPlugin plugin, IPopupFrame dialog, AlbumInfo albumInfo)
@@ -55,7 +54,6 @@ namespace Kies.Plugin.DiscRipping
 
             FileNameTypeList = config.FileNameTypeList.Select(i => new FileNameTypeItem(i.Type, i.DisplayName, i.Index, i.IsChecked)).ToList();
             Delimiter = config.Delimiter;
-            IsUseFolderSelect = Kies.Plugin.Properties.Settings.Default.IsUseFolderSelect;
             SaveFolderPath = Kies.Plugin.Properties.Settings.Default.SaveFolderPath;
         }
 
@@ -80,7 +78,8 @@ namespace Kies.Plugin.DiscRipping
         }
 
         /// <summary>
-        /// Stores the options, renumbering the parts 0, 1, ... in the list's order.
+        /// Stores the options, renumbering the parts 0, 1, ... in the list's order; an empty save
+        /// folder means the host's music folder.
         /// </summary>
         public void ConfirmCommand_Execute()
         {
@@ -102,7 +101,7 @@ namespace Kies.Plugin.DiscRipping
                 }
             }
             settings.Delimiter = Delimiter ?? string.Empty;
-            settings.IsUseFolderSelect = IsUseFolderSelect;
+            settings.IsUseFolderSelect = !string.IsNullOrEmpty(SaveFolderPath);
             settings.SaveFolderPath = SaveFolderPath ?? string.Empty;
             settings.Save();
             _config.Refresh();

@@ -1,5 +1,4 @@
 using System;
-using System.Windows.Media.Imaging;
 using Kies.MVVM;
 
 namespace Kies.Plugin.DiscRipping
@@ -19,7 +18,7 @@ namespace Kies.Plugin.DiscRipping
         private bool isChecked;
         private RippingItemState state = RippingItemState.None;
         private byte[] albumArt;
-        private BitmapImage albumArtImage;
+        private object albumArtImage;
 
         /// <summary>
         /// Number of the track on the disc, from 1.
@@ -101,7 +100,10 @@ namespace Kies.Plugin.DiscRipping
             set { albumArt = value; OnPropertyChanged("AlbumArt"); }
         }
 
-        public BitmapImage AlbumArtImage
+        /// <summary>
+        /// The album art as the list shows it (a BitmapImage made from AlbumArt).
+        /// </summary>
+        public object AlbumArtImage
         {
             get { return albumArtImage; }
             set { albumArtImage = value; OnPropertyChanged("AlbumArtImage"); }
