@@ -9,17 +9,16 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Evvinor.Interface.Database;
-using Evvinor.Interface.Multimedia;
-using Evvinor.Interface.Util;
-using Evvinor.Locale.Localization;
-using Evvinor.Locale.Resources;
-using Evvinor.MVVM;
-using Evvinor.UI.Controls;
-using Evvinor.UI.Dialogs;
-using Evvinor.UI.Util;
+using Kies.Interface.Database;
+using Kies.Interface.Multimedia;
+using Kies.Interface.Util;
+using Kies.Locale.Resources;
+using Kies.MVVM;
+using Kies.UI.Controls;
+using Kies.UI.Dialogs;
+using Kies.UI.Util;
 
-namespace Evvinor.Plugin.ContentsManagerLib
+namespace Kies.Plugin.ContentsManagerLib
 {
     public class TagManagerVM : ViewModelBase
     {
@@ -369,7 +368,7 @@ namespace Evvinor.Plugin.ContentsManagerLib
                 if (TagString.Equals(Res.MSG_Tag) || TagString.Equals(noTag) || TagString.Equals(noTag.Replace(" ", null)))
                 {
                     string msg = "사용할 수 없는 태그입니다.";
-                    EvvinorMessageBox.Show(msg, Res.MNU_Notify);
+                    KiesMessageBox.Show(msg, Res.MNU_Notify);
                     return;
                 }
                 // Reload, usage report and reset follow the add even on failure, so the view
@@ -690,11 +689,11 @@ namespace Evvinor.Plugin.ContentsManagerLib
         {
             if (this._contentsType == EContentsType.Photo)
             {
-                this._crmManager.AddAction(CRM_Category.Photo, PCPhotoAction.ModifyTag, param);
+                this._crmManager.AddAction(CRM_Category.PC_Photo, PCPhotoAction.CreateTag, param);
             }
             else
             {
-                this._crmManager.AddAction(CRM_Category.Video, PCVideoAction.ModifyTag, param);
+                this._crmManager.AddAction(CRM_Category.PC_Video, PCVideoAction.CreateTag, param);
             }
         }
         #region Private Methods
@@ -708,7 +707,7 @@ namespace Evvinor.Plugin.ContentsManagerLib
             if (MediaTagList.Count >= 10)
             {
                 string msg = Res.MSG_PhotoTagOverflow;
-                EvvinorMessageBox.Show(msg, Res.MNU_Notify);
+                KiesMessageBox.Show(msg, Res.MNU_Notify);
                 return false;
             }
             if (string.IsNullOrEmpty(tag) || MediaTagList.Count == 10) { return false; }
