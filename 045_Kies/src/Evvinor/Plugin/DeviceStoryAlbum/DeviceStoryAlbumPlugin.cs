@@ -1,8 +1,7 @@
 using GongSolutions.Wpf.DragDrop;
-using Evvinor.Interface.Framework;
-using Evvinor.Interface.Multimedia;
-using Evvinor.Interface.Plugin;
-using Evvinor.Locale.Resources;
+using Kies.Interface.Framework;
+using Kies.Interface.Multimedia;
+using Kies.Locale.Resources;
 using System;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
@@ -10,7 +9,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 
-namespace Evvinor.Plugin.DeviceStoryAlbum
+namespace Kies.Plugin.DeviceStoryAlbum
 {
 	public class DeviceStoryAlbumPlugin : DevicePluginBase
 	{
@@ -40,7 +39,7 @@ namespace Evvinor.Plugin.DeviceStoryAlbum
 			set;
 		}
 
-		public Evvinor.Interface.MainUI.IPlayerControl Player
+		public Kies.Interface.MainUI.IPlayerControl Player
 		{
 			get
 			{
@@ -104,13 +103,13 @@ namespace Evvinor.Plugin.DeviceStoryAlbum
 				{
 					// In full mode the view and the multi-drag list are kept, so reloading the
 					// page reuses them.
-					if (base.PluginHost != null && !base.PluginHost.IsEvvinorFullMode)
+					if (base.PluginHost != null && !base.PluginHost.IsKiesFullMode)
 					{
 						PluginMainVM.DeleteMultiDragList();
 					}
 					PluginMainVM.UnloadPlugin();
 				}
-				if (base.PluginHost != null && !base.PluginHost.IsEvvinorFullMode && base.MainView != null)
+				if (base.PluginHost != null && !base.PluginHost.IsKiesFullMode && base.MainView != null)
 				{
 					base.MainView.DataContext = null;
 					base.MainView = null;

@@ -2,7 +2,6 @@ using Kies.UI.Controls;
 using Kies.Plugin.DeviceStoryAlbum.Properties;
 using Kies.Plugin.DeviceCommonLib;
 using Kies.Plugin.DeviceCommonLib.ViewModel;
-using Kies.UI.Util.ExtensionMethod;
 using Kies.UI.Util.Behaviors;
 using System;
 using System.Collections.Generic;
@@ -14,7 +13,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Markup;
 using System.Windows.Media;
 using Kies.Interface.Device;
-using Kies.UI.Controls.ExpendableGrid;
 using Kies.UI.Util;
 using System.Windows.Interop;
 using Kies.MVVM;
@@ -22,7 +20,6 @@ using System.Windows.Data;
 using System.Windows.Shell;
 using System.Collections;
 using Kies.Interface;
-using Kies.UI.DialogUtil;
 
 namespace Kies.Plugin.DeviceStoryAlbum
 {

@@ -19,7 +19,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using GongSolutions.Wpf.DragDrop;
 using Kies.Interface.MainUI;
-using Kies.UI.Bars;
 using Kies.Interface.Multimedia;
 
 namespace Kies.Plugin.DeviceStoryAlbum

@@ -1,9 +1,9 @@
-using Evvinor.Plugin.DeviceCommonLib;
+using Kies.Plugin.DeviceCommonLib;
 using System;
 using System.Globalization;
 using System.Windows.Data;
 
-namespace Evvinor.Plugin.DeviceStoryAlbum.Converters
+namespace Kies.Plugin.DeviceStoryAlbum.Converters
 {
 	/// <summary>
 	/// Maps an EMemoryType to a per-button checked state, letting one bound value drive a group of
