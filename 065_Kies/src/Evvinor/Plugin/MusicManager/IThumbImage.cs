@@ -1,4 +1,4 @@
-namespace Evvinor.Plugin.MusicManager
+namespace Kies.Plugin.MusicManager
 {
     /// <summary>
     /// Image source address paired with its downloaded album art bytes.

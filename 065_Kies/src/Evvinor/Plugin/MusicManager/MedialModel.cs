@@ -1,10 +1,10 @@
 using System;
 using System.Windows.Input;
 using AMG.Lasso;
-using Evvinor.Interface.Multimedia.Metadata;
-using Evvinor.MVVM;
+using Kies.Interface.Multimedia.Metadata;
+using Kies.MVVM;
 
-namespace Evvinor.Plugin.MusicManager
+namespace Kies.Plugin.MusicManager
 {
     /// <summary>
     /// A news entry shown in the list. The command is supplied by whoever builds the entry.

@@ -3,37 +3,26 @@ using System.Collections;
 using System.ComponentModel;
 using System.Windows;
 using System.Collections.Generic;
-using Evvinor.MVVM;
-using Evvinor.Interface.Framework.MVVM;
-using Evvinor.Interface.Database;
-using Evvinor.Interface.MainUI;
-using Evvinor.UI.Tooltip;
+using Kies.MVVM;
+using Kies.Interface.Database;
+using Kies.Interface.MainUI;
 using System.Windows.Input;
-using Evvinor.Interface.Multimedia.MediaPlay;
-using Evvinor.UI.Dialogs;
-using Evvinor.Interface.Aspect.DataService;
-using Evvinor.UI.Util;
-using Evvinor.UI.Dialogs.Popup;
-using Evvinor.Interface.MainUI.Popup;
-using Evvinor.Interface.Progress;
+using Kies.Interface.Multimedia.MediaPlay;
+using Kies.UI.Dialogs;
+using Kies.UI.Util;
 using System.Windows.Threading;
-using Evvinor.Interface.Multimedia.Metadata;
+using Kies.Interface.Multimedia.Metadata;
 using System.Threading;
 using System.Linq;
 using System.Windows.Controls.Primitives;
-using Evvinor.Locale.Resources;
-using Evvinor.Interface.Multimedia;
-using Evvinor.Lyrics;
-using Evvinor.Plugin.ContentsManagerLib;
+using Kies.Locale.Resources;
+using Kies.Interface.Multimedia;
+using Kies.Plugin.ContentsManagerLib;
 using System.Windows.Controls;
-using Evvinor.Common.Component.Utilities;
-using Evvinor.Common.Component.Response;
-using Evvinor.Common.Download.Helper;
-using Evvinor.Utility;
-using Evvinor.Interface.Framework;
+using Kies.Interface.Framework;
 using System.Data;
 
-namespace Evvinor.Plugin.MusicManager
+namespace Kies.Plugin.MusicManager
 {
     public partial class MusicManagerVM : ContentsManagerBaseVM, IRichInfoArea
     {
@@ -499,7 +488,7 @@ namespace Evvinor.Plugin.MusicManager
                     MusicRegistrationInfo registrationInfo = new MusicRegistrationInfo();
                     registrationInfo.DataContext = new MusicRegistrationInfoVM(Plugin.PluginHost, item, this);
 
-                    EvvinorPopupFrame.Show(Application.Current.MainWindow, registrationInfo, Res.MNU_FileInfo);
+                    KiesPopupFrame.Show(Application.Current.MainWindow, registrationInfo, Res.MNU_FileInfo);
 
                     // DialogResult is true only when the details were edited; grouped views are
                     // then rebuilt because group names may have changed.
@@ -545,7 +534,7 @@ namespace Evvinor.Plugin.MusicManager
                     multiSelRiVM.Genre = GetSameItem(SelectedItems, "Genre");
                     multiSelRiVM.IsEditable = IsEditableRegistrationInfo(SelectedItems);
                     registrationInfo.DataContext = multiSelRiVM;
-                    EvvinorPopupFrame.Show(Application.Current.MainWindow, registrationInfo, Res.MNU_FileInfo);
+                    KiesPopupFrame.Show(Application.Current.MainWindow, registrationInfo, Res.MNU_FileInfo);
 
                     if (registrationInfo.DialogResult && multiSelRiVM.IsEditable)
                     {
@@ -584,7 +573,7 @@ namespace Evvinor.Plugin.MusicManager
                     if (IsUpdatableMetadata(item))
                     {
                         var result = UpdateRegistrationInfo(item, msriVM);
-                        Plugin.EvvinorLogger.Log(string.Format("UpdateRegistrationInfosThread() - {0}, FilePath={1}", result.ToString(), item["FilePath"].ToString()));
+                        Plugin.KiesLogger.Log(string.Format("UpdateRegistrationInfosThread() - {0}, FilePath={1}", result.ToString(), item["FilePath"].ToString()));
                         current++;
                         _taskProvider.Current = (((int)current) * 100) / total;
                     }

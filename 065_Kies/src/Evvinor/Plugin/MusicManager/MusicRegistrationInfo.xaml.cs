@@ -1,12 +1,12 @@
-using Evvinor.UI.Controls;
-using Evvinor.UI.Dialogs;
+using Kies.UI.Controls;
+using Kies.UI.Dialogs;
 using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 
-namespace Evvinor.Plugin.MusicManager
+namespace Kies.Plugin.MusicManager
 {
     public partial class MusicRegistrationInfo : UserControl, IPopupFrame, IPopupFrameLocationChange, IPopupFrameDeactivated
     {

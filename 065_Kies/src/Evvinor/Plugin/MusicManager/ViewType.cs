@@ -1,4 +1,4 @@
-namespace Evvinor.Plugin.MusicManager
+namespace Kies.Plugin.MusicManager
 {
     public enum ViewType : int
     {

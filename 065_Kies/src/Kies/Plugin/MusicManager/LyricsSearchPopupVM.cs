@@ -11,7 +11,6 @@ using Kies.UI.Dialogs;
 using System.Windows;
 using Kies.Interface.Database;
 using System.Runtime.InteropServices;
-using Kies.Interface.Metadata;
 
 namespace Kies.Plugin.MusicManager
 {

@@ -7,8 +7,6 @@ using GongSolutions.Wpf.DragDrop;
 using Kies.Interface.MainUI;
 using Kies.MVVM;
 using System.Windows.Threading;
-using Kies.Interface.PluginService.Framework;
-using Kies.Interface.Sefcore.Model;
 
 namespace Kies.Plugin.MusicManager
 {

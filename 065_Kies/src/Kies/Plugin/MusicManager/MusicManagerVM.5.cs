@@ -13,7 +13,6 @@ using System.Windows.Threading;
 
 using Kies.UI.Controls;
 using Kies.Interface.MainUI;
-using Kies.Interface.MainUI.UserMessage;
 using Kies.Interface.Database;
 using Kies.Interface.Multimedia;
 using Kies.Interface.Util;
@@ -27,8 +26,6 @@ using Kies.Locale.Resources;
 using Kies.Interface.Multimedia.Metadata;
 using System.Data.Common;
 using System.ComponentModel;
-using Kies.Interface.COSP;
-using Kies.Plugin.MusicManager.Common;
 using Kies.MVVM;
 using GongSolutions.Wpf.DragDrop;
 

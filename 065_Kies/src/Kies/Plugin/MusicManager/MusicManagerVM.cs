@@ -10,22 +10,18 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using Kies.Interface.Database;
-using Kies.Interface.Filesystem;
 using Kies.Interface.Framework;
 using Kies.Interface.MainUI;
 using Kies.Interface.Multimedia;
 using Kies.Interface.Multimedia.DRM;
 using Kies.Interface.Multimedia.Metadata;
 using Kies.Interface.Multimedia.MediaPlay;
-using Kies.Interface.PhoneManagement;
-using Kies.Interface.UI;
 using Kies.Interface.Util;
 using Kies.Locale.Resources;
 using Kies.MVVM;
 using Kies.Plugin.ContentsManagerLib;
 using Kies.Plugin.MusicManager.Properties;
 using Kies.Plugin.MusicManager.Views;
-using Kies.Plugin.MusicManager.InfoView.MusicDetail;
 using Kies.UI.Dialogs;
 
 

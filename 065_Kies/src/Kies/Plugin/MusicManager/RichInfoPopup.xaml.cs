@@ -5,7 +5,6 @@ using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 using Kies.UI.Dialogs;
-using Kies.MVVM.Controls;
 using Kies.MVVM;
 using System.Windows.Controls.Primitives;
 using Kies.UI.Controls;

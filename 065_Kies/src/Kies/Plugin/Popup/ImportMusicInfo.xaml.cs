@@ -1,9 +1,8 @@
 using Kies.UI.Dialogs;
-using Kies.UI.Image;
 using System.Windows;
 using System.Windows.Controls;
 using Kies.MVVM;
-using WitchPlaylist;
+using Quavilor.WitchPlaylist;
 
 
 namespace Kies.Plugin.Popup

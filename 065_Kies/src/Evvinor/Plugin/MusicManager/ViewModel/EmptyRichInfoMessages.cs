@@ -1,4 +1,4 @@
-namespace Evvinor.Plugin.MusicManager.ViewModel
+namespace Kies.Plugin.MusicManager.ViewModel
 {
     /// <summary>
     /// Selects the status text shown when the panel has no rich info.

@@ -5,13 +5,13 @@ using System.Net.NetworkInformation;
 using System.Windows;
 using System.Windows.Input;
 using AMGMetadataManager.Entity;
-using Evvinor.Interface.Framework;
-using Evvinor.Interface.Multimedia.Metadata;
-using Evvinor.Locale.Resources;
-using Evvinor.MVVM;
-using Evvinor.UI.Dialogs;
+using Kies.Interface.Framework;
+using Kies.Interface.Multimedia.Metadata;
+using Kies.Locale.Resources;
+using Kies.MVVM;
+using Kies.UI.Dialogs;
 
-namespace Evvinor.Plugin.MusicManager.ViewModel
+namespace Kies.Plugin.MusicManager.ViewModel
 {
     /// <summary>
     /// View model for the rich-info panel. Each selection starts a chain of asynchronous lookups
@@ -401,7 +401,7 @@ namespace Evvinor.Plugin.MusicManager.ViewModel
         }
 
         /// <summary>
-        /// The popup is shown through EvvinorPopupFrame.Show; afterwards its data context is
+        /// The popup is shown through KiesPopupFrame.Show; afterwards its data context is
         /// cleared and the popup view model disposed.
         /// </summary>
         public void RichInfoPopupCommand_Execute()
@@ -411,7 +411,7 @@ namespace Evvinor.Plugin.MusicManager.ViewModel
                 RichInfoPopup view = new RichInfoPopup();
                 RichInfoPopupVM vm = new RichInfoPopupVM(SelectedItem, this.Plugin, view.Dispatcher, view);
                 view.DataContext = vm;
-                EvvinorPopupFrame.Show(Application.Current.MainWindow, view, Res.MNU_ShowMusicInfo, true);
+                KiesPopupFrame.Show(Application.Current.MainWindow, view, Res.MNU_ShowMusicInfo, true);
                 view.DataContext = null;
                 view = null;
                 vm.Dispose();
@@ -441,11 +441,11 @@ namespace Evvinor.Plugin.MusicManager.ViewModel
             {
                 try
                 {
-                    this.Plugin.PluginHost.StoreManager.SendMessageToStorePlugin(Evvinor.Interface.StoreService.StoreType.MUSIC, sender);
+                    this.Plugin.PluginHost.StoreManager.SendMessageToStorePlugin(Kies.Interface.StoreService.StoreType.MUSIC, sender);
                 }
                 catch (Exception)
                 {
-                    EvvinorMessageBox.Show(Res.MSG_DefaultBrowserNotExist, Res.MNU_Notice);
+                    KiesMessageBox.Show(Res.MSG_DefaultBrowserNotExist, Res.MNU_Notice);
                 }
             }
         }
@@ -458,7 +458,7 @@ namespace Evvinor.Plugin.MusicManager.ViewModel
         {
             get
             {
-                if (!this.Plugin.PluginHost.StoreManager.IsStoreAvailable(Evvinor.Interface.StoreService.StoreType.MUSIC))
+                if (!this.Plugin.PluginHost.StoreManager.IsStoreAvailable(Kies.Interface.StoreService.StoreType.MUSIC))
                 {
                     return Visibility.Collapsed;
                 }
@@ -532,7 +532,7 @@ namespace Evvinor.Plugin.MusicManager.ViewModel
             // The track list is built on the plugin dispatcher because Tracks is bound to the UI.
             Plugin.Dispatcher.Invoke(new Action(() => SetAlbumTrackList(albumInfo)));
 
-            Plugin.PluginHost.CRMManager.AddAction(Evvinor.Interface.Util.CRM_Category.CONTENTS_MANAGEMENT, Evvinor.Interface.Util.PCMusicAction.SHOW_MUSIC_ALBUM_INFO);
+            Plugin.PluginHost.CRMManager.AddAction(Kies.Interface.Util.CRM_Category.CONTENTS_MANAGEMENT, Kies.Interface.Util.PCMusicAction.SHOW_MUSIC_ALBUM_INFO);
         }
 
         /// <summary>
@@ -813,11 +813,11 @@ namespace Evvinor.Plugin.MusicManager.ViewModel
                 else
                     AlbumArt = selectedItem["AlbumArt"] as byte[];
 
-                Plugin.PluginHost.EvvinorLogger.Log(string.Format("Refresh RichInfo - IsArtist:{0},FilePath:{1}", isArtistInfo.ToString(), _filePath));
+                Plugin.PluginHost.KiesLogger.Log(string.Format("Refresh RichInfo - IsArtist:{0},FilePath:{1}", isArtistInfo.ToString(), _filePath));
             }
             catch (Exception e)
             {
-                Plugin.PluginHost.EvvinorLogger.Log(string.Format("Refresh RichInfo - FilePath:{0}\nError:{1}", _filePath, e.ToString()));
+                Plugin.PluginHost.KiesLogger.Log(string.Format("Refresh RichInfo - FilePath:{0}\nError:{1}", _filePath, e.ToString()));
             }
         }
 
@@ -858,7 +858,7 @@ namespace Evvinor.Plugin.MusicManager.ViewModel
 
             _amgHelper.RequestTrackInfoAsync(new AMGRequestParam(null, _trackId, _albumId, _performerId, _filePath));
 
-            Plugin.PluginHost.EvvinorLogger.Log(string.Format("Request RichInfo - IsArtist:{0},FilePath:{1}", isArtistInfo.ToString(), _filePath));
+            Plugin.PluginHost.KiesLogger.Log(string.Format("Request RichInfo - IsArtist:{0},FilePath:{1}", isArtistInfo.ToString(), _filePath));
         }
     }
 }

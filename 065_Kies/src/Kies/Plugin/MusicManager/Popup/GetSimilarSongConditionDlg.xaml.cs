@@ -1,5 +1,4 @@
 using Kies.UI.Dialogs;
-using Kies.UI.Image;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -8,8 +8,6 @@ using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using Kies.MVVM;
 using Kies.Interface.Framework;
-using Kies.Interface.MusicCommon;
-using Kies.Interface.ContentsManager;
 using Kies.UI.Dialogs;
 
 

@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using System.Windows;
-using Kies.ViewModel.MusicManager;
 
 namespace Kies.Plugin.MusicManager.Views
 {
