@@ -109,7 +109,7 @@ namespace Kies.Plugin.ContentsManagerLib
             }
         }
 
-        public object SelectedItem
+        public virtual object SelectedItem
         {
             get { return _selectedItem; }
             set
@@ -139,7 +139,7 @@ namespace Kies.Plugin.ContentsManagerLib
 
         public bool PluginSearchTextChanged { get; set; }
 
-        public Visibility AddFilesViewVisibility
+        public virtual Visibility AddFilesViewVisibility
         {
             get { return _addFilesViewVisibility; }
             set
@@ -206,7 +206,7 @@ namespace Kies.Plugin.ContentsManagerLib
             {
                 if (_viewPropertiesCommand == null)
                 {
-                    _viewPropertiesCommand = new RelayCommand(execute => ShowSelectedFile("properties"), canexecute => GetFilePath(SelectedItem as DataRowView) != null);
+                    _viewPropertiesCommand = new RelayCommand(execute => ViewPropertiesCommand_Execute(execute), canexecute => GetFilePath(SelectedItem as DataRowView) != null);
                 }
                 return _viewPropertiesCommand;
             }

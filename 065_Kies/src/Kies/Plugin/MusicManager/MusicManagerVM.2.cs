@@ -52,7 +52,6 @@ namespace Kies.Plugin.MusicManager
             }
         }
 
-        private IPlayerControl _player = null;
         public IPlayerControl Player
         {
             get
@@ -72,7 +71,6 @@ namespace Kies.Plugin.MusicManager
             }
         }
 
-        private MusicPlaylistProvider _playListProvider;
         private MusicPlaylistProvider PlayListProvider
         {
             get
@@ -87,7 +85,6 @@ namespace Kies.Plugin.MusicManager
             }
         }
 
-        private Visibility _MusicListViewVisibility = Visibility.Collapsed;
         public Visibility MusicListViewVisibility
         {
             get { return _MusicListViewVisibility; }
@@ -100,7 +97,6 @@ namespace Kies.Plugin.MusicManager
                 }
             }
         }
-        private Visibility _ListViewVisibility = Visibility.Collapsed;
         public Visibility ListViewVisibility
         {
             get { return _ListViewVisibility; }
@@ -178,7 +174,6 @@ namespace Kies.Plugin.MusicManager
                 }
             }
         }
-        private MusicDefaultView _MusicDefaultView = null;
         public MusicDefaultView MusicDefaultView
         {
             get
@@ -274,7 +269,6 @@ namespace Kies.Plugin.MusicManager
             }
         }
 
-        private DataTable _musicGroupTable;
         public DataTable MusicGroupTable
         {
             get { return _musicGroupTable; }
@@ -289,7 +283,6 @@ namespace Kies.Plugin.MusicManager
             }
         }
 
-        private object _MusicGroupSelectedItem;
         public object MusicGroupSelectedItem
         {
             get
@@ -307,7 +300,6 @@ namespace Kies.Plugin.MusicManager
                 }
             }
         }
-        private int _MusicGroupSelectedIndex = -1;
         public int MusicGroupSelectedIndex
         {
             get
@@ -321,7 +313,6 @@ namespace Kies.Plugin.MusicManager
                 OnPropertyChanged("MusicGroupSelectedIndex");
             }
         }
-        private IList _MusicGroupSelectedItems;
         public IList MusicGroupSelectedItems
         {
             get
@@ -348,7 +339,6 @@ namespace Kies.Plugin.MusicManager
             }
         }
 
-        private MusicGroupType _musicGroupType;
         public MusicGroupType MusicGroupType
         {
             set
@@ -407,7 +397,6 @@ namespace Kies.Plugin.MusicManager
             }
         }
 
-        private double _ContentsAreaMinWidth = 200;
         public double ContentsAreaMinWidth
         {
             get
@@ -423,7 +412,6 @@ namespace Kies.Plugin.MusicManager
             }
         }
 
-        private double _RichInfoViewWidth = 0;
         public double RichInfoViewWidth
         {
             get
@@ -437,7 +425,6 @@ namespace Kies.Plugin.MusicManager
             }
         }
 
-        private double _ThumbnailSliderValue;
         public double ThumbnailSliderValue
         {
             get
@@ -476,7 +463,6 @@ namespace Kies.Plugin.MusicManager
             }
         }
 
-        private bool _isGroupTableChanging = false;
         public bool IsGroupTableChanging
         {
             get
@@ -531,7 +517,6 @@ namespace Kies.Plugin.MusicManager
             }
         }
 
-        private Visibility _MultiSelectedVisible = Visibility.Collapsed;
         public Visibility MultiSelectedVisible
         {
             get { return _MultiSelectedVisible; }
@@ -646,7 +631,6 @@ namespace Kies.Plugin.MusicManager
         #endregion
 
         #region Main Command Methods
-        private ICommand _MusicManagerViewLoadedCommand;
         public ICommand MusicManagerViewLoadedCommand
         {
             get
@@ -801,7 +785,6 @@ namespace Kies.Plugin.MusicManager
             return ret;
         }
 
-        private ICommand _ThumbnailViewItemSelectionChangedCommand;
         public ICommand ThumbnailViewItemSelectionChangedCommand
         {
             get
@@ -870,7 +853,6 @@ namespace Kies.Plugin.MusicManager
 
         }
 
-        private ICommand _RatingValueChangeCommand;
         public ICommand RatingValueChangeCommand
         {
             get
@@ -919,7 +901,6 @@ namespace Kies.Plugin.MusicManager
             }
         }
 
-        private ICommand _genreToggleButtonClickedCommand;
         public ICommand GenreToggleButtonClickedCommand
         {
             get
@@ -1000,7 +981,6 @@ namespace Kies.Plugin.MusicManager
         }
 
 
-        private ICommand _equalizerToggleButtonClickedCommand;
         public ICommand EqualizerToggleButtonClickedCommand
         {
             get
@@ -1103,7 +1083,6 @@ namespace Kies.Plugin.MusicManager
             }
         }
 
-        private ICommand _genreContextMenuItemSelectedCommand;
         public ICommand GenreContextMenuItemSelectedCommand
         {
             get
@@ -1142,7 +1121,6 @@ namespace Kies.Plugin.MusicManager
             }
         }
 
-        private ICommand _equalizerContextMenuItemSelectedCommand;
         public ICommand EqualizerContextMenuItemSelectedCommand
         {
             get
@@ -1186,7 +1164,6 @@ namespace Kies.Plugin.MusicManager
             }
         }
 
-        private ICommand _GenreSelectionCheangedCommand;
         public ICommand GenreSelectionCheangedCommand
         {
             get
@@ -1230,7 +1207,6 @@ namespace Kies.Plugin.MusicManager
             SetDataRowValue(targetDataRowView, "Genre", e.AddedItems[0].ToString());
         }
 
-        private ICommand _GenreEditCheangedCommand;
         public ICommand GenreEditCheangedCommand
         {
             get

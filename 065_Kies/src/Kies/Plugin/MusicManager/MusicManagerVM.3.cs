@@ -30,14 +30,11 @@ namespace Kies.Plugin.MusicManager
 {
     using System.Threading;
     using Kies.Interface.Database;
-    using Kies.Interface.DataTransfer;
-    using Kies.Interface.Framework.Constants;
-    using Kies.Interface.MediaProcessor;
     using Kies.MVVM;
+    using MusicListView = Kies.Plugin.MusicManager.Converters.MusicStateContextConverter.MusicListView;
     using Kies.Plugin.ContentsManagerLib;
     using Kies.Plugin.MusicManager.Views;
     using Kies.UI.Controls;
-    using Kies.UI.Controls.Converters;
     using System;
     using System.Collections;
     using System.Collections.Generic;
@@ -59,12 +56,7 @@ namespace Kies.Plugin.MusicManager
 
         private MusicListView _MusicListView = MusicListView.Detail;
 
-        private System.Windows.Visibility _ThumbnailViewVisibility = System.Windows.Visibility.Collapsed;
-        private System.Windows.Visibility _GroupTabVisibility = System.Windows.Visibility.Collapsed;
-        private System.Windows.Visibility _DetailViewVisibility = System.Windows.Visibility.Collapsed;
 
-        private System.Windows.Visibility _SearchResultViewVisibility = System.Windows.Visibility.Collapsed;
-        private System.Windows.Visibility _SearchNoResultViewVisibility = System.Windows.Visibility.Collapsed;
         private double _ContentsAreaMinWidth = 560;
         private double _RichInfoViewWidthDefaultValue = 312;
         private double _ThumbnailSliderValue = 178.5;
@@ -72,7 +64,6 @@ namespace Kies.Plugin.MusicManager
         public string MusicgroupName = "";
         private System.Threading.AutoResetEvent _AddLyricsResetEvent = new System.Threading.AutoResetEvent(false);
         private System.Threading.AutoResetEvent _RemoveLyricsResetEvent = new System.Threading.AutoResetEvent(false);
-        private System.Windows.Visibility _IsDemoMode = System.Windows.Visibility.Collapsed;
 
         public MusicManagerVM(IPlugin musicManagerPlugin)
             : base(musicManagerPlugin, EContentsType.Music)

@@ -23,6 +23,7 @@ using Kies.Plugin.ContentsManagerLib;
 using Kies.Plugin.MusicManager.Properties;
 using Kies.Plugin.MusicManager.Views;
 using Kies.UI.Dialogs;
+using MusicListView = Kies.Plugin.MusicManager.Converters.MusicStateContextConverter.MusicListView;
 
 
 namespace Kies.Plugin.MusicManager
@@ -747,12 +748,12 @@ namespace Kies.Plugin.MusicManager
 		/// <summary>
 		/// whether the Music group view is visible
 		/// </summary>
-		private Visibility _ListViewVisibility;
+		private Visibility _ListViewVisibility = Visibility.Collapsed;
 
 		/// <summary>
 		/// whether the Music group view is visible
 		/// </summary>
-		private Visibility _MusicListViewVisibility;
+		private Visibility _MusicListViewVisibility = Visibility.Collapsed;
 
 		/// <summary>
 		///  the width of MusicInfoView(Genre, Artist, Title, Rating)
@@ -767,7 +768,7 @@ namespace Kies.Plugin.MusicManager
 		/// <summary>
 		/// The content(Buttons) whether to be shown or not when there is multi-selection
 		/// </summary>
-		private Visibility _MultiSelectedVisible;
+		private Visibility _MultiSelectedVisible = Visibility.Collapsed;
 
 		/// <summary>
 		/// The commadn to load informaion of MusicInfoView on initial loading of MusicManagerView

@@ -14,6 +14,7 @@ using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using Kies.Interface.Multimedia.Metadata;
 using Kies.Plugin.MusicManager.Converters;
+using MusicListView = Kies.Plugin.MusicManager.Converters.MusicStateContextConverter.MusicListView;
 using Kies.UI.Controls;
 using Kies.UI.Util;
 using Kies.UI.Util.Behaviors;

@@ -4,7 +4,6 @@ using System.Data;
 using System.Net.NetworkInformation;
 using System.Windows;
 using System.Windows.Input;
-using AMGMetadataManager.Entity;
 using Kies.Interface.Framework;
 using Kies.Interface.Multimedia.Metadata;
 using Kies.Locale.Resources;
