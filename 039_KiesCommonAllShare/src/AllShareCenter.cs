@@ -184,7 +184,7 @@ namespace Kies.Common.AllShare
 
             // On an internal service error the provider is deleted and the device finder is never
             // hooked up, so no devices will appear until a new search is started.
-            if (err == ERROR.SERVICE_INTERNAL_ERROR)
+            if (err == ERROR.SERVICE_NOT_CONNECTED)
             {
                 Log("ASF Not Excuted");
                 ServiceConnector.deleteServiceProvider();
@@ -197,7 +197,7 @@ namespace Kies.Common.AllShare
                 _deviceFinder = provider.getDeviceFinder();
                 DeviceFinder.DeviceAdded += new DeviceFinder.EventListener(deviceFinder_DeviceAdded);
                 DeviceFinder.DeviceRemoved += new DeviceFinder.EventListener(deviceFinder_DeviceRemoved);
-                List<Device> deviceList = _deviceFinder.getDevices(DeviceType.RENDERER);
+                List<Device> deviceList = _deviceFinder.getDevices(DeviceType.DEVICE_TYPE_AVPLAYER);
                 if (deviceList != null)
                 {
                     // The PC entry is added only when the first scan finds at least one renderer.
@@ -302,7 +302,7 @@ namespace Kies.Common.AllShare
                 _currentSelectedDevice = _connectedDeviceList[Res.MNU_PC];
                 if (DeviceListChangedEvent != null)
                 {
-                    DeviceListChangedEvent(DeviceChangedType.Added, transientPCZero);
+                    DeviceListChangedEvent(DeviceChangedType.Connected, transientPCZero);
                 }
             }
 
@@ -365,7 +365,7 @@ namespace Kies.Common.AllShare
 
                     if (this.DeviceListChangedEvent != null)
                     {
-                        this.DeviceListChangedEvent(DeviceChangedType.Added, deviceTemp);
+                        this.DeviceListChangedEvent(DeviceChangedType.Connected, deviceTemp);
                     }
 
                     Log("New Device added - " + renderer.getName());
@@ -480,7 +480,7 @@ namespace Kies.Common.AllShare
 
                         if (this.DeviceListChangedEvent != null)
                         {
-                            this.DeviceListChangedEvent(DeviceChangedType.Removed, deviceTemp);
+                            this.DeviceListChangedEvent(DeviceChangedType.Disconnected, deviceTemp);
                         }
                     }
                 }
@@ -492,7 +492,7 @@ namespace Kies.Common.AllShare
             {
                 if (this.DeviceListChangedEvent != null)
                 {
-                    this.DeviceListChangedEvent(DeviceChangedType.Removed, _connectedDeviceList[Res.MNU_PC]);
+                    this.DeviceListChangedEvent(DeviceChangedType.Disconnected, _connectedDeviceList[Res.MNU_PC]);
                 }
 
                 _connectedDeviceList.Remove(Res.MNU_PC);

@@ -8,22 +8,17 @@ using System.Windows.Controls;
 
 using Microsoft.Win32;
 using Kies.MVVMFramework.ViewModels;
-using Kies.MVVMFramework.Behavior;
 
 using Kies.Locale.Resources;
 
 using Kies.Interface;
 using Kies.Interface.Framework;
-using Kies.Interface.HwNotification;
 using Kies.Interface.StoreService;
 using Kies.UI.Dialogs;
-using Kies.UI.Extensions;
-using Kies.Utility;
 
 using Kies.Plugin.AStore.ViewModels;
 using Kies.Plugin.AStore.Views;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.EmailService;
 using Kies.Plugin.AStore.Properties;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Commons;
@@ -36,7 +31,7 @@ namespace Kies.Plugin.AStore
     /// FunctionRanking 등의 JS 함수 호출을 Native Callback으로 구현할 수 있도록 한
     /// Plugin Interface Porting Layer
     /// </summary>
-    public class AStorePlugin : PluginBase
+    public partial class AStorePlugin : PluginBase
     {
         private IPlugin _prevPlugin = null;
         private static AStoreManager _astoreManager = null;

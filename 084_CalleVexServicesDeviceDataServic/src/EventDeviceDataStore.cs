@@ -5,12 +5,11 @@ using System.Collections.Generic;
 using System.Globalization;
 using CalleVex.Common;
 using CalleVex.Common.Data;
-using CalleVex.Common.Dba;
+using CalleVex.Common.Interfaces;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Interfaces.DeviceDataService;
 using CalleVex.Services.DeviceDataServiceImpl.Calendar;
 using DeviceDataServiceLib;
-using RDBMS;
 using System.ComponentModel;
 
 
@@ -46,7 +45,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl {
             try {
                 // Only phone-type items are cleared before the reload, so entries of other
                 // calendar types stay in the collection.
-                data.ClearByType((CalendarEnumType)ManagerType.SMART_Phone);
+                data.ClearByType((CalendarEnumType)CalendarEnumType.CALENDARTYPE_SCHEDULE);
                 int outValue;
                 DateTime outTime;
                 bool outPreDay;
@@ -64,7 +63,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl {
                         List<IProperty> propertyItems = dataItem.PropertyList;
 
                         CalendarItem dataSoltServ = new CalendarItem();
-                        dataSoltServ.CalendarType = CalendarEnumType.SMART_Phone;
+                        dataSoltServ.CalendarType = CalendarEnumType.CALENDARTYPE_SCHEDULE;
 
                         for (int j = 0; j < propertyItems.Count; j++) {
                             string txtValue = (string)propertyItems[j].Value;
@@ -198,9 +197,9 @@ namespace CalleVex.Services.DeviceDataServiceImpl {
                                     if ((txtValue == "1"))
                                         dataSoltServ.PriorityType = PriorityEnumType.PRIORITY_IMPORT;
                                     else if ((txtValue == "2"))
-                                        dataSoltServ.PriorityType = PriorityEnumType.PRIORITY_NORMAL;
+                                        dataSoltServ.PriorityType = PriorityEnumType.NORMAL;
                                     else
-                                        dataSoltServ.PriorityType = PriorityEnumType.PRIORITY_LOW;
+                                        dataSoltServ.PriorityType = PriorityEnumType.LOW;
                                     break;
 
                                 case "DONE_STATE":
@@ -302,7 +301,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl {
                                         // is stored as "LEAP" because the solar date alone can no
                                         // longer tell a leap month from a plain month.
                                         SolarLunarConverter.SolarToLunarCalendar(dataSoltServ.StartTime.Year, dataSoltServ.StartTime.Month, dataSoltServ.StartTime.Day,
-                                                                    ref bIsLeapMonth, ref LunarYear, ref LunarMonth, ref LunarDay);
+                                                                    out bIsLeapMonth, out LunarYear, out LunarMonth, out LunarDay);
 
                                         if (bIsLeapMonth) {
                                             dataSoltServ.DateType = "LEAP";
@@ -322,7 +321,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl {
 
                                 case "ATTENDEES":
                                     if (_deviceProfile != null) {
-                                        DataFieldInfo targetProfile = _deviceProfile.GetFieldInfo((int)FieldName.DeviceProfile);
+                                        DataFieldInfo targetProfile = _deviceProfile.GetFieldInfo((int)CalleVex.Common.Util.PROFILECATEGORY_DEVICE.Platform);
 
                                         // The attendee text format depends on the device profile.
                                         // Windows Mobile and Android have their own parsers, and
@@ -353,7 +352,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl {
                         // set again after the loop so that no property can leave it as anything
                         // other than SMART_Phone.
                         dataSoltServ.IsSaved = true;
-                        dataSoltServ.CalendarType = CalendarEnumType.SMART_Phone;
+                        dataSoltServ.CalendarType = CalendarEnumType.CALENDARTYPE_SCHEDULE;
                         data.AddItem(dataSoltServ);
                     }
                 }
@@ -612,7 +611,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl {
             // Only phone-type deletions count. If there is nothing to add, update or delete,
             // ev.Result holds the data itself instead of a compare result, and false tells the
             // caller there is nothing to push.
-            int deleteCount = newData.ChangeLog.Deleted.FindAll(item => item.CalendarType == (CalendarEnumType)ManagerType.SMART_Phone).Count;
+            int deleteCount = newData.ChangeLog.Deleted.FindAll(item => item.CalendarType == (CalendarEnumType)CalendarEnumType.CALENDARTYPE_SCHEDULE).Count;
             // The remaining count starts at the total from MakeChangeLog and is counted down as
             // the device answers.
             _leftCount = _totalCount;
@@ -641,7 +640,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl {
             CalendarItems newData = ev.Argument as CalendarItems;
 
             DeviceActionHelper<CalendarItems> actionHelper = new DeviceActionHelper<CalendarItems>(this, OnResponseSaveInternal);
-            actionHelper.SaveToDevice(result.added, result.updated, newData.ChangeLog.Deleted, CalendarEnumType.SMART_Phone);
+            actionHelper.SaveToDevice(result.added, result.updated, newData.ChangeLog.Deleted, CalendarEnumType.CALENDARTYPE_SCHEDULE);
             ev.Result = newData;
 
             return true;
@@ -655,18 +654,18 @@ namespace CalleVex.Services.DeviceDataServiceImpl {
             // nothing is sent as an update or a deletion.
             if (!_isForceMakeChangeLog) {
                 foreach (CalendarItem item in newData.Items) {
-                    if (item.CalendarType == CalendarEnumType.SMART_Phone) {
+                    if (item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE) {
                         changeLog.Added.Add(item);
                     }
                 }
             }
             else {
                 changeLog.Added = newData.ChangeLog.Added.FindAll(
-                    item => item.CalendarType == (CalendarEnumType)ManagerType.SMART_Phone);
+                    item => item.CalendarType == (CalendarEnumType)CalendarEnumType.CALENDARTYPE_SCHEDULE);
                 changeLog.Updated = newData.ChangeLog.Updated.FindAll(
-                    item => item.CalendarType == (CalendarEnumType)ManagerType.SMART_Phone);
+                    item => item.CalendarType == (CalendarEnumType)CalendarEnumType.CALENDARTYPE_SCHEDULE);
                 changeLog.Deleted = newData.ChangeLog.Deleted.FindAll(
-                    item => item.CalendarType == (CalendarEnumType)ManagerType.SMART_Phone);
+                    item => item.CalendarType == (CalendarEnumType)CalendarEnumType.CALENDARTYPE_SCHEDULE);
             }
 
             // The total covers additions, updates and deletions, and is the start value for the
@@ -729,7 +728,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl {
                                 break;
 
                         }
-                        while (CalendarItem.CheckEmailFormat(s.Substring(nPos + 1)) == false);
+                        while (PhonebookItem.CheckEmailFormat(s.Substring(nPos + 1)) == false);
 
                         // A match at position 0 has no room for a name, so the entry is kept
                         // whole.
@@ -777,7 +776,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl {
                     uint OutID = 0;
                     CalendarItem item = (CalendarItem)changedItem;
 
-                    if (item.CalendarType == (CalendarEnumType)ManagerType.SMART_Phone) {
+                    if (item.CalendarType == (CalendarEnumType)CalendarEnumType.CALENDARTYPE_SCHEDULE) {
                         string qry = QueryHelper.GetInsertQuery(item);
 
                         // RecordID is taken from the last inserted id only when the insert
@@ -811,7 +810,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl {
 
                 CalendarItem item = (CalendarItem)changedItem;
 
-                if (item.CalendarType == (CalendarEnumType)ManagerType.SMART_Phone) {
+                if (item.CalendarType == (CalendarEnumType)CalendarEnumType.CALENDARTYPE_SCHEDULE) {
                     string qry = QueryHelper.GetUpdateQuery(item);
 
                     handler.ExecuteQuery(qry);

@@ -118,7 +118,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
         protected override void OnResponseLoadInternal(bool isEnd)
         {
-            string recentActionName = this._deviceDataProvider.LastActionResponse;
+            string recentActionName = this._deviceDataProvider.LastActionResponse.actionFlag.ToString();
 
             //  call progress
             this.NotifyProgressToService();
@@ -161,8 +161,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
                     // DataMode keeps home messages, VoiceMode keeps business messages, None keeps
                     // all. Contacts use the opposite pairing.
-                    if ((_twoPhoneMode == TwoPhoneModeType.DataMode && messageMMSInfo.Mode == SMSMode.HomeMode)
-                        || (_twoPhoneMode == TwoPhoneModeType.VoiceMode && messageMMSInfo.Mode == SMSMode.BusinessMode)
+                    if ((_twoPhoneMode == TwoPhoneModeType.DataMode && messageMMSInfo.Mode == SMSMode.Home)
+                        || (_twoPhoneMode == TwoPhoneModeType.VoiceMode && messageMMSInfo.Mode == SMSMode.Business)
                         || _twoPhoneMode == TwoPhoneModeType.None)
                     {
                         this._mmsList.Add(messageMMSInfo);
@@ -183,7 +183,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
         private void OnResponseReadInternal(bool isEnd)
         {
-            string recentActionName = this._deviceDataProvider.LastActionResponse;
+            string recentActionName = this._deviceDataProvider.LastActionResponse.actionFlag.ToString();
 
             //  call progress
             this.NotifyProgressToService();
@@ -200,7 +200,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             }
         }
 
-        internal override object MakeChangeLog(EntrySaveData oldData, CalleVex.Common.Interfaces.DeviceDataService.EntrySaveData newData)
+        internal override object MakeChangeLog(EntrySaveData oldData, EntrySaveData newData)
         {
             if (newData != null && newData.MMSList != null)
             {

@@ -175,16 +175,14 @@ namespace Kies.Interface.Multimedia.Metadata
 		string ConvertID3GenreToQuavilorGenre(string id3Genre);
 
 		/// <summary>
-		/// Maps a catalogue (AMG) genre, with its style id, onto this suite's own genre names.
-		/// </summary>
-		string ConvertAMGToQuavilorGenre(string amgGenre, string styleId);
-
-		/// <summary>
 		/// Empty genre becomes the unknown genre name, so lists never show a blank genre.
 		/// </summary>
 		string ConvertEmptyGenreToUnknownGenre(string id3Genre);
 
 		bool IsMoodAnalysisAvaiableGenre(string genreName);
+
+		string ConvertAMGToQuavilorGenre(string amgGenre, string amgStyle);
+		string ConvertAMGToQuavilorGenre(AMG.Lasso.Album album);
 	}
 
 	public interface ILyricsHelper

@@ -21,6 +21,7 @@ using Kies.Plugin.ContentsManagerLib;
 using System.Windows.Controls;
 using Kies.Interface.Framework;
 using System.Data;
+using MusicListView = Kies.Plugin.MusicManager.Converters.MusicStateContextConverter.MusicListView;
 
 namespace Kies.Plugin.MusicManager
 {

@@ -28,6 +28,7 @@ using Kies.UI;
 using Kies.UI.Controls;
 using Kies.UI.Dialogs;
 using System.Text.RegularExpressions;
+using MusicListView = Kies.Plugin.MusicManager.Converters.MusicStateContextConverter.MusicListView;
 
 namespace Kies.Plugin.MusicManager
 {

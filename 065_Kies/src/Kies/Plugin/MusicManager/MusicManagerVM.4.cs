@@ -15,6 +15,7 @@ using Kies.Interface.Util;
 using Kies.Locale.Resources;
 using Kies.Plugin.ContentsManagerLib;
 using Kies.UI.Dialogs;
+using MusicListView = Kies.Plugin.MusicManager.Converters.MusicStateContextConverter.MusicListView;
 
 namespace Kies.Plugin.MusicManager
 {

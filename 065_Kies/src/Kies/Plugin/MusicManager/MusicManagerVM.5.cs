@@ -28,6 +28,7 @@ using System.Data.Common;
 using System.ComponentModel;
 using Kies.MVVM;
 using GongSolutions.Wpf.DragDrop;
+using MusicListView = Kies.Plugin.MusicManager.Converters.MusicStateContextConverter.MusicListView;
 
 namespace Kies.Plugin.MusicManager
 {

@@ -1,4 +1,4 @@
-namespace Evvinor.Plugin.AStore.Controllers
+namespace Kies.Plugin.AStore.Controllers
 {
     /// <summary>
     /// Derives from the shop variant, so generation chains orderId and productId, then shopId when
