@@ -294,7 +294,7 @@ namespace Kies.Plugin.MusicManager
             // An already playing player is reported as an error rather than interrupted.
             if (Player.IsPlaying)
             {
-                response.Parameter.ErrorCode = BATErrorCode.MultimediaIsAlreadyPlayingMusic;
+                response.Parameter.ErrorCode = BATErrorCode.AlreadyPlaying;
                 EndBatTest(response);
                 return;
             }
@@ -313,7 +313,7 @@ namespace Kies.Plugin.MusicManager
             ActionResponse response = new ActionResponse();
             if (!Player.IsPlaying)
             {
-                response.Parameter.ErrorCode = BATErrorCode.MultimediaAlreadyStopped;
+                response.Parameter.ErrorCode = BATErrorCode.AlreadyStopped;
                 EndBatTest(response);
                 return;
             }

@@ -232,7 +232,7 @@ namespace Kies.Plugin.MusicManager
 			string text = aMGRequestParam.AlbumID;
 			// When the store is unavailable listeners get null without a cache check; a subscriber
 			// must exist here.
-			if (!this.PluginHost.StoreManager.IsStoreAvailable(StoreType.Store))
+			if (!this.PluginHost.StoreManager.IsStoreAvailable(StoreType.Music))
 			{
 				this.RequestArtworkImageCompleted(aMGRequestParam, null);
 				return;

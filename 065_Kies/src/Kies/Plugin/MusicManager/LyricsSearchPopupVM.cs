@@ -225,12 +225,12 @@ namespace Kies.Plugin.MusicManager
                 if (result)
                 {
                     KiesMessageBox.Show(Application.Current.MainWindow, Res.MSG_UpdateLyrics, Res.MNU_CompleteInput);
-                    this.Plugin.PluginHost.CRMManager.AddAction(CRM_Category.Music, PCMusicAction.LYRICS_SAVE, true);
+                    this.Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.GetLyrics, true);
                 }
                 else
                 {
                     KiesMessageBox.Show(Application.Current.MainWindow, Res.MSG_FailedUpdateLyrics, Res.MNU_FailedInput);
-                    this.Plugin.PluginHost.CRMManager.AddAction(CRM_Category.Music, PCMusicAction.LYRICS_SAVE, false);
+                    this.Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.GetLyrics, false);
                 }
 
                 if (_view != null)
@@ -265,7 +265,7 @@ namespace Kies.Plugin.MusicManager
         {
             if (listData == null)
             {
-                Plugin.PluginHost.CRMManager.AddAction(CRM_Category.Music, PCMusicAction.LYRICS_SEARCH, false);
+                Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.SearchLyrics, false);
                 return null;
             }
 
@@ -273,7 +273,7 @@ namespace Kies.Plugin.MusicManager
             // A marker at position 0 leaves no character before it to read the count from.
             if (u == 0 || u < 0)
             {
-                Plugin.PluginHost.CRMManager.AddAction(CRM_Category.Music, PCMusicAction.LYRICS_SEARCH, false);
+                Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.SearchLyrics, false);
                 return null;
             }
 
@@ -336,7 +336,7 @@ namespace Kies.Plugin.MusicManager
                 CurrentLyricsInfo = list[0];
             }
             
-            Plugin.PluginHost.CRMManager.AddAction(CRM_Category.Music, PCMusicAction.LYRICS_SEARCH, true);
+            Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.SearchLyrics, true);
             return list;
         }
 

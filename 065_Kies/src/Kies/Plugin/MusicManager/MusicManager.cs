@@ -326,7 +326,7 @@ namespace Kies.Plugin.MusicManager
             ActionResponse response = new ActionResponse();
             if (PluginMainVM != null)
             {
-                if (request.Action == BATAction.ContentsAdd)
+                if (request.Action == BATAction.PCMusic_Import)
                 {
                     // Source priority: a folder wins, then a non-empty file list, then a single
                     // file. If none is given, files stays null and nothing is added.
@@ -355,19 +355,19 @@ namespace Kies.Plugin.MusicManager
                     if (files != null && files.Length > 0)
                         PluginMainVM.AddMediaItems(files, true, request.Parameter.LogFilePath, response);
                 }
-                else if (request.Action == BATAction.PlaylistCreate)
+                else if (request.Action == BATAction.PCMusic_AddList)
                 {
                     PluginMainVM.BAT_AddList(request.Parameter.Playlist, response);
                 }
-                else if (request.Action == BATAction.PlaylistAdd)
+                else if (request.Action == BATAction.PCMusic_AddToList)
                 {
                     PluginMainVM.BAT_AddToList(request.Parameter.Playlist, request.Parameter.File, response);
                 }
-                else if (request.Action == BATAction.PlaylistAddAll)
+                else if (request.Action == BATAction.PCMusic_AddAllToList)
                 {
                     PluginMainVM.BAT_AddAllToList(request.Parameter.Playlist, response);
                 }
-                else if (request.Action == BATAction.PlaylistDelete)
+                else if (request.Action == BATAction.PCMusic_DeleteList)
                 {
                     // Playlist deletion alone is marshalled synchronously onto the UI thread; the
                     // other actions run on the calling thread.
@@ -376,27 +376,27 @@ namespace Kies.Plugin.MusicManager
                             PluginMainVM.BAT_DeleteList(request.Parameter.Playlist, response);
                         });
                 }
-                else if (request.Action == BATAction.MusicPlay)
+                else if (request.Action == BATAction.PCMusic_Play)
                 {
                     PluginMainVM.BATMusicPlay(request.Parameter.File, response);
                 }
-                else if (request.Action == BATAction.MusicStop)
+                else if (request.Action == BATAction.PCMusic_Stop)
                 {
                     PluginMainVM.BATMusicStop();
                 }
-                else if (request.Action == BATAction.ContentsDelete)
+                else if (request.Action == BATAction.PCMusic_Delete)
                 {
                     PluginMainVM.BAT_Delete(request, response);
                 }
-                else if (request.Action == BATAction.ContentsDeleteAll)
+                else if (request.Action == BATAction.PCMusic_DeleteAll)
                 {
                     PluginMainVM.BAT_DeleteAll(request, response);
                 }
-                else if (request.Action == BATAction.ContentsShowDup)
+                else if (request.Action == BATAction.PCMusic_ShowOverlap)
                 {
                     PluginMainVM.ShowDuplicateItemsCommand_Execute(null);
                 }
-                else if(request.Action == BATAction.ContentsShowAll)
+                else if(request.Action == BATAction.PCMusic_ShowAll)
                 {
                     PluginMainVM.ShowAllItemsCommand_Execute(null);
                 }

@@ -77,7 +77,7 @@ namespace Kies.Plugin.MusicManager
                 Kies.Plugin.MusicManager.Properties.Settings.Default.UpgradeRequired = false;
                 Kies.Plugin.MusicManager.Properties.Settings.Default.Save();
             }
-            this.Type = ManagerType.MusicManager;
+            this.Type = ManagerType.Music;
         }
 
         /// <summary>
@@ -165,8 +165,8 @@ namespace Kies.Plugin.MusicManager
             {
                 if (Plugin.PluginHost.AllShareCenter.CurrentSelectedDevice == null
                     || Plugin.PluginHost.AllShareCenter.CurrentSelectedDevice.IsDummy
-                    || (Plugin.PluginHost.AllShareCenter.CurrentSelectedDevice.PlayState != AllShareState.Playing
-                        && Plugin.PluginHost.AllShareCenter.CurrentSelectedDevice.PlayState != AllShareState.Paused))
+                    || (Plugin.PluginHost.AllShareCenter.CurrentSelectedDevice.PlayState != AllShareState.PLAYING
+                        && Plugin.PluginHost.AllShareCenter.CurrentSelectedDevice.PlayState != AllShareState.PAUSED))
                 {
                     Player.Source = null;
                     Player.ResetMediaPlayControl();
@@ -659,11 +659,11 @@ namespace Kies.Plugin.MusicManager
                                 // first song of the group.
                                 PlayStates playState = (PlayStates)(int)drv.Row.Field<long>("PlayState");
 
-                                if (playState == PlayStates.Playing)
+                                if (playState == PlayStates.Play)
                                 {
                                     Player.Pause();
                                 }
-                                else if (playState == PlayStates.Paused)
+                                else if (playState == PlayStates.Pause)
                                 {
                                     Player.Play();
                                 }
@@ -750,12 +750,12 @@ namespace Kies.Plugin.MusicManager
 
         public void BuyMusicCommand_Execute(object sender)
         {
-            Plugin.PluginHost.StoreManager.SendMessageToStorePlugin(StoreType.MusicStore, sender);
+            Plugin.PluginHost.StoreManager.SendMessageToStorePlugin(StoreType.Music, sender);
         }
 
         public bool BuyMusicCommand_CanExecuted()
         {
-            return Plugin.PluginHost.StoreManager.IsStoreAvailable(StoreType.MusicStore);
+            return Plugin.PluginHost.StoreManager.IsStoreAvailable(StoreType.Music);
         }
         #endregion
        
@@ -796,7 +796,7 @@ namespace Kies.Plugin.MusicManager
                             }
                             else
                             {
-                                resParamRecord.Parameter.ErrorCode = BATErrorCode.ACTION_SUCCEEDED;
+                                resParamRecord.Parameter.ErrorCode = BATErrorCode.Success;
                             }
 
                             EndBatTest(resParamRecord);
@@ -813,7 +813,7 @@ namespace Kies.Plugin.MusicManager
                         if (!string.IsNullOrEmpty(Plugin.BatActionID))
                         {
                             ActionResponse res = new ActionResponse();
-                            res.Parameter.ErrorCode = BATErrorCode.ACTION_SUCCEEDED;
+                            res.Parameter.ErrorCode = BATErrorCode.Success;
                             EndBatTest(res);
                         }
                     }
@@ -823,7 +823,7 @@ namespace Kies.Plugin.MusicManager
                     if (!string.IsNullOrEmpty(Plugin.BatActionID))
                     {
                         ActionResponse res = new ActionResponse();
-                        res.Parameter.ErrorCode = BATErrorCode.ACTION_SUCCEEDED;
+                        res.Parameter.ErrorCode = BATErrorCode.Success;
                         EndBatTest(res);
                     }
                 }

@@ -30,18 +30,18 @@ namespace Kies.Plugin.MusicManager
             
             // Every group row is cleared first, so at most one group keeps a play mark after the
             // copy below.
-            DataRow[] rows = MusicGroupTable.Select("PlayState<>"+ (int)PlayStates.PlaybackInStop);
+            DataRow[] rows = MusicGroupTable.Select("PlayState<>"+ (int)PlayStates.Stop);
             
             foreach (DataRow row in rows)
             {
-                row["PlayState"] = (int)PlayStates.PlaybackInStop;
+                row["PlayState"] = (int)PlayStates.Stop;
             }
 
             DataRow[] aRow = null;
             if (ItemsTable != null)
             {
                 // playing 상태에서 popup window를 열지 않은 상태에서 데이터가 삭제되는 경우
-                aRow = ItemsTable.Select("PlayState<>" + (int)PlayStates.PlaybackInStop);
+                aRow = ItemsTable.Select("PlayState<>" + (int)PlayStates.Stop);
 
                 // Only the first non-stopped item is used; its value for the current grouping
                 // column is matched against the group names to find the album to mark.
@@ -71,20 +71,20 @@ namespace Kies.Plugin.MusicManager
             //리셋 시에는 선택 되지 않은 리스트는 정보가 남아 있지 않도록 합니다.
 			if (IsUserPlaylistSelected == true && ItemsTable != null && ItemsTable.Columns.Contains("PlayState") == true)
             {
-                DataRow[] rows = ItemsTable.Select("PlayState<>" + (int)PlayStates.PlaybackInStop);
+                DataRow[] rows = ItemsTable.Select("PlayState<>" + (int)PlayStates.Stop);
                 foreach (DataRow row in rows)
                 {
-                    row["PlayState"] = (int)PlayStates.PlaybackInStop;
+                    row["PlayState"] = (int)PlayStates.Stop;
                 }
             }
             
             if (MusicListView == MusicListView.Thumbnail && MusicGroupTable != null && MusicGroupTable.Columns.Contains("PlayState") == true)
             {
-                DataRow[] rows = MusicGroupTable.Select("PlayState<>" + (int)PlayStates.PlaybackInStop);
+                DataRow[] rows = MusicGroupTable.Select("PlayState<>" + (int)PlayStates.Stop);
 
                 foreach (DataRow row in rows)
                 {
-                    row["PlayState"] = (int)PlayStates.PlaybackInStop;
+                    row["PlayState"] = (int)PlayStates.Stop;
                 }
             }
 
@@ -111,7 +111,7 @@ namespace Kies.Plugin.MusicManager
                 Player.DisplayMessageSub = artist.ToString();
             }
 
-            SetPlayState(data.Row.Field<string>("FilePath"), PlayStates.PlaybackInPlaying);
+            SetPlayState(data.Row.Field<string>("FilePath"), PlayStates.Play);
 
             
         }
@@ -120,7 +120,7 @@ namespace Kies.Plugin.MusicManager
         {
             // Only a change to playing clears the other marks first; paused or stopped states
             // leave the rest of the rows as they are.
-            if (playState == PlayStates.PlaybackInPlaying)
+            if (playState == PlayStates.Play)
             {
                 ResetPlayState();
             }
@@ -247,13 +247,13 @@ namespace Kies.Plugin.MusicManager
             if (result)
             {
                 _AddLyricsTaskProvider.Title = Res.MSG_AddLyricsComplete;
-                Plugin.PluginHost.CRMManager.AddAction(CRM_Category.Music, PCMusicAction.DownLyrics, true);
+                Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.GetLyrics, true);
 
             }
             else
             {
                 _AddLyricsTaskProvider.Title = Res.MSG_FailedUpdateLyrics;
-                Plugin.PluginHost.CRMManager.AddAction(CRM_Category.Music, PCMusicAction.DownLyrics, false);
+                Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.GetLyrics, false);
 
             }
 
@@ -469,9 +469,9 @@ namespace Kies.Plugin.MusicManager
                         System.Diagnostics.Trace.WriteLine(e1.Message + e1.StackTrace);
                     }
 
-                    if (dataRow != null && dataRow.Field<Int64>("PlayState") != (int)PlayStates.PlaybackInPlaying)
+                    if (dataRow != null && dataRow.Field<Int64>("PlayState") != (int)PlayStates.Play)
                     {
-                        SetPlayState(current, PlayStates.PlaybackInPlaying);
+                        SetPlayState(current, PlayStates.Play);
                     }
                     //In case of play by playlist, sets the playlist instance to playlist finally player used 
                     this.PlayedPlaylist = this.SelectedPlaylist;
@@ -508,7 +508,7 @@ namespace Kies.Plugin.MusicManager
             if (Player.PlayListProvider == PlayListProvider)
             {
                 String current = obj.Source;
-                this.SetPlayState(current, PlayStates.PlaybackInPaused);
+                this.SetPlayState(current, PlayStates.Pause);
             }
         }
 
@@ -526,7 +526,7 @@ namespace Kies.Plugin.MusicManager
                         if (Player.Total > TimeSpan.FromMilliseconds(0))
                         {
                             ShowDisplay(data);
-                            this.Plugin.PluginHost.CRMManager.AddAction(CRM_Category.Music, PCMusicAction.RunMediaFile, Path.GetExtension(Player.Source), true);
+                            this.Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.PlayMusic, Path.GetExtension(Player.Source), true);
 
                         }
                         else
@@ -546,7 +546,7 @@ namespace Kies.Plugin.MusicManager
                     if (CheckDRMLicenseExpired(data) == false)
                     {
                         ShowDisplay(data);
-                        this.Plugin.PluginHost.CRMManager.AddAction(CRM_Category.Music, PCMusicAction.RunMediaFile, Path.GetExtension(Player.Source), true);
+                        this.Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.PlayMusic, Path.GetExtension(Player.Source), true);
 
                     }
                 }
@@ -565,7 +565,7 @@ namespace Kies.Plugin.MusicManager
                         if (Player.Total > TimeSpan.FromMilliseconds(0))
                         {
                             ShowDisplay(data);
-                            this.Plugin.PluginHost.CRMManager.AddAction(CRM_Category.Music, PCMusicAction.RunMediaFile, Path.GetExtension(Player.Source), true);
+                            this.Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.PlayMusic, Path.GetExtension(Player.Source), true);
 
                         }
                         else
@@ -583,7 +583,7 @@ namespace Kies.Plugin.MusicManager
                     if (CheckDRMLicenseExpired(data) == false)
                     {
                         ShowDisplay(data);
-                        this.Plugin.PluginHost.CRMManager.AddAction(CRM_Category.Music, PCMusicAction.RunMediaFile, Path.GetExtension(Player.Source), true);
+                        this.Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.PlayMusic, Path.GetExtension(Player.Source), true);
 
                     }
                 }
@@ -625,7 +625,7 @@ namespace Kies.Plugin.MusicManager
             EMediaProperty mediaProp = (EMediaProperty)dataRowView.Row.Field<Int64>("DRMProperty");
 
             bool isLicenseExpired = false;
-            if (mediaProp != EMediaProperty.None)
+            if (mediaProp != EMediaProperty.MP_NON_DRM)
             {
                 isLicenseExpired = !DRMManager.IsLicenseExist(dataRowView.Row.Field<string>("FilePath"));
                 // The expired flag is written to the row so the list can show it.
@@ -705,7 +705,7 @@ namespace Kies.Plugin.MusicManager
                     Player.DisplayMessageSub = string.Empty;
                 }
 
-                this.Plugin.PluginHost.CRMManager.AddAction(CRM_Category.Music, PCMusicAction.RunMediaFile, Path.GetExtension(Player.Source), true);
+                this.Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.PlayMusic, Path.GetExtension(Player.Source), true);
                 return result;
 
 

@@ -292,7 +292,7 @@ namespace Kies.Plugin.MusicManager
             // records the click and skips the reload.
             if (IsAllItemsListSelected == true && Plugin.IsPluginTreeItemSelected == false)
             {
-                Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.BasicListClick);
+                Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.SelectAllList);
                 return;
             }
 
@@ -325,11 +325,11 @@ namespace Kies.Plugin.MusicManager
                     ShowDuplicated = false;
                     if (IsSmartPlaylistSelected == true)
                     {
-                        Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.AutomaticListClick);
+                        Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.SelectSmartPlaylist);
                     }
                     else if (IsUserPlaylistSelected == true)
                     {
-                        Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.PlaylistListClick);
+                        Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.SelectPlaylist);
                     }
                 }
                 Sortupdate = true;
@@ -338,7 +338,7 @@ namespace Kies.Plugin.MusicManager
 
         public override void SetProfitTable()
         {
-            if (SelectedPlaylist != null && SelectedPlaylist.PlaylistType == EPlaylistType.SmartPlaylist)
+            if (SelectedPlaylist != null && SelectedPlaylist.PlaylistType == EPlaylistType.Smart)
             {
                 SmartPlaylistProperty smartPlayListProperty = MyContentsDB.GetSmartPlaylistProperty(SelectedPlaylist.Name);
                 SelectedPlaylist.PlaylistProperty = smartPlayListProperty;
@@ -726,7 +726,7 @@ namespace Kies.Plugin.MusicManager
                 if (oldrow == null)
                 {
                     SmartPlaylistProperty sp = new SmartPlaylistProperty(key1, MyContentsType, true);
-                    SmartPlaylistInfo cond = new SmartPlaylistInfo(SmartPlayCondition.ADD_DATE, ConditionCompare.IN_THE_RECENT, false, "21", "");
+                    SmartPlaylistInfo cond = new SmartPlaylistInfo(SmartPlayCondition.DateAdded, ConditionCompare.IN_THE_RECENT, false, "21", "");
                     sp.SmartPlaylistConditionList.Add(cond);                                                                                                                  
                     sp.IsCheckAndOrCondition = true;
                     AddDefaultPlayList(sp);
@@ -822,7 +822,7 @@ namespace Kies.Plugin.MusicManager
             {
                 // For any other manager type thumbnailPath stays empty, and building a Uri from it
                 // throws.
-                if (Type == ContentsManagerBaseVM.ManagerType.MusicManager)
+                if (Type == ContentsManagerBaseVM.ManagerType.Music)
                 {
                     thumbnailPath = "pack://application:,,,/Kies.Theme;component/Images/Music/imgThumnailMusic.png";
                 }

@@ -419,7 +419,7 @@ namespace Kies.Plugin.MusicManager
 				DialogSize size = new DialogSize(new Rect(0, 0, 612, 725), new Rect(0, 0, 442, 505), new Rect(0, 0, 337, 333));
 				KiesPopupFrame.Show(Application.Current.MainWindow, view, Res.MNU_ViewLyrics, true, false, true, false, null, false, false, false, size);
 				
-				Plugin.PluginHost.CRMManager.AddAction(CRM_Category.KiesMusic, PCMusicAction.Lyrics);
+				Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.ViewLyrics);
 			}
 		}
 
@@ -505,13 +505,13 @@ namespace Kies.Plugin.MusicManager
 
 				if (result == MessageBoxResult.Cancel)
 				{
-					Plugin.PluginHost.CRMManager.AddAction(CRM_Category.KiesMusic, PCMusicAction.LyricsDelete, false);
+					Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.DeleteLyrics, false);
 					return;
 				}
 
 				RemoveLyrics();
 
-				Plugin.PluginHost.CRMManager.AddAction(CRM_Category.KiesMusic, PCMusicAction.LyricsDelete, true);
+				Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.DeleteLyrics, true);
 			}
 		}
 		#endregion
@@ -533,7 +533,7 @@ namespace Kies.Plugin.MusicManager
 		{
 			// Jumping to the playing item is allowed only while playback has started and the
 			// player belongs to this plugin.
-			if (Player.CurrentPlayState == PlayStates.PlayStarted && Player.OwnerPlugin == Plugin)
+			if (Player.CurrentPlayState == PlayStates.Play && Player.OwnerPlugin == Plugin)
 			{
 				return true;
 			}
@@ -947,7 +947,7 @@ namespace Kies.Plugin.MusicManager
 						SliderVisibility = Visibility.Visible;
 						AnalyzeMoodMenuVisibility = Visibility.Visible;
 						RefreshSelectedItemInItemsTable();
-						Plugin.PluginHost.CRMManager.AddAction(CRM_Category.KiesMusic, PCMusicAction.ViewDetail, true);
+						Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.DetailView, true);
 						SearchResultViewVisibility = Visibility.Collapsed;
 						break;
 
@@ -963,7 +963,7 @@ namespace Kies.Plugin.MusicManager
 						SetProfitMusicGroupTable();
 						GetSortType();
 						SliderVisibility = Visibility.Visible;
-						Plugin.PluginHost.CRMManager.AddAction(CRM_Category.KiesMusic, PCMusicAction.ViewThumbnail, true);
+						Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.ThumbnailView, true);
 						break;
 
 					case MusicListView.Detail:
@@ -973,7 +973,7 @@ namespace Kies.Plugin.MusicManager
 						IsThumbnailViewSelected = false;
 						OnThumbnailViewItemsSelectionChanged();
 						SliderVisibility = Visibility.Collapsed;
-						Plugin.PluginHost.CRMManager.AddAction(CRM_Category.KiesMusic, PCMusicAction.ViewAlbum, true);
+						Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.RichinfoAlbum, true);
 						break;
 				}
 

@@ -563,7 +563,7 @@ namespace Kies.Plugin.MusicManager
             }
 
             bool bIsReadOnly = (File.GetAttributes(FileFullPath) & FileAttributes.ReadOnly) > 0;
-            bool bisDrmProtected = _audioMetaData.DRMProperty != EMediaProperty.NONE;
+            bool bisDrmProtected = _audioMetaData.DRMProperty != EMediaProperty.MP_NON_DRM;
             bool bisMetadataPossible = false;
             EMediaType fileType = PluginHost.FileFormatManager.RetrieveFileMediaType(FileFullPath);
             switch (fileType)

@@ -440,7 +440,7 @@ namespace Kies.Plugin.MusicManager.ViewModel
             {
                 try
                 {
-                    this.Plugin.PluginHost.StoreManager.SendMessageToStorePlugin(Kies.Interface.StoreService.StoreType.MUSIC, sender);
+                    this.Plugin.PluginHost.StoreManager.SendMessageToStorePlugin(Kies.Interface.StoreService.StoreType.Music, sender);
                 }
                 catch (Exception)
                 {
@@ -457,7 +457,7 @@ namespace Kies.Plugin.MusicManager.ViewModel
         {
             get
             {
-                if (!this.Plugin.PluginHost.StoreManager.IsStoreAvailable(Kies.Interface.StoreService.StoreType.MUSIC))
+                if (!this.Plugin.PluginHost.StoreManager.IsStoreAvailable(Kies.Interface.StoreService.StoreType.Music))
                 {
                     return Visibility.Collapsed;
                 }
@@ -531,7 +531,7 @@ namespace Kies.Plugin.MusicManager.ViewModel
             // The track list is built on the plugin dispatcher because Tracks is bound to the UI.
             Plugin.Dispatcher.Invoke(new Action(() => SetAlbumTrackList(albumInfo)));
 
-            Plugin.PluginHost.CRMManager.AddAction(Kies.Interface.Util.CRM_Category.CONTENTS_MANAGEMENT, Kies.Interface.Util.PCMusicAction.SHOW_MUSIC_ALBUM_INFO);
+            Plugin.PluginHost.CRMManager.AddAction(Kies.Interface.Util.CRM_Category.PC_Music, Kies.Interface.Util.PCMusicAction.OpenMoreRichInfo);
         }
 
         /// <summary>

@@ -209,7 +209,7 @@ namespace Kies.Plugin.MusicManager.Popup
 
             if ((mgrs != null) && (_playlistResult > 0))
             {
-                PlaylistProperty playlistProperty = new PlaylistProperty(_musicManagerVM.GetNewSimilarPlaylistTitle(), EContentsType.Audio, EPlaylistType.Basic);
+                PlaylistProperty playlistProperty = new PlaylistProperty(_musicManagerVM.GetNewSimilarPlaylistTitle(), EContentsType.Music, EPlaylistType.User);
                 _musicManagerVM.Plugin.PluginHost.MusicDB.AddPlaylist( playlistProperty );
                 foreach (string path in mgrs)
                 {
