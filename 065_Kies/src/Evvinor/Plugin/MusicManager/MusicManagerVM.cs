@@ -671,9 +671,9 @@ namespace Kies.Plugin.MusicManager
                 EMediaType type = Plugin.PluginHost.FileFormatManager.RetrieveFileMediaType(filePath);
                 switch (type)
                 {
-                    case EMediaType.MP3:
-                    case EMediaType.M4A:
-                    case EMediaType.MP4:
+                    case EMediaType.MT_AUDIO_MP3:
+                    case EMediaType.MT_AUDIO_M4A:
+                    case EMediaType.MT_VIDEO_M4V:
                         break;
                     default:
                         // Formats other than MP3, M4A and MP4 have no tags to write and are
@@ -753,9 +753,9 @@ namespace Kies.Plugin.MusicManager
             EMediaType type = Plugin.PluginHost.FileFormatManager.RetrieveFileMediaType(data["FilePath"].ToString());
             switch (type)
             {
-                case EMediaType.MP3:
-                case EMediaType.M4A:
-                case EMediaType.MP4:
+                case EMediaType.MT_AUDIO_MP3:
+                case EMediaType.MT_AUDIO_M4A:
+                case EMediaType.MT_VIDEO_M4V:
                     break;
                 default:
                     return false;

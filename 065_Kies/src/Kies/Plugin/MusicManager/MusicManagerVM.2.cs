@@ -550,7 +550,7 @@ namespace Kies.Plugin.MusicManager
                 else
                 {
                     IsShowLyricsHeaderMenu = true;
-                    EMediaType filetype = EMediaType.Unknown;
+                    EMediaType filetype = EMediaType.MT_UNKNOWN;
                     IsShowLyricsContextMenu = false;
                     if (SelectedItems != null && 0 < SelectedItems.Count)
                     {
@@ -581,9 +581,9 @@ namespace Kies.Plugin.MusicManager
                                 // leaves it off.
                                 switch (filetype)
                                 {
-                                    case EMediaType.Mp3:
-                                    case EMediaType.Flac:
-                                    case EMediaType.Wav:
+                                    case EMediaType.MT_AUDIO_MP3:
+                                    case EMediaType.MT_AUDIO_FLC:
+                                    case EMediaType.MT_AUDIO_WAV:
                                         IsShowLyricsContextMenu = true;
                                         break;
 
@@ -713,7 +713,7 @@ namespace Kies.Plugin.MusicManager
             dlg.IsMultiSelect = true;
             // Audio is the primary filter. Video, image and document types are passed as a
             // secondary set.
-            dlg.SetFilter(EMediaType.HasAudio, EMediaType.HasVideo | EMediaType.HasImage |  EMediaType.HasDoc);	// 다운로드 app 에서 찾으려는 문서파일 (txt, xls, doc, ppt, zip) 을포함할 수 있도록 Filter를 변경함.
+            dlg.SetFilter(EMediaType.MT_AUDIO, EMediaType.MT_VIDEO | EMediaType.MT_PHOTO |  EMediaType.MT_OFFICE);	// 다운로드 app 에서 찾으려는 문서파일 (txt, xls, doc, ppt, zip) 을포함할 수 있도록 Filter를 변경함.
 
             // The last folder used takes precedence. Otherwise the default audio folder is created
             // if missing, so the dialog always opens on an existing directory.

@@ -180,9 +180,9 @@ namespace Kies.Plugin.MusicManager
             {
                 string filepath = drv["FilePath"].ToString();
                 EMediaType mtype = Plugin.PluginHost.FileFormatManager.RetrieveFileMediaType(filepath);
-                // Only missing files and files that are not one of the three audio media types are
+                // Only missing files and files that are not audio are
                 // skipped; anything else is sent to the lyrics service.
-                if (CheckFileExist(filepath) == false || (mtype != EMediaType.Audio_A && mtype != EMediaType.Audio_B && mtype != EMediaType.Audio_Lossless))
+                if (CheckFileExist(filepath) == false || (mtype & EMediaType.MT_AUDIO) != EMediaType.MT_AUDIO)
                 {
                     // Skipped files are taken out of the total so the "(n/m)" title and the
                     // percentage only count files actually sent for lyrics.
@@ -425,7 +425,7 @@ namespace Kies.Plugin.MusicManager
                 }
 
                 //if already set outer embedded and repeat type is RepeatAll, then set returned playlist provider to player.
-                if ((Player.MediaType & EMediaType.Audio) == EMediaType.Audio)
+                if ((Player.MediaType & EMediaType.MT_AUDIO) == EMediaType.MT_AUDIO)
                 {
                     if (PlayListProvider != null)
                     {
@@ -477,7 +477,7 @@ namespace Kies.Plugin.MusicManager
                     this.PlayedPlaylist = this.SelectedPlaylist;
                 }
             }
-            else if ((Player.MediaType & EMediaType.Video) == EMediaType.Video && this.Plugin.PluginHost.PluginTree.CurrentPlugin == this.Plugin)
+            else if ((Player.MediaType & EMediaType.MT_VIDEO) == EMediaType.MT_VIDEO && this.Plugin.PluginHost.PluginTree.CurrentPlugin == this.Plugin)
             {
                 // A video started while this view is current is stopped, and the player is given
                 // the music playlist.
@@ -485,12 +485,12 @@ namespace Kies.Plugin.MusicManager
                 Player.Source = null;
                 Player.PlayListProvider = PlayListProvider;
             }
-            else if ((Player.MediaType & EMediaType.Audio) == EMediaType.Audio && this.Plugin.PluginHost.AllShareCenter.CurrentSelectedDevice != null && string.IsNullOrEmpty(this.Player.DisplayMessageMain))
+            else if ((Player.MediaType & EMediaType.MT_AUDIO) == EMediaType.MT_AUDIO && this.Plugin.PluginHost.AllShareCenter.CurrentSelectedDevice != null && string.IsNullOrEmpty(this.Player.DisplayMessageMain))
             {
                 ShowDisplay(PlayListProvider.GetDataView(current) as DataRowView);
             }
 
-            if ((Player.MediaType & EMediaType.Audio) == EMediaType.Audio)
+            if ((Player.MediaType & EMediaType.MT_AUDIO) == EMediaType.MT_AUDIO)
             {
                 this.PlayedGroupSelected = this.MusicGroupSelectedItem;
                 this.PlayedListView = this.MusicListView;

@@ -568,9 +568,9 @@ namespace Kies.Plugin.MusicManager
             EMediaType fileType = PluginHost.FileFormatManager.RetrieveFileMediaType(FileFullPath);
             switch (fileType)
             {
-                case EMediaType.BM_P_AUDIO_MP3:
-                case EMediaType.BM_P_AUDIO_AAC:
-                case EMediaType.BM_P_AUDIO_WMA:
+                case EMediaType.MT_AUDIO_MP3:
+                case EMediaType.MT_AUDIO_M4A:
+                case EMediaType.MT_AUDIO_WMA:
                     bisMetadataPossible = true;
                     break;
                 default:
@@ -1172,7 +1172,7 @@ namespace Kies.Plugin.MusicManager
                 // IsDataChanged is still set.
                 string file = item.ToArray()[0].ToString();
                 EMediaType fileType = PluginHost.FileFormatManager.RetrieveFileMediaType(file);
-                if ((fileType & EMediaType.BM_P_IMAGE_COMMON) > 0)
+                if ((fileType & EMediaType.MT_PHOTO) > 0)
                 {
                     AlbumArt = ImageToBinary(file);
                 }
