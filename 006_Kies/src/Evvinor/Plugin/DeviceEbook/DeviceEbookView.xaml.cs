@@ -940,7 +940,7 @@ namespace Kies.Plugin.DeviceEbook
             {
                 return;
             }
-            if (ui_listview.CurrentViewType == Kies.UI.Util.ViewType.List)
+            if (ui_listview.CurrentViewType == Kies.UI.Util.ViewType.LIST_VIEW)
             {
                 ListSortType = e;
             }

@@ -366,9 +366,9 @@ namespace Kies.Plugin.DeviceStoryAlbum
             if (e.SortName.Length <= 0)
                 return;
 
-            // The sort is remembered only in the raw-data view, so sorts made in other view types
+            // The sort is remembered only in the list (raw-data) view, so sorts made in other view types
             // are neither restored nor saved.
-            if (ui_listview.CurrentViewType == ViewType.RawData)
+            if (ui_listview.CurrentViewType == ViewType.LIST_VIEW)
             {
                 ListSortType = e;
             }
