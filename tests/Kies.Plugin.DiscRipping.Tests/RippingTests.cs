@@ -82,6 +82,15 @@ namespace Kies.Plugin.DiscRipping.Tests
 
             File.WriteAllText(Path.Combine(_dir, "Track03.cda"), "not a track");
             Assert.Throws<InvalidDataException>(() => helper.ReadTracks(_dir));
+
+            // Asked on its worker thread, a drive that can't be read is reported as failed.
+            var failed = new System.Threading.ManualResetEvent(false);
+            Exception error = null;
+            helper.RequestDiscInfoCompleted += tracksRead => failed.Set();
+            helper.RequestDiscInfoFailed += e => { error = e; failed.Set(); };
+            helper.RequestTracks(Path.Combine(_dir, "no-drive"));
+            Assert.True(failed.WaitOne(10000));
+            Assert.IsType<DirectoryNotFoundException>(error);
         }
     }
 }
