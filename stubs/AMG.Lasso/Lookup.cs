@@ -1,7 +1,9 @@
 // Stand-in for the AMG.Lasso music-metadata client library (not served by any registry).
 // Written from its callers in Kies.Common: a fingerprint of a track (from a file or from decoded
 // samples) and lookups of tracks, albums and performers at the metadata server. The server is
-// not rebuilt: a lookup answers from the server at ServerUri, and with no server it fails.
+// not rebuilt: a lookup answers from the server at ServerUri, and with no server it fails. A
+// disc's table of contents (for the album lookup of an audio CD) can't be read: there is no CD
+// drive here.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -100,9 +102,19 @@ namespace AMG.Lasso
         public bool FewestAlbumsMode { get; set; }
     }
 
+    public class CdToc
+    {
+        public static CdToc Generate(string drive)
+        {
+            throw new IOException(string.Format("No audio CD can be read in drive {0}.", drive));
+        }
+    }
+
     public class AlbumRequest : Request
     {
+        public AlbumRequest() { }
         public AlbumRequest(Album album) { Album = album; }
+        public CdToc CdToc { get; set; }
         public Album Album { get; private set; }
         public AlbumMasks Mask { get; set; }
     }

@@ -48,6 +48,8 @@ namespace Un4seen.Bass
 
     public enum BASSConfig
     {
+        BASS_CONFIG_BUFFER = 0,
+        BASS_CONFIG_UPDATEPERIOD = 1,
         BASS_CONFIG_NET_TIMEOUT = 11,
     }
 
@@ -128,7 +130,7 @@ namespace Un4seen.Bass
     {
         private static BASSError _lastError = BASSError.BASS_OK;
 
-        private static bool Fail(BASSError error)
+        internal static bool Fail(BASSError error)
         {
             _lastError = error;
             return false;
@@ -183,6 +185,17 @@ namespace Un4seen.Bass
         {
             Fail(BASSError.BASS_ERROR_INIT);
             return 0;
+        }
+
+        public static bool BASS_SetConfig(BASSConfig option, int newvalue)
+        {
+            return Fail(BASSError.BASS_ERROR_INIT);
+        }
+
+        public static BASSActive BASS_ChannelIsActive(int handle)
+        {
+            Fail(BASSError.BASS_ERROR_HANDLE);
+            return BASSActive.BASS_ACTIVE_STOPPED;
         }
 
         public static bool BASS_StreamFree(int handle)

@@ -54,6 +54,8 @@ namespace Kies.Interface.Multimedia.Metadata
 
 		IGenreManager GenreManager { get; }
 
+		IAMGWrapHelper AMGWrapHelper { get; }
+
 		IMoodManager MoodManager { get; }
 
 		/// <summary>

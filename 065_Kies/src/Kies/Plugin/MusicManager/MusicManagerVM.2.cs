@@ -12,17 +12,12 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Threading;
-using GongSolutions.Wpf.DragDrop.Utilities;
-using Kies.Interface.Container;
 using Kies.Interface.Database;
 using Kies.Interface.Framework;
-using Kies.Interface.Lyrics;
 using Kies.Interface.MainUI;
 using Kies.Interface.Multimedia;
 using Kies.Interface.Multimedia.MediaPlay;
 using Kies.Interface.Util;
-using Kies.Interface.Util.FileController;
-using Kies.Interface.Util.Logger;
 using Kies.Locale.Resources;
 using Kies.MVVM;
 using Kies.Plugin.ContentsManagerLib;
@@ -30,11 +25,10 @@ using Kies.Plugin.MusicManager.Properties;
 using Kies.Plugin.MusicManager.ViewModel;
 using Kies.Plugin.MusicManager.Views;
 using Kies.UI;
-using Kies.UI.Attributes;
 using Kies.UI.Controls;
-using Kies.UI.DNDManager;
 using Kies.UI.Dialogs;
 using System.Text.RegularExpressions;
+using MusicListView = Kies.Plugin.MusicManager.Converters.MusicStateContextConverter.MusicListView;
 
 namespace Kies.Plugin.MusicManager
 {
@@ -59,7 +53,6 @@ namespace Kies.Plugin.MusicManager
             }
         }
 
-        private IPlayerControl _player = null;
         public IPlayerControl Player
         {
             get
@@ -79,7 +72,6 @@ namespace Kies.Plugin.MusicManager
             }
         }
 
-        private MusicPlaylistProvider _playListProvider;
         private MusicPlaylistProvider PlayListProvider
         {
             get
@@ -94,7 +86,6 @@ namespace Kies.Plugin.MusicManager
             }
         }
 
-        private Visibility _MusicListViewVisibility = Visibility.Collapsed;
         public Visibility MusicListViewVisibility
         {
             get { return _MusicListViewVisibility; }
@@ -107,7 +98,6 @@ namespace Kies.Plugin.MusicManager
                 }
             }
         }
-        private Visibility _ListViewVisibility = Visibility.Collapsed;
         public Visibility ListViewVisibility
         {
             get { return _ListViewVisibility; }
@@ -185,7 +175,6 @@ namespace Kies.Plugin.MusicManager
                 }
             }
         }
-        private MusicDefaultView _MusicDefaultView = null;
         public MusicDefaultView MusicDefaultView
         {
             get
@@ -281,7 +270,6 @@ namespace Kies.Plugin.MusicManager
             }
         }
 
-        private DataTable _musicGroupTable;
         public DataTable MusicGroupTable
         {
             get { return _musicGroupTable; }
@@ -296,7 +284,6 @@ namespace Kies.Plugin.MusicManager
             }
         }
 
-        private object _MusicGroupSelectedItem;
         public object MusicGroupSelectedItem
         {
             get
@@ -314,7 +301,6 @@ namespace Kies.Plugin.MusicManager
                 }
             }
         }
-        private int _MusicGroupSelectedIndex = -1;
         public int MusicGroupSelectedIndex
         {
             get
@@ -328,7 +314,6 @@ namespace Kies.Plugin.MusicManager
                 OnPropertyChanged("MusicGroupSelectedIndex");
             }
         }
-        private IList _MusicGroupSelectedItems;
         public IList MusicGroupSelectedItems
         {
             get
@@ -355,7 +340,6 @@ namespace Kies.Plugin.MusicManager
             }
         }
 
-        private MusicGroupType _musicGroupType;
         public MusicGroupType MusicGroupType
         {
             set
@@ -414,7 +398,6 @@ namespace Kies.Plugin.MusicManager
             }
         }
 
-        private double _ContentsAreaMinWidth = 200;
         public double ContentsAreaMinWidth
         {
             get
@@ -430,7 +413,6 @@ namespace Kies.Plugin.MusicManager
             }
         }
 
-        private double _RichInfoViewWidth = 0;
         public double RichInfoViewWidth
         {
             get
@@ -444,7 +426,6 @@ namespace Kies.Plugin.MusicManager
             }
         }
 
-        private double _ThumbnailSliderValue;
         public double ThumbnailSliderValue
         {
             get
@@ -483,7 +464,6 @@ namespace Kies.Plugin.MusicManager
             }
         }
 
-        private bool _isGroupTableChanging = false;
         public bool IsGroupTableChanging
         {
             get
@@ -538,7 +518,6 @@ namespace Kies.Plugin.MusicManager
             }
         }
 
-        private Visibility _MultiSelectedVisible = Visibility.Collapsed;
         public Visibility MultiSelectedVisible
         {
             get { return _MultiSelectedVisible; }
@@ -571,7 +550,7 @@ namespace Kies.Plugin.MusicManager
                 else
                 {
                     IsShowLyricsHeaderMenu = true;
-                    EMediaType filetype = EMediaType.Unknown;
+                    EMediaType filetype = EMediaType.MT_UNKNOWN;
                     IsShowLyricsContextMenu = false;
                     if (SelectedItems != null && 0 < SelectedItems.Count)
                     {
@@ -602,9 +581,9 @@ namespace Kies.Plugin.MusicManager
                                 // leaves it off.
                                 switch (filetype)
                                 {
-                                    case EMediaType.Mp3:
-                                    case EMediaType.Flac:
-                                    case EMediaType.Wav:
+                                    case EMediaType.MT_AUDIO_MP3:
+                                    case EMediaType.MT_AUDIO_FLC:
+                                    case EMediaType.MT_AUDIO_WAV:
                                         IsShowLyricsContextMenu = true;
                                         break;
 
@@ -653,7 +632,6 @@ namespace Kies.Plugin.MusicManager
         #endregion
 
         #region Main Command Methods
-        private ICommand _MusicManagerViewLoadedCommand;
         public ICommand MusicManagerViewLoadedCommand
         {
             get
@@ -735,7 +713,7 @@ namespace Kies.Plugin.MusicManager
             dlg.IsMultiSelect = true;
             // Audio is the primary filter. Video, image and document types are passed as a
             // secondary set.
-            dlg.SetFilter(EMediaType.HasAudio, EMediaType.HasVideo | EMediaType.HasImage |  EMediaType.HasDoc);	// 다운로드 app 에서 찾으려는 문서파일 (txt, xls, doc, ppt, zip) 을포함할 수 있도록 Filter를 변경함.
+            dlg.SetFilter(EMediaType.MT_AUDIO, EMediaType.MT_VIDEO | EMediaType.MT_PHOTO |  EMediaType.MT_OFFICE);	// 다운로드 app 에서 찾으려는 문서파일 (txt, xls, doc, ppt, zip) 을포함할 수 있도록 Filter를 변경함.
 
             // The last folder used takes precedence. Otherwise the default audio folder is created
             // if missing, so the dialog always opens on an existing directory.
@@ -808,7 +786,6 @@ namespace Kies.Plugin.MusicManager
             return ret;
         }
 
-        private ICommand _ThumbnailViewItemSelectionChangedCommand;
         public ICommand ThumbnailViewItemSelectionChangedCommand
         {
             get
@@ -877,7 +854,6 @@ namespace Kies.Plugin.MusicManager
 
         }
 
-        private ICommand _RatingValueChangeCommand;
         public ICommand RatingValueChangeCommand
         {
             get
@@ -926,7 +902,6 @@ namespace Kies.Plugin.MusicManager
             }
         }
 
-        private ICommand _genreToggleButtonClickedCommand;
         public ICommand GenreToggleButtonClickedCommand
         {
             get
@@ -1007,7 +982,6 @@ namespace Kies.Plugin.MusicManager
         }
 
 
-        private ICommand _equalizerToggleButtonClickedCommand;
         public ICommand EqualizerToggleButtonClickedCommand
         {
             get
@@ -1110,7 +1084,6 @@ namespace Kies.Plugin.MusicManager
             }
         }
 
-        private ICommand _genreContextMenuItemSelectedCommand;
         public ICommand GenreContextMenuItemSelectedCommand
         {
             get
@@ -1149,7 +1122,6 @@ namespace Kies.Plugin.MusicManager
             }
         }
 
-        private ICommand _equalizerContextMenuItemSelectedCommand;
         public ICommand EqualizerContextMenuItemSelectedCommand
         {
             get
@@ -1193,7 +1165,6 @@ namespace Kies.Plugin.MusicManager
             }
         }
 
-        private ICommand _GenreSelectionCheangedCommand;
         public ICommand GenreSelectionCheangedCommand
         {
             get
@@ -1237,7 +1208,6 @@ namespace Kies.Plugin.MusicManager
             SetDataRowValue(targetDataRowView, "Genre", e.AddedItems[0].ToString());
         }
 
-        private ICommand _GenreEditCheangedCommand;
         public ICommand GenreEditCheangedCommand
         {
             get

@@ -7,9 +7,7 @@ using Kies.Interface.StoreService;
 using Kies.Interface.Util;
 using Kies.MVVM;
 using Kies.Plugin.ContentsManagerLib;
-using Kies.Plugin.ContentsManagerLib.Controls;
 using Kies.UI.Controls;
-using Kies.UI.Controls.ListView;
 using Kies.Interface.Database;
 using Kies.Plugin.MusicManager.Properties;
 using System;
@@ -25,7 +23,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Threading;
-using Kies.Plugin.ContentsManagerLib.Views;
 using System.Collections;
 using System.Windows.Media.Animation;
 
@@ -33,16 +30,11 @@ namespace Kies.Plugin.MusicManager
 {
     using System.Threading;
     using Kies.Interface.Database;
-    using Kies.Interface.DataTransfer;
-    using Kies.Interface.Framework.Constants;
-    using Kies.Interface.MediaProcessor;
     using Kies.MVVM;
+    using MusicListView = Kies.Plugin.MusicManager.Converters.MusicStateContextConverter.MusicListView;
     using Kies.Plugin.ContentsManagerLib;
-    using Kies.Plugin.ContentsManagerLib.Views;
     using Kies.Plugin.MusicManager.Views;
     using Kies.UI.Controls;
-    using Kies.UI.Controls.Converters;
-    using Kies.UI.Controls.ListView;
     using System;
     using System.Collections;
     using System.Collections.Generic;
@@ -64,12 +56,7 @@ namespace Kies.Plugin.MusicManager
 
         private MusicListView _MusicListView = MusicListView.Detail;
 
-        private System.Windows.Visibility _ThumbnailViewVisibility = System.Windows.Visibility.Collapsed;
-        private System.Windows.Visibility _GroupTabVisibility = System.Windows.Visibility.Collapsed;
-        private System.Windows.Visibility _DetailViewVisibility = System.Windows.Visibility.Collapsed;
 
-        private System.Windows.Visibility _SearchResultViewVisibility = System.Windows.Visibility.Collapsed;
-        private System.Windows.Visibility _SearchNoResultViewVisibility = System.Windows.Visibility.Collapsed;
         private double _ContentsAreaMinWidth = 560;
         private double _RichInfoViewWidthDefaultValue = 312;
         private double _ThumbnailSliderValue = 178.5;
@@ -77,7 +64,6 @@ namespace Kies.Plugin.MusicManager
         public string MusicgroupName = "";
         private System.Threading.AutoResetEvent _AddLyricsResetEvent = new System.Threading.AutoResetEvent(false);
         private System.Threading.AutoResetEvent _RemoveLyricsResetEvent = new System.Threading.AutoResetEvent(false);
-        private System.Windows.Visibility _IsDemoMode = System.Windows.Visibility.Collapsed;
 
         public MusicManagerVM(IPlugin musicManagerPlugin)
             : base(musicManagerPlugin, EContentsType.Music)
@@ -91,7 +77,7 @@ namespace Kies.Plugin.MusicManager
                 Kies.Plugin.MusicManager.Properties.Settings.Default.UpgradeRequired = false;
                 Kies.Plugin.MusicManager.Properties.Settings.Default.Save();
             }
-            this.Type = ManagerType.MusicManager;
+            this.Type = ManagerType.Music;
         }
 
         /// <summary>
@@ -179,8 +165,8 @@ namespace Kies.Plugin.MusicManager
             {
                 if (Plugin.PluginHost.AllShareCenter.CurrentSelectedDevice == null
                     || Plugin.PluginHost.AllShareCenter.CurrentSelectedDevice.IsDummy
-                    || (Plugin.PluginHost.AllShareCenter.CurrentSelectedDevice.PlayState != AllShareState.Playing
-                        && Plugin.PluginHost.AllShareCenter.CurrentSelectedDevice.PlayState != AllShareState.Paused))
+                    || (Plugin.PluginHost.AllShareCenter.CurrentSelectedDevice.PlayState != AllShareState.PLAYING
+                        && Plugin.PluginHost.AllShareCenter.CurrentSelectedDevice.PlayState != AllShareState.PAUSED))
                 {
                     Player.Source = null;
                     Player.ResetMediaPlayControl();
@@ -673,11 +659,11 @@ namespace Kies.Plugin.MusicManager
                                 // first song of the group.
                                 PlayStates playState = (PlayStates)(int)drv.Row.Field<long>("PlayState");
 
-                                if (playState == PlayStates.Playing)
+                                if (playState == PlayStates.Play)
                                 {
                                     Player.Pause();
                                 }
-                                else if (playState == PlayStates.Paused)
+                                else if (playState == PlayStates.Pause)
                                 {
                                     Player.Play();
                                 }
@@ -764,12 +750,12 @@ namespace Kies.Plugin.MusicManager
 
         public void BuyMusicCommand_Execute(object sender)
         {
-            Plugin.PluginHost.StoreManager.SendMessageToStorePlugin(StoreType.MusicStore, sender);
+            Plugin.PluginHost.StoreManager.SendMessageToStorePlugin(StoreType.Music, sender);
         }
 
         public bool BuyMusicCommand_CanExecuted()
         {
-            return Plugin.PluginHost.StoreManager.IsStoreAvailable(StoreType.MusicStore);
+            return Plugin.PluginHost.StoreManager.IsStoreAvailable(StoreType.Music);
         }
         #endregion
        
@@ -810,7 +796,7 @@ namespace Kies.Plugin.MusicManager
                             }
                             else
                             {
-                                resParamRecord.Parameter.ErrorCode = BATErrorCode.ACTION_SUCCEEDED;
+                                resParamRecord.Parameter.ErrorCode = BATErrorCode.Success;
                             }
 
                             EndBatTest(resParamRecord);
@@ -827,7 +813,7 @@ namespace Kies.Plugin.MusicManager
                         if (!string.IsNullOrEmpty(Plugin.BatActionID))
                         {
                             ActionResponse res = new ActionResponse();
-                            res.Parameter.ErrorCode = BATErrorCode.ACTION_SUCCEEDED;
+                            res.Parameter.ErrorCode = BATErrorCode.Success;
                             EndBatTest(res);
                         }
                     }
@@ -837,7 +823,7 @@ namespace Kies.Plugin.MusicManager
                     if (!string.IsNullOrEmpty(Plugin.BatActionID))
                     {
                         ActionResponse res = new ActionResponse();
-                        res.Parameter.ErrorCode = BATErrorCode.ACTION_SUCCEEDED;
+                        res.Parameter.ErrorCode = BATErrorCode.Success;
                         EndBatTest(res);
                     }
                 }

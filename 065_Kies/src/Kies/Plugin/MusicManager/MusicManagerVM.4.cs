@@ -15,6 +15,7 @@ using Kies.Interface.Util;
 using Kies.Locale.Resources;
 using Kies.Plugin.ContentsManagerLib;
 using Kies.UI.Dialogs;
+using MusicListView = Kies.Plugin.MusicManager.Converters.MusicStateContextConverter.MusicListView;
 
 namespace Kies.Plugin.MusicManager
 {
@@ -29,18 +30,18 @@ namespace Kies.Plugin.MusicManager
             
             // Every group row is cleared first, so at most one group keeps a play mark after the
             // copy below.
-            DataRow[] rows = MusicGroupTable.Select("PlayState<>"+ (int)PlayStates.PlaybackInStop);
+            DataRow[] rows = MusicGroupTable.Select("PlayState<>"+ (int)PlayStates.Stop);
             
             foreach (DataRow row in rows)
             {
-                row["PlayState"] = (int)PlayStates.PlaybackInStop;
+                row["PlayState"] = (int)PlayStates.Stop;
             }
 
             DataRow[] aRow = null;
             if (ItemsTable != null)
             {
                 // playing 상태에서 popup window를 열지 않은 상태에서 데이터가 삭제되는 경우
-                aRow = ItemsTable.Select("PlayState<>" + (int)PlayStates.PlaybackInStop);
+                aRow = ItemsTable.Select("PlayState<>" + (int)PlayStates.Stop);
 
                 // Only the first non-stopped item is used; its value for the current grouping
                 // column is matched against the group names to find the album to mark.
@@ -70,20 +71,20 @@ namespace Kies.Plugin.MusicManager
             //리셋 시에는 선택 되지 않은 리스트는 정보가 남아 있지 않도록 합니다.
 			if (IsUserPlaylistSelected == true && ItemsTable != null && ItemsTable.Columns.Contains("PlayState") == true)
             {
-                DataRow[] rows = ItemsTable.Select("PlayState<>" + (int)PlayStates.PlaybackInStop);
+                DataRow[] rows = ItemsTable.Select("PlayState<>" + (int)PlayStates.Stop);
                 foreach (DataRow row in rows)
                 {
-                    row["PlayState"] = (int)PlayStates.PlaybackInStop;
+                    row["PlayState"] = (int)PlayStates.Stop;
                 }
             }
             
             if (MusicListView == MusicListView.Thumbnail && MusicGroupTable != null && MusicGroupTable.Columns.Contains("PlayState") == true)
             {
-                DataRow[] rows = MusicGroupTable.Select("PlayState<>" + (int)PlayStates.PlaybackInStop);
+                DataRow[] rows = MusicGroupTable.Select("PlayState<>" + (int)PlayStates.Stop);
 
                 foreach (DataRow row in rows)
                 {
-                    row["PlayState"] = (int)PlayStates.PlaybackInStop;
+                    row["PlayState"] = (int)PlayStates.Stop;
                 }
             }
 
@@ -110,7 +111,7 @@ namespace Kies.Plugin.MusicManager
                 Player.DisplayMessageSub = artist.ToString();
             }
 
-            SetPlayState(data.Row.Field<string>("FilePath"), PlayStates.PlaybackInPlaying);
+            SetPlayState(data.Row.Field<string>("FilePath"), PlayStates.Play);
 
             
         }
@@ -119,7 +120,7 @@ namespace Kies.Plugin.MusicManager
         {
             // Only a change to playing clears the other marks first; paused or stopped states
             // leave the rest of the rows as they are.
-            if (playState == PlayStates.PlaybackInPlaying)
+            if (playState == PlayStates.Play)
             {
                 ResetPlayState();
             }
@@ -179,9 +180,9 @@ namespace Kies.Plugin.MusicManager
             {
                 string filepath = drv["FilePath"].ToString();
                 EMediaType mtype = Plugin.PluginHost.FileFormatManager.RetrieveFileMediaType(filepath);
-                // Only missing files and files that are not one of the three audio media types are
+                // Only missing files and files that are not audio are
                 // skipped; anything else is sent to the lyrics service.
-                if (CheckFileExist(filepath) == false || (mtype != EMediaType.Audio_A && mtype != EMediaType.Audio_B && mtype != EMediaType.Audio_Lossless))
+                if (CheckFileExist(filepath) == false || (mtype & EMediaType.MT_AUDIO) != EMediaType.MT_AUDIO)
                 {
                     // Skipped files are taken out of the total so the "(n/m)" title and the
                     // percentage only count files actually sent for lyrics.
@@ -246,13 +247,13 @@ namespace Kies.Plugin.MusicManager
             if (result)
             {
                 _AddLyricsTaskProvider.Title = Res.MSG_AddLyricsComplete;
-                Plugin.PluginHost.CRMManager.AddAction(CRM_Category.Music, PCMusicAction.DownLyrics, true);
+                Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.GetLyrics, true);
 
             }
             else
             {
                 _AddLyricsTaskProvider.Title = Res.MSG_FailedUpdateLyrics;
-                Plugin.PluginHost.CRMManager.AddAction(CRM_Category.Music, PCMusicAction.DownLyrics, false);
+                Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.GetLyrics, false);
 
             }
 
@@ -424,7 +425,7 @@ namespace Kies.Plugin.MusicManager
                 }
 
                 //if already set outer embedded and repeat type is RepeatAll, then set returned playlist provider to player.
-                if ((Player.MediaType & EMediaType.Audio) == EMediaType.Audio)
+                if ((Player.MediaType & EMediaType.MT_AUDIO) == EMediaType.MT_AUDIO)
                 {
                     if (PlayListProvider != null)
                     {
@@ -468,15 +469,15 @@ namespace Kies.Plugin.MusicManager
                         System.Diagnostics.Trace.WriteLine(e1.Message + e1.StackTrace);
                     }
 
-                    if (dataRow != null && dataRow.Field<Int64>("PlayState") != (int)PlayStates.PlaybackInPlaying)
+                    if (dataRow != null && dataRow.Field<Int64>("PlayState") != (int)PlayStates.Play)
                     {
-                        SetPlayState(current, PlayStates.PlaybackInPlaying);
+                        SetPlayState(current, PlayStates.Play);
                     }
                     //In case of play by playlist, sets the playlist instance to playlist finally player used 
                     this.PlayedPlaylist = this.SelectedPlaylist;
                 }
             }
-            else if ((Player.MediaType & EMediaType.Video) == EMediaType.Video && this.Plugin.PluginHost.PluginTree.CurrentPlugin == this.Plugin)
+            else if ((Player.MediaType & EMediaType.MT_VIDEO) == EMediaType.MT_VIDEO && this.Plugin.PluginHost.PluginTree.CurrentPlugin == this.Plugin)
             {
                 // A video started while this view is current is stopped, and the player is given
                 // the music playlist.
@@ -484,12 +485,12 @@ namespace Kies.Plugin.MusicManager
                 Player.Source = null;
                 Player.PlayListProvider = PlayListProvider;
             }
-            else if ((Player.MediaType & EMediaType.Audio) == EMediaType.Audio && this.Plugin.PluginHost.AllShareCenter.CurrentSelectedDevice != null && string.IsNullOrEmpty(this.Player.DisplayMessageMain))
+            else if ((Player.MediaType & EMediaType.MT_AUDIO) == EMediaType.MT_AUDIO && this.Plugin.PluginHost.AllShareCenter.CurrentSelectedDevice != null && string.IsNullOrEmpty(this.Player.DisplayMessageMain))
             {
                 ShowDisplay(PlayListProvider.GetDataView(current) as DataRowView);
             }
 
-            if ((Player.MediaType & EMediaType.Audio) == EMediaType.Audio)
+            if ((Player.MediaType & EMediaType.MT_AUDIO) == EMediaType.MT_AUDIO)
             {
                 this.PlayedGroupSelected = this.MusicGroupSelectedItem;
                 this.PlayedListView = this.MusicListView;
@@ -507,7 +508,7 @@ namespace Kies.Plugin.MusicManager
             if (Player.PlayListProvider == PlayListProvider)
             {
                 String current = obj.Source;
-                this.SetPlayState(current, PlayStates.PlaybackInPaused);
+                this.SetPlayState(current, PlayStates.Pause);
             }
         }
 
@@ -525,7 +526,7 @@ namespace Kies.Plugin.MusicManager
                         if (Player.Total > TimeSpan.FromMilliseconds(0))
                         {
                             ShowDisplay(data);
-                            this.Plugin.PluginHost.CRMManager.AddAction(CRM_Category.Music, PCMusicAction.RunMediaFile, Path.GetExtension(Player.Source), true);
+                            this.Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.PlayMusic, Path.GetExtension(Player.Source), true);
 
                         }
                         else
@@ -545,7 +546,7 @@ namespace Kies.Plugin.MusicManager
                     if (CheckDRMLicenseExpired(data) == false)
                     {
                         ShowDisplay(data);
-                        this.Plugin.PluginHost.CRMManager.AddAction(CRM_Category.Music, PCMusicAction.RunMediaFile, Path.GetExtension(Player.Source), true);
+                        this.Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.PlayMusic, Path.GetExtension(Player.Source), true);
 
                     }
                 }
@@ -564,7 +565,7 @@ namespace Kies.Plugin.MusicManager
                         if (Player.Total > TimeSpan.FromMilliseconds(0))
                         {
                             ShowDisplay(data);
-                            this.Plugin.PluginHost.CRMManager.AddAction(CRM_Category.Music, PCMusicAction.RunMediaFile, Path.GetExtension(Player.Source), true);
+                            this.Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.PlayMusic, Path.GetExtension(Player.Source), true);
 
                         }
                         else
@@ -582,7 +583,7 @@ namespace Kies.Plugin.MusicManager
                     if (CheckDRMLicenseExpired(data) == false)
                     {
                         ShowDisplay(data);
-                        this.Plugin.PluginHost.CRMManager.AddAction(CRM_Category.Music, PCMusicAction.RunMediaFile, Path.GetExtension(Player.Source), true);
+                        this.Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.PlayMusic, Path.GetExtension(Player.Source), true);
 
                     }
                 }
@@ -624,7 +625,7 @@ namespace Kies.Plugin.MusicManager
             EMediaProperty mediaProp = (EMediaProperty)dataRowView.Row.Field<Int64>("DRMProperty");
 
             bool isLicenseExpired = false;
-            if (mediaProp != EMediaProperty.None)
+            if (mediaProp != EMediaProperty.MP_NON_DRM)
             {
                 isLicenseExpired = !DRMManager.IsLicenseExist(dataRowView.Row.Field<string>("FilePath"));
                 // The expired flag is written to the row so the list can show it.
@@ -704,7 +705,7 @@ namespace Kies.Plugin.MusicManager
                     Player.DisplayMessageSub = string.Empty;
                 }
 
-                this.Plugin.PluginHost.CRMManager.AddAction(CRM_Category.Music, PCMusicAction.RunMediaFile, Path.GetExtension(Player.Source), true);
+                this.Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.PlayMusic, Path.GetExtension(Player.Source), true);
                 return result;
 
 
