@@ -131,14 +131,5 @@ namespace Kies.Plugin.ContentsManagerLib
         {
             return info == null || !info.ProviderAborted;
         }
-
-        public virtual void AddFilesCommand_Executed()
-        {
-            string[] files = AddFiles(false);
-            if (files != null && files.Length > 0)
-            {
-                AddMediaItems(files, true);
-            }
-        }
     }
 }

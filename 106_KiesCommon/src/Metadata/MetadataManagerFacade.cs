@@ -340,6 +340,19 @@ namespace Kies.Common.Metadata
             }
         }
 
+        private AMG.AMGWrapHelper _amgWrapHelper;
+        public IAMGWrapHelper AMGWrapHelper
+        {
+            get
+            {
+                if (null == this._amgWrapHelper)
+                {
+                    this._amgWrapHelper = new AMG.AMGWrapHelper();
+                }
+                return this._amgWrapHelper;
+            }
+        }
+
         /// <summary>
         /// Input is in seconds. The value shows one truncated decimal place in the largest unit it
         /// exceeds, and the decimal is dropped when it is zero: 5400 gives "1.5" hours, 3700 gives
