@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Collections.Generic;
 using CalleVex.Common.Data;
 using CalleVex.Common.Util;
-using CalleVex.Common.Interfaces.DeviceData;
 using CalleVex.Common.Resources;
 using CalleVex.UI.Common;
 

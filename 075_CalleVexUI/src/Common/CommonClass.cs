@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using MediaKits;
-using CalleVex.FirmwareUpdate.Common.Notify;
 using System.Windows.Data;
 using CalleVex.Services.FileServiceImpl;
 using System.Collections;

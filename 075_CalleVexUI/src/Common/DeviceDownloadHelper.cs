@@ -5,22 +5,18 @@ using System.Runtime.CompilerServices;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.UI.Controls;
 using System.Windows.Controls;
-using CalleVex.Common.Data.PhotoInfo;
-using CalleVex.UI.Pages.Image;
+using static CalleVex.Common.Data.PhotoInfo;
 using CalleVex.Services.FileServiceImpl;
 using CalleVex.Common.Interfaces.FileService;
 using System.Windows;
 using CalleVex.Common;
 using System.IO;
 using System.Windows.Forms;
-using CalleVex.UI.Pages.Datacast;
 using CalleVex.Common.Resources;
 using System.Data.Common;
 using CalleVex.Services.DeviceDataServiceImpl;
 using CalleVex.Media;
 using CalleVex.Common.Util;
-using CalleVex.UI.Controls.MessageDialog;
-using CalleVex.Common.Data.FileInfo.Image.Encrypt;
 
 
 namespace CalleVex.UI.Common

@@ -6,13 +6,9 @@ namespace CalleVex.UI.Common
     using System.Windows;
     using System.Windows.Data;
     using System.Windows.Media;
-    using CalleVex.UI.Talk;
     using System.Windows.Media.Effects;
     using System.Windows.Media.Imaging;
     using DevFileServiceLib;
-    using CalleVex.UI.Models;
-    using CalleVex.UI.Views;
-    using CalleVex.UI.I18n;
     using CalleVex.Services.FileServiceImpl;
     using System.Windows.Interop;
 

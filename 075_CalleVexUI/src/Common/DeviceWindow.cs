@@ -13,9 +13,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.ComponentModel;
 
-using CalleVex.UI.Common.Interface;
-using CalleVex.UI.Common.Resources;
-using CalleVex.UI.Common.Event;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Common;
 using CalleVex.UI.Events;

@@ -9,9 +9,6 @@ using System.Windows.Documents;
 
 using CalleVex.Common.Util;
 using CalleVex.UI.Controls;
-using CalleVex.UI.Views;
-using CalleVex.UI.ViewModel;
-using CalleVex.UI.Widgets;
 
 namespace CalleVex.UI.Common
 {

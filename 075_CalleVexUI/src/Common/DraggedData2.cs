@@ -1,5 +1,4 @@
 using System.Windows;
-using CalleVex.UI.ViewModels;
 
 namespace CalleVex.UI.Common
 {

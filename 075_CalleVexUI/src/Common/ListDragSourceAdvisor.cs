@@ -8,7 +8,6 @@ using CalleVex.Media;
 using CalleVex.UI.Controls;
 using System.Xml;
 using CalleVex.Common.Util;
-using CalleVex.Common.Interfaces.Base;
 
 namespace CalleVex.UI.Common
 {

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using CalleVex.Common.Interfaces.FileService;
-using CalleVex.Common.Interfaces.FolderPlayer;
 using CalleVex.Media;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;

@@ -17,7 +17,6 @@ using CalleVex.Common.Interfaces.DeviceDataService;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Services.DeviceDataServiceImpl;
 
-using CalleVex.UI.Resources;
 using CalleVex.UI.Events;
 using CalleVex.UI.Controls;
 

@@ -4,7 +4,6 @@ using CalleVex.UI.Controls;
 using System.Windows.Shell;
 using System.Drawing.Imaging;
 using System.Windows.Interop;
-using CalleVex.Common.Controls.Contents;
 
 
 namespace CalleVex.UI.Common

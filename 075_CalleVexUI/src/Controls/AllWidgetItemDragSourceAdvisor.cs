@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using CalleVex.UI.Common;
-using CalleVex.UI.Widgets;
-using CalleVex.UI.Widgets.View;
 
 namespace CalleVex.UI.Controls
 {

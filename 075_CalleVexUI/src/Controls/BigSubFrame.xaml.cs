@@ -13,16 +13,13 @@ using System.Runtime.CompilerServices;
 using System.Resources;
 using System.Windows.Threading;
 using System.Windows.Markup;
-using CalleVex.UI.Resources;
 
 using CalleVex.UI.Common;
-using CalleVex.UI.Properties;
 
 using CalleVex.UI.Controls;
 
 using CalleVex.Common.Resources;
 using System.Security.Permissions;
-using CalleVex.Common.Loggers;
 
 namespace CalleVex.UI.Controls
 {

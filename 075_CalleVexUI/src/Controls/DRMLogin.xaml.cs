@@ -7,7 +7,6 @@ using System.Windows.Threading;
 using System.Runtime.InteropServices;
 
 using StorePluginLib;
-using smdecryptionLib;
 
 using CalleVex.Common.Data;
 using CalleVex.Common.Util;

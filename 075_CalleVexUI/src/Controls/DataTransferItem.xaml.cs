@@ -8,23 +8,17 @@ using System.Windows.Media.Imaging;
 using System.Windows.Media.Animation;
 using System.Windows.Interop;
 using CalleVex.Common;
-using CalleVex.Common.Interfaces.MediaPlayer;
 using CalleVex.Common.Interfaces.FileService;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Util;
-using CalleVex.Util;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.UI.Common;
-using CalleVex.Common.Interfaces.MediaInfo;
 using CalleVex.UI.Events;
 using CalleVex.UI.Dialogs;
-using CalleVex.UI.Util;
 using CalleVex.Media;
 using CalleVex.Media.MetaData;
 using CalleVex.Services.FileServiceImpl;
 using System.Runtime.InteropServices;
-using CalleVex.Common.Exceptions;
-using CalleVex.UI.Pages;
 
 namespace CalleVex.UI.Controls
 {

@@ -3,12 +3,7 @@ using System.Windows.Controls;
 using CalleVex.Common;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Resources;
-using CalleVex.Services.Device;
-using CalleVex.Common.Interfaces.MediaInfoIF;
-using CalleVex.Services.MediaInfo;
 using CalleVex.UI.Common;
-using CalleVex.Utils;
-using CalleVex.UI.Widgets;
 using CalleVex.UI.Events;
 
 using Microsoft.Win32;

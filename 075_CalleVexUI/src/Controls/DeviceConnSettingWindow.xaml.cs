@@ -5,7 +5,6 @@ using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Util;
 using CalleVex.Media;
 using CalleVex.UI.Dialogs;
-using CalleVex.UI.Tool;
 using CalleVex.UI.Common;
 
 namespace CalleVex.UI.Controls

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using CalleVex.UI.Common;
-using CalleVex.UI.Pages;
 
 namespace CalleVex.UI.Controls
 {

@@ -22,20 +22,18 @@ namespace CalleVex.UI.Controls
     using CalleVex.Common.Interfaces.DeviceManagement;
     using CalleVex.UI.Events;
     using CalleVex.UI.Common;
-    using CalleVex.Common.Data.EventArg;
     using CalleVex.Common.Util;
     using CalleVex.UI.Dialogs;
 
     using CalleVex.Common.Resources;
 
-    using CalleVex.Common.Data.PhotoInfo;
+    using static CalleVex.Common.Data.PhotoInfo;
     using CalleVex.Common.Interfaces.FileService;
     using CalleVex.Services.FileServiceImpl;
     using CalleVex.Common.Interfaces.DeviceDataService;
     using CalleVex.Common;
     using CalleVex.Media.MetaData;
 
-    using CalleVex.Xceed.Wpf.DataGrid;
 
 
     [System.Windows.TemplatePart(Name = "PART_tbkModelNumber", Type = typeof(System.Windows.Controls.TextBlock))]

@@ -7,26 +7,13 @@ using System.Windows.Input;
 
 
 using CalleVex.UI.Common;
-using CalleVex.Common.Util.SVC;
 using CalleVex.Common.Resources;
-using CalleVex.Services.Device;
-using CalleVex.Services.Device.Policy;
-using CalleVex.UI.Messages;
-using CalleVex.Common.PersonalInfoManagers;
 using CalleVex.Common.Util;
-using CalleVex.MainStage.PluginComponent;
-using CalleVex.AppFrame;
 using CalleVex.UI.Events;
-using CalleVex.UI.ViewModel;
 using System.Windows.Media.Animation;
 using CalleVex.FirmwareUpdate;
 using CalleVex.FirmwareUpdate.Common;
-using CalleVex.Services.Device.Info;
-using CalleVex.UI.PersonalInfoManagers.BackupRestore;
-using CalleVex.Services.Device.Search;
-using CalleVex.Services.Device.Connection;
 using CalleVex.UI.Dialogs;
-using CalleVex.Data;
 using System.Windows.Threading;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Controls.EasyStart;

@@ -4,15 +4,12 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using CalleVex.Common;
 using CalleVex.Common.Resources;
-using CalleVex.UI.ViewModels;
-using CalleVex.Common.Enums;
 using CalleVex.UI.Events;
 using CalleVex.UI.Dialogs;
 using CalleVex.Services.DeviceDataServiceImpl;
 using CalleVex.UI.Common;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using System.Collections.Generic;
-using CalleVex.Common.Interfaces.Tooling;
 using CalleVex.Common.Interfaces.FileService;
 using CalleVex.Services.FileServiceImpl;
 

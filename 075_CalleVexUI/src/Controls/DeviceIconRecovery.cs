@@ -6,7 +6,6 @@ namespace CalleVex.UI.Controls
     using System.Windows.Threading;
     using CalleVex.Common;
     using CalleVex.Common.Interfaces.DeviceManagement;
-    using CalleVex.Common.Interfaces.ObserverPattern;
     using CalleVex.Common.Resources;
 
     [System.Windows.TemplatePart(Name = "PART_btnCloseWindowMobile", Type = typeof(Button))]

@@ -22,20 +22,16 @@ using MessageType = CalleVex.UI.Dialogs.TypedMessagePanel.MessageType;
 
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Interfaces.FileService;
-using CalleVex.Media.Converter;
 using CalleVex.Common.VideoConverter;
 using CalleVex.Common.Util;
 using CalleVex.Common.Data;
-using CalleVex.Common.Data.MediaInfo;
-using CalleVex.Common.Data.PhotoInfo;
-using CalleVex.Common.Player;
+using static CalleVex.Common.Data.PhotoInfo;
 
 using CalleVex.Media;
 using CalleVex.Media.DRM;
 
 using CalleVex.Services.FileServiceImpl;
 
-using CalleVex.Services.BackupRestore;
 
 using CalleVex.UI.Events;
 using CalleVex.UI.Controls;

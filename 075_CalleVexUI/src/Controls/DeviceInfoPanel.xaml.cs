@@ -1,5 +1,4 @@
 using CalleVex.Common;
-using CalleVex.Common.Events;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Util;
 using CalleVex.UI.Events;

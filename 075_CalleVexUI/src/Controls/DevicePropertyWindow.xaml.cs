@@ -12,13 +12,8 @@ using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common;
 using CalleVex.UI.Common;
 using CalleVex.Common.Resources;
-using CalleVex.OpenApi;
-using CalleVex.Common.Interfaces.SettingManagement;
 using CalleVex.Common.Util;
-using CalleVex.Interfaces.DeviceDataManager;
-using CalleVex.WMDRMService.Common;
 using CalleVex.Common.Interfaces;
-using CalleVex.OpenApiImpl;
 using CalleVex.Services.FileServiceImpl;
 
 namespace CalleVex.UI.Controls

@@ -1,10 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
 using CalleVex.Common;
-using CalleVex.Common.Log;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
-using CalleVex.UI.Common.Util;
 
 
 namespace CalleVex.UI.Controls

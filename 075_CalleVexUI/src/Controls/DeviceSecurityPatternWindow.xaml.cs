@@ -11,7 +11,6 @@ using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
 using CalleVex.Common.Interfaces.DeviceDataService;
-using CalleVex.Common.Container;
 using CalleVex.Common.Resources;
 using System.Windows.Controls.Primitives;
 using CalleVex.Common.Util;

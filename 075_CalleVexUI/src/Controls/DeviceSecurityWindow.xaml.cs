@@ -6,9 +6,7 @@ using System.Windows.Media.Animation;
 using System.Windows.Threading;
 
 using CalleVex.Common;
-using CalleVex.Common.AppComponent;
 using CalleVex.Common.Interfaces;
-using CalleVex.Common.DeviceManagement;
 using CalleVex.Services.FileServiceImpl;
 using CalleVex.Common.Resources;
 using CalleVex.UI.Common;

@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using CalleVex.UI;
-using CalleVex.UI.Widget;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using Microsoft.Win32;
 using System.Collections.ObjectModel;
@@ -18,24 +17,16 @@ using CalleVex.Media;
 using CalleVex.Common.Interfaces.FileService;
 using CalleVex.Common.Util;
 using CalleVex.Services.FileServiceImpl;
-using CalleVex.Common.Interfaces.PCToolHistory;
 using CalleVex.UI.Events;
-using CalleVex.Common.Model;
 using System.Windows.Threading;
 using CalleVex.Common.Interfaces.DeviceDataService;
-using CalleVex.Services.DeviceDataServiceImpl.ServiceCryptoHelper;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Data;
 using System.Diagnostics.Contracts;
-using CalleVex.Common.Model.DeviceMetadata;
-using CalleVex.Common.Util.Validation.Phonebook;
 using System.IO;
 using System.Security.AccessControl;
 using System.Security.Principal;
 using CalleVex.UI.Dialogs;
-using CalleVex.UI.Widget.Calendar;
-using CalleVex.UI.Widget.Infoplayer.TMFolderWatcher;
-using CalleVex.UI.Widget.PhoneBook;
 
 namespace CalleVex.UI.Controls
 {

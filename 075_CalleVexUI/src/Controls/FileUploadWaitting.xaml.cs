@@ -7,12 +7,8 @@ using System.Windows.Threading;
 using CalleVex.Services;
 using CalleVex.UI.Events;
 using CalleVex.Common.Resources;
-using CalleVex.Services.DataService;
 using CalleVex.UI.Dialogs;
-using CalleVex.Common.Interfaces.DeviceData;
-using CalleVex.Services.FileService;
 using CalleVex.Common.Interfaces.FileService;
-using CalleVex.Common.Interfaces.Widget;
 using CalleVex.UI.Common;
 
 namespace CalleVex.UI.Controls

@@ -13,15 +13,11 @@ using System.Windows.Threading;
 using CalleVex;
 using CalleVex.UI.Events;
 using CalleVex.Common.Util;
-using CalleVex.UI.Providers;
-using CalleVex.UI.ResourceImage;
 using CalleVex.Common;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Data;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Common;
-using CalleVex.Common.UIEntity;
-using CalleVex.UI.UIEntity;
 using System.Windows.Interop;
 using CalleVex.Common.VideoConverter;
 using CalleVex.Common.Interfaces.DeviceManagement;
@@ -30,13 +26,9 @@ using System.Xml.Serialization;
 using CalleVex.Media.MetaData;
 using CalleVex.Media.DRM;
 using Xceed.Wpf.DataGrid;
-using CalleVex.Common.Interfaces.Skin;
-using CalleVex.Common.Logic;
 using CalleVex.Common.Interfaces.FileService;
 using CalleVex.Media;
 using CalleVex.Services.FileServiceImpl;
-using CalleVex.Common.Interfaces.ImageConverter;
-using CalleVex.Common.Operation;
 
 namespace CalleVex.UI.Controls{
 	/// <summary>

@@ -10,11 +10,9 @@ using System.Windows.Media.Imaging;
 using System.Media;
 using System.Windows.Threading;
 using CalleVex.UI.Common;
-using CalleVex.UI.Resources;
 using CalleVex.Common;
 using CalleVex.Common.Resources;
 using CalleVex.UI.Controls;
-using CalleVex.Common.System;
 
 namespace CalleVex.UI.Controls
 {

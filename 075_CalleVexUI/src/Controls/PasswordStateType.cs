@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using CalleVex.UI.Controls.Style;
 
 namespace CalleVex.UI.Controls
 {

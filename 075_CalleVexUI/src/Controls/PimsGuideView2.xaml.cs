@@ -4,12 +4,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 
 using CalleVex.Common;
-using CalleVex.Common.Configuration;
-using CalleVex.Common.Constant;
-using CalleVex.UI.Resources;
-using CalleVex.Common.UI;
 using CalleVex.Common.Util;
-using CalleVex.Common.System;
 
 namespace CalleVex.UI.Controls
 {

@@ -1,5 +1,4 @@
 using System.Windows;
-using CalleVex.UI.Commands;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using System.Windows.Controls;

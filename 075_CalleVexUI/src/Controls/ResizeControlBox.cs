@@ -7,7 +7,6 @@ using System.Windows.Controls.Primitives;
 using System.Runtime.InteropServices;
 using System.Windows.Interop;
 using CalleVex.UI.Events;
-using CalleVex.UI.Commands;
 using CalleVex.UI.Common;
 using System.Windows.Threading;
 

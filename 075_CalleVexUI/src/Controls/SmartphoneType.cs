@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using FENLEVEL.Utility.AdapterHelper.Interface;
 
 namespace CalleVex.UI.Controls
 {

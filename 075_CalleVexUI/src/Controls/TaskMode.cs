@@ -1,5 +1,4 @@
 using CalleVex.UI.Events;
-using CalleVex.UI.Controls.Event;
 using System.Windows;
 
 namespace CalleVex.UI.Controls

@@ -1,4 +1,3 @@
-using CalleVex.Common.Raos.DeviceFileSystem;
 using CalleVex.Common.Interfaces.FileService;
 
 namespace CalleVex.UI.Controls

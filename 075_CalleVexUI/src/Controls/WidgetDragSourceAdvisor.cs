@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using CalleVex.UI.Common;
 using System.Reflection;
-using CalleVex.UI.Common.SearchVisualTree;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using System;

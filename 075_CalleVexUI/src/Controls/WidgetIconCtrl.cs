@@ -16,7 +16,6 @@ using System.Windows.Input;
 using CalleVex.Common.Util;
 using CalleVex.UI.Common;
 using CalleVex.Common.Resources;
-using CalleVex.UI.Event;
 
 namespace CalleVex.UI.Controls
 {

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using CalleVex.UI.Events;
 using CalleVex.Common;
 using CalleVex.Common.Resources;
-using CalleVex.Common.Message;
 using System.Windows.Controls;
 using CalleVex.Common.Util;
 

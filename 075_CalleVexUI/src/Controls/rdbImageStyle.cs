@@ -1,4 +1,3 @@
-using CalleVex.Common.Interfaces.AccessResource;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;

@@ -4,7 +4,6 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using CalleVex.UI.Controls;
-using CalleVex.UI.Resource.Properties;
 using CalleVex.Media;
 using CalleVex.UI.Common;
 using CalleVex.Common.Resources;

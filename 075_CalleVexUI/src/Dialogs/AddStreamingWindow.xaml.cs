@@ -2,17 +2,11 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Threading;
-using LibQport;
 
-using CalleVex.LibLog;
 using CalleVex.Common;
 using CalleVex.Common.Resources;
-using CalleVex.Common.DeviceData;
-using CalleVex.ServiceProvider;
-using CalleVex.SyncProvider;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
-using CalleVex.LibThread;
 using CalleVex.Common.Data;
 
 namespace CalleVex.UI.Dialogs

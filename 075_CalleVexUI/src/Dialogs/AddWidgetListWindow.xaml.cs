@@ -3,7 +3,6 @@ using System.Windows.Controls;
 
 using CalleVex.UI.Controls;
 using CalleVex.Common.Util;
-using CalleVex.Common.Config;
 
 namespace CalleVex.UI.Dialogs
 {

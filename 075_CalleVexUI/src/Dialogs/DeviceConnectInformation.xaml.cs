@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
-using System.Windows.Security;
 using CalleVex.Common.Util;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Common;

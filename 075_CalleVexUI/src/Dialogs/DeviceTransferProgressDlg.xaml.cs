@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using System.IO;
 
-using CalleVex.Common.ViewModel;
 using CalleVex.Common.Util;
 
 using CalleVex.UI.Events;

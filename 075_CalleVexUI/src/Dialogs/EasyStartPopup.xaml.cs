@@ -4,12 +4,9 @@ using CalleVex.Common;
 using CalleVex.Common.Interfaces;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Util;
-using CalleVex.Services.DeviceDataService.Impl;
 using CalleVex.UI.Common;
-using CalleVex.UI.Tool;
 using CalleVex.UI.Controls;
 using DeviceActType = CalleVex.Common.Interfaces.DeviceManagement.DeviceActType;
-using CalleVex.UI.SearchDlg;
 
 namespace CalleVex.UI.Dialogs
 {

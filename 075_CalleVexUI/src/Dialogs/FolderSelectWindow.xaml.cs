@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using CalleVex.Common.Resources;
 using CalleVex.UI.Common;
-using CalleVex.UI.Constant;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Events;
 

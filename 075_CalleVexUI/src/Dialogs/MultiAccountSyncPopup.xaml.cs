@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
-using CalleVex.Common.AppComponent;
 using CalleVex.Common.Resources;
 using CalleVex.UI.Controls;
 

@@ -14,9 +14,7 @@ using CalleVex.UI.Controls;
 using CalleVex.UI.Common;
 using CalleVex.Services.FileServiceImpl;
 using CalleVex.Common.Interfaces.FileService;
-using CalleVex.UI.Properties;
 using CalleVex.UI.Events;
-using CalleVex.Services.FileServiceImpl.Devsvc;
 using CalleVex.Common.Interfaces.DeviceManagement;
 
 namespace CalleVex.UI.Dialogs

@@ -14,7 +14,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Input;
 using Microsoft.Synchronization;
 using CalleVex.Common.Data;
-using CalleVex.UI.Screens;
 using CalleVex.Sync;
 using CalleVex.UI.Events;
 using CalleVex.Services.DeviceDataServiceImpl;

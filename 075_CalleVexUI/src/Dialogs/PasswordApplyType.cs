@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using CalleVex.Common.Interfaces.DeviceManagement;
-using CalleVex.Exceptions;
 
 
 namespace CalleVex.UI.Dialogs

@@ -1,7 +1,6 @@
 using System.Timers;
 using System.Windows;
 using System.Windows.Controls;
-using CalleVex.CommonControl;
 namespace CalleVex.UI.Dialogs
 {
     public enum ProgressDlgResult

@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using CalleVex.XmlAdapter;
-using CalleVex.CommonControl;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Events;
 using CalleVex.UI.Dialogs;

@@ -5,7 +5,6 @@ using System.Windows.Documents;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
 
-using CalleVex.Common.Enums;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.UI.Controls;
 using CalleVex.Common.Interfaces.DeviceDataService;

@@ -7,14 +7,11 @@ using System.Windows.Threading;
 
 using CalleVex.UI.Controls;
 using CalleVex.UI.Common;
-using CalleVex.UI.Converters;
 using CalleVex.Common;
 using System.ComponentModel;
 using CalleVex.Common.Util;
-using CalleVex.Common.UIData;
 using CalleVex.UI.Events;
 using System.IO;
-using CalleVex.Common.Setting;
 
 namespace CalleVex.UI.Dialogs
 {

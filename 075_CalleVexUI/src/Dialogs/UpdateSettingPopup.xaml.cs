@@ -8,8 +8,6 @@ using System.Net;
 using System.IO;
 using System.Windows.Threading;
 using CalleVex.UI.Events;
-using CalleVex.UI.SmpState;
-using CalleVex.Services.DeviceDataApi;
 using CalleVex.Common.Util;
 using Microsoft.Win32;
 using System.Printing;

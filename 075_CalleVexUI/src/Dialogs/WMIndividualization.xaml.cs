@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
-using CalleVex.Common.AttachedWindow;
 using CalleVex.Media.Play;
 using System.Windows.Threading;
 

@@ -2,7 +2,6 @@ using System.Timers;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using CalleVex.CommonControl;
 
 namespace CalleVex.UI.Dialogs
 {

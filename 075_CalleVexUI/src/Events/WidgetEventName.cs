@@ -6,8 +6,6 @@ namespace CalleVex.UI.Events
 
     using CalleVex.Common;
     using CalleVex.Common.Interfaces.DeviceManagement;
-    using CalleVex.Device.Devices.PortableMediaDevices;
-    using CalleVex.Interfaces.DeviceManagement;
 
 
     #endregion using

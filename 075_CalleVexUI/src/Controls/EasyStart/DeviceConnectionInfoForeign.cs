@@ -6,7 +6,6 @@ using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using System.Windows.Resources;
 using CalleVex.UI.Common;
-using CalleVex.UI.Common.CommonUtil;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
 

@@ -8,7 +8,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Resources;
 using System.Windows.Media.Imaging;
 using CalleVex.UI.Common;
-using CalleVex.UI.Common.CommonUtil;
 
 using CalleVex.Common.Interfaces.DeviceManagement;
 

@@ -26,9 +26,7 @@ using CalleVex.UI.Events;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls.EasyStart.Backup;
 using CalleVex.UI.Controls.EasyStart.Restore;
-using CalleVex.UI.Controls.EasyStart.MTPSync;
 using CalleVex.Services.FileServiceImpl;
-using CalleVex.Services.FileServiceImpl.Synchronization.Mtp.Private.Context;
 using CalleVex.Common.VideoConverter;
 
 using Microsoft.Win32;

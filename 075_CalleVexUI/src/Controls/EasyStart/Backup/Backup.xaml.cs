@@ -5,22 +5,14 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
 
-using CalleVex.BackupRestore.SBU;
 
 using CalleVex.UI.Events;
 using CalleVex.UI.Dialogs;
 
-using CalleVex.Framework.Common;
 
 using CalleVex.Common.Util;
 using CalleVex.Common.Interfaces;
 using CalleVex.Common.Resources;
-using CalleVex.Common.Interfaces.Content;
-using CalleVex.Common.Interfaces.Device;
-using CalleVex.Common.Interfaces.Database;
-using CalleVex.Common.Interfaces.Platform;
-using CalleVex.Common.Interfaces.StoragePath;
-using CalleVex.Common.Interfaces.Configuration;
 using CalleVex.Common.Interfaces.DeviceManagement;
 
 

@@ -11,24 +11,16 @@ using System.Windows.Documents;
 using System.Windows.Media;
 using System.Windows;
 using CalleVex.Common.Interfaces.DeviceManagement;
-using CalleVex.UI.Controls.EasyStart.BackupRestoreWPF;
-using CalleVex.UI.Util;
-using CalleVex.Common.Interfaces.BackupRestore;
-using CalleVex.Services.BackupRestore.SBU;
 using CalleVex.Services.FileServiceImpl;
 using CalleVex.Media;
 using CalleVex.Media.DRM;
 using CalleVex.Common.Interfaces.FileService;
 using CalleVex.Common.Util;
 using CalleVex.Common.Interfaces.DeviceDataService;
-using CalleVex.UI.LogHandler;
-using CalleVex.UI.Util.Components;
 using CalleVex.Common.Resources;
 using CalleVex.UI.Events;
-using CalleVex.Common.Permission;
 using CalleVex.Common;
 using CalleVex.Services.DeviceDataServiceImpl;
-using CalleVex.Common.Customization;
 
 namespace CalleVex.UI.Controls.EasyStart.BackupRestore
 {

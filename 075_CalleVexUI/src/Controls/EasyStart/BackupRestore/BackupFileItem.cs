@@ -1,4 +1,3 @@
-using CalleVex.BackupRestore.SBU;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Interfaces.FileService;
 using CalleVex.Services.FileServiceImpl;

@@ -4,8 +4,6 @@ using System.Windows.Data;
 using System.Globalization;
 using System.Windows.Forms;
 
-using CalleVex.BackupRestore.DBLayer;
-using CalleVex.Common.Devices.Saver;
 using System.Security.Cryptography;
 
 namespace CalleVex.UI.Controls.EasyStart.BackupRestore

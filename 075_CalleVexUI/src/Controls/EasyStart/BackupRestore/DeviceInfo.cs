@@ -8,7 +8,6 @@ using CalleVex.UI.Common;
 using CalleVex.Services.FileServiceImpl;
 
 using CalleVex.Common.Data;
-using CalleVex.Common.Interfaces.DeviceManagement.New;
 #endregion 
 
 namespace CalleVex.UI.Controls.EasyStart.BackupRestore

@@ -3,7 +3,6 @@ using System;
 
 using System.ComponentModel;
 using CalleVex.Common.Resources;
-using CalleVex.Common.Interfaces.DeviceManagement.New;
 using CalleVex.Services.FileServiceImpl;
 using CalleVex.Common.Data;
 using CalleVex.Common.Interfaces.DeviceManagement;

@@ -1,11 +1,9 @@
 using Microsoft.Win32;
-using CalleVex.BackupRestore.SBU;
 using CalleVex.Common;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Interfaces.FileService;
 using CalleVex.Common.Util;
 using CalleVex.Services.FileServiceImpl;
-using CalleVex.UI.Controls.MDGTransfer;
 using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Threading;

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Data;
-using CalleVex.BackupRestore.Lib;
 using System.Globalization;
 
 namespace CalleVex.UI.Controls.EasyStart.BackupRestore

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
-using CalleVex.BackupRestore.Lib;
 
 namespace CalleVex.UI.Controls.EasyStart.BackupRestore
 {

@@ -4,7 +4,6 @@ using System.Windows.Automation;
 using System.Resources;
 
 using CalleVex.UI.Common;
-using CalleVex.Common.Controls.BackupRestore;
 using CalleVex.Common.Resources;
 
 namespace CalleVex.UI.Controls.EasyStart.BackupRestore

@@ -6,8 +6,6 @@ using System.Collections.Generic;
 using System.CodeDom;
 using System.Threading;
 
-using CalleVex.Common.Diagnostics.Extensions;
-using CalleVex.Common.Diagnostics;
 using CalleVex.Common.Interfaces.FileService;
 using CalleVex.Common.Interfaces.DeviceDataService;
 using CalleVex.Common.Interfaces.DeviceManagement;

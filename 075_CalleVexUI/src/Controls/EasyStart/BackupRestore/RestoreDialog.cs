@@ -1,15 +1,11 @@
 namespace CalleVex.UI.Controls.EasyStart.BackupRestore
 {
-    using CalleVex.BackupRestore.SBU;
     using CalleVex.Common;
     using CalleVex.Common.Data;
-    using CalleVex.Common.Interfaces.BackupRestore;
-    using CalleVex.Common.Interfaces.BackupRestore.Data;
     using CalleVex.Common.Interfaces.DeviceDataService;
     using CalleVex.Common.Interfaces.DeviceManagement;
     using CalleVex.Common.Interfaces.FileService;
     using CalleVex.Common.Resources;
-    using CalleVex.Common.Utility;
     using CalleVex.Services.DeviceDataServiceImpl;
     using CalleVex.Services.FileServiceImpl;
     using CalleVex.UI;
@@ -29,8 +25,6 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
     using System.Windows.Controls;
     using System.Windows.Media.Animation;
     using System.Collections.ObjectModel;
-    using Common;
-    using Common.Fonts;
     using ProgressChangedEventArgs = CalleVex.Common.Interfaces.FileService.ProgressChangedEventArgs;
 
     public partial class RestoreDialog : UserControl, INotifyPropertyChanged

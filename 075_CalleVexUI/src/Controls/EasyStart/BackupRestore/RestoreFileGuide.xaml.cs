@@ -5,10 +5,7 @@ using System.Windows.Media.Animation;
 using CalleVex.Common.Resources;
 using CalleVex.Services.DeviceDataServiceImpl;
 using CalleVex.Common;
-using CalleVex.Common.Interfaces.BackupRestore;
-using CalleVex.Services.BackupRestoreImpl;
 using CalleVex;
-using CalleVex.Common.Interfaces.DeviceData;
 
 
 

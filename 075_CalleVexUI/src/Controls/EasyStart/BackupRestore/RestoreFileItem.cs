@@ -1,6 +1,5 @@
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Interfaces.FileService;
-using CalleVex.BackupRestore.SBU;
 using CalleVex.Services.FileServiceImpl;
 
 namespace CalleVex.UI.Controls.EasyStart.BackupRestore

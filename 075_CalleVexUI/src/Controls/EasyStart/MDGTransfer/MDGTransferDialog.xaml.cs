@@ -23,11 +23,8 @@ using CalleVex.Common.Util;
 using CalleVex.UI.Common;
 using CalleVex.UI.Events;
 using CalleVex.UI.Controls.EasyStart;
-using CalleVex.BackupRestore.SBU;
-using Quavilor.Media.MtpDeviceProxyLib;
 using IImportProvider = CalleVex.Common.Interfaces.DeviceDataService.IImportProvider;
 using CalleVex.Common.Interfaces.DeviceDataService;
-using CalleVex.Common.Util.Utility;
 
 
 namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
