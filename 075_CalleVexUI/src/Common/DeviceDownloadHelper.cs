@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Runtime.CompilerServices;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.UI.Controls;
+using CalleVex.UI.DownLoadManager;
 using System.Windows.Controls;
 using static CalleVex.Common.Data.PhotoInfo;
 using CalleVex.Services.FileServiceImpl;

@@ -54,18 +54,4 @@ namespace CalleVex.UI.Controls
     }
   }
 
-  /// <summary>
-  /// DayButton 상태 값
-  /// </summary>
-  public enum DayButtonStatus
-  {
-    /// <summary>
-    /// Normal 상태 : 기본 설정 상태
-    /// </summary>
-    Normal,
-    /// <summary>
-    /// Clicked 상태 : Mouse Button을 Click한 상태
-    /// </summary>
-    Clicked
-  }
 }

@@ -19,7 +19,7 @@ namespace CalleVex.UI.Controls
             {
                 // Inside ui_lsvMusicList, a Ctrl or Shift press does not select on mouse-down, so
                 // an existing multi-selection stays intact for dragging.
-                if (CalleVex.UI.Common.VisualTreeSearch.FindParentControlByName(this, "ui_lsvMusicList") != null)
+                if (CalleVex.Common.Util.VisualTreeSearch.FindParentControlByName(this, "ui_lsvMusicList") != null)
                 {
                     if ((!Keyboard.IsKeyDown(Key.LeftCtrl) && !Keyboard.IsKeyDown(Key.RightCtrl)) &&
                         (!Keyboard.IsKeyDown(Key.LeftShift) && !Keyboard.IsKeyDown(Key.RightShift)))

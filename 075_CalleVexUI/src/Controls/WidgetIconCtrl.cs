@@ -477,7 +477,7 @@ namespace CalleVex.UI.Controls
 
             // The parent dock is searched for after initialization. It can be null, and the
             // context-menu handlers use it without a check.
-            _parentWidgetDock = UI.Common.VisualTreeSearch.FindParentControlOfType(this, typeof(WidgetDock)) as WidgetDock;
+            _parentWidgetDock = CalleVex.Common.Util.VisualTreeSearch.FindParentControlOfType(this, typeof(WidgetDock)) as WidgetDock;
         }
         #endregion
 

@@ -4,14 +4,6 @@ using System.Windows.Media;
 
 namespace CalleVex.UI.Dialogs
 {
-	public enum MessageBoxOption : int
-	{
-		OK = 0,
-		OKCANCEL = 1,
-		YESNO = 2,
-		YESNOCANCEL =3,
-	}
-
     public class MessageBoxPanel : DockPanel
     {
 		public Controls.SubFrame MainSubFrame { get; set; }

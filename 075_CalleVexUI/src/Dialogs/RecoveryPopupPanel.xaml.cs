@@ -123,7 +123,7 @@ namespace CalleVex.UI.Dialogs
             //메시지박스의 닫기버튼 눌렀을경우 메시지박스 즉시 꺼줌
             bInstance = false;
             // Assumes the panel is hosted in a SubFrame. Without one the lookup returns null.
-            Controls.SubFrame subFrame = UI.Common.VisualTreeSearch.FindByParentType(this, typeof(CalleVex.UI.Controls.SubFrame)) as Controls.SubFrame;
+            Controls.SubFrame subFrame = CalleVex.Common.Util.VisualTreeSearch.FindByParentType(this, typeof(CalleVex.UI.Controls.SubFrame)) as Controls.SubFrame;
             subFrame.Close();            
         }
 

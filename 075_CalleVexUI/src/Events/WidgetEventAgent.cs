@@ -79,7 +79,7 @@ namespace CalleVex.UI.Events
 
                 if (parentFrame == null)
                 {
-                    parentFrame = UI.Common.VisualTreeSearch.FindByParentType(ownerElement, typeof(SubFrame)) as SubFrame;
+                    parentFrame = CalleVex.Common.Util.VisualTreeSearch.FindByParentType(ownerElement, typeof(SubFrame)) as SubFrame;
                 }
             }
             // A frame that is not yet initialized is not used as owner, and the popup is then
@@ -215,7 +215,7 @@ namespace CalleVex.UI.Events
                 parentFrame = ownerElement as SubFrame;
 
                 if (parentFrame == null)
-                    parentFrame = UI.Common.VisualTreeSearch.FindByParentType(ownerElement, typeof(SubFrame)) as SubFrame;
+                    parentFrame = CalleVex.Common.Util.VisualTreeSearch.FindByParentType(ownerElement, typeof(SubFrame)) as SubFrame;
             }
 
             // A popup with no resolvable owner frame is always forced topmost, overriding
@@ -440,7 +440,7 @@ namespace CalleVex.UI.Events
                 parentFrame = ownerElement as SubFrame;
 
                 if (parentFrame == null)
-                    parentFrame = UI.Common.VisualTreeSearch.FindByParentType(ownerElement, typeof(SubFrame)) as SubFrame;
+                    parentFrame = CalleVex.Common.Util.VisualTreeSearch.FindByParentType(ownerElement, typeof(SubFrame)) as SubFrame;
             }
 
             // Step boxes are always non-topmost, which overrides the isTopMost argument set above.

@@ -12,8 +12,8 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
 {
     public partial class BackupDialog : System.Windows.Controls.UserControl, System.ComponentModel.INotifyPropertyChanged
     {
-        private Common.Interfaces.DeviceDataService.IBackupRestore _BackupRestorePhonebook = null;
-        private Common.Interfaces.DeviceDataService.IBackupRestore _BackupRestore = null;
+        private CalleVex.Common.Interfaces.DeviceDataService.IBackupRestore _BackupRestorePhonebook = null;
+        private CalleVex.Common.Interfaces.DeviceDataService.IBackupRestore _BackupRestore = null;
         private bool isInitBnR = false;
         private bool isInitPB = false;
         public uint uBackupFlagBit = 0;
@@ -35,7 +35,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
         public CalleVex.Common.Interfaces.DeviceManagement.IDeviceConnection DeviceConnection = null;
         public CalleVex.Common.Interfaces.DeviceManagement.IDeviceConnection tempDeviceConnection = null;
 
-        private Common.Interfaces.FileService.IFolder_ _currentFolder;
+        private CalleVex.Common.Interfaces.FileService.IFolder_ _currentFolder;
  
         private string _currentFileName;
 
@@ -91,14 +91,14 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             InitializeComponent();
         }
 
-        public BackupDialog(Common.Interfaces.DeviceManagement.IDeviceConnection con)
+        public BackupDialog(CalleVex.Common.Interfaces.DeviceManagement.IDeviceConnection con)
         {
             InitializeComponent();
 
             this.DataContext = this;
             DeviceConnection = con;
             tempDeviceConnection = con;
-            DeviceConnection.OpenStateEvent += new EventHandler<Common.Interfaces.DeviceManagement.DeviceConnectionEventArgs>(OpenStateEvent);
+            DeviceConnection.OpenStateEvent += new EventHandler<CalleVex.Common.Interfaces.DeviceManagement.DeviceConnectionEventArgs>(OpenStateEvent);
 
             _currentCnt = 0;
 
@@ -138,17 +138,17 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             BackupFile file;
 
             file = new BackupFile();
-            file.BackupContents.Add(new BackupContent(null, Common.Interfaces.DeviceDataService.BackupRestoreContent.Phonebook, true));
-            file.BackupContents.Add(new BackupContent(null, Common.Interfaces.DeviceDataService.BackupRestoreContent.Calendar, true));
-            file.BackupContents.Add(new BackupContent(null, Common.Interfaces.DeviceDataService.BackupRestoreContent.Sms, true));
-            file.BackupContents.Add(new BackupContent(null, Common.Interfaces.DeviceDataService.BackupRestoreContent.Mms, true));
-            file.BackupContents.Add(new BackupContent(null, Common.Interfaces.DeviceDataService.BackupRestoreContent.Memo, true));
-            file.BackupContents.Add(new BackupContent(null, Common.Interfaces.DeviceDataService.BackupRestoreContent.Configuration, true));
-            file.BackupContents.Add(new BackupContent(null, Common.Interfaces.DeviceDataService.BackupRestoreContent.Bookmark, true));
-            file.BackupContents.Add(new BackupContent(null, Common.Interfaces.DeviceDataService.BackupRestoreContent.Music, true));
-            file.BackupContents.Add(new BackupContent(null, Common.Interfaces.DeviceDataService.BackupRestoreContent.Photo, true));
-            file.BackupContents.Add(new BackupContent(null, Common.Interfaces.DeviceDataService.BackupRestoreContent.Video, true));            
-            file.BackupContents.Add(new BackupContent(null, Common.Interfaces.DeviceDataService.BackupRestoreContent.ETC, true));
+            file.BackupContents.Add(new BackupContent(null, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Phonebook, true));
+            file.BackupContents.Add(new BackupContent(null, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Calendar, true));
+            file.BackupContents.Add(new BackupContent(null, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Sms, true));
+            file.BackupContents.Add(new BackupContent(null, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Mms, true));
+            file.BackupContents.Add(new BackupContent(null, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Memo, true));
+            file.BackupContents.Add(new BackupContent(null, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Configuration, true));
+            file.BackupContents.Add(new BackupContent(null, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Bookmark, true));
+            file.BackupContents.Add(new BackupContent(null, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Music, true));
+            file.BackupContents.Add(new BackupContent(null, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Photo, true));
+            file.BackupContents.Add(new BackupContent(null, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Video, true));            
+            file.BackupContents.Add(new BackupContent(null, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.ETC, true));
 
             CurrentFileItem = file;
         }
@@ -165,7 +165,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             strSBUModelName = DeviceConnection.DeviceDisplayName;
             ui_tbkPhoneNumber.Text = DeviceConnection.PhoneNumber;
 
-            ui_tbkBackupSelect.Text = string.Format(Common.Resources.Res.BUD_BACKUP_SELECT, DeviceConnection.DeviceDisplayName);
+            ui_tbkBackupSelect.Text = string.Format(CalleVex.Common.Resources.Res.BUD_BACKUP_SELECT, DeviceConnection.DeviceDisplayName);
 
             InitializeItem();
             CheckSupportCategory();
@@ -174,37 +174,37 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
 
         private void CheckSupportCategory()
         {
-            Common.Interfaces.DeviceManagement.DeviceProfileInfo profileInfo = DeviceConnection.GetDeviceProfileInfo() as Common.Interfaces.DeviceManagement.DeviceProfileInfo;
+            CalleVex.Common.Interfaces.DeviceManagement.DeviceProfileInfo profileInfo = DeviceConnection.GetDeviceProfileInfo() as CalleVex.Common.Interfaces.DeviceManagement.DeviceProfileInfo;
             uProfileCategoryFlagBit = 0;
             // Each profile folder entry sets at most one category because of the else-if chain.
             // Calendar, Sms, Mms, Memo and ETC are never set here, so those rows stay hidden.
-            foreach (Common.Interfaces.DeviceManagement.BnRTargetFolders folderItem in profileInfo._BackupRestoreTargetPath)
+            foreach (CalleVex.Common.Interfaces.DeviceManagement.BnRTargetFolders folderItem in profileInfo._BackupRestoreTargetPath)
             {
                 string contents = folderItem.Contents.ToLower();
 
                 if (contents.Contains("phonebook"))
                 {
-	                uProfileCategoryFlagBit |= (uint)Common.Interfaces.DeviceDataService.BackupRestoreContent.Phonebook;
+	                uProfileCategoryFlagBit |= (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Phonebook;
                 }
                 else if (contents.Contains("configuration"))
                 {
-                    uProfileCategoryFlagBit |= (uint)Common.Interfaces.DeviceDataService.BackupRestoreContent.Configuration;
+                    uProfileCategoryFlagBit |= (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Configuration;
                 }
                 else if (contents.Contains("bookmark"))
                 {
-                    uProfileCategoryFlagBit |= (uint)Common.Interfaces.DeviceDataService.BackupRestoreContent.Bookmark;
+                    uProfileCategoryFlagBit |= (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Bookmark;
                 }
                 else if (contents.Contains("music"))
                 {
-                    uProfileCategoryFlagBit |= (uint)Common.Interfaces.DeviceDataService.BackupRestoreContent.Music;
+                    uProfileCategoryFlagBit |= (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Music;
                 }
                 else if (contents.Contains("video"))
                 {
-                    uProfileCategoryFlagBit |= (uint)Common.Interfaces.DeviceDataService.BackupRestoreContent.Video;
+                    uProfileCategoryFlagBit |= (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Video;
                 }
                 else if (contents.Contains("photo"))
                 {
-                    uProfileCategoryFlagBit |= (uint)Common.Interfaces.DeviceDataService.BackupRestoreContent.Photo;
+                    uProfileCategoryFlagBit |= (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Photo;
                 }
             }
         }
@@ -268,77 +268,77 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                 ui_chbBackupSelectorBookmark.IsChecked = false;
                 ui_chbBackupSelectorPhoto.IsChecked = false;
 
-                if ((uProfileCategoryFlagBit & (uint)Common.Interfaces.DeviceDataService.BackupRestoreContent.Phonebook) == (uint)Common.Interfaces.DeviceDataService.BackupRestoreContent.Phonebook)
+                if ((uProfileCategoryFlagBit & (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Phonebook) == (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Phonebook)
                 {
                     CurrentFileItem.BackupContents[0].IsEnabled = true;
                     ui_chbBackupSelectorPhoneBook.Visibility = Visibility.Visible;
                     ui_dock_PhoneBook.Visibility = Visibility.Visible;
                     ui_chbBackupSelectorPhoneBook.IsChecked = true;
                 }
-                if ((uProfileCategoryFlagBit & (uint)Common.Interfaces.DeviceDataService.BackupRestoreContent.Calendar) == (uint)Common.Interfaces.DeviceDataService.BackupRestoreContent.Calendar)
+                if ((uProfileCategoryFlagBit & (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Calendar) == (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Calendar)
                 {
                     CurrentFileItem.BackupContents[1].IsEnabled = true;
                     ui_chbBackupSelectorCalendar.Visibility = Visibility.Visible;
                     ui_dock_Calendar.Visibility = Visibility.Visible;
                     ui_chbBackupSelectorCalendar.IsChecked = true;
                 }
-                if ((uProfileCategoryFlagBit & (uint)Common.Interfaces.DeviceDataService.BackupRestoreContent.Sms) == (uint)Common.Interfaces.DeviceDataService.BackupRestoreContent.Sms)
+                if ((uProfileCategoryFlagBit & (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Sms) == (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Sms)
                 {
                     CurrentFileItem.BackupContents[2].IsEnabled = true;
                     ui_chbBackupSelectorSMS.Visibility = Visibility.Visible;
                     ui_dock_SMS.Visibility = Visibility.Visible;
                     ui_chbBackupSelectorSMS.IsChecked = true;
                 }
-                if ((uProfileCategoryFlagBit & (uint)Common.Interfaces.DeviceDataService.BackupRestoreContent.Mms) == (uint)Common.Interfaces.DeviceDataService.BackupRestoreContent.Mms)
+                if ((uProfileCategoryFlagBit & (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Mms) == (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Mms)
                 {
                     CurrentFileItem.BackupContents[3].IsEnabled = true;
                     ui_chbBackupSelectorMMS.Visibility = Visibility.Visible;
                     ui_dock_MMS.Visibility = Visibility.Visible;
                     ui_chbBackupSelectorMMS.IsChecked = true;
                 }
-                if ((uProfileCategoryFlagBit & (uint)Common.Interfaces.DeviceDataService.BackupRestoreContent.Memo) == (uint)Common.Interfaces.DeviceDataService.BackupRestoreContent.Memo)
+                if ((uProfileCategoryFlagBit & (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Memo) == (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Memo)
                 {
                     CurrentFileItem.BackupContents[4].IsEnabled = true;
                     ui_chbBackupSelectorMemo.Visibility = Visibility.Visible;
                     ui_dock_Memo.Visibility = Visibility.Visible;
                     ui_chbBackupSelectorMemo.IsChecked = true;
                 }
-                if ((uProfileCategoryFlagBit & (uint)Common.Interfaces.DeviceDataService.BackupRestoreContent.Configuration) == (uint)Common.Interfaces.DeviceDataService.BackupRestoreContent.Configuration)
+                if ((uProfileCategoryFlagBit & (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Configuration) == (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Configuration)
                 {
                     CurrentFileItem.BackupContents[5].IsEnabled = true;
                     ui_chbBackupSelectorConfiguration.Visibility = Visibility.Visible;
                     ui_dock_Configuration.Visibility = Visibility.Visible;
                     ui_chbBackupSelectorConfiguration.IsChecked = true;
                 }
-                if ((uProfileCategoryFlagBit & (uint)Common.Interfaces.DeviceDataService.BackupRestoreContent.Bookmark) == (uint)Common.Interfaces.DeviceDataService.BackupRestoreContent.Bookmark)
+                if ((uProfileCategoryFlagBit & (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Bookmark) == (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Bookmark)
                 {
                     CurrentFileItem.BackupContents[6].IsEnabled = true;
                     ui_chbBackupSelectorBookmark.Visibility = Visibility.Visible;
                     ui_dock_Bookmark.Visibility = Visibility.Visible;
                     ui_chbBackupSelectorBookmark.IsChecked = true;
                 }
-                if ((uProfileCategoryFlagBit & (uint)Common.Interfaces.DeviceDataService.BackupRestoreContent.Music) == (uint)Common.Interfaces.DeviceDataService.BackupRestoreContent.Music)
+                if ((uProfileCategoryFlagBit & (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Music) == (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Music)
                 {
                     CurrentFileItem.BackupContents[7].IsEnabled = true;
                     ui_chbBackupSelectorMusic.Visibility = Visibility.Visible;
                     ui_dock_Music.Visibility = Visibility.Visible;
                     ui_chbBackupSelectorMusic.IsChecked = false;
                 }
-                if ((uProfileCategoryFlagBit & (uint)Common.Interfaces.DeviceDataService.BackupRestoreContent.Photo) == (uint)Common.Interfaces.DeviceDataService.BackupRestoreContent.Photo)
+                if ((uProfileCategoryFlagBit & (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Photo) == (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Photo)
                 {
                     CurrentFileItem.BackupContents[8].IsEnabled = true;
                     ui_chbBackupSelectorPhoto.Visibility = Visibility.Visible;
                     ui_dock_Photo.Visibility = Visibility.Visible;
                     ui_chbBackupSelectorPhoto.IsChecked = false;
                 }
-                if ((uProfileCategoryFlagBit & (uint)Common.Interfaces.DeviceDataService.BackupRestoreContent.Video) == (uint)Common.Interfaces.DeviceDataService.BackupRestoreContent.Video)
+                if ((uProfileCategoryFlagBit & (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Video) == (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Video)
                 {
                     CurrentFileItem.BackupContents[9].IsEnabled = true;
                     ui_chbBackupSelectorVideo.Visibility = Visibility.Visible;
                     ui_dock_Video.Visibility = Visibility.Visible;
                     ui_chbBackupSelectorVideo.IsChecked = false;
                 }
-                if ((uProfileCategoryFlagBit & (uint)Common.Interfaces.DeviceDataService.BackupRestoreContent.ETC) == (uint)Common.Interfaces.DeviceDataService.BackupRestoreContent.ETC)
+                if ((uProfileCategoryFlagBit & (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.ETC) == (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.ETC)
                 {
                     CurrentFileItem.BackupContents[10].IsEnabled = true;
                     ui_chbBackupSelectorETC.Visibility = Visibility.Visible;
@@ -489,17 +489,17 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
 
         void _deviceManager_ConnectionEvent(object sender, CalleVex.Common.Interfaces.DeviceManagement.DeviceManagementEventArgs e)
         {
-            if (e.ErrorCode == (Common.Interfaces.DeviceManagement.DeviceManagementErrorCode)(Common.Interfaces.DeviceManagement.DeviceManagementErrorCode.DEVICE_DISCONNECTED))
+            if (e.ErrorCode == (CalleVex.Common.Interfaces.DeviceManagement.DeviceManagementErrorCode)(CalleVex.Common.Interfaces.DeviceManagement.DeviceManagementErrorCode.DEVICE_DISCONNECTED))
             {
                 Disconnected();
             }
         }
-        private void BackupRestoreEventPhonebook(object sender, Common.Interfaces.DeviceDataService.BackupRestoreEventArgs e)
+        private void BackupRestoreEventPhonebook(object sender, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreEventArgs e)
         {
             try
             {
-                if (e.BnRmode == Common.Interfaces.DeviceDataService.BackupRestoreMode.Backup &&
-                   e.BnRState == Common.Interfaces.DeviceDataService.BackupRestoreState.Start)
+                if (e.BnRmode == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreMode.Backup &&
+                   e.BnRState == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreState.Start)
                 {
                     string msg;
                     msg = e.EventStringMessage;
@@ -511,31 +511,31 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
 
                     if (ui_chbBackupSelectorConfiguration.IsChecked == true)
                     {
-                        ui_tbkTransferItem.Text = Common.Resources.Res.BNR_TRANSFER_CONFIGURATION;
+                        ui_tbkTransferItem.Text = CalleVex.Common.Resources.Res.BNR_TRANSFER_CONFIGURATION;
                         CurrentFileItem.BackupContents[5].State = BackupState.Transfer;
                         OnPropertyChanged("DisplayState");
                     }
                     else if (ui_chbBackupSelectorBookmark.IsChecked == true)
                     {
-                        ui_tbkTransferItem.Text = Common.Resources.Res.BNR_TRANSFER_BOOKMARK;
+                        ui_tbkTransferItem.Text = CalleVex.Common.Resources.Res.BNR_TRANSFER_BOOKMARK;
                         CurrentFileItem.BackupContents[6].State = BackupState.Transfer;
                         OnPropertyChanged("DisplayState");
                     }
                     else if (ui_chbBackupSelectorMusic.IsChecked == true)
                     {
-                        ui_tbkTransferItem.Text = Common.Resources.Res.MDG_TRANSFERING_MUSIC;
+                        ui_tbkTransferItem.Text = CalleVex.Common.Resources.Res.MDG_TRANSFERING_MUSIC;
                         CurrentFileItem.BackupContents[7].State = BackupState.Transfer;
                         OnPropertyChanged("DisplayState");
                     }
                     else if (ui_chbBackupSelectorPhoto.IsChecked == true)
                     {
-                        ui_tbkTransferItem.Text = Common.Resources.Res.MDG_TRANSFERING_PHOTO;
+                        ui_tbkTransferItem.Text = CalleVex.Common.Resources.Res.MDG_TRANSFERING_PHOTO;
                         CurrentFileItem.BackupContents[8].State = BackupState.Transfer;
                         OnPropertyChanged("DisplayState");
                     }
                     else if (ui_chbBackupSelectorVideo.IsChecked == true)
                     {
-                        ui_tbkTransferItem.Text = Common.Resources.Res.MDG_TRANSFERING_VIDEO;
+                        ui_tbkTransferItem.Text = CalleVex.Common.Resources.Res.MDG_TRANSFERING_VIDEO;
                         CurrentFileItem.BackupContents[9].State = BackupState.Transfer;
                         OnPropertyChanged("DisplayState");
                     }
@@ -566,8 +566,8 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                         SetCurrentStep();
                     }
                 }
-                else if (e.BnRmode == Common.Interfaces.DeviceDataService.BackupRestoreMode.Backup &&
-                   e.BnRState == Common.Interfaces.DeviceDataService.BackupRestoreState.Fail)
+                else if (e.BnRmode == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreMode.Backup &&
+                   e.BnRState == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreState.Fail)
                 {
                     string msg;
                     msg = e.EventStringMessage;
@@ -582,8 +582,8 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                         if (isInitBnR == false)
                         {
                             _BackupRestore = new CalleVex.Services.DeviceDataServiceImpl.BackupRestoreObex();
-                            _BackupRestore.BackupRestoreEvent += new EventHandler<Common.Interfaces.DeviceDataService.BackupRestoreEventArgs>(BackupRestoreEvent);
-                            _BackupRestore.Init(DeviceConnection, Common.Interfaces.DeviceDataService.BackupRestoreMode.Backup);
+                            _BackupRestore.BackupRestoreEvent += new EventHandler<CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreEventArgs>(BackupRestoreEvent);
+                            _BackupRestore.Init(DeviceConnection, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreMode.Backup);
                             isInitBnR = true;
                         }
                         OnPropertyChanged("DisplayState");
@@ -612,14 +612,14 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
         {
             if (isInitBnR == true)
             {
-                _BackupRestore.BackupRestoreEvent -= new EventHandler<Common.Interfaces.DeviceDataService.BackupRestoreEventArgs>(BackupRestoreEvent);
+                _BackupRestore.BackupRestoreEvent -= new EventHandler<CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreEventArgs>(BackupRestoreEvent);
                 _BackupRestore.DeInit();
                 isInitBnR = false;
             }
 
             if (isInitPB == true)
             {
-                _BackupRestorePhonebook.BackupRestoreEventPhonebook -= new EventHandler<Common.Interfaces.DeviceDataService.BackupRestoreEventArgs>(BackupRestoreEventPhonebook);
+                _BackupRestorePhonebook.BackupRestoreEventPhonebook -= new EventHandler<CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreEventArgs>(BackupRestoreEventPhonebook);
                 _BackupRestorePhonebook.DeInitPhonebook();
                 isInitPB = false;
             }
@@ -631,12 +631,12 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                 DeviceConnection.EndOperation((CalleVex.Common.Interfaces.DeviceManagement.DeviceConnectionOperation.Backup));
             }
         }
-        private void BackupRestoreEvent(object sender, Common.Interfaces.DeviceDataService.BackupRestoreEventArgs e)
+        private void BackupRestoreEvent(object sender, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreEventArgs e)
         {
             try
             {
-                if (e.BnRmode == Common.Interfaces.DeviceDataService.BackupRestoreMode.Backup &&
-                   e.BnRState == Common.Interfaces.DeviceDataService.BackupRestoreState.Start)
+                if (e.BnRmode == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreMode.Backup &&
+                   e.BnRState == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreState.Start)
                 {
                     // A Start event whose message contains FINISH is ignored. Otherwise the
                     // phonebook is backed up first if it is checked, and the file upload begins
@@ -646,13 +646,13 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                         if (ui_chbBackupSelectorPhoneBook.IsChecked == true)
                         {
                             _BackupRestorePhonebook = new CalleVex.Services.DeviceDataServiceImpl.BackupRestoreObex();
-                            _BackupRestorePhonebook.BackupRestoreEventPhonebook += new EventHandler<Common.Interfaces.DeviceDataService.BackupRestoreEventArgs>(BackupRestoreEventPhonebook);
+                            _BackupRestorePhonebook.BackupRestoreEventPhonebook += new EventHandler<CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreEventArgs>(BackupRestoreEventPhonebook);
                             if (isInitPB == false)
                             {
-                                _BackupRestorePhonebook.Init(DeviceConnection, Common.Interfaces.DeviceDataService.BackupRestoreMode.Backup, Common.Interfaces.DeviceDataService.BackupRestoreContent.Phonebook);
+                                _BackupRestorePhonebook.Init(DeviceConnection, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreMode.Backup, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Phonebook);
                                 isInitPB = true;
                             }
-                            ui_tbkTransferItem.Text = Common.Resources.Res.MDG_TRANSFERING_PHONEBOOK;
+                            ui_tbkTransferItem.Text = CalleVex.Common.Resources.Res.MDG_TRANSFERING_PHONEBOOK;
                             CurrentFileItem.BackupContents[0].State = BackupState.Transfer;
                             OnPropertyChanged("DisplayState");
                             _BackupRestorePhonebook.PhonebookBackupStart();
@@ -665,8 +665,8 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                             if (isInitBnR == false)
                             {
                                 _BackupRestore = new CalleVex.Services.DeviceDataServiceImpl.BackupRestoreObex();
-                                _BackupRestore.BackupRestoreEvent += new EventHandler<Common.Interfaces.DeviceDataService.BackupRestoreEventArgs>(BackupRestoreEvent);
-                                _BackupRestore.Init(DeviceConnection, Common.Interfaces.DeviceDataService.BackupRestoreMode.Backup);
+                                _BackupRestore.BackupRestoreEvent += new EventHandler<CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreEventArgs>(BackupRestoreEvent);
+                                _BackupRestore.Init(DeviceConnection, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreMode.Backup);
                                 isInitBnR = true;
                             }
                             OnPropertyChanged("DisplayState");
@@ -674,21 +674,21 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                         }
                     }
                 }
-                else if (e.BnRmode == Common.Interfaces.DeviceDataService.BackupRestoreMode.Backup &&
-                   e.BnRState == Common.Interfaces.DeviceDataService.BackupRestoreState.End)
+                else if (e.BnRmode == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreMode.Backup &&
+                   e.BnRState == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreState.End)
                 {
                     string msg;
                     msg = e.EventStringMessage;
                     System.Threading.Thread.Sleep(1000);
                     _BackupRestore.BackupStart(uBackupFlagBit);
                 }
-                else if (e.BnRmode == Common.Interfaces.DeviceDataService.BackupRestoreMode.Backup &&
-                   e.BnRState == Common.Interfaces.DeviceDataService.BackupRestoreState.Fail)
+                else if (e.BnRmode == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreMode.Backup &&
+                   e.BnRState == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreState.Fail)
                 {
                     string strMSG;
-                    strMSG = string.Format("<{0}> \r\n {1}", DeviceConnection.DeviceDisplayName, Common.Resources.Res.BNR_MSG_TRANSFER_FAIL);
+                    strMSG = string.Format("<{0}> \r\n {1}", DeviceConnection.DeviceDisplayName, CalleVex.Common.Resources.Res.BNR_MSG_TRANSFER_FAIL);
                     System.Windows.MessageBoxResult result = Events.WidgetEventAgent.MessageBoxPopup(this, Dialogs.TypedMessagePanel.MessageType.WARNING, strMSG
-                          , Common.Resources.Res.CDB_NOTICE_TITLE, Dialogs.MessageBoxOption.OK);
+                          , CalleVex.Common.Resources.Res.CDB_NOTICE_TITLE, Dialogs.MessageBoxOption.OK);
                     // The failure dialog marks the phonebook failed only when OK is returned. The
                     // file categories are marked failed unconditionally.
                     if (result == MessageBoxResult.OK)
@@ -778,7 +778,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
         /// The device folder is mirrored under the temporary folder with the colon removed. For
         /// example, Music with "External:/Music" gives Tmp\Music\External/Music.
         /// </summary>
-        private Common.Interfaces.FileService.IFolder_ GetUploadPath(CalleVex.BackupRestore.SBU.MEDIATYPE mediaType, string folderName)
+        private CalleVex.Common.Interfaces.FileService.IFolder_ GetUploadPath(CalleVex.BackupRestore.SBU.MEDIATYPE mediaType, string folderName)
         {
             string path = _tempWorkingPath;
             string[] driveName = folderName.Split(':');
@@ -821,7 +821,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
 
             string pPath = path.Substring(0, indexOf);
             string picName = path.Substring(indexOf + 1);
-            Common.Interfaces.FileService.IFolder_ mFolder = CalleVex.Services.FileServiceImpl.FileService_.CreateLocalFolderNode(pPath, picName);
+            CalleVex.Common.Interfaces.FileService.IFolder_ mFolder = CalleVex.Services.FileServiceImpl.FileService_.CreateLocalFolderNode(pPath, picName);
             (mFolder as CalleVex.Services.FileServiceImpl.LocalFolder_).FileWatcherEnd();
 
             return mFolder;
@@ -1066,7 +1066,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             return enType;
         }
 
-        public CalleVex.BackupRestore.SBU.FILETYPE GetFileExtention(Common.Interfaces.FileService.IFileSystemObject_ item)
+        public CalleVex.BackupRestore.SBU.FILETYPE GetFileExtention(CalleVex.Common.Interfaces.FileService.IFileSystemObject_ item)
         {
 
             // Extensions are compared exactly, ignoring case. The .bk data files are recognised
@@ -1472,19 +1472,19 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             return true;
         }
 
-        void Transfer_ProgressEvent(object sender, Common.Interfaces.FileService.ProgressChangedEventArgs e)
+        void Transfer_ProgressEvent(object sender, CalleVex.Common.Interfaces.FileService.ProgressChangedEventArgs e)
         {
             if (GetMediaType(GetFileType(CurrentTransferItem.fileobj.DisplayName)) == CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_CONFIGURATION)
             {
                 CurrentFileItem.BackupContents[5].State = BackupState.Transfer;
-                ui_tbkTransferItem.Text = Common.Resources.Res.BNR_TRANSFER_CONFIGURATION;
+                ui_tbkTransferItem.Text = CalleVex.Common.Resources.Res.BNR_TRANSFER_CONFIGURATION;
                 OnPropertyChanged("DisplayState");
             }
             else if (GetMediaType(GetFileType(CurrentTransferItem.fileobj.DisplayName)) == CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_BOOKMARK)
             {
                 CurrentFileItem.BackupContents[5].State = BackupState.Success;
                 CurrentFileItem.BackupContents[6].State = BackupState.Transfer;
-                ui_tbkTransferItem.Text = Common.Resources.Res.BNR_TRANSFER_BOOKMARK;
+                ui_tbkTransferItem.Text = CalleVex.Common.Resources.Res.BNR_TRANSFER_BOOKMARK;
                 OnPropertyChanged("DisplayState");
             }
             else if (GetMediaType(GetFileType(CurrentTransferItem.fileobj.DisplayName)) == CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_MUSIC)
@@ -1492,7 +1492,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                 CurrentFileItem.BackupContents[5].State = BackupState.Success;
                 CurrentFileItem.BackupContents[6].State = BackupState.Success;
                 CurrentFileItem.BackupContents[7].State = BackupState.Transfer;
-                ui_tbkTransferItem.Text = Common.Resources.Res.MDG_TRANSFERING_MUSIC;
+                ui_tbkTransferItem.Text = CalleVex.Common.Resources.Res.MDG_TRANSFERING_MUSIC;
                 OnPropertyChanged("DisplayState");
             }
             else if (GetMediaType(GetFileType(CurrentTransferItem.fileobj.DisplayName)) == CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_PHOTO)
@@ -1501,7 +1501,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                 CurrentFileItem.BackupContents[6].State = BackupState.Success;
                 CurrentFileItem.BackupContents[7].State = BackupState.Success;
                 CurrentFileItem.BackupContents[8].State = BackupState.Transfer;
-                ui_tbkTransferItem.Text = Common.Resources.Res.MDG_TRANSFERING_PHOTO;
+                ui_tbkTransferItem.Text = CalleVex.Common.Resources.Res.MDG_TRANSFERING_PHOTO;
                 OnPropertyChanged("DisplayState");
             }
             else if (GetMediaType(GetFileType(CurrentTransferItem.fileobj.DisplayName)) == CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_VIDEO)
@@ -1511,7 +1511,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                 CurrentFileItem.BackupContents[7].State = BackupState.Success;
                 CurrentFileItem.BackupContents[8].State = BackupState.Success;
                 CurrentFileItem.BackupContents[9].State = BackupState.Transfer;
-                ui_tbkTransferItem.Text = Common.Resources.Res.MDG_TRANSFERING_VIDEO;
+                ui_tbkTransferItem.Text = CalleVex.Common.Resources.Res.MDG_TRANSFERING_VIDEO;
                 OnPropertyChanged("DisplayState");
             }
 
@@ -1662,23 +1662,23 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                     {
                         if (GetMediaType(GetFileType(_transferItems[_currentCnt].fileobj.DisplayName)) == CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_BOOKMARK)
                         {
-                            ui_tbkTransferItem.Text = Common.Resources.Res.BNR_TRANSFER_BOOKMARK;
+                            ui_tbkTransferItem.Text = CalleVex.Common.Resources.Res.BNR_TRANSFER_BOOKMARK;
                         }
                         else if (GetMediaType(GetFileType(_transferItems[_currentCnt].fileobj.DisplayName)) == CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_CONFIGURATION)
                         {
-                            ui_tbkTransferItem.Text = Common.Resources.Res.BNR_TRANSFER_CONFIGURATION;
+                            ui_tbkTransferItem.Text = CalleVex.Common.Resources.Res.BNR_TRANSFER_CONFIGURATION;
                         }
                         else if (GetMediaType(GetFileType(_transferItems[_currentCnt].fileobj.DisplayName)) == CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_MUSIC)
                         {
-                            ui_tbkTransferItem.Text = Common.Resources.Res.MDG_TRANSFERING_MUSIC;
+                            ui_tbkTransferItem.Text = CalleVex.Common.Resources.Res.MDG_TRANSFERING_MUSIC;
                         }
                         else if (GetMediaType(GetFileType(_transferItems[_currentCnt].fileobj.DisplayName)) == CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_VIDEO)
                         {
-                            ui_tbkTransferItem.Text = Common.Resources.Res.MDG_TRANSFERING_VIDEO;
+                            ui_tbkTransferItem.Text = CalleVex.Common.Resources.Res.MDG_TRANSFERING_VIDEO;
                         }
                         else if (GetMediaType(GetFileType(_transferItems[_currentCnt].fileobj.DisplayName)) == CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_PHOTO)
                         {
-                            ui_tbkTransferItem.Text = Common.Resources.Res.MDG_TRANSFERING_PHOTO;
+                            ui_tbkTransferItem.Text = CalleVex.Common.Resources.Res.MDG_TRANSFERING_PHOTO;
                         }
                         CurrentTransferItem = _transferItems[_currentCnt];
                         // The post-increment makes _currentCnt the count of jobs already begun.
@@ -1699,11 +1699,11 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
         }
 
 
-        void Transfer_JobEnd(object sender, Common.Interfaces.FileService.JobEndEventArgs e)
+        void Transfer_JobEnd(object sender, CalleVex.Common.Interfaces.FileService.JobEndEventArgs e)
         {
             // Any error code at or above FileOverwriteProhibited counts as a failure for every
             // file-based category, indexes 5 to 9.
-            if (e.JobInfo.Error >= Common.Interfaces.FileService.FileSystemErrorCode.FileOverwriteProhibited)
+            if (e.JobInfo.Error >= CalleVex.Common.Interfaces.FileService.FileSystemErrorCode.FileOverwriteProhibited)
             {
                 CurrentFileItem.BackupContents[5].State = BackupState.Failed;
                 CurrentFileItem.BackupContents[6].State = BackupState.Failed;
@@ -1740,7 +1740,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                     // disconnected to the file service.
                     foreach (CalleVex.Common.Interfaces.DeviceManagement.IDeviceConnection con in tempDeviceConnection.Parent.DeviceConnectionList)
                     {
-                        if (con.ConnectionMode == (Common.Interfaces.DeviceManagement.ConnectionMode.COM))
+                        if (con.ConnectionMode == (CalleVex.Common.Interfaces.DeviceManagement.ConnectionMode.COM))
                         {
                             Services.FileServiceImpl.FileService_.NotifyDeviceDisconnectedStatus(con.DeviceConnectionID, con.HarewareIndex);
                             break;
@@ -1751,7 +1751,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                     // The success marks are applied only when the final job's error is below
                     // FileOverwriteProhibited. An earlier failure mark from line 1753 stays in
                     // place.
-                    if (e.JobInfo.Error < Common.Interfaces.FileService.FileSystemErrorCode.FileOverwriteProhibited)
+                    if (e.JobInfo.Error < CalleVex.Common.Interfaces.FileService.FileSystemErrorCode.FileOverwriteProhibited)
                     {
                         CurrentFileItem.BackupContents[5].State = BackupState.Success;
                         CurrentFileItem.BackupContents[6].State = BackupState.Success;
@@ -1797,7 +1797,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                 if ((obj as CalleVex.Services.FileServiceImpl.DeviceFolder_) != null)
                 {
                     SearchBackupItem _searchItem = new SearchBackupItem(this);
-                    _searchItem._currentItem = obj as Common.Interfaces.FileService.IFolder_;
+                    _searchItem._currentItem = obj as CalleVex.Common.Interfaces.FileService.IFolder_;
                    
                     string[] driveName = item.folderName.Split(':');
                     // A child folder keeps the parent's volume prefix plus its own path from the
@@ -1825,12 +1825,12 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             _itemList.Clear();
         }
 
-        void OpenStateEvent(object sender, Common.Interfaces.DeviceManagement.DeviceConnectionEventArgs e)
+        void OpenStateEvent(object sender, CalleVex.Common.Interfaces.DeviceManagement.DeviceConnectionEventArgs e)
         {
             // A modem error is treated as a disconnect during steps 1 to 3. After completion (step
             // 4) it is ignored.
             if (currentStep != TransferStep.Step4 &&
-                e.ErrorCode == Common.Interfaces.DeviceManagement.DeviceConnectionErrorCode.Modem)
+                e.ErrorCode == CalleVex.Common.Interfaces.DeviceManagement.DeviceConnectionErrorCode.Modem)
             {
                 Disconnected();
             }
@@ -1843,7 +1843,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
 
         private void AddStorageName()
         {
-            Common.Interfaces.DeviceManagement.DeviceProfileInfo profileInfo = DeviceConnection.GetDeviceProfileInfo() as Common.Interfaces.DeviceManagement.DeviceProfileInfo;
+            CalleVex.Common.Interfaces.DeviceManagement.DeviceProfileInfo profileInfo = DeviceConnection.GetDeviceProfileInfo() as CalleVex.Common.Interfaces.DeviceManagement.DeviceProfileInfo;
             if (profileInfo._DefaultFolder.Count > 0)
             {
                 string storageName = profileInfo._DefaultFolder[0].FolderName;
@@ -1945,9 +1945,9 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                 if (isInitBnR == false)
                 {
                     _BackupRestore = new CalleVex.Services.DeviceDataServiceImpl.BackupRestoreObex();
-                    _BackupRestore.BackupRestoreEvent += new EventHandler<Common.Interfaces.DeviceDataService.BackupRestoreEventArgs>(BackupRestoreEvent);
-                    _BackupRestore.Init(DeviceConnection, Common.Interfaces.DeviceDataService.BackupRestoreMode.Backup);
-                    tempDeviceConnection.StartOperation((Common.Interfaces.DeviceManagement.DeviceConnectionOperation.Backup));
+                    _BackupRestore.BackupRestoreEvent += new EventHandler<CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreEventArgs>(BackupRestoreEvent);
+                    _BackupRestore.Init(DeviceConnection, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreMode.Backup);
+                    tempDeviceConnection.StartOperation((CalleVex.Common.Interfaces.DeviceManagement.DeviceConnectionOperation.Backup));
                     isInitBnR = true;
                 }
 
@@ -2017,12 +2017,12 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             _BackupRestore.BackupStart(uBackupFlagBit);
         }
 
-        public void AddTrasnferTarget(Common.Interfaces.FileService.IFileSystemObject_ fileobj, Common.Interfaces.FileService.IFolder_ uploadTargetFolder)
+        public void AddTrasnferTarget(CalleVex.Common.Interfaces.FileService.IFileSystemObject_ fileobj, CalleVex.Common.Interfaces.FileService.IFolder_ uploadTargetFolder)
         {
-            Common.Interfaces.FileService.IFileJob_ filejob = new CalleVex.Services.FileServiceImpl.FileJob_();
+            CalleVex.Common.Interfaces.FileService.IFileJob_ filejob = new CalleVex.Services.FileServiceImpl.FileJob_();
             fileobj.CopyTo(uploadTargetFolder, ref filejob);
-            filejob.ProgressChanged += new EventHandler<Common.Interfaces.FileService.ProgressChangedEventArgs>(Transfer_ProgressEvent);
-            filejob.JobEnd += new EventHandler<Common.Interfaces.FileService.JobEndEventArgs>(Transfer_JobEnd);
+            filejob.ProgressChanged += new EventHandler<CalleVex.Common.Interfaces.FileService.ProgressChangedEventArgs>(Transfer_ProgressEvent);
+            filejob.JobEnd += new EventHandler<CalleVex.Common.Interfaces.FileService.JobEndEventArgs>(Transfer_JobEnd);
             TransferItem item = new TransferItem();
             item.filejob = filejob;
             item.fileobj = fileobj;
@@ -2033,7 +2033,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
 
         public void Upload()
         {
-            Common.Interfaces.DeviceManagement.DeviceProfileInfo profileInfo = DeviceConnection.GetDeviceProfileInfo() as Common.Interfaces.DeviceManagement.DeviceProfileInfo;
+            CalleVex.Common.Interfaces.DeviceManagement.DeviceProfileInfo profileInfo = DeviceConnection.GetDeviceProfileInfo() as CalleVex.Common.Interfaces.DeviceManagement.DeviceProfileInfo;
             // A profile with no backup target folders closes the dialog without transferring
             // anything.
             if (profileInfo._BackupRestoreTargetPath.Count <= 0)
@@ -2078,7 +2078,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                                 targetPath = targetPath + "\\" + folderItem.FileName;
                             }
 
-                            Common.Interfaces.FileService.IFileSystemObject_ item = null;
+                            CalleVex.Common.Interfaces.FileService.IFileSystemObject_ item = null;
                             // Lookup is tried up to five times, one second apart, with the cache
                             // cleared between attempts, in case the device storage is not ready
                             // yet.
@@ -2105,7 +2105,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                                 else
                                 {
                                     SearchBackupItem _searchItem = new SearchBackupItem(this);
-                                    _searchItem._currentItem = item as Common.Interfaces.FileService.IFolder_;
+                                    _searchItem._currentItem = item as CalleVex.Common.Interfaces.FileService.IFolder_;
                                     _searchItem.folderName = folderItem.FolderName;
                                     _searchList.Add(_searchItem);
                                 }
@@ -2140,23 +2140,23 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                     {
                         if (GetMediaType(GetFileType(_transferItems[_currentCnt].fileobj.DisplayName)) == CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_BOOKMARK)
                         {
-                            ui_tbkTransferItem.Text = Common.Resources.Res.BNR_TRANSFER_BOOKMARK;
+                            ui_tbkTransferItem.Text = CalleVex.Common.Resources.Res.BNR_TRANSFER_BOOKMARK;
                         }
                         else if (GetMediaType(GetFileType(_transferItems[_currentCnt].fileobj.DisplayName)) == CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_CONFIGURATION)
                         {
-                            ui_tbkTransferItem.Text = Common.Resources.Res.BNR_TRANSFER_CONFIGURATION;
+                            ui_tbkTransferItem.Text = CalleVex.Common.Resources.Res.BNR_TRANSFER_CONFIGURATION;
                         }
                         else if (GetMediaType(GetFileType(_transferItems[_currentCnt].fileobj.DisplayName)) == CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_MUSIC)
                         {
-                            ui_tbkTransferItem.Text = Common.Resources.Res.MDG_TRANSFERING_MUSIC;
+                            ui_tbkTransferItem.Text = CalleVex.Common.Resources.Res.MDG_TRANSFERING_MUSIC;
                         }
                         else if (GetMediaType(GetFileType(_transferItems[_currentCnt].fileobj.DisplayName)) == CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_VIDEO)
                         {
-                            ui_tbkTransferItem.Text = Common.Resources.Res.MDG_TRANSFERING_VIDEO;
+                            ui_tbkTransferItem.Text = CalleVex.Common.Resources.Res.MDG_TRANSFERING_VIDEO;
                         }
                         else if (GetMediaType(GetFileType(_transferItems[_currentCnt].fileobj.DisplayName)) == CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_PHOTO)
                         {
-                            ui_tbkTransferItem.Text = Common.Resources.Res.MDG_TRANSFERING_PHOTO;
+                            ui_tbkTransferItem.Text = CalleVex.Common.Resources.Res.MDG_TRANSFERING_PHOTO;
                         }
                         _currentCnt++;
                         item.filejob.Begin();
@@ -2240,7 +2240,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             if (isInitBnR == false)
             {
                 _BackupRestore = new CalleVex.Services.DeviceDataServiceImpl.BackupRestoreObex();
-                _BackupRestore.Init(DeviceConnection, Common.Interfaces.DeviceDataService.BackupRestoreMode.Backup);
+                _BackupRestore.Init(DeviceConnection, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreMode.Backup);
 
                 isInitBnR = true;
             }
@@ -2261,7 +2261,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             {
                 DeInitService();
                 DeviceConnection.OpenStateEvent -= new EventHandler<CalleVex.Common.Interfaces.DeviceManagement.DeviceConnectionEventArgs>(OpenStateEvent);
-                SubFrame sf = Common.VisualTreeSearch.FindByParentType(this, typeof(SubFrame)) as SubFrame;
+                SubFrame sf = CalleVex.Common.Util.VisualTreeSearch.FindByParentType(this, typeof(SubFrame)) as SubFrame;
                 if (sf != null)
                 {
                     sf.Close();
@@ -2561,10 +2561,10 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
 
         private void Disconnected()
         {
-            string strMSG = Common.Resources.Res.MDG_WARNING_DISCONNECT;
+            string strMSG = CalleVex.Common.Resources.Res.MDG_WARNING_DISCONNECT;
             System.Windows.MessageBoxResult result =
             Events.WidgetEventAgent.MessageBoxPopup(this, Dialogs.TypedMessagePanel.MessageType.WARNING,
-                strMSG, Common.Resources.Res.CDB_NOTICE_TITLE, Dialogs.MessageBoxOption.OK);
+                strMSG, CalleVex.Common.Resources.Res.CDB_NOTICE_TITLE, Dialogs.MessageBoxOption.OK);
 
             if (result == MessageBoxResult.OK)
             {
@@ -2834,16 +2834,16 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                 switch (CurrentStep)
                 {
                     case TransferStep.Step1:
-                        retVal = Common.Resources.Res.MDG_TITLE_STEP1;
+                        retVal = CalleVex.Common.Resources.Res.MDG_TITLE_STEP1;
                         break;
                     case TransferStep.Step2:
-                        retVal = Common.Resources.Res.MDG_TITLE_STEP2;
+                        retVal = CalleVex.Common.Resources.Res.MDG_TITLE_STEP2;
                         break;
                     case TransferStep.Step3:
-                        retVal = Common.Resources.Res.MDG_DATA_TRANSFER;
+                        retVal = CalleVex.Common.Resources.Res.MDG_DATA_TRANSFER;
                         break;
                     case TransferStep.Step4:
-                        retVal = Common.Resources.Res.DTR_TRANSFER_COMPLETE;
+                        retVal = CalleVex.Common.Resources.Res.DTR_TRANSFER_COMPLETE;
                         break;
                 }
 
@@ -2963,7 +2963,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             fileOpen.Filter = "supported files (*.sbu,*.*) |*.sbu;*.*";
             fileOpen.FileName = DeviceConnection.DeviceDisplayName;
             fileOpen.ui_tbxFileName.Text = DeviceConnection.DeviceDisplayName;
-            MessageBoxFrame subFrame = new MessageBoxFrame(fileOpen, Common.Resources.Res.CMN_OpenFile);
+            MessageBoxFrame subFrame = new MessageBoxFrame(fileOpen, CalleVex.Common.Resources.Res.CMN_OpenFile);
             Events.WidgetEventAgent.PopupSubFrame(this, subFrame, true);
 
             if (subFrame.ReturnMessageBoxResult == System.Windows.MessageBoxResult.OK)

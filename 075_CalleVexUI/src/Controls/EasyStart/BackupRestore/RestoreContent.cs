@@ -557,7 +557,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             ProfileAccessor client = new ProfileAccessor(CurrentConnection);
             if (ContentType == BackupRestoreContent.Calendar)
             {
-                Common.Interfaces.DeviceManagement.IDeviceProfile deviceProfile = client.GetDeviceProfile("Calendar");
+                CalleVex.Common.Interfaces.DeviceManagement.IDeviceProfile deviceProfile = client.GetDeviceProfile("Calendar");
                 // The field id selects the item-limit entry in the calendar profile. A value that
                 // does not parse gives a limit of 0.
                 info = deviceProfile.GetFieldInfo(589824);
@@ -566,7 +566,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             }
             else if (ContentType == BackupRestoreContent.phonebook)
             {
-                Common.Interfaces.DeviceManagement.IDeviceProfile deviceProfile = client.GetDeviceProfile("Phonebook");
+                CalleVex.Common.Interfaces.DeviceManagement.IDeviceProfile deviceProfile = client.GetDeviceProfile("Phonebook");
                 info = deviceProfile.GetFieldInfo(327689);
                 if (info != null)
                     MaxItemCount = (int.TryParse(info.value, out maxcount)) ? maxcount : 0;

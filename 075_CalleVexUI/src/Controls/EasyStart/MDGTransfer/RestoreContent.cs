@@ -25,11 +25,6 @@ using CalleVex.Media.DRM;
 
 namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
 {
-    public enum RestoreItemType
-    {
-        Pims, File
-    }
-
     
     /// <summary>
     /// One restore row per content category. Pims items go through BackupRestoreService, and Photo,
