@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using CalleVex.UI.Events;
 using CalleVex.Services;
-using Interfaces = CalleVex.Common.Interfaces.DragDrop;
 using CalleVex.UI.Controls;
 using DWORD = System.UInt32;
 using Microsoft.Win32;

@@ -5,7 +5,7 @@ namespace CalleVex.UI.Common
 {
     /// <summary>
     /// Base of the view models of the CalleVex line: raises PropertyChanged by name and gives
-    /// derived classes one place for their cleanup. Dispose calls OnDispose.
+    /// derived classes one place for their cleanup. Dispose calls Dispose(true), which calls OnDispose.
     /// </summary>
     public abstract class ViewModelBase : INotifyPropertyChanged, IDisposable
     {
@@ -24,7 +24,16 @@ namespace CalleVex.UI.Common
 
         public void Dispose()
         {
-            OnDispose();
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        protected virtual void Dispose(bool isDisposing)
+        {
+            if (isDisposing)
+            {
+                OnDispose();
+            }
         }
 
         /// <summary>

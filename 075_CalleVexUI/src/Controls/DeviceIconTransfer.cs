@@ -16,7 +16,6 @@ using System.Web;
 using System.Collections;
 
 using WD = CalleVex.Services.DeviceDataServiceImpl;
-using CDB = CalleVex.UI.Controls.DeviceDBWidget;
 using RM = CalleVex.Common.Util.RegistryManager;
 using MessageType = CalleVex.UI.Dialogs.TypedMessagePanel.MessageType;
 

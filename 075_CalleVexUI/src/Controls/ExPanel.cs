@@ -6,6 +6,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
+using CalleVex.UI.Common;
 
 namespace CalleVex.UI.Controls
 {

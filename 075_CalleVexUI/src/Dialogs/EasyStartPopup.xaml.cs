@@ -6,7 +6,6 @@ using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Util;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
-using DeviceActType = CalleVex.Common.Interfaces.DeviceManagement.DeviceActType;
 
 namespace CalleVex.UI.Dialogs
 {

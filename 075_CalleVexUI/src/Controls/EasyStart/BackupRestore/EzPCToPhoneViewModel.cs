@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Media;
 using CalleVex.Common.Resources;
-using MD = CalleVex.Common.Interfaces.Media;
 
 namespace CalleVex.UI.Controls.EasyStart.BackupRestore
 {

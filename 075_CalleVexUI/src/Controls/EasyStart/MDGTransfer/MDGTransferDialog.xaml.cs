@@ -23,7 +23,6 @@ using CalleVex.Common.Util;
 using CalleVex.UI.Common;
 using CalleVex.UI.Events;
 using CalleVex.UI.Controls.EasyStart;
-using IImportProvider = CalleVex.Common.Interfaces.DeviceDataService.IImportProvider;
 using CalleVex.Common.Interfaces.DeviceDataService;
 
 
