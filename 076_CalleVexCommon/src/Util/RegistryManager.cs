@@ -16,6 +16,16 @@ namespace CalleVex.Common.Util
         private const string DownloadPathKeyName = "SETTING_GENERAL_DOWNLOADPATH";
 
         /// <summary>
+        /// Web services that shared files can be sent to.
+        /// </summary>
+        public enum SettingToWebType
+        {
+            Daum = 0,
+            YouTube,
+            Flickr
+        }
+
+        /// <summary>
         /// Folder the program is installed in.
         /// </summary>
         public static string WorkingFolder
