@@ -327,6 +327,7 @@ namespace Kies.Interface.Device {
 		string FirmwareVersion { get; }
 		string USBHWID { get; }
 		string MTPNEDLicPath { get; set; }
+		int MMDAFreeSize { get; }
 
 		DeviceType Type { get; }
 
@@ -677,6 +678,8 @@ namespace Kies.Interface.Device {
 		Expired = 1,	//expired
 		None = 2,   // None event
 		Success = 3,	//success
+		PasswordNoty = 4,	// wrong password
+		CountOver = 5,	// too many wrong tries
 	}
 
 	/// <summary>

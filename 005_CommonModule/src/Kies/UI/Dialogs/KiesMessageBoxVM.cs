@@ -1,8 +1,7 @@
 using System.Windows;
 using System.Windows.Input;
 
-using FirmwareUpdate.MVVM;
-using CommonModule.UI.Dialogs;
+using Kies.MVVM;
 
 namespace Kies.UI.Dialogs
 {
