@@ -7,7 +7,6 @@ using System.Windows.Threading;
 
 using CalleVex.Common;
 using CalleVex.Common.Interfaces;
-using CalleVex.Common.Services;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Interfaces.DeviceDataService;
 using CalleVex.Common.Interfaces.DeviceManagement;
@@ -15,7 +14,6 @@ using CalleVex.Common.Interfaces.FileService;
 using CalleVex.Services.FileServiceImpl;
 using CalleVex.Common.Data;
 using System.IO;
-using CalleVex.Common.Utility;
 
 namespace CalleVex.Services.DeviceDataServiceImpl
 {    
@@ -1978,7 +1976,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         {
                             // For internal memory, a mass-storage system volume or an Etc volume
                             // is accepted, whichever comes first in the list.
-                            if (dc.VolumeInfo == VolumeInfo.SystemVolume &&
+                            if (dc.VolumeInfo == VolumeInfo.System &&
                                 dc.ConnectionMode == ConnectionMode.MassStorage)
                             {
                                 findDC = dc;
@@ -2009,7 +2007,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         {
                             if (type == MemoryType.Internal)
                             {
-                                if (dc.VolumeInfo == VolumeInfo.SystemVolume &&
+                                if (dc.VolumeInfo == VolumeInfo.System &&
                                     dc.ConnectionMode == ConnectionMode.MassStorage)
                                 {
                                     findDC = dc;

@@ -6,7 +6,6 @@ using System.Text;
 using System.Threading;
 using CalleVex.Common;
 using CalleVex.Common.Data;
-using CalleVex.Common.Exceptions;
 using CalleVex.Common.Interfaces.DeviceDataService;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Util;
@@ -185,7 +184,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     {
                         string strTemp2 = string.Format("GetDeviceProfileFromFile DeviceProfilePath = {0}", path);
                         Log(strTemp2);
-                        resultState = ServiceState.Error;
+                        resultState = ServiceState.Failed;
                     }
                 }
                 else
@@ -230,7 +229,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             }
             catch
             {
-                State = ServiceState.Error;
+                State = ServiceState.Failed;
             }
         }
 
@@ -302,7 +301,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             thrdSave.Start();
             State = ServiceState.Saving;
 
-            if (State == ServiceState.Error)
+            if (State == ServiceState.Failed)
                 return SaveFailReason.ReadOnlyProtect;
             else
                 return SaveFailReason.None;
@@ -365,7 +364,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 copyarg.err = SerivceErrorReason.ProfileSelected;
                 _eventArgs = copyarg;
                 copyarg.PrevState = State;
-                State = ServiceState.Error;
+                State = ServiceState.Failed;
             }
         }
         #endregion
@@ -1225,7 +1224,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             catch (Exception _excp)
             {
                 Log("VCARD Load Exception " + _excp.ToString());
-                resultState = ServiceState.Error;
+                resultState = ServiceState.Failed;
             }
 
             return resultState;
@@ -1326,7 +1325,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             item.Hobby = olditem.Hobby;
             item.Memo = olditem.Memo;
             item.VoiceRecognition = (Boolean)olditem.VoiceRecognition;
-            item.TwophoneMode = (Int32)olditem.TwophoneMode;
+            item.TwophoneMode = olditem.TwophoneMode;
             //1.0 pb supports only image path. so no need to migrate.
             if (olditem.ThumbNailPath != null && File.Exists(olditem.ThumbNailPath))
             {

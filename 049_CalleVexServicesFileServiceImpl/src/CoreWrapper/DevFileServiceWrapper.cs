@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Windows.Media;
 using CalleVex.Common.Interfaces.FileService;
 using DevFileServiceLib;
+using JobState = DevFileServiceLib.JobState;
+using JobError = DevFileServiceLib.JobError;
 using System.Windows;
 using System.IO;
 using System.Windows.Interop;
@@ -69,7 +71,7 @@ namespace CalleVex.Services.FileServiceImpl.CoreWrapper
         }
         private static void con_OpenStateEvent(object sender, DeviceConnectionEventArgs e)
         {
-            if (e.ErrorCode == DeviceConnectionErrorCode.Open)
+            if (e.ErrorCode == DeviceConnectionErrorCode.Opened)
             {
                 EventDispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new ChildListOperation(
                     delegate
@@ -80,7 +82,7 @@ namespace CalleVex.Services.FileServiceImpl.CoreWrapper
                         {
                             _devFileServicePool.NotifyDeviceStatus((uint)connection.DeviceConnectionID, 
                                 (uint)connection.HarewareIndex, 
-                                DeviceStatus.enumeBActive);
+                                DeviceStatus.Connected);
                         }
                     }));
             }

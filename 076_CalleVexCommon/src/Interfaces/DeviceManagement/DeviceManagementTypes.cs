@@ -53,7 +53,18 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         MAPI,
         MassStorage,
         Plug,
-        Quavilor
+        Quavilor,
+        BADA_USB,
+        // Modes of storage and MP3-player connections that the file service tells apart.
+        USBMassStorage,
+        BufferedIO,
+        Mini_DOS,
+        iPod1G2G,
+        GET40,
+        CDMADataMode,
+        OSD,
+        MTPForQuavilor,
+        Compatible
     }
 
     public enum OpenState
@@ -108,7 +119,8 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         CompositeNormal,
         Hub,
         HubPhone,
-        Normal
+        Normal,
+        Standard
     }
 
     public enum TypeOfAppName
@@ -127,8 +139,7 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         // Names that the device data service uses.
         EtcVolume,
         ExternalMemoryVolume,
-        None,
-        SystemVolume
+        None
     }
 
     // 현재 기기로 불가능한 Error Code는 이곳에 기입한다.
@@ -199,6 +210,15 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         WINMO_CONNECTED = 7025,
         WINMO_DISCONNECTED = 7026,
         WINMO_PB_COMPLETED = 7027
+    }
+
+    /// <summary>
+    /// Why a Windows device disconnected, as the core error code of MAC_WINDOWS_DISCONNECTED.
+    /// </summary>
+    public enum MAC_WINDOWS_DISCONNECT_REASON
+    {
+        NONE,
+        MULTISYNC_STARTED_SYNC_DEVICE_DISCONNECTED
     }
 
     public enum SDPSTATE
@@ -288,6 +308,7 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Opened,
         Closed, Closing,
         Error = 100,
+        CanNotBeBrowsed,
         UnknownError = 200,
         NotifyMessage = 300,
         // Used by the device management service.
