@@ -68,15 +68,6 @@ namespace CalleVex.Common.Util
         }
 
         /// <summary>
-        /// The value of <paramref name="key"/> as stored, or null when it is not set.
-        /// <paramref name="section"/> is under the root key, or a full key path.
-        /// </summary>
-        public static object GetValueEx(string section, string key, RegistryValueKind kind)
-        {
-            return Registry.GetValue(KeyPath(section), key, null);
-        }
-
-        /// <summary>
         /// The value of <paramref name="key"/> as stored, or <paramref name="defaultValue"/>
         /// when it is not set.
         /// </summary>
@@ -174,12 +165,13 @@ namespace CalleVex.Common.Util
         }
 
         /// <summary>
-        /// Value <paramref name="key"/> under the root key plus <paramref name="section"/>, as text
-        /// when <paramref name="kind"/> is String; null when it is not set.
+        /// Value <paramref name="key"/> under the root key plus <paramref name="section"/> (or under
+        /// <paramref name="section"/> when it is a full key path), as text when <paramref name="kind"/>
+        /// is String; null when it is not set.
         /// </summary>
         public static object GetValueEx(string section, string key, RegistryValueKind kind)
         {
-            object value = Registry.GetValue(_root + section, key, null);
+            object value = Registry.GetValue(KeyPath(section), key, null);
             if (value != null && kind == RegistryValueKind.String)
                 return value.ToString();
             return value;
