@@ -27,6 +27,20 @@ namespace CalleVex.Common.Data
             Delete
         }
 
+        /// <summary>
+        /// How a playlist came into the sync: one the user made, the whole library, or one picked
+        /// for the device (the default pick of music or photos included).
+        /// </summary>
+        public enum PlayListType
+        {
+            Normal,
+            LibraryAll,
+            LibraryPhotoAll,
+            SelectMusic,
+            SelectMusicDefault,
+            SelectPhotoDefault
+        }
+
         private static MTPSyncDB _instance;
         private static readonly object _instanceLock = new object();
 

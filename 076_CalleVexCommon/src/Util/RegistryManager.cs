@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Microsoft.Win32;
 
@@ -196,6 +197,41 @@ namespace CalleVex.Common.Util
                 int flag;
                 return int.TryParse(GetData("", "IsDevServer"), out flag) ? flag : 0;
             }
+        }
+
+        /// <summary>
+        /// Namespaces of the widgets docked on stage <paramref name="stageIndex"/>, in dock order.
+        /// </summary>
+        public static string[] GetWidgetNamespacesofStage(int stageIndex)
+        {
+            return GetData("", "WidgetNamespacesofStage_" + stageIndex).Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
+        }
+
+        /// <summary>
+        /// Docks the widget on the stage; false when it is docked there already.
+        /// </summary>
+        public static bool AddWidgetNamespacesofStage(int stageIndex, string addWidgetNamespace)
+        {
+            if (addWidgetNamespace.Length == 0 || IsExistWidgetNamespacesInStage(stageIndex, addWidgetNamespace))
+                return false;
+            List<string> widgetList = new List<string>(GetWidgetNamespacesofStage(stageIndex));
+            widgetList.Add(addWidgetNamespace);
+            SetValue("", "WidgetNamespacesofStage_" + stageIndex, string.Join(";", widgetList.ToArray()));
+            return true;
+        }
+
+        public static bool RemoveWidgetNamespacesofStage(int stageIndex, string removeWidgetNamespace)
+        {
+            List<string> widgetList = new List<string>(GetWidgetNamespacesofStage(stageIndex));
+            if (!widgetList.Remove(removeWidgetNamespace))
+                return false;
+            SetValue("", "WidgetNamespacesofStage_" + stageIndex, string.Join(";", widgetList.ToArray()));
+            return true;
+        }
+
+        public static bool IsExistWidgetNamespacesInStage(int stageIndex, string widgetNamespace)
+        {
+            return Array.IndexOf(GetWidgetNamespacesofStage(stageIndex), widgetNamespace) >= 0;
         }
 
         private static string WidgetSection(string widgetName)
