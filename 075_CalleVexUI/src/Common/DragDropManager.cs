@@ -8,6 +8,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
 using CalleVex.UI.Controls;
+using CalleVex.Common.Util;
 
 namespace CalleVex.UI.Common
 {

@@ -5,6 +5,7 @@ using System.Windows.Media;
 using System.Windows.Shapes;
 using System.Windows.Controls;
 using CalleVex.UI.Controls;
+using CalleVex.Common.Util;
 
 namespace CalleVex.UI.Common
 {

@@ -14,6 +14,7 @@ namespace CalleVex.UI.Common
     using CalleVex.Common.Data;
     using CalleVex.Common.Resources;
     using CalleVex.UI.Controls;
+    using CalleVex.Common.Util;
 
     /// <summary>
     /// Base for a drag source: decides when a press may start a drag, what data object is carried

@@ -5,6 +5,7 @@ using CalleVex.Common.Interfaces.FileService;
 using CalleVex.Media;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
+using CalleVex.Common.Util;
 
 namespace CalleVex.UI.Common
 {

@@ -207,8 +207,8 @@ namespace CalleVex.UI.Common
                                 {
                                     if (service != _currentService
                                         && service.DeviceConnection.TypeOfDevice == ConnectedDeviceType.Phone
-                                        && service.State != Thunder.Common.Interfaces.DeviceDataService.ServiceState.Idle
-                                        && service.State != Thunder.Common.Interfaces.DeviceDataService.ServiceState.Initialized)
+                                        && service.State != CalleVex.Common.Interfaces.DeviceDataService.ServiceState.Idle
+                                        && service.State != CalleVex.Common.Interfaces.DeviceDataService.ServiceState.Initialized)
                                     {
                                         FindService = service;
                                         break;
@@ -246,7 +246,7 @@ namespace CalleVex.UI.Common
                         {
                             // A fresh service is still Idle, and Initialize starts it moving
                             // through its states. A service already past Idle is left as it is.
-                            if (_currentService != null && _currentService.State == Thunder.Common.Interfaces.DeviceDataService.ServiceState.Idle)
+                            if (_currentService != null && _currentService.State == CalleVex.Common.Interfaces.DeviceDataService.ServiceState.Idle)
                             {
                                 _currentService.Initialize();
                             }
@@ -314,8 +314,8 @@ namespace CalleVex.UI.Common
                             {
                                 if (service != _currentService
                                     && service.DeviceConnection.TypeOfDevice == ConnectedDeviceType.Phone
-                                    && service.State != Thunder.Common.Interfaces.DeviceDataService.ServiceState.Idle
-                                    && service.State != Thunder.Common.Interfaces.DeviceDataService.ServiceState.Initialized)
+                                    && service.State != CalleVex.Common.Interfaces.DeviceDataService.ServiceState.Idle
+                                    && service.State != CalleVex.Common.Interfaces.DeviceDataService.ServiceState.Initialized)
                                 {
                                     FindService = service;
                                     break;
@@ -348,7 +348,7 @@ namespace CalleVex.UI.Common
                     Log("-afer");
                     try
                     {
-                        if (_currentService != null && _currentService.State == Thunder.Common.Interfaces.DeviceDataService.ServiceState.Idle)
+                        if (_currentService != null && _currentService.State == CalleVex.Common.Interfaces.DeviceDataService.ServiceState.Idle)
                         {
                             _currentService.Initialize();
                         }
@@ -982,14 +982,14 @@ namespace CalleVex.UI.Common
             }
 
             // Only the diary screen follows a service that falls back to Idle.
-            if (state == Thunder.Common.Interfaces.DeviceDataService.ServiceState.Idle)
+            if (state == CalleVex.Common.Interfaces.DeviceDataService.ServiceState.Idle)
             {
                 if (PimsType == ePIMSAppType.MyDiary)
                 {
                     CurrentService = service;
                 }
             }
-            else if (state == Thunder.Common.Interfaces.DeviceDataService.ServiceState.Screening || state == ServiceState.Initialized)
+            else if (state == CalleVex.Common.Interfaces.DeviceDataService.ServiceState.Screening || state == ServiceState.Initialized)
             {
                 // A new or rescanned source starts with no password, so an old password never
                 // reaches it.
@@ -1009,7 +1009,7 @@ namespace CalleVex.UI.Common
 
                 OnPropertyChanged("Services");
             }
-            else if (state == Thunder.Common.Interfaces.DeviceDataService.ServiceState.LockRelease)
+            else if (state == CalleVex.Common.Interfaces.DeviceDataService.ServiceState.LockRelease)
             {
                 if (IsDevice == false)
                 {
@@ -1035,7 +1035,7 @@ namespace CalleVex.UI.Common
                     ProgressClose();
                 }
             }
-            else if (state == Thunder.Common.Interfaces.DeviceDataService.ServiceState.Loading)
+            else if (state == CalleVex.Common.Interfaces.DeviceDataService.ServiceState.Loading)
             {
                 try
                 {
@@ -1073,11 +1073,11 @@ namespace CalleVex.UI.Common
                     System.Diagnostics.Trace.WriteLine(string.Format("[PimsWorkSpaveVM][OnStateChangedHandler]Loading Exception"));
 					// This changes only the local value, so the shared steps at the end see
 					// ExceptionOccured.
-					state = Thunder.Common.Interfaces.DeviceDataService.ServiceState.ExceptionOccured;
+					state = CalleVex.Common.Interfaces.DeviceDataService.ServiceState.ExceptionOccured;
                 }
 
             }
-            else if (state == Thunder.Common.Interfaces.DeviceDataService.ServiceState.Saving)
+            else if (state == CalleVex.Common.Interfaces.DeviceDataService.ServiceState.Saving)
             {
                 bool isPhone = false;
                 string CenterText = "";
@@ -1099,7 +1099,7 @@ namespace CalleVex.UI.Common
                     }
                 }
             }
-            else if (state == Thunder.Common.Interfaces.DeviceDataService.ServiceState.Backuped)
+            else if (state == CalleVex.Common.Interfaces.DeviceDataService.ServiceState.Backuped)
             {
                 // convert to common data
                 if (service == CurrentService)
@@ -1143,7 +1143,7 @@ namespace CalleVex.UI.Common
                     return;
                 }
             }
-            else if (state == Thunder.Common.Interfaces.DeviceDataService.ServiceState.Opened)
+            else if (state == CalleVex.Common.Interfaces.DeviceDataService.ServiceState.Opened)
             {
                 // convert to common data
                 if (CurrentService == service)
@@ -1180,7 +1180,7 @@ namespace CalleVex.UI.Common
                     return;
                 }
             }
-            else if (state == Thunder.Common.Interfaces.DeviceDataService.ServiceState.WaitingClose)
+            else if (state == CalleVex.Common.Interfaces.DeviceDataService.ServiceState.WaitingClose)
             {
                 ServiceEventArgs e2 = e as ServiceEventArgs;
                 DeviceConnectionEventArgs deviceEventArgs = e2.internalEventArgs as DeviceConnectionEventArgs;
@@ -1262,7 +1262,7 @@ namespace CalleVex.UI.Common
 
                     // Closing during a save asks whether to abandon it. Yes discards, No keeps the
                     // connection. _canClose is false only while that question is open.
-                    if (e2.PrevState == Thunder.Common.Interfaces.DeviceDataService.ServiceState.Saving)
+                    if (e2.PrevState == CalleVex.Common.Interfaces.DeviceDataService.ServiceState.Saving)
                     {
                         string strConnectionMsg = "";
                         if (IsDevice)
@@ -1383,7 +1383,7 @@ namespace CalleVex.UI.Common
                     CurrentService = _serviceProvider.Services[0];
                 }
             }
-            else if (state == Thunder.Common.Interfaces.DeviceDataService.ServiceState.NotSupportedDevice)
+            else if (state == CalleVex.Common.Interfaces.DeviceDataService.ServiceState.NotSupportedDevice)
             {
                 if (_fileDialogPopup != null)
                 {
@@ -1409,7 +1409,7 @@ namespace CalleVex.UI.Common
                 {
                 }
             }
-            else if (state == Thunder.Common.Interfaces.DeviceDataService.ServiceState.ExceptionOccured)
+            else if (state == CalleVex.Common.Interfaces.DeviceDataService.ServiceState.ExceptionOccured)
             {
                 ProgressClose();
 

@@ -5,6 +5,7 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Controls;
+using CalleVex.Common.Util;
 
 namespace CalleVex.UI.Common
 {

@@ -8,6 +8,7 @@ using System.Windows.Media.Animation;
 using System.Windows.Data;
 using System.Windows.Threading;
 using System.Windows.Media;
+using CalleVex.Common.Util;
 
 namespace CalleVex.UI.Common
 {

@@ -7,6 +7,7 @@ using CalleVex.UI.Common;
 using CalleVex.UI.Events;
 
 using Microsoft.Win32;
+using CalleVex.Common.Util;
 
 
 namespace CalleVex.UI.Controls

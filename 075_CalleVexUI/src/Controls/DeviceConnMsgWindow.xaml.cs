@@ -6,6 +6,7 @@ using CalleVex.UI.Common;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.UI.Dialogs;
 using CalleVex.Common.Resources;
+using CalleVex.Common.Util;
 
 namespace CalleVex.UI.Controls
 {

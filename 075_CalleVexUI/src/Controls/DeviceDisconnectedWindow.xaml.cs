@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using CalleVex.UI.Common;
+using CalleVex.Common.Util;
 
 namespace CalleVex.UI.Controls
 {

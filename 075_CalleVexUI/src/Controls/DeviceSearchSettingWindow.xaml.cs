@@ -3,6 +3,7 @@ using System.Windows.Controls;
 using CalleVex.Common;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
+using CalleVex.Common.Util;
 
 
 namespace CalleVex.UI.Controls

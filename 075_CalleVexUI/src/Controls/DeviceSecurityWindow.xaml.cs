@@ -14,6 +14,7 @@ using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Interfaces.DeviceDataService;
 
 using Microsoft.Win32;
+using CalleVex.Common.Util;
 
 namespace CalleVex.UI.Controls
 {

@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using CalleVex.UI.Common;
 using CalleVex.Services;
+using CalleVex.Common.Util;
 
 namespace CalleVex.UI.Controls
 {

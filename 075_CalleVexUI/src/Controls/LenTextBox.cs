@@ -6,6 +6,7 @@ using System.Windows.Data;
 using CalleVex.UI.Common;
 using System.Text;
 using System.Reflection;
+using CalleVex.Common.Util;
 
 namespace CalleVex.UI.Controls
 {

@@ -5,6 +5,7 @@ namespace CalleVex.UI.Controls
 	using System.Windows.Controls;
 	using CalleVex.UI.Common;
 	using System.Collections.Generic;
+	using CalleVex.Common.Util;
 
 	/// <summary>
 	/// An editable combo box listing whole numbers from Minimum to Maximum; typed text is checked

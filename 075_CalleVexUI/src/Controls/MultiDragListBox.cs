@@ -11,6 +11,7 @@ using System.Windows.Threading;
 using System.Windows.Shapes;
 
 using CalleVex.UI.Common;
+using CalleVex.Common.Util;
 
 namespace CalleVex.UI.Controls
 {

@@ -11,6 +11,7 @@ using CalleVex.UI.Common;
 using System.Windows.Media.Animation;
 using System.Windows.Input;
 using System.Data;
+using CalleVex.Common.Util;
 
 namespace CalleVex.UI.Controls
 {

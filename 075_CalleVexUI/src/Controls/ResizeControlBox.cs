@@ -9,6 +9,7 @@ using System.Windows.Interop;
 using CalleVex.UI.Events;
 using CalleVex.UI.Common;
 using System.Windows.Threading;
+using CalleVex.Common.Util;
 
 namespace CalleVex.UI.Controls
 {

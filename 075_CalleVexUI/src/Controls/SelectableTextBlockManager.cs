@@ -5,6 +5,7 @@ using System.Windows.Input;
 using System.Windows.Controls;
 using System.Windows.Media;
 using CalleVex.UI.Common;
+using CalleVex.Common.Util;
 
 namespace CalleVex.UI.Controls
 {

@@ -10,6 +10,7 @@ using System.Threading;
 using System.Windows.Threading;
 using CalleVex.Media;
 using CalleVex.UI.Common;
+using CalleVex.Common.Util;
 
 namespace CalleVex.UI.Controls
 {

@@ -7,6 +7,7 @@ using CalleVex.Common.Resources;
 using CalleVex.UI.Common;
 using System.Text.RegularExpressions;
 using System.Windows.Threading;
+using CalleVex.Common.Util;
 
 namespace CalleVex.UI.Controls
 {

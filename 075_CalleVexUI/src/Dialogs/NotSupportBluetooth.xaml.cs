@@ -6,6 +6,7 @@ using CalleVex.UI.Controls;
 using CalleVex.UI.Common;
 using CalleVex.Common.Resources;
 using CalleVex.Common;
+using CalleVex.Common.Util;
 
 namespace CalleVex.UI.Dialogs
 {

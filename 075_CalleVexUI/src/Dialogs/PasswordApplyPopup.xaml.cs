@@ -6,6 +6,7 @@ using CalleVex.UI.Common;
 using System.Windows.Input;
 using CalleVex.Common.Resources;
 using CalleVex.UI.Events;
+using CalleVex.Common.Util;
 
 namespace CalleVex.UI.Dialogs
 {

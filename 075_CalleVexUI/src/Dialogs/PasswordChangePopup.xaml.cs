@@ -5,6 +5,7 @@ using CalleVex.Common.Resources;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Events;
+using CalleVex.Common.Util;
 
 namespace CalleVex.UI.Dialogs
 {

@@ -9,6 +9,7 @@ using CalleVex.UI.Controls;
 using CalleVex.Common.Resources;
 using CalleVex.UI.Events;
 using CalleVex.UI.Common;
+using CalleVex.Common.Util;
 
 
 

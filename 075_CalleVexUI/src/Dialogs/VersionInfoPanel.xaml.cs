@@ -2,6 +2,7 @@ using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
+using CalleVex.Common.Util;
 
 namespace CalleVex.UI.Dialogs
 {

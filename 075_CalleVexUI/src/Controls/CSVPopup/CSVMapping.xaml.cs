@@ -13,6 +13,7 @@ using CalleVex.Common.Data;
 using CalleVex.UI.Events;
 using System.Text;
 using System.Windows.Threading;
+using CalleVex.Common.Util;
 
 namespace CalleVex.UI.Controls.CSVPopup {
     public partial class CSVMapping : UserControl {

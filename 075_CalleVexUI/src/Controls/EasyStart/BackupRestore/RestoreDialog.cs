@@ -25,6 +25,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
     using System.Windows.Controls;
     using System.Windows.Media.Animation;
     using System.Collections.ObjectModel;
+    using CalleVex.Common.Util;
     using ProgressChangedEventArgs = CalleVex.Common.Interfaces.FileService.ProgressChangedEventArgs;
 
     public partial class RestoreDialog : UserControl, INotifyPropertyChanged
