@@ -278,23 +278,23 @@ namespace CalleVex.UI.Common
                                     break;
                                 case CalleVex.Media.EMediaContent.MEDIASUB_Picture:
                                     {
-                                        if ((int)Type == (int)CalleVex.Media.EMediaType.Picture_Bitmap_All)
+                                        if ((int)Type == (int)CalleVex.Media.EMediaType.MT_PHOTO_BMP)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon50/50x50_bmp_icon.png", System.UriKind.Relative);
                                         }
-                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.Picture_GIF_All)
+                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.MT_PHOTO_GIF)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon50/50x50_gif_icon.png", System.UriKind.Relative);
                                         }
-                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.Picture_JPEG_All)
+                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.MT_PHOTO_JPG)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon50/50x50_jpg_icon.png", System.UriKind.Relative);
                                         }
-                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.Picture_PNG_All)
+                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.MT_PHOTO_PNG)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon50/50x50_png_icon.png", System.UriKind.Relative);
                                         }
-                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.Picture_PSD_All)
+                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.MT_PHOTO_PSD)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon50/50x50_psd_icon.png", System.UriKind.Relative);
                                         }
@@ -306,27 +306,27 @@ namespace CalleVex.UI.Common
                                     break;
                                 case CalleVex.Media.EMediaContent.MEDIASUB_Document: //EMediaType_Document_All
                                     {
-                                        if ((int)Type == (int)CalleVex.Media.EMediaType.Document_xls_All)
+                                        if ((int)Type == (int)CalleVex.Media.EMediaType.MT_OFFICE_XLS)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon50/50x50_xsl_01_icon.png", System.UriKind.Relative);
                                         }
-                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.Document_xlsx_All)
+                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.MT_OFFICE_XLSX)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon50/50x50_xsl_02_icon.png", System.UriKind.Relative);
                                         }
-                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.Document_ppt_All)
+                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.MT_OFFICE_PPT)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon50/50x50_ppt_01_icon.png", System.UriKind.Relative);
                                         }
-                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.Document_pptx_All)
+                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.MT_OFFICE_PPTX)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon50/50x50_ppt_02_icon.png", System.UriKind.Relative);
                                         }
-                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.Document_doc_All)
+                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.MT_OFFICE_DOC)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon50/50x50_doc_01_icon.png", System.UriKind.Relative);
                                         }
-                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.Document_docx_All)
+                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.MT_OFFICE_DOCX)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon50/50x50_doc_02_icon.png", System.UriKind.Relative);
                                         }
@@ -340,7 +340,7 @@ namespace CalleVex.UI.Common
                                     {
                                         // Only VCF and BMC contacts get the contact icon. Any
                                         // other contact type falls back to the document icon.
-                                        if ((int)Type == (int)CalleVex.Media.EMediaType.Contact_VCF_All || (int)Type == (int)CalleVex.Media.EMediaType.Contact_BMC_All)
+                                        if ((int)Type == (int)CalleVex.Media.EMediaType.MT_PHONE_VCF || (int)Type == (int)CalleVex.Media.EMediaType.Contact_BMC_All)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon50/50x50_contact_icon.png", System.UriKind.Relative);
                                         }
@@ -389,23 +389,23 @@ namespace CalleVex.UI.Common
                                     break;
                                 case CalleVex.Media.EMediaContent.MEDIASUB_Picture:
                                     {
-                                        if ((int)Type == (int)CalleVex.Media.EMediaType.Picture_Bitmap_All)
+                                        if ((int)Type == (int)CalleVex.Media.EMediaType.MT_PHOTO_BMP)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon16/16x16_bmp_icon.png", System.UriKind.Relative);
                                         }
-                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.Picture_GIF_All)
+                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.MT_PHOTO_GIF)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon16/16x16_gif_icon.png", System.UriKind.Relative);
                                         }
-                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.Picture_JPEG_All)
+                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.MT_PHOTO_JPG)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon16/16x16_jpg_icon.png", System.UriKind.Relative);
                                         }
-                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.Picture_PNG_All)
+                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.MT_PHOTO_PNG)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon16/16x16_png_icon.png", System.UriKind.Relative);
                                         }
-                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.Picture_PSD_All)
+                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.MT_PHOTO_PSD)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon16/16x16_psd_icon.png", System.UriKind.Relative);
                                         }
@@ -417,27 +417,27 @@ namespace CalleVex.UI.Common
                                     break;
                                 case CalleVex.Media.EMediaContent.MEDIASUB_Document: //EMediaType_Document_All
                                     {
-                                        if ((int)Type == (int)CalleVex.Media.EMediaType.Document_xls_All)
+                                        if ((int)Type == (int)CalleVex.Media.EMediaType.MT_OFFICE_XLS)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon16/16x16_xsl_01_icon.png", System.UriKind.Relative);
                                         }
-                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.Document_xlsx_All)
+                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.MT_OFFICE_XLSX)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon16/16x16_xsl_02_icon.png", System.UriKind.Relative);
                                         }
-                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.Document_ppt_All)
+                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.MT_OFFICE_PPT)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon16/16x16_ppt_01_icon.png", System.UriKind.Relative);
                                         }
-                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.Document_pptx_All)
+                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.MT_OFFICE_PPTX)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon16/16x16_ppt_02_icon.png", System.UriKind.Relative);
                                         }
-                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.Document_doc_All)
+                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.MT_OFFICE_DOC)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon16/16x16_doc_01_icon.png", System.UriKind.Relative);
                                         }
-                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.Document_docx_All)
+                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.MT_OFFICE_DOCX)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon16/16x16_doc_02_icon.png", System.UriKind.Relative);
                                         }
@@ -449,7 +449,7 @@ namespace CalleVex.UI.Common
                                     break;
                                 case CalleVex.Media.EMediaContent.MEDIASUB_Contact:  //EMediaType_Contact_All
                                     {
-                                        if ((int)Type == (int)CalleVex.Media.EMediaType.Contact_VCF_All || (int)Type == (int)CalleVex.Media.EMediaType.Contact_BMC_All)
+                                        if ((int)Type == (int)CalleVex.Media.EMediaType.MT_PHONE_VCF || (int)Type == (int)CalleVex.Media.EMediaType.Contact_BMC_All)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon16/16x16_contact_icon.png", System.UriKind.Relative);
                                         }

@@ -101,7 +101,7 @@ namespace CalleVex.UI.Common
             }
 
             // The type starts as unknown and the flags from each item are ORed in below.
-            draggedData.EMediaType = (int)EMediaType.EMEDIATYPE_UNKNOWN;
+            draggedData.EMediaType = (int)EMediaType.MT_UNKNOWN;
 
             IList draggedList = draggedData.Data as IList;
 
@@ -125,12 +125,12 @@ namespace CalleVex.UI.Common
                     {
                         if (item.Name.Equals("Song"))
                         {
-                            draggedData.EMediaType = (int)EMediaType.EMEDIATYPE_SONG;
+                            draggedData.EMediaType = (int)EMediaType.MT_AUDIO;
                             return true;
                         }
                         else if (item.Name.Equals("LiveBell"))
                         {
-                            draggedData.EMediaType = (int)EMediaType.EMEDIATYPE_SONG;
+                            draggedData.EMediaType = (int)EMediaType.MT_AUDIO;
                             return true;
                         }
                         else if (item.Name.Equals("MusicVideo"))
@@ -158,7 +158,7 @@ namespace CalleVex.UI.Common
                     // The unsupported type is consulted only while nothing recognised has been
                     // found yet, so one supported file stops later unsupported flags from being
                     // added.
-                    if (draggedData.EMediaType == (int)EMediaType.EMEDIATYPE_UNKNOWN)
+                    if (draggedData.EMediaType == (int)EMediaType.MT_UNKNOWN)
                     {
                         draggedData.EMediaType |= (int)FileFormat.Instance.RetrieveNotSupportMediaType(item.FullPath);
                     }

@@ -120,15 +120,15 @@ namespace CalleVex.UI.Common
                     return true;
                 // Audio
                 if (this._mediaFormatList.Contains("Audio") &&
-                    (draggedData.EMediaType & (int)CalleVex.Media.EMediaType.EAudio) == (int)CalleVex.Media.EMediaType.EAudio)
+                    (draggedData.EMediaType & (int)CalleVex.Media.EMediaType.MT_AUDIO) == (int)CalleVex.Media.EMediaType.MT_AUDIO)
                     return true;
                 // Video
                 if (this._mediaFormatList.Contains("Video") &&
-                    (draggedData.EMediaType & (int)CalleVex.Media.EMediaType.EVideo) == (int)CalleVex.Media.EMediaType.EVideo)
+                    (draggedData.EMediaType & (int)CalleVex.Media.EMediaType.MT_VIDEO) == (int)CalleVex.Media.EMediaType.MT_VIDEO)
                     return true;
                 // Photo
                 if (this._mediaFormatList.Contains("Photo") &&
-                    (draggedData.EMediaType & (int)CalleVex.Media.EMediaType.EPhoto) == (int)CalleVex.Media.EMediaType.EPhoto)
+                    (draggedData.EMediaType & (int)CalleVex.Media.EMediaType.MT_PHOTO) == (int)CalleVex.Media.EMediaType.MT_PHOTO)
                     return true;
 
                 return false;

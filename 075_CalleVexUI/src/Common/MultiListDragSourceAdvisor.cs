@@ -94,17 +94,17 @@ namespace CalleVex.UI.Common
             bool isEnd = false;
             // Only the masked kind is compared. Other kinds leave FileType unchanged and let the
             // loop continue. A null file throws here.
-            switch (file.FileMediaType & EMediaType.EMEDIATYPE_TYPEMASK)
+            switch (file.FileMediaType & EMediaType.MT_MASK)
             {
-                case EMediaType.EMEDIATYPE_MUSIC:
+                case EMediaType.MT_AUDIO:
                     draggedData.FileType = DragFileType.Music;
                     isEnd = true;
                     break;
-                case EMediaType.EMEDIATYPE_MOVIE:
+                case EMediaType.MT_VIDEO:
                     draggedData.FileType = DragFileType.Video;
                     isEnd = true;
                     break;
-                case EMediaType.EMEDIATYPE_IMAGE:
+                case EMediaType.MT_PHOTO:
                     draggedData.FileType = DragFileType.Image;
                     isEnd = true;
                     break;

@@ -42,9 +42,9 @@ namespace CalleVex.UI.Common
 
             // Only the group bits pick the branch; the full value is still compared below to pick
             // the exact format icon.
-            switch (type & EMediaType.GroupMask)
+            switch (type & EMediaType.MT_MASK)
             {
-                case EMediaType.GroupMusic:
+                case EMediaType.MT_AUDIO:
                     {
                         CalleVex.Media.MetaData.MP3FileInfo mp3info = new Media.MetaData.MP3FileInfo();
                         byte[] buf = null;
@@ -86,15 +86,15 @@ namespace CalleVex.UI.Common
 
                     break;
                 // Video has no thumbnail or icon, so it returns null.
-                case EMediaType.GroupVideo:
+                case EMediaType.MT_VIDEO:
                     break;
-                case EMediaType.GroupPictures:
+                case EMediaType.MT_PHOTO:
                     {
                         bool gpiStatus = false;
 
 
                         // PSD is never decoded and goes straight to its type icon below.
-                        if (type != EMediaType.Picture_PSD)
+                        if (type != EMediaType.MT_PHOTO_PSD)
                         {
                             try
                             {
@@ -170,23 +170,23 @@ namespace CalleVex.UI.Common
                             Uri uriSource = null;
                             int decodePixelWidth = 50;
 
-                            if (type == EMediaType.Picture_BMP)
+                            if (type == EMediaType.MT_PHOTO_BMP)
                             {
                                 uriSource = new Uri("/CalleVex.MainStage;component/Images/myComputer/icon50/50x50_bmp_icon.png", UriKind.Relative);
                             }
-                            else if (type == EMediaType.Picture_GIF)
+                            else if (type == EMediaType.MT_PHOTO_GIF)
                             {
                                 uriSource = new Uri("/CalleVex.MainStage;component/Images/myComputer/icon50/50x50_gif_icon.png", UriKind.Relative);
                             }
-                            else if (type == EMediaType.Picture_JPEG)
+                            else if (type == EMediaType.MT_PHOTO_JPG)
                             {
                                 uriSource = new Uri("/CalleVex.MainStage;component/Images/myComputer/icon50/50x50_jpg_icon.png", UriKind.Relative);
                             }
-                            else if (type == EMediaType.Picture_PNG)
+                            else if (type == EMediaType.MT_PHOTO_PNG)
                             {
                                 uriSource = new Uri("/CalleVex.MainStage;component/Images/myComputer/icon50/50x50_png_icon.png", UriKind.Relative);
                             }
-                            else if (type == EMediaType.Picture_PSD)
+                            else if (type == EMediaType.MT_PHOTO_PSD)
                             {
                                 uriSource = new Uri("/CalleVex.MainStage;component/Images/myComputer/icon50/50x50_psd_icon.png", UriKind.Relative);
                             }
@@ -229,7 +229,7 @@ namespace CalleVex.UI.Common
                     }
 
                     break;
-                case EMediaType.GroupDocuments:
+                case EMediaType.MT_OFFICE:
                     {
                         Uri uriSource = null;
                         int decodePixelWidth = 50;
@@ -301,12 +301,12 @@ namespace CalleVex.UI.Common
                         }
                     }
                     break;
-                case EMediaType.GroupContacts:
+                case EMediaType.MT_PHONE:
                     {                        
                         Uri uriSource = null;
                         int decodePixelWidth = 50;
 
-                        if((type == EMediaType.Vcard) || (type == EMediaType.Vcard21))
+                        if((type == EMediaType.MT_PHONE_VCF) || (type == EMediaType.MT_PHONE_VCF))
                         {
                             uriSource = new Uri("/CalleVex.MainStage;component/Images/myComputer/icon50/50x50_contact_icon.png", UriKind.Relative);
                         }

@@ -82,12 +82,12 @@ namespace CalleVex.UI.Common
 
             // Only the Audio, Image and Video bits pick the case; a value with more than one of
             // them set falls to default.
-            switch ((int)(mediaType & (EMediaType.Audio | EMediaType.Image | EMediaType.Video)))
+            switch ((int)(mediaType & (EMediaType.MT_AUDIO | EMediaType.MT_PHOTO | EMediaType.MT_VIDEO)))
             {
-                case (int)EMediaType.Video:
+                case (int)EMediaType.MT_VIDEO:
                     iconCtrl.FileType = ThumbIconCtrl.Type.VIDEO;
                     break;
-                case (int)EMediaType.Audio:
+                case (int)EMediaType.MT_AUDIO:
                     #region MUSIC
                     iconCtrl.FileType = ThumbIconCtrl.Type.MUSIC;
 
@@ -130,7 +130,7 @@ namespace CalleVex.UI.Common
 
                     #endregion
                     break;
-                case (int)EMediaType.Image:
+                case (int)EMediaType.MT_PHOTO:
                     #region IMAGE
                     iconCtrl.FileType = ThumbIconCtrl.Type.IMAGE;
 

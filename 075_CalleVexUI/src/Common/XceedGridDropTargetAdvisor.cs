@@ -162,17 +162,17 @@ namespace CalleVex.UI.Common
 
                 // Each media bit is checked on its own, so a mixed drag is refused as soon as any
                 // one of its kinds is disabled.
-                if ((eMediaType & EMediaType.EAudio) > 0)
+                if ((eMediaType & EMediaType.MT_AUDIO) > 0)
                 {
                     if (this._isDisableMusic)
                         return false;
                 }
-                if ((eMediaType & EMediaType.EVideo) > 0)
+                if ((eMediaType & EMediaType.MT_VIDEO) > 0)
                 {
                     if (this._isDisableVideo)
                         return false;
                 }
-                if ((eMediaType & EMediaType.EPhoto) > 0)
+                if ((eMediaType & EMediaType.MT_PHOTO) > 0)
                 {
                     if (this._isDisablePhoto)
                         return false;

@@ -239,13 +239,13 @@ namespace CalleVex.UI.Controls
                 // Only these music kinds and firmware count against the tracked internal free
                 // size, and only when the target is internal memory.
                 if (
-                    ((FileMediaType & EMediaType.EMEDIATYPE_MUSIC) > 0 &&
+                    ((FileMediaType & EMediaType.MT_AUDIO) > 0 &&
                     (
-                    FileMediaType == EMediaType.EMEDIATYPE_MP3 ||
-                    FileMediaType == EMediaType.EMEDIATYPE_WMA ||
+                    FileMediaType == EMediaType.MT_AUDIO_MP3 ||
+                    FileMediaType == EMediaType.MT_AUDIO_WMA ||
                     FileMediaType == EMediaType.EMEDIATYPE_AAC ||
                     FileMediaType == EMediaType.EMEDIATYPE_LIVEBELL ||
-                    FileMediaType == EMediaType.EMEDIATYPE_MUSIC_ALL
+                    FileMediaType == EMediaType.MT_AUDIO
                     ) ||
                      FileMediaType == EMediaType.EMEDIATYPE_FIRMWARE)
                     )
@@ -534,7 +534,7 @@ namespace CalleVex.UI.Controls
 
                 // The top byte of the media type selects the kind, and the video-only fields are
                 // hidden for anything that is not a movie.
-                if ((FileMediaType.GetHashCode() & 0xFF000000).GetHashCode() != EMediaType.EMEDIATYPE_MOVIE.GetHashCode())
+                if ((FileMediaType.GetHashCode() & 0xFF000000).GetHashCode() != EMediaType.MT_VIDEO.GetHashCode())
                 {
                     ParentTrans.ui_tbkResolution.Visibility = Visibility.Collapsed;
                     ParentTrans.ui_tbkSound.Visibility = Visibility.Collapsed;

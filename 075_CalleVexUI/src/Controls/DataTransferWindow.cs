@@ -178,7 +178,7 @@ namespace CalleVex.UI.Controls
 
             //if device has DosirakLite and content is partial. then device insert transfer to Album
             if (_ParentCtrl.DeviceConnection.TypeOfDevice == ConnectedDeviceType.MI &&
-                item.mediaType == EMediaType.VIDEO &&
+                item.mediaType == EMediaType.MT_VIDEO &&
                 item.isSyteBexContents == true)
             {
                 return false;
@@ -239,7 +239,7 @@ namespace CalleVex.UI.Controls
             item.nVideoWidth = vi.Width;
             item.nVideoHeight = vi.Height;
 
-            if (item.mediaType == EMediaType.VIDEO && _ParentCtrl.DeviceConnection.TypeOfDevice == ConnectedDeviceType.MI && _ParentCtrl.DeviceConnection.ConnectionMode == ConnectionMode.SMUMS)
+            if (item.mediaType == EMediaType.MT_VIDEO && _ParentCtrl.DeviceConnection.TypeOfDevice == ConnectedDeviceType.MI && _ParentCtrl.DeviceConnection.ConnectionMode == ConnectionMode.SMUMS)
             {
                 DRMManager drmManager = new DRMManager();
                     // On an MI device in SMUMS mode a DRM video is always converted.
@@ -812,7 +812,7 @@ namespace CalleVex.UI.Controls
                         cancelCnt++;
                     else
                     {
-                        if ((item.FileMediaType & EMediaType.MUSIC_SET) > 0)
+                        if ((item.FileMediaType & EMediaType.MT_AUDIO) > 0)
                         {
                             if (item.FileMediaType == EMediaType.MUSIC_220X_SEVENRING ||
                                     item.FileMediaType == EMediaType.MUSIC_220X_MIDI ||
@@ -861,9 +861,9 @@ namespace CalleVex.UI.Controls
                             else
                                 musicCnt++;
                         }
-                        else if ((item.FileMediaType & EMediaType.VIDEO_SET) > 0)
+                        else if ((item.FileMediaType & EMediaType.MT_VIDEO) > 0)
                             videoCnt++;
-                        else if ((item.FileMediaType & EMediaType.IMAGE_SET) > 0)
+                        else if ((item.FileMediaType & EMediaType.MT_PHOTO) > 0)
                         {
                             if (item.FileMediaType == EMediaType.IMAGE_ANDPAGE)
                                 etcCnt++;
@@ -1451,16 +1451,16 @@ namespace CalleVex.UI.Controls
             {
                 if (dataSource[i].CurrnetTaskMode == TaskMode.Task_Complete)
                 {
-                    if ((dataSource[i].FileMediaType & EMediaType.MUSIC_SET) > 0)
+                    if ((dataSource[i].FileMediaType & EMediaType.MT_AUDIO) > 0)
                     {
                         if (dataSource[i].FileMediaType == EMediaType.MUSIC_220X_MUSICBELL || dataSource[i].FileMediaType == EMediaType.MUSIC_220X_MIDI || dataSource[i].FileMediaType == EMediaType.MUSIC_220X_SEVENRING || dataSource[i].FileMediaType == EMediaType.MUSIC_POP || dataSource[i].FileMediaType == EMediaType.MUSIC_220X_BIKKLE)
                             nRingtoneCnt++;
                         else
                             nMusicCnt++;
                     }
-                    else if ((dataSource[i].FileMediaType & EMediaType.VIDEO_SET) > 0)
+                    else if ((dataSource[i].FileMediaType & EMediaType.MT_VIDEO) > 0)
                         nVideoCnt++;
-                    else if ((dataSource[i].FileMediaType & EMediaType.IMAGE_SET) > 0)
+                    else if ((dataSource[i].FileMediaType & EMediaType.MT_PHOTO) > 0)
                         nPhotoCnt++;
                     else
                         nEtcCnt++;
@@ -1582,7 +1582,7 @@ namespace CalleVex.UI.Controls
                     sumremain += item.FileSize;
                     // Each waiting image adds 0.2 seconds of extra time on top of the size-based
                     // estimate, so five queued images add one second.
-                    if ((item.FileMediaType.GetHashCode() & EMediaType.IMAGE_SET.GetHashCode()).GetHashCode() == EMediaType.IMAGE_SET.GetHashCode())
+                    if ((item.FileMediaType.GetHashCode() & EMediaType.MT_PHOTO.GetHashCode()).GetHashCode() == EMediaType.MT_PHOTO.GetHashCode())
                     {
                         addTimefortranscode = addTimefortranscode + 0.2;
                     }
@@ -1706,7 +1706,7 @@ namespace CalleVex.UI.Controls
             ulong size = 0;
 
             foreach (DataTransferItem item in dataSource)
-                if (item.CurrnetTaskMode != TaskMode.Task_Cancel && (item.FileMediaType & EMediaType.MUSIC_SET) > 0)
+                if (item.CurrnetTaskMode != TaskMode.Task_Cancel && (item.FileMediaType & EMediaType.MT_AUDIO) > 0)
                 {
                     // Only the bell and ringtone music types count toward this size.
                     if (item.FileMediaType == EMediaType.MUSIC_220X_MUSICBELL ||

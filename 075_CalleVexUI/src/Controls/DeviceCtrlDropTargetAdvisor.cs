@@ -82,16 +82,16 @@ namespace CalleVex.UI.Controls
                 // every bit of the allowed type set in the dragged type.
                 foreach (EMediaType eType in _IsTransferFormatList)
                 {
-                    if ((int)eType == (int)EMediaType.Music)
+                    if ((int)eType == (int)EMediaType.MT_AUDIO)
                     {
-                        if ((int)EMediaType.GenericAudio == ((int)eMediaType & (int)EMediaType.GenericAudio))
+                        if ((int)EMediaType.MT_AUDIO == ((int)eMediaType & (int)EMediaType.MT_AUDIO))
                         {
                             return true;
                         }
                     }
-                    else if ((int)eType == (int)EMediaType.Movie)
+                    else if ((int)eType == (int)EMediaType.MT_VIDEO)
                     {
-                        if ((int)EMediaType.GenericVideo == ((int)eMediaType & (int)EMediaType.GenericVideo))
+                        if ((int)EMediaType.MT_VIDEO == ((int)eMediaType & (int)EMediaType.MT_VIDEO))
                         {
                             return true;
                         }

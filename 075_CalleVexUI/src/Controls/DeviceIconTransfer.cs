@@ -244,12 +244,12 @@ namespace CalleVex.UI.Controls
 
                     // Music types outside the five direct-transfer formats stop the whole drop for
                     // SKT phones with phone info.
-                    if ((tfItem.mediaType & EMediaType.MUSIC) > 0 &&
-                        tfItem.mediaType != EMediaType.MUSIC_MP3 &&
+                    if ((tfItem.mediaType & EMediaType.MT_AUDIO) > 0 &&
+                        tfItem.mediaType != EMediaType.MT_AUDIO_MP3 &&
                         tfItem.mediaType != EMediaType.MUSIC_3GA &&
-                        tfItem.mediaType != EMediaType.MUSIC_M4A &&
+                        tfItem.mediaType != EMediaType.MT_AUDIO_M4A &&
                         tfItem.mediaType != EMediaType.MUSIC_MP4 &&
-                        tfItem.mediaType != EMediaType.MUSIC_WMA)
+                        tfItem.mediaType != EMediaType.MT_AUDIO_WMA)
                     {
                         if (dpInfo.Operator != null && dpInfo.Operator != "" &&
                             dpInfo.Operator.ToLower() == "skt" && this.DeviceConnection.Parent.PhoneInfoHelper.PhoneInfoElements.Count > 0)
@@ -260,16 +260,16 @@ namespace CalleVex.UI.Controls
                             return;
                         }
                     }
-                    else if (tfItem.mediaType == EMediaType.PHOTO_ALL && setType == MyImage.NONE)
+                    else if (tfItem.mediaType == EMediaType.MT_PHOTO_ALL && setType == MyImage.NONE)
                     {
                         tfItem.isValidity = false;
                     }
                     //V500은 Lockscreen금지
-                    else if (tfItem.mediaType == (EMediaType.PHOTO_JPG | EMediaType.LOCKSCREEN) && this.DeviceConnection.Parent.ModelName == "SHC-Z140S")
+                    else if (tfItem.mediaType == (EMediaType.MT_PHOTO_JPG | EMediaType.LOCKSCREEN) && this.DeviceConnection.Parent.ModelName == "SHC-Z140S")
                     {
                         tfItem.isValidity = false;
                     }
-                    else if ((tfItem.mediaType & EMediaType.MUSIC) > 0 || tfItem.mediaType == EMediaType.PHOTO_ALL)
+                    else if ((tfItem.mediaType & EMediaType.MT_AUDIO) > 0 || tfItem.mediaType == EMediaType.MT_PHOTO_ALL)
                     {
                         isAskedActive = true;
                         mmdaSize += (ulong)tfItem.fileSize;
@@ -520,11 +520,11 @@ namespace CalleVex.UI.Controls
                         // Phone music and photos go to the UMS (card) connection when one exists,
                         // and to this connection otherwise.
                         if ((tf_item.mediaType == EMediaType.MUSIC_MP4 ||
-                            tf_item.mediaType == EMediaType.MUSIC_MP3 ||
+                            tf_item.mediaType == EMediaType.MT_AUDIO_MP3 ||
                             tf_item.mediaType == EMediaType.MUSIC_3GA ||
-                            tf_item.mediaType == EMediaType.MUSIC_M4A ||
-                            tf_item.mediaType == EMediaType.MUSIC_WMA ||
-                            tf_item.mediaType == EMediaType.PHOTO_ALL) &&
+                            tf_item.mediaType == EMediaType.MT_AUDIO_M4A ||
+                            tf_item.mediaType == EMediaType.MT_AUDIO_WMA ||
+                            tf_item.mediaType == EMediaType.MT_PHOTO_ALL) &&
                             this.DeviceConnection.Parent.PhoneInfoHelper.PhoneInfoElements.Count > 0 &&
                             this.DeviceConnection.TypeOfDevice == ConnectedDeviceType.MOBILE)
                         {
@@ -613,12 +613,12 @@ namespace CalleVex.UI.Controls
                         // types.
                         if (this.DeviceConnection.TargetMarket != null && this.DeviceConnection.TargetMarket.ToLower() == "korea" && this.DeviceConnection.VolumeInfo == VolumeInfo.SINGLE)
                         {
-                            if (tf_item.mediaType == EMediaType.MUSIC_MP3 ||
+                            if (tf_item.mediaType == EMediaType.MT_AUDIO_MP3 ||
                                 tf_item.mediaType == EMediaType.MUSIC_3GA ||
-                                tf_item.mediaType == EMediaType.MUSIC_M4A ||
+                                tf_item.mediaType == EMediaType.MT_AUDIO_M4A ||
                                 tf_item.mediaType == EMediaType.MUSIC_MP4 ||
-                                tf_item.mediaType == EMediaType.MUSIC_WMA ||
-                                tf_item.mediaType == EMediaType.PHOTO_ALL)
+                                tf_item.mediaType == EMediaType.MT_AUDIO_WMA ||
+                                tf_item.mediaType == EMediaType.MT_PHOTO_ALL)
                             {
                                 isNeedOverWrite = false;
                             }
@@ -701,7 +701,7 @@ namespace CalleVex.UI.Controls
                     job.MyImageSetType = setType;
                     // Video is put in upload mode for same-device operator copies, or for MTP
                     // without phone info.
-                    if ((tf_item.mediaType & EMediaType.VIDEO) > 0)
+                    if ((tf_item.mediaType & EMediaType.MT_VIDEO) > 0)
                     {
                         if ((tf_item.isSameDevice == true && dpInfo.Operator != null) ||
                             (this.DeviceConnection.ConnectionMode == ConnectionMode.MTP && this.DeviceConnection.Parent.PhoneInfoHelper.PhoneInfoElements.Count <= 0))
@@ -907,7 +907,7 @@ namespace CalleVex.UI.Controls
             if (!isUpload)
             {
                 item.isValidity = GetSupportContents(filePath, item.mediaType, ref item.fileSize);
-                if ((item.mediaType & EMediaType.VIDEO) > 0 || (item.mediaType & EMediaType.MUSIC) > 0)
+                if ((item.mediaType & EMediaType.MT_VIDEO) > 0 || (item.mediaType & EMediaType.MT_AUDIO) > 0)
                 {
                     if (_drmManager.GetDRMType(filePath) == 1)
                         item.isSyteBexContents = true;
@@ -982,7 +982,7 @@ namespace CalleVex.UI.Controls
                 }
             }
 
-            if ((mediaType & EMediaType.MUSIC) > 0)
+            if ((mediaType & EMediaType.MT_AUDIO) > 0)
             {
                 if (dpInfo._supportMediaType.isDisableMusic)
                     return false;
@@ -1011,7 +1011,7 @@ namespace CalleVex.UI.Controls
                         return true;
                 }
             }
-            else if ((mediaType & EMediaType.PHOTO) > 0)
+            else if ((mediaType & EMediaType.MT_PHOTO) > 0)
             {
                 if (dpInfo._supportMediaType.isDisablePhoto)
                     return false;
@@ -1019,7 +1019,7 @@ namespace CalleVex.UI.Controls
                 if (dpInfo._supportMediaType._ImageInfo.Count > 0)
                     return true;
             }
-            else if ((mediaType & EMediaType.VIDEO) > 0)
+            else if ((mediaType & EMediaType.MT_VIDEO) > 0)
             {
                 if (dpInfo._supportMediaType.isDisableVideo)
                     return false;
@@ -1043,7 +1043,7 @@ namespace CalleVex.UI.Controls
                         return true;
                 }
             }
-            else if (mediaType == EMediaType.TEXT)
+            else if (mediaType == EMediaType.MT_TEXT)
             {
                 if (this.DeviceConnection.TypeOfDevice == ConnectedDeviceType.DEVICE_TYPE_CAM)
                     return true;
@@ -1053,10 +1053,10 @@ namespace CalleVex.UI.Controls
                 if ((mediaType & EMediaType.APPLICATION) > 0)
                     return true;
 
-                if ((mediaType & EMediaType.FLASH) > 0)
+                if ((mediaType & EMediaType.MT_FLASH) > 0)
                     return true;
 
-                if (mediaType == EMediaType.UCI)
+                if (mediaType == EMediaType.MT_UCC_UCI)
                     return true;
             }
 
@@ -1069,13 +1069,13 @@ namespace CalleVex.UI.Controls
 
             switch (mediaType)
             {
-                case EMediaType.MUSIC:
+                case EMediaType.MT_AUDIO:
                     image = new BitmapImage(new Uri("pack://application:,,,/CalleVex.UI;component/Image/transfer/Transfer_IMG_Music.png"));
                     break;
-                case EMediaType.VIDEO:
+                case EMediaType.MT_VIDEO:
                     image = new BitmapImage(new Uri("pack://application:,,,/CalleVex.UI;component/Image/transfer/Transfer_IMG_Movie.png"));
                     break;
-                case EMediaType.PHOTO:
+                case EMediaType.MT_PHOTO:
                     image = new BitmapImage(new Uri("pack://application:,,,/CalleVex.UI;component/Image/transfer/Transfer_IMG_Image.png"));
                     break;
                 default:
@@ -1094,15 +1094,15 @@ namespace CalleVex.UI.Controls
         {
             BitmapImage image = null;
 
-            if ((mediaType & EMediaType.MUSIC) > 0)
+            if ((mediaType & EMediaType.MT_AUDIO) > 0)
             {
-                image = GetDefaultImage(EMediaType.MUSIC);
+                image = GetDefaultImage(EMediaType.MT_AUDIO);
             }
-            else if ((mediaType & EMediaType.VIDEO) > 0)
+            else if ((mediaType & EMediaType.MT_VIDEO) > 0)
             {
-                image = GetDefaultImage(EMediaType.VIDEO);
+                image = GetDefaultImage(EMediaType.MT_VIDEO);
             }
-            else if ((mediaType & EMediaType.PHOTO) > 0 && !isUpload)
+            else if ((mediaType & EMediaType.MT_PHOTO) > 0 && !isUpload)
             {
                 try
                 {
@@ -1120,7 +1120,7 @@ namespace CalleVex.UI.Controls
                 }
 
                 if (image == null)
-                    image = GetDefaultImage(EMediaType.PHOTO);
+                    image = GetDefaultImage(EMediaType.MT_PHOTO);
             }
             else
             {
@@ -1318,13 +1318,13 @@ namespace CalleVex.UI.Controls
         {
             string path = null;
 
-            if ((mediaType & EMediaType.MUSIC) > 0)
+            if ((mediaType & EMediaType.MT_AUDIO) > 0)
             {
                 if ((mediaType == EMediaType.MUSIC_3GA) ||
-                    (mediaType == EMediaType.MUSIC_MP3) ||
-                    (mediaType == EMediaType.MUSIC_M4A) ||
+                    (mediaType == EMediaType.MT_AUDIO_MP3) ||
+                    (mediaType == EMediaType.MT_AUDIO_M4A) ||
                     (mediaType == EMediaType.MUSIC_MP4) ||
-                    (mediaType == EMediaType.MUSIC_WMA))
+                    (mediaType == EMediaType.MT_AUDIO_WMA))
                 {
                     if (this.DeviceConnection.TargetMarket != null && this.DeviceConnection.TargetMarket.ToLower().Contains("korea") &&
                         this.DeviceConnection.TypeOfDevice == ConnectedDeviceType.MOBILE)
@@ -1341,13 +1341,13 @@ namespace CalleVex.UI.Controls
 
                 path = GetDefaultFolderInProfile("music", dpInfo);
             }
-            else if ((mediaType & EMediaType.VIDEO) > 0)
+            else if ((mediaType & EMediaType.MT_VIDEO) > 0)
             {
                 path = GetDefaultFolderInProfile("video", dpInfo);
             }
-            else if ((mediaType & EMediaType.PHOTO) > 0)
+            else if ((mediaType & EMediaType.MT_PHOTO) > 0)
             {
-                if (mediaType == EMediaType.PHOTO_ALL &&
+                if (mediaType == EMediaType.MT_PHOTO_ALL &&
                         this.DeviceConnection.TargetMarket != null && this.DeviceConnection.TargetMarket.ToLower().Contains("korea") &&
                         this.DeviceConnection.TypeOfDevice == ConnectedDeviceType.MOBILE)
                 {
@@ -1358,19 +1358,19 @@ namespace CalleVex.UI.Controls
 
                 path = GetDefaultFolderInProfile("photo", dpInfo);
             }
-            else if ((mediaType & EMediaType.TEXT) > 0)
+            else if ((mediaType & EMediaType.MT_TEXT) > 0)
             {
                 path = GetDefaultFolderInProfile("text", dpInfo);
             }
-            else if ((mediaType & EMediaType.FLASH) > 0)
+            else if ((mediaType & EMediaType.MT_FLASH) > 0)
             {
                 path = GetDefaultFolderInProfile("flash", dpInfo);
             }
-            else if (mediaType == (EMediaType.OTHERS | EMediaType.DNSE))
+            else if (mediaType == (EMediaType.OTHERS | EMediaType.MT_UCC_DNSE))
             {
                 path = GetDefaultFolderInProfile("dnse", dpInfo);
             }
-            else if (mediaType == (EMediaType.OTHERS | EMediaType.UCI))
+            else if (mediaType == (EMediaType.OTHERS | EMediaType.MT_UCC_UCI))
             {
                 path = GetDefaultFolderInProfile("uci", dpInfo);
             }
@@ -1393,7 +1393,7 @@ namespace CalleVex.UI.Controls
             string parent = item.parentPath;
             string filename = item.filename;
 
-            if ((item.mediaType & EMediaType.VIDEO) > 0)
+            if ((item.mediaType & EMediaType.MT_VIDEO) > 0)
             {
                 if (!_DataTransferWindow.IsTransferDirect(item))
                 {
@@ -1449,7 +1449,7 @@ namespace CalleVex.UI.Controls
                     isNeedConvert = true;
                 }
             }
-            else if ((mediaType & EMediaType.PHOTO) > 0)
+            else if ((mediaType & EMediaType.MT_PHOTO) > 0)
             {
                 if (this.DeviceConnection.TypeOfDevice == ConnectedDeviceType.DEVICE_TYPE_CAM || 
                     this.DeviceConnection.TypeOfDevice == ConnectedDeviceType.NETCAM || 
@@ -1463,7 +1463,7 @@ namespace CalleVex.UI.Controls
                     isTransferDirect = true;
                 }
             }
-            else if ((mediaType & EMediaType.MUSIC) > 0)
+            else if ((mediaType & EMediaType.MT_AUDIO) > 0)
             {
                 DeviceProfileInfo dpInfo = this.DeviceConnection.GetDeviceProfileInfo() as DeviceProfileInfo;
 
@@ -1525,15 +1525,15 @@ namespace CalleVex.UI.Controls
             {
                 string path = null;
 
-                if ((mediaType & EMediaType.MUSIC) > 0)
+                if ((mediaType & EMediaType.MT_AUDIO) > 0)
                 {
                     path = CalleVex.Common.Util.RegistryManager.GetDownloadAudioFolderPath();
                 }
-                else if ((mediaType & EMediaType.VIDEO) > 0)
+                else if ((mediaType & EMediaType.MT_VIDEO) > 0)
                 {
                     path = CalleVex.Common.Util.RegistryManager.GetDownloadVideoFolderPath();
                 }
-                else if ((mediaType & EMediaType.PHOTO) > 0)
+                else if ((mediaType & EMediaType.MT_PHOTO) > 0)
                 {
                     path = CalleVex.Common.Util.RegistryManager.GetDownloadPhotoFolderPath();
                 }
@@ -1725,7 +1725,7 @@ namespace CalleVex.UI.Controls
                             EMediaType eMediaType;
                             eMediaType = fileFormat.RetrieveFileMediaType(sabun);
 
-                            if ((eMediaType & EMediaType.VIDEO) > 0)
+                            if ((eMediaType & EMediaType.MT_VIDEO) > 0)
                             {
                                 if (CheckMyfreeCodec(sabun) == true)
                                     break;
@@ -2050,7 +2050,7 @@ namespace CalleVex.UI.Controls
                                         EMediaType eMediaType;
                                         eMediaType = fileFormat.RetrieveFileMediaType(sabun);
 
-                                        if ((eMediaType & EMediaType.VIDEO) > 0)
+                                        if ((eMediaType & EMediaType.MT_VIDEO) > 0)
                                         {
                                             if (CheckMyfreeCodec(sabun) == true)
                                                 break;
@@ -2089,7 +2089,7 @@ namespace CalleVex.UI.Controls
                                         EMediaType eMediaType;
                                         eMediaType = fileFormat.RetrieveFileMediaType(sabun);
 
-                                        if ((eMediaType & EMediaType.VIDEO) > 0)
+                                        if ((eMediaType & EMediaType.MT_VIDEO) > 0)
                                         {
                                             if (CheckMyfreeCodec(sabun) == true)
                                                 break;

@@ -1662,7 +1662,7 @@ namespace CalleVex.UI.Controls
         private EMediaType GetTransferFormatMediaType(FileFormat fm, string path)
         {
             EMediaType ret = fm.RetrieveFileMediaType(path);
-            if (ret == EMediaType.NONE)
+            if (ret == EMediaType.MT_UNKNOWN)
                 ret = fm.RetrieveNotSupportMediaType(path);
             return ret;
         }
@@ -1721,9 +1721,9 @@ namespace CalleVex.UI.Controls
                 else
                     media = GetTransferFormatMediaType(fileFormat, pseudoPath);
 
-                if (media != EMediaType.NONE)
+                if (media != EMediaType.MT_UNKNOWN)
                 {
-                    if (media == EMediaType.AUDIO_OGG)
+                    if (media == EMediaType.MT_AUDIO_OGG)
                         bOgg = true;
 
                     Converter.Add(media);
@@ -1746,7 +1746,7 @@ namespace CalleVex.UI.Controls
                         // always get it.
                         if (deviceConnection.ModelName != null && ModeManager.GetOperatorFromModelName((string)deviceConnection.ModelName) != "SKT"  || deviceConnection.ConnectionMode == ConnectionMode.WMDM)
                         {
-                            Converter.Add(EMediaType.AUDIO_OGG);
+                            Converter.Add(EMediaType.MT_AUDIO_OGG);
                         }
                     }                    
                 }
@@ -1767,7 +1767,7 @@ namespace CalleVex.UI.Controls
                         ||
                         deviceConnection.TypeOfDevice == ConnectedDeviceType.Tablet)	// tab 멀티미디어 지원포맷 결정
                     {
-                        Converter.Add(EMediaType.IMAGE_ALL);
+                        Converter.Add(EMediaType.MT_PHOTO_ALL);
                     }
                     else
                     {
@@ -1775,7 +1775,7 @@ namespace CalleVex.UI.Controls
                         {
                             pseudoPath = "test." + whatsthat.mediaFormat.ToLower();
                             media = GetTransferFormatMediaType(fileFormat, pseudoPath);
-                            if (media != EMediaType.NONE)
+                            if (media != EMediaType.MT_UNKNOWN)
                             {
                                 Converter.Add(media);
                             }
@@ -1783,10 +1783,10 @@ namespace CalleVex.UI.Controls
                     }
 
                     // 아래는 config와 별개로 추가해주는 포맷. 아이콘 덮어쓰기때문에 변환과정 필수
-                    Converter.Add(EMediaType.IMAGE_BMP);
+                    Converter.Add(EMediaType.MT_PHOTO_BMP);
                     Converter.Add(EMediaType.IMAGE_BMP_3);
                     Converter.Add(EMediaType.IMAGE_BMP_4);
-                    Converter.Add(EMediaType.IMAGE_GIF);
+                    Converter.Add(EMediaType.MT_PHOTO_GIF);
                     Converter.Add(EMediaType.IMAGE_GIF89);
                     Converter.Add(EMediaType.IMAGE_GIF89A);
 
@@ -1812,8 +1812,8 @@ namespace CalleVex.UI.Controls
                     }
                     else if (deviceConnection.TypeOfDevice == ConnectedDeviceType.Tablet)
                     {
-                        Converter.Add(EMediaType.VIDEO_AVI_2);
-                        Converter.Add(EMediaType.VIDEO_AVI_3);
+                        Converter.Add(EMediaType.MT_VIDEO_AVI);
+                        Converter.Add(EMediaType.MT_VIDEO_AVI);
                     }
 
                     
@@ -1829,7 +1829,7 @@ namespace CalleVex.UI.Controls
                 pseudoPath = "test." + whatsthat.mediaFormat.ToLower();
                 media = GetTransferFormatMediaType(fileFormat, pseudoPath);
 
-                if (media != EMediaType.NONE)
+                if (media != EMediaType.MT_UNKNOWN)
                 {
                     Converter.Add(media);
                 }
@@ -1844,7 +1844,7 @@ namespace CalleVex.UI.Controls
                 pseudoPath = "test." + whatsthat.mediaFormat.ToLower();
                 media = GetTransferFormatMediaType(fileFormat, pseudoPath);
 
-                if (media != EMediaType.NONE)
+                if (media != EMediaType.MT_UNKNOWN)
                 {
                     Converter.Add(media);
                 }
@@ -3266,13 +3266,13 @@ namespace CalleVex.UI.Controls
             string retPath = null;
 
             //MusicDir 또는  Rootdir
-            if ((mediaType & EMediaType.MASK_AUDIO) > 0)
+            if ((mediaType & EMediaType.MT_AUDIO) > 0)
                 retPath = RegistryManager.GetDownloadAudioFolderPath();
             //VideoDir 또는 Rootdir
-            else if ((mediaType & EMediaType.MASK_VIDEO) > 0)
+            else if ((mediaType & EMediaType.MT_VIDEO) > 0)
                 retPath = RegistryManager.GetDownloadVideoFolderPath();
             //PhotoDir 또는 RootDir
-            else if ((mediaType & EMediaType.MASK_IMAGE) > 0)
+            else if ((mediaType & EMediaType.MT_PHOTO) > 0)
                 retPath = RegistryManager.GetDownloadPhotoFolderPath();
 
             else

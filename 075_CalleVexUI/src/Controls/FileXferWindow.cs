@@ -376,7 +376,7 @@ namespace CalleVex.UI.Controls{
             foreach (TransferItem item in _TransferItemList)
             {
                 EMediaType eMediaType = fileForamt.RetrieveFileMediaType(item.FilePath);
-                if ((eMediaType & EMediaType.MTMask_Video) > 0)
+                if ((eMediaType & EMediaType.MT_VIDEO) > 0)
                 {
                     string promptString = string.Format(Res.DTR_MYFREE_INSTALL, item.FilePath);
 
@@ -392,7 +392,7 @@ namespace CalleVex.UI.Controls{
             {
                 // Contents(Video) & Informer(Video)
                 if (devInfo._supportMediaType._VideoInfo.Count > 0 &&
-                    ((int)item.MediaType & (int)EMediaType.MTMask_Video) > 0 &&
+                    ((int)item.MediaType & (int)EMediaType.MT_VIDEO) > 0 &&
                      (int)item.MediaType != (int)EMediaType.FT_mp4v &&
                      (int)item.MediaType != (int)EMediaType.FT_mp43 &&
                      (int)item.MediaType != (int)EMediaType.FT_mp42)
@@ -1298,17 +1298,17 @@ namespace CalleVex.UI.Controls{
                             // Media type is tested in order audio, video, image, using the type's
                             // mask bits. Anything else counts only as "etc" and is not added to
                             // the library.
-                            if (((int)item.MediaType & (int)EMediaType.MTMask_Audio) > 0)
+                            if (((int)item.MediaType & (int)EMediaType.MT_AUDIO) > 0)
                             {
                                 DBManager.Instance.MakeManaged(DBManager._tableEnum.EMC_MUSIC, str, true);
                                 _musicCnt++;
                             }
-                            else if (((int)item.MediaType & (int)EMediaType.MTMask_Video) > 0)
+                            else if (((int)item.MediaType & (int)EMediaType.MT_VIDEO) > 0)
                             {
                                 DBManager.Instance.MakeManaged(DBManager._tableEnum.EMC_VIDEO, str, true);
                                 _videoCnt++;
                             }
-                            else if (((int)item.MediaType & (int)EMediaType.MTMask_Image) > 0)
+                            else if (((int)item.MediaType & (int)EMediaType.MT_PHOTO) > 0)
                             {
                                 DBManager.Instance.MakeManaged(DBManager._tableEnum.EMC_PHOTO, str, true);
                                 _photoCnt++;

@@ -164,13 +164,13 @@ namespace CalleVex.UI.Controls
                     // unmasked value.
                     switch (tempMT & EMediaType.Category)
                     {
-                        case EMediaType.Video:
+                        case EMediaType.MT_VIDEO:
                             tempThumbIconCtrl.FileType = ThumbIconCtrl.Type.VIDEO;
                             break;
-                        case EMediaType.Music:
+                        case EMediaType.MT_AUDIO:
                             tempThumbIconCtrl.FileType = ThumbIconCtrl.Type.MUSIC;
                             break;
-                        case EMediaType.Image:
+                        case EMediaType.MT_PHOTO:
                             tempThumbIconCtrl.FileType = ThumbIconCtrl.Type.IMAGE;
                             break;
                         default:

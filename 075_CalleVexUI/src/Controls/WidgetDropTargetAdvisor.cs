@@ -163,11 +163,11 @@ namespace CalleVex.UI.Controls
             switch (item.WidgetNamespace)
             {
                 case "CalleVex.Widget.MusicPlayer":
-                    return (draggedData.EMediaType & EMediaType.Music) == EMediaType.Music;
+                    return (draggedData.EMediaType & EMediaType.MT_AUDIO) == EMediaType.MT_AUDIO;
                 case "CalleVex.Widget.VideoPlayer":
-                    return (draggedData.EMediaType & EMediaType.Video) == EMediaType.Video;
+                    return (draggedData.EMediaType & EMediaType.MT_VIDEO) == EMediaType.MT_VIDEO;
                 case "CalleVex.Widget.ImageViewer":
-                    return (draggedData.EMediaType & EMediaType.Photo) == EMediaType.Photo;
+                    return (draggedData.EMediaType & EMediaType.MT_PHOTO) == EMediaType.MT_PHOTO;
                 default:
                     return false;
             }

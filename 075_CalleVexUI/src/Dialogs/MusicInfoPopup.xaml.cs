@@ -1505,7 +1505,7 @@ namespace CalleVex.UI.Dialogs
     public String ShowOpenFileDialog()
     {
       String fileExtension = string.Empty;
-      FileFormat.Instance.SetFileDialogDefExt(ref fileExtension, EMediaType.IMAGE, EMediaType.MEDIA_TYPE_NORMAL );
+      FileFormat.Instance.SetFileDialogDefExt(ref fileExtension, EMediaType.MT_PHOTO, EMediaType.MEDIA_TYPE_NORMAL );
 
       OpenFileWindow _filewindow = new OpenFileWindow();
       _filewindow.MultiSelect = false;
@@ -1526,8 +1526,8 @@ namespace CalleVex.UI.Dialogs
         // The dialog returns a file only when its media type masks to IMAGE. Cancel, no file or
         // any other type gives null.
         EMediaType _mediatype = FileFormat.Instance.RetrieveFileMediaType(_filewindow.FileName);
-        EMediaType _type = (_mediatype & EMediaType.MEDIA_TYPE_MASK);
-        if (_type != EMediaType.IMAGE)
+        EMediaType _type = (_mediatype & EMediaType.MT_MASK);
+        if (_type != EMediaType.MT_PHOTO)
         {
           return null;
         }
@@ -1744,8 +1744,8 @@ namespace CalleVex.UI.Dialogs
           filePath = fileList[0];
 
           EMediaType _mediatype = FileFormat.Instance.RetrieveFileMediaType(filePath);
-          EMediaType _type = (_mediatype & EMediaType.MEDIA_TYPE_MASK);
-          if (_type == EMediaType.IMAGE)
+          EMediaType _type = (_mediatype & EMediaType.MT_MASK);
+          if (_type == EMediaType.MT_PHOTO)
           {
             return true;
           }

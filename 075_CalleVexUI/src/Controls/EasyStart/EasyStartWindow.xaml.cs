@@ -1168,12 +1168,12 @@ namespace CalleVex.UI.Controls.EasyStart
         {
             EMediaType mediaType = FileFormat.Instance.RetrieveFileMediaType(fileobject.FullPath );
             bool _bDuplicated = false;
-            if (mediaType == EMediaType.None)
+            if (mediaType == EMediaType.MT_UNKNOWN)
             {
                 mediaType =
                     FileFormat.Instance.RetrieveNotSupportMediaType(fileobject.FullPath);
 
-                if (mediaType == EMediaType.None)
+                if (mediaType == EMediaType.MT_UNKNOWN)
                 {
                     String _ext = System.IO.Path.GetExtension(fileobject.Name);
                     if (_ext.ToLower().Contains("smp") 
@@ -1204,9 +1204,9 @@ namespace CalleVex.UI.Controls.EasyStart
 
 
 
-            switch (mediaType & EMediaType._MainTypeBitsFilter)
+            switch (mediaType & EMediaType.MT_MASK)
             {
-                case EMediaType.Video:
+                case EMediaType.MT_VIDEO:
                     if (this.ui_chkContents_Video.IsChecked == true ||
                         this.ui_chkContents_DCAM.IsChecked == true )
                     {
@@ -1224,7 +1224,7 @@ namespace CalleVex.UI.Controls.EasyStart
                         }
                     }
                     break;
-                case EMediaType.Music:
+                case EMediaType.MT_AUDIO:
                     if (this.ui_chkContents_Music.IsChecked == true)
                     {
                         foreach (IFileSystemObject_ item in _musicFiles)
@@ -1241,7 +1241,7 @@ namespace CalleVex.UI.Controls.EasyStart
                         }
                     }
                     break;
-                case EMediaType.Photo:
+                case EMediaType.MT_PHOTO:
                     if (this.ui_chkContents_Photo.IsChecked == true ||
                         this.ui_chkContents_DCAM.IsChecked == true )
                     {
@@ -1324,17 +1324,17 @@ namespace CalleVex.UI.Controls.EasyStart
         public String GetUploadPath(EMediaType mediaType)
         {
             String uploadPath = null;
-            if (mediaType == EMediaType.Music)
+            if (mediaType == EMediaType.MT_AUDIO)
             {
                 uploadPath = this.ui_txtMusicLocation.Text;
 
             }
-            else if (mediaType == EMediaType.Video)
+            else if (mediaType == EMediaType.MT_VIDEO)
             {
                 uploadPath = this.ui_txtVideoLocation.Text;
 
             }
-            else  if (mediaType == EMediaType.Photo)
+            else  if (mediaType == EMediaType.MT_PHOTO)
             {
                 uploadPath = this.ui_txtPhotoLocation.Text;
 
@@ -1406,7 +1406,7 @@ namespace CalleVex.UI.Controls.EasyStart
                 if (this.ui_chkContents_Music.IsChecked == true)
                 {
 
-                    uploadPath = GetUploadPath(EMediaType.Music);
+                    uploadPath = GetUploadPath(EMediaType.MT_AUDIO);
                     // The chosen folder is split at its last backslash into a parent and a name
                     // for CreateLocalFolderNode. For example, "D:\\Backup\\Music" becomes
                     // "D:\\Backup" and "Music". A path with no backslash gives -1 here.
@@ -1423,7 +1423,7 @@ namespace CalleVex.UI.Controls.EasyStart
 
                 if (this.ui_chkContents_Photo.IsChecked == true)
                 {
-                    uploadPath = GetUploadPath(EMediaType.Photo);
+                    uploadPath = GetUploadPath(EMediaType.MT_PHOTO);
                     int endIndex = uploadPath.LastIndexOf('\\');
                     var rootPath = uploadPath.Substring(0, endIndex);
                     var fileName = uploadPath.Substring(endIndex + 1);
@@ -1446,7 +1446,7 @@ namespace CalleVex.UI.Controls.EasyStart
 
                 if (this.ui_chkContents_Video.IsChecked == true)
                 {
-                    uploadPath = GetUploadPath(EMediaType.Video);
+                    uploadPath = GetUploadPath(EMediaType.MT_VIDEO);
                     int endIndex = uploadPath.LastIndexOf('\\');
                     var rootPath = uploadPath.Substring(0, endIndex);
                     var fileName = uploadPath.Substring(endIndex + 1);
@@ -1606,7 +1606,7 @@ namespace CalleVex.UI.Controls.EasyStart
                 // catalogued when the local object cannot be resolved.
                 if (srcConnection.ConnectionMode == ConnectionMode.LibMtp && fileObject != null)
                 {
-                    if ((fileObject.FileMediaType & EMediaType._MainTypeBitsFilter) == EMediaType.Music)
+                    if ((fileObject.FileMediaType & EMediaType.MT_MASK) == EMediaType.MT_AUDIO)
                     {
                         MusicInfo info = new MusicInfo(srcPath);
                         if( _mediaFileMgr.GetMusicInfo(ref info) == true )
@@ -1615,7 +1615,7 @@ namespace CalleVex.UI.Controls.EasyStart
                             DBManager.Instance.UpdateTable(DBManager._tableEnum.MP_MusicInfo);                            
                         }
                     }
-                    else if ((fileObject.FileMediaType & EMediaType._MainTypeBitsFilter) == EMediaType.Video)
+                    else if ((fileObject.FileMediaType & EMediaType.MT_MASK) == EMediaType.MT_VIDEO)
                     {
                         VideoInfo info = new VideoInfo(srcPath);
                         if (_mediaFileMgr.GetVideoInfo(ref info, true) == true)
@@ -1624,7 +1624,7 @@ namespace CalleVex.UI.Controls.EasyStart
                             DBManager.Instance.UpdateTable(DBManager._tableEnum.MP_VideoInfo);                           
                         }
                     }
-                    else if ((fileObject.FileMediaType & EMediaType._MainTypeBitsFilter) == EMediaType.Photo)
+                    else if ((fileObject.FileMediaType & EMediaType.MT_MASK) == EMediaType.MT_PHOTO)
                     {
                         PhotoInfo info = new PhotoInfo(srcPath);
                         if (_mediaFileMgr.GetPhotoInfo(ref info) == true)

@@ -105,7 +105,9 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         Contact = 65536,
         Message = 65537,
         Picture = 65538,
-        Schedule = 65539
+        Schedule = 65539,
+        // Every content (a choice of the easy start backup and restore).
+        All = 65540
     }
 
     /// <summary>

@@ -228,9 +228,9 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
         /// </summary>
         public BackupContent(object data, BackupRestoreContent contenttype, bool isDataExist)
         {
-            if (contenttype == BackupRestoreContent.Photo ||
-                contenttype == BackupRestoreContent.Video ||
-                contenttype == BackupRestoreContent.Music)
+            if (contenttype == BackupRestoreContent.CATEGORY_PHOTO ||
+                contenttype == BackupRestoreContent.CATEGORY_VIDEO ||
+                contenttype == BackupRestoreContent.CATEGORY_MUSIC)
             {
                 Type = BackupItemType.File;
                 FileItems = data as List<BackupFileItem>;
@@ -449,11 +449,11 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                         // branch; only Mp3 also needs a Korean market and a mobile device. Here
                         // the folder is built on the first DM connection of the same parent,
                         // falling back to the current connection.
-                        if (tii.mediaType == EMediaType.SoundAmr ||
-                            tii.mediaType == EMediaType.SoundM4a ||
-                            tii.mediaType == EMediaType.SoundMid ||
+                        if (tii.mediaType == EMediaType.MT_AUDIO_AMR ||
+                            tii.mediaType == EMediaType.MT_AUDIO_M4A ||
+                            tii.mediaType == EMediaType.MT_AUDIO_MID ||
                             tii.mediaType == EMediaType.SoundMml ||
-                            tii.mediaType == EMediaType.SoundMp3 &&
+                            tii.mediaType == EMediaType.MT_AUDIO_MP3 &&
                             CurrentConnection.TargetMarket != null && CurrentConnection.TargetMarket.ToLower().Contains("korea") &&
                             CurrentConnection.TypeOfDevice == ConnectedDeviceType.Mobile)
                         {
@@ -618,14 +618,14 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             int count = 0;
 
             ProfileAccessor pfAccessor = new ProfileAccessor(CurrentConnection);
-            if (ContentType == BackupRestoreContent.Calendar)
+            if (ContentType == BackupRestoreContent.CATEGORY_CALENDAR)
             {
                 IDeviceProfile deviceProfile = pfAccessor.GetDeviceProfile("Calendar");
                 dfi = deviceProfile.GetFieldInfo(0x90000);
                 if (dfi != null)
                     MaxItemCount = int.TryParse(dfi.value, out count) ? count : 0;
             }
-            else if (ContentType == BackupRestoreContent.Phonebook)
+            else if (ContentType == BackupRestoreContent.CATEGORY_PHONEBOOK)
             {
                 IDeviceProfile deviceProfile = pfAccessor.GetDeviceProfile("Phonebook");
                 dfi = deviceProfile.GetFieldInfo(0x50009);
@@ -641,17 +641,17 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             string dpFolder = string.Empty;
             foreach (BnRTargetFolders trgtFolder in deviceProfileInfo._BackupRestoreTargetPath)
             {
-                if (this.ContentType == BackupRestoreContent.Music
+                if (this.ContentType == BackupRestoreContent.CATEGORY_MUSIC
                     && trgtFolder.Contents.ToUpper().Equals("MUSIC"))
                 {
                     dpFolder = trgtFolder.FolderName;
                 }
-                else if (this.ContentType == BackupRestoreContent.Video
+                else if (this.ContentType == BackupRestoreContent.CATEGORY_VIDEO
                     && trgtFolder.Contents.ToUpper().Equals("VIDEO"))
                 {
                     dpFolder = trgtFolder.FolderName;
                 }
-                else if (this.ContentType == BackupRestoreContent.Photo
+                else if (this.ContentType == BackupRestoreContent.CATEGORY_PHOTO
                     && trgtFolder.Contents.ToUpper().Equals("PHOTO"))
                 {
                     dpFolder = trgtFolder.FolderName;
@@ -702,18 +702,18 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
 
         private EMediaType GetMediaType()
         {
-            EMediaType mediaType = EMediaType.None;
-            if (this.ContentType == BackupRestoreContent.Music)
+            EMediaType mediaType = EMediaType.MT_UNKNOWN;
+            if (this.ContentType == BackupRestoreContent.CATEGORY_MUSIC)
             {
-                mediaType = EMediaType.Music;
+                mediaType = EMediaType.MT_AUDIO;
             }
-            else if (this.ContentType == BackupRestoreContent.Video)
+            else if (this.ContentType == BackupRestoreContent.CATEGORY_VIDEO)
             {
-                mediaType = EMediaType.Video;
+                mediaType = EMediaType.MT_VIDEO;
             }
-            else if (this.ContentType == BackupRestoreContent.Photo)
+            else if (this.ContentType == BackupRestoreContent.CATEGORY_PHOTO)
             {
-                mediaType = EMediaType.Image;
+                mediaType = EMediaType.MT_PHOTO;
             }
             return mediaType;
         }
@@ -722,15 +722,15 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
         {
             string targetfodler = string.Empty;
             //default 폴더 얻어옴
-            if (this.ContentType == BackupRestoreContent.Music)
+            if (this.ContentType == BackupRestoreContent.CATEGORY_MUSIC)
             {
                 targetfodler = GetDefaultFolderInProfile("music");
             }
-            else if (this.ContentType == BackupRestoreContent.Video)
+            else if (this.ContentType == BackupRestoreContent.CATEGORY_VIDEO)
             {
                 targetfodler = GetDefaultFolderInProfile("video");
             }
-            else if (this.ContentType == BackupRestoreContent.Photo)
+            else if (this.ContentType == BackupRestoreContent.CATEGORY_PHOTO)
             {
                 targetfodler = GetDefaultFolderInProfile("photo");
             }
@@ -751,28 +751,28 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             this.ContentType = contenttype;
             switch (contenttype)
             {
-                case BackupRestoreContent.Phonebook:
+                case BackupRestoreContent.CATEGORY_PHONEBOOK:
                     Title = Res.MDG_TRANSFERING_PHONEBOOK;
                     break;
-                case BackupRestoreContent.Calendar:
+                case BackupRestoreContent.CATEGORY_CALENDAR:
                     Title = Res.MDG_TRANSFERING_CALENDAR;
                     break;
-                case BackupRestoreContent.Memo:
+                case BackupRestoreContent.CATEGORY_MEMO:
                     Title = Res.MDG_TRANSFERING_MEMO;
                     break;
-                case BackupRestoreContent.SMS:
+                case BackupRestoreContent.CATEGORY_SMS:
                     Title = Res.MDG_TRANSFERING_SMS;
                     break;
-                case BackupRestoreContent.MMS:
+                case BackupRestoreContent.CATEGORY_MMS:
                     Title = Res.MDG_TRANSFERING_MMS;
                     break;
-                case BackupRestoreContent.Photo:
+                case BackupRestoreContent.CATEGORY_PHOTO:
                     Title = Res.MDG_TRANSFERING_PHOTO;
                     break;
-                case BackupRestoreContent.Video:
+                case BackupRestoreContent.CATEGORY_VIDEO:
                     Title = Res.MDG_TRANSFERING_VIDEO;
                     break;
-                case BackupRestoreContent.Music:
+                case BackupRestoreContent.CATEGORY_MUSIC:
                     Title = Res.MDG_TRANSFERING_MUSIC;
                     break;
             }
@@ -797,28 +797,28 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             WidgetEventName name = WidgetEventName.PhonebookSent;
             switch (ContentType)
             {
-                case BackupRestoreContent.Phonebook:
+                case BackupRestoreContent.CATEGORY_PHONEBOOK:
                     name = WidgetEventName.PhonebookSent;
                     break;
-                case BackupRestoreContent.Calendar:
+                case BackupRestoreContent.CATEGORY_CALENDAR:
                     name = WidgetEventName.CalendarSent;
                     break;
-                case BackupRestoreContent.Memo:
+                case BackupRestoreContent.CATEGORY_MEMO:
                     name = WidgetEventName.MemoSent;
                     break;
-                case BackupRestoreContent.SMS:
+                case BackupRestoreContent.CATEGORY_SMS:
                     name = WidgetEventName.SMSSent;
                     break;
-                case BackupRestoreContent.MMS:
+                case BackupRestoreContent.CATEGORY_MMS:
                     name = WidgetEventName.MMSSent;
                     break;
-                case BackupRestoreContent.Video:
+                case BackupRestoreContent.CATEGORY_VIDEO:
                     name = WidgetEventName.VideoSent;
                     break;
-                case BackupRestoreContent.Photo:
+                case BackupRestoreContent.CATEGORY_PHOTO:
                     name = WidgetEventName.PhotoSent;
                     break;
-                case BackupRestoreContent.Music:
+                case BackupRestoreContent.CATEGORY_MUSIC:
                     name = WidgetEventName.MusicSent;
                     break;
             }
@@ -836,7 +836,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             item.parentPath = Path.GetDirectoryName(filePath);
             item.mediaType = fileFormat.RetrieveFileMediaType(filePath);
 
-            if (item.mediaType == EMediaType.None)
+            if (item.mediaType == EMediaType.MT_UNKNOWN)
             {
                 item.mediaType = fileFormat.RetrieveNotSupportMediaType(filePath);
                 WriteLog("FilePath : " + filePath + " - MediaType : " + item.mediaType);
@@ -847,7 +847,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                 item.isValidity = GetSupportContents(filePath, item.mediaType, ref item.fileSize);
 
             item.isSubscription = false;
-            if (!isUpload && item.mediaType == EMediaType.SoundMp3)
+            if (!isUpload && item.mediaType == EMediaType.MT_AUDIO_MP3)
             {
                 DRMManager drm = new DRMManager();
                 long StartTime = 0;
@@ -918,7 +918,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                     return true;
             }
 
-            if ((mediaType & EMediaType.Music) > 0)
+            if ((mediaType & EMediaType.MT_AUDIO) > 0)
             {
                 if (deviceProfileInfo._supportMediaType.isDisableMusic == true)
                     return false;
@@ -938,7 +938,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                 }
 
                 // Mp3 is accepted here without looking at the music format list.
-                if (mediaType == EMediaType.SoundMp3)
+                if (mediaType == EMediaType.MT_AUDIO_MP3)
                     return true;
 
                 foreach (SupportMediaDetailInfo fmt in deviceProfileInfo._supportMediaType._MusicInfo)
@@ -947,7 +947,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                         return true;
                 }
             }
-            else if ((mediaType & EMediaType.Image) > 0)
+            else if ((mediaType & EMediaType.MT_PHOTO) > 0)
             {
                 if (deviceProfileInfo._supportMediaType.isDisablePhoto == true)
                     return false;
@@ -955,7 +955,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                 if (deviceProfileInfo._supportMediaType._ImageInfo.Count > 0)
                     return true;
             }
-            else if ((mediaType & EMediaType.Video) > 0)
+            else if ((mediaType & EMediaType.MT_VIDEO) > 0)
             {
                 if (deviceProfileInfo._supportMediaType.isDisableVideo == true)
                     return false;
@@ -985,7 +985,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                     return true;
 
             }
-            else if ((mediaType & EMediaType.Contact) > 0)
+            else if ((mediaType & EMediaType.MT_PHONE) > 0)
             {
                 return true;
             }
@@ -1005,15 +1005,15 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
         {
             string target = null;
 
-            if ((mediaType & EMediaType.Music) > 0)
+            if ((mediaType & EMediaType.MT_AUDIO) > 0)
             {
                 target = RegistryManager.GetDownloadAudioFolderPath();
             }
-            else if ((mediaType & EMediaType.Video) > 0)
+            else if ((mediaType & EMediaType.MT_VIDEO) > 0)
             {
                 target = RegistryManager.GetDownloadVideoFolderPath();
             }
-            else if ((mediaType & EMediaType.Image) > 0)
+            else if ((mediaType & EMediaType.MT_PHOTO) > 0)
             {
                 target = RegistryManager.GetDownloadPhotoFolderPath();
             }
@@ -1028,11 +1028,11 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
         {
             string defaultFolder = null;
 
-            if ((mediaType & EMediaType.Music) > 0)
+            if ((mediaType & EMediaType.MT_AUDIO) > 0)
             {
-                if ((mediaType == EMediaType.SoundMp3 || mediaType == EMediaType.SoundMid ||
-                    mediaType == EMediaType.SoundMml || mediaType == EMediaType.SoundM4a ||
-                    mediaType == EMediaType.SoundAmr) &&
+                if ((mediaType == EMediaType.MT_AUDIO_MP3 || mediaType == EMediaType.MT_AUDIO_MID ||
+                    mediaType == EMediaType.SoundMml || mediaType == EMediaType.MT_AUDIO_M4A ||
+                    mediaType == EMediaType.MT_AUDIO_AMR) &&
                     this.CurrentConnection.TargetMarket != null && this.CurrentConnection.TargetMarket.ToLower().Contains("korea") &&
                     this.CurrentConnection.TypeOfDevice == ConnectedDeviceType.Mobile)
                 {
@@ -1043,13 +1043,13 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                 }
                 defaultFolder = GetDefaultFolderInProfile("music");
             }
-            else if ((mediaType & EMediaType.Video) > 0)
+            else if ((mediaType & EMediaType.MT_VIDEO) > 0)
             {
                 defaultFolder = GetDefaultFolderInProfile("video");
             }
-            else if ((mediaType & EMediaType.Image) > 0)
+            else if ((mediaType & EMediaType.MT_PHOTO) > 0)
             {
-                if (mediaType == EMediaType.ImageJpg &&
+                if (mediaType == EMediaType.MT_PHOTO_JPG &&
                     this.CurrentConnection.TargetMarket != null && this.CurrentConnection.TargetMarket.ToLower().Contains("korea") &&
                     this.CurrentConnection.TypeOfDevice == ConnectedDeviceType.Mobile)
                 {
@@ -1140,8 +1140,8 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             {
                 Thread.Sleep(500);
 
-                if (this.ContentType == BackupRestoreContent.SMS ||
-                    this.ContentType == BackupRestoreContent.MMS)
+                if (this.ContentType == BackupRestoreContent.CATEGORY_SMS ||
+                    this.ContentType == BackupRestoreContent.CATEGORY_MMS)
                 {
                     if (this.totalCount >= this.MaxItemCount)
                         State = BackupState.ItemOverFlow;

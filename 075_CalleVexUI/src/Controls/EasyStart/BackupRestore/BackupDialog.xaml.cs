@@ -138,17 +138,17 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             BackupFile file;
 
             file = new BackupFile();
-            file.BackupContents.Add(new BackupContent(null, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Phonebook, true));
-            file.BackupContents.Add(new BackupContent(null, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Calendar, true));
-            file.BackupContents.Add(new BackupContent(null, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Sms, true));
-            file.BackupContents.Add(new BackupContent(null, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Mms, true));
-            file.BackupContents.Add(new BackupContent(null, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Memo, true));
-            file.BackupContents.Add(new BackupContent(null, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Configuration, true));
-            file.BackupContents.Add(new BackupContent(null, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Bookmark, true));
-            file.BackupContents.Add(new BackupContent(null, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Music, true));
-            file.BackupContents.Add(new BackupContent(null, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Photo, true));
-            file.BackupContents.Add(new BackupContent(null, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Video, true));            
-            file.BackupContents.Add(new BackupContent(null, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.ETC, true));
+            file.BackupContents.Add(new BackupContent(null, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_PHONEBOOK, true));
+            file.BackupContents.Add(new BackupContent(null, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_CALENDAR, true));
+            file.BackupContents.Add(new BackupContent(null, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_SMS, true));
+            file.BackupContents.Add(new BackupContent(null, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_MMS, true));
+            file.BackupContents.Add(new BackupContent(null, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_MEMO, true));
+            file.BackupContents.Add(new BackupContent(null, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_CONFIGURATION, true));
+            file.BackupContents.Add(new BackupContent(null, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_BOOKMARK, true));
+            file.BackupContents.Add(new BackupContent(null, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_MUSIC, true));
+            file.BackupContents.Add(new BackupContent(null, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_PHOTO, true));
+            file.BackupContents.Add(new BackupContent(null, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_VIDEO, true));            
+            file.BackupContents.Add(new BackupContent(null, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_ETC, true));
 
             CurrentFileItem = file;
         }
@@ -184,27 +184,27 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
 
                 if (contents.Contains("phonebook"))
                 {
-	                uProfileCategoryFlagBit |= (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Phonebook;
+	                uProfileCategoryFlagBit |= (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_PHONEBOOK;
                 }
                 else if (contents.Contains("configuration"))
                 {
-                    uProfileCategoryFlagBit |= (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Configuration;
+                    uProfileCategoryFlagBit |= (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_CONFIGURATION;
                 }
                 else if (contents.Contains("bookmark"))
                 {
-                    uProfileCategoryFlagBit |= (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Bookmark;
+                    uProfileCategoryFlagBit |= (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_BOOKMARK;
                 }
                 else if (contents.Contains("music"))
                 {
-                    uProfileCategoryFlagBit |= (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Music;
+                    uProfileCategoryFlagBit |= (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_MUSIC;
                 }
                 else if (contents.Contains("video"))
                 {
-                    uProfileCategoryFlagBit |= (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Video;
+                    uProfileCategoryFlagBit |= (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_VIDEO;
                 }
                 else if (contents.Contains("photo"))
                 {
-                    uProfileCategoryFlagBit |= (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Photo;
+                    uProfileCategoryFlagBit |= (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_PHOTO;
                 }
             }
         }
@@ -268,77 +268,77 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                 ui_chbBackupSelectorBookmark.IsChecked = false;
                 ui_chbBackupSelectorPhoto.IsChecked = false;
 
-                if ((uProfileCategoryFlagBit & (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Phonebook) == (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Phonebook)
+                if ((uProfileCategoryFlagBit & (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_PHONEBOOK) == (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_PHONEBOOK)
                 {
                     CurrentFileItem.BackupContents[0].IsEnabled = true;
                     ui_chbBackupSelectorPhoneBook.Visibility = Visibility.Visible;
                     ui_dock_PhoneBook.Visibility = Visibility.Visible;
                     ui_chbBackupSelectorPhoneBook.IsChecked = true;
                 }
-                if ((uProfileCategoryFlagBit & (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Calendar) == (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Calendar)
+                if ((uProfileCategoryFlagBit & (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_CALENDAR) == (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_CALENDAR)
                 {
                     CurrentFileItem.BackupContents[1].IsEnabled = true;
                     ui_chbBackupSelectorCalendar.Visibility = Visibility.Visible;
                     ui_dock_Calendar.Visibility = Visibility.Visible;
                     ui_chbBackupSelectorCalendar.IsChecked = true;
                 }
-                if ((uProfileCategoryFlagBit & (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Sms) == (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Sms)
+                if ((uProfileCategoryFlagBit & (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_SMS) == (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_SMS)
                 {
                     CurrentFileItem.BackupContents[2].IsEnabled = true;
                     ui_chbBackupSelectorSMS.Visibility = Visibility.Visible;
                     ui_dock_SMS.Visibility = Visibility.Visible;
                     ui_chbBackupSelectorSMS.IsChecked = true;
                 }
-                if ((uProfileCategoryFlagBit & (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Mms) == (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Mms)
+                if ((uProfileCategoryFlagBit & (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_MMS) == (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_MMS)
                 {
                     CurrentFileItem.BackupContents[3].IsEnabled = true;
                     ui_chbBackupSelectorMMS.Visibility = Visibility.Visible;
                     ui_dock_MMS.Visibility = Visibility.Visible;
                     ui_chbBackupSelectorMMS.IsChecked = true;
                 }
-                if ((uProfileCategoryFlagBit & (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Memo) == (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Memo)
+                if ((uProfileCategoryFlagBit & (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_MEMO) == (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_MEMO)
                 {
                     CurrentFileItem.BackupContents[4].IsEnabled = true;
                     ui_chbBackupSelectorMemo.Visibility = Visibility.Visible;
                     ui_dock_Memo.Visibility = Visibility.Visible;
                     ui_chbBackupSelectorMemo.IsChecked = true;
                 }
-                if ((uProfileCategoryFlagBit & (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Configuration) == (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Configuration)
+                if ((uProfileCategoryFlagBit & (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_CONFIGURATION) == (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_CONFIGURATION)
                 {
                     CurrentFileItem.BackupContents[5].IsEnabled = true;
                     ui_chbBackupSelectorConfiguration.Visibility = Visibility.Visible;
                     ui_dock_Configuration.Visibility = Visibility.Visible;
                     ui_chbBackupSelectorConfiguration.IsChecked = true;
                 }
-                if ((uProfileCategoryFlagBit & (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Bookmark) == (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Bookmark)
+                if ((uProfileCategoryFlagBit & (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_BOOKMARK) == (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_BOOKMARK)
                 {
                     CurrentFileItem.BackupContents[6].IsEnabled = true;
                     ui_chbBackupSelectorBookmark.Visibility = Visibility.Visible;
                     ui_dock_Bookmark.Visibility = Visibility.Visible;
                     ui_chbBackupSelectorBookmark.IsChecked = true;
                 }
-                if ((uProfileCategoryFlagBit & (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Music) == (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Music)
+                if ((uProfileCategoryFlagBit & (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_MUSIC) == (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_MUSIC)
                 {
                     CurrentFileItem.BackupContents[7].IsEnabled = true;
                     ui_chbBackupSelectorMusic.Visibility = Visibility.Visible;
                     ui_dock_Music.Visibility = Visibility.Visible;
                     ui_chbBackupSelectorMusic.IsChecked = false;
                 }
-                if ((uProfileCategoryFlagBit & (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Photo) == (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Photo)
+                if ((uProfileCategoryFlagBit & (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_PHOTO) == (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_PHOTO)
                 {
                     CurrentFileItem.BackupContents[8].IsEnabled = true;
                     ui_chbBackupSelectorPhoto.Visibility = Visibility.Visible;
                     ui_dock_Photo.Visibility = Visibility.Visible;
                     ui_chbBackupSelectorPhoto.IsChecked = false;
                 }
-                if ((uProfileCategoryFlagBit & (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Video) == (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Video)
+                if ((uProfileCategoryFlagBit & (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_VIDEO) == (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_VIDEO)
                 {
                     CurrentFileItem.BackupContents[9].IsEnabled = true;
                     ui_chbBackupSelectorVideo.Visibility = Visibility.Visible;
                     ui_dock_Video.Visibility = Visibility.Visible;
                     ui_chbBackupSelectorVideo.IsChecked = false;
                 }
-                if ((uProfileCategoryFlagBit & (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.ETC) == (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.ETC)
+                if ((uProfileCategoryFlagBit & (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_ETC) == (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_ETC)
                 {
                     CurrentFileItem.BackupContents[10].IsEnabled = true;
                     ui_chbBackupSelectorETC.Visibility = Visibility.Visible;
@@ -649,7 +649,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                             _BackupRestorePhonebook.BackupRestoreEventPhonebook += new EventHandler<CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreEventArgs>(BackupRestoreEventPhonebook);
                             if (isInitPB == false)
                             {
-                                _BackupRestorePhonebook.Init(DeviceConnection, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreMode.Backup, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Phonebook);
+                                _BackupRestorePhonebook.Init(DeviceConnection, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreMode.Backup, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_PHONEBOOK);
                                 isInitPB = true;
                             }
                             ui_tbkTransferItem.Text = CalleVex.Common.Resources.Res.MDG_TRANSFERING_PHONEBOOK;
@@ -2281,47 +2281,47 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
         {
             switch (Category)
             {
-                case (CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Phonebook):
+                case (CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_PHONEBOOK):
                     {
                         CurrentFileItem.BackupContents[0].State = State;
                     } break;
-                case (CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Calendar):
+                case (CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_CALENDAR):
                     {
                         CurrentFileItem.BackupContents[1].State = State;
                     } break;
-                case (CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Sms):
+                case (CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_SMS):
                     {
                         CurrentFileItem.BackupContents[2].State = State;
                     } break;
-                case (CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Mms):
+                case (CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_MMS):
                     {
                         CurrentFileItem.BackupContents[3].State = State;
                     } break;
-                case (CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Memo):
+                case (CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_MEMO):
                     {
                         CurrentFileItem.BackupContents[4].State = State;
                     } break;
-                case (CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Configuration):
+                case (CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_CONFIGURATION):
                     {
                         CurrentFileItem.BackupContents[5].State = State;
                     } break;
-                case (CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Bookmark):
+                case (CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_BOOKMARK):
                     {
                         CurrentFileItem.BackupContents[6].State = State;
                     } break;
-                case (CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Music):
+                case (CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_MUSIC):
                     {
                         CurrentFileItem.BackupContents[7].State = State;
                     } break;
-                case (CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Photo):
+                case (CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_PHOTO):
                     {
                         CurrentFileItem.BackupContents[8].State = State;
                     } break;
-                case (CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Video):
+                case (CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_VIDEO):
                     {
                         CurrentFileItem.BackupContents[9].State = State;
                     } break;
-                case (CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.ETC):
+                case (CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_ETC):
                     {
                         CurrentFileItem.BackupContents[10].State = State;
                     } break;
@@ -2339,90 +2339,90 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             uBackupFlagBit = 0;
             if (ui_chbBackupSelectorPhoneBook.IsChecked == true)
             {
-                uBackupFlagBit += (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Phonebook;
+                uBackupFlagBit += (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_PHONEBOOK;
                 if (retval == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.All)
                 {
-                    retval = CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Phonebook;
+                    retval = CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_PHONEBOOK;
                 }
             }
             if (ui_chbBackupSelectorCalendar.IsChecked == true)
             {
-                uBackupFlagBit += (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Calendar;
+                uBackupFlagBit += (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_CALENDAR;
                 if (retval == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.All)
                 {
-                    retval = CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Calendar;
+                    retval = CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_CALENDAR;
                 }
             }
             if (ui_chbBackupSelectorSMS.IsChecked == true)
             {
-                uBackupFlagBit += (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Sms;
+                uBackupFlagBit += (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_SMS;
                 if (retval == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.All)
                 {
-                    retval = CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Sms;
+                    retval = CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_SMS;
                 }
             }
             if (ui_chbBackupSelectorMMS.IsChecked == true)
             {
-                uBackupFlagBit += (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Mms;
+                uBackupFlagBit += (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_MMS;
                 if (retval == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.All)
                 {
-                    retval = CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Mms;
+                    retval = CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_MMS;
                 }
             }
             if (ui_chbBackupSelectorMemo.IsChecked == true)
             {
-                uBackupFlagBit += (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Memo;
+                uBackupFlagBit += (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_MEMO;
                 if (retval == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.All)
                 {
-                    retval = CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Memo;
+                    retval = CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_MEMO;
                 }
             }
             if (ui_chbBackupSelectorConfiguration.IsChecked == true)
             {
-                uBackupFlagBit += (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Configuration;
+                uBackupFlagBit += (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_CONFIGURATION;
                 if (retval == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.All)
                 {
-                    retval = CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Configuration;
+                    retval = CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_CONFIGURATION;
                 }
             }
             if (ui_chbBackupSelectorBookmark.IsChecked == true)
             {
-                uBackupFlagBit += (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Bookmark;
+                uBackupFlagBit += (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_BOOKMARK;
                 if (retval == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.All)
                 {
-                    retval = CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Bookmark;
+                    retval = CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_BOOKMARK;
                 }
             }
             if (ui_chbBackupSelectorMusic.IsChecked == true)
             {
-                uBackupFlagBit += (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Music;
+                uBackupFlagBit += (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_MUSIC;
                 if (retval == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.All)
                 {
-                    retval = CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Music;
+                    retval = CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_MUSIC;
                 }
             }
             if (ui_chbBackupSelectorPhoto.IsChecked == true)
             {
-                uBackupFlagBit += (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Photo;
+                uBackupFlagBit += (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_PHOTO;
                 if (retval == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.All)
                 {
-                    retval = CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Photo;
+                    retval = CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_PHOTO;
                 }
             }
             if (ui_chbBackupSelectorVideo.IsChecked == true)
             {
-                uBackupFlagBit += (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Video;
+                uBackupFlagBit += (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_VIDEO;
                 if (retval == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.All)
                 {
-                    retval = CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.Video;
+                    retval = CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_VIDEO;
                 }
             }
             if (ui_chbBackupSelectorETC.IsChecked == true)
             {
-                uBackupFlagBit += (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.ETC;
+                uBackupFlagBit += (uint)CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_ETC;
                 if (retval == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.All)
                 {
-                    retval = CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.ETC;
+                    retval = CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_ETC;
                 }
             }
 

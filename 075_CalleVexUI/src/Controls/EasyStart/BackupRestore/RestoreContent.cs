@@ -58,7 +58,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             // Photo, video and music restore file lists; everything else restores PIMS data passed
             // as is. Data must be a List<RestoreFileItem> for file types, otherwise FileItems is
             // null.
-            if ((contenttype == BackupRestoreContent.video) || (contenttype == BackupRestoreContent.photo) || (contenttype == BackupRestoreContent.music))
+            if ((contenttype == BackupRestoreContent.CATEGORY_VIDEO) || (contenttype == BackupRestoreContent.CATEGORY_PHOTO) || (contenttype == BackupRestoreContent.CATEGORY_MUSIC))
             {
                 Type = RestoreItemType.File;
                 FileItems = data as List<RestoreFileItem>;
@@ -403,7 +403,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                     // Audio of these formats on a ThunderDevice whose market contains "korea" goes
                     // through the parent's first MTP connection when one exists, otherwise through
                     // the current connection.
-                    if ((mType == EMediaType.MP3 || mType == EMediaType.AAC || mType == EMediaType.MELODY || mType == EMediaType.AAC_PLUS || mType == EMediaType.WAVE) &&
+                    if ((mType == EMediaType.MT_AUDIO_MP3 || mType == EMediaType.AAC || mType == EMediaType.MELODY || mType == EMediaType.AAC_PLUS || mType == EMediaType.MT_AUDIO_WAV) &&
                         CurrentConnection.TargetMarket != null &&
                         CurrentConnection.TargetMarket.ToLower().Contains("korea") &&
                         CurrentConnection.TypeOfDevice == ConnectedDeviceType.ThunderDevice)
@@ -555,7 +555,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             DataFieldInfo info = null;
             int maxcount = 0;
             ProfileAccessor client = new ProfileAccessor(CurrentConnection);
-            if (ContentType == BackupRestoreContent.Calendar)
+            if (ContentType == BackupRestoreContent.CATEGORY_CALENDAR)
             {
                 CalleVex.Common.Interfaces.DeviceManagement.IDeviceProfile deviceProfile = client.GetDeviceProfile("Calendar");
                 // The field id selects the item-limit entry in the calendar profile. A value that
@@ -564,7 +564,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                 if (info != null)
                     MaxItemCount = (int.TryParse(info.value, out maxcount)) ? maxcount : 0;
             }
-            else if (ContentType == BackupRestoreContent.phonebook)
+            else if (ContentType == BackupRestoreContent.CATEGORY_PHONEBOOK)
             {
                 CalleVex.Common.Interfaces.DeviceManagement.IDeviceProfile deviceProfile = client.GetDeviceProfile("Phonebook");
                 info = deviceProfile.GetFieldInfo(327689);
@@ -581,15 +581,15 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             {
                 // Every match overwrites the last, so the final matching entry wins; with no match
                 // the empty string is returned.
-                if ((ContentType == BackupRestoreContent.music) && (folderitems.Contents.ToUpper().Equals("MUSIC")))
+                if ((ContentType == BackupRestoreContent.CATEGORY_MUSIC) && (folderitems.Contents.ToUpper().Equals("MUSIC")))
                 {        
                     targetFolder = folderitems.FolderName;
                 }
-                else if ((ContentType == BackupRestoreContent.video) && (folderitems.Contents.ToUpper().Equals("VIDEO")))
+                else if ((ContentType == BackupRestoreContent.CATEGORY_VIDEO) && (folderitems.Contents.ToUpper().Equals("VIDEO")))
                 {
                     targetFolder = folderitems.FolderName;
                 }
-                else if ((ContentType == BackupRestoreContent.photo) && (folderitems.Contents.ToUpper().Equals("PHOTO")))
+                else if ((ContentType == BackupRestoreContent.CATEGORY_PHOTO) && (folderitems.Contents.ToUpper().Equals("PHOTO")))
                 {
                     targetFolder = folderitems.FolderName;
                 }               
@@ -634,13 +634,13 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
 
         private EMediaType GetMediaType()
         {
-            EMediaType mediaType= EMediaType.UnKnown;
-            if(ContentType == BackupRestoreContent.music)			
-				mediaType = EMediaType.AudioTotal;
-			else if(ContentType == BackupRestoreContent.video)
-				mediaType = EMediaType.VideoTotal;
-			else if(ContentType == BackupRestoreContent.photo)
-				mediaType = EMediaType.ImageTotal;
+            EMediaType mediaType= EMediaType.MT_UNKNOWN;
+            if(ContentType == BackupRestoreContent.CATEGORY_MUSIC)			
+				mediaType = EMediaType.MT_AUDIO;
+			else if(ContentType == BackupRestoreContent.CATEGORY_VIDEO)
+				mediaType = EMediaType.MT_VIDEO;
+			else if(ContentType == BackupRestoreContent.CATEGORY_PHOTO)
+				mediaType = EMediaType.MT_PHOTO;
             
             return mediaType;
         }
@@ -648,15 +648,15 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
         {
             string targetFolder = string.Empty;
 
-            if (ContentType == BackupRestoreContent.music)
+            if (ContentType == BackupRestoreContent.CATEGORY_MUSIC)
             {
                 targetFolder = GetDefaultFolderInProfile("music");
             }
-            else if (ContentType == BackupRestoreContent.video)
+            else if (ContentType == BackupRestoreContent.CATEGORY_VIDEO)
             {
                 targetFolder = GetDefaultFolderInProfile("video");
             }
-            else if (ContentType == BackupRestoreContent.photo)
+            else if (ContentType == BackupRestoreContent.CATEGORY_PHOTO)
             {
                 targetFolder = GetDefaultFolderInProfile("photo");
             }
@@ -676,14 +676,14 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             ContentType = contenttype;
             switch (contenttype)
             {
-                case BackupRestoreContent.phonebook: Title = Res.MDG_TRANSFERING_PHONEBOOK;    break;
-                case BackupRestoreContent.Calendar: Title = Res.MDG_TRANSFERING_CALENDAR;   break;
-                case BackupRestoreContent.memo: Title = Res.MDG_TRANSFERING_MEMO;   break;
-                case BackupRestoreContent.sms: Title = Res.MDG_TRANSFERING_SMS;   break;
-                case BackupRestoreContent.mms: Title = Res.MDG_TRANSFERING_MMS;   break;
-                case BackupRestoreContent.photo: Title = Res.MDG_TRANSFERING_PHOTO; break;
-                case BackupRestoreContent.video: Title = Res.MDG_TRANSFERING_VIDEO; break;
-                case BackupRestoreContent.music: Title = Res.MDG_TRANSFERING_MUSIC; break;
+                case BackupRestoreContent.CATEGORY_PHONEBOOK: Title = Res.MDG_TRANSFERING_PHONEBOOK;    break;
+                case BackupRestoreContent.CATEGORY_CALENDAR: Title = Res.MDG_TRANSFERING_CALENDAR;   break;
+                case BackupRestoreContent.CATEGORY_MEMO: Title = Res.MDG_TRANSFERING_MEMO;   break;
+                case BackupRestoreContent.CATEGORY_SMS: Title = Res.MDG_TRANSFERING_SMS;   break;
+                case BackupRestoreContent.CATEGORY_MMS: Title = Res.MDG_TRANSFERING_MMS;   break;
+                case BackupRestoreContent.CATEGORY_PHOTO: Title = Res.MDG_TRANSFERING_PHOTO; break;
+                case BackupRestoreContent.CATEGORY_VIDEO: Title = Res.MDG_TRANSFERING_VIDEO; break;
+                case BackupRestoreContent.CATEGORY_MUSIC: Title = Res.MDG_TRANSFERING_MUSIC; break;
             }
         }
 
@@ -708,14 +708,14 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             WidgetEventName eventName = WidgetEventName.PhonebookSent;
             switch (this.ContentType)
             {
-                case BackupRestoreContent.phonebook: eventName = WidgetEventName.PhonebookSent; break;
-                case BackupRestoreContent.Calendar: eventName = WidgetEventName.CalendarSent; break;
-                case BackupRestoreContent.memo: eventName = WidgetEventName.MemoSent; break;
-                case BackupRestoreContent.sms: eventName = WidgetEventName.SMSSent; break;
-                case BackupRestoreContent.mms: eventName = WidgetEventName.MMSSent; break;
-                case BackupRestoreContent.video: eventName = WidgetEventName.VideoSent; break;
-                case BackupRestoreContent.photo: eventName = WidgetEventName.PhotoSent; break;
-                case BackupRestoreContent.music: eventName = WidgetEventName.MusicSent; break;
+                case BackupRestoreContent.CATEGORY_PHONEBOOK: eventName = WidgetEventName.PhonebookSent; break;
+                case BackupRestoreContent.CATEGORY_CALENDAR: eventName = WidgetEventName.CalendarSent; break;
+                case BackupRestoreContent.CATEGORY_MEMO: eventName = WidgetEventName.MemoSent; break;
+                case BackupRestoreContent.CATEGORY_SMS: eventName = WidgetEventName.SMSSent; break;
+                case BackupRestoreContent.CATEGORY_MMS: eventName = WidgetEventName.MMSSent; break;
+                case BackupRestoreContent.CATEGORY_VIDEO: eventName = WidgetEventName.VideoSent; break;
+                case BackupRestoreContent.CATEGORY_PHOTO: eventName = WidgetEventName.PhotoSent; break;
+                case BackupRestoreContent.CATEGORY_MUSIC: eventName = WidgetEventName.MusicSent; break;
             }
 
             return eventName;
@@ -730,7 +730,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             infoItem.filename = Path.GetFileName(filePath);
             infoItem.parentPath = Path.GetDirectoryName(filePath);
             infoItem.mediaType = fileFormat.RetrieveFileMediaType(filePath);
-            if (infoItem.mediaType == EMediaType.UnKnown)
+            if (infoItem.mediaType == EMediaType.MT_UNKNOWN)
             {
                 infoItem.mediaType = fileFormat.RetrieveNotSupportMediaType(filePath);
             }
@@ -742,7 +742,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             //Subscription
             infoItem.isSubscription = false;
             // Only downloads of WMA files are checked for subscription licences.
-            if (!isUpload && infoItem.mediaType == EMediaType.WMA)
+            if (!isUpload && infoItem.mediaType == EMediaType.MT_AUDIO_WMA)
             {
                 DRMManager drmMgr = new DRMManager();
                 long remainTime = 0, remainCount = 0;
@@ -812,7 +812,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             }
             // The media type is a flag set; the first matching group wins, so a type with Audio
             // bits never reaches the Image or Video checks.
-            if ((mediaType & EMediaType.Audio) > 0)
+            if ((mediaType & EMediaType.MT_AUDIO) > 0)
             {
                 if (dpInfo._supportMediaType.isDisableMusic == true)
                     return false;
@@ -839,7 +839,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
 
                 // WMA is accepted before the format list is checked, so it passes even when the
                 // profile does not list it.
-                if (mediaType == EMediaType.WMA)
+                if (mediaType == EMediaType.MT_AUDIO_WMA)
                 {
                     return true;
                 }
@@ -850,7 +850,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                         return true;
                 }
             }
-            else if ((mediaType & EMediaType.Image) > 0)
+            else if ((mediaType & EMediaType.MT_PHOTO) > 0)
             {
                 if (dpInfo._supportMediaType.isDisablePhoto == true)
                     return false;
@@ -858,7 +858,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                 if (dpInfo._supportMediaType._ImageInfo.Count > 0)
                     return true;
             }
-            else if ((mediaType & EMediaType.Video) > 0)
+            else if ((mediaType & EMediaType.MT_VIDEO) > 0)
             {
                 if (dpInfo._supportMediaType.isDisableVideo == true)
                     return false;
@@ -893,7 +893,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             {
                 return true;
             }
-            else if ((mediaType & EMediaType.Flash) > 0)
+            else if ((mediaType & EMediaType.MT_FLASH) > 0)
             {
                 return true;
             }
@@ -907,16 +907,16 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
         private string GetUploadPath(EMediaType mediaType)
         {
             string targetPath = null;
-            if ((mediaType & EMediaType.Audio) > 0)
+            if ((mediaType & EMediaType.MT_AUDIO) > 0)
             {
                 targetPath = RegistryManager.GetDownloadAudioFolderPath();
             }
-            else if ((mediaType & EMediaType.Video) > 0)
+            else if ((mediaType & EMediaType.MT_VIDEO) > 0)
             {
                 targetPath = RegistryManager.GetDownloadVideoFolderPath();
             }
 
-            else if ((mediaType & EMediaType.Image) > 0)
+            else if ((mediaType & EMediaType.MT_PHOTO) > 0)
             {
                 targetPath = RegistryManager.GetDownloadPhotoFolderPath();
             }
@@ -930,12 +930,12 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
         private string GetDefaultFolderFromMediaType(EMediaType mediaType, DeviceProfileInfo dpInfo)
         {
             string targetPath = null;
-            if ((mediaType & EMediaType.Audio) > 0)
+            if ((mediaType & EMediaType.MT_AUDIO) > 0)
             {
                 // These audio formats on a ThunderDevice in a "korea" market go to the "melody"
                 // folder. On NormalMemory volumes no folder is returned at all, and the SwapMode
                 // branch then throws on Substring.
-                if ((EMediaType.MELODY == mediaType || EMediaType.AAC == mediaType || EMediaType.AAC_PLUS == mediaType || EMediaType.MP3 == mediaType || EMediaType.WAVE == mediaType))
+                if ((EMediaType.MELODY == mediaType || EMediaType.AAC == mediaType || EMediaType.AAC_PLUS == mediaType || EMediaType.MT_AUDIO_MP3 == mediaType || EMediaType.MT_AUDIO_WAV == mediaType))
                 {
                     if (CurrentConnection.TargetMarket != null &&
                         CurrentConnection.TargetMarket.ToLower().Contains("korea") &&
@@ -949,11 +949,11 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                 }
                 targetPath = GetDefaultFolderInProfile("music");
             }
-            else if ((mediaType & EMediaType.Video) > 0)
+            else if ((mediaType & EMediaType.MT_VIDEO) > 0)
             {
                 targetPath = GetDefaultFolderInProfile("video");
             }
-            else if ((mediaType & EMediaType.Image) > 0)
+            else if ((mediaType & EMediaType.MT_PHOTO) > 0)
             {
                 // MY_IMG files under the same market and device rule go to "myImage" instead of
                 // "photo".
@@ -966,19 +966,19 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                 }
                 targetPath = GetDefaultFolderInProfile("photo");
             }
-            else if ((mediaType & EMediaType.Text) > 0)
+            else if ((mediaType & EMediaType.MT_TEXT) > 0)
             {
                 targetPath = GetDefaultFolderInProfile("text");
             }
-            else if ((mediaType & EMediaType.Flash) > 0)
+            else if ((mediaType & EMediaType.MT_FLASH) > 0)
             {
                 targetPath = GetDefaultFolderInProfile("flash");
             }
-            else if (EMediaType.DNSE == mediaType)
+            else if (EMediaType.MT_UCC_DNSE == mediaType)
             {
                 targetPath = GetDefaultFolderInProfile("dnse");
             }
-            else if (EMediaType.UCI == mediaType)
+            else if (EMediaType.MT_UCC_UCI == mediaType)
             {
                 targetPath = GetDefaultFolderInProfile("uci"); 
             }
@@ -1000,7 +1000,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
 
             if (service.State == ServiceState.Restoring)
             {
-                if (ContentType == BackupRestoreContent.phonebook)
+                if (ContentType == BackupRestoreContent.CATEGORY_PHONEBOOK)
                 {
                     PhoneBookData phonedata = pimsService.LoadedData as PhoneBookData;
                     // This assumes LoadedData holds PhoneBookData while restoring contacts; any
@@ -1008,7 +1008,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                     totalCount = phonedata.dataList.Count;
                 }
 
-                if (ContentType == BackupRestoreContent.Calendar)
+                if (ContentType == BackupRestoreContent.CATEGORY_CALENDAR)
                 {
                     CalendarItems calendatrdata = pimsService.LoadedData as CalendarItems;
                     totalCount = calendatrdata.Items.Count;
@@ -1070,13 +1070,13 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                 // On failure the item count is read again from the loaded data, so the overflow
                 // check below uses the backup's real size even if no Restoring notification ever
                 // set totalCount.
-                if (ContentType == BackupRestoreContent.phonebook)
+                if (ContentType == BackupRestoreContent.CATEGORY_PHONEBOOK)
                 {
                     PhoneBookData phonedata = pimsService.LoadedData as PhoneBookData;
                     totalCount = phonedata.dataList.Count;
                 }
 
-                if (ContentType == BackupRestoreContent.Calendar)
+                if (ContentType == BackupRestoreContent.CATEGORY_CALENDAR)
                 {
                     CalendarItems calendatrdata = pimsService.LoadedData as CalendarItems;
                     totalCount = calendatrdata.Items.Count;

@@ -493,7 +493,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                         // IsInitPB records that DeInitService must release it.
                         _BackupRestorePhonebook = new BackupRestoreObex();
                         _BackupRestorePhonebook.BackupRestoreEventPhonebook += BackupRestoreEventPhonebook;
-                        _BackupRestorePhonebook.Init(this.DeviceConnection, BackupRestoreMode.BnR_Restore, BackupRestoreContent.Phonebook);
+                        _BackupRestorePhonebook.Init(this.DeviceConnection, BackupRestoreMode.BnR_Restore, BackupRestoreContent.CATEGORY_PHONEBOOK);
                         IsInitPB = true;
 
                         // Rows 5 to 9 are reset to Ready before the phonebook starts, so results
@@ -827,19 +827,19 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
         /// </summary>
         private BackupRestoreContent GetFileType(FILETYPE type)
         {
-            BackupRestoreContent content = BackupRestoreContent.Unknown;
+            BackupRestoreContent content = BackupRestoreContent.CATEGORY_UNKNOWN;
 
             if (type == FILETYPE.JPG || type == FILETYPE.JPEG || type == FILETYPE.PIC || type == FILETYPE.GIF || type == FILETYPE.BMP || type == FILETYPE.WBMP || type == FILETYPE.PNG || type == FILETYPE.TIFF)
             {
-                content = BackupRestoreContent.Photo;
+                content = BackupRestoreContent.CATEGORY_PHOTO;
             }
             else if (type == FILETYPE.MP3 || type == FILETYPE.AAC || type == FILETYPE.AMR || type == FILETYPE.M4A || type == FILETYPE.WAV || type == FILETYPE.WMA || type == FILETYPE.OGG || type == FILETYPE.MID || type == FILETYPE.QCP || type == FILETYPE._3GA || type == FILETYPE.IMY || type == FILETYPE.MMF)
             {
-                content = BackupRestoreContent.Music;
+                content = BackupRestoreContent.CATEGORY_MUSIC;
             }
             else if (type == FILETYPE.MP4 || type == FILETYPE.M4V || type == FILETYPE.SWF || type == FILETYPE.MPG || type == FILETYPE.AVI || type == FILETYPE.DIVX || type == FILETYPE.ASF || type == FILETYPE.WMV || type == FILETYPE._3GP || type == FILETYPE.MA5)
             {
-                content = BackupRestoreContent.Video;
+                content = BackupRestoreContent.CATEGORY_VIDEO;
             }
 
             return content;
@@ -1489,66 +1489,66 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
 
             if ((string)Registry.GetValue(rkeyStr, "Phonebook", "FALSE") == "TRUE")
             {
-                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Phonebook, true));
+                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_PHONEBOOK, true));
             }
             else
             {
-                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Phonebook, false));
+                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_PHONEBOOK, false));
             }
 
             if ((string)Registry.GetValue(rkeyStr, "Calendar", "FALSE") == "TRUE")
             {
-                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Calendar, true));
+                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_CALENDAR, true));
             }
             else
             {
-                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Calendar, false));
+                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_CALENDAR, false));
             }
        
-            restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Memo, false));
-            restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.MMS, false));
-            restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.SMS, false));
+            restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_MEMO, false));
+            restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_MMS, false));
+            restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_SMS, false));
 
             if ((string)Registry.GetValue(rkeyStr, "Config", "FALSE") == "TRUE")
             {
-                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Configuration, true));
+                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_CONFIGURATION, true));
             }
             else
             {
-                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Configuration, false));
+                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_CONFIGURATION, false));
             }
             
             if ((string)Registry.GetValue(rkeyStr, "Bookmark", "FALSE") == "TRUE")
             {
-                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Bookmark, true));
+                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_BOOKMARK, true));
             }
             else
             {
-                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Bookmark, false));
+                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_BOOKMARK, false));
             }
             if ((string)Registry.GetValue(rkeyStr, "Music", "FALSE") == "TRUE")
             {
-                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Music, true));
+                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_MUSIC, true));
             }
             else
             {
-                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Music, false));
+                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_MUSIC, false));
             }
             if ((string)Registry.GetValue(rkeyStr, "Photo", "FALSE") == "TRUE")
             {
-                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Photo, true));
+                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_PHOTO, true));
             }
             else
             {
-                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Photo, false));
+                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_PHOTO, false));
             }
             if ((string)Registry.GetValue(rkeyStr, "Video", "FALSE") == "TRUE")
             {
-                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Video, true));
+                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_VIDEO, true));
             }
             else
             {
-                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Video, false));
+                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_VIDEO, false));
             }
             return true;
         }
@@ -1604,66 +1604,66 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             restoreFile.TargetDevice = sbu.header.strModelName;
             if ((string)Registry.GetValue(saveRKeyPath, "Phonebook", "FALSE") == "TRUE")
             {
-                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Phonebook, true));
+                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_PHONEBOOK, true));
             }
             else
             {
-                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Phonebook, false));
+                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_PHONEBOOK, false));
             }
 
             if ((string)Registry.GetValue(saveRKeyPath, "Calendar", "FALSE") == "TRUE")
             {
-                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Calendar, true));
+                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_CALENDAR, true));
             }
             else
             {
-                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Calendar, false));
+                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_CALENDAR, false));
             }
          
-            restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Memo, false));
-            restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.MMS, false));
-            restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.SMS, false));
+            restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_MEMO, false));
+            restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_MMS, false));
+            restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_SMS, false));
 
             if ((string)Registry.GetValue(saveRKeyPath, "Config", "FALSE") == "TRUE")
             {
-                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Configuration, true));
+                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_CONFIGURATION, true));
             }
             else
             {
-                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Configuration, false));
+                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_CONFIGURATION, false));
             }
           
             if ((string)Registry.GetValue(saveRKeyPath, "Bookmark", "FALSE") == "TRUE")
             {
-                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Bookmark, true));
+                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_BOOKMARK, true));
             }
             else
             {
-                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Bookmark, false));
+                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_BOOKMARK, false));
             }
             if ((string)Registry.GetValue(saveRKeyPath, "Music", "FALSE") == "TRUE")
             {
-                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Music, true));
+                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_MUSIC, true));
             }
             else
             {
-                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Music, false));
+                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_MUSIC, false));
             }
             if ((string)Registry.GetValue(saveRKeyPath, "Photo", "FALSE") == "TRUE")
             {
-                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Photo, true));
+                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_PHOTO, true));
             }
             else
             {
-                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Photo, false));
+                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_PHOTO, false));
             }
             if ((string)Registry.GetValue(saveRKeyPath, "Video", "FALSE") == "TRUE")
             {
-                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Video, true));
+                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_VIDEO, true));
             }
             else
             {
-                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Video, false));
+                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_VIDEO, false));
             }
             return true;
         }
@@ -1747,7 +1747,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                         if (sbu.ContactBlock.strBlockPath != "")
                         {
                             PhoneBookData data = new PhoneBookData();
-                            restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Phonebook, true));
+                            restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_PHONEBOOK, true));
                             PhonebookPath = sbu.ContactBlock.strBlockPath;
                             if (ui_chbPhoneBook.IsChecked == true)
                             {
@@ -1762,7 +1762,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                         }
                         else
                         {
-                            restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Phonebook, false));
+                            restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_PHONEBOOK, false));
                         }
 
                         /// Group 정보 있을시에 추가.
@@ -1779,16 +1779,16 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                             {
                                 calendarItems.AddItem(SBUItemConverter.SBUToCalendarItem(item));
                             }
-                            restoreFile.RestoreContents.Add(new RestoreContent(calendarItems, BackupRestoreContent.Calendar, true));
+                            restoreFile.RestoreContents.Add(new RestoreContent(calendarItems, BackupRestoreContent.CATEGORY_CALENDAR, true));
                         }
                         else
                         {
-                            restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Calendar, false));
+                            restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_CALENDAR, false));
                         }
                         #endregion
-                        restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Memo, false));
-                        restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.MMS, false));
-                        restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.SMS, false));
+                        restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_MEMO, false));
+                        restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_MMS, false));
+                        restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_SMS, false));
 
 
                         #region System
@@ -1816,7 +1816,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
 
                             restorePaths.savePath = strBlockPath;
                             restorePaths.OriginPath = strBlockPath;
-                            restoreFile.RestoreContents.Add(new RestoreContent(systemBlock, BackupRestoreContent.Configuration, true));
+                            restoreFile.RestoreContents.Add(new RestoreContent(systemBlock, BackupRestoreContent.CATEGORY_CONFIGURATION, true));
 
                             if (ui_chbConfiguration.IsChecked == true)
                             {
@@ -1831,7 +1831,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                         }
                         else
                         {
-                            restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Configuration, false));
+                            restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_CONFIGURATION, false));
                         }
                         #endregion
                         #region Bookmark
@@ -1856,7 +1856,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
 
                             restorePaths.savePath = strBlockPath;
                             restorePaths.OriginPath = strBlockPath;
-                            restoreFile.RestoreContents.Add(new RestoreContent(bookmarkBlock, BackupRestoreContent.Bookmark, true));
+                            restoreFile.RestoreContents.Add(new RestoreContent(bookmarkBlock, BackupRestoreContent.CATEGORY_BOOKMARK, true));
 
                             if (ui_chbBookmark.IsChecked == true)
                             {
@@ -1867,7 +1867,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                         }
                         else
                         {
-                            restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Bookmark, false));
+                            restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_BOOKMARK, false));
                         }
                         #endregion
 
@@ -1877,9 +1877,9 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                             // The combined list is then regrouped by GetMediaType, so the final
                             // music, photo and video lists follow GetMediaType, not the first
                             // table.
-                            var msicList = GetFileListFromSBU(sbu, BackupRestoreContent.Music);
-                            var photoList = GetFileListFromSBU(sbu, BackupRestoreContent.Photo);
-                            var videoList = GetFileListFromSBU(sbu, BackupRestoreContent.Video);
+                            var msicList = GetFileListFromSBU(sbu, BackupRestoreContent.CATEGORY_MUSIC);
+                            var photoList = GetFileListFromSBU(sbu, BackupRestoreContent.CATEGORY_PHOTO);
+                            var videoList = GetFileListFromSBU(sbu, BackupRestoreContent.CATEGORY_VIDEO);
 
                             List<RestoreFileItem> itemList = new List<RestoreFileItem>();
                             foreach (RestoreFileItem temp in msicList)
@@ -1934,7 +1934,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                                     // device profile when Start runs.
                                     MusicPath = item.originalPath;
                                 }
-                                restoreFile.RestoreContents.Add(new RestoreContent(msicList, BackupRestoreContent.Music, true));
+                                restoreFile.RestoreContents.Add(new RestoreContent(msicList, BackupRestoreContent.CATEGORY_MUSIC, true));
                                 if (ui_chbMusic.IsChecked == true)
                                 {
                                     CommandString += "256," + msicList.Count.ToString() + ";";
@@ -1943,7 +1943,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                             }
                             else
                             {
-                                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Music, false));
+                                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_MUSIC, false));
                             }
 
                             if (photoList.Count > 0)
@@ -1958,7 +1958,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                                     }
                                     PhotoPath = item.originalPath;
                                 }
-                                restoreFile.RestoreContents.Add(new RestoreContent(photoList, BackupRestoreContent.Photo, true));
+                                restoreFile.RestoreContents.Add(new RestoreContent(photoList, BackupRestoreContent.CATEGORY_PHOTO, true));
                                 if (ui_chbPhoto.IsChecked == true)
                                 {
                                     CommandString += "512," + photoList.Count.ToString() + ";";
@@ -1967,7 +1967,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                             }
                             else
                             {
-                                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Photo, false));
+                                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_PHOTO, false));
                             }
                             if (videoList.Count > 0)
                             {
@@ -1981,7 +1981,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                                     }
                                     VideoPath = item.originalPath;
                                 }
-                                restoreFile.RestoreContents.Add(new RestoreContent(videoList, BackupRestoreContent.Video, true));
+                                restoreFile.RestoreContents.Add(new RestoreContent(videoList, BackupRestoreContent.CATEGORY_VIDEO, true));
 
                                 if (ui_chbVideo.IsChecked == true)
                                 {
@@ -1991,16 +1991,16 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                             }
                             else
                             {
-                                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Video, false));
+                                restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_VIDEO, false));
                             }
 
                             #endregion
                         }
                         else
                         {
-                            restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Music, false));
-                            restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Photo, false));
-                            restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Video, false));
+                            restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_MUSIC, false));
+                            restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_PHOTO, false));
+                            restoreFile.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_VIDEO, false));
                         }
                     }
                     else

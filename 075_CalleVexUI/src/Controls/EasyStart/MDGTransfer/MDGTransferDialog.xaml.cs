@@ -468,8 +468,8 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
         {
             foreach (RestoreContent item in CurrentFileItem.RestoreContents)
             {
-                if (item.ContentType == BackupRestoreContent.PimsMemo || item.ContentType == BackupRestoreContent.MMS ||
-                    item.ContentType == BackupRestoreContent.SMS)
+                if (item.ContentType == BackupRestoreContent.CATEGORY_MEMO || item.ContentType == BackupRestoreContent.CATEGORY_MMS ||
+                    item.ContentType == BackupRestoreContent.CATEGORY_SMS)
                 {
                     continue;
                 }
@@ -489,8 +489,8 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
         {
             foreach (RestoreContent item in CurrentFileItem.RestoreContents)
             {
-                if (item.ContentType == BackupRestoreContent.PimsMemo || item.ContentType == BackupRestoreContent.MMS ||
-                    item.ContentType == BackupRestoreContent.SMS)
+                if (item.ContentType == BackupRestoreContent.CATEGORY_MEMO || item.ContentType == BackupRestoreContent.CATEGORY_MMS ||
+                    item.ContentType == BackupRestoreContent.CATEGORY_SMS)
                 {
                     continue;
                 }
@@ -670,11 +670,11 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
 
                         // The third argument records whether data exists. Every slot is added even
                         // when it is empty, which keeps the list at exactly eight entries.
-                        file.RestoreContents.Add(new RestoreContent(phonebookData, BackupRestoreContent.PimsPhonebook, true));
+                        file.RestoreContents.Add(new RestoreContent(phonebookData, BackupRestoreContent.CATEGORY_PHONEBOOK, true));
                     }
                     else
                     {
-                        file.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.PimsPhonebook, false));
+                        file.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_PHONEBOOK, false));
                     }
 
                     if (_sbuManager.CalendarList.Count > 0)
@@ -698,56 +698,56 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                                 }
                             }
                         }
-                        file.RestoreContents.Add(new RestoreContent(calendarItems, BackupRestoreContent.PimsCalendar, true));
+                        file.RestoreContents.Add(new RestoreContent(calendarItems, BackupRestoreContent.CATEGORY_CALENDAR, true));
                     }
                     else
                     {
-                        file.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.PimsCalendar, false));
+                        file.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_CALENDAR, false));
                     }
 
-                    file.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.PimsMemo, false));
-                    file.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.SMS, false));
-                    file.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.MMS, false));
+                    file.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_MEMO, false));
+                    file.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_SMS, false));
+                    file.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_MMS, false));
 
                     // Each media type gets its own slot even when the archive holds files of only
                     // one kind. File types that GetFileType maps to Etc are never restored.
                     if (_sbuManager.FileList.Count > 0)
                     {
-                        List<RestoreFileItem> photoList = GetFileListFromSBU(_sbuManager, BackupRestoreContent.Photo);
+                        List<RestoreFileItem> photoList = GetFileListFromSBU(_sbuManager, BackupRestoreContent.CATEGORY_PHOTO);
                         if (photoList.Count > 0)
                         {
-                            file.RestoreContents.Add(new RestoreContent(photoList, BackupRestoreContent.Photo, true));
+                            file.RestoreContents.Add(new RestoreContent(photoList, BackupRestoreContent.CATEGORY_PHOTO, true));
                         }
                         else
                         {
-                            file.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Photo, false));
+                            file.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_PHOTO, false));
                         }
 
-                        List<RestoreFileItem> videoList = GetFileListFromSBU(_sbuManager, BackupRestoreContent.Video);
+                        List<RestoreFileItem> videoList = GetFileListFromSBU(_sbuManager, BackupRestoreContent.CATEGORY_VIDEO);
                         if (videoList.Count > 0)
                         {
-                            file.RestoreContents.Add(new RestoreContent(videoList, BackupRestoreContent.Video, true));
+                            file.RestoreContents.Add(new RestoreContent(videoList, BackupRestoreContent.CATEGORY_VIDEO, true));
                         }
                         else
                         {
-                            file.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Video, false));
+                            file.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_VIDEO, false));
                         }
 
-                        List<RestoreFileItem> musicList = GetFileListFromSBU(_sbuManager, BackupRestoreContent.Music);
+                        List<RestoreFileItem> musicList = GetFileListFromSBU(_sbuManager, BackupRestoreContent.CATEGORY_MUSIC);
                         if (musicList.Count > 0)
                         {
-                            file.RestoreContents.Add(new RestoreContent(musicList, BackupRestoreContent.Music, true));
+                            file.RestoreContents.Add(new RestoreContent(musicList, BackupRestoreContent.CATEGORY_MUSIC, true));
                         }
                         else
                         {
-                            file.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Music, false));
+                            file.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_MUSIC, false));
                         }
                     }
                     else
                     {
-                        file.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Photo, false));
-                        file.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Video, false));
-                        file.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.Music, false));
+                        file.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_PHOTO, false));
+                        file.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_VIDEO, false));
+                        file.RestoreContents.Add(new RestoreContent(null, BackupRestoreContent.CATEGORY_MUSIC, false));
                     }
 
 
@@ -848,25 +848,25 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
         /// </summary>
         private BackupRestoreContent GetFileType(FILETYPE type)
         {
-            BackupRestoreContent contentType = BackupRestoreContent.Etc;
+            BackupRestoreContent contentType = BackupRestoreContent.CATEGORY_ETC;
 
             if (type == FILETYPE.IMAGE_GIF || type == FILETYPE.IMAGE_JPG || type == FILETYPE.IMAGE_PNG ||
                 type == FILETYPE.IMAGE_BMP || type == FILETYPE.IMAGE_WBMP || type == FILETYPE.IMAGE_TIFF)
             {
-                contentType = BackupRestoreContent.Photo;
+                contentType = BackupRestoreContent.CATEGORY_PHOTO;
             }
             else if (type == FILETYPE.VIDEO_3GP || type == FILETYPE.VIDEO_3G2 || type == FILETYPE.VIDEO_MP4 ||
                     type == FILETYPE.VIDEO_AVI || type == FILETYPE.VIDEO_ASF || type == FILETYPE.VIDEO_SWF ||
                     type == FILETYPE.VIDEO_MKV || type == FILETYPE.VIDEO_WEBM || type == FILETYPE.VIDEO_MPG ||
                     type == FILETYPE.VIDEO_MOV)
             {
-                contentType = BackupRestoreContent.Video;
+                contentType = BackupRestoreContent.CATEGORY_VIDEO;
             }
             else if (type == FILETYPE.MUSIC_MP3 || type == FILETYPE.MUSIC_AAC || type == FILETYPE.MUSIC_OGG ||
                     type == FILETYPE.MUSIC_OGA || type == FILETYPE.MUSIC_WAV || type == FILETYPE.MUSIC_WMA ||
                     type == FILETYPE.MUSIC_3GA || type == FILETYPE.MUSIC_M4A || type == FILETYPE.MUSIC_ACT)
             {
-                contentType = BackupRestoreContent.Music;
+                contentType = BackupRestoreContent.CATEGORY_MUSIC;
             }
             return contentType;
         }

@@ -192,9 +192,9 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
         /// </summary>
         public RestoreContent( object data, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent contenttype, bool isDataExist)
         {
-            if (contenttype == BackupRestoreContent.Video
-                || contenttype == BackupRestoreContent.Photo
-                || contenttype == BackupRestoreContent.Music)
+            if (contenttype == BackupRestoreContent.CATEGORY_VIDEO
+                || contenttype == BackupRestoreContent.CATEGORY_PHOTO
+                || contenttype == BackupRestoreContent.CATEGORY_MUSIC)
             {
                 Type = RestoreItemType.File;
                 FileItems = data as List<RestoreFileItem>;
@@ -398,8 +398,8 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                         DeviceFolder_ deviceFolder = null;
 
                         // melody files on Korean phones go through the Bluetooth connection
-                        if ((itemSpec.mediaType == EMediaType.MelodyMA2) && (itemSpec.mediaType == EMediaType.MelodyMA3) && (itemSpec.mediaType == EMediaType.MelodyMA5) &&
-                            (itemSpec.mediaType == EMediaType.MelodyMMF) && (itemSpec.mediaType == EMediaType.MelodyOther))
+                        if ((itemSpec.mediaType == EMediaType.MT_AUDIO_MA2) && (itemSpec.mediaType == EMediaType.MT_AUDIO_MA3) && (itemSpec.mediaType == EMediaType.MT_AUDIO_MA5) &&
+                            (itemSpec.mediaType == EMediaType.MT_AUDIO_MMF) && (itemSpec.mediaType == EMediaType.MelodyOther))
                         {
                             // Korean market
                             if ((this.CurrentConnection.TargetMarket != null) && (this.CurrentConnection.TargetMarket.ToLower().Contains("korea")) && (this.CurrentConnection.TypeOfDevice == ConnectedDeviceType.Phone))
@@ -574,7 +574,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
             DataFieldInfo data = null;
             int value =0;
             ProfileAccessor accessor = new ProfileAccessor(CurrentConnection);
-            if(ContentType == BackupRestoreContent.Calendar)
+            if(ContentType == BackupRestoreContent.CATEGORY_CALENDAR)
             {   
                 IDeviceProfile calendar = accessor.GetDeviceProfile("Calendar");
                     data = calendar.GetFieldInfo(0x00090000);
@@ -586,7 +586,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                     return;
                 }
             }
-            else if (ContentType == BackupRestoreContent.Phonebook)
+            else if (ContentType == BackupRestoreContent.CATEGORY_PHONEBOOK)
             {
                 IDeviceProfile calendar = accessor.GetDeviceProfile("Phonebook");
                 data = calendar.GetFieldInfo(0x00050009);
@@ -604,15 +604,15 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
 
             foreach (BnRTargetFolders info in deviceProfileInfo._BackupRestoreTargetPath )
             {
-                if (ContentType == BackupRestoreContent.Music && info.Contents.ToUpper().Equals("MUSIC"))                
+                if (ContentType == BackupRestoreContent.CATEGORY_MUSIC && info.Contents.ToUpper().Equals("MUSIC"))                
                 {
                     targetFolder = info.FolderName;
                 }
-                else if (ContentType == BackupRestoreContent.Video && info.Contents.ToUpper().Equals("VIDEO"))
+                else if (ContentType == BackupRestoreContent.CATEGORY_VIDEO && info.Contents.ToUpper().Equals("VIDEO"))
                 {
                     targetFolder = info.FolderName;
                 }
-                else if (ContentType == BackupRestoreContent.Photo && info.Contents.ToUpper().Equals("PHOTO"))
+                else if (ContentType == BackupRestoreContent.CATEGORY_PHOTO && info.Contents.ToUpper().Equals("PHOTO"))
                 {
                     targetFolder = info.FolderName;
                 }
@@ -654,18 +654,18 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
 
         private EMediaType GetMediaType()
         {
-            EMediaType eType = EMediaType.Unknown;
-            if (ContentType == BackupRestoreContent.Music)
+            EMediaType eType = EMediaType.MT_UNKNOWN;
+            if (ContentType == BackupRestoreContent.CATEGORY_MUSIC)
             {
-                eType = EMediaType.MediaAudio;
+                eType = EMediaType.MT_AUDIO;
             }
-            else if (ContentType == BackupRestoreContent.Video)
+            else if (ContentType == BackupRestoreContent.CATEGORY_VIDEO)
             {
-                eType = EMediaType.MediaVideo;
+                eType = EMediaType.MT_VIDEO;
             }
-            else if (ContentType == BackupRestoreContent.Photo)
+            else if (ContentType == BackupRestoreContent.CATEGORY_PHOTO)
             {
-                eType = EMediaType.MediaImage;
+                eType = EMediaType.MT_PHOTO;
             }
             return eType;
         }
@@ -673,15 +673,15 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
         {
             string folder = string.Empty;
 
-            if (ContentType == BackupRestoreContent.Music )
+            if (ContentType == BackupRestoreContent.CATEGORY_MUSIC )
             {
                 folder = GetDefaultFolderInProfile("music");
             }
-            else if (ContentType == BackupRestoreContent.Video )
+            else if (ContentType == BackupRestoreContent.CATEGORY_VIDEO )
             {
                 folder = GetDefaultFolderInProfile("video");
             }
-            else if (ContentType == BackupRestoreContent.Photo )
+            else if (ContentType == BackupRestoreContent.CATEGORY_PHOTO )
             {
                 folder = GetDefaultFolderInProfile("photo");
             }
@@ -701,28 +701,28 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
             ContentType = contenttype;
             switch (contenttype)
             {
-                case BackupRestoreContent.Phonebook:
+                case BackupRestoreContent.CATEGORY_PHONEBOOK:
                     this.Title = Res.MDG_TRANSFERING_PHONEBOOK;
                     break;
-                case BackupRestoreContent.Calendar:
+                case BackupRestoreContent.CATEGORY_CALENDAR:
                     this.Title = Res.MDG_TRANSFERING_CALENDAR;
                     break;
-                case BackupRestoreContent.Memo:
+                case BackupRestoreContent.CATEGORY_MEMO:
                     this.Title = Res.MDG_TRANSFERING_MEMO;
                     break;
-                case BackupRestoreContent.SMS:
+                case BackupRestoreContent.CATEGORY_SMS:
                     this.Title = Res.MDG_TRANSFERING_SMS;
                     break;
-                case BackupRestoreContent.MMS:
+                case BackupRestoreContent.CATEGORY_MMS:
                     this.Title = Res.MDG_TRANSFERING_MMS;
                     break;
-                case BackupRestoreContent.Photo:
+                case BackupRestoreContent.CATEGORY_PHOTO:
                     this.Title = Res.MDG_TRANSFERING_PHOTO;
                     break;
-                case BackupRestoreContent.Video:
+                case BackupRestoreContent.CATEGORY_VIDEO:
                     this.Title = Res.MDG_TRANSFERING_VIDEO;
                     break;
-                case BackupRestoreContent.Music:
+                case BackupRestoreContent.CATEGORY_MUSIC:
                     this.Title = Res.MDG_TRANSFERING_MUSIC;
                     break;
             }
@@ -752,28 +752,28 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
             WidgetEventName eventName = WidgetEventName.PhonebookSent;
             switch (this.ContentType)
             {
-                case BackupRestoreContent.Phonebook:
+                case BackupRestoreContent.CATEGORY_PHONEBOOK:
                     eventName = WidgetEventName.PhonebookSent;
                     break;
-                case BackupRestoreContent.Calendar:
+                case BackupRestoreContent.CATEGORY_CALENDAR:
                     eventName = WidgetEventName.CalendarSent;
                     break;
-                case BackupRestoreContent.Memo:
+                case BackupRestoreContent.CATEGORY_MEMO:
                     eventName = WidgetEventName.MemoSent;
                     break;
-                case BackupRestoreContent.SMS:
+                case BackupRestoreContent.CATEGORY_SMS:
                     eventName = WidgetEventName.SMSSent;
                     break;
-                case BackupRestoreContent.MMS:
+                case BackupRestoreContent.CATEGORY_MMS:
                     eventName = WidgetEventName.MMSSent;
                     break;
-                case BackupRestoreContent.Video:
+                case BackupRestoreContent.CATEGORY_VIDEO:
                     eventName = WidgetEventName.VideoSent;
                     break;
-                case BackupRestoreContent.Photo:
+                case BackupRestoreContent.CATEGORY_PHOTO:
                     eventName = WidgetEventName.PhotoSent;
                     break;
-                case BackupRestoreContent.Music:
+                case BackupRestoreContent.CATEGORY_MUSIC:
                     eventName = WidgetEventName.MusicSent;
                     break;
             }
@@ -788,7 +788,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
             transferInfo.filename = Path.GetFileName(filePath);
             transferInfo.parentPath = Path.GetDirectoryName(filePath);
             transferInfo.mediaType = format.RetrieveFileMediaType(filePath);
-            if (transferInfo.mediaType == EMediaType.Unknown)
+            if (transferInfo.mediaType == EMediaType.MT_UNKNOWN)
             {
                 transferInfo.mediaType = format.RetrieveNotSupportMediaType(filePath);
             }
@@ -870,7 +870,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                 }
             }
 
-            if ((mediaType & EMediaType.MediaAudio) > 0)
+            if ((mediaType & EMediaType.MT_AUDIO) > 0)
             {
 #region AUDIO
                 if (deviceProfile._supportMediaType.isDisableMusic)
@@ -905,7 +905,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                 }
 #endregion
             }
-            else if ((mediaType & EMediaType.MediaImage) > 0)
+            else if ((mediaType & EMediaType.MT_PHOTO) > 0)
             {
 #region IMAGE
                 if (deviceProfile._supportMediaType.isDisablePhoto)
@@ -919,7 +919,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                 }
 #endregion
             }
-            else if ((mediaType & EMediaType.MediaVideo) > 0)
+            else if ((mediaType & EMediaType.MT_VIDEO) > 0)
             {                
 #region VIDEO
                 if (deviceProfile._supportMediaType.isDisableVideo)
@@ -977,15 +977,15 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
         private string GetUploadPath(EMediaType mediaType)
         {
             string uploadPath = null;
-            if ((mediaType & EMediaType.MediaAudio) > 0)
+            if ((mediaType & EMediaType.MT_AUDIO) > 0)
             {
                 uploadPath = RegistryManager.GetDownloadAudioFolderPath();
             }
-            else if ((mediaType & EMediaType.MediaVideo) > 0)
+            else if ((mediaType & EMediaType.MT_VIDEO) > 0)
             {
                 uploadPath = RegistryManager.GetDownloadVideoFolderPath();
             }
-            else if ((mediaType & EMediaType.MediaImage) > 0)
+            else if ((mediaType & EMediaType.MT_PHOTO) > 0)
             {
                 uploadPath = RegistryManager.GetDownloadPhotoFolderPath();
             }           
@@ -1000,11 +1000,11 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
         private string GetDefaultFolderFromMediaType(EMediaType mediaType, DeviceProfileInfo dpInfo)
         {
             string targetDefaultFolder = null;
-            if ((mediaType & EMediaType.MediaAudio) > 0)
+            if ((mediaType & EMediaType.MT_AUDIO) > 0)
             {
                 // melody formats on Korean phones use the melody folder
-                if ((mediaType == EMediaType.MelodyMA5) || (mediaType == EMediaType.MelodyMA3) || (mediaType == EMediaType.MelodyMMF) ||
-                    (mediaType == EMediaType.MelodyMA2) || (mediaType == EMediaType.MelodyOther))
+                if ((mediaType == EMediaType.MT_AUDIO_MA5) || (mediaType == EMediaType.MT_AUDIO_MA3) || (mediaType == EMediaType.MT_AUDIO_MMF) ||
+                    (mediaType == EMediaType.MT_AUDIO_MA2) || (mediaType == EMediaType.MelodyOther))
                 {
                     // Korean market
                     if ((this.CurrentConnection.TargetMarket != null) && (this.CurrentConnection.TargetMarket.ToLower().Contains("korea")) && (this.CurrentConnection.TypeOfDevice == ConnectedDeviceType.Phone))
@@ -1018,11 +1018,11 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                 }
                 targetDefaultFolder = GetDefaultFolderInProfile("music");
             }
-            else if ((mediaType & EMediaType.MediaVideo) > 0)
+            else if ((mediaType & EMediaType.MT_VIDEO) > 0)
             {
                 targetDefaultFolder = GetDefaultFolderInProfile("video");
             }
-            else if ((mediaType & EMediaType.MediaImage) > 0)
+            else if ((mediaType & EMediaType.MT_PHOTO) > 0)
             {
                 if (mediaType == EMediaType.ImageMyImage)
                 {
@@ -1091,7 +1091,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
             }
             else if (service.State == ServiceState.Delete)
             {
-                if (ContentType == BackupRestoreContent.Phonebook)
+                if (ContentType == BackupRestoreContent.CATEGORY_PHONEBOOK)
                 {
                     var loadedContent = pimsService.LoadedData as PhoneBookData;
                     // Runs when the service reports the Delete state, before any progress is
@@ -1099,7 +1099,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                     // check below compares what will actually be written.
                     totalCount = loadedContent.dataList.Count;
                 }
-                if (ContentType == BackupRestoreContent.Calendar)
+                if (ContentType == BackupRestoreContent.CATEGORY_CALENDAR)
                 {
                     var loadedContent = pimsService.LoadedData as CalendarItems;
                     totalCount = loadedContent.Items.Count;
@@ -1190,7 +1190,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
             {
                 Thread.Sleep(500);
                 // content count over case
-                if (ContentType == BackupRestoreContent.Phonebook)
+                if (ContentType == BackupRestoreContent.CATEGORY_PHONEBOOK)
                 {
                     var loadedContent = pimsService.LoadedData as PhoneBookData;
                     if (loadedContent != null)
@@ -1198,7 +1198,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                 }
                 // Only Phonebook and Calendar have a loaded-data count. For other PIMS types
                 // totalCount keeps the value it had, which is 0 after Start.
-                if (ContentType == BackupRestoreContent.Calendar)
+                if (ContentType == BackupRestoreContent.CATEGORY_CALENDAR)
                 {
                     var loadedContent = pimsService.LoadedData as CalendarItems;
                     if (loadedContent != null)
