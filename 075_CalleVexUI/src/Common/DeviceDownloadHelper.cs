@@ -225,7 +225,7 @@ namespace CalleVex.UI.Common
         /// </summary>
         private static void SetItemDisplayName(DeviceItemMgr item, VolumeInfo vol)
         {
-            if (vol == VolumeInfo.Internal || vol == VolumeInfo.Unknown)
+            if (vol == VolumeInfo.Internal || vol == VolumeInfo.None)
             {
                 item.DisplayName = item.DisplayName + " ( " + Res.DLS_INTERNAL_MEMORY;
                 item.DisplayName = item.DisplayName.TrimEnd(' ');
@@ -469,7 +469,7 @@ namespace CalleVex.UI.Common
             }
             // Bell transfer is offered only to portable phones for the Korean market, on a
             // non-external volume, with at least one phone info element.
-            if (item.DeviceConnection.TargetMarket != null && item.DeviceConnection.TargetMarket.ToLower().Contains("korea") && item.DeviceConnection.TypeOfDevice == ConnectedDeviceType.PORTABLE_PHONE && item.DeviceConnection.VolumeInfo != VolumeInfo.External && item.DeviceConnection.Parent.PhoneInfoHelper.PhoneInfoElements.Count > 0)
+            if (item.DeviceConnection.TargetMarket != null && item.DeviceConnection.TargetMarket.ToLower().Contains("korea") && item.DeviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE && item.DeviceConnection.VolumeInfo != VolumeInfo.External && item.DeviceConnection.Parent.PhoneInfoHelper.PhoneInfoElements.Count > 0)
             {
                 m_deviceListForMusicBell.Add(item);
             }
@@ -684,7 +684,7 @@ namespace CalleVex.UI.Common
 			// A job that is done but skipped a file is reported as failed.
 			if (e.JobInfo.Error == JobError.SkippedFile && e.JobInfo.State == JobState.Done)
 			{
-                if (e.JobInfo.Error == JobError.DiskSpace)
+                if (e.JobInfo.Error == JobError.NotEnoughDisk)
                 {
                     deviceDownloadEventArgs.state = DownloadStateCode.NotenoughDisk;
                 }

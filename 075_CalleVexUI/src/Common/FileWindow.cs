@@ -661,7 +661,7 @@ namespace CalleVex.UI.Common
         /// </summary>
         private void Rename_JobEnd(object sender, JobEndEventArgs e)
         {
-            if (e.JobInfo.Error != JobError.SUCCESS)
+            if (e.JobInfo.Error != JobError.Success)
             {
                 if (_oldTextBlock != null && _oldFileName != null)
                 {

@@ -189,7 +189,7 @@ namespace CalleVex.UI.Common
                                 IService service = value as IService;
                                 if (service.DeviceConnection != null)
                                 {
-                                    IsPhone = (service.DeviceConnection.TypeOfDevice == ConnectedDeviceType.Phone) ? true : false;
+                                    IsPhone = (service.DeviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE) ? true : false;
                                     // Diary support is only ever switched on here. Once set,
                                     // choosing a device without diary support does not reset it.
                                     if (service.DeviceConnection.Parent.CheckSupportAppEx(PROFILECATEGORY_DEVICE.iMemo, true) == true)
@@ -206,8 +206,8 @@ namespace CalleVex.UI.Common
                                 foreach (IService service in Services)
                                 {
                                     if (service != _currentService
-                                        && service.DeviceConnection.TypeOfDevice == ConnectedDeviceType.Phone
-                                        && service.State != CalleVex.Common.Interfaces.DeviceDataService.ServiceState.Idle
+                                        && service.DeviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE
+                                        && service.State != CalleVex.Common.Interfaces.DeviceDataService.ServiceState.IDLE
                                         && service.State != CalleVex.Common.Interfaces.DeviceDataService.ServiceState.Initialized)
                                     {
                                         FindService = service;
@@ -235,7 +235,7 @@ namespace CalleVex.UI.Common
                             _currentService = value;
                             if (_currentService != null && _currentService.DeviceConnection != null)
                             {
-                                IsPhone = (_currentService.DeviceConnection.TypeOfDevice == ConnectedDeviceType.Phone) ? true : false;
+                                IsPhone = (_currentService.DeviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE) ? true : false;
                             }
                         }
 
@@ -246,7 +246,7 @@ namespace CalleVex.UI.Common
                         {
                             // A fresh service is still Idle, and Initialize starts it moving
                             // through its states. A service already past Idle is left as it is.
-                            if (_currentService != null && _currentService.State == CalleVex.Common.Interfaces.DeviceDataService.ServiceState.Idle)
+                            if (_currentService != null && _currentService.State == CalleVex.Common.Interfaces.DeviceDataService.ServiceState.IDLE)
                             {
                                 _currentService.Initialize();
                             }
@@ -298,7 +298,7 @@ namespace CalleVex.UI.Common
                             IService service = value as IService;
                             if (service.DeviceConnection != null)
                             {
-                                IsPhone = (service.DeviceConnection.TypeOfDevice == ConnectedDeviceType.Phone) ? true : false;
+                                IsPhone = (service.DeviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE) ? true : false;
                                 if (service.DeviceConnection.Parent.CheckSupportAppEx(PROFILECATEGORY_DEVICE.iMemo, true) == true)
                                 {
                                     IsSupportDiary = true;
@@ -313,8 +313,8 @@ namespace CalleVex.UI.Common
                             foreach (IService service in Services)
                             {
                                 if (service != _currentService
-                                    && service.DeviceConnection.TypeOfDevice == ConnectedDeviceType.Phone
-                                    && service.State != CalleVex.Common.Interfaces.DeviceDataService.ServiceState.Idle
+                                    && service.DeviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE
+                                    && service.State != CalleVex.Common.Interfaces.DeviceDataService.ServiceState.IDLE
                                     && service.State != CalleVex.Common.Interfaces.DeviceDataService.ServiceState.Initialized)
                                 {
                                     FindService = service;
@@ -341,14 +341,14 @@ namespace CalleVex.UI.Common
                         _currentService = value;
                         if (_currentService != null && _currentService.DeviceConnection != null)
                         {
-                            IsPhone = (_currentService.DeviceConnection.TypeOfDevice == ConnectedDeviceType.Phone) ? true : false;
+                            IsPhone = (_currentService.DeviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE) ? true : false;
                         }
                     }
 
                     Log("-afer");
                     try
                     {
-                        if (_currentService != null && _currentService.State == CalleVex.Common.Interfaces.DeviceDataService.ServiceState.Idle)
+                        if (_currentService != null && _currentService.State == CalleVex.Common.Interfaces.DeviceDataService.ServiceState.IDLE)
                         {
                             _currentService.Initialize();
                         }
@@ -393,12 +393,12 @@ namespace CalleVex.UI.Common
                 }
                 else
                 {
-                    return ServiceState.Idle;
+                    return ServiceState.IDLE;
                 }
             }
         }
 
-        private ServiceState _ezSaveState = ServiceState.Idle;
+        private ServiceState _ezSaveState = ServiceState.IDLE;
         public ServiceState EzSaveState
         {
             get { return _ezSaveState; }
@@ -417,7 +417,7 @@ namespace CalleVex.UI.Common
             get
             {
                 PimsViewType viewType = PimsViewType.GuideView;
-                if (State == ServiceState.Idle ||
+                if (State == ServiceState.IDLE ||
                     State == ServiceState.Screening ||
                     State == ServiceState.Initialized)
                 {
@@ -982,7 +982,7 @@ namespace CalleVex.UI.Common
             }
 
             // Only the diary screen follows a service that falls back to Idle.
-            if (state == CalleVex.Common.Interfaces.DeviceDataService.ServiceState.Idle)
+            if (state == CalleVex.Common.Interfaces.DeviceDataService.ServiceState.IDLE)
             {
                 if (PimsType == ePIMSAppType.MyDiary)
                 {

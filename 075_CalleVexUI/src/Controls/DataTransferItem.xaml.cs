@@ -234,7 +234,7 @@ namespace CalleVex.UI.Controls
         public void FileTransfer_JobEnd(object sender, JobEndEventArgs e)
         {
             if (e.JobInfo.State == JobState.Finished &&
-                e.JobInfo.Error < JobError.Error)
+                e.JobInfo.Error < JobError.Fail)
             {
                 // Only these music kinds and firmware count against the tracked internal free
                 // size, and only when the target is internal memory.
@@ -288,7 +288,7 @@ namespace CalleVex.UI.Controls
             {
                 // A full drive stops the whole batch. The early return skips the release of the
                 // transfer operation and the check for overall completion further below.
-                if (e.JobInfo.Error == JobError.Fail_DrvFull)
+                if (e.JobInfo.Error == JobError.NotEnoughDisk)
                 {
                     IsTransferError = true;
                     ParentTrans.ErrorCnt++;
@@ -495,7 +495,7 @@ namespace CalleVex.UI.Controls
 
             // The row is ended through the normal JobEnd path with an error state, so the counters
             // and the completion check run once.
-            FileJobInfo_ jobInfo = new FileJobInfo_(DevFileServiceLib.JobState.Finished, 100, 100, null, DevFileServiceLib.JobError.Error, "Movie ConvertFail", true);
+            FileJobInfo_ jobInfo = new FileJobInfo_(DevFileServiceLib.JobState.Finished, 100, 100, null, DevFileServiceLib.JobError.Fail, "Movie ConvertFail", true);
             fileJob.SimulateJobEndEventEx(jobInfo);
 
             // 진행 통지 반영

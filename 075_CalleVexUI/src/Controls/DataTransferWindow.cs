@@ -215,7 +215,7 @@ namespace CalleVex.UI.Controls
             }
 
             if (_ParentCtrl.DeviceConnection.TypeOfDevice == ConnectedDeviceType.WindowMD ||
-                (_ParentCtrl.DeviceConnection.TypeOfDevice == ConnectedDeviceType.Mobile_Phone &&
+                (_ParentCtrl.DeviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE &&
                  _ParentCtrl.DeviceConnection.ServiceMode == ServiceMode.BULK_FILE_BROWSER &&
                  _ParentCtrl.DeviceConnection.ConnectionMode != ConnectionMode.ExternalMemory))
             {
@@ -252,7 +252,7 @@ namespace CalleVex.UI.Controls
             bool bIsSKT_RENLENIX_LGT = false;
             if (_ParentCtrl.DeviceConnection.TargetMarket != null &&
                 _ParentCtrl.DeviceConnection.TargetMarket.ToLower().Contains("korea") &&
-                _ParentCtrl.DeviceConnection.TypeOfDevice == ConnectedDeviceType.Mobile_Phone &&
+                _ParentCtrl.DeviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE &&
                 devinfo.Operator != null &&
                 devinfo.Operator != "")
             {
@@ -702,7 +702,7 @@ namespace CalleVex.UI.Controls
         {
             bool SDCard = false;
             // SDCard is set when the volume is INTERNAL, as the code reads.
-            if (_ParentCtrl.DeviceConnection.VolumeInfo == VolumeInfo.INTERNAL)
+            if (_ParentCtrl.DeviceConnection.VolumeInfo == VolumeInfo.Internal)
                 SDCard = true;
 
             DataTransferItem newItem = new DataTransferItem(item, filejob, isNeedConvert, this, SDCard);
@@ -826,13 +826,13 @@ namespace CalleVex.UI.Controls
                                 // otherwise they count as ringtones.
                                 if (_ParentCtrl.DeviceConnection.TargetMarket != null &&
                                     _ParentCtrl.DeviceConnection.TargetMarket.ToLower().Contains("korea") &&
-                                    _ParentCtrl.DeviceConnection.TypeOfDevice == ConnectedDeviceType.Mobile_Phone
+                                    _ParentCtrl.DeviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE
                                     )
                                 {
                                     IDeviceConnection devCon = null;
                                     foreach (IDeviceConnection d in _ParentCtrl.DeviceConnection.Parent.DeviceConnectionList)
                                     {
-                                        if (d.ConnectionMode == ConnectionMode.StorageMode)
+                                        if (d.ConnectionMode == ConnectionMode.Storage)
                                         {
                                             devCon = d;
                                             break;
@@ -1096,11 +1096,11 @@ namespace CalleVex.UI.Controls
                 {
                     mode = 1;
                 }
-                else if (ConnectionType == ConnectedDeviceType.Mobile_Phone)
+                else if (ConnectionType == ConnectedDeviceType.PHONE)
                 {
                     mode = 2;
                 }
-                else if (ConnectionType == ConnectedDeviceType.Camera)
+                else if (ConnectionType == ConnectedDeviceType.CAMERA)
                 {
                     mode = 3;
                 }
@@ -1142,7 +1142,7 @@ namespace CalleVex.UI.Controls
                 devInfo.szSerial = RegistryManager.GetData(subpath, "DEVICE_UID");
 
                 // Symbian <-> WM DRM Force return 
-                if (_ParentCtrl.DeviceConnection.VolumeInfo == VolumeInfo.EXTERNAL && _ParentCtrl.DeviceConnection.TypeOfDevice == ConnectedDeviceType.MI && _ParentCtrl.DeviceConnection.ConnectionMode == ConnectionMode.SMUMS)
+                if (_ParentCtrl.DeviceConnection.VolumeInfo == VolumeInfo.External && _ParentCtrl.DeviceConnection.TypeOfDevice == ConnectedDeviceType.MI && _ParentCtrl.DeviceConnection.ConnectionMode == ConnectionMode.SMUMS)
                 {
                     // An external MI volume without its own license path borrows the path from the
                     // internal volume's connection.
@@ -1150,7 +1150,7 @@ namespace CalleVex.UI.Controls
                     {
                         foreach (IDeviceConnection Dcon in _ParentCtrl.DeviceConnection.Parent.DeviceConnectionList)
                         {
-                            if (Dcon.VolumeInfo == VolumeInfo.INTERNAL)
+                            if (Dcon.VolumeInfo == VolumeInfo.Internal)
                             {
                                 DeviceProfileInfo _profileInfo = (DeviceProfileInfo)Dcon.GetDeviceProfileInfo();
                                 profileInfo.devInfo.license_Path = _profileInfo.devInfo.license_Path;
@@ -1181,7 +1181,7 @@ namespace CalleVex.UI.Controls
 
 
             string category = "";
-            if (_ParentCtrl.DeviceConnection.VolumeInfo == VolumeInfo.EXTERNAL)
+            if (_ParentCtrl.DeviceConnection.VolumeInfo == VolumeInfo.External)
                 category += "\\External";
 
             if (mode == 1)
@@ -1301,7 +1301,7 @@ namespace CalleVex.UI.Controls
             int LCC_Handle = _ParentCtrl.DeviceConnection.DeviceConnectionID;
             // External memory volumes use the connection id plus 500, so the internal and external
             // volumes get different converter handles; CancelConvert must use the same rule.
-            if (_ParentCtrl.DeviceConnection.ConnectionMode == ConnectionMode.ExternalMemory && _ParentCtrl.DeviceConnection.VolumeInfo == VolumeInfo.EXTERNAL)
+            if (_ParentCtrl.DeviceConnection.ConnectionMode == ConnectionMode.ExternalMemory && _ParentCtrl.DeviceConnection.VolumeInfo == VolumeInfo.External)
             {
                 LCC_Handle += 500;
             }
@@ -1498,7 +1498,7 @@ namespace CalleVex.UI.Controls
             try
             {
                 int LCC_Handle = _ParentCtrl.DeviceConnection.DeviceConnectionID;
-                if (_ParentCtrl.DeviceConnection.ConnectionMode == ConnectionMode.ExternalMemory && _ParentCtrl.DeviceConnection.VolumeInfo == VolumeInfo.EXTERNAL)
+                if (_ParentCtrl.DeviceConnection.ConnectionMode == ConnectionMode.ExternalMemory && _ParentCtrl.DeviceConnection.VolumeInfo == VolumeInfo.External)
                 {
                     LCC_Handle += 500;
                 }

@@ -46,7 +46,7 @@ namespace CalleVex.UI.Controls
             string applist = "";
 
             // 디바이스의 타입에 대한 문자열 만들기.
-            if (Connection.TypeOfDevice == ConnectedDeviceType.Mobile)
+            if (Connection.TypeOfDevice == ConnectedDeviceType.PHONE)
             {
                 _deviceTypeString = Res.DMW_MOBILE;
                 if (Connection.ConnectionMode == ConnectionMode.BP_USB)
@@ -63,7 +63,7 @@ namespace CalleVex.UI.Controls
                 {
                     _modeString = Res.DMW_UMS;
                 }
-                else if (Connection.ConnectionMode == ConnectionMode.MTP_USB)
+                else if (Connection.ConnectionMode == ConnectionMode.MTP)
                 {
                     _modeString = Res.DMW_MTP;
                 }
@@ -76,13 +76,13 @@ namespace CalleVex.UI.Controls
                 _desc2 = string.Format(Res.DMW_MSG_SUPPORT_APP, _modeString);
 
             }
-            else if (Connection.TypeOfDevice == ConnectedDeviceType.Camera)
+            else if (Connection.TypeOfDevice == ConnectedDeviceType.CAMERA)
             {
                 _deviceTypeString = Res.DMW_CAMERA;
                 _desc1 = string.Format (Res.DMI_MODE_TEXT2, _deviceTypeString);
                 _desc2 = string.Format(Res.DMW_MSG_SUPPORT_APP1, _deviceTypeString);
             }
-            else if (Connection.TypeOfDevice == ConnectedDeviceType.Camcorder)
+            else if (Connection.TypeOfDevice == ConnectedDeviceType.CAMCORDER)
             {
                 _deviceTypeString = Res.DMW_CAMCODER;
                 _desc1 = string.Format(Res.DMI_MODE_TEXT2, _deviceTypeString);

@@ -840,7 +840,7 @@ namespace CalleVex.UI.Controls
 
             // A mobile device connected outside Kies mode shows the unsupported-connection guide,
             // which also blocks browsing through _kiesmodeguideshown.
-            if (_deviceConnection.TypeOfDevice == ConnectedDeviceType.Mobile && device.IsKiesMode == false)
+            if (_deviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE && device.IsKiesMode == false)
             {
                 ShowKiesGuideMessage(true);
             }
@@ -2244,7 +2244,7 @@ namespace CalleVex.UI.Controls
             string strConnectionMode = "";
             string strConnectModelString = "";
 
-            if (DeviceConnection.TypeOfDevice == ConnectedDeviceType.Mobile)
+            if (DeviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE)
             {
                 strConnectedDeviceType = Res.DMW_MOBILE;
                 if (DeviceConnection.ConnectionMode == ConnectionMode.USB_MODEM)
@@ -3039,7 +3039,7 @@ namespace CalleVex.UI.Controls
             }
             else if (DeviceConnection.ConnectionMode == ConnectionMode.USB_WM6_DESKTOP)
             {
-                if (DeviceConnection.GetOperationCount(DeviceConnectionOperation.DataTransfer) > 0)
+                if (DeviceConnection.GetOperationCount(DeviceConnectionOperation.DATA_TRANSFER) > 0)
                 {
                     _TransferManager.CancelAll();
                     return;
@@ -3048,7 +3048,7 @@ namespace CalleVex.UI.Controls
                 {
                     foreach (DeviceIconSubCtrl subCtrl in _iconSubCtrl)
                     {
-                        if (subCtrl.DeviceConnection.GetOperationCount(DeviceConnectionOperation.DataTransfer) > 0)
+                        if (subCtrl.DeviceConnection.GetOperationCount(DeviceConnectionOperation.DATA_TRANSFER) > 0)
                         {
                             subCtrl.TransferManager.CancelAll();
                             break; 
@@ -3131,8 +3131,8 @@ namespace CalleVex.UI.Controls
                 {
                     // hasOperation and the first operationCount are gathered together; the count
                     // is recomputed below while each operation is ended.
-                    hasOperation |= (deviceCon.GetOperationCount(DeviceConnectionOperation.DataTransfer) > 0);
-                    operationCount += deviceCon.GetOperationCount(DeviceConnectionOperation.DataTransfer);
+                    hasOperation |= (deviceCon.GetOperationCount(DeviceConnectionOperation.DATA_TRANSFER) > 0);
+                    operationCount += deviceCon.GetOperationCount(DeviceConnectionOperation.DATA_TRANSFER);
                 }
 
                 if (hasOperation)
@@ -3148,13 +3148,13 @@ namespace CalleVex.UI.Controls
 
                     foreach (DeviceIconSubCtrl deviceCtrl in _iconSubCtrl)
                     {
-                        if (deviceCtrl.DeviceConnection.GetOperationCount(DeviceConnectionOperation.DataTransfer) > 0)
+                        if (deviceCtrl.DeviceConnection.GetOperationCount(DeviceConnectionOperation.DATA_TRANSFER) > 0)
                         {
                             deviceCtrl.TransferManager._DataTransferWindow.CancelAllItems(false);
                         }
                     }
 
-                    if (_deviceConnection.GetOperationCount(DeviceConnectionOperation.DataTransfer) > 0)
+                    if (_deviceConnection.GetOperationCount(DeviceConnectionOperation.DATA_TRANSFER) > 0)
                     {
                         _TransferManager._DataTransferWindow.CancelAllItems(false);
                     }
@@ -3162,8 +3162,8 @@ namespace CalleVex.UI.Controls
                     operationCount = 0;
                     foreach (IDeviceConnection deviceCon in DeviceConnection.Parent.DeviceConnectionList)
                     {
-                        operationCount += deviceCon.GetOperationCount(DeviceConnectionOperation.DataTransfer);
-                        deviceCon.EndOperation(DeviceConnectionOperation.DataTransfer);
+                        operationCount += deviceCon.GetOperationCount(DeviceConnectionOperation.DATA_TRANSFER);
+                        deviceCon.EndOperation(DeviceConnectionOperation.DATA_TRANSFER);
                     }
 
                     isDisconnectDevice = true;
@@ -3873,7 +3873,7 @@ namespace CalleVex.UI.Controls
             {
                 if (WidgetEventAgent.MessageBoxPopup(this, Res.DTR_CLOSE_Kies, MessageBoxOption.YESNO) == MessageBoxResult.Yes)
                 {
-                    if (_deviceConnection.GetOperationCount(DeviceConnectionOperation.DataTransfer) > 0)
+                    if (_deviceConnection.GetOperationCount(DeviceConnectionOperation.DATA_TRANSFER) > 0)
                     {
                         _TransferManager._DataTransferWindow.CancelAllItems(false);
                     }

@@ -169,7 +169,7 @@ namespace CalleVex.UI.Controls
 					// ignored.
 					foreach (IDeviceConnection item in _device.DeviceConnectionList)
 					{
-						if (item.ConnectionMode == ConnectionMode.Network)
+						if (item.ConnectionMode == ConnectionMode.NETWORK)
 						{
 							deviceConnection = item;
 							break;

@@ -125,7 +125,7 @@ namespace CalleVex.UI.Controls
         #region [ For Recovery ]
         private void _deviceManager_ConnectionEvent(object sender, DeviceManagementEventArgs e)
         {
-            if (e.ErrorCode == DeviceManagementErrorCode.RECOVERY_PREPARE)
+            if (e.ErrorCode == DeviceManagementErrorCode.RecoveryProgressBegin)
             {
                 this.ui_tbkRecoveryReady.Text = "";
                 string stateMessage = string.Format(Res.DER_DriverInstallProgress, 0);
@@ -133,14 +133,14 @@ namespace CalleVex.UI.Controls
                 this.ui_btnClose.Visibility = System.Windows.Visibility.Hidden;
                 this.ui_progress.Maximum = e.nRecoveryProgressParam;
             }
-            else if (e.ErrorCode == DeviceManagementErrorCode.RECOVERY_PROGRESS)
+            else if (e.ErrorCode == DeviceManagementErrorCode.RecoveryProgressRunning)
             {
                 this.ui_progress.Value++;
                 double CalI = (double)(this.ui_progress.Value / this.ui_progress.Maximum) * 100;
                 string stateMessage = string.Format(Res.DER_DriverInstallProgress, (int)CalI);
                 this.ui_tbkRecoveryState.Text = stateMessage;
             }
-            else if (e.ErrorCode == DeviceManagementErrorCode.RECOVERY_COMPLETE)
+            else if (e.ErrorCode == DeviceManagementErrorCode.RecoveryProgressEnd)
             {
                 this.isComplete = true;
                 this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, (Action)(() =>

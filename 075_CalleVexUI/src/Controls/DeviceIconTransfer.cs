@@ -526,7 +526,7 @@ namespace CalleVex.UI.Controls
                             tf_item.mediaType == EMediaType.MT_AUDIO_WMA ||
                             tf_item.mediaType == EMediaType.MT_PHOTO_ALL) &&
                             this.DeviceConnection.Parent.PhoneInfoHelper.PhoneInfoElements.Count > 0 &&
-                            this.DeviceConnection.TypeOfDevice == ConnectedDeviceType.MOBILE)
+                            this.DeviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE)
                         {
                             bool isConnected = false;
                             foreach (IDeviceConnection conn in this.DeviceConnection.Parent.DeviceConnectionList)
@@ -975,7 +975,7 @@ namespace CalleVex.UI.Controls
                 extension.ToLower().Contains("ma2") || extension.ToLower().Contains("mmf"))
             {
                 if (this.DeviceConnection.TargetMarket != null && this.DeviceConnection.TargetMarket.ToLower().Contains("korea") &&
-                    this.DeviceConnection.TypeOfDevice == ConnectedDeviceType.MOBILE)
+                    this.DeviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE)
                 {
                     if (dcaProgID == null || !dcaProgID.ToUpper().Contains("MITSOBEX"))
                         return true;
@@ -987,12 +987,12 @@ namespace CalleVex.UI.Controls
                 if (dpInfo._supportMediaType.isDisableMusic)
                     return false;
 
-                if (dpInfo._supportMediaType._MusicInfo.Count == 0 && this.DeviceConnection.TypeOfDevice != ConnectedDeviceType.MOBILE)
+                if (dpInfo._supportMediaType._MusicInfo.Count == 0 && this.DeviceConnection.TypeOfDevice != ConnectedDeviceType.PHONE)
                     return false;
 
                 // SKT Korean phones outside MMP accept music only through a MITSOBEX DCA
                 // connection.
-                if (this.DeviceConnection.TypeOfDevice == ConnectedDeviceType.MOBILE &&
+                if (this.DeviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE &&
                     this.DeviceConnection.Parent.ModelName != null &&
                     ModeManager.GetOperatorFromModelName(this.DeviceConnection.Parent.ModelName) == "SKT" &&
                     this.DeviceConnection.TargetMarket != null && this.DeviceConnection.TargetMarket.ToLower().Contains("korea") &&
@@ -1327,7 +1327,7 @@ namespace CalleVex.UI.Controls
                     (mediaType == EMediaType.MT_AUDIO_WMA))
                 {
                     if (this.DeviceConnection.TargetMarket != null && this.DeviceConnection.TargetMarket.ToLower().Contains("korea") &&
-                        this.DeviceConnection.TypeOfDevice == ConnectedDeviceType.MOBILE)
+                        this.DeviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE)
                     {
                         // Korean phone music on dual-volume devices returns null, so the caller
                         // ends up with the root.
@@ -1349,7 +1349,7 @@ namespace CalleVex.UI.Controls
             {
                 if (mediaType == EMediaType.MT_PHOTO_ALL &&
                         this.DeviceConnection.TargetMarket != null && this.DeviceConnection.TargetMarket.ToLower().Contains("korea") &&
-                        this.DeviceConnection.TypeOfDevice == ConnectedDeviceType.MOBILE)
+                        this.DeviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE)
                 {
                     path = GetDefaultFolderInProfile("myImage", dpInfo);
                     return path;
@@ -1627,7 +1627,7 @@ namespace CalleVex.UI.Controls
                 devCode = "S";
                 devType = "M";
             }
-            else if (this.DeviceConnection.TypeOfDevice == ConnectedDeviceType.MOBILE)
+            else if (this.DeviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE)
             {
                 devCode = "S";
                 devType = "H";

@@ -156,10 +156,10 @@ namespace CalleVex.UI.Controls
 
         static DeviceIconManager()
         {
-            _defaultDeviceIconUri.Add(ConnectedDeviceType.Phone, new Uri("pack://application:,,,/CalleVex.UI;component/Image/Device/imgDevicePhone.png"));
-            _defaultDeviceIconUri.Add(ConnectedDeviceType.MP3P, new Uri("pack://application:,,,/CalleVex.UI;component/Image/Device/imgDeviceMP3P.png"));
-            _defaultDeviceIconUri.Add(ConnectedDeviceType.Camera, new Uri("pack://application:,,,/CalleVex.UI;component/Image/Device/imgDeviceCamera.png"));
-            _defaultDeviceIconUri.Add(ConnectedDeviceType.Camcoder, new Uri("pack://application:,,,/CalleVex.UI;component/Image/Device/imgDeviceCamcoder.png"));
+            _defaultDeviceIconUri.Add(ConnectedDeviceType.PHONE, new Uri("pack://application:,,,/CalleVex.UI;component/Image/Device/imgDevicePhone.png"));
+            _defaultDeviceIconUri.Add(ConnectedDeviceType.MP3, new Uri("pack://application:,,,/CalleVex.UI;component/Image/Device/imgDeviceMP3P.png"));
+            _defaultDeviceIconUri.Add(ConnectedDeviceType.CAMERA, new Uri("pack://application:,,,/CalleVex.UI;component/Image/Device/imgDeviceCamera.png"));
+            _defaultDeviceIconUri.Add(ConnectedDeviceType.CAMCORDER, new Uri("pack://application:,,,/CalleVex.UI;component/Image/Device/imgDeviceCamcoder.png"));
             _defaultDeviceIconUri.Add(ConnectedDeviceType.Other, new Uri("pack://application:,,,/CalleVex.UI;component/Image/Device/imgDevicePhone.png"));
         }
 

@@ -82,7 +82,7 @@ namespace CalleVex.UI.Controls
             double nTotalSpace = 0;
             // Symbian connections add up drives 0 to 2. The free space is converted to MB as a
             // double, while the total is divided as an integer, so its fractional MB is dropped.
-            if (DeviceConnection.ConnectionMode == ConnectionMode.Symbian)
+            if (DeviceConnection.ConnectionMode == ConnectionMode.SYMBIAN_S60)
             {
                 for (uint iDrive = 0; iDrive < 3; iDrive++)
                 {
@@ -257,7 +257,7 @@ namespace CalleVex.UI.Controls
                     message = "Kies(MMDA)";
                 else if (DeviceConnection.ConnectionMode == ConnectionMode.ActiveSync)
                     message = "ActiveSync";
-                else if (DeviceConnection.ConnectionMode == ConnectionMode.Symbian)
+                else if (DeviceConnection.ConnectionMode == ConnectionMode.SYMBIAN_S60)
                     message = "Symbian Connectivity";
             }
 

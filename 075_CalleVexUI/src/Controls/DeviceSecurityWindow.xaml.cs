@@ -211,7 +211,7 @@ namespace CalleVex.UI.Controls
             // develop for key: UMSLockInfo
             foreach (IDeviceConnection connection in _deviceConnection.Parent.DeviceConnectionList)
             {
-                if (connection.ConnectionMode != ConnectionMode.mtp)
+                if (connection.ConnectionMode != ConnectionMode.MTP)
                 {
                     // Keyed per connection ID; {0:D} writes the ID as plain decimal digits, e.g. 3
                     // gives "...\DeviceDB\3".
@@ -484,7 +484,7 @@ namespace CalleVex.UI.Controls
                         {
                             connection.SetDeviceProfile();
                         }
-                        else if (connection.ConnectionMode == ConnectionMode.mtp)
+                        else if (connection.ConnectionMode == ConnectionMode.MTP)
                         {
                             bool bResult=connection.Parent.Parent.EnableDrive((uint)connection.DeviceConnectionID);
                             // The profile is set even when enabling the drive failed.

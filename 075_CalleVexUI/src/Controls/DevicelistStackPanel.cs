@@ -1732,7 +1732,7 @@ namespace CalleVex.UI.Controls
             try
             {
                 // 국내기종만 아래 실행
-                if (deviceConnection != null && deviceConnection.TargetMarket.ToLower().Contains("korea") && deviceConnection.TypeOfDevice == ConnectedDeviceType.Phone)
+                if (deviceConnection != null && deviceConnection.TargetMarket.ToLower().Contains("korea") && deviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE)
                 {
                     Converter.Add(EMediaType.AUDIO_3DME);
                     Converter.Add(EMediaType.AUDIO_3DMP);
@@ -1763,7 +1763,7 @@ namespace CalleVex.UI.Controls
                     // 국내 삼성은 MiscType을 직기기 때문에 PC에서 변환해서 보내는 데이터는 장치가 받아들이지 못함.
                     if ((deviceConnection.TargetMarket != null
                         && deviceConnection.TargetMarket.ToLower().Contains("korea")
-                        && deviceConnection.TypeOfDevice == ConnectedDeviceType.Phone)
+                        && deviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE)
                         ||
                         deviceConnection.TypeOfDevice == ConnectedDeviceType.Tablet)	// tab 멀티미디어 지원포맷 결정
                     {
@@ -1806,7 +1806,7 @@ namespace CalleVex.UI.Controls
                 {
                     Converter.Add(EMediaType.VIDEO_WINDOWS);
 
-                    if (deviceConnection.TypeOfDevice == ConnectedDeviceType.MP3Player)
+                    if (deviceConnection.TypeOfDevice == ConnectedDeviceType.MP3)
                     {
                         Converter.Add(EMediaType.VIDEO_MP4);
                     }
@@ -3582,7 +3582,7 @@ namespace CalleVex.UI.Controls
             {
                 if (iconCtrl.DeviceConnection.ConnectionMode != ConnectionMode.LILLIPUTNOKIA
                         && iconCtrl.DeviceConnection.ConnectionMode != ConnectionMode.KIES_GALAXY
-                        && iconCtrl.DeviceConnection.TypeOfDevice == ConnectedDeviceType.Phone
+                        && iconCtrl.DeviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE
                         && CheckPrivacylock(iconCtrl.DeviceConnection, PrivacyWidgetType.Media) == false)
                 {
                     return;

@@ -975,15 +975,15 @@ namespace CalleVex.UI.Controls{
             }
 			if (nType == -1)
 			{
-				if(_dstCon.TypeOfDevice == ConnectedDeviceType._PHONE)
+				if(_dstCon.TypeOfDevice == ConnectedDeviceType.PHONE)
 				{
 					nType	= 2;
 				}
-				else if(_dstCon.TypeOfDevice == ConnectedDeviceType._MP3)
+				else if(_dstCon.TypeOfDevice == ConnectedDeviceType.MP3)
 				{
 					nType	= 1;
 				}
-				else if(_dstCon.TypeOfDevice == ConnectedDeviceType._CAMERA)
+				else if(_dstCon.TypeOfDevice == ConnectedDeviceType.CAMERA)
 				{
 					nType	= 3;
 				}
@@ -1486,11 +1486,11 @@ namespace CalleVex.UI.Controls{
             {
                 errIdString = string.Format(Res.DTR_TRANSFER_NOTENOUGHMEMEORY, _total - _errCount, _total, _errCount);
             }
-            else if (_jobError == JobError.FileProtected)
+            else if (_jobError == JobError.Protected)
             {
                 errIdString = string.Format(Res.DTR_TRANSFER_PROTECTED, _total - _errCount, _total, _errCount);
             }
-            else if (_jobError == JobError.TargetPathNotFound)
+            else if (_jobError == JobError.PathNotFound)
             {
                 errIdString = string.Format(Res.DTR_TRANSFER_PATHNOTFOUND);
             }

@@ -438,7 +438,7 @@ namespace CalleVex.UI.Controls
                 // A mass-storage, original Windows Mobile device on a composite volume opens the
                 // second connection in the parent list. If the index is out of range, the last one
                 // is used instead.
-                if (this.DeviceConnection.ConnectionMode == ConnectionMode.MASS_STORAGE && this.DeviceConnection.isOriginalWindowMobile == true)
+                if (this.DeviceConnection.ConnectionMode == ConnectionMode.MassStorage && this.DeviceConnection.isOriginalWindowMobile == true)
                 {
                     if (this.DeviceConnection.Parent.IsCompositeVolume == true)
                     {
@@ -492,7 +492,7 @@ namespace CalleVex.UI.Controls
                         }
                     }
 
-                    if (this.DeviceConnection.ConnectionMode == ConnectionMode.MASS_STORAGE && this.DeviceConnection.isOriginalWindowMobile == true)
+                    if (this.DeviceConnection.ConnectionMode == ConnectionMode.MassStorage && this.DeviceConnection.isOriginalWindowMobile == true)
                     {
                         // For mass-storage Windows Mobile devices, the storage name recorded in
                         // the registry under this connection id is removed from the path.

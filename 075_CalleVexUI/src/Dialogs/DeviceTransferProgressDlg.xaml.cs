@@ -130,7 +130,7 @@ namespace CalleVex.UI.Dialogs
         /// </summary>
         public void ProgressCallback(CalleVex.Common.Interfaces.FileService.JobError error, double current, double total)
         {
-            if (error != CalleVex.Common.Interfaces.FileService.JobError.E_SUCCESS)
+            if (error != CalleVex.Common.Interfaces.FileService.JobError.Success)
             {
                 OBRARENLogger.Log("[CTM] Trasferring Error - " + error.ToString());
                 this._isExit = true;

@@ -115,7 +115,20 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         Unknown,
         WAITING,
         WaitingUserResponse,
-        WillBeDisposed
+        WillBeDisposed,
+        // Names the CalleVex.UI code uses.
+        BACKUP,
+        RESTORE,
+        LockRelease,
+        ExceptionOccured,
+        Backuped,
+        Opened,
+        WaitingClose,
+        NotSupportedDevice,
+        Screening,
+        Restoring,
+        Cancelled,
+        Delete
     }
 
     /// <summary>

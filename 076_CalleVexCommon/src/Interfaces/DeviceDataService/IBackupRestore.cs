@@ -166,7 +166,9 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         ConnectPhone,
         ExecuteAll,
         Overwrite,
-        Restore
+        Restore,
+        // Names the CalleVex.UI code uses.
+        PB_Backup
     }
 
     /// <summary>

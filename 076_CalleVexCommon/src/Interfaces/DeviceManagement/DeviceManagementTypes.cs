@@ -64,7 +64,50 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         CDMADataMode,
         OSD,
         MTPForQuavilor,
-        Compatible
+        Compatible,
+        // Names the CalleVex.UI code uses.
+        GARTATRA_Battery_Pack,
+        FENLEVELStorage,
+        CoreConnection,
+        MMC,
+        SMUMS,
+        ExternalMemory,
+        BP_USB,
+        AP_USB,
+        AP_MTP_SERIAL,
+        AP_MTP_BULK,
+        UMS_USB,
+        AP_BLUETOOTH,
+        USB_MODEM,
+        USB_KIES_DESKTOP,
+        UMS_CARD_READER,
+        USB_MODEM_SYMBIAN,
+        USB_WM6_DESKTOP,
+        USB_NORMAL_DESKTOP,
+        Memory,
+        MMP,
+        DCA,
+        ActiveSync,
+        fastMTP,
+        KIES_KOOKPAN,
+        KIES_GALAXY,
+        KIES_QUAVILOR,
+        WMDM,
+        WINDOWS_RAPIDIRONSIDES,
+        LILLIPUTNOKIA,
+        ModeWMC,
+        DM,
+        OBEX,
+        AT,
+        COM,
+        SwapMode,
+        PcSuiteOrActiveSync,
+        Proprietary_V2,
+        MTPOverWMDRMND,
+        LibMtp,
+        DOWNLOAD,
+        BOOT,
+        OBEX_MTP
     }
 
     public enum OpenState
@@ -120,7 +163,27 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Hub,
         HubPhone,
         Normal,
-        Standard
+        Standard,
+        // Names the CalleVex.UI code uses.
+        MI,
+        WindowMD,
+        Player,
+        Media,
+        ImageViewer,
+        ImageViewer_Video,
+        Storage,
+        DEVICE_TYPE_CAM,
+        NETCAM,
+        Other,
+        PMP,
+        Tablet,
+        MediaPlayer,
+        ThunderDevice,
+        PluginDevice,
+        ExternalSD,
+        ExternalAP,
+        Generic,
+        USB
     }
 
     public enum TypeOfAppName
@@ -139,7 +202,23 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         // Names that the device data service uses.
         EtcVolume,
         ExternalMemoryVolume,
-        None
+        None,
+        // Names the CalleVex.UI code uses.
+        Extend,
+        DOUBLE,
+        SINGLE,
+        NotMounted,
+        Mounted,
+        OTP,
+        GARDETIX,
+        NormalMemory,
+        SystemConfig,
+        Both,
+        DcimOnly,
+        ROM,
+        DRIVEMemory,
+        External_Strage,
+        MY_PHONE
     }
 
     // 현재 기기로 불가능한 Error Code는 이곳에 기입한다.
@@ -209,7 +288,33 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         TYPE_DEVICE_REMOVED = 7024,
         WINMO_CONNECTED = 7025,
         WINMO_DISCONNECTED = 7026,
-        WINMO_PB_COMPLETED = 7027
+        WINMO_PB_COMPLETED = 7027,
+        // Names the CalleVex.UI code uses.
+        RemoveDeviceEnd,
+        DEVICE_DISCONNECTED,
+        Remove,
+        CONNECTION_FAILED,
+        UpdatingTimeZoneDB,
+        ConnectAlready,
+        ConnectComplete,
+        LockDevice,
+        DisconnectAlready,
+        DisconnectAlreadyWithoutDelete,
+        ConnectProcessing,
+        DisconnectProcessing,
+        SourceConnectionFail,
+        DeviceReconnected,
+        ResultOk,
+        NoSim,
+        FotaUpdateFail,
+        FirmwareUpdateBegin,
+        FirmwareUpdateEnd,
+        NotEnoughMemory,
+        TransferConnectComplete,
+        NotIdle,
+        ConnectionLock,
+        ConnectionUnlock,
+        IDevice_Disconnected
     }
 
     /// <summary>
@@ -287,7 +392,17 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Synchronizing, Transferring, Editing, Playing, Burning, Ripping, Activity, FirmwareUpdate,
         // Names that the device data service uses.
         PIM,
-        Read
+        Read,
+        // Names the CalleVex.UI code uses.
+        Transfer,
+        DATA_TRANSFER,
+        FIRMWARE_BACKUP,
+        CHANGE_CONNECTION,
+        Maintenance,
+        Processing,
+        Backup,
+        BackupRestore,
+        FileOperation
     }    
 
     public enum DisconnectionOrigin
@@ -316,7 +431,23 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         InConfirmClosingStep,
         Success,
         // Names that the device data service uses.
-        CRASH = 304
+        CRASH = 304,
+        // Names the CalleVex.UI code uses.
+        Connect_Closed,
+        DeviceIsAbnormallyDisconnected,
+        BUSY,
+        NONE,
+        DEVICE_REMOVED,
+        DeviceMediaAlreadyOpen,
+        Modem,
+        Disconnected,
+        Amount,
+        Removed,
+        Connection_Disconnected,
+        TrasferableFromOtherWidget,
+        Connected,
+        CLOSED,
+        DEVICE_IN_LOCK_MODE
     }
 
     public enum ModechangeMode

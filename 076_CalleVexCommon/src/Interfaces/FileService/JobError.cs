@@ -25,6 +25,14 @@ namespace CalleVex.Common.Interfaces.FileService
         NotEnoughDisk,
         Protected,
         PathNotFound,
-        NotJoinDosirak //로우데이터 다운로드
+        NotJoinDosirak, //로우데이터 다운로드
+        // Names the CalleVex.UI code uses.
+        SkippedFile,
+        NOT_ALLOWED_FILENAME,
+        Not_Exist_Housing_ID,
+        Canceled,
+        LengthError,
+        FileExist,
+        NotEnoughMemory
     }
 }

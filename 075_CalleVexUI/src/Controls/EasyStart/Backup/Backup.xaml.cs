@@ -157,7 +157,7 @@ namespace CalleVex.UI.Controls.EasyStart.Backup
 
                     // Each time the idle page is shown, the checkboxes are reset to their
                     // defaults, so choices from a previous run are not kept.
-                    if (this.DeviceConnection.ConnectionMode == ConnectionMode.ModeSymbian)
+                    if (this.DeviceConnection.ConnectionMode == ConnectionMode.SYMBIAN_S60)
                     {
                         ui_stpSymbianCheck.Visibility = Visibility.Visible;
                         ui_chkSymContents.IsChecked = true;
@@ -168,7 +168,7 @@ namespace CalleVex.UI.Controls.EasyStart.Backup
                         ui_chkSymSetting.IsChecked = true;
                         ui_chkSymBookmarks.IsChecked = true;
                     }
-                    else if (this.DeviceConnection.ConnectionMode == ConnectionMode.ModeWM)
+                    else if (this.DeviceConnection.ConnectionMode == ConnectionMode.WINDOWS_MOBILE)
                     {
                         ui_stpWMCheck.Visibility = Visibility.Visible;
                         ui_chkWM_Contents.IsChecked = true;
@@ -245,7 +245,7 @@ namespace CalleVex.UI.Controls.EasyStart.Backup
             string strFileName = null;
             DateTime dateNow = DateTime.Now;
 
-            if (this.DeviceConnection.ConnectionMode == ConnectionMode.ModeSymbian)
+            if (this.DeviceConnection.ConnectionMode == ConnectionMode.SYMBIAN_S60)
             {
                 // The name follows the pattern yyyyMMddTHHmm plus an extension, so two backups
                 // started in the same minute get the same name. Symbian backups use .nbu and
@@ -253,7 +253,7 @@ namespace CalleVex.UI.Controls.EasyStart.Backup
                 strFileName = string.Format("{0:D4}{1:D2}{2:D2}T{3:D2}{4:D2}.nbu", dateNow.Year,
                         dateNow.Month, dateNow.Day, dateNow.Hour, dateNow.Minute);
             }
-            else if (this.DeviceConnection.ConnectionMode == ConnectionMode.ModeWM)
+            else if (this.DeviceConnection.ConnectionMode == ConnectionMode.WINDOWS_MOBILE)
             {
                 strFileName = string.Format("{0:D4}{1:D2}{2:D2}T{3:D2}{4:D2}.wbu", dateNow.Year,
                         dateNow.Month, dateNow.Day, dateNow.Hour, dateNow.Minute);
@@ -274,7 +274,7 @@ namespace CalleVex.UI.Controls.EasyStart.Backup
         {
             int nCon = 0;
 
-            if (this.DeviceConnection.ConnectionMode == ConnectionMode.ModeSymbian)
+            if (this.DeviceConnection.ConnectionMode == ConnectionMode.SYMBIAN_S60)
             {
                 // IsChecked is a nullable bool, so comparing with true treats both the
                 // indeterminate (null) state and unchecked as not selected.
@@ -294,7 +294,7 @@ namespace CalleVex.UI.Controls.EasyStart.Backup
                 if (true == ui_chkSymBookmarks.IsChecked)
                     nCon |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.SYM_CONTENTS_BOOKMARKS;
             }
-            else if (this.DeviceConnection.ConnectionMode == ConnectionMode.ModeWM)
+            else if (this.DeviceConnection.ConnectionMode == ConnectionMode.WINDOWS_MOBILE)
             {
                 if (true == ui_chkWM_Contents.IsChecked)
                     nCon |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.WM_CONTENTS_MYDOCU;
@@ -338,11 +338,11 @@ namespace CalleVex.UI.Controls.EasyStart.Backup
             m_nFileCnt = 0;
             m_nCurFileCnt = 0;
 
-            if (this.DeviceConnection.ConnectionMode == ConnectionMode.ModeSymbian)
+            if (this.DeviceConnection.ConnectionMode == ConnectionMode.SYMBIAN_S60)
             {
                 m_eMobileType = BackupRestoreLib._MOBILE_TYPE.SYM_TYPE;
             }
-            else if (this.DeviceConnection.ConnectionMode == ConnectionMode.ModeWM)
+            else if (this.DeviceConnection.ConnectionMode == ConnectionMode.WINDOWS_MOBILE)
             {
                 m_eMobileType = BackupRestoreLib._MOBILE_TYPE.WM_TYPE;
             }

@@ -455,7 +455,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                             tii.mediaType == EMediaType.SoundMml ||
                             tii.mediaType == EMediaType.MT_AUDIO_MP3 &&
                             CurrentConnection.TargetMarket != null && CurrentConnection.TargetMarket.ToLower().Contains("korea") &&
-                            CurrentConnection.TypeOfDevice == ConnectedDeviceType.Mobile)
+                            CurrentConnection.TypeOfDevice == ConnectedDeviceType.PHONE)
                         {
                             isMatchConn = false;
                             foreach (IDeviceConnection deviceConnection in CurrentConnection.Parent.DeviceConnectionList)
@@ -912,7 +912,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             if ((fileExt.ToLower().Contains("ma5") || fileExt.ToLower().Contains("ma3") || fileExt.ToLower().Contains("ma2")
                 || fileExt.ToLower().Contains("mmf")) &&
                 CurrentConnection.TargetMarket != null && CurrentConnection.TargetMarket.ToLower().Contains("korea") &&
-                CurrentConnection.TypeOfDevice == ConnectedDeviceType.Mobile)
+                CurrentConnection.TypeOfDevice == ConnectedDeviceType.PHONE)
             {
                 if (modelDCA == null || modelDCA.ToUpper().Contains("MITSOBEX") == false)
                     return true;
@@ -923,11 +923,11 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                 if (deviceProfileInfo._supportMediaType.isDisableMusic == true)
                     return false;
 
-                if (deviceProfileInfo._supportMediaType._MusicInfo.Count == 0 && CurrentConnection.TypeOfDevice != ConnectedDeviceType.Mobile)
+                if (deviceProfileInfo._supportMediaType._MusicInfo.Count == 0 && CurrentConnection.TypeOfDevice != ConnectedDeviceType.PHONE)
                     return false;
 
                 // SKT 벨소리 넣기 안되는 현상
-                if (this.CurrentConnection.TypeOfDevice == ConnectedDeviceType.Mobile &&
+                if (this.CurrentConnection.TypeOfDevice == ConnectedDeviceType.PHONE &&
                     (this.CurrentConnection.ModelName != null &&
                     ModeManager.GetOperatorFromModelName(this.CurrentConnection.ModelName) == "SKT") &&
                     this.CurrentConnection.TargetMarket != null && this.CurrentConnection.TargetMarket.ToLower().Contains("korea")
@@ -1034,7 +1034,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                     mediaType == EMediaType.SoundMml || mediaType == EMediaType.MT_AUDIO_M4A ||
                     mediaType == EMediaType.MT_AUDIO_AMR) &&
                     this.CurrentConnection.TargetMarket != null && this.CurrentConnection.TargetMarket.ToLower().Contains("korea") &&
-                    this.CurrentConnection.TypeOfDevice == ConnectedDeviceType.Mobile)
+                    this.CurrentConnection.TypeOfDevice == ConnectedDeviceType.PHONE)
                 {
                     if (this.CurrentConnection.VolumeInfo == VolumeInfo.OTP)
                         return null;
@@ -1051,7 +1051,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             {
                 if (mediaType == EMediaType.MT_PHOTO_JPG &&
                     this.CurrentConnection.TargetMarket != null && this.CurrentConnection.TargetMarket.ToLower().Contains("korea") &&
-                    this.CurrentConnection.TypeOfDevice == ConnectedDeviceType.Mobile)
+                    this.CurrentConnection.TypeOfDevice == ConnectedDeviceType.PHONE)
                 {
                     defaultFolder = GetDefaultFolderInProfile("myImage");
                     return defaultFolder;

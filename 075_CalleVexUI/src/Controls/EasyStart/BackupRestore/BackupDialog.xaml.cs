@@ -498,7 +498,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
         {
             try
             {
-                if (e.BnRmode == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreMode.Backup &&
+                if (e.BnRmode == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreMode.ModeBackup &&
                    e.BnRState == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreState.Start)
                 {
                     string msg;
@@ -566,7 +566,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                         SetCurrentStep();
                     }
                 }
-                else if (e.BnRmode == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreMode.Backup &&
+                else if (e.BnRmode == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreMode.ModeBackup &&
                    e.BnRState == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreState.Fail)
                 {
                     string msg;
@@ -583,7 +583,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                         {
                             _BackupRestore = new CalleVex.Services.DeviceDataServiceImpl.BackupRestoreObex();
                             _BackupRestore.BackupRestoreEvent += new EventHandler<CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreEventArgs>(BackupRestoreEvent);
-                            _BackupRestore.Init(DeviceConnection, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreMode.Backup);
+                            _BackupRestore.Init(DeviceConnection, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreMode.ModeBackup);
                             isInitBnR = true;
                         }
                         OnPropertyChanged("DisplayState");
@@ -635,7 +635,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
         {
             try
             {
-                if (e.BnRmode == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreMode.Backup &&
+                if (e.BnRmode == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreMode.ModeBackup &&
                    e.BnRState == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreState.Start)
                 {
                     // A Start event whose message contains FINISH is ignored. Otherwise the
@@ -649,7 +649,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                             _BackupRestorePhonebook.BackupRestoreEventPhonebook += new EventHandler<CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreEventArgs>(BackupRestoreEventPhonebook);
                             if (isInitPB == false)
                             {
-                                _BackupRestorePhonebook.Init(DeviceConnection, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreMode.Backup, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_PHONEBOOK);
+                                _BackupRestorePhonebook.Init(DeviceConnection, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreMode.ModeBackup, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_PHONEBOOK);
                                 isInitPB = true;
                             }
                             ui_tbkTransferItem.Text = CalleVex.Common.Resources.Res.MDG_TRANSFERING_PHONEBOOK;
@@ -666,7 +666,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                             {
                                 _BackupRestore = new CalleVex.Services.DeviceDataServiceImpl.BackupRestoreObex();
                                 _BackupRestore.BackupRestoreEvent += new EventHandler<CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreEventArgs>(BackupRestoreEvent);
-                                _BackupRestore.Init(DeviceConnection, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreMode.Backup);
+                                _BackupRestore.Init(DeviceConnection, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreMode.ModeBackup);
                                 isInitBnR = true;
                             }
                             OnPropertyChanged("DisplayState");
@@ -674,7 +674,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                         }
                     }
                 }
-                else if (e.BnRmode == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreMode.Backup &&
+                else if (e.BnRmode == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreMode.ModeBackup &&
                    e.BnRState == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreState.End)
                 {
                     string msg;
@@ -682,7 +682,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                     System.Threading.Thread.Sleep(1000);
                     _BackupRestore.BackupStart(uBackupFlagBit);
                 }
-                else if (e.BnRmode == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreMode.Backup &&
+                else if (e.BnRmode == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreMode.ModeBackup &&
                    e.BnRState == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreState.Fail)
                 {
                     string strMSG;
@@ -1946,7 +1946,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                 {
                     _BackupRestore = new CalleVex.Services.DeviceDataServiceImpl.BackupRestoreObex();
                     _BackupRestore.BackupRestoreEvent += new EventHandler<CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreEventArgs>(BackupRestoreEvent);
-                    _BackupRestore.Init(DeviceConnection, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreMode.Backup);
+                    _BackupRestore.Init(DeviceConnection, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreMode.ModeBackup);
                     tempDeviceConnection.StartOperation((CalleVex.Common.Interfaces.DeviceManagement.DeviceConnectionOperation.Backup));
                     isInitBnR = true;
                 }
@@ -2240,7 +2240,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             if (isInitBnR == false)
             {
                 _BackupRestore = new CalleVex.Services.DeviceDataServiceImpl.BackupRestoreObex();
-                _BackupRestore.Init(DeviceConnection, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreMode.Backup);
+                _BackupRestore.Init(DeviceConnection, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreMode.ModeBackup);
 
                 isInitBnR = true;
             }

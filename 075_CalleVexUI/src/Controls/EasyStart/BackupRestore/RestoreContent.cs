@@ -411,7 +411,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                         bool isFound = false;
                         foreach (var connection in CurrentConnection.Parent.DeviceConnectionList)
                         {
-                            if (connection.ConnectionMode == ConnectionMode.MTPMode)
+                            if (connection.ConnectionMode == ConnectionMode.MTP)
                             {
                                 targetFolder = new DeviceFolder_(connection);
                                 isFound = true;
@@ -778,7 +778,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
 
             foreach (var item in CurrentConnection.Parent.DeviceConnectionList)
             {
-                if (item.ConnectionMode == ConnectionMode.PcSuiteOrActiveSync || item.ConnectionMode == ConnectionMode.MTPMode)
+                if (item.ConnectionMode == ConnectionMode.PcSuiteOrActiveSync || item.ConnectionMode == ConnectionMode.MTP)
                 {
                     DCAProgID = item.GetModelDBProperty("DCAProgID");
                     break;

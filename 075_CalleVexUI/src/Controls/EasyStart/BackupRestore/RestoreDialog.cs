@@ -484,7 +484,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                 if (e.BnRmode == BackupRestoreMode.PB_Backup)
                 {
                 }
-                else if (e.BnRmode == BackupRestoreMode.BnR_Restore)
+                else if (e.BnRmode == BackupRestoreMode.Restore)
                 {
                     //현재 Phonebook이 체크됐을 경우
                     if (ui_chbPhoneBook.IsChecked == true)
@@ -493,7 +493,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                         // IsInitPB records that DeInitService must release it.
                         _BackupRestorePhonebook = new BackupRestoreObex();
                         _BackupRestorePhonebook.BackupRestoreEventPhonebook += BackupRestoreEventPhonebook;
-                        _BackupRestorePhonebook.Init(this.DeviceConnection, BackupRestoreMode.BnR_Restore, BackupRestoreContent.CATEGORY_PHONEBOOK);
+                        _BackupRestorePhonebook.Init(this.DeviceConnection, BackupRestoreMode.Restore, BackupRestoreContent.CATEGORY_PHONEBOOK);
                         IsInitPB = true;
 
                         // Rows 5 to 9 are reset to Ready before the phonebook starts, so results
@@ -517,7 +517,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                         Start();
                     }
                 }
-                else if (e.BnRmode == BackupRestoreMode.BnR_Backup) //Phonebook Restore가 아닌 경우
+                else if (e.BnRmode == BackupRestoreMode.ModeBackup) //Phonebook Restore가 아닌 경우
                 {
                     SetNextStep();
                     _BackupRestore.RestoreFinish();
@@ -525,19 +525,19 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             }
             else if (e.BnRState == BackupRestoreState.Start)
             {
-                if (e.BnRmode == BackupRestoreMode.BnR_Backup)
+                if (e.BnRmode == BackupRestoreMode.ModeBackup)
                 {
                     if (IsInit == false)
                     {
                         _BackupRestore.BackupRestoreEvent += BackupRestoreEvent;
-                        _BackupRestore.Init(this.DeviceConnection, BackupRestoreMode.BnR_Restore);
+                        _BackupRestore.Init(this.DeviceConnection, BackupRestoreMode.Restore);
                         IsInit = true;
                     }
 					
                     _BackupRestore.RestoreStart(true);
                     bFinish = false;
                 }
-                else if (e.BnRmode == BackupRestoreMode.BnR_Restore)
+                else if (e.BnRmode == BackupRestoreMode.Restore)
                 {
                     _BackupRestore.RestoreReady(CommandString);
                 }
@@ -546,7 +546,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             {
                 // A failure in either mode marks the phonebook and every file row as failed and
                 // ends the run. Calendar, Memo, SMS and MMS rows are never updated here.
-                if (e.BnRmode == BackupRestoreMode.BnR_Restore)
+                if (e.BnRmode == BackupRestoreMode.Restore)
                 {
                     CurrentFileItem.RestoreContents[0].State = RestoreState.Failed;
                     CurrentFileItem.RestoreContents[5].State = RestoreState.Failed;
@@ -559,7 +559,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                     SetNextStep();
                     _BackupRestore.RestoreFinish();
                 }
-                else if (e.BnRmode == BackupRestoreMode.BnR_Backup) 
+                else if (e.BnRmode == BackupRestoreMode.ModeBackup) 
                 {
                     CurrentFileItem.RestoreContents[0].State = RestoreState.Failed;
                     CurrentFileItem.RestoreContents[5].State = RestoreState.Failed;
@@ -584,7 +584,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
         {
             if (e.BnRState == BackupRestoreState.Ready)
             {
-                if (e.BnRmode == BackupRestoreMode.BnR_Restore)
+                if (e.BnRmode == BackupRestoreMode.Restore)
                 {
                     CurrentFileItem.RestoreContents[0].State = RestoreState.Success;
                     OnPropertyChanged("DisplayState");
@@ -607,7 +607,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             }
             else if (e.BnRState == BackupRestoreState.Fail)
             {
-                if (e.BnRmode == BackupRestoreMode.BnR_Restore)
+                if (e.BnRmode == BackupRestoreMode.Restore)
                 {
                     CurrentFileItem.RestoreContents[0].State = RestoreState.Failed;
                     OnPropertyChanged("DisplayState");
@@ -1106,7 +1106,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             {
                 // Disk full ends the whole restore at once. The remaining queued jobs are not
                 // started, and the connection is released through NotifyDeviceDisconnectedStatus.
-                if (e.JobInfo.Error == JobError.FileSystemFreeSpaceIsFull)
+                if (e.JobInfo.Error == JobError.NotEnoughDisk)
                 {
                     // popup to alert no space
                     String msg = Res.CMN_Toast_Transfer_Failed_FullDisk;
@@ -1181,7 +1181,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                         if (!CheckProcess())
                         {
                             _BackupRestore.DeInit();
-                            _BackupRestore.Init(this.DeviceConnection, BackupRestoreMode.BnR_Restore);
+                            _BackupRestore.Init(this.DeviceConnection, BackupRestoreMode.Restore);
 
                         }
                         DisplayAllItemState();
@@ -1301,12 +1301,12 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             IDeviceConnection Terget_deviceconnection = null;
             foreach (IDeviceConnection temp_deviceconnection in DeviceConnection.Parent.DeviceConnectionList)
             {
-                if (temp_deviceconnection.VolumeInfo == VolumeInfo.InternalMemory && temp_str.ToLower().Contains("internal"))
+                if (temp_deviceconnection.VolumeInfo == VolumeInfo.Internal && temp_str.ToLower().Contains("internal"))
                 {
                     Terget_deviceconnection = temp_deviceconnection;
                     break;
                 }
-                else if (temp_deviceconnection.VolumeInfo == VolumeInfo.ExternalMemory && temp_str.ToLower().Contains("external"))
+                else if (temp_deviceconnection.VolumeInfo == VolumeInfo.ExternalMemoryVolume && temp_str.ToLower().Contains("external"))
                 {
                     Terget_deviceconnection = temp_deviceconnection;
                     break;
@@ -2781,7 +2781,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             GetFileFromSBU(CurrentFileItem.FilePath);
             _BackupRestore = new BackupRestoreObex();
             _BackupRestore.BackupRestoreEvent += BackupRestoreEvent;
-            _BackupRestore.Init(this.DeviceConnection, BackupRestoreMode.BnR_Restore);
+            _BackupRestore.Init(this.DeviceConnection, BackupRestoreMode.Restore);
             IsInit = true;
             // The restore now continues from BackupRestoreEvent.
             _BackupRestore.RestoreReady(CommandString);
@@ -2805,7 +2805,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                 if (IsInit == false)
                 {
                     _BackupRestore.BackupRestoreEvent += BackupRestoreEvent;
-                    _BackupRestore.Init(this.DeviceConnection, BackupRestoreMode.BnR_Restore);
+                    _BackupRestore.Init(this.DeviceConnection, BackupRestoreMode.Restore);
                     IsInit = true;
                 }
 

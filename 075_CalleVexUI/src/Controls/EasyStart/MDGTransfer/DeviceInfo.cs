@@ -40,11 +40,11 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
             get
             {
                 String name = String.Empty;
-                if (con.VolumeInfo == VolumeInfo.INTERNAL)
+                if (con.VolumeInfo == VolumeInfo.Internal)
                 {
                     name = CalleVex.Common.Resources.Res.MDG_INTERNAL;
                 }
-                else if (con.VolumeInfo == VolumeInfo.EXTERNAL)
+                else if (con.VolumeInfo == VolumeInfo.External)
                 {
                     name = CalleVex.Common.Resources.Res.MDG_EXTERNAL;
                 }
@@ -77,7 +77,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                 {
                     // A ROM volume in BOOT mode is treated as internal memory along with the
                     // normal internal volume.
-                    if (con.VolumeInfo == VolumeInfo.INTERNAL || 
+                    if (con.VolumeInfo == VolumeInfo.Internal || 
                         (con.VolumeInfo == VolumeInfo.ROM && con.ConnectionMode == ConnectionMode.BOOT))
                     {
                         type = MemoryType.Internal;
@@ -330,12 +330,12 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
             {
                 if (devConnection.CanBeBrowsed)
                 {
-                    if (devConnection.VolumeInfo == VolumeInfo.INTERNAL && type == MemoryType.Internal)
+                    if (devConnection.VolumeInfo == VolumeInfo.Internal && type == MemoryType.Internal)
                     {
                         tempDeviceConnetion = devConnection;
                         break;
                     }
-                    else if (devConnection.VolumeInfo == VolumeInfo.EXTERNAL && type == MemoryType.External)
+                    else if (devConnection.VolumeInfo == VolumeInfo.External && type == MemoryType.External)
                     {
                         tempDeviceConnetion = devConnection;
                         break;

@@ -402,13 +402,13 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                             (itemSpec.mediaType == EMediaType.MT_AUDIO_MMF) && (itemSpec.mediaType == EMediaType.MelodyOther))
                         {
                             // Korean market
-                            if ((this.CurrentConnection.TargetMarket != null) && (this.CurrentConnection.TargetMarket.ToLower().Contains("korea")) && (this.CurrentConnection.TypeOfDevice == ConnectedDeviceType.Phone))
+                            if ((this.CurrentConnection.TargetMarket != null) && (this.CurrentConnection.TargetMarket.ToLower().Contains("korea")) && (this.CurrentConnection.TypeOfDevice == ConnectedDeviceType.PHONE))
                             {
                                 var flag = false;
 
                                 foreach (IDeviceConnection dev in CurrentConnection.Parent.DeviceConnectionList)
                                 {
-                                    if (dev.ConnectionMode == ConnectionMode.BT)
+                                    if (dev.ConnectionMode == ConnectionMode.BLUETOOTH)
                                     {
                                         deviceFolder = new DeviceFolder_(dev);
                                         flag = true;
@@ -427,7 +427,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                             deviceFolder = new DeviceFolder_(this.CurrentConnection);
                         }
 
-                        if (CurrentConnection.ConnectionMode == ConnectionMode.USBMSC)
+                        if (CurrentConnection.ConnectionMode == ConnectionMode.USBMassStorage)
                         {
                             string df = GetDefaultFolderInProfile("music");
                             // On mass-storage connections, a profile music folder that starts with
@@ -844,7 +844,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
 
             foreach (IDeviceConnection conn in CurrentConnection.Parent.DeviceConnectionList)
             {
-                if (conn.ConnectionMode == ConnectionMode.USBMTP || conn.ConnectionMode == ConnectionMode.BT)
+                if (conn.ConnectionMode == ConnectionMode.MTP || conn.ConnectionMode == ConnectionMode.BLUETOOTH)
                 {
                     modelFilePath = conn.GetModelDBProperty("DCAProgID");
                     break;
@@ -861,7 +861,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
             // unless the model property names MITSOBEX.
             if (fileExt.ToLower().Contains("ma5") || fileExt.ToLower().Contains("ma3") || fileExt.ToLower().Contains("ma2") || fileExt.ToLower().Contains("mmf"))
             {
-                if (CurrentConnection.TargetMarket != null && CurrentConnection.TargetMarket.ToLower().Contains("korea") && CurrentConnection.TypeOfDevice == ConnectedDeviceType.Phone)
+                if (CurrentConnection.TargetMarket != null && CurrentConnection.TargetMarket.ToLower().Contains("korea") && CurrentConnection.TypeOfDevice == ConnectedDeviceType.PHONE)
                 {
                     if (modelFilePath == null || (!modelFilePath.ToUpper().Contains("MITSOBEX")))
                     {
@@ -879,13 +879,13 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                 }
                 if (deviceProfile._supportMediaType._MusicInfo.Count == 0)
                 {
-                    if (CurrentConnection.TypeOfDevice != ConnectedDeviceType.Phone) return false;
+                    if (CurrentConnection.TypeOfDevice != ConnectedDeviceType.PHONE) return false;
                 }
-                if (CurrentConnection.TypeOfDevice == ConnectedDeviceType.Phone &&
+                if (CurrentConnection.TypeOfDevice == ConnectedDeviceType.PHONE &&
                     CurrentConnection.ModelName != null &&
                     ModeManager.GetOperatorFromModelName(CurrentConnection.ModelName) == "SKT" &&
                     CurrentConnection.TargetMarket != null && CurrentConnection.TargetMarket.ToLower().Contains("korea") &&
-                    CurrentConnection.ConnectionMode !=  ConnectionMode.USBMSC )
+                    CurrentConnection.ConnectionMode !=  ConnectionMode.USBMassStorage )
                 {
                     if (modelFilePath == null || (!modelFilePath.ToUpper().Contains("MITSOBEX")))
                         return false;
@@ -1007,7 +1007,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                     (mediaType == EMediaType.MT_AUDIO_MA2) || (mediaType == EMediaType.MelodyOther))
                 {
                     // Korean market
-                    if ((this.CurrentConnection.TargetMarket != null) && (this.CurrentConnection.TargetMarket.ToLower().Contains("korea")) && (this.CurrentConnection.TypeOfDevice == ConnectedDeviceType.Phone))
+                    if ((this.CurrentConnection.TargetMarket != null) && (this.CurrentConnection.TargetMarket.ToLower().Contains("korea")) && (this.CurrentConnection.TypeOfDevice == ConnectedDeviceType.PHONE))
                     {
                         // Melody files on a drive-memory volume have no target folder, so null is
                         // returned.
@@ -1027,7 +1027,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                 if (mediaType == EMediaType.ImageMyImage)
                 {
                     // Korean market
-                    if ((this.CurrentConnection.TargetMarket != null) && (this.CurrentConnection.TargetMarket.ToLower().Contains("korea")) && (this.CurrentConnection.TypeOfDevice == ConnectedDeviceType.Phone))
+                    if ((this.CurrentConnection.TargetMarket != null) && (this.CurrentConnection.TargetMarket.ToLower().Contains("korea")) && (this.CurrentConnection.TypeOfDevice == ConnectedDeviceType.PHONE))
                     {
 
                         targetDefaultFolder = GetDefaultFolderInProfile("myImage");
@@ -1085,7 +1085,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
         /// PIMS Transfer EventHandler
         public void OnNotifyHandler(IService service, ServiceEventArgs e)
         {
-            if (service.State == ServiceState.Error)
+            if (service.State == ServiceState.Failed)
             {
                 return;
             }

@@ -128,7 +128,7 @@ namespace CalleVex.UI.Controls.EasyStart.Restore
             if (m_nFileCnt == m_nCurFileCnt)
             {
                 SetActivaeGrid(PageLevel.Result);
-                this.DeviceConnection.EndOperation(DeviceConnectionOperation.BACKUPRESTORE);
+                this.DeviceConnection.EndOperation(DeviceConnectionOperation.BackupRestore);
             }
         }
 
@@ -141,7 +141,7 @@ namespace CalleVex.UI.Controls.EasyStart.Restore
             ui_tbkPercent.Text = "100 %";
             ui_tbkDescription.Text = "";
             SetActivaeGrid(PageLevel.Result);
-            this.DeviceConnection.EndOperation(DeviceConnectionOperation.BACKUPRESTORE);
+            this.DeviceConnection.EndOperation(DeviceConnectionOperation.BackupRestore);
         }
         #endregion
 
@@ -188,7 +188,7 @@ namespace CalleVex.UI.Controls.EasyStart.Restore
             // picked, and the accept handler rejects that.
             int opt = 0;
 
-            if (DeviceConnection.ConnectionMode == ConnectionMode.SYMBIAN)
+            if (DeviceConnection.ConnectionMode == ConnectionMode.SYMBIAN_S60)
             {
                 if (ui_chkSymContents.IsChecked == true)
                     opt |= (int)_SYM_CONTENTS_TYPE.E_USERFILES;
@@ -211,7 +211,7 @@ namespace CalleVex.UI.Controls.EasyStart.Restore
                 if (ui_chkSymBookmarks.IsChecked == true)
                     opt |= (int)_SYM_CONTENTS_TYPE.E_BOOKMARK;
             }
-            else if (DeviceConnection.ConnectionMode == ConnectionMode.WINDOWSMOBILE)
+            else if (DeviceConnection.ConnectionMode == ConnectionMode.WINDOWS_MOBILE)
             {
                 if (ui_chkWM_Contents.IsChecked == true)
                     opt |= (int)_WM_CONTENTS_TYPE.E_WM_MYDOC;
@@ -243,11 +243,11 @@ namespace CalleVex.UI.Controls.EasyStart.Restore
             m_nFileCnt = 0;
             m_nCurFileCnt = 0;
 
-            if (DeviceConnection.ConnectionMode == ConnectionMode.SYMBIAN)
+            if (DeviceConnection.ConnectionMode == ConnectionMode.SYMBIAN_S60)
             {
                 m_eMobileType = _MOBILE_TYPE.E_SYMBIAN_OS_PHONE;
             }
-            else if (DeviceConnection.ConnectionMode == ConnectionMode.WINDOWSMOBILE)
+            else if (DeviceConnection.ConnectionMode == ConnectionMode.WINDOWS_MOBILE)
             {
                 m_eMobileType = _MOBILE_TYPE.E_WM_PHONE;
             }
@@ -272,7 +272,7 @@ namespace CalleVex.UI.Controls.EasyStart.Restore
             BRInstance.Start();
             // The operation is claimed only after the library has started. The end-of-progress,
             // complete and close handlers each call EndOperation to release it.
-            this.DeviceConnection.StartOperation(DeviceConnectionOperation.BACKUPRESTORE);
+            this.DeviceConnection.StartOperation(DeviceConnectionOperation.BackupRestore);
             #endregion
         }
 
@@ -280,7 +280,7 @@ namespace CalleVex.UI.Controls.EasyStart.Restore
         {
             ulong FreeSpace = 0;
 
-            if (DeviceConnection.ConnectionMode == ConnectionMode.SYMBIAN)
+            if (DeviceConnection.ConnectionMode == ConnectionMode.SYMBIAN_S60)
             {
                 return true;
             }
@@ -327,7 +327,7 @@ namespace CalleVex.UI.Controls.EasyStart.Restore
                     return;
                 }
 
-                if (DeviceConnection.ConnectionMode == ConnectionMode.WINDOWSMOBILE)
+                if (DeviceConnection.ConnectionMode == ConnectionMode.WINDOWS_MOBILE)
                 {
                     // On Windows Mobile, restoring contacts or MMS first shows the reboot notice.
                     // Any answer other than Yes returns before the restore starts.
@@ -410,9 +410,9 @@ namespace CalleVex.UI.Controls.EasyStart.Restore
                     {
                         this.ui_grdDepth_1.Visibility = Visibility.Visible;
 
-                        if (DeviceConnection.ConnectionMode == ConnectionMode.SYMBIAN)
+                        if (DeviceConnection.ConnectionMode == ConnectionMode.SYMBIAN_S60)
                             this.ui_stpSymbianCheck.Visibility = Visibility.Visible;
-                        else if (DeviceConnection.ConnectionMode == ConnectionMode.WINDOWSMOBILE)
+                        else if (DeviceConnection.ConnectionMode == ConnectionMode.WINDOWS_MOBILE)
                         {
                             this.ui_stpWMCheck.Visibility = Visibility.Visible;
                             // Hide the useless check boxes
@@ -531,7 +531,7 @@ namespace CalleVex.UI.Controls.EasyStart.Restore
                     == MessageBoxResult.Yes)
                 {
                     this.CancelRestore();
-                    this.DeviceConnection.EndOperation(DeviceConnectionOperation.BACKUPRESTORE);
+                    this.DeviceConnection.EndOperation(DeviceConnectionOperation.BackupRestore);
                 }
                 else
                 {
@@ -559,13 +559,13 @@ namespace CalleVex.UI.Controls.EasyStart.Restore
 
         private void SetFileList()
         {
-            if (DeviceConnection.ConnectionMode == ConnectionMode.SYMBIAN)       //symbian data -> .nbu
+            if (DeviceConnection.ConnectionMode == ConnectionMode.SYMBIAN_S60)       //symbian data -> .nbu
             {
                 // Subfolders are searched as well. Symbian backups use the .nbu extension and
                 // Windows Mobile backups use .wbu.
                 SetFileList(Directory.GetFiles(_workingPath, "*.nbu", SearchOption.AllDirectories));
             }
-            else if (DeviceConnection.ConnectionMode == ConnectionMode.WINDOWSMOBILE) // windows mobile = .wbu
+            else if (DeviceConnection.ConnectionMode == ConnectionMode.WINDOWS_MOBILE) // windows mobile = .wbu
             {
                 SetFileList(Directory.GetFiles(_workingPath, "*.wbu", SearchOption.AllDirectories));
             }
