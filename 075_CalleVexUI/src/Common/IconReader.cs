@@ -268,15 +268,15 @@ namespace CalleVex.UI.Common
                             // the picture, document and contact categories the full type is then
                             // compared to pick a format-specific icon. The rest of each category
                             // gets a generic icon.
-                            switch ((long)Type & CalleVex.Media.EMediaContent.MEDIASUB_All)
+                            switch ((long)Type & (long)CalleVex.Media.EMediaType.MT_MASK)
                             {
-                                case CalleVex.Media.EMediaContent.MEDIASUB_Video:
+                                case (long)CalleVex.Media.EMediaType.MT_VIDEO:
                                     resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon50/50x50_video_icon.png", System.UriKind.Relative);  //EMediaType_Video_All
                                     break;
-                                case CalleVex.Media.EMediaContent.MEDIASUB_Music:
+                                case (long)CalleVex.Media.EMediaType.MT_AUDIO:
                                     resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon50/50x50_music_icon.png", System.UriKind.Relative);  //EMediaType_Music_All
                                     break;
-                                case CalleVex.Media.EMediaContent.MEDIASUB_Picture:
+                                case (long)CalleVex.Media.EMediaType.MT_PHOTO:
                                     {
                                         if ((int)Type == (int)CalleVex.Media.EMediaType.MT_PHOTO_BMP)
                                         {
@@ -304,7 +304,7 @@ namespace CalleVex.UI.Common
                                         }
                                     }
                                     break;
-                                case CalleVex.Media.EMediaContent.MEDIASUB_Document: //EMediaType_Document_All
+                                case (long)CalleVex.Media.EMediaType.MT_OFFICE: //EMediaType_Document_All
                                     {
                                         if ((int)Type == (int)CalleVex.Media.EMediaType.MT_OFFICE_XLS)
                                         {
@@ -336,7 +336,7 @@ namespace CalleVex.UI.Common
                                         }
                                     }
                                     break;
-                                case CalleVex.Media.EMediaContent.MEDIASUB_Contact:  //EMediaType_Contact_All
+                                case (long)CalleVex.Media.EMediaType.MT_PHONE:  //EMediaType_Contact_All
                                     {
                                         // Only VCF and BMC contacts get the contact icon. Any
                                         // other contact type falls back to the document icon.
@@ -379,15 +379,15 @@ namespace CalleVex.UI.Common
                             CalleVex.Media.EMediaType Type = CalleVex.Media.FileFormat.Instance.RetrieveFileMediaType(filePath);
 
                             Uri resource = null;    // get the uri of the picture
-                            switch ((long)Type & CalleVex.Media.EMediaContent.MEDIASUB_All)
+                            switch ((long)Type & (long)CalleVex.Media.EMediaType.MT_MASK)
                             {
-                                case CalleVex.Media.EMediaContent.MEDIASUB_Video:
+                                case (long)CalleVex.Media.EMediaType.MT_VIDEO:
                                     resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon16/16x16_video_icon.png", System.UriKind.Relative);  //EMediaType_Video_All
                                     break;
-                                case CalleVex.Media.EMediaContent.MEDIASUB_Music:
+                                case (long)CalleVex.Media.EMediaType.MT_AUDIO:
                                     resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon16/16x16_music_icon.png", System.UriKind.Relative);  //EMediaType_Music_All
                                     break;
-                                case CalleVex.Media.EMediaContent.MEDIASUB_Picture:
+                                case (long)CalleVex.Media.EMediaType.MT_PHOTO:
                                     {
                                         if ((int)Type == (int)CalleVex.Media.EMediaType.MT_PHOTO_BMP)
                                         {
@@ -415,7 +415,7 @@ namespace CalleVex.UI.Common
                                         }
                                     }
                                     break;
-                                case CalleVex.Media.EMediaContent.MEDIASUB_Document: //EMediaType_Document_All
+                                case (long)CalleVex.Media.EMediaType.MT_OFFICE: //EMediaType_Document_All
                                     {
                                         if ((int)Type == (int)CalleVex.Media.EMediaType.MT_OFFICE_XLS)
                                         {
@@ -447,7 +447,7 @@ namespace CalleVex.UI.Common
                                         }
                                     }
                                     break;
-                                case CalleVex.Media.EMediaContent.MEDIASUB_Contact:  //EMediaType_Contact_All
+                                case (long)CalleVex.Media.EMediaType.MT_PHONE:  //EMediaType_Contact_All
                                     {
                                         if ((int)Type == (int)CalleVex.Media.EMediaType.MT_PHONE_VCF || (int)Type == (int)CalleVex.Media.EMediaType.Contact_BMC_All)
                                         {

@@ -218,7 +218,7 @@ namespace CalleVex.UI.Common
             // The template is applied now so ui_vp3DHitArea exists before the tip guide is
             // attached to it.
             w3d.ApplyTemplate();
-            Thunder.UI.Common.TipGuideManager.SetTipGuideDescription(w3d.ui_vp3DHitArea, sub.Title);
+            CalleVex.UI.Common.TipGuideManager.SetTipGuideDescription(w3d.ui_vp3DHitArea, sub.Title);
 
             // Only BigSubFrame gets the selection and close handlers, so only those unskew when
             // selected.

@@ -2338,7 +2338,7 @@ namespace CalleVex.UI.Controls
             if (DeviceConnection.ConnectionMode == ConnectionMode.UMS)
             {
                 string CHKReg = string.Format(@"\DeviceDB\{0}", did);
-                string ThisExtDrive = Util.RegistryManager.GetData(CHKReg, "ENTIREDRIVE");
+                string ThisExtDrive = CalleVex.Common.Util.RegistryManager.GetData(CHKReg, "ENTIREDRIVE");
                 for (int i = 0; i < _Parent.Children.Count; i++)
                 {
                     DeviceIconCtrl targetDeviceCtrl = _Parent.Children[i] as DeviceIconCtrl;
@@ -2346,7 +2346,7 @@ namespace CalleVex.UI.Controls
                     {
                         int CompareDid = targetDeviceCtrl.DeviceConnection.DeviceConnectionID;
                         CHKReg = string.Format(@"\DeviceDB\{0}", CompareDid);
-                        string CompareExtDrive = Util.RegistryManager.GetData(CHKReg, "ENTIREDRIVE");
+                        string CompareExtDrive = CalleVex.Common.Util.RegistryManager.GetData(CHKReg, "ENTIREDRIVE");
 
 
                         if ((did != CompareDid) && CompareExtDrive.Contains(ThisExtDrive))
@@ -2554,17 +2554,17 @@ namespace CalleVex.UI.Controls
         private bool IsExistExternalMemory()
         {
             string CHKReg = string.Format(@"\DeviceDB\{0}", DeviceConnection.DeviceConnectionID);
-            string connectionType = Util.RegistryManager.GetData(CHKReg, "CONNECTIONTYPE");
+            string connectionType = CalleVex.Common.Util.RegistryManager.GetData(CHKReg, "CONNECTIONTYPE");
             if (connectionType == "UMS_MMDA")
             {
                 return false;
             }
-            string ExternalDrive = Util.RegistryManager.GetData(CHKReg, "ExternalDrive");
+            string ExternalDrive = CalleVex.Common.Util.RegistryManager.GetData(CHKReg, "ExternalDrive");
             if (ExternalDrive.Length > 0)
             {
                 return true;
             }
-            string IsInternalMemory = Util.RegistryManager.GetData(CHKReg, "IsInternalMemory");
+            string IsInternalMemory = CalleVex.Common.Util.RegistryManager.GetData(CHKReg, "IsInternalMemory");
 
             if (IsInternalMemory == "false")
             { 
@@ -3423,20 +3423,20 @@ namespace CalleVex.UI.Controls
             {
                 String ChkReg = string.Format(@"\DeviceDB\{0}", _deviceConnection.DeviceConnectionID);
 
-                string _connectionType = Util.RegistryManager.GetData(ChkReg, "CONNECTIONTYPE");
+                string _connectionType = CalleVex.Common.Util.RegistryManager.GetData(ChkReg, "CONNECTIONTYPE");
                 if (_connectionType.IndexOf("UMS") < 0)
                 {
                     _result = "";
                 }
 
-                _connectionType = Util.RegistryManager.GetData(ChkReg, "ENTIREDRIVE");
+                _connectionType = CalleVex.Common.Util.RegistryManager.GetData(ChkReg, "ENTIREDRIVE");
 
                 if (_connectionType.Length < 2)
                 {
                     _result = "";
                 }
 
-                _connectionType = Util.RegistryManager.GetData(ChkReg, "IsInternalMemory");
+                _connectionType = CalleVex.Common.Util.RegistryManager.GetData(ChkReg, "IsInternalMemory");
                 if (_connectionType == "true")
                 {
                     _result = Res.DLS_INTERNAL_MEMORY;
@@ -3450,7 +3450,7 @@ namespace CalleVex.UI.Controls
                     _result = Res.DLS_EXTERNAL_MEMORY;
                 }
 
-                _connectionType = Util.RegistryManager.GetData(ChkReg, "ExternalDrive");
+                _connectionType = CalleVex.Common.Util.RegistryManager.GetData(ChkReg, "ExternalDrive");
                 if (_connectionType.Length > 0)
                 {
                     _result = Res.DLS_EXTERNAL_MEMORY;

@@ -48,7 +48,7 @@ namespace CalleVex.UI.Dialogs
 			if (option == MessageBoxOption.OK)
 			{
 				//OK button
-				Button btnOK = MakeDialogButton(Thunder.Common.Resources.Res.CMN_Ok);
+				Button btnOK = MakeDialogButton(CalleVex.Common.Resources.Res.CMN_Ok);
 				stackPanel.Children.Add(btnOK); 
 				btnOK.Click += (a, b) => OnDialogButton(MessageBoxResult.OK);
 				btnOK.IsDefault = true;
@@ -60,13 +60,13 @@ namespace CalleVex.UI.Dialogs
 			else if (option == MessageBoxOption.OKCANCEL)
 			{
 				//OK button
-				Button btnOK = MakeDialogButton(Thunder.Common.Resources.Res.CMN_Ok);
+				Button btnOK = MakeDialogButton(CalleVex.Common.Resources.Res.CMN_Ok);
 				stackPanel.Children.Add(btnOK);
 				btnOK.Click += (a, b) => OnDialogButton(MessageBoxResult.OK);
 				btnOK.IsDefault = true;
 
 				//Cancel button
-				Button btnCancel = MakeDialogButton(Thunder.Common.Resources.Res.CMN_Cancel);
+				Button btnCancel = MakeDialogButton(CalleVex.Common.Resources.Res.CMN_Cancel);
 				stackPanel.Children.Add(btnCancel);
 				btnCancel.Click += (a, b) => OnDialogButton(MessageBoxResult.Cancel);
 				btnCancel.IsCancel = true;
@@ -79,12 +79,12 @@ namespace CalleVex.UI.Dialogs
 			else if (option == MessageBoxOption.YESNO)
 			{
 				//Yes button
-				Button btnYes = MakeDialogButton(Thunder.Common.Resources.Res.CMN_Yes);
+				Button btnYes = MakeDialogButton(CalleVex.Common.Resources.Res.CMN_Yes);
 				stackPanel.Children.Add(btnYes);
 				btnYes.Click += (a, b) => OnDialogButton(MessageBoxResult.Yes);
 
 				//No button
-				Button btnNo = MakeDialogButton(Thunder.Common.Resources.Res.CMN_No);
+				Button btnNo = MakeDialogButton(CalleVex.Common.Resources.Res.CMN_No);
 				stackPanel.Children.Add(btnNo);
 				btnNo.Click += (a, b) => OnDialogButton(MessageBoxResult.No);
 
@@ -95,17 +95,17 @@ namespace CalleVex.UI.Dialogs
 			else if (option == MessageBoxOption.YESNOCANCEL)
 			{
 				//Yes button
-				Button btnYes = MakeDialogButton(Thunder.Common.Resources.Res.CMN_Yes);
+				Button btnYes = MakeDialogButton(CalleVex.Common.Resources.Res.CMN_Yes);
 				stackPanel.Children.Add(btnYes);
 				btnYes.Click += (a, b) => OnDialogButton(MessageBoxResult.Yes);
 
 				//No button
-				Button btnNo = MakeDialogButton(Thunder.Common.Resources.Res.CMN_No);
+				Button btnNo = MakeDialogButton(CalleVex.Common.Resources.Res.CMN_No);
 				stackPanel.Children.Add(btnNo);
 				btnNo.Click += (a, b) => OnDialogButton(MessageBoxResult.No);
 
 				//Cancel button
-				Button btnCancel = MakeDialogButton(Thunder.Common.Resources.Res.CMN_Cancel);
+				Button btnCancel = MakeDialogButton(CalleVex.Common.Resources.Res.CMN_Cancel);
 				stackPanel.Children.Add(btnCancel);
 				btnCancel.Click += (a, b) => OnDialogButton(MessageBoxResult.Cancel);
 
@@ -143,7 +143,7 @@ namespace CalleVex.UI.Dialogs
 		{
 			// Only a MessageBoxFrame can receive the result; otherwise clicks neither store a
 			// result nor close.
-			var frame = this.MainSubFrame as Thunder.UI.Controls.MessageBoxFrame;
+			var frame = this.MainSubFrame as CalleVex.UI.Controls.MessageBoxFrame;
 			if (frame != null)
 			{
 				frame.ReturnMessageBoxResult = messageBoxResult;

@@ -25,19 +25,19 @@ namespace CalleVex.UI.Dialogs
 
 		// Delay Time string value
 		string[] _delayTime = new string[] {
-			Thunder.Common.Resources.Res.MST_Always,
-			Thunder.Common.Resources.Res.MST_UpdateDelay1Day,
-			Thunder.Common.Resources.Res.MST_UpdateDelay3Day,
-			Thunder.Common.Resources.Res.MST_UpdateDelay7Day,
-			Thunder.Common.Resources.Res.MST_UpdateDelay15Day,
-			Thunder.Common.Resources.Res.MST_UpdateDelayMonth
+			CalleVex.Common.Resources.Res.MST_Always,
+			CalleVex.Common.Resources.Res.MST_UpdateDelay1Day,
+			CalleVex.Common.Resources.Res.MST_UpdateDelay3Day,
+			CalleVex.Common.Resources.Res.MST_UpdateDelay7Day,
+			CalleVex.Common.Resources.Res.MST_UpdateDelay15Day,
+			CalleVex.Common.Resources.Res.MST_UpdateDelayMonth
 		};
 
 		public UpdateSettingPopup(string verDescription)
 		{
 			InitializeComponent();
 
-			this.ui_text_Msg.Text = Thunder.Common.Resources.Res.MST_update_confirm;
+			this.ui_text_Msg.Text = CalleVex.Common.Resources.Res.MST_update_confirm;
 			this.ui_cbbOption.ItemsSource = _delayTime;
 			this.ui_cbbOption.SelectedIndex = 0;
 			this.Result = UpdateSettingPopupResult.Cancel;
@@ -65,7 +65,7 @@ namespace CalleVex.UI.Dialogs
 				}
 				else
 				{
-					if (WidgetEventAgent.MessageBoxPopup(this, Thunder.Common.Resources.Res.MST_Latest_Update_Internet_Check, MessageBoxOption.YESNO) == MessageBoxResult.Yes)
+					if (WidgetEventAgent.MessageBoxPopup(this, CalleVex.Common.Resources.Res.MST_Latest_Update_Internet_Check, MessageBoxOption.YESNO) == MessageBoxResult.Yes)
 					{
 						if (UpdateServerConnectCheck())
 						{
@@ -206,7 +206,7 @@ namespace CalleVex.UI.Dialogs
 		public static UpdateSettingPopupResult UpdateSettingPopupWindow(object owner, string verDescription)
 		{
 			UpdateSettingPopup option = new UpdateSettingPopup(verDescription);
-			MessageBoxFrame frame = new MessageBoxFrame(option, Thunder.Common.Resources.Res.MUA_UpdateTitle);
+			MessageBoxFrame frame = new MessageBoxFrame(option, CalleVex.Common.Resources.Res.MUA_UpdateTitle);
 			WidgetEventAgent.PopupSubFrame(owner, frame, true);
 			return option.Result;
 		}

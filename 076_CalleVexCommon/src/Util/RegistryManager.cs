@@ -234,6 +234,237 @@ namespace CalleVex.Common.Util
             return Array.IndexOf(GetWidgetNamespacesofStage(stageIndex), widgetNamespace) >= 0;
         }
 
+        /// <summary>
+        /// The program's registry key (full path).
+        /// </summary>
+        public static string Root
+        {
+            get { return _root; }
+        }
+
+        /// <summary>
+        /// The newer of the common and the local version ("0.0.0.0" when neither is set).
+        /// </summary>
+        public static string CurrentVersion
+        {
+            get
+            {
+                string commonVersion = GetData("", "CommonVer");
+                string localVersion = GetData("", "LocalVer");
+                if (commonVersion.Length == 0) commonVersion = "0.0.0.0";
+                if (localVersion.Length == 0) localVersion = "0.0.0.0";
+                string[] common = commonVersion.Split('.');
+                string[] local = localVersion.Split('.');
+                for (int i = 0; i < Math.Min(common.Length, local.Length); i++)
+                {
+                    int c, l;
+                    if (int.TryParse(common[i], out c) && int.TryParse(local[i], out l) && c != l)
+                        return c > l ? commonVersion : localVersion;
+                }
+                return localVersion;
+            }
+        }
+
+        /// <summary>
+        /// The local version as shown to the user: its last dot becomes "_" ("2.0.1_100").
+        /// </summary>
+        public static string LocalVersion
+        {
+            get
+            {
+                string version = GetData("", "LocalVer");
+                int last = version.LastIndexOf('.');
+                return last < 0 ? version : version.Remove(last, 1).Insert(last, "_");
+            }
+        }
+
+        /// <summary>
+        /// False for English and Korean, the languages whose texts fit the layout as made.
+        /// </summary>
+        public static bool IsKorOrEngMode
+        {
+            get
+            {
+                string culture = LanguageCulture.ToLower();
+                return !(culture.Contains("en-") || culture.Contains("ko-kr"));
+            }
+        }
+
+        /// <summary>
+        /// Whether the widget dock is shown (shown when never set).
+        /// </summary>
+        public static bool WidgetDockState
+        {
+            get { return GetFlag("WidgetDockSate", true); }
+            set { SetFlag("WidgetDockSate", value); }
+        }
+
+        public static bool IsDeviceConectionInfoPopupDoNotShow
+        {
+            get { return GetFlag("IsDeviceConectionInfoPopupEnabled", false); }
+            set { SetFlag("IsDeviceConectionInfoPopupEnabled", value); }
+        }
+
+        public static bool IsAndroidPatternLockSaved
+        {
+            get { return GetFlag("IsAndroidPatternLockSaved", false); }
+            set { SetFlag("IsAndroidPatternLockSaved", value); }
+        }
+
+        /// <summary>
+        /// Whether the connected device needs device authentication, as SetDeviceAuthentication
+        /// keeps it.
+        /// </summary>
+        public static bool IsDeviceAuthenticated()
+        {
+            return GetData("", "DeviceAuthentication") == "1";
+        }
+
+        /// <summary>
+        /// Namespaces of the installed widgets.
+        /// </summary>
+        public static string[] WidgetNamespaces
+        {
+            get { return GetList("WidgetNamespaces"); }
+            set { SetValue("", "WidgetNamespaces", string.Join(";", value)); }
+        }
+
+        public static bool AddWidgetNamespace(string addWidgetNamespace)
+        {
+            if (addWidgetNamespace.Length == 0 || IsExistWidgetNamespace(addWidgetNamespace))
+                return false;
+            List<string> widgetList = new List<string>(WidgetNamespaces);
+            widgetList.Add(addWidgetNamespace);
+            WidgetNamespaces = widgetList.ToArray();
+            return true;
+        }
+
+        public static bool IsExistWidgetNamespace(string widgetNamespace)
+        {
+            return Array.IndexOf(WidgetNamespaces, widgetNamespace) >= 0;
+        }
+
+        public static bool RemoveWidgetNamespace(string removeWidgetNamespace)
+        {
+            List<string> widgetList = new List<string>(WidgetNamespaces);
+            if (!widgetList.Remove(removeWidgetNamespace))
+                return false;
+            WidgetNamespaces = widgetList.ToArray();
+            return true;
+        }
+
+        /// <summary>
+        /// Namespaces of the widgets to uninstall at the next start.
+        /// </summary>
+        public static string[] UninstallWidgetNamespaces
+        {
+            get { return GetList("UninstallWidgetNamespaces"); }
+            set { SetValue("", "UninstallWidgetNamespaces", string.Join(";", value)); }
+        }
+
+        public static bool AddUnInstallWidgetNamespace(string addUninstallWidgetNamespace)
+        {
+            if (addUninstallWidgetNamespace.Length == 0 || Array.IndexOf(UninstallWidgetNamespaces, addUninstallWidgetNamespace) >= 0)
+                return false;
+            List<string> widgetList = new List<string>(UninstallWidgetNamespaces);
+            widgetList.Add(addUninstallWidgetNamespace);
+            UninstallWidgetNamespaces = widgetList.ToArray();
+            return true;
+        }
+
+        /// <summary>
+        /// Last place and size of a widget's window; Rect.Empty when none was kept.
+        /// </summary>
+        public static System.Windows.Rect GetWidgetRect(string widgetNamespace)
+        {
+            int x, y, width, height;
+            string section = "\\Widgets\\" + widgetNamespace;
+            if (!int.TryParse(GetData(section, "WidgetXPos"), out x) || x < 0
+                || !int.TryParse(GetData(section, "WidgetYPos"), out y) || y < 0
+                || !int.TryParse(GetData(section, "WidgetWidth"), out width) || width <= 0
+                || !int.TryParse(GetData(section, "WidgetHeight"), out height) || height <= 0)
+                return System.Windows.Rect.Empty;
+            return new System.Windows.Rect(x, y, width, height);
+        }
+
+        public static void SetWidgetRect(string widgetNamespace, System.Windows.Rect rect)
+        {
+            string key = _root + "\\Widgets\\" + widgetNamespace;
+            Registry.SetValue(key, "WidgetXPos", (int)rect.X, RegistryValueKind.DWord);
+            Registry.SetValue(key, "WidgetYPos", (int)rect.Y, RegistryValueKind.DWord);
+            Registry.SetValue(key, "WidgetWidth", (int)rect.Width, RegistryValueKind.DWord);
+            Registry.SetValue(key, "WidgetHeight", (int)rect.Height, RegistryValueKind.DWord);
+        }
+
+        /// <summary>
+        /// The download folder of the settings, made when missing; "" when none is set or it
+        /// cannot be made.
+        /// </summary>
+        public static string GetDownloadFolderPath()
+        {
+            return MakeFolder(GetData(SettingGeneralSectionName, DownloadPathKeyName));
+        }
+
+        public static string GetDownloadAudioFolderPath()
+        {
+            return DownloadSubFolder("Audio");
+        }
+
+        public static string GetDownloadVideoFolderPath()
+        {
+            return DownloadSubFolder("Video");
+        }
+
+        public static string GetDownloadPhotoFolderPath()
+        {
+            return DownloadSubFolder("Photo");
+        }
+
+        /// <summary>
+        /// The monitored folder of the settings, made when missing.
+        /// </summary>
+        public static string GetMonitoringFolderPath()
+        {
+            return MakeFolder(GetData(SettingGeneralSectionName, "SETTING_GENERAL_MONITORINGPATH"));
+        }
+
+        private static string DownloadSubFolder(string name)
+        {
+            string folder = GetData(SettingGeneralSectionName, DownloadPathKeyName);
+            return folder.Length == 0 ? folder : MakeFolder(folder + "\\" + name);
+        }
+
+        private static string MakeFolder(string path)
+        {
+            if (path.Length == 0)
+                return path;
+            try
+            {
+                Directory.CreateDirectory(path);
+            }
+            catch (Exception)
+            {
+                return string.Empty;
+            }
+            return path;
+        }
+
+        private static string[] GetList(string key)
+        {
+            return GetData("", key).Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
+        }
+
+        private static bool GetFlag(string key, bool defaultValue)
+        {
+            int value;
+            return int.TryParse(GetData("", key), out value) ? value != 0 : defaultValue;
+        }
+
+        private static void SetFlag(string key, bool value)
+        {
+            Registry.SetValue(_root, key, value ? 1 : 0, RegistryValueKind.DWord);
+        }
+
         private static string WidgetSection(string widgetName)
         {
             return string.Format("\\Widgets\\CalleVex.Widget.{0}.{0}Widget", widgetName);
