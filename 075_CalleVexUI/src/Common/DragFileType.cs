@@ -13,6 +13,9 @@ namespace CalleVex.UI.Common
         Music,
         Video,
         FSO,
-        UnKnown
+        UnKnown,
+        // Names the CalleVex.UI code uses.
+        ect,
+        Contents
     }
 }

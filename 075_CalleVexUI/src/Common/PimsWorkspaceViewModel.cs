@@ -1056,11 +1056,11 @@ namespace CalleVex.UI.Common
                         // so the reload that restores the data cannot be cancelled.
                         if (e2 != null && e2.err == SerivceErrorReason.SaveFail)
                         {
-                            ProgressPopup(PimsType, WorkType.Loading, isPhone == true ? SavingTargetType.Phone : SavingTargetType.PC, FacilityName, service.DisplayName, LanguageStr, null, null, false, true);
+                            ProgressPopup(PimsType, WorkType.Loading, isPhone == true ? SavingTargetType.Device : SavingTargetType.PC, FacilityName, service.DisplayName, LanguageStr, null, null, false, true);
                         }
                         else
                         {
-                            ProgressDlgResult result = ProgressPopup(PimsType, WorkType.Loading, isPhone == true ? SavingTargetType.Phone : SavingTargetType.PC, FacilityName, service.DisplayName, LanguageStr, null, null, false);
+                            ProgressDlgResult result = ProgressPopup(PimsType, WorkType.Loading, isPhone == true ? SavingTargetType.Device : SavingTargetType.PC, FacilityName, service.DisplayName, LanguageStr, null, null, false);
                             if (result == ProgressDlgResult.Cancel)
                             {
                                 service.RequestCancelData();
@@ -1088,7 +1088,7 @@ namespace CalleVex.UI.Common
                 string LanguageStr = service.DisplayName;
                 if (_isEasyStartMode == false)
                 {
-                    ProgressDlgResult result = ProgressPopup(PimsType, WorkType.Transfer, isPhone == true ? SavingTargetType.Phone : SavingTargetType.PC, CenterText, LanguageStr, FileName, null, null);
+                    ProgressDlgResult result = ProgressPopup(PimsType, WorkType.Transfer, isPhone == true ? SavingTargetType.Device : SavingTargetType.PC, CenterText, LanguageStr, FileName, null, null);
 
                     if (result == ProgressDlgResult.Cancel)
                     {
@@ -1242,7 +1242,7 @@ namespace CalleVex.UI.Common
                     {
                         // With nothing unsaved, a disconnect always discards. The service is then
                         // removed in every case.
-                        e2.closingResponse = ClosingResponseType.DiscardChange;
+                        e2.closingResponse = ClosingResponseType.DontSave;
                     }
                     _serviceProvider.RemoveService(service);
                 }
@@ -1251,12 +1251,12 @@ namespace CalleVex.UI.Common
                     // Different from connection popup //
                     if (_syncPopup != null && _syncPopup.CanClose() == false)
                     {
-                        e2.closingResponse = ClosingResponseType.CancelClosing;
+                        e2.closingResponse = ClosingResponseType.Cancel;
                         return;
                     }
                     if (_syncAppPopup != null && _syncAppPopup.CanClose() == false)
                     {
-                        e2.closingResponse = ClosingResponseType.CancelClosing;
+                        e2.closingResponse = ClosingResponseType.Cancel;
                         return;
                     }
 
@@ -1279,11 +1279,11 @@ namespace CalleVex.UI.Common
                         _canClose = true;
                         if (resultWidget == MessageBoxResult.Yes)
                         {
-                            e2.closingResponse = ClosingResponseType.DiscardChange;
+                            e2.closingResponse = ClosingResponseType.DontSave;
                         }
                         else
                         {
-                            e2.closingResponse = ClosingResponseType.CancelClosing;
+                            e2.closingResponse = ClosingResponseType.Cancel;
                         }
                     }
                     else if (service == CurrentService && IsDataChanged == true)
@@ -1319,11 +1319,11 @@ namespace CalleVex.UI.Common
                         }
                         else if (result == MessageBoxResult.No)
                         {
-                            e2.closingResponse = ClosingResponseType.DiscardChange;
+                            e2.closingResponse = ClosingResponseType.DontSave;
                         }
                         else if (result == MessageBoxResult.Cancel)
                         {
-                            e2.closingResponse = ClosingResponseType.CancelClosing;
+                            e2.closingResponse = ClosingResponseType.Cancel;
                         }
                     }
 
@@ -1342,13 +1342,13 @@ namespace CalleVex.UI.Common
                             return;
                         }
                     }
-                    else if (e2.closingResponse == ClosingResponseType.DiscardChange || e2.closingResponse == ClosingResponseType.None)
+                    else if (e2.closingResponse == ClosingResponseType.DontSave || e2.closingResponse == ClosingResponseType.None)
                     {
                         IsDataChanged = false;
                         _serviceProvider.RemoveService(service);
                         OnPropertyChanged("Services");
                     }
-                    else if (e2.closingResponse == ClosingResponseType.CancelClosing)
+                    else if (e2.closingResponse == ClosingResponseType.Cancel)
                     {
                         // Adding this widget's name tells the connection layer which widget
                         // blocked the disconnect.
@@ -1426,7 +1426,7 @@ namespace CalleVex.UI.Common
                 {
                     // An open-and-close error reloads only while the device is still open and the
                     // service has not already failed again, which prevents a reload loop.
-                    if (service.DeviceConnection.OpenState == OpenState.Open && service.State != ServiceState.NotSupportedDevice && service.State != ServiceState.ExceptionOccured)
+                    if (service.DeviceConnection.OpenState == OpenState.Opened && service.State != ServiceState.NotSupportedDevice && service.State != ServiceState.ExceptionOccured)
                     {
                         service.RequestLoadData();
                     }
@@ -1434,7 +1434,7 @@ namespace CalleVex.UI.Common
 
                 else if (e2 != null && (e2.err == SerivceErrorReason.DeviceDataChanged || e2.err == SerivceErrorReason.SearchDataChanged))
                 {
-                    if (service.DeviceConnection.OpenState == OpenState.Open)
+                    if (service.DeviceConnection.OpenState == OpenState.Opened)
                     {
                         WidgetEventAgent.MessageBoxPopup(_widget.Main, Res.CMN_DeviceDataWasChanged_Reloading);
                         service.RequestLoadData();
@@ -1442,7 +1442,7 @@ namespace CalleVex.UI.Common
                 }
                 else if (e2 != null && e2.err == SerivceErrorReason.CustomError)
                 {
-                    if (service.DeviceConnection.OpenState == OpenState.Open)
+                    if (service.DeviceConnection.OpenState == OpenState.Opened)
                     {
                         WidgetEventAgent.MessageBoxPopup(_widget.Main, Res.CMN_DeviceDataWasChanged_Reloading);
                         service.RequestLoadData();
@@ -1450,7 +1450,7 @@ namespace CalleVex.UI.Common
                 }
                 else if (e2 != null && e2.err == SerivceErrorReason.MemoryFull)
                 {
-                    if (service.DeviceConnection.OpenState == OpenState.Open)
+                    if (service.DeviceConnection.OpenState == OpenState.Opened)
                     {
                         WidgetEventAgent.MessageBoxPopup(_widget.Main, Res.CMN_MemoryFull);
                         service.RequestLoadData();
@@ -1460,7 +1460,7 @@ namespace CalleVex.UI.Common
                 {
                     WidgetEventAgent.MessageBoxPopup(_widget.Main, Res.CMN_ERROR_Device_No_response);
                 }
-                else if (e2 != null && e2.err == SerivceErrorReason.LoadFail)
+                else if (e2 != null && e2.err == SerivceErrorReason.LoadingFailed)
                 {
 					WidgetEventAgent.MessageBoxPopup(_widget.Main, PimsType == ePIMSAppType.MessageViewer ? Res.MMW_MSG_LoadFileFail : Res.CMN_ERROR_Loading_failed);
                 }
@@ -1470,7 +1470,7 @@ namespace CalleVex.UI.Common
                     // stored.
                     service.RequestLoadData();
                 }
-                else if (e2 != null && e2.err == SerivceErrorReason.WMFull)
+                else if (e2 != null && e2.err == SerivceErrorReason.MemoryFull)
                 {
                     // Posted so that the message appears after this handler returns and does not
                     // block the state callback.
@@ -1483,7 +1483,7 @@ namespace CalleVex.UI.Common
                     ));
                 }
 
-                else if (e2 != null && (e2.err == SerivceErrorReason.Disconnected || e2.err == SerivceErrorReason.Cancelled))
+                else if (e2 != null && (e2.err == SerivceErrorReason.Disconnected || e2.err == SerivceErrorReason.UserCanceled))
                 {
                     // A disconnect or cancel made by the user is only logged, with no popup.
                     Win32Exception lastError = new Win32Exception(Marshal.GetLastWin32Error());
@@ -1567,7 +1567,7 @@ namespace CalleVex.UI.Common
             else
             {
                 IsDataChanged = false;
-                e2.closingResponse = ClosingResponseType.DiscardChange;
+                e2.closingResponse = ClosingResponseType.DontSave;
             }
             return result;
         }

@@ -79,7 +79,7 @@ namespace CalleVex.UI.Common
                             }
                             catch (Exception e)
                             {
-                                OBRARENLogger.Log(e.Message + " : in GetImageFromFile", CalleVex.Common.Util.LOG_LEVEL.WARNING);
+                                OBRARENLogger.Log(e.Message + " : in GetImageFromFile", CalleVex.Common.Util.LOG_LEVEL.WARN);
                             }
                         }
                     }
@@ -160,7 +160,7 @@ namespace CalleVex.UI.Common
                             catch (Exception e)
                             {
                                 gpiStatus = false;
-                                OBRARENLogger.Log(e.Message + " : in GetImageFromFile", CalleVex.Common.Util.LOG_LEVEL.WARNING);
+                                OBRARENLogger.Log(e.Message + " : in GetImageFromFile", CalleVex.Common.Util.LOG_LEVEL.WARN);
                             }
                         }
                     
@@ -222,7 +222,7 @@ namespace CalleVex.UI.Common
                                 }
                                 catch (Exception e)
                                 {
-                                    OBRARENLogger.Log(e.Message + " : in GetImageFromFile", CalleVex.Common.Util.LOG_LEVEL.WARNING);
+                                    OBRARENLogger.Log(e.Message + " : in GetImageFromFile", CalleVex.Common.Util.LOG_LEVEL.WARN);
                                 }
                             }
                         }
@@ -296,7 +296,7 @@ namespace CalleVex.UI.Common
                             }
                             catch (Exception e)
                             {
-                                OBRARENLogger.Log(e.Message + " : in GetImageFromFile", CalleVex.Common.Util.LOG_LEVEL.WARNING);
+                                OBRARENLogger.Log(e.Message + " : in GetImageFromFile", CalleVex.Common.Util.LOG_LEVEL.WARN);
                             }
                         }
                     }
@@ -355,7 +355,7 @@ namespace CalleVex.UI.Common
                         }
                         catch (Exception e)
                         {
-                            OBRARENLogger.Log(e.Message + " : in GetImageFromFile", CalleVex.Common.Util.LOG_LEVEL.WARNING);
+                            OBRARENLogger.Log(e.Message + " : in GetImageFromFile", CalleVex.Common.Util.LOG_LEVEL.WARN);
                         }
                     }
                     break;

@@ -233,7 +233,7 @@ namespace CalleVex.UI.Controls
         /// </summary>
         public void FileTransfer_JobEnd(object sender, JobEndEventArgs e)
         {
-            if (e.JobInfo.State == JobState.Finished &&
+            if (e.JobInfo.State == JobState.Done &&
                 e.JobInfo.Error < JobError.Fail)
             {
                 // Only these music kinds and firmware count against the tracked internal free
@@ -314,7 +314,7 @@ namespace CalleVex.UI.Controls
                     ParentTrans.NotJoinDosirakCnt++;
                     CurrnetTaskMode = TaskMode.Task_Cancel;
                 }
-                else if (e.JobInfo.State == JobState.Cancelled)
+                else if (e.JobInfo.State == JobState.Canceled)
                 {
                     this.ui_tbkTransItemType.Text = Res.DTR_TRANSFER_CANCEL;
                     CurrnetTaskMode = TaskMode.Task_Cancel;
@@ -495,7 +495,7 @@ namespace CalleVex.UI.Controls
 
             // The row is ended through the normal JobEnd path with an error state, so the counters
             // and the completion check run once.
-            FileJobInfo_ jobInfo = new FileJobInfo_(DevFileServiceLib.JobState.Finished, 100, 100, null, DevFileServiceLib.JobError.Fail, "Movie ConvertFail", true);
+            FileJobInfo_ jobInfo = new FileJobInfo_(DevFileServiceLib.JobState.Done, 100, 100, null, DevFileServiceLib.JobError.Fail, "Movie ConvertFail", true);
             fileJob.SimulateJobEndEventEx(jobInfo);
 
             // 진행 통지 반영

@@ -41,7 +41,7 @@ namespace CalleVex.UI.DownLoadManager
         {
             DeviceIconCtrl icon = FindIcon(connection);
             if (icon != null)
-                icon.PreTransferFilebyIFile(this, filePathes, false, -1, playListName, null, MyImage.NONE, null, isForceOverwrite);
+                icon.PreTransferFilebyIFile(this, filePathes, false, -1, playListName, null, MyImage.NoImage, null, isForceOverwrite);
         }
 
         public void RequestDownloads(IDeviceConnection connection, string[] filePathes, MyImage setType)

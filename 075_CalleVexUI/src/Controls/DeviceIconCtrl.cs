@@ -2620,7 +2620,7 @@ namespace CalleVex.UI.Controls
 
         public void PreTransferFilebyIFile(object sender, string[] filePathes, bool isSameDevice, int SenderDeviceID, string playListName, string targetPath)
         {
-            PreTransferFilebyIFile(sender, filePathes, isSameDevice, SenderDeviceID, playListName, targetPath, MyImage.NONE);
+            PreTransferFilebyIFile(sender, filePathes, isSameDevice, SenderDeviceID, playListName, targetPath, MyImage.NoImage);
         }
 
         public void PreTransferFilebyIFile(object sender, string[] filePathes, bool isSameDevice, int SenderDeviceID, string playListName, string targetPath, MyImage setType)

@@ -138,7 +138,7 @@ namespace CalleVex.UI.Controls
 
         public void PreTransferFilebyIFile(object sender, string[] filePathes, bool isSameDevice, int SenderDeviceID, string playListName, string targetPath)
         {
-            this.PreTransferFilebyIFile(sender, filePathes, isSameDevice, SenderDeviceID, playListName, targetPath, MyImage.NONE);
+            this.PreTransferFilebyIFile(sender, filePathes, isSameDevice, SenderDeviceID, playListName, targetPath, MyImage.NoImage);
         }
 
         public void PreTransferFilebyIFile(object sender,string[] filePathes, bool isSameDevice, int SenderDeviceID, string playListName, string targetPath, MyImage setType)
@@ -260,7 +260,7 @@ namespace CalleVex.UI.Controls
                             return;
                         }
                     }
-                    else if (tfItem.mediaType == EMediaType.MT_PHOTO_ALL && setType == MyImage.NONE)
+                    else if (tfItem.mediaType == EMediaType.MT_PHOTO_ALL && setType == MyImage.NoImage)
                     {
                         tfItem.isValidity = false;
                     }
@@ -1892,7 +1892,7 @@ namespace CalleVex.UI.Controls
                                                         {
                                                             contentType = "MusicVideo";
                                                         }
-                                                        else if (value == (int)EContentsType.VIDEO)
+                                                        else if (value == (int)EContentsType.Video)
                                                         {
                                                             contentType = "Video";
                                                         }

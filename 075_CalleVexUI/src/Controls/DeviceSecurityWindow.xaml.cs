@@ -191,7 +191,7 @@ namespace CalleVex.UI.Controls
         /// </summary>
         private LockResponseInfo CheckPassword(string password)
         {            
-            LockResponseInfo resultPassword = LockResponseInfo.Error;
+            LockResponseInfo resultPassword = LockResponseInfo.Failed;
 
             foreach (IDeviceConnection connection in _device.DeviceConnectionList)
             {
@@ -314,7 +314,7 @@ namespace CalleVex.UI.Controls
                     if (pointNo.Contains("DU")&& _deviceConnection.Parent.IsCompositeDevice)
                     {
                         _lockState = CheckPassword(password);
-                        if (_lockState == LockResponseInfo.OK)
+                        if (_lockState == LockResponseInfo.Success)
                         {
                             //== lock 살린다.
                             if (ui_chkSaveCertKey.IsChecked == true)
@@ -347,7 +347,7 @@ namespace CalleVex.UI.Controls
 
 
                         }
-                        else if (_lockState == LockResponseInfo.Error)
+                        else if (_lockState == LockResponseInfo.Failed)
                         {
                             //= ID/Pass워드가 일치하지 않습니다                         
                             _device.PrivacyLock = LockInfo.Locked;
@@ -389,7 +389,7 @@ namespace CalleVex.UI.Controls
 
                         _lockState = CheckPassword(password);
 
-                        if (_lockState == LockResponseInfo.OK)
+                        if (_lockState == LockResponseInfo.Success)
                         {
                         //== lock 해지한다.
                         // for ip over usb - deleting privacy Lock
@@ -429,7 +429,7 @@ namespace CalleVex.UI.Controls
                         #endregion
 
                     }
-                        else if (_lockState == LockResponseInfo.Error)
+                        else if (_lockState == LockResponseInfo.Failed)
                         {
                             //= ID/Pass워드가 일치하지 않습니다 
                             _device.PrivacyLock = LockInfo.Locked;

@@ -1030,7 +1030,7 @@ namespace CalleVex.UI.Controls
 
             foreach (IDeviceConnection conn in device.DeviceConnectionList)
             {
-                if (conn.ServiceMode == ServiceMode.PClink)
+                if (conn.ServiceMode == ServiceMode.PCLink)
                 {
                     connection = conn;
                     break;
@@ -1229,7 +1229,7 @@ namespace CalleVex.UI.Controls
                         // window, while any other origin gets a short notice.
                         foreach (IDeviceConnection conn in device.DeviceConnectionList)
                         {
-                            if (conn.OpenState == OpenState.Open && conn.ConnectionMode == ConnectionMode.KIES_QUAVILOR)
+                            if (conn.OpenState == OpenState.Opened && conn.ConnectionMode == ConnectionMode.KIES_QUAVILOR)
                             {
                                 if (conn.Parent.IsBluetoothMode && conn.Parent.IsNotSupportDevice)
                                     return;
@@ -3366,7 +3366,7 @@ namespace CalleVex.UI.Controls
                     return;
                 }
 
-                if (CheckPrivacylock(iconCtrl.DeviceConnection, PrivacyWidgetType.Phonebook) == false)
+                if (CheckPrivacylock(iconCtrl.DeviceConnection, PrivacyWidgetType.PHONEBOOK) == false)
                 {
                     return;
                 }
@@ -3383,7 +3383,7 @@ namespace CalleVex.UI.Controls
                 {
                     return;
                 }
-                if (CheckPrivacylock(iconCtrl.DeviceConnection, PrivacyWidgetType.Calendar) == false)
+                if (CheckPrivacylock(iconCtrl.DeviceConnection, PrivacyWidgetType.CALENDAR) == false)
                 {
                     return;
                 }
@@ -3398,7 +3398,7 @@ namespace CalleVex.UI.Controls
                 string dcaid = iconCtrl.DeviceConnection.GetModelDBProperty("DCAProgID");
                 if(!dcaid.ToLower().Contains("atobex"))
                 {
-                if (CheckPrivacylock(iconCtrl.DeviceConnection, PrivacyWidgetType.Calendar) == false)
+                if (CheckPrivacylock(iconCtrl.DeviceConnection, PrivacyWidgetType.CALENDAR) == false)
                 {
                     return;
                 }
@@ -3415,7 +3415,7 @@ namespace CalleVex.UI.Controls
                 string dcaid = iconCtrl.DeviceConnection.GetModelDBProperty("DCAProgID");
                 if(!dcaid.ToLower().Contains("atobex"))
                 {
-                if (CheckPrivacylock(iconCtrl.DeviceConnection, PrivacyWidgetType.Phonebook) == false)
+                if (CheckPrivacylock(iconCtrl.DeviceConnection, PrivacyWidgetType.PHONEBOOK) == false)
                 {
                     return;
                 }
@@ -3526,7 +3526,7 @@ namespace CalleVex.UI.Controls
                 string dcaid = iconCtrl.DeviceConnection.GetModelDBProperty("DCAProgID");
                 if (!dcaid.ToLower().Contains("atobex"))
                 {
-                    if (CheckPrivacylock(iconCtrl.DeviceConnection, PrivacyWidgetType.Calendar) == false)
+                    if (CheckPrivacylock(iconCtrl.DeviceConnection, PrivacyWidgetType.CALENDAR) == false)
                     {
                         return;
                     }
@@ -3535,7 +3535,7 @@ namespace CalleVex.UI.Controls
                 // If there is no destination, CheckPrivacylock is still called with null before
                 // the null check.
                 IDeviceConnection destConn = GetConnetionsForSendToOtherPhone(iconCtrl, EasyStartAction.ScheduleSaveToOtherPhone);
-                if (CheckPrivacylock(destConn, PrivacyWidgetType.Calendar) == false)
+                if (CheckPrivacylock(destConn, PrivacyWidgetType.CALENDAR) == false)
                 {
                     return;
                 }
@@ -3556,14 +3556,14 @@ namespace CalleVex.UI.Controls
                 string dcaid = iconCtrl.DeviceConnection.GetModelDBProperty("DCAProgID");
                 if (!dcaid.ToLower().Contains("atobex"))
                 {
-                    if (CheckPrivacylock(iconCtrl.DeviceConnection, PrivacyWidgetType.Phonebook) == false)
+                    if (CheckPrivacylock(iconCtrl.DeviceConnection, PrivacyWidgetType.PHONEBOOK) == false)
                     {
                         return;
                     }
                 }
 
                 IDeviceConnection destConn = GetConnetionsForSendToOtherPhone(iconCtrl, EasyStartAction.PhoneBookSaveToOtherPhone);
-                if (CheckPrivacylock(destConn, PrivacyWidgetType.Phonebook) == false)
+                if (CheckPrivacylock(destConn, PrivacyWidgetType.PHONEBOOK) == false)
                 {
                     return;
                 }
@@ -3720,13 +3720,13 @@ namespace CalleVex.UI.Controls
             switch (actionCaller)
             {
                 case EasyStartAction.PhoneBookSaveToOtherPhone:
-                    wType = PrivacyWidgetType.Phonebook;
+                    wType = PrivacyWidgetType.PHONEBOOK;
                     break;
                 case EasyStartAction.ScheduleSaveToOtherPhone:
-                    wType = PrivacyWidgetType.Calendar;
+                    wType = PrivacyWidgetType.CALENDAR;
                     break;
                 default:
-                    wType = PrivacyWidgetType.Phonebook;
+                    wType = PrivacyWidgetType.PHONEBOOK;
                     break;
             }
             SelectDevice sd = new SelectDevice(connList, wType, this);

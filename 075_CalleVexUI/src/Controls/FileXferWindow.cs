@@ -1273,7 +1273,7 @@ namespace CalleVex.UI.Controls{
 
             // A cancelled job, or a user cancel, returns before _count advances. Closing is left
             // to whoever cancelled.
-            if (e.JobInfo.State == JobState.Cancel || _IsCanceled == true)
+            if (e.JobInfo.State == JobState.Canceled || _IsCanceled == true)
             {
                 return;
             }
@@ -1284,7 +1284,7 @@ namespace CalleVex.UI.Controls{
             if (e.JobInfo.Error == JobError.None ||
                 e.JobInfo.Error == JobError.FileExist)
             {
-                if (e.JobInfo.State != JobState.Cancel)
+                if (e.JobInfo.State != JobState.Canceled)
                 {
                     foreach (TransferItem item in _TransferItemList)
                     {
@@ -1352,7 +1352,7 @@ namespace CalleVex.UI.Controls{
             }
             else
             {
-                if (e.JobInfo.State != JobState.Cancel)
+                if (e.JobInfo.State != JobState.Canceled)
                 {
                     _errCount++;
                 }
@@ -1388,7 +1388,7 @@ namespace CalleVex.UI.Controls{
                     ErrorPopup();
                 }
 
-                if (e.JobInfo.State != JobState.Cancel)
+                if (e.JobInfo.State != JobState.Canceled)
                 {
                     EndOperation();
 
@@ -1407,7 +1407,7 @@ namespace CalleVex.UI.Controls{
             {
                 ui_pbXfer.Value = 0;
                 ui_pbXferTotal.Value = (_count * 100) + (_convertCnt * 100);
-                if (e.JobInfo.State != JobState.Cancel)
+                if (e.JobInfo.State != JobState.Canceled)
                 {
                     // txItem stays null when the job failed. Remove(null) then leaves the failed
                     // item in the list, and Start begins with it again.

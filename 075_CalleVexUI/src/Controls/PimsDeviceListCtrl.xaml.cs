@@ -107,7 +107,7 @@ namespace CalleVex.UI.Controls
 
                 foreach (IService device in this.Services)
                 {
-                    if (device.StorageLocation != StorageLocationType.NO_STORAGE)
+                    if (device.StorageLocation != StorageLocationType.None)
                     {
                         i++;
                     }
@@ -134,7 +134,7 @@ namespace CalleVex.UI.Controls
             {
                 foreach (IService service in this.Services)
                 {
-                    if (service.StorageLocation != StorageLocationType.NO_STORAGE)
+                    if (service.StorageLocation != StorageLocationType.None)
                     {
                         if (this._iconPath == null)
                         {
@@ -204,7 +204,7 @@ namespace CalleVex.UI.Controls
 
                 foreach (IService device in this.Services)
                 {
-                    if (device.StorageLocation != StorageLocationType.NO_STORAGE)
+                    if (device.StorageLocation != StorageLocationType.None)
                     {
                         i++;
                     }

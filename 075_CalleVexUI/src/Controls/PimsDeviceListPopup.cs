@@ -73,7 +73,7 @@ namespace CalleVex.UI.Controls
             foreach (IService service in this.Services)
             {
 
-                if (service.IsSupportedDevice && service.StorageLocation != StorageLocationType.NO_STORAGE)
+                if (service.IsSupportedDevice && service.StorageLocation != StorageLocationType.None)
                 {                    
                     customNames.Add(service.DisplayName);                    
                     phoneNumbers.Add(service.PhoneNumber);

@@ -250,7 +250,7 @@ public partial class PIMSProgressPopup : UserControl
     {
         // Added and canceled counts and the supported-fields expander are shown only when saving
         // to the phone.
-        if (TargetType == SavingTargetType.Phone)
+        if (TargetType == SavingTargetType.Device)
         {
             ui_tbkAdded.Visibility = Visibility.Visible;
             ui_tbkAdded.Text = string.Format(Res.CMN_TransferDlg_PB_AddedMsg, PBAddedCount);
@@ -298,25 +298,25 @@ public partial class PIMSProgressPopup : UserControl
         switch (PIMSAppType)
         {
             case ePIMSAppType.Phonebook:
-                ui_tbkMainTextBlock.Text = ((TargetType != SavingTargetType.Phone) ? Res.CMN_TransferDlg_PB_PC_Transferring_Completed : Res.CMN_TransferDlg_PB_Device_Transferring_Completed);
+                ui_tbkMainTextBlock.Text = ((TargetType != SavingTargetType.Device) ? Res.CMN_TransferDlg_PB_PC_Transferring_Completed : Res.CMN_TransferDlg_PB_Device_Transferring_Completed);
                 break;
             case ePIMSAppType.Schedule:
-                ui_tbkMainTextBlock.Text = ((TargetType != SavingTargetType.Phone) ? Res.CMN_TransferDlg_Calendar_PC_Transferring_Completed : Res.CMN_TransferDlg_Calendar_Device_Transferring_Completed);
+                ui_tbkMainTextBlock.Text = ((TargetType != SavingTargetType.Device) ? Res.CMN_TransferDlg_Calendar_PC_Transferring_Completed : Res.CMN_TransferDlg_Calendar_Device_Transferring_Completed);
                 break;
             case ePIMSAppType.Default:
-                ui_tbkMainTextBlock.Text = ((TargetType != SavingTargetType.Phone) ? Res.CMN_TransferDlg_MSGViewr_PC_Transferring_Completed : Res.CMN_TransferDlg_MSGViewr_Device_Transferring_Completed);
+                ui_tbkMainTextBlock.Text = ((TargetType != SavingTargetType.Device) ? Res.CMN_TransferDlg_MSGViewr_PC_Transferring_Completed : Res.CMN_TransferDlg_MSGViewr_Device_Transferring_Completed);
                 break;
             case ePIMSAppType.MyDiary:
                 // Diary and timetable add a second line asking the user to check the result; the
                 // other types show one line.
-                ui_tbkMainTextBlock.Text = ((TargetType != SavingTargetType.Phone) ? 
+                ui_tbkMainTextBlock.Text = ((TargetType != SavingTargetType.Device) ? 
                     $"{Res.CMN_TransferDlg_MyDiary_PC_Transferring_Completed}\r\n{Res.CMN_Result_Confirm}" : 
                     $"{Res.CMN_TransferDlg_MyDiary_Device_Transferring_Completed}\r\n{Res.CMN_Result_Confirm}");
                 break;
             default:
                 if (PIMSAppType == ePIMSAppType.Timetable)
                 {
-                    ui_tbkMainTextBlock.Text = ((TargetType != SavingTargetType.Phone) ?
+                    ui_tbkMainTextBlock.Text = ((TargetType != SavingTargetType.Device) ?
                         $"{Res.CMN_TransferDlg_Timetable_PC_Transferring_Completed}\r\n{Res.CMN_Result_Confirm}" :
                         $"{Res.CMN_TransferDlg_Timetable_Device_Transferring_Completed}\r\n{Res.CMN_Result_Confirm}");
                 }
@@ -512,7 +512,7 @@ public partial class PIMSProgressPopup : UserControl
         }
         // Cancel is offered only during a transfer to the phone for contacts, messages or diary,
         // unless the caller turned it off.
-        if ((PIMSAppType == ePIMSAppType.Phonebook || PIMSAppType == ePIMSAppType.Default || PIMSAppType == ePIMSAppType.MyDiary) && TargetType == SavingTargetType.Phone && !IsForceCancelBtnCollapsed)
+        if ((PIMSAppType == ePIMSAppType.Phonebook || PIMSAppType == ePIMSAppType.Default || PIMSAppType == ePIMSAppType.MyDiary) && TargetType == SavingTargetType.Device && !IsForceCancelBtnCollapsed)
         {
             ui_btnCancel.Visibility = Visibility.Visible;
         }

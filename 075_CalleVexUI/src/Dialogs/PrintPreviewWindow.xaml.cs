@@ -64,7 +64,7 @@ namespace CalleVex.UI.Dialogs
 
         private void InitControl()
         {
-            if (TableType == EnumTableType.CalendarList)
+            if (TableType == EnumTableType.Calendar)
             {
                 ui_pnlListViewSelector.Visibility = Visibility.Collapsed;
             }
@@ -109,7 +109,7 @@ namespace CalleVex.UI.Dialogs
             {
                 return;
             }
-            else if (TableType == EnumTableType.CalendarList)
+            else if (TableType == EnumTableType.Calendar)
             {
                 AddTitle(Res.SCH_MainTitle);
 
@@ -118,14 +118,14 @@ namespace CalleVex.UI.Dialogs
                 _tableManager.IsSupportTitle = IsSupportTitle;
                 _tableManager.MakeCalendarTable();
             }
-            else if (TableType == EnumTableType.MemoList)
+            else if (TableType == EnumTableType.Memo)
             {
                 AddTitle(Res.MEM_MainTitle);
 
                 _tableManager.ItemsSource = ItemsSource;
                 _tableManager.MakeMemoTable();
             }
-            else if (TableType == EnumTableType.MessageList)
+            else if (TableType == EnumTableType.Message)
             {
                 AddTitle(Res.MMW_MainTitle);
 
@@ -140,7 +140,7 @@ namespace CalleVex.UI.Dialogs
                 // table.
                 ui_rbSimple.IsChecked = true;
             }
-            else if (TableType == EnumTableType.TimeTable)
+            else if (TableType == EnumTableType.Timetable)
             {
                 AddTitle(Res.TAB_MainTitle);
 

@@ -94,7 +94,7 @@ namespace CalleVex.UI.Dialogs
             ui_lblModifiedDate.Text = GetLastWriteTime(_VideoInfo.FilePath);
             ui_txtCreator.Text = _VideoInfo.Creator;
             ui_txtKeyword.Text = string.Empty;
-            string[] keywordList = DBManager.Instance.GetKeywordList(_VideoInfo.DBLinkID, EContentsType.VIDEO);
+            string[] keywordList = DBManager.Instance.GetKeywordList(_VideoInfo.DBLinkID, EContentsType.Video);
             if (keywordList != null)
             {
                 string keywordListString = string.Empty;

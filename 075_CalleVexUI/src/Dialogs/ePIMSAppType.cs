@@ -9,6 +9,8 @@ namespace CalleVex.UI.Dialogs {
         Schedule,
         MyDiary,
         Timetable,
-        Memo
+        Memo,
+        // Names the CalleVex.UI code uses.
+        Default
     };
 }

@@ -21,6 +21,9 @@ namespace CalleVex.Common.Data
         [StringValue("App")]
         App,
         [StringValue("Reserved")]
-        Reserved = 10
+        Reserved = 10,
+        // Names the CalleVex.UI code uses.
+        ALL,
+        BROWSE_PHOTO
     }
 }

@@ -171,7 +171,14 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         TransferCancel,
         UnknownError,
         UserCallbackErrorReason,
-        UserCanceled
+        UserCanceled,
+        // Names the CalleVex.UI code uses.
+        SaveFail,
+        OpenClosed,
+        SearchDataChanged,
+        DeviceDataChanged,
+        CustomError,
+        NoResponse
     }
 
     public enum WidgetListViewStyle

@@ -135,7 +135,14 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         DIRECTKILL,
         FORCE,
         SYNCING_FROM_CRUSH,
-        USERCLOSING
+        USERCLOSING,
+        // Names the CalleVex.UI code uses.
+        Finished,
+        Canceled,
+        ForceDiscconnected,
+        Discconnected,
+        UnknownClosing,
+        TransferFailed
     }
 
     public enum ClosingResponseType
@@ -203,7 +210,10 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         Finish = 206,
         None = 207,
         ProgressState = 208,
-        TransferState = 209
+        TransferState = 209,
+        // Names the CalleVex.UI code uses.
+        Start,
+        Ready
     }
 
     /// <summary>

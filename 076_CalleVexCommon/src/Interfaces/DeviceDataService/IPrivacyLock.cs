@@ -79,7 +79,9 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         PRIVATE_SMS,
         PrivacyMemo,
         SCHEDULE,
-        VIDEO
+        VIDEO,
+        // Names the CalleVex.UI code uses.
+        Media
     }
 
 }

@@ -18,7 +18,11 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         UMS,
         UNCLASSIFIED,
         // Names that the device data service uses.
-        SYNC
+        SYNC,
+        // Names the CalleVex.UI code uses.
+        BULK_FILE_BROWSER,
+        Connectivity,
+        COMBO
     }
 
     public enum ConnectionMode
@@ -115,7 +119,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Opening,
         Opened,
         Closing,
-        Closed
+        Closed,
+        // Names the CalleVex.UI code uses.
+        Connected
     }
 
     public enum TargetMode
@@ -359,7 +365,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         UnlockedByKies,
         UnlockedByWidget,
         // Names that the device data service uses.
-        LockLocked
+        LockLocked,
+        // Names the CalleVex.UI code uses.
+        Lost
     }
 
     public enum LockResponseInfo
@@ -370,7 +378,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         // Used by the device management service.
         PASSWORD_WRONG,
         // Names that the device data service uses.
-        UNLOCKCODE_NONE
+        UNLOCKCODE_NONE,
+        // Names the CalleVex.UI code uses.
+        Lock
     }
 
     public enum SortOfDevice
@@ -384,7 +394,10 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         MSM5XXX,
         MSM6XXX,
         PHONE,
-        SORT_DEVICE
+        SORT_DEVICE,
+        // Names the CalleVex.UI code uses.
+        SmartPhone,
+        Kookpan
     }
 
     public enum DeviceConnectionOperation
@@ -415,7 +428,13 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         // Used by the device management service.
         NoPhysicalLinked,
         // Names that the device data service uses.
-        BY_USER
+        BY_USER,
+        // Names the CalleVex.UI code uses.
+        Kies,
+        DeviceSecurityWindow,
+        Device,
+        PhoneManagerPC,
+        PHYSICAL_CABLE
     }
 
     public enum DeviceConnectionErrorCode

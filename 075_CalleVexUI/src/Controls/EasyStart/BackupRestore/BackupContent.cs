@@ -1136,7 +1136,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                 Thread.Sleep(1000);
                 State = BackupState.Success;
             }
-            else if (e.BnRState == BackupRestoreState.Failure)
+            else if (e.BnRState == BackupRestoreState.Failed)
             {
                 Thread.Sleep(500);
 

@@ -567,7 +567,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                     }
                 }
                 else if (e.BnRmode == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreMode.ModeBackup &&
-                   e.BnRState == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreState.Fail)
+                   e.BnRState == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreState.Failed)
                 {
                     string msg;
                     msg = e.EventStringMessage;
@@ -675,7 +675,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                     }
                 }
                 else if (e.BnRmode == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreMode.ModeBackup &&
-                   e.BnRState == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreState.End)
+                   e.BnRState == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreState.Finish)
                 {
                     string msg;
                     msg = e.EventStringMessage;
@@ -683,7 +683,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                     _BackupRestore.BackupStart(uBackupFlagBit);
                 }
                 else if (e.BnRmode == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreMode.ModeBackup &&
-                   e.BnRState == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreState.Fail)
+                   e.BnRState == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreState.Failed)
                 {
                     string strMSG;
                     strMSG = string.Format("<{0}> \r\n {1}", DeviceConnection.DeviceDisplayName, CalleVex.Common.Resources.Res.BNR_MSG_TRANSFER_FAIL);

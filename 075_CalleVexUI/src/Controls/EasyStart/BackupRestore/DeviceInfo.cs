@@ -95,12 +95,12 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             {
                 if (ctempConn.CanBeBrowsed)
                 {
-                    if (ctempConn.VolumeInfo == VolumeInfo.Internal && type == MemoryType.ExternalMemory)
+                    if (ctempConn.VolumeInfo == VolumeInfo.Internal && type == MemoryType.External)
                     {
                         dvcConn = ctempConn;
                         break;
                     }
-                    if (ctempConn.VolumeInfo == VolumeInfo.External && type == MemoryType.InternalMemory)
+                    if (ctempConn.VolumeInfo == VolumeInfo.External && type == MemoryType.Internal)
                     {
                         dvcConn = ctempConn;
                         break;
@@ -208,7 +208,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             {
                 foreach (DriveInfo drvInfo in driveList)
                 {
-                    if (drvInfo.IsChecked&&drvInfo.Type==MemoryType.ExternalMemory)
+                    if (drvInfo.IsChecked&&drvInfo.Type==MemoryType.External)
                     {
                         available = true;
                     }

@@ -95,11 +95,11 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                         || (con.VolumeInfo == VolumeInfo.GARDETIX
                         && con.ConnectionMode == ConnectionMode.FENLEVEL))
                     {
-                        type = MemoryType.ExternalMemory;
+                        type = MemoryType.External;
                     }
                     else
                     {
-                        type = MemoryType.InternalMemory;
+                        type = MemoryType.Internal;
                     }
                 }
                 return type;

@@ -1064,7 +1064,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                 State = RestoreState.Success;
 
             }
-            else if (e.BnRState == BackupRestoreState.Fail)
+            else if (e.BnRState == BackupRestoreState.Failed)
             {
                 Thread.Sleep(500);
                 // On failure the item count is read again from the loaded data, so the overflow

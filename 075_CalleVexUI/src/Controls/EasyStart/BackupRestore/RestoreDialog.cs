@@ -542,7 +542,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                     _BackupRestore.RestoreReady(CommandString);
                 }
             }
-            else if (e.BnRState == BackupRestoreState.Fail)
+            else if (e.BnRState == BackupRestoreState.Failed)
             {
                 // A failure in either mode marks the phonebook and every file row as failed and
                 // ends the run. Calendar, Memo, SMS and MMS rows are never updated here.
@@ -605,7 +605,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                     }
                 }
             }
-            else if (e.BnRState == BackupRestoreState.Fail)
+            else if (e.BnRState == BackupRestoreState.Failed)
             {
                 if (e.BnRmode == BackupRestoreMode.Restore)
                 {
@@ -2954,7 +2954,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             {
                 foreach (DriveInfo drive in CurrentDeviceInfo.DriveList)
                 {
-                    if (drive.Type == MemoryType.InternalMemory && drive.IsChecked == false)
+                    if (drive.Type == MemoryType.Internal && drive.IsChecked == false)
                     {
                         item.IsChecked = false;
                         break;
