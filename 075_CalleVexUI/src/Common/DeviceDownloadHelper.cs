@@ -589,7 +589,7 @@ namespace CalleVex.UI.Common
             foreach (string file in filepathes)
             {
                 type = fileformat.RetrieveFileMediaType(file);
-                if ((type & EMediaType.AAC) > 0)
+                if ((type & EMediaType.MT_AUDIO_M4A) > 0)
                 {
                     if (!CheckMyfreeCodec(file))
                     {

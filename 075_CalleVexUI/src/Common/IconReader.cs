@@ -340,7 +340,7 @@ namespace CalleVex.UI.Common
                                     {
                                         // Only VCF and BMC contacts get the contact icon. Any
                                         // other contact type falls back to the document icon.
-                                        if ((int)Type == (int)CalleVex.Media.EMediaType.MT_PHONE_VCF || (int)Type == (int)CalleVex.Media.EMediaType.Contact_BMC_All)
+                                        if ((int)Type == (int)CalleVex.Media.EMediaType.MT_PHONE_VCF || (int)Type == (int)CalleVex.Media.EMediaType.MT_PHONE)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon50/50x50_contact_icon.png", System.UriKind.Relative);
                                         }
@@ -449,7 +449,7 @@ namespace CalleVex.UI.Common
                                     break;
                                 case (long)CalleVex.Media.EMediaType.MT_PHONE:  //EMediaType_Contact_All
                                     {
-                                        if ((int)Type == (int)CalleVex.Media.EMediaType.MT_PHONE_VCF || (int)Type == (int)CalleVex.Media.EMediaType.Contact_BMC_All)
+                                        if ((int)Type == (int)CalleVex.Media.EMediaType.MT_PHONE_VCF || (int)Type == (int)CalleVex.Media.EMediaType.MT_PHONE)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon16/16x16_contact_icon.png", System.UriKind.Relative);
                                         }

@@ -135,7 +135,7 @@ namespace CalleVex.UI.Common
                         }
                         else if (item.Name.Equals("MusicVideo"))
                         {
-                            draggedData.EMediaType = (int)EMediaType.EMEDIATYPE_MUSICVIDEO;
+                            draggedData.EMediaType = (int)EMediaType.MT_VIDEO;
                             return true;
                         }
                     }

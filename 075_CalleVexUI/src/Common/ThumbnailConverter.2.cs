@@ -237,37 +237,37 @@ namespace CalleVex.UI.Common
                         // Document types not listed here leave uriSource null and return null,
                         // with no generic document icon.
                         if (
-                            (type == (EMediaType.Document_XSL_01))
+                            (type == (EMediaType.MT_OFFICE_XLS))
                             )
                         {
                             uriSource = new Uri("/CalleVex.MainStage;component/Images/myComputer/icon50/50x50_xsl_01_icon.png", UriKind.Relative);
                         }
                         else if (
-                            (type == (EMediaType.Document_XSL_02))
+                            (type == (EMediaType.MT_OFFICE_XLS))
                             )
                         {
                             uriSource = new Uri("/CalleVex.MainStage;component/Images/myComputer/icon50/50x50_xsl_02_icon.png", UriKind.Relative);
                         }
                         else if (
-                            (type == (EMediaType.Document_PPT_01))
+                            (type == (EMediaType.MT_OFFICE_PPT))
                             )
                         {
                             uriSource = new Uri("/CalleVex.MainStage;component/Images/myComputer/icon50/50x50_ppt_01_icon.png", UriKind.Relative);
                         }
                         else if (
-                            (type == (EMediaType.Document_PPT_02))
+                            (type == (EMediaType.MT_OFFICE_PPT))
                             )
                         {
                             uriSource = new Uri("/CalleVex.MainStage;component/Images/myComputer/icon50/50x50_ppt_02_icon.png", UriKind.Relative);
                         }
                         else if (
-                            (type == (EMediaType.Document_DOC_01))
+                            (type == (EMediaType.MT_OFFICE_DOC))
                             )
                         {
                             uriSource = new Uri("/CalleVex.MainStage;component/Images/myComputer/icon50/50x50_doc_01_icon.png", UriKind.Relative);
                         }
                         else if (
-                            (type == (EMediaType.Document_DOC_02))
+                            (type == (EMediaType.MT_OFFICE_DOC))
                             )
                         {
                             uriSource = new Uri("/CalleVex.MainStage;component/Images/myComputer/icon50/50x50_doc_02_icon.png", UriKind.Relative);

@@ -243,8 +243,8 @@ namespace CalleVex.UI.Controls
                     (
                     FileMediaType == EMediaType.MT_AUDIO_MP3 ||
                     FileMediaType == EMediaType.MT_AUDIO_WMA ||
-                    FileMediaType == EMediaType.EMEDIATYPE_AAC ||
-                    FileMediaType == EMediaType.EMEDIATYPE_LIVEBELL ||
+                    FileMediaType == EMediaType.MT_AUDIO_M4A ||
+                    FileMediaType == EMediaType.MT_AUDIO_RINGTONE ||
                     FileMediaType == EMediaType.MT_AUDIO
                     ) ||
                      FileMediaType == EMediaType.EMEDIATYPE_FIRMWARE)

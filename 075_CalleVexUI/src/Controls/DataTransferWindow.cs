@@ -258,7 +258,7 @@ namespace CalleVex.UI.Controls
             {
                 if (devinfo.Operator.ToLower().Contains("skt"))
                 {
-                    if (item.mediaType == EMediaType.VIDEO_SKT_MOV)
+                    if (item.mediaType == EMediaType.MT_VIDEO_MOV)
                     {
                         bIsSKT_RENLENIX_LGT = true;
                     }
@@ -266,7 +266,7 @@ namespace CalleVex.UI.Controls
                 else if (devinfo.Operator.ToLower().Contains("renlenix") ||
                          devinfo.Operator.ToLower().Contains("lgt"))
                 {
-                    if (item.mediaType == EMediaType.VIDEO_RENLENIX_LGT_3GP)
+                    if (item.mediaType == EMediaType.MT_VIDEO_3GP)
                     {
                         bIsSKT_RENLENIX_LGT = true;
                     }
@@ -814,11 +814,11 @@ namespace CalleVex.UI.Controls
                     {
                         if ((item.FileMediaType & EMediaType.MT_AUDIO) > 0)
                         {
-                            if (item.FileMediaType == EMediaType.MUSIC_220X_SEVENRING ||
-                                    item.FileMediaType == EMediaType.MUSIC_220X_MIDI ||
-									item.FileMediaType == EMediaType.MUSIC_220X_MUSICBELL ||
-                                    item.FileMediaType == EMediaType.MUSIC_POP ||
-									item.FileMediaType == EMediaType.MUSIC_220X_BIKKLE
+                            if (item.FileMediaType == EMediaType.MT_AUDIO_RINGTONE ||
+                                    item.FileMediaType == EMediaType.MT_AUDIO_MID ||
+									item.FileMediaType == EMediaType.MT_AUDIO_RINGTONE ||
+                                    item.FileMediaType == EMediaType.MT_AUDIO ||
+									item.FileMediaType == EMediaType.MT_AUDIO_RINGTONE
                                 )
                             {
                                 // For Korean phones these bell types count as music only when the
@@ -1453,7 +1453,7 @@ namespace CalleVex.UI.Controls
                 {
                     if ((dataSource[i].FileMediaType & EMediaType.MT_AUDIO) > 0)
                     {
-                        if (dataSource[i].FileMediaType == EMediaType.MUSIC_220X_MUSICBELL || dataSource[i].FileMediaType == EMediaType.MUSIC_220X_MIDI || dataSource[i].FileMediaType == EMediaType.MUSIC_220X_SEVENRING || dataSource[i].FileMediaType == EMediaType.MUSIC_POP || dataSource[i].FileMediaType == EMediaType.MUSIC_220X_BIKKLE)
+                        if (dataSource[i].FileMediaType == EMediaType.MT_AUDIO_RINGTONE || dataSource[i].FileMediaType == EMediaType.MT_AUDIO_MID || dataSource[i].FileMediaType == EMediaType.MT_AUDIO_RINGTONE || dataSource[i].FileMediaType == EMediaType.MT_AUDIO || dataSource[i].FileMediaType == EMediaType.MT_AUDIO_RINGTONE)
                             nRingtoneCnt++;
                         else
                             nMusicCnt++;
@@ -1709,11 +1709,11 @@ namespace CalleVex.UI.Controls
                 if (item.CurrnetTaskMode != TaskMode.Task_Cancel && (item.FileMediaType & EMediaType.MT_AUDIO) > 0)
                 {
                     // Only the bell and ringtone music types count toward this size.
-                    if (item.FileMediaType == EMediaType.MUSIC_220X_MUSICBELL ||
-                        item.FileMediaType == EMediaType.MUSIC_220X_SEVENRING ||
-                        item.FileMediaType == EMediaType.MUSIC_220X_BIKKLE ||
-                        item.FileMediaType == EMediaType.MUSIC_220X_MIDI ||
-                        item.FileMediaType == EMediaType.MUSIC_POP)
+                    if (item.FileMediaType == EMediaType.MT_AUDIO_RINGTONE ||
+                        item.FileMediaType == EMediaType.MT_AUDIO_RINGTONE ||
+                        item.FileMediaType == EMediaType.MT_AUDIO_RINGTONE ||
+                        item.FileMediaType == EMediaType.MT_AUDIO_MID ||
+                        item.FileMediaType == EMediaType.MT_AUDIO)
                         size += item.FileSize;
                 }
 

@@ -246,9 +246,9 @@ namespace CalleVex.UI.Controls
                     // SKT phones with phone info.
                     if ((tfItem.mediaType & EMediaType.MT_AUDIO) > 0 &&
                         tfItem.mediaType != EMediaType.MT_AUDIO_MP3 &&
-                        tfItem.mediaType != EMediaType.MUSIC_3GA &&
+                        tfItem.mediaType != EMediaType.MT_AUDIO &&
                         tfItem.mediaType != EMediaType.MT_AUDIO_M4A &&
-                        tfItem.mediaType != EMediaType.MUSIC_MP4 &&
+                        tfItem.mediaType != EMediaType.MT_AUDIO_M4A &&
                         tfItem.mediaType != EMediaType.MT_AUDIO_WMA)
                     {
                         if (dpInfo.Operator != null && dpInfo.Operator != "" &&
@@ -519,9 +519,9 @@ namespace CalleVex.UI.Controls
                     {
                         // Phone music and photos go to the UMS (card) connection when one exists,
                         // and to this connection otherwise.
-                        if ((tf_item.mediaType == EMediaType.MUSIC_MP4 ||
+                        if ((tf_item.mediaType == EMediaType.MT_AUDIO_M4A ||
                             tf_item.mediaType == EMediaType.MT_AUDIO_MP3 ||
-                            tf_item.mediaType == EMediaType.MUSIC_3GA ||
+                            tf_item.mediaType == EMediaType.MT_AUDIO ||
                             tf_item.mediaType == EMediaType.MT_AUDIO_M4A ||
                             tf_item.mediaType == EMediaType.MT_AUDIO_WMA ||
                             tf_item.mediaType == EMediaType.MT_PHOTO_ALL) &&
@@ -614,9 +614,9 @@ namespace CalleVex.UI.Controls
                         if (this.DeviceConnection.TargetMarket != null && this.DeviceConnection.TargetMarket.ToLower() == "korea" && this.DeviceConnection.VolumeInfo == VolumeInfo.SINGLE)
                         {
                             if (tf_item.mediaType == EMediaType.MT_AUDIO_MP3 ||
-                                tf_item.mediaType == EMediaType.MUSIC_3GA ||
+                                tf_item.mediaType == EMediaType.MT_AUDIO ||
                                 tf_item.mediaType == EMediaType.MT_AUDIO_M4A ||
-                                tf_item.mediaType == EMediaType.MUSIC_MP4 ||
+                                tf_item.mediaType == EMediaType.MT_AUDIO_M4A ||
                                 tf_item.mediaType == EMediaType.MT_AUDIO_WMA ||
                                 tf_item.mediaType == EMediaType.MT_PHOTO_ALL)
                             {
@@ -919,7 +919,7 @@ namespace CalleVex.UI.Controls
                 item.isValidity = false;
 
             item.isSubscription = false;
-            if (!isUpload && item.mediaType == EMediaType.MUSIC_DRM)
+            if (!isUpload && item.mediaType == EMediaType.MT_AUDIO_ASF_PROTECTED)
             {
                 DRMManager drmManager = new DRMManager();
                 long startTime = 0;
@@ -1002,7 +1002,7 @@ namespace CalleVex.UI.Controls
                         return false;
                 }
 
-                if (mediaType == EMediaType.MUSIC_DRM)
+                if (mediaType == EMediaType.MT_AUDIO_ASF_PROTECTED)
                     return true;
 
                 foreach (SupportMediaDetailInfo info in dpInfo._supportMediaType._MusicInfo)
@@ -1035,7 +1035,7 @@ namespace CalleVex.UI.Controls
                         return true;
                 }
             }
-            else if ((mediaType & EMediaType.OTHERS) > 0)
+            else if ((mediaType & EMediaType.MT_UNKNOWN) > 0)
             {
                 foreach (SupportMediaDetailInfo info in dpInfo._supportMediaType._EtcInfo)
                 {
@@ -1320,10 +1320,10 @@ namespace CalleVex.UI.Controls
 
             if ((mediaType & EMediaType.MT_AUDIO) > 0)
             {
-                if ((mediaType == EMediaType.MUSIC_3GA) ||
+                if ((mediaType == EMediaType.MT_AUDIO) ||
                     (mediaType == EMediaType.MT_AUDIO_MP3) ||
                     (mediaType == EMediaType.MT_AUDIO_M4A) ||
-                    (mediaType == EMediaType.MUSIC_MP4) ||
+                    (mediaType == EMediaType.MT_AUDIO_M4A) ||
                     (mediaType == EMediaType.MT_AUDIO_WMA))
                 {
                     if (this.DeviceConnection.TargetMarket != null && this.DeviceConnection.TargetMarket.ToLower().Contains("korea") &&
@@ -1366,11 +1366,11 @@ namespace CalleVex.UI.Controls
             {
                 path = GetDefaultFolderInProfile("flash", dpInfo);
             }
-            else if (mediaType == (EMediaType.OTHERS | EMediaType.MT_UCC_DNSE))
+            else if (mediaType == (EMediaType.MT_UNKNOWN | EMediaType.MT_UCC_DNSE))
             {
                 path = GetDefaultFolderInProfile("dnse", dpInfo);
             }
-            else if (mediaType == (EMediaType.OTHERS | EMediaType.MT_UCC_UCI))
+            else if (mediaType == (EMediaType.MT_UNKNOWN | EMediaType.MT_UCC_UCI))
             {
                 path = GetDefaultFolderInProfile("uci", dpInfo);
             }

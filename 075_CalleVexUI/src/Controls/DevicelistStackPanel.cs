@@ -1717,7 +1717,7 @@ namespace CalleVex.UI.Controls
 
                 //ASF는 프로파일에서 WINDOWSMEDIA로 표현 되므로 강제 설정
                 if (whatsthat.mediaFormat.ToLower().Contains("asf"))
-                    media = EMediaType.AUDIO_WINDOWS;
+                    media = EMediaType.MT_AUDIO_WMA;
                 else
                     media = GetTransferFormatMediaType(fileFormat, pseudoPath);
 
@@ -1784,11 +1784,11 @@ namespace CalleVex.UI.Controls
 
                     // 아래는 config와 별개로 추가해주는 포맷. 아이콘 덮어쓰기때문에 변환과정 필수
                     Converter.Add(EMediaType.MT_PHOTO_BMP);
-                    Converter.Add(EMediaType.IMAGE_BMP_3);
-                    Converter.Add(EMediaType.IMAGE_BMP_4);
+                    Converter.Add(EMediaType.MT_PHOTO_BMP);
+                    Converter.Add(EMediaType.MT_PHOTO_BMP);
                     Converter.Add(EMediaType.MT_PHOTO_GIF);
-                    Converter.Add(EMediaType.IMAGE_GIF89);
-                    Converter.Add(EMediaType.IMAGE_GIF89A);
+                    Converter.Add(EMediaType.MT_PHOTO_GIF);
+                    Converter.Add(EMediaType.MT_PHOTO_GIF);
 
                     // url을 이미지로 인식
                     Converter.Add(EMediaType.IMAGE_URL);
@@ -1804,11 +1804,11 @@ namespace CalleVex.UI.Controls
             {
                 if (!DP._supportMediaType._VideoInfo[0].isDisable)
                 {
-                    Converter.Add(EMediaType.VIDEO_WINDOWS);
+                    Converter.Add(EMediaType.MT_VIDEO_WMV);
 
                     if (deviceConnection.TypeOfDevice == ConnectedDeviceType.MP3)
                     {
-                        Converter.Add(EMediaType.VIDEO_MP4);
+                        Converter.Add(EMediaType.MT_VIDEO_M4V);
                     }
                     else if (deviceConnection.TypeOfDevice == ConnectedDeviceType.Tablet)
                     {
@@ -1835,7 +1835,7 @@ namespace CalleVex.UI.Controls
                 }
                 else if (whatsthat.mediaFormat.ToLower().Contains("smi"))
                 {
-                    Converter.Add(EMediaType.VIDEO_SAMI);
+                    Converter.Add(EMediaType.MT_VIDEO_SMI);
                 }
             }
 

@@ -393,9 +393,9 @@ namespace CalleVex.UI.Controls{
                 // Contents(Video) & Informer(Video)
                 if (devInfo._supportMediaType._VideoInfo.Count > 0 &&
                     ((int)item.MediaType & (int)EMediaType.MT_VIDEO) > 0 &&
-                     (int)item.MediaType != (int)EMediaType.FT_mp4v &&
-                     (int)item.MediaType != (int)EMediaType.FT_mp43 &&
-                     (int)item.MediaType != (int)EMediaType.FT_mp42)
+                     (int)item.MediaType != (int)EMediaType.MT_VIDEO_M4V &&
+                     (int)item.MediaType != (int)EMediaType.MT_VIDEO_M4V &&
+                     (int)item.MediaType != (int)EMediaType.MT_VIDEO_M4V)
                 {
                     // When source and destination are the same connection, the file is skipped.
                     if (_srcCon != null && _dstCon == _srcCon)
@@ -419,7 +419,7 @@ namespace CalleVex.UI.Controls{
                         
                         item.nVideoWidth = videoInfo.Width;
                         item.nVideoHeight = videoInfo.Height;
-                        if (item.MediaType == EMediaType.FT_drm_mp4)
+                        if (item.MediaType == EMediaType.MT_VIDEO_M4V)
                         {
                             DRMManager DRM = new DRMManager();
                             if (DRMManager.__MA_IsDrmFile(item.FilePath))

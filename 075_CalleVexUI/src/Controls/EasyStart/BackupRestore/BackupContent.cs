@@ -452,7 +452,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                         if (tii.mediaType == EMediaType.MT_AUDIO_AMR ||
                             tii.mediaType == EMediaType.MT_AUDIO_M4A ||
                             tii.mediaType == EMediaType.MT_AUDIO_MID ||
-                            tii.mediaType == EMediaType.SoundMml ||
+                            tii.mediaType == EMediaType.MT_AUDIO_RINGTONE ||
                             tii.mediaType == EMediaType.MT_AUDIO_MP3 &&
                             CurrentConnection.TargetMarket != null && CurrentConnection.TargetMarket.ToLower().Contains("korea") &&
                             CurrentConnection.TypeOfDevice == ConnectedDeviceType.PHONE)
@@ -971,7 +971,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                         return true;
                 }
             }
-            else if ((mediaType & EMediaType.Etc) > 0)
+            else if ((mediaType & EMediaType.MT_UNKNOWN) > 0)
             {
                 foreach (SupportMediaDetailInfo fmt in deviceProfileInfo._supportMediaType._EtcInfo)
                 {
@@ -993,7 +993,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             {
                 return true;
             }
-            else if (mediaType == EMediaType.ETC)
+            else if (mediaType == EMediaType.MT_UNKNOWN)
             {
                 return true;
             }
@@ -1031,7 +1031,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             if ((mediaType & EMediaType.MT_AUDIO) > 0)
             {
                 if ((mediaType == EMediaType.MT_AUDIO_MP3 || mediaType == EMediaType.MT_AUDIO_MID ||
-                    mediaType == EMediaType.SoundMml || mediaType == EMediaType.MT_AUDIO_M4A ||
+                    mediaType == EMediaType.MT_AUDIO_RINGTONE || mediaType == EMediaType.MT_AUDIO_M4A ||
                     mediaType == EMediaType.MT_AUDIO_AMR) &&
                     this.CurrentConnection.TargetMarket != null && this.CurrentConnection.TargetMarket.ToLower().Contains("korea") &&
                     this.CurrentConnection.TypeOfDevice == ConnectedDeviceType.PHONE)

@@ -403,7 +403,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                     // Audio of these formats on a ThunderDevice whose market contains "korea" goes
                     // through the parent's first MTP connection when one exists, otherwise through
                     // the current connection.
-                    if ((mType == EMediaType.MT_AUDIO_MP3 || mType == EMediaType.AAC || mType == EMediaType.MELODY || mType == EMediaType.AAC_PLUS || mType == EMediaType.MT_AUDIO_WAV) &&
+                    if ((mType == EMediaType.MT_AUDIO_MP3 || mType == EMediaType.MT_AUDIO_M4A || mType == EMediaType.MT_AUDIO_RINGTONE || mType == EMediaType.MT_AUDIO_M4A || mType == EMediaType.MT_AUDIO_WAV) &&
                         CurrentConnection.TargetMarket != null &&
                         CurrentConnection.TargetMarket.ToLower().Contains("korea") &&
                         CurrentConnection.TypeOfDevice == ConnectedDeviceType.ThunderDevice)
@@ -874,7 +874,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                         return true;
                 }
             }
-            else if ((mediaType & EMediaType.Etc) > 0)
+            else if ((mediaType & EMediaType.MT_UNKNOWN) > 0)
             {
                 foreach (SupportMediaDetailInfo info in dpInfo._supportMediaType._EtcInfo)
                 {
@@ -935,7 +935,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                 // These audio formats on a ThunderDevice in a "korea" market go to the "melody"
                 // folder. On NormalMemory volumes no folder is returned at all, and the SwapMode
                 // branch then throws on Substring.
-                if ((EMediaType.MELODY == mediaType || EMediaType.AAC == mediaType || EMediaType.AAC_PLUS == mediaType || EMediaType.MT_AUDIO_MP3 == mediaType || EMediaType.MT_AUDIO_WAV == mediaType))
+                if ((EMediaType.MT_AUDIO_RINGTONE == mediaType || EMediaType.MT_AUDIO_M4A == mediaType || EMediaType.MT_AUDIO_M4A == mediaType || EMediaType.MT_AUDIO_MP3 == mediaType || EMediaType.MT_AUDIO_WAV == mediaType))
                 {
                     if (CurrentConnection.TargetMarket != null &&
                         CurrentConnection.TargetMarket.ToLower().Contains("korea") &&
@@ -957,7 +957,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             {
                 // MY_IMG files under the same market and device rule go to "myImage" instead of
                 // "photo".
-                if (EMediaType.MY_IMG == mediaType && CurrentConnection.TargetMarket != null &&
+                if (EMediaType.MT_PHOTO_MGI == mediaType && CurrentConnection.TargetMarket != null &&
                     CurrentConnection.TargetMarket.ToLower().Contains("korea") &&
                     CurrentConnection.TypeOfDevice == ConnectedDeviceType.ThunderDevice)
                 {

@@ -399,7 +399,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
 
                         // melody files on Korean phones go through the Bluetooth connection
                         if ((itemSpec.mediaType == EMediaType.MT_AUDIO_MA2) && (itemSpec.mediaType == EMediaType.MT_AUDIO_MA3) && (itemSpec.mediaType == EMediaType.MT_AUDIO_MA5) &&
-                            (itemSpec.mediaType == EMediaType.MT_AUDIO_MMF) && (itemSpec.mediaType == EMediaType.MelodyOther))
+                            (itemSpec.mediaType == EMediaType.MT_AUDIO_MMF) && (itemSpec.mediaType == EMediaType.MT_AUDIO_RINGTONE))
                         {
                             // Korean market
                             if ((this.CurrentConnection.TargetMarket != null) && (this.CurrentConnection.TargetMarket.ToLower().Contains("korea")) && (this.CurrentConnection.TypeOfDevice == ConnectedDeviceType.PHONE))
@@ -939,7 +939,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                 }
 #endregion
             }
-            else if ((mediaType & EMediaType.MediaOther) > 0)
+            else if ((mediaType & EMediaType.MT_UNKNOWN) > 0)
             {               
 #region ETC
                 foreach (SupportMediaDetailInfo item in deviceProfile._supportMediaType._EtcInfo)
@@ -951,7 +951,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                 }
 #endregion
             }
-            else if (mediaType == EMediaType.PowerPointArchive)
+            else if (mediaType == EMediaType.MT_OFFICE_PPT)
             {                
 #region POWERPOINT
                 if (CurrentConnection.TypeOfDevice == ConnectedDeviceType.Tablet)
@@ -960,7 +960,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                 }
 #endregion
             }            
-            else if ((mediaType & EMediaType.DocumentArchive) > 0)
+            else if ((mediaType & EMediaType.MT_OFFICE) > 0)
             {
                 return true;
             }
@@ -1004,7 +1004,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
             {
                 // melody formats on Korean phones use the melody folder
                 if ((mediaType == EMediaType.MT_AUDIO_MA5) || (mediaType == EMediaType.MT_AUDIO_MA3) || (mediaType == EMediaType.MT_AUDIO_MMF) ||
-                    (mediaType == EMediaType.MT_AUDIO_MA2) || (mediaType == EMediaType.MelodyOther))
+                    (mediaType == EMediaType.MT_AUDIO_MA2) || (mediaType == EMediaType.MT_AUDIO_RINGTONE))
                 {
                     // Korean market
                     if ((this.CurrentConnection.TargetMarket != null) && (this.CurrentConnection.TargetMarket.ToLower().Contains("korea")) && (this.CurrentConnection.TypeOfDevice == ConnectedDeviceType.PHONE))
@@ -1024,7 +1024,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
             }
             else if ((mediaType & EMediaType.MT_PHOTO) > 0)
             {
-                if (mediaType == EMediaType.ImageMyImage)
+                if (mediaType == EMediaType.MT_PHOTO_MGI)
                 {
                     // Korean market
                     if ((this.CurrentConnection.TargetMarket != null) && (this.CurrentConnection.TargetMarket.ToLower().Contains("korea")) && (this.CurrentConnection.TypeOfDevice == ConnectedDeviceType.PHONE))
@@ -1036,7 +1036,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                 }
                 targetDefaultFolder = GetDefaultFolderInProfile("photo");
             }
-            else if ((mediaType & EMediaType.PowerPointArchive) > 0)
+            else if ((mediaType & EMediaType.MT_OFFICE_PPT) > 0)
             {
                 targetDefaultFolder = GetDefaultFolderInProfile("text");
             }
