@@ -7,6 +7,7 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using CalleVex.Common.Util;
 using CalleVex.UI.Controls;
+using CalleVex.Media;
 
 namespace CalleVex.UI.Common
 {
@@ -101,7 +102,7 @@ namespace CalleVex.UI.Common
 				ItemCount = itemCount.ToString(),
 				Content = grid,
 				CounterVisibility = itemCountVisibility,
-				DragType = DragMode.None
+				DragType = DragMode.NotAvailable
 			};
 		}
 
@@ -260,17 +261,17 @@ namespace CalleVex.UI.Common
 			}
 
 			//Category가 결정된게 있으면 결정된 것에 맞는 이미지를 보여줌
-			if ((dragData.EMediaType & EMediaType.TMediaType_Music) == EMediaType.TMediaType_Music)
+			if (((EMediaType)dragData.EMediaType & EMediaType.MT_AUDIO) == EMediaType.MT_AUDIO)
 			{
 				return "pack://application:,,,/CalleVex.MainStage;component/Images/transfer_icon_Music.png";
 			}
 
-			if ((dragData.EMediaType & EMediaType.TMediaType_Image) == EMediaType.TMediaType_Image)
+			if (((EMediaType)dragData.EMediaType & EMediaType.MT_PHOTO) == EMediaType.MT_PHOTO)
 			{
 				return "pack://application:,,,/CalleVex.MainStage;component/Images/transfer_icon_Photo.png";
 			}
 
-			if ((dragData.EMediaType & EMediaType.TMediaType_Video) == EMediaType.TMediaType_Video)
+			if (((EMediaType)dragData.EMediaType & EMediaType.MT_VIDEO) == EMediaType.MT_VIDEO)
 			{
 				return "pack://application:,,,/CalleVex.MainStage;component/Images/transfer_icon_Video.png";
 			}

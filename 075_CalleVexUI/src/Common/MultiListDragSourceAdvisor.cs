@@ -94,7 +94,7 @@ namespace CalleVex.UI.Common
             bool isEnd = false;
             // Only the masked kind is compared. Other kinds leave FileType unchanged and let the
             // loop continue. A null file throws here.
-            switch (file.FileMediaType & EMediaType.MT_MASK)
+            switch ((EMediaType)file.FileMediaType & EMediaType.MT_MASK)
             {
                 case EMediaType.MT_AUDIO:
                     draggedData.FileType = DragFileType.Music;

@@ -31,7 +31,7 @@ namespace CalleVex.UI.Controls
             Button smartphoneButton = new Button { Content = CalleVex.Common.Resources.Res.DSW_Connection_Bluetooth, Margin = new Thickness(5) };
             smartphoneButton.Click += delegate
             {
-                DeviceSelectSmartphone page = new DeviceSelectSmartphone { _MainWindow = this };
+                DeviceSelectSmartPhone page = new DeviceSelectSmartPhone { _MainWindow = this };
                 WidgetEventAgent.PopupSubFrame(this, new MessageBoxFrame(page, CalleVex.Common.Resources.Res.DSW_Connection_Bluetooth), true);
             };
             Button closeButton = new Button { Content = CalleVex.Common.Resources.Res.CMN_Close, Margin = new Thickness(5) };

@@ -1300,17 +1300,17 @@ namespace CalleVex.UI.Controls{
                             // the library.
                             if (((int)item.MediaType & (int)EMediaType.MT_AUDIO) > 0)
                             {
-                                DBManager.Instance.MakeManaged(DBManager._tableEnum.EMC_MUSIC, str, true);
+                                DBManager.Instance.MakeManaged(DBManager._tableEnum.TableMusic, str, true);
                                 _musicCnt++;
                             }
                             else if (((int)item.MediaType & (int)EMediaType.MT_VIDEO) > 0)
                             {
-                                DBManager.Instance.MakeManaged(DBManager._tableEnum.EMC_VIDEO, str, true);
+                                DBManager.Instance.MakeManaged(DBManager._tableEnum.TableVideo, str, true);
                                 _videoCnt++;
                             }
                             else if (((int)item.MediaType & (int)EMediaType.MT_PHOTO) > 0)
                             {
-                                DBManager.Instance.MakeManaged(DBManager._tableEnum.EMC_PHOTO, str, true);
+                                DBManager.Instance.MakeManaged(DBManager._tableEnum.TablePhoto, str, true);
                                 _photoCnt++;
                             }
                             else

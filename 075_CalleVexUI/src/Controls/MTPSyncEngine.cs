@@ -229,7 +229,7 @@ namespace CalleVex.UI.Controls
       MTPSyncDB.Instance.InsertPlayList(_partnershipName, item.Id, item.Name, MTPSyncDB.PlayListType.SelectMusic);
 
       // 최초 해당 장치의 플레이 리스트 싱크 대상으로 추가시 자료가 없으므로 ChangeLog 정비
-      DataTable tb = DBManager.Instance.GetPlayListItemsTable(item.Id, DBManager._tableEnum.Music, item.Name);
+      DataTable tb = DBManager.Instance.GetPlayListItemsTable(item.Id, DBManager._tableEnum.TableMusic, item.Name);
       foreach (DataRow dr in tb.Rows)
       {
         int nid = int.Parse(dr["NID"].ToString());
@@ -245,7 +245,7 @@ namespace CalleVex.UI.Controls
     public void DeletePlayListFromSyncTarget(int playListID)
     {
       string playListName = MTPSyncDB.Instance.GetPlayListName(_partnershipName, playListID);
-      DataTable tb = DBManager.Instance.GetPlayListItemsTable(playListID, DBManager._tableEnum.Music, playListName);
+      DataTable tb = DBManager.Instance.GetPlayListItemsTable(playListID, DBManager._tableEnum.TableMusic, playListName);
       foreach (DataRow dr in tb.Rows)
       {
         int nid = int.Parse(dr["NID"].ToString());        
@@ -399,9 +399,9 @@ namespace CalleVex.UI.Controls
                                      {
                                        musicInfo.Rating = GetLocalRating(userRating);
                                        DBManager.Instance.AddMusic(musicInfo, true);
-                                       DBManager.Instance.UpdateTable(DBManager._tableEnum.Music);                              
+                                       DBManager.Instance.UpdateTable(DBManager._tableEnum.TableMusic);                              
                                      }
-                                     nid = DBManager.Instance.GetNID(savePath, DBManager._tableEnum.Music);
+                                     nid = DBManager.Instance.GetNID(savePath, DBManager._tableEnum.TableMusic);
                                    }
                                    else if (chContentType == (int)MTPSyncDB.SyncContentType.Photo)
                                    {
@@ -409,9 +409,9 @@ namespace CalleVex.UI.Controls
                                      if (_mediaFileMgr.GetPhotoInfo(ref photoInfo) == true)
                                      {
                                        DBManager.Instance.AddPhoto(photoInfo, true);
-                                       DBManager.Instance.UpdateTable(DBManager._tableEnum.Photo);             
+                                       DBManager.Instance.UpdateTable(DBManager._tableEnum.TablePhoto);             
                                      }
-                                     nid = DBManager.Instance.GetNID(savePath, DBManager._tableEnum.Photo);
+                                     nid = DBManager.Instance.GetNID(savePath, DBManager._tableEnum.TablePhoto);
 
                                      string keywordString = desc.Replace(';', ',');
                                      if (keywordString != "")
@@ -425,7 +425,7 @@ namespace CalleVex.UI.Controls
                                    }
 
                                    DBManager.Instance.AddPlayListItem(playListID, nid, true);
-                                   DBManager.Instance.UpdateTable(DBManager._tableEnum.PlayList);
+                                   DBManager.Instance.UpdateTable(DBManager._tableEnum.TablePlayListProperty);
 
                                    MTPSyncDB.Instance.DeleteDeviceChangeLog(_partnershipName, logID);
 
@@ -587,7 +587,7 @@ namespace CalleVex.UI.Controls
 
       // 이제 로컬 플레이 리스트의 내용을 획득함
 
-      DataTable tb = DBManager.Instance.GetPlayListItemsTable(playListID, DBManager._tableEnum.Music, playListName);
+      DataTable tb = DBManager.Instance.GetPlayListItemsTable(playListID, DBManager._tableEnum.TableMusic, playListName);
       foreach (DataRow dr in tb.Rows)
       {
         if (first == false)
@@ -643,15 +643,15 @@ namespace CalleVex.UI.Controls
 
         if (item.ContentType == (int)MTPSyncDB.SyncContentType.Photo)
         {
-          long nid = DBManager.Instance.GetNID(srcPath, DBManager._tableEnum.Photo);
+          long nid = DBManager.Instance.GetNID(srcPath, DBManager._tableEnum.TablePhoto);
           string keywordString = item.Desc.Replace(';', ',');
           DBManager.Instance.AddFileKeyword(nid, keywordString, EContentsType.Photo);
         }
         else
         {
-          long nid = DBManager.Instance.GetNID(srcPath, DBManager._tableEnum.Music);
+          long nid = DBManager.Instance.GetNID(srcPath, DBManager._tableEnum.TableMusic);
           int userRating = GetLocalRating(item.UserRating);
-          DBManager.Instance.UpdateRating(srcPath, userRating, DBManager._tableEnum.Music);
+          DBManager.Instance.UpdateRating(srcPath, userRating, DBManager._tableEnum.TableMusic);
         }
         
       }

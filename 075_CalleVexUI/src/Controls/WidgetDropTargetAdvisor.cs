@@ -163,11 +163,11 @@ namespace CalleVex.UI.Controls
             switch (item.WidgetNamespace)
             {
                 case "CalleVex.Widget.MusicPlayer":
-                    return (draggedData.EMediaType & EMediaType.MT_AUDIO) == EMediaType.MT_AUDIO;
+                    return ((EMediaType)draggedData.EMediaType & EMediaType.MT_AUDIO) == EMediaType.MT_AUDIO;
                 case "CalleVex.Widget.VideoPlayer":
-                    return (draggedData.EMediaType & EMediaType.MT_VIDEO) == EMediaType.MT_VIDEO;
+                    return ((EMediaType)draggedData.EMediaType & EMediaType.MT_VIDEO) == EMediaType.MT_VIDEO;
                 case "CalleVex.Widget.ImageViewer":
-                    return (draggedData.EMediaType & EMediaType.MT_PHOTO) == EMediaType.MT_PHOTO;
+                    return ((EMediaType)draggedData.EMediaType & EMediaType.MT_PHOTO) == EMediaType.MT_PHOTO;
                 default:
                     return false;
             }

@@ -788,7 +788,7 @@ namespace CalleVex.UI.Dialogs
         if (isSave == true)
         {
           this.DlgResult = MessageBoxResult.OK;
-          DBManager.Instance.UpdateTable(DBManager._tableEnum.TABLE_MUSIC);
+          DBManager.Instance.UpdateTable(DBManager._tableEnum.TableMusic);
         }
         if (failCnt > 0)
         {
@@ -831,7 +831,7 @@ namespace CalleVex.UI.Dialogs
           }
 
           DBManager.Instance.AddMusic(musicInfo, true);
-          DBManager.Instance.UpdateTable(DBManager._tableEnum.TABLE_MUSIC);
+          DBManager.Instance.UpdateTable(DBManager._tableEnum.TableMusic);
         }
       }
 

@@ -223,7 +223,7 @@ namespace CalleVex.UI.Dialogs
                     // The photo is written back through AddPhoto with true and the photo table is
                     // then refreshed, so other views read the new creator.
                     DBManager.Instance.AddPhoto(_photoInfo, true);
-                    DBManager.Instance.UpdateTable(DBManager._tableEnum.PHOTO);
+                    DBManager.Instance.UpdateTable(DBManager._tableEnum.TablePhoto);
                 }
             }
             return true;

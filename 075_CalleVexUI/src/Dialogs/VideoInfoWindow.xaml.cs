@@ -234,7 +234,7 @@ namespace CalleVex.UI.Dialogs
                 {
                     _VideoInfo.Creator = ui_txtCreator.Text;
                     DBManager.Instance.AddVideo(_VideoInfo, true);
-                    DBManager.Instance.UpdateTable(DBManager._tableEnum.VIDEO);
+                    DBManager.Instance.UpdateTable(DBManager._tableEnum.TableVideo);
                 }
             }
             return true;

@@ -20,6 +20,8 @@ namespace CalleVex.UI.Events
         /// BackupWM is 11 and RestoreWM is 12; both follow every other member, so earlier values
         /// are unchanged.
         /// </summary>
-        RestoreWM
+        RestoreWM,
+        // Names the CalleVex.UI code uses.
+        None
     }
 }

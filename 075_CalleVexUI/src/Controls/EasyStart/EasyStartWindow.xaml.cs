@@ -1606,34 +1606,34 @@ namespace CalleVex.UI.Controls.EasyStart
                 // catalogued when the local object cannot be resolved.
                 if (srcConnection.ConnectionMode == ConnectionMode.LibMtp && fileObject != null)
                 {
-                    if ((fileObject.FileMediaType & EMediaType.MT_MASK) == EMediaType.MT_AUDIO)
+                    if (((EMediaType)fileObject.FileMediaType & EMediaType.MT_MASK) == EMediaType.MT_AUDIO)
                     {
                         MusicInfo info = new MusicInfo(srcPath);
                         if( _mediaFileMgr.GetMusicInfo(ref info) == true )
                         {
                             DBManager.Instance.AddMusic(info, true);
-                            DBManager.Instance.UpdateTable(DBManager._tableEnum.MP_MusicInfo);                            
+                            DBManager.Instance.UpdateTable(DBManager._tableEnum.TableMusic);                            
                         }
                     }
-                    else if ((fileObject.FileMediaType & EMediaType.MT_MASK) == EMediaType.MT_VIDEO)
+                    else if (((EMediaType)fileObject.FileMediaType & EMediaType.MT_MASK) == EMediaType.MT_VIDEO)
                     {
                         VideoInfo info = new VideoInfo(srcPath);
                         if (_mediaFileMgr.GetVideoInfo(ref info, true) == true)
                         {
                             DBManager.Instance.AddVideo(info, true);
-                            DBManager.Instance.UpdateTable(DBManager._tableEnum.MP_VideoInfo);                           
+                            DBManager.Instance.UpdateTable(DBManager._tableEnum.TableVideo);                           
                         }
                     }
-                    else if ((fileObject.FileMediaType & EMediaType.MT_MASK) == EMediaType.MT_PHOTO)
+                    else if (((EMediaType)fileObject.FileMediaType & EMediaType.MT_MASK) == EMediaType.MT_PHOTO)
                     {
                         PhotoInfo info = new PhotoInfo(srcPath);
                         if (_mediaFileMgr.GetPhotoInfo(ref info) == true)
                         {
                             DBManager.Instance.AddPhoto(info, true);
-                            DBManager.Instance.UpdateTable(DBManager._tableEnum.MP_PhotoInfo);
+                            DBManager.Instance.UpdateTable(DBManager._tableEnum.TablePhoto);
                         }
 
-                        DBManager.Instance.GetNID(srcPath, DBManager._tableEnum.MP_PhotoInfo);
+                        DBManager.Instance.GetNID(srcPath, DBManager._tableEnum.TablePhoto);
                     }
                 }
 

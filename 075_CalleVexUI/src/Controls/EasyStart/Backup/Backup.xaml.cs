@@ -279,49 +279,49 @@ namespace CalleVex.UI.Controls.EasyStart.Backup
                 // IsChecked is a nullable bool, so comparing with true treats both the
                 // indeterminate (null) state and unchecked as not selected.
                 if (true == ui_chkSymContents.IsChecked)
-                    nCon |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.SYM_CONTENTS_USERFILE;
+                    nCon |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_USERFILE;
 
                 if (true == ui_chkSymContacts.IsChecked)
-                    nCon |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.SYM_CONTENTS_CONTACT;
+                    nCon |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_CONTACTS;
                 if (true == ui_chkSymCalendar.IsChecked)
-                    nCon |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.SYM_CONTENTS_CALENDAR;
+                    nCon |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_CALENDAR;
                 if (true == ui_chkSymNotes.IsChecked)
-                    nCon |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.SYM_CONTENTS_NOTES;
+                    nCon |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_NOTE;
                 if (true == ui_chkSymMessage.IsChecked)
-                    nCon |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.SYM_CONTENTS_MESSAGE;
+                    nCon |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_MESSAGES;
                 if (true == ui_chkSymSetting.IsChecked)
-                    nCon |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.SYM_CONTENTS_SETTINGS;
+                    nCon |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_SETTINGS;
                 if (true == ui_chkSymBookmarks.IsChecked)
-                    nCon |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.SYM_CONTENTS_BOOKMARKS;
+                    nCon |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_BOOKMARKS;
             }
             else if (this.DeviceConnection.ConnectionMode == ConnectionMode.WINDOWS_MOBILE)
             {
                 if (true == ui_chkWM_Contents.IsChecked)
-                    nCon |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.WM_CONTENTS_MYDOCU;
+                    nCon |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_MYDOC;
 
                 if (true == ui_chkWM_PIMS.IsChecked)
-                    nCon |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.WM_CONTENTS_PIMS;
+                    nCon |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_PIMS;
 
                 if (true == ui_chkWM_Messages.IsChecked)
-                    nCon |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.WM_CONTENTS_MSGSTORE;
+                    nCon |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_MESSAGE;
 
                 if (true == ui_chkWM_MMS.IsChecked)
-                    nCon |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.WM_CONTENTS_MMS;
+                    nCon |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_MMS;
 
                 if (true == ui_chkWM_Notes.IsChecked)
-                    nCon |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.WM_CONTENTS_NOTE;
+                    nCon |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_NOTES;
 
                 if (true == ui_chkWM_Bookmarks.IsChecked)
-                    nCon |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.WM_CONTENTS_BOOKMARK;
+                    nCon |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_BOOKMARK;
 
                 if (true == ui_chkWM_Photo.IsChecked)
-                    nCon |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.WM_CONTENTS_PICTURES;
+                    nCon |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_EX_PICTURE;
 
                 if (true == ui_chkWM_Alarm.IsChecked)
-                    nCon |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.WM_CONTENTS_ALARM;
+                    nCon |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_EX_ALARM;
 
                 if (true == ui_chkWM_Namecard.IsChecked)
-                    nCon |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.WM_CONTENTS_MYCARD;
+                    nCon |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_EX_NAMECARD;
             }
 
             return nCon;
@@ -340,15 +340,15 @@ namespace CalleVex.UI.Controls.EasyStart.Backup
 
             if (this.DeviceConnection.ConnectionMode == ConnectionMode.SYMBIAN_S60)
             {
-                m_eMobileType = BackupRestoreLib._MOBILE_TYPE.SYM_TYPE;
+                m_eMobileType = BackupRestoreLib._MOBILE_TYPE.SYMBIAN;
             }
             else if (this.DeviceConnection.ConnectionMode == ConnectionMode.WINDOWS_MOBILE)
             {
-                m_eMobileType = BackupRestoreLib._MOBILE_TYPE.WM_TYPE;
+                m_eMobileType = BackupRestoreLib._MOBILE_TYPE.WINDOWS_MOBILE;
             }
             else
             {
-                m_eMobileType = BackupRestoreLib._MOBILE_TYPE.OUTLOOK_TYPE;
+                m_eMobileType = BackupRestoreLib._MOBILE_TYPE.UNKNOWN;
             }
 
             int modelID = 16;
@@ -436,34 +436,34 @@ namespace CalleVex.UI.Controls.EasyStart.Backup
             string strPercent = string.Format("{0}%", nPercent);
             ui_tbkPercent.Text = strPercent;
 
-            if (m_eMobileType == BackupRestoreLib._MOBILE_TYPE.SYM_TYPE)
+            if (m_eMobileType == BackupRestoreLib._MOBILE_TYPE.SYMBIAN)
             {
                 switch ((BackupRestoreLib._SYM_CONTENTS_TYPE)eContent)
                 {
-                    case BackupRestoreLib._SYM_CONTENTS_TYPE.SYM_CONTENTS_BOOKMARKS:
+                    case BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_BOOKMARKS:
                         strContentsDesc = Res.BNR_ITEM_BOOKMARK;
                         break;
 
-                    case BackupRestoreLib._SYM_CONTENTS_TYPE.SYM_CONTENTS_CALENDAR:
+                    case BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_CALENDAR:
                         // The Symbian calendar item is labelled as calendar and notes together.
                         // SYM_CONTENTS_NOTES has no case of its own here, so it falls to "System
                         // data" like any other unlisted value.
                         strContentsDesc = String.Format("{0} & {1}", Res.BNR_ITEM_CALENDAR, Res.BNR_ITEM_NOTE);
                         break;
 
-                    case BackupRestoreLib._SYM_CONTENTS_TYPE.SYM_CONTENTS_CONTACT:
+                    case BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_CONTACTS:
                         strContentsDesc = Res.BNR_ITEM_CONTACT;
                         break;
 
-                    case BackupRestoreLib._SYM_CONTENTS_TYPE.SYM_CONTENTS_MESSAGE:
+                    case BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_MESSAGES:
                         strContentsDesc = Res.BNR_ITEM_MESSAGE;
                         break;
 
-                    case BackupRestoreLib._SYM_CONTENTS_TYPE.SYM_CONTENTS_USERFILE:
+                    case BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_USERFILE:
                         strContentsDesc = Res.BNR_ITEM_USERFILE;
                         break;
 
-                    case BackupRestoreLib._SYM_CONTENTS_TYPE.SYM_CONTENTS_SETTINGS:
+                    case BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_SETTINGS:
                         strContentsDesc = Res.BNR_ITEM_SETTINGS;
                         break;
                     default :
@@ -477,35 +477,35 @@ namespace CalleVex.UI.Controls.EasyStart.Backup
                 // description empty.
                 switch ((BackupRestoreLib._WM_CONTENTS_TYPE)eContent)
                 {
-                    case BackupRestoreLib._WM_CONTENTS_TYPE.WM_CONTENTS_PIMS:
+                    case BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_PIMS:
                         strContentsDesc = Res.BNR_ITEM_CONTACT;
                         break;
 
-                    case BackupRestoreLib._WM_CONTENTS_TYPE.WM_CONTENTS_MSGSTORE:
+                    case BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_MESSAGE:
                         strContentsDesc = Res.BNR_ITEM_MESSAGE;
                         break;
 
-                    case BackupRestoreLib._WM_CONTENTS_TYPE.WM_CONTENTS_MMS:
+                    case BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_MMS:
                         strContentsDesc = Res.BNR_ITEM_MMS;
                         break;
 
-                    case BackupRestoreLib._WM_CONTENTS_TYPE.WM_CONTENTS_NOTE:
+                    case BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_NOTES:
                         strContentsDesc = Res.BNR_ITEM_MEMO_MYDOCU;
                         break;
 
-                    case BackupRestoreLib._WM_CONTENTS_TYPE.WM_CONTENTS_PICTURES:
+                    case BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_EX_PICTURE:
                         strContentsDesc = Res.BNR_ITEM_PICTURES;
                         break;
 
-                    case BackupRestoreLib._WM_CONTENTS_TYPE.WM_CONTENTS_MYCARD:
+                    case BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_EX_NAMECARD:
                         strContentsDesc = Res.BNR_ITEM_NAMECARD;
                         break;
 
-                    case BackupRestoreLib._WM_CONTENTS_TYPE.WM_CONTENTS_ALARM:
+                    case BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_EX_ALARM:
                         strContentsDesc = Res.BNR_ITEM_ALARM;
                         break;
 
-                    case BackupRestoreLib._WM_CONTENTS_TYPE.WM_CONTENTS_BOOKMARK:
+                    case BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_BOOKMARK:
                         strContentsDesc = Res.BNR_ITEM_BOOKMARK;
                         break;
                 }
@@ -545,7 +545,7 @@ namespace CalleVex.UI.Controls.EasyStart.Backup
             
             // Symbian counting starts at 1 and Windows Mobile counting starts at 0. With 10 items,
             // Symbian opens at "1/10" and 10%, and Windows Mobile opens at "0/10" and 0%.
-            if (m_eMobileType == BackupRestoreLib._MOBILE_TYPE.SYM_TYPE)
+            if (m_eMobileType == BackupRestoreLib._MOBILE_TYPE.SYMBIAN)
                 this.m_nCurFileCnt = 1;
             else
                 this.m_nCurFileCnt = 0;
@@ -573,7 +573,7 @@ namespace CalleVex.UI.Controls.EasyStart.Backup
         private void BackupRestoreEvent_ProgressEndEvent()
         {
             string strPercentage = "0 %";
-            if (m_eMobileType == BackupRestoreLib._MOBILE_TYPE.SYM_TYPE)
+            if (m_eMobileType == BackupRestoreLib._MOBILE_TYPE.SYMBIAN)
             {
                 m_nCurFileCnt++;
                 int nPercent = (m_nCurFileCnt * 100 / m_nFileCnt);

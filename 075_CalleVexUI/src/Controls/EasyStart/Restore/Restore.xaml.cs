@@ -26,7 +26,7 @@ namespace CalleVex.UI.Controls.EasyStart.Restore
         private _IBackupRestoreEvents_ProgressEndEventEventHandler _ProgressEndEvent = null;
         private _IBackupRestoreEvents_SymbianBackupCompleteEventEventHandler _CompleteEvent = null;
 
-        private PageLevel _currentPage = PageLevel.None;
+        private PageLevel _currentPage = PageLevel.Idle;
         public SubFrame _mainSubFrame = null;
 
         public IDeviceConnection DeviceConnection = null;
@@ -46,17 +46,17 @@ namespace CalleVex.UI.Controls.EasyStart.Restore
             string strContent = "";
             ui_tbkPercent.Text = String.Format("{0}%", nPercent);
 
-            if (m_eMobileType == _MOBILE_TYPE.E_SYMBIAN_OS_PHONE)
+            if (m_eMobileType == _MOBILE_TYPE.SYMBIAN)
             {
                 _SYM_CONTENTS_TYPE eContentType = (_SYM_CONTENTS_TYPE)eContent;
                 switch (eContentType)
                 {
-                    case _SYM_CONTENTS_TYPE.E_BOOKMARK: strContent = Res.BNR_ITEM_BOOKMARK; break;
-                    case _SYM_CONTENTS_TYPE.E_CALENDAR: strContent = Res.BNR_ITEM_CALENDAR + " & " + Res.BNR_ITEM_NOTE; break;
-                    case _SYM_CONTENTS_TYPE.E_CONTACTS: strContent = Res.BNR_ITEM_CONTACT; break;
-                    case _SYM_CONTENTS_TYPE.E_MESSAGES: strContent = Res.BNR_ITEM_MESSAGE; break;
-                    case _SYM_CONTENTS_TYPE.E_USERFILES: strContent = Res.BNR_ITEM_USERFILE; break;
-                    case _SYM_CONTENTS_TYPE.E_SETTINGS: strContent = Res.BNR_ITEM_SETTINGS; break;
+                    case _SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_BOOKMARKS: strContent = Res.BNR_ITEM_BOOKMARK; break;
+                    case _SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_CALENDAR: strContent = Res.BNR_ITEM_CALENDAR + " & " + Res.BNR_ITEM_NOTE; break;
+                    case _SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_CONTACTS: strContent = Res.BNR_ITEM_CONTACT; break;
+                    case _SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_MESSAGES: strContent = Res.BNR_ITEM_MESSAGE; break;
+                    case _SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_USERFILE: strContent = Res.BNR_ITEM_USERFILE; break;
+                    case _SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_SETTINGS: strContent = Res.BNR_ITEM_SETTINGS; break;
                    // Any Symbian content value not listed here is shown under a generic label, so
                    // the description is never blank.
                    default: strContent = "System data"; break;
@@ -67,15 +67,15 @@ namespace CalleVex.UI.Controls.EasyStart.Restore
                 _WM_CONTENTS_TYPE eContentType = (_WM_CONTENTS_TYPE)eContent;
                 switch (eContentType)
                 {
-                    case _WM_CONTENTS_TYPE.E_WM_CONTACT: strContent = Res.BNR_ITEM_CONTACT; break;
-                    case _WM_CONTENTS_TYPE.E_WM_MESSAGING: strContent = Res.BNR_ITEM_MESSAGE; break;
-                    case _WM_CONTENTS_TYPE.E_WM_MMS: strContent = Res.BNR_ITEM_MMS; break;
-                    case _WM_CONTENTS_TYPE.E_WM_MYDOC: strContent = Res.BNR_ITEM_MYDOCUMENT; break;
-                    case _WM_CONTENTS_TYPE.E_WM_NOTES: strContent = Res.BNR_ITEM_NOTE; break;
-                    case _WM_CONTENTS_TYPE.E_WM_PHOTO: strContent = Res.BNR_ITEM_PICTURES; break;
-                    case _WM_CONTENTS_TYPE.E_WM_NAMECARD: strContent = Res.BNR_ITEM_NAMECARD; break;
-                    case _WM_CONTENTS_TYPE.E_WM_ALARM: strContent = Res.BNR_ITEM_ALARM; break;
-                    case _WM_CONTENTS_TYPE.E_WM_BOOKMARK: strContent = Res.BNR_ITEM_BOOKMARK; break;
+                    case _WM_CONTENTS_TYPE.WM_MASK_PIMS: strContent = Res.BNR_ITEM_CONTACT; break;
+                    case _WM_CONTENTS_TYPE.WM_MASK_MESSAGE: strContent = Res.BNR_ITEM_MESSAGE; break;
+                    case _WM_CONTENTS_TYPE.WM_MASK_MMS: strContent = Res.BNR_ITEM_MMS; break;
+                    case _WM_CONTENTS_TYPE.WM_MASK_MYDOC: strContent = Res.BNR_ITEM_MYDOCUMENT; break;
+                    case _WM_CONTENTS_TYPE.WM_MASK_NOTES: strContent = Res.BNR_ITEM_NOTE; break;
+                    case _WM_CONTENTS_TYPE.WM_MASK_EX_PICTURE: strContent = Res.BNR_ITEM_PICTURES; break;
+                    case _WM_CONTENTS_TYPE.WM_MASK_EX_NAMECARD: strContent = Res.BNR_ITEM_NAMECARD; break;
+                    case _WM_CONTENTS_TYPE.WM_MASK_EX_ALARM: strContent = Res.BNR_ITEM_ALARM; break;
+                    case _WM_CONTENTS_TYPE.WM_MASK_BOOKMARK: strContent = Res.BNR_ITEM_BOOKMARK; break;
                 }
             }
 
@@ -106,7 +106,7 @@ namespace CalleVex.UI.Controls.EasyStart.Restore
         private void BackupRestoreEvent_ProgressEndEvent()
         {
             string percent = "0 %";
-            if (m_eMobileType == _MOBILE_TYPE.E_SYMBIAN_OS_PHONE)
+            if (m_eMobileType == _MOBILE_TYPE.SYMBIAN)
             {
                 m_nCurFileCnt++;
                 // Same rule as the other branch: 1 of 3 files finished gives 33 %, and the last
@@ -191,46 +191,46 @@ namespace CalleVex.UI.Controls.EasyStart.Restore
             if (DeviceConnection.ConnectionMode == ConnectionMode.SYMBIAN_S60)
             {
                 if (ui_chkSymContents.IsChecked == true)
-                    opt |= (int)_SYM_CONTENTS_TYPE.E_USERFILES;
+                    opt |= (int)_SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_USERFILE;
 
                 if (ui_chkSymContacts.IsChecked == true)
-                    opt |= (int)_SYM_CONTENTS_TYPE.E_CONTACTS;
+                    opt |= (int)_SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_CONTACTS;
 
                 if (ui_chkSymCalendar.IsChecked == true)
-                    opt |= (int)_SYM_CONTENTS_TYPE.E_CALENDAR;
+                    opt |= (int)_SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_CALENDAR;
 
                 if (ui_chkSymNotes.IsChecked == true)
-                    opt |= (int)_SYM_CONTENTS_TYPE.E_NOTE;
+                    opt |= (int)_SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_NOTE;
 
                 if (ui_chkSymMessage.IsChecked == true)
-                    opt |= (int)_SYM_CONTENTS_TYPE.E_MESSAGES;
+                    opt |= (int)_SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_MESSAGES;
 
                 if (ui_chkSymSetting.IsChecked == true)
-                    opt |= (int)_SYM_CONTENTS_TYPE.E_SETTINGS;
+                    opt |= (int)_SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_SETTINGS;
 
                 if (ui_chkSymBookmarks.IsChecked == true)
-                    opt |= (int)_SYM_CONTENTS_TYPE.E_BOOKMARK;
+                    opt |= (int)_SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_BOOKMARKS;
             }
             else if (DeviceConnection.ConnectionMode == ConnectionMode.WINDOWS_MOBILE)
             {
                 if (ui_chkWM_Contents.IsChecked == true)
-                    opt |= (int)_WM_CONTENTS_TYPE.E_WM_MYDOC;
+                    opt |= (int)_WM_CONTENTS_TYPE.WM_MASK_MYDOC;
                 if (ui_chkWM_PIMS.IsChecked == true)
-                    opt |= (int)_WM_CONTENTS_TYPE.E_WM_CONTACT;
+                    opt |= (int)_WM_CONTENTS_TYPE.WM_MASK_PIMS;
                 if (ui_chkWM_Messages.IsChecked == true)
-                    opt |= (int)_WM_CONTENTS_TYPE.E_WM_MESSAGING;
+                    opt |= (int)_WM_CONTENTS_TYPE.WM_MASK_MESSAGE;
                 if (ui_chkWM_MMS.IsChecked == true)
-                    opt |= (int)_WM_CONTENTS_TYPE.E_WM_MMS;
+                    opt |= (int)_WM_CONTENTS_TYPE.WM_MASK_MMS;
                 if (ui_chkWM_Notes.IsChecked == true)
-                    opt |= (int)_WM_CONTENTS_TYPE.E_WM_NOTES;
+                    opt |= (int)_WM_CONTENTS_TYPE.WM_MASK_NOTES;
                 if (ui_chkWM_Bookmarks.IsChecked == true)
-                    opt |= (int)_WM_CONTENTS_TYPE.E_WM_BOOKMARK;
+                    opt |= (int)_WM_CONTENTS_TYPE.WM_MASK_BOOKMARK;
                 if (ui_chkWM_Photo.IsChecked == true)
-                    opt |= (int)_WM_CONTENTS_TYPE.E_WM_PHOTO;
+                    opt |= (int)_WM_CONTENTS_TYPE.WM_MASK_EX_PICTURE;
                 if (ui_chkWM_Alarm.IsChecked == true)
-                    opt |= (int)_WM_CONTENTS_TYPE.E_WM_ALARM;
+                    opt |= (int)_WM_CONTENTS_TYPE.WM_MASK_EX_ALARM;
                 if (ui_chkWM_Namecard.IsChecked == true)
-                    opt |= (int)_WM_CONTENTS_TYPE.E_WM_NAMECARD;
+                    opt |= (int)_WM_CONTENTS_TYPE.WM_MASK_EX_NAMECARD;
             }
 
             return opt;
@@ -245,15 +245,15 @@ namespace CalleVex.UI.Controls.EasyStart.Restore
 
             if (DeviceConnection.ConnectionMode == ConnectionMode.SYMBIAN_S60)
             {
-                m_eMobileType = _MOBILE_TYPE.E_SYMBIAN_OS_PHONE;
+                m_eMobileType = _MOBILE_TYPE.SYMBIAN;
             }
             else if (DeviceConnection.ConnectionMode == ConnectionMode.WINDOWS_MOBILE)
             {
-                m_eMobileType = _MOBILE_TYPE.E_WM_PHONE;
+                m_eMobileType = _MOBILE_TYPE.WINDOWS_MOBILE;
             }
             else
             {
-                m_eMobileType = _MOBILE_TYPE.E_UNKNOWN_DEVICE;
+                m_eMobileType = _MOBILE_TYPE.UNKNOWN;
             }
 
             #region [Start restore]
@@ -264,7 +264,7 @@ namespace CalleVex.UI.Controls.EasyStart.Restore
             {
                 modePcSuite = 8;
             }
-            BRInstance.SetMobileInfo(m_eMobileType, _MODE_TASK.E_RESTORE_MODE, modePcSuite, DeviceConnection.ModelName, GetIMEINumber());
+            BRInstance.SetMobileInfo(m_eMobileType, _MODE_TASK.MODE_RESTORE, modePcSuite, DeviceConnection.ModelName, GetIMEINumber());
             BRInstance.SetContents(Contents);
             // The file name is appended directly to the working path with no separator, so
             // _workingPath must already end with one.
