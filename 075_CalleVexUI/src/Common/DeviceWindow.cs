@@ -577,7 +577,7 @@ namespace CalleVex.UI.Common
 
 				if (destFolderInfo != null)
 				{
-					if (destFolderInfo.FileType == (int)OBRAREN_FILE_TYPE.OBRAREN_FILE_TYPE_DIRECTORY)
+					if (destFolderInfo.FileType == (int)DevFileServiceLib.FileType.FOLDER)
 					{
 						// Entering a folder clears any folder selection first, so the folder just
 						// opened is not returned as the result.
@@ -612,7 +612,7 @@ namespace CalleVex.UI.Common
 
 					if (folderInfo != null)
 					{
-						if (FolderSelectable || folderInfo.FileType != (int)OBRAREN_FILE_TYPE.OBRAREN_FILE_TYPE_DIRECTORY)
+						if (FolderSelectable || folderInfo.FileType != (int)DevFileServiceLib.FileType.FOLDER)
 						{
 							_textInputed = false;
 
@@ -641,7 +641,7 @@ namespace CalleVex.UI.Common
 
 				if (folderInfo != null)
 				{
-					if (FolderSelectable || folderInfo.FileType == (int)OBRAREN_FILE_TYPE.OBRAREN_FILE_TYPE_FILE)
+					if (FolderSelectable || folderInfo.FileType == (int)DevFileServiceLib.FileType.FILE)
 					{
 						_textInputed = false;
 						FileName = folderInfo.FullPath;
@@ -976,7 +976,7 @@ namespace CalleVex.UI.Common
                 {
                     // Folder-only mode drops every non-directory before the hidden and extension
                     // checks.
-                    if (OnlyFolderVisible && fsObject.FileType != (int)OBRAREN_FILE_TYPE.OBRAREN_FILE_TYPE_DIRECTORY)
+                    if (OnlyFolderVisible && fsObject.FileType != (int)DevFileServiceLib.FileType.FOLDER)
                     {
                         continue;
                     }
@@ -993,7 +993,7 @@ namespace CalleVex.UI.Common
                         // Directories, and any object that is not a plain file, always pass. Files
                         // pass when no filter is set (null dictionary) or when their extension is
                         // a key in it.
-                        if (fsObject.FileType != (int)OBRAREN_FILE_TYPE.OBRAREN_FILE_TYPE_FILE || fileFilterDictionary == null || fileFilterDictionary.TryGetValue(extentionPart, out filterValue) == true)
+                        if (fsObject.FileType != (int)DevFileServiceLib.FileType.FILE || fileFilterDictionary == null || fileFilterDictionary.TryGetValue(extentionPart, out filterValue) == true)
                         {
                             fsObjectList.Add(fsObject);
                         }
@@ -1112,7 +1112,7 @@ namespace CalleVex.UI.Common
 
 			foreach (IFileSystemObject_ fsObject in folder.ChildList)
 			{
-				if (fsObject.FileType == (int)OBRAREN_FILE_TYPE.OBRAREN_FILE_TYPE_DIRECTORY)
+				if (fsObject.FileType == (int)DevFileServiceLib.FileType.FOLDER)
 				{
 					IFolder_ childFolder = fsObject as IFolder_;
 

@@ -1359,7 +1359,7 @@ namespace CalleVex.UI.Common
 
                 if (oFolder != null)
                 {
-                    if (oFolder.FileType == (uint)EFileType.FILETYPE_DIRECTORY)
+                    if (oFolder.FileType == (uint)DevFileServiceLib.FileType.FOLDER)
                     {
                         if (FolderSelectable)
                         {
@@ -1397,7 +1397,7 @@ namespace CalleVex.UI.Common
                     IFileSystemObject_ oFileInfo = ui_lsvFileList.SelectedItems[i] as IFileSystemObject_;
                     if (oFileInfo != null)
                     {
-                        if (FolderSelectable || oFileInfo.FileType != (uint)EFileType.FILETYPE_DIRECTORY)
+                        if (FolderSelectable || oFileInfo.FileType != (uint)DevFileServiceLib.FileType.FOLDER)
                         {
                             _textInputed = false;
 
@@ -1430,7 +1430,7 @@ namespace CalleVex.UI.Common
                 IFileSystemObject_ oFileInfo = ui_lsvFileList.SelectedItem as IFileSystemObject_;
                 if (oFileInfo != null)
                 {
-                    if (FolderSelectable || oFileInfo.FileType != (uint)EFileType.FILETYPE_DIRECTORY)
+                    if (FolderSelectable || oFileInfo.FileType != (uint)DevFileServiceLib.FileType.FOLDER)
                     {
                         _textInputed = false;
 
@@ -1746,7 +1746,7 @@ namespace CalleVex.UI.Common
                 {
                     // Hidden-file and folder-only rules are applied before the extension filter.
                     // Folders always pass the extension filter so navigation stays possible.
-                    if (!OnlyFolderVisible || (OnlyFolderVisible && (o.FileType == (uint)EFileType.FILETYPE_DIRECTORY)))
+                    if (!OnlyFolderVisible || (OnlyFolderVisible && (o.FileType == (uint)DevFileServiceLib.FileType.FOLDER)))
                     {
                         if (IsDisplayHiddenFile || !o.FileInfo.IsHidden)
                         {
@@ -1759,7 +1759,7 @@ namespace CalleVex.UI.Common
                                 newDotFileExtention = o.FullPath.Substring(nDotIdx).ToUpper();
                             }
 
-                            if (o.FileType == (uint)EFileType.FILETYPE_DIRECTORY ||
+                            if (o.FileType == (uint)DevFileServiceLib.FileType.FOLDER ||
                                 fileFilterDictionary == null ||
                                 fileFilterDictionary.TryGetValue(newDotFileExtention, out tmpString))
                             {

@@ -1543,7 +1543,7 @@ namespace CalleVex.UI.Controls
 
             // The profile's lyric display parameters are registered with the lyrics library; a
             // failing registration is ignored.
-            LDBPlayerInfo _player = new LDBPlayerInfo();
+            CalleVex.Media.MetaData.LDBPlayerInfo _player = new CalleVex.Media.MetaData.LDBPlayerInfo();
             DeviceProfileInfo profile = DeviceConnection.GetDeviceProfileInfo() as DeviceProfileInfo;
             if (profile != null && profile.ldbPlayerInfo != null)
             {

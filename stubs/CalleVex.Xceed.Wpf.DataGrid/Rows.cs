@@ -1,0 +1,18 @@
+// Stand-in for the Xceed WPF data grid (assembly CalleVex.Xceed.Wpf.DataGrid): the element of a
+// data row, the header of a group of rows and the panel of a row's cells; plain WPF elements.
+using System.Windows.Controls;
+
+namespace Xceed.Wpf.DataGrid
+{
+    public class DataRow : ContentControl
+    {
+    }
+
+    public class GroupHeaderControl : ContentControl
+    {
+    }
+
+    public class FixedCellPanel : StackPanel
+    {
+    }
+}
