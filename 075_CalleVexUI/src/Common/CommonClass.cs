@@ -250,10 +250,10 @@ namespace CalleVex.UI.Common
                 FileType type = (FileType)int.Parse(value.ToString());
                 switch (type)
                 {
-                    case FileType.Folder:
+                    case FileType.eFolder:
                         result = "/CalleVex.MainStage;component/Images/myComputer/icon/folder_c.png";
                         break;
-                    case FileType.File:
+                    case FileType.eFile:
                         result = "";
                         break;
                 }

@@ -31,7 +31,7 @@ namespace CalleVex.UI.Common
                 CalleVex.Services.FileServiceImpl.FileType filetype = (CalleVex.Services.FileServiceImpl.FileType)value[1];
                 switch (filetype)
                 {
-                    case CalleVex.Services.FileServiceImpl.FileType.DIR:
+                    case CalleVex.Services.FileServiceImpl.FileType.eFolder:
                         {
                             return new BitmapImage(new Uri("/CalleVex.MainStage;component/Images/myComputer/icon/folder_c.png", UriKind.Relative));                         
                         }

@@ -1199,9 +1199,9 @@ namespace CalleVex.UI.Controls
 
             if (sjUserData == null)
             {
-                Dialogs.DRMLogin dg = new Dialogs.DRMLogin();
-                SubFrame frame = new Dialogs.MessageBoxFrame(dg, Res.CMN_Login);
-                ((Dialogs.DRMLogin)dg).subFrame = frame;
+                Controls.DRMLogin dg = new Controls.DRMLogin();
+                SubFrame frame = new Controls.MessageBoxFrame(dg, Res.CMN_Login);
+                ((Controls.DRMLogin)dg).subFrame = frame;
 
 
                 /*Login Window Open */
