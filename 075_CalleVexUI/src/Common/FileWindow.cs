@@ -936,7 +936,7 @@ namespace CalleVex.UI.Common
                             else if (tmp.Name == oSelectedFileInfo.Name && (bNewFolderContinueExist == false || bNewFolderContinueExist == null))
                             {
                                 errMsg = string.Format(Res.SBR_SameFileExist, tmp.Name);
-                                MessageBoxResult result = WidgetEventAgent.MessageBoxPopupEx(this,
+                                MessageBoxResult result = WidgetEventAgent.MessageBoxPopup(this,
                                                                                              TypedMessagePanel.MessageType.QUESTION,
                                                                                              Res.CMN_Ok,
                                                                                              errMsg,

@@ -52,7 +52,7 @@ namespace CalleVex.UI.Common
                         // TickCount wraps around, but the subtraction still gives the right
                         // difference for short calls, since it is only traced.
                         int start = Environment.TickCount;
-                        mp3info.GetArtworkImage(filepath, ref buf, ID3_PictureType.FrontCover);
+                        mp3info.GetArtworkImage(filepath, out buf, ID3_PictureType.ID3PT_COVERFRONT);
                         int end = Environment.TickCount;
 
                         int elapsed = (end - start);

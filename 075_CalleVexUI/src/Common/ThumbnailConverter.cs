@@ -97,7 +97,7 @@ namespace CalleVex.UI.Common
 
                         byte[] artworkBuffer = null;
 
-                        fileInfo.GetArtworkImage(filePath, ref artworkBuffer);
+                        fileInfo.GetArtworkImage(filePath, out artworkBuffer, ID3_PictureType.ID3PT_ALBUMART);
 
                         if (artworkBuffer != null)
                         {

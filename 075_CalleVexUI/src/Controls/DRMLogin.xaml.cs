@@ -178,7 +178,7 @@ namespace CalleVex.UI.Controls
 
                 // memberExist시에 다중아이디 조회
                 string memberExistData = String.Empty;
-                _plugin.MemberExist(id, customerId, ref memberExistData);
+                _plugin.MemberExist(id, customerId, out memberExistData);
                 if (memberExistData != null)
                 {
                     XmlDocument agreementXml = new XmlDocument();

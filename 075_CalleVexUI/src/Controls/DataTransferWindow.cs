@@ -698,6 +698,11 @@ namespace CalleVex.UI.Controls
         /// </summary>
         /// <param name="item">transfer information of the file</param>
         /// <param name="filejob">IFilejob interface</param>
+        public void AddDataTransferItem(TransferInfoItem item, IFileJob_ filejob, bool isUploadItem, string UploadTargetPath, int targetID)
+        {
+            AddDataTransferItem(item, filejob, isUploadItem, UploadTargetPath, targetID, false);
+        }
+
         public void AddDataTransferItem(TransferInfoItem item, IFileJob_ filejob, bool isUploadItem, string UploadTargetPath, int targetID, bool isNeedConvert)
         {
             bool SDCard = false;

@@ -2618,6 +2618,11 @@ namespace CalleVex.UI.Controls
             _TransferManager.PreTransferFileForPodCast(items);
         }
 
+        public void PreTransferFilebyIFile(object sender, string[] filePathes, bool isSameDevice, int SenderDeviceID)
+        {
+            PreTransferFilebyIFile(sender, filePathes, isSameDevice, SenderDeviceID, null, null);
+        }
+
         public void PreTransferFilebyIFile(object sender, string[] filePathes, bool isSameDevice, int SenderDeviceID, string playListName, string targetPath)
         {
             PreTransferFilebyIFile(sender, filePathes, isSameDevice, SenderDeviceID, playListName, targetPath, MyImage.NoImage);

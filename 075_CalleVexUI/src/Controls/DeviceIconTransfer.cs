@@ -666,7 +666,7 @@ namespace CalleVex.UI.Controls
                                     if (!(deviceName == sPath && Path == targetNode.Name))
                                     {
                                         string szMsg = string.Format(Res.SBR_SameFileExist, tf_item.filename);
-                                        MessageBoxResult result = WidgetEventAgent.MessageBoxPopupEx(this, MessageType.QUESTION, Res.CMN_Ok, szMsg, null, MessageBoxOption.YESNO, null, out isOverWrite, false, Res.CTM_AllApply);
+                                        MessageBoxResult result = WidgetEventAgent.MessageBoxPopup(this, MessageType.QUESTION, Res.CMN_Ok, szMsg, null, MessageBoxOption.YESNO, null, out isOverWrite, false, Res.CTM_AllApply);
 
                                         if (result != MessageBoxResult.Yes)
                                         {

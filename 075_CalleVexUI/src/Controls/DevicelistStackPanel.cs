@@ -2836,7 +2836,7 @@ namespace CalleVex.UI.Controls
                               if (File.Exists(targetPath) && isAll != true)
                               {
                                   string msg = string.Format(Res.SBR_SameFileExist, srcFile.Name);
-                                  MessageBoxResult ret = WidgetEventAgent.MessageBoxPopupEx(this, TypedMessagePanel.MessageType.QUESTION, Res.CMN_Ok,
+                                  MessageBoxResult ret = WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.QUESTION, Res.CMN_Ok,
                                           msg, null, MessageBoxOption.YESNO, null, out isAll,false, Res.CTM_AllApply);
                                   if (ret != MessageBoxResult.Yes)
                                   {

@@ -18,7 +18,7 @@ namespace CalleVex.UI.Controls.EasyStart
         public void CallListing(CalleVex.Common.Interfaces.FileService.IFolder_ folder)
         {
             CalleVex.Common.Interfaces.FileService.IFileJob_ filejob = new CalleVex.Services.FileServiceImpl.FileJob_();
-            folder.ListChild(out filejob);
+            folder.ListChild(ref filejob);
             filejob.JobEnd += this.DriveListingfileJob_JobEnd;
             filejob.Begin();
         }

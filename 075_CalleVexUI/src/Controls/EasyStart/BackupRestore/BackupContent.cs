@@ -513,7 +513,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                         // CopyTo returns the same instance.
                         item.fileJob.JobEnd += new EventHandler<JobEndEventArgs>(fileJob_JobEnd2);
 
-                        item.sourceFile.CopyTo(item.targetFolder, out item.fileJob);
+                        item.sourceFile.CopyTo(item.targetFolder, ref item.fileJob);
 
                         jobList.Add(item);
                     }
@@ -852,7 +852,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                 DRMManager drm = new DRMManager();
                 long StartTime = 0;
                 long EndTime = 0;
-                if (drm.IsSubScription(filePath, out StartTime, out EndTime))
+                if (drm.IsSubScription(filePath, ref StartTime, ref EndTime))
                 {
                     item.isSubscription = true;
                 }

@@ -27,7 +27,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
         public void CallListing()
         {
             CalleVex.Common.Interfaces.FileService.IFileJob_ fileJob = new CalleVex.Services.FileServiceImpl.FileJob_();
-            _currentItem.ListChild(out fileJob);
+            _currentItem.ListChild(ref fileJob);
             // The handler is attached before Begin so a job that ends at once still reports back.
             fileJob.JobEnd += new EventHandler<CalleVex.Common.Interfaces.FileService.JobEndEventArgs>(ListingfileJob_JobEnd);
             fileJob.Begin();
