@@ -192,7 +192,7 @@ namespace CalleVex.UI.Common
                                     IsPhone = (service.DeviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE) ? true : false;
                                     // Diary support is only ever switched on here. Once set,
                                     // choosing a device without diary support does not reset it.
-                                    if (service.DeviceConnection.Parent.CheckSupportAppEx(PROFILECATEGORY_DEVICE.iMemo, true) == true)
+                                    if (service.DeviceConnection.Parent.CheckSupportAppEx(PROFILECATEGORY_DEVICE.Memo, true) == true)
                                     {
                                         IsSupportDiary = true;
                                     }
@@ -299,7 +299,7 @@ namespace CalleVex.UI.Common
                             if (service.DeviceConnection != null)
                             {
                                 IsPhone = (service.DeviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE) ? true : false;
-                                if (service.DeviceConnection.Parent.CheckSupportAppEx(PROFILECATEGORY_DEVICE.iMemo, true) == true)
+                                if (service.DeviceConnection.Parent.CheckSupportAppEx(PROFILECATEGORY_DEVICE.Memo, true) == true)
                                 {
                                     IsSupportDiary = true;
                                 }
@@ -462,7 +462,7 @@ namespace CalleVex.UI.Common
 
         public string Password { get; set; }
 
-        private PasswordStateType _passwordState = PasswordStateType.None;
+        private PasswordStateType _passwordState = PasswordStateType.none;
 
         /// <summary>
         /// Pass hands the password to the service, and file sources then reload with it. Cancel

@@ -5,5 +5,5 @@ namespace CalleVex.UI.Controls
     /// <summary>
     /// NormalWindow is 0 and is therefore the value of an unassigned field.
     /// </summary>
-    public enum DeviceMsgViewMode { NormalWindow, TitleWindow, RecoveryWindow }
+    public enum DeviceMsgViewMode { NormalWindow, TitleWindow, RecoveryWindow, HelpMessage }
 }

@@ -60,7 +60,7 @@ namespace CalleVex.UI.Controls
             {
                 foreach (IDeviceConnection conn in _device.DeviceConnectionList)
                 {
-                    if (conn.CompositeInfo == CompositeInfo.notUsed)
+                    if (conn.CompositeInfo == CompositeInfo.None)
                     {
                         _deviceConnection = conn;
                     }

@@ -487,7 +487,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         PCManager,
         PCSync,
         USBDebugging,
-        USBDebuggingkeep
+        USBDebuggingkeep,
+        // Names the CalleVex.UI code uses.
+        UMS_MMDA
     }
 
     public enum DataType

@@ -1629,29 +1629,29 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                 // succeeded.
                 _transferItems.Clear();
 
-                foreach (TransferItem item in TransferItemsConfig)
+                foreach (TransferItem transferItem in TransferItemsConfig)
                 {
-                    _transferItems.Add(item);
+                    _transferItems.Add(transferItem);
                 }
 
-                foreach (TransferItem item in TransferItemsBookmark)
+                foreach (TransferItem transferItem in TransferItemsBookmark)
                 {
-                    _transferItems.Add(item);
+                    _transferItems.Add(transferItem);
                 }
 
-                foreach (TransferItem item in TransferItemsMusic)
+                foreach (TransferItem transferItem in TransferItemsMusic)
                 {
-                    _transferItems.Add(item);
+                    _transferItems.Add(transferItem);
                 }
 
-                foreach (TransferItem item in TransferItemsPhoto)
+                foreach (TransferItem transferItem in TransferItemsPhoto)
                 {
-                    _transferItems.Add(item);
+                    _transferItems.Add(transferItem);
                 }
 
-                foreach (TransferItem item in TransferItemsVideo)
+                foreach (TransferItem transferItem in TransferItemsVideo)
                 {
-                    _transferItems.Add(item);
+                    _transferItems.Add(transferItem);
                 }
                 
                 if (_transferItems.Count > 0)

@@ -204,7 +204,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
         public bool AvaiableRestore(RestoreItemType type)
         {
             bool available = false;
-            if (type == RestoreItemType.Settings)
+            if (type == RestoreItemType.Pims)
             {
                 foreach (DriveInfo drvInfo in driveList)
                 {

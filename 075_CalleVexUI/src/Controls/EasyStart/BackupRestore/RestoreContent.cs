@@ -490,7 +490,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
 
                         // Items are counted only once; a second end event for an item that already
                         // has a result changes nothing.
-                        if (item.Result != TransferResult.Ready)
+                        if (item.Result != TransferResult.None)
                             return;
 
                         jobList.Remove(item);
@@ -1143,7 +1143,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                         if (item == null)
                             return;
 
-                        if (item.Result != TransferResult.Ready)
+                        if (item.Result != TransferResult.None)
                         {
                             // Items already holding a result still signal resetEvent, so a thread
                             // waiting on it is never left waiting for a duplicate end.

@@ -418,7 +418,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
         public bool AvaiableRestore(RestoreItemType type)
         {
             bool retValue = false;
-            if (type == RestoreItemType.OS)
+            if (type == RestoreItemType.Pims)
             {
                 foreach (DriveInfo info in driveList)
                 {

@@ -692,7 +692,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                             {
                                 // Because of the short-circuit, items that are not schedules are
                                 // always kept and never parsed.
-                                if (item.CalendarType != CalendarEnumType.SCHEDULE || CheckSupportType(int.Parse(item.Type)))
+                                if (item.CalendarType != CalendarEnumType.CALENDARTYPE_SCHEDULE || CheckSupportType(int.Parse(item.Type)))
                                 {
                                     calendarItems.AddItem(item);
                                 }
