@@ -1050,7 +1050,7 @@ namespace CalleVex.UI.Controls
             }
             else
             {
-                if ((mediaType & EMediaType.APPLICATION) > 0)
+                if ((mediaType & EMediaType.MT_FLASH) > 0)
                     return true;
 
                 if ((mediaType & EMediaType.MT_FLASH) > 0)
@@ -1892,7 +1892,7 @@ namespace CalleVex.UI.Controls
                                                         {
                                                             contentType = "MusicVideo";
                                                         }
-                                                        else if (value == (int)EContentsType.Video)
+                                                        else if (value == (int)EContentsType.VIDEO)
                                                         {
                                                             contentType = "Video";
                                                         }

@@ -99,7 +99,7 @@ namespace CalleVex.UI.Controls
 
             if (!IsSupportedRect(dragData) && (image is DragButton))
             {
-                (image as DragButton).DragType = DragMode.Deny;
+                (image as DragButton).DragType = DragMode.NotAvailable;
             }
 
             // The size is read by reflection because the drag image's type is not fixed here. The

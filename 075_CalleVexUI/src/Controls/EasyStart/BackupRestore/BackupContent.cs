@@ -979,7 +979,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                         return true;
                 }
             }
-            else if (mediaType == EMediaType.Sefly)
+            else if (mediaType == EMediaType.MT_TEXT)
             {
                 if (CurrentConnection.TypeOfDevice == ConnectedDeviceType.MediaPlayer)
                     return true;
@@ -989,7 +989,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             {
                 return true;
             }
-            else if ((mediaType & EMediaType.Application) > 0)
+            else if ((mediaType & EMediaType.MT_FLASH) > 0)
             {
                 return true;
             }
@@ -1058,19 +1058,19 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                 }
                 defaultFolder = GetDefaultFolderInProfile("photo");
             }
-            else if ((mediaType & EMediaType.Sefly) > 0)
+            else if ((mediaType & EMediaType.MT_TEXT) > 0)
             {
                 defaultFolder = GetDefaultFolderInProfile("text");
             }
-            else if ((mediaType & EMediaType.Application) > 0)
+            else if ((mediaType & EMediaType.MT_FLASH) > 0)
             {
                 defaultFolder = GetDefaultFolderInProfile("flash");
             }
-            else if (mediaType == EMediaType.Dynamic3D)
+            else if (mediaType == EMediaType.MT_UCC_DNSE)
             {
                 defaultFolder = GetDefaultFolderInProfile("dnse");
             }
-            else if (mediaType == EMediaType.Browser)
+            else if (mediaType == EMediaType.MT_UCC_UCI)
             {
                 defaultFolder = GetDefaultFolderInProfile("uci");
             }

@@ -889,7 +889,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                     return true;
                 }
             }
-            else if ((mediaType & EMediaType.Application) > 0)
+            else if ((mediaType & EMediaType.MT_FLASH) > 0)
             {
                 return true;
             }

@@ -964,7 +964,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
             {
                 return true;
             }
-            else if ((mediaType & EMediaType.DrmArchive) > 0)
+            else if ((mediaType & EMediaType.MT_FLASH) > 0)
             {
                 return true;
             }
@@ -1040,15 +1040,15 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
             {
                 targetDefaultFolder = GetDefaultFolderInProfile("text");
             }
-            else if ((mediaType & EMediaType.DrmArchive) > 0)
+            else if ((mediaType & EMediaType.MT_FLASH) > 0)
             {
                 targetDefaultFolder = GetDefaultFolderInProfile("flash");
             }
-            else if( mediaType == EMediaType.FolderQCP)
+            else if( mediaType == EMediaType.MT_UCC_DNSE)
             {
                 targetDefaultFolder = GetDefaultFolderInProfile("dnse");
             }
-            else if (mediaType == EMediaType.FolderPD)
+            else if (mediaType == EMediaType.MT_UCC_UCI)
             {
                 targetDefaultFolder = GetDefaultFolderInProfile("uci");
             }
