@@ -5,11 +5,9 @@ using Kies.Plugin.AStore.Models;
 using Kies.Plugin.AStore.Resource.Localization.Properties;
 using Kies.MVVM;
 using System.Windows.Input;
-using Kies.Plugin.AStore.Controllers.Gateways;
 using Kies.Plugin.AStore.Interfaces;
 using System.Windows;
 using Kies.Plugin.AStore.Controllers.Commons;
-using ZXing;
 
 
 namespace Kies.Plugin.AStore.ViewModels
@@ -18,7 +16,7 @@ namespace Kies.Plugin.AStore.ViewModels
     /// Main store screen model. It owns the child panel view models and four popup slots, and it
     /// follows manager events between Activate and DeActivate.
     /// </summary>
-    public class AStoreMainViewModel : ManagedViewModelBase, IAStoreModelLoadable
+    public partial class AStoreMainViewModel : ManagedViewModelBase, IAStoreModelLoadable
     {
         MessageBoxLayerPopupResultEventHandler test;
 

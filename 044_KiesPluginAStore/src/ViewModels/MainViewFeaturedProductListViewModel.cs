@@ -4,14 +4,13 @@ using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Interop;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.JSon;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
     /// <summary>
     /// class MainViewFeaturedProductListViewModel
     /// </summary>
-    public class MainViewFeaturedProductListViewModel : PageItemViewModelBase
+    public partial class MainViewFeaturedProductListViewModel : PageItemViewModelBase
     {
         #region fields
 

@@ -1,27 +1,20 @@
 using Kies.Plugin.AStore.Controllers.Utils;
 using System.Windows;
 using System.Windows.Controls;
-using Kies.Plugin.AStore.Models.ItemInfo;
-using Kies.Plugin.AStore.Controllers.Databases;
 using Kies.Plugin.AStore.Controllers.Items;
-using Kies.Plugin.AStore.Controllers.Managers;
-using Kies.Plugin.AStore.Models.RequestData;
 using Kies.Plugin.AStore.Controllers.Commons;
-using Kies.Plugin.AStore.Controllers.Utils.Worker;
 using System.Xml.Serialization;
 using StoreLib.Models;
 using Kies.Plugin.AStore.Views.Commons;
-using Kies.Plugin.AStore.Controllers.Setting;
 using Kies.Plugin.AStore.Properties;
 using Kies.UI.Dialogs;
-using Kies.Core;
 
 namespace Kies.Plugin.AStore.Views
 {
   /// <summary>
   /// CurrentStoreControlListView.xaml에 대한 상호 작용 논리
   /// </summary>
-  public partial class CurrentStoreControlListView : UserControl
+  public partial class CurrentStoreControlListView
   {
     /// <summary>
     /// Raised by ClosePopup so the host can remove this popup.
@@ -64,10 +57,5 @@ namespace Kies.Plugin.AStore.Views
     /// Set by the popup before closing and read by the host afterward.
     /// </summary>
     public bool DialogResult { get; set; }
-
-    public CurrentStoreControlListView()
-    {
-      InitializeComponent();
-    }
   }
 }
