@@ -326,7 +326,7 @@ namespace CalleVex.UI.Controls
             ctrl.SetValue(Panel.ZIndexProperty, iZindex);
 
             // ZIndex is raised even for unsupported devices, but they never expand.
-            if (ctrl.UnsupportedMessageType != UnsupportedConnectionType.NONE) return;
+            if (ctrl.UnsupportedMessageType != DeviceIconCtrl.UnsupportedConnectionType.NONE) return;
 
             int index = -1;
             foreach (DeviceIconCtrl dv in _deviceControlList)
