@@ -30,6 +30,14 @@ namespace CalleVex.Services.FileServiceImpl
     /// <summary>
     /// Defines the types of phone's drives.
     /// </summary>
+    /// <summary>
+    /// Result of the device file service's calls (SetSecureTime, ...): S_OK when it went well.
+    /// </summary>
+    public enum ERRORCODE
+    {
+        S_OK = 0
+    }
+
     public enum PhoneDriveTypes
     {
         /// <summary>

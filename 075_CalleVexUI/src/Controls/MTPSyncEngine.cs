@@ -751,7 +751,7 @@ namespace CalleVex.UI.Controls
           fileJob.JobEnd += new EventHandler<JobEndEventArgs>(fileJob_ContentJobEnd);
         }
         
-        DevFileServiceLib.ContentType chContentType = (contentType == MTPSyncDB.SyncContentType.Music) ? DevFileServiceLib.ContentType.eCONTENTTYPE_AUDIO : DevFileServiceLib.ContentType.eCONTENTTYPE_PICTURE;
+        DevFileServiceLib.ContentType chContentType = (contentType == MTPSyncDB.SyncContentType.Music) ? DevFileServiceLib.ContentType.Content_Music : DevFileServiceLib.ContentType.Content_Photo;
         FileService_.RequestSyncContentList(connection, fileJob, chContentType);
       }
       else
@@ -762,7 +762,7 @@ namespace CalleVex.UI.Controls
           fileJob.JobEnd += new EventHandler<JobEndEventArgs>(fileJob_AcquiredJobEnd);
         }
 
-        DevFileServiceLib.ContentType chContentType = (contentType == MTPSyncDB.SyncContentType.Music) ? DevFileServiceLib.ContentType.eCONTENTTYPE_AUDIO : DevFileServiceLib.ContentType.eCONTENTTYPE_PICTURE;
+        DevFileServiceLib.ContentType chContentType = (contentType == MTPSyncDB.SyncContentType.Music) ? DevFileServiceLib.ContentType.Content_Music : DevFileServiceLib.ContentType.Content_Photo;
         FileService_.RequestSyncAcquiredList(connection, fileJob, chContentType);
       }
     }
@@ -816,7 +816,7 @@ namespace CalleVex.UI.Controls
           // 메타정보 변경에 대한 정보
           FileJob_ parentFileJob = sender as FileJob_;
           MTPSyncDB.SyncContentType contentType = (MTPSyncDB.SyncContentType)parentFileJob.ParameterList[0];
-          DevFileServiceLib.ContentType chContentType = (contentType == MTPSyncDB.SyncContentType.Music) ? DevFileServiceLib.ContentType.eCONTENTTYPE_AUDIO : DevFileServiceLib.ContentType.eCONTENTTYPE_PICTURE;
+          DevFileServiceLib.ContentType chContentType = (contentType == MTPSyncDB.SyncContentType.Music) ? DevFileServiceLib.ContentType.Content_Music : DevFileServiceLib.ContentType.Content_Photo;
           FileService_.RequestSyncUpdatedList(parentFileJob.SrcConnection, fileJob, chContentType);
         }
         )

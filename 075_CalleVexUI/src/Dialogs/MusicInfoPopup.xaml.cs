@@ -1407,7 +1407,7 @@ namespace CalleVex.UI.Dialogs
         ui_imgSongArtistArt.Source = imgSource;
         _artworkChange |= ChangeArtwork.Artist;
       }
-      if (imgType == ImageTypes.AlbumArtist)
+      if (imgType == ImageTypes.ArtistAlbum)
       {
         ui_imgAlbumArtistArt.Source = null;
         ui_imgAlbumArtistArt.Source = imgSource;
