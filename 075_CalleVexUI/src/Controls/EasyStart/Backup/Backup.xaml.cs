@@ -77,6 +77,13 @@ namespace CalleVex.UI.Controls.EasyStart.Backup
             }
         }
         
+        public BackupWindow(IDeviceConnection connection)
+        {
+            InitializeComponent();
+            DeviceConnection = connection;
+            Loaded += OnLoaded;
+        }
+
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
             SetActivaeGrid(PageLevel.Idle);

@@ -505,6 +505,13 @@ namespace CalleVex.UI.Controls.EasyStart.Restore
             }
         }
 
+        public RestoreWindow(IDeviceConnection connection)
+        {
+            InitializeComponent();
+            DeviceConnection = connection;
+            Loaded += OnLoaded;
+        }
+
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
             // The combo box is bound to _backupList before the Idle page fills that list, so the
