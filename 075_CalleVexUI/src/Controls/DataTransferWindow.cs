@@ -1269,7 +1269,7 @@ namespace CalleVex.UI.Controls
             // parent window is added once, before the first conversion.
             if (_hWndSource == null)
             {
-                _hWndSource = PresentationSource.FromVisual(_ParentCtrl.ParentCtrl) as HwndSource;
+                _hWndSource = PresentationSource.FromVisual(_ParentCtrl.ParentCtrl as Visual) as HwndSource;
                 _hWndSource.AddHook(_ParentCtrl.WndProc);
             }
 

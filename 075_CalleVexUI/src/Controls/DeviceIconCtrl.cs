@@ -1561,7 +1561,7 @@ namespace CalleVex.UI.Controls
 
                 try
                 {
-                    int iRet = Lyrics.PlayerInfoPartialAddW(profile.ldbPlayerInfo.szName,
+                    bool iRet = Lyrics.PlayerInfoPartialAddW(profile.ldbPlayerInfo.szName,
                                         profile.ldbPlayerInfo.szUnicodeInfoFile,
                                         profile.ldbPlayerInfo.nWidthsDot,
                                         profile.ldbPlayerInfo.nDisplayLines,

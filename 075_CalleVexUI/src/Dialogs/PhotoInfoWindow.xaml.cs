@@ -63,7 +63,7 @@ namespace CalleVex.UI.Dialogs
             ui_imgAlbumArtBox.Source = MakeImageWithFrame(_photoInfo.Image, (int)ui_imgAlbumArtBox.Width, (int)ui_imgAlbumArtBox.Height, 1);
             ui_tblFileName.Text = PhotoInfoData.FileName;
             ui_txtFullPath.Text = PhotoInfoData.FilePath;
-            ui_txtFormat.Text = FileFormat.Instance.GetMediaTypeString(PhotoInfoData.MediaType);
+            ui_txtFormat.Text = FileFormat.Instance.GetMediaTypeString((EMediaType)PhotoInfoData.MediaType);
             ui_txtFileSize.Text = FileSizeParser(PhotoInfoData.FileSize);
             ui_txtDimension.Text = PhotoInfoData.Width.ToString() + " X " + PhotoInfoData.Height.ToString();
             ui_txtImportDate.Text = PhotoInfoData.DateAdded;

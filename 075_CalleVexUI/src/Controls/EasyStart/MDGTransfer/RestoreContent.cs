@@ -738,7 +738,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
             bool enableCopy = false;
             di.Refresh();
             FileInfo info = new FileInfo(filePath);
-            if (di.FreeByteSize > info.Length)
+            if (di.FreeByteSize > (ulong)info.Length)
             {
                 enableCopy = true;
             }

@@ -248,7 +248,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
             {
                 var con = RestoreContents[i];
 
-                if (con.Type == ContentType.PhoneBook && con.IsDataExist && con.IsChecked)
+                if (con.ContentType == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_PHONEBOOK && con.IsDataExist && con.IsChecked)
                 {
                     con.DisposePimsService();
                 }
