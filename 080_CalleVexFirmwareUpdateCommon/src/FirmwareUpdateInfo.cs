@@ -7,7 +7,6 @@ using System.Threading;
 using System.IO;
 using System.Windows;
 using System.Diagnostics;
-using CalleVex.Common.Utils;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Interfaces.FileService;
 using CalleVex.Services.FileServiceImpl.CoreWrapper;

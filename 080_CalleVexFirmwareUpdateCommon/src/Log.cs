@@ -5,7 +5,6 @@ namespace CalleVex.FirmwareUpdate.Common
     using System.Net;
     using System.Text;
     using Microsoft.Win32;
-    using CalleVex.Services.Logging;
 
     public class Log
     {
