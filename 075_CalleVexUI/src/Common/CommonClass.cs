@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using MediaKits;
-using CalleVex.FirmwareUpdate.Common.Notify;
 using System.Windows.Data;
 using CalleVex.Services.FileServiceImpl;
 using System.Collections;
@@ -252,10 +250,10 @@ namespace CalleVex.UI.Common
                 FileType type = (FileType)int.Parse(value.ToString());
                 switch (type)
                 {
-                    case FileType.Folder:
+                    case FileType.eFolder:
                         result = "/CalleVex.MainStage;component/Images/myComputer/icon/folder_c.png";
                         break;
-                    case FileType.File:
+                    case FileType.eFile:
                         result = "";
                         break;
                 }

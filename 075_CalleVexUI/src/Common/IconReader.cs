@@ -268,33 +268,33 @@ namespace CalleVex.UI.Common
                             // the picture, document and contact categories the full type is then
                             // compared to pick a format-specific icon. The rest of each category
                             // gets a generic icon.
-                            switch ((long)Type & CalleVex.Media.EMediaContent.MEDIASUB_All)
+                            switch ((long)Type & (long)CalleVex.Media.EMediaType.MT_MASK)
                             {
-                                case CalleVex.Media.EMediaContent.MEDIASUB_Video:
+                                case (long)CalleVex.Media.EMediaType.MT_VIDEO:
                                     resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon50/50x50_video_icon.png", System.UriKind.Relative);  //EMediaType_Video_All
                                     break;
-                                case CalleVex.Media.EMediaContent.MEDIASUB_Music:
+                                case (long)CalleVex.Media.EMediaType.MT_AUDIO:
                                     resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon50/50x50_music_icon.png", System.UriKind.Relative);  //EMediaType_Music_All
                                     break;
-                                case CalleVex.Media.EMediaContent.MEDIASUB_Picture:
+                                case (long)CalleVex.Media.EMediaType.MT_PHOTO:
                                     {
-                                        if ((int)Type == (int)CalleVex.Media.EMediaType.Picture_Bitmap_All)
+                                        if ((int)Type == (int)CalleVex.Media.EMediaType.MT_PHOTO_BMP)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon50/50x50_bmp_icon.png", System.UriKind.Relative);
                                         }
-                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.Picture_GIF_All)
+                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.MT_PHOTO_GIF)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon50/50x50_gif_icon.png", System.UriKind.Relative);
                                         }
-                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.Picture_JPEG_All)
+                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.MT_PHOTO_JPG)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon50/50x50_jpg_icon.png", System.UriKind.Relative);
                                         }
-                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.Picture_PNG_All)
+                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.MT_PHOTO_PNG)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon50/50x50_png_icon.png", System.UriKind.Relative);
                                         }
-                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.Picture_PSD_All)
+                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.MT_PHOTO_PSD)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon50/50x50_psd_icon.png", System.UriKind.Relative);
                                         }
@@ -304,29 +304,29 @@ namespace CalleVex.UI.Common
                                         }
                                     }
                                     break;
-                                case CalleVex.Media.EMediaContent.MEDIASUB_Document: //EMediaType_Document_All
+                                case (long)CalleVex.Media.EMediaType.MT_OFFICE: //EMediaType_Document_All
                                     {
-                                        if ((int)Type == (int)CalleVex.Media.EMediaType.Document_xls_All)
+                                        if ((int)Type == (int)CalleVex.Media.EMediaType.MT_OFFICE_XLS)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon50/50x50_xsl_01_icon.png", System.UriKind.Relative);
                                         }
-                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.Document_xlsx_All)
+                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.MT_OFFICE_XLSX)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon50/50x50_xsl_02_icon.png", System.UriKind.Relative);
                                         }
-                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.Document_ppt_All)
+                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.MT_OFFICE_PPT)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon50/50x50_ppt_01_icon.png", System.UriKind.Relative);
                                         }
-                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.Document_pptx_All)
+                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.MT_OFFICE_PPTX)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon50/50x50_ppt_02_icon.png", System.UriKind.Relative);
                                         }
-                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.Document_doc_All)
+                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.MT_OFFICE_DOC)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon50/50x50_doc_01_icon.png", System.UriKind.Relative);
                                         }
-                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.Document_docx_All)
+                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.MT_OFFICE_DOCX)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon50/50x50_doc_02_icon.png", System.UriKind.Relative);
                                         }
@@ -336,11 +336,11 @@ namespace CalleVex.UI.Common
                                         }
                                     }
                                     break;
-                                case CalleVex.Media.EMediaContent.MEDIASUB_Contact:  //EMediaType_Contact_All
+                                case (long)CalleVex.Media.EMediaType.MT_PHONE:  //EMediaType_Contact_All
                                     {
                                         // Only VCF and BMC contacts get the contact icon. Any
                                         // other contact type falls back to the document icon.
-                                        if ((int)Type == (int)CalleVex.Media.EMediaType.Contact_VCF_All || (int)Type == (int)CalleVex.Media.EMediaType.Contact_BMC_All)
+                                        if ((int)Type == (int)CalleVex.Media.EMediaType.MT_PHONE_VCF || (int)Type == (int)CalleVex.Media.EMediaType.MT_PHONE)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon50/50x50_contact_icon.png", System.UriKind.Relative);
                                         }
@@ -379,33 +379,33 @@ namespace CalleVex.UI.Common
                             CalleVex.Media.EMediaType Type = CalleVex.Media.FileFormat.Instance.RetrieveFileMediaType(filePath);
 
                             Uri resource = null;    // get the uri of the picture
-                            switch ((long)Type & CalleVex.Media.EMediaContent.MEDIASUB_All)
+                            switch ((long)Type & (long)CalleVex.Media.EMediaType.MT_MASK)
                             {
-                                case CalleVex.Media.EMediaContent.MEDIASUB_Video:
+                                case (long)CalleVex.Media.EMediaType.MT_VIDEO:
                                     resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon16/16x16_video_icon.png", System.UriKind.Relative);  //EMediaType_Video_All
                                     break;
-                                case CalleVex.Media.EMediaContent.MEDIASUB_Music:
+                                case (long)CalleVex.Media.EMediaType.MT_AUDIO:
                                     resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon16/16x16_music_icon.png", System.UriKind.Relative);  //EMediaType_Music_All
                                     break;
-                                case CalleVex.Media.EMediaContent.MEDIASUB_Picture:
+                                case (long)CalleVex.Media.EMediaType.MT_PHOTO:
                                     {
-                                        if ((int)Type == (int)CalleVex.Media.EMediaType.Picture_Bitmap_All)
+                                        if ((int)Type == (int)CalleVex.Media.EMediaType.MT_PHOTO_BMP)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon16/16x16_bmp_icon.png", System.UriKind.Relative);
                                         }
-                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.Picture_GIF_All)
+                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.MT_PHOTO_GIF)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon16/16x16_gif_icon.png", System.UriKind.Relative);
                                         }
-                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.Picture_JPEG_All)
+                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.MT_PHOTO_JPG)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon16/16x16_jpg_icon.png", System.UriKind.Relative);
                                         }
-                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.Picture_PNG_All)
+                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.MT_PHOTO_PNG)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon16/16x16_png_icon.png", System.UriKind.Relative);
                                         }
-                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.Picture_PSD_All)
+                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.MT_PHOTO_PSD)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon16/16x16_psd_icon.png", System.UriKind.Relative);
                                         }
@@ -415,29 +415,29 @@ namespace CalleVex.UI.Common
                                         }
                                     }
                                     break;
-                                case CalleVex.Media.EMediaContent.MEDIASUB_Document: //EMediaType_Document_All
+                                case (long)CalleVex.Media.EMediaType.MT_OFFICE: //EMediaType_Document_All
                                     {
-                                        if ((int)Type == (int)CalleVex.Media.EMediaType.Document_xls_All)
+                                        if ((int)Type == (int)CalleVex.Media.EMediaType.MT_OFFICE_XLS)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon16/16x16_xsl_01_icon.png", System.UriKind.Relative);
                                         }
-                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.Document_xlsx_All)
+                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.MT_OFFICE_XLSX)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon16/16x16_xsl_02_icon.png", System.UriKind.Relative);
                                         }
-                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.Document_ppt_All)
+                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.MT_OFFICE_PPT)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon16/16x16_ppt_01_icon.png", System.UriKind.Relative);
                                         }
-                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.Document_pptx_All)
+                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.MT_OFFICE_PPTX)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon16/16x16_ppt_02_icon.png", System.UriKind.Relative);
                                         }
-                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.Document_doc_All)
+                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.MT_OFFICE_DOC)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon16/16x16_doc_01_icon.png", System.UriKind.Relative);
                                         }
-                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.Document_docx_All)
+                                        else if ((int)Type == (int)CalleVex.Media.EMediaType.MT_OFFICE_DOCX)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon16/16x16_doc_02_icon.png", System.UriKind.Relative);
                                         }
@@ -447,9 +447,9 @@ namespace CalleVex.UI.Common
                                         }
                                     }
                                     break;
-                                case CalleVex.Media.EMediaContent.MEDIASUB_Contact:  //EMediaType_Contact_All
+                                case (long)CalleVex.Media.EMediaType.MT_PHONE:  //EMediaType_Contact_All
                                     {
-                                        if ((int)Type == (int)CalleVex.Media.EMediaType.Contact_VCF_All || (int)Type == (int)CalleVex.Media.EMediaType.Contact_BMC_All)
+                                        if ((int)Type == (int)CalleVex.Media.EMediaType.MT_PHONE_VCF || (int)Type == (int)CalleVex.Media.EMediaType.MT_PHONE)
                                         {
                                             resource = new Uri("/CalleVex.MainStage;component/Images/myComputer/Icon16/16x16_contact_icon.png", System.UriKind.Relative);
                                         }

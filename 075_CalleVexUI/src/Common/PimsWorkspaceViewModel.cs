@@ -17,7 +17,6 @@ using CalleVex.Common.Interfaces.DeviceDataService;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Services.DeviceDataServiceImpl;
 
-using CalleVex.UI.Resources;
 using CalleVex.UI.Events;
 using CalleVex.UI.Controls;
 
@@ -190,10 +189,10 @@ namespace CalleVex.UI.Common
                                 IService service = value as IService;
                                 if (service.DeviceConnection != null)
                                 {
-                                    IsPhone = (service.DeviceConnection.TypeOfDevice == ConnectedDeviceType.Phone) ? true : false;
+                                    IsPhone = (service.DeviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE) ? true : false;
                                     // Diary support is only ever switched on here. Once set,
                                     // choosing a device without diary support does not reset it.
-                                    if (service.DeviceConnection.Parent.CheckSupportAppEx(PROFILECATEGORY_DEVICE.iMemo, true) == true)
+                                    if (service.DeviceConnection.Parent.CheckSupportAppEx(PROFILECATEGORY_DEVICE.Memo, true) == true)
                                     {
                                         IsSupportDiary = true;
                                     }
@@ -207,9 +206,9 @@ namespace CalleVex.UI.Common
                                 foreach (IService service in Services)
                                 {
                                     if (service != _currentService
-                                        && service.DeviceConnection.TypeOfDevice == ConnectedDeviceType.Phone
-                                        && service.State != Thunder.Common.Interfaces.DeviceDataService.ServiceState.Idle
-                                        && service.State != Thunder.Common.Interfaces.DeviceDataService.ServiceState.Initialized)
+                                        && service.DeviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE
+                                        && service.State != CalleVex.Common.Interfaces.DeviceDataService.ServiceState.IDLE
+                                        && service.State != CalleVex.Common.Interfaces.DeviceDataService.ServiceState.Initialized)
                                     {
                                         FindService = service;
                                         break;
@@ -236,7 +235,7 @@ namespace CalleVex.UI.Common
                             _currentService = value;
                             if (_currentService != null && _currentService.DeviceConnection != null)
                             {
-                                IsPhone = (_currentService.DeviceConnection.TypeOfDevice == ConnectedDeviceType.Phone) ? true : false;
+                                IsPhone = (_currentService.DeviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE) ? true : false;
                             }
                         }
 
@@ -247,7 +246,7 @@ namespace CalleVex.UI.Common
                         {
                             // A fresh service is still Idle, and Initialize starts it moving
                             // through its states. A service already past Idle is left as it is.
-                            if (_currentService != null && _currentService.State == Thunder.Common.Interfaces.DeviceDataService.ServiceState.Idle)
+                            if (_currentService != null && _currentService.State == CalleVex.Common.Interfaces.DeviceDataService.ServiceState.IDLE)
                             {
                                 _currentService.Initialize();
                             }
@@ -299,8 +298,8 @@ namespace CalleVex.UI.Common
                             IService service = value as IService;
                             if (service.DeviceConnection != null)
                             {
-                                IsPhone = (service.DeviceConnection.TypeOfDevice == ConnectedDeviceType.Phone) ? true : false;
-                                if (service.DeviceConnection.Parent.CheckSupportAppEx(PROFILECATEGORY_DEVICE.iMemo, true) == true)
+                                IsPhone = (service.DeviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE) ? true : false;
+                                if (service.DeviceConnection.Parent.CheckSupportAppEx(PROFILECATEGORY_DEVICE.Memo, true) == true)
                                 {
                                     IsSupportDiary = true;
                                 }
@@ -314,9 +313,9 @@ namespace CalleVex.UI.Common
                             foreach (IService service in Services)
                             {
                                 if (service != _currentService
-                                    && service.DeviceConnection.TypeOfDevice == ConnectedDeviceType.Phone
-                                    && service.State != Thunder.Common.Interfaces.DeviceDataService.ServiceState.Idle
-                                    && service.State != Thunder.Common.Interfaces.DeviceDataService.ServiceState.Initialized)
+                                    && service.DeviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE
+                                    && service.State != CalleVex.Common.Interfaces.DeviceDataService.ServiceState.IDLE
+                                    && service.State != CalleVex.Common.Interfaces.DeviceDataService.ServiceState.Initialized)
                                 {
                                     FindService = service;
                                     break;
@@ -342,14 +341,14 @@ namespace CalleVex.UI.Common
                         _currentService = value;
                         if (_currentService != null && _currentService.DeviceConnection != null)
                         {
-                            IsPhone = (_currentService.DeviceConnection.TypeOfDevice == ConnectedDeviceType.Phone) ? true : false;
+                            IsPhone = (_currentService.DeviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE) ? true : false;
                         }
                     }
 
                     Log("-afer");
                     try
                     {
-                        if (_currentService != null && _currentService.State == Thunder.Common.Interfaces.DeviceDataService.ServiceState.Idle)
+                        if (_currentService != null && _currentService.State == CalleVex.Common.Interfaces.DeviceDataService.ServiceState.IDLE)
                         {
                             _currentService.Initialize();
                         }
@@ -394,12 +393,12 @@ namespace CalleVex.UI.Common
                 }
                 else
                 {
-                    return ServiceState.Idle;
+                    return ServiceState.IDLE;
                 }
             }
         }
 
-        private ServiceState _ezSaveState = ServiceState.Idle;
+        private ServiceState _ezSaveState = ServiceState.IDLE;
         public ServiceState EzSaveState
         {
             get { return _ezSaveState; }
@@ -418,7 +417,7 @@ namespace CalleVex.UI.Common
             get
             {
                 PimsViewType viewType = PimsViewType.GuideView;
-                if (State == ServiceState.Idle ||
+                if (State == ServiceState.IDLE ||
                     State == ServiceState.Screening ||
                     State == ServiceState.Initialized)
                 {
@@ -463,7 +462,7 @@ namespace CalleVex.UI.Common
 
         public string Password { get; set; }
 
-        private PasswordStateType _passwordState = PasswordStateType.None;
+        private PasswordStateType _passwordState = PasswordStateType.none;
 
         /// <summary>
         /// Pass hands the password to the service, and file sources then reload with it. Cancel
@@ -983,14 +982,14 @@ namespace CalleVex.UI.Common
             }
 
             // Only the diary screen follows a service that falls back to Idle.
-            if (state == Thunder.Common.Interfaces.DeviceDataService.ServiceState.Idle)
+            if (state == CalleVex.Common.Interfaces.DeviceDataService.ServiceState.IDLE)
             {
                 if (PimsType == ePIMSAppType.MyDiary)
                 {
                     CurrentService = service;
                 }
             }
-            else if (state == Thunder.Common.Interfaces.DeviceDataService.ServiceState.Screening || state == ServiceState.Initialized)
+            else if (state == CalleVex.Common.Interfaces.DeviceDataService.ServiceState.Screening || state == ServiceState.Initialized)
             {
                 // A new or rescanned source starts with no password, so an old password never
                 // reaches it.
@@ -1010,7 +1009,7 @@ namespace CalleVex.UI.Common
 
                 OnPropertyChanged("Services");
             }
-            else if (state == Thunder.Common.Interfaces.DeviceDataService.ServiceState.LockRelease)
+            else if (state == CalleVex.Common.Interfaces.DeviceDataService.ServiceState.LockRelease)
             {
                 if (IsDevice == false)
                 {
@@ -1036,7 +1035,7 @@ namespace CalleVex.UI.Common
                     ProgressClose();
                 }
             }
-            else if (state == Thunder.Common.Interfaces.DeviceDataService.ServiceState.Loading)
+            else if (state == CalleVex.Common.Interfaces.DeviceDataService.ServiceState.Loading)
             {
                 try
                 {
@@ -1057,11 +1056,11 @@ namespace CalleVex.UI.Common
                         // so the reload that restores the data cannot be cancelled.
                         if (e2 != null && e2.err == SerivceErrorReason.SaveFail)
                         {
-                            ProgressPopup(PimsType, WorkType.Loading, isPhone == true ? SavingTargetType.Phone : SavingTargetType.PC, FacilityName, service.DisplayName, LanguageStr, null, null, false, true);
+                            ProgressPopup(PimsType, WorkType.Loading, isPhone == true ? SavingTargetType.Device : SavingTargetType.PC, FacilityName, service.DisplayName, LanguageStr, null, null, false, true);
                         }
                         else
                         {
-                            ProgressDlgResult result = ProgressPopup(PimsType, WorkType.Loading, isPhone == true ? SavingTargetType.Phone : SavingTargetType.PC, FacilityName, service.DisplayName, LanguageStr, null, null, false);
+                            ProgressDlgResult result = ProgressPopup(PimsType, WorkType.Loading, isPhone == true ? SavingTargetType.Device : SavingTargetType.PC, FacilityName, service.DisplayName, LanguageStr, null, null, false);
                             if (result == ProgressDlgResult.Cancel)
                             {
                                 service.RequestCancelData();
@@ -1074,11 +1073,11 @@ namespace CalleVex.UI.Common
                     System.Diagnostics.Trace.WriteLine(string.Format("[PimsWorkSpaveVM][OnStateChangedHandler]Loading Exception"));
 					// This changes only the local value, so the shared steps at the end see
 					// ExceptionOccured.
-					state = Thunder.Common.Interfaces.DeviceDataService.ServiceState.ExceptionOccured;
+					state = CalleVex.Common.Interfaces.DeviceDataService.ServiceState.ExceptionOccured;
                 }
 
             }
-            else if (state == Thunder.Common.Interfaces.DeviceDataService.ServiceState.Saving)
+            else if (state == CalleVex.Common.Interfaces.DeviceDataService.ServiceState.Saving)
             {
                 bool isPhone = false;
                 string CenterText = "";
@@ -1089,7 +1088,7 @@ namespace CalleVex.UI.Common
                 string LanguageStr = service.DisplayName;
                 if (_isEasyStartMode == false)
                 {
-                    ProgressDlgResult result = ProgressPopup(PimsType, WorkType.Transfer, isPhone == true ? SavingTargetType.Phone : SavingTargetType.PC, CenterText, LanguageStr, FileName, null, null);
+                    ProgressDlgResult result = ProgressPopup(PimsType, WorkType.Transfer, isPhone == true ? SavingTargetType.Device : SavingTargetType.PC, CenterText, LanguageStr, FileName, null, null);
 
                     if (result == ProgressDlgResult.Cancel)
                     {
@@ -1100,7 +1099,7 @@ namespace CalleVex.UI.Common
                     }
                 }
             }
-            else if (state == Thunder.Common.Interfaces.DeviceDataService.ServiceState.Backuped)
+            else if (state == CalleVex.Common.Interfaces.DeviceDataService.ServiceState.Backuped)
             {
                 // convert to common data
                 if (service == CurrentService)
@@ -1144,7 +1143,7 @@ namespace CalleVex.UI.Common
                     return;
                 }
             }
-            else if (state == Thunder.Common.Interfaces.DeviceDataService.ServiceState.Opened)
+            else if (state == CalleVex.Common.Interfaces.DeviceDataService.ServiceState.Opened)
             {
                 // convert to common data
                 if (CurrentService == service)
@@ -1181,7 +1180,7 @@ namespace CalleVex.UI.Common
                     return;
                 }
             }
-            else if (state == Thunder.Common.Interfaces.DeviceDataService.ServiceState.WaitingClose)
+            else if (state == CalleVex.Common.Interfaces.DeviceDataService.ServiceState.WaitingClose)
             {
                 ServiceEventArgs e2 = e as ServiceEventArgs;
                 DeviceConnectionEventArgs deviceEventArgs = e2.internalEventArgs as DeviceConnectionEventArgs;
@@ -1243,7 +1242,7 @@ namespace CalleVex.UI.Common
                     {
                         // With nothing unsaved, a disconnect always discards. The service is then
                         // removed in every case.
-                        e2.closingResponse = ClosingResponseType.DiscardChange;
+                        e2.closingResponse = ClosingResponseType.DontSave;
                     }
                     _serviceProvider.RemoveService(service);
                 }
@@ -1252,18 +1251,18 @@ namespace CalleVex.UI.Common
                     // Different from connection popup //
                     if (_syncPopup != null && _syncPopup.CanClose() == false)
                     {
-                        e2.closingResponse = ClosingResponseType.CancelClosing;
+                        e2.closingResponse = ClosingResponseType.Cancel;
                         return;
                     }
                     if (_syncAppPopup != null && _syncAppPopup.CanClose() == false)
                     {
-                        e2.closingResponse = ClosingResponseType.CancelClosing;
+                        e2.closingResponse = ClosingResponseType.Cancel;
                         return;
                     }
 
                     // Closing during a save asks whether to abandon it. Yes discards, No keeps the
                     // connection. _canClose is false only while that question is open.
-                    if (e2.PrevState == Thunder.Common.Interfaces.DeviceDataService.ServiceState.Saving)
+                    if (e2.PrevState == CalleVex.Common.Interfaces.DeviceDataService.ServiceState.Saving)
                     {
                         string strConnectionMsg = "";
                         if (IsDevice)
@@ -1280,11 +1279,11 @@ namespace CalleVex.UI.Common
                         _canClose = true;
                         if (resultWidget == MessageBoxResult.Yes)
                         {
-                            e2.closingResponse = ClosingResponseType.DiscardChange;
+                            e2.closingResponse = ClosingResponseType.DontSave;
                         }
                         else
                         {
-                            e2.closingResponse = ClosingResponseType.CancelClosing;
+                            e2.closingResponse = ClosingResponseType.Cancel;
                         }
                     }
                     else if (service == CurrentService && IsDataChanged == true)
@@ -1320,11 +1319,11 @@ namespace CalleVex.UI.Common
                         }
                         else if (result == MessageBoxResult.No)
                         {
-                            e2.closingResponse = ClosingResponseType.DiscardChange;
+                            e2.closingResponse = ClosingResponseType.DontSave;
                         }
                         else if (result == MessageBoxResult.Cancel)
                         {
-                            e2.closingResponse = ClosingResponseType.CancelClosing;
+                            e2.closingResponse = ClosingResponseType.Cancel;
                         }
                     }
 
@@ -1343,13 +1342,13 @@ namespace CalleVex.UI.Common
                             return;
                         }
                     }
-                    else if (e2.closingResponse == ClosingResponseType.DiscardChange || e2.closingResponse == ClosingResponseType.None)
+                    else if (e2.closingResponse == ClosingResponseType.DontSave || e2.closingResponse == ClosingResponseType.None)
                     {
                         IsDataChanged = false;
                         _serviceProvider.RemoveService(service);
                         OnPropertyChanged("Services");
                     }
-                    else if (e2.closingResponse == ClosingResponseType.CancelClosing)
+                    else if (e2.closingResponse == ClosingResponseType.Cancel)
                     {
                         // Adding this widget's name tells the connection layer which widget
                         // blocked the disconnect.
@@ -1384,7 +1383,7 @@ namespace CalleVex.UI.Common
                     CurrentService = _serviceProvider.Services[0];
                 }
             }
-            else if (state == Thunder.Common.Interfaces.DeviceDataService.ServiceState.NotSupportedDevice)
+            else if (state == CalleVex.Common.Interfaces.DeviceDataService.ServiceState.NotSupportedDevice)
             {
                 if (_fileDialogPopup != null)
                 {
@@ -1410,7 +1409,7 @@ namespace CalleVex.UI.Common
                 {
                 }
             }
-            else if (state == Thunder.Common.Interfaces.DeviceDataService.ServiceState.ExceptionOccured)
+            else if (state == CalleVex.Common.Interfaces.DeviceDataService.ServiceState.ExceptionOccured)
             {
                 ProgressClose();
 
@@ -1427,7 +1426,7 @@ namespace CalleVex.UI.Common
                 {
                     // An open-and-close error reloads only while the device is still open and the
                     // service has not already failed again, which prevents a reload loop.
-                    if (service.DeviceConnection.OpenState == OpenState.Open && service.State != ServiceState.NotSupportedDevice && service.State != ServiceState.ExceptionOccured)
+                    if (service.DeviceConnection.OpenState == OpenState.Opened && service.State != ServiceState.NotSupportedDevice && service.State != ServiceState.ExceptionOccured)
                     {
                         service.RequestLoadData();
                     }
@@ -1435,7 +1434,7 @@ namespace CalleVex.UI.Common
 
                 else if (e2 != null && (e2.err == SerivceErrorReason.DeviceDataChanged || e2.err == SerivceErrorReason.SearchDataChanged))
                 {
-                    if (service.DeviceConnection.OpenState == OpenState.Open)
+                    if (service.DeviceConnection.OpenState == OpenState.Opened)
                     {
                         WidgetEventAgent.MessageBoxPopup(_widget.Main, Res.CMN_DeviceDataWasChanged_Reloading);
                         service.RequestLoadData();
@@ -1443,7 +1442,7 @@ namespace CalleVex.UI.Common
                 }
                 else if (e2 != null && e2.err == SerivceErrorReason.CustomError)
                 {
-                    if (service.DeviceConnection.OpenState == OpenState.Open)
+                    if (service.DeviceConnection.OpenState == OpenState.Opened)
                     {
                         WidgetEventAgent.MessageBoxPopup(_widget.Main, Res.CMN_DeviceDataWasChanged_Reloading);
                         service.RequestLoadData();
@@ -1451,7 +1450,7 @@ namespace CalleVex.UI.Common
                 }
                 else if (e2 != null && e2.err == SerivceErrorReason.MemoryFull)
                 {
-                    if (service.DeviceConnection.OpenState == OpenState.Open)
+                    if (service.DeviceConnection.OpenState == OpenState.Opened)
                     {
                         WidgetEventAgent.MessageBoxPopup(_widget.Main, Res.CMN_MemoryFull);
                         service.RequestLoadData();
@@ -1461,7 +1460,7 @@ namespace CalleVex.UI.Common
                 {
                     WidgetEventAgent.MessageBoxPopup(_widget.Main, Res.CMN_ERROR_Device_No_response);
                 }
-                else if (e2 != null && e2.err == SerivceErrorReason.LoadFail)
+                else if (e2 != null && e2.err == SerivceErrorReason.LoadingFailed)
                 {
 					WidgetEventAgent.MessageBoxPopup(_widget.Main, PimsType == ePIMSAppType.MessageViewer ? Res.MMW_MSG_LoadFileFail : Res.CMN_ERROR_Loading_failed);
                 }
@@ -1471,7 +1470,7 @@ namespace CalleVex.UI.Common
                     // stored.
                     service.RequestLoadData();
                 }
-                else if (e2 != null && e2.err == SerivceErrorReason.WMFull)
+                else if (e2 != null && e2.err == SerivceErrorReason.MemoryFull)
                 {
                     // Posted so that the message appears after this handler returns and does not
                     // block the state callback.
@@ -1484,7 +1483,7 @@ namespace CalleVex.UI.Common
                     ));
                 }
 
-                else if (e2 != null && (e2.err == SerivceErrorReason.Disconnected || e2.err == SerivceErrorReason.Cancelled))
+                else if (e2 != null && (e2.err == SerivceErrorReason.Disconnected || e2.err == SerivceErrorReason.UserCanceled))
                 {
                     // A disconnect or cancel made by the user is only logged, with no popup.
                     Win32Exception lastError = new Win32Exception(Marshal.GetLastWin32Error());
@@ -1568,7 +1567,7 @@ namespace CalleVex.UI.Common
             else
             {
                 IsDataChanged = false;
-                e2.closingResponse = ClosingResponseType.DiscardChange;
+                e2.closingResponse = ClosingResponseType.DontSave;
             }
             return result;
         }

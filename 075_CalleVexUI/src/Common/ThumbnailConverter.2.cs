@@ -42,9 +42,9 @@ namespace CalleVex.UI.Common
 
             // Only the group bits pick the branch; the full value is still compared below to pick
             // the exact format icon.
-            switch (type & EMediaType.GroupMask)
+            switch (type & EMediaType.MT_MASK)
             {
-                case EMediaType.GroupMusic:
+                case EMediaType.MT_AUDIO:
                     {
                         CalleVex.Media.MetaData.MP3FileInfo mp3info = new Media.MetaData.MP3FileInfo();
                         byte[] buf = null;
@@ -52,7 +52,7 @@ namespace CalleVex.UI.Common
                         // TickCount wraps around, but the subtraction still gives the right
                         // difference for short calls, since it is only traced.
                         int start = Environment.TickCount;
-                        mp3info.GetArtworkImage(filepath, ref buf, ID3_PictureType.FrontCover);
+                        mp3info.GetArtworkImage(filepath, out buf, ID3_PictureType.ID3PT_COVERFRONT);
                         int end = Environment.TickCount;
 
                         int elapsed = (end - start);
@@ -79,22 +79,22 @@ namespace CalleVex.UI.Common
                             }
                             catch (Exception e)
                             {
-                                OBRARENLogger.Log(e.Message + " : in GetImageFromFile", CalleVex.Common.Util.LOG_LEVEL.WARNING);
+                                OBRARENLogger.Log(e.Message + " : in GetImageFromFile", CalleVex.Common.Util.LOG_LEVEL.WARN);
                             }
                         }
                     }
 
                     break;
                 // Video has no thumbnail or icon, so it returns null.
-                case EMediaType.GroupVideo:
+                case EMediaType.MT_VIDEO:
                     break;
-                case EMediaType.GroupPictures:
+                case EMediaType.MT_PHOTO:
                     {
                         bool gpiStatus = false;
 
 
                         // PSD is never decoded and goes straight to its type icon below.
-                        if (type != EMediaType.Picture_PSD)
+                        if (type != EMediaType.MT_PHOTO_PSD)
                         {
                             try
                             {
@@ -160,7 +160,7 @@ namespace CalleVex.UI.Common
                             catch (Exception e)
                             {
                                 gpiStatus = false;
-                                OBRARENLogger.Log(e.Message + " : in GetImageFromFile", CalleVex.Common.Util.LOG_LEVEL.WARNING);
+                                OBRARENLogger.Log(e.Message + " : in GetImageFromFile", CalleVex.Common.Util.LOG_LEVEL.WARN);
                             }
                         }
                     
@@ -170,23 +170,23 @@ namespace CalleVex.UI.Common
                             Uri uriSource = null;
                             int decodePixelWidth = 50;
 
-                            if (type == EMediaType.Picture_BMP)
+                            if (type == EMediaType.MT_PHOTO_BMP)
                             {
                                 uriSource = new Uri("/CalleVex.MainStage;component/Images/myComputer/icon50/50x50_bmp_icon.png", UriKind.Relative);
                             }
-                            else if (type == EMediaType.Picture_GIF)
+                            else if (type == EMediaType.MT_PHOTO_GIF)
                             {
                                 uriSource = new Uri("/CalleVex.MainStage;component/Images/myComputer/icon50/50x50_gif_icon.png", UriKind.Relative);
                             }
-                            else if (type == EMediaType.Picture_JPEG)
+                            else if (type == EMediaType.MT_PHOTO_JPG)
                             {
                                 uriSource = new Uri("/CalleVex.MainStage;component/Images/myComputer/icon50/50x50_jpg_icon.png", UriKind.Relative);
                             }
-                            else if (type == EMediaType.Picture_PNG)
+                            else if (type == EMediaType.MT_PHOTO_PNG)
                             {
                                 uriSource = new Uri("/CalleVex.MainStage;component/Images/myComputer/icon50/50x50_png_icon.png", UriKind.Relative);
                             }
-                            else if (type == EMediaType.Picture_PSD)
+                            else if (type == EMediaType.MT_PHOTO_PSD)
                             {
                                 uriSource = new Uri("/CalleVex.MainStage;component/Images/myComputer/icon50/50x50_psd_icon.png", UriKind.Relative);
                             }
@@ -222,14 +222,14 @@ namespace CalleVex.UI.Common
                                 }
                                 catch (Exception e)
                                 {
-                                    OBRARENLogger.Log(e.Message + " : in GetImageFromFile", CalleVex.Common.Util.LOG_LEVEL.WARNING);
+                                    OBRARENLogger.Log(e.Message + " : in GetImageFromFile", CalleVex.Common.Util.LOG_LEVEL.WARN);
                                 }
                             }
                         }
                     }
 
                     break;
-                case EMediaType.GroupDocuments:
+                case EMediaType.MT_OFFICE:
                     {
                         Uri uriSource = null;
                         int decodePixelWidth = 50;
@@ -237,37 +237,37 @@ namespace CalleVex.UI.Common
                         // Document types not listed here leave uriSource null and return null,
                         // with no generic document icon.
                         if (
-                            (type == (EMediaType.Document_XSL_01))
+                            (type == (EMediaType.MT_OFFICE_XLS))
                             )
                         {
                             uriSource = new Uri("/CalleVex.MainStage;component/Images/myComputer/icon50/50x50_xsl_01_icon.png", UriKind.Relative);
                         }
                         else if (
-                            (type == (EMediaType.Document_XSL_02))
+                            (type == (EMediaType.MT_OFFICE_XLS))
                             )
                         {
                             uriSource = new Uri("/CalleVex.MainStage;component/Images/myComputer/icon50/50x50_xsl_02_icon.png", UriKind.Relative);
                         }
                         else if (
-                            (type == (EMediaType.Document_PPT_01))
+                            (type == (EMediaType.MT_OFFICE_PPT))
                             )
                         {
                             uriSource = new Uri("/CalleVex.MainStage;component/Images/myComputer/icon50/50x50_ppt_01_icon.png", UriKind.Relative);
                         }
                         else if (
-                            (type == (EMediaType.Document_PPT_02))
+                            (type == (EMediaType.MT_OFFICE_PPT))
                             )
                         {
                             uriSource = new Uri("/CalleVex.MainStage;component/Images/myComputer/icon50/50x50_ppt_02_icon.png", UriKind.Relative);
                         }
                         else if (
-                            (type == (EMediaType.Document_DOC_01))
+                            (type == (EMediaType.MT_OFFICE_DOC))
                             )
                         {
                             uriSource = new Uri("/CalleVex.MainStage;component/Images/myComputer/icon50/50x50_doc_01_icon.png", UriKind.Relative);
                         }
                         else if (
-                            (type == (EMediaType.Document_DOC_02))
+                            (type == (EMediaType.MT_OFFICE_DOC))
                             )
                         {
                             uriSource = new Uri("/CalleVex.MainStage;component/Images/myComputer/icon50/50x50_doc_02_icon.png", UriKind.Relative);
@@ -296,17 +296,17 @@ namespace CalleVex.UI.Common
                             }
                             catch (Exception e)
                             {
-                                OBRARENLogger.Log(e.Message + " : in GetImageFromFile", CalleVex.Common.Util.LOG_LEVEL.WARNING);
+                                OBRARENLogger.Log(e.Message + " : in GetImageFromFile", CalleVex.Common.Util.LOG_LEVEL.WARN);
                             }
                         }
                     }
                     break;
-                case EMediaType.GroupContacts:
+                case EMediaType.MT_PHONE:
                     {                        
                         Uri uriSource = null;
                         int decodePixelWidth = 50;
 
-                        if((type == EMediaType.Vcard) || (type == EMediaType.Vcard21))
+                        if((type == EMediaType.MT_PHONE_VCF) || (type == EMediaType.MT_PHONE_VCF))
                         {
                             uriSource = new Uri("/CalleVex.MainStage;component/Images/myComputer/icon50/50x50_contact_icon.png", UriKind.Relative);
                         }
@@ -355,7 +355,7 @@ namespace CalleVex.UI.Common
                         }
                         catch (Exception e)
                         {
-                            OBRARENLogger.Log(e.Message + " : in GetImageFromFile", CalleVex.Common.Util.LOG_LEVEL.WARNING);
+                            OBRARENLogger.Log(e.Message + " : in GetImageFromFile", CalleVex.Common.Util.LOG_LEVEL.WARN);
                         }
                     }
                     break;

@@ -1,8 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using CalleVex.UI.Common;
-using CalleVex.UI.Widgets;
-using CalleVex.UI.Widgets.View;
+using CalleVex.Common.Util;
 
 namespace CalleVex.UI.Controls
 {

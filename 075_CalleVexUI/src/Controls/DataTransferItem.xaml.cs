@@ -8,23 +8,17 @@ using System.Windows.Media.Imaging;
 using System.Windows.Media.Animation;
 using System.Windows.Interop;
 using CalleVex.Common;
-using CalleVex.Common.Interfaces.MediaPlayer;
 using CalleVex.Common.Interfaces.FileService;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Util;
-using CalleVex.Util;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.UI.Common;
-using CalleVex.Common.Interfaces.MediaInfo;
 using CalleVex.UI.Events;
 using CalleVex.UI.Dialogs;
-using CalleVex.UI.Util;
 using CalleVex.Media;
 using CalleVex.Media.MetaData;
 using CalleVex.Services.FileServiceImpl;
 using System.Runtime.InteropServices;
-using CalleVex.Common.Exceptions;
-using CalleVex.UI.Pages;
 
 namespace CalleVex.UI.Controls
 {
@@ -239,19 +233,19 @@ namespace CalleVex.UI.Controls
         /// </summary>
         public void FileTransfer_JobEnd(object sender, JobEndEventArgs e)
         {
-            if (e.JobInfo.State == JobState.Finished &&
-                e.JobInfo.Error < JobError.Error)
+            if (e.JobInfo.State == JobState.Done &&
+                e.JobInfo.Error < JobError.Fail)
             {
                 // Only these music kinds and firmware count against the tracked internal free
                 // size, and only when the target is internal memory.
                 if (
-                    ((FileMediaType & EMediaType.EMEDIATYPE_MUSIC) > 0 &&
+                    ((FileMediaType & EMediaType.MT_AUDIO) > 0 &&
                     (
-                    FileMediaType == EMediaType.EMEDIATYPE_MP3 ||
-                    FileMediaType == EMediaType.EMEDIATYPE_WMA ||
-                    FileMediaType == EMediaType.EMEDIATYPE_AAC ||
-                    FileMediaType == EMediaType.EMEDIATYPE_LIVEBELL ||
-                    FileMediaType == EMediaType.EMEDIATYPE_MUSIC_ALL
+                    FileMediaType == EMediaType.MT_AUDIO_MP3 ||
+                    FileMediaType == EMediaType.MT_AUDIO_WMA ||
+                    FileMediaType == EMediaType.MT_AUDIO_M4A ||
+                    FileMediaType == EMediaType.MT_AUDIO_RINGTONE ||
+                    FileMediaType == EMediaType.MT_AUDIO
                     ) ||
                      FileMediaType == EMediaType.EMEDIATYPE_FIRMWARE)
                     )
@@ -294,7 +288,7 @@ namespace CalleVex.UI.Controls
             {
                 // A full drive stops the whole batch. The early return skips the release of the
                 // transfer operation and the check for overall completion further below.
-                if (e.JobInfo.Error == JobError.Fail_DrvFull)
+                if (e.JobInfo.Error == JobError.NotEnoughDisk)
                 {
                     IsTransferError = true;
                     ParentTrans.ErrorCnt++;
@@ -320,7 +314,7 @@ namespace CalleVex.UI.Controls
                     ParentTrans.NotJoinDosirakCnt++;
                     CurrnetTaskMode = TaskMode.Task_Cancel;
                 }
-                else if (e.JobInfo.State == JobState.Cancelled)
+                else if (e.JobInfo.State == JobState.Canceled)
                 {
                     this.ui_tbkTransItemType.Text = Res.DTR_TRANSFER_CANCEL;
                     CurrnetTaskMode = TaskMode.Task_Cancel;
@@ -501,7 +495,7 @@ namespace CalleVex.UI.Controls
 
             // The row is ended through the normal JobEnd path with an error state, so the counters
             // and the completion check run once.
-            FileJobInfo_ jobInfo = new FileJobInfo_(DevFileServiceLib.JobState.Finished, 100, 100, null, DevFileServiceLib.JobError.Error, "Movie ConvertFail", true);
+            FileJobInfo_ jobInfo = new FileJobInfo_(DevFileServiceLib.JobState.Done, 100, 100, null, DevFileServiceLib.JobError.Fail, "Movie ConvertFail", true);
             fileJob.SimulateJobEndEventEx(jobInfo);
 
             // 진행 통지 반영
@@ -540,7 +534,7 @@ namespace CalleVex.UI.Controls
 
                 // The top byte of the media type selects the kind, and the video-only fields are
                 // hidden for anything that is not a movie.
-                if ((FileMediaType.GetHashCode() & 0xFF000000).GetHashCode() != EMediaType.EMEDIATYPE_MOVIE.GetHashCode())
+                if ((FileMediaType.GetHashCode() & 0xFF000000).GetHashCode() != EMediaType.MT_VIDEO.GetHashCode())
                 {
                     ParentTrans.ui_tbkResolution.Visibility = Visibility.Collapsed;
                     ParentTrans.ui_tbkSound.Visibility = Visibility.Collapsed;

@@ -178,7 +178,7 @@ namespace CalleVex.UI.Controls
 
             //if device has DosirakLite and content is partial. then device insert transfer to Album
             if (_ParentCtrl.DeviceConnection.TypeOfDevice == ConnectedDeviceType.MI &&
-                item.mediaType == EMediaType.VIDEO &&
+                item.mediaType == EMediaType.MT_VIDEO &&
                 item.isSyteBexContents == true)
             {
                 return false;
@@ -215,7 +215,7 @@ namespace CalleVex.UI.Controls
             }
 
             if (_ParentCtrl.DeviceConnection.TypeOfDevice == ConnectedDeviceType.WindowMD ||
-                (_ParentCtrl.DeviceConnection.TypeOfDevice == ConnectedDeviceType.Mobile_Phone &&
+                (_ParentCtrl.DeviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE &&
                  _ParentCtrl.DeviceConnection.ServiceMode == ServiceMode.BULK_FILE_BROWSER &&
                  _ParentCtrl.DeviceConnection.ConnectionMode != ConnectionMode.ExternalMemory))
             {
@@ -239,7 +239,7 @@ namespace CalleVex.UI.Controls
             item.nVideoWidth = vi.Width;
             item.nVideoHeight = vi.Height;
 
-            if (item.mediaType == EMediaType.VIDEO && _ParentCtrl.DeviceConnection.TypeOfDevice == ConnectedDeviceType.MI && _ParentCtrl.DeviceConnection.ConnectionMode == ConnectionMode.SMUMS)
+            if (item.mediaType == EMediaType.MT_VIDEO && _ParentCtrl.DeviceConnection.TypeOfDevice == ConnectedDeviceType.MI && _ParentCtrl.DeviceConnection.ConnectionMode == ConnectionMode.SMUMS)
             {
                 DRMManager drmManager = new DRMManager();
                     // On an MI device in SMUMS mode a DRM video is always converted.
@@ -252,13 +252,13 @@ namespace CalleVex.UI.Controls
             bool bIsSKT_RENLENIX_LGT = false;
             if (_ParentCtrl.DeviceConnection.TargetMarket != null &&
                 _ParentCtrl.DeviceConnection.TargetMarket.ToLower().Contains("korea") &&
-                _ParentCtrl.DeviceConnection.TypeOfDevice == ConnectedDeviceType.Mobile_Phone &&
+                _ParentCtrl.DeviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE &&
                 devinfo.Operator != null &&
                 devinfo.Operator != "")
             {
                 if (devinfo.Operator.ToLower().Contains("skt"))
                 {
-                    if (item.mediaType == EMediaType.VIDEO_SKT_MOV)
+                    if (item.mediaType == EMediaType.MT_VIDEO_MOV)
                     {
                         bIsSKT_RENLENIX_LGT = true;
                     }
@@ -266,7 +266,7 @@ namespace CalleVex.UI.Controls
                 else if (devinfo.Operator.ToLower().Contains("renlenix") ||
                          devinfo.Operator.ToLower().Contains("lgt"))
                 {
-                    if (item.mediaType == EMediaType.VIDEO_RENLENIX_LGT_3GP)
+                    if (item.mediaType == EMediaType.MT_VIDEO_3GP)
                     {
                         bIsSKT_RENLENIX_LGT = true;
                     }
@@ -698,11 +698,16 @@ namespace CalleVex.UI.Controls
         /// </summary>
         /// <param name="item">transfer information of the file</param>
         /// <param name="filejob">IFilejob interface</param>
+        public void AddDataTransferItem(TransferInfoItem item, IFileJob_ filejob, bool isUploadItem, string UploadTargetPath, int targetID)
+        {
+            AddDataTransferItem(item, filejob, isUploadItem, UploadTargetPath, targetID, false);
+        }
+
         public void AddDataTransferItem(TransferInfoItem item, IFileJob_ filejob, bool isUploadItem, string UploadTargetPath, int targetID, bool isNeedConvert)
         {
             bool SDCard = false;
             // SDCard is set when the volume is INTERNAL, as the code reads.
-            if (_ParentCtrl.DeviceConnection.VolumeInfo == VolumeInfo.INTERNAL)
+            if (_ParentCtrl.DeviceConnection.VolumeInfo == VolumeInfo.Internal)
                 SDCard = true;
 
             DataTransferItem newItem = new DataTransferItem(item, filejob, isNeedConvert, this, SDCard);
@@ -812,13 +817,13 @@ namespace CalleVex.UI.Controls
                         cancelCnt++;
                     else
                     {
-                        if ((item.FileMediaType & EMediaType.MUSIC_SET) > 0)
+                        if ((item.FileMediaType & EMediaType.MT_AUDIO) > 0)
                         {
-                            if (item.FileMediaType == EMediaType.MUSIC_220X_SEVENRING ||
-                                    item.FileMediaType == EMediaType.MUSIC_220X_MIDI ||
-									item.FileMediaType == EMediaType.MUSIC_220X_MUSICBELL ||
-                                    item.FileMediaType == EMediaType.MUSIC_POP ||
-									item.FileMediaType == EMediaType.MUSIC_220X_BIKKLE
+                            if (item.FileMediaType == EMediaType.MT_AUDIO_RINGTONE ||
+                                    item.FileMediaType == EMediaType.MT_AUDIO_MID ||
+									item.FileMediaType == EMediaType.MT_AUDIO_RINGTONE ||
+                                    item.FileMediaType == EMediaType.MT_AUDIO ||
+									item.FileMediaType == EMediaType.MT_AUDIO_RINGTONE
                                 )
                             {
                                 // For Korean phones these bell types count as music only when the
@@ -826,13 +831,13 @@ namespace CalleVex.UI.Controls
                                 // otherwise they count as ringtones.
                                 if (_ParentCtrl.DeviceConnection.TargetMarket != null &&
                                     _ParentCtrl.DeviceConnection.TargetMarket.ToLower().Contains("korea") &&
-                                    _ParentCtrl.DeviceConnection.TypeOfDevice == ConnectedDeviceType.Mobile_Phone
+                                    _ParentCtrl.DeviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE
                                     )
                                 {
                                     IDeviceConnection devCon = null;
                                     foreach (IDeviceConnection d in _ParentCtrl.DeviceConnection.Parent.DeviceConnectionList)
                                     {
-                                        if (d.ConnectionMode == ConnectionMode.StorageMode)
+                                        if (d.ConnectionMode == ConnectionMode.Storage)
                                         {
                                             devCon = d;
                                             break;
@@ -861,9 +866,9 @@ namespace CalleVex.UI.Controls
                             else
                                 musicCnt++;
                         }
-                        else if ((item.FileMediaType & EMediaType.VIDEO_SET) > 0)
+                        else if ((item.FileMediaType & EMediaType.MT_VIDEO) > 0)
                             videoCnt++;
-                        else if ((item.FileMediaType & EMediaType.IMAGE_SET) > 0)
+                        else if ((item.FileMediaType & EMediaType.MT_PHOTO) > 0)
                         {
                             if (item.FileMediaType == EMediaType.IMAGE_ANDPAGE)
                                 etcCnt++;
@@ -1096,11 +1101,11 @@ namespace CalleVex.UI.Controls
                 {
                     mode = 1;
                 }
-                else if (ConnectionType == ConnectedDeviceType.Mobile_Phone)
+                else if (ConnectionType == ConnectedDeviceType.PHONE)
                 {
                     mode = 2;
                 }
-                else if (ConnectionType == ConnectedDeviceType.Camera)
+                else if (ConnectionType == ConnectedDeviceType.CAMERA)
                 {
                     mode = 3;
                 }
@@ -1142,7 +1147,7 @@ namespace CalleVex.UI.Controls
                 devInfo.szSerial = RegistryManager.GetData(subpath, "DEVICE_UID");
 
                 // Symbian <-> WM DRM Force return 
-                if (_ParentCtrl.DeviceConnection.VolumeInfo == VolumeInfo.EXTERNAL && _ParentCtrl.DeviceConnection.TypeOfDevice == ConnectedDeviceType.MI && _ParentCtrl.DeviceConnection.ConnectionMode == ConnectionMode.SMUMS)
+                if (_ParentCtrl.DeviceConnection.VolumeInfo == VolumeInfo.External && _ParentCtrl.DeviceConnection.TypeOfDevice == ConnectedDeviceType.MI && _ParentCtrl.DeviceConnection.ConnectionMode == ConnectionMode.SMUMS)
                 {
                     // An external MI volume without its own license path borrows the path from the
                     // internal volume's connection.
@@ -1150,7 +1155,7 @@ namespace CalleVex.UI.Controls
                     {
                         foreach (IDeviceConnection Dcon in _ParentCtrl.DeviceConnection.Parent.DeviceConnectionList)
                         {
-                            if (Dcon.VolumeInfo == VolumeInfo.INTERNAL)
+                            if (Dcon.VolumeInfo == VolumeInfo.Internal)
                             {
                                 DeviceProfileInfo _profileInfo = (DeviceProfileInfo)Dcon.GetDeviceProfileInfo();
                                 profileInfo.devInfo.license_Path = _profileInfo.devInfo.license_Path;
@@ -1181,7 +1186,7 @@ namespace CalleVex.UI.Controls
 
 
             string category = "";
-            if (_ParentCtrl.DeviceConnection.VolumeInfo == VolumeInfo.EXTERNAL)
+            if (_ParentCtrl.DeviceConnection.VolumeInfo == VolumeInfo.External)
                 category += "\\External";
 
             if (mode == 1)
@@ -1264,7 +1269,7 @@ namespace CalleVex.UI.Controls
             // parent window is added once, before the first conversion.
             if (_hWndSource == null)
             {
-                _hWndSource = PresentationSource.FromVisual(_ParentCtrl.ParentCtrl) as HwndSource;
+                _hWndSource = PresentationSource.FromVisual(_ParentCtrl.ParentCtrl as Visual) as HwndSource;
                 _hWndSource.AddHook(_ParentCtrl.WndProc);
             }
 
@@ -1301,7 +1306,7 @@ namespace CalleVex.UI.Controls
             int LCC_Handle = _ParentCtrl.DeviceConnection.DeviceConnectionID;
             // External memory volumes use the connection id plus 500, so the internal and external
             // volumes get different converter handles; CancelConvert must use the same rule.
-            if (_ParentCtrl.DeviceConnection.ConnectionMode == ConnectionMode.ExternalMemory && _ParentCtrl.DeviceConnection.VolumeInfo == VolumeInfo.EXTERNAL)
+            if (_ParentCtrl.DeviceConnection.ConnectionMode == ConnectionMode.ExternalMemory && _ParentCtrl.DeviceConnection.VolumeInfo == VolumeInfo.External)
             {
                 LCC_Handle += 500;
             }
@@ -1451,16 +1456,16 @@ namespace CalleVex.UI.Controls
             {
                 if (dataSource[i].CurrnetTaskMode == TaskMode.Task_Complete)
                 {
-                    if ((dataSource[i].FileMediaType & EMediaType.MUSIC_SET) > 0)
+                    if ((dataSource[i].FileMediaType & EMediaType.MT_AUDIO) > 0)
                     {
-                        if (dataSource[i].FileMediaType == EMediaType.MUSIC_220X_MUSICBELL || dataSource[i].FileMediaType == EMediaType.MUSIC_220X_MIDI || dataSource[i].FileMediaType == EMediaType.MUSIC_220X_SEVENRING || dataSource[i].FileMediaType == EMediaType.MUSIC_POP || dataSource[i].FileMediaType == EMediaType.MUSIC_220X_BIKKLE)
+                        if (dataSource[i].FileMediaType == EMediaType.MT_AUDIO_RINGTONE || dataSource[i].FileMediaType == EMediaType.MT_AUDIO_MID || dataSource[i].FileMediaType == EMediaType.MT_AUDIO_RINGTONE || dataSource[i].FileMediaType == EMediaType.MT_AUDIO || dataSource[i].FileMediaType == EMediaType.MT_AUDIO_RINGTONE)
                             nRingtoneCnt++;
                         else
                             nMusicCnt++;
                     }
-                    else if ((dataSource[i].FileMediaType & EMediaType.VIDEO_SET) > 0)
+                    else if ((dataSource[i].FileMediaType & EMediaType.MT_VIDEO) > 0)
                         nVideoCnt++;
-                    else if ((dataSource[i].FileMediaType & EMediaType.IMAGE_SET) > 0)
+                    else if ((dataSource[i].FileMediaType & EMediaType.MT_PHOTO) > 0)
                         nPhotoCnt++;
                     else
                         nEtcCnt++;
@@ -1498,7 +1503,7 @@ namespace CalleVex.UI.Controls
             try
             {
                 int LCC_Handle = _ParentCtrl.DeviceConnection.DeviceConnectionID;
-                if (_ParentCtrl.DeviceConnection.ConnectionMode == ConnectionMode.ExternalMemory && _ParentCtrl.DeviceConnection.VolumeInfo == VolumeInfo.EXTERNAL)
+                if (_ParentCtrl.DeviceConnection.ConnectionMode == ConnectionMode.ExternalMemory && _ParentCtrl.DeviceConnection.VolumeInfo == VolumeInfo.External)
                 {
                     LCC_Handle += 500;
                 }
@@ -1582,7 +1587,7 @@ namespace CalleVex.UI.Controls
                     sumremain += item.FileSize;
                     // Each waiting image adds 0.2 seconds of extra time on top of the size-based
                     // estimate, so five queued images add one second.
-                    if ((item.FileMediaType.GetHashCode() & EMediaType.IMAGE_SET.GetHashCode()).GetHashCode() == EMediaType.IMAGE_SET.GetHashCode())
+                    if ((item.FileMediaType.GetHashCode() & EMediaType.MT_PHOTO.GetHashCode()).GetHashCode() == EMediaType.MT_PHOTO.GetHashCode())
                     {
                         addTimefortranscode = addTimefortranscode + 0.2;
                     }
@@ -1706,14 +1711,14 @@ namespace CalleVex.UI.Controls
             ulong size = 0;
 
             foreach (DataTransferItem item in dataSource)
-                if (item.CurrnetTaskMode != TaskMode.Task_Cancel && (item.FileMediaType & EMediaType.MUSIC_SET) > 0)
+                if (item.CurrnetTaskMode != TaskMode.Task_Cancel && (item.FileMediaType & EMediaType.MT_AUDIO) > 0)
                 {
                     // Only the bell and ringtone music types count toward this size.
-                    if (item.FileMediaType == EMediaType.MUSIC_220X_MUSICBELL ||
-                        item.FileMediaType == EMediaType.MUSIC_220X_SEVENRING ||
-                        item.FileMediaType == EMediaType.MUSIC_220X_BIKKLE ||
-                        item.FileMediaType == EMediaType.MUSIC_220X_MIDI ||
-                        item.FileMediaType == EMediaType.MUSIC_POP)
+                    if (item.FileMediaType == EMediaType.MT_AUDIO_RINGTONE ||
+                        item.FileMediaType == EMediaType.MT_AUDIO_RINGTONE ||
+                        item.FileMediaType == EMediaType.MT_AUDIO_RINGTONE ||
+                        item.FileMediaType == EMediaType.MT_AUDIO_MID ||
+                        item.FileMediaType == EMediaType.MT_AUDIO)
                         size += item.FileSize;
                 }
 

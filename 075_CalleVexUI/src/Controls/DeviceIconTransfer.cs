@@ -16,26 +16,21 @@ using System.Web;
 using System.Collections;
 
 using WD = CalleVex.Services.DeviceDataServiceImpl;
-using CDB = CalleVex.UI.Controls.DeviceDBWidget;
 using RM = CalleVex.Common.Util.RegistryManager;
 using MessageType = CalleVex.UI.Dialogs.TypedMessagePanel.MessageType;
 
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Interfaces.FileService;
-using CalleVex.Media.Converter;
 using CalleVex.Common.VideoConverter;
 using CalleVex.Common.Util;
 using CalleVex.Common.Data;
-using CalleVex.Common.Data.MediaInfo;
-using CalleVex.Common.Data.PhotoInfo;
-using CalleVex.Common.Player;
+using static CalleVex.Common.Data.PhotoInfo;
 
 using CalleVex.Media;
 using CalleVex.Media.DRM;
 
 using CalleVex.Services.FileServiceImpl;
 
-using CalleVex.Services.BackupRestore;
 
 using CalleVex.UI.Events;
 using CalleVex.UI.Controls;
@@ -143,7 +138,7 @@ namespace CalleVex.UI.Controls
 
         public void PreTransferFilebyIFile(object sender, string[] filePathes, bool isSameDevice, int SenderDeviceID, string playListName, string targetPath)
         {
-            this.PreTransferFilebyIFile(sender, filePathes, isSameDevice, SenderDeviceID, playListName, targetPath, MyImage.NONE);
+            this.PreTransferFilebyIFile(sender, filePathes, isSameDevice, SenderDeviceID, playListName, targetPath, MyImage.NoImage);
         }
 
         public void PreTransferFilebyIFile(object sender,string[] filePathes, bool isSameDevice, int SenderDeviceID, string playListName, string targetPath, MyImage setType)
@@ -249,12 +244,12 @@ namespace CalleVex.UI.Controls
 
                     // Music types outside the five direct-transfer formats stop the whole drop for
                     // SKT phones with phone info.
-                    if ((tfItem.mediaType & EMediaType.MUSIC) > 0 &&
-                        tfItem.mediaType != EMediaType.MUSIC_MP3 &&
-                        tfItem.mediaType != EMediaType.MUSIC_3GA &&
-                        tfItem.mediaType != EMediaType.MUSIC_M4A &&
-                        tfItem.mediaType != EMediaType.MUSIC_MP4 &&
-                        tfItem.mediaType != EMediaType.MUSIC_WMA)
+                    if ((tfItem.mediaType & EMediaType.MT_AUDIO) > 0 &&
+                        tfItem.mediaType != EMediaType.MT_AUDIO_MP3 &&
+                        tfItem.mediaType != EMediaType.MT_AUDIO &&
+                        tfItem.mediaType != EMediaType.MT_AUDIO_M4A &&
+                        tfItem.mediaType != EMediaType.MT_AUDIO_M4A &&
+                        tfItem.mediaType != EMediaType.MT_AUDIO_WMA)
                     {
                         if (dpInfo.Operator != null && dpInfo.Operator != "" &&
                             dpInfo.Operator.ToLower() == "skt" && this.DeviceConnection.Parent.PhoneInfoHelper.PhoneInfoElements.Count > 0)
@@ -265,16 +260,16 @@ namespace CalleVex.UI.Controls
                             return;
                         }
                     }
-                    else if (tfItem.mediaType == EMediaType.PHOTO_ALL && setType == MyImage.NONE)
+                    else if (tfItem.mediaType == EMediaType.MT_PHOTO_ALL && setType == MyImage.NoImage)
                     {
                         tfItem.isValidity = false;
                     }
                     //V500은 Lockscreen금지
-                    else if (tfItem.mediaType == (EMediaType.PHOTO_JPG | EMediaType.LOCKSCREEN) && this.DeviceConnection.Parent.ModelName == "SHC-Z140S")
+                    else if (tfItem.mediaType == (EMediaType.MT_PHOTO_JPG | EMediaType.LOCKSCREEN) && this.DeviceConnection.Parent.ModelName == "SHC-Z140S")
                     {
                         tfItem.isValidity = false;
                     }
-                    else if ((tfItem.mediaType & EMediaType.MUSIC) > 0 || tfItem.mediaType == EMediaType.PHOTO_ALL)
+                    else if ((tfItem.mediaType & EMediaType.MT_AUDIO) > 0 || tfItem.mediaType == EMediaType.MT_PHOTO_ALL)
                     {
                         isAskedActive = true;
                         mmdaSize += (ulong)tfItem.fileSize;
@@ -524,14 +519,14 @@ namespace CalleVex.UI.Controls
                     {
                         // Phone music and photos go to the UMS (card) connection when one exists,
                         // and to this connection otherwise.
-                        if ((tf_item.mediaType == EMediaType.MUSIC_MP4 ||
-                            tf_item.mediaType == EMediaType.MUSIC_MP3 ||
-                            tf_item.mediaType == EMediaType.MUSIC_3GA ||
-                            tf_item.mediaType == EMediaType.MUSIC_M4A ||
-                            tf_item.mediaType == EMediaType.MUSIC_WMA ||
-                            tf_item.mediaType == EMediaType.PHOTO_ALL) &&
+                        if ((tf_item.mediaType == EMediaType.MT_AUDIO_M4A ||
+                            tf_item.mediaType == EMediaType.MT_AUDIO_MP3 ||
+                            tf_item.mediaType == EMediaType.MT_AUDIO ||
+                            tf_item.mediaType == EMediaType.MT_AUDIO_M4A ||
+                            tf_item.mediaType == EMediaType.MT_AUDIO_WMA ||
+                            tf_item.mediaType == EMediaType.MT_PHOTO_ALL) &&
                             this.DeviceConnection.Parent.PhoneInfoHelper.PhoneInfoElements.Count > 0 &&
-                            this.DeviceConnection.TypeOfDevice == ConnectedDeviceType.MOBILE)
+                            this.DeviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE)
                         {
                             bool isConnected = false;
                             foreach (IDeviceConnection conn in this.DeviceConnection.Parent.DeviceConnectionList)
@@ -618,12 +613,12 @@ namespace CalleVex.UI.Controls
                         // types.
                         if (this.DeviceConnection.TargetMarket != null && this.DeviceConnection.TargetMarket.ToLower() == "korea" && this.DeviceConnection.VolumeInfo == VolumeInfo.SINGLE)
                         {
-                            if (tf_item.mediaType == EMediaType.MUSIC_MP3 ||
-                                tf_item.mediaType == EMediaType.MUSIC_3GA ||
-                                tf_item.mediaType == EMediaType.MUSIC_M4A ||
-                                tf_item.mediaType == EMediaType.MUSIC_MP4 ||
-                                tf_item.mediaType == EMediaType.MUSIC_WMA ||
-                                tf_item.mediaType == EMediaType.PHOTO_ALL)
+                            if (tf_item.mediaType == EMediaType.MT_AUDIO_MP3 ||
+                                tf_item.mediaType == EMediaType.MT_AUDIO ||
+                                tf_item.mediaType == EMediaType.MT_AUDIO_M4A ||
+                                tf_item.mediaType == EMediaType.MT_AUDIO_M4A ||
+                                tf_item.mediaType == EMediaType.MT_AUDIO_WMA ||
+                                tf_item.mediaType == EMediaType.MT_PHOTO_ALL)
                             {
                                 isNeedOverWrite = false;
                             }
@@ -671,7 +666,7 @@ namespace CalleVex.UI.Controls
                                     if (!(deviceName == sPath && Path == targetNode.Name))
                                     {
                                         string szMsg = string.Format(Res.SBR_SameFileExist, tf_item.filename);
-                                        MessageBoxResult result = WidgetEventAgent.MessageBoxPopupEx(this, MessageType.QUESTION, Res.CMN_Ok, szMsg, null, MessageBoxOption.YESNO, null, out isOverWrite, false, Res.CTM_AllApply);
+                                        MessageBoxResult result = WidgetEventAgent.MessageBoxPopup(this, MessageType.QUESTION, Res.CMN_Ok, szMsg, null, MessageBoxOption.YESNO, null, out isOverWrite, false, Res.CTM_AllApply);
 
                                         if (result != MessageBoxResult.Yes)
                                         {
@@ -706,7 +701,7 @@ namespace CalleVex.UI.Controls
                     job.MyImageSetType = setType;
                     // Video is put in upload mode for same-device operator copies, or for MTP
                     // without phone info.
-                    if ((tf_item.mediaType & EMediaType.VIDEO) > 0)
+                    if ((tf_item.mediaType & EMediaType.MT_VIDEO) > 0)
                     {
                         if ((tf_item.isSameDevice == true && dpInfo.Operator != null) ||
                             (this.DeviceConnection.ConnectionMode == ConnectionMode.MTP && this.DeviceConnection.Parent.PhoneInfoHelper.PhoneInfoElements.Count <= 0))
@@ -912,7 +907,7 @@ namespace CalleVex.UI.Controls
             if (!isUpload)
             {
                 item.isValidity = GetSupportContents(filePath, item.mediaType, ref item.fileSize);
-                if ((item.mediaType & EMediaType.VIDEO) > 0 || (item.mediaType & EMediaType.MUSIC) > 0)
+                if ((item.mediaType & EMediaType.MT_VIDEO) > 0 || (item.mediaType & EMediaType.MT_AUDIO) > 0)
                 {
                     if (_drmManager.GetDRMType(filePath) == 1)
                         item.isSyteBexContents = true;
@@ -924,7 +919,7 @@ namespace CalleVex.UI.Controls
                 item.isValidity = false;
 
             item.isSubscription = false;
-            if (!isUpload && item.mediaType == EMediaType.MUSIC_DRM)
+            if (!isUpload && item.mediaType == EMediaType.MT_AUDIO_ASF_PROTECTED)
             {
                 DRMManager drmManager = new DRMManager();
                 long startTime = 0;
@@ -980,24 +975,24 @@ namespace CalleVex.UI.Controls
                 extension.ToLower().Contains("ma2") || extension.ToLower().Contains("mmf"))
             {
                 if (this.DeviceConnection.TargetMarket != null && this.DeviceConnection.TargetMarket.ToLower().Contains("korea") &&
-                    this.DeviceConnection.TypeOfDevice == ConnectedDeviceType.MOBILE)
+                    this.DeviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE)
                 {
                     if (dcaProgID == null || !dcaProgID.ToUpper().Contains("MITSOBEX"))
                         return true;
                 }
             }
 
-            if ((mediaType & EMediaType.MUSIC) > 0)
+            if ((mediaType & EMediaType.MT_AUDIO) > 0)
             {
                 if (dpInfo._supportMediaType.isDisableMusic)
                     return false;
 
-                if (dpInfo._supportMediaType._MusicInfo.Count == 0 && this.DeviceConnection.TypeOfDevice != ConnectedDeviceType.MOBILE)
+                if (dpInfo._supportMediaType._MusicInfo.Count == 0 && this.DeviceConnection.TypeOfDevice != ConnectedDeviceType.PHONE)
                     return false;
 
                 // SKT Korean phones outside MMP accept music only through a MITSOBEX DCA
                 // connection.
-                if (this.DeviceConnection.TypeOfDevice == ConnectedDeviceType.MOBILE &&
+                if (this.DeviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE &&
                     this.DeviceConnection.Parent.ModelName != null &&
                     ModeManager.GetOperatorFromModelName(this.DeviceConnection.Parent.ModelName) == "SKT" &&
                     this.DeviceConnection.TargetMarket != null && this.DeviceConnection.TargetMarket.ToLower().Contains("korea") &&
@@ -1007,7 +1002,7 @@ namespace CalleVex.UI.Controls
                         return false;
                 }
 
-                if (mediaType == EMediaType.MUSIC_DRM)
+                if (mediaType == EMediaType.MT_AUDIO_ASF_PROTECTED)
                     return true;
 
                 foreach (SupportMediaDetailInfo info in dpInfo._supportMediaType._MusicInfo)
@@ -1016,7 +1011,7 @@ namespace CalleVex.UI.Controls
                         return true;
                 }
             }
-            else if ((mediaType & EMediaType.PHOTO) > 0)
+            else if ((mediaType & EMediaType.MT_PHOTO) > 0)
             {
                 if (dpInfo._supportMediaType.isDisablePhoto)
                     return false;
@@ -1024,7 +1019,7 @@ namespace CalleVex.UI.Controls
                 if (dpInfo._supportMediaType._ImageInfo.Count > 0)
                     return true;
             }
-            else if ((mediaType & EMediaType.VIDEO) > 0)
+            else if ((mediaType & EMediaType.MT_VIDEO) > 0)
             {
                 if (dpInfo._supportMediaType.isDisableVideo)
                     return false;
@@ -1040,7 +1035,7 @@ namespace CalleVex.UI.Controls
                         return true;
                 }
             }
-            else if ((mediaType & EMediaType.OTHERS) > 0)
+            else if ((mediaType & EMediaType.MT_UNKNOWN) > 0)
             {
                 foreach (SupportMediaDetailInfo info in dpInfo._supportMediaType._EtcInfo)
                 {
@@ -1048,20 +1043,20 @@ namespace CalleVex.UI.Controls
                         return true;
                 }
             }
-            else if (mediaType == EMediaType.TEXT)
+            else if (mediaType == EMediaType.MT_TEXT)
             {
                 if (this.DeviceConnection.TypeOfDevice == ConnectedDeviceType.DEVICE_TYPE_CAM)
                     return true;
             }
             else
             {
-                if ((mediaType & EMediaType.APPLICATION) > 0)
+                if ((mediaType & EMediaType.MT_FLASH) > 0)
                     return true;
 
-                if ((mediaType & EMediaType.FLASH) > 0)
+                if ((mediaType & EMediaType.MT_FLASH) > 0)
                     return true;
 
-                if (mediaType == EMediaType.UCI)
+                if (mediaType == EMediaType.MT_UCC_UCI)
                     return true;
             }
 
@@ -1074,13 +1069,13 @@ namespace CalleVex.UI.Controls
 
             switch (mediaType)
             {
-                case EMediaType.MUSIC:
+                case EMediaType.MT_AUDIO:
                     image = new BitmapImage(new Uri("pack://application:,,,/CalleVex.UI;component/Image/transfer/Transfer_IMG_Music.png"));
                     break;
-                case EMediaType.VIDEO:
+                case EMediaType.MT_VIDEO:
                     image = new BitmapImage(new Uri("pack://application:,,,/CalleVex.UI;component/Image/transfer/Transfer_IMG_Movie.png"));
                     break;
-                case EMediaType.PHOTO:
+                case EMediaType.MT_PHOTO:
                     image = new BitmapImage(new Uri("pack://application:,,,/CalleVex.UI;component/Image/transfer/Transfer_IMG_Image.png"));
                     break;
                 default:
@@ -1099,15 +1094,15 @@ namespace CalleVex.UI.Controls
         {
             BitmapImage image = null;
 
-            if ((mediaType & EMediaType.MUSIC) > 0)
+            if ((mediaType & EMediaType.MT_AUDIO) > 0)
             {
-                image = GetDefaultImage(EMediaType.MUSIC);
+                image = GetDefaultImage(EMediaType.MT_AUDIO);
             }
-            else if ((mediaType & EMediaType.VIDEO) > 0)
+            else if ((mediaType & EMediaType.MT_VIDEO) > 0)
             {
-                image = GetDefaultImage(EMediaType.VIDEO);
+                image = GetDefaultImage(EMediaType.MT_VIDEO);
             }
-            else if ((mediaType & EMediaType.PHOTO) > 0 && !isUpload)
+            else if ((mediaType & EMediaType.MT_PHOTO) > 0 && !isUpload)
             {
                 try
                 {
@@ -1125,7 +1120,7 @@ namespace CalleVex.UI.Controls
                 }
 
                 if (image == null)
-                    image = GetDefaultImage(EMediaType.PHOTO);
+                    image = GetDefaultImage(EMediaType.MT_PHOTO);
             }
             else
             {
@@ -1204,9 +1199,9 @@ namespace CalleVex.UI.Controls
 
             if (sjUserData == null)
             {
-                Dialogs.DRMLogin dg = new Dialogs.DRMLogin();
-                SubFrame frame = new Dialogs.MessageBoxFrame(dg, Res.CMN_Login);
-                ((Dialogs.DRMLogin)dg).subFrame = frame;
+                Controls.DRMLogin dg = new Controls.DRMLogin();
+                SubFrame frame = new Controls.MessageBoxFrame(dg, Res.CMN_Login);
+                ((Controls.DRMLogin)dg).subFrame = frame;
 
 
                 /*Login Window Open */
@@ -1323,16 +1318,16 @@ namespace CalleVex.UI.Controls
         {
             string path = null;
 
-            if ((mediaType & EMediaType.MUSIC) > 0)
+            if ((mediaType & EMediaType.MT_AUDIO) > 0)
             {
-                if ((mediaType == EMediaType.MUSIC_3GA) ||
-                    (mediaType == EMediaType.MUSIC_MP3) ||
-                    (mediaType == EMediaType.MUSIC_M4A) ||
-                    (mediaType == EMediaType.MUSIC_MP4) ||
-                    (mediaType == EMediaType.MUSIC_WMA))
+                if ((mediaType == EMediaType.MT_AUDIO) ||
+                    (mediaType == EMediaType.MT_AUDIO_MP3) ||
+                    (mediaType == EMediaType.MT_AUDIO_M4A) ||
+                    (mediaType == EMediaType.MT_AUDIO_M4A) ||
+                    (mediaType == EMediaType.MT_AUDIO_WMA))
                 {
                     if (this.DeviceConnection.TargetMarket != null && this.DeviceConnection.TargetMarket.ToLower().Contains("korea") &&
-                        this.DeviceConnection.TypeOfDevice == ConnectedDeviceType.MOBILE)
+                        this.DeviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE)
                     {
                         // Korean phone music on dual-volume devices returns null, so the caller
                         // ends up with the root.
@@ -1346,15 +1341,15 @@ namespace CalleVex.UI.Controls
 
                 path = GetDefaultFolderInProfile("music", dpInfo);
             }
-            else if ((mediaType & EMediaType.VIDEO) > 0)
+            else if ((mediaType & EMediaType.MT_VIDEO) > 0)
             {
                 path = GetDefaultFolderInProfile("video", dpInfo);
             }
-            else if ((mediaType & EMediaType.PHOTO) > 0)
+            else if ((mediaType & EMediaType.MT_PHOTO) > 0)
             {
-                if (mediaType == EMediaType.PHOTO_ALL &&
+                if (mediaType == EMediaType.MT_PHOTO_ALL &&
                         this.DeviceConnection.TargetMarket != null && this.DeviceConnection.TargetMarket.ToLower().Contains("korea") &&
-                        this.DeviceConnection.TypeOfDevice == ConnectedDeviceType.MOBILE)
+                        this.DeviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE)
                 {
                     path = GetDefaultFolderInProfile("myImage", dpInfo);
                     return path;
@@ -1363,19 +1358,19 @@ namespace CalleVex.UI.Controls
 
                 path = GetDefaultFolderInProfile("photo", dpInfo);
             }
-            else if ((mediaType & EMediaType.TEXT) > 0)
+            else if ((mediaType & EMediaType.MT_TEXT) > 0)
             {
                 path = GetDefaultFolderInProfile("text", dpInfo);
             }
-            else if ((mediaType & EMediaType.FLASH) > 0)
+            else if ((mediaType & EMediaType.MT_FLASH) > 0)
             {
                 path = GetDefaultFolderInProfile("flash", dpInfo);
             }
-            else if (mediaType == (EMediaType.OTHERS | EMediaType.DNSE))
+            else if (mediaType == (EMediaType.MT_UNKNOWN | EMediaType.MT_UCC_DNSE))
             {
                 path = GetDefaultFolderInProfile("dnse", dpInfo);
             }
-            else if (mediaType == (EMediaType.OTHERS | EMediaType.UCI))
+            else if (mediaType == (EMediaType.MT_UNKNOWN | EMediaType.MT_UCC_UCI))
             {
                 path = GetDefaultFolderInProfile("uci", dpInfo);
             }
@@ -1398,7 +1393,7 @@ namespace CalleVex.UI.Controls
             string parent = item.parentPath;
             string filename = item.filename;
 
-            if ((item.mediaType & EMediaType.VIDEO) > 0)
+            if ((item.mediaType & EMediaType.MT_VIDEO) > 0)
             {
                 if (!_DataTransferWindow.IsTransferDirect(item))
                 {
@@ -1454,7 +1449,7 @@ namespace CalleVex.UI.Controls
                     isNeedConvert = true;
                 }
             }
-            else if ((mediaType & EMediaType.PHOTO) > 0)
+            else if ((mediaType & EMediaType.MT_PHOTO) > 0)
             {
                 if (this.DeviceConnection.TypeOfDevice == ConnectedDeviceType.DEVICE_TYPE_CAM || 
                     this.DeviceConnection.TypeOfDevice == ConnectedDeviceType.NETCAM || 
@@ -1468,7 +1463,7 @@ namespace CalleVex.UI.Controls
                     isTransferDirect = true;
                 }
             }
-            else if ((mediaType & EMediaType.MUSIC) > 0)
+            else if ((mediaType & EMediaType.MT_AUDIO) > 0)
             {
                 DeviceProfileInfo dpInfo = this.DeviceConnection.GetDeviceProfileInfo() as DeviceProfileInfo;
 
@@ -1530,15 +1525,15 @@ namespace CalleVex.UI.Controls
             {
                 string path = null;
 
-                if ((mediaType & EMediaType.MUSIC) > 0)
+                if ((mediaType & EMediaType.MT_AUDIO) > 0)
                 {
                     path = CalleVex.Common.Util.RegistryManager.GetDownloadAudioFolderPath();
                 }
-                else if ((mediaType & EMediaType.VIDEO) > 0)
+                else if ((mediaType & EMediaType.MT_VIDEO) > 0)
                 {
                     path = CalleVex.Common.Util.RegistryManager.GetDownloadVideoFolderPath();
                 }
-                else if ((mediaType & EMediaType.PHOTO) > 0)
+                else if ((mediaType & EMediaType.MT_PHOTO) > 0)
                 {
                     path = CalleVex.Common.Util.RegistryManager.GetDownloadPhotoFolderPath();
                 }
@@ -1632,7 +1627,7 @@ namespace CalleVex.UI.Controls
                 devCode = "S";
                 devType = "M";
             }
-            else if (this.DeviceConnection.TypeOfDevice == ConnectedDeviceType.MOBILE)
+            else if (this.DeviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE)
             {
                 devCode = "S";
                 devType = "H";
@@ -1730,7 +1725,7 @@ namespace CalleVex.UI.Controls
                             EMediaType eMediaType;
                             eMediaType = fileFormat.RetrieveFileMediaType(sabun);
 
-                            if ((eMediaType & EMediaType.VIDEO) > 0)
+                            if ((eMediaType & EMediaType.MT_VIDEO) > 0)
                             {
                                 if (CheckMyfreeCodec(sabun) == true)
                                     break;
@@ -2055,7 +2050,7 @@ namespace CalleVex.UI.Controls
                                         EMediaType eMediaType;
                                         eMediaType = fileFormat.RetrieveFileMediaType(sabun);
 
-                                        if ((eMediaType & EMediaType.VIDEO) > 0)
+                                        if ((eMediaType & EMediaType.MT_VIDEO) > 0)
                                         {
                                             if (CheckMyfreeCodec(sabun) == true)
                                                 break;
@@ -2094,7 +2089,7 @@ namespace CalleVex.UI.Controls
                                         EMediaType eMediaType;
                                         eMediaType = fileFormat.RetrieveFileMediaType(sabun);
 
-                                        if ((eMediaType & EMediaType.VIDEO) > 0)
+                                        if ((eMediaType & EMediaType.MT_VIDEO) > 0)
                                         {
                                             if (CheckMyfreeCodec(sabun) == true)
                                                 break;

@@ -6,9 +6,7 @@ using System.Windows.Media.Animation;
 using System.Windows.Threading;
 
 using CalleVex.Common;
-using CalleVex.Common.AppComponent;
 using CalleVex.Common.Interfaces;
-using CalleVex.Common.DeviceManagement;
 using CalleVex.Services.FileServiceImpl;
 using CalleVex.Common.Resources;
 using CalleVex.UI.Common;
@@ -16,6 +14,7 @@ using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Interfaces.DeviceDataService;
 
 using Microsoft.Win32;
+using CalleVex.Common.Util;
 
 namespace CalleVex.UI.Controls
 {
@@ -61,7 +60,7 @@ namespace CalleVex.UI.Controls
             {
                 foreach (IDeviceConnection conn in _device.DeviceConnectionList)
                 {
-                    if (conn.CompositeInfo == CompositeInfo.notUsed)
+                    if (conn.CompositeInfo == CompositeInfo.None)
                     {
                         _deviceConnection = conn;
                     }
@@ -192,7 +191,7 @@ namespace CalleVex.UI.Controls
         /// </summary>
         private LockResponseInfo CheckPassword(string password)
         {            
-            LockResponseInfo resultPassword = LockResponseInfo.Error;
+            LockResponseInfo resultPassword = LockResponseInfo.Failed;
 
             foreach (IDeviceConnection connection in _device.DeviceConnectionList)
             {
@@ -212,7 +211,7 @@ namespace CalleVex.UI.Controls
             // develop for key: UMSLockInfo
             foreach (IDeviceConnection connection in _deviceConnection.Parent.DeviceConnectionList)
             {
-                if (connection.ConnectionMode != ConnectionMode.mtp)
+                if (connection.ConnectionMode != ConnectionMode.MTP)
                 {
                     // Keyed per connection ID; {0:D} writes the ID as plain decimal digits, e.g. 3
                     // gives "...\DeviceDB\3".
@@ -315,7 +314,7 @@ namespace CalleVex.UI.Controls
                     if (pointNo.Contains("DU")&& _deviceConnection.Parent.IsCompositeDevice)
                     {
                         _lockState = CheckPassword(password);
-                        if (_lockState == LockResponseInfo.OK)
+                        if (_lockState == LockResponseInfo.Success)
                         {
                             //== lock 살린다.
                             if (ui_chkSaveCertKey.IsChecked == true)
@@ -348,7 +347,7 @@ namespace CalleVex.UI.Controls
 
 
                         }
-                        else if (_lockState == LockResponseInfo.Error)
+                        else if (_lockState == LockResponseInfo.Failed)
                         {
                             //= ID/Pass워드가 일치하지 않습니다                         
                             _device.PrivacyLock = LockInfo.Locked;
@@ -390,7 +389,7 @@ namespace CalleVex.UI.Controls
 
                         _lockState = CheckPassword(password);
 
-                        if (_lockState == LockResponseInfo.OK)
+                        if (_lockState == LockResponseInfo.Success)
                         {
                         //== lock 해지한다.
                         // for ip over usb - deleting privacy Lock
@@ -430,7 +429,7 @@ namespace CalleVex.UI.Controls
                         #endregion
 
                     }
-                        else if (_lockState == LockResponseInfo.Error)
+                        else if (_lockState == LockResponseInfo.Failed)
                         {
                             //= ID/Pass워드가 일치하지 않습니다 
                             _device.PrivacyLock = LockInfo.Locked;
@@ -485,7 +484,7 @@ namespace CalleVex.UI.Controls
                         {
                             connection.SetDeviceProfile();
                         }
-                        else if (connection.ConnectionMode == ConnectionMode.mtp)
+                        else if (connection.ConnectionMode == ConnectionMode.MTP)
                         {
                             bool bResult=connection.Parent.Parent.EnableDrive((uint)connection.DeviceConnectionID);
                             // The profile is set even when enabling the drive failed.

@@ -13,15 +13,11 @@ using System.Windows.Threading;
 using CalleVex;
 using CalleVex.UI.Events;
 using CalleVex.Common.Util;
-using CalleVex.UI.Providers;
-using CalleVex.UI.ResourceImage;
 using CalleVex.Common;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Data;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Common;
-using CalleVex.Common.UIEntity;
-using CalleVex.UI.UIEntity;
 using System.Windows.Interop;
 using CalleVex.Common.VideoConverter;
 using CalleVex.Common.Interfaces.DeviceManagement;
@@ -30,13 +26,9 @@ using System.Xml.Serialization;
 using CalleVex.Media.MetaData;
 using CalleVex.Media.DRM;
 using Xceed.Wpf.DataGrid;
-using CalleVex.Common.Interfaces.Skin;
-using CalleVex.Common.Logic;
 using CalleVex.Common.Interfaces.FileService;
 using CalleVex.Media;
 using CalleVex.Services.FileServiceImpl;
-using CalleVex.Common.Interfaces.ImageConverter;
-using CalleVex.Common.Operation;
 
 namespace CalleVex.UI.Controls{
 	/// <summary>
@@ -384,7 +376,7 @@ namespace CalleVex.UI.Controls{
             foreach (TransferItem item in _TransferItemList)
             {
                 EMediaType eMediaType = fileForamt.RetrieveFileMediaType(item.FilePath);
-                if ((eMediaType & EMediaType.MTMask_Video) > 0)
+                if ((eMediaType & EMediaType.MT_VIDEO) > 0)
                 {
                     string promptString = string.Format(Res.DTR_MYFREE_INSTALL, item.FilePath);
 
@@ -400,10 +392,10 @@ namespace CalleVex.UI.Controls{
             {
                 // Contents(Video) & Informer(Video)
                 if (devInfo._supportMediaType._VideoInfo.Count > 0 &&
-                    ((int)item.MediaType & (int)EMediaType.MTMask_Video) > 0 &&
-                     (int)item.MediaType != (int)EMediaType.FT_mp4v &&
-                     (int)item.MediaType != (int)EMediaType.FT_mp43 &&
-                     (int)item.MediaType != (int)EMediaType.FT_mp42)
+                    ((int)item.MediaType & (int)EMediaType.MT_VIDEO) > 0 &&
+                     (int)item.MediaType != (int)EMediaType.MT_VIDEO_M4V &&
+                     (int)item.MediaType != (int)EMediaType.MT_VIDEO_M4V &&
+                     (int)item.MediaType != (int)EMediaType.MT_VIDEO_M4V)
                 {
                     // When source and destination are the same connection, the file is skipped.
                     if (_srcCon != null && _dstCon == _srcCon)
@@ -427,7 +419,7 @@ namespace CalleVex.UI.Controls{
                         
                         item.nVideoWidth = videoInfo.Width;
                         item.nVideoHeight = videoInfo.Height;
-                        if (item.MediaType == EMediaType.FT_drm_mp4)
+                        if (item.MediaType == EMediaType.MT_VIDEO_M4V)
                         {
                             DRMManager DRM = new DRMManager();
                             if (DRMManager.__MA_IsDrmFile(item.FilePath))
@@ -983,15 +975,15 @@ namespace CalleVex.UI.Controls{
             }
 			if (nType == -1)
 			{
-				if(_dstCon.TypeOfDevice == ConnectedDeviceType._PHONE)
+				if(_dstCon.TypeOfDevice == ConnectedDeviceType.PHONE)
 				{
 					nType	= 2;
 				}
-				else if(_dstCon.TypeOfDevice == ConnectedDeviceType._MP3)
+				else if(_dstCon.TypeOfDevice == ConnectedDeviceType.MP3)
 				{
 					nType	= 1;
 				}
-				else if(_dstCon.TypeOfDevice == ConnectedDeviceType._CAMERA)
+				else if(_dstCon.TypeOfDevice == ConnectedDeviceType.CAMERA)
 				{
 					nType	= 3;
 				}
@@ -1281,7 +1273,7 @@ namespace CalleVex.UI.Controls{
 
             // A cancelled job, or a user cancel, returns before _count advances. Closing is left
             // to whoever cancelled.
-            if (e.JobInfo.State == JobState.Cancel || _IsCanceled == true)
+            if (e.JobInfo.State == JobState.Canceled || _IsCanceled == true)
             {
                 return;
             }
@@ -1292,7 +1284,7 @@ namespace CalleVex.UI.Controls{
             if (e.JobInfo.Error == JobError.None ||
                 e.JobInfo.Error == JobError.FileExist)
             {
-                if (e.JobInfo.State != JobState.Cancel)
+                if (e.JobInfo.State != JobState.Canceled)
                 {
                     foreach (TransferItem item in _TransferItemList)
                     {
@@ -1306,19 +1298,19 @@ namespace CalleVex.UI.Controls{
                             // Media type is tested in order audio, video, image, using the type's
                             // mask bits. Anything else counts only as "etc" and is not added to
                             // the library.
-                            if (((int)item.MediaType & (int)EMediaType.MTMask_Audio) > 0)
+                            if (((int)item.MediaType & (int)EMediaType.MT_AUDIO) > 0)
                             {
-                                DBManager.Instance.MakeManaged(DBManager._tableEnum.EMC_MUSIC, str, true);
+                                DBManager.Instance.MakeManaged(DBManager._tableEnum.TableMusic, str, true);
                                 _musicCnt++;
                             }
-                            else if (((int)item.MediaType & (int)EMediaType.MTMask_Video) > 0)
+                            else if (((int)item.MediaType & (int)EMediaType.MT_VIDEO) > 0)
                             {
-                                DBManager.Instance.MakeManaged(DBManager._tableEnum.EMC_VIDEO, str, true);
+                                DBManager.Instance.MakeManaged(DBManager._tableEnum.TableVideo, str, true);
                                 _videoCnt++;
                             }
-                            else if (((int)item.MediaType & (int)EMediaType.MTMask_Image) > 0)
+                            else if (((int)item.MediaType & (int)EMediaType.MT_PHOTO) > 0)
                             {
-                                DBManager.Instance.MakeManaged(DBManager._tableEnum.EMC_PHOTO, str, true);
+                                DBManager.Instance.MakeManaged(DBManager._tableEnum.TablePhoto, str, true);
                                 _photoCnt++;
                             }
                             else
@@ -1360,7 +1352,7 @@ namespace CalleVex.UI.Controls{
             }
             else
             {
-                if (e.JobInfo.State != JobState.Cancel)
+                if (e.JobInfo.State != JobState.Canceled)
                 {
                     _errCount++;
                 }
@@ -1396,7 +1388,7 @@ namespace CalleVex.UI.Controls{
                     ErrorPopup();
                 }
 
-                if (e.JobInfo.State != JobState.Cancel)
+                if (e.JobInfo.State != JobState.Canceled)
                 {
                     EndOperation();
 
@@ -1415,7 +1407,7 @@ namespace CalleVex.UI.Controls{
             {
                 ui_pbXfer.Value = 0;
                 ui_pbXferTotal.Value = (_count * 100) + (_convertCnt * 100);
-                if (e.JobInfo.State != JobState.Cancel)
+                if (e.JobInfo.State != JobState.Canceled)
                 {
                     // txItem stays null when the job failed. Remove(null) then leaves the failed
                     // item in the list, and Start begins with it again.
@@ -1494,11 +1486,11 @@ namespace CalleVex.UI.Controls{
             {
                 errIdString = string.Format(Res.DTR_TRANSFER_NOTENOUGHMEMEORY, _total - _errCount, _total, _errCount);
             }
-            else if (_jobError == JobError.FileProtected)
+            else if (_jobError == JobError.Protected)
             {
                 errIdString = string.Format(Res.DTR_TRANSFER_PROTECTED, _total - _errCount, _total, _errCount);
             }
-            else if (_jobError == JobError.TargetPathNotFound)
+            else if (_jobError == JobError.PathNotFound)
             {
                 errIdString = string.Format(Res.DTR_TRANSFER_PATHNOTFOUND);
             }

@@ -7,9 +7,9 @@ using System.Windows.Controls.Primitives;
 using System.Runtime.InteropServices;
 using System.Windows.Interop;
 using CalleVex.UI.Events;
-using CalleVex.UI.Commands;
 using CalleVex.UI.Common;
 using System.Windows.Threading;
+using CalleVex.Common.Util;
 
 namespace CalleVex.UI.Controls
 {

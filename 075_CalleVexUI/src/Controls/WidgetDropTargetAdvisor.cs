@@ -99,7 +99,7 @@ namespace CalleVex.UI.Controls
 
             if (!IsSupportedRect(dragData) && (image is DragButton))
             {
-                (image as DragButton).DragType = DragMode.Deny;
+                (image as DragButton).DragType = DragMode.NotAvailable;
             }
 
             // The size is read by reflection because the drag image's type is not fixed here. The
@@ -163,11 +163,11 @@ namespace CalleVex.UI.Controls
             switch (item.WidgetNamespace)
             {
                 case "CalleVex.Widget.MusicPlayer":
-                    return (draggedData.EMediaType & EMediaType.Music) == EMediaType.Music;
+                    return ((EMediaType)draggedData.EMediaType & EMediaType.MT_AUDIO) == EMediaType.MT_AUDIO;
                 case "CalleVex.Widget.VideoPlayer":
-                    return (draggedData.EMediaType & EMediaType.Video) == EMediaType.Video;
+                    return ((EMediaType)draggedData.EMediaType & EMediaType.MT_VIDEO) == EMediaType.MT_VIDEO;
                 case "CalleVex.Widget.ImageViewer":
-                    return (draggedData.EMediaType & EMediaType.Photo) == EMediaType.Photo;
+                    return ((EMediaType)draggedData.EMediaType & EMediaType.MT_PHOTO) == EMediaType.MT_PHOTO;
                 default:
                     return false;
             }

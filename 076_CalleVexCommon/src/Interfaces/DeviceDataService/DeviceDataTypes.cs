@@ -115,7 +115,20 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         Unknown,
         WAITING,
         WaitingUserResponse,
-        WillBeDisposed
+        WillBeDisposed,
+        // Names the CalleVex.UI code uses.
+        BACKUP,
+        RESTORE,
+        LockRelease,
+        ExceptionOccured,
+        Backuped,
+        Opened,
+        WaitingClose,
+        NotSupportedDevice,
+        Screening,
+        Restoring,
+        Cancelled,
+        Delete
     }
 
     /// <summary>
@@ -158,7 +171,14 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         TransferCancel,
         UnknownError,
         UserCallbackErrorReason,
-        UserCanceled
+        UserCanceled,
+        // Names the CalleVex.UI code uses.
+        SaveFail,
+        OpenClosed,
+        SearchDataChanged,
+        DeviceDataChanged,
+        CustomError,
+        NoResponse
     }
 
     public enum WidgetListViewStyle

@@ -105,7 +105,9 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         Contact = 65536,
         Message = 65537,
         Picture = 65538,
-        Schedule = 65539
+        Schedule = 65539,
+        // Every content (a choice of the easy start backup and restore).
+        All = 65540
     }
 
     /// <summary>
@@ -133,7 +135,14 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         DIRECTKILL,
         FORCE,
         SYNCING_FROM_CRUSH,
-        USERCLOSING
+        USERCLOSING,
+        // Names the CalleVex.UI code uses.
+        Finished,
+        Canceled,
+        ForceDiscconnected,
+        Discconnected,
+        UnknownClosing,
+        TransferFailed
     }
 
     public enum ClosingResponseType
@@ -164,7 +173,9 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         ConnectPhone,
         ExecuteAll,
         Overwrite,
-        Restore
+        Restore,
+        // Names the CalleVex.UI code uses.
+        PB_Backup
     }
 
     /// <summary>
@@ -199,7 +210,10 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         Finish = 206,
         None = 207,
         ProgressState = 208,
-        TransferState = 209
+        TransferState = 209,
+        // Names the CalleVex.UI code uses.
+        Start,
+        Ready
     }
 
     /// <summary>

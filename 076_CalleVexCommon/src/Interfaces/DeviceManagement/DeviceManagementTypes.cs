@@ -18,7 +18,11 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         UMS,
         UNCLASSIFIED,
         // Names that the device data service uses.
-        SYNC
+        SYNC,
+        // Names the CalleVex.UI code uses.
+        BULK_FILE_BROWSER,
+        Connectivity,
+        COMBO
     }
 
     public enum ConnectionMode
@@ -64,7 +68,50 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         CDMADataMode,
         OSD,
         MTPForQuavilor,
-        Compatible
+        Compatible,
+        // Names the CalleVex.UI code uses.
+        GARTATRA_Battery_Pack,
+        FENLEVELStorage,
+        CoreConnection,
+        MMC,
+        SMUMS,
+        ExternalMemory,
+        BP_USB,
+        AP_USB,
+        AP_MTP_SERIAL,
+        AP_MTP_BULK,
+        UMS_USB,
+        AP_BLUETOOTH,
+        USB_MODEM,
+        USB_KIES_DESKTOP,
+        UMS_CARD_READER,
+        USB_MODEM_SYMBIAN,
+        USB_WM6_DESKTOP,
+        USB_NORMAL_DESKTOP,
+        Memory,
+        MMP,
+        DCA,
+        ActiveSync,
+        fastMTP,
+        KIES_KOOKPAN,
+        KIES_GALAXY,
+        KIES_QUAVILOR,
+        WMDM,
+        WINDOWS_RAPIDIRONSIDES,
+        LILLIPUTNOKIA,
+        ModeWMC,
+        DM,
+        OBEX,
+        AT,
+        COM,
+        SwapMode,
+        PcSuiteOrActiveSync,
+        Proprietary_V2,
+        MTPOverWMDRMND,
+        LibMtp,
+        DOWNLOAD,
+        BOOT,
+        OBEX_MTP
     }
 
     public enum OpenState
@@ -72,7 +119,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Opening,
         Opened,
         Closing,
-        Closed
+        Closed,
+        // Names the CalleVex.UI code uses.
+        Connected
     }
 
     public enum TargetMode
@@ -120,7 +169,27 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Hub,
         HubPhone,
         Normal,
-        Standard
+        Standard,
+        // Names the CalleVex.UI code uses.
+        MI,
+        WindowMD,
+        Player,
+        Media,
+        ImageViewer,
+        ImageViewer_Video,
+        Storage,
+        DEVICE_TYPE_CAM,
+        NETCAM,
+        Other,
+        PMP,
+        Tablet,
+        MediaPlayer,
+        ThunderDevice,
+        PluginDevice,
+        ExternalSD,
+        ExternalAP,
+        Generic,
+        USB
     }
 
     public enum TypeOfAppName
@@ -139,7 +208,23 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         // Names that the device data service uses.
         EtcVolume,
         ExternalMemoryVolume,
-        None
+        None,
+        // Names the CalleVex.UI code uses.
+        Extend,
+        DOUBLE,
+        SINGLE,
+        NotMounted,
+        Mounted,
+        OTP,
+        GARDETIX,
+        NormalMemory,
+        SystemConfig,
+        Both,
+        DcimOnly,
+        ROM,
+        DRIVEMemory,
+        External_Strage,
+        MY_PHONE
     }
 
     // 현재 기기로 불가능한 Error Code는 이곳에 기입한다.
@@ -209,7 +294,33 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         TYPE_DEVICE_REMOVED = 7024,
         WINMO_CONNECTED = 7025,
         WINMO_DISCONNECTED = 7026,
-        WINMO_PB_COMPLETED = 7027
+        WINMO_PB_COMPLETED = 7027,
+        // Names the CalleVex.UI code uses.
+        RemoveDeviceEnd,
+        DEVICE_DISCONNECTED,
+        Remove,
+        CONNECTION_FAILED,
+        UpdatingTimeZoneDB,
+        ConnectAlready,
+        ConnectComplete,
+        LockDevice,
+        DisconnectAlready,
+        DisconnectAlreadyWithoutDelete,
+        ConnectProcessing,
+        DisconnectProcessing,
+        SourceConnectionFail,
+        DeviceReconnected,
+        ResultOk,
+        NoSim,
+        FotaUpdateFail,
+        FirmwareUpdateBegin,
+        FirmwareUpdateEnd,
+        NotEnoughMemory,
+        TransferConnectComplete,
+        NotIdle,
+        ConnectionLock,
+        ConnectionUnlock,
+        IDevice_Disconnected
     }
 
     /// <summary>
@@ -254,7 +365,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         UnlockedByKies,
         UnlockedByWidget,
         // Names that the device data service uses.
-        LockLocked
+        LockLocked,
+        // Names the CalleVex.UI code uses.
+        Lost
     }
 
     public enum LockResponseInfo
@@ -265,7 +378,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         // Used by the device management service.
         PASSWORD_WRONG,
         // Names that the device data service uses.
-        UNLOCKCODE_NONE
+        UNLOCKCODE_NONE,
+        // Names the CalleVex.UI code uses.
+        Lock
     }
 
     public enum SortOfDevice
@@ -279,7 +394,10 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         MSM5XXX,
         MSM6XXX,
         PHONE,
-        SORT_DEVICE
+        SORT_DEVICE,
+        // Names the CalleVex.UI code uses.
+        SmartPhone,
+        Kookpan
     }
 
     public enum DeviceConnectionOperation
@@ -287,7 +405,17 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Synchronizing, Transferring, Editing, Playing, Burning, Ripping, Activity, FirmwareUpdate,
         // Names that the device data service uses.
         PIM,
-        Read
+        Read,
+        // Names the CalleVex.UI code uses.
+        Transfer,
+        DATA_TRANSFER,
+        FIRMWARE_BACKUP,
+        CHANGE_CONNECTION,
+        Maintenance,
+        Processing,
+        Backup,
+        BackupRestore,
+        FileOperation
     }    
 
     public enum DisconnectionOrigin
@@ -300,7 +428,13 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         // Used by the device management service.
         NoPhysicalLinked,
         // Names that the device data service uses.
-        BY_USER
+        BY_USER,
+        // Names the CalleVex.UI code uses.
+        Kies,
+        DeviceSecurityWindow,
+        Device,
+        PhoneManagerPC,
+        PHYSICAL_CABLE
     }
 
     public enum DeviceConnectionErrorCode
@@ -316,7 +450,23 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         InConfirmClosingStep,
         Success,
         // Names that the device data service uses.
-        CRASH = 304
+        CRASH = 304,
+        // Names the CalleVex.UI code uses.
+        Connect_Closed,
+        DeviceIsAbnormallyDisconnected,
+        BUSY,
+        NONE,
+        DEVICE_REMOVED,
+        DeviceMediaAlreadyOpen,
+        Modem,
+        Disconnected,
+        Amount,
+        Removed,
+        Connection_Disconnected,
+        TrasferableFromOtherWidget,
+        Connected,
+        CLOSED,
+        DEVICE_IN_LOCK_MODE
     }
 
     public enum ModechangeMode
@@ -337,7 +487,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         PCManager,
         PCSync,
         USBDebugging,
-        USBDebuggingkeep
+        USBDebuggingkeep,
+        // Names the CalleVex.UI code uses.
+        UMS_MMDA
     }
 
     public enum DataType

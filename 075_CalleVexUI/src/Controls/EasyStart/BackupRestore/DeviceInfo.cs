@@ -8,7 +8,6 @@ using CalleVex.UI.Common;
 using CalleVex.Services.FileServiceImpl;
 
 using CalleVex.Common.Data;
-using CalleVex.Common.Interfaces.DeviceManagement.New;
 #endregion 
 
 namespace CalleVex.UI.Controls.EasyStart.BackupRestore
@@ -96,12 +95,12 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             {
                 if (ctempConn.CanBeBrowsed)
                 {
-                    if (ctempConn.VolumeInfo == VolumeInfo.Internal && type == MemoryType.ExternalMemory)
+                    if (ctempConn.VolumeInfo == VolumeInfo.Internal && type == MemoryType.External)
                     {
                         dvcConn = ctempConn;
                         break;
                     }
-                    if (ctempConn.VolumeInfo == VolumeInfo.External && type == MemoryType.InternalMemory)
+                    if (ctempConn.VolumeInfo == VolumeInfo.External && type == MemoryType.Internal)
                     {
                         dvcConn = ctempConn;
                         break;
@@ -205,11 +204,11 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
         public bool AvaiableRestore(RestoreItemType type)
         {
             bool available = false;
-            if (type == RestoreItemType.Settings)
+            if (type == RestoreItemType.Pims)
             {
                 foreach (DriveInfo drvInfo in driveList)
                 {
-                    if (drvInfo.IsChecked&&drvInfo.Type==MemoryType.ExternalMemory)
+                    if (drvInfo.IsChecked&&drvInfo.Type==MemoryType.External)
                     {
                         available = true;
                     }

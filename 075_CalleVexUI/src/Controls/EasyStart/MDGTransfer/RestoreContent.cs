@@ -25,11 +25,6 @@ using CalleVex.Media.DRM;
 
 namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
 {
-    public enum RestoreItemType
-    {
-        Pims, File
-    }
-
     
     /// <summary>
     /// One restore row per content category. Pims items go through BackupRestoreService, and Photo,
@@ -197,9 +192,9 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
         /// </summary>
         public RestoreContent( object data, CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent contenttype, bool isDataExist)
         {
-            if (contenttype == BackupRestoreContent.Video
-                || contenttype == BackupRestoreContent.Photo
-                || contenttype == BackupRestoreContent.Music)
+            if (contenttype == BackupRestoreContent.CATEGORY_VIDEO
+                || contenttype == BackupRestoreContent.CATEGORY_PHOTO
+                || contenttype == BackupRestoreContent.CATEGORY_MUSIC)
             {
                 Type = RestoreItemType.File;
                 FileItems = data as List<RestoreFileItem>;
@@ -403,17 +398,17 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                         DeviceFolder_ deviceFolder = null;
 
                         // melody files on Korean phones go through the Bluetooth connection
-                        if ((itemSpec.mediaType == EMediaType.MelodyMA2) && (itemSpec.mediaType == EMediaType.MelodyMA3) && (itemSpec.mediaType == EMediaType.MelodyMA5) &&
-                            (itemSpec.mediaType == EMediaType.MelodyMMF) && (itemSpec.mediaType == EMediaType.MelodyOther))
+                        if ((itemSpec.mediaType == EMediaType.MT_AUDIO_MA2) && (itemSpec.mediaType == EMediaType.MT_AUDIO_MA3) && (itemSpec.mediaType == EMediaType.MT_AUDIO_MA5) &&
+                            (itemSpec.mediaType == EMediaType.MT_AUDIO_MMF) && (itemSpec.mediaType == EMediaType.MT_AUDIO_RINGTONE))
                         {
                             // Korean market
-                            if ((this.CurrentConnection.TargetMarket != null) && (this.CurrentConnection.TargetMarket.ToLower().Contains("korea")) && (this.CurrentConnection.TypeOfDevice == ConnectedDeviceType.Phone))
+                            if ((this.CurrentConnection.TargetMarket != null) && (this.CurrentConnection.TargetMarket.ToLower().Contains("korea")) && (this.CurrentConnection.TypeOfDevice == ConnectedDeviceType.PHONE))
                             {
                                 var flag = false;
 
                                 foreach (IDeviceConnection dev in CurrentConnection.Parent.DeviceConnectionList)
                                 {
-                                    if (dev.ConnectionMode == ConnectionMode.BT)
+                                    if (dev.ConnectionMode == ConnectionMode.BLUETOOTH)
                                     {
                                         deviceFolder = new DeviceFolder_(dev);
                                         flag = true;
@@ -432,7 +427,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                             deviceFolder = new DeviceFolder_(this.CurrentConnection);
                         }
 
-                        if (CurrentConnection.ConnectionMode == ConnectionMode.USBMSC)
+                        if (CurrentConnection.ConnectionMode == ConnectionMode.USBMassStorage)
                         {
                             string df = GetDefaultFolderInProfile("music");
                             // On mass-storage connections, a profile music folder that starts with
@@ -579,7 +574,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
             DataFieldInfo data = null;
             int value =0;
             ProfileAccessor accessor = new ProfileAccessor(CurrentConnection);
-            if(ContentType == BackupRestoreContent.Calendar)
+            if(ContentType == BackupRestoreContent.CATEGORY_CALENDAR)
             {   
                 IDeviceProfile calendar = accessor.GetDeviceProfile("Calendar");
                     data = calendar.GetFieldInfo(0x00090000);
@@ -591,7 +586,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                     return;
                 }
             }
-            else if (ContentType == BackupRestoreContent.Phonebook)
+            else if (ContentType == BackupRestoreContent.CATEGORY_PHONEBOOK)
             {
                 IDeviceProfile calendar = accessor.GetDeviceProfile("Phonebook");
                 data = calendar.GetFieldInfo(0x00050009);
@@ -609,15 +604,15 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
 
             foreach (BnRTargetFolders info in deviceProfileInfo._BackupRestoreTargetPath )
             {
-                if (ContentType == BackupRestoreContent.Music && info.Contents.ToUpper().Equals("MUSIC"))                
+                if (ContentType == BackupRestoreContent.CATEGORY_MUSIC && info.Contents.ToUpper().Equals("MUSIC"))                
                 {
                     targetFolder = info.FolderName;
                 }
-                else if (ContentType == BackupRestoreContent.Video && info.Contents.ToUpper().Equals("VIDEO"))
+                else if (ContentType == BackupRestoreContent.CATEGORY_VIDEO && info.Contents.ToUpper().Equals("VIDEO"))
                 {
                     targetFolder = info.FolderName;
                 }
-                else if (ContentType == BackupRestoreContent.Photo && info.Contents.ToUpper().Equals("PHOTO"))
+                else if (ContentType == BackupRestoreContent.CATEGORY_PHOTO && info.Contents.ToUpper().Equals("PHOTO"))
                 {
                     targetFolder = info.FolderName;
                 }
@@ -659,18 +654,18 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
 
         private EMediaType GetMediaType()
         {
-            EMediaType eType = EMediaType.Unknown;
-            if (ContentType == BackupRestoreContent.Music)
+            EMediaType eType = EMediaType.MT_UNKNOWN;
+            if (ContentType == BackupRestoreContent.CATEGORY_MUSIC)
             {
-                eType = EMediaType.MediaAudio;
+                eType = EMediaType.MT_AUDIO;
             }
-            else if (ContentType == BackupRestoreContent.Video)
+            else if (ContentType == BackupRestoreContent.CATEGORY_VIDEO)
             {
-                eType = EMediaType.MediaVideo;
+                eType = EMediaType.MT_VIDEO;
             }
-            else if (ContentType == BackupRestoreContent.Photo)
+            else if (ContentType == BackupRestoreContent.CATEGORY_PHOTO)
             {
-                eType = EMediaType.MediaImage;
+                eType = EMediaType.MT_PHOTO;
             }
             return eType;
         }
@@ -678,15 +673,15 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
         {
             string folder = string.Empty;
 
-            if (ContentType == BackupRestoreContent.Music )
+            if (ContentType == BackupRestoreContent.CATEGORY_MUSIC )
             {
                 folder = GetDefaultFolderInProfile("music");
             }
-            else if (ContentType == BackupRestoreContent.Video )
+            else if (ContentType == BackupRestoreContent.CATEGORY_VIDEO )
             {
                 folder = GetDefaultFolderInProfile("video");
             }
-            else if (ContentType == BackupRestoreContent.Photo )
+            else if (ContentType == BackupRestoreContent.CATEGORY_PHOTO )
             {
                 folder = GetDefaultFolderInProfile("photo");
             }
@@ -706,28 +701,28 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
             ContentType = contenttype;
             switch (contenttype)
             {
-                case BackupRestoreContent.Phonebook:
+                case BackupRestoreContent.CATEGORY_PHONEBOOK:
                     this.Title = Res.MDG_TRANSFERING_PHONEBOOK;
                     break;
-                case BackupRestoreContent.Calendar:
+                case BackupRestoreContent.CATEGORY_CALENDAR:
                     this.Title = Res.MDG_TRANSFERING_CALENDAR;
                     break;
-                case BackupRestoreContent.Memo:
+                case BackupRestoreContent.CATEGORY_MEMO:
                     this.Title = Res.MDG_TRANSFERING_MEMO;
                     break;
-                case BackupRestoreContent.SMS:
+                case BackupRestoreContent.CATEGORY_SMS:
                     this.Title = Res.MDG_TRANSFERING_SMS;
                     break;
-                case BackupRestoreContent.MMS:
+                case BackupRestoreContent.CATEGORY_MMS:
                     this.Title = Res.MDG_TRANSFERING_MMS;
                     break;
-                case BackupRestoreContent.Photo:
+                case BackupRestoreContent.CATEGORY_PHOTO:
                     this.Title = Res.MDG_TRANSFERING_PHOTO;
                     break;
-                case BackupRestoreContent.Video:
+                case BackupRestoreContent.CATEGORY_VIDEO:
                     this.Title = Res.MDG_TRANSFERING_VIDEO;
                     break;
-                case BackupRestoreContent.Music:
+                case BackupRestoreContent.CATEGORY_MUSIC:
                     this.Title = Res.MDG_TRANSFERING_MUSIC;
                     break;
             }
@@ -743,7 +738,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
             bool enableCopy = false;
             di.Refresh();
             FileInfo info = new FileInfo(filePath);
-            if (di.FreeByteSize > info.Length)
+            if (di.FreeByteSize > (ulong)info.Length)
             {
                 enableCopy = true;
             }
@@ -757,28 +752,28 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
             WidgetEventName eventName = WidgetEventName.PhonebookSent;
             switch (this.ContentType)
             {
-                case BackupRestoreContent.Phonebook:
+                case BackupRestoreContent.CATEGORY_PHONEBOOK:
                     eventName = WidgetEventName.PhonebookSent;
                     break;
-                case BackupRestoreContent.Calendar:
+                case BackupRestoreContent.CATEGORY_CALENDAR:
                     eventName = WidgetEventName.CalendarSent;
                     break;
-                case BackupRestoreContent.Memo:
+                case BackupRestoreContent.CATEGORY_MEMO:
                     eventName = WidgetEventName.MemoSent;
                     break;
-                case BackupRestoreContent.SMS:
+                case BackupRestoreContent.CATEGORY_SMS:
                     eventName = WidgetEventName.SMSSent;
                     break;
-                case BackupRestoreContent.MMS:
+                case BackupRestoreContent.CATEGORY_MMS:
                     eventName = WidgetEventName.MMSSent;
                     break;
-                case BackupRestoreContent.Video:
+                case BackupRestoreContent.CATEGORY_VIDEO:
                     eventName = WidgetEventName.VideoSent;
                     break;
-                case BackupRestoreContent.Photo:
+                case BackupRestoreContent.CATEGORY_PHOTO:
                     eventName = WidgetEventName.PhotoSent;
                     break;
-                case BackupRestoreContent.Music:
+                case BackupRestoreContent.CATEGORY_MUSIC:
                     eventName = WidgetEventName.MusicSent;
                     break;
             }
@@ -793,7 +788,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
             transferInfo.filename = Path.GetFileName(filePath);
             transferInfo.parentPath = Path.GetDirectoryName(filePath);
             transferInfo.mediaType = format.RetrieveFileMediaType(filePath);
-            if (transferInfo.mediaType == EMediaType.Unknown)
+            if (transferInfo.mediaType == EMediaType.MT_UNKNOWN)
             {
                 transferInfo.mediaType = format.RetrieveNotSupportMediaType(filePath);
             }
@@ -849,7 +844,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
 
             foreach (IDeviceConnection conn in CurrentConnection.Parent.DeviceConnectionList)
             {
-                if (conn.ConnectionMode == ConnectionMode.USBMTP || conn.ConnectionMode == ConnectionMode.BT)
+                if (conn.ConnectionMode == ConnectionMode.MTP || conn.ConnectionMode == ConnectionMode.BLUETOOTH)
                 {
                     modelFilePath = conn.GetModelDBProperty("DCAProgID");
                     break;
@@ -866,7 +861,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
             // unless the model property names MITSOBEX.
             if (fileExt.ToLower().Contains("ma5") || fileExt.ToLower().Contains("ma3") || fileExt.ToLower().Contains("ma2") || fileExt.ToLower().Contains("mmf"))
             {
-                if (CurrentConnection.TargetMarket != null && CurrentConnection.TargetMarket.ToLower().Contains("korea") && CurrentConnection.TypeOfDevice == ConnectedDeviceType.Phone)
+                if (CurrentConnection.TargetMarket != null && CurrentConnection.TargetMarket.ToLower().Contains("korea") && CurrentConnection.TypeOfDevice == ConnectedDeviceType.PHONE)
                 {
                     if (modelFilePath == null || (!modelFilePath.ToUpper().Contains("MITSOBEX")))
                     {
@@ -875,7 +870,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                 }
             }
 
-            if ((mediaType & EMediaType.MediaAudio) > 0)
+            if ((mediaType & EMediaType.MT_AUDIO) > 0)
             {
 #region AUDIO
                 if (deviceProfile._supportMediaType.isDisableMusic)
@@ -884,13 +879,13 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                 }
                 if (deviceProfile._supportMediaType._MusicInfo.Count == 0)
                 {
-                    if (CurrentConnection.TypeOfDevice != ConnectedDeviceType.Phone) return false;
+                    if (CurrentConnection.TypeOfDevice != ConnectedDeviceType.PHONE) return false;
                 }
-                if (CurrentConnection.TypeOfDevice == ConnectedDeviceType.Phone &&
+                if (CurrentConnection.TypeOfDevice == ConnectedDeviceType.PHONE &&
                     CurrentConnection.ModelName != null &&
                     ModeManager.GetOperatorFromModelName(CurrentConnection.ModelName) == "SKT" &&
                     CurrentConnection.TargetMarket != null && CurrentConnection.TargetMarket.ToLower().Contains("korea") &&
-                    CurrentConnection.ConnectionMode !=  ConnectionMode.USBMSC )
+                    CurrentConnection.ConnectionMode !=  ConnectionMode.USBMassStorage )
                 {
                     if (modelFilePath == null || (!modelFilePath.ToUpper().Contains("MITSOBEX")))
                         return false;
@@ -910,7 +905,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                 }
 #endregion
             }
-            else if ((mediaType & EMediaType.MediaImage) > 0)
+            else if ((mediaType & EMediaType.MT_PHOTO) > 0)
             {
 #region IMAGE
                 if (deviceProfile._supportMediaType.isDisablePhoto)
@@ -924,7 +919,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                 }
 #endregion
             }
-            else if ((mediaType & EMediaType.MediaVideo) > 0)
+            else if ((mediaType & EMediaType.MT_VIDEO) > 0)
             {                
 #region VIDEO
                 if (deviceProfile._supportMediaType.isDisableVideo)
@@ -944,7 +939,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                 }
 #endregion
             }
-            else if ((mediaType & EMediaType.MediaOther) > 0)
+            else if ((mediaType & EMediaType.MT_UNKNOWN) > 0)
             {               
 #region ETC
                 foreach (SupportMediaDetailInfo item in deviceProfile._supportMediaType._EtcInfo)
@@ -956,7 +951,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                 }
 #endregion
             }
-            else if (mediaType == EMediaType.PowerPointArchive)
+            else if (mediaType == EMediaType.MT_OFFICE_PPT)
             {                
 #region POWERPOINT
                 if (CurrentConnection.TypeOfDevice == ConnectedDeviceType.Tablet)
@@ -965,11 +960,11 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                 }
 #endregion
             }            
-            else if ((mediaType & EMediaType.DocumentArchive) > 0)
+            else if ((mediaType & EMediaType.MT_OFFICE) > 0)
             {
                 return true;
             }
-            else if ((mediaType & EMediaType.DrmArchive) > 0)
+            else if ((mediaType & EMediaType.MT_FLASH) > 0)
             {
                 return true;
             }
@@ -982,15 +977,15 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
         private string GetUploadPath(EMediaType mediaType)
         {
             string uploadPath = null;
-            if ((mediaType & EMediaType.MediaAudio) > 0)
+            if ((mediaType & EMediaType.MT_AUDIO) > 0)
             {
                 uploadPath = RegistryManager.GetDownloadAudioFolderPath();
             }
-            else if ((mediaType & EMediaType.MediaVideo) > 0)
+            else if ((mediaType & EMediaType.MT_VIDEO) > 0)
             {
                 uploadPath = RegistryManager.GetDownloadVideoFolderPath();
             }
-            else if ((mediaType & EMediaType.MediaImage) > 0)
+            else if ((mediaType & EMediaType.MT_PHOTO) > 0)
             {
                 uploadPath = RegistryManager.GetDownloadPhotoFolderPath();
             }           
@@ -1005,14 +1000,14 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
         private string GetDefaultFolderFromMediaType(EMediaType mediaType, DeviceProfileInfo dpInfo)
         {
             string targetDefaultFolder = null;
-            if ((mediaType & EMediaType.MediaAudio) > 0)
+            if ((mediaType & EMediaType.MT_AUDIO) > 0)
             {
                 // melody formats on Korean phones use the melody folder
-                if ((mediaType == EMediaType.MelodyMA5) || (mediaType == EMediaType.MelodyMA3) || (mediaType == EMediaType.MelodyMMF) ||
-                    (mediaType == EMediaType.MelodyMA2) || (mediaType == EMediaType.MelodyOther))
+                if ((mediaType == EMediaType.MT_AUDIO_MA5) || (mediaType == EMediaType.MT_AUDIO_MA3) || (mediaType == EMediaType.MT_AUDIO_MMF) ||
+                    (mediaType == EMediaType.MT_AUDIO_MA2) || (mediaType == EMediaType.MT_AUDIO_RINGTONE))
                 {
                     // Korean market
-                    if ((this.CurrentConnection.TargetMarket != null) && (this.CurrentConnection.TargetMarket.ToLower().Contains("korea")) && (this.CurrentConnection.TypeOfDevice == ConnectedDeviceType.Phone))
+                    if ((this.CurrentConnection.TargetMarket != null) && (this.CurrentConnection.TargetMarket.ToLower().Contains("korea")) && (this.CurrentConnection.TypeOfDevice == ConnectedDeviceType.PHONE))
                     {
                         // Melody files on a drive-memory volume have no target folder, so null is
                         // returned.
@@ -1023,16 +1018,16 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                 }
                 targetDefaultFolder = GetDefaultFolderInProfile("music");
             }
-            else if ((mediaType & EMediaType.MediaVideo) > 0)
+            else if ((mediaType & EMediaType.MT_VIDEO) > 0)
             {
                 targetDefaultFolder = GetDefaultFolderInProfile("video");
             }
-            else if ((mediaType & EMediaType.MediaImage) > 0)
+            else if ((mediaType & EMediaType.MT_PHOTO) > 0)
             {
-                if (mediaType == EMediaType.ImageMyImage)
+                if (mediaType == EMediaType.MT_PHOTO_MGI)
                 {
                     // Korean market
-                    if ((this.CurrentConnection.TargetMarket != null) && (this.CurrentConnection.TargetMarket.ToLower().Contains("korea")) && (this.CurrentConnection.TypeOfDevice == ConnectedDeviceType.Phone))
+                    if ((this.CurrentConnection.TargetMarket != null) && (this.CurrentConnection.TargetMarket.ToLower().Contains("korea")) && (this.CurrentConnection.TypeOfDevice == ConnectedDeviceType.PHONE))
                     {
 
                         targetDefaultFolder = GetDefaultFolderInProfile("myImage");
@@ -1041,19 +1036,19 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                 }
                 targetDefaultFolder = GetDefaultFolderInProfile("photo");
             }
-            else if ((mediaType & EMediaType.PowerPointArchive) > 0)
+            else if ((mediaType & EMediaType.MT_OFFICE_PPT) > 0)
             {
                 targetDefaultFolder = GetDefaultFolderInProfile("text");
             }
-            else if ((mediaType & EMediaType.DrmArchive) > 0)
+            else if ((mediaType & EMediaType.MT_FLASH) > 0)
             {
                 targetDefaultFolder = GetDefaultFolderInProfile("flash");
             }
-            else if( mediaType == EMediaType.FolderQCP)
+            else if( mediaType == EMediaType.MT_UCC_DNSE)
             {
                 targetDefaultFolder = GetDefaultFolderInProfile("dnse");
             }
-            else if (mediaType == EMediaType.FolderPD)
+            else if (mediaType == EMediaType.MT_UCC_UCI)
             {
                 targetDefaultFolder = GetDefaultFolderInProfile("uci");
             }
@@ -1090,13 +1085,13 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
         /// PIMS Transfer EventHandler
         public void OnNotifyHandler(IService service, ServiceEventArgs e)
         {
-            if (service.State == ServiceState.Error)
+            if (service.State == ServiceState.Failed)
             {
                 return;
             }
             else if (service.State == ServiceState.Delete)
             {
-                if (ContentType == BackupRestoreContent.Phonebook)
+                if (ContentType == BackupRestoreContent.CATEGORY_PHONEBOOK)
                 {
                     var loadedContent = pimsService.LoadedData as PhoneBookData;
                     // Runs when the service reports the Delete state, before any progress is
@@ -1104,7 +1099,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                     // check below compares what will actually be written.
                     totalCount = loadedContent.dataList.Count;
                 }
-                if (ContentType == BackupRestoreContent.Calendar)
+                if (ContentType == BackupRestoreContent.CATEGORY_CALENDAR)
                 {
                     var loadedContent = pimsService.LoadedData as CalendarItems;
                     totalCount = loadedContent.Items.Count;
@@ -1195,7 +1190,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
             {
                 Thread.Sleep(500);
                 // content count over case
-                if (ContentType == BackupRestoreContent.Phonebook)
+                if (ContentType == BackupRestoreContent.CATEGORY_PHONEBOOK)
                 {
                     var loadedContent = pimsService.LoadedData as PhoneBookData;
                     if (loadedContent != null)
@@ -1203,7 +1198,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                 }
                 // Only Phonebook and Calendar have a loaded-data count. For other PIMS types
                 // totalCount keeps the value it had, which is 0 after Start.
-                if (ContentType == BackupRestoreContent.Calendar)
+                if (ContentType == BackupRestoreContent.CATEGORY_CALENDAR)
                 {
                     var loadedContent = pimsService.LoadedData as CalendarItems;
                     if (loadedContent != null)
