@@ -20,7 +20,6 @@ using Kies.Interface.MainUI;
 using Kies.Interface.Multimedia;
 using Kies.Interface.Multimedia.MediaPlay;
 using Kies.Interface.Multimedia.Metadata;
-using Kies.Interface.Multimedia.Playlist;
 using Kies.Interface.Util;
 using Kies.Locale.Resources;
 using Kies.MVVM;
@@ -2429,7 +2428,7 @@ namespace Kies.Plugin.DiscRipping
             foreach (FileNameTypeItem fi in config.FileNameTypeList)
             {
                 //디스크 구조 : Artist - TrackNo. Track - AlbumTitle - Title - Genre - Bitrate (MP3, WMA)
-                if (fi.Type == FileNameType.DiscArtist && fi.IsChecked && !string.IsNullOrEmpty(item.Artist))
+                if (fi.Type == FileNameType.AlbumArtist && fi.IsChecked && !string.IsNullOrEmpty(item.Artist))
                 {
                     _name += MakeString(_name, item.Artist.ToString(), config.Delimiter);
                 }
@@ -2641,11 +2640,11 @@ namespace Kies.Plugin.DiscRipping
                 // Space Play / Stop / Pause
                 else if (e.Key == Key.Space && Keyboard.Modifiers == ModifierKeys.None)
                 {
-                    if (this.Plugin.PluginHost.Player.CurrentPlayState == PlayStates.Paused)
+                    if (this.Plugin.PluginHost.Player.CurrentPlayState == PlayStates.Pause)
                         this.Plugin.PluginHost.Player.Resume();
-                    else if (this.Plugin.PluginHost.Player.CurrentPlayState == PlayStates.Playing)
+                    else if (this.Plugin.PluginHost.Player.CurrentPlayState == PlayStates.Play)
                         this.Plugin.PluginHost.Player.Pause();
-                    else if (this.Plugin.PluginHost.Player.CurrentPlayState == PlayStates.Stopped)
+                    else if (this.Plugin.PluginHost.Player.CurrentPlayState == PlayStates.Stop)
                         this.Plugin.PluginHost.Player.Play();
                 }
                 else if (e.Key == Key.I && (Keyboard.Modifiers & ModifierKeys.Control) == ModifierKeys.Control)

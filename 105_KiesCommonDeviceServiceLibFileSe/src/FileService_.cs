@@ -10,6 +10,7 @@ using Kies.Common.DeviceServiceLib.Interface.FileService;
 using Kies.Common.Multimedia;
 using Kies.Common.Util;
 using Kies.Interface.Device;
+using ConnectionMode = Kies.Interface.Device.ConnectionMode;
 using Kies.Interface.Multimedia;
 using Kies.Interface.Multimedia.Metadata;
 
@@ -37,6 +38,22 @@ namespace Kies.Common.DeviceServiceLib.FileService
         public event EventHandler<DirectFileEventArgs> DirectCreateEvent;
         public event EventHandler<DirectFileEventArgs> DirectDeleteEvent;
         public event EventHandler<DirectFileEventArgs> DirectUpdateEvent;
+
+        /// <summary>
+        /// Creates the conversion filters that transfers run through and, once per process, the
+        /// job table, the event dispatcher and the native file service pool that
+        /// DevFileServiceWrapper reads.
+        /// </summary>
+        public FileService_(Kies.Interface.Framework.IPluginHost pluginHost)
+        {
+            _filterMgr = new FilterMgr(pluginHost);
+            if (DevFileServiceWrapper._jobs == null)
+                DevFileServiceWrapper._jobs = new Dictionary<Int32, FileJob_>();
+            if (DevFileServiceWrapper.EventDispatcher == null)
+                DevFileServiceWrapper.EventDispatcher = Dispatcher.CurrentDispatcher;
+            if (DevFileServiceWrapper._devFileServicePool == null)
+                DevFileServiceWrapper._devFileServicePool = new DevFileServicePoolClass();
+        }
 
         private void _devFileServicePool_AddedStorageObject(string hardwareID)
         {

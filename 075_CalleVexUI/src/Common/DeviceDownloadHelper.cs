@@ -4,23 +4,20 @@ using System.Collections.ObjectModel;
 using System.Runtime.CompilerServices;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.UI.Controls;
+using CalleVex.UI.DownLoadManager;
 using System.Windows.Controls;
-using CalleVex.Common.Data.PhotoInfo;
-using CalleVex.UI.Pages.Image;
+using static CalleVex.Common.Data.PhotoInfo;
 using CalleVex.Services.FileServiceImpl;
 using CalleVex.Common.Interfaces.FileService;
 using System.Windows;
 using CalleVex.Common;
 using System.IO;
 using System.Windows.Forms;
-using CalleVex.UI.Pages.Datacast;
 using CalleVex.Common.Resources;
 using System.Data.Common;
 using CalleVex.Services.DeviceDataServiceImpl;
 using CalleVex.Media;
 using CalleVex.Common.Util;
-using CalleVex.UI.Controls.MessageDialog;
-using CalleVex.Common.Data.FileInfo.Image.Encrypt;
 
 
 namespace CalleVex.UI.Common
@@ -228,7 +225,7 @@ namespace CalleVex.UI.Common
         /// </summary>
         private static void SetItemDisplayName(DeviceItemMgr item, VolumeInfo vol)
         {
-            if (vol == VolumeInfo.Internal || vol == VolumeInfo.Unknown)
+            if (vol == VolumeInfo.Internal || vol == VolumeInfo.None)
             {
                 item.DisplayName = item.DisplayName + " ( " + Res.DLS_INTERNAL_MEMORY;
                 item.DisplayName = item.DisplayName.TrimEnd(' ');
@@ -472,7 +469,7 @@ namespace CalleVex.UI.Common
             }
             // Bell transfer is offered only to portable phones for the Korean market, on a
             // non-external volume, with at least one phone info element.
-            if (item.DeviceConnection.TargetMarket != null && item.DeviceConnection.TargetMarket.ToLower().Contains("korea") && item.DeviceConnection.TypeOfDevice == ConnectedDeviceType.PORTABLE_PHONE && item.DeviceConnection.VolumeInfo != VolumeInfo.External && item.DeviceConnection.Parent.PhoneInfoHelper.PhoneInfoElements.Count > 0)
+            if (item.DeviceConnection.TargetMarket != null && item.DeviceConnection.TargetMarket.ToLower().Contains("korea") && item.DeviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE && item.DeviceConnection.VolumeInfo != VolumeInfo.External && item.DeviceConnection.Parent.PhoneInfoHelper.PhoneInfoElements.Count > 0)
             {
                 m_deviceListForMusicBell.Add(item);
             }
@@ -592,7 +589,7 @@ namespace CalleVex.UI.Common
             foreach (string file in filepathes)
             {
                 type = fileformat.RetrieveFileMediaType(file);
-                if ((type & EMediaType.AAC) > 0)
+                if ((type & EMediaType.MT_AUDIO_M4A) > 0)
                 {
                     if (!CheckMyfreeCodec(file))
                     {
@@ -687,7 +684,7 @@ namespace CalleVex.UI.Common
 			// A job that is done but skipped a file is reported as failed.
 			if (e.JobInfo.Error == JobError.SkippedFile && e.JobInfo.State == JobState.Done)
 			{
-                if (e.JobInfo.Error == JobError.DiskSpace)
+                if (e.JobInfo.Error == JobError.NotEnoughDisk)
                 {
                     deviceDownloadEventArgs.state = DownloadStateCode.NotenoughDisk;
                 }

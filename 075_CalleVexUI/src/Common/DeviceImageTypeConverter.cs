@@ -6,13 +6,9 @@ namespace CalleVex.UI.Common
     using System.Windows;
     using System.Windows.Data;
     using System.Windows.Media;
-    using CalleVex.UI.Talk;
     using System.Windows.Media.Effects;
     using System.Windows.Media.Imaging;
     using DevFileServiceLib;
-    using CalleVex.UI.Models;
-    using CalleVex.UI.Views;
-    using CalleVex.UI.I18n;
     using CalleVex.Services.FileServiceImpl;
     using System.Windows.Interop;
 
@@ -35,7 +31,7 @@ namespace CalleVex.UI.Common
                 CalleVex.Services.FileServiceImpl.FileType filetype = (CalleVex.Services.FileServiceImpl.FileType)value[1];
                 switch (filetype)
                 {
-                    case CalleVex.Services.FileServiceImpl.FileType.DIR:
+                    case CalleVex.Services.FileServiceImpl.FileType.eFolder:
                         {
                             return new BitmapImage(new Uri("/CalleVex.MainStage;component/Images/myComputer/icon/folder_c.png", UriKind.Relative));                         
                         }

@@ -8,7 +8,6 @@ using CalleVex.Media;
 using CalleVex.UI.Controls;
 using System.Xml;
 using CalleVex.Common.Util;
-using CalleVex.Common.Interfaces.Base;
 
 namespace CalleVex.UI.Common
 {
@@ -102,7 +101,7 @@ namespace CalleVex.UI.Common
             }
 
             // The type starts as unknown and the flags from each item are ORed in below.
-            draggedData.EMediaType = (int)EMediaType.EMEDIATYPE_UNKNOWN;
+            draggedData.EMediaType = (int)EMediaType.MT_UNKNOWN;
 
             IList draggedList = draggedData.Data as IList;
 
@@ -126,17 +125,17 @@ namespace CalleVex.UI.Common
                     {
                         if (item.Name.Equals("Song"))
                         {
-                            draggedData.EMediaType = (int)EMediaType.EMEDIATYPE_SONG;
+                            draggedData.EMediaType = (int)EMediaType.MT_AUDIO;
                             return true;
                         }
                         else if (item.Name.Equals("LiveBell"))
                         {
-                            draggedData.EMediaType = (int)EMediaType.EMEDIATYPE_SONG;
+                            draggedData.EMediaType = (int)EMediaType.MT_AUDIO;
                             return true;
                         }
                         else if (item.Name.Equals("MusicVideo"))
                         {
-                            draggedData.EMediaType = (int)EMediaType.EMEDIATYPE_MUSICVIDEO;
+                            draggedData.EMediaType = (int)EMediaType.MT_VIDEO;
                             return true;
                         }
                     }
@@ -159,7 +158,7 @@ namespace CalleVex.UI.Common
                     // The unsupported type is consulted only while nothing recognised has been
                     // found yet, so one supported file stops later unsupported flags from being
                     // added.
-                    if (draggedData.EMediaType == (int)EMediaType.EMEDIATYPE_UNKNOWN)
+                    if (draggedData.EMediaType == (int)EMediaType.MT_UNKNOWN)
                     {
                         draggedData.EMediaType |= (int)FileFormat.Instance.RetrieveNotSupportMediaType(item.FullPath);
                     }

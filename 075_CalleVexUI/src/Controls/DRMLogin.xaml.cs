@@ -7,7 +7,6 @@ using System.Windows.Threading;
 using System.Runtime.InteropServices;
 
 using StorePluginLib;
-using smdecryptionLib;
 
 using CalleVex.Common.Data;
 using CalleVex.Common.Util;
@@ -179,7 +178,7 @@ namespace CalleVex.UI.Controls
 
                 // memberExist시에 다중아이디 조회
                 string memberExistData = String.Empty;
-                _plugin.MemberExist(id, customerId, ref memberExistData);
+                _plugin.MemberExist(id, customerId, out memberExistData);
                 if (memberExistData != null)
                 {
                     XmlDocument agreementXml = new XmlDocument();

@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using CalleVex.UI.Common;
-using CalleVex.UI.Pages;
+using CalleVex.Common.Util;
 
 namespace CalleVex.UI.Controls
 {

@@ -22,20 +22,18 @@ namespace CalleVex.UI.Controls
     using CalleVex.Common.Interfaces.DeviceManagement;
     using CalleVex.UI.Events;
     using CalleVex.UI.Common;
-    using CalleVex.Common.Data.EventArg;
     using CalleVex.Common.Util;
     using CalleVex.UI.Dialogs;
 
     using CalleVex.Common.Resources;
 
-    using CalleVex.Common.Data.PhotoInfo;
+    using static CalleVex.Common.Data.PhotoInfo;
     using CalleVex.Common.Interfaces.FileService;
     using CalleVex.Services.FileServiceImpl;
     using CalleVex.Common.Interfaces.DeviceDataService;
     using CalleVex.Common;
     using CalleVex.Media.MetaData;
 
-    using CalleVex.Xceed.Wpf.DataGrid;
 
 
     [System.Windows.TemplatePart(Name = "PART_tbkModelNumber", Type = typeof(System.Windows.Controls.TextBlock))]
@@ -842,7 +840,7 @@ namespace CalleVex.UI.Controls
 
             // A mobile device connected outside Kies mode shows the unsupported-connection guide,
             // which also blocks browsing through _kiesmodeguideshown.
-            if (_deviceConnection.TypeOfDevice == ConnectedDeviceType.Mobile && device.IsKiesMode == false)
+            if (_deviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE && device.IsKiesMode == false)
             {
                 ShowKiesGuideMessage(true);
             }
@@ -1545,7 +1543,7 @@ namespace CalleVex.UI.Controls
 
             // The profile's lyric display parameters are registered with the lyrics library; a
             // failing registration is ignored.
-            LDBPlayerInfo _player = new LDBPlayerInfo();
+            CalleVex.Media.MetaData.LDBPlayerInfo _player = new CalleVex.Media.MetaData.LDBPlayerInfo();
             DeviceProfileInfo profile = DeviceConnection.GetDeviceProfileInfo() as DeviceProfileInfo;
             if (profile != null && profile.ldbPlayerInfo != null)
             {
@@ -1563,7 +1561,7 @@ namespace CalleVex.UI.Controls
 
                 try
                 {
-                    int iRet = Lyrics.PlayerInfoPartialAddW(profile.ldbPlayerInfo.szName,
+                    bool iRet = Lyrics.PlayerInfoPartialAddW(profile.ldbPlayerInfo.szName,
                                         profile.ldbPlayerInfo.szUnicodeInfoFile,
                                         profile.ldbPlayerInfo.nWidthsDot,
                                         profile.ldbPlayerInfo.nDisplayLines,
@@ -2246,7 +2244,7 @@ namespace CalleVex.UI.Controls
             string strConnectionMode = "";
             string strConnectModelString = "";
 
-            if (DeviceConnection.TypeOfDevice == ConnectedDeviceType.Mobile)
+            if (DeviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE)
             {
                 strConnectedDeviceType = Res.DMW_MOBILE;
                 if (DeviceConnection.ConnectionMode == ConnectionMode.USB_MODEM)
@@ -2340,7 +2338,7 @@ namespace CalleVex.UI.Controls
             if (DeviceConnection.ConnectionMode == ConnectionMode.UMS)
             {
                 string CHKReg = string.Format(@"\DeviceDB\{0}", did);
-                string ThisExtDrive = Util.RegistryManager.GetData(CHKReg, "ENTIREDRIVE");
+                string ThisExtDrive = CalleVex.Common.Util.RegistryManager.GetData(CHKReg, "ENTIREDRIVE");
                 for (int i = 0; i < _Parent.Children.Count; i++)
                 {
                     DeviceIconCtrl targetDeviceCtrl = _Parent.Children[i] as DeviceIconCtrl;
@@ -2348,7 +2346,7 @@ namespace CalleVex.UI.Controls
                     {
                         int CompareDid = targetDeviceCtrl.DeviceConnection.DeviceConnectionID;
                         CHKReg = string.Format(@"\DeviceDB\{0}", CompareDid);
-                        string CompareExtDrive = Util.RegistryManager.GetData(CHKReg, "ENTIREDRIVE");
+                        string CompareExtDrive = CalleVex.Common.Util.RegistryManager.GetData(CHKReg, "ENTIREDRIVE");
 
 
                         if ((did != CompareDid) && CompareExtDrive.Contains(ThisExtDrive))
@@ -2556,17 +2554,17 @@ namespace CalleVex.UI.Controls
         private bool IsExistExternalMemory()
         {
             string CHKReg = string.Format(@"\DeviceDB\{0}", DeviceConnection.DeviceConnectionID);
-            string connectionType = Util.RegistryManager.GetData(CHKReg, "CONNECTIONTYPE");
+            string connectionType = CalleVex.Common.Util.RegistryManager.GetData(CHKReg, "CONNECTIONTYPE");
             if (connectionType == "UMS_MMDA")
             {
                 return false;
             }
-            string ExternalDrive = Util.RegistryManager.GetData(CHKReg, "ExternalDrive");
+            string ExternalDrive = CalleVex.Common.Util.RegistryManager.GetData(CHKReg, "ExternalDrive");
             if (ExternalDrive.Length > 0)
             {
                 return true;
             }
-            string IsInternalMemory = Util.RegistryManager.GetData(CHKReg, "IsInternalMemory");
+            string IsInternalMemory = CalleVex.Common.Util.RegistryManager.GetData(CHKReg, "IsInternalMemory");
 
             if (IsInternalMemory == "false")
             { 
@@ -2620,9 +2618,14 @@ namespace CalleVex.UI.Controls
             _TransferManager.PreTransferFileForPodCast(items);
         }
 
+        public void PreTransferFilebyIFile(object sender, string[] filePathes, bool isSameDevice, int SenderDeviceID)
+        {
+            PreTransferFilebyIFile(sender, filePathes, isSameDevice, SenderDeviceID, null, null);
+        }
+
         public void PreTransferFilebyIFile(object sender, string[] filePathes, bool isSameDevice, int SenderDeviceID, string playListName, string targetPath)
         {
-            PreTransferFilebyIFile(sender, filePathes, isSameDevice, SenderDeviceID, playListName, targetPath, MyImage.NONE);
+            PreTransferFilebyIFile(sender, filePathes, isSameDevice, SenderDeviceID, playListName, targetPath, MyImage.NoImage);
         }
 
         public void PreTransferFilebyIFile(object sender, string[] filePathes, bool isSameDevice, int SenderDeviceID, string playListName, string targetPath, MyImage setType)
@@ -3041,7 +3044,7 @@ namespace CalleVex.UI.Controls
             }
             else if (DeviceConnection.ConnectionMode == ConnectionMode.USB_WM6_DESKTOP)
             {
-                if (DeviceConnection.GetOperationCount(DeviceConnectionOperation.DataTransfer) > 0)
+                if (DeviceConnection.GetOperationCount(DeviceConnectionOperation.DATA_TRANSFER) > 0)
                 {
                     _TransferManager.CancelAll();
                     return;
@@ -3050,7 +3053,7 @@ namespace CalleVex.UI.Controls
                 {
                     foreach (DeviceIconSubCtrl subCtrl in _iconSubCtrl)
                     {
-                        if (subCtrl.DeviceConnection.GetOperationCount(DeviceConnectionOperation.DataTransfer) > 0)
+                        if (subCtrl.DeviceConnection.GetOperationCount(DeviceConnectionOperation.DATA_TRANSFER) > 0)
                         {
                             subCtrl.TransferManager.CancelAll();
                             break; 
@@ -3133,8 +3136,8 @@ namespace CalleVex.UI.Controls
                 {
                     // hasOperation and the first operationCount are gathered together; the count
                     // is recomputed below while each operation is ended.
-                    hasOperation |= (deviceCon.GetOperationCount(DeviceConnectionOperation.DataTransfer) > 0);
-                    operationCount += deviceCon.GetOperationCount(DeviceConnectionOperation.DataTransfer);
+                    hasOperation |= (deviceCon.GetOperationCount(DeviceConnectionOperation.DATA_TRANSFER) > 0);
+                    operationCount += deviceCon.GetOperationCount(DeviceConnectionOperation.DATA_TRANSFER);
                 }
 
                 if (hasOperation)
@@ -3150,13 +3153,13 @@ namespace CalleVex.UI.Controls
 
                     foreach (DeviceIconSubCtrl deviceCtrl in _iconSubCtrl)
                     {
-                        if (deviceCtrl.DeviceConnection.GetOperationCount(DeviceConnectionOperation.DataTransfer) > 0)
+                        if (deviceCtrl.DeviceConnection.GetOperationCount(DeviceConnectionOperation.DATA_TRANSFER) > 0)
                         {
                             deviceCtrl.TransferManager._DataTransferWindow.CancelAllItems(false);
                         }
                     }
 
-                    if (_deviceConnection.GetOperationCount(DeviceConnectionOperation.DataTransfer) > 0)
+                    if (_deviceConnection.GetOperationCount(DeviceConnectionOperation.DATA_TRANSFER) > 0)
                     {
                         _TransferManager._DataTransferWindow.CancelAllItems(false);
                     }
@@ -3164,8 +3167,8 @@ namespace CalleVex.UI.Controls
                     operationCount = 0;
                     foreach (IDeviceConnection deviceCon in DeviceConnection.Parent.DeviceConnectionList)
                     {
-                        operationCount += deviceCon.GetOperationCount(DeviceConnectionOperation.DataTransfer);
-                        deviceCon.EndOperation(DeviceConnectionOperation.DataTransfer);
+                        operationCount += deviceCon.GetOperationCount(DeviceConnectionOperation.DATA_TRANSFER);
+                        deviceCon.EndOperation(DeviceConnectionOperation.DATA_TRANSFER);
                     }
 
                     isDisconnectDevice = true;
@@ -3425,20 +3428,20 @@ namespace CalleVex.UI.Controls
             {
                 String ChkReg = string.Format(@"\DeviceDB\{0}", _deviceConnection.DeviceConnectionID);
 
-                string _connectionType = Util.RegistryManager.GetData(ChkReg, "CONNECTIONTYPE");
+                string _connectionType = CalleVex.Common.Util.RegistryManager.GetData(ChkReg, "CONNECTIONTYPE");
                 if (_connectionType.IndexOf("UMS") < 0)
                 {
                     _result = "";
                 }
 
-                _connectionType = Util.RegistryManager.GetData(ChkReg, "ENTIREDRIVE");
+                _connectionType = CalleVex.Common.Util.RegistryManager.GetData(ChkReg, "ENTIREDRIVE");
 
                 if (_connectionType.Length < 2)
                 {
                     _result = "";
                 }
 
-                _connectionType = Util.RegistryManager.GetData(ChkReg, "IsInternalMemory");
+                _connectionType = CalleVex.Common.Util.RegistryManager.GetData(ChkReg, "IsInternalMemory");
                 if (_connectionType == "true")
                 {
                     _result = Res.DLS_INTERNAL_MEMORY;
@@ -3452,7 +3455,7 @@ namespace CalleVex.UI.Controls
                     _result = Res.DLS_EXTERNAL_MEMORY;
                 }
 
-                _connectionType = Util.RegistryManager.GetData(ChkReg, "ExternalDrive");
+                _connectionType = CalleVex.Common.Util.RegistryManager.GetData(ChkReg, "ExternalDrive");
                 if (_connectionType.Length > 0)
                 {
                     _result = Res.DLS_EXTERNAL_MEMORY;
@@ -3875,7 +3878,7 @@ namespace CalleVex.UI.Controls
             {
                 if (WidgetEventAgent.MessageBoxPopup(this, Res.DTR_CLOSE_Kies, MessageBoxOption.YESNO) == MessageBoxResult.Yes)
                 {
-                    if (_deviceConnection.GetOperationCount(DeviceConnectionOperation.DataTransfer) > 0)
+                    if (_deviceConnection.GetOperationCount(DeviceConnectionOperation.DATA_TRANSFER) > 0)
                     {
                         _TransferManager._DataTransferWindow.CancelAllItems(false);
                     }

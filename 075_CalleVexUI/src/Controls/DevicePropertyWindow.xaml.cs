@@ -12,13 +12,8 @@ using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common;
 using CalleVex.UI.Common;
 using CalleVex.Common.Resources;
-using CalleVex.OpenApi;
-using CalleVex.Common.Interfaces.SettingManagement;
 using CalleVex.Common.Util;
-using CalleVex.Interfaces.DeviceDataManager;
-using CalleVex.WMDRMService.Common;
 using CalleVex.Common.Interfaces;
-using CalleVex.OpenApiImpl;
 using CalleVex.Services.FileServiceImpl;
 
 namespace CalleVex.UI.Controls
@@ -87,7 +82,7 @@ namespace CalleVex.UI.Controls
             double nTotalSpace = 0;
             // Symbian connections add up drives 0 to 2. The free space is converted to MB as a
             // double, while the total is divided as an integer, so its fractional MB is dropped.
-            if (DeviceConnection.ConnectionMode == ConnectionMode.Symbian)
+            if (DeviceConnection.ConnectionMode == ConnectionMode.SYMBIAN_S60)
             {
                 for (uint iDrive = 0; iDrive < 3; iDrive++)
                 {
@@ -262,7 +257,7 @@ namespace CalleVex.UI.Controls
                     message = "Kies(MMDA)";
                 else if (DeviceConnection.ConnectionMode == ConnectionMode.ActiveSync)
                     message = "ActiveSync";
-                else if (DeviceConnection.ConnectionMode == ConnectionMode.Symbian)
+                else if (DeviceConnection.ConnectionMode == ConnectionMode.SYMBIAN_S60)
                     message = "Symbian Connectivity";
             }
 

@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using CalleVex.UI;
-using CalleVex.UI.Widget;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using Microsoft.Win32;
 using System.Collections.ObjectModel;
@@ -18,24 +17,16 @@ using CalleVex.Media;
 using CalleVex.Common.Interfaces.FileService;
 using CalleVex.Common.Util;
 using CalleVex.Services.FileServiceImpl;
-using CalleVex.Common.Interfaces.PCToolHistory;
 using CalleVex.UI.Events;
-using CalleVex.Common.Model;
 using System.Windows.Threading;
 using CalleVex.Common.Interfaces.DeviceDataService;
-using CalleVex.Services.DeviceDataServiceImpl.ServiceCryptoHelper;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Data;
 using System.Diagnostics.Contracts;
-using CalleVex.Common.Model.DeviceMetadata;
-using CalleVex.Common.Util.Validation.Phonebook;
 using System.IO;
 using System.Security.AccessControl;
 using System.Security.Principal;
 using CalleVex.UI.Dialogs;
-using CalleVex.UI.Widget.Calendar;
-using CalleVex.UI.Widget.Infoplayer.TMFolderWatcher;
-using CalleVex.UI.Widget.PhoneBook;
 
 namespace CalleVex.UI.Controls
 {
@@ -335,7 +326,7 @@ namespace CalleVex.UI.Controls
             ctrl.SetValue(Panel.ZIndexProperty, iZindex);
 
             // ZIndex is raised even for unsupported devices, but they never expand.
-            if (ctrl.UnsupportedMessageType != UnsupportedMessageType.None) return;
+            if (ctrl.UnsupportedMessageType != DeviceIconCtrl.UnsupportedConnectionType.NONE) return;
 
             int index = -1;
             foreach (DeviceIconCtrl dv in _deviceControlList)
@@ -1039,7 +1030,7 @@ namespace CalleVex.UI.Controls
 
             foreach (IDeviceConnection conn in device.DeviceConnectionList)
             {
-                if (conn.ServiceMode == ServiceMode.PClink)
+                if (conn.ServiceMode == ServiceMode.PCLink)
                 {
                     connection = conn;
                     break;
@@ -1238,7 +1229,7 @@ namespace CalleVex.UI.Controls
                         // window, while any other origin gets a short notice.
                         foreach (IDeviceConnection conn in device.DeviceConnectionList)
                         {
-                            if (conn.OpenState == OpenState.Open && conn.ConnectionMode == ConnectionMode.KIES_QUAVILOR)
+                            if (conn.OpenState == OpenState.Opened && conn.ConnectionMode == ConnectionMode.KIES_QUAVILOR)
                             {
                                 if (conn.Parent.IsBluetoothMode && conn.Parent.IsNotSupportDevice)
                                     return;
@@ -1671,7 +1662,7 @@ namespace CalleVex.UI.Controls
         private EMediaType GetTransferFormatMediaType(FileFormat fm, string path)
         {
             EMediaType ret = fm.RetrieveFileMediaType(path);
-            if (ret == EMediaType.NONE)
+            if (ret == EMediaType.MT_UNKNOWN)
                 ret = fm.RetrieveNotSupportMediaType(path);
             return ret;
         }
@@ -1726,13 +1717,13 @@ namespace CalleVex.UI.Controls
 
                 //ASF는 프로파일에서 WINDOWSMEDIA로 표현 되므로 강제 설정
                 if (whatsthat.mediaFormat.ToLower().Contains("asf"))
-                    media = EMediaType.AUDIO_WINDOWS;
+                    media = EMediaType.MT_AUDIO_WMA;
                 else
                     media = GetTransferFormatMediaType(fileFormat, pseudoPath);
 
-                if (media != EMediaType.NONE)
+                if (media != EMediaType.MT_UNKNOWN)
                 {
-                    if (media == EMediaType.AUDIO_OGG)
+                    if (media == EMediaType.MT_AUDIO_OGG)
                         bOgg = true;
 
                     Converter.Add(media);
@@ -1741,7 +1732,7 @@ namespace CalleVex.UI.Controls
             try
             {
                 // 국내기종만 아래 실행
-                if (deviceConnection != null && deviceConnection.TargetMarket.ToLower().Contains("korea") && deviceConnection.TypeOfDevice == ConnectedDeviceType.Phone)
+                if (deviceConnection != null && deviceConnection.TargetMarket.ToLower().Contains("korea") && deviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE)
                 {
                     Converter.Add(EMediaType.AUDIO_3DME);
                     Converter.Add(EMediaType.AUDIO_3DMP);
@@ -1755,7 +1746,7 @@ namespace CalleVex.UI.Controls
                         // always get it.
                         if (deviceConnection.ModelName != null && ModeManager.GetOperatorFromModelName((string)deviceConnection.ModelName) != "SKT"  || deviceConnection.ConnectionMode == ConnectionMode.WMDM)
                         {
-                            Converter.Add(EMediaType.AUDIO_OGG);
+                            Converter.Add(EMediaType.MT_AUDIO_OGG);
                         }
                     }                    
                 }
@@ -1772,11 +1763,11 @@ namespace CalleVex.UI.Controls
                     // 국내 삼성은 MiscType을 직기기 때문에 PC에서 변환해서 보내는 데이터는 장치가 받아들이지 못함.
                     if ((deviceConnection.TargetMarket != null
                         && deviceConnection.TargetMarket.ToLower().Contains("korea")
-                        && deviceConnection.TypeOfDevice == ConnectedDeviceType.Phone)
+                        && deviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE)
                         ||
                         deviceConnection.TypeOfDevice == ConnectedDeviceType.Tablet)	// tab 멀티미디어 지원포맷 결정
                     {
-                        Converter.Add(EMediaType.IMAGE_ALL);
+                        Converter.Add(EMediaType.MT_PHOTO_ALL);
                     }
                     else
                     {
@@ -1784,7 +1775,7 @@ namespace CalleVex.UI.Controls
                         {
                             pseudoPath = "test." + whatsthat.mediaFormat.ToLower();
                             media = GetTransferFormatMediaType(fileFormat, pseudoPath);
-                            if (media != EMediaType.NONE)
+                            if (media != EMediaType.MT_UNKNOWN)
                             {
                                 Converter.Add(media);
                             }
@@ -1792,12 +1783,12 @@ namespace CalleVex.UI.Controls
                     }
 
                     // 아래는 config와 별개로 추가해주는 포맷. 아이콘 덮어쓰기때문에 변환과정 필수
-                    Converter.Add(EMediaType.IMAGE_BMP);
-                    Converter.Add(EMediaType.IMAGE_BMP_3);
-                    Converter.Add(EMediaType.IMAGE_BMP_4);
-                    Converter.Add(EMediaType.IMAGE_GIF);
-                    Converter.Add(EMediaType.IMAGE_GIF89);
-                    Converter.Add(EMediaType.IMAGE_GIF89A);
+                    Converter.Add(EMediaType.MT_PHOTO_BMP);
+                    Converter.Add(EMediaType.MT_PHOTO_BMP);
+                    Converter.Add(EMediaType.MT_PHOTO_BMP);
+                    Converter.Add(EMediaType.MT_PHOTO_GIF);
+                    Converter.Add(EMediaType.MT_PHOTO_GIF);
+                    Converter.Add(EMediaType.MT_PHOTO_GIF);
 
                     // url을 이미지로 인식
                     Converter.Add(EMediaType.IMAGE_URL);
@@ -1813,16 +1804,16 @@ namespace CalleVex.UI.Controls
             {
                 if (!DP._supportMediaType._VideoInfo[0].isDisable)
                 {
-                    Converter.Add(EMediaType.VIDEO_WINDOWS);
+                    Converter.Add(EMediaType.MT_VIDEO_WMV);
 
-                    if (deviceConnection.TypeOfDevice == ConnectedDeviceType.MP3Player)
+                    if (deviceConnection.TypeOfDevice == ConnectedDeviceType.MP3)
                     {
-                        Converter.Add(EMediaType.VIDEO_MP4);
+                        Converter.Add(EMediaType.MT_VIDEO_M4V);
                     }
                     else if (deviceConnection.TypeOfDevice == ConnectedDeviceType.Tablet)
                     {
-                        Converter.Add(EMediaType.VIDEO_AVI_2);
-                        Converter.Add(EMediaType.VIDEO_AVI_3);
+                        Converter.Add(EMediaType.MT_VIDEO_AVI);
+                        Converter.Add(EMediaType.MT_VIDEO_AVI);
                     }
 
                     
@@ -1838,13 +1829,13 @@ namespace CalleVex.UI.Controls
                 pseudoPath = "test." + whatsthat.mediaFormat.ToLower();
                 media = GetTransferFormatMediaType(fileFormat, pseudoPath);
 
-                if (media != EMediaType.NONE)
+                if (media != EMediaType.MT_UNKNOWN)
                 {
                     Converter.Add(media);
                 }
                 else if (whatsthat.mediaFormat.ToLower().Contains("smi"))
                 {
-                    Converter.Add(EMediaType.VIDEO_SAMI);
+                    Converter.Add(EMediaType.MT_VIDEO_SMI);
                 }
             }
 
@@ -1853,7 +1844,7 @@ namespace CalleVex.UI.Controls
                 pseudoPath = "test." + whatsthat.mediaFormat.ToLower();
                 media = GetTransferFormatMediaType(fileFormat, pseudoPath);
 
-                if (media != EMediaType.NONE)
+                if (media != EMediaType.MT_UNKNOWN)
                 {
                     Converter.Add(media);
                 }
@@ -2845,7 +2836,7 @@ namespace CalleVex.UI.Controls
                               if (File.Exists(targetPath) && isAll != true)
                               {
                                   string msg = string.Format(Res.SBR_SameFileExist, srcFile.Name);
-                                  MessageBoxResult ret = WidgetEventAgent.MessageBoxPopupEx(this, TypedMessagePanel.MessageType.QUESTION, Res.CMN_Ok,
+                                  MessageBoxResult ret = WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.QUESTION, Res.CMN_Ok,
                                           msg, null, MessageBoxOption.YESNO, null, out isAll,false, Res.CTM_AllApply);
                                   if (ret != MessageBoxResult.Yes)
                                   {
@@ -3275,13 +3266,13 @@ namespace CalleVex.UI.Controls
             string retPath = null;
 
             //MusicDir 또는  Rootdir
-            if ((mediaType & EMediaType.MASK_AUDIO) > 0)
+            if ((mediaType & EMediaType.MT_AUDIO) > 0)
                 retPath = RegistryManager.GetDownloadAudioFolderPath();
             //VideoDir 또는 Rootdir
-            else if ((mediaType & EMediaType.MASK_VIDEO) > 0)
+            else if ((mediaType & EMediaType.MT_VIDEO) > 0)
                 retPath = RegistryManager.GetDownloadVideoFolderPath();
             //PhotoDir 또는 RootDir
-            else if ((mediaType & EMediaType.MASK_IMAGE) > 0)
+            else if ((mediaType & EMediaType.MT_PHOTO) > 0)
                 retPath = RegistryManager.GetDownloadPhotoFolderPath();
 
             else
@@ -3375,7 +3366,7 @@ namespace CalleVex.UI.Controls
                     return;
                 }
 
-                if (CheckPrivacylock(iconCtrl.DeviceConnection, PrivacyWidgetType.Phonebook) == false)
+                if (CheckPrivacylock(iconCtrl.DeviceConnection, PrivacyWidgetType.PHONEBOOK) == false)
                 {
                     return;
                 }
@@ -3392,7 +3383,7 @@ namespace CalleVex.UI.Controls
                 {
                     return;
                 }
-                if (CheckPrivacylock(iconCtrl.DeviceConnection, PrivacyWidgetType.Calendar) == false)
+                if (CheckPrivacylock(iconCtrl.DeviceConnection, PrivacyWidgetType.CALENDAR) == false)
                 {
                     return;
                 }
@@ -3407,7 +3398,7 @@ namespace CalleVex.UI.Controls
                 string dcaid = iconCtrl.DeviceConnection.GetModelDBProperty("DCAProgID");
                 if(!dcaid.ToLower().Contains("atobex"))
                 {
-                if (CheckPrivacylock(iconCtrl.DeviceConnection, PrivacyWidgetType.Calendar) == false)
+                if (CheckPrivacylock(iconCtrl.DeviceConnection, PrivacyWidgetType.CALENDAR) == false)
                 {
                     return;
                 }
@@ -3424,7 +3415,7 @@ namespace CalleVex.UI.Controls
                 string dcaid = iconCtrl.DeviceConnection.GetModelDBProperty("DCAProgID");
                 if(!dcaid.ToLower().Contains("atobex"))
                 {
-                if (CheckPrivacylock(iconCtrl.DeviceConnection, PrivacyWidgetType.Phonebook) == false)
+                if (CheckPrivacylock(iconCtrl.DeviceConnection, PrivacyWidgetType.PHONEBOOK) == false)
                 {
                     return;
                 }
@@ -3535,7 +3526,7 @@ namespace CalleVex.UI.Controls
                 string dcaid = iconCtrl.DeviceConnection.GetModelDBProperty("DCAProgID");
                 if (!dcaid.ToLower().Contains("atobex"))
                 {
-                    if (CheckPrivacylock(iconCtrl.DeviceConnection, PrivacyWidgetType.Calendar) == false)
+                    if (CheckPrivacylock(iconCtrl.DeviceConnection, PrivacyWidgetType.CALENDAR) == false)
                     {
                         return;
                     }
@@ -3544,7 +3535,7 @@ namespace CalleVex.UI.Controls
                 // If there is no destination, CheckPrivacylock is still called with null before
                 // the null check.
                 IDeviceConnection destConn = GetConnetionsForSendToOtherPhone(iconCtrl, EasyStartAction.ScheduleSaveToOtherPhone);
-                if (CheckPrivacylock(destConn, PrivacyWidgetType.Calendar) == false)
+                if (CheckPrivacylock(destConn, PrivacyWidgetType.CALENDAR) == false)
                 {
                     return;
                 }
@@ -3565,14 +3556,14 @@ namespace CalleVex.UI.Controls
                 string dcaid = iconCtrl.DeviceConnection.GetModelDBProperty("DCAProgID");
                 if (!dcaid.ToLower().Contains("atobex"))
                 {
-                    if (CheckPrivacylock(iconCtrl.DeviceConnection, PrivacyWidgetType.Phonebook) == false)
+                    if (CheckPrivacylock(iconCtrl.DeviceConnection, PrivacyWidgetType.PHONEBOOK) == false)
                     {
                         return;
                     }
                 }
 
                 IDeviceConnection destConn = GetConnetionsForSendToOtherPhone(iconCtrl, EasyStartAction.PhoneBookSaveToOtherPhone);
-                if (CheckPrivacylock(destConn, PrivacyWidgetType.Phonebook) == false)
+                if (CheckPrivacylock(destConn, PrivacyWidgetType.PHONEBOOK) == false)
                 {
                     return;
                 }
@@ -3591,7 +3582,7 @@ namespace CalleVex.UI.Controls
             {
                 if (iconCtrl.DeviceConnection.ConnectionMode != ConnectionMode.LILLIPUTNOKIA
                         && iconCtrl.DeviceConnection.ConnectionMode != ConnectionMode.KIES_GALAXY
-                        && iconCtrl.DeviceConnection.TypeOfDevice == ConnectedDeviceType.Phone
+                        && iconCtrl.DeviceConnection.TypeOfDevice == ConnectedDeviceType.PHONE
                         && CheckPrivacylock(iconCtrl.DeviceConnection, PrivacyWidgetType.Media) == false)
                 {
                     return;
@@ -3729,13 +3720,13 @@ namespace CalleVex.UI.Controls
             switch (actionCaller)
             {
                 case EasyStartAction.PhoneBookSaveToOtherPhone:
-                    wType = PrivacyWidgetType.Phonebook;
+                    wType = PrivacyWidgetType.PHONEBOOK;
                     break;
                 case EasyStartAction.ScheduleSaveToOtherPhone:
-                    wType = PrivacyWidgetType.Calendar;
+                    wType = PrivacyWidgetType.CALENDAR;
                     break;
                 default:
-                    wType = PrivacyWidgetType.Phonebook;
+                    wType = PrivacyWidgetType.PHONEBOOK;
                     break;
             }
             SelectDevice sd = new SelectDevice(connList, wType, this);

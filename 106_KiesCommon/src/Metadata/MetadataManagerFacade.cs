@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using System.Windows.Media;
+using ImageMetadata = Kies.Interface.Multimedia.Metadata.ImageMetadata;
 
 using Kies.Locale.Resources;
 using Kies.Common.Util;
@@ -336,6 +337,19 @@ namespace Kies.Common.Metadata
                     this._genreManager = new GenreManager();
                 }
                 return this._genreManager;
+            }
+        }
+
+        private AMG.AMGWrapHelper _amgWrapHelper;
+        public IAMGWrapHelper AMGWrapHelper
+        {
+            get
+            {
+                if (null == this._amgWrapHelper)
+                {
+                    this._amgWrapHelper = new AMG.AMGWrapHelper();
+                }
+                return this._amgWrapHelper;
             }
         }
 

@@ -119,7 +119,15 @@ namespace Kies.Interface.Device
         Burning,
         Ripping,
         Activity,
-        FirmwareUpdate
+        FirmwareUpdate,
+        // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+        Synchronization = Synchronizing,
+        Transfer = Transferring,
+        Edit = Editing,
+        Play = Playing,
+        Burn = Burning,
+        Rip = Ripping,
+        Active = Activity,
     }
 
     /// <summary>
@@ -138,7 +146,39 @@ namespace Kies.Interface.Device
         WINDOWS_MOBILE,
         NONE,
         AUTO_POPUP,
-        IntegratedMTP
+        IntegratedMTP,
+        // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+        UMS,
+        UMS_FENLEVEL,
+        MAIN,
+        MMDB,
+        CDROM,
+        MOUNTED,
+        A_UMS,
+        DEVICE_SENDONLY,
+        OBEX_MODE,
+        MASS_STORAGE,
+        QUAVILOR_MODE,
+        USB_NPS,
+        USB_UMS,
+        ADB,
+        OMCAGENT,
+        USB,
+        WPD,
+        WPD_ST,
+        // Kind that the firmware downloaders (007) use.
+        DeviceMode,
+        MODEM = Modem,
+        WM = WINDOWS_MOBILE,
+        WinMo = WINDOWS_MOBILE,
+        QUAVILOR_SYMBIAN = SYMBIAN_S60,
+        USB_MTP = MTP,
+        MTP_USB = MTP,
+        ST_USB = UMS,
+        StorageMode = UMS,
+        // Names that the firmware update common part (009) uses for members above.
+        WiFi = NETWORK,
+        USBMSC = FENLEVEL,
     }
 
     public enum DeviceType
@@ -148,14 +188,31 @@ namespace Kies.Interface.Device
         CAMERA,
         CAMCORDER,
         ETC,
-        WATCH
+        WATCH,
+        // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+        PMP,
+        UNKNOWN,
+        Portable,
+        MediaExtender,
+        Removable,
+        TV,
+        WirelessStorage,
+        // Kinds that the firmware downloaders (007) use.
+        Broadcom,
+        SERIAL_DEVICE,
+        Phone = PHONE,
     }
 
     public enum DeviceConnectMode
     {
         Cable,
         Bluetooth,
-        WiFi
+        WiFi,
+        // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+        MEMORY_ROM,
+        NO_MEMORY_ROM,
+        NORMAL_ONLY,
+        NETWORK,
     }
 
     /// <summary>
@@ -168,7 +225,11 @@ namespace Kies.Interface.Device
         Closing = 2,
         Error = 100,
         UnknownError = 200,
-        NotifyMessage = 300
+        NotifyMessage = 300,
+        // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+        SUCCESS = Opened,
+        SUCCESS_CLOSED = Closed,
+        CLOSING = Closing,
     }
 
     /// <summary>
@@ -198,7 +259,13 @@ namespace Kies.Interface.Device
         ANDROID_NUM_PWR = 0x10,
         ANDROID_AUTO_REBOOT = 0x11,
 
-        RESERVED = 0x12
+        RESERVED = 0x12,
+        // Kinds that the firmware downloaders (007) use.
+        VolumeDown_PowerKey,
+        Tx_Rx_GND_PowerOn,
+        INTERNAL_VOLUME_DOWN,
+        EMERGENCY_KEY_TYPE_1,
+        EMERGENCY_KEY_TYPE_2
     }
 
     /// <summary>
@@ -221,6 +288,23 @@ namespace Kies.Interface.Device
 
         FOTA_RESTART = 0x09,
         FOTA_DELETE = 0x0A,
+        // Names that the firmware downloaders (007) use: their own kinds first, then their names for the members above.
+        EraseFlashMemory,
+        WaitDeviceReady,
+        DownloadingBinary,
+        CopyRetryBinary,
+        Error4,
+        DownFileListSetting,
+        DownBinary,
+        DownloadFFU,
+        SendingSWCversion,
+        DownloadInfo_END_FORMAT,
+        TIMEOUT,
+        ERROR = DOWN_ERROR,
+        DownloadInfo_ERR = DOWN_ERROR,
+        COMPLETE = FINISH,
+        END = FINISH,
+        DownloadInfo_END = FINISH,
     }
     public delegate void DownloadResultFunc(DownloadInfo ex, double progress, string displayStr);
 
@@ -258,7 +342,17 @@ namespace Kies.Interface.Device
         NoValidData,
         EmptyResponse,
         Etc,
-        LimitFusService
+        LimitFusService,
+        // Names that the firmware update common part (009) uses for the members above.
+        GeneralError = Etc,
+        AlreadyUpgradedVersion = LatestVersion,
+        ConnectionFail = Internet,
+        XmlParseError = IncorrectXML,
+        SocketSendError = NoValidData,
+        SocketRecvError = EmptyResponse,
+        // Names that the firmware downloaders (007) use for members above.
+        None = NoError,
+        NOT_SUPPORT_APP = NotSupportFirmware
     }
 
     /// <summary>
@@ -292,7 +386,11 @@ namespace Kies.Interface.Device
         ViaDeviceSecureWindow,
         ViaDisconnectionButton,
         ViaIncommingCall,
-        ViaInternetConnector
+        ViaInternetConnector,
+        // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+        ENABLEDRIVE,
+        // Name that the firmware downloaders (007) use for a member above.
+        UserSelect = ViaDisconnectionButton,
     }
 
     public enum CallStatus
@@ -304,7 +402,16 @@ namespace Kies.Interface.Device
         Cancel,
         Rename,
         MetaData,
-        End
+        End,
+        // Names that the firmware update common part (009) uses for a transfer's end and cancel.
+        CancelCompleted,
+        // Names that the firmware downloaders (007) use: their own kind first, then their names for the members above.
+        START,
+        Completed = End,
+        Canceling = Cancel,
+        PROGRESS = Progress,
+        END = End,
+        CANCEL = Cancel
     }
 
     /// <summary>
@@ -320,7 +427,12 @@ namespace Kies.Interface.Device
         NotSupportDRMFile,
         PathNotFound,
         NotSupportUnlimitPackage,
-        CallingError
+        CallingError,
+        // Names that the firmware update common part (009) uses.
+        Cancel,
+        None = Success,
+        // Name that the firmware downloaders (007) use.
+        FAIL = Fail
     }
 
     public enum EventMode
@@ -331,7 +443,11 @@ namespace Kies.Interface.Device
         Canceled,
         Updated,
         PlaylistUpdate,
-        BnRCreated
+        BnRCreated,
+        // Names that the file service part (105) uses for the members above.
+        EMOD_CREATED = Created,
+        EMOD_DELETED = Deleted,
+        EMOD_UPDATED = Updated,
     }
 
     /// <summary>

@@ -10,6 +10,14 @@ namespace Kies.Interface.Device
         HSP,
         MTP,
         UMS,
+        // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+        PHONE,
+        MEMORY,
+        // Kinds that the firmware downloaders (007) use.
+        FUS,
+        OPHONE,
+        MODEM = AT,
+        MASS_STORAGE = UMS,
     }
 
     /// <summary>
@@ -52,6 +60,10 @@ namespace Kies.Interface.Device
         /// </summary>
         USE_JOB_QUEUE = 0x100,
         BASE_FLAG = (IS_SHOW_FAIL_MESSAGEBOX | IS_SHOW_CODEC_INSTALL),
+        // Flags that the MP3 firmware downloader (007) uses.
+        UPDATE = 0x200,
+        RUN = 0x400,
+        TASKSCHE = 0x800,
     }
 
     /// <summary>
@@ -72,6 +84,7 @@ namespace Kies.Interface.Device
         DISABLE_WRITE_CRM_LOG = 0x80,
         PRE_ADD_TO_PCLIB = 0x100,
         BASE_FLAG = (IS_SHOW_FAIL_MESSAGEBOX | USE_TASK_PROVIDER),        
+        Unknown = NONE,
     }
 
     public enum TransferSender
@@ -87,6 +100,10 @@ namespace Kies.Interface.Device
         None = 0,
         Home = 1,
         Business = 2,
+        // Names that the device management part (033) uses: its own kinds first, then its names for the members above.
+        UNDEFINED = None,
+        HOME = Home,
+        BUSINESS = Business,
     }
 
     public enum UserFileOverwriteDialog

@@ -5,6 +5,10 @@ namespace Kies.Interface.Multimedia
     /// </summary>
     public enum EContentsType
     {
+        /// <summary>
+        /// No type yet: a new smart playlist before it is given one.
+        /// </summary>
+        None = -1,
         Music = 0x00,
         Video = 0x01,
         Photo = 0x02,
@@ -21,7 +25,10 @@ namespace Kies.Interface.Multimedia
         Others = 0x0b,
         DRM = 0x0c,
         VMemo = 0x0d,
-        StoryAlbum = 0x0e
+        StoryAlbum = 0x0e,
+        // Kinds that the file service part (105) asks default folders for.
+        Movie = 0x0f,
+        MovieVideo = 0x10,
     }
 
 }

@@ -18,7 +18,11 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         UMS,
         UNCLASSIFIED,
         // Names that the device data service uses.
-        SYNC
+        SYNC,
+        // Names the CalleVex.UI code uses.
+        BULK_FILE_BROWSER,
+        Connectivity,
+        COMBO
     }
 
     public enum ConnectionMode
@@ -74,7 +78,50 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         CDMADataMode,
         OSD,
         MTPForQuavilor,
-        Compatible
+        Compatible,
+        // Names the CalleVex.UI code uses.
+        GARTATRA_Battery_Pack,
+        FENLEVELStorage,
+        CoreConnection,
+        MMC,
+        SMUMS,
+        ExternalMemory,
+        BP_USB,
+        AP_USB,
+        AP_MTP_SERIAL,
+        AP_MTP_BULK,
+        UMS_USB,
+        AP_BLUETOOTH,
+        USB_MODEM,
+        USB_KIES_DESKTOP,
+        UMS_CARD_READER,
+        USB_MODEM_SYMBIAN,
+        USB_WM6_DESKTOP,
+        USB_NORMAL_DESKTOP,
+        Memory,
+        MMP,
+        DCA,
+        ActiveSync,
+        fastMTP,
+        KIES_KOOKPAN,
+        KIES_GALAXY,
+        KIES_QUAVILOR,
+        WMDM,
+        WINDOWS_RAPIDIRONSIDES,
+        LILLIPUTNOKIA,
+        ModeWMC,
+        DM,
+        OBEX,
+        AT,
+        COM,
+        SwapMode,
+        PcSuiteOrActiveSync,
+        Proprietary_V2,
+        MTPOverWMDRMND,
+        LibMtp,
+        DOWNLOAD,
+        BOOT,
+        OBEX_MTP
     }
 
     public enum OpenState
@@ -82,7 +129,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Opening,
         Opened,
         Closing,
-        Closed
+        Closed,
+        // Names the CalleVex.UI code uses.
+        Connected
     }
 
     public enum TargetMode
@@ -139,7 +188,27 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Hub,
         HubPhone,
         Normal,
-        Standard
+        Standard,
+        // Names the CalleVex.UI code uses.
+        MI,
+        WindowMD,
+        Player,
+        Media,
+        ImageViewer,
+        ImageViewer_Video,
+        Storage,
+        DEVICE_TYPE_CAM,
+        NETCAM,
+        Other,
+        PMP,
+        Tablet,
+        MediaPlayer,
+        ThunderDevice,
+        PluginDevice,
+        ExternalSD,
+        ExternalAP,
+        Generic,
+        USB
     }
 
     public enum TypeOfAppName
@@ -160,7 +229,23 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         // Names that the device data service uses.
         EtcVolume,
         ExternalMemoryVolume,
-        None
+        None,
+        // Names the CalleVex.UI code uses.
+        Extend,
+        DOUBLE,
+        SINGLE,
+        NotMounted,
+        Mounted,
+        OTP,
+        GARDETIX,
+        NormalMemory,
+        SystemConfig,
+        Both,
+        DcimOnly,
+        ROM,
+        DRIVEMemory,
+        External_Strage,
+        MY_PHONE
     }
 
     // 현재 기기로 불가능한 Error Code는 이곳에 기입한다.
@@ -230,7 +315,33 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         TYPE_DEVICE_REMOVED = 7024,
         WINMO_CONNECTED = 7025,
         WINMO_DISCONNECTED = 7026,
-        WINMO_PB_COMPLETED = 7027
+        WINMO_PB_COMPLETED = 7027,
+        // Names the CalleVex.UI code uses.
+        RemoveDeviceEnd,
+        DEVICE_DISCONNECTED,
+        Remove,
+        CONNECTION_FAILED,
+        UpdatingTimeZoneDB,
+        ConnectAlready,
+        ConnectComplete,
+        LockDevice,
+        DisconnectAlready,
+        DisconnectAlreadyWithoutDelete,
+        ConnectProcessing,
+        DisconnectProcessing,
+        SourceConnectionFail,
+        DeviceReconnected,
+        ResultOk,
+        NoSim,
+        FotaUpdateFail,
+        FirmwareUpdateBegin,
+        FirmwareUpdateEnd,
+        NotEnoughMemory,
+        TransferConnectComplete,
+        NotIdle,
+        ConnectionLock,
+        ConnectionUnlock,
+        IDevice_Disconnected
     }
 
     /// <summary>
@@ -275,7 +386,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         UnlockedByKies,
         UnlockedByWidget,
         // Names that the device data service uses.
-        LockLocked
+        LockLocked,
+        // Names the CalleVex.UI code uses.
+        Lost
     }
 
     public enum LockResponseInfo
@@ -286,7 +399,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         // Used by the device management service.
         PASSWORD_WRONG,
         // Names that the device data service uses.
-        UNLOCKCODE_NONE
+        UNLOCKCODE_NONE,
+        // Names the CalleVex.UI code uses.
+        Lock
     }
 
     public enum SortOfDevice
@@ -300,7 +415,10 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         MSM5XXX,
         MSM6XXX,
         PHONE,
-        SORT_DEVICE
+        SORT_DEVICE,
+        // Names the CalleVex.UI code uses.
+        SmartPhone,
+        Kookpan
     }
 
     public enum DeviceConnectionOperation
@@ -308,7 +426,17 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Synchronizing, Transferring, Editing, Playing, Burning, Ripping, Activity, FirmwareUpdate,
         // Names that the device data service uses.
         PIM,
-        Read
+        Read,
+        // Names the CalleVex.UI code uses.
+        Transfer,
+        DATA_TRANSFER,
+        FIRMWARE_BACKUP,
+        CHANGE_CONNECTION,
+        Maintenance,
+        Processing,
+        Backup,
+        BackupRestore,
+        FileOperation
     }    
 
     public enum DisconnectionOrigin
@@ -321,7 +449,13 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         // Used by the device management service.
         NoPhysicalLinked,
         // Names that the device data service uses.
-        BY_USER
+        BY_USER,
+        // Names the CalleVex.UI code uses.
+        Kies,
+        DeviceSecurityWindow,
+        Device,
+        PhoneManagerPC,
+        PHYSICAL_CABLE
     }
 
     public enum DeviceConnectionErrorCode
@@ -337,7 +471,23 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         InConfirmClosingStep,
         Success,
         // Names that the device data service uses.
-        CRASH = 304
+        CRASH = 304,
+        // Names the CalleVex.UI code uses.
+        Connect_Closed,
+        DeviceIsAbnormallyDisconnected,
+        BUSY,
+        NONE,
+        DEVICE_REMOVED,
+        DeviceMediaAlreadyOpen,
+        Modem,
+        Disconnected,
+        Amount,
+        Removed,
+        Connection_Disconnected,
+        TrasferableFromOtherWidget,
+        Connected,
+        CLOSED,
+        DEVICE_IN_LOCK_MODE
     }
 
     public enum ModechangeMode
@@ -358,7 +508,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         PCManager,
         PCSync,
         USBDebugging,
-        USBDebuggingkeep
+        USBDebuggingkeep,
+        // Names the CalleVex.UI code uses.
+        UMS_MMDA
     }
 
     public enum DataType

@@ -54,6 +54,8 @@ namespace Kies.Interface.Multimedia.Metadata
 
 		IGenreManager GenreManager { get; }
 
+		IAMGWrapHelper AMGWrapHelper { get; }
+
 		IMoodManager MoodManager { get; }
 
 		/// <summary>
@@ -178,6 +180,9 @@ namespace Kies.Interface.Multimedia.Metadata
 		string ConvertEmptyGenreToUnknownGenre(string id3Genre);
 
 		bool IsMoodAnalysisAvaiableGenre(string genreName);
+
+		string ConvertAMGToQuavilorGenre(string amgGenre, string amgStyle);
+		string ConvertAMGToQuavilorGenre(AMG.Lasso.Album album);
 	}
 
 	public interface ILyricsHelper

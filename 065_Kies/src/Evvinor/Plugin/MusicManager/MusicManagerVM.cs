@@ -3,37 +3,27 @@ using System.Collections;
 using System.ComponentModel;
 using System.Windows;
 using System.Collections.Generic;
-using Evvinor.MVVM;
-using Evvinor.Interface.Framework.MVVM;
-using Evvinor.Interface.Database;
-using Evvinor.Interface.MainUI;
-using Evvinor.UI.Tooltip;
+using Kies.MVVM;
+using Kies.Interface.Database;
+using Kies.Interface.MainUI;
 using System.Windows.Input;
-using Evvinor.Interface.Multimedia.MediaPlay;
-using Evvinor.UI.Dialogs;
-using Evvinor.Interface.Aspect.DataService;
-using Evvinor.UI.Util;
-using Evvinor.UI.Dialogs.Popup;
-using Evvinor.Interface.MainUI.Popup;
-using Evvinor.Interface.Progress;
+using Kies.Interface.Multimedia.MediaPlay;
+using Kies.UI.Dialogs;
+using Kies.UI.Util;
 using System.Windows.Threading;
-using Evvinor.Interface.Multimedia.Metadata;
+using Kies.Interface.Multimedia.Metadata;
 using System.Threading;
 using System.Linq;
 using System.Windows.Controls.Primitives;
-using Evvinor.Locale.Resources;
-using Evvinor.Interface.Multimedia;
-using Evvinor.Lyrics;
-using Evvinor.Plugin.ContentsManagerLib;
+using Kies.Locale.Resources;
+using Kies.Interface.Multimedia;
+using Kies.Plugin.ContentsManagerLib;
 using System.Windows.Controls;
-using Evvinor.Common.Component.Utilities;
-using Evvinor.Common.Component.Response;
-using Evvinor.Common.Download.Helper;
-using Evvinor.Utility;
-using Evvinor.Interface.Framework;
+using Kies.Interface.Framework;
 using System.Data;
+using MusicListView = Kies.Plugin.MusicManager.Converters.MusicStateContextConverter.MusicListView;
 
-namespace Evvinor.Plugin.MusicManager
+namespace Kies.Plugin.MusicManager
 {
     public partial class MusicManagerVM : ContentsManagerBaseVM, IRichInfoArea
     {
@@ -304,7 +294,7 @@ namespace Evvinor.Plugin.MusicManager
             // An already playing player is reported as an error rather than interrupted.
             if (Player.IsPlaying)
             {
-                response.Parameter.ErrorCode = BATErrorCode.MultimediaIsAlreadyPlayingMusic;
+                response.Parameter.ErrorCode = BATErrorCode.AlreadyPlaying;
                 EndBatTest(response);
                 return;
             }
@@ -323,7 +313,7 @@ namespace Evvinor.Plugin.MusicManager
             ActionResponse response = new ActionResponse();
             if (!Player.IsPlaying)
             {
-                response.Parameter.ErrorCode = BATErrorCode.MultimediaAlreadyStopped;
+                response.Parameter.ErrorCode = BATErrorCode.AlreadyStopped;
                 EndBatTest(response);
                 return;
             }
@@ -499,7 +489,7 @@ namespace Evvinor.Plugin.MusicManager
                     MusicRegistrationInfo registrationInfo = new MusicRegistrationInfo();
                     registrationInfo.DataContext = new MusicRegistrationInfoVM(Plugin.PluginHost, item, this);
 
-                    EvvinorPopupFrame.Show(Application.Current.MainWindow, registrationInfo, Res.MNU_FileInfo);
+                    KiesPopupFrame.Show(Application.Current.MainWindow, registrationInfo, Res.MNU_FileInfo);
 
                     // DialogResult is true only when the details were edited; grouped views are
                     // then rebuilt because group names may have changed.
@@ -545,7 +535,7 @@ namespace Evvinor.Plugin.MusicManager
                     multiSelRiVM.Genre = GetSameItem(SelectedItems, "Genre");
                     multiSelRiVM.IsEditable = IsEditableRegistrationInfo(SelectedItems);
                     registrationInfo.DataContext = multiSelRiVM;
-                    EvvinorPopupFrame.Show(Application.Current.MainWindow, registrationInfo, Res.MNU_FileInfo);
+                    KiesPopupFrame.Show(Application.Current.MainWindow, registrationInfo, Res.MNU_FileInfo);
 
                     if (registrationInfo.DialogResult && multiSelRiVM.IsEditable)
                     {
@@ -584,7 +574,7 @@ namespace Evvinor.Plugin.MusicManager
                     if (IsUpdatableMetadata(item))
                     {
                         var result = UpdateRegistrationInfo(item, msriVM);
-                        Plugin.EvvinorLogger.Log(string.Format("UpdateRegistrationInfosThread() - {0}, FilePath={1}", result.ToString(), item["FilePath"].ToString()));
+                        Plugin.KiesLogger.Log(string.Format("UpdateRegistrationInfosThread() - {0}, FilePath={1}", result.ToString(), item["FilePath"].ToString()));
                         current++;
                         _taskProvider.Current = (((int)current) * 100) / total;
                     }
@@ -681,9 +671,9 @@ namespace Evvinor.Plugin.MusicManager
                 EMediaType type = Plugin.PluginHost.FileFormatManager.RetrieveFileMediaType(filePath);
                 switch (type)
                 {
-                    case EMediaType.MP3:
-                    case EMediaType.M4A:
-                    case EMediaType.MP4:
+                    case EMediaType.MT_AUDIO_MP3:
+                    case EMediaType.MT_AUDIO_M4A:
+                    case EMediaType.MT_VIDEO_M4V:
                         break;
                     default:
                         // Formats other than MP3, M4A and MP4 have no tags to write and are
@@ -763,9 +753,9 @@ namespace Evvinor.Plugin.MusicManager
             EMediaType type = Plugin.PluginHost.FileFormatManager.RetrieveFileMediaType(data["FilePath"].ToString());
             switch (type)
             {
-                case EMediaType.MP3:
-                case EMediaType.M4A:
-                case EMediaType.MP4:
+                case EMediaType.MT_AUDIO_MP3:
+                case EMediaType.MT_AUDIO_M4A:
+                case EMediaType.MT_VIDEO_M4V:
                     break;
                 default:
                     return false;

@@ -10,23 +10,20 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using Kies.Interface.Database;
-using Kies.Interface.Filesystem;
 using Kies.Interface.Framework;
 using Kies.Interface.MainUI;
 using Kies.Interface.Multimedia;
 using Kies.Interface.Multimedia.DRM;
 using Kies.Interface.Multimedia.Metadata;
 using Kies.Interface.Multimedia.MediaPlay;
-using Kies.Interface.PhoneManagement;
-using Kies.Interface.UI;
 using Kies.Interface.Util;
 using Kies.Locale.Resources;
 using Kies.MVVM;
 using Kies.Plugin.ContentsManagerLib;
 using Kies.Plugin.MusicManager.Properties;
 using Kies.Plugin.MusicManager.Views;
-using Kies.Plugin.MusicManager.InfoView.MusicDetail;
 using Kies.UI.Dialogs;
+using MusicListView = Kies.Plugin.MusicManager.Converters.MusicStateContextConverter.MusicListView;
 
 
 namespace Kies.Plugin.MusicManager
@@ -422,7 +419,7 @@ namespace Kies.Plugin.MusicManager
 				DialogSize size = new DialogSize(new Rect(0, 0, 612, 725), new Rect(0, 0, 442, 505), new Rect(0, 0, 337, 333));
 				KiesPopupFrame.Show(Application.Current.MainWindow, view, Res.MNU_ViewLyrics, true, false, true, false, null, false, false, false, size);
 				
-				Plugin.PluginHost.CRMManager.AddAction(CRM_Category.KiesMusic, PCMusicAction.Lyrics);
+				Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.ViewLyrics);
 			}
 		}
 
@@ -508,13 +505,13 @@ namespace Kies.Plugin.MusicManager
 
 				if (result == MessageBoxResult.Cancel)
 				{
-					Plugin.PluginHost.CRMManager.AddAction(CRM_Category.KiesMusic, PCMusicAction.LyricsDelete, false);
+					Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.DeleteLyrics, false);
 					return;
 				}
 
 				RemoveLyrics();
 
-				Plugin.PluginHost.CRMManager.AddAction(CRM_Category.KiesMusic, PCMusicAction.LyricsDelete, true);
+				Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.DeleteLyrics, true);
 			}
 		}
 		#endregion
@@ -536,7 +533,7 @@ namespace Kies.Plugin.MusicManager
 		{
 			// Jumping to the playing item is allowed only while playback has started and the
 			// player belongs to this plugin.
-			if (Player.CurrentPlayState == PlayStates.PlayStarted && Player.OwnerPlugin == Plugin)
+			if (Player.CurrentPlayState == PlayStates.Play && Player.OwnerPlugin == Plugin)
 			{
 				return true;
 			}
@@ -751,12 +748,12 @@ namespace Kies.Plugin.MusicManager
 		/// <summary>
 		/// whether the Music group view is visible
 		/// </summary>
-		private Visibility _ListViewVisibility;
+		private Visibility _ListViewVisibility = Visibility.Collapsed;
 
 		/// <summary>
 		/// whether the Music group view is visible
 		/// </summary>
-		private Visibility _MusicListViewVisibility;
+		private Visibility _MusicListViewVisibility = Visibility.Collapsed;
 
 		/// <summary>
 		///  the width of MusicInfoView(Genre, Artist, Title, Rating)
@@ -771,7 +768,7 @@ namespace Kies.Plugin.MusicManager
 		/// <summary>
 		/// The content(Buttons) whether to be shown or not when there is multi-selection
 		/// </summary>
-		private Visibility _MultiSelectedVisible;
+		private Visibility _MultiSelectedVisible = Visibility.Collapsed;
 
 		/// <summary>
 		/// The commadn to load informaion of MusicInfoView on initial loading of MusicManagerView
@@ -950,7 +947,7 @@ namespace Kies.Plugin.MusicManager
 						SliderVisibility = Visibility.Visible;
 						AnalyzeMoodMenuVisibility = Visibility.Visible;
 						RefreshSelectedItemInItemsTable();
-						Plugin.PluginHost.CRMManager.AddAction(CRM_Category.KiesMusic, PCMusicAction.ViewDetail, true);
+						Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.DetailView, true);
 						SearchResultViewVisibility = Visibility.Collapsed;
 						break;
 
@@ -966,7 +963,7 @@ namespace Kies.Plugin.MusicManager
 						SetProfitMusicGroupTable();
 						GetSortType();
 						SliderVisibility = Visibility.Visible;
-						Plugin.PluginHost.CRMManager.AddAction(CRM_Category.KiesMusic, PCMusicAction.ViewThumbnail, true);
+						Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.ThumbnailView, true);
 						break;
 
 					case MusicListView.Detail:
@@ -976,7 +973,7 @@ namespace Kies.Plugin.MusicManager
 						IsThumbnailViewSelected = false;
 						OnThumbnailViewItemsSelectionChanged();
 						SliderVisibility = Visibility.Collapsed;
-						Plugin.PluginHost.CRMManager.AddAction(CRM_Category.KiesMusic, PCMusicAction.ViewAlbum, true);
+						Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.RichinfoAlbum, true);
 						break;
 				}
 

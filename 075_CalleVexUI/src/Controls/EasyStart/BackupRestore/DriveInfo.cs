@@ -3,7 +3,6 @@ using System;
 
 using System.ComponentModel;
 using CalleVex.Common.Resources;
-using CalleVex.Common.Interfaces.DeviceManagement.New;
 using CalleVex.Services.FileServiceImpl;
 using CalleVex.Common.Data;
 using CalleVex.Common.Interfaces.DeviceManagement;
@@ -96,11 +95,11 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                         || (con.VolumeInfo == VolumeInfo.GARDETIX
                         && con.ConnectionMode == ConnectionMode.FENLEVEL))
                     {
-                        type = MemoryType.ExternalMemory;
+                        type = MemoryType.External;
                     }
                     else
                     {
-                        type = MemoryType.InternalMemory;
+                        type = MemoryType.Internal;
                     }
                 }
                 return type;

@@ -1,4 +1,3 @@
-using CalleVex.BackupRestore.SBU;
 using CalleVex.Common;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Interfaces.FileService;
@@ -249,7 +248,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
             {
                 var con = RestoreContents[i];
 
-                if (con.Type == ContentType.PhoneBook && con.IsDataExist && con.IsChecked)
+                if (con.ContentType == CalleVex.Common.Interfaces.DeviceDataService.BackupRestoreContent.CATEGORY_PHONEBOOK && con.IsDataExist && con.IsChecked)
                 {
                     con.DisposePimsService();
                 }
