@@ -21,7 +21,7 @@ namespace CalleVex.FirmwareUpdate
             btnConfirm.Click += new RoutedEventHandler(btnConfirm_Click);
             // OK shows both buttons with their default captions; YesOrNo also swaps the captions;
             // any other state leaves cancel collapsed and unwired.
-            if (state == ButtonState.OK)
+            if (state == ButtonState.Confirm)
             {
                 btnCancel.Visibility = Visibility.Visible;
                 btnCancel.Click += new RoutedEventHandler(btnCancel_Click);
@@ -45,7 +45,7 @@ namespace CalleVex.FirmwareUpdate
             btnConfirm.Click -= new RoutedEventHandler(btnConfirm_Click);
             // Only the OK branch is unhooked here, so a YesOrNo popup keeps its cancel handler
             // attached.
-            if (_state == ButtonState.OK)
+            if (_state == ButtonState.Confirm)
             {
                 btnCancel.Click -= new RoutedEventHandler(btnCancel_Click);
             }

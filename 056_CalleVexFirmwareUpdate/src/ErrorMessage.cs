@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Threading;
 using CalleVex.Common;
 using CalleVex.Common.Resources;
-using CalleVex.UI;
 
 namespace CalleVex.FirmwareUpdate
 {

@@ -7,7 +7,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using CalleVex.UI.Controls.EasyStart;
 using System.Threading;
 using CalleVex.Common.Resources;
 using System.Diagnostics;
@@ -509,32 +508,32 @@ namespace CalleVex.FirmwareUpdate
                 m_nFileCnt = 0;
                 if (ui_chkBada_Phonebook.IsChecked.Value)      // Phonebook
                 {
-                    Contents |= (int)Category.Phonebook;
+                    Contents |= (int)BadaItemCategory.Phonebook;
                     m_nFileCnt++;
                 }
                 if (ui_chkBada_Config.IsChecked.Value)          // Configuration
                 {
-                    Contents |= (int)Category.Config;
+                    Contents |= (int)BadaItemCategory.Config;
                     m_nFileCnt++;
                 }
                 if (ui_chkBada_Bookmark.IsChecked.Value)      // Bookmark
                 {
-                    Contents |= (int)Category.Bookmark;
+                    Contents |= (int)BadaItemCategory.Bookmark;
                     m_nFileCnt++;
                 }
                 if (ui_chkBada_Music.IsChecked.Value)          // Music
                 {
-                    Contents |= (int)Category.Music;
+                    Contents |= (int)BadaItemCategory.Music;
                     m_nFileCnt++;
                 }
                 if (ui_chkBada_Photo.IsChecked.Value)         // Photo
                 {
-                    Contents |= (int)Category.Photo;
+                    Contents |= (int)BadaItemCategory.Photo;
                     m_nFileCnt++;
                 }
                 if (ui_chkBada_Video.IsChecked.Value)         // Video
                 {
-                    Contents |= (int)Category.Video;
+                    Contents |= (int)BadaItemCategory.Video;
                     m_nFileCnt++;
                 }
             }
@@ -689,12 +688,12 @@ namespace CalleVex.FirmwareUpdate
             foreach (BnRTargetFolders items in profile._BackupRestoreTargetPath)
             {
                 lowerString = items.Contents.ToLower();
-                if (lowerString.Contains("phonebook")) { uProfileCategoryFlagBit |= (uint)Category.Phonebook; }
-                else if (lowerString.Contains("configuration")) { uProfileCategoryFlagBit |= (uint)Category.Config; }
-                else if (lowerString.Contains("bookmark")) { uProfileCategoryFlagBit |= (uint)Category.Bookmark; }
-                else if (lowerString.Contains("music")) { uProfileCategoryFlagBit |= (uint)Category.Music; }
-                else if (lowerString.Contains("video")) { uProfileCategoryFlagBit |= (uint)Category.Video; }
-                else if (lowerString.Contains("photo")) { uProfileCategoryFlagBit |= (uint)Category.Photo; }
+                if (lowerString.Contains("phonebook")) { uProfileCategoryFlagBit |= (uint)BadaItemCategory.Phonebook; }
+                else if (lowerString.Contains("configuration")) { uProfileCategoryFlagBit |= (uint)BadaItemCategory.Config; }
+                else if (lowerString.Contains("bookmark")) { uProfileCategoryFlagBit |= (uint)BadaItemCategory.Bookmark; }
+                else if (lowerString.Contains("music")) { uProfileCategoryFlagBit |= (uint)BadaItemCategory.Music; }
+                else if (lowerString.Contains("video")) { uProfileCategoryFlagBit |= (uint)BadaItemCategory.Video; }
+                else if (lowerString.Contains("photo")) { uProfileCategoryFlagBit |= (uint)BadaItemCategory.Photo; }
             }
         }
         #region BADA BNR
@@ -771,7 +770,7 @@ namespace CalleVex.FirmwareUpdate
                 {
                     _BackupRestore = new BackupRestoreObex();                   // IBackupRestore 인스턴스 생성
                     _BackupRestore.BackupRestoreEvent += new EventHandler<BackupRestoreEventArgs>(BackupRestoreEvent);
-                    _BackupRestore.Init(DeviceConnection, BackupRestoreMode.Backup);
+                    _BackupRestore.Init(DeviceConnection, BackupRestoreMode.ModeBackup);
                     tempDeviceConnection.StartOperation(DeviceConnectionOperation.FirmwareUpdate);
                     isInitBnR = true;
                 }
@@ -793,7 +792,7 @@ namespace CalleVex.FirmwareUpdate
         {
             try
             {
-                if (e.BnRmode == BackupRestoreMode.Backup)
+                if (e.BnRmode == BackupRestoreMode.ModeBackup)
                 {
                     if (e.BnRState == BackupRestoreState.Success)
                     {
@@ -808,7 +807,7 @@ namespace CalleVex.FirmwareUpdate
 
                                 if (isInitPB == false)
                                 {
-                                    _BackupRestorePhonebook.Init(DeviceConnection, BackupRestoreMode.Backup, BackupRestoreContent.Phonebook);
+                                    _BackupRestorePhonebook.Init(DeviceConnection, BackupRestoreMode.ModeBackup, BackupRestoreContent.CATEGORY_PHONEBOOK);
                                     tempDeviceConnection.StartOperation(DeviceConnectionOperation.FirmwareUpdate);
                                     isInitPB = true;
                                 }
@@ -822,14 +821,14 @@ namespace CalleVex.FirmwareUpdate
                                 {
                                     _BackupRestore = new BackupRestoreObex();                   // IBackupRestore 인스턴스 생성
                                     _BackupRestore.BackupRestoreEvent += new EventHandler<BackupRestoreEventArgs>(BackupRestoreEvent);
-                                    _BackupRestore.Init(DeviceConnection, BackupRestoreMode.Backup);
+                                    _BackupRestore.Init(DeviceConnection, BackupRestoreMode.ModeBackup);
                                     isInitBnR = true;
                                 }
                                 Upload();
                             }
                         }
                     }
-                    else if (e.BnRState == BackupRestoreState.Fail)
+                    else if (e.BnRState == BackupRestoreState.Failed)
                     {
                         // 문제: 가끔 Data 수신이 Fail되고 Data Size=0로 전송됨
                         // 해결책: 재전송
@@ -1469,7 +1468,7 @@ namespace CalleVex.FirmwareUpdate
 
             foreach (IDeviceConnection conn in DeviceConnection.Parent.DeviceConnectionList)
             {
-                if ((conn.VolumeInfo == VolumeInfo.Phone) && (folder[0].ToLower() == "internal"))
+                if ((conn.VolumeInfo == VolumeInfo.Internal) && (folder[0].ToLower() == "internal"))
                 {
                     storagename = FileService_.GetDriveName(conn, 0);
                     storagename = storagename.TrimStart(brackets).TrimEnd(brackets);
@@ -1483,7 +1482,7 @@ namespace CalleVex.FirmwareUpdate
                         break;
                     }
                 }
-                else if ((conn.VolumeInfo == VolumeInfo.Storage) && (folder[0].ToLower() == "external"))
+                else if ((conn.VolumeInfo == VolumeInfo.External) && (folder[0].ToLower() == "external"))
                 {
                     storagename = FileService_.GetDriveName(conn, 0);
                     storagename = storagename.TrimStart(brackets).TrimEnd(brackets);
@@ -1749,7 +1748,7 @@ namespace CalleVex.FirmwareUpdate
         {
             try
             {
-                if (e.BnRmode == BackupRestoreMode.Backup && e.BnRState == BackupRestoreState.Success)
+                if (e.BnRmode == BackupRestoreMode.ModeBackup && e.BnRState == BackupRestoreState.Success)
                 {
                     string data = e.EventStringMessage;
 
@@ -1804,55 +1803,55 @@ namespace CalleVex.FirmwareUpdate
         public BackupRestoreContent GetBackupContents()
         {
 
-            BackupRestoreContent contents = BackupRestoreContent.AllContents;
+            BackupRestoreContent contents = BackupRestoreContent.All;
             uBackupFlagBit = 0;
 
             if (ui_chkBada_Phonebook.IsChecked == true)    // MEDIATYPE.MEDIATYPE_PHONEBOOK
             {
-                uBackupFlagBit += (int)Category.Phonebook;
-                if (contents == BackupRestoreContent.AllContents)
+                uBackupFlagBit += (int)BadaItemCategory.Phonebook;
+                if (contents == BackupRestoreContent.All)
                 {
-                    contents = BackupRestoreContent.Phonebook;
+                    contents = BackupRestoreContent.CATEGORY_PHONEBOOK;
                 }
             }
             if (ui_chkBada_Config.IsChecked == true)
             {
-                uBackupFlagBit += (int)Category.Config;
-                if (contents == BackupRestoreContent.AllContents)
+                uBackupFlagBit += (int)BadaItemCategory.Config;
+                if (contents == BackupRestoreContent.All)
                 {
-                    contents = BackupRestoreContent.Configuration;
+                    contents = BackupRestoreContent.CATEGORY_CONFIGURATION;
                 }
             }
             if (ui_chkBada_Bookmark.IsChecked == true)   // MEDIATYPE.MEDIATYPE_BOOKMARK
             {
-                uBackupFlagBit += (int)Category.Bookmark;
-                if (contents == BackupRestoreContent.AllContents)
+                uBackupFlagBit += (int)BadaItemCategory.Bookmark;
+                if (contents == BackupRestoreContent.All)
                 {
-                    contents = BackupRestoreContent.Bookmark;
+                    contents = BackupRestoreContent.CATEGORY_BOOKMARK;
                 }
             }
             if (ui_chkBada_Music.IsChecked == true)    // MEDIATYPE.MEDIATYPE_AUDIO
             {
-                uBackupFlagBit += (int)Category.Music;
-                if (contents == BackupRestoreContent.AllContents)
+                uBackupFlagBit += (int)BadaItemCategory.Music;
+                if (contents == BackupRestoreContent.All)
                 {
-                    contents = BackupRestoreContent.Music;
+                    contents = BackupRestoreContent.CATEGORY_MUSIC;
                 }
             }
             if (ui_chkBada_Photo.IsChecked == true)    // MEDIATYPE.MEDIATYPE_IMAGE
             {
-                uBackupFlagBit += (int)Category.Photo;
-                if (contents == BackupRestoreContent.AllContents)
+                uBackupFlagBit += (int)BadaItemCategory.Photo;
+                if (contents == BackupRestoreContent.All)
                 {
-                    contents = BackupRestoreContent.Photo;
+                    contents = BackupRestoreContent.CATEGORY_PHOTO;
                 }
             }
             if (ui_chkBada_Video.IsChecked == true)    // MEDIATYPE.MEDIATYPE_VIDEO
             {
-                uBackupFlagBit += (int)Category.Video;
-                if (contents == BackupRestoreContent.AllContents)
+                uBackupFlagBit += (int)BadaItemCategory.Video;
+                if (contents == BackupRestoreContent.All)
                 {
-                    contents = BackupRestoreContent.Video;
+                    contents = BackupRestoreContent.CATEGORY_VIDEO;
                 }
             }
 

@@ -69,6 +69,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         QUAVILOR_KIES_MODE,
         WPD,
         ODIN_MODE,
+        PTP,
+        PC_Sync_MTP,
+        PC_Sync_PTP,
         // Modes of storage and MP3-player connections that the file service tells apart.
         USBMassStorage,
         BufferedIO,
