@@ -11,6 +11,8 @@ namespace BackupRestoreLib
 		/// </summary>
 		SYMBIAN = 0,
 		WINDOWS_MOBILE = 1,
-		UNKNOWN = 2
+		UNKNOWN = 2,
+		/// <summary>A Galaxy phone in PC sync (MTP or PTP) mode, backed up with the Windows Mobile content masks.</summary>
+		MOBILE_GALAXY = 3
 	}
 }

@@ -176,25 +176,25 @@ namespace CalleVex.FirmwareUpdate
             ui_tbkPercent.Text = strTmp;
             switch ((_WM_CONTENTS_TYPE)eContent)
             {
-                case _WM_CONTENTS_TYPE.CONTENTS_CONTACT:
+                case _WM_CONTENTS_TYPE.WM_MASK_PIMS:
                     strContentType = Res.BNR_ITEM_CONTACT;
                     break;
-                case _WM_CONTENTS_TYPE.CONTENTS_MESSAGE:
+                case _WM_CONTENTS_TYPE.WM_MASK_MESSAGE:
                     strContentType = Res.BNR_ITEM_MESSAGE;
                     break;
-                case _WM_CONTENTS_TYPE.CONTENTS_MMS:
+                case _WM_CONTENTS_TYPE.WM_MASK_MMS:
                     strContentType = Res.BNR_ITEM_MMS;
                     break;
-                case _WM_CONTENTS_TYPE.CONTENTS_TASK:
+                case _WM_CONTENTS_TYPE.WM_MASK_NOTES:
                     strContentType = Res.BNR_ITEM_NOTE;
                     break;
-                case _WM_CONTENTS_TYPE.CONTENTS_PICTURE:
+                case _WM_CONTENTS_TYPE.WM_MASK_EX_PICTURE:
                     strContentType = Res.BNR_ITEM_PICTURES;
                     break;
-                case _WM_CONTENTS_TYPE.CONTENTS_NAMECARD:
+                case _WM_CONTENTS_TYPE.WM_MASK_EX_NAMECARD:
                     strContentType = Res.BNR_ITEM_NAMECARD;   // 명함입니다.
                     break;
-                case _WM_CONTENTS_TYPE.CONTENTS_ALARM:
+                case _WM_CONTENTS_TYPE.WM_MASK_EX_ALARM:
                     strContentType = Res.BNR_ITEM_ALARM;   // 알람
                     break;
             }
@@ -468,39 +468,39 @@ namespace CalleVex.FirmwareUpdate
             {
                 if (ui_chkWM_Contents.IsChecked.Value)      // Contents
                 {
-                    Contents |= (int)_WM_CONTENTS_FLAG_BIT.CONTENTS_DOCUMENT;
+                    Contents |= (int)_WM_CONTENTS_TYPE.WM_MASK_MYDOC;
                 }
                 if (ui_chkWM_PIMS.IsChecked.Value)          // PIMS
                 {
-                    Contents |= (int)_WM_CONTENTS_FLAG_BIT.CONTENTS_CONTACT;
+                    Contents |= (int)_WM_CONTENTS_TYPE.WM_MASK_PIMS;
                 }
                 if (ui_chkWM_Messages.IsChecked.Value)      // Messages
                 {
-                    Contents |= (int)_WM_CONTENTS_FLAG_BIT.CONTENTS_MESSAGE;
+                    Contents |= (int)_WM_CONTENTS_TYPE.WM_MASK_MESSAGE;
                 }
                 if (ui_chkWM_MMS.IsChecked.Value)           // MMS
                 {
-                    Contents |= (int)_WM_CONTENTS_FLAG_BIT.CONTENTS_MMS;
+                    Contents |= (int)_WM_CONTENTS_TYPE.WM_MASK_MMS;
                 }
                 if (ui_chkWM_Notes.IsChecked.Value)         // Notes
                 {
-                    Contents |= (int)_WM_CONTENTS_FLAG_BIT.CONTENTS_TASK;
+                    Contents |= (int)_WM_CONTENTS_TYPE.WM_MASK_NOTES;
                 }
                 if (ui_chkWM_Bookmarks.IsChecked.Value)     // Bookmarks
                 {
-                    Contents |= (int)_WM_CONTENTS_FLAG_BIT.CONTENTS_BOOKMARK;
+                    Contents |= (int)_WM_CONTENTS_TYPE.WM_MASK_BOOKMARK;
                 }
                 if (ui_chkWM_Photo.IsChecked.Value)         // Photo
                 {
-                    Contents |= (int)_WM_CONTENTS_FLAG_BIT.CONTENTS_PICTURE;
+                    Contents |= (int)_WM_CONTENTS_TYPE.WM_MASK_EX_PICTURE;
                 }
                 if (ui_chkWM_Alarm.IsChecked.Value)         // Alarm
                 {
-                    Contents |= (int)_WM_CONTENTS_FLAG_BIT.CONTENTS_ALARM;
+                    Contents |= (int)_WM_CONTENTS_TYPE.WM_MASK_EX_ALARM;
                 }
                 if (ui_chkWM_Namecard.IsChecked.Value)      // Namecard
                 {
-                    Contents |= (int)_WM_CONTENTS_FLAG_BIT.CONTENTS_NAMECARD;
+                    Contents |= (int)_WM_CONTENTS_TYPE.WM_MASK_EX_NAMECARD;
                 }
             }
             else
