@@ -168,6 +168,11 @@ namespace Kies.Interface.Device
         WPD_ST,
         // Kind that the firmware downloaders (007) use.
         DeviceMode,
+        // Kinds that the device plug-ins (045, 059, 006) use.
+        General,
+        Composite,
+        MTPMTP,
+        APPAOAMTP,
         MODEM = Modem,
         WM = WINDOWS_MOBILE,
         WinMo = WINDOWS_MOBILE,
@@ -213,6 +218,9 @@ namespace Kies.Interface.Device
         NO_MEMORY_ROM,
         NORMAL_ONLY,
         NETWORK,
+        // Modes of a composite device's parent that the device plug-ins (045, 059) use.
+        UMS,
+        FENLEVEL,
     }
 
     /// <summary>

@@ -6,6 +6,8 @@ namespace Kies.Interface.Multimedia
         Smart,
         Auto,
         Streaming,
-        Podcast
+        Podcast,
+        // The device plug-ins (045, 059) take drops from server playlists only.
+        ServerPlaylist
     }
 }

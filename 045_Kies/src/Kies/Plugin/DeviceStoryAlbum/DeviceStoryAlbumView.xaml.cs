@@ -1,7 +1,6 @@
 using Kies.UI.Controls;
 using Kies.Plugin.DeviceStoryAlbum.Properties;
 using Kies.Plugin.DeviceCommonLib;
-using Kies.Plugin.DeviceCommonLib.ViewModel;
 using Kies.UI.Util.Behaviors;
 using System;
 using System.Collections.Generic;

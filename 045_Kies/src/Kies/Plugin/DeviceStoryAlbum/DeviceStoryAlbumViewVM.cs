@@ -14,7 +14,6 @@ using Kies.Interface.Framework;
 using Kies.Locale.Resources;
 using Kies.UI.Controls;
 using Kies.UI.Util;
-using Kies.Plugin.DeviceCommonLib.DataBase;
 using System.Windows.Controls;
 using System.Windows.Input;
 using GongSolutions.Wpf.DragDrop;
