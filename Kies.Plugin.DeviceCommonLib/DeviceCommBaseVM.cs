@@ -502,6 +502,255 @@ namespace Kies.Plugin.DeviceCommonLib
         }
         #endregion
 
+        #region Basic automated test
+        /// <summary>
+        /// The action that a basic automated test's result answers; the plug-in's own when unset.
+        /// </summary>
+        public string BatActionID { get; set; }
+
+        /// <summary>
+        /// The files of a folder that a test imports; null when the folder does not exist.
+        /// </summary>
+        public virtual string[] GetFilesFromDirectory(string directory)
+        {
+            if (!Directory.Exists(directory))
+                return null;
+            return Directory.GetFiles(directory);
+        }
+
+        /// <summary>
+        /// Sends the result of a basic automated test to the host.
+        /// </summary>
+        public void EndTest(BATErrorCode code, string description)
+        {
+            EndTest(code, description, 0, 0);
+        }
+
+        private void EndTest(BATErrorCode code, string description, int count, long size)
+        {
+            if (Plugin == null || Plugin.PluginHost == null)
+                return;
+            ActionResponse response = new ActionResponse();
+            response.ActionID = BatActionID ?? Plugin.BatActionID;
+            response.Parameter.ErrorCode = code;
+            response.Parameter.ErrorDescription = description ?? string.Empty;
+            response.Parameter.ValidFileCount = count;
+            response.Parameter.TotalValidFileSize = size;
+            Plugin.PluginHost.SendBATResult(response);
+        }
+
+        private List<DataRow> LiveRows()
+        {
+            List<DataRow> rows = new List<DataRow>();
+            foreach (DataRow row in OriginTable.Rows)
+            {
+                if (row.RowState != DataRowState.Deleted && row.RowState != DataRowState.Detached)
+                    rows.Add(row);
+            }
+            return rows;
+        }
+
+        private static string RowValue(DataRow row, string column)
+        {
+            return row.Table.Columns.Contains(column) ? row[column].ToString() : string.Empty;
+        }
+
+        /// <summary>
+        /// The rows whose file name or device path is one of the names; every row for null.
+        /// </summary>
+        protected List<DataRow> FindRows(IEnumerable<string> names)
+        {
+            List<DataRow> rows = LiveRows();
+            if (names == null)
+                return rows;
+            List<string> wanted = new List<string>(names);
+            return rows.FindAll(row => wanted.Exists(name =>
+                string.Equals(name, RowValue(row, "FileName"), StringComparison.OrdinalIgnoreCase) ||
+                string.Equals(name, RowValue(row, "FilePath"), StringComparison.OrdinalIgnoreCase) ||
+                string.Equals(Path.GetFileName(name), Path.GetFileName(RowValue(row, "FilePath")), StringComparison.OrdinalIgnoreCase)));
+        }
+
+        private static long SizeOf(IEnumerable<DataRow> rows)
+        {
+            long size = 0;
+            foreach (DataRow row in rows)
+            {
+                long value;
+                if (long.TryParse(RowValue(row, "FileSize"), out value))
+                    size += value;
+            }
+            return size;
+        }
+
+        /// <summary>
+        /// Reads the device's list and answers with its count and size.
+        /// </summary>
+        public void BATListTest(EContentsType type, string folder = null)
+        {
+            if (Plugin == null || Plugin.DeviceHelper == null)
+            {
+                EndTest(BATErrorCode.NotConnectedDevice, string.Empty);
+                return;
+            }
+            RefreshList();
+            List<DataRow> rows = LiveRows();
+            EndTest(BATErrorCode.Success, string.Empty, rows.Count, SizeOf(rows));
+        }
+
+        /// <summary>
+        /// Copies the files to the device's default folder of this list, on the external card
+        /// when asked.
+        /// </summary>
+        public void BATImportTest(string[] files, string playlist, bool toExternal = false)
+        {
+            IDeviceConnectionInfo target = toExternal ? DevInfo_External : DevInfo_Internal;
+            if (Plugin == null || Plugin.DeviceHelper == null || target == null)
+            {
+                EndTest(BATErrorCode.NotConnectedDevice, string.Empty);
+                return;
+            }
+            if (files == null || files.Length == 0)
+            {
+                EndTest(BATErrorCode.InvalidParameter, string.Empty);
+                return;
+            }
+            BATErrorCode result = BATErrorCode.Success;
+            string folder = Plugin.DeviceHost.GetDefaultFolder(target, ToMediaType(_contentsType), false);
+            Plugin.DeviceHelper.TransferToDevice(target, files, folder, null, info =>
+            {
+                if (info.Error != CallError.Success)
+                    result = BATErrorCode.CannotWriteFile;
+                return true;
+            }, TransferDeviceSyncFlag.NONE);
+            EndTest(result, string.Empty, files.Length, 0);
+        }
+
+        /// <summary>
+        /// Deletes the named files from the device.
+        /// </summary>
+        public void BATDeleteTest(List<string> files, EMediaType mediaType)
+        {
+            if (files == null || files.Count == 0)
+            {
+                EndTest(BATErrorCode.InvalidParameter, string.Empty);
+                return;
+            }
+            DeleteRows(FindRows(files));
+        }
+
+        /// <summary>
+        /// Deletes every file of the list from the device.
+        /// </summary>
+        public void BATDeleteAllTest(EMediaType mediaType)
+        {
+            DeleteRows(FindRows(null));
+        }
+
+        private void DeleteRows(List<DataRow> rows)
+        {
+            if (Plugin == null || Plugin.DeviceHelper == null)
+            {
+                EndTest(BATErrorCode.NotConnectedDevice, string.Empty);
+                return;
+            }
+            if (rows.Count == 0)
+            {
+                EndTest(BATErrorCode.FileNotFound, string.Empty);
+                return;
+            }
+            int count = rows.Count;
+            long size = SizeOf(rows);
+            EndTest(DeleteFromDevice(rows) ? BATErrorCode.Success : BATErrorCode.Fail, string.Empty, count, size);
+        }
+
+        /// <summary>
+        /// Deletes the rows' files from the device and the rows from the list; false when a file
+        /// could not be deleted.
+        /// </summary>
+        protected bool DeleteFromDevice(List<DataRow> rows)
+        {
+            bool ok = true;
+            foreach (DataRow row in rows)
+            {
+                string path = RowValue(row, "FilePath");
+                Plugin.DeviceHelper.Delete(GetConnectionInfo(RowValue(row, "Position")), path, null, info =>
+                {
+                    if (info.Error != CallError.Success)
+                        ok = false;
+                    return true;
+                });
+                string position = RowValue(row, "Position");
+                foreach (DataRow origin in LiveRows())
+                {
+                    if (RowValue(origin, "FilePath") == path && RowValue(origin, "Position") == position)
+                        origin.Delete();
+                }
+                if (row.RowState != DataRowState.Deleted && row.RowState != DataRowState.Detached)
+                    row.Delete();
+            }
+            OriginTable.AcceptChanges();
+            return ok;
+        }
+
+        /// <summary>
+        /// Copies the rows' files from the device into the folder; false when a copy failed.
+        /// </summary>
+        protected bool TransferRowsToPC(List<DataRow> rows, string folder)
+        {
+            bool ok = true;
+            foreach (DataRow row in rows)
+            {
+                ulong size;
+                ulong.TryParse(RowValue(row, "FileSize"), out size);
+                Plugin.DeviceHelper.TransferToPC(GetConnectionInfo(RowValue(row, "Position")), new string[] { RowValue(row, "FilePath") }, size, folder, info =>
+                {
+                    if (info.Error != CallError.Success)
+                        ok = false;
+                    return true;
+                }, TransferPCFlag.NONE);
+            }
+            RecentSaveDirecotry = folder;
+            return ok;
+        }
+
+        /// <summary>
+        /// Copies the named files (every file for null) from the device into the folder.
+        /// </summary>
+        public void BATExportTest(string[] files, string folder, EMediaType mediaType, bool fromExternal = false)
+        {
+            if (Plugin == null || Plugin.DeviceHelper == null)
+            {
+                EndTest(BATErrorCode.NotConnectedDevice, string.Empty);
+                return;
+            }
+            if (string.IsNullOrEmpty(folder))
+            {
+                EndTest(BATErrorCode.InvalidParameter, string.Empty);
+                return;
+            }
+            string position = GetPositionString(fromExternal ? EMemoryType.external_1 : EMemoryType.Internal_1);
+            List<DataRow> rows = FindRows(files).FindAll(row => !OriginTable.Columns.Contains("Position") || RowValue(row, "Position") == position);
+            if (rows.Count == 0)
+            {
+                EndTest(BATErrorCode.FileNotFound, string.Empty);
+                return;
+            }
+            EndTest(TransferRowsToPC(rows, folder) ? BATErrorCode.Success : BATErrorCode.CannotWriteFile, string.Empty, rows.Count, SizeOf(rows));
+        }
+
+        private static EMediaType ToMediaType(EContentsType type)
+        {
+            switch (type)
+            {
+                case EContentsType.Music: return EMediaType.Music;
+                case EContentsType.Ebook: return EMediaType.eBook;
+                case EContentsType.Photo: return EMediaType.Photo;
+                case EContentsType.Video: return EMediaType.Movie;
+                default: return EMediaType.Unknown;
+            }
+        }
+        #endregion
+
         protected override void Dispose(bool isDisposing)
         {
             _mdListView = null;

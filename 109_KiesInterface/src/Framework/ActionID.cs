@@ -175,6 +175,12 @@ namespace Kies.Interface.Framework
 
         DevSNote_Import = 2501,
         DevSNote_ExportAll = 2502,
+        // Names that the device e-book plug-in (006) uses for members above.
+        BAT_GET_EBOOK_LIST = DevEbook_List,
+        BAT_START_EBOOK_IMPORT = DevEbook_Import,
+        BAT_START_EBOOK_DELETE = DevEbook_Delete,
+        BAT_START_EBOOK_DELETE_ALL = DevEbook_DeleteAll,
+        BAT_START_EBOOK_EXPORT = DevEbook_TransToPC,
     }
 
     /// <summary>

@@ -39,6 +39,9 @@ namespace Kies.Interface.Framework
         /// <summary>
         /// 65535 is the catch-all code when no more specific one applies.
         /// </summary>
-        UnknownError                = 65535,    // Invoker나 UI Thread에서 알 수 없는 에러
+        UnknownError                = 65535,    // Invoker나 UI Thread에서 알 수 없는 에러,
+        // Names that the device e-book plug-in (006) uses for members above.
+        BAT_ERROR_INCOMPATIBLE_DEVICE = DeviceNotSupport,
+        BAT_ERROR_CANNOT_OPEN_FILE = CannotReadFile,
     }
 }

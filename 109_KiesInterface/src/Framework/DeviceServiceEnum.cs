@@ -43,6 +43,8 @@ namespace Kies.Interface.Framework
         LockScreen,
         AsyncRingtone,
         Radio,
-        AsyncBookmark
+        AsyncBookmark,
+        // Name that the device e-book plug-in (006) uses for a member above.
+        MSG_APP_GET_EBOOK_METADATA = Ebook,
     }
 }

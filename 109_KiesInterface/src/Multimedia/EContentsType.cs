@@ -29,6 +29,8 @@ namespace Kies.Interface.Multimedia
         // Kinds that the file service part (105) asks default folders for.
         Movie = 0x0f,
         MovieVideo = 0x10,
+        // Name that the device e-book plug-in (006) uses for a member above.
+        CONTENTS_TYPE_EBOOK = Ebook,
     }
 
 }

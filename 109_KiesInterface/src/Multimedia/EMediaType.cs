@@ -137,5 +137,7 @@ namespace Kies.Interface.Multimedia
         M4A = MT_AUDIO_M4A,
         OGG = MT_AUDIO_OGG,
         Ringtone = MT_AUDIO_RINGTONE,
+        // Name that the device e-book plug-in (006) uses for a member above.
+        MEDIA_TYPE_EBOOK = MT_EBOOK,
     }
 }
