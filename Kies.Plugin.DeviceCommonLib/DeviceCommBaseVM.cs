@@ -24,7 +24,7 @@ namespace Kies.Plugin.DeviceCommonLib
     /// table, the memory filter, the selection, the connection of the device and the transfers
     /// between the device and the PC.
     /// </summary>
-    public abstract class DeviceCommBaseVM : ViewModelBase
+    public abstract partial class DeviceCommBaseVM : ViewModelBase
     {
         /// <summary>
         /// Which list a device view model shows.
@@ -338,6 +338,7 @@ namespace Kies.Plugin.DeviceCommonLib
         /// </summary>
         public DataTable ReflashData_MemType(EMemoryType type)
         {
+            SetMemoryType(type);
             if (type == EMemoryType.Total || !OriginTable.Columns.Contains("Position"))
                 return OriginTable;
             DataTable table = OriginTable.Clone();
@@ -401,6 +402,8 @@ namespace Kies.Plugin.DeviceCommonLib
         {
             DataRow row = OriginTable.NewRow();
             SetColumn(row, "id", file.ObjectID);
+            SetColumn(row, "ObjectID", file.ObjectID);
+            SetColumn(row, "PUOID", file.PUOID);
             SetColumn(row, "FileName", Path.GetFileName(file.Path));
             SetColumn(row, "FilePath", file.Path);
             SetColumn(row, "FileSize", file.Size.ToString());

@@ -68,7 +68,7 @@ namespace Kies.Plugin.DeviceCommonLib
         /// <summary>
         /// Cancels the meta list file the device is writing.
         /// </summary>
-        public virtual void ReadToPlayInfoCancel_Exec()
+        public override void ReadToPlayInfoCancel_Exec()
         {
             IMetaFileCreater creater = MetaFileCreater;
             if (creater != null && _metaCategory != null)
@@ -77,7 +77,7 @@ namespace Kies.Plugin.DeviceCommonLib
             }
             _metaCategory = null;
             _IsShowHTML5Viewer = false;
-            ShowLoadingAnimation = false;
+            base.ReadToPlayInfoCancel_Exec();
         }
     }
 }
