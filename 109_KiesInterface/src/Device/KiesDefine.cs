@@ -173,6 +173,9 @@ namespace Kies.Interface.Device
         Composite,
         MTPMTP,
         APPAOAMTP,
+        Camera,
+        Both,
+        Charge,
         MODEM = Modem,
         WM = WINDOWS_MOBILE,
         WinMo = WINDOWS_MOBILE,
@@ -184,6 +187,8 @@ namespace Kies.Interface.Device
         // Names that the firmware update common part (009) uses for members above.
         WiFi = NETWORK,
         USBMSC = FENLEVEL,
+        // Name that the device music plug-in (059) uses for a member above.
+        Unknown = NONE,
     }
 
     public enum DeviceType
@@ -221,6 +226,7 @@ namespace Kies.Interface.Device
         // Modes of a composite device's parent that the device plug-ins (045, 059) use.
         UMS,
         FENLEVEL,
+        MTP,
     }
 
     /// <summary>
@@ -419,7 +425,12 @@ namespace Kies.Interface.Device
         Canceling = Cancel,
         PROGRESS = Progress,
         END = End,
-        CANCEL = Cancel
+        CANCEL = Cancel,
+        // Names that the device music plug-in (059) uses: its own kind first, then its names for members above.
+        Error = CancelCompleted + 2,
+        Ready = START,
+        Running = Progress,
+        Finished = End,
     }
 
     /// <summary>
@@ -440,7 +451,9 @@ namespace Kies.Interface.Device
         Cancel,
         None = Success,
         // Name that the firmware downloaders (007) use.
-        FAIL = Fail
+        FAIL = Fail,
+        // Name that the device music plug-in (059) uses for a member above.
+        NonError = Success,
     }
 
     public enum EventMode

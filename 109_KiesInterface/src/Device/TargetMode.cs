@@ -85,6 +85,8 @@ namespace Kies.Interface.Device
         PRE_ADD_TO_PCLIB = 0x100,
         BASE_FLAG = (IS_SHOW_FAIL_MESSAGEBOX | USE_TASK_PROVIDER),        
         Unknown = NONE,
+        // The device music plug-in (059): the copy takes a free name when the file exists.
+        FLAG_RENAME = 0x200,
     }
 
     public enum TransferSender

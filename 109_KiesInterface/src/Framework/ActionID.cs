@@ -181,6 +181,24 @@ namespace Kies.Interface.Framework
         BAT_START_EBOOK_DELETE = DevEbook_Delete,
         BAT_START_EBOOK_DELETE_ALL = DevEbook_DeleteAll,
         BAT_START_EBOOK_EXPORT = DevEbook_TransToPC,
+        // Names that the device music plug-in (059) uses: its own kinds first, then its names for members above.
+        DevMusic_ListPlaylist = 916,
+        DevMusic_SavePlaylist = 917,
+        ListContents = DevMusic_List,
+        ImportFromPC = DevMusic_Import,
+        DelFromPlaylist = DevMusic_Delete,
+        DelAllFromPlaylist = DevMusic_DeleteAll,
+        MakePlaylist = DevMusic_AddList,
+        DelPlaylist = DevMusic_DeleteList,
+        AddToPlaylist = DevMusic_AddToList,
+        ExportToPC = DevMusic_TransToPC,
+        StartPlayer = DevMusic_Play,
+        StopPlayer = DevMusic_Stop,
+        ExportAllToPC = DevMusic_TransAllToPC,
+        SaveSelectPlaylist = DevMusic_TransExtToPC,
+        SaveAllPlaylist = DevMusic_ImportToExt,
+        ListPlaylist = DevMusic_ListPlaylist,
+        SaveSinglePlaylist = DevMusic_SavePlaylist,
     }
 
     /// <summary>

@@ -43,5 +43,16 @@ namespace Kies.Interface.Framework
         // Names that the device e-book plug-in (006) uses for members above.
         BAT_ERROR_INCOMPATIBLE_DEVICE = DeviceNotSupport,
         BAT_ERROR_CANNOT_OPEN_FILE = CannotReadFile,
+        // Names that the device music plug-in (059) uses: its own kinds first, then its names for members above.
+        ITEM_IS_NOT_A_SYNC_TARGET = 29,
+        ITEM_IS_DRM_ERROR = 30,
+        DOWNLOAD_FAILED = 31,
+        NO_ERROR = Success,
+        RequestFileError = CannotReadFile,
+        ParameterError = InvalidParameter,
+        ITEM_IS_NOT_FOUND = FileNotFound,
+        ITEM_IS_EMPTY = EmptyContainer,
+        PLAYER_IS_NOT_PLAYING = AlreadyStopped,
+        PLAYER_IS_ALREADY_PLAYING = AlreadyPlaying,
     }
 }

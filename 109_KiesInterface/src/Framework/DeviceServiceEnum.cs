@@ -46,5 +46,7 @@ namespace Kies.Interface.Framework
         AsyncBookmark,
         // Name that the device e-book plug-in (006) uses for a member above.
         MSG_APP_GET_EBOOK_METADATA = Ebook,
+        // Name that the device music plug-in (059) uses for a member above.
+        MUSIC_PLAY = Music,
     }
 }

@@ -16,7 +16,9 @@ namespace Kies.Interface.MainUI
         Normal, Remain
     }
 
-    public enum RepeatTypeEnum { NoRepeat, RepeatOne, RepeatAll }
+    public enum RepeatTypeEnum { NoRepeat, RepeatOne, RepeatAll,
+        // Names that the device music plug-in (059) uses for members above.
+        Repeat_None = NoRepeat, Repeat_One = RepeatOne }
 
     public enum PlayOrderTypeEnum { Sequential, Shuffle }
 

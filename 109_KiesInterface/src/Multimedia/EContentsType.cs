@@ -31,6 +31,10 @@ namespace Kies.Interface.Multimedia
         MovieVideo = 0x10,
         // Name that the device e-book plug-in (006) uses for a member above.
         CONTENTS_TYPE_EBOOK = Ebook,
+        // Names that the device music plug-in (059) uses: its own kinds first, then its name for a member above.
+        AV_OPEN = 0x11,
+        AV_RED = 0x12,
+        MUSIC = Music,
     }
 
 }

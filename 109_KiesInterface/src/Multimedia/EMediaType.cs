@@ -139,5 +139,11 @@ namespace Kies.Interface.Multimedia
         Ringtone = MT_AUDIO_RINGTONE,
         // Name that the device e-book plug-in (006) uses for a member above.
         MEDIA_TYPE_EBOOK = MT_EBOOK,
+        // Names that the device music plug-in (059) uses: its own kinds first, then its names for members above.
+        AUDIO_WAV_UNSUPPORTED = MT_AUDIO_WAV | 0x00100000,
+        AUDIO_PCM_UNSUPPORTED = MT_AUDIO | 0x00100001,
+        AUDIO_MP3_UNSUPPORTED = MT_AUDIO_MP3 | 0x00100000,
+        CONTENTS_BROWSER_MEDIA = MT_AUDIO,
+        UNKNOWN = MT_UNKNOWN,
     }
 }

@@ -8,6 +8,8 @@ namespace Kies.Interface.Multimedia
         Streaming,
         Podcast,
         // The device plug-ins (045, 059) take drops from server playlists only.
-        ServerPlaylist
+        ServerPlaylist,
+        Sample,
+        None,
     }
 }

@@ -11,7 +11,11 @@ namespace Kies.Interface.Multimedia
 	{
 		Play,
 		Pause,
-		Stop
+		Stop,
+		// Names that the device music plug-in (059) uses for members above.
+		Playing = Play,
+		Paused = Pause,
+		Stopped = Stop,
 	}
 
 	/// <summary>

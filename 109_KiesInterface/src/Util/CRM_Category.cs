@@ -35,5 +35,7 @@ namespace Kies.Interface.Util
 		StoryAlbum,
 		// Names that the file service part (105) uses for the members above.
 		Video = PC_Video,
+		// Name that the device music plug-in (059) uses for a member above.
+		MEDIA = Device_Music,
 	}
 }

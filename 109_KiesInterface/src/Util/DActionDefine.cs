@@ -53,7 +53,9 @@ namespace Kies.Interface.Util
 	{
 		Play = 1,
 		CreatePlaylist,
-		AddPlaylistItem
+		AddPlaylistItem,
+        // Name that the device music plug-in (059) uses for a member above.
+        PLAY = Play,
 	}
 
 	public enum DVideoAction

@@ -19,7 +19,9 @@ namespace Kies.Interface.Multimedia.DRM
 		MSDRM,					// MS DRM
 		SMP,					// QUAVILOR MUSIC PROTCT
 		SAP,					// SECURE AUDIO PATH
-		DCF						// DCF 1.0 (OMA)
+		DCF,					// DCF 1.0 (OMA)
+		// Name that the device music plug-in (059) uses for a file without DRM.
+		UN_NONE = NonDRM,
 	};
 
 	//
