@@ -94,34 +94,8 @@ namespace Kies.Plugin.DeviceCommonLib
             _searchText = strSearchText ?? string.Empty;
             if (ItemsTable == null)
                 return;
-            List<string> terms = new List<string>();
-            if (_searchText.Length > 0)
-            {
-                string text = EscapeLike(_searchText);
-                foreach (string column in new string[] { "FileName", "Title", "Artist", "Album" })
-                {
-                    if (ItemsTable.Columns.Contains(column))
-                        terms.Add(string.Format("[{0}] LIKE '%{1}%'", column, text));
-                }
-            }
-            ItemsTable.DefaultView.RowFilter = string.Join(" OR ", terms.ToArray());
+            ItemsTable.DefaultView.RowFilter = MemoryFilter.SearchFilter(ItemsTable, _searchText);
             OnPropertyChanged("ItemsTable");
-        }
-
-        /// <summary>Quotes the characters that a DataView filter's LIKE reads as its own.</summary>
-        public static string EscapeLike(string text)
-        {
-            System.Text.StringBuilder builder = new System.Text.StringBuilder();
-            foreach (char c in text)
-            {
-                if (c == '*' || c == '%' || c == '[' || c == ']')
-                    builder.Append('[').Append(c).Append(']');
-                else if (c == '\'')
-                    builder.Append("''");
-                else
-                    builder.Append(c);
-            }
-            return builder.ToString();
         }
 
         /// <summary>Removes the rows of a deleted file of the given memory.</summary>

@@ -282,36 +282,14 @@ namespace Kies.Plugin.DeviceCommonLib
             }
         }
 
-        /// <summary>
-        /// The position name that the item table stores for a memory.
-        /// </summary>
         public static string GetPositionString(EMemoryType type)
         {
-            switch (type)
-            {
-                case EMemoryType.Internal_1: return "in";
-                case EMemoryType.Internal_2: return "in_2";
-                case EMemoryType.Internal_3: return "in_3";
-                case EMemoryType.external_1: return "out_add1";
-                case EMemoryType.external_2: return "out_add2";
-                default: return string.Empty;
-            }
+            return MemoryFilter.PositionOf(type);
         }
 
-        /// <summary>
-        /// The memory of a position name; an unknown name is the whole device.
-        /// </summary>
         public static EMemoryType GetMemoryType(string position)
         {
-            switch (position)
-            {
-                case "in": return EMemoryType.Internal_1;
-                case "in_2": return EMemoryType.Internal_2;
-                case "in_3": return EMemoryType.Internal_3;
-                case "out_add1": return EMemoryType.external_1;
-                case "out_add2": return EMemoryType.external_2;
-                default: return EMemoryType.Total;
-            }
+            return MemoryFilter.MemoryTypeOf(position);
         }
 
         /// <summary>
@@ -339,18 +317,7 @@ namespace Kies.Plugin.DeviceCommonLib
         public DataTable ReflashData_MemType(EMemoryType type)
         {
             SetMemoryType(type);
-            if (type == EMemoryType.Total || !OriginTable.Columns.Contains("Position"))
-                return OriginTable;
-            DataTable table = OriginTable.Clone();
-            string position = GetPositionString(type);
-            foreach (DataRow row in OriginTable.Rows)
-            {
-                if (row.RowState == DataRowState.Deleted || row.RowState == DataRowState.Detached)
-                    continue;
-                if (row["Position"].ToString() == position)
-                    table.ImportRow(row);
-            }
-            return table;
+            return MemoryFilter.Filter(OriginTable, type);
         }
 
         public virtual void ReflashData()

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using Kies.Interface.Framework;
-using Kies.Interface.ISUPPORT15;
 using Kies.Interface.MainUI;
 using System.Threading;
 using Kies.Locale.Resources;
@@ -11,7 +10,6 @@ using System.Windows;
 using System.Windows.Controls;
 using GongSolutions.Wpf.DragDrop;
 using Kies.Plugin.DeviceMusic;
-using Kies.Interface.MainUI.WindowForm;
 using Kies.Common.Util;
 using System.Windows.Threading;
 using Kies.Interface.Multimedia;
