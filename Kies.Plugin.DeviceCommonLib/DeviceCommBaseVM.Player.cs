@@ -129,7 +129,7 @@ namespace Kies.Plugin.DeviceCommonLib
             SetStatusBarInfo();
         }
 
-        private static IEnumerable<DataRow> LiveRowsOf(DataTable table)
+        protected static IEnumerable<DataRow> LiveRowsOf(DataTable table)
         {
             foreach (DataRow row in table.Rows)
             {

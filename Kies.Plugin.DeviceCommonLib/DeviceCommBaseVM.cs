@@ -39,7 +39,7 @@ namespace Kies.Plugin.DeviceCommonLib
 
         private DevicePluginBase _plugin;
         private readonly EContentsType _contentsType;
-        private DataTable _itemsTable;
+        protected DataTable _itemsTable;
         private object _selectedItem;
         private IList _selectedItems = new ArrayList();
         private string _statusBarMessage = string.Empty;
@@ -402,11 +402,6 @@ namespace Kies.Plugin.DeviceCommonLib
             DataLoading(true);
         }
 
-        public virtual void ListPlayList()
-        {
-            DataLoading(false);
-        }
-
         public virtual void GetMetaData()
         {
         }
@@ -496,7 +491,7 @@ namespace Kies.Plugin.DeviceCommonLib
             EndTest(code, description, 0, 0);
         }
 
-        private void EndTest(BATErrorCode code, string description, int count, long size)
+        protected void EndTest(BATErrorCode code, string description, int count, long size)
         {
             if (Plugin == null || Plugin.PluginHost == null)
                 return;
@@ -520,7 +515,7 @@ namespace Kies.Plugin.DeviceCommonLib
             return rows;
         }
 
-        private static string RowValue(DataRow row, string column)
+        protected static string RowValue(DataRow row, string column)
         {
             return row.Table.Columns.Contains(column) ? row[column].ToString() : string.Empty;
         }
@@ -540,7 +535,7 @@ namespace Kies.Plugin.DeviceCommonLib
                 string.Equals(Path.GetFileName(name), Path.GetFileName(RowValue(row, "FilePath")), StringComparison.OrdinalIgnoreCase)));
         }
 
-        private static long SizeOf(IEnumerable<DataRow> rows)
+        protected static long SizeOf(IEnumerable<DataRow> rows)
         {
             long size = 0;
             foreach (DataRow row in rows)

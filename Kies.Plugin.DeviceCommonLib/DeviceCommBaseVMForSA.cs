@@ -55,17 +55,6 @@ namespace Kies.Plugin.DeviceCommonLib
         }
 
         /// <summary>
-        /// Shows that the album is being prepared on the device until it is ready or cancelled.
-        /// </summary>
-        protected void PopupReadyToPlayInfo()
-        {
-            if (_IsShowHTML5Viewer)
-            {
-                ShowLoadingAnimation = true;
-            }
-        }
-
-        /// <summary>
         /// Cancels the meta list file the device is writing.
         /// </summary>
         public override void ReadToPlayInfoCancel_Exec()

@@ -63,6 +63,31 @@ namespace Kies.Plugin.DeviceCommonLib
         }
 
         /// <summary>
+        /// The filter condition on "Position" for a memory, after " AND " when it joins another
+        /// condition; empty for the whole device.
+        /// </summary>
+        public static string PositionCondition(EMemoryType type, bool withAnd)
+        {
+            string position = PositionOf(type);
+            if (position.Length == 0)
+                return string.Empty;
+            return string.Format("{0}Position = '{1}'", withAnd ? " AND " : string.Empty, position);
+        }
+
+        /// <summary>
+        /// The name itself when no other has it, else the name with the first free " (n)".
+        /// </summary>
+        public static string UniqueName(string name, ICollection<string> taken)
+        {
+            if (!taken.Contains(name))
+                return name;
+            int n = 1;
+            while (taken.Contains(string.Format("{0} ({1})", name, n)))
+                n++;
+            return string.Format("{0} ({1})", name, n);
+        }
+
+        /// <summary>
         /// A DataView row filter that keeps the rows whose file name, title, artist or album holds
         /// the text; empty (every row) for no text.
         /// </summary>

@@ -11,6 +11,7 @@ using Kies.Locale.Resources;
 using Kies.MVVM;
 using Kies.Plugin.DeviceCommonLib;
 using Kies.Plugin.DeviceMusic.List;
+using Kies.Plugin.DeviceMusic.Popup;
 using Kies.Plugin.DeviceMusic.Properties;
 using Kies.UI.Controls;
 using Kies.UI.Dialogs;

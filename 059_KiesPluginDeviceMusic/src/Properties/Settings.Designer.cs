@@ -4,7 +4,7 @@ namespace Kies.Plugin.DeviceMusic.Properties
     
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "9.0.0.0")]
-    // The device music plug-in's user settings: the column layout and the last save folder.
+    // The device music plug-in's user settings: the column layout, the sort and the last save folder.
     internal sealed partial class Settings : global::System.Configuration.ApplicationSettingsBase
     {
         private static Settings defaultInstance = ((Settings)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new Settings())));
@@ -14,6 +14,20 @@ namespace Kies.Plugin.DeviceMusic.Properties
             get
             {
                 return defaultInstance;
+            }
+        }
+
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        public global::System.Collections.ArrayList DeviceMusicSortedItemListTemp
+        {
+            get
+            {
+                return ((global::System.Collections.ArrayList)(this["DeviceMusicSortedItemListTemp"]));
+            }
+            set
+            {
+                this["DeviceMusicSortedItemListTemp"] = value;
             }
         }
 

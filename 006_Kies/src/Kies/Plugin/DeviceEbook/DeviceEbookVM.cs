@@ -18,7 +18,6 @@ namespace Kies.Plugin.DeviceEbook
     {
         private readonly bool _isBasicTest;
         private EMemoryType _memoryType = EMemoryType.Total;
-        private bool _uiUpdate;
         private bool _addFileFinished;
         private RelayCommand _deleteCommand;
         private RelayCommand _saveCommand;
@@ -73,7 +72,7 @@ namespace Kies.Plugin.DeviceEbook
         }
 
         /// <summary>The memory that the view's radio buttons show.</summary>
-        public EMemoryType UseViewEMemoryType
+        public override EMemoryType UseViewEMemoryType
         {
             get { return MemoryType; }
             set { MemoryType = value; }
@@ -109,17 +108,6 @@ namespace Kies.Plugin.DeviceEbook
             set { if (value) MemoryType = EMemoryType.external_1; }
         }
         #endregion
-
-        /// <summary>One-shot signal to the view to refresh its list; the view sets it back to false.</summary>
-        public bool UIUpdate
-        {
-            get { return _uiUpdate; }
-            set
-            {
-                _uiUpdate = value;
-                OnPropertyChanged("UIUpdate");
-            }
-        }
 
         /// <summary>One-shot signal to the view that added files are in the list.</summary>
         public bool AddFileFinished
