@@ -80,6 +80,25 @@ namespace Kies.Plugin.DeviceCommonLib.Tests
         }
 
         [Fact]
+        public void SearchWithinOneMemoryKeepsBothConditions()
+        {
+            DataTable table = MusicTable();
+
+            table.DefaultView.RowFilter = "FileName LIKE '%mp3%'" + MemoryFilter.PositionCondition(EMemoryType.EXTERNAL_1, true);
+            Assert.Equal(1, table.DefaultView.Count);
+            Assert.Equal("b.mp3", table.DefaultView[0]["FileName"]);
+
+            Assert.Equal(string.Empty, MemoryFilter.PositionCondition(EMemoryType.Total, true));
+        }
+
+        [Fact]
+        public void NewPlaylistTakesTheFirstFreeName()
+        {
+            Assert.Equal("New playlist", MemoryFilter.UniqueName("New playlist", new[] { "Party" }));
+            Assert.Equal("New playlist (2)", MemoryFilter.UniqueName("New playlist", new[] { "New playlist", "New playlist (1)", "New playlist (3)" }));
+        }
+
+        [Fact]
         public void StatusBarSizeUsesTheLargestWholeUnit()
         {
             CultureInfo culture = Thread.CurrentThread.CurrentCulture;
