@@ -61,11 +61,6 @@ namespace Kies.Plugin.DeviceCommonLib
 
         protected ManagerType Type { get; set; }
 
-        public EContentsType ContentsType
-        {
-            get { return _contentsType; }
-        }
-
         public DevicePluginBase Plugin
         {
             get { return _plugin; }
