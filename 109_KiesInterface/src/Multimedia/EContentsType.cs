@@ -29,6 +29,12 @@ namespace Kies.Interface.Multimedia
         // Kinds that the file service part (105) asks default folders for.
         Movie = 0x0f,
         MovieVideo = 0x10,
+        // Name that the device e-book plug-in (006) uses for a member above.
+        CONTENTS_TYPE_EBOOK = Ebook,
+        // Names that the device music plug-in (059) uses: its own kinds first, then its name for a member above.
+        AV_OPEN = 0x11,
+        AV_RED = 0x12,
+        MUSIC = Music,
     }
 
 }
