@@ -87,6 +87,8 @@ namespace StorePluginLib
     /// </summary>
     [Guid("B112DE68-C0A9-4DC3-87F1-E34581FC7A5A")]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    [ComImport()]
+    [CoClass(typeof(ContainerPluginClass))]
     public interface ContainerPlugin
     {
         

@@ -1621,6 +1621,14 @@ namespace CalleVex.Services.FileServiceImpl
             return iDevFileService.SyncRelationshipID;            
         }
 
+        public static void SetPartnershipName(IDeviceConnection connection, string partnershipName)
+        {
+            DeviceProfileInfo deviceProfileInfo = (connection.GetDeviceProfileInfo() as DeviceProfileInfo);
+            DevFileServiceLib.IDevFileService iDevFileService = QueryFileService(connection, 0, deviceProfileInfo);
+
+            iDevFileService.SyncRelationshipID = partnershipName;
+        }
+
         public static void GetSyncContentInfo(IDeviceConnection connection, String PUOID, FileJob_ fileJob)
         {
             DeviceProfileInfo deviceProfileInfo = (connection.GetDeviceProfileInfo() as DeviceProfileInfo);

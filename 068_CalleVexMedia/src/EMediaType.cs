@@ -129,6 +129,54 @@ namespace CalleVex.Media
         MT_PHONE                = 0x08000000,   // 134217728 (0x8000000)
         MT_PHONE_VCF            = 0x08000001,   // 134217729 (0x8000001)
         MT_PHONE_SPB            = 0x08000002,   // 134217730 (0x8000002)
+
+        // Names the CalleVex.UI code uses.
+        /// <summary>
+        /// The category byte as a mask: value &amp; Category gives MT_AUDIO, MT_VIDEO and so on.
+        /// </summary>
+        Category                = MT_MASK,
+        /// <summary>
+        /// Every kind: all bits set.
+        /// </summary>
+        All                     = unchecked((int)0xFFFFFFFF),
+        /// <summary>
+        /// An exclusion that leaves nothing out (see FileFormat.SetFileDialogDefExt).
+        /// </summary>
+        MEDIA_TYPE_NORMAL       = MT_UNKNOWN,
+        /// <summary>
+        /// Flag bits of collections rather than single media: an album and a playlist. No
+        /// reader here reports them for a local file (they share bits only with the device-side
+        /// kinds above), so a mask test on a file's kind finds them only where a caller set them.
+        /// </summary>
+        Album                   = 0x00200000,
+        Playlist                = 0x00080000,
+        /// <summary>
+        /// Flag bit of a picture sent as a lock screen; it is combined with a photo kind.
+        /// </summary>
+        LOCKSCREEN              = 0x00001000,
+        /// <summary>
+        /// Kinds without a category byte, compared by equality only: a firmware file, a theme,
+        /// a backup file and a settings item of the transfer.
+        /// </summary>
+        EMEDIATYPE_FIRMWARE     = 0x00000002,
+        THEME                   = 0x00000003,
+        BACKUP                  = 0x00000004,
+        TTINGS                  = 0x00000005,
+        /// <summary>
+        /// The 3D sound formats that Korean phones take (in the audio category, 0x80 band).
+        /// </summary>
+        AUDIO_3DME              = 0x01000081,
+        AUDIO_3DMP              = 0x01000082,
+        AUDIO_3DSA              = 0x01000083,
+        AUDIO_3DSP              = 0x01000084,
+        AUDIO_3DWP              = 0x01000085,
+        /// <summary>
+        /// Pages that a device shows as pictures: a web link, a web archive and a page of the
+        /// device's own format.
+        /// </summary>
+        IMAGE_URL               = 0x04000200,
+        IMAGE_XWEBARCHIVE       = 0x04000400,
+        IMAGE_ANDPAGE           = 0x04000800,
     }
     #endregion
 }

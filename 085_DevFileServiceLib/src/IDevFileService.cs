@@ -43,7 +43,7 @@ namespace DevFileServiceLib
         ulong DriveFreeSpace { get; }
 
         [DispId(9)]
-        string SyncRelationshipID { [return: MarshalAs(UnmanagedType.BStr)] get; }
+        string SyncRelationshipID { [return: MarshalAs(UnmanagedType.BStr)] get; [param: MarshalAs(UnmanagedType.BStr)] set; }
 
         [DispId(10)]
         IJob ListChild([In, MarshalAs(UnmanagedType.BStr)] string path);

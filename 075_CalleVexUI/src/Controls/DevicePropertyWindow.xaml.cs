@@ -293,7 +293,7 @@ namespace CalleVex.UI.Controls
         /// </summary>
         private void RunFirmwareUdate()
         {
-            WidgetEventArgs args = new FirmwareUpgradeEventArgs();
+            PopupWidgetEventArgs args = new FirmwareUpgradeEventArgs();
             args.Destination = WidgetEventDestination.Widget_FirmwareUpdate;
             args.EventName = WidgetEventName.FirmwareUpdate;
             args.WidgetNamespace = "CalleVex.Widget.FirmwareUpdate";

@@ -1976,7 +1976,7 @@ namespace CalleVex.UI.Controls
                                 }
                                 else
                                 {
-                                    FileService_.AddSKTDrive(entireDriveLetter);
+                                    FileService_.AddVELLAVANDrive(entireDriveLetter);
                                 }
                             }
                         }

@@ -424,6 +424,10 @@ namespace CalleVex.UI.Controls
             ui_grdResizer.IsHeightResizable = false;
         }
 
+        public MessageBoxFrame(UIElement mainUI, string title, Mode mode) : this(mainUI, title)
+        {
+        }
+
         public MessageBoxFrame(UIElement mainUI, string title, double _fontSize) : this(mainUI, title)
         {
             ui_tbkTitle.FontSize = _fontSize;

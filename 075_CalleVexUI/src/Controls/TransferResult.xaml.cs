@@ -15,6 +15,7 @@ namespace CalleVex.UI.Controls
     using System.Collections.ObjectModel;
     using CalleVex.Common.Util;
     using CalleVex.Services.FileServiceImpl;
+    using CoreWrapper = CalleVex.Services.FileServiceImpl.CoreWrapper;
     public partial class TransferResult : UserControl
     {
         #region Members

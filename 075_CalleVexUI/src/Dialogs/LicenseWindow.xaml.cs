@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using CalleVex.Media.DRM;
+using Kies.Common.Metadata.DRM;
 using CalleVex.UI.Controls;
 
 namespace CalleVex.UI.Dialogs;

@@ -75,13 +75,13 @@ namespace CalleVex.UI.Dialogs
         {
             // This code treats this code as the start signal: nRecoveryProgressParam becomes the
             // total step count and the bar maximum.
-            if (e.ErrorCode == DevError.DEVSERVICE_PARENTAL_LOCK)
+            if (e.ErrorCode == DeviceManagementErrorCode.RecoveryProgressBegin)
             {
                 nTotalSize = e.nRecoveryProgressParam;
                 ui_prgProgressBar.Maximum = nTotalSize;
                 SetProgress(0);
             }
-            else if (e.ErrorCode == DevError.DEVSERVICE_LOW_AC_WARNING)
+            else if (e.ErrorCode == DeviceManagementErrorCode.RecoveryProgressRunning)
             {
                 // Each event of this code advances one step. Example: with a maximum of 250, the
                 // 100th step shows 40%. If no start event set the maximum, the percentage is
@@ -90,7 +90,7 @@ namespace CalleVex.UI.Dialogs
                 double val = (ui_prgProgressBar.Value / ui_prgProgressBar.Maximum) * 100;
                 SetProgress((int)val);
             }
-            else if (e.ErrorCode == DevError.DEVSERVICE_DEVLOG_WRITTING)
+            else if (e.ErrorCode == DeviceManagementErrorCode.RecoveryProgressEnd)
             {
                 // Completion switches the view to the finished message and leaves only the
                 // Complete button.

@@ -37,6 +37,8 @@ namespace CalleVex.Common.Data
         VIDEO,
         VOCAL,
         WOMEN,
-        WORLD
+        WORLD,
+        // A genre that no name above matches; last, so the ordinals above stay.
+        GENRE_UNKNOWN
     }
 }

@@ -41,7 +41,9 @@ namespace CalleVex.Common.Data
             User = 0,
             Auto = 1,
             Smart = 2,
-            Device = 3
+            Device = 3,
+            // The MTP sync window's name for the user's own (audio) playlists.
+            AUDIO = User
         }                    
 
         /// <summary>

@@ -217,6 +217,16 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         PCStudio
     }
 
+    /// <summary>
+    /// Hardware indexes of the volumes of a Windows Mobile device: index 0 is its private
+    /// storage (OSP), index 1 the contents volume (see IDeviceConnection.HarewareIndex).
+    /// </summary>
+    public enum HareWareIndex
+    {
+        PrivateStorage = 0,
+        Contents = 1
+    }
+
     public enum VolumeInfo
     {
         Internal,
