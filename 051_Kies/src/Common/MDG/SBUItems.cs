@@ -1,0 +1,1222 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.InteropServices;
+
+namespace Kies.Common.MDG
+{
+	/////////////////////////////////////////////////////////
+	// Records of a backup file (SBU) as SBUManager and SBUInterface hand them to the
+	// native library (managed strings) and read them back (the *_Import twins, whose
+	// strings stay native pointers). A record and its twin have the same fields in the
+	// same order.
+
+	public enum DATATYPE
+	{
+		eTypeNone = 0,
+		eTypePath,
+		eTypeBuffer
+	}
+
+	public enum FILETYPE
+	{
+		FILETYPE_UNK = 0x0,
+		FILETYPE_JPG,
+		FILETYPE_GIF,
+		FILETYPE_BMP,
+		FILETYPE_WBMP,
+		FILETYPE_PNG,
+		FILETYPE_TIF,
+		FILETYPE_MP3,
+		FILETYPE_AAC,
+		FILETYPE_AMR,
+		FILETYPE_M4A,
+		FILETYPE_WAV,
+		FILETYPE_WMA,
+		FILETYPE_OGG,
+		FILETYPE_MID,
+		FILETYPE_QCP,
+		FILETYPE_MMF,
+		FILETYPE_MA2,
+		FILETYPE_MA3,
+		FILETYPE_MA4,
+		FILETYPE_MA5,
+		FILETYPE_MA7,
+		FILETYPE_MP4,
+		FILETYPE_M4V,
+		FILETYPE_AVI,
+		FILETYPE_MPG,
+		FILETYPE_DIVX,
+		FILETYPE_ASF,
+		FILETYPE_WMV,
+		FILETYPE_3GP,
+		FILETYPE_MOV,
+		FILETYPE_IMY,
+		FILETYPE_3GA,
+		FILETYPE_K3G,
+		FILETYPE_CUSTOM,
+		FILETYPE_BOOKMARK,
+		FILETYPE_CONFIGURATION,
+		FILETYPE_PHONEBOOK,
+		FILETYPE_CALENDAR,
+		FILETYPE_APPLICATION,
+		FILETYPE_DRM,
+		FILETYPE_MUSICPLAYLIST,
+		FILETYPE_SWF,
+		FILETYPE_PIC,
+		FILETYPE_JPEG,
+		FILETYPE_FLAC,
+		FILETYPE_NAVIGATION,
+		FILETYPE_JAVA,
+		FILETYPE_MUSICSETTING,
+		FILETYPE_PHOTOSETTING,
+		FILETYPE_OTHERSETTING,
+		FILETYPE_VIDEOSETTING,
+		FILETYPE_RM,
+		FILETYPE_SVI,
+		FILETYPE_RMVB,
+		FILETYPE_MKV,
+		FILETYPE_FLV,
+		FILETYPE_SKM,
+		FILETYPE_3GPP,
+		FILETYPE_3GPP2,
+		FILETYPE_EMAIL,
+		FILETYPE_LOG,
+		FILETYPE_MESSAGE,
+		FILETYPE_NETWORK,
+		FILETYPE_WIDGET,
+		FILETYPE_MINIDIARY,
+		FILETYPE_PENMEMO,
+		FILETYPE_EBOOK,
+		FILETYPE_EBOOKSETTING,
+		FILETYPE_SMEMO,
+		FILETYPE_SNOTE
+	}
+
+	public enum CALENDARITEM_TYPE
+	{
+		CALTYPE_SCHEDULE = 0x0,
+		CALTYPE_ANNIVERSARY,
+		CALTYPE_TODO,
+		CALTYPE_MEMO,
+		CALTYPE_EVENT
+	}
+
+	public enum CALENDARITEM_ALARMTYPE
+	{
+		ALARMTYPE_NONE = 0x0,
+		ALARMTYPE_MINUTE,
+		ALARMTYPE_HOUR,
+		ALARMTYPE_DAY,
+		ALARMTYPE_WEEK,
+		ALARMTYPE_TARGET,
+		ALARMTYPE_BEFORETARGET
+	}
+
+	public enum CALENDARITEM_RECUR_TYPE
+	{
+		RECUR_NONE = 0x0,
+		RECUR_DAILY,
+		RECUR_WEEKLY,
+		RECUR_MONTHLY_BYDAY,
+		RECUR_MONTHLY_BYPOS,
+		RECUR_YEARLY_BYDAY,
+		RECUR_YEARLY_BYMONTH,
+		RECUR_YEARLY_EXT
+	}
+
+	public enum CALENDARITEM_PRIORITY
+	{
+		PRIORITY_NONE = 0x0,
+		PRIORITY_HIGH,
+		PRIORITY_MID,
+		PRIORITY_LOW
+	}
+
+	public enum CALENDARITEM_STATUS
+	{
+		STATUS_NEEDS_ACTIONS = 0x0,
+		STATUS_COMPLETED = 0x1,
+		STATUS_FREE = 0x2,
+		STATUS_TENTATIVE = 0x4,
+		STATUS_BUSY = 0x6,
+		STATUS_OUTOFOFFICE = 0x8,
+		STATUS_ACCEPTED = 0x10,
+		STATUS_SENT = 0x12,
+		STATUS_CONFIRMED = 0x14,
+		STATUS_DECLINED = 0x16,
+		STATUS_DELEGATED = 0x18
+	}
+
+	public enum CONTACTITEM_RELATIONTYPE
+	{
+		RELATIONTYPE_MOTHER = 0x0,
+		RELATIONTYPE_FATHER,
+		RELATIONTYPE_PARENT,
+		RELATIONTYPE_BROTHER,
+		RELATIONTYPE_SISTER,
+		RELATIONTYPE_CHILD,
+		RELATIONTYPE_FRIEND,
+		RELATIONTYPE_SPOUSE,
+		RELATIONTYPE_PARTNER,
+		RELATIONTYPE_ASSISTANT,
+		RELATIONTYPE_MANAGER = 0x10,
+		RELATIONTYPE_UNDEF = 0xff
+	}
+
+	public enum CONTACTITEM_TELTYPE
+	{
+		TELTYPE_UNDEF = 0x0,
+		TELTYPE_BUSINESS = 0x1,
+		TELTYPE_HOME = 0x2,
+		TELTYPE_DEFAULT = 0x4,
+		TELTYPE_DEFAULTFAX = 0x8,
+		TELTYPE_BUSINESSFAX = 0x9,
+		TELTYPE_HOMEFAX = 0xA,
+		TELTYPE_DEFAULTMOBILE = 0x20,
+		TELTYPE_HOMEMOBILE = 0x22,
+		TELTYPE_BUSINESSMOBILE = 0x21,
+		TELTYPE_PAGER = 0x40,
+		TELTYPE_RADIO = 0x80,
+		TELTYPE_CARPHONE = 0x200,
+		TELTYPE_ASSISTANT = 0x400,
+		TELTYPE_VIDEO = 0x800,
+		TELTYPE_BUSINESSVIDEO = 0x801,
+		TELTYPE_HOMEVIDEO = 0x802,
+		TELTYPE_INTERNET = 0x1000,
+		TELTYPE_BUSINESSINTERNET = 0x1001,
+		TELTYPE_HOMEINTERNET = 0x1002,
+		TELTYPE_PUSHTOTALK = 0x2000,
+		TELTYPE_SIP = 0x4000,
+		TELTYPE_COMPANY = 0x8000,
+		TELTYPE_ETC = 0x8001,
+		TELTYPE_DTMF = 0x8002,
+		TELTYPE_BBS = 0x8003,
+		TELTYPE_MODEM = 0x8004,
+		TELTYPE_VOICEMESSAGE = 0x8005,
+		TELTYPE_CUSTOM = 0x8006
+	}
+
+	public enum CONTACTITEM_ADDRTYPE
+	{
+		ADDRTYPE_UNDEF = 0x0,
+		ADDRTYPE_DEFAULT,
+		ADDRTYPE_HOME,
+		ADDRTYPE_BUSINESS,
+		ADDRTYPE_CUSTOM
+	}
+
+	public enum CONTACTITEM_URLTYPE
+	{
+		URLTYPE_UNDEF = 0x0,
+		URLTYPE_DEFAULT,
+		URLTYPE_BUSINESS,
+		URLTYPE_HOME
+	}
+
+	public enum CONTACTITEM_PHOTOTYPE
+	{
+		PHOTOTYPE_UNDEF = 0x0,
+		PHOTOTYPE_JPEG,
+		PHOTOTYPE_GIF,
+		PHOTOTYPE_BMP,
+		PHOTOTYPE_PNG,
+		PHOTOTYPE_TIFF,
+		PHOTOTYPE_ETC,
+		PHOTOTYPE_ICON
+	}
+
+	public enum CONTACTITEM_EMAILTYPE
+	{
+		EMAILTYPE_UNDEF = 0x0,
+		EMAILTYPE_DEFAULT,
+		EMAILTYPE_BUSINESSE,
+		EMAILTYPE_HOME,
+		EMAILTYPE_CUSTOM
+	}
+
+	public enum CONTACTITEM_IMTYPE
+	{
+		IMTYPE_AIM = 0x0,
+		IMTYPE_YAHOO,
+		IMTYPE_SKYPE,
+		IMTYPE_QQ,
+		IMTYPE_GTalk,
+		IMTYPE_ICQ,
+		IMTYPE_JABBER,
+		IMTYPE_MSN,
+		IMTYPE_GADU,
+		IMTYPE_FACEBOOK,
+		IMTYPE_CUSTOM = 0x10,
+		IMTYPE_DEFAULT
+	}
+
+	public enum CONTACTITEM_DATETYPE
+	{
+		DATETYP_SOLAR = 0x0,
+		DATETYP_LUNAR,
+		DATETYP_UNDEF
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	public struct ProgressInfo
+	{
+		public PROGRESS_STATUS eStatus;
+		public int nCurrent;
+		public int nTotal;
+	}
+
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+	public struct SBUHeader
+	{
+		public string strSerial;
+		public string strHWName;
+		public string strModelName;
+		public string strSWVersion;
+		public string strUserdLanguage;
+		public Int32 nPhonebookCnt;
+		public Int32 nPhonebookGroupCnt;
+		public Int32 nCalendarCnt;
+		public Int32 nSMSCnt;
+		public Int32 nMMSCnt;
+		public Int32 nMemoCnt;
+		public Int32 nImageCnt;
+		public Int32 nVideoCnt;
+		public Int32 nAudioCnt;
+		public Int32 nOtherCnt;
+		public Int32 nApplicationCnt;
+		public Int32 nDRMCnt;
+		public Int32 nMusicPlaylistCnt;
+		public Int32 nNavigationCnt;
+		public Int32 nJAVACnt;
+		public Int32 nWidgetCnt;
+		public Int32 nEbookCnt;
+		public Int32 nSnoteCnt;
+		public Int32 nSMemo2Cnt;
+		public Int32 nTMemo2Cnt;
+		public UInt64 nFileSize;
+	}
+
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+	public struct BackupInfo
+	{
+		public int BlockCount;
+		public string strTargetFilepath;
+		public string strModelName;
+		public string strCountry;
+		public string strLanguage;
+		public string strIMEI;
+		public string strVersion;
+	}
+
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+	public struct AdditionalInfo
+	{
+		public string strTitle;
+		public string strValue;
+	}
+
+	/// <summary>
+	/// A block carries one kind of content whole: its bytes (eTypeBuffer) or the path of a
+	/// file that holds them (eTypePath).
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+	public struct ContentBlock
+	{
+		public DATATYPE eDataType;
+		public string strTitle;
+		public string strVersion;
+		public string strBlockPath;
+		public UInt64 ulBlockSize;
+		[NonSerialized]
+		public byte[] byContentBlock;
+
+		public void Init()
+		{
+			eDataType = DATATYPE.eTypeNone;
+			strTitle = "";
+			strVersion = "";
+			strBlockPath = "";
+			ulBlockSize = 0;
+			byContentBlock = null;
+		}
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	public struct ContentBlock_Import
+	{
+		public DATATYPE eDataType;
+		public IntPtr strTitle;
+		public IntPtr strVersion;
+		public IntPtr strBlockPath;
+		public UInt64 ulBlockSize;
+	}
+
+	// Contacts
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+	public struct ContactField
+	{
+		public string prefix;
+		public string givenName;
+		public string additional;
+		public string familyName;
+		public string suffix;
+		public string fmtName;
+		public string nickName;
+		public string xReadingFirstName;
+		public string xReadingLastName;
+		public string title;
+		public string assistantName;
+		public string assistantTel;
+		public string xManager;
+		public string xBlood;
+		public string xHobby;
+		public string note;
+		public int xSpeechRecognition;
+		public string xMode;
+		public int iconIndex;
+		public string xGovID;
+		public string xCustomerID;
+		public string xAccount;
+		public string spouse;
+		public string children;
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	public struct ContactField_Import
+	{
+		public IntPtr prefix;
+		public IntPtr givenName;
+		public IntPtr additional;
+		public IntPtr familyName;
+		public IntPtr suffix;
+		public IntPtr fmtName;
+		public IntPtr nickName;
+		public IntPtr xReadingFirstName;
+		public IntPtr xReadingLastName;
+		public IntPtr title;
+		public IntPtr assistantName;
+		public IntPtr assistantTel;
+		public IntPtr xManager;
+		public IntPtr xBlood;
+		public IntPtr xHobby;
+		public IntPtr note;
+		public int xSpeechRecognition;
+		public IntPtr xMode;
+		public int iconIndex;
+		public IntPtr xGovID;
+		public IntPtr xCustomerID;
+		public IntPtr xAccount;
+		public IntPtr spouse;
+		public IntPtr children;
+	}
+
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+	public struct Birthday
+	{
+		public CONTACTITEM_DATETYPE eDateType;
+		public string strDay;
+
+		public void Init() { eDateType = CONTACTITEM_DATETYPE.DATETYP_UNDEF; strDay = ""; }
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	public struct Birthday_Import
+	{
+		public CONTACTITEM_DATETYPE eDateType;
+		public IntPtr strDay;
+	}
+
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+	public struct Anniversary
+	{
+		public CONTACTITEM_DATETYPE eDateType;
+		public string strDay;
+
+		public void Init() { eDateType = CONTACTITEM_DATETYPE.DATETYP_UNDEF; strDay = ""; }
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	public struct Anniversary_Import
+	{
+		public CONTACTITEM_DATETYPE eDateType;
+		public IntPtr strDay;
+	}
+
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+	public struct Organizer
+	{
+		public string name;
+		public string unit;
+		public string pos;
+	}
+
+	/// <summary>Photo of a contact or group: an icon number (in the field) or image bytes.</summary>
+	public struct Photo
+	{
+		public CONTACTITEM_PHOTOTYPE eType;
+		public byte[] data;
+		public uint len;
+	}
+
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+	public struct Telephone
+	{
+		public CONTACTITEM_TELTYPE eType;
+		public string number;
+
+		public void Init() { eType = CONTACTITEM_TELTYPE.TELTYPE_UNDEF; number = ""; }
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	public struct Telephone_Import
+	{
+		public CONTACTITEM_TELTYPE eType;
+		public IntPtr number;
+	}
+
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+	public struct Email
+	{
+		public CONTACTITEM_EMAILTYPE eType;
+		public string addr;
+
+		public void Init() { eType = CONTACTITEM_EMAILTYPE.EMAILTYPE_UNDEF; addr = ""; }
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	public struct Email_Import
+	{
+		public CONTACTITEM_EMAILTYPE eType;
+		public IntPtr addr;
+	}
+
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+	public struct Url
+	{
+		public CONTACTITEM_URLTYPE eType;
+		public string addr;
+
+		public void Init() { eType = CONTACTITEM_URLTYPE.URLTYPE_UNDEF; addr = ""; }
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	public struct Url_Import
+	{
+		public CONTACTITEM_URLTYPE eType;
+		public IntPtr addr;
+	}
+
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+	public struct Im
+	{
+		public CONTACTITEM_IMTYPE eType;
+		public string addr;
+
+		public void Init() { eType = CONTACTITEM_IMTYPE.IMTYPE_DEFAULT; addr = ""; }
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	public struct Im_Import
+	{
+		public CONTACTITEM_IMTYPE eType;
+		public IntPtr addr;
+	}
+
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+	public struct Relation
+	{
+		public CONTACTITEM_RELATIONTYPE eType;
+		public string relname;
+
+		public void Init() { eType = CONTACTITEM_RELATIONTYPE.RELATIONTYPE_UNDEF; relname = ""; }
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	public struct Relation_Import
+	{
+		public CONTACTITEM_RELATIONTYPE eType;
+		public IntPtr relname;
+	}
+
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+	public struct Address
+	{
+		public CONTACTITEM_ADDRTYPE eType;
+		public string xDomestic;
+		public string postOffice;
+		public string extended;
+		public string street;
+		public string locality;
+		public string region;
+		public string postalCode;
+		public string country;
+
+		public void Init()
+		{
+			eType = CONTACTITEM_ADDRTYPE.ADDRTYPE_UNDEF;
+			xDomestic = postOffice = extended = street = locality = region = postalCode = country = "";
+		}
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	public struct Address_Import
+	{
+		public CONTACTITEM_ADDRTYPE eType;
+		public IntPtr xDomestic;
+		public IntPtr postOffice;
+		public IntPtr extended;
+		public IntPtr street;
+		public IntPtr locality;
+		public IntPtr region;
+		public IntPtr postalCode;
+		public IntPtr country;
+	}
+
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+	public struct ShortCut
+	{
+		public int shortCut;
+		public string telNum;
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	public struct ShortCut_Import
+	{
+		public int shortCut;
+		public IntPtr telNum;
+	}
+
+	public class SBUContact
+	{
+		public int m_index;
+		public ContactField m_field;
+		public Birthday m_birthday;
+		public Photo m_photo;
+		public Organizer m_org;
+		public List<Anniversary> m_anniversaryList = new List<Anniversary>();
+		public List<Telephone> m_telephoneList = new List<Telephone>();
+		public List<Email> m_emailList = new List<Email>();
+		public List<Url> m_urlList = new List<Url>();
+		public List<Im> m_imList = new List<Im>();
+		public List<Address> m_addressList = new List<Address>();
+		public List<ShortCut> m_shortCutList = new List<ShortCut>();
+		public List<Relation> m_RelationList = new List<Relation>();
+	}
+
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+	public struct ContGroupField
+	{
+		public string name;
+		public string mode;
+		public int iconIndex;
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	public struct ContGroupField_Import
+	{
+		public IntPtr name;
+		public IntPtr mode;
+		public int iconIndex;
+	}
+
+	public class SBUContGroup
+	{
+		public int m_index;
+		public ContGroupField m_field;
+		public Photo m_photo;
+		public List<int> m_contactIndexesList = new List<int>();
+	}
+
+	// Calendar
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+	public struct CalendarField
+	{
+		public CALENDARITEM_TYPE eType;
+		public string categories;
+		public string summary;
+		public string description;
+		public string location;
+		public string startDT;
+		public string endDT;
+		public CALENDARITEM_PRIORITY ePriority;
+		[MarshalAs(UnmanagedType.Bool)]
+		public bool bIsAllDay;
+		public string xIsHoliday;
+		public string xSensitivity;
+		public CALENDARITEM_STATUS eStatus;
+		public string xDateType;
+		public string xCategory;
+		public string xIconType;
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	public struct CalendarField_Import
+	{
+		public CALENDARITEM_TYPE eType;
+		public IntPtr categories;
+		public IntPtr summary;
+		public IntPtr description;
+		public IntPtr location;
+		public IntPtr startDT;
+		public IntPtr endDT;
+		public CALENDARITEM_PRIORITY ePriority;
+		[MarshalAs(UnmanagedType.Bool)]
+		public bool bIsAllDay;
+		public IntPtr xIsHoliday;
+		public IntPtr xSensitivity;
+		public CALENDARITEM_STATUS eStatus;
+		public IntPtr xDateType;
+		public IntPtr xCategory;
+		public IntPtr xIconType;
+	}
+
+	/// <summary>A rule and an optional second rule (index 1) that refines the first.</summary>
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+	public struct Recurrence
+	{
+		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 2)]
+		public CALENDARITEM_RECUR_TYPE[] eType;
+		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 2)]
+		public int[] interval;
+		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 2)]
+		public int[] duration;
+		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 2)]
+		public int[] theDayOfWeeks;
+		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 2)]
+		public int[] value;
+		public string strfirstUntileDate;
+		public string strSecondUntileDate;
+
+		public void Init()
+		{
+			eType = new CALENDARITEM_RECUR_TYPE[2];
+			interval = new int[2];
+			duration = new int[2];
+			theDayOfWeeks = new int[2];
+			value = new int[2];
+			strfirstUntileDate = "";
+			strSecondUntileDate = "";
+		}
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	public struct Recurrence_Import
+	{
+		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 2)]
+		public CALENDARITEM_RECUR_TYPE[] eType;
+		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 2)]
+		public int[] interval;
+		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 2)]
+		public int[] duration;
+		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 2)]
+		public int[] theDayOfWeeks;
+		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 2)]
+		public int[] value;
+		public IntPtr strfirstUntileDate;
+		public IntPtr strSecondUntileDate;
+	}
+
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+	public struct Alarm
+	{
+		public CALENDARITEM_ALARMTYPE Xtype;
+		public int Xvalue;
+		public string runtime;
+		public int Xbeforetargetvalue;
+		public string Xbeforetargettime;
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	public struct Alarm_Import
+	{
+		public CALENDARITEM_ALARMTYPE Xtype;
+		public int Xvalue;
+		public IntPtr runtime;
+		public int Xbeforetargetvalue;
+		public IntPtr Xbeforetargettime;
+	}
+
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+	public struct Attendee
+	{
+		public string role;
+		public string status;
+		public string rsvp;
+		public string expect;
+		public string Xcn;
+		public string value;
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	public struct Attendee_Import
+	{
+		public IntPtr role;
+		public IntPtr status;
+		public IntPtr rsvp;
+		public IntPtr expect;
+		public IntPtr Xcn;
+		public IntPtr value;
+	}
+
+	public class SBUCalendar
+	{
+		public int m_index;
+		public CalendarField m_field;
+		public Recurrence m_recurrence;
+		public Alarm m_alarm;
+		public Attendee m_attendee;
+		public List<string> m_rDate = new List<string>();
+
+		public SBUCalendar()
+		{
+			m_recurrence.Init();
+		}
+	}
+
+	// Files
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+	public struct FileField
+	{
+		public FILETYPE efileType;
+		public MEDIATYPE eType;
+		public STORAGETYPE eStorage;
+		public string orginalPath;
+		public string savePath;
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	public struct FileField_Import
+	{
+		public FILETYPE efileType;
+		public MEDIATYPE eType;
+		public STORAGETYPE eStorage;
+		public IntPtr orginalPath;
+		public IntPtr savePath;
+	}
+
+	/// <summary>Where the bytes of a file are: a path on this computer, or a part of one.</summary>
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+	public struct DataItem
+	{
+		public string strFilepath;
+		public UInt64 ullSize;
+		public UInt64 ullPosition;
+		[MarshalAs(UnmanagedType.Bool)]
+		public bool bUsePartialInfo;
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	public struct DataItem_Import
+	{
+		public IntPtr strFilepath;
+		public UInt64 ullSize;
+		public UInt64 ullPosition;
+		[MarshalAs(UnmanagedType.Bool)]
+		public bool bUsePartialInfo;
+	}
+
+	public class SBUFile
+	{
+		public int m_index;
+		public FileField m_field;
+		public DataItem m_dataItem;
+	}
+
+	// Messages
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+	public struct PERSON
+	{
+		public MESSAGE_PERSON ePersonType;
+		public string telnumber;
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	public struct PERSON_Import
+	{
+		public MESSAGE_PERSON ePersonType;
+		public IntPtr telnumber;
+	}
+
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+	public struct SMSField
+	{
+		public MESSAGE_TYPE eType;
+		public MESSAGEBOX_TYPE eBoxType;
+		public string mode;
+		public string attribute;
+		public string createdDT;
+		public string content;
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	public struct SMSField_Import
+	{
+		public MESSAGE_TYPE eType;
+		public MESSAGEBOX_TYPE eBoxType;
+		public IntPtr mode;
+		public IntPtr attribute;
+		public IntPtr createdDT;
+		public IntPtr content;
+	}
+
+	public class SBUSMS
+	{
+		public int m_index;
+		public SMSField m_field;
+		public List<PERSON> m_personList = new List<PERSON>();
+	}
+
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+	public struct MMSField
+	{
+		public MESSAGEBOX_TYPE eBoxType;
+		public string mode;
+		public string attribute;
+		public string createdDT;
+		public string date;
+		public string messageID;
+		public string transactionID;
+		public string subject;
+		public MESSAGE_CLASS eClass;
+		public MESSAGE_PRIORITY ePriority;
+		public MESSAGE_DRM DRM;
+		public int bodySize;
+		public int totalSize;
+		public int readStatus;
+		public int readReport;
+		public int deliveryReport;
+		public int completed;
+		public int visibility;
+		public int templateMSGlock;
+		public uint ulPDUSize;
+		[NonSerialized]
+		public byte[] byPDUData;
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	public struct MMSField_Import
+	{
+		public MESSAGEBOX_TYPE eBoxType;
+		public IntPtr mode;
+		public IntPtr attribute;
+		public IntPtr createdDT;
+		public IntPtr date;
+		public IntPtr messageID;
+		public IntPtr transactionID;
+		public IntPtr subject;
+		public MESSAGE_CLASS eClass;
+		public MESSAGE_PRIORITY ePriority;
+		public MESSAGE_DRM DRM;
+		public int bodySize;
+		public int totalSize;
+		public int readStatus;
+		public int readReport;
+		public int deliveryReport;
+		public int completed;
+		public int visibility;
+		public int templateMSGlock;
+		public uint ulPDUSize;
+	}
+
+	public class SBUMMS
+	{
+		public int m_index;
+		public MMSField m_field;
+		public List<PERSON> m_personList = new List<PERSON>();
+	}
+
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+	public struct MemoField
+	{
+		public string content;
+		public string createDT;
+		public string attribute;
+	}
+
+	public class SBUMemo
+	{
+		public int m_index;
+		public MemoField m_field;
+	}
+
+	/// <summary>
+	/// Copies an imported record into its managed twin: native strings become managed strings
+	/// (null pointers become ""), every other field is taken as it is.
+	/// </summary>
+	internal static class SBUImport
+	{
+		public static T Copy<TImport, T>(TImport import) where T : struct
+		{
+			object target = new T();
+			foreach (FieldInfo from in typeof(TImport).GetFields())
+			{
+				FieldInfo to = typeof(T).GetField(from.Name);
+				object value = from.GetValue(import);
+				to.SetValue(target, from.FieldType == typeof(IntPtr) ? SBUInterface.PtrToStringUni((IntPtr)value) : value);
+			}
+			return (T)target;
+		}
+	}
+
+	// The readers below fill the item lists from the archive that the native library parsed last.
+	public static class SBUContactList
+	{
+		public static List<SBUContact> GetContactList()
+		{
+			List<SBUContact> list = new List<SBUContact>();
+			int count = SBUInterface.SBU_GetContactCount();
+			for (int i = 0; i < count; i++)
+			{
+				SBUContact contact = new SBUContact();
+				IntPtr item = SBUInterface.SBU_GetContact(i, ref contact.m_index);
+
+				ContactField_Import field = new ContactField_Import();
+				SBUInterface.SBU_GetContactField(item, ref field);
+				contact.m_field = SBUImport.Copy<ContactField_Import, ContactField>(field);
+
+				Birthday_Import birthday = new Birthday_Import();
+				SBUInterface.SBU_GetContactBirthday(item, ref birthday);
+				contact.m_birthday = SBUImport.Copy<Birthday_Import, Birthday>(birthday);
+
+				Organizer_Import org = new Organizer_Import();
+				SBUInterface.SBU_GetContactORG(item, ref org);
+				contact.m_org = SBUImport.Copy<Organizer_Import, Organizer>(org);
+
+				SBUInterface.SBU_GetContactPhoto(item, ref contact.m_photo.eType, ref contact.m_photo.len);
+				if (contact.m_photo.len > 0)
+				{
+					contact.m_photo.data = new byte[contact.m_photo.len];
+					SBUInterface.SBU_GetContactPhotoData(item, contact.m_photo.data, contact.m_photo.len);
+				}
+
+				for (int ii = 0; ii < SBUInterface.SBU_GetContactXAnniversaryCnt(item); ii++)
+				{
+					Anniversary_Import value = new Anniversary_Import();
+					SBUInterface.SBU_GetContactXAnniversary(item, ii, ref value);
+					contact.m_anniversaryList.Add(SBUImport.Copy<Anniversary_Import, Anniversary>(value));
+				}
+				for (int ii = 0; ii < SBUInterface.SBU_GetContactTelephoneCnt(item); ii++)
+				{
+					Telephone_Import value = new Telephone_Import();
+					SBUInterface.SBU_GetContactTelephone(item, ii, ref value);
+					contact.m_telephoneList.Add(SBUImport.Copy<Telephone_Import, Telephone>(value));
+				}
+				for (int ii = 0; ii < SBUInterface.SBU_GetContactEmailCnt(item); ii++)
+				{
+					Email_Import value = new Email_Import();
+					SBUInterface.SBU_GetContactEmail(item, ii, ref value);
+					contact.m_emailList.Add(SBUImport.Copy<Email_Import, Email>(value));
+				}
+				for (int ii = 0; ii < SBUInterface.SBU_GetContactUrlCnt(item); ii++)
+				{
+					Url_Import value = new Url_Import();
+					SBUInterface.SBU_GetContactUrl(item, ii, ref value);
+					contact.m_urlList.Add(SBUImport.Copy<Url_Import, Url>(value));
+				}
+				for (int ii = 0; ii < SBUInterface.SBU_GetContactImCnt(item); ii++)
+				{
+					Im_Import value = new Im_Import();
+					SBUInterface.SBU_GetContactIm(item, ii, ref value);
+					contact.m_imList.Add(SBUImport.Copy<Im_Import, Im>(value));
+				}
+				for (int ii = 0; ii < SBUInterface.SBU_GetContactAddressCnt(item); ii++)
+				{
+					Address_Import value = new Address_Import();
+					SBUInterface.SBU_GetContactAddress(item, ii, ref value);
+					contact.m_addressList.Add(SBUImport.Copy<Address_Import, Address>(value));
+				}
+				for (int ii = 0; ii < SBUInterface.SBU_GetContactShortCutCnt(item); ii++)
+				{
+					ShortCut_Import value = new ShortCut_Import();
+					SBUInterface.SBU_GetContactShortCut(item, ii, ref value);
+					contact.m_shortCutList.Add(SBUImport.Copy<ShortCut_Import, ShortCut>(value));
+				}
+				for (int ii = 0; ii < SBUInterface.SBU_GetContactRelationCnt(item); ii++)
+				{
+					Relation_Import value = new Relation_Import();
+					SBUInterface.SBU_GetContactRelation(item, ii, ref value);
+					contact.m_RelationList.Add(SBUImport.Copy<Relation_Import, Relation>(value));
+				}
+				list.Add(contact);
+			}
+			return list;
+		}
+	}
+
+	public static class SBUContGroupList
+	{
+		public static List<SBUContGroup> GetContGroupList()
+		{
+			List<SBUContGroup> list = new List<SBUContGroup>();
+			int count = SBUInterface.SBU_GetContGrpCount();
+			for (int i = 0; i < count; i++)
+			{
+				SBUContGroup group = new SBUContGroup();
+				IntPtr item = SBUInterface.SBU_GetContGrp(i, ref group.m_index);
+
+				ContGroupField_Import field = new ContGroupField_Import();
+				SBUInterface.SBU_GetContGrpField(item, ref field);
+				group.m_field = SBUImport.Copy<ContGroupField_Import, ContGroupField>(field);
+
+				SBUInterface.SBU_GetContGrpPhoto(item, ref group.m_photo.eType, ref group.m_photo.len);
+				if (group.m_photo.len > 0)
+				{
+					group.m_photo.data = new byte[group.m_photo.len];
+					SBUInterface.SBU_GetContGrpPhotoData(item, group.m_photo.data, group.m_photo.len);
+				}
+
+				for (int ii = 0; ii < SBUInterface.SBU_GetContGrpContIndexesCnt(item); ii++)
+				{
+					int contIndex = 0;
+					SBUInterface.SBU_GetContGrpContIndexes(item, ii, ref contIndex);
+					group.m_contactIndexesList.Add(contIndex);
+				}
+				list.Add(group);
+			}
+			return list;
+		}
+	}
+
+	public static class SBUCalendarList
+	{
+		public static List<SBUCalendar> GetCalendarList()
+		{
+			List<SBUCalendar> list = new List<SBUCalendar>();
+			int count = SBUInterface.SBU_GetCalendarCount();
+			for (int i = 0; i < count; i++)
+			{
+				SBUCalendar cal = new SBUCalendar();
+				IntPtr item = SBUInterface.SBU_GetCalendar(i, ref cal.m_index);
+
+				CalendarField_Import field = new CalendarField_Import();
+				SBUInterface.SBU_GetCalendarField(item, ref field);
+				cal.m_field = SBUImport.Copy<CalendarField_Import, CalendarField>(field);
+
+				Recurrence_Import recur = new Recurrence_Import();
+				SBUInterface.SBU_GetCalendarRRule(item, ref recur);
+				cal.m_recurrence = SBUImport.Copy<Recurrence_Import, Recurrence>(recur);
+
+				Alarm_Import alarm = new Alarm_Import();
+				SBUInterface.SBU_GetCalendarAlarm(item, ref alarm);
+				cal.m_alarm = SBUImport.Copy<Alarm_Import, Alarm>(alarm);
+
+				Attendee_Import attendee = new Attendee_Import();
+				SBUInterface.SBU_GetCalendarAttendee(item, ref attendee);
+				cal.m_attendee = SBUImport.Copy<Attendee_Import, Attendee>(attendee);
+
+				for (int ii = 0; ii < SBUInterface.SBU_GetCalendarRDateCnt(item); ii++)
+				{
+					System.Text.StringBuilder rDate = new System.Text.StringBuilder(64);
+					SBUInterface.SBU_GetCalendarRDate(item, ii, rDate);
+					cal.m_rDate.Add(rDate.ToString());
+				}
+				list.Add(cal);
+			}
+			return list;
+		}
+	}
+
+	public static class SBUFileList
+	{
+		public static List<SBUFile> GetFileList()
+		{
+			List<SBUFile> list = new List<SBUFile>();
+			int count = SBUInterface.SBU_GetFileCount();
+			for (int i = 0; i < count; i++)
+			{
+				SBUFile file = new SBUFile();
+				IntPtr item = SBUInterface.SBU_GetFile(i, ref file.m_index);
+
+				FileField_Import field = new FileField_Import();
+				SBUInterface.SBU_GetFileField(item, ref field);
+				file.m_field = SBUImport.Copy<FileField_Import, FileField>(field);
+
+				DataItem_Import dataItem = new DataItem_Import();
+				SBUInterface.SBU_GetFileDataItem(item, ref dataItem);
+				file.m_dataItem = SBUImport.Copy<DataItem_Import, DataItem>(dataItem);
+				list.Add(file);
+			}
+			return list;
+		}
+	}
+
+	public static class SBUSMSList
+	{
+		public static List<SBUSMS> GetSMSList()
+		{
+			List<SBUSMS> list = new List<SBUSMS>();
+			int count = SBUInterface.SBU_GetSMSCount();
+			for (int i = 0; i < count; i++)
+			{
+				SBUSMS sms = new SBUSMS();
+				IntPtr item = SBUInterface.SBU_GetSMS(i, ref sms.m_index);
+
+				SMSField_Import field = new SMSField_Import();
+				SBUInterface.SBU_GetSMSField(item, ref field);
+				sms.m_field = SBUImport.Copy<SMSField_Import, SMSField>(field);
+
+				for (int ii = 0; ii < SBUInterface.SBU_GetSMSPersonCnt(item); ii++)
+				{
+					PERSON_Import person = new PERSON_Import();
+					SBUInterface.SBU_GetSMSPerson(item, ii, ref person);
+					sms.m_personList.Add(SBUImport.Copy<PERSON_Import, PERSON>(person));
+				}
+				list.Add(sms);
+			}
+			return list;
+		}
+	}
+
+	public static class SBUMMSList
+	{
+		public static List<SBUMMS> GetMMSList()
+		{
+			List<SBUMMS> list = new List<SBUMMS>();
+			int count = SBUInterface.SBU_GetMMSCount();
+			for (int i = 0; i < count; i++)
+			{
+				SBUMMS mms = new SBUMMS();
+				IntPtr item = SBUInterface.SBU_GetMMS(i, ref mms.m_index);
+
+				MMSField_Import field = new MMSField_Import();
+				SBUInterface.SBU_GetMMSField(item, ref field);
+				mms.m_field = SBUImport.Copy<MMSField_Import, MMSField>(field);
+				if (mms.m_field.ulPDUSize > 0)
+				{
+					mms.m_field.byPDUData = new byte[mms.m_field.ulPDUSize];
+					SBUInterface.SBU_GetMMSBinaryData(item, mms.m_field.byPDUData, mms.m_field.ulPDUSize);
+				}
+
+				for (int ii = 0; ii < SBUInterface.SBU_GetMMSPersonCnt(item); ii++)
+				{
+					PERSON_Import person = new PERSON_Import();
+					SBUInterface.SBU_GetMMSPerson(item, ii, ref person);
+					mms.m_personList.Add(SBUImport.Copy<PERSON_Import, PERSON>(person));
+				}
+				list.Add(mms);
+			}
+			return list;
+		}
+	}
+
+	public static class SBUMemoList
+	{
+		public static List<SBUMemo> GetMemoList()
+		{
+			List<SBUMemo> list = new List<SBUMemo>();
+			int count = SBUInterface.SBU_GetMemoCount();
+			for (int i = 0; i < count; i++)
+			{
+				SBUMemo memo = new SBUMemo();
+				IntPtr item = SBUInterface.SBU_GetMemo(i, ref memo.m_index);
+
+				MemoField_Import field = new MemoField_Import();
+				SBUInterface.SBU_GetMemoField(item, ref field);
+				memo.m_field = SBUImport.Copy<MemoField_Import, MemoField>(field);
+				list.Add(memo);
+			}
+			return list;
+		}
+	}
+}
