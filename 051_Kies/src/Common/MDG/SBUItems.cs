@@ -3,13 +3,21 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.InteropServices;
 
+// Kies.Plugin.MDGLib (051_Kies.csproj, MDGLIB defined) compiles this file a second time for its
+// own copy of the interface (SBUManagerMDG over DCInterfaceMDG.dll), whose enums its CommonForMDG.cs holds.
+#if MDGLIB
+namespace Kies.Plugin.MDGLib.CommonForMDG
+#else
 namespace Kies.Common.MDG
+#endif
 {
 	/////////////////////////////////////////////////////////
 	// Records of a backup file (SBU) as SBUManager and SBUInterface hand them to the
 	// native library (managed strings) and read them back (the *_Import twins, whose
 	// strings stay native pointers). A record and its twin have the same fields in the
 	// same order.
+
+#if !MDGLIB
 
 	public enum DATATYPE
 	{
@@ -257,6 +265,8 @@ namespace Kies.Common.MDG
 		DATETYP_LUNAR,
 		DATETYP_UNDEF
 	}
+
+#endif
 
 	[StructLayout(LayoutKind.Sequential)]
 	public struct ProgressInfo
@@ -748,6 +758,7 @@ namespace Kies.Common.MDG
 		public string value;
 	}
 
+#if !MDGLIB
 	[StructLayout(LayoutKind.Sequential)]
 	public struct Attendee_Import
 	{
@@ -758,6 +769,7 @@ namespace Kies.Common.MDG
 		public IntPtr Xcn;
 		public IntPtr value;
 	}
+#endif
 
 	public class SBUCalendar
 	{
@@ -959,10 +971,15 @@ namespace Kies.Common.MDG
 		}
 	}
 
-	// The readers below fill the item lists from the archive that the native library parsed last.
+	// The readers below fill the item lists from the archive that the native library parsed last
+	// (the plug-in's copy is told the phone the archive was converted from; the items read the same).
 	public static class SBUContactList
 	{
-		public static List<SBUContact> GetContactList()
+		public static List<SBUContact> GetContactList(
+#if MDGLIB
+			BackupType sourceBackupType
+#endif
+			)
 		{
 			List<SBUContact> list = new List<SBUContact>();
 			int count = SBUInterface.SBU_GetContactCount();
@@ -1046,7 +1063,11 @@ namespace Kies.Common.MDG
 
 	public static class SBUContGroupList
 	{
-		public static List<SBUContGroup> GetContGroupList()
+		public static List<SBUContGroup> GetContGroupList(
+#if MDGLIB
+			BackupType sourceBackupType
+#endif
+			)
 		{
 			List<SBUContGroup> list = new List<SBUContGroup>();
 			int count = SBUInterface.SBU_GetContGrpCount();
@@ -1080,7 +1101,11 @@ namespace Kies.Common.MDG
 
 	public static class SBUCalendarList
 	{
-		public static List<SBUCalendar> GetCalendarList()
+		public static List<SBUCalendar> GetCalendarList(
+#if MDGLIB
+			BackupType sourceBackupType
+#endif
+			)
 		{
 			List<SBUCalendar> list = new List<SBUCalendar>();
 			int count = SBUInterface.SBU_GetCalendarCount();
@@ -1119,7 +1144,11 @@ namespace Kies.Common.MDG
 
 	public static class SBUFileList
 	{
-		public static List<SBUFile> GetFileList()
+		public static List<SBUFile> GetFileList(
+#if MDGLIB
+			BackupType sourceBackupType
+#endif
+			)
 		{
 			List<SBUFile> list = new List<SBUFile>();
 			int count = SBUInterface.SBU_GetFileCount();
@@ -1143,7 +1172,11 @@ namespace Kies.Common.MDG
 
 	public static class SBUSMSList
 	{
-		public static List<SBUSMS> GetSMSList()
+		public static List<SBUSMS> GetSMSList(
+#if MDGLIB
+			BackupType sourceBackupType
+#endif
+			)
 		{
 			List<SBUSMS> list = new List<SBUSMS>();
 			int count = SBUInterface.SBU_GetSMSCount();
@@ -1170,7 +1203,11 @@ namespace Kies.Common.MDG
 
 	public static class SBUMMSList
 	{
-		public static List<SBUMMS> GetMMSList()
+		public static List<SBUMMS> GetMMSList(
+#if MDGLIB
+			BackupType sourceBackupType
+#endif
+			)
 		{
 			List<SBUMMS> list = new List<SBUMMS>();
 			int count = SBUInterface.SBU_GetMMSCount();
@@ -1202,7 +1239,11 @@ namespace Kies.Common.MDG
 
 	public static class SBUMemoList
 	{
-		public static List<SBUMemo> GetMemoList()
+		public static List<SBUMemo> GetMemoList(
+#if MDGLIB
+			BackupType sourceBackupType
+#endif
+			)
 		{
 			List<SBUMemo> list = new List<SBUMemo>();
 			int count = SBUInterface.SBU_GetMemoCount();

@@ -1,5 +1,4 @@
 using System;
-using KIES.COMMON_FOR_MDG;
 using System.Collections.Generic;
 namespace Kies.Plugin.MDGLib.CommonForMDG
 {
