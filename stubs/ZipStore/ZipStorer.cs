@@ -1,6 +1,7 @@
 // Stand-in for the ZipStorer zip writer (namespace ZipStore) that no registry serves. Written from
 // its callers: a zip archive is created on a stream, entries are added from streams, deflated or
-// stored, and Close writes the central directory.
+// stored, and Close writes the central directory; an archive opened for reading lists its central
+// directory and extracts entries.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,7 +22,18 @@ namespace ZipStore
             public uint Crc, CompressedSize, Size, HeaderOffset, DosTime;
         }
 
+        /// <summary>An entry of the central directory of an archive opened for reading.</summary>
+        public struct ZipFileEntry
+        {
+            public Compression Method;
+            public string FilenameInZip;
+            public uint FileSize;
+            public uint CompressedSize;
+            public uint HeaderOffset;
+        }
+
         public bool EncodeUTF8 = false;
+        private bool _reading, _ownsStream;
 
         private Stream _stream;
         private string _comment;
@@ -83,10 +95,100 @@ namespace ZipStore
             _entries.Add(e);
         }
 
+        public static ZipStorer Open(string filename, FileAccess access)
+        {
+            ZipStorer zip = Open(new FileStream(filename, FileMode.Open, access == FileAccess.Read ? FileAccess.Read : FileAccess.ReadWrite), access);
+            zip._ownsStream = true;
+            return zip;
+        }
+
+        public static ZipStorer Open(Stream stream, FileAccess access)
+        {
+            return new ZipStorer { _stream = stream, _reading = true };
+        }
+
+        public List<ZipFileEntry> ReadCentralDir()
+        {
+            BinaryReader r = new BinaryReader(_stream);
+            // the end record is the last signature 0x06054b50 (a comment may follow it)
+            long pos = _stream.Length - 22;
+            for (; pos >= 0; pos--)
+            {
+                _stream.Position = pos;
+                if (r.ReadUInt32() == 0x06054b50u)
+                    break;
+            }
+            List<ZipFileEntry> result = new List<ZipFileEntry>();
+            if (pos < 0)
+                return result;
+            _stream.Position = pos + 10;
+            int count = r.ReadUInt16();
+            r.ReadUInt32();
+            _stream.Position = r.ReadUInt32();
+            for (int i = 0; i < count; i++)
+            {
+                if (r.ReadUInt32() != 0x02014b50u)
+                    break;
+                r.ReadBytes(4);
+                ushort flags = r.ReadUInt16();
+                ZipFileEntry e = new ZipFileEntry();
+                e.Method = (Compression)r.ReadUInt16();
+                r.ReadBytes(8);
+                e.CompressedSize = r.ReadUInt32();
+                e.FileSize = r.ReadUInt32();
+                int nameLen = r.ReadUInt16(), extraLen = r.ReadUInt16(), commentLen = r.ReadUInt16();
+                r.ReadBytes(8);
+                e.HeaderOffset = r.ReadUInt32();
+                Encoding enc = (flags & 0x0800) != 0 ? Encoding.UTF8 : Encoding.GetEncoding(437);
+                e.FilenameInZip = enc.GetString(r.ReadBytes(nameLen));
+                r.ReadBytes(extraLen + commentLen);
+                result.Add(e);
+            }
+            return result;
+        }
+
+        public bool ExtractFile(ZipFileEntry entry, Stream target)
+        {
+            BinaryReader r = new BinaryReader(_stream);
+            _stream.Position = entry.HeaderOffset;
+            if (r.ReadUInt32() != 0x04034b50u)
+                return false;
+            _stream.Position = entry.HeaderOffset + 26;
+            int skip = r.ReadUInt16() + r.ReadUInt16();
+            _stream.Position += skip;
+            byte[] packed = r.ReadBytes((int)entry.CompressedSize);
+            if (entry.Method == Compression.Store)
+            {
+                target.Write(packed, 0, packed.Length);
+                return true;
+            }
+            if (entry.Method != Compression.Deflate)
+                return false;
+            using (DeflateStream ds = new DeflateStream(new MemoryStream(packed), CompressionMode.Decompress))
+                ds.CopyTo(target);
+            return true;
+        }
+
+        public bool ExtractFile(ZipFileEntry entry, string filename)
+        {
+            string dir = Path.GetDirectoryName(filename);
+            if (!string.IsNullOrEmpty(dir))
+                Directory.CreateDirectory(dir);
+            using (FileStream fs = new FileStream(filename, FileMode.Create, FileAccess.Write))
+                return ExtractFile(entry, fs);
+        }
+
         public void Close()
         {
             if (_stream == null)
                 return;
+            if (_reading)
+            {
+                if (_ownsStream)
+                    _stream.Dispose();
+                _stream = null;
+                return;
+            }
 
             Encoding enc = EncodeUTF8 ? Encoding.UTF8 : Encoding.GetEncoding(437);
             BinaryWriter w = new BinaryWriter(_stream);
