@@ -32,7 +32,19 @@ namespace Kies.Common.MDG
 		MEDIATYPE_SMEMO,
 		MEDIATYPE_SNOTE,
 		MEDIATYPE_SMEMO2,
-		MEDIATYPE_TMEMO2
+		MEDIATYPE_TMEMO2,
+		// The names that the CalleVex backup dialogs use for the kinds above.
+		MEDIA_NONE = MEDIATYPE_UNK,
+		MEDIATYPE_UNKNOWN = MEDIATYPE_UNK,
+		MEDIA_MUSIC = MEDIATYPE_SOUND,
+		MEDIATYPE_AUDIO = MEDIATYPE_SOUND,
+		MEDIA_PHOTO = MEDIATYPE_IMAGE,
+		MEDIATYPE_PHOTO = MEDIATYPE_IMAGE,
+		MEDIA_VIDEO = MEDIATYPE_VIDEO,
+		MEDIA_BOOKMARK = MEDIATYPE_BOOKMARK,
+		bookmark = MEDIATYPE_BOOKMARK,
+		MEDIA_CONFIGURATION = MEDIATYPE_CONFIG,
+		CONFIG = MEDIATYPE_CONFIG
 	}
 
 	public enum MESSAGEBOX_TYPE
@@ -126,7 +138,9 @@ namespace Kies.Common.MDG
 	public enum SBUTYPE
 	{
 		eTypeA = 0x0,
-		eTypeB
+		eTypeB,
+		// The CalleVex backup dialogs' name of a content kept whole as one block.
+		BLOCK = eTypeB
 	}
 
 	public enum STORAGETYPE
@@ -134,7 +148,9 @@ namespace Kies.Common.MDG
 		STORAGETYPE_PHONE = 0x0,
 		STORAGETYPE_PHONE_EX,
 		STORAGETYPE_SD,
-		STORAGETYPE_SD2
+		STORAGETYPE_SD2,
+		// The CalleVex backup dialogs' name of the phone's own memory.
+		STORAGE_INTERNAL = STORAGETYPE_PHONE
 	}
 
 	/////////////////////////////////////////////////////////

@@ -19,8 +19,8 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
         public uint uBackupFlagBit = 0;
         public uint uProfileCategoryFlagBit = 0;
 
-        private CalleVex.BackupRestore.SBU.ContentBlock PhonebookBlock = new CalleVex.BackupRestore.SBU.ContentBlock();
-        private CalleVex.BackupRestore.SBU.ContentBlock GroupBlock = new CalleVex.BackupRestore.SBU.ContentBlock();
+        private Kies.Common.MDG.ContentBlock PhonebookBlock = new Kies.Common.MDG.ContentBlock();
+        private Kies.Common.MDG.ContentBlock GroupBlock = new Kies.Common.MDG.ContentBlock();
         private System.Collections.Generic.List<TRANSFERSTATUS> _statusList = new List<TRANSFERSTATUS>();
         private List<TransferItem> TransferItemsConfig = new List<TransferItem>();
         private List<TransferItem> TransferItemsBookmark = new List<TransferItem>();
@@ -778,24 +778,24 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
         /// The device folder is mirrored under the temporary folder with the colon removed. For
         /// example, Music with "External:/Music" gives Tmp\Music\External/Music.
         /// </summary>
-        private CalleVex.Common.Interfaces.FileService.IFolder_ GetUploadPath(CalleVex.BackupRestore.SBU.MEDIATYPE mediaType, string folderName)
+        private CalleVex.Common.Interfaces.FileService.IFolder_ GetUploadPath(Kies.Common.MDG.MEDIATYPE mediaType, string folderName)
         {
             string path = _tempWorkingPath;
             string[] driveName = folderName.Split(':');
 
             switch (mediaType)
             {
-                case CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_MUSIC:
+                case Kies.Common.MDG.MEDIATYPE.MEDIA_MUSIC:
                     {
                         path += @"\" + "Music" + @"\" + driveName[0] + driveName[1];
                     }
                     break;
-                case CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_PHOTO:
+                case Kies.Common.MDG.MEDIATYPE.MEDIA_PHOTO:
                     {
                         path += @"\" + "Photo" + @"\" + driveName[0] + driveName[1];
                     }
                     break;
-                case CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_VIDEO:
+                case Kies.Common.MDG.MEDIATYPE.MEDIA_VIDEO:
                     {
                         path += @"\" + "Video" + @"\" + driveName[0] + driveName[1];
                     }
@@ -832,59 +832,59 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
         /// </summary>
         /// <param name="enType"></param>
         /// <returns></returns>
-        public static CalleVex.BackupRestore.SBU.MEDIATYPE GetMediaType(CalleVex.BackupRestore.SBU.FILETYPE enType)
+        public static Kies.Common.MDG.MEDIATYPE GetMediaType(Kies.Common.MDG.FILETYPE enType)
         {
-            CalleVex.BackupRestore.SBU.MEDIATYPE fileType = CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_NONE;
-            if ((enType == CalleVex.BackupRestore.SBU.FILETYPE.FILE_JPG)
-                || (enType == CalleVex.BackupRestore.SBU.FILETYPE.FILE_GIF)
-                || (enType == CalleVex.BackupRestore.SBU.FILETYPE.FILE_BMP)
-                || (enType == CalleVex.BackupRestore.SBU.FILETYPE.FILE_PIC)
-                || (enType == CalleVex.BackupRestore.SBU.FILETYPE.FILE_JPEG)
-                || (enType == CalleVex.BackupRestore.SBU.FILETYPE.FILE_WBMP)
-                || (enType == CalleVex.BackupRestore.SBU.FILETYPE.FILE_PNG)
-                || (enType == CalleVex.BackupRestore.SBU.FILETYPE.FILE_TIF))
+            Kies.Common.MDG.MEDIATYPE fileType = Kies.Common.MDG.MEDIATYPE.MEDIA_NONE;
+            if ((enType == Kies.Common.MDG.FILETYPE.FILE_JPG)
+                || (enType == Kies.Common.MDG.FILETYPE.FILE_GIF)
+                || (enType == Kies.Common.MDG.FILETYPE.FILE_BMP)
+                || (enType == Kies.Common.MDG.FILETYPE.FILE_PIC)
+                || (enType == Kies.Common.MDG.FILETYPE.FILE_JPEG)
+                || (enType == Kies.Common.MDG.FILETYPE.FILE_WBMP)
+                || (enType == Kies.Common.MDG.FILETYPE.FILE_PNG)
+                || (enType == Kies.Common.MDG.FILETYPE.FILE_TIF))
             {
-                fileType = CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_PHOTO;
+                fileType = Kies.Common.MDG.MEDIATYPE.MEDIA_PHOTO;
             }
-            else if ((enType == CalleVex.BackupRestore.SBU.FILETYPE.FILE_MP3)
-                || (enType == CalleVex.BackupRestore.SBU.FILETYPE.FILE_AAC)
-                || (enType == CalleVex.BackupRestore.SBU.FILETYPE.FILE_AMR)
-                || (enType == CalleVex.BackupRestore.SBU.FILETYPE.FILE_M4A)                
-                || (enType == CalleVex.BackupRestore.SBU.FILETYPE.FILE_WAV)
-                || (enType == CalleVex.BackupRestore.SBU.FILETYPE.FILE_WMA)
-                || (enType == CalleVex.BackupRestore.SBU.FILETYPE.FILE_OGA)
-                || (enType == CalleVex.BackupRestore.SBU.FILETYPE.FILE_MID)
-                || (enType == CalleVex.BackupRestore.SBU.FILETYPE.FILE_QCP)
-                || (enType == CalleVex.BackupRestore.SBU.FILETYPE.FILE_MMF)
-                || (enType == CalleVex.BackupRestore.SBU.FILETYPE.FILE_MA2)
-                || (enType == CalleVex.BackupRestore.SBU.FILETYPE.FILE_MA3)
-                || (enType == CalleVex.BackupRestore.SBU.FILETYPE.FILE_MA4)
-                || (enType == CalleVex.BackupRestore.SBU.FILETYPE.FILE_MA5)
-                || (enType == CalleVex.BackupRestore.SBU.FILETYPE.FILE_MA7)
-                || (enType == CalleVex.BackupRestore.SBU.FILETYPE.FILE_IMY)
-                || (enType == CalleVex.BackupRestore.SBU.FILETYPE.FILE_3GA))
+            else if ((enType == Kies.Common.MDG.FILETYPE.FILE_MP3)
+                || (enType == Kies.Common.MDG.FILETYPE.FILE_AAC)
+                || (enType == Kies.Common.MDG.FILETYPE.FILE_AMR)
+                || (enType == Kies.Common.MDG.FILETYPE.FILE_M4A)                
+                || (enType == Kies.Common.MDG.FILETYPE.FILE_WAV)
+                || (enType == Kies.Common.MDG.FILETYPE.FILE_WMA)
+                || (enType == Kies.Common.MDG.FILETYPE.FILE_OGA)
+                || (enType == Kies.Common.MDG.FILETYPE.FILE_MID)
+                || (enType == Kies.Common.MDG.FILETYPE.FILE_QCP)
+                || (enType == Kies.Common.MDG.FILETYPE.FILE_MMF)
+                || (enType == Kies.Common.MDG.FILETYPE.FILE_MA2)
+                || (enType == Kies.Common.MDG.FILETYPE.FILE_MA3)
+                || (enType == Kies.Common.MDG.FILETYPE.FILE_MA4)
+                || (enType == Kies.Common.MDG.FILETYPE.FILE_MA5)
+                || (enType == Kies.Common.MDG.FILETYPE.FILE_MA7)
+                || (enType == Kies.Common.MDG.FILETYPE.FILE_IMY)
+                || (enType == Kies.Common.MDG.FILETYPE.FILE_3GA))
             {
-                fileType = CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_MUSIC;
+                fileType = Kies.Common.MDG.MEDIATYPE.MEDIA_MUSIC;
             }
-            else if ((enType == CalleVex.BackupRestore.SBU.FILETYPE.FILE_MP4)
-                 || (enType == CalleVex.BackupRestore.SBU.FILETYPE.FILE_M4V)
-                 || (enType == CalleVex.BackupRestore.SBU.FILETYPE.FILE_AVI)
-                 || (enType == CalleVex.BackupRestore.SBU.FILETYPE.FILE_MPG)
-                 || (enType == CalleVex.BackupRestore.SBU.FILETYPE.FILE_DIVX)
-                 || (enType == CalleVex.BackupRestore.SBU.FILETYPE.FILE_ASF)
-                 || (enType == CalleVex.BackupRestore.SBU.FILETYPE.FILE_3GP)
-                 || (enType == CalleVex.BackupRestore.SBU.FILETYPE.FILE_WMV)
-                 || (enType == CalleVex.BackupRestore.SBU.FILETYPE.FILE_SWF))
+            else if ((enType == Kies.Common.MDG.FILETYPE.FILE_MP4)
+                 || (enType == Kies.Common.MDG.FILETYPE.FILE_M4V)
+                 || (enType == Kies.Common.MDG.FILETYPE.FILE_AVI)
+                 || (enType == Kies.Common.MDG.FILETYPE.FILE_MPG)
+                 || (enType == Kies.Common.MDG.FILETYPE.FILE_DIVX)
+                 || (enType == Kies.Common.MDG.FILETYPE.FILE_ASF)
+                 || (enType == Kies.Common.MDG.FILETYPE.FILE_3GP)
+                 || (enType == Kies.Common.MDG.FILETYPE.FILE_WMV)
+                 || (enType == Kies.Common.MDG.FILETYPE.FILE_SWF))
             {
-                fileType = CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_VIDEO;
+                fileType = Kies.Common.MDG.MEDIATYPE.MEDIA_VIDEO;
             }
-            else if (enType == CalleVex.BackupRestore.SBU.FILETYPE.FILE_BOOKMARK)
+            else if (enType == Kies.Common.MDG.FILETYPE.FILE_BOOKMARK)
             {
-                fileType = CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_BOOKMARK;
+                fileType = Kies.Common.MDG.MEDIATYPE.MEDIA_BOOKMARK;
             }
-            else if (enType == CalleVex.BackupRestore.SBU.FILETYPE.FILE_CONFIGURATION)
+            else if (enType == Kies.Common.MDG.FILETYPE.FILE_CONFIGURATION)
             {
-                fileType = CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_CONFIGURATION;
+                fileType = Kies.Common.MDG.MEDIATYPE.MEDIA_CONFIGURATION;
             }
 
             return fileType;
@@ -894,9 +894,9 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
         /// </summary>
         /// <param name="strPath"></param>
         /// <returns></returns>
-        public static CalleVex.BackupRestore.SBU.FILETYPE GetFileType(string strPath)
+        public static Kies.Common.MDG.FILETYPE GetFileType(string strPath)
         {
-            CalleVex.BackupRestore.SBU.FILETYPE enType = CalleVex.BackupRestore.SBU.FILETYPE.FILE_NONE;
+            Kies.Common.MDG.FILETYPE enType = Kies.Common.MDG.FILETYPE.FILE_NONE;
 
             // The extension is taken after the last dot. If there is no dot, LastIndexOf gives -1
             // and the whole upper-cased path is used.
@@ -916,157 +916,157 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             // caught by this first branch and maps to FILE_JPG.
             if (fileExt.Contains("JPG") || fileExt.Contains("JPEG"))
             {
-                enType = CalleVex.BackupRestore.SBU.FILETYPE.FILE_JPG;
+                enType = Kies.Common.MDG.FILETYPE.FILE_JPG;
             }
             else if (fileExt.Contains("GIF"))
             {
-                enType = CalleVex.BackupRestore.SBU.FILETYPE.FILE_GIF;
+                enType = Kies.Common.MDG.FILETYPE.FILE_GIF;
             }
             else if (fileExt.Contains("BMP"))
             {
-                enType = CalleVex.BackupRestore.SBU.FILETYPE.FILE_BMP;
+                enType = Kies.Common.MDG.FILETYPE.FILE_BMP;
             }
             else if (fileExt.Contains("WBMP"))
             {
-                enType = CalleVex.BackupRestore.SBU.FILETYPE.FILE_WBMP;
+                enType = Kies.Common.MDG.FILETYPE.FILE_WBMP;
             }
             else if (fileExt.Contains("PNG"))
             {
-                enType = CalleVex.BackupRestore.SBU.FILETYPE.FILE_PNG;
+                enType = Kies.Common.MDG.FILETYPE.FILE_PNG;
             }
             else if (fileExt.Contains("TIF") || fileExt.Contains("TIFF"))
             {
-                enType = CalleVex.BackupRestore.SBU.FILETYPE.FILE_TIF;
+                enType = Kies.Common.MDG.FILETYPE.FILE_TIF;
             }
             else if (fileExt.Contains("MP3"))
             {
-                enType = CalleVex.BackupRestore.SBU.FILETYPE.FILE_MP3;
+                enType = Kies.Common.MDG.FILETYPE.FILE_MP3;
             }
             else if (fileExt.Contains("AAC"))
             {
-                enType = CalleVex.BackupRestore.SBU.FILETYPE.FILE_AAC;
+                enType = Kies.Common.MDG.FILETYPE.FILE_AAC;
             }
             else if (fileExt.Contains("AMR"))
             {
-                enType = CalleVex.BackupRestore.SBU.FILETYPE.FILE_AMR;
+                enType = Kies.Common.MDG.FILETYPE.FILE_AMR;
             }
             else if (fileExt.Contains("M4A"))
             {
-                enType = CalleVex.BackupRestore.SBU.FILETYPE.FILE_M4A;
+                enType = Kies.Common.MDG.FILETYPE.FILE_M4A;
             }
             else if (fileExt.Contains("WAV"))
             {
-                enType = CalleVex.BackupRestore.SBU.FILETYPE.FILE_WAV;
+                enType = Kies.Common.MDG.FILETYPE.FILE_WAV;
             }
             else if (fileExt.Contains("WMA"))
             {
-                enType = CalleVex.BackupRestore.SBU.FILETYPE.FILE_WMA;
+                enType = Kies.Common.MDG.FILETYPE.FILE_WMA;
             }
             else if (fileExt.Contains("OGG"))
             {
-                enType = CalleVex.BackupRestore.SBU.FILETYPE.FILE_OGA;
+                enType = Kies.Common.MDG.FILETYPE.FILE_OGA;
             }
             else if (fileExt.Contains("MID") || fileExt.Contains("MIDI"))
             {
-                enType = CalleVex.BackupRestore.SBU.FILETYPE.FILE_MID;
+                enType = Kies.Common.MDG.FILETYPE.FILE_MID;
             }
             else if (fileExt.Contains("QCP"))
             {
-                enType = CalleVex.BackupRestore.SBU.FILETYPE.FILE_QCP;
+                enType = Kies.Common.MDG.FILETYPE.FILE_QCP;
             }
             else if (fileExt.Contains("MMF"))
             {
-                enType = CalleVex.BackupRestore.SBU.FILETYPE.FILE_MMF;
+                enType = Kies.Common.MDG.FILETYPE.FILE_MMF;
             }
             else if (fileExt.Contains("MA2"))
             {
-                enType = CalleVex.BackupRestore.SBU.FILETYPE.FILE_MA2;
+                enType = Kies.Common.MDG.FILETYPE.FILE_MA2;
             }
             else if (fileExt.Contains("MA3"))
             {
-                enType = CalleVex.BackupRestore.SBU.FILETYPE.FILE_MA3;
+                enType = Kies.Common.MDG.FILETYPE.FILE_MA3;
             }
             else if (fileExt.Contains("MA4"))
             {
-                enType = CalleVex.BackupRestore.SBU.FILETYPE.FILE_MA4;
+                enType = Kies.Common.MDG.FILETYPE.FILE_MA4;
             }
             else if (fileExt.Contains("MA5"))
             {
-                enType = CalleVex.BackupRestore.SBU.FILETYPE.FILE_MA5;
+                enType = Kies.Common.MDG.FILETYPE.FILE_MA5;
             }
             else if (fileExt.Contains("MA7"))
             {
-                enType = CalleVex.BackupRestore.SBU.FILETYPE.FILE_MA7;
+                enType = Kies.Common.MDG.FILETYPE.FILE_MA7;
             }
             else if (fileExt.Contains("3GA"))
             {
-                enType = CalleVex.BackupRestore.SBU.FILETYPE.FILE_3GA;
+                enType = Kies.Common.MDG.FILETYPE.FILE_3GA;
             }
             else if (fileExt.Contains("IMY"))
             {
-                enType = CalleVex.BackupRestore.SBU.FILETYPE.FILE_IMY;
+                enType = Kies.Common.MDG.FILETYPE.FILE_IMY;
             }
             else if (fileExt.Contains("3GP"))
             {
-                enType = CalleVex.BackupRestore.SBU.FILETYPE.FILE_3GP;
+                enType = Kies.Common.MDG.FILETYPE.FILE_3GP;
             }
             else if (fileExt.Contains("MP4"))
             {
-                enType = CalleVex.BackupRestore.SBU.FILETYPE.FILE_MP4;
+                enType = Kies.Common.MDG.FILETYPE.FILE_MP4;
             }
             else if (fileExt.Contains("M4V"))
             {
-                enType = CalleVex.BackupRestore.SBU.FILETYPE.FILE_M4V;
+                enType = Kies.Common.MDG.FILETYPE.FILE_M4V;
             }
             else if (fileExt.Contains("AVI"))
             {
-                enType = CalleVex.BackupRestore.SBU.FILETYPE.FILE_AVI;
+                enType = Kies.Common.MDG.FILETYPE.FILE_AVI;
             }
             else if (fileExt.Contains("MPG") || fileExt.Contains("MPEG"))
             {
-                enType = CalleVex.BackupRestore.SBU.FILETYPE.FILE_MPG;
+                enType = Kies.Common.MDG.FILETYPE.FILE_MPG;
             }
             else if (fileExt.Contains("DIVX"))
             {
-                enType = CalleVex.BackupRestore.SBU.FILETYPE.FILE_DIVX;
+                enType = Kies.Common.MDG.FILETYPE.FILE_DIVX;
             }
             else if (fileExt.Contains("ASF"))
             {
-                enType = CalleVex.BackupRestore.SBU.FILETYPE.FILE_ASF;
+                enType = Kies.Common.MDG.FILETYPE.FILE_ASF;
             }
             else if (fileExt.Contains("WMV"))
             {
-                enType = CalleVex.BackupRestore.SBU.FILETYPE.FILE_WMV;
+                enType = Kies.Common.MDG.FILETYPE.FILE_WMV;
             }
             else if (fileExt.Contains("PIC"))
             {
-                enType = CalleVex.BackupRestore.SBU.FILETYPE.FILE_PIC;
+                enType = Kies.Common.MDG.FILETYPE.FILE_PIC;
             }
             else if (fileExt.Contains("SWF"))
             {
-                enType = CalleVex.BackupRestore.SBU.FILETYPE.FILE_SWF;
+                enType = Kies.Common.MDG.FILETYPE.FILE_SWF;
             }
             else if (fileExt.Contains("MPG"))
             {
-                enType = CalleVex.BackupRestore.SBU.FILETYPE.FILE_MPG;
+                enType = Kies.Common.MDG.FILETYPE.FILE_MPG;
             }
             else if (fileExt.Contains("JPEG"))
             {
-                enType = CalleVex.BackupRestore.SBU.FILETYPE.FILE_JPEG;
+                enType = Kies.Common.MDG.FILETYPE.FILE_JPEG;
             }
             else if (filePath.Contains("BOOKMARK"))
             {
-                enType = CalleVex.BackupRestore.SBU.FILETYPE.FILE_BOOKMARK;
+                enType = Kies.Common.MDG.FILETYPE.FILE_BOOKMARK;
             }
             else if (filePath.Contains("CONFIGURATION"))
             {
-                enType = CalleVex.BackupRestore.SBU.FILETYPE.FILE_CONFIGURATION;
+                enType = Kies.Common.MDG.FILETYPE.FILE_CONFIGURATION;
             }
 
             return enType;
         }
 
-        public CalleVex.BackupRestore.SBU.FILETYPE GetFileExtention(CalleVex.Common.Interfaces.FileService.IFileSystemObject_ item)
+        public Kies.Common.MDG.FILETYPE GetFileExtention(CalleVex.Common.Interfaces.FileService.IFileSystemObject_ item)
         {
 
             // Extensions are compared exactly, ignoring case. The .bk data files are recognised
@@ -1076,174 +1076,174 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
 
             if (extension.ToLower() == "jpg")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_JPG;
+                return Kies.Common.MDG.FILETYPE.FILE_JPG;
             }
             if (extension.ToLower() == "gif")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_GIF;
+                return Kies.Common.MDG.FILETYPE.FILE_GIF;
             }
             if (extension.ToLower() == "bmp")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_BMP;
+                return Kies.Common.MDG.FILETYPE.FILE_BMP;
             }
             if (extension.ToLower() == "wbmp")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_WBMP;
+                return Kies.Common.MDG.FILETYPE.FILE_WBMP;
             }
             if (extension.ToLower() == "png")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_PNG;
+                return Kies.Common.MDG.FILETYPE.FILE_PNG;
             }
             if (extension.ToLower() == "tif")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_TIF;
+                return Kies.Common.MDG.FILETYPE.FILE_TIF;
             }
             if (extension.ToLower() == "mp3")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_MP3;
+                return Kies.Common.MDG.FILETYPE.FILE_MP3;
             }
             if (extension.ToLower() == "aac")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_AAC;
+                return Kies.Common.MDG.FILETYPE.FILE_AAC;
             }
             if (extension.ToLower() == "amr")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_AMR;
+                return Kies.Common.MDG.FILETYPE.FILE_AMR;
             }
             if (extension.ToLower() == "m4a")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_M4A;
+                return Kies.Common.MDG.FILETYPE.FILE_M4A;
             }
             if (extension.ToLower() == "wav")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_WAV;
+                return Kies.Common.MDG.FILETYPE.FILE_WAV;
             }
             if (extension.ToLower() == "wma")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_WMA;
+                return Kies.Common.MDG.FILETYPE.FILE_WMA;
             }
             if (extension.ToLower() == "ogg")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_OGA;
+                return Kies.Common.MDG.FILETYPE.FILE_OGA;
             }
             if (extension.ToLower() == "mid")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_MID;
+                return Kies.Common.MDG.FILETYPE.FILE_MID;
             }
             if (extension.ToLower() == "mmf")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_MMF;
+                return Kies.Common.MDG.FILETYPE.FILE_MMF;
             }
             if (extension.ToLower() == "qcp")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_QCP;
+                return Kies.Common.MDG.FILETYPE.FILE_QCP;
             }
             if (extension.ToLower() == "ma2")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_MA2;
+                return Kies.Common.MDG.FILETYPE.FILE_MA2;
             }
             if (extension.ToLower() == "ma3")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_MA3;
+                return Kies.Common.MDG.FILETYPE.FILE_MA3;
             }
             if (extension.ToLower() == "ma4")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_MA4;
+                return Kies.Common.MDG.FILETYPE.FILE_MA4;
             }
             if (extension.ToLower() == "ma5")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_MA5;
+                return Kies.Common.MDG.FILETYPE.FILE_MA5;
             }
             if (extension.ToLower() == "ma7")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_MA7;
+                return Kies.Common.MDG.FILETYPE.FILE_MA7;
             }
             if (extension.ToLower() == "mp4")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_MP4;
+                return Kies.Common.MDG.FILETYPE.FILE_MP4;
             }
             if (extension.ToLower() == "m4v")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_M4V;
+                return Kies.Common.MDG.FILETYPE.FILE_M4V;
             }
             if (extension.ToLower() == "avi")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_AVI;
+                return Kies.Common.MDG.FILETYPE.FILE_AVI;
             }
             if (extension.ToLower() == "mpg")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_MPG;
+                return Kies.Common.MDG.FILETYPE.FILE_MPG;
             }
             if (extension.ToLower() == "dixx")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_DIVX;
+                return Kies.Common.MDG.FILETYPE.FILE_DIVX;
             }
             if (extension.ToLower() == "asf")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_ASF;
+                return Kies.Common.MDG.FILETYPE.FILE_ASF;
             }
             if (extension.ToLower() == "wmv")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_WMV;
+                return Kies.Common.MDG.FILETYPE.FILE_WMV;
             }
             if (extension.ToLower() == "3gp")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_3GP;
+                return Kies.Common.MDG.FILETYPE.FILE_3GP;
             }
             if (extension.ToLower() == "k3g")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_3GPP;
+                return Kies.Common.MDG.FILETYPE.FILE_3GPP;
             }
             if (extension.ToLower() == "3ga")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_3GA;
+                return Kies.Common.MDG.FILETYPE.FILE_3GA;
             }
             if (extension.ToLower() == "amr")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_AMR;
+                return Kies.Common.MDG.FILETYPE.FILE_AMR;
             }
             if (extension.ToLower() == "imy")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_IMY;
+                return Kies.Common.MDG.FILETYPE.FILE_IMY;
             }
             if (extension.ToLower() == "pic")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_PIC;
+                return Kies.Common.MDG.FILETYPE.FILE_PIC;
             }
             if (extension.ToLower() == "swf")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_SWF;
+                return Kies.Common.MDG.FILETYPE.FILE_SWF;
             }
             if (extension.ToLower() == "mpg")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_MPG;
+                return Kies.Common.MDG.FILETYPE.FILE_MPG;
             }
             if (extension.ToLower() == "jpeg")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_JPEG;
+                return Kies.Common.MDG.FILETYPE.FILE_JPEG;
             }
 
             if (path.ToLower() == "pb.bk")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_PHONEBOOK;
+                return Kies.Common.MDG.FILETYPE.FILE_PHONEBOOK;
             }
             if (path.ToLower() == "cal.bk")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_SCHEDULE;
+                return Kies.Common.MDG.FILETYPE.FILE_SCHEDULE;
             }
             if (path.ToLower() == "configuration.bk")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_CONFIGURATION;
+                return Kies.Common.MDG.FILETYPE.FILE_CONFIGURATION;
             }
             if (path.ToLower() == "bookmark.bk")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_BOOKMARK;
+                return Kies.Common.MDG.FILETYPE.FILE_BOOKMARK;
             }
 
-            return CalleVex.BackupRestore.SBU.FILETYPE.FILE_UNKNOWN;
+            return Kies.Common.MDG.FILETYPE.FILE_UNKNOWN;
         }
 
-        public CalleVex.BackupRestore.SBU.FILETYPE GetFileExtention(string item)
+        public Kies.Common.MDG.FILETYPE GetFileExtention(string item)
         {
 
             string path = item;
@@ -1251,172 +1251,172 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
 
             if (extension.ToLower() == "jpg")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_JPG;
+                return Kies.Common.MDG.FILETYPE.FILE_JPG;
             }
             if (extension.ToLower() == "gif")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_GIF;
+                return Kies.Common.MDG.FILETYPE.FILE_GIF;
             }
             if (extension.ToLower() == "bmp")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_BMP;
+                return Kies.Common.MDG.FILETYPE.FILE_BMP;
             }
             if (extension.ToLower() == "wbmp")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_WBMP;
+                return Kies.Common.MDG.FILETYPE.FILE_WBMP;
             }
             if (extension.ToLower() == "png")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_PNG;
+                return Kies.Common.MDG.FILETYPE.FILE_PNG;
             }
             if (extension.ToLower() == "tif")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_TIF;
+                return Kies.Common.MDG.FILETYPE.FILE_TIF;
             }
             if (extension.ToLower() == "mp3")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_MP3;
+                return Kies.Common.MDG.FILETYPE.FILE_MP3;
             }
             if (extension.ToLower() == "aac")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_AAC;
+                return Kies.Common.MDG.FILETYPE.FILE_AAC;
             }
             if (extension.ToLower() == "amr")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_AMR;
+                return Kies.Common.MDG.FILETYPE.FILE_AMR;
             }
             if (extension.ToLower() == "m4a")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_M4A;
+                return Kies.Common.MDG.FILETYPE.FILE_M4A;
             }
             if (extension.ToLower() == "wav")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_WAV;
+                return Kies.Common.MDG.FILETYPE.FILE_WAV;
             }
             if (extension.ToLower() == "wma")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_WMA;
+                return Kies.Common.MDG.FILETYPE.FILE_WMA;
             }
             if (extension.ToLower() == "ogg")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_OGA;
+                return Kies.Common.MDG.FILETYPE.FILE_OGA;
             }
             if (extension.ToLower() == "mid")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_MID;
+                return Kies.Common.MDG.FILETYPE.FILE_MID;
             }
             if (extension.ToLower() == "mmf")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_MMF;
+                return Kies.Common.MDG.FILETYPE.FILE_MMF;
             }
             if (extension.ToLower() == "qcp")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_QCP;
+                return Kies.Common.MDG.FILETYPE.FILE_QCP;
             }
             if (extension.ToLower() == "ma2")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_MA2;
+                return Kies.Common.MDG.FILETYPE.FILE_MA2;
             }
             if (extension.ToLower() == "ma3")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_MA3;
+                return Kies.Common.MDG.FILETYPE.FILE_MA3;
             }
             if (extension.ToLower() == "ma4")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_MA4;
+                return Kies.Common.MDG.FILETYPE.FILE_MA4;
             }
             if (extension.ToLower() == "ma5")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_MA5;
+                return Kies.Common.MDG.FILETYPE.FILE_MA5;
             }
             if (extension.ToLower() == "ma7")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_MA7;
+                return Kies.Common.MDG.FILETYPE.FILE_MA7;
             }
             if (extension.ToLower() == "mp4")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_MP4;
+                return Kies.Common.MDG.FILETYPE.FILE_MP4;
             }
             if (extension.ToLower() == "m4v")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_M4V;
+                return Kies.Common.MDG.FILETYPE.FILE_M4V;
             }
             if (extension.ToLower() == "avi")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_AVI;
+                return Kies.Common.MDG.FILETYPE.FILE_AVI;
             }
             if (extension.ToLower() == "mpg")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_MPG;
+                return Kies.Common.MDG.FILETYPE.FILE_MPG;
             }
             if (extension.ToLower() == "dixx")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_DIVX;
+                return Kies.Common.MDG.FILETYPE.FILE_DIVX;
             }
             if (extension.ToLower() == "asf")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_ASF;
+                return Kies.Common.MDG.FILETYPE.FILE_ASF;
             }
             if (extension.ToLower() == "wmv")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_WMV;
+                return Kies.Common.MDG.FILETYPE.FILE_WMV;
             }
             if (extension.ToLower() == "3gp")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_3GP;
+                return Kies.Common.MDG.FILETYPE.FILE_3GP;
             }
             if (extension.ToLower() == "k3g")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_3GPP;
+                return Kies.Common.MDG.FILETYPE.FILE_3GPP;
             }
             if (extension.ToLower() == "3ga")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_3GA;
+                return Kies.Common.MDG.FILETYPE.FILE_3GA;
             }
             if (extension.ToLower() == "amr")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_AMR;
+                return Kies.Common.MDG.FILETYPE.FILE_AMR;
             }
             if (extension.ToLower() == "imy")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_IMY;
+                return Kies.Common.MDG.FILETYPE.FILE_IMY;
             }
             if (extension.ToLower() == "pic")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_PIC;
+                return Kies.Common.MDG.FILETYPE.FILE_PIC;
             }
             if (extension.ToLower() == "swf")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_SWF;
+                return Kies.Common.MDG.FILETYPE.FILE_SWF;
             }
             if (extension.ToLower() == "mpg")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_MPG;
+                return Kies.Common.MDG.FILETYPE.FILE_MPG;
             }
             if (extension.ToLower() == "jpeg")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_JPEG;
+                return Kies.Common.MDG.FILETYPE.FILE_JPEG;
             }
 
             if (path.ToLower() == "pb.bk")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_PHONEBOOK;
+                return Kies.Common.MDG.FILETYPE.FILE_PHONEBOOK;
             }
             if (path.ToLower() == "cal.bk")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_SCHEDULE;
+                return Kies.Common.MDG.FILETYPE.FILE_SCHEDULE;
             }
             if (path.ToLower() == "bookmark.bk")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_BOOKMARK;
+                return Kies.Common.MDG.FILETYPE.FILE_BOOKMARK;
             }
             if (path.ToLower() == "configuration.bk")
             {
-                return CalleVex.BackupRestore.SBU.FILETYPE.FILE_CONFIGURATION;
+                return Kies.Common.MDG.FILETYPE.FILE_CONFIGURATION;
             }
 
             // file이 다른형태
-            return CalleVex.BackupRestore.SBU.FILETYPE.FILE_UNKNOWN;
+            return Kies.Common.MDG.FILETYPE.FILE_UNKNOWN;
         }
 
         private void WriteFileStream(string path)
@@ -1474,20 +1474,20 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
 
         void Transfer_ProgressEvent(object sender, CalleVex.Common.Interfaces.FileService.ProgressChangedEventArgs e)
         {
-            if (GetMediaType(GetFileType(CurrentTransferItem.fileobj.DisplayName)) == CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_CONFIGURATION)
+            if (GetMediaType(GetFileType(CurrentTransferItem.fileobj.DisplayName)) == Kies.Common.MDG.MEDIATYPE.MEDIA_CONFIGURATION)
             {
                 CurrentFileItem.BackupContents[5].State = BackupState.Transfer;
                 ui_tbkTransferItem.Text = CalleVex.Common.Resources.Res.BNR_TRANSFER_CONFIGURATION;
                 OnPropertyChanged("DisplayState");
             }
-            else if (GetMediaType(GetFileType(CurrentTransferItem.fileobj.DisplayName)) == CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_BOOKMARK)
+            else if (GetMediaType(GetFileType(CurrentTransferItem.fileobj.DisplayName)) == Kies.Common.MDG.MEDIATYPE.MEDIA_BOOKMARK)
             {
                 CurrentFileItem.BackupContents[5].State = BackupState.Success;
                 CurrentFileItem.BackupContents[6].State = BackupState.Transfer;
                 ui_tbkTransferItem.Text = CalleVex.Common.Resources.Res.BNR_TRANSFER_BOOKMARK;
                 OnPropertyChanged("DisplayState");
             }
-            else if (GetMediaType(GetFileType(CurrentTransferItem.fileobj.DisplayName)) == CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_MUSIC)
+            else if (GetMediaType(GetFileType(CurrentTransferItem.fileobj.DisplayName)) == Kies.Common.MDG.MEDIATYPE.MEDIA_MUSIC)
             {
                 CurrentFileItem.BackupContents[5].State = BackupState.Success;
                 CurrentFileItem.BackupContents[6].State = BackupState.Success;
@@ -1495,7 +1495,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                 ui_tbkTransferItem.Text = CalleVex.Common.Resources.Res.MDG_TRANSFERING_MUSIC;
                 OnPropertyChanged("DisplayState");
             }
-            else if (GetMediaType(GetFileType(CurrentTransferItem.fileobj.DisplayName)) == CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_PHOTO)
+            else if (GetMediaType(GetFileType(CurrentTransferItem.fileobj.DisplayName)) == Kies.Common.MDG.MEDIATYPE.MEDIA_PHOTO)
             {
                 CurrentFileItem.BackupContents[5].State = BackupState.Success;
                 CurrentFileItem.BackupContents[6].State = BackupState.Success;
@@ -1504,7 +1504,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                 ui_tbkTransferItem.Text = CalleVex.Common.Resources.Res.MDG_TRANSFERING_PHOTO;
                 OnPropertyChanged("DisplayState");
             }
-            else if (GetMediaType(GetFileType(CurrentTransferItem.fileobj.DisplayName)) == CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_VIDEO)
+            else if (GetMediaType(GetFileType(CurrentTransferItem.fileobj.DisplayName)) == Kies.Common.MDG.MEDIATYPE.MEDIA_VIDEO)
             {
                 CurrentFileItem.BackupContents[5].State = BackupState.Success;
                 CurrentFileItem.BackupContents[6].State = BackupState.Success;
@@ -1550,7 +1550,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
 
                 foreach (TransferItem transItem in _transferItems)
                 {
-                    if (GetMediaType(GetFileType(transItem.fileobj.DisplayName)) == CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_MUSIC)
+                    if (GetMediaType(GetFileType(transItem.fileobj.DisplayName)) == Kies.Common.MDG.MEDIATYPE.MEDIA_MUSIC)
                     {
                         if (ui_chbBackupSelectorMusic.IsChecked == true)
                         {
@@ -1571,7 +1571,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                                 TransferItemsMusic.Add(transItem);
                         }
                     }
-                    if (GetMediaType(GetFileType(transItem.fileobj.DisplayName)) == CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_PHOTO)
+                    if (GetMediaType(GetFileType(transItem.fileobj.DisplayName)) == Kies.Common.MDG.MEDIATYPE.MEDIA_PHOTO)
                     {
                         if (ui_chbBackupSelectorPhoto.IsChecked == true)
                         {
@@ -1589,7 +1589,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                                 TransferItemsPhoto.Add(transItem);
                         }
                     }
-                    if (GetMediaType(GetFileType(transItem.fileobj.DisplayName)) == CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_VIDEO)
+                    if (GetMediaType(GetFileType(transItem.fileobj.DisplayName)) == Kies.Common.MDG.MEDIATYPE.MEDIA_VIDEO)
                     {
                         if (ui_chbBackupSelectorVideo.IsChecked == true)
                         {
@@ -1607,14 +1607,14 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                                 TransferItemsVideo.Add(transItem);
                         }
                     }
-                    if (GetMediaType(GetFileType(transItem.fileobj.DisplayName)) == CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_BOOKMARK)
+                    if (GetMediaType(GetFileType(transItem.fileobj.DisplayName)) == Kies.Common.MDG.MEDIATYPE.MEDIA_BOOKMARK)
                     {
                         if (ui_chbBackupSelectorBookmark.IsChecked == true)
                         {
                             TransferItemsBookmark.Add(transItem);
                         }
                     }
-                    if (GetMediaType(GetFileType(transItem.fileobj.DisplayName)) == CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_CONFIGURATION)
+                    if (GetMediaType(GetFileType(transItem.fileobj.DisplayName)) == Kies.Common.MDG.MEDIATYPE.MEDIA_CONFIGURATION)
                     {
                         if (ui_chbBackupSelectorConfiguration.IsChecked == true)
                         {
@@ -1660,23 +1660,23 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                     // begun yet. Later listing completions therefore cannot restart the chain.
                     if (isListingCompleteAll && _currentCnt == 0)
                     {
-                        if (GetMediaType(GetFileType(_transferItems[_currentCnt].fileobj.DisplayName)) == CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_BOOKMARK)
+                        if (GetMediaType(GetFileType(_transferItems[_currentCnt].fileobj.DisplayName)) == Kies.Common.MDG.MEDIATYPE.MEDIA_BOOKMARK)
                         {
                             ui_tbkTransferItem.Text = CalleVex.Common.Resources.Res.BNR_TRANSFER_BOOKMARK;
                         }
-                        else if (GetMediaType(GetFileType(_transferItems[_currentCnt].fileobj.DisplayName)) == CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_CONFIGURATION)
+                        else if (GetMediaType(GetFileType(_transferItems[_currentCnt].fileobj.DisplayName)) == Kies.Common.MDG.MEDIATYPE.MEDIA_CONFIGURATION)
                         {
                             ui_tbkTransferItem.Text = CalleVex.Common.Resources.Res.BNR_TRANSFER_CONFIGURATION;
                         }
-                        else if (GetMediaType(GetFileType(_transferItems[_currentCnt].fileobj.DisplayName)) == CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_MUSIC)
+                        else if (GetMediaType(GetFileType(_transferItems[_currentCnt].fileobj.DisplayName)) == Kies.Common.MDG.MEDIATYPE.MEDIA_MUSIC)
                         {
                             ui_tbkTransferItem.Text = CalleVex.Common.Resources.Res.MDG_TRANSFERING_MUSIC;
                         }
-                        else if (GetMediaType(GetFileType(_transferItems[_currentCnt].fileobj.DisplayName)) == CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_VIDEO)
+                        else if (GetMediaType(GetFileType(_transferItems[_currentCnt].fileobj.DisplayName)) == Kies.Common.MDG.MEDIATYPE.MEDIA_VIDEO)
                         {
                             ui_tbkTransferItem.Text = CalleVex.Common.Resources.Res.MDG_TRANSFERING_VIDEO;
                         }
-                        else if (GetMediaType(GetFileType(_transferItems[_currentCnt].fileobj.DisplayName)) == CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_PHOTO)
+                        else if (GetMediaType(GetFileType(_transferItems[_currentCnt].fileobj.DisplayName)) == Kies.Common.MDG.MEDIATYPE.MEDIA_PHOTO)
                         {
                             ui_tbkTransferItem.Text = CalleVex.Common.Resources.Res.MDG_TRANSFERING_PHOTO;
                         }
@@ -1991,13 +1991,13 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                 return;
             }
 
-            GroupBlock.eDataType = CalleVex.BackupRestore.SBU.DATATYPE.DATA_MEM;
+            GroupBlock.eDataType = Kies.Common.MDG.DATATYPE.DATA_MEM;
             GroupBlock.strBlockPath = array[1];
             GroupBlock.strTitle = "Group";
             GroupBlock.strVersion = "v1.0";
             groupPath = array[1];
 
-            PhonebookBlock.eDataType = CalleVex.BackupRestore.SBU.DATATYPE.DATA_MEM;
+            PhonebookBlock.eDataType = Kies.Common.MDG.DATATYPE.DATA_MEM;
             PhonebookBlock.strBlockPath = array[2];
             PhonebookBlock.strTitle = "Phonebook";
             PhonebookBlock.strVersion = "v1.0";
@@ -2138,23 +2138,23 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                     }
                     foreach (TransferItem item in _transferItems)
                     {
-                        if (GetMediaType(GetFileType(_transferItems[_currentCnt].fileobj.DisplayName)) == CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_BOOKMARK)
+                        if (GetMediaType(GetFileType(_transferItems[_currentCnt].fileobj.DisplayName)) == Kies.Common.MDG.MEDIATYPE.MEDIA_BOOKMARK)
                         {
                             ui_tbkTransferItem.Text = CalleVex.Common.Resources.Res.BNR_TRANSFER_BOOKMARK;
                         }
-                        else if (GetMediaType(GetFileType(_transferItems[_currentCnt].fileobj.DisplayName)) == CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_CONFIGURATION)
+                        else if (GetMediaType(GetFileType(_transferItems[_currentCnt].fileobj.DisplayName)) == Kies.Common.MDG.MEDIATYPE.MEDIA_CONFIGURATION)
                         {
                             ui_tbkTransferItem.Text = CalleVex.Common.Resources.Res.BNR_TRANSFER_CONFIGURATION;
                         }
-                        else if (GetMediaType(GetFileType(_transferItems[_currentCnt].fileobj.DisplayName)) == CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_MUSIC)
+                        else if (GetMediaType(GetFileType(_transferItems[_currentCnt].fileobj.DisplayName)) == Kies.Common.MDG.MEDIATYPE.MEDIA_MUSIC)
                         {
                             ui_tbkTransferItem.Text = CalleVex.Common.Resources.Res.MDG_TRANSFERING_MUSIC;
                         }
-                        else if (GetMediaType(GetFileType(_transferItems[_currentCnt].fileobj.DisplayName)) == CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_VIDEO)
+                        else if (GetMediaType(GetFileType(_transferItems[_currentCnt].fileobj.DisplayName)) == Kies.Common.MDG.MEDIATYPE.MEDIA_VIDEO)
                         {
                             ui_tbkTransferItem.Text = CalleVex.Common.Resources.Res.MDG_TRANSFERING_VIDEO;
                         }
-                        else if (GetMediaType(GetFileType(_transferItems[_currentCnt].fileobj.DisplayName)) == CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_PHOTO)
+                        else if (GetMediaType(GetFileType(_transferItems[_currentCnt].fileobj.DisplayName)) == Kies.Common.MDG.MEDIATYPE.MEDIA_PHOTO)
                         {
                             ui_tbkTransferItem.Text = CalleVex.Common.Resources.Res.MDG_TRANSFERING_PHOTO;
                         }
@@ -2170,31 +2170,31 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             }
         }
 
-        public CalleVex.BackupRestore.SBU.MEDIATYPE StringToMediaType(string strContent)
+        public Kies.Common.MDG.MEDIATYPE StringToMediaType(string strContent)
         {
             if(strContent == "Bookmark")
             {
-                return CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_BOOKMARK;
+                return Kies.Common.MDG.MEDIATYPE.MEDIA_BOOKMARK;
             }
             else if(strContent == "Configuration")
             {
-                return CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_CONFIGURATION;
+                return Kies.Common.MDG.MEDIATYPE.MEDIA_CONFIGURATION;
             }
             else if(strContent == "Music")
             {
-                return CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_MUSIC;
+                return Kies.Common.MDG.MEDIATYPE.MEDIA_MUSIC;
             }
             else if(strContent == "Photo")
             {
-                return CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_PHOTO;
+                return Kies.Common.MDG.MEDIATYPE.MEDIA_PHOTO;
             }
             else if(strContent == "Video")
             {
-                return CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_VIDEO;
+                return Kies.Common.MDG.MEDIATYPE.MEDIA_VIDEO;
             }
             else
             {
-                return CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_NONE;
+                return Kies.Common.MDG.MEDIATYPE.MEDIA_NONE;
             }
         }
 
@@ -2435,10 +2435,10 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             {
                 ui_PrgTransfer.Value = 100;
                 ui_tbkProgress.Text = "100%";
-                CalleVex.BackupRestore.SBU.SBUManager _manager = new CalleVex.BackupRestore.SBU.SBUManager();
+                Kies.Common.MDG.SBUManager _manager = new Kies.Common.MDG.SBUManager();
 
-                CalleVex.BackupRestore.SBU.BackupInfo info;
-                info = new CalleVex.BackupRestore.SBU.BackupInfo();
+                Kies.Common.MDG.BackupInfo info;
+                info = new Kies.Common.MDG.BackupInfo();
 
                 string path = GetFileNameSBU();
                 // Each backup gets a registry key under HKEY_CURRENT_USER named after the backup
@@ -2462,7 +2462,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                 if (PhonebookBlock.strTitle != "" && PhonebookBlock.strTitle != null)
                 {
                     _manager.ContactBlock.Init();
-                    _manager.ContactType = CalleVex.BackupRestore.SBU.SBUTYPE.BLOCK;
+                    _manager.ContactType = Kies.Common.MDG.SBUTYPE.BLOCK;
                     _manager.ContactBlock = PhonebookBlock;
                     Microsoft.Win32.Registry.SetValue(strBnR, "Phonebook", "TRUE");
                 }
@@ -2470,41 +2470,41 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                 if (GroupBlock.strTitle != "" && GroupBlock.strTitle != null)
                 {
                     _manager.ContGroupBlock.Init();
-                    _manager.ContGroupType = CalleVex.BackupRestore.SBU.SBUTYPE.BLOCK;
+                    _manager.ContGroupType = Kies.Common.MDG.SBUTYPE.BLOCK;
                     _manager.ContGroupBlock = GroupBlock;
                 }
 
 
                 foreach (TransferItem item in _transferItems)
                 {
-                    CalleVex.BackupRestore.SBU.SBUFile _sbuFilemusic = new CalleVex.BackupRestore.SBU.SBUFile();
+                    Kies.Common.MDG.SBUFile _sbuFilemusic = new Kies.Common.MDG.SBUFile();
                     try
                     {
                         // Bookmark and configuration become single blocks. If several files match,
                         // the last one wins, and they take no index in the file list.
-                        if (CalleVex.BackupRestore.SBU.SBUItemConverter.GetFileType(item.fileobj.FileInfo.Name) == CalleVex.BackupRestore.SBU.FILETYPE.FILE_BOOKMARK)
+                        if (Kies.Common.MDG.SBUItemConverter.GetFileType(item.fileobj.FileInfo.Name) == Kies.Common.MDG.FILETYPE.FILE_BOOKMARK)
                         {
                             _manager.BookmarkBlock.Init();
-                            CalleVex.BackupRestore.SBU.ContentBlock blockm = new CalleVex.BackupRestore.SBU.ContentBlock();
-                            blockm.eDataType = CalleVex.BackupRestore.SBU.DATATYPE.DATA_MEM;
+                            Kies.Common.MDG.ContentBlock blockm = new Kies.Common.MDG.ContentBlock();
+                            blockm.eDataType = Kies.Common.MDG.DATATYPE.DATA_MEM;
                             blockm.strBlockPath = item.UploadPath + @"\" + item.fileobj.FileInfo.Name;
                             blockm.strTitle = item.fileobj.FileInfo.Name;
                             blockm.strVersion = "v1.0";
-                            _manager.BookmarkType = CalleVex.BackupRestore.SBU.SBUTYPE.BLOCK;
+                            _manager.BookmarkType = Kies.Common.MDG.SBUTYPE.BLOCK;
                             _manager.BookmarkBlock = blockm;
                             Microsoft.Win32.Registry.SetValue(strBnR, "Bookmark", "TRUE");
                             continue;
                         }
 
-                        if (CalleVex.BackupRestore.SBU.SBUItemConverter.GetFileType(item.fileobj.FileInfo.Name) == CalleVex.BackupRestore.SBU.FILETYPE.FILE_CONFIGURATION)
+                        if (Kies.Common.MDG.SBUItemConverter.GetFileType(item.fileobj.FileInfo.Name) == Kies.Common.MDG.FILETYPE.FILE_CONFIGURATION)
                         {
                             _manager.SystemBlock.Init();
-                            CalleVex.BackupRestore.SBU.ContentBlock blockm = new CalleVex.BackupRestore.SBU.ContentBlock();
-                            blockm.eDataType = CalleVex.BackupRestore.SBU.DATATYPE.DATA_MEM;
+                            Kies.Common.MDG.ContentBlock blockm = new Kies.Common.MDG.ContentBlock();
+                            blockm.eDataType = Kies.Common.MDG.DATATYPE.DATA_MEM;
                             blockm.strBlockPath = item.UploadPath + @"\" + item.fileobj.FileInfo.Name;
                             blockm.strTitle = item.fileobj.FileInfo.Name;
                             blockm.strVersion = "v1.0";
-                            _manager.SystemType = CalleVex.BackupRestore.SBU.SBUTYPE.BLOCK;
+                            _manager.SystemType = Kies.Common.MDG.SBUTYPE.BLOCK;
                             _manager.SystemBlock = blockm;
                             Microsoft.Win32.Registry.SetValue(strBnR, "Config", "TRUE");
                             continue;
@@ -2519,21 +2519,21 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                         _sbuFilemusic.m_field.orginalPath = driveName[1];
                         _sbuFilemusic.m_field.savePath = item.UploadPath + @"\" + item.fileobj.FileInfo.Name;
 
-                        _sbuFilemusic.m_field.efileType = CalleVex.BackupRestore.SBU.SBUItemConverter.GetFileType(_sbuFilemusic.m_field.savePath);
-                        if (GetMediaType(_sbuFilemusic.m_field.efileType) == CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_MUSIC)
+                        _sbuFilemusic.m_field.efileType = Kies.Common.MDG.SBUItemConverter.GetFileType(_sbuFilemusic.m_field.savePath);
+                        if (GetMediaType(_sbuFilemusic.m_field.efileType) == Kies.Common.MDG.MEDIATYPE.MEDIA_MUSIC)
                         {
                             Microsoft.Win32.Registry.SetValue(strBnR, "Music", "TRUE");
                         }
-                        if (GetMediaType(_sbuFilemusic.m_field.efileType) == CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_PHOTO)
+                        if (GetMediaType(_sbuFilemusic.m_field.efileType) == Kies.Common.MDG.MEDIATYPE.MEDIA_PHOTO)
                         {
                             Microsoft.Win32.Registry.SetValue(strBnR, "Photo", "TRUE");
                         }
-                        if (GetMediaType(_sbuFilemusic.m_field.efileType) == CalleVex.BackupRestore.SBU.MEDIATYPE.MEDIA_VIDEO)
+                        if (GetMediaType(_sbuFilemusic.m_field.efileType) == Kies.Common.MDG.MEDIATYPE.MEDIA_VIDEO)
                         {
                             Microsoft.Win32.Registry.SetValue(strBnR, "Video", "TRUE");
                         }
 
-                        _sbuFilemusic.m_field.eStorage = CalleVex.BackupRestore.SBU.STORAGETYPE.STORAGE_INTERNAL;
+                        _sbuFilemusic.m_field.eStorage = Kies.Common.MDG.STORAGETYPE.STORAGE_INTERNAL;
                         _manager.FileList.Add(_sbuFilemusic);
                     }
                     catch (Exception ex)

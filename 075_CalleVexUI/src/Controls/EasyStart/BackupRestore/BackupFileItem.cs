@@ -1,6 +1,7 @@
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Interfaces.FileService;
 using CalleVex.Services.FileServiceImpl;
+using Kies.Common.MDG;
 
 namespace CalleVex.UI.Controls.EasyStart.BackupRestore
 {

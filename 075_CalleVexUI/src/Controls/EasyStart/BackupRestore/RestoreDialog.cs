@@ -26,6 +26,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
     using System.Windows.Media.Animation;
     using System.Collections.ObjectModel;
     using CalleVex.Common.Util;
+    using Kies.Common.MDG;
     using ProgressChangedEventArgs = CalleVex.Common.Interfaces.FileService.ProgressChangedEventArgs;
 
     public partial class RestoreDialog : UserControl, INotifyPropertyChanged

@@ -24,6 +24,7 @@ using CalleVex.UI.Common;
 using CalleVex.UI.Events;
 using CalleVex.UI.Controls.EasyStart;
 using CalleVex.Common.Interfaces.DeviceDataService;
+using Kies.Common.MDG;
 
 
 namespace CalleVex.UI.Controls.EasyStart.MDGTransfer

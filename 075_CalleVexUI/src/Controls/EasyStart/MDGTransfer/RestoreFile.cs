@@ -2,6 +2,7 @@ using CalleVex.Common;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Interfaces.FileService;
 using CalleVex.Services.FileServiceImpl;
+using Kies.Common.MDG;
 using System;
 using System.Collections.Generic;
 using System.Windows;
