@@ -156,12 +156,17 @@ namespace CalleVex.Media
         LOCKSCREEN              = 0x00001000,
         /// <summary>
         /// Kinds without a category byte, compared by equality only: a firmware file, a theme,
-        /// a backup file and a settings item of the transfer.
+        /// a backup file, a settings item, an item of a plug-in device's sync, a folder,
+        /// forward-locked DRM content and a kind the user defined.
         /// </summary>
         EMEDIATYPE_FIRMWARE     = 0x00000002,
         THEME                   = 0x00000003,
         BACKUP                  = 0x00000004,
         TTINGS                  = 0x00000005,
+        PluginSync              = 0x00000006,
+        Directory               = 0x00000007,
+        DrmForward              = 0x00000008,
+        UserDefined             = 0x00000009,
         /// <summary>
         /// The 3D sound formats that Korean phones take (in the audio category, 0x80 band).
         /// </summary>

@@ -135,6 +135,15 @@ namespace Kies.Common.MDG
 		END
 	}
 
+	/// <summary>
+	/// The file flag (SBUManager.FileFlag) of what an opened backup file hands out: ALL is the
+	/// flag SBUManager.Clear sets, every kind of content.
+	/// </summary>
+	public enum SBU_MODE : uint
+	{
+		ALL = 7
+	}
+
 	public enum SBUTYPE
 	{
 		eTypeA = 0x0,

@@ -420,6 +420,19 @@ namespace Kies.Common.MDG
 		public Int32 nSMemo2Cnt;
 		public Int32 nTMemo2Cnt;
 		public UInt64 nFileSize;
+
+		/// <summary>
+		/// An empty header: no names and every count 0.
+		/// </summary>
+		public void Init()
+		{
+			this = new SBUHeader();
+			strSerial = "";
+			strHWName = "";
+			strModelName = "";
+			strSWVersion = "";
+			strUserdLanguage = "";
+		}
 	}
 
 	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]

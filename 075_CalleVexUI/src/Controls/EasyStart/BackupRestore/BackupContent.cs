@@ -1277,7 +1277,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
 
         private void DebugLog(string msg)
         {
-            OBRARENLogger.Log(String.Format("{0} : [{1}][{2}][{3}]-{4}", DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"), "BackupContent", ContentType.ToString(), State.ToString(), msg), OBRARENLog.Level.INFO);
+            OBRARENLogger.Log(String.Format("{0} : [{1}][{2}][{3}]-{4}", DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"), "BackupContent", ContentType.ToString(), State.ToString(), msg), LOG_LEVEL.INFO);
         }
 
         #endregion
