@@ -1,5 +1,4 @@
 using Kies.Plugin.MDGLib.CommonForMDG;
-using Kies.Plugin.MDGLib.Item;
 namespace Kies.Plugin.MDGLib
 {
     /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using Kies.Plugin.MDGLib.Item;
 using Kies.Interface.Util;
 
 /*
