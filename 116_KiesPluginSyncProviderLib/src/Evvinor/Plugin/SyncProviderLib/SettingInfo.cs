@@ -1,4 +1,4 @@
-namespace Evvinor.Plugin.SyncProviderLib
+namespace Kies.Plugin.SyncProviderLib
 {
     /// <summary>
     /// Flags that select which contact fields take part in a sync; all start false.

@@ -1,8 +1,8 @@
 using System;
 
-using Evvinor.Common.DeviceServiceLib.DeviceDataService.Data;
+using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 
-namespace Evvinor.Plugin.SyncProviderLib
+namespace Kies.Plugin.SyncProviderLib
 {   
     /// <summary>
     /// Pairs a local item with what the transfer needs; ItemData is fixed at construction,

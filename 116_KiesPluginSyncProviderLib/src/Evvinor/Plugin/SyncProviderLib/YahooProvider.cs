@@ -9,10 +9,10 @@ using System.Globalization;
 using OAuth.Net.Common;
 using OAuth.Net.Components;
 
-using Evvinor.Plugin.SyncProviderLib.Yahoo.HttpWeb;
-using Evvinor.Common.DeviceServiceLib.Interface.DeviceManagement;
+using Kies.Plugin.SyncProviderLib.Yahoo.HttpWeb;
+using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 
-namespace Evvinor.Plugin.SyncProviderLib
+namespace Kies.Plugin.SyncProviderLib
 {
     /// <summary>
     /// Signs in to the service by OAuth 1.0, keeps the tokens fresh and signs every request sent
@@ -80,7 +80,7 @@ namespace Evvinor.Plugin.SyncProviderLib
             yahooHttp.provider = this;
         }
 
-        public YahooProvider(Evvinor.Common.DeviceServiceLib.Interface.DeviceDataService.SYNC_DATASTORE datastore,
+        public YahooProvider(Kies.Common.DeviceServiceLib.Interface.DeviceDataService.SYNC_DATASTORE datastore,
                                         Guid replicaId,
                                         string folderPath,
                                         string knowledgeFilePath,
