@@ -2,6 +2,7 @@ using System;
 
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using Microsoft.Synchronization;
+using CalleVex.Sync;
 
 namespace Kies.Plugin.SyncProviderLib
 {

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Runtime.Serialization.Formatters.Binary;
 using Microsoft.Synchronization;
+using CalleVex.Sync;
 using System.ComponentModel;
 using System.Globalization;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;

@@ -11,6 +11,7 @@ using System.Reflection.Emit;
 using System.Net;
 
 using Microsoft.Synchronization;
+using CalleVex.Sync;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Phonebook;
 using Kies.Common.DeviceServiceLib.DeviceDataService;

@@ -1,5 +1,6 @@
 using System;
 using Microsoft.Synchronization;
+using CalleVex.Sync;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 
 namespace Kies.Plugin.SyncProviderLib

@@ -5,6 +5,7 @@ using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using Microsoft.Synchronization;
+using CalleVex.Sync;
 
 namespace Kies.Plugin.SyncProviderLib
 {

@@ -10,6 +10,7 @@ using ADODB;
 
 using Microsoft;
 using Microsoft.Synchronization;
+using CalleVex.Sync;
 using Microsoft.Win32;
 using Microsoft.Office.Interop.Outlook;
 using Microsoft.Office.Interop;

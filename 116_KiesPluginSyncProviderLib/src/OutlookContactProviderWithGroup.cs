@@ -5,6 +5,7 @@ using Microsoft.Win32;
 
 using Microsoft.Office.Interop.Outlook;
 using Microsoft.Synchronization;
+using CalleVex.Sync;
 
 using Kies.Common.Pims.PIc47;
 using Microsoft.Contacts;

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Microsoft.Synchronization;
+using CalleVex.Sync;
 using System.Linq;
 using System.Text;
 using Kies.Common.Util;

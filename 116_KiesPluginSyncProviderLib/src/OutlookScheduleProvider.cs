@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Microsoft.Synchronization;
+using CalleVex.Sync;
 using Microsoft.Office.Interop.Outlook;
 using Google.GData.Client;
 using System.Globalization;

@@ -2,6 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using MGOutlookProvider = Microsoft.Office.Interop.Outlook;
 using Microsoft.Synchronization;
+using CalleVex.Sync;
 using Microsoft.Synchronization.MetadataStorage;
 
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;

@@ -5,6 +5,7 @@ using System.Data.OleDb;
 using System.Threading;
 
 using Microsoft.Synchronization;
+using CalleVex.Sync;
 
 using Kies.Interface.Device;
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;

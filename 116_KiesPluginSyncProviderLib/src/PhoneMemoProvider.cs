@@ -5,6 +5,7 @@ using System.Globalization;
 using System.IO;
 using System.Text;
 using Microsoft.Synchronization;
+using CalleVex.Sync;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
 
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;

@@ -10,6 +10,7 @@ using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 using DeviceDataServiceLib;
 using System.Security.Cryptography;
+using CalleVex.Sync;
 
 namespace Kies.Plugin.SyncProviderLib
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
 using Microsoft.Synchronization;
+using CalleVex.Sync;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 

@@ -6,6 +6,7 @@ using Kies.Common.DeviceServiceLib.Interface;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Device;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using Microsoft.Synchronization;
+using CalleVex.Sync;
 using SYNC_TABLES = Kies.Common.DeviceServiceLib.Interface.DeviceDataService.SYNC_TABLES;
 
 namespace Kies.Plugin.SyncProviderLib

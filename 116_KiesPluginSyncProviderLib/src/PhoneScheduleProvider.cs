@@ -7,6 +7,7 @@ using System.Text;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using Microsoft.Synchronization;
+using CalleVex.Sync;
 using Kies.Common.DeviceServiceLib;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;

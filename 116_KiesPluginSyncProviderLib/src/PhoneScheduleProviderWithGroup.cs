@@ -10,6 +10,7 @@ namespace Kies.Plugin.SyncProviderLib
     using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
     using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
     using Microsoft.Synchronization;
+    using CalleVex.Sync;
 
     #endregion
 

@@ -9,6 +9,7 @@ using Kies.Locale.Resources;
 using Kies.Plugin.SyncProviderLib.Yahoo.Http;
 using Kies.Plugin.SyncProviderLib.Yahoo.Xml;
 using Microsoft.Synchronization;
+using CalleVex.Sync;
 using System;
 using System.Collections;
 using System.Collections.Generic;
