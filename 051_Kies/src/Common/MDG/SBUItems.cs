@@ -107,7 +107,8 @@ namespace Kies.Common.MDG
 		CALTYPE_ANNIVERSARY,
 		CALTYPE_TODO,
 		CALTYPE_MEMO,
-		CALTYPE_EVENT
+		CALTYPE_EVENT,
+		CALTYPE_NONE
 	}
 
 	public enum CALENDARITEM_ALARMTYPE
@@ -886,7 +887,7 @@ namespace Kies.Common.MDG
 		public string mode;
 		public string attribute;
 		public string createdDT;
-		public string date;
+		public double date;
 		public string messageID;
 		public string transactionID;
 		public string subject;
@@ -913,7 +914,7 @@ namespace Kies.Common.MDG
 		public IntPtr mode;
 		public IntPtr attribute;
 		public IntPtr createdDT;
-		public IntPtr date;
+		public double date;
 		public IntPtr messageID;
 		public IntPtr transactionID;
 		public IntPtr subject;
