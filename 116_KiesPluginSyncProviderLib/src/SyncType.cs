@@ -1,0 +1,31 @@
+namespace Kies.Plugin.SyncProviderLib
+{
+    /// <summary>
+    /// Which sync a provider runs; DebugPrint writes it into each log line as [SYNC_name].
+    /// </summary>
+    public enum SYNC_TYPE
+    {
+        common = 0,
+        Outlook_Contact,
+        Outlook_Schedule,
+        Outlook_Todo,
+        Outlook_Memo,
+        Google,
+        Yahoo,
+        Multimedia_Photo,
+        Multimedia_Video,
+        Multimedia_PodCast,
+        Multimedia_PCFile
+    }
+
+    /// <summary>
+    /// The direction of a one-way sync, as the sync setting's selected index gives it to
+    /// GeneralProvider (0 is both ways): 1 keeps the phone's data and applies it to the target
+    /// only, 2 keeps the target's and applies it to the device only.
+    /// </summary>
+    public enum SyncApplyDirection
+    {
+        APPLY_ONLY_TARGET = 1,
+        APPLY_ONLY_DEVICE = 2
+    }
+}
