@@ -83,7 +83,7 @@ namespace Kies.Plugin.SyncProviderLib
             }
             catch (System.Exception ex)
             {
-                DebugPrint(ex.Message, SyncHelper.SYNC_TYPE.Outlook_Contact);
+                DebugPrint(ex.Message, SYNC_TYPE.Outlook_Contact);
                 SetLastProcessMethodInfo("FailToLoadFolder");
                 throw new CustomOutlookException(ex.Message);
             }
@@ -202,7 +202,7 @@ namespace Kies.Plugin.SyncProviderLib
             {
                 string OSVersion = _helper.getOSVersion();
                 int OS_type = _helper.getOutlook2010Bitness();
-                DebugPrint($"_sOutlookVersion={_sOutlookVersion}, _helper.getOSVersion()={OSVersion}, _lastSyncedDate={_lastSyncedDate.ToString("yyyy-MM-dd HH:mm")}, _tickCount={_tickCount}", SyncHelper.SYNC_TYPE.Outlook_Contact);
+                DebugPrint($"_sOutlookVersion={_sOutlookVersion}, _helper.getOSVersion()={OSVersion}, _lastSyncedDate={_lastSyncedDate.ToString("yyyy-MM-dd HH:mm")}, _tickCount={_tickCount}", SYNC_TYPE.Outlook_Contact);
 
                 IsUseRedemption = isUseRedemption();
 
@@ -218,7 +218,7 @@ namespace Kies.Plugin.SyncProviderLib
                         FindLocalChangesNormal(iSequence);
 
                         IsUseRedemption = false;
-                        DebugPrint("[REDEMPTION] IsRedemption " + IsUseRedemption.ToString() + " Outlook Error is occured, and skipredemption(Registry)  is set to non-zero", SyncHelper.SYNC_TYPE.Outlook_Contact);
+                        DebugPrint("[REDEMPTION] IsRedemption " + IsUseRedemption.ToString() + " Outlook Error is occured, and skipredemption(Registry)  is set to non-zero", SYNC_TYPE.Outlook_Contact);
                         return;
                     }
                 }
@@ -243,7 +243,7 @@ namespace Kies.Plugin.SyncProviderLib
 
         private void FindLocalChangesNormal(int iSequence)
         {
-            DebugPrint("start FindLocalChangesNormal==============================", SyncHelper.SYNC_TYPE.Outlook_Contact);
+            DebugPrint("start FindLocalChangesNormal==============================", SYNC_TYPE.Outlook_Contact);
             ulong newTickCount = _tickCount;
 
             int total = 0;
@@ -313,7 +313,7 @@ namespace Kies.Plugin.SyncProviderLib
             }
             catch (System.Exception ex)
             {
-                DebugPrint(ex.Message, SyncHelper.SYNC_TYPE.Outlook_Contact);
+                DebugPrint(ex.Message, SYNC_TYPE.Outlook_Contact);
             }
 
             ProgressEventArgs pe_beforedelete = new ProgressEventArgs(0, 0, iSequence);
@@ -333,7 +333,7 @@ namespace Kies.Plugin.SyncProviderLib
                 {
                     ItemContactMetadata cmeta = metadata as ItemContactMetadata;
 
-                    DebugPrint(string.Format("{0} {1} {2} {3}", cmeta.ItemId.ToString(), cmeta.Suid, cmeta.ChangeVersion.ToString(), cmeta.Uri), SyncHelper.SYNC_TYPE.Outlook_Contact);
+                    DebugPrint(string.Format("{0} {1} {2} {3}", cmeta.ItemId.ToString(), cmeta.Suid, cmeta.ChangeVersion.ToString(), cmeta.Uri), SYNC_TYPE.Outlook_Contact);
 
                     // A record whose contact can no longer be found, or now sits outside the
                     // synced folders, is marked deleted. Records that are already tombstones are
@@ -370,7 +370,7 @@ namespace Kies.Plugin.SyncProviderLib
             }
             #endregion
 
-            DebugPrint("end FindLocalChangesNormal==============================", SyncHelper.SYNC_TYPE.Outlook_Contact);
+            DebugPrint("end FindLocalChangesNormal==============================", SYNC_TYPE.Outlook_Contact);
         }
 
         private void getItems_OL(MAPIFolder folder, ulong tickCount, Dictionary<string, object> metaTables, int total, ref int count)
@@ -431,7 +431,7 @@ namespace Kies.Plugin.SyncProviderLib
                 }
                 catch (System.Exception ex)
                 {
-                    DebugPrint(ex.ToString(), SyncHelper.SYNC_TYPE.Outlook_Contact);
+                    DebugPrint(ex.ToString(), SYNC_TYPE.Outlook_Contact);
                 }
                 #endregion
             }
@@ -442,7 +442,7 @@ namespace Kies.Plugin.SyncProviderLib
 
         private bool FindLocalOnlyChangedItem(int iSequence)
         {
-            DebugPrint("start FindLocalOnlyChangedItem==============================", SyncHelper.SYNC_TYPE.Outlook_Contact);
+            DebugPrint("start FindLocalOnlyChangedItem==============================", SYNC_TYPE.Outlook_Contact);
             SetLastProcessMethodInfo("Begin : FindLocalOnlyChangedItem");
 
             try
@@ -456,7 +456,7 @@ namespace Kies.Plugin.SyncProviderLib
 
                     if (_bAllFolders)
                     {
-                        DebugPrint("<<< _bAllFolders=true =============================", SyncHelper.SYNC_TYPE.Outlook_Contact);
+                        DebugPrint("<<< _bAllFolders=true =============================", SYNC_TYPE.Outlook_Contact);
 
                         if (_listAllFolders == null)
                         {
@@ -467,9 +467,9 @@ namespace Kies.Plugin.SyncProviderLib
                         {
                             MAPIFolder folder = pair.Value;
                             total += folder.Items.Count;
-                            DebugPrint($"foldername='{folder.Name}', folderitemcount='{folder.Items.Count}'", SyncHelper.SYNC_TYPE.Outlook_Contact);
+                            DebugPrint($"foldername='{folder.Name}', folderitemcount='{folder.Items.Count}'", SYNC_TYPE.Outlook_Contact);
                         }
-                        DebugPrint($">>> total='{total}' ==================", SyncHelper.SYNC_TYPE.Outlook_Contact);
+                        DebugPrint($">>> total='{total}' ==================", SYNC_TYPE.Outlook_Contact);
 
                         foreach (KeyValuePair<string, MAPIFolder> pair in _listAllFolders)
                         {
@@ -496,10 +496,10 @@ namespace Kies.Plugin.SyncProviderLib
                             {
                                 MAPIFolder folder = pair.Value;
                                 total += folder.Items.Count;
-                                DebugPrint($"foldername='{folder.Name}', folderitemcount='{folder.Items.Count}'", SyncHelper.SYNC_TYPE.Outlook_Contact);
+                                DebugPrint($"foldername='{folder.Name}', folderitemcount='{folder.Items.Count}'", SYNC_TYPE.Outlook_Contact);
                             }
                         }
-                        DebugPrint($">>> _bAllFolders=false, total='{total}' ==================", SyncHelper.SYNC_TYPE.Outlook_Contact);
+                        DebugPrint($">>> _bAllFolders=false, total='{total}' ==================", SYNC_TYPE.Outlook_Contact);
 
                         foreach (KeyValuePair<string, MAPIFolder> pair in _listAllFolders)
                         {
@@ -522,11 +522,11 @@ namespace Kies.Plugin.SyncProviderLib
             }
             catch (System.Exception ex)
             {
-                DebugPrint(ex.Message, SyncHelper.SYNC_TYPE.Outlook_Contact);
+                DebugPrint(ex.Message, SYNC_TYPE.Outlook_Contact);
                 return false;
             }
 
-            DebugPrint("end FindLocalOnlyChangedItem==============================", SyncHelper.SYNC_TYPE.Outlook_Contact);
+            DebugPrint("end FindLocalOnlyChangedItem==============================", SYNC_TYPE.Outlook_Contact);
             SetLastProcessMethodInfo("End : FindLocalOnlyChangedItem");
 
             return true;
@@ -642,7 +642,7 @@ namespace Kies.Plugin.SyncProviderLib
                     }
                     catch (System.Exception ex)
                     {
-                        DebugPrint(ex.ToString(), SyncHelper.SYNC_TYPE.Outlook_Contact);
+                        DebugPrint(ex.ToString(), SYNC_TYPE.Outlook_Contact);
                         // The cursor moves on even when a record fails to parse, so one bad row
                         // does not end or freeze the recordset loop.
                         record.MoveNext();
