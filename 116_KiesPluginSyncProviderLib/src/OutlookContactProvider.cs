@@ -300,7 +300,7 @@ namespace Kies.Plugin.SyncProviderLib
             }
             catch (COMException ex)
             {
-                SyncHelper.DebugPrint(ex.ToString(), SyncHelper.SYNC_TYPE.common);
+                SyncHelper.DebugPrint(ex.ToString(), SYNC_TYPE.common);
 
                 // Only this COM error code is raised to the caller as a folder-load failure. Any
                 // other COM error ends the scan early and silently, and the deletion pass below is
