@@ -222,7 +222,8 @@ namespace Kies.Common.MDG
 		CALTYPE_ANNIVERSARY,
 		CALTYPE_TODO,
 		CALTYPE_MEMO,
-		CALTYPE_EVENT
+		CALTYPE_EVENT,
+		CALTYPE_NONE
 	}
 
 	public enum CALENDARITEM_ALARMTYPE
@@ -1014,7 +1015,7 @@ namespace Kies.Common.MDG
 		public string mode;
 		public string attribute;
 		public string createdDT;
-		public string date;
+		public double date;
 		public string messageID;
 		public string transactionID;
 		public string subject;
@@ -1041,7 +1042,7 @@ namespace Kies.Common.MDG
 		public IntPtr mode;
 		public IntPtr attribute;
 		public IntPtr createdDT;
-		public IntPtr date;
+		public double date;
 		public IntPtr messageID;
 		public IntPtr transactionID;
 		public IntPtr subject;
