@@ -141,7 +141,7 @@ namespace Kies.Common.MediaDB
                 executeResult = DBManager.CreateTable(schema);
                 // An existing table with this name counts as failure, so a temp table left over
                 // from an earlier run stops the copy.
-                if (executeResult == ExecuteResult.Exist)
+                if (executeResult == ExecuteResult.TableExists)
                 {//error
                     return null;
                 }
@@ -265,11 +265,11 @@ namespace Kies.Common.MediaDB
         {
             if (IsTableCorrect())
             {
-                bool dropSuccess = (DBManager.DropTable(oldTableName) == ExecuteResult.Success);
+                bool dropSuccess = (DBManager.DropTable(oldTableName) == ExecuteResult.ExecuteSuccess);
 
                 if (dropSuccess)
                 {
-                    bool renameSuccess = (DBManager.RenameTable(tempTableName, newTableName) == ExecuteResult.Success);
+                    bool renameSuccess = (DBManager.RenameTable(tempTableName, newTableName) == ExecuteResult.ExecuteSuccess);
                     return renameSuccess;
                 }
             }
@@ -365,7 +365,7 @@ namespace Kies.Common.MediaDB
             if (IsTableCorrect())
             {
                 ExecuteResult dropResult = DBManager.DropTable(this.TempTableName);
-                return (dropResult == ExecuteResult.Success);
+                return (dropResult == ExecuteResult.ExecuteSuccess);
             }
 
             return false;

@@ -7,15 +7,9 @@ using System.Xml.Serialization;
 using Kies.Interface;
 using Kies.Interface.Util;
 using Kies.Interface.Database;
-using Kies.Interface.Common.Util;
-using Kies.Interface.Network;
-using Kies.Interface.Event;
 using Kies.Interface.Multimedia;
-using Kies.Interface.MultiFileDownload;
 using Kies.Common.Util;
-using Kies.Common.Network;
 using Kies.Common.Multimedia;
-using Kies.Common.Multimedia.MetadataReader;
 
 namespace Kies.Common.MediaDB
 {

@@ -3,15 +3,12 @@ using System.Data;
 using System.Reflection;
 using System.Collections;
 using Kies.Common.Multimedia;
-using Kies.Common.Multimedia.MetadataReader;
 using Kies.Common.Util;
 using Kies.Interface.Database;
 using Kies.Interface;
-using Kies.Interface.Common.Util;
 using Kies.Interface.Util;
 using Kies.Interface.Multimedia;
 using Kies.Interface.Multimedia.Metadata;
-using Kies.Interface.MultiFileDownload;
 
 namespace Kies.Common.MediaDB
 {
@@ -40,7 +37,7 @@ namespace Kies.Common.MediaDB
         public EBookDB(IDBManager dbManager)
             :base(dbManager)
         {
-            MyContentsType = EContentsType.EBOOK;
+            MyContentsType = EContentsType.Ebook;
         }
 
         #endregion
@@ -196,10 +193,10 @@ namespace Kies.Common.MediaDB
             DataTable list = null;
             DataTable hasBookCoverTable = null;
 
-            if (eBookGroupType == EBookGroupType.BOOK)
+            if (eBookGroupType == EBookGroupType.Title)
             {
                 query = "SELECT "
-                       + (int)EBookGroupType.BOOK + " as GroupType, "
+                       + (int)EBookGroupType.Title + " as GroupType, "
                        + "Title as GroupName, "
                        + "Author, "
                        + "Category, "
@@ -211,7 +208,7 @@ namespace Kies.Common.MediaDB
                 // always 1.
                 list = HostDBManager.GetQueryTable(query, GetEBookGroupTableName(listName, eBookGroupType));
             }
-            else if (eBookGroupType == EBookGroupType.AUTHOR)
+            else if (eBookGroupType == EBookGroupType.Author)
             {
                 string baseTable = "TempTable";
                 string coverTable = "TempCoverTable";
@@ -228,7 +225,7 @@ namespace Kies.Common.MediaDB
                       + "                        end GroupName2 "
                       + "from("
                       + "SELECT "
-                          + (int)EBookGroupType.AUTHOR + " as GroupType, "
+                          + (int)EBookGroupType.Author + " as GroupType, "
                           + "Author as GroupName, "
                           + "Count(FilePath) as tempBookCount, "
                           + "Author ,"
@@ -344,7 +341,7 @@ namespace Kies.Common.MediaDB
                 }
 
             }
-            else if (eBookGroupType == EBookGroupType.CATEGORY)
+            else if (eBookGroupType == EBookGroupType.Category)
             {
                 string baseTable = "TempTable";
                 string coverTable = "TempCoverTable";
@@ -352,7 +349,7 @@ namespace Kies.Common.MediaDB
                 // This query reads the EBook table directly and not listQuery. Blank categories
                 // group under null through Cate, and GroupName is the trimmed name.
                 query = "SELECT "
-                      + (int)EBookGroupType.CATEGORY + " as GroupType, "
+                      + (int)EBookGroupType.Category + " as GroupType, "
                       + "Trim(Category) as GroupName, "
                       + "Count(FilePath) as BookCount "
                       + ",(Select BookCover as DBBookCoverImage From (EBook) Where Category=a.Category or (Category is null and a.Category is null) order by Date desc limit 1)as DBBookCoverImage"
@@ -456,7 +453,7 @@ namespace Kies.Common.MediaDB
                     }
                 }
             }
-            else if (eBookGroupType == EBookGroupType.ALL)
+            else if (eBookGroupType == EBookGroupType.None)
             {
                 // ALL returns every book row without grouping.
                 query = "select *, GroupName from EBook";
@@ -504,13 +501,13 @@ namespace Kies.Common.MediaDB
             // playlist name. The result then goes to the grouping method as listQuery.
             switch (eBookGroupType)
             {
-                case EBookGroupType.BOOK:
+                case EBookGroupType.Title:
                     query = "SELECT AlbumArt, Album, Artist, m.FilePath as FilePath FROM Music m, PlaylistItems i WHERE i.FilePath = m.FilePath AND i.PlaylistName ='" + HostDBManager.MakeArgumentForEqualStatement(listName) + "'";
                     break;
-                case EBookGroupType.AUTHOR:
+                case EBookGroupType.Author:
                     query = "SELECT AlbumArt, Album, Artist, m.FilePath as FilePath FROM Music m, PlaylistItems i WHERE i.FilePath = m.FilePath and i.PlaylistName ='" + HostDBManager.MakeArgumentForEqualStatement(listName) + "'";
                     break;
-                case EBookGroupType.CATEGORY:
+                case EBookGroupType.Category:
                     query = "SELECT AlbumArt, Album, Genre, m.FilePath as FilePath FROM Music m, PlaylistItems i WHERE i.FilePath = m.FilePath and i.PlaylistName = '" + HostDBManager.MakeArgumentForEqualStatement(listName) + "'";
                     break;
                 default:

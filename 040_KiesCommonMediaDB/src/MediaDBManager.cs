@@ -108,7 +108,7 @@ namespace Kies.Common.MediaDB
             {
                 result = HostDBManager.CreateTable(tableScheme);
 
-                if (result == ExecuteResult.Failure)
+                if (result == ExecuteResult.CreateFailed)
                 {
                     OBRARENLogger.Log("[## DB ##] Failed to Create Table : " + tableScheme.TableName);
                     return false;
@@ -319,11 +319,11 @@ namespace Kies.Common.MediaDB
             // values can no longer be read.
             string thumbnailPath = string.Empty;
 
-            if (MyContentsType == EContentsType.Audio)
+            if (MyContentsType == EContentsType.Music)
             {
                 thumbnailPath = row["AlbumArtLocalPath"].ToString();
             }
-            else if (MyContentsType == EContentsType.Video || MyContentsType == EContentsType.Image)
+            else if (MyContentsType == EContentsType.Video || MyContentsType == EContentsType.Photo)
             {
                 thumbnailPath = row["ThumbnailPath"].ToString();
             }
@@ -335,7 +335,7 @@ namespace Kies.Common.MediaDB
             #region [Tags] TagItems Remove
             // Tags are kept only for video, image and ebook items, so audio rows skip the TagItems
             // cleanup.
-            if (MyContentsType == EContentsType.Video || MyContentsType == EContentsType.Image || MyContentsType == EContentsType.Ebook)
+            if (MyContentsType == EContentsType.Video || MyContentsType == EContentsType.Photo || MyContentsType == EContentsType.Ebook)
             {
                 DeleteTagItems(row.Field<string>("FilePath"));
             } 
@@ -610,7 +610,7 @@ namespace Kies.Common.MediaDB
 
                 // AllContent playlists also keep condition rows, so their conditions are removed
                 // along with those of smart playlists.
-                if (type == EPlaylistType.SmartPlayList || type == EPlaylistType.AllContent)
+                if (type == EPlaylistType.Smart || type == EPlaylistType.Auto)
                     DeleteSmartPlaylistCondition(playlistName);
 
                 // Items are removed before the playlist row itself, so no item is left pointing at
@@ -660,7 +660,7 @@ namespace Kies.Common.MediaDB
 
             // Only user and smart playlists can be renamed; any other type leaves the row
             // untouched and returns false.
-            if (type != EPlaylistType.UserPlaylist && type != EPlaylistType.SmartPlayList)
+            if (type != EPlaylistType.User && type != EPlaylistType.Smart)
                 return false;
 
             try
@@ -669,11 +669,11 @@ namespace Kies.Common.MediaDB
                 // is thrown, the method returns false but the edited row is not rolled back.
                 row["PlaylistName"] = newPlaylistName;
 
-                if (type == EPlaylistType.UserPlaylist)
+                if (type == EPlaylistType.User)
                 {
                     RenameUserPlaylist(oldPlaylistName, newPlaylistName);
                 }
-                else if (type == EPlaylistType.SmartPlayList)
+                else if (type == EPlaylistType.Smart)
                 {
                     RenameSmartPlaylist(oldPlaylistName, newPlaylistName);
                 }
@@ -725,13 +725,13 @@ namespace Kies.Common.MediaDB
         {
             // Duplicates are found by joining a few columns with ||. For example, an image with
             // FileSize 1024, Width 64 and Height 48 gives the key "10246448". Different values can
-            // therefore join into the same text, and Ebook or any other type leaves the query
+            // therefore join into the same text, and any other type leaves the query
             // empty.
             String tableAlias = "duple_" + ContentsTableName;
 
             string query = "";
 
-            if (MyContentsType == EContentsType.Image)
+            if (MyContentsType == EContentsType.Photo)
             {
                 query = "select * from " + ContentsTableName + " where (FileSize || Width || Height) in (select FileSize || Width || Height from " + ContentsTableName + " group by FileSize || Width || Height having count(*)  > 1) order by Title";
             }
@@ -739,11 +739,11 @@ namespace Kies.Common.MediaDB
             {
                 query = "select * from " + ContentsTableName + " where Title in (select Title from " + ContentsTableName + " group by Title having count(*)  > 1) order by Title";
             }
-            else if (MyContentsType == EContentsType.Audio)
+            else if (MyContentsType == EContentsType.Music)
             {
                 query = "select * from " + ContentsTableName + " where (Title || Artist) in (select Title || Artist from " + ContentsTableName + " group by Title || Artist having count(*)  > 1) order by Title";
             }
-            else if (MyContentsType == EContentsType.Document)
+            else if (MyContentsType == EContentsType.Ebook)
             {
                 query = "select * from " + ContentsTableName + " where (Title || Author) in (select Title || Author from " + ContentsTableName + " group by Title || Author having count(*)  > 1) order by Title";
             }
@@ -765,7 +765,7 @@ namespace Kies.Common.MediaDB
 
         public DataTable GetTagItemsTable(string playlistName, bool isNeedTempTagInfo)
         {
-            if (MyContentsType != EContentsType.Image && MyContentsType != EContentsType.Video)
+            if (MyContentsType != EContentsType.Photo && MyContentsType != EContentsType.Video)
             {
                 return null;
             }
@@ -808,7 +808,7 @@ namespace Kies.Common.MediaDB
 
         public DataTable GetTagItemsTableForSelectedItems(IEnumerable<DataRowView> items)
         {
-            if (MyContentsType != EContentsType.Image && MyContentsType != EContentsType.Video)
+            if (MyContentsType != EContentsType.Photo && MyContentsType != EContentsType.Video)
             {
                 return null;
             }
@@ -1178,7 +1178,7 @@ namespace Kies.Common.MediaDB
 
             // SQLite integer columns come back as Int64, so they are cast to int before being
             // turned into enums. The last argument is true only for smart playlists.
-            SmartPlaylistProperty playlist = new SmartPlaylistProperty(playlistName, (EContentsType)(int)(Playlist.Field<Int64>("ContentsType")), (int)(Playlist.Field<Int64>("PlaylistType")) == (int)EPlaylistType.SmartPlayList);
+            SmartPlaylistProperty playlist = new SmartPlaylistProperty(playlistName, (EContentsType)(int)(Playlist.Field<Int64>("ContentsType")), (int)(Playlist.Field<Int64>("PlaylistType")) == (int)EPlaylistType.Smart);
 
             //SmartPlayListCondition
             playlist.SmartPlaylistConditionList = new ObservableCollection<SmartPlaylistInfo>();

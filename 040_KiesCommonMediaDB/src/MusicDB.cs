@@ -83,7 +83,7 @@ namespace Kies.Common.MediaDB
         public MusicDB(IDBManager dbManager, IImageHelper imageHelper)
             : base(dbManager)
         {
-            MyContentsType = EContentsType.MUSIC;
+            MyContentsType = EContentsType.Music;
             ImageHelper = imageHelper;
         }
 
@@ -219,7 +219,7 @@ namespace Kies.Common.MediaDB
             if (string.IsNullOrEmpty(audioMetadata.FilePath))
                 return false;
 
-            if (audioMetadata.IsLicenseExpired && audioMetadata.DRMProperty == EMediaProperty.ForwardLock)
+            if (audioMetadata.IsLicenseExpired && audioMetadata.DRMProperty == EMediaProperty.MP_FORWARD_LOCK)
                 return false;
 
             if (this.ContentsDataTable == null || this.ContentsDataTable.PrimaryKey == null || this.ContentsDataTable.PrimaryKey.Length <= 0)
@@ -246,7 +246,7 @@ namespace Kies.Common.MediaDB
                 dataRow["DateAdded"] = DateTime.Now.Ticks;
                 dataRow["PlayCount"] = 0;
                 dataRow["Equalizer"] = audioMetadata.Equalizer;                
-                dataRow["PlayState"] = PlayStates.PlayStateNormal;
+                dataRow["PlayState"] = PlayStates.Stop;
                 dataRow["AlbumRating"] = audioMetadata.AlbumRating;
                 dataRow["Rating"] = 0;
                 dataRow["LinkError"] = false;
@@ -279,7 +279,7 @@ namespace Kies.Common.MediaDB
             dataRow["FileSize"] = audioMetadata.FileSize;
             dataRow["MediaType"] = (int)audioMetadata.MediaType;
             dataRow["FileTypeString"] = FileFormatManger.GetMediaTypeString(audioMetadata.MediaType);                
-            if (audioMetadata.IsLicenseExpired && audioMetadata.DRMProperty == EMediaProperty.DRM)
+            if (audioMetadata.IsLicenseExpired && audioMetadata.DRMProperty == EMediaProperty.MP_DRM_PROTECTED)
             {
                 dataRow["IsLicenseExpired"] = true;
             }
@@ -410,7 +410,7 @@ namespace Kies.Common.MediaDB
                     row = dataTable.NewRow();
                     row["GroupName"] = musicGroupInfo.GroupName;
                     row["GroupType"] = (int)musicGroupInfo.GroupType;
-                    row["PlayState"] = (int)PlayStates.PlayStateNormal;
+                    row["PlayState"] = (int)PlayStates.Stop;
                 }
 
                 // 대소문자만 다른 이름 처리
@@ -423,7 +423,7 @@ namespace Kies.Common.MediaDB
                 row["TrackCount"] = musicGroupInfo.TrackCount;
                 row["AlbumCount"] = musicGroupInfo.AlbumCount;
 
-                if (musicGroupInfo.GroupType == MusicGroupType.Default)
+                if (musicGroupInfo.GroupType == MusicGroupType.None)
                     return false;
 
                 string stmt = musicGroupInfo.GroupType.ToString() + "='" + HostDBManager.MakeArgumentForEqualStatement(musicGroupInfo.GroupName) + "'";
@@ -505,13 +505,13 @@ namespace Kies.Common.MediaDB
         {
             if (this.ContentsDataTable != null)
             {
-                DataRow[] playStateRows = this.ContentsDataTable.Select("PlayState<>" + (int)PlayStates.PlayStateNormal);
+                DataRow[] playStateRows = this.ContentsDataTable.Select("PlayState<>" + (int)PlayStates.Stop);
                 if (playStateRows != null)
                 {
                     foreach (DataRow playStateRow in playStateRows)
                     {
                         if (playStateRow != null)
-                            playStateRow["PlayState"] = PlayStates.PlayStateNormal;
+                            playStateRow["PlayState"] = PlayStates.Stop;
                     }
                 }
 
@@ -980,11 +980,11 @@ namespace Kies.Common.MediaDB
             SmartPlaylistProperty smartPlaylistProperty = GetSmartPlaylistProperty(playlistName);
 
             if (smartPlaylistProperty == null
-                || smartPlaylistProperty.PlaylistType != EPlaylistType.SMARTPLAYLIST
-                || smartPlaylistProperty.ContentsType != EContentsType.MUSIC)
+                || smartPlaylistProperty.PlaylistType != EPlaylistType.Smart
+                || smartPlaylistProperty.ContentsType != EContentsType.Music)
                 return null;
 
-            string query = smartPlaylistProperty.GetSmartPlaylistSQL(EContentsType.MUSIC);
+            string query = smartPlaylistProperty.GetSmartPlaylistSQL(EContentsType.Music);
             if (smartPlaylistProperty.IsCheckLimit)
             {
                 limitedItemCount = GetLimitItemCount(smartPlaylistProperty);
@@ -1010,20 +1010,20 @@ namespace Kies.Common.MediaDB
                 return 0;
             }
 
-            if (smartPlaylistProperty.propertyLimit == LimitProperty.Items)
+            if (smartPlaylistProperty.propertyLimit == LimitProperty.NumOfItems)
             {
                 return nLimit;
             }
 
-            DataTable dataTable = HostDBManager.GetQueryTable(smartPlaylistProperty.GetSmartPlaylistSQL(EContentsType.MUSIC),
+            DataTable dataTable = HostDBManager.GetQueryTable(smartPlaylistProperty.GetSmartPlaylistSQL(EContentsType.Music),
                 GetLimitedSmartPlaylistTableName(smartPlaylistProperty.Title));
 
             int nCount = 0;
-            if (smartPlaylistProperty.propertyLimit == LimitProperty.GB
-                || smartPlaylistProperty.propertyLimit == LimitProperty.MB)
+            if (smartPlaylistProperty.propertyLimit == LimitProperty.GigaBytes
+                || smartPlaylistProperty.propertyLimit == LimitProperty.MegaBytes)
             {
                 long nLimitSize;
-                if (smartPlaylistProperty.propertyLimit == LimitProperty.GB)
+                if (smartPlaylistProperty.propertyLimit == LimitProperty.GigaBytes)
                 {
                     nLimitSize = nLimit * 1024L * 1024 * 1024;
                 }
@@ -1048,7 +1048,7 @@ namespace Kies.Common.MediaDB
             }
             else
             {
-                if (smartPlaylistProperty.propertyLimit == LimitProperty.Hrs)
+                if (smartPlaylistProperty.propertyLimit == LimitProperty.Hour)
                 {
                     nLimit = nLimit * 60 * 60;
                 }
@@ -1276,7 +1276,7 @@ namespace Kies.Common.MediaDB
             OBRARENLogger.Log("[MusicDB] MusicGroupTablePreLoadingFunc Start");
             foreach (MusicGroupType otherMusicGroupType in Enum.GetValues(typeof(MusicGroupType)))
             {
-                if (otherMusicGroupType != MusicGroupType.Default && otherMusicGroupType != par.ExceptGroupType)
+                if (otherMusicGroupType != MusicGroupType.None && otherMusicGroupType != par.ExceptGroupType)
                 {
                     OBRARENLogger.Log("[MusicDB] MusicGroupTablePreLoadingFunc Start /" + playlistName + "/" + playlistQuery + "/" + otherMusicGroupType);
                     GetPlaylistMusicGroupTable(playlistName, playlistQuery, otherMusicGroupType, par.IsForceLoading, false);

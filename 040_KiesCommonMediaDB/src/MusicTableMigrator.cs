@@ -8,7 +8,6 @@ using Kies.Interface.Multimedia;
 using System.Windows.Threading;
 using Kies.Interface;
 using System.Diagnostics.Contracts;
-using PluginHost;
 
 namespace Kies.Common.MediaDB
 {
@@ -90,7 +89,7 @@ namespace Kies.Common.MediaDB
 
                 if (albumArt != null)
                 {
-                    var bitmapSource = ImageHelper.LoadScaleDownBytesImage(albumArt);
+                    var bitmapSource = PluginHost.ImageHelper.LoadScaleDownBytesImage(albumArt);
 
                     // Thumbnails go under the user's Documents folder, for example
                     // Documents\Quavilor\Kies\thumbnail\music.

@@ -7,7 +7,6 @@ using Kies.Common.Multimedia;
 using Kies.Interface.Multimedia;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
-using PluginHost;
 
 namespace Kies.Common.MediaDB
 {
@@ -90,7 +89,7 @@ namespace Kies.Common.MediaDB
                 
                 if (image != null)
                 {
-                    var bitmapSource = ImageHelper.LoadScaleDownBytesImage(image);
+                    var bitmapSource = PluginHost.ImageHelper.LoadScaleDownBytesImage(image);
 
                     // Photo thumbnails follow the music layout under
                     // Documents\Quavilor\Kies\thumbnail\photo.

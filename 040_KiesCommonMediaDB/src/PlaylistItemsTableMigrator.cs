@@ -12,7 +12,7 @@ namespace Kies.Common.MediaDB
     sealed class PlayListItemsTableMigrator : DataTableMigrator
     {
         public PlayListItemsTableMigrator()
-            : base(EContentsType.PlayList, "PlayListItems", "Kies.Common.MediaDB.XML.PlaylistItemsTable.xml")
+            : base(EContentsType.Playlist, "PlayListItems", "Kies.Common.MediaDB.XML.PlaylistItemsTable.xml")
         {
         }
 
@@ -23,7 +23,7 @@ namespace Kies.Common.MediaDB
 
         private bool CheckUserPlayList(DataRow row)
         {
-            return row.Field<long>("PlayListType").Equals((long)EPlayListType.PlayList_User);
+            return row.Field<long>("PlayListType").Equals((long)EPlaylistType.User);
         }
 
         private DataRow GetPlaylist(long playListID)

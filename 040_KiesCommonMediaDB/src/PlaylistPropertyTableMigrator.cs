@@ -10,7 +10,7 @@ namespace Kies.Common.MediaDB
 {
     sealed class PlayListPropertyTableMigrator : DataTableMigrator
     {
-        public PlayListPropertyTableMigrator() : base(EContentsType.PlayList,"PlayListProperty","Kies.Common.MediaDB.XML.PlaylistPropertyTable.xml")
+        public PlayListPropertyTableMigrator() : base(EContentsType.Playlist,"PlayListProperty","Kies.Common.MediaDB.XML.PlaylistPropertyTable.xml")
         {
         }
 
@@ -27,7 +27,7 @@ namespace Kies.Common.MediaDB
 
         private bool CheckIsUserPlayList(DataRow row)
         {
-            return row.Field<long>("PlayListType").Equals((long)EPlayListType.PlayList_User);
+            return row.Field<long>("PlayListType").Equals((long)EPlaylistType.User);
         }
 
         protected override bool OnMigrateRow(DataRow newRow, DataRow oldRow)

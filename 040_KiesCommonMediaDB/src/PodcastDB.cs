@@ -117,9 +117,9 @@ namespace Kies.Common.MediaDB
             // XML의 Table Schema 정의를 사용해 Channel 테이블 생성
             DBSchema channelDbSchema = new DBSchema();
             Stream channelSchemaStream = Assembly.GetExecutingAssembly().GetManifestResourceStream("Kies.Common.MediaDB.XML.PodcastChannels.xml");
-            if (_hostManager.LoadTableSchemaFromXML(channelSchemaStream, ref channelDbSchema))
+            if (_hostManager.LoadTableSchemaFromXML(channelSchemaStream, out channelDbSchema))
             {
-                if (_hostManager.CreateTable(channelDbSchema) != ExecuteResult.NO_ERROR)
+                if (_hostManager.CreateTable(channelDbSchema) != ExecuteResult.ExecuteSuccess)
                     return false;
                 else
                     _podcastChannelsTableName = channelDbSchema.TableName;
@@ -128,9 +128,9 @@ namespace Kies.Common.MediaDB
             // XML의 Table Schema 정의를 사용해 Group 테이블 생성
             DBSchema groupDbSchema = new DBSchema();
             Stream groupSchemaStream = Assembly.GetExecutingAssembly().GetManifestResourceStream("Kies.Common.MediaDB.XML.PodcastGroups.xml");
-            if (_hostManager.LoadTableSchemaFromXML(groupSchemaStream, ref groupDbSchema))
+            if (_hostManager.LoadTableSchemaFromXML(groupSchemaStream, out groupDbSchema))
             {
-                if (_hostManager.CreateTable(groupDbSchema) != ExecuteResult.NO_ERROR)
+                if (_hostManager.CreateTable(groupDbSchema) != ExecuteResult.ExecuteSuccess)
                     return false;
                 else
                     _podcastGroupsTableName = groupDbSchema.TableName;
@@ -139,9 +139,9 @@ namespace Kies.Common.MediaDB
             // XML의 Table Schema 정의를 사용해 Media 테이블 생성
             DBSchema mediaDbSchema = new DBSchema();
             Stream mediaSchemaStream = Assembly.GetExecutingAssembly().GetManifestResourceStream("Kies.Common.MediaDB.XML.PodcastMedias.xml");
-            if (_hostManager.LoadTableSchemaFromXML(mediaSchemaStream, ref mediaDbSchema))
+            if (_hostManager.LoadTableSchemaFromXML(mediaSchemaStream, out mediaDbSchema))
             {
-                if (_hostManager.CreateTable(mediaDbSchema) != ExecuteResult.NO_ERROR)
+                if (_hostManager.CreateTable(mediaDbSchema) != ExecuteResult.ExecuteSuccess)
                     return false;
                 else
                     _podcastMediasTableName = mediaDbSchema.TableName;
@@ -150,9 +150,9 @@ namespace Kies.Common.MediaDB
             // XML의 Table Schema 정의를 사용해 Post 테이블 생성
             DBSchema postDbSchema = new DBSchema();
             Stream postSchemaStream = Assembly.GetExecutingAssembly().GetManifestResourceStream("Kies.Common.MediaDB.XML.PodcastPosts.xml");
-            if (_hostManager.LoadTableSchemaFromXML(postSchemaStream, ref postDbSchema))
+            if (_hostManager.LoadTableSchemaFromXML(postSchemaStream, out postDbSchema))
             {
-                if (_hostManager.CreateTable(postDbSchema) != ExecuteResult.NO_ERROR)
+                if (_hostManager.CreateTable(postDbSchema) != ExecuteResult.ExecuteSuccess)
                     return false;
                 else
                     _podcastPostsTableName = postDbSchema.TableName;
@@ -183,9 +183,9 @@ namespace Kies.Common.MediaDB
                     channelCount.Add(channelRow, new ChannelcountInfo());
 
                     // 구독하고 있는 Channel Status 변경
-                    if (channelRow["Status"] as string == ChannelStatus.SUSPEND.ToString() ||
-                        channelRow["Status"] as string == ChannelStatus.ERROR.ToString())
-                        channelRow["Status"] = ChannelStatus.COMPLETE.ToString();
+                    if (channelRow["Status"] as string == ChannelStatus.Cancel.ToString() ||
+                        channelRow["Status"] as string == ChannelStatus.Error.ToString())
+                        channelRow["Status"] = ChannelStatus.Normal.ToString();
 
                     channelRow["IsSelected"] = false;
                     channelRow["PlayStatus"] = string.Empty;
@@ -218,7 +218,7 @@ namespace Kies.Common.MediaDB
                     }
 
                     // Remove Orphan Rows
-                    string filter = string.Format("{0} = '{1}'", PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.CHANNEL].ParentColummn, _hostManager.MakeArgumentForEqualStatement(postRow[PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.CHANNEL].ChildColummn].ToString()));
+                    string filter = string.Format("{0} = '{1}'", PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.Channel_Episode].ParentColummn, _hostManager.MakeArgumentForEqualStatement(postRow[PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.Channel_Episode].ChildColummn].ToString()));
                     DataRow[] channelRow = ChannelsTable.Select(filter);
 
                     int rowCounter = channelRow.Length;
@@ -230,11 +230,11 @@ namespace Kies.Common.MediaDB
                     else
                     {
                         // 이상버전(O13, O14) 의 경우 일 때, Installing 상태에서 업그레이드 된 케이스는 Not Delivered 상태로 변경 필요..
-                        if (postRow["Status"] as string == PodcastPostItemStatus.DOWNLOADING.ToString()
+                        if (postRow["Status"] as string == PodcastPostItemStatus.Downloading.ToString()
                             ||
-                            postRow["Status"] as string == PodcastPostItemStatus.INSTALLING.ToString())
+                            postRow["Status"] as string == PodcastPostItemStatus.Installing.ToString())
                         {
-                            postRow["Status"] = PodcastPostItemStatus.NOT_DELIVERED.ToString();
+                            postRow["Status"] = PodcastPostItemStatus.NotDownloaded.ToString();
                             postRow["DownloadPercentage"] = 0;
                         }
 
@@ -255,13 +255,13 @@ namespace Kies.Common.MediaDB
                             // NOT_DELIVERED marks that the channel has pending posts. DELIVERED1
                             // and DELIVERED2 both enable play, but only DELIVERED1 adds to the
                             // unread count. Every post with a channel is counted as maintained.
-                            if (postRow["Status"] as string == PodcastPostItemStatus.NOT_DELIVERED.ToString())
+                            if (postRow["Status"] as string == PodcastPostItemStatus.NotDownloaded.ToString())
                                 channelCount[channelRow[0]].IsExistNotUpdatedPost = true;
-                            else if (postRow["Status"] as string == PodcastPostItemStatus.DELIVERED2.ToString() ||
-                                     postRow["Status"] as string == PodcastPostItemStatus.DELIVERED1.ToString())
+                            else if (postRow["Status"] as string == PodcastPostItemStatus.Delivered2.ToString() ||
+                                     postRow["Status"] as string == PodcastPostItemStatus.Delivered1.ToString())
                             {
                                 channelCount[channelRow[0]].IsPlayEnabled = true;
-                                if (postRow["Status"] as string == PodcastPostItemStatus.DELIVERED1.ToString())
+                                if (postRow["Status"] as string == PodcastPostItemStatus.Delivered1.ToString())
                                     channelCount[channelRow[0]].UnreadCount += 1;
                             }
                             channelCount[channelRow[0]].MaintainedPostCount += 1;
@@ -318,7 +318,7 @@ namespace Kies.Common.MediaDB
                 foreach (DataRow mediaRow in MediasTable.Rows)
                 {
                     // Remove Orphan Rows
-                    string filter = string.Format("{0} = '{1}'", PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.POST].ParentColummn, _hostManager.MakeArgumentForEqualStatement(mediaRow[PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.POST].ChildColummn].ToString()));
+                    string filter = string.Format("{0} = '{1}'", PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.Episode_Media].ParentColummn, _hostManager.MakeArgumentForEqualStatement(mediaRow[PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.Episode_Media].ChildColummn].ToString()));
                     DataRow[] postRow = PostsTable.Select(filter);
 
                     // Fallback for media whose PostGuid link is broken: it searches for a post by
@@ -408,14 +408,14 @@ namespace Kies.Common.MediaDB
                     dataSet.Tables.Add(this.MediasTable);
                 }
                 //channel -postitem Relation(1:n) 생성 
-                dataSet.Relations.Add(PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.CHANNEL].RelationName,
-                                      this.ChannelsTable.Columns[PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.CHANNEL].ParentColummn],
-                                      this.PostsTable.Columns[PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.CHANNEL].ChildColummn]);
+                dataSet.Relations.Add(PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.Channel_Episode].RelationName,
+                                      this.ChannelsTable.Columns[PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.Channel_Episode].ParentColummn],
+                                      this.PostsTable.Columns[PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.Channel_Episode].ChildColummn]);
 
                 //postitem - media Realtion(1:1) 생성
-                dataSet.Relations.Add(PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.POST].RelationName,
-                                      this.PostsTable.Columns[PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.POST].ParentColummn],
-                                      this.MediasTable.Columns[PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.POST].ChildColummn]);
+                dataSet.Relations.Add(PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.Episode_Media].RelationName,
+                                      this.PostsTable.Columns[PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.Episode_Media].ParentColummn],
+                                      this.MediasTable.Columns[PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.Episode_Media].ChildColummn]);
 
                 // 초기화
                 foreach (DataRow channelRow in ChannelsTable.Rows)
@@ -455,14 +455,14 @@ namespace Kies.Common.MediaDB
 
             if (e.Row != null)
             {
-                DataRow parentRow = e.Row.GetParentRow(PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.POST].RelationName);
+                DataRow parentRow = e.Row.GetParentRow(PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.Episode_Media].RelationName);
                 if (parentRow == null)
                     return;
 
                 // 삭제자체가 되기전이기 때문에, 임시 저장..
                 _deletedItem = parentRow;
 
-                DataRow grandParentRow = parentRow.GetParentRow(PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.CHANNEL].RelationName);
+                DataRow grandParentRow = parentRow.GetParentRow(PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.Channel_Episode].RelationName);
                 if (grandParentRow == null)
                     return;
 
@@ -488,11 +488,11 @@ namespace Kies.Common.MediaDB
                     }
                 }
 
-                DataRow parentPostRow = e.Row.GetParentRow(PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.POST].RelationName);
+                DataRow parentPostRow = e.Row.GetParentRow(PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.Episode_Media].RelationName);
                 if (parentPostRow == null)
                     return;
 
-                DataRow grandParentRow = parentPostRow.GetParentRow(PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.CHANNEL].RelationName);
+                DataRow grandParentRow = parentPostRow.GetParentRow(PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.Channel_Episode].RelationName);
                 if (grandParentRow == null)
                     return;
 
@@ -512,7 +512,7 @@ namespace Kies.Common.MediaDB
         {
             Int64 channelDuration = 0;
             Double channelLength = 0;
-            DataRow[] postRows = channelRow.GetChildRows(PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.CHANNEL].RelationName);
+            DataRow[] postRows = channelRow.GetChildRows(PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.Channel_Episode].RelationName);
 
             if (postRows != null && postRows.Length > 0)
             {
@@ -632,7 +632,7 @@ namespace Kies.Common.MediaDB
                 return false;
 
             DataRow[] channelRows = ChannelsTable.Select(string.Format("{0} = '{1}'"
-                , PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.CHANNEL].ParentColummn
+                , PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.Channel_Episode].ParentColummn
                 , _hostManager.MakeArgumentForEqualStatement(channelRelationValue)));
 
             if (channelRows == null || channelRows.Length <= 0)
@@ -642,7 +642,7 @@ namespace Kies.Common.MediaDB
             {
                 DataRow channelRow = channelRows[0];
                 // Remove Post & Media first..
-                DataRow[] postRows = channelRow.GetChildRows(PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.CHANNEL].RelationName);
+                DataRow[] postRows = channelRow.GetChildRows(PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.Channel_Episode].RelationName);
                 if (postRows != null && postRows.Length > 0)
                 {
                     // Remove All Child Rows
@@ -651,7 +651,7 @@ namespace Kies.Common.MediaDB
                         // Media rows are deleted before their posts so that
                         // MediasTable_RowDeleting can still walk media to post to channel and
                         // update the channel totals.
-                        DataRow[] mediaRows = postRow.GetChildRows(PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.POST].RelationName);
+                        DataRow[] mediaRows = postRow.GetChildRows(PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.Episode_Media].RelationName);
                         if (mediaRows != null && mediaRows.Length > 0)
                             DeleteMediaRows(mediaRows, false);
                     }
@@ -689,7 +689,7 @@ namespace Kies.Common.MediaDB
             }
 
             DataRow[] postRows = PostsTable.Select(string.Format("{0} = '{1}'"
-                , PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.POST].ParentColummn
+                , PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.Episode_Media].ParentColummn
                 , _hostManager.MakeArgumentForEqualStatement(episodeRelationValue)));
             if (postRows == null || postRows.Length <= 0)
                 return false;
@@ -697,7 +697,7 @@ namespace Kies.Common.MediaDB
             {
                 foreach (DataRow postRow in postRows)
                 {
-                    DataRow[] mediaRows = postRow.GetChildRows(PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.POST].RelationName);
+                    DataRow[] mediaRows = postRow.GetChildRows(PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.Episode_Media].RelationName);
                     if (mediaRows != null && mediaRows.Length > 0)
                         DeleteMediaRows(mediaRows, false);
                 }
@@ -733,7 +733,7 @@ namespace Kies.Common.MediaDB
                     continue;
 
                 DataRow[] postRows = PostsTable.Select(string.Format("{0} = '{1}'"
-                                , PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.POST].ParentColummn
+                                , PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.Episode_Media].ParentColummn
                                 , _hostManager.MakeArgumentForEqualStatement(episodeRelationValue)));
                 if (postRows != null && postRows.Length > 0)
                 {
@@ -741,7 +741,7 @@ namespace Kies.Common.MediaDB
                     {
                         foreach (DataRow postRow in postRows)
                         {
-                            DataRow[] mediaRows = postRow.GetChildRows(PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.POST].RelationName);
+                            DataRow[] mediaRows = postRow.GetChildRows(PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.Episode_Media].RelationName);
                             if (mediaRows != null && mediaRows.Length > 0)
                                 DeleteMediaRows(mediaRows, false);
                         }
@@ -830,7 +830,7 @@ namespace Kies.Common.MediaDB
                 }
                 else
                 {
-                    channelInfo.ChannelState = ChannelStatus.UPDATING;
+                    channelInfo.ChannelState = ChannelStatus.Updating;
                     AddChannel(channelInfo);
                 }
             }
@@ -884,7 +884,7 @@ namespace Kies.Common.MediaDB
                 {
                     // New episodes enter as DELIVERED1, but AddPost downgrades them to
                     // NOT_DELIVERED when the media has no FilePath.
-                    episodeInfo.Status = PodcastPostItemStatus.DELIVERED1;
+                    episodeInfo.Status = PodcastPostItemStatus.Delivered1;
                     AddPost(episodeInfo);
                 }
 
@@ -946,7 +946,7 @@ namespace Kies.Common.MediaDB
 
                     // 1:1 관계 이므로, Grand Parent 행도 정보 변경..
 
-                    postRow = row.GetParentRow(PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.POST].RelationName);
+                    postRow = row.GetParentRow(PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.Episode_Media].RelationName);
                     if (postRow != null)
                     {
                         try
@@ -1012,7 +1012,7 @@ namespace Kies.Common.MediaDB
             {
                 // A post counts as existing only when it has at least one media row. A post
                 // without media returns false.
-                DataRow[] mediaRows = row.GetChildRows(PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.POST].RelationName);
+                DataRow[] mediaRows = row.GetChildRows(PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.Episode_Media].RelationName);
 
                 if (mediaRows != null && mediaRows.Length > 0)
                 {
@@ -1089,7 +1089,7 @@ namespace Kies.Common.MediaDB
                 row["DownloadDate"] = DateTime.MinValue;
                 row["LastPlayDate"] = DateTime.MinValue;
                 // 1:1 관계(Post-Media) 이므로, 상위 Post아이템도 Media 정보에 맞게 초기화를 해준다.
-                DataRow parentRow = row.GetParentRow(PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.POST].RelationName);
+                DataRow parentRow = row.GetParentRow(PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.Episode_Media].RelationName);
                 if (parentRow != null)
                 {
                     try
@@ -1098,7 +1098,7 @@ namespace Kies.Common.MediaDB
                         parentRow["DetailMediaType"] = "MT_UNKNOWN";
                         parentRow["DownloadPercentage"] = 0;
                         parentRow["Length"] = 0;
-                        parentRow["Status"] = PodcastPostItemStatus.NOT_DELIVERED.ToString();
+                        parentRow["Status"] = PodcastPostItemStatus.NotDownloaded.ToString();
                     }
                     catch
                     {
@@ -1369,7 +1369,7 @@ namespace Kies.Common.MediaDB
 
                             if (episodeInfo.Title.Equals(tempMusicInfo.Title))
                             {
-                                episodeInfo.Status = PodcastPostItemStatus.DELIVERED1;
+                                episodeInfo.Status = PodcastPostItemStatus.Delivered1;
                                 episodeInfo.Media.FilePath = tempMusicInfo.FilePath;
                                 foreach (DataRow postRow in MediasTable.Rows)
                                 {
@@ -1400,7 +1400,7 @@ namespace Kies.Common.MediaDB
         {
             EMediaType fileMediaType = FormatManager.RetrieveFileMediaType(filePath);
 
-            if ((fileMediaType & EMediaType.MT_MUSIC) == EMediaType.MT_MUSIC)
+            if ((fileMediaType & EMediaType.MT_AUDIO) == EMediaType.MT_AUDIO)
             {
                 MusicInfo mInfo = new MusicInfo(filePath);
 
@@ -1459,9 +1459,9 @@ namespace Kies.Common.MediaDB
                             updatePost = true;
                             if (postItem.Media != null)
                                 postItem.Media.FilePath = mInfo.FilePath;
-                            postItem.Status = PodcastPostItemStatus.DELIVERED1;
+                            postItem.Status = PodcastPostItemStatus.Delivered1;
                             postItem.Media.Duration = TimeSpan.FromSeconds(mInfo.PlayLength);
-                            postItem.Media.DetailMediaType = EMediaType.MT_MUSIC;
+                            postItem.Media.DetailMediaType = EMediaType.MT_AUDIO;
                             postItem.Description = mInfo.Comment;
                             AddPost(postItem);
                         }
@@ -1533,7 +1533,7 @@ namespace Kies.Common.MediaDB
                                 if (postItem.Media != null)
                                     postItem.Media.FilePath = mInfo.FilePath;
 
-                                postItem.Status = PodcastPostItemStatus.DELIVERED1;
+                                postItem.Status = PodcastPostItemStatus.Delivered1;
                                 postItem.Media.Duration = TimeSpan.FromSeconds(mInfo.PlayLength);
                                 postItem.Media.DetailMediaType = EMediaType.MT_VIDEO;
 
@@ -1562,7 +1562,7 @@ namespace Kies.Common.MediaDB
         {
             EMediaType fileMediaType = FormatManager.RetrieveFileMediaType(filePath);
 
-            if ((fileMediaType & EMediaType.MT_MUSIC) == EMediaType.MT_MUSIC)
+            if ((fileMediaType & EMediaType.MT_AUDIO) == EMediaType.MT_AUDIO)
             {
                 MusicInfo mInfo = new MusicInfo(filePath);
 
@@ -1611,7 +1611,7 @@ namespace Kies.Common.MediaDB
                     // failure.
                     channelInfo.ChannelURL = podcastURL;
                     channelInfo.Title = podcastURL;
-                    channelInfo.ChannelState = ChannelStatus.NOT_EXIST;
+                    channelInfo.ChannelState = ChannelStatus.NotExist;
                     channelInfo.SubscriptChannel = true;
 
                     AddChannel(channelInfo);
@@ -1636,9 +1636,9 @@ namespace Kies.Common.MediaDB
                                 if (postItem.Media != null)
                                     postItem.Media.FilePath = mInfo.FilePath;
 
-                                postItem.Status = PodcastPostItemStatus.DELIVERED1;
+                                postItem.Status = PodcastPostItemStatus.Delivered1;
                                 postItem.Media.Duration = TimeSpan.FromSeconds(mInfo.PlayLength);
-                                postItem.Media.DetailMediaType = EMediaType.MT_MUSIC;
+                                postItem.Media.DetailMediaType = EMediaType.MT_AUDIO;
 
                                 AddPost(postItem);
                                 updateCount++;
@@ -1727,7 +1727,7 @@ namespace Kies.Common.MediaDB
                                 if (postItem.Media != null)
                                     postItem.Media.FilePath = mInfo.FilePath;
 
-                                postItem.Status = PodcastPostItemStatus.DELIVERED1;
+                                postItem.Status = PodcastPostItemStatus.Delivered1;
                                 postItem.Media.Duration = TimeSpan.FromSeconds(mInfo.PlayLength);
                                 postItem.Media.DetailMediaType = EMediaType.MT_VIDEO;
 
@@ -1899,7 +1899,7 @@ namespace Kies.Common.MediaDB
             // An episode with no local file is always stored as NOT_DELIVERED, whatever status the
             // caller set.
             if (string.IsNullOrEmpty(postItem.Media.FilePath))
-                postItem.Status = PodcastPostItemStatus.NOT_DELIVERED;
+                postItem.Status = PodcastPostItemStatus.NotDownloaded;
             postRow["Guid"] = postItem.Guid;
             postRow["ChannelURL"] = postItem.ChannelURL;
             postRow["Title"] = postItem.Title;
@@ -2000,7 +2000,7 @@ namespace Kies.Common.MediaDB
             mediaRow["PostGuid"] = mediaInfo.PostGuid;
 
             // 1:1 관계 이므로, Grand Parent 행도 정보 변경..
-            DataRow postRow = mediaRow.GetParentRow(PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.POST].RelationName);
+            DataRow postRow = mediaRow.GetParentRow(PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.Episode_Media].RelationName);
             if (postRow != null)
             {
                 try
@@ -2337,7 +2337,7 @@ namespace Kies.Common.MediaDB
                 return;
 
             // The value is written to the parent post row, not to the media row found by FilePath.
-            DataRow postRow = mediaRow[0].GetParentRow(PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.POST].RelationName);
+            DataRow postRow = mediaRow[0].GetParentRow(PodcastTableRelation.RelationColumnName[PodcastRELATIONTYPE.Episode_Media].RelationName);
 
             if (postRow[columnName] != value)
             {

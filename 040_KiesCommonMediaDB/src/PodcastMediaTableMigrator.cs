@@ -1,4 +1,5 @@
 using System.Data;
+using Kies.Interface.Multimedia;
 
 namespace Kies.Common.MediaDB
 {

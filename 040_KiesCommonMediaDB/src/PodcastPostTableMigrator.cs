@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using Kies.Interface.Multimedia;
 
 namespace Kies.Common.MediaDB
 {

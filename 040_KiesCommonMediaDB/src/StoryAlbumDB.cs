@@ -34,7 +34,7 @@ namespace Kies.Common.MediaDB
         public StoryAlbumDB(IDBManager dbManager)
             : base(dbManager)
         {
-            this.MyContentsType = EContentsType.Kies30StoryAlbum;
+            this.MyContentsType = EContentsType.StoryAlbum;
         }
         
         public override void Init()

@@ -6,7 +6,6 @@ using System.Reflection;
 using Kies.Interface;
 using Kies.Interface.Util;
 using Kies.Interface.Database;
-using Kies.Interface.Platform;
 using Kies.Interface.Multimedia;
 using Kies.Interface.Multimedia.Imaging;
 using Kies.Interface.Multimedia.Metadata;
@@ -98,7 +97,7 @@ namespace Kies.Common.MediaDB
                 row["FilePath"] = videoMetadata.FilePath;
                 row["DateAdded"] = DateTime.Now.Ticks;
                 row["DateCreated"] = videoMetadata.DateCreated.Ticks;
-                row["PlayState"] = PlayStates.NeverPlayed;
+                row["PlayState"] = PlayStates.Stop;
                 row["IsChecked"] = false;
                 row["Rating"] = videoMetadata.Rating;
                 row["LinkError"] = false;
@@ -236,10 +235,10 @@ namespace Kies.Common.MediaDB
         {
             // Selects every row whose PlayState is not NeverPlayed, and then saves the whole table
             // once.
-            DataRow[] ResetedUserPlaylistItemRows = ContentsDataTable.Select("PlayState" + "<>" + (int)PlayStates.NeverPlayed);
+            DataRow[] ResetedUserPlaylistItemRows = ContentsDataTable.Select("PlayState" + "<>" + (int)PlayStates.Stop);
             foreach (DataRow dr in ResetedUserPlaylistItemRows)
             {
-                dr["PlayState"] = PlayStates.NeverPlayed;
+                dr["PlayState"] = PlayStates.Stop;
             }
             UpdateTable();
         }

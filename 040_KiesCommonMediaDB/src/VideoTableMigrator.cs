@@ -9,11 +9,9 @@ using System.IO;
 using System.Windows.Media.Imaging;
 using System.Windows;
 using System.Windows.Threading;
-using CalleVex.Common.Multimedia;
 
 namespace Kies.Common.MediaDB
 {
-    using global::PluginHost;
     
     sealed class VideoTableMigrator : DataTableMigrator
     {
@@ -84,7 +82,7 @@ namespace Kies.Common.MediaDB
                 byte[] image = row[ "Image" ]		as byte[];
                 if (image != null)
                 {
-                    BitmapSource img = ImageHelper.LoadScaleDownBytesImage(image);                    
+                    BitmapSource img = PluginHost.ImageHelper.LoadScaleDownBytesImage(image);                    
                     string thumbPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + 
                         @"\Quavilor\Kies\thumbnail\video";
                     try

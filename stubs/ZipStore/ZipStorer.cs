@@ -1,6 +1,7 @@
 // Stand-in for the ZipStorer zip writer (namespace ZipStore) that no registry serves. Written from
 // its callers: a zip archive is created on a stream, entries are added from streams, deflated or
-// stored, and Close writes the central directory.
+// stored, and Close writes the central directory; an archive opened from a file for reading lists its
+// central directory and extracts stored or deflated entries.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,7 +22,18 @@ namespace ZipStore
             public uint Crc, CompressedSize, Size, HeaderOffset, DosTime;
         }
 
+        /// <summary>
+        /// One entry of the central directory, as ReadCentralDir lists it.
+        /// </summary>
+        public struct ZipFileEntry
+        {
+            public Compression Method;
+            public string FilenameInZip;
+            public uint FileSize, CompressedSize, HeaderOffset, Crc32;
+        }
+
         public bool EncodeUTF8 = false;
+        private FileAccess _access = FileAccess.Write;
 
         private Stream _stream;
         private string _comment;
@@ -83,10 +95,94 @@ namespace ZipStore
             _entries.Add(e);
         }
 
+        public static ZipStorer Open(string filename, FileAccess access)
+        {
+            return new ZipStorer { _stream = new FileStream(filename, FileMode.Open, access), _access = access };
+        }
+
+        public List<ZipFileEntry> ReadCentralDir()
+        {
+            // The end record (22 bytes plus a comment) is searched for from the end of the file.
+            BinaryReader r = new BinaryReader(_stream);
+            long pos = _stream.Length - 22;
+            for (; pos >= 0; pos--)
+            {
+                _stream.Position = pos;
+                if (r.ReadUInt32() == 0x06054b50u)
+                    break;
+            }
+            if (pos < 0)
+                throw new InvalidDataException("no zip central directory");
+            _stream.Position = pos + 10;
+            int count = r.ReadUInt16();
+            r.ReadUInt32();
+            _stream.Position = r.ReadUInt32();
+
+            List<ZipFileEntry> result = new List<ZipFileEntry>();
+            for (int i = 0; i < count; i++)
+            {
+                if (r.ReadUInt32() != 0x02014b50u)
+                    throw new InvalidDataException("bad zip central directory");
+                r.ReadUInt16();
+                r.ReadUInt16();
+                ushort flags = r.ReadUInt16();
+                ZipFileEntry e = new ZipFileEntry();
+                e.Method = (Compression)r.ReadUInt16();
+                r.ReadUInt32();
+                e.Crc32 = r.ReadUInt32();
+                e.CompressedSize = r.ReadUInt32();
+                e.FileSize = r.ReadUInt32();
+                int nameLen = r.ReadUInt16(), extraLen = r.ReadUInt16(), commentLen = r.ReadUInt16();
+                _stream.Position += 8;
+                e.HeaderOffset = r.ReadUInt32();
+                Encoding enc = (flags & 0x0800) != 0 || EncodeUTF8 ? Encoding.UTF8 : Encoding.GetEncoding(437);
+                e.FilenameInZip = enc.GetString(r.ReadBytes(nameLen));
+                _stream.Position += extraLen + commentLen;
+                result.Add(e);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Writes the entry to filename, creating its folder; a folder entry only creates the folder.
+        /// </summary>
+        public bool ExtractFile(ZipFileEntry entry, string filename)
+        {
+            string folder = Path.GetDirectoryName(filename);
+            if (!string.IsNullOrEmpty(folder))
+                Directory.CreateDirectory(folder);
+            if (entry.FilenameInZip.EndsWith("/"))
+                return true;
+
+            BinaryReader r = new BinaryReader(_stream);
+            _stream.Position = entry.HeaderOffset + 26;
+            int skip = r.ReadUInt16() + r.ReadUInt16();
+            _stream.Position += skip;
+            byte[] packed = r.ReadBytes((int)entry.CompressedSize);
+
+            using (FileStream output = new FileStream(filename, FileMode.Create, FileAccess.Write))
+            {
+                if (entry.Method == Compression.Store)
+                    output.Write(packed, 0, packed.Length);
+                else if (entry.Method == Compression.Deflate)
+                    using (DeflateStream ds = new DeflateStream(new MemoryStream(packed), CompressionMode.Decompress))
+                        ds.CopyTo(output);
+                else
+                    return false;
+            }
+            return true;
+        }
+
         public void Close()
         {
             if (_stream == null)
                 return;
+            if (_access == FileAccess.Read)
+            {
+                _stream.Dispose();
+                _stream = null;
+                return;
+            }
 
             Encoding enc = EncodeUTF8 ? Encoding.UTF8 : Encoding.GetEncoding(437);
             BinaryWriter w = new BinaryWriter(_stream);

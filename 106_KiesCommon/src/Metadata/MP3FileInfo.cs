@@ -1,3 +1,5 @@
+using System;
+using System.Runtime.InteropServices;
 using Kies.Interface.Multimedia;
 using MP3FileInfoCOMLib;
 
@@ -7,7 +9,7 @@ namespace Kies.Common.Metadata
     /// MP3 tag access through the MP3 tag COM server: the tags, the stream format and the mood
     /// analysis of a track.
     /// </summary>
-    public class MP3FileInfo
+    public class MP3FileInfo : IDisposable
     {
         private readonly MP3FileInfoManagerClass _mp3Lib = new MP3FileInfoManagerClass();
 
@@ -76,6 +78,15 @@ namespace Kies.Common.Metadata
 
             string moodInfo = string.Format("EXT.{0:000}.CHF.{1:000}.VLT.{2:000}.VAL.{3:000}.VER.{4}", moodScores[0], moodScores[1], moodScores[2], moodScores[3], moodVer);
             return _mp3Lib.SetMoodInfo_ThisFile(filePath, 0, moodInfo) >= 1;
+        }
+
+        /// <summary>
+        /// Releases the tag server; the media database reads a file's tags inside a using block.
+        /// </summary>
+        public void Dispose()
+        {
+            if (Marshal.IsComObject(_mp3Lib))
+                Marshal.ReleaseComObject(_mp3Lib);
         }
     }
 }

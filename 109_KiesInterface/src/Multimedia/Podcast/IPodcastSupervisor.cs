@@ -18,7 +18,7 @@ namespace Kies.Interface.Multimedia.Podcast
 	}
 
 	/// <summary>
-	/// Explicit values 0 to 7; the error states start at Error = 4.
+	/// Explicit values 0 to 8; the error states start at Error = 4.
 	/// </summary>
 	public enum ChannelStatus
 	{
@@ -29,7 +29,9 @@ namespace Kies.Interface.Multimedia.Podcast
 		Error = 4,
 		Cancel = 5,
 		NotPodcastError = 6,
-		InvalidRssError = 7
+		InvalidRssError = 7,
+		// the feed answered with no XML (the media database keeps the channel under this state)
+		NotExist = 8
 	}
 
 	/// <summary>
@@ -41,7 +43,11 @@ namespace Kies.Interface.Multimedia.Podcast
 		New,
 		Downloading,
 		DownloadStandby,
-		NotDownloaded
+		NotDownloaded,
+		// the media database's post states: downloaded and unread, downloaded and read, being installed
+		Delivered1,
+		Delivered2,
+		Installing
 	}
 
 	public enum PostDownloadStatus
