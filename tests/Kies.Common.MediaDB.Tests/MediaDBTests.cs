@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Data.SQLite;
 using System.IO;
 using System.Runtime.Remoting.Messaging;
@@ -44,6 +45,7 @@ namespace Kies.Common.MediaDB.Tests
 
         public Kies.Common.DBManager.DBManager DB { get; private set; }
         public string DBPath { get; private set; }
+        public string Home { get { return _home; } }
         public bool Migrated { get; private set; }
 
         public OldDatabase()
@@ -67,7 +69,7 @@ namespace Kies.Common.MediaDB.Tests
                 "create table Music(NID integer primary key, FilePath text, DateAdded text, FileSize integer, MediaType integer, MediaProperty integer, HasLyrics bool, Title text, Album text, Artist text, AlbumArtist text, Genre text, Composer text, TrackNo integer, AlbumArt blob, DiscNo integer, AlbumRating integer, Bitrate integer, PlayLength integer, DateLastPlayed text, PlayCount integer, Rating integer, Equalizer integer, SongID text, AlbumID text, ArtistID text, IsLicenseExpired bool, Date text, IsReadOnly bool)",
                 "insert into PlayListProperty values(1, 'Favourites', 0, " + (int)EPlaylistType.User + ")",
                 "insert into PlayListProperty values(2, 'Most played', 0, " + (int)EPlaylistType.Smart + ")",
-                "insert into Music(NID, FilePath, DateAdded, FileSize, Title, Artist, SongID, ArtistID, Date, PlayCount) values(7, '/music/a.mp3', '2011-05-04', 1234, 'Song A', 'Band', 'T1', 'P1', '2009', 3)",
+                "insert into Music(NID, FilePath, DateAdded, FileSize, Title, Artist, SongID, AlbumID, ArtistID, Date, PlayCount) values(7, '/music/a.mp3', '2011-05-04', 1234, 'Song A', 'Band', 'T1', 'A1', 'P1', '2009', 3)",
                 "insert into PlayListItems values(1, 1, 7)",
                 "insert into PlayListItems values(2, 2, 7)");
 
@@ -149,6 +151,32 @@ namespace Kies.Common.MediaDB.Tests
             Assert.True(discs.AddToPlaylist("Road", "/music/b.mp3"));
             Assert.True(discs.AddToPlaylist("Road", "/music/b.mp3"));
             Assert.Equal(1L, _db.Scalar("select count(*) from PlaylistItems where PlaylistName='Road' and FilePath='/music/b.mp3'"));
+        }
+    
+        [Fact]
+        public void RichInfoFileIsWrittenBesideTheTrack()
+        {
+            var music = new MusicDB(_db.DB, null);
+            string track = Path.Combine(_db.Home, "b.mp3");
+            DataRow row = music.ContentsDataTable.NewRow();
+            row["FilePath"] = track;
+            row["TrackID"] = "T2";
+            row["AlbumID"] = "A2";
+            row["PerformerID"] = "P2";
+            music.ContentsDataTable.Rows.Add(row);
+
+            Assert.True(music.AddRichInfoXMLInfo("T2", "<Track><GenreDesc>none</GenreDesc></Track>"));
+            Assert.True(music.AddRichInfoXMLInfo("A2", "<Album><GenreDesc>Jazz</GenreDesc><AlbumSimpleInfo><Artwork uri='art:1'/></AlbumSimpleInfo></Album>"));
+            Assert.Null(music.Make_Encrypted_SM_RichInfoXML(track));
+            Assert.True(music.AddRichInfoXMLInfo("P2", "<Performer><Albums><Album><Artwork uri='art:1'/></Album></Albums></Performer>"));
+            Assert.True(music.AddMusicArtwork("art:1", new byte[] { 1, 2, 3 }));
+
+            // The writer puts the encrypted rich information beside the track, never as plain text.
+            string written = music.Make_Encrypted_SM_RichInfoXML(track);
+            Assert.Equal(Path.Combine(_db.Home, "b.xml"), written);
+            byte[] content = File.ReadAllBytes(written);
+            Assert.True(content.Length > 0 && content.Length % 16 == 0);
+            Assert.DoesNotContain("Jazz", System.Text.Encoding.UTF8.GetString(content));
         }
     }
 }
