@@ -156,6 +156,9 @@ namespace Kies.MainFrame
                 if (this._coreDBManager == null)
                 {
                     this._coreDBManager = new Kies.Common.DBManager.DBManager();
+                    // Tables of an older layout are migrated before any media table is opened.
+                    using (DBMigrationManager migration = new DBMigrationManager(this))
+                        migration.Migrate();
                 }
                 return this._coreDBManager;
             }
