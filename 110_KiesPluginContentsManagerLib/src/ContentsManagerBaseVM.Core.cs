@@ -271,6 +271,13 @@ namespace Kies.Plugin.ContentsManagerLib
             {
                 PlaylistTable = MyContentsDB.PlaylistPropertyTable;
             }
+            if (PlaylistTable != null)
+            {
+                SyncTreePlaylists();
+                PlaylistTable.RowChanged += PlaylistTable_RowChanged;
+                PlaylistTable.RowDeleted += PlaylistTable_RowDeleted;
+                SetDefaultPlayList();
+            }
         }
 
         public virtual void RefreshConnectedDeviceMenuItems(object sender)
@@ -284,10 +291,12 @@ namespace Kies.Plugin.ContentsManagerLib
 
         protected virtual void PlaylistTable_RowChanged(object sender, DataRowChangeEventArgs e)
         {
+            SyncTreePlaylists();
         }
 
         protected virtual void PlaylistTable_RowDeleted(object sender, DataRowChangeEventArgs e)
         {
+            SyncTreePlaylists();
         }
 
         public virtual void OnBgwSearchRunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
@@ -830,13 +839,7 @@ namespace Kies.Plugin.ContentsManagerLib
         /// </summary>
         public string GetNewSmartPlaylistTitle()
         {
-            string title = Res.MNU_NewSmartPlaylist;
-            int number = 1;
-            while (MyContentsDB.GetPlaylistDataRow(title) != null)
-            {
-                title = string.Format("{0} {1}", Res.MNU_NewSmartPlaylist, number++);
-            }
-            return title;
+            return PlaylistTitle.NewTitle(Res.MNU_NewSmartPlaylist, title => MyContentsDB.GetPlaylistDataRow(title) != null);
         }
 
         public DeviceServiceEnum GetDeviceServiceEnumForMediaType()

@@ -103,5 +103,6 @@ namespace AMG.Lasso
 
     public class AlbumTracks
     {
+        public Album Album { get; set; }
     }
 }

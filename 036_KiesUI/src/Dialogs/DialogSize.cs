@@ -10,5 +10,15 @@ namespace Kies.UI.Dialogs
         public Rect MinRect;
         public Rect NormalRect;
         public Rect MaxRect;
+
+        /// <summary>
+        /// The bounds from the largest to the smallest, as the music manager gives them.
+        /// </summary>
+        public DialogSize(Rect maxRect, Rect normalRect, Rect minRect)
+        {
+            MaxRect = maxRect;
+            NormalRect = normalRect;
+            MinRect = minRect;
+        }
     }
 }

@@ -353,6 +353,19 @@ namespace Kies.Common.Metadata
             }
         }
 
+        private AMG.AMGHelper _amgHelper;
+        public IAMGHelper AMGHelper
+        {
+            get
+            {
+                if (null == this._amgHelper)
+                {
+                    this._amgHelper = new AMG.AMGHelper();
+                }
+                return this._amgHelper;
+            }
+        }
+
         /// <summary>
         /// Input is in seconds. The value shows one truncated decimal place in the largest unit it
         /// exceeds, and the decimal is dropped when it is zero: 5400 gives "1.5" hours, 3700 gives

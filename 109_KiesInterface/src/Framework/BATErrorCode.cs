@@ -54,5 +54,9 @@ namespace Kies.Interface.Framework
         ITEM_IS_EMPTY = EmptyContainer,
         PLAYER_IS_NOT_PLAYING = AlreadyStopped,
         PLAYER_IS_ALREADY_PLAYING = AlreadyPlaying,
+        // Names that the music manager (065) uses: its own kind first, then its names for members above.
+        PreConditionSettingFailed = 32,     // the item to test is not there
+        None = Success,
+        ACTION_SUCCEEDED_BUT_NO_ITEM_FOUND = EmptyContainer,
     }
 }

@@ -26,6 +26,8 @@ namespace Kies.Interface.Multimedia
         /// </summary>
         Range,
         Include,
-        NotInclude
+        NotInclude,
+        // A date within the recent days, weeks or months (Include of a date condition); the music manager's name.
+        IN_THE_RECENT = Include
     }
 }

@@ -11,5 +11,7 @@ namespace Kies.Interface.Multimedia
         ServerPlaylist,
         Sample,
         None,
+        // The music manager (065) lists a playlist of this kind as thumbnails too.
+        A_Sec,
     }
 }

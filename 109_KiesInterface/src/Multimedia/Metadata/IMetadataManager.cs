@@ -56,6 +56,8 @@ namespace Kies.Interface.Multimedia.Metadata
 
 		IAMGWrapHelper AMGWrapHelper { get; }
 
+		IAMGHelper AMGHelper { get; }
+
 		IMoodManager MoodManager { get; }
 
 		/// <summary>

@@ -423,6 +423,10 @@ namespace Kies.Plugin.MusicManager
             {
                 _RichInfoViewWidth = value;
                 OnPropertyChanged("RichInfoViewWidth");
+                if (_richInfoAreaWidth != null)
+                {
+                    _richInfoAreaWidth(value);
+                }
             }
         }
 

@@ -35,6 +35,7 @@ namespace Kies.Plugin.MusicManager
     using Kies.Plugin.ContentsManagerLib;
     using Kies.Plugin.MusicManager.Views;
     using Kies.UI.Controls;
+    using Evvinor.UI.Controls;
     using System;
     using System.Collections;
     using System.Collections.Generic;

@@ -12,6 +12,7 @@ using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 
 using Kies.UI.Controls;
+using Evvinor.UI.Controls;
 using Kies.Interface.MainUI;
 using Kies.Interface.Database;
 using Kies.Interface.Multimedia;
@@ -43,8 +44,8 @@ namespace Kies.Plugin.MusicManager
 
         public event RichInfoAreaWidth RichInfoAreaWidthChanged
         {
-            add { w += value; }
-            remove { w -= value; }
+            add { _richInfoAreaWidth += value; }
+            remove { _richInfoAreaWidth -= value; }
         }
         #endregion
 
@@ -600,6 +601,14 @@ namespace Kies.Plugin.MusicManager
             ResetPlayState();
         }
 
+        /// <summary>
+        /// The first "new mood playlist" title that no playlist has yet.
+        /// </summary>
+        public string GetNewSimilarPlaylistTitle()
+        {
+            return PlaylistTitle.NewTitle(Res.MNU_NewMoodPlaylist, title => MyContentsDB.GetPlaylistDataRow(title) != null);
+        }
+
         public override void InitPluginContextMenu()
         {
             Plugin.ContextMenu.Visibility = Visibility.Visible;
@@ -765,7 +774,7 @@ namespace Kies.Plugin.MusicManager
             }
 
             // Dropping the width changed handlers so subscribers are not kept alive after dispose.
-            w = null;
+            _richInfoAreaWidth = null;
 
             if (_playListProvider != null)
             {

@@ -414,10 +414,14 @@ namespace Kies.Plugin.MusicManager
 				vm.LyricText = lyrics;
 				view.DataContext = vm;
 
-				// Three fixed dialog rectangles are given to the popup: 612x725, 442x505 and
-				// 337x333.
+				// Three fixed dialog rectangles: 612x725, 442x505 and 337x333; the view opens at the
+				// middle one and shrinks no further than the smallest.
 				DialogSize size = new DialogSize(new Rect(0, 0, 612, 725), new Rect(0, 0, 442, 505), new Rect(0, 0, 337, 333));
-				KiesPopupFrame.Show(Application.Current.MainWindow, view, Res.MNU_ViewLyrics, true, false, true, false, null, false, false, false, size);
+				view.Width = size.NormalRect.Width;
+				view.Height = size.NormalRect.Height;
+				view.MinWidth = size.MinRect.Width;
+				view.MinHeight = size.MinRect.Height;
+				KiesPopupFrame.Show(Application.Current.MainWindow, view, Res.MNU_ViewLyrics, true, false, true, false);
 				
 				Plugin.PluginHost.CRMManager.AddAction(CRM_Category.PC_Music, PCMusicAction.ViewLyrics);
 			}

@@ -113,7 +113,7 @@ namespace Kies.Plugin.MusicManager.Popup
         /// </summary>
         public void AnalyzeMoodCancelCommand_Execute(object sender)
         {
-            MakeSimilarSongDlg makeSimilarSongDlg = sender as MakeSimilarSongDlg;
+            SmilarProgress makeSimilarSongDlg = sender as SmilarProgress;
             if (makeSimilarSongDlg != null)
             {
                 makeSimilarSongDlg.DialogResult = false;
