@@ -738,6 +738,7 @@ namespace Kies.Plugin.MusicManager
                     SmartPlaylistInfo cond = new SmartPlaylistInfo(SmartPlayCondition.DateAdded, ConditionCompare.IN_THE_RECENT, false, "21", "");
                     sp.SmartPlaylistConditionList.Add(cond);                                                                                                                  
                     sp.IsCheckAndOrCondition = true;
+                    sp.IsCheckCondition = true;
                     AddDefaultPlayList(sp);
                 }
 
