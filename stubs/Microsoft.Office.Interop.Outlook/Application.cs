@@ -8,12 +8,16 @@ namespace Microsoft.Office.Interop.Outlook
     public enum OlDefaultFolders
     {
         olFolderDeletedItems = 3,
-        olFolderContacts = 10
+        olFolderCalendar = 9,
+        olFolderContacts = 10,
+        olFolderTasks = 13
     }
 
     public enum OlItemType
     {
-        olContactItem = 2
+        olAppointmentItem = 1,
+        olContactItem = 2,
+        olTaskItem = 3
     }
 
     public class Application
@@ -36,25 +40,61 @@ namespace Microsoft.Office.Interop.Outlook
         /// <summary>A new, unsaved item; Save puts it into the default folder of its kind.</summary>
         public object CreateItem(OlItemType ItemType)
         {
-            if (ItemType != OlItemType.olContactItem)
-                throw new NotSupportedException(ItemType.ToString());
-            return new ContactItem(_session);
+            switch (ItemType)
+            {
+                case OlItemType.olContactItem:
+                    return new ContactItem(_session);
+                case OlItemType.olAppointmentItem:
+                    return new AppointmentItem(_session);
+                case OlItemType.olTaskItem:
+                    return new TaskItem(_session);
+            }
+            throw new NotSupportedException(ItemType.ToString());
         }
+
+        /// <summary>The version of the Outlook that this stand-in plays.</summary>
+        public string Version
+        {
+            get { return "14.0.0.0"; }
+        }
+    }
+
+    /// <summary>The creatable Outlook application object.</summary>
+    public class ApplicationClass : Application
+    {
     }
 
     public class NameSpace
     {
         private readonly Dictionary<OlDefaultFolders, MAPIFolder> _folders = new Dictionary<OlDefaultFolders, MAPIFolder>();
+        private readonly string _storeID = Guid.NewGuid().ToString("N").ToUpperInvariant();
 
         public MAPIFolder GetDefaultFolder(OlDefaultFolders FolderType)
         {
             MAPIFolder folder;
             if (!_folders.TryGetValue(FolderType, out folder))
             {
-                folder = new MAPIFolder();
+                folder = new MAPIFolder(_storeID);
                 _folders.Add(FolderType, folder);
             }
             return folder;
+        }
+
+        /// <summary>The saved item with this EntryID in the given store; Outlook fails for an unknown id.</summary>
+        public object GetItemFromID(string EntryIDItem, object EntryIDStore)
+        {
+            if (EntryIDStore != null && (string)EntryIDStore != _storeID)
+                throw new ArgumentException("Unknown store: " + EntryIDStore);
+            foreach (MAPIFolder folder in _folders.Values)
+            {
+                foreach (object item in folder.Items)
+                {
+                    OutlookItem saved = item as OutlookItem;
+                    if (saved != null && saved.EntryID == EntryIDItem)
+                        return item;
+                }
+            }
+            throw new ArgumentException("The item could not be found: " + EntryIDItem);
         }
     }
 

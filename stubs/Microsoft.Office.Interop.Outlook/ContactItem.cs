@@ -1,26 +1,35 @@
 // Stand-in for Microsoft.Office.Interop.Outlook (Outlook's interop assembly): Outlook itself can't run here.
-// A contact: the first Save stores it in the Contacts folder and gives it an EntryID, later saves are changes,
-// Move and Delete take it to another folder after the folder's BeforeItemMove.
+// A contact: saved in the Contacts folder; its picture is kept as the attachment "ContactPicture.jpg".
 using System;
+using System.IO;
 
 namespace Microsoft.Office.Interop.Outlook
 {
-    public class ContactItem
+    public class ContactItem : OutlookItem
     {
-        private readonly NameSpace _session;
+        private readonly UserProperties _userProperties = new UserProperties();
+        private readonly Attachments _attachments = new Attachments();
 
         internal ContactItem(NameSpace session)
+            : base(session)
         {
-            _session = session;
+            // Outlook's "no date".
+            Birthday = new DateTime(4501, 1, 1);
+            Anniversary = new DateTime(4501, 1, 1);
         }
 
-        private MAPIFolder _parent;
-
-        public string EntryID { get; private set; }
-        public DateTime LastModificationTime { get; private set; }
+        internal override OlDefaultFolders DefaultFolder
+        {
+            get { return OlDefaultFolders.olFolderContacts; }
+        }
 
         public string FirstName { get; set; }
+        public string MiddleName { get; set; }
         public string LastName { get; set; }
+        public string FullName { get; set; }
+        public string Title { get; set; }
+        public string Suffix { get; set; }
+        public string NickName { get; set; }
         public string MobileTelephoneNumber { get; set; }
         public string HomeTelephoneNumber { get; set; }
         public string Home2TelephoneNumber { get; set; }
@@ -33,42 +42,74 @@ namespace Microsoft.Office.Interop.Outlook
         public string CompanyMainTelephoneNumber { get; set; }
         public string RadioTelephoneNumber { get; set; }
         public string OtherTelephoneNumber { get; set; }
+        public string PagerNumber { get; set; }
+        public string TelexNumber { get; set; }
+        public string TTYTDDTelephoneNumber { get; set; }
+        public string CallbackTelephoneNumber { get; set; }
+        public string AssistantTelephoneNumber { get; set; }
         public string Email1Address { get; set; }
+        public string Email1AddressType { get; set; }
+        public string Email1DisplayName { get; set; }
         public string Email2Address { get; set; }
+        public string Email2AddressType { get; set; }
+        public string Email2DisplayName { get; set; }
         public string Email3Address { get; set; }
+        public string Email3AddressType { get; set; }
+        public string Email3DisplayName { get; set; }
+        public string IMAddress { get; set; }
+        public string BusinessHomePage { get; set; }
+        public string PersonalHomePage { get; set; }
+        public string CompanyName { get; set; }
+        public string Department { get; set; }
+        public string JobTitle { get; set; }
+        public string OfficeLocation { get; set; }
+        public string ManagerName { get; set; }
+        public string AssistantName { get; set; }
+        public string Spouse { get; set; }
+        public string Children { get; set; }
+        public string Hobby { get; set; }
+        public string Account { get; set; }
+        public string CustomerID { get; set; }
+        public string GovernmentIDNumber { get; set; }
+        public DateTime Birthday { get; set; }
+        public DateTime Anniversary { get; set; }
+        public string HomeAddress { get; set; }
+        public string HomeAddressStreet { get; set; }
+        public string HomeAddressCity { get; set; }
+        public string HomeAddressState { get; set; }
+        public string HomeAddressPostalCode { get; set; }
+        public string HomeAddressCountry { get; set; }
+        public string HomeAddressPostOfficeBox { get; set; }
+        public string BusinessAddress { get; set; }
+        public string BusinessAddressStreet { get; set; }
+        public string BusinessAddressCity { get; set; }
+        public string BusinessAddressState { get; set; }
+        public string BusinessAddressPostalCode { get; set; }
+        public string BusinessAddressCountry { get; set; }
+        public string BusinessAddressPostOfficeBox { get; set; }
+        public string OtherAddress { get; set; }
+        public string OtherAddressStreet { get; set; }
+        public string OtherAddressCity { get; set; }
+        public string OtherAddressState { get; set; }
+        public string OtherAddressPostalCode { get; set; }
+        public string OtherAddressCountry { get; set; }
+        public string OtherAddressPostOfficeBox { get; set; }
 
-        public void Save()
+        public UserProperties UserProperties
         {
-            LastModificationTime = DateTime.Now;
-            if (_parent == null)
-            {
-                EntryID = Guid.NewGuid().ToString("N").ToUpperInvariant();
-                _parent = _session.GetDefaultFolder(OlDefaultFolders.olFolderContacts);
-                _parent.Items.Add(this);
-            }
-            else
-            {
-                _parent.Items.Change(this);
-            }
+            get { return _userProperties; }
         }
 
-        /// <summary>Moves the saved item unless a BeforeItemMove handler of its folder cancels.</summary>
-        public object Move(MAPIFolder DestFldr)
+        public Attachments Attachments
         {
-            if (_parent == null)
-                throw new InvalidOperationException("The item has not been saved.");
-            if (!_parent.RaiseBeforeItemMove(this, DestFldr))
-                return null;
-            _parent.Items.Remove(this);
-            _parent = DestFldr;
-            DestFldr.Items.Add(this);
-            return this;
+            get { return _attachments; }
         }
 
-        /// <summary>Deleting moves the item to Deleted Items.</summary>
-        public void Delete()
+        /// <summary>The file becomes the contact's picture, replacing an earlier one.</summary>
+        public void AddPicture(string Path)
         {
-            Move(_session.GetDefaultFolder(OlDefaultFolders.olFolderDeletedItems));
+            byte[] data = File.ReadAllBytes(Path);
+            _attachments.Set("ContactPicture.jpg", data);
         }
     }
 }

@@ -1,7 +1,11 @@
 // Stand-in for Microsoft.Office.Interop.Outlook (Outlook's interop assembly): Outlook itself can't run here.
 // The items of one folder; it raises ItemAdd, ItemChange and ItemRemove as items are saved, changed and moved out.
+// Restrict takes filters of the form "[Field] = 'value' and [Field] = 'value'".
+using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
+using System.Text.RegularExpressions;
 
 namespace Microsoft.Office.Interop.Outlook
 {
@@ -25,6 +29,30 @@ namespace Microsoft.Office.Interop.Outlook
         public IEnumerator GetEnumerator()
         {
             return _list.ToArray().GetEnumerator();
+        }
+
+        /// <summary>The items whose fields equal every value the filter names.</summary>
+        public Items Restrict(string Filter)
+        {
+            Items result = new Items();
+            MatchCollection terms = Regex.Matches(Filter, @"\[(\w+)\]\s*=\s*'((?:[^']|'')*)'");
+            foreach (object item in _list)
+            {
+                bool match = true;
+                foreach (Match term in terms)
+                {
+                    PropertyInfo field = item.GetType().GetProperty(term.Groups[1].Value);
+                    object value = field == null ? null : field.GetValue(item, null);
+                    if (Convert.ToString(value) != term.Groups[2].Value.Replace("''", "'"))
+                    {
+                        match = false;
+                        break;
+                    }
+                }
+                if (match)
+                    result._list.Add(item);
+            }
+            return result;
         }
 
         internal void Add(object item)

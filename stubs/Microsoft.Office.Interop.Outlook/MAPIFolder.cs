@@ -1,5 +1,7 @@
 // Stand-in for Microsoft.Office.Interop.Outlook (Outlook's interop assembly): Outlook itself can't run here.
 // A folder with its items; it raises BeforeItemMove before an item leaves it.
+using System;
+
 namespace Microsoft.Office.Interop.Outlook
 {
     public delegate void MAPIFolderEvents_12_BeforeItemMoveEventHandler(object Item, MAPIFolder MoveTo, ref bool Cancel);
@@ -7,6 +9,15 @@ namespace Microsoft.Office.Interop.Outlook
     public class MAPIFolder
     {
         private readonly Items _items = new Items();
+
+        internal MAPIFolder(string storeID)
+        {
+            StoreID = storeID;
+            EntryID = Guid.NewGuid().ToString("N").ToUpperInvariant();
+        }
+
+        public string EntryID { get; private set; }
+        public string StoreID { get; private set; }
 
         public Items Items
         {

@@ -10,12 +10,8 @@ using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Util;
 using CalleVex.Common.Data;
 using CalleVex.Services.DeviceDataServiceImpl;
-using CalleVex.Sync.Properties;
-using SecurityManager;
-using SecurityManager.Common;
 using System.Diagnostics;
 
-using DeviceDataEngineLib;
 
 namespace CalleVex.Sync
 {
@@ -609,6 +605,12 @@ namespace CalleVex.Sync
         public virtual void GetMetadataItem(ref ItemMetadata item, TransferMechanism data, ItemChange change)
         {
         }
+
+        /// <summary>
+        /// Compares an incoming item with the items of this side; the state tells SaveItemChange
+        /// whether to skip, merge or write it, and targetItem is the matching local item.
+        /// </summary>
+        public abstract FirstSyncDuplicateState CheckDuplicate(ref ItemMetadata item, object sourceItem, out object targetItem);
 
         public virtual void StoreKnowledgeForScope(SyncKnowledge knowledge, ForgottenKnowledge forgottenKnowledge)
         {

@@ -9,7 +9,6 @@ using Microsoft.Win32;
 using outlook = Microsoft.Office.Interop.Outlook;
 using CalleVex.Common.Data;
 using System.Text.RegularExpressions;
-using CalleVex.Common.Interfaces.DataProvider;
 using CalleVex.Services.DeviceDataServiceImpl.Phonebook;
 using System.Security.Cryptography;
 using CalleVex.Sync;

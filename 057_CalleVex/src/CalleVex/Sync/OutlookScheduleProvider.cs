@@ -7,7 +7,6 @@ using Microsoft.Synchronization;
 using Outlook = Microsoft.Office.Interop.Outlook;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Data;
-using CalleVex.Common.Debug;
 
 
 namespace CalleVex.Sync

@@ -9,7 +9,6 @@ using Outlook = Microsoft.Office.Interop.Outlook;
 using Microsoft.Synchronization;
 using CalleVex.Common.Data;
 using CalleVex.Services;
-using CalleVex.PIMSync;
 using CalleVex.Common.Util;
 using System.Text.RegularExpressions;
 using System.Runtime.InteropServices;

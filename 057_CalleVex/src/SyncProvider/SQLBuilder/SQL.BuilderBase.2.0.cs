@@ -4,8 +4,6 @@ using System.Data.OleDb;
 
 using CalleVex.Common.Data;
 using CalleVex.Services.DeviceDataServiceImpl.Calendar;
-using CalleVex.Services.DeviceDataServiceImpl.Memo;
-using CalleVex.Services.DeviceDataServiceImpl.Bookmark;
 
 namespace SyncProvider.SQLBuilder
 {

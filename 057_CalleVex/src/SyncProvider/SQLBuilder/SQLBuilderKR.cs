@@ -3,7 +3,6 @@ using System.Security.Cryptography;
 using System.Data.OleDb;
 
 using CalleVex.Common.Data;
-using CalleVex.Common.Helpers;
 
 namespace SyncProvider.SQLBuilder
 {

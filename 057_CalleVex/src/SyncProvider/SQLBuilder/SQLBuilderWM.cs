@@ -5,7 +5,6 @@ using System.Data.OleDb;
 using System.Globalization;
 
 using CalleVex.Common.Data;
-using CalleVex.Common.Helpers;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Services.DeviceDataServiceImpl;
 using CalleVex.Services.DeviceDataServiceImpl.Calendar;
