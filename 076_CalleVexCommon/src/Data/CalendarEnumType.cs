@@ -15,6 +15,9 @@ namespace CalleVex.Common.Data
         CALENDARTYPE_TODO = 2,
         CALENDARTYPE_ANNIVERSARY = 3,
         // Names that the device data service uses.
-        Today = 10
+        Today = 10,
+        // Names that the sync (057) uses.
+        HOLIDAY = 11,
+        Google = 12
     }
 }

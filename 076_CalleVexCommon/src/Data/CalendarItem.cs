@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System.Xml.Serialization;
+using CalleVex.Common.Interfaces.DeviceManagement;
+using CalleVex.Common.Util;
 
 namespace CalleVex.Common.Data
 {
@@ -200,9 +203,74 @@ namespace CalleVex.Common.Data
         /// </summary>
         public bool IsClone { get; set; }
 
+        /// <summary>
+        /// When the item last changed on its side (phone or PC), as the sync compares it.
+        /// </summary>
+        public DateTime LastModificationTime { get; set; }
+
+        /// <summary>
+        /// The first day of the repeat pattern.
+        /// </summary>
+        public DateTime RecurrenceStartDate { get; set; }
+
         public override string ToString()
         {
             return string.Format("{0} {1} {2} {3}", Subject, Location, StartTime, EndTime);
+        }
+
+        /// <summary>
+        /// The fields the sync compares, by name, always in the same order: PhonebookItem.GetDataDiff
+        /// and GetMergeItemSource2Target pair two of these by position. Without IsSimple the
+        /// repeat fields come too.
+        /// </summary>
+        public Dictionary<string, string> GetDataDictionary(bool IsSimple)
+        {
+            Dictionary<string, string> datas = new Dictionary<string, string>();
+            datas.Add("Subject", SimpleString(Subject));
+            datas.Add("Detail", SimpleString(Detail));
+            datas.Add("Location", SimpleString(Location));
+            datas.Add("StartTime", StartTime.ToString("u"));
+            datas.Add("EndTime", EndTime.ToString("u"));
+            datas.Add("AlarmValue", AlarmMinutes + AlarmType);
+            datas.Add("Category", Type);
+            datas.Add("IsAllDay", IsAllDay.ToString());
+            datas.Add("Status", Status);
+            datas.Add("Sensitivity", Sensitivity);
+            if (!IsSimple)
+            {
+                datas.Add("RecurrenceType", RecurrenceType);
+                datas.Add("RecurrenceEvery", RecurrenceEvery.ToString());
+                datas.Add("RecurrenceFlag", RecurrenceFlag.ToString());
+                datas.Add("RecurrenceStartDate", RecurrenceStartDate.ToString("u"));
+                datas.Add("RecurrenceExpireType", RecurrenceExpireType);
+                datas.Add("RecurrenceExpireValue", RecurrenceExpireValue.ToString());
+                datas.Add("RecurrenceExpireDate", RecurrenceExpireDate.ToString("u"));
+            }
+            return datas;
+        }
+
+        /// <summary>
+        /// A copy whose subject, detail and location fit the device's field lengths, found in
+        /// dicInfo under the calendar (or, for a to-do, the to-do) field codes. A field the
+        /// device gives no length for stays whole.
+        /// </summary>
+        public CalendarItem GetAdjustedItem(Dictionary<int, DataFieldInfo> dicInfo)
+        {
+            bool isToDo = CalendarType == CalendarEnumType.CALENDARTYPE_TODO;
+            CalendarItem item = (CalendarItem)Clone();
+            item.Subject = Cut(item.Subject, dicInfo, isToDo ? (int)PROFILECATEGORY_CALENDAR.TodoTitle : (int)PROFILECATEGORY_CALENDAR.CalendarDataFieldTitle);
+            item.Detail = Cut(item.Detail, dicInfo, isToDo ? (int)PROFILECATEGORY_CALENDAR.TodoContent : (int)PROFILECATEGORY_CALENDAR.CalendarDataFieldContent);
+            if (!isToDo)
+                item.Location = Cut(item.Location, dicInfo, (int)PROFILECATEGORY_CALENDAR.CalendarDataFieldLocation);
+            return item;
+        }
+
+        private static string Cut(string text, Dictionary<int, DataFieldInfo> dicInfo, int fieldCode)
+        {
+            DataFieldInfo info;
+            if (text == null || !dicInfo.TryGetValue(fieldCode, out info) || info.maxLength <= 0)
+                return text;
+            return text.Substring(0, Math.Min(text.Length, info.maxLength));
         }
 
         /// <summary>

@@ -34,6 +34,13 @@ namespace CalleVex.Common.Data
         OnTime,
         OnlyCustom,
         TIME_BEFORE,
-        TIME_RECUR
+        TIME_RECUR,
+        // Names that the sync (057) uses.
+        DEFAULT,
+        OneTitleOnlyTarget,
+        OneTitleBeforeUnit,
+        OnetTitleAndUnit,
+        EachTitleTarget,
+        EachTitleUnit
     }
 }

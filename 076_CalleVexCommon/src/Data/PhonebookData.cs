@@ -38,7 +38,13 @@ namespace CalleVex.Common.Data
             PersonalEtc = 46,
             TEL_OTHER = 47,
             TYPEOTHER = 48,
-            Work = 49
+            Work = 49,
+            // Names that the sync (057) uses.
+            CELLULAR_2 = 50,
+            HOME_VOICE = 51,
+            BIZ_FAX = 52,
+            BEEPER = 53,
+            TDD = 54
         };
 
         /// <summary>
@@ -557,7 +563,7 @@ namespace CalleVex.Common.Data
         /// </summary>
         public override NormalData.TYPE Type { get { return this.AddrType; } set { this.AddrType = value; } }
 
-        public enum DOMESTIC_TYPE { None = 0, Domestic, International, Other };
+        public enum DOMESTIC_TYPE { None = 0, Domestic, International, Other, ADDRESS };
         public DOMESTIC_TYPE DomesticType { get; set; }
         public String AddrCountry { get; set; }
         public String AddrRegion { get; set; }

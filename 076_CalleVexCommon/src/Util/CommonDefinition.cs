@@ -341,7 +341,14 @@ namespace CalleVex.Common.Util
         GROUP_COUNT = 327775,
         TELEPHONE_H2 = 327776,
         TELEPHONE_O2 = 327777,
-        URL = 327778
+        URL = 327778,
+        // Names that the sync (057) uses.
+        PB_TAG_GROUP_ID = 327779,
+        PB_TAG_ACCOUNT_TYPE_ID = 327780,
+        PB_TAG_ACCOUNT_NAME = 327781,
+        PB_TAG_BIRTHDAY_TYPE_ID = 327782,
+        PB_TAG_CATEGORYIDS = 327783,
+        PHONEBOOK_CATEGORY_SYNC_PRODUCT_NAME = 327784
     };
 
     public enum PROFILECATEGORY_SIMPhonebook

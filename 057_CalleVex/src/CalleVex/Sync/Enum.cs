@@ -48,4 +48,29 @@ namespace CalleVex.Sync
         Contact = 1,
         Appointment = 2,        
     }
+    /// <summary>
+    /// The phone's days-of-week bits in a calendar item's RecurrenceFlag.
+    /// </summary>
+    public enum PhoneDaysOfWeek
+    {
+        phoneSunday = 0x0001,
+        phoneMonday = 0x0002,
+        phoneTuesday = 0x0004,
+        phoneWednesday = 0x0008,
+        phoneThursday = 0x0010,
+        phoneFriday = 0x0020,
+        phoneSaturday = 0x0040,
+    }
+
+    /// <summary>
+    /// The phone's week-of-month bits in RecurrenceFlag, above the day bits (the fifth is the last week).
+    /// </summary>
+    public enum PhoneWeekIndex
+    {
+        phone1EveryWeek = 0x0080,
+        phone2EveryWeek = 0x0100,
+        phone3EveryWeek = 0x0200,
+        phone4EveryWeek = 0x0400,
+        phone5EveryWeek = 0x0800,
+    }
 }

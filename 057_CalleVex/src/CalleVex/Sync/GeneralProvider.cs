@@ -278,8 +278,8 @@ namespace CalleVex.Sync
             if ( _syncType == SyncDataType.Appointment)
             {
                 GetScheduleMaxLengthInfo();
-                GetScheduleMaxLength(CalendarEnumType.Event);
-                GetScheduleMaxLength(CalendarEnumType.Task);
+                GetScheduleMaxLength(CalendarEnumType.CALENDARTYPE_SCHEDULE);
+                GetScheduleMaxLength(CalendarEnumType.CALENDARTYPE_TODO);
             }
             else if ( _syncType == SyncDataType.Contact)
             {
@@ -870,10 +870,10 @@ namespace CalleVex.Sync
             EnumProfileAlarmTimeType alarmtype = EnumProfileAlarmTimeType.DEFAULT;
             // Prefers the alarm-type field and falls back to the alarm-enabled field. A category
             // with neither gets no entry, and so falls back in GetScheduleAlarmType.
-            fieldInfo = profileEvent.GetFieldInfo((int)ScheduleEnum.SCHEDULE_ALARM_TYPE, sCategory);
+            fieldInfo = profileEvent.GetFieldInfo((int)PROFILECATEGORY_CALENDAR.CalendarDataFieldAlarmValue, sCategory);
             if (fieldInfo == null)
             {
-                fieldInfo = profileEvent.GetFieldInfo((int)ScheduleEnum.SCHEDULE_ALARM_ENABLED, sCategory);
+                fieldInfo = profileEvent.GetFieldInfo((int)PROFILECATEGORY_CALENDAR.CalendarDataFieldAlarm, sCategory);
                 if (fieldInfo == null)
                     return;
             }
@@ -921,11 +921,11 @@ namespace CalleVex.Sync
             DataFieldInfo fieldInfo = null;
             if (_syncType == SyncDataType.Contact)
             {
-                fieldInfo = deviceProfile.GetFieldInfo((int)PHONEBOOK_TYPE.PHONEBOOK_MAX_COUNT);
+                fieldInfo = deviceProfile.GetFieldInfo((int)PROFILECATEGORY_PHONEBOOK.MemberMaxItemCount);
             }
             else if (_syncType == SyncDataType.Appointment)
             {
-                fieldInfo = deviceProfile.GetFieldInfo((int)Calendar_TYPE.CALENDAR_EVENT_MAX_COUNT);
+                fieldInfo = deviceProfile.GetFieldInfo((int)PROFILECATEGORY_CALENDAR.TotalMaxItemCount);
             }
 
             // A missing field, an unparsable value, or a limit of zero or less is treated as no
@@ -973,7 +973,7 @@ namespace CalleVex.Sync
                 {
                     // The appointment last-modified field is used only on Windows Mobile 5 and 6.
                     // Other platforms return an empty name.
-                    if (_dataProvider.DevicePlatformType == PlatformType.WindowsMobile5 || _dataProvider.DevicePlatformType == PlatformType.WindowsMobile6)
+                    if (_dataProvider.DevicePlatformType == PlatformType.DeviceDataWM || _dataProvider.DevicePlatformType == PlatformType.DeviceDataWM)
                     {
                         sFieldName = field;
                         break;
@@ -990,49 +990,49 @@ namespace CalleVex.Sync
             string sCategory = "Schedule";
             // Field limits are read from the "Schedule" category unless the device only reports
             // the appointment append type. In that case they come from "Appointment".
-            if (_deviceProfile.CheckItem((int)(ScheduleEnum.SCHEDULE_APPEND_TYPE)))
+            if (_deviceProfile.CheckItem((int)(PROFILECATEGORY_CALENDAR.SupportSchedule)))
             {
                 sCategory = "Schedule";
             }
-            else if (_deviceProfile.CheckItem((int)(ScheduleEnum.APPOINTMENT_CLIE_APPEND_TYPE)))
+            else if (_deviceProfile.CheckItem((int)(PROFILECATEGORY_CALENDAR.SupportAppointment)))
             {
                 sCategory = "Appointment";
             }
 
             DataFieldInfo fieldInfo = null;
 
-            fieldInfo = _deviceProfile.GetFieldInfo((int)(ScheduleEnum.SCHEDULE_SUBJECT), sCategory);
+            fieldInfo = _deviceProfile.GetFieldInfo((int)(PROFILECATEGORY_CALENDAR.CalendarDataFieldTitle), sCategory);
             if (fieldInfo != null)
             {
                 // Add throws if the key is already present, so this method must run only once per
                 // provider instance.
-                _dicItemMaxLengthInfo.Add((int)(ScheduleEnum.SCHEDULE_SUBJECT), fieldInfo);
+                _dicItemMaxLengthInfo.Add((int)(PROFILECATEGORY_CALENDAR.CalendarDataFieldTitle), fieldInfo);
             }
 
-            fieldInfo = _deviceProfile.GetFieldInfo((int)(ScheduleEnum.SCHEDULE_DETAIL), sCategory);
+            fieldInfo = _deviceProfile.GetFieldInfo((int)(PROFILECATEGORY_CALENDAR.CalendarDataFieldContent), sCategory);
             if (fieldInfo != null)
             {
-                _dicItemMaxLengthInfo.Add((int)(ScheduleEnum.SCHEDULE_DETAIL), fieldInfo);
+                _dicItemMaxLengthInfo.Add((int)(PROFILECATEGORY_CALENDAR.CalendarDataFieldContent), fieldInfo);
             }
 
-            fieldInfo = _deviceProfile.GetFieldInfo((int)(ScheduleEnum.SCHEDULE_LOCATION), sCategory);
+            fieldInfo = _deviceProfile.GetFieldInfo((int)(PROFILECATEGORY_CALENDAR.CalendarDataFieldLocation), sCategory);
             if (fieldInfo != null)
             {
-                _dicItemMaxLengthInfo.Add((int)(ScheduleEnum.SCHEDULE_LOCATION), fieldInfo);
+                _dicItemMaxLengthInfo.Add((int)(PROFILECATEGORY_CALENDAR.CalendarDataFieldLocation), fieldInfo);
             }
 
             // These two limits are read without a category and are stored under their own keys,
             // for use as task limits in GetScheduleMaxLength.
-            fieldInfo = _deviceProfile.GetFieldInfo((int)(ScheduleEnum.APPOINTMENT_CLIE_SUBJECT));
+            fieldInfo = _deviceProfile.GetFieldInfo((int)(PROFILECATEGORY_CALENDAR.TodoTitle));
             if (fieldInfo != null)
             {
-                _dicItemMaxLengthInfo.Add((int)(ScheduleEnum.APPOINTMENT_CLIE_SUBJECT), fieldInfo);
+                _dicItemMaxLengthInfo.Add((int)(PROFILECATEGORY_CALENDAR.TodoTitle), fieldInfo);
             }
 
-            fieldInfo = _deviceProfile.GetFieldInfo((int)(ScheduleEnum.APPOINTMENT_CLIE_DETAIL));
+            fieldInfo = _deviceProfile.GetFieldInfo((int)(PROFILECATEGORY_CALENDAR.TodoContent));
             if (fieldInfo != null)
             {
-                _dicItemMaxLengthInfo.Add((int)(ScheduleEnum.APPOINTMENT_CLIE_DETAIL), fieldInfo);
+                _dicItemMaxLengthInfo.Add((int)(PROFILECATEGORY_CALENDAR.TodoContent), fieldInfo);
             }
 
             return true;
@@ -1048,10 +1048,10 @@ namespace CalleVex.Sync
             int nDetailLength = 0;
             int nLocationLength = 0;
             int nType = 0;
-            bool bIsTask = (calType == CalendarEnumType.Task ? true : false);
+            bool bIsTask = (calType == CalendarEnumType.CALENDARTYPE_TODO ? true : false);
 
 
-            nType = (bIsTask ? (int)(ScheduleEnum.APPOINTMENT_CLIE_SUBJECT) : (int)(ScheduleEnum.SCHEDULE_SUBJECT));
+            nType = (bIsTask ? (int)(PROFILECATEGORY_CALENDAR.TodoTitle) : (int)(PROFILECATEGORY_CALENDAR.CalendarDataFieldTitle));
 
             if (dicItemMaxLengthInfo.ContainsKey(nType))
             {
@@ -1062,7 +1062,7 @@ namespace CalleVex.Sync
             }
 
 
-            nType = (bIsTask ? (int)(ScheduleEnum.APPOINTMENT_CLIE_DETAIL) : (int)(ScheduleEnum.SCHEDULE_DETAIL));
+            nType = (bIsTask ? (int)(PROFILECATEGORY_CALENDAR.TodoContent) : (int)(PROFILECATEGORY_CALENDAR.CalendarDataFieldContent));
 
             if (dicItemMaxLengthInfo.ContainsKey(nType))
             {
@@ -1081,9 +1081,9 @@ namespace CalleVex.Sync
             // Tasks have no location limit, so the location length is only read for events.
             if (bIsTask == false)
             {
-                if (dicItemMaxLengthInfo.ContainsKey((int)(ScheduleEnum.SCHEDULE_LOCATION)))
+                if (dicItemMaxLengthInfo.ContainsKey((int)(PROFILECATEGORY_CALENDAR.CalendarDataFieldLocation)))
                 {
-                    DataFieldInfo fieldInfo = dicItemMaxLengthInfo[(int)(ScheduleEnum.SCHEDULE_LOCATION)];
+                    DataFieldInfo fieldInfo = dicItemMaxLengthInfo[(int)(PROFILECATEGORY_CALENDAR.CalendarDataFieldLocation)];
 
                     nLocationLength = fieldInfo.maxLength;
                 }
@@ -1091,7 +1091,7 @@ namespace CalleVex.Sync
             }
 
 
-            if (calType == CalendarEnumType.Event)
+            if (calType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
             {
                 // Code page 1200 is UTF-16, which takes two bytes per character, so the profile's
                 // byte limit is halved to get a character limit. For example, a 40-byte subject
@@ -1169,31 +1169,31 @@ namespace CalleVex.Sync
 
         private int AddressExtendedMaxByte
         {
-            get { return GetProfileMaxLength((int)PHONEBOOK_TYPE.ADDRESS_EXTENDED); }
+            get { return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.AddressExtended); }
         }
         private int AddressCountryMaxByte
         {
-            get { return GetProfileMaxLength((int)PHONEBOOK_TYPE.ADDRESS_COUNTRY); }
+            get { return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.AddressCountry); }
         }
         private int AddressRegionMaxByte
         {
-            get { return GetProfileMaxLength((int)PHONEBOOK_TYPE.ADDRESS_REGION); }
+            get { return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.AddressRegion); }
         }
         private int AddressLocalityMaxByte
         {
-            get { return GetProfileMaxLength((int)PHONEBOOK_TYPE.ADDRESS_LOCALITY); }
+            get { return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.AddressLocality); }
         }
         private int AddressStreetMaxByte
         {
-            get { return GetProfileMaxLength((int)PHONEBOOK_TYPE.ADDRESS_STREET); }
+            get { return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.AddressStreet); }
         }
         private int AddressZipMaxByte
         {
-            get { return GetProfileMaxLength((int)PHONEBOOK_TYPE.ADDRESS_ZIP); }
+            get { return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.AddressZip); }
         }
         private int AddressPostalCodeMaxByte
         {
-            get { return GetProfileMaxLength((int)PHONEBOOK_TYPE.ADDRESS_POSTALCODE); }
+            get { return GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.AddressPostalCode); }
         }
 
         /// <summary>
@@ -1243,15 +1243,15 @@ namespace CalleVex.Sync
 
             // The supported-field list holds tag names. IsPhoneBookFieldSupport matches them
             // exactly, so callers must pass the same ToString form.
-            if (GetProfileMaxLength((int)PHONEBOOK_TYPE.ACCOUNT_GROUP_NAME) > 0)
+            if (GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.GroupMultipleAccount) > 0)
                 _sSupportField.Add(PROFILECATEGORY_PHONEBOOK.PB_TAG_GROUP_ID.ToString());
-            if (GetProfileMaxLength((int)PHONEBOOK_TYPE.ACCOUNT_TYPE_NAME) > 0)
+            if (GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.MultipleAccount) > 0)
                 _sSupportField.Add(PROFILECATEGORY_PHONEBOOK.PB_TAG_ACCOUNT_TYPE_ID.ToString());
-            if (GetProfileMaxLength((int)PHONEBOOK_TYPE.ACCOUNT_NAME) > 0)
+            if (GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.Account) > 0)
                 _sSupportField.Add(PROFILECATEGORY_PHONEBOOK.PB_TAG_ACCOUNT_NAME.ToString());
-            if (GetProfileMaxLength((int)PHONEBOOK_TYPE.BIRTHDAY_TYPE_NAME) > 0)
+            if (GetProfileMaxLength((int)PROFILECATEGORY_PHONEBOOK.Birthday) > 0)
                 _sSupportField.Add(PROFILECATEGORY_PHONEBOOK.PB_TAG_BIRTHDAY_TYPE_ID.ToString());
-            if (GetProfileCountInfo((int)PHONEBOOK_TYPE.PHONEBOOK_GROUP_MAX_COUNT) > 0)
+            if (GetProfileCountInfo((int)PROFILECATEGORY_PHONEBOOK.PhonebookGroupMaxItemCount) > 0)
                 _sSupportField.Add(PROFILECATEGORY_PHONEBOOK.PB_TAG_CATEGORYIDS.ToString());
         }
         protected bool IsPhoneBookFieldSupport(string sFieldName)

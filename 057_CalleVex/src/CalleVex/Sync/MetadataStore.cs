@@ -270,11 +270,11 @@ namespace CalleVex.Sync
                 if ((sSource == null ? "" : CalleVex.Common.Data.CalendarItem.SimpleString(sSource)).Replace(" ", "") ==
                     (sDest == null ? "" : CalleVex.Common.Data.CalendarItem.SimpleString(sDest)).Replace(" ", ""))
                 {
-                    if ((calType == CalleVex.Common.Data.CalendarEnumType.Schedule) ?
+                    if ((calType == CalleVex.Common.Data.CalendarEnumType.CALENDARTYPE_SCHEDULE) ?
                         dtStartTime == it.StartTime : dtStartTime.ToString("d") == it.StartTime.ToString("d"))
                     {
                         if ((IsAllDay ||
-                            ((calType == CalleVex.Common.Data.CalendarEnumType.Schedule) ?
+                            ((calType == CalleVex.Common.Data.CalendarEnumType.CALENDARTYPE_SCHEDULE) ?
                         dtEndTime == it.EndTime :  dtEndTime.ToString("d") == it.EndTime.ToString("d"))))
                         {
                             if (calType == it.ItemOldData.CalendarType && compareItem.IsTombstone == false)

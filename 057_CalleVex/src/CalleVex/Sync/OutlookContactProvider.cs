@@ -902,42 +902,42 @@ namespace CalleVex.Sync
 
             if (c.MobileTelephoneNumber != null)
             {
-                pbItem.TelNum[a].TelType = TelNumbers.TEL_TYPE.CELLULAR;
+                pbItem.TelNum[a].TelType = TelNumbers.TEL_TYPE.Mobile;
                 pbItem.TelNum[a++].TelNum = NomalizeTelephoneNumber(c.MobileTelephoneNumber);
             }
             if (c.HomeTelephoneNumber != null)
             {
-                pbItem.TelNum[a].TelType = TelNumbers.TEL_TYPE.HOME;
+                pbItem.TelNum[a].TelType = TelNumbers.TEL_TYPE.LandlinePrivate;
                 pbItem.TelNum[a++].TelNum = NomalizeTelephoneNumber(c.HomeTelephoneNumber);
             }
             if (c.Home2TelephoneNumber != null)
             {
-                pbItem.TelNum[a].TelType = TelNumbers.TEL_TYPE.HOME_2;
+                pbItem.TelNum[a].TelType = TelNumbers.TEL_TYPE.LandlinePrivate2;
                 pbItem.TelNum[a++].TelNum = NomalizeTelephoneNumber(c.Home2TelephoneNumber);
             }
             if (c.BusinessTelephoneNumber != null)
             {
-                pbItem.TelNum[a].TelType = TelNumbers.TEL_TYPE.WORK;
+                pbItem.TelNum[a].TelType = TelNumbers.TEL_TYPE.LandlineBusiness;
                 pbItem.TelNum[a++].TelNum = NomalizeTelephoneNumber(c.BusinessTelephoneNumber);
             }
             if (c.Business2TelephoneNumber != null)
             {
-                pbItem.TelNum[a].TelType = TelNumbers.TEL_TYPE.WORK_2;
+                pbItem.TelNum[a].TelType = TelNumbers.TEL_TYPE.LandlineBusiness2;
                 pbItem.TelNum[a++].TelNum = NomalizeTelephoneNumber(c.Business2TelephoneNumber);
             }
             if (c.HomeFaxNumber != null)
             {
-                pbItem.TelNum[a].TelType = TelNumbers.TEL_TYPE.HOME_FAX;
+                pbItem.TelNum[a].TelType = TelNumbers.TEL_TYPE.FaxPrivate;
                 pbItem.TelNum[a++].TelNum = NomalizeTelephoneNumber(c.HomeFaxNumber);
             }
             if (c.BusinessFaxNumber != null)
             {
-                pbItem.TelNum[a].TelType = TelNumbers.TEL_TYPE.WORK_FAX;
+                pbItem.TelNum[a].TelType = TelNumbers.TEL_TYPE.FaxBusiness;
                 pbItem.TelNum[a++].TelNum = NomalizeTelephoneNumber(c.BusinessFaxNumber);
             }
             if (c.CarTelephoneNumber != null)
             {
-                pbItem.TelNum[a].TelType = TelNumbers.TEL_TYPE.CAR;
+                pbItem.TelNum[a].TelType = TelNumbers.TEL_TYPE.CarPhone;
                 pbItem.TelNum[a++].TelNum = NomalizeTelephoneNumber(c.CarTelephoneNumber);
             }
             if (c.ISDNNumber != null)
@@ -949,17 +949,17 @@ namespace CalleVex.Sync
             {
                 // The company main number is sent as WORK as well, so a contact with both has two
                 // WORK entries.
-                pbItem.TelNum[a].TelType = TelNumbers.TEL_TYPE.WORK;
+                pbItem.TelNum[a].TelType = TelNumbers.TEL_TYPE.LandlineBusiness;
                 pbItem.TelNum[a++].TelNum = NomalizeTelephoneNumber(c.CompanyMainTelephoneNumber);
             }            
             if (c.RadioTelephoneNumber != null)
             {
-                pbItem.TelNum[a].TelType = TelNumbers.TEL_TYPE.TLX;
+                pbItem.TelNum[a].TelType = TelNumbers.TEL_TYPE.Telex;
                 pbItem.TelNum[a++].TelNum = NomalizeTelephoneNumber(c.RadioTelephoneNumber);
             }
             if (c.PagerNumber != null)
             {
-                pbItem.TelNum[a].TelType = TelNumbers.TEL_TYPE.PAGER;
+                pbItem.TelNum[a].TelType = TelNumbers.TEL_TYPE.Pager;
                 // Pager, callback, telex and TTY numbers are copied as stored, without
                 // normalisation.
                 pbItem.TelNum[a++].TelNum = c.PagerNumber;
@@ -967,7 +967,7 @@ namespace CalleVex.Sync
 
             if (c.CallbackTelephoneNumber != null)
             {
-                pbItem.TelNum[a].TelType = TelNumbers.TEL_TYPE.CALLBACK;
+                pbItem.TelNum[a].TelType = TelNumbers.TEL_TYPE.Callback;
                 pbItem.TelNum[a++].TelNum = c.CallbackTelephoneNumber;
             }
             if (c.TelexNumber != null)
@@ -982,7 +982,7 @@ namespace CalleVex.Sync
             }
             if (c.OtherTelephoneNumber != null)
             {
-                pbItem.TelNum[a].TelType = TelNumbers.TEL_TYPE.OTHER;
+                pbItem.TelNum[a].TelType = TelNumbers.TEL_TYPE.Etc;
                 pbItem.TelNum[a++].TelNum = NomalizeTelephoneNumber(c.OtherTelephoneNumber);
             }
 
@@ -1020,12 +1020,12 @@ namespace CalleVex.Sync
 
             if (c.PersonalHomePage != null)
             {
-                pbItem.Url[b].Type = NormalData.TYPE.HOME;
+                pbItem.Url[b].Type = NormalData.TYPE.Home;
                 pbItem.Url[b++].Value = c.PersonalHomePage;
             }
             if (c.BusinessHomePage != null)
             {
-                pbItem.Url[b].Type = NormalData.TYPE.WORK;
+                pbItem.Url[b].Type = NormalData.TYPE.Work;
                 pbItem.Url[b++].Value = c.BusinessHomePage;
             }
             if (c.ManagerName != null)
@@ -1034,7 +1034,7 @@ namespace CalleVex.Sync
             if (c.BusinessAddress != null)
             {
                 pbItem.Address[ad].DomesticType = Addresses.DOMESTIC_TYPE.ADDRESS;
-                pbItem.Address[ad].AddrType = NormalData.TYPE.WORK;
+                pbItem.Address[ad].AddrType = NormalData.TYPE.Work;
                 
                 if (c.BusinessAddress != null && _bSupportOnlyAddrExt)
                 {
@@ -1063,7 +1063,7 @@ namespace CalleVex.Sync
             if (c.HomeAddress != null)
             {
                 pbItem.Address[ad].DomesticType = Addresses.DOMESTIC_TYPE.ADDRESS;
-                pbItem.Address[ad].AddrType = NormalData.TYPE.HOME;
+                pbItem.Address[ad].AddrType = NormalData.TYPE.Home;
                 if (c.HomeAddress != null && _bSupportOnlyAddrExt)
                 {
                     pbItem.Address[ad].AddrExt = c.HomeAddress.Replace("\r\n", " "); ;
@@ -1091,7 +1091,7 @@ namespace CalleVex.Sync
             if (c.OtherAddress != null)
             {
                 pbItem.Address[ad].DomesticType = Addresses.DOMESTIC_TYPE.ADDRESS;
-                pbItem.Address[ad].AddrType = NormalData.TYPE.OTHER;
+                pbItem.Address[ad].AddrType = NormalData.TYPE.Other;
                 if (c.OtherAddress != null && _bSupportOnlyAddrExt)
                 {
                     pbItem.Address[ad].AddrExt = c.OtherAddress.Replace("\r\n", " ");
@@ -1119,7 +1119,7 @@ namespace CalleVex.Sync
 
             if (c.IMAddress != null)
             {
-                pbItem.Messenger[0].Type = NormalData.TYPE.HOME;
+                pbItem.Messenger[0].Type = NormalData.TYPE.Home;
                 pbItem.Messenger[0].Value = c.IMAddress;
             }
 
@@ -1163,17 +1163,17 @@ namespace CalleVex.Sync
             if (c.Email1Address != null)
             {
                 pbItem.Email[e].Value = c.Email1Address;
-                pbItem.Email[e++].Type = NormalData.TYPE.HOME;
+                pbItem.Email[e++].Type = NormalData.TYPE.Home;
             }
             if (c.Email2Address != null)
             {
                 pbItem.Email[e].Value = c.Email2Address;
-                pbItem.Email[e++].Type = NormalData.TYPE.HOME;
+                pbItem.Email[e++].Type = NormalData.TYPE.Home;
             }
             if (c.Email3Address != null)
             {
                 pbItem.Email[e].Value = c.Email3Address;
-                pbItem.Email[e++].Type = NormalData.TYPE.HOME;
+                pbItem.Email[e++].Type = NormalData.TYPE.Home;
             }
             if (c.GovernmentIDNumber != null)
                 pbItem.GovermentID = c.GovernmentIDNumber;
@@ -1337,32 +1337,32 @@ namespace CalleVex.Sync
                 
                 if (srcPbItem.GetCompanyCount() > 0 && srcPbItem.CompanyList[0] != null)
                 {
-                    if (IsPhoneBookFieldSupport(PROFILECATEGORY_PHONEBOOK.PHONEBOOK_COMPANY_DEPARTMENT.ToString()))
+                    if (IsPhoneBookFieldSupport(PROFILECATEGORY_PHONEBOOK.DepartmentName.ToString()))
                     {
                         contact.Department = srcPbItem.CompanyList[0].Department;
                     }
-                    if (IsPhoneBookFieldSupport(PROFILECATEGORY_PHONEBOOK.PHONEBOOK_COMPANY_COMPANY_NAME.ToString()))
+                    if (IsPhoneBookFieldSupport(PROFILECATEGORY_PHONEBOOK.CompanyName.ToString()))
                     {
                         contact.CompanyName = srcPbItem.CompanyList[0].Name;
                     }
-                    if (IsPhoneBookFieldSupport(PROFILECATEGORY_PHONEBOOK.PHONEBOOK_COMPANY_JOB_TITLE.ToString()))
+                    if (IsPhoneBookFieldSupport(PROFILECATEGORY_PHONEBOOK.JobTitle.ToString()))
                     {
                         contact.JobTitle = srcPbItem.CompanyList[0].Position;
                     }
                 }
                 else
                 {
-                    if (IsPhoneBookFieldSupport(PROFILECATEGORY_PHONEBOOK.PHONEBOOK_COMPANY_DEPARTMENT.ToString()))
+                    if (IsPhoneBookFieldSupport(PROFILECATEGORY_PHONEBOOK.DepartmentName.ToString()))
                     {
                         //(corporation가  s.department에 mapping되어 있으면)
                         contact.Department = srcPbItem.Department;
                     }
-                    if (IsPhoneBookFieldSupport(PROFILECATEGORY_PHONEBOOK.PHONEBOOK_COMPANY_COMPANY_NAME.ToString()))
+                    if (IsPhoneBookFieldSupport(PROFILECATEGORY_PHONEBOOK.CompanyName.ToString()))
                     {
                         //(corporation가 s.corpotaion에 mapping있으면)
                         contact.CompanyName = srcPbItem.CompanyName;
                     }
-                    if (IsPhoneBookFieldSupport(PROFILECATEGORY_PHONEBOOK.PHONEBOOK_COMPANY_JOB_TITLE.ToString()))
+                    if (IsPhoneBookFieldSupport(PROFILECATEGORY_PHONEBOOK.JobTitle.ToString()))
                     {
                         //(corporation가 s.jobTitle에 mapping있으면)
                         contact.JobTitle = srcPbItem.JobTitle;
@@ -1433,15 +1433,15 @@ namespace CalleVex.Sync
                     string strPhoneType = "";
                     if (srcPbItem.TelNum[iIdx].TelType == TelNumbers.TEL_TYPE.CELLULAR_2)
                     {
-                        strPhoneType = CalleVex.Common.Data.TelNumbers.TEL_TYPE.CELLULAR.ToString();
+                        strPhoneType = CalleVex.Common.Data.TelNumbers.TEL_TYPE.Mobile.ToString();
                     }
                     else if (srcPbItem.TelNum[iIdx].TelType == TelNumbers.TEL_TYPE.HOME_VOICE)
                     {
-                        strPhoneType = CalleVex.Common.Data.TelNumbers.TEL_TYPE.HOME.ToString();
+                        strPhoneType = CalleVex.Common.Data.TelNumbers.TEL_TYPE.LandlinePrivate.ToString();
                     }
                     else if (srcPbItem.TelNum[iIdx].TelType == TelNumbers.TEL_TYPE.BIZ_FAX)
                     {
-                        strPhoneType = CalleVex.Common.Data.TelNumbers.TEL_TYPE.WORK_FAX.ToString();
+                        strPhoneType = CalleVex.Common.Data.TelNumbers.TEL_TYPE.FaxBusiness.ToString();
                     }
                     else
                     {
@@ -1469,7 +1469,7 @@ namespace CalleVex.Sync
                     switch (srcPbItem.TelNum[iIdx].TelType)
                     {
                         case TelNumbers.TEL_TYPE.CELLULAR_2:
-                        case TelNumbers.TEL_TYPE.CELLULAR:
+                        case TelNumbers.TEL_TYPE.Mobile:
                             ////MobileTelephoneNumber가 비어있는지 Check
                             if (PhoneNumberShortCut[0] == -1)
                             {
@@ -1483,7 +1483,7 @@ namespace CalleVex.Sync
                             break;
 
                         case TelNumbers.TEL_TYPE.HOME_VOICE:
-                        case TelNumbers.TEL_TYPE.HOME:
+                        case TelNumbers.TEL_TYPE.LandlinePrivate:
                             ////HomeTelephoneNumber가 비어있는지 Check
                             if (PhoneNumberShortCut[1] == -1)
                             {
@@ -1496,7 +1496,7 @@ namespace CalleVex.Sync
                             PhoneNumberShortCut[1]++;
                             break;
 
-                        case TelNumbers.TEL_TYPE.HOME_2:
+                        case TelNumbers.TEL_TYPE.LandlinePrivate2:
                             //Home2TelephoneNumber가 비어있는지 Check
                             if (PhoneNumberShortCut[2] == -1)
                             {
@@ -1509,7 +1509,7 @@ namespace CalleVex.Sync
                             PhoneNumberShortCut[2]++;
                             break;
 
-                        case TelNumbers.TEL_TYPE.WORK:
+                        case TelNumbers.TEL_TYPE.LandlineBusiness:
                             //BusinessTelephoneNumber가 비어있는지 Check
                             if (PhoneNumberShortCut[3] == -1)
                             {
@@ -1522,7 +1522,7 @@ namespace CalleVex.Sync
                             PhoneNumberShortCut[3]++;
                             break;
 
-                        case TelNumbers.TEL_TYPE.WORK_2:
+                        case TelNumbers.TEL_TYPE.LandlineBusiness2:
                             //Business2TelephoneNumber가 비어있는지 Check
                             if (PhoneNumberShortCut[4] == -1)
                             {
@@ -1536,7 +1536,7 @@ namespace CalleVex.Sync
                             break;
 
                         case TelNumbers.TEL_TYPE.BIZ_FAX:
-                        case TelNumbers.TEL_TYPE.WORK_FAX:
+                        case TelNumbers.TEL_TYPE.FaxBusiness:
                             //BusinessFaxNumber가 비어있는지 Check
                             if (PhoneNumberShortCut[5] == -1)
                             {
@@ -1548,7 +1548,7 @@ namespace CalleVex.Sync
                             }
                             PhoneNumberShortCut[5]++;
                             break;
-                        case TelNumbers.TEL_TYPE.HOME_FAX:
+                        case TelNumbers.TEL_TYPE.FaxPrivate:
                             //HomeFaxNumber가 비어있는지 Check
                             if (PhoneNumberShortCut[6] == -1)
                             {
@@ -1560,7 +1560,7 @@ namespace CalleVex.Sync
                             }
                             PhoneNumberShortCut[6]++;
                             break;
-                        case TelNumbers.TEL_TYPE.CAR:
+                        case TelNumbers.TEL_TYPE.CarPhone:
                             //CarTelephoneNumber가 비어있는지 Check
                             if (PhoneNumberShortCut[7] == -1)
                             {
@@ -1585,7 +1585,7 @@ namespace CalleVex.Sync
                             PhoneNumberShortCut[8]++;
                             break;
 
-                        case TelNumbers.TEL_TYPE.TLX:
+                        case TelNumbers.TEL_TYPE.Telex:
                             //RadioTelephoneNumber가 비어있는지 Check
                             if (PhoneNumberShortCut[9] == -1)
                             {
@@ -1597,7 +1597,7 @@ namespace CalleVex.Sync
                             }
                             PhoneNumberShortCut[9]++;
                             break;
-                        case TelNumbers.TEL_TYPE.PAGER:
+                        case TelNumbers.TEL_TYPE.Pager:
                         case TelNumbers.TEL_TYPE.BEEPER:
                             //PagerNumber가 비어있는지 Check
                             if (PhoneNumberShortCut[10] == -1)
@@ -1610,7 +1610,7 @@ namespace CalleVex.Sync
                             }
                             PhoneNumberShortCut[10]++;
                             break;
-                        case TelNumbers.TEL_TYPE.CALLBACK:
+                        case TelNumbers.TEL_TYPE.Callback:
                             //CallbackTelephoneNumber가 비어있는지 Check
                             if (PhoneNumberShortCut[11] == -1)
                             {
@@ -1646,7 +1646,7 @@ namespace CalleVex.Sync
                             }
                             PhoneNumberShortCut[13]++;
                             break;
-                        case TelNumbers.TEL_TYPE.OTHER:
+                        case TelNumbers.TEL_TYPE.Etc:
                             //OtherTelephoneNumber가 비어있는지 Check
                             if (PhoneNumberShortCut[14] == -1)
                             {
@@ -1837,7 +1837,7 @@ namespace CalleVex.Sync
                 iIdx = 0;
                 for (iIdx = 0; iIdx < srcPbItem.GetAddressCount(); iIdx++)
                 {
-                    if (srcPbItem.Address[iIdx].AddrType == NormalData.TYPE.WORK)
+                    if (srcPbItem.Address[iIdx].AddrType == NormalData.TYPE.Work)
                     {
                         if (AddrTypeCnt[0] == -1)
                         {
@@ -1860,7 +1860,7 @@ namespace CalleVex.Sync
                         }
                         AddrTypeCnt[0] += 1;
                     }
-                    else if (srcPbItem.Address[iIdx].AddrType == NormalData.TYPE.HOME)
+                    else if (srcPbItem.Address[iIdx].AddrType == NormalData.TYPE.Home)
                     {
                         if (AddrTypeCnt[1] == -1)
                         {

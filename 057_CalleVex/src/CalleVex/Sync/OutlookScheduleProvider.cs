@@ -262,7 +262,7 @@ namespace CalleVex.Sync
                         // 기존의 저장소에 이 아이템이 있는가 
                         // 즉, 업데이트된 항목인가
                         // 아니면 새로운 항목인가를 찾는 루틴
-                        if (metadataStore.TryGetItemCalendar(c.EntryID, out item, CalendarEnumType.Schedule) == false)
+                        if (metadataStore.TryGetItemCalendar(c.EntryID, out item, CalendarEnumType.CALENDARTYPE_SCHEDULE) == false)
                         {
                             // create metadata
                             ItemScheduleMetadata meta = new ItemScheduleMetadata();
@@ -360,7 +360,7 @@ namespace CalleVex.Sync
                         // 기존의 저장소에 이 아이템이 있는가 
                         // 즉, 업데이트된 항목인가
                         // 아니면 새로운 항목인가를 찾는 루틴
-                        if (metadataStore.TryGetItemCalendar(c.EntryID, out item, CalendarEnumType.Task) == false)
+                        if (metadataStore.TryGetItemCalendar(c.EntryID, out item, CalendarEnumType.CALENDARTYPE_TODO) == false)
                         {
                             // create metadata
                             ItemScheduleMetadata meta = new ItemScheduleMetadata();
@@ -418,7 +418,7 @@ namespace CalleVex.Sync
         private CalendarItem GetCalendarItem(Outlook.AppointmentItem c)
         {
             CalendarItem data = new CalendarItem();
-            data.CalendarType = CalendarEnumType.Schedule;
+            data.CalendarType = CalendarEnumType.CALENDARTYPE_SCHEDULE;
 
             // Categories are reduced to a single category index, stored as its integer string,
             // e.g. "0".
@@ -494,7 +494,7 @@ namespace CalleVex.Sync
         private CalendarItem GetTaskItem(Outlook.TaskItem c)
         {
             CalendarItem data = new CalendarItem();
-            data.CalendarType = CalendarEnumType.Task;
+            data.CalendarType = CalendarEnumType.CALENDARTYPE_TODO;
 
             data.Type = ((int)CategoryItem.GetCategoryIndex(c.Categories)).ToString();
 
@@ -763,7 +763,7 @@ namespace CalleVex.Sync
 
                 // If neither an appointment nor a task is found, taskfound is null and GetTaskItem
                 // dereferences it.
-                var diff = CalendarItem.GetMergeItemSource2Target(
+                var diff = PhonebookItem.GetMergeItemSource2Target(
                     data.Schedule.GetDataDictionary(false), foundItem.GetDataDictionary(false));
 
                 // Only appointments are merged field by field. A task, or a null diff, falls
@@ -872,12 +872,12 @@ namespace CalleVex.Sync
                 CalendarItem updatedSchedule = data.Schedule;
 
                 //日程Created or Modified... 
-                if (updatedSchedule.CalendarType == CalendarEnumType.Schedule)
+                if (updatedSchedule.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                 {
                     // 日程
                     ApplyChangeDataSchedule(item, data, updatedSchedule);
                 }
-                else if (updatedSchedule.CalendarType == CalendarEnumType.Task)
+                else if (updatedSchedule.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
                 {
                     // 作業
                     ApplyChangeDataTask(item, data, updatedSchedule);
@@ -890,7 +890,7 @@ namespace CalleVex.Sync
                 CalendarEnumType criteria = ((ItemScheduleMetadata)item).ItemOldData.CalendarType;
                 Outlook.AppointmentItem found = null;
                 Outlook.TaskItem foundTask = null;
-                if (criteria == CalendarEnumType.Schedule)
+                if (criteria == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                 {
                     found = FindAppointmentItem(item.Suid) as Outlook.AppointmentItem;
                     if (found != null)
@@ -898,7 +898,7 @@ namespace CalleVex.Sync
                         found.Delete();
                     }
                 }
-                else if (criteria == CalendarEnumType.Task)
+                else if (criteria == CalendarEnumType.CALENDARTYPE_TODO)
                 {
                     foundTask = FindTaskItem(item.Suid) as Outlook.TaskItem;
                     if (foundTask != null)
@@ -1193,7 +1193,7 @@ namespace CalleVex.Sync
                 int iMaxLength = 0, iMaxLengthDetail = 0;
                 // Tasks and appointments use different subject and detail length limits when
                 // matching. These limits allow for phone-side truncation.
-                if (oldType == CalendarEnumType.Task)
+                if (oldType == CalendarEnumType.CALENDARTYPE_TODO)
                 {
                     iMaxLength = _iMaxLengthTaskSubject;
                     iMaxLengthDetail = _iMaxLengthTaskDetail;
@@ -1212,7 +1212,7 @@ namespace CalleVex.Sync
                     Dictionary<string, string> diff = null;
 
                     if (data != null && (oldItem as ItemScheduleMetadata).ItemOldData != null)
-                        diff = CalendarItem.GetDataDiff((oldItem as ItemScheduleMetadata).ItemOldData.GetDataDictionary(true), data.GetDataDictionary(true));
+                        diff = PhonebookItem.GetDataDiff((oldItem as ItemScheduleMetadata).ItemOldData.GetDataDictionary(true), data.GetDataDictionary(true));
 
                     // hash 값은 FIrstSyncProvider에서 계산하는 것임
                     // 지금 metadata는 폰으로부터 넘어온 것임
@@ -1241,7 +1241,7 @@ namespace CalleVex.Sync
                     CalendarItem realItem = null;
                     Outlook.TaskItem tmpTask;
                     Outlook.AppointmentItem tmpSchedule;
-                    if (oldType == CalendarEnumType.Task)
+                    if (oldType == CalendarEnumType.CALENDARTYPE_TODO)
                     {
                         tmpTask = FindTaskItem(item.Suid);
                         realItem = GetTaskItem(tmpTask);
@@ -1254,7 +1254,7 @@ namespace CalleVex.Sync
                     targetItem = realItem;
 
                     Dictionary<string, string> merge = null;
-                    merge = CalendarItem.GetMergeItemSource2Target(data.GetDataDictionary(true), realItem.GetDataDictionary(true));
+                    merge = PhonebookItem.GetMergeItemSource2Target(data.GetDataDictionary(true), realItem.GetDataDictionary(true));
                     
                     // A null merge result means the fields conflict; a non-empty result lists
                     // fields that can be merged; an empty result means there is nothing to merge.

@@ -57,7 +57,7 @@ namespace CalleVex.Sync
             {
                 // The profile's sync product name selects the SQL builder; without a profile "WM"
                 // is used.
-                syncProductName = deviceProfile.GetPropertyValue((uint)PROFILECATEGORY_PHONEBOOK.PHONEBOOK_CATEGORY_SYNC_PRODUCT_NAME);
+                syncProductName = deviceProfile.GetPropertyValue((int)PROFILECATEGORY_PHONEBOOK.PHONEBOOK_CATEGORY_SYNC_PRODUCT_NAME);
             }
             _sqlBuilder = SyncProvider.SQLBuilder.SQLBuilderFactory.GetSQLBuidler(syncProductName, _deviceConnection);
             // A null builder is only logged, and every later contact read or write uses it.
@@ -1393,14 +1393,14 @@ namespace CalleVex.Sync
                     {
                         this.SendActionToPhoneImmediately(
                                 PhoneActionType.Update,
-                                record.LUID,
+                                (uint)record.LUID,
                                 OnDeviceResponse
                                 );
                     }));
                 }
                 else
                 {
-                    phoneActionBuffer.Add(new PhoneActionArgs(PhoneActionType.Update, record.LUID));
+                    phoneActionBuffer.Add(new PhoneActionArgs(PhoneActionType.Update, (uint)record.LUID));
                 }
 
                 _requestCount++;
@@ -1485,47 +1485,47 @@ namespace CalleVex.Sync
                 }
                 else if (t.Key == "IMAddress")
                 {
-                    updatedData.Messenger[0].Type = NormalData.TYPE.HOME;
+                    updatedData.Messenger[0].Type = NormalData.TYPE.Home;
                     updatedData.Messenger[0].Value = t.Value;
                 }
                 else if (t.Key == "MobileTelephoneNumber")
                 {
-                    updatedData.TelNum[nIndexPhone].TelType = TelNumbers.TEL_TYPE.CELL;
+                    updatedData.TelNum[nIndexPhone].TelType = TelNumbers.TEL_TYPE.Mobile;
                     updatedData.TelNum[nIndexPhone++].TelNum = t.Value;
                 }
                 else if (t.Key == "HomeTelephoneNumber")
                 {
-                    updatedData.TelNum[nIndexPhone].TelType = TelNumbers.TEL_TYPE.HOME;
+                    updatedData.TelNum[nIndexPhone].TelType = TelNumbers.TEL_TYPE.LandlinePrivate;
                     updatedData.TelNum[nIndexPhone++].TelNum = t.Value;
                 }
                 else if (t.Key == "Home2TelephoneNumber")
                 {
-                    updatedData.TelNum[nIndexPhone].TelType = TelNumbers.TEL_TYPE.HOME2;
+                    updatedData.TelNum[nIndexPhone].TelType = TelNumbers.TEL_TYPE.LandlinePrivate2;
                     updatedData.TelNum[nIndexPhone++].TelNum = t.Value;
                 }
                 else if (t.Key == "BusinessTelephoneNumber")
                 {
-                    updatedData.TelNum[nIndexPhone].TelType = TelNumbers.TEL_TYPE.WORK;
+                    updatedData.TelNum[nIndexPhone].TelType = TelNumbers.TEL_TYPE.LandlineBusiness;
                     updatedData.TelNum[nIndexPhone++].TelNum = t.Value;
                 }
                 else if (t.Key == "Business2TelephoneNumber")
                 {
-                    updatedData.TelNum[nIndexPhone].TelType = TelNumbers.TEL_TYPE.WORK2;
+                    updatedData.TelNum[nIndexPhone].TelType = TelNumbers.TEL_TYPE.LandlineBusiness2;
                     updatedData.TelNum[nIndexPhone++].TelNum = t.Value;
                 }
                 else if (t.Key == "HomeFaxNumber")
                 {
-                    updatedData.TelNum[nIndexPhone].TelType = TelNumbers.TEL_TYPE.FAX;
+                    updatedData.TelNum[nIndexPhone].TelType = TelNumbers.TEL_TYPE.Fax;
                     updatedData.TelNum[nIndexPhone++].TelNum = t.Value;
                 }
                 else if (t.Key == "BusinessFaxNumber")
                 {
-                    updatedData.TelNum[nIndexPhone].TelType = TelNumbers.TEL_TYPE.FAX;
+                    updatedData.TelNum[nIndexPhone].TelType = TelNumbers.TEL_TYPE.Fax;
                     updatedData.TelNum[nIndexPhone++].TelNum = t.Value;
                 }
                 else if (t.Key == "CarTelephoneNumber")
                 {
-                    updatedData.TelNum[nIndexPhone].TelType = TelNumbers.TEL_TYPE.CAR;
+                    updatedData.TelNum[nIndexPhone].TelType = TelNumbers.TEL_TYPE.CarPhone;
                     updatedData.TelNum[nIndexPhone++].TelNum = t.Value;
                 }
                 else if (t.Key == "ISDNNumber")
@@ -1535,27 +1535,27 @@ namespace CalleVex.Sync
                 }
                 else if (t.Key == "RadioTelephoneNumber")
                 {
-                    updatedData.TelNum[nIndexPhone].TelType = TelNumbers.TEL_TYPE.RADIO;
+                    updatedData.TelNum[nIndexPhone].TelType = TelNumbers.TEL_TYPE.RadioTel;
                     updatedData.TelNum[nIndexPhone++].TelNum = t.Value;
                 }
                 else if (t.Key == "OtherTelephoneNumber")
                 {
-                    updatedData.TelNum[nIndexPhone].TelType = TelNumbers.TEL_TYPE.OTHER;
+                    updatedData.TelNum[nIndexPhone].TelType = TelNumbers.TEL_TYPE.Etc;
                     updatedData.TelNum[nIndexPhone++].TelNum = t.Value;
                 }
                 else if (t.Key == "Email1Address")
                 {
-                    updatedData.Email[nIndexEmail].Type = NormalData.TYPE.HOME;
+                    updatedData.Email[nIndexEmail].Type = NormalData.TYPE.Home;
                     updatedData.Email[nIndexEmail++].Value = t.Value;
                 }
                 else if (t.Key == "Email2Address")
                 {
-                    updatedData.Email[nIndexEmail].Type = NormalData.TYPE.HOME;
+                    updatedData.Email[nIndexEmail].Type = NormalData.TYPE.Home;
                     updatedData.Email[nIndexEmail++].Value = t.Value;
                 }
                 else if (t.Key == "Email3Address")
                 {
-                    updatedData.Email[nIndexEmail].Type = NormalData.TYPE.HOME;
+                    updatedData.Email[nIndexEmail].Type = NormalData.TYPE.Home;
                     updatedData.Email[nIndexEmail++].Value = t.Value;
                 }
                 else if (t.Key == "HomeAddress" ||
@@ -1568,33 +1568,33 @@ namespace CalleVex.Sync
                 {
                     // Every address group writes into the structure returned for the HOME type;
                     // AddrType records which group wrote last.
-                    updatedData.GetAddressesInfo(NormalData.TYPE.HOME).DomesticType = Addresses.DOMESTIC_TYPE.LOCAL;
-                    updatedData.GetAddressesInfo(NormalData.TYPE.HOME).AddrType = NormalData.TYPE.HOME;
+                    updatedData.GetAddressesInfo(NormalData.TYPE.Home).DomesticType = Addresses.DOMESTIC_TYPE.Domestic;
+                    updatedData.GetAddressesInfo(NormalData.TYPE.Home).AddrType = NormalData.TYPE.Home;
 
                     {
                         if (t.Key == "HomeAddressCity")
                         {
-                            updatedData.GetAddressesInfo(NormalData.TYPE.HOME).AddrLocality = t.Value;
+                            updatedData.GetAddressesInfo(NormalData.TYPE.Home).AddrLocality = t.Value;
                         }
                         else if (t.Key == "HomeAddressCountry")
                         {
-                            updatedData.GetAddressesInfo(NormalData.TYPE.HOME).AddrCountry = t.Value;
+                            updatedData.GetAddressesInfo(NormalData.TYPE.Home).AddrCountry = t.Value;
                         }
                         else if (t.Key == "HomeAddressPostalCode")
                         {
-                            updatedData.GetAddressesInfo(NormalData.TYPE.HOME).AddrPostalCode = t.Value;
+                            updatedData.GetAddressesInfo(NormalData.TYPE.Home).AddrPostalCode = t.Value;
                         }
                         else if (t.Key == "HomeAddressPostOfficeBox")
                         {
-                            updatedData.GetAddressesInfo(NormalData.TYPE.HOME).AddrPobox = t.Value;
+                            updatedData.GetAddressesInfo(NormalData.TYPE.Home).AddrPobox = t.Value;
                         }
                         else if (t.Key == "HomeAddressState")
                         {
-                            updatedData.GetAddressesInfo(NormalData.TYPE.HOME).AddrRegion = t.Value;
+                            updatedData.GetAddressesInfo(NormalData.TYPE.Home).AddrRegion = t.Value;
                         }
                         else if (t.Key == "HomeAddressStreet")
                         {
-                            updatedData.GetAddressesInfo(NormalData.TYPE.HOME).AddrStreet = t.Value;
+                            updatedData.GetAddressesInfo(NormalData.TYPE.Home).AddrStreet = t.Value;
                         }
                     }
 
@@ -1607,33 +1607,33 @@ namespace CalleVex.Sync
                         t.Key == "BusinessAddressState" ||
                         t.Key == "BusinessAddressStreet")
                 {
-                    updatedData.GetAddressesInfo(NormalData.TYPE.HOME).DomesticType = Addresses.DOMESTIC_TYPE.LOCAL;
-                    updatedData.GetAddressesInfo(NormalData.TYPE.HOME).AddrType = NormalData.TYPE.WORK;
+                    updatedData.GetAddressesInfo(NormalData.TYPE.Home).DomesticType = Addresses.DOMESTIC_TYPE.Domestic;
+                    updatedData.GetAddressesInfo(NormalData.TYPE.Home).AddrType = NormalData.TYPE.Work;
 
                     {
                         if (t.Key == "BusinessAddressCity")
                         {
-                            updatedData.GetAddressesInfo(NormalData.TYPE.HOME).AddrLocality = t.Value;
+                            updatedData.GetAddressesInfo(NormalData.TYPE.Home).AddrLocality = t.Value;
                         }
                         else if (t.Key == "BusinessAddressCountry")
                         {
-                            updatedData.GetAddressesInfo(NormalData.TYPE.HOME).AddrCountry = t.Value;
+                            updatedData.GetAddressesInfo(NormalData.TYPE.Home).AddrCountry = t.Value;
                         }
                         else if (t.Key == "BusinessAddressPostalCode")
                         {
-                            updatedData.GetAddressesInfo(NormalData.TYPE.HOME).AddrPostalCode = t.Value;
+                            updatedData.GetAddressesInfo(NormalData.TYPE.Home).AddrPostalCode = t.Value;
                         }
                         else if (t.Key == "BusinessAddressPostOfficeBox")
                         {
-                            updatedData.GetAddressesInfo(NormalData.TYPE.HOME).AddrPobox = t.Value;
+                            updatedData.GetAddressesInfo(NormalData.TYPE.Home).AddrPobox = t.Value;
                         }
                         else if (t.Key == "BusinessAddressState")
                         {
-                            updatedData.GetAddressesInfo(NormalData.TYPE.HOME).AddrRegion = t.Value;
+                            updatedData.GetAddressesInfo(NormalData.TYPE.Home).AddrRegion = t.Value;
                         }
                         else if (t.Key == "BusinessAddressStreet")
                         {
-                            updatedData.GetAddressesInfo(NormalData.TYPE.HOME).AddrStreet = t.Value;
+                            updatedData.GetAddressesInfo(NormalData.TYPE.Home).AddrStreet = t.Value;
                         }
                     }
 
@@ -1646,44 +1646,44 @@ namespace CalleVex.Sync
                         t.Key == "OtherAddressState" ||
                         t.Key == "OtherAddressStreet")
                 {
-                    updatedData.GetAddressesInfo(NormalData.TYPE.HOME).DomesticType = Addresses.DOMESTIC_TYPE.LOCAL;
-                    updatedData.GetAddressesInfo(NormalData.TYPE.HOME).AddrType = NormalData.TYPE.OTHER;
+                    updatedData.GetAddressesInfo(NormalData.TYPE.Home).DomesticType = Addresses.DOMESTIC_TYPE.Domestic;
+                    updatedData.GetAddressesInfo(NormalData.TYPE.Home).AddrType = NormalData.TYPE.Other;
 
                     {
                         if (t.Key == "OtherAddressCity")
                         {
-                            updatedData.GetAddressesInfo(NormalData.TYPE.HOME).AddrLocality = t.Value;
+                            updatedData.GetAddressesInfo(NormalData.TYPE.Home).AddrLocality = t.Value;
                         }
                         else if (t.Key == "OtherAddressCountry")
                         {
-                            updatedData.GetAddressesInfo(NormalData.TYPE.HOME).AddrCountry = t.Value;
+                            updatedData.GetAddressesInfo(NormalData.TYPE.Home).AddrCountry = t.Value;
                         }
                         else if (t.Key == "OtherAddressPostalCode")
                         {
-                            updatedData.GetAddressesInfo(NormalData.TYPE.HOME).AddrPostalCode = t.Value;
+                            updatedData.GetAddressesInfo(NormalData.TYPE.Home).AddrPostalCode = t.Value;
                         }
                         else if (t.Key == "OtherAddressPostOfficeBox")
                         {
-                            updatedData.GetAddressesInfo(NormalData.TYPE.HOME).AddrPobox = t.Value;
+                            updatedData.GetAddressesInfo(NormalData.TYPE.Home).AddrPobox = t.Value;
                         }
                         else if (t.Key == "OtherAddressState")
                         {
-                            updatedData.GetAddressesInfo(NormalData.TYPE.HOME).AddrRegion = t.Value;
+                            updatedData.GetAddressesInfo(NormalData.TYPE.Home).AddrRegion = t.Value;
                         }
                         else if (t.Key == "OtherAddressStreet")
                         {
-                            updatedData.GetAddressesInfo(NormalData.TYPE.HOME).AddrStreet = t.Value;
+                            updatedData.GetAddressesInfo(NormalData.TYPE.Home).AddrStreet = t.Value;
                         }
                     }
                 }
                 else if (t.Key == "PersonalHomePage")
                 {
-                    updatedData.Url[nIndexHomePage].Type = NormalData.TYPE.HOME;
+                    updatedData.Url[nIndexHomePage].Type = NormalData.TYPE.Home;
                     updatedData.Url[nIndexHomePage++].Value = t.Value;
                 }
                 else if (t.Key == "BusinessHomePage")
                 {
-                    updatedData.Url[nIndexHomePage].Type = NormalData.TYPE.HOME;
+                    updatedData.Url[nIndexHomePage].Type = NormalData.TYPE.Home;
                     updatedData.Url[nIndexHomePage++].Value = t.Value;
                 }
             }
@@ -1852,7 +1852,7 @@ namespace CalleVex.Sync
                     string sTempValue = myReader.GetValue(i).ToString();
 
                     if (myReader.GetName(i).ToUpper() == "JOBTITLE"
-                        && !IsPhoneBookFieldSupport(PROFILECATEGORY_PHONEBOOK.PHONEBOOK_FIELD_JOBTITLE.ToString()))
+                        && !IsPhoneBookFieldSupport(PROFILECATEGORY_PHONEBOOK.JobTitle.ToString()))
                     {
                         continue;
                     }
@@ -1925,7 +1925,7 @@ namespace CalleVex.Sync
                 }
 
                 if (kvp.Key.ToUpper().Contains("DEPARTMENT_")
-                        && !IsPhoneBookFieldSupport(PROFILECATEGORY_PHONEBOOK.PHONEBOOK_FIELD_DEPARTMENT.ToString()))
+                        && !IsPhoneBookFieldSupport(PROFILECATEGORY_PHONEBOOK.DepartmentName.ToString()))
                 {
                     continue;
                 }

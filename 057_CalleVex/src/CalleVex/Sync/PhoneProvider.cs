@@ -471,13 +471,13 @@ namespace CalleVex.Sync
             string sTemplate = string.Empty;
             switch ((int)type)
             {
-                case (int)PlatformType.TAG_TEMPLATE_TYPE_DOMESTIC:
+                case (int)PlatformType.DeviceDataKOREAHSP:
                     sTemplate = "DOMESTIC";
                     break;
-                case (int)PlatformType.TAG_TEMPLATE_TYPE_SYMBIAN:
+                case (int)PlatformType.DeviceDataSYM:
                     sTemplate = "SYMBIAN";
                     break;
-                case (int)PlatformType.TAG_TEMPLATE_TYPE_WM:
+                case (int)PlatformType.DeviceDataWM:
                     sTemplate = "WM";
                     break;
                 default:

@@ -61,21 +61,21 @@ namespace CalleVex.Sync
             // Every change found in this pass is stamped with this one tick count snapshot.
             ulong currentLocalTickCount = tickCount;
 
-            int schedultCount = GetLocalItemCount(GetCalendarTableName(CalendarEnumType.Event));
+            int schedultCount = GetLocalItemCount(GetCalendarTableName(CalendarEnumType.CALENDARTYPE_SCHEDULE));
             int taskCount = 0;
             if (_bIsSupportTask)
             {
-                taskCount += GetLocalItemCount(GetCalendarTableName(CalendarEnumType.Task));
+                taskCount += GetLocalItemCount(GetCalendarTableName(CalendarEnumType.CALENDARTYPE_TODO));
             }
             int itemTotalCount = schedultCount + taskCount;
 
             // Kept so ApplyChangeData can refuse inserts once the phone reaches PhoneMaxItemCount.
             PhonePrevItemCount = itemTotalCount;
 
-            FindLocalChangesCU(iSequence, currentLocalTickCount, itemTotalCount, 0, CalendarEnumType.Event);
+            FindLocalChangesCU(iSequence, currentLocalTickCount, itemTotalCount, 0, CalendarEnumType.CALENDARTYPE_SCHEDULE);
             if (_bIsSupportTask)
             {
-                FindLocalChangesCU(iSequence, currentLocalTickCount, itemTotalCount, schedultCount, CalendarEnumType.Task);
+                FindLocalChangesCU(iSequence, currentLocalTickCount, itemTotalCount, schedultCount, CalendarEnumType.CALENDARTYPE_TODO);
             }
             // Sends a final 100% progress event even if the loops were cancelled early.
             ProgressEventArgs evt = new ProgressEventArgs(itemTotalCount, itemTotalCount, iSequence);
@@ -103,7 +103,7 @@ namespace CalleVex.Sync
         /// </summary>
         private void FindLocalChangesDFastSync(ulong currentLocalTickCount, bool bIsTask)
         {
-            CalendarEnumType calType = CalendarEnumType.Event;
+            CalendarEnumType calType = CalendarEnumType.CALENDARTYPE_SCHEDULE;
             string sTable = GetCalendarTableName(calType);
             using (OleDbConnection conn = new OleDbConnection(connectionString))
             {
@@ -164,9 +164,9 @@ namespace CalleVex.Sync
         {
             List<string> currentLocalItemSuids = new List<string>();
             if (!bIsTask)
-                GetCurrentItems(_dataProvider, GetCalendarTableName(CalendarEnumType.Event), ref currentLocalItemSuids);
+                GetCurrentItems(_dataProvider, GetCalendarTableName(CalendarEnumType.CALENDARTYPE_SCHEDULE), ref currentLocalItemSuids);
             else
-                GetCurrentItems(_dataProvider2nd, GetCalendarTableName(CalendarEnumType.Task), ref currentLocalItemSuids);
+                GetCurrentItems(_dataProvider2nd, GetCalendarTableName(CalendarEnumType.CALENDARTYPE_TODO), ref currentLocalItemSuids);
 
             currentLocalItemSuids.Sort();
 
@@ -175,8 +175,8 @@ namespace CalleVex.Sync
 
             List<ItemMetadata> updatedItems = new List<ItemMetadata>();
 
-            var calType = CalendarEnumType.Event;
-            if (bIsTask) calType = CalendarEnumType.Task;
+            var calType = CalendarEnumType.CALENDARTYPE_SCHEDULE;
+            if (bIsTask) calType = CalendarEnumType.CALENDARTYPE_TODO;
 
             // Deleted items are collected first and written back after the loop, so the store is
             // not modified while it is being enumerated.
@@ -515,7 +515,7 @@ namespace CalleVex.Sync
 
                 // oldCal is null when the SUID has no row, and GetDataDictionary would then throw
                 // here.
-                var mergedItemDict = CalendarItem.GetMergeItemSource2Target(data.Schedule.GetDataDictionary(false), oldCal.GetDataDictionary(false));
+                var mergedItemDict = PhonebookItem.GetMergeItemSource2Target(data.Schedule.GetDataDictionary(false), oldCal.GetDataDictionary(false));
                 var updateCal = new CalendarItem();
                 if (mergedItemDict != null)
                 {
@@ -620,7 +620,7 @@ namespace CalleVex.Sync
                             item.Suid = UnknownUri;
                             item.InsertID = sID;
 
-                            if (calType == CalendarEnumType.Event)
+                            if (calType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                             {
                                 // The row ID is parsed as int and then cast to uint, so a
                                 // non-numeric ID throws. The catch below only logs it, and the
@@ -628,7 +628,7 @@ namespace CalleVex.Sync
                                 phoneActionBuffer.Add(new PhoneActionArgs(PhoneActionType.Update, (uint)int.Parse(sID)));
                                 _requestCount++;
                             }
-                            else if (calType == CalendarEnumType.Task)
+                            else if (calType == CalendarEnumType.CALENDARTYPE_TODO)
                             {
                                 phoneActionBuffer2nd.Add(new PhoneActionArgs(PhoneActionType.Update, (uint)int.Parse(sID)));
                                 _requestCount2nd++;
@@ -694,12 +694,12 @@ namespace CalleVex.Sync
                                 else
                                     item.LastWriteTimeUtc = DateTime.Now;
 
-                                if (calType == CalendarEnumType.Event)
+                                if (calType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                                 {
                                     phoneActionBuffer.Add(new PhoneActionArgs(PhoneActionType.Insert, (uint)int.Parse(sID)));
                                     _requestCount++;
                                 }
-                                else if (calType == CalendarEnumType.Task)
+                                else if (calType == CalendarEnumType.CALENDARTYPE_TODO)
                                 {
                                     phoneActionBuffer2nd.Add(new PhoneActionArgs(PhoneActionType.Insert, (uint)int.Parse(sID)));
                                     _requestCount2nd++;
@@ -720,7 +720,7 @@ namespace CalleVex.Sync
                         (scheduleData as CalendarItem).CalendarType = calType;
                         bool isInserted = false;
                         // Always looks in the event table, even when calType is Task.
-                        CalendarItem oldItem = GetCalendarItem(item.Suid, CalendarEnumType.Event);
+                        CalendarItem oldItem = GetCalendarItem(item.Suid, CalendarEnumType.CALENDARTYPE_SCHEDULE);
                         // In history mode a row that is missing locally is re-inserted under the
                         // same SUID, so the device receives an Update for an ID that exists.
                         if (oldItem == null && SupportSyncHistory && !IsFirstSyncHistory)
@@ -751,12 +751,12 @@ namespace CalleVex.Sync
                                 else
                                     item.LastWriteTimeUtc = DateTime.Now;
 
-                                if (calType == CalendarEnumType.Event)
+                                if (calType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                                 {
                                     phoneActionBuffer.Add(new PhoneActionArgs(PhoneActionType.Update, (uint)int.Parse(sID)));
                                     _requestCount++;
                                 }
-                                else if (calType == CalendarEnumType.Task)
+                                else if (calType == CalendarEnumType.CALENDARTYPE_TODO)
                                 {
                                     phoneActionBuffer2nd.Add(new PhoneActionArgs(PhoneActionType.Update, (uint)int.Parse(sID)));
                                     _requestCount2nd++;
@@ -776,7 +776,7 @@ namespace CalleVex.Sync
                 // Items with both subject and detail empty are never queued for deletion.
                 if (((ItemScheduleMetadata)item).Subject != string.Empty || ((ItemScheduleMetadata)item).Detail != string.Empty)
                 {
-                    CalendarItem itemCal = GetCalendarItem(item.Suid, CalendarEnumType.Event);
+                    CalendarItem itemCal = GetCalendarItem(item.Suid, CalendarEnumType.CALENDARTYPE_SCHEDULE);
                     using (OleDbConnection conn = new OleDbConnection(connectionString))
                     {
                         conn.Open();
@@ -800,12 +800,12 @@ namespace CalleVex.Sync
                         if (phoneReader.Read())
                         {
                             string sID = phoneReader["ID"].ToString();
-                            if (calType == CalendarEnumType.Event)
+                            if (calType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                             {
                                 phoneActionBuffer.Add(new PhoneActionArgs(PhoneActionType.Delete, (uint)int.Parse(sID)));
                                 _requestCount++;
                             }
-                            else if (calType == CalendarEnumType.Task)
+                            else if (calType == CalendarEnumType.CALENDARTYPE_TODO)
                             {
                                 phoneActionBuffer2nd.Add(new PhoneActionArgs(PhoneActionType.Delete, (uint)int.Parse(sID)));
                                 _requestCount2nd++;
@@ -818,12 +818,12 @@ namespace CalleVex.Sync
 
             DebugPrint(string.Format("[Sync] Request count = {0}", RequestCount));
             // The totals keep the highest request count reached for each type, not a running sum.
-            if (calType == CalendarEnumType.Event)
+            if (calType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
             {
                 if (_requestCount > TotalRequestCount)
                     TotalRequestCount = _requestCount;
             }
-            else if (calType == CalendarEnumType.Task)
+            else if (calType == CalendarEnumType.CALENDARTYPE_TODO)
             {
                 if (_requestCount2nd > TotalRequestCount2nd)
                     TotalRequestCount2nd = _requestCount2nd;
@@ -896,7 +896,7 @@ namespace CalleVex.Sync
                 int iSmaller_Subject = 0;
                 int iSmaller_Detail = 0;
                 // Tasks and events have separate subject and detail length limits on the device.
-                if (calType == CalendarEnumType.Task)
+                if (calType == CalendarEnumType.CALENDARTYPE_TODO)
                 {
                     iSmaller_Subject = _iMaxLengthTaskSubject;
                     iSmaller_Detail = _iMaxLengthTaskDetail;
@@ -913,7 +913,7 @@ namespace CalleVex.Sync
 
                     if (schData != null && ((ItemScheduleMetadata)duplicateItem).ItemOldData != null)
                     {
-                        dictChanges = CalendarItem.GetDataDiff(((ItemScheduleMetadata)duplicateItem).ItemOldData.GetDataDictionary(true), schData.GetDataDictionary(true));
+                        dictChanges = PhonebookItem.GetDataDiff(((ItemScheduleMetadata)duplicateItem).ItemOldData.GetDataDictionary(true), schData.GetDataDictionary(true));
                     }
 
                     // The incoming item takes over the matched phone item's SUID, change marker
@@ -942,7 +942,7 @@ namespace CalleVex.Sync
                         CalendarItem targetCalendarItem = GetCalendarItem(item.Suid, schData.CalendarType);
                         Dictionary<string, string> mergeItems = null;
 
-                        mergeItems = CalendarItem.GetMergeItemSource2Target(schData.GetDataDictionary(true), targetCalendarItem.GetDataDictionary(true));
+                        mergeItems = PhonebookItem.GetMergeItemSource2Target(schData.GetDataDictionary(true), targetCalendarItem.GetDataDictionary(true));
 
                         // A null merge result means the source holds less than the target, which
                         // is reported as a conflict instead of a merge.
@@ -1060,7 +1060,7 @@ namespace CalleVex.Sync
 
         private string GetCalendarTableName(CalendarEnumType calType)
         {
-            if (calType == CalendarEnumType.Task)
+            if (calType == CalendarEnumType.CALENDARTYPE_TODO)
                 return _mirrorDBTableNameTask;
 
             return _mirrorDBTableName;

@@ -351,7 +351,7 @@ namespace CalleVex.Sync
             int iValueOut = -1;
 
             // calendar 타입에 따라 다른 처리를 해야 한다.
-            if (calItem.CalendarType == CalendarEnumType.Calender)
+            if (calItem.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
             {
                 if (alarmType == EnumProfileAlarmTimeType.OneTitleOnlyTarget)
                 {
@@ -385,7 +385,7 @@ namespace CalleVex.Sync
                     iValueOut = (int)(span.TotalMinutes);
                 }
             }
-            else if (calItem.CalendarType == CalendarEnumType.Schedule)
+            else if (calItem.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
             {
                 switch (calItem.AlarmType)
                 {
@@ -441,7 +441,7 @@ namespace CalleVex.Sync
 
         public static bool ConvertOutlookAlarm2PhoneAlarm(DateTime dtStart, int iAlarmMinutes, CalendarItem calItem, EnumProfileAlarmTimeType alarmType)
         {
-            if(calItem.CalendarType == CalendarEnumType.Calender)
+            if(calItem.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
             {
                 // calendar 타입에 따라 다른 처리를 해야 한다.
                 if (alarmType == EnumProfileAlarmTimeType.OneTitleOnlyTarget)
@@ -452,7 +452,7 @@ namespace CalleVex.Sync
                 else if(alarmType == EnumProfileAlarmTimeType.EachTitleTarget || 
                         alarmType == EnumProfileAlarmTimeType.EachTitleUnit)   
                 {
-                    if (calItem.CalendarType == CalendarEnumType.Calender)
+                    if (calItem.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                     {
                         string sType;
                         int iValue;
@@ -485,7 +485,7 @@ namespace CalleVex.Sync
                     calItem.AlarmBeforeTargetTime = adate;
                 }
             }
-            else if (calItem.CalendarType == CalendarEnumType.Schedule)
+            else if (calItem.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
             {
                 // A Schedule item always stores an absolute alarm time, and its reverse conversion
                 // reads only the "Time" type.
@@ -611,13 +611,13 @@ namespace CalleVex.Sync
 
             switch (enPriority)
             {
-                case (PriorityEnumType.Low):
+                case (PriorityEnumType.LOW):
                     importance = Outlook.OlImportance.olImportanceLow;
                     break;
-                case (PriorityEnumType.Normal):
+                case (PriorityEnumType.NORMAL):
                     importance = Outlook.OlImportance.olImportanceNormal;
                     break;
-                case (PriorityEnumType.High):
+                case (PriorityEnumType.HIGH):
                     importance = Outlook.OlImportance.olImportanceHigh;
                     break;
                 default:
@@ -630,21 +630,21 @@ namespace CalleVex.Sync
 
         public static PriorityEnumType ConvertImportanceOutlook2Phone(Outlook.OlImportance enImportance)
         {
-            PriorityEnumType sImportance = PriorityEnumType.Normal;
+            PriorityEnumType sImportance = PriorityEnumType.NORMAL;
 
             switch (enImportance)
             {
                 case (Outlook.OlImportance.olImportanceLow):
-                    sImportance = PriorityEnumType.Low;
+                    sImportance = PriorityEnumType.LOW;
                     break;
                 case (Outlook.OlImportance.olImportanceNormal):
-                    sImportance = PriorityEnumType.Normal;
+                    sImportance = PriorityEnumType.NORMAL;
                     break;
                 case (Outlook.OlImportance.olImportanceHigh):
-                    sImportance = PriorityEnumType.High;
+                    sImportance = PriorityEnumType.HIGH;
                     break;
                 default:
-                    sImportance = PriorityEnumType.Normal;
+                    sImportance = PriorityEnumType.NORMAL;
                     break;
             }
 

@@ -25,7 +25,7 @@ namespace SyncProvider.SQLBuilder
 
             // Only general and to-do entries produce SQL. For any other type the statement stays
             // empty and the failure is swallowed by the catch below.
-            if (c.CalendarType == CalendarEnumType.Gen)
+            if (c.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
             {
                 sql_head = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
                 sql_foot = "VALUES(?,?,?,?";
@@ -141,7 +141,7 @@ namespace SyncProvider.SQLBuilder
                
                 sql = sql_head + sql_foot;
             }
-            else if (c.CalendarType == CalendarEnumType.Todo)
+            else if (c.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
             {
                 // To-do items get their statement from the generator with no parameters, because
                 // the values list stays empty.
@@ -178,7 +178,7 @@ namespace SyncProvider.SQLBuilder
             string sql = "";
             List<string> values = new List<string>();
             //	Make update query
-            if (c.CalendarType == CalendarEnumType.Gen)
+            if (c.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
             {
                 
                 sql = @"Update CALENDAR_EVENT set TYPE = ?, SUBJECT = ?, START_DATE=?,END_DATE=?";
@@ -282,7 +282,7 @@ namespace SyncProvider.SQLBuilder
                 }
                 sql = sql + " where SUID = " + suid;
             }
-            else if (c.CalendarType == CalendarEnumType.Todo)
+            else if (c.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
             {
                 // The to-do update is generated elsewhere and also binds no parameters.
                 sql = SQLGenerator.GenerateCalendarUpdatenQuery(_deviceConnection, c, Uri);

@@ -213,13 +213,13 @@ namespace SyncProvider.SQLBuilder
                             // in upper case, and any unknown text maps to None.
                             switch (value != null ? value.ToUpper() : "NORMAL")
                             {
-                                case "HIGH": item.PriorityType = PriorityEnumType.High;
+                                case "HIGH": item.PriorityType = PriorityEnumType.HIGH;
                                     break;
-                                case "LOW": item.PriorityType = PriorityEnumType.Low;
+                                case "LOW": item.PriorityType = PriorityEnumType.LOW;
                                     break;
-                                case "NORMAL": item.PriorityType = PriorityEnumType.Normal;
+                                case "NORMAL": item.PriorityType = PriorityEnumType.NORMAL;
                                     break;
-                                default: item.PriorityType = PriorityEnumType.None;
+                                default: item.PriorityType = PriorityEnumType.NONE;
                                     break;
                             }
                         }
@@ -228,10 +228,10 @@ namespace SyncProvider.SQLBuilder
                             // Only "1" and "2" are recognised here. Any other value, including
                             // null, maps to None.
                             if (value == "1")
-                                item.PriorityType = PriorityEnumType.Normal;
+                                item.PriorityType = PriorityEnumType.NORMAL;
                             else if (value == "2")
-                                item.PriorityType = PriorityEnumType.High;
-                            else item.PriorityType = PriorityEnumType.None;
+                                item.PriorityType = PriorityEnumType.HIGH;
+                            else item.PriorityType = PriorityEnumType.NONE;
                         }
                         break;
                     case "DONE_STATE":
@@ -464,7 +464,7 @@ namespace SyncProvider.SQLBuilder
                         item.CompanyList[nIndex].Type = NormalData.GetNormalType(value);
                         // Only a custom type keeps the raw text as TypeString, so that the same
                         // label can be written back.
-                        if (item.CompanyList[nIndex].Type == NormalData.TYPE.CUSTOM)
+                        if (item.CompanyList[nIndex].Type == NormalData.TYPE.Custom)
                             item.CompanyList[nIndex].TypeString = value;
                         break;
                     }
@@ -611,7 +611,7 @@ namespace SyncProvider.SQLBuilder
                     {
                         int nIndex = PhonebookDataHelper.GetIndexFromFieldName(sFieldName);
                         item.TelNum[nIndex].TelType = TelNumbers.GetTelType(value);
-                        if (item.TelNum[nIndex].TelType == TelNumbers.TEL_TYPE.CUSTOM)
+                        if (item.TelNum[nIndex].TelType == TelNumbers.TEL_TYPE.Custom)
                             item.TelNum[nIndex].TypeString = value;
                         break;
                     }
@@ -665,7 +665,7 @@ namespace SyncProvider.SQLBuilder
                     {
                         int nIndex = PhonebookDataHelper.GetIndexFromFieldName(sFieldName);
                         item.Email[nIndex].Type = NormalData.GetNormalType(value);
-                        if (item.Email[nIndex].Type == NormalData.TYPE.CUSTOM)
+                        if (item.Email[nIndex].Type == NormalData.TYPE.Custom)
                             item.Email[nIndex].TypeString = value;
                         break;
                     }
@@ -697,7 +697,7 @@ namespace SyncProvider.SQLBuilder
                     {
                         int nIndex = PhonebookDataHelper.GetIndexFromFieldName(sFieldName);
                         item.Url[nIndex].Type = NormalData.GetNormalType(value);
-                        if (item.Url[nIndex].Type == NormalData.TYPE.CUSTOM)
+                        if (item.Url[nIndex].Type == NormalData.TYPE.Custom)
                             item.Url[nIndex].TypeString = value;
                         break;
                     }
@@ -715,7 +715,7 @@ namespace SyncProvider.SQLBuilder
                     {
                         int nIndex = PhonebookDataHelper.GetIndexFromFieldName(sFieldName);
                         item.Address[nIndex].AddrType = NormalData.GetNormalType(value);
-                        if (item.Address[nIndex].AddrType == NormalData.TYPE.CUSTOM)
+                        if (item.Address[nIndex].AddrType == NormalData.TYPE.Custom)
                             item.Address[nIndex].TypeString = value;
                         break;
                     }
@@ -982,7 +982,7 @@ namespace SyncProvider.SQLBuilder
                     {
                         int nIndex = PhonebookDataHelper.GetIndexFromFieldName(sFieldName);
                         item.Messenger[nIndex].Type = NormalData.GetNormalType(value);
-                        if (item.Messenger[nIndex].Type == NormalData.TYPE.CUSTOM)
+                        if (item.Messenger[nIndex].Type == NormalData.TYPE.Custom)
                             item.Messenger[nIndex].TypeString = value;
                         break;
                     }
@@ -1629,11 +1629,11 @@ namespace SyncProvider.SQLBuilder
             // becomes Normal.
             string sReturn = "Normal";
 
-            if (priotiryType == PriorityEnumType.High)
+            if (priotiryType == PriorityEnumType.HIGH)
             {
                 sReturn = "High";
             }
-            else if (priotiryType == PriorityEnumType.Low)
+            else if (priotiryType == PriorityEnumType.LOW)
             {
                 sReturn = "Low";
             }
@@ -1657,11 +1657,11 @@ namespace SyncProvider.SQLBuilder
             // survive a round trip.
             string sReturn = "1";
 
-            if (priorityType == PriorityEnumType.High)
+            if (priorityType == PriorityEnumType.HIGH)
             {
                 sReturn = "2";
             }
-            else if (priorityType == PriorityEnumType.Low)
+            else if (priorityType == PriorityEnumType.LOW)
             {
                 sReturn = "0";
             }

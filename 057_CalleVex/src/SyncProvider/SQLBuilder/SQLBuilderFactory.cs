@@ -39,26 +39,26 @@ namespace SyncProvider.SQLBuilder
 
             switch (type)
             {
-                case PlatformType.WM:
+                case PlatformType.DeviceDataWM:
                     builder = new SQLBuilderWM();
                     break;
-                case PlatformType.Domestic:
+                case PlatformType.DeviceDataKOREAHSP:
                     builder = new SQLBuilderKR();
                     break;
-                case PlatformType.Symbian:
+                case PlatformType.DeviceDataSYM:
                     builder = new SQLBuilderSymbian();
                     break;
-                case PlatformType.SharpFenrilia2:    
+                case PlatformType.DeviceDataFenrilia2Obex:    
                     builder = new SqlBuilderFenrilia2Obex();
                     break;
-                case PlatformType.MSCBREW:
-                case PlatformType.Detokens:
+                case PlatformType.DeviceDataObex:
+                case PlatformType.DeviceDataGMOBEX:
                     builder = new SqlBuilderObex();
                     break;
-                case PlatformType.ParagonAT:
+                case PlatformType.DeviceDataParagonATGM:
                     builder = new SqlBuilderParagonATGM();
                     break;
-                case PlatformType.SharpFenriliaKorea:    
+                case PlatformType.DeviceDataKoreaFenriliaObex:    
                     builder = new SqlBuilderKoreaFenriliaObex();
                     break;
                 default:

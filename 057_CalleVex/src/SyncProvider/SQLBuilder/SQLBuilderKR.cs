@@ -14,7 +14,7 @@ namespace SyncProvider.SQLBuilder
 
             string Temp1 = "";
             string Temp2 = "";
-            if (c.CalendarType == CalendarEnumType.EVENT) // Appointment
+            if (c.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE) // Appointment
             {
                 string detail = c.Detail;
                 if (string.IsNullOrEmpty(c.Detail) && c.Subject != null)
@@ -83,7 +83,7 @@ namespace SyncProvider.SQLBuilder
                 }
 
             }
-            else if (c.CalendarType == CalendarEnumType.D_DAY) // Dday
+            else if (c.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY) // Dday
             {
 
                 Temp1 = "INSERT INTO DDAY(CONTENT";
@@ -129,7 +129,7 @@ namespace SyncProvider.SQLBuilder
         protected override int UpdateAppointment(OleDbConnection conn, CalendarItem c, string Uri)
         {
             string sSQL = "";
-            if (c.CalendarType == CalendarEnumType.EVENT) // Appointment
+            if (c.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE) // Appointment
             {
                 string detail = c.Detail;
                 if (string.IsNullOrEmpty(c.Detail) && c.Subject != null)
@@ -177,7 +177,7 @@ namespace SyncProvider.SQLBuilder
                     sSQL += ",ICON_TYPE='" + MakeInsertableString(c.IconType) + "'";
                 }
             }
-            else if (c.CalendarType == CalendarEnumType.D_DAY) //D-Day
+            else if (c.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY) //D-Day
             {
                 sSQL = string.Format("Update DDAY set CONTENT ='{0}'", MakeInsertableString(c.Detail ?? string.Empty));
                 if (c.StartTime != DateTime.MinValue)

@@ -13,7 +13,7 @@ namespace SyncProvider.SQLBuilder
             string sValue = "";
             OleDbCommand cmd;
 
-            if (c.CalendarType == CalleVex.Common.Data.CalendarEnumType.Schedule)
+            if (c.CalendarType == CalleVex.Common.Data.CalendarEnumType.CALENDARTYPE_SCHEDULE)
             {
                 sIn += "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
                 sValue += string.Format("VALUES('{0}','{1}','{2}','{3}'", ToLiteral(c.Type),
@@ -102,7 +102,7 @@ namespace SyncProvider.SQLBuilder
                 }
 
             }
-            else if (c.CalendarType == CalleVex.Common.Data.CalendarEnumType.Task)
+            else if (c.CalendarType == CalleVex.Common.Data.CalendarEnumType.CALENDARTYPE_TODO)
             {
                 sIn += "INSERT INTO TASK(SUBJECT,DETAIL,START_DATE,END_DATE";
                 sValue += string.Format("VALUES('{0}','{1}','{2}','{3}'", MakeInsertableString(c.Subject), 
@@ -154,7 +154,7 @@ namespace SyncProvider.SQLBuilder
             string sSQL = "";
             object keyValue = null;
 
-            if (c.CalendarType == CalleVex.Common.Data.CalendarEnumType.Schedule)
+            if (c.CalendarType == CalleVex.Common.Data.CalendarEnumType.CALENDARTYPE_SCHEDULE)
             {
                 string sFirst = string.Format("TYPE = '{0}', SUBJECT = '{1}', START_DATE = '{2}', END_DATE = '{3}', ALARM_TYPE='{4}'", ToLiteral(c.Type), 
                     MakeInsertableString(c.Subject), c.StartTime, c.EndTime, ToLiteral(c.AlarmType));
@@ -176,13 +176,13 @@ namespace SyncProvider.SQLBuilder
                 sSQL = string.Format("Update CALENDAR_EVENT set {0},{1},{2},{3} where SUID = ?", sFirst, sSecond, sThird, sFourth);
                 keyValue = Uri;
             }
-            else if (c.CalendarType == CalleVex.Common.Data.CalendarEnumType.Task)
+            else if (c.CalendarType == CalleVex.Common.Data.CalendarEnumType.CALENDARTYPE_TODO)
             {
                 sSQL = string.Format("Update TASK set SUBJECT = '{0}', DETAIL = '{1}', START_DATE = '{2}', END_DATE = '{3}', ALARM_TYPE ='{4}', PRIORITY = '{5}', DONE_STATE = '{6}', ALARM_TIME='{7}' where id = ?", 
                     MakeInsertableString(c.Subject), MakeInsertableString(c.Detail), c.StartTime, c.EndTime, ToLiteral(c.AlarmType), ToLiteral(GetPriority(c.PriorityType)), ToLiteral(c.DoneState), c.AlarmTargetDate);
                 keyValue = c.RecordID;
             }
-            else if (c.CalendarType == CalleVex.Common.Data.CalendarEnumType.DDay)
+            else if (c.CalendarType == CalleVex.Common.Data.CalendarEnumType.CALENDARTYPE_DDAY)
             {
                 string sSaturation = string.Format("CONTENT = '{0}', BASIC_DATE = '{1}', BASIC_DATE_TYPE = '{2}', TARGET_DATE = '{3}', TARGET_DATE_TYPE = '{4}'",
                     MakeInsertableString(c.Detail), c.StartTime, ToLiteral(c.BasicDateType), c.EndTime, ToLiteral(c.TargetDateType));

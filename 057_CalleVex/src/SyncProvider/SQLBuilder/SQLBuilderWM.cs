@@ -18,7 +18,7 @@ namespace SyncProvider.SQLBuilder
 			string sSQL = "";
 			string Temp1 = "";
 			string Temp2 = "";
-			if (c.CalendarType == CalendarEnumType.EVENT) // Appointment
+			if (c.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE) // Appointment
 			{
 				Temp1 = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
 				Temp2 = string.Format("VALUES('{0}','{1}','{2}','{3}'", c.Type, MakeInsertableString(c.Subject), c.StartTime, c.EndTime);
@@ -134,7 +134,7 @@ namespace SyncProvider.SQLBuilder
 		protected override int UpdateAppointment(OleDbConnection conn, CalendarItem c, string Uri)
 		{
 			string sSQL = "";
-			if (c.CalendarType == CalendarEnumType.EVENT) // Appointment
+			if (c.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE) // Appointment
 			{
 				sSQL = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", c.Type, MakeInsertableString(c.Subject), c.StartTime, c.EndTime);
 				if (c.Detail != null)
@@ -211,7 +211,7 @@ namespace SyncProvider.SQLBuilder
 			try
 			{
 				OleDbCommand objCmd = new OleDbCommand(sSQL, conn);
-				if (c.CalendarType == CalendarEnumType.EVENT)
+				if (c.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
 				{
 					objCmd.Parameters.AddWithValue("SUID", Uri);
 				}

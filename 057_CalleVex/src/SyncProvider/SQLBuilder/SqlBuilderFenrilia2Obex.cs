@@ -18,7 +18,7 @@ namespace SyncProvider.SQLBuilder
 
 			switch(c.CalendarType)
 			{
-				case CalendarEnumType.AGENDA:
+				case CalendarEnumType.CALENDARTYPE_SCHEDULE:
 					// Without a SUID the column is omitted, and the database supplies the
 					// identifier. With one, SUID comes first, both in the column list and in the
 					// values.
@@ -146,7 +146,7 @@ namespace SyncProvider.SQLBuilder
 
 			switch(c.CalendarType)
 			{
-				case CalendarEnumType.AGENDA:
+				case CalendarEnumType.CALENDARTYPE_SCHEDULE:
 					strSql = "Update CALENDAR_EVENT set TYPE = ?, SUBJECT = ?, START_DATE=?,END_DATE=?";
 					values.Add(c.Type);
 					values.Add(c.Subject);

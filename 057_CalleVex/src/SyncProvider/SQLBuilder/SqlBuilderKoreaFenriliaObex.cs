@@ -15,7 +15,7 @@ namespace SyncProvider.SQLBuilder
             string szSQLValues = "";
 
             OleDbCommand cmd;
-            if (c.CalendarType == CalendarEnumType.Appointment)
+            if (c.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
             {
                 if (string.IsNullOrEmpty(sSuid))
                 {
@@ -143,7 +143,7 @@ namespace SyncProvider.SQLBuilder
         {
             string szSQLResult = "";
      
-            if (c.CalendarType == CalendarEnumType.Appointment)
+            if (c.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
             {
                 szSQLResult = String.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'",
                                             c.Type, MakeInsertableString(c.Subject), c.StartTime, c.EndTime);

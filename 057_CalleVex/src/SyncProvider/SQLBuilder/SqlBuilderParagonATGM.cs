@@ -16,7 +16,7 @@ namespace SyncProvider.SQLBuilder
             string szSQLValues = "";
 
             OleDbCommand cmd;
-            if (c.CalendarType == CalendarEnumType.Appointment)
+            if (c.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
             {
 
                 if (string.IsNullOrEmpty(sSuid))
@@ -105,9 +105,9 @@ namespace SyncProvider.SQLBuilder
                 szSQLResult = szSQL + szSQLValues;
 
             }
-            else if(c.CalendarType == CalendarEnumType.Task)
+            else if(c.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
             {
-                szSQLResult = SQLGenerator.GenerateCalendarAddQuery(_deviceConnection, c);
+                szSQLResult = CalleVex.Services.DeviceDataServiceImpl.Calendar.SQLGenerator.GenerateCalendarAddQuery(_deviceConnection, c);
             }
 
             try
@@ -127,7 +127,7 @@ namespace SyncProvider.SQLBuilder
         {
             string szSQLUpdate = "";
 
-            if (c.CalendarType == CalendarEnumType.Appointment)
+            if (c.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
             {
                 szSQLUpdate = String.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'",
                                             c.Type, MakeInsertableString(c.Subject), c.StartTime, c.EndTime);
@@ -189,15 +189,15 @@ namespace SyncProvider.SQLBuilder
                 szSQLUpdate += " where SUID = ?";
 
              }
-            else if (c.CalendarType == CalendarEnumType.Task)
+            else if (c.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
             {
-                szSQLUpdate = SQLGenerator.GenerateCalendarUpdatenQuery(_deviceConnection, c, Uri);
+                szSQLUpdate = CalleVex.Services.DeviceDataServiceImpl.Calendar.SQLGenerator.GenerateCalendarUpdatenQuery(_deviceConnection, c, Uri);
             }
 
             try
             {
                 OleDbCommand cmd = new OleDbCommand(szSQLUpdate, conn);
-                if (c.CalendarType == CalendarEnumType.Appointment)
+                if (c.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                 {
                     cmd.Parameters.AddWithValue("@SUID", (object)Uri ?? DBNull.Value);
                 }

@@ -140,7 +140,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         CDMA_2PHONE,
         GSM_2PHONE,
         Secondary,
-        iDEN
+        iDEN,
+        // Names that the sync (057) uses.
+        TWOPHONE_MODE_SMARTPHONE
     };
 
     /// <summary>
