@@ -21,9 +21,9 @@ namespace CalleVex.Sync
     {
         /// <summary>
         /// The log level is read from the registry once, when the type is first used, so a change
-        /// to it takes effect only after restart.
+        /// to it takes effect only after restart. RegistryManager keeps it as text.
         /// </summary>
-        static LOG_LEVEL _logLevel = (LOG_LEVEL)Registry.GetValue(RegistryManager.Root, "LogLevel", LOG_LEVEL.ERROR);
+        static LOG_LEVEL _logLevel = (LOG_LEVEL)Convert.ToInt32(Registry.GetValue(RegistryManager.Root, "LogLevel", LOG_LEVEL.ERROR));
         public static String _sInstallLanguage = string.Empty;
 
         /// <summary>

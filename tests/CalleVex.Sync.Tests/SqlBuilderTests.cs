@@ -1,0 +1,27 @@
+using SyncProvider.SQLBuilder;
+using Xunit;
+
+namespace CalleVex.Sync.Tests
+{
+    public class SqlBuilderTests
+    {
+        [Fact]
+        public void AddInsertField_adds_matching_columns_in_step_with_escaped_values()
+        {
+            SQLBuilderKR builder = new SQLBuilderKR();
+            bool first = true;
+            string columns = "";
+            string values = "";
+
+            Assert.True(builder.AddInsertField("FIRST_NAME", "FIRST_NAME", "O'Neil", ref first, ref columns, ref values));
+            // Another column, a null value: nothing is added.
+            Assert.False(builder.AddInsertField("LAST_NAME", "FIRST_NAME", "x", ref first, ref columns, ref values));
+            Assert.False(builder.AddInsertField("NOTE", "NOTE", null, ref first, ref columns, ref values));
+            // The contains form matches a column whose name holds the target.
+            Assert.True(builder.AddInsertFieldEx("TEL_NUM", "TEL_NUM_1", "010", true, ref first, ref columns, ref values));
+
+            Assert.Equal(" FIRST_NAME,  TEL_NUM_1", columns);
+            Assert.Equal(" 'O''Neil',  '010'", values);
+        }
+    }
+}
