@@ -17,7 +17,7 @@ namespace CalleVex.Common.Data
         // Names that the device data service uses.
         Today = 10,
         // Names that the sync (057) uses.
-        HOLIDAY = 11,
-        Google = 12
+        HOLIDAY = 13,
+        Google = 14
     }
 }

@@ -36,11 +36,11 @@ namespace CalleVex.Common.Data
         TIME_BEFORE,
         TIME_RECUR,
         // Names that the sync (057) uses.
-        DEFAULT,
-        OneTitleOnlyTarget,
-        OneTitleBeforeUnit,
-        OnetTitleAndUnit,
-        EachTitleTarget,
-        EachTitleUnit
+        DEFAULT = 21,
+        OneTitleOnlyTarget = 22,
+        OneTitleBeforeUnit = 23,
+        OnetTitleAndUnit = 24,
+        EachTitleTarget = 25,
+        EachTitleUnit = 26
     }
 }
