@@ -98,5 +98,24 @@ namespace CalleVex.Sync.Tests
                 File.Delete(path);
             }
         }
+        [Fact]
+        public void Outlook_reminder_goes_to_the_phone_alarm_form_its_profile_names_and_back()
+        {
+            DateTime start = new DateTime(2027, 3, 5, 9, 0, 0);
+
+            // Days before at a clock time: 900 minutes before 09:00 is 18:00 the day before.
+            CalendarItem before = new CalendarItem { CalendarType = CalendarEnumType.CALENDARTYPE_SCHEDULE, StartTime = start };
+            SyncHelper.ConvertOutlookAlarm2PhoneAlarm(start, 900, before, EnumProfileAlarmTimeType.OneTitleBeforeUnit);
+            Assert.Equal("BeforeTarget", before.AlarmType);
+            Assert.Equal(1, before.AlarmBeforeTargetValue);
+            Assert.Equal(900, SyncHelper.ConvertPhoneAlarm2OutlookAlarm(before, EnumProfileAlarmTimeType.OneTitleBeforeUnit));
+
+            // A unit profile keeps the largest whole unit: 90 minutes is one hour.
+            CalendarItem unit = new CalendarItem { CalendarType = CalendarEnumType.CALENDARTYPE_SCHEDULE, StartTime = start };
+            SyncHelper.ConvertOutlookAlarm2PhoneAlarm(start, 90, unit, EnumProfileAlarmTimeType.EachTitleUnit);
+            Assert.Equal("Hour", unit.AlarmType);
+            Assert.Equal(1, unit.AlarmMinutes);
+            Assert.Equal(60, SyncHelper.ConvertPhoneAlarm2OutlookAlarm(unit, EnumProfileAlarmTimeType.EachTitleUnit));
+        }
     }
 }
