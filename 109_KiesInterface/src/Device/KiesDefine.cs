@@ -168,6 +168,14 @@ namespace Kies.Interface.Device
         WPD_ST,
         // Kind that the firmware downloaders (007) use.
         DeviceMode,
+        // Kinds that the device plug-ins (045, 059, 006) use.
+        General,
+        Composite,
+        MTPMTP,
+        APPAOAMTP,
+        Camera,
+        Both,
+        Charge,
         MODEM = Modem,
         WM = WINDOWS_MOBILE,
         WinMo = WINDOWS_MOBILE,
@@ -179,6 +187,8 @@ namespace Kies.Interface.Device
         // Names that the firmware update common part (009) uses for members above.
         WiFi = NETWORK,
         USBMSC = FENLEVEL,
+        // Name that the device music plug-in (059) uses for a member above.
+        Unknown = NONE,
     }
 
     public enum DeviceType
@@ -213,6 +223,10 @@ namespace Kies.Interface.Device
         NO_MEMORY_ROM,
         NORMAL_ONLY,
         NETWORK,
+        // Modes of a composite device's parent that the device plug-ins (045, 059) use.
+        UMS,
+        FENLEVEL,
+        MTP,
     }
 
     /// <summary>
@@ -411,7 +425,12 @@ namespace Kies.Interface.Device
         Canceling = Cancel,
         PROGRESS = Progress,
         END = End,
-        CANCEL = Cancel
+        CANCEL = Cancel,
+        // Names that the device music plug-in (059) uses: its own kind first, then its names for members above.
+        Error = CancelCompleted + 2,
+        Ready = START,
+        Running = Progress,
+        Finished = End,
     }
 
     /// <summary>
@@ -432,7 +451,9 @@ namespace Kies.Interface.Device
         Cancel,
         None = Success,
         // Name that the firmware downloaders (007) use.
-        FAIL = Fail
+        FAIL = Fail,
+        // Name that the device music plug-in (059) uses for a member above.
+        NonError = Success,
     }
 
     public enum EventMode

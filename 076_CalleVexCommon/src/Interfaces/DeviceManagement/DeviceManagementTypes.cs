@@ -59,6 +59,19 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Plug,
         Quavilor,
         BADA_USB,
+        // Connections that the firmware update tells apart.
+        DNSE,
+        Pocket,
+        InsideDisk,
+        CDC,
+        PCOMM,
+        ACTIVE,
+        QUAVILOR_KIES_MODE,
+        WPD,
+        ODIN_MODE,
+        PTP,
+        PC_Sync_MTP,
+        PC_Sync_PTP,
         // Modes of storage and MP3-player connections that the file service tells apart.
         USBMassStorage,
         BufferedIO,
@@ -130,7 +143,11 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         OBEX,
         HSP,
         MTP,
-        UMS
+        UMS,
+        // Modes that the firmware update switches a phone to.
+        ModemMode,
+        NormalMode,
+        PHONE_MODE_KIES
     }
 
     public enum TwoPhoneMode { None, Home, Business,
@@ -166,6 +183,11 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         CAMERA,
         CAMCORDER,
         ETC,
+        // Kinds of phone that the firmware update tells apart.
+        QUAVILOR_PHONE_GENERAL,
+        AppPhone,
+        SEC_QUAVILOR,
+        LEGACY,
         // Used by the device management service.
         CompositeNormal,
         Hub,
@@ -200,6 +222,16 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         PCStudio
     }
 
+    /// <summary>
+    /// Hardware indexes of the volumes of a Windows Mobile device: index 0 is its private
+    /// storage (OSP), index 1 the contents volume (see IDeviceConnection.HarewareIndex).
+    /// </summary>
+    public enum HareWareIndex
+    {
+        PrivateStorage = 0,
+        Contents = 1
+    }
+
     public enum VolumeInfo
     {
         Internal,
@@ -207,6 +239,8 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         System,
         WM_Drive,
         OSP,
+        // The removable disk of a phone, where the firmware update checks the free space.
+        VOLUME_REMOVABLE_DISK,
         // Names that the device data service uses.
         EtcVolume,
         ExternalMemoryVolume,
