@@ -34,6 +34,13 @@ namespace CalleVex.Common.Data
         OnTime,
         OnlyCustom,
         TIME_BEFORE,
-        TIME_RECUR
+        TIME_RECUR,
+        // Names that the sync (057) uses.
+        DEFAULT = 21,
+        OneTitleOnlyTarget = 22,
+        OneTitleBeforeUnit = 23,
+        OnetTitleAndUnit = 24,
+        EachTitleTarget = 25,
+        EachTitleUnit = 26
     }
 }
