@@ -23,6 +23,7 @@ using CalleVex.Common.Util;
 using CalleVex.Common;
 using CalleVex.Common.Resources;
 using CalleVex.UI.Dialogs;
+using ProgressEventArgs = CalleVex.Sync.ProgressEventArgs;
 
 namespace CalleVex.UI.Dialogs
 {

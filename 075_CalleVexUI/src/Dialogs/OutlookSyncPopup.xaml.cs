@@ -30,6 +30,7 @@ namespace CalleVex.UI.Dialogs
     using CalleVex.UI.Events;
 
     using PhonebookItem = CalleVex.Common.Data.PhonebookItem;
+    using ProgressEventArgs = CalleVex.Sync.ProgressEventArgs;
 
     /// <summary>
     /// OutlookSyncPopup.xaml에 대한 상호 작용 논리
