@@ -22,15 +22,21 @@ namespace Microsoft.Synchronization
 
     public class ItemConflictingEventArgs : EventArgs
     {
-        internal ItemConflictingEventArgs(ItemChange sourceChange, ItemChange destinationChange)
+        internal ItemConflictingEventArgs(ItemChange sourceChange, ItemChange destinationChange,
+            object sourceChangeData, object destinationChangeData)
         {
             SourceChange = sourceChange;
             DestinationChange = destinationChange;
+            SourceChangeData = sourceChangeData;
+            DestinationChangeData = destinationChangeData;
             Action = ConflictResolutionAction.SkipChange;
         }
 
         public ItemChange SourceChange { get; private set; }
         public ItemChange DestinationChange { get; private set; }
+        /// <summary>The item data of each side, as its provider's data retriever loads it.</summary>
+        public object SourceChangeData { get; private set; }
+        public object DestinationChangeData { get; private set; }
         internal ConflictResolutionAction Action { get; private set; }
 
         public void SetResolutionAction(ConflictResolutionAction action)
@@ -50,9 +56,23 @@ namespace Microsoft.Synchronization
         /// </summary>
         public event EventHandler<ItemConflictingEventArgs> ItemConflicting;
 
-        internal ConflictResolutionAction OnItemConflicting(ItemChange sourceChange, ItemChange destinationChange)
+        /// <summary>
+        /// Occurs after the destination applied a batch of changes.
+        /// </summary>
+        public event EventHandler<SyncStagedProgressEventArgs> ProgressChanged;
+
+        internal void OnProgressChanged(SyncStagedProgressEventArgs args)
         {
-            ItemConflictingEventArgs args = new ItemConflictingEventArgs(sourceChange, destinationChange);
+            EventHandler<SyncStagedProgressEventArgs> handler = ProgressChanged;
+            if (handler != null)
+                handler(this, args);
+        }
+
+        internal ConflictResolutionAction OnItemConflicting(ItemChange sourceChange, ItemChange destinationChange,
+            object sourceChangeData, object destinationChangeData)
+        {
+            ItemConflictingEventArgs args = new ItemConflictingEventArgs(sourceChange, destinationChange,
+                sourceChangeData, destinationChangeData);
             EventHandler<ItemConflictingEventArgs> handler = ItemConflicting;
             if (handler != null)
                 handler(this, args);

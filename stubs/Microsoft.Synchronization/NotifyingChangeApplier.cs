@@ -45,7 +45,8 @@ namespace Microsoft.Synchronization
                         action = ConflictResolutionAction.DestinationWins;
                     else if (resolutionPolicy == ConflictResolutionPolicy.ApplicationDefined)
                         action = syncCallbacks == null ? ConflictResolutionAction.SkipChange
-                            : syncCallbacks.OnItemConflicting(sourceChange, destinationChange);
+                            : syncCallbacks.OnItemConflicting(sourceChange, destinationChange,
+                                LoadData(changeDataRetriever, sourceChange), LoadData(changeApplierTarget.GetDataRetriever(), destinationChange));
                 }
                 if (action == ConflictResolutionAction.SkipChange)
                 {
@@ -76,6 +77,12 @@ namespace Microsoft.Synchronization
             if (!skipped && sourceKnowledge != null)
                 destinationKnowledge.Combine(sourceKnowledge);
             changeApplierTarget.StoreKnowledgeForScope(destinationKnowledge, destinationForgottenKnowledge);
+        }
+
+        private static object LoadData(IChangeDataRetriever retriever, ItemChange change)
+        {
+            return retriever == null || (change.ChangeKind & ChangeKind.Deleted) == ChangeKind.Deleted
+                ? null : retriever.LoadChangeData(new LoadChangeContext(change));
         }
     }
 }

@@ -131,9 +131,12 @@ namespace Microsoft.Synchronization
                     destination.ProcessChangeBatch(destination.Configuration.ConflictResolutionPolicy, batch, dataRetriever,
                         destination.DestinationCallbacks, statistics);
                     completed += batch.BatchWorkEstimate;
+                    SyncStagedProgressEventArgs progressArgs = new SyncStagedProgressEventArgs(destinationPosition, completed,
+                        completed + batch.RemainingSessionWorkEstimate);
                     EventHandler<SyncStagedProgressEventArgs> progress = SessionProgress;
                     if (progress != null)
-                        progress(this, new SyncStagedProgressEventArgs(destinationPosition, completed, completed + batch.RemainingSessionWorkEstimate));
+                        progress(this, progressArgs);
+                    destination.DestinationCallbacks.OnProgressChanged(progressArgs);
                     if (batch.IsLastBatch)
                         break;
                 }

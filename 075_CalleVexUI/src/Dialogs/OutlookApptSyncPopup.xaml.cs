@@ -440,7 +440,7 @@ namespace CalleVex.UI.Dialogs
             // dialog, and no sync is attempted.
             if (action.actionFlag == DeviceDataServiceLib.tagACTIONFLAG.ACTION_LOAD_INFO_REQUEST &&
                 !bResult &&
-                reason == CalleVex.Common.Interfaces.DeviceDataService.SerivceErrorReason.ERROR_INVALID_ACCOUNT)
+                reason == CalleVex.Common.Interfaces.DeviceDataService.SerivceErrorReason.InvalidAccount)
             {
                 string sNotifyMsg = string.Format("{0} {1}", Res.SCH_Notify_InvalidAccount1, Res.SCH_Notify_InvalidAccount2);
                 WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.WARNING, 
@@ -693,7 +693,7 @@ namespace CalleVex.UI.Dialogs
                     folderLocal + @"\" + @"Metadata.Sync",
                     folderLocal + @"\" + @"TickCount.Sync",
                     _deviceConnection,
-                    SyncDataType.Schedule,
+                    SyncDataType.Appointment,
                     DcaActionResultHandler,
                     _sCurrentAccount);
                 
@@ -1189,7 +1189,7 @@ namespace CalleVex.UI.Dialogs
                     ui_pgbSynchronizeProgress.Value = 25;
                 }));
             }
-            else if (e.OldState == SyncOrchestratorState.Downloading && e.NewState == SyncOrchestratorState.Idle)
+            else if (e.OldState == SyncOrchestratorState.Downloading && e.NewState == SyncOrchestratorState.Ready)
             {
                 ui_btnYes.Dispatcher.BeginInvoke(new Action(() =>
                 {
@@ -1371,14 +1371,14 @@ namespace CalleVex.UI.Dialogs
 
             if (tSchedule.OldSchedule == null || sSchedule.OldSchedule == null)
             {
-                Dictionary<string, string> changes = CalendarItem.GetDataDiff(sSchedule.Schedule.GetDataDictionary(false), tSchedule.Schedule.GetDataDictionary(false));
+                Dictionary<string, string> changes = PhonebookItem.GetDataDiff(sSchedule.Schedule.GetDataDictionary(false), tSchedule.Schedule.GetDataDictionary(false));
                 if (changes.Count > 0)
                     return false;
             }
             else
             {
-                Dictionary<string, string> sChanges = CalendarItem.GetDataDiff(sSchedule.OldSchedule.GetDataDictionary(false), sSchedule.Schedule.GetDataDictionary(false));
-                Dictionary<string, string> tChanges = CalendarItem.GetDataDiff(tSchedule.OldSchedule.GetDataDictionary(false), tSchedule.Schedule.GetDataDictionary(false));
+                Dictionary<string, string> sChanges = PhonebookItem.GetDataDiff(sSchedule.OldSchedule.GetDataDictionary(false), sSchedule.Schedule.GetDataDictionary(false));
+                Dictionary<string, string> tChanges = PhonebookItem.GetDataDiff(tSchedule.OldSchedule.GetDataDictionary(false), tSchedule.Schedule.GetDataDictionary(false));
 
                 // Any field changed on both sides blocks the merge. For example, if the phone
                 // changed the subject and Outlook changed the location, they merge; if both
@@ -1421,7 +1421,7 @@ namespace CalleVex.UI.Dialogs
             // appears as a differing row.
             Dictionary<string, string> sData = SourceCalendar == null ? new Dictionary<string, string>() : SourceCalendar.GetDataDictionary(false);
             Dictionary<string, string> tData = TargetCalendar == null ? new Dictionary<string, string>() : TargetCalendar.GetDataDictionary(false);
-            Dictionary<string, string> changes = CalendarItem.GetDataDiff(sData, tData);
+            Dictionary<string, string> changes = PhonebookItem.GetDataDiff(sData, tData);
             foreach (var pair in changes)
             {
                 string v1 = sData.ContainsKey(pair.Key) ? sData[pair.Key] : string.Empty;

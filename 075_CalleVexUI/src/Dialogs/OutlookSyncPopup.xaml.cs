@@ -221,7 +221,7 @@ namespace CalleVex.UI.Dialogs
             IDeviceProfile simpleProfile = null;
 
             IDeviceManagement dev_mgmt = ServiceManager.Resolve<IDeviceManagement>();
-            dev_mgmt.GetDeviceProfile(-1, filePath, ref simpleProfile);
+            dev_mgmt.GetDeviceProfile(-1, filePath, out simpleProfile);
 
             return simpleProfile;
         }
@@ -759,7 +759,7 @@ namespace CalleVex.UI.Dialogs
                                           Path.Combine(this.folderLocal, "Metadata.Sync"),
                                           Path.Combine(this.folderLocal, "TickCount.Sync"),
                                           this._deviceConnection,
-                                          SyncDataType.SYNC_DATATYPE_PHONEBOOK,
+                                          SyncDataType.Contact,
                                           new CalleVex.Common.Interfaces.DeviceDataService.ActionResultHandler(this.DcaActionResultHandler),
                                           this._sCurrentAccount);
 

@@ -122,6 +122,22 @@ namespace CalleVex.Common.Data
             get { return ToDateString(EndTime); }
         }
 
+        /// <summary>
+        /// The short time of StartTime, shown beside StartDateString.
+        /// </summary>
+        public string StartTimeString
+        {
+            get { return StartTime.ToShortTimeString(); }
+        }
+
+        /// <summary>
+        /// The short time of EndTime, shown beside EndDateString.
+        /// </summary>
+        public string EndTimeString
+        {
+            get { return EndTime.ToShortTimeString(); }
+        }
+
         public string AlarmType { get; set; }
 
         public int AlarmMinutes { get; set; }
