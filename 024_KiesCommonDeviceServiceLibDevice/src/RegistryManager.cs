@@ -6,7 +6,6 @@ using System.Runtime.InteropServices;
 using System.Windows;
 using Kies.Interface.Multimedia;
 using Kies.Interface.Util;
-using Kies.Interface.Phonebook;
 using Kies.Common.Util;
 
 namespace Kies.Common.DeviceServiceLib.DeviceDataService

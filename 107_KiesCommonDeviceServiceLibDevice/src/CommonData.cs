@@ -5,8 +5,6 @@ using System.Windows;
 using DeviceDataServiceLib;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using System.Xml.Serialization;
-using Kies.Core.Util;
-using Kies.Core.MultiMedia;
 using Kies.Interface.Device;
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
@@ -320,6 +318,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
     }
 
 
+    public delegate void OnStateChanged(IService service, ServiceState state, EventArgs args);
     public delegate void OnNotify(IService service, ServiceEventArgs args);
 
     public delegate void DiaryLoadedHandler(Kies.Common.DeviceServiceLib.DeviceDataService.Data.DiaryLoadedEventArgs e);

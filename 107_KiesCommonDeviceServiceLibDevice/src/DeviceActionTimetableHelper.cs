@@ -10,8 +10,6 @@ using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 using Kies.Common.DeviceServiceLib.DeviceManagement;
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
-using Kies.Common.DeviceServiceLib.DeviceDataService.Schedule;
-using Kies.Common.DeviceServiceLib.DeviceDataService.OutlookData;
 
 namespace Kies.Common.DeviceServiceLib.DeviceDataService
 {

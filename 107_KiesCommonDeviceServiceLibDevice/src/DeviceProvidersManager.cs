@@ -4,19 +4,12 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Threading;
 
-using DeviceServiceLib;
 using DeviceDataServiceLib;
 using Kies.Common.DeviceServiceLib.Interface;
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
-using Kies.Common.DeviceServiceLib.Interface.Operation;
-using Kies.Common.DeviceServiceLib.Interface.Operation.Task;
 using Kies.Common.Util;
-using DeviceServiceLib.Interop;
-using DeviceServiceLib.Utility;
-using Kies.Common.DeviceServiceLib.Device;
 using Kies.Locale;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
-using MediaDB;
 using Kies.Common.DeviceServiceLib.DeviceManagement;
 
 namespace Kies.Common.DeviceServiceLib.DeviceDataService

@@ -7,13 +7,10 @@ using System.ComponentModel;
 using System.Windows;
 using System.Data;
 
-using Kies.Common.DeviceServiceLib.DeviceMessageService;
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using Kies.Common.DeviceServiceLib.DeviceManagement;
-using Kies.Common.DeviceServiceLib.Logging;
-using Kies.Common.DeviceServiceLib.DeviceManagement.Model;
 
 using Kies.Interface.MainUI;
 using Kies.Interface.Device;

@@ -10,13 +10,9 @@ using System.Security.Policy;
 
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
-using Kies.Common.DeviceServiceLib.Packet;
 using Kies.Common.Multimedia;
-using Kies.Common.Multimedia.VCodec;
-using Kies.Common.DeviceServiceLib.Messages;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 using Kies.Common.DeviceServiceLib.DeviceManagement;
-using Kies.Common.DeviceServiceLib.Packet.Messages;
 using System.Diagnostics;
 
 using DeviceDataServiceLib;

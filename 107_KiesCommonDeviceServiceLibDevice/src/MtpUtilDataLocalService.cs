@@ -10,11 +10,8 @@ using System.Windows;
 
 using System.Security.Cryptography;
 using Kies.Common.DeviceServiceLib.DeviceManagement;
-using Kies.Common.DeviceServiceLib.DeviceManagement.Interface;
 using ZipStore;
 using Kies.Common.DeviceServiceLib.Interface;
-using Kies.Common.DeviceServiceLib.DeviceDataService.MtpCenter;
-using Kies.Common.Util.Utility;
 using Kies.Interface.Device;
 
 namespace Kies.Common.DeviceServiceLib.DeviceDataService

@@ -9,14 +9,11 @@ using System.Windows.Threading;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 using Kies.UI;
-using Kies.Common.DeviceServiceLib.DeviceDataService.FileTransfer;
 using Kies.Interface.Device;
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
 using Kies.Common.DeviceServiceLib.DeviceManagement;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
-using Kies.Common.Pims;
 using Kies.Common.DeviceServiceLib.Interface;
-using Kies.Common.PimsManager;
 using Kies.Common.Util;
 
 namespace Kies.Common.DeviceServiceLib.DeviceDataService

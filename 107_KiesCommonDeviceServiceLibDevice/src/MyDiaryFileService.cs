@@ -5,10 +5,8 @@ using System.Resources;
 using System.Threading;
 
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
-using Kies.Common.DeviceServiceLib.DeviceDataService.Manager;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 using Kies.Common.DeviceServiceLib.Interface.FileService;
-using Kies.Common.Params;
 using Kies.Common.Util;
 using Kies.Locale;
 

@@ -7,7 +7,6 @@ using System.Threading;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 using Kies.Common.DeviceServiceLib.Interface.FileService;
-using Kies.Common.Params;
 using Kies.Common.Util;
 using Kies.Locale;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 using Kies.Common.DeviceServiceLib.DeviceManagement;
 
-using DataEngineControlWrapper.EventManagment;
 
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;

@@ -2,10 +2,8 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
-using Kies.Common.DeviceServiceLib.DeviceDataService.Capabilities;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Phonebook;
-using Kies.Common.DeviceServiceLib.DeviceManagement.DeviceUI;
 using Kies.Locale;
 
 namespace Kies.Common.DeviceServiceLib.DeviceDataService

@@ -1,7 +1,5 @@
 using System.IO;
-using Kies.Common.DeviceServiceLib.DeviceDataService.Capabilities;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
-using Kies.Common.DeviceServiceLib.DeviceManagement.DeviceUI;
 using Kies.Locale;
 
 namespace Kies.Common.DeviceServiceLib.DeviceDataService

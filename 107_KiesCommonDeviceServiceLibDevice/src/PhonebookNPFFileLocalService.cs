@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Kies.Common.DeviceServiceLib.DeviceDataService.Capabilities;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Phonebook;
-using Kies.Common.DeviceServiceLib.DeviceManagement.DeviceUI;
 using Kies.Locale;
 
 namespace Kies.Common.DeviceServiceLib.DeviceDataService

@@ -1,9 +1,7 @@
 using System;
 using System.IO;
-using Kies.Common.DeviceServiceLib.DeviceDataService.Capabilities;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Phonebook;
-using Kies.Common.DeviceServiceLib.DeviceManagement.DeviceUI;
 using Kies.Locale;
 
 namespace Kies.Common.DeviceServiceLib.DeviceDataService

@@ -12,19 +12,15 @@ using Kies.Common.Util;
 using Kies.Interface.Device;
 using Kies.Interface.Util;
 using Kies.Locale;
-using Kies.UI.Content;
-using Kies.UI.View.Pims;
 using System.Threading;
 using System.IO;
 using Kies.Common.DeviceServiceLib.Interface;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
-using Kies.UI.Content.Pims;
 using Kies.Interface;
 
 using ZipStore;
 using System.ComponentModel;
-using ZLibNet;
 
 namespace Kies.Common.DeviceServiceLib.DeviceDataService
 {    

@@ -11,7 +11,6 @@ using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
 using System.IO;
 
-using DataEngineControlWrapper.EventManagment.AsyncProvider;
 using Kies.UI;
 using Kies.Locale;
 using Kies.Interface.Device;

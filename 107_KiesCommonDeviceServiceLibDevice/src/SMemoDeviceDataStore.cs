@@ -9,14 +9,10 @@ using System.Data.OleDb;
 using Kies.Common.Util;
 using Kies.Common.Multimedia;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
-using Kies.Common.DeviceServiceLib.DeviceDataService.FileDataStore;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
-using Kies.Common.DeviceServiceLib.DeviceDataService.Utility;
-using Kies.Common.DeviceServiceLib.Interface.Common.Util;
 using Kies.Interface.Device;
 
-using Kies.Common.DeviceServiceLib.DeviceDataService.DB;
 
 namespace Kies.Common.DeviceServiceLib.DeviceDataService
 {

@@ -14,8 +14,6 @@ using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 using Kies.Common.DeviceServiceLib.DeviceManagement;
-using Kies.Common.DeviceServiceLib.AttachedDeviceDataService.DataStore;
-using Kies.Locale.Util;
 
 namespace Kies.Common.DeviceServiceLib.DeviceDataService
 {

@@ -1,6 +1,5 @@
 using System;
 
-using Kies.Common.DeviceServiceLib.Interface.DeviceDataService.Data;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 
 namespace Kies.Common.DeviceServiceLib.DeviceDataService

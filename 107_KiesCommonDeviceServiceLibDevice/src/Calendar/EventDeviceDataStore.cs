@@ -4,7 +4,6 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Calendar
     using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
     using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
     using CalleVex.Services.DeviceDataServiceImpl.Calendar;
-    using CalleVex.Services.DeviceManagerImpl.Profile;
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
@@ -16,9 +15,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Calendar
     using Kies.Common.DeviceServiceLib.DeviceDataService;
     using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
     using Kies.Interface.Device;
-    using com.fenlevel.common.util;
     using CalleVex.Common;
-    using CalleVex.Services.DeviceDataServiceImpl.Common;
     using Kies.Interface.Util;
 #if WISDOM_MTP
     using Kies.Interface.MainUI;

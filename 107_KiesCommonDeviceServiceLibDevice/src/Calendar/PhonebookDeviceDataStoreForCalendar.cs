@@ -7,9 +7,7 @@ using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using Kies.Interface.Device;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
-using Kies.Common.DeviceServiceLib.DeviceManagement.Eng;
 using System.ComponentModel;
-using Kies.Common.DeviceServiceLib.DeviceDataService.Mario;
 using Kies.Interface.Util;
 
 namespace Kies.Common.DeviceServiceLib.DeviceDataService.Calendar

@@ -7,7 +7,6 @@ using System.Xml.Serialization;
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
 using Kies.Interface.Device;
 using Kies.Locale.Resources;
-using Kies.WPFControl;
 
 namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.ComponentModel;
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
-using Kies.Common.DeviceServiceLib.DeviceDataService.Log;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 {

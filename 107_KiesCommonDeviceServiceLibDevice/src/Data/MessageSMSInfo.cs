@@ -7,7 +7,6 @@ using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 using System.ComponentModel;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using System.Xml.Serialization;
-using Kies.Common.DeviceServiceLib.DeviceManagement.DeviceConnections;
 
 namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 {

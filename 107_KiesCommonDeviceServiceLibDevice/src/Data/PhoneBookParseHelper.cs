@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Text;
 using System.Globalization;
-using Kies.Common.DeviceServiceLib.DeviceDataService.Data.PhonebookEnums;
 
 namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Kies.Common.DeviceServiceLib.DeviceDataService.Pims;
 
 namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 {

@@ -1,11 +1,6 @@
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
-using Kies.Common.DeviceServiceLib.DeviceDataService.DeviceManagement;
-using Kies.Contract;
-using Kies.Contract.UI;
-using Kies.Interface.Logging;
-using Kies.Interface.ManageableDevice.DEvent;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -7,7 +7,6 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Phonebook
     using System.Linq;
     using System.Runtime.InteropServices;
     using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
-    using Kies.Common.DeviceServiceLib.DeviceManagementHandler;
     using Kies.Common.Util;
     using Kies.Interface.Device;
     using Kies.UI.Controls;

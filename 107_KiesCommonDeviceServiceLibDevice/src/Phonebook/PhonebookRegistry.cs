@@ -1,5 +1,4 @@
 using Microsoft.Win32;
-using Kies.Common.DeviceServiceLib.General;
 
 namespace Kies.Common.DeviceServiceLib.DeviceDataService.Phonebook
 {

@@ -2,7 +2,6 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Phonebook
 {
 	using System.IO;
 	using Kies.Interface.Device;
-	using Kies.Common.DeviceServiceLib.DeviceDataService.Capabilities;
 
 	/// <summary>
 	/// Profile anaylzer...

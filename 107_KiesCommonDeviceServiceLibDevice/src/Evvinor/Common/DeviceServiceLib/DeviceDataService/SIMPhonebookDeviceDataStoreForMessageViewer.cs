@@ -1,15 +1,15 @@
-using Evvinor.Common.DeviceServiceLib.DeviceDataService.Data;
-using Evvinor.Common.DeviceServiceLib.Interface.DeviceDataService;
+using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
+using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
 using DeviceDataServiceLib;
 using System.Collections.Generic;
 using System.ComponentModel;
 
 
-namespace Evvinor.Common.DeviceServiceLib.DeviceDataService
+namespace Kies.Common.DeviceServiceLib.DeviceDataService
 {
     class SIMPhonebookDeviceDataStoreForMessageViewer : PimsDeviceDataStoreBase<EntrySaveData>
     {
-        public SIMPhonebookDeviceDataStoreForMessageViewer(Evvinor.Common.DeviceServiceLib.Interface.DeviceManagement.IDeviceConnection connection, string appNameForDataEngine, string appName, tagDATASTORE dataStore, tagDATATYPE itemType)
+        public SIMPhonebookDeviceDataStoreForMessageViewer(Kies.Common.DeviceServiceLib.Interface.DeviceManagement.IDeviceConnection connection, string appNameForDataEngine, string appName, tagDATASTORE dataStore, tagDATATYPE itemType)
             : base(connection, appNameForDataEngine, appName, dataStore, itemType)
         {
             _deviceDataProvider.EnableLoadedDataCache = false;

@@ -1,12 +1,12 @@
 using System;
 using System.Text;
 using System.Data;
-using Evvinor.Common.DeviceServiceLib.Interface.DeviceDataService;
-using Evvinor.Locale.Resources;
+using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
+using Kies.Locale.Resources;
 using System.Xml.Serialization;
 using System.ComponentModel;
 
-namespace Evvinor.Common.DeviceServiceLib.DeviceDataService.Data
+namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 {
     /// <summary>
     /// Log entry for wish, place, book or restaurant categories; the book and restaurant codes are

@@ -1,9 +1,9 @@
 using System;
 using System.Linq;
-using Evvinor.Common.DeviceServiceLib.DeviceDataService;
+using Kies.Common.DeviceServiceLib.DeviceDataService;
 
 
-namespace Evvinor.Common.DeviceServiceLib.DeviceDataService.Data
+namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 {
     /// <summary>
     /// Group record for a calendar account on the device. It is serializable so it can be copied or

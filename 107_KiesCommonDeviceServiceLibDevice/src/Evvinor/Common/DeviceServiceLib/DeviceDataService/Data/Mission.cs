@@ -1,9 +1,9 @@
 using System;
-using Evvinor.Common.DeviceServiceLib.Interface.DeviceDataService;
+using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
 using System.Xml.Serialization;
 using System.ComponentModel;
 
-namespace Evvinor.Common.DeviceServiceLib.DeviceDataService.Data
+namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 {
     /// <summary>
     /// Goal mission record; dates are kept as seconds from 1980-01-06, the same base that DiaryItem

@@ -3,7 +3,7 @@ using System.Xml.Serialization;
 using System.ComponentModel;
 
 
-namespace Evvinor.Common.DeviceServiceLib.DeviceDataService.Data
+namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 {
     /// <summary>
     /// One row of the daily list, backed by either a DDayItem or a CalendarItem; Type decides which

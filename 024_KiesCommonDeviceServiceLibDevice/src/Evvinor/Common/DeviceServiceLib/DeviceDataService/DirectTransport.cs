@@ -3,11 +3,11 @@ using System;
 using System.Text;
 
 using DeviceDataServiceLib;
-using Evvinor.Common.Util;
-using Evvinor.Interface;
-using Evvinor.Interface.Util;
+using Kies.Common.Util;
+using Kies.Interface;
+using Kies.Interface.Util;
 
-namespace Evvinor.Common.DeviceServiceLib.DeviceDataService
+namespace Kies.Common.DeviceServiceLib.DeviceDataService
 {
     /// <summary>
     /// Wraps a CoreDataEngine and packs request fields into one byte array that becomes the
