@@ -3792,9 +3792,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             return tempPath;
         }
 
-        public static Device.IDeviceProfile GetDeviceProfileFromFile(string filePath)
+        public static Kies.Interface.Device.IDeviceProfile GetDeviceProfileFromFile(string filePath)
         {
-            Device.IDeviceProfile profile = null;
+            Kies.Interface.Device.IDeviceProfile profile = null;
 
             // This always returns null.
             return profile;

@@ -39,3 +39,5 @@ global using ServiceState = CalleVex.Common.Interfaces.DeviceDataService.Service
 global using StorageLocationType = CalleVex.Common.Interfaces.DeviceDataService.StorageLocationType;
 global using TwoPhoneModeType = CalleVex.Common.Interfaces.DeviceDataService.TwoPhoneModeType;
 global using WidgetListViewStyle = CalleVex.Common.Interfaces.DeviceDataService.WidgetListViewStyle;
+global using IPimsProfile = CalleVex.Common.Interfaces.DeviceDataService.IPimsProfile;
+global using tagContentType = CalleVex.Common.MMSParser.tagContentType;

@@ -10,7 +10,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
     using System.ComponentModel;
     using System.IO;
 
-    public class MemoDeviceDataStore : PimsDeviceDataStoreBase<DeviceDataService.Data.MemoItems>
+    public class MemoDeviceDataStore : PimsDeviceDataStoreBase<Data.MemoItems>
     {
         private string _tableName = "MEMOS";
         private string[] _columnArray;
@@ -40,7 +40,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             this._categoryType = itemType;
         }
 
-        internal override object MakeChangeLog(DeviceDataService.Data.MemoItems oldData, DeviceDataService.Data.MemoItems newData)
+        internal override object MakeChangeLog(Data.MemoItems oldData, Data.MemoItems newData)
         {
             MemoCompareResult result = new MemoCompareResult();
             this.MakeDeltaData(oldData, newData, result.added, result.updated, result.deleted);
@@ -55,9 +55,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             return result;
         }
 
-        public override bool LoadDataFromDB(ref DeviceDataService.Data.MemoItems data, BackgroundWorker worker, DoWorkEventArgs ev)
+        public override bool LoadDataFromDB(ref Data.MemoItems data, BackgroundWorker worker, DoWorkEventArgs ev)
         {
-            data = new DeviceDataService.Data.MemoItems();
+            data = new Data.MemoItems();
             data.SetProfileInfo(this._deviceProfile);
             List<IDataItem> itemValueList = base.GetFieldValuePairListFromTable("MEMO", "MEMOS", Debug_TableState.EXCEPTION);
             try
@@ -67,9 +67,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 foreach (IDataItem item in itemValueList)
                 {
                     List<IProperty> propertyList = item.PropertyList;
-                    DeviceDataService.Data.MemoItem memoItem = new DeviceDataService.Data.MemoItem();
+                    Data.MemoItem memoItem = new Data.MemoItem();
                     memoItem.SupportCreateDate = data.SupportDateTime;
-                    memoItem.MemoType = DeviceDataService.Data.MemoEnumType.NORMAL_TEXT_MEMO;
+                    memoItem.MemoType = Data.MemoEnumType.NORMAL_TEXT_MEMO;
                     bool supported = true;
                     for (int i = 0; i < propertyList.Count; i++)
                     {
@@ -107,7 +107,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                             {
                                 // The memo is locked only when ATTRIBUTE equals MemoItem.Memo_LOCK
                                 // exactly. Every other value, null included, unlocks it.
-                                if ((content != null) && ((content.Length > 0) && (content == DeviceDataService.Data.MemoItem.Memo_LOCK)))
+                                if ((content != null) && ((content.Length > 0) && (content == Data.MemoItem.Memo_LOCK)))
                                 {
                                     memoItem.IsLock = true;
                                 }
@@ -136,7 +136,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                                         {
                                             if ((this._twoPhoneMode == TwoPhoneModeType.Home) || (this._twoPhoneMode == 0))
                                             {
-                                                memoItem.MemoType = DeviceDataService.Data.MemoEnumType.H_MODE_CALLING_TEXT_MEMO;
+                                                memoItem.MemoType = Data.MemoEnumType.H_MODE_CALLING_TEXT_MEMO;
                                                 continue;
                                             }
                                             supported = false;
@@ -146,7 +146,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                                         {
                                             if (this._twoPhoneMode == TwoPhoneModeType.Business)
                                             {
-                                                memoItem.MemoType = DeviceDataService.Data.MemoEnumType.B_MODE_CALLING_TEXT_MEMO;
+                                                memoItem.MemoType = Data.MemoEnumType.B_MODE_CALLING_TEXT_MEMO;
                                                 continue;
                                             }
                                             supported = false;
@@ -230,7 +230,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             if (result.deleted.Count > 0)
             {
                 hSession = this._deviceDataProvider.StartSession(0x2, (uint)result.deleted.Count, new ActionResultHandler(this.OnResponseSaveInternal));
-                foreach (DeviceDataService.Data.MemoItem item in result.deleted)
+                foreach (Data.MemoItem item in result.deleted)
                 {
                     if ((worker != null) && worker.CancellationPending)
                     {
@@ -257,7 +257,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             if (result.updated.Count > 0)
             {
                 hSession = this._deviceDataProvider.StartSession(1, (uint)result.updated.Count, new ActionResultHandler(this.OnResponseSaveInternal));
-                foreach (DeviceDataService.Data.MemoItem item2 in result.updated)
+                foreach (Data.MemoItem item2 in result.updated)
                 {
                     if ((worker != null) && worker.CancellationPending)
                     {
@@ -270,7 +270,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             return true;
         }
 
-        private bool AddItems(List<DeviceDataService.Data.MemoItem> changeLogAddedItems)
+        private bool AddItems(List<Data.MemoItem> changeLogAddedItems)
         {
             // Reset here so the file database path reads the table's last ID again on each run.
             this._lastIndex = -1;
@@ -292,7 +292,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 {
                     db.OpenDB(path);
                 }
-                foreach (DeviceDataService.Data.MemoItem item in changeLogAddedItems)
+                foreach (Data.MemoItem item in changeLogAddedItems)
                 {
                     if (!this.IsMemDBEnabled)
                     {
@@ -343,12 +343,12 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         /// For example, a first entry of 40 and three items give IDs 41, 42 and 43. The list must
         /// hold at least one entry whenever Data is non-empty, or the index throws.
         /// </summary>
-        public void ItemIDUpdate(List<DeviceDataService.Data.MemoItem> Data, List<int> CurentNumList)
+        public void ItemIDUpdate(List<Data.MemoItem> Data, List<int> CurentNumList)
         {
             int num = 0;
             int num2 = 0;
             int num3 = 0;
-            foreach (DeviceDataService.Data.MemoItem item in Data)
+            foreach (Data.MemoItem item in Data)
             {
                 if (num == 0)
                 {
@@ -421,7 +421,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         /// to follow on from one another. If a query fails, the current _lastIndex is returned
         /// without being advanced.
         /// </summary>
-        private int CreateMemoItem(PIMSDBHandler db, DeviceDataService.Data.MemoItem item, IDeviceConnection connection)
+        private int CreateMemoItem(PIMSDBHandler db, Data.MemoItem item, IDeviceConnection connection)
         {
             TwoPhoneMode Pimode = 0;
             if (this._twoPhoneMode == TwoPhoneModeType.Home)
@@ -432,7 +432,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             {
                 Pimode = TwoPhoneMode.BusinessMode;
             }
-            string query = DeviceDataService.Data.MemoItem.CreateMemoQuery(item, item.SupportCreateDate, connection, Pimode);
+            string query = Data.MemoItem.CreateMemoQuery(item, item.SupportCreateDate, connection, Pimode);
             try
             {
                 db.ExecuteQuery(query);
@@ -455,7 +455,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         /// returns -1. The buffer is a field, so it keeps its contents between calls until that
         /// final call clears it.
         /// </summary>
-        private int CreateMemoItem(DeviceDataService.Data.MemoItem item, IDeviceConnection connection, int maxcount, int curentcount)
+        private int CreateMemoItem(Data.MemoItem item, IDeviceConnection connection, int maxcount, int curentcount)
         {
             int recid = -1;
             MemDBTable table = this._deviceDataProvider.GetMemDBTable(this._tableName);
@@ -471,9 +471,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             // The return value is ignored here. The call is made to fill the static
             // MemoItem.Fields and MemoItem.Values, which NewRecord reads on the next line. These
             // two calls must stay in this order.
-            DeviceDataService.Data.MemoItem.CreateMemoQuery(item, item.SupportCreateDate, connection, Pimode);
+            Data.MemoItem.CreateMemoQuery(item, item.SupportCreateDate, connection, Pimode);
             // A record ID of 0 lets the table assign the ID when the record is inserted.
-            MemDBRecord record = table.NewRecord(0L, DeviceDataService.Data.MemoItem.Fields, DeviceDataService.Data.MemoItem.Values);
+            MemDBRecord record = table.NewRecord(0L, Data.MemoItem.Fields, Data.MemoItem.Values);
             this.InsertItemList.Add(record);
             if (maxcount == curentcount)
             {
@@ -483,16 +483,16 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             return recid;
         }
 
-        private void UpdateItems(List<DeviceDataService.Data.MemoItem> changeLogUpdatedItems)
+        private void UpdateItems(List<Data.MemoItem> changeLogUpdatedItems)
         {
             if (this.IsMemDBEnabled)
             {
                 MemDBTable table = this._deviceDataProvider.GetMemDBTable(this._tableName);
                 foreach (object obj2 in changeLogUpdatedItems)
                 {
-                    DeviceDataService.Data.MemoItem item = (DeviceDataService.Data.MemoItem)obj2;
-                    DeviceDataService.Data.MemoItem.CreateMemoQuery(item, item.SupportCreateDate, this._connection, TwoPhoneMode.NormalMode);
-                    MemDBRecord record = table.NewRecord((ulong)item.RecordID, DeviceDataService.Data.MemoItem.Fields, DeviceDataService.Data.MemoItem.Values);
+                    Data.MemoItem item = (Data.MemoItem)obj2;
+                    Data.MemoItem.CreateMemoQuery(item, item.SupportCreateDate, this._connection, TwoPhoneMode.NormalMode);
+                    MemDBRecord record = table.NewRecord((ulong)item.RecordID, Data.MemoItem.Fields, Data.MemoItem.Values);
                     this.InsertItemList.Add(record);
                     table.UpdateRecord(record);
                 }
@@ -509,8 +509,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     {
                         db.OpenDB(path);
                     }
-                    DeviceDataService.Data.MemoItem item2 = (DeviceDataService.Data.MemoItem)obj3;
-                    string query = DeviceDataService.Data.MemoItem.UpdateMemoQuery(item2, this.SupportDateTime);
+                    Data.MemoItem item2 = (Data.MemoItem)obj3;
+                    string query = Data.MemoItem.UpdateMemoQuery(item2, this.SupportDateTime);
                     db.ExecuteQuery(query);
                 }
                 db.CloseDB();
@@ -527,29 +527,29 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         /// as updated only when its IsDataUpdate is set. A new item with no match is added. Old
         /// items whose ID is still in the new list are then removed from the deleted list.
         /// </summary>
-        private bool MakeDeltaData(DeviceDataService.Data.MemoItems oldData, DeviceDataService.Data.MemoItems newData, List<DeviceDataService.Data.MemoItem> addedData, List<DeviceDataService.Data.MemoItem> updatedData, List<DeviceDataService.Data.MemoItem> deletedData)
+        private bool MakeDeltaData(Data.MemoItems oldData, Data.MemoItems newData, List<Data.MemoItem> addedData, List<Data.MemoItem> updatedData, List<Data.MemoItem> deletedData)
         {
             this.Log("");
-            List<DeviceDataService.Data.MemoItem> collection = addedData;
-            List<DeviceDataService.Data.MemoItem> list2 = updatedData;
-            List<DeviceDataService.Data.MemoItem> list3 = deletedData;
+            List<Data.MemoItem> collection = addedData;
+            List<Data.MemoItem> list2 = updatedData;
+            List<Data.MemoItem> list3 = deletedData;
             bool flag = false;
             int num = 0;
-            foreach (DeviceDataService.Data.MemoItem item in oldData.Items)
+            foreach (Data.MemoItem item in oldData.Items)
             {
-                if (((item.MemoType == DeviceDataService.Data.MemoEnumType.MEMOTYPE_TEXT) || (item.MemoType == DeviceDataService.Data.MemoEnumType.H_MODE_CALLING_TEXT_MEMO)) || ((item.MemoType == DeviceDataService.Data.MemoEnumType.B_MODE_CALLING_TEXT_MEMO) || (item.MemoType == 0)))
+                if (((item.MemoType == Data.MemoEnumType.MEMOTYPE_TEXT) || (item.MemoType == Data.MemoEnumType.H_MODE_CALLING_TEXT_MEMO)) || ((item.MemoType == Data.MemoEnumType.B_MODE_CALLING_TEXT_MEMO) || (item.MemoType == 0)))
                 {
                     deletedData.Add(item);
                 }
             }
-            foreach (DeviceDataService.Data.MemoItem item2 in newData.Items)
+            foreach (Data.MemoItem item2 in newData.Items)
             {
                 flag = false;
                 // num counts the matches found so far. Once every old item has been matched, the
                 // inner scan is skipped, and each remaining new item is treated as added.
                 if (num < oldData.Items.Count)
                 {
-                    foreach (DeviceDataService.Data.MemoItem item3 in oldData.Items)
+                    foreach (Data.MemoItem item3 in oldData.Items)
                     {
                         if (item2.RecordID == item3.RecordID)
                         {
@@ -568,9 +568,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     collection.Add(item2);
                 }
             }
-            foreach (DeviceDataService.Data.MemoItem item4 in oldData.Items)
+            foreach (Data.MemoItem item4 in oldData.Items)
             {
-                foreach (DeviceDataService.Data.MemoItem item5 in newData.Items)
+                foreach (Data.MemoItem item5 in newData.Items)
                 {
                     if (item4.RecordID == item5.RecordID)
                     {
@@ -592,27 +592,27 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         /// by ID. When a match is found, the existing old item is queued as updated, not the
         /// incoming one. Deletes are still removed by RecordID.
         /// </summary>
-        private bool MakeImportDeltaData(DeviceDataService.Data.MemoItems oldData, DeviceDataService.Data.MemoItems newData, List<DeviceDataService.Data.MemoItem> addedData, List<DeviceDataService.Data.MemoItem> updatedData, List<DeviceDataService.Data.MemoItem> deletedData)
+        private bool MakeImportDeltaData(Data.MemoItems oldData, Data.MemoItems newData, List<Data.MemoItem> addedData, List<Data.MemoItem> updatedData, List<Data.MemoItem> deletedData)
         {
             this.Log("");
-            List<DeviceDataService.Data.MemoItem> collection = addedData;
-            List<DeviceDataService.Data.MemoItem> list2 = updatedData;
-            List<DeviceDataService.Data.MemoItem> list3 = deletedData;
+            List<Data.MemoItem> collection = addedData;
+            List<Data.MemoItem> list2 = updatedData;
+            List<Data.MemoItem> list3 = deletedData;
             bool flag = false;
             int num = 0;
-            foreach (DeviceDataService.Data.MemoItem item in oldData.Items)
+            foreach (Data.MemoItem item in oldData.Items)
             {
-                if (((item.MemoType == DeviceDataService.Data.MemoEnumType.MEMOTYPE_TEXT) || (item.MemoType == DeviceDataService.Data.MemoEnumType.H_MODE_CALLING_TEXT_MEMO)) || ((item.MemoType == DeviceDataService.Data.MemoEnumType.B_MODE_CALLING_TEXT_MEMO) || (item.MemoType == 0)))
+                if (((item.MemoType == Data.MemoEnumType.MEMOTYPE_TEXT) || (item.MemoType == Data.MemoEnumType.H_MODE_CALLING_TEXT_MEMO)) || ((item.MemoType == Data.MemoEnumType.B_MODE_CALLING_TEXT_MEMO) || (item.MemoType == 0)))
                 {
                     deletedData.Add(item);
                 }
             }
-            foreach (DeviceDataService.Data.MemoItem item2 in newData.Items)
+            foreach (Data.MemoItem item2 in newData.Items)
             {
                 flag = false;
                 if (num < oldData.Items.Count)
                 {
-                    foreach (DeviceDataService.Data.MemoItem item3 in oldData.Items)
+                    foreach (Data.MemoItem item3 in oldData.Items)
                     {
                         if (item2.Content == item3.Content)
                         {
@@ -628,9 +628,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     collection.Add(item2);
                 }
             }
-            foreach (DeviceDataService.Data.MemoItem item4 in oldData.Items)
+            foreach (Data.MemoItem item4 in oldData.Items)
             {
-                foreach (DeviceDataService.Data.MemoItem item5 in newData.Items)
+                foreach (Data.MemoItem item5 in newData.Items)
                 {
                     if (item4.RecordID == item5.RecordID)
                     {
@@ -655,21 +655,21 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         /// Queues clones of all old text-type memos as added, so the bulk transfer rewrites the
         /// full set. Only one transfer step is expected, so the total is set to 1.
         /// </summary>
-        internal override object MakeMTPData(DeviceDataService.Data.MemoItems oldData, ref int totalcount)
+        internal override object MakeMTPData(Data.MemoItems oldData, ref int totalcount)
         {
             MemoCompareResult result = new MemoCompareResult();
-            foreach (DeviceDataService.Data.MemoItem item in oldData.Items)
+            foreach (Data.MemoItem item in oldData.Items)
             {
-                if (((item.MemoType == DeviceDataService.Data.MemoEnumType.MEMOTYPE_TEXT) || (item.MemoType == DeviceDataService.Data.MemoEnumType.H_MODE_CALLING_TEXT_MEMO)) || ((item.MemoType == DeviceDataService.Data.MemoEnumType.B_MODE_CALLING_TEXT_MEMO) || (item.MemoType == 0)))
+                if (((item.MemoType == Data.MemoEnumType.MEMOTYPE_TEXT) || (item.MemoType == Data.MemoEnumType.H_MODE_CALLING_TEXT_MEMO)) || ((item.MemoType == Data.MemoEnumType.B_MODE_CALLING_TEXT_MEMO) || (item.MemoType == 0)))
                 {
-                    result.added.Add(item.Clone() as DeviceDataService.Data.MemoItem);
+                    result.added.Add(item.Clone() as Data.MemoItem);
                 }
             }
             this._totalCount = totalcount = 1;
             return result;
         }
 
-        internal override object MakeImportMTPData(DeviceDataService.Data.MemoItems oldData, DeviceDataService.Data.MemoItems newData)
+        internal override object MakeImportMTPData(Data.MemoItems oldData, Data.MemoItems newData)
         {
             MemoCompareResult result = new MemoCompareResult();
             this.MakeImportDeltaData(oldData, newData, result.added, result.updated, result.deleted);
@@ -689,7 +689,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         /// Cancelling rethrows with ev.Cancel set. Other errors are only logged, and the method
         /// still returns true.
         /// </summary>
-        public override bool SaveDataByMTP(object changeLog, BackgroundWorker worker, DoWorkEventArgs ev, ActionResultHandler onResponseSave, PimsDeviceDataStoreBase<DeviceDataService.Data.MemoItems>.NotifyProgressHandler onNotifyProgress)
+        public override bool SaveDataByMTP(object changeLog, BackgroundWorker worker, DoWorkEventArgs ev, ActionResultHandler onResponseSave, PimsDeviceDataStoreBase<Data.MemoItems>.NotifyProgressHandler onNotifyProgress)
         {
             this._onResponseSave = onResponseSave;
             this._onNotifyProgress = onNotifyProgress;
@@ -736,7 +736,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         /// Updated IDs are passed as a comma-separated list, for example "3,7,12", or as null when
         /// there are none. When nothing was added, the start ID is 0.
         /// </summary>
-        public override bool SaveDataByImportMTP(object changeLog, BackgroundWorker worker, DoWorkEventArgs ev, ActionResultHandler onResponseSave, PimsDeviceDataStoreBase<DeviceDataService.Data.MemoItems>.NotifyProgressHandler onNotifyProgress)
+        public override bool SaveDataByImportMTP(object changeLog, BackgroundWorker worker, DoWorkEventArgs ev, ActionResultHandler onResponseSave, PimsDeviceDataStoreBase<Data.MemoItems>.NotifyProgressHandler onNotifyProgress)
         {
             this._onResponseSave = onResponseSave;
             this._onNotifyProgress = onNotifyProgress;
@@ -759,7 +759,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     string updatedItemIds = null;
                     foreach (object obj2 in result.updated)
                     {
-                        DeviceDataService.Data.MemoItem item = (DeviceDataService.Data.MemoItem)obj2;
+                        Data.MemoItem item = (Data.MemoItem)obj2;
                         if (updatedItemIds == null)
                         {
                             updatedItemIds = item.RecordID.ToString();
@@ -969,15 +969,15 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         /// </summary>
         private class MemoCompareResult
         {
-            public List<DeviceDataService.Data.MemoItem> added;
-            public List<DeviceDataService.Data.MemoItem> deleted;
-            public List<DeviceDataService.Data.MemoItem> updated;
+            public List<Data.MemoItem> added;
+            public List<Data.MemoItem> deleted;
+            public List<Data.MemoItem> updated;
 
             public MemoCompareResult()
             {
-                this.added = new List<DeviceDataService.Data.MemoItem>();
-                this.deleted = new List<DeviceDataService.Data.MemoItem>();
-                this.updated = new List<DeviceDataService.Data.MemoItem>();
+                this.added = new List<Data.MemoItem>();
+                this.deleted = new List<Data.MemoItem>();
+                this.updated = new List<Data.MemoItem>();
             }
         }
     }

@@ -7,7 +7,6 @@ using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 using Kies.Interface.Device;
 
 using DeviceDataServiceLib;
-using IDataGroup = Kies.Common.DeviceServiceLib.Interface.DeviceDataService.IDataGroup;
 using System.ComponentModel;
 
 namespace Kies.Common.DeviceServiceLib.DeviceDataService

@@ -81,7 +81,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             return base.RequestLoadData();
         }
 
-        public override Kies.Common.DeviceServiceLib.Interface.DeviceDataService.SaveFailReason RequestSaveData(object obj)
+        public override SaveFailReason RequestSaveData(object obj)
         {
             if (State == ServiceState.Loading || State == ServiceState.Saving)
             {

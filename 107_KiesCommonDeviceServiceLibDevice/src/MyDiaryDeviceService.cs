@@ -64,7 +64,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         private IDeviceConnection conn = null;
         private bool isCanceled = false;
         
-        public override Kies.Interface.Device.IPimsProfile PIMSProfile 
+        public override IPimsProfile PIMSProfile 
         {
             get 
             {

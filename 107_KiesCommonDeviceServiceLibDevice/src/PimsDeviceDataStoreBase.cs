@@ -489,9 +489,23 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
 		public abstract bool RequestSaveToDENG(object changeLog, BackgroundWorker worker, DoWorkEventArgs ev, ActionResultHandler onResponseSave);
 
-		public abstract bool SaveDataByMTP(object changeLog, BackgroundWorker worker, DoWorkEventArgs ev, ActionResultHandler onResponseSave, PimsDeviceDataStoreBase<T>.NotifyProgressHandler onNotifyProgress);
+		public virtual bool SaveDataByMTP(object changeLog, BackgroundWorker worker, DoWorkEventArgs ev, ActionResultHandler onResponseSave, PimsDeviceDataStoreBase<T>.NotifyProgressHandler onNotifyProgress)
+		{
+			return false;
+		}
 
-		public abstract bool SaveDataByImportMTP(object changeLog, BackgroundWorker worker, DoWorkEventArgs ev, ActionResultHandler onResponseSave, PimsDeviceDataStoreBase<T>.NotifyProgressHandler onNotifyProgress);
+		public virtual bool SaveDataByImportMTP(object changeLog, BackgroundWorker worker, DoWorkEventArgs ev, ActionResultHandler onResponseSave, PimsDeviceDataStoreBase<T>.NotifyProgressHandler onNotifyProgress)
+		{
+			return false;
+		}
+
+		/// <summary>
+		/// Saves the change log in one step: into the store's database, then to the data engine.
+		/// </summary>
+		public virtual bool Save(object changeLog, BackgroundWorker worker, DoWorkEventArgs ev, ActionResultHandler onResponseSave)
+		{
+			return SaveDataToDB(changeLog, worker, ev) && RequestSaveToDENG(changeLog, worker, ev, onResponseSave);
+		}
 
 		protected void Log(string msg)
 		{

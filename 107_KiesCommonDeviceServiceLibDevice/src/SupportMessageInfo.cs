@@ -35,36 +35,36 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         /// Returns false for any folder type without a case here, so an unlisted or new FolderType
         /// always reads as unsupported.
         /// </summary>
-        public bool CheckSupportBox(Kies.Common.DeviceServiceLib.DeviceDataService.Data.FolderType type)
+        public bool CheckSupportBox(FolderType type)
         {
             switch (type)
             {
-                case Kies.Common.DeviceServiceLib.DeviceDataService.Data.FolderType.INBOX:
+                case FolderType.INBOX:
                     if (IsInboxSupport)
                         return true;
                     else
                         return false;
-                case Kies.Common.DeviceServiceLib.DeviceDataService.Data.FolderType.SENT:
+                case FolderType.SENT:
                     if (IsSentboxSupport)
                         return true;
                     else
                         return false;
-                case Kies.Common.DeviceServiceLib.DeviceDataService.Data.FolderType.RESERVED:
+                case FolderType.RESERVED:
                     if (IsReservedboxSupport)
                         return true;
                     else
                         return false;
-                case Kies.Common.DeviceServiceLib.DeviceDataService.Data.FolderType.DRAFT:
+                case FolderType.DRAFT:
                     if (IsDraftboxSupport)
                         return true;
                     else
                         return false;
-                case Kies.Common.DeviceServiceLib.DeviceDataService.Data.FolderType.MYFOLDER:
+                case FolderType.MYFOLDER:
                     if (IsMyfolderSupport)
                         return true;
                     else
                         return false;
-                case Kies.Common.DeviceServiceLib.DeviceDataService.Data.FolderType.OUTBOX:
+                case FolderType.OUTBOX:
                     if (IsOutboxSupport)
                         return true;
                     else

@@ -5,7 +5,6 @@ using System.Windows;
 
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
-using CategoryActionList = Kies.Common.DeviceServiceLib.Messages.CategoryActionList;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 using Kies.Interface.Device;
 

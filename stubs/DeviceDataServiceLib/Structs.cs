@@ -24,3 +24,23 @@ namespace DeviceDataServiceLib
         public object @params;
     }
 }
+
+namespace DeviceDataServiceLib
+{
+    /// <summary>The most entries of each phone book field that the phone's profile allows.</summary>
+    public struct tagDataMaxCount
+    {
+        public long AddressCount;
+        public long AnniversaryCount;
+        public long BirthdayCount;
+        public long EmailCount;
+        public long EventCount;
+        public long MessengerIDCount;
+        public long NicknameCount;
+        public long NoteCount;
+        public long OrganizationCount;
+        public long RelationCount;
+        public long TelNumbeCount;
+        public long UrlCount;
+    }
+}

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Text;
 using System.IO;
-using Interop.DeviceDataServiceLib;
 using System.Windows;
 using Kies.Common.Util;
 

@@ -34,7 +34,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
         /// Calls the market-aware overload with an empty market, so any lunar date here is read
         /// with the Korean calendar.
         /// </summary>
-        public static void SetFields(this Phonebook.PhonebookItem item, string fieldName, string value)
+        public static void SetFields(this PhonebookItem item, string fieldName, string value)
         {
             SetFields(item, fieldName, value, "");
         }
@@ -44,7 +44,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
         /// entry 3, and plain names like "FIRST_NAME" set scalar properties. Unknown names are
         /// ignored.
         /// </summary>
-        public static void SetFields(this Phonebook.PhonebookItem item, string fieldName, string value, string targetMarket)
+        public static void SetFields(this PhonebookItem item, string fieldName, string value, string targetMarket)
         {
             // Takes the part after the last underscore, or the whole name if there is none. A name
             // ending in "_" gives an empty key and keyName[0] throws.
@@ -660,7 +660,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
         /// SIM entries carry only a name, up to five numbers and one e-mail. Other names are
         /// ignored, and custom type labels are not kept.
         /// </summary>
-        internal static void SetSIMFields(this Phonebook.PhonebookItem item, string name, string value)
+        internal static void SetSIMFields(this PhonebookItem item, string name, string value)
         {
             switch (name)
             {
@@ -745,21 +745,21 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
         /// Appends empty entries until the list has index + 1 items, capped at 10. Existing entries
         /// are never replaced, and a negative index adds nothing.
         /// </summary>
-        internal static void PrepareNickNameList(Phonebook.PhonebookItem item, int index)
+        internal static void PrepareNickNameList(PhonebookItem item, int index)
         {
             for (int i = item.NickNameList.Count; i < Math.Min(index + 1, 10); i++)
             {
                 item.NickNameList.Add(new NormalData());
             }
         }
-        internal static void PrepareCompanyList(Phonebook.PhonebookItem item, int index)
+        internal static void PrepareCompanyList(PhonebookItem item, int index)
         {
             for (int i = item.CompanyList.Count; i < Math.Min(index + 1, 10); i++)
             {
                 item.CompanyList.Add(new Organization());
             }
         }
-        internal static void PrepareAnniversaryList(Phonebook.PhonebookItem item, int index)
+        internal static void PrepareAnniversaryList(PhonebookItem item, int index)
         {
             for (int i = item.Anniversarys.Count; i < Math.Min(index + 1, 10); i++)
             {
@@ -769,56 +769,56 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
         /// <summary>
         /// Phone numbers allow 14 entries, unlike the 10 used by the other lists.
         /// </summary>
-        internal static void PrepareTelNumberList(Phonebook.PhonebookItem item, int index)
+        internal static void PrepareTelNumberList(PhonebookItem item, int index)
         {
             for (int i = item.TelNum.Count; i < Math.Min(index + 1, 14); i++)
             {
                 item.TelNum.Add(new TelNumbers());
             }
         }
-        internal static void PrepareEmailList(Phonebook.PhonebookItem item, int index)
+        internal static void PrepareEmailList(PhonebookItem item, int index)
         {
             for (int i = item.Email.Count; i < Math.Min(index + 1, 10); i++)
             {
                 item.Email.Add(new NormalData());
             }
         }
-        internal static void PrepareUrlList(Phonebook.PhonebookItem item, int index)
+        internal static void PrepareUrlList(PhonebookItem item, int index)
         {
             for (int i = item.Url.Count; i < Math.Min(index + 1, 10); i++)
             {
                 item.Url.Add(new NormalData());
             }
         }
-        internal static void PrepareAddressList(Phonebook.PhonebookItem item, int index)
+        internal static void PrepareAddressList(PhonebookItem item, int index)
         {
             for (int i = item.Address.Count; i < Math.Min(index + 1, 10); i++)
             {
                 item.Address.Add(new Addresses());
             }
         }
-        internal static void PrepareMessengerList(Phonebook.PhonebookItem item, int index)
+        internal static void PrepareMessengerList(PhonebookItem item, int index)
         {
             for (int i = item.Messenger.Count; i < Math.Min(index + 1, 10); i++)
             {
                 item.Messenger.Add(new NormalData());
             }
         }
-        internal static void PrepareMemoList(Phonebook.PhonebookItem item, int index)
+        internal static void PrepareMemoList(PhonebookItem item, int index)
         {
             for (int i = item.MemoList.Count; i < Math.Min(index + 1, 10); i++)
             {
                 item.MemoList.Add(new NormalData());
             }
         }
-        internal static void PrepareEventList(Phonebook.PhonebookItem item, int index)
+        internal static void PrepareEventList(PhonebookItem item, int index)
         {
             for (int i = item.EventList.Count; i < Math.Min(index + 1, 10); i++)
             {
                 item.EventList.Add(new EventDay());
             }
         }
-        internal static void PrepareRelationList(Phonebook.PhonebookItem item, int index)
+        internal static void PrepareRelationList(PhonebookItem item, int index)
         {
             for (int i = item.RelationList.Count; i < Math.Min(index + 1, 10); i++)
             {
