@@ -20,7 +20,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         private DeviceDataServiceLib.IAppSideLoading _appSideLoading;
         private CoreDataEngine _dataService;
 
-        private void Log(string msg, Interface.Util.LOG_LEVEL level)
+        private void Log(string msg, Kies.Interface.Util.LOG_LEVEL level)
         {
             OBRARENLogger.Log(string.Format("[AStore] {0}", msg), level);
         }
@@ -59,7 +59,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 // DeInit tolerates partial setup, because each member is checked for null before
                 // release.
                 this.DeInit();
-                Log(e.Message + e.StackTrace, Interface.Util.LOG_LEVEL.WRN);
+                Log(e.Message + e.StackTrace, Kies.Interface.Util.LOG_LEVEL.WRN);
                 throw new Exception("Fail to Init AStore", e);
             }
         }

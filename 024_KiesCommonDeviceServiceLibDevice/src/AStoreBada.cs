@@ -44,7 +44,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         private CoreDataEngine _dataService;
         BackgroundWorker _w;
         BackgroundWorker _uw;
-        private void Log(string msg, Interface.Util.LOG_LEVEL level)
+        private void Log(string msg, Kies.Interface.Util.LOG_LEVEL level)
         {
             OBRARENLogger.Log(string.Format("[AStore] {0}", msg), level);
         }
@@ -92,7 +92,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             catch (Exception e)
             {
                 this.DeInit();
-                Log(e.Message + e.StackTrace, Interface.Util.LOG_LEVEL.WRN);
+                Log(e.Message + e.StackTrace, Kies.Interface.Util.LOG_LEVEL.WRN);
                 System.Diagnostics.Trace.WriteLine(e.Message);
             }
         }

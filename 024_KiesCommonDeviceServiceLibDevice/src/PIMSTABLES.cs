@@ -47,6 +47,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         DeviceDataATOBEX,
         DeviceDataParagonATGM,
         DeviceDataParagonOBEX,
-        DeviceDataKoreaFenriliaObex
+        DeviceDataKoreaFenriliaObex,
+        // Names that the device data service (024/107) uses.
+        OWL = 19,
     }
 }

@@ -13,7 +13,17 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         None = 0,
         Loaded,
         SavedToDB,
-        RequestedToDENG
+        RequestedToDENG,
+        // Names that the device data service (024/107) uses.
+        LOAD = 4,
+        DB_READ = 5,
+        table_load_after = 6,
+        SelectAll = 7,
+        SAVE_BEFORE = 8,
+        SAVE_AFTER = 9,
+        EXCEPTION = 10,
+        DDAY_STATE = 11,
+        Active = 12,
     }
 
     public enum PhonebookLoadingType

@@ -1,4 +1,5 @@
 using System;
+using Kies.Common.DeviceServiceLib.Interface;
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 using Kies.Interface.Device;

@@ -23,7 +23,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         private uint _leftCount;
         private uint _elapsed;
         private SYNC_PROGRESS_STATE _state;
-        private SyncServiceLib.SYNC_DATASTORE _syncDataStoreType;
+        private CalleVex.Common.Interfaces.DeviceDataService.SYNC_DATASTORE _syncDataStoreType;
         private SYNC_REPORT mySelf;
         /// <summary>
         /// 0 means no target has started yet. n means the report at index n-1 is the current one.
@@ -71,7 +71,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         /// Clears stale device targets first, then builds the report list, then starts the first
         /// target. The report list depends on the cleared target set, so this order matters.
         /// </summary>
-        public void StartSync(uint targetID, SyncServiceLib.SYNC_DATASTORE dataStore, SyncProgressHandler resultOfSync, uint hwndHandle)
+        public void StartSync(uint targetID, CalleVex.Common.Interfaces.DeviceDataService.SYNC_DATASTORE dataStore, SyncProgressHandler resultOfSync, uint hwndHandle)
         {
             this._hwndHandle = hwndHandle;
             this._ProgressOfSync = resultOfSync;
@@ -97,7 +97,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         /// Same as StartSync, except the filter is stored. A non-empty filter makes each target
         /// start through StartSync2.
         /// </summary>
-        public void StartSync2(uint targetID, SyncServiceLib.SYNC_DATASTORE dataStore, SyncProgressHandler resultOfSync, uint hwndHandle, string filter)
+        public void StartSync2(uint targetID, CalleVex.Common.Interfaces.DeviceDataService.SYNC_DATASTORE dataStore, SyncProgressHandler resultOfSync, uint hwndHandle, string filter)
         {
             this._hwndHandle = hwndHandle;
             this._ProgressOfSync = resultOfSync;
@@ -131,14 +131,14 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             for (uint i = 0; i < targetCount; i++)
             {
                 uint targetID = this._syncManager.FindTargetbyIndex(i);
-                SyncServiceLib.SYNC_TARGET_TYPE target_type;
-                SyncServiceLib.SYNC_SETTING setting;
-                SyncServiceLib.SYNC_RESOLVE_TYPE resolve;
+                CalleVex.Common.Interfaces.DeviceDataService.SYNC_TARGET_TYPE target_type;
+                CalleVex.Common.Interfaces.DeviceDataService.SYNC_SETTING setting;
+                CalleVex.Common.Interfaces.DeviceDataService.SYNC_RESOLVE_TYPE resolve;
                 uint deviceID;
                 this._syncManager.GetTarget(targetID, out target_type, out setting, out resolve, out deviceID);
-                if (setting == SyncServiceLib.SYNC_SETTING.SYNC_ENABLE)
+                if (setting == CalleVex.Common.Interfaces.DeviceDataService.SYNC_SETTING.SYNC_ENABLE)
                 {
-                    if (target_type == SyncServiceLib.SYNC_TARGET_TYPE.DEVICE)
+                    if (target_type == CalleVex.Common.Interfaces.DeviceDataService.SYNC_TARGET_TYPE.DEVICE)
                     {
                         string deviceDBProperty = "";
                         try
@@ -261,10 +261,10 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
         public bool SyncNext(nuint wParam, nuint lParam)
         {
-            SyncServiceLib.SYNC_RESULT result = new SyncServiceLib.SYNC_RESULT();
+            CalleVex.Common.Interfaces.DeviceDataService.SYNC_RESULT result = new CalleVex.Common.Interfaces.DeviceDataService.SYNC_RESULT();
             result.isSending = 0;
             result.luid = 0;
-            result.cltype = SyncServiceLib.SYNC_CHANGELOG_TYPE.CL_NONE;
+            result.cltype = CalleVex.Common.Interfaces.DeviceDataService.SYNC_CHANGELOG_TYPE.CL_NONE;
             try
             {
                 // Nothing to drive before a target has started or after EndSyncAction.
@@ -275,10 +275,10 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 result = this._syncEngine.SyncNext();
                 // Conflicts are resolved in favour of the most recent change. Clearing cltype
                 // keeps the conflict out of the add, remove and update counts.
-                if (result.cltype == SyncServiceLib.SYNC_CHANGELOG_TYPE.CL_CONFLICT)
+                if (result.cltype == CalleVex.Common.Interfaces.DeviceDataService.SYNC_CHANGELOG_TYPE.CL_CONFLICT)
                 {
-                    result.cltype = SyncServiceLib.SYNC_CHANGELOG_TYPE.CL_NONE;
-                    this._syncEngine.resolve(result.luid, SyncServiceLib.SYNC_RESOLVE_TYPE.SYNC_RESOLVE_RECENT);
+                    result.cltype = CalleVex.Common.Interfaces.DeviceDataService.SYNC_CHANGELOG_TYPE.CL_NONE;
+                    this._syncEngine.resolve(result.luid, CalleVex.Common.Interfaces.DeviceDataService.SYNC_RESOLVE_TYPE.SYNC_RESOLVE_RECENT);
                 }
                 if (result.isSending == 1)
                 {
@@ -292,21 +292,21 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     {
                         switch (result.cltype)
                         {
-                            case SyncServiceLib.SYNC_CHANGELOG_TYPE.CL_ADD:
+                            case CalleVex.Common.Interfaces.DeviceDataService.SYNC_CHANGELOG_TYPE.CL_ADD:
                                 {
                                     SYNC_REPORT sync_report = this._results[(int)this._syncedTargetCount - 1];
                                     sync_report.add++;
                                     this._results[(int)this._syncedTargetCount - 1] = sync_report;
                                     break;
                                 }
-                            case SyncServiceLib.SYNC_CHANGELOG_TYPE.CL_DELETE:
+                            case CalleVex.Common.Interfaces.DeviceDataService.SYNC_CHANGELOG_TYPE.CL_DELETE:
                                 {
                                     SYNC_REPORT sync_report = this._results[(int)this._syncedTargetCount - 1];
                                     sync_report.remove++;
                                     this._results[(int)this._syncedTargetCount - 1] = sync_report;
                                     break;
                                 }
-                            case SyncServiceLib.SYNC_CHANGELOG_TYPE.CL_UPDATE:
+                            case CalleVex.Common.Interfaces.DeviceDataService.SYNC_CHANGELOG_TYPE.CL_UPDATE:
                                 {
                                     SYNC_REPORT sync_report = this._results[(int)this._syncedTargetCount - 1];
                                     sync_report.update++;
@@ -325,15 +325,15 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     // Outgoing changes are tallied on mySelf, not on any target report.
                     switch (result.cltype)
                     {
-                        case SyncServiceLib.SYNC_CHANGELOG_TYPE.CL_ADD:
+                        case CalleVex.Common.Interfaces.DeviceDataService.SYNC_CHANGELOG_TYPE.CL_ADD:
                             this.mySelf.add++;
                             break;
 
-                        case SyncServiceLib.SYNC_CHANGELOG_TYPE.CL_DELETE:
+                        case CalleVex.Common.Interfaces.DeviceDataService.SYNC_CHANGELOG_TYPE.CL_DELETE:
                             this.mySelf.remove++;
                             break;
 
-                        case SyncServiceLib.SYNC_CHANGELOG_TYPE.CL_UPDATE:
+                        case CalleVex.Common.Interfaces.DeviceDataService.SYNC_CHANGELOG_TYPE.CL_UPDATE:
                             this.mySelf.update++;
                             break;
                     }
@@ -342,13 +342,13 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 // next one starts.
                 if ((result.isBlocked == 0) && (result.leftCount == 0))
                 {
-                    bool synced = result.cltype != SyncServiceLib.SYNC_CHANGELOG_TYPE.CL_NONE;
+                    bool synced = result.cltype != CalleVex.Common.Interfaces.DeviceDataService.SYNC_CHANGELOG_TYPE.CL_NONE;
                     this.SetProgressLeftCount(synced, result.leftCount);
                     this.SyncNextTarget((nuint)this._syncDataStoreType, 0);
                 }
                 else if (result.isBlocked == 0)
                 {
-                    bool synced = result.cltype != SyncServiceLib.SYNC_CHANGELOG_TYPE.CL_NONE;
+                    bool synced = result.cltype != CalleVex.Common.Interfaces.DeviceDataService.SYNC_CHANGELOG_TYPE.CL_NONE;
                     this.SetProgressLeftCount(synced, result.leftCount);
                     // If items remain and nothing is blocked, the next step runs recursively. The
                     // recursion depth grows with the number of items left.
@@ -361,7 +361,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 {
                     // When blocked, only progress is updated. The next step is left to a later
                     // SyncNext call, for example one driven by the callback window message.
-                    bool synced = result.cltype != SyncServiceLib.SYNC_CHANGELOG_TYPE.CL_NONE;
+                    bool synced = result.cltype != CalleVex.Common.Interfaces.DeviceDataService.SYNC_CHANGELOG_TYPE.CL_NONE;
                     this.SetProgressLeftCount(synced, result.leftCount);
                 }
                 return true;
@@ -475,12 +475,12 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             {
 
                 uint targetID = this._syncManager.FindTargetbyIndex(i);
-                SyncServiceLib.SYNC_TARGET_TYPE target_type;
-                SyncServiceLib.SYNC_SETTING setting;
-                SyncServiceLib.SYNC_RESOLVE_TYPE resolve;
+                CalleVex.Common.Interfaces.DeviceDataService.SYNC_TARGET_TYPE target_type;
+                CalleVex.Common.Interfaces.DeviceDataService.SYNC_SETTING setting;
+                CalleVex.Common.Interfaces.DeviceDataService.SYNC_RESOLVE_TYPE resolve;
                 uint deviceID;
                 this._syncManager.GetTarget(targetID, out target_type, out setting, out resolve, out deviceID);
-                if (target_type == SyncServiceLib.SYNC_TARGET_TYPE.DEVICE)
+                if (target_type == CalleVex.Common.Interfaces.DeviceDataService.SYNC_TARGET_TYPE.DEVICE)
                 {
                     string deviceDBProperty = "";
                     try
@@ -516,7 +516,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             uint targetID = 0;
             try
             {
-                targetID = this._syncManager.FindTargetbyType(SyncServiceLib.SYNC_TARGET_TYPE.OUTLOOK, 0);
+                targetID = this._syncManager.FindTargetbyType(CalleVex.Common.Interfaces.DeviceDataService.SYNC_TARGET_TYPE.OUTLOOK, 0);
                 try
                 {
                     this._syncManager.GetChangelogCount(targetID);
@@ -524,13 +524,13 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 catch (Exception exception)
                 {
                     Trace.WriteLine(exception.Message);
-                    targetID = this._syncManager.AddTarget(SyncServiceLib.SYNC_TARGET_TYPE.OUTLOOK, 0);
+                    targetID = this._syncManager.AddTarget(CalleVex.Common.Interfaces.DeviceDataService.SYNC_TARGET_TYPE.OUTLOOK, 0);
                 }
             }
             catch (Exception exception)
             {
                 Trace.WriteLine(exception.Message);
-                targetID = this._syncManager.AddTarget(SyncServiceLib.SYNC_TARGET_TYPE.OUTLOOK, 0);
+                targetID = this._syncManager.AddTarget(CalleVex.Common.Interfaces.DeviceDataService.SYNC_TARGET_TYPE.OUTLOOK, 0);
             }
             Array gotDeviceDBList = manager.GetDeviceDBList();
             for (int i = 0; i < gotDeviceDBList.Length; i++)
@@ -574,19 +574,19 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     {
                         try
                         {
-                            targetID = this._syncManager.FindTargetbyType(SyncServiceLib.SYNC_TARGET_TYPE.DEVICE, deviceID);
+                            targetID = this._syncManager.FindTargetbyType(CalleVex.Common.Interfaces.DeviceDataService.SYNC_TARGET_TYPE.DEVICE, deviceID);
                             this._syncManager.GetChangelogCount(targetID);
                         }
                         catch (Exception exception)
                         {
                             Trace.WriteLine(exception.Message);
-                            targetID = this._syncManager.AddTarget(SyncServiceLib.SYNC_TARGET_TYPE.DEVICE, deviceID);
+                            targetID = this._syncManager.AddTarget(CalleVex.Common.Interfaces.DeviceDataService.SYNC_TARGET_TYPE.DEVICE, deviceID);
                         }
                     }
                     catch (Exception exception)
                     {
                         Trace.WriteLine(exception.Message);
-                        targetID = this._syncManager.AddTarget(SyncServiceLib.SYNC_TARGET_TYPE.DEVICE, deviceID);
+                        targetID = this._syncManager.AddTarget(CalleVex.Common.Interfaces.DeviceDataService.SYNC_TARGET_TYPE.DEVICE, deviceID);
                     }
                 }
             }
@@ -636,7 +636,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         {
             try
             {
-                this._syncManager.AddChangelog((SyncServiceLib.SYNC_TABLES)table, luid, (SyncServiceLib.SYNC_CHANGELOG_TYPE)type, parent);
+                this._syncManager.AddChangelog((CalleVex.Common.Interfaces.DeviceDataService.SYNC_TABLES)table, luid, (CalleVex.Common.Interfaces.DeviceDataService.SYNC_CHANGELOG_TYPE)type, parent);
             }
             catch (Exception exception)
             {
@@ -648,7 +648,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         {
             try
             {
-                return this._syncManager.AddTarget((SyncServiceLib.SYNC_TARGET_TYPE)targetType, deviceID);
+                return this._syncManager.AddTarget((CalleVex.Common.Interfaces.DeviceDataService.SYNC_TARGET_TYPE)targetType, deviceID);
             }
             catch (Exception exception)
             {
@@ -672,7 +672,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         {
             try
             {
-                return this._syncManager.FindTargetbyType((SyncServiceLib.SYNC_TARGET_TYPE)targetType, deviceID);
+                return this._syncManager.FindTargetbyType((CalleVex.Common.Interfaces.DeviceDataService.SYNC_TARGET_TYPE)targetType, deviceID);
             }
             catch (Exception exception)
             {
@@ -684,8 +684,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         {
             try
             {
-                SyncServiceLib.SYNC_CHANGELOG_TYPE type = SyncServiceLib.SYNC_CHANGELOG_TYPE.CL_NONE;
-                uint changelog = this._syncManager.GetChangelog((SyncServiceLib.SYNC_TABLES)table, luid, out type);
+                CalleVex.Common.Interfaces.DeviceDataService.SYNC_CHANGELOG_TYPE type = CalleVex.Common.Interfaces.DeviceDataService.SYNC_CHANGELOG_TYPE.CL_NONE;
+                uint changelog = this._syncManager.GetChangelog((CalleVex.Common.Interfaces.DeviceDataService.SYNC_TABLES)table, luid, out type);
                 cltype = (SYNC_CHANGELOG_TYPE)type;
                 return changelog;
             }
@@ -709,9 +709,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
         public void GetTarget(uint targetID, out SYNC_TARGET_TYPE targetType, out SYNC_SETTING setting, out SYNC_RESOLVE_TYPE resolve, out uint deviceID)
         {
-            SyncServiceLib.SYNC_TARGET_TYPE target_type = SyncServiceLib.SYNC_TARGET_TYPE.OUTLOOK;
-            SyncServiceLib.SYNC_SETTING sync_setting = 0;
-            SyncServiceLib.SYNC_RESOLVE_TYPE sync_resolve = SyncServiceLib.SYNC_RESOLVE_TYPE.SYNC_RESOLVE_DEVICE_WIN;
+            CalleVex.Common.Interfaces.DeviceDataService.SYNC_TARGET_TYPE target_type = CalleVex.Common.Interfaces.DeviceDataService.SYNC_TARGET_TYPE.OUTLOOK;
+            CalleVex.Common.Interfaces.DeviceDataService.SYNC_SETTING sync_setting = 0;
+            CalleVex.Common.Interfaces.DeviceDataService.SYNC_RESOLVE_TYPE sync_resolve = CalleVex.Common.Interfaces.DeviceDataService.SYNC_RESOLVE_TYPE.SYNC_RESOLVE_DEVICE_WIN;
             try
             {
                 this._syncManager.GetTarget(targetID, out target_type, out sync_setting, out sync_resolve, out deviceID);
@@ -757,7 +757,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             try
             {
                 this._dbPath = dbpath;
-                this._syncManager.PrepareSync(dbpath, password, bEncrypted, (SyncServiceLib.SYNC_DATASTORE)datastore);
+                this._syncManager.PrepareSync(dbpath, password, bEncrypted, (CalleVex.Common.Interfaces.DeviceDataService.SYNC_DATASTORE)datastore);
             }
             catch (Exception exception)
             {
@@ -781,7 +781,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         {
             try
             {
-                this._syncManager.SetTarget(targetID, (SyncServiceLib.SYNC_SETTING)setting, (SyncServiceLib.SYNC_RESOLVE_TYPE)resolve);
+                this._syncManager.SetTarget(targetID, (CalleVex.Common.Interfaces.DeviceDataService.SYNC_SETTING)setting, (CalleVex.Common.Interfaces.DeviceDataService.SYNC_RESOLVE_TYPE)resolve);
             }
             catch (Exception exception)
             {

@@ -149,7 +149,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         AllOperation = 0,
         SaveOnly,
         LoadOnly,
-        NoUsing
+        NoUsing,
+        // Names that the device data service (024/107) uses.
+        SaveAndLoad = AllOperation,
     }
 
     public enum ExportFormat
@@ -213,7 +215,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         MLMSMILMT_TEXT = 1,
         MLMSMILMT_IMG = 2,
         MLMSMILMT_AUDIO = 3,
-        MLMSMILMT_VIDEO = 4
+        MLMSMILMT_VIDEO = 4,
+        // Names that the device data service (024/107) uses.
+        MLMSMILMT_UNKONWN = 5,
     }
     public enum MLMSMILRT
     {

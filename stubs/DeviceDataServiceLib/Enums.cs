@@ -321,6 +321,8 @@ namespace DeviceDataServiceLib
         DT_PHONEBOOK,
         DT_SMEMO,
         DT_TASK,
+        // Names that the device data service (024/107) uses.
+        DATA_TYPE_MMS = DATATYPE_MMS,
     }
 
     public enum tagFUS

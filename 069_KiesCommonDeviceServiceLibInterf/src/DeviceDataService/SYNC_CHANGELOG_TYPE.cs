@@ -16,6 +16,12 @@ namespace Kies.Common.DeviceServiceLib.Interface.DeviceDataService
         SYNC_CHANGELOG_MOVE = 5,
         SYNC_CHANGELOG_MERGE = 6,
         SYNC_CHANGELOG_ESTIMATION = 7,
+        // Names that the device data service (024/107) uses.
+        CL_NONE = SYNC_CHANGELOG_NONE,
+        CL_UPDATE = SYNC_CHANGELOG_REPLACE,
+        CL_DELETE = SYNC_CHANGELOG_DELETE,
+        CL_ADD = SYNC_CHANGELOG_ADD,
+        CL_CONFLICT = SYNC_CHANGELOG_CONFLICT,
     }
 
 }

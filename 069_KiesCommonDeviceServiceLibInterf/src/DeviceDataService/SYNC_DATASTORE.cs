@@ -16,6 +16,9 @@ namespace Kies.Common.DeviceServiceLib.Interface.DeviceDataService
         SYNC_DS_MAX = 8,
         SYNC_DS_MYDIARY_ANYLOG = 9,
         SUNC_DS_MYDIARY_DIARY = 10,
+        // Names that the device data service (024/107) uses.
+        SYNC_DATASTORE_PHONEBOOK = SYNC_DS_PHONEBOOK,
+        SYNC_DATASTORE_CALENDAR = SYNC_DS_CALENDAR,
     };
 
 }

@@ -13,7 +13,13 @@ namespace Kies.Common.DeviceServiceLib.Interface.DeviceDataService
         /// <summary>
         /// An end marker, not a real state.
         /// </summary>
-        PROGRESS_STAE_MAX = 8
+        PROGRESS_STAE_MAX = 8,
+        // Names that the device data service (024/107) uses.
+        STATE_SENDING_CHANGES = PROGRESS_STATE_SENDING,
+        STATE_RECEIVING_CHANGES = PROGRESS_STATE_RECEIVING,
+        STATE_PREPARE_SYNC = PROGRESS_STATE_PREPARING,
+        STATE_FINISHED = PROGRESS_STATE_END,
+        STATE_CONNECTING = PROGRESS_STATE_CONNECTING,
     };
 
 }

@@ -9,6 +9,9 @@ namespace Kies.Common.DeviceServiceLib.Interface.DeviceDataService
           SYNC_RESOLVE_CONFLICT = 1,
           SYNC_RESOLVE_REPLACE = 2,
           SYNC_RESOLVE_MAINTAIN = 3,
+          // Names that the device data service (024/107) uses.
+          SYNC_RESOLVE_RECENT = 4,
+          SYNC_RESOLVE_DEVICE_WIN = 5,
     };
 
 }

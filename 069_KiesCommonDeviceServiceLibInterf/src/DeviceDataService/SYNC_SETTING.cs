@@ -9,6 +9,8 @@ namespace Kies.Common.DeviceServiceLib.Interface.DeviceDataService
         SYNC_SETTING_TWOWAY = 1,
         SYNC_SETTING_ONEWAY_TO = 2,
         SYNC_SETTING_ONEWAY_FROM = 3,
+        // Names that the device data service (024/107) uses.
+        SYNC_ENABLE = SYNC_SETTING_TWOWAY,
     };
 
 }

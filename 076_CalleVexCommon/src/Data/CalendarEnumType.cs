@@ -15,6 +15,10 @@ namespace CalleVex.Common.Data
         CALENDARTYPE_TODO = 2,
         CALENDARTYPE_ANNIVERSARY = 3,
         // Names that the device data service uses.
-        Today = 10
+        Today = 10,
+        // Names that the device data service (024/107) uses.
+        CALENDARTYPE_CALENDAR = CALENDARTYPE_SCHEDULE,
+        CALENDARTYPE_NORMAL = 11,
+        CALENDARTYPE_DEFAULT = 12,
     }
 }

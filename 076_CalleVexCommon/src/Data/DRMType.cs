@@ -9,5 +9,8 @@ namespace CalleVex.Common.Data
         ForwordLock,                               /* 컨텐츠 포워드 락 파일. */
         CombinedDelivery,                          /* 컨텐츠 콤바인드 전송. */
         SeparateDelivery,                          /* 컨텐츠 세퍼레이트 전송.*/
+        // Names that the device data service (024/107) uses.
+        NULL = 4,
+        NODRM = NoDRM,
     }
 }

@@ -34,6 +34,8 @@ namespace CalleVex.Common.Data
         OnTime,
         OnlyCustom,
         TIME_BEFORE,
-        TIME_RECUR
+        TIME_RECUR,
+        // Names that the device data service (024/107) uses.
+        ALARM_TIME_BOOLEAN = 20,
     }
 }

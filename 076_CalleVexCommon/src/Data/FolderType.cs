@@ -12,6 +12,9 @@ namespace CalleVex.Common.Data
         RESERVED,
         // Names that the device data service uses.
         DraftFolder,
-        InboxFolder
+        InboxFolder,
+        // Names that the device data service (024/107) uses.
+        MYFOLDER = 7,
+        NONE = 8,
     }
 }

@@ -8,6 +8,9 @@ namespace CalleVex.Common.Data
         Personal,
         Advertisement,
         Informational,
-        Auto
+        Auto,
+        // Names that the device data service (024/107) uses.
+        NULL = 4,
+        NOTSET = 5,
     }
 }

@@ -8,6 +8,9 @@ namespace CalleVex.Common.Data
         NotSet,
         Low,
         Medium,
-        High
+        High,
+        // Names that the device data service (024/107) uses.
+        NULL = 4,
+        NOTSET = NotSet,
     }
 }

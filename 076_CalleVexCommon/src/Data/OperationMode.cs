@@ -10,6 +10,8 @@ namespace CalleVex.Common.Data
         Delete,
         Update,
         // Names that the device data service uses.
-        Preserve
+        Preserve,
+        // Names that the device data service (024/107) uses.
+        NonChange = 5,
     }
 }

@@ -17,6 +17,9 @@ namespace CalleVex.Common.Data
         English,
 
         [EnumDescriptionAttribute("#Optmize_DB_002__FontTabview_Other")]
-        Other
+        Other,
+        // Names that the device data service (024/107) uses.
+        None = 4,
+        Japan = 5,
     }
 }

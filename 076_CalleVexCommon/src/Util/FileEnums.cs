@@ -13,6 +13,9 @@ namespace CalleVex.Common.Util
     {
         non = 0, GZip = 1,
         // Names that the device data service uses.
-        ZIP_NONE = 2
+        ZIP_NONE = 2,
+        // Names that the device data service (024/107) uses.
+        None = non,
+        ZLib = 3,
     }
 }

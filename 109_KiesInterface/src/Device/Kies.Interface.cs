@@ -687,6 +687,8 @@ namespace Kies.Interface.Device {
 		DEVICE_LEVEL_LOCK = DeviceLock,
 		DM_LOCK_MODE_FUNCTION = FunctionLock,
 		FUNCTION_LEVEL_LOCK = FunctionLock,
+		// Names that the device data service (024/107) uses.
+		LOCK_INFO_ENABLED = Locked,
 	}
 
 	/// <summary>
@@ -727,6 +729,8 @@ namespace Kies.Interface.Device {
 		LOCK_RESPONSE_TIMEOUT = Expired,
 		RESPONSE_DEFAULT = None,
 		UNDEFINED = None,
+		// Names that the device data service (024/107) uses.
+		LOCK_INFO_NONE = None,
 	}
 
 	/// <summary>
@@ -767,6 +771,8 @@ namespace Kies.Interface.Device {
 		Import_Ready = 6,
 		Import_Asyncreate = 7,
 		Import_Listing = 8,
+		// Names that the device data service (024/107) uses.
+		Import = 9,
 	}
 
 	/// <summary>
@@ -779,6 +785,12 @@ namespace Kies.Interface.Device {
 		Mem = 3,
 		NotFound = 4,
 		None = 5,
+		// Names that the device data service (024/107) uses.
+		Idle = 6,
+		Complete = 7,
+		Preparing = 8,
+		InProgress = 9,
+		Cancel = 10,
 	}
 
 	/// <summary>
@@ -798,6 +810,27 @@ namespace Kies.Interface.Device {
 		LockScreen = 10,
 		Ringtone = 11,
 		Radio = 12,
+		// Names that the device data service (024/107) uses.
+		Photos = 13,
+		Videos = 14,
+		SWP = 15,
+		SWI = 16,
+		SSH = 17,
+		SSA = 18,
+		SRA = 19,
+		SNS = 20,
+		SLV = 21,
+		SLS = 22,
+		SCL = 23,
+		SAL = 24,
+		Others = 25,
+		NMM = 26,
+		Music = 27,
+		Memo = 28,
+		GPS = 29,
+		Ebook = 30,
+		Downloaded_application = 31,
+		Document = 32,
 	}
 
 	/// <summary>

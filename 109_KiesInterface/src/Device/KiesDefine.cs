@@ -128,6 +128,9 @@ namespace Kies.Interface.Device
         Burn = Burning,
         Rip = Ripping,
         Active = Activity,
+        // Names that the device data service (024/107) uses.
+        None = 8,
+        Cancel = 9,
     }
 
     /// <summary>
@@ -179,6 +182,15 @@ namespace Kies.Interface.Device
         // Names that the firmware update common part (009) uses for members above.
         WiFi = NETWORK,
         USBMSC = FENLEVEL,
+        // Names that the device data service (024/107) uses.
+        Mtp = MTP,
+        eUMS = 31,
+        Ecs = 32,
+        Bluetooth = BLUETOOTH,
+        Ums = UMS,
+        USB_DM = 33,
+        Scs = 34,
+        OTA = 35,
     }
 
     public enum DeviceType
@@ -391,6 +403,8 @@ namespace Kies.Interface.Device
         ENABLEDRIVE,
         // Name that the firmware downloaders (007) use for a member above.
         UserSelect = ViaDisconnectionButton,
+        // Names that the device data service (024/107) uses.
+        REMOVED = ViaCableRemove,
     }
 
     public enum CallStatus
@@ -411,7 +425,18 @@ namespace Kies.Interface.Device
         Canceling = Cancel,
         PROGRESS = Progress,
         END = End,
-        CANCEL = Cancel
+        CANCEL = Cancel,
+        // Names that the device data service (024/107) uses.
+        Success = 10,
+        Error = 11,
+        Complete = End,
+        Fail = Error,
+        SUCCESS = Success,
+        Failed = Error,
+        FAIL = Error,
+        Cancelled = Cancel,
+        Finished = End,
+        EndTransfer = 12,
     }
 
     /// <summary>
@@ -482,7 +507,13 @@ namespace Kies.Interface.Device
         AsyncWorking,
         InvalidCatgegory,
         Fail,
-        None
+        None,
+        // Names that the device data service (024/107) uses.
+        Unknown = 5,
+        Success = Ok,
+        FailNeedApp = 6,
+        FailCompareSW = 7,
+        Canceled = 8,
     }
 
     public enum AsyncObexType
@@ -496,7 +527,18 @@ namespace Kies.Interface.Device
         SPlanner,
         SMemo,
         CallLog,
-        Etc
+        Etc,
+        // Names that the device data service (024/107) uses.
+        Video = 10,
+        Images = 11,
+        Calendaer = Calendar,
+        PlayList = 12,
+        Music = 13,
+        Contacts = Phonebook,
+        JustAFile = 14,
+        App = 15,
+        MusicAll = 16,
+        Media = 17,
     }
 
     /// <summary>

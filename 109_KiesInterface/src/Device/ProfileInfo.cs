@@ -44,6 +44,24 @@ namespace Kies.Interface.Device
         STORAGE_COPY,
         PUSH_DEL,
         PUSH_INSTALL,
+        // Names that the device data service (024/107) uses.
+        VoiceRecordinLocked = 25,
+        TaskManager = 26,
+        TaskLocked = 27,
+        SMemo = SMEMO,
+        PlanLocked = 28,
+        PlanEventLocked = 29,
+        NONE_PH = 30,
+        MyPlace = 31,
+        MessagesLocked = 32,
+        MemosLocked = 33,
+        Memo = MEMO,
+        MediaLocked = 34,
+        HiddenItemsLocked = 35,
+        EventsLocked = 36,
+        ContactsLocked = 37,
+        CallLogLocked = 38,
+        BookmarkLocked = 39,
     }
 
     public enum ProfileCategory
@@ -157,6 +175,9 @@ namespace Kies.Interface.Device
         FIRMWARE_ONLY,
         // Kind that the firmware downloaders (007) ask about.
         PROFILECATEGORY_DEVICE_SPEC_CHANGE,
+        // Names that the device data service (024/107) uses.
+        PROFILECATEGORY_DEVICE_RICH = 85,
+        LOCAL_SMS = 86,
     }
 
     /// <summary>
@@ -543,7 +564,23 @@ namespace Kies.Interface.Device
         MaxCountRoot = 589937,
         AsyncObexFilePath = 589938,
         SupportTodoGroup = 589939,
-        DisplayCalendarName = 589940
+        DisplayCalendarName = 589940,
+        // Names that the device data service (024/107) uses.
+        LOCATION = 589941,
+        TITLE = 589942,
+        DETAIL = 589943,
+        STARTTIME = 589944,
+        RECURRENCETYPESTRING = 589945,
+        RECURRENCESTARTDATE = 589946,
+        RECURRENCEFLAG = 589947,
+        RECURRENCEEXPIRETYPESTRING = 589948,
+        RECURRENCEEXPIREDATE = 589949,
+        RECURRENCEEXCEPTION = 589950,
+        RECURRENCEEVERY = 589951,
+        ENDTIME = 589952,
+        ALLDAY = 589953,
+        ALARM = 589954,
+        RECURRENCEEXPIREVALUE = 589955,
     }
 
     public enum PROFILECATEGORY_DRM
@@ -932,7 +969,27 @@ namespace Kies.Interface.Device
         Event = 327791,
         MaximumYear = 327792,
         MinimumYear = 327793,
-        IsSupportBirthdayYear = 327794
+        IsSupportBirthdayYear = 327794,
+        // Names that the device data service (024/107) uses.
+        PIMS_PB_GENERAL_TYPE_VALUE = 327795,
+        PIMS_PB_ADDR_TYPE_VALUE = 327796,
+        PROFILECATEGORY_PHONEBOOK_SCH = 327797,
+        PIMS_PB_TELTYPE_TEXT_VALUE = 327798,
+        PIMS_PB_REL_TYPE_VALUE = 327799,
+        PIMS_PB_ORG_TYPE_VALUE = 327800,
+        PIMS_PB_MESSAGE_TYPE_VALUE = 327801,
+        PROFILECATEGORY_PHONEBOOK_TEL = 327802,
+        PIMS_PB_URL_TYPE_FLAG = 327803,
+        PIMS_PB_TYPES = 327804,
+        PIMS_PB_TELTYPE_VALUE = 327805,
+        PIMS_PB_TELTYPE_TOUCHWIZ_VALUE = 327806,
+        PIMS_PB_REL_TYPE_FLAG = 327807,
+        PIMS_PB_ORG_TYPE_FLAG = 327808,
+        PIMS_PB_MSGR_TYPE_FLAG = 327809,
+        PIMS_PB_EVENT_TYPE_VALUE = 327810,
+        PIMS_PB_EVENT_TYPE_FLAG = 327811,
+        PIMS_PB_EMAIL_TYPE_FLAG = 327812,
+        PIMS_PB_ADDR_TYPE_FLAG = 327813,
     }
 
     public enum PROFILECATEGORY_SIMPhonebook

@@ -64,6 +64,17 @@ namespace Kies.Interface.Device
         UPDATE = 0x200,
         RUN = 0x400,
         TASKSCHE = 0x800,
+        // Names that the device data service (024/107) uses.
+        SyncFlag_NO_DEVICE_EVENT_NOTIFICATION = 0x1000,
+        TRANSFER_DEVICE_SYNC_INSTALL = 0x2000,
+        TRANSFER_DEVICE_SYNC_EVENT = 0x4000,
+        SyncMode = 0x8000,
+        SilentMode = 0x10000,
+        PC_TO_DEVICE_SYNCML = 0x20000,
+        DeleteNonAssociatedTarget = 0x40000,
+        SkipMediaScan = 0x80000,
+        Overwrite = 0x100000,
+        CreateFolder = 0x200000,
     }
 
     /// <summary>
@@ -85,6 +96,8 @@ namespace Kies.Interface.Device
         PRE_ADD_TO_PCLIB = 0x100,
         BASE_FLAG = (IS_SHOW_FAIL_MESSAGEBOX | USE_TASK_PROVIDER),        
         Unknown = NONE,
+        // Names that the device data service (024/107) uses.
+        None = NONE,
     }
 
     public enum TransferSender

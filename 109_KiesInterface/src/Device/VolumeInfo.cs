@@ -34,5 +34,14 @@ namespace Kies.Interface.Device
         // Names that the firmware downloaders (007) use for members above.
         PHONE = Internal,
         DRIVE_EXT_MEMORY = External,
+        // Names that the device data service (024/107) uses.
+        eSingleDrive = 13,
+        eInternal = Internal,
+        eExternal = External,
+        Extended = 14,
+        SDCARD_VOLUME = External,
+        None = NONE,
+        INTERNAL_MEMORY_VOLUME = Internal,
+        EXTERNAL_STORATE_VOLUME = External,
     }
 }

@@ -6,6 +6,9 @@ namespace Kies.Interface.DeviceDataService
     public enum PartitionType
     {
         MediaPartition,
-        AppInstallPartition
+        AppInstallPartition,
+        // Names that the device data service (024/107) uses.
+        RESOURCE = AppInstallPartition,
+        NORMAL = MediaPartition,
     }
 }

@@ -9,5 +9,10 @@ namespace Kies.Interface.DeviceDataService
         Internal,
         External,
         Osp,
+        // Names that the device data service (024/107) uses.
+        TARGET_INTERNAL = Internal,
+        TARGET_EXTERNAL = External,
+        TARGET_SYSTEM = System,
+        TARGET_OSP = Osp,
     }
 }

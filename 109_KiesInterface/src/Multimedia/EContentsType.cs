@@ -29,6 +29,10 @@ namespace Kies.Interface.Multimedia
         // Kinds that the file service part (105) asks default folders for.
         Movie = 0x0f,
         MovieVideo = 0x10,
+        // Names that the device data service (024/107) uses.
+        VIDEO = Video,
+        PHOTO = Photo,
+        MUSIC = Music,
     }
 
 }

@@ -137,5 +137,9 @@ namespace Kies.Interface.Multimedia
         M4A = MT_AUDIO_M4A,
         OGG = MT_AUDIO_OGG,
         Ringtone = MT_AUDIO_RINGTONE,
+        // Names that the device data service (024/107) uses.
+        VideoFile = MT_VIDEO,
+        ImageFile = MT_PHOTO,
+        AudioFile = MT_AUDIO,
     }
 }

@@ -11,6 +11,13 @@ namespace Kies.Interface.Util
 		ERROR = 3,
 		FATAL = 4,
 		MAX = 5,
+		// Names that the device data service (024/107) uses.
+		Error = ERROR,
+		ERR = ERROR,
+		WRN = WARN,
+		L_ERROR = ERROR,
+		LOG_DEBUG = DEBUG,
+		KIES_DEBUG = DEBUG,
 	}
 
 	public interface ILogger

@@ -32,7 +32,9 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         SIM_1,
         SIM_NONE,
         Two,
-        UNKNOWN
+        UNKNOWN,
+        // Names that the device data service (024/107) uses.
+        SIM3 = 11,
     }
 
     public enum TargetVolume
@@ -178,7 +180,11 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         SearchDataChanged,
         DeviceDataChanged,
         CustomError,
-        NoResponse
+        NoResponse,
+        // Names that the device data service (024/107) uses.
+        LoadingMetaDataFailed = 40,
+        NoError = None,
+        CallingWhileProcess = 41,
     }
 
     public enum WidgetListViewStyle
@@ -189,7 +195,9 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         CardView,
         // Names that the device data service uses.
         DataGrid,
-        List
+        List,
+        // Names that the device data service (024/107) uses.
+        Unknown = 6,
     }
 
     public enum SaveFailReason
@@ -394,7 +402,11 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         Primary,
         Secondary,
         TWO_PHONE_MODE_STD,
-        VoiceMode
+        VoiceMode,
+        // Names that the device data service (024/107) uses.
+        Disable = 14,
+        All = 15,
+        ALL_TABLET = 16,
     }
 
     public delegate void UnInstallCompleted(IAStoreEx astore, bool result);

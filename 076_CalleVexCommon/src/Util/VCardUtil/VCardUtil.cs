@@ -39,7 +39,9 @@ namespace CalleVex.Common.Util.VCardUtil
         PUSHTOTALK = 0x4000,
         INTERNET = 0x8000,
         InternetHome = (INTERNET | Home),
-        InternetWork = (INTERNET | Work)
+        InternetWork = (INTERNET | Work),
+        // Names that the device data service (024/107) uses.
+        Other = NotSpecified,
     };
 
     /// <summary>
