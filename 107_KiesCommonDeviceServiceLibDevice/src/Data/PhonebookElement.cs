@@ -57,6 +57,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
             PagerBusiness,
             MMS,
             Custom,
+            // Names that the device data service (024/107) uses.
+            UNKNOWN = None,
         }
         public const int INVALID_SHORTCUT_VALUE = -1;
 
@@ -358,7 +360,11 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
             PARTNER = 27,
             DOMESTICPARTNER = 28,
             REFERDBY = 29,
-            RELATIVE = 30
+            RELATIVE = 30,
+            // Names that the device data service (024/107) uses.
+            Unknown = None,
+            OTHER = Other,
+            OTHER_FAX = 31,
         };
 
         /// <summary>

@@ -117,6 +117,10 @@ namespace Kies.Interface.Device
         UNDEFINED = None,
         HOME = Home,
         BUSINESS = Business,
+        // Names that the device data service (024/107) uses.
+        HomeMode = Home,
+        BusinessMode = Business,
+        NormalMode = None,
     }
 
     public enum UserFileOverwriteDialog

@@ -239,7 +239,10 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         SYNC_RESOLVE_REPLACE = 0x02,
         SYNC_RESOLVE_MAINTAIN = 0x03,
         // Names that the device data service uses.
-        SYNC_RESOLVE_COLLISION_LATEST = 4
+        SYNC_RESOLVE_COLLISION_LATEST = 4,
+        // Names that the device data service (024/107) uses.
+        SYNC_RESOLVE_RECENT = SYNC_RESOLVE_COLLISION_LATEST,
+        SYNC_RESOLVE_DEVICE_WIN = 5,
     }
 
     public enum SYNC_STATE
@@ -342,7 +345,13 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         SYNC_CHANGELOG_ESTIMATION,
         // Names that the device data service uses.
         CLTYPE_CONFLICTDELETE,
-        CLTYPE_UPDATE
+        CLTYPE_UPDATE,
+        // Names that the device data service (024/107) uses.
+        CL_NONE = SYNC_CHANGELOG_NONE,
+        CL_UPDATE = SYNC_CHANGELOG_REPLACE,
+        CL_DELETE = SYNC_CHANGELOG_DELETE,
+        CL_ADD = SYNC_CHANGELOG_ADD,
+        CL_CONFLICT = SYNC_CHANGELOG_CONFLICT,
     };
 
     public enum SYNC_SETTING {
@@ -352,7 +361,9 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         SYNC_SETTING_ONEWAY_FROM,
         // Names that the device data service uses.
         SYNC_SETTING_NO,
-        SYNC_SETTING_YES
+        SYNC_SETTING_YES,
+        // Names that the device data service (024/107) uses.
+        SYNC_ENABLE = SYNC_SETTING_YES,
     };
 
     public enum SYNC_TARGET_TYPE
@@ -360,7 +371,10 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         SYNC_TARGET_PHONE,
         SYNC_TARGET_OUTLOOK,
         // Names that the device data service uses.
-        SYNC_TARGET_PC
+        SYNC_TARGET_PC,
+        // Names that the device data service (024/107) uses.
+        DEVICE = SYNC_TARGET_PHONE,
+        OUTLOOK = SYNC_TARGET_OUTLOOK,
     }
 
     // 폰과 PC Sync 시 진행 상태 정보 확인용, 기존 SyncState와는 차이가 있음 
