@@ -21,7 +21,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             get
             {
                 // Only the exact string "true" enables the view; a missing value reads as "false".
-                string Value = RegistryManager.GetValue("\\Debug", "PimsDebugView", "false");
+                string Value = Kies.Common.Util.RegistryManager.GetValue("\\Debug", "PimsDebugView", "false");
                 return Value == "true";
             }
         }

@@ -10,6 +10,7 @@ using Kies.Interface.DeviceDataService;
 using Kies.Interface.Util;
 
 using DDS = global::DeviceDataServiceLib;
+using DeviceDataServiceLib;
 
 namespace Kies.Common.DeviceServiceLib.DeviceDataService
 {

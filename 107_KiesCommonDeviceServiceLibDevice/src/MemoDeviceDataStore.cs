@@ -69,7 +69,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     List<IProperty> propertyList = item.PropertyList;
                     Data.MemoItem memoItem = new Data.MemoItem();
                     memoItem.SupportCreateDate = data.SupportDateTime;
-                    memoItem.MemoType = Data.MemoEnumType.NORMAL_TEXT_MEMO;
+                    memoItem.MemoType = MemoEnumType.NORMAL_TEXT_MEMO;
                     bool supported = true;
                     for (int i = 0; i < propertyList.Count; i++)
                     {
@@ -136,7 +136,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                                         {
                                             if ((this._twoPhoneMode == TwoPhoneModeType.Home) || (this._twoPhoneMode == 0))
                                             {
-                                                memoItem.MemoType = Data.MemoEnumType.H_MODE_CALLING_TEXT_MEMO;
+                                                memoItem.MemoType = MemoEnumType.H_MODE_CALLING_TEXT_MEMO;
                                                 continue;
                                             }
                                             supported = false;
@@ -146,7 +146,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                                         {
                                             if (this._twoPhoneMode == TwoPhoneModeType.Business)
                                             {
-                                                memoItem.MemoType = Data.MemoEnumType.B_MODE_CALLING_TEXT_MEMO;
+                                                memoItem.MemoType = MemoEnumType.B_MODE_CALLING_TEXT_MEMO;
                                                 continue;
                                             }
                                             supported = false;
@@ -537,7 +537,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             int num = 0;
             foreach (Data.MemoItem item in oldData.Items)
             {
-                if (((item.MemoType == Data.MemoEnumType.MEMOTYPE_TEXT) || (item.MemoType == Data.MemoEnumType.H_MODE_CALLING_TEXT_MEMO)) || ((item.MemoType == Data.MemoEnumType.B_MODE_CALLING_TEXT_MEMO) || (item.MemoType == 0)))
+                if (((item.MemoType == MemoEnumType.MEMOTYPE_TEXT) || (item.MemoType == MemoEnumType.H_MODE_CALLING_TEXT_MEMO)) || ((item.MemoType == MemoEnumType.B_MODE_CALLING_TEXT_MEMO) || (item.MemoType == 0)))
                 {
                     deletedData.Add(item);
                 }
@@ -602,7 +602,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             int num = 0;
             foreach (Data.MemoItem item in oldData.Items)
             {
-                if (((item.MemoType == Data.MemoEnumType.MEMOTYPE_TEXT) || (item.MemoType == Data.MemoEnumType.H_MODE_CALLING_TEXT_MEMO)) || ((item.MemoType == Data.MemoEnumType.B_MODE_CALLING_TEXT_MEMO) || (item.MemoType == 0)))
+                if (((item.MemoType == MemoEnumType.MEMOTYPE_TEXT) || (item.MemoType == MemoEnumType.H_MODE_CALLING_TEXT_MEMO)) || ((item.MemoType == MemoEnumType.B_MODE_CALLING_TEXT_MEMO) || (item.MemoType == 0)))
                 {
                     deletedData.Add(item);
                 }
@@ -660,7 +660,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             MemoCompareResult result = new MemoCompareResult();
             foreach (Data.MemoItem item in oldData.Items)
             {
-                if (((item.MemoType == Data.MemoEnumType.MEMOTYPE_TEXT) || (item.MemoType == Data.MemoEnumType.H_MODE_CALLING_TEXT_MEMO)) || ((item.MemoType == Data.MemoEnumType.B_MODE_CALLING_TEXT_MEMO) || (item.MemoType == 0)))
+                if (((item.MemoType == MemoEnumType.MEMOTYPE_TEXT) || (item.MemoType == MemoEnumType.H_MODE_CALLING_TEXT_MEMO)) || ((item.MemoType == MemoEnumType.B_MODE_CALLING_TEXT_MEMO) || (item.MemoType == 0)))
                 {
                     result.added.Add(item.Clone() as Data.MemoItem);
                 }

@@ -714,7 +714,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
         private void Log(string msg)
         {
-            OBRARENLogger.Log(msg, OBRARENLogger.LogLevel.WARN);
+            OBRARENLogger.Log(msg, Kies.Interface.Util.LOG_LEVEL.WARN);
         }
 
         private void Log(string msg, string query, System.Exception e)
@@ -729,7 +729,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             {
                 s += " " + e.Message;
             }
-            OBRARENLogger.Log(s, OBRARENLogger.LogLevel.WARN);
+            OBRARENLogger.Log(s, Kies.Interface.Util.LOG_LEVEL.WARN);
         }
     }
 }

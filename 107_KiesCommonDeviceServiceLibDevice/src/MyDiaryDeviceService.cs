@@ -1,3 +1,4 @@
+using DeviceDataServiceLib;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -376,7 +376,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             // "hh" is the 12-hour clock with no AM/PM marker, so 09:00 and 21:00 print alike.
             string exceptionLog = string.Format("{0} : [{1}]-{2}", DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"), "MyDiary", filter);
 
-            OBRARENLogger.Log(exceptionLog, OBRARENLogger.Level.Error);
+            OBRARENLogger.Log(exceptionLog, Kies.Interface.Util.LOG_LEVEL.ERROR);
 
             WriteLog(filter);
             throw e;
@@ -435,7 +435,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             {
                 filter1 = string.Format("[{0}]:Message:{1}\r\n{0} : StacTrace:{2}", "Exception", e.Message, e.StackTrace);
                 exceptionLog1 = string.Format("{0} : [{1}]-{2}", DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"), "MyDiary", filter1);
-                OBRARENLogger.Log(exceptionLog1, OBRARENLogger.Level.Error);
+                OBRARENLogger.Log(exceptionLog1, Kies.Interface.Util.LOG_LEVEL.ERROR);
             }
 
             return _temp;
@@ -523,7 +523,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             {
                 filter = string.Format("[{0}]:Message:{1}\r\n{0} : StacTrace:{2}", "Exception", e.Message, e.StackTrace);
                 exceptionLog = string.Format("{0} : [{1}]-{2}", DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"), "MyDiary", filter);
-                OBRARENLogger.Log(exceptionLog, OBRARENLogger.Level.Error);
+                OBRARENLogger.Log(exceptionLog, Kies.Interface.Util.LOG_LEVEL.ERROR);
             }
             return _temp;
         }
@@ -547,7 +547,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 string filter = string.Format("[{0}]:Message:{1}\r\n{0} : StacTrace:{2}", "Exception", e.Message, e.StackTrace);
                 string exceptionLog = string.Format("{0} : [{1}]-{2}", DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"), "MyDiary", filter);
 
-                OBRARENLogger.Log(exceptionLog, OBRARENLogger.Level.Error);
+                OBRARENLogger.Log(exceptionLog, Kies.Interface.Util.LOG_LEVEL.ERROR);
             }
             return mappedDriver;
         }
@@ -579,7 +579,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 string filter = string.Format("[{0}]:Message:{1}\r\n{0} : StacTrace:{2}", "Exception", e.Message, e.StackTrace);
                 string exceptionLog = string.Format("{0} : [{1}]-{2}", DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"), "MyDiary", filter);
 
-                OBRARENLogger.Log(exceptionLog, OBRARENLogger.Level.Error);
+                OBRARENLogger.Log(exceptionLog, Kies.Interface.Util.LOG_LEVEL.ERROR);
             }
             return mappedDriver;
         }

@@ -297,7 +297,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 string filter = string.Format("[{0}]:Message:{1}\r\n{0} : StacTrace:{2}", "Exception", e.Message, e.StackTrace);
                 string exceptionLog = string.Format("{0} : [{1}]-{2}", DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"), "MyDiary", filter);
 
-                OBRARENLogger.Log(exceptionLog, OBRARENLogger.Level.Error);
+                OBRARENLogger.Log(exceptionLog, Kies.Interface.Util.LOG_LEVEL.ERROR);
             }
             return mappedDriver;
         }
@@ -311,7 +311,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             string filter = string.Format("[{0}]:Message:{1}\r\n{0} : StacTrace:{2}", "Exception", e.Message, e.StackTrace);
             string exceptionLog = string.Format("{0} : [{1}]-{2}", DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"), "MyDiary", filter);
 
-            OBRARENLogger.Log(exceptionLog, OBRARENLogger.Level.Error);
+            OBRARENLogger.Log(exceptionLog, Kies.Interface.Util.LOG_LEVEL.ERROR);
 
             WriteLog(filter);
             throw e;

@@ -15,7 +15,6 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Calendar
     using Kies.Common.DeviceServiceLib.DeviceDataService;
     using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
     using Kies.Interface.Device;
-    using CalleVex.Common;
     using Kies.Interface.Util;
 #if WISDOM_MTP
     using Kies.Interface.MainUI;

@@ -19,7 +19,9 @@ namespace CalleVex.Common.Util.CSVUtil
         PMP_NoGrp,
         SPS,
         Nokia,
-        LG
+        LG,
+        // Names that the device data service (024/107) uses.
+        Google = 9,
     } ;
 
     public enum DelimiterType

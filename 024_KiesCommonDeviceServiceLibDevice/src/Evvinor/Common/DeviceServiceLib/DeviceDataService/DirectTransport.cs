@@ -271,7 +271,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             catch (Exception ex)
             {
                 OBRARENLogger.Log(string.Format("[EBOOK] {0}", (ex.Message + ex.StackTrace)),
-                    LOG_LEVEL.ERROR, OBRARENLogger.ModuleName.COMMON_DEVICE_SERVICE);
+                    LOG_LEVEL.ERROR);
                 return false;
             }
             return true;
