@@ -422,7 +422,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 			return true;
 		}
 
-		protected virtual IDeviceConnection GetDeviceConnection(IDeviceConnection tempConnection, bool isExternal)
+		protected virtual IDeviceConnection GetDeviceConnection(IDeviceConnection tempConnection, bool isExternal = false)
 		{
 			IDeviceConnection result = null;
 			foreach (IDeviceConnection deviceConnection in tempConnection.Parent.DeviceConnectionList)
@@ -507,6 +507,12 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 			return SaveDataToDB(changeLog, worker, ev) && RequestSaveToDENG(changeLog, worker, ev, onResponseSave);
 		}
 
+		/// <summary>Logs the name of the method that calls it.</summary>
+		protected void Log()
+		{
+			Log(new System.Diagnostics.StackTrace().GetFrame(1).GetMethod().Name);
+		}
+
 		protected void Log(string msg)
 		{
 			KiesLogger.Log(msg, LogLevel.DATA);
@@ -532,7 +538,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 			return this._deviceDataProvider.GetSupportMemdb(tableName);
 		}
 
-		public List<IDataItem> GetFieldValuePairListFromTable(string dbName, string tableName, Debug_TableState state)
+		public List<IDataItem> GetFieldValuePairListFromTable(string dbName, string tableName, Debug_TableState state = Debug_TableState.None)
 		{
 			List<IDataItem> list = this._deviceDataProvider.GetDataStream(dbName, tableName);
 			// The loaded list is handed to the debug hook before it is returned, when a hook is

@@ -1,6 +1,7 @@
-// Stand-in for the ZipStorer zip writer (namespace ZipStore) that no registry serves. Written from
-// its callers: a zip archive is created on a stream, entries are added from streams, deflated or
-// stored, and Close writes the central directory.
+// Stand-in for the ZipStorer zip writer and reader (namespace ZipStore) that no registry serves.
+// Written from its callers: a zip archive is created on a stream or a file, entries are added from
+// streams or files, deflated or stored, and Close writes the central directory; an archive opened
+// for reading lists its central directory and extracts entries to files.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,15 +22,140 @@ namespace ZipStore
             public uint Crc, CompressedSize, Size, HeaderOffset, DosTime;
         }
 
+        /// <summary>An entry of the central directory of an archive opened for reading.</summary>
+        public struct ZipFileEntry
+        {
+            public Compression Method;
+            public string FilenameInZip;
+            public uint FileSize;
+            public uint CompressedSize;
+            public uint HeaderOffset;
+            public uint Crc32;
+            public string Comment;
+        }
+
         public bool EncodeUTF8 = false;
 
         private Stream _stream;
+        private bool _readOnly;
+        private bool _ownsStream;
         private string _comment;
         private readonly List<Entry> _entries = new List<Entry>();
 
         public static ZipStorer Create(Stream stream, string comment)
         {
             return new ZipStorer { _stream = stream, _comment = comment ?? string.Empty };
+        }
+
+        public static ZipStorer Create(string filename, string comment)
+        {
+            ZipStorer zip = Create(new FileStream(filename, FileMode.Create, FileAccess.ReadWrite), comment);
+            zip._ownsStream = true;
+            return zip;
+        }
+
+        public static ZipStorer Open(string filename, FileAccess access)
+        {
+            ZipStorer zip = Open(new FileStream(filename, FileMode.Open, access == FileAccess.Read ? FileAccess.Read : FileAccess.ReadWrite), access);
+            zip._ownsStream = true;
+            return zip;
+        }
+
+        /// <summary>Opens an existing archive; only reading is supported.</summary>
+        public static ZipStorer Open(Stream stream, FileAccess access)
+        {
+            if (access != FileAccess.Read)
+                throw new NotSupportedException("Only reading an existing archive is supported.");
+            return new ZipStorer { _stream = stream, _readOnly = true, _comment = string.Empty };
+        }
+
+        public void AddFile(Compression method, string pathname, string filenameInZip, string comment)
+        {
+            using (FileStream source = new FileStream(pathname, FileMode.Open, FileAccess.Read))
+                AddStream(method, filenameInZip, source, File.GetLastWriteTime(pathname), comment);
+        }
+
+        /// <summary>Reads the entries from the end-of-central-directory record of the archive.</summary>
+        public List<ZipFileEntry> ReadCentralDir()
+        {
+            byte[] all = new byte[_stream.Length];
+            _stream.Seek(0, SeekOrigin.Begin);
+            int read = 0;
+            while (read < all.Length)
+            {
+                int n = _stream.Read(all, read, all.Length - read);
+                if (n <= 0) break;
+                read += n;
+            }
+            int eocd = -1;
+            for (int i = all.Length - 22; i >= 0; i--)
+            {
+                if (BitConverter.ToUInt32(all, i) == 0x06054b50u) { eocd = i; break; }
+            }
+            if (eocd < 0)
+                throw new InvalidDataException("The archive has no central directory.");
+            int count = BitConverter.ToUInt16(all, eocd + 10);
+            int pos = (int)BitConverter.ToUInt32(all, eocd + 16);
+            List<ZipFileEntry> result = new List<ZipFileEntry>();
+            for (int k = 0; k < count; k++)
+            {
+                ushort flags = BitConverter.ToUInt16(all, pos + 8);
+                Encoding enc = (flags & 0x0800) != 0 ? Encoding.UTF8 : Encoding.GetEncoding(437);
+                int nameLen = BitConverter.ToUInt16(all, pos + 28);
+                int extraLen = BitConverter.ToUInt16(all, pos + 30);
+                int commentLen = BitConverter.ToUInt16(all, pos + 32);
+                result.Add(new ZipFileEntry
+                {
+                    Method = (Compression)BitConverter.ToUInt16(all, pos + 10),
+                    Crc32 = BitConverter.ToUInt32(all, pos + 16),
+                    CompressedSize = BitConverter.ToUInt32(all, pos + 20),
+                    FileSize = BitConverter.ToUInt32(all, pos + 24),
+                    HeaderOffset = BitConverter.ToUInt32(all, pos + 42),
+                    FilenameInZip = enc.GetString(all, pos + 46, nameLen),
+                    Comment = enc.GetString(all, pos + 46 + nameLen + extraLen, commentLen),
+                });
+                pos += 46 + nameLen + extraLen + commentLen;
+            }
+            return result;
+        }
+
+        /// <summary>Writes the entry's data to a file, creating its folder; false when the method is unknown.</summary>
+        public bool ExtractFile(ZipFileEntry entry, string filename)
+        {
+            string folder = Path.GetDirectoryName(filename);
+            if (!string.IsNullOrEmpty(folder) && !Directory.Exists(folder))
+                Directory.CreateDirectory(folder);
+            if (entry.FilenameInZip.EndsWith("/"))
+                return true;
+            if (entry.Method != Compression.Store && entry.Method != Compression.Deflate)
+                return false;
+
+            byte[] header = new byte[30];
+            _stream.Seek(entry.HeaderOffset, SeekOrigin.Begin);
+            _stream.Read(header, 0, 30);
+            long dataStart = entry.HeaderOffset + 30 + BitConverter.ToUInt16(header, 26) + BitConverter.ToUInt16(header, 28);
+            byte[] packed = new byte[entry.CompressedSize];
+            _stream.Seek(dataStart, SeekOrigin.Begin);
+            int read = 0;
+            while (read < packed.Length)
+            {
+                int n = _stream.Read(packed, read, packed.Length - read);
+                if (n <= 0) break;
+                read += n;
+            }
+            using (FileStream output = new FileStream(filename, FileMode.Create, FileAccess.Write))
+            {
+                if (entry.Method == Compression.Store)
+                {
+                    output.Write(packed, 0, packed.Length);
+                }
+                else
+                {
+                    using (DeflateStream ds = new DeflateStream(new MemoryStream(packed), CompressionMode.Decompress))
+                        ds.CopyTo(output);
+                }
+            }
+            return true;
         }
 
         public void AddStream(Compression method, string filenameInZip, Stream source, DateTime modTime, string comment)
@@ -87,6 +213,13 @@ namespace ZipStore
         {
             if (_stream == null)
                 return;
+            if (_readOnly)
+            {
+                if (_ownsStream)
+                    _stream.Dispose();
+                _stream = null;
+                return;
+            }
 
             Encoding enc = EncodeUTF8 ? Encoding.UTF8 : Encoding.GetEncoding(437);
             BinaryWriter w = new BinaryWriter(_stream);
@@ -124,6 +257,8 @@ namespace ZipStore
             w.Write((ushort)comment.Length);
             w.Write(comment);
             w.Flush();
+            if (_ownsStream)
+                _stream.Dispose();
             _stream = null;
         }
 
