@@ -26,7 +26,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         {// for china , '-' phone number will not save.
             // When the program language is China, hyphens are stripped, so "010-1234-5678" is
             // stored as "01012345678".
-            if (Kies.Common.DeviceServiceLib.DeviceDataService.Data.PhonebookItemHelper.CurrentLanguage == Data.ProgramLanguage.China &&
+            if (Kies.Common.DeviceServiceLib.DeviceDataService.Data.PhonebookItemHelper.CurrentLanguage == ProgramLanguage.China &&
                 number.Contains('-'))
             {                                
                 _number = number.Replace("-", null);

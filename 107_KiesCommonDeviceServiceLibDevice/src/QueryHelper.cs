@@ -1069,7 +1069,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     strQueryInsert = strQueryInsert + ",UID";
                     strQueryValues = strQueryValues + ",'" + Item.UID + "'";
                 }
-                if (Item.ExType != ExceptionType.EXCEPTIONTYPE_NONE)
+                if (Item.ExType != RecurrenceExcptionType.None)
                 {
                     strQueryInsert = strQueryInsert + ",EXTYPE";
                     strQueryValues = strQueryValues + ",'" + (int)Item.ExType + "'";
@@ -1089,7 +1089,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 {
                     strSQL = strSQL + ",UID='" + Item.UID + "'";
                 }
-                if (Item.ExType != ExceptionType.EXCEPTIONTYPE_NONE)
+                if (Item.ExType != RecurrenceExcptionType.None)
                 {
                     strSQL = strSQL + ",EXTYPE='" + Convert.ToInt32(Item.ExType).ToString() + "'";
                 }

@@ -537,7 +537,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
             {
                 if (item.UID != null && item.UID.CompareTo(UID) == 0)
                 {
-                    if (item.ExType == ScheduleExType.SCHEDULE_EXTYPE_NONE)
+                    if (item.ExType == RecurrenceExcptionType.None)
                     {
                         return item;
                     }
@@ -922,7 +922,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
             int count = 0;
             foreach (CalendarItem item in Items)
             {
-                if (item.ExType == ScheduleExType.SCHEDULE_EXTYPE_NONE)
+                if (item.ExType == RecurrenceExcptionType.None)
                 {
                     if (type == CalendarEnumType.CALENDARTYPE_ANNIVERSARY && item.Type == "1")
                     {
@@ -950,7 +950,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
             int count = 0;
             foreach (CalendarItem item in Items)
             {
-                if (item.ExType == ScheduleExType.SCHEDULE_EXTYPE_NONE)
+                if (item.ExType == RecurrenceExcptionType.None)
                 {
                     if (type == CalendarEnumType.CALENDARTYPE_NORMAL && subType == ScheduleEnumType.SCHTYPE_NOCATEGORY)
                     {

@@ -127,4 +127,44 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
         List<PhonebookItem> ReceiverPhonebooks { get; set; }
         string AttachFilePathPhone { get; }
     }
+
+    /// <summary>Whether a task is done.</summary>
+    public enum TaskType
+    {
+        Task_UNDONE = 0,
+        Task_DONE,
+    }
+
+    /// <summary>How a schedule shows its owner's time (free, busy, ...).</summary>
+    public enum SupportStatus
+    {
+        FREE = 0,
+        TENTATIVE,
+        BUSY,
+        OUT_OF_OFFICE,
+    }
+
+    /// <summary>Text styles of an MMS page, combined as bits.</summary>
+    [System.Flags]
+    public enum MLMTextInfo : uint
+    {
+        MLMTI_BOLD = 0x01,
+        MLMTI_ITALIC = 0x02,
+        MLMTI_UNDERLINE = 0x04,
+        MLMTI_STRIKETROUGH = 0x08,
+    }
+
+    /// <summary>The kind of a data engine session.</summary>
+    public enum NotifyTypeTag
+    {
+        NOTIFY_TYPE_SIMPLE = 0,
+    }
+
+    /// <summary>Codes of further device profile fields, cast to int for IDeviceProfile.GetFieldInfo.</summary>
+    public enum DataFieldType
+    {
+        PATH_FORMAT = 1048600,
+        EVENT_ATTENDEES,
+        ASYNC_OBEX_SUPPORT,
+    }
 }

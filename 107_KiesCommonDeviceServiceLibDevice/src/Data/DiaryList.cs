@@ -50,7 +50,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
             
             foreach (Mission m in data.MissionList)
             {
-                if (m.Mode != MissionMode.DELETE)
+                if (m.Mode != OperationMode.Delete)
                     count++;
             }
 

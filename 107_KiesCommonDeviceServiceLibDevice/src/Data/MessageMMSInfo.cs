@@ -1224,7 +1224,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
             catch (Exception except)
             {
 				// Logged at level 3, after which the load continues with an empty EncodedAttach.
-				Util.OBRARENLogger.Log("MMS Load Fail : " + except.Message, 3);
+				Kies.Common.Util.OBRARENLogger.Log("MMS Load Fail : " + except.Message, 3);
                 // On a read failure the Base64 text is cleared, but Content is still loaded from
                 // the file below.
                 this.EncodedAttach = string.Empty;
@@ -1274,7 +1274,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
             }
             catch (Exception except)
             {
-				Util.OBRARENLogger.Log("MMS Load Faile : " + except.Message, 3);
+				Kies.Common.Util.OBRARENLogger.Log("MMS Load Faile : " + except.Message, 3);
             }
 
             finally

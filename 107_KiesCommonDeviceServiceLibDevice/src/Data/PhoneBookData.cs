@@ -1272,7 +1272,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 
         private static void Log(string msg)
         {
-            OBRARENLogger.Log(msg, ILogType.ERROR);
+            OBRARENLogger.Log(msg, Kies.Interface.Util.LOG_LEVEL.ERROR);
         }
 
         /// <summary>

@@ -946,7 +946,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
             #region add by modifu config setting
             // For non-SIM profiles the nickname label holds ReadingFirstName. The check further
             // down then skips NickNameList.
-            if (profile.ProfileSimType != SimType.SIM)
+            if (profile.ProfileSimType != SIMType.SIM)
             {
                 dic.Add(Kies.Locale.Resources.Res.MNU_NickName, item.ReadingFirstName.NormalizeString());
             }

@@ -334,7 +334,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Calendar
 						sSQLCmdFront = sSQLCmdFront + ",UID";
 						sSQLCmdRear = sSQLCmdRear + ",'" + MakeInsertableString(Item.UID) + "'";
 					}
-					if (dicCalendar.ContainsKey("EXTYPE") && Item.ExType != CalendarEnumRecurException.NONE)
+					if (dicCalendar.ContainsKey("EXTYPE") && Item.ExType != RecurrenceExcptionType.NONE)
 					{
 						sSQLCmdFront = sSQLCmdFront + ",EXTYPE";
 						// The enum is stored as its integer value, for example an enum member
