@@ -51,4 +51,12 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
     {
         EBOOK_PATH = 4,
     }
+
+    /// <summary>The kind of a data engine session: adding, changing or deleting items.</summary>
+    public enum _START_SESSION
+    {
+        SESSION_ADD = 0,
+        SESSION_MODIFY,
+        SESSION_DELETE,
+    }
 }

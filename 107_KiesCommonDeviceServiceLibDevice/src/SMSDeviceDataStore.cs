@@ -24,6 +24,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
     /// </summary>
     class SMSDeviceDataStore : PimsDeviceDataStoreBase<EntrySaveData>
     {
+        /// <summary>The data engine action of the last MTP transfer step that was started.</summary>
+        private ulong RecentActionID_forSession;
+
         SupportMessageFolder _msgBoxSupport = null;
         
         

@@ -128,20 +128,20 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
         string AttachFilePathPhone { get; }
     }
 
-    /// <summary>Whether a task is done.</summary>
-    public enum TaskType
+    /// <summary>Names of a task's done states in the device profile.</summary>
+    public static class TaskType
     {
-        Task_UNDONE = 0,
-        Task_DONE,
+        public const string Task_DONE = CalleVex.Common.Data.STR_PROFILE_FIELD_VALUE.LABLE_DONE;
+        public const string Task_UNDONE = CalleVex.Common.Data.STR_PROFILE_FIELD_VALUE.LABLE_UNDONE;
     }
 
-    /// <summary>How a schedule shows its owner's time (free, busy, ...).</summary>
-    public enum SupportStatus
+    /// <summary>Names of a schedule's free/busy states in the device profile.</summary>
+    public static class SupportStatus
     {
-        FREE = 0,
-        TENTATIVE,
-        BUSY,
-        OUT_OF_OFFICE,
+        public const string FREE = CalleVex.Common.Data.STR_PROFILE_FIELD_VALUE.LABLE_FREE;
+        public const string TENTATIVE = CalleVex.Common.Data.STR_PROFILE_FIELD_VALUE.LABLE_TENTATIVE;
+        public const string BUSY = CalleVex.Common.Data.STR_PROFILE_FIELD_VALUE.LABLE_BUSY;
+        public const string OUT_OF_OFFICE = CalleVex.Common.Data.STR_PROFILE_FIELD_VALUE.LABLE_OUTOFFICE;
     }
 
     /// <summary>Text styles of an MMS page, combined as bits.</summary>
