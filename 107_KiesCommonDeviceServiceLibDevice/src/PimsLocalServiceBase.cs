@@ -21,6 +21,7 @@ using Kies.Interface;
 
 using ZipStore;
 using System.ComponentModel;
+using ZLibNet;
 
 namespace Kies.Common.DeviceServiceLib.DeviceDataService
 {    
