@@ -3733,7 +3733,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             string tempPath;
             string result = null;
             string tempModelName = modelName;
-            string profileCategory = Device.PROFILECATEGORY_DEVICE.CALENDAR.ToString();
+            string profileCategory = Kies.Interface.Device.PROFILECATEGORY_DEVICE.CALENDAR.ToString();
 
             // 변환 규칙에 있는 것은 모두 변환시킬것.
             // 확실하지 않으면 변환 시키지 말것.

@@ -109,7 +109,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 				string result = "";
 				if (this._deviceProfile != null)
 				{
-					DataFieldInfo fieldInfo = this._deviceProfile.GetFieldInfo(458785u);
+					DataFieldInfo fieldInfo = this._deviceProfile.GetFieldInfo(458785);
 					if (fieldInfo != null)
 					{
 						result = fieldInfo.value.ToString();

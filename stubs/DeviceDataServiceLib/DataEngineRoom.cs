@@ -9,6 +9,10 @@ namespace DeviceDataServiceLib
     {
         void PrepareSchemaAll(uint deviceID);
         IDataEngine OpenEngine(string applicationName, uint processID, uint deviceID, tagDATASTORE dataStore);
+        void SetMaxDataCount(tagDataMaxCount maxCount);
+        void SetSupportForever(bool isSupport);
+        void SetNotEncodingDelimeter(bool isNotEncoding);
+        void SetSupportDayOff(bool isSupport);
     }
 
     public interface DataEngineRoom : IDataEngineRoom
@@ -17,6 +21,32 @@ namespace DeviceDataServiceLib
 
     public class DataEngineRoomClass : DataEngineRoom
     {
+        /// <summary>The phone book field limits and calendar options that the engines open with.</summary>
+        public tagDataMaxCount MaxDataCount { get; private set; }
+        public bool SupportForever { get; private set; }
+        public bool NotEncodingDelimeter { get; private set; }
+        public bool SupportDayOff { get; private set; }
+
+        public void SetMaxDataCount(tagDataMaxCount maxCount)
+        {
+            MaxDataCount = maxCount;
+        }
+
+        public void SetSupportForever(bool isSupport)
+        {
+            SupportForever = isSupport;
+        }
+
+        public void SetNotEncodingDelimeter(bool isNotEncoding)
+        {
+            NotEncodingDelimeter = isNotEncoding;
+        }
+
+        public void SetSupportDayOff(bool isSupport)
+        {
+            SupportDayOff = isSupport;
+        }
+
         public void PrepareSchemaAll(uint deviceID)
         {
         }
