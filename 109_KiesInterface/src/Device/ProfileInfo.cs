@@ -178,6 +178,8 @@ namespace Kies.Interface.Device
         // Names that the device data service (024/107) uses.
         PROFILECATEGORY_DEVICE_RICH = 85,
         LOCAL_SMS = 86,
+        // Names that the device data service (024/107) uses.
+        CALENDAR = 87,
     }
 
     /// <summary>
