@@ -12,6 +12,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
     public class MemoDeviceDataStore : PimsDeviceDataStoreBase<Data.MemoItems>
     {
+        private BackgroundWorker _worker;      // the save work that is running
+        private ulong hSession;                // the data engine action of the MTP transfer step
+
         private string _tableName = "MEMOS";
         private string[] _columnArray;
         private int _lastIndex;

@@ -30,10 +30,10 @@ namespace DeviceDataServiceLib
     {
         object GetSchema();
         uint GetRecordCount();
-        object GetFirstRecord();
-        object GetNextRecord();
-        object GetRecord(uint luid);
-        object GetRecordBySuid(uint suid);
+        Array GetFirstRecord();
+        Array GetNextRecord();
+        Array GetRecord(uint luid);
+        Array GetRecordBySuid(uint suid);
         uint InsertRecord(Array values);
         void UpdateRecord(uint luid, Array values);
         void DeleteRecord(uint luid);
@@ -79,6 +79,7 @@ namespace DeviceDataServiceLib
         int GetBatteryLevel();
         int AppListCount { get; }
         IAppInfo GetAppInfo(int index);
+        IAppInfo GetAppInfo(uint loadType, string appID);
         string IMEI { get; }
         string IMSI { get; }
         string CSC { get; }
