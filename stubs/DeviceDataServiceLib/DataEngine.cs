@@ -28,7 +28,7 @@ namespace DeviceDataServiceLib
 
     public interface IMemDataTable
     {
-        object GetSchema();
+        Array GetSchema();
         uint GetRecordCount();
         Array GetFirstRecord();
         Array GetNextRecord();
