@@ -3733,7 +3733,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             string tempPath;
             string result = null;
             string tempModelName = modelName;
-            string profileCategory = Device.PROFILECATEGORY_DEVICE.CALENDAR.ToString();
+            string profileCategory = Kies.Interface.Device.PROFILECATEGORY_DEVICE.CALENDAR.ToString();
 
             // 변환 규칙에 있는 것은 모두 변환시킬것.
             // 확실하지 않으면 변환 시키지 말것.
@@ -3792,9 +3792,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             return tempPath;
         }
 
-        public static Device.IDeviceProfile GetDeviceProfileFromFile(string filePath)
+        public static Kies.Interface.Device.IDeviceProfile GetDeviceProfileFromFile(string filePath)
         {
-            Device.IDeviceProfile profile = null;
+            Kies.Interface.Device.IDeviceProfile profile = null;
 
             // This always returns null.
             return profile;

@@ -5,8 +5,6 @@ using System.Windows;
 using DeviceDataServiceLib;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using System.Xml.Serialization;
-using Kies.Core.Util;
-using Kies.Core.MultiMedia;
 using Kies.Interface.Device;
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
@@ -151,7 +149,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         AllOperation = 0,
         SaveOnly,
         LoadOnly,
-        NoUsing
+        NoUsing,
+        // Names that the device data service (024/107) uses.
+        SaveAndLoad = AllOperation,
     }
 
     public enum ExportFormat
@@ -215,7 +215,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         MLMSMILMT_TEXT = 1,
         MLMSMILMT_IMG = 2,
         MLMSMILMT_AUDIO = 3,
-        MLMSMILMT_VIDEO = 4
+        MLMSMILMT_VIDEO = 4,
+        // Names that the device data service (024/107) uses.
+        MLMSMILMT_UNKONWN = 5,
     }
     public enum MLMSMILRT
     {
@@ -320,6 +322,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
     }
 
 
+    public delegate void OnStateChanged(IService service, ServiceState state, EventArgs args);
     public delegate void OnNotify(IService service, ServiceEventArgs args);
 
     public delegate void DiaryLoadedHandler(Kies.Common.DeviceServiceLib.DeviceDataService.Data.DiaryLoadedEventArgs e);

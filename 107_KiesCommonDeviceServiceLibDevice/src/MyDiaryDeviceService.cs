@@ -1,3 +1,4 @@
+using DeviceDataServiceLib;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,14 +10,11 @@ using System.Windows.Threading;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 using Kies.UI;
-using Kies.Common.DeviceServiceLib.DeviceDataService.FileTransfer;
 using Kies.Interface.Device;
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
 using Kies.Common.DeviceServiceLib.DeviceManagement;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
-using Kies.Common.Pims;
 using Kies.Common.DeviceServiceLib.Interface;
-using Kies.Common.PimsManager;
 using Kies.Common.Util;
 
 namespace Kies.Common.DeviceServiceLib.DeviceDataService
@@ -67,7 +65,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         private IDeviceConnection conn = null;
         private bool isCanceled = false;
         
-        public override Kies.Interface.Device.IPimsProfile PIMSProfile 
+        public override IPimsProfile PIMSProfile 
         {
             get 
             {

@@ -2,9 +2,6 @@ using DeviceDataServiceLib;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
-using Kies.Common.DeviceServiceLib.Interface.PimsService;
-using Kies.Common.DeviceServiceLib.MetaDataModel;
-using Kies.Common.DeviceServiceLib.MTPClient;
 using Kies.Interface.Device;
 using Kies.Interface.Util;
 using System;
@@ -112,7 +109,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 				string result = "";
 				if (this._deviceProfile != null)
 				{
-					DataFieldInfo fieldInfo = this._deviceProfile.GetFieldInfo(458785u);
+					DataFieldInfo fieldInfo = this._deviceProfile.GetFieldInfo(458785);
 					if (fieldInfo != null)
 					{
 						result = fieldInfo.value.ToString();
@@ -425,7 +422,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 			return true;
 		}
 
-		protected virtual IDeviceConnection GetDeviceConnection(IDeviceConnection tempConnection, bool isExternal)
+		protected virtual IDeviceConnection GetDeviceConnection(IDeviceConnection tempConnection, bool isExternal = false)
 		{
 			IDeviceConnection result = null;
 			foreach (IDeviceConnection deviceConnection in tempConnection.Parent.DeviceConnectionList)
@@ -492,9 +489,29 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
 		public abstract bool RequestSaveToDENG(object changeLog, BackgroundWorker worker, DoWorkEventArgs ev, ActionResultHandler onResponseSave);
 
-		public abstract bool SaveDataByMTP(object changeLog, BackgroundWorker worker, DoWorkEventArgs ev, ActionResultHandler onResponseSave, PimsDeviceDataStoreBase<T>.NotifyProgressHandler onNotifyProgress);
+		public virtual bool SaveDataByMTP(object changeLog, BackgroundWorker worker, DoWorkEventArgs ev, ActionResultHandler onResponseSave, PimsDeviceDataStoreBase<T>.NotifyProgressHandler onNotifyProgress)
+		{
+			return false;
+		}
 
-		public abstract bool SaveDataByImportMTP(object changeLog, BackgroundWorker worker, DoWorkEventArgs ev, ActionResultHandler onResponseSave, PimsDeviceDataStoreBase<T>.NotifyProgressHandler onNotifyProgress);
+		public virtual bool SaveDataByImportMTP(object changeLog, BackgroundWorker worker, DoWorkEventArgs ev, ActionResultHandler onResponseSave, PimsDeviceDataStoreBase<T>.NotifyProgressHandler onNotifyProgress)
+		{
+			return false;
+		}
+
+		/// <summary>
+		/// Saves the change log in one step: into the store's database, then to the data engine.
+		/// </summary>
+		public virtual bool Save(object changeLog, BackgroundWorker worker, DoWorkEventArgs ev, ActionResultHandler onResponseSave)
+		{
+			return SaveDataToDB(changeLog, worker, ev) && RequestSaveToDENG(changeLog, worker, ev, onResponseSave);
+		}
+
+		/// <summary>Logs the name of the method that calls it.</summary>
+		protected void Log()
+		{
+			Log(new System.Diagnostics.StackTrace().GetFrame(1).GetMethod().Name);
+		}
 
 		protected void Log(string msg)
 		{
@@ -521,7 +538,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 			return this._deviceDataProvider.GetSupportMemdb(tableName);
 		}
 
-		public List<IDataItem> GetFieldValuePairListFromTable(string dbName, string tableName, Debug_TableState state)
+		public List<IDataItem> GetFieldValuePairListFromTable(string dbName, string tableName, Debug_TableState state = Debug_TableState.None)
 		{
 			List<IDataItem> list = this._deviceDataProvider.GetDataStream(dbName, tableName);
 			// The loaded list is handed to the debug hook before it is returned, when a hook is

@@ -18,6 +18,10 @@ namespace CalleVex.Common.Data
         Today = 10,
         // Names that the sync (057) uses.
         HOLIDAY = 13,
-        Google = 14
+        Google = 14,
+        // Names that the device data service (024/107) uses.
+        CALENDARTYPE_CALENDAR = CALENDARTYPE_SCHEDULE,
+        CALENDARTYPE_NORMAL = 11,
+        CALENDARTYPE_DEFAULT = 12,
     }
 }

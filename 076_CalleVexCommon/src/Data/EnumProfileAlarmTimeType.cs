@@ -41,6 +41,8 @@ namespace CalleVex.Common.Data
         OneTitleBeforeUnit = 23,
         OnetTitleAndUnit = 24,
         EachTitleTarget = 25,
-        EachTitleUnit = 26
+        EachTitleUnit = 26,
+        // Names that the device data service (024/107) uses.
+        ALARM_TIME_BOOLEAN = 20,
     }
 }

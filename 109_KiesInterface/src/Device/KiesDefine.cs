@@ -128,6 +128,9 @@ namespace Kies.Interface.Device
         Burn = Burning,
         Rip = Ripping,
         Active = Activity,
+        // Names that the device data service (024/107) uses.
+        None = 8,
+        Cancel = 9,
     }
 
     /// <summary>
@@ -189,6 +192,15 @@ namespace Kies.Interface.Device
         USBMSC = FENLEVEL,
         // Name that the device music plug-in (059) uses for a member above.
         Unknown = NONE,
+        // Names that the device data service (024/107) uses.
+        Mtp = MTP,
+        eUMS = 31,
+        Ecs = 32,
+        Bluetooth = BLUETOOTH,
+        Ums = UMS,
+        USB_DM = 33,
+        Scs = 34,
+        OTA = 35,
     }
 
     public enum DeviceType
@@ -405,6 +417,8 @@ namespace Kies.Interface.Device
         ENABLEDRIVE,
         // Name that the firmware downloaders (007) use for a member above.
         UserSelect = ViaDisconnectionButton,
+        // Names that the device data service (024/107) uses.
+        REMOVED = ViaCableRemove,
     }
 
     public enum CallStatus
@@ -431,6 +445,15 @@ namespace Kies.Interface.Device
         Ready = START,
         Running = Progress,
         Finished = End,
+        // Names that the device data service (024/107) uses.
+        Success = 10,
+        Complete = End,
+        Fail = Error,
+        SUCCESS = Success,
+        Failed = Error,
+        FAIL = Error,
+        Cancelled = Cancel,
+        EndTransfer = 12,
     }
 
     /// <summary>
@@ -503,7 +526,13 @@ namespace Kies.Interface.Device
         AsyncWorking,
         InvalidCatgegory,
         Fail,
-        None
+        None,
+        // Names that the device data service (024/107) uses.
+        Unknown = 5,
+        Success = Ok,
+        FailNeedApp = 6,
+        FailCompareSW = 7,
+        Canceled = 8,
     }
 
     public enum AsyncObexType
@@ -517,7 +546,18 @@ namespace Kies.Interface.Device
         SPlanner,
         SMemo,
         CallLog,
-        Etc
+        Etc,
+        // Names that the device data service (024/107) uses.
+        Video = 10,
+        Images = 11,
+        Calendaer = Calendar,
+        PlayList = 12,
+        Music = 13,
+        Contacts = Phonebook,
+        JustAFile = 14,
+        App = 15,
+        MusicAll = 16,
+        Media = 17,
     }
 
     /// <summary>

@@ -64,6 +64,17 @@ namespace Kies.Interface.Device
         UPDATE = 0x200,
         RUN = 0x400,
         TASKSCHE = 0x800,
+        // Names that the device data service (024/107) uses.
+        SyncFlag_NO_DEVICE_EVENT_NOTIFICATION = 0x1000,
+        TRANSFER_DEVICE_SYNC_INSTALL = 0x2000,
+        TRANSFER_DEVICE_SYNC_EVENT = 0x4000,
+        SyncMode = 0x8000,
+        SilentMode = 0x10000,
+        PC_TO_DEVICE_SYNCML = 0x20000,
+        DeleteNonAssociatedTarget = 0x40000,
+        SkipMediaScan = 0x80000,
+        Overwrite = 0x100000,
+        CreateFolder = 0x200000,
     }
 
     /// <summary>
@@ -87,6 +98,8 @@ namespace Kies.Interface.Device
         Unknown = NONE,
         // The device music plug-in (059): the copy takes a free name when the file exists.
         FLAG_RENAME = 0x200,
+        // Names that the device data service (024/107) uses.
+        None = NONE,
     }
 
     public enum TransferSender
@@ -106,6 +119,10 @@ namespace Kies.Interface.Device
         UNDEFINED = None,
         HOME = Home,
         BUSINESS = Business,
+        // Names that the device data service (024/107) uses.
+        HomeMode = Home,
+        BusinessMode = Business,
+        NormalMode = None,
     }
 
     public enum UserFileOverwriteDialog

@@ -34,6 +34,9 @@ namespace Kies.Interface.Multimedia
         // Names that the device music plug-in (059) uses: its own kinds first, then its name for a member above.
         AV_OPEN = 0x11,
         AV_RED = 0x12,
+        // Names that the device data service (024/107) uses.
+        VIDEO = Video,
+        PHOTO = Photo,
         MUSIC = Music,
     }
 

@@ -145,5 +145,9 @@ namespace Kies.Interface.Multimedia
         AUDIO_MP3_UNSUPPORTED = MT_AUDIO_MP3 | 0x00100000,
         CONTENTS_BROWSER_MEDIA = MT_AUDIO,
         UNKNOWN = MT_UNKNOWN,
+        // Names that the device data service (024/107) uses.
+        VideoFile = MT_VIDEO,
+        ImageFile = MT_PHOTO,
+        AudioFile = MT_AUDIO,
     }
 }

@@ -32,7 +32,9 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         SIM_1,
         SIM_NONE,
         Two,
-        UNKNOWN
+        UNKNOWN,
+        // Names that the device data service (024/107) uses.
+        SIM3 = 11,
     }
 
     public enum TargetVolume
@@ -178,7 +180,11 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         SearchDataChanged,
         DeviceDataChanged,
         CustomError,
-        NoResponse
+        NoResponse,
+        // Names that the device data service (024/107) uses.
+        LoadingMetaDataFailed = 40,
+        NoError = None,
+        CallingWhileProcess = 41,
     }
 
     public enum WidgetListViewStyle
@@ -189,7 +195,9 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         CardView,
         // Names that the device data service uses.
         DataGrid,
-        List
+        List,
+        // Names that the device data service (024/107) uses.
+        Unknown = 6,
     }
 
     public enum SaveFailReason
@@ -231,7 +239,10 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         SYNC_RESOLVE_REPLACE = 0x02,
         SYNC_RESOLVE_MAINTAIN = 0x03,
         // Names that the device data service uses.
-        SYNC_RESOLVE_COLLISION_LATEST = 4
+        SYNC_RESOLVE_COLLISION_LATEST = 4,
+        // Names that the device data service (024/107) uses.
+        SYNC_RESOLVE_RECENT = SYNC_RESOLVE_COLLISION_LATEST,
+        SYNC_RESOLVE_DEVICE_WIN = 5,
     }
 
     public enum SYNC_STATE
@@ -334,7 +345,13 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         SYNC_CHANGELOG_ESTIMATION,
         // Names that the device data service uses.
         CLTYPE_CONFLICTDELETE,
-        CLTYPE_UPDATE
+        CLTYPE_UPDATE,
+        // Names that the device data service (024/107) uses.
+        CL_NONE = SYNC_CHANGELOG_NONE,
+        CL_UPDATE = SYNC_CHANGELOG_REPLACE,
+        CL_DELETE = SYNC_CHANGELOG_DELETE,
+        CL_ADD = SYNC_CHANGELOG_ADD,
+        CL_CONFLICT = SYNC_CHANGELOG_CONFLICT,
     };
 
     public enum SYNC_SETTING {
@@ -344,7 +361,9 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         SYNC_SETTING_ONEWAY_FROM,
         // Names that the device data service uses.
         SYNC_SETTING_NO,
-        SYNC_SETTING_YES
+        SYNC_SETTING_YES,
+        // Names that the device data service (024/107) uses.
+        SYNC_ENABLE = SYNC_SETTING_YES,
     };
 
     public enum SYNC_TARGET_TYPE
@@ -352,7 +371,10 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         SYNC_TARGET_PHONE,
         SYNC_TARGET_OUTLOOK,
         // Names that the device data service uses.
-        SYNC_TARGET_PC
+        SYNC_TARGET_PC,
+        // Names that the device data service (024/107) uses.
+        DEVICE = SYNC_TARGET_PHONE,
+        OUTLOOK = SYNC_TARGET_OUTLOOK,
     }
 
     // 폰과 PC Sync 시 진행 상태 정보 확인용, 기존 SyncState와는 차이가 있음 
@@ -394,7 +416,11 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         Primary,
         Secondary,
         TWO_PHONE_MODE_STD,
-        VoiceMode
+        VoiceMode,
+        // Names that the device data service (024/107) uses.
+        Disable = 14,
+        All = 15,
+        ALL_TABLET = 16,
     }
 
     public delegate void UnInstallCompleted(IAStoreEx astore, bool result);

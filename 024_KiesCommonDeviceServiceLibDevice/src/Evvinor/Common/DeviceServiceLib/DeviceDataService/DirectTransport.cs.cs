@@ -3,11 +3,11 @@ using System;
 using System.Text;
 
 using DeviceDataServiceLib;
-using Evvinor.Common.Util;
-using Evvinor.Interface;
-using Evvinor.Interface.Util;
+using Kies.Common.Util;
+using Kies.Interface;
+using Kies.Interface.Util;
 
-namespace Evvinor.Common.DeviceServiceLib.DeviceDataService
+namespace Kies.Common.DeviceServiceLib.DeviceDataService
 {
     /// <summary>
     /// Wraps a CoreDataEngine and packs request fields into one byte array that becomes the
@@ -271,7 +271,7 @@ namespace Evvinor.Common.DeviceServiceLib.DeviceDataService
             catch (Exception ex)
             {
                 OBRARENLogger.Log(string.Format("[EBOOK] {0}", (ex.Message + ex.StackTrace)),
-                    LOG_LEVEL.ERROR, OBRARENLogger.ModuleName.COMMON_DEVICE_SERVICE);
+                    LOG_LEVEL.ERROR);
                 return false;
             }
             return true;
