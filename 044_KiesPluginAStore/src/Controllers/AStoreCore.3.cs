@@ -8,10 +8,10 @@ using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Controllers.Engines;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 
 namespace Kies.Plugin.AStore.Controllers
 {
+	using static Kies.Plugin.AStore.Models.CommonResource;
 	public abstract partial class AStoreCore
 	{
 		

@@ -8,7 +8,6 @@ using System.Windows.Threading;
 
 using Kies.Plugin.AStore.Properties;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Controllers.Engines;
 using Kies.Plugin.AStore.Controllers.Engines.LocalDataEngine;
@@ -20,6 +19,7 @@ using Microsoft.Win32;
 
 namespace Kies.Plugin.AStore.Controllers
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     #region abstract class AStoreCore
 
     public abstract partial class AStoreCore

@@ -16,9 +16,9 @@ using Kies.Plugin.AStore.Controllers.Engines.LocalDataEngine;
 using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Controllers.Interfaces;
 using Kies.Plugin.AStore.Controllers.Utils;
-using Kies.Plugin.AStore.Models.CommonResource;
 
 namespace Kies.Plugin.AStore.Controllers {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     public abstract partial class AStoreCore {
         /*********************************************************
          * private parts

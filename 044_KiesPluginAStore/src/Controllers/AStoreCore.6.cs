@@ -10,13 +10,13 @@ using Kies.Plugin.AStore.Controllers.Engines.DeviceEngine;
 using Kies.Plugin.AStore.Controllers.Engines.LocalDataEngine;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 
 #endregion
 
 // ReSharper disable once CheckNamespace
 namespace Kies.Plugin.AStore.Controllers
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     public abstract partial class AStoreCore
     {
         #region callback functions

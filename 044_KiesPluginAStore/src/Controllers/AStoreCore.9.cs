@@ -5,7 +5,6 @@ using Kies.Plugin.AStore.Controllers.Engines.DeviceEngine;
 using Kies.Plugin.AStore.Controllers.Engines.LocalDataEngine;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.ViewModels;
 using Kies.Interface.Device;
 using Kies.Interface.Framework;
@@ -20,6 +19,7 @@ using System.Xml.Linq;
 
 namespace Kies.Plugin.AStore.Controllers
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// AppStore App의 모든 Process는 AStoreManager에 request를 요청하여 수행된다.
     /// AStoreManager는 싱글톤으로 구현되었으며, 모든 process에 대해 interface제공.

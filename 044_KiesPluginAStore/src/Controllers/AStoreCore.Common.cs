@@ -8,11 +8,11 @@ using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Controllers.Engines.LocalDataEngine;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.ViewModels;
 
 namespace Kies.Plugin.AStore.Controllers
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     public abstract partial class AStoreCore
     {
         /// <summary>

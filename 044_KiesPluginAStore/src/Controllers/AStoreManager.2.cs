@@ -9,7 +9,6 @@ using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Controllers.Engines;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.ViewModels;
 using Kies.Plugin.AStore.Views.Controls;
 using Kies.Plugin.AStore.Views.Dialogs;
@@ -18,6 +17,7 @@ using Kies.UI.Dialogs;
 
 namespace Kies.Plugin.AStore.Controllers
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     public sealed partial class AStoreManager
     {
 

@@ -7,11 +7,11 @@ using System.Timers;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.ViewModels;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Controllers.Commons;
 
 namespace Kies.Plugin.AStore.Controllers
 {
+	using static Kies.Plugin.AStore.Models.CommonResource;
 	public abstract partial class AStoreCore
 	{
         /// <summary>

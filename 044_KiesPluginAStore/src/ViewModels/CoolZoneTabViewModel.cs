@@ -7,12 +7,12 @@ using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Properties;
 using Kies.MVVM;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Page that shows one sub list per visible store tab. Every sub list is keyed by TabSeq in
     /// _coolZoneVmDic, and the sub list for the selected tab is exposed as CoolZoneSubVM.

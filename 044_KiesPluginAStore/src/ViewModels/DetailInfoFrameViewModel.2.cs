@@ -10,7 +10,6 @@ using Kies.Plugin.AStore.Models;
 using Kies.System;
 using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Controllers.Utils;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Models.Device;
 
 using System.Diagnostics;
@@ -21,6 +20,7 @@ using System.Web;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// 상세정보를 보여주는 프레임
     /// </summary>

@@ -4,7 +4,6 @@ using Kies.MVVM;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Properties;
 using Kies.UI.Dialogs;
 using System.Windows;
@@ -14,6 +13,7 @@ using Kies.Plugin.AStore.Views.Controls.Product;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Product list shown alongside an open product's details; clicking another entry reopens the
     /// detail page with the same list.

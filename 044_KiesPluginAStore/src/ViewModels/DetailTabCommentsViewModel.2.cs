@@ -1,6 +1,5 @@
 using System;
 using Kies.MVVM;
-using Kies.Plugin.AStore.Models.CommonResource;
 using System.Windows.Input;
 using System.Windows;
 using Kies.Plugin.AStore.Controllers;
@@ -14,6 +13,7 @@ using System.Collections.ObjectModel;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     public partial class DetailTabCommentsViewModel
     {
         private Visibility commentErrorMsgVisible = Visibility.Collapsed;

@@ -6,13 +6,13 @@ using System.Windows.Threading;
 using System.Windows.Controls;
 using Kies.MVVM;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
 using System.Xml.Linq;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// View model for the comments tab. It lets signed-in users post, edit and delete comments and
     /// rate the product. Status messages hide themselves through one shared three-second timer.

@@ -10,13 +10,13 @@ using Kies.MVVM;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Views.Controls.Youtube;
 using Kies.UI.Dialogs;
 using System.Windows;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Loads up to four promotional video links for a product, queries a YouTube feed for each, and
     /// publishes the results once every query has answered.

@@ -5,12 +5,12 @@ using Kies.Plugin.AStore.Models;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.MVVM;
 using System.Windows.Input;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Properties;
 using Kies.Plugin.AStore.Interfaces;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Home page view model. Children that depend on store common data are built either here, when
     /// that data is already initialized, or later by Manager_StoreCommonReceived. Every creation is

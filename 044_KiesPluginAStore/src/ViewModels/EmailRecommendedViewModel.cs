@@ -7,11 +7,11 @@ using Kies.MVVM;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Popup that sends a product recommendation by email. Fields are checked locally before any
     /// request, and only a successful server reply closes it.

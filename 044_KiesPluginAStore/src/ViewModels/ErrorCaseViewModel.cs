@@ -1,6 +1,5 @@
 using System;
 using Kies.Plugin.AStore.Controllers;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Interfaces;
 using Kies.MVVM;
 using System.Windows.Input;
@@ -9,6 +8,7 @@ using Kies.Plugin.AStore.Models;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Error page: confirm closes the flash frame and retries the setup step chosen by the rollback
     /// type.

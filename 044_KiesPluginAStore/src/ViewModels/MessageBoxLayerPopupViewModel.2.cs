@@ -3,10 +3,10 @@ using System.Windows.Input;
 
 using Kies.MVVM;
 using Kies.Plugin.AStore.Controllers;
-using Kies.Plugin.AStore.Models.CommonResource;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Popup that mimics a WPF message box: the chosen MessageBoxButton picks which of four buttons
     /// show, and every way out reports one MessageBoxResult to the callback.

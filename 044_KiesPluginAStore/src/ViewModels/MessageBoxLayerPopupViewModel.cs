@@ -2,10 +2,10 @@ using System.Windows;
 using System.Windows.Input;
 using Kies.MVVM;
 using Kies.Plugin.AStore.Controllers;
-using Kies.Plugin.AStore.Models.CommonResource;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+	using static Kies.Plugin.AStore.Models.CommonResource;
 	/// <summary>
 	/// Message popup that mimics MessageBox: the chosen MessageBoxButton picks which buttons show,
 	/// and the result goes to the callback.

@@ -8,13 +8,13 @@ using System.Windows.Threading;
 using Kies.MVVM;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Models;
 using Kies.Plugin.AStore.Views;
 using Kies.Plugin.AStore.Controllers.Commons;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+  using static Kies.Plugin.AStore.Models.CommonResource;
   public sealed partial class MyDownloadsViewModel
   {
 

@@ -7,7 +7,6 @@ using Kies.MVVM;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Controllers.Commons;
 using System.Collections.ObjectModel;
 using System.Windows.Controls;
@@ -17,6 +16,7 @@ using System.Globalization;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// View model for the My Downloads list. It subscribes to Manager events in the constructor and
     /// removes them in the finalizer.

@@ -2,7 +2,6 @@ using Kies.MVVM;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 using System;
 using System.Collections.Generic;
 using System.Windows;
@@ -10,6 +9,7 @@ using System.Windows.Input;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /*
         목록 뷰 ( AStoreNormalListViewControl ) 에서 사용
      */

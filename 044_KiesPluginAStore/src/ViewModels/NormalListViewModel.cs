@@ -7,11 +7,11 @@ using Kies.Plugin.AStore.Models;
 using System.Windows;
 using System.Windows.Input;
 using Kies.MVVM;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Properties;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// 일반 리스트 ( See All ) ViewModel
     /// </summary>

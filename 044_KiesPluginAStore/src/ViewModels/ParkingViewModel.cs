@@ -1,5 +1,4 @@
 using Kies.Plugin.AStore.Controllers;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.MVVM;
 using System.Windows.Input;
 using Kies.Plugin.AStore.Properties;
@@ -7,6 +6,7 @@ using System.Windows;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Maintenance notice: title, description, start and end of the window, and an optional
     /// country-select button.

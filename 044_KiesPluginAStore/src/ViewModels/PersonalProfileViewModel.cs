@@ -9,10 +9,10 @@ using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.MVVM;
 using System.Xml.Linq;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     public class PersonalProfileViewModel : PageViewModelBase
     {
         RelayCommand _moveProfileModifyCommand;

@@ -9,10 +9,10 @@ using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Models;
 using Kies.Plugin.AStore.Controllers.API;
 using Kies.Plugin.AStore.Controllers.Utils;
-using Kies.Plugin.AStore.Models.CommonResource;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Page view model for one category's product list with its paging, sorting and free/paid
     /// filtering, plus a nested top free/paid strip held in BestProductListViewModel.

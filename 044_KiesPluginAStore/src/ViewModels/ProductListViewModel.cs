@@ -2,7 +2,6 @@ using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Interfaces;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Properties;
 using System;
 using System.Collections.Generic;
@@ -11,6 +10,7 @@ using System.Windows.Input;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     public class ProductListViewModel : PageRegionViewModelBase, IAStorePageArgsInit
     {
         #region Variables

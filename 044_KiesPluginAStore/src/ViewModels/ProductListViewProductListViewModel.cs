@@ -8,10 +8,10 @@ using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Models;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Properties;
-using Kies.Plugin.AStore.Models.CommonResource;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Top free/paid strip shown on a category page, which caches each tab's list so switching tabs
     /// again does not refetch.

@@ -3,7 +3,6 @@ using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 using System;
 using System.Globalization;
 using System.Windows;
@@ -13,6 +12,7 @@ using System.Xml.Linq;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+	using static Kies.Plugin.AStore.Models.CommonResource;
 	/// <summary>
 	/// View model for the profile edit page: profile fields, password change layer, and saved
 	/// credit or prepaid card settings.

@@ -10,12 +10,12 @@ using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 
 #endregion
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Profile edit page with a password-change layer. Password-layer errors show through ErrorMsg
     /// and ShowErrorMsg and are hidden again by a three-second timer. Profile errors use message

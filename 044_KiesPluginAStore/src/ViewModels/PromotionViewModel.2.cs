@@ -5,10 +5,10 @@ using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
 using System;
-using Kies.Plugin.AStore.Models.CommonResource;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Promotion popup built from notice args. Selecting it routes by promotion type and always
     /// closes the popup afterwards.

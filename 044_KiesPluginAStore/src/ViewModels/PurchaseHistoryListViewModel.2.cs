@@ -10,11 +10,11 @@ using Kies.Plugin.AStore.Models;
 using Kies.Plugin.AStore.Controllers.Utils;
 using System.Diagnostics;
 using Kies.Plugin.AStore.Properties;
-using Kies.Plugin.AStore.Models.CommonResource;
 
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Purchase history page with paging, sorting, filtering, an update-only view, order details
     /// and a link to contact the seller.

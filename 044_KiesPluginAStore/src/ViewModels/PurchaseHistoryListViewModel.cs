@@ -9,12 +9,12 @@ using Kies.MVVM;
 
 using Kies.Plugin.AStore.Util;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Page view model for the purchase history list. It keeps the page number, sort and filter
     /// from the request arguments, loads the list through the base LoadModel, and fetches each

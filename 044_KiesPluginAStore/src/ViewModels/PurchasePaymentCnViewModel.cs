@@ -5,7 +5,6 @@ using System.Collections.ObjectModel;
 using Kies.Plugin.AStore.Controllers;
 using System.Windows.Input;
 using System.Windows;
-using Kies.Plugin.AStore.Models.CommonResource;
 using System.Xml.Linq;
 using Kies.Plugin.AStore.Controllers.Utils;
 using System.Collections.Generic;
@@ -17,6 +16,7 @@ using System.Globalization;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     public class PurchasePaymentCnViewModel : PurchasePaymentBaseViewModel
     {       
         /// <summary>

@@ -6,13 +6,13 @@ using Kies.Plugin.AStore.Models;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Controllers;
 using System.Windows.Input;
-using Kies.Plugin.AStore.Models.CommonResource;
 using System.Xml.Linq;
 using System.Collections.ObjectModel;
 using System.Windows;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Checkout view model for the Korean store. It adds a payment choice between mobile billing
     /// (ID-number age check plus a texted auth code) and a card payment page, on top of the shared

@@ -7,12 +7,12 @@ using System.Xml.Linq;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Properties;
 using Kies.MVVM;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     public class PurchasePaymentViewModel : PurchasePaymentBaseViewModel
     {
         #region Private Fields

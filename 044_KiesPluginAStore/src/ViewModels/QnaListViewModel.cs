@@ -1,7 +1,6 @@
 using System.Windows.Input;
 
 using Kies.MVVM;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Models;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
@@ -9,6 +8,7 @@ using Kies.Plugin.AStore.Controllers.Commons;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Page view model for the questions page. Loading goes through the base class; this class adds
     /// only the left menu and the online support link.

@@ -3,7 +3,7 @@ namespace Kies.Plugin.AStore.ViewModels
     using Controllers;
     using Controllers.Utils;
     using Kies.MVVM;
-    using Models.CommonResource;
+    using static Kies.Plugin.AStore.Models.CommonResource;
     using System;
     using System.IO;
     using System.Windows;

@@ -12,11 +12,11 @@ using System.Xml.Linq;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Models;
 using Kies.Plugin.AStore.Controllers.Utils;
-using Kies.Plugin.AStore.Models.CommonResource;
 
 using Kies.MVVM;
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Receipt popup filled from a receipt response that was fetched before it opened. It can also
     /// print the receipt grid and ask the server to e-mail the receipt.

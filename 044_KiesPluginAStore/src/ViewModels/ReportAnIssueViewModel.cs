@@ -9,7 +9,7 @@ namespace Kies.Plugin.AStore.ViewModels
     using System.Windows.Input;
     using Models;
     using System.Windows;
-    using Models.CommonResource;
+    using static Kies.Plugin.AStore.Models.CommonResource;
     using System.Windows.Threading;
 
     /// <summary>

@@ -5,12 +5,12 @@ using System.Windows.Input;
 using Kies.Plugin.AStore.Models;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
-using Kies.Plugin.AStore.Models.CommonResource;
 
 using Kies.MVVM;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Search box view model. It keeps the id of the selected phone and opens the search results
     /// page for that phone.

@@ -2,7 +2,6 @@ using Kies.MVVM;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Views;
 using System;
 using System.Collections.ObjectModel;
@@ -12,6 +11,7 @@ using System.Xml.Linq;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+	using static Kies.Plugin.AStore.Models.CommonResource;
 	/// <summary>
 	/// Phone picker: lists supported device models with an "all" entry first and reports the user's
 	/// choice to the manager.

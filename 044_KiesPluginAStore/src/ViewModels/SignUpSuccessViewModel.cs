@@ -2,9 +2,9 @@ using System.Windows.Input;
 
 using Kies.MVVM;
 using Kies.Plugin.AStore.Controllers;
-using Kies.Plugin.AStore.Models.CommonResource;
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Page shown after a successful sign-up.
     /// </summary>

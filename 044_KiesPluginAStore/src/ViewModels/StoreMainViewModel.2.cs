@@ -1,11 +1,11 @@
 using Kies.MVVM;
 using Kies.Plugin.AStore.Controllers;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Properties;
 using System.Windows.Input;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+	using static Kies.Plugin.AStore.Models.CommonResource;
 	/// <summary>
 	/// Store home page: owns the cover flow, new and hot product lists, and footer, and passes
 	/// lifecycle calls on to them.

@@ -4,11 +4,11 @@ using System.Windows.Input;
 using Kies.MVVM;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Properties;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Page view model for one subcategory's product list. It owns the paging, sorting and
     /// free/paid filter state and a child view model for the best-items panel, whose lifecycle

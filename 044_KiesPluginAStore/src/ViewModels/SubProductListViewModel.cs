@@ -7,12 +7,12 @@ using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Interfaces;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.MVVM;
 using System.Windows;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     public partial class SubProductListViewModel : PageRegionViewModelBase, IAStorePageArgsInit
     {
         #region variables

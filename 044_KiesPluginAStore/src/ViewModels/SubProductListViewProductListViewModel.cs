@@ -2,11 +2,11 @@ using System.Windows.Input;
 using Kies.MVVM;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Properties;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Best-items panel with free ("02") and paid ("03") tabs. Each tab's loaded list is cached, so
     /// switching back to a tab already shown needs no new request.

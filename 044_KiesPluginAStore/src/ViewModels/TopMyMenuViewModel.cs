@@ -6,11 +6,11 @@ using Kies.MVVM;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Interfaces;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Properties;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Top menu state: sign-in state, the personal recommendation entry and whether the menu is
     /// enabled. Manager events are attached in Activate and detached in DeActivate.

@@ -4,7 +4,7 @@ namespace Kies.Plugin.AStore.ViewModels
     using Kies.MVVM;
     using Controllers;
     using System.Windows;
-    using Models.CommonResource;
+    using static Kies.Plugin.AStore.Models.CommonResource;
 
     /// <summary>
     /// Page listing top products, switched between free ("02") and paid ("03") by changing Status

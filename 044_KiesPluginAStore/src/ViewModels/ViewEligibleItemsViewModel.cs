@@ -4,10 +4,10 @@ using System.Windows.Input;
 using Kies.MVVM;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Popup that shows one eligible coupon and a sortable, paged list of the products it applies
     /// to.

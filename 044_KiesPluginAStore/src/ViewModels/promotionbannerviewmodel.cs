@@ -6,13 +6,13 @@ using System.Windows.Input;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 
 using Kies.MVVM;
 
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     public class PromotionBannerViewModel : PageItemViewModelBase
     {
         private int _itemWidth;

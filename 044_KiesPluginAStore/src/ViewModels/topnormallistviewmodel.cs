@@ -4,12 +4,12 @@ using System.Windows.Input;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 
 using Kies.MVVM;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Top product list that switches between the free ("02") and paid ("03") filters. The filter
     /// code is kept both here and in the stored request argument.

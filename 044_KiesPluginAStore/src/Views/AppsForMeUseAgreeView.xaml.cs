@@ -1,9 +1,9 @@
 using Kies.Plugin.AStore.Controllers.Utils;
-using Kies.Plugin.AStore.Models.CommonResource;
 using System.Windows.Controls;
 
 namespace Kies.Plugin.AStore.Views
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// AppsForMeUseAgreeView.xaml에 대한 상호 작용 논리
     /// </summary>

@@ -1,10 +1,10 @@
 using System.Windows.Controls;
 using System.Windows;
 using Kies.Plugin.AStore.Controllers.Commons;
-using Kies.Plugin.AStore.Models.CommonResource;
 
 namespace Kies.Plugin.AStore.Views
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Interaction logic for TermsNConditionsView.xaml
     /// </summary>

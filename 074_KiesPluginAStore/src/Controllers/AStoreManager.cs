@@ -15,7 +15,6 @@ using Kies.MVVM.Command;
 
 using Kies.Plugin.AStore.Views;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.ViewModels;
 using Kies.Plugin.AStore.Views.Dialogs;
 using Kies.Plugin.AStore.Controllers.Engines.DeviceEngine;
@@ -26,6 +25,7 @@ using Kies.Plugin.AStore.Views.Controls;
 
 namespace Kies.Plugin.AStore.Controllers
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Store controller for the plugin. It turns view-model jobs into service requests, page
     /// navigation, layer popups, flash frames and dialogs. It also runs the purchase pipeline:

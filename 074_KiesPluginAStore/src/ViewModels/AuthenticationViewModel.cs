@@ -1,6 +1,5 @@
 using System;
 using Kies.Plugin.AStore.Controllers;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.MVVM;
 using System.Windows.Input;
 using System.Xml.Linq;
@@ -13,6 +12,7 @@ using System.Windows.Controls;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Real-name and age check shown before login or purchase. On success it records the name
     /// authentication and age, invokes the caller's callback, then closes.

@@ -8,13 +8,13 @@ using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.StoreLib.Utils;
 using Kies.MVVM;
 using Kies.Plugin.StoreLib.SNS;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     public class DetailInfoFrameViewModel : PageViewModelBase
     {
         #region Private Member Variables

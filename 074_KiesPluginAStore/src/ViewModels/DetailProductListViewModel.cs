@@ -2,11 +2,11 @@ using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Models;
 using Kies.MVVM;
 using System.Windows.Input;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Controllers.Utils;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+	using static Kies.Plugin.AStore.Models.CommonResource;
 	/// <summary>
 	/// Product list shown under a product detail. Clicking an item opens another detail page that
 	/// carries this same list.

@@ -3,7 +3,6 @@ using System.Collections;
 using System;
 using System.Xml.Linq;
 using System.Windows.Data;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Controllers;
 using System.Xml.XPath;
 using Kies.Plugin.AStore.Views.Controls.Youtube;
@@ -16,6 +15,7 @@ using System.Windows.Input;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Trailer tab of a product detail. It reads up to four movie URLs from the server, then
     /// fetches a YouTube feed entry for each video before showing the list.

@@ -7,12 +7,12 @@ using System.Xml.Linq;
 
 using Kies.MVVM;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Store country picker. It downloads the continent and nation list and starts store init for
     /// the nation the user picks.

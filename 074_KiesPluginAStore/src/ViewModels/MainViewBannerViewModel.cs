@@ -7,10 +7,10 @@ using Kies.Plugin.StoreLib.Utils;
 using System.Diagnostics;
 using Kies.Plugin.AStore.Controllers.Utils;
 using System.Windows;
-using Kies.Plugin.AStore.Models.CommonResource;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Banners on the main page. A click either opens a product detail or launches the banner link.
     /// </summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Controllers.Utils;
@@ -10,6 +9,7 @@ using Kies.Plugin.AStore.Interfaces;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Base for full pages. It holds the page title, the line-map navigation state and the request
     /// argument that LoadModel sends.

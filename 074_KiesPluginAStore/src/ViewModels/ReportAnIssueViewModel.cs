@@ -5,7 +5,6 @@ using System.Collections.ObjectModel;
 using Kies.MVVM;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Models.StaticModels;
 using Kies.Plugin.AStore.Controllers.Utils;
 
@@ -14,6 +13,7 @@ using System.Windows.Threading;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Popup for reporting an issue on one purchased product. Validation errors are shown through
     /// ErrorMsg and clear themselves after three seconds.

@@ -6,10 +6,10 @@ using System.Xml.Linq;
 using Kies.MVVM;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
-using Kies.Plugin.AStore.Models.CommonResource;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Layer popup that fetches the disclaimer text for the current GALSAREN and reports the user's
     /// answer through the CheckDisclaimer job.

@@ -1,6 +1,5 @@
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Controllers.Utils;
 
 using System.Windows.Input;
@@ -11,6 +10,7 @@ using System.Windows;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Top free and paid product list. The filter code in CurrentFilteringType is also written into
     /// the request args.

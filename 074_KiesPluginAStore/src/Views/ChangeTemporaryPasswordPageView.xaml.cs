@@ -3,13 +3,13 @@ using System.Windows.Controls;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Models.WebResource;
 using Kies.Plugin.AStore.Views.Controls;
 using Kies.Plugin.AStore.WebControllers;
 
 namespace Kies.Plugin.AStore.Views
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     public partial class ChangeTemporaryPasswordPageView : UserControl
     {
         #region Public Methods

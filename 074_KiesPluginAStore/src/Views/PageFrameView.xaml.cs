@@ -2,11 +2,11 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interop;
 using Kies.Plugin.AStore.Controllers;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Properties;
 
 namespace Kies.Plugin.AStore.Views
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// PageFrameView.xaml에 대한 상호 작용 논리
     /// </summary>

@@ -3,12 +3,12 @@ using System.Windows;
 using System.Windows.Controls;
 using Kies.Interface.Device;
 using Kies.Plugin.AStore.Controllers;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.UI.Dialogs;
 using Kies.UI.Util;
 
 namespace Kies.Plugin.AStore.Views
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     public partial class SelectDefaultPhoneView : UserControl, IPopupFrame
     {
         /// <summary>

@@ -2,13 +2,13 @@ using System.Windows;
 using System.Windows.Controls;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Commons;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Properties;
 using Kies.Plugin.AStore.WebControllers;
 
 
 namespace Kies.Plugin.AStore.Views
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     public partial class SellerMoreProductView : UserControl
     {
         #region Public Methods

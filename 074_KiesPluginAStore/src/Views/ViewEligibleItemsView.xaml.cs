@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using Kies.Plugin.AStore.ControllerArgs;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Commons;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Properties;
 using Kies.Plugin.AStore.Services.UrlService;
 using Kies.Plugin.AStore.Views.Controls;
@@ -14,6 +13,7 @@ using Kies.Plugin.AStore.WebModels;
 
 namespace Kies.Plugin.AStore.Views
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     public partial class ViewEligibleItemsView : UserControl
     {
         private GridView _view = null;

@@ -5,10 +5,10 @@ using System.Xml.Linq;
 using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 
 namespace Kies.Plugin.AStore.Controllers.Commons
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     ///     AStore 모델 팩토리 클래스
     /// </summary>

@@ -1,5 +1,4 @@
 using System;
-using Kies.Plugin.AStore.Models.CommonResource;
 using System.Globalization;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Controllers.APIBridgeSvc.ReqResArgs;
@@ -8,6 +7,7 @@ using Kies.Plugin.AStore.ViewModels;
 
 namespace Kies.Plugin.AStore.Controllers.Commons
 {
+	using static Kies.Plugin.AStore.Models.CommonResource;
 	// ResourceConstant
 	internal sealed class LanguageResources
 	{

@@ -1,8 +1,8 @@
-using Kies.Plugin.AStore.Models.CommonResource;
 using System.Globalization;
 
 namespace Kies.Plugin.AStore.Controllers.Commons
 {
+	using static Kies.Plugin.AStore.Models.CommonResource;
 	/// <summary>
 	/// Sets the shared texts in StringResource from the region of a culture code, not from its
 	/// language.

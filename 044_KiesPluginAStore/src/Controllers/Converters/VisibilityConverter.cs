@@ -5,10 +5,10 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Data;
 using System.Xml;
-using Kies.Plugin.AStore.Models.CommonResource;
 
 namespace Kies.Plugin.AStore.Controllers.Converters
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Sets Visibility directly on the UIElement in values[0] and always returns null. The element
     /// is shown when the trimmed text of values[1] is non-empty.

@@ -5,7 +5,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
     using System.Windows;
     using Kies.Plugin.AStore.Controllers.Commons;
     using Kies.Plugin.AStore.Controllers.Utils;
-    using Kies.Plugin.AStore.Models.CommonResource;
+    using static Kies.Plugin.AStore.Models.CommonResource;
     using Kies.Plugin.AStore.ViewModels;
 
     /// <summary>

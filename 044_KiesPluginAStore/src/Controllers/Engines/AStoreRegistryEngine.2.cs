@@ -8,10 +8,10 @@ using Kies.Plugin.StoreLib.Utils;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
 using Kies.Plugin.AStore.Controllers.Commons;
-using Kies.Plugin.AStore.Models.CommonResource;
 
 namespace Kies.Plugin.AStore.Controllers.Engines
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Keeps store settings between sessions through AStoreRegistryUtil and mirrors the current
     /// store into AStoreStatic, StoreCommon and StaticModel.

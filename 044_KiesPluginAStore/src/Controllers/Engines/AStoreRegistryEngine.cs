@@ -4,11 +4,11 @@ using System.Collections.Generic;
 using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Interface.Framework;
 
 namespace Kies.Plugin.AStore.Controllers.Engines
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// AStore에서 사용하는 Registry 관리
     /// </summary>

@@ -2,13 +2,13 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Kies.Plugin.AStore.Controllers.Utils;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.ViewModels;
 using Kies.UI.Util;
 using Kies.UI.Views;
 
 namespace Kies.Plugin.AStore.Views.Controls
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     public partial class DetailTabCommentsView : UserControl
     {
         public DetailTabCommentsView()

@@ -7,10 +7,10 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
-using Kies.Plugin.AStore.Models.CommonResource;
 
 namespace Kies.Plugin.AStore.Views.Controls
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Search Box interaction logic
     /// </summary>

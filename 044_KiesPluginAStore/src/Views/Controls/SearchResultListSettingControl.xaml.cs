@@ -1,10 +1,10 @@
 using System.Windows;
 using System.Windows.Controls;
 using Kies.Plugin.AStore.Controllers;
-using Kies.Plugin.AStore.Models.CommonResource;
 
 namespace Kies.Plugin.AStore.Views.Controls
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// SearchResultListSettingControl.xaml에 대한 상호 작용 논리
     /// </summary>

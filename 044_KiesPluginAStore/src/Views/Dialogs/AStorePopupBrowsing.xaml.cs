@@ -9,7 +9,6 @@ using System.Windows.Threading;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Properties;
 using Kies.Plugin.AStore.ViewModels;
 using Kies.Plugin.AStore.Views.Controls.WebBrowserOveray;
@@ -18,6 +17,7 @@ using Kies.UI.Dialogs;
 
 namespace Kies.Plugin.AStore.Views.Dialogs
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     [PermissionSet(SecurityAction.Demand, Name = "FullTrust")]
     [ComVisible(true)]
     public class HtmlInteropClass

@@ -8,7 +8,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
 	using Kies.Plugin.AStore.Controllers;
 	using Kies.Plugin.AStore.Controllers.Commons;
 	using Kies.Plugin.AStore.Controllers.Utils;
-	using Kies.Plugin.AStore.Models.CommonResource;
+	using static Kies.Plugin.AStore.Models.CommonResource;
 
 	/// <summary>
 	/// ChangePassword.xaml에 대한 상호 작용 논리

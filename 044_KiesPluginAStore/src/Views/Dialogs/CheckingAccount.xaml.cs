@@ -6,12 +6,12 @@ using System.Xml.Linq;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.ViewModels;
 using Kies.UI.Dialogs;
 
 namespace Kies.Plugin.AStore.Views.Dialogs
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     public partial class CheckingAccount : UserControl, IPopupFrame, IPopupFrameClosing
     {
         /// <summary>

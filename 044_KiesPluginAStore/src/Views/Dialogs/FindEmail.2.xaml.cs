@@ -9,7 +9,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
     using Kies.Plugin.AStore.Controllers;
     using Kies.Plugin.AStore.Controllers.Commons;
     using Kies.Plugin.AStore.Controllers.Utils;
-    using Kies.Plugin.AStore.Models.CommonResource;
+    using static Kies.Plugin.AStore.Models.CommonResource;
     using Kies.Plugin.AStore.Views.Controls;
 
     /// <summary>

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Xml.Linq;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
-using Kies.Plugin.AStore.Models.CommonResource;
 using System.Windows.Threading;
 using Kies.Plugin.AStore.ViewModels;
 using System.Threading;
@@ -13,6 +12,7 @@ using System.Windows.Media.Animation;
 
 namespace Kies.Plugin.AStore.Views.Dialogs
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     public partial class FindEmail : UserControl
     {        
         /// <summary>

@@ -3,7 +3,6 @@ using Kies.UI.Dialogs;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.ViewModels;
 using System;
 using System.Windows;
@@ -11,6 +10,7 @@ using System.Windows.Controls;
 
 namespace Kies.Plugin.AStore.Views.Dialogs
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// PrePaidCardSetting.xaml에 대한 상호 작용 논리
     /// Ppc 중국향 팝업용

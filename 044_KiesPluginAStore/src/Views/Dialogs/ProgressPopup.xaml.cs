@@ -2,7 +2,6 @@ using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Controllers.Engines.DeviceEngine;
 using Kies.Plugin.AStore.Controllers.Utils;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.UI.Dialogs;
 using System;
 using System.Windows;
@@ -12,6 +11,7 @@ using System.Windows.Media.Imaging;
 
 namespace Kies.Plugin.AStore.Views.Dialogs
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// ProgressPopup.xaml에 대한 상호 작용 논리
     /// </summary>

@@ -1,6 +1,5 @@
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.UI.Dialogs;
 using System;
 using System.Linq;
@@ -10,6 +9,7 @@ using System.Windows.Media.Imaging;
 
 namespace Kies.Plugin.AStore.Views.Dialogs
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// PropertiesWindow.xaml에 대한 상호 작용 논리
     /// </summary>

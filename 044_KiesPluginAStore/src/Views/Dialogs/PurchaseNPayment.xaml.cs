@@ -14,11 +14,11 @@ using System.Xml.Linq;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.UI.Dialogs;
 
 namespace Kies.Plugin.AStore.Views.Dialogs
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     public partial class PurchaseNPayment : UserControl, IPopupFrame, IPopupFrameClosing
     {
         #region Properties

@@ -2,7 +2,6 @@ using Kies.MVVM;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Controllers.Utils;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.UI.Util;
 using System;
 using System.Windows;
@@ -13,6 +12,7 @@ using System.Xml.Linq;
 
 namespace Kies.Plugin.AStore.Views.Dialogs
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Interaction logic for RegistrationCoupon.xaml
     /// </summary>

@@ -13,11 +13,11 @@ using Kies.UI.Dialogs;
 using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Views.Controls;
 using System.Windows.Threading;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.MVVM;
 
 namespace Kies.Plugin.AStore.Views.Dialogs
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     public partial class RegistrationCoupon : UserControl
     {
         /// <summary>

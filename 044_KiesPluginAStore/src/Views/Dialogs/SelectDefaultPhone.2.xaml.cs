@@ -7,10 +7,10 @@ using Kies.Plugin.AStore.Models;
 using Kies.UI.Dialogs;
 using System.Windows.Threading;
 using Kies.UI.Util;
-using Kies.Plugin.AStore.Models.CommonResource;
 
 namespace Kies.Plugin.AStore.Views.Dialogs
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// SelectDefaultPhone.xaml에 대한 상호 작용 논리
     /// </summary>

@@ -2,7 +2,6 @@ using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Controllers.Converters;
 using Kies.Plugin.AStore.Controllers.Utils;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Views.Controls;
 using System;
 using System.Collections.Generic;
@@ -18,6 +17,7 @@ using System.Xml.Linq;
 
 namespace Kies.Plugin.AStore.Views.Dialogs
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     public partial class SellerMemberSignUp : UserControl
     {
         #region PUBLIC PROPERTIES

@@ -1,7 +1,6 @@
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Controllers.Utils;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Views.Controls;
 using System;
 using System.Linq;
@@ -13,6 +12,7 @@ using System.Xml.Linq;
 
 namespace Kies.Plugin.AStore.Views.Dialogs
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// SignIn.xaml에 대한 상호 작용 논리
     /// </summary>

@@ -4,13 +4,13 @@ using System.Windows.Controls;
 using System.Windows.Markup;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.ViewModels;
 using Kies.UI.Util;
 
 
 namespace Kies.Plugin.AStore.Views.Controls
 {
+	using static Kies.Plugin.AStore.Models.CommonResource;
 	public class DetailTabCommentsView : UserControl, IComponentConnector, IStyleConnector
 	{
 		internal Grid ui_tabComponent;

@@ -9,7 +9,6 @@ using System.Windows.Media.Animation;
 using System.Xml.Linq;
 
 using Kies.Plugin.AStore.Controllers;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Controllers.Engines;
 using Kies.Plugin.AStore.Controllers.Utils;
@@ -17,6 +16,7 @@ using Kies.Plugin.StoreLib.Utils;
 
 namespace Kies.Plugin.AStore.Views.Dialogs
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// SignUp.xaml에 대한 상호 작용 논리
     /// </summary>

@@ -5,11 +5,11 @@ using System.Windows;
 using System.Windows.Threading;
 using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.ViewModels;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Controllers.Utils;
 
 namespace Kies.Plugin.AStore.Controllers.Engines.NavigationEngine
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /** @addtogroup A-Store-Payment 
     *  @{
     */

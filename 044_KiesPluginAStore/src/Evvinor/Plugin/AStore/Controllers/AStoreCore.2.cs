@@ -11,7 +11,7 @@ namespace Kies.Plugin.AStore.Controllers
     using Kies.Plugin.AStore.Controllers.Engines.LocalDataEngine;
     using Kies.Plugin.AStore.Controllers.Utils;
     using Kies.Plugin.AStore.Models;
-    using Kies.Plugin.AStore.Models.CommonResource;
+    using static Kies.Plugin.AStore.Models.CommonResource;
     using Kies.Plugin.AStore.Properties;
     using Kies.Plugin.AStore.ViewModels;
     using Kies.MVVM.Controls;

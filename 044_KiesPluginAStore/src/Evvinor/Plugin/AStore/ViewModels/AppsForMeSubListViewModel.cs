@@ -6,11 +6,11 @@ using System.Windows.Input;
 using System.Windows;
 using Kies.Plugin.AStore.Properties;
 using System.Windows.Threading;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Controllers.Utils;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Main-page preview of recommended apps. It loads only when AStoreUtil.IsSmartAvailable() is
     /// true and the user has agreed to recommendations.

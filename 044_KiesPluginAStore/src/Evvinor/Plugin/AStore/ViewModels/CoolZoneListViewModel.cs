@@ -5,11 +5,11 @@ using Kies.MVVM;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Interfaces;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 using System.Collections.ObjectModel;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Themed product list split into tabs. Tabs are filtered for the selected device, and each
     /// tab's list is paged. The chosen tab and page travel in the request arguments.

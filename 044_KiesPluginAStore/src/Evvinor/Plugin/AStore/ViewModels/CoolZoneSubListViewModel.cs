@@ -12,11 +12,11 @@ using System.Net;
 using System.IO;
 using System.Threading;
 using Kies.Plugin.AStore.Properties;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Controllers.Utils;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Main-page preview of one tab. It shows the products and downloads their cover images on a
     /// worker thread. Each finished product is announced through UpdatedItem.

@@ -1,11 +1,11 @@
 using Kies.MVVM;
 using Kies.Plugin.AStore.Controllers;
-using Kies.Plugin.AStore.Models.CommonResource;
 using System;
 using System.Windows.Input;
 using System.Windows.Threading;
 namespace Kies.Plugin.AStore.ViewModels
 {
+	using static Kies.Plugin.AStore.Models.CommonResource;
 	public sealed class AStoreRollbackArgs : AStoreManagedArgs
 	{
 		private string _message;

@@ -2,13 +2,13 @@ using Kies.MVVM;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 using System;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
 namespace Kies.Plugin.AStore.ViewModels
 {
+	using static Kies.Plugin.AStore.Models.CommonResource;
 	/// <summary>
 	/// Footer of a store page: decides which region and social links are shown, opens footer links
 	/// in the browser and opens the store picker pop-up.
