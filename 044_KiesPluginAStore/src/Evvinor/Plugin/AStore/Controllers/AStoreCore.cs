@@ -12,11 +12,11 @@ using Kies.Plugin.AStore.Models;
 using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Controllers.Engines;
 using Kies.Plugin.AStore.Controllers.Engines.LocalDataEngine;
-using StringResource = Kies.Plugin.AStore.Models.CommonResource.StringResource;
 #endregion
 
 namespace Kies.Plugin.AStore.Controllers
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     public abstract partial class AStoreCore
     {
         #region CallBack Methods
