@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 using Microsoft.Win32;
-using Kies.MVVMFramework.ViewModels;
 
 using Kies.Locale.Resources;
 

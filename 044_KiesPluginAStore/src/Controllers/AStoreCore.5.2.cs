@@ -14,7 +14,6 @@ using Kies.Plugin.AStore.Controllers.Engines.DeviceEngine;
 using Kies.Plugin.AStore.Controllers.Engines;
 using Kies.Plugin.AStore.Controllers.Engines.LocalDataEngine;
 using Kies.Plugin.AStore.Controllers.Commons;
-using Kies.Plugin.AStore.Controllers.Interfaces;
 using Kies.Plugin.AStore.Controllers.Utils;
 
 namespace Kies.Plugin.AStore.Controllers {

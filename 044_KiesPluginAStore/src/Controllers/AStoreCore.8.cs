@@ -10,7 +10,6 @@ using Kies.Plugin.AStore.Properties;
 using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.ViewModels;
-using Kies.MVVM.UI;
 using System.Windows;
 
 namespace Kies.Plugin.AStore.Controllers

@@ -12,4 +12,34 @@ namespace Kies.Plugin.AStore.Controllers
 
         }
     }
+
+    /// <summary>
+    /// Popup opened on a URL. The profile view model can be attached after construction.
+    /// </summary>
+    public class AStoreUrlArgs : AStorePopupArgs
+    {
+        public readonly string Url;
+
+        public PersonalProfileViewModel MemberProfileVM { get; set; }
+
+        public AStoreUrlArgs(string url)
+        {
+            this.Url = url;
+        }
+    }
+
+    /// <summary>
+    /// Purchase and payment popup, with the buy URI and the status item key.
+    /// </summary>
+    public sealed class AStorePurchaseNPaymentArgs : AStorePopupArgs
+    {
+        public readonly string BuyUri;
+        public readonly string ItemKey;
+
+        public AStorePurchaseNPaymentArgs(string buyUri, string itemKey)
+        {
+            this.BuyUri = buyUri;
+            this.ItemKey = itemKey;
+        }
+    }
 }

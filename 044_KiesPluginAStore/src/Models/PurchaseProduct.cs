@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Kies.Plugin.AStore.Models
 {
     /// <summary>
@@ -44,5 +46,15 @@ namespace Kies.Plugin.AStore.Models
         /// DRM 적용여부
         /// </summary>
         public string DrmYn { get; set; }
+    }
+
+    /// <summary>
+    /// The counts are strings, not numbers.
+    /// </summary>
+    public class PurchaseProductList : AStoreModelBase
+    {
+        public IEnumerable<PurchaseProduct> PurchaseProducts { get; set; }
+        public string TotalCount { get; set; }
+        public string UpdateCount { get; set; }
     }
 }

@@ -2,7 +2,6 @@ using System;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Resource.Localization.Properties;
 using Kies.MVVM;
 using System.Windows.Input;
 using Kies.Plugin.AStore.Interfaces;

@@ -4,10 +4,8 @@ using System.Windows;
 using System.Windows.Input;
 
 using Kies.MVVM;
-using Kies.UI.MVVM;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Models;
-using Kies.System;
 using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models.Device;

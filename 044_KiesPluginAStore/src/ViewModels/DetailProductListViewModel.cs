@@ -9,7 +9,6 @@ using Kies.UI.Dialogs;
 using System.Windows;
 using System.Windows.Controls;
 using Kies.Plugin.AStore.Views.Controls.Youtube;
-using Kies.Plugin.AStore.Views.Controls.Product;
 
 namespace Kies.Plugin.AStore.ViewModels
 {

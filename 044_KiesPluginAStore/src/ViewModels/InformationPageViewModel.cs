@@ -1,7 +1,6 @@
 using System;
 
 using Kies.Plugin.AStore.Controllers;
-using Kies.Plugin.AStore.Controllers.Windows;
 using Kies.Plugin.AStore.Models;
 using Kies.MVVM;
 using Kies.Plugin.AStore.Views.Dialogs;

@@ -2,7 +2,6 @@ using System.Windows.Input;
 using Kies.MVVM;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;
-using Kies.Plugin.AStore.Interop;
 using Kies.Plugin.AStore.Models;
 
 namespace Kies.Plugin.AStore.ViewModels

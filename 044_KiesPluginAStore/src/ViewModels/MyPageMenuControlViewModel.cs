@@ -1,6 +1,5 @@
 using System;
 using Kies.Plugin.AStore.Controllers;
-using Kies.Plugin.AStore.Interfaces.AStore;
 using System.Windows.Input;
 using Kies.MVVM;
 using Kies.Plugin.AStore.Properties;

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using Kies.Plugin.AStore.Controllers;
-using Kies.Plugin.AStore.Controllers.Listeners;
-using Kies.Plugin.AStore.Interfaces.AStore;
 using Kies.Plugin.AStore.Models;
 using System.Windows.Input;
 using Kies.MVVM;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Interfaces;
-using Kies.Plugin.AStore.Interfaces.AStore;
 using Kies.Plugin.AStore.Models;
 using System.Windows;
 using System.Windows.Input;

@@ -7,7 +7,6 @@ using System.Windows.Controls;
 
 using Kies.MVVM;
 
-using Kies.Plugin.AStore.Util;
 using Kies.Plugin.AStore.Models;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Utils;

@@ -1,11 +1,9 @@
 using Kies.Plugin.AStore.Controllers.Utils;
 using System.Windows;
 using System.Windows.Controls;
-using Kies.Plugin.AStore.Controllers.Items;
 using Kies.Plugin.AStore.Controllers.Commons;
 using System.Xml.Serialization;
 using StoreLib.Models;
-using Kies.Plugin.AStore.Views.Commons;
 using Kies.Plugin.AStore.Properties;
 using Kies.UI.Dialogs;
 

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using Kies.Plugin.AStore.ViewModels;
-using Kies.Plugin.AStore.ViewModels.Items;
 using Kies.UI.Util;
 using Kies.Plugin.AStore.Views.Controls;
 

@@ -2,10 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using Kies.Plugin.AStore.ViewModels;
-using Kies.Plugin.AStore.ViewModels.Items;
-using Kies.Plugin.AStore.Util;
 using Kies.UI.Util;
-using Kies.LocaleManager.Items;
 
 
 namespace Kies.Plugin.AStore.Views

@@ -4,8 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media.Animation;
 using Kies.Plugin.AStore.ViewModels;
-using Kies.Plugin.AStore.ViewModels.Items;
-using Kies.Plugin.AStore.Util;
 using Kies.Plugin.AStore.Views.Controls;
 using Kies.UI.Util;
 using System.Windows.Input;

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using Kies.Plugin.AStore.Manager;
 using Kies.Plugin.AStore.Models;
 using Kies.Plugin.AStore.Properties;
 using Kies.UI.Util;

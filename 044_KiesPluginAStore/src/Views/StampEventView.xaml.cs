@@ -1,5 +1,4 @@
 using Kies.Plugin.AStore.Controllers.Commons;
-using Kies.Plugin.AStore.ViewModels.Event;
 using System.Windows;
 using System.Windows.Controls;
 

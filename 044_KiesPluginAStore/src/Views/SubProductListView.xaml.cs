@@ -1,16 +1,12 @@
 using System;
 using System.Windows.Controls;
-using Kies.Plugin.AStore.ViewModels.Items;
 using System.Windows;
 using Kies.Plugin.AStore.Models;
 using Kies.UI.Util;
-using Kies.Plugin.AStore.Components.Controller;
 
-using Kies.Plugin.AStore.Util;
 using System.Windows.Media.Effects;
 using Kies.Plugin.AStore.ViewModels;
 
-using Kies.Plugin.AStore.Components.Manager;
 
 
 namespace Kies.Plugin.AStore.Views

@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using Kies.Plugin.AStore.Components.Controller;
 using Kies.Plugin.AStore.ViewModels;
 
 namespace Kies.Plugin.AStore.Views

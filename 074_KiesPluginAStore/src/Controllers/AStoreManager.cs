@@ -11,7 +11,6 @@ using System.Management;
 
 using Kies.Interface.Framework;
 using Kies.UI.Dialogs;
-using Kies.MVVM.Command;
 
 using Kies.Plugin.AStore.Views;
 using Kies.Plugin.AStore.Models;

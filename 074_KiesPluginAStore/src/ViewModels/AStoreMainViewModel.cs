@@ -3,7 +3,6 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 
 using Kies.MVVM;
-using Kies.MVVM.Commons;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Interfaces;

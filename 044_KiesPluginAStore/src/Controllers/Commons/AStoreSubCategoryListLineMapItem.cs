@@ -1,4 +1,3 @@
-using Kies.Plugin.AStore.Views.Commons;
 
 namespace Kies.Plugin.AStore.Controllers.Commons
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Kies.Plugin.AStore.Controllers.Commons;
-using Kies.Plugin.AStore.Controllers.Downloads;
 using Kies.Plugin.AStore.ViewModels;
 using System.Collections.ObjectModel;
 using Kies.Plugin.AStore.Models;

@@ -1,4 +1,3 @@
-using Kies.Plugin.AStore.Controllers.Manager;
 using System;
 
 namespace Kies.Plugin.AStore.Controllers.Commons

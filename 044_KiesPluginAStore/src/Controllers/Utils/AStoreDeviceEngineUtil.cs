@@ -1,7 +1,6 @@
 using System.Linq;
 using Kies.Interface.DeviceDataService;
 using Kies.Plugin.AStore.Controllers.Commons;
-using Kies.Plugin.AStore.Controllers.Manager;
 
 namespace Kies.Plugin.AStore.Controllers.Utils
 {

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.ViewModels;
 using Kies.UI.Util;
-using Kies.UI.Views;
 
 namespace Kies.Plugin.AStore.Views.Controls
 {

@@ -3,7 +3,6 @@ using Kies.Plugin.AStore.Views.Controls;
 using System;
 using System.Windows.Controls;
 using System.Windows;
-using Kies.Plugin.AStore.Application;
 
 namespace Kies.Plugin.AStore.Views.Controls
 {

@@ -1,5 +1,3 @@
-using Kies.Core.Utils;
-using Kies.MVVM.Utils;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Models;
 using Kies.UI.Dialogs;

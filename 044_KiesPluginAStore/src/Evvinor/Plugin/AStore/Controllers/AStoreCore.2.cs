@@ -14,7 +14,6 @@ namespace Kies.Plugin.AStore.Controllers
     using static Kies.Plugin.AStore.Models.CommonResource;
     using Kies.Plugin.AStore.Properties;
     using Kies.Plugin.AStore.ViewModels;
-    using Kies.MVVM.Controls;
 
     public abstract partial class AStoreCore
     {

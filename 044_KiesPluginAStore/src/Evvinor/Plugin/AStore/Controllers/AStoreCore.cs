@@ -1,4 +1,3 @@
-using Kies.Locale.Commons;
 using Kies.Plugin.AStore.ViewModels;
 using Kies.Plugin.AStore.Controllers.Utils;
 

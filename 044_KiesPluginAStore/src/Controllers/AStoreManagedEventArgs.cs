@@ -1,0 +1,75 @@
+using Kies.Plugin.AStore.Models;
+using Kies.Plugin.AStore.Views.Dialogs;
+
+namespace Kies.Plugin.AStore.Controllers
+{
+    /// <summary>
+    /// Tells the caller what to resume after sign-in. Each constructor sets exactly one payload,
+    /// and the other payloads stay null, so readers should pick the payload that matches
+    /// NextJobType.
+    /// </summary>
+    public sealed class AStoreSignInNextJobArgs : AStoreManagedArgs
+    {
+        private AStoreSignInNextJobType _nextJobType;
+        public AStoreSignInNextJobType NextJobType
+        {
+            get { return _nextJobType; }
+        }
+
+        private AStorePurchaseArgs _purchaseArgs;
+        public AStorePurchaseArgs PurchaseArgs
+        {
+            get { return _purchaseArgs; }
+        }
+
+        private AStorePurchaseHistoryListRequestArgs _purchaseHistoryArgs;
+        public AStorePurchaseHistoryListRequestArgs PurchaseHistoryArgs
+        {
+            get { return _purchaseHistoryArgs; }
+        }
+
+        private string _pgUri;
+        public string PGUri
+        {
+            get { return _pgUri; }
+        }
+
+        private AStoreAddWishListRequestArgs _addWishListArgs;
+        public AStoreAddWishListRequestArgs AddWishListArgs
+        {
+            get { return _addWishListArgs; }
+        }
+
+        public AStoreSignInNextJobArgs(AStoreSignInNextJobType nextJobType, AStorePurchaseArgs purchaseArgs)
+        {
+            _nextJobType = nextJobType;
+            _purchaseArgs = purchaseArgs;
+        }
+
+        public AStoreSignInNextJobArgs(AStoreSignInNextJobType nextJobType, AStorePurchaseHistoryListRequestArgs purchaseHistoryArgs)
+        {
+            _nextJobType = nextJobType;
+            _purchaseHistoryArgs = purchaseHistoryArgs;
+        }
+
+        public AStoreSignInNextJobArgs(AStoreSignInNextJobType nextJobType, string pgUri)
+        {
+            _nextJobType = nextJobType;
+            _pgUri = pgUri;
+        }
+
+        public AStoreSignInNextJobArgs(AStoreSignInNextJobType nextJobType, AStoreAddWishListRequestArgs addWishListArgs)
+        {
+            _nextJobType = nextJobType;
+            _addWishListArgs = addWishListArgs;
+        }
+
+        /// <summary>
+        /// For next jobs that need no payload, every payload property is null.
+        /// </summary>
+        public AStoreSignInNextJobArgs(AStoreSignInNextJobType nextJobType)
+        {
+            _nextJobType = nextJobType;
+        }
+    }
+}
