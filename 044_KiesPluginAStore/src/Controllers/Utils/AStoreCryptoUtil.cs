@@ -4,6 +4,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Text;
+using AStorePluginLib;
 
 namespace Kies.Plugin.AStore.Controllers.Utils
 {

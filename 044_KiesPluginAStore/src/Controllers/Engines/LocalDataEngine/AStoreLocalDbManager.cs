@@ -2,6 +2,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines.LocalDataEngine
 {
   using System;
   using System.Data;
+  using System.Data.SQLite;
   using System.IO;
 
   using Kies.Plugin.AStore.Controllers.Utils;
