@@ -1,3 +1,4 @@
+using System;
 using Kies.Plugin.AStore.Models;
 using Kies.Plugin.AStore.Views.Dialogs;
 
@@ -71,5 +72,38 @@ namespace Kies.Plugin.AStore.Controllers
         {
             _nextJobType = nextJobType;
         }
+    }
+
+    /// <summary>
+    /// Sent when the store's disclaimer step ends: whether the user agreed.
+    /// </summary>
+    public class DisclaimerAgree : EventArgs
+    {
+        public readonly bool IsAgree;
+
+        public DisclaimerAgree(bool isAgree)
+        {
+            this.IsAgree = isAgree;
+        }
+    }
+
+    /// <summary>
+    /// Sent when the Apps for me agreement state is known.
+    /// </summary>
+    public class AppsForMeEventArgs : EventArgs
+    {
+        public readonly AStoreAppsForMeStatus Status;
+
+        public AppsForMeEventArgs(AStoreAppsForMeStatus status)
+        {
+            this.Status = status;
+        }
+    }
+
+    /// <summary>
+    /// The result handed to a bulk download's completion. No caller reads a member of it yet.
+    /// </summary>
+    public class AStoreResultValueArgs : EventArgs
+    {
     }
 }

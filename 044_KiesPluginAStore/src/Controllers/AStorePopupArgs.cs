@@ -1,4 +1,5 @@
 using System.Windows;
+using Kies.Plugin.AStore.ViewModels;
 
 namespace Kies.Plugin.AStore.Controllers
 {

@@ -145,5 +145,23 @@ namespace Kies.Plugin.AStore.Controllers
         HomeInit
     }
 
-    
+    /// <summary>
+    /// How a layer popup is framed: with a title bar (with or without its close button), without
+    /// one over the whole area, or as the promotion popup.
+    /// </summary>
+    public enum LayerPopupStyle
+    {
+        Title,
+        TitleNonClose,
+        NonTitleFull,
+        Promotion
+    }
+
+    /// <summary>
+    /// The kind of option detail a direct navigation opens. No caller names a value yet.
+    /// </summary>
+    public enum AStoreOptionNormalType
+    {
+    }
+
 }

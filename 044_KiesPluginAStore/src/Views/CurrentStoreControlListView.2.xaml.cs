@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Kies.Plugin.AStore.Controllers.Commons;
 using System.Xml.Serialization;
-using StoreLib.Models;
+using Kies.Plugin.StoreLib.Models;
 using Kies.Plugin.AStore.Properties;
 using Kies.UI.Dialogs;
 

@@ -6,6 +6,7 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Properties;
+using Kies.UI.Controls;
 namespace Kies.Plugin.AStore.Views
 {
     /// <summary>

@@ -8,7 +8,6 @@ namespace Kies.Plugin.AStore.Views.Controls
     using System.Windows.Input;
     using System.Windows.Shapes;
 
-    using CalleVex.UI.Common;
 
     #endregion using directives
 
