@@ -1,3 +1,4 @@
+using Kies.Plugin.AStore.Models;
 namespace Kies.Plugin.AStore.Controllers
 {
     #region using
@@ -7,7 +8,6 @@ namespace Kies.Plugin.AStore.Controllers
     using Kies.Plugin.AStore.Controllers.Engines.NavigationEngine;
     using Kies.Plugin.AStore.Controllers.Utils;
     using Kies.Plugin.AStore.Interfaces;
-    using Kies.Plugin.AStore.Models;
     using static Kies.Plugin.AStore.Models.CommonResource;
     using Kies.Plugin.AStore.Properties;
     using Kies.Plugin.AStore.ViewModels;

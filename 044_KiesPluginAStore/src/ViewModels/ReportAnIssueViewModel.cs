@@ -1,3 +1,4 @@
+using Kies.Plugin.AStore.Models;
 namespace Kies.Plugin.AStore.ViewModels
 {
     using Controllers;
@@ -7,7 +8,6 @@ namespace Kies.Plugin.AStore.ViewModels
     using System.Xml.Linq;
     using Kies.MVVM;
     using System.Windows.Input;
-    using Models;
     using System.Windows;
     using static Kies.Plugin.AStore.Models.CommonResource;
     using System.Windows.Threading;

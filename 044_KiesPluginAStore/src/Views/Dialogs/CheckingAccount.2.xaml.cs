@@ -1,3 +1,4 @@
+using Kies.Plugin.AStore.Models;
 namespace Kies.Plugin.AStore.Views.Dialogs
 {
 	using System;
@@ -6,7 +7,6 @@ namespace Kies.Plugin.AStore.Views.Dialogs
 	using System.Xml.Linq;
 	using Kies.Plugin.AStore.Controllers;
 	using Kies.Plugin.AStore.Controllers.Utils;
-	using Kies.Plugin.AStore.Models;
 	using static Kies.Plugin.AStore.Models.CommonResource;
 	using Kies.UI.Dialogs;
 

@@ -1,3 +1,4 @@
+using Kies.Plugin.AStore.Models;
 namespace Kies.Plugin.AStore.Controllers
 {
     using System;
@@ -10,7 +11,6 @@ namespace Kies.Plugin.AStore.Controllers
     using Kies.Plugin.AStore.Controllers.Engines;
     using Kies.Plugin.AStore.Controllers.Engines.LocalDataEngine;
     using Kies.Plugin.AStore.Controllers.Utils;
-    using Kies.Plugin.AStore.Models;
     using static Kies.Plugin.AStore.Models.CommonResource;
     using Kies.Plugin.AStore.Properties;
     using Kies.Plugin.AStore.ViewModels;
