@@ -72,7 +72,7 @@ namespace Kies.Plugin.AStore.Controllers
 
             try
             {
-                resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
 
                 switch (resultCode)
                 {
@@ -86,7 +86,7 @@ namespace Kies.Plugin.AStore.Controllers
                             if (bs != null)
                                 bs(this, new PurchaseCompleteEventArgs(true));
                         }
-                        else if (!bool.TryParse(AStoreUtil.GetElementValue(xDoc.Root, "easyBuyYn", string.Empty), out tempEasyBuyYn))
+                        else if (!bool.TryParse(AStoreXmlUtil.GetElementValue(xDoc.Root, "easyBuyYn", string.Empty), out tempEasyBuyYn))
                         {
                             OpenMessageLayerPopup(AStoreMessageBoxNormal.NetworkError, null);
                             DoDownloadCancelProcess(requestID);
@@ -108,11 +108,11 @@ namespace Kies.Plugin.AStore.Controllers
                                 // characters of the session cookie and the shop ID. A cookie value
                                 // shorter than 52 characters makes Substring throw, and the outer
                                 // catch turns that into the generic purchase error.
-                                easyBuyUri = AStoreUtil.GetElementValue(xDoc.Root, "pgUri2") + "&ticket=" + AStoreCryptoUtil.GetPhrase(_webDataEngine.SessionCookie.Value.Substring(0, 52), StoreCommon.ShopID);
+                                easyBuyUri = AStoreXmlUtil.GetElementValue(xDoc.Root, "pgUri2") + "&ticket=" + AStoreCryptoUtil.GetPhrase(_webDataEngine.SessionCookie.Value.Substring(0, 52), StoreCommon.ShopID);
                             }
                             else
                             {
-                                easyBuyUri = AStoreUtil.GetElementValue(xDoc.Root, "pgUri");
+                                easyBuyUri = AStoreXmlUtil.GetElementValue(xDoc.Root, "pgUri");
                             }
 
                             AStoreLogger.Information("[AStoreCore] Credit card is not set. Popup credit card setting dialog.");
@@ -168,7 +168,7 @@ namespace Kies.Plugin.AStore.Controllers
 
             try
             {
-                resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
 
 
                 switch (resultCode)
@@ -196,13 +196,13 @@ namespace Kies.Plugin.AStore.Controllers
                         // key. A URI without '?' makes the index 1 lookup throw, which the catch
                         // below reports as the generic purchase error.
                         string strDownloadKey = strDownloadUri.Split('?')[1];
-                        string strOrderID = AStoreUtil.GetElementValue(xDoc.Root, "orderId");
+                        string strOrderID = AStoreXmlUtil.GetElementValue(xDoc.Root, "orderId");
                         string strProdName = string.Empty;
                         XElement elementComplete = xDoc.Root.Element("completeList");
 
                         if (elementComplete != null)
                         {
-                            strProdName = AStoreUtil.GetElementValue(elementComplete, "productName");
+                            strProdName = AStoreXmlUtil.GetElementValue(elementComplete, "productName");
                         }
 
                         retItem.OrderID = strOrderID;
@@ -267,13 +267,13 @@ namespace Kies.Plugin.AStore.Controllers
 
             try
             {
-                resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
 
                 switch (resultCode)
                 {
                     case "0":
                         // The order ID is read but its value is not used.
-                        AStoreUtil.GetElementValue(xDoc.Root, "orderId");
+                        AStoreXmlUtil.GetElementValue(xDoc.Root, "orderId");
 
                         // A cancelled install returns at once. The finally-style steps below
                         // (refresh, waiting item, next install job) are skipped for it.

@@ -28,7 +28,7 @@ namespace Kies.Plugin.AStore.Controllers {
             string strResultCode = string.Empty;
 
             try {
-                strResultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                strResultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
 
                 // Code 0 needs nothing more. Code 1099 is a web engine error and is shown to the
                 // user with its code. Any other code is only logged.
@@ -62,7 +62,7 @@ namespace Kies.Plugin.AStore.Controllers {
             string devieId = string.Empty;
 
             try {
-                strResultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                strResultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
 
                 switch (strResultCode) {
                     case "0":
@@ -70,7 +70,7 @@ namespace Kies.Plugin.AStore.Controllers {
                         XElement xeDeviceID = xDoc.Root.Element("default");
 
                         if (xeDeviceID != null) {
-                            devieId = AStoreUtil.GetElementValue(xeDeviceID, "deviceId");
+                            devieId = AStoreXmlUtil.GetElementValue(xeDeviceID, "deviceId");
                         }
 
                         // this case the MyPhoneList has updated. it is necessary to update device information.
@@ -89,7 +89,7 @@ namespace Kies.Plugin.AStore.Controllers {
                                         // so the order in which they finish depends on the
                                         // service.
                                         foreach (XElement xeItem in xDoc.Root.Elements("device")) {
-                                            string strDeviceID = AStoreUtil.GetElementValue(xeItem, "deviceId");
+                                            string strDeviceID = AStoreXmlUtil.GetElementValue(xeItem, "deviceId");
                                             RequestService(AStoreServiceRequest.deleteDevice, CallbackDeleteDevice, new AStoreDeleteDeviceRequestArgs(strDeviceID));
                                         }
 
@@ -141,12 +141,12 @@ namespace Kies.Plugin.AStore.Controllers {
             string devieId = string.Empty;
 
             try {
-                strResultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                strResultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
 
                 switch (strResultCode) {
                     case "0":
                         foreach (XElement xeItem in xDoc.Root.Elements("device")) {
-                            devieId = AStoreUtil.GetElementValue(xeItem, "deviceId");
+                            devieId = AStoreXmlUtil.GetElementValue(xeItem, "deviceId");
                             RequestService(AStoreServiceRequest.deleteDevice, CallbackDeleteDevice, new AStoreDeleteDeviceRequestArgs(devieId));
                         }
                         break;
@@ -162,7 +162,7 @@ namespace Kies.Plugin.AStore.Controllers {
             string strResultCode = string.Empty;
 
             try {
-                strResultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                strResultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
 
                 switch (strResultCode) {
                     case "0":
@@ -179,7 +179,7 @@ namespace Kies.Plugin.AStore.Controllers {
             string strResultCode = string.Empty;
 
             try {
-                strResultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                strResultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
 
                 switch (strResultCode) {
                     case "0":
@@ -198,7 +198,7 @@ namespace Kies.Plugin.AStore.Controllers {
             string strResultCode = string.Empty;
 
             try {
-                strResultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                strResultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
 
                 switch (strResultCode) {
                     case "0":
@@ -234,7 +234,7 @@ namespace Kies.Plugin.AStore.Controllers {
             string strResultCode = string.Empty;
 
             try {
-                strResultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                strResultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
 
                 switch (strResultCode) {
                     case "0":
@@ -244,7 +244,7 @@ namespace Kies.Plugin.AStore.Controllers {
                             // Sign-in is queued on the current dispatcher rather than run inside
                             // this reply handler.
                             action = new Action(() => {
-                                string userID = AStoreUtil.GetElementValue(xDoc.Root, "userId");
+                                string userID = AStoreXmlUtil.GetElementValue(xDoc.Root, "userId");
                                 // The password is not in the reply. The stored UserPassword is
                                 // passed on as it is.
                                 string password = UserPassword;
@@ -256,8 +256,8 @@ namespace Kies.Plugin.AStore.Controllers {
                                     // A missing nameAuthYn or realAge falls back to "False" or
                                     // "0". A value that does not parse also gives false and 0, so
                                     // sign-in still goes ahead.
-                                    blNameAuthYn = Boolean.Parse(AStoreUtil.GetElementValue(xDoc.Root, "nameAuthYn", Boolean.FalseString));
-                                    intRealage = int.Parse(AStoreUtil.GetElementValue(xDoc.Root, "realAge", "0"));
+                                    blNameAuthYn = Boolean.Parse(AStoreXmlUtil.GetElementValue(xDoc.Root, "nameAuthYn", Boolean.FalseString));
+                                    intRealage = int.Parse(AStoreXmlUtil.GetElementValue(xDoc.Root, "realAge", "0"));
                                 } catch (Exception ex) {
                                     AStoreLogger.Error("[SignIn]Parsing Error",ex);
 
@@ -281,7 +281,7 @@ namespace Kies.Plugin.AStore.Controllers {
                     case "20":
                         string strReturnURL = string.Empty;
                         string strNation = string.Empty;
-                        strReturnURL = AStoreUtil.GetElementValue(xDoc.Root, "returnUri");
+                        strReturnURL = AStoreXmlUtil.GetElementValue(xDoc.Root, "returnUri");
                         // The part of returnUri before the first '-' is read as a store nation
                         // code. It is turned into an GALSAREN and then a country name, and that name is
                         // used for both the current and next nation in the popup.
@@ -330,7 +330,7 @@ namespace Kies.Plugin.AStore.Controllers {
 
             try {
                 // 결과값, Notification
-                strResultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                strResultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
                 switch (strResultCode) {
                     case "0":
                         XElement xNotifications = xDoc.Root.Element("notificationList");
@@ -338,11 +338,11 @@ namespace Kies.Plugin.AStore.Controllers {
                         if (xDoc.Root.Element("notificationList") != null) {
                             foreach (XElement xeItem in xNotifications.Elements("notification")) {
                                 // 타입.
-                                strNotificationType = AStoreUtil.GetElementValue(xeItem, "notificationType");
-                                strNotificationValue = AStoreUtil.GetElementValue(xeItem, "notificationValue");
-                                strNotificationTitle = AStoreUtil.GetElementValue(xeItem, "notificationTitle");
-                                strNotificationContent = AStoreUtil.GetElementValue(xeItem, "notificationContent");
-                                strNotificationImgUrl = AStoreUtil.GetElementValue(xeItem, "notificationImgUrl");
+                                strNotificationType = AStoreXmlUtil.GetElementValue(xeItem, "notificationType");
+                                strNotificationValue = AStoreXmlUtil.GetElementValue(xeItem, "notificationValue");
+                                strNotificationTitle = AStoreXmlUtil.GetElementValue(xeItem, "notificationTitle");
+                                strNotificationContent = AStoreXmlUtil.GetElementValue(xeItem, "notificationContent");
+                                strNotificationImgUrl = AStoreXmlUtil.GetElementValue(xeItem, "notificationImgUrl");
 
 
                                 // 리스트를 돌면서 타입별로 보내줌.

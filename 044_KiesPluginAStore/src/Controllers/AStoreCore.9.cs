@@ -85,7 +85,7 @@ namespace Kies.Plugin.AStore.Controllers
             {
                 // The country list is accepted only when resultCode is exactly "0"; a missing Root
                 // also lands in the catch below and ends at the plugin-init error screen.
-                resultCode = AStoreUtil.GetElementValue(countryListXDoc.Root, "resultCode");
+                resultCode = AStoreXmlUtil.GetElementValue(countryListXDoc.Root, "resultCode");
                 if (resultCode != "0")
                 {
                     throw new AStoreParsingException("countryList's resultCode is not 0");
@@ -119,7 +119,7 @@ namespace Kies.Plugin.AStore.Controllers
 
             try
             {
-                resultCode = AStoreUtil.GetElementValue(stringResourceXDoc.Root, "resultCode");
+                resultCode = AStoreXmlUtil.GetElementValue(stringResourceXDoc.Root, "resultCode");
                 if (resultCode != "0")
                 {
                     throw new AStoreParsingException("countryList's resultCode is not 0.");

@@ -81,7 +81,7 @@ namespace Kies.Plugin.AStore.Controllers
                     _isPurchaseClicked = false;
                 }
 
-                buyYn = AStoreUtil.GetElementValue(xDoc.Root, "buyYn");
+                buyYn = AStoreXmlUtil.GetElementValue(xDoc.Root, "buyYn");
 
                 // A missing buyYn element is expected to throw here and be handled by the catch,
                 // which only logs resultCode. "true" means already bought, and the item is dropped
@@ -95,7 +95,7 @@ namespace Kies.Plugin.AStore.Controllers
                         break;
                     case "false":
                         AStoreLogger.Error(string.Format("[AStoreManager] {0} is not purchased ever!", reqItem.ProductName));
-                        string purchaseUri = AStoreUtil.GetElementValue(xDoc.Root, "buyUri");
+                        string purchaseUri = AStoreXmlUtil.GetElementValue(xDoc.Root, "buyUri");
 
                         if (product != null)
                         {
@@ -116,7 +116,7 @@ namespace Kies.Plugin.AStore.Controllers
             {
                 AStoreLogger.Error("[AStoreManager] An exception has occurred while parse response of purchaseYn.as!", ex);
 
-                resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
                 switch (resultCode)
                 {
                     case "0":
@@ -154,13 +154,13 @@ namespace Kies.Plugin.AStore.Controllers
             
             try
             {
-                resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
 
                 switch (resultCode)
                 {
                     case "0":
-                        appPlatform = AStoreUtil.GetElementValue(xDoc.Root, "osName");
-                        appPlatformVer = AStoreUtil.GetElementValue(xDoc.Root, "apiVer");
+                        appPlatform = AStoreXmlUtil.GetElementValue(xDoc.Root, "osName");
+                        appPlatformVer = AStoreXmlUtil.GetElementValue(xDoc.Root, "apiVer");
                         AStoreLogger.Information(string.Format("[AStoreManager] {0} appl's platform : {1}, platform ver : {2}", item.ProductName, appPlatform, appPlatformVer));
 
                         // 폭폭-2257 AppVersion 체크(for Android)
@@ -552,13 +552,13 @@ namespace Kies.Plugin.AStore.Controllers
                 Product product = _nameAuthCheckDic[requestID];
                 _nameAuthCheckDic.Remove(requestID);
 
-                string result = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                string result = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
 
                 switch (result)
                 {
                     case "0":
                         bool isPsmsProduct = false;
-                        bool.TryParse(AStoreUtil.GetElementValue(xDoc.Root, "isPsmsProduct"), out isPsmsProduct);
+                        bool.TryParse(AStoreXmlUtil.GetElementValue(xDoc.Root, "isPsmsProduct"), out isPsmsProduct);
             
                         // A PSMS-only product ends the flow here, before the age limit is read, so
                         // DoPurchase is never reached for it.
@@ -571,7 +571,7 @@ namespace Kies.Plugin.AStore.Controllers
                         // The product's AgeLimit is overwritten from the apiInfo response before
                         // the check, so CheckAgeLimitForPurchase always sees the server value and
                         // not the one the list or detail page carried.
-                        product.AgeLimit = AStoreUtil.GetElementValue(xDoc.Root, "ageLimit");
+                        product.AgeLimit = AStoreXmlUtil.GetElementValue(xDoc.Root, "ageLimit");
                         CheckAgeLimitForPurchase(product);
                         break;
                     default:

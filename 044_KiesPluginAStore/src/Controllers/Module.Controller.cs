@@ -29,7 +29,7 @@ namespace Kies.Plugin.AStore.Controllers
 
             try
             {
-                resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
                 switch (resultCode)
                 {
                     case "0":
@@ -42,7 +42,7 @@ namespace Kies.Plugin.AStore.Controllers
                             System.Xml.Linq.XElement dataResEle = xDoc.Root.Element("dataResource");
                             if (dataResEle != null)
                             {
-                                CurrentShopID = AStoreUtil.GetElementValue(dataResEle, "shopId");
+                                CurrentShopID = AStoreXmlUtil.GetElementValue(dataResEle, "shopId");
                             }
 
                             // save the server-provided supported device group xml value, :  used when clicked request with product list only deviceid (i.e. new arrival)

@@ -155,7 +155,7 @@ namespace Kies.Plugin.AStore.ViewModels
             string resultCode = string.Empty;
             try
             {
-                resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
                
                 switch (resultCode)
                 {
@@ -214,7 +214,7 @@ namespace Kies.Plugin.AStore.ViewModels
             string resultCode = string.Empty;
             try
             {
-                resultCode= AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                resultCode= AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
 
              
                 switch (resultCode)
@@ -277,7 +277,7 @@ namespace Kies.Plugin.AStore.ViewModels
             CommentList tempList = new CommentList();
             try
             {
-                resultCode= AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                resultCode= AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
 
                
 
@@ -288,12 +288,12 @@ namespace Kies.Plugin.AStore.ViewModels
                         // Each missing summary element falls back to a default ("0" or "false"),
                         // so the bool.Parse calls below see "false" rather than null when an
                         // element is absent.
-                        tempList.AverageRating = AStoreUtil.GetElementValue(xDoc.Root, "averageRating","0");
-                        tempList.MyRating = AStoreUtil.GetElementValue(xDoc.Root, "myRating", "0");
-                        tempList.RatingYN = AStoreUtil.GetElementValue(xDoc.Root, "ratingYn","false");
-                        tempList.BuyYN = AStoreUtil.GetElementValue(xDoc.Root, "buyYn","false");
-                        tempList.TotalCount = AStoreUtil.GetElementValue(xDoc.Root, "totalCount", "0");
-                        tempList.LoginYN = AStoreUtil.GetElementValue(xDoc.Root, "loginYn", "false");
+                        tempList.AverageRating = AStoreXmlUtil.GetElementValue(xDoc.Root, "averageRating","0");
+                        tempList.MyRating = AStoreXmlUtil.GetElementValue(xDoc.Root, "myRating", "0");
+                        tempList.RatingYN = AStoreXmlUtil.GetElementValue(xDoc.Root, "ratingYn","false");
+                        tempList.BuyYN = AStoreXmlUtil.GetElementValue(xDoc.Root, "buyYn","false");
+                        tempList.TotalCount = AStoreXmlUtil.GetElementValue(xDoc.Root, "totalCount", "0");
+                        tempList.LoginYN = AStoreXmlUtil.GetElementValue(xDoc.Root, "loginYn", "false");
 
 
                         int resultCount = 0;
@@ -313,11 +313,11 @@ namespace Kies.Plugin.AStore.ViewModels
                                 foreach (XElement item in commentElement.Elements("commentInfo"))
                                 {
                                     Comment comment = new Comment();
-                                    comment.Name = AStoreUtil.GetElementValue(item, "name");
-                                    comment.Date = AStoreUtil.GetElementValue(item, "date");
-                                    comment.Content = AStoreUtil.GetElementValue(item, "comment");
-                                    comment.ID = AStoreUtil.GetElementValue(item, "commentId");
-                                    comment.ButtonAuthYN = AStoreUtil.GetElementValue(item, "buttonAuthYn");
+                                    comment.Name = AStoreXmlUtil.GetElementValue(item, "name");
+                                    comment.Date = AStoreXmlUtil.GetElementValue(item, "date");
+                                    comment.Content = AStoreXmlUtil.GetElementValue(item, "comment");
+                                    comment.ID = AStoreXmlUtil.GetElementValue(item, "commentId");
+                                    comment.ButtonAuthYN = AStoreXmlUtil.GetElementValue(item, "buttonAuthYn");
                                     commentList.Add(comment);
                                 }
 

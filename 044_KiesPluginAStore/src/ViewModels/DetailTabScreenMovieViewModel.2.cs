@@ -80,7 +80,7 @@ namespace Kies.Plugin.AStore.ViewModels
 
             try
             {
-                resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
                 switch (resultCode)
                 {
                     // Only resultCode "0" yields movies; any other code is logged and falls
@@ -90,7 +90,7 @@ namespace Kies.Plugin.AStore.ViewModels
                             _screenMovies = new List<string>();
 
                             // movie1
-                            string screenMovie = AStoreUtil.GetElementValue(xDoc.Root, "movie1");
+                            string screenMovie = AStoreXmlUtil.GetElementValue(xDoc.Root, "movie1");
                             if (!string.IsNullOrEmpty(screenMovie))
                             {
                                 // Re-reads the raw element value, so movie1 uses the element's own
@@ -101,7 +101,7 @@ namespace Kies.Plugin.AStore.ViewModels
                             }
 
                             // movie2
-                            screenMovie = AStoreUtil.GetElementValue(xDoc.Root, "movie2");
+                            screenMovie = AStoreXmlUtil.GetElementValue(xDoc.Root, "movie2");
                             if (!string.IsNullOrEmpty(screenMovie))
                             {
                                 _screenMovies.Add(GetVideoKey(screenMovie));
@@ -109,7 +109,7 @@ namespace Kies.Plugin.AStore.ViewModels
                             }
 
                             // movie3
-                            screenMovie = AStoreUtil.GetElementValue(xDoc.Root, "movie3");
+                            screenMovie = AStoreXmlUtil.GetElementValue(xDoc.Root, "movie3");
                             if (!string.IsNullOrEmpty(screenMovie))
                             {
                                 _screenMovies.Add(GetVideoKey(screenMovie));
@@ -117,7 +117,7 @@ namespace Kies.Plugin.AStore.ViewModels
                             }
 
                             // movie4
-                            screenMovie = AStoreUtil.GetElementValue(xDoc.Root, "movie4");
+                            screenMovie = AStoreXmlUtil.GetElementValue(xDoc.Root, "movie4");
                             if (!string.IsNullOrEmpty(screenMovie))
                             {
                                 _screenMovies.Add(GetVideoKey(screenMovie));

@@ -238,7 +238,7 @@ namespace Kies.Plugin.AStore.ViewModels
             try
             {
                 // A null xDoc or missing root ends up in the catch below and is only logged.
-                resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
                 switch (resultCode)
                 {
                     //성공

@@ -162,7 +162,7 @@ namespace Kies.Plugin.AStore.ViewModels
 			string text = string.Empty;
 			try
 			{
-				text = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+				text = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
 				string text2 = text;
 				string text3 = text2;
 				if (text2 != null && text3 == "0")
@@ -201,7 +201,7 @@ namespace Kies.Plugin.AStore.ViewModels
 			string text = string.Empty;
 			try
 			{
-				text = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+				text = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
 				switch (text)
 				{
 				case "0":
@@ -239,7 +239,7 @@ namespace Kies.Plugin.AStore.ViewModels
 			string text = string.Empty;
 			try
 			{
-				text = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+				text = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
 				string text2 = text;
 				string text3 = text2;
 				if (text2 != null && text3 == "0")

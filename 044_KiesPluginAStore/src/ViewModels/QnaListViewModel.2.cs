@@ -185,7 +185,7 @@ namespace Kies.Plugin.AStore.ViewModels
             string resultCode = string.Empty;
             try
             {
-                resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
                 switch (resultCode)
                 {
                     case "0":

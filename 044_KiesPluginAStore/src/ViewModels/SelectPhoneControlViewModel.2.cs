@@ -71,7 +71,7 @@ namespace Kies.Plugin.AStore.ViewModels
 			string empty = string.Empty;
 			try
 			{
-				empty = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+				empty = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
 				string text = empty;
 				string text2 = text;
 				// Only resultCode "0" is treated as success; anything else is logged and the

@@ -230,8 +230,8 @@ namespace Kies.Plugin.AStore.ViewModels
         {
             try
             {
-                string resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
-                string realAge = AStoreUtil.GetElementValue(xDoc.Root, "realAge");
+                string resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
+                string realAge = AStoreXmlUtil.GetElementValue(xDoc.Root, "realAge");
 
                 AStoreLogger.Information(string.Format("[AuthenticationViewModel] resultCode : {0}", resultCode));
 

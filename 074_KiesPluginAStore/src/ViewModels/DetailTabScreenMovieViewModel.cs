@@ -105,13 +105,13 @@ namespace Kies.Plugin.AStore.ViewModels
 
             try
             {
-                resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
                 switch (resultCode)
                 {
                     case "0":
                         _screenMovies = new List<string>();
 
-                        string movieUrl = AStoreUtil.GetElementValue(xDoc.Root, "movie1");
+                        string movieUrl = AStoreXmlUtil.GetElementValue(xDoc.Root, "movie1");
                         if (!string.IsNullOrEmpty(movieUrl))
                         {
                             movieUrl = (string) xDoc.Root.Element("movie1") ?? string.Empty;
@@ -119,21 +119,21 @@ namespace Kies.Plugin.AStore.ViewModels
                             _receivedCount++;
                         }
 
-						movieUrl = AStoreUtil.GetElementValue(xDoc.Root, "movie2");
+						movieUrl = AStoreXmlUtil.GetElementValue(xDoc.Root, "movie2");
 						if (!string.IsNullOrEmpty(movieUrl))
 						{
 							_screenMovies.Add(GetVideoKey(movieUrl));
 							_receivedCount++;
 						}
 
-						movieUrl = AStoreUtil.GetElementValue(xDoc.Root, "movie3");
+						movieUrl = AStoreXmlUtil.GetElementValue(xDoc.Root, "movie3");
 						if (!string.IsNullOrEmpty(movieUrl))
 						{
 							_screenMovies.Add(GetVideoKey(movieUrl));
 							_receivedCount++;
 						}
 
-						movieUrl = AStoreUtil.GetElementValue(xDoc.Root, "movie4");
+						movieUrl = AStoreXmlUtil.GetElementValue(xDoc.Root, "movie4");
 						if (!string.IsNullOrEmpty(movieUrl))
 						{
 							_screenMovies.Add(GetVideoKey(movieUrl));

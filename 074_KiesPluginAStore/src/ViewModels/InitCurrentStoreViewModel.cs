@@ -38,7 +38,7 @@ namespace Kies.Plugin.AStore.ViewModels
         {
             // Only "0" counts as success. Any other code opens the error frame with a StoreInit
             // rollback. The indicator is hidden in both cases.
-            var resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+            var resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
             if (resultCode == "0")
             {
                 var continentList = new ContinentList();
@@ -68,7 +68,7 @@ namespace Kies.Plugin.AStore.ViewModels
             var continents = xEl.Descendants("continentInfo")
                 .Select(item => new Continent
                 {
-                    ContinentName = AStoreUtil.GetElementValue(item, "continentName"),
+                    ContinentName = AStoreXmlUtil.GetElementValue(item, "continentName"),
                     Nations = ParsingNation(item.Element("nationalList"))
                 });
             return continents;
@@ -86,9 +86,9 @@ namespace Kies.Plugin.AStore.ViewModels
             var nations = xEl.Descendants("nationalInfo")
                 .Select(item => new Nation
                 {
-                    NationID = AStoreUtil.GetElementValue(item, "nationalId"),
-                    NationName = AStoreUtil.GetElementValue(item, "nationalName"),
-                    NationUrl = AStoreUtil.GetElementValue(item, "nationalUri")
+                    NationID = AStoreXmlUtil.GetElementValue(item, "nationalId"),
+                    NationName = AStoreXmlUtil.GetElementValue(item, "nationalName"),
+                    NationUrl = AStoreXmlUtil.GetElementValue(item, "nationalUri")
                 }
                 );
 

@@ -254,7 +254,7 @@ namespace Kies.Plugin.AStore.ViewModels
             string resultCode = string.Empty;
             try
             {
-                resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
                 switch (resultCode)
                 {
                     // Navigates back first so the success popup opens over the previous page.

@@ -110,7 +110,7 @@ namespace Kies.Plugin.AStore.ViewModels
                         case AStoreSignInNextJobType.AddWishList:
                             // Answers the waiting wish-list caller with a locally built response
                             // under request id 0, so the caller still receives a reply.
-                            var renewAddWishListDoc = AStoreUtil.CreateDefaultResponse("2A", string.Empty);
+                            var renewAddWishListDoc = AStoreXmlUtil.CreateDefaultResponse("2A", string.Empty);
                             signIn.GetAddWishListCallback().Invoke(0, renewAddWishListDoc);
                             break;
                     }

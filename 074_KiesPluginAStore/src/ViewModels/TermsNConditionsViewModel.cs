@@ -194,12 +194,12 @@ namespace Kies.Plugin.AStore.ViewModels
             string strDisclaimer = string.Empty;            
             try
             {
-                strResultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                strResultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
 
                 switch(strResultCode)
                 {
                     case "0":
-                        strDisclaimer = AStoreUtil.GetElementValue(xDoc.Root, "singleStringValue");
+                        strDisclaimer = AStoreXmlUtil.GetElementValue(xDoc.Root, "singleStringValue");
 
                         if(strDisclaimer == null)
                         {

@@ -1137,9 +1137,9 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             XElement data = doc.Root.Element("dataResource");
             XElement icon = doc.Root.Element("iconResource");
 
-            model.Currency = AStoreUtil.GetElementValue(data, "currency");
-            model.CurrencyUnitPrecedes = AStoreUtil.GetElementValue(data, "currencyUnitPrecedes");
-            model.ShopID = AStoreUtil.GetElementValue(data, "shopId");
+            model.Currency = AStoreXmlUtil.GetElementValue(data, "currency");
+            model.CurrencyUnitPrecedes = AStoreXmlUtil.GetElementValue(data, "currencyUnitPrecedes");
+            model.ShopID = AStoreXmlUtil.GetElementValue(data, "shopId");
 
             // Purchase methods and the license URL are read only when the current GALSAREN is "460".
             // For any other GALSAREN they are cleared to null and an empty string, so callers have to
@@ -1147,7 +1147,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             if(AStoreStatic.CurrentGALSAREN.Equals("460"))
             {
                 model.PurchaseMethods = ParsingPurchaseMethodList(data.Element("purchaseMethodList"));
-                model.LicenseUrl = AStoreUtil.GetElementValue(data, "licenseUrl");
+                model.LicenseUrl = AStoreXmlUtil.GetElementValue(data, "licenseUrl");
             }
             else
             {
@@ -1155,38 +1155,38 @@ namespace Kies.Plugin.AStore.Controllers.Commons
                 model.LicenseUrl = string.Empty;
             }
 
-            model.disclaimerVersion = AStoreUtil.GetElementValue(data, "disclaimerVersion", "0.0.0.0");
+            model.disclaimerVersion = AStoreXmlUtil.GetElementValue(data, "disclaimerVersion", "0.0.0.0");
 
             // Each icon group below is optional. When its element is missing, the matching model
             // fields keep their previous values.
             XElement medal = icon.Element("sellerMedalIcon");
             if (medal != null)
             {
-                model.SellerMedalIconGold = AStoreUtil.GetElementValue(medal, "gold");
-                model.SellerMedalIconSilver = AStoreUtil.GetElementValue(medal, "silver");
-                model.SellerMedalIconBronze = AStoreUtil.GetElementValue(medal, "bronze");
-                model.SellerMedalIconPartner = AStoreUtil.GetElementValue(medal, "partner");
+                model.SellerMedalIconGold = AStoreXmlUtil.GetElementValue(medal, "gold");
+                model.SellerMedalIconSilver = AStoreXmlUtil.GetElementValue(medal, "silver");
+                model.SellerMedalIconBronze = AStoreXmlUtil.GetElementValue(medal, "bronze");
+                model.SellerMedalIconPartner = AStoreXmlUtil.GetElementValue(medal, "partner");
             }
 
             XElement coupon = icon.Element("couponIcon");
             if (coupon != null)
             {
-                model.CouponIconNew = AStoreUtil.GetElementValue(coupon, "new");
+                model.CouponIconNew = AStoreXmlUtil.GetElementValue(coupon, "new");
             }
 
             XElement qna = icon.Element("qnaIcon");
             if (qna != null)
             {
-                model.QnaIconNew = AStoreUtil.GetElementValue(qna, "new");
+                model.QnaIconNew = AStoreXmlUtil.GetElementValue(qna, "new");
             }
 
             XElement osCerti = icon.Element("osCertificationIcon");
             if (osCerti != null)
             {
-                model.OsIcon = AStoreUtil.GetElementValue(osCerti, "osIcon");
+                model.OsIcon = AStoreXmlUtil.GetElementValue(osCerti, "osIcon");
             }
 
-            string IsFreeFirstLoc = AStoreUtil.GetElementValue(doc.Root, "freeLoc");
+            string IsFreeFirstLoc = AStoreXmlUtil.GetElementValue(doc.Root, "freeLoc");
             // Only the exact text "0" sets IsFreeFirst. Any other value, including a missing
             // freeLoc element, makes it false.
             if (IsFreeFirstLoc == "0") 
@@ -1198,7 +1198,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
                 model.IsFreeFirst = false;
             }
 
-            var ageLimit = AStoreUtil.GetElementValue(doc.Root, "ageLimit");
+            var ageLimit = AStoreXmlUtil.GetElementValue(doc.Root, "ageLimit");
             // AgeLimit defaults to 18. TryParse sets its out value to 0 on failure, so the default
             // has to be assigned again after a failed parse. For example, "abc" or a missing
             // element gives 18 and "12" gives 12.
@@ -1213,7 +1213,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             // configuration to force which SNS services are shown.
             if (string.IsNullOrEmpty(Settings.Default.SNSType))
             {
-                bIsSNS = AStoreUtil.GetElementValue(doc.Root, "IsSNS");
+                bIsSNS = AStoreXmlUtil.GetElementValue(doc.Root, "IsSNS");
             }
             else
             {
@@ -1231,7 +1231,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
 
 
             // pgType falls back to "0" when the element is missing.
-            model.PGType = AStoreUtil.GetElementValue(doc.Root, "pgType", "0");
+            model.PGType = AStoreXmlUtil.GetElementValue(doc.Root, "pgType", "0");
 
             string Exist = string.Empty;
             // The flag is reset before it is read, so a response with no existNotification clears
@@ -1239,7 +1239,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             // the shared manager, not on the returned model.
             AStoreStatic.AStoreManagerRef.IsNotificationExist = false;
 
-            Exist = AStoreUtil.GetElementValue(doc.Root, "existNotification");
+            Exist = AStoreXmlUtil.GetElementValue(doc.Root, "existNotification");
 
             if (Exist == "1")
             {

@@ -27,7 +27,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             return new ContinentList
                    {
                        Continents = ParsingContinents(xDoc.Root.Element("continentList")),
-                       CurrentNationID = AStoreUtil.GetElementValue(xDoc.Root, "currentNationId")
+                       CurrentNationID = AStoreXmlUtil.GetElementValue(xDoc.Root, "currentNationId")
                    };
         }
 
@@ -122,10 +122,10 @@ namespace Kies.Plugin.AStore.Controllers.Commons
 
             if (couponInfo != null)
             {
-                eligibleCoupon.CouponName = AStoreUtil.GetElementValue(couponInfo, "couponName");
-                eligibleCoupon.DiscountRate = AStoreUtil.GetElementValue(couponInfo, "discountRate");
-                eligibleCoupon.IssueDate = AStoreUtil.GetElementValue(couponInfo, "issueDate");
-                eligibleCoupon.ExpireDate = AStoreUtil.GetElementValue(couponInfo, "expireDate");
+                eligibleCoupon.CouponName = AStoreXmlUtil.GetElementValue(couponInfo, "couponName");
+                eligibleCoupon.DiscountRate = AStoreXmlUtil.GetElementValue(couponInfo, "discountRate");
+                eligibleCoupon.IssueDate = AStoreXmlUtil.GetElementValue(couponInfo, "issueDate");
+                eligibleCoupon.ExpireDate = AStoreXmlUtil.GetElementValue(couponInfo, "expireDate");
             }
 
             return eligibleCoupon;
@@ -159,11 +159,11 @@ namespace Kies.Plugin.AStore.Controllers.Commons
                    {
                        Products = ParsingEventProduct(doc),
                        ProductInfo = ParsingEventProduct(doc).First(),
-                       DiscountYN = AStoreUtil.GetElementValue(doc.Root, "discountYn"),
-                       FreeYN = AStoreUtil.GetElementValue(doc.Root, "freeYn"),
-                       RatePercent = AStoreUtil.GetElementValue(doc.Root, "ratePercent"),
-                       AvailEndDate = AStoreUtil.GetElementValue(doc.Root, "availEndDate"),
-                       EventExplain = AStoreUtil.GetElementValue(doc.Root, "eventExplain")
+                       DiscountYN = AStoreXmlUtil.GetElementValue(doc.Root, "discountYn"),
+                       FreeYN = AStoreXmlUtil.GetElementValue(doc.Root, "freeYn"),
+                       RatePercent = AStoreXmlUtil.GetElementValue(doc.Root, "ratePercent"),
+                       AvailEndDate = AStoreXmlUtil.GetElementValue(doc.Root, "availEndDate"),
+                       EventExplain = AStoreXmlUtil.GetElementValue(doc.Root, "eventExplain")
                    };
         }
 
@@ -178,7 +178,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
                    {
                        PurchaseProducts = ParsingPurchaseProducts(doc),
                        TotalCount = ParsingTotalCount(doc),
-                       UpdateCount = AStoreUtil.GetElementValue(doc.Root, "updateCount")
+                       UpdateCount = AStoreXmlUtil.GetElementValue(doc.Root, "updateCount")
                    };
         }
 
@@ -209,11 +209,11 @@ namespace Kies.Plugin.AStore.Controllers.Commons
                        Comments = ParsingComment(doc),
                        TotalCount = ParsingTotalCount(doc),
                        LoginYN = ParsingLoginYN(doc),
-                       ProductID = AStoreUtil.GetElementValue(doc.Root, "productId"),
-                       AverageRating = AStoreUtil.GetElementValue(doc.Root, "averageRating"),
-                       MyRating = AStoreUtil.GetElementValue(doc.Root, "myRating"),
-                       RatingYN = AStoreUtil.GetElementValue(doc.Root, "ratingYn"),
-                       BuyYN = AStoreUtil.GetElementValue(doc.Root, "buyYn")
+                       ProductID = AStoreXmlUtil.GetElementValue(doc.Root, "productId"),
+                       AverageRating = AStoreXmlUtil.GetElementValue(doc.Root, "averageRating"),
+                       MyRating = AStoreXmlUtil.GetElementValue(doc.Root, "myRating"),
+                       RatingYN = AStoreXmlUtil.GetElementValue(doc.Root, "ratingYn"),
+                       BuyYN = AStoreXmlUtil.GetElementValue(doc.Root, "buyYn")
                    };
         }
 
@@ -228,7 +228,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
                    {
                        Coupons = ParsingCoupon(doc),
                        TotalCount = ParsingTotalCount(doc),
-                       NewCouponYN = AStoreUtil.GetElementValue(doc.Root, "newCouponYn")
+                       NewCouponYN = AStoreXmlUtil.GetElementValue(doc.Root, "newCouponYn")
                    };
         }
 
@@ -281,10 +281,10 @@ namespace Kies.Plugin.AStore.Controllers.Commons
                 {
                     Answer answer = new Answer
                                     {
-                                        AnswerDate = AStoreUtil.GetElementValue(item, "answerDate"),
-                                        AnswerTitle = AStoreUtil.GetElementValue(item, "answerTitle"),
-                                        AnswerRegister = AStoreUtil.GetElementValue(item, "answerRegister"),
-                                        AnswerContent = AStoreUtil.GetElementValue(item, "answerContent")
+                                        AnswerDate = AStoreXmlUtil.GetElementValue(item, "answerDate"),
+                                        AnswerTitle = AStoreXmlUtil.GetElementValue(item, "answerTitle"),
+                                        AnswerRegister = AStoreXmlUtil.GetElementValue(item, "answerRegister"),
+                                        AnswerContent = AStoreXmlUtil.GetElementValue(item, "answerContent")
                                     };
                     answers.Add(answer);
                 }
@@ -307,14 +307,14 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             // element is absent.
             return new ScreenShot
                    {
-                       Img1 = AStoreUtil.GetElementValue(doc.Root, "img1"),
-                       Img2 = AStoreUtil.GetElementValue(doc.Root, "img2"),
-                       Img3 = AStoreUtil.GetElementValue(doc.Root, "img3"),
-                       Img4 = AStoreUtil.GetElementValue(doc.Root, "img4"),
-                       Img1b = AStoreUtil.GetElementValue(doc.Root, "img1b"),
-                       Img2b = AStoreUtil.GetElementValue(doc.Root, "img2b"),
-                       Img3b = AStoreUtil.GetElementValue(doc.Root, "img3b"),
-                       Img4b = AStoreUtil.GetElementValue(doc.Root, "img4b")
+                       Img1 = AStoreXmlUtil.GetElementValue(doc.Root, "img1"),
+                       Img2 = AStoreXmlUtil.GetElementValue(doc.Root, "img2"),
+                       Img3 = AStoreXmlUtil.GetElementValue(doc.Root, "img3"),
+                       Img4 = AStoreXmlUtil.GetElementValue(doc.Root, "img4"),
+                       Img1b = AStoreXmlUtil.GetElementValue(doc.Root, "img1b"),
+                       Img2b = AStoreXmlUtil.GetElementValue(doc.Root, "img2b"),
+                       Img3b = AStoreXmlUtil.GetElementValue(doc.Root, "img3b"),
+                       Img4b = AStoreXmlUtil.GetElementValue(doc.Root, "img4b")
                    };
         }
 
@@ -331,27 +331,27 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             XElement profileEl = doc.Root.Element("memberProfile");
             if (profileEl != null)
             {
-                memberProfile.Email = AStoreUtil.GetElementValue(profileEl, "email");
-                memberProfile.GenderCode = AStoreUtil.GetElementValue(profileEl, "genderCode");
-                memberProfile.FirstName = AStoreUtil.GetElementValue(profileEl, "firstName");
-                memberProfile.LastName = AStoreUtil.GetElementValue(profileEl, "lastName");
-                memberProfile.BirthYear = AStoreUtil.GetElementValue(profileEl, "birthYear");
-                memberProfile.BirthMonth = AStoreUtil.GetElementValue(profileEl, "birthMonth");
-                memberProfile.BirthDate = AStoreUtil.GetElementValue(profileEl, "birthDate");
-                memberProfile.CountryID = AStoreUtil.GetElementValue(profileEl, "countryId");
-                memberProfile.CountryName = AStoreUtil.GetElementValue(profileEl, "countryName");
-                memberProfile.NewsAgreementYN = AStoreUtil.GetElementValue(profileEl, "newsAgreementYn");
-                memberProfile.EasyBuyYN = AStoreUtil.GetElementValue(profileEl, "easyBuyYn");
-                memberProfile.PpcYN = AStoreUtil.GetElementValue(profileEl, "ppcYn");
+                memberProfile.Email = AStoreXmlUtil.GetElementValue(profileEl, "email");
+                memberProfile.GenderCode = AStoreXmlUtil.GetElementValue(profileEl, "genderCode");
+                memberProfile.FirstName = AStoreXmlUtil.GetElementValue(profileEl, "firstName");
+                memberProfile.LastName = AStoreXmlUtil.GetElementValue(profileEl, "lastName");
+                memberProfile.BirthYear = AStoreXmlUtil.GetElementValue(profileEl, "birthYear");
+                memberProfile.BirthMonth = AStoreXmlUtil.GetElementValue(profileEl, "birthMonth");
+                memberProfile.BirthDate = AStoreXmlUtil.GetElementValue(profileEl, "birthDate");
+                memberProfile.CountryID = AStoreXmlUtil.GetElementValue(profileEl, "countryId");
+                memberProfile.CountryName = AStoreXmlUtil.GetElementValue(profileEl, "countryName");
+                memberProfile.NewsAgreementYN = AStoreXmlUtil.GetElementValue(profileEl, "newsAgreementYn");
+                memberProfile.EasyBuyYN = AStoreXmlUtil.GetElementValue(profileEl, "easyBuyYn");
+                memberProfile.PpcYN = AStoreXmlUtil.GetElementValue(profileEl, "ppcYn");
                 // StoreCommon.PGType is compared as a string. Only exactly "1" selects pgUri2; any
                 // other value, including null, falls back to pgUri.
                 if ("1".Equals(StoreCommon.PGType))
                 {
-                    memberProfile.PgUrl = AStoreUtil.GetElementValue(profileEl, "pgUri2");
+                    memberProfile.PgUrl = AStoreXmlUtil.GetElementValue(profileEl, "pgUri2");
                 }
                 else
                 {
-                    memberProfile.PgUrl = AStoreUtil.GetElementValue(profileEl, "pgUri");
+                    memberProfile.PgUrl = AStoreXmlUtil.GetElementValue(profileEl, "pgUri");
                 }
             }
             return memberProfile;
@@ -369,7 +369,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             IEnumerable<Continent> continents = xEl.Descendants("continentInfo").Select(
                 each => new Continent
                 {
-                    ContinentName = AStoreUtil.GetElementValue(each, "continentName"),
+                    ContinentName = AStoreXmlUtil.GetElementValue(each, "continentName"),
                     Nations = ParsingNation(each.Element("nationalList")),
                 });
             return continents;
@@ -394,11 +394,11 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             IEnumerable<PurchaseMethodInfo> cyberCash = xEl.Descendants("purchaseMethodInfo").Where(realCyberCashItem => (string)realCyberCashItem.Element("purchaseMethodType") == "04").Select(
                 realCyberCashItem => new PurchaseMethodInfo
                 {
-                    PurchaseMethodName = AStoreUtil.GetElementValue(realCyberCashItem, "purchaseMethodName"),
-                    PurchaseMethodId = AStoreUtil.GetElementValue(realCyberCashItem, "purchaseMethodId"),
-                    CardCorpSeq = AStoreUtil.GetElementValue(realCyberCashItem, "cardCorpSeq"),
-                    WebUri = AStoreUtil.GetElementValue(realCyberCashItem, "webUri"),
-                    PaymentFlag = AStoreUtil.GetElementValue(realCyberCashItem, "paymentFlag")
+                    PurchaseMethodName = AStoreXmlUtil.GetElementValue(realCyberCashItem, "purchaseMethodName"),
+                    PurchaseMethodId = AStoreXmlUtil.GetElementValue(realCyberCashItem, "purchaseMethodId"),
+                    CardCorpSeq = AStoreXmlUtil.GetElementValue(realCyberCashItem, "cardCorpSeq"),
+                    WebUri = AStoreXmlUtil.GetElementValue(realCyberCashItem, "webUri"),
+                    PaymentFlag = AStoreXmlUtil.GetElementValue(realCyberCashItem, "paymentFlag")
                 });
 
             // The filter compares exactly against "true", so "True", "1" or a missing paymentFlag
@@ -430,11 +430,11 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             IEnumerable<PurchaseMethodInfo> prepaid = xEl.Descendants("purchaseMethodInfo").Where(realPrepaidItem => (string)realPrepaidItem.Element("purchaseMethodType") == "05").Select(
                 realPrepaidItem => new PurchaseMethodInfo
                 {
-                    PurchaseMethodName = AStoreUtil.GetElementValue(realPrepaidItem, "purchaseMethodName"),
-                    PurchaseMethodId = AStoreUtil.GetElementValue(realPrepaidItem, "purchaseMethodId"),
-                    CardCorpSeq = AStoreUtil.GetElementValue(realPrepaidItem, "cardCorpSeq"),
-                    WebUri = AStoreUtil.GetElementValue(realPrepaidItem, "webUri"),
-                    PaymentFlag = AStoreUtil.GetElementValue(realPrepaidItem, "paymentFlag")
+                    PurchaseMethodName = AStoreXmlUtil.GetElementValue(realPrepaidItem, "purchaseMethodName"),
+                    PurchaseMethodId = AStoreXmlUtil.GetElementValue(realPrepaidItem, "purchaseMethodId"),
+                    CardCorpSeq = AStoreXmlUtil.GetElementValue(realPrepaidItem, "cardCorpSeq"),
+                    WebUri = AStoreXmlUtil.GetElementValue(realPrepaidItem, "webUri"),
+                    PaymentFlag = AStoreXmlUtil.GetElementValue(realPrepaidItem, "paymentFlag")
                 });
 
             IEnumerable<PurchaseMethodInfo> realPrepaid = prepaid.Where(prepaidItem => prepaidItem.PaymentFlag == "true");
@@ -469,9 +469,9 @@ namespace Kies.Plugin.AStore.Controllers.Commons
                 from element in xEl.Descendants("nationalInfo")
                 select new Nation
                 {
-                    NationID = AStoreUtil.GetElementValue(element, "nationalId"),
-                    NationName = AStoreUtil.GetElementValue(element, "nationalName"),
-                    NationUrl = AStoreUtil.GetElementValue(element, "nationalUri"),
+                    NationID = AStoreXmlUtil.GetElementValue(element, "nationalId"),
+                    NationName = AStoreXmlUtil.GetElementValue(element, "nationalName"),
+                    NationUrl = AStoreXmlUtil.GetElementValue(element, "nationalUri"),
                 };
             return nations;
         }
@@ -487,9 +487,9 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             IEnumerable<Device> devices = doc.Descendants("device").Select(
                 each => new Device
                 {
-                    DeviceID = AStoreUtil.GetElementValue(each, "deviceId"),
-                    DeviceName = AStoreUtil.GetElementValue(each, "deviceName"),
-                    DeviceImg = AStoreUtil.GetElementValue(each, "deviceImg"),
+                    DeviceID = AStoreXmlUtil.GetElementValue(each, "deviceId"),
+                    DeviceName = AStoreXmlUtil.GetElementValue(each, "deviceName"),
+                    DeviceImg = AStoreXmlUtil.GetElementValue(each, "deviceImg"),
                 });
             return devices;
         }
@@ -505,17 +505,17 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             IEnumerable<Category> categories = doc.Descendants("category").Select(
                 each => new Category
                 {
-                    CategorySpecialOpt = AStoreUtil.GetElementValue(each, "categorySpecialOpt"),
-                    CategoryID = AStoreUtil.GetElementValue(each, "categoryId"),
-                    CategoryName = AStoreUtil.GetElementValue(each, "categoryName"),
-                    NameAuthYn = Boolean.Parse(AStoreUtil.GetElementValue(each, "nameAuthYn", Boolean.FalseString)),
+                    CategorySpecialOpt = AStoreXmlUtil.GetElementValue(each, "categorySpecialOpt"),
+                    CategoryID = AStoreXmlUtil.GetElementValue(each, "categoryId"),
+                    CategoryName = AStoreXmlUtil.GetElementValue(each, "categoryName"),
+                    NameAuthYn = Boolean.Parse(AStoreXmlUtil.GetElementValue(each, "nameAuthYn", Boolean.FalseString)),
                     SubCategories = each.Descendants("subCategory").Select(
                         items => new SubCategory
                         {
-                            MainCategoryID = AStoreUtil.GetElementValue(items, "mainCategoryId"),
-                            SubCategoryID = AStoreUtil.GetElementValue(items, "subCategoryId"),
-                            SubCategoryName = AStoreUtil.GetElementValue(items, "subCategoryName"),
-                            NameAuthYn = Boolean.Parse(AStoreUtil.GetElementValue(each, "nameAuthYn", Boolean.FalseString))
+                            MainCategoryID = AStoreXmlUtil.GetElementValue(items, "mainCategoryId"),
+                            SubCategoryID = AStoreXmlUtil.GetElementValue(items, "subCategoryId"),
+                            SubCategoryName = AStoreXmlUtil.GetElementValue(items, "subCategoryName"),
+                            NameAuthYn = Boolean.Parse(AStoreXmlUtil.GetElementValue(each, "nameAuthYn", Boolean.FalseString))
                         })
                 });
             return categories;
@@ -530,9 +530,9 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             IEnumerable<Category> categories = doc.Descendants("category").Select(
                 each => new Category
                 {
-                    CategoryID = AStoreUtil.GetElementValue(each, "categoryId"),
-                    CategoryName = AStoreUtil.GetElementValue(each, "categoryName"),
-                    CategoryCount = AStoreUtil.GetElementValue(each, "categoryCount")
+                    CategoryID = AStoreXmlUtil.GetElementValue(each, "categoryId"),
+                    CategoryName = AStoreXmlUtil.GetElementValue(each, "categoryName"),
+                    CategoryCount = AStoreXmlUtil.GetElementValue(each, "categoryCount")
                 });
             return categories;
         }
@@ -546,16 +546,16 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             IEnumerable<Banner> banners = doc.Descendants("banner").Select(
                 each => new Banner
                 {
-                    BannerImg = AStoreUtil.IsValidUrl(AStoreUtil.GetElementValue(each, "bannerImg")) ?
-                            AStoreUtil.GetElementValue(each, "bannerImg") : string.Empty,
-                    BannerLink = AStoreUtil.IsValidUrl(AStoreUtil.GetElementValue(each, "bannerLink")) ?
-                            AStoreUtil.GetElementValue(each, "bannerLink") : string.Empty,
-                    BannerDataUri = AStoreUtil.IsValidUrl(AStoreUtil.GetElementValue(each, "bannerDataUri")) ?
-                            AStoreUtil.GetElementValue(each, "bannerDataUri") : string.Empty,
-                    PageFlag = AStoreUtil.GetElementValue(each, "pageFlag"),
-                    LinkFlag = AStoreUtil.GetElementValue(each, "linkFlag"),
-                    BannerListId = AStoreUtil.GetElementValue(each, "bannerListId"),
-                    BannerTitle = AStoreUtil.GetElementValue(each, "bannerTitle")
+                    BannerImg = AStoreUtil.IsValidUrl(AStoreXmlUtil.GetElementValue(each, "bannerImg")) ?
+                            AStoreXmlUtil.GetElementValue(each, "bannerImg") : string.Empty,
+                    BannerLink = AStoreUtil.IsValidUrl(AStoreXmlUtil.GetElementValue(each, "bannerLink")) ?
+                            AStoreXmlUtil.GetElementValue(each, "bannerLink") : string.Empty,
+                    BannerDataUri = AStoreUtil.IsValidUrl(AStoreXmlUtil.GetElementValue(each, "bannerDataUri")) ?
+                            AStoreXmlUtil.GetElementValue(each, "bannerDataUri") : string.Empty,
+                    PageFlag = AStoreXmlUtil.GetElementValue(each, "pageFlag"),
+                    LinkFlag = AStoreXmlUtil.GetElementValue(each, "linkFlag"),
+                    BannerListId = AStoreXmlUtil.GetElementValue(each, "bannerListId"),
+                    BannerTitle = AStoreXmlUtil.GetElementValue(each, "bannerTitle")
                 });
             return banners;
         }
@@ -570,39 +570,39 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             // instances, so changes made to one enumeration's objects are not seen in the next.
             IEnumerable<Product> products = doc.Descendants("product").Select(each => new Product
                                                                                       {
-                                                                                          ContentImgBig = AStoreUtil.GetElementValue(each, "contentImgBig"),
-                                                                                          ContentImgSmall = AStoreUtil.GetElementValue(each, "contentImgSmall"),
-                                                                                          EventType = AStoreUtil.GetElementValue(each, "eventType"),
-                                                                                          ProductID = AStoreUtil.GetElementValue(each, "productId"),
-                                                                                          ProductName = AStoreUtil.GetElementValue(each, "productName"),
-                                                                                          ProductVersion = AStoreUtil.GetElementValue(each, "productVersion"),
-                                                                                          ProductDesc = AStoreUtil.GetElementValue(each, "productDesc"),
-                                                                                          RegisterDate = AStoreUtil.GetElementValue(each, "registerDate"),
-                                                                                          AgeLimit = AStoreUtil.GetElementValue(each, "ageLimit"),
-                                                                                          FileSize = AStoreUtil.GetElementValue(each, "fileSize"),
-                                                                                          PlayType = AStoreUtil.GetElementValue(each, "playType"),
-                                                                                          OSName = AStoreUtil.GetElementValue(each, "osName"),
-                                                                                          CategoryID = AStoreUtil.GetElementValue(each, "categoryId"),
-                                                                                          CategoryName = AStoreUtil.GetElementValue(each, "categoryName"),
-                                                                                          SellerName = AStoreUtil.GetElementValue(each, "sellerName"),
-                                                                                          SellerMedal = AStoreUtil.GetElementValue(each, "sellerMedal"),
-                                                                                          NormalPrice = AStoreUtil.GetElementValue(each, "normalPrice"),
-                                                                                          SellingPrice = AStoreUtil.GetElementValue(each, "sellingPrice"),
-                                                                                          AverageRating = AStoreUtil.GetElementValue(each, "averageRating"),
-                                                                                          AvailableYN = AStoreUtil.GetElementValue(each, "availableYn"),
-                                                                                          AvailableDevice = AStoreUtil.GetElementValue(each, "availableDeviceGroup"),
-                                                                                          FreeYN = AStoreUtil.GetElementValue(each, "freeYn"),
-                                                                                          FreeTrialYN = AStoreUtil.GetElementValue(each, "freeTrialYn"),
-                                                                                          WishListItemID = AStoreUtil.GetElementValue(each, "wishItemId", ""),
-                                                                                          OsCertificationYN = AStoreUtil.GetElementValue(each, "osCertificationYn"),
-                                                                                          Languages = AStoreUtil.GetElementValue(each, "languages"),
-                                                                                          BuyYN = AStoreUtil.GetElementValue(each, "buyYn"),
-                                                                                          EventYN = AStoreUtil.GetElementValue(each, "eventYn"),
-                                                                                          ContentType = AStoreUtil.GetElementValue(each, "contentType"),
-                                                                                          SellerUri = AStoreUtil.GetElementValue(each, "sellerUri"),
-                                                                                          SellerId = AStoreUtil.GetElementValue(each, "sellerId"),
-                                                                                          ApiVer = AStoreUtil.GetElementValue(each, "apiVer"),
-                                                                                          ContentGradeImgUrl = AStoreUtil.GetElementValue(each, "contentGradeImgUrl")
+                                                                                          ContentImgBig = AStoreXmlUtil.GetElementValue(each, "contentImgBig"),
+                                                                                          ContentImgSmall = AStoreXmlUtil.GetElementValue(each, "contentImgSmall"),
+                                                                                          EventType = AStoreXmlUtil.GetElementValue(each, "eventType"),
+                                                                                          ProductID = AStoreXmlUtil.GetElementValue(each, "productId"),
+                                                                                          ProductName = AStoreXmlUtil.GetElementValue(each, "productName"),
+                                                                                          ProductVersion = AStoreXmlUtil.GetElementValue(each, "productVersion"),
+                                                                                          ProductDesc = AStoreXmlUtil.GetElementValue(each, "productDesc"),
+                                                                                          RegisterDate = AStoreXmlUtil.GetElementValue(each, "registerDate"),
+                                                                                          AgeLimit = AStoreXmlUtil.GetElementValue(each, "ageLimit"),
+                                                                                          FileSize = AStoreXmlUtil.GetElementValue(each, "fileSize"),
+                                                                                          PlayType = AStoreXmlUtil.GetElementValue(each, "playType"),
+                                                                                          OSName = AStoreXmlUtil.GetElementValue(each, "osName"),
+                                                                                          CategoryID = AStoreXmlUtil.GetElementValue(each, "categoryId"),
+                                                                                          CategoryName = AStoreXmlUtil.GetElementValue(each, "categoryName"),
+                                                                                          SellerName = AStoreXmlUtil.GetElementValue(each, "sellerName"),
+                                                                                          SellerMedal = AStoreXmlUtil.GetElementValue(each, "sellerMedal"),
+                                                                                          NormalPrice = AStoreXmlUtil.GetElementValue(each, "normalPrice"),
+                                                                                          SellingPrice = AStoreXmlUtil.GetElementValue(each, "sellingPrice"),
+                                                                                          AverageRating = AStoreXmlUtil.GetElementValue(each, "averageRating"),
+                                                                                          AvailableYN = AStoreXmlUtil.GetElementValue(each, "availableYn"),
+                                                                                          AvailableDevice = AStoreXmlUtil.GetElementValue(each, "availableDeviceGroup"),
+                                                                                          FreeYN = AStoreXmlUtil.GetElementValue(each, "freeYn"),
+                                                                                          FreeTrialYN = AStoreXmlUtil.GetElementValue(each, "freeTrialYn"),
+                                                                                          WishListItemID = AStoreXmlUtil.GetElementValue(each, "wishItemId", ""),
+                                                                                          OsCertificationYN = AStoreXmlUtil.GetElementValue(each, "osCertificationYn"),
+                                                                                          Languages = AStoreXmlUtil.GetElementValue(each, "languages"),
+                                                                                          BuyYN = AStoreXmlUtil.GetElementValue(each, "buyYn"),
+                                                                                          EventYN = AStoreXmlUtil.GetElementValue(each, "eventYn"),
+                                                                                          ContentType = AStoreXmlUtil.GetElementValue(each, "contentType"),
+                                                                                          SellerUri = AStoreXmlUtil.GetElementValue(each, "sellerUri"),
+                                                                                          SellerId = AStoreXmlUtil.GetElementValue(each, "sellerId"),
+                                                                                          ApiVer = AStoreXmlUtil.GetElementValue(each, "apiVer"),
+                                                                                          ContentGradeImgUrl = AStoreXmlUtil.GetElementValue(each, "contentGradeImgUrl")
                                                                                       });
             return products;
         }

@@ -17,30 +17,30 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             // that child, and the query is lazy, so each enumeration builds new Product objects.
             return doc.Root.Element("productList").Element(optionString).Descendants("product").Select(item => new Product
             {
-                ContentImgBig = AStoreUtil.GetElementValue(item, "contentImgBig"),
-                ContentImgSmall = AStoreUtil.GetElementValue(item, "contentImgSmall"),
-                EventType = AStoreUtil.GetElementValue(item, "eventType"),
-                ProductID = AStoreUtil.GetElementValue(item, "productId"),
-                ProductName = AStoreUtil.GetElementValue(item, "productName"),
-                ProductVersion = AStoreUtil.GetElementValue(item, "productVersion"),
-                ProductDesc = AStoreUtil.GetElementValue(item, "productDesc"),
-                RegisterDate = AStoreUtil.GetElementValue(item, "registerDate"),
-                AgeLimit = AStoreUtil.GetElementValue(item, "ageLimit"),
-                FileSize = AStoreUtil.GetElementValue(item, "fileSize"),
-                PlayType = AStoreUtil.GetElementValue(item, "playType"),
-                OSName = AStoreUtil.GetElementValue(item, "osName"),
-                CategoryID = AStoreUtil.GetElementValue(item, "categoryId"),
-                CategoryName = AStoreUtil.GetElementValue(item, "categoryName"),
-                SellerName = AStoreUtil.GetElementValue(item, "sellerName"),
-                SellerMedal = AStoreUtil.GetElementValue(item, "sellerMedal"),
-                NormalPrice = AStoreUtil.GetElementValue(item, "normalPrice"),
-                SellingPrice = AStoreUtil.GetElementValue(item, "sellingPrice"),
-                AverageRating = AStoreUtil.GetElementValue(item, "averageRating"),
-                AvailableDevice = AStoreUtil.GetElementValue(item, "availableDeviceGroup"),
-                FreeYN = AStoreUtil.GetElementValue(item, "freeYn"),
-                FreeTrialYN = AStoreUtil.GetElementValue(item, "freeTrialYn"),
-                WishListItemID = AStoreUtil.GetElementValue(item, "wishItemId", ""),
-                ContentType = AStoreUtil.GetElementValue(item, "contentType")
+                ContentImgBig = AStoreXmlUtil.GetElementValue(item, "contentImgBig"),
+                ContentImgSmall = AStoreXmlUtil.GetElementValue(item, "contentImgSmall"),
+                EventType = AStoreXmlUtil.GetElementValue(item, "eventType"),
+                ProductID = AStoreXmlUtil.GetElementValue(item, "productId"),
+                ProductName = AStoreXmlUtil.GetElementValue(item, "productName"),
+                ProductVersion = AStoreXmlUtil.GetElementValue(item, "productVersion"),
+                ProductDesc = AStoreXmlUtil.GetElementValue(item, "productDesc"),
+                RegisterDate = AStoreXmlUtil.GetElementValue(item, "registerDate"),
+                AgeLimit = AStoreXmlUtil.GetElementValue(item, "ageLimit"),
+                FileSize = AStoreXmlUtil.GetElementValue(item, "fileSize"),
+                PlayType = AStoreXmlUtil.GetElementValue(item, "playType"),
+                OSName = AStoreXmlUtil.GetElementValue(item, "osName"),
+                CategoryID = AStoreXmlUtil.GetElementValue(item, "categoryId"),
+                CategoryName = AStoreXmlUtil.GetElementValue(item, "categoryName"),
+                SellerName = AStoreXmlUtil.GetElementValue(item, "sellerName"),
+                SellerMedal = AStoreXmlUtil.GetElementValue(item, "sellerMedal"),
+                NormalPrice = AStoreXmlUtil.GetElementValue(item, "normalPrice"),
+                SellingPrice = AStoreXmlUtil.GetElementValue(item, "sellingPrice"),
+                AverageRating = AStoreXmlUtil.GetElementValue(item, "averageRating"),
+                AvailableDevice = AStoreXmlUtil.GetElementValue(item, "availableDeviceGroup"),
+                FreeYN = AStoreXmlUtil.GetElementValue(item, "freeYn"),
+                FreeTrialYN = AStoreXmlUtil.GetElementValue(item, "freeTrialYn"),
+                WishListItemID = AStoreXmlUtil.GetElementValue(item, "wishItemId", ""),
+                ContentType = AStoreXmlUtil.GetElementValue(item, "contentType")
             });
         }
 
@@ -50,11 +50,11 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             // sit. A reply with none yields an empty sequence.
             return doc.Descendants("commentInfo").Select(item => new Comment
             {
-                Name = AStoreUtil.GetElementValue(item, "name"),
-                Date = AStoreUtil.GetElementValue(item, "date"),
-                Content = AStoreUtil.GetElementValue(item, "comment"),
-                ID = AStoreUtil.GetElementValue(item, "commentId"),
-                ButtonAuthYN = AStoreUtil.GetElementValue(item, "buttonAuthYn"),
+                Name = AStoreXmlUtil.GetElementValue(item, "name"),
+                Date = AStoreXmlUtil.GetElementValue(item, "date"),
+                Content = AStoreXmlUtil.GetElementValue(item, "comment"),
+                ID = AStoreXmlUtil.GetElementValue(item, "commentId"),
+                ButtonAuthYN = AStoreXmlUtil.GetElementValue(item, "buttonAuthYn"),
             });
         }
 
@@ -64,16 +64,16 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             // nested ones.
             return doc.Descendants("question").Select(item => new Question
             {
-                QuestionID = AStoreUtil.GetElementValue(item, "questionId"),
-                CategoryName = AStoreUtil.GetElementValue(item, "categoryName"),
-                QuestionTitle = AStoreUtil.GetElementValue(item, "questionTitle"),
-                QuestionDate = AStoreUtil.GetElementValue(item, "questionDate"),
-                QuestionContent = AStoreUtil.GetElementValue(item, "questionContent"),
-                QaStatusCode = AStoreUtil.GetElementValue(item, "qaStatusCode"),
-                OrderID = AStoreUtil.GetElementValue(item, "orderId"),
-                ShopID = AStoreUtil.GetElementValue(item, "shopId"),
-                ProductID = AStoreUtil.GetElementValue(item, "productId"),
-                AnswerYN = AStoreUtil.GetElementValue(item, "answerYn")
+                QuestionID = AStoreXmlUtil.GetElementValue(item, "questionId"),
+                CategoryName = AStoreXmlUtil.GetElementValue(item, "categoryName"),
+                QuestionTitle = AStoreXmlUtil.GetElementValue(item, "questionTitle"),
+                QuestionDate = AStoreXmlUtil.GetElementValue(item, "questionDate"),
+                QuestionContent = AStoreXmlUtil.GetElementValue(item, "questionContent"),
+                QaStatusCode = AStoreXmlUtil.GetElementValue(item, "qaStatusCode"),
+                OrderID = AStoreXmlUtil.GetElementValue(item, "orderId"),
+                ShopID = AStoreXmlUtil.GetElementValue(item, "shopId"),
+                ProductID = AStoreXmlUtil.GetElementValue(item, "productId"),
+                AnswerYN = AStoreXmlUtil.GetElementValue(item, "answerYn")
             });
         }
 
@@ -81,16 +81,16 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         {
             return doc.Descendants("couponInfo").Select(item => new Coupon
             {
-                CouponID = AStoreUtil.GetElementValue(item, "couponId"),
-                CouponName = AStoreUtil.GetElementValue(item, "couponName"),
-                CouponType = AStoreUtil.GetElementValue(item, "couponType"),
-                CouponIssuedSEQ = AStoreUtil.GetElementValue(item, "couponIssuedSeq"),
-                CouponIssuedDate = AStoreUtil.GetElementValue(item, "couponIssueDate"),
-                NewYN = AStoreUtil.GetElementValue(item, "newYn"),
-                DiscountType = AStoreUtil.GetElementValue(item, "discountType"),
-                DiscountRate = AStoreUtil.GetElementValue(item, "discountRate"),
-                DiscountPrice = AStoreUtil.GetElementValue(item, "discountPrice"),
-                ExpireDate = AStoreUtil.GetElementValue(item, "expiredDate")
+                CouponID = AStoreXmlUtil.GetElementValue(item, "couponId"),
+                CouponName = AStoreXmlUtil.GetElementValue(item, "couponName"),
+                CouponType = AStoreXmlUtil.GetElementValue(item, "couponType"),
+                CouponIssuedSEQ = AStoreXmlUtil.GetElementValue(item, "couponIssuedSeq"),
+                CouponIssuedDate = AStoreXmlUtil.GetElementValue(item, "couponIssueDate"),
+                NewYN = AStoreXmlUtil.GetElementValue(item, "newYn"),
+                DiscountType = AStoreXmlUtil.GetElementValue(item, "discountType"),
+                DiscountRate = AStoreXmlUtil.GetElementValue(item, "discountRate"),
+                DiscountPrice = AStoreXmlUtil.GetElementValue(item, "discountPrice"),
+                ExpireDate = AStoreXmlUtil.GetElementValue(item, "expiredDate")
             });
         }
 
@@ -100,28 +100,28 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             // here and the search starts at the document rather than its root.
             return xDoc.Descendants("purchaseProduct").Select(item => new PurchaseProduct
             {
-                ContentImgSmall = AStoreUtil.GetElementValue(item, "contentImgSmall"),
-                EventType = AStoreUtil.GetElementValue(item, "eventType"),
-                ProductID = AStoreUtil.GetElementValue(item, "productId"),
-                ProductName = AStoreUtil.GetElementValue(item, "productName"),
-                CategoryID = AStoreUtil.GetElementValue(item, "categoryId"),
-                CategoryName = AStoreUtil.GetElementValue(item, "categoryName"),
-                SellerName = AStoreUtil.GetElementValue(item, "sellerName"),
-                SellerMedal = AStoreUtil.GetElementValue(item, "sellerMedal"),
-                NormalPrice = AStoreUtil.GetElementValue(item, "normalPrice"),
-                SellingPrice = AStoreUtil.GetElementValue(item, "sellingPrice"),
-                DiscountInfo = AStoreUtil.GetElementValue(item, "discountInfo"),
-                FileSize = AStoreUtil.GetElementValue(item, "fileSize"),
-                OrderID = AStoreUtil.GetElementValue(item, "orderId"),
-                OrderDate = AStoreUtil.GetElementValue(item, "orderDate"),
-                ShopID = AStoreUtil.GetElementValue(item, "shopId"),
-                UpdateYN = AStoreUtil.GetElementValue(item, "updateYn"),
-                ExpireYN = AStoreUtil.GetElementValue(item, "expireYn"),
-                ExpireDate = AStoreUtil.GetElementValue(item, "expiredDate"),
-                Imei = AStoreUtil.GetElementValue(item, "imei"),
-                PaymentMethod = AStoreUtil.GetElementValue(item, "paymentMethod"),
-                CouponApplied = AStoreUtil.GetElementValue(item, "couponApplied"),
-                ContentType = AStoreUtil.GetElementValue(item, "contentType")
+                ContentImgSmall = AStoreXmlUtil.GetElementValue(item, "contentImgSmall"),
+                EventType = AStoreXmlUtil.GetElementValue(item, "eventType"),
+                ProductID = AStoreXmlUtil.GetElementValue(item, "productId"),
+                ProductName = AStoreXmlUtil.GetElementValue(item, "productName"),
+                CategoryID = AStoreXmlUtil.GetElementValue(item, "categoryId"),
+                CategoryName = AStoreXmlUtil.GetElementValue(item, "categoryName"),
+                SellerName = AStoreXmlUtil.GetElementValue(item, "sellerName"),
+                SellerMedal = AStoreXmlUtil.GetElementValue(item, "sellerMedal"),
+                NormalPrice = AStoreXmlUtil.GetElementValue(item, "normalPrice"),
+                SellingPrice = AStoreXmlUtil.GetElementValue(item, "sellingPrice"),
+                DiscountInfo = AStoreXmlUtil.GetElementValue(item, "discountInfo"),
+                FileSize = AStoreXmlUtil.GetElementValue(item, "fileSize"),
+                OrderID = AStoreXmlUtil.GetElementValue(item, "orderId"),
+                OrderDate = AStoreXmlUtil.GetElementValue(item, "orderDate"),
+                ShopID = AStoreXmlUtil.GetElementValue(item, "shopId"),
+                UpdateYN = AStoreXmlUtil.GetElementValue(item, "updateYn"),
+                ExpireYN = AStoreXmlUtil.GetElementValue(item, "expireYn"),
+                ExpireDate = AStoreXmlUtil.GetElementValue(item, "expiredDate"),
+                Imei = AStoreXmlUtil.GetElementValue(item, "imei"),
+                PaymentMethod = AStoreXmlUtil.GetElementValue(item, "paymentMethod"),
+                CouponApplied = AStoreXmlUtil.GetElementValue(item, "couponApplied"),
+                ContentType = AStoreXmlUtil.GetElementValue(item, "contentType")
             });
         }
 
@@ -131,30 +131,30 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             // an empty sequence.
             return xDoc.Root.Descendants("purchaseProduct").Select(item => new PurchaseProduct
             {
-                ContentImgSmall = AStoreUtil.GetElementValue(item, "contentImgSmall"),
-                EventType = AStoreUtil.GetElementValue(item, "eventType"),
-                ProductID = AStoreUtil.GetElementValue(item, "productId"),
-                ProductName = AStoreUtil.GetElementValue(item, "productName"),
-                CategoryID = AStoreUtil.GetElementValue(item, "categoryId"),
-                CategoryName = AStoreUtil.GetElementValue(item, "categoryName"),
-                SellerName = AStoreUtil.GetElementValue(item, "sellerName"),
-                SellerMedal = AStoreUtil.GetElementValue(item, "sellerMedal"),
-                NormalPrice = AStoreUtil.GetElementValue(item, "normalPrice"),
-                SellingPrice = AStoreUtil.GetElementValue(item, "sellingPrice"),
-                DiscountInfo = AStoreUtil.GetElementValue(item, "discountInfo"),
-                FileSize = AStoreUtil.GetElementValue(item, "fileSize"),
-                OrderID = AStoreUtil.GetElementValue(item, "orderId"),
-                OrderDate = AStoreUtil.GetElementValue(item, "orderDate"),
-                ShopID = AStoreUtil.GetElementValue(item, "shopId"),
-                UpdateYN = AStoreUtil.GetElementValue(item, "updateYn"),
-                ExpireYN = AStoreUtil.GetElementValue(item, "expireYn"),
-                ExpireDate = AStoreUtil.GetElementValue(item, "expiredDate"),
-                Imei = AStoreUtil.GetElementValue(item, "imei"),
-                PaymentMethod = AStoreUtil.GetElementValue(item, "paymentMethod"),
-                CouponApplied = AStoreUtil.GetElementValue(item, "couponApplied"),
-                ContentType = AStoreUtil.GetElementValue(item, "contentType"),
+                ContentImgSmall = AStoreXmlUtil.GetElementValue(item, "contentImgSmall"),
+                EventType = AStoreXmlUtil.GetElementValue(item, "eventType"),
+                ProductID = AStoreXmlUtil.GetElementValue(item, "productId"),
+                ProductName = AStoreXmlUtil.GetElementValue(item, "productName"),
+                CategoryID = AStoreXmlUtil.GetElementValue(item, "categoryId"),
+                CategoryName = AStoreXmlUtil.GetElementValue(item, "categoryName"),
+                SellerName = AStoreXmlUtil.GetElementValue(item, "sellerName"),
+                SellerMedal = AStoreXmlUtil.GetElementValue(item, "sellerMedal"),
+                NormalPrice = AStoreXmlUtil.GetElementValue(item, "normalPrice"),
+                SellingPrice = AStoreXmlUtil.GetElementValue(item, "sellingPrice"),
+                DiscountInfo = AStoreXmlUtil.GetElementValue(item, "discountInfo"),
+                FileSize = AStoreXmlUtil.GetElementValue(item, "fileSize"),
+                OrderID = AStoreXmlUtil.GetElementValue(item, "orderId"),
+                OrderDate = AStoreXmlUtil.GetElementValue(item, "orderDate"),
+                ShopID = AStoreXmlUtil.GetElementValue(item, "shopId"),
+                UpdateYN = AStoreXmlUtil.GetElementValue(item, "updateYn"),
+                ExpireYN = AStoreXmlUtil.GetElementValue(item, "expireYn"),
+                ExpireDate = AStoreXmlUtil.GetElementValue(item, "expiredDate"),
+                Imei = AStoreXmlUtil.GetElementValue(item, "imei"),
+                PaymentMethod = AStoreXmlUtil.GetElementValue(item, "paymentMethod"),
+                CouponApplied = AStoreXmlUtil.GetElementValue(item, "couponApplied"),
+                ContentType = AStoreXmlUtil.GetElementValue(item, "contentType"),
 
-                AvailableDevice = AStoreUtil.GetElementValue(item, "availableDeviceGroup")
+                AvailableDevice = AStoreXmlUtil.GetElementValue(item, "availableDeviceGroup")
 
             });
            
@@ -167,30 +167,30 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             // Purchase products outside that list are ignored.
             return doc.Root.Element("purchaseHistoryList").Descendants("purchaseProduct").Select(item => new PurchaseProduct
             {
-                ContentImgSmall = AStoreUtil.GetElementValue(item, "contentImgSmall"),
-                EventType = AStoreUtil.GetElementValue(item, "eventType"),
-                ProductID = AStoreUtil.GetElementValue(item, "productId"),
-                ProductName = AStoreUtil.GetElementValue(item, "productName"),
-                CategoryID = AStoreUtil.GetElementValue(item, "categoryId"),
-                CategoryName = AStoreUtil.GetElementValue(item, "categoryName"),
-                SellerName = AStoreUtil.GetElementValue(item, "sellerName"),
-                SellerMedal = AStoreUtil.GetElementValue(item, "sellerMedal"),
-                NormalPrice = AStoreUtil.GetElementValue(item, "normalPrice"),
-                SellingPrice = AStoreUtil.GetElementValue(item, "sellingPrice"),
-                DiscountInfo = AStoreUtil.GetElementValue(item, "discountInfo"),
-                FileSize = AStoreUtil.GetElementValue(item, "fileSize"),
-                OrderID = AStoreUtil.GetElementValue(item, "orderId"),
-                OrderDate = AStoreUtil.GetElementValue(item, "orderDate"),
-                ShopID = AStoreUtil.GetElementValue(item, "shopId"),
-                UpdateYN = AStoreUtil.GetElementValue(item, "updateYn"),
-                ExpireYN = AStoreUtil.GetElementValue(item, "expireYn"),
-                ExpireDate = AStoreUtil.GetElementValue(item, "expiredDate"),
-                Imei = AStoreUtil.GetElementValue(item, "imei"),
-                PaymentMethod = AStoreUtil.GetElementValue(item, "paymentMethod"),
-                CouponApplied = AStoreUtil.GetElementValue(item, "couponApplied"),
-                ContentType = AStoreUtil.GetElementValue(item, "contentType"),
+                ContentImgSmall = AStoreXmlUtil.GetElementValue(item, "contentImgSmall"),
+                EventType = AStoreXmlUtil.GetElementValue(item, "eventType"),
+                ProductID = AStoreXmlUtil.GetElementValue(item, "productId"),
+                ProductName = AStoreXmlUtil.GetElementValue(item, "productName"),
+                CategoryID = AStoreXmlUtil.GetElementValue(item, "categoryId"),
+                CategoryName = AStoreXmlUtil.GetElementValue(item, "categoryName"),
+                SellerName = AStoreXmlUtil.GetElementValue(item, "sellerName"),
+                SellerMedal = AStoreXmlUtil.GetElementValue(item, "sellerMedal"),
+                NormalPrice = AStoreXmlUtil.GetElementValue(item, "normalPrice"),
+                SellingPrice = AStoreXmlUtil.GetElementValue(item, "sellingPrice"),
+                DiscountInfo = AStoreXmlUtil.GetElementValue(item, "discountInfo"),
+                FileSize = AStoreXmlUtil.GetElementValue(item, "fileSize"),
+                OrderID = AStoreXmlUtil.GetElementValue(item, "orderId"),
+                OrderDate = AStoreXmlUtil.GetElementValue(item, "orderDate"),
+                ShopID = AStoreXmlUtil.GetElementValue(item, "shopId"),
+                UpdateYN = AStoreXmlUtil.GetElementValue(item, "updateYn"),
+                ExpireYN = AStoreXmlUtil.GetElementValue(item, "expireYn"),
+                ExpireDate = AStoreXmlUtil.GetElementValue(item, "expiredDate"),
+                Imei = AStoreXmlUtil.GetElementValue(item, "imei"),
+                PaymentMethod = AStoreXmlUtil.GetElementValue(item, "paymentMethod"),
+                CouponApplied = AStoreXmlUtil.GetElementValue(item, "couponApplied"),
+                ContentType = AStoreXmlUtil.GetElementValue(item, "contentType"),
 
-                AvailableDevice = AStoreUtil.GetElementValue(item, "availableDeviceGroup")
+                AvailableDevice = AStoreXmlUtil.GetElementValue(item, "availableDeviceGroup")
 
             });
 
@@ -202,12 +202,12 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             // its default.
             return doc.Descendants("product").Select(item => new Product
             {
-                ContentImgBig = AStoreUtil.GetElementValue(item, "contentImgBig"),
-                ContentImgSmall = AStoreUtil.GetElementValue(item, "contentImgSmall"),
-                ProductName = AStoreUtil.GetElementValue(item, "productName"),
-                CategoryName = AStoreUtil.GetElementValue(item, "categoryName"),
-                AverageRating = AStoreUtil.GetElementValue(item, "averageRating"),
-                NormalPrice = AStoreUtil.GetElementValue(item, "normalPrice"),
+                ContentImgBig = AStoreXmlUtil.GetElementValue(item, "contentImgBig"),
+                ContentImgSmall = AStoreXmlUtil.GetElementValue(item, "contentImgSmall"),
+                ProductName = AStoreXmlUtil.GetElementValue(item, "productName"),
+                CategoryName = AStoreXmlUtil.GetElementValue(item, "categoryName"),
+                AverageRating = AStoreXmlUtil.GetElementValue(item, "averageRating"),
+                NormalPrice = AStoreXmlUtil.GetElementValue(item, "normalPrice"),
             });
         }
 
@@ -248,17 +248,17 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         private string ParsingSingleStringValue(XDocument doc)
         {
             // Reads the value from the root element, so the name must appear there.
-            return AStoreUtil.GetElementValue(doc.Root, "singleStringValue");
+            return AStoreXmlUtil.GetElementValue(doc.Root, "singleStringValue");
         }
 
         private string ParsingLoginYN(XDocument doc)
         {
-            return AStoreUtil.GetElementValue(doc.Root, "loginYn");
+            return AStoreXmlUtil.GetElementValue(doc.Root, "loginYn");
         }
 
         private string ParsingTotalCount(XDocument doc)
         {
-            return AStoreUtil.GetElementValue(doc.Root, "totalCount");
+            return AStoreXmlUtil.GetElementValue(doc.Root, "totalCount");
         }
 
     }

@@ -21,7 +21,7 @@ namespace Kies.Plugin.AStore.Controllers.Utils
         XElement xe = xDoc.Root.Element("completeList");
         if (null != xe)
         {
-          strDownloadURI = AStoreUtil.GetElementValue(xe, "downLoadUri");
+          strDownloadURI = AStoreXmlUtil.GetElementValue(xe, "downLoadUri");
         }
       }
       catch { }
@@ -46,7 +46,7 @@ namespace Kies.Plugin.AStore.Controllers.Utils
             XElement xeInfo = xeList.Element("downInfo");
             if (null != xeInfo)
             {
-                strDownloadURI = AStoreUtil.GetElementValue(xeInfo, "downUri");
+                strDownloadURI = AStoreXmlUtil.GetElementValue(xeInfo, "downUri");
             }
           }
       }

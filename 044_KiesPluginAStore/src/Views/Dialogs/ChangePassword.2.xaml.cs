@@ -35,7 +35,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
 			try
 			{
 				// A null xDoc throws here and is handled by the catch as a network error.
-				resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+				resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
 
 				switch (resultCode)
 				{

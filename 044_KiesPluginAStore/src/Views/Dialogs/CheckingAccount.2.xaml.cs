@@ -24,12 +24,12 @@ namespace Kies.Plugin.AStore.Views.Dialogs
 
 			if (xDoc != null)
 			{
-				resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+				resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
 
 				switch (resultCode)
 				{
 					case "0":
-						string balance = AStoreUtil.GetElementValue(xDoc.Root, "balance");
+						string balance = AStoreXmlUtil.GetElementValue(xDoc.Root, "balance");
 						this.ShowBalance(balance);
 						break;
 

@@ -30,7 +30,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
             try
             {
                 //Get Result
-                responseCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                responseCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
 
                 switch (responseCode)
                 {
@@ -43,7 +43,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
 
                         foreach (XElement element in elements)
                         {
-                            findMail.Add(AStoreUtil.GetElementValue(element, "Id"));
+                            findMail.Add(AStoreXmlUtil.GetElementValue(element, "Id"));
                         }
 
                         // The result view replaces the form rather than showing beside it;

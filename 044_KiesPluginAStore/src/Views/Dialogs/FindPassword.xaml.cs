@@ -120,7 +120,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
 
             try
             {
-                responseCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                responseCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
 
                 switch (responseCode)
                 {

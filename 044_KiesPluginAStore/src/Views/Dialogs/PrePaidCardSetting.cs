@@ -443,12 +443,12 @@ namespace Kies.Plugin.AStore.Views.Dialogs
 
             if (xDoc != null)
             {
-                resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
 
                 switch (resultCode)
                 {
                     case "0": // Success  
-                        string balance = AStoreUtil.GetElementValue(xDoc.Root, "balance");                    
+                        string balance = AStoreXmlUtil.GetElementValue(xDoc.Root, "balance");                    
                         ShowBalance(balance);
                         break;
                     case "5510": // 고객의 비밀번호가 일치하지 않습니다.

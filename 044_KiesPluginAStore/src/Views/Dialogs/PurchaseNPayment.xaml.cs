@@ -177,15 +177,15 @@ namespace Kies.Plugin.AStore.Views.Dialogs
                 if (productListElement != null)
                 {
                     XElement productInfoElement = (XElement)productListElement.Element("productInfo");
-                    productID = AStoreUtil.GetElementValue(productInfoElement, "productId");
-                    categoryID = AStoreUtil.GetElementValue(productInfoElement, "categoryId");
-                    unitProce = AStoreUtil.GetElementValue(productInfoElement, "sellingPrice");
-                    guid = AStoreUtil.GetElementValue(productInfoElement, "guid");                    
-                    device = AStoreUtil.GetElementValue(productInfoElement, "device");
+                    productID = AStoreXmlUtil.GetElementValue(productInfoElement, "productId");
+                    categoryID = AStoreXmlUtil.GetElementValue(productInfoElement, "categoryId");
+                    unitProce = AStoreXmlUtil.GetElementValue(productInfoElement, "sellingPrice");
+                    guid = AStoreXmlUtil.GetElementValue(productInfoElement, "guid");                    
+                    device = AStoreXmlUtil.GetElementValue(productInfoElement, "device");
                 }
 
-                easyBuyYN = AStoreUtil.GetElementValue(doc.Root, "easyBuyYn");
-                availableDevice = AStoreUtil.GetElementValue(doc.Root, "availableDevice");
+                easyBuyYN = AStoreXmlUtil.GetElementValue(doc.Root, "easyBuyYn");
+                availableDevice = AStoreXmlUtil.GetElementValue(doc.Root, "availableDevice");
                 // The purchase request always sends "false" for the real-name check.
                 string isNeedRealINameAuth = "false";
 
@@ -600,12 +600,12 @@ namespace Kies.Plugin.AStore.Views.Dialogs
             string resultCode = "9999";
             if (xDoc != null)
             {
-                resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
                 switch (resultCode)
                 {
                     case "0":
-                        string cardNumber = AStoreUtil.GetElementValue(xDoc.Root, "cardNum");
-                        string balance = AStoreUtil.GetElementValue(xDoc.Root, "balance");
+                        string cardNumber = AStoreXmlUtil.GetElementValue(xDoc.Root, "cardNum");
+                        string balance = AStoreXmlUtil.GetElementValue(xDoc.Root, "balance");
                         SetPrepaid(cardNumber, balance);
                         break;
 
@@ -765,7 +765,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
             AStoreLogger.Information(string.Format("{0}({1}, {2}) is start.", System.Reflection.MethodInfo.GetCurrentMethod().Name, requestID.ToString(), xDoc.Root.Name.LocalName));
             try
             {
-                resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
                 switch (resultCode)
                 {
                     case "0":                        
@@ -779,8 +779,8 @@ namespace Kies.Plugin.AStore.Views.Dialogs
                             XElement productInfo = productList.Element("productInfo");
                             if(productInfo != null)
                             {
-                                string normalPrice = AStoreUtil.GetElementValue(productInfo , "normalPrice");
-                                string sellingPrice = AStoreUtil.GetElementValue(productInfo , "sellingPrice");
+                                string normalPrice = AStoreXmlUtil.GetElementValue(productInfo , "normalPrice");
+                                string sellingPrice = AStoreXmlUtil.GetElementValue(productInfo , "sellingPrice");
                                 // When both prices are equal and neither starts with "0",
                                 // normalPrice is blanked so the bound list price field shows
                                 // nothing. Example: "5.00" and "5.00" blank it; "0.99" and "0.99"
@@ -809,7 +809,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
                         {
                             // A missing ppcYn element defaults to "false". Any value that is not
                             // "true" or "false" throws, and the catch below closes the dialog.
-                            if (bool.Parse(AStoreUtil.GetElementValue(xDoc.Root, "ppcYn", "false")))
+                            if (bool.Parse(AStoreXmlUtil.GetElementValue(xDoc.Root, "ppcYn", "false")))
                             {
                                 // Pre-Paid
                                 UpdatePpcBalance();

@@ -67,7 +67,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
             {
                 // resultCode "0" is success; "1" to "4" show an inline message; any other code,
                 // including empty, opens the network error popup.
-                code = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                code = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
                 this._timer.Stop();
                 switch (code)
                 {

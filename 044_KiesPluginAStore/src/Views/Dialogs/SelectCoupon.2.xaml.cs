@@ -185,7 +185,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
             string resultCode = string.Empty;
             try
             {
-                resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
                 switch (resultCode)
                 {
                     case "0":
@@ -287,8 +287,8 @@ namespace Kies.Plugin.AStore.Views.Dialogs
                     XElement productInfoElement = productListElement.Element("productInfo");
                     if (productInfoElement != null)
                     {
-                        string rate = AStoreUtil.GetElementValue(productInfoElement, "normalPrice");
-                        string discountPrice = AStoreUtil.GetElementValue(productInfoElement, "sellingPrice");
+                        string rate = AStoreXmlUtil.GetElementValue(productInfoElement, "normalPrice");
+                        string discountPrice = AStoreXmlUtil.GetElementValue(productInfoElement, "sellingPrice");
                         // Prices starting with "0" are treated as free and left as they are.
                         if(!rate.StartsWith("0") && !discountPrice.StartsWith("0")) // skip free
                         {

@@ -136,7 +136,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
 
 			try
 			{
-				resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+				resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
 				switch (resultCode)
 				{
 					case "0":
@@ -151,15 +151,15 @@ namespace Kies.Plugin.AStore.Views.Dialogs
 								password = _args.Password;
 								_manager.UserPassword = password;
 							}
-							string userID = AStoreUtil.GetElementValue(xDoc.Root, "userId");
+							string userID = AStoreXmlUtil.GetElementValue(xDoc.Root, "userId");
 
 							// Nameauth.
 							bool nameauth = false;
 							int realAge = 0;
 							try
 							{
-								nameauth = bool.Parse(AStoreUtil.GetElementValue(xDoc.Root, "nameAuthYn", bool.FalseString));
-								realAge = int.Parse(AStoreUtil.GetElementValue(xDoc.Root, "realAge", "0"));
+								nameauth = bool.Parse(AStoreXmlUtil.GetElementValue(xDoc.Root, "nameAuthYn", bool.FalseString));
+								realAge = int.Parse(AStoreXmlUtil.GetElementValue(xDoc.Root, "realAge", "0"));
 							}
 							catch (Exception nameauthEx)
 							{

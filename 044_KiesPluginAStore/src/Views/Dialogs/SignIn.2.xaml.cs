@@ -36,7 +36,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
 
             try
             {
-                resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
 
                 if (resultCode != "0" && resultCode != "1")
                 {

@@ -1140,7 +1140,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
                 {
                     return 0;
                 }
-                bRetData = int.Parse(AStoreUtil.GetElementValue(xDoc.Root, "resultCode", "0"));
+                bRetData = int.Parse(AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode", "0"));
             }
             catch
             {
@@ -1352,12 +1352,12 @@ namespace Kies.Plugin.AStore.Views.Dialogs
             string resultCode = String.Empty;
             try
             {
-                resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
 
                 switch (resultCode)
                 {
                     case "0":
-                        ui_tbxTermsNConditions.Text = AStoreUtil.GetElementValue(xDoc.Root, "singleStringValue");
+                        ui_tbxTermsNConditions.Text = AStoreXmlUtil.GetElementValue(xDoc.Root, "singleStringValue");
                         break;
                     default:
                         AStoreLogger.Error(String.Format("[SignUp] An unhandled resultCode for termsNCondition.as - resultCode : {0}", resultCode));
@@ -1386,12 +1386,12 @@ namespace Kies.Plugin.AStore.Views.Dialogs
             string resultCode = String.Empty;
             try
             {
-                resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
 
                 switch (resultCode)
                 {
                     case "0":
-                        ui_tbxPrivacyPolicy.Text = AStoreUtil.GetElementValue(xDoc.Root, "singleStringValue");
+                        ui_tbxPrivacyPolicy.Text = AStoreXmlUtil.GetElementValue(xDoc.Root, "singleStringValue");
                         break;
                     default:
                         AStoreLogger.Error(String.Format("[SignUp] An unhandled resultCode for policy.as - resultCode : {0}", resultCode));
@@ -1420,11 +1420,11 @@ namespace Kies.Plugin.AStore.Views.Dialogs
             string resultCode = String.Empty;
             try
             {
-                resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
                 switch (resultCode)
                 {
                     case "0":
-                        ui_tbxAccountTC.Text = AStoreUtil.GetElementValue(xDoc.Root, "singleStringValue");
+                        ui_tbxAccountTC.Text = AStoreXmlUtil.GetElementValue(xDoc.Root, "singleStringValue");
                         break;
                     default:
                         AStoreLogger.Error(String.Format("[SignUp] An unhandled resultCode for accounttnc.as - resultCode : {0}", resultCode));
@@ -1486,8 +1486,8 @@ namespace Kies.Plugin.AStore.Views.Dialogs
         {
             try
             {
-                string resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
-                string realAge = AStoreUtil.GetElementValue(xDoc.Root, "realAge");
+                string resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
+                string realAge = AStoreXmlUtil.GetElementValue(xDoc.Root, "realAge");
 
                 AStoreLogger.Information(String.Format("[AuthenticationViewModel] resultCode : {0}", resultCode));
 
@@ -1561,13 +1561,13 @@ namespace Kies.Plugin.AStore.Views.Dialogs
             string resultMessage = String.Empty;
             try
             {
-                resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
-                resultMessage = AStoreUtil.GetElementValue(xDoc.Root, "resultMsg");
+                resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
+                resultMessage = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultMsg");
 
                 switch (resultCode)
                 {
                     case "0":
-                        string pgUri = AStoreUtil.GetElementValue(xDoc.Root, "pgUri");
+                        string pgUri = AStoreXmlUtil.GetElementValue(xDoc.Root, "pgUri");
                         Application.Current.Dispatcher.BeginInvoke((Action)(() =>
                         {
                             this._manager.DoManagerJob(AStoreManagerJob.SignUpSuccess, null, new AStoreSignUpPopupArgs(this.ui_tbxInputEmail.Text, this.ui_pwxPassword.Password, pgUri));

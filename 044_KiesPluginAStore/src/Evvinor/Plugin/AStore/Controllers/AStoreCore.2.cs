@@ -35,7 +35,7 @@ namespace Kies.Plugin.AStore.Controllers
 
             try
             {
-                resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
 
                 switch (resultCode)
                 {
@@ -51,33 +51,33 @@ namespace Kies.Plugin.AStore.Controllers
                             // and anything above 1 marks a bundled one.
                             dupNumber++;
 
-                            downUri = AStoreUtil.GetElementValue(downInfo, "downUri");
+                            downUri = AStoreXmlUtil.GetElementValue(downInfo, "downUri");
 
                             timeStamp = string.Empty;
 
                             // 아이템의 시스템 정보
-                            string productId = AStoreUtil.GetElementValue(downInfo, "productId");
-                            string appId = AStoreUtil.GetElementValue(downInfo, "appId");
-                            string appVersion = AStoreUtil.GetElementValue(downInfo, "version");
+                            string productId = AStoreXmlUtil.GetElementValue(downInfo, "productId");
+                            string appId = AStoreXmlUtil.GetElementValue(downInfo, "appId");
+                            string appVersion = AStoreXmlUtil.GetElementValue(downInfo, "version");
 
                             // 상세 정보
-                            string productName = AStoreUtil.GetElementValue(downInfo, "productName");
-                            string categoryName = AStoreUtil.GetElementValue(downInfo, "categoryName");
-                            string sellerName = AStoreUtil.GetElementValue(downInfo, "sellerName");
-                            string sellingPrice = AStoreUtil.GetElementValue(downInfo, "sellingPrice");
-                            string productVersion = AStoreUtil.GetElementValue(downInfo, "productVersion");
-                            string contentImgSmall = AStoreUtil.GetElementValue(downInfo, "contentImgSmall");
+                            string productName = AStoreXmlUtil.GetElementValue(downInfo, "productName");
+                            string categoryName = AStoreXmlUtil.GetElementValue(downInfo, "categoryName");
+                            string sellerName = AStoreXmlUtil.GetElementValue(downInfo, "sellerName");
+                            string sellingPrice = AStoreXmlUtil.GetElementValue(downInfo, "sellingPrice");
+                            string productVersion = AStoreXmlUtil.GetElementValue(downInfo, "productVersion");
+                            string contentImgSmall = AStoreXmlUtil.GetElementValue(downInfo, "contentImgSmall");
 
                             // 다운로드 요청
-                            string fileSize = AStoreUtil.GetElementValue(downInfo, "fileSize");
-                            string realAppSize = AStoreUtil.GetElementValue(downInfo, "installSize");
+                            string fileSize = AStoreXmlUtil.GetElementValue(downInfo, "fileSize");
+                            string realAppSize = AStoreXmlUtil.GetElementValue(downInfo, "installSize");
 
-                            string isTheme = AStoreUtil.GetElementValue(downInfo, "isTheme");
-                            string platformVer = AStoreUtil.GetElementValue(downInfo, "apiVer");
+                            string isTheme = AStoreXmlUtil.GetElementValue(downInfo, "isTheme");
+                            string platformVer = AStoreXmlUtil.GetElementValue(downInfo, "apiVer");
 
                             // The order number comes from the root, so every item in one response,
                             // bundled ones included, gets the same OrderID.
-                            string orderID = AStoreUtil.GetElementValue(xDoc.Root, "orderId");
+                            string orderID = AStoreXmlUtil.GetElementValue(xDoc.Root, "orderId");
 
                             // Grouping - Device
                             if (dupNumber == 1)
@@ -85,10 +85,10 @@ namespace Kies.Plugin.AStore.Controllers
                                 // The device list is read only from the first item and carried
                                 // over to the bundled items. When a group element is present, it
                                 // replaces the single-device value.
-                                availableDevice = AStoreUtil.GetElementValue(downInfo, "availableDevice");
+                                availableDevice = AStoreXmlUtil.GetElementValue(downInfo, "availableDevice");
                                 if (downInfo.Element("availableDeviceGroup") != null)
                                 {
-                                    availableDevice = AStoreUtil.GetElementValue(downInfo, "availableDeviceGroup");
+                                    availableDevice = AStoreXmlUtil.GetElementValue(downInfo, "availableDeviceGroup");
                                 }
                             }
 
@@ -279,7 +279,7 @@ namespace Kies.Plugin.AStore.Controllers
 
             try
             {
-                resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
 
                 switch (resultCode)
                 {

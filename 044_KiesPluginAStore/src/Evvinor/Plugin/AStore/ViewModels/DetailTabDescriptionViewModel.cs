@@ -44,11 +44,11 @@ namespace Kies.Plugin.AStore.ViewModels
             string strDescription = string.Empty;
             try
             {
-                resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
                 switch (resultCode)
                 {
                     case "0":
-                        strDescription = AStoreUtil.GetElementValue(xDoc.Root, "singleStringValue");
+                        strDescription = AStoreXmlUtil.GetElementValue(xDoc.Root, "singleStringValue");
                         ProductDetailDescriptionString = strDescription;
                         break;
                     default:

@@ -45,16 +45,16 @@ namespace Kies.Plugin.AStore.ViewModels
 
             try
             {
-                resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
                 switch (resultCode)
                 {
                     case "0":
                         item = new ProductEvent();
-                        item.DiscountYN = AStoreUtil.GetElementValue(xDoc.Root, "discountYn");
-                        item.FreeYN = AStoreUtil.GetElementValue(xDoc.Root, "freeYn");
-                        item.RatePercent = AStoreUtil.GetElementValue(xDoc.Root, "ratePercent");
-                        item.AvailEndDate = AStoreUtil.GetElementValue(xDoc.Root, "availEndDate");
-                        item.EventExplain = AStoreUtil.GetElementValue(xDoc.Root, "eventExplain");
+                        item.DiscountYN = AStoreXmlUtil.GetElementValue(xDoc.Root, "discountYn");
+                        item.FreeYN = AStoreXmlUtil.GetElementValue(xDoc.Root, "freeYn");
+                        item.RatePercent = AStoreXmlUtil.GetElementValue(xDoc.Root, "ratePercent");
+                        item.AvailEndDate = AStoreXmlUtil.GetElementValue(xDoc.Root, "availEndDate");
+                        item.EventExplain = AStoreXmlUtil.GetElementValue(xDoc.Root, "eventExplain");
 
                         // Each "product" child of the root becomes one item; with no such children
                         // the event still appears, with an empty list.
@@ -63,11 +63,11 @@ namespace Kies.Plugin.AStore.ViewModels
                         foreach (XElement node in xDoc.Root.Elements("product"))
                         {
                             tmp = new Product();
-                            tmp.ContentImgSmall = AStoreUtil.GetElementValue(node, "contentImgfileNm");
-                            tmp.ProductName = AStoreUtil.GetElementValue(node, "productName");
-                            tmp.CategoryName = AStoreUtil.GetElementValue(node, "categoryName");
-                            tmp.AverageRating = AStoreUtil.GetElementValue(node, "averageRating");
-                            tmp.NormalPrice = AStoreUtil.GetElementValue(node, "normalPrice");
+                            tmp.ContentImgSmall = AStoreXmlUtil.GetElementValue(node, "contentImgfileNm");
+                            tmp.ProductName = AStoreXmlUtil.GetElementValue(node, "productName");
+                            tmp.CategoryName = AStoreXmlUtil.GetElementValue(node, "categoryName");
+                            tmp.AverageRating = AStoreXmlUtil.GetElementValue(node, "averageRating");
+                            tmp.NormalPrice = AStoreXmlUtil.GetElementValue(node, "normalPrice");
                             collection.Add(tmp);
                         }
                         // The list is attached only after every node has been read, so bindings

@@ -47,7 +47,7 @@ namespace Kies.Plugin.AStore.ViewModels
             string resultCode = string.Empty;
             try
             {
-                resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
                 switch (resultCode)
                 {
                     case "0":
@@ -55,16 +55,16 @@ namespace Kies.Plugin.AStore.ViewModels
                         // those elements carry no value.
                         ImagSourceList = new List<ScreenShotImg>();
                         item = new ScreenShotImg();
-                        item.ImageUrl = AStoreUtil.GetElementValue(xDoc.Root, "img1b");
+                        item.ImageUrl = AStoreXmlUtil.GetElementValue(xDoc.Root, "img1b");
                         ImagSourceList.Add(item);
                         item = new ScreenShotImg();
-                        item.ImageUrl = AStoreUtil.GetElementValue(xDoc.Root, "img2b");
+                        item.ImageUrl = AStoreXmlUtil.GetElementValue(xDoc.Root, "img2b");
                         ImagSourceList.Add(item);
                         item = new ScreenShotImg();
-                        item.ImageUrl = AStoreUtil.GetElementValue(xDoc.Root, "img3b");
+                        item.ImageUrl = AStoreXmlUtil.GetElementValue(xDoc.Root, "img3b");
                         ImagSourceList.Add(item);
                         item = new ScreenShotImg();
-                        item.ImageUrl = AStoreUtil.GetElementValue(xDoc.Root, "img4b");
+                        item.ImageUrl = AStoreXmlUtil.GetElementValue(xDoc.Root, "img4b");
                         ImagSourceList.Add(item);
 
                         // A new list object is built and assigned, so the property raises change

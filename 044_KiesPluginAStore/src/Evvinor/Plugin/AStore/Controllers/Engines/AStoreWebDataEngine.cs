@@ -100,7 +100,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
                 Dispatcher uiDsp = Application.Current.Dispatcher;
                 uiDsp.BeginInvoke(new Action(() =>
                 {
-                    requestItem.Callback(waitingNumber, AStoreUtil.CreateExceptionXml("DR7007", "Cannot process DRM request", "Exception", waitingNumber));
+                    requestItem.Callback(waitingNumber, AStoreXmlUtil.CreateExceptionXml("DR7007", "Cannot process DRM request", "Exception", waitingNumber));
                 }));
 
             }
@@ -221,12 +221,12 @@ namespace Kies.Plugin.AStore.Controllers.Engines
                     catch (Exception ex)
                     {
                         AStoreLogger.Error(string.Format("[AStoreWebDataEngine] [{0}] response is not XML form. {1}\n{2}", requestID, ex.Message, webEx.StackTrace));
-                        errorXmlBody = AStoreUtil.CreateExceptionXml(errorXmlCode, webEx.Message, webEx.Status.ToString(), requestID);
+                        errorXmlBody = AStoreXmlUtil.CreateExceptionXml(errorXmlCode, webEx.Message, webEx.Status.ToString(), requestID);
                     }
                 }
                 else
                 {
-                    errorXmlBody = AStoreUtil.CreateExceptionXml(errorXmlCode, webEx.Message, webEx.Status.ToString(), requestID);
+                    errorXmlBody = AStoreXmlUtil.CreateExceptionXml(errorXmlCode, webEx.Message, webEx.Status.ToString(), requestID);
                 }
 
                ShootNetworkResponse(requestID, errorXmlBody, (requestItem as AStoreXmlRequestItem).Callback);
@@ -236,7 +236,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
                 string appEx = "ErrorCode1000";
                 AStoreLogger.Error(string.Format("[AStoreWebDataEngine] [{0}] Exception Occur {1}\n{2}", requestID, ex.Message, ex.StackTrace));
 
-                XDocument errorXml = AStoreUtil.CreateExceptionXml(appEx, ex.Message, "Exception", requestID);
+                XDocument errorXml = AStoreXmlUtil.CreateExceptionXml(appEx, ex.Message, "Exception", requestID);
                 ShootNetworkResponse(requestID, errorXml, (requestItem as AStoreXmlRequestItem).Callback);
             }
             finally
@@ -909,8 +909,8 @@ namespace Kies.Plugin.AStore.Controllers.Engines
             }
 
             string request = string.Empty;
-            string resultMsg = AStoreUtil.GetElementValue(xDoc.Root, "resultMsg");
-            string resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+            string resultMsg = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultMsg");
+            string resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
             
             switch (xDoc.Root.Name.LocalName)
             {

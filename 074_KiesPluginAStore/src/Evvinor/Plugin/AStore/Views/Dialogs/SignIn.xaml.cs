@@ -487,7 +487,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
                     }
                     break;
                 case AStoreSignInNextJobType.AddWishList:
-                    XDocument emptyXml = AStoreUtil.CreateDefaultResponse("2A", string.Empty);
+                    XDocument emptyXml = AStoreXmlUtil.CreateDefaultResponse("2A", string.Empty);
                     GetAddWishListCallback().Invoke(0, emptyXml);
                     break;
             }
