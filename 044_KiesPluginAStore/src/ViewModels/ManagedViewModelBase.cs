@@ -124,6 +124,42 @@ namespace Kies.Plugin.AStore.ViewModels
         }
         #endregion Activate / DeActivate
 
+        #region Popups
+
+        // The view models open layer and message popups through the shared manager.
+
+        protected void OpenLayerPopup(LayerPopupName popupName)
+        {
+            Manager.OpenLayerPopup(popupName);
+        }
+
+        protected void OpenLayerPopup(LayerPopupName popupName, AStoreManagedArgs args)
+        {
+            Manager.OpenLayerPopup(popupName, args);
+        }
+
+        protected void OpenMessageLayerPopup(AStoreMessageBoxNormal popupName, Action<MessageBoxResult> postAction = null)
+        {
+            Manager.OpenMessageLayerPopup(popupName, postAction);
+        }
+
+        protected void OpenMessageLayerPopup(AStoreMessageBoxNormal popupName, AStoreSimpleArgs messageArgs, Action<MessageBoxResult> postAction = null)
+        {
+            Manager.OpenMessageLayerPopup(popupName, messageArgs, postAction);
+        }
+
+        protected void OpenMessageLayerPopup(AStoreMessageBoxNormal popupName, string buttonStr, Action<MessageBoxResult> postAction)
+        {
+            Manager.OpenMessageLayerPopup(popupName, buttonStr, postAction);
+        }
+
+        protected void OpenMessageLayerPopup(AStoreMessageBoxEx popupName, AStoreMessageBoxArgs args, Action<MessageBoxResult> postAction)
+        {
+            Manager.OpenMessageLayerPopup(popupName, args, postAction);
+        }
+
+        #endregion Popups
+
         #region Protected Method
 
         /// <summary>
@@ -218,11 +254,6 @@ namespace Kies.Plugin.AStore.ViewModels
             Manager.Popup(popupName, args);
         }
 
-        protected MessageBoxResult MessageBoxPopup(AStoreMessageBoxNormal popupName)
-        {
-            return Manager.MessageBoxPopup(popupName);
-        }
-
         /// <summary>
         /// Clears the loading state and forgets the current request id. Overrides that filter
         /// events should call this only for the event they accept.
@@ -261,7 +292,7 @@ namespace Kies.Plugin.AStore.ViewModels
             var _purchaseProduct = param as Product;
             if (_purchaseProduct != null)
             {
-                foreach (DownloadStatusItem _ds_item in DownloadManager.DownloadStatusViewModel.DownloadStatusItems)
+                foreach (DownloadStatusItem _ds_item in DownloadManager.GetAllItemList(DownloadManagerType.DownloadStatus))
                 {
                     if (_ds_item.ProductId.Equals(_purchaseProduct.ProductID))
                     {
@@ -300,7 +331,7 @@ namespace Kies.Plugin.AStore.ViewModels
             var _downLoadProduct = (PurchaseProduct)param;
 
             _downLoadProduct.AvailableDevice = string.Empty;
-            foreach (DownloadStatusItem _ds_item in DownloadManager.DownloadStatusViewModel.DownloadStatusItems)
+            foreach (DownloadStatusItem _ds_item in DownloadManager.GetAllItemList(DownloadManagerType.DownloadStatus))
             {
                 if (_ds_item.ProductId.Equals(_downLoadProduct.ProductID))
                 {
