@@ -6,6 +6,7 @@ namespace Kies.Plugin.AStore.Controllers {
     public enum AStoreAppsForMeStatus {
         AGREE_USE_APPS_FOR_ME,
         DISAGREE_USE_APPS_FOR_ME,
-        ERROR
+        ERROR,
+        OFF
     }
 }

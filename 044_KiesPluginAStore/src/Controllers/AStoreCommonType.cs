@@ -59,11 +59,13 @@ namespace Kies.Plugin.AStore.Controllers {
         Checked,
         UnChecked,
         VersionUpdated,
+        AllCheck
     }
 
     public enum AStoreUserLoginState {
         Login,
         Logout,
+        SignedIn
     }
 
     #region AccountInfo
@@ -137,7 +139,8 @@ namespace Kies.Plugin.AStore.Controllers {
     public enum EmptyMsgCtrlIconType {
         Normal,
         None,
-        Only
+        Only,
+        Show
     };
 
     public enum EmailRecommendErrorMsgPropType {
@@ -160,7 +163,11 @@ namespace Kies.Plugin.AStore.Controllers {
         /// </summary>
         NoneOrAll = 0,
         UserSelected,
-        DeviceConnected
+        DeviceConnected,
+        NoItems,
+        NoSelectedPhone,
+        None,
+        NotRegistered
     }
 
     public enum SideLoadingStatus {
@@ -173,6 +180,7 @@ namespace Kies.Plugin.AStore.Controllers {
         Install,
         Error,
         Cancel,
+        NotAvailableToDownload
     }
 
     public enum AndroidGuidPopupType {

@@ -11,6 +11,7 @@ namespace Kies.Plugin.AStore.Controllers
         CYBERCASH_NOT_REGISTERED,
         PPC_REGISTERED,
         PPC_NOT_REGISTERED,
+        NONE
     }
 
     public enum AStoreDataRepository
@@ -80,7 +81,9 @@ namespace Kies.Plugin.AStore.Controllers
         /// </summary>
         ConflictAcount,
         ChangeStore,
-        CheckPlatformVer
+        CheckPlatformVer,
+        ChangeStoreAskSignOut,
+        StoreChange
     }
 
     public enum AStoreMyDownFilter

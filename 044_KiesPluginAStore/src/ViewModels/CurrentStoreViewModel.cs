@@ -127,7 +127,7 @@ namespace Kies.Plugin.AStore.ViewModels
                 AStoreJobResultArgs result = DoJob(AStoreManagerJob.StoreChange, arg);
 
                 // 스토어 변경.
-                if (AStoreJobResult.Success == result.JobResult)
+                if (AStoreJobResult.RequestOK == result.JobResult)
                 {
                     // On success the popup detaches and closes. On failure the selection is set
                     // back to the current store's GALSAREN.

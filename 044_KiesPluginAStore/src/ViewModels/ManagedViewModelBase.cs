@@ -138,6 +138,11 @@ namespace Kies.Plugin.AStore.ViewModels
             Manager.OpenLayerPopup(popupName, args);
         }
 
+        protected void CloseLayerPopup(LayerPopupType popupType)
+        {
+            Manager.CloseLayerPopup(popupType);
+        }
+
         protected void OpenMessageLayerPopup(AStoreMessageBoxNormal popupName, Action<MessageBoxResult> postAction = null)
         {
             Manager.OpenMessageLayerPopup(popupName, postAction);

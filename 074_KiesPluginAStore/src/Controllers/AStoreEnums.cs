@@ -53,7 +53,10 @@ public enum AStoreManagerJob
     EligibleCouponList,
     SendRecommendEmail,
     SellerProductList,
-    ContinueAvailPlatform
+    ContinueAvailPlatform,
+    AppsForMe,
+    ChangeTempPassword,
+    SellerMoreInformation
 }
 /// <summary>
 /// An unset request reads as ERROR, the first member.
@@ -143,7 +146,22 @@ public enum AStoreServiceRequest
     rightIssueRequest,
     rightDownload,
     normalAppRIRequest,
-    nameAuthSetting
+    nameAuthSetting,
+    checkMicroAuthCode,
+    countryListEx,
+    disableRecommend,
+    emailValidation,
+    enableRecommend,
+    installEx,
+    mainProductList,
+    notification,
+    purchaseCompleteEx,
+    purchaseMicroComplete,
+    relatedApps,
+    searchResultIndexListEx,
+    sellerDetail,
+    sellerInfoDetail,
+    storeInitDataEx
 }
 public enum AStoreDeviceIs
 {
@@ -153,7 +171,9 @@ public enum AStoreDeviceIs
     InvalidConnection,
     AirPlaneMode,
     DummyConnected,
-    DummyDisconnected
+    DummyDisconnected,
+    DoubleConnected,
+    WirelessConnected
 }
 /// <summary>
 /// The default value is LeftUpper, not Error, because Error is the last member.
@@ -163,7 +183,8 @@ public enum AStorePlatformVersionComparision
     LeftUpper,
     Equal,
     RightUpper,
-    Error
+    Error,
+    Higher
 }
 
 #endregion
@@ -182,7 +203,9 @@ public enum AStorePlatformType
 public enum LayerPopupType
 {
     Normal,
-    Top
+    Top,
+    Cover,
+    Middle
 }
 public enum MessageBoxPopupName
 {
@@ -212,7 +235,19 @@ public enum LayerPopupName
     ReportAnIssue,
     CurrentStore,
     Authentication,
-    SignIn
+    SignIn,
+    AboutAndroidPhone,
+    AboutAppsForMe,
+    AboutBulkDownload,
+    AboutTnP,
+    AndroidVersionInput,
+    AppsForMe,
+    EmailReSend,
+    Notification,
+    Promotion,
+    PurchasePayment,
+    QrCodeGenerator,
+    SellerInformation
 }
 #endregion
 #region AstosreMessageBox
@@ -271,6 +306,32 @@ public enum AStoreMessageBoxNormal
     InvalidatedPlatformVer,
     WinMobileMultiInstall,
     LimitedAge,
+    AlreadyBoughtMyDownloads,
+    AlreadyBoughtMyDownloadsRnP,
+    AlreadyBoughtMyDownloadsTnP,
+    AlreadyBoughtPurchaseHistory,
+    AlreadyBoughtPurchaseHistoryRnP,
+    AlreadyBoughtPurchaseHistoryTnP,
+    AlreadyExpiredRnP,
+    AlreadyExpiredTnP,
+    CannotPurchaseAvailableTimes,
+    CannotPurchaseProduct,
+    ConfirmAgeVerification,
+    DrmErrorWithRefund,
+    ExceedNDevices,
+    MoveToWishList,
+    NormalValidationSelectOnePeriod,
+    NotSupportedDeviceSys,
+    PSMSOnlyProduct,
+    PasswordChangedAndLogin,
+    ProcessAliveError,
+    PurchaseAppllOutOfIMEI,
+    PurchaseInFreeStore,
+    StoreSettingFailed,
+    StoreUmamDownloadDeleteMessagePopup,
+    StoreUmamDownloadsDeleteMessagePopup,
+    UnAppliedDRM,
+    YesNoQuestion
 }
 #endregion
 #region AStore Page
@@ -300,7 +361,11 @@ public enum PageName
     SignUpSuccess,
     ChangeTemporaryPassword,
     FindAccount,
-    BannerProductList
+    BannerProductList,
+    MainAppsForMeSeeAll,
+    MainCoolZoneSeeAll,
+    NONE,
+    SellerMore
 }
 public enum PopupName
 {
@@ -319,7 +384,9 @@ public enum PopupName
     Receipt,
     DeviceSelection,
     CheckingAccount,
-    PrePaidCardSetting
+    PrePaidCardSetting,
+    CreditCardSetting,
+    NameCheck
 }
 #endregion
 #region CommonEngine
@@ -366,7 +433,12 @@ public enum AStoreSignInNextJobType
     CardSetting,
     AddWishList,
     PrePaidCardSetting,
-    RecommendEmail
+    RecommendEmail,
+    AppsForMe,
+    GoToProfileModify,
+    GoToWishList,
+    MyDownloads,
+    ProductDetail
 }
 public enum FlashFrameName
 {
@@ -374,7 +446,9 @@ public enum FlashFrameName
     PluginUpdate,
     PreparingService,
     ErrorCase,
-    EmergencyServerStop
+    EmergencyServerStop,
+    CheckUpdate,
+    Parking
 }
 
 #endregion
@@ -398,6 +472,8 @@ public enum AStoreInstallError
     RightsIssueError,
     UserCanceled,
     DrmNetworkError,
+    DrmErrorWithRefund,
+    HackingError
 }
 /// <summary>
 /// The trailing comments record each member's implicit integer value; keep them in step if members
@@ -409,7 +485,11 @@ public enum AStoreApplType
     Native_Widget,      // 1
     Java_App,           // 2
     Agent_App,          // 3
-    Theme_App,          // 4
+    Theme_App,          // 4,
+    AdobeAir_App,
+    Content_App,
+    Flash_App,
+    Web_App
 }
 #endregion
 #region MyDownloadsEngine

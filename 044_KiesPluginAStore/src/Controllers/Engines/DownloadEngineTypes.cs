@@ -7,6 +7,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines {
         error,
         cancel,
         success,
+        holding
     }
 
     internal enum HeaderValues {

@@ -161,7 +161,7 @@ namespace Kies.Plugin.AStore.Controllers.Utils
 					AStoreLocalDataEngineUtil.ExtractThumbnailImg(info.Thumbnail, info.FilePath);
 				}
 				// Only the value 1 means installed; any other value gives Scanned.
-				downloadStatusItem.Status = ((info.installComplete == 1) ? SideLoadingStatus.Completed : SideLoadingStatus.Scanned);
+				downloadStatusItem.Status = ((info.installComplete == 1) ? SideLoadingStatus.Installed : SideLoadingStatus.NotInstalled);
 				// Matches the enum names written by ApplType.ToString() in
 				// DownluadStatusItem2AppFileInfo. Native_App and any unrecognised text both end in
 				// the else branch.
@@ -356,7 +356,7 @@ namespace Kies.Plugin.AStore.Controllers.Utils
 				downloadStatusItem.SellingPrice = row["Selling_Price"].ToString();
 				downloadStatusItem.ContentImgSmall = row["App_File_Path"].ToString() + ".img";
 				// A false Install_Complete gives Scanned, true gives Completed.
-				downloadStatusItem.Status = ((!Convert.ToBoolean(row["Install_Complete"])) ? SideLoadingStatus.Scanned : SideLoadingStatus.Completed);
+				downloadStatusItem.Status = ((!Convert.ToBoolean(row["Install_Complete"])) ? SideLoadingStatus.NotInstalled : SideLoadingStatus.Installed);
 				if (row["Application_Type"].ToString() == AStoreApplType.Native_Widget.ToString())
 				{
 					downloadStatusItem.ApplType = AStoreApplType.Native_Widget;
