@@ -286,7 +286,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
 				// This is an ordinal string comparison, so only the exact text "0" counts as
 				// success. Any other code skips body parsing. The subscriber then receives the
 				// server's Error and ErrorCode with Result unset.
-				ResultDataVerification resultData=AStoreModelParsingUtil.ParsingResultCode(xDoc);//resultCode parsing
+				ResultDataVerification resultData=ParsingResultCode(xDoc);//resultCode parsing
 				if(resultData.ErrorCode != "0")
 				{
 					args.Error = resultData.Error;
@@ -297,7 +297,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
 					// failure (ErrorCode set) from a reply that could not be parsed (only Error
 					// set).
 					try {
-						args.Result = AStoreModelParsingUtil.ParsingContinentList(xDoc);
+						args.Result = ParsingContinentList(xDoc);
 					}
 					catch(Exception e) {
 						args.Error = e.Message;
@@ -316,7 +316,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             {
                 CategoryListArgs args = new CategoryListArgs();
                 args.RequestID = requestID;
-                ResultDataVerification resultData = AStoreModelParsingUtil.ParsingResultCode(xDoc);//resultCode parsing
+                ResultDataVerification resultData = ParsingResultCode(xDoc);//resultCode parsing
                 if (resultData.ErrorCode != "0")
                 {
                     args.Error = resultData.Error;
@@ -326,7 +326,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
                 {
                     try
                     {
-                        args.Result = AStoreModelParsingUtil.ParsingCategoryList(xDoc);
+                        args.Result = ParsingCategoryList(xDoc);
                     }
                     catch (Exception e)
                     {
@@ -349,7 +349,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             {
                 ProductListArgs args = new ProductListArgs();
                 args.RequestID = requestID;
-                ResultDataVerification resultData = AStoreModelParsingUtil.ParsingResultCode(xDoc);//resultCode parsing
+                ResultDataVerification resultData = ParsingResultCode(xDoc);//resultCode parsing
                 if (resultData.ErrorCode != "0")
                 {
                     args.Error = resultData.Error;
@@ -359,7 +359,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
                 {
                     try
                     {
-                        var productList = AStoreModelParsingUtil.ParsingProductList(xDoc);
+                        var productList = ParsingProductList(xDoc);
                         productList.Products = ConvertRankingProductList(productList.Products);
                         args.Result = productList;
                     }
@@ -403,7 +403,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             {
                 BannerListArgs args = new BannerListArgs();
                 args.RequestID = requestID;
-                ResultDataVerification resultData = AStoreModelParsingUtil.ParsingResultCode(xDoc);//resultCode parsing
+                ResultDataVerification resultData = ParsingResultCode(xDoc);//resultCode parsing
                 if (resultData.ErrorCode != "0")
                 {
                     args.Error = resultData.Error;
@@ -413,7 +413,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
                 {
                     try
                     {
-                        args.Result = AStoreModelParsingUtil.ParsingBannerList(xDoc);
+                        args.Result = ParsingBannerList(xDoc);
                         // With fewer than three banners, the parsed result is handed to
                         // AStoreUtil.GetTempBanner and its return value replaces it. Three or more
                         // banners pass through unchanged. A null Banners collection makes Count()
@@ -445,7 +445,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             {
                 ProductListArgs args = new ProductListArgs();
                 args.RequestID = requestID;
-                ResultDataVerification resultData = AStoreModelParsingUtil.ParsingResultCode(xDoc);//resultCode parsing
+                ResultDataVerification resultData = ParsingResultCode(xDoc);//resultCode parsing
                 if (resultData.ErrorCode != "0")
                 {
                     args.Error = resultData.Error;
@@ -455,7 +455,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
                 {
                     try
                     {
-                        args.Result = AStoreModelParsingUtil.ParsingProductList(xDoc);
+                        args.Result = ParsingProductList(xDoc);
                     }
                     catch (Exception e)
                     {
@@ -474,7 +474,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             {
                 ProductListArgs args = new ProductListArgs();
                 args.RequestID = requestID;
-                ResultDataVerification resultData = AStoreModelParsingUtil.ParsingResultCode(xDoc);//resultCode parsing
+                ResultDataVerification resultData = ParsingResultCode(xDoc);//resultCode parsing
                 if (resultData.ErrorCode != "0")
                 {
                     args.Error = resultData.Error;
@@ -484,7 +484,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
                 {
                     try
                     {
-                        args.Result = AStoreModelParsingUtil.ParsingProductList(xDoc);
+                        args.Result = ParsingProductList(xDoc);
                     }
                     catch (Exception e)
                     {
@@ -503,7 +503,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             {
                 ProductListArgs args = new ProductListArgs();
                 args.RequestID = requestID;
-                ResultDataVerification resultData = AStoreModelParsingUtil.ParsingResultCode(xDoc);//resultCode parsing
+                ResultDataVerification resultData = ParsingResultCode(xDoc);//resultCode parsing
                 if (resultData.ErrorCode != "0")
                 {
                     args.Error = resultData.Error;
@@ -513,7 +513,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
                 {
                     try
                     {
-                        args.Result = AStoreModelParsingUtil.ParsingProductList(xDoc);
+                        args.Result = ParsingProductList(xDoc);
                     }
                     catch (Exception e)
                     {
@@ -532,7 +532,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             {
                 ProductListArgs args = new ProductListArgs();
                 args.RequestID = requestID;
-                ResultDataVerification resultData = AStoreModelParsingUtil.ParsingResultCode(xDoc);//resultCode parsing
+                ResultDataVerification resultData = ParsingResultCode(xDoc);//resultCode parsing
                 if (resultData.ErrorCode != "0")
                 {
                     args.Error = resultData.Error;
@@ -542,7 +542,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
                 {
                     try
                     {
-                        args.Result = AStoreModelParsingUtil.ParsingProductList(xDoc);
+                        args.Result = ParsingProductList(xDoc);
                     }
                     catch (Exception e)
                     {
@@ -561,7 +561,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             {
                 ProductListArgs args = new ProductListArgs();
                 args.RequestID = requestID;
-                ResultDataVerification resultData = AStoreModelParsingUtil.ParsingResultCode(xDoc);//resultCode parsing
+                ResultDataVerification resultData = ParsingResultCode(xDoc);//resultCode parsing
                 if (resultData.ErrorCode != "0")
                 {
                     args.Error = resultData.Error;
@@ -571,7 +571,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
                 {
                     try
                     {
-                        args.Result = AStoreModelParsingUtil.ParsingProductList(xDoc);
+                        args.Result = ParsingProductList(xDoc);
                     }
                     catch (Exception e)
                     {
@@ -589,7 +589,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             {
                 ProductListArgs args = new ProductListArgs();
                 args.RequestID = requestID;
-                ResultDataVerification resultData = AStoreModelParsingUtil.ParsingResultCode(xDoc);//resultCode parsing
+                ResultDataVerification resultData = ParsingResultCode(xDoc);//resultCode parsing
                 if (resultData.ErrorCode != "0")
                 {
                     args.Error = resultData.Error;
@@ -599,7 +599,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
                 {
                     try
                     {
-                        var productList = AStoreModelParsingUtil.ParsingProductList(xDoc);
+                        var productList = ParsingProductList(xDoc);
                         // Ranked 1-based in reply order, as in GetMainTopProductModel.
                         productList.Products = ConvertRankingProductList(productList.Products);
                         args.Result = productList;
@@ -620,7 +620,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             {
                 ProductListArgs args = new ProductListArgs();
                 args.RequestID = requestID;
-                ResultDataVerification resultData = AStoreModelParsingUtil.ParsingResultCode(xDoc);//resultCode parsing
+                ResultDataVerification resultData = ParsingResultCode(xDoc);//resultCode parsing
                 if (resultData.ErrorCode != "0")
                 {
                     args.Error = resultData.Error;
@@ -630,7 +630,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
                 {
                     try
                     {
-                        var productList = AStoreModelParsingUtil.ParsingProductList(xDoc);
+                        var productList = ParsingProductList(xDoc);
                         productList.Products = ConvertRankingProductList(productList.Products);
                         args.Result = productList;
                     }
@@ -650,7 +650,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             {
                 ProductListArgs args = new ProductListArgs();
                 args.RequestID = requestID;
-                ResultDataVerification resultData = AStoreModelParsingUtil.ParsingResultCode(xDoc);//resultCode parsing
+                ResultDataVerification resultData = ParsingResultCode(xDoc);//resultCode parsing
                 // Code "10" is accepted here as well as "0". A search with no matches therefore
                 // still goes through ParsingProductList and reaches subscribers as a result, not
                 // as an error. Every other method treats any code except "0" as a failure.
@@ -659,7 +659,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
                 {
                     try
                     {
-                        args.Result = AStoreModelParsingUtil.ParsingProductList(xDoc);
+                        args.Result = ParsingProductList(xDoc);
                     }
                     catch (Exception e)
                     {
@@ -687,7 +687,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             {
                 CategoryListArgs args = new CategoryListArgs();
                 args.RequestID = requestID;
-                ResultDataVerification resultData = AStoreModelParsingUtil.ParsingResultCode(xDoc);//resultCode parsing
+                ResultDataVerification resultData = ParsingResultCode(xDoc);//resultCode parsing
                 if (resultData.ErrorCode != "0")
                 {
                     args.Error = resultData.Error;
@@ -697,7 +697,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
                 {
                     try
                     {
-                        args.Result = AStoreModelParsingUtil.ParsingSearchResultCategoryList(xDoc);
+                        args.Result = ParsingSearchResultCategoryList(xDoc);
                     }
                     catch (Exception e)
                     {
@@ -716,7 +716,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             {
                 PurchaseProductListArgs args = new PurchaseProductListArgs();
                 args.RequestID = requestID;
-                ResultDataVerification resultData = AStoreModelParsingUtil.ParsingResultCode(xDoc);//resultCode parsing
+                ResultDataVerification resultData = ParsingResultCode(xDoc);//resultCode parsing
                 if (resultData.ErrorCode != "0")
                 {
                     args.Error = resultData.Error;
@@ -726,7 +726,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
                 {
                     try
                     {
-                        args.Result = AStoreModelParsingUtil.ParsingPurchaseProductList(xDoc);
+                        args.Result = ParsingPurchaseProductList(xDoc);
                     }
                     catch (Exception e)
                     {
@@ -748,7 +748,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             {
                 ProductListArgs args = new ProductListArgs();
                 args.RequestID = requestID;
-                ResultDataVerification resultData = AStoreModelParsingUtil.ParsingResultCode(xDoc);//resultCode parsing
+                ResultDataVerification resultData = ParsingResultCode(xDoc);//resultCode parsing
                 if (resultData.ErrorCode != "0")
                 {
                     args.Error = resultData.Error;
@@ -758,7 +758,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
                 {
                     try
                     {
-                        args.Result = AStoreModelParsingUtil.ParsingProductList(xDoc);
+                        args.Result = ParsingProductList(xDoc);
                     }
                     catch (Exception e)
                     {
@@ -776,7 +776,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             {
                 CouponListArgs args = new CouponListArgs();
                 args.RequestID = requestID;
-                ResultDataVerification resultData = AStoreModelParsingUtil.ParsingResultCode(xDoc);//resultCode parsing
+                ResultDataVerification resultData = ParsingResultCode(xDoc);//resultCode parsing
                 if (resultData.ErrorCode != "0")
                 {
                     args.Error = resultData.Error;
@@ -786,7 +786,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
                 {
                     try
                     {
-                        args.Result = AStoreModelParsingUtil.ParsingCouponList(xDoc);
+                        args.Result = ParsingCouponList(xDoc);
                     }
                     catch (Exception e)
                     {
@@ -804,7 +804,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             {
                 EligibleCouponProductListArgs args = new EligibleCouponProductListArgs();
                 args.RequestID = requestID;
-                ResultDataVerification resultData = AStoreModelParsingUtil.ParsingResultCode(xDoc);//resultCode parsing
+                ResultDataVerification resultData = ParsingResultCode(xDoc);//resultCode parsing
                 if (resultData.ErrorCode != "0")
                 {
                     args.Error = resultData.Error;
@@ -819,9 +819,9 @@ namespace Kies.Plugin.AStore.Controllers.Commons
                         // throws, args.Result already holds the parts parsed so far while
                         // args.Error is also set. Subscribers need to check Error before using
                         // Result.
-                        args.Result.ProductList = AStoreModelParsingUtil.ParsingProductList(xDoc);
-                        args.Result.CouponInfo = AStoreModelParsingUtil.ParsingEligibleCoupon(xDoc);
-                        args.Result.TotalCount = AStoreModelParsingUtil.ParsingTotalCount(xDoc);
+                        args.Result.ProductList = ParsingProductList(xDoc);
+                        args.Result.CouponInfo = ParsingEligibleCoupon(xDoc);
+                        args.Result.TotalCount = ParsingTotalCount(xDoc);
                     }
                     catch (Exception e)
                     {
@@ -840,7 +840,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             {
                 ProductListArgs args = new ProductListArgs();
                 args.RequestID = requestID;
-                ResultDataVerification resultData = AStoreModelParsingUtil.ParsingResultCode(xDoc);//resultCode parsing
+                ResultDataVerification resultData = ParsingResultCode(xDoc);//resultCode parsing
                 if (resultData.ErrorCode != "0")
                 {
                     args.Error = resultData.Error;
@@ -850,7 +850,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
                 {
                     try
                     {
-                        var productList = AStoreModelParsingUtil.ParsingProductList(xDoc);
+                        var productList = ParsingProductList(xDoc);
                         productList.Products = ConvertRankingProductList(productList.Products);
                         args.Result = productList;
                     }
@@ -870,7 +870,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             {
                 ProductListArgs args = new ProductListArgs();
                 args.RequestID = requestID;
-                ResultDataVerification resultData = AStoreModelParsingUtil.ParsingResultCode(xDoc);//resultCode parsing
+                ResultDataVerification resultData = ParsingResultCode(xDoc);//resultCode parsing
                 if (resultData.ErrorCode != "0")
                 {
                     args.Error = resultData.Error;
@@ -880,7 +880,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
                 {
                     try
                     {
-                        var productList = AStoreModelParsingUtil.ParsingProductList(xDoc);
+                        var productList = ParsingProductList(xDoc);
                         productList.Products = ConvertRankingProductList(productList.Products);
                         args.Result = productList;
                     }
@@ -900,13 +900,13 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             if(handler != null) {
 				MemberProfileArgs args=new MemberProfileArgs();
                 args.RequestID=requestID;
-				ResultDataVerification resultData=AStoreModelParsingUtil.ParsingResultCode(xDoc);//resultCode parsing
+				ResultDataVerification resultData=ParsingResultCode(xDoc);//resultCode parsing
 				if(resultData.ErrorCode != "0") {
 					args.Error = resultData.Error;
 					args.ErrorCode = resultData.ErrorCode;
 				}else {
 					try {
-						args.Result = AStoreModelParsingUtil.ParsingMemberProfile(xDoc);
+						args.Result = ParsingMemberProfile(xDoc);
 					}
 					catch(Exception e) {
 						args.Error = e.Message;
@@ -921,13 +921,13 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             if(handler != null) {
 				ProductArgs args=new ProductArgs();
                 args.RequestID=requestID;
-				ResultDataVerification resultData=AStoreModelParsingUtil.ParsingResultCode(xDoc);//resultCode parsing
+				ResultDataVerification resultData=ParsingResultCode(xDoc);//resultCode parsing
 				if(resultData.ErrorCode != "0") {
 					args.Error = resultData.Error;
 					args.ErrorCode = resultData.ErrorCode;
 				}else {
 					try {
-						var productList= AStoreModelParsingUtil.ParsingProductList(xDoc);
+						var productList= ParsingProductList(xDoc);
 						// A null list or null Products leaves both Result and Error unset. An
 						// empty Products makes First() throw InvalidOperationException, which is
 						// reported through args.Error. Only the first product of the reply is
@@ -952,7 +952,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             if(handler != null) {
 				ProductDetailDescArgs args=new ProductDetailDescArgs();
                 args.RequestID=requestID;
-				ResultDataVerification resultData=AStoreModelParsingUtil.ParsingResultCode(xDoc);//resultCode parsing
+				ResultDataVerification resultData=ParsingResultCode(xDoc);//resultCode parsing
 				if(resultData.ErrorCode != "0") {
 					args.Error = resultData.Error;
 					args.ErrorCode = resultData.ErrorCode;
@@ -975,7 +975,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             if(handler != null) {
 				ScreenMovieArgs args=new ScreenMovieArgs();
                 args.RequestID=requestID;
-				ResultDataVerification resultData=AStoreModelParsingUtil.ParsingResultCode(xDoc);//resultCode parsing
+				ResultDataVerification resultData=ParsingResultCode(xDoc);//resultCode parsing
 				if(resultData.ErrorCode != "0") {
 					args.Error = resultData.Error;
 					args.ErrorCode = resultData.ErrorCode;
@@ -998,15 +998,13 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             if(handler != null) {
 				ScreenShotArgs args=new ScreenShotArgs();
                 args.RequestID=requestID;
-				ResultDataVerification resultData=AStoreModelParsingUtil.ParsingResultCode(xDoc);//resultCode parsing
+				ResultDataVerification resultData=ParsingResultCode(xDoc);//resultCode parsing
 				if(resultData.ErrorCode != "0") {
 					args.Error = resultData.Error;
 					args.ErrorCode = resultData.ErrorCode;
 				}else {
 					try {
-						// Only the first screen shot entry is kept. An empty parse result makes
-						// First() throw, and that becomes args.Error.
-						args.Result = AStoreModelParsingUtil.ParsingScreenShot(xDoc).First();
+						args.Result = ParsingScreenShot(xDoc);
 					}
 					catch(Exception e) {
 						args.Error = e.Message;
@@ -1021,15 +1019,13 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             if(handler != null) {
 				ProductEventArgs args=new ProductEventArgs();
                 args.RequestID=requestID;
-				ResultDataVerification resultData=AStoreModelParsingUtil.ParsingResultCode(xDoc);//resultCode parsing
+				ResultDataVerification resultData=ParsingResultCode(xDoc);//resultCode parsing
 				if(resultData.ErrorCode != "0") {
 					args.Error = resultData.Error;
 					args.ErrorCode = resultData.ErrorCode;
 				}else {
 					try {
-						// Only the first product event is kept. An empty parse result makes
-						// First() throw, and that becomes args.Error.
-						args.Result = AStoreModelParsingUtil.ParsingProductEvent(xDoc).First();
+						args.Result = ParsingProductEvent(xDoc);
 					}
 					catch(Exception e) {
 						args.Error = e.Message;
@@ -1044,20 +1040,18 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             if(handler != null) {
 				CommentListArgs args=new CommentListArgs();
                 args.RequestID=requestID;
-				ResultDataVerification resultData=AStoreModelParsingUtil.ParsingResultCode(xDoc);//resultCode parsing
+				ResultDataVerification resultData=ParsingResultCode(xDoc);//resultCode parsing
 				if(resultData.ErrorCode != "0") {
 					args.Error = resultData.Error;
 					args.ErrorCode = resultData.ErrorCode;
 				}else {
 					try {
-						// Only the first comment list is kept. An empty parse result makes First()
-						// throw, and that becomes args.Error.
-						args.Result = AStoreModelParsingUtil.ParsingCommentList(xDoc).First();
+						args.Result = ParsingCommentList(xDoc);
 						// TotalCount and LoginYN are read from the whole document and stored on
 						// the comment list assigned just above. They must therefore come after
 						// that assignment.
-						args.Result.TotalCount = AStoreModelParsingUtil.ParsingTotalCount(xDoc);
-						args.Result.LoginYN = AStoreModelParsingUtil.ParsingLoginYN(xDoc);
+						args.Result.TotalCount = ParsingTotalCount(xDoc);
+						args.Result.LoginYN = ParsingLoginYN(xDoc);
 					}
 					catch(Exception e) {
 						args.Error = e.Message;
@@ -1076,13 +1070,13 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             if(handler != null) {
 				ProductListArgs args=new ProductListArgs();
                 args.RequestID=requestID;
-				ResultDataVerification resultData=AStoreModelParsingUtil.ParsingResultCode(xDoc);//resultCode parsing
+				ResultDataVerification resultData=ParsingResultCode(xDoc);//resultCode parsing
 				if(resultData.ErrorCode != "0") {
 					args.Error = resultData.Error;
 					args.ErrorCode = resultData.ErrorCode;
 				}else {
 					try {
-						args.Result = AStoreModelParsingUtil.ParsingProductList(xDoc);
+						args.Result = ParsingProductList(xDoc);
 					}
 					catch(Exception e) {
 						args.Error = e.Message;
@@ -1098,7 +1092,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             if(handler != null) {
 				PurchaseProductArgs args=new PurchaseProductArgs();
                 args.RequestID=requestID;
-				ResultDataVerification resultData=AStoreModelParsingUtil.ParsingResultCode(xDoc);//resultCode parsing
+				ResultDataVerification resultData=ParsingResultCode(xDoc);//resultCode parsing
 				if(resultData.ErrorCode != "0") {
 					args.Error = resultData.Error;
 					args.ErrorCode = resultData.ErrorCode;
@@ -1107,7 +1101,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
 						// Only the first purchase product is kept. An empty PurchaseProducts makes
 						// First() throw InvalidOperationException, and a null one makes it throw
 						// ArgumentNullException. Both end up in args.Error.
-						args.Result = AStoreModelParsingUtil.ParsingPurchaseProductDetail(xDoc).PurchaseProducts.First();
+						args.Result = ParsingPurchaseProductDetail(xDoc).PurchaseProducts.First();
 					}
 					catch(Exception e) {
 						args.Error = e.Message;
@@ -1123,7 +1117,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             if(handler != null) {
 				SellerArgs args=new SellerArgs();
                 args.RequestID=requestID;
-				ResultDataVerification resultData=AStoreModelParsingUtil.ParsingResultCode(xDoc);//resultCode parsing
+				ResultDataVerification resultData=ParsingResultCode(xDoc);//resultCode parsing
 				if(resultData.ErrorCode != "0") {
 					args.Error = resultData.Error;
 					args.ErrorCode = resultData.ErrorCode;
@@ -1153,7 +1147,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             if(handler != null) {
 				SellerArgs args=new SellerArgs();
                 args.RequestID=requestID;
-				ResultDataVerification resultData=AStoreModelParsingUtil.ParsingResultCode(xDoc);//resultCode parsing
+				ResultDataVerification resultData=ParsingResultCode(xDoc);//resultCode parsing
 				if(resultData.ErrorCode != "0") {
 					args.Error = resultData.Error;
 					args.ErrorCode = resultData.ErrorCode;
@@ -1211,14 +1205,14 @@ namespace Kies.Plugin.AStore.Controllers.Commons
 		    {
                 StoreCommonArgs args=new StoreCommonArgs();
                 args.RequestID=requestID;
-                ResultDataVerification resultData = AStoreModelParsingUtil.ParsingResultCode(xDoc);//resultCode parsing
+                ResultDataVerification resultData = ParsingResultCode(xDoc);//resultCode parsing
 				if(resultData.ErrorCode != "0")
 				{
 					args.Error = resultData.Error;
 					args.ErrorCode = resultData.ErrorCode;
 				}else {
 					try {
-						args.Result = AStoreModelParsingUtil.ParsingStoreCommon(xDoc);
+						args.Result = ParsingStoreCommon(xDoc);
 					}
 					catch(Exception e) {
 						args.Error = e.Message;
