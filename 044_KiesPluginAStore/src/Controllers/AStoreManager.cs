@@ -261,7 +261,7 @@ namespace Kies.Plugin.AStore.Controllers
                     if (requestWishListArgs != null)
                     {
                         // Age verification for adult-certified products in the Korean store
-                        if (CurrentGALSAREN == CommonConst.GALSAREN_KOR
+                        if (CurrentGALSAREN == AXMLSTRING.GALSAREN.Korea
                             && AStoreUtil.CheckAdultCertification(requestWishListArgs.RestrictedAge))
                         {
                             // A logged-out user is sent to sign-in. The callback is stored on the
@@ -1020,10 +1020,10 @@ namespace Kies.Plugin.AStore.Controllers
                     // Each store has its own payment view model: Korean, Chinese, or the default.
                     switch (CurrentGALSAREN)
                     {
-                        case CommonConst.GALSAREN_KOR:
+                        case AXMLSTRING.GALSAREN.Korea:
                             viewModel = new PurchasePaymentKrViewModel(args);
                             break;
-                        case CommonConst.GALSAREN_CHN:
+                        case AXMLSTRING.GALSAREN.China:
                             viewModel = new PurchasePaymentCnViewModel(args);
                             break;
                         default:
@@ -1213,7 +1213,7 @@ namespace Kies.Plugin.AStore.Controllers
                             {
                                 popupTitleString = StringResource.AQuavilorApps512;
                             }
-                            else if (CurrentGALSAREN == CommonConst.GALSAREN_KOR)
+                            else if (CurrentGALSAREN == AXMLSTRING.GALSAREN.Korea)
                             {
                                 popupTitleString = StringResource.AQuavilorApps579;
                             }
@@ -1234,7 +1234,7 @@ namespace Kies.Plugin.AStore.Controllers
                             {
                                 popupTitleString = StringResource.AQuavilorApps512;
                             }
-                            else if (CurrentGALSAREN == CommonConst.GALSAREN_KOR)
+                            else if (CurrentGALSAREN == AXMLSTRING.GALSAREN.Korea)
                             {
                                 // The Korean card process popup has no title.
                                 popupTitleString = string.Empty; 
@@ -2251,7 +2251,7 @@ namespace Kies.Plugin.AStore.Controllers
             int productAgeLimit = AStoreUtil.ParseAgeLimit(product.AgeLimit);
             // Korean products limited to 18 need an extra confirmation unless they are part of a
             // bulk download. Only OK continues. Any other answer releases the flag.
-            if (CurrentGALSAREN == CommonConst.GALSAREN_KOR && productAgeLimit == 18 && !product.IsBulkDownload)
+            if (CurrentGALSAREN == AXMLSTRING.GALSAREN.Korea && productAgeLimit == 18 && !product.IsBulkDownload)
             {
                 this.OpenMessageLayerPopup(AStoreMessageBoxNormal.ConfirmAgeVerification, new AStoreSimpleArgs(StringResource.AQuavilorApps477), (result) =>
                 {
@@ -3139,7 +3139,7 @@ namespace Kies.Plugin.AStore.Controllers
                 }
 
                 // Korean market age verification
-                if (CurrentGALSAREN == CommonConst.GALSAREN_KOR && AStoreUtil.CheckAdultCertification(product.RestrictedAge))
+                if (CurrentGALSAREN == AXMLSTRING.GALSAREN.Korea && AStoreUtil.CheckAdultCertification(product.RestrictedAge))
                 {
                     // The Korean adult rule uses RestrictedAge and compares with <=, so a user
                     // whose age equals the limit passes. For example, a user aged 18 may buy a
@@ -3242,7 +3242,7 @@ namespace Kies.Plugin.AStore.Controllers
                             // refuses any DRM product and any paid product. Elsewhere, Android
                             // refuses only a paid product whose drmYn is exactly "false". An empty
                             // or missing drmYn matches neither "true" nor "false".
-                            if (CurrentGALSAREN == CommonConst.GALSAREN_KOR)
+                            if (CurrentGALSAREN == AXMLSTRING.GALSAREN.Korea)
                             {
                                 if (CurrentSelectedDevicePlatform.ToLowerInvariant() == "Android".ToLowerInvariant() && ((drmYn == "true") || (price != 0)))
                                 {
@@ -3300,7 +3300,7 @@ namespace Kies.Plugin.AStore.Controllers
             // get a popup.
             try
             {
-                if (CurrentGALSAREN == CommonConst.GALSAREN_KOR && AStoreUtil.CheckAdultCertification(product.RestrictedAge))
+                if (CurrentGALSAREN == AXMLSTRING.GALSAREN.Korea && AStoreUtil.CheckAdultCertification(product.RestrictedAge))
                 {
                     if (UserNameAuthYn)
                     {

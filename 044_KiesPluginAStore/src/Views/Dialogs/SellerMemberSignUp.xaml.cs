@@ -268,7 +268,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
 
             // Only Italy listens for the letter. The IHT case also requires Italy before it sets
             // the provider's Source.
-            if(_manager.CurrentGALSAREN == AStoreConstants.AStoreGalsaren.ITALY)
+            if(_manager.CurrentGALSAREN == AXMLSTRING.GALSAREN.Italy)
             {
                 _tncItaly.DataChanged += tncItaly_DataChanged;
             }
@@ -500,8 +500,8 @@ namespace Kies.Plugin.AStore.Views.Dialogs
                             string secondName = AStoreXmlUtil.GetElementValue(memberProfileXml, "lastName");
                             // For Korea the server's lastName goes into the first box and
                             // firstName into the second. DoSignUp swaps them back before sending.
-                            ui_tbxFirstName.Text = (_manager.CurrentGALSAREN == AStoreConstants.AStoreGalsaren.KOREA) ? secondName : firtName;
-                            ui_tbxLastName.Text = (_manager.CurrentGALSAREN == AStoreConstants.AStoreGalsaren.KOREA) ? firtName : secondName;
+                            ui_tbxFirstName.Text = (_manager.CurrentGALSAREN == AXMLSTRING.GALSAREN.Korea) ? secondName : firtName;
+                            ui_tbxLastName.Text = (_manager.CurrentGALSAREN == AXMLSTRING.GALSAREN.Korea) ? firtName : secondName;
                             ui_cbbDay.Value = AStoreXmlUtil.GetElementValue(memberProfileXml, "birthDate");
                             // A missing birthMonth defaults to "1", which selects index 0.
                             ui_cbbMonth.SelectedIndex = AStoreDataParsingUtil.ParseIntValue(AStoreXmlUtil.GetElementValue(memberProfileXml, "birthMonth", "1")) - 1;
@@ -681,7 +681,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
                         }
                         break;
                     case "IHT":
-                        if (!_isItalyAccountLoad && _manager.CurrentGALSAREN == AStoreConstants.AStoreGalsaren.ITALY)
+                        if (!_isItalyAccountLoad && _manager.CurrentGALSAREN == AXMLSTRING.GALSAREN.Italy)
                         {
                             IsIHTLoading = true;
                             // The letter comes from the current store host, unlike the other
@@ -737,14 +737,14 @@ namespace Kies.Plugin.AStore.Views.Dialogs
                 // Both this key choice and the map in SetErrorTextBlock are swapped for Korea. The
                 // two swaps cancel, so the warning always shows under the first-name box that lost
                 // focus. Changing only one of them moves the warning to the other field.
-                if (_manager.CurrentGALSAREN == AStoreConstants.AStoreGalsaren.KOREA)
+                if (_manager.CurrentGALSAREN == AXMLSTRING.GALSAREN.Korea)
                     this.errorTextBlocks[ErrorMode.InvalidLastName].Visibility = Visibility.Visible;
                 else
                     this.errorTextBlocks[ErrorMode.InvalidFirstName].Visibility = Visibility.Visible;
             }
             else
             {
-                if (_manager.CurrentGALSAREN == AStoreConstants.AStoreGalsaren.KOREA)
+                if (_manager.CurrentGALSAREN == AXMLSTRING.GALSAREN.Korea)
                     this.errorTextBlocks[ErrorMode.InvalidLastName].Visibility = Visibility.Hidden;
                 else
                     this.errorTextBlocks[ErrorMode.InvalidFirstName].Visibility = Visibility.Hidden;
@@ -759,14 +759,14 @@ namespace Kies.Plugin.AStore.Views.Dialogs
                 SetErrorMessageHidden();
                 // This uses the same double swap as TbxFirstName_LostFocus, so the warning ends up
                 // under the last-name box.
-                if (_manager.CurrentGALSAREN == AStoreConstants.AStoreGalsaren.KOREA)
+                if (_manager.CurrentGALSAREN == AXMLSTRING.GALSAREN.Korea)
                     this.errorTextBlocks[ErrorMode.InvalidFirstName].Visibility = Visibility.Visible;
                 else
                     this.errorTextBlocks[ErrorMode.InvalidLastName].Visibility = Visibility.Visible;
             }
             else
             {
-                if (_manager.CurrentGALSAREN == AStoreConstants.AStoreGalsaren.KOREA)
+                if (_manager.CurrentGALSAREN == AXMLSTRING.GALSAREN.Korea)
                     this.errorTextBlocks[ErrorMode.InvalidFirstName].Visibility = Visibility.Hidden;
                 else
                     this.errorTextBlocks[ErrorMode.InvalidLastName].Visibility = Visibility.Hidden;
@@ -782,7 +782,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
             // IsEEACheck also accepts its GALSAREN. The form is enabled only when every box required
             // for the region is checked. Italy needs TC, information and Presto; EEA needs TC and
             // data-outside; Korea needs TC and PDU; others need TC alone.
-            if (_manager.CurrentGALSAREN == AStoreConstants.AStoreGalsaren.ITALY)
+            if (_manager.CurrentGALSAREN == AXMLSTRING.GALSAREN.Italy)
             {
                 if (ui_chbTermsNConditions.IsChecked.Value == true &&
                     ui_chbHolettoMain.IsChecked.Value == true &&
@@ -799,7 +799,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
                     allCheckBoxValueChecked = true;
                 }
             }
-            else if(_manager.CurrentGALSAREN == AStoreConstants.AStoreGalsaren.KOREA)
+            else if(_manager.CurrentGALSAREN == AXMLSTRING.GALSAREN.Korea)
             {
                 if (ui_chbTermsNConditions.IsChecked.Value == true &&
                    ui_chbPDUMain.IsChecked.Value == true)
@@ -892,8 +892,8 @@ namespace Kies.Plugin.AStore.Views.Dialogs
             {
                 // This undoes the Korea swap made when the form was filled. There the second box
                 // holds the server's firstName, so the values go back under their original keys.
-                string firstName = _manager.CurrentGALSAREN == AStoreConstants.AStoreGalsaren.KOREA ? ui_tbxLastName.Text : ui_tbxFirstName.Text;
-                string lastName = _manager.CurrentGALSAREN == AStoreConstants.AStoreGalsaren.KOREA ? ui_tbxFirstName.Text : ui_tbxLastName.Text;
+                string firstName = _manager.CurrentGALSAREN == AXMLSTRING.GALSAREN.Korea ? ui_tbxLastName.Text : ui_tbxFirstName.Text;
+                string lastName = _manager.CurrentGALSAREN == AXMLSTRING.GALSAREN.Korea ? ui_tbxFirstName.Text : ui_tbxLastName.Text;
 
                 string sex = string.Empty;
 
@@ -966,7 +966,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
 
             // Italy leaves the newsletter choice unset, so the user must pick one before
             // CheckRequiedFields passes. Other regions default to No.
-            if (_manager.CurrentGALSAREN == AStoreConstants.AStoreGalsaren.ITALY)
+            if (_manager.CurrentGALSAREN == AXMLSTRING.GALSAREN.Italy)
             {
                 ui_grdItalyMoreInfo.Visibility = Visibility.Visible;
                 ui_chbHolettoMain.Visibility = Visibility.Visible;
@@ -990,7 +990,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
                     ui_grdPPLine.Visibility = Visibility.Visible;
                     ui_grdPP.Margin = new System.Windows.Thickness(0, 13, 0, 10);
                 }
-                else if(_manager.CurrentGALSAREN == AStoreConstants.AStoreGalsaren.KOREA)
+                else if(_manager.CurrentGALSAREN == AXMLSTRING.GALSAREN.Korea)
                 {
                     ui_grdPDU.Visibility = Visibility.Visible;
                     ui_grdPDULine.Visibility = Visibility.Visible;
@@ -1015,7 +1015,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
             this.errorTextBlocks = new Dictionary<ErrorMode, UIElement>();
             this.errorTextBlocks.Add(ErrorMode.InvalidEmail, ui_tbkErrInvalidEmail);
 
-            if (_manager != null && _manager.CurrentGALSAREN == AStoreConstants.AStoreGalsaren.KOREA)
+            if (_manager != null && _manager.CurrentGALSAREN == AXMLSTRING.GALSAREN.Korea)
             {
                 this.errorTextBlocks.Add(ErrorMode.InvalidFirstName, ui_tbkInvalidLastName);
                 this.errorTextBlocks.Add(ErrorMode.InvalidLastName, ui_tbkInvalidFirstName);
@@ -1032,7 +1032,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
             this.errorTextBlocks.Add(ErrorMode.TermsAndConditions, ui_tbkErrTermsAndConditions);
             this.errorTextBlocks.Add(ErrorMode.ValidEmail, ui_tbkValidEmail);
 
-            if(_manager != null && _manager.CurrentGALSAREN == AStoreConstants.AStoreGalsaren.ITALY)
+            if(_manager != null && _manager.CurrentGALSAREN == AXMLSTRING.GALSAREN.Italy)
             {
                 // Both Italy-only keys share the general terms warning control. They are added
                 // only for Italy, and CheckSignUpFields reads them only inside the Italy branch.
@@ -1063,8 +1063,8 @@ namespace Kies.Plugin.AStore.Views.Dialogs
             ui_tbxInputEmail.Text = _args.EmailID;
             // This is the same Korea swap as in the profile callback, so DoSignUp's reversal holds
             // for every channel.
-            ui_tbxFirstName.Text = (_manager.CurrentGALSAREN == AStoreConstants.AStoreGalsaren.KOREA) ? _args.LastName : _args.FirstName;
-            ui_tbxLastName.Text = (_manager.CurrentGALSAREN == AStoreConstants.AStoreGalsaren.KOREA) ? _args.FirstName : _args.LastName;
+            ui_tbxFirstName.Text = (_manager.CurrentGALSAREN == AXMLSTRING.GALSAREN.Korea) ? _args.LastName : _args.FirstName;
+            ui_tbxLastName.Text = (_manager.CurrentGALSAREN == AXMLSTRING.GALSAREN.Korea) ? _args.FirstName : _args.LastName;
             // BirthDate must be yyyyMMdd with at least eight characters. "19900315" gives year
             // "1990", month "03" through MonthConverter and day "15". A shorter non-empty string
             // makes Substring throw.
@@ -1141,7 +1141,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
                         return ErrorFlag.TermsAndContitions;
                     }
 
-                    if (_manager.CurrentGALSAREN == AStoreConstants.AStoreGalsaren.KOREA)
+                    if (_manager.CurrentGALSAREN == AXMLSTRING.GALSAREN.Korea)
                     {
                         if (!CheckPDUMain())
                         {
@@ -1150,7 +1150,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
                         }
                     }
 
-                    if (_manager.CurrentGALSAREN == AStoreConstants.AStoreGalsaren.ITALY)
+                    if (_manager.CurrentGALSAREN == AXMLSTRING.GALSAREN.Italy)
                     {
                         if (!CheckItalyInformationConditions())
                         {
