@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Kies.Interface.Device;
 using Kies.Plugin.AStore.Controllers;
+using Kies.Plugin.AStore.Controllers.Utils;
 
 namespace Kies.Plugin.AStore.Models
 {
@@ -35,6 +36,15 @@ namespace Kies.Plugin.AStore.Models
         public string ContentImgSmall { get; set; }
         public string TempContentImage { get; set; }
         public string FileSize { get; set; }
+
+        /// <summary>
+        /// FileSize (megabytes, the unit cut off) as a number.
+        /// </summary>
+        public double FileSizeDouble
+        {
+            get { return AStoreDataParsingUtil.ParseDoubleValue(FileSize); }
+        }
+
         public string RealAppSize { get; set; }
         public string RestrictedAge { get; set; }
         public string RecommendReasonType { get; set; }
