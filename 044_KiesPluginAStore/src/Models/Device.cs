@@ -40,13 +40,34 @@ namespace Kies.Plugin.AStore.Models
             set { currentDeviceStatus = value; OnPropertyChanged("CurrentDeviceStatus"); }
         }
 
+        private string devicePlatform;
+        public string DevicePlatform
+        {
+            get { return devicePlatform; }
+            set { devicePlatform = value; OnPropertyChanged("DevicePlatform"); }
+        }
+
+        private string deviceType;
+        public string DeviceType
+        {
+            get { return deviceType; }
+            set { deviceType = value; OnPropertyChanged("DeviceType"); }
+        }
+
+        private string isTestDevice;
+        public string IsTestDevice
+        {
+            get { return isTestDevice; }
+            set { isTestDevice = value; OnPropertyChanged("IsTestDevice"); }
+        }
+
         public Device()
         {
             DeviceID = string.Empty;
             DeviceGroupID = string.Empty;
             DeviceName = string.Empty;
             CurrentDeviceStatus = SelectedPhoneStatus.NoneOrAll;
-            DeviceImg = @"pack://application:,,,/Kies.Plugin.AStore;component/Images/DefaultPhone_03.png";
+            DeviceImg = @"pack://application:,,,/AStorePlugin;component/Images/DefaultPhone_03.png";
         }
 
         public Device(SelectedPhoneStatus currentDeviceStatus, string deviceID, string deviceGroupID, string deviceName, string deviceImg)
@@ -56,6 +77,15 @@ namespace Kies.Plugin.AStore.Models
             DeviceGroupID = deviceGroupID;
             DeviceName = deviceName;
             DeviceImg = deviceImg;
+        }
+
+        public Device(SelectedPhoneStatus currentDeviceStatus, string deviceID, string deviceGroupID, string deviceName, string deviceImg,
+            string devicePlatform, string deviceType, string isTestDevice)
+            : this(currentDeviceStatus, deviceID, deviceGroupID, deviceName, deviceImg)
+        {
+            DevicePlatform = devicePlatform;
+            DeviceType = deviceType;
+            IsTestDevice = isTestDevice;
         }
 
         public event PropertyChangedEventHandler PropertyChanged;

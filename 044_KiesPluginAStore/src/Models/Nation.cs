@@ -21,14 +21,14 @@ namespace Kies.Plugin.AStore.Models
             {
                 if (NationID != string.Empty)
                 {
-                    imageUrl = string.Format("pack://application:,,,/Kies.Plugin.AStore;component/Images/Country/{0}.png", NationID);
+                    imageUrl = string.Format("pack://application:,,,/AStorePlugin;component/Images/Country/{0}.png", NationID);
                     return imageUrl;
                 }
                 else
                 {
                     if (string.IsNullOrEmpty(imageUrl))
                     {
-                        imageUrl = "pack://application:,,,/Kies.Plugin.AStore;component/Images/nation2.png";
+                        imageUrl = "pack://application:,,,/AStorePlugin;component/Images/nation2.png";
                     }
                     return imageUrl;
                 }
