@@ -14,6 +14,17 @@ namespace Kies.Plugin.AStore.Controllers
 	using static Kies.Plugin.AStore.Models.CommonResource;
 	public abstract partial class AStoreCore
 	{
+		// Subscribers of the events below.
+		private EventHandler<EventArgs> cf;
+		private EventHandler<LoginStateArgs> ch;
+		private EventHandler<SelectedPhoneChangedArgs> ci;
+		private EventHandler<PurchaseCompleteEventArgs> cj;
+		private EventHandler<SelectedPhoneChangedArgs> ck;
+		private EventHandler<EventArgs> cl;
+		private EventHandler<EventArgs> cm;
+		private EventHandler<DisclaimerAgree> cn;
+		private AStoreWebDownloadEventHandler co;
+
 		
 		/// <summary>
 		/// Plugin 초기화 완료시 Event 발생 
@@ -856,15 +867,15 @@ namespace Kies.Plugin.AStore.Controllers
 				_modelFactory = null;
 			}
 	
-			// GetInvocationList returns a copy, so removing handlers from cg inside the loop
-			// doesn't disturb the loop. When it ends, cg is null.
-			if (cg != null)
+			// GetInvocationList returns a copy, so removing handlers from ModelLoaded inside the loop
+			// doesn't disturb the loop. When it ends, ModelLoaded is null.
+			if (ModelLoaded != null)
 			{
 				EventHandler<ModelLoadedEventArgs> p_EventCommon;
-				foreach (Delegate itemCommon in cg.GetInvocationList())
+				foreach (Delegate itemCommon in ModelLoaded.GetInvocationList())
 				{
 					p_EventCommon = (EventHandler<ModelLoadedEventArgs>)itemCommon;
-					cg -= p_EventCommon;
+					ModelLoaded -= p_EventCommon;
 				}
 			}
 

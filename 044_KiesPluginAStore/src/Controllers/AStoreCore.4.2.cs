@@ -83,8 +83,8 @@ namespace Kies.Plugin.AStore.Controllers
                         {
                             AStoreLogger.Information("[AStoreCore] Call CallbackDoDownloadProcess() for download job.");
                             CallbackDoDownloadProcess(requestID, xDoc);
-                            if (bs != null)
-                                bs(this, new PurchaseCompleteEventArgs(true));
+                            if (cj != null)
+                                cj(this, new PurchaseCompleteEventArgs(true));
                         }
                         else if (!bool.TryParse(AStoreXmlUtil.GetElementValue(xDoc.Root, "easyBuyYn", string.Empty), out tempEasyBuyYn))
                         {
@@ -95,8 +95,8 @@ namespace Kies.Plugin.AStore.Controllers
                         {
                             AStoreLogger.Information("[AStoreCore] Call CallbackDoDownloadProcess() for download job.");
                             CallbackDoDownloadProcess(requestID, xDoc);
-                            if (bs != null)
-                                bs(this, new PurchaseCompleteEventArgs(true));
+                            if (cj != null)
+                                cj(this, new PurchaseCompleteEventArgs(true));
                         }
                         else
                         {

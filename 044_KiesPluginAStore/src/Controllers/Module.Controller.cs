@@ -274,7 +274,7 @@ namespace Kies.Plugin.AStore.Controllers
         /// </summary>
         private void ShootModelLoaded<TModel>(ModelLoadedEventArgs e)
         {
-            EventHandler<ModelLoadedEventArgs> handler = bp;
+            EventHandler<ModelLoadedEventArgs> handler = ModelLoaded;
             if (handler != null)
             {
                 handler(this, e);
