@@ -24,7 +24,7 @@ namespace Kies.Plugin.AStore.Controllers
 
             // The list is rebuilt against the connected device's group, IMEI and platform version
             // and the current account.
-            DownloadStatusItems items = _localDataEngine.RefreshLocalData(updateList, _myDownArgs, AStoreDeviceEngineUtil.GetConnectedDeviceGrpID(), AStoreDeviceEngineUtil.GetConnectedDeviceIMEI(), AStoreDeviceEngineUtil.GetConnectedPlatfromVersion(), CurrentEMailID, isAllDimmed);
+            DownloadStatusItems items = _localDataEngine.RefreshLocalData(updateList, _myDownArgs, AStoreDeviceEngineUtil.GetConnectedDeviceGrpID(), AStoreDeviceEngineUtil.GetConnectedDeviceIMEI(), AStoreDeviceEngineUtil.GetConnectedPlatformVersion(), CurrentEMailID, isAllDimmed);
             // A null result means the refresh failed, and no model-loaded event is raised.
             if (items == null)
             {

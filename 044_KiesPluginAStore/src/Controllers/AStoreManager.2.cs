@@ -171,7 +171,7 @@ namespace Kies.Plugin.AStore.Controllers
                         // and the user may choose to continue.
                         if (AStoreDeviceEngineUtil.IsDeviceConnected())
                         {
-                            currentConnPlatformVer = AStoreDeviceEngineUtil.GetConnectedPlatfromVersion();
+                            currentConnPlatformVer = AStoreDeviceEngineUtil.GetConnectedPlatformVersion();
                             AStorePlatformVersionComparision compResultConnDevice = AStoreDeviceEngineUtil.ComparePlatfromVersion(appPlatformVer, currentConnPlatformVer);
                             
                             if (compResultConnDevice == AStorePlatformVersionComparision.Higher)

@@ -190,7 +190,7 @@ namespace Kies.Plugin.AStore.Controllers
                 }
 
                 // compare platform version requirement with device
-                string devicePlatformVer = AStoreDeviceEngineUtil.GetConnectedPlatfromVersion();
+                string devicePlatformVer = AStoreDeviceEngineUtil.GetConnectedPlatformVersion();
 
                 // To serve the windows platform version, compare only Android device ver
                 // For AAS devices only

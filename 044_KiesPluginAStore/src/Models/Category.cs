@@ -11,6 +11,7 @@ namespace Kies.Plugin.AStore.Models
         public string CategoryID { get; set; }
         public string CategoryCount { get; set; }
         public string CategoryName { get; set; }
+        public bool NameAuthYn { get; set; }
 
         private ObservableCollection<SubCategory> subCategoryList = new ObservableCollection<SubCategory>(); // xml 에서 받아온 SubCategorylist를 나타내는 model class
         private bool isSelected;

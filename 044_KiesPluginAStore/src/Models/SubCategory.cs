@@ -27,6 +27,11 @@ namespace Kies.Plugin.AStore.Models
         public String SubCategoryID { get; set; }
 
         /// <summary>
+        /// Whether the sub-category needs the real-name check.
+        /// </summary>
+        public bool NameAuthYn { get; set; }
+
+        /// <summary>
         /// IsSelected
         /// </summary>
         public bool IsSelected
