@@ -3,7 +3,6 @@ using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 using System;
 using System.Globalization;
 using System.Windows;
@@ -13,6 +12,7 @@ using System.Xml.Linq;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+	using static Kies.Plugin.AStore.Models.CommonResource;
 	/// <summary>
 	/// View model for the profile edit page: profile fields, password change layer, and saved
 	/// credit or prepaid card settings.
@@ -162,7 +162,7 @@ namespace Kies.Plugin.AStore.ViewModels
 			string text = string.Empty;
 			try
 			{
-				text = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+				text = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
 				string text2 = text;
 				string text3 = text2;
 				if (text2 != null && text3 == "0")
@@ -201,7 +201,7 @@ namespace Kies.Plugin.AStore.ViewModels
 			string text = string.Empty;
 			try
 			{
-				text = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+				text = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
 				switch (text)
 				{
 				case "0":
@@ -239,7 +239,7 @@ namespace Kies.Plugin.AStore.ViewModels
 			string text = string.Empty;
 			try
 			{
-				text = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+				text = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
 				string text2 = text;
 				string text3 = text2;
 				if (text2 != null && text3 == "0")
