@@ -6,8 +6,8 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Documents;
 
-using Evvinor.Common.DeviceServiceLib.DeviceDataService;
-using Evvinor.Common.DeviceServiceLib.Interface.DeviceDataService;
+using Kies.Common.DeviceServiceLib.DeviceDataService;
+using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
 
 namespace Evvinor.Test.Pims
 {

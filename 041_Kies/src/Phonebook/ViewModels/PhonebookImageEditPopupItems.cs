@@ -5,15 +5,15 @@ using System.Windows.Input;
 using System.IO;
 using System.Collections.Generic;
 
-using Evvinor.Interface.Util;
-using Evvinor.Locale.Resources;
-using Evvinor.MVVM;
-using Evvinor.Common.DeviceServiceLib.DeviceDataService.Data;
-using Evvinor.Common.DeviceServiceLib.DeviceDataService;
-using Evvinor.Common.DeviceServiceLib.DeviceDataService.Phonebook;
-using Evvinor.Plugin.Phonebook;
+using Kies.Interface.Util;
+using Kies.Locale.Resources;
+using Kies.MVVM;
+using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
+using Kies.Common.DeviceServiceLib.DeviceDataService;
+using Kies.Common.DeviceServiceLib.DeviceDataService.Phonebook;
+using Kies.Plugin.Phonebook;
 using Phonebook.Popup;
-using Evvinor.UI.Util;
+using Kies.UI.Util;
 
 namespace Phonebook.ViewModels
 {

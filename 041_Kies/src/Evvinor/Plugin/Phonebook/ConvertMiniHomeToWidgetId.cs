@@ -1,6 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 
-namespace Evvinor.Plugin.Phonebook
+namespace Kies.Plugin.Phonebook
 {
     /// <summary>
     /// Plain holder for the converted widget id bytes.

@@ -4,19 +4,19 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Collections.ObjectModel;
-using Evvinor.UI.Controls;
-using Evvinor.MVVM;
-using Evvinor.Property;
+using Kies.UI.Controls;
+using Kies.MVVM;
+using Kies.Property;
 using System.Xml.Serialization;
 using System.Windows.Threading;
-using Evvinor.Locale;
-using Evvinor.Locale.Resources;
-using Evvinor.Common.Pims;
+using Kies.Locale;
+using Kies.Locale.Resources;
+using Kies.Common.Pims;
 using System.Windows.Input;
 using Phonebook.ViewModels;
 using System.ComponentModel;
 
-namespace Evvinor.Plugin.Phonebook
+namespace Kies.Plugin.Phonebook
 {
     public class ShortcutNumberPanel : Panel
     {
@@ -593,8 +593,8 @@ namespace Evvinor.Plugin.Phonebook
 
     public class ColumnHeaderViewModel : ColumnHeaderViewModelBase
     {
-        private Evvinor.UI.Controls.ColumnHeaderInfo _headerInfo;
-        public Evvinor.UI.Controls.ColumnHeaderInfo HeaderInfo
+        private Kies.UI.Controls.ColumnHeaderInfo _headerInfo;
+        public Kies.UI.Controls.ColumnHeaderInfo HeaderInfo
         {
             get { return _headerInfo; }
             set
@@ -639,7 +639,7 @@ namespace Evvinor.Plugin.Phonebook
             IsDefaultSortColumn = isDefaultSortColumn;
         }
 
-        public ColumnHeaderViewModel(string displayame, string sortPropertyName, Evvinor.UI.Controls.ColumnHeaderInfo headerInfo, bool isDefault, bool isDefaultSortColumn, ColumnHeaderType headerType, double initWidth, double minWidth, double maxWidth, string cellDataTemplateKey)
+        public ColumnHeaderViewModel(string displayame, string sortPropertyName, Kies.UI.Controls.ColumnHeaderInfo headerInfo, bool isDefault, bool isDefaultSortColumn, ColumnHeaderType headerType, double initWidth, double minWidth, double maxWidth, string cellDataTemplateKey)
         {
             this.HeaderDisplayName = displayame;
             this.IsDefault = isDefault;
@@ -961,7 +961,7 @@ namespace Phonebook.ViewModels
                 popTitle = Res.MNU_ChangeImage;
             }
 
-            Evvinor.Plugin.Phonebook.PhonebookPlugin.ShowPopup(popUp, popTitle, true);
+            Kies.Plugin.Phonebook.PhonebookPlugin.ShowPopup(popUp, popTitle, true);
 
             if (popUp.DialogResult)
             {
@@ -1003,7 +1003,7 @@ namespace Phonebook.ViewModels
     }
 }
 
-namespace Evvinor.Plugin.Phonebook
+namespace Kies.Plugin.Phonebook
 {
     /// <summary>
     /// Context-menu items, with an optional command to run when the menu opens.

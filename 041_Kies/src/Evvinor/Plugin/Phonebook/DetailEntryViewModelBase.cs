@@ -1,9 +1,9 @@
-using Evvinor.Common.DeviceServiceLib.DeviceDataService.Data;
-using Evvinor.MVVM;
+using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
+using Kies.MVVM;
 using System;
 using System.Windows;
 
-namespace Evvinor.Plugin.Phonebook
+namespace Kies.Plugin.Phonebook
 {
     /// <summary>
     /// Shared base for one editable row of a contact detail form, holding the value, its chosen

@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using System.Windows.Input;
 using System.ComponentModel;
 using System.Collections.ObjectModel;
-using Evvinor.MVVM;
+using Kies.MVVM;
 using System.Collections.Specialized;
-using Evvinor.Common.DeviceServiceLib.DeviceDataService.Data;
+using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 
-namespace Evvinor.Plugin.Phonebook
+namespace Kies.Plugin.Phonebook
 {
     public class TelNumVMs : ElementVMs
     {
@@ -681,7 +681,7 @@ namespace Evvinor.Plugin.Phonebook
                     // are tracked separately. An empty list clears the matching flag.
                     if (listView.Items != null && listView.Items.Count == 0)
                     {
-                        if (listView is Evvinor.UI.Controls.MultiDragListView)
+                        if (listView is Kies.UI.Controls.MultiDragListView)
                         {
                             this.IsAllSelected = false;
                         }
@@ -692,7 +692,7 @@ namespace Evvinor.Plugin.Phonebook
                     }
                     else if (listView.Items.Count == listView.SelectedItems.Count)
                     {
-                        if (listView is Evvinor.UI.Controls.MultiDragListView)
+                        if (listView is Kies.UI.Controls.MultiDragListView)
                         {
                             this.IsAllSelected = true;
                         }
@@ -703,7 +703,7 @@ namespace Evvinor.Plugin.Phonebook
                     }
                     else
                     {
-                        if (listView is Evvinor.UI.Controls.MultiDragListView)
+                        if (listView is Kies.UI.Controls.MultiDragListView)
                         {
                             if (this.IsAllSelected)
                             {
@@ -742,7 +742,7 @@ namespace Evvinor.Plugin.Phonebook
                 System.Windows.Controls.SelectionChangedEventArgs dropEvent = sender as System.Windows.Controls.SelectionChangedEventArgs;
                 if (dropEvent != null)
                 {
-                    Evvinor.UI.Controls.MultiDragListView multiListView = dropEvent.Source as Evvinor.UI.Controls.MultiDragListView;
+                    Kies.UI.Controls.MultiDragListView multiListView = dropEvent.Source as Kies.UI.Controls.MultiDragListView;
                     if (multiListView != null)
                     {
                         this.SelectedItems = multiListView.SelectedItems;

@@ -1,4 +1,4 @@
-namespace Evvinor.Plugin.Phonebook
+namespace Kies.Plugin.Phonebook
 {
     /// <summary>
     /// Holds the byte form of a mini home value converted to a widget id.

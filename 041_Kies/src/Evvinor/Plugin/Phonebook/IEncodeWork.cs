@@ -1,4 +1,4 @@
-namespace Evvinor.Plugin.Phonebook
+namespace Kies.Plugin.Phonebook
 {
     /// <summary>
     /// Encode and decode steps for a value, both without arguments or results.

@@ -7,18 +7,18 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 
-using Evvinor.Common.DeviceServiceLib.DeviceDataService;
-using Evvinor.Common.DeviceServiceLib.DeviceDataService.Data;
-using Evvinor.Common.DeviceServiceLib.DeviceDataService.DataCommandParameters;
-using Evvinor.Common.Pims;
-using Evvinor.MVVM;
-using Evvinor.Locale.Resources;
-using Evvinor.Plugin.Phonebook;
-using Evvinor.UI;
-using Evvinor.Interface;
-using Evvinor.Common.DeviceServiceLib.DeviceDataService.DetailSchemeSync;
+using Kies.Common.DeviceServiceLib.DeviceDataService;
+using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
+using Kies.Common.DeviceServiceLib.DeviceDataService.DataCommandParameters;
+using Kies.Common.Pims;
+using Kies.MVVM;
+using Kies.Locale.Resources;
+using Kies.Plugin.Phonebook;
+using Kies.UI;
+using Kies.Interface;
+using Kies.Common.DeviceServiceLib.DeviceDataService.DetailSchemeSync;
 
-namespace Evvinor.Plugin.Phonebook
+namespace Kies.Plugin.Phonebook
 {
     static class PhonebookDetailViewModelHelper
     {
@@ -974,7 +974,7 @@ namespace Evvinor.Plugin.Phonebook
                     }
                 }
 
-                string s = Evvinor.Plugin.Phonebook.Data.PhoneNumberInputRule.DialChar;
+                string s = Kies.Plugin.Phonebook.Data.PhoneNumberInputRule.DialChar;
 
                 // Escapes every character that is special inside a regex character class, so
                 // DialChar can be placed between brackets literally. Backslash is escaped first;

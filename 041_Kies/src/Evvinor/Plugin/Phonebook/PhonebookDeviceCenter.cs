@@ -1,6 +1,6 @@
-using Evvinor.Interface.Framework;
+using Kies.Interface.Framework;
 
-namespace Evvinor.Plugin.Phonebook
+namespace Kies.Plugin.Phonebook
 {
     public static class PhonebookDeviceCenter
     {

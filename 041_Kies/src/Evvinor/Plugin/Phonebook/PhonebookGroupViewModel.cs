@@ -4,12 +4,12 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Input;
 
-using Evvinor.MVVM;
-using Evvinor.Common.DeviceServiceLib.DeviceDataService.Data;
-using Evvinor.Interface.Util;
-using Evvinor.Locale.Resources;
+using Kies.MVVM;
+using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
+using Kies.Interface.Util;
+using Kies.Locale.Resources;
 
-namespace Evvinor.Plugin.Phonebook
+namespace Kies.Plugin.Phonebook
 {
     public class PhonebookGroupViewModel : ViewModelBase
     {
@@ -255,7 +255,7 @@ namespace Evvinor.Plugin.Phonebook
             bool isOneToOneGroupDelection = false;
             // 항목 추가 미리보기시 노출되는 이유
             // 이미 설정된 그룹도 노출되여야함 save시 기본그룹으로 넘어가므로
-            Evvinor.Common.DeviceServiceLib.DeviceDataService.Data.SyncAccountType type
+            Kies.Common.DeviceServiceLib.DeviceDataService.Data.SyncAccountType type
                         = SyncAccountInfo.GetAccountType(syncAccountName);
             // For local, SIM and USIM accounts the not-assigned group is always kept. Otherwise it
             // is removed when a default group is required, or when filtering a non-local account

@@ -13,6 +13,7 @@ using System.Windows.Threading;
 using Kies.Locale.Resources;
 using Kies.MVVM;
 using Kies.UI.Controls;
+using Evvinor.UI.Controls;
 using Kies.UI.Util;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Phonebook;

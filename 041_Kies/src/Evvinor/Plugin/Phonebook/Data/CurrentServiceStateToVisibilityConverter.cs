@@ -2,10 +2,10 @@ using System;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
-using Evvinor.Common.DeviceServiceLib.DeviceDataService;
+using Kies.Common.DeviceServiceLib.DeviceDataService;
 
 
-namespace Evvinor.Plugin.Phonebook.Data
+namespace Kies.Plugin.Phonebook.Data
 {
     /// <summary>
     /// Shows an element only once a sync has ended as Success, Cancelled or MemoryFull; every other

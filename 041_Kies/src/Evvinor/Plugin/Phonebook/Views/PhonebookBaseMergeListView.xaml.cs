@@ -12,11 +12,12 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
-using Evvinor.Interface.Util;
+using Kies.Interface.Util;
+using Kies.UI.Controls;
 using Evvinor.UI.Controls;
-using Evvinor.UI.Util;
+using Kies.UI.Util;
 
-namespace Evvinor.Plugin.Phonebook.Views
+namespace Kies.Plugin.Phonebook.Views
 {
     /// <summary>
     /// The ListView keeps its own anchor and range state for mouse and keyboard multi-selection,
@@ -1310,7 +1311,7 @@ namespace Evvinor.Plugin.Phonebook.Views
             }
             catch (Exception ex)
             {
-                EvvinorLogger.Log("ItemsPanel_PreviewMouseLeftUp : " + ex.ToString());
+                KiesLogger.Log("ItemsPanel_PreviewMouseLeftUp : " + ex.ToString());
             }
         }
 
@@ -1338,7 +1339,7 @@ namespace Evvinor.Plugin.Phonebook.Views
             }
             catch (Exception ex)
             {
-                EvvinorLogger.Log("AddItemIntoSelectedItemsAndSetItAsLastSelectedItem : " + ex.ToString());
+                KiesLogger.Log("AddItemIntoSelectedItemsAndSetItAsLastSelectedItem : " + ex.ToString());
             }
         }
 
@@ -1417,7 +1418,7 @@ namespace Evvinor.Plugin.Phonebook.Views
             }
             catch (Exception ex)
             {
-                EvvinorLogger.Log("AddPreviewUpItem : " + ex.ToString());
+                KiesLogger.Log("AddPreviewUpItem : " + ex.ToString());
             }
         }
 

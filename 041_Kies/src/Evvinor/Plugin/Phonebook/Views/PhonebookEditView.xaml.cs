@@ -6,11 +6,11 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
-using Evvinor.UI.Util;
-using Evvinor.UI.Controls;
-using Evvinor.Common.DeviceServiceLib.DeviceDataService.Data;
+using Kies.UI.Util;
+using Kies.UI.Controls;
+using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 
-namespace Evvinor.Plugin.Phonebook.Views
+namespace Kies.Plugin.Phonebook.Views
 {
     public partial class PhonebookEditView : UserControl
     {

@@ -1,4 +1,4 @@
-namespace Evvinor.Plugin.Phonebook.Views
+namespace Kies.Plugin.Phonebook.Views
 {
     using System;
     using System.Collections.Generic;
@@ -13,12 +13,12 @@ namespace Evvinor.Plugin.Phonebook.Views
     using System.Windows.Threading;
     using global::Phonebook;
     using global::Phonebook.ViewModels;
-    using Evvinor.Locale.Resources;
+    using Kies.Locale.Resources;
+    using Kies.UI.Controls;
     using Evvinor.UI.Controls;
-    using Evvinor.UI.Util;
+    using Kies.UI.Util;
     using Microsoft.Win32;
-    using Evvinor;
-    using Evvinor.Interface;
+    using Kies.Interface;
     using System.Windows.Shapes;
 
     /// <summary>

@@ -11,14 +11,14 @@ using System.Windows.Input;
 using System.Threading;
 using System.Windows.Data;
 
-using Evvinor.UI.Controls;
-using Evvinor.UI.Util;
-using Evvinor.Plugin.DeviceHost;
+using Kies.UI.Controls;
+using Kies.UI.Util;
+using Kies.Plugin.DeviceHost;
 using Phonebook.Properties;
-using Evvinor.Locale.Resources;
-using Evvinor.Common.DeviceServiceLib.DeviceDataService;
+using Kies.Locale.Resources;
+using Kies.Common.DeviceServiceLib.DeviceDataService;
 
-namespace Evvinor.Plugin.Phonebook.Views
+namespace Kies.Plugin.Phonebook.Views
 {
     public partial class PhonebookView : UserControl
     {
@@ -72,7 +72,7 @@ namespace Evvinor.Plugin.Phonebook.Views
                 PhonebookEditView editView = pv.FindName("uc_PhonebookEditView") as PhonebookEditView;
                 if (editView != null)
                 {
-                    Evvinor.UI.Controls.DatePicker birth = editView.FindName("ui_tbxDateData1") as Evvinor.UI.Controls.DatePicker;
+                    Kies.UI.Controls.DatePicker birth = editView.FindName("ui_tbxDateData1") as Kies.UI.Controls.DatePicker;
                     if (birth != null && birth.Visibility == Visibility.Visible)
                     {
                         try
@@ -90,7 +90,7 @@ namespace Evvinor.Plugin.Phonebook.Views
                         {
                         }
                     }
-                    Evvinor.UI.Controls.DatePicker anniversary = editView.FindName("ui_tbxAnniversaryData") as Evvinor.UI.Controls.DatePicker;
+                    Kies.UI.Controls.DatePicker anniversary = editView.FindName("ui_tbxAnniversaryData") as Kies.UI.Controls.DatePicker;
                     if (anniversary != null && anniversary.Visibility == Visibility.Visible)
                     {
                         try
