@@ -4,8 +4,6 @@ namespace Phonebook.Popup
     using System.Windows.Controls;
     using System.Windows.Input;
     using Kies.UI.Dialogs;
-    using Kies.UI.Theme.Popup;
-    using Phonebook.Resource;
 
     /// <summary>
     /// Duplicate group name popup

@@ -3,8 +3,6 @@ namespace Phonebook.Popup
     using System.Windows;
     using System.Windows.Controls;
     using Kies.UI.Dialogs;
-    using Kies.UI.Theme.Popup;
-    using Phonebook.Resource;
 
     /// <summary>
     /// Group list popup

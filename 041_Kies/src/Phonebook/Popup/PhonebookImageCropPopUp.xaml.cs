@@ -7,8 +7,6 @@ namespace Phonebook.Popup
     using System.Windows.Input;
     using System.Windows.Media.Imaging;
     using Kies.UI.Dialogs;
-    using Kies.UI.Theme.Popup;
-    using Phonebook.Resource;
     using Point = System.Windows.Point;
     using Rect = System.Windows.Rect;
     using Size = System.Windows.Size;

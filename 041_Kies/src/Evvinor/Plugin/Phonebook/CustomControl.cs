@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Collections.ObjectModel;
 using Kies.UI.Controls;
 using Kies.MVVM;
-using Kies.Property;
 using System.Xml.Serialization;
 using System.Windows.Threading;
 using Kies.Locale;

@@ -5,13 +5,10 @@ using Kies.MVVM;
 using Kies.Locale.Resources;
 using System.Resources;
 using Kies.Common.Pims.Phonebook;
-using Kies.Plugin.Phonebook.VMs;
-using Kies.Interface.GraphicElements;
 using Microsoft.Win32;
 using Kies.Interface.Multimedia;
 using Kies.Interface.Framework;
 using GongSolutions.Wpf.DragDrop;
-using Kies.Plugin.Phonebook.Utils;
 using Phonebook.Popup;
 
 namespace Kies.Plugin.Phonebook

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Data;
 using Phonebook.Properties;
 using System.Windows;
-using Kies.MVVM.Extensions;
 using System.Windows.Controls;
 using System.Resources;
 using System.ComponentModel;
