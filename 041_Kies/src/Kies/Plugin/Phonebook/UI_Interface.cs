@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using Kies.MVVM;
 using Kies.Locale.Resources;
 using System.Resources;
-using Kies.Common.Pims.Phonebook;
 using Microsoft.Win32;
 using Kies.Interface.Multimedia;
 using Kies.Interface.Framework;

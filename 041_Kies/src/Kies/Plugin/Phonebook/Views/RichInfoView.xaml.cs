@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Kies.Common.Pims.Phonebook;
 using Kies.Interface.Framework;
 
 namespace Kies.Plugin.Phonebook.Views
