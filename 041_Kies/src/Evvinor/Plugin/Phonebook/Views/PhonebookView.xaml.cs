@@ -13,7 +13,6 @@ using System.Windows.Data;
 
 using Kies.UI.Controls;
 using Kies.UI.Util;
-using Kies.Plugin.DeviceHost;
 using Phonebook.Properties;
 using Kies.Locale.Resources;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
