@@ -182,6 +182,12 @@ namespace CalleVex.Media
         IMAGE_URL               = 0x04000200,
         IMAGE_XWEBARCHIVE       = 0x04000400,
         IMAGE_ANDPAGE           = 0x04000800,
+        // Names the video converter uses.
+        Movie                   = MT_VIDEO,
+        SVIMovie                = MT_VIDEO_SVI,
+        VR3DMovie               = 0x00400000,
+        Artist                  = 0x00100000,
+        Document                = MT_OFFICE,
     }
     #endregion
 }

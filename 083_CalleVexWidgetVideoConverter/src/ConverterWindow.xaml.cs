@@ -19,13 +19,9 @@ using Microsoft.Win32;
 using CalleVex.Common;
 using CalleVex.Common.Util;
 using CalleVex.UI.Events;
-using CalleVex.UI.Extension;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Common;
-using CalleVex.UI.Services;
-using CalleVex.Common.Media;
-using CalleVex.Common.Interfaces.API;
 using CalleVex.Common.Data;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Interfaces.FileService;
@@ -2242,7 +2238,7 @@ namespace CalleVex.Widget.VideoConverter
                     WidgetEventAgent.MessageBoxPopup(this,
                         TypedMessagePanel.MessageType.Question,
                         Res.CMN_Question, Res.CTM_Delete_Selected_Files, string.Empty,
-                        MessageBoxOption.YesNo, (string)null, ref _isNotShowDeletePopupChecked, false,
+                        MessageBoxOption.YesNo, (string)null, out _isNotShowDeletePopupChecked, false,
                         Res.CMN_NoQuestionLater) == System.Windows.MessageBoxResult.Yes)
                 {
                     ConvertListItem item;

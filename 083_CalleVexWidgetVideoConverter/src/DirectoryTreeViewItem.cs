@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Windows;
 using System.Windows.Media.Imaging;
+using CalleVex.UI.Common;
 
 namespace CalleVex.Widget.VideoConverter
 {

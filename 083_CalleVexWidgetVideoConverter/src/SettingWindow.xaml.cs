@@ -6,8 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using CalleVex.Common.OSD;
-using CalleVex.Common.OSD.Control;
 using Res = CalleVex.Common.Resources.Res;
 
 namespace CalleVex.Widget.VideoConverter

@@ -16,6 +16,8 @@ namespace CalleVex.UI.Common
         UnKnown,
         // Names the CalleVex.UI code uses.
         ect,
-        Contents
+        Contents,
+        // Name the video converter uses for files of the PC.
+        FILE = FSO
     }
 }

@@ -340,7 +340,8 @@ public enum SubFrameButtonEnum
 Minimize = 0,
 Maximize = 1,
 Skew = 2,
-Close = 3
+Close = 3,
+Opacity = 4
 }
 
 public virtual bool EnableSubFrameButton(SubFrameButtonEnum buttonType, bool enable)

@@ -13,6 +13,11 @@ namespace CalleVex.UI.Dialogs
         YESNO,
         YESNOCANCEL,
         ALLYESNO,
-        EXITCANCEL
+        EXITCANCEL,
+        // Names the video converter uses.
+        None = OK,
+        Normal = OK,
+        OKCancel = OKCANCEL,
+        YesNo = YESNO
     }
 }

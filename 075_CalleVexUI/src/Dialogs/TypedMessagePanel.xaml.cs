@@ -42,7 +42,12 @@ namespace CalleVex.UI.Dialogs
             /// <summary>
             /// 通常メッセージ
             /// </summary>
-            NORMAL = 4
+            NORMAL = 4,
+            // Names the video converter uses.
+            Alert = ERROR,
+            Warning = WARNING,
+            Confirm = CONFIRM,
+            Question = QUESTION
         };
         #endregion
 

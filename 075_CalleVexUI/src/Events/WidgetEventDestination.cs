@@ -94,6 +94,13 @@ namespace CalleVex.UI.Events
         /// <summary>
         /// Last member, so adding names after it keeps every earlier value stable.
         /// </summary>
-        DeviceBrowser
+        DeviceBrowser,
+
+        // Names the video converter uses for the same widgets.
+        VideoConverter = Widget_VideoConverter,
+        ConvertWidget = Widget_VideoConverter,
+        MainWindowWidget = Widget_VideoConverter,
+        ConvertingWidget = Widget_VideoConvertingPopup,
+        MainWindow = MainStage
     }
 }

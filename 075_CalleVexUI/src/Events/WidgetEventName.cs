@@ -234,6 +234,13 @@ namespace CalleVex.UI.Events
         /// <summary>
         /// Last member, so adding names after it leaves all existing values unchanged.
         /// </summary>
-        CheckPimsWidgetActive
+        CheckPimsWidgetActive,
+        // Names the video converter uses.
+        ConvertWidgetRefresh,
+        PopupConvertSet,
+        IgnoreDeviceDisconnectMessage,
+        DeviceDisconnected,
+        DeviceChanged,
+        ContextRelay
     }
 }

@@ -117,6 +117,7 @@ namespace CalleVex.Common.Data
             TableTagInfo = 7,
             TableTagItems = 8,
             TableConvertItems = 9,
+            CONVERT = TableConvertItems,
             TableMusicRichInfo = 10,
             TableMusicXMLRichInfo = 11,
             TableMusicArtworks = 12,

@@ -133,6 +133,24 @@ namespace CalleVex.Common.Util
         }
 
         /// <summary>
+        /// The folder that the file dialog of the widget under this key last opened from.
+        /// </summary>
+        public static string GetLastOpenedFolder(string section)
+        {
+            return GetData(section, "LastOpenedFolder");
+        }
+
+        /// <summary>
+        /// Remembers the folder of the first of the chosen files.
+        /// </summary>
+        public static void SetLastOpenedFolder(string section, string[] files)
+        {
+            if (files == null || files.Length == 0 || string.IsNullOrEmpty(files[0]))
+                return;
+            SetValue(section, "LastOpenedFolder", System.IO.Path.GetDirectoryName(files[0]));
+        }
+
+        /// <summary>
         /// The "Applications" folder in the download folder of the settings, made when missing; ""
         /// when no download folder is set or the folder cannot be made.
         /// </summary>

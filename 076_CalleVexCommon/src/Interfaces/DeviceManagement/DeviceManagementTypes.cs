@@ -124,7 +124,13 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         LibMtp,
         DOWNLOAD,
         BOOT,
-        OBEX_MTP
+        OBEX_MTP,
+        // Names the video converter uses.
+        ManualLink,
+        FileSystem,
+        InternalMassStorage,
+        ExternalMassStorage,
+        Bluetooth = BLUETOOTH
     }
 
     public enum OpenState
@@ -213,7 +219,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         ExternalSD,
         ExternalAP,
         Generic,
-        USB
+        USB,
+        // Name the video converter uses.
+        CDROM
     }
 
     public enum TypeOfAppName
@@ -451,7 +459,8 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Processing,
         Backup,
         BackupRestore,
-        FileOperation
+        FileOperation,
+        Converting
     }    
 
     public enum DisconnectionOrigin
