@@ -1,5 +1,4 @@
 using System;
-using CalleVex.Common.Events;
 using CalleVex.Common.Interfaces.DeviceManagement;
 
 namespace CalleVex.Widget.VideoPlayer

@@ -3,18 +3,13 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using CalleVex.Common;
-using CalleVex.Common.Events;
 using CalleVex.Common.Interfaces;
-using CalleVex.Common.Interfaces.VideoPlayBackEngine;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.UI.Controls;
-using CalleVex.VideoPlayer.UI.Specialized;
 using Xceed.Wpf.DataGrid;
 using CalleVex.Services.FileServiceImpl;
 using CalleVex.Common.Interfaces.FileService;
 using Microsoft.Win32;
-using CalleVex.Lib;
-using CalleVex.Common.Interfaces.ServiceLocator;
 
 
 namespace CalleVex.Widget.VideoPlayer

@@ -15,15 +15,12 @@ using CalleVex.Widget;
 
 using CalleVex.Common.Util;
 using CalleVex.Common.Resources;
-using CalleVex.Common.Dao;
 
-using CalleVex.Media.Common;
 
 using CalleVex.UI.Events;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Common;
 using CalleVex.UI.Dialogs;
-using CalleVex.UI.Animations;
 
 using CalleVex.VideoPlayerLibrary.VideoPlayerMediaKit.DirectShow.Controls;
 using CalleVex.VideoPlayerLibrary.VideoPlayerMediaKit.DirectShow.MediaPlayers;
@@ -34,9 +31,7 @@ using CalleVex.Common;
 
 using CalleVex.Common.VideoConverter;
 
-using CalleVex.Common.ImageConverter;
 using Xceed.Wpf.DataGrid;
-using Xceed.Wpf.DataGrid.Settings;
 using Xceed.Wpf.DataGrid.Views;
 
 using System.Windows.Threading;

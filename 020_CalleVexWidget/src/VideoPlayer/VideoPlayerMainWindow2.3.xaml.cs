@@ -28,7 +28,6 @@ using System.Collections.ObjectModel;
 using System.Data;
 using System.Windows.Input;
 
-using CalleVex.VideoPlayerLibrary.VideoPlayerMediaKit.DirectShow.Util;
 
 using System.Resources;
 using System.Diagnostics;

@@ -20,7 +20,7 @@ namespace CalleVex.Widget.VideoPlayer {
     using System.Windows.Input;
     using System.Windows.Media;
     using System.Windows.Shapes;
-    using VideoPlayerLibrary.VideoPlayerMediaKit.DirectShow.MediaPlayers;
+    using CalleVex.VideoPlayerLibrary.VideoPlayerMediaKit.DirectShow.MediaPlayers;
     using Xceed.Wpf.DataGrid;
     using DataRow = System.Data.DataRow;
     using Path = System.IO.Path;

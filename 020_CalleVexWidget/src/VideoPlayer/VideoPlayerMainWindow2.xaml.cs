@@ -1,4 +1,3 @@
-using CalleVex.Media.Rendering.WPF;
 using System;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
@@ -13,29 +12,15 @@ using System.Windows.Markup;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
 using System.Windows.Threading;
-using CalleVex.Base.Interfaces;
-using CalleVex.BusService;
-using CalleVex.BusService.Common;
-using CalleVex.BusService.Interfaces;
 using CalleVex.Common.Resources;
 using CalleVex.Media;
-using CalleVex.Service.FileService;
-using CalleVex.Service.Frame;
 using CalleVex.UI;
 using CalleVex.UI.Controls;
-using CalleVex.UI.Converts;
-using CalleVex.UI.Effect;
 using CalleVex.UI.Events;
-using CalleVex.UI.Unit;
 using CalleVex.VideoPlayerLibrary.VideoPlayerMediaKit.DirectShow;
 using CalleVex.VideoPlayerLibrary.VideoPlayerMediaKit.DirectShow.MediaPlayers;
-using CalleVex.Widget.VideoPlayer.Properties;
-using CalleVex.Xceed.Wpf.DataGrid;
-using CalleVex.Xceed.Wpf.DataGrid.Converters;
-using CalleVex.VideoPlayerLibrary.VideoPlayerMediaKit.Exceptions;
-using CalleVex.VideoPlayerLibrary.VideoPlayerMediaKit.Other;
-using CalleVex.Xceed.Wpf.DataGrid.Settings;
-using CalleVex.Xceed.Wpf.DataGrid.Views;
+using Xceed.Wpf.DataGrid;
+using Xceed.Wpf.DataGrid.Views;
 using IOPath = System.IO.Path;
 
 namespace CalleVex.Widget.VideoPlayer

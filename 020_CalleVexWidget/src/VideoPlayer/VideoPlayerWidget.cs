@@ -1,8 +1,6 @@
 using CalleVex.Common.Resources;
-using CalleVex.Media.Settings;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Common;
-using CalleVex.Widget.VideoPlayer.Lib;
 using System;
 using System.Windows;
 using System.Windows.Input;
