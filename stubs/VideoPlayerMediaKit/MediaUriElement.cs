@@ -18,10 +18,76 @@ namespace CalleVex.VideoPlayerLibrary.VideoPlayerMediaKit.DirectShow.Controls
         private readonly MediaPlayer _player = new MediaPlayer();
         private Uri _source;
 
+        public static readonly RoutedEvent MediaInitializedEvent = EventManager.RegisterRoutedEvent(
+            "MediaInitialized", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(MediaUriElement));
+
+        public static readonly RoutedEvent MediaLicenseFailedEvent = EventManager.RegisterRoutedEvent(
+            "MediaLicenseFailed", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(MediaUriElement));
+
+        /// <summary>The image the video frame is drawn into; the player scales it for the screen ratio.</summary>
+        public System.Windows.Controls.Image m_videoImage = new System.Windows.Controls.Image();
+
         public MediaUriElement()
         {
             _player.MediaOpened += delegate { RaiseEvent(new RoutedEventArgs(MediaOpenedEvent, this)); InvalidateVisual(); };
             _player.MediaEnded += delegate { RaiseEvent(new RoutedEventArgs(MediaEndedEvent, this)); };
+            _player.MediaFailed += delegate(object sender, ExceptionEventArgs e)
+            {
+                if (MediaFailed != null)
+                    MediaFailed(this, new CalleVex.VideoPlayerLibrary.VideoPlayerMediaKit.DirectShow.MediaPlayers.MediaFailedEventArgs(e.ErrorException.Message, e.ErrorException));
+            };
+        }
+
+        public event RoutedEventHandler MediaInitialized
+        {
+            add { AddHandler(MediaInitializedEvent, value); }
+            remove { RemoveHandler(MediaInitializedEvent, value); }
+        }
+
+        /// <summary>Raised by protected media that may not play; WPF's player never raises it.</summary>
+        public event RoutedEventHandler MediaLicenseFailed
+        {
+            add { AddHandler(MediaLicenseFailedEvent, value); }
+            remove { RemoveHandler(MediaLicenseFailedEvent, value); }
+        }
+
+        public event EventHandler<CalleVex.VideoPlayerLibrary.VideoPlayerMediaKit.DirectShow.MediaPlayers.MediaFailedEventArgs> MediaFailed;
+
+        public event EventHandler MediaClosed;
+
+        /// <summary>Raised by a DirectShow graph that throws; WPF's player reports through MediaFailed.</summary>
+        public event EventHandler MediaExceptionInvoked;
+
+        /// <summary>Raised when no video renderer can be made; WPF's player always has one.</summary>
+        public event EventHandler MediaRendererFailInvoked;
+
+        /// <summary>0 keeps the video's own ratio, 1 the normal (4:3) and 2 the wide (16:9) screen.</summary>
+        public int ScreenRatio { get; set; }
+
+        public bool HasVideo
+        {
+            get { return _player.HasVideo; }
+        }
+
+        /// <summary>No caption filter is in WPF's player; captions come from CaptionLibrary.</summary>
+        public bool IsCaptionFilterUsed
+        {
+            get { return false; }
+        }
+
+        public bool IsMediaSeek
+        {
+            get { return _source != null && _player.NaturalDuration.HasTimeSpan; }
+        }
+
+        public bool IsWMVFormat
+        {
+            get { return _source != null && _source.OriginalString.EndsWith(".wmv", StringComparison.OrdinalIgnoreCase); }
+        }
+
+        public void ClearSurface()
+        {
+            InvalidateVisual();
         }
 
         public event RoutedEventHandler MediaOpened
@@ -40,7 +106,15 @@ namespace CalleVex.VideoPlayerLibrary.VideoPlayerMediaKit.DirectShow.Controls
         public Uri Source
         {
             get { return _source; }
-            set { _source = value; if (value != null) _player.Open(value); }
+            set
+            {
+                _source = value;
+                if (value != null)
+                {
+                    _player.Open(value);
+                    RaiseEvent(new RoutedEventArgs(MediaInitializedEvent, this));
+                }
+            }
         }
 
         /// <summary>Sound only media to open.</summary>
@@ -96,6 +170,8 @@ namespace CalleVex.VideoPlayerLibrary.VideoPlayerMediaKit.DirectShow.Controls
         {
             _player.Close();
             _source = null;
+            if (MediaClosed != null)
+                MediaClosed(this, EventArgs.Empty);
         }
 
         protected override void OnRender(DrawingContext drawingContext)
