@@ -4,11 +4,8 @@ using System.Windows;
 using System.IO;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Events;
-using CalleVex.UI.Events.Args;
 using CalleVex.Common.Resources;
 using CalleVex.UI.Dialogs;
-using CalleVex.Common.Datatypes;
-using CalleVex.Common.BNR;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.UI;
 using CalleVex.Common.Util;
@@ -19,18 +16,6 @@ using System.Collections;
 
 namespace CalleVex.Widget.BackupRestore
 {
-    enum Command
-    {
-        Bakcup  = 0,
-        Restore = 1
-    };
-
-    enum DateItem
-    {
-        Last = 0,
-        Current = 1,
-    }
-
     public partial class BRMainWindow : UserControl
     {
         ///////////////////////////////////////////////////////
@@ -97,30 +82,30 @@ namespace CalleVex.Widget.BackupRestore
             // The eContent code is read through the content enum of the current device family; SYM
             // codes and WM codes are different enums, so the same number names different items
             // depending on m_eMobileType.
-            if (m_eMobileType == BackupRestoreLib._MOBILE_TYPE.BR_MOBILE_TYPE_SYM)
+            if (m_eMobileType == BackupRestoreLib._MOBILE_TYPE.SYMBIAN)
             {
                 BackupRestoreLib._SYM_CONTENTS_TYPE eSymContents = (BackupRestoreLib._SYM_CONTENTS_TYPE)eContent;
                 switch (eSymContents)
                 {
-                    case BackupRestoreLib._SYM_CONTENTS_TYPE.BR_CONTENTS_TYPE_BOOKMARK:
+                    case BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_BOOKMARKS:
                         sContentsName = "bookmark";
                         break;
-                    case BackupRestoreLib._SYM_CONTENTS_TYPE.BR_CONTENTS_TYPE_CALENDAR:
+                    case BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_CALENDAR:
                         sContentsName = "calendar & notes";
                         break;
-                    case BackupRestoreLib._SYM_CONTENTS_TYPE.BR_CONTENTS_TYPE_CONTACT:
+                    case BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_CONTACTS:
                         sContentsName = "contacts";
                         break;
-                    case BackupRestoreLib._SYM_CONTENTS_TYPE.BR_CONTENTS_TYPE_MESSAGE:
+                    case BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_MESSAGES:
                         sContentsName = "messages";
                         break;
-                    case BackupRestoreLib._SYM_CONTENTS_TYPE.BR_CONTENTS_TYPE_USER_DATA:
+                    case BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_USERFILE:
                         sContentsName = "user file";
                         break;
-                    case BackupRestoreLib._SYM_CONTENTS_TYPE.BR_CONTENTS_TYPE_SETTING:
+                    case BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_SETTINGS:
                         sContentsName = "settings";
                         break;
-                    case BackupRestoreLib._SYM_CONTENTS_TYPE.BR_CONTENTS_TYPE_NONE:
+                    case BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONT_UNSPECIFIED:
                     default:
                         sContentsName = "unspecified";
                         break;
@@ -131,28 +116,28 @@ namespace CalleVex.Widget.BackupRestore
                 BackupRestoreLib._WM_CONTENTS_TYPE eWMContents = (BackupRestoreLib._WM_CONTENTS_TYPE)eContent;
                 switch (eWMContents)
                 {
-                    case BackupRestoreLib._WM_CONTENTS_TYPE.BR_WM_CONTENT_CONTACT:
+                    case BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_PIMS:
                         sContentsName = "contacts";
                         break;
-                    case BackupRestoreLib._WM_CONTENTS_TYPE.BR_WM_CONTENT_MESSAGE:
+                    case BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_MESSAGE:
                         sContentsName = "message";
                         break;
-                    case BackupRestoreLib._WM_CONTENTS_TYPE.BR_WM_CONTENT_MMS:
+                    case BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_MMS:
                         sContentsName = "MMS";
                         break;
-                    case BackupRestoreLib._WM_CONTENTS_TYPE.BR_WM_CONTENT_MY_DOCUMENT:
+                    case BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_MYDOC:
                         sContentsName = "my doc";
                         break;
-                    case BackupRestoreLib._WM_CONTENTS_TYPE.BR_WM_CONTENT_NOTES:
+                    case BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_NOTES:
                         sContentsName = "notes";
                         break;
-                    case BackupRestoreLib._WM_CONTENTS_TYPE.BR_WM_CONTENT_PICTURE:
+                    case BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_EX_PICTURE:
                         sContentsName = "picture";
                         break;
-                    case BackupRestoreLib._WM_CONTENTS_TYPE.BR_WM_CONTENT_PROFILE_NAME_CARD:
+                    case BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_EX_NAMECARD:
                         sContentsName = "namecard";
                         break;
-                    case BackupRestoreLib._WM_CONTENTS_TYPE.BR_WM_CONTENT_PROFILE_ALARM:
+                    case BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_EX_ALARM:
                         sContentsName = "alarm";
                         break;
                     // WM codes not listed here leave the item name empty.
@@ -196,7 +181,7 @@ namespace CalleVex.Widget.BackupRestore
         {
             // nFileCnt of zero makes the integer division below throw DivideByZeroException.
             m_nFileCnt = nFileCnt;
-            if (m_eMobileType == BackupRestoreLib._MOBILE_TYPE.BR_MOBILE_TYPE_SYM)
+            if (m_eMobileType == BackupRestoreLib._MOBILE_TYPE.SYMBIAN)
             {
                 m_nCurFileCnt = 1;      // SYM의 경우 1부터 Count하므로 초기화 1
             }
@@ -233,7 +218,7 @@ namespace CalleVex.Widget.BackupRestore
         void BackupRestoreEvent_ProgressEndEvent()
         {	
             string nPercent = "0 %";
-            if (m_eMobileType == BackupRestoreLib._MOBILE_TYPE.BR_MOBILE_TYPE_SYM)
+            if (m_eMobileType == BackupRestoreLib._MOBILE_TYPE.SYMBIAN)
             {
                 m_nCurFileCnt++;
                 // For SYM, with 4 items the counter runs 1, 2, 3, 4, 5, so it ends one past
@@ -287,13 +272,13 @@ namespace CalleVex.Widget.BackupRestore
         {
             switch (args.EventName)
             {
-                case WidgetEventName.DeviceDisconnect:
+                case WidgetEventName.Devicedisconnected:
                     DeviceDisconnectEventArgs deviceDisconnectEventArgs = args as DeviceDisconnectEventArgs;
                     // Only a disconnect of this widget's own device closes it; other devices'
                     // events are ignored.
                     if (deviceDisconnectEventArgs.DeviceID == _deviceConnection.DeviceConnectionID)
                     {
-                        WidgetEventAgent.MessageBoxPopup(this, Res.CMN_DeviceDisconnected, MessageBoxOption.Ok);
+                        WidgetEventAgent.MessageBoxPopup(this, Res.CMN_DeviceDisconnected, MessageBoxOption.OK);
 
                         // Cancels an active run before the frame closes so the library is not left
                         // writing to or reading from a gone device.
@@ -320,11 +305,27 @@ namespace CalleVex.Widget.BackupRestore
 
         public void OnClosed(object sender, EventArgs args)
         {
+            WidgetEventAgent.WidgetEventCalled -= OnWidgetEventCalled;
         }
 
         public BRMainWindow()
         {
             InitializeComponent();
+        }
+
+        public BRMainWindow(WidgetEventArgs startupMessage) : this()
+        {
+            IDeviceWidgetEventArgs deviceArgs = startupMessage as IDeviceWidgetEventArgs;
+            if (deviceArgs != null)
+            {
+                _deviceConnection = deviceArgs.DeviceConnection;
+                _displayName = _deviceConnection.DeviceDisplayName;
+            }
+            _backupList = new List<string>();
+            InitControl();
+
+            Loaded += OnLoaded;
+            WidgetEventAgent.WidgetEventCalled += OnWidgetEventCalled;
         }
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
@@ -381,11 +382,11 @@ namespace CalleVex.Widget.BackupRestore
             
             // Android devices use ".nbu" files and Windows devices ".wbu"; other connection modes
             // leave the list unchanged.
-            if (_deviceConnection.ConnectionMode == CalleVex.Common.Interfaces.DeviceManagement.ConnectionMode.Android)
+            if (_deviceConnection.ConnectionMode == CalleVex.Common.Interfaces.DeviceManagement.ConnectionMode.SYMBIAN_S60)
             {
                 SetFileList(Directory.GetFiles(_workingPath, "*.nbu", System.IO.SearchOption.AllDirectories));
             }
-            else if (_deviceConnection.ConnectionMode == CalleVex.Common.Interfaces.DeviceManagement.ConnectionMode.Windows)
+            else if (_deviceConnection.ConnectionMode == CalleVex.Common.Interfaces.DeviceManagement.ConnectionMode.WINDOWS_MOBILE)
             {
                 SetFileList(Directory.GetFiles(_workingPath, "*.wbu", System.IO.SearchOption.AllDirectories));
             }
@@ -413,23 +414,23 @@ namespace CalleVex.Widget.BackupRestore
             ///////////////////////////////////////////////////////
             // Connection Channel에 따라 설정 달라짐. 
 #region CONTENTS
-            if (_deviceConnection.ConnectionMode == CalleVex.Common.Interfaces.DeviceManagement.ConnectionMode.Android)
+            if (_deviceConnection.ConnectionMode == CalleVex.Common.Interfaces.DeviceManagement.ConnectionMode.SYMBIAN_S60)
             {
-                m_eMobileType = BackupRestoreLib._MOBILE_TYPE.BR_MOBILE_TYPE_SYM;
+                m_eMobileType = BackupRestoreLib._MOBILE_TYPE.SYMBIAN;
                 // connectMode values 0, 1 and -1 select which item tree DirectoryTreeView shows
                 // for Android, Windows and any other mode.
                 ui_treeBackupItems.connectMode = 0;
                 ui_treeRecoverItems.connectMode = 0;
             }
-            else if (_deviceConnection.ConnectionMode == CalleVex.Common.Interfaces.DeviceManagement.ConnectionMode.Windows)
+            else if (_deviceConnection.ConnectionMode == CalleVex.Common.Interfaces.DeviceManagement.ConnectionMode.WINDOWS_MOBILE)
             {
-                m_eMobileType = BackupRestoreLib._MOBILE_TYPE.BR_MOBILE_TYPE_WM;
+                m_eMobileType = BackupRestoreLib._MOBILE_TYPE.WINDOWS_MOBILE;
                 ui_treeBackupItems.connectMode = 1;
                 ui_treeRecoverItems.connectMode = 1;
             }
             else
             {
-                m_eMobileType = BackupRestoreLib._MOBILE_TYPE.BR_MOBILE_TYPE_NONE;  // default
+                m_eMobileType = BackupRestoreLib._MOBILE_TYPE.UNKNOWN;  // default
                 ui_treeBackupItems.connectMode = -1;
                 ui_treeRecoverItems.connectMode = -1;
             }
@@ -597,7 +598,7 @@ namespace CalleVex.Widget.BackupRestore
                     msg = Res.BNR_RECOVERY_SELECT_ITEMS;
                 }
 
-                WidgetEventAgent.MessageBoxPopup(this, msg, Res.CMN_Ok, MessageBoxOption.Ok);
+                WidgetEventAgent.MessageBoxPopup(this, msg, Res.CMN_Ok, MessageBoxOption.OK);
                 return;
             }
             else
@@ -606,7 +607,7 @@ namespace CalleVex.Widget.BackupRestore
                 // connections.
                 int nFlags = 0x00000010;        // BR_MOBILE_CONNECT_PC_SYNC_USB
 
-                if (_deviceConnection.ConnectionMode == Common.Interfaces.DeviceManagement.ConnectionMode.Serial)
+                if (_deviceConnection.ConnectionMode == Common.Interfaces.DeviceManagement.ConnectionMode.Modem)
                 {
                     nFlags = 0x00000008;    // BR_MOBILE_CONNECT_PC_SYNC_SERIAL
                 }
@@ -614,18 +615,18 @@ namespace CalleVex.Widget.BackupRestore
                 
                 if (ui_tabControl.SelectedIndex == Command.Bakcup.GetHashCode())
                 {
-                    m_eModeType = BackupRestoreLib._MODE_TASK.BR_TASK_BACKUP;
+                    m_eModeType = BackupRestoreLib._MODE_TASK.MODE_BACKUP;
                     // Only backup checks free space, since restore writes to the phone rather than
                     // to disk.
                     if (GetCheckDiskSpace() == false)
                     {
-                        WidgetEventAgent.MessageBoxPopup(this, Res.CTM_MNOT_ENOUGH_SPACE, Res.CMN_Ok, MessageBoxOption.Ok);
+                        WidgetEventAgent.MessageBoxPopup(this, Res.CMN_NotEnoughDiskSpace1, Res.CMN_Ok, MessageBoxOption.OK);
                         return;
                     }
                 }
                 else if (ui_tabControl.SelectedIndex == Command.Restore.GetHashCode())
                 {
-                    m_eModeType = BackupRestoreLib._MODE_TASK.BR_TASK_RESTORE;
+                    m_eModeType = BackupRestoreLib._MODE_TASK.MODE_RESTORE;
                 }
 
                 ///////////////////////////////////////////////////////
@@ -721,7 +722,7 @@ namespace CalleVex.Widget.BackupRestore
             {
                 // During a run the backup page is chosen from the task mode, the restore page from
                 // the tab.
-                if (m_eModeType == BackupRestoreLib._MODE_TASK.BR_TASK_BACKUP)
+                if (m_eModeType == BackupRestoreLib._MODE_TASK.MODE_BACKUP)
                 {
                     ActivateDisplay(ui_grdBackup2);
                 }
@@ -771,63 +772,63 @@ namespace CalleVex.Widget.BackupRestore
                 itemSelected = ui_treeRecoverItems.GetSelectedFolders();
             }
 
-            if (_deviceConnection.ConnectionMode == Common.Interfaces.DeviceManagement.ConnectionMode.Android)
+            if (_deviceConnection.ConnectionMode == Common.Interfaces.DeviceManagement.ConnectionMode.SYMBIAN_S60)
             {
                 foreach (string item in itemSelected)
                 {
                     if (item.IndexOf("User files") >= 0)
                     {
-                        iItem |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.BR_CONTENTS_TYPE_USER_DATA;
+                        iItem |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_USERFILE;
                     }
                     else if (item.IndexOf("Contacts") >= 0)
                     {
-                        iItem |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.BR_CONTENTS_TYPE_CONTACT;
+                        iItem |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_CONTACTS;
                     }
                     else if (item.IndexOf("Calendar") >= 0) // Notes와 연동
                     {
-                        iItem |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.BR_CONTENTS_TYPE_CALENDAR;
+                        iItem |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_CALENDAR;
                     }
                     else if (item.IndexOf("Notes") >= 0)
                     {
-                        iItem |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.BR_CONTENTS_TYPE_MEMO;
+                        iItem |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_NOTE;
                     }
                     else if (item.IndexOf("Messages") >= 0)
                     {
-                        iItem |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.BR_CONTENTS_TYPE_MESSAGE;
+                        iItem |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_MESSAGES;
                     }
                     else if (item.IndexOf("Settings") >= 0)
                     {
-                        iItem |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.BR_CONTENTS_TYPE_SETTING;
+                        iItem |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_SETTINGS;
                     }
                     else if (item.IndexOf("Bookmarks") >= 0)
                     {
-                        iItem |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.BR_CONTENTS_TYPE_BOOKMARK;
+                        iItem |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_BOOKMARKS;
                     }
                 }
             }
-            else if (_deviceConnection.ConnectionMode == Common.Interfaces.DeviceManagement.ConnectionMode.Windows)
+            else if (_deviceConnection.ConnectionMode == Common.Interfaces.DeviceManagement.ConnectionMode.WINDOWS_MOBILE)
             {
                 foreach (string item in itemSelected)
                 {
                     if (item.IndexOf("User files") >= 0)
                     {
-                        iItem |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.BR_WM_CONTENT_MY_DOCUMENT;
+                        iItem |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_MYDOC;
                     }
                     else if (item.IndexOf("PIMS") >= 0)
                     {
-                        iItem |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.BR_WM_CONTENT_CONTACT;
+                        iItem |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_PIMS;
                     }
                     else if (item.IndexOf("Messages") >= 0)
                     {
-                        iItem |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.BR_WM_CONTENT_MESSAGE;
+                        iItem |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_MESSAGE;
                     }
                     else if (item.IndexOf("MMS") >= 0)
                     {
-                        iItem |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.BR_WM_CONTENT_MMS;
+                        iItem |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_MMS;
                     }
                     else if (item.IndexOf("Notes") >= 0) // Notes와 연동
                     {
-                        iItem |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.BR_WM_CONTENT_NOTES;
+                        iItem |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_NOTES;
                     }
                 }
             }
@@ -861,7 +862,7 @@ namespace CalleVex.Widget.BackupRestore
             }
             else if(_displayLevel == DisplayLevel.Running)
             {
-                if (WidgetEventAgent.MessageBoxPopup(this, Res.BNR_MSG_CancelQ, MessageBoxOption.YesNo) == MessageBoxResult.Yes)
+                if (WidgetEventAgent.MessageBoxPopup(this, Res.BNR_MSG_CancelQ, MessageBoxOption.YESNO) == MessageBoxResult.Yes)
                 {
                     BRInstance.Cancel();
                     SetDisplayMode(DisplayLevel.Wait);
@@ -899,11 +900,11 @@ namespace CalleVex.Widget.BackupRestore
             {
                 DateTime time = DateTime.Now;
                 
-                if (_deviceConnection.ConnectionMode == CalleVex.Common.Interfaces.DeviceManagement.ConnectionMode.Android)
+                if (_deviceConnection.ConnectionMode == CalleVex.Common.Interfaces.DeviceManagement.ConnectionMode.SYMBIAN_S60)
                 {
                     fileName = string.Format("{0:D4}{1:D2}{2:D2}T{3:D2}{4:D2}.nbu", time.Year, time.Month, time.Day, time.Hour, time.Minute);
                 }
-                else if (_deviceConnection.ConnectionMode == CalleVex.Common.Interfaces.DeviceManagement.ConnectionMode.Windows)
+                else if (_deviceConnection.ConnectionMode == CalleVex.Common.Interfaces.DeviceManagement.ConnectionMode.WINDOWS_MOBILE)
                 {
                     fileName = string.Format("{0:D4}{1:D2}{2:D2}T{3:D2}{4:D2}.wbu", time.Year, time.Month, time.Day, time.Hour, time.Minute);
                 }
@@ -965,7 +966,7 @@ namespace CalleVex.Widget.BackupRestore
             if(_displayLevel == DisplayLevel.Running)
             {
                 args.Handled = true;
-                WidgetEventAgent.MessageBoxPopup(this, Res.BNR_MSG_Error, MessageBoxOption.Ok);
+                WidgetEventAgent.MessageBoxPopup(this, Res.BNR_MSG_Error, MessageBoxOption.OK);
             }
         }
     }

@@ -34,7 +34,7 @@ namespace CalleVex.Widget.BackupRestore
 			mainWindow._mainSubFrame = MainSubFrame;
 
 			MainSubFrame.Closed += mainWindow.OnClosed;
-			MainSubFrame.EnableSubFrameButton(SubFrame.SubFrameButtonEnum.Minimizebox, false);
+			MainSubFrame.EnableSubFrameButton(SubFrame.SubFrameButtonEnum.Minimize, false);
 		}
 	}
 	public enum DisplayLevel

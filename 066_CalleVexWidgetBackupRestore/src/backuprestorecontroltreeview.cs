@@ -5,7 +5,6 @@ using System.Collections;
 using System.IO;
 using System.Windows;
 using System.Windows.Controls;
-using CalleVex.UI.Converters;
 
 #endregion
 
