@@ -5,23 +5,12 @@ using System.Diagnostics;
 using System.Windows.Threading;
 using System.Windows;
 using System.Windows.Controls;
-using Ini_Utility;
 using CalleVex.Common.Resources;
+using CalleVex.Common.Util;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Common;
 using CalleVex.UI.Dialogs;
-using CalleVex.Common.Constants;
-using CalleVex.Common.CommonExceptions;
-using CalleVex.UI.Global;
 using CalleVex.UI.Events;
-using CalleVex.Common.DataSet;
-using CalleVex.Common.Diagnostics;
-using CalleVex.Common.Utils;
-using CalleVex.Common.Properties;
-using CalleVex.UI.ThemeSetting.Lib;
-using CalleVex.UI.InputMethod;
-using CalleVex.Common.Data.Client;
-using CalleVex.Common.Data.XmlMappedClass;
 
 #endregion Usings
 
@@ -121,13 +110,13 @@ namespace CalleVex.Widget.InternetConnector
                     }
                     else
                     {
-                        MessageBoxPopupSayOk(TypedMessagePanel.MessageType.SAY, Res.ICW_MSG_INVALID_IP);
+                        MessageBoxPopupSayOk(TypedMessagePanel.MessageType.NORMAL, Res.ICW_MSG_INVALID_IP);
                         return;
                     }
                 }
                 else
                 {
-                    MessageBoxPopupSayOk(TypedMessagePanel.MessageType.SAY, Res.ICW_MSG_INVALID_IP);
+                    MessageBoxPopupSayOk(TypedMessagePanel.MessageType.NORMAL, Res.ICW_MSG_INVALID_IP);
                     return;
                 }
             }

@@ -87,6 +87,25 @@ namespace CalleVex.Widget.InternetConnector
 
         }
 
+        private void InitEvent()
+        {
+            _deviceManager = CalleVex.Common.ServiceManager.Resolve<IDeviceManagement>();
+
+            _widgetEventHandler = new WidgetEventHandler(OnWidgetEventCalled);
+            WidgetEventAgent.WidgetEventCalled += _widgetEventHandler;
+
+            _RAS.add_RasError(new RASWraperLib._IRasEvents_RasErrorEventHandler(_RAS_RasError));
+            _RAS.add_RasState(new RASWraperLib._IRasEvents_RasStateEventHandler(_RAS_RasState));
+        }
+
+        private void DeInitEvent()
+        {
+            WidgetEventAgent.WidgetEventCalled -= _widgetEventHandler;
+
+            _RAS.remove_RasError(new RASWraperLib._IRasEvents_RasErrorEventHandler(_RAS_RasError));
+            _RAS.remove_RasState(new RASWraperLib._IRasEvents_RasStateEventHandler(_RAS_RasState));
+        }
+
         /// <summary>
         /// The profile folder is created up front so that the save on close can create the file.
         /// </summary>
@@ -128,7 +147,7 @@ namespace CalleVex.Widget.InternetConnector
                 // PAN. On first load _currentDevice is normally still null, because devices are
                 // scanned afterwards.
                 if (_currentDevice != null && (_currentDevice.DeviceConnection.ConnectionMode != ConnectionMode.WiMAX) 
-                    && (_currentDevice.DeviceConnection.ConnectionMode != ConnectionMode.BluetoothPan))
+                    && (_currentDevice.DeviceConnection.ConnectionMode != ConnectionMode.BT_PAN))
                 {
                     LoadConnectionProfile();
                 }
@@ -293,7 +312,7 @@ namespace CalleVex.Widget.InternetConnector
                             {
                                 _mainState = ICWOperation.NotSupportDevice;
                             }
-                            else if (connection.ConnectionMode == ConnectionMode.BluetoothPan)
+                            else if (connection.ConnectionMode == ConnectionMode.BT_PAN)
                             {
                                 _mainState = ICWOperation.NotSupportDevice;
                             }
@@ -378,7 +397,7 @@ namespace CalleVex.Widget.InternetConnector
             // it names the modem.
             if (_currentDevice.DeviceConnection.Parent.IsBluetoothMode)
             {
-                MessageBoxPopupSayOk(MessageType.InformationWarning, string.Format(Res.ICW_MSG_Confirm_DUNConnect, "Modem"));
+                MessageBoxPopupSayOk(MessageType.WARNING, string.Format(Res.ICW_MSG_Confirm_DUNConnect, "Modem"));
 
                 int telID = 0;
                 string ModemName = "";  
@@ -409,7 +428,7 @@ namespace CalleVex.Widget.InternetConnector
                 if (pSuccess == 0)
                 {
                     InternetStatus = InternetConnectState.DisConnected;
-                    MessageBoxPopupSayOk(MessageType.InformationWarning, Res.ICW_MSG_USED_OTHERAPP);
+                    MessageBoxPopupSayOk(MessageType.WARNING, Res.ICW_MSG_USED_OTHERAPP);
                     return;
                 }
             }
@@ -419,7 +438,7 @@ namespace CalleVex.Widget.InternetConnector
             if (nSuccess == 0)
             {
                 InternetStatus = InternetConnectState.DisConnected;
-                MessageBoxPopupSayOk(MessageType.InformationWarning, Res.ICW_MSG_RAS_FAILED);
+                MessageBoxPopupSayOk(MessageType.WARNING, Res.ICW_MSG_RAS_FAILED);
                 RasInternetDisconnect();
             }
         }
@@ -630,7 +649,7 @@ namespace CalleVex.Widget.InternetConnector
                             {
                                 _mainState = ICWOperation.NotSupportDevice;
                             }
-                            else if (connection.ConnectionMode == ConnectionMode.BluetoothPan)
+                            else if (connection.ConnectionMode == ConnectionMode.BT_PAN)
                             {
                                 _mainState = ICWOperation.NotSupportDevice;
                             }
@@ -877,11 +896,11 @@ namespace CalleVex.Widget.InternetConnector
         #region Message Popup
         private void MessageBoxPopupSayOk(MessageType msgType, string msg)
         {
-            WidgetEventAgent.MessageBoxPopup(this, msgType, msg, Res.ICW_WIDGET_NAME, MessageBoxOption.OkOnly);
+            WidgetEventAgent.MessageBoxPopup(this, msgType, msg, Res.ICW_WIDGET_NAME, MessageBoxOption.OK);
         }
         private MessageBoxResult MessageBoxPopupSayYes(MessageType msgType, string msg)
         {
-            MessageBoxResult _result = WidgetEventAgent.MessageBoxPopup(this, msgType, msg, Res.ICW_WIDGET_NAME, MessageBoxOption.YesNo);
+            MessageBoxResult _result = WidgetEventAgent.MessageBoxPopup(this, msgType, msg, Res.ICW_WIDGET_NAME, MessageBoxOption.YESNO);
             return _result;
         }
         #endregion
@@ -1012,7 +1031,7 @@ namespace CalleVex.Widget.InternetConnector
             if (result2)
             {
                 DisplayLogsForPreparation();
-                _currentDevice.DeviceConnection.Parent.DisconnectVia = DisconnectionOrigin.IC;
+                _currentDevice.DeviceConnection.Parent.DisconnectVia = DisconnectionOrigin.ViaInternetConnector;
 
                 _mainState = ICWOperation.TryToRASConnect;
             }
@@ -1044,7 +1063,7 @@ namespace CalleVex.Widget.InternetConnector
                 {
                     this.InternetStatus = InternetConnectState.DisConnected;
 
-                    MessageBoxPopupSayOk( MessageType.InformationWarning, 
+                    MessageBoxPopupSayOk( MessageType.WARNING, 
                         string.Format(Res.ICW_MSG_CHANGE_CONNECTING_MODE, "Modem"));                    
                 }
                 else if (_currentSettingItem == null)
@@ -1060,7 +1079,7 @@ namespace CalleVex.Widget.InternetConnector
                 else if (InternetStatus == InternetConnectState.DisConnected
                     || InternetStatus == InternetConnectState.Connecting)
                 {
-                    MessageBoxResult results = MessageBoxPopupSayYes(MessageType.InformationQuery, Res.ICW_MSG_CONFIRM_DESCONNECT);
+                    MessageBoxResult results = MessageBoxPopupSayYes(MessageType.QUESTION, Res.ICW_MSG_CONFIRM_DESCONNECT);
                     if (results == MessageBoxResult.Yes)
                     {
                         ui_btnToggleConnect.IsChecked = false;
@@ -1079,7 +1098,7 @@ namespace CalleVex.Widget.InternetConnector
                 InternetStatus = InternetConnectState.DisConnected;
                 ui_btnToggleConnect.IsChecked = true;
 
-                MessageBoxPopupSayOk(MessageType.InformationWarning, Res.ICW_MSG_NOTSUPPORT_RETRY);
+                MessageBoxPopupSayOk(MessageType.WARNING, Res.ICW_MSG_NOTSUPPORT_RETRY);
             }
         }
 
@@ -1482,7 +1501,7 @@ namespace CalleVex.Widget.InternetConnector
         {
             // When use close widget 
             if (_currentDevice != null && (_currentDevice.DeviceConnection.ConnectionMode != ConnectionMode.WiMAX) 
-                && (_currentDevice.DeviceConnection.ConnectionMode != ConnectionMode.BluetoothPan))
+                && (_currentDevice.DeviceConnection.ConnectionMode != ConnectionMode.BT_PAN))
             {
                 SaveConnectionProfile();
             }

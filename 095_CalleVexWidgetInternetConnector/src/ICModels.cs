@@ -1,20 +1,14 @@
 #region Usings
 
 using CalleVex.UI;
-using CalleVex.Common.Properties.IniLibrary;
 using CalleVex.UI.Events;
 using CalleVex.UI.Dialogs;
-using CalleVex.Common.Diagnostics;
 using System;
 using System.Windows;
 using CalleVex.UI.Common;
-using CalleVex.UI.InputMethod;
-using Ini_Utility;
-using CalleVex.Common.Utils;
 using CalleVex.UI.Controls;
 using System.ComponentModel;
 using System.Collections.ObjectModel;
-using Ini_Tools;
 
 #endregion Usings
 

@@ -124,7 +124,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         LibMtp,
         DOWNLOAD,
         BOOT,
-        OBEX_MTP
+        OBEX_MTP,
+        // Names the internet connector uses.
+        WiMAX, MBADapter
     }
 
     public enum OpenState
@@ -134,7 +136,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Closing,
         Closed,
         // Names the CalleVex.UI code uses.
-        Connected
+        Connected,
+        // Names the internet connector uses.
+        Ready
     }
 
     public enum TargetMode
@@ -213,7 +217,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         ExternalSD,
         ExternalAP,
         Generic,
-        USB
+        USB,
+        // Names the internet connector uses.
+        Modem
     }
 
     public enum TypeOfAppName
@@ -356,7 +362,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         NotIdle,
         ConnectionLock,
         ConnectionUnlock,
-        IDevice_Disconnected
+        IDevice_Disconnected,
+        // Names the internet connector uses.
+        Normal, Unplugged
     }
 
     /// <summary>
@@ -433,7 +441,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         SORT_DEVICE,
         // Names the CalleVex.UI code uses.
         SmartPhone,
-        Kookpan
+        Kookpan,
+        // Names the internet connector uses.
+        TabletPC
     }
 
     public enum DeviceConnectionOperation
@@ -470,7 +480,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         DeviceSecurityWindow,
         Device,
         PhoneManagerPC,
-        PHYSICAL_CABLE
+        PHYSICAL_CABLE,
+        // Names the internet connector uses.
+        NoWhere
     }
 
     public enum DeviceConnectionErrorCode
@@ -502,7 +514,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         TrasferableFromOtherWidget,
         Connected,
         CLOSED,
-        DEVICE_IN_LOCK_MODE
+        DEVICE_IN_LOCK_MODE,
+        // Names the internet connector uses.
+        Normal
     }
 
     public enum ModechangeMode
