@@ -45,7 +45,7 @@ namespace CalleVex.Widget.EasyStart
             // Closing the frame is forwarded to the window's OnClosed handler.
             MainSubFrame.Closed += new SubFrameCloseEventHandler(easyStartWindow.OnClosed);
 
-            MainSubFrame.EnableSubFrameButton(SubFrame.SubFrameButtonEnum.LeftButton, false);
+            MainSubFrame.EnableSubFrameButton(SubFrame.SubFrameButtonEnum.Minimize, false);
         }
     }
 

@@ -59,14 +59,14 @@ namespace CalleVex.Widget.EasyStart
                 ui_btnContentsSync.Visibility = Visibility.Hidden;
             }
             //폰이 아니면 폰북 저장, 일정 저장 비활성화
-            if (_deviceConnection.TypeOfDevice != ConnectedDeviceType.Phone)
+            if (_deviceConnection.TypeOfDevice != ConnectedDeviceType.PHONE)
             {
                 ui_btnPhoneBookSaveToPC.IsEnabled = false;
                 ui_btnScheduleSavetoPC.IsEnabled = false;
                 ui_btnScheduleSync.IsEnabled = false;
             }
             //백업 / 복원이 지원되지 않는 단말일 경우
-            if (_deviceConnection.ConnectionMode != ConnectionMode.BackupMobileKitDone && _deviceConnection.ConnectionMode != ConnectionMode.RestoreMobileKitDone)
+            if (_deviceConnection.ConnectionMode != ConnectionMode.Proprietary_V2 && _deviceConnection.ConnectionMode != ConnectionMode.MTPOverWMDRMND)
             {
                 ui_boardBnR.Visibility = Visibility.Collapsed;
                 ui_title5.Visibility = Visibility.Collapsed;
@@ -118,7 +118,7 @@ namespace CalleVex.Widget.EasyStart
 
         void OnWidgetEventCalled(object sender, WidgetEventArgs args)
         {
-            if (args.EventName == WidgetEventName.DEVICE_DISCONNECT)
+            if (args.EventName == WidgetEventName.Devicedisconnected)
             {
                 DeviceDisconnectEventArgs disconnectArgs = args as DeviceDisconnectEventArgs;
 
@@ -328,8 +328,8 @@ namespace CalleVex.Widget.EasyStart
         private void OpenBrowser(string initPath)
         {
             MyComputerEventArgs eventArgs = new MyComputerEventArgs();
-            eventArgs.EventName = WidgetEventName.SEND_PC_DEFAULT_FOLDER_PATH_BROWSER;
-            eventArgs.Destination = WidgetEventDestination.Shell;
+            eventArgs.EventName = WidgetEventName.PopupMyComputer;
+            eventArgs.Destination = WidgetEventDestination.MainStage;
 
             eventArgs.InitPath = initPath;
             // The request goes to the shell, which opens a folder browser at the given path.
@@ -338,17 +338,17 @@ namespace CalleVex.Widget.EasyStart
 
         private void ui_btnOpenMusicFolder_Clicked(object sender, RoutedEventArgs e)
         {
-            OpenBrowser(GetUploadPath(EMediaType.MUSIC_ALL));
+            OpenBrowser(GetUploadPath(EMediaType.MT_AUDIO));
         }
 
         private void ui_btnOpenPhotoFolder_Clicked(object sender, RoutedEventArgs e)
         {
-            OpenBrowser(GetUploadPath(EMediaType.IMAGE_ALL));
+            OpenBrowser(GetUploadPath(EMediaType.MT_PHOTO));
         }
 
         private void ui_btnOpenVideoFolder_Clicked(object sender, RoutedEventArgs e)
         {
-            OpenBrowser(GetUploadPath(EMediaType.VIDEO_ALL));
+            OpenBrowser(GetUploadPath(EMediaType.MT_VIDEO));
         }
 
         private void ui_btnContentsBackupOK_Clicked(object sender, RoutedEventArgs e)
@@ -394,7 +394,7 @@ namespace CalleVex.Widget.EasyStart
         {
             // This ends the FILE_ACCESS operation that BackupStart begins. It runs on every clear,
             // including a cancel and the result page.
-            this._deviceConnection.EndOperation(DeviceConnectionOperation.FILE_ACCESS);
+            this._deviceConnection.EndOperation(DeviceConnectionOperation.FileOperation);
 
             _filejobList.Clear();
             _searchList.Clear();
@@ -413,7 +413,7 @@ namespace CalleVex.Widget.EasyStart
             }
             else if (_currentLevel == PageLevel.Processing)
             {
-                if (WidgetEventAgent.MessageBoxPopup(this, "PC로 저장 중인 데이터가 있습니다.\r\n정말로 취소하시겠습니까?", "PC로 저장 취소", CalleVex.UI.Dialogs.MessageBoxOption.YesNo) == MessageBoxResult.Yes)
+                if (WidgetEventAgent.MessageBoxPopup(this, "PC로 저장 중인 데이터가 있습니다.\r\n정말로 취소하시겠습니까?", "PC로 저장 취소", CalleVex.UI.Dialogs.MessageBoxOption.YESNO) == MessageBoxResult.Yes)
                 {
                     CancelAllTransfer();
                     ClearContentsItem();
@@ -602,7 +602,7 @@ namespace CalleVex.Widget.EasyStart
             // Connections other than mass storage wait 2 seconds before checking whether every
             // SearchItem has completed. The method returns early while any SearchItem is still
             // pending.
-            if (this._deviceConnection.ConnectionMode != ConnectionMode.MassStorage && this._deviceConnection.ConnectionMode != ConnectionMode.DceMassStorage)
+            if (this._deviceConnection.ConnectionMode != ConnectionMode.MassStorage && this._deviceConnection.ConnectionMode != ConnectionMode.MassStorage)
             {
                 //MTP 는 기기에서 폴더에 대한 정보를 읽어오기 위해, Delay 를 약간 준다
                 Thread.Sleep(2000);
@@ -642,17 +642,17 @@ namespace CalleVex.Widget.EasyStart
             string result = null;
 
             //음악인 경우
-            if (mediaType == EMediaType.MUSIC_ALL)
+            if (mediaType == EMediaType.MT_AUDIO)
             {
                 result = RegistryManager.GetDownloadAudioFolderPath();
             }
             //동영상인 경우
-            else if (mediaType == EMediaType.VIDEO_ALL)
+            else if (mediaType == EMediaType.MT_VIDEO)
             {
                 result = RegistryManager.GetDownloadVideoFolderPath();
             }
             //사진인 경우
-            else if (mediaType == EMediaType.IMAGE_ALL)
+            else if (mediaType == EMediaType.MT_PHOTO)
             {
                 result = RegistryManager.GetDownloadPhotoFolderPath();
             }
@@ -678,11 +678,11 @@ namespace CalleVex.Widget.EasyStart
             _isCopyStart = true;
             ResetUI();
 
-            this._deviceConnection.StartOperation(DeviceConnectionOperation.FILE_ACCESS);
+            this._deviceConnection.StartOperation(DeviceConnectionOperation.FileOperation);
 
             if (ui_chkContents_Music.IsChecked == true)
             {
-                string sourceFile = GetUploadPath(EMediaType.MUSIC_ALL);
+                string sourceFile = GetUploadPath(EMediaType.MT_AUDIO);
                 //복사할 경로의 상위 폴더를 구함
                 int index = sourceFile.LastIndexOf('\\');
                 string folderpath = sourceFile.Substring(0, index);
@@ -693,7 +693,7 @@ namespace CalleVex.Widget.EasyStart
             }
             if (ui_chkContents_Photo.IsChecked == true)
             {
-                string sourceFile = GetUploadPath(EMediaType.IMAGE_ALL);
+                string sourceFile = GetUploadPath(EMediaType.MT_PHOTO);
                 int index = sourceFile.LastIndexOf('\\');
                 string folderpath = sourceFile.Substring(0, index);
                 string folderName = sourceFile.Substring(index + 1);
@@ -703,7 +703,7 @@ namespace CalleVex.Widget.EasyStart
             }
             if (ui_chkContents_Video.IsChecked == true)
             {
-                string sourceFile = GetUploadPath(EMediaType.VIDEO_ALL);
+                string sourceFile = GetUploadPath(EMediaType.MT_VIDEO);
                 int index = sourceFile.LastIndexOf('\\');
                 string folderpath = sourceFile.Substring(0, index);
                 string folderName = sourceFile.Substring(index + 1);

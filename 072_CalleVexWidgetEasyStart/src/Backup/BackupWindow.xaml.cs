@@ -37,6 +37,13 @@ namespace CalleVex.Widget.EasyStart.Backup
 
         private PageLevel _currentPage;
 
+        public BackupWindow(IDeviceConnection deviceConnection)
+        {
+            InitializeComponent();
+            DeviceConnection = deviceConnection;
+            Loaded += OnLoaded;
+        }
+
         #region #1. WindowEvent
 
         /// <summary>
@@ -46,7 +53,7 @@ namespace CalleVex.Widget.EasyStart.Backup
         private void OpenStateEvent(object sender, DeviceConnectionEventArgs e)
         {
             // 백업 중 연결 종료
-            if (_currentPage == PageLevel.Processing && e.ErrorCode == DeviceConnectionErrorCode.MobileDisconnected)
+            if (_currentPage == PageLevel.Processing && e.ErrorCode == DeviceConnectionErrorCode.Disconnected)
             {
                 CancelBackup();
                 DeviceConnection.EndOperation(DeviceConnectionOperation.Backup);
@@ -77,7 +84,7 @@ namespace CalleVex.Widget.EasyStart.Backup
             if (_currentPage == PageLevel.Processing)
             {
                 if (WidgetEventAgent.MessageBoxPopup(this, "백업 중인 데이터가 있습니다.\r\n정말로 취소하시겠습니까?",
-                        "백업 취소", CalleVex.UI.Dialogs.MessageBoxOption.YesNo) == MessageBoxResult.Yes)
+                        "백업 취소", CalleVex.UI.Dialogs.MessageBoxOption.YESNO) == MessageBoxResult.Yes)
                 {
                     DeviceConnection.EndOperation(DeviceConnectionOperation.Backup);
                     CancelBackup();
@@ -118,7 +125,7 @@ namespace CalleVex.Widget.EasyStart.Backup
                     ui_grdDepth_1.Visibility = Visibility.Visible;
 
                     //어느 체크박스인가 확인.
-                    if(DeviceConnection.ConnectionMode == ConnectionMode.Symbian)
+                    if(DeviceConnection.ConnectionMode == ConnectionMode.SYMBIAN_S60)
                     {
                         ui_stpSymbianCheck.Visibility = Visibility.Visible;
 
@@ -130,7 +137,7 @@ namespace CalleVex.Widget.EasyStart.Backup
                         ui_chkSymSetting.IsChecked = true;
                         ui_chkSymBookmarks.IsChecked = true;
                     }//if
-                    else if(DeviceConnection.ConnectionMode == ConnectionMode.Wm)
+                    else if(DeviceConnection.ConnectionMode == ConnectionMode.WINDOWS_MOBILE)
                     {
                         ui_stpWMCheck.Visibility = Visibility.Visible;
 
@@ -177,12 +184,12 @@ namespace CalleVex.Widget.EasyStart.Backup
 			string strFileName = null;
 			DateTime dtNow = DateTime.Now;
 
-			if (DeviceConnection.ConnectionMode == CalleVex.Common.Interfaces.DeviceManagement.ConnectionMode.Symbian)
+			if (DeviceConnection.ConnectionMode == CalleVex.Common.Interfaces.DeviceManagement.ConnectionMode.SYMBIAN_S60)
 			{
 				strFileName = string.Format("{0:D4}{1:D2}{2:D2}T{3:D2}{4:D2}.nbu",
 					dtNow.Year, dtNow.Month, dtNow.Day, dtNow.Hour, dtNow.Minute);
 			}
-			else if (DeviceConnection.ConnectionMode == CalleVex.Common.Interfaces.DeviceManagement.ConnectionMode.Wm)
+			else if (DeviceConnection.ConnectionMode == CalleVex.Common.Interfaces.DeviceManagement.ConnectionMode.WINDOWS_MOBILE)
 			{
 				strFileName = string.Format("{0:D4}{1:D2}{2:D2}T{3:D2}{4:D2}.wbu",
 					dtNow.Year, dtNow.Month, dtNow.Day, dtNow.Hour, dtNow.Minute);
@@ -200,69 +207,69 @@ namespace CalleVex.Widget.EasyStart.Backup
 		{
 			int nContentsInt = 0;
 
-			if (DeviceConnection.ConnectionMode == CalleVex.Common.Interfaces.DeviceManagement.ConnectionMode.Symbian)
+			if (DeviceConnection.ConnectionMode == CalleVex.Common.Interfaces.DeviceManagement.ConnectionMode.SYMBIAN_S60)
 			{
 				if (ui_chkSymContents.IsChecked == true)
 				{
-					nContentsInt |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.CONTENTS_FILES;
+					nContentsInt |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_USERFILE;
 				}
 
 				if (ui_chkSymContacts.IsChecked == true)
 				{
-					nContentsInt |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.CONTENTS_CONTACTS;
+					nContentsInt |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_CONTACTS;
 				}
 
 				if (ui_chkSymCalendar.IsChecked == true)
 				{
-					nContentsInt |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.CONTENTS_CALENDAR;
+					nContentsInt |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_CALENDAR;
 				}
 
 				if (ui_chkSymNotes.IsChecked == true)
 				{
-					nContentsInt |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.CONTENTS_NOTES;
+					nContentsInt |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_NOTE;
 				}
 
 				if (ui_chkSymMessage.IsChecked == true)
 				{
-					nContentsInt |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.CONTENTS_MESSAGES;
+					nContentsInt |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_MESSAGES;
 				}
 
 				if (ui_chkSymSetting.IsChecked == true)
 				{
-					nContentsInt |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.CONTENTS_SETTINGS;
+					nContentsInt |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_SETTINGS;
 				}
 
 				if (ui_chkSymBookmarks.IsChecked == true)
 				{
-					nContentsInt |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.CONTENTS_BOOKMARKS;
+					nContentsInt |= (int)BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_BOOKMARKS;
 				}
 
 			}
-			else if (DeviceConnection.ConnectionMode == CalleVex.Common.Interfaces.DeviceManagement.ConnectionMode.Wm)
+			else if (DeviceConnection.ConnectionMode == CalleVex.Common.Interfaces.DeviceManagement.ConnectionMode.WINDOWS_MOBILE)
 			{
 				if (ui_chkWM_Contents.IsChecked == true)
 				{
-					nContentsInt |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.CONTENTS_MY_DOCUMENTS;
+					nContentsInt |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_MYDOC;
 				}
 
 				if (ui_chkWM_PIMS.IsChecked == true)
 				{
-					nContentsInt |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.CONTENTS_PIMS;
+					nContentsInt |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_PIMS;
 				}
 
 				if (ui_chkWM_Messages.IsChecked == true)
 				{
-					nContentsInt |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.CONTENTS_MESSAGES;
+					nContentsInt |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_MESSAGE;
 				}
 
 				if (ui_chkWM_MMS.IsChecked == true)
 				{
-					nContentsInt |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.CONTENTS_MMS;
+					nContentsInt |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_MMS;
 				}
 
 				if (ui_chkWM_Notes.IsChecked == true)
 				{
-					nContentsInt |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.CONTENTS_NOTES;
+					nContentsInt |= (int)BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_NOTES;
 				}
 			}//if
 			return nContentsInt;
@@ -284,29 +291,29 @@ namespace CalleVex.Widget.EasyStart.Backup
             m_nCurFileCnt = 0;
 
             //모바일 종류 SET
-            if (DeviceConnection.ConnectionMode == ConnectionMode.Symbian)
+            if (DeviceConnection.ConnectionMode == ConnectionMode.SYMBIAN_S60)
             {
-                m_eMobileType = BackupRestoreLib._MOBILE_TYPE.SYM_MOBILE_TYPE;
+                m_eMobileType = BackupRestoreLib._MOBILE_TYPE.SYMBIAN;
             }
-            else if (DeviceConnection.ConnectionMode == ConnectionMode.Wm)
+            else if (DeviceConnection.ConnectionMode == ConnectionMode.WINDOWS_MOBILE)
             {
-                m_eMobileType = BackupRestoreLib._MOBILE_TYPE.WM_MOBILE_TYPE;
+                m_eMobileType = BackupRestoreLib._MOBILE_TYPE.WINDOWS_MOBILE;
             }
             else
             {
-                m_eMobileType = BackupRestoreLib._MOBILE_TYPE.UNDEFINED_MOBILE_TYPE;
+                m_eMobileType = BackupRestoreLib._MOBILE_TYPE.UNKNOWN;
             }
 
             //MOBILE 정보 전송
             int nUsbInt = (int)BackupRestoreLib._INTERFACE_TYPE.USB_INTERFACE_TYPE;
             // USB is the default interface. Only a Bluetooth connection mode switches it to BT.
-            if (DeviceConnection.ConnectionMode == ConnectionMode.BlueTooth)
+            if (DeviceConnection.ConnectionMode == ConnectionMode.BLUETOOTH)
             {
                 nUsbInt = (int)BackupRestoreLib._INTERFACE_TYPE.BT_INTERFACE_TYPE;
             }
 
             BRInstance.SetMobileInfo(m_eMobileType,
-                                     BackupRestoreLib._MODE_TASK.BACKUP_TASK,
+                                     BackupRestoreLib._MODE_TASK.MODE_BACKUP,
                                      nUsbInt,
                                      DeviceConnection.ModelName,
                                      GetIMEINumber());
@@ -342,7 +349,7 @@ namespace CalleVex.Widget.EasyStart.Backup
                 {
                     CalleVex.UI.Events.WidgetEventAgent.MessageBoxPopup(
                         this,
-                        Res.CMN_NoSelected, Res.CMN_Error, CalleVex.UI.Dialogs.MessageBoxOption.Ok);
+                        Res.CMN_NoSelected, Res.CMN_Error, CalleVex.UI.Dialogs.MessageBoxOption.OK);
                     return;
                 }
                 else
@@ -375,28 +382,28 @@ namespace CalleVex.Widget.EasyStart.Backup
 
             ui_tbkPercent.Text = strPercent;
 
-            if (m_eMobileType == BackupRestoreLib._MOBILE_TYPE.SYM_MOBILE_TYPE)
+            if (m_eMobileType == BackupRestoreLib._MOBILE_TYPE.SYMBIAN)
             {
                 BackupRestoreLib._SYM_CONTENTS_TYPE eContentType = (BackupRestoreLib._SYM_CONTENTS_TYPE)eContent;
 
                 switch (eContentType)
                 {
-                    case BackupRestoreLib._SYM_CONTENTS_TYPE.CONTENTS_BOOKMARKS:
+                    case BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_BOOKMARKS:
                         strContents = "bookmark";
                         break;
-                    case BackupRestoreLib._SYM_CONTENTS_TYPE.CONTENTS_CALENDAR:
+                    case BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_CALENDAR:
                         strContents = "calendar & notes";
                         break;
-                    case BackupRestoreLib._SYM_CONTENTS_TYPE.CONTENTS_CONTACTS:
+                    case BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_CONTACTS:
                         strContents = "contacts";
                         break;
-                    case BackupRestoreLib._SYM_CONTENTS_TYPE.CONTENTS_MESSAGES:
+                    case BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_MESSAGES:
                         strContents = "messages";
                         break;
-                    case BackupRestoreLib._SYM_CONTENTS_TYPE.CONTENTS_FILES:
+                    case BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_USERFILE:
                         strContents = "user file";
                         break;
-                    case BackupRestoreLib._SYM_CONTENTS_TYPE.CONTENTS_SETTINGS:
+                    case BackupRestoreLib._SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_SETTINGS:
                         strContents = "settings";
                         break;
                     default:
@@ -410,28 +417,28 @@ namespace CalleVex.Widget.EasyStart.Backup
 
                 switch (eContentType)
                 {
-                    case BackupRestoreLib._WM_CONTENTS_TYPE.CONTENTS_CONTACTS:
+                    case BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_PIMS:
                         strContents = "contacts";
                         break;
-                    case BackupRestoreLib._WM_CONTENTS_TYPE.CONTENTS_MESSAGES:
+                    case BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_MESSAGE:
                         strContents = "message";
                         break;
-                    case BackupRestoreLib._WM_CONTENTS_TYPE.CONTENTS_MMS:
+                    case BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_MMS:
                         strContents = "MMS";
                         break;
-                    case BackupRestoreLib._WM_CONTENTS_TYPE.CONTENTS_MY_DOCUMENTS:
+                    case BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_MYDOC:
                         strContents = "my doc";
                         break;
-                    case BackupRestoreLib._WM_CONTENTS_TYPE.CONTENTS_NOTES:
+                    case BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_NOTES:
                         strContents = "notes";
                         break;
-                    case BackupRestoreLib._WM_CONTENTS_TYPE.CONTENTS_PIC:
+                    case BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_EX_PICTURE:
                         strContents = "picture";
                         break;
-                    case BackupRestoreLib._WM_CONTENTS_TYPE.CONTENTS_VCARD:
+                    case BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_EX_NAMECARD:
                         strContents = "namecard";
                         break;
-                    case BackupRestoreLib._WM_CONTENTS_TYPE.CONTENTS_WAKEUPINFO:
+                    case BackupRestoreLib._WM_CONTENTS_TYPE.WM_MASK_EX_ALARM:
                         strContents = "alarm";
                         break;
                 }
@@ -459,7 +466,7 @@ namespace CalleVex.Widget.EasyStart.Backup
         private void BackupRestoreEvent_ProgressInitEvent(int nFileCnt)
         {
             m_nFileCnt = nFileCnt;
-            if (m_eMobileType == BackupRestoreLib._MOBILE_TYPE.SYM_MOBILE_TYPE)
+            if (m_eMobileType == BackupRestoreLib._MOBILE_TYPE.SYMBIAN)
             {
                 m_nCurFileCnt = 1;
             }
@@ -490,7 +497,7 @@ namespace CalleVex.Widget.EasyStart.Backup
             //progress bar 초기화
             string strPercent = "0 %";
 
-            if (m_eMobileType == BackupRestoreLib._MOBILE_TYPE.SYM_MOBILE_TYPE)
+            if (m_eMobileType == BackupRestoreLib._MOBILE_TYPE.SYMBIAN)
             {
                 m_nCurFileCnt++;
 
@@ -531,7 +538,7 @@ namespace CalleVex.Widget.EasyStart.Backup
             if (_currentPage == PageLevel.Processing)
             {
                 if (WidgetEventAgent.MessageBoxPopup(this, "백업 중인 데이터가 있습니다.\r\n정말로 취소하시겠습니까?",
-                        "백업 취소", CalleVex.UI.Dialogs.MessageBoxOption.YesNo) == MessageBoxResult.Yes)
+                        "백업 취소", CalleVex.UI.Dialogs.MessageBoxOption.YESNO) == MessageBoxResult.Yes)
                 {
                     DeviceConnection.EndOperation(DeviceConnectionOperation.Backup);
                     CancelBackup();

@@ -6,7 +6,6 @@ using CalleVex.Common.Data;
 using CalleVex.Common.Interfaces;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Interfaces.FileService;
-using CalleVex.Common.Interfaces.MediaService;
 using CalleVex.Common.Util;
 using CalleVex.Media;
 using CalleVex.Services;
@@ -192,13 +191,13 @@ namespace CalleVex.Widget.EasyStart.MTPSync
             EContentsType type;
             if (contentType == MTPSyncDB.SyncContentType.Music)
             {
-                type = EContentsType.ECONTENTS_TYPE_MUSIC;
-                playListProperty.ContentsType = Convert.ToInt32(EContentsType.ECONTENTS_TYPE_MUSIC);
+                type = EContentsType.Music;
+                playListProperty.ContentsType = Convert.ToInt32(EContentsType.Music);
             }
             else
             {
-                type = EContentsType.ECONTENTS_TYPE_PICTURE;
-                playListProperty.ContentsType = Convert.ToInt32(EContentsType.ECONTENTS_TYPE_PICTURE);
+                type = EContentsType.Photo;
+                playListProperty.ContentsType = Convert.ToInt32(EContentsType.Photo);
             }
             
             playListProperty.Title = playListName;
@@ -223,7 +222,7 @@ namespace CalleVex.Widget.EasyStart.MTPSync
                 item.Name,
                 MTPSyncDB.PlayListType.Normal);
 
-            DataTable dataTable = DBManager.Instance.GetPlayListItemsTable(item.Id, DBManager._tableEnum.ENUM_MUSICTABLE, item.Name);
+            DataTable dataTable = DBManager.Instance.GetPlayListItemsTable(item.Id, DBManager._tableEnum.TableMusic, item.Name);
 
             foreach(DataRow row in dataTable.Rows)
             {
@@ -247,7 +246,7 @@ namespace CalleVex.Widget.EasyStart.MTPSync
         {
             string playListName = MTPSyncDB.Instance.GetPlayListName(_partnershipName, playListID);
 
-            DataTable dataTable = DBManager.Instance.GetPlayListItemsTable(playListID, DBManager._tableEnum.ENUM_MUSICTABLE, playListName);    
+            DataTable dataTable = DBManager.Instance.GetPlayListItemsTable(playListID, DBManager._tableEnum.TableMusic, playListName);    
 
 
             foreach (DataRow row in dataTable.Rows)
@@ -516,11 +515,11 @@ namespace CalleVex.Widget.EasyStart.MTPSync
                                 // the track is stored.
                                 musicInfo.Rating = GetLocalRating(innerRating);
                                 DBManager.Instance.AddMusic(musicInfo, true);
-                                DBManager.Instance.UpdateTable(DBManager._tableEnum.ENUM_MUSICTABLE);
+                                DBManager.Instance.UpdateTable(DBManager._tableEnum.TableMusic);
                             }
                             // The NID is looked up even when tag reading failed, so an existing
                             // entry for the same path is still linked.
-                            nID = DBManager.Instance.GetNID(filePath, DBManager._tableEnum.ENUM_MUSICTABLE);
+                            nID = DBManager.Instance.GetNID(filePath, DBManager._tableEnum.TableMusic);
                         }
                         else if (innerContentType == 1)
                         {
@@ -528,15 +527,15 @@ namespace CalleVex.Widget.EasyStart.MTPSync
                             if (_mediaFileMgr.GetPhotoInfo(ref photoInfo))
                             {
                                 DBManager.Instance.AddPhoto(photoInfo, true);
-                                DBManager.Instance.UpdateTable(DBManager._tableEnum.ENUM_PHOTOTABLE);
+                                DBManager.Instance.UpdateTable(DBManager._tableEnum.TablePhoto);
                             }
-                            nID = DBManager.Instance.GetNID(filePath, DBManager._tableEnum.ENUM_PHOTOTABLE);
+                            nID = DBManager.Instance.GetNID(filePath, DBManager._tableEnum.TablePhoto);
                             
                             // keyword
                             string desc = innerDesc.Replace(';', ',');
                             if (desc != "")
                             {
-                                DBManager.Instance.AddFileKeyword(nID, desc, EContentsType.ECONTENTS_TYPE_PICTURE);
+                                DBManager.Instance.AddFileKeyword(nID, desc, EContentsType.Photo);
                             }
                         }
                         else
@@ -545,7 +544,7 @@ namespace CalleVex.Widget.EasyStart.MTPSync
                         }
 
                         DBManager.Instance.AddPlayListItem(innerPlayListID, nID, true);
-                        DBManager.Instance.UpdateTable(DBManager._tableEnum.ENUM_PLAYLIST);
+                        DBManager.Instance.UpdateTable(DBManager._tableEnum.TablePlayListProperty);
 
                         // The device log entry is removed only after the library and playlist rows
                         // are written, so a failure before this point leaves the item to be
@@ -763,7 +762,7 @@ namespace CalleVex.Widget.EasyStart.MTPSync
 
             bool isFirst = true;
 
-            DataTable dataTable = DBManager.Instance.GetPlayListItemsTable(playListID, DBManager._tableEnum.ENUM_MUSICTABLE, playListName);
+            DataTable dataTable = DBManager.Instance.GetPlayListItemsTable(playListID, DBManager._tableEnum.TableMusic, playListName);
             foreach (DataRow row in dataTable.Rows)
             {
                 if (!isFirst)
@@ -772,7 +771,7 @@ namespace CalleVex.Widget.EasyStart.MTPSync
                 }
 
                 int localId = int.Parse(row["NID"].ToString());
-                string locPath = DBManager.Instance.GetFilePath(localId, EContentsType.ECONTENTS_TYPE_MUSIC);
+                string locPath = DBManager.Instance.GetFilePath(localId, EContentsType.Music);
 
                 // make device path
                 int lastIndex = locPath.LastIndexOf('\\');
@@ -831,19 +830,19 @@ namespace CalleVex.Widget.EasyStart.MTPSync
                 // content type
                 if (info.ContentType == (int)MTPSyncDB.SyncContentType.Photo)
                 {
-                    long nID = DBManager.Instance.GetNID(locPath, DBManager._tableEnum.ENUM_PHOTOTABLE);
+                    long nID = DBManager.Instance.GetNID(locPath, DBManager._tableEnum.TablePhoto);
                     
                     // desc
                     string desc = info.Desc.Replace(';', ',');
-                    DBManager.Instance.AddFileKeyword(nID, desc, EContentsType.ECONTENTS_TYPE_PICTURE);
+                    DBManager.Instance.AddFileKeyword(nID, desc, EContentsType.Photo);
                 }
                 else
                 {
-                    long nID = DBManager.Instance.GetNID(locPath, DBManager._tableEnum.ENUM_MUSICTABLE);                    
+                    long nID = DBManager.Instance.GetNID(locPath, DBManager._tableEnum.TableMusic);                    
 
                     // rating
                     int rating = GetLocalRating(info.UserRating);
-                    DBManager.Instance.UpdateRating(locPath, rating, DBManager._tableEnum.ENUM_MUSICTABLE);
+                    DBManager.Instance.UpdateRating(locPath, rating, DBManager._tableEnum.TableMusic);
                 }
             }
         }
@@ -980,7 +979,7 @@ namespace CalleVex.Widget.EasyStart.MTPSync
                 {
                     fileJob.JobEnd += fileJob_ContentJobEnd;
                 }
-                ContentType type = (contentType == MTPSyncDB.SyncContentType.Music) ? ContentType.ContentAudio : ContentType.ContentImage;
+                ContentType type = (contentType == MTPSyncDB.SyncContentType.Music) ? ContentType.Content_Music : ContentType.Content_Photo;
 
                 FileService_.RequestSyncContentList(connection, fileJob, type);
             }
@@ -991,7 +990,7 @@ namespace CalleVex.Widget.EasyStart.MTPSync
                 {
                     fileJob.JobEnd += fileJob_ContentJobEnd;
                 }
-                ContentType type = (contentType == MTPSyncDB.SyncContentType.Music) ? ContentType.ContentAudio : ContentType.ContentImage;
+                ContentType type = (contentType == MTPSyncDB.SyncContentType.Music) ? ContentType.Content_Music : ContentType.Content_Photo;
 
                 FileService_.RequestSyncAcquiredList(connection, fileJob, type);
             }
@@ -1058,7 +1057,7 @@ namespace CalleVex.Widget.EasyStart.MTPSync
 
                 FileJob_ pFileJob = sender as FileJob_;
                 MTPSyncDB.SyncContentType contentType = (MTPSyncDB.SyncContentType)pFileJob.ParameterList[0];
-                ContentType type = (contentType == MTPSyncDB.SyncContentType.Music) ? ContentType.ContentAudio : ContentType.ContentImage;
+                ContentType type = (contentType == MTPSyncDB.SyncContentType.Music) ? ContentType.Content_Music : ContentType.Content_Photo;
 
                 FileService_.RequestSyncUpdatedList((pFileJob).SrcConnection, fileJob, type);
             }));

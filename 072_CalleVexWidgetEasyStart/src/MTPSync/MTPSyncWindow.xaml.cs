@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Data;
 using CalleVex.Common.Data;
-using CalleVex.Common.Data.MTPSyncDB;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Resources;
 using CalleVex.UI.Controls;
@@ -51,15 +50,15 @@ namespace CalleVex.Widget.EasyStart.MTPSync
                 ui_txtNewPhotoFiles.Text = "N/A";
                 ui_txtModifiedTagFiles.Text = "0";
 
-                _syncEngine.GetDeviceChangeLog(connection, true, SyncContentType.Music);
-                _syncEngine.GetDeviceChangeLog(connection, true, SyncContentType.Picture);
+                _syncEngine.GetDeviceChangeLog(connection, true, MTPSyncDB.SyncContentType.Music);
+                _syncEngine.GetDeviceChangeLog(connection, true, MTPSyncDB.SyncContentType.Photo);
             }
             else
             {
                 _syncEngine.GetSyncPlayList(ref _syncPlayList);
 
-                _syncEngine.GetDeviceChangeLog(connection, false, SyncContentType.Music);
-                _syncEngine.GetDeviceChangeLog(connection, false, SyncContentType.Picture);
+                _syncEngine.GetDeviceChangeLog(connection, false, MTPSyncDB.SyncContentType.Music);
+                _syncEngine.GetDeviceChangeLog(connection, false, MTPSyncDB.SyncContentType.Photo);
             }
 
             InitPlayList();
@@ -77,7 +76,7 @@ namespace CalleVex.Widget.EasyStart.MTPSync
 
         public void InitPlayList()
         {
-            DataRow[] _PLTable = DBManager.Instance.GetPlayListPropertyRows(EContentsType.Audio, PlayListProperty.EPlayListType.Normal);
+            DataRow[] _PLTable = DBManager.Instance.GetPlayListPropertyRows(EContentsType.Music, PlayListProperty.EPlayListType.User);
             if (_PLTable != null && _PLTable.Length > 0)
             {
                 foreach (DataRow DR in _PLTable)
@@ -171,10 +170,10 @@ namespace CalleVex.Widget.EasyStart.MTPSync
                 return;
             }
             if (WidgetEventAgent.MessageBoxPopup(this,
-                TypedMessagePanel.MessageType.Warning,
+                TypedMessagePanel.MessageType.WARNING,
                 "동기화가 진행 중입니다.\r\n정말로 취소하시겠습니까?",
                 "동기화 취소",
-                MessageBoxOption.OkCancel) == MessageBoxResult.Yes)
+                MessageBoxOption.OKCANCEL) == MessageBoxResult.Yes)
             {
                 // Compared with MessageBoxResult.Yes although the box offers OK and Cancel.
                 ui_txFilename.Visibility = Visibility.Collapsed;

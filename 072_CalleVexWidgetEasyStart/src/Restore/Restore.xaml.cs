@@ -10,9 +10,7 @@ using BackupRestoreLib;
 using System.IO;
 using Microsoft.Win32;
 
-using CalleVex.Common.Interfaces.ImageHandling;
 using CalleVex.Common.Interfaces.DeviceManagement;
-using CalleVex.Models;
 
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
@@ -62,6 +60,12 @@ namespace CalleVex.Widget.EasyStart.Restore
 		{
 			this.InitializeComponent();
 		}
+
+		public RestoreWindow(IDeviceConnection deviceConnection) : this()
+		{
+			DeviceConnection = deviceConnection;
+			Loaded += OnLoaded;
+		}
         private void BackupRestoreEvent_ProgressEvent(int eContent, int nPercent, String strContentsName)
         {
             // The reported percent goes straight onto the bar, whose maximum is fixed at 100 when
@@ -76,22 +80,22 @@ namespace CalleVex.Widget.EasyStart.Restore
                 _SYM_CONTENTS_TYPE eSymContetns = (_SYM_CONTENTS_TYPE)eContent;
                 switch (eSymContetns)
                 {
-                    case _SYM_CONTENTS_TYPE.SYM_CONTENTS_BOOKMARK:
+                    case _SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_BOOKMARKS:
                         strContents = "bookmark";
                         break;
-                    case _SYM_CONTENTS_TYPE.SYM_CONTENTS_CALENDAR:
+                    case _SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_CALENDAR:
                         strContents = "calendar & notes";
                         break;
-                    case _SYM_CONTENTS_TYPE.SYM_CONTENTS_CONTACTS:
+                    case _SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_CONTACTS:
                         strContents = "contacts";
                         break;
-                    case _SYM_CONTENTS_TYPE.SYM_CONTENTS_MESSAGE:
+                    case _SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_MESSAGES:
                         strContents = "messages";
                         break;
-                    case _SYM_CONTENTS_TYPE.SYM_CONTENTS_USER_DATA_FILE:
+                    case _SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_USERFILE:
                         strContents = "user file";
                         break;
-                    case _SYM_CONTENTS_TYPE.SYM_CONTENTS_SETTING:
+                    case _SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_SETTINGS:
                         strContents = "settings";
                         break;
                     default:
@@ -106,28 +110,28 @@ namespace CalleVex.Widget.EasyStart.Restore
                 _WM_CONTENTS_TYPE eWMContents = (_WM_CONTENTS_TYPE)eContent;
                 switch (eWMContents)
                 {
-                    case _WM_CONTENTS_TYPE.WM_CONTENTS_CONTACT:
+                    case _WM_CONTENTS_TYPE.WM_MASK_PIMS:
                         strContents = "contacts";
                         break;
-                    case _WM_CONTENTS_TYPE.WM_CONTENTS_MESSAGE:
+                    case _WM_CONTENTS_TYPE.WM_MASK_MESSAGE:
                         strContents = "message";
                         break;
-                    case _WM_CONTENTS_TYPE.WM_CONTENTS_MMS:
+                    case _WM_CONTENTS_TYPE.WM_MASK_MMS:
                         strContents = "MMS";
                         break;
-                    case _WM_CONTENTS_TYPE.WM_CONTENTS_MY_DOCUMENT:
+                    case _WM_CONTENTS_TYPE.WM_MASK_MYDOC:
                         strContents = "my doc";
                         break;
-                    case _WM_CONTENTS_TYPE.WM_CONTENTS_NOTE:
+                    case _WM_CONTENTS_TYPE.WM_MASK_NOTES:
                         strContents = "notes";
                         break;
-                    case _WM_CONTENTS_TYPE.WM_CONTENTS_PICTURE:
+                    case _WM_CONTENTS_TYPE.WM_MASK_EX_PICTURE:
                         strContents = "picture";
                         break;
-                    case _WM_CONTENTS_TYPE.WM_CONTENTS_NAMECARD:
+                    case _WM_CONTENTS_TYPE.WM_MASK_EX_NAMECARD:
                         strContents = "namecard";
                         break;
-                    case _WM_CONTENTS_TYPE.WM_CONTENTS_ALARM:
+                    case _WM_CONTENTS_TYPE.WM_MASK_EX_ALARM:
                         strContents = "alarm";
                         break;
                 }
@@ -194,7 +198,7 @@ namespace CalleVex.Widget.EasyStart.Restore
             {
                 SetActivaeGrid(PageLevel.Result);
 
-                DeviceConnection.EndOperation(DeviceConnectionOperation.FileTransfer);
+                DeviceConnection.EndOperation(DeviceConnectionOperation.Transfer);
             }
         }
 
@@ -202,10 +206,10 @@ namespace CalleVex.Widget.EasyStart.Restore
         {
             // A closed connection matters only while a restore is running. In any other state this
             // event changes nothing.
-            if (_currentPage == PageLevel.Processing && e.ErrorCode == DeviceConnectionErrorCode.ConnectionClosed)
+            if (_currentPage == PageLevel.Processing && e.ErrorCode == DeviceConnectionErrorCode.Connect_Closed)
             {
                 CancelRestore();
-                this.DeviceConnection.EndOperation(DeviceConnectionOperation.FileTransfer);
+                this.DeviceConnection.EndOperation(DeviceConnectionOperation.Transfer);
                 // The page is set to Idle before CloseWindow, so that CloseWindow skips the cancel
                 // prompt and closes the frame directly.
                 _currentPage = PageLevel.Idle;
@@ -230,41 +234,41 @@ namespace CalleVex.Widget.EasyStart.Restore
         private int GetContents()
         {
             int contents = 0;
-            if (DeviceConnection.ConnectionMode == ConnectionMode.Symbian)
+            if (DeviceConnection.ConnectionMode == ConnectionMode.SYMBIAN_S60)
             {
                 // The cast assumes IsChecked is never null, which holds for two-state check boxes.
                 // Each ticked item ORs its flag into the mask, so ticking contacts and messages
                 // sends both bits in one value.
                 if ((bool)ui_chkSymContents.IsChecked)
-                    contents |= (int)_SYM_CONTENTS_TYPE.SYM_CONTENTS_USER_DATA_FILE; // 사용자 fs
+                    contents |= (int)_SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_USERFILE; // 사용자 fs
                 if ((bool)ui_chkSymContacts.IsChecked)
-                    contents |= (int)_SYM_CONTENTS_TYPE.SYM_CONTENTS_CONTACTS; // 연락처
+                    contents |= (int)_SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_CONTACTS; // 연락처
                 if ((bool)ui_chkSymCalendar.IsChecked)
-                    contents |= (int)_SYM_CONTENTS_TYPE.SYM_CONTENTS_CALENDAR; // 캘린더
+                    contents |= (int)_SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_CALENDAR; // 캘린더
                 if ((bool)ui_chkSymNotes.IsChecked)
-                    contents |= (int)_SYM_CONTENTS_TYPE.SYM_CONTENTS_TASK; // 노트
+                    contents |= (int)_SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_NOTE; // 노트
                 if ((bool)ui_chkSymMessage.IsChecked)
-                    contents |= (int)_SYM_CONTENTS_TYPE.SYM_CONTENTS_MESSAGE; // 메시지
+                    contents |= (int)_SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_MESSAGES; // 메시지
                 if ((bool)ui_chkSymSetting.IsChecked)
-                    contents |= (int)_SYM_CONTENTS_TYPE.SYM_CONTENTS_SETTING; // 설정
+                    contents |= (int)_SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_SETTINGS; // 설정
                 if ((bool)ui_chkSymBookmarks.IsChecked)
-                    contents |= (int)_SYM_CONTENTS_TYPE.SYM_CONTENTS_BOOKMARK; // 북마크
+                    contents |= (int)_SYM_CONTENTS_TYPE.SYMBIAN_CONTENTS_BOOKMARKS; // 북마크
             }
-            else if (DeviceConnection.ConnectionMode == ConnectionMode.WM)
+            else if (DeviceConnection.ConnectionMode == ConnectionMode.WINDOWS_MOBILE)
             {
 
                 // WM offers only these five kinds. Any other connection mode returns 0, and the
                 // accept button then reports that nothing is selected.
                 if ((bool)ui_chkWM_Contents.IsChecked)
-                    contents |= (int)_WM_CONTENTS_TYPE.WM_CONTENTS_MY_DOCUMENT;
+                    contents |= (int)_WM_CONTENTS_TYPE.WM_MASK_MYDOC;
                 if ((bool)ui_chkWM_PIMS.IsChecked)
-                    contents |= (int)_WM_CONTENTS_TYPE.WM_CONTENTS_CONTACT;
+                    contents |= (int)_WM_CONTENTS_TYPE.WM_MASK_PIMS;
                 if ((bool)ui_chkWM_Messages.IsChecked)
-                    contents |= (int)_WM_CONTENTS_TYPE.WM_CONTENTS_MESSAGE;
+                    contents |= (int)_WM_CONTENTS_TYPE.WM_MASK_MESSAGE;
                 if ((bool)ui_chkWM_MMS.IsChecked)
-                    contents |= (int)_WM_CONTENTS_TYPE.WM_CONTENTS_MMS;
+                    contents |= (int)_WM_CONTENTS_TYPE.WM_MASK_MMS;
                 if ((bool)ui_chkWM_Notes.IsChecked)
-                    contents |= (int)_WM_CONTENTS_TYPE.WM_CONTENTS_NOTE;
+                    contents |= (int)_WM_CONTENTS_TYPE.WM_MASK_NOTES;
             }
 
             return contents;
@@ -284,20 +288,20 @@ namespace CalleVex.Widget.EasyStart.Restore
             m_nFileCnt = 0;
             m_nCurFileCnt = 0;
 
-            if (DeviceConnection.ConnectionMode == ConnectionMode.Symbian)
+            if (DeviceConnection.ConnectionMode == ConnectionMode.SYMBIAN_S60)
                 m_eMobileType = _MOBILE_TYPE.SYMBIAN;
-            else if (DeviceConnection.ConnectionMode == ConnectionMode.WM)
-                m_eMobileType = _MOBILE_TYPE.WM;
+            else if (DeviceConnection.ConnectionMode == ConnectionMode.WINDOWS_MOBILE)
+                m_eMobileType = _MOBILE_TYPE.WINDOWS_MOBILE;
             else
-                m_eMobileType = _MOBILE_TYPE.ANDROID;
+                m_eMobileType = _MOBILE_TYPE.MOBILE_GALAXY;
 
             int eRequiredProcess = 16;
 
-            if (DeviceConnection.ConnectionMode == ConnectionMode.Android)
+            if (DeviceConnection.ConnectionMode == ConnectionMode.KIES_GALAXY)
                 eRequiredProcess = 8;
 
             BRInstance.SetMobileInfo(m_eMobileType, 
-                                     _MODE_TASK.MODE_TASK_RESTORE, 
+                                     _MODE_TASK.MODE_RESTORE, 
                                      eRequiredProcess, 
                                      DeviceConnection.ModelName, 
                                      this.GetIMEINumber());
@@ -310,7 +314,7 @@ namespace CalleVex.Widget.EasyStart.Restore
             BRInstance.Start();
             // Each path that ends the restore calls the matching EndOperation: completion, user
             // cancel, frame close, or a lost connection.
-            DeviceConnection.StartOperation(DeviceConnectionOperation.FileTransfer);
+            DeviceConnection.StartOperation(DeviceConnectionOperation.Transfer);
         }
 
         private void ui_btnAccept_Click(object sender, RoutedEventArgs e)
@@ -324,13 +328,13 @@ namespace CalleVex.Widget.EasyStart.Restore
                     WidgetEventAgent.MessageBoxPopup(this, Res.CMN_NoSelected, Res.CMN_Error, MessageBoxOption.OK);
                     return;
                 }
-                else if (DeviceConnection.ConnectionMode == ConnectionMode.WM)
+                else if (DeviceConnection.ConnectionMode == ConnectionMode.WINDOWS_MOBILE)
                 {
                     // Restoring contacts or MMS on WM may reboot the phone afterwards. The user
                     // must answer Yes, or the restore does not start.
                     if (ui_chkWM_PIMS.IsChecked == true || ui_chkWM_MMS.IsChecked == true)
                     {
-                        if (WidgetEventAgent.MessageBoxPopup(this, "안내 : 선택하신 항목을 복구시 완료후에 \r\n단말이 재부팅 될 수 있습니다.\r\n계속 진행하시겠습니까?", Res.CMN_Error, MessageBoxOption.YesNo) != MessageBoxResult.Yes)
+                        if (WidgetEventAgent.MessageBoxPopup(this, "안내 : 선택하신 항목을 복구시 완료후에 \r\n단말이 재부팅 될 수 있습니다.\r\n계속 진행하시겠습니까?", Res.CMN_Error, MessageBoxOption.YESNO) != MessageBoxResult.Yes)
                             return;
                     }
                 }
@@ -362,10 +366,10 @@ namespace CalleVex.Widget.EasyStart.Restore
             // the panel open.
             if (_currentPage == PageLevel.Processing)
             {
-                if (WidgetEventAgent.MessageBoxPopup(this, "복구 중인 데이터가 있습니다.\r\n정말로 취소하시겠습니까?", "복구 취소", MessageBoxOption.YesNo) == MessageBoxResult.Yes)
+                if (WidgetEventAgent.MessageBoxPopup(this, "복구 중인 데이터가 있습니다.\r\n정말로 취소하시겠습니까?", "복구 취소", MessageBoxOption.YESNO) == MessageBoxResult.Yes)
                 {
                     CancelRestore();
-                    this.DeviceConnection.EndOperation(DeviceConnectionOperation.FileTransfer);
+                    this.DeviceConnection.EndOperation(DeviceConnectionOperation.Transfer);
                 }
                 else
                 {
@@ -395,11 +399,11 @@ namespace CalleVex.Widget.EasyStart.Restore
             {
                 case PageLevel.Idle:
                     ui_grdDepth_1.Visibility = Visibility.Visible;
-                    if (DeviceConnection.ConnectionMode == ConnectionMode.Symbian)
+                    if (DeviceConnection.ConnectionMode == ConnectionMode.SYMBIAN_S60)
                     {
                         ui_stpSymbianCheck.Visibility = Visibility.Visible;
                     }
-                    else if (DeviceConnection.ConnectionMode == ConnectionMode.WM)
+                    else if (DeviceConnection.ConnectionMode == ConnectionMode.WINDOWS_MOBILE)
                     {
                         ui_stpWMCheck.Visibility = Visibility.Visible;
                     }
@@ -439,10 +443,10 @@ namespace CalleVex.Widget.EasyStart.Restore
             // ContinueEvent to false stops the frame from closing.
             if (_currentPage == PageLevel.Processing)
             {
-                if (WidgetEventAgent.MessageBoxPopup(this, "복구 중인 데이터가 있습니다.\r\n정말로 취소하시겠습니까?", "복구 취소", MessageBoxOption.YesNo) == MessageBoxResult.Yes)
+                if (WidgetEventAgent.MessageBoxPopup(this, "복구 중인 데이터가 있습니다.\r\n정말로 취소하시겠습니까?", "복구 취소", MessageBoxOption.YESNO) == MessageBoxResult.Yes)
                 {
                     CancelRestore();
-                    this.DeviceConnection.EndOperation(DeviceConnectionOperation.FileTransfer);
+                    this.DeviceConnection.EndOperation(DeviceConnectionOperation.Transfer);
                 }
                 else
                 {
@@ -471,14 +475,14 @@ namespace CalleVex.Widget.EasyStart.Restore
         {
             // Symbian looks for .nbu files and WM for .wbu files, searching all subfolders. Any
             // other mode leaves the list as it was.
-            if (DeviceConnection.ConnectionMode == ConnectionMode.Symbian)
+            if (DeviceConnection.ConnectionMode == ConnectionMode.SYMBIAN_S60)
             {
                 // nbu
                 var pathes = Directory.GetFiles(_workingPath, "*.nbu", SearchOption.AllDirectories);
                 SetFileList(pathes);
             }
 
-            if (DeviceConnection.ConnectionMode == ConnectionMode.WM)
+            if (DeviceConnection.ConnectionMode == ConnectionMode.WINDOWS_MOBILE)
             {
                 // wbu
                 var pathes = Directory.GetFiles(_workingPath, "*.wbu", SearchOption.AllDirectories);

@@ -22,7 +22,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         // Names the CalleVex.UI code uses.
         BULK_FILE_BROWSER,
         Connectivity,
-        COMBO
+        COMBO,
+        // Names the easy start widget uses.
+        Symphony
     }
 
     public enum ConnectionMode
@@ -516,7 +518,7 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         CLOSED,
         DEVICE_IN_LOCK_MODE,
         // Names the internet connector uses.
-        Normal
+        Normal, CannotOpen
     }
 
     public enum ModechangeMode
