@@ -22,7 +22,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         // Names the CalleVex.UI code uses.
         BULK_FILE_BROWSER,
         Connectivity,
-        COMBO
+        COMBO,
+        // Names the easy start widget uses.
+        Symphony
     }
 
     public enum ConnectionMode
@@ -130,7 +132,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         FileSystem,
         InternalMassStorage,
         ExternalMassStorage,
-        Bluetooth = BLUETOOTH
+        Bluetooth = BLUETOOTH,
+        // Names the internet connector uses.
+        WiMAX, MBADapter
     }
 
     public enum OpenState
@@ -140,7 +144,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Closing,
         Closed,
         // Names the CalleVex.UI code uses.
-        Connected
+        Connected,
+        // Names the internet connector uses.
+        Ready
     }
 
     public enum TargetMode
@@ -221,7 +227,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Generic,
         USB,
         // Name the video converter uses.
-        CDROM
+        CDROM,
+        // Names the internet connector uses.
+        Modem
     }
 
     public enum TypeOfAppName
@@ -364,7 +372,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         NotIdle,
         ConnectionLock,
         ConnectionUnlock,
-        IDevice_Disconnected
+        IDevice_Disconnected,
+        // Names the internet connector uses.
+        Normal, Unplugged
     }
 
     /// <summary>
@@ -441,7 +451,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         SORT_DEVICE,
         // Names the CalleVex.UI code uses.
         SmartPhone,
-        Kookpan
+        Kookpan,
+        // Names the internet connector uses.
+        TabletPC
     }
 
     public enum DeviceConnectionOperation
@@ -479,7 +491,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         DeviceSecurityWindow,
         Device,
         PhoneManagerPC,
-        PHYSICAL_CABLE
+        PHYSICAL_CABLE,
+        // Names the internet connector uses.
+        NoWhere
     }
 
     public enum DeviceConnectionErrorCode
@@ -511,7 +525,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         TrasferableFromOtherWidget,
         Connected,
         CLOSED,
-        DEVICE_IN_LOCK_MODE
+        DEVICE_IN_LOCK_MODE,
+        // Names the internet connector uses.
+        Normal, CannotOpen
     }
 
     public enum ModechangeMode
