@@ -182,6 +182,13 @@ namespace CalleVex.Media
         IMAGE_URL               = 0x04000200,
         IMAGE_XWEBARCHIVE       = 0x04000400,
         IMAGE_ANDPAGE           = 0x04000800,
+        /// <summary>
+        /// Names the widget code uses: no kind (a filter that takes every category) and the
+        /// music category.
+        /// </summary>
+        None                    = MT_UNKNOWN,
+        Music                   = MT_AUDIO,
+        MUSIC                   = MT_AUDIO,
     }
     #endregion
 }

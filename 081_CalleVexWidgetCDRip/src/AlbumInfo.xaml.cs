@@ -20,8 +20,6 @@ using CalleVex.UI.Events;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Interfaces.FileService;
 using CalleVex.Common.Util;
-using CalleVex.Common.Linq;
-using CalleVex.Common.Entity;
 using CalleVex.Media;
 using CalleVex.UI;
 

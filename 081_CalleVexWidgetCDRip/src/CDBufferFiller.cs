@@ -1,6 +1,4 @@
 using System;
-using CalleVex.Services.File;
-using CalleVex.Services.Log;
 
 namespace CalleVex.Widget.CDRip
 {

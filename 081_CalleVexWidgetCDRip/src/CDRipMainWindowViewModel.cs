@@ -978,7 +978,7 @@ namespace CalleVex.Widget.CDRip
         /// Windows-invalid file name characters are removed rather than replaced. isValid is set to
         /// false when any were present.
         /// </summary>
-        private String CheckillegalCharacter(String strSource, ref bool isValid)
+        internal String CheckillegalCharacter(String strSource, ref bool isValid)
         {
             bool retValid = true;
             String strReturn = null;
@@ -1565,7 +1565,7 @@ namespace CalleVex.Widget.CDRip
                     if (manager.GetMusicInfo(ref musicInfo))
                     {
                         DBManager.Instance.AddMusic(musicInfo, true);
-                        if (DBManager.Instance.UpdateTable(DBManager._tableEnum.Music))
+                        if (DBManager.Instance.UpdateTable(DBManager._tableEnum.TableMusic))
                             WriteLog(string.Format("Success Regist Contents manager.[File:{0}]", filePath));
                         else
                             WriteLog(string.Format("Failed Regist Contents manager.[File:{0}]", filePath));
@@ -1854,12 +1854,12 @@ namespace CalleVex.Widget.CDRip
 
         #region EventHandler
 
-        private void WriteError(Exception e)
+        internal void WriteError(Exception e)
         {
             WriteLog(string.Format("[{0}]:Message:{1}\r\n{0} : StacTrace:{2}", "Exception", e.Message, e.StackTrace));
         }
 
-        private void WriteLog(string msg)
+        internal void WriteLog(string msg)
         {
             // The hh format gives a 12-hour clock with no AM/PM marker.
             Trace.WriteLine(String.Format("{0} : [{1}]-{2}", DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"), "CD Ripping", msg));

@@ -25,7 +25,9 @@ namespace CalleVex.Widget.CDRip
     /** DISCONNECTED **/
     Disconnected,
     /** FAIL **/
-    Fail
+    Fail,
+    /** INITIALIZE: no grab cancelled yet **/
+    Initialize
   }
 
   public enum SearchMode

@@ -1,15 +1,13 @@
 using System;
+using CalleVex.Common.Util;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using CalleVex.UI.Interface;
 using CalleVex.UI.Controls;
-using CalleVex.Media.SystemUtility;
 
 using CalleVex.UI.Common;
 using CalleVex.UI;
 using CalleVex.Common.Resources;
-using CalleVex.Common.Resources.Extension;
 
 namespace CalleVex.Widget.CDRip
 {

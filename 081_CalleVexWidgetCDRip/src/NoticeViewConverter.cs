@@ -9,13 +9,13 @@ namespace CalleVex.Widget.CDRip
     public class NoticeViewConverter : IValueConverter
     {
         /// <summary>
-        /// Shows the notice panel only while the state is Init or NoDisc; every other state
+        /// Shows the notice panel only while the state is None or NoDisc; every other state
         /// collapses it. The unboxing cast throws if the bound value is not a RippState.
         /// </summary>
         public Object Convert(Object value, Type targetType, Object param, System.Globalization.CultureInfo culture)
         {
             System.Windows.Visibility ret = System.Windows.Visibility.Collapsed;
-            if ((RippState)value == RippState.Init || (RippState)value == RippState.NoDisc)
+            if ((RippState)value == RippState.None || (RippState)value == RippState.NoDisc)
             {
                 ret = System.Windows.Visibility.Visible ;
             }

@@ -2,15 +2,11 @@ using System;
 using System.Collections.Generic;
 using AMG.Lasso;
 using CalleVex.Common.Resources;
-using CalleVex.MSDataBase;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Windows;
 using Microsoft.Win32;
-using CalleVex.Widget.CDRip.MusicBrainz.Helpers;
 using RocketDivision.StarBurnX;
-using CalleVex.Utils;
-using CalleVex.Widget.CDRip.MCPlayer;
 
 namespace CalleVex.Widget.CDRip
 {

@@ -1,4 +1,5 @@
 using System;
+using CalleVex.Common.Util;
 using System.Windows;
 using System.Windows.Controls;
 using CalleVex.Common.Resources;
@@ -96,7 +97,7 @@ namespace CalleVex.Widget.CDRip {
 
                 // Artist and TrackArtist both read item.Artist, so checking both repeats the
                 // artist.
-                if (_typeItem.Type == FileNameType.Artist && _typeItem.IsChecked == true) {
+                if (_typeItem.Type == FileNameType.AlbumArtist && _typeItem.IsChecked == true) {
                     preStr += MakeString(preStr, item.Artist, config.CurrentDelimiterItem.Value);
                 }
 

@@ -134,7 +134,7 @@ namespace CalleVex.Widget.CDRip
 
         private void CloseWindow(MessageBoxResult result)
         {
-            var sub = (SubFrame)this.GetValue(Thunder.UI.Common.DependencyProperties.MainSubFrameProperty);
+            var sub = (SubFrame)this.GetValue(CalleVex.UI.Common.DependencyProperties.MainSubFrameProperty);
             var popup = (sub as MessageBoxFrame);
             popup.ReturnMessageBoxResult = result;
             // Closing a frame has to happen on the application dispatcher; when the caller is on
@@ -156,7 +156,7 @@ namespace CalleVex.Widget.CDRip
         /// </summary>
         private void DecreaseFrameHeight()
         {
-            SubFrame sub = (SubFrame)this.GetValue(Thunder.UI.Common.DependencyProperties.MainSubFrameProperty);
+            SubFrame sub = (SubFrame)this.GetValue(CalleVex.UI.Common.DependencyProperties.MainSubFrameProperty);
             if (sub != null)
             {
                 sub.Height -= 150;
@@ -172,7 +172,7 @@ namespace CalleVex.Widget.CDRip
             this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.ApplicationIdle,
                 (Action)(() =>
                 {
-                    SubFrame sub = (SubFrame)this.GetValue(Thunder.UI.Common.DependencyProperties.MainSubFrameProperty);
+                    SubFrame sub = (SubFrame)this.GetValue(CalleVex.UI.Common.DependencyProperties.MainSubFrameProperty);
                     if (sub != null)
                     {
                         sub.Height += 150;

@@ -158,9 +158,32 @@ namespace AMG.Lasso
                 throw new InvalidOperationException("no server");
             WebRequest request = WebRequest.Create(ServerUri);
             request.Timeout = Timeout > 0 ? Timeout : 60000;
-            using (request.GetResponse())
+            try
             {
+                using (request.GetResponse())
+                {
+                }
+            }
+            catch (WebException e)
+            {
+                throw new CommunicationException(e.Message, e);
             }
         }
+    }
+
+    /// <summary>
+    /// The server could not be reached or broke off.
+    /// </summary>
+    public class CommunicationException : Exception
+    {
+        public CommunicationException(string message, Exception inner) : base(message, inner) { }
+    }
+
+    /// <summary>
+    /// The server answered with an error the library doesn't know.
+    /// </summary>
+    public class UnexpectedErrorException : Exception
+    {
+        public UnexpectedErrorException(string message) : base(message) { }
     }
 }

@@ -7,6 +7,9 @@ namespace AMG.Lasso
 {
     public class Genre
     {
+        public Genre() { }
+        public Genre(string code, string description) { Code = code; Description = description; }
+
         public string Code { get; set; }
         public string Description { get; set; }
     }
@@ -44,6 +47,7 @@ namespace AMG.Lasso
 
         public Performer Artist { get; set; }
         public string Title { get; set; }
+        public string TitleYomi { get; set; }
         public int Rating { get; set; }
         public bool IsAMGPick { get; set; }
         public int Length { get; set; }
@@ -92,6 +96,7 @@ namespace AMG.Lasso
         public Track(string id) { Id = id; }
 
         public int Number { get; set; }
+        public AlbumDisc Disc { get; set; }
         public string Title { get; set; }
         public Genre Genre { get; set; }
         public bool IsAMGPick { get; set; }

@@ -13,22 +13,74 @@ namespace RocketDivision.StarBurnX
         SB_FAILED = 1,
         SB_INVALID_PARAMETER = 3,
         SB_CANCELLED = 12,
+        STARBURN_RESULT_CODE_NoError = SB_SUCCESS,
+        STARBURN_DEVICE_NOT_AVAILABLE = 20,
+        STARBURN_RESULT_CODE_AudioGrabber_Grabbing_Error = 21,
+        STARBURN_RESULT_CODE_AudioGrabber_Grabbing_Error_FileExist = 22,
+    }
+
+    public enum STARBURN_DRIVE_STATE
+    {
+        STARBURN_DRIVE_STATE_NO_MEDIUM = 0,
+        STARBURN_DRIVE_STATE_MEDIUM = 1,
+    }
+
+    public enum STARBURN_DEBUG_FACILITIES
+    {
+        STARBURN_DEBUG_NONE = 0,
+        STARBURN_DEBUG_AUDIO_GRABBER = 1,
     }
 
     public enum STARBURN_AUDIO_COMPRESSION
     {
         SB_AC_WAV = 0,
         SB_AC_WMA = 1,
+        STARBURN_AUDIO_COMPRESSION_None = SB_AC_WAV,
+        STARBURN_AUDIO_COMPRESSION_128k = 2,
+        STARBURN_AUDIO_COMPRESSION_192k = 3,
+        STARBURN_AUDIO_COMPRESSION_256k = 4,
+        STARBURN_AUDIO_COMPRESSION_320k = 5,
     }
 
-    public class DriveInfo
+    public interface IDriveInfo
+    {
+        string Letter { get; }
+        string Product { get; }
+        string DeviceName { get; }
+    }
+
+    public class DriveInfo : IDriveInfo
     {
         public string Letter { get; set; }
+        public string Product { get; set; }
+        public string DeviceName { get; set; }
+    }
+
+    public interface IDiscInfo
+    {
+        string DiscLabel { get; }
+        int DiscType { get; }
+        void Refresh();
+    }
+
+    /// <summary>
+    /// The disc in a drive; with no medium it has no label and type 0.
+    /// </summary>
+    public class DiscInfo : IDiscInfo
+    {
+        public string DiscLabel { get; set; }
+        public int DiscType { get; set; }
+
+        public void Refresh()
+        {
+        }
     }
 
     public interface IDrive
     {
         DriveInfo DriveInfo { get; }
+        DiscInfo DiscInfo { get; }
+        STARBURN_DRIVE_STATE State { get; }
         void LockTray();
         void UnlockTray();
     }
@@ -36,6 +88,11 @@ namespace RocketDivision.StarBurnX
     public class Drive : IDrive
     {
         public DriveInfo DriveInfo { get; set; }
+        public DiscInfo DiscInfo { get; set; }
+        public STARBURN_DRIVE_STATE State
+        {
+            get { return DiscInfo != null && DiscInfo.DiscType != 0 ? STARBURN_DRIVE_STATE.STARBURN_DRIVE_STATE_MEDIUM : STARBURN_DRIVE_STATE.STARBURN_DRIVE_STATE_NO_MEDIUM; }
+        }
         public bool IsTrayLocked { get; private set; }
 
         public void LockTray()
@@ -49,21 +106,30 @@ namespace RocketDivision.StarBurnX
         }
     }
 
+    public class Drives : List<IDrive>
+    {
+    }
+
     public interface StarBurnX
     {
-        IList<IDrive> Drives { get; }
+        Drives Drives { get; }
+        string DebugFileName { get; set; }
+        STARBURN_DEBUG_FACILITIES DebugFacility { get; set; }
         void Initialize(string key);
         void Refresh();
     }
 
     public class StarBurnXClass : StarBurnX
     {
-        private readonly List<IDrive> drives = new List<IDrive>();
+        private readonly Drives drives = new Drives();
 
-        public IList<IDrive> Drives
+        public Drives Drives
         {
             get { return drives; }
         }
+
+        public string DebugFileName { get; set; }
+        public STARBURN_DEBUG_FACILITIES DebugFacility { get; set; }
 
         public void Initialize(string key)
         {

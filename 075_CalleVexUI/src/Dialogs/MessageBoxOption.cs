@@ -13,6 +13,12 @@ namespace CalleVex.UI.Dialogs
         YESNO,
         YESNOCANCEL,
         ALLYESNO,
-        EXITCANCEL
+        EXITCANCEL,
+
+        // Names the widget code uses for the same options.
+        Ok = OK,
+        OKOnly = OK,
+        SINGLE_CONFIRM = OK,
+        YesNo = YESNO
     }
 }

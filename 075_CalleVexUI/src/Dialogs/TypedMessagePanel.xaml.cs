@@ -42,7 +42,17 @@ namespace CalleVex.UI.Dialogs
             /// <summary>
             /// 通常メッセージ
             /// </summary>
-            NORMAL = 4
+            NORMAL = 4,
+
+            // Names the widget code uses for the same kinds.
+            Error = ERROR,
+            Warning = WARNING,
+            Alert = WARNING,
+            ConfirmationYesNo = CONFIRM,
+            Question = QUESTION,
+            Information = NORMAL,
+            INFORM = NORMAL,
+            Message = NORMAL
         };
         #endregion
 

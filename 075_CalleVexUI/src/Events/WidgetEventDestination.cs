@@ -94,6 +94,12 @@ namespace CalleVex.UI.Events
         /// <summary>
         /// Last member, so adding names after it keeps every earlier value stable.
         /// </summary>
-        DeviceBrowser
+        DeviceBrowser,
+        // Names the widget code uses: the contents manager, the main stage's My Computer, the
+        // CD burn widget's cloud registration and the thumbnail list.
+        CLOUD_CDBURN,
+        THUMBNAIL_VLIST,
+        CONTENTSMANAGER = Widget_ContentsManager,
+        MYCOMPUTER = MainStage
     }
 }

@@ -234,6 +234,13 @@ namespace CalleVex.UI.Events
         /// <summary>
         /// Last member, so adding names after it leaves all existing values unchanged.
         /// </summary>
-        CheckPimsWidgetActive
+        CheckPimsWidgetActive,
+
+        // Names the widget code uses: the CD rip's registration in the contents manager, a
+        // short block of global input, and aliases of PopupMyComputer and RefreshContentsMgr.
+        CDR_REGIST_MANAGER,
+        INPUT_INHIBITION,
+        MYCOMPUTER_OPEN_BYPATH = PopupMyComputer,
+        CONTENTSMANAGER_REFRESH = RefreshContentsMgr
     }
 }
