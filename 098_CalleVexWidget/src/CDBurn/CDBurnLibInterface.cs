@@ -2,9 +2,6 @@ using System.Windows;
 using System.IO;
 using System.Runtime;
 using CalleVex.Media;
-using CalleVex.Media.Entity;
-using CDBURNCOMLib;
-using StarBurnX;
 using CalleVex.UI;
 
 namespace CalleVex.Widget.CDBurn

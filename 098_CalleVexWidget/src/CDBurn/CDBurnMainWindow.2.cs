@@ -12,7 +12,6 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
 using CalleVex.Common;
-using CalleVex.Common.CDBurnData;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Util;
 using CalleVex.UI.Common;

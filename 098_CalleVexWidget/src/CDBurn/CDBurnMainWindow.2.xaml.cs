@@ -12,7 +12,6 @@ using Microsoft.Win32;
 using CalleVex.Common;
 using CalleVex.Common.Resources;
 using CalleVex.Media;
-using CalleVex.Media.Pluggables;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;

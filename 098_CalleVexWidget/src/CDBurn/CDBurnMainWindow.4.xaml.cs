@@ -1,14 +1,9 @@
 using Microsoft.Win32;
 using CalleVex.Media;
 using CalleVex.UI;
-using CalleVex.UI.AlertBook;
-using CalleVex.UI.Binding;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
-using CalleVex.UI.Framework;
-using CalleVex.UI.Utils;
 using CalleVex.Widget.CDBurn.CDBurnData;
-using StarBurnLib;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -18,15 +18,9 @@ using CalleVex.UI.Events;
 using CalleVex.Services.FileServiceImpl;
 using System.Windows.Threading;
 using System.Windows.Media.Animation;
-using StarBurnXLib;
 using CalleVex.UI.Controls;
-using CalleVex.Widget.CDBurn.CDService;
-using CalleVex.Services.EventSubscribers;
 using CalleVex.Services;
-using CalleVex.UI.PopupContainers;
-using CalleVex.UI.Controls.Dialogs;
 using CDBurnCOMLib;
-using CalleVex.UI.Transitions;
 
 namespace CalleVex.Widget.CDBurn
 {

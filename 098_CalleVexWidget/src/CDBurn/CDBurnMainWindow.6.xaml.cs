@@ -1,14 +1,9 @@
-using CalleVex.Common.Constant;
-using CalleVex.Common.Log;
-using CalleVex.Common.Properties;
 using CalleVex.Common.Resources;
-using CalleVex.Media.MediaInfo;
 using CalleVex.UI;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
 using CalleVex.Widget.CDBurn.CDBurnData;
-using CalleVex.Widget.CDBurn.CDTextHelper;
 using RocketDivision.StarBurnX;
 using System;
 using System.Collections;

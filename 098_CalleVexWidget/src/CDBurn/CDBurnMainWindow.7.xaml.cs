@@ -17,26 +17,19 @@ using System.Windows.Threading;
 using CalleVex.Common;
 
 using CalleVex.UI.Dialogs;
-using CDBurnWrapper;
 using System.Windows.Ink;
-using Xceed.Wpf.Toolkit;
 using Xceed.Wpf.DataGrid;
 using System.Reflection;
-using Xceed.Wpf.Toolkit.Zoombox;
 using CDBurnData;
 using CalleVex.UI.Common;
 using System.ComponentModel;
 using System.Threading;
 using CalleVex.Common.Resources;
 using System.Xml.Serialization;
-using CalleVex.Common.NIS;
 using CalleVex.Media;
 using CalleVex.UI.Events;
-using Quavilor.Kies.Library.MusicControlLib;
 
-using Quavilor.Kies.Library;
 
-using CalleVex.UI.ContentControls;
 using Microsoft.Win32;
 using MessageType = CalleVex.UI.Dialogs.TypedMessagePanel.MessageType;
 

@@ -2,14 +2,12 @@ using System;
 using System.Collections.ObjectModel;
 using System.IO;
 using Interop.CDBURNCOMLib;
-using CalleVex.Widget.CDBurn.Properties;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Input;
 using CalleVex.Common;
 using CalleVex.Common.Resources;
-using CalleVex.Common.Utility;
 using CalleVex.Media;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
@@ -18,7 +16,6 @@ using CalleVex.UI.Events;
 using RocketDivision.StarBurnX;
 using DialogResultType = CalleVex.UI.Dialogs.DialogResultType;
 using MessageType = CalleVex.UI.Dialogs.TypedMessagePanel.MessageType;
-using CalleVex.UI.Utility;
 
 namespace CalleVex.Widget.CDBurn
 {

@@ -17,7 +17,6 @@ using System.Windows.Threading;
 
 using CDBurnCOMLib;
 
-using CalleVex.Common.Logger;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Util;
 using CalleVex.Media;

@@ -8,16 +8,11 @@ using Microsoft.Win32;
 using MessageBox = System.Windows.MessageBox;
 using RocketDivision.StarBurnX;
 
-using CalleVex.UI.Framework;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Events;
 using CalleVex.Common;
 using CalleVex.Common.Resources;
-using CalleVex.Services.Generic;
-using CalleVex.Services.MessageText;
-using CalleVex.Services.ServiceLocation;
 using CalleVex.Services.FileServiceImpl;
-using Burn;
 
 namespace CalleVex.Widget.CDBurn
 {

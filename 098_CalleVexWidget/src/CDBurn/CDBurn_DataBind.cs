@@ -11,9 +11,7 @@ using System.ComponentModel;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.Services.FileServiceImpl;
-using CalleVex.Media.Controls;
 using CalleVex.Services;
-using CalleVex.Services.ServiceConstants;
 using CalleVex.Common.Resources;
 
 namespace CalleVex.Widget.CDBurn
