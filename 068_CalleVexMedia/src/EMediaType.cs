@@ -188,6 +188,13 @@ namespace CalleVex.Media
         VR3DMovie               = 0x00400000,
         Artist                  = 0x00100000,
         Document                = MT_OFFICE,
+        /// <summary>
+        /// Names the widget code uses: no kind (a filter that takes every category) and the
+        /// music category.
+        /// </summary>
+        None                    = MT_UNKNOWN,
+        Music                   = MT_AUDIO,
+        MUSIC                   = MT_AUDIO,
     }
     #endregion
 }

@@ -18,6 +18,11 @@ namespace CalleVex.UI.Dialogs
         None = OK,
         Normal = OK,
         OKCancel = OKCANCEL,
+
+        // Names the widget code uses for the same options.
+        Ok = OK,
+        OKOnly = OK,
+        SINGLE_CONFIRM = OK,
         YesNo = YESNO
     }
 }

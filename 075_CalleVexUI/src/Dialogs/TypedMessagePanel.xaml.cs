@@ -47,7 +47,14 @@ namespace CalleVex.UI.Dialogs
             Alert = ERROR,
             Warning = WARNING,
             Confirm = CONFIRM,
-            Question = QUESTION
+            Question = QUESTION,
+
+            // Names the widget code uses for the same kinds.
+            Error = ERROR,
+            ConfirmationYesNo = CONFIRM,
+            Information = NORMAL,
+            INFORM = NORMAL,
+            Message = NORMAL
         };
         #endregion
 

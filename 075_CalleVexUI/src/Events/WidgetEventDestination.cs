@@ -101,6 +101,12 @@ namespace CalleVex.UI.Events
         ConvertWidget = Widget_VideoConverter,
         MainWindowWidget = Widget_VideoConverter,
         ConvertingWidget = Widget_VideoConvertingPopup,
-        MainWindow = MainStage
+        MainWindow = MainStage,
+        // Names the widget code uses: the contents manager, the main stage's My Computer, the
+        // CD burn widget's cloud registration and the thumbnail list.
+        CLOUD_CDBURN,
+        THUMBNAIL_VLIST,
+        CONTENTSMANAGER = Widget_ContentsManager,
+        MYCOMPUTER = MainStage
     }
 }
