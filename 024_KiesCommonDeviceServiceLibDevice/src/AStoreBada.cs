@@ -270,7 +270,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                                     break;
                             }
 
-                            this._appSideLoading.AppInstallPartitionMemorySize(str_volume, out pllAvailblesize, out pllTotalsize);
+                            this._appSideLoading.AppInstallPartitionMemorySize(str_volume, ref pllAvailblesize, ref pllTotalsize);
                         }
                     }
                     break;
@@ -344,7 +344,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                             {
                                 // CurIndex is 1-based, and each AppInfo copies the fields at that
                                 // moment before the index moves on.
-                                daAppInfo.CurIndex = i + 1;
+                                daAppInfo.CurIndex = (int)(i + 1);
                                 AppInfo curValue = new AppInfo(daAppInfo);
                                 appinfos.Add(curValue);
                             }

@@ -611,7 +611,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
             try
             {
-                int re = _dataEngine.PopNotification2(out poped, out isOverflown, out action);
+                int re = _dataEngine.PopNotification2(ref poped, ref isOverflown, ref action);
                 if (re == 0)
                 {
                     Log("PopNotificaiton - (re == 0) error returned.");
@@ -705,7 +705,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             action.@params = new object();
             try
             {
-                int re = _dataEngine.PopNotification2(out poped, out isOverflown, out action);
+                int re = _dataEngine.PopNotification2(ref poped, ref isOverflown, ref action);
                 if (re == 0)
                     throw new Exception("명령이 정상적으로 실행 되지 않았습니다.");
 

@@ -343,16 +343,16 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 if ((result.isBlocked == 0) && (result.leftCount == 0))
                 {
                     bool synced = result.cltype != CalleVex.Common.Interfaces.DeviceDataService.SYNC_CHANGELOG_TYPE.CL_NONE;
-                    this.SetProgressLeftCount(synced, result.leftCount);
+                    this.SetProgressLeftCount(synced, (uint)result.leftCount);
                     this.SyncNextTarget((nuint)this._syncDataStoreType, 0);
                 }
                 else if (result.isBlocked == 0)
                 {
                     bool synced = result.cltype != CalleVex.Common.Interfaces.DeviceDataService.SYNC_CHANGELOG_TYPE.CL_NONE;
-                    this.SetProgressLeftCount(synced, result.leftCount);
+                    this.SetProgressLeftCount(synced, (uint)result.leftCount);
                     // If items remain and nothing is blocked, the next step runs recursively. The
                     // recursion depth grows with the number of items left.
-                    if (!this.SyncNext(this._elapsed, result.luid))
+                    if (!this.SyncNext(this._elapsed, (nuint)result.luid))
                     {
                         return false;
                     }
@@ -362,7 +362,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     // When blocked, only progress is updated. The next step is left to a later
                     // SyncNext call, for example one driven by the callback window message.
                     bool synced = result.cltype != CalleVex.Common.Interfaces.DeviceDataService.SYNC_CHANGELOG_TYPE.CL_NONE;
-                    this.SetProgressLeftCount(synced, result.leftCount);
+                    this.SetProgressLeftCount(synced, (uint)result.leftCount);
                 }
                 return true;
             }

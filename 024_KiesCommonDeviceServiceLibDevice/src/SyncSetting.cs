@@ -199,14 +199,14 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             _dataEngine.SyncNextEvent += _dataEngine_SyncNextEvent;
             // The engine's window handle is passed to the native sync so that it can signal the
             // engine, which raises SyncNextEvent to drive the next step.
-            _syncHandler.StartSync(targetID, dataStore, resultOfSync, (uint)(_dataEngine.HWNDSource.Handle));
+            _syncHandler.StartSync(targetID, (CalleVex.Common.Interfaces.DeviceDataService.SYNC_DATASTORE)dataStore, resultOfSync, (uint)(_dataEngine.HWNDSource.Handle));
         }
 
         public void StartSync2(uint targetID, SYNC_DATASTORE dataStore, string filter, SyncProgressHandler resultOfSync)
         {
             _syncHandler.EndSync += _syncHandler_EndSync;
             _dataEngine.SyncNextEvent += _dataEngine_SyncNextEvent;
-            _syncHandler.StartSync2(targetID, dataStore, resultOfSync, (uint)(_dataEngine.HWNDSource.Handle), filter);
+            _syncHandler.StartSync2(targetID, (CalleVex.Common.Interfaces.DeviceDataService.SYNC_DATASTORE)dataStore, resultOfSync, (uint)(_dataEngine.HWNDSource.Handle), filter);
         }
 
         public void EndSyncAction()

@@ -501,7 +501,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 			// The provider name is used only while the index is in range. Once the index has moved
 			// past the end, the text "Null Provider" is logged instead.
 			OBRARENLogger.Log(string.Format("[{0}/{1}]", (_providerList.Count == 0 || _providerList.Count <= _currProviderIndex)
-					? "Null Provider" : _providerList[_currProviderIndex].ToString(), msg), LoggerType.FILE);
+					? "Null Provider" : _providerList[_currProviderIndex].ToString(), msg));
 		}
 
 		private ulong DefaultLoadData(DeviceDataProvider provider, ActionResultHandler responseHandler)

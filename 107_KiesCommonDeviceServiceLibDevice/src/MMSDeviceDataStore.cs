@@ -712,7 +712,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService {
         public override bool SaveDataToDB(object changeLog, BackgroundWorker worker, DoWorkEventArgs ev)
         {
             MessageDBHandler msgDBHandler = new MessageDBHandler("MMS", this._deviceDataProvider);
-            LogLevel level = RegistryManager.GetLogLevel();
+            Kies.Interface.Util.LOG_LEVEL level = RegistryManager.GetLogLevel();
             EntrySaveData msg = changeLog as EntrySaveData;
 
             _curBackgroundWorker = worker;

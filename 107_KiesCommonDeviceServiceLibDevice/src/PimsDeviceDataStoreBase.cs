@@ -515,7 +515,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
 		protected void Log(string msg)
 		{
-			KiesLogger.Log(msg, LogLevel.DATA);
+			KiesLogger.Log(msg, LOG_LEVEL.DEBUG);
 		}
 
 		public void Dispose()

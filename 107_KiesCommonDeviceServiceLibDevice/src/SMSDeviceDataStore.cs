@@ -89,7 +89,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         {
             MessageDBHandler handler = new MessageDBHandler("Message", _deviceDataProvider);
 
-            string logLevel = Kies.Common.DeviceServiceLib.RegistryManager.GetLogLevel();
+            Kies.Interface.Util.LOG_LEVEL logLevel = RegistryManager.GetLogLevel();
 
             EntrySaveData modifyData = changeLog as EntrySaveData;
             _curBackgroundWorker = worker;

@@ -481,7 +481,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 
         private void Log(string msg)
         {
-            KiesLogger.Log(msg, KiesLogger.PriorityType.INFO);
+            KiesLogger.Log(msg, LOG_LEVEL.INFO);
         }
 
         public List<string> CommonType { get; set; }

@@ -565,7 +565,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Phonebook
 
             Log(string.Format("Device size : (free){0}", _deviceFreeSize));
             PhonebookDBHandler db = new PhonebookDBHandler(tableName, this._deviceDataProvider);
-            bool isFormatLogLevel = RegistryManager.GetLogLevel() < LOG_WRITE_LEVEL.Format;
+            bool isFormatLogLevel = RegistryManager.GetLogLevel() < Kies.Interface.Util.LOG_LEVEL.MAX;
 
             try
             {
@@ -2188,7 +2188,7 @@ return true;
 #region guided format verf. memdb
             // The memory DB tables are written to XML only at the format log level, when a memory
             // DB is in use.
-            if (RegistryManager.GetLogLevel() < LOG_WRITE_LEVEL.Format && this._isUseMemDB)  // guided format verification일때 memdb 저장에서는 DEx1.5/DEx3.0 동일
+            if (RegistryManager.GetLogLevel() < Kies.Interface.Util.LOG_LEVEL.MAX && this._isUseMemDB)  // guided format verification일때 memdb 저장에서는 DEx1.5/DEx3.0 동일
             {  
                 // DB 파일 저장
                 if (_profile.IsGroupSupported)
