@@ -41,3 +41,16 @@ global using TwoPhoneModeType = CalleVex.Common.Interfaces.DeviceDataService.Two
 global using WidgetListViewStyle = CalleVex.Common.Interfaces.DeviceDataService.WidgetListViewStyle;
 global using IPimsProfile = CalleVex.Common.Interfaces.DeviceDataService.IPimsProfile;
 global using tagContentType = CalleVex.Common.MMSParser.tagContentType;
+// The MMS parser (document, SMIL layout and item structs) is CalleVex.Common's (076).
+global using MMSDoc = CalleVex.Common.MMSParser.MMSDoc;
+global using SMILDoc = CalleVex.Common.MMSParser.SMILDoc;
+global using SMILPage = CalleVex.Common.MMSParser.SMILPage;
+global using SMILContent = CalleVex.Common.MMSParser.SMILContent;
+global using MmsItem = CalleVex.Common.MMSParser.MmsItem;
+global using MMSItemInfo = CalleVex.Common.MMSParser.MMSItemInfo;
+global using MmsTimestamp = CalleVex.Common.MMSParser.MmsTimestamp;
+global using MmsTimestampType = CalleVex.Common.MMSParser.MmsTimestampType;
+global using MLMSMILMT = CalleVex.Common.MMSParser.MLMSMILMT;
+global using MLMSMILRT = CalleVex.Common.MMSParser.MLMSMILRT;
+global using MLMSMILFIT = CalleVex.Common.MMSParser.MLMSMILFIT;
+global using MLMSMTS = CalleVex.Common.MMSParser.MLMSMTS;

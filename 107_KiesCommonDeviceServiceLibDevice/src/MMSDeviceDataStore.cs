@@ -579,7 +579,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService {
         /// </summary>
         protected override void OnResponseLoadInternal(bool isEnd)
         {
-            CommandInfo cmdInfo = _deviceDataProvider.LastActionResponse;
+            DeviceDataServiceLib.tagACTION_RESPONSE cmdInfo = _deviceDataProvider.LastActionResponse;
 
             this.NotifyProgressToService();
 
@@ -695,7 +695,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService {
         /// </summary>
         private void OnResponseReadInternal(bool isEnd)
         {
-            CommandInfo cmdInfo = _deviceDataProvider.LastActionResponse;
+            DeviceDataServiceLib.tagACTION_RESPONSE cmdInfo = _deviceDataProvider.LastActionResponse;
 
             this.NotifyProgressToService();
             this._readCount++;
@@ -1096,7 +1096,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService {
                 // written.
                 if (File.Exists(savePath))
                 {
-                    DataFieldInfo fieldInfo = _deviceProfile.GetFieldInfo((int)PimsConstants.ItemFieldID.CONFIG_ASYNCOBEX_SUPPORT_SET_TYPE);
+                    DataFieldInfo fieldInfo = _deviceProfile.GetFieldInfo((int)DataFieldType.ASYNC_OBEX_SUPPORT);
 					string AsyncObexFilePath = "";
 
                     if (fieldInfo == null)
@@ -1171,7 +1171,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService {
 						}
 
 						Log("[AsncObex support] File Transfer");
-						DeviceHelper.TransferToDevice(GetDeviceConnection(_deviceDataProvider.DeviceConnection), new string[] { savePath }, path, string.Empty, MTPTransferCallback);
+						DeviceHelper.TransferToDevice(GetDeviceConnection(_deviceDataProvider.DeviceConnection), new string[] { savePath }, path, string.Empty, MTPTransferCallback, Kies.Interface.Device.TransferDeviceSyncFlag.PC_TO_DEVICE_SYNCML);
                         _iscalledEndMTPTransfer = true;
 						return;
 					}
@@ -1183,7 +1183,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService {
                         // on the device.
                         string path = @"\DCIM\Camera";
 						Log("[AsncObex support AsyncObexFilePath] = " + AsyncObexFilePath);
-						DeviceHelper.TransferToDevice(GetDeviceConnection(_deviceDataProvider.DeviceConnection), new string[] { savePath }, path, string.Empty, MTPTransferCallback);
+						DeviceHelper.TransferToDevice(GetDeviceConnection(_deviceDataProvider.DeviceConnection), new string[] { savePath }, path, string.Empty, MTPTransferCallback, Kies.Interface.Device.TransferDeviceSyncFlag.PC_TO_DEVICE_SYNCML);
                         _iscalledEndMTPTransfer = true;
 					}
                 } 
@@ -1232,7 +1232,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService {
             {
                 // The path is read again from the profile and the "internal:" prefix is stripped
                 // the same way as before the delete.
-                DataFieldInfo fieldInfo = _deviceProfile.GetFieldInfo((int)PimsConstants.ItemFieldID.CONFIG_ASYNCOBEX_SUPPORT_SET_TYPE);
+                DataFieldInfo fieldInfo = _deviceProfile.GetFieldInfo((int)DataFieldType.ASYNC_OBEX_SUPPORT);
                 string path = fieldInfo.value;
 
                 path = path.Replace("internal:", "");
@@ -1250,7 +1250,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService {
                 }
 
                 Log("[AsncObex support][OnMTPFileDeleteCallback] File Transfer");
-                DeviceHelper.TransferToDevice(GetDeviceConnection(_deviceDataProvider.DeviceConnection), new string[] { savePath }, path, string.Empty, MTPTransferCallback);
+                DeviceHelper.TransferToDevice(GetDeviceConnection(_deviceDataProvider.DeviceConnection), new string[] { savePath }, path, string.Empty, MTPTransferCallback, Kies.Interface.Device.TransferDeviceSyncFlag.PC_TO_DEVICE_SYNCML);
                 _iscalledEndMTPTransfer = true;
             }
             Log("OnMTPFileDeleteCallback(-)");

@@ -340,8 +340,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         private void _connection_OpenStateEvent(object sender,
                                                     Kies.Interface.Device.DeviceConnectionEventArgs e)
         {
-            int error = e.ErrorCode;
-            int errorCode = e.ErrorCode;
+            int error = (int)e.ErrorCode;
+            int errorCode = (int)e.ErrorCode;
         }
 
         /// <summary>

@@ -172,6 +172,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         /// the CSV copy. The backup has to come before SaveSPBFile because that call overwrites
         /// _filePath.
         /// </summary>
+        public bool IsWifiAutoBackup { get; set; }
+
         public override void SaveFile()
         {
             if (IsWifiAutoBackup)
@@ -538,7 +540,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 if (!string.IsNullOrEmpty(info.DeviceProfileContent))
                 {
                     string deviceProfilePath = GetTempProfileFileFromContent(info.DeviceProfileContent);
-                    IDeviceProfile deviceProperty = ServiceProvider.GetDeviceProfileFromFile(deviceProfilePath);
+                    IDeviceProfile deviceProperty = CalendarLocalService.GetDeviceProfileFromFile(deviceProfilePath);
                     info.Profile = new PhonebookProfile(deviceProperty);
                     // IsAccount is true only for names that IsLocalName does not treat as local,
                     // such as the fixed local name set above.

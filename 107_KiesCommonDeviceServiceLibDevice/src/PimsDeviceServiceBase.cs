@@ -161,7 +161,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 else if (_deviceProviders == null)
                 {
 
-                    _deviceProviders = new DeviceProvidersManager();
+                    _deviceProviders = new DeviceProvidersManager(null);
 
                     _deviceProviders.AddProviderLoad(value);
                 }

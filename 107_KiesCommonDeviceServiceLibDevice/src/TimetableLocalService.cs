@@ -607,7 +607,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 StreamCrypto sc = new StreamCrypto(_filePath);
                 // The header carries the version checked on load and the password that locks the
                 // file.
-                HeaderData hd = new HeaderData(_currentDBVersion, InputPassword, _superKey);
+                HeaderData hd = new HeaderData(_currentDBVersion, InputPassword, _superKey, null);
 
                 FileInfo fi = new FileInfo(_filePath);
                 // A failed write closes both streams and throws, which the save thread turns into

@@ -45,7 +45,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         }
 
         /// <summary>
-        /// The group cards (X-GROUPID, X-GROUPNAME) of a group file.
+        /// The group cards (X-GROUPID, GN) of a group file.
         /// </summary>
         public PhoneBookGroupItems ReadGroup(string filePath)
         {

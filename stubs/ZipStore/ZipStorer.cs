@@ -44,6 +44,21 @@ namespace ZipStore
             return new ZipStorer { _stream = stream, _comment = comment ?? string.Empty };
         }
 
+        public static ZipStorer Create(string filename, string comment)
+        {
+            ZipStorer zip = Create(new FileStream(filename, FileMode.Create, FileAccess.ReadWrite), comment);
+            zip._ownsStream = true;
+            return zip;
+        }
+
+        public void AddFile(Compression method, string pathname, string filenameInZip, string comment)
+        {
+            using (FileStream source = new FileStream(pathname, FileMode.Open, FileAccess.Read))
+            {
+                AddStream(method, filenameInZip, source, File.GetLastWriteTime(pathname), comment);
+            }
+        }
+
         public void AddStream(Compression method, string filenameInZip, Stream source, DateTime modTime, string comment)
         {
             Encoding enc = EncodeUTF8 ? Encoding.UTF8 : Encoding.GetEncoding(437);

@@ -24,7 +24,9 @@ namespace CalleVex.Common.MMSParser
         MLMSMILMT_IMG,
         MLMSMILMT_AUDIO,
         MLMSMILMT_VIDEO,
-        MLMSMILMT_NONE = -1
+        MLMSMILMT_NONE = -1,
+        // Name that the device data service (107) uses.
+        MLMSMILMT_UNKONWN = 5
     };
 
     /// <summary>

@@ -306,7 +306,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Calendar
 				foreach ( object item in changeLogAddedItems )
 				{
 					// The store can close during the loop, so it is reopened before each item.
-					if ( _calDBHandler.CurrentDBState ( ) == SqliteDBHandler.ConnectionState.Closed )
+					if ( _calDBHandler.CurrentDBState ( ) == (int)DBState.Closed )
 					{
 						_calDBHandler.OpenDB ( dbPath ) ;
 					}
@@ -361,7 +361,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Calendar
 
 				foreach ( object itemObject in changeLogUpdatedItems )
 				{
-					if ( _calDBHandler.CurrentDBState ( ) == SqliteDBHandler.ConnectionState.Closed )
+					if ( _calDBHandler.CurrentDBState ( ) == (int)DBState.Closed )
 					{
 						_calDBHandler.OpenDB ( dbPath ) ;
 					}

@@ -1885,11 +1885,11 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Calendar
                         string DesPath = null;
                         if (ImportMTPTransfer == true)
                         {
-                            DesPath = DeviceHelper.IsExistFileInDevice(GetDeviceConnection(_deviceDataProvider.DeviceConnection, false), TargetFilePath, "CalendarImport.bk");
+                            DesPath = DeviceHelper.IsExistFileInDevice(GetDeviceConnection(_deviceDataProvider.DeviceConnection, false), TargetFilePath, "CalendarImport.bk", false, false);
                             FilePath = PimsTempFileFolder + "\\CalendarImport.bk";
                         }
                         else
-                            DesPath = DeviceHelper.IsExistFileInDevice(GetDeviceConnection(_deviceDataProvider.DeviceConnection, false), TargetFilePath, "CalendarBulk.bin");
+                            DesPath = DeviceHelper.IsExistFileInDevice(GetDeviceConnection(_deviceDataProvider.DeviceConnection, false), TargetFilePath, "CalendarBulk.bin", false, false);
                         Log("[AsncObex support AsyncObexFilePath](-) = " + AsyncObexFilePath);
                         if (!string.IsNullOrEmpty(DesPath))
                         {
@@ -1902,7 +1902,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Calendar
                         else
                         {
                             Log("[AsncObex support] File Transfer");
-                            DeviceHelper.TransferToDevice(GetDeviceConnection(_deviceDataProvider.DeviceConnection, false), new string[] { FilePath }, TargetFilePath, "", new ExecCallback(MTPTransferCallback));
+                            DeviceHelper.TransferToDevice(GetDeviceConnection(_deviceDataProvider.DeviceConnection, false), new string[] { FilePath }, TargetFilePath, "", new ExecCallback(MTPTransferCallback), Kies.Interface.Device.TransferDeviceSyncFlag.PC_TO_DEVICE_SYNCML);
                             this._iscalledEndMTPTransfer = true;
                         }
                     }
@@ -1911,7 +1911,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Calendar
                         Log("[AsncObex support] = NOT Profile");
                         string DCIM_PATH = "\\DCIM\\Camera";
                         Log("[AsncObex support AsyncObexFilePath] = " + AsyncObexFilePath);
-                        DeviceHelper.TransferToDevice(GetDeviceConnection(_deviceDataProvider.DeviceConnection, false), new string[] { FilePath }, DCIM_PATH, "", new ExecCallback(MTPTransferCallback));
+                        DeviceHelper.TransferToDevice(GetDeviceConnection(_deviceDataProvider.DeviceConnection, false), new string[] { FilePath }, DCIM_PATH, "", new ExecCallback(MTPTransferCallback), Kies.Interface.Device.TransferDeviceSyncFlag.PC_TO_DEVICE_SYNCML);
                         this._iscalledEndMTPTransfer = true;
                         return;
                     }
@@ -1940,7 +1940,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Calendar
                     FilePath = PimsTempFileFolder + "\\CalendarBulk.bin";
                 string TargetFilePath = _asyncTargetFolder.Replace("internal:", "");
                 Log("[AsncObex support][OnMTPFileDeleteCallback] File Transfer");
-                DeviceHelper.TransferToDevice(GetDeviceConnection(_deviceDataProvider.DeviceConnection, false), new string[] { FilePath }, TargetFilePath, "", new ExecCallback(MTPTransferCallback));
+                DeviceHelper.TransferToDevice(GetDeviceConnection(_deviceDataProvider.DeviceConnection, false), new string[] { FilePath }, TargetFilePath, "", new ExecCallback(MTPTransferCallback), Kies.Interface.Device.TransferDeviceSyncFlag.PC_TO_DEVICE_SYNCML);
                 this._iscalledEndMTPTransfer = true;
                 return true;
             }

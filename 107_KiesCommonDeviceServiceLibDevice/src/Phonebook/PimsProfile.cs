@@ -72,7 +72,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Phonebook
 				return null;
 			}
 
-            return ServiceProvider.GetDeviceProfileFromFile(filePath);
+            return CalendarLocalService.GetDeviceProfileFromFile(filePath);
 		}
 	}
 }

@@ -288,7 +288,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Timetable
                 {
                     // Reopens the database if a query left it closed, so the remaining items are
                     // still written.
-                    if (_timeTableDBHandler.CurrentDBState() == TimeTableDBHandler.DBState.DB_NONE)
+                    if (_timeTableDBHandler.CurrentDBState() == (int)DBState.Closed)
                     {
                         _timeTableDBHandler.OpenDB(strFileName);
                     }
@@ -329,7 +329,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Timetable
                 _timeTableDBHandler.OpenDB(strFileName);
                 foreach (object item in changeLogUpdatedItems)
                 {
-                    if (_timeTableDBHandler.CurrentDBState() == TimeTableDBHandler.DBState.DB_NONE)
+                    if (_timeTableDBHandler.CurrentDBState() == (int)DBState.Closed)
                     {
                         _timeTableDBHandler.OpenDB(strFileName);
                     }

@@ -327,7 +327,7 @@ namespace Kies.Interface.Device {
 		string FirmwareVersion { get; }
 		string USBHWID { get; }
 		string MTPNEDLicPath { get; set; }
-		int MMDAFreeSize { get; }
+		int MMDAFreeSize { get; set; }
 
 		DeviceType Type { get; }
 
