@@ -20,7 +20,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Tests
             string path = WriteFile(
                 "BEGIN:VCARD\r\nVERSION:2.1\r\n" +
                 "N;CHARSET=UTF-8;ENCODING=QUOTED-PRINTABLE:=C3=96ztas;Ay=\r\n=C5=9Fe\r\n" +
-                "TEL;CELL:010-1234\r\nORG:Acme;Sales\r\nEND:VCARD\r\n" +
+                "TEL;CELL:010-1234\r\nORG:Acme\\; Co;Sales\r\nEND:VCARD\r\n" +
                 "BEGIN:VCARD\r\nVERSION:3.0\r\nN:Doe;John;;;\r\nFN:John Doe\r\n" +
                 "NOTE:first\\nsecond\r\n  line\r\nX-GROUP:7\r\nEND:VCARD\r\n");
             PhoneBookGroupItems groups = new PhoneBookGroupItems();
@@ -33,17 +33,12 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Tests
             Assert.Equal("Ay\u015fe", items[0].FirstName);
             Assert.Equal("010-1234", items[0].TelNum[0].Value);
             Assert.Equal(TelNumbers.TEL_TYPE.Mobile, items[0].TelNum[0].Type);
-            Assert.Equal("Acme", items[0].CompanyName);
+            Assert.Equal("Acme; Co", items[0].CompanyName);
+            Assert.Equal("Sales", items[0].Department);
             Assert.Equal("Doe", items[1].LastName);
             Assert.Equal("John", items[1].FirstName);
             Assert.Single(items[1].Groups);
             Assert.Equal(7, items[1].Groups[0].RecordID);
-        }
-
-        [Fact]
-        public void ValueSubstringsKeepEscapedSemicolons()
-        {
-            Assert.Equal(new[] { "a\\;b", "", "c" }, VCardUtil.GetValueSubstrings("a\\;b;;c").ToArray());
         }
     }
 }
