@@ -13,7 +13,6 @@ namespace CalleVex.Widget.Timetable.Controls
     using CalleVex.UI.Controls;
     using CalleVex.UI.Dialogs;
     using CalleVex.Widget.Timetable.ViewModel;
-    using CalleVex.Common.Settings;
 
     /// <summary>
     /// An ObservableCollection so bound controls see columns being added or removed; it adds

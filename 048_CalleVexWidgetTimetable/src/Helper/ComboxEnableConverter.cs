@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Windows.Data;
 using CalleVex.Common.Interfaces.DeviceDataService;
-using CalleVex.Common.Interfaces.VolatileDataService;
 using CalleVex.Services.DeviceDataServiceImpl;
 using System.Windows.Controls;
 

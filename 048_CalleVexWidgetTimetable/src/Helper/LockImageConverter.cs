@@ -3,7 +3,6 @@ namespace CalleVex.Widget.Timetable.Helper
     using System;
     using System.Windows;
     using System.Windows.Data;
-    using CalleVex.Common.Settings;
     using CalleVex.Common.Util;
     using System.Globalization;
 

@@ -1,5 +1,4 @@
 using CalleVex.UI.Common;
-using CalleVex.UI.Common.Utility;
 using CalleVex.Widget.Timetable.ViewModel;
 using System;
 using System.Globalization;

@@ -7,8 +7,6 @@ namespace CalleVex.Widget.Timetable.Popup
     using CalleVex.Common.Util;
     using CalleVex.Services.DeviceDataServiceImpl;
     using CalleVex.Common.Resources;
-    using CalleVex.Common.Settings;
-    using CalleVex.Services.Ws.DataServices;
     using System.Windows.Threading;
 
 

@@ -1,6 +1,5 @@
 namespace CalleVex.Widget.Timetable.View
 {
-    using CalleVex.Common.Settings;
     using CalleVex.Common.Resources;
     using CalleVex.UI.Common;
     using CalleVex.UI.Dialogs;

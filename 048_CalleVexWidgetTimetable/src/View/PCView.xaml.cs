@@ -1,7 +1,6 @@
 namespace CalleVex.Widget.Timetable.View
 {
     using CalleVex.Common.Resources;
-    using CalleVex.Common.Settings;
     using CalleVex.UI.Common;
     using CalleVex.UI.Controls;
     using CalleVex.UI.Dialogs;

@@ -4,15 +4,12 @@ using System.Windows;
 using System.Windows.Threading;
 using System.ComponentModel;
 using CalleVex.UI.Common;
-using CalleVex.UI.View;
 using CalleVex.Common.Util;
 using CalleVex.Common.Data;
 using CalleVex.Common;
 using CalleVex.Common.Resources;
 using CalleVex.UI.Dialogs;
-using CalleVex.Common.Interfaces.DeviceDataInterface;
 using CalleVex.Common.Interfaces.DeviceManagement;
-using CalleVex.UI.Common.Utility;
 
 namespace CalleVex.Widget.Timetable.ViewModel
 {

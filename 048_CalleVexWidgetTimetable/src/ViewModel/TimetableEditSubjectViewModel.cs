@@ -8,7 +8,6 @@ namespace CalleVex.Widget.Timetable.ViewModel
     using System.Windows.Input;
     using CalleVex.UI.Controls;
     using CalleVex.Common.Data;
-    using CalleVex.Common.Data.Types;
     using CalleVex.UI.Events;
     using CalleVex.Common.Resources;
     using CalleVex.UI.Dialogs;
@@ -17,7 +16,6 @@ namespace CalleVex.Widget.Timetable.ViewModel
     using System.Linq;
     using System.Windows.Media.Media3D;
     using CalleVex.Common.Util;
-    using CalleVex.Common.Settings;
 
     /// <summary>
     /// Backs the edit-subject dialog. Edits go into a clone of the item, so closing with Cancel

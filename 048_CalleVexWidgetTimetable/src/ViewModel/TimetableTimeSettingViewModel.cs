@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using CalleVex.Common.Data;
 using CalleVex.Common.Interfaces.DeviceManagement;
-using CalleVex.Common.Interfaces.DeviceManagement.FileStreamingServices;
 using CalleVex.Common.Resources;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;

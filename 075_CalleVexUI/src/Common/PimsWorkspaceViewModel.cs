@@ -25,10 +25,10 @@ namespace CalleVex.UI.Common
     public abstract class PimsWorkspaceViewModel : ViewModelBase
     {
         public enum PimsViewType
-        { None, GuideView, ContentView, PasswordView }
+        { None, GuideView, ContentView, PasswordView, ListView }
 
         public enum ActionType
-        { None, Load, Save, Close, ChangeService }
+        { None, Load, Save, Close, ChangeService, SaveData, SAVE_DONE }
 
         public enum ModeType
         { None, Normal, EasyStart, UnitTest }

@@ -13,6 +13,10 @@ namespace CalleVex.UI.Dialogs
         YESNO,
         YESNOCANCEL,
         ALLYESNO,
-        EXITCANCEL
+        EXITCANCEL,
+        // Names that the widgets use.
+        YesNo = YESNO,
+        YesNoCancel = YESNOCANCEL,
+        None,
     }
 }

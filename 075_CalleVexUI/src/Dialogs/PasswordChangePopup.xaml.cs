@@ -107,6 +107,9 @@ namespace CalleVex.UI.Dialogs
             Release = 1,
             Modify,
             None,
+            // Names that the widgets use.
+            INPUTPASSWORD,
+            INPUTDATA,
         }
 
         public static PasswordChangeType PasswordChangePopupWindow(object owner, string password)

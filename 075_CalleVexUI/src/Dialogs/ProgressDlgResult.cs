@@ -8,6 +8,8 @@ namespace CalleVex.UI.Dialogs
         /// <summary>
         /// Cancel is 0, so an unset result reads as Cancel.
         /// </summary>
-        Cancel, CheckNow, CheckLater
+        Cancel, CheckNow, CheckLater,
+        // Names that the widgets use.
+        OK,
     }
 }

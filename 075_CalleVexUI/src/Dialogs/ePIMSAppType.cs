@@ -11,6 +11,8 @@ namespace CalleVex.UI.Dialogs {
         Timetable,
         Memo,
         // Names the CalleVex.UI code uses.
-        Default
+        Default,
+        // Names that the widgets use.
+        SCH = Schedule,
     };
 }

@@ -123,6 +123,11 @@ namespace CalleVex.UI.Events
             return MessageBoxPopup(owner, TypedMessagePanel.MessageType.NORMAL, message, title, option);
         }
 
+        public static MessageBoxResult MessageBoxPopup(object owner, TypedMessagePanel.MessageType type, string message, string title)
+        {
+            return MessageBoxPopup(owner, type, message, title, MessageBoxOption.OK);
+        }
+
         public static MessageBoxResult MessageBoxPopup(object owner, string message, string hyperText, string title, MessageBoxOption option)
         {
             return MessageBoxPopup(owner, TypedMessagePanel.MessageType.NORMAL, message, hyperText, title, option);

@@ -14,6 +14,10 @@ namespace CalleVex.Common.Data
 
         STARTCLASS_TYPE_C,
         // Names that the device data service uses.
-        DRIVING
+        DRIVING,
+        // Names that the widgets use.
+        System,
+        User,
+        ONE,
     }
 }

@@ -130,7 +130,13 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         Screening,
         Restoring,
         Cancelled,
-        Delete
+        Delete,
+        // Names that the widgets use.
+        ServiceBusy,
+        Unregistered,
+        Revoked,
+        Forbidden,
+        Disabled,
     }
 
     /// <summary>
@@ -185,6 +191,8 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         LoadingMetaDataFailed = 40,
         NoError = None,
         CallingWhileProcess = 41,
+        // Names that the widgets use.
+        NO_FILE,
     }
 
     public enum WidgetListViewStyle
@@ -225,7 +233,10 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         SeucrityCommitFail,
         UNKNOWN,
         Unknown,
-        WINDOWS_PROTECTED
+        WINDOWS_PROTECTED,
+        // Names that the widgets use.
+        NO_WRITE_PERMISSON,
+        FILE_READ_ONLY,
     }
 
     public enum SYNC_RESOLVE_TYPE
