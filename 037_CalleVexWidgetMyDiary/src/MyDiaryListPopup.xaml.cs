@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using CalleVex.Common.Diagnostics;
-using CalleVex.Common.Interfaces.Diagnostics;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
 
-using CalleVex.UI.Utils;
 using CalleVex.UI.Controls;
 using CalleVex.Common.Resources;
 using CalleVex.Widget.MyDiary.ViewModel;

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Windows;
 using System.Windows.Controls;
-using CalleVex.UI.DataGrid;
 using System.ComponentModel;
 using Xceed.Wpf.DataGrid;
 using CalleVex.Common.Data;

@@ -1,4 +1,3 @@
-using CalleVex.Common.Interfaces.ApplicationManagement;
 using CalleVex.UI.Common;
 using CalleVex.UI.Events;
 using CalleVex.Widget.MyDiary.ViewModel;

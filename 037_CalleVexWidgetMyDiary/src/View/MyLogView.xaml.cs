@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Windows;
 using System.Windows.Controls;
-using CalleVex.UI.DataGrid;
 using System.ComponentModel;
 using Xceed.Wpf.DataGrid;
 using CalleVex.Common.Data;

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using CalleVex.UI.DataGrid;
 using Xceed.Wpf.DataGrid;
 using System.ComponentModel;
 using CalleVex.Common.Data;

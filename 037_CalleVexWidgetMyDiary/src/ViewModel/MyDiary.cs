@@ -1,6 +1,5 @@
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Interfaces.DeviceDataService;
-using CalleVex.Common.Model;
 
 namespace CalleVex.Widget.MyDiary.ViewModel
 {

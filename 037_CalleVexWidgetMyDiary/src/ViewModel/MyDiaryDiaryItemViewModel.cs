@@ -1,6 +1,5 @@
 using System;
 using CalleVex.Common.Data;
-using CalleVex.Services.DeviceDataService;
 using System.ComponentModel;
 
 namespace CalleVex.Widget.MyDiary.ViewModel

@@ -7,9 +7,7 @@ using System.Diagnostics;
 
 using CalleVex.Common;
 using CalleVex.Common.Resources;
-using CalleVex.Widget.MyDiary.Common;
 using CalleVex.Common.Data;
-using CalleVex.Widget.MyDiary.Model;
 using CalleVex.Common.Interfaces;
 using CalleVex.UI.Common;
 using CalleVex.UI.Events;

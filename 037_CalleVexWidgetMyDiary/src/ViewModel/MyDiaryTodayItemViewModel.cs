@@ -6,7 +6,6 @@ using CalleVex.Common.Data;
 using CalleVex.Common;
 using CalleVex.Services;
 using System.Windows;
-using CalleVex.UI.Utils;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using CalleVex.Common.Resources;

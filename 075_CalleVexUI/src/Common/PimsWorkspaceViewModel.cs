@@ -28,7 +28,7 @@ namespace CalleVex.UI.Common
         { None, GuideView, ContentView, PasswordView, ListView }
 
         public enum ActionType
-        { None, Load, Save, Close, ChangeService, SaveData, SAVE_DONE }
+        { None, Load, Save, Close, ChangeService, SaveData, SAVE_DONE, TransferDone, SEND, CHANGE_SERVICE = ChangeService }
 
         public enum ModeType
         { None, Normal, EasyStart, UnitTest }

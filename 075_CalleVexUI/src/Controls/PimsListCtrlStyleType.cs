@@ -10,5 +10,7 @@ namespace CalleVex.UI.Controls
         None,
         Radio,
         ButtonList,
+        // Names that the widgets use.
+        IconType2,
     }
 }

@@ -110,6 +110,8 @@ namespace CalleVex.UI.Dialogs
             // Names that the widgets use.
             INPUTPASSWORD,
             INPUTDATA,
+            ReleasePassword,
+            ApplyPassword,
         }
 
         public static PasswordChangeType PasswordChangePopupWindow(object owner, string password)

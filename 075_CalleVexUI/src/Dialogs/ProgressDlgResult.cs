@@ -11,5 +11,8 @@ namespace CalleVex.UI.Dialogs
         Cancel, CheckNow, CheckLater,
         // Names that the widgets use.
         OK,
+        Confirm,
+        None,
+        CheckResult,
     }
 }

@@ -8,6 +8,6 @@ namespace CalleVex.UI.Dialogs
     /// <summary>
     /// Transfer is 0 and therefore the default WorkType.
     /// </summary>
-    public enum WorkType { Transfer, Loading, Delete, SAVE_DONE }
+    public enum WorkType { Transfer, Loading, Delete, SAVE_DONE, TransferCompleted, Saving }
 
 }

@@ -13,6 +13,9 @@ namespace CalleVex.UI.Dialogs {
         // Names the CalleVex.UI code uses.
         Default,
         // Names that the widgets use.
+        PIMS_MYDIARY,
+        DEVICE,
+        STARTSCREEN,
         SCH = Schedule,
     };
 }

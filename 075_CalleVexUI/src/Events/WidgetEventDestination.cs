@@ -94,6 +94,9 @@ namespace CalleVex.UI.Events
         /// <summary>
         /// Last member, so adding names after it keeps every earlier value stable.
         /// </summary>
-        DeviceBrowser
+        DeviceBrowser,
+        // Names that the widgets use.
+        MyDiaryManager,
+        MAIN,
     }
 }

@@ -23,5 +23,9 @@ namespace CalleVex.Common.Data
         CALENDARTYPE_CALENDAR = CALENDARTYPE_SCHEDULE,
         CALENDARTYPE_NORMAL = 11,
         CALENDARTYPE_DEFAULT = 12,
+        // Names that the widgets use.
+        Mission,
+        Event,
+        DayCalendar,
     }
 }

@@ -14,5 +14,17 @@ namespace CalleVex.Common.Data
         Book = 3,
         Restaurant = 4,
         Etc = 5,
+        // Names that the widgets use.
+        WantToHave,
+        WantToGo,
+        WantSomething,
+        WantToRestaurant,
+        WantToReadBook,
+        WantToPerformance,
+        MOVIE,
+        WORKOUT,
+        COMIC,
+        BOOK = Book,
+        RESTAURANT = Restaurant,
     }
 }

@@ -12,5 +12,12 @@ namespace CalleVex.Common.Data
         TEXT = 1,
         IMAGE = 2,
         PICTURE = 3,
+        // Names that the widgets use.
+        Memo,
+        TextDeco,
+        ImageCliped,
+        ImageDeco,
+        Picture = PICTURE,
+        Image = IMAGE,
     }
 }

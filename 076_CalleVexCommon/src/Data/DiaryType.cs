@@ -12,5 +12,16 @@ namespace CalleVex.Common.Data
         Diary = 1,      /* 일기 */
         Anylog = 2,     /* 낙서장 */
         Mission = 3,    /* 미션 */
+        // Names that the widgets use.
+        MyDiary,
+        Dear,
+        Restaurant,
+        CALENDAR,
+        AnyLog = Anylog,
+        TODAY = Today,
+        DIARY = Diary,
+        ANYLOG = Anylog,
+        MISSION = Mission,
+        MISSON = Mission,
     }
 }

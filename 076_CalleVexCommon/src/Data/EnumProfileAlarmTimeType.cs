@@ -44,5 +44,10 @@ namespace CalleVex.Common.Data
         EachTitleUnit = 26,
         // Names that the device data service (024/107) uses.
         ALARM_TIME_BOOLEAN = 20,
+        // Names that the widgets use.
+        None,
+        OnlydTime,
+        OnlydBeforeTarget,
+        All,
     }
 }

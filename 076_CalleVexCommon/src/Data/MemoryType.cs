@@ -10,6 +10,10 @@ namespace CalleVex.Common.Data
     {
         Internal = 0,
         External = 1,
-        Phone = 2
+        Phone = 2,
+        // Names that the widgets use.
+        Device,
+        SD,
+        InternalMemory,
     }
 }

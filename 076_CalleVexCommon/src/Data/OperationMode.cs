@@ -13,5 +13,10 @@ namespace CalleVex.Common.Data
         Preserve,
         // Names that the device data service (024/107) uses.
         NonChange = 5,
+        // Names that the widgets use.
+        NORMAL,
+        INSERT = Insert,
+        UPDATE = Update,
+        DELETE = Delete,
     }
 }

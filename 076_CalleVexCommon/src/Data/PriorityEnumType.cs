@@ -13,6 +13,11 @@ namespace CalleVex.Common.Data
         MID = 3,
         NoState = 4,
         PRIORITY_IMPORT = 5,
-        Unknown = 6
+        Unknown = 6,
+        // Names that the widgets use.
+        HI,
+        Minor,
+        Major,
+        Normal = NORMAL,
     }
 }

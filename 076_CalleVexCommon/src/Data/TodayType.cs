@@ -16,6 +16,16 @@ namespace CalleVex.Common.Data
         // Names that the device data service uses.
         Calendar = 5,
         EVENT = 6,
-        Task = 7
+        Task = 7,
+        // Names that the widgets use.
+        Despart,
+        Birthday,
+        Mission,
+        Plan,
+        Record,
+        Unscheduled,
+        DDAY = DDay,
+        SCHEDULE = Schedule,
+        ANNIVERSARY = Anniversary,
     }
 }

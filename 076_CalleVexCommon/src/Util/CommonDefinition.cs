@@ -598,6 +598,7 @@ namespace CalleVex.Common.Util
         UNICA_PROFILECATEGORY_PHONEBOOK,
         // Names that the widgets use.
         TIMETABLE,
+        FEATURE_TYPE_MYDIARY,
     };
 
     public enum ViewerType

@@ -61,7 +61,15 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         FAIL,
         OK,
         SUCCESS,
-        USERCANCEL
+        USERCANCEL,
+        // Names that the widgets use.
+        Completed,
+        NothingSended,
+        CanceldUnderStorageAmount,
+        CanceldByUser,
+        DATA_NEED_SYNC_CHECK,
+        DATA_SAVED_NORMAL,
+        Canceled = CANCELED,
     }
 
     public enum ServiceState
@@ -137,6 +145,16 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         Revoked,
         Forbidden,
         Disabled,
+        Disconnecting,
+        DATA_SAVED,
+        DATA_CHANGING,
+        ERROR,
+        DEVICE_IN_USE,
+        DATA_CHANGED,
+        NOT_SUPPORT = NotSupport,
+        NONE = None,
+        LOADING = Loading,
+        LOADED = Loaded,
     }
 
     /// <summary>
@@ -193,6 +211,7 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         CallingWhileProcess = 41,
         // Names that the widgets use.
         NO_FILE,
+        DEVICE_IN_USE,
     }
 
     public enum WidgetListViewStyle
@@ -237,6 +256,8 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         // Names that the widgets use.
         NO_WRITE_PERMISSON,
         FILE_READ_ONLY,
+        DISC_INIT_FAIL,
+        READ_ONLY,
     }
 
     public enum SYNC_RESOLVE_TYPE

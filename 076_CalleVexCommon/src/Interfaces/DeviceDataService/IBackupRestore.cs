@@ -160,7 +160,11 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         NOTSAVEALL,
         OK,
         SAVEALL,
-        UPDATE
+        UPDATE,
+        // Names that the widgets use.
+        Completed,
+        Canceled,
+        CLOSED_NOT_SAVED,
     }
 
     public enum BackupRestoreMode

@@ -81,7 +81,9 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         SCHEDULE,
         VIDEO,
         // Names the CalleVex.UI code uses.
-        Media
+        Media,
+        // Names that the widgets use.
+        MYDIARY = MyDiary,
     }
 
 }

@@ -124,7 +124,10 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         LibMtp,
         DOWNLOAD,
         BOOT,
-        OBEX_MTP
+        OBEX_MTP,
+        // Names that the widgets use.
+        USB,
+        Asus,
     }
 
     public enum OpenState
@@ -134,7 +137,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Closing,
         Closed,
         // Names the CalleVex.UI code uses.
-        Connected
+        Connected,
+        // Names that the widgets use.
+        OPEN,
     }
 
     public enum TargetMode
@@ -260,7 +265,14 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         ROM,
         DRIVEMemory,
         External_Strage,
-        MY_PHONE
+        MY_PHONE,
+        // Names that the widgets use.
+        UMS,
+        SingleMemory,
+        DualMemory,
+        SECURITY_PHONE_MEMORY,
+        PHONE_MEMORY,
+        SD_MEMORY,
     }
 
     // 현재 기기로 불가능한 Error Code는 이곳에 기입한다.
@@ -403,7 +415,10 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         // Names that the device data service uses.
         LockLocked,
         // Names the CalleVex.UI code uses.
-        Lost
+        Lost,
+        // Names that the widgets use.
+        IsDeviceLock,
+        PHONE_LOCKED,
     }
 
     public enum LockResponseInfo
