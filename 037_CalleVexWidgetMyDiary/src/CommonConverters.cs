@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using CalleVex.UI.Common;
+using CalleVex.Common.Util;
 using CalleVex.Common.Resources;
 using System.Windows;
 using System.Windows.Data;

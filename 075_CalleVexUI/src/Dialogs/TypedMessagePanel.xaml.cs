@@ -46,6 +46,7 @@ namespace CalleVex.UI.Dialogs
             // Names that the widgets use.
             Error = ERROR,
             Warning = WARNING,
+            MSG_WARNING = WARNING,
             Information = NORMAL,
         };
         #endregion
