@@ -14,5 +14,10 @@ namespace Xceed.Wpf.DataGrid
         {
             SelectionMode = SelectionMode.Extended;
         }
+
+        /// <summary>
+        /// The view that lays out the rows; a table until another is set.
+        /// </summary>
+        public Views.ViewBase View { get; set; } = new Views.TableView();
     }
 }

@@ -40,13 +40,15 @@ namespace CalleVex.Widget.MyDiary
     {
         Checked = 0,
         Selected,
-        All
+        All,
+        Using = Checked
     }
 
     public enum SaveMode
     {
         Selected = 0,
-        All
+        All,
+        Using = Selected
 
     }
 }

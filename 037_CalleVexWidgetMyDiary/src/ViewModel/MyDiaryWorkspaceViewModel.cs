@@ -339,7 +339,7 @@ namespace CalleVex.Widget.MyDiary.ViewModel
 
                 // The dispatched block runs later on the UI thread; the memory flags are read at
                 // that time, not when the event was raised.
-                Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(delegate
+                Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new System.Action(delegate
                 {
                     // Reloads the drive only when internal memory has loaded but external has not
                     // and the event reports an SD volume, so a newly inserted card is picked up
@@ -553,10 +553,10 @@ namespace CalleVex.Widget.MyDiary.ViewModel
                 {
                     this._requestedAction = null;
 
-                    if (_service.DeviceConnection.OpenState == OpenState.OPEN) //연결은 되어있으나 사용자가 폰을 사용 중
+                    if (service.DeviceConnection.OpenState == OpenState.OPEN) //연결은 되어있으나 사용자가 폰을 사용 중
                     {
                         WidgetEventAgent.MessageBoxPopup(_widget.Main, Res.CMN_DeviceInUse);
-                        _service.RequestLoadData();
+                        service.RequestLoadData();
                     }
                 }
                 else
@@ -615,7 +615,7 @@ namespace CalleVex.Widget.MyDiary.ViewModel
             // change.
             if (_afterStateChanged != null)
             {
-                Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.ApplicationIdle, new Action(delegate()
+                Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.ApplicationIdle, new System.Action(delegate()
                 {
                     _afterStateChanged();
                 }));
@@ -628,7 +628,7 @@ namespace CalleVex.Widget.MyDiary.ViewModel
                   || service.State == ServiceState.DATA_CHANGED))
             {
                 base.Log(string.Format("Disposing standalone service:{0}", service.DisplayName));
-                ((Service_)service).Dispose();
+                ((IDisposable)service).Dispose();
             }
 
             // The State notification is raised only for the current service, or when there is
@@ -3224,7 +3224,7 @@ namespace CalleVex.Widget.MyDiary.ViewModel
         {
             string drive = GetDrive(dc, memorytype);
             string localPath = string.Format(@"{0}\Temp", _widget.PimsEnv._widgetDataPath);
-            LocalFolder_ s = new LocalFolder_(localPath, "system");
+            LocalFolder_ s = FileService_.CreateLocalFolderNode(localPath, "system");
             DeviceFolder_ t = new DeviceFolder_(dc);
             t.ParentPath = string.Format(@"{0}", drive);
             t.Name = "\\";

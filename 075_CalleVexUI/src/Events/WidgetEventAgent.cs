@@ -67,6 +67,11 @@ namespace CalleVex.UI.Events
         /// ancestor. It is linked as OwnerFrame only once that frame reports FrameInitialized. A
         /// null or non-UIElement owner leaves OwnerFrame unset.
         /// </summary>
+        public static void PopupSubFrame(object owner, SubFrame subFrame)
+        {
+            PopupSubFrame(owner, subFrame, true);
+        }
+
         public static void PopupSubFrame(object owner, SubFrame subFrame, bool isModal)
         {
             PopupSubFrameWidgetEventArgs subFrameWidgetEventArgs = new PopupSubFrameWidgetEventArgs();
