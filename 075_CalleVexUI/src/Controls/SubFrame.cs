@@ -341,6 +341,7 @@ Minimize = 0,
 Maximize = 1,
 Skew = 2,
 Close = 3,
+Opacity = 4,
 // Names that the widgets use.
 Reduce,
 }

@@ -14,9 +14,12 @@ namespace CalleVex.UI.Dialogs
         YESNOCANCEL,
         ALLYESNO,
         EXITCANCEL,
-        // Names that the widgets use.
+        // Names the video converter uses.
+        None = OK,
+        Normal = OK,
+        OKCancel = OKCANCEL,
         YesNo = YESNO,
+        // Names that the widgets use.
         YesNoCancel = YESNOCANCEL,
-        None,
     }
 }

@@ -43,9 +43,13 @@ namespace CalleVex.UI.Dialogs
             /// 通常メッセージ
             /// </summary>
             NORMAL = 4,
+            // Names the video converter uses.
+            Alert = ERROR,
+            Warning = WARNING,
+            Confirm = CONFIRM,
+            Question = QUESTION,
             // Names that the widgets use.
             Error = ERROR,
-            Warning = WARNING,
             MSG_WARNING = WARNING,
             Information = NORMAL,
         };

@@ -98,5 +98,12 @@ namespace CalleVex.UI.Events
         // Names that the widgets use.
         MyDiaryManager,
         MAIN,
+
+        // Names the video converter uses for the same widgets.
+        VideoConverter = Widget_VideoConverter,
+        ConvertWidget = Widget_VideoConverter,
+        MainWindowWidget = Widget_VideoConverter,
+        ConvertingWidget = Widget_VideoConvertingPopup,
+        MainWindow = MainStage
     }
 }

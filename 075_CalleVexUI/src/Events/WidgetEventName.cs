@@ -235,6 +235,13 @@ namespace CalleVex.UI.Events
         /// Last member, so adding names after it leaves all existing values unchanged.
         /// </summary>
         CheckPimsWidgetActive,
+        // Names the video converter uses.
+        ConvertWidgetRefresh,
+        PopupConvertSet,
+        IgnoreDeviceDisconnectMessage,
+        DeviceDisconnected,
+        DeviceChanged,
+        ContextRelay,
         // Names that the widgets use.
         IsChangedView,
         REFRESH_DEVICE_BROWSER,

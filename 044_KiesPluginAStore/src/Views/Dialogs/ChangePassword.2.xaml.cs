@@ -8,7 +8,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
 	using Kies.Plugin.AStore.Controllers;
 	using Kies.Plugin.AStore.Controllers.Commons;
 	using Kies.Plugin.AStore.Controllers.Utils;
-	using Kies.Plugin.AStore.Models.CommonResource;
+	using static Kies.Plugin.AStore.Models.CommonResource;
 
 	/// <summary>
 	/// ChangePassword.xaml에 대한 상호 작용 논리
@@ -35,7 +35,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
 			try
 			{
 				// A null xDoc throws here and is handled by the catch as a network error.
-				resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+				resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
 
 				switch (resultCode)
 				{

@@ -2,7 +2,6 @@ using Kies.MVVM;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Controllers.Utils;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.UI.Util;
 using System;
 using System.Windows;
@@ -13,6 +12,7 @@ using System.Xml.Linq;
 
 namespace Kies.Plugin.AStore.Views.Dialogs
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// Interaction logic for RegistrationCoupon.xaml
     /// </summary>
@@ -67,7 +67,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
             {
                 // resultCode "0" is success; "1" to "4" show an inline message; any other code,
                 // including empty, opens the network error popup.
-                code = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                code = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
                 this._timer.Stop();
                 switch (code)
                 {

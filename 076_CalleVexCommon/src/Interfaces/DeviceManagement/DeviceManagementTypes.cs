@@ -22,7 +22,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         // Names the CalleVex.UI code uses.
         BULK_FILE_BROWSER,
         Connectivity,
-        COMBO
+        COMBO,
+        // Names the easy start widget uses.
+        Symphony
     }
 
     public enum ConnectionMode
@@ -125,6 +127,14 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         DOWNLOAD,
         BOOT,
         OBEX_MTP,
+        // Names the video converter uses.
+        ManualLink,
+        FileSystem,
+        InternalMassStorage,
+        ExternalMassStorage,
+        Bluetooth = BLUETOOTH,
+        // Names the internet connector uses.
+        WiMAX, MBADapter,
         // Names that the widgets use.
         USB,
         Asus,
@@ -138,6 +148,8 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Closed,
         // Names the CalleVex.UI code uses.
         Connected,
+        // Names the internet connector uses.
+        Ready,
         // Names that the widgets use.
         OPEN,
     }
@@ -218,7 +230,11 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         ExternalSD,
         ExternalAP,
         Generic,
-        USB
+        USB,
+        // Name the video converter uses.
+        CDROM,
+        // Names the internet connector uses.
+        Modem
     }
 
     public enum TypeOfAppName
@@ -368,7 +384,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         NotIdle,
         ConnectionLock,
         ConnectionUnlock,
-        IDevice_Disconnected
+        IDevice_Disconnected,
+        // Names the internet connector uses.
+        Normal, Unplugged
     }
 
     /// <summary>
@@ -448,7 +466,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         SORT_DEVICE,
         // Names the CalleVex.UI code uses.
         SmartPhone,
-        Kookpan
+        Kookpan,
+        // Names the internet connector uses.
+        TabletPC
     }
 
     public enum DeviceConnectionOperation
@@ -466,7 +486,8 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Processing,
         Backup,
         BackupRestore,
-        FileOperation
+        FileOperation,
+        Converting
     }    
 
     public enum DisconnectionOrigin
@@ -485,7 +506,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         DeviceSecurityWindow,
         Device,
         PhoneManagerPC,
-        PHYSICAL_CABLE
+        PHYSICAL_CABLE,
+        // Names the internet connector uses.
+        NoWhere
     }
 
     public enum DeviceConnectionErrorCode
@@ -517,7 +540,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         TrasferableFromOtherWidget,
         Connected,
         CLOSED,
-        DEVICE_IN_LOCK_MODE
+        DEVICE_IN_LOCK_MODE,
+        // Names the internet connector uses.
+        Normal, CannotOpen
     }
 
     public enum ModechangeMode
