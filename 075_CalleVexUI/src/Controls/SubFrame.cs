@@ -341,7 +341,9 @@ Minimize = 0,
 Maximize = 1,
 Skew = 2,
 Close = 3,
-Opacity = 4
+Opacity = 4,
+// Names that the widgets use.
+Reduce,
 }
 
 public virtual bool EnableSubFrameButton(SubFrameButtonEnum buttonType, bool enable)

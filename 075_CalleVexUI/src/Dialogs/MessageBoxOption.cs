@@ -23,6 +23,8 @@ namespace CalleVex.UI.Dialogs
         Ok = OK,
         OKOnly = OK,
         SINGLE_CONFIRM = OK,
-        YesNo = YESNO
+        YesNo = YESNO,
+        // Names that the widgets use.
+        YesNoCancel = YESNOCANCEL,
     }
 }

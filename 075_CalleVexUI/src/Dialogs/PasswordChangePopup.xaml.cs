@@ -107,6 +107,11 @@ namespace CalleVex.UI.Dialogs
             Release = 1,
             Modify,
             None,
+            // Names that the widgets use.
+            INPUTPASSWORD,
+            INPUTDATA,
+            ReleasePassword,
+            ApplyPassword,
         }
 
         public static PasswordChangeType PasswordChangePopupWindow(object owner, string password)

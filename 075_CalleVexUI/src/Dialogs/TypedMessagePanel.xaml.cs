@@ -54,7 +54,9 @@ namespace CalleVex.UI.Dialogs
             ConfirmationYesNo = CONFIRM,
             Information = NORMAL,
             INFORM = NORMAL,
-            Message = NORMAL
+            Message = NORMAL,
+            // Names that the widgets use.
+            MSG_WARNING = WARNING,
         };
         #endregion
 

@@ -11,6 +11,11 @@ namespace CalleVex.UI.Dialogs {
         Timetable,
         Memo,
         // Names the CalleVex.UI code uses.
-        Default
+        Default,
+        // Names that the widgets use.
+        PIMS_MYDIARY,
+        DEVICE,
+        STARTSCREEN,
+        SCH = Schedule,
     };
 }

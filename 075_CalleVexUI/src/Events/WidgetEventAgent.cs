@@ -67,6 +67,11 @@ namespace CalleVex.UI.Events
         /// ancestor. It is linked as OwnerFrame only once that frame reports FrameInitialized. A
         /// null or non-UIElement owner leaves OwnerFrame unset.
         /// </summary>
+        public static void PopupSubFrame(object owner, SubFrame subFrame)
+        {
+            PopupSubFrame(owner, subFrame, true);
+        }
+
         public static void PopupSubFrame(object owner, SubFrame subFrame, bool isModal)
         {
             PopupSubFrameWidgetEventArgs subFrameWidgetEventArgs = new PopupSubFrameWidgetEventArgs();
@@ -121,6 +126,11 @@ namespace CalleVex.UI.Events
         public static MessageBoxResult MessageBoxPopup(object owner, string message, string title, MessageBoxOption option)
         {
             return MessageBoxPopup(owner, TypedMessagePanel.MessageType.NORMAL, message, title, option);
+        }
+
+        public static MessageBoxResult MessageBoxPopup(object owner, TypedMessagePanel.MessageType type, string message, string title)
+        {
+            return MessageBoxPopup(owner, type, message, title, MessageBoxOption.OK);
         }
 
         public static MessageBoxResult MessageBoxPopup(object owner, string message, string hyperText, string title, MessageBoxOption option)

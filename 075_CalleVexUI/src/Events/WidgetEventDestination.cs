@@ -95,6 +95,9 @@ namespace CalleVex.UI.Events
         /// Last member, so adding names after it keeps every earlier value stable.
         /// </summary>
         DeviceBrowser,
+        // Names that the widgets use.
+        MyDiaryManager,
+        MAIN,
 
         // Names the video converter uses for the same widgets.
         VideoConverter = Widget_VideoConverter,

@@ -248,6 +248,9 @@ namespace CalleVex.UI.Events
         CDR_REGIST_MANAGER,
         INPUT_INHIBITION,
         MYCOMPUTER_OPEN_BYPATH = PopupMyComputer,
-        CONTENTSMANAGER_REFRESH = RefreshContentsMgr
+        CONTENTSMANAGER_REFRESH = RefreshContentsMgr,
+        // Names that the widgets use.
+        IsChangedView,
+        REFRESH_DEVICE_BROWSER,
     }
 }

@@ -61,7 +61,15 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         FAIL,
         OK,
         SUCCESS,
-        USERCANCEL
+        USERCANCEL,
+        // Names that the widgets use.
+        Completed,
+        NothingSended,
+        CanceldUnderStorageAmount,
+        CanceldByUser,
+        DATA_NEED_SYNC_CHECK,
+        DATA_SAVED_NORMAL,
+        Canceled = CANCELED,
     }
 
     public enum ServiceState
@@ -130,7 +138,23 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         Screening,
         Restoring,
         Cancelled,
-        Delete
+        Delete,
+        // Names that the widgets use.
+        ServiceBusy,
+        Unregistered,
+        Revoked,
+        Forbidden,
+        Disabled,
+        Disconnecting,
+        DATA_SAVED,
+        DATA_CHANGING,
+        ERROR,
+        DEVICE_IN_USE,
+        DATA_CHANGED,
+        NOT_SUPPORT = NotSupport,
+        NONE = None,
+        LOADING = Loading,
+        LOADED = Loaded,
     }
 
     /// <summary>
@@ -185,6 +209,9 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         LoadingMetaDataFailed = 40,
         NoError = None,
         CallingWhileProcess = 41,
+        // Names that the widgets use.
+        NO_FILE,
+        DEVICE_IN_USE,
     }
 
     public enum WidgetListViewStyle
@@ -225,7 +252,12 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         SeucrityCommitFail,
         UNKNOWN,
         Unknown,
-        WINDOWS_PROTECTED
+        WINDOWS_PROTECTED,
+        // Names that the widgets use.
+        NO_WRITE_PERMISSON,
+        FILE_READ_ONLY,
+        DISC_INIT_FAIL,
+        READ_ONLY,
     }
 
     public enum SYNC_RESOLVE_TYPE

@@ -134,7 +134,10 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         ExternalMassStorage,
         Bluetooth = BLUETOOTH,
         // Names the internet connector uses.
-        WiMAX, MBADapter
+        WiMAX, MBADapter,
+        // Names that the widgets use.
+        USB,
+        Asus,
     }
 
     public enum OpenState
@@ -146,7 +149,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         // Names the CalleVex.UI code uses.
         Connected,
         // Names the internet connector uses.
-        Ready
+        Ready,
+        // Names that the widgets use.
+        OPEN,
     }
 
     public enum TargetMode
@@ -276,7 +281,14 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         ROM,
         DRIVEMemory,
         External_Strage,
-        MY_PHONE
+        MY_PHONE,
+        // Names that the widgets use.
+        UMS,
+        SingleMemory,
+        DualMemory,
+        SECURITY_PHONE_MEMORY,
+        PHONE_MEMORY,
+        SD_MEMORY,
     }
 
     // 현재 기기로 불가능한 Error Code는 이곳에 기입한다.
@@ -421,7 +433,10 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         // Names that the device data service uses.
         LockLocked,
         // Names the CalleVex.UI code uses.
-        Lost
+        Lost,
+        // Names that the widgets use.
+        IsDeviceLock,
+        PHONE_LOCKED,
     }
 
     public enum LockResponseInfo
