@@ -107,8 +107,8 @@ namespace CalleVex.UI.Events
         MainWindow = MainStage,
         // Names the widget code uses: the contents manager, the main stage's My Computer, the
         // CD burn widget's cloud registration and the thumbnail list.
-        CLOUD_CDBURN,
-        THUMBNAIL_VLIST,
+        CLOUD_CDBURN = MAIN + 1,
+        THUMBNAIL_VLIST = MAIN + 2,
         CONTENTSMANAGER = Widget_ContentsManager,
         MYCOMPUTER = MainStage
     }

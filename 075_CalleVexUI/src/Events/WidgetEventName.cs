@@ -247,10 +247,10 @@ namespace CalleVex.UI.Events
         // short block of global input, and aliases of PopupMyComputer and RefreshContentsMgr.
         CDR_REGIST_MANAGER,
         INPUT_INHIBITION,
-        MYCOMPUTER_OPEN_BYPATH = PopupMyComputer,
-        CONTENTSMANAGER_REFRESH = RefreshContentsMgr,
         // Names that the widgets use.
         IsChangedView,
         REFRESH_DEVICE_BROWSER,
+        MYCOMPUTER_OPEN_BYPATH = PopupMyComputer,
+        CONTENTSMANAGER_REFRESH = RefreshContentsMgr,
     }
 }

@@ -65,7 +65,7 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         MyDiary,
         FILE = FILE_OPEN,
         // Names that the device data service uses.
-        APPS_DATA,
+        APPS_DATA = MyDiary + 1,
         APPS_INSTALL,
         APPS_SYNC,
         InternetCalendar,

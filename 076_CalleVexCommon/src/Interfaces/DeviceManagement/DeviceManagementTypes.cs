@@ -134,7 +134,7 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         ExternalMassStorage,
         Bluetooth = BLUETOOTH,
         // Names the internet connector uses.
-        WiMAX, MBADapter,
+        WiMAX = ExternalMassStorage + 1, MBADapter,
         // Names that the widgets use.
         USB,
         Asus,
