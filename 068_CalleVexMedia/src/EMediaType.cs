@@ -182,6 +182,11 @@ namespace CalleVex.Media
         IMAGE_URL               = 0x04000200,
         IMAGE_XWEBARCHIVE       = 0x04000400,
         IMAGE_ANDPAGE           = 0x04000800,
+        // Names that the message viewer uses.
+        Sound = MT_AUDIO,
+        Audio = MT_AUDIO,
+        Video = MT_VIDEO,
+        Image = MT_PHOTO
     }
     #endregion
 }

@@ -11,6 +11,7 @@ using System.IO;
 using CalleVex.Common.Util;
 using CalleVex.UI.Events;
 using System.Collections;
+using CalleVex.Media;
 using CalleVex.UI.Common;
 
 namespace CalleVex.Widget.MessageViewer
@@ -68,7 +69,7 @@ namespace CalleVex.Widget.MessageViewer
             set
             {
                 // FileType is a flag set, so this checks the Image bit alone.
-                if ((value.FileType & DragFileType.Image) == DragFileType.Image)
+                if ((value.FileType & EMediaType.Image) == EMediaType.Image)
                 {
                     ui_tbkImageSize.Visibility = Visibility.Visible;
                     // This reads the resolution from the image control, so that control's list
@@ -362,7 +363,7 @@ namespace CalleVex.Widget.MessageViewer
 
             // .amr and .qcp files count as sound even without the Sound flag; only these exact
             // upper and lower case forms match.
-            if ((file.FileType & DragFileType.Sound) == DragFileType.Sound
+            if ((file.FileType & EMediaType.Sound) == EMediaType.Sound
                 || tempFile.Extension == ".amr" || tempFile.Extension == ".qcp"
                 || tempFile.Extension == ".AMR" || tempFile.Extension == ".QCP")
             {
@@ -372,7 +373,7 @@ namespace CalleVex.Widget.MessageViewer
 
                 FileInfo = file;
             }
-            else if ((file.FileType & DragFileType.Video) == DragFileType.Video)
+            else if ((file.FileType & EMediaType.Video) == EMediaType.Video)
             {
                 // This text is replaced right after by the "Video" title.
                 ui_tbkTitle.Text = Res.CMN_Sound;
@@ -382,7 +383,7 @@ namespace CalleVex.Widget.MessageViewer
 
                 FileInfo = file;
             }
-            else if ((file.FileType & DragFileType.Image) == DragFileType.Image)
+            else if ((file.FileType & EMediaType.Image) == EMediaType.Image)
             {
                 ui_ImagePlayer.Visibility = Visibility.Visible  ;
                 ui_iicContent.ImageItemList = tempArray;

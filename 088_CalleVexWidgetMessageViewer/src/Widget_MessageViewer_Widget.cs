@@ -3,7 +3,6 @@ using System.IO;
 using System.Windows;
 using System.Windows.Media.Imaging;
 using CalleVex.Common;
-using CalleVex.Common.Log;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Events;

@@ -11,6 +11,7 @@ using CalleVex.Common.Data;
 using CalleVex.Common.Resources;
 using CalleVex.Media;
 using CalleVex.Services.DeviceDataServiceImpl;
+using CalleVex.Common.Util;
 using CalleVex.UI.Common;
 
 namespace CalleVex.Widget.MessageViewer

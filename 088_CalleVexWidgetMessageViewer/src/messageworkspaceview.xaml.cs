@@ -11,7 +11,7 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using CalleVex.Common.Data;
 using CalleVex.Common.Resources;
-using CalleVex.UI.CategoryFilter;
+using CalleVex.Common.Util;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;

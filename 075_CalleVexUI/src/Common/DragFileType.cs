@@ -16,6 +16,8 @@ namespace CalleVex.UI.Common
         UnKnown,
         // Names the CalleVex.UI code uses.
         ect,
-        Contents
+        Contents,
+        // Names that the message viewer uses.
+        MessageDataType
     }
 }

@@ -28,7 +28,11 @@ namespace CalleVex.UI.Common
         { None, GuideView, ContentView, PasswordView }
 
         public enum ActionType
-        { None, Load, Save, Close, ChangeService }
+        { None, Load, Save, Close, ChangeService,
+            // Names that the message viewer uses.
+            CloseWorkspaceResponse,
+            SaveFile
+        }
 
         public enum ModeType
         { None, Normal, EasyStart, UnitTest }

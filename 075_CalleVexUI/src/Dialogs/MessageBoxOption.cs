@@ -13,6 +13,10 @@ namespace CalleVex.UI.Dialogs
         YESNO,
         YESNOCANCEL,
         ALLYESNO,
-        EXITCANCEL
+        EXITCANCEL,
+        // Names that the message viewer uses.
+        YesNo = YESNO,
+        YesNoCancel = YESNOCANCEL,
+        Close = OK
     }
 }

@@ -107,6 +107,10 @@ namespace CalleVex.UI.Dialogs
             Release = 1,
             Modify,
             None,
+            // Names that the message viewer uses.
+            ReleasePassword = Release,
+            ChangePassword = Modify,
+            Cancel = None
         }
 
         public static PasswordChangeType PasswordChangePopupWindow(object owner, string password)

@@ -42,7 +42,14 @@ namespace CalleVex.UI.Dialogs
             /// <summary>
             /// 通常メッセージ
             /// </summary>
-            NORMAL = 4
+            NORMAL = 4,
+            // Names that the message viewer uses.
+            Error = ERROR,
+            Warning = WARNING,
+            Info = NORMAL,
+            INFO = NORMAL,
+            Information = NORMAL,
+            Question = QUESTION
         };
         #endregion
 

@@ -11,6 +11,9 @@ namespace CalleVex.UI.Dialogs {
         Timetable,
         Memo,
         // Names the CalleVex.UI code uses.
-        Default
+        Default,
+        // Names that the message viewer uses.
+        MESSAGE = MessageViewer,
+        App_Message = MessageViewer
     };
 }

@@ -94,6 +94,10 @@ namespace CalleVex.UI.Events
         /// <summary>
         /// Last member, so adding names after it keeps every earlier value stable.
         /// </summary>
-        DeviceBrowser
+        DeviceBrowser,
+        // Names that the message viewer uses.
+        MessageViewer,
+        MessageEditor,
+        Shell
     }
 }

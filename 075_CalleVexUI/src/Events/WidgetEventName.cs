@@ -234,6 +234,9 @@ namespace CalleVex.UI.Events
         /// <summary>
         /// Last member, so adding names after it leaves all existing values unchanged.
         /// </summary>
-        CheckPimsWidgetActive
+        CheckPimsWidgetActive,
+        // Names that the message viewer uses.
+        MessageReSendRequest,
+        EditMessage
     }
 }

@@ -14,6 +14,9 @@ namespace CalleVex.Common.Data
         READ_ONRY,
         DISABLE_DEL,
         HIDDEN,
-        LOCK
+        LOCK,
+        // Names that the message viewer uses.
+        NONE = NORMAL,
+        RO = READ_ONRY
     }
 }

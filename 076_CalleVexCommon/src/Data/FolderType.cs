@@ -16,5 +16,15 @@ namespace CalleVex.Common.Data
         // Names that the device data service (024/107) uses.
         MYFOLDER = 7,
         NONE = 8,
+        // Names that the message viewer uses.
+        Inbox = INBOX,
+        SENTBOX = SENT,
+        SENTITEMS = SENT,
+        Sent = SENT,
+        DRAFTBOX = DRAFT,
+        DRAFTS = DRAFT,
+        Draft = DRAFT,
+        RESERVEDBOX = RESERVED,
+        Reserved = RESERVED
     }
 }

@@ -9,5 +9,7 @@ namespace CalleVex.Common.Data
         EMS,
         SOS,
         DeliveryReport,
+        // Names that the message viewer uses.
+        TYPE_DEVREPORT = DeliveryReport
     }
 }

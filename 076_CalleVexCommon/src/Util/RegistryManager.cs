@@ -305,6 +305,19 @@ namespace CalleVex.Common.Util
             set { SetFlag("IsDeviceConectionInfoPopupEnabled", value); }
         }
 
+        /// <summary>
+        /// Whether the "do not ask later" box of a widget's notice popup was checked.
+        /// </summary>
+        public static bool? IsNotAskLaterPopupValue(string widgetName)
+        {
+            return GetFlag("NotAskLaterPopup" + widgetName, false);
+        }
+
+        public static void SetNotAskLaterPopupValue(string widgetName, bool value)
+        {
+            SetFlag("NotAskLaterPopup" + widgetName, value);
+        }
+
         public static bool IsAndroidPatternLockSaved
         {
             get { return GetFlag("IsAndroidPatternLockSaved", false); }

@@ -686,12 +686,12 @@ namespace CalleVex.Widget.MessageViewer.ViewModel
                         int index = 0;
                         // Each distinct folder path gets one entry, in order of first appearance.
                         // A repeated path only increments the count of its existing entry.
-                        foreach (MyFolderDisplayData data in MyFolderPaths)
+                        foreach (MyFolderDisplayData folderData in MyFolderPaths)
                         {
-                            if (data.FolderPath == info.MyFolder_Path)
+                            if (folderData.FolderPath == info.MyFolder_Path)
                             {
                                 hasPath = true;
-                                index = MyFolderPaths.IndexOf(data);
+                                index = MyFolderPaths.IndexOf(folderData);
                                 break;
                             }
                         }
@@ -737,7 +737,7 @@ namespace CalleVex.Widget.MessageViewer.ViewModel
                     {
                         System.Windows.Application.Current.Dispatcher.BeginInvoke(
                             System.Windows.Threading.DispatcherPriority.Normal,
-                            (Action)(() =>
+                            (System.Action)(() =>
                             {
                                 // The branches are checked in order, so only one notice appears.
                                 // It is picked by whether MMS and personal folders are available.
@@ -751,7 +751,7 @@ namespace CalleVex.Widget.MessageViewer.ViewModel
                                         string.Empty,
                                         MessageBoxOption.OK,
                                         Res.CMN_Confirm,
-                                        ref _isNotShowAlertPopupChecked,
+                                        out _isNotShowAlertPopupChecked,
                                         true,
                                         Res.IEW_DONTSEEANYMORE
                                         );
@@ -766,7 +766,7 @@ namespace CalleVex.Widget.MessageViewer.ViewModel
                                     string.Empty,
                                     MessageBoxOption.OK,
                                     Res.CMN_Confirm,
-                                    ref _isNotShowAlertPopupChecked,
+                                    out _isNotShowAlertPopupChecked,
                                     true,
                                     Res.IEW_DONTSEEANYMORE
                                     );
@@ -781,7 +781,7 @@ namespace CalleVex.Widget.MessageViewer.ViewModel
                                         string.Empty,
                                         MessageBoxOption.OK,
                                         Res.CMN_Confirm,
-                                        ref _isNotShowAlertPopupChecked,
+                                        out _isNotShowAlertPopupChecked,
                                         true,
                                         Res.IEW_DONTSEEANYMORE
                                         );

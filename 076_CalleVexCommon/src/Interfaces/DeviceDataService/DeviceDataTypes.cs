@@ -130,7 +130,11 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         Screening,
         Restoring,
         Cancelled,
-        Delete
+        Delete,
+        // Names that the message viewer uses.
+        FAIL_ACCESS,
+        Sleep,
+        Wakeup
     }
 
     /// <summary>

@@ -160,7 +160,11 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         NOTSAVEALL,
         OK,
         SAVEALL,
-        UPDATE
+        UPDATE,
+        // Names that the message viewer uses.
+        CloseAnywayClose,
+        AbortClose,
+        RequestedClose
     }
 
     public enum BackupRestoreMode
