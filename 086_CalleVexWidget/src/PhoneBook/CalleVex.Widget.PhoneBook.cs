@@ -7,12 +7,9 @@ using System.Windows.Threading;
 
 using CalleVex.Common;
 using CalleVex.Common.Data;
-using CalleVex.Common.Interfaces.DataServices;
 using CalleVex.Common.Interfaces.DeviceDataService;
-using CalleVex.Common.Interfaces.WidgetManagement;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Util;
-using CalleVex.Common.Util.LogUtil;
 
 using CalleVex.UI;
 using CalleVex.UI.Common;

@@ -7,7 +7,6 @@ using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
-using CalleVex.UI.Util;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common;
 using CalleVex.Widget.PhoneBook.View;

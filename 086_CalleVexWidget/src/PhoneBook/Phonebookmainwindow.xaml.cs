@@ -1,7 +1,6 @@
 using CalleVex.Common;
 using CalleVex.UI;
 using CalleVex.UI.Controls;
-using CalleVex.UI.Controls.Settings;
 using CalleVex.UI.Events;
 using System.Windows;
 using System.Windows.Controls;

@@ -6,7 +6,6 @@ using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
-using CalleVex.Widget.PhoneBook.UI.Views;
 using System;
 using System.Collections.Generic;
 using System.Windows;

@@ -12,7 +12,6 @@ using System.ComponentModel;
 using System.Windows.Media.Animation;
 using CalleVex.Common;
 using CalleVex.UI.Controls;
-using CalleVex.UI.Controls.Settings;
 
 using UU = CalleVex.Common.Util;
 using System.Drawing.Imaging;

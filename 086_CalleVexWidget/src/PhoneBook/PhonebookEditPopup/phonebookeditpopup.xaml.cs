@@ -13,7 +13,7 @@ using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Resources;
 using CalleVex.Widget.PhoneBook.ViewModel;
 using CalleVex.Widget.PhonebookEditPopup;
-using CalleVex.UI.Dialogs.TypedMessagePanel;
+using static CalleVex.UI.Dialogs.TypedMessagePanel;
 using System.Windows.Media;
 
 namespace CalleVex.Widget.PhoneBook.PhonebookEditPopup

@@ -12,7 +12,6 @@ using CalleVex.Common.Resources;
 using CalleVex.UI.Events;
 using CalleVex.Widget.PhoneBook.View;
 
-using CalleVex.Widget.PhoneBook.Model;
 
 
 namespace CalleVex.Widget.PhoneBook.PhonebookWidgetPopup

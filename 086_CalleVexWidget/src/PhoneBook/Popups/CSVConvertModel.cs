@@ -6,13 +6,11 @@ using CalleVex.Common.Util.CSVUtil;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Data;
 using CalleVex.Common.Util;
-using CalleVex.Widget.PhoneBook.Component;
 using System.Windows.Data;
 using System.Text;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
-using CalleVex.UI.Popups;
 
 namespace CalleVex.Widget.PhoneBook.Popups
 {

@@ -4,9 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 
-using CalleVex.Common.Const;
 using CalleVex.Common.Data;
-using CalleVex.Common.Util.LogUtil;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Events;

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Windows.Data;
-using CalleVex.Common.Interfaces.WidgetInterface;
-using CalleVex.Common.Interfaces.RegistryFunction;
 using CalleVex.Common.Interfaces.DeviceDataService;
 
 namespace CalleVex.Widget.PhoneBook.View

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Data;
-using CalleVex.Common.Interfaces.WidgetInterface;
 using CalleVex.Common.Interfaces.DeviceDataService;
 
 namespace CalleVex.Widget.PhoneBook.View

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 
-using CalleVex.UI.Extensions;
 using CalleVex.UI.Events;
 using CalleVex.Widget.PhoneBook.ViewModel;
 

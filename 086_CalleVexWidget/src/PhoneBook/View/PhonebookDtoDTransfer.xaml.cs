@@ -11,7 +11,6 @@ using CalleVex.Common.Util;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Events;
-using CalleVex.UI.Resources;
 using CalleVex.Widget.PhoneBook.ViewModel;
 
 #endregion

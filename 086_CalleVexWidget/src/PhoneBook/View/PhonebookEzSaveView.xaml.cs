@@ -7,13 +7,13 @@ using System.Windows.Threading;
 using CalleVex.Common.Data;
 using CalleVex.Common.Interfaces;
 using CalleVex.Common.Interfaces.DeviceDataService;
-using CalleVex.Common.Model;
+using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Util;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
+using CalleVex.UI.Controls.PIMs;
 using CalleVex.UI.Events;
-using CalleVex.Widget.PhoneBook.Service;
 using CalleVex.Widget.PhoneBook.ViewModel;
 
 namespace CalleVex.Widget.PhoneBook.View

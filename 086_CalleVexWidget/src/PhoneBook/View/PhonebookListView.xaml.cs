@@ -20,13 +20,8 @@ using CalleVex.UI.Dialogs;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Common;
 using CalleVex.Common.Util;
-using CalleVex.Common.UI.Core.ModelView.Base;
-using CalleVex.Common.Util.Comparer;
 using CalleVex.Services.DeviceDataServiceImpl;
 using CalleVex.Services.DeviceDataServiceImpl.Phonebook;
-using CalleVex.UI.Common.Resources;
-using CalleVex.UI.Controls.ThunderCustom;
-using CalleVex.UI.Common.Resources.Framework;
 
 namespace CalleVex.Widget.PhoneBook.View
 {

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using CalleVex.Common.Data;
-using CalleVex.Common.UIMessage;
 using CalleVex.UI.Common;
-using CalleVex.Widget.PhoneBook.Model;
 
 using System.ComponentModel;
 

@@ -16,7 +16,6 @@ namespace CalleVex.Widget.PhoneBook.ViewModel
     using CalleVex.Common.Interfaces.DeviceManagement;
     using CalleVex.Common.Resources;
     using CalleVex.Common.Util;
-    using CalleVex.Services.DeviceDataServiceImpl.DeviceManagement;
     using CalleVex.Services.DeviceDataServiceImpl.Phonebook;
     using CalleVex.UI.Common;
     using CalleVex.UI.Controls;
@@ -28,7 +27,6 @@ namespace CalleVex.Widget.PhoneBook.ViewModel
     using System.Windows;
     using System.Windows.Input;
     using System.Windows.Threading;
-    using Container = CalleVex.Common.Container;
 
     /// <summary>
     /// Logic of Phonebook list

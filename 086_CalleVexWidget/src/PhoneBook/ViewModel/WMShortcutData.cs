@@ -2,8 +2,6 @@ using System.Windows;
 using System.Windows.Threading;
 
 using CalleVex.Common.Interfaces.DeviceDataService;
-using CalleVex.Common.Interfaces.RegistryFunction;
-using CalleVex.Common.Interfaces.WidgetInterface;
 using  CalleVex.Common;
 using  CalleVex.Common.Interfaces;
 using  CalleVex.UI.Controls;

@@ -1,5 +1,4 @@
 using CalleVex.Widget.PhoneBook.Data;
-using CalleVex.Widget.PhoneBook.UI.Views.TestView;
 using System.Windows;
 using System.Windows.Controls;
 
