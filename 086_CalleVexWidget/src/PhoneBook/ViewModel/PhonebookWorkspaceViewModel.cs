@@ -1518,6 +1518,9 @@ namespace CalleVex.Widget.PhoneBook.ViewModel
 
         private void DoExport(object sender, DoWorkEventArgs e)
         {
+            // CSVUtil writes with its Encoding, which nothing else sets here; the device data
+            // service saves CSV with the system default the same way.
+            csvUtil.Encoding = System.Text.Encoding.Default;
             csvUtil.Export(ContentViewModel.Repository, exportPath);
         }
 
