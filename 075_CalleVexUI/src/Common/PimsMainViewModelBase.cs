@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows.Data;
 
+using CalleVex.Common.Interfaces.DeviceDataService;
 using CalleVex.Common.Util;
 using CalleVex.UI.Dialogs;
 
@@ -30,6 +31,8 @@ namespace CalleVex.UI.Common
         public event EventHandler CloseHanlder;
 
         private ObservableCollection<PimsWorkspaceViewModel> _workspaces;
+
+        private bool _isClosePending = false;
 
         protected PimsMainViewModelBase(IPimsWidget pimsWidget)
         {
@@ -140,38 +143,56 @@ namespace CalleVex.UI.Common
                 theOtherOne.IsDataChanged = false;
                 theOtherOne.CurrentService = args.service;
             }
+            else if (args.action == PimsWorkspaceViewModel.ActionType.SaveFile)
+            {
+                args.service.RequestSaveData(args.data);
+            }
         }
 
         /// <summary>
-        /// A workspace reports a finished action; the derived view models show its outcome.
+        /// A workspace reports a finished action; the derived view models show its outcome. Here
+        /// only the answer to a close request is handled.
         /// </summary>
         protected virtual void OnWorkSpaceResponse(object sender, EventArgs e)
         {
             PimsWorkspaceViewModel.LocalEventArgs args = e as PimsWorkspaceViewModel.LocalEventArgs;
-            PimsWorkspaceViewModel workspace = sender as PimsWorkspaceViewModel;
-            if (args != null && workspace != null && args.service != null)
+            if (args != null && args.action == PimsWorkspaceViewModel.ActionType.CloseWorkspaceResponse)
             {
-                workspace.SetService(args.service);
+                // A close that waited for a save or an answer goes on now.
+                if (_isClosePending && args.closingResponse != ClosingResponseType.AbortClose)
+                {
+                    _isClosePending = false;
+                    EventHandler handler = CloseHanlder;
+                    if (handler != null)
+                    {
+                        handler(this, EventArgs.Empty);
+                    }
+                }
             }
         }
 
         /// <summary>
-        /// True when every workspace may close; the workspaces are then released.
+        /// Asks each workspace to close. True when all may close now; false when one cancels, or
+        /// when one first saves, in which case its CloseWorkspaceResponse closes the widget later.
         /// </summary>
         public virtual bool OnCloseWidget()
         {
+            bool pending = false;
             foreach (PimsWorkspaceViewModel workspace in Workspaces)
             {
-                if (!workspace.CanClose)
+                ClosingResponseType result = workspace.RequstClose();
+                if (result == ClosingResponseType.Cancel || result == ClosingResponseType.AbortClose)
                 {
+                    _isClosePending = false;
                     return false;
                 }
+                if (result == ClosingResponseType.Save || result == ClosingResponseType.RequestedClose)
+                {
+                    pending = true;
+                }
             }
-            foreach (PimsWorkspaceViewModel workspace in Workspaces)
-            {
-                workspace.Dispose();
-            }
-            return true;
+            _isClosePending = pending;
+            return !pending;
         }
 
         protected void Log()
