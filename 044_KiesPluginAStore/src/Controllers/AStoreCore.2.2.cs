@@ -3,15 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Xml.Linq;
-using Kies.Plugin.AStore.Common.Utils;
 using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Controllers.Engines;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 
 namespace Kies.Plugin.AStore.Controllers
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     public abstract partial class AStoreCore
     {
 

@@ -11,6 +11,7 @@ namespace Kies.Plugin.AStore.Controllers
         CYBERCASH_NOT_REGISTERED,
         PPC_REGISTERED,
         PPC_NOT_REGISTERED,
+        NONE
     }
 
     public enum AStoreDataRepository
@@ -80,7 +81,9 @@ namespace Kies.Plugin.AStore.Controllers
         /// </summary>
         ConflictAcount,
         ChangeStore,
-        CheckPlatformVer
+        CheckPlatformVer,
+        ChangeStoreAskSignOut,
+        StoreChange
     }
 
     public enum AStoreMyDownFilter
@@ -145,5 +148,23 @@ namespace Kies.Plugin.AStore.Controllers
         HomeInit
     }
 
-    
+    /// <summary>
+    /// How a layer popup is framed: with a title bar (with or without its close button), without
+    /// one over the whole area, or as the promotion popup.
+    /// </summary>
+    public enum LayerPopupStyle
+    {
+        Title,
+        TitleNonClose,
+        NonTitleFull,
+        Promotion
+    }
+
+    /// <summary>
+    /// The kind of option detail a direct navigation opens. No caller names a value yet.
+    /// </summary>
+    public enum AStoreOptionNormalType
+    {
+    }
+
 }

@@ -4,14 +4,10 @@ using System.Windows;
 using System.Windows.Input;
 
 using Kies.MVVM;
-using Kies.UI.MVVM;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Models;
-using Kies.System;
 using Kies.Plugin.AStore.Controllers.Commons;
 using Kies.Plugin.AStore.Controllers.Utils;
-using Kies.Plugin.AStore.Models.CommonResource;
-using Kies.Plugin.AStore.Models.Device;
 
 using System.Diagnostics;
 using System.ComponentModel;
@@ -21,6 +17,7 @@ using System.Web;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// 상세정보를 보여주는 프레임
     /// </summary>

@@ -9,10 +9,10 @@ using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.MVVM;
 using System.Xml.Linq;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     public class PersonalProfileViewModel : PageViewModelBase
     {
         RelayCommand _moveProfileModifyCommand;
@@ -238,7 +238,7 @@ namespace Kies.Plugin.AStore.ViewModels
             try
             {
                 // A null xDoc or missing root ends up in the catch below and is only logged.
-                resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
                 switch (resultCode)
                 {
                     //성공

@@ -17,6 +17,8 @@ namespace CalleVex.UI.Common
         // Names the CalleVex.UI code uses.
         ect,
         Contents,
+        // Name the video converter uses for files of the PC.
+        FILE = FSO,
         // Names that the message viewer uses.
         MessageDataType
     }

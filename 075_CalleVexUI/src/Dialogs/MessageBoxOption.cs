@@ -14,8 +14,12 @@ namespace CalleVex.UI.Dialogs
         YESNOCANCEL,
         ALLYESNO,
         EXITCANCEL,
-        // Names that the message viewer uses.
+        // Names the video converter uses.
+        None = OK,
+        Normal = OK,
+        OKCancel = OKCANCEL,
         YesNo = YESNO,
+        // Names that the message viewer uses.
         YesNoCancel = YESNOCANCEL,
         Close = OK
     }

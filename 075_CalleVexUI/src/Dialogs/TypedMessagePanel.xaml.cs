@@ -43,9 +43,12 @@ namespace CalleVex.UI.Dialogs
             /// 通常メッセージ
             /// </summary>
             NORMAL = 4,
+            // Names the video converter uses.
+            Alert = ERROR,
+            Warning = WARNING,
+            Confirm = CONFIRM,
             // Names that the message viewer uses.
             Error = ERROR,
-            Warning = WARNING,
             Info = NORMAL,
             INFO = NORMAL,
             Information = NORMAL,

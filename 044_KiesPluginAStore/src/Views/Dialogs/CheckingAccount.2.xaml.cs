@@ -1,3 +1,4 @@
+using Kies.Plugin.AStore.Models;
 namespace Kies.Plugin.AStore.Views.Dialogs
 {
 	using System;
@@ -6,8 +7,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
 	using System.Xml.Linq;
 	using Kies.Plugin.AStore.Controllers;
 	using Kies.Plugin.AStore.Controllers.Utils;
-	using Kies.Plugin.AStore.Models;
-	using Kies.Plugin.AStore.Models.CommonResource;
+	using static Kies.Plugin.AStore.Models.CommonResource;
 	using Kies.UI.Dialogs;
 
 	/// <summary>
@@ -24,12 +24,12 @@ namespace Kies.Plugin.AStore.Views.Dialogs
 
 			if (xDoc != null)
 			{
-				resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+				resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
 
 				switch (resultCode)
 				{
 					case "0":
-						string balance = AStoreUtil.GetElementValue(xDoc.Root, "balance");
+						string balance = AStoreXmlUtil.GetElementValue(xDoc.Root, "balance");
 						this.ShowBalance(balance);
 						break;
 

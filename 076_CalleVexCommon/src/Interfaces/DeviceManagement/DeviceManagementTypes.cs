@@ -22,7 +22,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         // Names the CalleVex.UI code uses.
         BULK_FILE_BROWSER,
         Connectivity,
-        COMBO
+        COMBO,
+        // Names the easy start widget uses.
+        Symphony
     }
 
     public enum ConnectionMode
@@ -124,7 +126,15 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         LibMtp,
         DOWNLOAD,
         BOOT,
-        OBEX_MTP
+        OBEX_MTP,
+        // Names the video converter uses.
+        ManualLink,
+        FileSystem,
+        InternalMassStorage,
+        ExternalMassStorage,
+        Bluetooth = BLUETOOTH,
+        // Names the internet connector uses.
+        WiMAX, MBADapter
     }
 
     public enum OpenState
@@ -134,7 +144,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Closing,
         Closed,
         // Names the CalleVex.UI code uses.
-        Connected
+        Connected,
+        // Names the internet connector uses.
+        Ready
     }
 
     public enum TargetMode
@@ -213,7 +225,11 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         ExternalSD,
         ExternalAP,
         Generic,
-        USB
+        USB,
+        // Name the video converter uses.
+        CDROM,
+        // Names the internet connector uses.
+        Modem
     }
 
     public enum TypeOfAppName
@@ -356,7 +372,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         NotIdle,
         ConnectionLock,
         ConnectionUnlock,
-        IDevice_Disconnected
+        IDevice_Disconnected,
+        // Names the internet connector uses.
+        Normal, Unplugged
     }
 
     /// <summary>
@@ -433,7 +451,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         SORT_DEVICE,
         // Names the CalleVex.UI code uses.
         SmartPhone,
-        Kookpan
+        Kookpan,
+        // Names the internet connector uses.
+        TabletPC
     }
 
     public enum DeviceConnectionOperation
@@ -451,7 +471,8 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Processing,
         Backup,
         BackupRestore,
-        FileOperation
+        FileOperation,
+        Converting
     }    
 
     public enum DisconnectionOrigin
@@ -470,7 +491,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         DeviceSecurityWindow,
         Device,
         PhoneManagerPC,
-        PHYSICAL_CABLE
+        PHYSICAL_CABLE,
+        // Names the internet connector uses.
+        NoWhere
     }
 
     public enum DeviceConnectionErrorCode
@@ -502,7 +525,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         TrasferableFromOtherWidget,
         Connected,
         CLOSED,
-        DEVICE_IN_LOCK_MODE
+        DEVICE_IN_LOCK_MODE,
+        // Names the internet connector uses.
+        Normal, CannotOpen
     }
 
     public enum ModechangeMode
