@@ -195,6 +195,11 @@ namespace CalleVex.Media
         None                    = MT_UNKNOWN,
         Music                   = MT_AUDIO,
         MUSIC                   = MT_AUDIO,
+        // Names that the message viewer uses.
+        Sound = MT_AUDIO,
+        Audio = MT_AUDIO,
+        Video = MT_VIDEO,
+        Image = MT_PHOTO
     }
     #endregion
 }

@@ -18,6 +18,8 @@ namespace CalleVex.UI.Common
         ect,
         Contents,
         // Name the video converter uses for files of the PC.
-        FILE = FSO
+        FILE = FSO,
+        // Names that the message viewer uses.
+        MessageDataType
     }
 }

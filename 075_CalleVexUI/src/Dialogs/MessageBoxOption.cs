@@ -26,5 +26,7 @@ namespace CalleVex.UI.Dialogs
         YesNo = YESNO,
         // Names that the widgets use.
         YesNoCancel = YESNOCANCEL,
+        // Names that the message viewer uses.
+        Close = OK
     }
 }

@@ -112,6 +112,9 @@ namespace CalleVex.UI.Dialogs
             INPUTDATA,
             ReleasePassword,
             ApplyPassword,
+            // Names that the message viewer uses.
+            ChangePassword = Modify,
+            Cancel = None
         }
 
         public static PasswordChangeType PasswordChangePopupWindow(object owner, string password)

@@ -57,6 +57,9 @@ namespace CalleVex.UI.Dialogs
             Message = NORMAL,
             // Names that the widgets use.
             MSG_WARNING = WARNING,
+            // Names that the message viewer uses.
+            Info = NORMAL,
+            INFO = NORMAL,
         };
         #endregion
 

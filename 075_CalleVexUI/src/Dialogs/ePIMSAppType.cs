@@ -17,5 +17,8 @@ namespace CalleVex.UI.Dialogs {
         DEVICE,
         STARTSCREEN,
         SCH = Schedule,
+        // Names that the message viewer uses.
+        MESSAGE = MessageViewer,
+        App_Message = MessageViewer
     };
 }

@@ -110,6 +110,10 @@ namespace CalleVex.UI.Events
         CLOUD_CDBURN = MAIN + 1,
         THUMBNAIL_VLIST = MAIN + 2,
         CONTENTSMANAGER = Widget_ContentsManager,
-        MYCOMPUTER = MainStage
+        MYCOMPUTER = MainStage,
+        // Names that the message viewer uses.
+        MessageViewer,
+        MessageEditor,
+        Shell
     }
 }

@@ -252,5 +252,8 @@ namespace CalleVex.UI.Events
         REFRESH_DEVICE_BROWSER,
         MYCOMPUTER_OPEN_BYPATH = PopupMyComputer,
         CONTENTSMANAGER_REFRESH = RefreshContentsMgr,
+        // Names that the message viewer uses.
+        MessageReSendRequest,
+        EditMessage
     }
 }

@@ -599,6 +599,8 @@ namespace CalleVex.Common.Util
         // Names that the widgets use.
         TIMETABLE,
         FEATURE_TYPE_MYDIARY,
+        // Names that the message viewer uses.
+        SMS_MMS = PROFILECATEGORY_DEVICE_MMS
     };
 
     public enum ViewerType

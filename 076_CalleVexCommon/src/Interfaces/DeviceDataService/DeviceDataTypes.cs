@@ -155,6 +155,10 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         NONE = None,
         LOADING = Loading,
         LOADED = Loaded,
+        // Names that the message viewer uses.
+        FAIL_ACCESS,
+        Sleep,
+        Wakeup
     }
 
     /// <summary>

@@ -165,6 +165,10 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         Completed,
         Canceled,
         CLOSED_NOT_SAVED,
+        // Names that the message viewer uses.
+        CloseAnywayClose,
+        AbortClose,
+        RequestedClose
     }
 
     public enum BackupRestoreMode
