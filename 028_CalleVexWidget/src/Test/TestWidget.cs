@@ -1,4 +1,3 @@
-using CalleVex.UI.ViewModels;
 using System.Windows;
 using CalleVex.UI.Controls;
 
