@@ -14,13 +14,10 @@ using CalleVex.Common.Data;
 using CalleVex.Common.Resources;
 using CalleVex.Media;
 using CalleVex.Widget.ImageViewer;
-using CalleVex.Services.UIServiceImpl;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Common;
 using CalleVex.UI.Dialogs;
-using CalleVex.UI.Data;
 using CalleVex.UI.Events;
-using CalleVex.UI.DVMTransferNotification;
 using System.Windows.Threading;
 
 namespace CalleVex.Widget

@@ -8,17 +8,13 @@ namespace CalleVex.Widget
     using CalleVex.Common.Resources;
     using CalleVex.Common.Data;
     using CalleVex.Media;
-    using CalleVex.Media.Animation;
     using CalleVex.Services.FileServiceImpl;
 
     using CalleVex.UI;
     using CalleVex.UI.Controls;
-    using CalleVex.UI.ConfigurationWindow;
     using CalleVex.UI.Events;
-    using CalleVex.UI.Service.Printing;
 
     using CalleVex.Widget.ImageViewer;
-    using CalleVex.Widget.ImageViewer.Services;
     using System.Data;
     using System.Windows;
     using System.Windows.Controls;

@@ -19,18 +19,14 @@ using System.Text.RegularExpressions;
 
 using CalleVex.UI;
 using CalleVex.UI.Common;
-using CalleVex.UI.Config;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
-using CalleVex.UI.Effects;
 using CalleVex.UI.Events;
 using CalleVex.Common.Util;
 using CalleVex.Media;
 using CalleVex.Services.FileServiceImpl;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Data;
-using CalleVex.Common.Data.Entity;
-using CalleVex.UI.Tips;
 
 namespace CalleVex.Widget
 {

@@ -10,7 +10,6 @@ using System.Windows.Threading;
 using CalleVex.UI;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Controls;
-using CalleVex.UI.Converters;
 using CalleVex.UI.Events;
 
 using CalleVex.Common;
@@ -19,12 +18,9 @@ using CalleVex.Common.Data;
 using CalleVex.Common.Resources;
 
 using CalleVex.Services;
-using CalleVex.Services.FileService;
 using CalleVex.Services.FileServiceImpl;
-using CalleVex.Services.Transfer;
 
 using CalleVex.Media;
-using CalleVex.Widget.ImageViewer.ImageModules;
 using ImageViewer = CalleVex.Widget.ImageViewer;
 
 namespace CalleVex.Widget

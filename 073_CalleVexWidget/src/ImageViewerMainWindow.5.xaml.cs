@@ -12,7 +12,6 @@ using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using Microsoft.Win32;
 using CalleVex.Common;
-using CalleVex.Common.Conditions;
 using CalleVex.Common.Data;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Util;

@@ -13,7 +13,6 @@ using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
-using CalleVex.Services.Interface;
 using CalleVex.Common.Data;
 using CalleVex.Common.Util;
 using CalleVex.Media;

@@ -13,16 +13,12 @@ using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using CalleVex.Common.Data;
 using CalleVex.Common.Interfaces.FileService;
-using CalleVex.Common.Media;
 using CalleVex.Common.Resources;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
-using CalleVex.UI.Resources;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
-using CommonServiceLocator.StaticServiceLocatorSample;
-using CommonServiceLocatorSample;
 using System.Diagnostics.CodeAnalysis;
 using CalleVex.Common.Interfaces.DeviceManagement;
 

@@ -16,17 +16,13 @@ using System.Printing;
 using System.Windows.Xps;
 using System.Windows.Xps.Packaging;
 
-using CalleVex.Common.Media;
 using CalleVex.Media;
-using CalleVex.UI.ImageViewer;
 using CalleVex.Common.Data;
 using CalleVex.Common.Util;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
-using CalleVex.Widget.Common;
-using CalleVex.UI.Common.BasisManagement;
 using CalleVex.Media.MetaData;
 using CalleVex.Common.Interfaces.FileService;
 using CalleVex.Services.FileServiceImpl;

@@ -4,12 +4,10 @@ namespace CalleVex.Widget
 
     using CalleVex.Common;
     using CalleVex.Common.Data;
-    using CalleVex.Common.Extensions;
     using CalleVex.Common.Interfaces;
     using CalleVex.Common.Interfaces.FileService;
     using CalleVex.Common.Resources;
     using CalleVex.Media;
-    using CalleVex.Platforms;
     using CalleVex.Services.FileServiceImpl;
     using CalleVex.UI.Common;
     using CalleVex.UI.Controls;

@@ -12,7 +12,6 @@ using System.IO;
 using System.Windows.Xps.Packaging;
 using System.Windows.Xps;
 using CalleVex.UI.Events;
-using CalleVex.Common.Log;
 
 namespace CalleVex.Widget
 {

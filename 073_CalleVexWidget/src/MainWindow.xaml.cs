@@ -12,26 +12,17 @@ using System.Windows.Xps;
 using System.Windows.Xps.Packaging;
 using Win32 = Microsoft.Win32;
 using CalleVex.Common;
-using CalleVex.Common.Appearances;
-using CalleVex.Common.Controls;
 using CalleVex.Common.Data;
-using CalleVex.Common.Generic;
 using CalleVex.Common.Interfaces.DeviceManagement;
-using CalleVex.Common.Interfaces.FileManagement;
-using CalleVex.Common.PreferenceManagement;
 using CalleVex.Common.Resources;
-using CalleVex.Common.SendReceive;
 using CalleVex.Common.Util;
 using CalleVex.Media;
 using CalleVex.Services.FileServiceImpl;
 using CalleVex.UI;
-using CalleVex.UI.AnimationExtensions;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
-using CalleVex.UI.Popups;
-using CalleVex.VersionManagement;
 using CalleVex.Widget.ImageViewer;
 
 namespace CalleVex.Widget {
