@@ -9,16 +9,14 @@ using System.Windows.Xps.Packaging;
 using System.Printing;
 using System.Xml.Serialization;
 
-using CalleVex.Services.File;
 using CalleVex.Common.Data;
 using CalleVex.Common;
 using CalleVex.UI;
 using CalleVex.UI.Common;
-using CalleVex.UI.Focusable;
 using CalleVex.UI.Controls;
 using CalleVex.Common.Resources;
-using CalleVex.Common.Utility;
 using CalleVex.UI.Events;
+using CalleVex.Common.Util;
 
 
 namespace CalleVex.Widget

@@ -15,9 +15,8 @@ using CalleVex.Common.Util;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
-using CalleVex.UI.Dialogs.TypedMessagePanel;
+using static CalleVex.UI.Dialogs.TypedMessagePanel;
 using CalleVex.UI.Events;
-using CalleVex.UI.Helper.PimsPrint;
 using CalleVex.Services.DeviceDataServiceImpl;
 using CalleVex.Widget.Memo;
 
@@ -483,7 +482,7 @@ namespace CalleVex.Widget.ViewModel
                 return;
 
             IService newService = null;
-            newService = _serviceProvider.CreateLocalFileService(_deviceProfileCategory, filePath, null);
+            newService = _serviceProvider.CreateLocalFileService(_deviceProfileCategory, filePath, null, false, null);
 
             CurrentService = newService;
         }
@@ -1063,7 +1062,7 @@ namespace CalleVex.Widget.ViewModel
             OpenFileWindow.InitialDirectory = _widget.PimsEnv._widgetDataPath;
             MessageBoxFrame popupFrame = new MessageBoxFrame(openFileWindow, Res.CMN_OpenFile);
 
-            WidgetEventAgent.PopupSubFrame(MemoWidget.GetMainView(), popupFrame);
+            WidgetEventAgent.PopupSubFrame(MemoWidget.GetMainView(), popupFrame, true);
 
             if (popupFrame.ReturnMessageBoxResult == MessageBoxResult.OK)
             {
@@ -1083,7 +1082,7 @@ namespace CalleVex.Widget.ViewModel
                 MemoView.lbxContent.ItemsSource = null;
                 MemoView.lbxContent.UpdateLayout();
                 SetWindowTitleZero();
-                newService = _serviceProvider.CreateLocalFileService(_deviceProfileCategory, openFileWindow.FileName, null);
+                newService = _serviceProvider.CreateLocalFileService(_deviceProfileCategory, openFileWindow.FileName, null, false, null);
                 CurrentService = newService;
 
                 Items = CurrentService.GetItems() as MemoItems;
@@ -1152,7 +1151,7 @@ namespace CalleVex.Widget.ViewModel
             MemoView.lbxContent.ItemsSource = null;
             MemoView.lbxContent.UpdateLayout();
             SetWindowTitleZero();
-            newService = _serviceProvider.CreateLocalFileService(_deviceProfileCategory, newPath, null);
+            newService = _serviceProvider.CreateLocalFileService(_deviceProfileCategory, newPath, null, false, null);
 
             MemoItems items = new MemoItems();
             items.Name = newPath;
@@ -1235,7 +1234,7 @@ namespace CalleVex.Widget.ViewModel
             memoInfo.Name = newName;
             
             MessageBoxFrame popupFrame = new MessageBoxFrame(saveFileWindow, Res.CMN_Save);
-            WidgetEventAgent.PopupSubFrame(MemoWidget.GetMainView(), popupFrame);
+            WidgetEventAgent.PopupSubFrame(MemoWidget.GetMainView(), popupFrame, true);
 
             if (popupFrame.ReturnMessageBoxResult == MessageBoxResult.OK)
             {
@@ -1273,7 +1272,7 @@ namespace CalleVex.Widget.ViewModel
                     }
                 }
 
-                IService newService = _serviceProvider.CreateLocalFileService(_deviceProfileCategory, fileName, null);
+                IService newService = _serviceProvider.CreateLocalFileService(_deviceProfileCategory, fileName, null, false, null);
                 SaveFailReason result3 = newService.RequestSaveData(MemoView.SourceItems);
 
                 if (result3 == SaveFailReason.READ_ONLY)

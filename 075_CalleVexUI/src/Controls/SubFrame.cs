@@ -340,7 +340,9 @@ public enum SubFrameButtonEnum
 Minimize = 0,
 Maximize = 1,
 Skew = 2,
-Close = 3
+Close = 3,
+// Names that the memo widget uses.
+Capture = 4
 }
 
 public virtual bool EnableSubFrameButton(SubFrameButtonEnum buttonType, bool enable)

@@ -13,6 +13,10 @@ namespace CalleVex.UI.Dialogs
         YESNO,
         YESNOCANCEL,
         ALLYESNO,
-        EXITCANCEL
+        EXITCANCEL,
+        // Names that the memo widget uses.
+        YesNo = YESNO,
+        YesNoCancel = YESNOCANCEL,
+        Ok = OK
     }
 }

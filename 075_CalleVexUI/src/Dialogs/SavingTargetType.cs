@@ -3,5 +3,5 @@ namespace CalleVex.UI.Dialogs
     /// <summary>
     /// Device is 0, so the default target is Device rather than PC.
     /// </summary>
-    public enum SavingTargetType { Device, PC }
+    public enum SavingTargetType { Device, PC, DEVICE = Device }
 }

@@ -42,7 +42,11 @@ namespace CalleVex.UI.Dialogs
             /// <summary>
             /// 通常メッセージ
             /// </summary>
-            NORMAL = 4
+            NORMAL = 4,
+            // Names that the memo widget uses.
+            Question = QUESTION,
+            Warning = WARNING,
+            WarningMsg = WARNING
         };
         #endregion
 

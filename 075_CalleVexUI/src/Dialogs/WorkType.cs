@@ -8,6 +8,6 @@ namespace CalleVex.UI.Dialogs
     /// <summary>
     /// Transfer is 0 and therefore the default WorkType.
     /// </summary>
-    public enum WorkType { Transfer, Loading, Delete }
+    public enum WorkType { Transfer, Loading, Delete, PC_TO_DEVICE, DEVICE_TO_PC }
 
 }

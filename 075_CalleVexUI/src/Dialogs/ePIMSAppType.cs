@@ -11,6 +11,9 @@ namespace CalleVex.UI.Dialogs {
         Timetable,
         Memo,
         // Names the CalleVex.UI code uses.
-        Default
+        Default,
+        // Names that the memo widget uses.
+        OVERVIEW,
+        MEMO = Memo
     };
 }

@@ -94,6 +94,12 @@ namespace CalleVex.UI.Events
         /// <summary>
         /// Last member, so adding names after it keeps every earlier value stable.
         /// </summary>
-        DeviceBrowser
+        DeviceBrowser,
+        // Names that the memo widget uses.
+        VMemo,
+        VMemoDefault,
+        Manager,
+        MemoWidget = Widget_Memo,
+        VMemoPopup = Widget_MemoPopup
     }
 }

@@ -234,6 +234,11 @@ namespace CalleVex.UI.Events
         /// <summary>
         /// Last member, so adding names after it leaves all existing values unchanged.
         /// </summary>
-        CheckPimsWidgetActive
+        CheckPimsWidgetActive,
+        // Names that the memo widget uses.
+        EditMemoData,
+        MemoButton,
+        MemoClose,
+        CloseMemoDetailWindow
     }
 }

@@ -35,6 +35,21 @@ namespace CalleVex.Common.Data
         type_Generic_Memo,
         type_Memo,
         type_iDEN_Lock_Memo,
-        type_iDEN_Memo
+        type_iDEN_Memo,
+        // Names that the memo widget uses.
+        Normal,
+        Draft,
+        CallingTextMemo,
+        ArrayCallingTextMemo,
+        Voice,
+        ArrayVoice,
+        CallRecord,
+        TEXT,
+        READ,
+        VMO,
+        RECORD,
+        RECORD_RECORD,
+        CALL,
+        CALL_CALL
     }
 }

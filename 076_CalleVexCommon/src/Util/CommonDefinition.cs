@@ -595,7 +595,9 @@ namespace CalleVex.Common.Util
         UNICA_PROFILECATEGORY_CALENDAR,
         UNICA_PROFILECATEGORY_FILE,
         UNICA_PROFILECATEGORY_MESSAGE,
-        UNICA_PROFILECATEGORY_PHONEBOOK
+        UNICA_PROFILECATEGORY_PHONEBOOK,
+        // Names that the memo widget uses.
+        MEMO
     };
 
     public enum ViewerType

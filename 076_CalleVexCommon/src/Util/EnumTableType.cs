@@ -5,6 +5,8 @@ namespace CalleVex.Common.Util
         /// <summary>
         /// None is 0, so an unset field of this type reads as None.
         /// </summary>
-        None, Calendar, Memo, Message, PhoneBook, Timetable
+        None, Calendar, Memo, Message, PhoneBook, Timetable,
+        // Names that the memo widget uses.
+        TableMemo = Memo
     };
 }

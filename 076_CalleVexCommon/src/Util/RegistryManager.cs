@@ -132,6 +132,16 @@ namespace CalleVex.Common.Util
             SetValue(WidgetSection(widgetName), "LastestOpenedFilePath", filePath);
         }
 
+        public static string GetLastestSavedFilePath(string widgetName)
+        {
+            return GetData(WidgetSection(widgetName), "LastestSavedFilePath");
+        }
+
+        public static void SetLastestSavedFilePath(string widgetName, string filePath)
+        {
+            SetValue(WidgetSection(widgetName), "LastestSavedFilePath", filePath);
+        }
+
         /// <summary>
         /// The "Applications" folder in the download folder of the settings, made when missing; ""
         /// when no download folder is set or the folder cannot be made.

@@ -130,7 +130,24 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         Screening,
         Restoring,
         Cancelled,
-        Delete
+        Delete,
+        // Names that the memo widget uses.
+        Online,
+        Offline,
+        Initialize,
+        GOT_NEW_ELEMENT,
+        Error,
+        CONNECTED,
+        NotSupported = NotSupport,
+        NOT_SUPPORTED = NotSupport,
+        SAVED = Saved,
+        SAVING = Saving,
+        FAILED = Failed,
+        CLOSING = Closing,
+        CLOSED = Closed,
+        LOADED = Loaded,
+        LOADING = Loading,
+        INITIALIZED = Initialized
     }
 
     /// <summary>
@@ -185,6 +202,15 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         LoadingMetaDataFailed = 40,
         NoError = None,
         CallingWhileProcess = 41,
+        // Names that the memo widget uses.
+        NOT_MATCHED_SERIAL_NUMBER,
+        NOT_MATCHED_LASTWRITE_TIME,
+        NOT_MATCHED_HASH_VALUE,
+        NOT_MATCHED_FILE_SIZE,
+        FIRST_ERROR_RETRY,
+        DATA_FULL,
+        NO_RESPONSE = NoResponse,
+        LOAD_FAIL = LoadingFailed
     }
 
     public enum WidgetListViewStyle
@@ -225,7 +251,10 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         SeucrityCommitFail,
         UNKNOWN,
         Unknown,
-        WINDOWS_PROTECTED
+        WINDOWS_PROTECTED,
+        // Names that the memo widget uses.
+        READ_ONLY,
+        NOT_ENOUGH_MEMORY
     }
 
     public enum SYNC_RESOLVE_TYPE
@@ -421,6 +450,8 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         Disable = 14,
         All = 15,
         ALL_TABLET = 16,
+        // Names that the memo widget uses.
+        Array
     }
 
     public delegate void UnInstallCompleted(IAStoreEx astore, bool result);

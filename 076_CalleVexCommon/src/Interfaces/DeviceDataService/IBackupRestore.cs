@@ -142,7 +142,14 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         ForceDiscconnected,
         Discconnected,
         UnknownClosing,
-        TransferFailed
+        TransferFailed,
+        // Names that the memo widget uses.
+        RELEASE_OR_DELETE,
+        CLOSE,
+        ASK_TRANSFERING,
+        ASK_SAVE_CONNECTION,
+        ASK_RELEASE_CONNECTION,
+        ASK_DELETE_CONNECTION
     }
 
     public enum ClosingResponseType
@@ -160,7 +167,12 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         NOTSAVEALL,
         OK,
         SAVEALL,
-        UPDATE
+        UPDATE,
+        // Names that the memo widget uses.
+        DONT_SAVE = DontSave,
+        CANCEL = Cancel,
+        SAVE = Save,
+        NONE = None
     }
 
     public enum BackupRestoreMode

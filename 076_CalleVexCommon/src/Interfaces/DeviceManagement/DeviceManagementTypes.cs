@@ -134,7 +134,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Closing,
         Closed,
         // Names the CalleVex.UI code uses.
-        Connected
+        Connected,
+        // Names that the memo widget uses.
+        OPENED = Opened
     }
 
     public enum TargetMode
