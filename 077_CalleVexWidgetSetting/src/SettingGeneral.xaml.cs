@@ -6,7 +6,6 @@ using CalleVex.UI.Controls;
 using System.Windows.Media.Effects;
 using CalleVex.UI.Common;
 using CalleVex.Common;
-using CalleVex.Media.View;
 using CalleVex.UI.Events;
 using CalleVex.UI.Dialogs;
 using CalleVex.Common.Util;
