@@ -341,8 +341,9 @@ Minimize = 0,
 Maximize = 1,
 Skew = 2,
 Close = 3,
+Opacity = 4,
 // Names that the memo widget uses.
-Capture = 4
+Capture = 5
 }
 
 public virtual bool EnableSubFrameButton(SubFrameButtonEnum buttonType, bool enable)

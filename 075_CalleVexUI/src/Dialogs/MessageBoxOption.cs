@@ -14,9 +14,17 @@ namespace CalleVex.UI.Dialogs
         YESNOCANCEL,
         ALLYESNO,
         EXITCANCEL,
-        // Names that the memo widget uses.
+        // Names the video converter uses.
+        None = OK,
+        Normal = OK,
+        OKCancel = OKCANCEL,
+
+        // Names the widget code uses for the same options.
+        Ok = OK,
+        OKOnly = OK,
+        SINGLE_CONFIRM = OK,
         YesNo = YESNO,
-        YesNoCancel = YESNOCANCEL,
-        Ok = OK
+        // Names that the memo widget uses.
+        YesNoCancel = YESNOCANCEL
     }
 }

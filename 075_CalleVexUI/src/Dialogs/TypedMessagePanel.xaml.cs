@@ -43,9 +43,19 @@ namespace CalleVex.UI.Dialogs
             /// 通常メッセージ
             /// </summary>
             NORMAL = 4,
-            // Names that the memo widget uses.
-            Question = QUESTION,
+            // Names the video converter uses.
+            Alert = ERROR,
             Warning = WARNING,
+            Confirm = CONFIRM,
+            Question = QUESTION,
+
+            // Names the widget code uses for the same kinds.
+            Error = ERROR,
+            ConfirmationYesNo = CONFIRM,
+            Information = NORMAL,
+            INFORM = NORMAL,
+            Message = NORMAL,
+            // Names that the memo widget uses.
             WarningMsg = WARNING
         };
         #endregion

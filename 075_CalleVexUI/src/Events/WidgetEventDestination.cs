@@ -99,6 +99,20 @@ namespace CalleVex.UI.Events
         VMemo,
         VMemoDefault,
         Manager,
+
+        // Names the video converter uses for the same widgets.
+        VideoConverter = Widget_VideoConverter,
+        ConvertWidget = Widget_VideoConverter,
+        MainWindowWidget = Widget_VideoConverter,
+        ConvertingWidget = Widget_VideoConvertingPopup,
+        MainWindow = MainStage,
+        // Names the widget code uses: the contents manager, the main stage's My Computer, the
+        // CD burn widget's cloud registration and the thumbnail list.
+        CLOUD_CDBURN,
+        THUMBNAIL_VLIST,
+        CONTENTSMANAGER = Widget_ContentsManager,
+        MYCOMPUTER = MainStage,
+        // Names that the memo widget uses.
         MemoWidget = Widget_Memo,
         VMemoPopup = Widget_MemoPopup
     }

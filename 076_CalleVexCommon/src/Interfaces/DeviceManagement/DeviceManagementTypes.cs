@@ -22,7 +22,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         // Names the CalleVex.UI code uses.
         BULK_FILE_BROWSER,
         Connectivity,
-        COMBO
+        COMBO,
+        // Names the easy start widget uses.
+        Symphony
     }
 
     public enum ConnectionMode
@@ -124,7 +126,15 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         LibMtp,
         DOWNLOAD,
         BOOT,
-        OBEX_MTP
+        OBEX_MTP,
+        // Names the video converter uses.
+        ManualLink,
+        FileSystem,
+        InternalMassStorage,
+        ExternalMassStorage,
+        Bluetooth = BLUETOOTH,
+        // Names the internet connector uses.
+        WiMAX, MBADapter
     }
 
     public enum OpenState
@@ -135,6 +145,8 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Closed,
         // Names the CalleVex.UI code uses.
         Connected,
+        // Names the internet connector uses.
+        Ready,
         // Names that the memo widget uses.
         OPENED = Opened
     }
@@ -215,7 +227,11 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         ExternalSD,
         ExternalAP,
         Generic,
-        USB
+        USB,
+        // Name the video converter uses.
+        CDROM,
+        // Names the internet connector uses.
+        Modem
     }
 
     public enum TypeOfAppName
@@ -358,7 +374,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         NotIdle,
         ConnectionLock,
         ConnectionUnlock,
-        IDevice_Disconnected
+        IDevice_Disconnected,
+        // Names the internet connector uses.
+        Normal, Unplugged
     }
 
     /// <summary>
@@ -435,7 +453,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         SORT_DEVICE,
         // Names the CalleVex.UI code uses.
         SmartPhone,
-        Kookpan
+        Kookpan,
+        // Names the internet connector uses.
+        TabletPC
     }
 
     public enum DeviceConnectionOperation
@@ -453,7 +473,8 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Processing,
         Backup,
         BackupRestore,
-        FileOperation
+        FileOperation,
+        Converting
     }    
 
     public enum DisconnectionOrigin
@@ -472,7 +493,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         DeviceSecurityWindow,
         Device,
         PhoneManagerPC,
-        PHYSICAL_CABLE
+        PHYSICAL_CABLE,
+        // Names the internet connector uses.
+        NoWhere
     }
 
     public enum DeviceConnectionErrorCode
@@ -504,7 +527,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         TrasferableFromOtherWidget,
         Connected,
         CLOSED,
-        DEVICE_IN_LOCK_MODE
+        DEVICE_IN_LOCK_MODE,
+        // Names the internet connector uses.
+        Normal, CannotOpen
     }
 
     public enum ModechangeMode
