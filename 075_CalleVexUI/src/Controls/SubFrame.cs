@@ -344,6 +344,8 @@ Close = 3,
 Opacity = 4,
 // Names that the widgets use.
 Reduce,
+// Names that the memo widget uses.
+Capture = 5
 }
 
 public virtual bool EnableSubFrameButton(SubFrameButtonEnum buttonType, bool enable)

@@ -28,5 +28,6 @@ namespace CalleVex.UI.Dialogs
         YesNoCancel = YESNOCANCEL,
         // Names that the message viewer uses.
         Close = OK
+        // Names that the memo widget uses.
     }
 }

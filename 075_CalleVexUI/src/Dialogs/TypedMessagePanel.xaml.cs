@@ -60,6 +60,8 @@ namespace CalleVex.UI.Dialogs
             // Names that the message viewer uses.
             Info = NORMAL,
             INFO = NORMAL,
+            // Names that the memo widget uses.
+            WarningMsg = WARNING
         };
         #endregion
 

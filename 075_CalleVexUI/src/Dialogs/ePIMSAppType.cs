@@ -19,6 +19,9 @@ namespace CalleVex.UI.Dialogs {
         SCH = Schedule,
         // Names that the message viewer uses.
         MESSAGE = MessageViewer,
-        App_Message = MessageViewer
+        App_Message = MessageViewer,
+        // Names that the memo widget uses.
+        OVERVIEW,
+        MEMO = Memo
     };
 }

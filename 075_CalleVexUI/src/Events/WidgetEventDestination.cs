@@ -98,6 +98,10 @@ namespace CalleVex.UI.Events
         // Names that the widgets use.
         MyDiaryManager,
         MAIN,
+        // Names that the memo widget uses.
+        VMemo,
+        VMemoDefault,
+        Manager,
 
         // Names the video converter uses for the same widgets.
         VideoConverter = Widget_VideoConverter,
@@ -114,6 +118,9 @@ namespace CalleVex.UI.Events
         // Names that the message viewer uses.
         MessageViewer,
         MessageEditor,
-        Shell
+        Shell,
+        // Names that the memo widget uses.
+        MemoWidget = Widget_Memo,
+        VMemoPopup = Widget_MemoPopup
     }
 }

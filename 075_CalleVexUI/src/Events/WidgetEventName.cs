@@ -250,6 +250,11 @@ namespace CalleVex.UI.Events
         // Names that the widgets use.
         IsChangedView,
         REFRESH_DEVICE_BROWSER,
+        // Names that the memo widget uses.
+        EditMemoData,
+        MemoButton,
+        MemoClose,
+        CloseMemoDetailWindow,
         MYCOMPUTER_OPEN_BYPATH = PopupMyComputer,
         CONTENTSMANAGER_REFRESH = RefreshContentsMgr,
         // Names that the message viewer uses.

@@ -600,7 +600,9 @@ namespace CalleVex.Common.Util
         TIMETABLE,
         FEATURE_TYPE_MYDIARY,
         // Names that the message viewer uses.
-        SMS_MMS = PROFILECATEGORY_DEVICE_MMS
+        SMS_MMS = PROFILECATEGORY_DEVICE_MMS,
+        // Names that the memo widget uses.
+        MEMO
     };
 
     public enum ViewerType

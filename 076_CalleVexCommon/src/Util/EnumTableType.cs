@@ -7,6 +7,8 @@ namespace CalleVex.Common.Util
         /// </summary>
         None, Calendar, Memo, Message, PhoneBook, Timetable,
         // Names that the message viewer uses.
-        Messages = Message
+        Messages = Message,
+        // Names that the memo widget uses.
+        TableMemo = Memo
     };
 }

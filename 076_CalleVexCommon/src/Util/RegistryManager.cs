@@ -132,6 +132,16 @@ namespace CalleVex.Common.Util
             SetValue(WidgetSection(widgetName), "LastestOpenedFilePath", filePath);
         }
 
+        public static string GetLastestSavedFilePath(string widgetName)
+        {
+            return GetData(WidgetSection(widgetName), "LastestSavedFilePath");
+        }
+
+        public static void SetLastestSavedFilePath(string widgetName, string filePath)
+        {
+            SetValue(WidgetSection(widgetName), "LastestSavedFilePath", filePath);
+        }
+
         /// <summary>
         /// The folder that the file dialog of the widget under this key last opened from.
         /// </summary>

@@ -158,7 +158,22 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         // Names that the message viewer uses.
         FAIL_ACCESS,
         Sleep,
-        Wakeup
+        Wakeup,
+        // Names that the memo widget uses.
+        Online,
+        Offline,
+        Initialize,
+        GOT_NEW_ELEMENT,
+        Error,
+        CONNECTED,
+        NotSupported = NotSupport,
+        NOT_SUPPORTED = NotSupport,
+        SAVED = Saved,
+        SAVING = Saving,
+        FAILED = Failed,
+        CLOSING = Closing,
+        CLOSED = Closed,
+        INITIALIZED = Initialized
     }
 
     /// <summary>
@@ -216,6 +231,15 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         // Names that the widgets use.
         NO_FILE,
         DEVICE_IN_USE,
+        // Names that the memo widget uses.
+        NOT_MATCHED_SERIAL_NUMBER,
+        NOT_MATCHED_LASTWRITE_TIME,
+        NOT_MATCHED_HASH_VALUE,
+        NOT_MATCHED_FILE_SIZE,
+        FIRST_ERROR_RETRY,
+        DATA_FULL,
+        NO_RESPONSE = NoResponse,
+        LOAD_FAIL = LoadingFailed
     }
 
     public enum WidgetListViewStyle
@@ -262,6 +286,8 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         FILE_READ_ONLY,
         DISC_INIT_FAIL,
         READ_ONLY,
+        // Names that the memo widget uses.
+        NOT_ENOUGH_MEMORY
     }
 
     public enum SYNC_RESOLVE_TYPE
@@ -457,6 +483,8 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         Disable = 14,
         All = 15,
         ALL_TABLET = 16,
+        // Names that the memo widget uses.
+        Array
     }
 
     public delegate void UnInstallCompleted(IAStoreEx astore, bool result);

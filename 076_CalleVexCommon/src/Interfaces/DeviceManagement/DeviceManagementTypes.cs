@@ -152,6 +152,8 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Ready,
         // Names that the widgets use.
         OPEN,
+        // Names that the memo widget uses.
+        OPENED = Opened
     }
 
     public enum TargetMode
