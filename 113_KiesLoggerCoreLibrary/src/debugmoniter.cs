@@ -312,22 +312,20 @@ namespace KiesLogger_CoreLibrary
 
     public static class CriticalSection
     {
-        private static bool IsCriticalSection = false;
+        private static int IsCriticalSection = 0;
         
         public static void Enter()
         {
-            // Busy-waits on a plain static flag; the check and the set are two separate steps with
-            // no memory barrier, so two threads can both pass.
-            while(IsCriticalSection)
+            // Busy-waits until this thread is the one that turns the flag from 0 to 1, so only one
+            // thread passes at a time.
+            while(Interlocked.CompareExchange(ref IsCriticalSection, 1, 0) != 0)
             {
             }
-
-            IsCriticalSection = true;
         }
 
         public static void Leave()
         {
-            IsCriticalSection = false;
+            Interlocked.Exchange(ref IsCriticalSection, 0);
         }
     }
 

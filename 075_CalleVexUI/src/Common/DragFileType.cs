@@ -20,6 +20,6 @@ namespace CalleVex.UI.Common
         // Name the video converter uses for files of the PC.
         FILE = FSO,
         // Names that the message viewer uses.
-        MessageDataType
+        MessageDataType = Contents + 1
     }
 }

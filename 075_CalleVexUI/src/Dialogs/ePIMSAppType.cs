@@ -21,7 +21,7 @@ namespace CalleVex.UI.Dialogs {
         MESSAGE = MessageViewer,
         App_Message = MessageViewer,
         // Names that the memo widget uses.
-        OVERVIEW,
+        OVERVIEW = STARTSCREEN + 1,
         MEMO = Memo
     };
 }

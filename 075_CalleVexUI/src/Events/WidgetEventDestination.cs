@@ -116,7 +116,7 @@ namespace CalleVex.UI.Events
         CONTENTSMANAGER = Widget_ContentsManager,
         MYCOMPUTER = MainStage,
         // Names that the message viewer uses.
-        MessageViewer,
+        MessageViewer = THUMBNAIL_VLIST + 1,
         MessageEditor,
         Shell,
         // Names that the memo widget uses.

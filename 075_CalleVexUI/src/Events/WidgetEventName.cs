@@ -258,7 +258,7 @@ namespace CalleVex.UI.Events
         MYCOMPUTER_OPEN_BYPATH = PopupMyComputer,
         CONTENTSMANAGER_REFRESH = RefreshContentsMgr,
         // Names that the message viewer uses.
-        MessageReSendRequest,
+        MessageReSendRequest = CloseMemoDetailWindow + 1,
         EditMessage
     }
 }

@@ -602,7 +602,7 @@ namespace CalleVex.Common.Util
         // Names that the message viewer uses.
         SMS_MMS = PROFILECATEGORY_DEVICE_MMS,
         // Names that the memo widget uses.
-        MEMO
+        MEMO = FEATURE_TYPE_MYDIARY + 1
     };
 
     public enum ViewerType

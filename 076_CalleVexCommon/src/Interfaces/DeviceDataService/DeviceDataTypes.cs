@@ -156,7 +156,7 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         LOADING = Loading,
         LOADED = Loaded,
         // Names that the message viewer uses.
-        FAIL_ACCESS,
+        FAIL_ACCESS = DATA_CHANGED + 1,
         Sleep,
         Wakeup,
         // Names that the memo widget uses.
