@@ -27,6 +27,20 @@ namespace CalleVex.Common.Util
         }
 
         /// <summary>
+        /// How the stage's background image fills the stage.
+        /// </summary>
+        public enum SettingImageFillType
+        {
+            Stretch = 0,
+            UniformToFill,
+            Tile,
+            Center,
+            Fill,
+            Fit,
+            Uniform
+        }
+
+        /// <summary>
         /// Folder the program is installed in.
         /// </summary>
         public static string WorkingFolder
@@ -469,5 +483,80 @@ namespace CalleVex.Common.Util
         {
             return string.Format("\\Widgets\\CalleVex.Widget.{0}.{0}Widget", widgetName);
         }
+
+        private const string SettingAppearanceSectionName = "\\Setting\\SETTING_APPEARANCE";
+
+        /// <summary>
+        /// Raised by <see cref="CallRegistryChanged"/> once the settings screens have written their values.
+        /// </summary>
+        public static event RegistryEventHandler RegistryChanged;
+
+        public static void CallRegistryChanged()
+        {
+            if (RegistryChanged != null)
+                RegistryChanged();
+        }
+
+        private static bool GetFlag(string section, string key, bool defaultValue)
+        {
+            string value = GetData(section, key);
+            if (value.Length == 0)
+                return defaultValue;
+            return value == "1" || string.Equals(value, "True", StringComparison.OrdinalIgnoreCase);
+        }
+
+        private static void SetFlag(string section, string key, bool value)
+        {
+            SetValue(section, key, value ? "1" : "0");
+        }
+
+        private static int GetInt(string section, string key, int defaultValue)
+        {
+            int value;
+            return int.TryParse(GetData(section, key), out value) ? value : defaultValue;
+        }
+
+        public static bool IsAutoStartWhenDeviceConnect() { return GetFlag(SettingGeneralSectionName, "SETTING_GENERAL_AUTOSTART_DEVICECONNECT", true); }
+        public static void SetAutoStartWhenDeviceConnect(bool value) { SetFlag(SettingGeneralSectionName, "SETTING_GENERAL_AUTOSTART_DEVICECONNECT", value); }
+        public static bool IsAutoStartDaemonWhenWindowStart() { return GetFlag(SettingGeneralSectionName, "SETTING_GENERAL_AUTOSTART_WINDOWSTART", true); }
+        public static void SetAutoStartDaemonWhenWindowStart(bool value) { SetFlag(SettingGeneralSectionName, "SETTING_GENERAL_AUTOSTART_WINDOWSTART", value); }
+        public static bool IsFolderShortCutDel() { return GetFlag(SettingGeneralSectionName, "SETTING_GENERAL_FOLDERSHORTCUTDEL", false); }
+        public static void SetFolderShortCutDel(bool value) { SetFlag(SettingGeneralSectionName, "SETTING_GENERAL_FOLDERSHORTCUTDEL", value); }
+        public static bool IsOpenFolderAfterTrans() { return GetFlag(SettingGeneralSectionName, "SETTING_GENERAL_OPENFOLDERAFTERTRANS", false); }
+        public static void SetOpenFolderAfterTrans(bool value) { SetFlag(SettingGeneralSectionName, "SETTING_GENERAL_OPENFOLDERAFTERTRANS", value); }
+        public static bool IsNotShowAlertWhenSmall() { return GetFlag(SettingGeneralSectionName, "SETTING_GENERAL_NOTSHOWALERT", false); }
+        public static void SetNotShowAlertWhenSmall(bool value) { SetFlag(SettingGeneralSectionName, "SETTING_GENERAL_NOTSHOWALERT", value); }
+        public static bool IsImageOptimizationTransfer() { return GetFlag(SettingGeneralSectionName, "SETTING_GENERAL_IMAGEOPTIMIZATION", false); }
+        public static void SetImageOptimizationTransfer(bool value) { SetFlag(SettingGeneralSectionName, "SETTING_GENERAL_IMAGEOPTIMIZATION", value); }
+        public static void SetDisplayHideFile(bool value) { SetFlag(SettingGeneralSectionName, "SETTING_GENERAL_DISPLAYHIDEFILE", value); }
+        public static void SetDownloadFolderPath(string path) { SetValue(SettingGeneralSectionName, DownloadPathKeyName, path); }
+        public static void SetMonitoringFolderPath(string path) { SetValue(SettingGeneralSectionName, "SETTING_GENERAL_MONITORINGPATH", path); }
+
+        public static bool IsWidgetShowBalloonHelp(string widgetNamespace) { return GetFlag("\\Widgets\\" + widgetNamespace, "ShowBalloonHelp", true); }
+        public static void SetWidgetShowBalloonHelp(string widgetNamespace, bool value) { SetFlag("\\Widgets\\" + widgetNamespace, "ShowBalloonHelp", value); }
+
+        public static void SetAppearanceStageCount(int count) { SetValue(SettingAppearanceSectionName, "StageCount", count.ToString()); }
+        public static void SetAppearanceFontColorCount(int count) { SetValue(SettingAppearanceSectionName, "FontColorCount", count.ToString()); }
+        public static void SetAppearanceFontColor(int index, System.Windows.Media.Color color) { SetValue(SettingAppearanceSectionName, "FontColor_" + index, color.ToString()); }
+        public static void SetAppearanceBackColorCount(int count) { SetValue(SettingAppearanceSectionName, "BackColorCount", count.ToString()); }
+        public static void SetAppearanceBackColor(int index, System.Windows.Media.Color color) { SetValue(SettingAppearanceSectionName, "BackColor_" + index, color.ToString()); }
+        public static int GetAppearanceBackImageCount() { return GetInt(SettingAppearanceSectionName, "BackImageCount", 0); }
+        public static void SetAppearanceBackImageCount(int count) { SetValue(SettingAppearanceSectionName, "BackImageCount", count.ToString()); }
+        public static string GetAppearanceBackImagePath(int index) { return GetData(SettingAppearanceSectionName, "BackImagePath_" + index); }
+        public static void SetAppearanceBackImagePath(int index, string path) { SetValue(SettingAppearanceSectionName, "BackImagePath_" + index, path); }
+        public static int GetAppearanceSelectedFontColorIndex() { return GetInt(SettingAppearanceSectionName, "SelectedFontColorIndex", 0); }
+        public static void SetAppearanceSelectedFontColorIndex(int index) { SetValue(SettingAppearanceSectionName, "SelectedFontColorIndex", index.ToString()); }
+        public static int GetAppearanceSelectedBackgroundColorIndex() { return GetInt(SettingAppearanceSectionName, "SelectedBackColorIndex", 0); }
+        public static void SetAppearanceSelectedBackgroundColorIndex(int index) { SetValue(SettingAppearanceSectionName, "SelectedBackColorIndex", index.ToString()); }
+        public static int GetAppearanceSelectedBackgroundImageIndex() { return GetInt(SettingAppearanceSectionName, "SelectedBackImageIndex", 0); }
+        public static void SetAppearanceSelectedBackgroundImageIndex(int index) { SetValue(SettingAppearanceSectionName, "SelectedBackImageIndex", index.ToString()); }
+        public static SettingImageFillType GetAppearanceSelectedBackgroundImageFilltype() { return (SettingImageFillType)GetInt(SettingAppearanceSectionName, "SelectedBackImageFillType", 0); }
+        public static void SetAppearanceSelectedBackgroundImageFilltype(SettingImageFillType fillType) { SetValue(SettingAppearanceSectionName, "SelectedBackImageFillType", ((int)fillType).ToString()); }
+        public static bool IsAppearanceUseFontColor() { return GetFlag(SettingAppearanceSectionName, "UseFontColor", false); }
+        public static void SetAppearanceUseFontColor(bool value) { SetFlag(SettingAppearanceSectionName, "UseFontColor", value); }
+        public static bool IsAppearanceUseBackColor() { return GetFlag(SettingAppearanceSectionName, "UseBackColor", false); }
+        public static void SetAppearanceUseBackColor(bool value) { SetFlag(SettingAppearanceSectionName, "UseBackColor", value); }
+        public static bool IsAppearanceUseBackImage() { return GetFlag(SettingAppearanceSectionName, "UseBackImage", false); }
+        public static void SetAppearanceUseBackImage(bool value) { SetFlag(SettingAppearanceSectionName, "UseBackImage", value); }
     }
 }
