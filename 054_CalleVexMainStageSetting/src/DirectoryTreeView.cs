@@ -3,6 +3,7 @@ using System.Collections;
 using System.IO;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
+using CalleVex.UI.Common;
 
 namespace CalleVex.MainStage.Setting
 {

@@ -8,6 +8,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Linq;
 using CalleVex.UI.Common;
+using CalleVex.Common.Util;
 
 using System.Collections.Generic;
 using System.Collections;

@@ -7,6 +7,7 @@ using System.Collections.ObjectModel;
 
 using CalleVex.UI.Controls;
 using CalleVex.UI.Common;
+using CalleVex.Common.Util;
 
 namespace CalleVex.MainStage
 {

@@ -22,6 +22,7 @@ namespace CalleVex.MainStage.DeviceBrowser
 	using CalleVex.Services.FileServiceImpl;
 	using CalleVex.UI.Controls;
 	using CalleVex.UI.Common;
+	using CalleVex.Common.Util;
 	using CalleVex.UI.Dialogs;
 	using CalleVex.UI.Events;
 

@@ -22,6 +22,7 @@ using CalleVex.UI.Events;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Common;
+using CalleVex.Common.Util;
 using CalleVex.Common.Diagnostics;
 using CalleVex.Common.Interfaces.FileService;
 using CalleVex.Services.FileServiceImpl;

@@ -22,6 +22,7 @@ using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
 using CalleVex.UI.Common;
+using CalleVex.Common.Util;
 
 namespace CalleVex.MainStage.DeviceBrowser
 {

@@ -621,14 +621,14 @@ namespace CalleVex.MainStage.DeviceBrowser
 			// only when a folder is among the selected items.
 			if (DeviceConnection.ModelName.Contains("S3550") && DeviceConnection.ConnectionMode != CalleVex.Common.Interfaces.DeviceManagement.ConnectionMode.MTP)
 			{
-				EditableTextBlock mouseTxtBlock = CalleVex.UI.Common.VisualTreeSearch.FindParentControlOfType(e.OriginalSource, typeof(EditableTextBlock)) as EditableTextBlock;
+				EditableTextBlock mouseTxtBlock = CalleVex.Common.Util.VisualTreeSearch.FindParentControlOfType(e.OriginalSource, typeof(EditableTextBlock)) as EditableTextBlock;
 
 				if (mouseTxtBlock != null)
 				{
 					mouseTxtBlock.IsInEditMode = false;
 				}
 
-				EditableTextBlock keyTxtBlock = CalleVex.UI.Common.VisualTreeSearch.FindParentControlOfType(e.Source, typeof(EditableTextBlock)) as EditableTextBlock;
+				EditableTextBlock keyTxtBlock = CalleVex.Common.Util.VisualTreeSearch.FindParentControlOfType(e.Source, typeof(EditableTextBlock)) as EditableTextBlock;
 				if (keyTxtBlock != null)
 				{
 					keyTxtBlock.IsInEditMode = false;
@@ -651,14 +651,14 @@ namespace CalleVex.MainStage.DeviceBrowser
 
 				if (bIsfolder)
 				{
-					EditableTextBlock mouseTxtBlock = CalleVex.UI.Common.VisualTreeSearch.FindParentControlOfType(e.OriginalSource, typeof(EditableTextBlock)) as EditableTextBlock;
+					EditableTextBlock mouseTxtBlock = CalleVex.Common.Util.VisualTreeSearch.FindParentControlOfType(e.OriginalSource, typeof(EditableTextBlock)) as EditableTextBlock;
 
 					if (mouseTxtBlock != null)
 					{
 						mouseTxtBlock.IsInEditMode = false;
 					}
 
-					EditableTextBlock keyTxtBlock = CalleVex.UI.Common.VisualTreeSearch.FindParentControlOfType(e.Source, typeof(EditableTextBlock)) as EditableTextBlock;
+					EditableTextBlock keyTxtBlock = CalleVex.Common.Util.VisualTreeSearch.FindParentControlOfType(e.Source, typeof(EditableTextBlock)) as EditableTextBlock;
 					if (keyTxtBlock != null)
 					{
 						keyTxtBlock.IsInEditMode = false;
@@ -671,7 +671,7 @@ namespace CalleVex.MainStage.DeviceBrowser
 				// edited, so a rename in progress keeps its caret.
 				bool isSetFocusOnLsv = true;
 
-				EditableTextBlock mouseTxtBlock = CalleVex.UI.Common.VisualTreeSearch.FindParentControlOfType(e.OriginalSource, typeof(EditableTextBlock)) as EditableTextBlock;
+				EditableTextBlock mouseTxtBlock = CalleVex.Common.Util.VisualTreeSearch.FindParentControlOfType(e.OriginalSource, typeof(EditableTextBlock)) as EditableTextBlock;
 				if (mouseTxtBlock != null)
 				{
 					if (mouseTxtBlock.IsInEditMode == true)
@@ -680,7 +680,7 @@ namespace CalleVex.MainStage.DeviceBrowser
 					}
 				}
 
-				EditableTextBlock keyTxtBlock = CalleVex.UI.Common.VisualTreeSearch.FindParentControlOfType(e.Source, typeof(EditableTextBlock)) as EditableTextBlock;
+				EditableTextBlock keyTxtBlock = CalleVex.Common.Util.VisualTreeSearch.FindParentControlOfType(e.Source, typeof(EditableTextBlock)) as EditableTextBlock;
 				if (keyTxtBlock != null)
 				{
 					if (keyTxtBlock.IsInEditMode == true)
