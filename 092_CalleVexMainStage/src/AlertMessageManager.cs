@@ -6,7 +6,6 @@ using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Ipc;
 
-using CalleVex.UI.Utility;
 using CalleVex.Common.Util;
 using CalleVex.Common.Resources;
 

@@ -18,23 +18,16 @@ namespace CalleVex.MainStage {
 
     using CalleVex.Common;
     using CalleVex.Common.Data;
-    using CalleVex.Common.Data.DS_Command;
     using CalleVex.Common.Interfaces;
     using CalleVex.Common.Interfaces.DeviceManagement;
     using CalleVex.Common.Resources;
     using CalleVex.Common.Util;
-    using CalleVex.DataBase;
-    using CalleVex.Infrastructure.Setting;
     using CalleVex.MainStage.DeviceBrowser;
     using CalleVex.Network;
     using CalleVex.UI.Common;
     using CalleVex.UI.Controls;
     using CalleVex.UI.Dialogs;
     using CalleVex.UI.Events;
-    using CalleVex.UI.Interfaces;
-    using CalleVex.UI.Data;
-    using CalleVex.Common.Util.Proxy;
-    using CalleVex.Common.Util.Native;
     using CalleVex.FirmwareUpdate.Common;
 
     /// <summary>

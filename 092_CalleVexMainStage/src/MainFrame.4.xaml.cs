@@ -14,23 +14,13 @@ namespace CalleVex.MainStage
     using System.Xml.Serialization;
     using CalleVex.Common.Util;
     using System.Windows.Media.Animation;
-    using CalleVex.Common.Meta;
     using System.Windows.Threading;
     using CalleVex.UI.Controls;
     using CalleVex.UI.Common;
     using CalleVex.Media.Play;
-    using CalleVex.Media.Enum;
-    using CalleVex.Network.Multicast;
-    using CalleVex.EventManager;
-    using CalleVex.UI.Util;
-    using CalleVex.Media.Tag;
     using CalleVex.Media.MetaData;
-    using CalleVex.Media.Audio;
     using CalleVex.Network;
-    using CalleVex.Network.Common;
     using CalleVex.Common.Data;
-    using CalleVex.MainStage.DB;
-    using CalleVex.Plugin;
     using System.Windows.Media.Effects;
     using CalleVex.MainStage.Setting;
     public partial class MainFrame : System.Windows.Controls.UserControl, IWidgetManager, IManageSubFrame

@@ -12,26 +12,19 @@ using System.Windows.Media.Effects;
 using System.IO.Ports;
 
 using CalleVex.UI.Common;
-using CalleVex.UI.Data;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Events;
 
-using CalleVex.MediaFrame;
 using CalleVex.MainStage.DeviceBrowser;
-using CalleVex.ImageViewer;
 
 using CalleVex.Common;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Util;
 using CalleVex.Common.Data;
 using CalleVex.MainStage.Setting;
-using CalleVex.Common.Interfaces.Service;
 using CalleVex.Common.Interfaces.DeviceManagement;
-using CalleVex.Common.Interfaces.Library;
 
 using CalleVex.FirmwareUpdate.Common;
-using CalleVex.FirmwareUpdate.Data;
-using CalleVex.Common.Resources.CustomizedResource;
 using System.Net.Sockets;
 using System.Windows.Automation;
 using CalleVex.Update.Util;

@@ -31,13 +31,10 @@ using CalleVex.Common.Util;
 using CalleVex.Common.Resources;
 using CalleVex.Network.ToWeb;
 using CalleVex.Network;
-using CalleVex.MainStage.TitleBars;
 using CalleVex.MainStage.DeviceBrowser;
-using CalleVex.UI.Helpers;
 using System.Security.Cryptography;
 using CalleVex.Common.Interfaces.FileService;
 using CalleVex.Common.Interfaces;
-using CalleVex.MainStage.TitleBars.Dialog;
 using System.Xml.Serialization;
 using CalleVex.Services.FileServiceImpl;
 

@@ -1,5 +1,4 @@
 using System.Windows;
-using CalleVex.Common.Network;
 using Xceed.Wpf.DataGrid;
 
 namespace CalleVex.MainStage

@@ -16,17 +16,14 @@ using System.Xml;
 
 using CalleVex.UI;
 using CalleVex.UI.Common;
-using CalleVex.UI.ConnectivityService;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
 
 using CalleVex.Common;
-using CalleVex.Common.Controls;
 using CalleVex.Common.Interfaces;
 using CalleVex.Common.Interfaces.FileService;
 using CalleVex.Common.Interfaces.DeviceManagement;
-using CalleVex.Common.TDA;
 using CalleVex.Common.Util;
 using CalleVex.Common.Resources;
 

@@ -23,7 +23,6 @@ using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Common;
 using CalleVex.Common.Util;
-using CalleVex.Common.Diagnostics;
 using CalleVex.Common.Interfaces.FileService;
 using CalleVex.Services.FileServiceImpl;
 using CalleVex.Common.Interfaces.DeviceManagement;

@@ -14,7 +14,6 @@ using CalleVex.Common;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Interfaces.FileService;
 using CalleVex.Common.Resources;
-using CalleVex.Common.Services.Logs;
 using CalleVex.Media;
 using CalleVex.Media.DRM;
 using CalleVex.Services.FileServiceImpl;

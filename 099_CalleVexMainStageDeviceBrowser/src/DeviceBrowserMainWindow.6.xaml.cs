@@ -15,7 +15,6 @@ namespace CalleVex.MainStage.DeviceBrowser
     using CalleVex.Common.Interfaces.FileService;
     using CalleVex.Common.Resources;
     using CalleVex.Common.Util;
-    using CalleVex.Location;
     using CalleVex.Media;
     using CalleVex.Media.DRM;
     using CalleVex.Services.FileServiceImpl;

@@ -10,20 +10,14 @@ using System.Windows.Documents;
 using System.Windows.Input;
 
 using CalleVex.Common;
-using CalleVex.Common.Exceptions.DeviceManagement;
 using CalleVex.Common.Util;
-using CalleVex.Common.Drawing;
 using CalleVex.Common.Resources;
-using CalleVex.Common.Interfaces.ApplicationLogger;
 
 using CalleVex.UI;
 using CalleVex.UI.Controls;
-using CalleVex.UI.Windows;
 using CalleVex.UI.Events;
 using CalleVex.UI.Common;
 using CalleVex.UI.Dialogs;
-using CalleVex.UI.Dialogs.LicenseMageDlg;
-using CalleVex.UI.Util;
 
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Interfaces.FileService;
@@ -49,7 +43,6 @@ namespace CalleVex.MainStage.DeviceBrowser
 	/// Not_Register_device and Activate_device are pinned to 0 and 1; the remaining states follow
 	/// on from there.
 	/// </summary>
-	public enum ActivateState { Not_Register_device = 0, Activate_device = 1, Full_Register_device, Not_Support_subscription, Before_login }
 
 	public partial class DeviceBrowserMainWindow : UserControl
     {

@@ -11,7 +11,6 @@ using CalleVex.Services.FileServiceImpl;
 using CalleVex.Common.Interfaces.FileService;
 using CalleVex.UI.Common;
 using CalleVex.Media;
-using CalleVex.Common.Define;
 
 namespace CalleVex.MainStage.DeviceBrowser
 {

@@ -17,7 +17,6 @@ namespace CalleVex.MainStage.DiskBrowser
     using System.Windows.Threading;
     using CalleVex.Common;
     using CalleVex.Common.Interfaces.FileService;
-    using CalleVex.Common.Interfaces.FirmwareManagement;
     using CalleVex.Common.Resources;
     using CalleVex.Common.Util;
     using CalleVex.Services.FileServiceImpl;

@@ -9,20 +9,16 @@ using System.Windows.Media;
 using System.Windows.Shapes;
 using System.Windows.Threading;
 
-using CalleVex.Common.NetWork;
 using CalleVex.Common.Interfaces;
 using CalleVex.Common.Interfaces.FileService;
 using CalleVex.Common.Resources;
 using CalleVex.Services.FileServiceImpl;
 using CalleVex.Common.Util;
 using CalleVex.UI.Common;
-using CalleVex.UI.Extentions;
 using System.Windows.Controls.Primitives;
 using Xceed.Wpf.DataGrid;
 using ListSortDirection = System.ComponentModel.ListSortDirection;
 using CalleVex.UI.Controls;
-using CalleVex.UI.Commands;
-using CalleVex.UI.Controls.DeviceInfoPanel;
 using CalleVex.UI.Events;
 
 namespace CalleVex.MainStage.DiskBrowser

@@ -11,23 +11,16 @@ using System.Windows.Shapes;
 using System.Xml;
 
 using CalleVex.Common;
-using CalleVex.Common.Config;
-using CalleVex.Common.Events;
 using CalleVex.Common.Interfaces;
-using CalleVex.Common.Interfaces.DatabaseManagement;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Interfaces.FileService;
-using CalleVex.Common.Interfaces.PlayQueue;
 using CalleVex.Common.Resources;
-using CalleVex.Common.Services;
 using CalleVex.Common.Util;
 using CalleVex.Services.FileServiceImpl;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
-using CalleVex.UI.Dialogs.TypedMessagePanel;
 using CalleVex.UI.Events;
-using CalleVex.UI.ServiceAgents;
 
 namespace CalleVex.MainStage.DiskBrowser
 {

@@ -2,25 +2,14 @@ using System;
 using System.Collections.Generic;
 using CalleVex.Common.Interfaces.FileService;
 using CalleVex.Common.Util;
-using CalleVex.Common.Dialog;
-using CalleVex.Common.Util.Dialog;
 using System.IO;
 using CalleVex.UI.Controls;
 using System.Windows.Controls;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Data;
-using CalleVex.MainStage.Setting.SettingModule;
 using System.Windows.Media.Animation;
-using CalleVex.DeviceServices.CUI.FileServiceFacade;
-using CalleVex.MainStage.CUI.Remote.SenderFacade;
 using CalleVex.Media;
-using CalleVex.Common.Util.ProgramTitle;
-using CalleVex.MainStage.HistoryManager;
-using CalleVex.MainStage.SCAgentAdapter;
-using CalleVex.MainStage.CUI.Profile;
-using CalleVex.Common.Services.UpdateManagement.DataSource;
-using CalleVex.SharedLibrary.CommonType;
 
 namespace CalleVex.MainStage.DiskBrowser
 {

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 
 using CalleVex.Common;
 using CalleVex.Common.Util;
-using CalleVex.Common.ExtInterfaces;
 using CalleVex.UI.Common;
 
 namespace CalleVex.MainStage.DiskBrowser

@@ -6,7 +6,6 @@ using CalleVex.Common.Interfaces.FileService;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Events;
-using CalleVex.Common.Extensions;
 using CalleVex.Common;
 
 
