@@ -677,7 +677,7 @@ namespace CalleVex.MainStage.Setting
                     if (!Directory.Exists(ui_tbxMonitoringPath.Text))
                     {
                         //폴더가 없을 경우 에러 표출
-                        WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Error,
+                        WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.ERROR,
                             Res.CMN_WrongPath, Res.CMN_Error, MessageBoxOption.OK);
                         // After this reset the checks below go on with the restored path, not with
                         // the rejected one.
@@ -693,7 +693,7 @@ namespace CalleVex.MainStage.Setting
                     // are refused.
                     if (driveInfo != null && driveInfo.DriveType != DriveType.Fixed)
                     {
-                        WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Error,
+                        WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.ERROR,
                                      Res.SET_NotLocalFolder, Res.CMN_Error, MessageBoxOption.OK);
                         ui_tbxMonitoringPath.Text = strTempMonPath;
                         return;
@@ -708,7 +708,7 @@ namespace CalleVex.MainStage.Setting
                     }
                     catch
                     {
-                        WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Error,
+                        WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.ERROR,
                             Res.CMN_MSG_UnauthFolder, Res.CMN_Error, MessageBoxOption.OK);
                         ui_tbxMonitoringPath.Text = strTempMonPath;
                         return;
@@ -718,7 +718,7 @@ namespace CalleVex.MainStage.Setting
                 {
                     // Also catches exceptions from DriveInfo, the Uri check and the reset path
                     // itself. Every failure here restores the last accepted value.
-                    WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Error,
+                    WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.ERROR,
                         Res.CMN_WrongPath, Res.CMN_Error, MessageBoxOption.OK);
                     ui_tbxMonitoringPath.Text = strTempMonPath;
                 }
@@ -736,7 +736,7 @@ namespace CalleVex.MainStage.Setting
                     if (!Directory.Exists(ui_tbxDownloadPath.Text))
                     {
                         //폴더가 없을 경우 에러 표출
-                        WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Error,
+                        WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.ERROR,
                             Res.CMN_WrongPath, Res.CMN_Error, MessageBoxOption.OK);
                         ui_tbxDownloadPath.Text = strTempDownPath;
                     }
@@ -746,7 +746,7 @@ namespace CalleVex.MainStage.Setting
 
                     if (driveInfo != null && driveInfo.DriveType != DriveType.Fixed)
                     {
-                        WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Error,
+                        WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.ERROR,
                             Res.SET_NotLocalFolder, Res.CMN_Error, MessageBoxOption.OK);
                         ui_tbxDownloadPath.Text = strTempDownPath;
                         return;
@@ -759,7 +759,7 @@ namespace CalleVex.MainStage.Setting
                     }
                     catch
                     {
-                        WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Error,
+                        WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.ERROR,
                             Res.CMN_MSG_UnauthFolder, Res.CMN_Error, MessageBoxOption.OK);
                         ui_tbxDownloadPath.Text = strTempDownPath;
                         return;
@@ -767,7 +767,7 @@ namespace CalleVex.MainStage.Setting
                 }
                 catch
                 {
-                    WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Error,
+                    WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.ERROR,
                         Res.CMN_WrongPath, Res.CMN_Error, MessageBoxOption.OK);
                     ui_tbxDownloadPath.Text = strTempDownPath;
                 }

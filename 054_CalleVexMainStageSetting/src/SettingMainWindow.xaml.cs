@@ -237,7 +237,7 @@ namespace CalleVex.MainStage.Setting
 					TypedMessagePanel.MessageType.QUESTION,
 					Res.SET_ClearSetting,
 					Res.CMN_Question,
-					MessageBoxOption.YesNo);
+					MessageBoxOption.YESNO);
 				if (uResult == MessageBoxResult.Yes)
 				{
 					SettingGeneral.Instance._isModified = false;
@@ -445,7 +445,7 @@ namespace CalleVex.MainStage.Setting
 					TypedMessagePanel.MessageType.QUESTION,
 					Res.SET_ClearSetting,
 					Res.CMN_Question,
-					MessageBoxOption.YesNo);
+					MessageBoxOption.YESNO);
 
 				if (result == MessageBoxResult.No)
 				{

@@ -281,7 +281,7 @@ namespace CalleVex.MainStage.Setting
                     break;
                 }
 
-                MessageBoxResult result = WidgetEventAgent.MessageBoxPopup(this, Res.MST_Latest_Update_Internet_Check, MessageBoxOption.OkCancel);
+                MessageBoxResult result = WidgetEventAgent.MessageBoxPopup(this, Res.MST_Latest_Update_Internet_Check, MessageBoxOption.OKCANCEL);
                 // The popup is built with OkCancel but compared to Yes, so the retry branch
                 // depends on how MessageBoxPopup maps its buttons.
                 if (result == MessageBoxResult.Yes)

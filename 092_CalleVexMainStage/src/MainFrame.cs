@@ -526,7 +526,7 @@ namespace CalleVex.MainStage
             if (!IsNetworkAvailable())
             {
                 WidgetEventAgent.MessageBoxPopup(this, 
-                    TypedMessagePanel.MessageType.Error, CalleVex.Common.Resources.Res.GARTENIX_Internet_Connect_Comment,
+                    TypedMessagePanel.MessageType.ERROR, CalleVex.Common.Resources.Res.GARTENIX_Internet_Connect_Comment,
                         CalleVex.Common.Resources.Res.GARTENIX_Internet_Connect_Error, MessageBoxOption.OK);
                 return;
             }

@@ -248,7 +248,7 @@ namespace CalleVex.MainStage
                 if(ui_MainFrame._toWebDialog.IsUploading)
                 {
                     string str = string.Format(Res.WEB_Uploading_Close, "");
-                    if (WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.QUESTION, str, string.Format(Res.WGD_Close, ""), MessageBoxOption.YesNo) == MessageBoxResult.No)
+                    if (WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.QUESTION, str, string.Format(Res.WGD_Close, ""), MessageBoxOption.YESNO) == MessageBoxResult.No)
                         return false;
                 }
             }
@@ -1111,7 +1111,7 @@ namespace CalleVex.MainStage
             {
                 // Answering Yes kills every matched process in the group; answering No ends the
                 // check and returns the corresponding result.
-                if (SubFrameWindow.MessageBoxWindowPopup(TypedMessagePanel.MessageType.ERROR, Res.CMN_MSG_KillPMP, Res.CMN_MainTitle, MessageBoxOption.YesNo) == MessageBoxResult.Yes)
+                if (SubFrameWindow.MessageBoxWindowPopup(TypedMessagePanel.MessageType.ERROR, Res.CMN_MSG_KillPMP, Res.CMN_MainTitle, MessageBoxOption.YESNO) == MessageBoxResult.Yes)
                 {
                     foreach (var item in psList)
                     {
@@ -1145,7 +1145,7 @@ namespace CalleVex.MainStage
                 // find platform process
                 if (psList.Count > 0)
                 {
-                    if (SubFrameWindow.MessageBoxWindowPopup(TypedMessagePanel.MessageType.ERROR, Res.CMN_MSG_KillNPS, Res.CMN_MainTitle, MessageBoxOption.YesNo) == MessageBoxResult.Yes)
+                    if (SubFrameWindow.MessageBoxWindowPopup(TypedMessagePanel.MessageType.ERROR, Res.CMN_MSG_KillNPS, Res.CMN_MainTitle, MessageBoxOption.YESNO) == MessageBoxResult.Yes)
                     {
                         foreach (var item in psList)
                         {
@@ -1178,7 +1178,7 @@ namespace CalleVex.MainStage
                 // find platform process
                 if (psList.Count > 0)
                 {
-                    if (SubFrameWindow.MessageBoxWindowPopup(TypedMessagePanel.MessageType.ERROR, Res.CMN_MSG_KillDosirak, Res.CMN_MainTitle, MessageBoxOption.YesNo) == MessageBoxResult.Yes)
+                    if (SubFrameWindow.MessageBoxWindowPopup(TypedMessagePanel.MessageType.ERROR, Res.CMN_MSG_KillDosirak, Res.CMN_MainTitle, MessageBoxOption.YESNO) == MessageBoxResult.Yes)
                     {
                         foreach (var item in psList)
                         {
@@ -1213,7 +1213,7 @@ namespace CalleVex.MainStage
                 // find SW platform process
                 if (psList.Count > 0)
                 {
-                    if (SubFrameWindow.MessageBoxWindowPopup(TypedMessagePanel.MessageType.ERROR, Res.CMN_MSG_KillMelon, Res.CMN_MainTitle, MessageBoxOption.YesNo) == MessageBoxResult.Yes)
+                    if (SubFrameWindow.MessageBoxWindowPopup(TypedMessagePanel.MessageType.ERROR, Res.CMN_MSG_KillMelon, Res.CMN_MainTitle, MessageBoxOption.YESNO) == MessageBoxResult.Yes)
                     {
                         foreach (var item in psList)
                         {

@@ -130,7 +130,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                         if(maxFileNameLength < nameLength)
                         {
                             string strLengthErr = string.Format(Res.DTR_IsTransferConvertName, maxFileNameLength);
-                            if(WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Information, strLengthErr, DeviceConnection.ModelName, MessageBoxOption.YesNo) == MessageBoxResult.Yes)
+                            if(WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Information, strLengthErr, DeviceConnection.ModelName, MessageBoxOption.YESNO) == MessageBoxResult.Yes)
                             {
                                 string temppath = null;
                                 string name = Path.GetFileNameWithoutExtension(srcItem.FullPath);
@@ -197,7 +197,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                                 if(applyAll.Value == false)
                                 {
                                     string description = string.Format(CalleVex.Common.Resources.Res.SBR_SameFileExist, srcItem.Name);
-                                    var result = WidgetEventAgent.MessageBoxPopupEx(this, TypedMessagePanel.MessageType.Question, Res.CMN_Ok, description, null, MessageBoxOption.YesNo, null, out applyAll, false, Res.CTM_AllApply, 0);
+                                    var result = WidgetEventAgent.MessageBoxPopupEx(this, TypedMessagePanel.MessageType.QUESTION, Res.CMN_Ok, description, null, MessageBoxOption.YESNO, null, out applyAll, false, Res.CTM_AllApply, 0);
                                     if(result == MessageBoxResult.Yes)
                                     {
                                         // This break leaves the loop over dropped files, not a
@@ -237,7 +237,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                                 if(isSameDup == true && applyAll.Value == false)
                                 {
                                     string description = string.Format(CalleVex.Common.Resources.Res.SBR_SameFileExist, fileSystemItem.Name);
-                                    var result = WidgetEventAgent.MessageBoxPopupEx(this, TypedMessagePanel.MessageType.Question, Res.CMN_Ok, description, null, MessageBoxOption.YesNo, null, out applyAll, false, Res.CTM_AllApply, 0);
+                                    var result = WidgetEventAgent.MessageBoxPopupEx(this, TypedMessagePanel.MessageType.QUESTION, Res.CMN_Ok, description, null, MessageBoxOption.YESNO, null, out applyAll, false, Res.CTM_AllApply, 0);
                                     if(result == MessageBoxResult.Yes)
                                     {
                                         break;
@@ -302,11 +302,11 @@ namespace CalleVex.MainStage.DeviceBrowser
                             {
                                 if(target is IDrive_)
                                 {
-                                    srcItem.CopyTo((IFolder_)(IDrive_)target, out fileJob);
+                                    srcItem.CopyTo((IFolder_)(IDrive_)target, ref fileJob);
                                 }
                                 else if(target != null)
                                 {
-                                    srcItem.CopyTo(target, out fileJob);
+                                    srcItem.CopyTo(target, ref fileJob);
                                 }
 
                                 fileJob.JobEnd += new EventHandler<JobEndEventArgs>(XferFile_JobEnd);
@@ -322,7 +322,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                     // 2,097,152 bytes. The queued jobs are never started when the total is larger.
                     if(fileSize > (_freeSpace * 1024 * 1024))
                     {
-                        WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Error, Res.CMN_Toast_Transfer_Failed_FullDisk, Res.CMN_Error, MessageBoxOption.Ok);
+                        WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.ERROR, Res.CMN_Toast_Transfer_Failed_FullDisk, Res.CMN_Error, MessageBoxOption.OK);
                         return;
                     }
                     // The "not supported" message appears only when nothing was queued and every
@@ -347,7 +347,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                         }
                         else
                         {
-                            WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Information, Res.CMN_Toast_Transfer_Cancel, Res.CMN_Ok, MessageBoxOption.Ok);
+                            WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Information, Res.CMN_Toast_Transfer_Cancel, Res.CMN_Ok, MessageBoxOption.OK);
                             messageFrame.Close();
                         }
                     }
@@ -355,7 +355,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                     {
                         if(value.Length == totalPassFileCount)
                         {
-                            WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Information, Res.DTR_NOT_SUPPORT_FILES, DeviceConnection.ModelName, MessageBoxOption.Ok);
+                            WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Information, Res.DTR_NOT_SUPPORT_FILES, DeviceConnection.ModelName, MessageBoxOption.OK);
                         }
                     }
                 }
@@ -730,7 +730,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                                                 item = FileService_.GetFileSystemObject(null, path);
                                                 if(item == null)
                                                 {
-                                                    CalleVex.Common.Util.OBRARENLogger.Log("잘못 된 Path 존재", LOG_LEVEL.Error); 
+                                                    CalleVex.Common.Util.OBRARENLogger.Log("잘못 된 Path 존재", LOG_LEVEL.ERROR); 
                                                     xferWindow.FileXferPass();
                                                     continue;
                                                 }
@@ -750,11 +750,11 @@ namespace CalleVex.MainStage.DeviceBrowser
                                                 LocalFile_ localFile = FileService_.CreateLocalFileNode(dir,fileName);
                                                 if(localFile == null)
                                                 {
-                                                    CalleVex.Common.Util.OBRARENLogger.Log("잘못 된 Path 존재", LOG_LEVEL.Error);
+                                                    CalleVex.Common.Util.OBRARENLogger.Log("잘못 된 Path 존재", LOG_LEVEL.ERROR);
                                                     item = FileService_.GetFileSystemObject(null, path);
                                                     if(item == null)
                                                     {
-                                                        CalleVex.Common.Util.OBRARENLogger.Log("잘못 된 Path 존재", LOG_LEVEL.Error);
+                                                        CalleVex.Common.Util.OBRARENLogger.Log("잘못 된 Path 존재", LOG_LEVEL.ERROR);
                                                         xferWindow.FileXferPass();
                                                         continue;
                                                     }
@@ -776,7 +776,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                                                     item = FileService_.GetFileSystemObject(null, path);
                                                     if(item == null)
                                                     {
-                                                        CalleVex.Common.Util.OBRARENLogger.Log("잘못 된 Path 존재", LOG_LEVEL.Error);
+                                                        CalleVex.Common.Util.OBRARENLogger.Log("잘못 된 Path 존재", LOG_LEVEL.ERROR);
                                                         xferWindow.FileXferPass();
                                                         continue;
                                                     }
@@ -788,7 +788,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                                                 item = FileService_.GetFileSystemObject(null, path);
                                                 if(item == null)
                                                 {
-                                                    CalleVex.Common.Util.OBRARENLogger.Log("잘못 된 Path 존재", LOG_LEVEL.Error);
+                                                    CalleVex.Common.Util.OBRARENLogger.Log("잘못 된 Path 존재", LOG_LEVEL.ERROR);
                                                     xferWindow.FileXferPass();
                                                     continue;
                                                 }
@@ -822,7 +822,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                                             if(applyAll.Value == false)
                                             {
                                                 string description = string.Format(CalleVex.Common.Resources.Res.SBR_SameFileExist, item.Name);
-                                                var result = WidgetEventAgent.MessageBoxPopupEx(this, TypedMessagePanel.MessageType.Question, Res.CMN_Ok, description, null, MessageBoxOption.YesNo, null, out applyAll, false, Res.CTM_AllApply, 0);
+                                                var result = WidgetEventAgent.MessageBoxPopupEx(this, TypedMessagePanel.MessageType.QUESTION, Res.CMN_Ok, description, null, MessageBoxOption.YESNO, null, out applyAll, false, Res.CTM_AllApply, 0);
 
                                                 if(result != MessageBoxResult.Yes)
                                                 {
@@ -859,7 +859,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                                                     if(applyAll.Value == false)
                                                     {
                                                         string description = string.Format(CalleVex.Common.Resources.Res.SBR_SameFileExist, fileSystemItem.Name);
-                                                        var result = WidgetEventAgent.MessageBoxPopupEx(this, TypedMessagePanel.MessageType.Question, Res.CMN_Ok, description, null, MessageBoxOption.YesNo, null, out applyAll, false, Res.CTM_AllApply, 0);
+                                                        var result = WidgetEventAgent.MessageBoxPopupEx(this, TypedMessagePanel.MessageType.QUESTION, Res.CMN_Ok, description, null, MessageBoxOption.YESNO, null, out applyAll, false, Res.CTM_AllApply, 0);
 
                                                         if(result != MessageBoxResult.Yes)
                                                         {
@@ -951,7 +951,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                                             {
                                                 isNotSupportPath = true;
                                                 string msg = string.Format(Res.DBR_NOT_SUPPORT_FOLDER, target.FullPath);
-                                                if(WidgetEventAgent.MessageBoxPopup(this, msg, MessageBoxOption.YesNo) != MessageBoxResult.Yes)
+                                                if(WidgetEventAgent.MessageBoxPopup(this, msg, MessageBoxOption.YESNO) != MessageBoxResult.Yes)
                                                 {
                                                     xferWindow.FileXferPass();
                                                     passThis = true;
@@ -970,7 +970,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                                             if(maxFileNameLength < nameLength)
                                             {
                                                 string strLengthErr = string.Format(Res.DTR_IsTransferConvertName, maxFileNameLength);
-                                                if(WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Information, strLengthErr, DeviceConnection.ModelName, MessageBoxOption.YesNo) == MessageBoxResult.Yes)
+                                                if(WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Information, strLengthErr, DeviceConnection.ModelName, MessageBoxOption.YESNO) == MessageBoxResult.Yes)
                                                 {
                                                     string temppath = null;
                                                     string name = Path.GetFileNameWithoutExtension(item.FullPath);
@@ -1090,11 +1090,11 @@ namespace CalleVex.MainStage.DeviceBrowser
                                                 {
                                                     if (isSameInterfaceConnection)
                                                     {
-                                                        item.MoveTo((IFolder_)(IDrive_)target, out fileJob);
+                                                        item.MoveTo((IFolder_)(IDrive_)target, ref fileJob);
                                                     }
                                                     else
                                                     {
-                                                        item.CopyTo((IFolder_)(IDrive_)target, out fileJob);
+                                                        item.CopyTo((IFolder_)(IDrive_)target, ref fileJob);
                                                     }
                                                 }
                                                 else if(target != null)
@@ -1108,11 +1108,11 @@ namespace CalleVex.MainStage.DeviceBrowser
                                                     }
                                                     if (isSameInterfaceConnection)
                                                     {
-                                                        item.MoveTo(target, out fileJob);
+                                                        item.MoveTo(target, ref fileJob);
                                                     }
                                                     else
                                                     {
-                                                        item.CopyTo(target, out fileJob);
+                                                        item.CopyTo(target, ref fileJob);
                                                     }
                                                 }
                                                 xferWindow.SetFolder(item.ParentPath, target.FullPath);
@@ -1138,7 +1138,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                                         // skipped.
                                         if(fileSize > (_freeSpace * 1024 * 1024)  && _connection.ConnectionMode != ConnectionMode.MassStorage)
                                         {
-                                            WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Error, Res.CMN_Toast_Transfer_Failed_FullDisk, Res.CMN_Error, MessageBoxOption.Ok);
+                                            WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.ERROR, Res.CMN_Toast_Transfer_Failed_FullDisk, Res.CMN_Error, MessageBoxOption.OK);
                                         }
                                         else
                                         {
@@ -1156,7 +1156,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                                             }
                                             else
                                             {
-                                                WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Information, Res.CMN_Toast_Transfer_Cancel, Res.CMN_Ok, MessageBoxOption.Ok);
+                                                WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Information, Res.CMN_Toast_Transfer_Cancel, Res.CMN_Ok, MessageBoxOption.OK);
                                                 messageFrame.Close();
                                             }
                                         }
@@ -1168,7 +1168,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                                         // unsupported counters compare.
                                         if((!passThis && totalPassFileCount != NotSupportFileCount))
                                         {
-                                            WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Information, Res.DTR_NOT_SUPPORT_FILES, DeviceConnection.ModelName, MessageBoxOption.Ok);
+                                            WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Information, Res.DTR_NOT_SUPPORT_FILES, DeviceConnection.ModelName, MessageBoxOption.OK);
                                         }
                                     }
                                 }
@@ -1233,11 +1233,11 @@ namespace CalleVex.MainStage.DeviceBrowser
                         IFileJob_ tmp = new CalleVex.Services.FileServiceImpl.FileJob_();
                         if(target is IDrive_)
                         {
-                            source.CopyTo((IFolder_)(IDrive_)target, out tmp);
+                            source.CopyTo((IFolder_)(IDrive_)target, ref tmp);
                         }
                         else if(target != null)
                         {
-                            source.CopyTo(target, out tmp);
+                            source.CopyTo(target, ref tmp);
                         }
                         xferWindow.SetFolder(source.ParentPath, target.FullPath);
                         xferWindow.InsertFileJob(tmp,source.Name);

@@ -389,7 +389,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                                             string strMessage = string.Format(Resources::Res.SBR_SameFileExist, item.Name);
                                             MessageBoxResult res = WidgetEventAgent.MessageBoxPopupEx(this, TypedMessagePanel.MessageType.Information,
                                                                                                       Resources::Res.CMN_Ok,
-                                                                                                      strMessage, null, MessageBoxOption.OkCancel, null,
+                                                                                                      strMessage, null, MessageBoxOption.OKCANCEL, null,
                                                                                                       ref bSameNameUseErrorOnOff, false, Resources::Res.CTM_AllApply);
                                             // Any answer other than Yes skips this item. If "apply
                                             // to all" was ticked at the same time, later clashes
@@ -422,7 +422,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                                     // counted as passed.
                                     if(srcFile.FullPath == dstFolder.FullPath)
                                     {
-                                        WidgetEventAgent.MessageBoxPopup(this, Resources::Res.CMN_FileAuthorizeFail, MessageBoxOption.Ok);
+                                        WidgetEventAgent.MessageBoxPopup(this, Resources::Res.CMN_FileAuthorizeFail, MessageBoxOption.OK);
                                         fileXferWindow.FileXferPass();
                                         bBackFlag = true;
                                         subFrame.Select();
@@ -469,7 +469,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                                         // _listFileJob.
                                         if (fileXferWindow.CalcProgressMaxValue() == false)
                                         {
-                                            WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Warning, Resources::Res.CMN_Toast_Transfer_Cancel, "", MessageBoxOption.Ok);
+                                            WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.WARNING, Resources::Res.CMN_Toast_Transfer_Cancel, "", MessageBoxOption.OK);
                                             return;
                                         }                                        
                                     }
@@ -522,7 +522,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                     if (deleteTarget != null)
                     {
                         string strMessage = string.Format(Resources::Res.SBR_DeleteFolder, deleteTarget.Name);
-                        if ((WidgetEventAgent.MessageBoxPopup(this, strMessage, Resources::Res.SBR_DelMsgBoxTitle, MessageBoxOption.OkCancel) == MessageBoxResult.Yes))
+                        if ((WidgetEventAgent.MessageBoxPopup(this, strMessage, Resources::Res.SBR_DelMsgBoxTitle, MessageBoxOption.OKCANCEL) == MessageBoxResult.Yes))
                         {
                             IFileJob_ fileJob = new FileJob_();
                             deleteTarget.Delete(ref fileJob);
@@ -565,7 +565,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                         strMessage = string.Format(Resources::Res.SBR_DeleteFiles, ui_lsvFileList.SelectedItems.Count);
                     }
 
-                    if (ui_lsvFileList.SelectedItems.Count > 0 && (WidgetEventAgent.MessageBoxPopup(this, strMessage, Resources::Res.SBR_DelMsgBoxTitle, MessageBoxOption.OkCancel) == MessageBoxResult.Yes))
+                    if (ui_lsvFileList.SelectedItems.Count > 0 && (WidgetEventAgent.MessageBoxPopup(this, strMessage, Resources::Res.SBR_DelMsgBoxTitle, MessageBoxOption.OKCANCEL) == MessageBoxResult.Yes))
                     {
                         int selectedcnt = ui_lsvFileList.SelectedItems.Count;
 
@@ -675,7 +675,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                     if (DeviceConnection.ModelName.Contains("S3550") && DeviceConnection.ConnectionMode != ConnectionMode.Mass)
                     {
                         // Unlike the other blocked paths, this message also passes the model name.
-                        WidgetEventAgent.MessageBoxPopup(this, Resources::Res.CMN_NotSupportDevice, DeviceConnection.ModelName, MessageBoxOption.Ok);
+                        WidgetEventAgent.MessageBoxPopup(this, Resources::Res.CMN_NotSupportDevice, DeviceConnection.ModelName, MessageBoxOption.OK);
                         return;
                     }
 

@@ -83,7 +83,7 @@ namespace CalleVex.MainStage.DeviceBrowser
 
             if (selected.Count == 0)
             {
-                WidgetEventAgent.MessageBoxPopup(this, Res.DTR_NOT_SUPPORT_FILES, DeviceConnection.ModelName, MessageBoxOption.Ok);
+                WidgetEventAgent.MessageBoxPopup(this, Res.DTR_NOT_SUPPORT_FILES, DeviceConnection.ModelName, MessageBoxOption.OK);
                 return;
             }
 
@@ -269,7 +269,7 @@ namespace CalleVex.MainStage.DeviceBrowser
         {
             if (e.JobInfo.Error != JobError.None)
             {
-                WidgetEventAgent.MessageBoxPopup(this, e.JobInfo.ErrorMessage, "Error", MessageBoxOption.Ok);
+                WidgetEventAgent.MessageBoxPopup(this, e.JobInfo.ErrorMessage, "Error", MessageBoxOption.OK);
                 return;
             }
         }

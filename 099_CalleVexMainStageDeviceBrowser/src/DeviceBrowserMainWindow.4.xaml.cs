@@ -176,7 +176,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                                     break;
                                 }
                             default:
-                                WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Warning, Res.IVW_Message_NotSupportFormat, this.DeviceConnection.ModelName, MessageBoxOption.OK);
+                                WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.WARNING, Res.IVW_Message_NotSupportFormat, this.DeviceConnection.ModelName, MessageBoxOption.OK);
                                 break;
                         }
 

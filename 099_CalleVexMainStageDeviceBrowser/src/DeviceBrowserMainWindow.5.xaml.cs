@@ -45,7 +45,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                        && (int)tmpMediaType != (int)EMediaType.EM_TYPE_AUDIO_AAC
                        )
                     {
-                        WidgetEventAgent.MessageBoxPopup(this, Res.DTR_NotSupport_MP3, Res.CMN_Ok, MessageBoxOption.Ok);
+                        WidgetEventAgent.MessageBoxPopup(this, Res.DTR_NotSupport_MP3, Res.CMN_Ok, MessageBoxOption.OK);
                         return false;
                     }
                 }

@@ -70,7 +70,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                 long rentExpireDate = 0;
                 long playExpireDate = 0;
                 DRMManager drmManager = new DRMManager();
-                if (drmManager.IsSubScription(obj.FullPath, out rentExpireDate, out playExpireDate))
+                if (drmManager.IsSubScription(obj.FullPath, ref rentExpireDate, ref playExpireDate))
                 {
                         return true;
                 }
@@ -358,7 +358,7 @@ namespace CalleVex.MainStage.DeviceBrowser
 
             if (null == obj)
             {
-                WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Error, Res.CMN_WrongPath, Res.CTM_Path);
+                WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.ERROR, Res.CMN_WrongPath, Res.CTM_Path);
                 // On a bad path the box is reset to the display form of the current selection, so
                 // the invalid text does not stay.
                 retChangedName = ConvertToDisplayPath(((IFolder_)ui_trvFolderList.SelectedItem).TreePath);
@@ -555,7 +555,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                 //// 원본과 입력한파일의 확장자가 다르면 알림 메시지창을 보여준다..
                 if (oldExt.ToUpper() != newExt.ToUpper())
                 {
-                    if (WidgetEventAgent.MessageBoxPopup(this, Res.SBR_FilenameChangeAlert, Res.CDB_CONTEXT_RENAME, MessageBoxOption.YesNo) == MessageBoxResult.No)
+                    if (WidgetEventAgent.MessageBoxPopup(this, Res.SBR_FilenameChangeAlert, Res.CDB_CONTEXT_RENAME, MessageBoxOption.YESNO) == MessageBoxResult.No)
                     {
                         retVal = false;
                     }

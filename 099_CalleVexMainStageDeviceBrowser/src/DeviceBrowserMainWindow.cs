@@ -206,7 +206,7 @@ namespace CalleVex.MainStage.DeviceBrowser
             {
                 Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
                 {
-                    WidgetEventAgent.MessageBoxPopup(null, string.Format(Res.DBW_NotSupport_Browsing, DeviceConnection.ModelName), DeviceConnection.ModelName, MessageBoxOption.Ok);
+                    WidgetEventAgent.MessageBoxPopup(null, string.Format(Res.DBW_NotSupport_Browsing, DeviceConnection.ModelName), DeviceConnection.ModelName, MessageBoxOption.OK);
                 }));
             }
             else if (_rootFolder.Count > 0)
@@ -632,7 +632,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                 // selection change.
                 Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Render, new Action(() =>
                 {
-                    WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Warning, Res.CMN_NotReady_ExternalMemory, Res.CMN_Ok, MessageBoxOption.None);
+                    WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.WARNING, Res.CMN_NotReady_ExternalMemory, Res.CMN_Ok, MessageBoxOption.None);
                 }));
 
                 return;

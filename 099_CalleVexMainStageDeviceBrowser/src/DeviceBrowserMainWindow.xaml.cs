@@ -249,7 +249,7 @@ namespace CalleVex.MainStage.DeviceBrowser
 			}
 
 			string message = string.Format(Res.GARTENIX_Device_Reg_Comment, _connection.DeviceDisplayName);
-			MessageBoxResult result = WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Warning, message, Res.GARTENIX_Device_Reg_Title, MessageBoxOption.YesNo);
+			MessageBoxResult result = WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.WARNING, message, Res.GARTENIX_Device_Reg_Title, MessageBoxOption.YESNO);
 			// Any answer other than Yes, including closing the box, leaves the phone as
 			// Not_Register_device without contacting the service.
 			if (result != MessageBoxResult.Yes)
@@ -296,7 +296,7 @@ namespace CalleVex.MainStage.DeviceBrowser
 				{
 					// The error detail is the text of the last child under the root's first child.
 					var errorDetail = docElement.FirstChild.LastChild.InnerText;
-					WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Error, errorDetail, Res.CMN_Error, MessageBoxOption.OK);
+					WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.ERROR, errorDetail, Res.CMN_Error, MessageBoxOption.OK);
 					this._ActivateDevice = ActivateState.Not_Register_device;
 				}
 			}

@@ -10,70 +10,70 @@ namespace CalleVex.UI.Common
   /// </summary>
   public static class TreeViewExtensions
   {
-    public static void SetSelectedItem(ItemsControl treeRoot, string path)
+    public static void SetSelectedItem(this ItemsControl treeRoot, string path)
     {
       SetSelectedItem(treeRoot, path, item => item.ToString());
     }
 
-    public static TreeViewItem GetSelectedItem(ItemsControl treeRoot, string path)
+    public static TreeViewItem GetSelectedItem(this ItemsControl treeRoot, string path)
     {
       return GetSelectedItem(treeRoot, path, item => item.ToString());
     }
 
-    public static void SetSelectedItem(ItemsControl treeRoot, string path, Func<object, string> convertMethod)
+    public static void SetSelectedItem(this ItemsControl treeRoot, string path, Func<object, string> convertMethod)
     {
       SetSelectedItem(treeRoot, path, convertMethod, Path.DirectorySeparatorChar);
     }
 
-    public static TreeViewItem GetSelectedItem(ItemsControl treeRoot, string path, Func<object, string> convertMethod)
+    public static TreeViewItem GetSelectedItem(this ItemsControl treeRoot, string path, Func<object, string> convertMethod)
     {
       return GetSelectedItem(treeRoot, path, convertMethod, Path.DirectorySeparatorChar);
     }
 
-    public static void SetSelectedItem(ItemsControl treeRoot, string path, char separatorChar)
+    public static void SetSelectedItem(this ItemsControl treeRoot, string path, char separatorChar)
     {
       SetSelectedItem(treeRoot, path, item => item.ToString(), separatorChar);
     }
 
-    public static TreeViewItem GetSelectedItem(ItemsControl treeRoot, string path, char separatorChar)
+    public static TreeViewItem GetSelectedItem(this ItemsControl treeRoot, string path, char separatorChar)
     {
       return GetSelectedItem(treeRoot, path, item => item.ToString(), separatorChar);
     }
 
-    public static void SetSelectedItem(ItemsControl treeRoot, string path, Func<object, string> convertMethod, char separatorChar)
+    public static void SetSelectedItem(this ItemsControl treeRoot, string path, Func<object, string> convertMethod, char separatorChar)
     {
       // Empty segments are dropped, so leading, trailing and doubled separators are ignored. For
       // example, "\Temp\\a\" gives ["Temp","a"]. Segments are compared without regard to case.
       SetSelectedItem(treeRoot, path.Split(new[] { separatorChar }, StringSplitOptions.RemoveEmptyEntries), (x, y) => x.ToUpper() == y.ToUpper(), convertMethod);
     }
 
-    public static TreeViewItem GetSelectedItem(ItemsControl treeRoot, string path, Func<object, string> convertMethod, char separatorChar)
+    public static TreeViewItem GetSelectedItem(this ItemsControl treeRoot, string path, Func<object, string> convertMethod, char separatorChar)
     {
       return GetSelectedItem(treeRoot, path.Split(new[] { separatorChar }, StringSplitOptions.RemoveEmptyEntries), (x, y) => x.ToUpper() == y.ToUpper(), convertMethod);
     }
 
-    public static void SetSelectedItem<T>(ItemsControl treeRoot, IEnumerable<T> items) where T : class
+    public static void SetSelectedItem<T>(this ItemsControl treeRoot, IEnumerable<T> items) where T : class
     {
       // This overload compares items by reference only.
       SetSelectedItem(treeRoot, items, (x, y) => x == y);
     }
 
-    public static TreeViewItem GetSelectedItem<T>(ItemsControl treeRoot, IEnumerable<T> items) where T : class
+    public static TreeViewItem GetSelectedItem<T>(this ItemsControl treeRoot, IEnumerable<T> items) where T : class
     {
       return GetSelectedItem(treeRoot, items, (x, y) => x == y);
     }
 
-    public static void SetSelectedItem<T>(ItemsControl treeRoot, IEnumerable<T> items, Func<T, T, bool> compareMethod)
+    public static void SetSelectedItem<T>(this ItemsControl treeRoot, IEnumerable<T> items, Func<T, T, bool> compareMethod)
     {
       SetSelectedItem(treeRoot, items, compareMethod, null);
     }
 
-    public static TreeViewItem GetSelectedItem<T>(ItemsControl treeRoot, IEnumerable<T> items, Func<T, T, bool> compareMethod)
+    public static TreeViewItem GetSelectedItem<T>(this ItemsControl treeRoot, IEnumerable<T> items, Func<T, T, bool> compareMethod)
     {
       return GetSelectedItem(treeRoot, items, compareMethod, null);
     }
 
-    public static void SetSelectedItem<T>(ItemsControl treeRoot, IEnumerable<T> items, Func<T, T, bool> compareMethod, Func<object, T> convertMethod)
+    public static void SetSelectedItem<T>(this ItemsControl treeRoot, IEnumerable<T> items, Func<T, T, bool> compareMethod, Func<object, T> convertMethod)
     {
       // Each segment is matched one level deeper than the last. OnNeedMoreItems expands a node so
       // its children get generated before the search continues.
@@ -95,7 +95,7 @@ namespace CalleVex.UI.Common
                                  });
     }
 
-    public static TreeViewItem GetSelectedItem<T>(ItemsControl treeRoot, IEnumerable<T> items, Func<T, T, bool> compareMethod, Func<object, T> convertMethod)
+    public static TreeViewItem GetSelectedItem<T>(this ItemsControl treeRoot, IEnumerable<T> items, Func<T, T, bool> compareMethod, Func<object, T> convertMethod)
     {
       return UIUtility.GetSelectedItem(treeRoot, new GetSelectedInfo<T>
                                         {

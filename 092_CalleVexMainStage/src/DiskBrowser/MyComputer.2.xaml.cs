@@ -331,7 +331,7 @@ namespace CalleVex.MainStage.DiskBrowser
                                     else if (child.Name == srcFSObject.Name && sameOpAllApply == false)     // if source is Folder... name is not equal with children
                                     {
                                         string def = String.Format(CalleVex.Common.Resources.Res.SBR_SameFileExist, child.Name);
-                                        MessageBoxResult res = WidgetEventAgent.MessageBoxPopupEx(this, TypedMessagePanel.MessageType.Information, CalleVex.Common.Resources.Res.CMN_Ok, def, null, MessageBoxOption.YesNo, null, ref sameOpAllApply, false, CalleVex.Common.Resources.Res.CTM_AllApply);
+                                        MessageBoxResult res = WidgetEventAgent.MessageBoxPopupEx(this, TypedMessagePanel.MessageType.Information, CalleVex.Common.Resources.Res.CMN_Ok, def, null, MessageBoxOption.YESNO, null, ref sameOpAllApply, false, CalleVex.Common.Resources.Res.CTM_AllApply);
 
                                         // Any answer other than Yes skips this item. Yes lets the
                                         // transfer go on over the existing name.
@@ -365,7 +365,7 @@ namespace CalleVex.MainStage.DiskBrowser
                                 // failure and skipped.
                                 if (cb.IsCopy == false && (srcFSObject == null || (srcFSObject.FullPath) == (dstFolder.FullPath)))
                                 {
-                                    WidgetEventAgent.MessageBoxPopup(this, CalleVex.Common.Resources.Res.CMN_FileAuthorizeFail, MessageBoxOption.OkOnly);
+                                    WidgetEventAgent.MessageBoxPopup(this, CalleVex.Common.Resources.Res.CMN_FileAuthorizeFail, MessageBoxOption.OK);
                                     fileXfer.FileXferPass();
                                     fileXferPassed = true;
                                 }
@@ -426,7 +426,7 @@ namespace CalleVex.MainStage.DiskBrowser
                         if (folder != null)
                         {
                             String msg = String.Format(CalleVex.Common.Resources.Res.SBR_DeleteFolder, folder.Name);
-                            MessageBoxResult result = WidgetEventAgent.MessageBoxPopup(this, msg, CalleVex.Common.Resources.Res.SBR_DelMsgBoxTitle, MessageBoxOption.YesNo);
+                            MessageBoxResult result = WidgetEventAgent.MessageBoxPopup(this, msg, CalleVex.Common.Resources.Res.SBR_DelMsgBoxTitle, MessageBoxOption.YESNO);
                             if (result == MessageBoxResult.Yes)
                             {
                                 try
@@ -440,7 +440,7 @@ namespace CalleVex.MainStage.DiskBrowser
                                 }
                                 catch (Exception ex)
                                 {
-                                    WidgetEventAgent.MessageBoxPopup(this, ex.Message, MessageBoxOption.OkOnly);
+                                    WidgetEventAgent.MessageBoxPopup(this, ex.Message, MessageBoxOption.OK);
                                 }
                             }
                         }
@@ -472,7 +472,7 @@ namespace CalleVex.MainStage.DiskBrowser
                         else
                             msg = String.Format(CalleVex.Common.Resources.Res.SBR_DeleteFiles, ui_lsvFileList.SelectedItems.Count);
 
-                        MessageBoxResult result = WidgetEventAgent.MessageBoxPopup(this, msg, CalleVex.Common.Resources.Res.SBR_DelMsgBoxTitle, MessageBoxOption.YesNo);
+                        MessageBoxResult result = WidgetEventAgent.MessageBoxPopup(this, msg, CalleVex.Common.Resources.Res.SBR_DelMsgBoxTitle, MessageBoxOption.YESNO);
                         if (result == MessageBoxResult.Yes)
                         {
                             int itemCount = ui_lsvFileList.SelectedItems.Count;
@@ -494,7 +494,7 @@ namespace CalleVex.MainStage.DiskBrowser
                                     }
                                     catch (Exception ex)
                                     {
-                                        WidgetEventAgent.MessageBoxPopup(this, ex.Message, MessageBoxOption.OkOnly);
+                                        WidgetEventAgent.MessageBoxPopup(this, ex.Message, MessageBoxOption.OK);
                                     }
 
                                     System.Diagnostics.Trace.WriteLine("*********" + item.Name);
@@ -618,7 +618,7 @@ namespace CalleVex.MainStage.DiskBrowser
         {
             if (e.JobInfo.Error != JobError.None)
             {
-                WidgetEventAgent.MessageBoxPopup(this, e.JobInfo.ErrorMessage, "Error", MessageBoxOption.OkOnly);
+                WidgetEventAgent.MessageBoxPopup(this, e.JobInfo.ErrorMessage, "Error", MessageBoxOption.OK);
             }
             else
             {

@@ -148,7 +148,7 @@ namespace CalleVex.MainStage.DiskBrowser
 								(!isApplyAll.Value))
 							{
 								string warningMsg = string.Format(Res.SBR_SameFileExist, obj.Name);
-								MessageBoxResult result = WidgetEventAgent.MessageBoxPopupEx(this, MessageType.Question, Res.CMN_Ok, warningMsg, null, MessageBoxOption.YesNo, null, ref isApplyAll, false, Res.CTM_AllApply, 0);
+								MessageBoxResult result = WidgetEventAgent.MessageBoxPopupEx(this, MessageType.Question, Res.CMN_Ok, warningMsg, null, MessageBoxOption.YESNO, null, ref isApplyAll, false, Res.CTM_AllApply, 0);
 
 								// Yes means overwrite, so the loop stops and the file is queued as
 								// usual.
@@ -568,7 +568,7 @@ namespace CalleVex.MainStage.DiskBrowser
                                             if (xObj == null)
                                             {
                                                 //Device
-                                                OBRARENLogger.Log("잘못 된 Path 존재", LOG_LEVEL.Debug);
+                                                OBRARENLogger.Log("잘못 된 Path 존재", LOG_LEVEL.DEBUG);
                                                 sdata = FileService_.GetFileSystemObject(null, dataRowFilePath);
 
                                                 if (sdata == null)
@@ -681,7 +681,7 @@ namespace CalleVex.MainStage.DiskBrowser
 
 											if (xObj == null)
 											{
-												OBRARENLogger.Log("잘못 된 Path 존재", LOG_LEVEL.Debug);
+												OBRARENLogger.Log("잘못 된 Path 존재", LOG_LEVEL.DEBUG);
 												// An item that cannot be resolved is counted as
 												// passed, so the progress total still matches
 												// fileList.Count.
@@ -701,12 +701,12 @@ namespace CalleVex.MainStage.DiskBrowser
 
                                             if (newObj == null)
                                             {                                        
-                                                OBRARENLogger.Log("잘못 된 Path 존재", LOG_LEVEL.Debug);
+                                                OBRARENLogger.Log("잘못 된 Path 존재", LOG_LEVEL.DEBUG);
                                                 xObj = FileService_.GetFileSystemObject(null, dataRowFilePath);
 
                                                 if (xObj == null)
                                                 {
-                                                    OBRARENLogger.Log("잘못 된 Path 존재", LOG_LEVEL.Debug);
+                                                    OBRARENLogger.Log("잘못 된 Path 존재", LOG_LEVEL.DEBUG);
                                                     objCopyWindow.FileXferPass();   // this will not show a message box on failure at this moment
                                                     continue;
                                                 }
@@ -729,7 +729,7 @@ namespace CalleVex.MainStage.DiskBrowser
 
 											if (xObj == null)
 											{
-												OBRARENLogger.Log("잘못 된 Path 존재", LOG_LEVEL.Debug);
+												OBRARENLogger.Log("잘못 된 Path 존재", LOG_LEVEL.DEBUG);
 												objCopyWindow.FileXferPass();   // this will not show a message box on failure at this moment
 												continue;
 											}
@@ -745,7 +745,7 @@ namespace CalleVex.MainStage.DiskBrowser
 
 										if (xObj == null)
 										{
-											OBRARENLogger.Log("잘못 된 Path 존재", LOG_LEVEL.Debug);
+											OBRARENLogger.Log("잘못 된 Path 존재", LOG_LEVEL.DEBUG);
 											objCopyWindow.FileXferPass();   // this will not show a message box on failure at this moment
 											continue;
 										}
@@ -789,7 +789,7 @@ namespace CalleVex.MainStage.DiskBrowser
 											(!isApplyAll.Value))
 										{
 											string warningMsg = string.Format(Res.SBR_SameFileExist, obj.Name);
-											MessageBoxResult result = WidgetEventAgent.MessageBoxPopupEx(this, MessageType.Question, Res.CMN_Ok, warningMsg, null, MessageBoxOption.YesNo, null, ref isApplyAll, false, Res.CTM_AllApply, 0);
+											MessageBoxResult result = WidgetEventAgent.MessageBoxPopupEx(this, MessageType.Question, Res.CMN_Ok, warningMsg, null, MessageBoxOption.YESNO, null, ref isApplyAll, false, Res.CTM_AllApply, 0);
 
 											if (result == MessageBoxResult.Yes)
 											{
@@ -869,7 +869,7 @@ namespace CalleVex.MainStage.DiskBrowser
 						// The message names the target folder, not the clashing child. Answering
 						// Yes continues and copies over it.
 						string warningMsg = string.Format(Res.SBR_SameFileExist, target.Name);
-						if (WidgetEventAgent.MessageBoxPopup(this, warningMsg, MessageBoxOption.YesNo) == MessageBoxResult.No)
+						if (WidgetEventAgent.MessageBoxPopup(this, warningMsg, MessageBoxOption.YESNO) == MessageBoxResult.No)
 						{
 							return;
 						}

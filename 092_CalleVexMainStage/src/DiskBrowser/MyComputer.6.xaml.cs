@@ -283,7 +283,7 @@ namespace CalleVex.MainStage.DiskBrowser
 
             if (fso == null)
             {
-                WidgetEventAgent.MessageBoxPopup(this, CalleVex.UI.Dialogs.TypedMessagePanel.MessageType.Error, Res.CMN_WrongPath, Res.CTM_Path, MessageBoxOption.OK);
+                WidgetEventAgent.MessageBoxPopup(this, CalleVex.UI.Dialogs.TypedMessagePanel.MessageType.ERROR, Res.CMN_WrongPath, Res.CTM_Path, MessageBoxOption.OK);
                 // On a bad path, the address bar goes back to showing the folder that is currently
                 // selected.
                 str = ((IFileSystemObject_)(IFolder_)ui_trvFolderList.SelectedItem).TreePath;
@@ -582,7 +582,7 @@ namespace CalleVex.MainStage.DiskBrowser
 
             if (srcEx.ToUpper() != dstEx.ToUpper())
             {
-                if (WidgetEventAgent.MessageBoxPopup(this, Res.SBR_FilenameChangeAlert, Res.CDB_CONTEXT_RENAME, MessageBoxOption.YesNo) == MessageBoxResult.No)
+                if (WidgetEventAgent.MessageBoxPopup(this, Res.SBR_FilenameChangeAlert, Res.CDB_CONTEXT_RENAME, MessageBoxOption.YESNO) == MessageBoxResult.No)
                 {
                     return false;
                 }
