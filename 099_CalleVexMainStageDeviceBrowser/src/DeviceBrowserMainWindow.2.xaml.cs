@@ -535,7 +535,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                                 SetLodingView(false);
                                 IFileSystemObject_ selitem = ui_trvFolderList.SelectedItem as IFileSystemObject_;
                                 RefreshMemoryInfo(selitem, _driveindex);
-                                ui_tbkSelectedItemsInfo.Text = string.Format(Resources.Res.SBR_ItemsInfo, 0);
+                                ui_tbkSelectedItemsInfo.Text = string.Format(CalleVex.Common.Resources.Res.SBR_ItemsInfo, 0);
                             };
                             fileJob.Begin();
                         }
@@ -586,7 +586,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                                 SetLodingView(false);
                                 IFileSystemObject_ selitem = ui_trvFolderList.SelectedItem as IFileSystemObject_;
                                 RefreshMemoryInfo(selitem, _driveindex);
-                                ui_tbkSelectedItemsInfo.Text = string.Format(Resources.Res.SBR_ItemsInfo, 0);
+                                ui_tbkSelectedItemsInfo.Text = string.Format(CalleVex.Common.Resources.Res.SBR_ItemsInfo, 0);
                             };
                             fileJob.Begin();
                             Trace.WriteLine("*********" + deleteTarget.Name);
