@@ -34,6 +34,17 @@ namespace CalleVex.MainStage.Tests
         }
 
         [Fact]
+        public void PuttingOffTheUpdateIsKeptUntilItIsCleared()
+        {
+            DateTime day = DateTime.Today.AddDays(3);
+            RegistryManager.SetUpdateTime(day);
+            Assert.Equal(day, RegistryManager.GetUpdateTime());
+
+            RegistryManager.DelUpdateTime();
+            Assert.Equal(DateTime.MinValue, RegistryManager.GetUpdateTime());
+        }
+
+        [Fact]
         public void ApplyingTheSettingsTellsTheListeners()
         {
             int calls = 0;

@@ -484,6 +484,7 @@ namespace CalleVex.Common.Util
             return string.Format("\\Widgets\\CalleVex.Widget.{0}.{0}Widget", widgetName);
         }
 
+        private const string SettingUpdateSectionName = "\\Setting\\SETTING_UPDATE";
         private const string SettingAppearanceSectionName = "\\Setting\\SETTING_APPEARANCE";
 
         /// <summary>
@@ -558,5 +559,36 @@ namespace CalleVex.Common.Util
         public static void SetAppearanceUseBackColor(bool value) { SetFlag(SettingAppearanceSectionName, "UseBackColor", value); }
         public static bool IsAppearanceUseBackImage() { return GetFlag(SettingAppearanceSectionName, "UseBackImage", false); }
         public static void SetAppearanceUseBackImage(bool value) { SetFlag(SettingAppearanceSectionName, "UseBackImage", value); }
+
+        /// <summary>
+        /// "T" for the test update server, "A" (live updates) otherwise, as the update check reads it.
+        /// </summary>
+        public static string GetUpdateMode() { return GetData("", "UpdateMode") == "T" ? "T" : "A"; }
+
+        /// <summary>
+        /// The day up to which the user put off the software update; DateTime.MinValue when not put off.
+        /// </summary>
+        public static DateTime GetUpdateTime()
+        {
+            long ticks;
+            return long.TryParse(GetData(SettingUpdateSectionName, "UpdateTime"), out ticks) ? new DateTime(ticks) : DateTime.MinValue;
+        }
+
+        public static void SetUpdateTime(DateTime time) { SetValue(SettingUpdateSectionName, "UpdateTime", time.Ticks.ToString()); }
+
+        public static void DelUpdateTime()
+        {
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(_root.Substring("HKEY_CURRENT_USER\\".Length) + SettingUpdateSectionName, true))
+            {
+                if (key != null)
+                    key.DeleteValue("UpdateTime", false);
+            }
+        }
+
+        /// <summary>
+        /// Whether the settings screens have written their values once.
+        /// </summary>
+        public static bool IsSettingRegistryUsed() { return GetFlag("", "SettingRegistryUsed", false); }
+        public static void SetSettingRegistryUsed(bool value) { SetFlag("", "SettingRegistryUsed", value); }
     }
 }
