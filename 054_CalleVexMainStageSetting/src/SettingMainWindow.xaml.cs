@@ -107,8 +107,8 @@ namespace CalleVex.MainStage.Setting
 					frame.DimmedIcon = new BitmapImage(new Uri("pack://application:,,,/CalleVex.MainStage.Setting;component/Images/setting_title_icon_dim.png"));
 					frame.SmallIcon = new BitmapImage(new Uri("pack://application:,,,/CalleVex.MainStage.Setting;component/Images/setting_title_icon_small.png"));
 					frame.IsResizable = false; 
-					frame.EnableSubFrameButton(SubFrame.SubFrameButtonEnum.Min, false); 
-					frame.EnableSubFrameButton(SubFrame.SubFrameButtonEnum.Max, false); 
+					frame.EnableSubFrameButton(SubFrame.SubFrameButtonEnum.Minimize, false); 
+					frame.EnableSubFrameButton(SubFrame.SubFrameButtonEnum.Maximize, false); 
 					frame.SetVisibleSkew(Visibility.Collapsed);
 					// The minimum size is kept just above the control's 600 x 450.
 					frame.MinWidth = 601;
