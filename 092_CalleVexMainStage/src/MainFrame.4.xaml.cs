@@ -25,9 +25,6 @@ namespace CalleVex.MainStage
     using CalleVex.MainStage.Setting;
     public partial class MainFrame : System.Windows.Controls.UserControl, IWidgetManager, IManageSubFrame
     {
-        SubFrame ConnectionInfoSubFrame = null;
-
-        public Dictionary<Type, WidgetBase> _widgetBaseDictionary;
 
         #region Loading Thread
         /// <summary>

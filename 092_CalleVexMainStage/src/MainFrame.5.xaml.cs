@@ -39,22 +39,6 @@ namespace CalleVex.MainStage
     /// </summary>
     public partial class MainFrame : UserControl, IWidgetManager, IManageSubFrame
     {
-        /// <summary>
-        /// Number of device browsers currently open. It goes up after each popup and down in that
-        /// browser's Closed handler, so it caps how many are open at once.
-        /// </summary>
-        int _nOpenedDeviceBrowserCount = 0;
-        /// <summary>
-        /// Only ever increases. It is used modulo 10 to cascade each new browser window 14 pixels
-        /// down and left of the previous one, so the eleventh window lands on the first window's
-        /// spot again.
-        /// </summary>
-        int _deviceBrowserIndex = 0;
-        /// <summary>
-        /// Stops the "too many browsers" message from being shown again while that message box is
-        /// still open. It is reset to false right after the call returns.
-        /// </summary>
-        bool _deviceBrowserNumberRestrictPopuped = false;
 
         #region Widget Event
 

@@ -364,8 +364,6 @@ namespace CalleVex.MainStage
     /// </summary>
     public delegate void DeviceDropDelegate(object sender, List<string> list, string dragItemType, string contentType, string downloadLocation, string saveboxType, int albumTotalSongCount);
 
-    private delegate void DispatcherDelegateEx(uint endResult, string version, string VsrDiscription);
-
     private delegate void ErrMessageEventHandler(string msg);
 
     /// <summary>
@@ -386,19 +384,6 @@ namespace CalleVex.MainStage
       GAME = 11,
     }
 
-    /// <summary>
-    /// The values are bit flags and may be combined.
-    /// </summary>
-    [Flags]
-    private enum InternetConnectionState : int
-    {
-      INTERNET_CONNECTION_MODEM = 1,
-      INTERNET_CONNECTION_LAN = 2,
-      INTERNET_CONNECTION_PROXY = 4,
-      INTERNET_RAS_INSTALLED = 16,
-      INTERNET_CONNECTION_OFFLINE = 32,
-      INTERNET_CONNECTION_CONFIGURED = 64,
-    }
     #endregion
 
     #region < stagePreviewArea >
