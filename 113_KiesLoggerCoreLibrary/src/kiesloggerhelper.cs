@@ -71,7 +71,7 @@ namespace KiesLogger_CoreLibrary
         /// </summary>
         public static void Start(bool isStandalone)
         {
-            Directory.CreateDirectory(Path.TempDirectoryPath);
+            Directory.CreateDirectory(Path._tempDirectoryPath);
 
             if (isStandalone)
                 RegistrySetter.SettingRegistryValue(RegistryPath.RegistryInfoDic);
