@@ -18,7 +18,6 @@ using CalleVex.UI;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
-using CalleVex.UI.Theme;
 using System.Windows.Resources;
 
 using CalleVex.Common.Data;

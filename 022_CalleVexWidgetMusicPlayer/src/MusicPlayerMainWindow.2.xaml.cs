@@ -27,7 +27,6 @@ using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
 using System.Windows.Interop;
-using CalleVex.Services.FileService;
 using DataRow = System.Data.DataRow;
 
 namespace CalleVex.Widget.MusicPlayer

@@ -14,21 +14,12 @@ namespace CalleVex.Widget.MusicPlayer
 
     using CalleVex.Common;
     using CalleVex.Common.Resources;
-    using CalleVex.Common.Social;
     using CalleVex.Common.Util;
-    using CalleVex.Forms;
-    using CalleVex.Media.CDTransfer;
     using CalleVex.Media.DRM;
-    using CalleVex.Metafile.MediaInfoManager;
-    using CalleVex.Services.MediaInfo;
-    using CalleVex.Services.Contents;
-    using CalleVex.Services.Message;
     using CalleVex.UI.Common;
     using CalleVex.UI.Controls;
     using CalleVex.UI.Dialogs;
     using CalleVex.UI.Events;
-    using CalleVex.UI.Rating;
-    using CalleVex.Service.FileService;
 
     /// <summary>
     /// Music Player의 Main Window입니다.

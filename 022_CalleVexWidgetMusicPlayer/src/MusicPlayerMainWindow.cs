@@ -17,10 +17,8 @@ using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Media;
 using CalleVex.Media.MetaData;
 using CalleVex.Media.Play;
-using CalleVex.Services.DeviceManagement;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Events;
-using CalleVex.Widget.MusicPlayer.ThumbnailClasses;
 using System.Windows.Threading;
 
 namespace CalleVex.Widget.MusicPlayer

@@ -7,13 +7,11 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.IO;
 using System.Windows.Controls;
-using CalleVex.Widget.MusicPlayer.Properties;
 
 using Xceed.Wpf.DataGrid;
 
 using CalleVex.Media;
 using CalleVex.Media.Play;
-using CalleVex.Media.Utils.Folder;
 using CalleVex.Media.MetaData;
 
 using CalleVex.Common;

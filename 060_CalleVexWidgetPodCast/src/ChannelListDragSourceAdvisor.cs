@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using CalleVex.UI.Common;
+using CalleVex.Common.Util;
 
 namespace CalleVex.Widget.PodCast
 {
@@ -96,7 +97,7 @@ namespace CalleVex.Widget.PodCast
             DataObject data = new DataObject();
             // The payload is stored under the base class format, so drop targets read it back as
             // DraggedData and not as the bare channel list.
-            data.SetData(ChannelListDragSourceAdvisor.SupportedFormat, draggedData);
+            data.SetData(SupportedFormat, draggedData);
             return data;
         }
 

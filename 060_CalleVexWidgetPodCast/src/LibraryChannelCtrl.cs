@@ -5,6 +5,7 @@ using System.Windows.Automation.Peers;
 using System.Windows.Controls;
 using System.Windows.Input;
 using CalleVex.UI.Common;
+using CalleVex.Common.Util;
 using CalleVex.UI.Controls;
 using System.Windows.Controls.Primitives;
 

@@ -6,6 +6,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media.Imaging;
 
 using CalleVex.UI.Common;
+using CalleVex.Common.Util;
 
 namespace CalleVex.Widget.PodCast
 {

@@ -8,6 +8,7 @@ using System.Windows.Ink;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using CalleVex.UI.Common;
+using CalleVex.Common.Util;
 using CalleVex.UI.Controls;
 
 namespace CalleVex.Widget.PodCast

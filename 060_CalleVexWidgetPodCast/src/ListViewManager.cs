@@ -7,6 +7,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using CalleVex.UI.Common;
+using CalleVex.Common.Util;
 using CalleVex.UI.Controls;
 using CalleVex.Widget.PodCast.Controls;
 using CalleVex.Widget.PodCast.View.Popup;

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Xml.Serialization;
 using System.Security.Cryptography;
-using CalleVex.Widget.PodCast.Report;
 
 namespace CalleVex.Widget.PodCast
 {

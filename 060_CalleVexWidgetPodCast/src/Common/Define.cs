@@ -1,5 +1,4 @@
 using System.Windows;
-using CalleVex.Common.Logger;
 
 namespace CalleVex.Widget.PodCast.Common
 {
@@ -27,6 +26,11 @@ namespace CalleVex.Widget.PodCast.Common
         /// 不是 Podcast
         /// </summary>
         NotPodCast,
+
+        /// <summary>
+        /// The feed server asks for a login.
+        /// </summary>
+        NotAuthority,
     }
 
     /// <summary>
@@ -77,6 +81,13 @@ namespace CalleVex.Widget.PodCast
         /// Download失敗
         /// </summary>
         Error,
+
+        /// <summary>
+        /// Download paused; nothing sets it yet.
+        /// </summary>
+        Pause,
+
+        Complete = Success,
     }
 
     /// <summary>
@@ -176,6 +187,11 @@ namespace CalleVex.Widget.PodCast
         /// 尚未下載的
         /// </summary>
         NotDownloaded,
+
+        /// <summary>
+        /// Downloaded and read: no flag, as playing leaves the post.
+        /// </summary>
+        Downloaded = Default,
     }
 
     /// <summary>

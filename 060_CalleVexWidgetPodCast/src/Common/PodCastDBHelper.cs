@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using CalleVex.Common.Setting;
 using CalleVex.Common.Data;
 using CalleVex.Common.Util;
 

@@ -119,7 +119,7 @@ namespace CalleVex.Widget.PodCast.Common
                         {
                             try
                             {
-                                VideoConverter.VideoInfo Viresult = _mainMudule.GetVideoInfo(task.DownloadInfo.PostInfo.Media.FilePath);
+                                CalleVex.Common.VideoConverter.VideoInfo Viresult = _mainMudule.GetVideoInfo(task.DownloadInfo.PostInfo.Media.FilePath);
                                 task.DownloadInfo.PostInfo.Media.Duration = TimeSpan.FromSeconds(Viresult.PlayLength);
                             }
                             catch (Exception) { }

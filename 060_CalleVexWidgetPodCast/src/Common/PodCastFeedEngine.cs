@@ -212,7 +212,7 @@ namespace CalleVex.Widget.PodCast.Common
                         return;
                     }
 
-                    feedTask.IsSuccess = UpdateResult.Fail;
+                    feedTask.IsSuccess = (tmpObj != null && tmpObj.StatusCode == HttpStatusCode.Unauthorized) ? UpdateResult.NotAuthority : UpdateResult.Fail;
                     ReturnBackTask(feedTask);
                     //catch exception
                     return;

@@ -1,5 +1,4 @@
 using CalleVex.Common.Util;
-using CalleVex.Widget.PodCast.Util;
 
 namespace CalleVex.Widget.PodCast.Common
 {

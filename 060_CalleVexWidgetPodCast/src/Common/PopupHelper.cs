@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 
 using CalleVex.UI.Common;
+using CalleVex.Common.Util;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Events;
 using CalleVex.UI.Dialogs;

@@ -5,7 +5,6 @@ using System.Windows.Data;
 using System.Globalization;
 
 using CalleVex.UI.Controls;
-using CalleVex.Widget.PodCast.LogUtil;
 
 namespace CalleVex.Widget.PodCast.Converter
 {

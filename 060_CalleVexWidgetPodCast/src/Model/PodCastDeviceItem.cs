@@ -4,10 +4,8 @@ using System.Windows;
 using System.ComponentModel;
 
 using CalleVex.Common.Resources;
-using CalleVex.Media.Common;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
-using CalleVex.Widget.PodCast.LogUtil;
 
 namespace CalleVex.Widget.PodCast.Model
 {

@@ -35,6 +35,7 @@ namespace CalleVex.Widget.PodCast.View
             // Pulls PodCastCommand from the inherited DataContext so the view can raise commands
             // without holding the view model itself.
             this.SetBinding(PodCastCommandProperty, "PodCastCommand");
+            ui_lsvChannels.SetValue(DragDropManager.DragSourceProperty, new ChannelListDragSourceAdvisor { SupportedFormat = "PodCastAllChannel" });
 
             this.Loaded += OnLoaded;
             this.Unloaded += OnUnloaded;
@@ -76,7 +77,7 @@ namespace CalleVex.Widget.PodCast.View
             ui_lsvChannels.ContextMenuOpening -= ui_lsvChannels_ContextMenuOpening;
             ui_lsvChannels.PreviewMouseLeftButtonDown -= this.ui_lsvChannels_PreviewMouseLeftButtonDown;
             ui_lsvChannels.MouseRightButtonDown -= this.ui_lsvChannels_MouseRightButtonDown;
-            ui_lsvChannels.Items.CollectionChanged -= ui_lsvChannels_CollectionChanged;
+            ((INotifyCollectionChanged)ui_lsvChannels.Items).CollectionChanged -= ui_lsvChannels_CollectionChanged;
         }
 
         void OnLoaded(object sender, RoutedEventArgs e)
@@ -89,7 +90,7 @@ namespace CalleVex.Widget.PodCast.View
             // OneWayToSource pushes double-clicked items out to the DataContext's SelectedItem and
             // never reads that property back.
             this.SetBinding(AllChannelView.SelectedItemProperty, new System.Windows.Data.Binding("SelectedItem") { Mode = System.Windows.Data.BindingMode.OneWayToSource });
-            ui_lsvChannels.Items.CollectionChanged += ui_lsvChannels_CollectionChanged;
+            ((INotifyCollectionChanged)ui_lsvChannels.Items).CollectionChanged += ui_lsvChannels_CollectionChanged;
 
             if (_mainView == null)
             {

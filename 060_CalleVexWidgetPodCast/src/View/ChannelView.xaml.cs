@@ -9,24 +9,16 @@ using System.Collections.Specialized;
 using System.Windows.Controls.Primitives;
 using CalleVex.Widget.PodCast.Controls;
 using System.Collections.Generic;
-using CalleVex.Media.Controls;
-using CalleVex.Common.FileSystem;
 using CalleVex.UI.Common;
+using CalleVex.Common.Util;
 using CalleVex.UI.Controls;
-using CalleVex.Widget.PodCast.Service;
-using CalleVex.Widget.PodCast.Helper;
 using CalleVex.Widget.PodCast;
 using System.ComponentModel.Design;
-using CalleVex.Common.Foundation;
-using CalleVex.Common.IO;
 using CalleVex.Widget.PodCast.Model;
-using CalleVex.Widget.PodCast.Model.DataObject;
 using CalleVex.Widget.PodCast.Commands;
 using CalleVex.Common;
 using System.Windows.Resources;
 using System.Windows.Media.Effects;
-using CalleVex.Media.Service;
-using CalleVex.Common.Xml;
 namespace CalleVex.Widget.PodCast.View
 {
     /// <summary>

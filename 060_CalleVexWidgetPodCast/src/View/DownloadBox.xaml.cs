@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using CalleVex.Widget.PodCast.Commands;
 using CalleVex.UI.Common;
+using CalleVex.Common.Util;
 using CalleVex.Widget.PodCast.Controls;
 using CalleVex.Common;
 

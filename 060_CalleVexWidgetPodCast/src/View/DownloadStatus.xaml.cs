@@ -58,7 +58,7 @@ namespace CalleVex.Widget.PodCast.View
             (ui_lsvDowloading.Items as INotifyCollectionChanged).CollectionChanged += new NotifyCollectionChangedEventHandler(ui_lsvDowloading_CollectionChanged);
             // The parent can be found only once the control is in the visual tree, so the search
             // runs on Loaded and not in the constructor.
-            _mainView = UI.Common.VisualTreeSearch.FindParentControlOfType(this, typeof(MainView)) as MainView;
+            _mainView = CalleVex.Common.Util.VisualTreeSearch.FindParentControlOfType(this, typeof(MainView)) as MainView;
             if (_mainView != null)
             {
                 _mainView.BottomButtonClickEvent += new MainView.BottomButtonClick(OnDownLoadClickEvent);

@@ -10,7 +10,6 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
 using CalleVex.Widget.PodCast.Commands;
-using CalleVex.Media.AudioPlayer;
 using CalleVex.UI.Dialogs;
 using CalleVex.Common.Resources;
 using CalleVex.Common;

@@ -110,7 +110,7 @@ namespace CalleVex.Widget.PodCast.ViewModel
         {
             if (_downloadAgent.ExistDownloadingFile())
             {
-                if (PopupHelper.MessageBoxPopup(Res.PCW_MessageCancelDownloadPost, Res.CMN_Notice, Thunder.UI.Dialogs.MessageBoxOption.YesNo)
+                if (PopupHelper.MessageBoxPopup(Res.PCW_MessageCancelDownloadPost, Res.CMN_Notice, CalleVex.UI.Dialogs.MessageBoxOption.YesNo)
                     == MessageBoxResult.Yes)
                 {
                     foreach (PodCastDownloadInfo downloadInfo in this.DownloadFileCollection)

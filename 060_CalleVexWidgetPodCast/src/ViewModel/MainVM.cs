@@ -73,7 +73,7 @@ namespace CalleVex.Widget.PodCast.ViewModel
         {
             get
             {
-                return DeviceDownloadHelper.GetDeviceListForPodCast();
+                return (ObservableCollection<DeviceItemMgr>)DeviceDownloadHelper.GetDeviceListForPodCast();
             }
         }
 
@@ -2072,7 +2072,7 @@ namespace CalleVex.Widget.PodCast.ViewModel
                         }
                         else if (device.SupportCastType.ToLower() == "datacast")
                         {
-                            temp.folderType = PodCastFolderType.DataCast;
+                            temp.folderType = PodCastFolderType.Datacast;
                             temp.subFolder = PodCastUtil.ConvertAvailableFileName(item.ChannelTitle);
                         }
                         arTransferItems.Add(temp);
@@ -2088,7 +2088,7 @@ namespace CalleVex.Widget.PodCast.ViewModel
                         }
                         else if (device.SupportCastType.ToLower() == "datacast")
                         {
-                            temp.folderType = PodCastFolderType.DataCast;
+                            temp.folderType = PodCastFolderType.Datacast;
                             temp.subFolder = PodCastUtil.ConvertAvailableFileName(item.ChannelTitle);
                         }
                         arTransferItems.Add(temp);

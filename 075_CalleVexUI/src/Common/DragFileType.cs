@@ -20,6 +20,8 @@ namespace CalleVex.UI.Common
         // Name the video converter uses for files of the PC.
         FILE = FSO,
         // Names that the message viewer uses.
-        MessageDataType = Contents + 1
+        MessageDataType = Contents + 1,
+        // Name that the podcast widget uses for dragged channels.
+        CategorieChannel = MessageDataType + 1
     }
 }

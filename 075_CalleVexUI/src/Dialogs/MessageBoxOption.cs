@@ -27,7 +27,9 @@ namespace CalleVex.UI.Dialogs
         // Names that the widgets use.
         YesNoCancel = YESNOCANCEL,
         // Names that the message viewer uses.
-        Close = OK
+        Close = OK,
+        // Name that the podcast widget uses for its one-button error box.
+        Cancel = OK
         // Names that the memo widget uses.
     }
 }

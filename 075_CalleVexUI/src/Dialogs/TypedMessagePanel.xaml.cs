@@ -61,7 +61,9 @@ namespace CalleVex.UI.Dialogs
             Info = NORMAL,
             INFO = NORMAL,
             // Names that the memo widget uses.
-            WarningMsg = WARNING
+            WarningMsg = WARNING,
+            // Name that the podcast widget uses for its yes/no question.
+            IndeterminateProgress = CONFIRM
         };
         #endregion
 

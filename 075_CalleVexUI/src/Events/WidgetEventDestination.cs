@@ -121,6 +121,14 @@ namespace CalleVex.UI.Events
         Shell,
         // Names that the memo widget uses.
         MemoWidget = Widget_Memo,
-        VMemoPopup = Widget_MemoPopup
+        VMemoPopup = Widget_MemoPopup,
+        // Name that the main stage reads, and the names under which the podcast and music player
+        // widgets address it and the player and burn widgets.
+        WidgetManager = Shell + 1,
+        HomeThumbnail = WidgetManager,
+        ThisWidget = WidgetManager,
+        PlugInAudioPlayer = Widget_MusicPlayer,
+        PlugInVideoPlayer = Widget_VideoPlayer,
+        PlugInBurn = Widget_CDBurn
     }
 }

@@ -259,6 +259,20 @@ namespace CalleVex.UI.Events
         CONTENTSMANAGER_REFRESH = RefreshContentsMgr,
         // Names that the message viewer uses.
         MessageReSendRequest = CloseMemoDetailWindow + 1,
-        EditMessage
+        EditMessage,
+        // Names that the main stage reads, and the names under which the podcast and music
+        // player widgets send the same requests.
+        HELP,
+        MEDIA_PLAY,
+        VIDEO_PLAY,
+        CDBURN_POPUP_DATA,
+        CDBURN_POPUP_MUSIC,
+        PopupEasyguide = HELP,
+        ShowEasyGuide = HELP,
+        POPUP_EASYGUIDE = HELP,
+        CommonCommand_PlayAudio = MEDIA_PLAY,
+        CommonCommand_PlayVideo = VIDEO_PLAY,
+        CommonCommand_BurnCDData = CDBURN_POPUP_DATA,
+        CommonCommand_BurnCDAudio = CDBURN_POPUP_MUSIC
     }
 }

@@ -7,7 +7,6 @@ using CalleVex.UI;
 using CalleVex.Common.Data;
 using CalleVex.Widget.PodCast.Common;
 using CalleVex.UI.Controls;
-using CalleVex.UI.Dialogs.PopupWindow;
 using CalleVex.UI.Dialogs;
 using CalleVex.Common.Util;
 using CalleVex.Widget.PodCast.ViewModel;

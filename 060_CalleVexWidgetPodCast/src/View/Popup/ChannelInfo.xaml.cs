@@ -10,8 +10,6 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using CalleVex.Media;
-using CalleVex.Media.View;
-using CalleVex.Media.View.List;
 using CalleVex.UI.Common;
 using CalleVex.Widget.PodCast.Common;
 using CalleVex.Widget.PodCast.Commands;

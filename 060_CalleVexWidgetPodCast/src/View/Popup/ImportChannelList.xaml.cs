@@ -7,6 +7,7 @@ namespace CalleVex.Widget.PodCast.View.Popup
     using System.Windows.Controls;
     using System.Windows.Input;
     using CalleVex.UI.Common;
+    using CalleVex.Common.Util;
     using CalleVex.UI.Controls;
     using CalleVex.UI.Dialogs;
     using CalleVex.UI.Events;

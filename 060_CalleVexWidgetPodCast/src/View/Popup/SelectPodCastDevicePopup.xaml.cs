@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
-using CalleVex.UI.Design;
 using CalleVex.Widget.PodCast.Common;
 
 namespace CalleVex.Widget.PodCast.View.Popup

@@ -291,6 +291,8 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         SECURITY_PHONE_MEMORY,
         PHONE_MEMORY,
         SD_MEMORY,
+        // Name that the podcast widget uses for a device with more than one memory.
+        MultiVolume = DualMemory,
     }
 
     // 현재 기기로 불가능한 Error Code는 이곳에 기입한다.
