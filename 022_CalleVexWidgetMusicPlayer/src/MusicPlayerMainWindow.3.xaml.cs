@@ -145,33 +145,11 @@ namespace CalleVex.Widget.MusicPlayer
             }
         }
 
-        private struct PlayInfo
-        {
-            public bool isMute;
-            public bool isRandom;
-            public bool hasLyrics;
-            public long nAlbumID;
-            public int nDNSeType;
-            public int nRepeatType;
-            public int nVisualType;
-            public double nVolume;
-        }
-
         public enum _enumKeyState
         {
             Key_Frame = 0,
             Key_List = 1,
             Key_Album = 2,
-        }
-
-        public enum _enumPlayInfo
-        {
-            Repeat_None = 0,
-            Repeat_All = 1,
-            Repeat_One = 2,
-            Visual_Title = 3,
-            Visual_Spectrum = 4,
-            Visual_Lyrics = 5,
         }
     }
 }

@@ -110,7 +110,7 @@ namespace CalleVex.Widget.MusicPlayer
 
         #region
 
-        public ObservableCollection<MusicLabelingDisplayClasses.UploadItem> _uploadItems = new ObservableCollection<MusicLabelingDisplayClasses.UploadItem>();
+        public ObservableCollection<UploadItem> _uploadItems = new ObservableCollection<UploadItem>();
 
         #endregion
 

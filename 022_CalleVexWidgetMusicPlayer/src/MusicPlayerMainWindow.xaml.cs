@@ -17,7 +17,7 @@ namespace CalleVex.Widget.MusicPlayer
             this.ui_sldMusic.Value = 0.0;
             this._isChangeInSource = false;
 
-            this.ui_sldVolume.controlType = ThunderSlider.ControlTypeEnum.VOLUME;
+            this.ui_sldVolume.controlType = (int)CalleVex.UI.Controls.RatingSlider.ControlType.VOLUME;
             this.ui_sldVolume.Value = this._playInfo.nVolume;
 
             this.ui_stkGuide.Visibility = Visibility.Hidden;

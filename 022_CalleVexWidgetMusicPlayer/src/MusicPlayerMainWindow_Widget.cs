@@ -93,7 +93,7 @@ namespace CalleVex.Widget.MusicPlayer
             }
 
             // Album Index
-            public int nAlbumID
+            public long nAlbumID
             {
                 get;
                 set;

@@ -1,10 +1,10 @@
 // Stand-in for the Xceed WPF data grid (assembly CalleVex.Xceed.Wpf.DataGrid): the element of a
-// data row, the header of a group of rows and the panel of a row's cells; plain WPF elements.
+// data row (a list item, selectable), the header of a group of rows and the panel of a row's cells; plain WPF elements.
 using System.Windows.Controls;
 
 namespace Xceed.Wpf.DataGrid
 {
-    public class DataRow : ContentControl
+    public class DataRow : ListBoxItem
     {
     }
 
