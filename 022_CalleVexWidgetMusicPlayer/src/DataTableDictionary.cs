@@ -188,7 +188,7 @@ namespace CalleVex.Widget.MusicPlayer
         {
             if (!System.ComponentModel.DesignerProperties.GetIsInDesignMode(this))
             {
-                Initialize(DBManager.Instance.GetTable(DBManager._tableEnum.TABLE_MUSICINFO), "MediaProperty");
+                Initialize(DBManager.Instance.GetTable(DBManager._tableEnum.TableMusic), "MediaProperty");
             }
         }
 
@@ -226,7 +226,7 @@ namespace CalleVex.Widget.MusicPlayer
 
         public DataTable GetPlayListPropertyTable()
         {
-            return DBManager.Instance.GetTable(DBManager._tableEnum.TABLE_PLAYLISTNAME);
+            return DBManager.Instance.GetTable(DBManager._tableEnum.TablePlayListProperty);
         }
 
         #endregion Methods
@@ -256,7 +256,7 @@ namespace CalleVex.Widget.MusicPlayer
         {
             if (!System.ComponentModel.DesignerProperties.GetIsInDesignMode(this))
             {
-                Initialize(DBManager.Instance.GetTable(DBManager._tableEnum.TABLE_MUSICINFO), "FilePath");
+                Initialize(DBManager.Instance.GetTable(DBManager._tableEnum.TableMusic), "FilePath");
             }
         }
 

@@ -177,7 +177,7 @@ namespace CalleVex.Widget.MusicPlayer
                         // skipped file writes nothing.
                         if (AddMediaFileToAlbum(filepath, false, EMediaType.SONG_ETC_MEDIABUILTIN, (int)_playInfo.nAlbumID))
                         {
-                            _dbManager.UpdateTable(DBManager._tableEnum.PlayMusic_ListItems);
+                            _dbManager.UpdateTable(DBManager._tableEnum.TablePlayListItems);
                         }
 
                         if (i == 0)
@@ -216,7 +216,7 @@ namespace CalleVex.Widget.MusicPlayer
 
                     foreach (string file in fileargs.FilePaths)
                     {
-                        long musicID = _dbManager.GetNID(file, DBManager._tableEnum.Music);
+                        long musicID = _dbManager.GetNID(file, DBManager._tableEnum.TableMusic);
 
                         // Files with no positive ID in the music table are skipped; they are
                         // appended to playlist 0.
@@ -262,7 +262,7 @@ namespace CalleVex.Widget.MusicPlayer
                     // Disconnect message popup
                     WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Warning,
                         Res.CMN_DeviceDisconnectedNPlayCanceled, Res.CMN_Warning,
-                        MessageBoxOption.OkOnly);
+                        MessageBoxOption.OKOnly);
                 }
 
                 // Each character of DriveLetter is taken as one drive, so a value holding two
@@ -273,7 +273,7 @@ namespace CalleVex.Widget.MusicPlayer
                         device_disconnect.DriveLetter.Substring(i, 1) + "%'";
 
                     // Delete file from musiclist
-                    DataRow[] drs_music = _dbManager.GetTable(DBManager._tableEnum.Music).Select(query);
+                    DataRow[] drs_music = _dbManager.GetTable(DBManager._tableEnum.TableMusic).Select(query);
 
                     foreach (DataRow dr_music in drs_music)
                     {
@@ -282,7 +282,7 @@ namespace CalleVex.Widget.MusicPlayer
                         query = "ItemID = " + dr_music["NID"];
 
                         // Delete file from playlistitem
-                        DataRow[] drs_playlistitem = _dbManager.GetTable(DBManager._tableEnum.PlayMusic_ListItems).Select(query);
+                        DataRow[] drs_playlistitem = _dbManager.GetTable(DBManager._tableEnum.TablePlayListItems).Select(query);
 
                         foreach (DataRow dr_item in drs_playlistitem)
                         {
@@ -294,10 +294,10 @@ namespace CalleVex.Widget.MusicPlayer
                 }
 
                 // table delete
-                _dbManager.UpdateTable(DBManager._tableEnum.PlayMusic_ListItems);
+                _dbManager.UpdateTable(DBManager._tableEnum.TablePlayListItems);
                 // Playlist items are written first and the music table second, the same order the
                 // rows were deleted in.
-                _dbManager.UpdateTable(DBManager._tableEnum.Music);
+                _dbManager.UpdateTable(DBManager._tableEnum.TableMusic);
             }
 
             #endregion
@@ -656,14 +656,14 @@ namespace CalleVex.Widget.MusicPlayer
             // 1.   Selected item 이 아무것도 없다면,
             if (ui_dtgList.SelectedItems.Count == 0)
             {
-                WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Alert, Res.CMN_NoSelected, Res.CMN_Confirm, MessageBoxOption.OkOnly);
+                WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Alert, Res.CMN_NoSelected, Res.CMN_Confirm, MessageBoxOption.OKOnly);
                 return;
             }
 
             // 2.   만약, 상태가 Connected Device 가 없는 경우,
             if (_deviceList.Count == 0)
             {
-                WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Alert, Res.CMN_Connect_Device, Res.CMN_Confirm, MessageBoxOption.OkOnly);
+                WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Alert, Res.CMN_Connect_Device, Res.CMN_Confirm, MessageBoxOption.OKOnly);
                 return;
             }
 
@@ -903,7 +903,7 @@ namespace CalleVex.Widget.MusicPlayer
             // The popup opens only when at least one song's info was gathered.
             if (musicInfoArray.Count > 0)
             {
-                MusicInfoPopup musicinfoPopup = new MusicInfoPopup(this, musicInfoArray);
+                MusicInfoPopup musicinfoPopup = new MusicInfoPopup(this, musicInfoArray, false);
                 SubFrame _popup_Caption =
                     new MessageBoxFrame(musicinfoPopup, Res.CMN_Properties);
 

@@ -221,7 +221,7 @@ namespace CalleVex.Widget.MusicPlayer
 
                     // The table is reloaded only after the modal popup has closed, so the grid
                     // reflects every deletion made in it.
-                    _dbManager.UpdateTable(DBManager._tableEnum.MUSIC_TABLE);
+                    _dbManager.UpdateTable(DBManager._tableEnum.TableMusic);
 
                     RefreshList();
 

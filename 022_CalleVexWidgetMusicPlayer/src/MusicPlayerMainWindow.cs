@@ -124,7 +124,7 @@ namespace CalleVex.Widget.MusicPlayer
         public MusicPlayerMainWindow()
         {
             this.InitializeComponent();
-            this.ui_sldVolume.controlType = RatingSlider.ControlType.Volume;
+            this.ui_sldVolume.controlType = RatingSlider.ControlType.VOLUME;
 
             if (this.InitializeApplication() == false)
             {
@@ -324,7 +324,7 @@ namespace CalleVex.Widget.MusicPlayer
                     DataRow row = this.MusicItem2DataRow(this._currentItem);
                     if (row != null)
                     {
-                        row["DateLastPlayed"] = this._dbManager.UpdatePlayedData(DBManager._tableEnum.Music, this._currentItem.strFilePath);
+                        row["DateLastPlayed"] = this._dbManager.UpdatePlayedData(DBManager._tableEnum.TableMusic, this._currentItem.strFilePath);
                         // PlayCount must hold an integer. A DBNull value would make the parse
                         // throw inside the timer.
                         row["PlayCount"] = int.Parse(row["PlayCount"].ToString()) + 1;
@@ -378,7 +378,7 @@ namespace CalleVex.Widget.MusicPlayer
             // The ID is set again here so that the table is always loaded for the unknown album,
             // whatever _playInfo held before.
             this._playInfo.nAlbumID = (long)DBManager._unknownNID;
-            this._tableList = this._dbManager.GetPlayListItemsTable(this._playInfo.nAlbumID, DBManager._tableEnum.Music, "MusicList");
+            this._tableList = this._dbManager.GetPlayListItemsTable(this._playInfo.nAlbumID, DBManager._tableEnum.TableMusic, "MusicList");
 
             if (this._tableList == null)
             {
@@ -935,7 +935,7 @@ namespace CalleVex.Widget.MusicPlayer
                 return false;
             }
 
-            DataTable dtbl = this._dbManager.GetTable(DBManager._tableEnum.Music);
+            DataTable dtbl = this._dbManager.GetTable(DBManager._tableEnum.TableMusic);
 
             str = "NID = " + itemID;
             miDB = dtbl.Select(str);

@@ -256,7 +256,7 @@ namespace CalleVex.Widget.MusicPlayer
             // The title text is only replaced while stopped, so a playing track's title is never
             // overwritten by the list-state text. The guide panel below, however, follows the row
             // count in every play state.
-            if (this._musicPlayManager._playState == _enumPlayInfo.Stop)
+            if (this._musicPlayManager._playState == (int)CalleVex.Media.Play.BassManager._enumPlayState.Stop)
             {
                 if (count == 0)
                 {
@@ -458,8 +458,8 @@ namespace CalleVex.Widget.MusicPlayer
             // by the shared table and the static event agent.
             this._listItems.CollectionChanged += this.OnListItemsChanged;
             this._listSelectedItems.CollectionChanged += this.OnListSelectedItemsChanged;
-            this._dbManager.GetTable(CalleVex.Common.Data.DBManager._tableEnum.PlayListItems).RowChanged += this.OnTablePlayListItems_RowChanged;
-            this._dbManager.GetTable(CalleVex.Common.Data.DBManager._tableEnum.PlayListItems).RowDeleting += this.OnTablePlayListItems_RowDeleting;
+            this._dbManager.GetTable(CalleVex.Common.Data.DBManager._tableEnum.TablePlayListItems).RowChanged += this.OnTablePlayListItems_RowChanged;
+            this._dbManager.GetTable(CalleVex.Common.Data.DBManager._tableEnum.TablePlayListItems).RowDeleting += this.OnTablePlayListItems_RowDeleting;
             
 
             // The delegate is kept in a field so the same instance can be removed from the static
@@ -516,8 +516,8 @@ namespace CalleVex.Widget.MusicPlayer
 
             this._listItems.CollectionChanged -= this.OnListItemsChanged;
             this._listSelectedItems.CollectionChanged -= this.OnListSelectedItemsChanged;
-            this._dbManager.GetTable(CalleVex.Common.Data.DBManager._tableEnum.PlayListItems).RowChanged -= this.OnTablePlayListItems_RowChanged;
-            this._dbManager.GetTable(CalleVex.Common.Data.DBManager._tableEnum.PlayListItems).RowDeleting -= this.OnTablePlayListItems_RowDeleting;
+            this._dbManager.GetTable(CalleVex.Common.Data.DBManager._tableEnum.TablePlayListItems).RowChanged -= this.OnTablePlayListItems_RowChanged;
+            this._dbManager.GetTable(CalleVex.Common.Data.DBManager._tableEnum.TablePlayListItems).RowDeleting -= this.OnTablePlayListItems_RowDeleting;
 
             // These _mainSubFrame handlers are attached elsewhere. The field is nulled afterwards,
             // so any later handler that touches _mainSubFrame will throw.
@@ -566,7 +566,7 @@ namespace CalleVex.Widget.MusicPlayer
                             }));                           
                             break;
                         case System.Windows.Input.Key.Right:    // 우 : 10초 앞으로 이동
-                            if (this._musicPlayManager._playState != _enumPlayInfo.Stop)
+                            if (this._musicPlayManager._playState != (int)CalleVex.Media.Play.BassManager._enumPlayState.Stop)
                             {
                                 // Both directions take the same step from GetDiffPosition(10) and
                                 // differ only in sign.
@@ -578,7 +578,7 @@ namespace CalleVex.Widget.MusicPlayer
                             }
                             break;
                         case System.Windows.Input.Key.Left: // 좌 : 10초 뒤로 이동
-                            if (this._musicPlayManager._playState != _enumPlayInfo.Stop)
+                            if (this._musicPlayManager._playState != (int)CalleVex.Media.Play.BassManager._enumPlayState.Stop)
                             {
                                 double diff1 = this._musicPlayManager.GetDiffPosition(10);
                                 this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new System.Action(() =>
@@ -632,7 +632,7 @@ namespace CalleVex.Widget.MusicPlayer
                 // Page up and page down act only while not stopped, and are marked handled only
                 // then.
                 case System.Windows.Input.Key.Prior:    // 페이지 업 : 이전곡
-                    if (this._musicPlayManager._playState != _enumPlayInfo.Stop)
+                    if (this._musicPlayManager._playState != (int)CalleVex.Media.Play.BassManager._enumPlayState.Stop)
                     {
                         this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new System.Action(() =>
                         {
@@ -642,7 +642,7 @@ namespace CalleVex.Widget.MusicPlayer
                     }
                     break;
                 case System.Windows.Input.Key.Next:     // 페이지 다운 : 다음곡
-                    if (this._musicPlayManager._playState != _enumPlayInfo.Stop)
+                    if (this._musicPlayManager._playState != (int)CalleVex.Media.Play.BassManager._enumPlayState.Stop)
                     {
                         this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new System.Action(() =>
                         {

@@ -61,7 +61,7 @@ namespace CalleVex.Widget.MusicPlayer
             (this.MainSubFrame as SubFrame).PreviewMouseWheel += mpMainWindow.OnMainSubFrame_PreviewMouseWheel;
 
             // The minimise button is disabled for this widget.
-            this.MainSubFrame.EnableSubFrameButton(SubFrame.SubFrameButtonEnum.MINIMIZE, false);
+            this.MainSubFrame.EnableSubFrameButton(SubFrame.SubFrameButtonEnum.Minimize, false);
         }
     }
 }

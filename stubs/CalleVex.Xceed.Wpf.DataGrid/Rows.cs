@@ -12,6 +12,14 @@ namespace Xceed.Wpf.DataGrid
     {
     }
 
+    /// <summary>
+    /// A group of rows, the content of its header; Items holds the group's rows.
+    /// </summary>
+    public class Group
+    {
+        public System.Collections.IList Items { get; } = new System.Collections.ArrayList();
+    }
+
     public class FixedCellPanel : StackPanel
     {
     }

@@ -22,7 +22,7 @@ namespace CalleVex.Widget.PodCast.Common
 			{
 				return false;
 			}
-			DataTable groupTable = Manager.DataSet.Tables[(int)DBManager._tableEnum.PodCastGroup];
+			DataTable groupTable = Manager.DataSet.Tables[(int)DBManager._tableEnum.TablePodCastGroups];
 
 			// The lookup is by NID and only the first match is deleted; negative IDs are rejected
 			// above without touching the table.
@@ -30,7 +30,7 @@ namespace CalleVex.Widget.PodCast.Common
 			if( rows != null && rows.Length > 0 )
 			{
 				rows[0].Delete();
-				Manager.UpdateTable( DBManager._tableEnum.PodCastGroup );
+				Manager.UpdateTable( DBManager._tableEnum.TablePodCastGroups );
 				return true;
 			}
 
@@ -49,21 +49,21 @@ namespace CalleVex.Widget.PodCast.Common
 			{
 				return false;
 			}
-			DataTable groupTable = Manager.DataSet.Tables[(int)DBManager._tableEnum.PodCastGroup];
+			DataTable groupTable = Manager.DataSet.Tables[(int)DBManager._tableEnum.TablePodCastGroups];
 			DataRow[] rows = groupTable.Select(@"NID = " + groupInfo.NID);
 			// A missing row is not an error here: the method still returns true, so callers cannot
 			// tell an update from a no-op.
 			if (rows.Length > 0)
 			{
 				SetGroupRowFromGroupInfo(ref rows[0], groupInfo);
-				Manager.UpdateTable(DBManager._tableEnum.PodCastGroup);
+				Manager.UpdateTable(DBManager._tableEnum.TablePodCastGroups);
 			}
 			return true;
 		}
 
 		public static bool AddGroup(PodCastGroupInfo groupInfo)
 		{
-			DataTable groupTable = Manager.DataSet.Tables[(int)DBManager._tableEnum.PodCastGroup];
+			DataTable groupTable = Manager.DataSet.Tables[(int)DBManager._tableEnum.TablePodCastGroups];
 			DataRow row = null;
 
 			// Without a primary key the duplicate check is skipped and the row is added anyway;
@@ -90,7 +90,7 @@ namespace CalleVex.Widget.PodCast.Common
 				// The row must be in the table before UpdateTable writes it, and ExecuteScalar is
 				// read right after so the generated NID is taken from that same write.
 				groupTable.Rows.Add(row);
-				Manager.UpdateTable(DBManager._tableEnum.PodCastGroup, row);
+				Manager.UpdateTable(DBManager._tableEnum.TablePodCastGroups, row);
 
 				object obj = Manager.ExecuteScalar();
 				row["NID"] = obj;
@@ -139,12 +139,12 @@ namespace CalleVex.Widget.PodCast.Common
 			{
 				return false;
 			}
-			DataTable channelTable = Manager.DataSet.Tables[(int)DBManager._tableEnum.PodCastChannel];
+			DataTable channelTable = Manager.DataSet.Tables[(int)DBManager._tableEnum.TablePodCastChannels];
 			DataRow[] rows = channelTable.Select(@"NID=" + nID);
 			if( rows != null && rows.Length > 0 )
 			{
 				rows[0].Delete();
-				Manager.UpdateTable( DBManager._tableEnum.PodCastChannel );
+				Manager.UpdateTable( DBManager._tableEnum.TablePodCastChannels );
 				return true;
 			}
 			return false;
@@ -172,7 +172,7 @@ namespace CalleVex.Widget.PodCast.Common
 
 		public static bool AddChannel(PodCastChannelInfo channelInfo)
 		{
-			DataTable channelTable = Manager.DataSet.Tables[(int)DBManager._tableEnum.PodCastChannel];
+			DataTable channelTable = Manager.DataSet.Tables[(int)DBManager._tableEnum.TablePodCastChannels];
 			DataRow row = null;
 
 			if( channelTable.PrimaryKey.Length <= 0 )
@@ -195,7 +195,7 @@ namespace CalleVex.Widget.PodCast.Common
 			try
 			{
 				channelTable.Rows.Add( row );
-				Manager.UpdateTable( DBManager._tableEnum.PodCastChannel, row );
+				Manager.UpdateTable( DBManager._tableEnum.TablePodCastChannels, row );
 
 				object obj = Manager.ExecuteScalar();
 				row[@"NID"] = obj;
@@ -262,12 +262,12 @@ namespace CalleVex.Widget.PodCast.Common
 				return false;
 			}
 
-			DataTable channelTable = Manager.DataSet.Tables[(int)DBManager._tableEnum.PodCastChannel];
+			DataTable channelTable = Manager.DataSet.Tables[(int)DBManager._tableEnum.TablePodCastChannels];
 			DataRow[] rows = channelTable.Select(@"NID = " + channelInfo.NID);
 			if (rows.Length > 0)
 			{
 				SetChannelRowFromChannelInfo(ref rows[0], channelInfo);
-				Manager.UpdateTable(DBManager._tableEnum.PodCastChannel);
+				Manager.UpdateTable(DBManager._tableEnum.TablePodCastChannels);
 			}
 			return true;
 		}
@@ -316,13 +316,13 @@ namespace CalleVex.Widget.PodCast.Common
 				return false;
 			}
 
-			DataTable postTable = Manager.DataSet.Tables[(int)DBManager._tableEnum.PodCastPost];
+			DataTable postTable = Manager.DataSet.Tables[(int)DBManager._tableEnum.TablePodCastPosts];
 
 			DataRow[] rows = postTable.Select( @"NID=" + nID );
 			if( rows != null && rows.Length > 0 )
 			{
 				rows[0].Delete();
-				Manager.UpdateTable( DBManager._tableEnum.PodCastPost );
+				Manager.UpdateTable( DBManager._tableEnum.TablePodCastPosts );
 				return true;
 			}
 
@@ -354,12 +354,12 @@ namespace CalleVex.Widget.PodCast.Common
 			{
 				return false;
 			}
-			DataTable postTable = Manager.DataSet.Tables[(int)DBManager._tableEnum.PodCastPost];
+			DataTable postTable = Manager.DataSet.Tables[(int)DBManager._tableEnum.TablePodCastPosts];
 			DataRow[] rows = postTable.Select(@"NID = " + postItem.NID);
 			if (rows.Length > 0)
 			{
 				SetPostRowFromPostItem(ref rows[0], postItem);
-				Manager.UpdateTable(DBManager._tableEnum.PodCastPost);
+				Manager.UpdateTable(DBManager._tableEnum.TablePodCastPosts);
 
 				// Media is updated only when the post row exists, and postItem.Media must not be
 				// null here.
@@ -371,7 +371,7 @@ namespace CalleVex.Widget.PodCast.Common
 		//Post 를 트랜잭션에 추가
 		public static bool AddPost(PodCastPostItem postItem, bool addFront)
 		{
-			DataTable postTable = Manager.DataSet.Tables[(int)DBManager._tableEnum.PodCastPost];
+			DataTable postTable = Manager.DataSet.Tables[(int)DBManager._tableEnum.TablePodCastPosts];
 			DataRow row = null;
 
 			if( postTable.PrimaryKey.Length <= 0 )
@@ -407,7 +407,7 @@ namespace CalleVex.Widget.PodCast.Common
 					postTable.Rows.Add(row);
 				}
 				
-				Manager.UpdateTable( DBManager._tableEnum.PodCastPost, row );
+				Manager.UpdateTable( DBManager._tableEnum.TablePodCastPosts, row );
 
 				object obj = Manager.ExecuteScalar();
 				row[@"NID"] = obj;
@@ -466,14 +466,14 @@ namespace CalleVex.Widget.PodCast.Common
 		#region Media Info
 		public static bool AddMediaInfo( PodCastMediaInfo mediaInfo )
 		{
-			DataTable mediaTable = Manager.DataSet.Tables[(int)DBManager._tableEnum.PodCastMediaInfo];
+			DataTable mediaTable = Manager.DataSet.Tables[(int)DBManager._tableEnum.TablePodCastMedias];
 			DataRow row = null;
 			row = mediaTable.NewRow();
 			SetMediaRowFromMediaInfo( ref row, mediaInfo );
 			try
 			{
 				mediaTable.Rows.Add( row );
-				Manager.UpdateTable( DBManager._tableEnum.PodCastMediaInfo, row );
+				Manager.UpdateTable( DBManager._tableEnum.TablePodCastMedias, row );
 
 				object obj = Manager.ExecuteScalar();
 				row[@"NID"] = obj;
@@ -531,7 +531,7 @@ namespace CalleVex.Widget.PodCast.Common
 			{
 				return false;
 			}
-			DataTable mediaTable = Manager.DataSet.Tables[(int)DBManager._tableEnum.PodCastMediaInfo];
+			DataTable mediaTable = Manager.DataSet.Tables[(int)DBManager._tableEnum.TablePodCastMedias];
 			// Select never returns null, so this method returns true even when no media row
 			// matched.
 			DataRow[]  rows = mediaTable.Select(@"PostNID=" + postNID);
@@ -541,7 +541,7 @@ namespace CalleVex.Widget.PodCast.Common
 				{
 					row.Delete();
 				}
-				Manager.UpdateTable(DBManager._tableEnum.PodCastMediaInfo);
+				Manager.UpdateTable(DBManager._tableEnum.TablePodCastMedias);
 				return true;
 			}
 			return false;
@@ -553,12 +553,12 @@ namespace CalleVex.Widget.PodCast.Common
 			{
 				return false;
 			}
-			DataTable mediaTable = Manager.DataSet.Tables[(int)DBManager._tableEnum.PodCastMediaInfo];
+			DataTable mediaTable = Manager.DataSet.Tables[(int)DBManager._tableEnum.TablePodCastMedias];
 			DataRow[] rows = mediaTable.Select(@"NID = " + mediaInfo.NID);
 			if (rows.Length > 0)
 			{
 				SetMediaRowFromMediaInfo(ref rows[0], mediaInfo);
-				Manager.UpdateTable(DBManager._tableEnum.PodCastMediaInfo);
+				Manager.UpdateTable(DBManager._tableEnum.TablePodCastMedias);
 			}
 			return true;
 		}

@@ -728,12 +728,12 @@ namespace CalleVex.Widget.PodCast.ViewModel
         /// </summary>
         public void InitializeChannelListData()
         {
-            DataTable groupInfoTable = DBManager.Instance.GetTable(DBManager._tableEnum.PodCastGroupInfoTable);
+            DataTable groupInfoTable = DBManager.Instance.GetTable(DBManager._tableEnum.TablePodCastGroups);
             DataRow[] groupInfoList = groupInfoTable.Select("", "SortOrder");
-            DataTable channelInfoTable = DBManager.Instance.GetTable(DBManager._tableEnum.PodCastInfoTable);
+            DataTable channelInfoTable = DBManager.Instance.GetTable(DBManager._tableEnum.TablePodCastChannels);
             DataRow[] channelInfoList = channelInfoTable.Select("", "SortOrder");
-            DataTable postInfoTable = DBManager.Instance.GetTable(DBManager._tableEnum.PodCastPostItemTable);
-            DataTable mediaInfoTable = DBManager.Instance.GetTable(DBManager._tableEnum.PodCastMediaInfoTable);
+            DataTable postInfoTable = DBManager.Instance.GetTable(DBManager._tableEnum.TablePodCastPosts);
+            DataTable mediaInfoTable = DBManager.Instance.GetTable(DBManager._tableEnum.TablePodCastMedias);
             foreach (DataRow groupInfoRow in groupInfoList)
             {
                 try

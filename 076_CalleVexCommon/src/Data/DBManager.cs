@@ -133,15 +133,6 @@ namespace CalleVex.Common.Data
             /// case in the select list of Initialize.
             /// </summary>
             TablePodCastGroups = 20,            
-            // Names that the podcast widget uses for its four tables.
-            PodCastChannel = TablePodCastChannels,
-            PodCastPost = TablePodCastPosts,
-            PodCastMediaInfo = TablePodCastMedias,
-            PodCastGroup = TablePodCastGroups,
-            PodCastInfoTable = TablePodCastChannels,
-            PodCastPostItemTable = TablePodCastPosts,
-            PodCastMediaInfoTable = TablePodCastMedias,
-            PodCastGroupInfoTable = TablePodCastGroups,
         }
 
         /// <summary>

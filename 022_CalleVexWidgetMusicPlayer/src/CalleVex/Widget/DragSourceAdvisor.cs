@@ -13,6 +13,7 @@ using Xceed.Wpf.DataGrid;
 using CalleVex.Common.Data;
 using CalleVex.Media;
 using CalleVex.UI.Common;
+using CalleVex.Common.Util;
 using CalleVex.UI.Controls;
 
 namespace CalleVex.Widget
@@ -66,7 +67,7 @@ namespace CalleVex.Widget
             if (source is Xceed.Wpf.DataGrid.DataRow)
                 return true;
 
-            if (dragElt is Xceed.Wpf.DataGrid.Views.FixedCellPanel)
+            if (dragElt is Xceed.Wpf.DataGrid.FixedCellPanel)
                 return true;
 
             if (source is System.Windows.Controls.ListBox)
