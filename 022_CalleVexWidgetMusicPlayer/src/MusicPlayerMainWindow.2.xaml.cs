@@ -527,7 +527,7 @@ namespace CalleVex.Widget.MusicPlayer
 
                 // Without repeat, a single failure ends the attempt instead of moving on to the
                 // next item.
-                if (_playInfo.nRepeatType == (int)MUSIC_REPEAT_TYPE.REPEAT_NONE)
+                if (_playInfo.nRepeatType == (int)_enumPlayInfo.Repeat_None)
                 {
                     break;
                 }

@@ -247,7 +247,7 @@ namespace CalleVex.Widget.MusicPlayer
                 }
                 this._isChangeInSource = false;
 
-                if (this._playInfo.nVisualType == (int)VisualType.Spectrum)
+                if (this._playInfo.nVisualType == (int)_enumPlayInfo.Top_Specturum)
                 {
                     try
                     {
@@ -260,7 +260,7 @@ namespace CalleVex.Widget.MusicPlayer
                     }
                 }
 
-                if (this._playInfo.nVisualType == (int)VisualType.Lyrics)
+                if (this._playInfo.nVisualType == (int)_enumPlayInfo.Top_Lyrics)
                 {
                     // Without lyrics the tick ends here. Nothing follows in this branch, so only
                     // the lyrics counter is skipped.
@@ -355,7 +355,7 @@ namespace CalleVex.Widget.MusicPlayer
                 this._playInfo.nVolume = double.Parse((RegistryManager.GetDataEx(this._registryKey, "nVolume", 10)).ToString());
                 this._playInfo.isRandom = bool.Parse((RegistryManager.GetDataEx(this._registryKey, "IsShuffle", bool.FalseString)).ToString());
                 this._playInfo.nRepeatType = int.Parse((RegistryManager.GetDataEx(this._registryKey, "nRepeatType", 0)).ToString());
-                this._playInfo.nVisualType = int.Parse((RegistryManager.GetDataEx(this._registryKey, "nVisualType", (int)VisualType.Title)).ToString());
+                this._playInfo.nVisualType = int.Parse((RegistryManager.GetDataEx(this._registryKey, "nVisualType", (int)_enumPlayInfo.Top_Title)).ToString());
                 // The album ID is never saved; it always starts as the unknown ID.
                 this._playInfo.nAlbumID = (long)DBManager._unknownNID;
                 this._playInfo.nDNSeType = int.Parse(RegistryManager.GetDataEx(this._registryKey, "nDNSeType", 0).ToString());
@@ -808,7 +808,7 @@ namespace CalleVex.Widget.MusicPlayer
                 return null;
             }
 
-            if (this._playInfo.nRepeatType == (int)RepeatType.Once)
+            if (this._playInfo.nRepeatType == (int)_enumPlayInfo.Repeat_One)
             {
                 return item;
             }
@@ -827,11 +827,11 @@ namespace CalleVex.Widget.MusicPlayer
             {
                 if (findResult == 0)
                 {
-                    if (this._playInfo.nRepeatType == (int)RepeatType.Repeat)
+                    if (this._playInfo.nRepeatType == (int)_enumPlayInfo.Repeat_All)
                     {
                         findResult = this._playOrderList.Count - 1;
                     }
-                    else if (this._playInfo.nRepeatType == (int)RepeatType.Non)
+                    else if (this._playInfo.nRepeatType == (int)_enumPlayInfo.Repeat_None)
                     {
                         return null;
                     }
@@ -871,7 +871,7 @@ namespace CalleVex.Widget.MusicPlayer
                 return null;
             }
 
-            if (this._playInfo.nRepeatType == (int)RepeatType.Once)
+            if (this._playInfo.nRepeatType == (int)_enumPlayInfo.Repeat_One)
             {
                 return item;
             }
@@ -888,11 +888,11 @@ namespace CalleVex.Widget.MusicPlayer
             {
                 if (findResult == (this._playOrderList.Count - 1))
                 {
-                    if (this._playInfo.nRepeatType == (int)RepeatType.Repeat)
+                    if (this._playInfo.nRepeatType == (int)_enumPlayInfo.Repeat_All)
                     {
                         findResult = 0;
                     }
-                    else if (this._playInfo.nRepeatType == (int)RepeatType.Non)
+                    else if (this._playInfo.nRepeatType == (int)_enumPlayInfo.Repeat_None)
                     {
                         return null;
                     }

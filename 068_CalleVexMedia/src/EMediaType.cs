@@ -199,7 +199,16 @@ namespace CalleVex.Media
         Sound = MT_AUDIO,
         Audio = MT_AUDIO,
         Video = MT_VIDEO,
-        Image = MT_PHOTO
+        Image = MT_PHOTO,
+        // Names that the music player uses: music files for its dialogs (no streamed format is
+        // left out), a song handed on by another widget, and the "no codec" results of a read.
+        MUSIC_FILE = MT_AUDIO,
+        MUSIC_STREAM = MT_UNKNOWN,
+        SONG_ETC_MEDIABUILTIN = MT_AUDIO,
+        EMEDIA_TYPE_UNKOWN = MT_UNKNOWN,
+        MUSIC_FILE_ERROR_NO_CODEC = 0x01FF0001,
+        MUSIC_STREAM_ERROR_NO_CODEC = 0x01FF0002,
+        VIDEO_FILE_CLIP_ERROR_NO_CODEC = 0x02FF0001
     }
     #endregion
 }

@@ -129,6 +129,13 @@ namespace CalleVex.UI.Events
         ThisWidget = WidgetManager,
         PlugInAudioPlayer = Widget_MusicPlayer,
         PlugInVideoPlayer = Widget_VideoPlayer,
-        PlugInBurn = Widget_CDBurn
+        PlugInBurn = Widget_CDBurn,
+        CALL_FROM_OTHER_WIDGET = Widget_MusicPlayer,
+        GLOBAL = WidgetManager,
+        TRANSFER_MANAGER = DeviceStackPannel,
+        Broadcasting = Widget_CDBurn,
+        MainContents = Widget_OnlineShop,
+        // The preview that the music player tells when it starts playing; nothing listens yet.
+        PreviewWidget = WidgetManager + 1
     }
 }

@@ -273,6 +273,20 @@ namespace CalleVex.UI.Events
         CommonCommand_PlayAudio = MEDIA_PLAY,
         CommonCommand_PlayVideo = VIDEO_PLAY,
         CommonCommand_BurnCDData = CDBURN_POPUP_DATA,
-        CommonCommand_BurnCDAudio = CDBURN_POPUP_MUSIC
+        CommonCommand_BurnCDAudio = CDBURN_POPUP_MUSIC,
+        MEDIA_ALBUM_PLAY = CDBURN_POPUP_MUSIC + 1,
+        SHOW_MYCOMPUTER,
+        POPUP_ONLINESHOP,
+        // Names that the music player alone uses.
+        APPEND_MUSIC,
+        STOP_MUSIC,
+        Play,
+        PLAY_MUSIC = MEDIA_PLAY,
+        PLAY_ALBUM = MEDIA_ALBUM_PLAY,
+        OPEN_MYCOMPUTER = SHOW_MYCOMPUTER,
+        Purchase = POPUP_ONLINESHOP,
+        CopyCD = CDBURN_POPUP_MUSIC,
+        DEVICE_DISCONNECT = Devicedisconnected,
+        NETIVE_PLAY_EXPORTTODEVICE = DeviceFileTransfer
     }
 }

@@ -236,7 +236,10 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         // Name the video converter uses.
         CDROM,
         // Names the internet connector uses.
-        Modem
+        Modem,
+        // Names that the music player uses for a music player device and an MTP media player.
+        EMusic = MP3,
+        MTPDevice = MediaPlayer
     }
 
     public enum TypeOfAppName

@@ -33,6 +33,10 @@ namespace CalleVex.Common.Interfaces.FileService
         Canceled,
         LengthError,
         FileExist,
-        NotEnoughMemory
+        NotEnoughMemory,
+        // Names that the music player uses: no error, and a target that was there and is
+        // replaced.
+        NONE = None,
+        OVERWRITE = FileExist
     }
 }
