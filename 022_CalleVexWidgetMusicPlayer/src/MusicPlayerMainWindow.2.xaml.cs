@@ -180,7 +180,7 @@ namespace CalleVex.Widget.MusicPlayer
                     (WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Question,
                                                       Res.CMN_Question, Res.CTM_Delete_Selected_Files,
                                                       string.Empty, MessageBoxOption.YesNo,
-                                                      null, ref _isNotShowDeletePopupChecked, false, Res.CMN_NoQuestionLater) == MessageBoxResult.Yes))
+                                                      null, out _isNotShowDeletePopupChecked, false, Res.CMN_NoQuestionLater) == MessageBoxResult.Yes))
                 {
                     long[] nIDList = null;
                     string[] fileList = null;

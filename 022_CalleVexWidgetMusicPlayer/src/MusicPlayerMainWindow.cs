@@ -124,7 +124,7 @@ namespace CalleVex.Widget.MusicPlayer
         public MusicPlayerMainWindow()
         {
             this.InitializeComponent();
-            this.ui_sldVolume.controlType = RatingSlider.ControlType.VOLUME;
+            this.ui_sldVolume.controlType = (int)RatingSlider.ControlType.VOLUME;
 
             if (this.InitializeApplication() == false)
             {

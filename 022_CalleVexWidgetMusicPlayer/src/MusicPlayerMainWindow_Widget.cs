@@ -17,6 +17,7 @@ using CalleVex.Media.MetaData;
 using CalleVex.Common;
 using CalleVex.Common.Util;
 using CalleVex.Common.Interfaces.FileService;
+using CalleVex.Services.FileServiceImpl;
 using CalleVex.Common.Resources;
 
 using CalleVex.UI.Common;

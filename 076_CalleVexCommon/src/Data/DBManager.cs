@@ -167,6 +167,12 @@ namespace CalleVex.Common.Data
             NotFound = -1
         }
 
+        /// <summary>
+        /// The ID that names no particular playlist or preset: the music player's own play list
+        /// (playlist 0, the one it appends to) and an item without an equalizer preset.
+        /// </summary>
+        public const long _unknownNID = 0;
+
         public DataSet DataSet
         {
             get
