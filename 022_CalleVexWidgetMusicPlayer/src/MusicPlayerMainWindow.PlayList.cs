@@ -31,8 +31,8 @@ namespace CalleVex.Widget.MusicPlayer
     public partial class MusicPlayerMainWindow
     {
         /// <summary>
-        /// Shows the play list table in the grid and puts the columns back where the window left
-        /// them when it closed.
+        /// Shows the play list table in the grid, makes its rows draggable and puts the columns back
+        /// where the window left them when it closed.
         /// </summary>
         private bool InitializeDataGrid()
         {
@@ -42,6 +42,8 @@ namespace CalleVex.Widget.MusicPlayer
             }
 
             this.ui_dtgList.ItemsSource = new DataGridCollectionView(this._tableList);
+            // Rows dragged out of the list carry the format the main stage's drop targets take.
+            this.ui_dtgList.SetValue(CalleVex.UI.Common.DragDropManager.DragSourceProperty, new CalleVex.Widget.DragSourceAdvisor { SupportedFormat = "MusicPlayer" });
 
             foreach (Column column in this.ui_dtgList.Columns)
             {
