@@ -33,6 +33,14 @@ namespace Kies.MVVM
             }
         }
 
+        /// <summary>
+        /// Tells the views that every property may have changed (an empty name stands for all).
+        /// </summary>
+        public virtual void RefreshAllProperties()
+        {
+            OnPropertyChanged(string.Empty);
+        }
+
         public virtual void Dispose()
         {
             Dispose(true);

@@ -24,6 +24,10 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         EXCEPTION = 10,
         DDAY_STATE = 11,
         Active = 12,
+        // The PIMS debug view's (008) three areas: tables loaded, read and changed by a save.
+        DS_LOAD_STATE = LOAD,
+        DS_READ_STATE = DB_READ,
+        DS_CHANGE_STATE = SAVE_AFTER,
     }
 
     public enum PhonebookLoadingType
