@@ -55,6 +55,42 @@ namespace Kies.UI.Controls
                 SortChangedEvent(this, bMember);
         }
 
+        /// <summary>
+        /// The grid layout of the list, while it shows one.
+        /// </summary>
+        public GridView CurrentGridView
+        {
+            get { return View as GridView; }
+        }
+
+        public string CurrentSortName
+        {
+            get { return bMember.SortName; }
+        }
+
+        public ListSortDirection currentSortDescription
+        {
+            get { return bMember.SortDirection; }
+        }
+
+        /// <summary>
+        /// Sorts by the column (ascending) while the list has no sort yet.
+        /// </summary>
+        public void SetDefaultSortColumn(SortableGridViewColumn column)
+        {
+            if (column != null && !string.IsNullOrEmpty(column.SortPropertyName) && string.IsNullOrEmpty(bMember.SortName))
+                Sort(column.SortPropertyName, ListSortDirection.Ascending);
+        }
+
+        /// <summary>
+        /// Applies the current sort again, to new items or new columns.
+        /// </summary>
+        public void UpdateView()
+        {
+            if (!string.IsNullOrEmpty(bMember.SortName))
+                Sort(bMember, this);
+        }
+
         public void Sort(string sortBy, ListSortDirection direction)
         {
             SortMember member = new SortMember();

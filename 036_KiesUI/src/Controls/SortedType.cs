@@ -7,6 +7,10 @@ namespace Kies.UI.Controls
     {
         Asc = 0,
         Dsc = 1,
-        Nan = 2
+        Nan = 2,
+        // Names that the phone book plug-in (041) uses.
+        ASCENDING = Asc,
+        DESCENDING = Dsc,
+        NONE = Nan,
     }
 }

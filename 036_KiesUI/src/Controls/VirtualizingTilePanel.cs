@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media;
 
 namespace Kies.UI.Controls
 {
@@ -10,6 +11,20 @@ namespace Kies.UI.Controls
     /// </summary>
     public class VirtualizingTilePanel : WrapPanel
     {
+        /// <summary>
+        /// The scroll viewer that scrolls the panel, once it is shown in one.
+        /// </summary>
+        public ScrollViewer ScrollOwner
+        {
+            get
+            {
+                DependencyObject parent = VisualTreeHelper.GetParent(this);
+                while (parent != null && !(parent is ScrollViewer))
+                    parent = VisualTreeHelper.GetParent(parent);
+                return parent as ScrollViewer;
+            }
+        }
+
         public static readonly DependencyProperty ChildWidthProperty =
             DependencyProperty.Register("ChildWidth", typeof(double), typeof(VirtualizingTilePanel),
                 new FrameworkPropertyMetadata(100.0, FrameworkPropertyMetadataOptions.AffectsMeasure, OnChildSizeChanged));

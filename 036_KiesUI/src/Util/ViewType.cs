@@ -8,6 +8,11 @@ namespace Kies.UI.Util
     {
         LIST_VIEW,
         THUMBNAIL_VIEW,
-        NOT_SET
+        NOT_SET,
+        // Names that the phone book plug-in (041) uses: its card view is a layout of its own.
+        LIST = LIST_VIEW,
+        List = LIST_VIEW,
+        THUMB_NAIL = THUMBNAIL_VIEW,
+        CARD = 3,
     }
 }

@@ -59,6 +59,12 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
             Custom,
             // Names that the device data service (024/107) uses.
             UNKNOWN = None,
+            // Names that the phone book plug-in (041) uses.
+            CUSTOM_CALL_TYPE = Custom,
+            IPCALL_TYPE = InternetPhone,
+            SIPVOIP_TYPE = VOIP,
+            ISDN_TYPE = ISDN,
+            UIFN_TYPE = 44,
         }
         public const int INVALID_SHORTCUT_VALUE = -1;
 

@@ -16,6 +16,13 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
         public const int MAX_PHONENUMBER_CNT = 14;
         [XmlIgnore]
         public const int MAX_EMAIL_CNT = 10;
+        /// <summary>
+        /// The combo value of the custom type, which the phone book plug-in (041) compares a type with.
+        /// </summary>
+        public enum PB_CUSTOMTYPE
+        {
+            CUSTOM = CommonTypeElement.TYPE.Custom,
+        }
         [XmlIgnore]
         public const int MAX_URL_CNT = 10;
         [XmlIgnore]

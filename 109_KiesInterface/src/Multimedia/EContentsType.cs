@@ -38,6 +38,8 @@ namespace Kies.Interface.Multimedia
         VIDEO = Video,
         PHOTO = Photo,
         MUSIC = Music,
+        // The phone book plug-in's (041) contact files.
+        Phone = 0x13,
     }
 
 }

@@ -13,5 +13,7 @@ namespace Kies.Interface.Multimedia
         None,
         // The music manager (065) lists a playlist of this kind as thumbnails too.
         A_Sec,
+        // The phone book plug-in (041) lists its recently opened contact files as playlists of this kind.
+        USER_DUMMY,
     }
 }

@@ -173,7 +173,11 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         FAILED = Failed,
         CLOSING = Closing,
         CLOSED = Closed,
-        INITIALIZED = Initialized
+        INITIALIZED = Initialized,
+        // Names that the phone book plug-in (041) uses for a sync's states.
+        ServiceIdle = IDLE,
+        Success = SS_SUCCESS,
+        MemoryFull = 1000,
     }
 
     /// <summary>

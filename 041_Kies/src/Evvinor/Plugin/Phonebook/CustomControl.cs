@@ -10,7 +10,6 @@ using System.Xml.Serialization;
 using System.Windows.Threading;
 using Kies.Locale;
 using Kies.Locale.Resources;
-using Kies.Common.Pims;
 using System.Windows.Input;
 using Phonebook.ViewModels;
 using System.ComponentModel;

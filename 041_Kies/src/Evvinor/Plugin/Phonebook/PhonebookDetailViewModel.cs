@@ -9,14 +9,11 @@ using System.Windows.Input;
 
 using Kies.Common.DeviceServiceLib.DeviceDataService;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
-using Kies.Common.DeviceServiceLib.DeviceDataService.DataCommandParameters;
-using Kies.Common.Pims;
 using Kies.MVVM;
 using Kies.Locale.Resources;
 using Kies.Plugin.Phonebook;
 using Kies.UI;
 using Kies.Interface;
-using Kies.Common.DeviceServiceLib.DeviceDataService.DetailSchemeSync;
 
 namespace Kies.Plugin.Phonebook
 {

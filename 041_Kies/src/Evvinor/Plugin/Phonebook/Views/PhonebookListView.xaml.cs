@@ -6,6 +6,7 @@ namespace Kies.Plugin.Phonebook.Views
     using System.Reflection;
     using System.Windows;
     using System.Windows.Controls;
+    using static System.Windows.Controls.ItemsControl;
     using System.Windows.Controls.Primitives;
     using System.Windows.Data;
     using System.Windows.Input;

@@ -1,6 +1,4 @@
-using Kies.Common.Pims.Phonebook.Detail;
 using Kies.UI.Controls;
-using Kies.UI.Helpers;
 using Kies.UI.Util;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -469,6 +467,11 @@ namespace Kies.Plugin.Phonebook.Views
     public class PhonebookMultiDragListView : PhonebookBaseMultiDragListView
     {
         /// <summary>
+        /// The property that orders contacts equal under the default sort column.
+        /// </summary>
+        public string SecondarySortDescription { get; set; } = "DisplayName";
+
+        /// <summary>
         /// Change the PhonebookMultiDragListView's CardViewSortPropertyName default value will trigger this 
         /// </summary>
         public string CardViewSortPropertyName
@@ -544,7 +547,7 @@ namespace Kies.Plugin.Phonebook.Views
         public void AutoScrollToNewItem(Object item)
         {
             {
-                Panel panel = this.GetCurrentItemsPanel();
+                Panel panel = this.GetPanel();
                 if (panel != null)
                 {
 

@@ -1,0 +1,175 @@
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Windows.Data;
+using Kies.Common.DeviceServiceLib.DeviceDataService;
+using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
+using Kies.MVVM;
+
+namespace Kies.Plugin.Phonebook
+{
+    /// <summary>
+    /// The phone book screen: the service it shows (the phone's contacts or a contact file on the
+    /// PC), that service's sync accounts grouped by kind, the group list and the contact list.
+    /// </summary>
+    public class PhonebookMainViewModel : ViewModelBase
+    {
+        private IService _currentService;
+        private PhoneBookData _data;
+        private PhonebookSyncAccountListViewModel _syncAccounts;
+        private ICollectionView _syncAccountsGroup;
+        private bool _isCurrentServiceChanged;
+        private bool _isTabRefresh;
+        private UndoManager<object> _undoManager = new UndoManager<object>();
+        private SIMCurrentDataCountCheck _simCurrentDataCountCheck = new SIMCurrentDataCountCheck();
+
+        public PhonebookMainViewModel(Kies.Interface.Framework.IPlugin plugin)
+        {
+            GroupListViewModel = new PhonebookGroupListViewModel(_undoManager, plugin);
+            ContentViewModel = new PhonebookListViewModel(this);
+        }
+
+        public PhonebookGroupListViewModel GroupListViewModel { get; private set; }
+
+        public PhonebookListViewModel ContentViewModel { get; private set; }
+
+        /// <summary>
+        /// The service of the selected tab; the view sets it. Its contacts are shown once it has
+        /// loaded them.
+        /// </summary>
+        public IService CurrentService
+        {
+            get { return _currentService; }
+            set
+            {
+                if (_currentService == value)
+                {
+                    return;
+                }
+                _currentService = value;
+                IsCurrentServiceChanged = true;
+                OnPropertyChanged("CurrentService");
+                if (value != null && (value.State == ServiceState.Loaded || value.State == ServiceState.Saved))
+                {
+                    SetData(value.GetItems() as PhoneBookData);
+                }
+            }
+        }
+
+        public bool IsCurrentServiceChanged
+        {
+            get { return _isCurrentServiceChanged; }
+            set
+            {
+                _isCurrentServiceChanged = value;
+                OnPropertyChanged("IsCurrentServiceChanged");
+            }
+        }
+
+        /// <summary>
+        /// Set when the service tabs were rebuilt; the view selects the first account group then.
+        /// </summary>
+        public bool IsTabRefresh
+        {
+            get { return _isTabRefresh; }
+            set
+            {
+                _isTabRefresh = value;
+                OnPropertyChanged("IsTabRefresh");
+            }
+        }
+
+        public PhonebookSyncAccountListViewModel SyncAccounts
+        {
+            get { return _syncAccounts; }
+        }
+
+        /// <summary>
+        /// The sync accounts grouped by kind; each group is one combo box of the account bar.
+        /// </summary>
+        public ICollectionView SyncAccountsGroup
+        {
+            get { return _syncAccountsGroup; }
+        }
+
+        public PhonebookSyncAccountViewModel CurrentSyncAccount
+        {
+            get { return _syncAccounts == null ? null : _syncAccounts.SelectedItem; }
+            set
+            {
+                if (_syncAccounts == null)
+                {
+                    return;
+                }
+                _syncAccounts.SelectedItem = value;
+                OnPropertyChanged("CurrentSyncAccount");
+                GroupListViewModel.SetSyncAccount(value, true);
+                ContentViewModel.RefreshView();
+            }
+        }
+
+        /// <summary>
+        /// Shows the contacts, accounts and groups of the loaded phone book.
+        /// </summary>
+        public void SetData(PhoneBookData data)
+        {
+            _data = data;
+            if (data == null)
+            {
+                return;
+            }
+
+            _syncAccounts = new PhonebookSyncAccountListViewModel(data.syncAccountList);
+            _syncAccountsGroup = new ListCollectionView(_syncAccounts);
+            _syncAccountsGroup.GroupDescriptions.Add(new PropertyGroupDescription("AccountType"));
+            OnPropertyChanged("SyncAccounts");
+            OnPropertyChanged("SyncAccountsGroup");
+            OnPropertyChanged("CurrentSyncAccount");
+
+            GroupListViewModel.CurrentTwophoneMode = data.CurrentTwophoneMode;
+            GroupListViewModel.Init(data.groupList, _syncAccounts, data.Profile, -1);
+
+            ObservableCollection<PhonebookDetailViewModel> items = new ObservableCollection<PhonebookDetailViewModel>();
+            foreach (PhonebookItem item in data.dataList)
+            {
+                items.Add(CreateDetailViewModel(item));
+            }
+            ContentViewModel.SetItems(items);
+        }
+
+        /// <summary>
+        /// Adds an empty contact to the current account and the list.
+        /// </summary>
+        public PhonebookDetailViewModel AddNewContact()
+        {
+            PhonebookItem item = new PhonebookItem();
+            if (CurrentSyncAccount != null)
+            {
+                item.SyncAccountName = CurrentSyncAccount.Name;
+            }
+            if (_data != null)
+            {
+                _data.dataList.Add(item);
+            }
+            PhonebookDetailViewModel vm = CreateDetailViewModel(item);
+            if (ContentViewModel.Items != null)
+            {
+                ContentViewModel.Items.Add(vm);
+            }
+            return vm;
+        }
+
+        private PhonebookDetailViewModel CreateDetailViewModel(PhonebookItem item)
+        {
+            return new PhonebookDetailViewModel(_data == null ? null : _data.Profile, item, GroupListViewModel, _data == null ? null : _data.ShortcutList,
+                _undoManager, ref _simCurrentDataCountCheck, null);
+        }
+
+        /// <summary>
+        /// Switches the list between all contacts and the favourites.
+        /// </summary>
+        public void FavoriteListTypeChange(bool isFavoriteOnly)
+        {
+            ContentViewModel.IsFavoriteOnly = isFavoriteOnly;
+        }
+    }
+}
