@@ -121,12 +121,14 @@ namespace Kies.Plugin.Phonebook
             _syncAccounts = new PhonebookSyncAccountListViewModel(data.syncAccountList);
             _syncAccountsGroup = new ListCollectionView(_syncAccounts);
             _syncAccountsGroup.GroupDescriptions.Add(new PropertyGroupDescription("AccountType"));
+
+            // The group list takes the profile before the views see the new accounts.
+            GroupListViewModel.CurrentTwophoneMode = data.CurrentTwophoneMode;
+            GroupListViewModel.Init(data.groupList, _syncAccounts, data.Profile, -1);
+
             OnPropertyChanged("SyncAccounts");
             OnPropertyChanged("SyncAccountsGroup");
             OnPropertyChanged("CurrentSyncAccount");
-
-            GroupListViewModel.CurrentTwophoneMode = data.CurrentTwophoneMode;
-            GroupListViewModel.Init(data.groupList, _syncAccounts, data.Profile, -1);
 
             ObservableCollection<PhonebookDetailViewModel> items = new ObservableCollection<PhonebookDetailViewModel>();
             foreach (PhonebookItem item in data.dataList)
