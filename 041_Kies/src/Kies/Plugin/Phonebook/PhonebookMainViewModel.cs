@@ -1,9 +1,15 @@
 using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.Linq;
+using System.Windows;
 using System.Windows.Data;
+using System.Windows.Input;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
+using Kies.Locale.Resources;
 using Kies.MVVM;
+using Phonebook.Popup;
+using Phonebook.ViewModels;
 
 namespace Kies.Plugin.Phonebook
 {
@@ -21,6 +27,7 @@ namespace Kies.Plugin.Phonebook
         private bool _isTabRefresh;
         private UndoManager<object> _undoManager = new UndoManager<object>();
         private SIMCurrentDataCountCheck _simCurrentDataCountCheck = new SIMCurrentDataCountCheck();
+        private RelayCommand _mergeContactsCommand;
 
         public PhonebookMainViewModel(Kies.Interface.Framework.IPlugin plugin)
         {
@@ -164,6 +171,67 @@ namespace Kies.Plugin.Phonebook
         {
             return new PhonebookDetailViewModel(_data == null ? null : _data.Profile, item, GroupListViewModel, _data == null ? null : _data.ShortcutList,
                 _undoManager, ref _simCurrentDataCountCheck, null);
+        }
+
+        /// <summary>
+        /// The merge buttons: the duplicates among the listed contacts are shown in the merge
+        /// popup, and each set is merged once the user confirms it.
+        /// </summary>
+        public ICommand MergeContactsCommand
+        {
+            get
+            {
+                if (_mergeContactsCommand == null)
+                {
+                    _mergeContactsCommand = new RelayCommand(param => MergeContacts());
+                }
+                return _mergeContactsCommand;
+            }
+        }
+
+        private void MergeContacts()
+        {
+            if (_data == null || ContentViewModel.Items == null)
+            {
+                return;
+            }
+
+            MergeContactsVM mergeVM = new MergeContactsVM(ContentViewModel.Items.ToList(), _data, CurrentSyncAccount, _data.Profile, GroupListViewModel);
+            if (mergeVM.DuplicatedCount == 0)
+            {
+                PhonebookPlugin.ShowMessageBox(Res.MSG_DuplicateContactNotExists, Res.MNU_MergeDuplicate, MessageBoxButton.OK);
+                return;
+            }
+
+            MergePopup popup = new MergePopup();
+            popup.DataContext = mergeVM;
+            PhonebookPlugin.ShowPopup(popup, Res.MNU_MergeDuplicate, true);
+            if (popup.DialogResult)
+            {
+                ApplyMerge(mergeVM.DuplicatedData);
+            }
+        }
+
+        /// <summary>
+        /// Each set of duplicates gives way to its merged contact, which keeps the shortcut the
+        /// user chose for its first number.
+        /// </summary>
+        private void ApplyMerge(DuplicatedInfos rows)
+        {
+            foreach (DuplicatedInfo original in rows.DeleteDicList.Values)
+            {
+                _data.dataList.Remove(original.Item);
+                ContentViewModel.Items.Remove(original.ViewModel);
+            }
+            foreach (DuplicatedInfo row in rows)
+            {
+                if (row.SelectedShortcut != -1 && row.Item.TelNum.Count > 0)
+                {
+                    row.Item.TelNum[0].TelShortCut = row.SelectedShortcut;
+                }
+                _data.dataList.Add(row.Item);
+                ContentViewModel.Items.Add(row.ViewModel);
+            }
         }
 
         /// <summary>
