@@ -1,8 +1,10 @@
 // Stand-in for the StarBurnX optical-drive COM server (RocketDivision.StarBurnX interop), which
-// no registry serves. A device can't be had here: the server lists no drives, and a grab
-// without a drive fails with a COM error and its result code.
+// no registry serves. A device can't be had here: the server lists no drives, and a grab, burn,
+// verify or erase without a drive fails with a COM error and its result code. The burners keep
+// their file tree and track list in memory.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Runtime.InteropServices;
 
 namespace RocketDivision.StarBurnX
@@ -17,6 +19,29 @@ namespace RocketDivision.StarBurnX
         STARBURN_DEVICE_NOT_AVAILABLE = 20,
         STARBURN_RESULT_CODE_AudioGrabber_Grabbing_Error = 21,
         STARBURN_RESULT_CODE_AudioGrabber_Grabbing_Error_FileExist = 22,
+        STARBURN_RESULT_CODE_NO_ERROR = SB_SUCCESS,
+        ERROR_SUCCESS = SB_SUCCESS,
+        kResultNoErrors = SB_SUCCESS,
+        SB_FILE_NOT_FOUND = 23,
+    }
+
+    public enum STARBURN_DISC_STATUS
+    {
+        BLANK = 0,
+        OPEN = 1,
+        COMPLETED = 2,
+    }
+
+    public enum STARBURN_WRITE_MODE
+    {
+        MODE_AUTO = 0,
+        STARBURN_WRITE_MODE_DAO = 1,
+    }
+
+    public enum STARBURN_NAME_COLLISION_SOLUTION
+    {
+        NAME_SOLUTION_KEEP_OLD = 0,
+        NAME_SOLUTION_KEEP_NEW = 1,
     }
 
     public enum STARBURN_DRIVE_STATE
@@ -29,6 +54,7 @@ namespace RocketDivision.StarBurnX
     {
         STARBURN_DEBUG_NONE = 0,
         STARBURN_DEBUG_AUDIO_GRABBER = 1,
+        DEBUG_FACILITY_WRITE_LOG = 2,
     }
 
     public enum STARBURN_AUDIO_COMPRESSION
@@ -54,6 +80,33 @@ namespace RocketDivision.StarBurnX
         public string Letter { get; set; }
         public string Product { get; set; }
         public string DeviceName { get; set; }
+        public string Vendor { get; set; }
+        public bool SupportTestWrite { get; set; }
+        public int MaxReadSpeed { get; set; }
+        public int MaxWriteSpeed { get; set; }
+        public int WriteSpeed { get; set; }
+        public int SupportedMediaWrite { get; set; }
+        public int SupportedModesWrite { get; set; }
+
+        private readonly DriveSpeeds supportedWriteSpeeds = new DriveSpeeds();
+
+        public DriveSpeeds SupportedWriteSpeeds
+        {
+            get { return supportedWriteSpeeds; }
+        }
+    }
+
+    /// <summary>
+    /// A write speed: Speed in KB/s and its ratio to the base speed of the medium.
+    /// </summary>
+    public class DriveSpeed
+    {
+        public int Speed { get; set; }
+        public int SpeedRatio { get; set; }
+    }
+
+    public class DriveSpeeds : List<DriveSpeed>
+    {
     }
 
     public interface IDiscInfo
@@ -70,6 +123,9 @@ namespace RocketDivision.StarBurnX
     {
         public string DiscLabel { get; set; }
         public int DiscType { get; set; }
+        public STARBURN_DISC_STATUS Status { get; set; }
+        public long TotalSize { get; set; }
+        public long UsedSize { get; set; }
 
         public void Refresh()
         {

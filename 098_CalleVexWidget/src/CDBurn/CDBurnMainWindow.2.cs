@@ -18,6 +18,7 @@ using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
+using CDBurnData;
 
 #endregion
 

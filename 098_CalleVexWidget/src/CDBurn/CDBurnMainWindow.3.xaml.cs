@@ -16,7 +16,6 @@ using CalleVex.Common.Data;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.UI.Controls;
-using CalleVex.UI.Controls.MP3NavigationView;
 using CalleVex.UI.Dialogs;
 using System.Collections.ObjectModel;
 using System.ComponentModel;

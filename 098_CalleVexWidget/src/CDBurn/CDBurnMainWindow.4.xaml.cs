@@ -3,7 +3,7 @@ using CalleVex.Media;
 using CalleVex.UI;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
-using CalleVex.Widget.CDBurn.CDBurnData;
+using CDBurnData;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

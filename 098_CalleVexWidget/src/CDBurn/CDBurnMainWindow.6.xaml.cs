@@ -3,7 +3,7 @@ using CalleVex.UI;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
-using CalleVex.Widget.CDBurn.CDBurnData;
+using CDBurnData;
 using RocketDivision.StarBurnX;
 using System;
 using System.Collections;
@@ -19,7 +19,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
-using CalleVex.UI.Dialogs.TypedMessagePanel;
+using static CalleVex.UI.Dialogs.TypedMessagePanel;
 using System.Windows.Threading;
 
 using FileStream = System.IO.FileStream;

@@ -11,7 +11,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
 using CalleVex.UI.Controls;
 using CalleVex.Common.Util;
-using CalleVex.Common.Win32.Interop;
 using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
 using CalleVex.Common;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using System.IO;
-using Interop.CDBURNCOMLib;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -14,7 +13,6 @@ using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
 using RocketDivision.StarBurnX;
-using DialogResultType = CalleVex.UI.Dialogs.DialogResultType;
 using MessageType = CalleVex.UI.Dialogs.TypedMessagePanel.MessageType;
 
 namespace CalleVex.Widget.CDBurn

@@ -24,6 +24,7 @@ using MessageBoxResult = System.Windows.MessageBoxResult;
 using Path = System.IO.Path;
 using Point = System.Windows.Point;
 using CalleVex.UI;
+using CDBurnData;
 using System.Windows.Shapes;
 using System.Windows.Media.Effects;
 using System.Runtime.Serialization.Formatters.Binary;
