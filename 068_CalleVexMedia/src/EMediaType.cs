@@ -199,7 +199,37 @@ namespace CalleVex.Media
         Sound = MT_AUDIO,
         Audio = MT_AUDIO,
         Video = MT_VIDEO,
-        Image = MT_PHOTO
+        Image = MT_PHOTO,
+        // Names that the CD burn widget uses for the formats it sorts into audio, video and
+        // picture, on the kinds FileFormat reports.
+        Unknown = MT_UNKNOWN,
+        UNKNOWN_FILE = MT_UNKNOWN,
+        MT_MPEG1 = MT_AUDIO_MP3,
+        MT_MPEG1LAYER2 = MT_AUDIO_MP3,
+        MT_MPEG1LAYER3 = MT_AUDIO_MP3,
+        MT_WMA = MT_AUDIO_WMA,
+        MT_AIFF = MT_AUDIO_WAV,
+        MT_FLAC = MT_AUDIO_FLC,
+        MT_3GPP = MT_AUDIO_AMR,
+        MT_AAC = MT_AUDIO_M4A,
+        MT_OGG = MT_AUDIO_OGG,
+        MT_AVI = MT_VIDEO_AVI,
+        MT_MPEG2TS = MT_VIDEO_MPG,
+        MT_MPEG2PS = MT_VIDEO_MPG,
+        MT_TS = MT_VIDEO_MPG,
+        MT_M2TS = MT_VIDEO_MPG,
+        MT_ASF = MT_VIDEO_ASF,
+        MT_MP4 = MT_VIDEO_M4V,
+        MT_QUICKTIME = MT_VIDEO_MOV,
+        MT_RM = MT_VIDEO_RM,
+        MT_MKV = MT_VIDEO_MKV,
+        MT_WMV = MT_VIDEO_WMV,
+        MT_DIVX = MT_VIDEO_DIVX,
+        MT_XVID = MT_VIDEO_DIVX,
+        MT_JPEG = MT_PHOTO_JPG,
+        MT_JPEG2 = MT_PHOTO_JPG,
+        MT_PNG = MT_PHOTO_PNG,
+        MT_TIFF = MT_PHOTO_TIF
     }
     #endregion
 }

@@ -1,5 +1,6 @@
 using System.Windows;
 using CalleVex.UI.Common;
+using CalleVex.Common.Util;
 using CalleVex.UI.Controls;
 using System.Windows.Controls;
 

@@ -25,6 +25,29 @@ namespace RocketDivision.StarBurnX
         SB_FILE_NOT_FOUND = 23,
     }
 
+    /// <summary>
+    /// Kinds of disc that DiscInfo.DiscType reports.
+    /// </summary>
+    public enum DiscTypes
+    {
+        DISC_TYPE_NO_DISC = 0,
+        DISC_TYPE_CD_ROM = 1,
+        DISC_TYPE_CD_R = 2,
+        DISC_TYPE_CD_RW = 4,
+        DISC_TYPE_DVD_ROM = 16,
+        DISC_TYPE_DVD_R = 32,
+        DISC_TYPE_DVD_RW_DISC_AT_ONCE = 512,
+        DISC_TYPE_DVD_RW_JUMP = 1024,
+        DISC_TYPE_DVD_RW_SEQUENTIAL = 2048,
+        DISC_TYPE_DVD_PLUS_R = 4096,
+        DISC_TYPE_DVD_PLUS_RW = 16384,
+    }
+
+    public static class DiscType
+    {
+        public const int DiscType_None = (int)DiscTypes.DISC_TYPE_NO_DISC;
+    }
+
     public enum STARBURN_DISC_STATUS
     {
         BLANK = 0,
@@ -159,6 +182,14 @@ namespace RocketDivision.StarBurnX
         public void UnlockTray()
         {
             IsTrayLocked = false;
+        }
+
+        /// <summary>
+        /// Opens the tray: the disc is taken out, so the drive holds no medium.
+        /// </summary>
+        public void Eject()
+        {
+            DiscInfo = new DiscInfo();
         }
     }
 

@@ -61,7 +61,10 @@ namespace CalleVex.UI.Dialogs
             Info = NORMAL,
             INFO = NORMAL,
             // Names that the memo widget uses.
-            WarningMsg = WARNING
+            WarningMsg = WARNING,
+            // Names that the CD burn widget uses.
+            INFORMATION = NORMAL,
+            TypeError = ERROR
         };
         #endregion
 

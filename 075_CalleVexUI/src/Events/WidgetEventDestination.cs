@@ -121,6 +121,17 @@ namespace CalleVex.UI.Events
         Shell,
         // Names that the memo widget uses.
         MemoWidget = Widget_Memo,
-        VMemoPopup = Widget_MemoPopup
+        VMemoPopup = Widget_MemoPopup,
+        // Names that the CD burn widget uses for itself, the players, the viewer and the stage.
+        CDBurnApp = Widget_CDBurn,
+        Music = Widget_MusicPlayer,
+        MusicPlayer = Widget_MusicPlayer,
+        Picture = Widget_ImageViewer,
+        ImageViewer = Widget_ImageViewer,
+        Video = Widget_VideoPlayer,
+        VideoPlayer = Widget_VideoPlayer,
+        HomeLauncher = MainStage,
+        Parent = MainStage,
+        Window = MainStage
     }
 }

@@ -259,6 +259,17 @@ namespace CalleVex.UI.Events
         CONTENTSMANAGER_REFRESH = RefreshContentsMgr,
         // Names that the message viewer uses.
         MessageReSendRequest = CloseMemoDetailWindow + 1,
-        EditMessage
+        EditMessage,
+        // Names that the CD burn widget uses: files handed to it to add or to burn, and its
+        // requests to open a file in the players, the viewer and the easy guide.
+        AddFiles = EditMessage + 1,
+        RecordFiles = EditMessage + 2,
+        WidgetStarted = PlayMusic,
+        PopupMusicPlayer = PlayMusic,
+        LaunchImage = ViewPhoto,
+        PopupImageViewer = ViewPhoto,
+        HDU_VideoLaunch = PlayVideo,
+        PopupVideoPlayer = PlayVideo,
+        EasyGuideWidget_ShowStart = PopupEasyGuide
     }
 }

@@ -10,6 +10,12 @@ namespace CalleVex.Common.Resources {
             }
         }
 
+        public static string CTM_Folder {
+            get {
+                return ResourceManager.GetString("CTM_Folder", resourceCulture);
+            }
+        }
+
         public static string PCW_ColumnSetting {
             get {
                 return ResourceManager.GetString("PCW_ColumnSetting", resourceCulture);

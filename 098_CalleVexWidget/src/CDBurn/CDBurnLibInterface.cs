@@ -29,7 +29,8 @@ namespace CalleVex.Widget.CDBurn
     /// </summary>
     public enum BurnMode : int
     {
-        DATACD, AUDIOCD
+        DATACD, AUDIOCD,
+        DATA_MODE = DATACD, DATADVD = DATACD, DATAFIXEDCD = DATACD, AUDIO_MODE = AUDIOCD
     }
     /// <summary>
     /// Indicates UE BURN APP STATES- 
@@ -84,7 +85,8 @@ namespace CalleVex.Widget.CDBurn
     /// </summary>
     public enum SessionCloseMode
     {
-        START, END
+        START, END,
+        BEGIN = START
     }
     /// <summary>
     /// File type supported to burn
@@ -102,7 +104,8 @@ namespace CalleVex.Widget.CDBurn
         /// <summary>
         /// NO_MEDIUM is last (value 8), so new medium types placed before it shift its number.
         /// </summary>
-        CD_ROM, CD_R, CD_RW, DVD_ROM, DVD_R, DVD_RW, DVD_PLUS_R, DVD_PLUS_RW, NO_MEDIUM
+        CD_ROM, CD_R, CD_RW, DVD_ROM, DVD_R, DVD_RW, DVD_PLUS_R, DVD_PLUS_RW, NO_MEDIUM,
+        NOT_SUPPORTED_DISC, DVD_R_DL, DVD_RW_DL, DVD_RAM
     }
     public enum MediumStatus : int
     {

@@ -77,13 +77,13 @@ namespace CalleVex.Widget.CDBurn
                 WriteLog(string.Format("ResultCode:{0},ResultString:{1}", e.ResultCode, e.ResultString));
                 // Result code 660 is shown as an oversize warning, with the helper's extra text
                 // above it when there is some.
-                if (e.ResultCode == 660)
+                if ((int)e.ResultCode == 660)
                 {
                     string msg = string.IsNullOrEmpty(e.extraStr) ? Res.CDB_MSG_OVERSIZE : string.Format("{0}\r\n{1}", e.extraStr, Res.CDB_MSG_OVERSIZE);
                     MessageBoxPopupSayOk(TypedMessagePanel.MessageType.WARNING, msg);
 
                 }
-                else if (e.ResultCode == 597)
+                else if ((int)e.ResultCode == 597)
                 {
                     string msg = string.IsNullOrEmpty(e.extraStr) ? Res.CDB_MSG_OVERSIZE : string.Format("{0}\r\n{1}", e.extraStr, "Starburn SDK 에서 알수 없는 에러가 발생하였습니다.");
                     MessageBoxPopupSayOk(TypedMessagePanel.MessageType.WARNING, msg);
@@ -251,7 +251,7 @@ namespace CalleVex.Widget.CDBurn
             WriteLog(string.Format("ResultCode:{0},ResultString:{1}", e.ResultCode, e.ResultString));
             // Result code 649 cancels the burn whatever the current state and reports a wrong disc
             // size.
-            if (e.ResultCode == 649)
+            if ((int)e.ResultCode == 649)
             {
                 BurnCancel();
 

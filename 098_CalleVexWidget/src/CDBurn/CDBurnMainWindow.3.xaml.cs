@@ -1217,7 +1217,7 @@ namespace CalleVex.Widget.CDBurn
                 {
                     isAdd = true;
 
-                    if (!isAdd && m_audioBurnerHelper.GetLastCode == 666)
+                    if (!isAdd && (int)m_audioBurnerHelper.GetLastCode == 666)
                     {
                         newFile.ErrorCode = Res.CDB_NOTSUPPOTEDFILE;
                         errorFile.FileList.Add(newFile);

@@ -547,7 +547,7 @@ namespace CalleVex.Widget.CDBurn
                     
                 }
             }
-            else if (Keyboard.IsKeyDown(Key.Delete) && !editBlock.IsEditable)
+            else if (Keyboard.IsKeyDown(Key.Delete) && !editBlock.IsInEditMode)
             {
                 string str = Res.CDB_MSG_DELETEITEM_CONFIRM;
                 MessageBoxResult result = MessageBoxPopupSayYes(MessageType.Confirm, str);

@@ -9,11 +9,13 @@ using CalleVex.Common;
 using CalleVex.Common.Resources;
 using CalleVex.Media;
 using CalleVex.UI.Common;
+using CalleVex.Common.Util;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
 using RocketDivision.StarBurnX;
 using MessageType = CalleVex.UI.Dialogs.TypedMessagePanel.MessageType;
+using ListHeaderCommand = CalleVex.Widget.CDRip.ListHeaderCommand;
 
 namespace CalleVex.Widget.CDBurn
 {

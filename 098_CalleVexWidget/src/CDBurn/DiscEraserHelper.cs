@@ -34,6 +34,18 @@ namespace CalleVex.Widget.CDBurn
 
         #region "メソッド"
 
+        /// <summary>
+        /// Erases the disc in the drive on a background thread; the events report the outcome.
+        /// </summary>
+        public void DiscErase(Drive drive)
+        {
+            m_discEraser.Drive = drive;
+            m_discEraser.OnProgress += OnProgress;
+            System.Threading.Thread thread = new System.Threading.Thread(DoErase);
+            thread.IsBackground = true;
+            thread.Start();
+        }
+
         private void DoErase()
         {
             try

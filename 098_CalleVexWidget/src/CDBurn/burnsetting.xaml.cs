@@ -76,7 +76,7 @@ namespace CalleVex.Widget.CDBurn
         {
             // Assumes the control sits inside a SubFrame. If none is found, parent is null and
             // Close throws.
-            var parent = UI.Common.VisualTreeSearch.FindByParentType(this, typeof(UI.Controls.SubFrame)) as UI.Controls.SubFrame;
+            var parent = Common.Util.VisualTreeSearch.FindByParentType(this, typeof(UI.Controls.SubFrame)) as UI.Controls.SubFrame;
             parent.Close();
         }
 

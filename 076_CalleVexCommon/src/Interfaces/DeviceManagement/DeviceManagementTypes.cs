@@ -358,6 +358,8 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         SYSTEM_RESOURCE_READY = 7022,
         SYSTEM_RESOURCE_REMOVED = 7023,
         TYPE_DEVICE_REMOVED = 7024,
+        // Name that the CD burn widget uses.
+        DeviceArribal = DEVICE_ADDED,
         WINMO_CONNECTED = 7025,
         WINMO_DISCONNECTED = 7026,
         WINMO_PB_COMPLETED = 7027,
