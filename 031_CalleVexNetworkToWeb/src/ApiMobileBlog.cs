@@ -15,7 +15,6 @@ using SHDocVw;
 
 using CalleVex.Network;
 using CalleVex.Common.Util;
-using SystemUtil = CalleVex.Common.Util.ApplicationUtil;
 
 namespace CalleVex.Network.ToWeb
 {

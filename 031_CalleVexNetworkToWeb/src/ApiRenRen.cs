@@ -8,9 +8,6 @@ using System.IO;
 using System.Security.Cryptography;
 using SHDocVw;
 using System.Threading;
-using CalleVex.Common.Utility;
-using CalleVex.Common.Data.Loader;
-using CalleVex.Services.FileService;
 
 namespace CalleVex.Network.ToWeb
 {

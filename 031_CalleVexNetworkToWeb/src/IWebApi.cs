@@ -1,6 +1,5 @@
 namespace CalleVex.Network.ToWeb
 {
-    using CalleVex.Core.Model;
     using System.Collections.ObjectModel;
 
     /// <summary>

@@ -1,6 +1,5 @@
 namespace CalleVex.Network.ToWeb
 {
-    using CalleVex.Core.Model;
     using System.Xml.Serialization;
 
     public delegate void ToWebSizeChangeDelegate(int cnt);

@@ -18,7 +18,6 @@ using CookComputing.XmlRpc;
 using CalleVex.Common;
 using CalleVex.Common.Data;
 using CalleVex.Common.Util;
-using CalleVex.Common.Widgets;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Interfaces.DeviceManagement;
 
@@ -26,7 +25,6 @@ using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
-using CalleVex.Flickr;
 
 using CalleVex.UI;
 using Facebook;
@@ -34,7 +32,6 @@ using System.Windows.Interop;
 
 namespace CalleVex.Network.ToWeb
 {
-    public delegate void ToWebProgressDelegate(object sender, double progress);
     
     public partial class ToWebDialog
     {
