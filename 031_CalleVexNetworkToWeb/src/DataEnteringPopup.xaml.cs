@@ -5,6 +5,7 @@ using System.Collections.ObjectModel;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Common;
 using CalleVex.Common.Resources;
+using CalleVex.Common.Util;
 
 namespace CalleVex.Network.ToWeb
 {

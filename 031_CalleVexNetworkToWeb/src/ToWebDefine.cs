@@ -73,6 +73,10 @@ namespace CalleVex.Network.ToWeb
         GetRequest,
         GetResponse,
         ParseResult,
-        Etc
+        Etc,
+        None,
+        CancelProcess,
+        Unknown,
+        WebRequest
     }
 }

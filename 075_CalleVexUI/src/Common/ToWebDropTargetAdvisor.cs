@@ -27,6 +27,17 @@ namespace CalleVex.UI.Common
 		{
             SupportedFormat = "ListFormat";
 		}
+
+        /// <summary>
+        /// Whether the data last dragged over the target can be dropped on it.
+        /// </summary>
+        public bool EnableDrop { get; private set; }
+
+        public override bool IsValidDataObject(IDataObject obj)
+        {
+            EnableDrop = base.IsValidDataObject(obj);
+            return EnableDrop;
+        }
         
         /// <summary>
         /// Stops at the first extra format in FormatList that the dropped data carries. A null

@@ -6,6 +6,7 @@ namespace CalleVex.UI.Events
     /// <summary>
     /// General is 0 and the default tab value; Update is last at 4.
     /// </summary>
-    public enum SettingTabList { General, Background, WidgetManager, ToWeb, Update }
+    public enum SettingTabList { General, Background, WidgetManager, ToWeb, Update,
+        tabToWeb = ToWeb }
 
 }

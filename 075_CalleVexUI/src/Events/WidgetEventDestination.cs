@@ -121,6 +121,9 @@ namespace CalleVex.UI.Events
         Shell,
         // Names that the memo widget uses.
         MemoWidget = Widget_Memo,
-        VMemoPopup = Widget_MemoPopup
+        VMemoPopup = Widget_MemoPopup,
+        // Names that the to-web dialog uses.
+        MainPopup = Shell + 1,
+        ToWebSite = Toweb
     }
 }

@@ -259,6 +259,14 @@ namespace CalleVex.UI.Events
         CONTENTSMANAGER_REFRESH = RefreshContentsMgr,
         // Names that the message viewer uses.
         MessageReSendRequest = CloseMemoDetailWindow + 1,
-        EditMessage
+        EditMessage,
+        // Names that the to-web dialog uses.
+        PopupAlertMessageShow,
+        ToWebPopupHide,
+        ToWebDefaultLogInEvent,
+        ToWebLogInPanelClosed,
+        RegUserInfoEvnet,
+        TowebLoadingPanelInfo,
+        ContentsTransWeb = ContentsMgrToWeb
     }
 }

@@ -23,7 +23,80 @@ namespace CalleVex.Common.Util
         {
             Daum = 0,
             YouTube,
-            Flickr
+            Flickr,
+            NaverBlog,
+            Picasa,
+            Kaixin,
+            RenRen,
+            Facebook,
+            Myspace,
+            daum = Daum,
+            youtube = YouTube,
+            flickr = Flickr,
+            navermyblog = NaverBlog,
+            picasa = Picasa,
+            kaixin = Kaixin,
+            renren = RenRen
+        }
+
+        private const string SettingToWebSectionName = "\\Setting\\SETTING_TOWEB";
+
+        /// <summary>
+        /// Whether the site's panel is shown in the to-web dialog; shown unless turned off.
+        /// </summary>
+        public static bool IsToWebShow(SettingToWebType type)
+        {
+            return GetData(SettingToWebSectionName, "SHOW_" + (int)type) != "0";
+        }
+
+        public static void SetToWebShow(SettingToWebType type, bool show)
+        {
+            SetValue(SettingToWebSectionName, "SHOW_" + (int)type, show ? "1" : "0");
+        }
+
+        /// <summary>
+        /// Whether a title and text are asked for before an upload to the site; asked unless
+        /// turned off.
+        /// </summary>
+        public static bool IsToWebInputUse(SettingToWebType type)
+        {
+            return GetData(SettingToWebSectionName, "INPUT_" + (int)type) != "0";
+        }
+
+        public static void SetToWebInputUse(SettingToWebType type, bool use)
+        {
+            SetValue(SettingToWebSectionName, "INPUT_" + (int)type, use ? "1" : "0");
+        }
+
+        /// <summary>
+        /// Whether the login remembers the user ID for the site; not unless turned on.
+        /// </summary>
+        public static bool IsToWebRememberID(SettingToWebType type)
+        {
+            return GetData(SettingToWebSectionName, "REMEMBERID_" + (int)type) == "1";
+        }
+
+        public static void SetToWebRememberID(SettingToWebType type, bool remember)
+        {
+            SetValue(SettingToWebSectionName, "REMEMBERID_" + (int)type, remember ? "1" : "0");
+        }
+
+        public static string GetToWebUserID(SettingToWebType type)
+        {
+            return GetData(SettingToWebSectionName, "USERID_" + (int)type);
+        }
+
+        public static void SetToWebUserID(SettingToWebType type, string id)
+        {
+            SetValue(SettingToWebSectionName, "USERID_" + (int)type, id);
+        }
+
+        /// <summary>
+        /// The site names of the dialog's panels in their order, each quoted and comma separated.
+        /// </summary>
+        public static void SetToWebSiteItemOrder(string order)
+        {
+            SetValue(SettingToWebSectionName, "SITEITEMORDER", order);
         }
 
         /// <summary>

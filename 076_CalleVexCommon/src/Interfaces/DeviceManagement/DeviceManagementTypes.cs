@@ -138,6 +138,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         // Names that the widgets use.
         USB,
         Asus,
+        // States of a connection that the to-web dialog reads.
+        ConnectedAll,
+        ConnectedMainOnly,
     }
 
     public enum OpenState
@@ -388,7 +391,10 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         ConnectionUnlock,
         IDevice_Disconnected,
         // Names the internet connector uses.
-        Normal, Unplugged
+        Normal, Unplugged,
+        // Names the to-web dialog uses.
+        DiscoveryStart, DeviceStateChanged,
+        DeviceConnected = Connected, DeviceDisconnected = Disconnected, DeviceRemoved = DEVICE_REMOVED
     }
 
     /// <summary>
@@ -544,7 +550,10 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         CLOSED,
         DEVICE_IN_LOCK_MODE,
         // Names the internet connector uses.
-        Normal, CannotOpen
+        Normal, CannotOpen,
+        // Names the to-web dialog uses.
+        Connecting, DownloadCompleted, DownloadFailed,
+        ConnectionOpened = Opened, ConnectionClosed = Closed
     }
 
     public enum ModechangeMode

@@ -33,6 +33,8 @@ namespace CalleVex.Common.Interfaces.FileService
         Canceled,
         LengthError,
         FileExist,
-        NotEnoughMemory
+        NotEnoughMemory,
+        // Names the to-web dialog uses.
+        Cancel = Canceled
     }
 }
