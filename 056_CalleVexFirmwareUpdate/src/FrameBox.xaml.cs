@@ -17,7 +17,7 @@ using CalleVex.Common.Util;
 using CalleVex.Common.Interfaces.FileService;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Interfaces.DeviceDataService;
-using CalleVex.BackupRestore.SBU;
+using Kies.Common.MDG;
 using IBackupRestore = CalleVex.Common.Interfaces.DeviceDataService.IBackupRestore;
 using Microsoft.Win32;
 

@@ -44,7 +44,10 @@ namespace Kies.Common.MDG
 		MEDIA_BOOKMARK = MEDIATYPE_BOOKMARK,
 		bookmark = MEDIATYPE_BOOKMARK,
 		MEDIA_CONFIGURATION = MEDIATYPE_CONFIG,
-		CONFIG = MEDIATYPE_CONFIG
+		CONFIG = MEDIATYPE_CONFIG,
+		// The firmware-update backup's names.
+		MEDIATYPE_NONE = MEDIATYPE_UNK,
+		MEDIATYPE_CONFIGURATION = MEDIATYPE_CONFIG
 	}
 
 	public enum MESSAGEBOX_TYPE
@@ -149,7 +152,10 @@ namespace Kies.Common.MDG
 		eTypeA = 0x0,
 		eTypeB,
 		// The CalleVex backup dialogs' name of a content kept whole as one block.
-		BLOCK = eTypeB
+		BLOCK = eTypeB,
+		// The firmware-update backup's name of a content kept as one block whose file it copied
+		// into its backup folder.
+		SBU_FOLDER = eTypeB
 	}
 
 	public enum STORAGETYPE
@@ -159,7 +165,9 @@ namespace Kies.Common.MDG
 		STORAGETYPE_SD,
 		STORAGETYPE_SD2,
 		// The CalleVex backup dialogs' name of the phone's own memory.
-		STORAGE_INTERNAL = STORAGETYPE_PHONE
+		STORAGE_INTERNAL = STORAGETYPE_PHONE,
+		// The firmware-update backup's name of it.
+		STORAGE_PHONE = STORAGETYPE_PHONE
 	}
 
 	/////////////////////////////////////////////////////////

@@ -25,7 +25,9 @@ namespace Kies.Common.MDG
 		eTypePath,
 		eTypeBuffer,
 		// The CalleVex backup dialogs' name of a block held in memory.
-		DATA_MEM = eTypeBuffer
+		DATA_MEM = eTypeBuffer,
+		// The firmware-update backup's name of a block whose bytes are in a file (strBlockPath).
+		DATA_FILE_STORAGE = eTypePath
 	}
 
 	public enum FILETYPE
@@ -213,7 +215,13 @@ namespace Kies.Common.MDG
 		WMA = FILETYPE_WMA,
 		WMV = FILETYPE_WMV,
 		_3GA = FILETYPE_3GA,
-		_3GP = FILETYPE_3GP
+		_3GP = FILETYPE_3GP,
+		// The names that the CalleVex firmware-update backup (CalleVex.FirmwareUpdate) uses.
+		FILETYPE_NONE = FILETYPE_UNK,
+		FILETYPE_ETC = FILETYPE_UNK,
+		FILETYPE_MPEG = FILETYPE_MPG,
+		FILETYPE_PHONEBOOKBAK = FILETYPE_PHONEBOOK,
+		FILETYPE_SCHEDULE = FILETYPE_CALENDAR
 	}
 
 	public enum CALENDARITEM_TYPE
