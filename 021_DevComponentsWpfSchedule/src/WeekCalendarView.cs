@@ -478,6 +478,74 @@ namespace DevComponents.WpfSchedule
         }
         #endregion
 
+        #region DisplayDate dependency property
+
+        public static readonly DependencyProperty DisplayDateProperty = DependencyProperty.Register("DisplayDate", typeof(DateTime), typeof(WeekCalendarView),
+            new FrameworkPropertyMetadata(DateTime.MinValue, OnDisplayDateChanged));
+
+        private static void OnDisplayDateChanged(DependencyObject o, DependencyPropertyChangedEventArgs e)
+        {
+            WeekCalendarView c = o as WeekCalendarView;
+            if (c != null)
+                c.OnDisplayDateChanged((DateTime)e.OldValue, (DateTime)e.NewValue);
+        }
+
+        /// <summary>
+        /// Moves the displayed dates to begin on the new display date, keeping their number of days; one
+        /// day when no range was shown yet.
+        /// </summary>
+        protected virtual void OnDisplayDateChanged(DateTime oldValue, DateTime newValue)
+        {
+            if (newValue == DateTime.MinValue)
+                return;
+            TimeSpan span = TimeSpan.Zero;
+            if (StartDate != DateTime.MinValue && EndDate >= StartDate)
+                span = EndDate - StartDate;
+            StartDate = newValue.Date;
+            EndDate = newValue.Date.Add(span);
+        }
+
+        /// <summary>
+        /// Gets or sets the first of the displayed dates.
+        /// </summary>
+        public DateTime DisplayDate
+        {
+            get { return (DateTime)GetValue(DisplayDateProperty); }
+            set { SetValue(DisplayDateProperty, value); }
+        }
+        #endregion
+
+        #region StyleSettings
+
+        private ComboBoxItem _StyleSettings;
+        private ResourceDictionary _StyleResource;
+
+        /// <summary>
+        /// Gets or sets the style choice of the view: an item whose content names one of the theme
+        /// dictionaries of DevComponents.WpfSchedule.Themes (DarkBlueCalendar, Office2007Blue, ...). The named
+        /// theme is merged into the resources of the view in place of the one chosen before; null or a
+        /// name that is no theme leaves the view with no theme.
+        /// </summary>
+        public ComboBoxItem StyleSettings
+        {
+            get { return _StyleSettings; }
+            set
+            {
+                _StyleSettings = value;
+                if (_StyleResource != null)
+                    this.Resources.MergedDictionaries.Remove(_StyleResource);
+                _StyleResource = null;
+                string name = value != null && value.Content != null ? value.Content.ToString() : null;
+                Type theme = name != null ? typeof(WeekCalendarView).Assembly.GetType("DevComponents.WpfSchedule.Themes." + name) : null;
+                if (theme != null && typeof(ResourceDictionary).IsAssignableFrom(theme))
+                {
+                    _StyleResource = (ResourceDictionary)Activator.CreateInstance(theme);
+                    this.Resources.MergedDictionaries.Add(_StyleResource);
+                }
+            }
+        }
+        #endregion
+
         private void UpdateDisplayedDates()
         {
             // The range is cleared when either date is still unset (MinValue) or when the dates

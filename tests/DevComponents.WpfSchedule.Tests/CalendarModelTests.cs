@@ -30,6 +30,26 @@ namespace DevComponents.WpfSchedule.Tests
         }
 
         [Fact]
+        public void WorkWeekAppointmentsAreTheModelsWhileTheWorkWeekIsInIt()
+        {
+            CalendarModel model = new CalendarModel();
+            WorkWeek week = new WorkWeek("Week");
+            Appointment first = new Appointment(new DateTime(2009, 9, 9, 8, 0, 0), new DateTime(2009, 9, 9, 17, 0, 0), "First");
+            week.Appointments.Add(first);
+            model.WorkWeeks.Add(week);
+            Appointment second = new Appointment(new DateTime(2009, 9, 10, 8, 0, 0), new DateTime(2009, 9, 10, 17, 0, 0), "Second");
+            week.Appointments.Add(second);
+
+            Assert.Equal(new[] { first }, model.GetDay(new DateTime(2009, 9, 9)).Appointments.ToArray());
+            Assert.Equal(new[] { second }, model.GetDay(new DateTime(2009, 9, 10)).Appointments.ToArray());
+            Assert.Same(model, second.Calendar);
+
+            model.WorkWeeks.Remove(week);
+            Assert.Empty(model.GetDay(new DateTime(2009, 9, 9)).Appointments);
+            Assert.Null(first.Calendar);
+        }
+
+        [Fact]
         public void BatchOfChangesIsReportedOnceWhenTheJobEnds()
         {
             CalendarModel model = new CalendarModel();

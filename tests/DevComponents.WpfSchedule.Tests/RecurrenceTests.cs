@@ -111,5 +111,24 @@ namespace DevComponents.WpfSchedule.Tests
             Assert.Equal(new[] { new DateTime(2009, 10, 19) }, DaysWithItems(model, new DateTime(2009, 10, 1), new DateTime(2009, 10, 31)));
             Assert.Throws<ArgumentException>(() => a.Recurrence.Yearly.RepeatOnMonth = 13);
         }
+
+        [Fact]
+        public void YearRecurrenceEnabledRecursEveryNthYearUntilDisabled()
+        {
+            Appointment a = new Appointment(new DateTime(2008, 8, 21, 8, 0, 0), new DateTime(2008, 8, 21, 9, 0, 0), "Test");
+            a.YearRecurrence.Enabled = true;
+            a.YearRecurrence.RepeatRecurringAfter = 2;
+            a.YearRecurrence.RepeatOnRelativeDayInMonth = eRelativeDayInMonth.Third;
+            a.YearRecurrence.RepeatOnMonth = 10;
+            CalendarModel model = ModelWith(a);
+
+            Assert.Equal(new[] { new DateTime(2008, 10, 20), new DateTime(2010, 10, 18) },
+                DaysWithItems(model, new DateTime(2008, 10, 1), new DateTime(2010, 10, 31)));
+            Assert.Throws<ArgumentException>(() => a.YearRecurrence.RepeatRecurringAfter = 0);
+
+            a.YearRecurrence.Enabled = false;
+            Assert.Null(a.Recurrence);
+            Assert.Empty(DaysWithItems(model, new DateTime(2010, 10, 1), new DateTime(2010, 10, 31)));
+        }
     }
 }

@@ -314,6 +314,34 @@ namespace DevComponents.WpfSchedule.Model
             }
         }
 
+        private AppointmentRecurrence _YearRecurrence;
+        /// <summary>
+        /// Gets the yearly recurrence settings of the appointment. While their Enabled is set, they are the
+        /// recurrence of the appointment.
+        /// </summary>
+        public YearlyRecurrenceSettings YearRecurrence
+        {
+            get
+            {
+                if (_YearRecurrence == null)
+                {
+                    _YearRecurrence = new AppointmentRecurrence(eRecurrencePatternType.Yearly);
+                    _YearRecurrence.Yearly.PropertyChanged += YearRecurrenceChanged;
+                }
+                return _YearRecurrence.Yearly;
+            }
+        }
+
+        private void YearRecurrenceChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName != "Enabled")
+                return;
+            if (_YearRecurrence.Yearly.Enabled)
+                Recurrence = _YearRecurrence;
+            else if (Recurrence == _YearRecurrence)
+                Recurrence = null;
+        }
+
         private bool _IsRecurringInstance;
         /// <summary>
         /// Gets whether this appointment is an occurrence generated from the recurrence of another one.

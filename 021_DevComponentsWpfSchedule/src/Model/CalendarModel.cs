@@ -24,6 +24,8 @@ namespace DevComponents.WpfSchedule.Model
         private readonly AppointmentCollection _Appointments = new AppointmentCollection();
         private readonly OwnerCollection _Owners = new OwnerCollection();
         private readonly WorkDayCollection _WorkDays = new WorkDayCollection();
+        private readonly WorkWeekCollection _WorkWeeks = new WorkWeekCollection();
+        private readonly DayDefaults _DayDefaults = new DayDefaults();
 
         /// <summary>
         /// Initializes a new instance of the CalendarModel class, with Monday to Friday as work days.
@@ -33,6 +35,7 @@ namespace DevComponents.WpfSchedule.Model
             _Appointments.CollectionChanged += AppointmentsCollectionChanged;
             _Owners.CollectionChanged += OwnersCollectionChanged;
             _WorkDays.CollectionChanged += WorkDaysCollectionChanged;
+            _WorkWeeks.CollectionChanged += WorkWeeksCollectionChanged;
             for (DayOfWeek day = DayOfWeek.Monday; day <= DayOfWeek.Friday; day++)
                 _WorkDays.Add(new WorkDay(day));
         }
@@ -67,6 +70,51 @@ namespace DevComponents.WpfSchedule.Model
         public WorkDayCollection WorkDays
         {
             get { return _WorkDays; }
+        }
+
+        /// <summary>
+        /// Gets the work weeks of the model. The appointments of a work week in it are appointments of the
+        /// model, those added to the work week later too, until the work week is removed.
+        /// </summary>
+        public WorkWeekCollection WorkWeeks
+        {
+            get { return _WorkWeeks; }
+        }
+
+        private DateTime _DisplayDateStart = DateTime.MinValue;
+        /// <summary>
+        /// Gets or sets the first day of the range of the model that is shown; MinValue when none is set.
+        /// </summary>
+        public DateTime DisplayDateStart
+        {
+            get { return _DisplayDateStart; }
+            set
+            {
+                _DisplayDateStart = value;
+                OnPropertyChanged(new PropertyChangedEventArgs("DisplayDateStart"));
+            }
+        }
+
+        private DateTime _DisplayDateEnd = DateTime.MinValue;
+        /// <summary>
+        /// Gets or sets the last day of the range of the model that is shown; MinValue when none is set.
+        /// </summary>
+        public DateTime DisplayDateEnd
+        {
+            get { return _DisplayDateEnd; }
+            set
+            {
+                _DisplayDateEnd = value;
+                OnPropertyChanged(new PropertyChangedEventArgs("DisplayDateEnd"));
+            }
+        }
+
+        /// <summary>
+        /// Gets the defaults of the days of the model in the views.
+        /// </summary>
+        public DayDefaults DayDefaults
+        {
+            get { return _DayDefaults; }
         }
 
         private bool _IsContinueJob;
@@ -211,6 +259,42 @@ namespace DevComponents.WpfSchedule.Model
             OnPropertyChanged(new PropertyChangedEventArgs(WorkDaysPropertyName));
         }
 
+        private void WorkWeeksCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (e.OldItems != null)
+            {
+                foreach (WorkWeek workWeek in e.OldItems)
+                {
+                    workWeek.Appointments.CollectionChanged -= WorkWeekAppointmentsChanged;
+                    foreach (Appointment appointment in workWeek.Appointments)
+                        _Appointments.Remove(appointment);
+                }
+            }
+            if (e.NewItems != null)
+            {
+                foreach (WorkWeek workWeek in e.NewItems)
+                {
+                    workWeek.Appointments.CollectionChanged += WorkWeekAppointmentsChanged;
+                    foreach (Appointment appointment in workWeek.Appointments)
+                        _Appointments.Add(appointment);
+                }
+            }
+        }
+
+        private void WorkWeekAppointmentsChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (e.OldItems != null)
+            {
+                foreach (Appointment appointment in e.OldItems)
+                    _Appointments.Remove(appointment);
+            }
+            if (e.NewItems != null)
+            {
+                foreach (Appointment appointment in e.NewItems)
+                    _Appointments.Add(appointment);
+            }
+        }
+
         private void ChildrenChanged(NotifyCollectionChangedEventArgs e)
         {
             if (e.OldItems != null)
@@ -280,6 +364,33 @@ namespace DevComponents.WpfSchedule.Model
             PropertyChanged = null;
             SubPropertyChanged = null;
         }
+    }
+
+    /// <summary>
+    /// The defaults of the days of a calendar model in the views.
+    /// </summary>
+    public class DayDefaults : INotifyPropertyChanged
+    {
+        private double _Height = double.NaN;
+        /// <summary>
+        /// Gets or sets the height of a day in the views; NaN when the views size it themselves.
+        /// </summary>
+        public double Height
+        {
+            get { return _Height; }
+            set
+            {
+                _Height = value;
+                PropertyChangedEventHandler handler = PropertyChanged;
+                if (handler != null)
+                    handler(this, new PropertyChangedEventArgs("Height"));
+            }
+        }
+
+        /// <summary>
+        /// Occurs when any of the object properties change.
+        /// </summary>
+        public event PropertyChangedEventHandler PropertyChanged;
     }
 
     /// <summary>

@@ -123,7 +123,7 @@ namespace DevComponents.WpfSchedule.Model
         {
             YearlyRecurrenceSettings yearly = recurrence.Yearly;
             DateTime first = recurrence.RecurrenceStartDate;
-            for (int year = first.Year; year < 9999; year++)
+            for (int year = first.Year; year < 9999; year += yearly.RepeatRecurringAfter)
             {
                 DateTime day = DayInMonth(year, yearly.RepeatOnMonth, yearly.RepeatOnDayOfMonth,
                     yearly.RepeatOnRelativeDayInMonth, yearly.RelativeDayOfWeek);

@@ -157,6 +157,47 @@ namespace DevComponents.WpfSchedule.Model
             OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs("RepeatOnMonth"));
         }
 
+        private bool _Enabled;
+        /// <summary>
+        /// Gets or sets whether the appointment whose YearRecurrence these settings are recurs by them.
+        /// </summary>
+        [DefaultValue(false)]
+        public bool Enabled
+        {
+            get { return _Enabled; }
+            set
+            {
+                if (value != _Enabled)
+                {
+                    _Enabled = value;
+                    OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs("Enabled"));
+                }
+            }
+        }
+
+        private int _RepeatRecurringAfter = 1;
+        /// <summary>
+        /// Gets or sets the number of years between recurring instances. It must be at least 1. Default value is 1.
+        /// </summary>
+        [DefaultValue(1)]
+        public int RepeatRecurringAfter
+        {
+            get { return _RepeatRecurringAfter; }
+            set
+            {
+                if (value < 1)
+                {
+                    throw new ArgumentException("RepeatRecurringAfter must be at least 1");
+                }
+
+                if (value != _RepeatRecurringAfter)
+                {
+                    _RepeatRecurringAfter = value;
+                    OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs("RepeatRecurringAfter"));
+                }
+            }
+        }
+
         #region INotifyPropertyChange
 
         /// <summary>

@@ -5,6 +5,8 @@ using DevComponents.WpfSchedule;
 using DevComponents.WpfSchedule.Model;
 using Microsoft.Win32;
 using System.ComponentModel;
+using System.Diagnostics;
+using System.Windows.Media;
 using DevComponents.WpfSchedule.Themes;
 
 namespace WpfScheduleTest
@@ -173,5 +175,317 @@ namespace WpfScheduleTest
 			// the window has loaded.
 			this.calView1.StyleSettings = (ComboBoxItem)calStyleSelector.SelectedItem;
 		}
+
+		#region Test buttons
+
+		private Appointment _EditedAppointment;
+		private string _SubjectBeforeEdit;
+		private static readonly string[] FreeBusyCategories = { "Free", "Tentative", "Busy", "OutOfOffice" };
+
+		/// <summary>
+		/// The appointment the appointment buttons act on: the first selected one of the view, else the
+		/// first one of the view's model; null when the view shows no appointment.
+		/// </summary>
+		private Appointment CurrentAppointment
+		{
+			get
+			{
+				CalendarModel model = calView1.CalendarModel;
+				if (model == null || model.Appointments.Count == 0)
+					return null;
+				foreach (Appointment appointment in model.Appointments)
+				{
+					AppointmentView view = calView1.GetAppointmentView(appointment);
+					if (view != null && view.IsSelected)
+						return appointment;
+				}
+				return model.Appointments[0];
+			}
+		}
+
+		private AppointmentView CurrentAppointmentView
+		{
+			get { return CurrentAppointment == null ? null : calView1.GetAppointmentView(CurrentAppointment); }
+		}
+
+		private void Button_Click_1(object sender, RoutedEventArgs e)
+		{
+			new Window2().Show();
+		}
+
+		private void ShowSidebarClick(object sender, RoutedEventArgs e)
+		{
+			calView1.TimeRulerVisibility = Visibility.Visible;
+		}
+
+		private void HideSideBar(object sender, RoutedEventArgs e)
+		{
+			calView1.TimeRulerVisibility = Visibility.Collapsed;
+		}
+
+		private void CloseControlButtonsClick(object sender, RoutedEventArgs e)
+		{
+			((FrameworkElement)((FrameworkElement)sender).Parent).Visibility = Visibility.Collapsed;
+		}
+
+		private void ClickinTouchSettings(object sender, RoutedEventArgs e)
+		{
+			// Half-hour slices twice as high, for a finger.
+			ScheduleSettings.HalfHourViewSliceHeight = 46;
+			calView1.ForceUpdateDayView();
+		}
+
+		private void Button_Click_3(object sender, RoutedEventArgs e)
+		{
+			if (calView1.CalendarModel == null)
+				return;
+			foreach (Appointment appointment in calView1.CalendarModel.Appointments)
+			{
+				AppointmentView view = calView1.GetAppointmentView(appointment);
+				if (view != null)
+					view.IsSelected = !view.IsSelected;
+			}
+		}
+
+		private void Button_Click_4(object sender, RoutedEventArgs e)
+		{
+			Appointment a = CurrentAppointment;
+			if (a == null)
+				return;
+			if (a != _EditedAppointment)
+			{
+				_EditedAppointment = a;
+				_SubjectBeforeEdit = a.Subject;
+			}
+			a.Subject = _SubjectBeforeEdit + " (edited)";
+		}
+
+		private void Button_Click_5(object sender, RoutedEventArgs e)
+		{
+			if (_EditedAppointment != null)
+				_EditedAppointment.Subject = _SubjectBeforeEdit;
+			_EditedAppointment = null;
+		}
+
+		private void Button_Click_6(object sender, RoutedEventArgs e)
+		{
+			Appointment a = CurrentAppointment;
+			if (a == null)
+				return;
+			a.Subject = "";
+			a.Description = "";
+		}
+
+		private void Button_Click_7(object sender, RoutedEventArgs e)
+		{
+			WeekCalendarView.DayLabelButtonVisibility = Visibility.Collapsed;
+			calView1.ForceUpdateDayView();
+		}
+
+		private void Button_Click_8(object sender, RoutedEventArgs e)
+		{
+			WeekCalendarView.DayLabelButtonVisibility = Visibility.Visible;
+			calView1.ForceUpdateDayView();
+		}
+
+		private void Button_Click_9(object sender, RoutedEventArgs e)
+		{
+			Appointment a = CurrentAppointment;
+			if (a != null)
+				calView1.CalendarModel.Appointments.Remove(a);
+		}
+
+		private void Button_Click_10(object sender, RoutedEventArgs e)
+		{
+			calView1.CacheMode = new BitmapCache();
+		}
+
+		private void Button_Click_11(object sender, RoutedEventArgs e)
+		{
+			// The model's changes no longer refresh the view until Redraw Graphics.
+			if (calView1.CalendarModel != null)
+				calView1.CalendarModel.IsContinueJob = true;
+		}
+
+		private void Button_Click_12(object sender, RoutedEventArgs e)
+		{
+			if (calView1.CalendarModel != null)
+				calView1.CalendarModel.IsContinueJob = false;
+			calView1.ForceUpdateDayView();
+			calView1.InvalidateVisual();
+		}
+
+		private void Button_Click_13(object sender, RoutedEventArgs e)
+		{
+			calView1.Background = new LinearGradientBrush(Colors.White, Colors.LightSteelBlue, 90);
+		}
+
+		private void Button_Click_14(object sender, RoutedEventArgs e)
+		{
+			calView1.StyleSettings = null;
+			calView1.CalendarColor = eCalendarColor.Automatic;
+			calView1.ClearValue(BackgroundProperty);
+		}
+
+		private void Button_Click_15(object sender, RoutedEventArgs e)
+		{
+			AppointmentView view = CurrentAppointmentView;
+			if (view != null)
+				MessageBox.Show(view.TranslatePoint(new Point(), calView1).X.ToString());
+		}
+
+		private void Button_Click_16(object sender, RoutedEventArgs e)
+		{
+			AppointmentView view = CurrentAppointmentView;
+			if (view != null)
+				MessageBox.Show(view.TranslatePoint(new Point(), calView1).Y.ToString());
+		}
+
+		private void Button_Click_17(object sender, RoutedEventArgs e)
+		{
+			AppointmentView view = CurrentAppointmentView;
+			MessageBox.Show(view == null ? "No appointment view" : view.ToString());
+		}
+
+		private void Button_Click_18(object sender, RoutedEventArgs e)
+		{
+			Appointment a = CurrentAppointment;
+			if (a != null)
+				MessageBox.Show(a.Subject + " (" + a.UniqueID + ")");
+		}
+
+		private void Button_Click_19(object sender, RoutedEventArgs e)
+		{
+			Appointment a = CurrentAppointment;
+			if (a != null)
+				a.Locked = true;
+		}
+
+		private void Button_Click_20(object sender, RoutedEventArgs e)
+		{
+			Appointment a = CurrentAppointment;
+			if (a != null)
+				a.MoveTo(a.StartTime.AddHours(1));
+		}
+
+		private void Button_Click_21(object sender, RoutedEventArgs e)
+		{
+			DateTime date = calView1.StartDate == DateTime.MinValue ? DateTime.Today : calView1.StartDate;
+			calView1.DisplayDate = date.AddDays(1);
+		}
+
+		private void Button_Click_22(object sender, RoutedEventArgs e)
+		{
+			Appointment a = CurrentAppointment;
+			if (a == null)
+				return;
+			int index = Array.IndexOf(FreeBusyCategories, a.TimeMarkedAs);
+			a.TimeMarkedAs = FreeBusyCategories[(index + 1) % FreeBusyCategories.Length];
+		}
+
+		private void Button_Click_23(object sender, RoutedEventArgs e)
+		{
+			calView1.DisplayDate = DateTime.Now;
+			Debug.WriteLine("DisplayDate " + calView1.DisplayDate + ": " + calView1.StartDate + " - " + calView1.EndDate);
+		}
+
+		private void Button_Click_24(object sender, RoutedEventArgs e)
+		{
+			new PrintDialog().ShowDialog();
+		}
+
+		private void Button_Click_25(object sender, RoutedEventArgs e)
+		{
+			PrintDialog dialog = new PrintDialog();
+			if (dialog.ShowDialog() == true)
+				dialog.PrintVisual(calView1, Title);
+		}
+
+		private void Button_Click_26(object sender, RoutedEventArgs e)
+		{
+			MonthCalendarView month = ShowMonthView();
+			MenuItem today = new MenuItem { Header = "Today" };
+			today.Click += delegate { month.StartDate = DateTime.Today; month.EndDate = DateTime.Today.AddDays(34); };
+			month.CalendarContextMenu = new ContextMenu();
+			month.CalendarContextMenu.Items.Add(today);
+			month.CalendarContextMenu.PlacementTarget = month;
+			month.CalendarContextMenu.IsOpen = true;
+		}
+
+		private void Button_Click_27(object sender, RoutedEventArgs e)
+		{
+			calView1.TimeRulerVisibility = Visibility.Visible;
+			calView1.IsSelectedTimeRuler = true;
+			calView1.AutoScrollWorkHoursIntoView = true;
+		}
+
+		private void Button_Click_28(object sender, RoutedEventArgs e)
+		{
+			// The day view model with its day defaults.
+			calView1.CalendarModel = DayView;
+			calView1.Height = DayView.DayDefaults.Height;
+			calView1.DisplayDate = DayView.Appointments[0].StartTime;
+		}
+
+		private void Button_Click_29(object sender, RoutedEventArgs e)
+		{
+			calView1.SelectAllAppointment();
+		}
+
+		private void Button_Click_30(object sender, RoutedEventArgs e)
+		{
+			Debug.WriteLine("Selected " + calView1.DateSelectionStart + " - " + calView1.DateSelectionEnd);
+		}
+
+		private void Button_Click_31(object sender, RoutedEventArgs e)
+		{
+			ShowMonthView();
+		}
+
+		private void Button_Click_32(object sender, RoutedEventArgs e)
+		{
+			calView1.Resources[SystemParameters.VerticalScrollBarWidthKey] = 8.0;
+		}
+
+		private void Button_Click_33(object sender, RoutedEventArgs e)
+		{
+			calView1.CalendarModel = Model;
+			calView1.StartDate = Model.DisplayDateStart;
+			calView1.EndDate = Model.DisplayDateEnd;
+		}
+
+		private void Button_Click_34(object sender, RoutedEventArgs e)
+		{
+			// The work hours of the first shown day.
+			DateTime day = calView1.StartDate == DateTime.MinValue ? DateTime.Today : calView1.StartDate;
+			calView1.DateSelectionStart = day.AddHours(8);
+			calView1.DateSelectionEnd = day.AddHours(17);
+			if (calView1.AppointmentScrollViewer != null)
+				calView1.AppointmentScrollViewer.ScrollToVerticalOffset(8 * ScheduleSettings.HalfHourViewSliceHeight * 2);
+		}
+
+		private void Button_Click_35(object sender, RoutedEventArgs e)
+		{
+			// An appointment that overlaps the current one by half of it.
+			Appointment a = CurrentAppointment;
+			if (a == null)
+				return;
+			TimeSpan half = TimeSpan.FromTicks((a.EndTime - a.StartTime).Ticks / 2);
+			calView1.CalendarModel.Appointments.Add(new Appointment(a.StartTime.Add(half), a.EndTime.Add(half), "Overlap"));
+		}
+
+		/// <summary>
+		/// Shows the month of the first shown day, with the view's model, in a window of its own.
+		/// </summary>
+		private MonthCalendarView ShowMonthView()
+		{
+			DateTime day = calView1.StartDate == DateTime.MinValue ? DateTime.Today : calView1.StartDate;
+			DateTime first = new DateTime(day.Year, day.Month, 1);
+			MonthCalendarView month = new MonthCalendarView { CalendarModel = calView1.CalendarModel, StartDate = first, EndDate = first.AddMonths(1).AddDays(-1) };
+			new Window { Title = "Month", Owner = this, Width = 800, Height = 600, Content = month }.Show();
+			return month;
+		}
+
+		#endregion
 	}
 }
