@@ -122,6 +122,9 @@ namespace CalleVex.UI.Events
         // Names that the memo widget uses.
         MemoWidget = Widget_Memo,
         VMemoPopup = Widget_MemoPopup,
+        // Names that the to-web dialog uses.
+        MainPopup = Shell + 1,
+        ToWebSite = Toweb,
         // Names that the CD burn widget uses for itself, the players, the viewer and the stage.
         CDBurnApp = Widget_CDBurn,
         Music = Widget_MusicPlayer,

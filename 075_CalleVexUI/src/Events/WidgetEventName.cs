@@ -260,10 +260,18 @@ namespace CalleVex.UI.Events
         // Names that the message viewer uses.
         MessageReSendRequest = CloseMemoDetailWindow + 1,
         EditMessage,
+        // Names that the to-web dialog uses.
+        PopupAlertMessageShow,
+        ToWebPopupHide,
+        ToWebDefaultLogInEvent,
+        ToWebLogInPanelClosed,
+        RegUserInfoEvnet,
+        TowebLoadingPanelInfo,
+        ContentsTransWeb = ContentsMgrToWeb,
         // Names that the CD burn widget uses: files handed to it to add or to burn, and its
         // requests to open a file in the players, the viewer and the easy guide.
-        AddFiles = EditMessage + 1,
-        RecordFiles = EditMessage + 2,
+        AddFiles = TowebLoadingPanelInfo + 1,
+        RecordFiles = TowebLoadingPanelInfo + 2,
         WidgetStarted = PlayMusic,
         PopupMusicPlayer = PlayMusic,
         LaunchImage = ViewPhoto,
