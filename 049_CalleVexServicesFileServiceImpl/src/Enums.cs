@@ -24,7 +24,8 @@ namespace CalleVex.Services.FileServiceImpl
         /// <summary>
         /// The my-computer node.
         /// </summary>
-        eMyComputer
+        eMyComputer,
+        DIRECTORY = eFolder
     }
 
     /// <summary>
@@ -38,6 +39,18 @@ namespace CalleVex.Services.FileServiceImpl
         S_OK = 0
     }
 
+    /// <summary>
+    /// Answers of the device file service's IsExistFileInDevice, which gives 0 when the file is
+    /// not there or there is no service.
+    /// </summary>
+    public static class FileRepository
+    {
+        public enum EXIST_FILE
+        {
+            EXIST_FILE_SAME_NAME = 1
+        }
+    }
+
     public enum PhoneDriveTypes
     {
         /// <summary>
@@ -47,6 +60,8 @@ namespace CalleVex.Services.FileServiceImpl
         /// <summary>
         /// The phone's external memeory.
         /// </summary>
-        External
+        External,
+        PHONE = Internal,
+        REMOVABLE = External
     }
 }

@@ -229,7 +229,16 @@ namespace CalleVex.Media
         MT_JPEG = MT_PHOTO_JPG,
         MT_JPEG2 = MT_PHOTO_JPG,
         MT_PNG = MT_PHOTO_PNG,
-        MT_TIFF = MT_PHOTO_TIF
+        MT_TIFF = MT_PHOTO_TIF,
+        // Names that the device browser uses.
+        MASK_ELEMENTARY_STREAM = MT_MASK,
+        ImageBmp = MT_PHOTO_BMP,
+        EM_TYPE_AUDIO = MT_AUDIO,
+        EM_TYPE_AUDIO_MP3 = MT_AUDIO_MP3,
+        EM_TYPE_AUDIO_OGG = MT_AUDIO_OGG,
+        EM_TYPE_AUDIO_WAV = MT_AUDIO_WAV,
+        EM_TYPE_AUDIO_MIDI = MT_AUDIO_MID,
+        EM_TYPE_AUDIO_AAC = MT_AUDIO_M4A
     }
     #endregion
 }

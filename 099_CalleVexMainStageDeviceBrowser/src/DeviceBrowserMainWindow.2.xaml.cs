@@ -387,10 +387,10 @@ namespace CalleVex.MainStage.DeviceBrowser
                                         if (IsExistFileCheck(srcFile.FullPath, item.Name) && !bSameNameUseErrorOnOff.Value)
                                         {
                                             string strMessage = string.Format(Resources::Res.SBR_SameFileExist, item.Name);
-                                            MessageBoxResult res = WidgetEventAgent.MessageBoxPopupEx(this, TypedMessagePanel.MessageType.Information,
+                                            MessageBoxResult res = WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Information,
                                                                                                       Resources::Res.CMN_Ok,
                                                                                                       strMessage, null, MessageBoxOption.OKCANCEL, null,
-                                                                                                      ref bSameNameUseErrorOnOff, false, Resources::Res.CTM_AllApply);
+                                                                                                      out bSameNameUseErrorOnOff, false, Resources::Res.CTM_AllApply);
                                             // Any answer other than Yes skips this item. If "apply
                                             // to all" was ticked at the same time, later clashes
                                             // are skipped silently as well.

@@ -114,7 +114,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                     IFile_ file = curItem as IFile_;
                     if (file != null)
                     {
-                        switch (file.FileMediaType & EMediaType.MASK_ELEMENTARY_STREAM)
+                        switch ((EMediaType)file.FileMediaType & EMediaType.MASK_ELEMENTARY_STREAM)
                         {
                             case EMediaType.Video:
                                 {
@@ -129,7 +129,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                                 }
                             case EMediaType.Image:
                                 {
-                                    if (file.FileMediaType == EMediaType.ImageBmp)
+                                    if ((EMediaType)file.FileMediaType == EMediaType.ImageBmp)
                                         return;
 
                                     bool IsDrm = true;
@@ -138,7 +138,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                                         (_connection.ConnectionMode == ConnectionMode.UMS && _connection.Drive != null))
                                     {
                                         DRMManager Drm = new DRMManager();
-                                        DRMType drmtype = Drm.GetDRMType(file.FullPath);
+                                        DRMType drmtype = (DRMType)Drm.GetDRMType(file.FullPath);
                                         if (drmtype != DRMType.None)
                                         {
                                             IsDrm = false;

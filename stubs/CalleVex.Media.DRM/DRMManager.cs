@@ -7,6 +7,14 @@ using System.IO;
 
 namespace CalleVex.Media.DRM
 {
+    /// <summary>
+    /// GetDRMType's answer as the device browser reads it: None for a plain file.
+    /// </summary>
+    public enum DRMType
+    {
+        None = 0
+    }
+
     public class DRMManager
     {
         public enum _enumDRMType

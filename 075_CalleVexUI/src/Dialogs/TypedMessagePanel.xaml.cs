@@ -64,7 +64,9 @@ namespace CalleVex.UI.Dialogs
             WarningMsg = WARNING,
             // Names that the CD burn widget uses.
             INFORMATION = NORMAL,
-            TypeError = ERROR
+            TypeError = ERROR,
+            // The device browser's notice that the memory card is not ready.
+            CMN_CANCEL = WARNING
         };
         #endregion
 

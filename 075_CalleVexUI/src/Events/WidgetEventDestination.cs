@@ -135,6 +135,15 @@ namespace CalleVex.UI.Events
         VideoPlayer = Widget_VideoPlayer,
         HomeLauncher = MainStage,
         Parent = MainStage,
-        Window = MainStage
+        Window = MainStage,
+        // Names that the device browser uses.
+        Widget_WindowsExplorer_FolderMonitoring = MainPopup + 1,
+        TransferManager,
+        StageManager,
+        Play,
+        Image,
+        DeviceBrowserMainWindow,
+        Device,
+        ContentTransferMonitoring
     }
 }

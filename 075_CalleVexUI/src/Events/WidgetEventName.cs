@@ -278,6 +278,16 @@ namespace CalleVex.UI.Events
         PopupImageViewer = ViewPhoto,
         HDU_VideoLaunch = PlayVideo,
         PopupVideoPlayer = PlayVideo,
-        EasyGuideWidget_ShowStart = PopupEasyGuide
+        EasyGuideWidget_ShowStart = PopupEasyGuide,
+        // Names that the device browser uses.
+        POPUP_BACKUPRESTORY = TowebLoadingPanelInfo + 3,
+        FolderMonitoring,
+        ViewFile,
+        PlayFile,
+        MonitoringFolderRun,
+        LaunchWidget,
+        DnldDownload,
+        DeviceUpload,
+        ASYNC_RUN_SYNCSTART_RESULT
     }
 }

@@ -1,12 +1,18 @@
 namespace CalleVex.Common.Resources {
     /// <summary>
-    ///   Keys of the string table that the CD rip and CD burn widgets read.
+    ///   Keys of the string table that the CD rip and CD burn widgets and the device browser read.
     /// </summary>
     public partial class Res {
 
         public static string CTM_MusicArtist {
             get {
                 return ResourceManager.GetString("CTM_MusicArtist", resourceCulture);
+            }
+        }
+
+        public static string CTM_Path {
+            get {
+                return ResourceManager.GetString("CTM_Path", resourceCulture);
             }
         }
 

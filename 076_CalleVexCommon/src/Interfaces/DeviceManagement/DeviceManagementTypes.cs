@@ -141,6 +141,13 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         // States of a connection that the to-web dialog reads.
         ConnectedAll,
         ConnectedMainOnly,
+        // Modes that the device browser tells apart.
+        XMTP,
+        ActiveSyncMTP,
+        MD,
+        Automatic,
+        Mass = MassStorage,
+        Symbian = SYMBIAN_S60,
     }
 
     public enum OpenState
@@ -239,7 +246,20 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         // Name the video converter uses.
         CDROM,
         // Names the internet connector uses.
-        Modem
+        Modem,
+        // Names the device browser uses.
+        UMS,
+        Unknown,
+        AMoled,
+        Windows,
+        StarTrek,
+        Sec,
+        ModAndRetail,
+        Phone = PHONE,
+        Camera = CAMERA,
+        Camcorder = CAMCORDER,
+        Mp3Player = MP3,
+        MP3Player = MP3
     }
 
     public enum TypeOfAppName
@@ -294,6 +314,8 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         SECURITY_PHONE_MEMORY,
         PHONE_MEMORY,
         SD_MEMORY,
+        // The memory card, as the device browser names it.
+        STORAGE = External,
     }
 
     // 현재 기기로 불가능한 Error Code는 이곳에 기입한다.
@@ -396,6 +418,8 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Normal, Unplugged,
         // Names the to-web dialog uses.
         DiscoveryStart, DeviceStateChanged,
+        // Names the device browser uses.
+        DeviceFailed,
         DeviceConnected = Connected, DeviceDisconnected = Disconnected, DeviceRemoved = DEVICE_REMOVED
     }
 
@@ -519,6 +543,15 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         PHYSICAL_CABLE,
         // Names the internet connector uses.
         NoWhere
+    }
+
+    /// <summary>
+    /// Codes of a connection's open state under the names the device browser uses.
+    /// </summary>
+    public static class DeviceManagementErrors
+    {
+        public const DeviceConnectionErrorCode SUCCESS = DeviceConnectionErrorCode.Success;
+        public const DeviceConnectionErrorCode DEVICE_DISCONNECT_NORESPONSE = DeviceConnectionErrorCode.DeviceIsAbnormallyDisconnected;
     }
 
     public enum DeviceConnectionErrorCode

@@ -10,6 +10,7 @@ namespace CalleVex.Common.Interfaces.FileService
         /// <summary>
         /// Standby is the zero value, so a new job starts out in Standby.
         /// </summary>
-        Standby, Running, Canceled, Interrupted, Done, AbnormalTerminated
+        Standby, Running, Canceled, Interrupted, Done, AbnormalTerminated,
+        Completed = Done, Cancelled = Canceled, Failed = AbnormalTerminated
     }
 }
