@@ -61,7 +61,12 @@ namespace CalleVex.UI.Dialogs
             Info = NORMAL,
             INFO = NORMAL,
             // Names that the memo widget uses.
-            WarningMsg = WARNING
+            WarningMsg = WARNING,
+            // Names that the CD burn widget uses.
+            INFORMATION = NORMAL,
+            TypeError = ERROR,
+            // The device browser's notice that the memory card is not ready.
+            CMN_CANCEL = WARNING
         };
         #endregion
 

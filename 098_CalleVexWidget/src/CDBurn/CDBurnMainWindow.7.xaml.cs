@@ -11,7 +11,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
 using CalleVex.UI.Controls;
 using CalleVex.Common.Util;
-using CalleVex.Common.Win32.Interop;
 using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
 using CalleVex.Common;
@@ -548,7 +547,7 @@ namespace CalleVex.Widget.CDBurn
                     
                 }
             }
-            else if (Keyboard.IsKeyDown(Key.Delete) && !editBlock.IsEditable)
+            else if (Keyboard.IsKeyDown(Key.Delete) && !editBlock.IsInEditMode)
             {
                 string str = Res.CDB_MSG_DELETEITEM_CONFIRM;
                 MessageBoxResult result = MessageBoxPopupSayYes(MessageType.Confirm, str);
