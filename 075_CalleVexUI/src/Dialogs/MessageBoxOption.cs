@@ -29,7 +29,10 @@ namespace CalleVex.UI.Dialogs
         // Names that the message viewer uses.
         Close = OK,
         // Name that the podcast widget uses for its one-button error box.
-        Cancel = OK
+        Cancel = OK,
         // Names that the memo widget uses.
+        // Names that the to-web dialog uses.
+        OKCancle = OKCANCEL,
+        Confirm = OK
     }
 }

@@ -62,6 +62,11 @@ namespace CalleVex.UI.Dialogs
             INFO = NORMAL,
             // Names that the memo widget uses.
             WarningMsg = WARNING,
+            // Names that the CD burn widget uses.
+            INFORMATION = NORMAL,
+            TypeError = ERROR,
+            // The device browser's notice that the memory card is not ready.
+            CMN_CANCEL = WARNING,
             // Name that the podcast widget uses for its yes/no question.
             IndeterminateProgress = CONFIRM
         };

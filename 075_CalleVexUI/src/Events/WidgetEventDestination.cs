@@ -122,9 +122,32 @@ namespace CalleVex.UI.Events
         // Names that the memo widget uses.
         MemoWidget = Widget_Memo,
         VMemoPopup = Widget_MemoPopup,
+        // Names that the to-web dialog uses.
+        MainPopup = Shell + 1,
+        ToWebSite = Toweb,
+        // Names that the CD burn widget uses for itself, the players, the viewer and the stage.
+        CDBurnApp = Widget_CDBurn,
+        Music = Widget_MusicPlayer,
+        MusicPlayer = Widget_MusicPlayer,
+        Picture = Widget_ImageViewer,
+        ImageViewer = Widget_ImageViewer,
+        Video = Widget_VideoPlayer,
+        VideoPlayer = Widget_VideoPlayer,
+        HomeLauncher = MainStage,
+        Parent = MainStage,
+        Window = MainStage,
+        // Names that the device browser uses.
+        Widget_WindowsExplorer_FolderMonitoring = MainPopup + 1,
+        TransferManager,
+        StageManager,
+        Play,
+        Image,
+        DeviceBrowserMainWindow,
+        Device,
+        ContentTransferMonitoring,
         // Name that the main stage reads, and the names under which the podcast and music player
         // widgets address it and the player and burn widgets.
-        WidgetManager = Shell + 1,
+        WidgetManager = ContentTransferMonitoring + 1,
         HomeThumbnail = WidgetManager,
         ThisWidget = WidgetManager,
         PlugInAudioPlayer = Widget_MusicPlayer,

@@ -260,9 +260,38 @@ namespace CalleVex.UI.Events
         // Names that the message viewer uses.
         MessageReSendRequest = CloseMemoDetailWindow + 1,
         EditMessage,
+        // Names that the to-web dialog uses.
+        PopupAlertMessageShow,
+        ToWebPopupHide,
+        ToWebDefaultLogInEvent,
+        ToWebLogInPanelClosed,
+        RegUserInfoEvnet,
+        TowebLoadingPanelInfo,
+        ContentsTransWeb = ContentsMgrToWeb,
+        // Names that the CD burn widget uses: files handed to it to add or to burn, and its
+        // requests to open a file in the players, the viewer and the easy guide.
+        AddFiles = TowebLoadingPanelInfo + 1,
+        RecordFiles = TowebLoadingPanelInfo + 2,
+        WidgetStarted = PlayMusic,
+        PopupMusicPlayer = PlayMusic,
+        LaunchImage = ViewPhoto,
+        PopupImageViewer = ViewPhoto,
+        HDU_VideoLaunch = PlayVideo,
+        PopupVideoPlayer = PlayVideo,
+        EasyGuideWidget_ShowStart = PopupEasyGuide,
+        // Names that the device browser uses.
+        POPUP_BACKUPRESTORY = TowebLoadingPanelInfo + 3,
+        FolderMonitoring,
+        ViewFile,
+        PlayFile,
+        MonitoringFolderRun,
+        LaunchWidget,
+        DnldDownload,
+        DeviceUpload,
+        ASYNC_RUN_SYNCSTART_RESULT,
         // Names that the main stage reads, and the names under which the podcast and music
         // player widgets send the same requests.
-        HELP,
+        HELP = ASYNC_RUN_SYNCSTART_RESULT + 1,
         MEDIA_PLAY,
         VIDEO_PLAY,
         CDBURN_POPUP_DATA,

@@ -16,7 +16,6 @@ using CalleVex.Common.Data;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.UI.Controls;
-using CalleVex.UI.Controls.MP3NavigationView;
 using CalleVex.UI.Dialogs;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -1218,7 +1217,7 @@ namespace CalleVex.Widget.CDBurn
                 {
                     isAdd = true;
 
-                    if (!isAdd && m_audioBurnerHelper.GetLastCode == 666)
+                    if (!isAdd && (int)m_audioBurnerHelper.GetLastCode == 666)
                     {
                         newFile.ErrorCode = Res.CDB_NOTSUPPOTEDFILE;
                         errorFile.FileList.Add(newFile);

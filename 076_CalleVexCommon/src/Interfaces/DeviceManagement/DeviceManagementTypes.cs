@@ -138,6 +138,16 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         // Names that the widgets use.
         USB,
         Asus,
+        // States of a connection that the to-web dialog reads.
+        ConnectedAll,
+        ConnectedMainOnly,
+        // Modes that the device browser tells apart.
+        XMTP,
+        ActiveSyncMTP,
+        MD,
+        Automatic,
+        Mass = MassStorage,
+        Symbian = SYMBIAN_S60,
     }
 
     public enum OpenState
@@ -237,6 +247,19 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         CDROM,
         // Names the internet connector uses.
         Modem,
+        // Names the device browser uses.
+        UMS,
+        Unknown,
+        AMoled,
+        Windows,
+        StarTrek,
+        Sec,
+        ModAndRetail,
+        Phone = PHONE,
+        Camera = CAMERA,
+        Camcorder = CAMCORDER,
+        Mp3Player = MP3,
+        MP3Player = MP3,
         // Names that the music player uses for a music player device and an MTP media player.
         EMusic = MP3,
         MTPDevice = MediaPlayer
@@ -294,6 +317,8 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         SECURITY_PHONE_MEMORY,
         PHONE_MEMORY,
         SD_MEMORY,
+        // The memory card, as the device browser names it.
+        STORAGE = External,
         // Name that the podcast widget uses for a device with more than one memory.
         MultiVolume = DualMemory,
     }
@@ -363,6 +388,8 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         SYSTEM_RESOURCE_READY = 7022,
         SYSTEM_RESOURCE_REMOVED = 7023,
         TYPE_DEVICE_REMOVED = 7024,
+        // Name that the CD burn widget uses.
+        DeviceArribal = DEVICE_ADDED,
         WINMO_CONNECTED = 7025,
         WINMO_DISCONNECTED = 7026,
         WINMO_PB_COMPLETED = 7027,
@@ -393,7 +420,12 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         ConnectionUnlock,
         IDevice_Disconnected,
         // Names the internet connector uses.
-        Normal, Unplugged
+        Normal, Unplugged,
+        // Names the to-web dialog uses.
+        DiscoveryStart, DeviceStateChanged,
+        // Names the device browser uses.
+        DeviceFailed,
+        DeviceConnected = Connected, DeviceDisconnected = Disconnected, DeviceRemoved = DEVICE_REMOVED
     }
 
     /// <summary>
@@ -518,6 +550,15 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         NoWhere
     }
 
+    /// <summary>
+    /// Codes of a connection's open state under the names the device browser uses.
+    /// </summary>
+    public static class DeviceManagementErrors
+    {
+        public const DeviceConnectionErrorCode SUCCESS = DeviceConnectionErrorCode.Success;
+        public const DeviceConnectionErrorCode DEVICE_DISCONNECT_NORESPONSE = DeviceConnectionErrorCode.DeviceIsAbnormallyDisconnected;
+    }
+
     public enum DeviceConnectionErrorCode
     {
         Opened,
@@ -549,7 +590,10 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         CLOSED,
         DEVICE_IN_LOCK_MODE,
         // Names the internet connector uses.
-        Normal, CannotOpen
+        Normal, CannotOpen,
+        // Names the to-web dialog uses.
+        Connecting, DownloadCompleted, DownloadFailed,
+        ConnectionOpened = Opened, ConnectionClosed = Closed
     }
 
     public enum ModechangeMode

@@ -34,6 +34,8 @@ namespace CalleVex.Common.Interfaces.FileService
         LengthError,
         FileExist,
         NotEnoughMemory,
+        // Names the to-web dialog uses.
+        Cancel = Canceled,
         // Names that the music player uses: no error, and a target that was there and is
         // replaced.
         NONE = None,

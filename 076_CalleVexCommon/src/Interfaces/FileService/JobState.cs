@@ -11,6 +11,7 @@ namespace CalleVex.Common.Interfaces.FileService
         /// Standby is the zero value, so a new job starts out in Standby.
         /// </summary>
         Standby, Running, Canceled, Interrupted, Done, AbnormalTerminated,
+        Completed = Done, Cancelled = Canceled, Failed = AbnormalTerminated,
         // Name that the music player uses.
         FINISH = Done
     }
