@@ -9,12 +9,14 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using CalleVex.Common.Data;
+using CalleVex.Common.Util;
 using CalleVex.Media;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.VideoPlayerLibrary.VideoPlayerMediaKit.DirectShow.Controls;
 using Xceed.Wpf.DataGrid;
 using Xceed.Wpf.DataGrid.Views;
+using DataRow = System.Data.DataRow;
 
 namespace CalleVex.Widget
 {
@@ -72,7 +74,7 @@ namespace CalleVex.Widget
             // Group headers, grid rows, fixed cell panels and MediaUriElements are always
             // draggable; list boxes only when named as the quick list or the album list.
             if (source is GroupHeaderControl) return true;
-            if (source is DataRow) return true;
+            if (source is Xceed.Wpf.DataGrid.DataRow) return true;
             if ((dragElt is FixedCellPanel)) return true;
             if (dragElt is MediaUriElement) return true;
 
@@ -90,7 +92,7 @@ namespace CalleVex.Widget
             {
                 draggedData.Data = ((DataGridControl) uiElement).SelectedItems;
             }
-            else if (uiElement is DataRow)
+            else if (uiElement is Xceed.Wpf.DataGrid.DataRow)
             {
                 DataGridControl grid =
                     VisualTreeSearch.FindByParentType(uiElement, typeof (DataGridControl)) as DataGridControl;

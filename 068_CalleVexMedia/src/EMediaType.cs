@@ -199,7 +199,12 @@ namespace CalleVex.Media
         Sound = MT_AUDIO,
         Audio = MT_AUDIO,
         Video = MT_VIDEO,
-        Image = MT_PHOTO
+        Image = MT_PHOTO,
+        // Names that the video player uses: the video category (the kinds it plays) and the
+        // SMI caption files that its open dialogs offer beside the videos.
+        VIDEO = MT_VIDEO,
+        Widget_VideoPlayer = MT_VIDEO,
+        ExternalSubtitle = MT_VIDEO_SMI
     }
     #endregion
 }

@@ -214,6 +214,16 @@ namespace CalleVex.Media
         }
 
         /// <summary>
+        /// The dialog list of the category that mediaType's top byte names (kinds of that
+        /// category ORed in, such as the video player's caption kind, select no more), with no
+        /// kind left out.
+        /// </summary>
+        public void SetFileDialogDefExt(ref string strDefExt, EMediaType mediaType)
+        {
+            SetFileDialogDefExt(ref strDefExt, mediaType & EMediaType.MT_MASK, EMediaType.MEDIA_TYPE_NORMAL);
+        }
+
+        /// <summary>
         /// Library에서 Open하는 Dialog에서 사용할 File 리스트 설정
         /// </summary>
         /// <param name="strDefExt">Dialog에서 Open할 File 종류</param>

@@ -1,6 +1,8 @@
 // Stand-in for the Xceed WPF data grid (assembly CalleVex.Xceed.Wpf.DataGrid), which no registry
 // serves. Only the types and members the program uses are here; the grid shows its items as a
-// plain WPF list box, which keeps the selection.
+// plain WPF list box, which keeps the selection; its rows are DataRow elements.
+using System.Collections.ObjectModel;
+using System.Windows;
 using System.Windows.Controls;
 
 namespace Xceed.Wpf.DataGrid
@@ -19,5 +21,41 @@ namespace Xceed.Wpf.DataGrid
         /// The view that lays out the rows; a table until another is set.
         /// </summary>
         public Views.ViewBase View { get; set; } = new Views.TableView();
+
+        /// <summary>
+        /// The grid's columns; a column that is sorted tells it by its SortDirection.
+        /// </summary>
+        public ObservableCollection<Column> Columns { get; } = new ObservableCollection<Column>();
+
+        /// <summary>
+        /// The item that has the grid's focus (the current row).
+        /// </summary>
+        public object CurrentItem { get; set; }
+
+        /// <summary>
+        /// The row element of an item, or null while its row is not made.
+        /// </summary>
+        public DependencyObject GetContainerFromItem(object item)
+        {
+            return ItemContainerGenerator.ContainerFromItem(item);
+        }
+
+        /// <summary>
+        /// The item that a row element shows, or DependencyProperty.UnsetValue for another element.
+        /// </summary>
+        public object GetItemFromContainer(DependencyObject container)
+        {
+            return ItemContainerGenerator.ItemFromContainer(container);
+        }
+
+        protected override DependencyObject GetContainerForItemOverride()
+        {
+            return new DataRow();
+        }
+
+        protected override bool IsItemItsOwnContainerOverride(object item)
+        {
+            return item is DataRow;
+        }
     }
 }

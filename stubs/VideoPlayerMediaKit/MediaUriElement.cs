@@ -80,10 +80,8 @@ namespace CalleVex.VideoPlayerLibrary.VideoPlayerMediaKit.DirectShow.Controls
             get { return _source != null && _player.NaturalDuration.HasTimeSpan; }
         }
 
-        public bool IsWMVFormat
-        {
-            get { return _source != null && _source.OriginalString.EndsWith(".wmv", StringComparison.OrdinalIgnoreCase); }
-        }
+        /// <summary>Set by the caller before Source: open through the Windows Media graph; WPF's player opens every kind alike.</summary>
+        public bool IsWMVFormat { get; set; }
 
         public void ClearSurface()
         {

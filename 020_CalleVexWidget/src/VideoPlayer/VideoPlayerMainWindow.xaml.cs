@@ -35,6 +35,11 @@ namespace CalleVex.Widget.VideoPlayer
         /// </summary>
         private static int _renderFaileCount = 0;
 
+        /// <summary>
+        /// The list index of the file that was playing when its row was deleted.
+        /// </summary>
+        private int _currentPlayingIndex;
+
         #endregion
 
 
@@ -64,6 +69,7 @@ namespace CalleVex.Widget.VideoPlayer
                     if ((item as System.Data.DataRowView)["FilePath"].ToString() == _videoFileName)
                     {
                         isPlayingItem = true;
+                        _currentPlayingIndex = grdControl.Items.IndexOf(item);
                         break;
                     }
                 }

@@ -45,7 +45,7 @@ namespace CalleVex.Widget.VideoPlayer
                             {
                                 dataRow[0] = false;
 
-                                if (_playState != MEDIA_STATE.IDLE && dataRow["FilePath"].ToString() == _videoFileName)
+                                if (_playState != PlayingState.Idle && dataRow["FilePath"].ToString() == _videoFileName)
                                 {
                                     // The row being unchecked is the file now playing, so playback
                                     // is closed and the status texts are reset to the "play item"
@@ -154,7 +154,7 @@ namespace CalleVex.Widget.VideoPlayer
             }
 
             // 자막경우에 원래 설정된 폰트사이즈와 플레이어 크기사이에 자막 폰트크기 조정
-            if (_isCaptionOn && _playState != MEDIA_STATE.IDLE && ui_metVideoView.ActualWidth > 0)
+            if (_isCaptionOn && _playState != PlayingState.Idle && ui_metVideoView.ActualWidth > 0)
             {
                 SetSubtitleFontSize();
             }
@@ -167,7 +167,7 @@ namespace CalleVex.Widget.VideoPlayer
             }
 
             // 타이틀이 숨겨지는 경우는 파일이 있는 상태라고 가정
-            if (_playState != MEDIA_STATE.IDLE)
+            if (_playState != PlayingState.Idle)
             {
                 var actualWidth = GetTextBlockLength(ui_tbkFileNameStatusBar);
                 // When the title is wider than the player, it scrolls from 10 to (player width −
@@ -203,7 +203,7 @@ namespace CalleVex.Widget.VideoPlayer
         {
             // ActualWidth must be positive because the subtitle size is scaled from the player
             // width.
-            if (_isCaptionOn && _playState != MEDIA_STATE.IDLE && ui_metVideoView.ActualWidth > 0)
+            if (_isCaptionOn && _playState != PlayingState.Idle && ui_metVideoView.ActualWidth > 0)
             {
                 // 플레이어 크기변경에 따르는 자막 폰트사이즈 조정
                 SetSubtitleFontSize();
@@ -403,7 +403,7 @@ namespace CalleVex.Widget.VideoPlayer
                             // info can be read.
                             if (mediaFileManager.GetVideoInfo(ref vInfo, true))
                             {
-                                CalleVex.Common.Data.DBManager.Instance.AddVideo(vInfo);
+                                CalleVex.Common.Data.DBManager.Instance.AddVideo(vInfo, true);
                                 CalleVex.Common.Data.DBManager.Instance.UpdateTable(CalleVex.Common.Data.DBManager._tableEnum.VIDEO);
                             }
                         }
@@ -521,7 +521,7 @@ namespace CalleVex.Widget.VideoPlayer
             System.Data.DataTable currentDataTable = this.GetCurrentDataTable();
 
             // Full screen requires at least one playlist row and active playback.
-            if (!_isFullScreenMode && currentDataTable.Rows.Count > 0 && _playState != MEDIA_STATE.IDLE)
+            if (!_isFullScreenMode && currentDataTable.Rows.Count > 0 && _playState != PlayingState.Idle)
             {
                 if (_videoSubFrame.IsMaximized && _isOpen)
                 {

@@ -33,6 +33,7 @@ using CalleVex.Common.VideoConverter;
 
 using Xceed.Wpf.DataGrid;
 using Xceed.Wpf.DataGrid.Views;
+using DataRow = System.Data.DataRow;
 
 using System.Windows.Threading;
 
@@ -504,7 +505,7 @@ namespace CalleVex.Widget.VideoPlayer
                 // which the popup writes back through _isNotShowDeletePopupChecked. Cancel or No
                 // leaves the list untouched.
                 if (_isNotShowDeletePopupChecked != null && _isNotShowDeletePopupChecked.Value == true || WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.WARNING, Res.CMN_Question, Res.CTM_Delete_Selected_Files, string.Empty,
-                MessageBoxOption.YesNoCancel, null, ref _isNotShowDeletePopupChecked, false, Res.CMN_NoQuestionLater) == MessageBoxResult.Yes)
+                MessageBoxOption.YesNoCancel, null, out _isNotShowDeletePopupChecked, false, Res.CMN_NoQuestionLater) == MessageBoxResult.Yes)
                 {
                     // The actual removal is queued on the dispatcher, so it runs after this method
                     // returns. EnableNextPrevButton at the end therefore runs before any rows are

@@ -44,7 +44,7 @@ namespace CalleVex.Widget.VideoPlayer
 		{
 			#region ** check enable Prev_Next Button(for Normal Play) **
 				// ㄴ 전역 함수로써, 타 처리(double click, initialize_MC, ... 에서 예상되는 Exception등을 막고, 유지보수에 용이하도록 하기 위함.
-			if (_repeatMode != RepeatMode.None)
+			if (_repeatMode != REPEATMODE.None)
 			{
 				// In shuffle mode the buttons follow the position in the shuffled order, not the
 				// grid; with repeat off every button stays enabled because stepping past either
@@ -452,14 +452,14 @@ namespace CalleVex.Widget.VideoPlayer
 				{
 					if (_currentRandomIndex < _RandomPlayList.Rows.Count - 1)
 						_currentRandomIndex++;
-					else if (_repeatMode == RepeatMode.None)
+					else if (_repeatMode == REPEATMODE.None)
 						_currentRandomIndex = 0;
 				}
 				else
 				{
 					if (_currentRandomIndex > 0)
 						_currentRandomIndex--;
-					else if (_repeatMode == RepeatMode.None)
+					else if (_repeatMode == REPEATMODE.None)
 						_currentRandomIndex = _RandomPlayList.Rows.Count - 1;
 				}
 
@@ -789,6 +789,21 @@ namespace CalleVex.Widget.VideoPlayer
 			return result.ToArray();
 		}
 
+		//ㅇ	끌어온 목록(IFileSystemObject_)의 파일 경로로 CheckFileList; 목록에 파일이 없으면 null.
+		private string[] CheckFileList(System.Collections.IList list, CalleVex.Services.FileServiceImpl.DeviceFile_ deviceFile)
+		{
+			List<string> filePaths = new List<string>();
+			foreach (object item in list)
+			{
+				Common.Interfaces.FileService.IFileSystemObject_ fileSystemObject = item as Common.Interfaces.FileService.IFileSystemObject_;
+				if (fileSystemObject != null)
+					filePaths.Add(fileSystemObject.FullPath);
+			}
+			if (filePaths.Count <= 0)
+				return null;
+			return CheckFileList(filePaths.ToArray());
+		}
+
 		//ㅇ	parameter folder와 sub folder의 file list를 파악하여 1차 배열 형태로 반환함.
 		private string[] GetSubFileList(string folderName)
 		{
@@ -1030,7 +1045,7 @@ namespace CalleVex.Widget.VideoPlayer
                             dtable.Rows.CopyTo(dirRows, 0);
 
                             // The current list is replaced, not merged, with the album's items.
-                            this._tempPlayList.Clear();
+                            _tempPlayList.Clear();
 
                             foreach (DataRow dr in dirRows)
                             {
@@ -1041,7 +1056,7 @@ namespace CalleVex.Widget.VideoPlayer
                                  + string.Format("{0:00}", playTimeSpan.Seconds);
                                 // Rows keep the IsPlay, title, time, path, id column order used by
                                 // the rest of this class.
-                                this._tempPlayList.Rows.Add(Convert.ToBoolean(dr["IsPlay"].ToString()), dr["Title"].ToString(), playTime, dr["FilePath"].ToString(), long.Parse(dr["NID"].ToString()));
+                                _tempPlayList.Rows.Add(Convert.ToBoolean(dr["IsPlay"].ToString()), dr["Title"].ToString(), playTime, dr["FilePath"].ToString(), long.Parse(dr["NID"].ToString()));
                             }
 
                             UpdateVideoFileList(false);

@@ -402,6 +402,7 @@ namespace CalleVex.Widget.VideoPlayer
             _videoSubFrame.SubFrameMinimize += new SubFrameEventHandler(VideoSubFrame_SubFrameMinimize);
             _videoSubFrame.SubFrameSkew += new SubFrameEventHandler(VideoSubFrame_SubFrameSkew);
             (_videoSubFrame as BigSubFrame).LaunchSkewRoute += new RoutedEventHandler(VideoPlayerMainWindow2_LaunchSkewRoute);
+            (_videoSubFrame as BigSubFrame).IsSelectedRoute += VideoPlayerMainWindow2_IsSelectedRoute;
 
             BitmapImage myImage = new BitmapImage();
             myImage.BeginInit();

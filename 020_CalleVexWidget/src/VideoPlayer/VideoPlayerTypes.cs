@@ -25,6 +25,14 @@ namespace CalleVex.Widget.VideoPlayer
         All
     }
 
+    /// <summary>
+    /// The part that has the key focus: 0, the play list, takes the Delete key.
+    /// </summary>
+    public enum DepthFocusedID
+    {
+        PlayListItem
+    }
+
     public enum PLAYTYPE
     {
         Normal,

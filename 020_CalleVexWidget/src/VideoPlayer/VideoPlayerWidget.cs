@@ -37,7 +37,7 @@ namespace CalleVex.Widget.VideoPlayer
             MainSubFrame = new BigSubFrame(video, Title, StartupMessage, WidgetTopIconUri);
             // The title block is found by name in the frame's visual tree; if it is not found, the
             // margin change is skipped.
-            TextBlock tbk = CalleVex.UI.Common.VisualTreeSearch.GetDescendantByName(MainSubFrame, "ui_tbkWidgetTitle") as TextBlock;
+            TextBlock tbk = CalleVex.Common.Util.VisualTreeSearch.GetDescendantByName(MainSubFrame, "ui_tbkWidgetTitle") as TextBlock;
 
             if (tbk != null)
             {

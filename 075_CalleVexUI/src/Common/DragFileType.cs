@@ -20,6 +20,8 @@ namespace CalleVex.UI.Common
         // Name the video converter uses for files of the PC.
         FILE = FSO,
         // Names that the message viewer uses.
-        MessageDataType = Contents + 1
+        MessageDataType = Contents + 1,
+        // Name the video player uses for dragged files that are no folders.
+        NoFolderFile = MessageDataType + 1
     }
 }

@@ -27,7 +27,9 @@ namespace CalleVex.UI.Dialogs
         // Names that the widgets use.
         YesNoCancel = YESNOCANCEL,
         // Names that the message viewer uses.
-        Close = OK
+        Close = OK,
+        // Name that the video player uses: yes and no without a cancel button.
+        HiddenCancelButton = YESNO
         // Names that the memo widget uses.
     }
 }

@@ -61,7 +61,11 @@ namespace CalleVex.UI.Dialogs
             Info = NORMAL,
             INFO = NORMAL,
             // Names that the memo widget uses.
-            WarningMsg = WARNING
+            WarningMsg = WARNING,
+            // Names that the video player uses.
+            Exclamation = WARNING,
+            INFOMATION = NORMAL,
+            YesNoQuestion = QUESTION
         };
         #endregion
 

@@ -128,6 +128,11 @@ namespace CalleVex.UI.Events
             return MessageBoxPopup(owner, TypedMessagePanel.MessageType.NORMAL, message, title, option);
         }
 
+        public static MessageBoxResult MessageBoxPopup(object owner, string message, string hyperText, string title)
+        {
+            return MessageBoxPopup(owner, message, hyperText, title, MessageBoxOption.OK);
+        }
+
         public static MessageBoxResult MessageBoxPopup(object owner, string message, string hyperText, string title, MessageBoxOption option)
         {
             return MessageBoxPopup(owner, TypedMessagePanel.MessageType.NORMAL, message, hyperText, title, option);

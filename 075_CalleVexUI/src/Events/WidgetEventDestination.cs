@@ -121,6 +121,15 @@ namespace CalleVex.UI.Events
         Shell,
         // Names that the memo widget uses.
         MemoWidget = Widget_Memo,
-        VMemoPopup = Widget_MemoPopup
+        VMemoPopup = Widget_MemoPopup,
+        // Names that the video player uses for the same receivers: its own widget, the widget
+        // manager (as the memo names it), the main stage, its My Computer view, the CD burn
+        // widget and the video editor that its edit button opens.
+        VideoPlayerWidget = Widget_VideoPlayer,
+        WIDGET = Manager,
+        System = MainStage,
+        MainWindow_MyComputer = MYCOMPUTER,
+        BurningWidgetWindow = Widget_CDBurn,
+        VideoConvertWidgetWindow = Widget_VideoEditor
     }
 }

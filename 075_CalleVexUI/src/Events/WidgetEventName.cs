@@ -259,6 +259,14 @@ namespace CalleVex.UI.Events
         CONTENTSMANAGER_REFRESH = RefreshContentsMgr,
         // Names that the message viewer uses.
         MessageReSendRequest = CloseMemoDetailWindow + 1,
-        EditMessage
+        EditMessage,
+        // Names that the video player uses: a renderer failure it reports on closing, and its
+        // names of the play, album play, CD burn, video edit and My Computer events.
+        VideoRendererFailed = EditMessage + 1,
+        PlayFilesRequest = PlayVideo,
+        ShowSelectedAlbum = AlbumPlay,
+        FileBurnToCD = CDBurning,
+        ShowVideoEditor = EditVideo,
+        OpenMyComputerLibrary = PopupMyComputer
     }
 }

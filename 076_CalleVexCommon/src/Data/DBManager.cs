@@ -133,6 +133,10 @@ namespace CalleVex.Common.Data
             /// case in the select list of Initialize.
             /// </summary>
             TablePodCastGroups = 20,            
+            // Names that the video player uses: its video table, from which its albums' items
+            // are also read.
+            VIDEO = TableVideo,
+            PlayListResource = TableVideo,
         }
 
         /// <summary>

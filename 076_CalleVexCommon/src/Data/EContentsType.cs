@@ -24,6 +24,8 @@ namespace CalleVex.Common.Data
         Reserved = 10,
         // Names the CalleVex.UI code uses.
         ALL,
-        BROWSE_PHOTO
+        BROWSE_PHOTO,
+        // Name that the video player uses.
+        VIDEO = Video
     }
 }

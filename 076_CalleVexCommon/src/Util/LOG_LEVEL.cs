@@ -15,6 +15,8 @@ namespace CalleVex.Common.Util
         // Names that the device data service uses.
         APP,
         ERR,
-        SDK
+        SDK,
+        // Name that the video player uses.
+        DBG = DEBUG
     } ;
 }

@@ -236,7 +236,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         // Name the video converter uses.
         CDROM,
         // Names the internet connector uses.
-        Modem
+        Modem,
+        // Name the video player gives a device menu entry with no device.
+        INVALID_DEVICE
     }
 
     public enum TypeOfAppName

@@ -33,6 +33,11 @@ namespace CalleVex.Common.Interfaces.FileService
         Canceled,
         LengthError,
         FileExist,
-        NotEnoughMemory
+        NotEnoughMemory,
+        // Names that the video player uses: no error, files skipped, and a name that was taken.
+        NONE = None,
+        NoError = None,
+        WARNING = SkippedFile,
+        SameNameExist = FileExist
     }
 }

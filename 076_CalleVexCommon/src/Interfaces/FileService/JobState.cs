@@ -10,6 +10,10 @@ namespace CalleVex.Common.Interfaces.FileService
         /// <summary>
         /// Standby is the zero value, so a new job starts out in Standby.
         /// </summary>
-        Standby, Running, Canceled, Interrupted, Done, AbnormalTerminated
+        Standby, Running, Canceled, Interrupted, Done, AbnormalTerminated,
+        // Names that the video player uses: a job that ended done, and one that ended abnormally.
+        COMPLETED = Done,
+        Success = Done,
+        Fail = AbnormalTerminated
     }
 }
