@@ -130,6 +130,8 @@ namespace CalleVex.UI.Events
         System = MainStage,
         MainWindow_MyComputer = MYCOMPUTER,
         BurningWidgetWindow = Widget_CDBurn,
-        VideoConvertWidgetWindow = Widget_VideoEditor
+        VideoConvertWidgetWindow = Widget_VideoEditor,
+        // Name that the video editor uses for itself.
+        VideoEditor = Widget_VideoEditor
     }
 }

@@ -267,6 +267,8 @@ namespace CalleVex.UI.Events
         ShowSelectedAlbum = AlbumPlay,
         FileBurnToCD = CDBurning,
         ShowVideoEditor = EditVideo,
-        OpenMyComputerLibrary = PopupMyComputer
+        OpenMyComputerLibrary = PopupMyComputer,
+        // Name that the video editor gives the files it is opened with.
+        InitData = EditVideo
     }
 }

@@ -2,15 +2,12 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Diagnostics;
-using CalleVex.Widget.VideoEditor.Common;
 using System.Windows.Media.Animation;
 using CalleVex.Media;
 using System.Windows.Forms;
-using FENLEVEL.Common.UI;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
-using WXVEJ;
 
 
 namespace CalleVex.Widget

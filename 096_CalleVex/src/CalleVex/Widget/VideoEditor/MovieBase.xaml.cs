@@ -30,6 +30,7 @@ using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Services.FileServiceImpl;
 using CalleVex.Common.Interfaces.FileService;
 using Microsoft.Win32;
+using DeviceMenu = CalleVex.Widget.VideoPlayer.DeviceMenu;
 #endregion
 
 

@@ -1,11 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
-using V6_VideoEditor.Forms;
 using CalleVex.Widget;
-using CalleVex.Service;
 using CalleVex;
-using CalleVex.FileServices.Ipc;
-using CalleVex.FileServices;
 using CalleVex.UI.Controls;
 
 namespace CalleVex.Widget.VideoEditor.Pannels

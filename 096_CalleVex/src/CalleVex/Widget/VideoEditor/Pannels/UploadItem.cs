@@ -3,7 +3,6 @@ using CalleVex.Common.Interfaces.FileService;
 
 using CalleVex.Services.FileServiceImpl;
 
-using VideoPlayerMediaKitNet;
 
 
 

@@ -18,7 +18,6 @@ using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.Media;
-using CalleVex.Services.FileService;
 using CalleVex.Common.Resources;
 
 namespace CalleVex.Widget.VideoEditor.Pannels
