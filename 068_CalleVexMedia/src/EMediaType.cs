@@ -204,7 +204,20 @@ namespace CalleVex.Media
         // SMI caption files that its open dialogs offer beside the videos.
         VIDEO = MT_VIDEO,
         Widget_VideoPlayer = MT_VIDEO,
-        ExternalSubtitle = MT_VIDEO_SMI
+        ExternalSubtitle = MT_VIDEO_SMI,
+        // Names that the video editor uses: the categories of its open dialogs, and the kinds
+        // that they leave out (captions, .mov, .psd); the burst-shot kind and the "all" kinds
+        // it leaves out name no format that a dialog row holds, so they leave out nothing.
+        MEDIA_TYPE_AUDIO = MT_AUDIO,
+        MEDIA_TYPE_VIDEO = MT_VIDEO,
+        MEDIA_TYPE_ALL_IMAGE = MT_PHOTO,
+        Picture = MT_PHOTO,
+        VideoSubtitle = MT_VIDEO_SMI,
+        Mov = MT_VIDEO_MOV,
+        Psd = MT_PHOTO_PSD,
+        PictureBurst = MT_UNKNOWN,
+        MEDIA_TYPE_ALL_EX = MT_UNKNOWN,
+        MEDIA_TYPE_ALL_MOVIE = MT_UNKNOWN
     }
     #endregion
 }

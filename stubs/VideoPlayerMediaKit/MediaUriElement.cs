@@ -143,6 +143,13 @@ namespace CalleVex.VideoPlayerLibrary.VideoPlayerMediaKit.DirectShow.Controls
             get { return _player.NaturalVideoHeight; }
         }
 
+        /// <summary>Playback speed, 1 being normal.</summary>
+        public double SpeedRatio
+        {
+            get { return _player.SpeedRatio; }
+            set { _player.SpeedRatio = value; }
+        }
+
         public double Volume
         {
             get { return _player.Volume; }

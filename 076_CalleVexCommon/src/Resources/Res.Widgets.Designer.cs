@@ -15,5 +15,18 @@ namespace CalleVex.Common.Resources {
                 return ResourceManager.GetString("PCW_ColumnSetting", resourceCulture);
             }
         }
+
+        // Keys that the video editor's open dialogs read.
+        public static string CTM_Media {
+            get {
+                return ResourceManager.GetString("CTM_Media", resourceCulture);
+            }
+        }
+
+        public static string CTM_ImageFile {
+            get {
+                return ResourceManager.GetString("CTM_ImageFile", resourceCulture);
+            }
+        }
     }
 }

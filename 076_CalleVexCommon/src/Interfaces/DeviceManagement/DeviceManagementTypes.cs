@@ -238,7 +238,10 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         // Names the internet connector uses.
         Modem,
         // Name the video player gives a device menu entry with no device.
-        INVALID_DEVICE
+        INVALID_DEVICE,
+        // Name the video editor uses for a phone, whose menu entry may hold an internal and an
+        // external drive.
+        AKernelBasedDevice = PHONE
     }
 
     public enum TypeOfAppName

@@ -14,6 +14,9 @@ namespace CalleVex.Common.Interfaces.FileService
         // Names that the video player uses: a job that ended done, and one that ended abnormally.
         COMPLETED = Done,
         Success = Done,
-        Fail = AbnormalTerminated
+        Fail = AbnormalTerminated,
+        // Names that the video editor uses: a job running, and one done.
+        Process = Running,
+        Complete = Done
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Interop;
 using System.Windows.Media.Imaging;
@@ -28,9 +27,14 @@ namespace CalleVex.Widget.VideoEditor
                     return;
                 }
                 ShowFrame();
-                if (ImageAnimator.CanAnimate(_bitmap))
-                    ImageAnimator.Animate(_bitmap, OnFrameChanged);
+                StartAnimate();
             }
+        }
+
+        public void StartAnimate()
+        {
+            if (_bitmap != null && ImageAnimator.CanAnimate(_bitmap))
+                ImageAnimator.Animate(_bitmap, OnFrameChanged);
         }
 
         public void StopAnimate()
@@ -57,11 +61,8 @@ namespace CalleVex.Widget.VideoEditor
             }
             finally
             {
-                DeleteObject(hBitmap);
+                Pannels.PlayerControl.DeleteObject(hBitmap);
             }
         }
-
-        [DllImport("gdi32.dll")]
-        private static extern bool DeleteObject(IntPtr hObject);
     }
 }

@@ -517,7 +517,7 @@ namespace CalleVex.Widget.VideoEditor.Pannels
             {
                 // Music items cannot go on the storyboard. They are rejected with a message and
                 // nothing is added.
-                string sError = Thunder.Common.Resources.Res.VEW_IVALID_FORMAT;
+                string sError = CalleVex.Common.Resources.Res.VEW_IVALID_FORMAT;
                 CalleVex.UI.Events.WidgetEventAgent.MessageBoxPopup(MovieBase.m_MainWindow, sError);
             }
             #endregion
@@ -753,7 +753,7 @@ namespace CalleVex.Widget.VideoEditor.Pannels
                         }
                         else
                         {
-                            string sError = Thunder.Common.Resources.Res.VEW_PLEASE_ADD_CLIP;
+                            string sError = CalleVex.Common.Resources.Res.VEW_PLEASE_ADD_CLIP;
                             CalleVex.UI.Events.WidgetEventAgent.MessageBoxPopup(MovieBase.m_MainWindow, sError);
                             e.Effects = DragDropEffects.None;
                             return;
@@ -762,7 +762,7 @@ namespace CalleVex.Widget.VideoEditor.Pannels
                 }
                 else
                 {
-                    string sError = Thunder.Common.Resources.Res.VEW_PLEASE_ADD_CLIP;
+                    string sError = CalleVex.Common.Resources.Res.VEW_PLEASE_ADD_CLIP;
                     CalleVex.UI.Events.WidgetEventAgent.MessageBoxPopup(MovieBase.m_MainWindow, sError);
                     e.Effects = DragDropEffects.None;
                     return;
@@ -854,8 +854,8 @@ namespace CalleVex.Widget.VideoEditor.Pannels
             {
                 if (e.JobInfo.State == CalleVex.Common.Interfaces.FileService.JobState.Process)
                 {
-                    string msg = Thunder.Common.Resources.Res.DBR_ERR_UPLOAD;
-                    CalleVex.UI.Events.WidgetEventAgent.MessageBoxPopup(MovieBase.m_MainWindow, CalleVex.UI.Dialogs.TypedMessagePanel.MessageType.Warning, msg, Thunder.Common.Resources.Res.CMN_Warning, CalleVex.UI.Dialogs.MessageBoxOption.OK);
+                    string msg = CalleVex.Common.Resources.Res.DBR_ERR_UPLOAD;
+                    CalleVex.UI.Events.WidgetEventAgent.MessageBoxPopup(MovieBase.m_MainWindow, CalleVex.UI.Dialogs.TypedMessagePanel.MessageType.Warning, msg, CalleVex.Common.Resources.Res.CMN_Warning, CalleVex.UI.Dialogs.MessageBoxOption.OK);
                 }
             }
         }

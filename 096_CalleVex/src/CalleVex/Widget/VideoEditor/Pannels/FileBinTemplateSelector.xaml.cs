@@ -16,7 +16,7 @@ namespace CalleVex.Widget.VideoEditor.Pannels
             // A non-null item that is not ClipData makes Clip null and throws on the next test.
             ClipData Clip = item as ClipData;
             FrameworkElement elemnt = container as FrameworkElement;
-            if (Clip.Trans == TransType.None)
+            if (Clip.Trans == (int)ETransition.None)
             {
                 // FindResource searches up from the container, so both keys must be reachable from
                 // the item's place in the tree.

@@ -126,7 +126,7 @@ namespace CalleVex.Widget.VideoEditor.Pannels
                 bmp.Dispose();
                 newClip.ImageSource = bmpSource;
                 
-                CalleVex.VideoPlayerLibrary.VideoPlayerMediaKit.DirectShow.Controls.PlayerControl.DeleteObject(ip);
+                PlayerControl.DeleteObject(ip);
             }
             // Numbers below 10 get a leading zero so the labels line up: 7 becomes "07" and 12
             // stays "12". ResetIndex uses the same rule.
@@ -150,7 +150,7 @@ namespace CalleVex.Widget.VideoEditor.Pannels
             IntPtr ipTrans = bmpTrans.GetHbitmap();
             newTrans.ImageSource = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(ipTrans, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
             bmpTrans.Dispose();
-            CalleVex.VideoPlayerLibrary.VideoPlayerMediaKit.DirectShow.Controls.PlayerControl.DeleteObject(ipTrans);
+            PlayerControl.DeleteObject(ipTrans);
 
             // The list always ends with one empty placeholder (Trans 2). When appending, the
             // placeholder is taken off, the clip and its transition are added, and a new
@@ -239,7 +239,7 @@ namespace CalleVex.Widget.VideoEditor.Pannels
             IntPtr ipTrans = bmpTrans.GetHbitmap();
             newTrans.ImageSource = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(ipTrans, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
             bmpTrans.Dispose();
-            CalleVex.VideoPlayerLibrary.VideoPlayerMediaKit.DirectShow.Controls.PlayerControl.DeleteObject(ipTrans);
+            PlayerControl.DeleteObject(ipTrans);
 
             if (nDestIndex < 0)
             {
@@ -535,7 +535,7 @@ namespace CalleVex.Widget.VideoEditor.Pannels
         /// clears redo, 2 is a redo and records onto undo, 1 is an undo and records onto redo.
         /// Other values record nothing. A null item is ignored.
         /// </summary>
-        public void RemoveClip(ClipData selecteditem, int nFromUdndo)
+        public void RemoveClip(ClipData selecteditem, int nFromUdndo = 0)
         {
             if (selecteditem != null)
             {
@@ -2087,7 +2087,7 @@ namespace CalleVex.Widget.VideoEditor.Pannels
             IntPtr ipTrans = bmpTrans.GetHbitmap();
             data.ImageSource = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(ipTrans, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
             bmpTrans.Dispose();
-            CalleVex.VideoPlayerLibrary.VideoPlayerMediaKit.DirectShow.Controls.PlayerControl.DeleteObject(ipTrans);
+            PlayerControl.DeleteObject(ipTrans);
             // Resetting means no transition (ID -1) and a 1000 ms default length.
             data.nTransID = -1;
             data.nTransTime = 1000;
@@ -2595,7 +2595,7 @@ namespace CalleVex.Widget.VideoEditor.Pannels
         /// Records a trim with the times and thumbnail from before the change. Same stack rules as
         /// AddStackMoveClipInfo.
         /// </summary>
-        public void AddStackCutedClipInfo(ClipData clip, long lStartTime, long lEndTime, Object obPreThumbnail, int nFromUndo)
+        public void AddStackCutedClipInfo(ClipData clip, long lStartTime, long lEndTime, Object obPreThumbnail, int nFromUndo = 0)
         {
             switch (nFromUndo)
             {
@@ -2621,7 +2621,7 @@ namespace CalleVex.Widget.VideoEditor.Pannels
         /// <summary>
         /// Records a transition change with the values it had before. Same stack rules.
         /// </summary>
-        public void AddStackChangedTranInfo(ClipData clip, int nID, int nTime, Object obPreThumbnail, int nFromUndo)
+        public void AddStackChangedTranInfo(ClipData clip, int nID, int nTime, Object obPreThumbnail, int nFromUndo = 0)
         {
 
             switch (nFromUndo)
@@ -2753,7 +2753,7 @@ namespace CalleVex.Widget.VideoEditor.Pannels
 
             System.Windows.Controls.TextBlock tbl = sender as System.Windows.Controls.TextBlock;
 
-            System.Windows.Controls.Grid parent = CalleVex.UI.Common.VisualTreeSearch.FindParentControlOfType(tbl, typeof(System.Windows.Controls.Grid)) as System.Windows.Controls.Grid;
+            System.Windows.Controls.Grid parent = CalleVex.Common.Util.VisualTreeSearch.FindParentControlOfType(tbl, typeof(System.Windows.Controls.Grid)) as System.Windows.Controls.Grid;
 
             if (tbl == null)
                 return;
@@ -2798,7 +2798,7 @@ namespace CalleVex.Widget.VideoEditor.Pannels
                 return;
             tbl.TextTrimming = System.Windows.TextTrimming.CharacterEllipsis;
 
-            System.Windows.Controls.Grid parent = CalleVex.UI.Common.VisualTreeSearch.FindParentControlOfType(tbl, typeof(System.Windows.Controls.Grid)) as System.Windows.Controls.Grid;
+            System.Windows.Controls.Grid parent = CalleVex.Common.Util.VisualTreeSearch.FindParentControlOfType(tbl, typeof(System.Windows.Controls.Grid)) as System.Windows.Controls.Grid;
 
 
             if (parent == null)

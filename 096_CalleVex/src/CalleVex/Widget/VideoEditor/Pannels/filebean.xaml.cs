@@ -19,6 +19,7 @@ using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.Media;
 using CalleVex.Common.Resources;
+using CalleVex.Common.Util;
 
 namespace CalleVex.Widget.VideoEditor.Pannels
 {
@@ -534,7 +535,7 @@ namespace CalleVex.Widget.VideoEditor.Pannels
         /// Stops playback and clears the preview before removing, so the player is not left on a
         /// clip that is gone. nFromUdndo is not read.
         /// </summary>
-        public void RemoveClip(ClipData selecteditem, int nFromUdndo)
+        public void RemoveClip(ClipData selecteditem, int nFromUdndo = 0)
         {
             if (selecteditem != null)
             {
