@@ -29,7 +29,10 @@ namespace CalleVex.UI.Dialogs
         // Names that the message viewer uses.
         Close = OK,
         // Name that the video player uses: yes and no without a cancel button.
-        HiddenCancelButton = YESNO
+        HiddenCancelButton = YESNO,
         // Names that the memo widget uses.
+        // Names that the to-web dialog uses.
+        OKCancle = OKCANCEL,
+        Confirm = OK
     }
 }

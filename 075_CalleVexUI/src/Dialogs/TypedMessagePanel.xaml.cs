@@ -62,6 +62,9 @@ namespace CalleVex.UI.Dialogs
             INFO = NORMAL,
             // Names that the memo widget uses.
             WarningMsg = WARNING,
+            // Names that the CD burn widget uses.
+            INFORMATION = NORMAL,
+            TypeError = ERROR,
             // Names that the video player uses.
             Exclamation = WARNING,
             INFOMATION = NORMAL,

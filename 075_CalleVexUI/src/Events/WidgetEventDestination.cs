@@ -122,6 +122,20 @@ namespace CalleVex.UI.Events
         // Names that the memo widget uses.
         MemoWidget = Widget_Memo,
         VMemoPopup = Widget_MemoPopup,
+        // Names that the to-web dialog uses.
+        MainPopup = Shell + 1,
+        ToWebSite = Toweb,
+        // Names that the CD burn widget uses for itself, the players, the viewer and the stage.
+        CDBurnApp = Widget_CDBurn,
+        Music = Widget_MusicPlayer,
+        MusicPlayer = Widget_MusicPlayer,
+        Picture = Widget_ImageViewer,
+        ImageViewer = Widget_ImageViewer,
+        Video = Widget_VideoPlayer,
+        VideoPlayer = Widget_VideoPlayer,
+        HomeLauncher = MainStage,
+        Parent = MainStage,
+        Window = MainStage,
         // Names that the video player uses for the same receivers: its own widget, the widget
         // manager (as the memo names it), the main stage, its My Computer view, the CD burn
         // widget and the video editor that its edit button opens.

@@ -260,12 +260,31 @@ namespace CalleVex.UI.Events
         // Names that the message viewer uses.
         MessageReSendRequest = CloseMemoDetailWindow + 1,
         EditMessage,
+        // Names that the to-web dialog uses.
+        PopupAlertMessageShow,
+        ToWebPopupHide,
+        ToWebDefaultLogInEvent,
+        ToWebLogInPanelClosed,
+        RegUserInfoEvnet,
+        TowebLoadingPanelInfo,
+        ContentsTransWeb = ContentsMgrToWeb,
+        // Names that the CD burn widget uses: files handed to it to add or to burn, and its
+        // requests to open a file in the players, the viewer and the easy guide.
+        AddFiles = TowebLoadingPanelInfo + 1,
+        RecordFiles = TowebLoadingPanelInfo + 2,
+        WidgetStarted = PlayMusic,
+        PopupMusicPlayer = PlayMusic,
+        LaunchImage = ViewPhoto,
+        PopupImageViewer = ViewPhoto,
+        HDU_VideoLaunch = PlayVideo,
+        PopupVideoPlayer = PlayVideo,
+        EasyGuideWidget_ShowStart = PopupEasyGuide,
         // Names that the video player uses: a renderer failure it reports on closing, and its
         // names of the play, album play, CD burn, video edit and My Computer events.
-        VideoRendererFailed = EditMessage + 1,
+        VideoRendererFailed = TowebLoadingPanelInfo + 3,
         PlayFilesRequest = PlayVideo,
         ShowSelectedAlbum = AlbumPlay,
-        FileBurnToCD = CDBurning,
+        FileBurnToCD = AddFiles,
         ShowVideoEditor = EditVideo,
         OpenMyComputerLibrary = PopupMyComputer,
         // Name that the video editor gives the files it is opened with.

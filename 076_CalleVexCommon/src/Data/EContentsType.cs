@@ -25,6 +25,8 @@ namespace CalleVex.Common.Data
         // Names the CalleVex.UI code uses.
         ALL,
         BROWSE_PHOTO,
+        // Names the to-web dialog uses.
+        Image = Photo,
         // Name that the video player uses.
         VIDEO = Video
     }

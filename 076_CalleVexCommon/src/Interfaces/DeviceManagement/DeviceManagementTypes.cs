@@ -138,6 +138,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         // Names that the widgets use.
         USB,
         Asus,
+        // States of a connection that the to-web dialog reads.
+        ConnectedAll,
+        ConnectedMainOnly,
     }
 
     public enum OpenState
@@ -363,6 +366,8 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         SYSTEM_RESOURCE_READY = 7022,
         SYSTEM_RESOURCE_REMOVED = 7023,
         TYPE_DEVICE_REMOVED = 7024,
+        // Name that the CD burn widget uses.
+        DeviceArribal = DEVICE_ADDED,
         WINMO_CONNECTED = 7025,
         WINMO_DISCONNECTED = 7026,
         WINMO_PB_COMPLETED = 7027,
@@ -393,7 +398,10 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         ConnectionUnlock,
         IDevice_Disconnected,
         // Names the internet connector uses.
-        Normal, Unplugged
+        Normal, Unplugged,
+        // Names the to-web dialog uses.
+        DiscoveryStart, DeviceStateChanged,
+        DeviceConnected = Connected, DeviceDisconnected = Disconnected, DeviceRemoved = DEVICE_REMOVED
     }
 
     /// <summary>
@@ -549,7 +557,10 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         CLOSED,
         DEVICE_IN_LOCK_MODE,
         // Names the internet connector uses.
-        Normal, CannotOpen
+        Normal, CannotOpen,
+        // Names the to-web dialog uses.
+        Connecting, DownloadCompleted, DownloadFailed,
+        ConnectionOpened = Opened, ConnectionClosed = Closed
     }
 
     public enum ModechangeMode

@@ -34,6 +34,8 @@ namespace CalleVex.Common.Interfaces.FileService
         LengthError,
         FileExist,
         NotEnoughMemory,
+        // Names the to-web dialog uses.
+        Cancel = Canceled,
         // Names that the video player uses: no error, files skipped, and a name that was taken.
         NONE = None,
         NoError = None,
