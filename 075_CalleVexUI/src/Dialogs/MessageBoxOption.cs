@@ -28,6 +28,8 @@ namespace CalleVex.UI.Dialogs
         YesNoCancel = YESNOCANCEL,
         // Names that the message viewer uses.
         Close = OK,
+        // Name that the video player uses: yes and no without a cancel button.
+        HiddenCancelButton = YESNO,
         // Names that the memo widget uses.
         // Names that the to-web dialog uses.
         OKCancle = OKCANCEL,

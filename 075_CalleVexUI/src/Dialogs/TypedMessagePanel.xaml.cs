@@ -66,7 +66,11 @@ namespace CalleVex.UI.Dialogs
             INFORMATION = NORMAL,
             TypeError = ERROR,
             // The device browser's notice that the memory card is not ready.
-            CMN_CANCEL = WARNING
+            CMN_CANCEL = WARNING,
+            // Names that the video player uses.
+            Exclamation = WARNING,
+            INFOMATION = NORMAL,
+            YesNoQuestion = QUESTION
         };
         #endregion
 

@@ -144,6 +144,17 @@ namespace CalleVex.UI.Events
         Image,
         DeviceBrowserMainWindow,
         Device,
-        ContentTransferMonitoring
+        ContentTransferMonitoring,
+        // Names that the video player uses for the same receivers: its own widget, the widget
+        // manager (as the memo names it), the main stage, its My Computer view, the CD burn
+        // widget and the video editor that its edit button opens.
+        VideoPlayerWidget = Widget_VideoPlayer,
+        WIDGET = Manager,
+        System = MainStage,
+        MainWindow_MyComputer = MYCOMPUTER,
+        BurningWidgetWindow = Widget_CDBurn,
+        VideoConvertWidgetWindow = Widget_VideoEditor,
+        // Name that the video editor uses for itself.
+        VideoEditor = Widget_VideoEditor
     }
 }

@@ -280,7 +280,7 @@ namespace CalleVex.UI.Events
         PopupVideoPlayer = PlayVideo,
         EasyGuideWidget_ShowStart = PopupEasyGuide,
         // Names that the device browser uses.
-        POPUP_BACKUPRESTORY = TowebLoadingPanelInfo + 3,
+        POPUP_BACKUPRESTORY = TowebLoadingPanelInfo + 4,
         FolderMonitoring,
         ViewFile,
         PlayFile,
@@ -288,6 +288,16 @@ namespace CalleVex.UI.Events
         LaunchWidget,
         DnldDownload,
         DeviceUpload,
-        ASYNC_RUN_SYNCSTART_RESULT
+        ASYNC_RUN_SYNCSTART_RESULT,
+        // Names that the video player uses: a renderer failure it reports on closing, and its
+        // names of the play, album play, CD burn, video edit and My Computer events.
+        VideoRendererFailed = TowebLoadingPanelInfo + 3,
+        PlayFilesRequest = PlayVideo,
+        ShowSelectedAlbum = AlbumPlay,
+        FileBurnToCD = AddFiles,
+        ShowVideoEditor = EditVideo,
+        OpenMyComputerLibrary = PopupMyComputer,
+        // Name that the video editor gives the files it is opened with.
+        InitData = EditVideo
     }
 }

@@ -26,6 +26,8 @@ namespace CalleVex.Common.Data
         ALL,
         BROWSE_PHOTO,
         // Names the to-web dialog uses.
-        Image = Photo
+        Image = Photo,
+        // Name that the video player uses.
+        VIDEO = Video
     }
 }
