@@ -239,6 +239,24 @@ namespace CalleVex.Media
         EM_TYPE_AUDIO_WAV = MT_AUDIO_WAV,
         EM_TYPE_AUDIO_MIDI = MT_AUDIO_MID,
         EM_TYPE_AUDIO_AAC = MT_AUDIO_M4A,
+        // Names that the video player uses: the video category (the kinds it plays) and the
+        // SMI caption files that its open dialogs offer beside the videos.
+        VIDEO = MT_VIDEO,
+        Widget_VideoPlayer = MT_VIDEO,
+        ExternalSubtitle = MT_VIDEO_SMI,
+        // Names that the video editor uses: the categories of its open dialogs, and the kinds
+        // that they leave out (captions, .mov, .psd); the burst-shot kind and the "all" kinds
+        // it leaves out name no format that a dialog row holds, so they leave out nothing.
+        MEDIA_TYPE_AUDIO = MT_AUDIO,
+        MEDIA_TYPE_VIDEO = MT_VIDEO,
+        MEDIA_TYPE_ALL_IMAGE = MT_PHOTO,
+        Picture = MT_PHOTO,
+        VideoSubtitle = MT_VIDEO_SMI,
+        Mov = MT_VIDEO_MOV,
+        Psd = MT_PHOTO_PSD,
+        PictureBurst = MT_UNKNOWN,
+        MEDIA_TYPE_ALL_EX = MT_UNKNOWN,
+        MEDIA_TYPE_ALL_MOVIE = MT_UNKNOWN,
         // Names that the music player uses: music files for its dialogs (no streamed format is
         // left out), a song handed on by another widget, and the "no codec" results of a read.
         MUSIC_FILE = MT_AUDIO,

@@ -1,7 +1,6 @@
 // Stand-in for the Xceed WPF data grid (assembly CalleVex.Xceed.Wpf.DataGrid): the grid's columns,
 // found by the field they show; each keeps its place, width and sort direction.
 using System.Collections.ObjectModel;
-using System.Windows;
 
 namespace Xceed.Wpf.DataGrid
 {
@@ -12,7 +11,7 @@ namespace Xceed.Wpf.DataGrid
         Descending
     }
 
-    public class Column : DependencyObject
+    public class Column
     {
         public string FieldName { get; set; }
         public object Title { get; set; }

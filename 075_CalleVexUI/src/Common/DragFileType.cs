@@ -21,7 +21,9 @@ namespace CalleVex.UI.Common
         FILE = FSO,
         // Names that the message viewer uses.
         MessageDataType = Contents + 1,
+        // Name the video player uses for dragged files that are no folders.
+        NoFolderFile = MessageDataType + 1,
         // Name that the podcast widget uses for dragged channels.
-        CategorieChannel = MessageDataType + 1
+        CategorieChannel = MessageDataType + 2
     }
 }

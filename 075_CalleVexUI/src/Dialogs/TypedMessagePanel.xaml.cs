@@ -67,6 +67,10 @@ namespace CalleVex.UI.Dialogs
             TypeError = ERROR,
             // The device browser's notice that the memory card is not ready.
             CMN_CANCEL = WARNING,
+            // Names that the video player uses.
+            Exclamation = WARNING,
+            INFOMATION = NORMAL,
+            YesNoQuestion = QUESTION,
             // Name that the podcast widget uses for its yes/no question.
             IndeterminateProgress = CONFIRM
         };

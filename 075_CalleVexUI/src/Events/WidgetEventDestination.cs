@@ -145,20 +145,31 @@ namespace CalleVex.UI.Events
         DeviceBrowserMainWindow,
         Device,
         ContentTransferMonitoring,
-        // Name that the main stage reads, and the names under which the podcast and music player
-        // widgets address it and the player and burn widgets.
-        WidgetManager = ContentTransferMonitoring + 1,
-        HomeThumbnail = WidgetManager,
-        ThisWidget = WidgetManager,
+        // Names that the video player uses for the same receivers: its own widget, the widget
+        // manager (as the memo names it), the main stage, its My Computer view, the CD burn
+        // widget and the video editor that its edit button opens.
+        VideoPlayerWidget = Widget_VideoPlayer,
+        WIDGET = Manager,
+        System = MainStage,
+        MainWindow_MyComputer = MYCOMPUTER,
+        BurningWidgetWindow = Widget_CDBurn,
+        VideoConvertWidgetWindow = Widget_VideoEditor,
+        // Name that the video editor uses for itself.
+        VideoEditor = Widget_VideoEditor,
+        // Names under which the podcast and music player widgets address the widget manager
+        // (easy guide, My Computer), the players, the CD burn widget, the online shop and the
+        // device list's transfers.
+        HomeThumbnail = Manager,
+        ThisWidget = Manager,
+        GLOBAL = Manager,
         PlugInAudioPlayer = Widget_MusicPlayer,
         PlugInVideoPlayer = Widget_VideoPlayer,
         PlugInBurn = Widget_CDBurn,
         CALL_FROM_OTHER_WIDGET = Widget_MusicPlayer,
-        GLOBAL = WidgetManager,
         TRANSFER_MANAGER = DeviceStackPannel,
         Broadcasting = Widget_CDBurn,
         MainContents = Widget_OnlineShop,
         // The preview that the music player tells when it starts playing; nothing listens yet.
-        PreviewWidget = WidgetManager + 1
+        PreviewWidget = ContentTransferMonitoring + 1
     }
 }

@@ -280,7 +280,7 @@ namespace CalleVex.UI.Events
         PopupVideoPlayer = PlayVideo,
         EasyGuideWidget_ShowStart = PopupEasyGuide,
         // Names that the device browser uses.
-        POPUP_BACKUPRESTORY = TowebLoadingPanelInfo + 3,
+        POPUP_BACKUPRESTORY = TowebLoadingPanelInfo + 4,
         FolderMonitoring,
         ViewFile,
         PlayFile,
@@ -289,33 +289,37 @@ namespace CalleVex.UI.Events
         DnldDownload,
         DeviceUpload,
         ASYNC_RUN_SYNCSTART_RESULT,
-        // Names that the main stage reads, and the names under which the podcast and music
-        // player widgets send the same requests.
-        HELP = ASYNC_RUN_SYNCSTART_RESULT + 1,
-        MEDIA_PLAY,
-        VIDEO_PLAY,
-        CDBURN_POPUP_DATA,
-        CDBURN_POPUP_MUSIC,
-        PopupEasyguide = HELP,
-        ShowEasyGuide = HELP,
-        POPUP_EASYGUIDE = HELP,
-        CommonCommand_PlayAudio = MEDIA_PLAY,
-        CommonCommand_PlayVideo = VIDEO_PLAY,
-        CommonCommand_BurnCDData = CDBURN_POPUP_DATA,
-        CommonCommand_BurnCDAudio = CDBURN_POPUP_MUSIC,
-        MEDIA_ALBUM_PLAY = CDBURN_POPUP_MUSIC + 1,
-        SHOW_MYCOMPUTER,
-        POPUP_ONLINESHOP,
-        // Names that the music player alone uses.
-        APPEND_MUSIC,
-        STOP_MUSIC,
-        Play,
-        PLAY_MUSIC = MEDIA_PLAY,
-        PLAY_ALBUM = MEDIA_ALBUM_PLAY,
-        OPEN_MYCOMPUTER = SHOW_MYCOMPUTER,
-        Purchase = POPUP_ONLINESHOP,
-        CopyCD = CDBURN_POPUP_MUSIC,
+        // Names that the video player uses: a renderer failure it reports on closing, and its
+        // names of the play, album play, CD burn, video edit and My Computer events.
+        VideoRendererFailed = TowebLoadingPanelInfo + 3,
+        PlayFilesRequest = PlayVideo,
+        ShowSelectedAlbum = AlbumPlay,
+        FileBurnToCD = AddFiles,
+        ShowVideoEditor = EditVideo,
+        OpenMyComputerLibrary = PopupMyComputer,
+        // Name that the video editor gives the files it is opened with.
+        InitData = EditVideo,
+        // Names under which the podcast and music player widgets send requests that other parts
+        // send under these names: the easy guide, play in the music or video player, an album,
+        // files for the CD burn widget, My Computer, the online shop, device events.
+        PopupEasyguide = PopupEasyGuide,
+        ShowEasyGuide = PopupEasyGuide,
+        POPUP_EASYGUIDE = PopupEasyGuide,
+        CommonCommand_PlayAudio = PlayMusic,
+        CommonCommand_PlayVideo = PlayVideo,
+        CommonCommand_BurnCDData = AddFiles,
+        CommonCommand_BurnCDAudio = AddFiles,
+        PLAY_MUSIC = PlayMusic,
+        PLAY_ALBUM = AlbumPlay,
+        OPEN_MYCOMPUTER = PopupMyComputer,
+        Purchase = PopupOnlineShop,
+        CopyCD = AddFiles,
         DEVICE_DISCONNECT = Devicedisconnected,
-        NETIVE_PLAY_EXPORTTODEVICE = DeviceFileTransfer
+        NETIVE_PLAY_EXPORTTODEVICE = DeviceFileTransfer,
+        // Names that the music player alone uses: songs appended to its list, a stop request
+        // and its note that it started playing.
+        APPEND_MUSIC = ASYNC_RUN_SYNCSTART_RESULT + 1,
+        STOP_MUSIC,
+        Play
     }
 }

@@ -260,6 +260,11 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Camcorder = CAMCORDER,
         Mp3Player = MP3,
         MP3Player = MP3,
+        // Name the video player gives a device menu entry with no device.
+        INVALID_DEVICE = ModAndRetail + 1,
+        // Name the video editor uses for a phone, whose menu entry may hold an internal and an
+        // external drive.
+        AKernelBasedDevice = PHONE,
         // Names that the music player uses for a music player device and an MTP media player.
         EMusic = MP3,
         MTPDevice = MediaPlayer

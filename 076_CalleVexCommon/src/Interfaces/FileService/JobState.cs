@@ -12,6 +12,13 @@ namespace CalleVex.Common.Interfaces.FileService
         /// </summary>
         Standby, Running, Canceled, Interrupted, Done, AbnormalTerminated,
         Completed = Done, Cancelled = Canceled, Failed = AbnormalTerminated,
+        // Names that the video player uses: a job that ended done, and one that ended abnormally.
+        COMPLETED = Done,
+        Success = Done,
+        Fail = AbnormalTerminated,
+        // Names that the video editor uses: a job running, and one done.
+        Process = Running,
+        Complete = Done,
         // Name that the music player uses.
         FINISH = Done
     }
