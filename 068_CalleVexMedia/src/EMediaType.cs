@@ -199,7 +199,10 @@ namespace CalleVex.Media
         Sound = MT_AUDIO,
         Audio = MT_AUDIO,
         Video = MT_VIDEO,
-        Image = MT_PHOTO
+        Image = MT_PHOTO,
+        // Names that the main stage's settings use.
+        IMAGE = MT_PHOTO,
+        NONE = MT_UNKNOWN
     }
     #endregion
 }

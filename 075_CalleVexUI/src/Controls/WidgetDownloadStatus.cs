@@ -8,6 +8,12 @@ namespace CalleVex.UI.Controls
         Running,
         Cancel,
         Error,
-        Success
+        Success,
+        // Names the settings' widget tab uses: a download under way, one that failed, one that
+        // was called off (the tile is ready to install again) and a finished install.
+        Start = Running,
+        Failed = Error,
+        Ready = Cancel,
+        Finish = Success
     }
 }

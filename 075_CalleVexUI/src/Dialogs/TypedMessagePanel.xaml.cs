@@ -61,7 +61,10 @@ namespace CalleVex.UI.Dialogs
             Info = NORMAL,
             INFO = NORMAL,
             // Names that the memo widget uses.
-            WarningMsg = WARNING
+            WarningMsg = WARNING,
+            // Names that the main stage's settings use.
+            Failure = ERROR,
+            INFORMATION = NORMAL
         };
         #endregion
 

@@ -7,6 +7,8 @@ namespace CalleVex.UI.Events
     /// General is 0 and the default tab value; Update is last at 4.
     /// </summary>
     public enum SettingTabList { General, Background, WidgetManager, ToWeb, Update,
-        tabToWeb = ToWeb }
+        tabToWeb = ToWeb,
+        // Names the main stage's settings window uses for the same tabs.
+        Apperance = Background, Widget = WidgetManager, Service = ToWeb }
 
 }

@@ -124,6 +124,8 @@ namespace CalleVex.UI.Events
         VMemoPopup = Widget_MemoPopup,
         // Names that the to-web dialog uses.
         MainPopup = Shell + 1,
-        ToWebSite = Toweb
+        ToWebSite = Toweb,
+        // Name that the main stage's settings use for events only the main stage takes.
+        MainOnly = MainStage
     }
 }

@@ -267,6 +267,10 @@ namespace CalleVex.UI.Events
         ToWebLogInPanelClosed,
         RegUserInfoEvnet,
         TowebLoadingPanelInfo,
-        ContentsTransWeb = ContentsMgrToWeb
+        ContentsTransWeb = ContentsMgrToWeb,
+        // Names that the main stage's settings use: the settings window's own event and the
+        // update start, on which the main stage closes and runs the update agent.
+        PopupSettingWindow = PopupSettingWidget,
+        UpdateStart = MaintstageCloseAndUpdateStart
     }
 }

@@ -179,6 +179,7 @@ namespace CalleVex.Common.Resources
         public static string SET_GENERAL_Region1 => ResourceManager.GetString("SET_GENERAL_Region1", resourceCulture);
         public static string SET_GENERAL_ResetSetting => ResourceManager.GetString("SET_GENERAL_ResetSetting", resourceCulture);
         public static string SET_GENERAL_ShowHideFile => ResourceManager.GetString("SET_GENERAL_ShowHideFile", resourceCulture);
+        public static string SET_Help => ResourceManager.GetString("SET_Help", resourceCulture);
         public static string SET_ImageOptimizationTransfer => ResourceManager.GetString("SET_ImageOptimizationTransfer", resourceCulture);
         public static string SET_NotLocalFile => ResourceManager.GetString("SET_NotLocalFile", resourceCulture);
         public static string SET_NotLocalFolder => ResourceManager.GetString("SET_NotLocalFolder", resourceCulture);

@@ -36,7 +36,10 @@ namespace CalleVex.Common.Util
             navermyblog = NaverBlog,
             picasa = Picasa,
             kaixin = Kaixin,
-            renren = RenRen
+            renren = RenRen,
+            // Names that the main stage's settings use.
+            Youtube = YouTube,
+            Photobucket = 9
         }
 
         private const string SettingToWebSectionName = "\\Setting\\SETTING_TOWEB";
@@ -478,6 +481,24 @@ namespace CalleVex.Common.Util
             if (!widgetList.Remove(removeWidgetNamespace))
                 return false;
             WidgetNamespaces = widgetList.ToArray();
+            return true;
+        }
+
+        /// <summary>
+        /// Namespaces of the widgets whose packages were downloaded and installed on this machine.
+        /// </summary>
+        public static string[] InstalledWidgetNamespaces
+        {
+            get { return GetList("InstalledWidgetNamespaces"); }
+            set { SetValue("", "InstalledWidgetNamespaces", string.Join(";", value)); }
+        }
+
+        public static bool RemoveInstalledWidgetNamespace(string removeWidgetNamespace)
+        {
+            List<string> widgetList = new List<string>(InstalledWidgetNamespaces);
+            if (!widgetList.Remove(removeWidgetNamespace))
+                return false;
+            InstalledWidgetNamespaces = widgetList.ToArray();
             return true;
         }
 

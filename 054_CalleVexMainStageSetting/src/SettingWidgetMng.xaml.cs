@@ -14,56 +14,8 @@ using CalleVex.Common.Util;
 using CalleVex.Common.Resources;
 using CalleVex.UI.Events;
 
-namespace CalleVex.Widget.Setting
+namespace CalleVex.MainStage.Setting
 {
-    /// <summary>
-    /// View model for one gadget tile. SetInstall is the checkbox state and IsAreadyInstalled the
-    /// installed state; ApplySetting acts only where the two differ.
-    /// </summary>
-    public class WidgetSettingIconVM : ViewModelBase
-    {
-        readonly string _widgetIconUri;
-        readonly string _widgetName;
-        readonly string _widgetNamespace;
-        readonly string _widgetDescription;
-
-        bool _isAreadyInstalled;
-        bool _setInstall;
-        AddableWidgetInfo _widgetInfo;
-        IWidgetManager _widgetManager;
-        /// <summary>
-        /// Raises no change notification, because no binding reads it; only ApplySetting and the
-        /// download handler compare against it.
-        /// </summary>
-        public bool IsAreadyInstalled { get { return _isAreadyInstalled; } set { _isAreadyInstalled = value; } }
-        public bool SetInstall { get { return _setInstall; } set { _setInstall = value; OnPropertyChanged("SetInstall"); } }
-        public bool IsDownloadAvailable { get { return _isDownloadAvailable; } set { _isDownloadAvailable = value; OnPropertyChanged("IsDownloadAvailable"); } }
-        public string WidgetNamespace { get { return _widgetNamespace; } }
-        public string WidgetIconUri { get { return _widgetIconUri; } }
-        public string WidgetDescription { get { return _widgetDescription; } }
-        public string WidgetName { get { return _widgetName; } }
-        public AddableWidgetInfo WidgetInfo { get { return _widgetInfo; } set { _widgetInfo = value; } }
-        public IWidgetManager WidgetManager { get { return _widgetManager; } set { _widgetManager = value; } }
-
-        /// <summary>
-        /// Starts true so a new tile's checkbox is enabled until a queued download is found for it.
-        /// </summary>
-        bool _isDownloadAvailable = true;
-
-        public WidgetSettingIconVM(string widgetNamespace, string widgetName, string widgetIconUri, bool isAreadyInstalled, string widgetDescription, AddableWidgetInfo widgetInfo, IWidgetManager widgetManager)
-        {
-            _widgetNamespace = widgetNamespace;
-            _widgetName = widgetName;
-            _widgetIconUri = widgetIconUri;
-            _isAreadyInstalled = isAreadyInstalled;
-            // Set through the property so the checkbox starts matching the installed state, which
-            // leaves a freshly built tile with nothing to apply.
-            SetInstall = isAreadyInstalled;
-            _widgetDescription = widgetDescription;
-            WidgetInfo = widgetInfo;
-            WidgetManager = widgetManager;
-        }
-    }
     /// <summary>
     /// SettingWidgetMng.xaml에 대한 상호 작용 논리
     /// </summary>
