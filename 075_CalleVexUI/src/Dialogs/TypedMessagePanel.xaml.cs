@@ -62,9 +62,13 @@ namespace CalleVex.UI.Dialogs
             INFO = NORMAL,
             // Names that the memo widget uses.
             WarningMsg = WARNING,
+            // Names that the CD burn widget uses.
+            INFORMATION = NORMAL,
+            TypeError = ERROR,
+            // The device browser's notice that the memory card is not ready.
+            CMN_CANCEL = WARNING,
             // Names that the main stage's settings use.
-            Failure = ERROR,
-            INFORMATION = NORMAL
+            Failure = ERROR
         };
         #endregion
 

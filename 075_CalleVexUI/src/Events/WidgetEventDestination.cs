@@ -125,6 +125,26 @@ namespace CalleVex.UI.Events
         // Names that the to-web dialog uses.
         MainPopup = Shell + 1,
         ToWebSite = Toweb,
+        // Names that the CD burn widget uses for itself, the players, the viewer and the stage.
+        CDBurnApp = Widget_CDBurn,
+        Music = Widget_MusicPlayer,
+        MusicPlayer = Widget_MusicPlayer,
+        Picture = Widget_ImageViewer,
+        ImageViewer = Widget_ImageViewer,
+        Video = Widget_VideoPlayer,
+        VideoPlayer = Widget_VideoPlayer,
+        HomeLauncher = MainStage,
+        Parent = MainStage,
+        Window = MainStage,
+        // Names that the device browser uses.
+        Widget_WindowsExplorer_FolderMonitoring = MainPopup + 1,
+        TransferManager,
+        StageManager,
+        Play,
+        Image,
+        DeviceBrowserMainWindow,
+        Device,
+        ContentTransferMonitoring,
         // Name that the main stage's settings use for events only the main stage takes.
         MainOnly = MainStage
     }

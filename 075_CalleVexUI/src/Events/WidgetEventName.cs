@@ -268,6 +268,27 @@ namespace CalleVex.UI.Events
         RegUserInfoEvnet,
         TowebLoadingPanelInfo,
         ContentsTransWeb = ContentsMgrToWeb,
+        // Names that the CD burn widget uses: files handed to it to add or to burn, and its
+        // requests to open a file in the players, the viewer and the easy guide.
+        AddFiles = TowebLoadingPanelInfo + 1,
+        RecordFiles = TowebLoadingPanelInfo + 2,
+        WidgetStarted = PlayMusic,
+        PopupMusicPlayer = PlayMusic,
+        LaunchImage = ViewPhoto,
+        PopupImageViewer = ViewPhoto,
+        HDU_VideoLaunch = PlayVideo,
+        PopupVideoPlayer = PlayVideo,
+        EasyGuideWidget_ShowStart = PopupEasyGuide,
+        // Names that the device browser uses.
+        POPUP_BACKUPRESTORY = TowebLoadingPanelInfo + 3,
+        FolderMonitoring,
+        ViewFile,
+        PlayFile,
+        MonitoringFolderRun,
+        LaunchWidget,
+        DnldDownload,
+        DeviceUpload,
+        ASYNC_RUN_SYNCSTART_RESULT,
         // Names that the main stage's settings use: the settings window's own event and the
         // update start, on which the main stage closes and runs the update agent.
         PopupSettingWindow = PopupSettingWidget,

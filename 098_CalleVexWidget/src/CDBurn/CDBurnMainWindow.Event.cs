@@ -1,7 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using System.IO;
-using Interop.CDBURNCOMLib;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -10,12 +9,13 @@ using CalleVex.Common;
 using CalleVex.Common.Resources;
 using CalleVex.Media;
 using CalleVex.UI.Common;
+using CalleVex.Common.Util;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
 using RocketDivision.StarBurnX;
-using DialogResultType = CalleVex.UI.Dialogs.DialogResultType;
 using MessageType = CalleVex.UI.Dialogs.TypedMessagePanel.MessageType;
+using ListHeaderCommand = CalleVex.Widget.CDRip.ListHeaderCommand;
 
 namespace CalleVex.Widget.CDBurn
 {
