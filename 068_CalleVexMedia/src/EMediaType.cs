@@ -256,7 +256,10 @@ namespace CalleVex.Media
         Psd = MT_PHOTO_PSD,
         PictureBurst = MT_UNKNOWN,
         MEDIA_TYPE_ALL_EX = MT_UNKNOWN,
-        MEDIA_TYPE_ALL_MOVIE = MT_UNKNOWN
+        MEDIA_TYPE_ALL_MOVIE = MT_UNKNOWN,
+        // Names that the main stage's settings use.
+        IMAGE = MT_PHOTO,
+        NONE = MT_UNKNOWN
     }
     #endregion
 }

@@ -70,7 +70,9 @@ namespace CalleVex.UI.Dialogs
             // Names that the video player uses.
             Exclamation = WARNING,
             INFOMATION = NORMAL,
-            YesNoQuestion = QUESTION
+            YesNoQuestion = QUESTION,
+            // Names that the main stage's settings use.
+            Failure = ERROR
         };
         #endregion
 

@@ -155,6 +155,8 @@ namespace CalleVex.UI.Events
         BurningWidgetWindow = Widget_CDBurn,
         VideoConvertWidgetWindow = Widget_VideoEditor,
         // Name that the video editor uses for itself.
-        VideoEditor = Widget_VideoEditor
+        VideoEditor = Widget_VideoEditor,
+        // Name that the main stage's settings use for events only the main stage takes.
+        MainOnly = MainStage
     }
 }

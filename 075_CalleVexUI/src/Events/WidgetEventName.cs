@@ -298,6 +298,10 @@ namespace CalleVex.UI.Events
         ShowVideoEditor = EditVideo,
         OpenMyComputerLibrary = PopupMyComputer,
         // Name that the video editor gives the files it is opened with.
-        InitData = EditVideo
+        InitData = EditVideo,
+        // Names that the main stage's settings use: the settings window's own event and the
+        // update start, on which the main stage closes and runs the update agent.
+        PopupSettingWindow = PopupSettingWidget,
+        UpdateStart = MaintstageCloseAndUpdateStart
     }
 }
