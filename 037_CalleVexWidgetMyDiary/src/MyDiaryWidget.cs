@@ -56,6 +56,14 @@ namespace CalleVex.Widget.MyDiary
             }
         }
 
+        /// <summary>
+        /// The service of the tab that is shown now.
+        /// </summary>
+        public override CalleVex.Common.Interfaces.DeviceDataService.IService CurrentService
+        {
+            get { return (mainVM != null && mainVM.CurrentWorkspace != null) ? mainVM.CurrentWorkspace.CurrentService : null; }
+        }
+
         public static MyDiaryMainWindowView MainWindow
         {
             get { return _mainWindow; }

@@ -155,12 +155,6 @@ namespace CalleVex.Widget.MyDiary.ViewModel
         }
 
         /// <summary>
-        /// Gets or sets CurrentWorkspace
-        /// </summary>
-        /// <value>PimsWorkspaceViewModel instance</value>
-        public PimsWorkspaceViewModel CurrentWorkspace { get; set; }
-
-        /// <summary>
         /// CreateWorkSpaces
         /// </summary>
         /// <param name="tabDisplayName">Tab display name</param>

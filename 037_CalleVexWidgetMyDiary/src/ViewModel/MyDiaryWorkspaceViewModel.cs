@@ -245,6 +245,22 @@ namespace CalleVex.Widget.MyDiary.ViewModel
             }
         }
 
+        public override ViewModelBase RefViewModel
+        {
+            get { return ContentViewModel; }
+        }
+
+        /// <summary>
+        /// Rebuilds the shown lists from the content's repository.
+        /// </summary>
+        private void RefreshView()
+        {
+            if (ContentViewModel != null)
+            {
+                ContentViewModel.RefreshItemVMs();
+            }
+        }
+
         public String TabName
         {
             get { return DisplayName; }

@@ -40,6 +40,11 @@ namespace CalleVex.UI.Common
         public PimsWorkspaceViewModel CurrentWorkspace
         {
             get { return _currentWorkspace; }
+            set
+            {
+                _currentWorkspace = value;
+                OnPropertyChanged("CurrentWorkspace");
+            }
         }
 
         public void SetActiveWorkspace(PimsWorkspaceViewModel workspace)
@@ -48,8 +53,7 @@ namespace CalleVex.UI.Common
             {
                 return;
             }
-            _currentWorkspace = workspace;
-            OnPropertyChanged("CurrentWorkspace");
+            CurrentWorkspace = workspace;
         }
 
         public PimsWorkspaceViewModel GetTheOtherOne(PimsWorkspaceViewModel workspace)

@@ -138,6 +138,14 @@ namespace CalleVex.UI.Common
         protected IService PrevService { get; set; }
 
         /// <summary>
+        /// The content view model that this workspace's view shows; null until content is loaded.
+        /// </summary>
+        public virtual ViewModelBase RefViewModel
+        {
+            get { return null; }
+        }
+
+        /// <summary>
         /// The service whose data the screen shows. The setter has several rules. Null is ignored
         /// unless the current service is closing or unsupported. A switch with unsaved changes is
         /// turned into a ChangeService request instead of a switch. The diary screen may replace

@@ -35,5 +35,7 @@ namespace CalleVex.UI.Common
         System.Windows.FrameworkElement Main { get; set; }
         PimsResources PimsRes { get; }
         CalleVex.Common.PimsEnvironment PimsEnv { get; set; }
+        CalleVex.Common.Interfaces.DeviceDataService.IService CurrentService { get; }
+        bool IsCurrentService(CalleVex.Common.Interfaces.DeviceDataService.IService service);
     }
 }

@@ -227,6 +227,20 @@ namespace CalleVex.UI.Controls
         public bool FrameLoadFirst { get; set; }
 
         /// <summary>
+        /// The data service that the widget shows now (IPimsWidget); a widget without services
+        /// shows none.
+        /// </summary>
+        public virtual CalleVex.Common.Interfaces.DeviceDataService.IService CurrentService
+        {
+            get { return null; }
+        }
+
+        public bool IsCurrentService(CalleVex.Common.Interfaces.DeviceDataService.IService service)
+        {
+            return service != null && service == CurrentService;
+        }
+
+        /// <summary>
         /// 우선로드시작 여부
         /// </summary>
         private static bool IsPriorityLoadStart { get; set; }
