@@ -30,7 +30,7 @@ namespace DevComponents.WpfSchedule
         public static readonly DependencyProperty TimeMarkerColorProperty =
             DependencyProperty.Register("TimeMarkerColor", typeof(string), typeof(AppointmentView), new FrameworkPropertyMetadata(null));
         public static readonly DependencyProperty TextColorProperty =
-            DependencyProperty.Register("TextColor", typeof(string), typeof(AppointmentView), new FrameworkPropertyMetadata(null));
+            DependencyProperty.Register("TextColor", typeof(System.Windows.Media.Brush), typeof(AppointmentView), new FrameworkPropertyMetadata(null));
         public static readonly DependencyProperty IsAllDayEventProperty =
             DependencyProperty.Register("IsAllDayEvent", typeof(bool), typeof(AppointmentView), new FrameworkPropertyMetadata(false));
         public static readonly DependencyProperty LockedProperty =
@@ -99,9 +99,9 @@ namespace DevComponents.WpfSchedule
             set { SetValue(TimeMarkerColorProperty, value); }
         }
 
-        public string TextColor
+        public System.Windows.Media.Brush TextColor
         {
-            get { return (string)GetValue(TextColorProperty); }
+            get { return (System.Windows.Media.Brush)GetValue(TextColorProperty); }
             set { SetValue(TextColorProperty, value); }
         }
 

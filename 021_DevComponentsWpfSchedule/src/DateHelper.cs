@@ -7,7 +7,7 @@ namespace DevComponents.WpfSchedule
     /// <summary>
     /// Week, day name and time slot helpers of the views, following the schedule's active culture.
     /// </summary>
-    internal static class DateHelper
+    public static class DateHelper
     {
         private static bool _KeyValidated = false;
 

@@ -44,6 +44,11 @@ namespace DevComponents.WpfSchedule
 
         // Specifies no calendar view, either custom or user created views only.
         None,
+
+        // Names that the calendar widget (089) uses.
+        Days = Day,
+        WeekView = Week,
+        MonthView = Month,
     }
 
     /// <summary>
@@ -62,7 +67,9 @@ namespace DevComponents.WpfSchedule
         /// <summary>
         /// Indicates date navigation on month level.
         /// </summary>
-        Month
+        Month,
+        // Named by the calendar widget (089): navigation over the working days of a week.
+        WorkWeek
     }
 
     /// <summary>
@@ -142,7 +149,12 @@ namespace DevComponents.WpfSchedule.Model
         /// The converters hide DDay start and end times in Day, Week and Month views and centre the
         /// DDay text.
         /// </summary>
-        DDay
+        DDay,
+        // Names that the calendar widget (089) uses.
+        Appointment = Schedule,
+        Task1 = Todo,
+        Task2 = DDay,
+        Exception = None
     }
 
     /// <summary>

@@ -4,7 +4,6 @@ using System.Windows.Media.Imaging;
 
 using CalleVex.UI.Controls;
 using CalleVex.UI.Common;
-using _ModuleManager = CalleVex.Common.ModuleManager;
 using CalleVex.Widget.Calendar.View;
 using CalleVex.Widget.Calendar.ViewModel;
 using _WidgetEventAgent = CalleVex.UI.Events.WidgetEventAgent;
@@ -22,7 +21,7 @@ namespace CalleVex.Widget.Calendar
         public static MainView MainView { get; private set; }
         internal static MainViewModel MainViewModel { get; private set; }
         internal static SubFrame MainFrame { get; private set; }
-        private Thunder.Common.PimsEnvironment _pimsEnv = new Thunder.Common.PimsEnvironment("Calendar");
+        private CalleVex.Common.PimsEnvironment _pimsEnv = new CalleVex.Common.PimsEnvironment("Calendar");
         private PimsResources _pimsRes = new PimsResources();
         public CalendarWidget()
         {
@@ -56,22 +55,22 @@ namespace CalleVex.Widget.Calendar
         /// </summary>
         private void InitializeWidgetBase()
         {
-            Title = Thunder.Common.Resources.Res.SCH_Scheduler_Title;
-            Description = Thunder.Common.Resources.Res.SCH_MainDescription;
+            Title = CalleVex.Common.Resources.Res.SCH_Scheduler_Title;
+            Description = CalleVex.Common.Resources.Res.SCH_MainDescription;
             WidgetIconUri = "pack://application:,,,/CalleVex.Widget.Calendar;component/Images/widget_icon_Calendar.png";
             WidgetTopIconUri = "pack://application:,,,/CalleVex.Widget.Calendar;component/Images/widget_topIcon_Calendar.png";
         }
         private void InitializePimsRes()
         {
-            _pimsRes.widgetName = Thunder.Common.Resources.Res.SCH_MainTitle;
+            _pimsRes.widgetName = CalleVex.Common.Resources.Res.SCH_MainTitle;
 
-            _pimsRes.device_loading = Thunder.Common.Resources.Res.SCH_DevInfo_Connecting;
+            _pimsRes.device_loading = CalleVex.Common.Resources.Res.SCH_DevInfo_Connecting;
             _pimsRes.device_loaded = "";
-            _pimsRes.device_saving = Thunder.Common.Resources.Res.SCH_DevInfo_isApplied;
-            _pimsRes.device_saved = Thunder.Common.Resources.Res.SCH_GuideText_CompleteSavingCalendar;
-            _pimsRes.pc_loading = Thunder.Common.Resources.Res.SCH_GuideText_LoadingCalendar;
-            _pimsRes.pc_saving = Thunder.Common.Resources.Res.SCH_DevInfo_isApplied1;
-            _pimsRes.pc_saved = Thunder.Common.Resources.Res.CMN_TransferDlg_Calendar_PC_Transferring_Completed;
+            _pimsRes.device_saving = CalleVex.Common.Resources.Res.SCH_DevInfo_isApplied;
+            _pimsRes.device_saved = CalleVex.Common.Resources.Res.SCH_GuideText_CompleteSavingCalendar;
+            _pimsRes.pc_loading = CalleVex.Common.Resources.Res.SCH_GuideText_LoadingCalendar;
+            _pimsRes.pc_saving = CalleVex.Common.Resources.Res.SCH_DevInfo_isApplied1;
+            _pimsRes.pc_saved = CalleVex.Common.Resources.Res.CMN_TransferDlg_Calendar_PC_Transferring_Completed;
         }
         private static PimsResources _res = new PimsResources();
         /// <summary>
@@ -204,7 +203,7 @@ namespace CalleVex.Widget.Calendar
                     }
                     else if (_mode == ModeType.Widget)
                     {
-                        _WidgetEventAgent.MessageBoxPopup(MainView, Thunder.Common.Resources.Res.SCH_CloseCalendarBeforeEzStart, "", _MessageBoxButton.OK);
+                        _WidgetEventAgent.MessageBoxPopup(MainView, CalleVex.Common.Resources.Res.SCH_CloseCalendarBeforeEzStart, "", _MessageBoxButton.OK);
                     }
                     else if (!_ezStartStart)
                     {
@@ -232,13 +231,13 @@ namespace CalleVex.Widget.Calendar
                     }
                     else if (_mode == ModeType.Widget)
                     {
-                        _WidgetEventAgent.MessageBoxPopup(MainView, Thunder.Common.Resources.Res.SCH_CloseScheduleBeforeEzStart, "", _MessageBoxButton.OK);
+                        _WidgetEventAgent.MessageBoxPopup(MainView, CalleVex.Common.Resources.Res.SCH_CloseScheduleBeforeEzStart, "", _MessageBoxButton.OK);
                     }
                 }
                 else if (args.EventName == _WidgetEventName.EzSt_OpenRecentFile)
                 {
                     _isCalledByEzStart = true;
-                    Thunder.Common.Util.RegistryManager.SetLastestOpenedFilePath("Calendar", _pimsEnv._recentFilePath);
+                    CalleVex.Common.Util.RegistryManager.SetLastestOpenedFilePath("Calendar", _pimsEnv._recentFilePath);
                 }
                 else if (args.EventName == _WidgetEventName.EzSt_DtoD_Transfer)
                 {
@@ -252,7 +251,7 @@ namespace CalleVex.Widget.Calendar
                     }
                     else if (_mode == ModeType.Widget)
                     {
-                        _WidgetEventAgent.MessageBoxPopup(MainView, Thunder.Common.Resources.Res.SCH_CloseScheduleBeforeEzStart, "", _MessageBoxButton.OK);
+                        _WidgetEventAgent.MessageBoxPopup(MainView, CalleVex.Common.Resources.Res.SCH_CloseScheduleBeforeEzStart, "", _MessageBoxButton.OK);
                     }
                     else
                     {
@@ -270,14 +269,14 @@ namespace CalleVex.Widget.Calendar
             }
         }
 
-        private void StartEzSave(Thunder.Common.Interfaces.DeviceManagement.IDeviceConnection dc)
+        private void StartEzSave(CalleVex.Common.Interfaces.DeviceManagement.IDeviceConnection dc)
         {
             CalendarEasyStart s = new CalendarEasyStart();
             s.StartEzSave(dc, this);
         }
 
-        private void StartDtoDTransfer(Thunder.Common.Interfaces.DeviceManagement.IDeviceConnection srcConnection,
-            Thunder.Common.Interfaces.DeviceManagement.IDeviceConnection dstConnection)
+        private void StartDtoDTransfer(CalleVex.Common.Interfaces.DeviceManagement.IDeviceConnection srcConnection,
+            CalleVex.Common.Interfaces.DeviceManagement.IDeviceConnection dstConnection)
         {
             DtoDCalendarTransfer s = new DtoDCalendarTransfer();
             s.StartDtoDTransfer(srcConnection, dstConnection, this);
@@ -302,7 +301,7 @@ namespace CalleVex.Widget.Calendar
         /// </summary>
         public PimsResources PimsRes { get { return _pimsRes; } }
 
-        public Thunder.Common.PimsEnvironment PimsEnv { get { return _pimsEnv; } set { _pimsEnv = value; } }
+        public CalleVex.Common.PimsEnvironment PimsEnv { get { return _pimsEnv; } set { _pimsEnv = value; } }
 
         #endregion
         

@@ -44,6 +44,13 @@ namespace DevComponents.WpfSchedule.Model
 
         private static int _LastUniqueID;
 
+        // Category colours and the time marker that the calendar widget gives its appointments.
+        public const string CategoryBlue = "Blue";
+        public const string CategoryOrange = "Orange";
+        public const string CategoryGreen = "Green";
+        public const string CategoryYellow = "Yellow";
+        public const string TimerMarkerBusy = "Busy";
+
         /// <summary>
         /// Initializes a new instance of the Appointment class.
         /// </summary>
@@ -195,11 +202,11 @@ namespace DevComponents.WpfSchedule.Model
             set { SetValue(ref _TimeMarkedAs, value, "TimeMarkedAs"); }
         }
 
-        private string _TextColor;
+        private System.Windows.Media.Brush _TextColor;
         /// <summary>
         /// Gets or sets the text colour of the appointment (a colour name or #RRGGBB).
         /// </summary>
-        public string TextColor
+        public System.Windows.Media.Brush TextColor
         {
             get { return _TextColor; }
             set { SetValue(ref _TextColor, value, "TextColor"); }
@@ -275,13 +282,25 @@ namespace DevComponents.WpfSchedule.Model
             set { SetValue(ref _OwnerKey, value, "OwnerKey"); }
         }
 
-        private readonly int _UniqueID;
+        private int _UniqueID;
         /// <summary>
-        /// Gets the number that identifies the appointment within the running program.
+        /// Gets or sets the number that identifies the appointment; the calendar widget gives it its
+        /// item's number.
         /// </summary>
         public int UniqueID
         {
             get { return _UniqueID; }
+            set { _UniqueID = value; }
+        }
+
+        private bool _IsAllDay;
+        /// <summary>
+        /// Gets or sets whether the appointment takes whole days.
+        /// </summary>
+        public bool IsAllDay
+        {
+            get { return _IsAllDay; }
+            set { SetValue(ref _IsAllDay, value, "IsAllDay"); }
         }
 
         #endregion

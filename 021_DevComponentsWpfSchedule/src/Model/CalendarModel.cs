@@ -88,6 +88,27 @@ namespace DevComponents.WpfSchedule.Model
         }
 
         /// <summary>
+        /// Starts a batch of appointment changes (IsContinueJob); EndUpdate refreshes the views once.
+        /// </summary>
+        public void BeginUpdate()
+        {
+            IsContinueJob = true;
+        }
+
+        public void EndUpdate()
+        {
+            IsContinueJob = false;
+        }
+
+        /// <summary>
+        /// Removes every appointment from the model.
+        /// </summary>
+        public void ClearAppointment()
+        {
+            _Appointments.Clear();
+        }
+
+        /// <summary>
         /// Returns the day with the appointments that take place on date: those of the model and the
         /// occurrences of recurring ones.
         /// </summary>

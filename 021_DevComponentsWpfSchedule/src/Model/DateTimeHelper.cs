@@ -16,6 +16,23 @@ namespace DevComponents.WpfSchedule.Model
         }
 
         /// <summary>
+        /// Compares the calendar days of both times, ignoring the time of day: less than 0, 0 or greater
+        /// than 0 as date1's day is before, on or after date2's.
+        /// </summary>
+        public static int CompareOnlyDate(DateTime date1, DateTime date2)
+        {
+            return date1.Date.CompareTo(date2.Date);
+        }
+
+        /// <summary>
+        /// Returns the number of days of the month that date falls in.
+        /// </summary>
+        public static int TotalNumberOfDays(DateTime date)
+        {
+            return DateTime.DaysInMonth(date.Year, date.Month);
+        }
+
+        /// <summary>
         /// Returns true when both times fall in the same month of the same year.
         /// </summary>
         public static bool IsSameMonth(DateTime date1, DateTime date2)

@@ -38,7 +38,9 @@ namespace DevComponents.WpfSchedule.Model
     {
         NoEndDate,
         RangeEndDate,
-        RangeNumberOfOccurrences
+        RangeNumberOfOccurrences,
+        // Name that the calendar widget (089) uses.
+        NoRangeEnd = NoEndDate
     }
 
     public enum eRelativeDayInMonth

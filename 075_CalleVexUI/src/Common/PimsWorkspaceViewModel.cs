@@ -32,7 +32,10 @@ namespace CalleVex.UI.Common
             // Names that the message viewer uses.
             CloseWorkspaceResponse,
             SaveFile,
-            CHANGE_SERVICE = ChangeService }
+            CHANGE_SERVICE = ChangeService,
+            // Names that the calendar (089) uses.
+            LoadFileToDevice = SaveFile + 1,
+            SetAccountService }
 
         public enum ModeType
         { None, Normal, EasyStart, UnitTest }

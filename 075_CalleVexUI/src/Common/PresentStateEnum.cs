@@ -16,5 +16,18 @@ namespace CalleVex.UI.Common
 		LoadedTarget,
 		SavingTarget,
 		Saved,
+		// Names that the calendar (089) uses.
+		initail = None,
+		ReadyToGetSrc = Ready,
+		DevicesToDevice = Ready,
+		LoadingSrc = LoadingSource,
+		LoadedSrc = LoadedSource,
+		LoadingDst = LoadingTarget,
+		LoadedDst = LoadedTarget,
+		DoingDst = SavingTarget,
+		Saving = SavingTarget,
+		Sending = SavingTarget,
+		Save = Saved,
+		SavingCompleted = Saved,
 	}
 }

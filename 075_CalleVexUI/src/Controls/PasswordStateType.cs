@@ -6,5 +6,5 @@ namespace CalleVex.UI.Controls
     /// <summary>
     /// Lowercase none is 0, the value of any unassigned PasswordStateType.
     /// </summary>
-    public enum PasswordStateType { none, Pass, Wrong, Cancel }
+    public enum PasswordStateType { none, Pass, Wrong, Cancel, InputtedCorectly = Pass }
 }

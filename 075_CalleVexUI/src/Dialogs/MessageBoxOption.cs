@@ -27,7 +27,9 @@ namespace CalleVex.UI.Dialogs
         // Names that the widgets use.
         YesNoCancel = YESNOCANCEL,
         // Names that the message viewer uses.
-        Close = OK
+        Close = OK,
         // Names that the memo widget uses.
+        // Names that the calendar (089) uses.
+        Confirm = OK
     }
 }

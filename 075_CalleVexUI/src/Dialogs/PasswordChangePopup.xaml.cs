@@ -110,11 +110,13 @@ namespace CalleVex.UI.Dialogs
             // Names that the widgets use.
             INPUTPASSWORD,
             INPUTDATA,
-            ReleasePassword,
-            ApplyPassword,
+            ReleasePassword = Release,
+            ApplyPassword = Modify,
             // Names that the message viewer uses.
             ChangePassword = Modify,
-            Cancel = None
+            Cancel = None,
+            // Name that the calendar (089) uses.
+            Apply = Modify
         }
 
         public static PasswordChangeType PasswordChangePopupWindow(object owner, string password)

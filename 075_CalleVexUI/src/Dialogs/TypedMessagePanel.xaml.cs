@@ -61,7 +61,12 @@ namespace CalleVex.UI.Dialogs
             Info = NORMAL,
             INFO = NORMAL,
             // Names that the memo widget uses.
-            WarningMsg = WARNING
+            WarningMsg = WARNING,
+            // Names that the calendar (089) uses.
+            Critical = ERROR,
+            TYPE_0_WARNING = WARNING,
+            Notification = NORMAL,
+            OK = NORMAL
         };
         #endregion
 

@@ -22,6 +22,9 @@ namespace CalleVex.UI.Dialogs {
         App_Message = MessageViewer,
         // Names that the memo widget uses.
         OVERVIEW = STARTSCREEN + 1,
-        MEMO = Memo
+        MEMO = Memo,
+        // Names that the calendar (089) uses.
+        Calendar = Schedule,
+        CALENDAR = Schedule
     };
 }

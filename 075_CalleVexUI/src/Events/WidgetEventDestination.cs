@@ -121,6 +121,11 @@ namespace CalleVex.UI.Events
         Shell,
         // Names that the memo widget uses.
         MemoWidget = Widget_Memo,
-        VMemoPopup = Widget_MemoPopup
+        VMemoPopup = Widget_MemoPopup,
+        // Names that the calendar (089) uses.
+        SchedulerWidget = Widget_Calendar,
+        Calendar = Widget_Calendar,
+        EzSync = DeviceStackPannel,
+        WorkSpace = Shell + 1
     }
 }

@@ -259,6 +259,15 @@ namespace CalleVex.UI.Events
         CONTENTSMANAGER_REFRESH = RefreshContentsMgr,
         // Names that the message viewer uses.
         MessageReSendRequest = CloseMemoDetailWindow + 1,
-        EditMessage
+        EditMessage,
+        // Names that the calendar (089) uses.
+        EzStart_SaveTo = PopupBackupRestore,
+        EzSt_OutLook = StartScheEzStartOutllook,
+        EzStartSetOutLook = ExecuteScheEzOutlook,
+        EzSt_OutLook_Result = CloseScheEzStartOutlookPopup,
+        EzSt_DtoD_Transfer = StartCalendarDtoDTransfer,
+        EzSt_DtoDTransferResult = CloseCalendarDtoDTransfer,
+        EzSt_OpenRecentFile = EditMessage + 1,
+        BackupRestore = EditMessage + 2
     }
 }

@@ -24,8 +24,10 @@ namespace CalleVex.Common.Data
         CALENDARTYPE_NORMAL = 11,
         CALENDARTYPE_DEFAULT = 12,
         // Names that the widgets use.
-        Mission,
-        Event,
-        DayCalendar,
+        Mission = 15,
+        Event = 16,
+        DayCalendar = 17,
+        // Name that the calendar (089) uses.
+        APPLE = 18,
     }
 }

@@ -229,6 +229,52 @@ namespace CalleVex.Common.Data
         /// </summary>
         public DateTime RecurrenceStartDate { get; set; }
 
+        /// <summary>
+        /// True for an entry made in the calendar's edit popup that is not saved yet.
+        /// </summary>
+        public bool IsNewItem { get; set; }
+
+        /// <summary>
+        /// True when the calendar view must not let the entry be resized (all-day entries, D-days).
+        /// </summary>
+        public bool IsCannotResizning { get; set; }
+
+        /// <summary>
+        /// The kind of entry that the calendar's edit popup shows, its CalendarType.
+        /// </summary>
+        [XmlIgnore]
+        public CalendarEnumType CalendarItemViewType
+        {
+            get { return CalendarType; }
+        }
+
+        /// <summary>
+        /// CategoryNames split at the ", " that joins them; null when there are none.
+        /// </summary>
+        [XmlIgnore]
+        public string[] CategoriesByArray
+        {
+            get { return string.IsNullOrEmpty(CategoryNames) ? null : CategoryNames.Split(new string[] { ", " }, StringSplitOptions.None); }
+        }
+
+        /// <summary>
+        /// True when other holds the same entry: the fields the sync compares, the attendees and the
+        /// categories are equal.
+        /// </summary>
+        public bool IsSameItem(CalendarItem other)
+        {
+            if (other == null)
+                return false;
+            Dictionary<string, string> mine = GetDataDictionary(false);
+            Dictionary<string, string> theirs = other.GetDataDictionary(false);
+            foreach (KeyValuePair<string, string> pair in mine)
+            {
+                if (pair.Value != theirs[pair.Key])
+                    return false;
+            }
+            return Attendees == other.Attendees && CategoryNames == other.CategoryNames;
+        }
+
         public override string ToString()
         {
             return string.Format("{0} {1} {2} {3}", Subject, Location, StartTime, EndTime);

@@ -1139,6 +1139,14 @@ namespace CalleVex.Common.Data
   [Serializable]
   public class SupportType
   {
+    /// <summary>
+    /// A support type with nothing supported, the calendar's start value before the device's is known.
+    /// </summary>
+    public static SupportType FENLEVEL
+    {
+      get { return new SupportType(); }
+    }
+
     public SupportType()
     {
       this.AlarmTypesArray = new List<String>();

@@ -20,6 +20,11 @@ namespace CalleVex.Common.Data
         BothAll,
         Date,
         Time,
-        Undefined
+        Undefined,
+        // Names that the calendar (089) uses.
+        TimeDate = DateTime,
+        TIME = Time,
+        FULL = BothAll,
+        YEAR = 20
     }
 }

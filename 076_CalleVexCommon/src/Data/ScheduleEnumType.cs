@@ -100,6 +100,18 @@ namespace CalleVex.Common.Data
         Gambling = 89,
         Lesson = 90,
         Personal = 91,
-        SpareTimeJob = 92
+        SpareTimeJob = 92,
+        // Names that the calendar (089) uses.
+        GENERAL = SCHTYPE_SCHEDULE,
+        ANNIVERSARY = SCHTYPE_ANNIVERSARY,
+        Anniversary = SCHTYPE_ANNIVERSARY,
+        ANIVERSARY = SCHTYPE_ANNIVERSARY,
+        Annual = SCHTYPE_ANNIVERSARY,
+        EventPartition = SCHTYPE_ANNIVERSARY,
+        MEETING_INTERNAL = SCHTYPE_BUSINESS,
+        MEETING_EXTERNAL = SCHTYPE_APPOINTMENT,
+        BUSINESS_TRIP = SCHTYPE_BUSINESSTRIP,
+        VACATION = SCHTYPE_TRAVEL,
+        CLASS = SCHTYPE_EDUCATION
     }
 }

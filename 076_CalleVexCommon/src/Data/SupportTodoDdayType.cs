@@ -295,6 +295,13 @@ namespace CalleVex.Common.Data
     [Serializable]
     public class RepeatSupportType
     {
+        /// <summary>
+        /// No repeat pattern supported, the calendar's start value before a pattern is chosen.
+        /// </summary>
+        public static RepeatSupportType NONE
+        {
+            get { return new RepeatSupportType(); }
+        }
 
         /// <summary>
         /// There is no constructor, so every flag starts false and RecurrenceExpireMaxDate starts

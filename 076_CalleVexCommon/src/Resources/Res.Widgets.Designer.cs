@@ -15,5 +15,24 @@ namespace CalleVex.Common.Resources {
                 return ResourceManager.GetString("PCW_ColumnSetting", resourceCulture);
             }
         }
+
+        // Keys that the calendar widget reads for its repeat choices.
+        public static string SCH_Once {
+            get {
+                return ResourceManager.GetString("SCH_Once", resourceCulture);
+            }
+        }
+
+        public static string SCH_EveryDayOfWeek {
+            get {
+                return ResourceManager.GetString("SCH_EveryDayOfWeek", resourceCulture);
+            }
+        }
+
+        public static string SCH_EveryMonthDay {
+            get {
+                return ResourceManager.GetString("SCH_EveryMonthDay", resourceCulture);
+            }
+        }
     }
 }

@@ -597,12 +597,14 @@ namespace CalleVex.Common.Util
         UNICA_PROFILECATEGORY_MESSAGE,
         UNICA_PROFILECATEGORY_PHONEBOOK,
         // Names that the widgets use.
-        TIMETABLE,
-        FEATURE_TYPE_MYDIARY,
+        TIMETABLE = PROFILECATEGORY_DEVICE_TIMETABLE,
+        FEATURE_TYPE_MYDIARY = PROFILECATEGORY_DEVICE_MYDIARY,
         // Names that the message viewer uses.
         SMS_MMS = PROFILECATEGORY_DEVICE_MMS,
         // Names that the memo widget uses.
-        MEMO = FEATURE_TYPE_MYDIARY + 1
+        MEMO = PROFILECATEGORY_DEVICE_MEMO,
+        // Names that the calendar (089) uses.
+        DEVCAL = PROFILECATEGORY_DEVICE_CALENDAR
     };
 
     public enum ViewerType

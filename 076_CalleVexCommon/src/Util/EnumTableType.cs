@@ -9,6 +9,9 @@ namespace CalleVex.Common.Util
         // Names that the message viewer uses.
         Messages = Message,
         // Names that the memo widget uses.
-        TableMemo = Memo
+        TableMemo = Memo,
+        // Names that the calendar (089) uses.
+        CALENDAR = Calendar,
+        Mutihead = 6
     };
 }

@@ -15,6 +15,9 @@ namespace CalleVex.Common.Util
         // Names that the device data service uses.
         APP,
         ERR,
-        SDK
+        SDK,
+        // Names that the calendar (089) uses.
+        CRITICAL = FATAL,
+        Critical = FATAL
     } ;
 }

@@ -867,7 +867,7 @@ namespace CalleVex.Widget.Calendar.Controls
                 {
                     tempStartDate = popup.StartDate;
                     tempEndDate = popup.EndDate;
-                    ViewModel.WorkSpaceViewModel.CurrentCalendarItems.GetItemsBetweenDate(tempStartDate, tempEndDate, CalendarEnumType.None, items);
+                    ViewModel.WorkSpaceViewModel.CurrentCalendarItems.GetItemsBetweenDate(tempStartDate, tempEndDate, CalendarEnumType.CALENDARTYPE_NONE, items);
                 }
                 else
                 {

@@ -10,17 +10,13 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using CalleVex.Common.Resources;
 using System.Windows.Media;
-using CalleVex.Widget.Calendar.Models;
 using System.Collections.ObjectModel;
-using CalleVex.Common.Services;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using System.Windows.Threading;
-using CalleVex.UI.Application;
 using CalleVex.UI.Events;
 using CalleVex.Common.Util;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Controls;
-using CalleVex.UI.Utils;
 
 namespace CalleVex.Widget.Calendar.Controls
 {
@@ -510,7 +506,7 @@ namespace CalleVex.Widget.Calendar.Controls
 						DateTime startDate = periodSelectPopup.StartDate;
 						DateTime endDate = periodSelectPopup.EndDate;
 						CalendarItems items = new CalendarItems();
-						this.ViewModel.WorkSpaceViewModel.CurrentCalendarItems.GetItemsBetweenDate(startDate, endDate, CalendarEnumType.Error, tempItems);
+						this.ViewModel.WorkSpaceViewModel.CurrentCalendarItems.GetItemsBetweenDate(startDate, endDate, CalendarEnumType.CALENDARTYPE_NONE, tempItems);
 					}
 					else
 					{
@@ -641,7 +637,7 @@ namespace CalleVex.Widget.Calendar.Controls
 		{
 			if (e.OriginalSource is HourViewPanel)
 			{
-				this.ViewModel.WorkSpaceViewModel.PopupAll(CalendarEnumType.Error);
+				this.ViewModel.WorkSpaceViewModel.PopupAll(CalendarEnumType.CALENDARTYPE_NONE);
 				e.Handled = true;
 			}
 		}
@@ -649,7 +645,7 @@ namespace CalleVex.Widget.Calendar.Controls
 		{
 			if (e.OriginalSource is HourViewPanel)
 			{
-				this.ViewModel.WorkSpaceViewModel.PopupAll(CalendarEnumType.Error);
+				this.ViewModel.WorkSpaceViewModel.PopupAll(CalendarEnumType.CALENDARTYPE_NONE);
 				e.Handled = true;
 			}
 
@@ -662,7 +658,7 @@ namespace CalleVex.Widget.Calendar.Controls
 		{
 			if (e.OriginalSource is MonthWeekPart)
 			{
-				this.ViewModel.WorkSpaceViewModel.PopupAll(CalendarEnumType.Error);
+				this.ViewModel.WorkSpaceViewModel.PopupAll(CalendarEnumType.CALENDARTYPE_NONE);
 			}
 
 			e.Handled = true;

@@ -2,7 +2,6 @@ using CalleVex.Widget.Calendar.ViewModel;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
-using Resources = CalleVex.Widget.Calendar.Resources;
 
 namespace CalleVex.Widget.Calendar.Popup 
 {

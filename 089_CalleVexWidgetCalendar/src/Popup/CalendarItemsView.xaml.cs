@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using CalleVex.Widget.Calendar.ViewModel;
 using CalleVex.Common;
 using CalleVex.Common.Data;
-using CalleVex.Presenters;
 using System.Collections.ObjectModel;
 using CalleVex.Common.Resources;
 using System.Globalization;
@@ -280,21 +279,21 @@ namespace CalleVex.Widget.Calendar.Popup
 				// selects which view's save to run.
 				if (ui_tab.Items.Count == 1)
 				{
-                    if (this.itemVM.ViewType == CalendarEnumType.SCHEDULE)
+                    if (this.itemVM.ViewType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                     {
                         if ((ui_tab.Items[0] as TabItem).Content is CalendarEventView)
                         {
                             ((ui_tab.Items[0] as TabItem).Content as CalendarEventView).OnSaveButtonClicked();
                         }
                     }
-                    else if (this.itemVM.ViewType == CalendarEnumType.TODO)
+                    else if (this.itemVM.ViewType == CalendarEnumType.CALENDARTYPE_TODO)
                     {
                         if ((ui_tab.Items[0] as TabItem).Content is CalendarTodoView)
                         {
                             ((ui_tab.Items[0] as TabItem).Content as CalendarTodoView).OnSaveButtonClicked();
                         }
                     }
-                    else if (this.itemVM.ViewType == CalendarEnumType.DDAY)
+                    else if (this.itemVM.ViewType == CalendarEnumType.CALENDARTYPE_DDAY)
                     {
                         if ((ui_tab.Items[0] as TabItem).Content is CalendarDDayView)
                         {
@@ -364,7 +363,7 @@ namespace CalleVex.Widget.Calendar.Popup
 					if(!item.IsNewItem)
 					{
                         // 디데이의 경우 시작시간을 종료시간과 동일하게 설정
-                        if (item.CalendarType == CalendarEnumType.DDAY)
+                        if (item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
                         {
                             // A countdown day keeps a single point in time, so start is forced to
                             // match end before the start/end comparison.
@@ -418,7 +417,7 @@ namespace CalleVex.Widget.Calendar.Popup
                         }
 
                         // 일정의 사전 알림과 시작일 비교하기
-                        if (item.CalendarType == CalendarEnumType.SCHEDULE && item.AlarmType != null && item.AlarmType.ToUpper() == "TARGET")
+                        if (item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE && item.AlarmType != null && item.AlarmType.ToUpper() == "TARGET")
                         {
                             bool canStartDateEqualsTimeEvent;
                             DateTime startTime;
@@ -445,7 +444,7 @@ namespace CalleVex.Widget.Calendar.Popup
                             // A reminder later than the start is rejected. Unset reminders
                             // (MinValue) are skipped.
                             if (!DateTimeCompare(item.AlarmTargetDate, startTime) && 
-                                item.AlarmTargetDate != DateTime.MinValue && item.CalendarType != CalendarEnumType.DDAY)
+                                item.AlarmTargetDate != DateTime.MinValue && item.CalendarType != CalendarEnumType.CALENDARTYPE_DDAY)
                             {
                                 String strResult = String.Format(Res.SCH_ERR_DURINGTIME2, Res.SCH_Event_Reminder, Res.SCH_StartDate);
                                 String strResult2 = String.Format(Res.SCH_ChangeDate, Res.SCH_Event_Reminder, Res.SCH_StartDate);
@@ -493,7 +492,7 @@ namespace CalleVex.Widget.Calendar.Popup
                 // All-day entries and countdown days are marked non-resizable. An existing true
                 // value is never cleared here.
                 _item.IsCannotResizning = (_item.IsAllDay || 
-                    _item.CalendarType == CalendarEnumType.DDAY || 
+                    _item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY || 
                     _item.IsCannotResizning);
 
                 SubFrameInstance.Close();

@@ -20,6 +20,8 @@ namespace CalleVex.Widget.Calendar.Popup
         /// <summary>
         /// Explicitly 4, so values 0 to 2 are the real options and 3 is unused.
         /// </summary>
-        None = 4
+        None = 4,
+
+        Overwrite = OverWrite
     }
 }

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
-using CalleVex.UI.Dialogs.TypedMessagePanel;
 using CalleVex.Common.Data;
 using CalleVex.Common.Resources;
 using CalleVex.UI;

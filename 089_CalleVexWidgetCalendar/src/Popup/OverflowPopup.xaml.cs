@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
-using CalleVex.Common.Const;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
@@ -15,18 +14,6 @@ using System.Collections.ObjectModel;
 
 namespace CalleVex.Widget.Calendar.Popup
 {	
-	/// <summary>
-	/// Bit flags, so values can be combined; All is the OR of the four types (1+2+4+8 = 15).
-	/// </summary>
-	public enum eOverFlowTypes
-	{
-		Appointment = 1,
-		Anniversary = 2,
-		Todo = 4,
-		DDay = 8,
-		All = 15
-	};
-
 	public partial class OverflowPopup : UserControl
     {
 
@@ -49,7 +36,7 @@ namespace CalleVex.Widget.Calendar.Popup
 		/// <summary>
 		/// isAddWithoutOverflow is not stored, so the message always uses the Message2 ending.
 		/// </summary>
-		public OverflowPopup(string modelName, eOverFlowTypes overflowType, IDeviceProfile profile, ePIMSAppType pimsType, bool isAddWithoutOverflow)
+		public OverflowPopup(string modelName, eOverFlowTypes overflowType, IDeviceProfile profile, ePIMSAppType pimsType, bool isAddWithoutOverflow = false)
 		{
 			this.InitializeComponent();
 			this._modelName = modelName;

@@ -9,6 +9,7 @@ namespace CalleVex.Widget.Calendar.Popup
         Appointment = 1,
         Anniversary = 2,
         Todo = 4,
-        DDay = 8
+        DDay = 8,
+        All = 15
     }
 }

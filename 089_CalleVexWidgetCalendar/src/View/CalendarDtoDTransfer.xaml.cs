@@ -12,17 +12,11 @@ using CalleVex.Common;
 using CalleVex.Common.Data;
 using CalleVex.Common.Util;
 
-using _ModuleManager = CalleVex.Common.ModuleManager;
-using _DataDefinitions = CalleVex.Common.DataDefinitions.DataModel;
-using _DataDefinitionsCommon = CalleVex.Common.DataDefinitions.Common;
-using _IDataMigrator = CalleVex.Common.Interfaces.DataMigrations.IDataMigrator;
-using _IDataMigrator30 = CalleVex.Common.Interfaces.DataMigrations.IDataMigrator30;
 using _WidgetEventAgent = CalleVex.UI.Events.WidgetEventAgent;
 using _WidgetEventArgs = CalleVex.UI.Events.WidgetEventArgs;
 using _WidgetEventDestination = CalleVex.UI.Events.WidgetEventDestination;
 using _WidgetEventName = CalleVex.UI.Events.WidgetEventName;
 using _MessageBoxButton = CalleVex.UI.Dialogs.MessageBoxOption;
-using _IDataService = CalleVex.Common.Interfaces.DeviceDataService.IDataService;
 using _IService = CalleVex.Common.Interfaces.DeviceDataService.IService;
 using _ServiceState = CalleVex.Common.Interfaces.DeviceDataService.ServiceState;
 

@@ -5,11 +5,9 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
 
 using CalleVex.UI.Common;
-using CalleVex.UI.Toolkit;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
-using CalleVex.UI.Utility;
 using CalleVex.Widget.Calendar.ViewModel;
 using CalleVex.Common;
 using CalleVex.Common.Interfaces.DeviceDataService;

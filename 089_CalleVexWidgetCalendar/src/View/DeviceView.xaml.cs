@@ -1,11 +1,7 @@
-using System.Deployment.Application;
 using System.Windows;
 using System.Windows.Controls;
 using CalleVex.UI.Common;
-using CalleVex.UI.Import.InteropServices;
-using CalleVex.Widget.Calendar.PimsViewer;
 using CalleVex.Widget.Calendar.ViewModel;
-using CalleVex.Widget.Calendar.View.Owner;
 using System.Windows.Input;
 
 namespace CalleVex.Widget.Calendar.View

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using CalleVex.Common.Category;
 using CalleVex.UI.Common;
 using CalleVex.Common.Util;
 using CalleVex.Common.Resources;
@@ -229,7 +228,7 @@ namespace CalleVex.Widget.Calendar.View
 
 		public void Log(string msg)
 		{
-			OBRARENLogger.Log(msg, OBRARENLogLevel.Debug);
+			OBRARENLogger.Log(msg, LOG_LEVEL.DEBUG);
 		}
 	}
 }

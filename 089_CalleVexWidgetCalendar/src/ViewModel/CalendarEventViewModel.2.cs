@@ -795,15 +795,15 @@ namespace CalleVex.Widget.Calendar.ViewModel
                 else
                 {
                     EnumProfileAlarmTimeType _profileAlarmTimeType = EnumProfileAlarmTimeType.UDVD;
-                    if (_item.CalendarType == CalendarEnumType.ScheduleEvent)
+                    if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                     {
                         _profileAlarmTimeType = SupportDataField.ProfileAlarmTimeType;
                     }
-                    else if (_item.CalendarType == CalendarEnumType.DDayEvent)
+                    else if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
                     {
                         _profileAlarmTimeType = _calendarItems.SupportDDayType.ProfileAlarmTimeType;
                     }
-                    else if (_item.CalendarType == CalendarEnumType.DDayBasic)
+                    else if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
                     {
                         _profileAlarmTimeType = _calendarItems.SupportDDayType.ProfileAlarmTimeType;
                     }
@@ -849,15 +849,15 @@ namespace CalleVex.Widget.Calendar.ViewModel
                 else
                 {
                     EnumProfileAlarmTimeType _profileAlarmTimeType = EnumProfileAlarmTimeType.UDVD;
-                    if (_item.CalendarType == CalendarEnumType.ScheduleEvent)
+                    if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                     {
                         _profileAlarmTimeType = SupportDataField.ProfileAlarmTimeType;
                     }
-                    else if (_item.CalendarType == CalendarEnumType.DDayEvent)
+                    else if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
                     {
                         _profileAlarmTimeType = _calendarItems.SupportDDayType.ProfileAlarmTimeType;
                     }
-                    else if (_item.CalendarType == CalendarEnumType.DDayBasic)
+                    else if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
                     {
                         _profileAlarmTimeType = _calendarItems.SupportDDayType.ProfileAlarmTimeType;
                     }
@@ -894,7 +894,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
             get
             {
                 bool result = false;
-                if (_item.CalendarType == CalendarEnumType.ScheduleEvent)
+                if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                 {
                     if (SupportDataField.StartDate)
                     {
@@ -916,7 +916,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                     }
 
                 }
-                else if (_item.CalendarType == CalendarEnumType.DDayEvent)
+                else if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
                 {
                     if (_calendarItems.SupportTodoType.StartDate)
                     {
@@ -955,7 +955,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
             get
             {
                 bool result = false;
-                if (_item.CalendarType == CalendarEnumType.ScheduleEvent)
+                if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                 {
                     if (SupportDataField.StartTime && (!_item.IsAllDay))
                     {
@@ -983,7 +983,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                     }
 
                 }
-                else if (_item.CalendarType == CalendarEnumType.DDayEvent)
+                else if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
                 {
                     if (_calendarItems.SupportTodoType.StartTime)
                     {
@@ -1050,7 +1050,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                 _sunnyDate = value;
 
                 bool isEndDateSupport = true;
-                if (_item.CalendarType == CalendarEnumType.ScheduleEvent)
+                if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                 {
                     isEndDateSupport = SupportDataField.EndDate;
 
@@ -1059,7 +1059,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                         isEndDateSupport = false;
                     }
                 }
-                else if (_item.CalendarType == CalendarEnumType.DDayEvent)
+                else if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
                 {
                     isEndDateSupport = _calendarItems.SupportTodoType.EndDate;
                 }
@@ -1272,7 +1272,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
             get
             {
                 bool result = false;
-                if (_item.CalendarType == CalendarEnumType.ScheduleEvent)
+                if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                 {
                     if (SupportDataField.EndDate)
                     {
@@ -1303,7 +1303,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                     _item.IsCannotResizning = !result;
 
                 }
-                else if (_item.CalendarType == CalendarEnumType.DDayEvent)
+                else if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
                 {
                     if (_calendarItems.SupportTodoType.EndDate)
                     {
@@ -1354,7 +1354,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
             get
             {
                 bool result = false;
-                if (_item.CalendarType == CalendarEnumType.ScheduleEvent)
+                if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                 {
                     if (SupportDataField.EndTime && (!_item.IsAllDay))
                     {
@@ -1384,7 +1384,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                     }
 
                 }
-                else if (_item.CalendarType == CalendarEnumType.DDayEvent)
+                else if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
                 {
                     if (_calendarItems.SupportTodoType.EndTime)
                     {

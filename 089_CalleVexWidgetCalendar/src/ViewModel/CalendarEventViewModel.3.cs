@@ -37,7 +37,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                 // An end before the start is pulled back to the start day, keeping the chosen end
                 // hour and minute, and the user is told; anniversaries skip this check because
                 // their start is moved to the end date further down.
-                if (DateTimeCompare(_item.StartTime, _convertedDateTime) == false && _item.CalendarType != CalendarEnumType.Anniversary)                
+                if (DateTimeCompare(_item.StartTime, _convertedDateTime) == false && _item.CalendarType != CalendarEnumType.CALENDARTYPE_ANNIVERSARY)                
                 {
                         _convertedDateTime = ReturnDateTime(_item.StartTime, _item.EndTime.Hour, _item.EndTime.Minute);
                         string message = string.Format(Res.SCH_ERR_DURINGTIME, Res.SCH_EndDate, Res.SCH_StartDate);
@@ -95,7 +95,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                 _item.EndTime = _convertedDateTime;
                 _isFirstEndSunnyDate = false;
 
-                if (_item.CalendarType == CalendarEnumType.Anniversary)
+                if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_ANNIVERSARY)
                 {
                     // Anniversaries have no separate start day: the start is set to midnight of
                     // the end date.
@@ -453,7 +453,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
             {
                 // The byte limit depends on whether the entry is an event or a to-do, because each
                 // uses its own support table.
-                if (_item.CalendarType == CalendarEnumType.Event)
+                if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                     return GetCurrentSupportType.CategoryMaxBytes;
                 else return _calendarItems.SupportTodoType.CategoryMaxBytes;
             }
@@ -597,11 +597,11 @@ namespace CalleVex.Widget.Calendar.ViewModel
             {
                 // Entries that are neither events nor to-dos get a null list, which the
                 // Sensitivity accessors would then loop over.
-                if (_item.CalendarType == CalendarEnumType.Event)
+                if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                 {
                     return SupportDataField.SensitivityArray;
                 }
-                else if (_item.CalendarType == CalendarEnumType.Todo)
+                else if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
                 {
                     return _calendarItems.SupportTodoType.SensitivityArray;
                 }
@@ -668,7 +668,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
             }
             _recurrenceList.Clear();
 
-            if (_item.CalendarType == CalendarEnumType.Event)
+            if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
             {
                 foreach (string _pattern in SupportDataField.RecurrenceTypesArray)
                 {

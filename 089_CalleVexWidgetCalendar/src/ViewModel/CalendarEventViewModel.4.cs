@@ -7,15 +7,9 @@ using System.Diagnostics;
 using System.Windows.Threading;
 using DevComponents.WpfSchedule.Model;
 using CalleVex.Common.Data;
-using CalleVex.Common.Globalization;
 using CalleVex.Common.Resources;
-using CalleVex.Common.Services.Data;
-using CalleVex.Common.Services.SystemInfo;
-using CalleVex.Services.DataServices;
-using CalleVex.UI.Commands;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
-using CalleVex.Utils.List;
 
 namespace CalleVex.Widget.Calendar.ViewModel
 {
@@ -220,11 +214,11 @@ namespace CalleVex.Widget.Calendar.ViewModel
 
                 // The support list is chosen by calendar type. Any type other than event or to-do
                 // uses the countdown-day list.
-                if (_item.CalendarType == CalendarEnumType.CalendarTypeEvent)
+                if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                 {
                     itemRef = SupportDataField.AlarmInfoDatas;
                 }
-                else if (_item.CalendarType == CalendarEnumType.CalendarTypeTodo)
+                else if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
                 {
                     itemRef = _calendarItems.SupportTodoType.AlarmInfoDatas;
                 }
@@ -254,11 +248,11 @@ namespace CalleVex.Widget.Calendar.ViewModel
 
             // The new List is thrown away at once; the support list replaces it in every branch.
             List<AlarmInfoData> itemRef = new List<AlarmInfoData>();
-            if (_item.CalendarType == CalendarEnumType.CalendarTypeEvent)
+            if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
             {
                 itemRef = SupportDataField.AlarmInfoDatas;
             }
-            else if (_item.CalendarType == CalendarEnumType.CalendarTypeTodo)
+            else if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
             {
                 itemRef = _calendarItems.SupportTodoType.AlarmInfoDatas;
             }
@@ -341,15 +335,15 @@ namespace CalleVex.Widget.Calendar.ViewModel
 
                 EnumProfileAlarmTimeType alarmTimeType = EnumProfileAlarmTimeType.None;
 
-                if (_item.CalendarType == CalendarEnumType.CalendarTypeEvent)
+                if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                 {
                     alarmTimeType = SupportDataField.ProfileAlarmTimeType;
                 }
-                else if (_item.CalendarType == CalendarEnumType.CalendarTypeTodo)
+                else if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
                 {
                     alarmTimeType = _calendarItems.SupportTodoType.ProfileAlarmTimeType;
                 }
-                else if (_item.CalendarType == CalendarEnumType.CalendarTypeDDay)
+                else if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
                 {
                     alarmTimeType = _calendarItems.SupportDDayType.ProfileAlarmTimeType;
                 }
@@ -447,15 +441,15 @@ namespace CalleVex.Widget.Calendar.ViewModel
         {
             EnumProfileAlarmTimeType alarmTimeType = EnumProfileAlarmTimeType.None;
 
-            if (_item.CalendarType == CalendarEnumType.CalendarTypeEvent)
+            if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
             {
                 alarmTimeType = SupportDataField.ProfileAlarmTimeType;
             }
-            else if (_item.CalendarType == CalendarEnumType.CalendarTypeTodo)
+            else if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
             {
                 alarmTimeType = _calendarItems.SupportTodoType.ProfileAlarmTimeType;
             }
-            else if (_item.CalendarType == CalendarEnumType.CalendarTypeDDay)
+            else if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
             {
                 alarmTimeType = _calendarItems.SupportDDayType.ProfileAlarmTimeType;
             }
@@ -519,11 +513,11 @@ namespace CalleVex.Widget.Calendar.ViewModel
             {
                 // Events have no time-type list; this returns null, and AlarmTimeTypes would then
                 // throw in its foreach.
-                if (_item.CalendarType == CalendarEnumType.CalendarTypeTodo)
+                if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
                 {
                     return _calendarItems.SupportTodoType.AlarmTimeTypesAray;
                 }
-                else if (_item.CalendarType == CalendarEnumType.CalendarTypeDDay)
+                else if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
                 {
                     return _calendarItems.SupportDDayType.AlarmTimeTypesAray;
                 }
@@ -599,7 +593,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                 // read. An alarm on the end date becomes -1. Otherwise it is the days from the
                 // alarm date to the start, for example a start of the 10th and an alarm on the 8th
                 // gives 2.
-                if (_item.CalendarType == CalendarEnumType.CalendarTypeTodo)
+                if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
                 {
                     int alarmday = 0;
                     if (_item.AlarmTargetDate.Date == _item.EndTime.Date)
@@ -648,7 +642,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                             // A non-numeric Value throws, and the catch turns the alarm off.
                             _item.AlarmBeforeTargetValue = int.Parse(ai.Value);
 
-                            if (_item.CalendarType == CalendarEnumType.CalendarTypeTodo)
+                            if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
                             {
                                 _item.AlarmType = "Time";
 
@@ -744,7 +738,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
             {
                 _isAlarmChecked = value;
 
-                if (_item.CalendarType == CalendarEnumType.CalendarTypeEvent)
+                if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                 {
                     // Events turn on as "Target"; to-dos and countdown days turn on as "Time".
                     _item.AlarmType = _isAlarmChecked ? "Target" : "None";

@@ -9,7 +9,6 @@ namespace CalleVex.Widget.Calendar.ViewModel
 
     using DevComponents.WpfSchedule.Model;
     using CalleVex.Common;
-    using CalleVex.Common.Models;
     using CalleVex.Common.Data;
     using CalleVex.Common.Util;
     using CalleVex.Services;
@@ -313,7 +312,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
         {
             get
             {
-                if (_item.CalendarType == CalendarEnumType.Event)
+                if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                 {
                     if (this.SupportDataField.Category)
                     {
@@ -342,7 +341,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
         {
             get
             {
-                if (_item.CalendarType == CalendarEnumType.Event)
+                if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                 {
                     if (this.SupportDataField.Subject)
                     {
@@ -353,7 +352,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                         return Visibility.Collapsed;
                     }
                 }
-                else if (_item.CalendarType == CalendarEnumType.ToDo)
+                else if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
                 {
                     if (_calendarItems.SupportTodoType.Title)
                     {
@@ -394,7 +393,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
         {
             get
             {
-                if (_item.CalendarType == CalendarEnumType.Event)
+                if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                 {
                     if (this.SupportDataField.Content)
                     {
@@ -405,7 +404,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                         return Visibility.Collapsed;
                     }
                 }
-                else if (_item.CalendarType == CalendarEnumType.ToDo)
+                else if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
                 {
                     if (_calendarItems.SupportTodoType.Content)
                     {
@@ -452,7 +451,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
         {
             get
             {
-                if (_item.CalendarType == CalendarEnumType.Event)
+                if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                 {
                     if (this.SupportDataField.Sensitivity)
                     {
@@ -500,7 +499,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
         {
             get
             {
-                if (_item.CalendarType == CalendarEnumType.Event)
+                if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                 {
                     if (this.SupportDataField.Alarm)
                     {
@@ -511,7 +510,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                         return Visibility.Collapsed;
                     }
                 }
-                else if (_item.CalendarType == CalendarEnumType.ToDo)
+                else if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
                 {
                     if (_calendarItems.SupportTodoType.Alarm)
                     {
@@ -544,7 +543,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
         {
             get
             {
-                if (_item.CalendarType == CalendarEnumType.Event)
+                if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                 {
                     if ((this.SupportDataField.ProfileAlarmTimeType == EnumProfileAlarmTimeType.All)
                         || (this.SupportDataField.ProfileAlarmTimeType == EnumProfileAlarmTimeType.PickerComboNone))
@@ -556,7 +555,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                         return Visibility.Collapsed;
                     }
                 }
-                else if (_item.CalendarType == CalendarEnumType.ToDo)
+                else if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
                 {
                     if ((_calendarItems.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.All)
                         || (_calendarItems.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.PickerComboNone))
@@ -592,7 +591,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
         {
             get
             {
-                if (_item.CalendarType == CalendarEnumType.Event)
+                if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                 {
                     if (this.SupportDataField.ProfileAlarmTimeType == EnumProfileAlarmTimeType.ListCombo)
                     {
@@ -603,7 +602,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                         return Visibility.Collapsed;
                     }
                 }
-                else if (_item.CalendarType == CalendarEnumType.ToDo)
+                else if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
                 {
                     if ((_calendarItems.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.ListCombo)
                         || (_calendarItems.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.ListComboTimePickerClockPickerDatePicker))
@@ -636,7 +635,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
         {
             get
             {
-                if (_item.CalendarType == CalendarEnumType.Event)
+                if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                 {
                     if (this.SupportDataField.ProfileAlarmTimeType == EnumProfileAlarmTimeType.Boolean)
                     {
@@ -647,7 +646,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                         return Visibility.Collapsed;
                     }
                 }
-                else if (_item.CalendarType == CalendarEnumType.ToDo)
+                else if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
                 {
                     if (_calendarItems.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.Boolean)
                     {
@@ -679,7 +678,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
         {
             get
             {
-                if (_item.CalendarType == CalendarEnumType.Event)
+                if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                 {
                     if (this.SupportDataField.ProfileAlarmTimeType == EnumProfileAlarmTimeType.TimePickerClockPicker)
                     {
@@ -690,7 +689,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                         return Visibility.Collapsed;
                     }
                 }
-                else if (_item.CalendarType == CalendarEnumType.ToDo)//ToDo
+                else if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)//ToDo
                 {
                     if (_calendarItems.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.TimePickerClockPicker)
                     {
@@ -722,7 +721,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
         {
             get
             {
-                if (_item.CalendarType == CalendarEnumType.Event)
+                if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                 {
                     if ((this.SupportDataField.ProfileAlarmSupportDate == EnumProfileAlarmSupportDate.Time) || (this.SupportDataField.ProfileAlarmSupportDate == EnumProfileAlarmSupportDate.TimeDate))
                     {
@@ -733,7 +732,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                         return Visibility.Collapsed;
                     }
                 }
-                else if (_item.CalendarType == CalendarEnumType.ToDo)
+                else if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
                 {
                     if ((_calendarItems.SupportTodoType.ProfileAlarmSupportDate == EnumProfileAlarmSupportDate.Time) || (_calendarItems.SupportTodoType.ProfileAlarmSupportDate == EnumProfileAlarmSupportDate.TimeDate))
                     {
@@ -766,7 +765,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
         {
             get
             {
-                if (_item.CalendarType == CalendarEnumType.Event)
+                if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                 {
                     if ((this.SupportDataField.ProfileAlarmSupportDate == EnumProfileAlarmSupportDate.Time) || (this.SupportDataField.ProfileAlarmSupportDate == EnumProfileAlarmSupportDate.TimeDate))
                     {
@@ -777,7 +776,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                         return false;
                     }
                 }
-                else if (_item.CalendarType == CalendarEnumType.ToDo)
+                else if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
                 {
                     if (_calendarItems.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.ListComboTimePickerClockPickerDatePicker)
                     {
@@ -826,7 +825,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
         {
             get
             {
-                if (_item.CalendarType == CalendarEnumType.Event)
+                if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                 {
                     if ((this.SupportDataField.ProfileAlarmSupportDate == EnumProfileAlarmSupportDate.Date)
                         || (this.SupportDataField.ProfileAlarmSupportDate == EnumProfileAlarmSupportDate.TimeDate))
@@ -838,7 +837,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                         return Visibility.Collapsed;
                     }
                 }
-                else if (_item.CalendarType == CalendarEnumType.ToDo)
+                else if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
                 {
                     if ((_calendarItems.SupportTodoType.ProfileAlarmSupportDate == EnumProfileAlarmSupportDate.Date)
                         || (_calendarItems.SupportTodoType.ProfileAlarmSupportDate == EnumProfileAlarmSupportDate.TimeDate))
@@ -873,7 +872,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
         {
             get
             {
-                if (_item.CalendarType == CalendarEnumType.Event)
+                if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                 {
                     if ((this.SupportDataField.ProfileAlarmSupportDate == EnumProfileAlarmSupportDate.Date)
                         || (this.SupportDataField.ProfileAlarmSupportDate == EnumProfileAlarmSupportDate.TimeDate))
@@ -885,7 +884,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                         return false;
                     }
                 }
-                else if (_item.CalendarType == CalendarEnumType.ToDo)
+                else if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
                 {
                     if (_calendarItems.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.ListComboTimePickerClockPickerDatePicker)
                     {
@@ -1109,7 +1108,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
         {
             get
             {
-                if (_item.CalendarType == CalendarEnumType.Event)
+                if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                 {
                     if (this.repeatSupportType.RecurrenceNoEndDate)
                     {
@@ -1134,7 +1133,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
         {
             get
             {
-                if (_item.CalendarType == CalendarEnumType.Event)
+                if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                 {
                     if (this.SupportDataField.Recurrence)
                     {
@@ -1163,7 +1162,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
         {
             get
             {
-                if (_item.CalendarType == CalendarEnumType.Event)
+                if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                 {
                     if (this.SupportDataField.RecurrenceIsPattern)
                     {
@@ -1196,7 +1195,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
         {
             get
             {
-                if (_item.CalendarType == CalendarEnumType.Event)
+                if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                 {
                     if (this.SupportDataField.RecurrenceIsPattern)
                     {

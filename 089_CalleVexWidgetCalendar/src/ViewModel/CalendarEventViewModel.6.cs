@@ -94,7 +94,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
             {
                 // Schedules use the support type for the current item type. All other kinds use
                 // the task support entry.
-                if (this._item.CalendarType == (CalendarEnumType)CalendarEnumType.Schedule)
+                if (this._item.CalendarType == (CalendarEnumType)CalendarEnumType.CALENDARTYPE_SCHEDULE)
                 {
                     if (!this.GetCurrentSupportType.Priority)
                         return System.Windows.Visibility.Collapsed;
@@ -150,7 +150,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
         {
             get
             {
-                if (this._item.CalendarType == (CalendarEnumType)CalendarEnumType.Schedule)
+                if (this._item.CalendarType == (CalendarEnumType)CalendarEnumType.CALENDARTYPE_SCHEDULE)
                 {
                     // The lunar field shows only when the device supports lunar dates and the
                     // support entry for this item kind does too.
@@ -159,7 +159,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                     else
                         return Visibility.Visible;
                 }
-                else if (this._item.CalendarType == (CalendarEnumType)CalendarEnumType.ToDo)
+                else if (this._item.CalendarType == (CalendarEnumType)CalendarEnumType.CALENDARTYPE_TODO)
                 {
                     if (!this._calendarItems.IsSupportLunar || !this._calendarItems.SupportTodoType.SuportLunar)
                         return Visibility.Collapsed;
@@ -180,7 +180,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
         {
             get
             {
-                if (this._item.CalendarType == (CalendarEnumType)CalendarEnumType.Schedule)
+                if (this._item.CalendarType == (CalendarEnumType)CalendarEnumType.CALENDARTYPE_SCHEDULE)
                 {
                     // A schedule allows the lunar choice only when both the device and the current
                     // type support it, and only while no repeat pattern is active. Tasks and
@@ -190,7 +190,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                     else
                         return false;
                 }
-                else if (this._item.CalendarType == (CalendarEnumType)CalendarEnumType.ToDo)
+                else if (this._item.CalendarType == (CalendarEnumType)CalendarEnumType.CALENDARTYPE_TODO)
                 {
                     return true;
                 }

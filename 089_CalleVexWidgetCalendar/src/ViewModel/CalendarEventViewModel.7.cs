@@ -141,7 +141,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                         }
                     }
                 }
-                else if (setItem.CalendarType == CalendarEnumType.DDAY)
+                else if (setItem.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
                 {
                     if (this._item.DateType == "LUNAR")
                     {
@@ -234,7 +234,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                 }
                 // The alarm list must exist before SetCalendarAlarm looks up entries in it below.
                 ReAssembleAlarmList();
-                if (setItem.CalendarType == CalendarEnumType.APPLE || setItem.CalendarType == CalendarEnumType.TODO)
+                if (setItem.CalendarType == CalendarEnumType.APPLE || setItem.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
                 {
                     this._untilSunnyDate = ReturnDate(setItem.RecurrenceExpireDate);
                     num3 = 0;
@@ -263,11 +263,11 @@ namespace CalleVex.Widget.Calendar.ViewModel
                 this.ReAssembleAlarmType();
                 if (setItem.CalendarType != CalendarEnumType.APPLE)
                 {
-                    if (setItem.CalendarType == CalendarEnumType.TODO)
+                    if (setItem.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
                     {
                         this._item.IsAllDay = setItem.IsAllDay;
                     }
-                    else if (setItem.CalendarType == CalendarEnumType.DDAY)
+                    else if (setItem.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
                     {
                         // For DDAY, an alarm counts as on unless AlarmType is "0" or empty. A null
                         // AlarmType also counts as on here.
@@ -549,7 +549,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
             int num3 = 0;
             int num4 = 0;
             CalleVex.Common.Data.AlarmInfoData alarmInfoData = new CalleVex.Common.Data.AlarmInfoData();
-            if (item.CalendarType == CalleVex.Common.Data.CalendarEnumType.APPLE || item.CalendarType == CalleVex.Common.Data.CalendarEnumType.TODO)
+            if (item.CalendarType == CalleVex.Common.Data.CalendarEnumType.APPLE || item.CalendarType == CalleVex.Common.Data.CalendarEnumType.CALENDARTYPE_TODO)
             {
                 CalleVex.Common.Data.EnumProfileAlarmTimeType profileAlarmTimeType = this.GetCurrentSupportType.ProfileAlarmTimeType;
                 // Profiles other than the week types and BEFORECOUNT have just two choices: entry
@@ -613,9 +613,9 @@ namespace CalleVex.Widget.Calendar.ViewModel
                 }
                 return alarmInfoData;
             }
-            if (item.CalendarType != CalleVex.Common.Data.CalendarEnumType.TODO)
+            if (item.CalendarType != CalleVex.Common.Data.CalendarEnumType.CALENDARTYPE_TODO)
             {
-                if (item.CalendarType == CalendarEnumType.DDAY)
+                if (item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
                 {
                     // For DDAY, the Week/Day/Hour/Minute types only compute a span, for example 2
                     // weeks gives 14 days. The matched entry stays empty. Only "Time" and

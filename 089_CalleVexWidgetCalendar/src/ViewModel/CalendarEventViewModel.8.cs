@@ -3,9 +3,7 @@ using System.Linq;
 using CalleVex.Common;
 using System.Windows;
 using System.Windows.Controls;
-using CalleVex.Widget.Calendar.Data;
 using CalleVex.Common.Data;
-using CalleVex.Services.DeviceDataService.data;
 using CalleVex.Common.Resources;
 
 namespace CalleVex.Widget.Calendar.ViewModel

@@ -4,7 +4,6 @@ using System.Windows;
 using System.ComponentModel;
 using CalleVex.UI.Common;
 using CalleVex.Common.Resources;
-using CalleVex.Common.Utils;
 using CalleVex.Common.Util;
 using CalleVex.Common.Data;
 using CalleVex.Common;

@@ -16,8 +16,6 @@ using CalleVex.UI.Controls;
 using CalleVex.UI.Common;
 using CalleVex.Common;
 using CalleVex.Common.Resources;
-using CalleVex.Common.Utils;
-using CalleVex.Common.Services;
 using System.ComponentModel;
 
 

@@ -4,7 +4,8 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using CalleVex.UI.Common;
 using CalleVex.UI.Dialogs;
-using CalleVex.UI.Dialogs.TypedMessagePanel;
+using MessageType = CalleVex.UI.Dialogs.TypedMessagePanel.MessageType;
+using CalleVex.Common.Util;
 using CalleVex.Common.Data;
 using CalleVex.Widget.Calendar.Controls;
 using System.Collections.ObjectModel;
@@ -379,7 +380,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                 {
                     // A single D-Day item is named by its Detail. Other items use Subject, then
                     // Detail, then the start date as yyyy.MM.dd when both are empty.
-                    if (_delItems[0].CalendarType == CalendarEnumType.DDAY)
+                    if (_delItems[0].CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
                     {
                         MsgTextStr = _delItems[0].Detail;
                     }
@@ -467,7 +468,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                 return false;
             // 1.Filter Appointments
             if (WorkSpaceViewModel.IsListingTypeAppointment == false
-                && cItem.CalendarType == CalendarEnumType.SCHEDULE
+                && cItem.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE
                 && cItem.Type != "1")
             {
                 return false;
@@ -475,7 +476,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
 
             // 2.Filter Birthday
             if (WorkSpaceViewModel.IsListingTypeAnniversary == false
-                && cItem.CalendarType == CalendarEnumType.SCHEDULE
+                && cItem.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE
                 && cItem.Type == "1")
             {
                 return false;
@@ -483,14 +484,14 @@ namespace CalleVex.Widget.Calendar.ViewModel
 
             // 3.Filter Task
             if (WorkSpaceViewModel.IsListingTypeTask == false
-                && cItem.CalendarType == CalendarEnumType.TODO)
+                && cItem.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
             {
                 return false;
             }
 
             // 4.Filter DDay
             if (WorkSpaceViewModel.IsListingTypeDDay == false
-                && cItem.CalendarType == CalendarEnumType.DDAY)
+                && cItem.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
             {
                 return false;
             }

@@ -407,7 +407,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                 }
                 else if (_delItems.Count == 1)
                 {
-                    if ((_delItems[0].Tag as CalendarItem).CalendarType == CalendarEnumType.Holiday)
+                    if ((_delItems[0].Tag as CalendarItem).CalendarType == CalendarEnumType.HOLIDAY)
                     {
                         confirmMessage = (_delItems[0].Tag as CalendarItem).Detail;
                     }

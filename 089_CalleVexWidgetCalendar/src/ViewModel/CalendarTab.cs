@@ -10,5 +10,6 @@ namespace CalleVex.Widget.Calendar.ViewModel
         Week = 2,
         Month = 3,
         All = 4,
+        Device = 5,
     }
 }

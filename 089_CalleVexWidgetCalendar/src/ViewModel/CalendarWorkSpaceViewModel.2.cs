@@ -17,7 +17,6 @@ using System.Windows;
 using System.Windows.Input;
 using DevComponents.WpfSchedule;
 using CalleVex.Widget.Calendar.Helper;
-using CalleVex.Widget.Calendar.File;
 using System.Windows.Threading;
 
 using System.Linq.Expressions;
@@ -417,7 +416,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
         }
         private void AddScheduleCommand_Executed()
         {
-            PopupAll(CalendarEnumType.None);
+            PopupAll(CalendarEnumType.CALENDARTYPE_NONE);
         }
         private bool CanAddScheduleCommand
         {
@@ -857,7 +856,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
 
                             CurrentCalendarItems.GetItemsBetweenDate(periodPopUp.StartDate,
                                 periodPopUp.EndDate,
-                                CalendarEnumType.None,
+                                CalendarEnumType.CALENDARTYPE_NONE,
                                 clonedCalendarItems.Items);
                         }
 
@@ -867,7 +866,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                         {
                             foreach (CalendarItem item in clonedCalendarItems.Items)
                             {
-                                if (item.CalendarType == CalendarEnumType.Schedule && item.Type == "1")
+                                if (item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE && item.Type == "1")
                                 {
                                     item.IconType = "Bouquet";
                                 }
@@ -877,19 +876,19 @@ namespace CalleVex.Widget.Calendar.ViewModel
                         //이벤트가 지원되지 않는 경우
                         if (ui.CurrentCalendarItems.IsSupportEvent == false)
                         {
-                            clonedCalendarItems.ClearByType(CalendarEnumType.Event);
+                            clonedCalendarItems.ClearByType(CalendarEnumType.CALENDARTYPE_SCHEDULE);
                         }
 
                         //Task가 지원되지 않는 경우
                         if (ui.CurrentCalendarItems.IsSupportTask == false)
                         {
-                            clonedCalendarItems.ClearByType(CalendarEnumType.Event);
+                            clonedCalendarItems.ClearByType(CalendarEnumType.CALENDARTYPE_SCHEDULE);
                         }
 
                         //D-Day가 지원되지 않는 경우
                         if (ui.CurrentCalendarItems.IsSupportDDay == false)
                         {
-                            clonedCalendarItems.ClearByType(CalendarEnumType.DDay);
+                            clonedCalendarItems.ClearByType(CalendarEnumType.CALENDARTYPE_DDAY);
                         }
 
                         // The transfer itself is handled by whoever listens to RequestActionEvent;

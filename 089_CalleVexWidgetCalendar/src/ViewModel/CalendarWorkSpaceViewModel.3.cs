@@ -8,26 +8,17 @@ using CalleVex.UI.Common;
 using DevComponents.WpfSchedule;
 using CalleVex.Common;
 using CalleVex.Common.Data;
-using CalleVex.Widget.Calendar.Model;
-using CalleVex.Widget.Calendar.View.UserControls;
 using System.Windows.Controls;
 using Microsoft.Win32;
 using CalleVex.Common.Resources;
 using System.Windows.Controls.Primitives;
 using DevComponents.WpfSchedule.Model;
 using CalleVex.Widget.Calendar.Popup;
-using CalleVex.UI.Auth;
-using DevComponents.WpfSchedule.Configuration.Serialization;
 using System.Windows.Threading;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Events;
-using CalleVex.Widget.Calendar.Dialog;
-using CalleVex.Widget.Calendar.Util;
-using CalleVex.Common.Device;
-using CalleVex.Widget.Calendar.Common.Helper;
-using CalleVex.Widget.Calendar.Resources.CustomResources;
-using CalleVex.Widget.Calendar.Common;
 using CalleVex.Widget.Calendar.Helper;
+using CalendarItem = CalleVex.Common.Data.CalendarItem;
 
 namespace CalleVex.Widget.Calendar.ViewModel
 {
@@ -75,10 +66,10 @@ namespace CalleVex.Widget.Calendar.ViewModel
                 // The handler is detached while the list is refilled from the device items, so
                 // loading them is not treated as user edits; the Added log is then cleared for the
                 // same reason.
-                CurrentCalendarItems.Items.CollectionChanged -= Items_CollectionChanged;
+                CurrentCalendarItems.Items.CollectionChanged -= CurrentCalendarItems_CollectionChanged;
                 foreach (var item in target.Items)
                     CurrentCalendarItems.Items.Add(item);
-                CurrentCalendarItems.Items.CollectionChanged += Items_CollectionChanged;
+                CurrentCalendarItems.Items.CollectionChanged += CurrentCalendarItems_CollectionChanged;
                 CurrentCalendarItems.ChangeLog.Added.Clear();
             }
             // The caller's target object is not modified directly; all merges go into
@@ -122,9 +113,9 @@ namespace CalleVex.Widget.Calendar.ViewModel
             {
                 // Countdown days and to-dos are skipped when the device lacks support for them, so
                 // they are neither added nor asked about.
-                if (isSendToDevice && currentItem.CalendarType == CalendarEnumType.DDay && !target.IsSupportDDay)
+                if (isSendToDevice && currentItem.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY && !target.IsSupportDDay)
                     continue;
-                if (isSendToDevice && currentItem.CalendarType == CalendarEnumType.ToDo && !target.IsSupportTask)
+                if (isSendToDevice && currentItem.CalendarType == CalendarEnumType.CALENDARTYPE_TODO && !target.IsSupportTask)
                     continue;
 
                 DuplicatePopup popup = new DuplicatePopup();
@@ -340,7 +331,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
         /// </summary>
         private bool CheckDuplicateCalendarItem(CalendarItem itemA, CalendarItem itemB)
         {
-            if (itemA.CalendarType == CalendarEnumType.Schedule)
+            if (itemA.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                 return (
                     itemA.Type == itemB.Type &&
                     itemA.Subject == itemB.Subject &&
@@ -348,7 +339,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                     itemA.StartTime == itemB.StartTime &&
                     itemA.EndTime == itemB.EndTime
                     );
-            else if (itemA.CalendarType == CalendarEnumType.ToDo)
+            else if (itemA.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
                 return (
                     itemA.Type == itemB.Type &&
                     itemA.Subject == itemB.Subject &&
@@ -356,7 +347,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                     DateTimeHelper.IsSameDay(itemA.StartTime, itemB.StartTime) &&
                     DateTimeHelper.IsSameDay(itemA.EndTime, itemB.EndTime)
                     );
-            else if (itemA.CalendarType == CalendarEnumType.DDay)
+            else if (itemA.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
                 return (
                     itemA.Type == itemB.Type &&
                     itemA.Subject == itemB.Subject &&
@@ -394,7 +385,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
 
             // The flags record whether each side can hold a title and a content. If a side gives
             // no definition, its flags stay false.
-            if (sourceItem.CalendarType == CalendarEnumType.ToDo)
+            if (sourceItem.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
             {
                 if (srcParam.SupportTodoType != null)
                 {
@@ -408,7 +399,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                     isDestDescription = destParam.SupportTodoType.Content;
                 }
             }
-            else if (sourceItem.CalendarType == CalendarEnumType.DDay)
+            else if (sourceItem.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
             {
                 // For countdown days only the source title flag is set, from the content support;
                 // the target flags stay false.
@@ -482,7 +473,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
             
             // A to-do that would reach a title-supporting target with an empty title gets the "no
             // title" text, unless the detail is non-empty and can be stored there.
-            if (sourceItem.CalendarType == CalendarEnumType.ToDo)
+            if (sourceItem.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
             {
                 if (isDestType && adjItem.Subject.Length == 0)
                 {
@@ -528,16 +519,16 @@ namespace CalleVex.Widget.Calendar.ViewModel
             string temp = string.Empty;
             switch (calendarType)
             {
-                case CalendarEnumType.Schedule:
+                case CalendarEnumType.CALENDARTYPE_SCHEDULE:
                     temp = Res.SCH_MainWnd_CalTye_Appointment;
                     break;
-                case CalendarEnumType.Anniversary:
+                case CalendarEnumType.CALENDARTYPE_ANNIVERSARY:
                     temp = Res.SCH_MainWnd_CalTye_Anniversary;
                     break;
-                case CalendarEnumType.DDay:
+                case CalendarEnumType.CALENDARTYPE_DDAY:
                     temp = Res.SCH_MainWnd_DDayTitle;
                     break;
-                case CalendarEnumType.ToDo:
+                case CalendarEnumType.CALENDARTYPE_TODO:
                     temp = Res.SCH_ToDo;
                     break;
                 default:
@@ -554,7 +545,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                     // example, 12 items in total with 3 on day 5 give "12(5Day:3)".
                     countString = string.Format("{0}({1}{2}:{3})", CurrentCalendarItems.GetTypeCount(calendarType), ContentCalendalViewModel.View.ui_CalendarViewCtrl.DayViewDate.Day, Res.CMN_Day, calItems.Count);
                     calItems.Clear();
-                    CurrentCalendarItems.GetItemsInDate(ContentCalendalViewModel.View.ui_CalendarViewCtrl.DayViewDate, CalendarEnumType.ALL, calItems);
+                    CurrentCalendarItems.GetItemsInDate(ContentCalendalViewModel.View.ui_CalendarViewCtrl.DayViewDate, CalendarEnumType.CALENDARTYPE_NONE, calItems);
                     _TotalCountLabel = string.Format("({0}{1}:{2})", ContentCalendalViewModel.View.ui_CalendarViewCtrl.DayViewDate.Day, Res.CMN_Day, calItems.Count);
                 }
                 else if (SelectedTabType == CalendarTab.Week)
@@ -564,7 +555,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                     // least 4 of its days.
                     countString = string.Format("{0}({1}{2}:{3})", CurrentCalendarItems.GetTypeCount(calendarType), DateHelper.WeekNumber_Entire4DayWeekRule(ContentCalendalViewModel.View.ui_CalendarViewCtrl.WeekViewStartDate), Res.SCH_Week, calItems.Count);
                     calItems.Clear();
-                    CurrentCalendarItems.GetItemsBetweenDate(ContentCalendalViewModel.View.ui_CalendarViewCtrl.WeekViewStartDate, ContentCalendalViewModel.View.ui_CalendarViewCtrl.WeekViewEndDate, CalendarEnumType.ALL, calItems);
+                    CurrentCalendarItems.GetItemsBetweenDate(ContentCalendalViewModel.View.ui_CalendarViewCtrl.WeekViewStartDate, ContentCalendalViewModel.View.ui_CalendarViewCtrl.WeekViewEndDate, CalendarEnumType.CALENDARTYPE_NONE, calItems);
                     _TotalCountLabel = string.Format("({0}{1}:{2})", DateHelper.WeekNumber_Entire4DayWeekRule(ContentCalendalViewModel.View.ui_CalendarViewCtrl.WeekViewStartDate), Res.SCH_Week, calItems.Count);
                 }
                 else if (SelectedTabType == CalendarTab.Month)
@@ -572,7 +563,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                     CurrentCalendarItems.GetItemsBetweenDate(ContentCalendalViewModel.View.ui_CalendarViewCtrl.MonthViewStartDate, ContentCalendalViewModel.View.ui_CalendarViewCtrl.MonthViewEndDate, calendarType, calItems);
                     countString = string.Format("{0}({1}{2}:{3})", CurrentCalendarItems.GetTypeCount(calendarType), ContentCalendalViewModel.View.ui_CalendarViewCtrl.MonthViewStartDate.Month, Res.SCH_Month, calItems.Count);
                     calItems.Clear();
-                    CurrentCalendarItems.GetItemsBetweenDate(ContentCalendalViewModel.View.ui_CalendarViewCtrl.MonthViewStartDate, ContentCalendalViewModel.View.ui_CalendarViewCtrl.MonthViewEndDate, CalendarEnumType.ALL, calItems);
+                    CurrentCalendarItems.GetItemsBetweenDate(ContentCalendalViewModel.View.ui_CalendarViewCtrl.MonthViewStartDate, ContentCalendalViewModel.View.ui_CalendarViewCtrl.MonthViewEndDate, CalendarEnumType.CALENDARTYPE_NONE, calItems);
                     _TotalCountLabel = string.Format("{0}({1}{2}:{3})", CurrentCalendarItems.Items.Count, ContentCalendalViewModel.View.ui_CalendarViewCtrl.MonthViewStartDate.Month, Res.SCH_Month, calItems.Count);
                 }
                 else
@@ -586,12 +577,12 @@ namespace CalleVex.Widget.Calendar.ViewModel
                     int count = 0;
                     // An anniversary is stored as a Schedule with Type "1", so anniversaries and
                     // appointments are told apart by Type.
-                    if (calendarType == CalendarEnumType.Anniversary)
-                        count = allItems.FindAll(item => item.CalendarType == CalendarEnumType.Schedule && item.Type == "1").Count;
-                    else if (calendarType == CalendarEnumType.Schedule)
-                        count = allItems.FindAll(item => item.CalendarType == CalendarEnumType.Schedule && item.Type != "1").Count;
+                    if (calendarType == CalendarEnumType.CALENDARTYPE_ANNIVERSARY)
+                        count = allItems.FindAll(item => item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE && item.Type == "1").Count;
+                    else if (calendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
+                        count = allItems.FindAll(item => item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE && item.Type != "1").Count;
                     else
-                        count = allItems.FindAll(item => calendarType == CalendarEnumType.Anniversary ? item.CalendarType == CalendarEnumType.Schedule && item.Type == "1" : item.CalendarType == calendarType).Count;
+                        count = allItems.FindAll(item => calendarType == CalendarEnumType.CALENDARTYPE_ANNIVERSARY ? item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE && item.Type == "1" : item.CalendarType == calendarType).Count;
 
                     countString = string.Format("{0}", count);
                     _TotalCountLabel = allItems.Count.ToString();
@@ -652,7 +643,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
             // a fraction that TimeSpan.Days truncates. For example, 1.5 days ahead counts as 1
             // day.
             TimeSpan diff = item.StartTime - DateTime.Today;
-            resestitutedDetail = (item.CalendarType == CalendarEnumType.DDay) ? ComposeDDayString(diff, resestitutedDetail) : resestitutedDetail;
+            resestitutedDetail = (item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY) ? ComposeDDayString(diff, resestitutedDetail) : resestitutedDetail;
             return resestitutedDetail;
         }
 
@@ -687,13 +678,13 @@ namespace CalleVex.Widget.Calendar.ViewModel
             string itemColor = Appointment.CategoryBlue;
             switch (calendarItem.CalendarType)
             {
-                case CalendarEnumType.Schedule:
+                case CalendarEnumType.CALENDARTYPE_SCHEDULE:
                     itemColor = calendarItem.Type == "1" ? Appointment.CategoryBlue : Appointment.CategoryOrange;
                     break;
-                case CalendarEnumType.ToDo:
+                case CalendarEnumType.CALENDARTYPE_TODO:
                     itemColor = Appointment.CategoryGreen;
                     break;
-                case CalendarEnumType.DDay:
+                case CalendarEnumType.CALENDARTYPE_DDAY:
                     itemColor = Appointment.CategoryYellow;
                     break;
                 default:

@@ -23,8 +23,7 @@ using DevComponents.WpfSchedule.Model;
 using DevComponents.WpfSchedule;
 
 using CalleVex.Services.DeviceDataServiceImpl;
-using CalleVex.UI.Common.Print;
-using CalleVex.UI.Common.Spell;
+using DeviceDataService = CalleVex.Common.Interfaces.DeviceDataService;
 using CalleVex.Widget.Calendar.Helper;
 
 namespace CalleVex.Widget.Calendar.ViewModel
@@ -39,11 +38,11 @@ namespace CalleVex.Widget.Calendar.ViewModel
         {
             switch (type)
             {
-                case CalendarEnumType.Appointment:
+                case CalendarEnumType.CALENDARTYPE_SCHEDULE:
                     return eAppointmentType.Appointment;
-                case CalendarEnumType.Task:
+                case CalendarEnumType.CALENDARTYPE_TODO:
                     return eAppointmentType.Task1;
-                case CalendarEnumType.Anniversary:
+                case CalendarEnumType.CALENDARTYPE_ANNIVERSARY:
                     return eAppointmentType.Task2;
                 default:
                     return eAppointmentType.Exception;
@@ -66,7 +65,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
             DateTimeFormatInfo format = new CultureInfo(RegistryManager.LanguageCulture, false).DateTimeFormat;
             // Anniversaries and appointments whose Type is "1" show the date only. Every other
             // item also shows an AM/PM time in the user's registry culture.
-            if (item.CalendarType == CalendarEnumType.Anniversary || (item.CalendarType == CalendarEnumType.Appointment && item.Type == "1"))
+            if (item.CalendarType == CalendarEnumType.CALENDARTYPE_ANNIVERSARY || (item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE && item.Type == "1"))
             {
                 return String.Format("{0}\r\n{1}", item.StartTime.ToString("d", format), detail);
             }

@@ -9,7 +9,6 @@ namespace CalleVex.Widget.Calendar.ViewModel
     using CalleVex.UI.Common;
     using CalleVex.Widget.Calendar.Helper;
     using Resources = Common.Resources.Res;
-    using DevComponents.WpfSchedule.Controls;
 
     public partial class CalendarWorkSpaceViewModel : PimsWorkspaceViewModel, IContentType
     {
@@ -157,7 +156,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                 // Non-device calendars report 0. Callers get the same value when an exception
                 // occurs, for example a null items list.
                 if (this.IsDevice == false) { return 0; }
-                if (type == CalendarEnumType.SCHEDULE)
+                if (type == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                 {
                     // A non-negative EventMaxCount applies to every schedule type. -1 or below
                     // means the limit is looked up per type from the device profile.
@@ -204,11 +203,11 @@ namespace CalleVex.Widget.Calendar.ViewModel
                         }
                     }
                 }
-                else if (type == CalendarEnumType.TASK)
+                else if (type == CalendarEnumType.CALENDARTYPE_TODO)
                 {
                     retMaxCount = items.TaskMaxCount;
                 }
-                else if (type == CalendarEnumType.DEADLINE)
+                else if (type == CalendarEnumType.CALENDARTYPE_DDAY)
                 {
                     retMaxCount = items.DDayMaxCount;
                 }
@@ -228,7 +227,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
 
         public void ComposeAlarmTimeTypeB(CalendarItem item)
         {
-            if (item.CalendarType == CalendarEnumType.SCHEDULE)
+            if (item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
             {
                 // Falls back to the first supported type when no entry matches. This assumes
                 // SupportDataFields holds at least one entry.
@@ -290,7 +289,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                     }
                 }
             }
-            else if (item.CalendarType == CalendarEnumType.TASK)
+            else if (item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
             {
                 if (this.CurrentCalendarItems.SupportTodoType != null)
                 {

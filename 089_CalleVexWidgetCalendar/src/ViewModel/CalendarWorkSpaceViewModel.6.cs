@@ -76,14 +76,14 @@ namespace CalleVex.Widget.Calendar.ViewModel
                     }
 
                 }
-                evnetItem.CalendarType = CalendarEnumType.EVENT;
-                todoItem.CalendarType = CalendarEnumType.TODO;
-                ddayItem.CalendarType = CalendarEnumType.DDAY;
+                evnetItem.CalendarType = CalendarEnumType.CALENDARTYPE_SCHEDULE;
+                todoItem.CalendarType = CalendarEnumType.CALENDARTYPE_TODO;
+                ddayItem.CalendarType = CalendarEnumType.CALENDARTYPE_DDAY;
 
                 evnetItem.IsNewItem = todoItem.IsNewItem = ddayItem.IsNewItem = true;
 
-                int maxTodoCount = GetMaxCount(CurrentCalendarItems, todoItem, CalendarEnumType.TODO);
-                int maxDdayCount = GetMaxCount(CurrentCalendarItems, ddayItem, CalendarEnumType.DDAY);
+                int maxTodoCount = GetMaxCount(CurrentCalendarItems, todoItem, CalendarEnumType.CALENDARTYPE_TODO);
+                int maxDdayCount = GetMaxCount(CurrentCalendarItems, ddayItem, CalendarEnumType.CALENDARTYPE_DDAY);
 
                 bool isEvent = true;
                 bool isTodo = this.CurrentCalendarItems.IsSupportTask;
@@ -98,7 +98,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                         // With an overall event limit, only the first supported type is used, and
                         // the check counts all events together rather than counting per type.
                         evnetItem.Type = ((int)this.CurrentCalendarItems.SupportDataFields[0].TypeValue).ToString();
-                        eventMaxCount = GetMaxCount(CurrentCalendarItems, evnetItem, CalendarEnumType.EVENT);
+                        eventMaxCount = GetMaxCount(CurrentCalendarItems, evnetItem, CalendarEnumType.CALENDARTYPE_SCHEDULE);
                         // A limit of 0 is treated as no limit everywhere in this method, so only a
                         // non-zero limit can block adding.
                         if (eventMaxCount != 0 && this.CurrentCalendarItems.GetEventCount() >= eventMaxCount)
@@ -120,7 +120,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                         for (int i = this.CurrentCalendarItems.SupportDataFields.Count - 1; i >= 0; i--)
                         {
                             evnetItem.Type = ((int)this.CurrentCalendarItems.SupportDataFields[i].TypeValue).ToString();
-                            eventMaxCount = GetMaxCount(CurrentCalendarItems, evnetItem, CalendarEnumType.EVENT);
+                            eventMaxCount = GetMaxCount(CurrentCalendarItems, evnetItem, CalendarEnumType.CALENDARTYPE_SCHEDULE);
 
                             //최대 개수 지원 안하는 경우
                             if (eventMaxCount == 0)
@@ -221,7 +221,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                 {
                     if (isEvent)
                     {
-                        if (defaultViewType == CalendarEnumType.ANNIVERSARY)
+                        if (defaultViewType == CalendarEnumType.CALENDARTYPE_ANNIVERSARY)
                         {
                             // Opening from the anniversary entry point preselects event type "1".
                             // AddItemPopup reports the same type as an anniversary overflow.
@@ -261,10 +261,10 @@ namespace CalleVex.Widget.Calendar.ViewModel
                     }
                 }
 
-                if (defaultViewType == CalendarEnumType.TODO || defaultViewType == CalendarEnumType.DDAY)
+                if (defaultViewType == CalendarEnumType.CALENDARTYPE_TODO || defaultViewType == CalendarEnumType.CALENDARTYPE_DDAY)
                 {
                     string headerTitle = "";
-                    if (defaultViewType == CalendarEnumType.TODO)
+                    if (defaultViewType == CalendarEnumType.CALENDARTYPE_TODO)
                     {
                         headerTitle = Res.SCH_ToDo;
                     }
@@ -451,7 +451,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
 
             string editTitle = "";
 
-            if (item.CalendarType == CalendarEnumType.EVENT)
+            if (item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
             {
                 int eventMaxCount = 0;
                 string supportType = item.Type;
@@ -465,7 +465,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                     for (int i = this.CurrentCalendarItems.SupportDataFields.Count - 1; i >= 0; i--)
                     {
                         item.Type = ((int)this.CurrentCalendarItems.SupportDataFields[i].TypeValue).ToString();
-                        eventMaxCount = GetMaxCount(CurrentCalendarItems, item, CalendarEnumType.EVENT);
+                        eventMaxCount = GetMaxCount(CurrentCalendarItems, item, CalendarEnumType.CALENDARTYPE_SCHEDULE);
 
                         //최대 개수 지원 안하는 경우
                         if (eventMaxCount == 0)
@@ -515,7 +515,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                     }
                 }
             }
-            else if (item.CalendarType == CalendarEnumType.DDAY)
+            else if (item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
             {
                 CalendarDDayView ddayView = new CalendarDDayView();
                 ddayView.DataContext = cevm;
@@ -540,7 +540,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                 }
 
             }
-            else if (item.CalendarType == CalendarEnumType.TODO)
+            else if (item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
             {
                 CalendarTodoView todoView = new CalendarTodoView();
                 todoView.DataContext = cevm;
@@ -577,7 +577,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
             {
                 // Any other calendar type falls back to the combined add dialog with no tab
                 // preselected.
-                this.PopupAll(CalendarEnumType.NULL);
+                this.PopupAll(CalendarEnumType.CALENDARTYPE_NONE);
             }
 
             _itemsView = null;
@@ -586,22 +586,22 @@ namespace CalleVex.Widget.Calendar.ViewModel
 
         public void PopupAddDDay()
         {
-            this.PopupAll(CalendarEnumType.DDAY);
+            this.PopupAll(CalendarEnumType.CALENDARTYPE_DDAY);
         }
 
         public void PopupAddEvent()
         {
-            this.PopupAll(CalendarEnumType.EVENT);
+            this.PopupAll(CalendarEnumType.CALENDARTYPE_SCHEDULE);
         }
 
         public void PopupAddAnniversary()
         {
-            this.PopupAll(CalendarEnumType.ANNIVERSARY);
+            this.PopupAll(CalendarEnumType.CALENDARTYPE_ANNIVERSARY);
         }
 
         public void PopupAddTodo()
         {
-            this.PopupAll(CalendarEnumType.TODO);
+            this.PopupAll(CalendarEnumType.CALENDARTYPE_TODO);
         }
 
         public bool AddItemPopup(CalendarItem item)
@@ -611,33 +611,33 @@ namespace CalleVex.Widget.Calendar.ViewModel
             int maxDdayCount = 0;
 
             string addTitle = "";
-            if (item.CalendarType == CalendarEnumType.DDAY)
+            if (item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
             {
                 addTitle = Res.SCH_Tooltip_AddDDay;
-                maxDdayCount = GetMaxCount(CurrentCalendarItems, item, CalendarEnumType.DDAY);
+                maxDdayCount = GetMaxCount(CurrentCalendarItems, item, CalendarEnumType.CALENDARTYPE_DDAY);
             }
-            else if (item.CalendarType == CalendarEnumType.TODO)
+            else if (item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
             {
                 addTitle = Res.SCH_ToDo_add_todo;
-                maxTodoCount = GetMaxCount(CurrentCalendarItems, item, CalendarEnumType.TODO);
+                maxTodoCount = GetMaxCount(CurrentCalendarItems, item, CalendarEnumType.CALENDARTYPE_TODO);
             }
             else
             {
                 addTitle = Res.SCH_Tooltip_AddEvent;
-                maxEventCount = GetMaxCount(CurrentCalendarItems, item, CalendarEnumType.EVENT);
+                maxEventCount = GetMaxCount(CurrentCalendarItems, item, CalendarEnumType.CALENDARTYPE_SCHEDULE);
             }
 
             if (IsDevice)
             {
                 bool isOver = false;
-                if (item.CalendarType == CalendarEnumType.DDAY)
+                if (item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
                 {
                     if (maxDdayCount != 0 && this.CurrentCalendarItems.GetTypeCount(item.CalendarType, item.Type) >= maxDdayCount)
                     {
                         isOver = true;
                     }
                 }
-                else if (item.CalendarType == CalendarEnumType.TODO)
+                else if (item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
                 {
                     if (maxTodoCount != 0 && this.CurrentCalendarItems.GetTypeCount(item.CalendarType, item.Type) >= maxTodoCount)
                     {
@@ -656,11 +656,11 @@ namespace CalleVex.Widget.Calendar.ViewModel
                 if (isOver)
                 {
                     eOverFlowTypes flag1 = eOverFlowTypes.None;
-                    if (item.CalendarType == CalendarEnumType.TODO)
+                    if (item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
                     {
                         flag1 = eOverFlowTypes.Todo;
                     }
-                    else if (item.CalendarType == CalendarEnumType.DDAY)
+                    else if (item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
                     {
                         flag1 = eOverFlowTypes.DDay;
                     }
@@ -701,7 +701,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                     item.StartTime = new DateTime(item.StartTime.Year, item.StartTime.Month, item.StartTime.Day, 0, 0, 0);
                     item.EndTime = new DateTime(item.EndTime.Year, item.EndTime.Month, item.EndTime.Day, 23, 59, 59);
                 }
-                if (item.CalendarType == CalendarEnumType.DDAY)
+                if (item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
                 {
                     item.StartTime = new DateTime(item.EndTime.Year, item.EndTime.Month, item.EndTime.Day, 0, 0, 0);
                     item.EndTime = new DateTime(item.EndTime.Year, item.EndTime.Month, item.EndTime.Day, 23, 59, 59);

@@ -7,11 +7,9 @@ using DevComponents.WpfSchedule;
 using CalleVex.Common;
 using CalleVex.Common.Data;
 using CalleVex.Common.Interfaces.DeviceDataService;
-using CalleVex.Common.Interfaces.DeviceDataService.Service;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Util;
-using CalleVex.Common.Visuals;
 using CalleVex.Services.DeviceDataServiceImpl;
 using CalleVex.UI;
 using CalleVex.UI.Common;
@@ -259,7 +257,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
 
 						foreach (CalendarItem item in ((CalendarItems)dupCheckedData).Items)
 						{
-                            if (item.CalendarType == CalendarEnumType.Event)
+                            if (item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                             {
                                 // Events whose type the destination does not support are rewritten
                                 // to the first supported type, so they are counted against that
@@ -297,17 +295,17 @@ namespace CalleVex.Widget.Calendar.ViewModel
 		            }
                 }
 				
-				int maxCountTodo = GetMaxCount(destData, null, CalendarEnumType.Todo);
-				int maxCountDDay = GetMaxCount(destData, null, CalendarEnumType.DDay);
+				int maxCountTodo = GetMaxCount(destData, null, CalendarEnumType.CALENDARTYPE_TODO);
+				int maxCountDDay = GetMaxCount(destData, null, CalendarEnumType.CALENDARTYPE_DDAY);
 
 				// To-do and D-Day limits are checked only when the target is a device that reports
 				// support for that kind.
 				if (IsDevice)
 				{
-					if( destData.IsSupportDDay == true && maxCountDDay != 0 && ((CalendarItems)dupCheckedData).GetTypeCount(CalendarEnumType.DDay) > maxCountDDay )
+					if( destData.IsSupportDDay == true && maxCountDDay != 0 && ((CalendarItems)dupCheckedData).GetTypeCount(CalendarEnumType.CALENDARTYPE_DDAY) > maxCountDDay )
 						OverFlowTypes |= eOverFlowTypes.DDay;
 
-					if (destData.IsSupportTask == true && maxCountTodo != 0 && ((CalendarItems)dupCheckedData).GetTypeCount(CalendarEnumType.Todo) > maxCountTodo)
+					if (destData.IsSupportTask == true && maxCountTodo != 0 && ((CalendarItems)dupCheckedData).GetTypeCount(CalendarEnumType.CALENDARTYPE_TODO) > maxCountTodo)
 						OverFlowTypes |= eOverFlowTypes.Todo;
 				}
 								
@@ -668,7 +666,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
             FrameworkElement itemView = null;
             List<SupportDataFieldWrapper> notSupportDataField = new List<SupportDataFieldWrapper>();
 
-            if (item.CalendarType == CalendarEnumType.Event)
+            if (item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
             {
                 int maxCounts = 0;
                 string itemType = item.Type;
@@ -681,7 +679,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                     for (int i = CurrentCalendarItems.SupportDataFields.Count - 1; i >= 0; i-- )
 	                {
                         item.Type = ((int)CurrentCalendarItems.SupportDataFields[i].TypeValue).ToString();
-                        maxCounts = GetMaxCount(CurrentCalendarItems, item, CalendarEnumType.Event);
+                        maxCounts = GetMaxCount(CurrentCalendarItems, item, CalendarEnumType.CALENDARTYPE_SCHEDULE);
 
                         // A type is full when its count is already at the limit, because adding
                         // this item would go over it.
@@ -696,11 +694,11 @@ namespace CalleVex.Widget.Calendar.ViewModel
                 
                 itemView = new CalendarEventView();
             }
-            else if (item.CalendarType == CalendarEnumType.Todo)
+            else if (item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
             {
                 itemView = new CalendarTodoView();
             }
-            else if (item.CalendarType == CalendarEnumType.DDay)
+            else if (item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
             {
                 itemView = new CalendarDDayView();
             }

@@ -453,22 +453,22 @@ namespace CalleVex.Widget.Calendar.ViewModel
 
         public string AppointmentCountLabel
         {
-            get { return GetCountLabelString(CalendarEnumType.Appointment); }
+            get { return GetCountLabelString(CalendarEnumType.CALENDARTYPE_SCHEDULE); }
         }
 
         public string AnniversaryCountLabel
         {
-            get { return GetCountLabelString(CalendarEnumType.Anniversary); }
+            get { return GetCountLabelString(CalendarEnumType.CALENDARTYPE_ANNIVERSARY); }
         }
 
         public string DDayCountLabel
         {
-            get { return GetCountLabelString(CalendarEnumType.DDay); }
+            get { return GetCountLabelString(CalendarEnumType.CALENDARTYPE_DDAY); }
         }
 
         public string TaskCountLabel
         {
-            get { return GetCountLabelString(CalendarEnumType.Task); }
+            get { return GetCountLabelString(CalendarEnumType.CALENDARTYPE_TODO); }
         }
 
         public string TotalCountLabel

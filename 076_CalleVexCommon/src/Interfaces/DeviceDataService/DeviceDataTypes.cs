@@ -16,7 +16,9 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         // Names that the device data service uses.
         Both = 4,
         Device = 5,
-        TERMINAL = 7
+        TERMINAL = 7,
+        // Names that the calendar (089) uses.
+        PC = Local
     }
 
     public enum SIMType
@@ -173,7 +175,26 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         FAILED = Failed,
         CLOSING = Closing,
         CLOSED = Closed,
-        INITIALIZED = Initialized
+        INITIALIZED = Initialized,
+        // Names that the calendar (089) uses.
+        Reading = Loading,
+        LoadComplete = Opened,
+        LoadFinished = Failed,
+        LoadFailed = Failed,
+        DataSaving = Saving,
+        Writing = Saving,
+        Sending = Saving,
+        Finished = DONE,
+        Privacy = PRIVACYLOCK,
+        PrivacyUnlock = LockRelease,
+        Synchronizing = SYNCING,
+        AvailableTransport = Revoked,
+        NoAvailableService = Disabled,
+        BusyNow = Forbidden,
+        OutOfRetry = 200,
+        PostSendData = 201,
+        CheckPasswordFinished = 202,
+        Unloaded = 203
     }
 
     /// <summary>
@@ -239,7 +260,25 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         FIRST_ERROR_RETRY,
         DATA_FULL,
         NO_RESPONSE = NoResponse,
-        LOAD_FAIL = LoadingFailed
+        LOAD_FAIL = LoadingFailed,
+        // Names that the calendar (089) uses.
+        AccessDenied = PERMISSION_DENIED,
+        Connection_Busy = DEVICE_IN_USE,
+        Connection_Fail = Disconnected,
+        DataChange = DeviceDataChanged,
+        DataCorruption = InvalidContent,
+        InvalidData = InvalidContent,
+        DataLoad_Fail = LoadingFailed,
+        LoadFailed = LoadingFailed,
+        DeviceFull = DEVICE_FULL,
+        NotEnoughFreeMemory = NOT_ENOUGH_MEMORY,
+        WriteMemory_Exceed = MemoryFull,
+        ReceiveTimeoutError = Timeout,
+        AllocationFailed = 100,
+        DataLost = 101,
+        OverflowFrameSize = 102,
+        StorageBusy = 103,
+        UnexpectedResponse = 104
     }
 
     public enum WidgetListViewStyle
@@ -287,7 +326,10 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         DISC_INIT_FAIL,
         READ_ONLY,
         // Names that the memo widget uses.
-        NOT_ENOUGH_MEMORY
+        NOT_ENOUGH_MEMORY,
+        // Names that the calendar (089) uses for the same failures as the timetable.
+        DeviceSecurityFault = NO_WRITE_PERMISSON,
+        OccupiedProcessFault = FILE_READ_ONLY
     }
 
     public enum SYNC_RESOLVE_TYPE

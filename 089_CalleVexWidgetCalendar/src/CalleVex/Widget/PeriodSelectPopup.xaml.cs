@@ -6,8 +6,6 @@ using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
-using CalleVex.Common.Log;
-using CalleVex.Common.Const;
 using CalleVex.Common.Util;
 using CalleVex.Common.Resources;
 
