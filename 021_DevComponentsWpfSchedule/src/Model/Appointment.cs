@@ -202,11 +202,11 @@ namespace DevComponents.WpfSchedule.Model
             set { SetValue(ref _TimeMarkedAs, value, "TimeMarkedAs"); }
         }
 
-        private System.Windows.Media.Brush _TextColor;
+        private object _TextColor;
         /// <summary>
-        /// Gets or sets the text colour of the appointment (a colour name or #RRGGBB).
+        /// Gets or sets the text colour of the appointment: a brush, or a colour name or #RRGGBB.
         /// </summary>
-        public System.Windows.Media.Brush TextColor
+        public object TextColor
         {
             get { return _TextColor; }
             set { SetValue(ref _TextColor, value, "TextColor"); }
