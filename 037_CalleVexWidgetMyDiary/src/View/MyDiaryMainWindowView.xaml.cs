@@ -17,6 +17,7 @@ namespace CalleVex.Widget.MyDiary.View
         public MyDiaryMainWindowView()
         {
             InitializeComponent();
+            ui_tabWorkspaces.SelectionChanged += CalleVex.UI.Common.PimsWorkspaceViewModel.OnTabSelected;
         }
     }
 }

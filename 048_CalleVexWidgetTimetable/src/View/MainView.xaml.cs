@@ -17,6 +17,7 @@ namespace CalleVex.Widget.Timetable.View
         public MainView()
         {
             InitializeComponent();
+            ui_tabWorkspaces.SelectionChanged += PimsWorkspaceViewModel.OnTabSelected;
         }
     }
 }

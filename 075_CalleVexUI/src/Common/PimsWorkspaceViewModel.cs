@@ -757,6 +757,28 @@ namespace CalleVex.UI.Common
             }
         }
 
+        /// <summary>
+        /// For a widget's tab host: the workspace whose view the selected tab shows gets the
+        /// selection-changed and view-loaded calls, in the order a tab raises them.
+        /// </summary>
+        public static void OnTabSelected(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
+        {
+            System.Windows.Controls.TabControl tabs = sender as System.Windows.Controls.TabControl;
+            if (tabs == null || e.OriginalSource != tabs)
+            {
+                return;
+            }
+
+            System.Windows.Controls.TabItem tab = tabs.SelectedItem as System.Windows.Controls.TabItem;
+            FrameworkElement view = tab == null ? null : tab.Content as FrameworkElement;
+            PimsWorkspaceViewModel workspace = view == null ? null : view.DataContext as PimsWorkspaceViewModel;
+            if (workspace != null)
+            {
+                workspace.SelectionChangedCommand.Execute(null);
+                workspace.ViewLoadedCommand.Execute(null);
+            }
+        }
+
         public ICommand PasswordPopupCommand
         {
             get

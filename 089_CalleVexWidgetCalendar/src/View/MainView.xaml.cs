@@ -13,6 +13,7 @@ namespace CalleVex.Widget.Calendar.View
 		public MainView()
 		{
 			InitializeComponent();
+			ui_tabWorkspaces.SelectionChanged += CalleVex.UI.Common.PimsWorkspaceViewModel.OnTabSelected;
 		}
 
 		#endregion
