@@ -882,7 +882,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                         //Task가 지원되지 않는 경우
                         if (ui.CurrentCalendarItems.IsSupportTask == false)
                         {
-                            clonedCalendarItems.ClearByType(CalendarEnumType.CALENDARTYPE_SCHEDULE);
+                            clonedCalendarItems.ClearByType(CalendarEnumType.CALENDARTYPE_TODO);
                         }
 
                         //D-Day가 지원되지 않는 경우
