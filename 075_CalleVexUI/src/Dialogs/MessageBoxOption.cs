@@ -33,6 +33,8 @@ namespace CalleVex.UI.Dialogs
         // Names that the memo widget uses.
         // Names that the to-web dialog uses.
         OKCancle = OKCANCEL,
+        // Names that the memo widget uses.
+        // Names that the calendar (089) uses.
         Confirm = OK
     }
 }

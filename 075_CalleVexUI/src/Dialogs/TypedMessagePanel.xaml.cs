@@ -72,7 +72,12 @@ namespace CalleVex.UI.Dialogs
             INFOMATION = NORMAL,
             YesNoQuestion = QUESTION,
             // Names that the main stage's settings use.
-            Failure = ERROR
+            Failure = ERROR,
+            // Names that the calendar (089) uses.
+            Critical = ERROR,
+            TYPE_0_WARNING = WARNING,
+            Notification = NORMAL,
+            OK = NORMAL
         };
         #endregion
 

@@ -157,6 +157,11 @@ namespace CalleVex.UI.Events
         // Name that the video editor uses for itself.
         VideoEditor = Widget_VideoEditor,
         // Name that the main stage's settings use for events only the main stage takes.
-        MainOnly = MainStage
+        MainOnly = MainStage,
+        // Names that the calendar (089) uses.
+        SchedulerWidget = Widget_Calendar,
+        Calendar = Widget_Calendar,
+        EzSync = DeviceStackPannel,
+        WorkSpace = ContentTransferMonitoring + 1
     }
 }

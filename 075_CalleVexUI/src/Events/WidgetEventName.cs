@@ -302,6 +302,15 @@ namespace CalleVex.UI.Events
         // Names that the main stage's settings use: the settings window's own event and the
         // update start, on which the main stage closes and runs the update agent.
         PopupSettingWindow = PopupSettingWidget,
-        UpdateStart = MaintstageCloseAndUpdateStart
+        UpdateStart = MaintstageCloseAndUpdateStart,
+        // Names that the calendar (089) uses.
+        EzStart_SaveTo = PopupBackupRestore,
+        EzSt_OutLook = StartScheEzStartOutllook,
+        EzStartSetOutLook = ExecuteScheEzOutlook,
+        EzSt_OutLook_Result = CloseScheEzStartOutlookPopup,
+        EzSt_DtoD_Transfer = StartCalendarDtoDTransfer,
+        EzSt_DtoDTransferResult = CloseCalendarDtoDTransfer,
+        EzSt_OpenRecentFile = ASYNC_RUN_SYNCSTART_RESULT + 1,
+        BackupRestore = ASYNC_RUN_SYNCSTART_RESULT + 2
     }
 }

@@ -17,6 +17,9 @@ namespace CalleVex.Common.Util
         ERR,
         SDK,
         // Name that the video player uses.
-        DBG = DEBUG
+        DBG = DEBUG,
+        // Names that the calendar (089) uses.
+        CRITICAL = FATAL,
+        Critical = FATAL
     } ;
 }
