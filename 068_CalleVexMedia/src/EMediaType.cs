@@ -257,6 +257,9 @@ namespace CalleVex.Media
         PictureBurst = MT_UNKNOWN,
         MEDIA_TYPE_ALL_EX = MT_UNKNOWN,
         MEDIA_TYPE_ALL_MOVIE = MT_UNKNOWN,
+        // Names that the main stage's settings use.
+        IMAGE = MT_PHOTO,
+        NONE = MT_UNKNOWN,
         // Names that the music player uses: music files for its dialogs (no streamed format is
         // left out), a song handed on by another widget, and the "no codec" results of a read.
         MUSIC_FILE = MT_AUDIO,

@@ -32,7 +32,10 @@ namespace CalleVex.UI.Common
             // Names that the message viewer uses.
             CloseWorkspaceResponse,
             SaveFile,
-            CHANGE_SERVICE = ChangeService }
+            CHANGE_SERVICE = ChangeService,
+            // Names that the calendar (089) uses.
+            LoadFileToDevice = SaveFile + 1,
+            SetAccountService }
 
         public enum ModeType
         { None, Normal, EasyStart, UnitTest }
@@ -136,6 +139,14 @@ namespace CalleVex.UI.Common
         }
 
         protected IService PrevService { get; set; }
+
+        /// <summary>
+        /// The content view model that this workspace's view shows; null until content is loaded.
+        /// </summary>
+        public virtual ViewModelBase RefViewModel
+        {
+            get { return null; }
+        }
 
         /// <summary>
         /// The service whose data the screen shows. The setter has several rules. Null is ignored
@@ -743,6 +754,28 @@ namespace CalleVex.UI.Common
                 }
 
                 return _selectionChangedCommand;
+            }
+        }
+
+        /// <summary>
+        /// For a widget's tab host: the workspace whose view the selected tab shows gets the
+        /// selection-changed and view-loaded calls, in the order a tab raises them.
+        /// </summary>
+        public static void OnTabSelected(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
+        {
+            System.Windows.Controls.TabControl tabs = sender as System.Windows.Controls.TabControl;
+            if (tabs == null || e.OriginalSource != tabs)
+            {
+                return;
+            }
+
+            System.Windows.Controls.TabItem tab = tabs.SelectedItem as System.Windows.Controls.TabItem;
+            FrameworkElement view = tab == null ? null : tab.Content as FrameworkElement;
+            PimsWorkspaceViewModel workspace = view == null ? null : view.DataContext as PimsWorkspaceViewModel;
+            if (workspace != null)
+            {
+                workspace.SelectionChangedCommand.Execute(null);
+                workspace.ViewLoadedCommand.Execute(null);
             }
         }
 

@@ -71,6 +71,13 @@ namespace CalleVex.UI.Dialogs
             Exclamation = WARNING,
             INFOMATION = NORMAL,
             YesNoQuestion = QUESTION,
+            // Names that the main stage's settings use.
+            Failure = ERROR,
+            // Names that the calendar (089) uses.
+            Critical = ERROR,
+            TYPE_0_WARNING = WARNING,
+            Notification = NORMAL,
+            OK = NORMAL,
             // Name that the podcast widget uses for its yes/no question.
             IndeterminateProgress = CONFIRM
         };

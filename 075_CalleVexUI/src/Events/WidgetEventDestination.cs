@@ -156,6 +156,13 @@ namespace CalleVex.UI.Events
         VideoConvertWidgetWindow = Widget_VideoEditor,
         // Name that the video editor uses for itself.
         VideoEditor = Widget_VideoEditor,
+        // Name that the main stage's settings use for events only the main stage takes.
+        MainOnly = MainStage,
+        // Names that the calendar (089) uses.
+        SchedulerWidget = Widget_Calendar,
+        Calendar = Widget_Calendar,
+        EzSync = DeviceStackPannel,
+        WorkSpace = ContentTransferMonitoring + 1,
         // Names under which the podcast and music player widgets address the widget manager
         // (easy guide, My Computer), the players, the CD burn widget, the online shop and the
         // device list's transfers.
@@ -170,6 +177,6 @@ namespace CalleVex.UI.Events
         Broadcasting = Widget_CDBurn,
         MainContents = Widget_OnlineShop,
         // The preview that the music player tells when it starts playing; nothing listens yet.
-        PreviewWidget = ContentTransferMonitoring + 1
+        PreviewWidget = WorkSpace + 1
     }
 }

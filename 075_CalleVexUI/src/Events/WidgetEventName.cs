@@ -299,6 +299,19 @@ namespace CalleVex.UI.Events
         OpenMyComputerLibrary = PopupMyComputer,
         // Name that the video editor gives the files it is opened with.
         InitData = EditVideo,
+        // Names that the main stage's settings use: the settings window's own event and the
+        // update start, on which the main stage closes and runs the update agent.
+        PopupSettingWindow = PopupSettingWidget,
+        UpdateStart = MaintstageCloseAndUpdateStart,
+        // Names that the calendar (089) uses.
+        EzStart_SaveTo = PopupBackupRestore,
+        EzSt_OutLook = StartScheEzStartOutllook,
+        EzStartSetOutLook = ExecuteScheEzOutlook,
+        EzSt_OutLook_Result = CloseScheEzStartOutlookPopup,
+        EzSt_DtoD_Transfer = StartCalendarDtoDTransfer,
+        EzSt_DtoDTransferResult = CloseCalendarDtoDTransfer,
+        EzSt_OpenRecentFile = ASYNC_RUN_SYNCSTART_RESULT + 1,
+        BackupRestore = ASYNC_RUN_SYNCSTART_RESULT + 2,
         // Names under which the podcast and music player widgets send requests that other parts
         // send under these names: the easy guide, play in the music or video player, an album,
         // files for the CD burn widget, My Computer, the online shop, device events.
@@ -318,7 +331,7 @@ namespace CalleVex.UI.Events
         NETIVE_PLAY_EXPORTTODEVICE = DeviceFileTransfer,
         // Names that the music player alone uses: songs appended to its list, a stop request
         // and its note that it started playing.
-        APPEND_MUSIC = ASYNC_RUN_SYNCSTART_RESULT + 1,
+        APPEND_MUSIC = BackupRestore + 1,
         STOP_MUSIC,
         Play
     }
