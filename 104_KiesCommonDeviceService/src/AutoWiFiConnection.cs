@@ -10,11 +10,9 @@ using Kies.Interface.Framework;
 namespace Kies.Common.DeviceService
 {
     using System.Windows;
-    using Kies.Common.DataService.Convert;
     using Kies.Common.DeviceService.Popup;
     using Kies.Common.Util;
     using Kies.Locale.Resources;
-    using Kies.MVVM.ViewModel.Command;
     using Kies.UI.Dialogs;
 
     internal class AutoWiFiConnection : ViewModelBase, IAutoWiFiConnection

@@ -1,21 +1,13 @@
 using System;
-using Kies.Interface.Multimedia.Toolsmanager;
 using System.Management;
 using System.Collections.Generic;
-using Kies.Interface.Multimedia.Job;
 using System.Collections;
-using CDBURNCOMLib;
 using System.Windows;
 using System.Runtime.InteropServices.ComTypes;
-using Kies.Interface.Multimedia.DeviceIOManager;
-using Kies.Plugin.Multimedia.ToolsManager;
 using Kies.Locale.Resources;
 using System.Windows.Threading;
 using System.ServiceProcess;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
-using IMAPIUtilityService;
-using Kies.Plugin.Multimedia.DeviceIOManager;
-using Kies.Plugin.Multimedia.Job;
 
 namespace Kies.Common.DeviceService
 {

@@ -1,5 +1,4 @@
 using Kies.Interface.Device;
-using Kies.Interface.DeviceConst;
 using Kies.Interface.MainUI;
 using Kies.Interface.Multimedia;
 using Kies.Interface.Util;

@@ -9,14 +9,9 @@ using Kies.Interface.MainUI;
 using Kies.Interface.Device;
 using Kies.Interface.Multimedia;
 using Kies.Interface.Multimedia.Metadata;
-using Kies.Interface.DRM;
 using Kies.Common.Util;
 
-using Kies.Common.DeviceService.Multimedia;
 using Kies.Common.DeviceService.Popup;
-using Kies.Common.DeviceService.DRM;
-using Kies.Common.DeviceService.DRM.MarlinPD;
-using Kies.Common.DeviceService.DRM.MarlinMS3;
 
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 using Kies.Common.DeviceServiceLib.DeviceManagement;
@@ -835,7 +830,7 @@ namespace Kies.Common.DeviceService
         /// Per-file transfer options. Every flag defaults to false except FileVisibility, which
         /// defaults to true.
         /// </summary>
-        public class TransferToDeviceOpt
+        public partial class TransferToDeviceOpt
         {
             bool _useTaskProvider = false;
             bool _ignoreCount = false;

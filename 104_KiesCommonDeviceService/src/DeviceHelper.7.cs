@@ -5,38 +5,23 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Threading;
-using Kies.Common.Constants;
-using Kies.Common.DeviceService.DeviceManager;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
 using Kies.Common.DeviceServiceLib.DeviceManagement;
 using Kies.Common.DeviceServiceLib.FileService;
-using Kies.Common.DeviceServiceLib.Interface.DeviceConnectivity;
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 using Kies.Common.DeviceServiceLib.Interface.FileService;
-using Kies.Common.DeviceServiceLib.Interface.FirmwareUpdate;
-using Kies.Common.DeviceServiceLib.Interface.FUMO.DMClient;
-using Kies.Common.DeviceServiceLib.Interface.FUMO.FUClient;
-using Kies.Common.DeviceServiceLib.Interface.FUMO.PCSW;
 using Kies.Common.DeviceServiceLib.Util;
-using Kies.Common.DeviceServiceLib.Tile;
-using Kies.Common.DeviceManager;
-using Kies.Common.FirmwareUpdate;
 using Kies.Common.Util;
-using Kies.Common.Util.Converter;
 using Kies.Interface;
 using Kies.Interface.Device;
-using Kies.Interface.Device.FileManager;
 using Kies.Interface.MainUI;
 using Kies.Interface.Multimedia;
 using Kies.Interface.Util;
-using Kies.Interface.UI.ViewModel.Common;
 using Kies.Locale.Resources;
 using Kies.UI.Dialogs;
 using Kies.Common.Multimedia;
-using DeviceInfo = Kies.Interface.Device.DeviceInfo;
 using DeviceJobEventArgs = Kies.Interface.Device.JobEventArgs;
-using Kies.Interface.UI.ViewModel.Manager;
 
 namespace Kies.Common.DeviceService
 {
@@ -354,7 +339,7 @@ namespace Kies.Common.DeviceService
                     CallError ce = e.JobInfo.Error == DeviceJobError.NO_ERROR ? CallError.NO_ERROR : CallError.UNKNOWN;
                     CallStatus cs = CallStatus.PROGRESS;
                     double cp = provider.Current;
-                    var chi = new FileInfo_(fileJob.DstConnection, fileJob.TargetPath, string.Empty, string.Empty, 0, DateTime.Now, DateTime.Now);
+                    var chi = new FileInfo_(fileJob.DstConnection, fileJob.TargetPath, string.Empty, string.Empty, 0, DateTime.Now, DateTime.Now, false);
                     // A callback that returns false asks for the task to stop. The Abort call is
                     // queued on the dispatcher rather than made inside this progress event.
                     if (!cb(new CallbackInfo(ce, cs, e.JobInfo.ErrorMessage, cp, 100, chi, provider)))
@@ -711,15 +696,5 @@ namespace Kies.Common.DeviceService
             }
         }
 
-        /// <summary>
-        /// The stage of a device-to-device transfer, used to pick the message format in
-        /// DeviceToDeviceTaskMsg.
-        /// </summary>
-        private enum DeviceToDeviceMsgType
-        {
-            Transfer,
-            Completed,
-            Canceled
-        }
     }
 }

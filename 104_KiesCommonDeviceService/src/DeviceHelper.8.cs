@@ -5,24 +5,17 @@ using System.Windows;
 using System.Windows.Controls;
 using Kies.Interface.Device;
 using Kies.Interface.Multimedia;
-using Kies.Interface.Interface;
 using Kies.Interface.MainUI;
 using Kies.UI.Dialogs;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 using Kies.Locale.Resources;
 using Kies.Locale;
 using Kies.Interface.Util;
-using Kies.MVVM.Attributes;
-using Kies.UI.Control.Profile;
 using Kies.Common.DeviceServiceLib.Interface.FileService;
-using Kies.Common.DeviceServiceLib.Interface.DeviceService;
-using Kies.Common.DeviceServiceLib.Device;
 using Kies.Common.DeviceService;
 using System.Security.Cryptography;
 using System.Net.Cache;
-using Kies.Interface.Device.Bnr;
 using Kies.Common.Util;
-using Kies.Interface.System;
 using Kies.Common.DeviceServiceLib.FileService;
 
 
@@ -37,8 +30,8 @@ namespace Kies.Common.DeviceService
             OBRARENLogger.OutputDebugString("[dev]<DH> WriteTransferCRMLog(+)");
             switch (provider.TransferInfo.Type)
             {
-                case Kies.Interface.Device.TransferInfo.MediaType.Music:
-                case Kies.Interface.Device.TransferInfo.MediaType.Ringtone:
+                case TransferInfo.MediaType.Music:
+                case TransferInfo.MediaType.Ringtone:
                     if (provider.ToPC)
                     {
                         // Music addToPCLibary
@@ -65,7 +58,7 @@ namespace Kies.Common.DeviceService
                         }
                     }
                     break;
-                case Kies.Interface.Device.TransferInfo.MediaType.Photo:
+                case TransferInfo.MediaType.Photo:
                     if (provider.ToPC)
                     {
                         // photo addToPCLibrary
@@ -92,7 +85,7 @@ namespace Kies.Common.DeviceService
                         }
                     }
                     break;
-                case Kies.Interface.Device.TransferInfo.MediaType.Video:
+                case TransferInfo.MediaType.Video:
                     if (provider.ToPC)
                     {
                         // etc addtoPC

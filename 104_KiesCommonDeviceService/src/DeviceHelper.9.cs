@@ -12,6 +12,7 @@ using Kies.Interface.Multimedia;
 using Kies.Locale.Resources;
 using Kies.Common.Util;
 using Kies.UI.Dialogs;
+using Evvinor.UI.Dialogs;
 using System.Diagnostics;
 
 namespace Kies.Common.DeviceService

@@ -14,18 +14,13 @@ using Kies.Common.DeviceServiceLib.FileService;
 using Kies.Common.DeviceServiceLib.Interface.FileService;
 using Kies.Common.DeviceServiceLib.Util;
 using Kies.Interface.Device;
-using Kies.Interface.Multimedia.File;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
 using Kies.Interface.DeviceDataService;
 using Kies.Interface.MainUI;
 using Kies.Locale;
 using Kies.Locale.Resources;
-using Kies.EventHandlers.Settings;
 using Kies.Interface.Multimedia.Metadata;
-using Kies.Interface.Multimedia.BnR;
-using Kies.Interface.Multimedia.Player.PlayList;
 using Kies.Common.DeviceServiceLib.FirmwareUpdate.Downloader;
-using Kies.Common.Multimedia.Metafile;
 
 namespace Kies.Common.DeviceService
 {

@@ -1,14 +1,11 @@
 using System;
 using Kies.MVVM;
 using Kies.Interface.Device;
-using Kies.Interface.Message;
 using System.Windows.Input;
 using Kies.UI.Dialogs;
 using Kies.Locale.Resources;
 using System.Windows;
 using Kies.Interface.Framework;
-using Kies.Locale.Info;
-using Kies.Interface.Message;
 using Kies.Locale;
 
 namespace Kies.Common.DeviceService

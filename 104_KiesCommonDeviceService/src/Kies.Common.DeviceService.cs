@@ -12,11 +12,8 @@ using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
 
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 using Kies.Common.DeviceServiceLib.Interface.FileService;
-using Kies.Common.DeviceServiceLib.Interface.FirmwareUpdate.Common;
-using Kies.Common.DeviceServiceLib.Interface.FirmwareUpdate.Downloader;
 
 using Kies.Interface.Multimedia;
-using Kies.Interface.Multimedia.MetadataInfo;
 using Kies.Common.Util;
 
 using System.Windows;
@@ -26,11 +23,9 @@ using Kies.Common.DeviceServiceLib.Util;
 using Kies.UI.Dialogs;
 
 using Kies.Locale.Resources;
-using Kies.Interface.DeviceManagement;
 using Kies.Interface.StoreService;
 using Kies.Common.Metadata.DRM;
 
-using Kies.Common.DeviceServiceLib.Interface.PowerSaveFormat;
 
 using FileInfo_ = Kies.Interface.Device.FileInfo_;
 using IDeviceJob = Kies.Interface.Device.IDeviceJob;

@@ -35,6 +35,24 @@ namespace Kies.Interface.Device
         JOB_ERROR = Fail,
         FileNotFound = PathNotFound,
         DRM_NOT_SUPPORT = NotSupportDRMFile,
+        // Names that the device service (104) uses.
+        NoError = None,
+        NO_ERROR = None,
+        Failed = Fail,
+        DEVICE_DISCONNECTED = DeviceDisconnected,
+        NotEnoughSpace = NotEnoughDisk,
+        NotExist = PathNotFound,
+        NotSupportedFile = NotSupported,
+        DeviceError = Unexpected,
+        Cancel_Current = 0x7100,
+        DisableOperation = 0x7101,
+        MessageBoxDisableOperation = DisableOperation,
+        FILE_TRANSFER_UNAVAILABLE = 0x7102,
+        FailToConvert = 0x7103,
+        NO_RESPONSE_FROM_DEVICE = 0x7104,
+        NoDeviceSupport = 0x7105,
+        NoRightError = 0x7106,
+        WRITE_PROTECTION_ENABLED = Protected,
 	};
 
     /*
@@ -61,6 +79,12 @@ namespace Kies.Interface.Device
         COMPLETED = Done,
         CANCELED = Canceled,
         FAILED = AbnormalTerminated,
+        // Names that the device service (104) uses.
+        ERROR = AbnormalTerminated,
+        End = Done,
+        Stop = Interrupted,
+        UserCanceled = Canceled,
+        ROLLBACK = 7,
     };
 
     /// <summary>

@@ -662,6 +662,9 @@ namespace Kies.Interface.Device {
 		All = 0xFF,
 		// Names that the file service part (105) uses for the members above.
 		RECURSIVE = Recursive,
+		// Names that the device service (104) uses.
+		Null = None,
+		FileOnly = 1 << 12,
 	}
 
 	/// <summary>
@@ -689,6 +692,9 @@ namespace Kies.Interface.Device {
 		FUNCTION_LEVEL_LOCK = FunctionLock,
 		// Names that the device data service (024/107) uses.
 		LOCK_INFO_ENABLED = Locked,
+		// Names that the device service (104) uses.
+		Normal = NOT_LOCKED,
+		On = LOCKED,
 	}
 
 	/// <summary>
@@ -702,7 +708,12 @@ namespace Kies.Interface.Device {
 		None = 2,   // None event
 		Success = 3,	//success
 		PasswordNoty = 4,	// wrong password
-		CountOver = 5,	// too many wrong tries
+		CountOver = 5,	// too many wrong tries,
+		// Names that the device service (104) uses.
+		OK = Success,
+		ERROR = Fail,
+		INVALID_PASSWORD = PasswordNoty,
+		CANCELED = 0x7100,
 	}
 
 	/// <summary>
@@ -731,6 +742,14 @@ namespace Kies.Interface.Device {
 		UNDEFINED = None,
 		// Names that the device data service (024/107) uses.
 		LOCK_INFO_NONE = None,
+		// Names that the device service (104) uses.
+		ERROR = Error,
+		CANCELED = 0x7100,
+		FAIL_4 = 0x7101,
+		INVALID_PASSWORD = RESPONSE_WRONG_PASSWORD,
+		Locked = Lock,
+		NEW = 0x7102,
+		NO_MATCH = 0x7103,
 	}
 
 	/// <summary>
@@ -855,6 +874,9 @@ namespace Kies.Interface.Device {
 		OPENED = Opened,
 		CLOSING = Closing,
 		CLOSED = Closed,
+		// Names that the device service (104) uses.
+		CloseStarted = Closing,
+		CloseCompleted = Closed,
 	}
 
 	/// <summary>
@@ -864,7 +886,11 @@ namespace Kies.Interface.Device {
 	public enum OverrapEnum {
 		NotEqual,
 		Equal_Name,//filename
-		Equal_All,//filepath,filename
+		Equal_All,//filepath,filename,
+		// Names that the device service (104) uses.
+		New = NotEqual,
+		Same = Equal_All,
+		Overwrite = Equal_Name,
 	}
 
 	/// <summary>

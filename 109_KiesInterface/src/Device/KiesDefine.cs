@@ -131,6 +131,8 @@ namespace Kies.Interface.Device
         // Names that the device data service (024/107) uses.
         None = 8,
         Cancel = 9,
+        // Names that the device service (104) uses.
+        FILE = Transfer,
     }
 
     /// <summary>
@@ -201,6 +203,14 @@ namespace Kies.Interface.Device
         USB_DM = 33,
         Scs = 34,
         OTA = 35,
+        // Names that the device service (104) uses.
+        MSTORAGE = MASS_STORAGE,
+        MassStorage = MASS_STORAGE,
+        ACCESSORY = 0x7100,
+        External = 0x7101,
+        PHONE = 0x7102,
+        USB_BUILD_IN = 0x7103,
+        VIRTUAL = 0x7104,
     }
 
     public enum DeviceType
@@ -223,6 +233,9 @@ namespace Kies.Interface.Device
         Broadcom,
         SERIAL_DEVICE,
         Phone = PHONE,
+        // Names that the device service (104) uses.
+        Android = 0x7100,
+        PC = 0x7101,
     }
 
     public enum DeviceConnectMode
@@ -239,6 +252,11 @@ namespace Kies.Interface.Device
         UMS,
         FENLEVEL,
         MTP,
+        // Names that the device service (104) uses.
+        MS = UMS,
+        PCSync = 0x7100,
+        PC_SYNC_MODE = PCSync,
+        REMOTE = 0x7101,
     }
 
     /// <summary>
@@ -454,6 +472,23 @@ namespace Kies.Interface.Device
         FAIL = Error,
         Cancelled = Cancel,
         EndTransfer = 12,
+        // Names that the device service (104) uses.
+        COMPLETE = Complete,
+        Canceled = Cancelled,
+        Finish = Finished,
+        Metadata = MetaData,
+        OperationCompleted = Completed,
+        Renamed = Rename,
+        UNKNOWN_ERROR = Error,
+        device_working = Running,
+        job_start = START,
+        job_finish = END,
+        None = 0x7100,
+        FailToListPlaylist = 0x7101,
+        PlaylistItemDeleted = 0x7102,
+        TransferredCount = 0x7103,
+        WriteToDevice = 0x7104,
+        list_end = 0x7105,
     }
 
     /// <summary>
@@ -477,6 +512,29 @@ namespace Kies.Interface.Device
         FAIL = Fail,
         // Name that the device music plug-in (059) uses for a member above.
         NonError = Success,
+        // Names that the device service (104) uses.
+        Failed = Fail,
+        Error = Fail,
+        OPERATION_ERROR = Fail,
+        NONE = None,
+        NoError = None,
+        NO_ERROR = None,
+        AlreadyExistError = Duplicate,
+        ERR_FULL_STORAGE = NotEnoughMemory,
+        TargetMemoryFull = NotEnoughMemory,
+        FILE_NOT_FOUND_ERROR = PathNotFound,
+        Unknown = 0x7100,
+        UNKNOWN = Unknown,
+        UNKNOWN_ERROR = Unknown,
+        Device = 0x7101,
+        Disconnected = 0x7102,
+        ERR_DENIED_FROM_MODEL = 0x7103,
+        FileSize = 0x7104,
+        FreeSizeInteralError = 0x7105,
+        IllegalParameter = 0x7106,
+        MessageBox_Disable_Operation = 0x7107,
+        NotSupportedFile = 0x7108,
+        Write = 0x7109,
     }
 
     public enum EventMode
@@ -492,6 +550,13 @@ namespace Kies.Interface.Device
         EMOD_CREATED = Created,
         EMOD_DELETED = Deleted,
         EMOD_UPDATED = Updated,
+        // Names that the device service (104) uses.
+        EVENTMODE_DELETE = Deleted,
+        ADD = Created,
+        CANCEL = Canceled,
+        ListingFinished = Ended,
+        REBUILD = 0x7100,
+        TransferNotInPCFile = 0x7101,
     }
 
     /// <summary>
@@ -501,7 +566,11 @@ namespace Kies.Interface.Device
     {
         LocalSource = 0x00,
         TargetPath,
-        PUOID
+        PUOID,
+        // Names that the device service (104) uses.
+        Path = TargetPath,
+        SourcePath = LocalSource,
+        Name = 0x7100,
     }
 
     public enum ConvertPopupResult
@@ -509,7 +578,11 @@ namespace Kies.Interface.Device
         None = 0x00,
         YesConvert,
         YesSkip,
-        No
+        No,
+        // Names that the device service (104) uses.
+        NONE = None,
+        YES = YesConvert,
+        NO = No,
     }
 
     public enum AsyncCommandType

@@ -62,6 +62,8 @@ namespace Kies.Interface.Device
         ContactsLocked = 37,
         CallLogLocked = 38,
         BookmarkLocked = 39,
+        // Names that the device service (104) uses.
+        UMS = STORAGE_WRITE,
     }
 
     public enum ProfileCategory
@@ -180,6 +182,27 @@ namespace Kies.Interface.Device
         LOCAL_SMS = 86,
         // Names that the device data service (024/107) uses.
         CALENDAR = 87,
+        // Names that the device service (104) uses.
+        CATEGORY_CONTENTS_APP_RUNTIME = SupportApp,
+        CATEGORY_CONTENTS_BOOKMARK = Browsing,
+        CATEGORY_CONTENTS_CALLLOG = 0x7100,
+        CATEGORY_CONTENTS_EBOOK_NORMAL = Ebook,
+        CATEGORY_CONTENTS_EBOOK_NORMAL_MOBILEPHONE = 0x7101,
+        CATEGORY_CONTENTS_FIRMWAREUPDATE = FirmwareUpdate,
+        CATEGORY_CONTENTS_MEMO_RUNTIME = Memo,
+        CATEGORY_CONTENTS_MESSAGE = MessageManager,
+        CATEGORY_CONTENTS_MUSIC_RUNTIME = Music,
+        CATEGORY_CONTENTS_NOTE_NORMAL = SNote,
+        CATEGORY_CONTENTS_PHONEINFO = 0x7102,
+        CATEGORY_CONTENTS_PIM = Phonebook,
+        CATEGORY_CONTENTS_PIM_CALENDAR = Calendar,
+        CATEGORY_CONTENTS_PIM_MOBILEPHONE = 0x7103,
+        CATEGORY_CONTENTS_PLAYLIST = Playlist,
+        CATEGORY_CONTENTS_PODCAST = Podcast,
+        CATEGORY_CONTENTS_STORYALBUM = StoryAlbum,
+        CATEGORY_CONTENTS_SYNCML = 0x7104,
+        CATEGORY_CONTENTS_TASK = Task,
+        CATEGORY_CONTENTS_VIDEO_RUNTIME = Video,
     }
 
     /// <summary>

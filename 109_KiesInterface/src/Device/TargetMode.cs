@@ -37,6 +37,14 @@ namespace Kies.Interface.Device
         IS_BnR = 0x40,
         DISABLE_WRITE_CRM_LOG = 0x80,
         BASE_FLAG = (IS_SHOW_FAIL_MESSAGEBOX | IS_SHOW_CODEC_INSTALL),
+        // Names that the device service (104) uses.
+        UseTaskProvider = USE_TASK_PROVIDER,
+        ShowFailMsgBox = IS_SHOW_FAIL_MESSAGEBOX,
+        IsShowCodecInstall = IS_SHOW_CODEC_INSTALL,
+        IsMDGCalled = IS_MDG,
+        UseJobQueue = USE_JOB_QUEUE,
+        IsBnRCalled = IS_BnR,
+        DisableCRMLog = DISABLE_WRITE_CRM_LOG,
     }
     
     /// <summary>
@@ -75,6 +83,16 @@ namespace Kies.Interface.Device
         SkipMediaScan = 0x80000,
         Overwrite = 0x100000,
         CreateFolder = 0x200000,
+        // Names that the device service (104) uses.
+        UseTaskProvider = USE_TASK_PROVIDER,
+        ShowFailMsgBox = IS_SHOW_FAIL_MESSAGEBOX,
+        IsShowCodecInstall = IS_SHOW_CODEC_INSTALL,
+        IsBnRCalled = IS_BnR,
+        UseJobQueue = USE_JOB_QUEUE,
+        DisableCRMLog = DISABLE_WRITE_CRM_LOG,
+        DisableFileVisibility = INVISIBILITY_PLUGIN,
+        IsTempAvailVideoConvertOption = CONVERT_VIDEO_FILE,
+        IgnoreDuplication = 0x400000,
     }
 
     /// <summary>
@@ -100,6 +118,16 @@ namespace Kies.Interface.Device
         FLAG_RENAME = 0x200,
         // Names that the device data service (024/107) uses.
         None = NONE,
+        // Names that the device service (104) uses.
+        EXCLUDE_TASKPROVIDER = 0x400,
+        FORCE_SKIP = 0x800,
+        TRANSFER_FORCE_2LEVEL = 0x1000,
+        TRANSFER_FORCE_ADDTOPCLIB = 0x2000,
+        TRANSFER_FORCE_ADDTOPCLIB_ONLY = 0x4000,
+        TRANSFER_FORCE_EXECUTE_ADDTOPCLIB = 0x8000,
+        TRANSFER_MUSICPLAYER = 0x10000,
+        TRANSFER_ONLY = 0x20000,
+        TRANSFER_ONLY_DUPLCATE_DECISION = 0x40000,
     }
 
     public enum TransferSender

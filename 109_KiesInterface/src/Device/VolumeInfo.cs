@@ -43,5 +43,11 @@ namespace Kies.Interface.Device
         None = NONE,
         INTERNAL_MEMORY_VOLUME = Internal,
         EXTERNAL_STORATE_VOLUME = External,
+        // Names that the device service (104) uses.
+        Internel = Internal,
+        Internal_Storage = INTERNAL_MEMORY,
+        ExternalSDcard = External_SD_Card,
+        COMMON = 0x7100,
+        MSTORAGE = 0x7101,
     }
 }

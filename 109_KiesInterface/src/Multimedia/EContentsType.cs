@@ -38,6 +38,10 @@ namespace Kies.Interface.Multimedia
         VIDEO = Video,
         PHOTO = Photo,
         MUSIC = Music,
+        // Names that the device service (104) uses.
+        APPLICATION = App,
+        All = 0x7100,
+        _NONE = None,
     }
 
 }

@@ -60,7 +60,9 @@ namespace Kies.Interface.Sync
 	public enum MergeFlag
 	{
 		Update = 0,
-		Delete
+		Delete,
+		// Names that the device service (104) uses.
+		Create = 0x7100,
 	}
 	#endregion IFileSyncManager Interface
 }

@@ -37,5 +37,9 @@ namespace Kies.Interface.Util
 		Video = PC_Video,
 		// Name that the device music plug-in (059) uses for a member above.
 		MEDIA = Device_Music,
+		// Names that the device service (104) uses.
+		APPSTORE_ACTION = AppStore,
+		CRM_188_Transfer = Transfer,
+		UX_CLICK_ACTION = 0x7100,
 	}
 }

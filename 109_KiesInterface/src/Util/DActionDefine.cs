@@ -17,6 +17,8 @@ namespace Kies.Interface.Util
 		AllShareInstall,
 		TrayAgentRunCount,
 		WifiTrayAgentRunCount,
+		// Names that the device service (104) uses.
+		FILE = 0x7100,
 	}
 
 	public enum InstallerAction
@@ -119,7 +121,10 @@ namespace Kies.Interface.Util
 	public enum AppStoreAction
 	{
 		AppsSaveToDeviceSuccess = 1,
-		AppsSaveToDeviceFail
+		AppsSaveToDeviceFail,
+		// Names that the device service (104) uses.
+		KIES_INTERNAL_FILE_TRANSFER = AppsSaveToDeviceSuccess,
+		KIES_INTERNAL_FILE_TRANSFER_FAIL = AppsSaveToDeviceFail,
 	}
 
 	public enum PCEbookAction

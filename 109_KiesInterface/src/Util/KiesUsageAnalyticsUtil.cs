@@ -167,5 +167,18 @@ namespace Kies.Interface.Util
 		AppsSaveToDeviceFail,
 		// The conversion action that the file service part (105) counts.
 		Conv,
+		// Names that the device service (104) uses.
+		Music_Transfer_ToPCFail = MusicSaveToPCFail,
+		Music_Transfer_ToPCSuccess = MusicSaveToPCSuccess,
+		Music_Transfer_ToDeviceFail = MusicSaveToDeviceFail,
+		Music_Transfer_ToDeviceSuccess = MusicSaveToDeviceSuccess,
+		Photo_Transfer_ToPCFail = PhotoSaveToPCFail,
+		Photo_Transfer_ToPCSuccess = PhotoSaveToPCSuccess,
+		Photo_Transfer_ToDeviceFail = PhotoSaveToDeviceFail,
+		Photo_Transfer_ToDeviceSuccess = PhotoSaveToDeviceSuccess,
+		Etc_Transfer_ToPCFail = 0x7100,
+		Etc_Transfer_ToPCSuccess = 0x7101,
+		Etc_Transfer_ToDeviceFail = 0x7102,
+		Etc_Transfer_ToDeviceSuccess = 0x7103,
 	}
 }
