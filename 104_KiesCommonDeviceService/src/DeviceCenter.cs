@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Kies.Interface.Device;
@@ -17,6 +18,9 @@ using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 using Kies.Common.DeviceServiceLib.Interface.FileService;
 using Kies.Common.MediaDB;
 using Kies.Common.Util;
+using Kies.Common.DeviceService.Popup;
+using Kies.Locale.Resources;
+using Kies.UI.Dialogs;
 
 namespace Kies.Common.DeviceService
 {
@@ -264,6 +268,12 @@ namespace Kies.Common.DeviceService
 
         private void DeviceManagement_ConnectionEvent(object sender, DeviceManagementEventArgs e)
         {
+            if (e.ErrorCode == DeviceManagementErrorCode.ActiveSyncError)
+            {
+                ShowActiveSyncPopup();
+                return;
+            }
+
             IDevice device = sender as IDevice;
             if (device == null)
                 return;
@@ -313,6 +323,20 @@ namespace Kies.Common.DeviceService
             helper.IsDisConnected = true;
             if (OnDeviceDisconnected != null)
                 OnDeviceDisconnected(helper);
+        }
+
+        /// <summary>
+        /// A Windows Mobile phone needs ActiveSync (Windows Mobile Device Center), which is not
+        /// installed: the user is told so on the UI thread.
+        /// </summary>
+        private void ShowActiveSyncPopup()
+        {
+            if (Application.Current == null)
+                return;
+            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+            {
+                KiesPopupFrame.Show(Application.Current.MainWindow, new ActiveSyncPopup(), Res.MNU_Notice);
+            }));
         }
 
         public IList<IDeviceInfo> GetConnectedDeviceListAll()
