@@ -464,7 +464,7 @@ namespace Kies.Interface.Device
         Running = Progress,
         Finished = End,
         // Names that the device data service (024/107) uses.
-        Success = 10,
+        Success = 11,
         Complete = End,
         Fail = Error,
         SUCCESS = Success,
@@ -481,7 +481,7 @@ namespace Kies.Interface.Device
         Renamed = Rename,
         UNKNOWN_ERROR = Error,
         device_working = Running,
-        job_start = START,
+        job_start = Progress,
         job_finish = END,
         None = 0x7100,
         FailToListPlaylist = 0x7101,
