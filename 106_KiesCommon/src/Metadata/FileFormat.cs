@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Kies.Interface.Multimedia;
 
@@ -18,6 +19,43 @@ namespace Kies.Common.Metadata
             KiesSupportedMediaDefinitions.ImageDefinitions,
             KiesSupportedMediaDefinitions.EbookDefinitions,
         };
+
+        private static readonly EMediaType[] Kinds = new EMediaType[]
+        {
+            EMediaType.MT_AUDIO,
+            EMediaType.MT_VIDEO,
+            EMediaType.MT_PHOTO,
+            EMediaType.MT_EBOOK,
+        };
+
+        /// <summary>
+        /// One entry for each extension of the tables, in table order: its kind (MT_AUDIO,
+        /// MT_VIDEO, MT_PHOTO or MT_EBOOK) as MediaType, its own type as CodecType, and the
+        /// format name as the file dialogs' description.
+        /// </summary>
+        public IList<FileFormatInfo> FileFormatList
+        {
+            get
+            {
+                List<FileFormatInfo> list = new List<FileFormatInfo>();
+                for (int i = 0; i < Definitions.Length; i++)
+                {
+                    foreach (string ext in Definitions[i].GetExtensions())
+                    {
+                        EMediaType type = Definitions[i].GetMediaType("file" + ext);
+                        FileFormatInfo info = new FileFormatInfo();
+                        info.MediaType = Kinds[i];
+                        info.CodecType = type;
+                        info.CodecName = GetMediaTypeString(type);
+                        info.DialogDesc = info.CodecName;
+                        info.PerformPCScan = true;
+                        info.ExtList.Add(ext);
+                        list.Add(info);
+                    }
+                }
+                return list;
+            }
+        }
 
         public EMediaType RetrieveFileMediaType(string filePath)
         {

@@ -1,19 +1,19 @@
 using System;
 using System.Windows;
 using System.Windows.Forms;
-using Evvinor.Common.Metadata;
-using Evvinor.Common.Util;
-using Evvinor.Interface.MainUI;
-using Evvinor.Interface.Multimedia;
-using Evvinor.Locale.Resources;
-using Evvinor.UI;
+using Kies.Common.Metadata;
+using Kies.Common.Util;
+using Kies.Interface.MainUI;
+using Kies.Interface.Multimedia;
+using Kies.Locale.Resources;
+using Kies.UI;
 using Application = System.Windows.Application;
 using MessageBox = System.Windows.MessageBox;
 using MessageBoxButton = System.Windows.MessageBoxButton;
 using MessageBoxImage = System.Windows.MessageBoxImage;
 using MessageBoxResult = System.Windows.MessageBoxResult;
 
-namespace Evvinor.Common.MainUI
+namespace Kies.Common.MainUI
 {
 	public class SaveFileDialog : ISaveFileDialog
 	{
@@ -112,7 +112,7 @@ namespace Evvinor.Common.MainUI
 		}
 
 
-		private string GetFileDialogDefExt(EMediaType mediaType, EMediaType excludeMediaType)
+		internal static string GetFileDialogDefExt(EMediaType mediaType, EMediaType excludeMediaType)
 		{
 			FileFormat formatMedia = new FileFormat();
 			System.Collections.Generic.IList<FileFormatInfo> mediaList = formatMedia.FileFormatList;
