@@ -79,7 +79,10 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement
                 DeviceEventArgsFromCoreWraper args = e as DeviceEventArgsFromCoreWraper;
                 DeviceManagementEventArgs dmArgs = new DeviceManagementEventArgs(code, args == null ? "" : args.Message);
                 if (args != null)
+                {
                     dmArgs.CoreErrorCode = args.ErrorCode;
+                    dmArgs.InstanceID = args.instance_id;
+                }
                 FireConnectionEvent(args == null ? null : FindDevice(args.DeviceID), dmArgs);
             }));
         }

@@ -273,6 +273,13 @@ namespace Kies.Common.DeviceService
                 ShowActiveSyncPopup();
                 return;
             }
+            // The serial search reports its start, each found port ("name|hwid") and its end.
+            if (e.ErrorCode == DeviceManagementErrorCode.SerialDeviceEvent)
+            {
+                if (OnSerialSearch != null)
+                    OnSerialSearch(this, new SerialSearchEventArgs(e.InstanceID, e.EventStringMessage));
+                return;
+            }
 
             IDevice device = sender as IDevice;
             if (device == null)
@@ -509,10 +516,25 @@ namespace Kies.Common.DeviceService
             _deviceManagement.SearchDeviceManually();
         }
 
+        /// <summary>
+        /// Opens the connection of the known device whose hardware ID the user picked from the
+        /// serial search.
+        /// </summary>
         public void ConnectSerialDevice(object sender, SerialSearchEventArgs args)
         {
-            if (OnSerialSearch != null)
-                OnSerialSearch(sender, args);
+            if (args == null || string.IsNullOrEmpty(args.hwid))
+                return;
+            foreach (IDevice device in _deviceManagement.DeviceList.ToList())
+            {
+                foreach (IDeviceConnectionInfo con in device.DeviceConnectionList.ToList())
+                {
+                    if (string.Equals(con.HardwareID, args.hwid, StringComparison.OrdinalIgnoreCase))
+                    {
+                        _deviceManagement.OpenConnectionManually(con.DeviceConnectionID);
+                        return;
+                    }
+                }
+            }
         }
 
         public void ResetConnectionInfo()
