@@ -40,6 +40,10 @@ namespace Kies.Interface.Multimedia
         MUSIC = Music,
         // The phone book plug-in's (041) contact files.
         Phone = 0x13,
+        // Names that the device service (104) uses.
+        APPLICATION = App,
+        All = 0x7100,
+        _NONE = None,
     }
 
 }
