@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using CalleVex.Common.Util;
@@ -18,6 +19,11 @@ namespace CalleVex.UI.Common
         private PimsWorkspaceViewModel _currentWorkspace;
 
         public event EventHandler CloseHanlder;
+
+        /// <summary>
+        /// Requests that arrived before the source was ready, replayed by the widget later.
+        /// </summary>
+        protected Queue<RequestedItem> RequestedQueue = new Queue<RequestedItem>();
 
         protected PimsMainViewModelBase(IPimsWidget pimsWidget)
         {
@@ -81,6 +87,14 @@ namespace CalleVex.UI.Common
             }
         }
 
+        /// <summary>
+        /// Receives each workspace's RequestAction (Load, Save, Close between the two tabs); the
+        /// widget decides how the other tab answers.
+        /// </summary>
+        public virtual void OnWorkspaceRequestAction(object sender, EventArgs e)
+        {
+        }
+
         protected virtual void OnWorkSpaceResponse(object sender, EventArgs e)
         {
             PimsWorkspaceViewModel.LocalEventArgs le = e as PimsWorkspaceViewModel.LocalEventArgs;
@@ -96,6 +110,7 @@ namespace CalleVex.UI.Common
             {
                 foreach (PimsWorkspaceViewModel workspace in e.NewItems)
                 {
+                    workspace.RequestAction += OnWorkspaceRequestAction;
                     workspace.ReponseAction += OnWorkSpaceResponse;
                 }
             }
@@ -103,6 +118,7 @@ namespace CalleVex.UI.Common
             {
                 foreach (PimsWorkspaceViewModel workspace in e.OldItems)
                 {
+                    workspace.RequestAction -= OnWorkspaceRequestAction;
                     workspace.ReponseAction -= OnWorkSpaceResponse;
                 }
             }

@@ -16,5 +16,17 @@ namespace CalleVex.UI.Common
 		LoadedTarget,
 		SavingTarget,
 		Saved,
+		// Names that the phone book widget's phone-to-phone copy uses.
+		INIT,
+		CONFIRM_SOURCE_AS_TARGET,
+		SAVED_SOURCE_AS_TARGET,
+		MERGE_SOURCE_AS_TARGET,
+		DtoD,
+		Processing,
+		LOADING = LoadingSource,
+		Loading = LoadingSource,
+		LOAD_SOURCE_AS_TARGET = LoadingTarget,
+		SAVING_SOURCE_AS_TARGET = SavingTarget,
+		DONE = Saved,
 	}
 }

@@ -12,5 +12,9 @@ namespace CalleVex.UI.Controls
         ButtonList,
         // Names that the widgets use.
         IconType2,
+        // Names that the phone book widget uses.
+        Text_Icon,
+        Type6,
+        TypeC,
     }
 }

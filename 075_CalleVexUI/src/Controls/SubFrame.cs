@@ -345,7 +345,9 @@ Opacity = 4,
 // Names that the widgets use.
 Reduce,
 // Names that the memo widget uses.
-Capture = 5
+Capture = 5,
+// Names that the phone book widget uses.
+MIN = Minimize
 }
 
 public virtual bool EnableSubFrameButton(SubFrameButtonEnum buttonType, bool enable)

@@ -31,6 +31,12 @@ namespace CalleVex.UI.Dialogs
         // Names that the memo widget uses.
         // Names that the to-web dialog uses.
         OKCancle = OKCANCEL,
-        Confirm = OK
+        Confirm = OK,
+        // Names that the phone book widget uses.
+        Default = OK,
+        Yes = OK,
+        CloseOnly = OK,
+        YesAndNo = YESNO,
+        YesNoAndCancel = YESNOCANCEL
     }
 }

@@ -114,7 +114,10 @@ namespace CalleVex.UI.Dialogs
             ApplyPassword,
             // Names that the message viewer uses.
             ChangePassword = Modify,
-            Cancel = None
+            Cancel = None,
+            // Names that the phone book widget uses.
+            UnlockPopup = Release,
+            LockPopup = Modify
         }
 
         public static PasswordChangeType PasswordChangePopupWindow(object owner, string password)

@@ -14,5 +14,7 @@ namespace CalleVex.UI.Dialogs
         Confirm,
         None,
         CheckResult,
+        // Names that the phone book widget uses.
+        No,
     }
 }

@@ -8,6 +8,8 @@ namespace CalleVex.UI.Dialogs
     /// <summary>
     /// Transfer is 0 and therefore the default WorkType.
     /// </summary>
-    public enum WorkType { Transfer, Loading, Delete, SAVE_DONE, TransferCompleted, Saving, PC_TO_DEVICE, DEVICE_TO_PC }
+    public enum WorkType { Transfer, Loading, Delete, SAVE_DONE, TransferCompleted, Saving, PC_TO_DEVICE, DEVICE_TO_PC,
+        // Names that the phone book widget uses.
+        Exporting, Save = Saving }
 
 }

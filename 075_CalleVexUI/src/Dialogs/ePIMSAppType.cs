@@ -22,6 +22,11 @@ namespace CalleVex.UI.Dialogs {
         App_Message = MessageViewer,
         // Names that the memo widget uses.
         OVERVIEW = STARTSCREEN + 1,
-        MEMO = Memo
+        MEMO = Memo,
+        // Names that the phone book widget uses.
+        PIMS_DefaultPCService = OVERVIEW + 1,
+        PIMS_RequireSerialRead,
+        ThunderUI,
+        PIMS_Phonebook = Phonebook
     };
 }

@@ -8,7 +8,9 @@ namespace CalleVex.UI.Events
     /// <summary>
     /// None is 0, so a default value selects none of Backup, Restore or Firmware.
     /// </summary>
-    public enum BackupNRestoreType { None, Backup, Restore, Firmware }
+    public enum BackupNRestoreType { None, Backup, Restore, Firmware,
+        // Names that the phone book widget uses.
+        OnlySave }
 
 
 }

@@ -135,6 +135,17 @@ namespace CalleVex.UI.Events
         VideoPlayer = Widget_VideoPlayer,
         HomeLauncher = MainStage,
         Parent = MainStage,
-        Window = MainStage
+        Window = MainStage,
+        // Names that the phone book widget uses: its own events between its views, its jobs
+        // started from the device list (075), and the shell that opens widgets.
+        Phonebook = Widget_PhoneBook,
+        PhonebookListView = Widget_Phonebook_ListViewModel,
+        PhonebookWidget = Widget_Phonebook_ListViewModel,
+        Active = Widget_Phonebook_ListViewModel,
+        All = Widget_Phonebook_ListViewModel,
+        EasyStart = DeviceStackPannel,
+        ShellService = Shell,
+        WIDGETMAIN = Shell,
+        WIDGETIM = Widget_MessasgeManager
     }
 }

@@ -278,6 +278,26 @@ namespace CalleVex.UI.Events
         PopupImageViewer = ViewPhoto,
         HDU_VideoLaunch = PlayVideo,
         PopupVideoPlayer = PlayVideo,
-        EasyGuideWidget_ShowStart = PopupEasyGuide
+        EasyGuideWidget_ShowStart = PopupEasyGuide,
+        // Names that the phone book widget uses: its own events between its views, the jobs the
+        // device list (075) hands it and their ends, and its requests to the shell.
+        ClosePopup = RecordFiles + 1,
+        SRC_AS_DST_OTHER_ORIGINALMESSENGER,
+        WidgetNotify = PhonebookEvent,
+        WidgetSpecific = PhonebookEvent,
+        ViewChanged = PhonebookEvent,
+        PhonebookWidget_EventStack = PhonebookEvent,
+        CallReceive_Phonebook_ExecEasyStart = PopupBackupRestore,
+        CallReceive_Phonebook_ExecEasyStart_Outlook = StartPBEzStartOutllook,
+        OutlookStart_Phonebook_CallReceive_ExecEasyStart = ExecutePBEzOutlook,
+        EasyStart_Phonebook_CallReceive_Finish = ClosePBEzStartOutlookPopup,
+        DtoDTransfer_CallReceive_Phonebook = StartPBDtoDTransfer,
+        DtoDTransfer_Phonebook_CallReceive_Finish = ClosePBDtoDTransfer,
+        DeviceBnR_CallReceive_Phonebook = CheckPhonebookBnrR,
+        Phonebook_DeviceBnR_CallReceive = StartPhonebookBnR,
+        DeviceBnR_Phonebook_CallReceive_Finish = EndPhonebookBnR,
+        PopupBackupRestoreWidget = PopupPhoneBookWidget,
+        POPUP_PIM_BACKUPRESTORE = PopupPhoneBookWidget,
+        DeviceBackupClicked = PopupPhoneBookWidget
     }
 }

@@ -44,7 +44,17 @@ namespace CalleVex.Common.Data
             HOME_VOICE = 51,
             BIZ_FAX = 52,
             BEEPER = 53,
-            TDD = 54
+            TDD = 54,
+            // Names that the phone book widget uses: free-text number kinds, and the others' names.
+            SIP = 55,
+            GOVERMENT = 56,
+            POST = 57,
+            CUSTOMSERVICE = 58,
+            UNKNOWN = None,
+            CUSTOM = Custom,
+            OTHER = Etc,
+            PHONE_MOBILE = Mobile,
+            VOICE = Mobile
         };
 
         /// <summary>
@@ -368,7 +378,9 @@ namespace CalleVex.Common.Data
         public enum TYPE
         {
             None=0, Private, Office, Other, Mobile, Custom, Home, Work,
-            AIM, WindowsLive, Yahoo, Skype, QQ, GoogleTalk, ICQ, Jabber, Default
+            AIM, WindowsLive, Yahoo, Skype, QQ, GoogleTalk, ICQ, Jabber, Default,
+            // Names that the phone book widget uses.
+            TYPE_NULL = None, HOME = Home, OFFICE = Office, EMAIL_PERSONAL = Private, EMAIL_OFFICE = Office, INTERNET = Default
         };
 
         /// <summary>
@@ -563,7 +575,9 @@ namespace CalleVex.Common.Data
         /// </summary>
         public override NormalData.TYPE Type { get { return this.AddrType; } set { this.AddrType = value; } }
 
-        public enum DOMESTIC_TYPE { None = 0, Domestic, International, Other, ADDRESS };
+        public enum DOMESTIC_TYPE { None = 0, Domestic, International, Other, ADDRESS,
+            // Names that the phone book widget uses.
+            DOMESTIC = Domestic };
         public DOMESTIC_TYPE DomesticType { get; set; }
         public String AddrCountry { get; set; }
         public String AddrRegion { get; set; }

@@ -21,5 +21,12 @@ namespace CalleVex.Common.Data
         // Names that the device data service (024/107) uses.
         None = 4,
         Japan = 5,
+        // Names that the phone book widget uses.
+        Korean = Korea,
+        KOREAN = Korea,
+        KR = Korea,
+        Chinese = China,
+        EN = English,
+        JAPANESE = Japan,
     }
 }

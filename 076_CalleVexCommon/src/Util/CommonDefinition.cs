@@ -602,7 +602,9 @@ namespace CalleVex.Common.Util
         // Names that the message viewer uses.
         SMS_MMS = PROFILECATEGORY_DEVICE_MMS,
         // Names that the memo widget uses.
-        MEMO = FEATURE_TYPE_MYDIARY + 1
+        MEMO = FEATURE_TYPE_MYDIARY + 1,
+        // Names that the phone book widget uses.
+        DEVICE_PROFILE_CATEGORY_PHONEBOOK = Phonebook
     };
 
     public enum ViewerType

@@ -9,6 +9,8 @@ namespace CalleVex.Common.Util
         // Names that the message viewer uses.
         Messages = Message,
         // Names that the memo widget uses.
-        TableMemo = Memo
+        TableMemo = Memo,
+        // Names that the phone book widget uses.
+        PHONEBOOK = PhoneBook
     };
 }

@@ -264,7 +264,7 @@ namespace CalleVex.Widget.PhoneBook
                         // reads them from the service.
                         object itemsFromDevice = (args.srcData == null) ? currentService.GetItems() : args.srcData;
 
-                        object dstData = theOtherOne.MergeDatas(srcData,itemsFromDevice, currentService.PIMSProfile, out mergedNumber);
+                        object dstData = theOtherOne.MergeDatas(srcData,itemsFromDevice, currentService.PIMSProfile, ref mergedNumber);
 
                         // A null merge result clears the pending action so that a later state
                         // change does not replay a failed Save.

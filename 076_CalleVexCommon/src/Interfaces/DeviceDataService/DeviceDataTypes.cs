@@ -16,7 +16,11 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         // Names that the device data service uses.
         Both = 4,
         Device = 5,
-        TERMINAL = 7
+        TERMINAL = 7,
+        // Names that the phone book widget uses.
+        WINDOWS_MOBILE = 8,
+        File = Local,
+        Memory = Phone
     }
 
     public enum SIMType
@@ -173,7 +177,25 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         FAILED = Failed,
         CLOSING = Closing,
         CLOSED = Closed,
-        INITIALIZED = Initialized
+        INITIALIZED = Initialized,
+        // Names that the phone book widget uses.
+        MergeAction = CONNECTED + 1,
+        Working,
+        NotOpen,
+        Converting,
+        SAVED_RESULT,
+        Idle = IDLE,
+        Connected = CONNECTED,
+        FAIL = Failed,
+        IsDataLoaded = Loaded,
+        LoadFileDataSucceeded = Loaded,
+        StartSave = Loaded,
+        SaveFinished = Saved,
+        SavedDevice = Saved,
+        NotSavePhone = NotSaved,
+        ServiceNotInitialized = Uninitialized,
+        Retrieving = Loading,
+        CANCELING = Cancelled
     }
 
     /// <summary>
@@ -239,7 +261,23 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         FIRST_ERROR_RETRY,
         DATA_FULL,
         NO_RESPONSE = NoResponse,
-        LOAD_FAIL = LoadingFailed
+        LOAD_FAIL = LoadingFailed,
+        // Names that the phone book widget uses.
+        DeviceSimUnplugged = DATA_FULL + 1,
+        CANNOT_LOAD_DATA = ReadError,
+        CANNOT_SAVE_DATA = CAN_NOT_WRITE_DATA,
+        INVALID_DATA = InvalidContent,
+        LOADING_FAILED = LoadingFailed,
+        UnknownLoadException = LoadingFailed,
+        NOSPACE = MemoryFull,
+        DeviceMemoryFull = MemoryFull,
+        COMM_ERROR = NoResponse,
+        DeviceTimeout = Timeout,
+        DeviceInUse = DEVICE_IN_USE,
+        DeviceUSBUnplugged = Disconnected,
+        ConnectionWasUnavaileble = DeviceDataChanged,
+        WM_CAPACITY_NOT_ENOUGH = WMSavingError,
+        FileMemoryFull = WMSavingError
     }
 
     public enum WidgetListViewStyle
@@ -253,6 +291,14 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         List,
         // Names that the device data service (024/107) uses.
         Unknown = 6,
+        // Names that the phone book widget uses.
+        Local = 7,
+        Normal = List,
+        ListiView = List,
+        Group = GroupView,
+        GroupList = GroupView,
+        Card = CardView,
+        Device = DataGrid
     }
 
     public enum SaveFailReason
@@ -287,7 +333,10 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         DISC_INIT_FAIL,
         READ_ONLY,
         // Names that the memo widget uses.
-        NOT_ENOUGH_MEMORY
+        NOT_ENOUGH_MEMORY,
+        // Names that the phone book widget uses.
+        DisableRestrictUser = AuthorityProtect,
+        UnableToSaveFileOrDirecory = ReadOnlyProtect
     }
 
     public enum SYNC_RESOLVE_TYPE

@@ -11,6 +11,21 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         public string value;
         public string charset;
         public int maxLength;
+
+        /// <summary>
+        /// Phone book fields by the profile paths that GetFieldInfo takes.
+        /// </summary>
+        public enum ITEM_FIELD
+        {
+            DISPLAY_NAME = CalleVex.Common.Util.PROFILECATEGORY_PHONEBOOK.DisplayName,
+            READING_NAME = CalleVex.Common.Util.PROFILECATEGORY_PHONEBOOK.ReadingFirstName,
+            TEL = CalleVex.Common.Util.PROFILECATEGORY_PHONEBOOK.TelLength,
+            TEL2 = CalleVex.Common.Util.PROFILECATEGORY_PHONEBOOK.TelCount2_sim,
+            TEL3 = CalleVex.Common.Util.PROFILECATEGORY_PHONEBOOK.TelCount3_sim,
+            EMAIL = CalleVex.Common.Util.PROFILECATEGORY_PHONEBOOK.EmailLength,
+            EMAIL1 = CalleVex.Common.Util.PROFILECATEGORY_PHONEBOOK.EmailCount,
+            DIAL_CHAR = CalleVex.Common.Util.PROFILECATEGORY_PHONEBOOK.DialChar
+        }
     }
 
     public class EnumElement

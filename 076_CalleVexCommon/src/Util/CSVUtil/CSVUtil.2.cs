@@ -22,6 +22,9 @@ namespace CalleVex.Common.Util.CSVUtil
         LG,
         // Names that the device data service (024/107) uses.
         Google = 9,
+        // Names that the phone book widget uses.
+        CCSM_MODEM1 = 10,
+        CCSM_MODEM2 = 11,
     } ;
 
     public enum DelimiterType
@@ -32,7 +35,10 @@ namespace CalleVex.Common.Util.CSVUtil
         Comma = 0,
         Tab = 1,
         // Names that the device data service uses.
-        AUTO_DETECT = 2
+        AUTO_DETECT = 2,
+        // Names that the phone book widget uses.
+        DEFAULT = AUTO_DETECT,
+        DEL_COMMA = Comma
     } ;
 
     public enum ExportFormat

@@ -157,7 +157,7 @@ namespace CalleVex.Widget.PhoneBook.View {
 
                         // A null result from the merge aborts the transfer and closes the popup
                         // with the callback detached.
-                        if (workspace.MergeDatas(view.SrcData, tgtData, workspace.CurrentService.PIMSProfile, out saveCount) != null)
+                        if (workspace.MergeDatas(view.SrcData, tgtData, workspace.CurrentService.PIMSProfile, ref saveCount) != null)
                         {
                             // saveCount 0 means nothing to write, so the save is skipped and DONE
                             // is set at idle, after the SAVING state has been processed.

@@ -276,7 +276,8 @@ namespace CalleVex.Widget.PhoneBook
 		ApplyColumnList,
 		ChangeViewType,
 		ChangeMemberCount,
-		ChangeTab
+		ChangeTab,
+		SetCurrentGroup = SetListViewGroup
 	}
 
 	public enum ModeType
