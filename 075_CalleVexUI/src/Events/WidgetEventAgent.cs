@@ -142,6 +142,11 @@ namespace CalleVex.UI.Events
         /// <param name="title"></param>
         /// <param name="option"></param>
         /// <returns></returns>
+        public static MessageBoxResult MessageBoxPopup(object owner, TypedMessagePanel.MessageType type, string message)
+        {
+            return MessageBoxPopup(owner, type, message, string.Empty);
+        }
+
         public static MessageBoxResult MessageBoxPopup(object owner, TypedMessagePanel.MessageType type, string message, string title)
         {
             return MessageBoxPopup(owner, type, message, title, MessageBoxOption.OK);

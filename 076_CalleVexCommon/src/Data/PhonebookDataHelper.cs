@@ -6,7 +6,7 @@ namespace CalleVex.Common.Data
     /// <summary>
     /// Helper class for PhonebookItem.
     /// </summary>
-    public class PhonebookDataHelper
+    public static class PhonebookDataHelper
     {
         /// <summary>
         /// Return field with specified index in fullFieldName
@@ -30,7 +30,7 @@ namespace CalleVex.Common.Data
         /// Return custom type name
         /// </summary>
         /// <param name="text">Custom type name</param>        
-        public static string GetCustomTypeName(string text)
+        public static string GetCustomTypeName(this string text)
         {
             // Only the last ")" is removed, so inner parentheses survive. For example,
             // "Custom(Work (2))" becomes "Work (2)". A null text throws.

@@ -114,7 +114,7 @@ namespace CalleVex.Widget.PhonebookEditPopup
 
         private void ClosePopupWindow()
         {
-            CalleVex.UI.Controls.SubFrame messageBoxFrame = CalleVex.UI.Common.VisualTreeSearch.FindByParentType(this, typeof(CalleVex.UI.Controls.SubFrame)) as CalleVex.UI.Controls.SubFrame;
+            CalleVex.UI.Controls.SubFrame messageBoxFrame = CalleVex.Common.Util.VisualTreeSearch.FindByParentType(this, typeof(CalleVex.UI.Controls.SubFrame)) as CalleVex.UI.Controls.SubFrame;
             messageBoxFrame.Close();
         }
 

@@ -14,6 +14,7 @@ using System.Windows.Media.Imaging;
 
 using System.Windows.Threading;
 
+using CalleVex.Common.Util;
 using CalleVex.Common;
 using CalleVex.Common.Interfaces;
 using CalleVex.Common.Data;

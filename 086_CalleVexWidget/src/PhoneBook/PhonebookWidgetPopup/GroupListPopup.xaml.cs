@@ -13,6 +13,7 @@ namespace CalleVex.Widget.PhoneBook.PhonebookWidgetPopup
     using CalleVex.Widget.PhonebookEditPopup;
     using CalleVex.Common.Data;
     using CalleVex.Common.Resources;
+    using CalleVex.Common.Util;
     using CalleVex.Widget.PhoneBook;
     using CalleVex.UI.Dialogs;
     using CalleVex.Services.DeviceDataServiceImpl.Phonebook;

@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 
+using CalleVex.Common.Util;
 using CalleVex.Common.Data;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;

@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using CalleVex.Common.Util;
 using CalleVex.Common.Resources;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;

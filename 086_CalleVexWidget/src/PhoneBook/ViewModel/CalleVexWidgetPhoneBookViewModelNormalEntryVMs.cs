@@ -195,11 +195,11 @@ namespace CalleVex.Widget.PhoneBook.ViewModel
                 if (_item.Type == NormalData.TYPE.Custom)
                 {
                     //custom(TypeString)を取得してカスタムタイプがそのタイプ名と一致するか確認
-                    foreach (pbComboItem item in TypeList)
+                    foreach (pbComboItem typeItem in TypeList)
                     {
-                        if (item.ItemValue == (int)NormalData.TYPE.Custom)
+                        if (typeItem.ItemValue == (int)NormalData.TYPE.Custom)
                         {
-                            item.ItemName = _item.GetTypeString().GetCustomTypeName();
+                            typeItem.ItemName = _item.GetTypeString().GetCustomTypeName();
                         }
                     }
                 }
@@ -209,11 +209,11 @@ namespace CalleVex.Widget.PhoneBook.ViewModel
                     // コンボボックスの初期値設定（TypeList のどのコンボボックスのアイテムを初期値として選択するか。）
                     int iInitialValueIndex = -1;
                     // Looks for the Home entry, which is the preferred default type.
-                    foreach (pbComboItem item in TypeList)
+                    foreach (pbComboItem typeItem in TypeList)
                     {
-                        if (item.ItemValue == (int)NormalData.TYPE.Home)
+                        if (typeItem.ItemValue == (int)NormalData.TYPE.Home)
                         {
-                            iInitialValueIndex = TypeList.IndexOf(item);
+                            iInitialValueIndex = TypeList.IndexOf(typeItem);
                             break;
                         }
                     }

@@ -992,7 +992,7 @@ namespace CalleVex.Widget.PhoneBook.ViewModel
             if (Profile != null)
             {
                 EnumInfo phoneType = null;
-                Profile.GetRepeatEnumInfo(ref enumtypes, ref phoneType);
+                Profile.GetRepeatEnumInfo(out enumtypes, out phoneType);
                 if (phoneType != null)
                 {
                     foreach (EnumElement element in phoneType.elements)

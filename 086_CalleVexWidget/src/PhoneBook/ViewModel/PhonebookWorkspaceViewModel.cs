@@ -85,7 +85,7 @@ namespace CalleVex.Widget.PhoneBook.ViewModel
                     WidgetEventAgent.MessageBoxPopup(PhoneBookWidget.GetMainView(), Res.PHB_FdnEnabled_PleaseReconnect);
                     // ContextIdle runs after pending layout and input work, so the refresh reaches
                     // a binding that has already settled.
-                    System.Windows.Threading.Dispatcher.CurrentDispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.ContextIdle, (Action)(() =>
+                    System.Windows.Threading.Dispatcher.CurrentDispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.ContextIdle, (System.Action)(() =>
                     {
                         OnPropertyChanged("CurrentService");
                     }));
@@ -1416,7 +1416,7 @@ namespace CalleVex.Widget.PhoneBook.ViewModel
 
                         MessageBoxResult messageResult = WidgetEventAgent.MessageBoxPopup(PhoneBookWidget.GetMainView()
                             , TypedMessagePanel.MessageType.Question, title, content, null,
-                            MessageBoxOption.YesAndNo, null, ref IsTransferWithNoMembersGroups, true, Res.PHB_IncludeGroupWithNoMemberInfo);
+                            MessageBoxOption.YesAndNo, null, out IsTransferWithNoMembersGroups, true, Res.PHB_IncludeGroupWithNoMemberInfo);
 
                         if (messageResult == MessageBoxResult.Yes)
                         {
