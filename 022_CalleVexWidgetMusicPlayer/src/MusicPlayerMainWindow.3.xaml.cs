@@ -14,21 +14,12 @@ namespace CalleVex.Widget.MusicPlayer
 
     using CalleVex.Common;
     using CalleVex.Common.Resources;
-    using CalleVex.Common.Social;
     using CalleVex.Common.Util;
-    using CalleVex.Forms;
-    using CalleVex.Media.CDTransfer;
     using CalleVex.Media.DRM;
-    using CalleVex.Metafile.MediaInfoManager;
-    using CalleVex.Services.MediaInfo;
-    using CalleVex.Services.Contents;
-    using CalleVex.Services.Message;
     using CalleVex.UI.Common;
     using CalleVex.UI.Controls;
     using CalleVex.UI.Dialogs;
     using CalleVex.UI.Events;
-    using CalleVex.UI.Rating;
-    using CalleVex.Service.FileService;
 
     /// <summary>
     /// Music Player의 Main Window입니다.
@@ -154,33 +145,11 @@ namespace CalleVex.Widget.MusicPlayer
             }
         }
 
-        private struct PlayInfo
-        {
-            public bool isMute;
-            public bool isRandom;
-            public bool hasLyrics;
-            public long nAlbumID;
-            public int nDNSeType;
-            public int nRepeatType;
-            public int nVisualType;
-            public double nVolume;
-        }
-
         public enum _enumKeyState
         {
             Key_Frame = 0,
             Key_List = 1,
             Key_Album = 2,
-        }
-
-        public enum _enumPlayInfo
-        {
-            Repeat_None = 0,
-            Repeat_All = 1,
-            Repeat_One = 2,
-            Visual_Title = 3,
-            Visual_Spectrum = 4,
-            Visual_Lyrics = 5,
         }
     }
 }

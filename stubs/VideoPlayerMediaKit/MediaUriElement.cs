@@ -80,10 +80,8 @@ namespace CalleVex.VideoPlayerLibrary.VideoPlayerMediaKit.DirectShow.Controls
             get { return _source != null && _player.NaturalDuration.HasTimeSpan; }
         }
 
-        public bool IsWMVFormat
-        {
-            get { return _source != null && _source.OriginalString.EndsWith(".wmv", StringComparison.OrdinalIgnoreCase); }
-        }
+        /// <summary>Set by the caller before Source: open through the Windows Media graph; WPF's player opens every kind alike.</summary>
+        public bool IsWMVFormat { get; set; }
 
         public void ClearSurface()
         {
@@ -143,6 +141,13 @@ namespace CalleVex.VideoPlayerLibrary.VideoPlayerMediaKit.DirectShow.Controls
         public int NaturalVideoHeight
         {
             get { return _player.NaturalVideoHeight; }
+        }
+
+        /// <summary>Playback speed, 1 being normal.</summary>
+        public double SpeedRatio
+        {
+            get { return _player.SpeedRatio; }
+            set { _player.SpeedRatio = value; }
         }
 
         public double Volume

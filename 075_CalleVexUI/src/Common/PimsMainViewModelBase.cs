@@ -46,6 +46,11 @@ namespace CalleVex.UI.Common
         public PimsWorkspaceViewModel CurrentWorkspace
         {
             get { return _currentWorkspace; }
+            set
+            {
+                _currentWorkspace = value;
+                OnPropertyChanged("CurrentWorkspace");
+            }
         }
 
         public void SetActiveWorkspace(PimsWorkspaceViewModel workspace)
@@ -54,8 +59,7 @@ namespace CalleVex.UI.Common
             {
                 return;
             }
-            _currentWorkspace = workspace;
-            OnPropertyChanged("CurrentWorkspace");
+            CurrentWorkspace = workspace;
         }
 
         public PimsWorkspaceViewModel GetTheOtherOne(PimsWorkspaceViewModel workspace)

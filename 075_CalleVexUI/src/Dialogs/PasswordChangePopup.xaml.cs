@@ -110,11 +110,13 @@ namespace CalleVex.UI.Dialogs
             // Names that the widgets use.
             INPUTPASSWORD,
             INPUTDATA,
-            ReleasePassword,
-            ApplyPassword,
+            ReleasePassword = Release,
+            ApplyPassword = Modify,
             // Names that the message viewer uses.
             ChangePassword = Modify,
             Cancel = None,
+            // Name that the calendar (089) uses.
+            Apply = Modify,
             // Names that the phone book widget uses.
             UnlockPopup = Release,
             LockPopup = Modify

@@ -23,6 +23,9 @@ namespace CalleVex.UI.Dialogs {
         // Names that the memo widget uses.
         OVERVIEW = STARTSCREEN + 1,
         MEMO = Memo,
+        // Names that the calendar (089) uses.
+        Calendar = Schedule,
+        CALENDAR = Schedule,
         // Names that the phone book widget uses.
         PIMS_DefaultPCService = OVERVIEW + 1,
         PIMS_RequireSerialRead,

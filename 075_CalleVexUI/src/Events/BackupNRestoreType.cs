@@ -9,8 +9,9 @@ namespace CalleVex.UI.Events
     /// None is 0, so a default value selects none of Backup, Restore or Firmware.
     /// </summary>
     public enum BackupNRestoreType { None, Backup, Restore, Firmware,
+        BackUp = Backup,
         // Names that the phone book widget uses.
-        OnlySave }
+        OnlySave = Firmware + 1 }
 
 
 }

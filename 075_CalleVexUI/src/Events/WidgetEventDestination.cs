@@ -136,6 +136,48 @@ namespace CalleVex.UI.Events
         HomeLauncher = MainStage,
         Parent = MainStage,
         Window = MainStage,
+        // Names that the device browser uses.
+        Widget_WindowsExplorer_FolderMonitoring = MainPopup + 1,
+        TransferManager,
+        StageManager,
+        Play,
+        Image,
+        DeviceBrowserMainWindow,
+        Device,
+        ContentTransferMonitoring,
+        // Names that the video player uses for the same receivers: its own widget, the widget
+        // manager (as the memo names it), the main stage, its My Computer view, the CD burn
+        // widget and the video editor that its edit button opens.
+        VideoPlayerWidget = Widget_VideoPlayer,
+        WIDGET = Manager,
+        System = MainStage,
+        MainWindow_MyComputer = MYCOMPUTER,
+        BurningWidgetWindow = Widget_CDBurn,
+        VideoConvertWidgetWindow = Widget_VideoEditor,
+        // Name that the video editor uses for itself.
+        VideoEditor = Widget_VideoEditor,
+        // Name that the main stage's settings use for events only the main stage takes.
+        MainOnly = MainStage,
+        // Names that the calendar (089) uses.
+        SchedulerWidget = Widget_Calendar,
+        Calendar = Widget_Calendar,
+        EzSync = DeviceStackPannel,
+        WorkSpace = ContentTransferMonitoring + 1,
+        // Names under which the podcast and music player widgets address the widget manager
+        // (easy guide, My Computer), the players, the CD burn widget, the online shop and the
+        // device list's transfers.
+        HomeThumbnail = Manager,
+        ThisWidget = Manager,
+        GLOBAL = Manager,
+        PlugInAudioPlayer = Widget_MusicPlayer,
+        PlugInVideoPlayer = Widget_VideoPlayer,
+        PlugInBurn = Widget_CDBurn,
+        CALL_FROM_OTHER_WIDGET = Widget_MusicPlayer,
+        TRANSFER_MANAGER = DeviceStackPannel,
+        Broadcasting = Widget_CDBurn,
+        MainContents = Widget_OnlineShop,
+        // The preview that the music player tells when it starts playing; nothing listens yet.
+        PreviewWidget = WorkSpace + 1,
         // Names that the phone book widget uses: its own events between its views, its jobs
         // started from the device list (075), and the shell that opens widgets.
         Phonebook = Widget_PhoneBook,

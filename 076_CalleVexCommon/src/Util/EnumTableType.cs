@@ -10,6 +10,9 @@ namespace CalleVex.Common.Util
         Messages = Message,
         // Names that the memo widget uses.
         TableMemo = Memo,
+        // Names that the calendar (089) uses.
+        CALENDAR = Calendar,
+        Mutihead = 6,
         // Names that the phone book widget uses.
         PHONEBOOK = PhoneBook
     };

@@ -141,6 +141,13 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         // States of a connection that the to-web dialog reads.
         ConnectedAll,
         ConnectedMainOnly,
+        // Modes that the device browser tells apart.
+        XMTP,
+        ActiveSyncMTP,
+        MD,
+        Automatic,
+        Mass = MassStorage,
+        Symbian = SYMBIAN_S60,
     }
 
     public enum OpenState
@@ -239,7 +246,28 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         // Name the video converter uses.
         CDROM,
         // Names the internet connector uses.
-        Modem
+        Modem,
+        // Names the device browser uses.
+        UMS,
+        Unknown,
+        AMoled,
+        Windows,
+        StarTrek,
+        Sec,
+        ModAndRetail,
+        Phone = PHONE,
+        Camera = CAMERA,
+        Camcorder = CAMCORDER,
+        Mp3Player = MP3,
+        MP3Player = MP3,
+        // Name the video player gives a device menu entry with no device.
+        INVALID_DEVICE = ModAndRetail + 1,
+        // Name the video editor uses for a phone, whose menu entry may hold an internal and an
+        // external drive.
+        AKernelBasedDevice = PHONE,
+        // Names that the music player uses for a music player device and an MTP media player.
+        EMusic = MP3,
+        MTPDevice = MediaPlayer
     }
 
     public enum TypeOfAppName
@@ -294,6 +322,10 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         SECURITY_PHONE_MEMORY,
         PHONE_MEMORY,
         SD_MEMORY,
+        // The memory card, as the device browser names it.
+        STORAGE = External,
+        // Name that the podcast widget uses for a device with more than one memory.
+        MultiVolume = DualMemory,
     }
 
     // 현재 기기로 불가능한 Error Code는 이곳에 기입한다.
@@ -396,6 +428,8 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Normal, Unplugged,
         // Names the to-web dialog uses.
         DiscoveryStart, DeviceStateChanged,
+        // Names the device browser uses.
+        DeviceFailed,
         DeviceConnected = Connected, DeviceDisconnected = Disconnected, DeviceRemoved = DEVICE_REMOVED
     }
 
@@ -519,6 +553,15 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         PHYSICAL_CABLE,
         // Names the internet connector uses.
         NoWhere
+    }
+
+    /// <summary>
+    /// Codes of a connection's open state under the names the device browser uses.
+    /// </summary>
+    public static class DeviceManagementErrors
+    {
+        public const DeviceConnectionErrorCode SUCCESS = DeviceConnectionErrorCode.Success;
+        public const DeviceConnectionErrorCode DEVICE_DISCONNECT_NORESPONSE = DeviceConnectionErrorCode.DeviceIsAbnormallyDisconnected;
     }
 
     public enum DeviceConnectionErrorCode
