@@ -179,7 +179,8 @@ namespace CalleVex.UI.Events
         // The preview that the music player tells when it starts playing; nothing listens yet.
         PreviewWidget = WorkSpace + 1,
         // Names that the phone book widget uses: its own events between its views, its jobs
-        // started from the device list (075), and the shell that opens widgets.
+        // started from the device list (075), the shell that opens widgets, and the receiver of
+        // its phone-to-phone copy notice (nothing listens yet).
         Phonebook = Widget_PhoneBook,
         PhonebookListView = Widget_Phonebook_ListViewModel,
         PhonebookWidget = Widget_Phonebook_ListViewModel,
@@ -188,6 +189,6 @@ namespace CalleVex.UI.Events
         EasyStart = DeviceStackPannel,
         ShellService = Shell,
         WIDGETMAIN = Shell,
-        WIDGETIM = Widget_MessasgeManager
+        WIDGETIM = PreviewWidget + 1
     }
 }

@@ -23,6 +23,7 @@ namespace CalleVex.Widget.PhoneBook
         public PhoneBookMainWindow()
         {
             InitializeComponent();
+            ui_tabWorkspaces.SelectionChanged += CalleVex.UI.Common.PimsWorkspaceViewModel.OnTabSelected;
 
             LoadSettingInfo();
         }
