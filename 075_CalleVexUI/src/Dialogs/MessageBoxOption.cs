@@ -37,6 +37,12 @@ namespace CalleVex.UI.Dialogs
         OKCancle = OKCANCEL,
         // Names that the memo widget uses.
         // Names that the calendar (089) uses.
-        Confirm = OK
+        Confirm = OK,
+        // Names that the phone book widget uses.
+        Default = OK,
+        Yes = OK,
+        CloseOnly = OK,
+        YesAndNo = YESNO,
+        YesNoAndCancel = YESNOCANCEL
     }
 }

@@ -116,7 +116,10 @@ namespace CalleVex.UI.Dialogs
             ChangePassword = Modify,
             Cancel = None,
             // Name that the calendar (089) uses.
-            Apply = Modify
+            Apply = Modify,
+            // Names that the phone book widget uses.
+            UnlockPopup = Release,
+            LockPopup = Modify
         }
 
         public static PasswordChangeType PasswordChangePopupWindow(object owner, string password)

@@ -604,7 +604,9 @@ namespace CalleVex.Common.Util
         // Names that the memo widget uses.
         MEMO = PROFILECATEGORY_DEVICE_MEMO,
         // Names that the calendar (089) uses.
-        DEVCAL = PROFILECATEGORY_DEVICE_CALENDAR
+        DEVCAL = PROFILECATEGORY_DEVICE_CALENDAR,
+        // Names that the phone book widget uses.
+        DEVICE_PROFILE_CATEGORY_PHONEBOOK = Phonebook
     };
 
     public enum ViewerType

@@ -12,6 +12,8 @@ namespace CalleVex.Common.Util
         TableMemo = Memo,
         // Names that the calendar (089) uses.
         CALENDAR = Calendar,
-        Mutihead = 6
+        Mutihead = 6,
+        // Names that the phone book widget uses.
+        PHONEBOOK = PhoneBook
     };
 }
