@@ -468,6 +468,10 @@ namespace Kies.Common.MDG
 		public CONTACTITEM_PHOTOTYPE eType;
 		public byte[] data;
 		public uint len;
+#if MDGLIB
+		// the plug-in keeps the path of a photo that is not carried as bytes
+		public string thumbnailPath;
+#endif
 	}
 
 	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
@@ -732,7 +736,13 @@ namespace Kies.Common.MDG
 	public struct Alarm
 	{
 		public CALENDARITEM_ALARMTYPE Xtype;
+#if MDGLIB
+		// the plug-in's calendar items carry up to five alarms of one type
+		public int alarmCount;
+		public int[] Xvalue;
+#else
 		public int Xvalue;
+#endif
 		public string runtime;
 		public int Xbeforetargetvalue;
 		public string Xbeforetargettime;
@@ -742,7 +752,13 @@ namespace Kies.Common.MDG
 	public struct Alarm_Import
 	{
 		public CALENDARITEM_ALARMTYPE Xtype;
+#if MDGLIB
+		public int alarmCount;
+		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 5)]
+		public int[] Xvalue;
+#else
 		public int Xvalue;
+#endif
 		public IntPtr runtime;
 		public int Xbeforetargetvalue;
 		public IntPtr Xbeforetargettime;
@@ -860,6 +876,9 @@ namespace Kies.Common.MDG
 		public string attribute;
 		public string createdDT;
 		public string content;
+#if MDGLIB
+		public MESSAGE_FLAGS eFlags;
+#endif
 	}
 
 	[StructLayout(LayoutKind.Sequential)]
@@ -871,6 +890,9 @@ namespace Kies.Common.MDG
 		public IntPtr attribute;
 		public IntPtr createdDT;
 		public IntPtr content;
+#if MDGLIB
+		public MESSAGE_FLAGS eFlags;
+#endif
 	}
 
 	public class SBUSMS
@@ -880,6 +902,54 @@ namespace Kies.Common.MDG
 		public List<PERSON> m_personList = new List<PERSON>();
 	}
 
+#if MDGLIB
+	// The plug-in's MMS record: the message with its attachments' parts as text lists and the
+	// SMIL layout as UTF-8 bytes.
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+	public struct MMSField
+	{
+		public MESSAGEBOX_TYPE eBoxType;
+		public int messageType;
+		public string createdDT;
+		public string subject;
+		public int readStatus;
+		public int attach_fileCount;
+		public string attach_fileType;
+		public string attach_fileContentID;
+		public string attach_fileContentLocation;
+		public string attach_filePath;
+		public string attach_oriFileName;
+		public string MMSBody;
+		[NonSerialized]
+		public byte[] attach_fileSMIL;
+		public int threadID;
+		public MESSAGE_CLASS messageClass;
+		public MESSAGE_PRIORITY messagePriority;
+		public int messageLocked;
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	public struct MMSField_Import
+	{
+		public MESSAGEBOX_TYPE eBoxType;
+		public int messageType;
+		public IntPtr createdDT;
+		public IntPtr subject;
+		public int readStatus;
+		public int attach_fileCount;
+		public IntPtr attach_fileType;
+		public IntPtr attach_fileContentID;
+		public IntPtr attach_fileContentLocation;
+		public IntPtr attach_filePath;
+		public IntPtr attach_oriFileName;
+		public IntPtr MMSBody;
+		public IntPtr attach_fileSMIL;
+		public int threadID;
+		public MESSAGE_CLASS messageClass;
+		public MESSAGE_PRIORITY messagePriority;
+		public int messageLocked;
+	}
+#else
 	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
 	public struct MMSField
 	{
@@ -931,6 +1001,7 @@ namespace Kies.Common.MDG
 		public int templateMSGlock;
 		public uint ulPDUSize;
 	}
+#endif
 
 	public class SBUMMS
 	{
@@ -955,7 +1026,8 @@ namespace Kies.Common.MDG
 
 	/// <summary>
 	/// Copies an imported record into its managed twin: native strings become managed strings
-	/// (null pointers become ""), every other field is taken as it is.
+	/// (null pointers become ""), a native byte string for a byte[] field becomes its bytes up to
+	/// the terminating zero (none for a null pointer), every other field is taken as it is.
 	/// </summary>
 	internal static class SBUImport
 	{
@@ -966,9 +1038,21 @@ namespace Kies.Common.MDG
 			{
 				FieldInfo to = typeof(T).GetField(from.Name);
 				object value = from.GetValue(import);
-				to.SetValue(target, from.FieldType == typeof(IntPtr) ? SBUInterface.PtrToStringUni((IntPtr)value) : value);
+				if (from.FieldType == typeof(IntPtr) && to.FieldType == typeof(byte[]))
+					value = ReadBytes((IntPtr)value);
+				else if (from.FieldType == typeof(IntPtr))
+					value = SBUInterface.PtrToStringUni((IntPtr)value);
+				to.SetValue(target, value);
 			}
 			return (T)target;
+		}
+
+		private static byte[] ReadBytes(IntPtr ptr)
+		{
+			List<byte> bytes = new List<byte>();
+			for (int i = 0; ptr != IntPtr.Zero && Marshal.ReadByte(ptr, i) != 0; i++)
+				bytes.Add(Marshal.ReadByte(ptr, i));
+			return bytes.ToArray();
 		}
 	}
 
@@ -1220,11 +1304,13 @@ namespace Kies.Common.MDG
 				MMSField_Import field = new MMSField_Import();
 				SBUInterface.SBU_GetMMSField(item, ref field);
 				mms.m_field = SBUImport.Copy<MMSField_Import, MMSField>(field);
+#if !MDGLIB
 				if (mms.m_field.ulPDUSize > 0)
 				{
 					mms.m_field.byPDUData = new byte[mms.m_field.ulPDUSize];
 					SBUInterface.SBU_GetMMSBinaryData(item, mms.m_field.byPDUData, mms.m_field.ulPDUSize);
 				}
+#endif
 
 				for (int ii = 0; ii < SBUInterface.SBU_GetMMSPersonCnt(item); ii++)
 				{
