@@ -201,7 +201,7 @@ namespace Kies.Plugin.SyncProviderLib
             if (iSequence == 1)
             {
                 string OSVersion = _helper.getOSVersion();
-                int OS_type = _helper.getOutlook2010Bitness();
+                string OS_type = _helper.getOutlook2010Bitness();
                 DebugPrint($"_sOutlookVersion={_sOutlookVersion}, _helper.getOSVersion()={OSVersion}, _lastSyncedDate={_lastSyncedDate.ToString("yyyy-MM-dd HH:mm")}, _tickCount={_tickCount}", SYNC_TYPE.Outlook_Contact);
 
                 IsUseRedemption = isUseRedemption();
