@@ -3,7 +3,6 @@ using System.Security;
 
 using Kies.Common;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
-using Kies.Resource;
 
 namespace Kies.Common.MDG
 {
