@@ -302,6 +302,7 @@ namespace Kies.Common.MDG
             ShortCut data;
             data.shortCut = shortCut;
             data.strTelNum = telNum;
+            shortCutList.Add(data);
         }
 
         // Email 타입

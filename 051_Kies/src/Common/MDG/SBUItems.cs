@@ -256,6 +256,7 @@ namespace Kies.Common.MDG
 		IMTYPE_MSN,
 		IMTYPE_GADU,
 		IMTYPE_FACEBOOK,
+		IMTYPE_WINLIVE,
 		IMTYPE_CUSTOM = 0x10,
 		IMTYPE_DEFAULT
 	}
@@ -479,8 +480,10 @@ namespace Kies.Common.MDG
 	{
 		public CONTACTITEM_TELTYPE eType;
 		public string number;
+		// the label of a custom-typed entry
+		public string custom;
 
-		public void Init() { eType = CONTACTITEM_TELTYPE.TELTYPE_UNDEF; number = ""; }
+		public void Init() { eType = CONTACTITEM_TELTYPE.TELTYPE_UNDEF; number = ""; custom = ""; }
 	}
 
 	[StructLayout(LayoutKind.Sequential)]
@@ -488,6 +491,7 @@ namespace Kies.Common.MDG
 	{
 		public CONTACTITEM_TELTYPE eType;
 		public IntPtr number;
+		public IntPtr custom;
 	}
 
 	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
@@ -495,6 +499,9 @@ namespace Kies.Common.MDG
 	{
 		public CONTACTITEM_EMAILTYPE eType;
 		public string addr;
+#if MDGLIB
+		public string custom;
+#endif
 
 		public void Init() { eType = CONTACTITEM_EMAILTYPE.EMAILTYPE_UNDEF; addr = ""; }
 	}
@@ -504,6 +511,9 @@ namespace Kies.Common.MDG
 	{
 		public CONTACTITEM_EMAILTYPE eType;
 		public IntPtr addr;
+#if MDGLIB
+		public IntPtr custom;
+#endif
 	}
 
 	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
@@ -527,6 +537,9 @@ namespace Kies.Common.MDG
 	{
 		public CONTACTITEM_IMTYPE eType;
 		public string addr;
+#if MDGLIB
+		public string custom;
+#endif
 
 		public void Init() { eType = CONTACTITEM_IMTYPE.IMTYPE_DEFAULT; addr = ""; }
 	}
@@ -536,6 +549,9 @@ namespace Kies.Common.MDG
 	{
 		public CONTACTITEM_IMTYPE eType;
 		public IntPtr addr;
+#if MDGLIB
+		public IntPtr custom;
+#endif
 	}
 
 	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
@@ -566,6 +582,9 @@ namespace Kies.Common.MDG
 		public string region;
 		public string postalCode;
 		public string country;
+#if MDGLIB
+		public string custom;
+#endif
 
 		public void Init()
 		{
@@ -586,20 +605,23 @@ namespace Kies.Common.MDG
 		public IntPtr region;
 		public IntPtr postalCode;
 		public IntPtr country;
+#if MDGLIB
+		public IntPtr custom;
+#endif
 	}
 
 	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
 	public struct ShortCut
 	{
 		public int shortCut;
-		public string telNum;
+		public string strTelNum;
 	}
 
 	[StructLayout(LayoutKind.Sequential)]
 	public struct ShortCut_Import
 	{
 		public int shortCut;
-		public IntPtr telNum;
+		public IntPtr strTelNum;
 	}
 
 	public class SBUContact
@@ -858,6 +880,8 @@ namespace Kies.Common.MDG
 	{
 		public MESSAGE_PERSON ePersonType;
 		public string telnumber;
+
+		public void Init() { ePersonType = MESSAGE_PERSON.MESSAGE_NONE; telnumber = ""; }
 	}
 
 	[StructLayout(LayoutKind.Sequential)]
