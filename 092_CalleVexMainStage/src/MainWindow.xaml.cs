@@ -12,18 +12,14 @@ using CalleVex.Common.Util;
 using CalleVex.UI.Dialogs;
 using System.Diagnostics;
 using CalleVex.UI.Controls;
-using CalleVex.FirmwareUpdate.Common.Interfaces;
 using CalleVex.MainStage.Setting;
 using System.Windows.Input;
 using System.Windows.Markup;
 using System.Reflection;
 using CalleVex.Common;
-using CalleVex.UI.Dialogs.SMsgBox;
 using CalleVex.Common.Resources;
 using System.Windows.Media.Effects;
 using System.Threading;
-using CalleVex.Media.Common;
-using CalleVex.UI.Validate;
 using System.Windows.Controls.Primitives;
 using System.Runtime.InteropServices;
 using System.Globalization;
@@ -252,7 +248,7 @@ namespace CalleVex.MainStage
                 if(ui_MainFrame._toWebDialog.IsUploading)
                 {
                     string str = string.Format(Res.WEB_Uploading_Close, "");
-                    if (WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.QUESTION, str, string.Format(Res.WGD_Close, ""), MessageBoxOption.YesNo) == MessageBoxResult.No)
+                    if (WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.QUESTION, str, string.Format(Res.WGD_Close, ""), MessageBoxOption.YESNO) == MessageBoxResult.No)
                         return false;
                 }
             }
@@ -1115,7 +1111,7 @@ namespace CalleVex.MainStage
             {
                 // Answering Yes kills every matched process in the group; answering No ends the
                 // check and returns the corresponding result.
-                if (SubFrameWindow.MessageBoxWindowPopup(TypedMessagePanel.MessageType.ERROR, Res.CMN_MSG_KillPMP, Res.CMN_MainTitle, MessageBoxOption.YesNo) == MessageBoxResult.Yes)
+                if (SubFrameWindow.MessageBoxWindowPopup(TypedMessagePanel.MessageType.ERROR, Res.CMN_MSG_KillPMP, Res.CMN_MainTitle, MessageBoxOption.YESNO) == MessageBoxResult.Yes)
                 {
                     foreach (var item in psList)
                     {
@@ -1149,7 +1145,7 @@ namespace CalleVex.MainStage
                 // find platform process
                 if (psList.Count > 0)
                 {
-                    if (SubFrameWindow.MessageBoxWindowPopup(TypedMessagePanel.MessageType.ERROR, Res.CMN_MSG_KillNPS, Res.CMN_MainTitle, MessageBoxOption.YesNo) == MessageBoxResult.Yes)
+                    if (SubFrameWindow.MessageBoxWindowPopup(TypedMessagePanel.MessageType.ERROR, Res.CMN_MSG_KillNPS, Res.CMN_MainTitle, MessageBoxOption.YESNO) == MessageBoxResult.Yes)
                     {
                         foreach (var item in psList)
                         {
@@ -1182,7 +1178,7 @@ namespace CalleVex.MainStage
                 // find platform process
                 if (psList.Count > 0)
                 {
-                    if (SubFrameWindow.MessageBoxWindowPopup(TypedMessagePanel.MessageType.ERROR, Res.CMN_MSG_KillDosirak, Res.CMN_MainTitle, MessageBoxOption.YesNo) == MessageBoxResult.Yes)
+                    if (SubFrameWindow.MessageBoxWindowPopup(TypedMessagePanel.MessageType.ERROR, Res.CMN_MSG_KillDosirak, Res.CMN_MainTitle, MessageBoxOption.YESNO) == MessageBoxResult.Yes)
                     {
                         foreach (var item in psList)
                         {
@@ -1217,7 +1213,7 @@ namespace CalleVex.MainStage
                 // find SW platform process
                 if (psList.Count > 0)
                 {
-                    if (SubFrameWindow.MessageBoxWindowPopup(TypedMessagePanel.MessageType.ERROR, Res.CMN_MSG_KillMelon, Res.CMN_MainTitle, MessageBoxOption.YesNo) == MessageBoxResult.Yes)
+                    if (SubFrameWindow.MessageBoxWindowPopup(TypedMessagePanel.MessageType.ERROR, Res.CMN_MSG_KillMelon, Res.CMN_MainTitle, MessageBoxOption.YESNO) == MessageBoxResult.Yes)
                     {
                         foreach (var item in psList)
                         {

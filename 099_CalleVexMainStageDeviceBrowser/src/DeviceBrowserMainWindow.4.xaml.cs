@@ -14,7 +14,6 @@ using CalleVex.Common;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Interfaces.FileService;
 using CalleVex.Common.Resources;
-using CalleVex.Common.Services.Logs;
 using CalleVex.Media;
 using CalleVex.Media.DRM;
 using CalleVex.Services.FileServiceImpl;
@@ -22,6 +21,7 @@ using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
 using CalleVex.UI.Common;
+using CalleVex.Common.Util;
 
 namespace CalleVex.MainStage.DeviceBrowser
 {
@@ -176,7 +176,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                                     break;
                                 }
                             default:
-                                WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Warning, Res.IVW_Message_NotSupportFormat, this.DeviceConnection.ModelName, MessageBoxOption.OK);
+                                WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.WARNING, Res.IVW_Message_NotSupportFormat, this.DeviceConnection.ModelName, MessageBoxOption.OK);
                                 break;
                         }
 

@@ -10,20 +10,14 @@ using System.Windows.Documents;
 using System.Windows.Input;
 
 using CalleVex.Common;
-using CalleVex.Common.Exceptions.DeviceManagement;
 using CalleVex.Common.Util;
-using CalleVex.Common.Drawing;
 using CalleVex.Common.Resources;
-using CalleVex.Common.Interfaces.ApplicationLogger;
 
 using CalleVex.UI;
 using CalleVex.UI.Controls;
-using CalleVex.UI.Windows;
 using CalleVex.UI.Events;
 using CalleVex.UI.Common;
 using CalleVex.UI.Dialogs;
-using CalleVex.UI.Dialogs.LicenseMageDlg;
-using CalleVex.UI.Util;
 
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Interfaces.FileService;
@@ -49,7 +43,6 @@ namespace CalleVex.MainStage.DeviceBrowser
 	/// Not_Register_device and Activate_device are pinned to 0 and 1; the remaining states follow
 	/// on from there.
 	/// </summary>
-	public enum ActivateState { Not_Register_device = 0, Activate_device = 1, Full_Register_device, Not_Support_subscription, Before_login }
 
 	public partial class DeviceBrowserMainWindow : UserControl
     {
@@ -256,7 +249,7 @@ namespace CalleVex.MainStage.DeviceBrowser
 			}
 
 			string message = string.Format(Res.GARTENIX_Device_Reg_Comment, _connection.DeviceDisplayName);
-			MessageBoxResult result = WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Warning, message, Res.GARTENIX_Device_Reg_Title, MessageBoxOption.YesNo);
+			MessageBoxResult result = WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.WARNING, message, Res.GARTENIX_Device_Reg_Title, MessageBoxOption.YESNO);
 			// Any answer other than Yes, including closing the box, leaves the phone as
 			// Not_Register_device without contacting the service.
 			if (result != MessageBoxResult.Yes)
@@ -303,7 +296,7 @@ namespace CalleVex.MainStage.DeviceBrowser
 				{
 					// The error detail is the text of the last child under the root's first child.
 					var errorDetail = docElement.FirstChild.LastChild.InnerText;
-					WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Error, errorDetail, Res.CMN_Error, MessageBoxOption.OK);
+					WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.ERROR, errorDetail, Res.CMN_Error, MessageBoxOption.OK);
 					this._ActivateDevice = ActivateState.Not_Register_device;
 				}
 			}
@@ -621,14 +614,14 @@ namespace CalleVex.MainStage.DeviceBrowser
 			// only when a folder is among the selected items.
 			if (DeviceConnection.ModelName.Contains("S3550") && DeviceConnection.ConnectionMode != CalleVex.Common.Interfaces.DeviceManagement.ConnectionMode.MTP)
 			{
-				EditableTextBlock mouseTxtBlock = CalleVex.UI.Common.VisualTreeSearch.FindParentControlOfType(e.OriginalSource, typeof(EditableTextBlock)) as EditableTextBlock;
+				EditableTextBlock mouseTxtBlock = CalleVex.Common.Util.VisualTreeSearch.FindParentControlOfType(e.OriginalSource, typeof(EditableTextBlock)) as EditableTextBlock;
 
 				if (mouseTxtBlock != null)
 				{
 					mouseTxtBlock.IsInEditMode = false;
 				}
 
-				EditableTextBlock keyTxtBlock = CalleVex.UI.Common.VisualTreeSearch.FindParentControlOfType(e.Source, typeof(EditableTextBlock)) as EditableTextBlock;
+				EditableTextBlock keyTxtBlock = CalleVex.Common.Util.VisualTreeSearch.FindParentControlOfType(e.Source, typeof(EditableTextBlock)) as EditableTextBlock;
 				if (keyTxtBlock != null)
 				{
 					keyTxtBlock.IsInEditMode = false;
@@ -651,14 +644,14 @@ namespace CalleVex.MainStage.DeviceBrowser
 
 				if (bIsfolder)
 				{
-					EditableTextBlock mouseTxtBlock = CalleVex.UI.Common.VisualTreeSearch.FindParentControlOfType(e.OriginalSource, typeof(EditableTextBlock)) as EditableTextBlock;
+					EditableTextBlock mouseTxtBlock = CalleVex.Common.Util.VisualTreeSearch.FindParentControlOfType(e.OriginalSource, typeof(EditableTextBlock)) as EditableTextBlock;
 
 					if (mouseTxtBlock != null)
 					{
 						mouseTxtBlock.IsInEditMode = false;
 					}
 
-					EditableTextBlock keyTxtBlock = CalleVex.UI.Common.VisualTreeSearch.FindParentControlOfType(e.Source, typeof(EditableTextBlock)) as EditableTextBlock;
+					EditableTextBlock keyTxtBlock = CalleVex.Common.Util.VisualTreeSearch.FindParentControlOfType(e.Source, typeof(EditableTextBlock)) as EditableTextBlock;
 					if (keyTxtBlock != null)
 					{
 						keyTxtBlock.IsInEditMode = false;
@@ -671,7 +664,7 @@ namespace CalleVex.MainStage.DeviceBrowser
 				// edited, so a rename in progress keeps its caret.
 				bool isSetFocusOnLsv = true;
 
-				EditableTextBlock mouseTxtBlock = CalleVex.UI.Common.VisualTreeSearch.FindParentControlOfType(e.OriginalSource, typeof(EditableTextBlock)) as EditableTextBlock;
+				EditableTextBlock mouseTxtBlock = CalleVex.Common.Util.VisualTreeSearch.FindParentControlOfType(e.OriginalSource, typeof(EditableTextBlock)) as EditableTextBlock;
 				if (mouseTxtBlock != null)
 				{
 					if (mouseTxtBlock.IsInEditMode == true)
@@ -680,7 +673,7 @@ namespace CalleVex.MainStage.DeviceBrowser
 					}
 				}
 
-				EditableTextBlock keyTxtBlock = CalleVex.UI.Common.VisualTreeSearch.FindParentControlOfType(e.Source, typeof(EditableTextBlock)) as EditableTextBlock;
+				EditableTextBlock keyTxtBlock = CalleVex.Common.Util.VisualTreeSearch.FindParentControlOfType(e.Source, typeof(EditableTextBlock)) as EditableTextBlock;
 				if (keyTxtBlock != null)
 				{
 					if (keyTxtBlock.IsInEditMode == true)

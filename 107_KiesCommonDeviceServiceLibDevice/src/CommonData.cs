@@ -5,8 +5,6 @@ using System.Windows;
 using DeviceDataServiceLib;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using System.Xml.Serialization;
-using Kies.Core.Util;
-using Kies.Core.MultiMedia;
 using Kies.Interface.Device;
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
@@ -151,7 +149,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         AllOperation = 0,
         SaveOnly,
         LoadOnly,
-        NoUsing
+        NoUsing,
+        // Names that the device data service (024/107) uses.
+        SaveAndLoad = AllOperation,
     }
 
     public enum ExportFormat
@@ -161,83 +161,6 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
     }
 
 
-    public struct MmsTimestamp
-    {
-        public MmsTimestampType type;
-        public UInt32 year;
-        public byte month;
-        public byte day;
-        public byte hour;
-        public byte minute;
-        public byte sec;
-    }
-
-    public enum MmsTimestampType
-    {
-        MLMTT_NULL = 0,
-        MLMTT_RELATIVE,
-        MLMTT_ABSOLUTE
-    }
-
-    /// <summary>
-    /// Marshalled as sequential Unicode. Each string is inlined at a fixed 255 characters, so
-    /// longer values are cut off when marshalled.
-    /// </summary>
-    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
-    public struct MmsItem
-    {
-        public int id;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 255)]
-        public string contentLocation;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 255)]
-        public string contentId;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 255)]
-        public string fileName;
-        public byte bIsDRM;
-        public tagContentType eContTypeEnum;
-        public UInt32 charSet;
-        public UInt32 fileSize;
-    }
-
-    public struct MMSItemInfo
-    {
-        public int id;
-        public uint type;
-        public uint charset;
-        public uint size;
-        public string fileName;
-    }
-
-
-    public enum MLMSMILMT
-    {
-        MLMSMILMT_REF = 0,
-        MLMSMILMT_TEXT = 1,
-        MLMSMILMT_IMG = 2,
-        MLMSMILMT_AUDIO = 3,
-        MLMSMILMT_VIDEO = 4
-    }
-    public enum MLMSMILRT
-    {
-        MLMSMILRT_NONE = 0,
-        MLMSMILRT_TEXT = 1,
-        MLMSMILRT_IMAGE = 2
-    }
-    public enum MLMSMILFIT
-    {
-        MLMSMILFIT_NONE = 0,
-        MLMSMILFIT_HIDDEN = 1,
-        MLMSMILFIT_FILL = 2,
-        MLMSMILFIT_MEET = 3,
-        MLMSMILFIT_SCROLL = 4,
-        MLMSMILFIT_SLICE = 5
-    }
-    public enum MLMSMTS
-    {
-        MLMSMTS_NONE = 0,
-        MLMSMTS_SMALL = 1,
-        MLMSMTS_LARGE = 2
-    }
 
     public interface IReportsProgress
     {
@@ -320,6 +243,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
     }
 
 
+    public delegate void OnStateChanged(IService service, ServiceState state, EventArgs args);
     public delegate void OnNotify(IService service, ServiceEventArgs args);
 
     public delegate void DiaryLoadedHandler(Kies.Common.DeviceServiceLib.DeviceDataService.Data.DiaryLoadedEventArgs e);

@@ -4,19 +4,12 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Threading;
 
-using DeviceServiceLib;
 using DeviceDataServiceLib;
 using Kies.Common.DeviceServiceLib.Interface;
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
-using Kies.Common.DeviceServiceLib.Interface.Operation;
-using Kies.Common.DeviceServiceLib.Interface.Operation.Task;
 using Kies.Common.Util;
-using DeviceServiceLib.Interop;
-using DeviceServiceLib.Utility;
-using Kies.Common.DeviceServiceLib.Device;
 using Kies.Locale;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
-using MediaDB;
 using Kies.Common.DeviceServiceLib.DeviceManagement;
 
 namespace Kies.Common.DeviceServiceLib.DeviceDataService
@@ -508,7 +501,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 			// The provider name is used only while the index is in range. Once the index has moved
 			// past the end, the text "Null Provider" is logged instead.
 			OBRARENLogger.Log(string.Format("[{0}/{1}]", (_providerList.Count == 0 || _providerList.Count <= _currProviderIndex)
-					? "Null Provider" : _providerList[_currProviderIndex].ToString(), msg), LoggerType.FILE);
+					? "Null Provider" : _providerList[_currProviderIndex].ToString(), msg));
 		}
 
 		private ulong DefaultLoadData(DeviceDataProvider provider, ActionResultHandler responseHandler)

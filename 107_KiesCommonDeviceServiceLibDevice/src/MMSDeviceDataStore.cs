@@ -7,13 +7,10 @@ using System.ComponentModel;
 using System.Windows;
 using System.Data;
 
-using Kies.Common.DeviceServiceLib.DeviceMessageService;
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using Kies.Common.DeviceServiceLib.DeviceManagement;
-using Kies.Common.DeviceServiceLib.Logging;
-using Kies.Common.DeviceServiceLib.DeviceManagement.Model;
 
 using Kies.Interface.MainUI;
 using Kies.Interface.Device;
@@ -582,7 +579,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService {
         /// </summary>
         protected override void OnResponseLoadInternal(bool isEnd)
         {
-            CommandInfo cmdInfo = _deviceDataProvider.LastActionResponse;
+            DeviceDataServiceLib.tagACTION_RESPONSE cmdInfo = _deviceDataProvider.LastActionResponse;
 
             this.NotifyProgressToService();
 
@@ -698,7 +695,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService {
         /// </summary>
         private void OnResponseReadInternal(bool isEnd)
         {
-            CommandInfo cmdInfo = _deviceDataProvider.LastActionResponse;
+            DeviceDataServiceLib.tagACTION_RESPONSE cmdInfo = _deviceDataProvider.LastActionResponse;
 
             this.NotifyProgressToService();
             this._readCount++;
@@ -715,7 +712,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService {
         public override bool SaveDataToDB(object changeLog, BackgroundWorker worker, DoWorkEventArgs ev)
         {
             MessageDBHandler msgDBHandler = new MessageDBHandler("MMS", this._deviceDataProvider);
-            LogLevel level = RegistryManager.GetLogLevel();
+            Kies.Interface.Util.LOG_LEVEL level = RegistryManager.GetLogLevel();
             EntrySaveData msg = changeLog as EntrySaveData;
 
             _curBackgroundWorker = worker;
@@ -1099,7 +1096,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService {
                 // written.
                 if (File.Exists(savePath))
                 {
-                    DataFieldInfo fieldInfo = _deviceProfile.GetFieldInfo((int)PimsConstants.ItemFieldID.CONFIG_ASYNCOBEX_SUPPORT_SET_TYPE);
+                    DataFieldInfo fieldInfo = _deviceProfile.GetFieldInfo((int)DataFieldType.ASYNC_OBEX_SUPPORT);
 					string AsyncObexFilePath = "";
 
                     if (fieldInfo == null)
@@ -1174,7 +1171,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService {
 						}
 
 						Log("[AsncObex support] File Transfer");
-						DeviceHelper.TransferToDevice(GetDeviceConnection(_deviceDataProvider.DeviceConnection), new string[] { savePath }, path, string.Empty, MTPTransferCallback);
+						DeviceHelper.TransferToDevice(GetDeviceConnection(_deviceDataProvider.DeviceConnection), new string[] { savePath }, path, string.Empty, MTPTransferCallback, Kies.Interface.Device.TransferDeviceSyncFlag.PC_TO_DEVICE_SYNCML);
                         _iscalledEndMTPTransfer = true;
 						return;
 					}
@@ -1186,7 +1183,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService {
                         // on the device.
                         string path = @"\DCIM\Camera";
 						Log("[AsncObex support AsyncObexFilePath] = " + AsyncObexFilePath);
-						DeviceHelper.TransferToDevice(GetDeviceConnection(_deviceDataProvider.DeviceConnection), new string[] { savePath }, path, string.Empty, MTPTransferCallback);
+						DeviceHelper.TransferToDevice(GetDeviceConnection(_deviceDataProvider.DeviceConnection), new string[] { savePath }, path, string.Empty, MTPTransferCallback, Kies.Interface.Device.TransferDeviceSyncFlag.PC_TO_DEVICE_SYNCML);
                         _iscalledEndMTPTransfer = true;
 					}
                 } 
@@ -1235,7 +1232,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService {
             {
                 // The path is read again from the profile and the "internal:" prefix is stripped
                 // the same way as before the delete.
-                DataFieldInfo fieldInfo = _deviceProfile.GetFieldInfo((int)PimsConstants.ItemFieldID.CONFIG_ASYNCOBEX_SUPPORT_SET_TYPE);
+                DataFieldInfo fieldInfo = _deviceProfile.GetFieldInfo((int)DataFieldType.ASYNC_OBEX_SUPPORT);
                 string path = fieldInfo.value;
 
                 path = path.Replace("internal:", "");
@@ -1253,7 +1250,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService {
                 }
 
                 Log("[AsncObex support][OnMTPFileDeleteCallback] File Transfer");
-                DeviceHelper.TransferToDevice(GetDeviceConnection(_deviceDataProvider.DeviceConnection), new string[] { savePath }, path, string.Empty, MTPTransferCallback);
+                DeviceHelper.TransferToDevice(GetDeviceConnection(_deviceDataProvider.DeviceConnection), new string[] { savePath }, path, string.Empty, MTPTransferCallback, Kies.Interface.Device.TransferDeviceSyncFlag.PC_TO_DEVICE_SYNCML);
                 _iscalledEndMTPTransfer = true;
             }
             Log("OnMTPFileDeleteCallback(-)");

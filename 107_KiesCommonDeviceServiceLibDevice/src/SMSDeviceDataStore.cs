@@ -11,7 +11,6 @@ using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
 using System.IO;
 
-using DataEngineControlWrapper.EventManagment.AsyncProvider;
 using Kies.UI;
 using Kies.Locale;
 using Kies.Interface.Device;
@@ -25,6 +24,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
     /// </summary>
     class SMSDeviceDataStore : PimsDeviceDataStoreBase<EntrySaveData>
     {
+        /// <summary>The data engine action of the last MTP transfer step that was started.</summary>
+        private ulong RecentActionID_forSession;
+
         SupportMessageFolder _msgBoxSupport = null;
         
         
@@ -87,7 +89,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         {
             MessageDBHandler handler = new MessageDBHandler("Message", _deviceDataProvider);
 
-            string logLevel = Kies.Common.DeviceServiceLib.RegistryManager.GetLogLevel();
+            Kies.Interface.Util.LOG_LEVEL logLevel = RegistryManager.GetLogLevel();
 
             EntrySaveData modifyData = changeLog as EntrySaveData;
             _curBackgroundWorker = worker;

@@ -1,6 +1,5 @@
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Interfaces.DeviceDataService;
-using CalleVex.Common.Model;
 
 namespace CalleVex.Widget.MyDiary.ViewModel
 {
@@ -41,13 +40,15 @@ namespace CalleVex.Widget.MyDiary
     {
         Checked = 0,
         Selected,
-        All
+        All,
+        Using = Checked
     }
 
     public enum SaveMode
     {
         Selected = 0,
-        All
+        All,
+        Using = Selected
 
     }
 }

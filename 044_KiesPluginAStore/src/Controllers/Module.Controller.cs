@@ -7,11 +7,11 @@ using System.Timers;
 using Kies.Plugin.AStore.Controllers.Utils;
 using Kies.Plugin.AStore.ViewModels;
 using Kies.Plugin.AStore.Models;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Controllers.Commons;
 
 namespace Kies.Plugin.AStore.Controllers
 {
+	using static Kies.Plugin.AStore.Models.CommonResource;
 	public abstract partial class AStoreCore
 	{
         /// <summary>
@@ -29,7 +29,7 @@ namespace Kies.Plugin.AStore.Controllers
 
             try
             {
-                resultCode = AStoreUtil.GetElementValue(xDoc.Root, "resultCode");
+                resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
                 switch (resultCode)
                 {
                     case "0":
@@ -42,7 +42,7 @@ namespace Kies.Plugin.AStore.Controllers
                             System.Xml.Linq.XElement dataResEle = xDoc.Root.Element("dataResource");
                             if (dataResEle != null)
                             {
-                                CurrentShopID = AStoreUtil.GetElementValue(dataResEle, "shopId");
+                                CurrentShopID = AStoreXmlUtil.GetElementValue(dataResEle, "shopId");
                             }
 
                             // save the server-provided supported device group xml value, :  used when clicked request with product list only deviceid (i.e. new arrival)
@@ -190,7 +190,7 @@ namespace Kies.Plugin.AStore.Controllers
                 }
 
                 // compare platform version requirement with device
-                string devicePlatformVer = AStoreDeviceEngineUtil.GetConnectedPlatfromVersion();
+                string devicePlatformVer = AStoreDeviceEngineUtil.GetConnectedPlatformVersion();
 
                 // To serve the windows platform version, compare only Android device ver
                 // For AAS devices only
@@ -274,7 +274,7 @@ namespace Kies.Plugin.AStore.Controllers
         /// </summary>
         private void ShootModelLoaded<TModel>(ModelLoadedEventArgs e)
         {
-            EventHandler<ModelLoadedEventArgs> handler = bp;
+            EventHandler<ModelLoadedEventArgs> handler = ModelLoaded;
             if (handler != null)
             {
                 handler(this, e);

@@ -2,16 +2,15 @@ using System;
 using System.Collections.Generic;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Interfaces;
-using Kies.Plugin.AStore.Interfaces.AStore;
 using Kies.Plugin.AStore.Models;
 using System.Windows;
 using System.Windows.Input;
 using Kies.MVVM;
-using Kies.Plugin.AStore.Models.CommonResource;
 using Kies.Plugin.AStore.Properties;
 
 namespace Kies.Plugin.AStore.ViewModels
 {
+    using static Kies.Plugin.AStore.Models.CommonResource;
     /// <summary>
     /// 일반 리스트 ( See All ) ViewModel
     /// </summary>

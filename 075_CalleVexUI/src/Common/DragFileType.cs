@@ -16,6 +16,10 @@ namespace CalleVex.UI.Common
         UnKnown,
         // Names the CalleVex.UI code uses.
         ect,
-        Contents
+        Contents,
+        // Name the video converter uses for files of the PC.
+        FILE = FSO,
+        // Names that the message viewer uses.
+        MessageDataType = Contents + 1
     }
 }

@@ -340,7 +340,12 @@ public enum SubFrameButtonEnum
 Minimize = 0,
 Maximize = 1,
 Skew = 2,
-Close = 3
+Close = 3,
+Opacity = 4,
+// Names that the widgets use.
+Reduce,
+// Names that the memo widget uses.
+Capture = 5
 }
 
 public virtual bool EnableSubFrameButton(SubFrameButtonEnum buttonType, bool enable)

@@ -13,6 +13,21 @@ namespace CalleVex.UI.Dialogs
         YESNO,
         YESNOCANCEL,
         ALLYESNO,
-        EXITCANCEL
+        EXITCANCEL,
+        // Names the video converter uses.
+        None = OK,
+        Normal = OK,
+        OKCancel = OKCANCEL,
+
+        // Names the widget code uses for the same options.
+        Ok = OK,
+        OKOnly = OK,
+        SINGLE_CONFIRM = OK,
+        YesNo = YESNO,
+        // Names that the widgets use.
+        YesNoCancel = YESNOCANCEL,
+        // Names that the message viewer uses.
+        Close = OK
+        // Names that the memo widget uses.
     }
 }

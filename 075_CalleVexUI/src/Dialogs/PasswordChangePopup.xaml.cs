@@ -107,6 +107,14 @@ namespace CalleVex.UI.Dialogs
             Release = 1,
             Modify,
             None,
+            // Names that the widgets use.
+            INPUTPASSWORD,
+            INPUTDATA,
+            ReleasePassword,
+            ApplyPassword,
+            // Names that the message viewer uses.
+            ChangePassword = Modify,
+            Cancel = None
         }
 
         public static PasswordChangeType PasswordChangePopupWindow(object owner, string password)

@@ -42,7 +42,26 @@ namespace CalleVex.UI.Dialogs
             /// <summary>
             /// 通常メッセージ
             /// </summary>
-            NORMAL = 4
+            NORMAL = 4,
+            // Names the video converter uses.
+            Alert = ERROR,
+            Warning = WARNING,
+            Confirm = CONFIRM,
+            Question = QUESTION,
+
+            // Names the widget code uses for the same kinds.
+            Error = ERROR,
+            ConfirmationYesNo = CONFIRM,
+            Information = NORMAL,
+            INFORM = NORMAL,
+            Message = NORMAL,
+            // Names that the widgets use.
+            MSG_WARNING = WARNING,
+            // Names that the message viewer uses.
+            Info = NORMAL,
+            INFO = NORMAL,
+            // Names that the memo widget uses.
+            WarningMsg = WARNING
         };
         #endregion
 

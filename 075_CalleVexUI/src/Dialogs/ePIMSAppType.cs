@@ -11,6 +11,17 @@ namespace CalleVex.UI.Dialogs {
         Timetable,
         Memo,
         // Names the CalleVex.UI code uses.
-        Default
+        Default,
+        // Names that the widgets use.
+        PIMS_MYDIARY,
+        DEVICE,
+        STARTSCREEN,
+        SCH = Schedule,
+        // Names that the message viewer uses.
+        MESSAGE = MessageViewer,
+        App_Message = MessageViewer,
+        // Names that the memo widget uses.
+        OVERVIEW = STARTSCREEN + 1,
+        MEMO = Memo
     };
 }

@@ -67,6 +67,11 @@ namespace CalleVex.UI.Events
         /// ancestor. It is linked as OwnerFrame only once that frame reports FrameInitialized. A
         /// null or non-UIElement owner leaves OwnerFrame unset.
         /// </summary>
+        public static void PopupSubFrame(object owner, SubFrame subFrame)
+        {
+            PopupSubFrame(owner, subFrame, true);
+        }
+
         public static void PopupSubFrame(object owner, SubFrame subFrame, bool isModal)
         {
             PopupSubFrameWidgetEventArgs subFrameWidgetEventArgs = new PopupSubFrameWidgetEventArgs();
@@ -137,6 +142,11 @@ namespace CalleVex.UI.Events
         /// <param name="title"></param>
         /// <param name="option"></param>
         /// <returns></returns>
+        public static MessageBoxResult MessageBoxPopup(object owner, TypedMessagePanel.MessageType type, string message, string title)
+        {
+            return MessageBoxPopup(owner, type, message, title, MessageBoxOption.OK);
+        }
+
         public static MessageBoxResult MessageBoxPopup(object owner, TypedMessagePanel.MessageType type, string message, string title, MessageBoxOption option)
         {
             bool? isChecked = false;

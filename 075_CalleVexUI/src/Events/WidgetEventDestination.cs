@@ -94,6 +94,33 @@ namespace CalleVex.UI.Events
         /// <summary>
         /// Last member, so adding names after it keeps every earlier value stable.
         /// </summary>
-        DeviceBrowser
+        DeviceBrowser,
+        // Names that the widgets use.
+        MyDiaryManager,
+        MAIN,
+        // Names that the memo widget uses.
+        VMemo,
+        VMemoDefault,
+        Manager,
+
+        // Names the video converter uses for the same widgets.
+        VideoConverter = Widget_VideoConverter,
+        ConvertWidget = Widget_VideoConverter,
+        MainWindowWidget = Widget_VideoConverter,
+        ConvertingWidget = Widget_VideoConvertingPopup,
+        MainWindow = MainStage,
+        // Names the widget code uses: the contents manager, the main stage's My Computer, the
+        // CD burn widget's cloud registration and the thumbnail list.
+        CLOUD_CDBURN = MAIN + 1,
+        THUMBNAIL_VLIST = MAIN + 2,
+        CONTENTSMANAGER = Widget_ContentsManager,
+        MYCOMPUTER = MainStage,
+        // Names that the message viewer uses.
+        MessageViewer = THUMBNAIL_VLIST + 1,
+        MessageEditor,
+        Shell,
+        // Names that the memo widget uses.
+        MemoWidget = Widget_Memo,
+        VMemoPopup = Widget_MemoPopup
     }
 }

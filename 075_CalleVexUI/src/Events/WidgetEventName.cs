@@ -234,6 +234,31 @@ namespace CalleVex.UI.Events
         /// <summary>
         /// Last member, so adding names after it leaves all existing values unchanged.
         /// </summary>
-        CheckPimsWidgetActive
+        CheckPimsWidgetActive,
+        // Names the video converter uses.
+        ConvertWidgetRefresh,
+        PopupConvertSet,
+        IgnoreDeviceDisconnectMessage,
+        DeviceDisconnected,
+        DeviceChanged,
+        ContextRelay,
+
+        // Names the widget code uses: the CD rip's registration in the contents manager, a
+        // short block of global input, and aliases of PopupMyComputer and RefreshContentsMgr.
+        CDR_REGIST_MANAGER,
+        INPUT_INHIBITION,
+        // Names that the widgets use.
+        IsChangedView,
+        REFRESH_DEVICE_BROWSER,
+        // Names that the memo widget uses.
+        EditMemoData,
+        MemoButton,
+        MemoClose,
+        CloseMemoDetailWindow,
+        MYCOMPUTER_OPEN_BYPATH = PopupMyComputer,
+        CONTENTSMANAGER_REFRESH = RefreshContentsMgr,
+        // Names that the message viewer uses.
+        MessageReSendRequest = CloseMemoDetailWindow + 1,
+        EditMessage
     }
 }

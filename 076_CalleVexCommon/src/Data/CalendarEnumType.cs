@@ -15,6 +15,17 @@ namespace CalleVex.Common.Data
         CALENDARTYPE_TODO = 2,
         CALENDARTYPE_ANNIVERSARY = 3,
         // Names that the device data service uses.
-        Today = 10
+        Today = 10,
+        // Names that the sync (057) uses.
+        HOLIDAY = 13,
+        Google = 14,
+        // Names that the device data service (024/107) uses.
+        CALENDARTYPE_CALENDAR = CALENDARTYPE_SCHEDULE,
+        CALENDARTYPE_NORMAL = 11,
+        CALENDARTYPE_DEFAULT = 12,
+        // Names that the widgets use.
+        Mission,
+        Event,
+        DayCalendar,
     }
 }

@@ -12,6 +12,19 @@ namespace CalleVex.Common.Data
         RESERVED,
         // Names that the device data service uses.
         DraftFolder,
-        InboxFolder
+        InboxFolder,
+        // Names that the device data service (024/107) uses.
+        MYFOLDER = 7,
+        NONE = 8,
+        // Names that the message viewer uses.
+        Inbox = INBOX,
+        SENTBOX = SENT,
+        SENTITEMS = SENT,
+        Sent = SENT,
+        DRAFTBOX = DRAFT,
+        DRAFTS = DRAFT,
+        Draft = DRAFT,
+        RESERVEDBOX = RESERVED,
+        Reserved = RESERVED
     }
 }

@@ -341,7 +341,14 @@ namespace CalleVex.Common.Util
         GROUP_COUNT = 327775,
         TELEPHONE_H2 = 327776,
         TELEPHONE_O2 = 327777,
-        URL = 327778
+        URL = 327778,
+        // Names that the sync (057) uses.
+        PB_TAG_GROUP_ID = 327779,
+        PB_TAG_ACCOUNT_TYPE_ID = 327780,
+        PB_TAG_ACCOUNT_NAME = 327781,
+        PB_TAG_BIRTHDAY_TYPE_ID = 327782,
+        PB_TAG_CATEGORYIDS = 327783,
+        PHONEBOOK_CATEGORY_SYNC_PRODUCT_NAME = 327784
     };
 
     public enum PROFILECATEGORY_SIMPhonebook
@@ -574,6 +581,9 @@ namespace CalleVex.Common.Util
         SupportPatternLock,
         InternetConnector,
         SupportBackupRestore,
+        // Support flags that the firmware update checks.
+        SupportApp,
+        DEVICE_FUS_UPDATE,
         // Names that the device data service uses.
         DEVICE,
         PROFILECATEGORY_DEVICE_CALENDAR,
@@ -585,7 +595,14 @@ namespace CalleVex.Common.Util
         UNICA_PROFILECATEGORY_CALENDAR,
         UNICA_PROFILECATEGORY_FILE,
         UNICA_PROFILECATEGORY_MESSAGE,
-        UNICA_PROFILECATEGORY_PHONEBOOK
+        UNICA_PROFILECATEGORY_PHONEBOOK,
+        // Names that the widgets use.
+        TIMETABLE,
+        FEATURE_TYPE_MYDIARY,
+        // Names that the message viewer uses.
+        SMS_MMS = PROFILECATEGORY_DEVICE_MMS,
+        // Names that the memo widget uses.
+        MEMO = FEATURE_TYPE_MYDIARY + 1
     };
 
     public enum ViewerType

@@ -17,7 +17,6 @@ namespace CalleVex.MainStage.DiskBrowser
     using System.Windows.Threading;
     using CalleVex.Common;
     using CalleVex.Common.Interfaces.FileService;
-    using CalleVex.Common.Interfaces.FirmwareManagement;
     using CalleVex.Common.Resources;
     using CalleVex.Common.Util;
     using CalleVex.Services.FileServiceImpl;
@@ -26,7 +25,6 @@ namespace CalleVex.MainStage.DiskBrowser
     using CalleVex.UI.Controls;
     using CalleVex.UI.Dialogs;
     using CalleVex.UI.Events;
-    using MSjogren.Samples.ShellLink;
 
     public partial class MyComputer : UserControl
     {

@@ -2,7 +2,6 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Phonebook
 {
 	using System.IO;
 	using Kies.Interface.Device;
-	using Kies.Common.DeviceServiceLib.DeviceDataService.Capabilities;
 
 	/// <summary>
 	/// Profile anaylzer...
@@ -73,7 +72,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Phonebook
 				return null;
 			}
 
-            return ServiceProvider.GetDeviceProfileFromFile(filePath);
+            return CalendarLocalService.GetDeviceProfileFromFile(filePath);
 		}
 	}
 }

@@ -128,6 +128,9 @@ namespace Kies.Interface.Device
         Burn = Burning,
         Rip = Ripping,
         Active = Activity,
+        // Names that the device data service (024/107) uses.
+        None = 8,
+        Cancel = 9,
     }
 
     /// <summary>
@@ -168,6 +171,14 @@ namespace Kies.Interface.Device
         WPD_ST,
         // Kind that the firmware downloaders (007) use.
         DeviceMode,
+        // Kinds that the device plug-ins (045, 059, 006) use.
+        General,
+        Composite,
+        MTPMTP,
+        APPAOAMTP,
+        Camera,
+        Both,
+        Charge,
         MODEM = Modem,
         WM = WINDOWS_MOBILE,
         WinMo = WINDOWS_MOBILE,
@@ -179,6 +190,17 @@ namespace Kies.Interface.Device
         // Names that the firmware update common part (009) uses for members above.
         WiFi = NETWORK,
         USBMSC = FENLEVEL,
+        // Name that the device music plug-in (059) uses for a member above.
+        Unknown = NONE,
+        // Names that the device data service (024/107) uses.
+        Mtp = MTP,
+        eUMS = 31,
+        Ecs = 32,
+        Bluetooth = BLUETOOTH,
+        Ums = UMS,
+        USB_DM = 33,
+        Scs = 34,
+        OTA = 35,
     }
 
     public enum DeviceType
@@ -213,6 +235,10 @@ namespace Kies.Interface.Device
         NO_MEMORY_ROM,
         NORMAL_ONLY,
         NETWORK,
+        // Modes of a composite device's parent that the device plug-ins (045, 059) use.
+        UMS,
+        FENLEVEL,
+        MTP,
     }
 
     /// <summary>
@@ -391,6 +417,8 @@ namespace Kies.Interface.Device
         ENABLEDRIVE,
         // Name that the firmware downloaders (007) use for a member above.
         UserSelect = ViaDisconnectionButton,
+        // Names that the device data service (024/107) uses.
+        REMOVED = ViaCableRemove,
     }
 
     public enum CallStatus
@@ -411,7 +439,21 @@ namespace Kies.Interface.Device
         Canceling = Cancel,
         PROGRESS = Progress,
         END = End,
-        CANCEL = Cancel
+        CANCEL = Cancel,
+        // Names that the device music plug-in (059) uses: its own kind first, then its names for members above.
+        Error = CancelCompleted + 2,
+        Ready = START,
+        Running = Progress,
+        Finished = End,
+        // Names that the device data service (024/107) uses.
+        Success = 10,
+        Complete = End,
+        Fail = Error,
+        SUCCESS = Success,
+        Failed = Error,
+        FAIL = Error,
+        Cancelled = Cancel,
+        EndTransfer = 12,
     }
 
     /// <summary>
@@ -432,7 +474,9 @@ namespace Kies.Interface.Device
         Cancel,
         None = Success,
         // Name that the firmware downloaders (007) use.
-        FAIL = Fail
+        FAIL = Fail,
+        // Name that the device music plug-in (059) uses for a member above.
+        NonError = Success,
     }
 
     public enum EventMode
@@ -482,7 +526,13 @@ namespace Kies.Interface.Device
         AsyncWorking,
         InvalidCatgegory,
         Fail,
-        None
+        None,
+        // Names that the device data service (024/107) uses.
+        Unknown = 5,
+        Success = Ok,
+        FailNeedApp = 6,
+        FailCompareSW = 7,
+        Canceled = 8,
     }
 
     public enum AsyncObexType
@@ -496,7 +546,18 @@ namespace Kies.Interface.Device
         SPlanner,
         SMemo,
         CallLog,
-        Etc
+        Etc,
+        // Names that the device data service (024/107) uses.
+        Video = 10,
+        Images = 11,
+        Calendaer = Calendar,
+        PlayList = 12,
+        Music = 13,
+        Contacts = Phonebook,
+        JustAFile = 14,
+        App = 15,
+        MusicAll = 16,
+        Media = 17,
     }
 
     /// <summary>

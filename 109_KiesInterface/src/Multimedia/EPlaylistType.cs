@@ -6,6 +6,12 @@ namespace Kies.Interface.Multimedia
         Smart,
         Auto,
         Streaming,
-        Podcast
+        Podcast,
+        // The device plug-ins (045, 059) take drops from server playlists only.
+        ServerPlaylist,
+        Sample,
+        None,
+        // The music manager (065) lists a playlist of this kind as thumbnails too.
+        A_Sec,
     }
 }

@@ -32,7 +32,9 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         SIM_1,
         SIM_NONE,
         Two,
-        UNKNOWN
+        UNKNOWN,
+        // Names that the device data service (024/107) uses.
+        SIM3 = 11,
     }
 
     public enum TargetVolume
@@ -59,7 +61,15 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         FAIL,
         OK,
         SUCCESS,
-        USERCANCEL
+        USERCANCEL,
+        // Names that the widgets use.
+        Completed,
+        NothingSended,
+        CanceldUnderStorageAmount,
+        CanceldByUser,
+        DATA_NEED_SYNC_CHECK,
+        DATA_SAVED_NORMAL,
+        Canceled = CANCELED,
     }
 
     public enum ServiceState
@@ -128,7 +138,42 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         Screening,
         Restoring,
         Cancelled,
-        Delete
+        Delete,
+        // Names that the widgets use.
+        ServiceBusy,
+        Unregistered,
+        Revoked,
+        Forbidden,
+        Disabled,
+        Disconnecting,
+        DATA_SAVED,
+        DATA_CHANGING,
+        ERROR,
+        DEVICE_IN_USE,
+        DATA_CHANGED,
+        NOT_SUPPORT = NotSupport,
+        NONE = None,
+        LOADING = Loading,
+        LOADED = Loaded,
+        // Names that the message viewer uses.
+        FAIL_ACCESS = DATA_CHANGED + 1,
+        Sleep,
+        Wakeup,
+        // Names that the memo widget uses.
+        Online,
+        Offline,
+        Initialize,
+        GOT_NEW_ELEMENT,
+        Error,
+        CONNECTED,
+        NotSupported = NotSupport,
+        NOT_SUPPORTED = NotSupport,
+        SAVED = Saved,
+        SAVING = Saving,
+        FAILED = Failed,
+        CLOSING = Closing,
+        CLOSED = Closed,
+        INITIALIZED = Initialized
     }
 
     /// <summary>
@@ -178,7 +223,23 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         SearchDataChanged,
         DeviceDataChanged,
         CustomError,
-        NoResponse
+        NoResponse,
+        // Names that the device data service (024/107) uses.
+        LoadingMetaDataFailed = 40,
+        NoError = None,
+        CallingWhileProcess = 41,
+        // Names that the widgets use.
+        NO_FILE,
+        DEVICE_IN_USE,
+        // Names that the memo widget uses.
+        NOT_MATCHED_SERIAL_NUMBER,
+        NOT_MATCHED_LASTWRITE_TIME,
+        NOT_MATCHED_HASH_VALUE,
+        NOT_MATCHED_FILE_SIZE,
+        FIRST_ERROR_RETRY,
+        DATA_FULL,
+        NO_RESPONSE = NoResponse,
+        LOAD_FAIL = LoadingFailed
     }
 
     public enum WidgetListViewStyle
@@ -189,7 +250,9 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         CardView,
         // Names that the device data service uses.
         DataGrid,
-        List
+        List,
+        // Names that the device data service (024/107) uses.
+        Unknown = 6,
     }
 
     public enum SaveFailReason
@@ -217,7 +280,14 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         SeucrityCommitFail,
         UNKNOWN,
         Unknown,
-        WINDOWS_PROTECTED
+        WINDOWS_PROTECTED,
+        // Names that the widgets use.
+        NO_WRITE_PERMISSON,
+        FILE_READ_ONLY,
+        DISC_INIT_FAIL,
+        READ_ONLY,
+        // Names that the memo widget uses.
+        NOT_ENOUGH_MEMORY
     }
 
     public enum SYNC_RESOLVE_TYPE
@@ -231,7 +301,10 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         SYNC_RESOLVE_REPLACE = 0x02,
         SYNC_RESOLVE_MAINTAIN = 0x03,
         // Names that the device data service uses.
-        SYNC_RESOLVE_COLLISION_LATEST = 4
+        SYNC_RESOLVE_COLLISION_LATEST = 4,
+        // Names that the device data service (024/107) uses.
+        SYNC_RESOLVE_RECENT = SYNC_RESOLVE_COLLISION_LATEST,
+        SYNC_RESOLVE_DEVICE_WIN = 5,
     }
 
     public enum SYNC_STATE
@@ -334,7 +407,13 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         SYNC_CHANGELOG_ESTIMATION,
         // Names that the device data service uses.
         CLTYPE_CONFLICTDELETE,
-        CLTYPE_UPDATE
+        CLTYPE_UPDATE,
+        // Names that the device data service (024/107) uses.
+        CL_NONE = SYNC_CHANGELOG_NONE,
+        CL_UPDATE = SYNC_CHANGELOG_REPLACE,
+        CL_DELETE = SYNC_CHANGELOG_DELETE,
+        CL_ADD = SYNC_CHANGELOG_ADD,
+        CL_CONFLICT = SYNC_CHANGELOG_CONFLICT,
     };
 
     public enum SYNC_SETTING {
@@ -344,7 +423,9 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         SYNC_SETTING_ONEWAY_FROM,
         // Names that the device data service uses.
         SYNC_SETTING_NO,
-        SYNC_SETTING_YES
+        SYNC_SETTING_YES,
+        // Names that the device data service (024/107) uses.
+        SYNC_ENABLE = SYNC_SETTING_YES,
     };
 
     public enum SYNC_TARGET_TYPE
@@ -352,7 +433,10 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         SYNC_TARGET_PHONE,
         SYNC_TARGET_OUTLOOK,
         // Names that the device data service uses.
-        SYNC_TARGET_PC
+        SYNC_TARGET_PC,
+        // Names that the device data service (024/107) uses.
+        DEVICE = SYNC_TARGET_PHONE,
+        OUTLOOK = SYNC_TARGET_OUTLOOK,
     }
 
     // 폰과 PC Sync 시 진행 상태 정보 확인용, 기존 SyncState와는 차이가 있음 
@@ -394,7 +478,13 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         Primary,
         Secondary,
         TWO_PHONE_MODE_STD,
-        VoiceMode
+        VoiceMode,
+        // Names that the device data service (024/107) uses.
+        Disable = 14,
+        All = 15,
+        ALL_TABLET = 16,
+        // Names that the memo widget uses.
+        Array
     }
 
     public delegate void UnInstallCompleted(IAStoreEx astore, bool result);

@@ -142,7 +142,14 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         ForceDiscconnected,
         Discconnected,
         UnknownClosing,
-        TransferFailed
+        TransferFailed,
+        // Names that the memo widget uses.
+        RELEASE_OR_DELETE,
+        CLOSE,
+        ASK_TRANSFERING,
+        ASK_SAVE_CONNECTION,
+        ASK_RELEASE_CONNECTION,
+        ASK_DELETE_CONNECTION
     }
 
     public enum ClosingResponseType
@@ -160,7 +167,20 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         NOTSAVEALL,
         OK,
         SAVEALL,
-        UPDATE
+        UPDATE,
+        // Names that the widgets use.
+        Completed,
+        Canceled,
+        CLOSED_NOT_SAVED,
+        // Names that the message viewer uses.
+        CloseAnywayClose,
+        AbortClose,
+        RequestedClose,
+        // Names that the memo widget uses.
+        DONT_SAVE = DontSave,
+        CANCEL = Cancel,
+        SAVE = Save,
+        NONE = None
     }
 
     public enum BackupRestoreMode

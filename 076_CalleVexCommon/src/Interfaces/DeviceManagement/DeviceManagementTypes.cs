@@ -22,7 +22,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         // Names the CalleVex.UI code uses.
         BULK_FILE_BROWSER,
         Connectivity,
-        COMBO
+        COMBO,
+        // Names the easy start widget uses.
+        Symphony
     }
 
     public enum ConnectionMode
@@ -59,6 +61,19 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Plug,
         Quavilor,
         BADA_USB,
+        // Connections that the firmware update tells apart.
+        DNSE,
+        Pocket,
+        InsideDisk,
+        CDC,
+        PCOMM,
+        ACTIVE,
+        QUAVILOR_KIES_MODE,
+        WPD,
+        ODIN_MODE,
+        PTP,
+        PC_Sync_MTP,
+        PC_Sync_PTP,
         // Modes of storage and MP3-player connections that the file service tells apart.
         USBMassStorage,
         BufferedIO,
@@ -111,7 +126,18 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         LibMtp,
         DOWNLOAD,
         BOOT,
-        OBEX_MTP
+        OBEX_MTP,
+        // Names the video converter uses.
+        ManualLink,
+        FileSystem,
+        InternalMassStorage,
+        ExternalMassStorage,
+        Bluetooth = BLUETOOTH,
+        // Names the internet connector uses.
+        WiMAX = ExternalMassStorage + 1, MBADapter,
+        // Names that the widgets use.
+        USB,
+        Asus,
     }
 
     public enum OpenState
@@ -121,7 +147,13 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Closing,
         Closed,
         // Names the CalleVex.UI code uses.
-        Connected
+        Connected,
+        // Names the internet connector uses.
+        Ready,
+        // Names that the widgets use.
+        OPEN,
+        // Names that the memo widget uses.
+        OPENED = Opened
     }
 
     public enum TargetMode
@@ -130,7 +162,11 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         OBEX,
         HSP,
         MTP,
-        UMS
+        UMS,
+        // Modes that the firmware update switches a phone to.
+        ModemMode,
+        NormalMode,
+        PHONE_MODE_KIES
     }
 
     public enum TwoPhoneMode { None, Home, Business,
@@ -140,7 +176,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         CDMA_2PHONE,
         GSM_2PHONE,
         Secondary,
-        iDEN
+        iDEN,
+        // Names that the sync (057) uses.
+        TWOPHONE_MODE_SMARTPHONE
     };
 
     /// <summary>
@@ -164,6 +202,11 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         CAMERA,
         CAMCORDER,
         ETC,
+        // Kinds of phone that the firmware update tells apart.
+        QUAVILOR_PHONE_GENERAL,
+        AppPhone,
+        SEC_QUAVILOR,
+        LEGACY,
         // Used by the device management service.
         CompositeNormal,
         Hub,
@@ -189,13 +232,27 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         ExternalSD,
         ExternalAP,
         Generic,
-        USB
+        USB,
+        // Name the video converter uses.
+        CDROM,
+        // Names the internet connector uses.
+        Modem
     }
 
     public enum TypeOfAppName
     {
         PCManager,
         PCStudio
+    }
+
+    /// <summary>
+    /// Hardware indexes of the volumes of a Windows Mobile device: index 0 is its private
+    /// storage (OSP), index 1 the contents volume (see IDeviceConnection.HarewareIndex).
+    /// </summary>
+    public enum HareWareIndex
+    {
+        PrivateStorage = 0,
+        Contents = 1
     }
 
     public enum VolumeInfo
@@ -205,6 +262,8 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         System,
         WM_Drive,
         OSP,
+        // The removable disk of a phone, where the firmware update checks the free space.
+        VOLUME_REMOVABLE_DISK,
         // Names that the device data service uses.
         EtcVolume,
         ExternalMemoryVolume,
@@ -224,7 +283,14 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         ROM,
         DRIVEMemory,
         External_Strage,
-        MY_PHONE
+        MY_PHONE,
+        // Names that the widgets use.
+        UMS,
+        SingleMemory,
+        DualMemory,
+        SECURITY_PHONE_MEMORY,
+        PHONE_MEMORY,
+        SD_MEMORY,
     }
 
     // 현재 기기로 불가능한 Error Code는 이곳에 기입한다.
@@ -320,7 +386,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         NotIdle,
         ConnectionLock,
         ConnectionUnlock,
-        IDevice_Disconnected
+        IDevice_Disconnected,
+        // Names the internet connector uses.
+        Normal, Unplugged
     }
 
     /// <summary>
@@ -367,7 +435,10 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         // Names that the device data service uses.
         LockLocked,
         // Names the CalleVex.UI code uses.
-        Lost
+        Lost,
+        // Names that the widgets use.
+        IsDeviceLock,
+        PHONE_LOCKED,
     }
 
     public enum LockResponseInfo
@@ -397,7 +468,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         SORT_DEVICE,
         // Names the CalleVex.UI code uses.
         SmartPhone,
-        Kookpan
+        Kookpan,
+        // Names the internet connector uses.
+        TabletPC
     }
 
     public enum DeviceConnectionOperation
@@ -415,7 +488,8 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Processing,
         Backup,
         BackupRestore,
-        FileOperation
+        FileOperation,
+        Converting
     }    
 
     public enum DisconnectionOrigin
@@ -434,7 +508,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         DeviceSecurityWindow,
         Device,
         PhoneManagerPC,
-        PHYSICAL_CABLE
+        PHYSICAL_CABLE,
+        // Names the internet connector uses.
+        NoWhere
     }
 
     public enum DeviceConnectionErrorCode
@@ -466,7 +542,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         TrasferableFromOtherWidget,
         Connected,
         CLOSED,
-        DEVICE_IN_LOCK_MODE
+        DEVICE_IN_LOCK_MODE,
+        // Names the internet connector uses.
+        Normal, CannotOpen
     }
 
     public enum ModechangeMode
