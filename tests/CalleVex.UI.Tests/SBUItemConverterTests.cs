@@ -1,6 +1,7 @@
 using System;
 using CalleVex.Common.Data;
 using Kies.Common.MDG;
+using SBUItemConverter = CalleVex.UI.Controls.EasyStart.BackupRestore.SBUItemConverter;
 using Xunit;
 
 namespace CalleVex.UI.Tests
@@ -19,7 +20,7 @@ namespace CalleVex.UI.Tests
             contact.m_field.xSpeechRecognition = 2;
             contact.m_telephoneList.Add(new Telephone { eType = CONTACTITEM_TELTYPE.TELTYPE_BUSINESSMOBILE, number = "0101" });
             contact.m_telephoneList.Add(new Telephone { eType = CONTACTITEM_TELTYPE.TELTYPE_HOMEFAX, number = "0202" });
-            contact.m_shortCutList.Add(new ShortCut { shortCut = 3, telNum = "0202" });
+            contact.m_shortCutList.Add(new ShortCut { shortCut = 3, strTelNum = "0202" });
             contact.m_emailList.Add(new Email { eType = CONTACTITEM_EMAILTYPE.EMAILTYPE_HOME, addr = "a@b.c" });
             contact.m_addressList.Add(new Address { eType = CONTACTITEM_ADDRTYPE.ADDRTYPE_BUSINESS, xDomestic = "international", street = "Main St" });
             contact.m_org.name = "Acme";
@@ -177,12 +178,12 @@ namespace CalleVex.UI.Tests
         [Fact]
         public void FileTypes()
         {
-            Assert.Equal(FILETYPE.FILETYPE_MP3, SBUItemConverter.GetFileType(@"C:\Music\song.mp3"));
-            Assert.Equal(FILETYPE.FILETYPE_TIF, SBUItemConverter.GetFileType("scan.TIFF"));
-            Assert.Equal(FILETYPE.FILE_BOOKMARK, SBUItemConverter.GetFileType("Bookmark.bk"));
-            Assert.Equal(FILETYPE.FILE_CONFIGURATION, SBUItemConverter.GetFileType("configuration.xml"));
-            Assert.Equal(FILETYPE.FILETYPE_MUSICPLAYLIST, SBUItemConverter.GetFileType("list.pla"));
-            Assert.Equal(FILETYPE.FILETYPE_UNK, SBUItemConverter.GetFileType("other.bk"));
+            Assert.Equal(FILETYPE.FILETYPE_MP3, Kies.Common.MDG.SBUItemConverter.GetFileType(@"C:\Music\song.mp3"));
+            Assert.Equal(FILETYPE.FILETYPE_TIF, Kies.Common.MDG.SBUItemConverter.GetFileType("scan.TIFF"));
+            Assert.Equal(FILETYPE.FILE_BOOKMARK, Kies.Common.MDG.SBUItemConverter.GetFileType("Bookmark.bk"));
+            Assert.Equal(FILETYPE.FILE_CONFIGURATION, Kies.Common.MDG.SBUItemConverter.GetFileType("configuration.xml"));
+            Assert.Equal(FILETYPE.FILETYPE_MUSICPLAYLIST, Kies.Common.MDG.SBUItemConverter.GetFileType("list.pla"));
+            Assert.Equal(FILETYPE.FILETYPE_UNK, Kies.Common.MDG.SBUItemConverter.GetFileType("other.bk"));
         }
 
         private static SBUCalendar NewCalendar(CALENDARITEM_TYPE type, string categories)

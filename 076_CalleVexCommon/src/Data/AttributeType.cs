@@ -17,6 +17,9 @@ namespace CalleVex.Common.Data
         LOCK,
         // Names that the message viewer uses.
         NONE = NORMAL,
-        RO = READ_ONRY
+        RO = READ_ONRY,
+        // Names that the backup-file converters (051) use.
+        READONLY = READ_ONRY,
+        READ_ONLY = READ_ONRY
     }
 }

@@ -27,5 +27,8 @@ namespace CalleVex.Common.Data
         Mission,
         Event,
         DayCalendar,
+        // Names that the backup-file converters (051) use.
+        SCHEDULE = CALENDARTYPE_SCHEDULE,
+        TODO = CALENDARTYPE_TODO,
     }
 }

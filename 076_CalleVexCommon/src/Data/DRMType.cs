@@ -12,5 +12,7 @@ namespace CalleVex.Common.Data
         // Names that the device data service (024/107) uses.
         NULL = 4,
         NODRM = NoDRM,
+        // Name that the backup-file converter (051) uses.
+        NotDRM = NoDRM,
     }
 }

@@ -25,6 +25,11 @@ namespace CalleVex.Common.Data
         DRAFTS = DRAFT,
         Draft = DRAFT,
         RESERVEDBOX = RESERVED,
-        Reserved = RESERVED
+        Reserved = RESERVED,
+        // Names that the backup-file converters (051) use.
+        INBOX_INTERNAL = INBOX,
+        USER = MYFOLDER,
+        OTHER = DRAFT,
+        RECEIVED = INBOX
     }
 }

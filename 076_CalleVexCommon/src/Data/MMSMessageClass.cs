@@ -12,5 +12,11 @@ namespace CalleVex.Common.Data
         // Names that the device data service (024/107) uses.
         NULL = 4,
         NOTSET = 5,
+        // Names that the backup-file converters (051) use.
+        MMS_MESSAGE_CLASS_PERSONAL = Personal,
+        PersonalMessageClass = Personal,
+        AdvertisementMessageClass = Advertisement,
+        InformationalMessageClass = Informational,
+        AutoMessageClass = Auto,
     }
 }

@@ -6,6 +6,10 @@ namespace CalleVex.Common.Data
     public enum SMSMode
     {
         Home,
-        Business
+        Business,
+        // Names that the backup-file converters (051) use.
+        BUSINESS = Business,
+        SmsHome = Home,
+        SmsBusiness = Business
     }
 }

@@ -10,6 +10,10 @@ namespace CalleVex.Common.Data
         SOS,
         DeliveryReport,
         // Names that the message viewer uses.
-        TYPE_DEVREPORT = DeliveryReport
+        TYPE_DEVREPORT = DeliveryReport,
+        // Names that the backup-file converters (051) use: a plain SMS is of no special kind.
+        Unknown = SMS,
+        DELIVERY = DeliveryReport,
+        DELIVERYREPORT = DeliveryReport
     }
 }

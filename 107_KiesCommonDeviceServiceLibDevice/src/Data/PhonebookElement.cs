@@ -59,6 +59,34 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
             Custom,
             // Names that the device data service (024/107) uses.
             UNKNOWN = None,
+            // Names that the backup-file converters (051) and the BlackBerry backup reader use.
+            NONE = None, TELTYPE_UNDEF = None,
+            MOBILE = Mobile, TEL_MOBILE = Mobile, TELTYPE_CELL = Mobile,
+            TELTYPE_HOMEMOBILE = MobilePrivate, TEL_COMPANY_MOBILE = MobileBusiness, TELTYPE_WORKMOBILE = MobileBusiness,
+            TEL_OTHERS = Landline, TELTYPE_PREF = Landline, TELTYPE_OPREF = Landline2,
+            HOME = LandlinePrivate, TEL_HOME = LandlinePrivate, TELTYPE_HOME = LandlinePrivate,
+            HOME_2 = LandlinePrivate2, TELTYPE_OHOME = LandlinePrivate2,
+            WORK = LandlineBusiness, TEL_COMPANY = LandlineBusiness, TELTYPE_WORK = LandlineBusiness,
+            WORK_2 = LandlineBusiness2, TELTYPE_OWORK = LandlineBusiness2,
+            TEL_OTHERS_FAX = Fax, TELTYPE_FAX = Fax,
+            HOME_FAX = FaxPrivate, TEL_HOME_FAX = FaxPrivate, TELTYPE_HOMEFAX = FaxPrivate,
+            WORK_FAX = FaxBusiness, TEL_COMPANY_FAX = FaxBusiness, TELTYPE_WORKFAX = FaxBusiness,
+            OTHER = Etc, TEL_ETC = Etc, TELTYPE_OTHER = Etc,
+            TEL_VIDEO = Video, TELTYPE_VIDEO = Video, TEL_HOME_VIDEO = VideoPrivate, TELTYPE_HOMEVIDEO = VideoPrivate,
+            TEL_COMAPNY_VIDEO = VideoBusiness, TELTYPE_WORKVIDEO = VideoBusiness,
+            PAGER = Pager, TEL_PAGER = Pager, TELTYPE_PAGER = Pager,
+            TEL_PUSHTOTALK = PushToTalk, TELTYPE_PUSHTOTALK = PushToTalk,
+            TEL_DTMF = DTMF, TELTYPE_DTMF = DTMF, TEL_BBS = BBS, TELTYPE_BBS = BBS, TEL_MODEM = Modem, TELTYPE_MODEM = Modem,
+            TEL_OTHERS_CAR = CarPhone, TELTYPE_CAR = CarPhone,
+            TEL_VOICE_MESSAGE = VoiceMessage, TELTYPE_MSG = VoiceMessage,
+            TEL_RADIO = Radio, TELTYPE_RADIO = Radio,
+            TEL_OTHERS_BBS = InternetPhone, TELTYPE_INTERNET = InternetPhone,
+            TEL_HOME_BBS = InternetPhonePrivate, TELTYPE_HOMEINTERNET = InternetPhonePrivate,
+            TEL_COMPANY_BBS = InternetPhoneBusiness, TELTYPE_WORKINTERNET = InternetPhoneBusiness,
+            TEL_SIP = VOIP, TELTYPE_SIP = VOIP,
+            TEL_ASSISTANT = Assistant, TELTYPE_ASSISTANT = Assistant,
+            TEL_OTHERS_MAIN = CompanyMain, TELTYPE_MAIN = CompanyMain,
+            TEL_CUSTOM = Custom, TELTYPE_CUSTOM = Custom,
         }
         public const int INVALID_SHORTCUT_VALUE = -1;
 
@@ -365,6 +393,21 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
             Unknown = None,
             OTHER = Other,
             OTHER_FAX = 31,
+            // Names that the backup-file converters (051) and the BlackBerry backup reader use.
+            NONE_TYPE = None, EMAIL_UNDEF = None, URL_UNDEF = None, RELATION_UNDEF = None, IM_UNDEF = None, ADDR_UNDEF = None,
+            HOME = Home, HOME_TYPE = Home, EMAIL_INTERNET = Home, HOME_PAGE = Home, ADDR_HOME = Home,
+            WORK = Work, WORK_TYPE = Work, EMAIL_OINTERNET = Work, BUSINESS_PAGE = Work, ADDR_WORK = Work,
+            OTHERS_TYPE = Other, EMAIL_PREF = Other, DEF_PAGE = Other, ADDR_PREF = Other,
+            CUSTOM = Custom, EMAIL_CUSTOM = Custom, ADDR_CUSTOM = Custom,
+            UNDEF = Default, OK = Default,
+            AIM_TYPE = AIM, MSN = WindowsLive, MSN_TYPE = WindowsLive, YAHOO = Yahoo, YAHOO_TYPE = Yahoo,
+            SKYPE = Skype, SKYPE_TYPE = Skype, QQ_TYPE = QQ, GTALK = GoogleTalk, ICQ_TYPE = ICQ, JABBER = Jabber, JABBER_TYPE = Jabber,
+            MOTHER_TYPE = MOTHER, RELATION_MOTHER = MOTHER, FATHER_TYPE = FATHER, RELATION_FATHER = FATHER,
+            PARENT_TYPE = PARENT, RELATION_PARENT = PARENT, BROTHER_TYPE = BROTHER, RELATION_BROTHER = BROTHER,
+            SISTER_TYPE = SISTER, RELATION_SISTER = SISTER, CHILD_TYPE = CHILD, RELATION_CHILD = CHILD,
+            FRIEND_TYPE = FRIEND, RELATION_FRIEND = FRIEND, SPOUSE_TYPE = SPOUSE, RELATION_SPOUSE = SPOUSE,
+            PARTNER_TYPE = PARTNER, RELATION_PARTNER = PARTNER, ASSIST_TYPE = ASSISTANT, RELATION_ASSISTANT = ASSISTANT,
+            MANAGER_TYPE = MANAGER, RELATION_MANAGER = MANAGER,
         };
 
         /// <summary>
@@ -789,7 +832,12 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
             None = 0,
             Domestic,
             International,
-            Other
+            Other,
+            // Names that the backup-file converters (051) use.
+            UNDEF = None, DOMEST_UNDEF = None,
+            DOMESTIC = Domestic, DOMEST_DOMESTIC = Domestic,
+            INTERNATIONAL = International, DOMEST_INTERNATIONAL = International,
+            OTHER = Other, DOMEST_OTHER = Other
         }
 
         #region Apis

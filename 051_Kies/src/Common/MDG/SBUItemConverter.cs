@@ -11,6 +11,15 @@ using Kies.Common.MDG;
 using TEL_TYPE = Kies.Common.DeviceServiceLib.DeviceDataService.Data.TelNumbers.TEL_TYPE;
 using COMMON_TYPE = Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE;
 using DOMESTIC_TYPE = Kies.Common.DeviceServiceLib.DeviceDataService.Data.Addresses.DOMESTIC_TYPE;
+using FolderType = CalleVex.Common.Data.FolderType;
+using AttributeType = CalleVex.Common.Data.AttributeType;
+using SMSType = CalleVex.Common.Data.SMSType;
+using ScheduleEnumType = CalleVex.Common.Data.ScheduleEnumType;
+using CalendarEnumType = CalleVex.Common.Data.CalendarEnumType;
+using SMSMode = CalleVex.Common.Data.SMSMode;
+using MMSMessageClass = CalleVex.Common.Data.MMSMessageClass;
+using DRMType = CalleVex.Common.Data.DRMType;
+using MMSPriority = CalleVex.Common.Data.MMSPriority;
 
 namespace Kies.Common.MDG
 {
@@ -2786,7 +2795,7 @@ namespace Kies.Common.MDG
             // An undefined message class is stored as the personal class.
             if (mms.m_field.eClass != MESSAGE_CLASS.MESSAGE_UNDEFINE)
             {
-                data.MessageClass = mms.m_field.eClass;
+                data.MessageClass = (MMSMessageClass)mms.m_field.eClass;
             }
             else
             {
@@ -2802,7 +2811,7 @@ namespace Kies.Common.MDG
                 data.Completed = 0;
             }
 
-            data.Priority = mms.m_field.ePriority;
+            data.Priority = (MMSPriority)mms.m_field.ePriority;
 
             if (mms.m_field.visibility == 1)
             {
@@ -2813,7 +2822,7 @@ namespace Kies.Common.MDG
                 data.Visibility = 0;
             }
 
-            data.DRM = mms.m_field.DRM;
+            data.DRM = (DRMType)mms.m_field.DRM;
 
             // A zero or negative body size marks the message as a notification only.
             if (data.BodySize > 0)
@@ -2957,7 +2966,7 @@ namespace Kies.Common.MDG
                 mms.m_field.deliveryReport = 0;
             }
 
-            mms.m_field.eClass = data.MessageClass;
+            mms.m_field.eClass = (MESSAGE_CLASS)data.MessageClass;
 
             if (data.Completed == 1)
             {
@@ -2968,7 +2977,7 @@ namespace Kies.Common.MDG
                 mms.m_field.completed = 0;
             }
 
-            mms.m_field.ePriority = data.Priority;
+            mms.m_field.ePriority = (MESSAGE_PRIORITY)data.Priority;
 
             if (data.Visibility == 1)
             {
@@ -2979,7 +2988,7 @@ namespace Kies.Common.MDG
                 mms.m_field.visibility = 0;
             }
 
-            mms.m_field.DRM = data.DRM;
+            mms.m_field.DRM = (MESSAGE_DRM)data.DRM;
 
             // The lock flag decides the attribute and overwrites the value set from data.Attribute
             // a few lines above.

@@ -6,6 +6,8 @@ using ZipStore;
 using System.IO;
 using System.Xml;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
+using CalendarEnumType = CalleVex.Common.Data.CalendarEnumType;
+using FolderType = CalleVex.Common.Data.FolderType;
 
 namespace Kies.Plugin.MDGLib
 {

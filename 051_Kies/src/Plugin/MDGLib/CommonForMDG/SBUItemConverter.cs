@@ -5,6 +5,14 @@ using System.Globalization;
 using System.IO;
 using System.Drawing.Imaging;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
+using FolderType = CalleVex.Common.Data.FolderType;
+using AttributeType = CalleVex.Common.Data.AttributeType;
+using SMSType = CalleVex.Common.Data.SMSType;
+using MMSMessageClass = CalleVex.Common.Data.MMSMessageClass;
+using ScheduleEnumType = CalleVex.Common.Data.ScheduleEnumType;
+using CalendarEnumType = CalleVex.Common.Data.CalendarEnumType;
+using SMSMode = CalleVex.Common.Data.SMSMode;
+using DRMType = CalleVex.Common.Data.DRMType;
 using System.Web;
 
 namespace Kies.Plugin.MDGLib.CommonForMDG
@@ -3093,7 +3101,7 @@ namespace Kies.Plugin.MDGLib.CommonForMDG
                 saveData.MessageClass = MMSMessageClass.PersonalMessageClass;
             }
 
-            saveData.Priority = mms.m_field.messagePriority;
+            saveData.Priority = (CalleVex.Common.Data.MMSPriority)mms.m_field.messagePriority;
 
             if (mms.m_field.messageLocked == 1)
             {

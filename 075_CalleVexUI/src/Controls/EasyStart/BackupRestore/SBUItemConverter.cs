@@ -4,13 +4,17 @@ using System.Globalization;
 using System.IO;
 
 using CalleVex.Common.Data;
+using Kies.Common.MDG;
 
-namespace Kies.Common.MDG
+namespace CalleVex.UI.Controls.EasyStart.BackupRestore
 {
     /// <summary>
     /// Reads backup-file (SBU) records into the CalleVex data items that the backup, restore and
     /// transfer dialogs list. The records are those of Kies.Common.MDG; each field goes where the
-    /// Kies line's converter puts it, onto the CalleVex item's own members.
+    /// Kies line's converter (Kies.Common.MDG.SBUItemConverter, which also gives a backed-up file's
+    /// kind) puts it, onto the CalleVex item's own members. It stands in the restore dialog's own
+    /// namespace, so that dialog's calls reach it before the Kies line's converter; the transfer
+    /// dialog names it by an alias.
     /// </summary>
     public class SBUItemConverter
     {
@@ -59,78 +63,6 @@ namespace Kies.Common.MDG
             { CONTACTITEM_IMTYPE.IMTYPE_CUSTOM, NormalData.TYPE.Custom },
             { CONTACTITEM_IMTYPE.IMTYPE_DEFAULT, NormalData.TYPE.Other },
         };
-
-        // In order: the first token that the extension holds wins (".WBMP" holds "BMP").
-        private static readonly KeyValuePair<string, FILETYPE>[] ExtensionTypes = new[]
-        {
-            Ext("JPG", FILETYPE.FILETYPE_JPG), Ext("JPEG", FILETYPE.FILETYPE_JPEG), Ext("GIF", FILETYPE.FILETYPE_GIF),
-            Ext("BMP", FILETYPE.FILETYPE_BMP), Ext("WBMP", FILETYPE.FILETYPE_WBMP), Ext("PNG", FILETYPE.FILETYPE_PNG),
-            Ext("TIF", FILETYPE.FILETYPE_TIF), Ext("MP3", FILETYPE.FILETYPE_MP3), Ext("AAC", FILETYPE.FILETYPE_AAC),
-            Ext("AMR", FILETYPE.FILETYPE_AMR), Ext("M4A", FILETYPE.FILETYPE_M4A), Ext("WAV", FILETYPE.FILETYPE_WAV),
-            Ext("WMA", FILETYPE.FILETYPE_WMA), Ext("OGG", FILETYPE.FILETYPE_OGG), Ext("MID", FILETYPE.FILETYPE_MID),
-            Ext("QCP", FILETYPE.FILETYPE_QCP), Ext("MMF", FILETYPE.FILETYPE_MMF), Ext("MA2", FILETYPE.FILETYPE_MA2),
-            Ext("MA3", FILETYPE.FILETYPE_MA3), Ext("MA4", FILETYPE.FILETYPE_MA4), Ext("MA5", FILETYPE.FILETYPE_MA5),
-            Ext("MA7", FILETYPE.FILETYPE_MA7), Ext("IMY", FILETYPE.FILETYPE_IMY), Ext("3GA", FILETYPE.FILETYPE_3GA),
-            Ext("K3G", FILETYPE.FILETYPE_K3G), Ext("3GP", FILETYPE.FILETYPE_3GP), Ext("MP4", FILETYPE.FILETYPE_MP4),
-            Ext("M4V", FILETYPE.FILETYPE_M4V), Ext("AVI", FILETYPE.FILETYPE_AVI), Ext("MPG", FILETYPE.FILETYPE_MPG),
-            Ext("MPEG", FILETYPE.FILETYPE_MPG), Ext("DIVX", FILETYPE.FILETYPE_DIVX), Ext("ASF", FILETYPE.FILETYPE_ASF),
-            Ext("WMV", FILETYPE.FILETYPE_WMV), Ext("MOV", FILETYPE.FILETYPE_MOV), Ext("PIC", FILETYPE.FILETYPE_PIC),
-            Ext("SWF", FILETYPE.FILETYPE_SWF),
-        };
-
-        private static readonly KeyValuePair<string, FILETYPE>[] LateExtensionTypes = new[]
-        {
-            Ext("PLA", FILETYPE.FILETYPE_MUSICPLAYLIST), Ext("FLAC", FILETYPE.FILETYPE_FLAC),
-        };
-
-        private static KeyValuePair<string, FILETYPE> Ext(string token, FILETYPE type)
-        {
-            return new KeyValuePair<string, FILETYPE>(token, type);
-        }
-
-        /// <summary>
-        /// The kind of a backed-up file, by its extension; the bookmark and configuration blocks
-        /// by the keyword in their name, which is tested before the playlist and FLAC extensions.
-        /// Anything else is FILETYPE_UNK.
-        /// </summary>
-        public static FILETYPE GetFileType(string strPath)
-        {
-            string strName = strPath.ToUpper(CultureInfo.InvariantCulture);
-            string ext;
-            try
-            {
-                ext = Path.GetExtension(strName);
-            }
-            catch (ArgumentException)
-            {
-                return FILETYPE.FILETYPE_UNK;
-            }
-
-            foreach (KeyValuePair<string, FILETYPE> token in ExtensionTypes)
-            {
-                if (ext.Contains(token.Key))
-                {
-                    return token.Value;
-                }
-            }
-
-            if (strName.Contains("BOOKMARK"))
-            {
-                return FILETYPE.FILETYPE_BOOKMARK;
-            }
-            if (strName.Contains("CONFIGURATION"))
-            {
-                return FILETYPE.FILETYPE_CONFIGURATION;
-            }
-            foreach (KeyValuePair<string, FILETYPE> token in LateExtensionTypes)
-            {
-                if (ext.Contains(token.Key))
-                {
-                    return token.Value;
-                }
-            }
-            return FILETYPE.FILETYPE_UNK;
-        }
 
         public static PhonebookItem SBUToPhonebookItem(SBUContact contact)
         {
@@ -467,7 +399,7 @@ namespace Kies.Common.MDG
             }
             foreach (ShortCut shortCut in shortCutList)
             {
-                if (telNum.Equals(shortCut.telNum))
+                if (telNum.Equals(shortCut.strTelNum))
                 {
                     return shortCut.shortCut;
                 }

@@ -25,6 +25,7 @@ using CalleVex.UI.Events;
 using CalleVex.UI.Controls.EasyStart;
 using CalleVex.Common.Interfaces.DeviceDataService;
 using Kies.Common.MDG;
+using SBUItemConverter = CalleVex.UI.Controls.EasyStart.BackupRestore.SBUItemConverter;
 
 
 namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
