@@ -65,4 +65,15 @@ namespace Kies.Plugin.SyncProviderLib
         public SyncId ItemId { get; set; }
         public ConflictResolutionAction Action { get; set; }
     }
+
+    /// <summary>
+    /// Why a web provider's sync stopped; NONE until a network, server or other error is met.
+    /// </summary>
+    public enum Error_Reason
+    {
+        NONE,
+        NETWORKERROR,
+        SERVERERROR,
+        OTHERERROR
+    }
 }

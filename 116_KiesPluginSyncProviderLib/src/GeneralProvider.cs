@@ -15,7 +15,6 @@ using Kies.Interface.Device;
 
 using DeviceDataService = Kies.Common.DeviceServiceLib.DeviceDataService;
 using Kies.Locale.Resources;
-using Kies.Plugin.SyncProviderLib.Common;
 
 namespace Kies.Plugin.SyncProviderLib
 {
@@ -115,7 +114,7 @@ namespace Kies.Plugin.SyncProviderLib
         /// <summary>
         /// This dictionary use to get EnumProfileAlarmTimeType used in Schedule category
         /// </summary>
-        protected Dictionary<string, DeviceDataService.Data.EnumProfileAlarmTimeType> _dicAlarmProfile;
+        protected Dictionary<string, EnumProfileAlarmTimeType> _dicAlarmProfile;
 
         public int MemoPhoneinfoVersion = 0;
         public int PhoneMaxItemCount;
@@ -448,17 +447,17 @@ namespace Kies.Plugin.SyncProviderLib
             if (_eSyncDatastore == SYNC_DATASTORE.SCHEDULE ||
                 _eSyncDatastore == SYNC_DATASTORE.TODO)
             {
-                _dicAlarmProfile = new Dictionary<string, DeviceDataService.Data.EnumProfileAlarmTimeType>();
+                _dicAlarmProfile = new Dictionary<string, EnumProfileAlarmTimeType>();
                 GetAlarmType();
 
                 GetScheduleMaxLengthInfo();
                 if (_eSyncDatastore == SYNC_DATASTORE.SCHEDULE)
                 {
-                    GetScheduleMaxLength(DeviceDataService.Data.CalendarEnumType.Calendar);                    
+                    GetScheduleMaxLength(CalendarEnumType.Calendar);                    
                 }
                 else if (_eSyncDatastore == SYNC_DATASTORE.TODO)
                 {
-                    GetScheduleMaxLength(DeviceDataService.Data.CalendarEnumType.Task);
+                    GetScheduleMaxLength(CalendarEnumType.Task);
                 }
             }
             else if (_eSyncDatastore == SYNC_DATASTORE.PHONEBOOK)
@@ -1034,6 +1033,12 @@ namespace Kies.Plugin.SyncProviderLib
         public virtual void GetMetadataItem(ref ItemMetadata item, TransferMechanism data, ItemChange change)
         {
         }
+
+        /// <summary>
+        /// On a first sync, whether the item coming from the other side already stands here, and
+        /// if so the matching item of this side.
+        /// </summary>
+        public abstract FirstSyncDuplicateState CheckDuplicate(ref ItemMetadata item, object sourceItem, out object targetItem);
         #endregion //save change
 
         #region Store knowlage for scope
@@ -1320,13 +1325,13 @@ namespace Kies.Plugin.SyncProviderLib
             return false;
         }
 
-        protected DeviceDataService.Data.EnumProfileAlarmTimeType GetScheduleAlarmType(string sCategoryEnum)
+        protected EnumProfileAlarmTimeType GetScheduleAlarmType(string sCategoryEnum)
         {
             String sCategory = ConvertCategoryEnum2String(sCategoryEnum);
 
             if (_dicAlarmProfile == null)
             {
-                return DeviceDataService.Data.EnumProfileAlarmTimeType.None;
+                return EnumProfileAlarmTimeType.None;
             }
 
             // An unknown category falls back to the first entry in the dictionary, so the result
@@ -1337,13 +1342,13 @@ namespace Kies.Plugin.SyncProviderLib
             }
             else
             {
-                foreach (KeyValuePair<string, DeviceDataService.Data.EnumProfileAlarmTimeType> item in _dicAlarmProfile)
+                foreach (KeyValuePair<string, EnumProfileAlarmTimeType> item in _dicAlarmProfile)
                 {
                     return item.Value;
                 }
             }
 
-            return DeviceDataService.Data.EnumProfileAlarmTimeType.None;
+            return EnumProfileAlarmTimeType.None;
         }
 
         /// <summary>
@@ -1415,10 +1420,10 @@ namespace Kies.Plugin.SyncProviderLib
             GetAlarmTypeDictionary(_dicAlarmProfile, "Memo", deviceEventProfile);
         }
 
-        private void GetAlarmTypeDictionary(Dictionary<string, DeviceDataService.Data.EnumProfileAlarmTimeType> dicResult, string sCategory, IDeviceProfile profileEvent)
+        private void GetAlarmTypeDictionary(Dictionary<string, EnumProfileAlarmTimeType> dicResult, string sCategory, IDeviceProfile profileEvent)
         {
             DataFieldInfo dataFieldInfo = new DataFieldInfo();
-            DeviceDataService.Data.EnumProfileAlarmTimeType eAlarmType = DeviceDataService.Data.EnumProfileAlarmTimeType.None;
+            EnumProfileAlarmTimeType eAlarmType = EnumProfileAlarmTimeType.None;
 
             dataFieldInfo = profileEvent.GetFieldInfo(589855, sCategory);
             if (dataFieldInfo == null)
@@ -1434,7 +1439,7 @@ namespace Kies.Plugin.SyncProviderLib
 
             try
             {
-                eAlarmType = (DeviceDataService.Data.EnumProfileAlarmTimeType)Enum.Parse(typeof(DeviceDataService.Data.EnumProfileAlarmTimeType), dataFieldInfo.dataType);
+                eAlarmType = (EnumProfileAlarmTimeType)Enum.Parse(typeof(EnumProfileAlarmTimeType), dataFieldInfo.dataType);
             }
             catch
             {
@@ -1657,7 +1662,7 @@ namespace Kies.Plugin.SyncProviderLib
         }
 
         /// <summary>Get Schedule MaxLength information</summary>
-        protected void GetScheduleMaxLength(DeviceDataService.Data.CalendarEnumType calType)
+        protected void GetScheduleMaxLength(CalendarEnumType calType)
         {
             Dictionary<int, DataFieldInfo> dicItemInfo = _dicItemMaxLengthInfo;
             int codepage = 0;
@@ -1667,7 +1672,7 @@ namespace Kies.Plugin.SyncProviderLib
             bool bCheckIsTask = false;
             int path = 0;
 
-            bCheckIsTask = (calType == DeviceDataService.Data.CalendarEnumType.Task) ? true : false;
+            bCheckIsTask = (calType == CalendarEnumType.Task) ? true : false;
 
             //SUBJECT
             path = bCheckIsTask ? 589901 : 589846;
@@ -1720,13 +1725,13 @@ namespace Kies.Plugin.SyncProviderLib
                 maxLengthLocation = maxLengthLocation / 2;
             }
 
-            if (calType == DeviceDataService.Data.CalendarEnumType.Calendar)
+            if (calType == CalendarEnumType.Calendar)
             {
                 _iMaxLengthSubject = maxLengthSubject;
                 _iMaxLengthDetail = maxLengthDetail;
                 _iMaxLengthLocation = maxLengthLocation;
             }
-            else if (calType == DeviceDataService.Data.CalendarEnumType.Task)
+            else if (calType == CalendarEnumType.Task)
             {
                 _iMaxLengthTaskSubject = maxLengthSubject;
                 _iMaxLengthTaskDetail = maxLengthDetail;

@@ -16,7 +16,6 @@ using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Phonebook;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
 
-using Kies.Common.Util.Log;
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
 using Kies.Interface.Device;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;

@@ -462,7 +462,7 @@ namespace Kies.Plugin.SyncProviderLib
             return false;
         }
 
-        public bool TryGetDuplicateItem(string sTitle, DateTime dtStartTime, DateTime dtEndTime, bool IsAllDay, Kies.Common.DeviceServiceLib.DeviceDataService.Data.CalendarEnumType calType, int iMaxLengthSubject, int iMaxLengthDetail, out ItemMetadata item)
+        public bool TryGetDuplicateItem(string sTitle, DateTime dtStartTime, DateTime dtEndTime, bool IsAllDay, CalendarEnumType calType, int iMaxLengthSubject, int iMaxLengthDetail, out ItemMetadata item)
         {
             foreach (ItemMetadata compareItem in Data)
             {
@@ -483,9 +483,9 @@ namespace Kies.Plugin.SyncProviderLib
                                       == (compItemStr == null ? "" : Kies.Common.DeviceServiceLib.DeviceDataService.Data.CalendarItem.SimpleString(compItemStr)).Replace(" ", ""));
 
 
-                        bool isEqualStartTie = ((calType == Kies.Common.DeviceServiceLib.DeviceDataService.Data.CalendarEnumType.Normal)? dtStartTime == schedule.StartTime : dtStartTime.ToString("d") == schedule.StartTime.ToString("d"));
+                        bool isEqualStartTie = ((calType == CalendarEnumType.Normal)? dtStartTime == schedule.StartTime : dtStartTime.ToString("d") == schedule.StartTime.ToString("d"));
 
-                        bool isEqualEndTime = (IsAllDay || ((calType == Kies.Common.DeviceServiceLib.DeviceDataService.Data.CalendarEnumType.Normal) ? dtEndTime == schedule.EndTime : dtEndTime.ToString("d") == schedule.EndTime.ToString("d")));
+                        bool isEqualEndTime = (IsAllDay || ((calType == CalendarEnumType.Normal) ? dtEndTime == schedule.EndTime : dtEndTime.ToString("d") == schedule.EndTime.ToString("d")));
 
                         bool isSameType = (calType == schedule.ItemOldData.CalendarType);
 

@@ -2,21 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Microsoft.Win32;
-using Kies.Plugin.DeviceService;
 using Kies.Common.DeviceServiceLib.Interface;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Phonebook;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 
 using Kies.Locale.Resources;
-using Kies.Plugin.MessageBox;
 using Kies.Common.Util;
 
 using Outlook = Microsoft.Office.Interop.Outlook;
 using Microsoft.Office.Interop.Outlook;
 using CommonTel = Kies.Common.DeviceServiceLib.DeviceDataService.Data.TelNumbers;
-using GTelephone = Google.GData.Extensions.PhoneNumber;
-using GEmail     = Google.GData.Extensions.EMail;
 using Redemption;
 
 namespace Kies.Plugin.SyncProviderLib

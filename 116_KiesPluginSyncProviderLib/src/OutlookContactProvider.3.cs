@@ -3,13 +3,10 @@ using System.Linq;
 
 using OutlookApp = Microsoft.Office.Interop.Outlook.Application;
 using Microsoft.Office.Interop.Outlook;
-using Kies.Plugin.ProviderInterface;
 using System.Web;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Phonebook;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using System.Drawing.Imaging;
-using Kies.Common.DeviceServiceLib.DeviceDataService.PIMPackage;
-using SecurityManager;
 using System.Text.RegularExpressions;
 
 namespace Kies.Plugin.SyncProviderLib

@@ -9,9 +9,8 @@ using System.Text.RegularExpressions;
 using System.Runtime.ExceptionServices;
 namespace Kies.Plugin.SyncProviderLib
 {
-    public class OutlookContactProvider : OutlookProvider
+    public partial class OutlookContactProvider : OutlookProvider
     {
-        private Kies.Common.DeviceServiceLib.DeviceDataService.Phonebook.PhonebookProfile _pbProfile;
 
         private bool modifyContactItemUsingRC(RDOContactItem contact, PhonebookItem item)
         {

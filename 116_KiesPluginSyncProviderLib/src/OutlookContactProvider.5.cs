@@ -1,4 +1,3 @@
-using Kies.Plugin.SyncHelpersLib;
 using System;
 using System.Collections.ObjectModel;
 using System.Text.RegularExpressions;

@@ -9,9 +9,7 @@ using System.IO;
 using Microsoft.Win32;
 using System.Windows.Forms;
 
-using Kies.Common.Security;
 
-using Kies.Common.Pims;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Phonebook;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
@@ -19,7 +17,6 @@ using Kies.Common.DeviceServiceLib.DeviceDataService;
 using Redemption;
 
 using Kies.Common.Util;
-using Kies.Common.DeviceServiceLib.DeviceDataService.Access;
 
 using System.Linq;
 

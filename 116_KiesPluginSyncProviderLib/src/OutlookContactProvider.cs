@@ -19,16 +19,12 @@ using Outlook = Microsoft.Office.Interop.Outlook;
 
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
 
-using Util = Kies.Common.DeviceServiceLib.Interface.Util;
 
-using Kies.Plugin.SyncProviderLib.Data;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 using Device = Kies.Interface.Device;
-using DA = Kies.Common.DeviceServiceLib.Interface.DataAccess;
 
 using DeviceDataService = Kies.Common.DeviceServiceLib.DeviceDataService;
 
-using LocalStorageLib = Interop.NKTWABLib;
 
 using Kies.Locale.Resources;
 
@@ -36,7 +32,7 @@ using Kies.Locale.Resources;
 
 namespace Kies.Plugin.SyncProviderLib
 {
-    public class OutlookContactProvider : OutlookProvider
+    public partial class OutlookContactProvider : OutlookProvider
     {
         private DeviceDataService.Phonebook.PhonebookProfile _pbProfile;
         protected RedemptionControl _rc;

@@ -7,8 +7,6 @@ using Microsoft.Office.Interop.Outlook;
 using Microsoft.Synchronization;
 using CalleVex.Sync;
 
-using Kies.Common.Pims.PIc47;
-using Microsoft.Contacts;
 using System.Runtime.InteropServices;
 
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;

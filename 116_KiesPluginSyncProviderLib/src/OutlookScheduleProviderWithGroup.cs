@@ -3,16 +3,13 @@ using System.Runtime.InteropServices;
 using MGOutlookProvider = Microsoft.Office.Interop.Outlook;
 using Microsoft.Synchronization;
 using CalleVex.Sync;
-using Microsoft.Synchronization.MetadataStorage;
 
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
 using System.Collections;
 using System.Collections.Generic;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
-using Kies.Common.Pims.PimsDataService.DataType;
 using System.Windows;
-using Kies.Plugin.Common;
 using Kies.Common.Util;
 
 namespace Kies.Plugin.SyncProviderLib

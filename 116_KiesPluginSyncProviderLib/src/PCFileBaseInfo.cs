@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using Kies.Interface.Sync;
 using Kies.Interface.MainUI;
 using Kies.Interface.Multimedia;
-using Kies.Interface.Backup;
-using Kies.Common.DeviceServiceLib.DeviceDataService.Component;
-using Kies.Common.DeviceServiceLib.DeviceDataService.Interface;
 using Microsoft.Win32;
 
 namespace Kies.Plugin.SyncProviderLib

@@ -12,7 +12,6 @@ using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
-using Kies.Common.DeviceServiceLib.DeviceDataService.Common;
 using Kies.Common.Util;
 
 namespace Kies.Plugin.SyncProviderLib

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data.Common;
 using System.Data.OleDb;
 using Kies.Common.DeviceServiceLib.Interface;
-using Kies.Common.DeviceServiceLib.DeviceDataService.Device;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using Microsoft.Synchronization;
 using CalleVex.Sync;

@@ -15,10 +15,6 @@ using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
 using Kies.Common.Util;
 using Outlook = Microsoft.Office.Interop.Outlook;
-using Kies.Common.Pims;
-using NKTWABLib;
-using CSSDK = Kies.Common.Pims.Sources;
-using CSSDKC = Kies.Common.Pims.Sources.Contact;
 namespace Kies.Plugin.SyncProviderLib
 {
     public class PhoneScheduleProvider : PhoneProvider

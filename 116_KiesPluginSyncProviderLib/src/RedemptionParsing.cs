@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Kies.Plugin.UniversalDataIFLib;
-using Kies.Core.Pim;
 using Kies.Interface;
 using Redemption;
 

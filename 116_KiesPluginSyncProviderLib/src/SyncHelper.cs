@@ -106,7 +106,7 @@ namespace Kies.Plugin.SyncProviderLib
         /// Returns the Outlook reminder as minutes before the start. Int32.MinValue means no
         /// reminder; callers must check for that value before using the result as an offset.
         /// </summary>
-        public static int ConvertPhoneAlarm2OutlookAlarm(Kies.Common.DeviceServiceLib.DeviceDataService.Data.CalendarItem calItem, Kies.Common.DeviceServiceLib.DeviceDataService.Data.EnumProfileAlarmTimeType alarmType)
+        public static int ConvertPhoneAlarm2OutlookAlarm(Kies.Common.DeviceServiceLib.DeviceDataService.Data.CalendarItem calItem, EnumProfileAlarmTimeType alarmType)
         {
             // The phone marks a disabled alarm with the literal string "0", not with an empty
             // value.
@@ -119,11 +119,11 @@ namespace Kies.Plugin.SyncProviderLib
 
             // Events and tasks keep their alarms differently on the phone, and each alarm profile
             // type stores the event alarm in its own fields. So the branch depends on both values.
-            if (calItem.CalendarType == Kies.Common.DeviceServiceLib.DeviceDataService.Data.CalendarEnumType.Event)
+            if (calItem.CalendarType == CalendarEnumType.Event)
             {
                 //Event
                 //윈도우 버전 알람 
-                if (alarmType == Kies.Common.DeviceServiceLib.DeviceDataService.Data.EnumProfileAlarmTimeType.None)
+                if (alarmType == EnumProfileAlarmTimeType.None)
                 {
 
                     // With no profile, the phone stores an absolute alarm time. The offset is
@@ -134,7 +134,7 @@ namespace Kies.Plugin.SyncProviderLib
                     // dropped. A target after the start gives a negative value.
                     iRet = (int)transTime.TotalMinutes;
                 }
-                else if (alarmType == Kies.Common.DeviceServiceLib.DeviceDataService.Data.EnumProfileAlarmTimeType.OutLook || alarmType == Kies.Common.DeviceServiceLib.DeviceDataService.Data.EnumProfileAlarmTimeType.Notesdb || alarmType == Kies.Common.DeviceServiceLib.DeviceDataService.Data.EnumProfileAlarmTimeType.Greenibar)
+                else if (alarmType == EnumProfileAlarmTimeType.OutLook || alarmType == EnumProfileAlarmTimeType.Notesdb || alarmType == EnumProfileAlarmTimeType.Greenibar)
                 {
                     // "Target" means an absolute alarm time. Every other value is treated as a
                     // unit name such as "Minute" or "Day" paired with AlarmMinutes.
@@ -151,7 +151,7 @@ namespace Kies.Plugin.SyncProviderLib
                         iRet = ConvertPhoneAlarm2OutlookAlarm(calItem.AlarmType, calItem.AlarmMinutes);
                     }
                 }
-                else if (alarmType == Kies.Common.DeviceServiceLib.DeviceDataService.Data.EnumProfileAlarmTimeType.NotesPIM)
+                else if (alarmType == EnumProfileAlarmTimeType.NotesPIM)
                 {
                     // The NotesPIM alarm is stored as a number of days before the start plus a
                     // time of day. The two are recombined into one absolute time here.
@@ -169,7 +169,7 @@ namespace Kies.Plugin.SyncProviderLib
                 }
 
             }
-            else if (calItem.CalendarType == Kies.Common.DeviceServiceLib.DeviceDataService.Data.CalendarEnumType.Task)
+            else if (calItem.CalendarType == CalendarEnumType.Task)
             {
                 //Task
                 //윈도우 버전 알람
@@ -243,13 +243,13 @@ namespace Kies.Plugin.SyncProviderLib
         /// ConvertPhoneAlarm2OutlookAlarm(calItem, alarmType) so that a round trip keeps the same
         /// offset.
         /// </summary>
-        public static bool ConvertOutlookAlarm2PhoneAlarm(DateTime dtStart, int iAlarmMinutes, Kies.Common.DeviceServiceLib.DeviceDataService.Data.CalendarItem calItem, Kies.Common.DeviceServiceLib.DeviceDataService.Data.EnumProfileAlarmTimeType alarmType)
+        public static bool ConvertOutlookAlarm2PhoneAlarm(DateTime dtStart, int iAlarmMinutes, Kies.Common.DeviceServiceLib.DeviceDataService.Data.CalendarItem calItem, EnumProfileAlarmTimeType alarmType)
         {
 
-            if (calItem.CalendarType == Kies.Common.DeviceServiceLib.DeviceDataService.Data.CalendarEnumType.Event)
+            if (calItem.CalendarType == CalendarEnumType.Event)
             {
 
-                if (alarmType == Kies.Common.DeviceServiceLib.DeviceDataService.Data.EnumProfileAlarmTimeType.None)
+                if (alarmType == EnumProfileAlarmTimeType.None)
                 {
                     // With no profile, the phone gets an absolute time. Example: start 10:00 with
                     // 15 minutes gives a target of 09:45.
@@ -257,11 +257,11 @@ namespace Kies.Plugin.SyncProviderLib
                     calItem.AlarmTargetDate = dtStart.AddMinutes(-iAlarmMinutes);
                     return true;
                 }
-                else if (alarmType == Kies.Common.DeviceServiceLib.DeviceDataService.Data.EnumProfileAlarmTimeType.OutLook || alarmType == Kies.Common.DeviceServiceLib.DeviceDataService.Data.EnumProfileAlarmTimeType.Notesdb)
+                else if (alarmType == EnumProfileAlarmTimeType.OutLook || alarmType == EnumProfileAlarmTimeType.Notesdb)
                 {
 
                     // This repeats the outer check, so it is always true inside this branch.
-                    if (calItem.CalendarType == Kies.Common.DeviceServiceLib.DeviceDataService.Data.CalendarEnumType.Event)
+                    if (calItem.CalendarType == CalendarEnumType.Event)
                     {
                         string sType = string.Empty;
                         int iValue = 0;
@@ -272,7 +272,7 @@ namespace Kies.Plugin.SyncProviderLib
                         calItem.AlarmMinutes = iValue;
                     }
                 }
-                else if (alarmType == Kies.Common.DeviceServiceLib.DeviceDataService.Data.EnumProfileAlarmTimeType.Greenibar)
+                else if (alarmType == EnumProfileAlarmTimeType.Greenibar)
                 {
                     // Greenibar is written as an absolute target, the same as the no-profile case.
                     // When reading, Greenibar is handled together with OutLook and Notesdb, which
@@ -283,7 +283,7 @@ namespace Kies.Plugin.SyncProviderLib
                     calItem.AlarmTargetDate = newTargetDate;
                     return true;
                 }
-                else if (alarmType == Kies.Common.DeviceServiceLib.DeviceDataService.Data.EnumProfileAlarmTimeType.NotesPIM)
+                else if (alarmType == EnumProfileAlarmTimeType.NotesPIM)
                 {
                     DateTime newTargetDate = dtStart.AddMinutes(-iAlarmMinutes);
 
@@ -304,7 +304,7 @@ namespace Kies.Plugin.SyncProviderLib
                 }
 
             }
-            else if (calItem.CalendarType == Kies.Common.DeviceServiceLib.DeviceDataService.Data.CalendarEnumType.Task)
+            else if (calItem.CalendarType == CalendarEnumType.Task)
             {
 
                 // For tasks, the offset is applied to dtStart and stored as an absolute time under
@@ -431,20 +431,20 @@ namespace Kies.Plugin.SyncProviderLib
         /// Medium and any unknown priority both map to Normal, so the phone side has three levels
         /// that round-trip.
         /// </summary>
-        public static Microsoft.Office.Interop.Outlook.OlImportance ConvertImportancePhone2Outlook(Kies.Common.DeviceServiceLib.DeviceDataService.Data.PriorityEnumType enPriority)
+        public static Microsoft.Office.Interop.Outlook.OlImportance ConvertImportancePhone2Outlook(PriorityEnumType enPriority)
         {
             Microsoft.Office.Interop.Outlook.OlImportance enImportance = Microsoft.Office.Interop.Outlook.OlImportance.olImportanceNormal;
 
             switch (enPriority)
             {
-                case Kies.Common.DeviceServiceLib.DeviceDataService.Data.PriorityEnumType.PriorityHigh:
+                case PriorityEnumType.PriorityHigh:
                     enImportance = Microsoft.Office.Interop.Outlook.OlImportance.olImportanceHigh;
                     break;
 
-                case Kies.Common.DeviceServiceLib.DeviceDataService.Data.PriorityEnumType.PriorityMedium:
+                case PriorityEnumType.PriorityMedium:
                     enImportance = Microsoft.Office.Interop.Outlook.OlImportance.olImportanceNormal;
                     break;
-                case Kies.Common.DeviceServiceLib.DeviceDataService.Data.PriorityEnumType.PriorityLow:
+                case PriorityEnumType.PriorityLow:
                     enImportance = Microsoft.Office.Interop.Outlook.OlImportance.olImportanceLow;
                     break;
 
@@ -456,25 +456,25 @@ namespace Kies.Plugin.SyncProviderLib
             return enImportance;
         }
 
-        public static Kies.Common.DeviceServiceLib.DeviceDataService.Data.PriorityEnumType ConvertImportanceOutlook2Phone(Microsoft.Office.Interop.Outlook.OlImportance enImportance)
+        public static PriorityEnumType ConvertImportanceOutlook2Phone(Microsoft.Office.Interop.Outlook.OlImportance enImportance)
         {
-            Kies.Common.DeviceServiceLib.DeviceDataService.Data.PriorityEnumType enPriority = Kies.Common.DeviceServiceLib.DeviceDataService.Data.PriorityEnumType.PriorityMedium;
+            PriorityEnumType enPriority = PriorityEnumType.PriorityMedium;
 
             switch (enImportance)
             {
                 case Microsoft.Office.Interop.Outlook.OlImportance.olImportanceHigh:
-                    enPriority = Kies.Common.DeviceServiceLib.DeviceDataService.Data.PriorityEnumType.PriorityHigh;
+                    enPriority = PriorityEnumType.PriorityHigh;
                     break;
 
                 case Microsoft.Office.Interop.Outlook.OlImportance.olImportanceNormal:
-                    enPriority = Kies.Common.DeviceServiceLib.DeviceDataService.Data.PriorityEnumType.PriorityMedium;
+                    enPriority = PriorityEnumType.PriorityMedium;
                     break;
                 case Microsoft.Office.Interop.Outlook.OlImportance.olImportanceLow:
-                    enPriority = Kies.Common.DeviceServiceLib.DeviceDataService.Data.PriorityEnumType.PriorityLow;
+                    enPriority = PriorityEnumType.PriorityLow;
                     break;
 
                 default:
-                    enPriority = Kies.Common.DeviceServiceLib.DeviceDataService.Data.PriorityEnumType.PriorityMedium;
+                    enPriority = PriorityEnumType.PriorityMedium;
                     break;
             }
 
@@ -1585,7 +1585,7 @@ namespace Kies.Plugin.SyncProviderLib
             DateTime dtCalStart = calItem.StartTime;
             DateTime dtCalEnd = DateTime.MinValue;
 
-            if (calItem.CalendarType == Kies.Common.DeviceServiceLib.DeviceDataService.Data.CalendarEnumType.Task)
+            if (calItem.CalendarType == CalendarEnumType.Task)
             {
                 // Tasks without a due date (MinValue or the 4501 value) are placed at the range
                 // start so that they always count as inside.

@@ -52,6 +52,12 @@ namespace Microsoft.Office.Interop.Outlook
             throw new NotSupportedException(ItemType.ToString());
         }
 
+        /// <summary>The MAPI namespace of this Outlook.</summary>
+        public NameSpace Session
+        {
+            get { return _session; }
+        }
+
         /// <summary>The version of the Outlook that this stand-in plays.</summary>
         public string Version
         {
@@ -64,10 +70,30 @@ namespace Microsoft.Office.Interop.Outlook
     {
     }
 
-    public class NameSpace
+    /// <summary>The namespace's interface, as Outlook's interop names it.</summary>
+    public interface _NameSpace
+    {
+        object MAPIOBJECT { get; }
+        Categories Categories { get; }
+    }
+
+    public class NameSpace : _NameSpace
     {
         private readonly Dictionary<OlDefaultFolders, MAPIFolder> _folders = new Dictionary<OlDefaultFolders, MAPIFolder>();
         private readonly string _storeID = Guid.NewGuid().ToString("N").ToUpperInvariant();
+        private readonly Categories _categories = new Categories();
+
+        /// <summary>The MAPI session under the namespace, which other MAPI clients (Redemption) open.</summary>
+        public object MAPIOBJECT
+        {
+            get { return this; }
+        }
+
+        /// <summary>The master category list.</summary>
+        public Categories Categories
+        {
+            get { return _categories; }
+        }
 
         public MAPIFolder GetDefaultFolder(OlDefaultFolders FolderType)
         {

@@ -30,6 +30,13 @@ namespace Microsoft.Office.Interop.Outlook
         public string Title { get; set; }
         public string Suffix { get; set; }
         public string NickName { get; set; }
+        public string YomiFirstName { get; set; }
+        public string YomiLastName { get; set; }
+        public string Categories { get; set; }
+        public string PrimaryTelephoneNumber { get; set; }
+        public string OtherFaxNumber { get; set; }
+        public string ReferredBy { get; set; }
+        public string User1 { get; set; }
         public string MobileTelephoneNumber { get; set; }
         public string HomeTelephoneNumber { get; set; }
         public string Home2TelephoneNumber { get; set; }
@@ -110,6 +117,16 @@ namespace Microsoft.Office.Interop.Outlook
         {
             byte[] data = File.ReadAllBytes(Path);
             _attachments.Set("ContactPicture.jpg", data);
+        }
+
+        public bool HasPicture
+        {
+            get { return _attachments.Contains("ContactPicture.jpg"); }
+        }
+
+        public void RemovePicture()
+        {
+            _attachments.Remove("ContactPicture.jpg");
         }
     }
 }

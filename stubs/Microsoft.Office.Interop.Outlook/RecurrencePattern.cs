@@ -28,8 +28,33 @@ namespace Microsoft.Office.Interop.Outlook
         olSaturday = 64
     }
 
+    /// <summary>An occurrence of a recurring appointment that was moved or deleted.</summary>
+    public class Exception
+    {
+        public bool Deleted { get; set; }
+        public DateTime OriginalDate { get; set; }
+        public AppointmentItem AppointmentItem { get; set; }
+    }
+
+    public class Exceptions : System.Collections.IEnumerable
+    {
+        private readonly System.Collections.Generic.List<Exception> _list = new System.Collections.Generic.List<Exception>();
+
+        public int Count
+        {
+            get { return _list.Count; }
+        }
+
+        public System.Collections.IEnumerator GetEnumerator()
+        {
+            return _list.ToArray().GetEnumerator();
+        }
+    }
+
     public class RecurrencePattern
     {
+        private readonly Exceptions _exceptions = new Exceptions();
+
         private int _occurrences;
         private DateTime _patternEndDate;
 
@@ -49,6 +74,12 @@ namespace Microsoft.Office.Interop.Outlook
         public int Instance { get; set; }
         public DateTime PatternStartDate { get; set; }
         public bool NoEndDate { get; set; }
+
+        /// <summary>The moved or deleted occurrences; this store keeps none.</summary>
+        public Exceptions Exceptions
+        {
+            get { return _exceptions; }
+        }
 
         public int Occurrences
         {

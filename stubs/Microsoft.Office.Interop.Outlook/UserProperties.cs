@@ -114,5 +114,15 @@ namespace Microsoft.Office.Interop.Outlook
             _list.RemoveAll(a => a.FileName == fileName);
             _list.Add(new Attachment(fileName, data));
         }
+
+        internal bool Contains(string fileName)
+        {
+            return _list.Exists(a => a.FileName == fileName);
+        }
+
+        internal void Remove(string fileName)
+        {
+            _list.RemoveAll(a => a.FileName == fileName);
+        }
     }
 }

@@ -19,6 +19,17 @@ namespace Kies.Common.DeviceServiceLib.Interface.DeviceDataService
         // Names that the device data service (024/107) uses.
         SYNC_DATASTORE_PHONEBOOK = SYNC_DS_PHONEBOOK,
         SYNC_DATASTORE_CALENDAR = SYNC_DS_CALENDAR,
+        // Names that the sync providers (116) use: the phone's stores, which the Outlook contacts
+        // and the Quavilor contacts share with the phonebook.
+        PHONEBOOK = SYNC_DS_PHONEBOOK,
+        CONTACT = SYNC_DS_PHONEBOOK,
+        OUTLOOK = SYNC_DS_PHONEBOOK,
+        DATASTORE_TYPE_QUAVILOR = SYNC_DS_PHONEBOOK,
+        SCHEDULE = SYNC_DS_CALENDAR,
+        CALENDAR = SYNC_DS_CALENDAR,
+        TODO = SYNC_DS_TASK,
+        MEMO = SYNC_DS_MEMO,
+        MESSAGE = SYNC_DS_MESSAGE,
     };
 
 }

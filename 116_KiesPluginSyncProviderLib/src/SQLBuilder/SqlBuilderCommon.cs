@@ -2,17 +2,11 @@ using System;
 using System.Data.OleDb;
 using System.Linq;
 
-using CalleVex.BaseClasses;
-using CalleVex.Util;
 
-using Kies.Common.Logger;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
-using CalleVex.Services.DeviceDataServiceImpl.Common;
 
 using CalleVex.Services.DeviceDataServiceImpl.Calendar;
-using CalleVex.Services.DeviceDataServiceImpl.Task;
-using CalleVex.Services.DeviceServiceLib.DeviceDataService;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 
 namespace Kies.Plugin.SyncProviderLib.SQLBuilder
