@@ -50,5 +50,11 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         DeviceDataKoreaFenriliaObex,
         // Names that the device data service (024/107) uses.
         OWL = 19,
+        // Names that the sync providers (116) use.
+        WM = DeviceDataWM,
+        SYMBIAN = DeviceDataSYM,
+        DOMESTIC = DeviceDataKOREAHSP,
+        WM65 = 20,
+        WM70 = 21
     }
 }

@@ -53,6 +53,14 @@ namespace Kies.Common.Util
         }
 
         /// <summary>
+        /// Culture name of the program's language ("ko-KR", ...); empty when none is set.
+        /// </summary>
+        public static string LanguageCulture
+        {
+            get { return GetValue(string.Empty, "Language", string.Empty); }
+        }
+
+        /// <summary>
         /// Version of the installed program.
         /// </summary>
         public static string LocalVersion

@@ -1368,7 +1368,7 @@ namespace Kies.Plugin.SyncProviderLib
                 return string.Empty;
             }
 
-            DeviceDataService.Data.ScheduleEnumType eType = (DeviceDataService.Data.ScheduleEnumType)iCategoryEnum;
+            ScheduleEnumType eType = (ScheduleEnumType)iCategoryEnum;
             string sEnum = eType.ToString().ToUpperInvariant();
             return sEnum.Substring(sEnum.IndexOf("_") + 1);
         }
@@ -1897,7 +1897,7 @@ namespace Kies.Plugin.SyncProviderLib
             // Returns true as soon as any changed column is one the phone can hold. The checks use
             // substring tests in order, so EmailAddress has to be checked before the plain Address
             // rule.
-            DeviceDataService.Phonebook.PhonebookProfile profile = new DeviceDataService.Phonebook.PhonebookProfile(_deviceProfile, null, DeviceDataService.SIMType.Gsm, _deviceProfileForDevice, deviceInfo, null);
+            DeviceDataService.Phonebook.PhonebookProfile profile = new DeviceDataService.Phonebook.PhonebookProfile(_deviceProfile, null, SIMType.Gsm, _deviceProfileForDevice, deviceInfo, null);
 
             foreach (KeyValuePair<string, string> item in diffDic)
             {

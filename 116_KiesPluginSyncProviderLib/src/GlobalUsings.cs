@@ -3,3 +3,7 @@
 global using CalendarEnumType = CalleVex.Common.Data.CalendarEnumType;
 global using EnumProfileAlarmTimeType = CalleVex.Common.Data.EnumProfileAlarmTimeType;
 global using PriorityEnumType = CalleVex.Common.Data.PriorityEnumType;
+global using MemoEnumType = CalleVex.Common.Data.MemoEnumType;
+global using ScheduleEnumType = CalleVex.Common.Data.ScheduleEnumType;
+global using SIMType = CalleVex.Common.Interfaces.DeviceDataService.SIMType;
+global using SerivceErrorReason = CalleVex.Common.Interfaces.DeviceDataService.SerivceErrorReason;

@@ -85,7 +85,7 @@ namespace Kies.Plugin.SyncProviderLib
             }
 
             Device.IDeviceInfo parent = connection == null ? null : connection.Parent;
-            _pbProfile = new DeviceDataService.Phonebook.PhonebookProfile(_deviceProfile, null, DeviceDataService.SIMType.NONE, _deviceProfileForDevice, parent, null);
+            _pbProfile = new DeviceDataService.Phonebook.PhonebookProfile(_deviceProfile, null, SIMType.NONE, _deviceProfileForDevice, parent, null);
             
             // The phonebook profile is built before this check, so the null device profile is
             // passed to it before the exception is thrown.

@@ -6,6 +6,7 @@ using CalleVex.Sync;
 using System.Linq;
 using System.Text;
 using Kies.Common.Util;
+using RegistryManager = Kies.Common.Util.RegistryManager;
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
@@ -78,6 +79,12 @@ namespace Kies.Plugin.SyncProviderLib
             // ID that contains "||" would not come back whole.
             string suid = string.Format(_suidFormat, entryid, storeid);
             return suid;
+        }
+
+        // 1. Use for Outlook SUID, of an item of the default store
+        protected string makeOL2SUID(string entryid)
+        {
+            return makeOL2SUID(entryid, string.Empty);
         }
 
         // 2. Use for Outlook SUID

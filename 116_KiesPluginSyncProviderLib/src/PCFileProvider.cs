@@ -42,7 +42,7 @@ namespace Kies.Plugin.SyncProviderLib {
         protected IPluginHost m_PluginHost = null;
 
         protected string m_MetaDataPath = String.Empty;
-        protected FileSyncBaseInfo m_SyncInfo = null;
+        protected FileSyncBaseInfo m_SyncInfo;
         protected FileSyncBaseData m_FileSyncBaseData = null;
         protected FileSyncTransferData m_FileSyncTransferData = null;
 

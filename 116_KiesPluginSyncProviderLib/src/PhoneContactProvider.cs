@@ -70,7 +70,7 @@ namespace Kies.Plugin.SyncProviderLib
             // The phonebook profile exists only when a device is attached. Later merge and convert
             // calls assume it is not null.
             _pbProfile = _deviceInfo != null ? new Common.DeviceServiceLib.DeviceDataService.Phonebook.PhonebookProfile(this._deviceProfile, null,
-                        Common.DeviceServiceLib.DeviceDataService.SIMType.NONE, _deviceProfileForDevice, _deviceInfo, null) : null;
+                        SIMType.NONE, _deviceProfileForDevice, _deviceInfo, null) : null;
 
             GetPhoneSupportField();
             SetLastProcessMethodInfo("Done GetPhoneSupportField");
@@ -1068,7 +1068,7 @@ namespace Kies.Plugin.SyncProviderLib
                             item.InsertID = newId;
                             // The Suid is set to UnknownUri until the phone assigns a real one.
                             // InsertID carries the local ID in the meantime.
-                            item.Suid = this.UnknownUri;
+                            item.Suid = UnknownUri;
                             if (SupportLastModificationTime)
                                 item.LastWriteTimeUtc = data.Contact.LastModificationTime;
                             else
@@ -1177,7 +1177,7 @@ namespace Kies.Plugin.SyncProviderLib
                 {
                     DebugPrint(string.Format("New Contact ID = {0}", newId.ToString()), SYNC_TYPE.common);
                     item.InsertID = newId.ToString();
-                    item.Suid = this.UnknownUri;
+                    item.Suid = UnknownUri;
                     if (SupportLastModificationTime)
                         item.LastWriteTimeUtc = data.Contact.LastModificationTime;
                     else

@@ -14,6 +14,7 @@ using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
 using Kies.Common.Util;
+using RegistryManager = Kies.Common.Util.RegistryManager;
 using Outlook = Microsoft.Office.Interop.Outlook;
 namespace Kies.Plugin.SyncProviderLib
 {

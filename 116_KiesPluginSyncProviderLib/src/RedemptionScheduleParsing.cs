@@ -454,9 +454,9 @@ namespace Kies.Plugin.SyncProviderLib
                 Calendar.IsAllDay = Event.AllDayEvent;
                 // Status, privacy and priority come from this object's fields even in the
                 // appointment branch, so exception items take the series' values.
-                Calendar.Status = SyncHelper.ConvertStatusOutlook2Phone(this.BusyStatus);
-                Calendar.Sensitivity = SyncHelper.ConvertSensitiveOutlook2Phone(this.Sensitivity);
-                Calendar.PriorityType = SyncHelper.ConvertImportanceOutlook2Phone(this.Importance);
+                Calendar.Status = SyncHelper.ConvertStatusOutlook2Phone((MO.OlBusyStatus)this.BusyStatus);
+                Calendar.Sensitivity = SyncHelper.ConvertSensitiveOutlook2Phone((MO.OlSensitivity)this.Sensitivity);
+                Calendar.PriorityType = SyncHelper.ConvertImportanceOutlook2Phone((MO.OlImportance)this.Importance);
             }
             else
             {
@@ -511,9 +511,9 @@ namespace Kies.Plugin.SyncProviderLib
                 }
 
                 Calendar.IsAllDay = this.AllDayEvent;
-                Calendar.Status = SyncHelper.ConvertStatusOutlook2Phone(this.BusyStatus);
-                Calendar.Sensitivity = SyncHelper.ConvertSensitiveOutlook2Phone(this.Sensitivity);
-                Calendar.PriorityType = SyncHelper.ConvertImportanceOutlook2Phone(this.Importance);
+                Calendar.Status = SyncHelper.ConvertStatusOutlook2Phone((MO.OlBusyStatus)this.BusyStatus);
+                Calendar.Sensitivity = SyncHelper.ConvertSensitiveOutlook2Phone((MO.OlSensitivity)this.Sensitivity);
+                Calendar.PriorityType = SyncHelper.ConvertImportanceOutlook2Phone((MO.OlImportance)this.Importance);
             }
         }
 

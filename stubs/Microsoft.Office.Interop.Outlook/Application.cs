@@ -15,6 +15,7 @@ namespace Microsoft.Office.Interop.Outlook
 
     public enum OlItemType
     {
+        olMailItem = 0,
         olAppointmentItem = 1,
         olContactItem = 2,
         olTaskItem = 3
@@ -75,6 +76,7 @@ namespace Microsoft.Office.Interop.Outlook
     {
         object MAPIOBJECT { get; }
         Categories Categories { get; }
+        object GetItemFromID(string EntryIDItem, object EntryIDStore);
     }
 
     public class NameSpace : _NameSpace
@@ -82,6 +84,16 @@ namespace Microsoft.Office.Interop.Outlook
         private readonly Dictionary<OlDefaultFolders, MAPIFolder> _folders = new Dictionary<OlDefaultFolders, MAPIFolder>();
         private readonly string _storeID = Guid.NewGuid().ToString("N").ToUpperInvariant();
         private readonly Categories _categories = new Categories();
+        private readonly MAPIFolder _root;
+
+        public NameSpace()
+        {
+            _root = new MAPIFolder(this, _storeID, "Personal Folders", OlItemType.olMailItem, null);
+            _stores = new Folders(_root);
+            _stores.AddStore(_root);
+        }
+
+        private readonly Folders _stores;
 
         /// <summary>The MAPI session under the namespace, which other MAPI clients (Redemption) open.</summary>
         public object MAPIOBJECT
@@ -95,12 +107,18 @@ namespace Microsoft.Office.Interop.Outlook
             get { return _categories; }
         }
 
+        /// <summary>The top folder of each store; this session has one store.</summary>
+        public Folders Folders
+        {
+            get { return _stores; }
+        }
+
         public MAPIFolder GetDefaultFolder(OlDefaultFolders FolderType)
         {
             MAPIFolder folder;
             if (!_folders.TryGetValue(FolderType, out folder))
             {
-                folder = new MAPIFolder(_storeID);
+                folder = _root.Folders.Add(NameOf(FolderType), FolderType);
                 _folders.Add(FolderType, folder);
             }
             return folder;
@@ -109,18 +127,59 @@ namespace Microsoft.Office.Interop.Outlook
         /// <summary>The saved item with this EntryID in the given store; Outlook fails for an unknown id.</summary>
         public object GetItemFromID(string EntryIDItem, object EntryIDStore)
         {
-            if (EntryIDStore != null && (string)EntryIDStore != _storeID)
+            if (!string.IsNullOrEmpty((string)EntryIDStore) && (string)EntryIDStore != _storeID)
                 throw new ArgumentException("Unknown store: " + EntryIDStore);
-            foreach (MAPIFolder folder in _folders.Values)
+            object found = Find(_root, EntryIDItem);
+            if (found == null)
+                throw new ArgumentException("The item could not be found: " + EntryIDItem);
+            return found;
+        }
+
+        private static object Find(MAPIFolder folder, string entryID)
+        {
+            foreach (object item in folder.Items)
             {
-                foreach (object item in folder.Items)
-                {
-                    OutlookItem saved = item as OutlookItem;
-                    if (saved != null && saved.EntryID == EntryIDItem)
-                        return item;
-                }
+                OutlookItem saved = item as OutlookItem;
+                if (saved != null && saved.EntryID == entryID)
+                    return item;
             }
-            throw new ArgumentException("The item could not be found: " + EntryIDItem);
+            foreach (MAPIFolder child in folder.Folders)
+            {
+                object found = Find(child, entryID);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        internal static OlItemType ItemTypeOf(OlDefaultFolders folder)
+        {
+            switch (folder)
+            {
+                case OlDefaultFolders.olFolderCalendar:
+                    return OlItemType.olAppointmentItem;
+                case OlDefaultFolders.olFolderContacts:
+                    return OlItemType.olContactItem;
+                case OlDefaultFolders.olFolderTasks:
+                    return OlItemType.olTaskItem;
+            }
+            return OlItemType.olMailItem;
+        }
+
+        private static string NameOf(OlDefaultFolders folder)
+        {
+            switch (folder)
+            {
+                case OlDefaultFolders.olFolderCalendar:
+                    return "Calendar";
+                case OlDefaultFolders.olFolderContacts:
+                    return "Contacts";
+                case OlDefaultFolders.olFolderTasks:
+                    return "Tasks";
+                case OlDefaultFolders.olFolderDeletedItems:
+                    return "Deleted Items";
+            }
+            return folder.ToString();
         }
     }
 

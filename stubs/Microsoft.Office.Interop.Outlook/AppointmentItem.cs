@@ -37,8 +37,57 @@ namespace Microsoft.Office.Interop.Outlook
         olTaskDeferred = 4
     }
 
-    public class AppointmentItem : OutlookItem
+    /// <summary>The appointment's interface, as Outlook's interop names it.</summary>
+    public interface _AppointmentItem
     {
+        RecurrencePattern GetRecurrencePattern();
+    }
+
+    /// <summary>The task's interface, as Outlook's interop names it.</summary>
+    public interface _TaskItem
+    {
+        RecurrencePattern GetRecurrencePattern();
+    }
+
+    /// <summary>Reads an item's MAPI properties by their schema name; Outlook fails for a property the item does not hold.</summary>
+    public class PropertyAccessor
+    {
+        private readonly System.Collections.Generic.Dictionary<string, object> _properties;
+
+        internal PropertyAccessor(System.Collections.Generic.Dictionary<string, object> properties)
+        {
+            _properties = properties;
+        }
+
+        public object GetProperty(string SchemaName)
+        {
+            object value;
+            if (!_properties.TryGetValue(SchemaName, out value))
+                throw new System.Runtime.InteropServices.COMException("The property \"" + SchemaName + "\" is unknown or cannot be found.");
+            return value;
+        }
+
+        public void SetProperty(string SchemaName, object Value)
+        {
+            _properties[SchemaName] = Value;
+        }
+    }
+
+    public class AppointmentItem : OutlookItem, _AppointmentItem
+    {
+        private readonly System.Collections.Generic.Dictionary<string, object> _properties = new System.Collections.Generic.Dictionary<string, object>();
+
+        public PropertyAccessor PropertyAccessor
+        {
+            get { return new PropertyAccessor(_properties); }
+        }
+
+        /// <summary>An unsaved copy with the same fields.</summary>
+        internal object Copy()
+        {
+            return MemberwiseClone();
+        }
+
         private RecurrencePattern _pattern;
 
         internal AppointmentItem(NameSpace session)
@@ -72,7 +121,7 @@ namespace Microsoft.Office.Interop.Outlook
         public RecurrencePattern GetRecurrencePattern()
         {
             if (_pattern == null)
-                _pattern = new RecurrencePattern(Start);
+                _pattern = new RecurrencePattern(Start) { Owner = this };
             return _pattern;
         }
 
@@ -82,7 +131,7 @@ namespace Microsoft.Office.Interop.Outlook
         }
     }
 
-    public class TaskItem : OutlookItem
+    public class TaskItem : OutlookItem, _TaskItem
     {
         private RecurrencePattern _pattern;
 

@@ -16,6 +16,51 @@ namespace Microsoft.Office.Interop.Outlook
     public class Items : IEnumerable
     {
         private readonly List<object> _list = new List<object>();
+        private readonly MAPIFolder _folder;
+
+        internal Items()
+        {
+        }
+
+        internal Items(MAPIFolder folder)
+        {
+            _folder = folder;
+        }
+
+        /// <summary>By 1-based position.</summary>
+        public object this[object Index]
+        {
+            get { return _list[Convert.ToInt32(Index) - 1]; }
+        }
+
+        /// <summary>A new, unsaved item of the kind; its first Save puts it in this folder.</summary>
+        public object Add(object Type)
+        {
+            OlItemType kind = Type is OlItemType ? (OlItemType)Type : _folder.DefaultItemType;
+            OutlookItem item;
+            switch (kind)
+            {
+                case OlItemType.olContactItem:
+                    item = new ContactItem(_folder.NameSpace);
+                    break;
+                case OlItemType.olAppointmentItem:
+                    item = new AppointmentItem(_folder.NameSpace);
+                    break;
+                case OlItemType.olTaskItem:
+                    item = new TaskItem(_folder.NameSpace);
+                    break;
+                default:
+                    throw new NotSupportedException(kind.ToString());
+            }
+            item.Target = _folder;
+            return item;
+        }
+
+        /// <summary>Deletes the item at the 1-based position.</summary>
+        public void Remove(int Index)
+        {
+            ((OutlookItem)_list[Index - 1]).Delete();
+        }
 
         public int Count
         {
@@ -55,7 +100,7 @@ namespace Microsoft.Office.Interop.Outlook
             return result;
         }
 
-        internal void Add(object item)
+        internal void Put(object item)
         {
             _list.Add(item);
             if (ItemAdd != null)

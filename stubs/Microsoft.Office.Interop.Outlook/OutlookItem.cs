@@ -19,6 +19,9 @@ namespace Microsoft.Office.Interop.Outlook
         /// <summary>The folder a first Save puts the item in.</summary>
         internal abstract OlDefaultFolders DefaultFolder { get; }
 
+        /// <summary>The folder whose Items.Add made the item, where its first Save puts it.</summary>
+        internal MAPIFolder Target { get; set; }
+
         public string EntryID { get; private set; }
         public DateTime LastModificationTime { get; private set; }
 
@@ -37,8 +40,8 @@ namespace Microsoft.Office.Interop.Outlook
             if (_parent == null)
             {
                 EntryID = Guid.NewGuid().ToString("N").ToUpperInvariant();
-                _parent = _session.GetDefaultFolder(DefaultFolder);
-                _parent.Items.Add(this);
+                _parent = Target ?? _session.GetDefaultFolder(DefaultFolder);
+                _parent.Items.Put(this);
             }
             else
             {
@@ -55,7 +58,7 @@ namespace Microsoft.Office.Interop.Outlook
                 return null;
             _parent.Items.Remove(this);
             _parent = DestFldr;
-            DestFldr.Items.Add(this);
+            DestFldr.Items.Put(this);
             return this;
         }
 

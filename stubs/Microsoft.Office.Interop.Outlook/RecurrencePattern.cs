@@ -75,6 +75,24 @@ namespace Microsoft.Office.Interop.Outlook
         public DateTime PatternStartDate { get; set; }
         public bool NoEndDate { get; set; }
 
+        /// <summary>The length of each occurrence in minutes.</summary>
+        public int Duration { get; set; }
+
+        /// <summary>The occurrence that starts on the given date and time; Outlook fails for a time on which none starts.</summary>
+        public AppointmentItem GetOccurrence(DateTime StartDate)
+        {
+            if (Owner == null || StartDate.TimeOfDay != Owner.Start.TimeOfDay || StartDate.Date < PatternStartDate
+                || (!NoEndDate && _patternEndDate != default(DateTime) && StartDate.Date > _patternEndDate.Date))
+                throw new System.Runtime.InteropServices.COMException("You changed one of the recurrences of this item, and this instance no longer exists.");
+            AppointmentItem occurrence = (AppointmentItem)Owner.Copy();
+            occurrence.Start = StartDate;
+            occurrence.End = StartDate + (Owner.End - Owner.Start);
+            return occurrence;
+        }
+
+        /// <summary>The appointment the pattern belongs to.</summary>
+        internal AppointmentItem Owner { get; set; }
+
         /// <summary>The moved or deleted occurrences; this store keeps none.</summary>
         public Exceptions Exceptions
         {

@@ -12,7 +12,10 @@ namespace Microsoft.Synchronization
     {
         Update = 0,
         Deleted = 1,
-        UnknownItem = 2
+        UnknownItem = 2,
+        // Names that the sync providers (116) use.
+        Create = Update,
+        Delete = Deleted
     }
 
     public enum SaveChangeAction
@@ -21,7 +24,10 @@ namespace Microsoft.Synchronization
         UpdateVersionOnly,
         UpdateVersionAndData,
         UpdateVersionAndMergeData,
-        DeleteAndStoreTombstone
+        DeleteAndStoreTombstone,
+        // Names that the sync providers (116) use.
+        WriteToReceivingForMerge = UpdateVersionAndMergeData,
+        DeleteOnReceiving = DeleteAndStoreTombstone
     }
 
     public enum ConflictResolutionPolicy

@@ -62,6 +62,13 @@ namespace Redemption
         public string Children { get; set; }
         public string Hobby { get; set; }
         public string Account { get; set; }
+
+        /// <summary>Redemption's name of the contact's account field.</summary>
+        public string ContactAccount
+        {
+            get { return Account; }
+            set { Account = value; }
+        }
         public string CustomerID { get; set; }
         public string GovernmentIDNumber { get; set; }
         public string User1 { get; set; }

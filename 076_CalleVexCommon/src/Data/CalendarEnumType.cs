@@ -30,5 +30,12 @@ namespace CalleVex.Common.Data
         // Names that the backup-file converters (051) use.
         SCHEDULE = CALENDARTYPE_SCHEDULE,
         TODO = CALENDARTYPE_TODO,
+        // Names that the sync providers (116) use.
+        Schedule = CALENDARTYPE_SCHEDULE,
+        Calendar = CALENDARTYPE_SCHEDULE,
+        CAL_TYPE_SINGLE_MEETING = CALENDARTYPE_SCHEDULE,
+        Task = CALENDARTYPE_TODO,
+        CAL_TYPE_TODO = CALENDARTYPE_TODO,
+        Normal = CALENDARTYPE_NORMAL
     }
 }

@@ -44,10 +44,16 @@ namespace CalleVex.Common.Data
         EachTitleUnit = 26,
         // Names that the device data service (024/107) uses.
         ALARM_TIME_BOOLEAN = 20,
-        // Names that the widgets use.
-        None,
-        OnlydTime,
-        OnlydBeforeTarget,
-        All,
+        // Names that the widgets use (set apart from the sync's 21 to 26).
+        None = 27,
+        OnlydTime = 28,
+        OnlydBeforeTarget = 29,
+        All = 30,
+        // Alarm kinds of the device profile that the sync providers (116) read by name.
+        OutLook = 31,
+        Notesdb = 32,
+        Greenibar = 33,
+        NotesPIM = 34,
+        ALARM_HALF_HOUR = 35,
     }
 }

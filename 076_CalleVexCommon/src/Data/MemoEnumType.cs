@@ -50,6 +50,11 @@ namespace CalleVex.Common.Data
         RECORD,
         RECORD_RECORD,
         CALL,
-        CALL_CALL
+        CALL_CALL,
+        // Names that the sync providers (116) use.
+        General = NORMAL_TEXT_MEMO,
+        Call = MEMOTYPE_CALLING,
+        Home = H_MODE_TEXT_MEMO,
+        Business = 44
     }
 }

@@ -19,5 +19,12 @@ namespace CalleVex.Common.Data
         Minor,
         Major,
         Normal = NORMAL,
+        // Names that the sync providers (116) use.
+        High = HIGH,
+        Low = LOW,
+        None = NONE,
+        PriorityHigh = HIGH,
+        PriorityMedium = NORMAL,
+        PriorityLow = LOW
     }
 }

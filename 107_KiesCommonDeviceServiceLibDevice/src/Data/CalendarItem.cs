@@ -16,6 +16,14 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
     [Serializable]
     public class CalendarItem : ICloneable
     {
+        /// <summary>
+        /// The event kinds that an item's Type holds as a number (ScheduleEnumType's values).
+        /// </summary>
+        public enum EventType
+        {
+            Scedule = 0
+        }
+
         #region Here is the Event Date
         private int _suID;
         private string _type;
@@ -1279,7 +1287,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
         /// GetDataDiff pairs entries by position. Types other than default and to-do get only
         /// Subject, Detail and AlarmValue, plus the recurrence entries when IsSimple is false.
         /// </summary>
-        public Dictionary<string, string> GetDataDictionary(bool IsSimple)
+        public Dictionary<string, string> GetDataDictionary(bool IsSimple = false)
         {
             Dictionary<string, string> datas = new Dictionary<string, string>();
             datas.Add("Subject", SimpleString(this.Subject));

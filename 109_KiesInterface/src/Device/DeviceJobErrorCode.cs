@@ -35,6 +35,9 @@ namespace Kies.Interface.Device
         JOB_ERROR = Fail,
         FileNotFound = PathNotFound,
         DRM_NOT_SUPPORT = NotSupportDRMFile,
+        // Names that the sync providers (116) use.
+        Cancelled = UserCanceled,
+        Succeeded = Success
 	};
 
     /*
@@ -61,6 +64,9 @@ namespace Kies.Interface.Device
         COMPLETED = Done,
         CANCELED = Canceled,
         FAILED = AbnormalTerminated,
+        // Names that the sync providers (116) use.
+        Cancelled = Canceled,
+        Completed = Done
     };
 
     /// <summary>

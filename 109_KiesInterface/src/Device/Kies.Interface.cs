@@ -662,6 +662,8 @@ namespace Kies.Interface.Device {
 		All = 0xFF,
 		// Names that the file service part (105) uses for the members above.
 		RECURSIVE = Recursive,
+		// Names that the sync providers (116) use.
+		kGetOption_MultimediaPodcastHasPostData = 1 << 5
 	}
 
 	/// <summary>

@@ -201,6 +201,10 @@ namespace Kies.Interface.Device
         USB_DM = 33,
         Scs = 34,
         OTA = 35,
+        // Names that the sync providers (116) use.
+        Storage = UMS,
+        PC_Sync = 36,
+        PIM = 37
     }
 
     public enum DeviceType
@@ -239,6 +243,9 @@ namespace Kies.Interface.Device
         UMS,
         FENLEVEL,
         MTP,
+        // Names that the sync providers (116) use.
+        kMTP = MTP,
+        kUMS = UMS
     }
 
     /// <summary>
@@ -454,6 +461,11 @@ namespace Kies.Interface.Device
         FAIL = Error,
         Cancelled = Cancel,
         EndTransfer = 12,
+        // Names that the sync providers (116) use.
+        STATUS_DATA = Progress,
+        STATUS_JOB_COMPLETED = End,
+        Start = START,
+        Transferring = Progress
     }
 
     /// <summary>
@@ -477,6 +489,11 @@ namespace Kies.Interface.Device
         FAIL = Fail,
         // Name that the device music plug-in (059) uses for a member above.
         NonError = Success,
+        // Names that the sync providers (116) use.
+        Unknown = Success,
+        CodecError = NotInstallCodec,
+        FileExist = Duplicate,
+        RespFileExists = Duplicate
     }
 
     public enum EventMode
@@ -509,7 +526,10 @@ namespace Kies.Interface.Device
         None = 0x00,
         YesConvert,
         YesSkip,
-        No
+        No,
+        // Names that the sync providers (116) use.
+        CONVERT_ALL_SYNC = YesConvert,
+        SYNC_EXCEPT_FORMAT_CONVERT = YesSkip
     }
 
     public enum AsyncCommandType

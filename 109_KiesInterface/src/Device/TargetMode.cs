@@ -75,6 +75,16 @@ namespace Kies.Interface.Device
         SkipMediaScan = 0x80000,
         Overwrite = 0x100000,
         CreateFolder = 0x200000,
+        // Names that the sync providers (116) use.
+        RenameIfExist = 0x400000,
+        TRANSFER_DEVICE_FLAG_COPY_CHECK = 0x800000,
+        TRANSFER_DEVICE_FLAG_GROUP = 0x1000000,
+        TRANSFER_DEVICE_FLAG_IGNORE_SLACKSPACE = 0x2000000,
+        TRANSFER_DEVICE_FLAG_TO_DEVICE = 0x4000000,
+        TransferFileByFile = 0x8000000,
+        TransferToSpecificFolder = 0x10000000,
+        transferdevice_keepalbum = 0x20000000,
+        transferdevice_keepyear = 0x40000000
     }
 
     /// <summary>
@@ -100,6 +110,9 @@ namespace Kies.Interface.Device
         FLAG_RENAME = 0x200,
         // Names that the device data service (024/107) uses.
         None = NONE,
+        // Names that the sync providers (116) use.
+        TransferPC_Podcast = 0x400,
+        TRANSFER_PC_FLAG_IGNORE_RENAME_FOR_PHOTOBACKUP = 0x800
     }
 
     public enum TransferSender
@@ -123,6 +136,9 @@ namespace Kies.Interface.Device
         HomeMode = Home,
         BusinessMode = Business,
         NormalMode = None,
+        // Names that the sync providers (116) use.
+        Basic = NormalMode,
+        NORMAL = NormalMode
     }
 
     public enum UserFileOverwriteDialog

@@ -43,5 +43,9 @@ namespace Kies.Interface.Device
         None = NONE,
         INTERNAL_MEMORY_VOLUME = Internal,
         EXTERNAL_STORATE_VOLUME = External,
+        // Names that the sync providers (116) use.
+        Phone = Internal,
+        kInternal = Internal,
+        kExternal = External
     }
 }

@@ -38,6 +38,10 @@ namespace Kies.Interface.Multimedia
         VIDEO = Video,
         PHOTO = Photo,
         MUSIC = Music,
+        // Names that the sync providers (116) use.
+        Picture = Photo,
+        kEContentsType_PodCast = Podcast,
+        kEContentsType_MyDocument = Others
     }
 
 }

@@ -149,5 +149,10 @@ namespace Kies.Interface.Multimedia
         VideoFile = MT_VIDEO,
         ImageFile = MT_PHOTO,
         AudioFile = MT_AUDIO,
+        // Names that the sync providers (116) use.
+        Multimedia_Photo = MT_PHOTO,
+        Multimedia_Video = MT_VIDEO,
+        kEMediaType_Podcast = MT_PODCAST,
+        Folder = 0x00008000
     }
 }

@@ -10,7 +10,19 @@ namespace Kies.Interface.Sync
 		StartTitle = 0,
 		TransferTitle,
 		Completed,
-		Cancel
+		Cancel,
+		// Names that the sync providers (116) use.
+		SYNC_READY = StartTitle,
+		Ready = StartTitle,
+		SYNC = TransferTitle,
+		Syncing = TransferTitle,
+		FileSyncProgress = TransferTitle,
+		SYNC_OK = Completed,
+		Complete = Completed,
+		FileSyncCompleted = Completed,
+		SYNC_CANCEL = Cancel,
+		Canceled = Cancel,
+		FileSyncCancel = Cancel
 	}
 
 	/// <summary>

@@ -494,6 +494,14 @@ namespace Kies.Plugin.SyncProviderLib.SQLBuilder
 		}
 
 		/// <summary>
+		/// Routes one new item with no SUID of its own (the form the phone providers use).
+		/// </summary>
+		public int InsertData(OleDbConnection conn, object data, DeviceDataProvider dataProvider)
+		{
+			return InsertData(conn, data, dataProvider, "");
+		}
+
+		/// <summary>
 		/// Routes one new item to its store by runtime type and returns the new id, 1 for a memo
 		/// written through SQL, or -1 when the type is not handled or anything throws.
 		/// </summary>

@@ -35,6 +35,9 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         UNKNOWN,
         // Names that the device data service (024/107) uses.
         SIM3 = 11,
+        // Names that the sync providers (116) use.
+        NONE = None,
+        Gsm = SIMTYPE_GSM_SIM
     }
 
     public enum TargetVolume
@@ -239,7 +242,10 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         FIRST_ERROR_RETRY,
         DATA_FULL,
         NO_RESPONSE = NoResponse,
-        LOAD_FAIL = LoadingFailed
+        LOAD_FAIL = LoadingFailed,
+        // Names that the sync providers (116) use.
+        COMMON_SERVICE_CALL_CONFLICT = CallingWhileProcess,
+        COMMON_INCOMPLETED_WORK = 60
     }
 
     public enum WidgetListViewStyle
