@@ -23,10 +23,11 @@ namespace CalleVex.Common.Data
         CALENDARTYPE_CALENDAR = CALENDARTYPE_SCHEDULE,
         CALENDARTYPE_NORMAL = 11,
         CALENDARTYPE_DEFAULT = 12,
-        // Names that the widgets use.
-        Mission,
-        Event,
-        DayCalendar,
+        // Names that the widgets use. An event is a schedule item, as the sync providers (116)
+        // read it; the others keep their own values.
+        Mission = 13,
+        Event = CALENDARTYPE_SCHEDULE,
+        DayCalendar = 15,
         // Names that the backup-file converters (051) use.
         SCHEDULE = CALENDARTYPE_SCHEDULE,
         TODO = CALENDARTYPE_TODO,
