@@ -25,8 +25,9 @@ using Google.GData.Contacts;
 using Google.GData.Extensions;
 using Google.GData.Client;
 using System.Net.Mail;
-using Kies.Plugin.GoogleSyncHelperLib;
 using E = Google.GData.Extensions;
+using PhoneNumber = Google.GData.Extensions.PhoneNumber;
+using Name = Google.GData.Extensions.Name;
 using Organization = Kies.Common.DeviceServiceLib.DeviceDataService.Data.Organization;
 
 namespace Kies.Plugin.SyncProviderLib

@@ -49,7 +49,9 @@ namespace Kies.Common.DeviceServiceLib.Interface.DeviceDataService
         TODOGROUP = SYNCTB_TASK_GROUP,
         TaskGroup = SYNCTB_TASK_GROUP,
         MEMO = SYNCTB_MEMO,
-        MEMOS = SYNCTB_MEMO
+        MEMOS = SYNCTB_MEMO,
+        // Names that the Google contacts provider (116) uses.
+        Contact = SYNCTB_PHONEBOOK
     }
 
 }

@@ -147,7 +147,34 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
             TEL_PRIMARY = Main,
             TEL_PREF = Main,
             TEL_MMS = MMS,
-            CUSTOM = Custom
+            CUSTOM = Custom,
+            // Names that the Google contacts provider (116) uses.
+            TYPE_ASSISTANT = Assistant,
+            TYPE_CALLBACK = Callback,
+            TYPE_CAR = CarPhone,
+            TYPE_COMPANY_MAIN = CompanyMain,
+            TYPE_FAX = Fax,
+            TYPE_HOME = LandlinePrivate,
+            TYPE_MAIN = Main,
+            TYPE_OTHER = Etc,
+            TYPE_HOME_FAX = FaxPrivate,
+            TYPE_ISDN = ISDN,
+            TYPE_MMS = MMS,
+            TYPE_MOBILE = Mobile,
+            TYPE_HOME_MOBILE = MobilePrivate,
+            TYPE_PAGER = Pager,
+            TYPE_RADIO = Radio,
+            TYPE_TELEX = Telex,
+            TYPE_TTY_TDD = TTYTDD,
+            TYPE_VIOCE_IP = VOIP,
+            TYPE_WORK = LandlineBusiness,
+            TYPE_WORK_FAX = FaxBusiness,
+            TYPE_WORK_MOBILE = MobileBusiness,
+            TYPE_WORK_PAGER = PagerBusiness,
+            TYPE_CUSTOM = Custom,
+            TYPE_OTHER_custom = 110,
+            TYPE_SATELLITE = 111,
+            TYPE_WORK_AUTO = 112
         }
         public const int INVALID_SHORTCUT_VALUE = -1;
 
@@ -496,7 +523,35 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
             REFERREDBY = REFERDBY,
             RELATION_REFFERED = REFERDBY,
             IM_ICHAT = 32,
-            SNS = 33
+            SNS = 33,
+            // Names that the Google contacts provider (116) uses.
+            TYPE_NONE = None,
+            TYPE_CALLBACK = 34,
+            TYPE_RADIO = 35,
+            TYPE_BLOG = 36,
+            TYPE_PROFILE = 37,
+            TYPE_TALK = GoogleTalk,
+            TYPE_AIM = AIM,
+            TYPE_YAHOO = Yahoo,
+            TYPE_SKYPE = Skype,
+            TYPE_QQ = QQ,
+            TYPE_MSN = WindowsLive,
+            TYPE_ICQ = ICQ,
+            TYPE_JABBER = Jabber,
+            TYPE_SPOUSE = SPOUSE,
+            TYPE_CHILDREN = CHILD,
+            TYPE_MOTHER = MOTHER,
+            TYPE_FATHER = FATHER,
+            TYPE_PARENT = PARENT,
+            TYPE_BROTHER = BROTHER,
+            TYPE_SISTER = SISTER,
+            TYPE_FRIEND = FRIEND,
+            TYPE_MANAGER = MANAGER,
+            TYPE_ASSISTANT = ASSISTANT,
+            TYPE_PARTNER = PARTNER,
+            TYPE_DOMESTIC_PARTNER = DOMESTICPARTNER,
+            TYPE_REFFERED_BY = REFERDBY,
+            TYPE_RELATIVE = RELATIVE
         };
 
         /// <summary>

@@ -12,6 +12,14 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
     [Serializable]
     public class PhonebookItem : ICloneable
     {
+        /// <summary>
+        /// How a birthday or anniversary is dated; a fixed date is a solar one.
+        /// </summary>
+        public static class EVENT_DATE_TYPE
+        {
+            public const int EVENT_FIXED = 0;
+        }
+
         [XmlIgnore]
         public const int MAX_PHONENUMBER_CNT = 14;
         [XmlIgnore]

@@ -37,7 +37,9 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         SIM3 = 11,
         // Names that the sync providers (116) use.
         NONE = None,
-        Gsm = SIMTYPE_GSM_SIM
+        Gsm = SIMTYPE_GSM_SIM,
+        // Names that the Google contacts provider (116) uses.
+        SIM_ERR = UNKNOWN
     }
 
     public enum TargetVolume
