@@ -58,10 +58,5 @@ namespace Kies.Plugin.SyncProviderLib
             }
             return IsLogin;
         }
-
-        /// <summary>Reads the account's groups and contacts after the sign-in.</summary>
-        public virtual void loadContacts()
-        {
-        }
     }
 }

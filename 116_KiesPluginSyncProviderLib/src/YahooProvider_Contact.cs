@@ -1,12 +1,11 @@
 using Google.GData.Contacts;
 using Google.GData.Extensions;
-using Google.GData.Extensions.AttributeExtensions;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
+using Organization = Kies.Common.DeviceServiceLib.DeviceDataService.Data.Organization;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Phonebook;
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 using Kies.Locale.Resources;
-using Kies.Plugin.SyncProviderLib.Yahoo.Http;
 using Kies.Plugin.SyncProviderLib.Yahoo.Xml;
 using Microsoft.Synchronization;
 using CalleVex.Sync;

@@ -51,7 +51,9 @@ namespace Kies.Common.DeviceServiceLib.Interface.DeviceDataService
         MEMO = SYNCTB_MEMO,
         MEMOS = SYNCTB_MEMO,
         // Names that the Google contacts provider (116) uses.
-        Contact = SYNCTB_PHONEBOOK
+        Contact = SYNCTB_PHONEBOOK,
+        // Names that the Yahoo contacts provider (116) uses.
+        WORK_CALENDER = SYNCTB_GROUP
     }
 
 }

@@ -174,7 +174,19 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
             TYPE_CUSTOM = Custom,
             TYPE_OTHER_custom = 110,
             TYPE_SATELLITE = 111,
-            TYPE_WORK_AUTO = 112
+            TYPE_WORK_AUTO = 112,
+            // Names that the Yahoo contacts provider (116) uses.
+            HOME_VOICE = LandlinePrivate,
+            OFFICE_VOICE = LandlineBusiness,
+            HOME_VIDEO = VideoPrivate,
+            OFFICE_VIDEO = VideoBusiness,
+            OFFICE_FAX = FaxBusiness,
+            FAX = Fax,
+            CELL_GM = 113,
+            HOME_MSG = 114,
+            HOME_CALL = 115,
+            OFFICE_MSG = 116,
+            PAGER_GM = 117
         }
         public const int INVALID_SHORTCUT_VALUE = -1;
 
@@ -483,8 +495,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
             OTHER_FAX = 31,
             // Names that the backup-file converters (051) and the BlackBerry backup reader use.
             NONE_TYPE = None, EMAIL_UNDEF = None, URL_UNDEF = None, RELATION_UNDEF = None, IM_UNDEF = None, ADDR_UNDEF = None,
-            HOME = Home, HOME_TYPE = Home, EMAIL_INTERNET = Home, HOME_PAGE = Home, ADDR_HOME = Home,
-            WORK = Work, WORK_TYPE = Work, EMAIL_OINTERNET = Work, BUSINESS_PAGE = Work, ADDR_WORK = Work,
+            HOME = Home, HOME_TYPE = Home, EMAIL_INTERNET = Home, HOME_PAGE = Home, ADDR_HOME = Private,
+            WORK = Work, WORK_TYPE = Work, EMAIL_OINTERNET = Work, BUSINESS_PAGE = Work, ADDR_WORK = Office,
             OTHERS_TYPE = Other, EMAIL_PREF = Other, DEF_PAGE = Other, ADDR_PREF = Other,
             CUSTOM = Custom, EMAIL_CUSTOM = Custom, ADDR_CUSTOM = Custom,
             UNDEF = Default, OK = Default,
@@ -551,7 +563,15 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
             TYPE_PARTNER = PARTNER,
             TYPE_DOMESTIC_PARTNER = DOMESTICPARTNER,
             TYPE_REFFERED_BY = REFERDBY,
-            TYPE_RELATIVE = RELATIVE
+            TYPE_RELATIVE = RELATIVE,
+            // Names that the Yahoo contacts provider (116) uses.
+            TEXT_LINE = Other,
+            TEXT_MSN = WindowsLive,
+            GOOGLE = GoogleTalk,
+            CELL = Mobile,
+            OFFICE = Work,
+            YAHOOPHONE = 38,
+            TEXT_HOMEPAGE = 39
         };
 
         /// <summary>
@@ -983,7 +1003,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
             INTERNATIONAL = International, DOMEST_INTERNATIONAL = International,
             OTHER = Other, DOMEST_OTHER = Other,
             // Names that the sync providers (116) use.
-            DOMESTIC_DOMESTIC = Domestic
+            DOMESTIC_DOMESTIC = Domestic,
+            // Names that the Yahoo contacts provider (116) uses.
+            POSTAL = Domestic
         }
 
         #region Apis

@@ -39,7 +39,9 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         NONE = None,
         Gsm = SIMTYPE_GSM_SIM,
         // Names that the Google contacts provider (116) uses.
-        SIM_ERR = UNKNOWN
+        SIM_ERR = UNKNOWN,
+        // Names that the Yahoo contacts provider (116) uses.
+        SINGLESIM_NO_SDNLIST = SIM
     }
 
     public enum TargetVolume

@@ -6,6 +6,7 @@ using System.Xml;
 using System.Threading;
 using System.Globalization;
 
+
 using OAuth.Net.Common;
 using OAuth.Net.Components;
 
