@@ -27,7 +27,16 @@ namespace CalleVex.UI.Dialogs
         // Names that the widgets use.
         YesNoCancel = YESNOCANCEL,
         // Names that the message viewer uses.
-        Close = OK
+        Close = OK,
+        // Name that the video player uses: yes and no without a cancel button.
+        HiddenCancelButton = YESNO,
+        // Name that the podcast widget uses for its one-button error box.
+        Cancel = OK,
         // Names that the memo widget uses.
+        // Names that the to-web dialog uses.
+        OKCancle = OKCANCEL,
+        // Names that the memo widget uses.
+        // Names that the calendar (089) uses.
+        Confirm = OK
     }
 }

@@ -61,7 +61,25 @@ namespace CalleVex.UI.Dialogs
             Info = NORMAL,
             INFO = NORMAL,
             // Names that the memo widget uses.
-            WarningMsg = WARNING
+            WarningMsg = WARNING,
+            // Names that the CD burn widget uses.
+            INFORMATION = NORMAL,
+            TypeError = ERROR,
+            // The device browser's notice that the memory card is not ready.
+            CMN_CANCEL = WARNING,
+            // Names that the video player uses.
+            Exclamation = WARNING,
+            INFOMATION = NORMAL,
+            YesNoQuestion = QUESTION,
+            // Names that the main stage's settings use.
+            Failure = ERROR,
+            // Names that the calendar (089) uses.
+            Critical = ERROR,
+            TYPE_0_WARNING = WARNING,
+            Notification = NORMAL,
+            OK = NORMAL,
+            // Name that the podcast widget uses for its yes/no question.
+            IndeterminateProgress = CONFIRM
         };
         #endregion
 

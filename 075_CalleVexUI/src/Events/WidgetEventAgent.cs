@@ -128,6 +128,11 @@ namespace CalleVex.UI.Events
             return MessageBoxPopup(owner, TypedMessagePanel.MessageType.NORMAL, message, title, option);
         }
 
+        public static MessageBoxResult MessageBoxPopup(object owner, string message, string hyperText, string title)
+        {
+            return MessageBoxPopup(owner, message, hyperText, title, MessageBoxOption.OK);
+        }
+
         public static MessageBoxResult MessageBoxPopup(object owner, string message, string hyperText, string title, MessageBoxOption option)
         {
             return MessageBoxPopup(owner, TypedMessagePanel.MessageType.NORMAL, message, hyperText, title, option);
@@ -142,6 +147,11 @@ namespace CalleVex.UI.Events
         /// <param name="title"></param>
         /// <param name="option"></param>
         /// <returns></returns>
+        public static MessageBoxResult MessageBoxPopup(object owner, TypedMessagePanel.MessageType type, string message)
+        {
+            return MessageBoxPopup(owner, type, message, Res.CMN_Message);
+        }
+
         public static MessageBoxResult MessageBoxPopup(object owner, TypedMessagePanel.MessageType type, string message, string title)
         {
             return MessageBoxPopup(owner, type, message, title, MessageBoxOption.OK);

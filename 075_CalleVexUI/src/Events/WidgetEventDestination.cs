@@ -121,6 +121,62 @@ namespace CalleVex.UI.Events
         Shell,
         // Names that the memo widget uses.
         MemoWidget = Widget_Memo,
-        VMemoPopup = Widget_MemoPopup
+        VMemoPopup = Widget_MemoPopup,
+        // Names that the to-web dialog uses.
+        MainPopup = Shell + 1,
+        ToWebSite = Toweb,
+        // Names that the CD burn widget uses for itself, the players, the viewer and the stage.
+        CDBurnApp = Widget_CDBurn,
+        Music = Widget_MusicPlayer,
+        MusicPlayer = Widget_MusicPlayer,
+        Picture = Widget_ImageViewer,
+        ImageViewer = Widget_ImageViewer,
+        Video = Widget_VideoPlayer,
+        VideoPlayer = Widget_VideoPlayer,
+        HomeLauncher = MainStage,
+        Parent = MainStage,
+        Window = MainStage,
+        // Names that the device browser uses.
+        Widget_WindowsExplorer_FolderMonitoring = MainPopup + 1,
+        TransferManager,
+        StageManager,
+        Play,
+        Image,
+        DeviceBrowserMainWindow,
+        Device,
+        ContentTransferMonitoring,
+        // Names that the video player uses for the same receivers: its own widget, the widget
+        // manager (as the memo names it), the main stage, its My Computer view, the CD burn
+        // widget and the video editor that its edit button opens.
+        VideoPlayerWidget = Widget_VideoPlayer,
+        WIDGET = Manager,
+        System = MainStage,
+        MainWindow_MyComputer = MYCOMPUTER,
+        BurningWidgetWindow = Widget_CDBurn,
+        VideoConvertWidgetWindow = Widget_VideoEditor,
+        // Name that the video editor uses for itself.
+        VideoEditor = Widget_VideoEditor,
+        // Name that the main stage's settings use for events only the main stage takes.
+        MainOnly = MainStage,
+        // Names that the calendar (089) uses.
+        SchedulerWidget = Widget_Calendar,
+        Calendar = Widget_Calendar,
+        EzSync = DeviceStackPannel,
+        WorkSpace = ContentTransferMonitoring + 1,
+        // Names under which the podcast and music player widgets address the widget manager
+        // (easy guide, My Computer), the players, the CD burn widget, the online shop and the
+        // device list's transfers.
+        HomeThumbnail = Manager,
+        ThisWidget = Manager,
+        GLOBAL = Manager,
+        PlugInAudioPlayer = Widget_MusicPlayer,
+        PlugInVideoPlayer = Widget_VideoPlayer,
+        PlugInBurn = Widget_CDBurn,
+        CALL_FROM_OTHER_WIDGET = Widget_MusicPlayer,
+        TRANSFER_MANAGER = DeviceStackPannel,
+        Broadcasting = Widget_CDBurn,
+        MainContents = Widget_OnlineShop,
+        // The preview that the music player tells when it starts playing; nothing listens yet.
+        PreviewWidget = WorkSpace + 1
     }
 }

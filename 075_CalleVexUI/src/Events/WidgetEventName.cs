@@ -259,6 +259,80 @@ namespace CalleVex.UI.Events
         CONTENTSMANAGER_REFRESH = RefreshContentsMgr,
         // Names that the message viewer uses.
         MessageReSendRequest = CloseMemoDetailWindow + 1,
-        EditMessage
+        EditMessage,
+        // Names that the to-web dialog uses.
+        PopupAlertMessageShow,
+        ToWebPopupHide,
+        ToWebDefaultLogInEvent,
+        ToWebLogInPanelClosed,
+        RegUserInfoEvnet,
+        TowebLoadingPanelInfo,
+        ContentsTransWeb = ContentsMgrToWeb,
+        // Names that the CD burn widget uses: files handed to it to add or to burn, and its
+        // requests to open a file in the players, the viewer and the easy guide.
+        AddFiles = TowebLoadingPanelInfo + 1,
+        RecordFiles = TowebLoadingPanelInfo + 2,
+        WidgetStarted = PlayMusic,
+        PopupMusicPlayer = PlayMusic,
+        LaunchImage = ViewPhoto,
+        PopupImageViewer = ViewPhoto,
+        HDU_VideoLaunch = PlayVideo,
+        PopupVideoPlayer = PlayVideo,
+        EasyGuideWidget_ShowStart = PopupEasyGuide,
+        // Names that the device browser uses.
+        POPUP_BACKUPRESTORY = TowebLoadingPanelInfo + 4,
+        FolderMonitoring,
+        ViewFile,
+        PlayFile,
+        MonitoringFolderRun,
+        LaunchWidget,
+        DnldDownload,
+        DeviceUpload,
+        ASYNC_RUN_SYNCSTART_RESULT,
+        // Names that the video player uses: a renderer failure it reports on closing, and its
+        // names of the play, album play, CD burn, video edit and My Computer events.
+        VideoRendererFailed = TowebLoadingPanelInfo + 3,
+        PlayFilesRequest = PlayVideo,
+        ShowSelectedAlbum = AlbumPlay,
+        FileBurnToCD = AddFiles,
+        ShowVideoEditor = EditVideo,
+        OpenMyComputerLibrary = PopupMyComputer,
+        // Name that the video editor gives the files it is opened with.
+        InitData = EditVideo,
+        // Names that the main stage's settings use: the settings window's own event and the
+        // update start, on which the main stage closes and runs the update agent.
+        PopupSettingWindow = PopupSettingWidget,
+        UpdateStart = MaintstageCloseAndUpdateStart,
+        // Names that the calendar (089) uses.
+        EzStart_SaveTo = PopupBackupRestore,
+        EzSt_OutLook = StartScheEzStartOutllook,
+        EzStartSetOutLook = ExecuteScheEzOutlook,
+        EzSt_OutLook_Result = CloseScheEzStartOutlookPopup,
+        EzSt_DtoD_Transfer = StartCalendarDtoDTransfer,
+        EzSt_DtoDTransferResult = CloseCalendarDtoDTransfer,
+        EzSt_OpenRecentFile = ASYNC_RUN_SYNCSTART_RESULT + 1,
+        BackupRestore = ASYNC_RUN_SYNCSTART_RESULT + 2,
+        // Names under which the podcast and music player widgets send requests that other parts
+        // send under these names: the easy guide, play in the music or video player, an album,
+        // files for the CD burn widget, My Computer, the online shop, device events.
+        PopupEasyguide = PopupEasyGuide,
+        ShowEasyGuide = PopupEasyGuide,
+        POPUP_EASYGUIDE = PopupEasyGuide,
+        CommonCommand_PlayAudio = PlayMusic,
+        CommonCommand_PlayVideo = PlayVideo,
+        CommonCommand_BurnCDData = AddFiles,
+        CommonCommand_BurnCDAudio = AddFiles,
+        PLAY_MUSIC = PlayMusic,
+        PLAY_ALBUM = AlbumPlay,
+        OPEN_MYCOMPUTER = PopupMyComputer,
+        Purchase = PopupOnlineShop,
+        CopyCD = AddFiles,
+        DEVICE_DISCONNECT = Devicedisconnected,
+        NETIVE_PLAY_EXPORTTODEVICE = DeviceFileTransfer,
+        // Names that the music player alone uses: songs appended to its list, a stop request
+        // and its note that it started playing.
+        APPEND_MUSIC = BackupRestore + 1,
+        STOP_MUSIC,
+        Play
     }
 }

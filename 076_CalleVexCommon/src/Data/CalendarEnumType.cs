@@ -24,10 +24,12 @@ namespace CalleVex.Common.Data
         CALENDARTYPE_NORMAL = 11,
         CALENDARTYPE_DEFAULT = 12,
         // Names that the widgets use. An event is a schedule item, as the sync providers (116)
-        // read it; the others keep their own values.
-        Mission = 13,
+        // and the diary (037) read it.
+        Mission = 15,
         Event = CALENDARTYPE_SCHEDULE,
-        DayCalendar = 15,
+        DayCalendar = 17,
+        // Name that the calendar (089) uses.
+        APPLE = 18,
         // Names that the backup-file converters (051) use.
         SCHEDULE = CALENDARTYPE_SCHEDULE,
         TODO = CALENDARTYPE_TODO,

@@ -133,6 +133,10 @@ namespace CalleVex.Common.Data
             /// case in the select list of Initialize.
             /// </summary>
             TablePodCastGroups = 20,            
+            // Names that the video player uses: its video table, from which its albums' items
+            // are also read.
+            VIDEO = TableVideo,
+            PlayListResource = TableVideo,
         }
 
         /// <summary>
@@ -166,6 +170,12 @@ namespace CalleVex.Common.Data
             ErrorPrimaryKey = -2,
             NotFound = -1
         }
+
+        /// <summary>
+        /// The ID that names no particular playlist or preset: the music player's own play list
+        /// (playlist 0, the one it appends to) and an item without an equalizer preset.
+        /// </summary>
+        public const long _unknownNID = 0;
 
         public DataSet DataSet
         {

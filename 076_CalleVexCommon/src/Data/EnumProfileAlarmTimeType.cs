@@ -44,7 +44,7 @@ namespace CalleVex.Common.Data
         EachTitleUnit = 26,
         // Names that the device data service (024/107) uses.
         ALARM_TIME_BOOLEAN = 20,
-        // Names that the widgets use (set apart from the sync's 21 to 26).
+        // Names that the widgets use.
         None = 27,
         OnlydTime = 28,
         OnlydBeforeTarget = 29,
@@ -55,5 +55,26 @@ namespace CalleVex.Common.Data
         Greenibar = 33,
         NotesPIM = 34,
         ALARM_HALF_HOUR = 35,
+        // Names that the calendar (089) uses.
+        NONE = None,
+        Time = ALARM_TIME,
+        TYPE_A = ALARM_TIME_TYPE,
+        TYPE_B = ALARM_TIME_TYPE_B,
+        AlarmTimeTypeB = ALARM_TIME_TYPE_B,
+        Target = 40,
+        AbsoluteTarget = 41,
+        RelativeTarget = 42,
+        BeforeTarget = 43,
+        BEFORECOUNT = 44,
+        D = 45,
+        UDVD = 46,
+        Specific = 47,
+        SpecificDate = 48,
+        WEEK = 49,
+        WEEKDAYHOURMINUTE = 50,
+        ListCombo = 51,
+        ListComboTimePickerClockPickerDatePicker = 52,
+        PickerComboNone = 53,
+        TimePickerClockPicker = 54,
     }
 }

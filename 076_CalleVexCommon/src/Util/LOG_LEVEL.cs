@@ -15,6 +15,11 @@ namespace CalleVex.Common.Util
         // Names that the device data service uses.
         APP,
         ERR,
-        SDK
+        SDK,
+        // Name that the video player uses.
+        DBG = DEBUG,
+        // Names that the calendar (089) uses.
+        CRITICAL = FATAL,
+        Critical = FATAL
     } ;
 }

@@ -186,7 +186,13 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
             HOME_MSG = 114,
             HOME_CALL = 115,
             OFFICE_MSG = 116,
-            PAGER_GM = 117
+            PAGER_GM = 117,
+            // Names that the phone book plug-in (041) uses.
+            CUSTOM_CALL_TYPE = Custom,
+            IPCALL_TYPE = InternetPhone,
+            SIPVOIP_TYPE = VOIP,
+            ISDN_TYPE = ISDN,
+            UIFN_TYPE = 44,
         }
         public const int INVALID_SHORTCUT_VALUE = -1;
 

@@ -41,7 +41,9 @@ namespace Kies.Interface.Multimedia
         // Names that the sync providers (116) use.
         Picture = Photo,
         kEContentsType_PodCast = Podcast,
-        kEContentsType_MyDocument = Others
+        kEContentsType_MyDocument = Others,
+        // The phone book plug-in's (041) contact files.
+        Phone = 0x13,
     }
 
 }

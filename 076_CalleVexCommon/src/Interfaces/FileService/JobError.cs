@@ -33,6 +33,15 @@ namespace CalleVex.Common.Interfaces.FileService
         Canceled,
         LengthError,
         FileExist,
-        NotEnoughMemory
+        NotEnoughMemory,
+        // Names the to-web dialog uses.
+        Cancel = Canceled,
+        // Names that the video player uses: no error, files skipped, and a name that was taken.
+        NONE = None,
+        NoError = None,
+        WARNING = SkippedFile,
+        SameNameExist = FileExist,
+        // Name that the music player uses for a target that was there and is replaced.
+        OVERWRITE = FileExist
     }
 }
