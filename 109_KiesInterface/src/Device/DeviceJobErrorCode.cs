@@ -53,6 +53,9 @@ namespace Kies.Interface.Device
         NoDeviceSupport = 0x7105,
         NoRightError = 0x7106,
         WRITE_PROTECTION_ENABLED = Protected,
+        // Names that the sync providers (116) use.
+        Cancelled = UserCanceled,
+        Succeeded = Success
 	};
 
     /*
@@ -85,6 +88,9 @@ namespace Kies.Interface.Device
         Stop = Interrupted,
         UserCanceled = Canceled,
         ROLLBACK = 7,
+        // Names that the sync providers (116) use.
+        Cancelled = Canceled,
+        Completed = Done
     };
 
     /// <summary>

@@ -665,6 +665,8 @@ namespace Kies.Interface.Device {
 		// Names that the device service (104) uses.
 		Null = None,
 		FileOnly = 1 << 12,
+		// Names that the sync providers (116) use.
+		kGetOption_MultimediaPodcastHasPostData = 1 << 5
 	}
 
 	/// <summary>

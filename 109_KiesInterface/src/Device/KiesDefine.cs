@@ -211,6 +211,10 @@ namespace Kies.Interface.Device
         PHONE = 0x7102,
         USB_BUILD_IN = 0x7103,
         VIRTUAL = 0x7104,
+        // Names that the sync providers (116) use.
+        Storage = UMS,
+        PC_Sync = 36,
+        PIM = 37
     }
 
     public enum DeviceType
@@ -257,6 +261,9 @@ namespace Kies.Interface.Device
         PCSync = 0x7100,
         PC_SYNC_MODE = PCSync,
         REMOTE = 0x7101,
+        // Names that the sync providers (116) use.
+        kMTP = MTP,
+        kUMS = UMS
     }
 
     /// <summary>
@@ -489,6 +496,11 @@ namespace Kies.Interface.Device
         TransferredCount = 0x7103,
         WriteToDevice = 0x7104,
         list_end = 0x7105,
+        // Names that the sync providers (116) use.
+        STATUS_DATA = Progress,
+        STATUS_JOB_COMPLETED = End,
+        Start = START,
+        Transferring = Progress
     }
 
     /// <summary>
@@ -535,6 +547,10 @@ namespace Kies.Interface.Device
         MessageBox_Disable_Operation = 0x7107,
         NotSupportedFile = 0x7108,
         Write = 0x7109,
+        // Names that the sync providers (116) use.
+        CodecError = NotInstallCodec,
+        FileExist = Duplicate,
+        RespFileExists = Duplicate
     }
 
     public enum EventMode
@@ -583,6 +599,9 @@ namespace Kies.Interface.Device
         NONE = None,
         YES = YesConvert,
         NO = No,
+        // Names that the sync providers (116) use.
+        CONVERT_ALL_SYNC = YesConvert,
+        SYNC_EXCEPT_FORMAT_CONVERT = YesSkip
     }
 
     public enum AsyncCommandType

@@ -92,7 +92,17 @@ namespace Kies.Interface.Device
         DisableCRMLog = DISABLE_WRITE_CRM_LOG,
         DisableFileVisibility = INVISIBILITY_PLUGIN,
         IsTempAvailVideoConvertOption = CONVERT_VIDEO_FILE,
-        IgnoreDuplication = 0x400000,
+        IgnoreDuplication = unchecked((int)0x80000000),
+        // Names that the sync providers (116) use.
+        RenameIfExist = 0x400000,
+        TRANSFER_DEVICE_FLAG_COPY_CHECK = 0x800000,
+        TRANSFER_DEVICE_FLAG_GROUP = 0x1000000,
+        TRANSFER_DEVICE_FLAG_IGNORE_SLACKSPACE = 0x2000000,
+        TRANSFER_DEVICE_FLAG_TO_DEVICE = 0x4000000,
+        TransferFileByFile = 0x8000000,
+        TransferToSpecificFolder = 0x10000000,
+        transferdevice_keepalbum = 0x20000000,
+        transferdevice_keepyear = 0x40000000
     }
 
     /// <summary>
@@ -128,6 +138,9 @@ namespace Kies.Interface.Device
         TRANSFER_MUSICPLAYER = 0x10000,
         TRANSFER_ONLY = 0x20000,
         TRANSFER_ONLY_DUPLCATE_DECISION = 0x40000,
+        // Names that the sync providers (116) use.
+        TransferPC_Podcast = 0x80000,
+        TRANSFER_PC_FLAG_IGNORE_RENAME_FOR_PHOTOBACKUP = 0x100000
     }
 
     public enum TransferSender
@@ -151,6 +164,9 @@ namespace Kies.Interface.Device
         HomeMode = Home,
         BusinessMode = Business,
         NormalMode = None,
+        // Names that the sync providers (116) use.
+        Basic = NormalMode,
+        NORMAL = NormalMode
     }
 
     public enum UserFileOverwriteDialog

@@ -49,5 +49,9 @@ namespace Kies.Interface.Device
         ExternalSDcard = External_SD_Card,
         COMMON = 0x7100,
         MSTORAGE = 0x7101,
+        // Names that the sync providers (116) use.
+        Phone = Internal,
+        kInternal = Internal,
+        kExternal = External
     }
 }

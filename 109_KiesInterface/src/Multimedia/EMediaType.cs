@@ -180,5 +180,10 @@ namespace Kies.Interface.Multimedia
         HandwritingMemo = MT_PHONE | 0x00000400,
         THUMBNAIL = MT_PHOTO | 0x00F00000,
         PROFILE_VIOLATION_SAFE = MT_OFFICE | 0x00F00000,
+        // Names that the sync providers (116) use.
+        Multimedia_Photo = MT_PHOTO,
+        Multimedia_Video = MT_VIDEO,
+        kEMediaType_Podcast = MT_PODCAST,
+        Folder = 0x00008000
     }
 }

@@ -41,6 +41,13 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         UNKNOWN,
         // Names that the device data service (024/107) uses.
         SIM3 = 11,
+        // Names that the sync providers (116) use.
+        NONE = None,
+        Gsm = SIMTYPE_GSM_SIM,
+        // Names that the Google contacts provider (116) uses.
+        SIM_ERR = UNKNOWN,
+        // Names that the Yahoo contacts provider (116) uses.
+        SINGLESIM_NO_SDNLIST = SIM
     }
 
     public enum TargetVolume
@@ -287,6 +294,9 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         DATA_FULL,
         NO_RESPONSE = NoResponse,
         LOAD_FAIL = LoadingFailed,
+        // Names that the sync providers (116) use.
+        COMMON_SERVICE_CALL_CONFLICT = CallingWhileProcess,
+        COMMON_INCOMPLETED_WORK = 60,
         // Names that the calendar (089) uses.
         AccessDenied = PERMISSION_DENIED,
         Connection_Busy = DEVICE_IN_USE,
