@@ -34,7 +34,7 @@ namespace CalleVex.Widget
         /// </summary>
         private void TimerSShow_Tick(object sender, EventArgs e)
         {
-            if (RegistryManager.GetSlideShowRepeat(_lastOpenPathRegistryKey) == (int)RegistryManager.SlideShowRepeat.ADD)
+            if (RegistryManager.GetSlideShowRepeat(_lastOpenPathRegistryKey) == RegistryManager.SlideShowRepeat.ADD)
             {
                 // Past the last item the selection wraps to 0. With 3 items, index 2 goes to 0.
                 if ((ui_lsvImageThumbnail.SelectedIndex + 1) >= ui_lsvImageThumbnail.Items.Count)

@@ -113,7 +113,10 @@ namespace CalleVex.Common.Util
             Center,
             Fill,
             Fit,
-            Uniform
+            Uniform,
+            // Names that the image viewer's background menu uses.
+            Strench = Stretch,
+            Adjust = Fit
         }
 
         /// <summary>
@@ -725,5 +728,118 @@ namespace CalleVex.Common.Util
         /// </summary>
         public static bool IsSettingRegistryUsed() { return GetFlag("", "SettingRegistryUsed", false); }
         public static void SetSettingRegistryUsed(bool value) { SetFlag("", "SettingRegistryUsed", value); }
+
+        /// <summary>
+        /// How the image viewer sizes a picture in its view: Shrink fits a picture larger than the
+        /// view and leaves a smaller one as it is, Actual shows it at its pixel size, Fit scales it
+        /// up or down until it touches the view.
+        /// </summary>
+        public enum ImageViewerViewType
+        {
+            Shrink = 0,
+            Actual,
+            Fit,
+            // Names that the viewer's settings page, context menu and older views use.
+            FitInWindows = Shrink,
+            View100PercentSize = Actual,
+            ExpandToFullWindow = Fit,
+            AUTO = Shrink,
+            View_Fit = Shrink,
+            Original = Actual,
+            View_Original = Actual,
+            View_Center = Actual,
+            Full = Fit,
+            View_Fill = Fit,
+            View_BestFit = Fit,
+            FixWidth = 3
+        }
+
+        /// <summary>
+        /// Whether the slide show starts again after the last picture (Play) or ends there (Stop).
+        /// </summary>
+        public enum SlideShowRepeat
+        {
+            Stop = 0,
+            Play,
+            ADD = Play
+        }
+
+        /// <summary>
+        /// The slide show's change from one picture to the next, in the order of the settings list.
+        /// </summary>
+        public enum SlideShowAnimType
+        {
+            FadeInFadeOut = 0,
+            Accordion,
+            BarWipe,
+            Deal,
+            Dissolve,
+            Peek,
+            Pico,
+            Structure,
+            Wipe
+        }
+
+        /// <summary>
+        /// How long each slide shows, in the order of the settings list.
+        /// </summary>
+        public enum SlideShowAnimInterval
+        {
+            _5sec = 0,
+            _10sec,
+            _15sec,
+            _20sec,
+            // Names that the viewer's slide show timer uses.
+            SLOW = _5sec,
+            VERY_SLOW = _10sec,
+            FAST = _20sec + 1
+        }
+
+        /// <summary>
+        /// Whether the slide show turns pictures by their EXIF orientation.
+        /// </summary>
+        public enum SlideShowImageAutoRotate
+        {
+            _Enable = 0,
+            _Disable,
+            USE = _Enable
+        }
+
+        public static ImageViewerViewType GetImageViewType(string section) { return (ImageViewerViewType)GetInt(section, "ImageViewType", (int)ImageViewerViewType.FitInWindows); }
+        public static void SetImageViewType(string section, ImageViewerViewType type) { SetValue(section, "ImageViewType", ((int)type).ToString()); }
+        public static bool IsImageFitCloseNavi(string section) { return GetFlag(section, "ImageFitCloseNavi", false); }
+        public static void SetIsImageFitCloseNavi(string section, bool value) { SetFlag(section, "ImageFitCloseNavi", value); }
+        public static SlideShowRepeat GetSlideShowRepeat(string section) { return (SlideShowRepeat)GetInt(section, "SlideShowRepeat", (int)SlideShowRepeat.Play); }
+        public static void SetSlideShowRepeat(string section, SlideShowRepeat repeat) { SetValue(section, "SlideShowRepeat", ((int)repeat).ToString()); }
+        public static SlideShowAnimType GetSlideShowAnimtype(string section) { return (SlideShowAnimType)GetInt(section, "SlideShowAnimType", (int)SlideShowAnimType.FadeInFadeOut); }
+        public static void SetSlideShowAnimtype(string section, SlideShowAnimType type) { SetValue(section, "SlideShowAnimType", ((int)type).ToString()); }
+        public static SlideShowAnimInterval GetSlideShowAnimInterval(string section) { return (SlideShowAnimInterval)GetInt(section, "SlideShowAnimInterval", (int)SlideShowAnimInterval._10sec); }
+        public static void SetSlideShowAnimInterval(string section, SlideShowAnimInterval interval) { SetValue(section, "SlideShowAnimInterval", ((int)interval).ToString()); }
+        public static SlideShowImageAutoRotate GetSlideShowAutoRotate(string section) { return (SlideShowImageAutoRotate)GetInt(section, "SlideShowAutoRotate", (int)SlideShowImageAutoRotate._Disable); }
+        public static void SetSlideShowAutoRotate(string section, SlideShowImageAutoRotate rotate) { SetValue(section, "SlideShowAutoRotate", ((int)rotate).ToString()); }
+
+        /// <summary>
+        /// The stage's background values by stage; stage 0 holds the values that the settings
+        /// screen writes without a stage.
+        /// </summary>
+        private static string StageKey(string key, int stageIndex) { return stageIndex == 0 ? key : key + "_" + stageIndex; }
+
+        public static void SetAppearanceUseBackImage(int stageIndex, bool value) { SetFlag(SettingAppearanceSectionName, StageKey("UseBackImage", stageIndex), value); }
+        public static void SetAppearanceSelectedBackgroundImageIndex(int stageIndex, int index) { SetValue(SettingAppearanceSectionName, StageKey("SelectedBackImageIndex", stageIndex), index.ToString()); }
+        public static void SetAppearanceSelectedBackgroundImageFilltype(int stageIndex, SettingImageFillType fillType) { SetValue(SettingAppearanceSectionName, StageKey("SelectedBackImageFillType", stageIndex), ((int)fillType).ToString()); }
+
+        /// <summary>
+        /// The path and fill type of the stage's selected background image; false when the stage
+        /// uses no background image or the selected one is not in the list.
+        /// </summary>
+        public static bool GetSelectedBackImagePath(ref string path, ref SettingImageFillType fillType)
+        {
+            int index = GetAppearanceSelectedBackgroundImageIndex();
+            if (!IsAppearanceUseBackImage() || index < 0 || index >= GetAppearanceBackImageCount())
+                return false;
+            path = GetAppearanceBackImagePath(index);
+            fillType = GetAppearanceSelectedBackgroundImageFilltype();
+            return true;
+        }
     }
 }
