@@ -77,7 +77,9 @@ namespace CalleVex.UI.Dialogs
             Critical = ERROR,
             TYPE_0_WARNING = WARNING,
             Notification = NORMAL,
-            OK = NORMAL
+            OK = NORMAL,
+            // Name that the podcast widget uses for its yes/no question.
+            IndeterminateProgress = CONFIRM
         };
         #endregion
 

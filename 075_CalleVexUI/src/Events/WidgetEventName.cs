@@ -311,6 +311,28 @@ namespace CalleVex.UI.Events
         EzSt_DtoD_Transfer = StartCalendarDtoDTransfer,
         EzSt_DtoDTransferResult = CloseCalendarDtoDTransfer,
         EzSt_OpenRecentFile = ASYNC_RUN_SYNCSTART_RESULT + 1,
-        BackupRestore = ASYNC_RUN_SYNCSTART_RESULT + 2
+        BackupRestore = ASYNC_RUN_SYNCSTART_RESULT + 2,
+        // Names under which the podcast and music player widgets send requests that other parts
+        // send under these names: the easy guide, play in the music or video player, an album,
+        // files for the CD burn widget, My Computer, the online shop, device events.
+        PopupEasyguide = PopupEasyGuide,
+        ShowEasyGuide = PopupEasyGuide,
+        POPUP_EASYGUIDE = PopupEasyGuide,
+        CommonCommand_PlayAudio = PlayMusic,
+        CommonCommand_PlayVideo = PlayVideo,
+        CommonCommand_BurnCDData = AddFiles,
+        CommonCommand_BurnCDAudio = AddFiles,
+        PLAY_MUSIC = PlayMusic,
+        PLAY_ALBUM = AlbumPlay,
+        OPEN_MYCOMPUTER = PopupMyComputer,
+        Purchase = PopupOnlineShop,
+        CopyCD = AddFiles,
+        DEVICE_DISCONNECT = Devicedisconnected,
+        NETIVE_PLAY_EXPORTTODEVICE = DeviceFileTransfer,
+        // Names that the music player alone uses: songs appended to its list, a stop request
+        // and its note that it started playing.
+        APPEND_MUSIC = BackupRestore + 1,
+        STOP_MUSIC,
+        Play
     }
 }

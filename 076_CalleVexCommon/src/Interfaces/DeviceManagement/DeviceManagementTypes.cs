@@ -264,7 +264,10 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         INVALID_DEVICE = ModAndRetail + 1,
         // Name the video editor uses for a phone, whose menu entry may hold an internal and an
         // external drive.
-        AKernelBasedDevice = PHONE
+        AKernelBasedDevice = PHONE,
+        // Names that the music player uses for a music player device and an MTP media player.
+        EMusic = MP3,
+        MTPDevice = MediaPlayer
     }
 
     public enum TypeOfAppName
@@ -321,6 +324,8 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         SD_MEMORY,
         // The memory card, as the device browser names it.
         STORAGE = External,
+        // Name that the podcast widget uses for a device with more than one memory.
+        MultiVolume = DualMemory,
     }
 
     // 현재 기기로 불가능한 Error Code는 이곳에 기입한다.

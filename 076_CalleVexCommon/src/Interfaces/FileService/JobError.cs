@@ -40,6 +40,8 @@ namespace CalleVex.Common.Interfaces.FileService
         NONE = None,
         NoError = None,
         WARNING = SkippedFile,
-        SameNameExist = FileExist
+        SameNameExist = FileExist,
+        // Name that the music player uses for a target that was there and is replaced.
+        OVERWRITE = FileExist
     }
 }

@@ -18,6 +18,8 @@ namespace CalleVex.Common.Interfaces.FileService
         Fail = AbnormalTerminated,
         // Names that the video editor uses: a job running, and one done.
         Process = Running,
-        Complete = Done
+        Complete = Done,
+        // Name that the music player uses.
+        FINISH = Done
     }
 }
