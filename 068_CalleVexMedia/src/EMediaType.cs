@@ -260,6 +260,13 @@ namespace CalleVex.Media
         // Names that the main stage's settings use.
         IMAGE = MT_PHOTO,
         NONE = MT_UNKNOWN,
+        // Names that the image viewer uses: the photo category, and the kinds its open dialogs
+        // leave out, which name no format that a dialog row holds, so they leave out nothing.
+        Photo = MT_PHOTO,
+        PHOTO = MT_PHOTO,
+        IMAGE_PHOTO = MT_PHOTO,
+        MotionImage = MT_UNKNOWN,
+        AllMedia = MT_UNKNOWN,
         // Names that the music player uses: music files for its dialogs (no streamed format is
         // left out), a song handed on by another widget, and the "no codec" results of a read.
         MUSIC_FILE = MT_AUDIO,

@@ -477,7 +477,7 @@ namespace CalleVex.Widget
         /// Reloads the temporary photo playlist into the thumbnail list and refreshes the counter
         /// and start guide.
         /// </summary>
-        private void UpdateTempList(bool bIsAnimation)
+        private void UpdateTempList(bool bIsAnimation = true)
         {
             // Reads the list named PhotoTempList. Each row is wrapped with this panel as its
             // owner.

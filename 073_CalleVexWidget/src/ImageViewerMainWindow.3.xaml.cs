@@ -46,7 +46,7 @@ namespace CalleVex.Widget
                   &&
                   WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Question,
                       Res.CMN_Question,
-                      Res.CTM_Delete_Selected_Files, string.Empty, MessageBoxOption.YesNo, null, ref _isNotShowDeletePopupChecked, false, Res.CMN_NoQuestionLater) != MessageBoxResult.Yes)
+                      Res.CTM_Delete_Selected_Files, string.Empty, MessageBoxOption.YesNo, null, out _isNotShowDeletePopupChecked, false, Res.CMN_NoQuestionLater) != MessageBoxResult.Yes)
             {
                 return;
             }

@@ -2,6 +2,9 @@
 
 using System;
 using System.Data;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using CalleVex.Services.FileServiceImpl;
 using System.ComponentModel;
 using System.Drawing;
 using System.IO;
@@ -34,6 +37,76 @@ namespace CalleVex.Widget
 
         #endregion
 
+        #region Helpers
+
+        /// <summary>
+        /// Selects the thumbnail of <paramref name="filePath"/> (case ignored) and scrolls it into
+        /// view; the selection stays as it is when the file is not in the list.
+        /// </summary>
+        private void SelectItem(string filePath)
+        {
+            if (string.IsNullOrEmpty(filePath))
+                return;
+            foreach (CustomDataRow row in this.ui_lsvImageThumbnail.Items)
+            {
+                if (string.Equals(row.FilePath, filePath, StringComparison.OrdinalIgnoreCase))
+                {
+                    this.ui_lsvImageThumbnail.SelectedItem = row;
+                    this.ui_lsvImageThumbnail.ScrollIntoView(row);
+                    return;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The paths of the dropped file objects, or null when none is a file object. Device files
+        /// keep their path on the device (<paramref name="firstDeviceFile"/> is the first item when
+        /// it is one): adding them to the album finds them not local, and the viewer then shows its
+        /// warning once.
+        /// </summary>
+        private string[] CheckDeviceFiles(ObservableCollection<object> items, DeviceFile_ firstDeviceFile)
+        {
+            if (items == null)
+                return null;
+            List<string> paths = new List<string>();
+            foreach (object item in items)
+            {
+                IFileSystemObject_ fileObject = item as IFileSystemObject_;
+                if (fileObject != null && !string.IsNullOrEmpty(fileObject.FullPath))
+                    paths.Add(fileObject.FullPath);
+            }
+            return paths.Count == 0 ? null : paths.ToArray();
+        }
+
+        /// <summary>
+        /// The fades called with a type given as 1.0.
+        /// </summary>
+        private void DoFadeInAnimation(object obj, double dfAniSec, double aniType)
+        {
+            DoFadeInAnimation(obj, dfAniSec, (int)aniType);
+        }
+
+        private void DoFadeOutAnimation(object obj, double dfAniSec, double aniType)
+        {
+            DoFadeOutAnimation(obj, dfAniSec, (int)aniType);
+        }
+
+        #endregion
+
+    }
+
+    /// <summary>
+    /// Reads the payload that a drag carries.
+    /// </summary>
+    internal static class DragDataExtension
+    {
+        /// <summary>
+        /// The payload as <typeparamref name="T"/>, or null when it is none.
+        /// </summary>
+        public static T ToData<T>(this object data) where T : class
+        {
+            return data as T;
+        }
     }
 
     public class UploadItem

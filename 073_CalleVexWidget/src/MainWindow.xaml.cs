@@ -17,6 +17,7 @@ using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Util;
 using CalleVex.Media;
+using FileServiceImpl = CalleVex.Services.FileServiceImpl;
 using CalleVex.Services.FileServiceImpl;
 using CalleVex.UI;
 using CalleVex.UI.Common;

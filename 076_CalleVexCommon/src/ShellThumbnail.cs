@@ -7,8 +7,15 @@ namespace CalleVex.Common
     /// <summary>
     /// The thumbnail that the Windows shell shows for a file, as a GDI+ bitmap.
     /// </summary>
-    public class ShellThumbnail
+    public class ShellThumbnail : IDisposable
     {
+        /// <summary>
+        /// Nothing to release: each GetThumbnail call frees its own shell item and bitmap handle.
+        /// </summary>
+        public void Dispose()
+        {
+        }
+
         [DllImport("gdi32.dll")]
         private static extern bool DeleteObject(IntPtr hObject);
 

@@ -7,6 +7,7 @@ using CalleVex.UI.Common;
 using CalleVex.Common.Interfaces.FileService;
 using CalleVex.Services.FileServiceImpl;
 using CalleVex.Media;
+using CalleVex.Common.Util;
 
 namespace CalleVex.Widget.ImageViewer
 {

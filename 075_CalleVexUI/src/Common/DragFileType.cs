@@ -24,6 +24,9 @@ namespace CalleVex.UI.Common
         // Name the video player uses for dragged files that are no folders.
         NoFolderFile = MessageDataType + 1,
         // Name that the podcast widget uses for dragged channels.
-        CategorieChannel = MessageDataType + 2
+        CategorieChannel = MessageDataType + 2,
+        // Names that the image viewer uses for its pictures and for folders.
+        imageviewer = Image,
+        Dir = FSO
     }
 }

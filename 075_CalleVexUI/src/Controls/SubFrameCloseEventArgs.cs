@@ -13,6 +13,11 @@ namespace CalleVex.UI.Controls
         public bool IsKiesClose { get; set; }
 
         /// <summary>
+        /// The answer of the dialog that closed the frame; null when it closed without one.
+        /// </summary>
+        public bool? DialogResult { get; set; }
+
+        /// <summary>
         /// Initializes a new instance of the SubFrameCloseEventArgs class.
         /// </summary>
         /// <param name="isKiesClose">true if the subframe was closed serverly; otherwise, false.</param>

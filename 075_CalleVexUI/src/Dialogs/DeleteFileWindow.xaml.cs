@@ -22,6 +22,7 @@ namespace CalleVex.UI.Dialogs
         public delegate Boolean DeleteMediaFileByNID(long nID);
         public DeleteMediaFile DeleteMediaFileMethod
         {
+            get { return _delMediaFile; }
             set { _delMediaFile = value; }
         }
         public DeleteMediaFileByNID DeleteMediaFileByNIDMethod

@@ -37,6 +37,9 @@ namespace CalleVex.UI.Dialogs
         OKCancle = OKCANCEL,
         // Names that the memo widget uses.
         // Names that the calendar (089) uses.
-        Confirm = OK
+        Confirm = OK,
+        // Names that the image viewer uses for its error notes, which have one button.
+        Error = OK,
+        No = OK
     }
 }

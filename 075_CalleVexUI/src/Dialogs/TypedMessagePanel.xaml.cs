@@ -78,6 +78,11 @@ namespace CalleVex.UI.Dialogs
             TYPE_0_WARNING = WARNING,
             Notification = NORMAL,
             OK = NORMAL,
+            // Names that the image viewer uses.
+            information = NORMAL,
+            error = ERROR,
+            DotNETError = ERROR,
+            DotNETQustion = QUESTION,
             // Name that the podcast widget uses for its yes/no question.
             IndeterminateProgress = CONFIRM
         };

@@ -72,7 +72,7 @@ namespace CalleVex.UI.Events
             PopupSubFrame(owner, subFrame, true);
         }
 
-        public static void PopupSubFrame(object owner, SubFrame subFrame, bool isModal)
+        public static void PopupSubFrame(object owner, SubFrame subFrame, bool IsModal)
         {
             PopupSubFrameWidgetEventArgs subFrameWidgetEventArgs = new PopupSubFrameWidgetEventArgs();
             UIElement ownerElement = owner as UIElement;
@@ -94,7 +94,7 @@ namespace CalleVex.UI.Events
 
             subFrameWidgetEventArgs.Destination = WidgetEventDestination.MainStage;
             subFrameWidgetEventArgs.EventName = WidgetEventName.PopupSubFrame;
-            subFrameWidgetEventArgs.IsModal = isModal;
+            subFrameWidgetEventArgs.IsModal = IsModal;
             subFrameWidgetEventArgs.SubFrame = subFrame;
 
             // The owner object, not the resolved frame, is passed as the event sender.

@@ -177,6 +177,13 @@ namespace CalleVex.UI.Events
         Broadcasting = Widget_CDBurn,
         MainContents = Widget_OnlineShop,
         // The preview that the music player tells when it starts playing; nothing listens yet.
-        PreviewWidget = WorkSpace + 1
+        PreviewWidget = WorkSpace + 1,
+        // Names that the image viewer uses for the CD burn widget, the image editor, My Computer,
+        // the main stage and the sending widget itself.
+        CDBurner = Widget_CDBurn,
+        Editor = Widget_ImageEditor,
+        MyComputer = MYCOMPUTER,
+        PlayerHome = MainStage,
+        Self = PreviewWidget + 1
     }
 }

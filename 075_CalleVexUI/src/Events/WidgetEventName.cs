@@ -333,6 +333,20 @@ namespace CalleVex.UI.Events
         // and its note that it started playing.
         APPEND_MUSIC = BackupRestore + 1,
         STOP_MUSIC,
-        Play
+        Play,
+        // Names that the image viewer uses: files handed to the CD burn widget and to the image
+        // editor, a device that went away, pictures, albums and a temporary list handed to the
+        // viewer, and the folder of a picture opened in My Computer; its own notes that files
+        // were taken off its list and that an album was clicked.
+        SelectedCDBurn = AddFiles,
+        EditPages = EditPhoto,
+        DeviceDisconnect = Devicedisconnected,
+        ImageViewer_AddSource = ViewPhoto,
+        ImageViewer_AddSourceTemporary = ViewPhotoSelected,
+        ImageViewer_AddAlbum = AlbumPlay,
+        ImageViewer_AddMultipleAlbum = MultipleAlbumPlay,
+        IMC_Event_MoveToFolder = PopupMyComputer,
+        ImageViewer_DelFiles = Play + 1,
+        ClickedAlbumList = Play + 2
     }
 }

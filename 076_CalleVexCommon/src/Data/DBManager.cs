@@ -137,6 +137,20 @@ namespace CalleVex.Common.Data
             // are also read.
             VIDEO = TableVideo,
             PlayListResource = TableVideo,
+            // Names that the image viewer uses: its photo table (also the table its albums' and
+            // its temporary list's items are read from), the photo groups by folder and the
+            // playlist items.
+            PHOTO_TABLE = TablePhoto,
+            PHOTO = TablePhoto,
+            _t_Photo = TablePhoto,
+            PHOTO_DETAIL = TablePhoto,
+            MEDIAFILE_TABLE = TablePhoto,
+            LIBRARY_ITEM = TablePhoto,
+            File_List = TablePhoto,
+            PLAYLIST_UNIT = TablePhoto,
+            PhotoTempList = TablePhoto,
+            FOLDER_PHOTO_COUNT = TablePhotoGroupInfo,
+            Play_List_Items = TablePlayListItems,
         }
 
         /// <summary>
@@ -1416,6 +1430,36 @@ namespace CalleVex.Common.Data
             {
                 // Parsed as int, so an NID above Int32.MaxValue would throw.
                 return int.Parse(row["NID"].ToString());
+            }
+        }
+
+        /// <summary>
+        /// The content ID of a photo, as the image viewer keeps it: its NID in the photo table, or
+        /// NotFound when the file is not there.
+        /// </summary>
+        public long GetCID(string strFilePath)
+        {
+            return GetNID(strFilePath, _tableEnum.TablePhoto);
+        }
+
+        /// <summary>
+        /// How many rows of the table hold the content ID (NID) <paramref name="cid"/>.
+        /// </summary>
+        public int GetCountByCID(_tableEnum nTableID, long cid)
+        {
+            return _dataSet.Tables[(int)nTableID].Select("NID = " + cid).Length;
+        }
+
+        /// <summary>
+        /// Drops the table's unsaved changes and reads it again from the database.
+        /// </summary>
+        public void InitDatabase(_tableEnum nTableID)
+        {
+            DataTable dataTable = _dataSet.Tables[(int)nTableID];
+            dataTable.Clear();
+            if (_dataAdapter[(int)nTableID] != null)
+            {
+                _dataAdapter[(int)nTableID].Fill(dataTable);
             }
         }
 

@@ -267,7 +267,11 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         AKernelBasedDevice = PHONE,
         // Names that the music player uses for a music player device and an MTP media player.
         EMusic = MP3,
-        MTPDevice = MediaPlayer
+        MTPDevice = MediaPlayer,
+        // Names that the image viewer uses: a device menu entry with no device, and a phone
+        // whose entry may hold an internal and an external drive.
+        None = INVALID_DEVICE,
+        PhoneInternalStorage = PHONE
     }
 
     public enum TypeOfAppName

@@ -42,6 +42,8 @@ namespace CalleVex.Common.Interfaces.FileService
         WARNING = SkippedFile,
         SameNameExist = FileExist,
         // Name that the music player uses for a target that was there and is replaced.
-        OVERWRITE = FileExist
+        OVERWRITE = FileExist,
+        // Name that the image viewer uses for a job that ended on an exception.
+        ExceptionRaised = Unexpected
     }
 }
