@@ -17,14 +17,12 @@ using System.Windows.Ink;
 using CalleVex.Widget.ImageEditor.CustomCanvas;
 using CalleVex.Widget.ImageEditor.CustomControl;
 using CalleVex.Widget.ImageEditor.EffectGraphic;
-using CalleVex.Widget.ImageEditor.GraphicData;
 using CalleVex.Widget.ImageEditor.Helper;
 using CalleVex.Common.Resources;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
 using CalleVex.UI.Controls;
 
-using CalleVex.Widget.ImageEditor.ImageFilters;
 using ImgUtils = ImageUtils.ImgUtils;
 
 using System.Windows.Controls.Primitives;

@@ -22,8 +22,6 @@ using CalleVex.Widget.ImageEditor.EffectGraphic;
 using CalleVex.Widget.ImageEditor.Helper;
 using CalleVex.Widget.ImageEditor.CustomControl;
 
-using CalleVex.Widget.ImageEditor.Resource;
-using CalleVex.Widget.ImageEditor.ImageFilter;
 using System.Collections.Generic;
 
 #endregion

@@ -5,7 +5,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
-using Resource = CalleVex.Widget.ImageEditor.Resource.ImageEditorResource;
 
 using System.Linq;
 using System.Text;

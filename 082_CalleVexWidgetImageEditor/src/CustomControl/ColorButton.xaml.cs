@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using CalleVex.UI.CustomControls;
 
 namespace CalleVex.Widget.ImageEditor.CustomControl
 {

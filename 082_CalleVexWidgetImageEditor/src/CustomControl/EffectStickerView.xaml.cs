@@ -4,11 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 
 
-using CalleVex.Widget.ImageEditor.Resource;
-using CalleVex.UI.WorkingArea;
-using CalleVex.UI.Scheme;
-using CalleVex.UI.PrintEngine;
-using CalleVex.Common.Helper;
 
 namespace CalleVex.Widget.ImageEditor.CustomControl
 {

@@ -11,13 +11,10 @@ using System.Windows.Shapes;
 using CalleVex.UI;
 using System.Windows.Controls.Ribbon.Primitives;
 using CalleVex.UI.Controls;
-using CalleVex.UI.Converters;
 using CalleVex.Widget.ImageEditor.CustomCanvas;
 using System.Windows.Forms;
 using ColorDialog = System.Windows.Forms.ColorDialog;
-using CalleVex.Widget.ImageEditor.ViewModels;
 
-using SamplePaint.Classes;
 using System.Windows.Controls.Ribbon;
 
 namespace CalleVex.Widget.ImageEditor.CustomControl

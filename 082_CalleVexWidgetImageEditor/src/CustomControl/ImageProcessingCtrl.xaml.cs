@@ -12,11 +12,8 @@ using System.Windows.Media.Imaging;
 using System.ComponentModel;
 using System.Windows.Media;
 
-using CalleVex.Widget.ImageEditor.Effect;
 using CalleVex.Widget.ImageEditor.EffectGraphic;
 using CalleVex.Widget.ImageEditor.Helper;
-using CalleVex.Widget.ImageEditor.ImageFilter;
-using CalleVex.Widget.ImageEditor.Print;
 
 using CalleVex.UI.Events;
 using CalleVex.UI.Controls;

@@ -9,7 +9,6 @@ using System.Windows.Interop;
 using System.Drawing;
 using CalleVex.Services;
 
-using ImageWidgetResource =  CalleVex.Widget.ImageEditor.Resource;
 
 namespace CalleVex.Widget.ImageEditor.CustomControl
 {

@@ -8,13 +8,8 @@ using System.Windows.Resources;
 using System.Windows.Controls.Primitives;
 
 
-using CalleVex.Widget.ImageEditor.Resource;
-using CalleVex.UI.WorkingArea;
 using CalleVex.Widget.ImageEditor.Thumbnail;
-using CalleVex.UI.Scheme;
-using CalleVex.UI.PrintEngine;
 
-using CalleVex.Common.Helper;
 namespace CalleVex.Widget.ImageEditor.CustomControl
 {
 	/// <summary>

@@ -7,19 +7,8 @@ using System.Windows.Media.Animation;
 using CalleVex.UI;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Common;
-using CalleVex.UI.Boot;
-using CalleVex.UI.Scheme;
-using CalleVex.UI.WorkingArea;
 
 using CalleVex.Common;
-using CalleVex.Common.Message;
-using CalleVex.Common.Contract;
-using CalleVex.Common.I18N;
-using CalleVex.Common.I10N;
-using CalleVex.Common.Helper;
-using CalleVex.Services.FileService;
-using CalleVex.Widget.ImageEditor.Resource;
-using CalleVex.Widget.ImageEditor.Instrinsics;
 using System.Xml.Schema;
 namespace CalleVex.Widget.ImageEditor.CustomControl
 {

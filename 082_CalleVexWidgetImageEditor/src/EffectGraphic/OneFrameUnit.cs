@@ -3,7 +3,6 @@ using System.Windows.Media;
 using System.Windows.Ink;
 using System.Windows;
 using System.Windows.Controls;
-using CalleVex.Widget.ImageEditor.EffectGraphic.Drawing;
 using System.Windows.Controls.Primitives;
 
 

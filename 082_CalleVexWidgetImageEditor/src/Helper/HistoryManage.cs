@@ -4,10 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using CalleVex.Widget.ImageEditor.EffectGraphic;
 using CalleVex.Widget.ImageEditor.Helper;
-using CalleVex.Widget.ImageEditor.EffectGraphic.Drawing.Objects;
-using CalleVex.Widget.ImageEditor.EffectGraphic.Drawing;
-using CalleVex.Media.MImage;
-using CalleVex.Widget.ImageEditor.UI;
 
 namespace CalleVex.Widget.ImageEditor.Helper
 {
