@@ -1135,6 +1135,23 @@ namespace CalleVex.Widget.ImageEditor
                 WidgetEventAgent.CallEvent(this, eventargs);
             }));
         }
+
+        /// <summary>
+        /// The paths of the dropped file objects (an empty list when none is one). Device files
+        /// (<paramref name="firstDeviceFile"/> is the first of them, or null) keep their path on
+        /// the device.
+        /// </summary>
+        private string[] CheckFileList(IList items, DeviceFile_ firstDeviceFile)
+        {
+            List<string> paths = new List<string>();
+            foreach (object item in items)
+            {
+                IFileSystemObject_ fileObject = item as IFileSystemObject_;
+                if (fileObject != null && !string.IsNullOrEmpty(fileObject.FullPath))
+                    paths.Add(fileObject.FullPath);
+            }
+            return paths.ToArray();
+        }
      
     }
 }

@@ -13,7 +13,9 @@ namespace CalleVex.Widget.ImageEditor
         MOSAIC,
         TEXT,
         FRAME,
-        STICKER
+        STICKER,
+        // Name that the pointer tool uses for a menu in which it does not select.
+        SEISMIC = STICKER + 1
 
     }
 }

@@ -9,6 +9,9 @@ namespace CalleVex.Widget.ImageEditor
         FREE,
         DEVICE,
         MONITOR,
-        PRINT
+        PRINT,
+        // Names that the canvas and its helpers use: a captured size and a size the user typed.
+        CAPTURE = PRINT + 1,
+        USER = PRINT + 2
     }
 }

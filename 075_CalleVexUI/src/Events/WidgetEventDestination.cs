@@ -184,6 +184,12 @@ namespace CalleVex.UI.Events
         Editor = Widget_ImageEditor,
         MyComputer = MYCOMPUTER,
         PlayerHome = MainStage,
-        Self = PreviewWidget + 1
+        Self = PreviewWidget + 1,
+        // Names that the image editor uses for itself, the contents manager's photos, the
+        // widget manager and the CD burn widget.
+        ImageEditor = Widget_ImageEditor,
+        PHOTO = Widget_ContentsManager,
+        WidgetManager = Manager,
+        NDiscWriter = Widget_CDBurn
     }
 }

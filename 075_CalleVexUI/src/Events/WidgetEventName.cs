@@ -347,6 +347,12 @@ namespace CalleVex.UI.Events
         ImageViewer_AddMultipleAlbum = MultipleAlbumPlay,
         IMC_Event_MoveToFolder = PopupMyComputer,
         ImageViewer_DelFiles = Play + 1,
-        ClickedAlbumList = Play + 2
+        ClickedAlbumList = Play + 2,
+        // Names that the image editor uses: pictures it is opened with, the note that it saved
+        // a picture (the contents manager reads its lists again) and a picture sent to the CD
+        // burn widget.
+        ImageEditorOpenFile = EditPhoto,
+        MediaDataChange = RefreshContentsMgr,
+        HomeInstallDisc = AddFiles
     }
 }

@@ -23,6 +23,7 @@ using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
 using CalleVex.UI.Controls;
 
+using CalleVex.Widget.ImageEditor.ImageFilters;
 using ImgUtils = ImageUtils.ImgUtils;
 
 using System.Windows.Controls.Primitives;

@@ -12,7 +12,7 @@ namespace CalleVex.Widget.ImageEditor.CustomCanvas
         /// Dash and gap lengths are multiples of the pen thickness, so at thickness 2 the outline
         /// has 6-unit dashes and 6-unit gaps.
         /// </summary>
-        private Pen _StrokePen = new Pen(Brushes.Gray, Common.ImageEditorCommonSettings.BouncingBoxBorderThickness) { DashStyle = new DashStyle(new double[] { 3, 3 }, 0) };
+        private Pen _StrokePen = new Pen(Brushes.Gray, ImageEditorCommonSettings.BouncingBoxBorderThickness) { DashStyle = new DashStyle(new double[] { 3, 3 }, 0) };
         private Rect _BouncingBox = new Rect();
 
         protected override Visual GetVisualChild(int index)

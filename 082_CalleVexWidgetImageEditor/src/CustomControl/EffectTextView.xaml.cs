@@ -91,7 +91,7 @@ namespace CalleVex.Widget.ImageEditor.CustomControl
                 {
                     fontCombo.Items.Add(enFontname);
 
-                    if (enFontname == Common.Resources.Res.IEW_DEFAULTFONT)
+                    if (enFontname == CalleVex.Common.Resources.Res.IEW_DEFAULTFONT)
                     {
                         fontindex = fontCombo.Items.Count - 1;
                        // Remembered so InitTextView can restore this selection later.
@@ -492,7 +492,7 @@ namespace CalleVex.Widget.ImageEditor.CustomControl
             // The undo entry is recorded first, then the last image data is refreshed;
             // cancelBtn_Click returns to that data.
             modify.MainUI.ImageCanvas.AddUndo(true);
-            modify.MainUI.ImageCanvas.LastUndoString = Common.Resources.Res.IEW_TEXT;
+            modify.MainUI.ImageCanvas.LastUndoString = CalleVex.Common.Resources.Res.IEW_TEXT;
             modify.MainUI.ImageCanvas.MakeLastImageData();
 
             SetButton(false);

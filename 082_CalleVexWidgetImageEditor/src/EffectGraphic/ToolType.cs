@@ -10,5 +10,7 @@ namespace CalleVex.Widget.ImageEditor.EffectGraphic
         Text,
         Sticker,
         Max,
+        // Name that the drawing canvas uses for the size of its tool array.
+        ArraySize = Max
     }
 }

@@ -271,7 +271,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         // Names that the image viewer uses: a device menu entry with no device, and a phone
         // whose entry may hold an internal and an external drive.
         None = INVALID_DEVICE,
-        PhoneInternalStorage = PHONE
+        PhoneInternalStorage = PHONE,
+        // Name that the image editor uses for the same phone entry.
+        IFC = PHONE
     }
 
     public enum TypeOfAppName

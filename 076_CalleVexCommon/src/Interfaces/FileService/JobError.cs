@@ -44,6 +44,8 @@ namespace CalleVex.Common.Interfaces.FileService
         // Name that the music player uses for a target that was there and is replaced.
         OVERWRITE = FileExist,
         // Name that the image viewer uses for a job that ended on an exception.
-        ExceptionRaised = Unexpected
+        ExceptionRaised = Unexpected,
+        // Name that the image editor uses for a job that ended with files skipped.
+        MinorError = SkippedFile
     }
 }

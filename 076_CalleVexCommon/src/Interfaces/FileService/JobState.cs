@@ -20,6 +20,8 @@ namespace CalleVex.Common.Interfaces.FileService
         Process = Running,
         Complete = Done,
         // Name that the music player uses.
-        FINISH = Done
+        FINISH = Done,
+        // Name that the image editor uses.
+        Finished = Done
     }
 }
