@@ -29,5 +29,17 @@ namespace CalleVex.UI.Common
 		Sending = SavingTarget,
 		Save = Saved,
 		SavingCompleted = Saved,
+		// Names that the phone book widget's phone-to-phone copy uses.
+		INIT = SavingCompleted + 1,
+		CONFIRM_SOURCE_AS_TARGET,
+		SAVED_SOURCE_AS_TARGET,
+		MERGE_SOURCE_AS_TARGET,
+		DtoD,
+		Processing,
+		LOADING = LoadingSource,
+		Loading = LoadingSource,
+		LOAD_SOURCE_AS_TARGET = LoadingTarget,
+		SAVING_SOURCE_AS_TARGET = SavingTarget,
+		DONE = Saved,
 	}
 }

@@ -38,6 +38,12 @@ namespace CalleVex.UI.Dialogs
         // Names that the memo widget uses.
         // Names that the calendar (089) uses.
         Confirm = OK,
+        // Names that the phone book widget uses.
+        Default = OK,
+        Yes = OK,
+        CloseOnly = OK,
+        YesAndNo = YESNO,
+        YesNoAndCancel = YESNOCANCEL,
         // Names that the image viewer uses for its error notes, which have one button.
         Error = OK,
         No = OK

@@ -25,6 +25,11 @@ namespace CalleVex.UI.Dialogs {
         MEMO = Memo,
         // Names that the calendar (089) uses.
         Calendar = Schedule,
-        CALENDAR = Schedule
+        CALENDAR = Schedule,
+        // Names that the phone book widget uses.
+        PIMS_DefaultPCService = OVERVIEW + 1,
+        PIMS_RequireSerialRead,
+        ThunderUI,
+        PIMS_Phonebook = Phonebook
     };
 }

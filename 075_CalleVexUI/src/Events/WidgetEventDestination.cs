@@ -178,13 +178,25 @@ namespace CalleVex.UI.Events
         MainContents = Widget_OnlineShop,
         // The preview that the music player tells when it starts playing; nothing listens yet.
         PreviewWidget = WorkSpace + 1,
+        // Names that the phone book widget uses: its own events between its views, its jobs
+        // started from the device list (075), the shell that opens widgets, and the receiver of
+        // its phone-to-phone copy notice (nothing listens yet).
+        Phonebook = Widget_PhoneBook,
+        PhonebookListView = Widget_Phonebook_ListViewModel,
+        PhonebookWidget = Widget_Phonebook_ListViewModel,
+        Active = Widget_Phonebook_ListViewModel,
+        All = Widget_Phonebook_ListViewModel,
+        EasyStart = DeviceStackPannel,
+        ShellService = Shell,
+        WIDGETMAIN = Shell,
+        WIDGETIM = PreviewWidget + 1,
         // Names that the image viewer uses for the CD burn widget, the image editor, My Computer,
         // the main stage and the sending widget itself.
         CDBurner = Widget_CDBurn,
         Editor = Widget_ImageEditor,
         MyComputer = MYCOMPUTER,
         PlayerHome = MainStage,
-        Self = PreviewWidget + 1,
+        Self = WIDGETIM + 1,
         // Names that the image editor uses for itself, the contents manager's photos, the
         // widget manager and the CD burn widget.
         ImageEditor = Widget_ImageEditor,

@@ -334,6 +334,26 @@ namespace CalleVex.UI.Events
         APPEND_MUSIC = BackupRestore + 1,
         STOP_MUSIC,
         Play,
+        // Names that the phone book widget uses: its own events between its views, the jobs the
+        // device list (075) hands it and their ends, and its requests to the shell.
+        ClosePopup = Play + 1,
+        SRC_AS_DST_OTHER_ORIGINALMESSENGER,
+        WidgetNotify = PhonebookEvent,
+        WidgetSpecific = PhonebookEvent,
+        ViewChanged = PhonebookEvent,
+        PhonebookWidget_EventStack = PhonebookEvent,
+        CallReceive_Phonebook_ExecEasyStart = PopupBackupRestore,
+        CallReceive_Phonebook_ExecEasyStart_Outlook = StartPBEzStartOutllook,
+        OutlookStart_Phonebook_CallReceive_ExecEasyStart = ExecutePBEzOutlook,
+        EasyStart_Phonebook_CallReceive_Finish = ClosePBEzStartOutlookPopup,
+        DtoDTransfer_CallReceive_Phonebook = StartPBDtoDTransfer,
+        DtoDTransfer_Phonebook_CallReceive_Finish = ClosePBDtoDTransfer,
+        DeviceBnR_CallReceive_Phonebook = CheckPhonebookBnrR,
+        Phonebook_DeviceBnR_CallReceive = StartPhonebookBnR,
+        DeviceBnR_Phonebook_CallReceive_Finish = EndPhonebookBnR,
+        PopupBackupRestoreWidget = PopupPhoneBookWidget,
+        POPUP_PIM_BACKUPRESTORE = PopupPhoneBookWidget,
+        DeviceBackupClicked = PopupPhoneBookWidget,
         // Names that the image viewer uses: files handed to the CD burn widget and to the image
         // editor, a device that went away, pictures, albums and a temporary list handed to the
         // viewer, and the folder of a picture opened in My Computer; its own notes that files
@@ -346,8 +366,8 @@ namespace CalleVex.UI.Events
         ImageViewer_AddAlbum = AlbumPlay,
         ImageViewer_AddMultipleAlbum = MultipleAlbumPlay,
         IMC_Event_MoveToFolder = PopupMyComputer,
-        ImageViewer_DelFiles = Play + 1,
-        ClickedAlbumList = Play + 2,
+        ImageViewer_DelFiles = SRC_AS_DST_OTHER_ORIGINALMESSENGER + 1,
+        ClickedAlbumList = SRC_AS_DST_OTHER_ORIGINALMESSENGER + 2,
         // Names that the image editor uses: pictures it is opened with, the note that it saved
         // a picture (the contents manager reads its lists again) and a picture sent to the CD
         // burn widget.
