@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.IO;
 using System.Reflection;
@@ -21,14 +22,11 @@ using CalleVex.UI.Common;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Events;
-using CalleVex.UI.AttachedProperties;
 using CalleVex.Widget.ImageEditor.CustomControl;
 using CalleVex.Widget.ImageEditor.Helper;
 using CalleVex.Common.Util;
 using CalleVex.Widget.ImageEditor.CustomCanvas;
 using CalleVex.Common.Resources;
-using CalleVex.Media.Control.Common;
-using CalleVex.Widget.ImageEditor.CustomImage;
 using Drawing = System.Drawing;
 using CalleVex.Common.Interfaces.FileService;
 
@@ -1136,6 +1134,23 @@ namespace CalleVex.Widget.ImageEditor
                 eventargs.Destination = WidgetEventDestination.WidgetManager;
                 WidgetEventAgent.CallEvent(this, eventargs);
             }));
+        }
+
+        /// <summary>
+        /// The paths of the dropped file objects (an empty list when none is one). Device files
+        /// (<paramref name="firstDeviceFile"/> is the first of them, or null) keep their path on
+        /// the device.
+        /// </summary>
+        private string[] CheckFileList(IList items, DeviceFile_ firstDeviceFile)
+        {
+            List<string> paths = new List<string>();
+            foreach (object item in items)
+            {
+                IFileSystemObject_ fileObject = item as IFileSystemObject_;
+                if (fileObject != null && !string.IsNullOrEmpty(fileObject.FullPath))
+                    paths.Add(fileObject.FullPath);
+            }
+            return paths.ToArray();
         }
      
     }

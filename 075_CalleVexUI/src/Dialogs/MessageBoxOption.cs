@@ -43,6 +43,9 @@ namespace CalleVex.UI.Dialogs
         Yes = OK,
         CloseOnly = OK,
         YesAndNo = YESNO,
-        YesNoAndCancel = YESNOCANCEL
+        YesNoAndCancel = YESNOCANCEL,
+        // Names that the image viewer uses for its error notes, which have one button.
+        Error = OK,
+        No = OK
     }
 }

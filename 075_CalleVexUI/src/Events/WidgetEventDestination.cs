@@ -189,6 +189,19 @@ namespace CalleVex.UI.Events
         EasyStart = DeviceStackPannel,
         ShellService = Shell,
         WIDGETMAIN = Shell,
-        WIDGETIM = PreviewWidget + 1
+        WIDGETIM = PreviewWidget + 1,
+        // Names that the image viewer uses for the CD burn widget, the image editor, My Computer,
+        // the main stage and the sending widget itself.
+        CDBurner = Widget_CDBurn,
+        Editor = Widget_ImageEditor,
+        MyComputer = MYCOMPUTER,
+        PlayerHome = MainStage,
+        Self = WIDGETIM + 1,
+        // Names that the image editor uses for itself, the contents manager's photos, the
+        // widget manager and the CD burn widget.
+        ImageEditor = Widget_ImageEditor,
+        PHOTO = Widget_ContentsManager,
+        WidgetManager = Manager,
+        NDiscWriter = Widget_CDBurn
     }
 }

@@ -353,6 +353,26 @@ namespace CalleVex.UI.Events
         DeviceBnR_Phonebook_CallReceive_Finish = EndPhonebookBnR,
         PopupBackupRestoreWidget = PopupPhoneBookWidget,
         POPUP_PIM_BACKUPRESTORE = PopupPhoneBookWidget,
-        DeviceBackupClicked = PopupPhoneBookWidget
+        DeviceBackupClicked = PopupPhoneBookWidget,
+        // Names that the image viewer uses: files handed to the CD burn widget and to the image
+        // editor, a device that went away, pictures, albums and a temporary list handed to the
+        // viewer, and the folder of a picture opened in My Computer; its own notes that files
+        // were taken off its list and that an album was clicked.
+        SelectedCDBurn = AddFiles,
+        EditPages = EditPhoto,
+        DeviceDisconnect = Devicedisconnected,
+        ImageViewer_AddSource = ViewPhoto,
+        ImageViewer_AddSourceTemporary = ViewPhotoSelected,
+        ImageViewer_AddAlbum = AlbumPlay,
+        ImageViewer_AddMultipleAlbum = MultipleAlbumPlay,
+        IMC_Event_MoveToFolder = PopupMyComputer,
+        ImageViewer_DelFiles = SRC_AS_DST_OTHER_ORIGINALMESSENGER + 1,
+        ClickedAlbumList = SRC_AS_DST_OTHER_ORIGINALMESSENGER + 2,
+        // Names that the image editor uses: pictures it is opened with, the note that it saved
+        // a picture (the contents manager reads its lists again) and a picture sent to the CD
+        // burn widget.
+        ImageEditorOpenFile = EditPhoto,
+        MediaDataChange = RefreshContentsMgr,
+        HomeInstallDisc = AddFiles
     }
 }

@@ -17,7 +17,6 @@ using System.Windows.Ink;
 using CalleVex.Widget.ImageEditor.CustomCanvas;
 using CalleVex.Widget.ImageEditor.CustomControl;
 using CalleVex.Widget.ImageEditor.EffectGraphic;
-using CalleVex.Widget.ImageEditor.GraphicData;
 using CalleVex.Widget.ImageEditor.Helper;
 using CalleVex.Common.Resources;
 using CalleVex.UI.Dialogs;

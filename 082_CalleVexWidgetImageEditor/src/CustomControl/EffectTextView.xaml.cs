@@ -11,13 +11,10 @@ using System.Windows.Shapes;
 using CalleVex.UI;
 using System.Windows.Controls.Ribbon.Primitives;
 using CalleVex.UI.Controls;
-using CalleVex.UI.Converters;
 using CalleVex.Widget.ImageEditor.CustomCanvas;
 using System.Windows.Forms;
 using ColorDialog = System.Windows.Forms.ColorDialog;
-using CalleVex.Widget.ImageEditor.ViewModels;
 
-using SamplePaint.Classes;
 using System.Windows.Controls.Ribbon;
 
 namespace CalleVex.Widget.ImageEditor.CustomControl
@@ -94,7 +91,7 @@ namespace CalleVex.Widget.ImageEditor.CustomControl
                 {
                     fontCombo.Items.Add(enFontname);
 
-                    if (enFontname == Common.Resources.Res.IEW_DEFAULTFONT)
+                    if (enFontname == CalleVex.Common.Resources.Res.IEW_DEFAULTFONT)
                     {
                         fontindex = fontCombo.Items.Count - 1;
                        // Remembered so InitTextView can restore this selection later.
@@ -495,7 +492,7 @@ namespace CalleVex.Widget.ImageEditor.CustomControl
             // The undo entry is recorded first, then the last image data is refreshed;
             // cancelBtn_Click returns to that data.
             modify.MainUI.ImageCanvas.AddUndo(true);
-            modify.MainUI.ImageCanvas.LastUndoString = Common.Resources.Res.IEW_TEXT;
+            modify.MainUI.ImageCanvas.LastUndoString = CalleVex.Common.Resources.Res.IEW_TEXT;
             modify.MainUI.ImageCanvas.MakeLastImageData();
 
             SetButton(false);
