@@ -40,41 +40,6 @@ namespace CalleVex.MainStage
         [DllImport("WININET", CharSet = CharSet.Auto)]
         static extern bool InternetGetConnectedState(ref InternetConnectionState lpdwFlags, int dwReserved);
 
-        #region Named Elements
-
-        internal Grid ui_grdMainFrameScreen;
-        internal Grid ui_grdWidgetMaximize;
-        internal Border ui_bdtBackground;
-        internal Canvas ui_cvsMain;
-        internal UpdateMessage ui_UpdateMessage1;
-        internal UpdateMessage ui_UpdateMessage2;
-        internal UpdateMessage ui_UpdateMessage3;
-        internal UpdateMessage ui_UpdateMessage4;
-        internal IconButton ui_btnMyComputer;
-        internal IconButton ui_btnMyKiesFolder;
-        internal Border ui_bdrToWebTransfer;
-        internal ProgressBar ui_pgbToWebUploadProcessing;
-        internal TextBlock ui_tbkToWebProcessing;
-        internal DeviceListStackPanel _deviceListStack;
-        internal Grid ui_grdStage;
-        internal System.Windows.Shapes.Rectangle ui_rtgDragArea;
-        internal WidgetDock ui_WidgetDock;
-        internal StackPanel ui_stpToWebPanel;
-        internal StackPanel ui_stpToWebIconList;
-        internal Border ui_bdrToWeb;
-        internal Border ui_bdrToWebPosition;
-        internal StackPanel ui_stpLoginStatus;
-        internal ItemsControl MainCanvas;
-        internal TextBox ui_tbkTempFocus;
-        internal RadioButton ui_rdbStage1;
-        internal RadioButton ui_rdbStage2;
-        internal RadioButton ui_rdbStage3;
-        internal StagePreview ui_imgPreview;
-        internal TextBlock ui_tbkStageNumber;
-        internal System.Windows.Shapes.Rectangle ui_rtgDisabledArea;
-
-        #endregion Named Elements
-
         #region Private Data Member
 
         private DispatcherTimer _closeTimer;

@@ -13,6 +13,7 @@ using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
+using FSCommands = CalleVex.UI.Common.FSCommands;
 using Resources = CalleVex.Common.Resources;
 
 namespace CalleVex.MainStage.DiskBrowser
@@ -130,7 +131,7 @@ namespace CalleVex.MainStage.DiskBrowser
                         fileInfo.SubFrameInstance = sf;
 
                         double x, y;        // message box initial point
-                        SubFrame browserFrame = CalleVex.UI.Common.VisualTreeSearch.FindByParentType(this, typeof(CalleVex.UI.Controls.SubFrame)) as CalleVex.UI.Controls.SubFrame;
+                        SubFrame browserFrame = CalleVex.Common.Util.VisualTreeSearch.FindByParentType(this, typeof(CalleVex.UI.Controls.SubFrame)) as CalleVex.UI.Controls.SubFrame;
 
                         x = browserFrame.Left + (browserFrame.Width - fileInfo.Width) / 2;
                         y = browserFrame.Top + (browserFrame.Height - fileInfo.Height) / 2;
@@ -160,7 +161,7 @@ namespace CalleVex.MainStage.DiskBrowser
                         fileInfo.SubFrameInstance = sf;
 
                         double x, y;        // message box initial point
-                        SubFrame browserFrame = CalleVex.UI.Common.VisualTreeSearch.FindByParentType(this, typeof(CalleVex.UI.Controls.SubFrame)) as CalleVex.UI.Controls.SubFrame;
+                        SubFrame browserFrame = CalleVex.Common.Util.VisualTreeSearch.FindByParentType(this, typeof(CalleVex.UI.Controls.SubFrame)) as CalleVex.UI.Controls.SubFrame;
 
                         x = browserFrame.Left + (browserFrame.Width - fileInfo.Width) / 2;
                         y = browserFrame.Top + (browserFrame.Height - fileInfo.Height) / 2;
@@ -277,7 +278,7 @@ namespace CalleVex.MainStage.DiskBrowser
                             fileXfer.SetDstConnection(((DeviceFolder_)dstFolder).Connection);
 
                         double x, y;
-                        SubFrame browserFrame = CalleVex.UI.Common.VisualTreeSearch.FindByParentType(this, typeof(SubFrame)) as SubFrame;
+                        SubFrame browserFrame = CalleVex.Common.Util.VisualTreeSearch.FindByParentType(this, typeof(SubFrame)) as SubFrame;
 
                         x = browserFrame.Left + (browserFrame.Width - fileXfer.Width) / 2;
                         y = browserFrame.Top + (browserFrame.Height - fileXfer.Height) / 2;
@@ -518,7 +519,7 @@ namespace CalleVex.MainStage.DiskBrowser
 
                         if (selectItem != null)
                         {
-                            EditableTextBlock editorTBlk = CalleVex.UI.Common.VisualTreeSearch.GetDescendantByName(selectItem, "ui_EditableTxtBlock") as EditableTextBlock;
+                            EditableTextBlock editorTBlk = CalleVex.Common.Util.VisualTreeSearch.GetDescendantByName(selectItem, "ui_EditableTxtBlock") as EditableTextBlock;
                             if (editorTBlk != null)
                             {
                                 editorTBlk.IsInEditMode = true;
@@ -538,7 +539,7 @@ namespace CalleVex.MainStage.DiskBrowser
 
                         if (listItem != null)
                         {
-                            EditableTextBlock editorTBlk = CalleVex.UI.Common.VisualTreeSearch.GetDescendantByName(listItem, "ui_EditableTxtBlock") as EditableTextBlock;
+                            EditableTextBlock editorTBlk = CalleVex.Common.Util.VisualTreeSearch.GetDescendantByName(listItem, "ui_EditableTxtBlock") as EditableTextBlock;
                             if (editorTBlk != null)
                             {
                                 editorTBlk.IsInEditMode = true;
