@@ -59,6 +59,9 @@ namespace CalleVex.Network.ToWeb
             Upload = 3,
             Complete = 4,
             Stoped = 5,
+            // Names the main stage (092) reads: not logged in and logged in.
+            None = BeforeLogin,
+            Login = AfterLogin,
         }
 
         public enum UploadStates

@@ -14,7 +14,13 @@ namespace CalleVex.Update.Util
         EQUALS              = 0,    //同バージョン
         GREATER_THAN        ,   //クラウドの方が新しい
         LESS_THAN           ,   //ローカルの方が新しい
-        FAIL                    //失敗
+        FAIL                    ,   //失敗
+        // Names under which the main stage (092) compares its own version strings: the first
+        // (local) one equal to, older than or newer than the second, or not a version.
+        SAME                = EQUALS,
+        FIRST_IS_OLD        = GREATER_THAN,
+        FIRST_IS_NEW        = LESS_THAN,
+        FORMAT_ERROR        = FAIL
 
     }
 
@@ -42,6 +48,16 @@ namespace CalleVex.Update.Util
         MAINSTAGE_DONE          = COMPLETE_END,
         AGENT_DONE              = LOCALIS_LATEST,
         DONE_WITH_EXIT          = LOCALIS_OLD,
+        // Names under which the main stage (092) reads them: a new version to offer, none, and a
+        // failed check; the failures that BackgroundProcess does not tell apart stand alone.
+        StatusSoftwareUpdate    = DONE_WITH_EXIT,
+        StatusNoUpdate          = AGENT_DONE,
+        IsUpdateError           = FAIL,
+        IsBackCheckError        = NETWORK_CONNECT + 1,
+        IsGetTypeListError      = NETWORK_CONNECT + 2,
+        UpdateDownloadError     = NETWORK_CONNECT + 3,
+        PreProcessError         = NETWORK_CONNECT + 4,
+        UpdateDriverError       = NETWORK_CONNECT + 5,
 
 
     }

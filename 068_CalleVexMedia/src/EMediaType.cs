@@ -259,7 +259,28 @@ namespace CalleVex.Media
         MEDIA_TYPE_ALL_MOVIE = MT_UNKNOWN,
         // Names that the main stage's settings use.
         IMAGE = MT_PHOTO,
-        NONE = MT_UNKNOWN
+        NONE = MT_UNKNOWN,
+        // Names the main stage's My Computer (092) uses: the category mask, the categories
+        // (office documents; text and contacts as no media) and the kinds it shows icons for.
+        MASK_MAIN = MT_MASK,
+        EMEDIATYPE_AUDIO = MT_AUDIO,
+        EMEDIATYPE_VIDEO = MT_VIDEO,
+        EMEDIATYPE_IMAGE = MT_PHOTO,
+        EMEDIATYPE_DOC_PPT = MT_OFFICE,
+        EMEDIATYPE_NOT_MEDIA = MT_TEXT,
+        EMEDIATYPE_BMP = MT_PHOTO_BMP,
+        EMEDIATYPE_GIF = MT_PHOTO_GIF,
+        EMEDIATYPE_JPG = MT_PHOTO_JPG,
+        EMEDIATYPE_PNG = MT_PHOTO_PNG,
+        EMEDIATYPE_PSD = MT_PHOTO_PSD,
+        EMEDIATYPE_XLS = MT_OFFICE_XLS,
+        EMEDIATYPE_XLSX = MT_OFFICE_XLSX,
+        EMEDIATYPE_PPT = MT_OFFICE_PPT,
+        EMEDIATYPE_PPTX = MT_OFFICE_PPTX,
+        EMEDIATYPE_DOC = MT_OFFICE_DOC,
+        EMEDIATYPE_DOCX = MT_OFFICE_DOCX,
+        EMEDIATYPE_CONTACT_VCF = MT_PHONE_VCF,
+        EMEDIATYPE_CONTACT_VCF_OUTLOOK = 0x08000004
     }
     #endregion
 }

@@ -499,8 +499,7 @@ namespace CalleVex.MainStage
         {
             switch (args.Status)
             {
-                case WidgetDownloadStatus.DownloadFailed:
-                case WidgetDownloadStatus.ExtractFailed:
+                case WidgetDownloadStatus.DownloadFailed: // ExtractFailed too: both are Error
                     args.WidgetInfo.WidgetDownloadProgress -= new WidgetDownloadProgressEventHandler(OnWidgetDownloadProgress);
                     break;
                 case WidgetDownloadStatus.ExtractingFile:

@@ -22,6 +22,14 @@ namespace CalleVex.UI.Common
         // Names that the message viewer uses.
         MessageDataType = Contents + 1,
         // Name the video player uses for dragged files that are no folders.
-        NoFolderFile = MessageDataType + 1
+        NoFolderFile = MessageDataType + 1,
+        // Names the main stage's My Computer (092) uses: a folder (dragged from the list or the
+        // folder tree), a file, an item inside a folder and a track of a music CD.
+        FOLDER = NoFolderFile + 1,
+        Folder = FOLDER,
+        LocalStorageNode = FOLDER,
+        File = FSO,
+        Folder_Item = NoFolderFile + 2,
+        CD_MUSIC = NoFolderFile + 3
     }
 }

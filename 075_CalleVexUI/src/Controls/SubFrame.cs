@@ -345,7 +345,9 @@ Opacity = 4,
 // Names that the widgets use.
 Reduce,
 // Names that the memo widget uses.
-Capture = 5
+Capture = 5,
+// Name that the main stage (092) uses for the title bar's help button.
+Help = Reduce + 1
 }
 
 public virtual bool EnableSubFrameButton(SubFrameButtonEnum buttonType, bool enable)

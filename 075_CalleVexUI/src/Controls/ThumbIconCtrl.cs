@@ -53,7 +53,12 @@ namespace CalleVex.UI.Controls
             MUSIC,
             VIDEO,
             IMAGE,
-            ETC
+            ETC,
+            // Names the main stage's My Computer (092) uses: a local drive, a file of no media
+            // kind and a music file.
+            LOCAL_DRIVE = DRIVE,
+            DEFAULT = ETC,
+            AUDIO = MUSIC
         }
 
         /// <summary>
@@ -64,7 +69,9 @@ namespace CalleVex.UI.Controls
             CDROM,
             FIXED,
             REMOVABLE,
-            ETC
+            ETC,
+            // Name the main stage's My Computer (092) uses.
+            CD = CDROM
         }
 
         /// <summary>

@@ -14,6 +14,12 @@ namespace CalleVex.UI.Controls
         Start = Running,
         Failed = Error,
         Ready = Cancel,
-        Finish = Success
+        Finish = Success,
+        // Names the main stage (092) uses for a download under way, a failed download or
+        // extraction, and a widget extracted into place.
+        Downloading = Running,
+        DownloadFailed = Error,
+        ExtractFailed = Error,
+        ExtractingFile = Success
     }
 }

@@ -35,6 +35,8 @@ namespace CalleVex.UI.Dialogs
         OKCancle = OKCANCEL,
         // Names that the memo widget uses.
         // Names that the calendar (089) uses.
-        Confirm = OK
+        Confirm = OK,
+        // Name that the main stage (092) uses for a yes/no question.
+        Two_Button = YESNO
     }
 }

@@ -9,7 +9,9 @@ namespace CalleVex.UI.Events
     /// None is 0, so a default value selects none of Backup, Restore or Firmware.
     /// </summary>
     public enum BackupNRestoreType { None, Backup, Restore, Firmware,
-        BackUp = Backup }
+        BackUp = Backup,
+        // Name the main stage's firmware update message (092) uses for a phone book backup.
+        PhoneBook = Firmware + 1 }
 
 
 }

@@ -9,6 +9,8 @@ namespace CalleVex.UI.Events
     public enum SettingTabList { General, Background, WidgetManager, ToWeb, Update,
         tabToWeb = ToWeb,
         // Names the main stage's settings window uses for the same tabs.
-        Apperance = Background, Widget = WidgetManager, Service = ToWeb }
+        Apperance = Background, Widget = WidgetManager, Service = ToWeb,
+        // Names the main stage (092) opens the settings with.
+        GeneralSetting = General, SoftwareUpdate = Update }
 
 }

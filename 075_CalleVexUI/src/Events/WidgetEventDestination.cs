@@ -101,7 +101,9 @@ namespace CalleVex.UI.Events
         // Names that the memo widget uses.
         VMemo,
         VMemoDefault,
-        Manager,
+        // The memo and the video player (WIDGET) send their easy guide requests to the widget
+        // manager, the main stage.
+        Manager = MainStage,
 
         // Names the video converter uses for the same widgets.
         VideoConverter = Widget_VideoConverter,
@@ -118,12 +120,13 @@ namespace CalleVex.UI.Events
         // Names that the message viewer uses.
         MessageViewer = THUMBNAIL_VLIST + 1,
         MessageEditor,
-        Shell,
+        // The message viewer and the phone book send to the shell, the main stage.
+        Shell = MainStage,
         // Names that the memo widget uses.
         MemoWidget = Widget_Memo,
         VMemoPopup = Widget_MemoPopup,
         // Names that the to-web dialog uses.
-        MainPopup = Shell + 1,
+        MainPopup = MessageEditor + 2,
         ToWebSite = Toweb,
         // Names that the CD burn widget uses for itself, the players, the viewer and the stage.
         CDBurnApp = Widget_CDBurn,
@@ -162,6 +165,26 @@ namespace CalleVex.UI.Events
         SchedulerWidget = Widget_Calendar,
         Calendar = Widget_Calendar,
         EzSync = DeviceStackPannel,
-        WorkSpace = ContentTransferMonitoring + 1
+        WorkSpace = ContentTransferMonitoring + 1,
+        // Names that the main stage (092) reads and sends: its own frame and widget manager, the
+        // stage manager, the to-web dialog, the firmware update and the AStore widget, and the
+        // receivers that no other name stands for.
+        WidgetManager = MainStage,
+        MainStageFrame = MainStage,
+        WidgetStageManager = StageManager,
+        OutLookBar_Explorer_FileWidget = ToWebSite,
+        FirmwareUpdate = Widget_FirmwareUpdate,
+        AStoreWidget = Widget_AStore,
+        MyContents = WorkSpace + 1,
+        EventCalendarWiget = WorkSpace + 2,
+        Shutdown = WorkSpace + 3,
+        FlashingWizard = WorkSpace + 4,
+        OTJProcessor = WorkSpace + 5,
+        ED = WorkSpace + 6,
+        DownloadManager = WorkSpace + 7,
+        FullPopup = WorkSpace + 8,
+        ToWidget = WorkSpace + 9,
+        DeviceUploader = WorkSpace + 10,
+        InnerWidgetManager = WorkSpace + 11
     }
 }

@@ -28,6 +28,8 @@ namespace CalleVex.Common.Data
         // Names the to-web dialog uses.
         Image = Photo,
         // Name that the video player uses.
-        VIDEO = Video
+        VIDEO = Video,
+        // Name the main stage's My Computer (092) uses.
+        Movie = Video
     }
 }

@@ -604,7 +604,9 @@ namespace CalleVex.Common.Util
         // Names that the memo widget uses.
         MEMO = PROFILECATEGORY_DEVICE_MEMO,
         // Names that the calendar (089) uses.
-        DEVCAL = PROFILECATEGORY_DEVICE_CALENDAR
+        DEVCAL = PROFILECATEGORY_DEVICE_CALENDAR,
+        // Support flag the main stage (092) checks before a firmware update backs up the phone book.
+        FOTA_PHONEBOOK_BACKUP = UNICA_PROFILECATEGORY_PHONEBOOK + 1
     };
 
     public enum ViewerType

@@ -39,7 +39,18 @@ namespace CalleVex.Common.Util
             renren = RenRen,
             // Names that the main stage's settings use.
             Youtube = YouTube,
-            Photobucket = 9
+            Photobucket = 9,
+            // The store and service entries that the main stage (092) shows in the to-web bar.
+            Music = Photobucket + 1,
+            Tone = Photobucket + 2,
+            Wallpaper = Photobucket + 3,
+            Widget = Photobucket + 4,
+            ContactShare = Photobucket + 5,
+            Game = Photobucket + 6,
+            Theme = Photobucket + 7,
+            Application = Photobucket + 8,
+            ContactService = Photobucket + 9,
+            Add_On_App = Photobucket + 10
         }
 
         private const string SettingToWebSectionName = "\\Setting\\SETTING_TOWEB";
@@ -113,7 +124,9 @@ namespace CalleVex.Common.Util
             Center,
             Fill,
             Fit,
-            Uniform
+            Uniform,
+            // Name the main stage (092) reads.
+            Uniform_To_Fill = UniformToFill
         }
 
         /// <summary>

@@ -264,7 +264,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         INVALID_DEVICE = ModAndRetail + 1,
         // Name the video editor uses for a phone, whose menu entry may hold an internal and an
         // external drive.
-        AKernelBasedDevice = PHONE
+        AKernelBasedDevice = PHONE,
+        // Name the main stage (092) uses for a phone.
+        Mobile = PHONE
     }
 
     public enum TypeOfAppName
@@ -526,7 +528,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Backup,
         BackupRestore,
         FileOperation,
-        Converting
+        Converting,
+        // Name the main stage (092) counts a device's message work under.
+        Message
     }    
 
     public enum DisconnectionOrigin

@@ -40,6 +40,10 @@ namespace CalleVex.Common.Interfaces.FileService
         NONE = None,
         NoError = None,
         WARNING = SkippedFile,
-        SameNameExist = FileExist
+        SameNameExist = FileExist,
+        // Names the main stage's My Computer (092) uses: access refused, and a name the file system
+        // does not allow.
+        PermissionDenied = Protected,
+        InvalidFilename = NOT_ALLOWED_FILENAME
     }
 }
