@@ -13,6 +13,7 @@ using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
+using CalleVex.Common.Util;
 
 namespace CalleVex.MainStage.DiskBrowser
 {
@@ -771,7 +772,7 @@ namespace CalleVex.MainStage.DiskBrowser
 
             {
                 connections =
-            DeviceDownloadHelper.GetDeviceList();
+            (List<DeviceItemMgr>)DeviceDownloadHelper.GetDeviceList();
             }
 
             ui_menuTransferToDevice.Items.Clear();

@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.Common.Interfaces.FileService;
+using CalleVex.Common.Util;
 
 
 namespace CalleVex.MainStage.DiskBrowser

@@ -10,6 +10,7 @@ using CalleVex.UI.Events;
 using CalleVex.Services.FileServiceImpl;
 using CalleVex.Common.Interfaces.FileService;
 using System.Linq;
+using CalleVex.Common.Util;
 
 namespace CalleVex.MainStage.DiskBrowser
 {
