@@ -281,7 +281,7 @@ namespace CalleVex.MainStage
             Color backgroundColor = default(Color);
             string backImagePath = string.Empty;
 
-            if (RegistryManager.GetSelectedBackgroundColor(ref backgroundColor))
+            if (RegistryManager.GetSelectedBackgroundColor(out backgroundColor))
             {
                 ui_grdMainFrameScreen.Background = new SolidColorBrush(backgroundColor);
             }
@@ -293,7 +293,7 @@ namespace CalleVex.MainStage
 
             RegistryManager.SettingImageFillType fillType = default(RegistryManager.SettingImageFillType);
 
-            if (RegistryManager.GetSelectedBackImagePath(ref backImagePath, ref fillType))
+            if (RegistryManager.GetSelectedBackImagePath(out backImagePath, out fillType))
             {
                 if (backImagePath.Equals(string.Empty))
                     backImagePath = "pack://Application:,,,/Images/Background/KiesBG0.png";
@@ -373,7 +373,7 @@ namespace CalleVex.MainStage
             Color selectedFontColor = default(Color);
             SolidColorBrush brush = new SolidColorBrush();
 
-            if (RegistryManager.GetSelectedFontColor(ref selectedFontColor))
+            if (RegistryManager.GetSelectedFontColor(out selectedFontColor))
             {
                 brush.Color = selectedFontColor;
             }

@@ -328,6 +328,7 @@ namespace CalleVex.Common.Util
                 int flag;
                 return int.TryParse(GetData("", "IsDevServer"), out flag) ? flag : 0;
             }
+            set { SetValue("", "IsDevServer", value.ToString()); }
         }
 
         /// <summary>
@@ -738,5 +739,235 @@ namespace CalleVex.Common.Util
         /// </summary>
         public static bool IsSettingRegistryUsed() { return GetFlag("", "SettingRegistryUsed", false); }
         public static void SetSettingRegistryUsed(bool value) { SetFlag("", "SettingRegistryUsed", value); }
+
+        // What the main stage (092) reads and writes: its first-run and server flags, the widget
+        // lists it keeps in step, the widgets to open at start, the appearance it paints, its
+        // view and tooltip choices and the ActiveSync popups it holds back while it runs.
+
+        /// <summary>
+        /// Stage indexes under which the widget lists are kept; the main stage is the first.
+        /// </summary>
+        public static class Stage
+        {
+            public const int MAIN = 0;
+        }
+
+        /// <summary>
+        /// Names of the widgets that a device connection loads, "None" first.
+        /// </summary>
+        public static readonly string[] DeviceLoadWidget = { "None", "Phonebook", "MessageManager", "MessageSender" };
+
+        /// <summary>
+        /// The widget that a device connection is loading now.
+        /// </summary>
+        public static string ProcessingWidget
+        {
+            get { return GetData("\\DeviceLoadState", "ProcessingWidget"); }
+            set { SetValue("\\DeviceLoadState", "ProcessingWidget", value); }
+        }
+
+        /// <summary>
+        /// 1 when the pages open in English, 0 otherwise (0 when not set).
+        /// </summary>
+        public static int IsEngPage
+        {
+            get { return GetInt("", "IsEngPage", 0); }
+            set { SetValue("", "IsEngPage", value.ToString()); }
+        }
+
+        public static bool GetDevelperMode() { return GetFlag("", "DevelperMode", false); }
+        public static bool IsDebugMode() { return GetFlag("", "DebugMode", false); }
+
+        public static bool AddInstalledWidgetNamespace(string addWidgetNamespace)
+        {
+            if (addWidgetNamespace.Length == 0 || IsExistInstalledWidgetNamespace(addWidgetNamespace))
+                return false;
+            List<string> widgetList = new List<string>(InstalledWidgetNamespaces);
+            widgetList.Add(addWidgetNamespace);
+            InstalledWidgetNamespaces = widgetList.ToArray();
+            return true;
+        }
+
+        public static bool IsExistInstalledWidgetNamespace(string widgetNamespace)
+        {
+            return Array.IndexOf(InstalledWidgetNamespaces, widgetNamespace) >= 0;
+        }
+
+        public static bool RemoveUnInstallWidgetNamespace(string removeWidgetNamespace)
+        {
+            List<string> widgetList = new List<string>(UninstallWidgetNamespaces);
+            if (!widgetList.Remove(removeWidgetNamespace))
+                return false;
+            UninstallWidgetNamespaces = widgetList.ToArray();
+            return true;
+        }
+
+        /// <summary>
+        /// Widgets to open when stage <paramref name="stageIndex"/> starts (the -s argument and
+        /// the widgets left open at the last close).
+        /// </summary>
+        public static string[] GetStartupWidgetNamespacesofStage(int stageIndex)
+        {
+            return GetList("StartupWidgetNamespacesofStage_" + stageIndex);
+        }
+
+        public static bool AddStartupWidgetNamespacesofStage(int stageIndex, string addWidgetNamespace)
+        {
+            List<string> widgetList = new List<string>(GetStartupWidgetNamespacesofStage(stageIndex));
+            if (addWidgetNamespace.Length == 0 || widgetList.Contains(addWidgetNamespace))
+                return false;
+            widgetList.Add(addWidgetNamespace);
+            SetValue("", "StartupWidgetNamespacesofStage_" + stageIndex, string.Join(";", widgetList.ToArray()));
+            return true;
+        }
+
+        public static void RemoveStartupWidgetNamespacesofStage(int stageIndex)
+        {
+            SetValue("", "StartupWidgetNamespacesofStage_" + stageIndex, string.Empty);
+        }
+
+        public static bool GetWidgetMaximizeState(string widgetNamespace)
+        {
+            return GetFlag("\\Widgets\\" + widgetNamespace, "IsMaximized", false);
+        }
+
+        /// <summary>
+        /// The stage's appearance is one for all stages; the stage index is not used.
+        /// </summary>
+        public static void SetAppearanceUseFontColor(int stageIndex, bool value) { SetAppearanceUseFontColor(value); }
+        public static void SetAppearanceUseBackColor(int stageIndex, bool value) { SetAppearanceUseBackColor(value); }
+        public static void SetAppearanceUseBackImage(int stageIndex, bool value) { SetAppearanceUseBackImage(value); }
+
+        /// <summary>
+        /// The font colour chosen on the appearance page; false when no font colour is used.
+        /// </summary>
+        public static bool GetSelectedFontColor(out System.Windows.Media.Color selectedColor)
+        {
+            selectedColor = System.Windows.Media.Colors.Black;
+            if (!IsAppearanceUseFontColor())
+                return false;
+            return GetColor("FontColor_" + GetAppearanceSelectedFontColorIndex(), ref selectedColor);
+        }
+
+        /// <summary>
+        /// The background colour chosen on the appearance page; false when none is used.
+        /// </summary>
+        public static bool GetSelectedBackgroundColor(out System.Windows.Media.Color selectedColor)
+        {
+            selectedColor = System.Windows.Media.Colors.White;
+            if (!IsAppearanceUseBackColor())
+                return false;
+            return GetColor("BackColor_" + GetAppearanceSelectedBackgroundColorIndex(), ref selectedColor);
+        }
+
+        /// <summary>
+        /// The background image chosen on the appearance page and how it fills the stage; false
+        /// when no image is used (an empty path stands for the default image).
+        /// </summary>
+        public static bool GetSelectedBackImagePath(out string imagePath, out SettingImageFillType imageFillType)
+        {
+            imagePath = string.Empty;
+            imageFillType = GetAppearanceSelectedBackgroundImageFilltype();
+            if (!IsAppearanceUseBackImage())
+                return false;
+            imagePath = GetAppearanceBackImagePath(GetAppearanceSelectedBackgroundImageIndex());
+            return true;
+        }
+
+        private static bool GetColor(string key, ref System.Windows.Media.Color color)
+        {
+            string value = GetData(SettingAppearanceSectionName, key);
+            if (value.Length == 0)
+                return false;
+            try
+            {
+                color = (System.Windows.Media.Color)System.Windows.Media.ColorConverter.ConvertFromString(value);
+                return true;
+            }
+            catch (FormatException)
+            {
+                return false;
+            }
+        }
+
+        public static bool IsMyComputerThumbnailView
+        {
+            get { return GetFlag("", "IsMyComputerThumbnailViewEnabled", false); }
+            set { SetFlag("", "IsMyComputerThumbnailViewEnabled", value); }
+        }
+
+        public static bool MainFrameTooltipDisabled
+        {
+            get { return GetFlag("", "MainFrameTooltipDisabled", false); }
+            set { SetFlag("", "MainFrameTooltipDisabled", value); }
+        }
+
+        public static bool TooltipEnabled
+        {
+            get { return GetFlag("", "TooltipEnabled", true); }
+            set { SetFlag("", "TooltipEnabled", value); }
+        }
+
+        private const string ActiveSyncKey = "Software\\Microsoft\\Windows CE Services";
+
+        /// <summary>
+        /// Lets ActiveSync ask for a partnership (GuestOnly off) or not.
+        /// </summary>
+        public static void SetActiveSyncSettingPopupEnable(bool isPopupEnable)
+        {
+            SetActiveSyncValue(Registry.LocalMachine, "GuestOnly", isPopupEnable ? 0 : 1);
+        }
+
+        /// <summary>
+        /// Shows or hides ActiveSync's sync window.
+        /// </summary>
+        public static void SetActiveSyncWindowPopupEnable(bool isPopupEnable)
+        {
+            SetActiveSyncValue(Registry.CurrentUser, "Sync window display mode", isPopupEnable ? 1 : 0);
+        }
+
+        /// <summary>
+        /// Keeps ActiveSync's own sync window setting once, before the stage changes it.
+        /// </summary>
+        public static void SaveActiveSyncWindowOriginalValue()
+        {
+            if (GetData("", "ActiveSyncPopup").Length > 0)
+                return;
+            object value = Registry.GetValue("HKEY_CURRENT_USER\\" + ActiveSyncKey, "Sync window display mode", 1);
+            SetFlag("", "ActiveSyncPopup", value == null || value.ToString() != "0");
+        }
+
+        /// <summary>
+        /// Gives ActiveSync back the sync window setting kept before (shown when none was kept).
+        /// </summary>
+        public static void SetActiveSyncWindowPopupOriginalValue()
+        {
+            SetActiveSyncWindowPopupEnable(GetFlag("", "ActiveSyncPopup", true));
+        }
+
+        public static void RemoveSavedActiveSyncWindowPopupOriginalValue()
+        {
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\Quavilor\\Kies", true))
+            {
+                if (key != null)
+                    key.DeleteValue("ActiveSyncPopup", false);
+            }
+        }
+
+        private static void SetActiveSyncValue(RegistryKey hive, string name, int value)
+        {
+            try
+            {
+                using (RegistryKey key = hive.OpenSubKey(ActiveSyncKey, true))
+                {
+                    if (key != null)
+                        key.SetValue(name, value, RegistryValueKind.DWord);
+                }
+            }
+            catch (Exception e)
+            {
+                OBRARENLogger.Log("[RegistryManager] " + name + " " + e.Message);
+            }
+        }
     }
 }
