@@ -188,7 +188,7 @@ namespace CalleVex.MainStage
             PopupWidget("CalleVex.Widget.MessageSender");
         }
 
-        public void PopupSetting(WidgetEventArgs startupMessage)
+        public void PopupSetting(WidgetEventArgs startupMessage = null)
         {
             // This flag allows only one settings window. It is set after the popup and cleared by
             // the Closed handler.
@@ -230,7 +230,7 @@ namespace CalleVex.MainStage
             }
         }
 
-        public void PopupMDGTransfer(WidgetEventArgs args)
+        public void PopupMDGTransfer(WidgetEventArgs args = null)
         {
             if (!_isMDGTransferPopuped)
             {
@@ -433,6 +433,7 @@ namespace CalleVex.MainStage
                 _firmwareUpdateCheckTimer.Stop();
                 IDeviceManagement iTest = ServiceManager.Resolve<IDeviceManagement>();
                 iTest.DisableErrorRecovery(true);
+                FirmWareUpdateCloseDelegate v = FirmWareUpdateCloseEventHandler;
                 if (v != null)
                 {
                     v();

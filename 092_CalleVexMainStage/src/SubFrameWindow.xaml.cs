@@ -63,7 +63,7 @@ namespace CalleVex.MainStage
         /// Takes message before title, unlike the full overload. It shows no sub-message, OK text
         /// or check box, and drops the check state.
         /// </summary>
-        public static MessageBoxResult MessageBoxWindowPopup(TypedMessagePanel.MessageType type, string message, string title, MessageBoxOption option, bool isTopMost)
+        public static MessageBoxResult MessageBoxWindowPopup(TypedMessagePanel.MessageType type, string message, string title, MessageBoxOption option = MessageBoxOption.OK, bool isTopMost = false)
         {
             bool? isChecked = new Nullable<bool>(false);
             return MessageBoxWindowPopup(type, title, message, null, option, null, out isChecked, false, null, isTopMost);

@@ -272,6 +272,16 @@ namespace CalleVex.Media.MetaData
             return true;
         }
 
+        /// <summary>
+        /// Any artwork that the file holds, album art first (as My Computer's thumbnails ask).
+        /// </summary>
+        public bool GetArtworkImage(string filePath, ref byte[] imgBuffer)
+        {
+            if (!ReadFile(filePath))
+                return false;
+            return GetAnyExistingArtworkImage(out imgBuffer);
+        }
+
         public bool GetArtworkImage(string filePath, out byte[] imgBuffer, ID3_PictureType pictureType)
         {
             imgBuffer = null;

@@ -332,7 +332,7 @@ namespace CalleVex.MainStage.DiskBrowser
                                     else if (child.Name == srcFSObject.Name && sameOpAllApply == false)     // if source is Folder... name is not equal with children
                                     {
                                         string def = String.Format(CalleVex.Common.Resources.Res.SBR_SameFileExist, child.Name);
-                                        MessageBoxResult res = WidgetEventAgent.MessageBoxPopupEx(this, TypedMessagePanel.MessageType.Information, CalleVex.Common.Resources.Res.CMN_Ok, def, null, MessageBoxOption.YESNO, null, ref sameOpAllApply, false, CalleVex.Common.Resources.Res.CTM_AllApply);
+                                        MessageBoxResult res = WidgetEventAgent.MessageBoxPopupEx(this, TypedMessagePanel.MessageType.Information, CalleVex.Common.Resources.Res.CMN_Ok, def, null, MessageBoxOption.YESNO, null, out sameOpAllApply, false, CalleVex.Common.Resources.Res.CTM_AllApply, 0);
 
                                         // Any answer other than Yes skips this item. Yes lets the
                                         // transfer go on over the existing name.

@@ -25,6 +25,7 @@ namespace CalleVex.MainStage.DiskBrowser
     using CalleVex.UI.Controls;
     using CalleVex.UI.Dialogs;
     using CalleVex.UI.Events;
+    using MSjogren.Samples.ShellLink;
 
     public partial class MyComputer : UserControl
     {

@@ -399,7 +399,7 @@ namespace CalleVex.MainStage.DiskBrowser
 
         private void BtnShowInfo_Click(object sender, RoutedEventArgs e)
         {
-            DeviceInfo di = new DeviceInfo();
+            DeviceInfoPanel.DeviceInfo di = new DeviceInfoPanel.DeviceInfo();
 
             DriveInfo[] localDrives = System.IO.DriveInfo.GetDrives();
             double free = 0;
@@ -440,13 +440,13 @@ namespace CalleVex.MainStage.DiskBrowser
 
                 // The predicate runs once per item each time the view refreshes, and the count is
                 // read when this method returns, before any item has been tested. It also assumes
-                // every item is an IFSObject_, so any other item type in the source would throw
+                // every item is an IFileSystemObject_, so any other item type in the source would throw
                 // here.
                 defaultView.Filter = cb => {
-                    IFSObject_ file = cb as IFSObject_;
+                    IFileSystemObject_ file = cb as IFileSystemObject_;
                     // Folders are always hidden while the filter is applied, so the list holds
                     // only files with one of the listed extensions.
-                    if (file.IsFolder() == true)
+                    if (file.FileInfo.IsDirectory == true)
                     {
                         return false;
                     }
@@ -454,7 +454,7 @@ namespace CalleVex.MainStage.DiskBrowser
                     // ToLower makes the match case-insensitive, so "A.MP3" and "a.mp3" both pass.
                     // A name with no extension gives an empty string, which matches no case and is
                     // hidden.
-                    string ext = System.IO.Path.GetExtension(file.FullName).ToLower();
+                    string ext = System.IO.Path.GetExtension(file.FullPath).ToLower();
 
                     switch (ext)
                     {

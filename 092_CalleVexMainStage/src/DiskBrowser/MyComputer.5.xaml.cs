@@ -148,7 +148,7 @@ namespace CalleVex.MainStage.DiskBrowser
 								(!isApplyAll.Value))
 							{
 								string warningMsg = string.Format(Res.SBR_SameFileExist, obj.Name);
-								MessageBoxResult result = WidgetEventAgent.MessageBoxPopupEx(this, MessageType.Question, Res.CMN_Ok, warningMsg, null, MessageBoxOption.YESNO, null, ref isApplyAll, false, Res.CTM_AllApply, 0);
+								MessageBoxResult result = WidgetEventAgent.MessageBoxPopupEx(this, TypedMessagePanel.MessageType.Question, Res.CMN_Ok, warningMsg, null, MessageBoxOption.YESNO, null, out isApplyAll, false, Res.CTM_AllApply, 0);
 
 								// Yes means overwrite, so the loop stops and the file is queued as
 								// usual.
@@ -789,7 +789,7 @@ namespace CalleVex.MainStage.DiskBrowser
 											(!isApplyAll.Value))
 										{
 											string warningMsg = string.Format(Res.SBR_SameFileExist, obj.Name);
-											MessageBoxResult result = WidgetEventAgent.MessageBoxPopupEx(this, MessageType.Question, Res.CMN_Ok, warningMsg, null, MessageBoxOption.YESNO, null, ref isApplyAll, false, Res.CTM_AllApply, 0);
+											MessageBoxResult result = WidgetEventAgent.MessageBoxPopupEx(this, TypedMessagePanel.MessageType.Question, Res.CMN_Ok, warningMsg, null, MessageBoxOption.YESNO, null, out isApplyAll, false, Res.CTM_AllApply, 0);
 
 											if (result == MessageBoxResult.Yes)
 											{

@@ -167,11 +167,11 @@ namespace CalleVex.MainStage.DiskBrowser
                         IFileJob_ job = new FileJob_();
                         if (target is IDrive_)
                         {
-                            srcItem.CopyTo((IDrive_)target, out job);
+                            srcItem.CopyTo((IDrive_)target, ref job);
                         }
                         else
                         {
-                            srcItem.CopyTo(target, out job);
+                            srcItem.CopyTo(target, ref job);
                         }
                         fileXferDialog.SetFolder(srcItem.ParentPath, target.Name);
 
