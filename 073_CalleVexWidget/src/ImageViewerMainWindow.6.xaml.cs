@@ -547,7 +547,7 @@ namespace CalleVex.Widget
             string ImagePath = string.Empty;
             RegistryManager.SettingImageFillType imageFillType = default(RegistryManager.SettingImageFillType);
             bool bres = false;
-            bres = RegistryManager.GetSelectedBackImagePath(ref ImagePath, ref imageFillType);
+            bres = RegistryManager.GetSelectedBackImagePath(out ImagePath, out imageFillType);
             // The background entries are checked only when the saved background image is the file
             // now open. The comparison ignores case through ToUpper. If the read fails or the path
             // is empty, all four are cleared.

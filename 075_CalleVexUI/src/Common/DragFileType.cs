@@ -27,6 +27,14 @@ namespace CalleVex.UI.Common
         CategorieChannel = MessageDataType + 2,
         // Names that the image viewer uses for its pictures and for folders.
         imageviewer = Image,
-        Dir = FSO
+        Dir = FSO,
+        // Names the main stage's My Computer (092) uses: a folder (dragged from the list or the
+        // folder tree), a file, an item inside a folder and a track of a music CD.
+        FOLDER = CategorieChannel + 1,
+        Folder = FOLDER,
+        LocalStorageNode = FOLDER,
+        File = FSO,
+        Folder_Item = CategorieChannel + 2,
+        CD_MUSIC = CategorieChannel + 3
     }
 }

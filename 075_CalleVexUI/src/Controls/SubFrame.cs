@@ -347,7 +347,9 @@ Reduce,
 // Names that the memo widget uses.
 Capture = 5,
 // Names that the phone book widget uses.
-MIN = Minimize
+MIN = Minimize,
+// Name that the main stage (092) uses for the title bar's help button.
+Help = Reduce + 1
 }
 
 public virtual bool EnableSubFrameButton(SubFrameButtonEnum buttonType, bool enable)

@@ -7,5 +7,7 @@ namespace CalleVex.UI.Controls
     /// </summary>
     public enum TextChangedResultReason { LOSTFOCUS, ENTER, ESC, Press_Enter = ENTER, Press_Escape = ESC, WidgetNameChagned = ESC + 1, Escape = ESC,
         // Names that the phone book widget uses.
-        ImplicitManual = WidgetNameChagned + 1 }
+        ImplicitManual = WidgetNameChagned + 1,
+        // Name the main stage's My Computer (092) uses for an edit called off.
+        Cancel = ESC }
 }

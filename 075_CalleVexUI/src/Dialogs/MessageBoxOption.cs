@@ -46,6 +46,8 @@ namespace CalleVex.UI.Dialogs
         YesNoAndCancel = YESNOCANCEL,
         // Names that the image viewer uses for its error notes, which have one button.
         Error = OK,
-        No = OK
+        No = OK,
+        // Name that the main stage (092) uses for a yes/no question.
+        Two_Button = YESNO
     }
 }

@@ -11,7 +11,9 @@ namespace CalleVex.UI.Events
     public enum BackupNRestoreType { None, Backup, Restore, Firmware,
         BackUp = Backup,
         // Names that the phone book widget uses.
-        OnlySave = Firmware + 1 }
+        OnlySave = Firmware + 1,
+        // Name the main stage's firmware update message (092) uses for a phone book backup.
+        PhoneBook = Firmware + 2 }
 
 
 }

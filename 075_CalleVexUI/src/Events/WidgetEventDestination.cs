@@ -101,7 +101,9 @@ namespace CalleVex.UI.Events
         // Names that the memo widget uses.
         VMemo,
         VMemoDefault,
-        Manager,
+        // The memo and the video player (WIDGET) send their easy guide requests to the widget
+        // manager, the main stage.
+        Manager = MainStage,
 
         // Names the video converter uses for the same widgets.
         VideoConverter = Widget_VideoConverter,
@@ -118,12 +120,13 @@ namespace CalleVex.UI.Events
         // Names that the message viewer uses.
         MessageViewer = THUMBNAIL_VLIST + 1,
         MessageEditor,
-        Shell,
+        // The message viewer and the phone book send to the shell, the main stage.
+        Shell = MainStage,
         // Names that the memo widget uses.
         MemoWidget = Widget_Memo,
         VMemoPopup = Widget_MemoPopup,
         // Names that the to-web dialog uses.
-        MainPopup = Shell + 1,
+        MainPopup = MessageEditor + 2,
         ToWebSite = Toweb,
         // Names that the CD burn widget uses for itself, the players, the viewer and the stage.
         CDBurnApp = Widget_CDBurn,
@@ -202,6 +205,25 @@ namespace CalleVex.UI.Events
         ImageEditor = Widget_ImageEditor,
         PHOTO = Widget_ContentsManager,
         WidgetManager = Manager,
-        NDiscWriter = Widget_CDBurn
+        NDiscWriter = Widget_CDBurn,
+        // Names that the main stage (092) reads and sends: its own frame and widget manager, the
+        // stage manager, the to-web dialog, the firmware update and the AStore widget, and the
+        // receivers that no other name stands for.
+        MainStageFrame = MainStage,
+        WidgetStageManager = StageManager,
+        OutLookBar_Explorer_FileWidget = ToWebSite,
+        FirmwareUpdate = Widget_FirmwareUpdate,
+        AStoreWidget = Widget_AStore,
+        MyContents = Self + 1,
+        EventCalendarWiget = Self + 2,
+        Shutdown = Self + 3,
+        FlashingWizard = Self + 4,
+        OTJProcessor = Self + 5,
+        ED = Self + 6,
+        DownloadManager = Self + 7,
+        FullPopup = Self + 8,
+        ToWidget = Self + 9,
+        DeviceUploader = Self + 10,
+        InnerWidgetManager = Self + 11
     }
 }

@@ -606,7 +606,9 @@ namespace CalleVex.Common.Util
         // Names that the calendar (089) uses.
         DEVCAL = PROFILECATEGORY_DEVICE_CALENDAR,
         // Names that the phone book widget uses.
-        DEVICE_PROFILE_CATEGORY_PHONEBOOK = Phonebook
+        DEVICE_PROFILE_CATEGORY_PHONEBOOK = Phonebook,
+        // Support flag the main stage (092) checks before a firmware update backs up the phone book.
+        FOTA_PHONEBOOK_BACKUP = UNICA_PROFILECATEGORY_PHONEBOOK + 1
     };
 
     public enum ViewerType

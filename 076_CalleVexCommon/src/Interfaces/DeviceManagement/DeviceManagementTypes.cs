@@ -273,7 +273,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         None = INVALID_DEVICE,
         PhoneInternalStorage = PHONE,
         // Name that the image editor uses for the same phone entry.
-        IFC = PHONE
+        IFC = PHONE,
+        // Name the main stage (092) uses for a phone.
+        Mobile = PHONE
     }
 
     public enum TypeOfAppName
@@ -537,7 +539,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Backup,
         BackupRestore,
         FileOperation,
-        Converting
+        Converting,
+        // Name the main stage (092) counts a device's message work under.
+        Message
     }    
 
     public enum DisconnectionOrigin

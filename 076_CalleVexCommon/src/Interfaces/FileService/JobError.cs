@@ -46,6 +46,10 @@ namespace CalleVex.Common.Interfaces.FileService
         // Name that the image viewer uses for a job that ended on an exception.
         ExceptionRaised = Unexpected,
         // Name that the image editor uses for a job that ended with files skipped.
-        MinorError = SkippedFile
+        MinorError = SkippedFile,
+        // Names the main stage's My Computer (092) uses: access refused, and a name the file system
+        // does not allow.
+        PermissionDenied = Protected,
+        InvalidFilename = NOT_ALLOWED_FILENAME
     }
 }
