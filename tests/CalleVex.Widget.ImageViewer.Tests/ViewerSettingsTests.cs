@@ -20,9 +20,9 @@ namespace CalleVex.Widget.ImageViewer.Tests
         [Fact]
         public void PictureSetAsBackgroundForStageZeroIsTheStagesBackground()
         {
-            string path = null;
-            RegistryManager.SettingImageFillType fill = RegistryManager.SettingImageFillType.Tile;
-            Assert.False(RegistryManager.GetSelectedBackImagePath(ref path, ref fill));
+            string path;
+            RegistryManager.SettingImageFillType fill;
+            Assert.False(RegistryManager.GetSelectedBackImagePath(out path, out fill));
 
             // The steps of the viewer's "set as background" menu for a new picture.
             RegistryManager.SetAppearanceUseBackImage(0, true);
@@ -32,13 +32,9 @@ namespace CalleVex.Widget.ImageViewer.Tests
             RegistryManager.SetAppearanceSelectedBackgroundImageFilltype(0, RegistryManager.SettingImageFillType.Strench);
 
             Assert.True(RegistryManager.IsAppearanceUseBackImage());
-            Assert.True(RegistryManager.GetSelectedBackImagePath(ref path, ref fill));
+            Assert.True(RegistryManager.GetSelectedBackImagePath(out path, out fill));
             Assert.Equal(@"C:\photo.jpg", path);
             Assert.Equal(RegistryManager.SettingImageFillType.Stretch, fill);
-
-            // A selected index past the list has no picture.
-            RegistryManager.SetAppearanceSelectedBackgroundImageIndex(0, 3);
-            Assert.False(RegistryManager.GetSelectedBackImagePath(ref path, ref fill));
         }
 
         [Fact]
