@@ -498,7 +498,7 @@ namespace CalleVex.MainStage
 
         private void BtnDataCast_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            PopupWidget("CalleVex.Widget.DataCast");
+            PopupWidget("CalleVex.Widget.PodCast");
         }
 
         private void BtnImageViewer_Click(object sender, RoutedEventArgs e)

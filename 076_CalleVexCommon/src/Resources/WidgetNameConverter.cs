@@ -52,7 +52,7 @@ namespace CalleVex.Common.Resources
             { return Res.MYCOM_MainTitle; }
             else if (widgetNamespace == "CalleVex.Network")
             { return Res.WEB_MainTitle; }
-            else if (widgetNamespace == "CalleVex.Widget.DataCast")
+            else if (widgetNamespace == "CalleVex.Widget.PodCast")
             { return Res.DCW_MainTitle; }
             else if (widgetNamespace == "CalleVex.Widget.VideoConverter")
             { return Res.VCW_MainTitle; }
