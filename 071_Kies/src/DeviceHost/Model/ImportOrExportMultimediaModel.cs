@@ -1,5 +1,5 @@
-using Evvinor.MVVM;
-using Evvinor.Locale.Resources;
+using Kies.MVVM;
+using Kies.Locale.Resources;
 
 namespace DeviceHost.Model
 {

@@ -1,4 +1,4 @@
-using Evvinor.MVVM;
+using Kies.MVVM;
 using System.Windows.Input;
 using System.Windows;
 

@@ -1,8 +1,8 @@
 using System;
 using System.Linq;
 using System.Windows.Input;
-using Evvinor.Locale.Resources;
-using Evvinor.MVVM;
+using Kies.Locale.Resources;
+using Kies.MVVM;
 using System.Windows;
 using DeviceHost.Pims;
 

@@ -1,5 +1,4 @@
 using System;
-using DeviceHost.Controls;
 using System.Windows.Controls;
 using System.Collections.Generic;
 using Kies.Interface.Framework;
@@ -11,12 +10,10 @@ using System.Collections.Specialized;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using Kies.Locale.Resources;
-using Kies.Lock;
 using Kies.UI.Dialogs;
 using Kies.Interface.Util;
 using System.Windows.Forms;
 
-using Kies.MVVM.Commands;
 using System.ComponentModel;
 using System.Management;
 using Kies.Plugin.DeviceHost.Popup;

@@ -11,7 +11,6 @@ using System.IO;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using Kies.Common.MainUI;
-using Kies.Common.DeviceService.ContentsManager;
 using Kies.Common.Util;
 using Kies.Interface.Device;
 using Kies.Interface.Framework;

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using DeviceHost.Popup;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
-using Kies.Common.DeviceServiceLib.DeviceDataService.MemoDLL;
 using Kies.Common.Util;
 using Kies.Interface.Device;
 using Kies.Interface.Framework;

@@ -11,7 +11,6 @@ using System.Xml.Serialization;
 using System.Windows.Threading;
 
 using Kies.Interface.Framework;
-using Kies.Interface.Utility;
 using Kies.Interface.Device;
 
 using DeviceHost.Model;

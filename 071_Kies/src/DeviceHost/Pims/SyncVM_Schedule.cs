@@ -10,7 +10,6 @@ using Microsoft.Synchronization;
 using System.IO;
 using Kies.UI.Dialogs;
 using Kies.Plugin.SyncProviderLib;
-using Kies.Plugin.DeviceHost.Tools;
 
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
 using Kies.Common.DeviceServiceLib.DeviceDataService;

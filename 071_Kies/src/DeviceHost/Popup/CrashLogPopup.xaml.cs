@@ -7,7 +7,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Shapes;
 using Kies.UI.Dialogs;
 using Kies.Locale;
-using Kies.UI.FMControls;
 using WPF = System.Windows.Input;
 using Kies.Plugin.DeviceHost;
 using Kies.Common.Util;

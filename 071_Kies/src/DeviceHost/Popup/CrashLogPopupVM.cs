@@ -2,7 +2,6 @@ using Kies.Interface.Device;
 using Kies.Interface.DeviceDataService;
 using System;
 using System.Linq;
-using DeviceHost.Device;
 using System.Windows.Input;
 using Kies.MVVM;
 using Kies.Locale.Resources;

@@ -3,12 +3,11 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 
-using Evvinor.Locale;
-using Evvinor.Locale.Resources;
-using Evvinor.Interface.MainUI;
-using Evvinor.MVVM;
+using Kies.Locale.Resources;
+using Kies.Interface.MainUI;
+using Kies.MVVM;
 using Evvinor.UI.Dialogs;
-using Evvinor.Common.MainUI;
+using Kies.Common.MainUI;
 
 namespace DeviceHost.Popup
 {

@@ -1,4 +1,3 @@
-using DeviceHost.Resources;
 using Kies.UI.Dialogs;
 using System;
 using System.Windows;

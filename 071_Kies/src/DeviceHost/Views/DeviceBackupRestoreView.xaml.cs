@@ -10,7 +10,6 @@ using System.Windows.Data;
 using Kies.Locale.Resources;
 using System.Windows.Input;
 using System.Windows.Controls.Primitives;
-using DeviceHost.Resources.Converter;
 
 namespace DeviceHost.Views  
 {

@@ -4,7 +4,6 @@ using System.Windows.Media.Animation;
 
 using Kies.Plugin.DeviceHost;
 using Kies.Locale;
-using Kies.UI.FMControls;
 
 namespace DeviceHost.Views
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Windows;
 
-using Evvinor.MVVM;
+using Kies.MVVM;
 
 using System.Windows.Controls;
 

@@ -5,7 +5,6 @@ using Kies.Common.DeviceServiceLib.DeviceDataService.Phonebook;
 
 using Kies.Common.MainUI;
 using DeviceHost;
-using Kies.UI.Alert;
 
 using SysDebug = System.Diagnostics.Debug;
 

@@ -2,10 +2,9 @@ using System;
 using System.Windows;
 using System.Reflection;
 
-using Evvinor.MVVM;
+using Kies.MVVM;
 using System.Windows.Controls;
 using System.Windows.Data;
-using Evvinor.Common.Pims.Contact;
 
 namespace DeviceHost.Pims.Test
 {

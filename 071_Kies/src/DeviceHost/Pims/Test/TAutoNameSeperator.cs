@@ -1,11 +1,6 @@
 using System;
-using Microsoft.TeamSystem.UnitTesting.Framework;
-using Infra.Test;
-using Kies.Common.DeviceServiceLib.Device;
 using Kies.Interface;
-using Sync.Key;
 using Kies.Common.DeviceServiceLib;
-using Sync.Pim;
 
 namespace DeviceHost.Pims.Test
 {

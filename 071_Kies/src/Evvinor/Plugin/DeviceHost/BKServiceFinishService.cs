@@ -1,5 +1,5 @@
 using System;
-using Evvinor.Interface.Framework;
+using Kies.Interface.Framework;
 
 namespace Evvinor.Plugin.DeviceHost
 {

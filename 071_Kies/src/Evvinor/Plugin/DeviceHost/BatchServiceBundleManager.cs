@@ -1,4 +1,4 @@
-using Evvinor.Common.Util;
+using Kies.Common.Util;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,11 +1,9 @@
 using System;
 
-using Evvinor.Interface.Device;
-using Evvinor.Interface.Manager;
-using Evvinor.Interface.MainUI;
-using Evvinor.Interface.Framework;
-using Evvinor.Plugin.SyncProviderLib;
-using Evvinor.MVVM.Util;
+using Kies.Interface.Device;
+using Kies.Interface.MainUI;
+using Kies.Interface.Framework;
+using Kies.Plugin.SyncProviderLib;
 using System.Windows;
 
 namespace Evvinor.Plugin.DeviceHost

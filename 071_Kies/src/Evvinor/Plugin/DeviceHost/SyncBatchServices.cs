@@ -1,7 +1,7 @@
 using System;
-using Evvinor.Interface.Device;
-using Evvinor.Plugin.SyncProviderLib;
-using Evvinor.Locale.Resources;
+using Kies.Interface.Device;
+using Kies.Plugin.SyncProviderLib;
+using Kies.Locale.Resources;
 using DeviceHost.Pims;
 using DeviceHost;
 

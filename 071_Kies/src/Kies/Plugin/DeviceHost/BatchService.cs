@@ -10,17 +10,10 @@ using Kies.Interface.MainUI;
 using System.Windows;
 using System.Collections;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
-using Kies.Common.DeviceServiceLib.DeviceDataService.Message;
 using Kies.Interface.Util;
-using Kies.Interface.Message;
 using Kies.Common.Util;
 using Kies.Common.DeviceService;
-using Kies.Common.DeviceServiceLib.DeviceDataService.Privatezone;
-using Kies.Common.DeviceServiceLib.DeviceDataService.Privatezone.MediaContents;
-using Kies.Common.DeviceServiceLib.DeviceDataService.Privatezone.ExecutionCoordinator;
-using Kies.Common.Pims.Pimlico.Client;
 using Kies.Common.DeviceServiceLib.DeviceDataService.MtpUtilData;
-using Kies.Common.DeviceServiceLib.DeviceDataService.DataProvider;
 using Microsoft.Synchronization;
 using Kies.Common.DeviceServiceLib.DeviceDataService.AsynObex;
 

@@ -8,7 +8,6 @@ using Kies.Interface.Device;
 using Kies.Interface.MainUI;
 using Kies.Interface.Framework;
 using Kies.Common.Util;
-using Kies.Plugin.DeviceHost.Service;
 
 namespace Kies.Plugin.DeviceHost
 {

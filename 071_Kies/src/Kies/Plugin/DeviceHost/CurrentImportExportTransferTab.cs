@@ -1,15 +1,10 @@
 using System.Windows;
-using Kies.Device.DeviceHost.Popup;
-using Kies.Plugin.ContentsManagerLib.UI.ViewModel;
 using Kies.Plugin.DeviceHost.Popup;
 using Kies.Plugin.DeviceHost.Popup.AppleMDG;
 using Kies.Plugin.DeviceHost.BatchImportExport;
 using Kies.Interface.Device;
-using Kies.Interface.Pims;
 using Kies.Interface.Framework;
-using Kies.LogTraceManager;
 using Kies.Plugin.MDGLib;
-using Kies.Plugin.DeviceHost.Constants;
 using System.Windows.Threading;
 
 namespace Kies.Plugin.DeviceHost

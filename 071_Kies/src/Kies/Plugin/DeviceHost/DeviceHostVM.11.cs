@@ -6,13 +6,8 @@ using System.Windows;
 using Kies.MVVM;
 using System.ComponentModel;
 using DeviceHost.Pims;
-using DeviceHost.Multimedia;
-using DeviceHost.Backup;
 using Kies.Interface.Sync;
 using DeviceHost.Model;
-using DeviceHost.SSM;
-using DeviceHost.Application;
-using DeviceHost.DeviceFS;
 using Kies.Interface.Device;
 using System.Collections.ObjectModel;
 using System.IO;
@@ -20,22 +15,16 @@ using System.Collections;
 using Kies.Locale;
 using Kies.Common.Multimedia;
 using Kies.UI;
-using Kies.DeviceHost.Util;
 using Kies.Interface.MainUI;
 using Kies.Common.MainUI;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
-using KiesPlugin.HookMessage;
-using DeviceHost.Message;
 using Kies.Interface.Util;
 using Kies.Interface.Framework;
-using KiesPlugin.WidgetAPI;
 using Kies.Interface;
 using Microsoft.Win32;
 using System.Windows.Threading;
 using Kies.Interface.Multimedia;
-using Common.Util.ExceptionHandling;
 using Kies.Common.Util;
-using Kies.Interface.Widget;
 
 namespace Kies.Plugin.DeviceHost
 {

@@ -1,5 +1,4 @@
 using Kies.Interface.Device;
-using Kies.Interface.Main;
 using Kies.Interface.Sync;
 using Kies.Locale;
 using Kies.Locale.Resources;

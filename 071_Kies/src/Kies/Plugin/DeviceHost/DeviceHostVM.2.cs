@@ -9,7 +9,6 @@ using Kies.Common.Util;
 using Kies.Interface.Device;
 using Kies.Locale.Resources;
 using Kies.MVVM;
-using Kies.Plugin.DeviceHost.Properties;
 using Kies.UI.Dialogs;
 using ContextMenuItem = Kies.Common.MainUI.ViewModel.ContextMenuItem;
 using Microsoft.Win32;

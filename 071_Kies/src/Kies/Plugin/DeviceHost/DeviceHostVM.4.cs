@@ -3,15 +3,10 @@ using Kies.MVVM;
 using Kies.Interface.Device;
 using Kies.Common.Util;
 using System.Collections.Generic;
-using Kies.Interface.PackageManager;
 using System.Linq;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
-using Kies.Common.Util.Logger;
 using Kies.Locale.Resources;
 using Kies.Interface.Multimedia;
-using Kies.Locale.Provider;
-using Kies.Interface.Contents;
-using Kies.Interface.BackupRestore;
 using System.IO;
 using System.Windows;
 using System.Windows.Media.Animation;
@@ -21,17 +16,11 @@ using DeviceHost.Model;
 using System.Threading.Tasks;
 using Kies.Interface;
 using Kies.Interface.Sync;
-using DeviceHost.DeviceAccess;
 
-using Kies.Common.MainUI.View;
 using Kies.Interface.MainUI;
-using Kies.Plugin.DeviceHost.View;
 using DeviceHost.ViewModel;
-using DeviceHost.View;
 
 using Kies.Common.DeviceServiceLib.FirmwareUpdate.FirmwareUpdateAgentHelper;
-using Ookii.Dialogs.Wpf;
-using Newtonsoft.Json;
 
 namespace Kies.Plugin.DeviceHost
 {

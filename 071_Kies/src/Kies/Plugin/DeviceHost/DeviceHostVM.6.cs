@@ -6,38 +6,25 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
-using Kies.Core.Dialogs.Waiting;
 using Kies.MVVM;
 using Kies.UI.Dialogs;
 using Kies.Interface;
 using Kies.Interface.Framework;
 using Kies.Interface.Device;
-using Kies.Interface.Plugin;
 using Kies.Interface.MainUI;
 using Kies.Interface.Util;
 using Microsoft.Win32;
 using Kies.Interface.Sync;
 using Kies.Common;
 using Kies.Common.Util;
-using Kies.Common.CacheFileStorageFactoryLib.Content;
-using Kies.Common.CacheFileStorageFactoryLib.Model;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 using Kies.Common.MainUI;
-using Kies.Common.Dialogs;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
 using Kies.Common.DeviceService;
 using DialogResult= Kies.Common.MainUI.DialogResult;
-using Kies.DevicehostFramework.ContentsManager;
-using Kies.Interface.PluginLibrary;
-using DeviceCommonLib;
 using DeviceDataServiceLib;
-using Kies.Common.MDGLib;
 using DeviceHost.Popup;
-using Kies.Module.MDG.View;
 using Kies.Plugin.MDGLib;
-using Kies.Common.Dependency;
-using Kies.Common.DeviceServiceLib.DeviceDataService.commonTemplate;
-using Kies.Common.DeviceServiceLib.DeviceDataService.Utiles;
 
 namespace Kies.Plugin.DeviceHost
 {

@@ -5,7 +5,6 @@ using Kies.MVVM;
 using Kies.Interface.Sync;
 using Kies.Interface.Device;
 using Kies.Interface.MainUI;
-using Kies.Interface.UIComponents;
 using Kies.Common.Util;
 using Kies.UI.Dialogs;
 using Kies.Common.DeviceServiceLib.FirmwareUpdate;
@@ -13,7 +12,6 @@ using Kies.Locale;
 using Kies.Locale.Resources;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
 using System.Windows.Controls;
-using Kies.Manager;
 using System.Diagnostics;
 using System.Threading;
 

@@ -18,14 +18,10 @@ using Kies.Common.Util;
 using Kies.Common.DeviceServiceLib.FirmwareUpdate;
 using System.Threading;
 using System.Net.Sockets;
-using Kies.Interface.Firmkit;
 using Kies.Common.DeviceServiceLib.Interface;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
 using Microsoft.Win32;
 using System.Timers;
-using Kies.Interface.Firmkit.Data;
-using Kies.Common.DeviceServiceLib.DeviceDataService.PlugInAgent;
-using Kies.Interface.MDGHelper;
 using Kies.Common.DeviceServiceLib.FirmwareUpdate.FirmwareUpdateAgentHelper;
 using System.Runtime.CompilerServices;
 

@@ -4,8 +4,6 @@ using System.Windows.Input;
 using Kies.Interface.Device;
 using Kies.Locale.Resources;
 using Kies.UI.Dialogs;
-using Kies.TilePlugin;
-using Kies.Utility;
 using DeviceHost.Popup;
 using DeviceHost.Views;
 using System;

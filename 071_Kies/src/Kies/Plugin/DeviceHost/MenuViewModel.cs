@@ -4,13 +4,11 @@ using System.Text;
 using Kies.MVVM;
 using System.Windows.Input;
 using System.Xml.Linq;
-using Kies.Common.UIUtil;
 using System.Windows;
 using Kies.Common.Util;
 using Kies.Interface.Device;
 using Kies.Interface.Framework;
 using System.Windows.Threading;
-using Kies.MsgBoxService;
 
 
 namespace Kies.Plugin.DeviceHost

@@ -6,7 +6,6 @@ using System.IO;
 using System.Windows;
 
 using Kies.Common.DeviceServiceLib.DeviceDataService;
-using Kies.Common.DeviceServiceLib.DeviceDataService.Pims;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using Kies.Common.DeviceServiceLib.DeviceDataService.MtpUtilData;
 using Kies.Common.DeviceServiceLib.DeviceDataService.AsynObex;
@@ -18,9 +17,7 @@ using Kies.Locale.Resources;
 using Kies.UI.Dialogs;
 using System.Windows.Threading;
 using Kies.Interface.Framework;
-using Kies.Common.DeviceServiceLib.FirmwareUpdateAgentHelper;
 
-using Kies.Interface.Recovery;
 using Kies.Common.Util;
 using Kies.Plugin.ContentsManagerLib;
 

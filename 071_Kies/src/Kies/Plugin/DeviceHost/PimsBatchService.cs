@@ -1,12 +1,8 @@
-using DeviceHOST;
 using DeviceHost.Pims;
 using Kies.Interface;
 using Kies.Interface.Device;
 using Kies.Interface.Framework;
 using Kies.MVVM;
-using Kies.Plugin.DeviceHost.Framework;
-using Kies.Plugin.DeviceHost.Framework.Handlers;
-using SyncProvider.SDM;
 using System;
 using System.Diagnostics;
 using System.IO;

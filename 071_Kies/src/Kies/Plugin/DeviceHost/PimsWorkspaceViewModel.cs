@@ -16,7 +16,6 @@ using Kies.Interface.MainUI;
 using Kies.Interface.Util;
 using Kies.MVVM;
 using Kies.Plugin.DeviceHost.Popup;
-using Kies.Plugin.DeviceHost.Properties;
 using Kies.Plugin.SyncProviderLib;
 using Kies.UI.Controls;
 using Kies.UI.Dialogs;

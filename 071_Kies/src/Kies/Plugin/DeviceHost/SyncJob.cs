@@ -1,4 +1,3 @@
-using Kies.Interface.Common.DeviceService.Framework;
 using Kies.Interface.Device;
 using Kies.Interface.MainUI;
 

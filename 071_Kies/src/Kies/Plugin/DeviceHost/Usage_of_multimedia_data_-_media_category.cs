@@ -1,28 +1,8 @@
 using System.Drawing.Imaging;
-using Kies.Common.DeviceServiceLib.DeviceDataService.BNR;
 using Kies.Common.Util;
 using Kies.Plugin.DeviceHost.Popup;
-using Kies.Util;
-using Kies.Util.Crypto;
-using Kies.Multimedia;
-using Kies.MVVM.Controls;
-using Kies.SCodeTypes;
-using Kies.Common.DeviceServiceLib.DeviceDataService.Broadcasting.NeedCheckParameters;
-using Kies.Plugin.DeviceHost.Constants;
-using Kies.Common.Multimedia.Data;
-using Kies.Description;
-using Kies.Plugin.DeviceHost.Properties;
-using Kies.Plugin.ContentsManagerLib.UI.ViewModel;
-using Kies.Interface.Pims;
 using System.Windows;
-using Kies.Device.Device.Extensions;
-using Kies.Extension.DeviceHost;
-using Kies.Constant;
-using Kies.Plugin.DeviceHost.ImportExport.DeviceItem;
-using Kies.Common.XML;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
-using Kies.Plugin.DeviceHost.ImportExport;
-using Kies.Plugin.DeviceHost.ImportExport.Device.Content;
 
 namespace Kies.Plugin.DeviceHost
 {

@@ -8,7 +8,6 @@ using Kies.Interface.Device;
 using System.Xml;
 using Kies.Interface.MainUI;
 using System.Windows;
-using Kies.Plugin.DeviceHost.WifiProvider;
 using System.IO;
 using Kies.Plugin.DeviceHost.Popup;
 using Kies.Common.Util;

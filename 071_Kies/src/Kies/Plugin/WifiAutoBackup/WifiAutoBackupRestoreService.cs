@@ -1,4 +1,3 @@
-using DeviceCommonLib;
 using Kies.Common.Util;
 using Kies.Interface.Device;
 using Kies.Interface.Framework;
@@ -6,7 +5,6 @@ using Kies.Interface.Multimedia;
 using Kies.Plugin.DeviceHost;
 using Kies.Plugin.DeviceHost.Popup;
 using Kies.UI;
-using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,14 +14,10 @@ using System.Windows;
 using System.Windows.Shell;
 using Kies.Common.DeviceService;
 using Kies.Interface.MainUI;
-using Kies.Common.MainUI.ViewModel;
 using Kies.Interface;
 using Kies.Common.Multimedia;
-using Kies.Common.Util.Transfer;
 using Kies.Common.DeviceServiceLib.Interface;
 using Microsoft.Synchronization;
-using Kies.Common.Pims;
-using anyTransport;
 
 namespace Kies.Plugin.WifiAutoBackup
 {

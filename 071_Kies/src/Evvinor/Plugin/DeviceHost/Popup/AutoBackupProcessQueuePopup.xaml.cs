@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using Evvinor.Locale;
 using Evvinor.UI.Dialogs;
 
 namespace Evvinor.Plugin.DeviceHost.Popup

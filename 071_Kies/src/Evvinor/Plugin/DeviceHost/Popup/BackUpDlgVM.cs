@@ -1,16 +1,10 @@
-using Evvinor.Interface.Device;
-using Evvinor.Interface.Framework;
-using Evvinor.Interface.MainUI;
-using Evvinor.Locale.Resources;
-using Evvinor.MVVM;
-using Evvinor.MVVM.Service;
+using Kies.Interface.Device;
+using Kies.Interface.Framework;
+using Kies.Interface.MainUI;
+using Kies.Locale.Resources;
+using Kies.MVVM;
 using Evvinor.UI.Dialogs;
-using Evvinor.UI.Views;
-using Evvinor.Plugin.ContentsManager;
-using Evvinor.Plugin.DeviceHost.CommonUtil;
-using Evvinor.Plugin.MDG.Windows;
-using Evvinor.Common.Util;
-using Evvinor.DeviceHost.DBManager;
+using Kies.Common.Util;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -18,7 +12,6 @@ using System.Linq;
 using System.Threading;
 using System.Windows;
 using System.Windows.Threading;
-using Evvinor.Plugin.GeneralSettings;
 
 namespace Evvinor.Plugin.DeviceHost.Popup
 {

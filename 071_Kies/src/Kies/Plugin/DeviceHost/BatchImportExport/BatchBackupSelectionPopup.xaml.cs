@@ -2,10 +2,8 @@ using System.Windows;
 using System.Windows.Controls;
 using Kies.UI.Dialogs;
 using Kies.MVVM;
-using Kies.Plugin.DeviceHost.BatchImportExport.View;
 using Kies.UI;
 using Kies.Plugin.DeviceHost.BatchImportExport;
-using Kies.DeviceConnection;
 using System.Windows.Automation.Peers;
 
 namespace Kies.Plugin.DeviceHost.BatchImportExport

@@ -11,7 +11,6 @@ using Kies.MVVM;
 using Kies.Common.Util;
 using System.Windows.Forms;
 using System.Windows.Threading;
-using Kies.Plugin.DeviceHost.Dialog;
 
 namespace Kies.Plugin.DeviceHost.Popup
 {

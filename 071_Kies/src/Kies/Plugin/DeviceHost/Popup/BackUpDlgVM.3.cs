@@ -4,22 +4,16 @@ using System.IO;
 using System.Windows;
 using Kies.Interface.Framework;
 using Kies.Interface.Device;
-using Kies.Interface.BnR;
 using Kies.MVVM;
 using System.Windows.Controls;
-using Kies.UI.Automator;
 using Kies.UI.Controls;
 using Kies.UI.Dialogs;
 using Microsoft.Win32;
 using Kies.Locale.Resources;
-using Kies.UI.Containers.Dialogs;
 using Kies.Common.Util;
-using KiesFullResources;
-using Kpsservice;
 using System.Diagnostics;
 using Kies.Common.MDG;
 using System.Management;
-using Kies.Interface.Service.DV;
 
 namespace Kies.Plugin.DeviceHost.Popup
 {

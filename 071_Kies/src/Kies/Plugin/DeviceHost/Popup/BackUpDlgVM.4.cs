@@ -4,7 +4,6 @@ using Kies.Interface.Device;
 using Kies.Locale;
 using Kies.Locale.Resources;
 using Kies.MVVM;
-using Kies.Plugin.DeviceHost.Properties;
 using Microsoft.Win32;
 using System;
 using System.ComponentModel;

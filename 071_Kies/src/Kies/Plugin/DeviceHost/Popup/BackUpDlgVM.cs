@@ -1,4 +1,3 @@
-using Kies.Plugin.SyncML.Util;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,22 +9,11 @@ using Microsoft.Win32;
 using Kies.Common.Util;
 using Kies.Interface.Framework;
 using Kies.Interface.Util;
-using Kies.Plugin.SyncProvider;
 using Kies.Locale.Resources;
-using Kies.Common.MultimediaTransfer;
-using Kies.Plugin.ContentsManager.BackupRestoreHelper;
-using Kies.Common.SyncAppInfoService;
-using Kies.Common.Pims;
 using Kies.Interface.Device;
 using Kies.MVVM;
-using Kies.MVVM.BindingModel;
-using Kies.MVVM.Command;
 using Kies.UI;
 using Kies.UI.Dialogs;
-using Kies.Plugin.Sidesync;
-using Kies.Plugin.DeviceHost.DeviceManager;
-using Kies.UI.Dialog;
-using Kies.Plugin.FirmwareUpdate;
 
 namespace Kies.Plugin.DeviceHost.Popup
 {

@@ -16,12 +16,8 @@ using System.Windows.Threading;
 using System.IO;
 using Kies.Interface.Multimedia;
 using System.ComponentModel;
-using Kies.Common.Pims.PimsManager;
 using Kies.Common.MDG;
 using Kies.MVVM;
-using Kies.Common.MainUI.Dialogs;
-using Kies.Plugin.DeviceHost.Properties;
-using Kies.Common.MainUI.Dialog;
 using Kies.UI.Dialogs;
 using System.Windows.Automation;
 

@@ -1,4 +1,3 @@
-using Kies.Core;
 using Kies.Interface.Device;
 using Kies.UI.Dialogs;
 using System.Windows;

@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Data;
 using System.Windows;
-using Kies.Common.Device;
 using Kies.Locale.Resources;
 
 namespace Kies.Plugin.DeviceHost.Popup

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections.ObjectModel;
 using System.Windows.Data;
 using System.Windows;
-using Kies.Common.Device;
 
 namespace Kies.Plugin.DeviceHost.Popup
 {

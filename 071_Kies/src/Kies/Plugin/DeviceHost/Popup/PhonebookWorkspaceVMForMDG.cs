@@ -1,16 +1,11 @@
 using System;
-using Kies.Plugin.DeviceHost.Pims;
 using Kies.Common.Util;
 using Kies.Interface.Device;
 using Kies.Interface.Framework;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Phonebook;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
-using Kies.Common.DeviceServiceLib.DeviceDataService.attribute;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
 using Kies.Locale.Resources;
-using Kies.Plugin.DeviceHost.Pims.Watcher;
-using Kies.Plugin.DeviceHost.Pims.Interface;
-using Kies.Plugin.DeviceHost.Util;
 using DeviceHost.Pims;
 
 namespace Kies.Plugin.DeviceHost.Popup

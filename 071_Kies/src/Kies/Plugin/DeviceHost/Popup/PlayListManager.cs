@@ -5,7 +5,6 @@ using Kies.Common.Util;
 using Kies.Common.MDG;
 using System.Xml;
 using System.Xml.Serialization;
-using PodcastParserLib;
 
 namespace Kies.Plugin.DeviceHost.Popup
 {

@@ -9,17 +9,11 @@ using System.IO;
 
 using Kies.Interface.Device;
 using Kies.Interface.MainUI;
-using Kies.Interface.Pims;
 using Kies.Interface.Sync;
 using Kies.MVVM;
-using Kies.Common.MainUI.SpaceCheck;
-using Kies.Common.Pims.Misc;
-using Kies.Common.Pims.Calendar;
 
-using Kies.Common.Pims;
 using Kies.UI;
 using Kies.UI.Dialogs;
-using Kies.UI.Popup;
 using Kies.Interface.Util;
 using Kies.Common.Util;
 using System.Text.RegularExpressions;

@@ -6,18 +6,13 @@ using Kies.Interface.Util;
 using Kies.Locale.Resources;
 using Kies.MVVM;
 using Kies.Plugin.DeviceHost.Popup;
-using Kies.UI.Common.CommonUIs;
-using Kies.UI.Common.CommonUIs.Dialogs.InputDialog;
-using Kies.UI.Common.CommonUIs.Dialogs.MessageDialog;
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Interop;
-using Ookii.Dialogs.Wpf;
 using System.Linq;
-using Kies.Interface.MessageBox;
 
 namespace Kies.Plugin.DeviceHost.Popup
 {

@@ -8,16 +8,12 @@ using Kies.Interface.MainUI;
 using Kies.MVVM;
 using Kies.Interface;
 using Kies.Interface.Device;
-using Kies.Common.Device;
-using Kies.Common.MV.Enums;
 
 using Kies.Common;
 using Kies.Common.Util;
 using Kies.Common.MainUI;
 using Kies.UI.Dialogs;
 using Kies.Locale.Resources;
-using Kies.Interface.MainUI.ViewModelMessagings;
-using Kies.Common.Pims;
 using Kies.Common.MDG;
 
 namespace Kies.Plugin.DeviceHost.Popup

@@ -4,7 +4,6 @@ namespace Kies.Plugin.DeviceHost.Popup
     using Kies.Locale.Resources;
     using Kies.MVVM;
     using Kies.UI.Controls;
-    using Kies.Util;
     using System.Collections.ObjectModel;
     using System.Windows;
     using System.Windows.Controls;

@@ -3,23 +3,18 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Diagnostics;
-using Kies.Plugin.DeviceHost.ViewModel;
 
 using Kies.MVVM;
 using Kies.Interface.Device;
 
-using Kies.Common.Pims;
 
 using Kies.Common;
 using Kies.Common.Util;
 using Kies.Common.MainUI;
-using Kies.Common.MV;
-using Kies.Common.Device;
 
 using Kies.UI.Dialogs;
 using Kies.Locale.Resources;
 using Res = Kies.Locale.Resources.Res;
-using Kies.Interface.MainUI.ViewModelMessagings;
 using System.Windows.Media.Animation;
 
 namespace Kies.Plugin.DeviceHost.Popup

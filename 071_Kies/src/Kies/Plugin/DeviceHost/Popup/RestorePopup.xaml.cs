@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using Kies.UI.Dialogs;
-using Kies.Plugin.DeviceHost.RestoreView;
 
 namespace Kies.Plugin.DeviceHost.Popup
 {

@@ -3,19 +3,13 @@ using System.Collections.Generic;
 
 using Kies.Interface.Device;
 using Kies.MVVM;
-using Ookii.Dialogs.Wpf;
 using System.ComponentModel;
 using System.IO;
-using Kies.Plugin.DeviceHost.Pims.Profile;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
-using Kies.Plugin.DeviceHost.Support.Pims;
 using System.Windows.Input;
 using Kies.Locale.Resources;
-using Kies.Plugin.DeviceHost.Util;
 using System.Windows;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
-using Kies.Plugin.DeviceHost.Pims;
-using Kies.Plugin.DeviceHost.Security;
 using DeviceHost.Pims;
     
 namespace Kies.Plugin.DeviceHost.Popup

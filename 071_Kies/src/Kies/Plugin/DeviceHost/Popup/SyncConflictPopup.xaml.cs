@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using Microsoft.Synchronization;
 using Kies.UI.Dialogs;
 using Kies.Locale.Resources;
-using Kies.ViewModel;
 using Kies.Interface.Framework;
 using Kies.Locale;
 using Kies.MVVM;

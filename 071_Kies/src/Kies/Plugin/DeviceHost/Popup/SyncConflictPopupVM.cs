@@ -6,7 +6,6 @@ using System.Diagnostics;
 using Microsoft.Synchronization;
 using Kies.UI.Dialogs;
 using Kies.Locale.Resources;
-using Kies.ViewModel;
 using System.Windows.Input;
 using System.Runtime.CompilerServices;
 using System.Windows.Controls;

@@ -5,7 +5,6 @@ using System.Windows.Data;
 using System.Globalization;
 using Kies.Locale.Resources;
 using System.Windows;
-using Kies.Plugin.PIMS.Instance;
 
 namespace Kies.Plugin.DeviceHost.BatchImportExport.BatchConverter
 {

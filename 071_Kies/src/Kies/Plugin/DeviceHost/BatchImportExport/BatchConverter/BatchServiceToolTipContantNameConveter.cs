@@ -4,7 +4,6 @@ using System.Windows.Data;
 using System.Globalization;
 using Kies.Locale.Resources;
 using System.Windows;
-using Kies.Plugin.DeviceHost.BatchImportExport.View;
 
 namespace Kies.Plugin.DeviceHost.BatchImportExport.BatchConverter
 {

@@ -7,12 +7,10 @@ using System.Xml.Serialization;
 using Res = Kies.Locale.Resources.Res;
 using Ip = Kies.Util.Data.INaviPath;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Calendar;
-using Kies.Common.DeviceServiceLib.DeviceDataService.PIMS;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
 using Kies.Interface.Framework;
 using Kies.Interface.Device;
-using Kies.Data.Device;
 using Kies.Common.DeviceServiceLib.Interface;
 
 namespace Kies.Plugin.DeviceHost.Popup.AppleMDG

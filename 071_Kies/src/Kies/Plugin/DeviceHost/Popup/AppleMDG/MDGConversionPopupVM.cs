@@ -7,20 +7,10 @@ using Kies.Common.DeviceServiceLib.Interface;
 using System.Management;
 using Kies.Interface.Device;
 using Kies.Interface.Util;
-using Kies.Common.Downloader;
-using Kies.Common.FirmwareUpdate;
-using Kies.Interface.Firmware;
 using Kies.Common.MainUI;
-using Kies.Common.UI;
-using Kies.Interface.WPF;
 using System.Windows;
 using System.Windows.Media.Animation;
 using Microsoft.Win32;
-using Kies.Plugin.ContentsManagerLib.Library;
-using Kies.Plugin.ContentsManagerLib.BackupRestore;
-using Kies.DialogMessage;
-using Ookii.Dialogs.Wpf;
-using Kies.Common.DeviceServiceMedia;
 
 namespace Kies.Plugin.DeviceHost.Popup.AppleMDG
 {

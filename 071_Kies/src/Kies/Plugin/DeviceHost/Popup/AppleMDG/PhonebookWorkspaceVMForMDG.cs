@@ -9,7 +9,6 @@ using System.Xml.Serialization;
 using Res = Kies.Locale.Resources.Res;
 using Ip = Kies.Util.Data.INaviPath;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Phonebook;
-using Kies.Common.DeviceServiceLib.DeviceDataService.PIMS;
 using Kies.Common.DeviceServiceLib.FirmwareUpdate.FirmwareUpdateAgentHelper;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
@@ -17,7 +16,6 @@ using Kies.Common.Util;
 using Kies.Common.Multimedia;
 using Kies.Interface.Framework;
 using Kies.Interface.Device;
-using Kies.Data.Device;
 using Kies.Common.DeviceServiceLib.Interface;
 using System.Threading;
 

@@ -1,19 +1,9 @@
 using System;
 using System.Windows;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
-using Kies.Device.DeviceHost.Popup;
-using Kies.Extension.DeviceHost;
 using Kies.Interface.Device;
 using Kies.Interface.Framework;
-using Kies.Plugin.ContentsManagerLib.UI.ViewModel;
-using Kies.Plugin.DeviceHost.ImportExport.DeviceItem;
-using Kies.Plugin.DeviceHost.ImportExport.Pims.BrowseType;
-using Kies.Plugin.DeviceHost.ImportExport.Pims.BrowseType.Thumbnail;
 using Kies.Plugin.DeviceHost.Popup.AppleMDG;
-using MDGLib;
-using MDGLib.BackupRestore;
-using MDGLib.Data;
-using Kies.Plugin.DeviceHost.ImportExport.Device.Content;
 using Kies.Plugin.MDGLib;
 using System.Diagnostics.CodeAnalysis;
 
