@@ -15,7 +15,4 @@ using Rectangle = System.Drawing.Rectangle;
 using Kies.Interface;
 using Kies.Plugin.DeviceHost.Popup.AppleMDG;
 using System.Drawing.Imaging;
-using ImportMdg = Kies.MdgConverterService.ImportMdg;
-using PimUtility = Kies.PIMS.Utility;
 using Kies.Interface.Device;
-using UtilProcess = Kies.Util.Process;

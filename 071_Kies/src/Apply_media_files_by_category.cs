@@ -9,4 +9,3 @@ using Kies.Common.DeviceServiceLib.DeviceDataService;
 using Kies.Interface.Device;
 using Kies.Common.Multimedia;
 using Kies.Locale;
-using TreeNode = Kies.Plugin.DeviceHost.ImportExport.Pims.TreeNode;

@@ -5,4 +5,3 @@ using Kies.Interface.Device;
 using Kies.Plugin.DeviceHost.Popup.AppleMDG;
 using Kies.Interface;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
-using PimUtility = Kies.PIMS.Utility;

@@ -5,7 +5,4 @@ using Kies.Interface.Framework;
 using Kies.Locale;
 using MainKies = Kies.Common.MainUI;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
-using IProgress = Kies.Interface.Pims.IProgress;
 using System.Windows.Threading;
-using Ini = Kies.Common.Util.Ini;
-using PimUtility = Kies.PIMS.Utility;

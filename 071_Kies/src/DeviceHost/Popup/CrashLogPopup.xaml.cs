@@ -10,7 +10,6 @@ using Kies.Locale;
 using WPF = System.Windows.Input;
 using Kies.Plugin.DeviceHost;
 using Kies.Common.Util;
-using ICS = ICSharpCode.SharpZipLib;
 
 namespace DeviceHost.Popup
 {

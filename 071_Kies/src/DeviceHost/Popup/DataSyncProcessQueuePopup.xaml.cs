@@ -29,7 +29,7 @@ namespace DeviceHost.Popup
         /// <summary>
         /// A second call while the popup is open is ignored, including its afterPopupClosedAction.
         /// </summary>
-        public static void OpenPopup(Evvinor.Plugin.DeviceHost.AutoBackupManager autoBackupManager, ProgressManager progressManager, Action afterPopupClosedAction)
+        public static void OpenPopup(Kies.Plugin.DeviceHost.AutoBackupManager autoBackupManager, ProgressManager progressManager, Action afterPopupClosedAction)
         {
             if (!IsPopupOpened)
             {
@@ -68,7 +68,7 @@ namespace DeviceHost.Popup
 
         private Action ClosePopupAction;
 
-        private Evvinor.Plugin.DeviceHost.AutoBackupManager _autoBackupManager;
+        private Kies.Plugin.DeviceHost.AutoBackupManager _autoBackupManager;
 
         string _CurrentTaskMessage = string.Empty;
 
@@ -80,7 +80,7 @@ namespace DeviceHost.Popup
         /// Both managers are required; handlers are attached here and removed only by Clear, which
         /// runs from CloseCommand.
         /// </summary>
-        public AutoBackupProcessQueuePopupVM(Evvinor.Plugin.DeviceHost.AutoBackupManager autoBackupManager, ProgressManager progressManager)
+        public AutoBackupProcessQueuePopupVM(Kies.Plugin.DeviceHost.AutoBackupManager autoBackupManager, ProgressManager progressManager)
         {
             if (autoBackupManager == null || progressManager == null)
                 throw new ArgumentNullException();
@@ -119,13 +119,13 @@ namespace DeviceHost.Popup
         }
 
 
-        private void SetBundle(Evvinor.Plugin.DeviceHost.BatchServiceBundle batchServiceBundle)
+        private void SetBundle(Kies.Plugin.DeviceHost.BatchServiceBundle batchServiceBundle)
         {
             // A bundle already in the Ing state is skipped, so the progress manager and the tray
             // message are applied only once per bundle.
-            if (batchServiceBundle != null && batchServiceBundle.State != Evvinor.Plugin.DeviceHost.BatchServiceState.Ing)
+            if (batchServiceBundle != null && batchServiceBundle.State != Kies.Plugin.DeviceHost.BatchServiceState.Ing)
             {
-                batchServiceBundle.State = Evvinor.Plugin.DeviceHost.BatchServiceState.Ing;
+                batchServiceBundle.State = Kies.Plugin.DeviceHost.BatchServiceState.Ing;
 
 
                 if (ProgressManager != null)
@@ -135,12 +135,12 @@ namespace DeviceHost.Popup
                     batchServiceBundle.SetProgressManager(this.ProgressManager);
                 }   
 
-                Evvinor.Plugin.DeviceHost.TrayIconMessageInvoker.ShowMessage(string.Format(Res.MSG_StartDataBackup, batchServiceBundle.ModelName));
-                Evvinor.Plugin.DeviceHost.TrayIconMessageInvoker.SetTooltipText(string.Format(Res.MSG_DataBackup, batchServiceBundle.ModelName));
+                Kies.Plugin.DeviceHost.TrayIconMessageInvoker.ShowMessage(string.Format(Res.MSG_StartDataBackup, batchServiceBundle.ModelName));
+                Kies.Plugin.DeviceHost.TrayIconMessageInvoker.SetTooltipText(string.Format(Res.MSG_DataBackup, batchServiceBundle.ModelName));
             }
         }
         
-        private void Finished(Evvinor.Plugin.DeviceHost.BatchServiceResultState batchServiceResultState, Evvinor.Plugin.DeviceHost.BatchServiceSaveFailReason saveFailReason)
+        private void Finished(Kies.Plugin.DeviceHost.BatchServiceResultState batchServiceResultState, Kies.Plugin.DeviceHost.BatchServiceSaveFailReason saveFailReason)
         {
          
         }
@@ -203,7 +203,7 @@ namespace DeviceHost.Popup
             }
         }
 
-        public Evvinor.Plugin.DeviceHost.AutoBackupManager AutoBackupManager
+        public Kies.Plugin.DeviceHost.AutoBackupManager AutoBackupManager
         {
             get
             {

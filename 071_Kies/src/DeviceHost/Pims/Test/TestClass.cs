@@ -1,6 +1,5 @@
 using System.Windows;
 using Kies.MVVM;
-using Dispatcher = Kies.MVVM.Util.Dispatcher;
 using DeviceHost.Popup;
 using DeviceHost.Popup;
 using Kies.Interface;

@@ -1,7 +1,7 @@
 using System;
 using Kies.Interface.Framework;
 
-namespace Evvinor.Plugin.DeviceHost
+namespace Kies.Plugin.DeviceHost
 {
     /// <summary>
     /// Restore-finish step with no file of its own; it runs as a background step.

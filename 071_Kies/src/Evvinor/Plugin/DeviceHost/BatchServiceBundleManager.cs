@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
-namespace Evvinor.Plugin.DeviceHost
+namespace Kies.Plugin.DeviceHost
 {
     /// <summary>
     /// Being an ObservableCollection, Remove raises change notifications for bound views.

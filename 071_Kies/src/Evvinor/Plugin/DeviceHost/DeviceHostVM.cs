@@ -16,7 +16,7 @@ using Kies.Locale.Resources;
 using Evvinor.UI.Dialogs;
 using Kies.Common.DeviceService;
 
-namespace Evvinor.Plugin.DeviceHost
+namespace Kies.Plugin.DeviceHost
 {
     #region DeviceHostVM
 

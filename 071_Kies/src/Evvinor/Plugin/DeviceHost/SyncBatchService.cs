@@ -6,7 +6,7 @@ using Kies.Interface.Framework;
 using Kies.Plugin.SyncProviderLib;
 using System.Windows;
 
-namespace Evvinor.Plugin.DeviceHost
+namespace Kies.Plugin.DeviceHost
 {
     public abstract class SyncBatchService : BatchService
     {

@@ -5,7 +5,7 @@ using Kies.Locale.Resources;
 using DeviceHost.Pims;
 using DeviceHost;
 
-namespace Evvinor.Plugin.DeviceHost
+namespace Kies.Plugin.DeviceHost
 {
     /// <summary>
     /// Builds the contact sync job from the shared phonebook view model on the host view model, so

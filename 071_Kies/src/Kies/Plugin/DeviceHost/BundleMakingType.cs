@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Kies.Interface;
-using MessageBoxButton = Kies.UI.MessageBoxButton;
-using MessageBox = Kies.UI.MessageBox;
 
 namespace Kies.Plugin.DeviceHost
 {

@@ -10,7 +10,6 @@ using Kies.Interface.Device;
 using Kies.Locale.Resources;
 using Kies.MVVM;
 using Kies.UI.Dialogs;
-using ContextMenuItem = Kies.Common.MainUI.ViewModel.ContextMenuItem;
 using Microsoft.Win32;
 using Kies.Interface.Sync;
 using Kies.Interface.MainUI;

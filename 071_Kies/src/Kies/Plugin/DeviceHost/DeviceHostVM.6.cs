@@ -21,7 +21,6 @@ using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 using Kies.Common.MainUI;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
 using Kies.Common.DeviceService;
-using DialogResult= Kies.Common.MainUI.DialogResult;
 using DeviceDataServiceLib;
 using DeviceHost.Popup;
 using Kies.Plugin.MDGLib;

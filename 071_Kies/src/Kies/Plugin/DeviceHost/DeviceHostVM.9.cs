@@ -28,14 +28,12 @@ using Kies.Common.DeviceServiceLib.DeviceDataService.AsynObex;
 using Kies.Common.DeviceServiceLib.FirmwareUpdate.FirmwareUpdateAgentHelper;
 using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
-using Style = Kies.Interface.Framework.Style;
 using Kies.UI.Dialogs;
 using Kies.Interface.Multimedia;
 using Kies.Interface.MainUI;
 using Kies.Locale.Resources;
 using Kies.Plugin.DeviceHost.Popup;
 using Kies.UI;
-using ContentType = Kies.UI.Navigation.ContentType;
 using System.Security;
 using Kies.Common.Util;
 

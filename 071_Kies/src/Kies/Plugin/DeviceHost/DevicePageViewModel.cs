@@ -11,17 +11,12 @@ using System.Windows.Controls;
 using MessageBox = System.Windows.MessageBox;
 using Kies.Locale;
 using DeviceHost.ViewModel;
-using Activation = Kies.Plugin.DeviceHost.Information.Activation;
 using Kies.Plugin.DeviceHost.Popup;
 using Kies.Common.MainUI;
 using System.Timers;
 using System.Windows.Threading;
 using Kies;
 using Kies.Plugin.DeviceHost.Popup.AppleMDG;
-using Runtime = Kies.StreamRuntimeTimeHelper;
-using ImportMdg = Kies.MdgConverterService.ImportMdg;
-using SmemoNote = Kies.ParserLogic.SmemoNote;
-using TmemoTask = Kies.ParserLogic.TmemoTask;
 
 namespace Kies.Plugin.DeviceHost
 {

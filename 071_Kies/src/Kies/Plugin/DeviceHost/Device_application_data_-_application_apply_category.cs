@@ -6,10 +6,6 @@ using Kies.Common.Util;
 using Kies.Common.MainUI;
 using Kies;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
-using Runtime = Kies.StreamRuntimeTimeHelper;
-using ImportMdg = Kies.MdgConverterService.ImportMdg;
-using SmemoNote = Kies.ParserLogic.SmemoNote;
-using TmemoTask = Kies.ParserLogic.TmemoTask;
 
 namespace Kies.Plugin.DeviceHost
 {

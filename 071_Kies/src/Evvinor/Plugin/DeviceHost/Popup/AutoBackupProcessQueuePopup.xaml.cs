@@ -3,7 +3,7 @@ using System.Windows.Controls;
 
 using Evvinor.UI.Dialogs;
 
-namespace Evvinor.Plugin.DeviceHost.Popup
+namespace Kies.Plugin.DeviceHost.Popup
 {
     /// <summary>
     /// ApplicationsExitPopup.xaml의 상호 작용 논리

@@ -13,7 +13,7 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Threading;
 
-namespace Evvinor.Plugin.DeviceHost.Popup
+namespace Kies.Plugin.DeviceHost.Popup
 {
     public partial class BackUpDlgVM : ViewModelBase
     {

@@ -23,7 +23,7 @@ using Microsoft.Win32;
 using System.IO;
 using System.Windows.Controls;
 
-namespace Evvinor.Plugin.DeviceHost.Popup
+namespace Kies.Plugin.DeviceHost.Popup
 {
     public partial class RestoreDlgWMVM : ViewModelBase
     {
@@ -519,9 +519,9 @@ namespace Evvinor.Plugin.DeviceHost.Popup
 
             // The last folder opened takes priority; the registry default folder is the fallback
             // for the first use.
-            if (!string.IsNullOrEmpty(Evvinor.Plugin.DeviceHost.Properties.Settings.Default.BnRLastFileOpenDirectory))
+            if (!string.IsNullOrEmpty(Kies.Plugin.DeviceHost.Properties.Settings.Default.BnRLastFileOpenDirectory))
             {
-                openFileDialog.InitialDirectory = Evvinor.Plugin.DeviceHost.Properties.Settings.Default.BnRLastFileOpenDirectory;
+                openFileDialog.InitialDirectory = Kies.Plugin.DeviceHost.Properties.Settings.Default.BnRLastFileOpenDirectory;
             }
             else
             {
@@ -546,8 +546,8 @@ namespace Evvinor.Plugin.DeviceHost.Popup
                         if (!string.IsNullOrEmpty(openFileDialog.FileName))
                         {
                             FileInfo fIf = new FileInfo(openFileDialog.FileName);
-                            Evvinor.Plugin.DeviceHost.Properties.Settings.Default.BnRLastFileOpenDirectory = fIf.DirectoryName;
-                            Evvinor.Plugin.DeviceHost.Properties.Settings.Default.Save();
+                            Kies.Plugin.DeviceHost.Properties.Settings.Default.BnRLastFileOpenDirectory = fIf.DirectoryName;
+                            Kies.Plugin.DeviceHost.Properties.Settings.Default.Save();
                         }
                     }
                     catch (Exception _ex)

@@ -2,7 +2,6 @@ using Kies.Plugin.DeviceHost.Popup;
 using Kies.Plugin.DeviceHost.Popup.AppleMDG;
 using Kies.Interface.Device;
 using Kies.Plugin.MDGLib;
-using ApplicationGroup = Kies.Plugin.ContentsManagerLib.UI.ViewModel.ApplicationGroup;
 
 namespace Kies.Plugin.DeviceHost.BatchImportExport
 {

@@ -20,7 +20,6 @@ using System.Text.RegularExpressions;
 using Kies.Locale.Resources;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
 
-using ContentBase = Kies.Interface.Pims.ISPimContent;
 
 
 

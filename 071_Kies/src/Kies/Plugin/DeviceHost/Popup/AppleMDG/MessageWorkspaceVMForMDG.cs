@@ -5,7 +5,6 @@ using System.Windows;
 using System.Xml.Serialization;
 
 using Res = Kies.Locale.Resources.Res;
-using Ip = Kies.Util.Data.INaviPath;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
 using Kies.Common.Util;

@@ -7,7 +7,6 @@ using System.Windows;
 using System.Xml.Serialization;
 
 using Res = Kies.Locale.Resources.Res;
-using Ip = Kies.Util.Data.INaviPath;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Phonebook;
 using Kies.Common.DeviceServiceLib.FirmwareUpdate.FirmwareUpdateAgentHelper;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
