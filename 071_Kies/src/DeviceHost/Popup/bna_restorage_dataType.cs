@@ -381,14 +381,6 @@ namespace Kies.Plugin.DeviceHost.Popup
         SMEMO_IMAGE_SNOTE
     }
 
-    public enum SyncWarningKind
-    {
-        Contact,
-        Schedule,
-        Memo,
-        Task
-    }
-
     /// <summary>
     /// NONE is -1, so Music starts at 0 and the values can index a file list directly.
     /// </summary>

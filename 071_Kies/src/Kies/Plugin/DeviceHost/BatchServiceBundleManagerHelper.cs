@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.ComponentModel;
 using System.IO;
 using Kies.Common.Util;
 using System.Windows;

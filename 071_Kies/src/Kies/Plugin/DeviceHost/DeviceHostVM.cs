@@ -61,42 +61,23 @@ namespace Kies.Plugin.DeviceHost
 
 		private Dictionary<BatchServiceType, string> _RestoreSupportDic;
 
-		private ResoreMenuViewModel _BatchImportVM;
 
-		private ResoreMenuViewModel _BatchImportVM1;
 
-		private TransferToOtherDeviceMenuViewModel _BatchTransferVM;
 
-		private int _selectedTargetDeviceIndex;
 
-		private int _selectedTransferToDeviceIndex;
 
-		private RelayCommand _StartBatchExportCommand;
 
-		private RelayCommand _RefreshInternalMemoryCommand;
 
-		private RelayCommand _StartBatchImportCommand;
-		private RelayCommand _StartBatchTransferCommand;
 
-		private RelayCommand _OpenBnRnotSupportCommand;
 
-		private RelayCommand _BackupTabSelectCommand;
 
-		private RelayCommand _RestoreTabSelectCommand;
 
-		private RelayCommand _addHistoryCommand;
 
-		private RelayCommand _browseBackupFolderCommand;
 
-		private RelayCommand _otherDeviceBackupFileSelectorPopupOpenCommand;
 
-		private RelayCommand _deleteBackupFilePopupOpenCommand;
 
-		private RelayCommand _deleteAllBackupFilesCommand;
 
-		private RelayCommand _backupItemCheckedCommand;
 
-		private RelayCommand _backupItemUncheckedCommand;
 
 		private BatchExportPopup BackupPopup;
 
@@ -119,7 +100,7 @@ namespace Kies.Plugin.DeviceHost
 
 		private RelayCommand _videoTransferToAnotherDeviceCommand;
 
-        private AppType appType;
+        private SNoteBatchService.AppType appType;
 
         private RelayCommand _importSNote_ClickCommand;
 
@@ -190,7 +171,7 @@ namespace Kies.Plugin.DeviceHost
 
         private IDeviceConnectionInfo TargetDCBySNote;
 
-        private AppType _TargetAppType;
+        private SNoteBatchService.AppType _TargetAppType;
 
         private RelayCommand _snoteTransferToAnotherDeviceCommand;
 
@@ -250,48 +231,29 @@ namespace Kies.Plugin.DeviceHost
 
 		private bool _isImportOrExportTab;
 
-        private ObservableCollection<ImportOrExportPimsModel> _importExportPimsItemsList;
 		
-        private ObservableCollection<ImportOrExportPimsModel> _importExportMultimediaItemsList;
 
-		private ObservableCollection<ImportOrExportOrTransferBaseModel> _transferItemsList;
 
-        private ObservableCollection<IDeviceInfo> _transferToDeviceList;
 
-		private ObservableCollection<IDeviceInfo> _connectedDeviceItemsList;
 		
-        private int _DeviceListSelectedIndex;
 
         /// <summary>
         /// Auto sync 
         /// </summary>
-        private Visibility _autoSyncAvailableVisibility;
        
-        private bool _IsSupportFirmwareOnly;
 
-        private bool _ShowBnR;
 
-        private bool _ShowSync;
 
-        private bool _ShowExImport;
 
         private bool bFirstF;
 
-        private Visibility _IsVisibilityMultimedia;
 
-        private Visibility _IsVisibilityInternal;
 
-        private Visibility _IsVisibilityInternal2;
 
-        private Visibility _IsVisibilityInternal3;
 
-        private Visibility _IsVisibilityExternal;
 
-        private ImageSource _DeviceImageSource;
 
-        private Visibility _VisibilityDevice_memory;
 
-        private bool _IsImageAutoResizeChecked;
 
         private bool _IsMDGDonotaskAgainChecked;
 
@@ -1240,7 +1202,7 @@ namespace Kies.Plugin.DeviceHost
 
         private SyncVM_Helper _syncHelp;
 
-        private eLoginResult ResultState;
+        private LoginPopupVM.eLoginResult ResultState;
 
         private bool _ContactsWebSyncLoginResult;
 

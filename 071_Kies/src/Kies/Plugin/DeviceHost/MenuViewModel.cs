@@ -13,14 +13,6 @@ using System.Windows.Threading;
 
 namespace Kies.Plugin.DeviceHost
 {
-    public enum DisplayType
-    {
-        None,
-        Pims,
-        Multimedia,
-        BKFile,
-        Setting,
-    }
 
     public class MenuViewModel: ViewModelBase
     {

@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 
 using Evvinor.UI.Dialogs;
+using Kies.UI.Dialogs;
 
 namespace Kies.Plugin.DeviceHost.Popup
 {

@@ -256,7 +256,7 @@ namespace Kies.Plugin.DeviceHost.Popup.AppleMDG
         /// </summary>
         public long ItemTransCount = 0;
 
-        public TransferItem(BackupRestoreContent type, Kies.Common.DeviceServiceLib.DeviceDataService.ServiceState state)
+        public TransferItem(BackupRestoreContent type, ServiceState state)
         {
             this.ContentType = type;
             this.ItemTransCount = 0;
@@ -283,7 +283,7 @@ namespace Kies.Plugin.DeviceHost.Popup.AppleMDG
         /// State is never set by SetStatus or the constructor; it keeps its default unless a caller
         /// assigns it.
         /// </summary>
-        public Kies.Common.DeviceServiceLib.DeviceDataService.ServiceState State
+        public ServiceState State
         {
             get;
             set;
@@ -353,29 +353,29 @@ namespace Kies.Plugin.DeviceHost.Popup.AppleMDG
         /// storage and any unknown state all count as Fail, so a new service state shows as a
         /// failure until it gets its own case.
         /// </summary>
-        public void SetStatus(Kies.Common.DeviceServiceLib.DeviceDataService.ServiceState status)
+        public void SetStatus(ServiceState status)
         {
                 // Logs both the incoming state and the mapped status, so the mapping for a row can
                 // be traced from the log.
                 KiesLogger.Log("[MDGConversionPopupVM][SetStatus]ServiceState :  " + status.ToString());
                 switch (status)
                 {
-                    case Kies.Common.DeviceServiceLib.DeviceDataService.ServiceState.DEVICEDATASERVICE_STATE_READY:
+                    case ServiceState.DEVICEDATASERVICE_STATE_READY:
                         Status = MDGConversionStatus.Ready;
                         break;
-                    case Kies.Common.DeviceServiceLib.DeviceDataService.ServiceState.DEVICEDATASERVICE_STATE_BACKUP:
-                    case Kies.Common.DeviceServiceLib.DeviceDataService.ServiceState.DEVICEDATASERVICE_STATE_RESTORE:
+                    case ServiceState.DEVICEDATASERVICE_STATE_BACKUP:
+                    case ServiceState.DEVICEDATASERVICE_STATE_RESTORE:
                         Status = MDGConversionStatus.Progress;
                         break;
-                    case Kies.Common.DeviceServiceLib.DeviceDataService.ServiceState.DEVICEDATASERVICE_STATE_DONE_BACKUP:
-                    case Kies.Common.DeviceServiceLib.DeviceDataService.ServiceState.DEVICEDATASERVICE_STATE_DONE_RESTORE:
+                    case ServiceState.DEVICEDATASERVICE_STATE_DONE_BACKUP:
+                    case ServiceState.DEVICEDATASERVICE_STATE_DONE_RESTORE:
                         Status = MDGConversionStatus.Success;
                         break;
-                    case Kies.Common.DeviceServiceLib.DeviceDataService.ServiceState.DEVICEDATASERVICE_STATE_STOP:
-                    case Kies.Common.DeviceServiceLib.DeviceDataService.ServiceState.DEVICEDATASERVICE_STATE_INVALID:
-                    case Kies.Common.DeviceServiceLib.DeviceDataService.ServiceState.DEVICEDATASERVICE_STATE_INVALID_PARAM:
-                    case Kies.Common.DeviceServiceLib.DeviceDataService.ServiceState.DEVICEDATASERVICE_STATE_NOT_SUPPORT:
-                    case Kies.Common.DeviceServiceLib.DeviceDataService.ServiceState.DEVICEDATASERVICE_STATE_INSUFFICIENT_STORAGE:
+                    case ServiceState.DEVICEDATASERVICE_STATE_STOP:
+                    case ServiceState.DEVICEDATASERVICE_STATE_INVALID:
+                    case ServiceState.DEVICEDATASERVICE_STATE_INVALID_PARAM:
+                    case ServiceState.DEVICEDATASERVICE_STATE_NOT_SUPPORT:
+                    case ServiceState.DEVICEDATASERVICE_STATE_INSUFFICIENT_STORAGE:
                     default:
                         Status = MDGConversionStatus.Fail;
                         break;

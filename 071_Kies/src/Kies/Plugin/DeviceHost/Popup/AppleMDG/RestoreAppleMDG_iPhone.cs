@@ -25,9 +25,9 @@ namespace Kies.Plugin.DeviceHost.Popup.AppleMDG
     /// </summary>
     public interface IPimsWorkSpaceVMForMDG
     {
-        event Action<Kies.Common.DeviceServiceLib.DeviceDataService.IService, Kies.Common.DeviceServiceLib.DeviceDataService.ServiceState, EventArgs> OnServiceStateChanged;
+        event Action<Kies.Common.DeviceServiceLib.DeviceDataService.IService, ServiceState, EventArgs> OnServiceStateChanged;
 
-        Kies.Common.DeviceServiceLib.DeviceDataService.ServiceState State { get; }
+        ServiceState State { get; }
 
         bool Import();
 
