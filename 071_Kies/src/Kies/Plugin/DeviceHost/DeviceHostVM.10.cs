@@ -15,6 +15,7 @@ using System.Collections.ObjectModel;
 using System.Data;
 using System.Threading;
 using System.Windows;
+using Kies.UI.Controls;
 
 namespace Kies.Plugin.DeviceHost
 {

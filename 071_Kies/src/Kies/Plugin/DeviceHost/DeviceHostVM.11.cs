@@ -25,6 +25,7 @@ using Microsoft.Win32;
 using System.Windows.Threading;
 using Kies.Interface.Multimedia;
 using Kies.Common.Util;
+using Kies.UI.Controls;
 
 namespace Kies.Plugin.DeviceHost
 {

@@ -33,6 +33,7 @@ using System.Timers;
 using Kies.Common.DeviceService;
 using Kies.Common.DeviceServiceLib.DeviceManagement;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
+using Kies.UI.Controls;
 using Timer = System.Windows.Forms.Timer;
 
 namespace Kies.Plugin.DeviceHost
@@ -762,7 +763,7 @@ namespace Kies.Plugin.DeviceHost
 		/// </summary>
 		public BnRApplicationListManager _appListManager;
 
-        public List<BnRApplicationInfo> _tempListAppInfo;
+        public List<Kies.Interface.Framework.BnRApplicationInfo> _tempListAppInfo;
         
         /// <summary>
         /// Each connection info owns at most one transfer item, because this is a dictionary keyed
