@@ -16,6 +16,8 @@ using System.Diagnostics;
 using System.Threading;
 
 
+using FirmwareUpdateAgentHelper = Kies.Common.DeviceServiceLib.FirmwareUpdate.FirmwareUpdateAgentHelper;
+
 namespace Kies.Plugin.DeviceHost
 {
     public partial class DeviceHostVM : ViewModelBase, IDisposable, IHasChildContextMenu, IMultimediaSync, IShowLoadingAnimation

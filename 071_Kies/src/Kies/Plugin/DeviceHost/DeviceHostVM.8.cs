@@ -26,6 +26,8 @@ using Kies.Common.DeviceServiceLib.FirmwareUpdate.FirmwareUpdateAgentHelper;
 using System.Runtime.CompilerServices;
 
 
+using FirmwareUpdateAgentHelper = Kies.Common.DeviceServiceLib.FirmwareUpdate.FirmwareUpdateAgentHelper;
+
 namespace Kies.Plugin.DeviceHost
 {
     public partial class DeviceHostVM : Kies.MVVM.ViewModelBase, IDisposable, Kies.Interface.Sync.IMultimediaSync, IHasChildContextMenu, IShowLoadingAnimation

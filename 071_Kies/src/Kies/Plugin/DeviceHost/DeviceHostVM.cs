@@ -36,6 +36,8 @@ using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 using Kies.UI.Controls;
 using Timer = System.Windows.Forms.Timer;
 
+using FirmwareUpdateAgentHelper = Kies.Common.DeviceServiceLib.FirmwareUpdate.FirmwareUpdateAgentHelper;
+
 namespace Kies.Plugin.DeviceHost
 {
     public partial class DeviceHostVM : ViewModelBase, IDisposable, IMultimediaSync, IHasChildContextMenu, IShowLoadingAnimation

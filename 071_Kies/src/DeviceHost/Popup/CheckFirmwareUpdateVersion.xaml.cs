@@ -1,0 +1,51 @@
+using System;
+using System.Windows.Controls;
+
+using Kies.UI.Dialogs;
+
+namespace DeviceHost.Popup
+{
+    /// <summary>
+    /// The popup that offers a newer firmware (CheckFirmwareUpdateVersionVM's view): its buttons
+    /// hand the popup to the view model's commands, which set DialogResult and close it.
+    /// </summary>
+    public partial class CheckFirmwareUpdateVersion : UserControl, IPopupFrame
+    {
+        public CheckFirmwareUpdateVersion()
+        {
+            this.InitializeComponent();
+        }
+
+        private Close closedEvent = null;
+        public event Close Closed
+        {
+            add { closedEvent = (Close)Delegate.Combine(closedEvent, value); }
+            remove { closedEvent = (Close)Delegate.Remove(closedEvent, value); }
+        }
+
+        public void Close()
+        {
+            if (null != closedEvent)
+            {
+                closedEvent();
+            }
+        }
+
+        private SetTitle titleChanged = null;
+        public event SetTitle TitleChange
+        {
+            add { titleChanged = (SetTitle)Delegate.Combine(titleChanged, value); }
+            remove { titleChanged = (SetTitle)Delegate.Remove(titleChanged, value); }
+        }
+
+        public void SetTitle(string title)
+        {
+            if (null != titleChanged)
+            {
+                titleChanged(title);
+            }
+        }
+
+        public bool DialogResult { get; set; }
+    }
+}
