@@ -1,5 +1,5 @@
 using System;
-using Predicate = DeviceHost.UnitTestFramework.Predicates<DeviceHost.Pims.Test.MergeTest>;
+using Predicate = DeviceHost.Pims.Test.Predicates;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Phonebook;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using System.Drawing;
