@@ -9,6 +9,7 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
+using SupportType = Kies.Common.DeviceServiceLib.DeviceDataService.Data.SupportType;
 using Kies.Locale.Resources;
 using Kies.UI.Dialogs;
 using Kies.Interface.Util;

@@ -69,16 +69,13 @@ namespace Kies.Plugin.DeviceHost
     }
 
     /// <summary>
-    /// What a support list is asked for: backup, restore or the firmware-update backup; Subject
-    /// and Content are the schedule fields a device may support.
+    /// What a support list is asked for: backup, restore or the firmware-update backup.
     /// </summary>
     public enum SupportType
     {
         BackUp,
         Restore,
         FUSBackup,
-        Subject,
-        Content,
     }
 
     /// <summary>

@@ -26,6 +26,7 @@ using System.Windows.Threading;
 using Kies.Interface.Multimedia;
 using Kies.Common.Util;
 using Kies.UI.Controls;
+using RegistryManager = Kies.Common.DeviceServiceLib.DeviceDataService.RegistryManager;
 
 namespace Kies.Plugin.DeviceHost
 {

@@ -27,6 +27,7 @@ using System.Runtime.CompilerServices;
 
 
 using FirmwareUpdateAgentHelper = Kies.Common.DeviceServiceLib.FirmwareUpdate.FirmwareUpdateAgentHelper;
+using RegistryManager = Kies.Common.DeviceServiceLib.DeviceDataService.RegistryManager;
 
 namespace Kies.Plugin.DeviceHost
 {

@@ -36,6 +36,7 @@ using Kies.Plugin.DeviceHost.Popup;
 using Kies.UI;
 using System.Security;
 using Kies.Common.Util;
+using RegistryManager = Kies.Common.DeviceServiceLib.DeviceDataService.RegistryManager;
 
 namespace Kies.Plugin.DeviceHost
 {

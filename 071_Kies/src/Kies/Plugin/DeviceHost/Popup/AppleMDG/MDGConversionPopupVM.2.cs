@@ -26,6 +26,7 @@ using Kies.UI.Dialogs;
 using Kies.Plugin.DeviceHost.Popup;
 using Kies.Plugin.DeviceHost;
 using ZipStore;
+using RegistryManager = Kies.Common.DeviceServiceLib.DeviceDataService.RegistryManager;
 
 namespace Kies.Plugin.DeviceHost.Popup.AppleMDG
 {
