@@ -15,6 +15,7 @@ using Kies.Common.Util;
 using Kies.Locale.Resources;
 using Evvinor.UI.Dialogs;
 using Kies.Common.DeviceService;
+using Kies.Plugin.DeviceHost.Properties;
 
 namespace Kies.Plugin.DeviceHost
 {

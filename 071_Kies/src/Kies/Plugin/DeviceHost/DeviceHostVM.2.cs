@@ -13,6 +13,7 @@ using Kies.UI.Dialogs;
 using Microsoft.Win32;
 using Kies.Interface.Sync;
 using Kies.Interface.MainUI;
+using Kies.Plugin.DeviceHost.Properties;
 
 namespace Kies.Plugin.DeviceHost
 {

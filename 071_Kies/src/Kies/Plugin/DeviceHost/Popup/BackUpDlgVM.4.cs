@@ -11,6 +11,7 @@ using System.IO;
 using System.Windows;
 using Kies.Interface.Framework;
 using System.Diagnostics;
+using Kies.Plugin.DeviceHost.Properties;
 
 namespace Kies.Plugin.DeviceHost.Popup
 {
