@@ -1,5 +1,4 @@
 using System;
-using DeviceHost.Controls;
 using System.Windows.Controls;
 using System.Collections.Generic;
 using Kies.Interface.Framework;
@@ -10,13 +9,12 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
+using SupportType = Kies.Common.DeviceServiceLib.DeviceDataService.Data.SupportType;
 using Kies.Locale.Resources;
-using Kies.Lock;
 using Kies.UI.Dialogs;
 using Kies.Interface.Util;
 using System.Windows.Forms;
 
-using Kies.MVVM.Commands;
 using System.ComponentModel;
 using System.Management;
 using Kies.Plugin.DeviceHost.Popup;

@@ -7,11 +7,9 @@ using System.Windows.Media.Animation;
 using System.Windows.Shapes;
 using Kies.UI.Dialogs;
 using Kies.Locale;
-using Kies.UI.FMControls;
 using WPF = System.Windows.Input;
 using Kies.Plugin.DeviceHost;
 using Kies.Common.Util;
-using ICS = ICSharpCode.SharpZipLib;
 
 namespace DeviceHost.Popup
 {

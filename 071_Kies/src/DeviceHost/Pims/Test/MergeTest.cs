@@ -1,5 +1,5 @@
 using System;
-using Predicate = DeviceHost.UnitTestFramework.Predicates<DeviceHost.Pims.Test.MergeTest>;
+using Predicate = DeviceHost.Pims.Test.Predicates;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Phonebook;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using System.Drawing;
@@ -10,10 +10,8 @@ using System.Resources;
 using Kies.Locale;
 using System.Windows;
 using System.Windows.Controls;
-using Kies.UI.Display;
 using Kies.UI;
 using System.Windows.Threading;
-using Kies.Common.DeviceServiceLib.DeviceDataService.Detector;
 using System.IO;
 using Kies.Common.DeviceServiceLib.FirmwareUpdate.FirmwareUpdateAgentHelper;
 using Microsoft.Win32;

@@ -1,9 +1,9 @@
-using Evvinor.Common.Util;
+using Kies.Common.Util;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
-namespace Evvinor.Plugin.DeviceHost
+namespace Kies.Plugin.DeviceHost
 {
     /// <summary>
     /// Being an ObservableCollection, Remove raises change notifications for bound views.

@@ -1,11 +1,11 @@
 using System;
-using Evvinor.Interface.Device;
-using Evvinor.Plugin.SyncProviderLib;
-using Evvinor.Locale.Resources;
+using Kies.Interface.Device;
+using Kies.Plugin.SyncProviderLib;
+using Kies.Locale.Resources;
 using DeviceHost.Pims;
 using DeviceHost;
 
-namespace Evvinor.Plugin.DeviceHost
+namespace Kies.Plugin.DeviceHost
 {
     /// <summary>
     /// Builds the contact sync job from the shared phonebook view model on the host view model, so

@@ -9,12 +9,11 @@ using Kies.Common.Util;
 using Kies.Interface.Device;
 using Kies.Locale.Resources;
 using Kies.MVVM;
-using Kies.Plugin.DeviceHost.Properties;
 using Kies.UI.Dialogs;
-using ContextMenuItem = Kies.Common.MainUI.ViewModel.ContextMenuItem;
 using Microsoft.Win32;
 using Kies.Interface.Sync;
 using Kies.Interface.MainUI;
+using Kies.Plugin.DeviceHost.Properties;
 
 namespace Kies.Plugin.DeviceHost
 {

@@ -11,53 +11,32 @@ using System.Windows.Input;
 using System.Windows.Media;
 using DeviceHost.Model;
 using DeviceHost.Pims;
-using Kies.Common.ContentsManagerLib.Common;
-using Kies.Common.ContentsManagerLib.ContentsService;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
 using Kies.Common.DeviceServiceLib.DeviceDataService.AsynObex;
-using Kies.Common.DeviceServiceLib.DeviceDataService.GUIDLinkService;
-using Kies.Common.DeviceServiceLib.DeviceDataService.MultimediaService;
-using Kies.Common.DeviceServiceLib.Share;
 using Kies.Common.DeviceServiceLib.Util;
-using Kies.Common.Framework;
-using Kies.Common.MainUI.Action.XML;
-using Kies.Common.MainUI.DraggingContent;
 using Kies.Common.Multimedia;
-using Kies.Common.Pims.Base.CommData;
-using Kies.Common.Pims.Property;
-using Kies.Common.Pims.Serializer;
-using Kies.Common.SignalingService;
-using Kies.Common.Sync;
 using Kies.Interface;
 using Kies.Interface.Device;
 using Kies.Interface.DeviceDataService;
 using Kies.Interface.Framework;
-using Kies.Interface.Framework.Adaptation;
 using Kies.Interface.MainUI;
 using Kies.Interface.Sync;
 using Kies.Locale;
 using Kies.MVVM;
 using Kies.Plugin.DeviceHost.BatchImportExport;
 using Kies.Plugin.DeviceHost.Popup;
-using Kies.Plugin.DeviceMenus.Helper;
-using Kies.Plugin.DeviceMenus.Localizer;
 using Kies.Plugin.SyncProviderLib;
-using Kies.UI.Popup;
-using Kies.UI.PopupDialog;
 using Kies.Common.DeviceServiceLib.FirmwareUpdate.FirmwareUpdateAgentHelper;
 using DeviceHost.Popup;
-using Kies.Common.Framework.StorageLocation;
-using Kies.Common.Multimedia.Podcast.Helper;
-using Kies.Common.DeviceServiceLib.GUIDLinkService;
-using Kies.Common.DeviceServiceLib.GUIDLinkService.ComLinkHelper;
-using Kies.Common.DeviceServiceLib.DeviceDataService.FWUpdateService;
 using ZipStore;
 using System.Timers;
 using Kies.Common.DeviceService;
 using Kies.Common.DeviceServiceLib.DeviceManagement;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
-using Kies.Plugin.DeviceHost.Popup.BalloonView;
+using Kies.UI.Controls;
 using Timer = System.Windows.Forms.Timer;
+
+using FirmwareUpdateAgentHelper = Kies.Common.DeviceServiceLib.FirmwareUpdate.FirmwareUpdateAgentHelper;
 
 namespace Kies.Plugin.DeviceHost
 {
@@ -85,42 +64,23 @@ namespace Kies.Plugin.DeviceHost
 
 		private Dictionary<BatchServiceType, string> _RestoreSupportDic;
 
-		private ResoreMenuViewModel _BatchImportVM;
 
-		private ResoreMenuViewModel _BatchImportVM1;
 
-		private TransferToOtherDeviceMenuViewModel _BatchTransferVM;
 
-		private int _selectedTargetDeviceIndex;
 
-		private int _selectedTransferToDeviceIndex;
 
-		private RelayCommand _StartBatchExportCommand;
 
-		private RelayCommand _RefreshInternalMemoryCommand;
 
-		private RelayCommand _StartBatchImportCommand;
-		private RelayCommand _StartBatchTransferCommand;
 
-		private RelayCommand _OpenBnRnotSupportCommand;
 
-		private RelayCommand _BackupTabSelectCommand;
 
-		private RelayCommand _RestoreTabSelectCommand;
 
-		private RelayCommand _addHistoryCommand;
 
-		private RelayCommand _browseBackupFolderCommand;
 
-		private RelayCommand _otherDeviceBackupFileSelectorPopupOpenCommand;
 
-		private RelayCommand _deleteBackupFilePopupOpenCommand;
 
-		private RelayCommand _deleteAllBackupFilesCommand;
 
-		private RelayCommand _backupItemCheckedCommand;
 
-		private RelayCommand _backupItemUncheckedCommand;
 
 		private BatchExportPopup BackupPopup;
 
@@ -143,7 +103,7 @@ namespace Kies.Plugin.DeviceHost
 
 		private RelayCommand _videoTransferToAnotherDeviceCommand;
 
-        private AppType appType;
+        private SNoteBatchService.AppType appType;
 
         private RelayCommand _importSNote_ClickCommand;
 
@@ -214,7 +174,7 @@ namespace Kies.Plugin.DeviceHost
 
         private IDeviceConnectionInfo TargetDCBySNote;
 
-        private AppType _TargetAppType;
+        private SNoteBatchService.AppType _TargetAppType;
 
         private RelayCommand _snoteTransferToAnotherDeviceCommand;
 
@@ -274,48 +234,29 @@ namespace Kies.Plugin.DeviceHost
 
 		private bool _isImportOrExportTab;
 
-        private ObservableCollection<ImportOrExportPimsModel> _importExportPimsItemsList;
 		
-        private ObservableCollection<ImportOrExportPimsModel> _importExportMultimediaItemsList;
 
-		private ObservableCollection<ImportOrExportOrTransferBaseModel> _transferItemsList;
 
-        private ObservableCollection<IDeviceInfo> _transferToDeviceList;
 
-		private ObservableCollection<IDeviceInfo> _connectedDeviceItemsList;
 		
-        private int _DeviceListSelectedIndex;
 
         /// <summary>
         /// Auto sync 
         /// </summary>
-        private Visibility _autoSyncAvailableVisibility;
        
-        private bool _IsSupportFirmwareOnly;
 
-        private bool _ShowBnR;
 
-        private bool _ShowSync;
 
-        private bool _ShowExImport;
 
         private bool bFirstF;
 
-        private Visibility _IsVisibilityMultimedia;
 
-        private Visibility _IsVisibilityInternal;
 
-        private Visibility _IsVisibilityInternal2;
 
-        private Visibility _IsVisibilityInternal3;
 
-        private Visibility _IsVisibilityExternal;
 
-        private ImageSource _DeviceImageSource;
 
-        private Visibility _VisibilityDevice_memory;
 
-        private bool _IsImageAutoResizeChecked;
 
         private bool _IsMDGDonotaskAgainChecked;
 
@@ -824,7 +765,7 @@ namespace Kies.Plugin.DeviceHost
 		/// </summary>
 		public BnRApplicationListManager _appListManager;
 
-        public List<BnRApplicationInfo> _tempListAppInfo;
+        public List<Kies.Interface.Framework.BnRApplicationInfo> _tempListAppInfo;
         
         /// <summary>
         /// Each connection info owns at most one transfer item, because this is a dictionary keyed
@@ -1264,7 +1205,7 @@ namespace Kies.Plugin.DeviceHost
 
         private SyncVM_Helper _syncHelp;
 
-        private eLoginResult ResultState;
+        private LoginPopupVM.eLoginResult ResultState;
 
         private bool _ContactsWebSyncLoginResult;
 

@@ -1,10 +1,10 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using Evvinor.Locale;
 using Evvinor.UI.Dialogs;
+using Kies.UI.Dialogs;
 
-namespace Evvinor.Plugin.DeviceHost.Popup
+namespace Kies.Plugin.DeviceHost.Popup
 {
     /// <summary>
     /// ApplicationsExitPopup.xaml의 상호 작용 논리

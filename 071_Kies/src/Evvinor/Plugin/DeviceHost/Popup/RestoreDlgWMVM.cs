@@ -9,22 +9,21 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Threading;
 
-using Evvinor.MVVM;
-using Evvinor.Interface.Plugin;
-using Evvinor.Interface.Framework;
-using Evvinor.Interface.Device;
-using Evvinor.Interface.MainUI;
-using Evvinor.Interface.Util;
-using Evvinor.Locale.Resources;
+using Kies.MVVM;
+using Kies.Interface.Framework;
+using Kies.Interface.Device;
+using Kies.Interface.MainUI;
+using Kies.Interface.Util;
+using Kies.Locale.Resources;
 using Evvinor.UI.Dialogs;
-using Evvinor.Common.Util;
-using Evvinor.Common.MDG;
+using Kies.Common.Util;
+using Kies.Common.MDG;
 using BackupRestoreLib;
 using Microsoft.Win32;
 using System.IO;
 using System.Windows.Controls;
 
-namespace Evvinor.Plugin.DeviceHost.Popup
+namespace Kies.Plugin.DeviceHost.Popup
 {
     public partial class RestoreDlgWMVM : ViewModelBase
     {
@@ -520,9 +519,9 @@ namespace Evvinor.Plugin.DeviceHost.Popup
 
             // The last folder opened takes priority; the registry default folder is the fallback
             // for the first use.
-            if (!string.IsNullOrEmpty(Evvinor.Plugin.DeviceHost.Properties.Settings.Default.BnRLastFileOpenDirectory))
+            if (!string.IsNullOrEmpty(Kies.Plugin.DeviceHost.Properties.Settings.Default.BnRLastFileOpenDirectory))
             {
-                openFileDialog.InitialDirectory = Evvinor.Plugin.DeviceHost.Properties.Settings.Default.BnRLastFileOpenDirectory;
+                openFileDialog.InitialDirectory = Kies.Plugin.DeviceHost.Properties.Settings.Default.BnRLastFileOpenDirectory;
             }
             else
             {
@@ -547,8 +546,8 @@ namespace Evvinor.Plugin.DeviceHost.Popup
                         if (!string.IsNullOrEmpty(openFileDialog.FileName))
                         {
                             FileInfo fIf = new FileInfo(openFileDialog.FileName);
-                            Evvinor.Plugin.DeviceHost.Properties.Settings.Default.BnRLastFileOpenDirectory = fIf.DirectoryName;
-                            Evvinor.Plugin.DeviceHost.Properties.Settings.Default.Save();
+                            Kies.Plugin.DeviceHost.Properties.Settings.Default.BnRLastFileOpenDirectory = fIf.DirectoryName;
+                            Kies.Plugin.DeviceHost.Properties.Settings.Default.Save();
                         }
                     }
                     catch (Exception _ex)

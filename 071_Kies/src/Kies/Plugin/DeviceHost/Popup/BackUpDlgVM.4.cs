@@ -4,7 +4,6 @@ using Kies.Interface.Device;
 using Kies.Locale;
 using Kies.Locale.Resources;
 using Kies.MVVM;
-using Kies.Plugin.DeviceHost.Properties;
 using Microsoft.Win32;
 using System;
 using System.ComponentModel;
@@ -12,6 +11,7 @@ using System.IO;
 using System.Windows;
 using Kies.Interface.Framework;
 using System.Diagnostics;
+using Kies.Plugin.DeviceHost.Properties;
 
 namespace Kies.Plugin.DeviceHost.Popup
 {

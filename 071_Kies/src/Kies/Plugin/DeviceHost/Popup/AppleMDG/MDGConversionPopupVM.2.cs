@@ -10,37 +10,23 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using ContentsManagerLib.Types;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
 using Kies.Common.DeviceServiceLib.FirmwareUpdate.FirmwareUpdateAgentHelper;
 using Kies.Common.MainUI;
 using Kies.Common.Multimedia;
-using Kies.Common.Pims;
-using Kies.Common.Pims.Domain;
-using Kies.Common.Pims.Service;
 using Kies.Common.Util;
-using Kies.Device.Device;
 using Kies.Interface.Device;
 using Kies.Interface.Framework;
-using Kies.Interface.Widgets.DeviceHost.PIMS;
 using Kies.Interface.Util;
 using Kies.Locale.Resources;
 using Kies.MVVM;
 using Kies.Plugin.MDGLib;
 using Kies.Plugin.MDGLib.CommonForMDG;
-using Kies.Plugin.MVVM;
-using Kies.Plugin.DeviceHost.Widget.Main;
 using Kies.UI.Dialogs;
-using Kies.Plugin.RestoreLib.Model;
-using Kies.Plugin.RestoreLib.Search;
-using Kies.Interface.Widgets.DeviceHost.RESTORE;
-using PimsWorkspaceViewModel.PimsTaskManager;
-using Podcaster;
-using Kies.Common.Backup;
-using Kies.Common.Pims.Mapper.VObject;
 using Kies.Plugin.DeviceHost.Popup;
 using Kies.Plugin.DeviceHost;
 using ZipStore;
+using RegistryManager = Kies.Common.DeviceServiceLib.DeviceDataService.RegistryManager;
 
 namespace Kies.Plugin.DeviceHost.Popup.AppleMDG
 {
