@@ -18,7 +18,6 @@ namespace CalleVex.Widget.DLNA
     using System.Runtime.InteropServices;
     using CalleVex.Common;
     using CalleVex.Common.Util;
-    using CalleVex.UI.Controls.Global;
     using System.Windows.Data;
     using CalleVex.UI;
 

@@ -113,7 +113,6 @@ namespace CalleVex.Widget.DLNA
         public const int DMS_MAX_PDI_LENGTH = 16;
         public const int DMS_MAX_FOLDER_ID_LENGTH = 16;
         #endregion
-    }
 
     #region Variables
 
@@ -144,6 +143,7 @@ namespace CalleVex.Widget.DLNA
         UPNP_ACL_COMMD_DENY
     };
     #endregion
+    }
     #region ALLSHARE_API_STRUCT
     /// <summary>
     /// Byte sizes 16, 18 and 32 match the ip, mac and name fields of upnp_acl_entry_t.

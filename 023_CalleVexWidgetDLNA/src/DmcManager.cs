@@ -8,7 +8,6 @@ using System.Windows.Threading;
 using System.Net.Sockets;
 using System.IO;
 
-using CalleVex.Media.Player;
 using CalleVex.Widget.DLNA.DMC;
 using System.Windows.Controls;
 using CalleVex.Widget.DLNA.ViewModels;

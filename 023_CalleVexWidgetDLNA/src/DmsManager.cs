@@ -12,7 +12,6 @@ using System.Windows.Threading;
 
 using CalleVex.Media;
 
-using CalleVex.UAC;
 using System.Security.Principal;
 
 using CalleVex.Common.Resources;

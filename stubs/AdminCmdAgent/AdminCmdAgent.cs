@@ -16,6 +16,12 @@ namespace CmdAgentLib
         public Exception Exception { get; set; }
     }
 
+    /// <summary>How a command that the agent ran ended.</summary>
+    public class RunExitInfo
+    {
+        public int ExitCode { get; set; }
+    }
+
     public class AdminCmdAgent
     {
         private static readonly Dictionary<uint, FileStream> _openFiles = new Dictionary<uint, FileStream>();
@@ -86,19 +92,24 @@ namespace CmdAgentLib
         }
 
         /// <summary>Runs a command line ("program.exe arguments") in the given folder and waits for it.</summary>
-        public void RunAt(string commandLine, string directory)
+        public RunExitInfo RunAt(string commandLine, string directory)
         {
             using (Process process = Process.Start(StartInfo(commandLine, directory)))
             {
                 process.WaitForExit();
+                return new RunExitInfo { ExitCode = process.ExitCode };
             }
         }
 
-        /// <summary>Runs a command line and waits for it; an empty one only checks that the agent answers.</summary>
-        public void Run(string commandLine)
+        /// <summary>
+        /// Runs a command line and waits for it; an empty one only checks that the agent answers
+        /// and gives no exit information.
+        /// </summary>
+        public RunExitInfo Run(string commandLine)
         {
             if (!string.IsNullOrEmpty(commandLine))
-                RunAt(commandLine, Environment.CurrentDirectory);
+                return RunAt(commandLine, Environment.CurrentDirectory);
+            return null;
         }
 
         /// <summary>Starts a command line and returns without waiting for it.</summary>

@@ -4,6 +4,7 @@
 using System;
 using System.Windows;
 using System.Windows.Media;
+using CalleVex.VideoPlayerLibrary.VideoPlayerMediaKit.DirectShow.MediaPlayers;
 
 namespace CalleVex.VideoPlayerLibrary.VideoPlayerMediaKit.DirectShow.Controls
 {
@@ -17,6 +18,16 @@ namespace CalleVex.VideoPlayerLibrary.VideoPlayerMediaKit.DirectShow.Controls
 
         private readonly MediaPlayer _player = new MediaPlayer();
         private Uri _source;
+        private MediaUriPlayer _customPlayer;
+
+        /// <summary>
+        /// A subclass hands in its own player here; null keeps WPF's player. A player it hands in
+        /// opens the sources and reports back through this element's events.
+        /// </summary>
+        protected virtual MediaPlayerBase OnRequestMediaPlayer()
+        {
+            return null;
+        }
 
         public static readonly RoutedEvent MediaInitializedEvent = EventManager.RegisterRoutedEvent(
             "MediaInitialized", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(MediaUriElement));
@@ -107,7 +118,21 @@ namespace CalleVex.VideoPlayerLibrary.VideoPlayerMediaKit.DirectShow.Controls
             set
             {
                 _source = value;
-                if (value != null)
+                if (value != null && _customPlayer == null)
+                {
+                    _customPlayer = OnRequestMediaPlayer() as MediaUriPlayer;
+                    if (_customPlayer != null)
+                    {
+                        _customPlayer.MediaOpened += delegate { Dispatcher.BeginInvoke((Action)delegate { RaiseEvent(new RoutedEventArgs(MediaOpenedEvent, this)); }); };
+                        _customPlayer.MediaFailed += delegate(object sender, MediaFailedEventArgs e) { Dispatcher.BeginInvoke((Action)delegate { if (MediaFailed != null) MediaFailed(this, e); }); };
+                    }
+                }
+                if (value != null && _customPlayer != null)
+                {
+                    _customPlayer.Source = value;
+                    RaiseEvent(new RoutedEventArgs(MediaInitializedEvent, this));
+                }
+                else if (value != null)
                 {
                     _player.Open(value);
                     RaiseEvent(new RoutedEventArgs(MediaInitializedEvent, this));

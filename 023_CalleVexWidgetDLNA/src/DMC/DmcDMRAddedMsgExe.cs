@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows;
 using System.Windows.Threading;
-using CalleVex.DRAPI;
 using CalleVex.Widget.DLNA.ViewModels;
 using CalleVex.Widget.DLNA.View;
 

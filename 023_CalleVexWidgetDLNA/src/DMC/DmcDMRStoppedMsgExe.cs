@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using CalleVex.Media;
-using CalleVex.DRAPI;
 using CalleVex.Widget.DLNA.ViewModels;
 using CalleVex.Widget.DLNA.View;
 

@@ -9,10 +9,6 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using CalleVex.Widget.DLNA.View;
 using CalleVex.UI.Controls;
-using CalleVex.Widget.DLNA.Download;
-using CalleVex.Widget.DLNA.Upload;
-using CalleVex.Widget.DLNA.ModuleCommand;
-using CalleVex.Widget.DLNA.GlobalManagement.View;
 using System.Linq.Expressions;
 
 namespace CalleVex.Widget.DLNA.DMC

@@ -1,4 +1,3 @@
-using CalleVex.Widget.DLNA.DMS;
 using CalleVex.Widget.DLNA.View;
 using CalleVex.Widget.DLNA.ViewModels;
 using System.Runtime.InteropServices;

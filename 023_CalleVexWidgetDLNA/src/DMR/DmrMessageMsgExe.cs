@@ -1,4 +1,3 @@
-using DTCP;
 using CalleVex.Common.Resources;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;

@@ -1,15 +1,10 @@
 using System.Windows;
 using CalleVex.Widget.DLNA.ViewModels;
 using CalleVex.Widget.DLNA.View;
-using CalleVex.Constants;
 using CalleVex.UI.Controls;
 using System.Windows.Threading;
-using CalleVex.Resx;
 using CalleVex.UI.Dialogs;
-using CalleVex.Widget.VideoPlayer;
 using CalleVex.Widget.DLNA.Player;
-using CalleVex.Widget.Music;
-using CalleVex.Widget.Photo;
 using CalleVex.Widget.DLNA.DMC;
 using CalleVex.Widget.DLNA.DMR;
 

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Threading;
 
 using CalleVex.Common.Resources;
-using CalleVex.Media.MCL;
 using CalleVex.UI;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;

@@ -51,6 +51,21 @@ namespace CalleVex.Widget.DLNA.Player
             }
         }
 
+        /// <summary>
+        /// Starts the whole transfer from byte 0 on a background thread, in place of any running one.
+        /// </summary>
+        protected override void ElementDownloadAsync(DownloadElement arg)
+        {
+            if (streamThread != null && streamThread.IsAlive)
+            {
+                StopDownloadAsync();
+            }
+            streamThread = new Thread(new ThreadStart(StreamDownload));
+            streamThread.IsBackground = true;
+            streamThread.Name = "StreamDownloadThread";
+            streamThread.Start();
+        }
+
         private void ElementDownloadAsync(DownloadElement arg, double position)
         {
             // Only one seek thread runs at a time. The previous thread is aborted first, which

@@ -8,12 +8,8 @@ using System.Windows.Media.Animation;
 using CalleVex.Widget.DLNA.Player;
 using CalleVex.Widget.DLNA;
 using System.Windows.Markup;
-using Bass.Net;
 using CalleVex.UI.Common;
 using CalleVex.Common.Resources;
-using CalleVex.Brain.WindowsInformation.RegistryObject;
-using CalleVex.Common.Environments;
-using VideoPlayerMediaKit;
 
 
 

@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
 using CalleVex.Common.Data;
-using CalleVex.Common.EventArgs;
 using CalleVex.Common.Resources;
 using CalleVex.Media;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
-using CalleVex.UI.Widgets;
 using CalleVex.UI;
 using CalleVex.Widget.DLNA.View;
 using CalleVex.Widget.DLNA.Player;

@@ -1,4 +1,3 @@
-using CalleVex.Common.Msg;
 using CalleVex.Common.Resources;
 using CalleVex.UI.Controls;
 using CalleVex.Widget.DLNA.ViewModels;

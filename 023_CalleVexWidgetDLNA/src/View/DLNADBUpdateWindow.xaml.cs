@@ -11,12 +11,9 @@ using CalleVex.UI;
 using CalleVex.UI.Common;
 using CalleVex.Media;
 using CalleVex.Common;
-using CalleVex.Common.Protocol.UPnP;
 using CalleVex.UI.Controls;
 using System.ServiceProcess;
-using CalleVex.Common.Files;
 using CalleVex.Common.Resources;
-using CalleVex.UI.Manager;
 using System.Windows.Threading;
 
 namespace CalleVex.Widget.DLNA.View

@@ -6,15 +6,11 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Events;
-using CalleVex.UAC.Util;
 using CalleVex.Common.Resources;
 using System.Windows.Media.Effects;
-using CalleVex.Widget.MVC.Interfaces;
 using System.Windows.Media.Animation;
-using CalleVex.Utility;
 using CalleVex.Widget.DLNA.Player;
 using CalleVex.Widget.DLNA.ViewModels;
-using CalleVex.Widget.DLNA.Models;
 
 namespace CalleVex.Widget.DLNA.View
 {

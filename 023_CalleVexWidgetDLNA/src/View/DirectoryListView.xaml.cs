@@ -12,8 +12,6 @@ namespace CalleVex.Widget.DLNA.View
     using System.Threading;
     using System.Windows.Threading;
     using CalleVex.UI.Common;
-    using CalleVex.Widget.DLNA.Common;
-    using LinkInfo = CalleVex.Widget.DLNA.Common.UtilMessageBox.LinkInfo;
     using System.ServiceProcess;
     using System.ComponentModel.Design;
 

@@ -14,7 +14,6 @@ using System.Windows.Markup;
 using CalleVex.UI;
 using CalleVex.UI.Common;
 using CalleVex.Widget.DLNA.ViewModels;
-using CalleVex.Search;
 using CalleVex.UI.Controls;
 using System.Windows.Media.Effects;
 using CalleVex.Widget.DLNA.Util;

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using CalleVex.UI.Controls;
-using CalleVex.Widget.DLNA.Download;
 using CalleVex.Widget.DLNA.ViewModels;
 
 namespace CalleVex.Widget.DLNA.View

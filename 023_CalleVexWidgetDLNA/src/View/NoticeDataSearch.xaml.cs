@@ -4,7 +4,6 @@ namespace CalleVex.Widget.DLNA.View
     using System.Windows;
     using System.Windows.Controls;
     using CalleVex.UI.Common;
-    using CalleVex.UI.DownloadControls;
     using CalleVex.UI.Controls;
     using CalleVex.Widget.DLNA.ViewModels;
     

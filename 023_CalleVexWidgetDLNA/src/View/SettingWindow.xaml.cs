@@ -1,8 +1,6 @@
-using CalleVex.Common.Msg;
 using CalleVex.Common.Util;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
-using CalleVex.Widget.DLNA.DMS.WFD;
 using CalleVex.Widget.DLNA.ViewModels;
 using System;
 using System.IO;

@@ -15,9 +15,6 @@ using System.Windows.Threading;
 
 using CalleVex.Widget.DLNA.ViewModels;
 using CalleVex.Widget.DLNA.Util;
-using CalleVex.Widget.DLNA.service;
-using CalleVex.Widget.DLNA.Net;
-using CalleVex.Widget.DLNA.Data;
 
 using CalleVex.Media;
 using CalleVex.Common;

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows;
 using CalleVex.Common.Resources;
 using CalleVex.Common;
-using CalleVex.Common.Thumbnail;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Events;
@@ -14,7 +13,6 @@ using CalleVex.Widget.DLNA.Util;
 using CalleVex.Common.Data;
 using CalleVex.Media;
 using System.Windows.Media;
-using CalleVex.UI.Visual;
 
 namespace CalleVex.Widget.DLNA.View
 {

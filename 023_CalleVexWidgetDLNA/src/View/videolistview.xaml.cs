@@ -1,9 +1,6 @@
-using GoCloud;
 using Microsoft.Win32;
 using CalleVex.UI;
 using CalleVex.UI.Common;
-using CalleVex.Widget.DLNA.Download;
-using CalleVex.Widget.DLNA.UPnP.DIDL.DerivedDublinCore;
 using CalleVex.Widget.DLNA.ViewModels;
 using System;
 using System.Collections;

@@ -23,7 +23,6 @@ using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
-using CalleVex.UI.Resources;
 using CalleVex.Widget.DLNA.View;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Util;

@@ -1,10 +1,6 @@
 using System.ComponentModel;
-using CalleVex.Common.UI;
-using CalleVex.UAC.Util;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Events;
-using CalleVex.UI.ViewModel;
-using CalleVex.Widget.DLNA.Models;
 using System.Windows.Controls;
 using System.Windows;
 using System.IO;

@@ -9,7 +9,6 @@ using CalleVex.UI.Dialogs;
 using System.Collections;
 using System.Threading;
 using CalleVex.UI.Events;
-using CalleVex.Base;
 using CalleVex.Common;
 using System.Xml.Serialization;
 using System.Security.Principal;

@@ -4,7 +4,6 @@ namespace CalleVex.Widget.DLNA.ViewModels
     using System.Xml.Serialization;
     using System.ComponentModel;
     using System.Windows;
-    using LinkInfo = CalleVex.Widget.DLNA.Common.UtilMessageBox.LinkInfo;
 
     /// <summary>
     /// Singleton that holds the media servers found on the network.

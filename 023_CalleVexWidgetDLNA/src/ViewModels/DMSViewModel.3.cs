@@ -3,29 +3,17 @@ using System.Text;
 using System.Windows.Input;
 using CalleVex.Widget.DLNA.ViewModels;
 using Microsoft.Win32;
-using CalleVex.Widget.DLNA.Properties;
 using System.Windows.Markup;
 using System.Diagnostics;
-using CalleVex.Widget.DLNA.Browser;
 using CalleVex.Widget.DLNA.View;
-using Bass.Net;
 using CalleVex.Widget.DLNA.Player;
-using CalleVex.Model.ContextManager;
-using CalleVex.Model.MediaObject.MediaInformation;
-using CalleVex.Brain.TaskUtility;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Events;
 using CalleVex.UI.Common;
 using System.Windows;
-using Microsoft.Win32.TaskScheduler;
 using CalleVex.Common.Resources;
 using Task = System.Threading.Tasks.Task;
 using System.Windows.Controls;
-using Microsoft.Practices.Unity;
-using ADMINCMDAGENTLib;
-using CalleVex.Brain.ContextManager;
-using CalleVex.UI.Controls.Buddy.Standard;
-using VideoPlayerMediaKit;
 
 namespace CalleVex.Widget.DLNA.ViewModels
 {

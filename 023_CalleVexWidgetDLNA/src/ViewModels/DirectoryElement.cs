@@ -9,7 +9,6 @@ namespace CalleVex.Widget.DLNA.ViewModels
     using System.Windows.Data;
 
     using CalleVex.Media;
-    using CalleVex.Media.Base;
     using CalleVex.Common.Resources;
 
     using MediaType = CalleVex.Media.EMediaType;

@@ -12,9 +12,7 @@ using System.Windows.Controls;
 using System.ServiceProcess;
 
 using CalleVex.UI.Dialogs;
-using CalleVex.HotKey;
 using CalleVex.Media;
-using CalleVex.Media.MetaInfo;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Util;
 using CalleVex.UI.Events;

@@ -3,12 +3,10 @@ using System.IO;
 using System.Net.Sockets;
 using System.ServiceProcess;
 
-using CalleVex.Media.Common;
-using CalleVex.UI.Mvvm;
 using System.Threading;
 using System.Windows;
 
-using ServiceStatus = CalleVex.Widget.DLNA.DLNAManager.ServiceStatus;
+using ServiceStatus = CalleVex.Widget.DLNA.ServiceStatus;
 
 namespace CalleVex.Widget.DLNA.ViewModels
 {

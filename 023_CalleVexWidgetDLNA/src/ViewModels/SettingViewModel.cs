@@ -13,7 +13,6 @@ using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
-using CalleVex.Widget.DLNA.Common;
 using CalleVex.Widget.DLNA.Util;
 using CalleVex.Widget.DLNA.View;
 
