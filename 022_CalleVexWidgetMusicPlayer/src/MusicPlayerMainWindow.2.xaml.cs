@@ -27,7 +27,6 @@ using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
 using System.Windows.Interop;
-using CalleVex.Services.FileService;
 using DataRow = System.Data.DataRow;
 
 namespace CalleVex.Widget.MusicPlayer
@@ -181,7 +180,7 @@ namespace CalleVex.Widget.MusicPlayer
                     (WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Question,
                                                       Res.CMN_Question, Res.CTM_Delete_Selected_Files,
                                                       string.Empty, MessageBoxOption.YesNo,
-                                                      null, ref _isNotShowDeletePopupChecked, false, Res.CMN_NoQuestionLater) == MessageBoxResult.Yes))
+                                                      null, out _isNotShowDeletePopupChecked, false, Res.CMN_NoQuestionLater) == MessageBoxResult.Yes))
                 {
                     long[] nIDList = null;
                     string[] fileList = null;
@@ -222,7 +221,7 @@ namespace CalleVex.Widget.MusicPlayer
 
                     // The table is reloaded only after the modal popup has closed, so the grid
                     // reflects every deletion made in it.
-                    _dbManager.UpdateTable(DBManager._tableEnum.MUSIC_TABLE);
+                    _dbManager.UpdateTable(DBManager._tableEnum.TableMusic);
 
                     RefreshList();
 
@@ -528,7 +527,7 @@ namespace CalleVex.Widget.MusicPlayer
 
                 // Without repeat, a single failure ends the attempt instead of moving on to the
                 // next item.
-                if (_playInfo.nRepeatType == (int)MUSIC_REPEAT_TYPE.REPEAT_NONE)
+                if (_playInfo.nRepeatType == (int)_enumPlayInfo.Repeat_None)
                 {
                     break;
                 }

@@ -1,7 +1,6 @@
 // Stand-in for the Xceed WPF data grid (assembly CalleVex.Xceed.Wpf.DataGrid), which no registry
 // serves. Only the types and members the program uses are here; the grid shows its items as a
 // plain WPF list box, which keeps the selection; its rows are DataRow elements.
-using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -23,9 +22,10 @@ namespace Xceed.Wpf.DataGrid
         public Views.ViewBase View { get; set; } = new Views.TableView();
 
         /// <summary>
-        /// The grid's columns; a column that is sorted tells it by its SortDirection.
+        /// The grid's columns; a column that is sorted tells it by its SortDirection, and a column
+        /// is found by the field it shows.
         /// </summary>
-        public ObservableCollection<Column> Columns { get; } = new ObservableCollection<Column>();
+        public ColumnCollection Columns { get; } = new ColumnCollection();
 
         /// <summary>
         /// The item that has the grid's focus (the current row).

@@ -1,6 +1,6 @@
 // Stand-in for the Xceed WPF data grid (assembly CalleVex.Xceed.Wpf.DataGrid): the element of a
 // data row, the header of a group of rows and the panel of a row's cells, the column header row
-// and cell, a column and a group of rows; plain WPF elements and data.
+// and cell and a group of rows; plain WPF elements and data.
 using System.Collections.Generic;
 using System.Windows.Controls;
 
@@ -19,18 +19,6 @@ namespace Xceed.Wpf.DataGrid
 
     public class ColumnManagerCell : ContentControl
     {
-    }
-
-    public enum SortDirection
-    {
-        None,
-        Ascending,
-        Descending
-    }
-
-    public class Column
-    {
-        public SortDirection SortDirection { get; set; }
     }
 
     /// <summary>

@@ -22,6 +22,8 @@ namespace CalleVex.UI.Common
         // Names that the message viewer uses.
         MessageDataType = Contents + 1,
         // Name the video player uses for dragged files that are no folders.
-        NoFolderFile = MessageDataType + 1
+        NoFolderFile = MessageDataType + 1,
+        // Name that the podcast widget uses for dragged channels.
+        CategorieChannel = MessageDataType + 2
     }
 }

@@ -30,6 +30,8 @@ namespace CalleVex.UI.Dialogs
         Close = OK,
         // Name that the video player uses: yes and no without a cancel button.
         HiddenCancelButton = YESNO,
+        // Name that the podcast widget uses for its one-button error box.
+        Cancel = OK,
         // Names that the memo widget uses.
         // Names that the to-web dialog uses.
         OKCancle = OKCANCEL,

@@ -162,6 +162,21 @@ namespace CalleVex.UI.Events
         SchedulerWidget = Widget_Calendar,
         Calendar = Widget_Calendar,
         EzSync = DeviceStackPannel,
-        WorkSpace = ContentTransferMonitoring + 1
+        WorkSpace = ContentTransferMonitoring + 1,
+        // Names under which the podcast and music player widgets address the widget manager
+        // (easy guide, My Computer), the players, the CD burn widget, the online shop and the
+        // device list's transfers.
+        HomeThumbnail = Manager,
+        ThisWidget = Manager,
+        GLOBAL = Manager,
+        PlugInAudioPlayer = Widget_MusicPlayer,
+        PlugInVideoPlayer = Widget_VideoPlayer,
+        PlugInBurn = Widget_CDBurn,
+        CALL_FROM_OTHER_WIDGET = Widget_MusicPlayer,
+        TRANSFER_MANAGER = DeviceStackPannel,
+        Broadcasting = Widget_CDBurn,
+        MainContents = Widget_OnlineShop,
+        // The preview that the music player tells when it starts playing; nothing listens yet.
+        PreviewWidget = WorkSpace + 1
     }
 }
