@@ -494,7 +494,13 @@ namespace CalleVex.Widget.DLNA
         DAPI_NIC_ERR, // 그외 Nic관련 Error
 
 		DAPI_PLAY_RESULT,	// APP play 처리에 대한 결과값
-		DAPI_PLAY_PROGRESS	// 변경된 play progress 값
+		DAPI_PLAY_PROGRESS,	// 변경된 play progress 값
+
+        // A renderer's play state is read in the codes of the renderer's events.
+        DAPI_PLAY_STATE_STOPPED = DAPI_DMR_STOPPED,
+        DAPI_PLAY_STATE_PLAYING = DAPI_DMR_PLAYING,
+        DAPI_PLAY_STATE_TRANSITIONING = DAPI_DMR_TRANSITIONING,
+        DAPI_PLAY_STATE_PAUSED = DAPI_DMR_PAUSED_PLAYBACK
     }
 	
 	/// <summary>

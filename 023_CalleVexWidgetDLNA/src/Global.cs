@@ -70,7 +70,18 @@ namespace CalleVex.Widget.DLNA
         {
             Fit = 0,
             Half,
-            Actual
+            Actual,
+            // The 100% view is the image at its actual size.
+            Hundred = Actual
+        }
+
+        /// <summary>
+        /// The two timers of a renderer element: its status poll and its play-position poll.
+        /// </summary>
+        public enum _enumTimerIndex
+        {
+            INDEX_STATUSTIMER = 0,
+            INDEX_PLAYTIMER
         }
 
         /// <summary>

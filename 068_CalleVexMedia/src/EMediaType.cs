@@ -268,7 +268,16 @@ namespace CalleVex.Media
         EMEDIA_TYPE_UNKOWN = MT_UNKNOWN,
         MUSIC_FILE_ERROR_NO_CODEC = 0x01FF0001,
         MUSIC_STREAM_ERROR_NO_CODEC = 0x01FF0002,
-        VIDEO_FILE_CLIP_ERROR_NO_CODEC = 0x02FF0001
+        VIDEO_FILE_CLIP_ERROR_NO_CODEC = 0x02FF0001,
+        // Names that the DLNA widget (023) uses: the categories of a shared item, and an item
+        // that a renderer plays from a web address.
+        Photo = MT_PHOTO,
+        AudioItem = MT_AUDIO,
+        SOUND = MT_AUDIO,
+        MEDIATYPE_AUDIO = MT_AUDIO,
+        MEDIATYPE_IMAGE = MT_PHOTO,
+        MEDIATYPE_VIDEO = MT_VIDEO,
+        eWeb = VIDEO_FILE_CLIP_ERROR_NO_CODEC + 1
     }
     #endregion
 }

@@ -372,6 +372,14 @@ namespace CalleVex.Media
         //=========================================
         // Video retriever
         //=========================================
+        /// <summary>
+        /// Reads a video's details for display only; the file is not added to the contents manager.
+        /// </summary>
+        public bool GetVideoInfo(ref VideoInfo videoInfo)
+        {
+            return GetVideoInfo(ref videoInfo, false);
+        }
+
         public bool GetVideoInfo(ref VideoInfo videoInfo, bool addContentsManager)
         {
             // Sets the DRM and read-only fields first, then the device drive flag, then reads

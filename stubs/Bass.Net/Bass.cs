@@ -28,6 +28,7 @@ namespace Un4seen.Bass
     {
         BASS_DEFAULT = 0,
         BASS_STREAM_DECODE = 0x200000,
+        BASS_STREAM_PRESCAN = 0x20000,
     }
 
     public enum BASSStreamSystem
@@ -196,6 +197,25 @@ namespace Un4seen.Bass
         {
             Fail(BASSError.BASS_ERROR_HANDLE);
             return BASSActive.BASS_ACTIVE_STOPPED;
+        }
+
+        /// <summary>The tags of a stream; no stream is ever created here, so there are none.</summary>
+        public static string[] BASS_ChannelGetTagsID3V1(int handle)
+        {
+            Fail(BASSError.BASS_ERROR_HANDLE);
+            return null;
+        }
+
+        public static string[] BASS_ChannelGetTagsID3V2(int handle)
+        {
+            Fail(BASSError.BASS_ERROR_HANDLE);
+            return null;
+        }
+
+        public static string[] BASS_ChannelGetTagsWMA(int handle)
+        {
+            Fail(BASSError.BASS_ERROR_HANDLE);
+            return null;
         }
 
         public static bool BASS_StreamFree(int handle)

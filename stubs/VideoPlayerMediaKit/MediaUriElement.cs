@@ -64,7 +64,14 @@ namespace CalleVex.VideoPlayerLibrary.VideoPlayerMediaKit.DirectShow.Controls
 
         public event EventHandler<CalleVex.VideoPlayerLibrary.VideoPlayerMediaKit.DirectShow.MediaPlayers.MediaFailedEventArgs> MediaFailed;
 
-        public event EventHandler MediaClosed;
+        public static readonly RoutedEvent MediaClosedEvent = EventManager.RegisterRoutedEvent(
+            "MediaClosed", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(MediaUriElement));
+
+        public event RoutedEventHandler MediaClosed
+        {
+            add { AddHandler(MediaClosedEvent, value); }
+            remove { RemoveHandler(MediaClosedEvent, value); }
+        }
 
         /// <summary>Raised by a DirectShow graph that throws; WPF's player reports through MediaFailed.</summary>
         public event EventHandler MediaExceptionInvoked;
@@ -200,8 +207,7 @@ namespace CalleVex.VideoPlayerLibrary.VideoPlayerMediaKit.DirectShow.Controls
         {
             _player.Close();
             _source = null;
-            if (MediaClosed != null)
-                MediaClosed(this, EventArgs.Empty);
+            RaiseEvent(new RoutedEventArgs(MediaClosedEvent, this));
         }
 
         protected override void OnRender(DrawingContext drawingContext)

@@ -8,6 +8,7 @@ namespace CalleVex.Widget.DLNA.Player
     using System.Windows.Input;
     using System.Windows.Media.Animation;
     using CalleVex.UI.Common;
+    using CalleVex.Common.Util;
     using System.Windows.Media.Effects;
     using CalleVex.UI.Controls;
     using CalleVex.Common.Resources;

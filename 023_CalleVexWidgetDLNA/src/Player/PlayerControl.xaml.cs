@@ -9,6 +9,7 @@ using CalleVex.Widget.DLNA.Player;
 using CalleVex.Widget.DLNA;
 using System.Windows.Markup;
 using CalleVex.UI.Common;
+using CalleVex.Common.Util;
 using CalleVex.Common.Resources;
 
 

@@ -15,6 +15,7 @@ using System.Windows.Controls.Primitives;
 
 using CalleVex.Widget.DLNA.ViewModels;
 using CalleVex.UI.Common;
+using CalleVex.Common.Util;
 using CalleVex.UI.Controls;
 
 namespace CalleVex.Widget.DLNA.View

@@ -151,7 +151,7 @@ namespace CalleVex.Widget.DLNA.View
         {
             Expander exp = sender as Expander;
             TreeView tv = exp.Content as TreeView;
-            ToggleButton tb = CalleVex.UI.Common.VisualTreeSearch.GetDescendantByType(exp, typeof(System.Windows.Controls.Primitives.ToggleButton)) as ToggleButton;
+            ToggleButton tb = CalleVex.Common.Util.VisualTreeSearch.GetDescendantByType(exp, typeof(System.Windows.Controls.Primitives.ToggleButton)) as ToggleButton;
             if (tv != null)
             {
                 if (!tv.HasItems)
@@ -684,7 +684,7 @@ namespace CalleVex.Widget.DLNA.View
 
                                 if (lbItem != null)
                                 {
-                                    Expander exp = CalleVex.UI.Common.VisualTreeSearch.GetDescendantByType(lbItem,
+                                    Expander exp = CalleVex.Common.Util.VisualTreeSearch.GetDescendantByType(lbItem,
                                         typeof(Expander)) as Expander;
                                     if (exp != null)
                                     {
@@ -702,7 +702,7 @@ namespace CalleVex.Widget.DLNA.View
 
                             if (System.Windows.Input.Mouse.DirectlyOver as UIElement != null)
                             {
-                                Global.DMSItem = CalleVex.UI.Common.VisualTreeSearch.FindParentControlOfType((System.Windows.Input.Mouse.DirectlyOver as UIElement), typeof(TreeViewItem)) as TreeViewItem;
+                                Global.DMSItem = CalleVex.Common.Util.VisualTreeSearch.FindParentControlOfType((System.Windows.Input.Mouse.DirectlyOver as UIElement), typeof(TreeViewItem)) as TreeViewItem;
                             }
                             // A server that is still loading shows a notice. Its folder contents
                             // are still requested below.

@@ -12,6 +12,7 @@ namespace CalleVex.Widget.DLNA.View
     using System.Threading;
     using System.Windows.Threading;
     using CalleVex.UI.Common;
+    using CalleVex.Common.Util;
     using System.ServiceProcess;
     using System.ComponentModel.Design;
 

@@ -13,6 +13,7 @@ using Microsoft.Win32;
 using System.Windows.Markup;
 using CalleVex.UI;
 using CalleVex.UI.Common;
+using CalleVex.Common.Util;
 using CalleVex.Widget.DLNA.ViewModels;
 using CalleVex.UI.Controls;
 using System.Windows.Media.Effects;

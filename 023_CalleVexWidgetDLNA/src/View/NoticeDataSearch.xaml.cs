@@ -4,6 +4,7 @@ namespace CalleVex.Widget.DLNA.View
     using System.Windows;
     using System.Windows.Controls;
     using CalleVex.UI.Common;
+    using CalleVex.Common.Util;
     using CalleVex.UI.Controls;
     using CalleVex.Widget.DLNA.ViewModels;
     

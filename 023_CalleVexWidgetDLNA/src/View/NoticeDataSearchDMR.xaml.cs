@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using CalleVex.UI.Common;
+using CalleVex.Common.Util;
 using CalleVex.Widget.DLNA.ViewModels;
 
 

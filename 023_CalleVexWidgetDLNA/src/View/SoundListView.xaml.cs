@@ -62,7 +62,7 @@ namespace CalleVex.Widget.DLNA.View
             if ( null == (dobj as SoundListView).LV_FILE ) return;
             if ( !(dobj as SoundListView).IsIconView ) return;
 
-            ScrollViewer lsvScroll = CalleVex.UI.Common.VisualTreeSearch.GetDescendantByType((dobj as SoundListView).LV_FILE, typeof(ScrollViewer)) as ScrollViewer;
+            ScrollViewer lsvScroll = CalleVex.Common.Util.VisualTreeSearch.GetDescendantByType((dobj as SoundListView).LV_FILE, typeof(ScrollViewer)) as ScrollViewer;
             if ( null == lsvScroll ) return;
             if ( (Visibility)e.NewValue == Visibility.Visible )
             {
@@ -146,7 +146,7 @@ namespace CalleVex.Widget.DLNA.View
 
         private void LV_FILE_PreviewMouseRightButtonUp(object sender, MouseButtonEventArgs e)
         {
-            ScrollBar receiveSB = CalleVex.UI.Common.VisualTreeSearch.FindParentControlOfType(System.Windows.Input.Mouse.DirectlyOver as DependencyObject, typeof(ScrollBar)) as ScrollBar;
+            ScrollBar receiveSB = CalleVex.Common.Util.VisualTreeSearch.FindParentControlOfType(System.Windows.Input.Mouse.DirectlyOver as DependencyObject, typeof(ScrollBar)) as ScrollBar;
             if (receiveSB != null)
             {
                 // While a scroll bar's menu was opened through this view, a right-button release
@@ -161,7 +161,7 @@ namespace CalleVex.Widget.DLNA.View
 
         private void LV_FILE_ContextMenuOpening(object sender, ContextMenuEventArgs e)
         {
-            ScrollBar receiveSB = CalleVex.UI.Common.VisualTreeSearch.FindParentControlOfType(System.Windows.Input.Mouse.DirectlyOver as DependencyObject, typeof(ScrollBar)) as ScrollBar;
+            ScrollBar receiveSB = CalleVex.Common.Util.VisualTreeSearch.FindParentControlOfType(System.Windows.Input.Mouse.DirectlyOver as DependencyObject, typeof(ScrollBar)) as ScrollBar;
             if (receiveSB != null)
             {
                 // A scroll bar without its own menu suppresses the list's context menu there.

@@ -1,6 +1,7 @@
 using Microsoft.Win32;
 using CalleVex.UI;
 using CalleVex.UI.Common;
+using CalleVex.Common.Util;
 using CalleVex.Widget.DLNA.ViewModels;
 using System;
 using System.Collections;

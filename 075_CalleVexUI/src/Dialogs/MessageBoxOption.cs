@@ -37,6 +37,11 @@ namespace CalleVex.UI.Dialogs
         OKCancle = OKCANCEL,
         // Names that the memo widget uses.
         // Names that the calendar (089) uses.
-        Confirm = OK
+        Confirm = OK,
+        // Names that the DLNA widget (023) uses for its one-button boxes.
+        OkOnly = OK,
+        OkOption = OK,
+        OnlyConfirm = OK,
+        NONE = OK
     }
 }

@@ -79,7 +79,10 @@ namespace CalleVex.UI.Dialogs
             Notification = NORMAL,
             OK = NORMAL,
             // Name that the podcast widget uses for its yes/no question.
-            IndeterminateProgress = CONFIRM
+            IndeterminateProgress = CONFIRM,
+            // Names that the DLNA widget (023) uses.
+            Notify = NORMAL,
+            SimpleQuestion = QUESTION
         };
         #endregion
 

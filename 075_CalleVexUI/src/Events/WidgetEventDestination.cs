@@ -177,6 +177,8 @@ namespace CalleVex.UI.Events
         Broadcasting = Widget_CDBurn,
         MainContents = Widget_OnlineShop,
         // The preview that the music player tells when it starts playing; nothing listens yet.
-        PreviewWidget = WorkSpace + 1
+        PreviewWidget = WorkSpace + 1,
+        // Name under which the DLNA widget (023) addresses the program that hosts it.
+        HOST = MainStage
     }
 }

@@ -333,6 +333,8 @@ namespace CalleVex.UI.Events
         // and its note that it started playing.
         APPEND_MUSIC = BackupRestore + 1,
         STOP_MUSIC,
-        Play
+        Play,
+        // The DLNA widget's (023) note that its folder picker pops up again.
+        FolderSelectWindowPopUp = Play + 1
     }
 }

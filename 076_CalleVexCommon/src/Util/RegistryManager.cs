@@ -725,5 +725,40 @@ namespace CalleVex.Common.Util
         /// </summary>
         public static bool IsSettingRegistryUsed() { return GetFlag("", "SettingRegistryUsed", false); }
         public static void SetSettingRegistryUsed(bool value) { SetFlag("", "SettingRegistryUsed", value); }
+
+        /// <summary>
+        /// The DLNA widget's values under its own key <paramref name="section"/>: whether its first-run
+        /// wizard is done, its default folders and server name, and whether its services run.
+        /// </summary>
+        public static bool IsDLNAWizardCompleted(string section) { return GetFlag(section, "DLNA_Wizard", false); }
+
+        public static void SetDLNAWizardCompleted(bool isCompleted, string section)
+        {
+            SetValueEx(section, "DLNA_Wizard", isCompleted ? 1 : 0, RegistryValueKind.DWord);
+            CallRegistryChanged();
+        }
+
+        public static string GetDLNADefaultFolder(string section, string type) { return GetData(section, type); }
+
+        public static void SetDLNADefaultFolder(string section, string type, string name)
+        {
+            SetValue(section, type, name);
+            CallRegistryChanged();
+        }
+
+        /// <summary>
+        /// Whether the service <paramref name="type"/> is on; <paramref name="defaultValue"/> (non-zero for on)
+        /// when it was never set.
+        /// </summary>
+        public static bool GetDLNAState(string section, string type, object defaultValue)
+        {
+            return GetFlag(section, type, Convert.ToInt32(defaultValue) != 0);
+        }
+
+        public static void SetDLNAState(string section, string type, bool state)
+        {
+            SetValueEx(section, type, state ? 1 : 0, RegistryValueKind.DWord);
+            CallRegistryChanged();
+        }
     }
 }
