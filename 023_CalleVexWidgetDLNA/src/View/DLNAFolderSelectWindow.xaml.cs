@@ -9,6 +9,7 @@ using System.IO;
 using CalleVex.Common;
 
 using CalleVex.UI.Controls;
+using CalleVex.UI.Common;
 
 using CalleVex.UI.Dialogs;
 

@@ -3,6 +3,7 @@ namespace CalleVex.Widget.DLNA.View
     using System.Windows.Controls;
     using System.IO;
     using CalleVex.UI.Controls;
+    using CalleVex.UI.Common;
     using System.Windows.Media.Imaging;
     using System;
 
