@@ -12,6 +12,7 @@ using System.Windows.Threading;
 
 using CalleVex.Media;
 
+using CalleVex.UAC;
 using System.Security.Principal;
 
 using CalleVex.Common.Resources;

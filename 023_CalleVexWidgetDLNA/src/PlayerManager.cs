@@ -8,6 +8,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
+using CalleVex.UAC;
 using CalleVex.Common.Resources;
 using CalleVex.UI.Events;
 using CalleVex.Widget.DLNA.ViewModels;
