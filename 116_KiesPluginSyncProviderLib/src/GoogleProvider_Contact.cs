@@ -16,7 +16,6 @@ using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Phonebook;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
 
-using Kies.Common.Util.Log;
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
 using Kies.Interface.Device;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
@@ -26,8 +25,9 @@ using Google.GData.Contacts;
 using Google.GData.Extensions;
 using Google.GData.Client;
 using System.Net.Mail;
-using Kies.Plugin.GoogleSyncHelperLib;
 using E = Google.GData.Extensions;
+using PhoneNumber = Google.GData.Extensions.PhoneNumber;
+using Name = Google.GData.Extensions.Name;
 using Organization = Kies.Common.DeviceServiceLib.DeviceDataService.Data.Organization;
 
 namespace Kies.Plugin.SyncProviderLib

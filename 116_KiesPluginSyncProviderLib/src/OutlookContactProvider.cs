@@ -19,16 +19,12 @@ using Outlook = Microsoft.Office.Interop.Outlook;
 
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
 
-using Util = Kies.Common.DeviceServiceLib.Interface.Util;
 
-using Kies.Plugin.SyncProviderLib.Data;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 using Device = Kies.Interface.Device;
-using DA = Kies.Common.DeviceServiceLib.Interface.DataAccess;
 
 using DeviceDataService = Kies.Common.DeviceServiceLib.DeviceDataService;
 
-using LocalStorageLib = Interop.NKTWABLib;
 
 using Kies.Locale.Resources;
 
@@ -36,7 +32,7 @@ using Kies.Locale.Resources;
 
 namespace Kies.Plugin.SyncProviderLib
 {
-    public class OutlookContactProvider : OutlookProvider
+    public partial class OutlookContactProvider : OutlookProvider
     {
         private DeviceDataService.Phonebook.PhonebookProfile _pbProfile;
         protected RedemptionControl _rc;
@@ -89,7 +85,7 @@ namespace Kies.Plugin.SyncProviderLib
             }
 
             Device.IDeviceInfo parent = connection == null ? null : connection.Parent;
-            _pbProfile = new DeviceDataService.Phonebook.PhonebookProfile(_deviceProfile, null, DeviceDataService.SIMType.NONE, _deviceProfileForDevice, parent, null);
+            _pbProfile = new DeviceDataService.Phonebook.PhonebookProfile(_deviceProfile, null, SIMType.NONE, _deviceProfileForDevice, parent, null);
             
             // The phonebook profile is built before this check, so the null device profile is
             // passed to it before the exception is thrown.
@@ -201,7 +197,7 @@ namespace Kies.Plugin.SyncProviderLib
             if (iSequence == 1)
             {
                 string OSVersion = _helper.getOSVersion();
-                int OS_type = _helper.getOutlook2010Bitness();
+                string OS_type = _helper.getOutlook2010Bitness();
                 DebugPrint($"_sOutlookVersion={_sOutlookVersion}, _helper.getOSVersion()={OSVersion}, _lastSyncedDate={_lastSyncedDate.ToString("yyyy-MM-dd HH:mm")}, _tickCount={_tickCount}", SYNC_TYPE.Outlook_Contact);
 
                 IsUseRedemption = isUseRedemption();

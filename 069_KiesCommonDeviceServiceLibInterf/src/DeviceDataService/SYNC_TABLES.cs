@@ -28,6 +28,32 @@ namespace Kies.Common.DeviceServiceLib.Interface.DeviceDataService
 
         SYNCTB_SCHEDULE_GROUP = 20,
         SYNCTB_TASK_GROUP = 21,
+        // Names that the sync providers (116) use.
+        PHONEBOOK = SYNCTB_PHONEBOOK,
+        CONTACT = SYNCTB_PHONEBOOK,
+        eSYNCTABLE_PIM_CONTACT = SYNCTB_PHONEBOOK,
+        PB_GROUP = SYNCTB_GROUP,
+        GROUP = SYNCTB_GROUP,
+        Group = SYNCTB_GROUP,
+        PHONEBOOK_GROUPS = SYNCTB_GROUP,
+        GROUP_MEMBERS = SYNCTB_GROUP_JOIN,
+        CALENDAR = SYNCTB_SCHEDULE,
+        CALENDAR_EVENT = SYNCTB_SCHEDULE,
+        eSYNCTABLE_PIM_SCHEDULE = SYNCTB_SCHEDULE,
+        CALENDAR_GROUP = SYNCTB_SCHEDULE_GROUP,
+        CAL_GROUP = SYNCTB_SCHEDULE_GROUP,
+        CalendarGroup = SYNCTB_SCHEDULE_GROUP,
+        CATEGORY = SYNCTB_SCHEDULE_GROUP,
+        eSYNCTABLE_PIM_CATEGORY = SYNCTB_SCHEDULE_GROUP,
+        TASK_GROUP = SYNCTB_TASK_GROUP,
+        TODOGROUP = SYNCTB_TASK_GROUP,
+        TaskGroup = SYNCTB_TASK_GROUP,
+        MEMO = SYNCTB_MEMO,
+        MEMOS = SYNCTB_MEMO,
+        // Names that the Google contacts provider (116) uses.
+        Contact = SYNCTB_PHONEBOOK,
+        // Names that the Yahoo contacts provider (116) uses.
+        WORK_CALENDER = SYNCTB_GROUP
     }
 
 }

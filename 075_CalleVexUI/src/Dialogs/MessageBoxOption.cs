@@ -38,6 +38,12 @@ namespace CalleVex.UI.Dialogs
         // Names that the memo widget uses.
         // Names that the calendar (089) uses.
         Confirm = OK,
+        // Names that the phone book widget uses.
+        Default = OK,
+        Yes = OK,
+        CloseOnly = OK,
+        YesAndNo = YESNO,
+        YesNoAndCancel = YESNOCANCEL,
         // Names that the DLNA widget (023) uses for its one-button boxes.
         OkOnly = OK,
         OkOption = OK,

@@ -37,6 +37,14 @@ namespace Kies.Interface.Device
         IS_BnR = 0x40,
         DISABLE_WRITE_CRM_LOG = 0x80,
         BASE_FLAG = (IS_SHOW_FAIL_MESSAGEBOX | IS_SHOW_CODEC_INSTALL),
+        // Names that the device service (104) uses.
+        UseTaskProvider = USE_TASK_PROVIDER,
+        ShowFailMsgBox = IS_SHOW_FAIL_MESSAGEBOX,
+        IsShowCodecInstall = IS_SHOW_CODEC_INSTALL,
+        IsMDGCalled = IS_MDG,
+        UseJobQueue = USE_JOB_QUEUE,
+        IsBnRCalled = IS_BnR,
+        DisableCRMLog = DISABLE_WRITE_CRM_LOG,
     }
     
     /// <summary>
@@ -75,6 +83,26 @@ namespace Kies.Interface.Device
         SkipMediaScan = 0x80000,
         Overwrite = 0x100000,
         CreateFolder = 0x200000,
+        // Names that the device service (104) uses.
+        UseTaskProvider = USE_TASK_PROVIDER,
+        ShowFailMsgBox = IS_SHOW_FAIL_MESSAGEBOX,
+        IsShowCodecInstall = IS_SHOW_CODEC_INSTALL,
+        IsBnRCalled = IS_BnR,
+        UseJobQueue = USE_JOB_QUEUE,
+        DisableCRMLog = DISABLE_WRITE_CRM_LOG,
+        DisableFileVisibility = INVISIBILITY_PLUGIN,
+        IsTempAvailVideoConvertOption = CONVERT_VIDEO_FILE,
+        IgnoreDuplication = unchecked((int)0x80000000),
+        // Names that the sync providers (116) use.
+        RenameIfExist = 0x400000,
+        TRANSFER_DEVICE_FLAG_COPY_CHECK = 0x800000,
+        TRANSFER_DEVICE_FLAG_GROUP = 0x1000000,
+        TRANSFER_DEVICE_FLAG_IGNORE_SLACKSPACE = 0x2000000,
+        TRANSFER_DEVICE_FLAG_TO_DEVICE = 0x4000000,
+        TransferFileByFile = 0x8000000,
+        TransferToSpecificFolder = 0x10000000,
+        transferdevice_keepalbum = 0x20000000,
+        transferdevice_keepyear = 0x40000000
     }
 
     /// <summary>
@@ -100,6 +128,19 @@ namespace Kies.Interface.Device
         FLAG_RENAME = 0x200,
         // Names that the device data service (024/107) uses.
         None = NONE,
+        // Names that the device service (104) uses.
+        EXCLUDE_TASKPROVIDER = 0x400,
+        FORCE_SKIP = 0x800,
+        TRANSFER_FORCE_2LEVEL = 0x1000,
+        TRANSFER_FORCE_ADDTOPCLIB = 0x2000,
+        TRANSFER_FORCE_ADDTOPCLIB_ONLY = 0x4000,
+        TRANSFER_FORCE_EXECUTE_ADDTOPCLIB = 0x8000,
+        TRANSFER_MUSICPLAYER = 0x10000,
+        TRANSFER_ONLY = 0x20000,
+        TRANSFER_ONLY_DUPLCATE_DECISION = 0x40000,
+        // Names that the sync providers (116) use.
+        TransferPC_Podcast = 0x80000,
+        TRANSFER_PC_FLAG_IGNORE_RENAME_FOR_PHOTOBACKUP = 0x100000
     }
 
     public enum TransferSender
@@ -123,6 +164,9 @@ namespace Kies.Interface.Device
         HomeMode = Home,
         BusinessMode = Business,
         NormalMode = None,
+        // Names that the sync providers (116) use.
+        Basic = NormalMode,
+        NORMAL = NormalMode
     }
 
     public enum UserFileOverwriteDialog
