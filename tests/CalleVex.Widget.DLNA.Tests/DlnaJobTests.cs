@@ -11,9 +11,9 @@ using Xunit;
 namespace CalleVex.Widget.DLNA.Tests
 {
     // The DLNA widget's jobs that run without WPF: asking the local media server service (UDP on
-    // 127.0.0.1) for its name, and the widget's registry settings. The DIDL reader and the
-    // downloaders log through Global, whose static fields hold WPF controls, so they cannot run
-    // under Mono.
+    // 127.0.0.1) for its name, the command object made for each device event, and the widget's
+    // registry settings. The DIDL reader and the downloaders log through Global on their working
+    // paths, and Global's static fields hold WPF controls, so they cannot run under Mono.
     public class DlnaJobTests
     {
         static DlnaJobTests()
@@ -95,6 +95,18 @@ namespace CalleVex.Widget.DLNA.Tests
                 Assert.Equal(13, askedCommand);
                 Assert.Equal("Living room PC", serverName);
             }
+        }
+
+        [Fact]
+        public void EachDeviceEventGetsItsCommand()
+        {
+            Assert.IsType<CalleVex.Widget.DLNA.DMC.DmcDMSAddedMsgExe>(CalleVex.Widget.DLNA.DMC.IDmcMsgExe.Create((int)dapi_event_t.DAPI_DMS_ADDED));
+            Assert.IsType<CalleVex.Widget.DLNA.DMC.DmcDMRPausedPlaybackMsgExe>(CalleVex.Widget.DLNA.DMC.IDmcMsgExe.Create((int)dapi_event_t.DAPI_DMR_PAUSED_PLAYBACK));
+            Assert.IsType<CalleVex.Widget.DLNA.DMC.DmcUploadFailedMsgExe>(CalleVex.Widget.DLNA.DMC.IDmcMsgExe.Create((int)dapi_event_t.DAPI_UPLOAD_FAILED));
+            // Events with no command of their own, and codes outside the list, get the one that
+            // does nothing.
+            Assert.IsType<CalleVex.Widget.DLNA.DMC.DmcUnknownMsgExe>(CalleVex.Widget.DLNA.DMC.IDmcMsgExe.Create((int)dapi_event_t.DAPI_NIC_CHANGED));
+            Assert.IsType<CalleVex.Widget.DLNA.DMC.DmcUnknownMsgExe>(CalleVex.Widget.DLNA.DMC.IDmcMsgExe.Create(999));
         }
 
         [Fact]
