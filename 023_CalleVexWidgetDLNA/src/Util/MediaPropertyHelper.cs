@@ -13,7 +13,7 @@ using System.Collections;
 using System.Windows;
 using System.Windows.Controls;
 using CalleVex.Common.VideoConverter;
-using VideoInfoWindow = CalleVex.Widget.DLNA.View.VideoInfoWindow;
+using VideoInfoWindow = CalleVex.UI.Dialogs.VideoInfoWindow;
 
 namespace CalleVex.Widget.DLNA.Util
 {

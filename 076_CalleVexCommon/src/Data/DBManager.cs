@@ -137,9 +137,6 @@ namespace CalleVex.Common.Data
             // are also read.
             VIDEO = TableVideo,
             PlayListResource = TableVideo,
-            // Name that the DLNA widget's video properties use for the table a video's details
-            // were written to.
-            Media = TableVideo,
         }
 
         /// <summary>
