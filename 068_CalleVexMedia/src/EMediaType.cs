@@ -296,7 +296,15 @@ namespace CalleVex.Media
         EMEDIATYPE_DOC = MT_OFFICE_DOC,
         EMEDIATYPE_DOCX = MT_OFFICE_DOCX,
         EMEDIATYPE_CONTACT_VCF = MT_PHONE_VCF,
-        EMEDIATYPE_CONTACT_VCF_OUTLOOK = 0x08000004
+        EMEDIATYPE_CONTACT_VCF_OUTLOOK = 0x08000004,
+        // Names that the DLNA widget (023) uses: the categories of a shared item, and an item
+        // that a renderer plays from a web address.
+        AudioItem = MT_AUDIO,
+        SOUND = MT_AUDIO,
+        MEDIATYPE_AUDIO = MT_AUDIO,
+        MEDIATYPE_IMAGE = MT_PHOTO,
+        MEDIATYPE_VIDEO = MT_VIDEO,
+        eWeb = VIDEO_FILE_CLIP_ERROR_NO_CODEC + 1
     }
     #endregion
 }

@@ -4,6 +4,7 @@
 using System;
 using System.Windows;
 using System.Windows.Media;
+using CalleVex.VideoPlayerLibrary.VideoPlayerMediaKit.DirectShow.MediaPlayers;
 
 namespace CalleVex.VideoPlayerLibrary.VideoPlayerMediaKit.DirectShow.Controls
 {
@@ -17,6 +18,16 @@ namespace CalleVex.VideoPlayerLibrary.VideoPlayerMediaKit.DirectShow.Controls
 
         private readonly MediaPlayer _player = new MediaPlayer();
         private Uri _source;
+        private MediaUriPlayer _customPlayer;
+
+        /// <summary>
+        /// A subclass hands in its own player here; null keeps WPF's player. A player it hands in
+        /// opens the sources and reports back through this element's events.
+        /// </summary>
+        protected virtual MediaPlayerBase OnRequestMediaPlayer()
+        {
+            return null;
+        }
 
         public static readonly RoutedEvent MediaInitializedEvent = EventManager.RegisterRoutedEvent(
             "MediaInitialized", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(MediaUriElement));
@@ -53,7 +64,14 @@ namespace CalleVex.VideoPlayerLibrary.VideoPlayerMediaKit.DirectShow.Controls
 
         public event EventHandler<CalleVex.VideoPlayerLibrary.VideoPlayerMediaKit.DirectShow.MediaPlayers.MediaFailedEventArgs> MediaFailed;
 
-        public event EventHandler MediaClosed;
+        public static readonly RoutedEvent MediaClosedEvent = EventManager.RegisterRoutedEvent(
+            "MediaClosed", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(MediaUriElement));
+
+        public event RoutedEventHandler MediaClosed
+        {
+            add { AddHandler(MediaClosedEvent, value); }
+            remove { RemoveHandler(MediaClosedEvent, value); }
+        }
 
         /// <summary>Raised by a DirectShow graph that throws; WPF's player reports through MediaFailed.</summary>
         public event EventHandler MediaExceptionInvoked;
@@ -107,7 +125,21 @@ namespace CalleVex.VideoPlayerLibrary.VideoPlayerMediaKit.DirectShow.Controls
             set
             {
                 _source = value;
-                if (value != null)
+                if (value != null && _customPlayer == null)
+                {
+                    _customPlayer = OnRequestMediaPlayer() as MediaUriPlayer;
+                    if (_customPlayer != null)
+                    {
+                        _customPlayer.MediaOpened += delegate { Dispatcher.BeginInvoke((Action)delegate { RaiseEvent(new RoutedEventArgs(MediaOpenedEvent, this)); }); };
+                        _customPlayer.MediaFailed += delegate(object sender, MediaFailedEventArgs e) { Dispatcher.BeginInvoke((Action)delegate { if (MediaFailed != null) MediaFailed(this, e); }); };
+                    }
+                }
+                if (value != null && _customPlayer != null)
+                {
+                    _customPlayer.Source = value;
+                    RaiseEvent(new RoutedEventArgs(MediaInitializedEvent, this));
+                }
+                else if (value != null)
                 {
                     _player.Open(value);
                     RaiseEvent(new RoutedEventArgs(MediaInitializedEvent, this));
@@ -175,8 +207,7 @@ namespace CalleVex.VideoPlayerLibrary.VideoPlayerMediaKit.DirectShow.Controls
         {
             _player.Close();
             _source = null;
-            if (MediaClosed != null)
-                MediaClosed(this, EventArgs.Empty);
+            RaiseEvent(new RoutedEventArgs(MediaClosedEvent, this));
         }
 
         protected override void OnRender(DrawingContext drawingContext)

@@ -48,6 +48,11 @@ namespace CalleVex.UI.Dialogs
         Error = OK,
         No = OK,
         // Name that the main stage (092) uses for a yes/no question.
-        Two_Button = YESNO
+        Two_Button = YESNO,
+        // Names that the DLNA widget (023) uses for its one-button boxes.
+        OkOnly = OK,
+        OkOption = OK,
+        OnlyConfirm = OK,
+        NONE = OK
     }
 }

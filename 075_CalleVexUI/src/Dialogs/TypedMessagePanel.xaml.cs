@@ -84,7 +84,10 @@ namespace CalleVex.UI.Dialogs
             DotNETError = ERROR,
             DotNETQustion = QUESTION,
             // Name that the podcast widget uses for its yes/no question.
-            IndeterminateProgress = CONFIRM
+            IndeterminateProgress = CONFIRM,
+            // Names that the DLNA widget (023) uses.
+            Notify = NORMAL,
+            SimpleQuestion = QUESTION
         };
         #endregion
 

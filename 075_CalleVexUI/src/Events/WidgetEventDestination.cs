@@ -224,6 +224,8 @@ namespace CalleVex.UI.Events
         FullPopup = Self + 8,
         ToWidget = Self + 9,
         DeviceUploader = Self + 10,
-        InnerWidgetManager = Self + 11
+        InnerWidgetManager = Self + 11,
+        // Name under which the DLNA widget (023) addresses the program that hosts it.
+        HOST = MainStage
     }
 }

@@ -433,6 +433,8 @@ namespace CalleVex.UI.Events
         FirmwareUpdateBackupPhonebook = ClickedAlbumList + 20,
         DownloadContent = ClickedAlbumList + 21,
         ShowFirmEmergencyNotify = ClickedAlbumList + 22,
-        WidgetTransferProcessing = ClickedAlbumList + 23
+        WidgetTransferProcessing = ClickedAlbumList + 23,
+        // The DLNA widget's (023) note that its folder picker pops up again.
+        FolderSelectWindowPopUp = ClickedAlbumList + 24
     }
 }
