@@ -6,18 +6,6 @@ using CalleVex.Common.Util;
 
 namespace CalleVex.Widget.ContentsManager
 {
-    #region Delegate
-    /// <summary>
-    /// Callback signatures raised from the worker thread. Handlers run on that thread, not on the
-    /// UI thread.
-    /// </summary>
-    internal delegate void LoadAMGTrackBaseCompleteEventHandler(ArrayList musicInfoList);
-    internal delegate void LoadAMGAlbumBaseCompleteEventHandler(ArrayList musicInfoList, ArrayList notFindList, ArrayList albumInfoList);
-    internal delegate void LoadAMGProgressChangeEventHandler(int current, int total, string filename, string msg);
-    internal delegate void LoadImageCompleteEventHandler(byte[] imgBuffer);
-    internal delegate void LoadAMGUpdatePlaylistEventHandler(MusicInfo info);
-    #endregion
-
     /// <summary>
     /// Description : AMGData를 확인하기 위한 쓰레드
     /// Date        : 2011-07-19

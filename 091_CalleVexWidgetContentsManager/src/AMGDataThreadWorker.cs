@@ -3,10 +3,8 @@ using System.IO;
 using System.Collections;
 using CalleVex.Common.Data;
 using CalleVex.Media;
-using CalleVex.Column.FileServiceImpl;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Util;
-using CalleVex.Common.Interfaces.AMG;
 
 namespace CalleVex.Widget.ContentsManager
 {

@@ -10,7 +10,7 @@ using CalleVex.Media;
 using CalleVex.Common.Util;
 using CalleVex.Common.Resources;
 using CalleVex.UI.Dialogs;
-using CalleVex.UI.Dialogs.TypedMessagePanel;
+using static CalleVex.UI.Dialogs.TypedMessagePanel;
 
 namespace CalleVex.Widget.ContentsManager
 {

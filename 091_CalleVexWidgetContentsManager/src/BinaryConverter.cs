@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Windows.Media.Imaging;
 using System.Windows.Data;
-using CalleVex.UI.Resources.Contents;
 using CalleVex.Media.DRM;
 using CalleVex.Media;
 

@@ -9,7 +9,6 @@ using CalleVex.Common.Resources;
 using System.Printing;
 using System.Data.OleDb;
 using System.Windows.Threading;
-using CalleVex.UI.UserControls.Popup;
 using System.Windows.Controls;
 using System.ComponentModel;
 using CalleVex.Media;

@@ -30,7 +30,6 @@ using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
-using CalleVex.UI.Utils;
 using CalleVex.Network.ToWeb;
 
 using CalleVex.Media;

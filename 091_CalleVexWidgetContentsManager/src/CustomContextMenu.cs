@@ -12,7 +12,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
-using CalleVex.Control.AlbumDetail;
 using CalleVex.Media;
 using CalleVex.UI.Events;
 using CalleVex.Common;
@@ -21,14 +20,9 @@ using CalleVex.Common.Interfaces;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Util;
-using CalleVex.Widget.TagManager.Events;
 
 using Xceed.Wpf.DataGrid;
 using Xceed.Wpf.DataGrid.Views;
-using Xceed.Wpf.DataGrid.Settings;
-using Xceed.Wpf.DataGrid.Export;
-using CalleVex.Common.Managers;
-using CalleVex.Services.FileServices;
 
 namespace CalleVex.Widget.ContentsManager
 {

@@ -6,7 +6,6 @@ using System.Collections.ObjectModel;
 using System.Data;
 using CalleVex.UI;
 using CalleVex.UI.Common;
-using CalleVex.UI.ModelBinding;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;

@@ -13,7 +13,6 @@ namespace CalleVex.Widget.ContentsManager
 	using System.Data;
 
 	using CalleVex.Common.Data;
-	using CalleVex.Widget.ContentsManager.PhotoEx.PhotoHelperEx.AchieveData;
 
 	/// <summary>
 	/// Watches folders and keeps the media tables in step with them: new files are added once they

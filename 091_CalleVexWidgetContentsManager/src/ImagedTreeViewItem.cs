@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using CalleVex.Utility.FileSystem;
 
 namespace CalleVex.Widget.ContentsManager
 {

@@ -1,11 +1,9 @@
 using System.Windows;
 using System.Windows.Controls;
 using CalleVex.Common;
-using CalleVex.Common.DB;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Common;
 using CalleVex.UI.Events;
-using CalleVex.UI.Themes;
 using CalleVex.Common.Resources;
 using System.Drawing.Imaging;
 

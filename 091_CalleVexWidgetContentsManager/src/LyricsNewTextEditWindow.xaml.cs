@@ -8,16 +8,12 @@ using System.Windows.Media.Animation;
 using CalleVex.UI;
 using CalleVex.Common.Util;
 using CalleVex.Common.Data;
-using CalleVex.UI.Play;
 using CalleVex.UI.Controls;
 using System.Data;
 using CalleVex.Media.MetaData;
-using CalleVex.MediaPlayer;
-using CalleVex.Widget.UI.VolumeDownControl;
 using CalleVex.UI.Events;
 using CalleVex.UI.Dialogs;
 using CalleVex.Common.Resources;
-using CalleVex.Common.Data.Config;
 
 namespace CalleVex.Widget.ContentsManager
 {

@@ -12,16 +12,12 @@ using System.Runtime.InteropServices;
 using CalleVex.Media.MetaData;
 using CalleVex.UI;
 using CalleVex.Common.Data;
-using CalleVex.MediaPlayer;
 using CalleVex.Common.Util;
-using CalleVex.Widget.UI.VolumeDownControl;
 using CalleVex.UI.Controls;
-using CalleVex.Xceed.Wpf.DataGrid;
 using CalleVex.UI.Events;
 using CalleVex.UI.Dialogs;
 using CalleVex.Common.Resources;
 using CalleVex.Common;
-using CalleVex.Common.Data.Config;
 
 
 namespace CalleVex.Widget.ContentsManager

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Data;
 using System.Windows;
 using System.Windows.Media.Imaging;
-using CalleVex.UI.Resources.Contents;
 using CalleVex.Media.DRM;
 
 namespace CalleVex.Widget.ContentsManager

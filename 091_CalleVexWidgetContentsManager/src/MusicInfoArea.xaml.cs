@@ -10,17 +10,11 @@ using System.Windows.Media.Imaging;
 using System.Data;
 
 using CalleVex.UI;
-using CalleVex.UI.Elements;
-using CalleVex.Common.Media;
 using CalleVex.Common.Util;
-using CalleVex.Media.Network;
 using CalleVex.Common.Data;
 using CalleVex.Common;
 using CalleVex.Common.Resources;
 
-using CalleVex.Services.Data;
-using CalleVex.Services.BgMessageExchange;
-using CalleVex.Services.Message;
 
 namespace CalleVex.Widget.ContentsManager
 {

@@ -1,5 +1,4 @@
 using System.Windows.Input;
-using CalleVex.Common.UI;
 
 namespace CalleVex.Widget.ContentsManager
 {

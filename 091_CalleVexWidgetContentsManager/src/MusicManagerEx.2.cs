@@ -21,11 +21,8 @@ namespace CalleVex.Widget.ContentsManager
 
     using CalleVex.Media;
     using CalleVex.Common;
-    using CalleVex.Common.Converters;
     using CalleVex.Common.Data;
     using CalleVex.Common.Resources;
-    using CalleVex.Services.MediaDB;
-    using CalleVex.Services.RADIUSServerService;
     using CalleVex.UI;
     using CalleVex.UI.Common;
     using CalleVex.UI.Controls;
@@ -33,6 +30,7 @@ namespace CalleVex.Widget.ContentsManager
     using CalleVex.UI.Events;
 
     using Xceed.Wpf.DataGrid;
+    using DataRow = System.Data.DataRow;
 
     public partial class MusicManagerEx : UserControl
     {

@@ -20,12 +20,8 @@ namespace CalleVex.Widget.ContentsManager
     using CalleVex.Common.Resources;
     using CalleVex.Common.Util;
     using CalleVex.Network;
-    using CalleVex.Network.Component;
-    using CalleVex.Services.FileControl;
     using CalleVex.UI.Common;
     using CalleVex.UI.Controls;
-    using CalleVex.UI.Controls.ItemsControlEx;
-    using CalleVex.UI.Converter;
     using CalleVex.UI.Dialogs;
     using CalleVex.UI.Events;
     using UserControl = System.Windows.Controls.UserControl;

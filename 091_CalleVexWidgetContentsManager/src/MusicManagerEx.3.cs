@@ -9,7 +9,6 @@ using System.Windows.Input;
 using System.Data;
 using Microsoft.Win32;
 using CalleVex.Common.Util;
-using CalleVex.Common.PlayerService;
 using CalleVex.Common;
 using CalleVex.UI.Controls;
 using System.Timers;
@@ -20,10 +19,8 @@ using CalleVex.Network;
 using CalleVex.UI.Dialogs;
 using CalleVex.Common.Resources;
 using System.Windows.Threading;
-using CalleVex.UI.Converters;
 using CalleVex.UI.Events;
 using CalleVex.Common.Data;
-using CalleVex.UI.Common.RenameControl;
 
 namespace CalleVex.Widget.ContentsManager
 

@@ -17,6 +17,7 @@ using CalleVex.UI;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using Xceed.Wpf.DataGrid;
+using DataRow = System.Data.DataRow;
 using CMN = CalleVex.Common;
 
 namespace CalleVex.Widget.ContentsManager

@@ -20,7 +20,6 @@ using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
-using CalleVex.UI.WndControl;
 using CalleVex.Common.Data;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Util;

@@ -18,10 +18,7 @@ using Microsoft.Win32;
 using CalleVex.Common;
 using CalleVex.Common.Data;
 using CalleVex.Common.Resources;
-using CalleVex.Common.IO.Helpers;
 using CalleVex.Media;
-using CalleVex.Media.Audio.BASS;
-using CalleVex.Network.Radio;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
@@ -30,9 +27,6 @@ using CalleVex.Widget.ContentsManager.Properties;
 
 using AMG.Lasso;
 
-using CalleVex.Xceed.Wpf.DataGrid;
-using CalleVex.UI.Converters;
-using CalleVex.UI.Attachments;
 
 namespace CalleVex.Widget.ContentsManager
 {

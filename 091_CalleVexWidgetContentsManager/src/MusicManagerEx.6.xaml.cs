@@ -6,26 +6,10 @@ namespace CalleVex.Widget.ContentsManager
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Documents;
-    using AMG.Core.Controller;
-    using AMG.Core.Controller.Album;
-    using AMG.Core.Controller.Id3Tag;
-    using AMG.Core.Controller.Video;
-    using AMG.Core.Data;
     using AMG.Lasso;
     using CalleVex.Common.Data;
-    using CalleVex.Common.Exceptions;
-    using CalleVex.Common.Log;
-    using CalleVex.Completion.ComponentModel;
-    using CalleVex.Services.FileServiceImplClient;
     using CalleVex.UI.Common;
-    using CalleVex.UI.Common.Converter;
-    using CalleVex.Widget.ContentsManager.Common.Messages;
-    using CalleVex.Widget.ContentsManager.Common;
-    using CalleVex.Xceed.Wpf.DataGrid;
-    using CalleVex.Xceed.Wpf.Toolkit;
     using CalleVex.UI.Controls;
-    using CommonConverter = AMG.Core.Controller.Common.Converter;
-    using AMG.Core.Controller.Elements;
 
 
 

@@ -14,17 +14,13 @@ using CalleVex.Common.Data;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Util;
-using CalleVex.Common.Util.IsoBurn;
 using CalleVex.Media;
-using CalleVex.Media.ArtWork;
-using CalleVex.Media.DeviceExtension;
 using CalleVex.Media.DRM;
 using CalleVex.Media.MetaData;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
-using CalleVex.UI.Themes;
 
 namespace CalleVex.Widget.ContentsManager
 {

@@ -20,8 +20,6 @@ using CalleVex.Common.Data;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Util;
 using CalleVex.Common.Resources;
-using CalleVex.Common.Events;
-using CalleVex.Common.Device;
 
 using CalleVex.Media;
 
@@ -32,7 +30,6 @@ using CalleVex.UI.Dialogs;
 
 using CalleVex.Services;
 
-using CalleVex.Widget.ContentsManager.Dialog;
 
 
 namespace CalleVex.Widget.ContentsManager

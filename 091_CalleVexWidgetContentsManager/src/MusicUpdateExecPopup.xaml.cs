@@ -5,7 +5,6 @@ using System.Windows.Media.Animation;
 using CalleVex.UI.Controls;
 using CalleVex.Common.Data;
 using CalleVex.Media;
-using CalleVex.Column.FileServiceImpl;
 using CalleVex.Common.Util;
 
 namespace CalleVex.Widget.ContentsManager

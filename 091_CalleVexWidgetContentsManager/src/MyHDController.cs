@@ -15,8 +15,6 @@ using CalleVex.UI.Events;
 using System.Windows.Threading;
 using System.Windows.Interop;
 using System.Windows.Controls.Primitives;
-using CalleVex.Network.PCLink.Service;
-using CalleVex.Network.PCLink.Client;
 using System.Management;
 
 namespace CalleVex.Widget.ContentsManager

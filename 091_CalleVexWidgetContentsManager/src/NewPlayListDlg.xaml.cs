@@ -12,12 +12,6 @@ using CalleVex.UI.Dialogs;
 namespace CalleVex.Widget.ContentsManager
 {
     /// <summary>
-    /// Called with the name the user entered; returning true means the name is already taken and
-    /// the dialog stays open.
-    /// </summary>
-    public delegate bool HasSameNameFunc(string text);
-
-    /// <summary>
     /// New play list dialog.
     /// </summary>
     public partial class NewPlayListDlg : UserControl

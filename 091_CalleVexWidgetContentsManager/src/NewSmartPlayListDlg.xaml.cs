@@ -9,12 +9,9 @@ using CalleVex.UI.Events;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Common;
 using CalleVex.UI.Dialogs;
-using CalleVex.UI.Dialogs.TypedMessagePanel;
-using CalleVex.Common.Accessability;
+using static CalleVex.UI.Dialogs.TypedMessagePanel;
 using System.Collections.ObjectModel;
 using CalleVex.Common.Data;
-using CalleVex.Media.Data;
-using CalleVex.Media.Data.AMG;
 
 using CalleVex.Common.Resources;
 
@@ -703,5 +700,4 @@ namespace CalleVex.Widget.ContentsManager
             }
         }
     }
-    public delegate bool HasSameNameFunc(string checkName); 
 }

@@ -10,7 +10,6 @@ using CalleVex.Common.Resources;
 using CalleVex.UI.Events;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
-using CalleVex.Common.Control;
 using CalleVex.Media;
 using CalleVex.Common.Data;
 using CalleVex.Common;

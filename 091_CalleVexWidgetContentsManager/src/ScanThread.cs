@@ -1,8 +1,6 @@
 using System.Linq;
 using System.Threading;
 using CalleVex.Media;
-using CalleVex.Media.Data;
-using CalleVex.Media.Data.AMG;
 using CalleVex.Common.Util;
 using System.Web;
 

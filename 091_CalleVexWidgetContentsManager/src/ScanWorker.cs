@@ -13,7 +13,6 @@ using CalleVex.Common.Resources;
 using CalleVex.UI.Events;
 using CalleVex.Common;
 using CalleVex.Services.FileServiceImpl;
-using CalleVex.Network.PCLink.Service;
 using CalleVex.Widget.ContentsManager.PhotoEx;
 
 

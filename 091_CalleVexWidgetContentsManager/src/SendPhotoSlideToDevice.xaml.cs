@@ -12,8 +12,6 @@ using CalleVex.Media;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.UI;
-using CalleVex.Network.DataObject;
-using CalleVex.Network.Common;
 
 //슬라이드 보내기
 namespace CalleVex.Widget.ContentsManager

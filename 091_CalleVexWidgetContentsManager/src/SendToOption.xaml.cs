@@ -8,7 +8,6 @@ using CalleVex.Common.Resources;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Util;
 using CalleVex.Common.Data;
-using CalleVex.Common.SystemUI;
 
 namespace CalleVex.Widget.ContentsManager
 {

@@ -1,24 +1,9 @@
 using System.Collections.Generic;
-using CalleVex.Common.Data.PlayListProperty;
+using static CalleVex.Common.Data.PlayListProperty;
 using CalleVex.Common.Resources;
 
 namespace CalleVex.Widget.ContentsManager
 {
-    /// <summary>
-    /// Property value type.
-    /// </summary>
-    public enum SmartPlayListPropertyValueType
-    {
-        General,
-        Numeric,
-        Checking,
-        Duration,
-        Size,
-        Time,
-        Date,
-        String,
-    }
-
     /// <summary>
     /// Smart play list property info.
     /// </summary>

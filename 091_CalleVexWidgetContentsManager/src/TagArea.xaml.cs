@@ -10,8 +10,6 @@ using System.Windows.Controls.Primitives;
 using CalleVex.Common.Data;
 using CalleVex.UI.Events;
 using CalleVex.UI.Dialogs;
-using CalleVex.Media.Utility;
-using CalleVex.Widget.Common;
 using CalleVex.Common.Resources;
 
 namespace CalleVex.Widget.ContentsManager

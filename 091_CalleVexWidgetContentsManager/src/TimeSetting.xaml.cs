@@ -5,7 +5,6 @@ using CalleVex.UI.Controls;
 namespace CalleVex.Widget.ContentsManager
 {
 	using CalleVex.UI;
-	using CalleVex.Widget.ContentsManager.PhotoEx.PhotoHelperEx;
 
 	public partial class TimeSetting : System.Windows.Controls.UserControl
 	{		

@@ -8,14 +8,11 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using CalleVex.Common.Data;
-using CalleVex.Common.Facilities;
 using CalleVex.Media;
-using CalleVex.Services.Log;
 using System.Web;
 using CalleVex.Common.Resources;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
-using CalleVex.Services.Common;
 using System.Windows.Media;
 
 namespace CalleVex.Widget.ContentsManager

@@ -26,10 +26,7 @@ using CalleVex.UI.Controls;
 using CalleVex.Common.Data;
 using CalleVex.Common.Resources;
 using CalleVex.UI.Events;
-using CalleVex.Widget.ContentsManager.Ex;
-using CalleVex.UI.Controls.Dialogs;
 using CalleVex.Media;
-using CalleVex.UI.Base;
 
 
 namespace CalleVex.Widget.ContentsManager

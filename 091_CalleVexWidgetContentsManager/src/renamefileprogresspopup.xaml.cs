@@ -11,7 +11,6 @@ using CalleVex.UI.Common;
 using CalleVex.Media;
 using CalleVex.Common.Data;
 using System.Threading;
-using Widget.Contents.Service;
 using System.IO;
 using CalleVex.Common.Resources;
 

@@ -25,7 +25,21 @@ namespace Xceed.Wpf.DataGrid
         /// <summary>
         /// The grid's columns; a column that is sorted tells it by its SortDirection.
         /// </summary>
-        public ObservableCollection<Column> Columns { get; } = new ObservableCollection<Column>();
+        public ColumnCollection Columns { get; } = new ColumnCollection();
+
+        public bool AutoCreateColumns { get; set; }
+
+        public bool ReadOnly { get; set; }
+
+        public NavigationBehavior NavigationBehavior { get; set; }
+
+        /// <summary>
+        /// Scrolls the row of an item into sight.
+        /// </summary>
+        public void BringItemIntoView(object item)
+        {
+            ScrollIntoView(item);
+        }
 
         /// <summary>
         /// The item that has the grid's focus (the current row).

@@ -28,9 +28,54 @@ namespace Xceed.Wpf.DataGrid
         Descending
     }
 
+    public enum ColumnStretchMode
+    {
+        None,
+        All,
+        First,
+        Last
+    }
+
+    public enum NavigationBehavior
+    {
+        None,
+        RowOnly,
+        CellOnly,
+        RowOrCell
+    }
+
     public class Column
     {
         public SortDirection SortDirection { get; set; }
+
+        /// <summary>
+        /// The name of the item's field that the column shows.
+        /// </summary>
+        public string FieldName { get; set; }
+
+        public bool Visible { get; set; } = true;
+
+        public bool IsShowColumn { get; set; } = true;
+
+        public System.Windows.DataTemplate CellContentTemplate { get; set; }
+    }
+
+    /// <summary>
+    /// The grid's columns, also found by the name of their field.
+    /// </summary>
+    public class ColumnCollection : System.Collections.ObjectModel.ObservableCollection<Column>
+    {
+        public Column this[string fieldName]
+        {
+            get
+            {
+                foreach (Column column in this)
+                {
+                    if (column.FieldName == fieldName) return column;
+                }
+                return null;
+            }
+        }
     }
 
     /// <summary>

@@ -59,5 +59,12 @@ namespace CalleVex.Common.Resources {
                 return ResourceManager.GetString("SCH_EveryMonthDay", resourceCulture);
             }
         }
+
+        // Keys that the contents manager widget reads.
+        public static string CTM_LibraryArtWork {
+            get {
+                return ResourceManager.GetString("CTM_LibraryArtWork", resourceCulture);
+            }
+        }
     }
 }

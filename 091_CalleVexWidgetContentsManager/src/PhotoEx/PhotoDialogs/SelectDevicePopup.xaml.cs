@@ -1,7 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using CalleVex.Network.PCLink;
-using CalleVex.Network.PCLink.Client;
 
 namespace CalleVex.Widget.ContentsManager.PhotoEx.PhotoDialogs
 {
