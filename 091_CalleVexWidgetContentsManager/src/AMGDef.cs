@@ -40,5 +40,7 @@ namespace CalleVex.Widget.ContentsManager
         ParamError,
         NonMusicInfo,
         DisconnectServer,
+        // The worker's name for no error.
+        None = Success,
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using CalleVex.Common.Util;
 using System.Diagnostics;
 using System.Windows;
 using System.Windows.Controls;

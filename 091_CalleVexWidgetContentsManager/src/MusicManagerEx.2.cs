@@ -3,6 +3,7 @@
 namespace CalleVex.Widget.ContentsManager
 {
     using System;
+    using CalleVex.Common.Util;
     using System.Collections;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;

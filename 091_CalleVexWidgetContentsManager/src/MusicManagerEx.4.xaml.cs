@@ -1,4 +1,5 @@
 using System;
+using CalleVex.Common.Util;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

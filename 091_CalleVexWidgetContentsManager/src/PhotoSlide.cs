@@ -184,7 +184,7 @@ namespace CalleVex.Widget.ContentsManager
 
             // The device picture and phone slide types are offered only while a suitable device is
             // listed.
-            List<Thunder.UI.Common.DeviceItemMgr> deviceItems = DeviceDownloadHelper.GetDeviceListForMyImage() as List<Thunder.UI.Common.DeviceItemMgr>;
+            List<CalleVex.UI.Common.DeviceItemMgr> deviceItems = DeviceDownloadHelper.GetDeviceListForMyImage() as List<CalleVex.UI.Common.DeviceItemMgr>;
             if(deviceItems.Count <= 0)
             {
                 ui_rbnPhotoSlide.IsEnabled = false;
@@ -259,7 +259,7 @@ namespace CalleVex.Widget.ContentsManager
                 // Connecting a device only re-enables the device-only types. It never changes the
                 // current mode.
                 case DeviceManagementErrorCode.ERROR_DEVICE_CONNECTED:
-                    List<Thunder.UI.Common.DeviceItemMgr> deviceItems = DeviceDownloadHelper.GetDeviceListForMyImage() as List<Thunder.UI.Common.DeviceItemMgr>;
+                    List<CalleVex.UI.Common.DeviceItemMgr> deviceItems = DeviceDownloadHelper.GetDeviceListForMyImage() as List<CalleVex.UI.Common.DeviceItemMgr>;
                     if (deviceItems.Count > 0)
                     {
                         ui_rbnPhotoSlide.IsEnabled = true;
@@ -275,7 +275,7 @@ namespace CalleVex.Widget.ContentsManager
                 // disappeared with the device are then removed, and if the removed file was on
                 // screen the main view is cleared.
                 case DeviceManagementErrorCode.ERROR_DEVICE_DISCONNECTED:
-                    List<Thunder.UI.Common.DeviceItemMgr> notConnectedDevices = DeviceDownloadHelper.GetDeviceListForMyImage() as List<Thunder.UI.Common.DeviceItemMgr>;
+                    List<CalleVex.UI.Common.DeviceItemMgr> notConnectedDevices = DeviceDownloadHelper.GetDeviceListForMyImage() as List<CalleVex.UI.Common.DeviceItemMgr>;
                     if (notConnectedDevices.Count <= 0)
                     {
                         ui_rbnPhotoSlide.IsEnabled = false;
@@ -347,7 +347,7 @@ namespace CalleVex.Widget.ContentsManager
         {
             if (args.EventName == WidgetEventName.OnDoDisconnectDevice)
             {
-                List<Thunder.UI.Common.DeviceItemMgr> notConnectedDevices = DeviceDownloadHelper.GetDeviceListForMyImage() as List<Thunder.UI.Common.DeviceItemMgr>;
+                List<CalleVex.UI.Common.DeviceItemMgr> notConnectedDevices = DeviceDownloadHelper.GetDeviceListForMyImage() as List<CalleVex.UI.Common.DeviceItemMgr>;
                 if (notConnectedDevices.Count <= 0)
                 {
                     ui_rbnPhotoSlide.IsEnabled = false;
@@ -1189,13 +1189,13 @@ namespace CalleVex.Widget.ContentsManager
                     if (sumCount > PhotoMakerMaxCountPhone)
                     {
                         stringMessage = string.Format(Res.CTM_PhotoSlideMaxInfo2, (PhotoMakerMaxCountPhone - ui_lsvImageThumbnail.Items.Count).ToString());
-                        WidgetEventAgent.MessageBoxPopup(this, Thunder.UI.Dialogs.TypedMessagePanel.MessageType.ERROR, stringMessage, Res.CTM_PhotoSlide, Thunder.UI.Dialogs.MessageBoxOption.None);
+                        WidgetEventAgent.MessageBoxPopup(this, CalleVex.UI.Dialogs.TypedMessagePanel.MessageType.ERROR, stringMessage, Res.CTM_PhotoSlide, CalleVex.UI.Dialogs.MessageBoxOption.None);
                     }
                 }
                 else if (sumCount > PhotoMakerMaxCount)
                 {
                     maxInfo = string.Format(Res.CTM_PhotoSlideMaxInfo2, (PhotoMakerMaxCount - ui_lsvImageThumbnail.Items.Count).ToString());
-                    WidgetEventAgent.MessageBoxPopup(this, Thunder.UI.Dialogs.TypedMessagePanel.MessageType.ERROR, maxInfo, Res.CTM_PhotoSlide, Thunder.UI.Dialogs.MessageBoxOption.None);
+                    WidgetEventAgent.MessageBoxPopup(this, CalleVex.UI.Dialogs.TypedMessagePanel.MessageType.ERROR, maxInfo, Res.CTM_PhotoSlide, CalleVex.UI.Dialogs.MessageBoxOption.None);
                 }
 
                 int itemsCount = ui_lsvImageThumbnail.Items.Count;
@@ -1306,7 +1306,7 @@ namespace CalleVex.Widget.ContentsManager
             }
             else
             {
-                WidgetEventAgent.MessageBoxPopup(this, Thunder.UI.Dialogs.TypedMessagePanel.MessageType.NOTICE, Res.IVW_PleaseSelectImage, Res.CMN_Warning, Thunder.UI.Dialogs.MessageBoxOption.None);
+                WidgetEventAgent.MessageBoxPopup(this, CalleVex.UI.Dialogs.TypedMessagePanel.MessageType.NOTICE, Res.IVW_PleaseSelectImage, Res.CMN_Warning, CalleVex.UI.Dialogs.MessageBoxOption.None);
             }
         }
         #endregion
@@ -1835,7 +1835,7 @@ namespace CalleVex.Widget.ContentsManager
                     // still go ahead.
                     if (ui_lsvImageThumbnail.Items.Count > PhotoMakerMaxCountPhone)
                     {
-                        WidgetEventAgent.MessageBoxPopup(this, Thunder.UI.Dialogs.TypedMessagePanel.MessageType.ERROR, Res.CTM_PhotoSlideMaxInfo3, Res.CTM_PhotoSlide, Thunder.UI.Dialogs.MessageBoxOption.None);
+                        WidgetEventAgent.MessageBoxPopup(this, CalleVex.UI.Dialogs.TypedMessagePanel.MessageType.ERROR, Res.CTM_PhotoSlideMaxInfo3, Res.CTM_PhotoSlide, CalleVex.UI.Dialogs.MessageBoxOption.None);
                     }
 
                     string saveToDevicePath = _tempSaveDirectory + "\\MySlide.asl";

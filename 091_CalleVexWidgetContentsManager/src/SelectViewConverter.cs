@@ -1,4 +1,5 @@
 using System;
+using CalleVex.Common.Util;
 using System.Windows.Data;
 
 using Xceed.Wpf.DataGrid;

@@ -21,6 +21,7 @@ namespace AMG.Lasso
     public enum PerformerType
     {
         Unknown,
+        Artist,
     }
 
     [Flags]
@@ -30,6 +31,8 @@ namespace AMG.Lasso
         Genre = 1 << 5, Tempo = 1 << 6, TrackArtists = 1 << 7, TrackGenres = 1 << 8, Track = 1 << 9,
         TrackLength = 1 << 10, TrackMoods = 1 << 11, TrackNumber = 1 << 12, TrackThemes = 1 << 13,
         IsNeural = 1 << 14,
+        Artists = TrackArtists, Themes = TrackThemes, AMGPick = 1 << 15, ISRC = 1 << 16, Id = 1 << 17,
+        Lyrics = 1 << 18, Title = 1 << 19,
     }
 
     [Flags]
@@ -41,6 +44,14 @@ namespace AMG.Lasso
     [Flags]
     public enum PerformerMasks : long
     {
+        Albums = 1 << 0, Biography = 1 << 1, Followers = 1 << 2, Genre = 1 << 3, Influences = 1 << 4,
+        Similar = 1 << 5, Songs = 1 << 6,
+    }
+
+    [Flags]
+    public enum ArtistMasks : long
+    {
+        IsMainArtist = 1 << 0, Image = 1 << 1,
     }
 
     /// <summary>
@@ -59,6 +70,8 @@ namespace AMG.Lasso
         public string FileName { get; set; }
         public int SampleRate { get; set; }
         public int TrackNumber { get; set; }
+        public string Comment { get; set; }
+        public string ReleaseDate { get; set; }
 
         /// <summary>
         /// From the file's bytes.

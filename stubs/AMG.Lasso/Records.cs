@@ -29,6 +29,7 @@ namespace AMG.Lasso
         public string Biography { get; set; }
         public string ImageUri { get; set; }
         public string BirthDate { get; set; }
+        public string BirthPlace { get; set; }
         public string DeathDate { get; set; }
         public Genre Genre { get; set; }
         public IList<string> YearsActive { get; } = new List<string>();
@@ -109,5 +110,13 @@ namespace AMG.Lasso
     public class AlbumTracks
     {
         public Album Album { get; set; }
+        public IList<Track> Tracks { get; } = new List<Track>();
+    }
+
+    /// <summary>
+    /// A track as an album's track list holds it.
+    /// </summary>
+    public class AlbumTrack : Track
+    {
     }
 }

@@ -21,6 +21,13 @@ namespace Xceed.Wpf.DataGrid
     {
     }
 
+    /// <summary>
+    /// The element of one cell of a data row.
+    /// </summary>
+    public class DataCell : ContentControl
+    {
+    }
+
     public enum SortDirection
     {
         None,
