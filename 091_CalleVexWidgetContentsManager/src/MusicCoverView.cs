@@ -24,7 +24,9 @@ namespace CalleVex.Widget.ContentsManager
         /// <summary>
         /// 장르별로 보여줍니다.
         /// </summary>
-        Genre
+        Genre,
+        // All covers (no cover kind).
+        AllCover = Genre + 1
     }
 
     /// <summary>
@@ -50,7 +52,9 @@ namespace CalleVex.Widget.ContentsManager
         /// <summary>
         /// 장르별로 보여줍니다.
         /// </summary>
-        Genre
+        Genre,
+        // The album view's spelled name.
+        Album = Ablum
     }
 
     /// <summary>
@@ -71,6 +75,13 @@ namespace CalleVex.Widget.ContentsManager
         /// <summary>
         /// 클릭 시 All이 보여진다(Artist or Genre price or album)
         /// </summary>
-        All
+        All,
+        // Names of the same layouts: the cover grid alone, and the cover strip above the track list.
+        OnlyWrapView = OnlyAlbum,
+        Wrap = OnlyAlbum,
+        OnlyCoverView = OnlyAlbum,
+        Cover = All,
+        AlbumTrack = All,
+        Either = All
     }
 }

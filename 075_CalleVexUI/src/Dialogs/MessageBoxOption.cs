@@ -35,6 +35,11 @@ namespace CalleVex.UI.Dialogs
         OKCancle = OKCANCEL,
         // Names that the memo widget uses.
         // Names that the calendar (089) uses.
-        Confirm = OK
+        Confirm = OK,
+        // Names that the contents manager (091) uses.
+        OKButton = OK,
+        OkButton = OK,
+        OkOnly = OK,
+        OK_CANCEL = OKCANCEL
     }
 }

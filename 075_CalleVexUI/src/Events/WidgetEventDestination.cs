@@ -162,6 +162,26 @@ namespace CalleVex.UI.Events
         SchedulerWidget = Widget_Calendar,
         Calendar = Widget_Calendar,
         EzSync = DeviceStackPannel,
-        WorkSpace = ContentTransferMonitoring + 1
+        WorkSpace = ContentTransferMonitoring + 1,
+        // Names that the contents manager (091) uses.
+        PLAYER = Widget_MusicPlayer,
+        VIEWER_PHOTO = Widget_ImageViewer,
+        EDITOR_PHOTO = Widget_ImageEditor,
+        EDITOR_MOVIE = Widget_VideoEditor,
+        VIDEO_EDITOR = Widget_VideoEditor,
+        CDBURN = Widget_CDBurn,
+        CDBURNING = Widget_CDBurn,
+        ISOBUIN_WIDGET = Widget_CDBurn,
+        ContentsManager = Widget_ContentsManager,
+        MainFrame = MainStage,
+        Main_StageManager = StageManager,
+        ROOT = MainStage,
+        Devicemanager = DeviceStackPannel,
+        WEB_POPUP = Toweb,
+        TUBE_CLIENT = Toweb,
+        ContentsManager_MusicArea = WorkSpace + 1,
+        PlayerMain_To_PlayerArea = ContentsManager_MusicArea + 1,
+        LyricsRangeViewer = PlayerMain_To_PlayerArea + 1,
+        SWM = LyricsRangeViewer + 1
     }
 }

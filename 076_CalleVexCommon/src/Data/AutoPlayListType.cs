@@ -14,6 +14,13 @@ namespace CalleVex.Common.Data
         Recently_Modified,
         Purchased_Music,
         Highest_Rated,
-        Ringtone_Files
+        Ringtone_Files,
+        // Names that the contents manager (091) uses.
+        RecentlyImported = Recently_Imported,
+        RecentlyPlayed = Recently_Played,
+        MostlyPlayed = Mostly_Played,
+        RecentlyModified = Recently_Modified,
+        HighestRated = Highest_Rated,
+        MyRingtone = Ringtone_Files
     }
 }

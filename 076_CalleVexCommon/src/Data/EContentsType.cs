@@ -28,6 +28,15 @@ namespace CalleVex.Common.Data
         // Names the to-web dialog uses.
         Image = Photo,
         // Name that the video player uses.
-        VIDEO = Video
+        VIDEO = Video,
+        // Names that the contents manager (091) uses.
+        MUSIC = Music,
+        eMusic = Music,
+        MusicMan = Music,
+        PHOTO = Photo,
+        ePhoto = Photo,
+        eVideo = Video,
+        LIST_TYPE_VIDEO = Video,
+        Thumbnail = BROWSE_PHOTO + 1
     }
 }

@@ -43,7 +43,32 @@ namespace CalleVex.Common.Data
             Smart = 2,
             Device = 3,
             // The MTP sync window's name for the user's own (audio) playlists.
-            AUDIO = User
+            AUDIO = User,
+            // Names that the contents manager uses: the same kinds, and its own lists (folders, inner lists, the smart lists it makes).
+            AllType = All,
+            ALL_MUSIC = All,
+            Invalid = None,
+            Normal = User,
+            Standard = User,
+            UserPlayList = User,
+            USER_PLAYLIST = User,
+            UserDefined_Playlist = User,
+            Saved_PlayList = User,
+            AutoPlayList = Auto,
+            AutoGroup_Playlist = Auto,
+            SmartPlayList = Smart,
+            NewSmart = Smart,
+            FOLDER_PLAYLIST = Device + 1,
+            InnerList = FOLDER_PLAYLIST + 1,
+            History = InnerList + 1,
+            LibraryList = History + 1,
+            MusicLibrary_Audio = LibraryList + 1,
+            RssList = MusicLibrary_Audio + 1,
+            SHARED_PLAYLIST = RssList + 1,
+            Album_PlayList = SHARED_PLAYLIST + 1,
+            SmartPlayList_Album = Album_PlayList + 1,
+            SmartPlayList_Favorite = SmartPlayList_Album + 1,
+            Test = SmartPlayList_Favorite + 1
         }                    
 
         /// <summary>
@@ -83,7 +108,22 @@ namespace CalleVex.Common.Data
             Hour,
             Minute,
             MB,
-            GB
+            GB,
+            // Names that the contents manager (091) uses.
+            ConditionNone = None,
+            DateLastPlayed = LastPlayed,
+            DateModified = ModifideDate,
+            PublishYear = Year,
+            Rating = UserRating,
+            SizeGB = GB,
+            SizeMB = MB,
+            Time = Duration,
+            TimeHour = Hour,
+            TimeMin = Minute,
+            FILE = FilePath,
+            FileType = MediaType,
+            DiscNo = GB + 1,
+            directory = DiscNo + 1
         }
 
         public enum LimitType
@@ -92,7 +132,11 @@ namespace CalleVex.Common.Data
             Random = 0,
             OrderByArtist,
             OrderByAlbum,
-            OrderBySong
+            OrderBySong,
+            // Names that the contents manager (091) uses.
+            Album = OrderByAlbum,
+            Artist = OrderByArtist,
+            Music = OrderBySong
         }
 
         public enum ConditionCompare
@@ -104,7 +148,16 @@ namespace CalleVex.Common.Data
             Smaller,
             Range,
             Include,
-            NotInclude
+            NotInclude,
+            // Names that the contents manager (091) uses.
+            Between = Range,
+            CONDITION_COMPARE_RANGE = Range,
+            SetRange = Range,
+            GT_LT = Range,
+            Greater = Bigger,
+            Less = Smaller,
+            IsContained = Include,
+            IsNotContained = NotInclude
         }
 
         #endregion
