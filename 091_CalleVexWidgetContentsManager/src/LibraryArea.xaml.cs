@@ -23,6 +23,7 @@ using CalleVex.UI.Controls.View;
 using CalleVex.Common.Data;
 using CalleVex.Common.Util;
 using Xceed.Wpf.DataGrid;
+using DataRow = System.Data.DataRow;
 using Xceed.Wpf.DataGrid.Views;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Interfaces;

@@ -27,6 +27,14 @@ namespace Xceed.Wpf.DataGrid
         /// </summary>
         public ColumnCollection Columns { get; } = new ColumnCollection();
 
+        /// <summary>
+        /// The shown columns, in the order of their VisiblePosition.
+        /// </summary>
+        public System.Collections.Generic.IList<Column> VisibleColumns
+        {
+            get { return System.Linq.Enumerable.ToList(System.Linq.Enumerable.OrderBy(System.Linq.Enumerable.Where(Columns, c => c.Visible), c => c.VisiblePosition)); }
+        }
+
         public bool AutoCreateColumns { get; set; }
 
         public bool ReadOnly { get; set; }

@@ -7,4 +7,12 @@ namespace Xceed.Wpf.DataGrid.Views
     public class DataGridScrollViewer : ScrollViewer
     {
     }
+
+    public class TableViewScrollViewer : DataGridScrollViewer
+    {
+    }
+
+    public class ThumbnailViewScrollViewer : DataGridScrollViewer
+    {
+    }
 }

@@ -11,6 +11,25 @@ namespace Xceed.Wpf.DataGrid
     /// </summary>
     public class DataRow : ListBoxItem
     {
+        /// <summary>
+        /// The row's cells, also found by the field name of their column.
+        /// </summary>
+        public CellCollection Cells { get; } = new CellCollection();
+    }
+
+    public class CellCollection : System.Collections.ObjectModel.Collection<DataCell>
+    {
+        public DataCell this[string fieldName]
+        {
+            get
+            {
+                foreach (DataCell cell in this)
+                {
+                    if (cell.FieldName == fieldName) return cell;
+                }
+                return null;
+            }
+        }
     }
 
     public class ColumnManagerRow : ContentControl
@@ -19,6 +38,7 @@ namespace Xceed.Wpf.DataGrid
 
     public class ColumnManagerCell : ContentControl
     {
+        public string FieldName { get; set; }
     }
 
     /// <summary>
@@ -26,6 +46,7 @@ namespace Xceed.Wpf.DataGrid
     /// </summary>
     public class DataCell : ContentControl
     {
+        public string FieldName { get; set; }
     }
 
     public enum SortDirection
@@ -64,6 +85,17 @@ namespace Xceed.Wpf.DataGrid
 
         public bool IsShowColumn { get; set; } = true;
 
+        public object Title { get; set; }
+
+        /// <summary>
+        /// The column's place among the shown columns.
+        /// </summary>
+        public int VisiblePosition { get; set; }
+
+        public double Width { get; set; }
+
+        public double MinWidth { get; set; }
+
         public System.Windows.DataTemplate CellContentTemplate { get; set; }
     }
 
@@ -95,6 +127,7 @@ namespace Xceed.Wpf.DataGrid
 
     public class GroupHeaderControl : ContentControl
     {
+        public Group Group { get; set; }
     }
 
     public class FixedCellPanel : StackPanel

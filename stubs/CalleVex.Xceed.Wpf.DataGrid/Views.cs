@@ -7,6 +7,11 @@ namespace Xceed.Wpf.DataGrid.Views
         public Theme Theme { get; set; }
 
         public bool UseDefaultHeadersFooters { get; set; } = true;
+
+        /// <summary>
+        /// The templates of the rows fixed above the data rows (the column headers).
+        /// </summary>
+        public System.Collections.ObjectModel.ObservableCollection<System.Windows.DataTemplate> FixedHeaders { get; } = new System.Collections.ObjectModel.ObservableCollection<System.Windows.DataTemplate>();
     }
 
     public class TableView : ViewBase

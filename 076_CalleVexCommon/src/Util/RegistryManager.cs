@@ -725,5 +725,60 @@ namespace CalleVex.Common.Util
         /// </summary>
         public static bool IsSettingRegistryUsed() { return GetFlag("", "SettingRegistryUsed", false); }
         public static void SetSettingRegistryUsed(bool value) { SetFlag("", "SettingRegistryUsed", value); }
+
+        // The contents manager's own values: the layout of its music, video and photo lists,
+        // its music update choices, its automatic scan and the music store's answer.
+        private static string ContentsManagerSection { get { return WidgetSection("ContentsManager"); } }
+
+        public static string GetVisibleColumns(Data.EContentsType type) { return GetData(ContentsManagerSection, "VisibleColumns_" + type); }
+        public static void SetVisibleColumns(string columns, Data.EContentsType type) { SetValue(ContentsManagerSection, "VisibleColumns_" + type, columns); }
+        public static string GetVisibleColumnsWidth(Data.EContentsType type) { return GetData(ContentsManagerSection, "VisibleColumnsWidth_" + type); }
+        public static void SetVisibleColumnsWidth(string widths, Data.EContentsType type) { SetValue(ContentsManagerSection, "VisibleColumnsWidth_" + type, widths); }
+
+        public static string GetGroupingColumnByViewStyle(Data.EContentsType type, Data.ViewStyle style) { return GetData(ContentsManagerSection, "GroupingColumn_" + type + "_" + style); }
+        public static void SetGroupingColumnByViewStyle(Data.EContentsType type, Data.ViewStyle style, string column) { SetValue(ContentsManagerSection, "GroupingColumn_" + type + "_" + style, column); }
+
+        public static long GetThumbnailSliderValue(Data.EContentsType type)
+        {
+            long value;
+            return long.TryParse(GetData(ContentsManagerSection, "ThumbnailSlider_" + type), out value) ? value : 0;
+        }
+
+        public static void SetThumbnailSliderValue(Data.EContentsType type, long value) { SetValue(ContentsManagerSection, "ThumbnailSlider_" + type, value.ToString()); }
+
+        public static bool GetLeftAreaOpen(Data.EContentsType type) { return GetFlag(ContentsManagerSection, "LeftAreaOpen_" + type, true); }
+        public static void SetLeftAreaOpen(Data.EContentsType type, bool open) { SetFlag(ContentsManagerSection, "LeftAreaOpen_" + type, open); }
+
+        public static double GetMusicRichInfoWidth()
+        {
+            double width;
+            return double.TryParse(GetData(ContentsManagerSection, "MusicRichInfoWidth"), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out width) ? width : 0;
+        }
+
+        public static void SetMusicRichInfoWidth(double width) { SetValue(ContentsManagerSection, "MusicRichInfoWidth", width.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
+
+        /// <summary>
+        /// Whether to ask before the music information update; null until the user has answered.
+        /// </summary>
+        public static bool? IsMusicUpdateAskPopup()
+        {
+            string value = GetData(ContentsManagerSection, "MusicUpdateAskPopup");
+            return value.Length == 0 ? (bool?)null : value != "0";
+        }
+
+        public static void SetMusicUpdateAskPopup(bool ask) { SetFlag(ContentsManagerSection, "MusicUpdateAskPopup", ask); }
+        public static bool IsMusicUpdateAuto() { return GetFlag(ContentsManagerSection, "MusicUpdateAuto", false); }
+        public static void SetMusicUpdateAuto(bool auto) { SetFlag(ContentsManagerSection, "MusicUpdateAuto", auto); }
+        public static bool IsMusicUpdateFileSave() { return GetFlag(ContentsManagerSection, "MusicUpdateFileSave", false); }
+        public static void SetMusicUpdateFileSave(bool save) { SetFlag(ContentsManagerSection, "MusicUpdateFileSave", save); }
+        public static bool IsAutoScanCompleted() { return GetFlag(ContentsManagerSection, "AutoScanCompleted", false); }
+        public static void SetAutoScanCompleted(bool completed) { SetFlag(ContentsManagerSection, "AutoScanCompleted", completed); }
+        public static bool IsMusicStoreAvailable() { return GetFlag(ContentsManagerSection, "MusicStoreAvailable", false); }
+        public static void SetMusicStoreAvailable(bool available) { SetFlag(ContentsManagerSection, "MusicStoreAvailable", available); }
+
+        /// <summary>
+        /// True while a download of the program is marked as running.
+        /// </summary>
+        public static bool IsDownloading { get { return GetFlag("", "IsDownloading", false); } }
     }
 }
