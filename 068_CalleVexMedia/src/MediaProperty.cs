@@ -43,6 +43,8 @@ namespace CalleVex.Media
         MP_NON_DRM = 0,
         MP_DRM_PROTECTED = 1,
         MP_SUBSCRIPTION = 2,
+        // The first value past the kinds a file can be checked to have (the contents manager, 091).
+        IS_VALIDATED = MP_SUBSCRIPTION + 1
     }
     #endregion
 

@@ -1,4 +1,5 @@
 using System;
+using ContentsViewType = CalleVex.Common.Data.EContentsType;
 using System.IO;
 using System.Windows;
 using System.Windows.Data;

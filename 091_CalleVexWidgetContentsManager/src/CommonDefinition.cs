@@ -37,6 +37,8 @@ namespace CalleVex.Widget.ContentsManager
         /// Genere
         /// </summary>
         ByGenre,
+        // The spelled name of the search over all columns.
+        ByAllCloumn = ByAll
     }
 
     /// <summary>
@@ -125,7 +127,9 @@ namespace CalleVex.Widget.ContentsManager
     {
         AutoUpdate,
         NoUpdate,
-        AskUpdate
+        AskUpdate,
+        // The spelled name of the automatic update.
+        AutoUpate = AutoUpdate
     }
 
     /// <summary>
@@ -184,6 +188,8 @@ namespace CalleVex.Widget.ContentsManager
         Day,
         Month,
         Year,
-        Rating
+        Rating,
+        // The unfiltered list of all items.
+        ViewAll = FileName
     }
 }

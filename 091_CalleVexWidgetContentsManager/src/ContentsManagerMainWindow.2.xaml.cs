@@ -1,4 +1,5 @@
 using System;
+using PhotoInfoFilterType = CalleVex.Widget.ContentsManager.PhotoVideoFilterTypes;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -1022,7 +1023,7 @@ namespace CalleVex.Widget.ContentsManager
         {
             // The GoToPlayingMusic command is enabled only when there is a current item and the
             // player is stopped.
-            if (_PlayerArea.CurrentPlayItem != null && _PlayerArea.PlayState == PlayerPlayState.PlayerStop)       
+            if (_PlayerArea.CurrentPlayItem != null && _PlayerArea.PlayState == (int)CalleVex.Media.Play.MusicPlayManager._enumPlayState.Stop)       
             {
                 e.CanExecute = true;
             }

@@ -1,4 +1,5 @@
 using System;
+using EnumPlayState = CalleVex.Media.Play.BassManager._enumPlayState;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data;

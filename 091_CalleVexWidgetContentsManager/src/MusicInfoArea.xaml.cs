@@ -1,4 +1,5 @@
 using System;
+using BackGroundErrorCode = CalleVex.Widget.ContentsManager.AMGLoadError;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading;

@@ -1,6 +1,8 @@
 namespace CalleVex.Widget.ContentsManager
 {
     using System;
+    using ContentsTypes = CalleVex.Common.Data.EContentsType;
+    using SelectedMediaType = CalleVex.Media.EMediaType;
     using System.Collections;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;

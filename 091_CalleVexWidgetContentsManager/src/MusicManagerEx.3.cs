@@ -46,14 +46,14 @@ namespace CalleVex.Widget.ContentsManager
             // The whole library, or an "All" playlist, shows only managed tracks, and the smart
             // filter and sort strings are cleared so a later cover-view filter does not reuse the
             // previous playlist's rules.
-            if (MainWnd.ui_ucLibraryArea.CurrentLibraryInfo.IsAllSelected || selectedPlaylist.PlayListType.Equals(PlayListType.All))
+            if (MainWnd.ui_ucLibraryArea.CurrentLibraryInfo.IsAllSelected || selectedPlaylist.PlayListType.Equals((int)PlayListProperty.EPlayListType.All))
             {
                 // filter - 내 음악 보관함.. 
                 _musicListDataView.RowFilter = "IsManaged = true";
                 _smartFilterString = "";
                 _smartSortString = "";
             }
-            else if (selectedPlaylist.PlayListType == PlayListType.SmartPlayList || selectedPlaylist.PlayListType == PlayListType.UserPlayList)
+            else if (selectedPlaylist.PlayListType == (int)PlayListProperty.EPlayListType.SmartPlayList || selectedPlaylist.PlayListType == (int)PlayListProperty.EPlayListType.UserPlayList)
             {
                 UISmartPlayListInfo selectedSmartPlayListInfo = ui_ucLibraryArea.CreateySmartPlayListDataWithPlayListProperty(selectedPlaylist);
 
@@ -680,7 +680,7 @@ namespace CalleVex.Widget.ContentsManager
             // Only in the all-music library view and when the track is not being removed from
             // every playlist is the cover view item removed or updated up front; playlist removals
             // leave the cover view alone.
-            if (MainWnd.CurrentMediaType == MediaType.AllMusic && isDeleteAllPlaylist == false && ui_ucLibraryArea.CurrentSelectedPlayList.PlayListType == PlayListType.All)
+            if (MainWnd.CurrentMediaType == MediaType.AllMusic && isDeleteAllPlaylist == false && ui_ucLibraryArea.CurrentSelectedPlayList.PlayListType == (int)PlayListProperty.EPlayListType.All)
             {
                 this.Dispatcher.Invoke(DispatcherPriority.Normal,
                     new Action(() =>

@@ -1,4 +1,6 @@
 using System;
+using LibraryView = CalleVex.Widget.ContentsManager.MusicCoverViewType;
+using LibraryMediaType = CalleVex.Media.EMediaType;
 using CalleVex.Common.Util;
 using System.Collections;
 using System.Collections.Generic;

@@ -454,7 +454,7 @@ namespace CalleVex.Widget.ContentsManager
 
     public void GoToNowPlaying(SelectedCoverViewType viewType, PlayListProperty playListProp)
     {
-      if (playListProp.PlayListType == PlayListProperty.EPlayListType.LibraryList)
+      if (playListProp.PlayListType == (int)PlayListProperty.EPlayListType.LibraryList)
         MainWnd.ui_ucLibraryArea.SelectAllPlayList();
       else
         MainWnd.ui_ucLibraryArea.SelectPlayList(playListProp);
@@ -695,7 +695,7 @@ namespace CalleVex.Widget.ContentsManager
     private bool IsUserPlayListSelected()
     {
       if (ui_ucLibraryArea != null && ui_ucLibraryArea.CurrentSelectedPlayList != null &&
-          ui_ucLibraryArea.CurrentSelectedPlayList.PlayListType == PlayListProperty.EPlayListType.UserPlayList)
+          ui_ucLibraryArea.CurrentSelectedPlayList.PlayListType == (int)PlayListProperty.EPlayListType.UserPlayList)
       {
         return true;
       }

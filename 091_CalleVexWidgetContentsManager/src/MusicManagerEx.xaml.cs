@@ -403,8 +403,8 @@ namespace CalleVex.Widget.ContentsManager
             RefreshMusicListCollectionView();
 
             // 플레이 리스트에 대해서는 CoverView를 정보를 동기화 한다.
-            if (MainWnd.ui_ucLibraryArea.CurrentSelectedPlayList.PlayListType == (CalleVex.Common.Data.PlayListProperty.EPlayListType.Album_PlayList)
-                || MainWnd.ui_ucLibraryArea.CurrentSelectedPlayList.PlayListType == (CalleVex.Common.Data.PlayListProperty.EPlayListType.Saved_PlayList))
+            if (MainWnd.ui_ucLibraryArea.CurrentSelectedPlayList.PlayListType == (int)(CalleVex.Common.Data.PlayListProperty.EPlayListType.Album_PlayList)
+                || MainWnd.ui_ucLibraryArea.CurrentSelectedPlayList.PlayListType == (int)(CalleVex.Common.Data.PlayListProperty.EPlayListType.Saved_PlayList))
             {
                 BindCoverViewData(true);
             }

@@ -730,7 +730,7 @@ namespace CalleVex.Widget.ContentsManager
             playList = ui_ucLibraryArea.GetLibraryInfo(EMediaType.MEDIA_MUSIC).SelectedPlayList;
             // Only a selected playlist of the all-playlist type gets the same change. It is kept
             // in memory only, and a missing row there is skipped.
-            if (playList != null && playList.PlayListType == ConstantData.PlayListType.ALL_PlAYLIST)
+            if (playList != null && playList.PlayListType == (int)PlayListProperty.EPlayListType.All)
             {
                 row = playList.Table.Rows.Find(filePath);
                 if (row != null && bPlay != isPlay)
@@ -770,7 +770,7 @@ namespace CalleVex.Widget.ContentsManager
             DBManager.Instance.UpdateTable(DBManager._tableEnum.LeftListDelLinkList, row);
 
             playList = ui_ucLibraryArea.GetLibraryInfo(EMediaType.MEDIA_MUSIC).SelectedPlayList;
-            if (playList != null && playList.PlayListType == ConstantData.PlayListType.ALL_PlAYLIST)
+            if (playList != null && playList.PlayListType == (int)PlayListProperty.EPlayListType.All)
             {
                 // Unlike the all-playlist lookup above, a row missing from the selected playlist
                 // is allowed.

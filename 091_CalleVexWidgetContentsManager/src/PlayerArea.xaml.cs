@@ -554,7 +554,7 @@ namespace CalleVex.Widget.ContentsManager
                 return false;
             }
 
-            if (_DRMManager.GetDRMType(filePath) == (int)CalleVex.Media.MediaInfo.DRMType.WindowsDRM)
+            if (_DRMManager.GetDRMType(filePath) == EDRMType.DRM)
             {
                 if (!_DRMManager.IsLicenseExist(filePath))
                 {

@@ -13,6 +13,8 @@ namespace CalleVex.Widget.ContentsManager
     public enum WorkType
     {
         Add,
-        Delete
+        Delete,
+        // The scan of the library's folders into the database.
+        ScanDB = Delete + 1
     }
 }

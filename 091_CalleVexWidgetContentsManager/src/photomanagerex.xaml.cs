@@ -2221,7 +2221,7 @@ namespace CalleVex.Widget.ContentsManager
 
                 bool allDeleteOption = false;
                 // In a folder view the files are deleted from every playlist.
-                if (MainWnd.ui_ucLibraryArea.CurrentLibraryInfo.SelectedPlayList.PlayListType == PlayListProperty.EPlayListType.FOLDER_PLAYLIST)
+                if (MainWnd.ui_ucLibraryArea.CurrentLibraryInfo.SelectedPlayList.PlayListType == (int)PlayListProperty.EPlayListType.FOLDER_PLAYLIST)
                 {
                     allDeleteOption = true;
                 }

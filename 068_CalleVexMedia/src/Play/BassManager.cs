@@ -44,7 +44,11 @@ namespace CalleVex.Media.Play
             /// <summary>
             /// 정지 상태
             /// </summary>
-            Stop = 2
+            Stop = 2,
+            // Names that the contents manager's lyrics editor (091) uses.
+            Playing = Play,
+            Paused = Pause,
+            Stopped = Stop
         };
         /// <summary>
         /// 음원 타입 별 로드 방식

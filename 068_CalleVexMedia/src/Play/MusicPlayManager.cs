@@ -64,7 +64,11 @@ namespace CalleVex.Media.Play
         {
             Play,
             Pause,
-            Stop
+            Stop,
+            // Names that the contents manager (091) uses.
+            Playing = Play,
+            Paused = Pause,
+            Stopped = Stop
         }
         public enum _enumSourceType
         {

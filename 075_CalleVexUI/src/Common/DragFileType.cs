@@ -22,6 +22,9 @@ namespace CalleVex.UI.Common
         // Names that the message viewer uses.
         MessageDataType = Contents + 1,
         // Name the video player uses for dragged files that are no folders.
-        NoFolderFile = MessageDataType + 1
+        NoFolderFile = MessageDataType + 1,
+        // Names that the contents manager (091) uses: a file, and a row of its track list.
+        File = FSO,
+        TrackRow = NoFolderFile + 1
     }
 }

@@ -345,7 +345,9 @@ Opacity = 4,
 // Names that the widgets use.
 Reduce,
 // Names that the memo widget uses.
-Capture = 5
+Capture = 5,
+        // Name that the contents manager (091) uses.
+        Btn_Cancel = Close
 }
 
 public virtual bool EnableSubFrameButton(SubFrameButtonEnum buttonType, bool enable)

@@ -77,7 +77,11 @@ namespace CalleVex.UI.Dialogs
             Critical = ERROR,
             TYPE_0_WARNING = WARNING,
             Notification = NORMAL,
-            OK = NORMAL
+            OK = NORMAL,
+            // Names that the contents manager (091) uses.
+            Exclamations = WARNING,
+            NOTICE = NORMAL,
+            Type_2 = CONFIRM
         };
         #endregion
 

@@ -39,6 +39,8 @@ namespace CalleVex.Common.Data
         WOMEN,
         WORLD,
         // A genre that no name above matches; last, so the ordinals above stay.
-        GENRE_UNKNOWN
+        GENRE_UNKNOWN,
+        // Name that the contents manager (091) uses for no genre.
+        Blank = GENRE_UNKNOWN
     }
 }

@@ -8,6 +8,8 @@ namespace CalleVex.Common.Data
         Album,
         Artist,
         ArtistAlbum,
-        Genre
+        Genre,
+        // The art embedded in the file (the contents manager, 091).
+        Embedded = Genre + 1
     }
 }

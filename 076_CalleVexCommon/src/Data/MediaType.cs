@@ -9,6 +9,8 @@ namespace CalleVex.Common.Data
         Image,
         Sound,
         Video,
-        NotSupport
+        NotSupport,
+        // The whole music library (the contents manager, 091).
+        AllMusic = NotSupport + 1
     }
 }

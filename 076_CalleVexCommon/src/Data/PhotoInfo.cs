@@ -28,7 +28,13 @@ namespace CalleVex.Common.Data
             , WallPaper_PowerOn = 2
             , WallPaper_PowerOff = 3
             , WallPaper_CallIn = 4
-            , WallPaper_CallOut = 5
+            , WallPaper_CallOut = 5,
+            // The folders that a photo is sent to on the device (the contents manager, 091).
+            MyImage = WallPaper_CallOut + 1,
+            MyPhoto = MyImage + 1,
+            MyVideo = MyPhoto + 1,
+            MyMusic = MyVideo + 1,
+            MyFile = MyMusic + 1
         }
         /// <summary>
         /// Both constructors set the same defaults, with Orientation 1 and empty strings rather

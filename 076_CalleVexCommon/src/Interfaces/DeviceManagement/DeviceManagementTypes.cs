@@ -148,6 +148,10 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Automatic,
         Mass = MassStorage,
         Symbian = SYMBIAN_S60,
+        // Names that the contents manager (091) uses.
+        AllFile = Automatic + 1,
+        View = AllFile + 1,
+        ExternalStorage = ExternalMassStorage
     }
 
     public enum OpenState
@@ -425,7 +429,10 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         DiscoveryStart, DeviceStateChanged,
         // Names the device browser uses.
         DeviceFailed,
-        DeviceConnected = Connected, DeviceDisconnected = Disconnected, DeviceRemoved = DEVICE_REMOVED
+        DeviceConnected = Connected, DeviceDisconnected = Disconnected, DeviceRemoved = DEVICE_REMOVED,
+        // Names that the contents manager's photo slide (091) uses.
+        ERROR_DEVICE_CONNECTED = Connected,
+        ERROR_DEVICE_DISCONNECTED = Disconnected
     }
 
     /// <summary>
