@@ -335,7 +335,9 @@ namespace CalleVex.Media
         TMEDIA_S3_PMP = TMEDIA_MLC_DATA + 1,
         TMEDIA_S3_DATA = TMEDIA_S3_PMP + 1,
         TMEDIA_WORLDDMB_PMP = TMEDIA_S3_DATA + 1,
-        TMEDIA_WORLDDMB_DATA = TMEDIA_WORLDDMB_PMP + 1
+        TMEDIA_WORLDDMB_DATA = TMEDIA_WORLDDMB_PMP + 1,
+        // The whole music library (the contents manager, 091).
+        AllMusic = MT_AUDIO
     }
     #endregion
 }

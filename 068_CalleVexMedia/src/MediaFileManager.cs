@@ -33,6 +33,11 @@ namespace CalleVex.Media
         public MediaFileManager() { }
 
         /// <summary>
+        /// The instance that the contents manager shares.
+        /// </summary>
+        public static readonly MediaFileManager Instance = new MediaFileManager();
+
+        /// <summary>
         /// Fills musicInfo in place. Returns false for an empty path, a missing file, protected
         /// ASF, or a file with no DRM and no play length. Otherwise returns whether the format
         /// reader succeeded, so an unknown type that still has a length returns false after the

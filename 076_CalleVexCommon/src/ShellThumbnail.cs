@@ -12,6 +12,13 @@ namespace CalleVex.Common
         [DllImport("gdi32.dll")]
         private static extern bool DeleteObject(IntPtr hObject);
 
+        /// <summary>
+        /// Nothing is held between calls: each thumbnail's handle is freed when it is made.
+        /// </summary>
+        public void Dispose()
+        {
+        }
+
         public Bitmap GetThumbnail(string filePath)
         {
             IShellItem psi = null;

@@ -272,7 +272,7 @@ namespace CalleVex.Widget.ContentsManager {
             PlayerArea pa = MainWnd._PlayerArea;
             // The pinned play toggle is on only while playback is paused and the cover's name
             // equals the playing item's field for the current category (album, artist or genre).
-            if (pa.CurrentPlayItem != null && pa.PlayState == MediaPlayerState.Paused) {
+            if (pa.CurrentPlayItem != null && pa.PlayState == (int)CalleVex.Media.Play.MusicPlayManager._enumPlayState.Pause) {
 
                 // The category name returned above is used as a column key of the play item, so it
                 // must name an existing column.

@@ -4499,8 +4499,8 @@ namespace CalleVex.Widget.ContentsManager
                     {
                         CalleVex.Common.Interfaces.DeviceManagement.ConnectionMode mode = CalleVex.Common.Interfaces.DeviceManagement.ConnectionMode.ExternalStorage;
 
-                        if (obj is DeviceFile_) mode = ((obj as DeviceFile_).Connection as DeviceConnection).ConnectionMode;
-                        else mode = ((obj as DeviceFolder_).Connection as DeviceConnection).ConnectionMode;
+                        if (obj is DeviceFile_) mode = ((obj as DeviceFile_).Connection as IDeviceConnection).ConnectionMode;
+                        else mode = ((obj as DeviceFolder_).Connection as IDeviceConnection).ConnectionMode;
                         // Device entries in AllFile or View mode are used by path directly. Other
                         // device entries are copied locally first, filtered by media type unless
                         // the filter is Virtual.

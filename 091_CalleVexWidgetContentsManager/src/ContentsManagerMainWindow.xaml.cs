@@ -238,6 +238,26 @@ namespace CalleVex.Widget.ContentsManager
             return collSmartPlayInfo;
         }
         /// <summary>
+        /// Appends one stored row for each item: the reverse of ConverToSmartPlayListItemInfoAndFill.
+        /// A condition keeps its compare operator, a restriction its limit.
+        /// </summary>
+        private static void CopyToSmartPlayInfo(ObservableCollection<SmartPlayInfo> copyTo, IEnumerable<UISmartPlayListItemInfo> copyFrom)
+        {
+            foreach (var item in copyFrom)
+            {
+                var info = new SmartPlayInfo();
+                info.NID = item.NID;
+                info.PlayListID = item.PlayListID;
+                info.ConditionDetail = item.IsCondition;
+                info.ConditionValue1 = item.ValueFrom;
+                info.ConditionValue2 = item.ValueTo;
+                info.ConditionType = (int)item.ProperyData.PropertyNameID;
+                info.ConditionItem = item.IsCondition ? (int)item.ConditionOperatorData.OperatorValue : (int)item.RestrictionOperatorData.OperatorValue;
+                copyTo.Add(info);
+            }
+        }
+
+        /// <summary>
         /// Appends rows to Conditions and Restrictions without clearing them, numbering each group
         /// from 1 in input order.
         /// </summary>

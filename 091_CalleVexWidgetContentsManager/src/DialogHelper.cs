@@ -52,11 +52,11 @@ namespace CalleVex.Widget.ContentsManager
             // Documents folder rather than open a missing path.
             if (Directory.Exists(folderPath))
             {
-                ofd.InitialDirectory = folderPath;
+                FileWindow.InitialDirectory = folderPath;
             }
             else
             {
-                ofd.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+                FileWindow.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
             }
             ofd.MultiSelect = true;
             // The filter string built by SetFileDialogDefExt ends with one extra trailing
@@ -118,11 +118,11 @@ namespace CalleVex.Widget.ContentsManager
             OpenFileWindow ofd = new OpenFileWindow();
             if (Directory.Exists(folderPath))
             {
-                ofd.InitialDirectory = folderPath;
+                FileWindow.InitialDirectory = folderPath;
             }
             else
             {
-                ofd.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+                FileWindow.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
             }
             // Only one file may be chosen and folders are refused, so FileName holds the one
             // result.

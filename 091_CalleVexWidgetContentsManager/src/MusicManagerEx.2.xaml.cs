@@ -666,7 +666,7 @@ namespace CalleVex.Widget.ContentsManager
         }
         public int GetRingtoneAvaiableDeviceCount()
         {
-            List<DeviceItemMgr> deviceRingtone = DeviceDownloadHelper.GetDeviceListForMusicBell();
+            List<DeviceItemMgr> deviceRingtone = DeviceDownloadHelper.GetDeviceListForMusicBell() as List<DeviceItemMgr>;
 
             if (deviceRingtone != null)
                 return deviceRingtone.Count;

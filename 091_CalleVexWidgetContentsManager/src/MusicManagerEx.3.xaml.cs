@@ -223,8 +223,8 @@ namespace CalleVex.Widget.ContentsManager
             {
                 // Tiles are sized from the slider: a value of 100 gives 115 by 175 cells, 15 extra
                 // in width and 75 extra in height.
-                vtp.ChildWidth = ui_sldThumbnail.Value + 15;
-                vtp.ChildHeight = ui_sldThumbnail.Value + 75;
+                vtp.ItemWidth = ui_sldThumbnail.Value + 15;
+                vtp.ItemHeight = ui_sldThumbnail.Value + 75;
             }
 
             this.ui_btnAdd.SetValue(TipGuideManager.TipGuideSubjectProperty, Res.CTM_AddMusic);

@@ -549,7 +549,7 @@ namespace CalleVex.Widget.ContentsManager
                 DBManager.Instance.UpdateTable(DBManager._tableEnum.FileTable, t);
             }
 
-            if (ui_ucLibraryArea.GetLibraryInfo(EMediaType.MUSIC).SelectedPlayList.PlayListType == PlayListProperty._PlayListType.ManagedLocalFiles)
+            if (ui_ucLibraryArea.GetLibraryInfo(EMediaType.MUSIC).SelectedPlayList.PlayListType == (int)PlayListProperty.EPlayListType.FOLDER_PLAYLIST)
             {
                 PlayListProperty playList = ui_ucLibraryArea.GetLibraryInfo(EMediaType.MUSIC).SelectedPlayList;
                 imgTarrs = playList.Table.Select(filter);

@@ -883,8 +883,8 @@ namespace CalleVex.Widget.ContentsManager
 
 			// Recent and Favorite playlists, and the all-library selection, use the full library
 			// table. Other playlists are loaded from the database.
-			if (LibraryMusicData.IsAllSelected || curPL.PlayListType == (int)PlayListProperty.PlayListTypeEnum.Recent ||
-				curPL.PlayListType == (int)PlayListProperty.PlayListTypeEnum.Favorite)
+			if (LibraryMusicData.IsAllSelected || curPL.PlayListType == (int)PlayListProperty.EPlayListType.History ||
+				curPL.PlayListType == (int)PlayListProperty.EPlayListType.SmartPlayList_Favorite)
 				curDataTable = this.AllMusic;
 			else
 			{

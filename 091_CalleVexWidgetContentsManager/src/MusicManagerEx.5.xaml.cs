@@ -260,8 +260,8 @@ namespace CalleVex.Widget.ContentsManager
       {
         // Tile size is derived from the slider value. A value of 100 gives tiles 115 wide and 175
         // high, with the extra height used for the caption area.
-        wrapPanel.ChildWidth = ui_sldThumbnail.Value + 15;
-        wrapPanel.ChildHeight = ui_sldThumbnail.Value + 75;
+        wrapPanel.ItemWidth = ui_sldThumbnail.Value + 15;
+        wrapPanel.ItemHeight = ui_sldThumbnail.Value + 75;
       }
 
       // Scrolling to the current offset makes the scroll viewer re-evaluate its content after the
@@ -461,7 +461,7 @@ namespace CalleVex.Widget.ContentsManager
 
       // The search is cleared and the view switched to track-only before selecting, so the playing
       // track is present in the list when it is looked up by path.
-      ClearSearchCondition(isRefreshView: true);
+      ClearSearchCondition(true);
 
       ui_rdbTrack.IsChecked = true;
       ToggleCoverView(ToggleCoverViewType.OnlyTrack);

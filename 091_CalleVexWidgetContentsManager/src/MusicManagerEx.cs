@@ -654,7 +654,7 @@ namespace CalleVex.Widget.ContentsManager
 				if (RegistryManager.IsLyricsServiceAvailable())
 				{
 					Lyrics lyricsHelper = new Lyrics();
-					lyricsHelper.GetFullLyrics(item["FilePath"].ToString(), out lyrics);
+					lyricsHelper.GetFullLyrics(item["FilePath"].ToString(), ref lyrics);
 				}
 				else
 				{
@@ -696,7 +696,7 @@ namespace CalleVex.Widget.ContentsManager
 				if (selectedRow != null)
 				{
 					Lyrics lyricsHelper = new Lyrics();
-					lyricsHelper.GetFullLyrics(selectedRow["FilePath"].ToString(), out lyricsContent);
+					lyricsHelper.GetFullLyrics(selectedRow["FilePath"].ToString(), ref lyricsContent);
 					if (_FileManager.GetMusicInfo(ref musicInfo))
 					{
 						// Fresh tag data is saved back to the library before editing so the window

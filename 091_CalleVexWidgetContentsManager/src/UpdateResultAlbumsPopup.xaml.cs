@@ -290,7 +290,7 @@ namespace CalleVex.Widget.ContentsManager
         private void ui_mainlistBox_PreviewMouseWheel(object sender, MouseWheelEventArgs e)
         {
             // To scroll list in list box within update album view easily
-            ScrollViewer scroll = (ScrollViewer)CalleVex.UI.Common.VisualTreeSearch.GetDescendantByType(ui_mainlistBox, typeof(ScrollViewer));
+            ScrollViewer scroll = (ScrollViewer)CalleVex.Common.Util.VisualTreeSearch.GetDescendantByType(ui_mainlistBox, typeof(ScrollViewer));
             if (scroll != null)
                 scroll.ScrollToVerticalOffset(scroll.VerticalOffset - e.Delta);
         }

@@ -32,6 +32,7 @@ using System.Collections.Specialized;
 using System.Windows.Threading;
 using DataRow = System.Data.DataRow;
 using DataRowContainer = Xceed.Wpf.DataGrid.DataRow;
+using Xceed.Wpf.DataGrid.Converters;
 
 
 namespace CalleVex.Widget.ContentsManager

@@ -128,15 +128,16 @@ namespace AMG.Lasso
         public AlbumRequest() { }
         public AlbumRequest(Album album) { Album = album; }
         public CdToc CdToc { get; set; }
-        public Album Album { get; private set; }
+        public Album Album { get; set; }
         public AlbumMasks Mask { get; set; }
     }
 
     public class PerformerRequest : Request
     {
+        public PerformerRequest(PerformerType type) { Type = type; }
         public PerformerRequest(PerformerType type, Performer performer) { Type = type; Performer = performer; }
         public PerformerType Type { get; private set; }
-        public Performer Performer { get; private set; }
+        public Performer Performer { get; set; }
         public PerformerMasks Mask { get; set; }
     }
 

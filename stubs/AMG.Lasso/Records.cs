@@ -21,10 +21,19 @@ namespace AMG.Lasso
     {
     }
 
+    public class Tone : Style
+    {
+    }
+
+    public class Theme : Style
+    {
+    }
+
     public class Performer : Entity
     {
         public Performer() { }
         public Performer(string id) { Id = id; }
+        public Performer(string id, string name) { Id = id; Name = name; }
 
         public string Biography { get; set; }
         public string ImageUri { get; set; }
@@ -110,13 +119,18 @@ namespace AMG.Lasso
     public class AlbumTracks
     {
         public Album Album { get; set; }
-        public IList<Track> Tracks { get; } = new List<Track>();
+        public IList<AlbumTrack> Tracks { get; } = new List<AlbumTrack>();
     }
 
     /// <summary>
-    /// A track as an album's track list holds it.
+    /// A track as an album's track list holds it: its place on the album and the track it
+    /// matched in the request.
     /// </summary>
-    public class AlbumTrack : Track
+    public class AlbumTrack
     {
+        public Track Track { get; set; }
+        public int DiscNumber { get; set; }
+        public int TrackNumber { get; set; }
+        public string MatchedTrackId { get; set; }
     }
 }

@@ -96,6 +96,8 @@ namespace Xceed.Wpf.DataGrid
 
         public double MinWidth { get; set; }
 
+        public double MaxWidth { get; set; } = double.PositiveInfinity;
+
         public System.Windows.DataTemplate CellContentTemplate { get; set; }
     }
 
@@ -122,6 +124,11 @@ namespace Xceed.Wpf.DataGrid
     /// </summary>
     public class Group
     {
+        /// <summary>
+        /// The value of the grouped field that the group's rows share.
+        /// </summary>
+        public object Value { get; set; }
+
         public IList<object> Items { get; } = new List<object>();
     }
 

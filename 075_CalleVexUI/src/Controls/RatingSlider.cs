@@ -36,6 +36,12 @@ namespace CalleVex.UI.Controls
         /// </summary>
         public int controlType = 0;
 
+        /// <summary>
+        /// The kinds that callers store in controlType: the lyrics editor's volume slider has the
+        /// VOLUME behaviour.
+        /// </summary>
+        public enum enumControlType { Default = 0, LyricsEdit = 1 }
+
         protected override void OnMouseLeftButtonUp(MouseButtonEventArgs e)
         {
             if (controlType == 1)

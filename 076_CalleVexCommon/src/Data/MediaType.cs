@@ -9,8 +9,6 @@ namespace CalleVex.Common.Data
         Image,
         Sound,
         Video,
-        NotSupport,
-        // The whole music library (the contents manager, 091).
-        AllMusic = NotSupport + 1
+        NotSupport
     }
 }

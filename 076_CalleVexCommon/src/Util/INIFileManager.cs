@@ -53,6 +53,10 @@ namespace CalleVex.Common.Util
         /// </summary>
         public readonly static string SettingSettingSectionName = "\\Setting";
         /// <summary>
+        /// The key, under a device's \DeviceDB\{connection id} section, of the drive that holds its database.
+        /// </summary>
+        public readonly static string DeviceDBActiveDrive = "ActiveDrive";
+        /// <summary>
         /// Each key array goes with the section name declared just above it. The backslashes are
         /// part of the literal section name, since INI sections do not nest. readonly fixes only
         /// the array reference, not its elements.
