@@ -680,7 +680,7 @@ namespace CalleVex.Widget.ContentsManager
             // Only in the all-music library view and when the track is not being removed from
             // every playlist is the cover view item removed or updated up front; playlist removals
             // leave the cover view alone.
-            if (MainWnd.CurrentMediaType == EMediaType.AllMusic && isDeleteAllPlaylist == false && ui_ucLibraryArea.CurrentSelectedPlayList.PlayListType == (int)PlayListProperty.EPlayListType.All)
+            if (MainWnd.CurrentMediaType == CalleVex.Media.EMediaType.AllMusic && isDeleteAllPlaylist == false && ui_ucLibraryArea.CurrentSelectedPlayList.PlayListType == (int)PlayListProperty.EPlayListType.All)
             {
                 this.Dispatcher.Invoke(DispatcherPriority.Normal,
                     new Action(() =>
