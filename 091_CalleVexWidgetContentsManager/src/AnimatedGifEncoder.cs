@@ -56,8 +56,10 @@ namespace CalleVex.Widget.ContentsManager
             int tableLength = (packed & 0x80) != 0 ? 3 << ((packed & 7) + 1) : 0;
             if (_firstFrame)
             {
-                // Header and screen size of the first frame, without a global colour table.
-                _output.Write(gif, 0, 10);
+                // GIF89a (for the extensions) with the first frame's screen size, without a
+                // global colour table.
+                _output.Write(System.Text.Encoding.ASCII.GetBytes("GIF89a"), 0, 6);
+                _output.Write(gif, 6, 4);
                 _output.WriteByte(0);
                 _output.Write(gif, 11, 2);
                 if (_repeat >= 0)

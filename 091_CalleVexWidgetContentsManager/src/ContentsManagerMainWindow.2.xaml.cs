@@ -1511,18 +1511,18 @@ namespace CalleVex.Widget.ContentsManager
             MenuItem menuItem = e.Source as MenuItem;
             if (menuItem != null)
             {
-                // The web target is chosen by the menu header text. Headers are built from
-                // SettingToWebType.ToString() in GetWebMenuItems, so they must keep matching these
-                // literals.
-                if (menuItem.Header.ToString().Equals("Daum"))
+                // The web target is the site that GetWebMenuItems put on the item; its header,
+                // SettingToWebType.ToString(), may be an alias name, so the values are compared.
+                RegistryManager.SettingToWebType? site = (menuItem.DataContext as ContentsMgrFileToWebEvent)?.SiteType;
+                if (site == RegistryManager.SettingToWebType.Daum)
                 {
                     _PhotoManagerEx.ToWeb(RegistryManager.SettingToWebType.Daum);
                 }
-                else if (menuItem.Header.ToString().Equals("YouTube"))
+                else if (site == RegistryManager.SettingToWebType.YouTube)
                 {
                     _PhotoManagerEx.ToWeb(RegistryManager.SettingToWebType.Youtube);
                 }
-                else if (menuItem.Header.ToString().Equals("Flicker"))
+                else if (site == RegistryManager.SettingToWebType.Flickr)
                 {
                     _PhotoManagerEx.ToWeb(RegistryManager.SettingToWebType.Flickr);
                 }
@@ -1668,15 +1668,16 @@ namespace CalleVex.Widget.ContentsManager
             MenuItem menuItem = e.Source as MenuItem;
             if (menuItem != null)
             {
-                if (menuItem.Header.ToString().Equals("Daum"))
+                RegistryManager.SettingToWebType? site = (menuItem.DataContext as ContentsMgrFileToWebEvent)?.SiteType;
+                if (site == RegistryManager.SettingToWebType.Daum)
                 {
                     _VideoManagerEx.ToWeb(RegistryManager.SettingToWebType.Daum);
                 }
-                else if (menuItem.Header.ToString().Equals("YouTube"))
+                else if (site == RegistryManager.SettingToWebType.YouTube)
                 {
                     _VideoManagerEx.ToWeb(RegistryManager.SettingToWebType.Youtube);
                 }
-                else if (menuItem.Header.ToString().Equals("Flicker"))
+                else if (site == RegistryManager.SettingToWebType.Flickr)
                 {
                     _VideoManagerEx.ToWeb(RegistryManager.SettingToWebType.Flickr);
                 }
