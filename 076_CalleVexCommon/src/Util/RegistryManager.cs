@@ -730,24 +730,24 @@ namespace CalleVex.Common.Util
         // its music update choices, its automatic scan and the music store's answer.
         private static string ContentsManagerSection { get { return WidgetSection("ContentsManager"); } }
 
-        public static string GetVisibleColumns(Data.EContentsType type) { return GetData(ContentsManagerSection, "VisibleColumns_" + type); }
-        public static void SetVisibleColumns(string columns, Data.EContentsType type) { SetValue(ContentsManagerSection, "VisibleColumns_" + type, columns); }
-        public static string GetVisibleColumnsWidth(Data.EContentsType type) { return GetData(ContentsManagerSection, "VisibleColumnsWidth_" + type); }
-        public static void SetVisibleColumnsWidth(string widths, Data.EContentsType type) { SetValue(ContentsManagerSection, "VisibleColumnsWidth_" + type, widths); }
+        public static string GetVisibleColumns(Data.EContentsType type) { return GetData(ContentsManagerSection, "VisibleColumns_" + (int)type); }
+        public static void SetVisibleColumns(string columns, Data.EContentsType type) { SetValue(ContentsManagerSection, "VisibleColumns_" + (int)type, columns); }
+        public static string GetVisibleColumnsWidth(Data.EContentsType type) { return GetData(ContentsManagerSection, "VisibleColumnsWidth_" + (int)type); }
+        public static void SetVisibleColumnsWidth(string widths, Data.EContentsType type) { SetValue(ContentsManagerSection, "VisibleColumnsWidth_" + (int)type, widths); }
 
-        public static string GetGroupingColumnByViewStyle(Data.EContentsType type, Data.ViewStyle style) { return GetData(ContentsManagerSection, "GroupingColumn_" + type + "_" + style); }
-        public static void SetGroupingColumnByViewStyle(Data.EContentsType type, Data.ViewStyle style, string column) { SetValue(ContentsManagerSection, "GroupingColumn_" + type + "_" + style, column); }
+        public static string GetGroupingColumnByViewStyle(Data.EContentsType type, Data.ViewStyle style) { return GetData(ContentsManagerSection, "GroupingColumn_" + (int)type + "_" + (int)style); }
+        public static void SetGroupingColumnByViewStyle(Data.EContentsType type, Data.ViewStyle style, string column) { SetValue(ContentsManagerSection, "GroupingColumn_" + (int)type + "_" + (int)style, column); }
 
         public static long GetThumbnailSliderValue(Data.EContentsType type)
         {
             long value;
-            return long.TryParse(GetData(ContentsManagerSection, "ThumbnailSlider_" + type), out value) ? value : 0;
+            return long.TryParse(GetData(ContentsManagerSection, "ThumbnailSlider_" + (int)type), out value) ? value : 0;
         }
 
-        public static void SetThumbnailSliderValue(Data.EContentsType type, long value) { SetValue(ContentsManagerSection, "ThumbnailSlider_" + type, value.ToString()); }
+        public static void SetThumbnailSliderValue(Data.EContentsType type, long value) { SetValue(ContentsManagerSection, "ThumbnailSlider_" + (int)type, value.ToString()); }
 
-        public static bool GetLeftAreaOpen(Data.EContentsType type) { return GetFlag(ContentsManagerSection, "LeftAreaOpen_" + type, true); }
-        public static void SetLeftAreaOpen(Data.EContentsType type, bool open) { SetFlag(ContentsManagerSection, "LeftAreaOpen_" + type, open); }
+        public static bool GetLeftAreaOpen(Data.EContentsType type) { return GetFlag(ContentsManagerSection, "LeftAreaOpen_" + (int)type, true); }
+        public static void SetLeftAreaOpen(Data.EContentsType type, bool open) { SetFlag(ContentsManagerSection, "LeftAreaOpen_" + (int)type, open); }
 
         public static double GetMusicRichInfoWidth()
         {
