@@ -17,10 +17,8 @@ using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Media;
 using CalleVex.Media.MetaData;
 using CalleVex.Media.Play;
-using CalleVex.Services.DeviceManagement;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Events;
-using CalleVex.Widget.MusicPlayer.ThumbnailClasses;
 using System.Windows.Threading;
 
 namespace CalleVex.Widget.MusicPlayer
@@ -112,7 +110,7 @@ namespace CalleVex.Widget.MusicPlayer
 
         #region
 
-        public ObservableCollection<MusicLabelingDisplayClasses.UploadItem> _uploadItems = new ObservableCollection<MusicLabelingDisplayClasses.UploadItem>();
+        public ObservableCollection<UploadItem> _uploadItems = new ObservableCollection<UploadItem>();
 
         #endregion
 
@@ -126,7 +124,7 @@ namespace CalleVex.Widget.MusicPlayer
         public MusicPlayerMainWindow()
         {
             this.InitializeComponent();
-            this.ui_sldVolume.controlType = RatingSlider.ControlType.Volume;
+            this.ui_sldVolume.controlType = (int)RatingSlider.ControlType.VOLUME;
 
             if (this.InitializeApplication() == false)
             {
@@ -249,7 +247,7 @@ namespace CalleVex.Widget.MusicPlayer
                 }
                 this._isChangeInSource = false;
 
-                if (this._playInfo.nVisualType == (int)VisualType.Spectrum)
+                if (this._playInfo.nVisualType == (int)_enumPlayInfo.Top_Specturum)
                 {
                     try
                     {
@@ -262,7 +260,7 @@ namespace CalleVex.Widget.MusicPlayer
                     }
                 }
 
-                if (this._playInfo.nVisualType == (int)VisualType.Lyrics)
+                if (this._playInfo.nVisualType == (int)_enumPlayInfo.Top_Lyrics)
                 {
                     // Without lyrics the tick ends here. Nothing follows in this branch, so only
                     // the lyrics counter is skipped.
@@ -326,7 +324,7 @@ namespace CalleVex.Widget.MusicPlayer
                     DataRow row = this.MusicItem2DataRow(this._currentItem);
                     if (row != null)
                     {
-                        row["DateLastPlayed"] = this._dbManager.UpdatePlayedData(DBManager._tableEnum.Music, this._currentItem.strFilePath);
+                        row["DateLastPlayed"] = this._dbManager.UpdatePlayedData(DBManager._tableEnum.TableMusic, this._currentItem.strFilePath);
                         // PlayCount must hold an integer. A DBNull value would make the parse
                         // throw inside the timer.
                         row["PlayCount"] = int.Parse(row["PlayCount"].ToString()) + 1;
@@ -357,7 +355,7 @@ namespace CalleVex.Widget.MusicPlayer
                 this._playInfo.nVolume = double.Parse((RegistryManager.GetDataEx(this._registryKey, "nVolume", 10)).ToString());
                 this._playInfo.isRandom = bool.Parse((RegistryManager.GetDataEx(this._registryKey, "IsShuffle", bool.FalseString)).ToString());
                 this._playInfo.nRepeatType = int.Parse((RegistryManager.GetDataEx(this._registryKey, "nRepeatType", 0)).ToString());
-                this._playInfo.nVisualType = int.Parse((RegistryManager.GetDataEx(this._registryKey, "nVisualType", (int)VisualType.Title)).ToString());
+                this._playInfo.nVisualType = int.Parse((RegistryManager.GetDataEx(this._registryKey, "nVisualType", (int)_enumPlayInfo.Top_Title)).ToString());
                 // The album ID is never saved; it always starts as the unknown ID.
                 this._playInfo.nAlbumID = (long)DBManager._unknownNID;
                 this._playInfo.nDNSeType = int.Parse(RegistryManager.GetDataEx(this._registryKey, "nDNSeType", 0).ToString());
@@ -380,7 +378,7 @@ namespace CalleVex.Widget.MusicPlayer
             // The ID is set again here so that the table is always loaded for the unknown album,
             // whatever _playInfo held before.
             this._playInfo.nAlbumID = (long)DBManager._unknownNID;
-            this._tableList = this._dbManager.GetPlayListItemsTable(this._playInfo.nAlbumID, DBManager._tableEnum.Music, "MusicList");
+            this._tableList = this._dbManager.GetPlayListItemsTable(this._playInfo.nAlbumID, DBManager._tableEnum.TableMusic, "MusicList");
 
             if (this._tableList == null)
             {
@@ -810,7 +808,7 @@ namespace CalleVex.Widget.MusicPlayer
                 return null;
             }
 
-            if (this._playInfo.nRepeatType == (int)RepeatType.Once)
+            if (this._playInfo.nRepeatType == (int)_enumPlayInfo.Repeat_One)
             {
                 return item;
             }
@@ -829,11 +827,11 @@ namespace CalleVex.Widget.MusicPlayer
             {
                 if (findResult == 0)
                 {
-                    if (this._playInfo.nRepeatType == (int)RepeatType.Repeat)
+                    if (this._playInfo.nRepeatType == (int)_enumPlayInfo.Repeat_All)
                     {
                         findResult = this._playOrderList.Count - 1;
                     }
-                    else if (this._playInfo.nRepeatType == (int)RepeatType.Non)
+                    else if (this._playInfo.nRepeatType == (int)_enumPlayInfo.Repeat_None)
                     {
                         return null;
                     }
@@ -873,7 +871,7 @@ namespace CalleVex.Widget.MusicPlayer
                 return null;
             }
 
-            if (this._playInfo.nRepeatType == (int)RepeatType.Once)
+            if (this._playInfo.nRepeatType == (int)_enumPlayInfo.Repeat_One)
             {
                 return item;
             }
@@ -890,11 +888,11 @@ namespace CalleVex.Widget.MusicPlayer
             {
                 if (findResult == (this._playOrderList.Count - 1))
                 {
-                    if (this._playInfo.nRepeatType == (int)RepeatType.Repeat)
+                    if (this._playInfo.nRepeatType == (int)_enumPlayInfo.Repeat_All)
                     {
                         findResult = 0;
                     }
-                    else if (this._playInfo.nRepeatType == (int)RepeatType.Non)
+                    else if (this._playInfo.nRepeatType == (int)_enumPlayInfo.Repeat_None)
                     {
                         return null;
                     }
@@ -937,7 +935,7 @@ namespace CalleVex.Widget.MusicPlayer
                 return false;
             }
 
-            DataTable dtbl = this._dbManager.GetTable(DBManager._tableEnum.Music);
+            DataTable dtbl = this._dbManager.GetTable(DBManager._tableEnum.TableMusic);
 
             str = "NID = " + itemID;
             miDB = dtbl.Select(str);

@@ -7,18 +7,17 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.IO;
 using System.Windows.Controls;
-using CalleVex.Widget.MusicPlayer.Properties;
 
 using Xceed.Wpf.DataGrid;
 
 using CalleVex.Media;
 using CalleVex.Media.Play;
-using CalleVex.Media.Utils.Folder;
 using CalleVex.Media.MetaData;
 
 using CalleVex.Common;
 using CalleVex.Common.Util;
 using CalleVex.Common.Interfaces.FileService;
+using CalleVex.Services.FileServiceImpl;
 using CalleVex.Common.Resources;
 
 using CalleVex.UI.Common;
@@ -95,7 +94,7 @@ namespace CalleVex.Widget.MusicPlayer
             }
 
             // Album Index
-            public int nAlbumID
+            public long nAlbumID
             {
                 get;
                 set;

@@ -260,9 +260,44 @@ namespace CalleVex.Media
         // Names that the main stage's settings use.
         IMAGE = MT_PHOTO,
         NONE = MT_UNKNOWN,
-        // Names that the contents manager uses: its media categories, the formats its scans and dialogs tell apart, and the kinds of its open dialogs, play queue and device scan.
+        // Names that the image viewer uses: the photo category, and the kinds its open dialogs
+        // leave out, which name no format that a dialog row holds, so they leave out nothing.
         Photo = MT_PHOTO,
         PHOTO = MT_PHOTO,
+        IMAGE_PHOTO = MT_PHOTO,
+        MotionImage = MT_UNKNOWN,
+        AllMedia = MT_UNKNOWN,
+        // Names that the music player uses: music files for its dialogs (no streamed format is
+        // left out), a song handed on by another widget, and the "no codec" results of a read.
+        MUSIC_FILE = MT_AUDIO,
+        MUSIC_STREAM = MT_UNKNOWN,
+        SONG_ETC_MEDIABUILTIN = MT_AUDIO,
+        EMEDIA_TYPE_UNKOWN = MT_UNKNOWN,
+        MUSIC_FILE_ERROR_NO_CODEC = 0x01FF0001,
+        MUSIC_STREAM_ERROR_NO_CODEC = 0x01FF0002,
+        VIDEO_FILE_CLIP_ERROR_NO_CODEC = 0x02FF0001,
+        // Names the main stage's My Computer (092) uses: the category mask, the categories
+        // (office documents; text and contacts as no media) and the kinds it shows icons for.
+        MASK_MAIN = MT_MASK,
+        EMEDIATYPE_AUDIO = MT_AUDIO,
+        EMEDIATYPE_VIDEO = MT_VIDEO,
+        EMEDIATYPE_IMAGE = MT_PHOTO,
+        EMEDIATYPE_DOC_PPT = MT_OFFICE,
+        EMEDIATYPE_NOT_MEDIA = MT_TEXT,
+        EMEDIATYPE_BMP = MT_PHOTO_BMP,
+        EMEDIATYPE_GIF = MT_PHOTO_GIF,
+        EMEDIATYPE_JPG = MT_PHOTO_JPG,
+        EMEDIATYPE_PNG = MT_PHOTO_PNG,
+        EMEDIATYPE_PSD = MT_PHOTO_PSD,
+        EMEDIATYPE_XLS = MT_OFFICE_XLS,
+        EMEDIATYPE_XLSX = MT_OFFICE_XLSX,
+        EMEDIATYPE_PPT = MT_OFFICE_PPT,
+        EMEDIATYPE_PPTX = MT_OFFICE_PPTX,
+        EMEDIATYPE_DOC = MT_OFFICE_DOC,
+        EMEDIATYPE_DOCX = MT_OFFICE_DOCX,
+        EMEDIATYPE_CONTACT_VCF = MT_PHONE_VCF,
+        EMEDIATYPE_CONTACT_VCF_OUTLOOK = 0x08000004,
+        // Names that the contents manager uses: its media categories, the formats its scans and dialogs tell apart, and the kinds of its open dialogs, play queue and device scan.
         PhotoMajor = MT_PHOTO,
         MTPhoto = MT_PHOTO,
         EM_TYPE_IMG = MT_PHOTO,

@@ -7,17 +7,17 @@ namespace CalleVex.Common
     /// <summary>
     /// The thumbnail that the Windows shell shows for a file, as a GDI+ bitmap.
     /// </summary>
-    public class ShellThumbnail
+    public class ShellThumbnail : IDisposable
     {
-        [DllImport("gdi32.dll")]
-        private static extern bool DeleteObject(IntPtr hObject);
-
         /// <summary>
-        /// Nothing is held between calls: each thumbnail's handle is freed when it is made.
+        /// Nothing to release: each GetThumbnail call frees its own shell item and bitmap handle.
         /// </summary>
         public void Dispose()
         {
         }
+
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
 
         public Bitmap GetThumbnail(string filePath)
         {

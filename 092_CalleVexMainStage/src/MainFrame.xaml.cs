@@ -40,41 +40,6 @@ namespace CalleVex.MainStage
         [DllImport("WININET", CharSet = CharSet.Auto)]
         static extern bool InternetGetConnectedState(ref InternetConnectionState lpdwFlags, int dwReserved);
 
-        #region Named Elements
-
-        internal Grid ui_grdMainFrameScreen;
-        internal Grid ui_grdWidgetMaximize;
-        internal Border ui_bdtBackground;
-        internal Canvas ui_cvsMain;
-        internal UpdateMessage ui_UpdateMessage1;
-        internal UpdateMessage ui_UpdateMessage2;
-        internal UpdateMessage ui_UpdateMessage3;
-        internal UpdateMessage ui_UpdateMessage4;
-        internal IconButton ui_btnMyComputer;
-        internal IconButton ui_btnMyKiesFolder;
-        internal Border ui_bdrToWebTransfer;
-        internal ProgressBar ui_pgbToWebUploadProcessing;
-        internal TextBlock ui_tbkToWebProcessing;
-        internal DeviceListStackPanel _deviceListStack;
-        internal Grid ui_grdStage;
-        internal System.Windows.Shapes.Rectangle ui_rtgDragArea;
-        internal WidgetDock ui_WidgetDock;
-        internal StackPanel ui_stpToWebPanel;
-        internal StackPanel ui_stpToWebIconList;
-        internal Border ui_bdrToWeb;
-        internal Border ui_bdrToWebPosition;
-        internal StackPanel ui_stpLoginStatus;
-        internal ItemsControl MainCanvas;
-        internal TextBox ui_tbkTempFocus;
-        internal RadioButton ui_rdbStage1;
-        internal RadioButton ui_rdbStage2;
-        internal RadioButton ui_rdbStage3;
-        internal StagePreview ui_imgPreview;
-        internal TextBlock ui_tbkStageNumber;
-        internal System.Windows.Shapes.Rectangle ui_rtgDisabledArea;
-
-        #endregion Named Elements
-
         #region Private Data Member
 
         private DispatcherTimer _closeTimer;
@@ -316,7 +281,7 @@ namespace CalleVex.MainStage
             Color backgroundColor = default(Color);
             string backImagePath = string.Empty;
 
-            if (RegistryManager.GetSelectedBackgroundColor(ref backgroundColor))
+            if (RegistryManager.GetSelectedBackgroundColor(out backgroundColor))
             {
                 ui_grdMainFrameScreen.Background = new SolidColorBrush(backgroundColor);
             }
@@ -328,7 +293,7 @@ namespace CalleVex.MainStage
 
             RegistryManager.SettingImageFillType fillType = default(RegistryManager.SettingImageFillType);
 
-            if (RegistryManager.GetSelectedBackImagePath(ref backImagePath, ref fillType))
+            if (RegistryManager.GetSelectedBackImagePath(out backImagePath, out fillType))
             {
                 if (backImagePath.Equals(string.Empty))
                     backImagePath = "pack://Application:,,,/Images/Background/KiesBG0.png";
@@ -408,7 +373,7 @@ namespace CalleVex.MainStage
             Color selectedFontColor = default(Color);
             SolidColorBrush brush = new SolidColorBrush();
 
-            if (RegistryManager.GetSelectedFontColor(ref selectedFontColor))
+            if (RegistryManager.GetSelectedFontColor(out selectedFontColor))
             {
                 brush.Color = selectedFontColor;
             }

@@ -1,6 +1,6 @@
 // Stand-in for the Xceed WPF data grid (assembly CalleVex.Xceed.Wpf.DataGrid): the element of a
 // data row, the header of a group of rows and the panel of a row's cells, the column header row
-// and cell, a column and a group of rows; plain WPF elements and data.
+// and cell and a group of rows; plain WPF elements and data.
 using System.Collections.Generic;
 using System.Windows.Controls;
 
@@ -49,13 +49,6 @@ namespace Xceed.Wpf.DataGrid
         public string FieldName { get; set; }
     }
 
-    public enum SortDirection
-    {
-        None,
-        Ascending,
-        Descending
-    }
-
     public enum ColumnStretchMode
     {
         None,
@@ -70,53 +63,6 @@ namespace Xceed.Wpf.DataGrid
         RowOnly,
         CellOnly,
         RowOrCell
-    }
-
-    public class Column
-    {
-        public SortDirection SortDirection { get; set; }
-
-        /// <summary>
-        /// The name of the item's field that the column shows.
-        /// </summary>
-        public string FieldName { get; set; }
-
-        public bool Visible { get; set; } = true;
-
-        public bool IsShowColumn { get; set; } = true;
-
-        public object Title { get; set; }
-
-        /// <summary>
-        /// The column's place among the shown columns.
-        /// </summary>
-        public int VisiblePosition { get; set; }
-
-        public double Width { get; set; }
-
-        public double MinWidth { get; set; }
-
-        public double MaxWidth { get; set; } = double.PositiveInfinity;
-
-        public System.Windows.DataTemplate CellContentTemplate { get; set; }
-    }
-
-    /// <summary>
-    /// The grid's columns, also found by the name of their field.
-    /// </summary>
-    public class ColumnCollection : System.Collections.ObjectModel.ObservableCollection<Column>
-    {
-        public Column this[string fieldName]
-        {
-            get
-            {
-                foreach (Column column in this)
-                {
-                    if (column.FieldName == fieldName) return column;
-                }
-                return null;
-            }
-        }
     }
 
     /// <summary>

@@ -346,6 +346,10 @@ Opacity = 4,
 Reduce,
 // Names that the memo widget uses.
 Capture = 5,
+// Names that the phone book widget uses.
+MIN = Minimize,
+// Name that the main stage (092) uses for the title bar's help button.
+Help = Reduce + 1,
         // Name that the contents manager (091) uses.
         Btn_Cancel = Close
 }

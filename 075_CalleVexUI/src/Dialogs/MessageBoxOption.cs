@@ -30,12 +30,25 @@ namespace CalleVex.UI.Dialogs
         Close = OK,
         // Name that the video player uses: yes and no without a cancel button.
         HiddenCancelButton = YESNO,
+        // Name that the podcast widget uses for its one-button error box.
+        Cancel = OK,
         // Names that the memo widget uses.
         // Names that the to-web dialog uses.
         OKCancle = OKCANCEL,
         // Names that the memo widget uses.
         // Names that the calendar (089) uses.
         Confirm = OK,
+        // Names that the phone book widget uses.
+        Default = OK,
+        Yes = OK,
+        CloseOnly = OK,
+        YesAndNo = YESNO,
+        YesNoAndCancel = YESNOCANCEL,
+        // Names that the image viewer uses for its error notes, which have one button.
+        Error = OK,
+        No = OK,
+        // Name that the main stage (092) uses for a yes/no question.
+        Two_Button = YESNO,
         // Names that the contents manager (091) uses.
         OKButton = OK,
         OkButton = OK,

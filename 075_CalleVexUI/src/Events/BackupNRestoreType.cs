@@ -9,7 +9,11 @@ namespace CalleVex.UI.Events
     /// None is 0, so a default value selects none of Backup, Restore or Firmware.
     /// </summary>
     public enum BackupNRestoreType { None, Backup, Restore, Firmware,
-        BackUp = Backup }
+        BackUp = Backup,
+        // Names that the phone book widget uses.
+        OnlySave = Firmware + 1,
+        // Name the main stage's firmware update message (092) uses for a phone book backup.
+        PhoneBook = Firmware + 2 }
 
 
 }

@@ -101,7 +101,9 @@ namespace CalleVex.UI.Events
         // Names that the memo widget uses.
         VMemo,
         VMemoDefault,
-        Manager,
+        // The memo and the video player (WIDGET) send their easy guide requests to the widget
+        // manager, the main stage.
+        Manager = MainStage,
 
         // Names the video converter uses for the same widgets.
         VideoConverter = Widget_VideoConverter,
@@ -118,12 +120,13 @@ namespace CalleVex.UI.Events
         // Names that the message viewer uses.
         MessageViewer = THUMBNAIL_VLIST + 1,
         MessageEditor,
-        Shell,
+        // The message viewer and the phone book send to the shell, the main stage.
+        Shell = MainStage,
         // Names that the memo widget uses.
         MemoWidget = Widget_Memo,
         VMemoPopup = Widget_MemoPopup,
         // Names that the to-web dialog uses.
-        MainPopup = Shell + 1,
+        MainPopup = MessageEditor + 2,
         ToWebSite = Toweb,
         // Names that the CD burn widget uses for itself, the players, the viewer and the stage.
         CDBurnApp = Widget_CDBurn,
@@ -163,6 +166,65 @@ namespace CalleVex.UI.Events
         Calendar = Widget_Calendar,
         EzSync = DeviceStackPannel,
         WorkSpace = ContentTransferMonitoring + 1,
+        // Names under which the podcast and music player widgets address the widget manager
+        // (easy guide, My Computer), the players, the CD burn widget, the online shop and the
+        // device list's transfers.
+        HomeThumbnail = Manager,
+        ThisWidget = Manager,
+        GLOBAL = Manager,
+        PlugInAudioPlayer = Widget_MusicPlayer,
+        PlugInVideoPlayer = Widget_VideoPlayer,
+        PlugInBurn = Widget_CDBurn,
+        CALL_FROM_OTHER_WIDGET = Widget_MusicPlayer,
+        TRANSFER_MANAGER = DeviceStackPannel,
+        Broadcasting = Widget_CDBurn,
+        MainContents = Widget_OnlineShop,
+        // The preview that the music player tells when it starts playing; nothing listens yet.
+        PreviewWidget = WorkSpace + 1,
+        // Names that the phone book widget uses: its own events between its views, its jobs
+        // started from the device list (075), the shell that opens widgets, and the receiver of
+        // its phone-to-phone copy notice (nothing listens yet).
+        Phonebook = Widget_PhoneBook,
+        PhonebookListView = Widget_Phonebook_ListViewModel,
+        PhonebookWidget = Widget_Phonebook_ListViewModel,
+        Active = Widget_Phonebook_ListViewModel,
+        All = Widget_Phonebook_ListViewModel,
+        EasyStart = DeviceStackPannel,
+        ShellService = Shell,
+        WIDGETMAIN = Shell,
+        WIDGETIM = PreviewWidget + 1,
+        // Names that the image viewer uses for the CD burn widget, the image editor, My Computer,
+        // the main stage and the sending widget itself.
+        CDBurner = Widget_CDBurn,
+        Editor = Widget_ImageEditor,
+        MyComputer = MYCOMPUTER,
+        PlayerHome = MainStage,
+        Self = WIDGETIM + 1,
+        // Names that the image editor uses for itself, the contents manager's photos, the
+        // widget manager and the CD burn widget.
+        ImageEditor = Widget_ImageEditor,
+        PHOTO = Widget_ContentsManager,
+        WidgetManager = Manager,
+        NDiscWriter = Widget_CDBurn,
+        // Names that the main stage (092) reads and sends: its own frame and widget manager, the
+        // stage manager, the to-web dialog, the firmware update and the AStore widget, and the
+        // receivers that no other name stands for.
+        MainStageFrame = MainStage,
+        WidgetStageManager = StageManager,
+        OutLookBar_Explorer_FileWidget = ToWebSite,
+        FirmwareUpdate = Widget_FirmwareUpdate,
+        AStoreWidget = Widget_AStore,
+        MyContents = Self + 1,
+        EventCalendarWiget = Self + 2,
+        Shutdown = Self + 3,
+        FlashingWizard = Self + 4,
+        OTJProcessor = Self + 5,
+        ED = Self + 6,
+        DownloadManager = Self + 7,
+        FullPopup = Self + 8,
+        ToWidget = Self + 9,
+        DeviceUploader = Self + 10,
+        InnerWidgetManager = Self + 11,
         // Names that the contents manager (091) uses.
         PLAYER = Widget_MusicPlayer,
         VIEWER_PHOTO = Widget_ImageViewer,
@@ -179,7 +241,7 @@ namespace CalleVex.UI.Events
         Devicemanager = DeviceStackPannel,
         WEB_POPUP = Toweb,
         TUBE_CLIENT = Toweb,
-        ContentsManager_MusicArea = WorkSpace + 1,
+        ContentsManager_MusicArea = InnerWidgetManager + 1,
         PlayerMain_To_PlayerArea = ContentsManager_MusicArea + 1,
         LyricsRangeViewer = PlayerMain_To_PlayerArea + 1,
         SWM = LyricsRangeViewer + 1

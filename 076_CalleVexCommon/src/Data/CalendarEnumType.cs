@@ -23,11 +23,22 @@ namespace CalleVex.Common.Data
         CALENDARTYPE_CALENDAR = CALENDARTYPE_SCHEDULE,
         CALENDARTYPE_NORMAL = 11,
         CALENDARTYPE_DEFAULT = 12,
-        // Names that the widgets use.
+        // Names that the widgets use. An event is a schedule item, as the sync providers (116)
+        // and the diary (037) read it.
         Mission = 15,
-        Event = 16,
+        Event = CALENDARTYPE_SCHEDULE,
         DayCalendar = 17,
         // Name that the calendar (089) uses.
         APPLE = 18,
+        // Names that the backup-file converters (051) use.
+        SCHEDULE = CALENDARTYPE_SCHEDULE,
+        TODO = CALENDARTYPE_TODO,
+        // Names that the sync providers (116) use.
+        Schedule = CALENDARTYPE_SCHEDULE,
+        Calendar = CALENDARTYPE_SCHEDULE,
+        CAL_TYPE_SINGLE_MEETING = CALENDARTYPE_SCHEDULE,
+        Task = CALENDARTYPE_TODO,
+        CAL_TYPE_TODO = CALENDARTYPE_TODO,
+        Normal = CALENDARTYPE_NORMAL
     }
 }

@@ -29,6 +29,8 @@ namespace CalleVex.Common.Data
         Image = Photo,
         // Name that the video player uses.
         VIDEO = Video,
+        // Name the main stage's My Computer (092) uses.
+        Movie = Video,
         // Names that the contents manager (091) uses.
         MUSIC = Music,
         eMusic = Music,

@@ -49,6 +49,12 @@ namespace CalleVex.Common.Data
         OnlydTime = 28,
         OnlydBeforeTarget = 29,
         All = 30,
+        // Alarm kinds of the device profile that the sync providers (116) read by name.
+        OutLook = 31,
+        Notesdb = 32,
+        Greenibar = 33,
+        NotesPIM = 34,
+        ALARM_HALF_HOUR = 35,
         // Names that the calendar (089) uses.
         NONE = None,
         Time = ALARM_TIME,

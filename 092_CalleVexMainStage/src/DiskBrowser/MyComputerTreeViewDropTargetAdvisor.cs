@@ -10,6 +10,7 @@ using CalleVex.UI.Events;
 using CalleVex.Services.FileServiceImpl;
 using CalleVex.Common.Interfaces.FileService;
 using System.Linq;
+using CalleVex.Common.Util;
 
 namespace CalleVex.MainStage.DiskBrowser
 {
@@ -166,11 +167,11 @@ namespace CalleVex.MainStage.DiskBrowser
                         IFileJob_ job = new FileJob_();
                         if (target is IDrive_)
                         {
-                            srcItem.CopyTo((IDrive_)target, out job);
+                            srcItem.CopyTo((IDrive_)target, ref job);
                         }
                         else
                         {
-                            srcItem.CopyTo(target, out job);
+                            srcItem.CopyTo(target, ref job);
                         }
                         fileXferDialog.SetFolder(srcItem.ParentPath, target.Name);
 

@@ -62,6 +62,8 @@ namespace Kies.Interface.Device
         ContactsLocked = 37,
         CallLogLocked = 38,
         BookmarkLocked = 39,
+        // Names that the device service (104) uses.
+        UMS = STORAGE_WRITE,
     }
 
     public enum ProfileCategory
@@ -180,6 +182,27 @@ namespace Kies.Interface.Device
         LOCAL_SMS = 86,
         // Names that the device data service (024/107) uses.
         CALENDAR = 87,
+        // Names that the device service (104) uses.
+        CATEGORY_CONTENTS_APP_RUNTIME = SupportApp,
+        CATEGORY_CONTENTS_BOOKMARK = Browsing,
+        CATEGORY_CONTENTS_CALLLOG = 0x7100,
+        CATEGORY_CONTENTS_EBOOK_NORMAL = Ebook,
+        CATEGORY_CONTENTS_EBOOK_NORMAL_MOBILEPHONE = 0x7101,
+        CATEGORY_CONTENTS_FIRMWAREUPDATE = FirmwareUpdate,
+        CATEGORY_CONTENTS_MEMO_RUNTIME = Memo,
+        CATEGORY_CONTENTS_MESSAGE = MessageManager,
+        CATEGORY_CONTENTS_MUSIC_RUNTIME = Music,
+        CATEGORY_CONTENTS_NOTE_NORMAL = SNote,
+        CATEGORY_CONTENTS_PHONEINFO = 0x7102,
+        CATEGORY_CONTENTS_PIM = Phonebook,
+        CATEGORY_CONTENTS_PIM_CALENDAR = Calendar,
+        CATEGORY_CONTENTS_PIM_MOBILEPHONE = 0x7103,
+        CATEGORY_CONTENTS_PLAYLIST = Playlist,
+        CATEGORY_CONTENTS_PODCAST = Podcast,
+        CATEGORY_CONTENTS_STORYALBUM = StoryAlbum,
+        CATEGORY_CONTENTS_SYNCML = 0x7104,
+        CATEGORY_CONTENTS_TASK = Task,
+        CATEGORY_CONTENTS_VIDEO_RUNTIME = Video,
     }
 
     /// <summary>
@@ -992,6 +1015,40 @@ namespace Kies.Interface.Device
         PIMS_PB_EVENT_TYPE_FLAG = 327811,
         PIMS_PB_EMAIL_TYPE_FLAG = 327812,
         PIMS_PB_ADDR_TYPE_FLAG = 327813,
+        // Names that the sync providers (116) use.
+        ACCOUNT = Account,
+        DEV_ACCOUNTS = Account,
+        DEVICE_DATA_PB_FIELD_ACCOUNT = Account,
+        ASSISTANTNAME = AssistantName,
+        ASSISTANTPHONE = AssistantTel,
+        COMPANYNAME = CompanyName,
+        DEV_COMPANY = CompanyName,
+        DEVICE_DATA_PB_FIELD_COMPANY = CompanyName,
+        DEPARTMENT = DepartmentName,
+        DEV_COMPANY_DEPARTMENT = DepartmentName,
+        DEVICE_DATA_PB_FIELD_COMPANY_DEPARTMENT = DepartmentName,
+        PBK_ORG_DEPARTMENT_0 = DepartmentName,
+        JOBTITLE = JobTitle,
+        DEV_COMPANY_JOBTITLE = JobTitle,
+        DEVICE_DATA_PB_FIELD_JOB_TITLE = JobTitle,
+        DEV_COMPANY_COMPANYPOSITION = Position,
+        DEVICE_DATA_PB_FIELD_COMPANY_POSITION = Position,
+        PBK_COMPANY_POS_type_0 = Position,
+        COUNTRY = AddressCountry,
+        EXTENDEDADDRESS = AddressExtended,
+        LOCALITY = AddressLocality,
+        POSTALCODE = AddressPostalCode,
+        REGION = AddressRegion,
+        STREET = AddressStreet,
+        ZIP = AddressZip,
+        GROUP_FIELD = PhonebookGroupMaxItemCount,
+        HOBBY = Hobby,
+        MANAGERNAME = Manager,
+        MEMO = Memo,
+        OFFICELOCATION = OfficeLocation,
+        SPOUSE = Spouse,
+        COMPANYMAINPHONE = 327814,
+        YOMICOMPANYNAME = 327815
     }
 
     public enum PROFILECATEGORY_SIMPhonebook

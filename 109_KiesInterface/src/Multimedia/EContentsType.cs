@@ -38,8 +38,16 @@ namespace Kies.Interface.Multimedia
         VIDEO = Video,
         PHOTO = Photo,
         MUSIC = Music,
+        // Names that the sync providers (116) use.
+        Picture = Photo,
+        kEContentsType_PodCast = Podcast,
+        kEContentsType_MyDocument = Others,
         // The phone book plug-in's (041) contact files.
         Phone = 0x13,
+        // Names that the device service (104) uses.
+        APPLICATION = App,
+        All = 0x7100,
+        _NONE = None,
     }
 
 }

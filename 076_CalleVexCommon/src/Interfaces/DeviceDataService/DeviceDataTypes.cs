@@ -18,7 +18,11 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         Device = 5,
         TERMINAL = 7,
         // Names that the calendar (089) uses.
-        PC = Local
+        PC = Local,
+        // Names that the phone book widget uses.
+        WINDOWS_MOBILE = 8,
+        File = Local,
+        Memory = Phone
     }
 
     public enum SIMType
@@ -37,6 +41,13 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         UNKNOWN,
         // Names that the device data service (024/107) uses.
         SIM3 = 11,
+        // Names that the sync providers (116) use.
+        NONE = None,
+        Gsm = SIMTYPE_GSM_SIM,
+        // Names that the Google contacts provider (116) uses.
+        SIM_ERR = UNKNOWN,
+        // Names that the Yahoo contacts provider (116) uses.
+        SINGLESIM_NO_SDNLIST = SIM
     }
 
     public enum TargetVolume
@@ -198,7 +209,25 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         OutOfRetry = 200,
         PostSendData = 201,
         CheckPasswordFinished = 202,
-        Unloaded = 203
+        Unloaded = 203,
+        // Names that the phone book widget uses.
+        MergeAction = Unloaded + 1,
+        Working,
+        NotOpen,
+        Converting,
+        SAVED_RESULT,
+        Idle = IDLE,
+        Connected = CONNECTED,
+        FAIL = Failed,
+        IsDataLoaded = Loaded,
+        LoadFileDataSucceeded = Loaded,
+        StartSave = Loaded,
+        SaveFinished = Saved,
+        SavedDevice = Saved,
+        NotSavePhone = NotSaved,
+        ServiceNotInitialized = Uninitialized,
+        Retrieving = Loading,
+        CANCELING = Cancelled
     }
 
     /// <summary>
@@ -265,6 +294,9 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         DATA_FULL,
         NO_RESPONSE = NoResponse,
         LOAD_FAIL = LoadingFailed,
+        // Names that the sync providers (116) use.
+        COMMON_SERVICE_CALL_CONFLICT = CallingWhileProcess,
+        COMMON_INCOMPLETED_WORK = 60,
         // Names that the calendar (089) uses.
         AccessDenied = PERMISSION_DENIED,
         Connection_Busy = DEVICE_IN_USE,
@@ -282,7 +314,23 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         DataLost = 101,
         OverflowFrameSize = 102,
         StorageBusy = 103,
-        UnexpectedResponse = 104
+        UnexpectedResponse = 104,
+        // Names that the phone book widget uses.
+        DeviceSimUnplugged = UnexpectedResponse + 1,
+        CANNOT_LOAD_DATA = ReadError,
+        CANNOT_SAVE_DATA = CAN_NOT_WRITE_DATA,
+        INVALID_DATA = InvalidContent,
+        LOADING_FAILED = LoadingFailed,
+        UnknownLoadException = LoadingFailed,
+        NOSPACE = MemoryFull,
+        DeviceMemoryFull = MemoryFull,
+        COMM_ERROR = NoResponse,
+        DeviceTimeout = Timeout,
+        DeviceInUse = DEVICE_IN_USE,
+        DeviceUSBUnplugged = Disconnected,
+        ConnectionWasUnavaileble = DeviceDataChanged,
+        WM_CAPACITY_NOT_ENOUGH = WMSavingError,
+        FileMemoryFull = WMSavingError
     }
 
     public enum WidgetListViewStyle
@@ -296,6 +344,14 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         List,
         // Names that the device data service (024/107) uses.
         Unknown = 6,
+        // Names that the phone book widget uses.
+        Local = 7,
+        Normal = List,
+        ListiView = List,
+        Group = GroupView,
+        GroupList = GroupView,
+        Card = CardView,
+        Device = DataGrid
     }
 
     public enum SaveFailReason
@@ -333,7 +389,10 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         NOT_ENOUGH_MEMORY,
         // Names that the calendar (089) uses for the same failures as the timetable.
         DeviceSecurityFault = NO_WRITE_PERMISSON,
-        OccupiedProcessFault = FILE_READ_ONLY
+        OccupiedProcessFault = FILE_READ_ONLY,
+        // Names that the phone book widget uses.
+        DisableRestrictUser = AuthorityProtect,
+        UnableToSaveFileOrDirecory = ReadOnlyProtect
     }
 
     public enum SYNC_RESOLVE_TYPE

@@ -268,7 +268,18 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         INVALID_DEVICE = ModAndRetail + 1,
         // Name the video editor uses for a phone, whose menu entry may hold an internal and an
         // external drive.
-        AKernelBasedDevice = PHONE
+        AKernelBasedDevice = PHONE,
+        // Names that the music player uses for a music player device and an MTP media player.
+        EMusic = MP3,
+        MTPDevice = MediaPlayer,
+        // Names that the image viewer uses: a device menu entry with no device, and a phone
+        // whose entry may hold an internal and an external drive.
+        None = INVALID_DEVICE,
+        PhoneInternalStorage = PHONE,
+        // Name that the image editor uses for the same phone entry.
+        IFC = PHONE,
+        // Name the main stage (092) uses for a phone.
+        Mobile = PHONE
     }
 
     public enum TypeOfAppName
@@ -325,6 +336,8 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         SD_MEMORY,
         // The memory card, as the device browser names it.
         STORAGE = External,
+        // Name that the podcast widget uses for a device with more than one memory.
+        MultiVolume = DualMemory,
     }
 
     // 현재 기기로 불가능한 Error Code는 이곳에 기입한다.
@@ -533,7 +546,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Backup,
         BackupRestore,
         FileOperation,
-        Converting
+        Converting,
+        // Name the main stage (092) counts a device's message work under.
+        Message
     }    
 
     public enum DisconnectionOrigin

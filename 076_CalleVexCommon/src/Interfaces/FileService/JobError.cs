@@ -40,6 +40,16 @@ namespace CalleVex.Common.Interfaces.FileService
         NONE = None,
         NoError = None,
         WARNING = SkippedFile,
-        SameNameExist = FileExist
+        SameNameExist = FileExist,
+        // Name that the music player uses for a target that was there and is replaced.
+        OVERWRITE = FileExist,
+        // Name that the image viewer uses for a job that ended on an exception.
+        ExceptionRaised = Unexpected,
+        // Name that the image editor uses for a job that ended with files skipped.
+        MinorError = SkippedFile,
+        // Names the main stage's My Computer (092) uses: access refused, and a name the file system
+        // does not allow.
+        PermissionDenied = Protected,
+        InvalidFilename = NOT_ALLOWED_FILENAME
     }
 }
