@@ -1,4 +1,5 @@
 using System;
+using PhotoInfoFilterType = CalleVex.Widget.ContentsManager.PhotoVideoFilterTypes;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -30,7 +31,6 @@ using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
-using CalleVex.UI.Utils;
 using CalleVex.Network.ToWeb;
 
 using CalleVex.Media;
@@ -1023,7 +1023,7 @@ namespace CalleVex.Widget.ContentsManager
         {
             // The GoToPlayingMusic command is enabled only when there is a current item and the
             // player is stopped.
-            if (_PlayerArea.CurrentPlayItem != null && _PlayerArea.PlayState == PlayerPlayState.PlayerStop)       
+            if (_PlayerArea.CurrentPlayItem != null && _PlayerArea.PlayState == (int)CalleVex.Media.Play.MusicPlayManager._enumPlayState.Stop)       
             {
                 e.CanExecute = true;
             }
@@ -1511,18 +1511,18 @@ namespace CalleVex.Widget.ContentsManager
             MenuItem menuItem = e.Source as MenuItem;
             if (menuItem != null)
             {
-                // The web target is chosen by the menu header text. Headers are built from
-                // SettingToWebType.ToString() in GetWebMenuItems, so they must keep matching these
-                // literals.
-                if (menuItem.Header.ToString().Equals("Daum"))
+                // The web target is the site that GetWebMenuItems put on the item; its header,
+                // SettingToWebType.ToString(), may be an alias name, so the values are compared.
+                RegistryManager.SettingToWebType? site = (menuItem.DataContext as ContentsMgrFileToWebEvent)?.SiteType;
+                if (site == RegistryManager.SettingToWebType.Daum)
                 {
                     _PhotoManagerEx.ToWeb(RegistryManager.SettingToWebType.Daum);
                 }
-                else if (menuItem.Header.ToString().Equals("YouTube"))
+                else if (site == RegistryManager.SettingToWebType.YouTube)
                 {
                     _PhotoManagerEx.ToWeb(RegistryManager.SettingToWebType.Youtube);
                 }
-                else if (menuItem.Header.ToString().Equals("Flicker"))
+                else if (site == RegistryManager.SettingToWebType.Flickr)
                 {
                     _PhotoManagerEx.ToWeb(RegistryManager.SettingToWebType.Flickr);
                 }
@@ -1668,15 +1668,16 @@ namespace CalleVex.Widget.ContentsManager
             MenuItem menuItem = e.Source as MenuItem;
             if (menuItem != null)
             {
-                if (menuItem.Header.ToString().Equals("Daum"))
+                RegistryManager.SettingToWebType? site = (menuItem.DataContext as ContentsMgrFileToWebEvent)?.SiteType;
+                if (site == RegistryManager.SettingToWebType.Daum)
                 {
                     _VideoManagerEx.ToWeb(RegistryManager.SettingToWebType.Daum);
                 }
-                else if (menuItem.Header.ToString().Equals("YouTube"))
+                else if (site == RegistryManager.SettingToWebType.YouTube)
                 {
                     _VideoManagerEx.ToWeb(RegistryManager.SettingToWebType.Youtube);
                 }
-                else if (menuItem.Header.ToString().Equals("Flicker"))
+                else if (site == RegistryManager.SettingToWebType.Flickr)
                 {
                     _VideoManagerEx.ToWeb(RegistryManager.SettingToWebType.Flickr);
                 }
@@ -4499,8 +4500,8 @@ namespace CalleVex.Widget.ContentsManager
                     {
                         CalleVex.Common.Interfaces.DeviceManagement.ConnectionMode mode = CalleVex.Common.Interfaces.DeviceManagement.ConnectionMode.ExternalStorage;
 
-                        if (obj is DeviceFile_) mode = ((obj as DeviceFile_).Connection as DeviceConnection).ConnectionMode;
-                        else mode = ((obj as DeviceFolder_).Connection as DeviceConnection).ConnectionMode;
+                        if (obj is DeviceFile_) mode = ((obj as DeviceFile_).Connection as IDeviceConnection).ConnectionMode;
+                        else mode = ((obj as DeviceFolder_).Connection as IDeviceConnection).ConnectionMode;
                         // Device entries in AllFile or View mode are used by path directly. Other
                         // device entries are copied locally first, filtered by media type unless
                         // the filter is Virtual.

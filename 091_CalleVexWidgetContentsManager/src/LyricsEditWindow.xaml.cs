@@ -1,4 +1,5 @@
 using System;
+using EnumPlayState = CalleVex.Media.Play.BassManager._enumPlayState;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data;
@@ -15,12 +16,8 @@ using CalleVex.Common.Data;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Util;
 using CalleVex.Media;
-using CalleVex.Media.Import;
 using CalleVex.Media.MetaData;
 using CalleVex.Media.Play;
-using CalleVex.Media.Sync;
-using CalleVex.UI.Animations;
-using CalleVex.UI.ContainerItems;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;

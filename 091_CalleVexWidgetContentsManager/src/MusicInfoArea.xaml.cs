@@ -1,4 +1,5 @@
 using System;
+using BackGroundErrorCode = CalleVex.Widget.ContentsManager.AMGLoadError;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading;
@@ -10,17 +11,11 @@ using System.Windows.Media.Imaging;
 using System.Data;
 
 using CalleVex.UI;
-using CalleVex.UI.Elements;
-using CalleVex.Common.Media;
 using CalleVex.Common.Util;
-using CalleVex.Media.Network;
 using CalleVex.Common.Data;
 using CalleVex.Common;
 using CalleVex.Common.Resources;
 
-using CalleVex.Services.Data;
-using CalleVex.Services.BgMessageExchange;
-using CalleVex.Services.Message;
 
 namespace CalleVex.Widget.ContentsManager
 {

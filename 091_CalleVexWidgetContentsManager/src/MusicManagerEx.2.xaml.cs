@@ -1,6 +1,8 @@
 namespace CalleVex.Widget.ContentsManager
 {
     using System;
+    using ContentsTypes = CalleVex.Common.Data.EContentsType;
+    using SelectedMediaType = CalleVex.Media.EMediaType;
     using System.Collections;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
@@ -20,12 +22,8 @@ namespace CalleVex.Widget.ContentsManager
     using CalleVex.Common.Resources;
     using CalleVex.Common.Util;
     using CalleVex.Network;
-    using CalleVex.Network.Component;
-    using CalleVex.Services.FileControl;
     using CalleVex.UI.Common;
     using CalleVex.UI.Controls;
-    using CalleVex.UI.Controls.ItemsControlEx;
-    using CalleVex.UI.Converter;
     using CalleVex.UI.Dialogs;
     using CalleVex.UI.Events;
     using UserControl = System.Windows.Controls.UserControl;
@@ -668,7 +666,7 @@ namespace CalleVex.Widget.ContentsManager
         }
         public int GetRingtoneAvaiableDeviceCount()
         {
-            List<DeviceItemMgr> deviceRingtone = DeviceDownloadHelper.GetDeviceListForMusicBell();
+            List<DeviceItemMgr> deviceRingtone = DeviceDownloadHelper.GetDeviceListForMusicBell() as List<DeviceItemMgr>;
 
             if (deviceRingtone != null)
                 return deviceRingtone.Count;

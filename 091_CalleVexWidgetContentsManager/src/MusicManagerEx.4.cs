@@ -20,7 +20,6 @@ using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
-using CalleVex.UI.WndControl;
 using CalleVex.Common.Data;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Util;
@@ -550,7 +549,7 @@ namespace CalleVex.Widget.ContentsManager
                 DBManager.Instance.UpdateTable(DBManager._tableEnum.FileTable, t);
             }
 
-            if (ui_ucLibraryArea.GetLibraryInfo(EMediaType.MUSIC).SelectedPlayList.PlayListType == PlayListProperty._PlayListType.ManagedLocalFiles)
+            if (ui_ucLibraryArea.GetLibraryInfo(EMediaType.MUSIC).SelectedPlayList.PlayListType == (int)PlayListProperty.EPlayListType.FOLDER_PLAYLIST)
             {
                 PlayListProperty playList = ui_ucLibraryArea.GetLibraryInfo(EMediaType.MUSIC).SelectedPlayList;
                 imgTarrs = playList.Table.Select(filter);

@@ -1,4 +1,7 @@
 using System;
+using LibraryView = CalleVex.Widget.ContentsManager.MusicCoverViewType;
+using LibraryMediaType = CalleVex.Media.EMediaType;
+using CalleVex.Common.Util;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -18,10 +21,7 @@ using Microsoft.Win32;
 using CalleVex.Common;
 using CalleVex.Common.Data;
 using CalleVex.Common.Resources;
-using CalleVex.Common.IO.Helpers;
 using CalleVex.Media;
-using CalleVex.Media.Audio.BASS;
-using CalleVex.Network.Radio;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
@@ -30,9 +30,6 @@ using CalleVex.Widget.ContentsManager.Properties;
 
 using AMG.Lasso;
 
-using CalleVex.Xceed.Wpf.DataGrid;
-using CalleVex.UI.Converters;
-using CalleVex.UI.Attachments;
 
 namespace CalleVex.Widget.ContentsManager
 {
@@ -886,8 +883,8 @@ namespace CalleVex.Widget.ContentsManager
 
 			// Recent and Favorite playlists, and the all-library selection, use the full library
 			// table. Other playlists are loaded from the database.
-			if (LibraryMusicData.IsAllSelected || curPL.PlayListType == (int)PlayListProperty.PlayListTypeEnum.Recent ||
-				curPL.PlayListType == (int)PlayListProperty.PlayListTypeEnum.Favorite)
+			if (LibraryMusicData.IsAllSelected || curPL.PlayListType == (int)PlayListProperty.EPlayListType.History ||
+				curPL.PlayListType == (int)PlayListProperty.EPlayListType.SmartPlayList_Favorite)
 				curDataTable = this.AllMusic;
 			else
 			{

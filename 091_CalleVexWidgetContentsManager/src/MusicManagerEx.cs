@@ -14,17 +14,13 @@ using CalleVex.Common.Data;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Util;
-using CalleVex.Common.Util.IsoBurn;
 using CalleVex.Media;
-using CalleVex.Media.ArtWork;
-using CalleVex.Media.DeviceExtension;
 using CalleVex.Media.DRM;
 using CalleVex.Media.MetaData;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
-using CalleVex.UI.Themes;
 
 namespace CalleVex.Widget.ContentsManager
 {
@@ -658,7 +654,7 @@ namespace CalleVex.Widget.ContentsManager
 				if (RegistryManager.IsLyricsServiceAvailable())
 				{
 					Lyrics lyricsHelper = new Lyrics();
-					lyricsHelper.GetFullLyrics(item["FilePath"].ToString(), out lyrics);
+					lyricsHelper.GetFullLyrics(item["FilePath"].ToString(), ref lyrics);
 				}
 				else
 				{
@@ -700,7 +696,7 @@ namespace CalleVex.Widget.ContentsManager
 				if (selectedRow != null)
 				{
 					Lyrics lyricsHelper = new Lyrics();
-					lyricsHelper.GetFullLyrics(selectedRow["FilePath"].ToString(), out lyricsContent);
+					lyricsHelper.GetFullLyrics(selectedRow["FilePath"].ToString(), ref lyricsContent);
 					if (_FileManager.GetMusicInfo(ref musicInfo))
 					{
 						// Fresh tag data is saved back to the library before editing so the window

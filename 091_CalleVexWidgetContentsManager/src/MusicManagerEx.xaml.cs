@@ -20,8 +20,6 @@ using CalleVex.Common.Data;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Util;
 using CalleVex.Common.Resources;
-using CalleVex.Common.Events;
-using CalleVex.Common.Device;
 
 using CalleVex.Media;
 
@@ -32,7 +30,6 @@ using CalleVex.UI.Dialogs;
 
 using CalleVex.Services;
 
-using CalleVex.Widget.ContentsManager.Dialog;
 
 
 namespace CalleVex.Widget.ContentsManager
@@ -406,8 +403,8 @@ namespace CalleVex.Widget.ContentsManager
             RefreshMusicListCollectionView();
 
             // 플레이 리스트에 대해서는 CoverView를 정보를 동기화 한다.
-            if (MainWnd.ui_ucLibraryArea.CurrentSelectedPlayList.PlayListType == (CalleVex.Common.Data.PlayListProperty.EPlayListType.Album_PlayList)
-                || MainWnd.ui_ucLibraryArea.CurrentSelectedPlayList.PlayListType == (CalleVex.Common.Data.PlayListProperty.EPlayListType.Saved_PlayList))
+            if (MainWnd.ui_ucLibraryArea.CurrentSelectedPlayList.PlayListType == (int)(CalleVex.Common.Data.PlayListProperty.EPlayListType.Album_PlayList)
+                || MainWnd.ui_ucLibraryArea.CurrentSelectedPlayList.PlayListType == (int)(CalleVex.Common.Data.PlayListProperty.EPlayListType.Saved_PlayList))
             {
                 BindCoverViewData(true);
             }

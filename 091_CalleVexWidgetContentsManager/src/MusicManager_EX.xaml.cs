@@ -18,30 +18,16 @@ using System.Windows.Media.Animation;
 using System.Windows.Resources;
 using AMG.Lasso;
 using CalleVex.Common.Data;
-using CalleVex.Common.Diagnostics;
-using CalleVex.Common.Encryption;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Util;
-using CalleVex.Common.XVL.Changer.XVLInfo;
-using CalleVex.Common.XVL.COM;
-using CalleVex.Common.XVL.Reader;
 using CalleVex.Media;
 using CalleVex.Media.DRM;
-using CalleVex.Media.Equalizer;
-using CalleVex.Media.Playback;
-using CalleVex.Services.WebService;
 using CalleVex.UI;
 using CalleVex.UI.Common;
-using CalleVex.UI.Common.Converter;
 using CalleVex.UI.Controls;
-using CalleVex.UI.Controls.XmlFile;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
-using CalleVex.UI.Player;
 using CalleVex.Widget.ContentsManager;
-using CalleVex.Widget.HelpManagement;
-using CalleVex.Widget.InformationManager;
-using CalleVex.Widget.LyricsPlayer.Controls;
 using Application = System.Windows.Application;
 using Bitmap = System.Drawing.Bitmap;
 using Brush = System.Windows.Media.Brush;
@@ -53,12 +39,9 @@ using KeyEventHandler = System.Windows.Input.KeyEventHandler;
 using SaveFileDialog = System.Windows.Forms.SaveFileDialog;
 using Screen = System.Windows.Forms.Screen;
 using Size = System.Windows.Size;
-using MessageBox = CalleVex.UI.Dialogs.MessageBoxCustom;
 using MessageBoxButton = System.Windows.MessageBoxButton;
 using MessageBoxImage = System.Windows.MessageBoxImage;
 using MessageBoxResult = System.Windows.MessageBoxResult;
-using CalleVex.UI.Dialogs.Download;
-using MSWordUtility = CalleVex.Common.Util.MSWordUtility;
 #endregion
 
 namespace CalleVex.Widget.ContentsManager
@@ -747,7 +730,7 @@ namespace CalleVex.Widget.ContentsManager
             playList = ui_ucLibraryArea.GetLibraryInfo(EMediaType.MEDIA_MUSIC).SelectedPlayList;
             // Only a selected playlist of the all-playlist type gets the same change. It is kept
             // in memory only, and a missing row there is skipped.
-            if (playList != null && playList.PlayListType == ConstantData.PlayListType.ALL_PlAYLIST)
+            if (playList != null && playList.PlayListType == (int)PlayListProperty.EPlayListType.All)
             {
                 row = playList.Table.Rows.Find(filePath);
                 if (row != null && bPlay != isPlay)
@@ -787,7 +770,7 @@ namespace CalleVex.Widget.ContentsManager
             DBManager.Instance.UpdateTable(DBManager._tableEnum.LeftListDelLinkList, row);
 
             playList = ui_ucLibraryArea.GetLibraryInfo(EMediaType.MEDIA_MUSIC).SelectedPlayList;
-            if (playList != null && playList.PlayListType == ConstantData.PlayListType.ALL_PlAYLIST)
+            if (playList != null && playList.PlayListType == (int)PlayListProperty.EPlayListType.All)
             {
                 // Unlike the all-playlist lookup above, a row missing from the selected playlist
                 // is allowed.

@@ -11,7 +11,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
-using CalleVex.ApplicationWidgets;
 using CalleVex.Common.Data;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Util;
@@ -555,7 +554,7 @@ namespace CalleVex.Widget.ContentsManager
                 return false;
             }
 
-            if (_DRMManager.GetDRMType(filePath) == (int)CalleVex.Media.MediaInfo.DRMType.WindowsDRM)
+            if (_DRMManager.GetDRMType(filePath) == EDRMType.DRM)
             {
                 if (!_DRMManager.IsLicenseExist(filePath))
                 {

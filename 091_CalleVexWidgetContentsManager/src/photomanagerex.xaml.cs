@@ -21,19 +21,18 @@ using CalleVex.Common.Data;
 using CalleVex.Common.Interfaces.FileService;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Util;
-using CalleVex.Services.FileService;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
 using Xceed.Wpf.DataGrid;
-using Xceed.Wpf.DataGrid.Converters;
 using Xceed.Wpf.DataGrid.Views;
 using System.Windows.Media;
 using System.Collections.Specialized;
 using System.Windows.Threading;
 using DataRow = System.Data.DataRow;
 using DataRowContainer = Xceed.Wpf.DataGrid.DataRow;
+using Xceed.Wpf.DataGrid.Converters;
 
 
 namespace CalleVex.Widget.ContentsManager
@@ -2223,7 +2222,7 @@ namespace CalleVex.Widget.ContentsManager
 
                 bool allDeleteOption = false;
                 // In a folder view the files are deleted from every playlist.
-                if (MainWnd.ui_ucLibraryArea.CurrentLibraryInfo.SelectedPlayList.PlayListType == PlayListProperty.EPlayListType.FOLDER_PLAYLIST)
+                if (MainWnd.ui_ucLibraryArea.CurrentLibraryInfo.SelectedPlayList.PlayListType == (int)PlayListProperty.EPlayListType.FOLDER_PLAYLIST)
                 {
                     allDeleteOption = true;
                 }

@@ -21,14 +21,24 @@ namespace AMG.Lasso
     {
     }
 
+    public class Tone : Style
+    {
+    }
+
+    public class Theme : Style
+    {
+    }
+
     public class Performer : Entity
     {
         public Performer() { }
         public Performer(string id) { Id = id; }
+        public Performer(string id, string name) { Id = id; Name = name; }
 
         public string Biography { get; set; }
         public string ImageUri { get; set; }
         public string BirthDate { get; set; }
+        public string BirthPlace { get; set; }
         public string DeathDate { get; set; }
         public Genre Genre { get; set; }
         public IList<string> YearsActive { get; } = new List<string>();
@@ -109,5 +119,18 @@ namespace AMG.Lasso
     public class AlbumTracks
     {
         public Album Album { get; set; }
+        public IList<AlbumTrack> Tracks { get; } = new List<AlbumTrack>();
+    }
+
+    /// <summary>
+    /// A track as an album's track list holds it: its place on the album and the track it
+    /// matched in the request.
+    /// </summary>
+    public class AlbumTrack
+    {
+        public Track Track { get; set; }
+        public int DiscNumber { get; set; }
+        public int TrackNumber { get; set; }
+        public string MatchedTrackId { get; set; }
     }
 }

@@ -18,6 +18,11 @@ namespace Xceed.Wpf.DataGrid
         public int VisiblePosition { get; set; }
         public double Width { get; set; } = double.NaN;
         public SortDirection SortDirection { get; set; }
+        public bool Visible { get; set; } = true;
+        public bool IsShowColumn { get; set; } = true;
+        public double MinWidth { get; set; }
+        public double MaxWidth { get; set; } = double.PositiveInfinity;
+        public System.Windows.DataTemplate CellContentTemplate { get; set; }
     }
 
     public class ColumnCollection : ObservableCollection<Column>

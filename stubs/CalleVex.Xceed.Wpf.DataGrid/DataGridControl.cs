@@ -28,6 +28,28 @@ namespace Xceed.Wpf.DataGrid
         public ColumnCollection Columns { get; } = new ColumnCollection();
 
         /// <summary>
+        /// The shown columns, in the order of their VisiblePosition.
+        /// </summary>
+        public System.Collections.Generic.IList<Column> VisibleColumns
+        {
+            get { return System.Linq.Enumerable.ToList(System.Linq.Enumerable.OrderBy(System.Linq.Enumerable.Where(Columns, c => c.Visible), c => c.VisiblePosition)); }
+        }
+
+        public bool AutoCreateColumns { get; set; }
+
+        public bool ReadOnly { get; set; }
+
+        public NavigationBehavior NavigationBehavior { get; set; }
+
+        /// <summary>
+        /// Scrolls the row of an item into sight.
+        /// </summary>
+        public void BringItemIntoView(object item)
+        {
+            ScrollIntoView(item);
+        }
+
+        /// <summary>
         /// The item that has the grid's focus (the current row).
         /// </summary>
         public object CurrentItem { get; set; }

@@ -11,6 +11,25 @@ namespace Xceed.Wpf.DataGrid
     /// </summary>
     public class DataRow : ListBoxItem
     {
+        /// <summary>
+        /// The row's cells, also found by the field name of their column.
+        /// </summary>
+        public CellCollection Cells { get; } = new CellCollection();
+    }
+
+    public class CellCollection : System.Collections.ObjectModel.Collection<DataCell>
+    {
+        public DataCell this[string fieldName]
+        {
+            get
+            {
+                foreach (DataCell cell in this)
+                {
+                    if (cell.FieldName == fieldName) return cell;
+                }
+                return null;
+            }
+        }
     }
 
     public class ColumnManagerRow : ContentControl
@@ -19,6 +38,31 @@ namespace Xceed.Wpf.DataGrid
 
     public class ColumnManagerCell : ContentControl
     {
+        public string FieldName { get; set; }
+    }
+
+    /// <summary>
+    /// The element of one cell of a data row.
+    /// </summary>
+    public class DataCell : ContentControl
+    {
+        public string FieldName { get; set; }
+    }
+
+    public enum ColumnStretchMode
+    {
+        None,
+        All,
+        First,
+        Last
+    }
+
+    public enum NavigationBehavior
+    {
+        None,
+        RowOnly,
+        CellOnly,
+        RowOrCell
     }
 
     /// <summary>
@@ -26,11 +70,17 @@ namespace Xceed.Wpf.DataGrid
     /// </summary>
     public class Group
     {
+        /// <summary>
+        /// The value of the grouped field that the group's rows share.
+        /// </summary>
+        public object Value { get; set; }
+
         public IList<object> Items { get; } = new List<object>();
     }
 
     public class GroupHeaderControl : ContentControl
     {
+        public Group Group { get; set; }
     }
 
     public class FixedCellPanel : StackPanel

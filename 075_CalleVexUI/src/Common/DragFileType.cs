@@ -35,6 +35,8 @@ namespace CalleVex.UI.Common
         LocalStorageNode = FOLDER,
         File = FSO,
         Folder_Item = CategorieChannel + 2,
-        CD_MUSIC = CategorieChannel + 3
+        CD_MUSIC = CategorieChannel + 3,
+        // Name that the contents manager (091) uses for a row of its track list.
+        TrackRow = CD_MUSIC + 1
     }
 }

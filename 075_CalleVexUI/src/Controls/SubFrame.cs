@@ -345,11 +345,13 @@ Opacity = 4,
 // Names that the widgets use.
 Reduce,
 // Names that the memo widget uses.
-Capture = 5,
+Capture = Reduce + 2,
 // Names that the phone book widget uses.
 MIN = Minimize,
 // Name that the main stage (092) uses for the title bar's help button.
-Help = Reduce + 1
+Help = Reduce + 1,
+        // Name that the contents manager (091) uses.
+        Btn_Cancel = Close
 }
 
 public virtual bool EnableSubFrameButton(SubFrameButtonEnum buttonType, bool enable)

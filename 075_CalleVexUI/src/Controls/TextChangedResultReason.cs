@@ -9,5 +9,7 @@ namespace CalleVex.UI.Controls
         // Names that the phone book widget uses.
         ImplicitManual = WidgetNameChagned + 1,
         // Name the main stage's My Computer (092) uses for an edit called off.
-        Cancel = ESC }
+        Cancel = ESC,
+        // Name that the contents manager (091) uses.
+        Canceled = ESC }
 }

@@ -53,6 +53,10 @@ namespace CalleVex.UI.Dialogs
         OkOnly = OK,
         OkOption = OK,
         OnlyConfirm = OK,
-        NONE = OK
+        NONE = OK,
+        // Names that the contents manager (091) uses.
+        OKButton = OK,
+        OkButton = OK,
+        OK_CANCEL = OKCANCEL
     }
 }

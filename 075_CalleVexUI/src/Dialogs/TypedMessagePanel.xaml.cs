@@ -87,7 +87,11 @@ namespace CalleVex.UI.Dialogs
             IndeterminateProgress = CONFIRM,
             // Names that the DLNA widget (023) uses.
             Notify = NORMAL,
-            SimpleQuestion = QUESTION
+            SimpleQuestion = QUESTION,
+            // Names that the contents manager (091) uses.
+            Exclamations = WARNING,
+            NOTICE = NORMAL,
+            Type_2 = CONFIRM
         };
         #endregion
 

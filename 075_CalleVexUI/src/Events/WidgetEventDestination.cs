@@ -113,8 +113,8 @@ namespace CalleVex.UI.Events
         MainWindow = MainStage,
         // Names the widget code uses: the contents manager, the main stage's My Computer, the
         // CD burn widget's cloud registration and the thumbnail list.
-        CLOUD_CDBURN = MAIN + 1,
-        THUMBNAIL_VLIST = MAIN + 2,
+        CLOUD_CDBURN = VMemoDefault + 1,
+        THUMBNAIL_VLIST = VMemoDefault + 2,
         CONTENTSMANAGER = Widget_ContentsManager,
         MYCOMPUTER = MainStage,
         // Names that the message viewer uses.
@@ -226,6 +226,26 @@ namespace CalleVex.UI.Events
         DeviceUploader = Self + 10,
         InnerWidgetManager = Self + 11,
         // Name under which the DLNA widget (023) addresses the program that hosts it.
-        HOST = MainStage
+        HOST = MainStage,
+        // Names that the contents manager (091) uses.
+        PLAYER = Widget_MusicPlayer,
+        VIEWER_PHOTO = Widget_ImageViewer,
+        EDITOR_PHOTO = Widget_ImageEditor,
+        EDITOR_MOVIE = Widget_VideoEditor,
+        VIDEO_EDITOR = Widget_VideoEditor,
+        CDBURN = Widget_CDBurn,
+        CDBURNING = Widget_CDBurn,
+        ISOBUIN_WIDGET = Widget_CDBurn,
+        ContentsManager = Widget_ContentsManager,
+        MainFrame = MainStage,
+        Main_StageManager = StageManager,
+        ROOT = MainStage,
+        Devicemanager = DeviceStackPannel,
+        WEB_POPUP = Toweb,
+        TUBE_CLIENT = Toweb,
+        ContentsManager_MusicArea = InnerWidgetManager + 1,
+        PlayerMain_To_PlayerArea = ContentsManager_MusicArea + 1,
+        LyricsRangeViewer = PlayerMain_To_PlayerArea + 1,
+        SWM = LyricsRangeViewer + 1
     }
 }

@@ -435,6 +435,34 @@ namespace CalleVex.UI.Events
         ShowFirmEmergencyNotify = ClickedAlbumList + 22,
         WidgetTransferProcessing = ClickedAlbumList + 23,
         // The DLNA widget's (023) note that its folder picker pops up again.
-        FolderSelectWindowPopUp = ClickedAlbumList + 24
+        FolderSelectWindowPopUp = WidgetClosed + 1,
+        // Names that the contents manager (091) uses.
+        PLAY = PlayMusic,
+        SHOW_VIDEO = PlayVideo,
+        SHOW_VIDEO_FROM_ALBUM = PlayVideo,
+        SHOW_SPECIFIC_PHOTO_FILE = ViewPhoto,
+        SHOW_SPECIFIC_PHOTO_FILE_IN_MULTIPLE_FILES = ViewPhotoSelected,
+        SLIDESHOW_PHOTO = PhotoSlideShow,
+        EDIT_VIDEO = EditVideo,
+        EDIT_MOVIE_WITH_MOVIE = EditVideo,
+        BURN = CDBurning,
+        CALL_ISO_BURN_FOR_MUSIC = AudioCDBurning,
+        SHOW_VIDEO_TO_DISC = AddFiles,
+        CONTENTS_TO_WEB = ContentsMgrToWeb,
+        FilesToWeb = OpenToWebDialog,
+        CTMMonitoringFolder = Control_CTMMonitoringFolder,
+        E_OpenEasyGuide = PopupEasyGuide,
+        RefreshCoverView = RefreshContentsMgr,
+        ShowWidget = LaunchWidget,
+        NaviToStore = PopupOnlineShop,
+        MyAlbum_LaunchMusicStore = PopupOnlineShop,
+        NotifyDeviceConnectionChanged = DeviceChanged,
+        OnDoDisconnectDevice = Devicedisconnected,
+        UPLOAD_ITEM = DeviceUpload,
+        UploadTransfer = DeviceUploadFile,
+        GoTo = SpecialPageNavigate,
+        FileSearch = WidgetTransferProcessing + 1,
+        MusicFileInfoChecked = FileSearch + 1,
+        WidgetClosed = MusicFileInfoChecked + 1
     }
 }

@@ -30,6 +30,15 @@ namespace CalleVex.Common.Data
         // Name that the video player uses.
         VIDEO = Video,
         // Name the main stage's My Computer (092) uses.
-        Movie = Video
+        Movie = Video,
+        // Names that the contents manager (091) uses.
+        MUSIC = Music,
+        eMusic = Music,
+        MusicMan = Music,
+        PHOTO = Photo,
+        ePhoto = Photo,
+        eVideo = Video,
+        LIST_TYPE_VIDEO = Video,
+        Thumbnail = BROWSE_PHOTO + 1
     }
 }

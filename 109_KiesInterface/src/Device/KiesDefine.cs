@@ -196,13 +196,13 @@ namespace Kies.Interface.Device
         Unknown = NONE,
         // Names that the device data service (024/107) uses.
         Mtp = MTP,
-        eUMS = 31,
-        Ecs = 32,
+        eUMS = Charge + 1,
+        Ecs = Charge + 2,
         Bluetooth = BLUETOOTH,
         Ums = UMS,
-        USB_DM = 33,
-        Scs = 34,
-        OTA = 35,
+        USB_DM = Charge + 3,
+        Scs = Charge + 4,
+        OTA = Charge + 5,
         // Names that the device service (104) uses.
         MSTORAGE = MASS_STORAGE,
         MassStorage = MASS_STORAGE,
@@ -213,8 +213,8 @@ namespace Kies.Interface.Device
         VIRTUAL = 0x7104,
         // Names that the sync providers (116) use.
         Storage = UMS,
-        PC_Sync = 36,
-        PIM = 37
+        PC_Sync = Charge + 6,
+        PIM = Charge + 7
     }
 
     public enum DeviceType
