@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 
-using CalleVex.UI.Client;
 using StoreUI_ko_KR.Common;
 
 namespace StoreUI_ko_KR

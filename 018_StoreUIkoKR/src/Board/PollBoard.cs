@@ -9,7 +9,6 @@ namespace StoreUI_ko_KR.Board
     using System.Xml;
 
     using CalleVex.UI.Dialogs;
-    using CalleVex.UI.Behavior;
     using System.Runtime.InteropServices;
     using StoreUI_ko_KR.Common;
 

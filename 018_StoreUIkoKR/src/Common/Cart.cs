@@ -10,7 +10,6 @@ using System.Windows.Threading;
 using System.Xml;
 
 using CalleVex.Common;
-using CalleVex.UI.Client;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;

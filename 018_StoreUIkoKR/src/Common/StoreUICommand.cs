@@ -4,7 +4,6 @@ using System.Windows.Input;
 using System.Windows.Controls;
 
 using StoreUI_ko_KR.ListViewControl;
-using CalleVex.UI.QueryStringProxyPage;
 
 namespace StoreUI_ko_KR.Common
 {

@@ -65,7 +65,7 @@ namespace StoreUI_ko_KR.Common
                 /* 이동 URL이 지정되었는지부터 본다 */
                 if( ( url != null ) && ( ( url = url.Trim() ).Length > 0 ) )
                 {
-                    GoPageType type = ( param is string && param.Equals( "Secure" ) ) ? GoPageType.SecurePage : GoPageType.NormalPage;
+                    GoPageType type = ( param is string && param.Equals( "Secure" ) ) ? GoPageType.SecurePage : GoPageType.NonSecurePage;
                     Utils.GoToPageItem( sender, url, type, "N" );
                 }
                 else

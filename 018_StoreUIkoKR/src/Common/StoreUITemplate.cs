@@ -11,8 +11,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media.Effects;
 using System.Windows.Media.Animation;
 using CalleVex.UI.Dialogs;
-using StoreUI_ko_KR.Popup;
-using StoreUI_ko_KR.Control;
 using System.Reflection;
 using System.Windows.Automation.Peers;
 using System.Windows.Automation.Provider;
@@ -231,7 +229,7 @@ namespace StoreUI_ko_KR.Common
             }
             else
             {
-                OBRARENLogger.Log("[GARTENIX]Parameter is null : GoToCommand_Executed()", THNLoggerType.e_Error);
+                OBRARENLogger.Log("[GARTENIX]Parameter is null : GoToCommand_Executed()", LOG_LEVEL.ERROR);
             }
         }
         /// <summary>
@@ -249,7 +247,7 @@ namespace StoreUI_ko_KR.Common
             }
             else
             {
-                OBRARENLogger.Log("[GARTENIX]Parameter is null : GoToSecureCommand_Executed()", THNLoggerType.e_Error);                
+                OBRARENLogger.Log("[GARTENIX]Parameter is null : GoToSecureCommand_Executed()", LOG_LEVEL.ERROR);                
             }
         }
 
@@ -283,7 +281,7 @@ namespace StoreUI_ko_KR.Common
                     // falls through to the IList branch, where it is logged as unsupported.
                     if (type == typeof(string))
                     {
-                        OBRARENLogger.Log("[GARTENIX]Playback Parameter Type is string : PlaybackCommand_Executed()", THNLoggerType.e_Error);
+                        OBRARENLogger.Log("[GARTENIX]Playback Parameter Type is string : PlaybackCommand_Executed()", LOG_LEVEL.ERROR);
                         return;                        
                     }
                     else if (type == typeof(XmlElement))
@@ -473,26 +471,26 @@ namespace StoreUI_ko_KR.Common
                                             , AlbumUid, ArtistUid, nPos, UnlimitYn, songType);
                                     } break;
                                 default:
-                                    OBRARENLogger.Log("[GARTENIX]Not Supported Contents Type! : PlaybackCommand_Executed()", THNLoggerType.e_Error);
+                                    OBRARENLogger.Log("[GARTENIX]Not Supported Contents Type! : PlaybackCommand_Executed()", LOG_LEVEL.ERROR);
                                     break;
                             }
                         
                         }
                         else
                         {
-                            OBRARENLogger.Log("[GARTENIX]Not Supported Parameter Type! : PlaybackCommand_Executed()", THNLoggerType.e_Error);
+                            OBRARENLogger.Log("[GARTENIX]Not Supported Parameter Type! : PlaybackCommand_Executed()", LOG_LEVEL.ERROR);
                         }
                     }
 
                 }
                 catch (Exception ex)
                 {
-                    OBRARENLogger.Log("[GARTENIX]" + ex.ToString() + " : PlaybackCommand_Executed()", THNLoggerType.e_Error);
+                    OBRARENLogger.Log("[GARTENIX]" + ex.ToString() + " : PlaybackCommand_Executed()", LOG_LEVEL.ERROR);
                 }                
             }
             else
             {
-                OBRARENLogger.Log("[GARTENIX]Parameter is null! : PlaybackCommand_Executed()", THNLoggerType.e_Error);
+                OBRARENLogger.Log("[GARTENIX]Parameter is null! : PlaybackCommand_Executed()", LOG_LEVEL.ERROR);
             }
         }
 
@@ -557,7 +555,7 @@ namespace StoreUI_ko_KR.Common
 
                     if (type == typeof(string))
                     {
-                        OBRARENLogger.Log("[GARTENIX]Download Parameter Type is string : DownloadCommand_Executed()", THNLoggerType.e_Error);
+                        OBRARENLogger.Log("[GARTENIX]Download Parameter Type is string : DownloadCommand_Executed()", LOG_LEVEL.ERROR);
                         return;
                     }
                     else if (type == typeof(XmlElement))//곡한개 다운로드
@@ -664,7 +662,7 @@ namespace StoreUI_ko_KR.Common
                                     downloadType = DownloadType.Bell;
                                     break;
                                 default:
-                                    OBRARENLogger.Log("[GARTENIX]Not Supported Contents Type! : DownloadCommand_Executed()", THNLoggerType.e_Error);
+                                    OBRARENLogger.Log("[GARTENIX]Not Supported Contents Type! : DownloadCommand_Executed()", LOG_LEVEL.ERROR);
                                     return;
                             }
 
@@ -711,18 +709,18 @@ namespace StoreUI_ko_KR.Common
                         }
                         else
                         {
-                            OBRARENLogger.Log("[GARTENIX]Not Supported Parameter Type! : DownloadCommand_Executed()", THNLoggerType.e_Error);
+                            OBRARENLogger.Log("[GARTENIX]Not Supported Parameter Type! : DownloadCommand_Executed()", LOG_LEVEL.ERROR);
                         }
                     }
                 }
                 catch (Exception ex)
                 {
-                    OBRARENLogger.Log("[GARTENIX]" + ex.ToString() + " : DownloadCommand_Executed()", THNLoggerType.e_Error);
+                    OBRARENLogger.Log("[GARTENIX]" + ex.ToString() + " : DownloadCommand_Executed()", LOG_LEVEL.ERROR);
                 }                
             }
             else
             {
-                OBRARENLogger.Log("[GARTENIX]Parameter is null. : DownloadCommand_Executed()", THNLoggerType.e_Error);
+                OBRARENLogger.Log("[GARTENIX]Parameter is null. : DownloadCommand_Executed()", LOG_LEVEL.ERROR);
             }
         }
 
@@ -790,7 +788,7 @@ namespace StoreUI_ko_KR.Common
                                 contentsType = "8";
                                 break;
                             default:
-                                OBRARENLogger.Log("[GARTENIX]Not Supported Contents Type. : CartAddCommand_Executed()", THNLoggerType.e_Error);
+                                OBRARENLogger.Log("[GARTENIX]Not Supported Contents Type. : CartAddCommand_Executed()", LOG_LEVEL.ERROR);
                                 return;
                         }
 
@@ -904,12 +902,12 @@ namespace StoreUI_ko_KR.Common
                 }
                 catch (Exception ex)
                 {
-                    OBRARENLogger.Log("[GARTENIX]" + ex.ToString() + " : CartAddCommand_Executed(", THNLoggerType.e_Error);
+                    OBRARENLogger.Log("[GARTENIX]" + ex.ToString() + " : CartAddCommand_Executed(", LOG_LEVEL.ERROR);
                 }
             }
             else
             {
-                OBRARENLogger.Log("[GARTENIX]Parameter is null : CartAddCommand_Executed()", THNLoggerType.e_Error);
+                OBRARENLogger.Log("[GARTENIX]Parameter is null : CartAddCommand_Executed()", LOG_LEVEL.ERROR);
             }
         }
         /// <summary>
@@ -987,7 +985,7 @@ namespace StoreUI_ko_KR.Common
                                     goPage = string.Format("{0}?contentType={1}", Properties.Resources.PAGE_MEMBER_CART, contentsType);
                                     break;
                                 default:
-                                    OBRARENLogger.Log("[GARTENIX]Not Supported Contents Type. : CartDeleteCommand_Executed()", THNLoggerType.e_Error);
+                                    OBRARENLogger.Log("[GARTENIX]Not Supported Contents Type. : CartDeleteCommand_Executed()", LOG_LEVEL.ERROR);
                                     return;
                             }
                             foreach (XmlElement itemElement in list)
@@ -1041,12 +1039,12 @@ namespace StoreUI_ko_KR.Common
                 }
                 catch (Exception ex)
                 {
-                    OBRARENLogger.Log("[GARTENIX]" + ex.ToString() + " : CartDeleteCommand_Executed(", THNLoggerType.e_Error);
+                    OBRARENLogger.Log("[GARTENIX]" + ex.ToString() + " : CartDeleteCommand_Executed(", LOG_LEVEL.ERROR);
                 }
             }
             else
             {
-                OBRARENLogger.Log("[GARTENIX]Parameter is null : CartDeleteCommand_Executed()", THNLoggerType.e_Error);
+                OBRARENLogger.Log("[GARTENIX]Parameter is null : CartDeleteCommand_Executed()", LOG_LEVEL.ERROR);
             }
         }
 
@@ -1128,7 +1126,7 @@ namespace StoreUI_ko_KR.Common
                                     goPage = string.Format("{0}?contentType={1}", Properties.Resources.PAGE_MEMBER_CART, contentsType);
                                     break;
                                 default:
-                                    OBRARENLogger.Log("[GARTENIX]Not Supported Contents Type. : CartDeleteCommand_Executed()", THNLoggerType.e_Error);
+                                    OBRARENLogger.Log("[GARTENIX]Not Supported Contents Type. : CartDeleteCommand_Executed()", LOG_LEVEL.ERROR);
                                     return;
                             }
 
@@ -1160,12 +1158,12 @@ namespace StoreUI_ko_KR.Common
                 }
                 catch (Exception ex)
                 {
-                    OBRARENLogger.Log("[GARTENIX]" + ex.ToString() + " : CartDeleteCommand_Executed(", THNLoggerType.e_Error);
+                    OBRARENLogger.Log("[GARTENIX]" + ex.ToString() + " : CartDeleteCommand_Executed(", LOG_LEVEL.ERROR);
                 }
             }
             else
             {
-                OBRARENLogger.Log("[GARTENIX]Parameter is null : CartDeleteCommand_Executed()", THNLoggerType.e_Error);
+                OBRARENLogger.Log("[GARTENIX]Parameter is null : CartDeleteCommand_Executed()", LOG_LEVEL.ERROR);
             }
         }
         private void ScrapCommand_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -1200,22 +1198,22 @@ namespace StoreUI_ko_KR.Common
 
                             if (objInstance == null)
                             {
-                                OBRARENLogger.Log("[GARTENIX]Create Popup Failed! : PopupCommand_Executed()", THNLoggerType.e_Error);
+                                OBRARENLogger.Log("[GARTENIX]Create Popup Failed! : PopupCommand_Executed()", LOG_LEVEL.ERROR);
                             }
                         }
                         else
                         {
-                            OBRARENLogger.Log("[GARTENIX]Not Found Constructor! : PopupCommand_Executed()", THNLoggerType.e_Error);
+                            OBRARENLogger.Log("[GARTENIX]Not Found Constructor! : PopupCommand_Executed()", LOG_LEVEL.ERROR);
                         }
                     }
                     catch (Exception ex)
                     {
-                        OBRARENLogger.Log("[GARTENIX]" + ex.ToString() + " : PopupCommand_Executed()", THNLoggerType.e_Error);
+                        OBRARENLogger.Log("[GARTENIX]" + ex.ToString() + " : PopupCommand_Executed()", LOG_LEVEL.ERROR);
                     }
                 }
                 else
                 {
-                    OBRARENLogger.Log("[GARTENIX]Command Parameter isn't Type : PopupCommand_Executed()", THNLoggerType.e_Error);
+                    OBRARENLogger.Log("[GARTENIX]Command Parameter isn't Type : PopupCommand_Executed()", LOG_LEVEL.ERROR);
                 }
                 
             }

@@ -16,7 +16,6 @@ using Microsoft.Win32;
 using StoreUI_ko_KR.WindowControl;
 using StoreUI_ko_KR.Common;
 using StoreUI_ko_KR.Properties;
-using CalleVex.UI.Buttons;
 using CalleVex.UI.Events;
 using CalleVex.UI.Controls;
 using CalleVex.Common;
@@ -93,6 +92,19 @@ namespace StoreUI_ko_KR.Common
         public static void DownloadItem(object sender, DownloadType type, string contentIDList, int downCount)
         {
             DownloadItem(sender, type, DownloadKind.Normal, contentIDList, downCount);
+        }
+
+        /// <summary>
+        /// One selected item: the count is 1.
+        /// </summary>
+        public static void DownloadItem(object sender, DownloadType type, DownloadKind kind, string contentIDList)
+        {
+            DownloadItem(sender, type, kind, contentIDList, 1);
+        }
+
+        public static void DownloadItem(object sender, DownloadType type, DownloadKind kind, PurchaseType pType, SaveboxType sType, string contentIDList)
+        {
+            DownloadItem(sender, type, kind, pType, sType, contentIDList, 1);
         }
 
         public static void DownloadItem(object sender, DownloadType type, DownloadKind kind, string contentIDList, int downCount)
@@ -392,6 +404,16 @@ namespace StoreUI_ko_KR.Common
         public static MessageBoxResult MessageBox(object sender, string message, string title, CalleVex.UI.Dialogs.MessageBoxOption option)
         {
             return WidgetEventAgent.MessageBoxPopup(sender, message, title, option);
+        }
+
+        public static MessageBoxResult MessageBox(object sender, string message, string title)
+        {
+            return WidgetEventAgent.MessageBoxPopup(sender, message, title);
+        }
+
+        public static MessageBoxResult MessageBox(object sender, string message, string title, CalleVex.UI.Dialogs.TypedMessagePanel.MessageType type)
+        {
+            return WidgetEventAgent.MessageBoxPopup(sender, type, message, title);
         }
 
         public static MessageBoxResult MessageBox(object sender, string message, string title, CalleVex.UI.Dialogs.TypedMessagePanel.MessageType type, CalleVex.UI.Dialogs.MessageBoxOption option)

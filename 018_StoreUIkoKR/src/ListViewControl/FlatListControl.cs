@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using StoreUI_ko_KR.Common;
-using CalleVex.UI.Common.Extensions;
 
 namespace StoreUI_ko_KR.ListViewControl
 {

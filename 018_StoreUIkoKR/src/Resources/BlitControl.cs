@@ -1,8 +1,6 @@
 using System.Windows.Controls;
 
 using System.Windows;
-using CalleVex.Common.Permissions;
-using CalleVex.UI.Behavior;
 
 namespace StoreUI_ko_KR.Resources
 {

@@ -53,8 +53,8 @@ namespace StoreUI_ko_KR.Video
 
             this.KeyDown += new System.Windows.Input.KeyEventHandler(FullScreen_KeyDown);
             this.MouseDoubleClick += new System.Windows.Input.MouseButtonEventHandler(FullScreen_MouseDoubleClick);
-            this.sliderPosition.sliderPosition_ValueChanged += new CalleVex.UI.Controls.SliderEventHandler(sliderPositionChanged);
-            this.sliderVolume.sliderPosition_ValueChanged += new CalleVex.UI.Controls.SliderEventHandler(sliderVolumeChanged);
+            this.sliderPosition.sliderPosition_ValueChanged += new SliderEventHandler(sliderPositionChanged);
+            this.sliderVolume.sliderPosition_ValueChanged += new SliderEventHandler(sliderVolumeChanged);
         }
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
@@ -113,8 +113,8 @@ namespace StoreUI_ko_KR.Video
             this.timer.Tick -= new EventHandler(timer_Tick);
             this.KeyDown -= new System.Windows.Input.KeyEventHandler(FullScreen_KeyDown);
             this.MouseDoubleClick -= new System.Windows.Input.MouseButtonEventHandler(FullScreen_MouseDoubleClick);
-            this.sliderPosition.sliderPosition_ValueChanged -= new CalleVex.UI.Controls.SliderEventHandler(sliderPositionChanged);
-            this.sliderVolume.sliderPosition_ValueChanged -= new CalleVex.UI.Controls.SliderEventHandler(sliderVolumeChanged);
+            this.sliderPosition.sliderPosition_ValueChanged -= new SliderEventHandler(sliderPositionChanged);
+            this.sliderVolume.sliderPosition_ValueChanged -= new SliderEventHandler(sliderVolumeChanged);
         }
 
         private void FullScreen_MouseDoubleClick(object sender, System.Windows.Input.MouseButtonEventArgs e)
@@ -222,14 +222,14 @@ namespace StoreUI_ko_KR.Video
             }
         }
 
-        private void sliderPositionChanged(object sender, CalleVex.UI.Controls.ModeChangedEventArgs args)
+        private void sliderPositionChanged(object sender, ModeChangedEventArgs args)
         {
             // Moving the slider seeks the player. The timer also sets Value every second, and
             // whether that raises this event depends on the slider control.
             this.moviePlayer.Position = this.sliderPosition.GetPos();                
         }
         
-        private void sliderVolumeChanged(object sender, CalleVex.UI.Controls.ModeChangedEventArgs args)
+        private void sliderVolumeChanged(object sender, ModeChangedEventArgs args)
         {
             // Any change to the volume slider unmutes the player.
             if(this.moviePlayer.IsMuted) this.moviePlayer.IsMuted = false;

@@ -2,9 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 
-using CalleVex.UI.Resource;
 using CalleVex.UI.Controls;
-using CalleVex.UI.Client;
 
 using StoreUI_ko_KR.Common;
 using CalleVex.UI.Events;

@@ -179,7 +179,7 @@ namespace StoreUI_ko_KR.WindowControl
                     stypr = "7";
                 else
                     stypr = "8";
-                xdp.Source = new Uri(String.Format("{0}/xml/pop/songinfo.asp?stype={1}&idx={2}", StoreUITemplate.DRALAZA_DAMAIN, stypr, UrlValue(SongInfo.songID)));
+                xdp.Source = new Uri(String.Format("{0}/xml/pop/songinfo.asp?stype={1}&idx={2}", StoreUITemplate.DANAL_DAMAIN, stypr, UrlValue(SongInfo.songID)));
             }
         }
         #endregion
@@ -723,7 +723,7 @@ namespace StoreUI_ko_KR.WindowControl
                             if (isReDownload)
                             {
                                 url = string.Format("{0}/xml/pop/myboxdown.asp?idx={1}&useridx={2}&userid={3}&regnum={4}",
-                                    StoreUITemplate.DRALAZA_DAMAIN,
+                                    StoreUITemplate.DANAL_DAMAIN,
                                     UrlValue(SongInfo.myboxID),
                                     UrlValue(userno),
                                     UrlValue(userid),
@@ -733,7 +733,7 @@ namespace StoreUI_ko_KR.WindowControl
                             else
                             {
                                 url = string.Format("{0}/xml/pop/BellDown.asp?sphone={1}&stelecom={2}&rphone={3}&rtelecom={4}&songidx={5}&dtype=1&regnum={6}&poly={7}&ptype={8}&downtype=2&price={9}&userid={10}&useridx={11}",
-                                    StoreUITemplate.DRALAZA_DAMAIN,
+                                    StoreUITemplate.DANAL_DAMAIN,
                                     UrlValue(sphone),
                                     stelecom,
                                     UrlValue(rphone),
@@ -835,7 +835,7 @@ namespace StoreUI_ko_KR.WindowControl
             string telecom_str = GetTelecomString(false);
 
             url = string.Format("{0}/xml/pop/phoneauth.asp?stype={1}&phone={2}&telecom={3}&atype=1",
-                StoreUITemplate.DRALAZA_DAMAIN,
+                StoreUITemplate.DANAL_DAMAIN,
                 stypr,
                 UrlValue(phonenumber),
                 telecom_str);
@@ -922,7 +922,7 @@ namespace StoreUI_ko_KR.WindowControl
                     return;
                 }
                 certifyNum = certifyNumSKT.Text;
-                string url = string.Format("{0}/xml/pop/Ringjoin.asp?phone={1}&telecom={2}&otp={3}", StoreUITemplate.DRALAZA_DAMAIN, UrlValue(phonenumber), telecom_str, UrlValue(certifyNum));
+                string url = string.Format("{0}/xml/pop/Ringjoin.asp?phone={1}&telecom={2}&otp={3}", StoreUITemplate.DANAL_DAMAIN, UrlValue(phonenumber), telecom_str, UrlValue(certifyNum));
                 if (!GetHttpPage(sender, url, "RingJoin", "네트웍 오류로 통화연결음 가입에 실패하였습니다. 잠시 후 다시 이용해 주십시오.", ref errorCode))
                 {
                     subFrame.Close();
@@ -946,7 +946,7 @@ namespace StoreUI_ko_KR.WindowControl
                     return;
                 }
                 regNum = regNumKT.Text;
-                string url = string.Format("{0}/xml/pop/Ringjoin.asp?phone={1}&telecom={2}&regnum={3}", StoreUITemplate.DRALAZA_DAMAIN, UrlValue(phonenumber), telecom_str, UrlValue(regNum));
+                string url = string.Format("{0}/xml/pop/Ringjoin.asp?phone={1}&telecom={2}&regnum={3}", StoreUITemplate.DANAL_DAMAIN, UrlValue(phonenumber), telecom_str, UrlValue(regNum));
                 if (!GetHttpPage(sender, url, "RingJoin", "네트웍 오류로 통화연결음 가입에 실패하였습니다. 잠시 후 다시 이용해 주십시오.", ref errorCode))
                 {
                     subFrame.Close();
@@ -988,7 +988,7 @@ namespace StoreUI_ko_KR.WindowControl
             string telecom_str = GetTelecomString(false);
             string certifyNum = certifyNumLGT.Text;
             string regNum = regNumLGT.Text;
-            string url = string.Format("{0}/xml/pop/Ringjoin.asp?phone={1}&telecom={2}&otp={3}&regnum={4}", StoreUITemplate.DRALAZA_DAMAIN, UrlValue(phonenumber), telecom_str, UrlValue(certifyNum), UrlValue(regNum));
+            string url = string.Format("{0}/xml/pop/Ringjoin.asp?phone={1}&telecom={2}&otp={3}&regnum={4}", StoreUITemplate.DANAL_DAMAIN, UrlValue(phonenumber), telecom_str, UrlValue(certifyNum), UrlValue(regNum));
             if (!GetHttpPage(sender, url, "RingJoin", "네트웍 오류로 통화연결음 가입에 실패하였습니다. 잠시 후 다시 이용해 주십시오.", ref errorCode))
             {
                 subFrame.Close();
@@ -1073,7 +1073,7 @@ namespace StoreUI_ko_KR.WindowControl
                     }
                     int subnum = comboSection.SelectedIndex + 1;
                     url = string.Format("{0}/xml/pop/MP3BDown.asp?sphone={1}&stelecom={2}&rphone={3}&rtelecom={4}&songidx={5}&dtype={6}&subnum={7}&ptype={8}&price={9}&userid={10}&useridx={11}&otp={12}",
-                        StoreUITemplate.DRALAZA_DAMAIN,
+                        StoreUITemplate.DANAL_DAMAIN,
                         UrlValue(sphone),
                         telecom_str,
                         UrlValue(rphone),
@@ -1110,7 +1110,7 @@ namespace StoreUI_ko_KR.WindowControl
                     else
                         ring_poly = "64";
                     url = string.Format("{0}/xml/pop/BellDown.asp?sphone={1}&stelecom={2}&rphone={3}&rtelecom={4}&songidx={5}&dtype={6}&regnum={7}&poly={8}&ptype={9}&downtype=1&price={10}&userid={11}&useridx={12}&otp={13}",
-                        StoreUITemplate.DRALAZA_DAMAIN,
+                        StoreUITemplate.DANAL_DAMAIN,
                         UrlValue(sphone),
                         telecom_str,
                         UrlValue(rphone),
@@ -1195,7 +1195,7 @@ namespace StoreUI_ko_KR.WindowControl
                         pringfee = SHORTRING_PRICE.ToString();
                     }
                     url = string.Format("{0}/xml/pop/RingDown.asp?sphone={1}&stelecom={2}&rphone={3}&rtelecom={4}&songidx={5}&dtype={6}&ttype={7}&sndtype={8}&sndidx={9}&sndval={10}&otp={11}&ptype={12}&price={13}&userid={14}&useridx={15}",
-                        StoreUITemplate.DRALAZA_DAMAIN,
+                        StoreUITemplate.DANAL_DAMAIN,
                         UrlValue(sphone),
                         telecom_str,
                         UrlValue(rphone),
@@ -1268,7 +1268,7 @@ namespace StoreUI_ko_KR.WindowControl
             {
                 phonenumber = ringMyPhoneText.Text;
                 string telecom_str = GetTelecomString(false);
-                url = string.Format("{0}/xml/pop/Ringjoinauth.asp?phone={1}&telecom={2}", StoreUITemplate.DRALAZA_DAMAIN, UrlValue(phonenumber), telecom_str);
+                url = string.Format("{0}/xml/pop/Ringjoinauth.asp?phone={1}&telecom={2}", StoreUITemplate.DANAL_DAMAIN, UrlValue(phonenumber), telecom_str);
                 isDown = GetHttpPage(sender, url, "RingJoinAuth", "네트웍 오류로 인증번호 발송에 실패하였습니다. 잠시 후 다시 이용해 주십시오.", ref errorCode);
             }
             else
@@ -1279,7 +1279,7 @@ namespace StoreUI_ko_KR.WindowControl
                 if (downType == DownloadType.Ring && telecom_type == TELECOM_TYPE.LGT)
                 {
                     phonenumber = ringMyPhoneText.Text;
-                    url = string.Format("{0}/xml/pop/lgtphoneauth.asp?phone={1}", StoreUITemplate.DRALAZA_DAMAIN, UrlValue(phonenumber));
+                    url = string.Format("{0}/xml/pop/lgtphoneauth.asp?phone={1}", StoreUITemplate.DANAL_DAMAIN, UrlValue(phonenumber));
                     isDown = GetHttpPage(sender, url, "LGTPhoneAuth", "네트웍 오류로 인증번호 발송에 실패하였습니다. 잠시 후 다시 이용해 주십시오.", ref errorCode);
                 }
                 else
@@ -1290,7 +1290,7 @@ namespace StoreUI_ko_KR.WindowControl
                         phonenumber = ringMyPhoneText.Text;
                     else
                         phonenumber = bellMyPhoneText.Text;
-                    url = string.Format("{0}/xml/pop/sendauthnum.asp?phone={1}&userid={2}", StoreUITemplate.DRALAZA_DAMAIN, UrlValue(phonenumber), UrlValue(userid));
+                    url = string.Format("{0}/xml/pop/sendauthnum.asp?phone={1}&userid={2}", StoreUITemplate.DANAL_DAMAIN, UrlValue(phonenumber), UrlValue(userid));
                     isDown = GetHttpPage(sender, url, "SendAuthNum", "네트웍 오류로 인증번호 발송에 실패하였습니다. 잠시 후 다시 이용해 주십시오.", ref errorCode);
                 }
             }
@@ -1601,7 +1601,7 @@ namespace StoreUI_ko_KR.WindowControl
             bellPlayer.Stop();
         }
 
-        private void sliderPositionChanged(object sender, ModeChangedEventArgs args)
+        private void sliderPositionChanged(object sender, StoreUI_ko_KR.Video.ModeChangedEventArgs args)
         {
             sliderPosition.BeginAnimation(Slider.ValueProperty, null);
             bellPlayer.Position = sliderPosition.GetPos();

@@ -37,6 +37,8 @@ namespace CalleVex.UI.Dialogs
         OKCancle = OKCANCEL,
         // Names that the memo widget uses.
         // Names that the calendar (089) uses.
-        Confirm = OK
+        Confirm = OK,
+        // Name that the Korean store UI (018) uses for its one-button box.
+        OnlyOK = OK
     }
 }

@@ -79,7 +79,16 @@ namespace CalleVex.UI.Dialogs
             Notification = NORMAL,
             OK = NORMAL,
             // Name that the podcast widget uses for its yes/no question.
-            IndeterminateProgress = CONFIRM
+            IndeterminateProgress = CONFIRM,
+            // Names that the Korean store UI (018) uses: its poll and notice boxes, its
+            // coupon question (Image2) and coupon result (Image8).
+            User = NORMAL,
+            Caution = WARNING,
+            Normal = NORMAL,
+            Success = NORMAL,
+            Notice = NORMAL,
+            Image2 = QUESTION,
+            Image8 = NORMAL
         };
         #endregion
 
