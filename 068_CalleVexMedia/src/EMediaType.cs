@@ -268,7 +268,11 @@ namespace CalleVex.Media
         EMEDIA_TYPE_UNKOWN = MT_UNKNOWN,
         MUSIC_FILE_ERROR_NO_CODEC = 0x01FF0001,
         MUSIC_STREAM_ERROR_NO_CODEC = 0x01FF0002,
-        VIDEO_FILE_CLIP_ERROR_NO_CODEC = 0x02FF0001
+        VIDEO_FILE_CLIP_ERROR_NO_CODEC = 0x02FF0001,
+        // Names that the online shop (094) uses: no type yet, the audio category and its MP3 originals.
+        NULLTYPE = MT_UNKNOWN,
+        AUDIO = MT_AUDIO,
+        MP3 = MT_AUDIO_MP3
     }
     #endregion
 }

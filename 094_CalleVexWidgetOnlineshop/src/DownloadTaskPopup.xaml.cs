@@ -10,7 +10,6 @@ using CalleVex.UI.Events;
 using CalleVex.Common;
 using CalleVex.UI.Dialogs;
 using CalleVex.Common.Util;
-using CalleVex.Media.Download;
 
 
 namespace CalleVex.Widget.Onlineshop

@@ -10,14 +10,12 @@ using System.Threading;
 
 using CalleVex.Common.Resources;
 
-using CalleVex.PluginStore;
 using CalleVex.Common.Util;
 
 using CalleVex.Media.DRM;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.UI.Common;
 using CalleVex.Media;
-using CalleVex.UI.Player.Interfaces;
 using CalleVex.Common;
 using CalleVex.UI.Events;
 

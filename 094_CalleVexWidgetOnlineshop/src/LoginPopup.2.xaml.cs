@@ -154,7 +154,7 @@ namespace CalleVex.Widget.Onlineshop
                         String returnBirthday = quavilordecryption.GetBirthday();                // 생년월일
 
                         String request_int = String.Empty;
-                        _plugin.MemberExist(returnID, returnCustmerID, ref request_int);  // 멤버십확인
+                        _plugin.MemberExist(returnID, returnCustmerID, out request_int);  // 멤버십확인
 
                         // 자동로그인 시 포탈로 연결되어 있지 않은데, 네트워크가 연결되면 MemberExist를 호출한다.
                         // 이 때, 포탈로 연결되지 않았으므로 리턴값을 정상적으로 보내지 못한다.

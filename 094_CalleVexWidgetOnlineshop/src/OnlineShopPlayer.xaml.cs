@@ -1,6 +1,5 @@
 using Microsoft.Win32;
 using CalleVex.Common;
-using CalleVex.Common.ComponentModel;
 using CalleVex.Common.Data;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Util;
@@ -584,7 +583,7 @@ namespace CalleVex.Widget.Onlineshop
                     WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Info, Res.GARTENIX_Internet_Connect_Comment, Res.GARTENIX_Internet_Connect_Error, MessageBoxOption.OK);
                     return false;
                 }
-                this._plugin.GetAlbumStreamingURL(e.Param1, e.Param5, ref streamingDataXml);
+                this._plugin.GetAlbumStreamingURL(e.Param1, e.Param5, out streamingDataXml);
                 if (streamingDataXml != null)
                 {
                     if (streamingDataXml == "HTTP_ERROR")

@@ -1,13 +1,8 @@
 using System.Windows.Input;
 
-using CalleVex.UI.Base;
-using CalleVex.UI.Framework;
-using CalleVex.Utils;
 using CalleVex.Common.Util;
 using CalleVex.Common.Resources;
-using CalleVex.PluginStore;
 using System.Windows.Controls;
-using DRMKit;
 using CalleVex.UI.Common;
 
 namespace CalleVex.Widget.Onlineshop

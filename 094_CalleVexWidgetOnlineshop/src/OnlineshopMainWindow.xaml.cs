@@ -26,24 +26,16 @@ using System.Windows.Threading;
 using System.Xml;
 using Microsoft.Win32;
 using CalleVex.Common;
-using CalleVex.Common.CommonResource;
 using CalleVex.Common.Data;
-using CalleVex.Common.Interfaces.CommonInterface;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Resources;
-using CalleVex.Common.SceneBase.Common;
 using CalleVex.Common.Util;
-using CalleVex.ResourceStringBase;
 using CalleVex.UI;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
-using CalleVex.UI.Events.Parameters;
-using CalleVex.UI.Framework;
-using CalleVex.UserControls;
 using CalleVex.Media;
-using CalleVex.Widget.Onlineshop.Data;
 using StoreUI_ko_KR;
 using StoreUI_ko_KR.Common;
 using StorePluginLib;
@@ -459,13 +451,13 @@ namespace CalleVex.Widget.Onlineshop
                                     case "LiveBell":
                                         // Only the first content ID is used for bell-type
                                         // purchases.
-                                        Utils.BellDownload(sender, StoreUI_ko_KR.Common.DownloadType.LIVEBELL, contentIDList[0], PhoneMusicPhoneNumber);
+                                        Utils.BellDownload(sender, StoreUI_ko_KR.Common.DownloadType.LiveBell, contentIDList[0], PhoneMusicPhoneNumber);
                                         break;
                                     case "Ring":
-                                        Utils.BellDownload(sender, StoreUI_ko_KR.Common.DownloadType.RING, contentIDList[0], PhoneMusicPhoneNumber);
+                                        Utils.BellDownload(sender, StoreUI_ko_KR.Common.DownloadType.Ring, contentIDList[0], PhoneMusicPhoneNumber);
                                         break;
                                     case "Bell":
-                                        Utils.BellDownload(sender, StoreUI_ko_KR.Common.DownloadType.BELL, contentIDList[0], PhoneMusicPhoneNumber);
+                                        Utils.BellDownload(sender, StoreUI_ko_KR.Common.DownloadType.Bell, contentIDList[0], PhoneMusicPhoneNumber);
                                         break;
                                 }
                             }
@@ -1024,7 +1016,7 @@ namespace CalleVex.Widget.Onlineshop
 
         private void DownloadEventProc(object sender, DownloadEventArgs e)
         {
-            if (e.EventName == DownloadEventName.ShowDownloadTaskPopup)
+            if (e.EventName == DownloadEventName.PopupDownloadTask)
             {
                 // The popup and its frame are created once, on first use, and reused for every
                 // later batch.

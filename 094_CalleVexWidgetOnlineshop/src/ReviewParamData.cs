@@ -8,7 +8,6 @@ using System.Security.Cryptography;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Events;
 using CalleVex.Common;
-using CalleVex.Media.Download;
 using CalleVex.Media;
 using Microsoft.Win32;
 using StorePluginLib;

@@ -118,6 +118,16 @@ namespace CalleVex.Media.DRM
         {
             return false;
         }
+
+        /// <summary>
+        /// Issuing a licence for a bought file goes to the licence server: it is refused, with
+        /// error code -1.
+        /// </summary>
+        public bool IssueLicense(string userId, string userNo, string path, string errorDesc, ref int errorCode, bool isSubscription, bool isRegDevice)
+        {
+            errorCode = -1;
+            return false;
+        }
     }
 
     public enum EDrmType

@@ -39,6 +39,8 @@ namespace CalleVex.UI.Dialogs
         // Names that the calendar (089) uses.
         Confirm = OK,
         // Name that the Korean store UI (018) uses for its one-button box.
-        OnlyOK = OK
+        OnlyOK = OK,
+        // Name that the online shop (094) uses.
+        YES_NO = YESNO
     }
 }

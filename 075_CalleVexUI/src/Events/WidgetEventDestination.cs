@@ -177,6 +177,12 @@ namespace CalleVex.UI.Events
         Broadcasting = Widget_CDBurn,
         MainContents = Widget_OnlineShop,
         // The preview that the music player tells when it starts playing; nothing listens yet.
-        PreviewWidget = WorkSpace + 1
+        PreviewWidget = WorkSpace + 1,
+        // Names that the online shop (094) uses: the widget manager, the content transfer
+        // monitor, My Computer, and itself as the receiver of drop downloads and store logins.
+        Base = Manager,
+        CTM = ContentTransferMonitoring,
+        MyComputer = MYCOMPUTER,
+        Map = Widget_OnlineShop
     }
 }

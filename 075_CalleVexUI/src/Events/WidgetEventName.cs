@@ -333,6 +333,18 @@ namespace CalleVex.UI.Events
         // and its note that it started playing.
         APPEND_MUSIC = BackupRestore + 1,
         STOP_MUSIC,
-        Play
+        Play,
+        // Names that the online shop (094) uses: its easy guide, the monitoring folder, the
+        // device drop download, the special page and the store login sent to it, the open of
+        // My Computer at its save folder and the bell transfer to the device.
+        WidgetPopupOnlineShopEasyGuide = PopupEasyGuide,
+        ControlCTMMonitoringFolderMonitoring = Control_CTMMonitoringFolder,
+        WidgetDownloadStart = DownloadsFile,
+        SpecialPage = SpecialPageNavigate,
+        SendGARTENIXLogin = UnlimitedFile_Login,
+        ChangeState = PopupMyComputer,
+        TransferScenario = DeviceFileTransfer,
+        // The online shop's request to show the package buy page.
+        WidgetDownloadPackagePage = Play + 1
     }
 }

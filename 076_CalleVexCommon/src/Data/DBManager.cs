@@ -137,6 +137,9 @@ namespace CalleVex.Common.Data
             // are also read.
             VIDEO = TableVideo,
             PlayListResource = TableVideo,
+            // Names that the online shop's player (094) uses.
+            _MUSICS_TABLE = TableMusic,
+            _PLAYLISTITEMS_TABLE = TablePlayListItems
         }
 
         /// <summary>

@@ -604,7 +604,9 @@ namespace CalleVex.Common.Util
         // Names that the memo widget uses.
         MEMO = PROFILECATEGORY_DEVICE_MEMO,
         // Names that the calendar (089) uses.
-        DEVCAL = PROFILECATEGORY_DEVICE_CALENDAR
+        DEVCAL = PROFILECATEGORY_DEVICE_CALENDAR,
+        // The bell (ring tone) support that the online shop (094) asks for.
+        PROFILE_BELL = UNICA_PROFILECATEGORY_PHONEBOOK + 1
     };
 
     public enum ViewerType

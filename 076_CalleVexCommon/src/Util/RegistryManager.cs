@@ -725,5 +725,62 @@ namespace CalleVex.Common.Util
         /// </summary>
         public static bool IsSettingRegistryUsed() { return GetFlag("", "SettingRegistryUsed", false); }
         public static void SetSettingRegistryUsed(bool value) { SetFlag("", "SettingRegistryUsed", value); }
+
+        // The online shop's (094) sign-in and page settings: the saved ID and password (kept
+        // encrypted by the caller), the save-ID and auto sign-in choices, its start and album
+        // pages, whether its English page is shown and whether a download runs.
+        public static string UserID
+        {
+            get { return GetData("", "UserID"); }
+            set { SetValue("", "UserID", value); }
+        }
+
+        public static string UserPwd
+        {
+            get { return GetData("", "UserPwd"); }
+            set { SetValue("", "UserPwd", value); }
+        }
+
+        public static int SaveIDOption
+        {
+            get { return GetNumber("SaveIDOption"); }
+            set { SetValue("", "SaveIDOption", value.ToString()); }
+        }
+
+        public static int AutoSignInOption
+        {
+            get { return GetNumber("AutoSignInOption"); }
+            set { SetValue("", "AutoSignInOption", value.ToString()); }
+        }
+
+        public static string OnlineShopMainPageUrl
+        {
+            get { return GetData("", "OnlineShopMainPageUrl"); }
+            set { SetValue("", "OnlineShopMainPageUrl", value); }
+        }
+
+        public static string OnlineShopAlbumPageUrl
+        {
+            get { return GetData("", "OnlineShopAlbumPageUrl"); }
+            set { SetValue("", "OnlineShopAlbumPageUrl", value); }
+        }
+
+        public static int IsEngPage
+        {
+            get { return GetNumber("IsEngPage"); }
+            set { SetValue("", "IsEngPage", value.ToString()); }
+        }
+
+        public static bool IsDownloading
+        {
+            get { return GetFlag("IsDownloading", false); }
+            set { SetFlag("IsDownloading", value); }
+        }
+
+        private static int GetNumber(string key)
+        {
+            int value;
+            return int.TryParse(GetData("", key), out value) ? value : 0;
+        }
     }
 }

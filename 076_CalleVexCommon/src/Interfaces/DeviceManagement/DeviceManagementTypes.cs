@@ -148,6 +148,8 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Automatic,
         Mass = MassStorage,
         Symbian = SYMBIAN_S60,
+        // Name that the online shop (094) uses for the PC link mode.
+        PC = PCSync
     }
 
     public enum OpenState
@@ -267,7 +269,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         AKernelBasedDevice = PHONE,
         // Names that the music player uses for a music player device and an MTP media player.
         EMusic = MP3,
-        MTPDevice = MediaPlayer
+        MTPDevice = MediaPlayer,
+        // Name that the online shop (094) uses.
+        CELLULAR_PHONE = PHONE
     }
 
     public enum TypeOfAppName
@@ -326,6 +330,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         STORAGE = External,
         // Name that the podcast widget uses for a device with more than one memory.
         MultiVolume = DualMemory,
+        // Names that the online shop (094) uses.
+        INTERNAL = Internal,
+        EXTERNAL = External
     }
 
     // 현재 기기로 불가능한 Error Code는 이곳에 기입한다.
