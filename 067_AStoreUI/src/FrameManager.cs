@@ -6,7 +6,8 @@ namespace AStoreUI
     using CalleVex.UI.Common;
     using CalleVex.UI.Controls;
     using CalleVex.UI.Events;
-    using AStoreUI.Dialog;
+    using CalleVex.Common.Util;
+    using global::AStoreUI.Dialog;
 
     /// <summary>
     /// Frame Manager controls PopUp and local navigation.

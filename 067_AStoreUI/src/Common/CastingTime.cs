@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using AStoreUI.Controls;
 using CalleVex.UI.Common;
+using CalleVex.Common.Util;
 
 namespace AStoreUI.Common
 {

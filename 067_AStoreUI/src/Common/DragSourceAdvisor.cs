@@ -3,6 +3,7 @@ using CalleVex.UI.Common;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows;
+using CalleVex.Common.Util;
 
 namespace AStoreUI.Common
 {

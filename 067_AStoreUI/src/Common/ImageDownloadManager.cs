@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using CalleVex.Common.Util;
 using AStoreUI.Common;
-using CalleVex.UI.Contents;
 
 namespace AStoreUI.Common
 {

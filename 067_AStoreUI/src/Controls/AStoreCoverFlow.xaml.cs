@@ -18,6 +18,8 @@ using System.Xml.Linq;
 using System.Xml.XPath;
 using AStoreUI.Common;
 using CalleVex.UI.Common;
+using CalleVex.Common.Util;
+using WelvoVia.Common;
 
 namespace AStoreUI.Controls {
     public partial class AStoreCoverFlow : UserControl {
@@ -198,7 +200,7 @@ namespace AStoreUI.Controls {
                 client.DownloadDataCompleted -= new DownloadDataCompletedEventHandler(wc_DownloadDataCompleted);
                 EndTime = DateTime.Now;
                 string log = "\r\nXML mainTopProduct : " + StartTime.ToString("HH:mm:ss.ffff") + " Complete : " + EndTime.ToString("HH:mm:ss.ffff") + " Loading Time : " + (EndTime - StartTime).TotalMilliseconds + "ms";
-                LogManager.Log(log);
+                OBRARENLogger.Log(log);
             }
             catch {
             }

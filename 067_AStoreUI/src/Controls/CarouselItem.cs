@@ -1,6 +1,6 @@
 namespace AStoreUI.Controls
 {
-    using AStoreUI.Common;
+    using global::AStoreUI.Common;
     using CalleVex.UI.Controls;
     using System;
     using System.Windows;

@@ -7,6 +7,7 @@ using System.Xml;
 using AStoreUI.Converters;
 using AStoreUI.Common;
 using CalleVex.UI.Common;
+using CalleVex.Common.Util;
 
 namespace AStoreUI.Controls
 {

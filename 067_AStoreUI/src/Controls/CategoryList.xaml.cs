@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Xml;
-using CalleVex.UI.Items;
 
 namespace AStoreUI.Controls
 {

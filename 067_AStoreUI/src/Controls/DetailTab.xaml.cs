@@ -16,17 +16,18 @@ namespace AStoreUI.Controls {
     using System.Xml;
     using System.Net.Cache;
 
-    using AStoreUI.Common;
+    using global::AStoreUI.Common;
 
     using CalleVex.UI;
     using CalleVex.UI.Common;
     using CalleVex.UI.Dialogs;
     using CalleVex.UI.Events;
-    using CalleVex.UI.Tasks;
 
     using CalleVex.Common.Resources;
 
-    using AStoreUI.Converters;
+    using global::AStoreUI.Converters;
+    using WelvoVia.Controls;
+    using CalleVex.Common.Util;
 
     #endregion // Using Directives
 
@@ -457,7 +458,7 @@ namespace AStoreUI.Controls {
         /// Detailpage change when you click thumbnail
         /// </summary>
         private void ScreenShot_SelectionChanged(object sender, SelectionChangedEventArgs e) {
-            ImageSourceConverter converter = new ImageSourceConverter();
+            System.Windows.Media.ImageSourceConverter converter = new System.Windows.Media.ImageSourceConverter();
 
             //Bring up the clicked item from the list
             Image image = null;

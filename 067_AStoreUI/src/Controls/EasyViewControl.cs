@@ -7,10 +7,9 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Xml;
 using System.Xml.Linq;
-using CalleVex.UI.Event;
 using CalleVex.UI.Common;
-using AStoreUILibrary;
 using AStoreUI;
+using CalleVex.Common.Util;
 
 namespace AStoreUI.Controls
 {

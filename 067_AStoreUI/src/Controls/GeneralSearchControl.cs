@@ -8,6 +8,7 @@ using CalleVex.Common.Resources;
 using CalleVex.UI.Common;
 using CalleVex.UI.Dialogs;
 using CalleVex.UI.Events;
+using CalleVex.Common.Util;
 
 namespace AStoreUI.Controls
 {

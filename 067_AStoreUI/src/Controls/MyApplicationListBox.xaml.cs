@@ -13,6 +13,7 @@ using System.Xml;
 using AStoreUI.Dialog;
 using CalleVex.UI.Dialogs;
 using System.Xml.XPath;
+using CalleVex.Common.Util;
 
 namespace AStoreUI.Controls
 {
@@ -46,7 +47,7 @@ namespace AStoreUI.Controls
         {
             this.InitializeComponent();
 
-            (this.FindResource("ui_pvdMyApplicationList") as XmlDataProvider).Document = AStoreUI.Common.MyAppList.MyAppXmlDoc;
+            (this.FindResource("ui_pvdMyApplicationList") as XmlDataProvider).Document = global::AStoreUI.Common.MyAppList.MyAppXmlDoc;
             (this.FindResource("ui_pvdMyApplicationList") as XmlDataProvider).Refresh();
         }
 

@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using CalleVex.UI.Common;
 using System.Xml;
+using CalleVex.Common.Util;
 
 namespace AStoreUI.Controls
 {

@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Xml;
 using CalleVex.UI.Common;
+using CalleVex.Common.Util;
 
 namespace AStoreUI.Controls
 {

@@ -5,6 +5,7 @@ using System.Windows.Media;
 using AStoreUI.Common;
 using CalleVex.UI.Common;
 using System.Windows.Data;
+using CalleVex.Common.Util;
 
 namespace AStoreUI.Controls
 {

@@ -9,9 +9,11 @@ using System.Windows.Data;
 using System.Xml;
 using AStoreUI.Common;
 using AStoreUI.Converters;
+using WelvoVia.Controls;
 using CalleVex.Common.Resources;
 using CalleVex.UI.Common;
 using CalleVex.UI.Events;
+using CalleVex.Common.Util;
 
 namespace AStoreUI.Controls
 {
@@ -402,7 +404,7 @@ namespace AStoreUI.Controls
 		/// </summary>
 		private void PvdScreenShotDataChanged(object sender, EventArgs e)
 		{
-			var iSC = new ImageSourceConverter();
+			var iSC = new System.Windows.Media.ImageSourceConverter();
 			var doc = ((XmlDataProvider)sender).Document;
             var statusNode = doc.DocumentElement;
 			if (statusNode != null)
@@ -1098,7 +1100,7 @@ namespace AStoreUI.Controls
 
 		private void ScreenShot_SelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
-			var iSC = new ImageSourceConverter();
+			var iSC = new System.Windows.Media.ImageSourceConverter();
 			Image item = null;
 			if (sender as ListBox != null) item = (sender as ListBox).SelectedItem as Image;
 			if (item != null)

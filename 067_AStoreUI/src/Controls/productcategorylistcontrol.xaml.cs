@@ -7,6 +7,7 @@ using CalleVex.UI.Common;
 using System.Xml;
 using System.Windows.Media.Animation;
 using System.Collections.Generic;
+using CalleVex.Common.Util;
 
 namespace AStoreUI.Controls
 {

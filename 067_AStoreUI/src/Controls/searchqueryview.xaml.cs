@@ -4,6 +4,7 @@ using System.Windows.Automation;
 using System.Windows.Controls;
 using System.Windows.Data;
 using CalleVex.UI.Common;
+using CalleVex.Common.Util;
 
 namespace AStoreUI.Controls
 {

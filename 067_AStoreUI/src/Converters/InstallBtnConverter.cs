@@ -10,6 +10,7 @@ using System.Globalization;
 using System.Windows.Threading;
 using AStoreUI.Common;
 using CalleVex.UI.Common;
+using CalleVex.Common.Util;
 
 namespace AStoreUI.Converters
 {

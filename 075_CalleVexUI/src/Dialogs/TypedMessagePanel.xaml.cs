@@ -88,7 +88,9 @@ namespace CalleVex.UI.Dialogs
             Success = NORMAL,
             Notice = NORMAL,
             Image2 = QUESTION,
-            Image8 = NORMAL
+            Image8 = NORMAL,
+            // Name that the AStore UI (067) uses for its OK/cancel question.
+            OkCancel = CONFIRM
         };
         #endregion
 

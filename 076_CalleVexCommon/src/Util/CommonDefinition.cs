@@ -606,7 +606,9 @@ namespace CalleVex.Common.Util
         // Names that the calendar (089) uses.
         DEVCAL = PROFILECATEGORY_DEVICE_CALENDAR,
         // The bell (ring tone) support that the online shop (094) asks for.
-        PROFILE_BELL = UNICA_PROFILECATEGORY_PHONEBOOK + 1
+        PROFILE_BELL = UNICA_PROFILECATEGORY_PHONEBOOK + 1,
+        // Name that the AStore UI (067) uses.
+        SUPPORTAPPS_AVAILABLE = SupportApp
     };
 
     public enum ViewerType

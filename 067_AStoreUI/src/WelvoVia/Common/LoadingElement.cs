@@ -4,6 +4,8 @@ using System.Windows.Controls;
 using CalleVex.Common;
 using System.Threading;
 using System.Windows.Data;
+using AStoreUI.Common;
+using CalleVex.Common.Util;
 
 namespace WelvoVia.Common
 {
@@ -192,7 +194,7 @@ namespace WelvoVia.Common
             "\r\n\tStart : " + dataDownloadTime.ToString("HH:mm:ss.ffff") +
             " Complete : " + dataDownloadCompleteTime.ToString("HH:mm:ss.ffff") +
             " Loading Time : " + (dataDownloadCompleteTime - dataDownloadTime).TotalMilliseconds + "ms";
-            LogManager.Log(sbLog);
+            OBRARENLogger.Log(sbLog);
 
             // One of XmlDataProvider or RootElement must be set for its branch; a null there
             // throws inside the event handler.

@@ -5,7 +5,6 @@ using System.Xml;
 
 using CalleVex.UI;
 using CalleVex.UI.Common;
-using CalleVex.UI.Input;
 using CalleVex.Common;
 
 

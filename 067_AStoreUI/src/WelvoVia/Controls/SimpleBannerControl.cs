@@ -6,6 +6,7 @@ using System.Windows.Media;
 
 using System.Diagnostics;
 using WelvoVia.Common;
+using AStoreUI;
 
 namespace WelvoVia.Controls
 {
@@ -150,12 +151,12 @@ namespace WelvoVia.Controls
             {
                 // Param2 is left unset; the in-app page receives GoUri in Param1 and "N" in
                 // Param3.
-                BrameZoEventArgs argsEvent = new BrameZoEventArgs();
+                AStoreEventArgs argsEvent = new AStoreEventArgs();
                 argsEvent.EventName = "GoToPage";
                 argsEvent.Param1 = GoUri;
                 argsEvent.Param3 = "N";
 
-                WelvoVia.GenerateEvent(this, argsEvent);
+                AStoreUI.AStoreUI.GenerateEvent(this, argsEvent);
             }
         }            
         #endregion
