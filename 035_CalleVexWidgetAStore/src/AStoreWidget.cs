@@ -9,7 +9,6 @@ using System;
 using System.Windows;
 using CalleVex.Widget.AStore.Controllers.Commons;
 using System.Windows.Threading;
-using CalleVex.Widget.AStore.Controllers.Handlers;
 using CalleVex.Common.Resources;
 using Microsoft.Win32;
 namespace CalleVex.Widget.AStore

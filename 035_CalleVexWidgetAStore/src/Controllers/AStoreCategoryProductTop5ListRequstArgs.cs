@@ -1,4 +1,3 @@
-using CalleVex.Widget.AStore.Utility;
 
 namespace CalleVex.Widget.AStore.Controllers
 {

@@ -11,11 +11,9 @@ using System.Windows.Threading;
 
 using CalleVex.Common;
 using CalleVex.Widget.AStore.ViewModels;
-using CalleVex.Common.Constants;
-using CalleVex.Common.Events;
 using CalleVex.Common.Interfaces.DeviceDataService;
 using CalleVex.Widget.AStore.Models;
-using CalleVex.Widget.AStore.Models.StaticModels;
+using static CalleVex.Widget.AStore.Models.StaticModels;
 using CalleVex.Widget.AStore.Controllers.Engines;
 using CalleVex.Widget.AStore.Controllers.Utils;
 using CalleVex.Widget.AStore.Controllers.Commons;
@@ -787,7 +785,7 @@ namespace CalleVex.Widget.AStore.Controllers
             _downloadList.Add(item);
             _downWaitingList2.RemoveAt(0);
 
-            StaticModel.OpenSideExpander = OpenSideExpander.DownloadStatus;
+            StaticModels.StaticModel.OpenSideExpander = OpenSideExpander.DownloadStatus;
 
             int requestID = 0;
 
@@ -1834,7 +1832,7 @@ namespace CalleVex.Widget.AStore.Controllers
             {
                 case "0": // CASE : Succeeded to purchase
                     {
-                        StaticModel.OpenSideExpander = OpenSideExpander.DownloadStatus;
+                        StaticModels.StaticModel.OpenSideExpander = OpenSideExpander.DownloadStatus;
 
                         String productInfoUri = xDoc.Root.Element("pgUri").Value ?? String.Empty;
 
@@ -1998,7 +1996,7 @@ namespace CalleVex.Widget.AStore.Controllers
                 }
             }
 
-            StaticModel.OpenSideExpander = OpenSideExpander.DownloadStatus;
+            StaticModels.StaticModel.OpenSideExpander = OpenSideExpander.DownloadStatus;
 
             List<String> wishDel = null;
             if (!String.IsNullOrEmpty(_buyWishItemId))
@@ -3012,7 +3010,7 @@ namespace CalleVex.Widget.AStore.Controllers
                 {
                     case "0":
                         {
-                            StaticModel.OpenSideExpander = OpenSideExpander.WishList;
+                            StaticModels.StaticModel.OpenSideExpander = OpenSideExpander.WishList;
                             this.RequestService(AStoreServiceRequest.wishList, this.GetServiceCallBackFunction(AStoreServiceRequest.wishListControl), new AStoreWishListRequestArgs("20", "1"));
                             AStoreLogger.Information("[AStoreCore] Succeeded to add WishList Item!");
                         }
@@ -3204,7 +3202,7 @@ namespace CalleVex.Widget.AStore.Controllers
                         if (loginArg != null)
                         {
                             this.UserLogined(loginArg.Id, loginArg.password);
-                            StaticModel.OpenSideExpander = OpenSideExpander.Category;
+                            StaticModels.StaticModel.OpenSideExpander = OpenSideExpander.Category;
                             this._webDataEngine.Request(AStoreServiceRequest.myPhoneList, this.CallbackInsertMyDeviceToMyPhoneList, String.Empty);
 
                             this.RequestService(AStoreServiceRequest.purchaseHistoryList, this.CallbackPurchaseHistoryList, new AStorePurchaseHistoryListRequestArgs("50", "1", "04", "02"));
@@ -3375,7 +3373,7 @@ namespace CalleVex.Widget.AStore.Controllers
                         downItem.IsReadyToInstall = true;
 
                         DownloadManager.AddForInstall(downItem);
-                        StaticModel.OpenSideExpander = OpenSideExpander.DownloadStatus;
+                        StaticModels.StaticModel.OpenSideExpander = OpenSideExpander.DownloadStatus;
                         _installList.Add(downItem);
                         DoNextInstallJob();
 
@@ -3455,7 +3453,7 @@ namespace CalleVex.Widget.AStore.Controllers
                     break;
                 case AStoreManagerJob.PurchaseCompleteApp:
                     {
-                        StaticModel.OpenSideExpander = OpenSideExpander.DownloadStatus;
+                        StaticModels.StaticModel.OpenSideExpander = OpenSideExpander.DownloadStatus;
 
                         //Wish 제거 요청
                         String wishItemId = ((AStoreFreePurchaseCompleteRequestArgs)args).WishItemId;

@@ -10,11 +10,12 @@ using CalleVex.Common.Interfaces.DeviceDataService;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Util;
 using CalleVex.Widget.AStore.Controllers.Utils;
-using CalleVex.Widget.AStore.Models.CommonResource;
+using static CalleVex.Widget.AStore.Models.CommonResource;
 using Microsoft.Win32;
 using System.Globalization;
 using System.Windows.Threading;
 using System.Runtime.InteropServices;
+using CalleVex.Widget.AStore.Models;
 
 namespace CalleVex.Widget.AStore.Controllers
 {
@@ -1065,16 +1066,16 @@ namespace CalleVex.Widget.AStore.Controllers
 
                 // Send Purchase request
                 purchaseReq = AStoreDrmUtil.MakePurchaseRequestData(deviceInfo.IMEI, deviceInfo.PhoneNum, deviceInfo.GALSAREN, deviceInfo.MNC, deviceInfo.CSC, contentsTypeFieldValue, cid);
-                // The "ZirconiaAddr" registry value takes priority over StoreCommon.LicenseUrl. If
+                // The "ZirconiaAddr" registry value takes priority over CommonResource.StoreCommon.LicenseUrl. If
                 // both are empty, the url parsed from the contents header is used as it stands.
                 string ret1 = Registry.GetValue(@"HKEY_CURRENT_USER\Software\Quavilor\Kies\Widgets\CalleVex.Widget.AStore.AStoreWidget", "ZirconiaAddr", string.Empty) as string;
                 if (!String.IsNullOrEmpty(ret1))
                 {
                     url = ret1 + "/rightIssueRequest.as";
                 }
-                else if (!String.IsNullOrEmpty(StoreCommon.LicenseUrl))
+                else if (!String.IsNullOrEmpty(CommonResource.StoreCommon.LicenseUrl))
                 {
-                    url = StoreCommon.LicenseUrl + "/rightIssueRequest.as";
+                    url = CommonResource.StoreCommon.LicenseUrl + "/rightIssueRequest.as";
                 }
 
                 AStoreDrmUtil.RequestWithData(url, purchaseReq, this.CallbackPurchaseRequest);
@@ -1141,9 +1142,9 @@ namespace CalleVex.Widget.AStore.Controllers
                         // sources are empty, it keeps the parsed purchase result.
                         purchaseRes = url2 + "/rightDownload.as";
                     }
-                    else if (!String.IsNullOrEmpty(StoreCommon.LicenseUrl))
+                    else if (!String.IsNullOrEmpty(CommonResource.StoreCommon.LicenseUrl))
                     {
-                        purchaseRes = StoreCommon.LicenseUrl + "/rightDownload.as";
+                        purchaseRes = CommonResource.StoreCommon.LicenseUrl + "/rightDownload.as";
                     }
                     AStoreDrmUtil.RequestWithData(purchaseRes, RIReq, this.CallbackRIRequest);
                 }

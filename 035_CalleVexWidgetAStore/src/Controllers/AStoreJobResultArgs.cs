@@ -1,6 +1,5 @@
 using System;
 
-using CalleVex.Common.Controllers;
 
 namespace CalleVex.Widget.AStore.Controllers
 {

@@ -2,8 +2,8 @@ using CalleVex.Widget.AStore.Controllers.Commons;
 using CalleVex.Widget.AStore.Controllers.Engines;
 using CalleVex.Widget.AStore.Controllers.Utils;
 using CalleVex.Widget.AStore.Models;
-using CalleVex.Widget.AStore.Models.CommonResource;
-using CalleVex.Widget.AStore.Models.StaticModels;
+using static CalleVex.Widget.AStore.Models.CommonResource;
+using static CalleVex.Widget.AStore.Models.StaticModels;
 using CalleVex.Widget.AStore.ViewModels;
 using CalleVex.Widget.AStore.Views;
 using CalleVex.Widget.AStore.Views.Controls;
@@ -602,7 +602,7 @@ namespace CalleVex.Widget.AStore.Controllers
                         PurchaseProduct product = purchaseArgs.PurchaseProduct as PurchaseProduct;
                         if (purchaseArgs != null)
                         {
-                            StaticModel.OpenSideExpander = OpenSideExpander.DownloadStatus;
+                            StaticModels.StaticModel.OpenSideExpander = OpenSideExpander.DownloadStatus;
                             this.DoReDownload(product);
                         }
                     }
@@ -1051,7 +1051,7 @@ namespace CalleVex.Widget.AStore.Controllers
                 downloadItem = DownloadManager.DownloadStatusViewModel.GetItemFromHashCode(hashCode);
                 DownloadManager.RemoveDownloadItem(downloadItem.Key);
                 // Resource가 없는 상황에서 Bind 처리가 안되어서 이상하게 보이는 현상을 막기 위해 강제 할당.
-                DownloadManager.UpdateErrorMessage(downloadItem.Key, StringResource.CNetworkErrorDesc);
+                DownloadManager.UpdateErrorMessage(downloadItem.Key, CommonResource.StringResource.CNetworkErrorDesc);
 
                 AStoreLogger.CriticalError("[AStoreManager] Response of purchaseYn.as is invalid!");
 
@@ -1151,19 +1151,19 @@ namespace CalleVex.Widget.AStore.Controllers
                     {
                         Views.Dialogs.TermsNConditions termsNConditions = new Views.Dialogs.TermsNConditions(this);
                         _frame = termsNConditions.KiesSubFrame =
-                            new MessageBoxFrame(termsNConditions, StringResource.CDisclaimerTitle);
+                            new MessageBoxFrame(termsNConditions, CommonResource.StringResource.CDisclaimerTitle);
                     }
                     break;
 
                 case PopupName.CurrentStore:
                     CurrentStoreControlListView currentStoreControlListView = new CurrentStoreControlListView(new CurrentStoreViewModel());
-                    _frame = currentStoreControlListView.KiesSubFrame = new MessageBoxFrame(currentStoreControlListView, StringResource.SettingCurrentStoreStr);
+                    _frame = currentStoreControlListView.KiesSubFrame = new MessageBoxFrame(currentStoreControlListView, CommonResource.StringResource.SettingCurrentStoreStr);
                     break;
 
                 case PopupName.SelectPhone:
                 {
                     SelectPhoneDialog selectPhoneDialog = new SelectPhoneDialog(this);
-                    this._selectPhoneDialogSubFrame = _frame = selectPhoneDialog.KiesSubFrame = new MessageBoxFrame(selectPhoneDialog, StringResource.CSelectYourPhone);
+                    this._selectPhoneDialogSubFrame = _frame = selectPhoneDialog.KiesSubFrame = new MessageBoxFrame(selectPhoneDialog, CommonResource.StringResource.CSelectYourPhone);
                 }
                 break;
 
@@ -1182,17 +1182,17 @@ namespace CalleVex.Widget.AStore.Controllers
                         signInParam = new SignIn(this);
                     }
 
-                    _frame = signInParam.KiesSubFrame = new MessageBoxFrame(signInParam, StringResource.SignInStr);
+                    _frame = signInParam.KiesSubFrame = new MessageBoxFrame(signInParam, CommonResource.StringResource.SignInStr);
                     break;
 
                 case PopupName.SignUp:
                     SignUp signUpParam = new SignUp(this);
-                    _frame = signUpParam.KiesSubFrame = new MessageBoxFrame(signUpParam, StringResource.SignUpStr);
+                    _frame = signUpParam.KiesSubFrame = new MessageBoxFrame(signUpParam, CommonResource.StringResource.SignUpStr);
                     break;
 
                 case PopupName.SignInMobileDotCom:
                     QuavilorSignIn quaviLorSignInParam = new QuavilorSignIn(this, owner);
-                    _frame = quaviLorSignInParam.KiesSubFrame = new MessageBoxFrame(quaviLorSignInParam, StringResource.SignInStr);
+                    _frame = quaviLorSignInParam.KiesSubFrame = new MessageBoxFrame(quaviLorSignInParam, CommonResource.StringResource.SignInStr);
                     break;
 
                 case PopupName.SignInOtherChannelMember:
@@ -1203,7 +1203,7 @@ namespace CalleVex.Widget.AStore.Controllers
                     }
 
                     SellerMemberSignUp infoChannelParam = new SellerMemberSignUp(this, channelArgs);
-                    _frame = infoChannelParam.KiesSubFrame = new MessageBoxFrame(infoChannelParam, StringResource.CAdditionalInfo);
+                    _frame = infoChannelParam.KiesSubFrame = new MessageBoxFrame(infoChannelParam, CommonResource.StringResource.CAdditionalInfo);
                     break;
 
                 case PopupName.SignInODCMember:
@@ -1214,7 +1214,7 @@ namespace CalleVex.Widget.AStore.Controllers
                     }
 
                     SellerMemberSignUp infoSellerChannelParam = new SellerMemberSignUp(this, sellerChannelArgs);
-                    _frame = infoSellerChannelParam.KiesSubFrame = new MessageBoxFrame(infoSellerChannelParam, StringResource.CAdditionalInfo);
+                    _frame = infoSellerChannelParam.KiesSubFrame = new MessageBoxFrame(infoSellerChannelParam, CommonResource.StringResource.CAdditionalInfo);
                     break;
 
                 #endregion
@@ -1227,7 +1227,7 @@ namespace CalleVex.Widget.AStore.Controllers
                         if (urlArgs != null)
                         {
                             AStorePopupBrowsing cardSettingParam = new AStorePopupBrowsing();
-                            _frame = cardSettingParam.KiesSubFrame = new MessageBoxFrame(cardSettingParam, StringResource.CreditCardSettingStr);
+                            _frame = cardSettingParam.KiesSubFrame = new MessageBoxFrame(cardSettingParam, CommonResource.StringResource.CreditCardSettingStr);
                             cardSettingParam.MemberProfileVM = urlArgs.MemberProfileVM;
                             cardSettingParam.UriSource = new Uri(urlArgs.Url);
                         }
@@ -1244,7 +1244,7 @@ namespace CalleVex.Widget.AStore.Controllers
                         }
 
                         AStorePopupBrowsing cardSettingInProcessParam = new AStorePopupBrowsing(processArgs.ItemKey, processArgs.SuccessCallback, processArgs.CancelCallback);
-                        _frame = cardSettingInProcessParam.KiesSubFrame = new MessageBoxFrame(cardSettingInProcessParam, StringResource.CreditCardSettingStr);
+                        _frame = cardSettingInProcessParam.KiesSubFrame = new MessageBoxFrame(cardSettingInProcessParam, CommonResource.StringResource.CreditCardSettingStr);
                         cardSettingInProcessParam.UriSource = new Uri(processArgs.PGUri);
                     }
                     break;
@@ -1260,14 +1260,14 @@ namespace CalleVex.Widget.AStore.Controllers
                     }
 
                     SignUpSuccess signUpSuccessParam = new SignUpSuccess(this, signUpPopupArgs);
-                    _frame = signUpSuccessParam.KiesSubFrame = new MessageBoxFrame(signUpSuccessParam, StringResource.SignUpStr);
+                    _frame = signUpSuccessParam.KiesSubFrame = new MessageBoxFrame(signUpSuccessParam, CommonResource.StringResource.SignUpStr);
                     break;
                 #endregion
 
                 #region 기타 팝업
                 case PopupName.FindInfo:
                     FindInfo findParam = new FindInfo(this);
-                    _frame = findParam.KiesSubFrame = new MessageBoxFrame(findParam, StringResource.CFindEmailPW);
+                    _frame = findParam.KiesSubFrame = new MessageBoxFrame(findParam, CommonResource.StringResource.CFindEmailPW);
                     break;
 
                 case PopupName.ChangePassword:
@@ -1279,7 +1279,7 @@ namespace CalleVex.Widget.AStore.Controllers
                     }
 
                     ChangePassword changePasswordParam = new ChangePassword(this, changePWArgs);
-                    _frame = changePasswordParam.KiesSubFrame = new MessageBoxFrame(changePasswordParam, StringResource.ChangePasswdStr);
+                    _frame = changePasswordParam.KiesSubFrame = new MessageBoxFrame(changePasswordParam, CommonResource.StringResource.ChangePasswdStr);
                     break;
 
                 case PopupName.PurchaseNPayment:
@@ -1291,7 +1291,7 @@ namespace CalleVex.Widget.AStore.Controllers
                     }
 
                     var completePurchase = new PurchaseNPayment(this, purchaseArgs);
-                    _frame = completePurchase.KiesSubFrame = new MessageBoxFrame(completePurchase, StringResource.CPurchaseNPayment);
+                    _frame = completePurchase.KiesSubFrame = new MessageBoxFrame(completePurchase, CommonResource.StringResource.CPurchaseNPayment);
                     break;
 
                 case PopupName.ProgressPopup:
@@ -1303,7 +1303,7 @@ namespace CalleVex.Widget.AStore.Controllers
                     }
 
                     var progress = new ProgressPopup(this, progressPopupArgs, this._deviceEngine);
-                    _frame = progress.KiesSubFrame = new MessageBoxFrame(progress, StringResource.InstallingStr);
+                    _frame = progress.KiesSubFrame = new MessageBoxFrame(progress, CommonResource.StringResource.InstallingStr);
                     break;
 
                 case PopupName.ProgressPopupForWebDownload:
@@ -1318,7 +1318,7 @@ namespace CalleVex.Widget.AStore.Controllers
                     }
 
                     var webDownloadProgress = new ProgressPopup(this, webDownloadProgressArgs, this._sideLoadingEngine);
-                    _frame = webDownloadProgress.KiesSubFrame = new MessageBoxFrame(webDownloadProgress, StringResource.CDownloading);
+                    _frame = webDownloadProgress.KiesSubFrame = new MessageBoxFrame(webDownloadProgress, CommonResource.StringResource.CDownloading);
                     break;
 
                 case PopupName.MyDownProperties:
@@ -1330,7 +1330,7 @@ namespace CalleVex.Widget.AStore.Controllers
                     }
 
                     PropertiesWindow properties = new PropertiesWindow(this, myDownPropArgs);
-                    _frame = properties.KiesSubFrame = new MessageBoxFrame(properties, StringResource.PropertyStr);
+                    _frame = properties.KiesSubFrame = new MessageBoxFrame(properties, CommonResource.StringResource.PropertyStr);
                     break;
 
                 case PopupName.MyDownDeleteApps:
@@ -1342,12 +1342,12 @@ namespace CalleVex.Widget.AStore.Controllers
                     }
 
                     RemoveAppsProgressPopup removeApps = new RemoveAppsProgressPopup(this, myDownDelArgs);
-                    _frame = removeApps.KiesSubFrame = new MessageBoxFrame(removeApps, StringResource.CDelAppsTitle);
+                    _frame = removeApps.KiesSubFrame = new MessageBoxFrame(removeApps, CommonResource.StringResource.CDelAppsTitle);
                     break;
 
                 case PopupName.Receipt:
                     var receiptPopup = new Receipt(this, args);
-                    _frame = receiptPopup.KiesSubFrame = new MessageBoxFrame(receiptPopup, StringResource.ReceiptHeader);
+                    _frame = receiptPopup.KiesSubFrame = new MessageBoxFrame(receiptPopup, CommonResource.StringResource.ReceiptHeader);
                     break;
 
 
@@ -1361,24 +1361,24 @@ namespace CalleVex.Widget.AStore.Controllers
                     ViewEligibleItemsViewModel viewEligibleItemsViewModelParam = new ViewEligibleItemsViewModel(new AStoreEligibleCouponListRequestArgs(eligibleItemsArgs.CouponID));
                     ViewEligibleItems viewEligibleItemsParam = new ViewEligibleItems();
                     viewEligibleItemsParam.DataContext = viewEligibleItemsViewModelParam;
-                    _frame = viewEligibleItemsViewModelParam.PopupSubFrame = new MessageBoxFrame(viewEligibleItemsParam, StringResource.AQuavilorApps133);
+                    _frame = viewEligibleItemsViewModelParam.PopupSubFrame = new MessageBoxFrame(viewEligibleItemsParam, CommonResource.StringResource.AQuavilorApps133);
                     break;
 
                 case PopupName.DeviceSelection:
                     AStoreDeviceSelectionArgs deviceSelectionArgs = args as AStoreDeviceSelectionArgs;
 
                     SelectDefaultPhone deviceSelectionParam = new SelectDefaultPhone(this, deviceSelectionArgs);
-                    _frame = deviceSelectionParam.KiesSubFrame = new MessageBoxFrame(deviceSelectionParam, StringResource.SelectPhoneStr);
+                    _frame = deviceSelectionParam.KiesSubFrame = new MessageBoxFrame(deviceSelectionParam, CommonResource.StringResource.SelectPhoneStr);
                     break;
 
                 case PopupName.CheckingAccount:
                     var dialog = new Views.Dialogs.CheckingAccount(this, args);
-                    _frame = dialog.KiesSubFrame = new MessageBoxFrame(dialog, StringResource.AQuavilorApps181);
+                    _frame = dialog.KiesSubFrame = new MessageBoxFrame(dialog, CommonResource.StringResource.AQuavilorApps181);
                     break;
 
                 case PopupName.PrePaidCardSetting:
                     var popup = new Views.Dialogs.PrePaidCardSetting(this, args);
-                    _frame = popup.KiesSubFrame = new MessageBoxFrame(popup, StringResource.AQuavilorApps198);
+                    _frame = popup.KiesSubFrame = new MessageBoxFrame(popup, CommonResource.StringResource.AQuavilorApps198);
                     break;
                 #endregion
 
@@ -1410,7 +1410,7 @@ namespace CalleVex.Widget.AStore.Controllers
             {
                 case MessageBoxPopupName.Error_Network:
                     {
-                        MessageBoxPopup(popupName, owner, StringResource.CNetworkErrorDesc);
+                        MessageBoxPopup(popupName, owner, CommonResource.StringResource.CNetworkErrorDesc);
                     }
                     break;
 
@@ -1436,19 +1436,19 @@ namespace CalleVex.Widget.AStore.Controllers
             switch (popupName)
             {
                 case AStoreMessageBoxNormal.NetworkError:
-                    result = WidgetEventAgent.MessageBoxPopup(this.MainView, TypedMessagePanel.MessageType.Error, Message, StringResource.CNetworkError);
+                    result = WidgetEventAgent.MessageBoxPopup(this.MainView, TypedMessagePanel.MessageType.Error, Message, CommonResource.StringResource.CNetworkError);
                     break;
 
                 case AStoreMessageBoxNormal.DeleteMyDownMultipleApp:
-                    result = WidgetEventAgent.MessageBoxPopup(this.MainView, TypedMessagePanel.MessageType.Error, string.Format("{0}\r\n" + StringResource.AQuavilorApps140, Message), StringResource.CDelAppsTitle, MessageBoxOption.CancelOkCancel);
+                    result = WidgetEventAgent.MessageBoxPopup(this.MainView, TypedMessagePanel.MessageType.Error, string.Format("{0}\r\n" + CommonResource.StringResource.AQuavilorApps140, Message), CommonResource.StringResource.CDelAppsTitle, MessageBoxOption.CancelOkCancel);
                     break;
 
                 case AStoreMessageBoxNormal.ErrorMessage:
-                    result = WidgetEventAgent.MessageBoxPopup(this.MainView, TypedMessagePanel.MessageType.Error, Message, StringResource.ErrorStr);
+                    result = WidgetEventAgent.MessageBoxPopup(this.MainView, TypedMessagePanel.MessageType.Error, Message, CommonResource.StringResource.ErrorStr);
                     break;
 
                 case AStoreMessageBoxNormal.InstallError:
-                    result = WidgetEventAgent.MessageBoxPopup(this.MainView, TypedMessagePanel.MessageType.Error, Message, StringResource.CInstallError);
+                    result = WidgetEventAgent.MessageBoxPopup(this.MainView, TypedMessagePanel.MessageType.Error, Message, CommonResource.StringResource.CInstallError);
                     break;
             }
             return result;
@@ -1461,35 +1461,35 @@ namespace CalleVex.Widget.AStore.Controllers
             switch (popupName)
             {
                 case AStoreMessageBoxNormal.NormalError:
-                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error, StringResource.CNomalError, StringResource.ErrorStr);
+                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error, CommonResource.StringResource.CNomalError, CommonResource.StringResource.ErrorStr);
                     break;
 
                 case AStoreMessageBoxNormal.NetworkError:
-                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error, StringResource.CNetworkErrorDesc, StringResource.CNetworkError);
+                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error, CommonResource.StringResource.CNetworkErrorDesc, CommonResource.StringResource.CNetworkError);
                     break;
 
                 case AStoreMessageBoxNormal.NotServiceStore:
-                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.ErrorOkCancel, StringResource.AppStoreStr,
-                                                              StringResource.AQuavilorApps117,
+                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.ErrorOkCancel, CommonResource.StringResource.AppStoreStr,
+                                                              CommonResource.StringResource.AQuavilorApps117,
                                                               MessageBoxOption.CancelOkCancel,
-                                                              StringResource.AQuavilorApps118);
+                                                              CommonResource.StringResource.AQuavilorApps118);
                     break;
 
                 case AStoreMessageBoxNormal.ConflictVersion:
                     {
-                        string message = string.Format("{0}{1}{2}", StringResource.CLiveUpdateDesc1,
-                                                       StringResource.CLiveUpdateDesc2,
-                                                       StringResource.CLiveUpdateDesc3);
+                        string message = string.Format("{0}{1}{2}", CommonResource.StringResource.CLiveUpdateDesc1,
+                                                       CommonResource.StringResource.CLiveUpdateDesc2,
+                                                       CommonResource.StringResource.CLiveUpdateDesc3);
                         result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.ErrorOkCancel,
-                                                                  message, StringResource.Cwarning,
+                                                                  message, CommonResource.StringResource.Cwarning,
                                                                   MessageBoxOption.OkCancel);
                     }
                     break;
 
                 case AStoreMessageBoxNormal.DeleteMyDownApp:
                     result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error,
-                                                    StringResource.DeletePhone,
-                                                    StringResource.CDelAppsTitle,
+                                                    CommonResource.StringResource.DeletePhone,
+                                                    CommonResource.StringResource.CDelAppsTitle,
                                                     MessageBoxOption.CancelOkCancel);
                     break;
 
@@ -1498,148 +1498,148 @@ namespace CalleVex.Widget.AStore.Controllers
                         // The tab switches to My Downloads before the warning is shown, so the
                         // install in progress is visible behind the dialog.
                         this.ChangeTab(TabTypes.MyDownloads);                        
-                        result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error, StringResource.CPhoneIsInInstallationProcess,
-                        StringResource.Cwarning, MessageBoxOption.OkCancel);
+                        result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error, CommonResource.StringResource.CPhoneIsInInstallationProcess,
+                        CommonResource.StringResource.Cwarning, MessageBoxOption.OkCancel);
                     }
                     break;
 
                 case AStoreMessageBoxNormal.DisconnectError:
-                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error, StringResource.AQuavilorApps125, StringResource.CInstallError);
+                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error, CommonResource.StringResource.AQuavilorApps125, CommonResource.StringResource.CInstallError);
                     break;
                 
                 case AStoreMessageBoxNormal.ExceedMaxAppCountError:
-                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error, StringResource.AQuavilorApps128, StringResource.CInstallError);
+                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error, CommonResource.StringResource.AQuavilorApps128, CommonResource.StringResource.CInstallError);
                     break;
                 
                 case AStoreMessageBoxNormal.InstallingOtherAppError:
-                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error, StringResource.AQuavilorApps129, StringResource.CInstallError);
+                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error, CommonResource.StringResource.AQuavilorApps129, CommonResource.StringResource.CInstallError);
                     break;
                 
                 case AStoreMessageBoxNormal.InsufficientMemoryError:
-                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error, StringResource.AQuavilorApps127, StringResource.CInstallError);
+                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error, CommonResource.StringResource.AQuavilorApps127, CommonResource.StringResource.CInstallError);
                     break;
                 
                 case AStoreMessageBoxNormal.LicenseFileError:         
-                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error, StringResource.AQuavilorApps137, StringResource.CInstallError);
+                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error, CommonResource.StringResource.AQuavilorApps137, CommonResource.StringResource.CInstallError);
                     break;
                 
                 case AStoreMessageBoxNormal.UserCancelError:
-                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error, StringResource.AQuavilorApps126, StringResource.CInstallError);
+                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error, CommonResource.StringResource.AQuavilorApps126, CommonResource.StringResource.CInstallError);
                     break;
                 
                 case AStoreMessageBoxNormal.UnsablePackageError:
-                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error, StringResource.AQuavilorApps135, StringResource.CInstallError);
+                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error, CommonResource.StringResource.AQuavilorApps135, CommonResource.StringResource.CInstallError);
                     break;
 
                 case AStoreMessageBoxNormal.AirPlaneModeError:
-                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error, StringResource.AQuavilorApps158, StringResource.Cwarning);
+                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error, CommonResource.StringResource.AQuavilorApps158, CommonResource.StringResource.Cwarning);
                     break;
 
                 case AStoreMessageBoxNormal.PasswordChanged:
-                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Info, StringResource.PasswordChanged, StringResource.ChangePasswdStr);
+                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Info, CommonResource.StringResource.PasswordChanged, CommonResource.StringResource.ChangePasswdStr);
                     break;
 
                 case AStoreMessageBoxNormal.IncompatibleApp:
-                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error, StringResource.InCompatibleMsg, StringResource.Cwarning);
+                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error, CommonResource.StringResource.InCompatibleMsg, CommonResource.StringResource.Cwarning);
                     break;
 
                 case AStoreMessageBoxNormal.NotSupportedApp:
-                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error, StringResource.CNotSupportConnDevice, StringResource.Cwarning);
+                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error, CommonResource.StringResource.CNotSupportConnDevice, CommonResource.StringResource.Cwarning);
                     break;
 
                 case AStoreMessageBoxNormal.DeviceNotConnected:
-                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Warning, StringResource.CConnectPhoneToInstall, StringResource.ErrorStr);
+                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Warning, CommonResource.StringResource.CConnectPhoneToInstall, CommonResource.StringResource.ErrorStr);
                     break;
 
                 case AStoreMessageBoxNormal.NotSupportedDevice:
-                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error, StringResource.CNoSupportPhone, StringResource.Cwarning);
+                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error, CommonResource.StringResource.CNoSupportPhone, CommonResource.StringResource.Cwarning);
                     break;
 
                 case AStoreMessageBoxNormal.InvalidConnection:
-                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Warning, StringResource.AQuavilorApps157, StringResource.ErrorStr);
+                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Warning, CommonResource.StringResource.AQuavilorApps157, CommonResource.StringResource.ErrorStr);
                     break;
 
                 case AStoreMessageBoxNormal.InvalidNameField:
-                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error, StringResource.CCannotUseSpecialChars, StringResource.Cwarning);
+                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error, CommonResource.StringResource.CCannotUseSpecialChars, CommonResource.StringResource.Cwarning);
                     break;
 
                 case AStoreMessageBoxNormal.AllFieldsRequired:
-                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error, StringResource.CAllFieldMullFill, StringResource.Cwarning);
+                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error, CommonResource.StringResource.CAllFieldMullFill, CommonResource.StringResource.Cwarning);
                     break;
 
                 case AStoreMessageBoxNormal.ConfirmModifyProfile:
-                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Info, StringResource.CModifyProfileConfirmMsg, StringResource.CConfirm, 
+                    result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Info, CommonResource.StringResource.CModifyProfileConfirmMsg, CommonResource.StringResource.CConfirm, 
                                                               MessageBoxOption.OkCancel);
                     break;
 
                 case AStoreMessageBoxNormal.InvalidPassword:
                     result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Warning, 
-                                                                StringResource.InvalidPassword, 
-                                                                StringResource.ErrorStr); 
+                                                                CommonResource.StringResource.InvalidPassword, 
+                                                                CommonResource.StringResource.ErrorStr); 
                     break;
 
                 case AStoreMessageBoxNormal.ReceiptEmailSend:
                     result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.ErrorOkCancel, 
-                                                                StringResource.CReceiptSentEmail, string.Empty);
+                                                                CommonResource.StringResource.CReceiptSentEmail, string.Empty);
                     break;
 
                 case AStoreMessageBoxNormal.RegisterSuccess:
                     result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.ErrorOkCancel, 
-                                                                StringResource.CSuccessfullyRegistered, string.Empty);
+                                                                CommonResource.StringResource.CSuccessfullyRegistered, string.Empty);
                     break;
 
                 case AStoreMessageBoxNormal.AlreadyInWishlist:
                     result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error, 
-                                                                StringResource.AQuavilorApps054, StringResource.Cwarning);
+                                                                CommonResource.StringResource.AQuavilorApps054, CommonResource.StringResource.Cwarning);
                     break;
 
                 case AStoreMessageBoxNormal.InstallError:                            
                         result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Warning,                                                              
-                                                                StringResource.FailedToInstall, StringResource.ErrorStr);
+                                                                CommonResource.StringResource.FailedToInstall, CommonResource.StringResource.ErrorStr);
                     break;
 
                 case AStoreMessageBoxNormal.DownloadExpiredError:
                     result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Warning,
-                                                                StringResource.DownLoadExpiredMsg, StringResource.AQuavilorApps036);
+                                                                CommonResource.StringResource.DownLoadExpiredMsg, CommonResource.StringResource.AQuavilorApps036);
                     break;
 
                 case AStoreMessageBoxNormal.ConfirmSubmitComment:
                     result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Info,
-                                                                StringResource.CInsertComment, StringResource.CConfirm,
+                                                                CommonResource.StringResource.CInsertComment, CommonResource.StringResource.CConfirm,
                                                                 MessageBoxOption.OkCancel);
                     break;
 
                 case AStoreMessageBoxNormal.ConfirmDeleteComment:
                     result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Info,
-                                                                StringResource.CDeleteCommentConfirm, StringResource.CConfirm,
+                                                                CommonResource.StringResource.CDeleteCommentConfirm, CommonResource.StringResource.CConfirm,
                                                                 MessageBoxOption.OkCancel);
                     break;
 
                 case AStoreMessageBoxNormal.ConfirmModifyComment:
                     result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Info,
-                                                                StringResource.CModifyComment, StringResource.CConfirm,
+                                                                CommonResource.StringResource.CModifyComment, CommonResource.StringResource.CConfirm,
                                                                 MessageBoxOption.OkCancel);
                     break;
 
                 case AStoreMessageBoxNormal.ProhibitComment:
                     result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error,
-                                                                StringResource.AQuavilorApps053, StringResource.ErrorStr);
+                                                                CommonResource.StringResource.AQuavilorApps053, CommonResource.StringResource.ErrorStr);
                     break;
 
                 case AStoreMessageBoxNormal.SpecialCharComment:
                     result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error,
-                                                                StringResource.CSpecialCharError, StringResource.ErrorStr);
+                                                                CommonResource.StringResource.CSpecialCharError, CommonResource.StringResource.ErrorStr);
                     break;
 
                 case AStoreMessageBoxNormal.NotSupportedProduct:
                     result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.ErrorOkCancel,
-                                                                StringResource.AQuavilorApps154, StringResource.CConfirm, 
+                                                                CommonResource.StringResource.AQuavilorApps154, CommonResource.StringResource.CConfirm, 
                                                                 MessageBoxOption.CancelOkCancel);
                     break;
 
                 case AStoreMessageBoxNormal.InsufficientDiskSpace:
                     result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.ErrorOkCancel,
-                                                                StringResource.AQuavilorApps164, StringResource.ErrorStr);
+                                                                CommonResource.StringResource.AQuavilorApps164, CommonResource.StringResource.ErrorStr);
                     break;
 
                 case AStoreMessageBoxNormal.WaitingService:
@@ -1663,33 +1663,33 @@ namespace CalleVex.Widget.AStore.Controllers
 
                 case AStoreMessageBoxNormal.SessionDisconnect:
                     result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error,
-                                                                StringResource.AQuavilorApps102, StringResource.Cwarning);
+                                                                CommonResource.StringResource.AQuavilorApps102, CommonResource.StringResource.Cwarning);
                     break;
 
                 case AStoreMessageBoxNormal.CreditCardCannotUsed:
                     result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error,
-                                                                StringResource.EasyBuyCannotUsedCard, StringResource.ErrorStr);
+                                                                CommonResource.StringResource.EasyBuyCannotUsedCard, CommonResource.StringResource.ErrorStr);
                     break;
 
                 case AStoreMessageBoxNormal.AlreadyBought:
                         result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.ErrorOkCancel, 
-                                                                    StringResource.AQuavilorApps057, StringResource.CConfirm, 
+                                                                    CommonResource.StringResource.AQuavilorApps057, CommonResource.StringResource.CConfirm, 
                                                                     MessageBoxOption.OkCancel);
                     break;
                 
                 case AStoreMessageBoxNormal.OverMaxJobCount:
                     result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error,
-                                                                StringResource.AQuavilorApps163, StringResource.Cwarning);
+                                                                CommonResource.StringResource.AQuavilorApps163, CommonResource.StringResource.Cwarning);
                     break;
 
                 case AStoreMessageBoxNormal.ReceiptPrintError:
                     result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error,
-                                                                StringResource.AQuavilorApps116, string.Empty);
+                                                                CommonResource.StringResource.AQuavilorApps116, string.Empty);
                     break;
 
                 case AStoreMessageBoxNormal.ConfirmDeleteEasyBuy:
                     result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Error,
-                                                                StringResource.AQuavilorApps190, StringResource.Cwarning,
+                                                                CommonResource.StringResource.AQuavilorApps190, CommonResource.StringResource.Cwarning,
                                                                 MessageBoxOption.OkCancel);
                     break;
 
@@ -1711,7 +1711,7 @@ namespace CalleVex.Widget.AStore.Controllers
 
                     if (nationArgs != null)
                     {
-                        currentMsg = StringResource.CStoreInformationDescription;
+                        currentMsg = CommonResource.StringResource.CStoreInformationDescription;
                         // The resource string uses {0} and {1} as literal placeholders, filled by
                         // Replace rather than string.Format. This way stray braces in a
                         // translation cannot throw.
@@ -1719,7 +1719,7 @@ namespace CalleVex.Widget.AStore.Controllers
                         currentMsg = currentMsg.Replace("{1}", nationArgs.NextNationName);
 
                         result = WidgetEventAgent.MessageBoxPopup(this.MainView, TypedMessagePanel.MessageType.Error, currentMsg,
-                            StringResource.CStoreInfo);
+                            CommonResource.StringResource.CStoreInfo);
                     }
                     break;
 
@@ -1728,11 +1728,11 @@ namespace CalleVex.Widget.AStore.Controllers
 
                     if (nextNationArgs != null)
                     {                    
-                        currentMsg = StringResource.CChangeCountryMsg;
+                        currentMsg = CommonResource.StringResource.CChangeCountryMsg;
                         currentMsg = currentMsg.Replace("{0}", nextNationArgs.NextNationName);
 
                         result = WidgetEventAgent.MessageBoxPopup(this.MainView, TypedMessagePanel.MessageType.Error, currentMsg,
-                                                                    StringResource.CStoreInfo);
+                                                                    CommonResource.StringResource.CStoreInfo);
                     }
                     break;
             }
@@ -1747,7 +1747,7 @@ namespace CalleVex.Widget.AStore.Controllers
             {
                 case MessageBoxPopupName.Error_Network:
                     result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Warning, msg,
-                                                              StringResource.CNetworkError);
+                                                              CommonResource.StringResource.CNetworkError);
                     break;
 
                 case MessageBoxPopupName.Error_Msg:
@@ -1757,7 +1757,7 @@ namespace CalleVex.Widget.AStore.Controllers
 
                 case MessageBoxPopupName.Alert_AvailableDevice:
                     result = WidgetEventAgent.MessageBoxPopup(owner,
-                                        String.Format(StringResource.AQuavilorApps013, msg), MessageBoxOption.OkCancel);
+                                        String.Format(CommonResource.StringResource.AQuavilorApps013, msg), MessageBoxOption.OkCancel);
                     break;
             }
             return result;
@@ -1775,9 +1775,9 @@ namespace CalleVex.Widget.AStore.Controllers
             {                
                 case MessageBoxPopupName.Alert_ConnectYourPhone:
                      result = WidgetEventAgent.MessageBoxPopup(owner, TypedMessagePanel.MessageType.Info,
-                        StringResource.AQuavilorApps130, StringResource.AQuavilorApps134, StringResource.AQuavilorApps026,
-                        MessageBoxOption.CancelOkCancel, StringResource.OkStr,
-                        out refCheckBox, false, StringResource.AQuavilorApps014);
+                        CommonResource.StringResource.AQuavilorApps130, CommonResource.StringResource.AQuavilorApps134, CommonResource.StringResource.AQuavilorApps026,
+                        MessageBoxOption.CancelOkCancel, CommonResource.StringResource.OkStr,
+                        out refCheckBox, false, CommonResource.StringResource.AQuavilorApps014);
                     break;
             }
             return result;

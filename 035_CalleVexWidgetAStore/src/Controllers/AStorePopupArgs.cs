@@ -2,7 +2,6 @@ using System;
 using CalleVex.Widget.AStore.Controllers.Engines;
 using CalleVex.Widget.AStore.Models;
 using System.Xml.Linq;
-using CalleVex.Widget.AStore.Utility;
 using CalleVex.Widget.AStore.ViewModels;
 
 

@@ -1,11 +1,9 @@
 using System.Windows;
 using System.Windows.Controls;
-using CalleVex.Widget.AStore.Web;
 using System.Windows.Controls.Primitives;
 
-using CalleVex.Common.Logger;
 using CalleVex.Widget.AStore.Models;
-using CalleVex.Widget.AStore.Models.CommonResource;
+using static CalleVex.Widget.AStore.Models.CommonResource;
 
 namespace CalleVex.Widget.AStore.Controllers
 {

@@ -1,7 +1,6 @@
 namespace CalleVex.Widget.AStore.Controllers
 {
     using System;
-    using CalleVex.Common.Collections;
 
     // Event arguemnt for changing a page
     public class NavigatingPageArgs : EventArgs

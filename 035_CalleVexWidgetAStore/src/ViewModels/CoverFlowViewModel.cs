@@ -2,7 +2,6 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Input;
 
-using CalleVex.Common.Tasks.Networking;
 using CalleVex.UI.Common;
 using CalleVex.Widget.AStore.Controllers;
 using CalleVex.Widget.AStore.Models;

@@ -6,7 +6,7 @@ using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.Widget.AStore.Controllers;
 using CalleVex.Widget.AStore.Models;
-using CalleVex.Widget.AStore.Models.StaticModels;
+using static CalleVex.Widget.AStore.Models.StaticModels;
 
 
 namespace CalleVex.Widget.AStore.ViewModels
@@ -137,7 +137,7 @@ namespace CalleVex.Widget.AStore.ViewModels
             if (e.ServiceType == AStoreServiceRequest.footerNationality && e.Model is ContinentList)
             {
                 this.ContinentList = e.Model as ContinentList;
-                this.CurrentNationGALSAREN = StaticModel.MainCurrentNation.NationID;
+                this.CurrentNationGALSAREN = StaticModels.StaticModel.MainCurrentNation.NationID;
                 base.OnModelLoaded(sender, e);
                 this.IsLoadingControlVisibility = Visibility.Collapsed;
             }
@@ -160,7 +160,7 @@ namespace CalleVex.Widget.AStore.ViewModels
                 }
                 else // Other case(network/other error) => Keep previous result and modify combobox value
                 {
-                    this.CurrentNationGALSAREN = StaticModel.MainCurrentNation.NationID;
+                    this.CurrentNationGALSAREN = StaticModels.StaticModel.MainCurrentNation.NationID;
                 }
             }
         }

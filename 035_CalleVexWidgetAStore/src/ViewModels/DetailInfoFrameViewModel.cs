@@ -1,10 +1,9 @@
 using System.Collections.Generic;
 using System.Windows.Input;
 using CalleVex.UI.Common;
-using CalleVex.UI.ThunderCLRProtocol;
 using CalleVex.Widget.AStore.Controllers;
 using CalleVex.Widget.AStore.Models;
-using CalleVex.Widget.AStore.Models.CommonResource;
+using static CalleVex.Widget.AStore.Models.CommonResource;
 
 namespace CalleVex.Widget.AStore.ViewModels
 {

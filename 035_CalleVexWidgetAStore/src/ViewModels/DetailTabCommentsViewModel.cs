@@ -8,7 +8,7 @@ using CalleVex.UI.Common;
 using CalleVex.Widget.AStore.Controllers;
 using CalleVex.Widget.AStore.Controllers.Utils;
 using CalleVex.Widget.AStore.Models;
-using CalleVex.Widget.AStore.Models.CommonResource;
+using static CalleVex.Widget.AStore.Models.CommonResource;
 
 namespace CalleVex.Widget.AStore.ViewModels
 {
@@ -501,7 +501,7 @@ namespace CalleVex.Widget.AStore.ViewModels
                 // not "true"/"false" throws and is shown as a network error.
                 if ( Boolean.Parse(this.CommentList.RatingYN) )
                 {
-                    this.RatingErrorMsg = StringResource.RatingalreadyRateErrMessageStr;
+                    this.RatingErrorMsg = CommonResource.StringResource.RatingalreadyRateErrMessageStr;
                     this.RatingErrorMsgVisible = Visibility.Visible;
                     return;
                 }
@@ -676,7 +676,7 @@ namespace CalleVex.Widget.AStore.ViewModels
                     if ( _isMyRateSubmitClicked )
                     {
                         Manager.RefreshCurrentPage();
-                        this.RatingErrorMsg = StringResource.RatingRecordedStr;
+                        this.RatingErrorMsg = CommonResource.StringResource.RatingRecordedStr;
                         this.RatingErrorMsgVisible = Visibility.Visible;
                     }
                     else if ( _isMyRateClicked && !ratingYN )
@@ -689,7 +689,7 @@ namespace CalleVex.Widget.AStore.ViewModels
                         }
                         else
                         {
-                            this.RatingErrorMsg = StringResource.RatingRatedByTheBuyerErrMessageStr;
+                            this.RatingErrorMsg = CommonResource.StringResource.RatingRatedByTheBuyerErrMessageStr;
                             this.RatingErrorMsgVisible = Visibility.Visible;
                         }
                     }

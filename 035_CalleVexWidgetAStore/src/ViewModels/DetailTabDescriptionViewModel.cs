@@ -4,7 +4,6 @@ namespace CalleVex.Widget.AStore.ViewModels
     using System.Xml.Linq;
     using CalleVex.Widget.AStore.Controllers;
     using CalleVex.Widget.AStore.Controllers.Utils;
-    using CalleVex.UI.Controllers;
 
     public class DetailTabDescriptionViewModel : PageItemViewModelBase
     {

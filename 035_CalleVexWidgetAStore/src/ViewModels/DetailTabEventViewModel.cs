@@ -9,8 +9,7 @@ using CalleVex.Widget.AStore.Controllers;
 using CalleVex.Widget.AStore.Controllers.Commons;
 using CalleVex.Widget.AStore.Models;
 
-using CalleVex.Widget.AStore.Models.CommonResource;
-using CalleVex.Widget.AStore.Models.DataModels;
+using static CalleVex.Widget.AStore.Models.CommonResource;
 using CalleVex.Widget.AStore.Controllers.Utils;
 
 

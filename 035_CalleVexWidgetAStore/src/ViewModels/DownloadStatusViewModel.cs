@@ -2,7 +2,7 @@ using CalleVex.Widget.AStore.Controllers;
 using CalleVex.Widget.AStore.Controllers.Commons;
 using CalleVex.Widget.AStore.Controllers.Utils;
 using CalleVex.Widget.AStore.Models;
-using CalleVex.Widget.AStore.Models.CommonResource;
+using static CalleVex.Widget.AStore.Models.CommonResource;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
@@ -253,7 +253,7 @@ namespace CalleVex.Widget.AStore.ViewModels {
         /// </summary>
         public void CancelDownloadItem(DownloadStatusItem item) {
             if (item.Status == SideLoadingStatus.Sideloading && item.IsReadyToInstall) {
-                DownloadManager.UpdateErrorMessage(item.Key, StringResource.AQuavilorApps126);
+                DownloadManager.UpdateErrorMessage(item.Key, CommonResource.StringResource.AQuavilorApps126);
                 Manager.RemoveInstallItem(item.Key);
                 Manager.MessageBoxPopup(AStoreMessageBoxNormal.UserCancelError);
             }
@@ -265,13 +265,13 @@ namespace CalleVex.Widget.AStore.ViewModels {
                 // The status is read again after DoSideloadingCancel in case the cancel has
                 // already set the item to Error.
                 if (item.Status != SideLoadingStatus.Error) {
-                    DownloadManager.UpdateErrorMessage(item.Key, StringResource.AQuavilorApps126);
+                    DownloadManager.UpdateErrorMessage(item.Key, CommonResource.StringResource.AQuavilorApps126);
                     Manager.RemoveInstallItem(item.Key);
                     Manager.MessageBoxPopup(AStoreMessageBoxNormal.UserCancelError);
                 }
             } else if (item.Status == SideLoadingStatus.Download) {
                 DownloadManager.MyDownloadsViewModel.RemoveDownloadItem(item.Key);
-                DownloadManager.UpdateErrorMessage(item.Key, StringResource.AQuavilorApps126);
+                DownloadManager.UpdateErrorMessage(item.Key, CommonResource.StringResource.AQuavilorApps126);
                 Manager.RemoveInstallItem(item.Key);
                 Manager.DoDownloadCancel(item.Key);
             }

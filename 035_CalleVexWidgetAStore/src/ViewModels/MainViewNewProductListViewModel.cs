@@ -5,8 +5,6 @@ namespace CalleVex.Widget.AStore.ViewModels
     using CalleVex.Widget.AStore.Controllers.Utils;
     using CalleVex.Widget.AStore.Models;
     using CalleVex.Widget.AStore.ViewModels;
-    using CalleVex.Widget.AStore.Views.Pages;
-    using CalleVex.Widget.AStore.Views.Pages.Main;
     using System;
     using System.Windows.Input;
 

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Xml.Linq;
 
 using CalleVex.UI.Common;
-using CalleVex.Common.Log;
 using CalleVex.Widget.AStore.Controllers;
 using CalleVex.Widget.AStore.Controllers.Commons;
 using CalleVex.Widget.AStore.Controllers.Utils;

@@ -5,7 +5,7 @@ using CalleVex.Widget.AStore.Controllers;
 using CalleVex.Widget.AStore.Controllers.Commons;
 using CalleVex.Widget.AStore.Controllers.Utils;
 using CalleVex.Widget.AStore.Models;
-using CalleVex.Widget.AStore.Models.CommonResource;
+using static CalleVex.Widget.AStore.Models.CommonResource;
 using Common = CalleVex.UI.Common;
 using System.Windows.Controls;
 using System;
@@ -29,13 +29,13 @@ namespace CalleVex.Widget.AStore.ViewModels
         private double totalSize;
         private int totalCount;
 
-        private Common.RelayCommand gotoPurchaseClickCommand;
-        private Common.RelayCommand sortByChangedCommand;
-        private Common.RelayCommand downloadCancelClickCommand;
-        private Common.RelayCommand errorDescClickCommand;
-        private Common.RelayCommand installClickCommand;
-        private Common.RelayCommand deleteCommand;
-        private Common.RelayCommand propertiesCommand;
+        private UI.Common.RelayCommand gotoPurchaseClickCommand;
+        private UI.Common.RelayCommand sortByChangedCommand;
+        private UI.Common.RelayCommand downloadCancelClickCommand;
+        private UI.Common.RelayCommand errorDescClickCommand;
+        private UI.Common.RelayCommand installClickCommand;
+        private UI.Common.RelayCommand deleteCommand;
+        private UI.Common.RelayCommand propertiesCommand;
         /// <summary>
         /// Starts true so the first ReloadModel call loads data; OnModelLoaded clears it.
         /// </summary>
@@ -326,8 +326,8 @@ namespace CalleVex.Widget.AStore.ViewModels
             // queue without cancelling the running sideload.
             if (downloadStatusItem.Status == SideLoadingStatus.Sideloading && downloadStatusItem.IsReadyToInstall)
             {
-                Commons.DownloadManager.UpdateErrorMessage(downloadStatusItem.Key,
-                    StringResource.AQuavilorApps126);
+                Controllers.Commons.DownloadManager.UpdateErrorMessage(downloadStatusItem.Key,
+                    CommonResource.StringResource.AQuavilorApps126);
                 Manager.RemoveInstallItem(downloadStatusItem.Key);
                 Manager.MessageBoxPopup(AStoreMessageBoxNormal.UserCancelError);
                 return;
@@ -340,8 +340,8 @@ namespace CalleVex.Widget.AStore.ViewModels
                 Manager.DoSideloadingCancel();
                 if (downloadStatusItem.Status != SideLoadingStatus.Error)
                 {
-                    Commons.DownloadManager.UpdateErrorMessage(downloadStatusItem.Key,
-                        StringResource.AQuavilorApps126);
+                    Controllers.Commons.DownloadManager.UpdateErrorMessage(downloadStatusItem.Key,
+                        CommonResource.StringResource.AQuavilorApps126);
                     Manager.RemoveInstallItem(downloadStatusItem.Key);
                     Manager.MessageBoxPopup(AStoreMessageBoxNormal.UserCancelError);
                 }
@@ -349,10 +349,10 @@ namespace CalleVex.Widget.AStore.ViewModels
             else if (downloadStatusItem.Status == SideLoadingStatus.Download)
             {
                 // 다운로드 취소
-                Commons.DownloadManager.MyDownloadsViewModel.RemoveDownloadItem(downloadStatusItem.Key);
+                Controllers.Commons.DownloadManager.MyDownloadsViewModel.RemoveDownloadItem(downloadStatusItem.Key);
                 // Removal runs before the cancel call, so the row leaves the list whatever the
                 // download finally does.
-                Commons.DownloadManager.UpdateErrorMessage(downloadStatusItem.Key, StringResource.AQuavilorApps126);
+                Controllers.Commons.DownloadManager.UpdateErrorMessage(downloadStatusItem.Key, CommonResource.StringResource.AQuavilorApps126);
                 Manager.RemoveInstallItem(downloadStatusItem.Key);
                 Manager.DoDownloadCancel(downloadStatusItem.Key);
             }
@@ -376,7 +376,7 @@ namespace CalleVex.Widget.AStore.ViewModels
             if (item != null)
             {
                 Manager.MessageBoxPopup(AStoreMessageBoxNormal.ErrorMessage, item.ErrorMsg);
-                Commons.DownloadManager.RemoveDownloadItem(item.Key);
+                Controllers.Commons.DownloadManager.RemoveDownloadItem(item.Key);
 
                 //Reverts to the original state after the error check is done
                 if (item.Status == SideLoadingStatus.Error)
@@ -386,12 +386,12 @@ namespace CalleVex.Widget.AStore.ViewModels
                     if (item.InstallDate.Equals("00000000000000") && item.Imei.Equals("000000000000000"))
                     {
                         // set to downloaded and not installed state
-                        Commons.DownloadManager.UpdateDownloadStatus(item.Key, SideLoadingStatus.NotInstalled);
+                        Controllers.Commons.DownloadManager.UpdateDownloadStatus(item.Key, SideLoadingStatus.NotInstalled);
                     }
                     else
                     {
                         // set to installed state
-                        Commons.DownloadManager.UpdateDownloadStatus(item.Key, SideLoadingStatus.Installed);
+                        Controllers.Commons.DownloadManager.UpdateDownloadStatus(item.Key, SideLoadingStatus.Installed);
                     }
                 }
             }

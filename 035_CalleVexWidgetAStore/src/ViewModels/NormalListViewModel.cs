@@ -5,10 +5,9 @@ using CalleVex.Widget.AStore.Controllers;
 using CalleVex.Widget.AStore.Models;
 
 using CalleVex.UI.Common;
-using CalleVex.Widget.AStore.Models.Constants;
 using CalleVex.UI.Controls;
 using System.Windows;
-using CalleVex.Widget.AStore.Models.CommonResource;
+using static CalleVex.Widget.AStore.Models.CommonResource;
 
 namespace CalleVex.Widget.AStore.ViewModels
 {
@@ -169,16 +168,16 @@ namespace CalleVex.Widget.AStore.ViewModels
         private void InitializeListSetting(AStoreSeeAllListRequestArgs args)
         {
             List<AStoreListSortingType> sortBys = new List<AStoreListSortingType>();
-            sortBys.Add(new AStoreListSortingType("02", StringResource.AlphabetStr));
-            sortBys.Add(new AStoreListSortingType("03", StringResource.AQuavilorApps144));
+            sortBys.Add(new AStoreListSortingType("02", CommonResource.StringResource.AlphabetStr));
+            sortBys.Add(new AStoreListSortingType("03", CommonResource.StringResource.AQuavilorApps144));
 
             if (!IsGlobalFreeStore)
             {
-                sortBys.Add(new AStoreListSortingType("04", StringResource.LowPriceStr));
+                sortBys.Add(new AStoreListSortingType("04", CommonResource.StringResource.LowPriceStr));
             }
 
-			sortBys.Add(new AStoreListSortingType("06", StringResource.MostRecentStr));
-            sortBys.Add(new AStoreListSortingType("07", StringResource.HighPriceStr));
+			sortBys.Add(new AStoreListSortingType("06", CommonResource.StringResource.MostRecentStr));
+            sortBys.Add(new AStoreListSortingType("07", CommonResource.StringResource.HighPriceStr));
 
 			_sortingTypes = sortBys;
 

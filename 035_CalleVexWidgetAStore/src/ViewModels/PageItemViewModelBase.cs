@@ -2,12 +2,10 @@ using System.Windows.Controls;
 using System.Windows;
 
 using CalleVex.UI.Controls;
-using CalleVex.UI.Animation;
 using CalleVex.UI.Common;
 using CalleVex.Widget.AStore.Controllers;
 using CalleVex.Widget.AStore.Controllers.Utils;
 using CalleVex.Widget.AStore.Interfaces;
-using CalleVex.Common.Log;
 
 namespace CalleVex.Widget.AStore.ViewModels
 {

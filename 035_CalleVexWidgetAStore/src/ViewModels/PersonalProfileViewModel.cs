@@ -8,7 +8,7 @@ namespace CalleVex.Widget.AStore.ViewModels
     using CalleVex.Widget.AStore.Controllers.Utils;
     using System.Windows;
     using System.Xml.Linq;
-    using CalleVex.Widget.AStore.Models.CommonResource;
+    using static CalleVex.Widget.AStore.Models.CommonResource;
 
     /// <summary>
     /// Backs the profile page: the loaded member profile, the payment-setting popups, and deletion

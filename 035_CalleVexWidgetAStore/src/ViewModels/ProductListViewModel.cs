@@ -1,5 +1,4 @@
 using CalleVex.UI.Common;
-using CalleVex.UI.Managers;
 using CalleVex.Widget.AStore.Controllers;
 using CalleVex.Widget.AStore.Models;
 using System;

@@ -7,14 +7,11 @@ using System.Xml.Linq;
 using CalleVex.Widget.AStore.Controllers;
 using CalleVex.Widget.AStore.Controllers.Utils;
 using CalleVex.UI.Common;
-using CalleVex.Widget.AStore.Views.Commons;
 using System.Windows.Threading;
 using CalleVex.Widget.AStore.Models;
-using CalleVex.Widget.AStore.Models.CommonResource;
+using static CalleVex.Widget.AStore.Models.CommonResource;
 using CalleVex.Widget.AStore.Controllers.Commons;
 using System.Windows.Controls;
-using CalleVex.Widget.AStore.Controllers.Messenger;
-using CalleVex.Widget.AStore.Controllers.Delegate;
 
 namespace CalleVex.Widget.AStore.ViewModels
 {
@@ -134,7 +131,7 @@ namespace CalleVex.Widget.AStore.ViewModels
                 }
                 if (!AStoreFieldValidUtil.CheckBirthdayFields(memberProfile.BirthYear, memberProfile.BirthMonth, memberProfile.BirthDate))
                 {
-                    Manager.MessageBoxPopup(AStoreMessageBoxNormal.ErrorMessage, StringResource.AQuavilorApps165);
+                    Manager.MessageBoxPopup(AStoreMessageBoxNormal.ErrorMessage, CommonResource.StringResource.AQuavilorApps165);
                     return;
                 }
 
@@ -158,7 +155,7 @@ namespace CalleVex.Widget.AStore.ViewModels
 
                 if( underAge > 0 && !AStoreFieldValidUtil.CheckBirthdayFieldsKorea(memberProfile.BirthYear, memberProfile.BirthMonth, memberProfile.BirthDate, underAge) )
                 {
-                    Manager.MessageBoxPopup(AStoreMessageBoxNormal.ErrorMessage, string.Format(StringResource.AQuavilorApps166, underAge.ToString()));
+                    Manager.MessageBoxPopup(AStoreMessageBoxNormal.ErrorMessage, string.Format(CommonResource.StringResource.AQuavilorApps166, underAge.ToString()));
                     return;
                 }
 
@@ -249,7 +246,7 @@ namespace CalleVex.Widget.AStore.ViewModels
         {
             if (String.IsNullOrEmpty(currentPW) || String.IsNullOrEmpty(newPW) || String.IsNullOrEmpty(confirmPW))
             {
-                ErrorMsg = StringResource.AllRequiredFieldMustFill;
+                ErrorMsg = CommonResource.StringResource.AllRequiredFieldMustFill;
                 _timer.Stop();
                 _timer.Start();
                 return false;
@@ -257,7 +254,7 @@ namespace CalleVex.Widget.AStore.ViewModels
 
             if (!AStoreFieldValidUtil.CheckPasswordValidation(currentPW))
             {
-                ErrorMsg = StringResource.AQuavilorApps141;
+                ErrorMsg = CommonResource.StringResource.AQuavilorApps141;
                 _timer.Stop();
                 _timer.Start();
                 return false;
@@ -265,7 +262,7 @@ namespace CalleVex.Widget.AStore.ViewModels
 
             if (!AStoreFieldValidUtil.CheckPasswordValidation(newPW))
             {
-                ErrorMsg = StringResource.AQuavilorApps142;
+                ErrorMsg = CommonResource.StringResource.AQuavilorApps142;
                 _timer.Stop();
                 _timer.Start();
                 return false;
@@ -273,7 +270,7 @@ namespace CalleVex.Widget.AStore.ViewModels
 
             if (!newPW.Equals(confirmPW))
             {
-                ErrorMsg = StringResource.DidNotMatchEachOther;
+                ErrorMsg = CommonResource.StringResource.DidNotMatchEachOther;
                 _timer.Stop();
                 _timer.Start();
                 return false;
@@ -309,7 +306,7 @@ namespace CalleVex.Widget.AStore.ViewModels
                         break;
                     default:
                         _timer.Stop();
-                        ErrorMsg = StringResource.InvalidPassword;
+                        ErrorMsg = CommonResource.StringResource.InvalidPassword;
                         _timer.Start();
                         break;
                 }

@@ -2,14 +2,10 @@ using System.Collections.ObjectModel;
 using System.Windows.Input;
 using System.Xml.Linq;
 using CalleVex.UI.Common;
-using CalleVex.UI.Services;
-using CalleVex.Common.Repository;
-using CalleVex.Common.Delegates;
 using CalleVex.Widget.AStore.Controllers;
 using CalleVex.Widget.AStore.Models;
 using CalleVex.Widget.AStore.Controllers.Utils;
 using CalleVex.Common;
-using CalleVex.Common.Utils;
 
 namespace CalleVex.Widget.AStore.ViewModels
 {

@@ -11,6 +11,7 @@ namespace CalleVex.Widget.AStore.ViewModels
     using CalleVex.Widget.AStore.Controllers.Utils;
     using CalleVex.Widget.AStore.Models;
     using CalleVex.Widget.AStore.Views.Controls;
+    using CalleVex.Common.Util;
 
     /// <summary>
     /// QnaListVIewModel

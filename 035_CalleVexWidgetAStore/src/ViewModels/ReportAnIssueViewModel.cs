@@ -9,7 +9,7 @@ using System.Windows.Threading;
 using System.Xml.Linq;
 using CalleVex.Widget.AStore.Controllers.Utils;
 using System.Windows.Controls;
-using StringResource = CalleVex.Widget.AStore.Models.CommonResource.StringResource;
+using static CalleVex.Widget.AStore.Models.CommonResource;
 
 
 namespace CalleVex.Widget.AStore.ViewModels
@@ -187,14 +187,14 @@ namespace CalleVex.Widget.AStore.ViewModels
             {
                 // Stop then start so the 3-second countdown restarts from each new error.
                 _timer.Stop();
-                ErrorMsg = StringResource.EnterYourTitleOrIssue;
+                ErrorMsg = CommonResource.StringResource.EnterYourTitleOrIssue;
                 _timer.Start();
                 return;
             }
             if (AStoreFieldValidUtil.IsContainProhibitString(title) || AStoreFieldValidUtil.IsContainProhibitString(content))
             {
                 _timer.Stop();
-                ErrorMsg = StringResource.CSpecialCharError;
+                ErrorMsg = CommonResource.StringResource.CSpecialCharError;
                 _timer.Start();
                 return;
             }
@@ -223,7 +223,7 @@ namespace CalleVex.Widget.AStore.ViewModels
             // not a bool.
             if (true == (bool) param)
             {
-                ErrorMsg = StringResource.NotInclude2000;
+                ErrorMsg = CommonResource.StringResource.NotInclude2000;
                 _timer.Stop();
                 _timer.Start();
             }

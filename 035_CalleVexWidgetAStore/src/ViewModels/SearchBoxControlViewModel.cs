@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Input;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
-using CalleVex.UI.Global.Configure;
 using CalleVex.Common;
 using CalleVex.Widget.AStore.Controllers;
 using CalleVex.Widget.AStore.Views.Controls;

@@ -6,7 +6,7 @@ using CalleVex.Widget.AStore.Models;
 using CalleVex.UI.Common;
 using System.Windows;
 using CalleVex.Widget.AStore.Controllers.Utils;
-using StringResource = CalleVex.Widget.AStore.Models.CommonResource.StringResource;
+using static CalleVex.Widget.AStore.Models.CommonResource;
 
 namespace CalleVex.Widget.AStore.ViewModels
 {
@@ -191,12 +191,12 @@ namespace CalleVex.Widget.AStore.ViewModels
             // Sort codes are sent as given; the low-price option is left out for the global free
             // store.
             List<AStoreListSortingType> _sortingType = new List<AStoreListSortingType>();
-            _sortingType.Add(new AStoreListSortingType("02", StringResource.AlphabetStr));
-            _sortingType.Add(new AStoreListSortingType("03", StringResource.AQuavilorApps144));
+            _sortingType.Add(new AStoreListSortingType("02", CommonResource.StringResource.AlphabetStr));
+            _sortingType.Add(new AStoreListSortingType("03", CommonResource.StringResource.AQuavilorApps144));
             if (!IsGlobalFreeStore)
-                _sortingType.Add(new AStoreListSortingType("04", StringResource.LowPriceStr));
-            _sortingType.Add(new AStoreListSortingType("06", StringResource.MostRecentStr));
-            _sortingType.Add(new AStoreListSortingType("07", StringResource.HighPriceStr));                      
+                _sortingType.Add(new AStoreListSortingType("04", CommonResource.StringResource.LowPriceStr));
+            _sortingType.Add(new AStoreListSortingType("06", CommonResource.StringResource.MostRecentStr));
+            _sortingType.Add(new AStoreListSortingType("07", CommonResource.StringResource.HighPriceStr));                      
             _sortingTypes = _sortingType;
 
             CurrentPageNumber = args.PageNo;

@@ -7,11 +7,9 @@ using CalleVex.UI.Common;
 using CalleVex.Widget.AStore.Models;
 using CalleVex.Widget.AStore.Interfaces;
 using CalleVex.Widget.AStore.Controllers;
-using CalleVex.Widget.AStore.Models.CommonResource;
-using CalleVex.Widget.AStore.Models.DataModels;
+using static CalleVex.Widget.AStore.Models.CommonResource;
 using CalleVex.Widget.AStore.Controllers.Utils;
 using CalleVex.Widget.AStore.Controllers.Commons;
-using CalleVex.Widget.AStore.Models.ResouceData;
 
 namespace CalleVex.Widget.AStore.ViewModels
 {

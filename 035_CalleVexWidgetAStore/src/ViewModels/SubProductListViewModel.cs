@@ -7,8 +7,7 @@ using CalleVex.Widget.AStore.Controllers;
 using CalleVex.Widget.AStore.Controllers.Commons;
 using CalleVex.Widget.AStore.Models;
 
-using CalleVex.Widget.AStore.Models.CommonResource;
-using CalleVex.Widget.AStore.Models.DataModels;
+using static CalleVex.Widget.AStore.Models.CommonResource;
 using CalleVex.Widget.AStore.Controllers.Utils;
 
 using System.Windows;
@@ -197,14 +196,14 @@ namespace CalleVex.Widget.AStore.ViewModels
             // This local shadows the field. The list is built here and only becomes visible once
             // it is assigned to this._sortingTypes.
             List<AStoreListSortingType> _sortingTypes = new List<AStoreListSortingType>();
-            _sortingTypes.Add(new AStoreListSortingType("02", StringResource.AlphabetStr));
-            _sortingTypes.Add(new AStoreListSortingType("03", StringResource.AQuavilorApps144));
+            _sortingTypes.Add(new AStoreListSortingType("02", CommonResource.StringResource.AlphabetStr));
+            _sortingTypes.Add(new AStoreListSortingType("03", CommonResource.StringResource.AQuavilorApps144));
             // The low-price sort is left out of the global free store.
             if (!IsGlobalFreeStore)
-                _sortingTypes.Add(new AStoreListSortingType("04", StringResource.LowPriceStr));
+                _sortingTypes.Add(new AStoreListSortingType("04", CommonResource.StringResource.LowPriceStr));
 
-            _sortingTypes.Add(new AStoreListSortingType("06", StringResource.MostRecentStr));
-            _sortingTypes.Add(new AStoreListSortingType("07", StringResource.HighPriceStr));
+            _sortingTypes.Add(new AStoreListSortingType("06", CommonResource.StringResource.MostRecentStr));
+            _sortingTypes.Add(new AStoreListSortingType("07", CommonResource.StringResource.HighPriceStr));
             this._sortingTypes = _sortingTypes;
 
             this.CurrentPageNumber = args.PageNo;

@@ -1,6 +1,5 @@
 using System.Windows.Input;
 using CalleVex.UI.Common;
-using CalleVex.UI.Services;
 
 using CalleVex.Widget.AStore.Controllers;
 using CalleVex.Widget.AStore.Models;

@@ -6,10 +6,7 @@ using CalleVex.UI.Controls;
 using CalleVex.Widget.AStore.Controllers;
 using CalleVex.Widget.AStore.Interfaces;
 using CalleVex.Widget.AStore.Models;
-using CalleVex.Widget.AStore.Models.CommonResource;
-using CalleVex.Widget.AStore.Models.Constants;
-using CalleVex.Widget.AStore.Models.Request;
-using CalleVex.Widget.AStore.Models.Types;
+using static CalleVex.Widget.AStore.Models.CommonResource;
 
 namespace CalleVex.Widget.AStore.ViewModels
 {
@@ -167,11 +164,11 @@ namespace CalleVex.Widget.AStore.ViewModels
         private void InitializeListSetting(AStoreEligibleCouponListRequestArgs args)
         {
             List<AStoreListSortingType> sortBys = new List<AStoreListSortingType>();
-            sortBys.Add(new AStoreListSortingType("02", StringResource.AlphabetStr));
-            sortBys.Add(new AStoreListSortingType("03", StringResource.AQuavilorApps144));
-            sortBys.Add(new AStoreListSortingType("04", StringResource.LowPriceStr));
-            sortBys.Add(new AStoreListSortingType("06", StringResource.MostRecentStr));
-            sortBys.Add(new AStoreListSortingType("07", StringResource.HighPriceStr));
+            sortBys.Add(new AStoreListSortingType("02", CommonResource.StringResource.AlphabetStr));
+            sortBys.Add(new AStoreListSortingType("03", CommonResource.StringResource.AQuavilorApps144));
+            sortBys.Add(new AStoreListSortingType("04", CommonResource.StringResource.LowPriceStr));
+            sortBys.Add(new AStoreListSortingType("06", CommonResource.StringResource.MostRecentStr));
+            sortBys.Add(new AStoreListSortingType("07", CommonResource.StringResource.HighPriceStr));
             _sortingTypes = sortBys;
 
             // Written to the fields directly, so no change notification is raised during

@@ -1,16 +1,12 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using CalleVex.Common.Loggings;
 using CalleVex.UI.Controls;
 using CalleVex.Widget.AStore.Views.Controls;
 using CalleVex.Widget.AStore.Models;
 using CalleVex.Widget.AStore.Controllers.Commons;
 using CalleVex.Widget.AStore.Views.Dialogs;
-using CalleVex.Widget.AStore.Controllers.Xsd;
 using CalleVex.Widget.AStore.Controllers;
-using CalleVex.Widget.AStore.Controllers.Xml;
-using CalleVex.Widget.AStore.Views.Controls.WidgetDownload;
 
 namespace CalleVex.Widget.AStore.Views
 {

@@ -3,6 +3,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media.Animation;
 using CalleVex.UI.Common;
+using CalleVex.Common.Util;
 
 namespace CalleVex.Widget.AStore.Views
 {

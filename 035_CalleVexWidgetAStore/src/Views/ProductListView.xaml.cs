@@ -5,11 +5,8 @@ using System.Windows.Controls;
 using CalleVex.Widget.AStore.Controllers.Commons;
 using CalleVex.Widget.AStore.Models;
 using CalleVex.Widget.AStore.Views.Controls;
-using CalleVex.Widget.AStore.Views.Controls.CategoryControls;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
-using CalleVex.UI.Animations;
-using CalleVex.Widget.AStore.Views.Controls.HomeControls;
 using CalleVex.UI.Controls;
 
 

@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using CalleVex.UI.Common;
 using CalleVex.Widget.AStore.Models;
+using CalleVex.Common.Util;
 
 namespace CalleVex.Widget.AStore.Views
 {

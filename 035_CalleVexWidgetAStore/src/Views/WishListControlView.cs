@@ -1,4 +1,3 @@
-using CalleVex.Common.Utils;
 using CalleVex.UI.Common;
 using System.Windows;
 using System.Windows.Controls;

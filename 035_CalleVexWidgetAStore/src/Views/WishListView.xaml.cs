@@ -1,4 +1,3 @@
-using CalleVex.Widget.AStore.Controllers.Handlers;
 using CalleVex.UI.Common;
 
 using System;
@@ -6,6 +5,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.ComponentModel;
+using CalleVex.Common.Util;
 
 namespace CalleVex.Widget.AStore.Views
 {

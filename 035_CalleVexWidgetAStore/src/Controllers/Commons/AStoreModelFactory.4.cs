@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CalleVex.Widget.AStore.Models.CommonResource;
+using CalleVex.Widget.AStore.Models;
+using static CalleVex.Widget.AStore.Models.CommonResource;
 
 namespace CalleVex.Widget.AStore.Controllers.Commons
 {
@@ -51,7 +52,7 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
 
 				var selectCategory = new Models.Category();
 				selectCategory.CategoryCount = "0";
-				selectCategory.CategoryName = StringResource.SelectCategoryStr;
+				selectCategory.CategoryName = CommonResource.StringResource.SelectCategoryStr;
 				selectCategory.CategoryID = string.Empty;
 
 				categoryInfoList.Add(selectCategory);

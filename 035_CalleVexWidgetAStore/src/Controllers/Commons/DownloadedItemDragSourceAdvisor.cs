@@ -6,6 +6,7 @@ using System.Windows.Input;
 using CalleVex.UI.Controls;
 using CalleVex.UI.Common;
 using CalleVex.Widget.AStore.Models;
+using CalleVex.Common.Util;
 
 namespace CalleVex.Widget.AStore.Controllers.Commons
 {

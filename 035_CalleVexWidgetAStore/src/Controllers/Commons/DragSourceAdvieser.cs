@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using CalleVex.UI.Common;
 using CalleVex.Widget.AStore.Models;
+using CalleVex.Common.Util;
 
 namespace CalleVex.Widget.AStore.Controllers.Commons
 {

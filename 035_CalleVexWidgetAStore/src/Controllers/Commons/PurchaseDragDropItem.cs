@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Xml;
 using CalleVex.UI.Common;
+using CalleVex.Common.Util;
 
 namespace CalleVex.Widget.AStore.Controllers.Commons
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Data;
-using CalleVex.Widget.AStore.Models.CommonResource;
+using CalleVex.Widget.AStore.Models;
+using static CalleVex.Widget.AStore.Models.CommonResource;
 
 namespace CalleVex.Widget.AStore.Controllers.Converters
 {
@@ -28,25 +29,25 @@ namespace CalleVex.Widget.AStore.Controllers.Converters
             switch (value as string)
             {
                 case "0":
-                    eventType = StringResource.AQuavilorApps001;
+                    eventType = CommonResource.StringResource.AQuavilorApps001;
                     break;
                 case "1":
-                    eventType = StringResource.EasyViewNewStr;
+                    eventType = CommonResource.StringResource.EasyViewNewStr;
                     break;
                 case "2":
-                    eventType = StringResource.BundleStr;
+                    eventType = CommonResource.StringResource.BundleStr;
                     break;
                 case "3":
-                    eventType = StringResource.DiscountStr;
+                    eventType = CommonResource.StringResource.DiscountStr;
                     break;
                 case "4":
-                    eventType = StringResource.AQuavilorApps002;
+                    eventType = CommonResource.StringResource.AQuavilorApps002;
                     break;
                 case "5": // for partner's voucher
                     eventType = "";
                     break;
 				case "6":
-					eventType = StringResource.AQuavilorApps131;
+					eventType = CommonResource.StringResource.AQuavilorApps131;
 					break;
                 default:
                     eventType = String.Empty;

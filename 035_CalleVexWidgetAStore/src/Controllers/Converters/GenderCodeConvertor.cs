@@ -2,7 +2,8 @@ using System;
 using System.Windows.Data;
 using System.Xml;
 using System.Windows.Controls;
-using CalleVex.Widget.AStore.Models.CommonResource;
+using CalleVex.Widget.AStore.Models;
+using static CalleVex.Widget.AStore.Models.CommonResource;
 
 namespace CalleVex.Widget.AStore.Controllers.Converters
 {
@@ -31,11 +32,11 @@ namespace CalleVex.Widget.AStore.Controllers.Converters
             switch (strParam)
             {
                 case "0":
-                    returnText = StringResource.MrStr;
+                    returnText = CommonResource.StringResource.MrStr;
                     break;
 
                 case "1":
-                    returnText = StringResource.MsStr;
+                    returnText = CommonResource.StringResource.MsStr;
                     break;
 
                 default:

@@ -2,7 +2,8 @@ using System;
 using System.Windows.Data;
 using System.Windows.Media.Imaging;
 using System.Xml;
-using CalleVex.Widget.AStore.Models.CommonResource;
+using CalleVex.Widget.AStore.Models;
+using static CalleVex.Widget.AStore.Models.CommonResource;
 
 namespace CalleVex.Widget.AStore.Controllers.Converters
 {
@@ -33,16 +34,16 @@ namespace CalleVex.Widget.AStore.Controllers.Converters
             switch (strParam.ToLower())
             {
                 case "gold":
-                    returnIcon = StoreCommon.SellerMedalIconGold;
+                    returnIcon = CommonResource.StoreCommon.SellerMedalIconGold;
                     break;
                 case "silver":
-                    returnIcon = StoreCommon.SellerMedalIconSilver;
+                    returnIcon = CommonResource.StoreCommon.SellerMedalIconSilver;
                     break;
                 case "bronze":
-                    returnIcon = StoreCommon.SellerMedalIconBronze;
+                    returnIcon = CommonResource.StoreCommon.SellerMedalIconBronze;
                     break;
                 case "partner":
-                    returnIcon = StoreCommon.SellerMedalIconPartner;
+                    returnIcon = CommonResource.StoreCommon.SellerMedalIconPartner;
                     break;
                 default:
                     returnIcon = "";

@@ -2,8 +2,8 @@ using System;
 using System.Windows.Data;
 using System.Windows;
 using System.Windows.Media.Imaging;
-using CalleVex.Widget.AStore.Models.CommonResource;
-using CalleVex.UI.EncoreExtensions.Controls;
+using CalleVex.Widget.AStore.Models;
+using static CalleVex.Widget.AStore.Models.CommonResource;
 
 
 namespace CalleVex.Widget.AStore.Controllers.Converters
@@ -34,7 +34,7 @@ namespace CalleVex.Widget.AStore.Controllers.Converters
             System.Windows.Controls.Image sender = (System.Windows.Controls.Image)values[0];
             if (isOscd)
             {
-                string osIcon = StoreCommon.OsIcon;
+                string osIcon = CommonResource.StoreCommon.OsIcon;
 
                 // An empty OsIcon hides the image even when certification is true.
                 if (String.IsNullOrEmpty(osIcon))

@@ -10,7 +10,7 @@ using System.Xml.Linq;
 using CalleVex.Common.Data;
 using CalleVex.Common.Util;
 using CalleVex.Widget.AStore.Controllers.Commons;
-using CalleVex.Widget.AStore.Controllers.Commons.DownloadManager;
+using static CalleVex.Widget.AStore.Controllers.Commons.DownloadManager;
 using CalleVex.Widget.AStore.Controllers.Utils;
 using CalleVex.Widget.AStore.Models;
 

@@ -4,8 +4,7 @@ using System.Linq;
 using System.Windows;
 using CalleVex.Widget.AStore;
 using CalleVex.Widget.AStore.Models;
-using CalleVex.Widget.AStore.Models.CommonResource;
-using CalleVex.Widget.AStore.Models.Utils;
+using static CalleVex.Widget.AStore.Models.CommonResource;
 using CalleVex.Widget.AStore.Controllers.Commons;
 using CalleVex.Widget.AStore.ViewModels;
 using CalleVex.Widget.AStore.Controllers.Utils;
@@ -59,7 +58,7 @@ namespace CalleVex.Widget.AStore.Controllers.Engines
 
 			// Direct 페이지는 디테일 페이지와 같되
 			// LineMap UI만 < 홈 으로 보이고, BackButton, ForwardButton이 보이지 않습니다.
-			return Navigate(PageName.DirectProductDetail, new AStoreProductDetailRequestArgs(productId, StringResource.DproductInformationStr, string.Empty, string.Empty));
+			return Navigate(PageName.DirectProductDetail, new AStoreProductDetailRequestArgs(productId, CommonResource.StringResource.DproductInformationStr, string.Empty, string.Empty));
 		}
 
 		/// <summary>
@@ -411,7 +410,7 @@ namespace CalleVex.Widget.AStore.Controllers.Engines
 			}
 
 			List<AStoreLineMapItem> newLineMap = new List<AStoreLineMapItem>(MAX_CAPACITY);
-			newLineMap.Add(new AStoreLineMapItem(PageName.MainNewProductSeeAll, StringResource.EasyViewNewStr, true));
+			newLineMap.Add(new AStoreLineMapItem(PageName.MainNewProductSeeAll, CommonResource.StringResource.EasyViewNewStr, true));
 
 			resultPageVM.LineMapNavigation = newLineMap;
 
@@ -437,7 +436,7 @@ namespace CalleVex.Widget.AStore.Controllers.Engines
 				}
 
 			List<AStoreLineMapItem> newLineMap = new List<AStoreLineMapItem>(MAX_CAPACITY);
-			newLineMap.Add(new AStoreLineMapItem(PageName.MainHotProductSeeAll, StringResource.EasyViewFeatured, true));
+			newLineMap.Add(new AStoreLineMapItem(PageName.MainHotProductSeeAll, CommonResource.StringResource.EasyViewFeatured, true));
 
 			resultPageVM.LineMapNavigation = newLineMap;
 
@@ -465,7 +464,7 @@ namespace CalleVex.Widget.AStore.Controllers.Engines
 			}
 
 			List<AStoreLineMapItem> newLineMap = new List<AStoreLineMapItem>(MAX_CAPACITY);
-			newLineMap.Add(new AStoreSearchResultListLineMapItem(PageName.SearchResultList, StringResource.SearchResultTitleStr, searchResultArgs, true));
+			newLineMap.Add(new AStoreSearchResultListLineMapItem(PageName.SearchResultList, CommonResource.StringResource.SearchResultTitleStr, searchResultArgs, true));
 
 			resultPageVM.LineMapNavigation = newLineMap;
 
@@ -493,7 +492,7 @@ namespace CalleVex.Widget.AStore.Controllers.Engines
 			}
 
 			List<AStoreLineMapItem> newLineMap = new List<AStoreLineMapItem>(MAX_CAPACITY);
-			newLineMap.Add(new AStoreLineMapItem(PageName.WishListSeeAll, StringResource.WishListHeaderStr, true));
+			newLineMap.Add(new AStoreLineMapItem(PageName.WishListSeeAll, CommonResource.StringResource.WishListHeaderStr, true));
 
 			resultPageVM.LineMapNavigation = newLineMap;
 
@@ -519,7 +518,7 @@ namespace CalleVex.Widget.AStore.Controllers.Engines
 			}
 
 			List<AStoreLineMapItem> newLineMap = new List<AStoreLineMapItem>(MAX_CAPACITY);
-			newLineMap.Add(new AStoreLineMapItem(PageName.PurchaseHistoryList, StringResource.PurchaseHistoryHeader, true));
+			newLineMap.Add(new AStoreLineMapItem(PageName.PurchaseHistoryList, CommonResource.StringResource.PurchaseHistoryHeader, true));
 
 			resultPageVM.LineMapNavigation = newLineMap;
 
@@ -545,7 +544,7 @@ namespace CalleVex.Widget.AStore.Controllers.Engines
 			}
 
 			List<AStoreLineMapItem> newLineMap = new List<AStoreLineMapItem>(MAX_CAPACITY);
-			newLineMap.Add(new AStoreLineMapItem(PageName.MyVoucherList, StringResource.MyCouponListHeader, true));
+			newLineMap.Add(new AStoreLineMapItem(PageName.MyVoucherList, CommonResource.StringResource.MyCouponListHeader, true));
 
 			resultPageVM.LineMapNavigation = newLineMap;
 
@@ -571,7 +570,7 @@ namespace CalleVex.Widget.AStore.Controllers.Engines
 			}
 
 			List<AStoreLineMapItem> newLineMap = new List<AStoreLineMapItem>(MAX_CAPACITY);
-			newLineMap.Add(new AStoreLineMapItem(PageName.MyQnaList, StringResource.MyQnaHeader, true));
+			newLineMap.Add(new AStoreLineMapItem(PageName.MyQnaList, CommonResource.StringResource.MyQnaHeader, true));
 
 			resultPageVM.LineMapNavigation = newLineMap;
 
@@ -597,7 +596,7 @@ namespace CalleVex.Widget.AStore.Controllers.Engines
 			}
 
 			List<AStoreLineMapItem> newLineMap = new List<AStoreLineMapItem>(MAX_CAPACITY);
-			newLineMap.Add(new AStoreLineMapItem(PageName.MyProfile, StringResource.MyprofileHeader, true));
+			newLineMap.Add(new AStoreLineMapItem(PageName.MyProfile, CommonResource.StringResource.MyprofileHeader, true));
 
 			resultPageVM.LineMapNavigation = newLineMap;
 
@@ -681,7 +680,7 @@ namespace CalleVex.Widget.AStore.Controllers.Engines
 			// Detail pages extend the current page's trail, so the breadcrumb depth follows how
 			// the user got here and can grow with each nested step.
 			List<AStoreLineMapItem> newLineMap = GetOldListClone();
-			newLineMap.Add(new AStoreLineMapItem(PageName.PurchaseHistoryDetail, StringResource.PurchaseInformationStr, true));
+			newLineMap.Add(new AStoreLineMapItem(PageName.PurchaseHistoryDetail, CommonResource.StringResource.PurchaseInformationStr, true));
 
 			resultPageVM.LineMapNavigation = newLineMap;
 
@@ -704,7 +703,7 @@ namespace CalleVex.Widget.AStore.Controllers.Engines
 				return null;
 
 			List<AStoreLineMapItem> newLineMap = GetOldListClone();
-			newLineMap.Add(new AStoreLineMapItem(PageName.ProfileModify, StringResource.EditAccountInforHeader, true));
+			newLineMap.Add(new AStoreLineMapItem(PageName.ProfileModify, CommonResource.StringResource.EditAccountInforHeader, true));
 
 			resultPageVM.LineMapNavigation = newLineMap;
 
@@ -727,7 +726,7 @@ namespace CalleVex.Widget.AStore.Controllers.Engines
 				return null;
 
 			List<AStoreLineMapItem> newLineMap = GetOldListClone();
-			newLineMap.Add(new AStoreLineMapItem(PageName.MyQnaDetail, StringResource.MyQnaHeader, true));
+			newLineMap.Add(new AStoreLineMapItem(PageName.MyQnaDetail, CommonResource.StringResource.MyQnaHeader, true));
 
 			resultPageVM.LineMapNavigation = newLineMap;
 
@@ -750,7 +749,7 @@ namespace CalleVex.Widget.AStore.Controllers.Engines
 				return null;
 
 			List<AStoreLineMapItem> newLineMap = GetOldListClone();
-			newLineMap.Add(new AStoreLineMapItem(PageName.AskTheSeller, StringResource.AskTheSellerStr, true));
+			newLineMap.Add(new AStoreLineMapItem(PageName.AskTheSeller, CommonResource.StringResource.AskTheSellerStr, true));
 
 			resultPageVM.LineMapNavigation = newLineMap;
 

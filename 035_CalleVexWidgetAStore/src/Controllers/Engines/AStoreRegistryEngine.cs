@@ -6,7 +6,7 @@ using CalleVex.Common.Data;
 using CalleVex.Widget.AStore.Controllers.Commons;
 using CalleVex.Widget.AStore.Controllers.Utils;
 using CalleVex.Widget.AStore.Models;
-using CalleVex.Widget.AStore.Models.StaticModels;
+using static CalleVex.Widget.AStore.Models.StaticModels;
 
 
 namespace CalleVex.Widget.AStore.Controllers.Engines
@@ -250,7 +250,7 @@ namespace CalleVex.Widget.AStore.Controllers.Engines
             }
 
             Nation nation = new Nation(_currentStoreGALSAREN, GalsarenConverter.GALSARENToCountryName(_currentStoreGALSAREN), _currentStoreUri);
-            StaticModel.MainCurrentNation = nation;
+            StaticModels.StaticModel.MainCurrentNation = nation;
         }
 
         public bool IsDisclaimerCheckedStore(string storeGALSAREN, string serverVersion)

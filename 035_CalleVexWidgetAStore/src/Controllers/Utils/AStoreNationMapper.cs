@@ -1,6 +1,4 @@
 using CalleVex.Widget.AStore.Models;
-using CalleVex.Widget.AStore.Models.Properties;
-using CalleVex.Widget.AStore.Models.Constants;
 using CalleVex.Widget.AStore.Controllers;
 
 namespace CalleVex.Widget.AStore.Controllers.Utils

@@ -4,8 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Navigation;
 using System.Windows.Threading;
-using CalleVex.Widget.AStore.Native.Managers;
-using CalleVex.Widget.AStore.Controllers.Managers;
 using System.Windows.Interop;
 
 

@@ -1,7 +1,8 @@
 using CalleVex.Widget.AStore.Controllers;
-using CalleVex.Widget.AStore.Models.StaticModels;
+using static CalleVex.Widget.AStore.Models.StaticModels;
 using System.Windows;
 using System.Windows.Controls;
+using CalleVex.Widget.AStore.Models;
 
 namespace CalleVex.Widget.AStore.Views.Controls {
     public partial class AStoreMainExpander : UserControl {
@@ -56,13 +57,13 @@ namespace CalleVex.Widget.AStore.Views.Controls {
         /// control.
         /// </summary>
         private void EpdCategory_Expanded(object sender, RoutedEventArgs e) {
-            StaticModel.OpenSideExpander = OpenSideExpander.Category;
+            StaticModels.StaticModel.OpenSideExpander = OpenSideExpander.Category;
         }
         private void EpdDownload_Expanded(object sender, RoutedEventArgs e) {
-            StaticModel.OpenSideExpander = OpenSideExpander.DownloadStatus;
+            StaticModels.StaticModel.OpenSideExpander = OpenSideExpander.DownloadStatus;
         }
         private void EpdWishList_Expanded(object sender, RoutedEventArgs e) {
-            StaticModel.OpenSideExpander = OpenSideExpander.WishList;
+            StaticModels.StaticModel.OpenSideExpander = OpenSideExpander.WishList;
         }
     }
 }

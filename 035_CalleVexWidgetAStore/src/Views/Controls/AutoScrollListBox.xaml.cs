@@ -6,6 +6,7 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
+using CalleVex.Common.Util;
 
 namespace CalleVex.Widget.AStore.Views.Controls
 {

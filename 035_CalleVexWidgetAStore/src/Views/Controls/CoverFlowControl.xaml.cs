@@ -3,8 +3,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using CalleVex.Widget.AStore.Controllers.Utils;
-using CalleVex.Widget.AStore.Models.CommonResource;
+using static CalleVex.Widget.AStore.Models.CommonResource;
 using CalleVex.UI.Common;
+using CalleVex.Widget.AStore.Models;
+using CalleVex.Common.Util;
 
 
 namespace CalleVex.Widget.AStore.Views.Controls
@@ -100,7 +102,7 @@ namespace CalleVex.Widget.AStore.Views.Controls
 
         /// <summary>
         /// Unlike TopFree, this only swaps the list for the global grid when
-        /// StoreCommon.IsGlobalFree is set. Otherwise the visibility left by the previous tab stays
+        /// CommonResource.StoreCommon.IsGlobalFree is set. Otherwise the visibility left by the previous tab stays
         /// as it is.
         /// </summary>
         private void TopPaid_Checked(object sender, RoutedEventArgs e)
@@ -116,7 +118,7 @@ namespace CalleVex.Widget.AStore.Views.Controls
                     manager.FirstArrange = false;
                 }
                 this.lbx_CoverFlowListBox.SelectedIndex = selectNum;
-                if (StoreCommon.IsGlobalFree)
+                if (CommonResource.StoreCommon.IsGlobalFree)
                 {
                     this.lbx_CoverFlowListBox.Visibility = Visibility.Collapsed;
                     this.ui_grdGlobal.Visibility = Visibility.Visible;

@@ -7,6 +7,7 @@ namespace CalleVex.Widget.AStore.Views.Controls
     using CalleVex.Widget.AStore.Models;
     using CalleVex.Widget.AStore.Views.Controls;
     using CalleVex.UI.Common;
+    using CalleVex.Common.Util;
 
     public partial class CoverFlowPopup : UserControl
     {

@@ -41,7 +41,7 @@ namespace CalleVex.Widget.AStore.Views.Controls
         {
             // The edit box lives inside a CommentItem template, so the length label has to be
             // looked up through that item rather than referenced by name on this view.
-            var item = CalleVex.UI.Common.VisualTreeSearch.FindByParentType(sender as TextBox, typeof(CommentItem)) as CommentItem;
+            var item = CalleVex.Common.Util.VisualTreeSearch.FindByParentType(sender as TextBox, typeof(CommentItem)) as CommentItem;
             if (item != null)
             {
                 var modifyLength = item.Template.FindName("ui_tbkModifyLength", item) as TextBlock;
@@ -73,7 +73,7 @@ namespace CalleVex.Widget.AStore.Views.Controls
             // Any other item left in edit mode is closed first, so only one comment is edited at a
             // time.
             this.CloseModifyArea();
-            var item = CalleVex.UI.Common.VisualTreeSearch.FindByParentType(sender as Button, typeof(CommentItem)) as CommentItem;
+            var item = CalleVex.Common.Util.VisualTreeSearch.FindByParentType(sender as Button, typeof(CommentItem)) as CommentItem;
             if (item != null)
             {
                 var comment = item.Template.FindName("ui_spnComment", item) as Grid;
@@ -124,9 +124,9 @@ namespace CalleVex.Widget.AStore.Views.Controls
                 // item is skipped by the null checks below.
                 ListBoxItem container = ui_lstComments.ItemContainerGenerator.ContainerFromItem(item) as ListBoxItem;
 
-                var grdModifyComment = CalleVex.UI.Common.VisualTreeSearch.GetDescendantByName(container, "ui_grdModifyComment") as Grid;
-                var comment = CalleVex.UI.Common.VisualTreeSearch.GetDescendantByName(container, "ui_spnComment") as Grid;
-                var btnModify = CalleVex.UI.Common.VisualTreeSearch.GetDescendantByName(container, "ui_btnModify") as Button;
+                var grdModifyComment = CalleVex.Common.Util.VisualTreeSearch.GetDescendantByName(container, "ui_grdModifyComment") as Grid;
+                var comment = CalleVex.Common.Util.VisualTreeSearch.GetDescendantByName(container, "ui_spnComment") as Grid;
+                var btnModify = CalleVex.Common.Util.VisualTreeSearch.GetDescendantByName(container, "ui_btnModify") as Button;
                 if (grdModifyComment != null)
                 {
                     grdModifyComment.Visibility = Visibility.Collapsed;
@@ -149,7 +149,7 @@ namespace CalleVex.Widget.AStore.Views.Controls
         private void ModifySubmit_Click(object sender, RoutedEventArgs e)
         {
             var btnSender = sender as Button;
-            var item = CalleVex.UI.Common.VisualTreeSearch.FindByParentType(sender as Button, typeof(CommentItem)) as CommentItem;
+            var item = CalleVex.Common.Util.VisualTreeSearch.FindByParentType(sender as Button, typeof(CommentItem)) as CommentItem;
             if (item != null)
             {
                 var comment = item.Template.FindName("ui_spnComment", item) as FrameworkElement;
@@ -208,7 +208,7 @@ namespace CalleVex.Widget.AStore.Views.Controls
         /// </summary>
         private void ModifyCancel_Click(object sender, RoutedEventArgs e)
         {
-            var item = CalleVex.UI.Common.VisualTreeSearch.FindByParentType(sender as Button, typeof(CommentItem)) as CommentItem;
+            var item = CalleVex.Common.Util.VisualTreeSearch.FindByParentType(sender as Button, typeof(CommentItem)) as CommentItem;
             if (item != null)
             {
                 var comment = item.Template.FindName("ui_spnComment", item) as FrameworkElement;

@@ -5,9 +5,6 @@ using System.Windows.Media.Animation;
 using CalleVex.Widget.AStore.Controllers;
 using CalleVex.Widget.AStore.Controllers.Commons;
 using CalleVex.UI.Controls;
-using CalleVex.Common.Loggings;
-using CalleVex.Widget.AStore.Controllers.Xsd;
-using CalleVex.Widget.AStore.Controllers.Xml;
 
 namespace CalleVex.Widget.AStore.Views.Controls
 {

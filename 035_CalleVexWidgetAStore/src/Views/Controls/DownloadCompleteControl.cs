@@ -6,7 +6,7 @@ namespace CalleVex.Widget.AStore.Views.Controls
     using System.Windows.Controls.Primitives;
     using System.Windows.Threading;
 
-    using CalleVex.Widget.AStore.Controllers.Commons.DownloadManager;
+    using static CalleVex.Widget.AStore.Controllers.Commons.DownloadManager;
     using CalleVex.Widget.AStore.Models;
 
     /// <summary>

@@ -4,6 +4,7 @@ using System.Windows.Data;
 using System.Xml;
 using CalleVex.UI.Common;
 using System;
+using CalleVex.Common.Util;
 
 namespace CalleVex.Widget.AStore.Views.Controls
 {

@@ -1,4 +1,3 @@
-using CalleVex.Common.Utils;
 using CalleVex.UI.Common;
 using System;
 using System.Windows;
@@ -56,10 +55,10 @@ namespace CalleVex.Widget.AStore.Views.Controls
         /// </summary>
         private void ViewDetail_Click(object sender, RoutedEventArgs e)
         {
-            Grid rootLayout = CalleVex.UI.Common.VisualTreeSearch.FindParentControlByName(this.TemplatedParent, "ui_grdMyDownloads") as Grid;
+            Grid rootLayout = CalleVex.Common.Util.VisualTreeSearch.FindParentControlByName(this.TemplatedParent, "ui_grdMyDownloads") as Grid;
             // Looks for the close toggle only under the DockPanel that holds this view's parent
             // Grid; any other layout yields null and the toggle is left alone.
-            CheckBox btn = CalleVex.UI.Common.VisualTreeSearch.GetDescendantByName(this.Parent as Grid == null ? null : (this.Parent as Grid).Parent as DockPanel, "ui_btnClose") as CheckBox;
+            CheckBox btn = CalleVex.Common.Util.VisualTreeSearch.GetDescendantByName(this.Parent as Grid == null ? null : (this.Parent as Grid).Parent as DockPanel, "ui_btnClose") as CheckBox;
 
             if(btn != null)
                 btn.IsChecked = false;
@@ -86,8 +85,8 @@ namespace CalleVex.Widget.AStore.Views.Controls
         /// </summary>
         private void ProductImage_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            Grid rootLayout = CalleVex.UI.Common.VisualTreeSearch.FindParentControlByName(this.TemplatedParent, "ui_grdMyDownloads") as Grid;
-            CheckBox btn = CalleVex.UI.Common.VisualTreeSearch.GetDescendantByName(this.Parent as Grid == null ? null : (this.Parent as Grid).Parent as DockPanel, "ui_btnClose") as CheckBox;
+            Grid rootLayout = CalleVex.Common.Util.VisualTreeSearch.FindParentControlByName(this.TemplatedParent, "ui_grdMyDownloads") as Grid;
+            CheckBox btn = CalleVex.Common.Util.VisualTreeSearch.GetDescendantByName(this.Parent as Grid == null ? null : (this.Parent as Grid).Parent as DockPanel, "ui_btnClose") as CheckBox;
 
             if(btn != null)
                 btn.IsChecked = false;

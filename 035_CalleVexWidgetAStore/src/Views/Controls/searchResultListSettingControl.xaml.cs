@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Media.Animation;
 using CalleVex.Widget.AStore.Controllers;
 using CalleVex.Widget.AStore.Models;
-using CalleVex.Widget.AStore.Models.CommonResource;
+using static CalleVex.Widget.AStore.Models.CommonResource;
 using CalleVex.Widget.AStore.Controllers.Utils;
 using CalleVex.Widget.AStore.Controllers.Commons;
 

@@ -5,9 +5,10 @@ using System.Windows.Threading;
 using CalleVex.UI.Controls;
 using CalleVex.Widget.AStore.Controllers;
 using CalleVex.Widget.AStore.Controllers.Utils;
-using CalleVex.Widget.AStore.Models.CommonResource;
+using static CalleVex.Widget.AStore.Models.CommonResource;
 using CalleVex.Widget.AStore.ViewModels;
 using System.Xml.Linq;
+using CalleVex.Widget.AStore.Models;
 
 namespace CalleVex.Widget.AStore.Views.Dialogs
 {
@@ -60,19 +61,19 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
 
             if (string.IsNullOrEmpty(ui_tbxTempPasswd.Password) || string.IsNullOrEmpty(ui_tbxNewPasswd.Password) || string.IsNullOrEmpty(ui_tbxConfirmPasswd.Password))
             {
-                ui_tbkErrorMessage.Text = StringResource.CAllFieldMullFill;
+                ui_tbkErrorMessage.Text = CommonResource.StringResource.CAllFieldMullFill;
                 invalidEmailFlag = true;
             }
 
             if (!ui_tbxNewPasswd.Password.Equals(ui_tbxConfirmPasswd.Password))
             {
-                ui_tbkErrorMessage.Text = StringResource.DidNotMatchEachOther;
+                ui_tbkErrorMessage.Text = CommonResource.StringResource.DidNotMatchEachOther;
                 invalidEmailFlag = true;
             }
 
             if (!AStoreFieldValidUtil.CheckPasswordValidation(ui_tbxNewPasswd.Password))
             {
-                ui_tbkErrorMessage.Text = StringResource.InvalidPassword;
+                ui_tbkErrorMessage.Text = CommonResource.StringResource.InvalidPassword;
                 invalidEmailFlag = true;
             }
 
@@ -130,7 +131,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
                         break;
 
                     default: // 실패
-                        ui_tbkErrorMessage.Text = StringResource.InvalidPassword;
+                        ui_tbkErrorMessage.Text = CommonResource.StringResource.InvalidPassword;
                         ui_grdErrorArea.Visibility = Visibility.Visible;
                         _timer.Stop();
                         _timer.Start();

@@ -10,9 +10,10 @@ using CalleVex.UI.Common;
 using CalleVex.Widget.AStore.Controllers;
 using CalleVex.Widget.AStore.Controllers.Utils;
 using CalleVex.Widget.AStore.Models;
-using CalleVex.Widget.AStore.Models.CommonResource;
+using static CalleVex.Widget.AStore.Models.CommonResource;
 using CalleVex.Widget.AStore.Views.Controls;
 using System.Windows.Threading;
+using CalleVex.Common.Util;
 
 namespace CalleVex.Widget.AStore.Views.Dialogs
 {
@@ -56,7 +57,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
                 string.IsNullOrEmpty(this.ui_cbbEmailMonth.Text) ||
                 string.IsNullOrEmpty(this.ui_cbbEmailDay.Text))
             {
-                this.ui_tbkErrorMessage.Text = StringResource.CAllFieldMullFill;
+                this.ui_tbkErrorMessage.Text = CommonResource.StringResource.CAllFieldMullFill;
                 this.ui_grdErrorArea.Visibility =  Visibility.Visible;
                 errorFlg = true;
             }
@@ -66,7 +67,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
             if (!AStoreFieldValidUtil.CheckNameField(this.ui_tbxFirstName.Text) ||
                 !AStoreFieldValidUtil.CheckNameField(this.ui_tbxLastName.Text))
             {
-                this.ui_tbkErrorMessage.Text = StringResource.CInvalidInfo;
+                this.ui_tbkErrorMessage.Text = CommonResource.StringResource.CInvalidInfo;
                 this.ui_grdErrorArea.Visibility = Visibility.Visible;
                 this.ui_tbxFirstName.Focus();
                 errorFlg = true;
@@ -144,7 +145,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
         void _timer_Tick(object sender, EventArgs e)
         {
             this.ui_grdErrorArea.Visibility = Visibility.Hidden;
-            this.ui_tbkErrorMessage.Text = StringResource.CAllFieldMullFill;
+            this.ui_tbkErrorMessage.Text = CommonResource.StringResource.CAllFieldMullFill;
             this._timer.Stop();
         }
 

@@ -35,7 +35,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
 
         private void FindInfo_Loaded(object sender, RoutedEventArgs e)
         {
-            KiesSubFrame = CalleVex.UI.Common.VisualTreeSearch.FindByParentType(this, typeof(CalleVex.UI.Controls.SubFrame)) as CalleVex.UI.Controls.SubFrame;
+            KiesSubFrame = CalleVex.Common.Util.VisualTreeSearch.FindByParentType(this, typeof(CalleVex.UI.Controls.SubFrame)) as CalleVex.UI.Controls.SubFrame;
         }
 
         /// <summary>

@@ -8,7 +8,9 @@ using System.Xml.Linq;
 using CalleVex.UI.Common;
 using CalleVex.Widget.AStore.Controllers;
 using CalleVex.Widget.AStore.Controllers.Utils;
-using CalleVex.Widget.AStore.Models.CommonResource;
+using CalleVex.Widget.AStore.Models;
+using CalleVex.Common.Util;
+using static CalleVex.Widget.AStore.Models.CommonResource;
 
 namespace CalleVex.Widget.AStore.Views.Dialogs
 {
@@ -157,14 +159,14 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
             if (!AStoreFieldValidUtil.CheckEmailValidation(ui_tbxEmail.Text))
             {
                 ui_grdErrorArea.Visibility = Visibility.Visible;
-                ui_tbxErrorMsg.Text = StringResource.CInvalidEmail;
+                ui_tbxErrorMsg.Text = CommonResource.StringResource.CInvalidEmail;
                 error = true;
             }
 
             if (string.IsNullOrEmpty(ui_cbbPassYear.Text) || string.IsNullOrEmpty(ui_cbbPassMonth.Text) || string.IsNullOrEmpty(ui_cbbPassDay.Text))
             {
                 ui_grdErrorArea.Visibility = Visibility.Visible;
-                ui_tbxErrorMsg.Text = StringResource.CInvalidInfo;
+                ui_tbxErrorMsg.Text = CommonResource.StringResource.CInvalidInfo;
                 error = true;
             }
 

@@ -2,10 +2,11 @@ using System.Windows;
 using System.Windows.Controls;
 
 using CalleVex.UI.Common;
-using CalleVex.Widget.AStore.Models.CommonResource;
+using static CalleVex.Widget.AStore.Models.CommonResource;
 using CalleVex.Widget.AStore.Models;
 using CalleVex.Widget.AStore.Controllers.Commons;
 using CalleVex.Widget.AStore.Controllers;
+using CalleVex.Common.Util;
 
 namespace CalleVex.Widget.AStore.Views.Dialogs
 {
@@ -45,7 +46,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
             }
             else
             {
-                ui_tbkEmailResultInformation.Text = StringResource.CFindEmailFailure;
+                ui_tbkEmailResultInformation.Text = CommonResource.StringResource.CFindEmailFailure;
                 ui_dplErrorInformation.Visibility = Visibility.Visible;
             }
         }

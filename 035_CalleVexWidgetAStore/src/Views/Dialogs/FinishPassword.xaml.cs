@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using CalleVex.UI.Common;
+using CalleVex.Common.Util;
 
 namespace CalleVex.Widget.AStore.Views.Dialogs
 {

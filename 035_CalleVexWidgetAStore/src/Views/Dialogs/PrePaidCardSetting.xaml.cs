@@ -8,7 +8,7 @@ using CalleVex.Widget.AStore.Controllers.Utils;
 using System.Xml.Linq;
 using CalleVex.Widget.AStore.Models;
 using CalleVex.Widget.AStore.ViewModels;
-using CalleVex.Widget.AStore.Models.CommonResource;
+using static CalleVex.Widget.AStore.Models.CommonResource;
 using System.Diagnostics;
 using CalleVex.UI.Controls;
 using System.Globalization;
@@ -135,7 +135,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs {
         /// </summary>
         private void SetBanders(PurchaseMethodInfo selectedInfo) {
             // 카드 사 정보는 결제정보에 있는 결제수단 중 "05 : 선불카드"의 정보를 사용한다..
-            foreach (var pMethod in StoreCommon.PurchaseMethods) {
+            foreach (var pMethod in CommonResource.StoreCommon.PurchaseMethods) {
                 if (pMethod.PurchaseMethodType.Equals("05")) {
                     this.ui_cnbCardBander.ItemsSource = pMethod.PurchaseMethodInfos;
                 }
@@ -230,9 +230,9 @@ namespace CalleVex.Widget.AStore.Views.Dialogs {
                     KiesSubFrame.Close();
                 }
                 else {
-                    string message = string.Format(StringResource.AQuavilorApps214
+                    string message = string.Format(CommonResource.StringResource.AQuavilorApps214
                                                   ,_purchaseNPaymentRef.CheckNeededBalance("0")
-                                                  ,StoreCommon.Currency);
+                                                  ,CommonResource.StoreCommon.Currency);
 
                     this.ui_tbkErrorMessage.Text = message;
                     this.ui_grdErrorArea.Visibility = Visibility.Visible;
@@ -297,7 +297,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs {
 
                 this.ui_btnRegister.IsEnabled = false;
 
-                ShowError(StringResource.CAllFieldMullFill);                
+                ShowError(CommonResource.StringResource.CAllFieldMullFill);                
                 return;
             }
 
@@ -353,31 +353,31 @@ namespace CalleVex.Widget.AStore.Views.Dialogs {
                 case "5510":    // 선불카드를 등록하였습니다.
                     // Every failure clears the password, so a retry needs it entered again.
                     this.ui_pwbPassword.Password = string.Empty;
-                    ShowError(StringResource.AQuavilorApps215);
+                    ShowError(CommonResource.StringResource.AQuavilorApps215);
                     break;
                 case "5511":    // 등록된 선불카드가 아닙니다. 카드 정보와 카드사명을 확인하신 후 다시 시도해주십시오
                     this.ui_pwbPassword.Password = string.Empty;
-                    ShowError(StringResource.AQuavilorApps216);
+                    ShowError(CommonResource.StringResource.AQuavilorApps216);
                     break;
                 case "5512":    // 잔액이 없어 구매할 수 없습니다.  다른 카드로 시도해주십시오.
                     this.ui_pwbPassword.Password = string.Empty;
-                    ShowError(StringResource.AQuavilorApps217);
+                    ShowError(CommonResource.StringResource.AQuavilorApps217);
                     break;
                 case "5513":    // 현재 사용할 수 있는 잔액은 %1$s입니다. 잔액을 확인하신 후 다시 시도해 주십시오. <기본문구 : %1$s >
                     this.ui_pwbPassword.Password = string.Empty;
-                    ShowError(StringResource.AQuavilorApps222);
+                    ShowError(CommonResource.StringResource.AQuavilorApps222);
                     break;
                 case "5514":    // 등록된 카드입니다.
                     this.ui_pwbPassword.Password = string.Empty;
-                    ShowError(StringResource.AQuavilorApps218);
+                    ShowError(CommonResource.StringResource.AQuavilorApps218);
                     break;
                 case "5515":    // 등록 가능한 카드 수를 초과했습니다.
                     this.ui_pwbPassword.Password = string.Empty;
-                    ShowError(StringResource.AQuavilorApps219);
+                    ShowError(CommonResource.StringResource.AQuavilorApps219);
                     break;
                 default:
                     this.ui_pwbPassword.Password = string.Empty;
-                    ShowError(string.Format(StringResource.AQuavilorApps189, strResult));
+                    ShowError(string.Format(CommonResource.StringResource.AQuavilorApps189, strResult));
                     break;
             }
 
@@ -394,7 +394,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs {
 
             if (string.IsNullOrEmpty(balance)) {
                 // result message: 결과가 없습니다.
-                ShowError(StringResource.AQuavilorApps189);
+                ShowError(CommonResource.StringResource.AQuavilorApps189);
                 return;
             }
 
@@ -482,7 +482,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs {
             this.ui_tbkFirstCardNumber.Text = cardNum;
             this.ui_tbkFirstPurchase.Text = string.Format("{0} {1}"
                                                          ,balance
-                                                         ,StoreCommon.Currency);
+                                                         ,CommonResource.StoreCommon.Currency);
 
             this.ui_grdFirstDeduct.Visibility = Visibility.Collapsed;
         }
@@ -497,10 +497,10 @@ namespace CalleVex.Widget.AStore.Views.Dialogs {
 
             this.ui_tbkFirstPurchase.Text = string.Format("{0} {1}"
                                                          , balance
-                                                         , StoreCommon.Currency);
+                                                         , CommonResource.StoreCommon.Currency);
             this.ui_tbkFirstDeduct.Text = string.Format("{0} {1}"
                                                          , deduct
-                                                         , StoreCommon.Currency);
+                                                         , CommonResource.StoreCommon.Currency);
         }
 
         private void ShowDualCardResult(string cardNumFirst, string balanceFirst, string deductFirst
@@ -510,19 +510,19 @@ namespace CalleVex.Widget.AStore.Views.Dialogs {
             this.ui_tbkFirstCardNumber.Text = cardNumFirst;
             this.ui_tbkFirstPurchase.Text = string.Format("{0} {1}"
                                                          , balanceFirst
-                                                         , StoreCommon.Currency);
+                                                         , CommonResource.StoreCommon.Currency);
             this.ui_tbkFirstDeduct.Text = string.Format("{0} {1}"
                                                          , deductFirst
-                                                         , StoreCommon.Currency);
+                                                         , CommonResource.StoreCommon.Currency);
 
             
             this.ui_tbkSecondCardNumber.Text = cardNumSecond;
             this.ui_tbkSecondPurchase.Text = string.Format("{0} {1}"
                                                          , balanceSecond
-                                                         , StoreCommon.Currency);
+                                                         , CommonResource.StoreCommon.Currency);
             this.ui_tbkSecondDeduct.Text = string.Format("{0} {1}"
                                                          , deductSecond
-                                                         , StoreCommon.Currency);
+                                                         , CommonResource.StoreCommon.Currency);
         }
 
         /// <summary>

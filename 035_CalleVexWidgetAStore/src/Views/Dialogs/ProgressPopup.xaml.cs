@@ -6,8 +6,9 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
     using CalleVex.Widget.AStore.Controllers;
     using CalleVex.Widget.AStore.Controllers.Engines;
     using CalleVex.Widget.AStore.Controllers.Utils;
-    using CalleVex.Widget.AStore.Models.CommonResource;
+    using static CalleVex.Widget.AStore.Models.CommonResource;
     using CalleVex.UI.Controls;
+    using CalleVex.Widget.AStore.Models;
 
     public partial class ProgressPopup : UserControl
     {       
@@ -254,8 +255,8 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
                 this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
                 {                    
                     this.KiesSubFrame.EnableSubFrameButton(SubFrame.SubFrameButtonEnum.Help, false);
-                    this.KiesSubFrame.Title = StringResource.CDownloading;
-                    this.ui_tbkDownloadnInstall.Text = StringResource.CDownloading;
+                    this.KiesSubFrame.Title = CommonResource.StringResource.CDownloading;
+                    this.ui_tbkDownloadnInstall.Text = CommonResource.StringResource.CDownloading;
                     this.ui_imgFromImg.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("../../Images/store_image.png", UriKind.RelativeOrAbsolute));
                     this.ui_imgToImg.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("../../Images/pc_image.png", UriKind.RelativeOrAbsolute));
                     this.popup_basic.Visibility = Visibility.Visible;
@@ -283,8 +284,8 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
             try
             {
                 this.KiesSubFrame.EnableSubFrameButton(SubFrame.SubFrameButtonEnum.Help, false);
-                this.KiesSubFrame.Title = StringResource.InstallingStr;
-                this.ui_tbkDownloadnInstall.Text = StringResource.InstallingStr;
+                this.KiesSubFrame.Title = CommonResource.StringResource.InstallingStr;
+                this.ui_tbkDownloadnInstall.Text = CommonResource.StringResource.InstallingStr;
                 this.ui_imgFromImg.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("../../Images/pc_image.png", UriKind.RelativeOrAbsolute));
                 this.ui_imgToImg.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("../../Images/phone_image.png", UriKind.RelativeOrAbsolute));
                 this.popup_basic.Visibility = Visibility.Visible;
@@ -310,8 +311,8 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
                     this._deviceEngine.AStoreInstallHandler -= this._deviceEngine_AStoreInstallHandler;
                     this._deviceEngine.AStoreSideloadingHandler -= this._deviceEngine_AStoreSideloadingHandler;                    
                     this.KiesSubFrame.EnableSubFrameButton(SubFrame.SubFrameButtonEnum.Help, false);
-                    this.KiesSubFrame.Title = StringResource.InstallingStr;
-                    this.ui_tbkDownloadnInstall.Text = StringResource.InstallingStr;
+                    this.KiesSubFrame.Title = CommonResource.StringResource.InstallingStr;
+                    this.ui_tbkDownloadnInstall.Text = CommonResource.StringResource.InstallingStr;
                     this.ui_imgFromImg.Visibility = Visibility.Visible;
                     this.ui_imgToImg.Visibility = Visibility.Collapsed;
                     this.popup_basic.Visibility = Visibility.Collapsed;

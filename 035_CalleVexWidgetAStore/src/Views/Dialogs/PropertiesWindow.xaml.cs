@@ -5,7 +5,7 @@ using System.Windows.Media.Imaging;
 using CalleVex.UI.Controls;
 using CalleVex.Widget.AStore.Controllers;
 using CalleVex.Widget.AStore.Models;
-using StringResource = CalleVex.Widget.AStore.Models.CommonResource.StringResource;
+using static CalleVex.Widget.AStore.Models.CommonResource;
 
 namespace CalleVex.Widget.AStore.Views.Dialogs
 {
@@ -43,28 +43,28 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
 
             if (_item.ApplType == AStoreApplType.Native_AQuavilorApps)
             {
-                this.ui_tbxFiletype.Text = StringResource.CApplication;
+                this.ui_tbxFiletype.Text = CommonResource.StringResource.CApplication;
             }
             else
             {
                 if (_item.ApplType == AStoreApplType.Native_Widget)
                 {
-                    this.ui_tbxFiletype.Text = StringResource.AQuavilorApps002;
+                    this.ui_tbxFiletype.Text = CommonResource.StringResource.AQuavilorApps002;
                 }
                 else
                 {
-                    this.ui_tbxFiletype.Text = StringResource.AQuavilorApps131;
+                    this.ui_tbxFiletype.Text = CommonResource.StringResource.AQuavilorApps131;
                 }
             }
             // A missing size or version shows "??" in its place rather than an empty field. For a
             // missing size, the unit text is still appended.
             if (string.IsNullOrEmpty(_item.FileSize))
             {
-                this.ui_tbxFilesize.Text = "?? " + StringResource.AQuavilorApps110;
+                this.ui_tbxFilesize.Text = "?? " + CommonResource.StringResource.AQuavilorApps110;
             }
             else
             {
-                this.ui_tbxFilesize.Text = _item.FileSize + StringResource.AQuavilorApps110;
+                this.ui_tbxFilesize.Text = _item.FileSize + CommonResource.StringResource.AQuavilorApps110;
             }
             if (string.IsNullOrEmpty(_item.Version))
             {
@@ -79,12 +79,12 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
             this.ui_tbxImportDate.Text = _item.DownloadDate.Substring(0, 8);
             if (string.IsNullOrEmpty(_item.InstallDate))
             {
-                this.ui_tbxInstallDate.Text = StringResource.DownLoadNotInstallStr;
+                this.ui_tbxInstallDate.Text = CommonResource.StringResource.DownLoadNotInstallStr;
             }
             else
             {
                 // An all-zero timestamp counts as never installed, the same as an empty value.
-                this.ui_tbxInstallDate.Text = _item.InstallDate.Equals("00000000000000") ? StringResource.DownLoadNotInstallStr : _item.InstallDate.Substring(0, 8);
+                this.ui_tbxInstallDate.Text = _item.InstallDate.Equals("00000000000000") ? CommonResource.StringResource.DownLoadNotInstallStr : _item.InstallDate.Substring(0, 8);
             }
             this.ui_tbxAccount.Text = _item.UserID;
             this.ui_tbxDevice.Text = _manager.GetAvailableDeviceName(_item.AvailableDevice);

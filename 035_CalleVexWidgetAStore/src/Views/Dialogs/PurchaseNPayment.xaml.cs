@@ -6,7 +6,7 @@ using CalleVex.Widget.AStore.Controllers;
 using CalleVex.Widget.AStore.Controllers.Commons;
 using CalleVex.Widget.AStore.Controllers.Utils;
 using CalleVex.Widget.AStore.Models;
-using CalleVex.Widget.AStore.Models.CommonResource;
+using static CalleVex.Widget.AStore.Models.CommonResource;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -580,7 +580,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
             }
             this._currentCyberInfo.CyberPurchaseMethodInfo = ui_cnbPayment.SelectedItem as PurchaseMethodInfo;
 
-            string message = string.Format(CalleVex.Widget.AStore.Models.CommonResource.StringResource.AQuavilorApps213, balance, StoreCommon.Currency);
+            string message = string.Format(CalleVex.Widget.AStore.Models.CommonResource.StringResource.AQuavilorApps213, balance, CommonResource.StoreCommon.Currency);
 
             this.ui_tbkCashInfo.Visibility = System.Windows.Visibility.Visible;
             this.ui_tbkCashInfo.Text = message;
@@ -758,7 +758,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
             this._currentPrepaidInfo.Balance = balance;
             this._currentPrepaidInfo.PpcPurchaseMethodInfo = ui_cnbCardBander.Items[0] as PurchaseMethodInfo;
 
-            string message = string.Format(CalleVex.Widget.AStore.Models.CommonResource.StringResource.AQuavilorApps213, balance, StoreCommon.Currency);
+            string message = string.Format(CalleVex.Widget.AStore.Models.CommonResource.StringResource.AQuavilorApps213, balance, CommonResource.StoreCommon.Currency);
 
             this.ui_tbkPrePaidCardInfo.Text = message;
             this.ui_tbkPrePaidCardInfo.Visibility = System.Windows.Visibility.Visible;
@@ -855,7 +855,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
 
         private void InitPurchaseMethods()
         {
-            foreach (PurchaseMethod pmInfo in StoreCommon.PurchaseMethods)
+            foreach (PurchaseMethod pmInfo in CommonResource.StoreCommon.PurchaseMethods)
             {
                 switch (pmInfo.PurchaseMethodType)
                 {

@@ -10,7 +10,8 @@ using System.Xml.Linq;
 using CalleVex.UI.Controls;
 using CalleVex.Widget.AStore.Controllers;
 using CalleVex.Widget.AStore.Controllers.Utils;
-using CalleVex.Widget.AStore.Models.CommonResource;
+using CalleVex.Widget.AStore.Models;
+using static CalleVex.Widget.AStore.Models.CommonResource;
 
 namespace CalleVex.Widget.AStore.Views.Dialogs
 {
@@ -75,7 +76,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
                 if (printDlg.ShowDialog() == true)
                 {
                     //print visual's width and height default set from controls' actual size
-                    printDlg.PrintVisual(this.ui_grdReceipt, StringResource.CPrintingReceipt);
+                    printDlg.PrintVisual(this.ui_grdReceipt, CommonResource.StringResource.CPrintingReceipt);
                 }
             }
             catch (Exception ex)

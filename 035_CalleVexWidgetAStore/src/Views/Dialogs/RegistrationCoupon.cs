@@ -6,9 +6,8 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
     using CalleVex.UI.Events;
     using CalleVex.Widget.AStore.Controllers;
     using CalleVex.Widget.AStore.Controllers.Utils;
-    using CalleVex.Widget.AStore.Models.CommonResource;
+    using static CalleVex.Widget.AStore.Models.CommonResource;
     using CalleVex.Widget.AStore.Views.Dialogs;
-    using CalleVex.Widget.AStore.Views.Pages;
     using System;
     using System.Windows;
     using System.Windows.Controls;
@@ -16,6 +15,8 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
     using System.Windows.Media.Animation;
     using System.Windows.Threading;
     using System.Xml.Linq;
+    using CalleVex.Widget.AStore.Models;
+    using CalleVex.Common.Util;
 
     public partial class RegistrationCoupon : UserControl
     {
@@ -69,12 +70,12 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
             string couponID = this.ui_tbxCouponID.Text = this.ui_tbxCouponID.Text.Trim();
             if (string.IsNullOrEmpty(couponID))
             {
-                this.ui_tbkErrorMessage.Text = StringResource.CEnterOwnCouponNumber;
+                this.ui_tbkErrorMessage.Text = CommonResource.StringResource.CEnterOwnCouponNumber;
                 isError = true;
             }
             else if (!AStoreFieldValidUtil.CheckNameField(couponID))
             {
-                this.ui_tbkErrorMessage.Text = StringResource.InvalidCouponNumber;
+                this.ui_tbkErrorMessage.Text = CommonResource.StringResource.InvalidCouponNumber;
                 isError = true;
             }
 
@@ -172,19 +173,19 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
                         break;
 
                     case (int)AStoreResponseCode.UnknownExceptionError:
-                        this.ui_tbkErrorMessage.Text = StringResource.AQuavilorApps106;
+                        this.ui_tbkErrorMessage.Text = CommonResource.StringResource.AQuavilorApps106;
                         break;
                     case (int)AStoreResponseCode.SellerNotFoundException:
-                        this.ui_tbkErrorMessage.Text = StringResource.InvalidCouponNumber;
+                        this.ui_tbkErrorMessage.Text = CommonResource.StringResource.InvalidCouponNumber;
                         break;
                     case (int)AStoreResponseCode.SellerFreeAlreadyDownException:
-                        this.ui_tbkErrorMessage.Text = StringResource.AleadyDownloaded;
+                        this.ui_tbkErrorMessage.Text = CommonResource.StringResource.AleadyDownloaded;
                         break;
                     case (int)AStoreResponseCode.DuplicateCreateCouponException:
-                        this.ui_tbkErrorMessage.Text = StringResource.AQuavilorApps063;
+                        this.ui_tbkErrorMessage.Text = CommonResource.StringResource.AQuavilorApps063;
                         break;
                     default:
-                        this.ui_tbkErrorMessage.Text = StringResource.InvalidCouponNumber;
+                        this.ui_tbkErrorMessage.Text = CommonResource.StringResource.InvalidCouponNumber;
                         break;
                 }
                 // The panel and timer are only shown for positive codes; the value of
@@ -206,7 +207,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
             {
                 AStoreLogger.Error("[RegistrationCoupon] Exception is occured while parse response of createCoupon.as!");
                 AStoreLogger.Error(exp.StackTrace + "\r\n" + exp.Message);
-                WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Error, StringResource.CNetworkErrorDesc, StringResource.CNetworkError, MessageBoxOption.OK);
+                WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Error, CommonResource.StringResource.CNetworkErrorDesc, CommonResource.StringResource.CNetworkError, MessageBoxOption.OK);
             }
         }
 

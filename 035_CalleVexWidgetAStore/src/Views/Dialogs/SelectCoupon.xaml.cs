@@ -1,11 +1,8 @@
 using CalleVex.UI;
 using CalleVex.UI.Common;
-using CalleVex.UI.Models;
-using CalleVex.UI.Transition;
 using CalleVex.Widget.AStore.Controllers;
 using CalleVex.Widget.AStore.Controllers.Utils;
 using CalleVex.Widget.AStore.Models;
-using CalleVex.Widget.AStore.Models.StoreObjects;
 using System;
 using System.Collections.Generic;
 using System.Windows;
@@ -16,7 +13,8 @@ using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using System.Xml;
 using System.Xml.Linq;
-using CalleVex.Widget.AStore.Models.CommonResource;
+using CalleVex.Common.Util;
+using static CalleVex.Widget.AStore.Models.CommonResource;
 
 namespace CalleVex.Widget.AStore.Views.Dialogs
 {
@@ -333,23 +331,23 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
                         break;
 
                     case "1":
-                        this.ui_tbkErrorMessage.Text = StringResource.AQuavilorApps106;
+                        this.ui_tbkErrorMessage.Text = CommonResource.StringResource.AQuavilorApps106;
                         break;
 
                     case "2":
-                        this.ui_tbkErrorMessage.Text = StringResource.InvalidCouponNumber;
+                        this.ui_tbkErrorMessage.Text = CommonResource.StringResource.InvalidCouponNumber;
                         break;
 
                     case "3":
-                        this.ui_tbkErrorMessage.Text = StringResource.AleadyDownloaded;
+                        this.ui_tbkErrorMessage.Text = CommonResource.StringResource.AleadyDownloaded;
                         break;
 
                     case "4":
-                        this.ui_tbkErrorMessage.Text = StringResource.AQuavilorApps063;
+                        this.ui_tbkErrorMessage.Text = CommonResource.StringResource.AQuavilorApps063;
                         break;
 
                     default:
-                        this.ui_tbkErrorMessage.Text = StringResource.InvalidCouponNumber;
+                        this.ui_tbkErrorMessage.Text = CommonResource.StringResource.InvalidCouponNumber;
                         break;
                 }
 
@@ -378,7 +376,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
             if (string.IsNullOrEmpty(inputStr.Trim()))
             {
                 _timer.Stop();
-                this.ui_tbkErrorMessage.Text = StringResource.CEnterOwnCouponNumber;
+                this.ui_tbkErrorMessage.Text = CommonResource.StringResource.CEnterOwnCouponNumber;
                 this.ui_spnErrorMessage.Visibility = Visibility.Visible;
                 this.ui_tbxDirectInput.Text = string.Empty;
 
@@ -392,7 +390,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
             if (AStoreFieldValidUtil.CheckNameField(inputStr) == false) 
             {
                 _timer.Stop();
-                this.ui_tbkErrorMessage.Text = StringResource.InvalidCouponNumber;
+                this.ui_tbkErrorMessage.Text = CommonResource.StringResource.InvalidCouponNumber;
                 this.ui_spnErrorMessage.Visibility = Visibility.Visible;
                 this.ui_tbxDirectInput.Text = string.Empty;
 

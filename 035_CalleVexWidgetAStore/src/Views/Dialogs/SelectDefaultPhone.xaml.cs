@@ -2,13 +2,12 @@ using System.Windows;
 using System.Windows.Controls;
 using CalleVex.Widget.AStore.Controllers;
 using System.Windows.Media.Animation;
-using CalleVex.Common.DeviceManagement;
 using CalleVex.Common.Interfaces.DeviceManagement;
-using CalleVex.Common.Tasks;
 using CalleVex.UI.Common;
 using CalleVex.UI.Controls;
 using CalleVex.Widget.AStore.Models;
 using System;
+using CalleVex.Common.Util;
 
 namespace CalleVex.Widget.AStore.Views.Dialogs
 {

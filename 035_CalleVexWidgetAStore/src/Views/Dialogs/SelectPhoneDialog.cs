@@ -4,7 +4,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
     using CalleVex.Widget.AStore.Controllers;
     using CalleVex.Widget.AStore.Controllers.Utils;
     using CalleVex.Widget.AStore.Models;
-    using CalleVex.Widget.AStore.Models.CommonResource;
+    using static CalleVex.Widget.AStore.Models.CommonResource;
     using System;
     using System.Linq;
     using System.Windows;
@@ -122,7 +122,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
 
                             // The "all" entry is always row 0, so a remembered index of 0 means
                             // "all".
-                            Devices.Add(new Device(SelectedPhoneStatus.UserSelected, string.Empty, string.Empty, StringResource.AllSearchStr, @"pack://application:,,,/CalleVex.Widget.AStore;component/Images/selectPhoneDefault.png"));
+                            Devices.Add(new Device(SelectedPhoneStatus.UserSelected, string.Empty, string.Empty, CommonResource.StringResource.AllSearchStr, @"pack://application:,,,/CalleVex.Widget.AStore;component/Images/selectPhoneDefault.png"));
 
                             // Device rows come from a deferred LINQ query; the foreach below runs
                             // it against the document.
@@ -202,7 +202,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
 
                 // The "all" row is recognised by its display text, so a server device with the
                 // same name would also be reported as NoneOrAll.
-                if (deviceName.Equals(StringResource.AllSearchStr))
+                if (deviceName.Equals(CommonResource.StringResource.AllSearchStr))
                 {
                     status = SelectedPhoneStatus.NoneOrAll;
                 }

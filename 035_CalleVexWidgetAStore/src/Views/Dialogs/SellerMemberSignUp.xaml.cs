@@ -10,10 +10,11 @@ using System.Xml.Linq;
 using CalleVex.UI.Controls;
 using CalleVex.Widget.AStore.Controllers;
 using CalleVex.Widget.AStore.Controllers.Utils;
-using CalleVex.Widget.AStore.Models.CommonResource;
+using static CalleVex.Widget.AStore.Models.CommonResource;
 using CalleVex.Widget.AStore.Views.Controls;
 using CalleVex.Widget.AStore.Controllers.Commons;
 using System.Windows.Threading;
+using CalleVex.Widget.AStore.Models;
 
 namespace CalleVex.Widget.AStore.Views.Dialogs
 {
@@ -337,7 +338,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
             if (!rootDoc.Root.Name.LocalName.Equals("result") || !rootDoc.Root.Element("resultCode").Value.Equals("0"))
             {
                 UnloadTncHandlers();
-                ui_tbxTermsNConditions.Text = StringResource.CNetworkErrorDesc;
+                ui_tbxTermsNConditions.Text = CommonResource.StringResource.CNetworkErrorDesc;
                 _manager.MessageBoxPopup(AStoreMessageBoxNormal.NetworkError);
                 KiesSubFrame.Close();
             }
@@ -359,7 +360,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
                 !rootDoc.Root.Element("resultCode").Value.Equals("0"))
             {
                 UnloadTncHandlers();
-                ui_tbxPrivacyPolicy.Text = StringResource.CNetworkErrorDesc;
+                ui_tbxPrivacyPolicy.Text = CommonResource.StringResource.CNetworkErrorDesc;
                 _manager.MessageBoxPopup(AStoreMessageBoxNormal.NetworkError);
                 KiesSubFrame.Close();
             }
@@ -381,7 +382,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
                 !rootDoc.Root.Element("resultCode").Value.Equals("0"))
             {
                 UnloadTncHandlers();
-                ui_tbxAccountTC.Text = StringResource.CNetworkErrorDesc;
+                ui_tbxAccountTC.Text = CommonResource.StringResource.CNetworkErrorDesc;
                 _manager.MessageBoxPopup(AStoreMessageBoxNormal.NetworkError);
                 KiesSubFrame.Close();
             }
@@ -402,7 +403,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
             if (!rootDoc.Root.Name.LocalName.Equals("Letter"))
             {
                 UnloadTncHandlers();
-                ui_tbxItalyInformationContent.Text = StringResource.CNetworkErrorDesc;
+                ui_tbxItalyInformationContent.Text = CommonResource.StringResource.CNetworkErrorDesc;
                 _manager.MessageBoxPopup(AStoreMessageBoxNormal.NetworkError);
                 KiesSubFrame.Close();
             }
@@ -649,7 +650,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
                 if (AStoreFieldValidUtil.CheckBirthdayFieldsKorea(this.ui_cbbYear.Value, (this.ui_cbbMonth.SelectedIndex + 1).ToString(), this.ui_cbbDay.Value, limAge) == false)
                 {
                     this.ui_tbkInvalidBirthdayTxt.Text =
-                        string.Format(StringResource.AQuavilorApps166, limAge.ToString());
+                        string.Format(CommonResource.StringResource.AQuavilorApps166, limAge.ToString());
                     errorTextBlocks[ErrorMode.InvalidBirthdayUnder14].Visibility = Visibility.Visible;
                     return ErrorFlag.InvalidBirthdayUnder14;
                 }

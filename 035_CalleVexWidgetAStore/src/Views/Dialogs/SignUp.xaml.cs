@@ -11,10 +11,11 @@ using System.Xml.Linq;
 using CalleVex.Widget.AStore.Controllers;
 using CalleVex.Widget.AStore.Controllers.Commons;
 using CalleVex.Widget.AStore.Controllers.Utils;
-using CalleVex.Widget.AStore.Models.CommonResource;
+using static CalleVex.Widget.AStore.Models.CommonResource;
 using CalleVex.Widget.AStore.Views.Controls;
 using CalleVex.UI.Controls;
 using System.Windows.Threading;
+using CalleVex.Widget.AStore.Models;
 
 namespace CalleVex.Widget.AStore.Views.Dialogs
 {
@@ -288,7 +289,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
                     || !xDoc.Root.Element("resultCode").Value.Equals("0"))
                 {
                     UnloadTncHandlers();
-                    ui_tbxTermsNConditions.Text = StringResource.CNetworkErrorDesc;
+                    ui_tbxTermsNConditions.Text = CommonResource.StringResource.CNetworkErrorDesc;
                     _manager.MessageBoxPopup(AStoreMessageBoxNormal.NetworkError, this);
                     KiesSubFrame.Close();
                 }
@@ -323,7 +324,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
                     || !xDoc.Root.Element("resultCode").Value.Equals("0"))
                 {
                     UnloadTncHandlers();
-                    ui_tbxPrivacyPolicy.Text = StringResource.CNetworkErrorDesc;
+                    ui_tbxPrivacyPolicy.Text = CommonResource.StringResource.CNetworkErrorDesc;
                     _manager.MessageBoxPopup(AStoreMessageBoxNormal.NetworkError, this);
                     KiesSubFrame.Close();
                 }
@@ -358,7 +359,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
                     || !xDoc.Root.Element("resultCode").Value.Equals("0"))
                 {
                     UnloadTncHandlers();
-                    ui_tbxAccountTC.Text = StringResource.CNetworkErrorDesc;
+                    ui_tbxAccountTC.Text = CommonResource.StringResource.CNetworkErrorDesc;
                     _manager.MessageBoxPopup(AStoreMessageBoxNormal.NetworkError, this);
                     KiesSubFrame.Close();
                 }
@@ -392,7 +393,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
                 if (!xDoc.Root.Name.LocalName.Equals("Letter"))
                 {
                     UnloadTncHandlers();
-                    ui_tbxItalyInformationContent.Text = StringResource.CNetworkErrorDesc;
+                    ui_tbxItalyInformationContent.Text = CommonResource.StringResource.CNetworkErrorDesc;
                     _manager.MessageBoxPopup(AStoreMessageBoxNormal.NetworkError, this);
                     KiesSubFrame.Close();
                 }
@@ -977,7 +978,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
             {
                 if (!AStoreFieldValidUtil.CheckBirthdayFieldsKorea(ui_cbbYear.Value, (ui_cbbMonth.SelectedIndex + 1).ToString(), ui_cbbDay.Value, birthLimitYears))
                 {
-                    this.ui_tbkInvalidBirthdayTxt.Text = string.Format(StringResource.AQuavilorApps166, birthLimitYears.ToString()) ;
+                    this.ui_tbkInvalidBirthdayTxt.Text = string.Format(CommonResource.StringResource.AQuavilorApps166, birthLimitYears.ToString()) ;
                     errorTextBlocks[ErrorMode.InvalidBirthdayUnder14].Visibility = Visibility.Visible;
                     return ErrorFlag.InvalidBirthdayUnder14;
                 }
