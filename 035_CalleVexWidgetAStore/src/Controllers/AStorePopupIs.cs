@@ -8,6 +8,8 @@ namespace CalleVex.Widget.AStore.Controllers
         DeviceSelection,
         ProcessAlive,
         InstallWM,
-        WebDownloadWM
+        WebDownloadWM,
+        // A popup of no known kind.
+        Unknown = WebDownloadWM + 1
     }
 }

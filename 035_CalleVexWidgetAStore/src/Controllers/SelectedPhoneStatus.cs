@@ -7,6 +7,9 @@ namespace CalleVex.Widget.AStore.Controllers
     {
         NoneOrAll,
         UserSelected,
-        DeviceConnected
+        DeviceConnected,
+        // Names that the store core uses: no status yet, and the selected phone gone.
+        NA = NoneOrAll,
+        Disconnected = DeviceConnected + 1
     }
 }

@@ -11,5 +11,7 @@ namespace CalleVex.Widget.AStore.Controllers
         Installed, NotInstalled, Ready,
 
         Download, Sideloading, Install, Error, Cancel,
+        // A state that the local data cannot tell.
+        Unknown = Cancel + 1
     }
 }

@@ -12,6 +12,12 @@ namespace CalleVex.UI.Common
         Cancel,
         Failed,
         Transferring,
-        NotenoughDisk
+        NotenoughDisk,
+        // Names that the AStore widget (035) uses.
+        COMPLETE = Complete,
+        CANCEL = Cancel,
+        DOWNLOADING = Transferring,
+        DEVICE_ERROR = Failed,
+        IDLE = NotenoughDisk + 1
     }
 }

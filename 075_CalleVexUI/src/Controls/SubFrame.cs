@@ -345,7 +345,10 @@ Opacity = 4,
 // Names that the widgets use.
 Reduce,
 // Names that the memo widget uses.
-Capture = 5
+Capture = 5,
+// Names that the AStore widget (035) uses.
+Help = Capture + 1,
+RightBtn = Capture + 2
 }
 
 public virtual bool EnableSubFrameButton(SubFrameButtonEnum buttonType, bool enable)

@@ -41,6 +41,9 @@ namespace CalleVex.UI.Dialogs
         // Name that the Korean store UI (018) uses for its one-button box.
         OnlyOK = OK,
         // Name that the online shop (094) uses.
-        YES_NO = YESNO
+        YES_NO = YESNO,
+        // Names that the AStore widget (035) uses.
+        OkCancel = OKCANCEL,
+        CancelOkCancel = OKCANCEL
     }
 }

@@ -90,7 +90,9 @@ namespace CalleVex.UI.Dialogs
             Image2 = QUESTION,
             Image8 = NORMAL,
             // Name that the AStore UI (067) uses for its OK/cancel question.
-            OkCancel = CONFIRM
+            OkCancel = CONFIRM,
+            // Name that the AStore widget (035) uses.
+            ErrorOkCancel = ERROR
         };
         #endregion
 

@@ -183,6 +183,9 @@ namespace CalleVex.UI.Events
         Base = Manager,
         CTM = ContentTransferMonitoring,
         MyComputer = MYCOMPUTER,
-        Map = Widget_OnlineShop
+        Map = Widget_OnlineShop,
+        // Names that the AStore widget (035) uses.
+        KiesMain = MainStage,
+        AStoreManager_MarketingWeb = Widget_AStore
     }
 }

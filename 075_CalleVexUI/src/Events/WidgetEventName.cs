@@ -345,6 +345,8 @@ namespace CalleVex.UI.Events
         ChangeState = PopupMyComputer,
         TransferScenario = DeviceFileTransfer,
         // The online shop's request to show the package buy page.
-        WidgetDownloadPackagePage = Play + 1
+        WidgetDownloadPackagePage = Play + 1,
+        // Name that the AStore widget (035) uses to have the main stage start the update.
+        KiesUpdate = MaintstageCloseAndUpdateStart
     }
 }

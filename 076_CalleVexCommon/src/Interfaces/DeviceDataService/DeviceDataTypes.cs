@@ -49,7 +49,13 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         KID_MEMORY,
         MASS_MEMORY_STORAGE,
         PHONE_STORAGE,
-        SECOND_MASS_MEMORY_STORAGE
+        SECOND_MASS_MEMORY_STORAGE,
+        // Names that the AStore widget (035) uses.
+        INTERNAL = Internal,
+        EXTERNAL = External,
+        OSP = Osp,
+        InternalStorage = Internal,
+        PhoneData = Internal
     }
 
     public enum ServiceResponseType

@@ -116,7 +116,10 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         AppInstallPartition = 1,
         // Names that the device data service uses.
         ExternalInternal_Memory = 2,
-        LastZero_Storage = 3
+        LastZero_Storage = 3,
+        // Names that the AStore widget (035) uses.
+        LOGICAL = LastZero_Storage + 1,
+        PHYSICAL = LastZero_Storage + 2
     }
 
     public enum FileType
@@ -126,6 +129,11 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         JavaApplication,
         AgentApplication,
         ThemeApplication,
+        // Names that the AStore widget (035) uses.
+        Native_APP = NativeApplication,
+        Native_WIDGET = NativeWidget,
+        Java_APP = JavaApplication,
+        AgentApp = AgentApplication
     }
 
     /// <summary>
@@ -143,7 +151,19 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         InstallingOtherApp = 7,                                 // 다른 어플 설치 중
         UnusableAppPackage = 8,                                // 패키지 파일 오류
         LicenseFileError = 9,                                // 라이선스 파일 오류
-        InstallTimeout = 10                                 // 설치 시간 초과
+        InstallTimeout = 10, // 설치 시간 초과
+        // Names that the AStore widget (035) uses.
+        SUCCESS = Success,
+        FAILURE = Fail,
+        PHONECALL = RecvPhoneCall,
+        LACK_OF_MEMORY = LackMemory,
+        EXCEED_MAXIMUM_APP_NUM = ExceedMaxAppCount,
+        INSTALLATION_ON_PROGRESS = InstallingOtherApp,
+        UNUSABLE_PACKAGE = UnusableAppPackage,
+        MISSING_LICENCE_FILE = LicenseFileError,
+        INVALID_SIGNATURE = InstallTimeout + 1,
+        COM_EXCEPTION = InstallTimeout + 2,
+        UNKNOWN = InstallTimeout + 3
     }
 
     public delegate void InstallCompleted(IAStoreEx astore, InstallResult result);

@@ -24,7 +24,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Connectivity,
         COMBO,
         // Names the easy start widget uses.
-        Symphony
+        Symphony,
+        // Name that the AStore widget (035) uses for the PC link's remote UI connection.
+        PC_Remote_UI = PCLink
     }
 
     public enum ConnectionMode
@@ -332,7 +334,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         MultiVolume = DualMemory,
         // Names that the online shop (094) uses.
         INTERNAL = Internal,
-        EXTERNAL = External
+        EXTERNAL = External,
+        // The modem connection's volume, which the AStore widget (035) tells apart.
+        MODEM = SD_MEMORY + 1
     }
 
     // 현재 기기로 불가능한 Error Code는 이곳에 기입한다.
@@ -437,7 +441,10 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         DiscoveryStart, DeviceStateChanged,
         // Names the device browser uses.
         DeviceFailed,
-        DeviceConnected = Connected, DeviceDisconnected = Disconnected, DeviceRemoved = DEVICE_REMOVED
+        DeviceConnected = Connected, DeviceDisconnected = Disconnected, DeviceRemoved = DEVICE_REMOVED,
+        // Names that the AStore widget (035) uses.
+        CONNECTED = Connected,
+        DISCONNECTED = Disconnected
     }
 
     /// <summary>
