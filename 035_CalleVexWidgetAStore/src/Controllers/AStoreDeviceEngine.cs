@@ -2167,7 +2167,7 @@ namespace CalleVex.Widget.AStore.Controllers
                             // Installation target - SD card
                             try
                             {
-                                this._badaDeviceForModem.GetMemorySizeEx(this._badaConnForMTPExternal, TargetVolume.EXTERNAL, ref totalSize, ref availableSize, PartitionType.LOGICAL);
+                                this._badaDeviceForModem.GetMemorySizeEx(this._badaConnForMTPExternal, TargetVolume.EXTERNAL, out totalSize, out availableSize, PartitionType.LOGICAL);
                             }
                             catch (Exception ex)
                             {
@@ -2189,7 +2189,7 @@ namespace CalleVex.Widget.AStore.Controllers
                         // Installation target - Internal memory
                         try
                         {
-                            this._badaDeviceForModem.GetMemorySizeEx(this._badaConnForMTPInternal, TargetVolume.INTERNAL, ref totalSize, ref availableSize, PartitionType.LOGICAL);
+                            this._badaDeviceForModem.GetMemorySizeEx(this._badaConnForMTPInternal, TargetVolume.INTERNAL, out totalSize, out availableSize, PartitionType.LOGICAL);
                         }
                         catch (Exception ex)
                         {
@@ -2208,7 +2208,7 @@ namespace CalleVex.Widget.AStore.Controllers
                         {
                             // The physical partition of internal memory is checked for the
                             // transfer, and the logical partition for the install.
-                            this._badaDeviceForModem.GetMemorySizeEx(this._badaConnForMTPInternal, TargetVolume.INTERNAL, ref totalSize, ref availableSize, PartitionType.PHYSICAL);
+                            this._badaDeviceForModem.GetMemorySizeEx(this._badaConnForMTPInternal, TargetVolume.INTERNAL, out totalSize, out availableSize, PartitionType.PHYSICAL);
                         }
                         catch (Exception ex)
                         {
@@ -2235,7 +2235,7 @@ namespace CalleVex.Widget.AStore.Controllers
                             // Installation target - SD card
                             try
                             {
-                                this._badaDeviceForModem.GetMemorySizeEx(this._badaConnForMTPExternal, TargetVolume.EXTERNAL, ref totalSize, ref availableSize, PartitionType.LOGICAL);
+                                this._badaDeviceForModem.GetMemorySizeEx(this._badaConnForMTPExternal, TargetVolume.EXTERNAL, out totalSize, out availableSize, PartitionType.LOGICAL);
                             }
                             catch (Exception ex)
                             {
@@ -2257,8 +2257,8 @@ namespace CalleVex.Widget.AStore.Controllers
                         long physicalAvailableSize = 0;
                         try
                         {
-                            this._badaDeviceForModem.GetMemorySizeEx(this._badaConnForMTPInternal, TargetVolume.INTERNAL, ref totalSize, ref availableSize, PartitionType.LOGICAL);
-                            this._badaDeviceForModem.GetMemorySizeEx(this._badaConnForMTPInternal, TargetVolume.INTERNAL, ref physicalTotalSize, ref physicalAvailableSize, PartitionType.PHYSICAL);
+                            this._badaDeviceForModem.GetMemorySizeEx(this._badaConnForMTPInternal, TargetVolume.INTERNAL, out totalSize, out availableSize, PartitionType.LOGICAL);
+                            this._badaDeviceForModem.GetMemorySizeEx(this._badaConnForMTPInternal, TargetVolume.INTERNAL, out physicalTotalSize, out physicalAvailableSize, PartitionType.PHYSICAL);
                         }
                         catch (Exception ex)
                         {
@@ -2290,7 +2290,7 @@ namespace CalleVex.Widget.AStore.Controllers
                         {
                             // This reuses totalSize, so the transfer check always uses the
                             // physical partition, whichever target was chosen above.
-                            this._badaDeviceForModem.GetMemorySizeEx(this._badaConnForMTPInternal, TargetVolume.INTERNAL, ref totalSize, ref availableSize, PartitionType.PHYSICAL);
+                            this._badaDeviceForModem.GetMemorySizeEx(this._badaConnForMTPInternal, TargetVolume.INTERNAL, out totalSize, out availableSize, PartitionType.PHYSICAL);
                         }
                         catch (Exception ex)
                         {
@@ -2329,7 +2329,7 @@ namespace CalleVex.Widget.AStore.Controllers
             try
             {
                 // Check Internal memory
-                this._badaDeviceForModem.GetMemorySizeEx(this._badaConnForMTPInternal, TargetVolume.INTERNAL, ref totalSize, ref availableSize, PartitionType.LOGICAL);
+                this._badaDeviceForModem.GetMemorySizeEx(this._badaConnForMTPInternal, TargetVolume.INTERNAL, out totalSize, out availableSize, PartitionType.LOGICAL);
             }
             catch (Exception ex)
             {

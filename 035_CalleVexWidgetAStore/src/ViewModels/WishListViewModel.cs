@@ -252,7 +252,7 @@ namespace CalleVex.Widget.AStore.ViewModels
                 // can happen for rows scrolled out of view under virtualization.
                 System.Windows.Controls.ListViewItem parent =
                     listView.ItemContainerGenerator.ContainerFromItem(item) as System.Windows.Controls.ListViewItem;
-                System.Windows.Controls.CheckBox checkBox = UI.Common.VisualTreeSearch.GetDescendantByType(parent, typeof(System.Windows.Controls.CheckBox)) as System.Windows.Controls.CheckBox;
+                System.Windows.Controls.CheckBox checkBox = Common.Util.VisualTreeSearch.GetDescendantByType(parent, typeof(System.Windows.Controls.CheckBox)) as System.Windows.Controls.CheckBox;
                 // If any row lacks a CheckBox, the whole deletion is cancelled, including rows
                 // already marked.
                 if (checkBox == null) { this.IsLoading = false; return; }

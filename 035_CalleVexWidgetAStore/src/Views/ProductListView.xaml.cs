@@ -8,6 +8,7 @@ using CalleVex.Widget.AStore.Views.Controls;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using CalleVex.UI.Controls;
+using static CalleVex.Widget.AStore.Controllers.Commons.AXMLSTRING;
 
 
 

@@ -13,7 +13,7 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
         {
             // Copying the event field into a local first means the null check and the call use the
             // same delegate, even if a subscriber is removed between the two.
-            EventHandler<StringResourceArgs> handler = fk;
+            EventHandler<StringResourceArgs> handler = GetStringResourceCompleted;
             if (handler != null)
             {
                 StringResourceArgs args = new StringResourceArgs() { RequestID = requestID, };
@@ -41,7 +41,7 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
         // StoreCommon 파싱
         public void GetStoreCommonModel(int requestID, XDocument xDoc)
         {
-            EventHandler<StoreCommonArgs> handler = fl;
+            EventHandler<StoreCommonArgs> handler = GetStoreCommonCompleted;
             if (handler != null)
             {
                 StoreCommonArgs args = new StoreCommonArgs() { RequestID = requestID, };
@@ -69,17 +69,17 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
                     }
                 }
 
-                // Unlike the other methods, this one raises the event through the field fl, not
+                // Unlike the other methods, this one raises the event through the event GetStoreCommonCompleted, not
                 // the local copy. If the last subscriber is removed after the null check, this
                 // call can see null.
-                fl(this, args);
+                GetStoreCommonCompleted(this, args);
             }
         }
 
         // Product 리스트 단순응답 케이스 파싱
         public void GetSimpleResultModel(XDocument xDoc)
         {
-            EventHandler<DataRequestResultArgs> handler = gm;
+            EventHandler<DataRequestResultArgs> handler = GetSimpleRequestResultComplete;
             if (handler != null)
             {
                 // result code만으로 성공/실패 판단이 가능한 케이스임
@@ -98,10 +98,10 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
         // SingleStringValue 단순응답 케이스 파싱
         public void GetSingleStringValueModel(XDocument xDoc)
         {
-            EventHandler<SingleStringValueArgs> handler = gl;
+            EventHandler<SingleStringValueArgs> handler = GetSingleStringValueCompleted;
             if (handler != null)
             {
-                // No RequestID is set here, so subscribers to gl cannot match this reply to a
+                // No RequestID is set here, so subscribers to GetSingleStringValueCompleted cannot match this reply to a
                 // request by its ID.
                 SingleStringValueArgs args = new SingleStringValueArgs();
                 var resultCodeModel = ParsingResultCode(xDoc);
@@ -131,7 +131,7 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
             // The wish list, the wish list panel and the product list methods below all share
             // ParsingProductList. They differ only in which event raises the result, so listeners
             // on one are never told about another.
-            EventHandler<ProductListArgs> handler = fn;
+            EventHandler<ProductListArgs> handler = GetWishListCompleted;
             if (handler != null)
             {
                 ProductListArgs args = new ProductListArgs() { RequestID = requestID, };
@@ -158,7 +158,7 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
         }
         public void GetWishListPanelModel(int requestID, XDocument xDoc)
         {
-            EventHandler<ProductListArgs> handler = fo;
+            EventHandler<ProductListArgs> handler = GetWishListPanelCompleted;
             if (handler != null)
             {
                 ProductListArgs args = new ProductListArgs() { RequestID = requestID, };
@@ -187,7 +187,7 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
         // BannerList 파싱
         public void GetBannerListModel(int requestID, XDocument xDoc)
         {
-            EventHandler<BannerListArgs> handler = fq;
+            EventHandler<BannerListArgs> handler = GetBannerListCompleted;
             if (handler != null)
             {
                 BannerListArgs args = new BannerListArgs() { RequestID = requestID, };
@@ -215,7 +215,7 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
         // MainNewProduct 파싱
         public void GetMainNewProductModel(int requestID, XDocument xDoc)
         {
-            EventHandler<ProductListArgs> handler = fr;
+            EventHandler<ProductListArgs> handler = GetMainNewProductListCompleted;
             if (handler != null)
             {
                 ProductListArgs args = new ProductListArgs() { RequestID = requestID, };
@@ -243,7 +243,7 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
         // MainHotProductList 파싱
         public void GetMainHotProductListModel(int requestID, XDocument xDoc)
         {
-            EventHandler<ProductListArgs> handler = fs;
+            EventHandler<ProductListArgs> handler = GetMainHotProductListCompleted;
             if (handler != null)
             {
                 ProductListArgs args = new ProductListArgs() { RequestID = requestID, };
@@ -271,7 +271,7 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
         // Hot See All List 파싱
         public void GetHotSeeAllListModel(int requestID, XDocument xDoc)
         {
-            EventHandler<ProductListArgs> handler = fy;
+            EventHandler<ProductListArgs> handler = GetHotSeeAllListCompleted;
             if (handler != null)
             {
                 ProductListArgs args = new ProductListArgs() { RequestID = requestID, };
@@ -300,7 +300,7 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
         // New See All List 파싱
         public void GetNewSeeAllListModel(int requestID, XDocument xDoc)
         {
-            EventHandler<ProductListArgs> handler = fx;
+            EventHandler<ProductListArgs> handler = GetNewSeeAllListCompleted;
             if (handler != null)
             {
                 ProductListArgs args = new ProductListArgs() { RequestID = requestID, };
@@ -328,7 +328,7 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
         // 상품 top5 리스트 파싱
         public void GetProductTop5ListModel(int requestID, XDocument xDoc)
         {
-            EventHandler<ProductListArgs> handler = fv;
+            EventHandler<ProductListArgs> handler = GetProductTop5ListCompleted;
             if (handler != null)
             {
                 // The top-5 lists and the full lists parse the same way. Any limit on the number
@@ -359,7 +359,7 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
         // 전체상품 리스트 파싱
         public void GetProductListModel(int requestID, XDocument xDoc)
         {
-            EventHandler<ProductListArgs> handler = ft;
+            EventHandler<ProductListArgs> handler = GetProductListCompleted;
             if (handler != null)
             {
                 ProductListArgs args = new ProductListArgs() { RequestID = requestID };
@@ -388,7 +388,7 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
         // 애플리케이션/위젯/Java 애플리케이션 top5 리스트 파싱
         public void GetSubProductTop5ListModel(int requestID, XDocument xDoc)
         {
-            EventHandler<ProductListArgs> handler = fw;
+            EventHandler<ProductListArgs> handler = GetSubProductTop5ListCompleted;
             if (handler != null)
             {
                 ProductListArgs args = new ProductListArgs() { RequestID = requestID };
@@ -417,7 +417,7 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
         // 애플리케이션/위젯/Java 애플리케이션 전체보기 상품 리스트 파싱
         public void GetSubProductListModel(int requestID, XDocument xDoc)
         {
-            EventHandler<ProductListArgs> handler = fu;
+            EventHandler<ProductListArgs> handler = GetSubProductListCompleted;
             if (handler != null)
             {
                 ProductListArgs args = new ProductListArgs() { RequestID = requestID };
@@ -446,7 +446,7 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
         // 검색 상품 리스트 파싱
         public void GetSearchResultListModel(int requestID, XDocument xDoc)
         {
-            EventHandler<ProductListArgs> handler = gb;
+            EventHandler<ProductListArgs> handler = GetSearchResultListCompleted;
             if (handler != null)
             {
                 ProductListArgs args = new ProductListArgs() { RequestID = requestID };
@@ -474,7 +474,7 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
         // 검색 상품 카테고리 리스트 파싱
         public void GetSearchResultCategoryListModel(int requestID, XDocument xDoc)
         {
-            EventHandler<CategoryListArgs> handler = gc;
+            EventHandler<CategoryListArgs> handler = GetSearchResultCategoryListCompleted;
             if (handler != null)
             {
                 CategoryListArgs args = new CategoryListArgs() { RequestID = requestID };
@@ -502,7 +502,7 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
         // 구매 상품 리스트 파싱
         public void GetPurchaseProductListModel(int requestID, XDocument xDoc)
         {
-            EventHandler<PurchaseProductListArgs> handler = gd;
+            EventHandler<PurchaseProductListArgs> handler = GetPurchaseProductListCompleted;
             if (handler != null)
             {
                 PurchaseProductListArgs args = new PurchaseProductListArgs() { RequestID = requestID };
@@ -530,7 +530,7 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
         // 상품상세
         public void GetProductDetailModel(int requestID, XDocument xDoc)
         {
-            EventHandler<ProductArgs> handler = fz;
+            EventHandler<ProductArgs> handler = GetProductCompleted;
             if (handler != null)
             {
                 ProductArgs args = new ProductArgs() { RequestID = requestID };
@@ -595,7 +595,7 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
         // 구매상품 상세
         public void GetPurchaseProductModel(int requestID, XDocument xDoc)
         {
-            EventHandler<PurchaseProductArgs> handler = ge;
+            EventHandler<PurchaseProductArgs> handler = GetPurchaseProductCompleted;
             if (handler != null)
             {
                 PurchaseProductArgs args = new PurchaseProductArgs() { RequestID = requestID };
@@ -626,7 +626,7 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
         // Question(QnA 목록) 파싱
         public void GetQuestionListModel(int requestID, XDocument xDoc)
         {
-            EventHandler<QuestionListArgs> handler = gf;
+            EventHandler<QuestionListArgs> handler = GetQuestionListCompleted;
             if (handler != null)
             {
                 QuestionListArgs args = new QuestionListArgs() { RequestID = requestID };
@@ -654,7 +654,7 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
         // QnA 상세 조회
         public void GetQnaDetailModel(int requestID, XDocument xDoc)
         {
-            EventHandler<QnADetailArgs> handler = gg;
+            EventHandler<QnADetailArgs> handler = GetQnADetailCompleted;
             if (handler != null)
             {
                 QnADetailArgs args = new QnADetailArgs() { RequestID = requestID };
@@ -684,7 +684,7 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
         // 보유쿠폰 목록 조회
         public void GetCouponListModel(int requestID, XDocument xDoc)
         {
-            EventHandler<CouponListArgs> handler = gh;
+            EventHandler<CouponListArgs> handler = GetCouponListCompleted;
             if (handler != null)
             {
                 CouponListArgs args = new CouponListArgs() { RequestID = requestID, };
@@ -712,7 +712,7 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
         // 보유 쿠폰으로 구매가능한 상품 리스트 조회
         public void GetEligibleCouponProductListModel(int requestID, XDocument xDoc)
         {
-            EventHandler<EligibleCouponProductListArgs> handler = gi;
+            EventHandler<EligibleCouponProductListArgs> handler = GetEligibleCouponProductListCompleted;
             if (handler != null)
             {
                 EligibleCouponProductListArgs args = new EligibleCouponProductListArgs() { RequestID = requestID };
@@ -750,7 +750,7 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
         // 함께 구매한 상품
         public void GetAlsoBoughtModel(int requestID, XDocument xDoc)
         {
-            EventHandler<ProductListArgs> handler = ga;
+            EventHandler<ProductListArgs> handler = GetAlsoBoughtCompleted;
             if (handler != null)
             {
                 ProductListArgs args = new ProductListArgs() { RequestID = requestID, };
@@ -778,7 +778,7 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
         // 상품 코멘트 파싱
         public void GetCommentListModel(int requestID, XDocument xDoc)
         {
-            EventHandler<CommentListArgs> handler = go;
+            EventHandler<CommentListArgs> handler = GetCommentListCompleted;
             if (handler != null)
             {
                 CommentListArgs args = new CommentListArgs() { RequestID = requestID, };
@@ -807,7 +807,7 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
         // 회원 프로파일
         public void GetMemberProfileModel(int requestID, XDocument xDoc)
         {
-            EventHandler<MemberProfileArgs> handler = gj;
+            EventHandler<MemberProfileArgs> handler = GetMemberProfileArgsCompleted;
             if (handler != null)
             {
                 MemberProfileArgs args = new MemberProfileArgs() { RequestID = requestID, };
@@ -836,7 +836,7 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
         // 상품설명 파싱
         public void GetProductDescriptionModel(int requestID, XDocument xDoc)
         {
-            EventHandler<SingleStringValueArgs> handler = gp;
+            EventHandler<SingleStringValueArgs> handler = GetProductDescriptioniCompleted;
             if (handler != null)
             {
                 SingleStringValueArgs args = new SingleStringValueArgs() { RequestID = requestID, };
@@ -851,7 +851,7 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
                     try
                     {
                         // The product description uses the same single-value parser as
-                        // GetSingleStringValueModel, but it raises gp and sets RequestID.
+                        // GetSingleStringValueModel, but it raises GetProductDescriptioniCompleted and sets RequestID.
                         args.Result = ParsingSingleStringValue(xDoc);
                     }
                     catch (Exception exception)
@@ -867,7 +867,7 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
         // 스크린샷 파싱
         public void GetScreenShotModel(int requestID, XDocument xDoc)
         {
-            EventHandler<ScreenShotArgs> handler = gn;
+            EventHandler<ScreenShotArgs> handler = GetScreenShotCompleted;
             if (handler != null)
             {
                 ScreenShotArgs args = new ScreenShotArgs() { RequestID = requestID, };
@@ -896,7 +896,7 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
         // 이벤트 페이지 데이터 파싱
         public void GetProductEventModel(int requestID, XDocument xDoc)
         {
-            EventHandler<ProductEventArgs> handler = gq;
+            EventHandler<ProductEventArgs> handler = GetProductEventCompleted;
             if (handler != null)
             {
                 ProductEventArgs args = new ProductEventArgs() { RequestID = requestID, };
