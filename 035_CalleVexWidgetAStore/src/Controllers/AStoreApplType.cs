@@ -9,5 +9,8 @@ namespace CalleVex.Widget.AStore.Controllers
         Native_Widget,
         Java_App,
         Agent_App,
+        // The store's own native apps, and web widgets.
+        Native_AQuavilorApps = Native_App,
+        Web_Widget = Agent_App + 1
     }
 }

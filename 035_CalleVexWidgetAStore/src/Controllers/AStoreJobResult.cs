@@ -16,6 +16,8 @@ namespace CalleVex.Widget.AStore.Controllers
         RequestOK,
         Canceled,
         Failed,
-        None
+        None,
+        // The store init's answer when the chosen store is the current one (it cancels: nothing to change).
+        NoChange = Canceled
     }
 }

@@ -59,6 +59,8 @@ namespace CalleVex.Widget.AStore.Controllers
 
         purchaseYn,
 
-        install
+        install,
+        // The list of countries the store serves.
+        serviceNationList = countryList
     }
 }

@@ -6,6 +6,8 @@ namespace CalleVex.Widget.AStore.Controllers
     public enum AStoreUserLoginState
     {
         Login,
-        Logout
+        Logout,
+        // No login result yet.
+        NA = Logout + 1
     }
 }

@@ -153,7 +153,7 @@ namespace CalleVex.Widget.AStore.ViewModels
                 // closes.
                 var result = this.DoJob(AStoreManagerJob.StoreInit, args);
                 // No Changen => Keep previous result and close popup
-                if (result.JobResult == AStoreResult.NoChange)
+                if (result.JobResult == AStoreJobResult.NoChange)
                 {
                     this.DeActivate();
                     this.KiesSubFrame.Close();

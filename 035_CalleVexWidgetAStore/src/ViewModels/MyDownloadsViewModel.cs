@@ -191,7 +191,7 @@ namespace CalleVex.Widget.AStore.ViewModels
             {
             }
 
-            if (Manager.CurrentUserLoginState == UserManager.LoginState.NotLogin)
+            if (Manager.CurrentUserLoginState == AStoreUserLoginState.Logout)
             {
                 // Not logged in shows the ready button and recent-update item; logged in hides
                 // them and resets sort and filter to defaults.
@@ -208,7 +208,7 @@ namespace CalleVex.Widget.AStore.ViewModels
 
         private void Manager_LoginStateChanged(object sender, LoginStateArgs e)
         {
-            if (e.LoginState == UserManager.LoginState.NotLogin)
+            if (e.LoginState == AStoreUserLoginState.Logout)
             {
                 ChangeVisibility(true);
             }

@@ -135,7 +135,7 @@ namespace CalleVex.Widget.AStore.ViewModels
         /// </summary>
         private void AstoreManager_LoginStateChanged(object sender, LoginStateArgs e)
         {
-            if (e.LoginState == LoginState.LoggedIn)
+            if (e.LoginState == AStoreUserLoginState.Login)
             {
                 this.LoadModel();
                 this.IsLoading = true;
@@ -254,7 +254,7 @@ namespace CalleVex.Widget.AStore.ViewModels
         /// </summary>
         private void ChangeDefaultMessage()
         {
-            if (ManagedViewModelBase.Manager.CurrentUserLoginState == Common.UserLoginState.LoggedIn)
+            if (ManagedViewModelBase.Manager.CurrentUserLoginState == AStoreUserLoginState.Login)
             {
                 LogoutDefaultMessageVisibility = Visibility.Collapsed;
                 GoWishListButtonVisibility = Visibility.Collapsed;

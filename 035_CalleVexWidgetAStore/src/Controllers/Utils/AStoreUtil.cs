@@ -7,7 +7,7 @@ using System.Xml.Linq;
 namespace CalleVex.Widget.AStore.Controllers.Utils
 {
     //공용 Util
-    public sealed class AStoreUtil
+    public static class AStoreUtil
     {
         /// <summary>
         /// Linear search by category ID. Returns an empty string when nothing matches, and throws
@@ -52,7 +52,7 @@ namespace CalleVex.Widget.AStore.Controllers.Utils
         /// </summary>
         /// <param name="product"></param>
         /// <returns></returns>
-        public static bool IsFreeProduct(Product product)
+        public static bool IsFreeProduct(this Product product)
         {
             bool _isFreeProduct = false;
             // Any value other than "true" counts as not free; a null FreeYN throws.

@@ -612,7 +612,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Normal, CannotOpen,
         // Names the to-web dialog uses.
         Connecting, DownloadCompleted, DownloadFailed,
-        ConnectionOpened = Opened, ConnectionClosed = Closed
+        ConnectionOpened = Opened, ConnectionClosed = Closed,
+        // Name that the AStore widget (035) uses.
+        CLOSE = CLOSED
     }
 
     public enum ModechangeMode
