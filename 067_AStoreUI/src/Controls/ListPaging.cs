@@ -207,7 +207,7 @@ namespace AStoreUI.Controls
                 binding2.XPath = (DataXPath != "" ? DataXPath + "/" : "") + "paging/currPageNo";
                 // Turns currPageNo into the list's SelectedIndex, so the current page's button
                 // shows as selected.
-                binding2.Converter = new Converters.CurrentPagingNumberConverter();
+                binding2.Converter = new CalleVex.UI.Common.CurrentPagingNumberConverter();
                 lstPagingNumbers.SetBinding(ListBox.SelectedIndexProperty, binding2);
             }
 

@@ -6,7 +6,7 @@ namespace CalleVex.Widget.AStore.Views.Controls
     using System.Windows.Controls.Primitives;
     using System.Windows.Data;
 
-    using CalleVex.Widget.AStore.Controllers.Converters;
+    using CalleVex.UI.Common;
 
     /// <summary>
     /// Pager control whose template parts are bound to XML paging data from PagingSource. Bindings

@@ -2,11 +2,12 @@ using System;
 using System.Globalization;
 using System.Windows.Data;
 
-namespace CalleVex.Widget.AStore.Controllers.Converters
+namespace CalleVex.UI.Common
 {
     /// <summary>
-    /// Turns the store's current page number (counted from 1) into the index of its button in the
-    /// paging list; a value that is no number selects nothing (-1).
+    /// Turns the store's current page number (currPageNo, counted from 1) into the index of its
+    /// button in the paging list; a value that is no number selects nothing (-1). The AStore UI
+    /// (067) and the AStore widget (035) page through it.
     /// </summary>
     public class CurrentPagingNumberConverter : IValueConverter
     {
