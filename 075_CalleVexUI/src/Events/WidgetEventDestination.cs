@@ -186,6 +186,8 @@ namespace CalleVex.UI.Events
         Map = Widget_OnlineShop,
         // Names that the AStore widget (035) uses.
         KiesMain = MainStage,
-        AStoreManager_MarketingWeb = Widget_AStore
+        AStoreManager_MarketingWeb = Widget_AStore,
+        // The main stage (092) hands the marketing web's request to the AStore widget under this name.
+        AStoreWidget = Widget_AStore
     }
 }
