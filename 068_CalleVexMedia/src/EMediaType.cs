@@ -380,7 +380,9 @@ namespace CalleVex.Media
         TMEDIA_WORLDDMB_PMP = TMEDIA_S3_DATA + 1,
         TMEDIA_WORLDDMB_DATA = TMEDIA_WORLDDMB_PMP + 1,
         // The whole music library (the contents manager, 091).
-        AllMusic = MT_AUDIO
+        AllMusic = MT_AUDIO,
+        // Names that the online shop (094) uses: no type yet, the audio category and its MP3 originals.
+        NULLTYPE = MT_UNKNOWN,
     }
     #endregion
 }

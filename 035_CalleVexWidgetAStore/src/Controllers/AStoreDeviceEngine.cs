@@ -10,11 +10,12 @@ using CalleVex.Common.Interfaces.DeviceDataService;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Util;
 using CalleVex.Widget.AStore.Controllers.Utils;
-using CalleVex.Widget.AStore.Models.CommonResource;
+using static CalleVex.Widget.AStore.Models.CommonResource;
 using Microsoft.Win32;
 using System.Globalization;
 using System.Windows.Threading;
 using System.Runtime.InteropServices;
+using CalleVex.Widget.AStore.Models;
 
 namespace CalleVex.Widget.AStore.Controllers
 {
@@ -1065,16 +1066,16 @@ namespace CalleVex.Widget.AStore.Controllers
 
                 // Send Purchase request
                 purchaseReq = AStoreDrmUtil.MakePurchaseRequestData(deviceInfo.IMEI, deviceInfo.PhoneNum, deviceInfo.GALSAREN, deviceInfo.MNC, deviceInfo.CSC, contentsTypeFieldValue, cid);
-                // The "ZirconiaAddr" registry value takes priority over StoreCommon.LicenseUrl. If
+                // The "ZirconiaAddr" registry value takes priority over CommonResource.StoreCommon.LicenseUrl. If
                 // both are empty, the url parsed from the contents header is used as it stands.
                 string ret1 = Registry.GetValue(@"HKEY_CURRENT_USER\Software\Quavilor\Kies\Widgets\CalleVex.Widget.AStore.AStoreWidget", "ZirconiaAddr", string.Empty) as string;
                 if (!String.IsNullOrEmpty(ret1))
                 {
                     url = ret1 + "/rightIssueRequest.as";
                 }
-                else if (!String.IsNullOrEmpty(StoreCommon.LicenseUrl))
+                else if (!String.IsNullOrEmpty(CommonResource.StoreCommon.LicenseUrl))
                 {
-                    url = StoreCommon.LicenseUrl + "/rightIssueRequest.as";
+                    url = CommonResource.StoreCommon.LicenseUrl + "/rightIssueRequest.as";
                 }
 
                 AStoreDrmUtil.RequestWithData(url, purchaseReq, this.CallbackPurchaseRequest);
@@ -1141,9 +1142,9 @@ namespace CalleVex.Widget.AStore.Controllers
                         // sources are empty, it keeps the parsed purchase result.
                         purchaseRes = url2 + "/rightDownload.as";
                     }
-                    else if (!String.IsNullOrEmpty(StoreCommon.LicenseUrl))
+                    else if (!String.IsNullOrEmpty(CommonResource.StoreCommon.LicenseUrl))
                     {
-                        purchaseRes = StoreCommon.LicenseUrl + "/rightDownload.as";
+                        purchaseRes = CommonResource.StoreCommon.LicenseUrl + "/rightDownload.as";
                     }
                     AStoreDrmUtil.RequestWithData(purchaseRes, RIReq, this.CallbackRIRequest);
                 }
@@ -2166,7 +2167,7 @@ namespace CalleVex.Widget.AStore.Controllers
                             // Installation target - SD card
                             try
                             {
-                                this._badaDeviceForModem.GetMemorySizeEx(this._badaConnForMTPExternal, TargetVolume.EXTERNAL, ref totalSize, ref availableSize, PartitionType.LOGICAL);
+                                this._badaDeviceForModem.GetMemorySizeEx(this._badaConnForMTPExternal, TargetVolume.EXTERNAL, out totalSize, out availableSize, PartitionType.LOGICAL);
                             }
                             catch (Exception ex)
                             {
@@ -2188,7 +2189,7 @@ namespace CalleVex.Widget.AStore.Controllers
                         // Installation target - Internal memory
                         try
                         {
-                            this._badaDeviceForModem.GetMemorySizeEx(this._badaConnForMTPInternal, TargetVolume.INTERNAL, ref totalSize, ref availableSize, PartitionType.LOGICAL);
+                            this._badaDeviceForModem.GetMemorySizeEx(this._badaConnForMTPInternal, TargetVolume.INTERNAL, out totalSize, out availableSize, PartitionType.LOGICAL);
                         }
                         catch (Exception ex)
                         {
@@ -2207,7 +2208,7 @@ namespace CalleVex.Widget.AStore.Controllers
                         {
                             // The physical partition of internal memory is checked for the
                             // transfer, and the logical partition for the install.
-                            this._badaDeviceForModem.GetMemorySizeEx(this._badaConnForMTPInternal, TargetVolume.INTERNAL, ref totalSize, ref availableSize, PartitionType.PHYSICAL);
+                            this._badaDeviceForModem.GetMemorySizeEx(this._badaConnForMTPInternal, TargetVolume.INTERNAL, out totalSize, out availableSize, PartitionType.PHYSICAL);
                         }
                         catch (Exception ex)
                         {
@@ -2234,7 +2235,7 @@ namespace CalleVex.Widget.AStore.Controllers
                             // Installation target - SD card
                             try
                             {
-                                this._badaDeviceForModem.GetMemorySizeEx(this._badaConnForMTPExternal, TargetVolume.EXTERNAL, ref totalSize, ref availableSize, PartitionType.LOGICAL);
+                                this._badaDeviceForModem.GetMemorySizeEx(this._badaConnForMTPExternal, TargetVolume.EXTERNAL, out totalSize, out availableSize, PartitionType.LOGICAL);
                             }
                             catch (Exception ex)
                             {
@@ -2256,8 +2257,8 @@ namespace CalleVex.Widget.AStore.Controllers
                         long physicalAvailableSize = 0;
                         try
                         {
-                            this._badaDeviceForModem.GetMemorySizeEx(this._badaConnForMTPInternal, TargetVolume.INTERNAL, ref totalSize, ref availableSize, PartitionType.LOGICAL);
-                            this._badaDeviceForModem.GetMemorySizeEx(this._badaConnForMTPInternal, TargetVolume.INTERNAL, ref physicalTotalSize, ref physicalAvailableSize, PartitionType.PHYSICAL);
+                            this._badaDeviceForModem.GetMemorySizeEx(this._badaConnForMTPInternal, TargetVolume.INTERNAL, out totalSize, out availableSize, PartitionType.LOGICAL);
+                            this._badaDeviceForModem.GetMemorySizeEx(this._badaConnForMTPInternal, TargetVolume.INTERNAL, out physicalTotalSize, out physicalAvailableSize, PartitionType.PHYSICAL);
                         }
                         catch (Exception ex)
                         {
@@ -2289,7 +2290,7 @@ namespace CalleVex.Widget.AStore.Controllers
                         {
                             // This reuses totalSize, so the transfer check always uses the
                             // physical partition, whichever target was chosen above.
-                            this._badaDeviceForModem.GetMemorySizeEx(this._badaConnForMTPInternal, TargetVolume.INTERNAL, ref totalSize, ref availableSize, PartitionType.PHYSICAL);
+                            this._badaDeviceForModem.GetMemorySizeEx(this._badaConnForMTPInternal, TargetVolume.INTERNAL, out totalSize, out availableSize, PartitionType.PHYSICAL);
                         }
                         catch (Exception ex)
                         {
@@ -2328,7 +2329,7 @@ namespace CalleVex.Widget.AStore.Controllers
             try
             {
                 // Check Internal memory
-                this._badaDeviceForModem.GetMemorySizeEx(this._badaConnForMTPInternal, TargetVolume.INTERNAL, ref totalSize, ref availableSize, PartitionType.LOGICAL);
+                this._badaDeviceForModem.GetMemorySizeEx(this._badaConnForMTPInternal, TargetVolume.INTERNAL, out totalSize, out availableSize, PartitionType.LOGICAL);
             }
             catch (Exception ex)
             {

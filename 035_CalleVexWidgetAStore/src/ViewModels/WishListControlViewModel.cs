@@ -2,10 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Input;
 using CalleVex.UI.Common;
-using CalleVex.UI.Services;
-using CalleVex.Common.Utils;
-using CalleVex.Common.Repository;
-using CalleVex.Common.Delegates;
 using CalleVex.Widget.AStore.Controllers;
 using CalleVex.Widget.AStore.Interfaces;
 using CalleVex.Widget.AStore.Models;
@@ -139,7 +135,7 @@ namespace CalleVex.Widget.AStore.ViewModels
         /// </summary>
         private void AstoreManager_LoginStateChanged(object sender, LoginStateArgs e)
         {
-            if (e.LoginState == LoginState.LoggedIn)
+            if (e.LoginState == AStoreUserLoginState.Login)
             {
                 this.LoadModel();
                 this.IsLoading = true;
@@ -258,7 +254,7 @@ namespace CalleVex.Widget.AStore.ViewModels
         /// </summary>
         private void ChangeDefaultMessage()
         {
-            if (ManagedViewModelBase.Manager.CurrentUserLoginState == Common.UserLoginState.LoggedIn)
+            if (ManagedViewModelBase.Manager.CurrentUserLoginState == AStoreUserLoginState.Login)
             {
                 LogoutDefaultMessageVisibility = Visibility.Collapsed;
                 GoWishListButtonVisibility = Visibility.Collapsed;

@@ -351,7 +351,9 @@ MIN = Minimize,
 // Name that the main stage (092) uses for the title bar's help button.
 Help = Reduce + 1,
         // Name that the contents manager (091) uses.
-        Btn_Cancel = Close
+        Btn_Cancel = Close,
+// Names that the AStore widget (035) uses.
+RightBtn = Capture + 2
 }
 
 public virtual bool EnableSubFrameButton(SubFrameButtonEnum buttonType, bool enable)

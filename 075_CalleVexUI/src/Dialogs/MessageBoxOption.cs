@@ -57,6 +57,13 @@ namespace CalleVex.UI.Dialogs
         // Names that the contents manager (091) uses.
         OKButton = OK,
         OkButton = OK,
-        OK_CANCEL = OKCANCEL
+        OK_CANCEL = OKCANCEL,
+        // Name that the Korean store UI (018) uses for its one-button box.
+        OnlyOK = OK,
+        // Name that the online shop (094) uses.
+        YES_NO = YESNO,
+        // Names that the AStore widget (035) uses.
+        OkCancel = OKCANCEL,
+        CancelOkCancel = OKCANCEL
     }
 }

@@ -91,7 +91,20 @@ namespace CalleVex.UI.Dialogs
             // Names that the contents manager (091) uses.
             Exclamations = WARNING,
             NOTICE = NORMAL,
-            Type_2 = CONFIRM
+            Type_2 = CONFIRM,
+            // Names that the Korean store UI (018) uses: its poll and notice boxes, its
+            // coupon question (Image2) and coupon result (Image8).
+            User = NORMAL,
+            Caution = WARNING,
+            Normal = NORMAL,
+            Success = NORMAL,
+            Notice = NORMAL,
+            Image2 = QUESTION,
+            Image8 = NORMAL,
+            // Name that the AStore UI (067) uses for its OK/cancel question.
+            OkCancel = CONFIRM,
+            // Name that the AStore widget (035) uses.
+            ErrorOkCancel = ERROR
         };
         #endregion
 

@@ -246,6 +246,15 @@ namespace CalleVex.UI.Events
         ContentsManager_MusicArea = InnerWidgetManager + 1,
         PlayerMain_To_PlayerArea = ContentsManager_MusicArea + 1,
         LyricsRangeViewer = PlayerMain_To_PlayerArea + 1,
-        SWM = LyricsRangeViewer + 1
+        SWM = LyricsRangeViewer + 1,
+        // Names that the online shop (094) uses: the widget manager, the content transfer
+        // monitor, My Computer, and itself as the receiver of drop downloads and store logins.
+        Base = Manager,
+        CTM = ContentTransferMonitoring,
+        Map = Widget_OnlineShop,
+        // Names that the AStore widget (035) uses.
+        KiesMain = MainStage,
+        AStoreManager_MarketingWeb = Widget_AStore,
+        // The main stage (092) hands the marketing web's request to the AStore widget under this name.
     }
 }

@@ -463,6 +463,20 @@ namespace CalleVex.UI.Events
         GoTo = SpecialPageNavigate,
         FileSearch = WidgetTransferProcessing + 1,
         MusicFileInfoChecked = FileSearch + 1,
-        WidgetClosed = MusicFileInfoChecked + 1
+        WidgetClosed = MusicFileInfoChecked + 1,
+        // Names that the online shop (094) uses: its easy guide, the monitoring folder, the
+        // device drop download, the special page and the store login sent to it, the open of
+        // My Computer at its save folder and the bell transfer to the device.
+        WidgetPopupOnlineShopEasyGuide = PopupEasyGuide,
+        ControlCTMMonitoringFolderMonitoring = Control_CTMMonitoringFolder,
+        WidgetDownloadStart = DownloadsFile,
+        SpecialPage = SpecialPageNavigate,
+        SendGARTENIXLogin = UnlimitedFile_Login,
+        ChangeState = PopupMyComputer,
+        TransferScenario = DeviceFileTransfer,
+        // The online shop's request to show the package buy page.
+        WidgetDownloadPackagePage = WidgetClosed + 2,
+        // Name that the AStore widget (035) uses to have the main stage start the update.
+        KiesUpdate = MaintstageCloseAndUpdateStart
     }
 }

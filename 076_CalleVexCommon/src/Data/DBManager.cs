@@ -183,7 +183,10 @@ namespace CalleVex.Common.Data
             TagInfo = TableTagInfo,
             TagMap = TableTagItems,
             E_ARTWORK_TABLE = TableMusicArtworks,
-            E_MUSIC_RICHINFO = TableMusicRichInfo
+            E_MUSIC_RICHINFO = TableMusicRichInfo,
+            // Names that the online shop's player (094) uses.
+            _MUSICS_TABLE = TableMusic,
+            _PLAYLISTITEMS_TABLE = TablePlayListItems
         }
 
         /// <summary>

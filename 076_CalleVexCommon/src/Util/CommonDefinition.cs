@@ -608,7 +608,11 @@ namespace CalleVex.Common.Util
         // Names that the phone book widget uses.
         DEVICE_PROFILE_CATEGORY_PHONEBOOK = Phonebook,
         // Support flag the main stage (092) checks before a firmware update backs up the phone book.
-        FOTA_PHONEBOOK_BACKUP = UNICA_PROFILECATEGORY_PHONEBOOK + 1
+        FOTA_PHONEBOOK_BACKUP = UNICA_PROFILECATEGORY_PHONEBOOK + 1,
+        // The bell (ring tone) support that the online shop (094) asks for.
+        PROFILE_BELL = UNICA_PROFILECATEGORY_PHONEBOOK + 2,
+        // Name that the AStore UI (067) uses.
+        SUPPORTAPPS_AVAILABLE = SupportApp
     };
 
     public enum ViewerType

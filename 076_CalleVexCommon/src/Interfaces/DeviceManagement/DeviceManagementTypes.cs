@@ -24,7 +24,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Connectivity,
         COMBO,
         // Names the easy start widget uses.
-        Symphony
+        Symphony,
+        // Name that the AStore widget (035) uses for the PC link's remote UI connection.
+        PC_Remote_UI = PCLink
     }
 
     public enum ConnectionMode
@@ -151,7 +153,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         // Names that the contents manager (091) uses.
         AllFile = Automatic + 1,
         View = AllFile + 1,
-        ExternalStorage = ExternalMassStorage
+        ExternalStorage = ExternalMassStorage,
+        // Name that the online shop (094) uses for the PC link mode.
+        PC = PCSync
     }
 
     public enum OpenState
@@ -279,7 +283,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         // Name that the image editor uses for the same phone entry.
         IFC = PHONE,
         // Name the main stage (092) uses for a phone.
-        Mobile = PHONE
+        Mobile = PHONE,
+        // Name that the online shop (094) uses.
+        CELLULAR_PHONE = PHONE
     }
 
     public enum TypeOfAppName
@@ -338,6 +344,11 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         STORAGE = External,
         // Name that the podcast widget uses for a device with more than one memory.
         MultiVolume = DualMemory,
+        // Names that the online shop (094) uses.
+        INTERNAL = Internal,
+        EXTERNAL = External,
+        // The modem connection's volume, which the AStore widget (035) tells apart.
+        MODEM = SD_MEMORY + 1
     }
 
     // 현재 기기로 불가능한 Error Code는 이곳에 기입한다.
@@ -445,7 +456,10 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         DeviceConnected = Connected, DeviceDisconnected = Disconnected, DeviceRemoved = DEVICE_REMOVED,
         // Names that the contents manager's photo slide (091) uses.
         ERROR_DEVICE_CONNECTED = Connected,
-        ERROR_DEVICE_DISCONNECTED = Disconnected
+        ERROR_DEVICE_DISCONNECTED = Disconnected,
+        // Names that the AStore widget (035) uses.
+        CONNECTED = Connected,
+        DISCONNECTED = Disconnected
     }
 
     /// <summary>
@@ -615,7 +629,9 @@ namespace CalleVex.Common.Interfaces.DeviceManagement
         Normal, CannotOpen,
         // Names the to-web dialog uses.
         Connecting, DownloadCompleted, DownloadFailed,
-        ConnectionOpened = Opened, ConnectionClosed = Closed
+        ConnectionOpened = Opened, ConnectionClosed = Closed,
+        // Name that the AStore widget (035) uses.
+        CLOSE = CLOSED
     }
 
     public enum ModechangeMode
