@@ -97,31 +97,6 @@ namespace Kies.Plugin.AStore.Controllers
 #region Protected methods
 
         /// <summary>
-        /// Sends a web request.
-        /// </summary>
-        /// <param name="serviceType">The type of the service.</param>
-        /// <param name="callback">The callback function.</param>
-        /// <param name="args">The arguments.</param>
-        /// <returns>The request ID.</returns>
-        protected int RequestService(AStoreServiceRequest serviceType, Action<int, XDocument> callback, AStoreRequestArgs args)
-        {
-            // Stays 0 when there is no web engine, so a return of 0 means nothing was sent.
-            int requestID = 0;
-
-            // Configure the request.
-            this.SetSelectedDeviceInfo(args);
-            this.SetShopInfo(args);
-
-            // Send the request.
-            if (this._webDataEngine != null)
-            {
-                requestID = this._webDataEngine.Request(serviceType, callback, args.GetArgumentStrings);
-            }
-
-            return requestID;
-        }
-
-        /// <summary>
         /// Refreshes the update and not-installed count from local data
         /// </summary>
         protected void RefreshUpdateNotInstalledCount(out int updateCount, out int notInstalledCount, string imei = "", string emailId = "")

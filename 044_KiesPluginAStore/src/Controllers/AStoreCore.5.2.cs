@@ -81,7 +81,7 @@ namespace Kies.Plugin.AStore.Controllers {
                             // selected one is inserted again, but only if it is in the supported
                             // list.
                             if (devieId != CurrentSelectedDeviceID) {
-                                DeviceList deviceList = AStoreUtil.ParsingDeviceList(_supportedDeviceListXML);
+                                DeviceList deviceList = AStoreModelParsingUtil.ParsingDeviceList(_supportedDeviceListXML);
 
                                 foreach (Device device in deviceList.Devices) {
                                     if (device.DeviceID == CurrentSelectedDeviceID) {

@@ -96,7 +96,7 @@ namespace Kies.Plugin.AStore.ViewModels
 				{
 					SelectedDevice = Devices[0];
 				}
-				DeviceList deviceList = AStoreUtil.ParsingDeviceList(xDoc);
+				DeviceList deviceList = AStoreModelParsingUtil.ParsingDeviceList(xDoc);
 				if (deviceList.Devices != null)
 				{
 					foreach (Device device in deviceList.Devices)

@@ -49,5 +49,9 @@ namespace Kies.Interface.Device
         ExternalSDcard = External_SD_Card,
         COMMON = 0x7100,
         MSTORAGE = 0x7101,
+        // Names that the AStore plug-in (044) uses for the MTP volumes of a bada or Tizen phone.
+        MTP_Host = OSP,
+        MTP_Internal = Internal,
+        MTP_External = External,
     }
 }

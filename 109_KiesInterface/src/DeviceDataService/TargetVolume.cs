@@ -14,5 +14,7 @@ namespace Kies.Interface.DeviceDataService
         TARGET_EXTERNAL = External,
         TARGET_SYSTEM = System,
         TARGET_OSP = Osp,
+        // Name that the AStore plug-in (044) uses.
+        OSP = Osp,
     }
 }

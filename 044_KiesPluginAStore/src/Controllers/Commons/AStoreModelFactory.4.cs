@@ -36,7 +36,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         /// </summary>
         /// <param name="doc">DeviceList Xml Document</param>
         /// <returns>Device List 객체</returns>
-        private DeviceList ParsingDeviceList(XDocument doc)
+        internal DeviceList ParsingDeviceList(XDocument doc)
         {
             // TotalCount comes from the server's reply, not from counting the devices, so it can
             // differ from the number of devices parsed.
@@ -172,7 +172,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         /// </summary>
         /// <param name="doc">PurchaseProductList Xml Document</param>
         /// <returns>PurchaseProductList 객체</returns>
-        private PurchaseProductList ParsingPurchaseProductList(XDocument doc)
+        internal PurchaseProductList ParsingPurchaseProductList(XDocument doc)
         {
             return new PurchaseProductList
                    {
@@ -187,7 +187,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         /// </summary>
         /// <param name="xDoc">PurchaseProductDetail Xml Document</param>
         /// <returns>PurchaseProductDetail 객체</returns>
-        private PurchaseProductList ParsingPurchaseProductDetail(XDocument xDoc)
+        internal PurchaseProductList ParsingPurchaseProductDetail(XDocument xDoc)
         {
             // A detail reply is wrapped in the list type without TotalCount or UpdateCount, so
             // those stay unset.
@@ -361,7 +361,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         ///     Continent 파싱
         /// </summary>
         /// <param name="xEl">ContinentList Element</param>
-        private IEnumerable<Continent> ParsingContinents(XElement xEl)
+        internal IEnumerable<Continent> ParsingContinents(XElement xEl)
         {
             // Deferred query, so nothing is parsed until enumeration. xEl must not be null; a
             // reply without continentList throws NullReferenceException here, before anything is
@@ -564,7 +564,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         ///     Product 파싱
         /// </summary>
         /// <param name="doc">Product 정보가 담긴 Xml Document</param>
-        private IEnumerable<Product> ParsingProduct(XDocument doc)
+        internal IEnumerable<Product> ParsingProduct(XDocument doc)
         {
             // Lazy query over product elements at any depth. Every enumeration builds new Product
             // instances, so changes made to one enumeration's objects are not seen in the next.

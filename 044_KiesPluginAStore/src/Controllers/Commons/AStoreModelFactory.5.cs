@@ -125,7 +125,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             });
         }
 
-        private IEnumerable<PurchaseProduct> ParsingPurchaseProduct(XDocument xDoc)
+        internal IEnumerable<PurchaseProduct> ParsingPurchaseProduct(XDocument xDoc)
         {
             // Starts at Root, so a document without a root element throws here instead of yielding
             // an empty sequence.

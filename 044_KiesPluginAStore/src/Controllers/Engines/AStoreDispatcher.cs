@@ -33,6 +33,11 @@ namespace Kies.Plugin.AStore.Controllers.Engines
             set { _callback = value; }
         }
 
+        /// <summary>
+        /// The caller's object, handed back to Callback with the answer.
+        /// </summary>
+        public object State { get; set; }
+
         private string _body;
         public string Body
         {

@@ -45,7 +45,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines.LocalDataEngine
             int notInstalledCount = 0;
             int updateCount = 0;
 
-            _purchaseHistoryList = AStoreUtil.ParsingPurchaseProductList(purchaseHistoryXDoc);
+            _purchaseHistoryList = AStoreModelParsingUtil.ParsingPurchaseProductList(purchaseHistoryXDoc);
 
             DataRowCollection rows = null;
             try
@@ -217,7 +217,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines.LocalDataEngine
             notInstalledCount = 0;
             if (purchaseHistoryXDoc != null)
             {
-                _purchaseHistoryList = AStoreUtil.ParsingPurchaseProductList(purchaseHistoryXDoc);
+                _purchaseHistoryList = AStoreModelParsingUtil.ParsingPurchaseProductList(purchaseHistoryXDoc);
             }
 
             DataRowCollection rows = _localDbManager.LocalDataSet.Tables[AStoreLocalDataEngineUtil.GetLocalDbName()].Rows;

@@ -100,7 +100,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
                 Dispatcher uiDsp = Application.Current.Dispatcher;
                 uiDsp.BeginInvoke(new Action(() =>
                 {
-                    requestItem.Callback(waitingNumber, AStoreXmlUtil.CreateExceptionXml("DR7007", "Cannot process DRM request", "Exception", waitingNumber));
+                    requestItem.Callback(waitingNumber, AStoreXmlUtil.CreateExceptionXml("DR7007", "Cannot process DRM request", "Exception", waitingNumber), requestItem.State);
                 }));
 
             }
@@ -129,7 +129,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
                 AStoreLogger.Success(string.Format("[AStoreWebDataEngine] [{0}] Response Country : {1}, Server Protocol : {2} : XML Vaild. Do response callback.", requestID, RequestCountryParsing(response.ResponseUri.ToString()), RequestProtocolParsing(response.ResponseUri.ToString())));
                 resultXml.Root.Add(new XElement("hashCode", requestID.ToString()));
                 AStoreLogger.Information(string.Format("[AStoreWebDataEngine] [{0}] Response Country : {1}, Server Protocol : {2} : ShootNetworkResponse.", requestID, RequestCountryParsing(response.ResponseUri.ToString()), RequestProtocolParsing(response.ResponseUri.ToString()))); 
-                ShootNetworkResponse(requestID, resultXml, (requestItem as AStoreXmlRequestItem).Callback);
+                ShootNetworkResponse(requestID, resultXml, (requestItem as AStoreXmlRequestItem).Callback, (requestItem as AStoreXmlRequestItem).State);
             }
             catch (AStoreSessionException)
             {
@@ -229,7 +229,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
                     errorXmlBody = AStoreXmlUtil.CreateExceptionXml(errorXmlCode, webEx.Message, webEx.Status.ToString(), requestID);
                 }
 
-               ShootNetworkResponse(requestID, errorXmlBody, (requestItem as AStoreXmlRequestItem).Callback);
+               ShootNetworkResponse(requestID, errorXmlBody, (requestItem as AStoreXmlRequestItem).Callback, (requestItem as AStoreXmlRequestItem).State);
             }
             catch (Exception ex)
             {
@@ -237,7 +237,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
                 AStoreLogger.Error(string.Format("[AStoreWebDataEngine] [{0}] Exception Occur {1}\n{2}", requestID, ex.Message, ex.StackTrace));
 
                 XDocument errorXml = AStoreXmlUtil.CreateExceptionXml(appEx, ex.Message, "Exception", requestID);
-                ShootNetworkResponse(requestID, errorXml, (requestItem as AStoreXmlRequestItem).Callback);
+                ShootNetworkResponse(requestID, errorXml, (requestItem as AStoreXmlRequestItem).Callback, (requestItem as AStoreXmlRequestItem).State);
             }
             finally
             {
@@ -394,7 +394,15 @@ namespace Kies.Plugin.AStore.Controllers.Engines
             AStoreLogger.Success(string.Format("[AStoreWebDataEngine] Initialize Server Address : {0}", serverAddress));
         }
 
-        public int Request(AStoreServiceRequest serviceType, Action<int, XDocument> requestCallback, string args)
+        public int Request(AStoreServiceRequest serviceType, Action<int, XDocument, object> requestCallback, string args)
+        {
+            return Request(serviceType, requestCallback, args, null);
+        }
+
+        /// <summary>
+        /// obj is handed back to requestCallback with the answer.
+        /// </summary>
+        public int Request(AStoreServiceRequest serviceType, Action<int, XDocument, object> requestCallback, string args, object obj)
         {
             int waitingNumber = 0;
 
@@ -415,6 +423,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
 
                 waitingNumber = webRequest.GetHashCode();
                 AStoreXmlRequestItem item = new AStoreXmlRequestItem(webRequest, requestCallback);
+                item.State = obj;
                 try
                 {
                     _requestDic.Add(waitingNumber, item);
@@ -439,7 +448,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
             return waitingNumber;
         }
 
-        public int Request(string uri, Action<int, XDocument> requestCallback, string args)
+        public int Request(string uri, Action<int, XDocument, object> requestCallback, string args)
         {
             int waitingNumber = 0;
 
@@ -470,7 +479,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
             return waitingNumber;
         }
 
-        public int RequestWidgetCommon(AStoreServiceRequest serviceType, Action<int, XDocument> requestCallback)
+        public int RequestWidgetCommon(AStoreServiceRequest serviceType, Action<int, XDocument, object> requestCallback)
         {
             int waitingNumber = 0;
 
@@ -505,7 +514,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
             return waitingNumber;
         }
 
-        public int RequestLanguageResource(string resName, Action<int, XDocument> requestCallback)
+        public int RequestLanguageResource(string resName, Action<int, XDocument, object> requestCallback)
         {
             int waitingNumber = 0;
 
@@ -539,7 +548,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
             return waitingNumber;
         }
 
-        public int RequestDrm(string uri, string uriBody, Action<int, XDocument> requestCallback)
+        public int RequestDrm(string uri, string uriBody, Action<int, XDocument, object> requestCallback)
         {
             int waitingNumber = 0;
             
@@ -900,7 +909,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
             }
         }
 
-        private void ShootNetworkResponse(int requestID, XDocument xDoc, Action<int, XDocument> callback)
+        private void ShootNetworkResponse(int requestID, XDocument xDoc, Action<int, XDocument, object> callback, object obj)
         {
             if (callback == null)
             {
@@ -919,7 +928,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
 
                 case "response":// other's
                     xDoc.Root.Add(new XElement("resultCode", xDoc.Root.Attribute("result").Value));
-                    Application.Current.Dispatcher.BeginInvoke(callback, requestID, xDoc);
+                    Application.Current.Dispatcher.BeginInvoke(callback, requestID, xDoc, obj);
                     return;
 
                 case "purchaseYn":
@@ -943,7 +952,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
                     if (callback.Target != null)
                     {
                         AStoreLogger.Information(string.Format("[AStoreWebDataEngine] Callback Target[{0}]", callback.Target.ToString()));
-                        Application.Current.Dispatcher.BeginInvoke(callback, requestID, xDoc);
+                        Application.Current.Dispatcher.BeginInvoke(callback, requestID, xDoc, obj);
                     }
 
                     return;
@@ -1003,7 +1012,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
                 request = RequestParsing(requestID);
 
                 xDoc.Root.Add(new XElement("hashCode", requestID.ToString()));
-                Application.Current.Dispatcher.BeginInvoke(callback, requestID, xDoc); 
+                Application.Current.Dispatcher.BeginInvoke(callback, requestID, xDoc, obj); 
                 throw new AStoreSessionException("session disconnected.");
             }
             else
@@ -1013,7 +1022,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
                 if (callback.Target != null)
                 {
                     AStoreLogger.Information(string.Format("[AStoreWebDataEngine] Callback Target[{0}]", callback.Target.ToString()));
-                    Application.Current.Dispatcher.BeginInvoke(callback, requestID, xDoc);
+                    Application.Current.Dispatcher.BeginInvoke(callback, requestID, xDoc, obj);
                     return;
                 }
 
@@ -1021,7 +1030,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
                 {
                     // answer DRM Ticket 
                     AStoreLogger.Information(string.Format("[AStoreWebDataEngine] Response of DRM request has been received! Request : {0}", request));
-                    Application.Current.Dispatcher.BeginInvoke(callback, requestID, xDoc);
+                    Application.Current.Dispatcher.BeginInvoke(callback, requestID, xDoc, obj);
                     return;
                 }
             }

@@ -36,7 +36,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines.LocalDataEngine
             var notInstalledCount = 0;
             var updateCount = 0;
 
-            _purchaseHistoryList = AStoreUtil.ParsingPurchaseProductList(purchaseHistoryXDoc);
+            _purchaseHistoryList = AStoreModelParsingUtil.ParsingPurchaseProductList(purchaseHistoryXDoc);
             DataRowCollection dataRows = null;
             try
             {
@@ -216,7 +216,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines.LocalDataEngine
                 return;
             }
 
-            _purchaseHistoryList = AStoreUtil.ParsingPurchaseProductList(purchaseHistoryXDoc);
+            _purchaseHistoryList = AStoreModelParsingUtil.ParsingPurchaseProductList(purchaseHistoryXDoc);
             var dataRows = (_localDbManager.LocalDataSet.Tables[AStoreLocalDataEngineUtil.GetLocalDbName()]).Rows;
             var deleteRows = new List<DataRow>();
             foreach (DataRow row in dataRows)
