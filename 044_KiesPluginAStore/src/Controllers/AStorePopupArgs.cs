@@ -1,5 +1,6 @@
 using System.Windows;
 using Kies.Plugin.AStore.ViewModels;
+using Kies.Plugin.AStore.Models;
 
 namespace Kies.Plugin.AStore.Controllers
 {
@@ -36,6 +37,16 @@ namespace Kies.Plugin.AStore.Controllers
     {
         public readonly string BuyUri;
         public readonly string ItemKey;
+        public readonly Product Product;
+
+        /// <summary>
+        /// item is the download item the purchase is for; product the product to be bought.
+        /// </summary>
+        public AStorePurchaseNPaymentArgs(string buyUri, DownloadStatusItem item, Product product)
+            : this(buyUri, item != null ? item.Key : string.Empty)
+        {
+            this.Product = product;
+        }
 
         public AStorePurchaseNPaymentArgs(string buyUri, string itemKey)
         {

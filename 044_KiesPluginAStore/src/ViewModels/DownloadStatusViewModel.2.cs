@@ -30,9 +30,9 @@ namespace Kies.Plugin.AStore.ViewModels
             {
                 // The command is created only once a Manager exists, so until then this returns
                 // null. It can execute only after the store is initialized.
-                if (_openMyDownloadCommand == null && this.Manager != null)
+                if (_openMyDownloadCommand == null && Manager != null)
                 {
-                    _openMyDownloadCommand = new RelayCommand(param => OnOpenMyDownloadView(), param => this.Manager.CurrentStoreState == StoreState.StoreInitialized);
+                    _openMyDownloadCommand = new RelayCommand(param => OnOpenMyDownloadView(), param => Manager.CurrentStoreState == StoreState.StoreInitialized);
                 }
                 return _openMyDownloadCommand;
             }
@@ -85,7 +85,7 @@ namespace Kies.Plugin.AStore.ViewModels
 
         private void OnOpenMyDownloadView()
         {
-            if (this.Manager.CurrentUserLoginState == AStoreUserLoginState.Logout)
+            if (Manager.CurrentUserLoginState == AStoreUserLoginState.Logout)
             {
                 OpenLayerPopup(LayerPopupName.SignIn, null);
             }
@@ -98,7 +98,7 @@ namespace Kies.Plugin.AStore.ViewModels
         #region Event Handler
         private void OnGotoMyDownloadsClicked()
         {
-            if (this.Manager.CurrentUserLoginState == AStoreUserLoginState.Logout)
+            if (Manager.CurrentUserLoginState == AStoreUserLoginState.Logout)
             {
                 OpenLayerPopup(LayerPopupName.SignIn, null);
             }

@@ -203,7 +203,7 @@ namespace Kies.Plugin.AStore.ViewModels
             if (Manager != null)
             {
                 this.IsLoading = true;
-                this.Manager.WebDataEngine.Request
+                Manager.WebDataEngine.Request
                             (PurchasePaymentReqUri, this.CallbackPurchasePaymentForEasyBuySetting, string.Empty);
             }
         }
@@ -517,7 +517,7 @@ namespace Kies.Plugin.AStore.ViewModels
                     // network error is shown, and the screen closes.
                     default:
                         AStoreLogger.Error(string.Format("[PurchasePaymentViewModel] An unhandled resultCode for purchasePayment.as - resultCode : {0}", resultCode));
-                        this.Manager.OpenMessageLayerPopup(AStoreMessageBoxNormal.NetworkError, null);
+                        Manager.OpenMessageLayerPopup(AStoreMessageBoxNormal.NetworkError, null);
                         this.Close("close");
                         break;
                 }
@@ -786,7 +786,7 @@ namespace Kies.Plugin.AStore.ViewModels
             if (Manager != null)
             {
                 this.IsLoading = true;
-                this.Manager.WebDataEngine.Request
+                Manager.WebDataEngine.Request
                             (PurchasePaymentReqUri, this.CallbackPurchasePayment, string.Empty);
             }
         }

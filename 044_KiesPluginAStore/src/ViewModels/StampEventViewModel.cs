@@ -216,7 +216,7 @@ namespace Kies.Plugin.AStore.ViewModels
             {
                                       
                 // Picks the terms locale by GALSAREN; unlisted codes fall back to ko_KR.
-                switch (this.Manager.CurrentGALSAREN)
+                switch (Manager.CurrentGALSAREN)
                 {                    
                     case "450":
                         sCoutry = "ko_KR";
@@ -245,9 +245,9 @@ namespace Kies.Plugin.AStore.ViewModels
                 if (Manager.CurrentGALSAREN == "286" ||
                     Manager.CurrentGALSAREN == "255")
                 {
-                    GoImage1Path = string.Format("pack://application:,,,/AStorePlugin;component/Images/Event/Event_{0}_go.png", this.Manager.CurrentGALSAREN);
-                    GoImage2Path = string.Format("pack://application:,,,/AStorePlugin;component/Images/Event/Event_{0}_go2.png", this.Manager.CurrentGALSAREN);
-                    GoImage3Path = string.Format("pack://application:,,,/AStorePlugin;component/Images/Event/Event_{0}_go3.png", this.Manager.CurrentGALSAREN);
+                    GoImage1Path = string.Format("pack://application:,,,/AStorePlugin;component/Images/Event/Event_{0}_go.png", Manager.CurrentGALSAREN);
+                    GoImage2Path = string.Format("pack://application:,,,/AStorePlugin;component/Images/Event/Event_{0}_go2.png", Manager.CurrentGALSAREN);
+                    GoImage3Path = string.Format("pack://application:,,,/AStorePlugin;component/Images/Event/Event_{0}_go3.png", Manager.CurrentGALSAREN);
                 }
                 else
                 {
@@ -258,9 +258,9 @@ namespace Kies.Plugin.AStore.ViewModels
 
                 // These three paths use the GALSAREN for every code, including codes that fell back in
                 // the switch above.
-                EventInfoImagePath = string.Format("pack://application:,,,/AStorePlugin;component/Images/Event/Event_{0}_1.png", this.Manager.CurrentGALSAREN);
-                CompleteImagePath = string.Format("pack://application:,,,/AStorePlugin;component/Images/Event/Event_{0}_Complete.png", this.Manager.CurrentGALSAREN);
-                BgStampImagePath = string.Format("pack://application:,,,/AStorePlugin;component/Images/Event/Event_bgStamp_{0}.png", this.Manager.CurrentGALSAREN);
+                EventInfoImagePath = string.Format("pack://application:,,,/AStorePlugin;component/Images/Event/Event_{0}_1.png", Manager.CurrentGALSAREN);
+                CompleteImagePath = string.Format("pack://application:,,,/AStorePlugin;component/Images/Event/Event_{0}_Complete.png", Manager.CurrentGALSAREN);
+                BgStampImagePath = string.Format("pack://application:,,,/AStorePlugin;component/Images/Event/Event_bgStamp_{0}.png", Manager.CurrentGALSAREN);
             }           
         }
 

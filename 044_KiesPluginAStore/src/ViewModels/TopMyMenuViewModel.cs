@@ -309,7 +309,7 @@ namespace Kies.Plugin.AStore.ViewModels
                         DetailInfoFrameViewModel temp = curPageVM as DetailInfoFrameViewModel;
                         // A detail page goes home only in the "450" store when the product's age
                         // limit needs adult certification. Otherwise the current page is reset.
-                        if ("450" == this.Manager.CurrentGALSAREN && AStoreUtil.CheckAdultCertification(temp.Product.RestrictedAge))
+                        if ("450" == Manager.CurrentGALSAREN && AStoreUtil.CheckAdultCertification(temp.Product.RestrictedAge))
                         {
                             Manager.NavigateHome();
                         }
