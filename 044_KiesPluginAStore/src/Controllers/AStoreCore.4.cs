@@ -40,6 +40,14 @@ namespace Kies.Plugin.AStore.Controllers
         #endregion private member
 
         protected List<AStoreDeviceGroup> _deviceGroupList = new List<AStoreDeviceGroup>();
+
+        /// <summary>
+        /// The store's device groups of the supported device list.
+        /// </summary>
+        internal IEnumerable<AStoreDeviceGroup> DeviceGroupList
+        {
+            get { return _deviceGroupList; }
+        }
         internal Dictionary<string, string> _deviceNameDic = new Dictionary<string, string>();
         private AStoreUserLoginState _userLoginState = AStoreUserLoginState.Logout;
         private string _storeDefaultDeviceId = String.Empty;

@@ -184,7 +184,7 @@ public enum AStorePlatformVersionComparision
     Equal,
     RightUpper,
     Error,
-    Higher
+    Higher = LeftUpper
 }
 
 #endregion

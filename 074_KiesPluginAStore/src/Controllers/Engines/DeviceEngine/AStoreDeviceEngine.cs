@@ -579,9 +579,9 @@ namespace Kies.Plugin.AStore.Controllers.Engines.DeviceEngine
                             return;
                         }
 
-                        // Kept in step with AStoreDeviceEngineUtil._deviceInfo;
+                        // Kept in step with AStoreDeviceEngineUtil.DeviceInfo;
                         // RemoveAStoreDeviceInstance clears both together.
-                        AStoreDeviceEngineUtil._deviceInfo = _currentDeviceInfo = currDeviceInfo;
+                        AStoreDeviceEngineUtil.DeviceInfo = _currentDeviceInfo = currDeviceInfo;
 
                         string checkDevice = AStoreDeviceEngineUtil.GetConnectedDeviceIMEI(true);
 
@@ -900,7 +900,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines.DeviceEngine
             {
                 RemoveAStoreDeviceInstance(_currentDevInstance);
 
-                AStoreDeviceEngineUtil._deviceInfo = _currentDeviceInfo = null;
+                AStoreDeviceEngineUtil.DeviceInfo = _currentDeviceInfo = null;
                 _currentDevInstance = null;
                 _curDeviceHelper = null;
 
