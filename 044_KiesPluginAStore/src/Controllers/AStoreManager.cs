@@ -401,7 +401,7 @@ namespace Kies.Plugin.AStore.Controllers
             }
         }
 
-        public override void OpenMessageLayerPopup(AStoreMessageBoxNormal popupName, Action<MessageBoxResult> postAction)
+        public override void OpenMessageLayerPopup(AStoreMessageBoxNormal popupName, Action<MessageBoxResult> postAction = null)
         {
             // The defaults are an OK button and the exclamation icon. A popupName that is not in
             // the switch still opens a box with an empty title and message.
@@ -638,7 +638,7 @@ namespace Kies.Plugin.AStore.Controllers
             this.OpenLayerPopup(LayerPopupName.MessageBox, new AStoreMessageBoxLayerPopupArgs(title, message, msgBoxButton, msgBoxImage, result => { postAction(result); }));
         }
 
-        public override void OpenMessageLayerPopup(AStoreMessageBoxNormal popupName, AStoreSimpleArgs messageArgs, Action<MessageBoxResult> postAction)
+        public override void OpenMessageLayerPopup(AStoreMessageBoxNormal popupName, AStoreSimpleArgs messageArgs, Action<MessageBoxResult> postAction = null)
         {
             string title = string.Empty;
             string message = string.Empty;
@@ -703,7 +703,7 @@ namespace Kies.Plugin.AStore.Controllers
             this.OpenLayerPopup(LayerPopupName.MessageBox, new AStoreMessageBoxLayerPopupArgs(title, message, msgBoxButton, msgBoxImage, result => { postAction(result); }));
         }
 
-        public override void OpenMessageLayerPopup(AStoreMessageBoxNormal popupName, string buttonStr, Action<MessageBoxResult> postAction)
+        public override void OpenMessageLayerPopup(AStoreMessageBoxNormal popupName, string buttonStr, Action<MessageBoxResult> postAction = null)
         {
             string title = string.Empty;
             string message = string.Empty;
@@ -734,7 +734,7 @@ namespace Kies.Plugin.AStore.Controllers
 
             this.OpenLayerPopup(LayerPopupName.MessageBox, new AStoreMessageBoxLayerPopupExArgs(title, message, buttonStr, msgBoxImage, result => { postAction(result); }));
         }
-        public override void OpenMessageLayerPopup(AStoreMessageBoxEx popupName, AStoreMessageBoxArgs args, Action<MessageBoxResult> postAction)
+        public override void OpenMessageLayerPopup(AStoreMessageBoxEx popupName, AStoreMessageBoxArgs args, Action<MessageBoxResult> postAction = null)
         {
             string title = string.Empty;
             string message = string.Empty;

@@ -428,10 +428,16 @@ namespace Kies.Plugin.AStore.ViewModels
                 Manager.ModelLoaded += OnModelLoaded;
 
                 _canActivate = false;
+                _isActivatedOnce = true;
             }
         }
 
         protected bool _canActivate;
+
+        /// <summary>
+        /// Set by the first activation; a list activated again reloads when its load is pending.
+        /// </summary>
+        protected bool _isActivatedOnce;
 
     }
 }
