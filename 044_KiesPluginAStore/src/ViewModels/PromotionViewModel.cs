@@ -68,6 +68,7 @@ namespace Kies.Plugin.AStore.ViewModels
 					if (this.Promotion.Type == "03")
 					{
 						AStoreBannerProductListRequestArgs args = new AStoreBannerProductListRequestArgs(this.Promotion.Value, this.Promotion.Title, this.Promotion.ImgUrl, ManagedViewModelBase.Manager.CurrentSelectedDeviceID);
+						args.FromPromotion = true;
 						base.Navigate(PageName.BannerProductList, args);
 					}
 					else if (this.Promotion.Type == "02")

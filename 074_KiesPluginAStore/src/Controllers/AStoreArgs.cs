@@ -281,6 +281,22 @@ namespace Kies.Plugin.AStore.Controllers
         }
 
         /// <summary>
+        /// The banner's image, shown on top of the banner's product list.
+        /// </summary>
+        public string BannerImg { get; set; }
+
+        /// <summary>
+        /// True when the list is opened from the promotion popup.
+        /// </summary>
+        public bool FromPromotion { get; set; }
+
+        public AStoreBannerProductListRequestArgs(string bannerListId, string bannerListTitle, string bannerImg, string deviceId)
+            : this(bannerListId, bannerListTitle, deviceId)
+        {
+            BannerImg = bannerImg;
+        }
+
+        /// <summary>
         /// deviceId is handed to the base constructor rather than stored here.
         /// </summary>
         public AStoreBannerProductListRequestArgs(string bannerListId, string bannerListTitle, string deviceId)
@@ -340,6 +356,34 @@ namespace Kies.Plugin.AStore.Controllers
             get { return _products; }
         }
 
+        /// <summary>
+        /// The age the product is restricted to, as the product gives it; the detail page's age
+        /// check reads it.
+        /// </summary>
+        public string RestrictedAge { get; set; }
+
+        /// <summary>
+        /// The wish list entry of the product, when it is on the wish list.
+        /// </summary>
+        public string WishItemId { get; set; }
+
+        public AStoreProductDetailRequestArgs(string productId, string productName)
+            : this(productId, productName, string.Empty, string.Empty)
+        {
+        }
+
+        public AStoreProductDetailRequestArgs(string productId, string productName, string categoryId, string categoryName, string restrictedAge)
+            : this(productId, productName, categoryId, categoryName)
+        {
+            RestrictedAge = restrictedAge;
+        }
+
+        public AStoreProductDetailRequestArgs(string productId, string productName, string categoryId, string categoryName, string restrictedAge, ProductList products)
+            : this(productId, productName, categoryId, categoryName, products)
+        {
+            RestrictedAge = restrictedAge;
+        }
+
         public AStoreProductDetailRequestArgs(string productId, string productName, string categoryId, string categoryName)
         {            
             _productId = productId;
@@ -388,6 +432,14 @@ namespace Kies.Plugin.AStore.Controllers
         {
             SellerId = sellerId;
             DeviceId = deviceId;           
+        }
+
+        /// <summary>
+        /// The seller's list filtered by status (all, free, paid, ...).
+        /// </summary>
+        public AStoreProductListBySellerRequestArgs(string sellerId, string status, string deviceId):this(sellerId, deviceId)
+        {
+            Status = status;
         }
         
         protected override string GenerateArgumentStrings(string args)

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Kies.Interface.DeviceDataService;
 using Kies.Plugin.AStore.Controllers.Commons;
@@ -186,6 +187,39 @@ namespace Kies.Plugin.AStore.Controllers.Utils
                 return;
             }
             DeviceInfo.PlatformVer = platformVer;
+        }
+
+        /// <summary>
+        /// Compares two platform versions ("2.0", "1.2.0"): LeftUpper when left is the higher,
+        /// RightUpper when right is, Equal, or Error when either can't be read. Missing parts count
+        /// as 0, so "2.0" and "2.0.0" are equal.
+        /// </summary>
+        public static AStorePlatformVersionComparision ComparePlatfromVersion(string left, string right)
+        {
+            AStoreVersion leftVer;
+            AStoreVersion rightVer;
+            try
+            {
+                leftVer = new AStoreVersion(left);
+                rightVer = new AStoreVersion(right);
+            }
+            catch (Exception)
+            {
+                return AStorePlatformVersionComparision.Error;
+            }
+
+            int count = Math.Max(leftVer.VersionList.Count, rightVer.VersionList.Count);
+            for (int i = 0; i < count; i++)
+            {
+                int l = i < leftVer.VersionList.Count ? leftVer.VersionList[i] : 0;
+                int r = i < rightVer.VersionList.Count ? rightVer.VersionList[i] : 0;
+                if (l != r)
+                {
+                    return l > r ? AStorePlatformVersionComparision.LeftUpper : AStorePlatformVersionComparision.RightUpper;
+                }
+            }
+
+            return AStorePlatformVersionComparision.Equal;
         }
 
         // Get Kies engine file type from AStore Appl type

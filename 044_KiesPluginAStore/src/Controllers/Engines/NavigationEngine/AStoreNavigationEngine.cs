@@ -1297,8 +1297,8 @@ namespace Kies.Plugin.AStore.Controllers.Engines.NavigationEngine
                             lineMap.Add(new AStoreProductDetailLineMapItem(aproductDetailLineMapItem.PageViewName, new AStoreProductDetailRequestArgs(
                                                                            aproductDetailLineMapItem.ProductDetailArgs.ProductId,
                                                                            aproductDetailLineMapItem.ProductDetailArgs.ProductName,
-                                                                           aproductDetailLineMapItem.ProductDetailArgs.CategoryName,
                                                                            aproductDetailLineMapItem.ProductDetailArgs.CategoryId,
+                                                                           aproductDetailLineMapItem.ProductDetailArgs.CategoryName,
                                                                            aproductDetailLineMapItem.ProductDetailArgs.RestrictedAge)));
                         }
                     }

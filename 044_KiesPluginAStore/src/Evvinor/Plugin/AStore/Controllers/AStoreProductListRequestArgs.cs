@@ -48,6 +48,11 @@ namespace Kies.Plugin.AStore.Controllers
         #endregion
 
         /// <summary>
+        /// Set while only the product list is reloaded (filter or sort changed), not the page.
+        /// </summary>
+        public bool IsProductListLoadOnly { get; set; }
+
+        /// <summary>
         /// The parameterless form chains to sort "06", then page "1" and status "01", and finally
         /// takes the CategoryListCount setting as page size.
         /// </summary>
