@@ -54,5 +54,13 @@ namespace Kies.Plugin.AStore.Models
         /// Banners propery
         /// </summary>
         public IEnumerable<Banner> Banners { get; set; }
+
+        /// <summary>
+        /// The banners as a list the views count and bind; null while Banners is.
+        /// </summary>
+        public List<Banner> BannerCollection
+        {
+            get { return Banners == null ? null : new List<Banner>(Banners); }
+        }
     }
 }

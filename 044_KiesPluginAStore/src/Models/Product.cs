@@ -41,6 +41,11 @@ namespace Kies.Plugin.AStore.Models
         public string ProductVersion { get; set; }
 
         /// <summary>
+        /// The product's short description.
+        /// </summary>
+        public string ProductDesc { get; set; }
+
+        /// <summary>
         /// 18 : 18+ 등급
         /// </summary>
         public string AgeLimit { get; set; }

@@ -10,6 +10,16 @@ namespace Kies.Plugin.AStore.Models
         public IEnumerable<Product> Products { get; set; }
         public string TotalCount { get; set; }
         public string LoginYN { get; set; }
+
+        /// <summary>
+        /// The popular keywords a search answer offers when nothing matched; empty otherwise.
+        /// </summary>
+        public List<Recommend> Recommends { get; set; }
+
+        public ProductList()
+        {
+            Recommends = new List<Recommend>();
+        }
     }
     /// <summary>
     /// Event details with a product and related products; flags and values stay as the strings

@@ -46,6 +46,13 @@ namespace Kies.Plugin.AStore.Models
         /// DRM 적용여부
         /// </summary>
         public string DrmYn { get; set; }
+
+        /// <summary>
+        /// Whether the purchased term has ended, and when it ends.
+        /// </summary>
+        public string ExpireYN { get; set; }
+
+        public string ExpireDate { get; set; }
     }
 
     /// <summary>

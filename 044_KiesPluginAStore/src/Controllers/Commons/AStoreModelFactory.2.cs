@@ -32,7 +32,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             // attached to its event field. It always copies the request ID so the subscriber can
             // match the reply to its request. It raises the event exactly once, with Error and
             // ErrorCode set, or with Result set.
-            EventHandler<BannerListArgs> handler = es as EventHandler<BannerListArgs>;
+            EventHandler<BannerListArgs> handler = GetBannerListCompleted;
             if (handler != null)
             {
                 var args = new BannerListArgs();
@@ -72,7 +72,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         /// <param name="xDoc">xml Document</param>
         public void GetMainNewProductModel(int requestID, XDocument xDoc)
         {
-            EventHandler<ProductListArgs> handler = et as EventHandler<ProductListArgs>;
+            EventHandler<ProductListArgs> handler = GetMainNewProductListCompleted;
             if (handler != null)
             {
                 var args = new ProductListArgs();
@@ -106,7 +106,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         /// <param name="xDoc">xml Document</param>
         public void GetMainHotProductListModel(int requestID, XDocument xDoc)
         {
-            EventHandler<ProductListArgs> handler = eu as EventHandler<ProductListArgs>;
+            EventHandler<ProductListArgs> handler = GetMainHotProductListCompleted;
             if (handler != null)
             {
                 var args = new ProductListArgs();
@@ -140,7 +140,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         /// <param name="xDoc">xml Document</param>
         public void GetHotSeeAllListModel(int requestID, XDocument xDoc)
         {
-            EventHandler<ProductListArgs> handler = fa as EventHandler<ProductListArgs>;
+            EventHandler<ProductListArgs> handler = GetHotSeeAllListCompleted;
             if (handler != null)
             {
                 var args = new ProductListArgs();
@@ -174,7 +174,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         /// <param name="xDoc">xml Document</param>
         public void GetNewSeeAllListModel(int requestID, XDocument xDoc)
         {
-            EventHandler<ProductListArgs> handler = ez as EventHandler<ProductListArgs>;
+            EventHandler<ProductListArgs> handler = GetNewSeeAllListCompleted;
             if (handler != null)
             {
                 var args = new ProductListArgs();
@@ -208,7 +208,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         /// <param name="xDoc">xml Document</param>
         public void GetBannerProductListModel(int requestID, XDocument xDoc)
         {
-            EventHandler<ProductListArgs> handler = this.fb as EventHandler<ProductListArgs>;
+            EventHandler<ProductListArgs> handler = this.GetBannerProductListCompleted;
             if (handler != null)
             {
                 var args = new ProductListArgs();
@@ -242,7 +242,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         /// <param name="xDoc">xml Document</param>
         public void GetProductTop5ListModel(int requestID, XDocument xDoc)
         {
-            EventHandler<ProductListArgs> handler = ex as EventHandler<ProductListArgs>;
+            EventHandler<ProductListArgs> handler = GetProductTop5ListCompleted;
             if (handler != null)
             {
                 var args = new ProductListArgs();
@@ -280,7 +280,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         /// <param name="xDoc">xml Document</param>
         public void GetProductListModel(int requestID, XDocument xDoc)
         {
-            EventHandler<ProductListArgs> handler = ev as EventHandler<ProductListArgs>;
+            EventHandler<ProductListArgs> handler = GetProductListCompleted;
             if (handler != null)
             {
                 var args = new ProductListArgs();
@@ -316,7 +316,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         /// <param name="xDoc">xml Document</param>
         public void GetSubProductTop5ListModel(int requestID, XDocument xDoc)
         {
-            EventHandler<ProductListArgs> handler = ey as EventHandler<ProductListArgs>;
+            EventHandler<ProductListArgs> handler = GetSubProductTop5ListCompleted;
             if (handler != null)
             {
                 var args = new ProductListArgs();
@@ -352,7 +352,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         /// <param name="xDoc">xml Document</param>
         public void GetSubProductListModel(int requestID, XDocument xDoc)
         {
-            EventHandler<ProductListArgs> handler = ew as EventHandler<ProductListArgs>;
+            EventHandler<ProductListArgs> handler = GetSubProductListCompleted;
             if (handler != null)
             {
                 var args = new ProductListArgs();
@@ -388,7 +388,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         /// <param name="xDoc">xml Document</param>
         public void GetSearchResultListModel(int requestID, XDocument xDoc)
         {
-            EventHandler<ProductListArgs> handler = fe as EventHandler<ProductListArgs>;
+            EventHandler<ProductListArgs> handler = GetSearchResultListCompleted;
             if (handler != null)
             {
                 var args = new ProductListArgs();
@@ -422,7 +422,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         /// <param name="xDoc">xml Document</param>
         public void GetSearchResultCategoryListModel(int requestID, XDocument xDoc)
         {
-            EventHandler<CategoryListArgs> handler = ff as EventHandler<CategoryListArgs>;
+            EventHandler<CategoryListArgs> handler = GetSearchResultCategoryListCompleted;
             if (handler != null)
             {
                 var args = new CategoryListArgs();
@@ -456,7 +456,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         /// <param name="xDoc">xml Document</param>
         public void GetPurchaseProductListModel(int requestID, XDocument xDoc)
         {
-            EventHandler<PurchaseProductListArgs> handler = fg as EventHandler<PurchaseProductListArgs>;
+            EventHandler<PurchaseProductListArgs> handler = GetPurchaseProductListCompleted;
             if (handler != null)
             {
                 var args = new PurchaseProductListArgs();
@@ -490,7 +490,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         /// <param name="xDoc">xml Document</param>
         public void GetWishListModel(int requestID, XDocument xDoc)
         {
-            EventHandler<ProductListArgs> handler = ep as EventHandler<ProductListArgs>;
+            EventHandler<ProductListArgs> handler = GetWishListCompleted;
             if (handler != null)
             {
                 var args = new ProductListArgs();
@@ -524,7 +524,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         /// <param name="xDoc">xml Document</param>
         public void GetWishListPanelModel(int requestID, XDocument xDoc)
         {
-            EventHandler<ProductListArgs> handler = this.eq as EventHandler<ProductListArgs>;
+            EventHandler<ProductListArgs> handler = this.GetWishListPanelCompleted;
             if (handler != null)
             {
                 var args = new ProductListArgs();
@@ -558,7 +558,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         /// <param name="xDoc">xml Document</param>
         public void GetCouponListModel(int requestID, XDocument xDoc)
         {
-            EventHandler<CouponListArgs> handler = fk as EventHandler<CouponListArgs>;
+            EventHandler<CouponListArgs> handler = GetCouponListCompleted;
             if (handler != null)
             {
                 var args = new CouponListArgs();
@@ -592,7 +592,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         /// <param name="xDoc">xml Document</param>
         public void GetQuestionListModel(int requestID, XDocument xDoc)
         {
-            EventHandler<QuestionListArgs> handler = fi as EventHandler<QuestionListArgs>;
+            EventHandler<QuestionListArgs> handler = GetQuestionListCompleted;
             if (handler != null)
             {
                 var args = new QuestionListArgs();
@@ -626,7 +626,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         /// <param name="xDoc">xml Document</param>
         public void GetEligibleCouponProductListModel(int requestID, XDocument xDoc)
         {
-            EventHandler<EligibleCouponProductListArgs> handler = fl as EventHandler<EligibleCouponProductListArgs>;
+            EventHandler<EligibleCouponProductListArgs> handler = GetEligibleCouponProductListCompleted;
             if (handler != null)
             {
                 var args = new EligibleCouponProductListArgs();
@@ -667,7 +667,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         /// <param name="xDoc">xml document</param>
         public void GetProductListBySellerModel(int requestID, XDocument xDoc)
         {
-            EventHandler<ProductListArgs> handler = fm as EventHandler<ProductListArgs>;
+            EventHandler<ProductListArgs> handler = GetProductListBySellerCompleted;
             if (handler != null)
             {
                 var args = new ProductListArgs();
@@ -704,7 +704,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         /// <param name="xDoc">xml Document</param>
         public void GetAlsoBoughtModel(int requestID, XDocument xDoc)
         {
-            EventHandler<ProductListArgs> handler = fd as EventHandler<ProductListArgs>;
+            EventHandler<ProductListArgs> handler = GetAlsoBoughtCompleted;
             if (handler != null)
             {
                 var args = new ProductListArgs();
@@ -738,7 +738,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         /// <param name="xDoc">xml Document</param>
         public void GetCommentListModel(int requestID, XDocument xDoc)
         {
-            EventHandler<CommentListArgs> handler = fs as EventHandler<CommentListArgs>;
+            EventHandler<CommentListArgs> handler = GetCommentListCompleted;
             if (handler != null)
             {
                 var args = new CommentListArgs();
@@ -772,7 +772,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         /// <param name="xDoc">xml Document</param>
         public void GetMemberProfileModel(int requestID, XDocument xDoc)
         {
-            EventHandler<MemberProfileArgs> handler = fn as EventHandler<MemberProfileArgs>;
+            EventHandler<MemberProfileArgs> handler = GetMemberProfileArgsCompleted;
             if (handler != null)
             {
                 MemberProfileArgs args = new MemberProfileArgs();
@@ -807,7 +807,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         /// <param name="xDoc">xml Document</param>
         public void GetProductDetailModel(int requestID, XDocument xDoc)
         {
-            EventHandler<ProductArgs> handler = fc as EventHandler<ProductArgs>;
+            EventHandler<ProductArgs> handler = GetProductCompleted;
             if (handler != null)
             {
                 var args = new ProductArgs();
@@ -888,7 +888,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         /// <param name="xDoc">xml Document</param>
         public void GetProductDescriptionModel(int requestID, XDocument xDoc)
         {
-            EventHandler<SingleStringValueArgs> handler = ft as EventHandler<SingleStringValueArgs>;
+            EventHandler<SingleStringValueArgs> handler = GetProductDescriptioniCompleted;
             if (handler != null)
             {
                 var args = new SingleStringValueArgs();
@@ -923,7 +923,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         /// <param name="xDoc">xml Document</param>
         public void GetScreenShotModel(int requestID, XDocument xDoc)
         {
-            EventHandler<ScreenShotArgs> handler = this.fr as EventHandler<ScreenShotArgs>;
+            EventHandler<ScreenShotArgs> handler = this.GetScreenShotCompleted;
             if (handler != null)
             {
                 var args = new ScreenShotArgs();
@@ -958,7 +958,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         /// <param name="xDoc">xml Document</param>
         public void GetProductEventModel(int requestID, XDocument xDoc)
         {
-            EventHandler<ProductEventArgs> handler = fu as EventHandler<ProductEventArgs>;
+            EventHandler<ProductEventArgs> handler = GetProductEventCompleted;
             if (handler != null)
             {
                 var args = new ProductEventArgs();
@@ -993,7 +993,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         /// <param name="xDoc">xml Document</param>
         public void GetPurchaseProductModel(int requestID, XDocument xDoc)
         {
-            EventHandler<PurchaseProductArgs> handler = fh as EventHandler<PurchaseProductArgs>;
+            EventHandler<PurchaseProductArgs> handler = GetPurchaseProductCompleted;
             if (handler != null)
             {
                 var args = new PurchaseProductArgs();
@@ -1029,7 +1029,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         /// <param name="xDoc">xml Document</param>
         public void GetQnaDetailModel(int requestID, XDocument xDoc)
         {
-            EventHandler<QnADetailArgs> handler = fj as EventHandler<QnADetailArgs>;
+            EventHandler<QnADetailArgs> handler = GetQnADetailCompleted;
             if (handler != null)
             {
                 var args = new QnADetailArgs();
@@ -1064,7 +1064,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         /// <param name="xDoc">xml Document</param>
         public void GetSimpleResultModel(XDocument xDoc)
         {
-            EventHandler<DataRequestResultArgs> handler = this.fq as EventHandler<DataRequestResultArgs>;
+            EventHandler<DataRequestResultArgs> handler = this.GetSimpleRequestResultComplete;
             if (handler != null)
             {
                 // No request ID is carried, and the server's error code and message are forwarded
@@ -1086,7 +1086,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         /// <param name="xDoc">xml Document</param>
         public void GetSingleStringValueModel(XDocument xDoc)
         {
-            EventHandler<SingleStringValueArgs> handler = fp as EventHandler<SingleStringValueArgs>;
+            EventHandler<SingleStringValueArgs> handler = GetSingleStringValueCompleted;
             if (handler != null)
             {
                 // No request ID is set here, so subscribers to this event cannot match a reply to

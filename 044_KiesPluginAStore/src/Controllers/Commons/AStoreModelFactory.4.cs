@@ -104,7 +104,11 @@ namespace Kies.Plugin.AStore.Controllers.Commons
                    {
                        Products = ParsingProduct(doc),
                        LoginYN = ParsingLoginYN(doc),
-                       TotalCount = ParsingTotalCount(doc)
+                       TotalCount = ParsingTotalCount(doc),
+                       Recommends = doc.Descendants("recommend").Select(each => new Recommend
+                                                                               {
+                                                                                   Content = AStoreXmlUtil.GetElementValue(each, "content")
+                                                                               }).ToList()
                    };
         }
 
