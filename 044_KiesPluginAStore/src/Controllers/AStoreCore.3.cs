@@ -813,6 +813,20 @@ namespace Kies.Plugin.AStore.Controllers
 		}
 
 		/// <summary>
+		/// For a callback that takes no caller object.
+		/// </summary>
+		protected int RequestService(AStoreServiceRequest serviceType, Action<Int32, XDocument> callback, AStoreRequestArgs args)
+		{
+			Action<Int32, XDocument, Object> callbackWithObject = null;
+			if (callback != null)
+			{
+				callbackWithObject = (requestId, xDoc, obj) => callback(requestId, xDoc);
+			}
+
+			return RequestService(serviceType, callbackWithObject, args, null);
+		}
+
+		/// <summary>
 		/// Same as the four-argument overload with a null caller object.
 		/// </summary>
 		protected int RequestService(AStoreServiceRequest serviceType, Action<Int32, XDocument, Object> callback, AStoreRequestArgs args)

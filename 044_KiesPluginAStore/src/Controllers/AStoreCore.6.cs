@@ -282,7 +282,7 @@ namespace Kies.Plugin.AStore.Controllers
                 __pendingPurchaseJobArg.EasyBuySettlement = "true";
                 __pendingPurchaseJobArg.PGType = StoreCommon.PGType;
 
-                var id = RequestService(AStoreServiceRequest.purchaseCompleteEx, CallbackDoDownloadProcess,
+                var id = RequestService(AStoreServiceRequest.purchaseCompleteEx, new Action<int, XDocument, object>(CallbackDoDownloadProcess),
                     __pendingPurchaseJobArg);
                 // Re-binds the item to the new request id so CallbackDoDownloadProcess can find it
                 // with GetItemFromHashCode when the purchaseCompleteEx reply arrives.

@@ -487,7 +487,7 @@ namespace Kies.Plugin.AStore.Controllers
                         foreach (var wishListId in wishListArgs.WishItemIdList)
                         {
                             var deleteWishItemArgs = new AStoreDeleteWishItemRequestArgs(wishListId);
-                            RequestService(AStoreServiceRequest.deleteWishItem, CallbackDeleteWishItem, deleteWishItemArgs);
+                            RequestService(AStoreServiceRequest.deleteWishItem, new Action<int, System.Xml.Linq.XDocument, object>(CallbackDeleteWishItem), deleteWishItemArgs);
                             cnt++;
                         }
 

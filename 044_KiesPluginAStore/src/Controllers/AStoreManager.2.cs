@@ -499,7 +499,7 @@ namespace Kies.Plugin.AStore.Controllers
                         // sent now.
                         if (CurrentUserLoginState == AStoreUserLoginState.Logout)
                         {
-                            addWishReq.Callback = callback;
+                            addWishReq.Callback = (requestId, xDoc, obj) => callback(requestId, xDoc);
                             OpenLayerPopup(LayerPopupName.SignIn, new AStoreSignInNextJobArgs(AStoreSignInNextJobType.AddWishList, addWishReq));
                         }
                         else

@@ -322,7 +322,7 @@ namespace Kies.Plugin.AStore.ViewModels
                         _isCommentButtonClicked = true;
                         IsLoading = true;
                         var currentargs = new AStoreDetailSubmitCommentRequestArgs(this.CurrentProductID,comment);
-                        RequestJob(AStoreServiceRequest.createProductComment, CallbackChangeComment, currentargs);
+                        RequestJob(AStoreServiceRequest.createProductComment, new Action<int, XDocument, object>(CallbackChangeComment), currentargs);
                     }
                 });
             }
@@ -365,7 +365,7 @@ namespace Kies.Plugin.AStore.ViewModels
                             m_args.PageNo = _currentPageNumber;
                         }
                         var deletePara = new AStoreDetailDeleteCommentRequestArgs(comment.ID);
-                        RequestJob(AStoreServiceRequest.deleteProductComment, CallbackChangeComment, deletePara);
+                        RequestJob(AStoreServiceRequest.deleteProductComment, new Action<int, XDocument, object>(CallbackChangeComment), deletePara);
                     }
                 });
             }
@@ -437,7 +437,7 @@ namespace Kies.Plugin.AStore.ViewModels
                 _isMyRateSubmitClicked = true;
                 IsLoading = true;
                 AStoreDetailRatingRequestArgs newRequestParam = new AStoreDetailRatingRequestArgs(this.CurrentProductID, RatingValue.ToString());
-                RequestJob(AStoreServiceRequest.ratingRegister, CallbackRating, newRequestParam);
+                RequestJob(AStoreServiceRequest.ratingRegister, new Action<int, XDocument, object>(CallbackRating), newRequestParam);
                 return;
             }
         }
@@ -512,7 +512,7 @@ namespace Kies.Plugin.AStore.ViewModels
                             IsLoading = true;
                             var modifyPara = new AStoreDetailModifyCommentRequestArgs(modifyCommentId, modifyCommentText);
 
-                            RequestJob(AStoreServiceRequest.updateProductComment, CallbackChangeComment, modifyPara);
+                            RequestJob(AStoreServiceRequest.updateProductComment, new Action<int, XDocument, object>(CallbackChangeComment), modifyPara);
                         }
                     });
                 }

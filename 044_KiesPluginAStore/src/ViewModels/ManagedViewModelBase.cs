@@ -214,6 +214,14 @@ namespace Kies.Plugin.AStore.ViewModels
         }
 
         /// <summary>
+        /// For a callback that also takes the caller's object (null here).
+        /// </summary>
+        protected int RequestJob(AStoreServiceRequest requestType, Action<int, XDocument, object> responseXDoc, AStoreRequestArgs requestArgs)
+        {
+            return Manager.RequestJob(requestType, responseXDoc, requestArgs);
+        }
+
+        /// <summary>
         /// Same as the two-argument DoJob, but also passes a callback that gets the request id and
         /// the response document.
         /// </summary>

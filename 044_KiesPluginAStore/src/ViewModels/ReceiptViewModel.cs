@@ -295,7 +295,7 @@ namespace Kies.Plugin.AStore.ViewModels
 
                 this._sendEmailClicked = true;
                 var arg = new AStoreReceiptRequestArgs(this._orderId, this._shopId);
-                this.RequestJob(AStoreServiceRequest.receiptEmailSend, this.CallbackReceiptSendEmailInfo, arg);
+                this.RequestJob(AStoreServiceRequest.receiptEmailSend, new Action<int, XDocument, object>(this.CallbackReceiptSendEmailInfo), arg);
             }
         }
 

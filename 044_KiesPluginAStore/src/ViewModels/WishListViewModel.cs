@@ -421,7 +421,7 @@ namespace Kies.Plugin.AStore.ViewModels
                 for (int i = 0; i < this._deleteCount; i++)
                 {
                     AStoreDeleteWishItemRequestArgs args = new AStoreDeleteWishItemRequestArgs(deleteWishItemList[i]);
-                    RequestJob(AStoreServiceRequest.deleteWishItem, CallbackDeleteWishItem, args);
+                    RequestJob(AStoreServiceRequest.deleteWishItem, new Action<int, XDocument, object>(CallbackDeleteWishItem), args);
                 }
             }
         }

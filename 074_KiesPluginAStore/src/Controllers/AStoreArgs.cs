@@ -39,8 +39,8 @@ namespace Kies.Plugin.AStore.Controllers
         /// <summary>
         /// Not used when building the query. It is only carried for whoever handles the response.
         /// </summary>
-        private Action<int, XDocument> _callback;
-        public Action<int, XDocument> Callback
+        private Action<int, XDocument, object> _callback;
+        public Action<int, XDocument, object> Callback
         {
             get
             {
@@ -55,6 +55,17 @@ namespace Kies.Plugin.AStore.Controllers
         /// <summary>
         /// Leaves Callback null.
         /// </summary>
+        /// <summary>
+        /// The age the product is restricted to; adding it needs the buyer's verified age.
+        /// </summary>
+        public string RestrictedAge { get; set; }
+
+        public AStoreAddWishListRequestArgs(string productId, string categoryId, string restrictedAge)
+            : this(productId, categoryId)
+        {
+            RestrictedAge = restrictedAge;
+        }
+
         public AStoreAddWishListRequestArgs(string productId, string categoryId)
         {
             _productId = productId;
@@ -65,7 +76,10 @@ namespace Kies.Plugin.AStore.Controllers
         {
             _productId = productId;
             _categoryId = categoryId;
-            _callback = callback;
+            if (callback != null)
+            {
+                _callback = (requestId, xDoc, obj) => callback(requestId, xDoc);
+            }
         }
 
         protected override string GenerateArgumentStrings(string args)

@@ -203,7 +203,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
             // CallbackCashBalance sets _canClose back to true.
             _canClose = false;
 
-            _manager.RequestJob(AStoreServiceRequest.checkCashBalance, CallbackCashBalance,
+            _manager.RequestJob(AStoreServiceRequest.checkCashBalance, new Action<int, XDocument, object>(CallbackCashBalance),
                                 new AStoreCheckCashBalanceRequestArgs(_currentPurchaseMethodInfo.PurchaseMethodId, _checkedId, _checkedPw));
 
         }

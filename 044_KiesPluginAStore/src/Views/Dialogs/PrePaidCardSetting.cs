@@ -394,7 +394,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
                 // Stays visible until CallbackCashBalance hides it; the request runs
                 // asynchronously through the manager.
                 ui_LoadingAni.Visibility = System.Windows.Visibility.Visible;
-                _manager.RequestJob(AStoreServiceRequest.registerPPC, CallbackCashBalance, new AStoreRegisterPPCRequestArgs(_currentPurchaseMethodInfo.PurchaseMethodId, _checkedCardNum, _checkedPw, _checkUsePrice, _currentPurchaseMethodInfo.CardCorpSeq));
+                _manager.RequestJob(AStoreServiceRequest.registerPPC, new Action<int, XDocument, object>(CallbackCashBalance), new AStoreRegisterPPCRequestArgs(_currentPurchaseMethodInfo.PurchaseMethodId, _checkedCardNum, _checkedPw, _checkUsePrice, _currentPurchaseMethodInfo.CardCorpSeq));
             }
 		}        
 

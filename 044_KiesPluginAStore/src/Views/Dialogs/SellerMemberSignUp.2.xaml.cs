@@ -87,7 +87,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
 								// OSP Login.
 								_manager.WebDataEngine.Request(
 									AStoreServiceRequest.login,
-									this.CallbackReSignIn,
+									new Action<int, XDocument, object>(this.CallbackReSignIn),
 									"?Id=" + _args.EmailID +
 									"&password=" + _args.Password +
 									"&galsaren=" + _manager.CurrentGALSAREN);

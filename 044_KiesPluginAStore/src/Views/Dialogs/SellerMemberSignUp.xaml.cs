@@ -376,7 +376,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
                         if(this._args.ChannelType == AStoreOtherChannel.OSP ||
                             this._args.ChannelType == AStoreOtherChannel.Seller)
                         {
-                            this._manager.WebDataEngine.Request(AStoreServiceRequest.login, CallbackReSignIn, 
+                            this._manager.WebDataEngine.Request(AStoreServiceRequest.login, new Action<int, XDocument, object>(CallbackReSignIn), 
                                 string.Format("?{0}={1}&{2}={3}&{4}={5}",
                                 "Id", Uri.EscapeDataString(this._args.EmailID ?? string.Empty),
                                 "password", Uri.EscapeDataString(this._args.Password ?? string.Empty),
@@ -1055,7 +1055,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
 
         private void MemberSignUpDo(string url)
         {
-            this._manager.WebDataEngine.Request(url, CallbackMemberProfileData, null);
+            this._manager.WebDataEngine.Request(url, new Action<int, XDocument, object>(CallbackMemberProfileData), null);
         }
 
         private void OSPMemberSignUpDo()

@@ -111,7 +111,7 @@ namespace Kies.Plugin.AStore.Controllers
                                     if (CurrentUserLoginState == AStoreUserLoginState.Login)
                                     {
                                         // 업데이트된 새 아이템의 구매정보를 갱신하기 위해 구매이력을 재요청
-                                        this.RequestService(AStoreServiceRequest.purchaseHistoryList, this.CallbackPurchaseHistoryList, new AStorePurchaseHistoryListRequestArgs("50", "1", "04", "09"));
+                                        this.RequestService(AStoreServiceRequest.purchaseHistoryList, new Action<int, XDocument, object>(this.CallbackPurchaseHistoryList), new AStorePurchaseHistoryListRequestArgs("50", "1", "04", "09"));
                                     }
                                 }
 

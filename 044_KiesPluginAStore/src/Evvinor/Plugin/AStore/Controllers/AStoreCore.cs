@@ -115,7 +115,7 @@ namespace Kies.Plugin.AStore.Controllers
                                         AStoreLogger.Information(string.Format("[AStoreCore] {0}({1}/{2}) is update item.", productName, productId, orderID));
                                         if (CurrentUserLoginState == AStoreUserLoginState.SignedIn)
                                         {
-                                            RequestService(AStoreServiceRequest.purchaseHistoryList, CallbackPurchaseHistoryList, new AStorePurchaseHistoryListRequestArgs("150", "1", "04", "09"));
+                                            RequestService(AStoreServiceRequest.purchaseHistoryList, new Action<int, XDocument, object>(CallbackPurchaseHistoryList), new AStorePurchaseHistoryListRequestArgs("150", "1", "04", "09"));
                                         }
                                     }
                                     item.OrderID = orderID;
@@ -646,7 +646,7 @@ namespace Kies.Plugin.AStore.Controllers
                 {
                     if (CurrentUserLoginState == AStoreUserLoginState.SignedIn)
                     {
-                        RequestService(AStoreServiceRequest.purchaseHistoryList, CallbackPurchaseHistoryList, new AStorePurchaseHistoryListRequestArgs("150", "1", "04", "09"));
+                        RequestService(AStoreServiceRequest.purchaseHistoryList, new Action<int, XDocument, object>(CallbackPurchaseHistoryList), new AStorePurchaseHistoryListRequestArgs("150", "1", "04", "09"));
                     }
                 }
 

@@ -448,6 +448,40 @@ namespace Kies.Plugin.AStore.Controllers.Engines
             return waitingNumber;
         }
 
+        /// <summary>
+        /// For a callback that takes no caller object.
+        /// </summary>
+        public int Request(AStoreServiceRequest serviceType, Action<int, XDocument> requestCallback, string args)
+        {
+            return Request(serviceType, WithCallerObject(requestCallback), args, null);
+        }
+
+        /// <summary>
+        /// For a callback that takes no caller object; args is not used by an address request.
+        /// </summary>
+        public int Request(string uri, Action<int, XDocument> requestCallback, string args = null)
+        {
+            return Request(uri, WithCallerObject(requestCallback), args);
+        }
+
+        /// <summary>
+        /// For a callback that takes no caller object.
+        /// </summary>
+        public int RequestDrm(string uri, string uriBody, Action<int, XDocument> requestCallback)
+        {
+            return RequestDrm(uri, uriBody, WithCallerObject(requestCallback));
+        }
+
+        private static Action<int, XDocument, object> WithCallerObject(Action<int, XDocument> requestCallback)
+        {
+            if (requestCallback == null)
+            {
+                return null;
+            }
+
+            return (requestId, xDoc, obj) => requestCallback(requestId, xDoc);
+        }
+
         public int Request(string uri, Action<int, XDocument, object> requestCallback, string args)
         {
             int waitingNumber = 0;
