@@ -193,7 +193,7 @@ namespace Kies.Plugin.AStore.ViewModels
                 if (storeTab.TabSeq != "0" && storeTab.TabSeq != "1" && storeTab.TabSeq != "2" && storeTab.TabSeq != "3" && storeTab.TabSeq != "4")
                 {
                     StoreTab newStoreTab = null;
-                    if (Manager.CurrentSelectPhoneStatus == SelectPhoneStatus.NotSelectPhone)
+                    if (Manager.CurrentSelectPhoneStatus == SelectedPhoneStatus.NoSelectedPhone)
                     {
                         if (!string.IsNullOrEmpty(storeTab.AvailableDeviceGroup) && storeTab.AvailableDeviceGroup.Contains("All"))
                         {

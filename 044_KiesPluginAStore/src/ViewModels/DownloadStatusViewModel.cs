@@ -553,7 +553,7 @@ namespace Kies.Plugin.AStore.ViewModels
                             this.OpenMessageLayerPopup(AStoreMessageBoxNormal.ErrorMessage, new AStoreSimpleArgs(CommonResource.StringResource.AQuavilorApps452));
                             return;
                         }
-                        else if (ManagedViewModelBase.Manager.CurrentSelectPhoneStatus != DevicePhoneSelectedStatus.NO_SELECTED &&
+                        else if (ManagedViewModelBase.Manager.CurrentSelectPhoneStatus != SelectedPhoneStatus.NoSelectedPhone &&
                                  model.AvailableDevice.Contains(ManagedViewModelBase.Manager.CurrentSelectedDeviceGrpID) == false)
                         {
                             this.OpenMessageLayerPopup(AStoreMessageBoxNormal.ErrorMessage, new AStoreSimpleArgs(CommonResource.StringResource.AQuavilorApps453));

@@ -592,7 +592,7 @@ namespace Kies.Plugin.AStore.ViewModels
                         string deviceGroupID = string.Empty;
                         if (Manager != null)
                         {
-                            if (Manager.CurrentSelectPhoneStatus == SelectPhoneStatus.NonSelectedPhone)
+                            if (Manager.CurrentSelectPhoneStatus == SelectedPhoneStatus.NoSelectedPhone)
                             {
                                 // With no phone selected, a tab matches only if its group text
                                 // contains "All".

@@ -209,7 +209,7 @@ namespace Kies.Plugin.AStore.ViewModels
                 OpenLayerPopup(LayerPopupName.SignIn);
                 return;
             }
-            if (Manager.CurrentSelectPhoneStatus == SelectPhoneStatus.NotSelectPhone)
+            if (Manager.CurrentSelectPhoneStatus == SelectedPhoneStatus.NoSelectedPhone)
             {
                 AStoreLogger.Information("Cannot process bulk download because of All device selection!");
                 Manager.OpenLayerPopup(LayerPopupName.AvailablePlatform, new AStoreAvailablePlatformArgs(Manager._supportedDeviceListXML));
@@ -237,7 +237,7 @@ namespace Kies.Plugin.AStore.ViewModels
                 return false;
             }
 
-            if (Manager.CurrentSelectPhoneStatus == SelectPhoneStatus.NotSelectPhone)
+            if (Manager.CurrentSelectPhoneStatus == SelectedPhoneStatus.NoSelectedPhone)
             {
                 AStoreLogger.Information("Cannot process bulk download because of All device selection!");
                 Manager.OpenLayerPopup(LayerPopupName.AvailablePlatform, new AStoreAvailablePlatformArgs(Manager._supportedDeviceListXML));

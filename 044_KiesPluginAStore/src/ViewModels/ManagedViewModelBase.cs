@@ -257,6 +257,18 @@ namespace Kies.Plugin.AStore.ViewModels
             Manager.Navigate(pageViewName, args);
         }
 
+        /// <summary>
+        /// Continues to a product's detail page once the name check is done: the page opens only
+        /// when the buyer's verified age reaches the product's age limit.
+        /// </summary>
+        protected void CallbackGotoDetail(AStoreProductDetailRequestArgs goDetailArgs)
+        {
+            if (goDetailArgs != null && AStoreUtil.ParseAgeLimit(goDetailArgs.RestrictedAge) <= Manager.UserRealAge)
+            {
+                Navigate(PageName.ProductDetail, goDetailArgs);
+            }
+        }
+
         protected void Popup(PopupName popupName)
         {
             Manager.Popup(popupName);

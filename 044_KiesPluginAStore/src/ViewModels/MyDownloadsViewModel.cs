@@ -1262,7 +1262,7 @@ namespace Kies.Plugin.AStore.ViewModels
                     OpenMessageLayerPopup(AStoreMessageBoxNormal.ErrorMessage, new AStoreSimpleArgs(StringResource.AQuavilorApps452), null);
                     return;
                 }
-                if (Manager.CurrentSelectPhoneStatus != SelectedPhoneStatus.Not)
+                if (Manager.CurrentSelectPhoneStatus != SelectedPhoneStatus.NoSelectedPhone)
                 {
                     if (!item.AvailableDevice.Contains(Manager.CurrentSelectedDeviceGrpID))
                     {

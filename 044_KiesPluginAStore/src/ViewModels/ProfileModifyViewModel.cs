@@ -340,7 +340,7 @@ namespace Kies.Plugin.AStore.ViewModels
                 IsLoading = true;
 
                 MemberProfileModifyArgs args = new MemberProfileModifyArgs(profile, CallbackModifyProfile);
-                RequestJob(AStoreServiceRequest.updateProfile, new Action<int, XDocument, object>(CallbackModifyProfile), args);
+                RequestJob(AStoreServiceRequest.updateProfile, new System.Action<int, XDocument, object>(CallbackModifyProfile), args);
             });
         }
 
@@ -386,7 +386,7 @@ namespace Kies.Plugin.AStore.ViewModels
                     }                  
 
                     MyProfileChangePasswordRequestArgs args = new MyProfileChangePasswordRequestArgs(currPW, newPW);
-                    RequestJob(AStoreServiceRequest.changePassword, new Action<int, XDocument, object>(CallbackChangePassword), args);
+                    RequestJob(AStoreServiceRequest.changePassword, new System.Action<int, XDocument, object>(CallbackChangePassword), args);
                 }
             }
             catch (System.Exception ex)

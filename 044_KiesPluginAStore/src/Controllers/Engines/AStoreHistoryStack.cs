@@ -24,6 +24,17 @@ namespace Kies.Plugin.AStore.Controllers.Engines
 		{
 			_pageVM = pageVM;
 		}
+
+		/// <summary>
+		/// The page the view model is shown on.
+		/// </summary>
+		public PageName PageViewName { get; private set; }
+
+		public AStoreHistoryItem(PageName pageViewName, PageViewModelBase pageVM)
+			: this(pageVM)
+		{
+			PageViewName = pageViewName;
+		}
 	}
 
 	#endregion

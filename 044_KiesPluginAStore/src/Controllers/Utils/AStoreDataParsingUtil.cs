@@ -7,7 +7,7 @@ namespace Kies.Plugin.AStore.Controllers.Utils
     /// <summary>
     /// Utility class to parse any data type from string data
     /// </summary>
-    public sealed class AStoreDataParsingUtil
+    public static class AStoreDataParsingUtil
     {
 
         /// <summary>
@@ -15,7 +15,7 @@ namespace Kies.Plugin.AStore.Controllers.Utils
         /// </summary>
         /// <param name="strBool"></param>
         /// <returns></returns>
-        public static bool ParseBooleanValue ( string strBool )
+        public static bool ParseBooleanValue ( this string strBool )
         {
             bool returnVal = false; 
             Boolean.TryParse(strBool, out returnVal);
@@ -39,7 +39,7 @@ namespace Kies.Plugin.AStore.Controllers.Utils
         /// </summary>
         /// <param name="strDouble"></param>
         /// <returns></returns>
-        public static double ParseDoubleValue ( string strDouble )
+        public static double ParseDoubleValue ( this string strDouble )
         {
             double returnVal = 0;
 

@@ -5,7 +5,7 @@ using System.Xml.Linq;
 
 namespace Kies.Plugin.AStore.Controllers.Utils
 {
-    public sealed class AStoreXmlUtil
+    public static class AStoreXmlUtil
     {
         public static XDocument CreateDefaultResponse(string resultCode, string resultMsg)
         {
@@ -36,7 +36,7 @@ namespace Kies.Plugin.AStore.Controllers.Utils
             return xml;
         }
 
-        public static string GetElementValue(XElement xelParent, string tagName)
+        public static string GetElementValue(this XElement xelParent, string tagName)
         {
             return GetElementValue(xelParent, tagName, string.Empty, true);
         }

@@ -190,7 +190,7 @@ namespace Kies.Plugin.AStore.ViewModels
                     // With no phone selected, a tab is shown only if its AvailableDeviceGroup
                     // contains "All". Otherwise its group string must contain the selected device
                     // group ID. This is a substring test, not a list lookup.
-                    bool isNoDevice = ManagedViewModelBase.Manager.CurrentSelectPhoneStatus == PhoneStatus.NOPHONE;
+                    bool isNoDevice = ManagedViewModelBase.Manager.CurrentSelectPhoneStatus == SelectedPhoneStatus.NoSelectedPhone;
 
                     if (isNoDevice)
                     {
