@@ -1,6 +1,7 @@
 using System.Windows.Controls;
 using System.Windows;
 using Kies.UI.Util;
+using Kies.UI.Controls;
 using Kies.Plugin.AStore.Views.Controls;
 using Kies.Plugin.AStore.Controllers;
 using Kies.Plugin.AStore.Models;

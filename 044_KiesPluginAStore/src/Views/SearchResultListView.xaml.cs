@@ -9,6 +9,7 @@ using System.Windows.Media.Animation;
 using Kies.Plugin.AStore.Models;
 using Kies.Plugin.AStore.ViewModels;
 using Kies.UI.Util;
+using Kies.UI.Controls;
 using Kies.Plugin.AStore.Views.Controls;
 
 namespace Kies.Plugin.AStore.Views

@@ -495,6 +495,15 @@ namespace Kies.Plugin.AStore.Controllers
         /// <summary>
         /// WishItemId is not part of the query built here.
         /// </summary>
+        /// <summary>
+        /// "true" when the product is got as a free trial (or, after a full discount, free).
+        /// </summary>
+        public string FreeTrialDownYn
+        {
+            get { return _freeTrialDownYn; }
+            set { _freeTrialDownYn = value; }
+        }
+
         private string _wishItemId;
         public string WishItemId
         {
@@ -571,6 +580,44 @@ namespace Kies.Plugin.AStore.Controllers
             set { _easyBuySettlement = value; }
         }
 
+        /// <summary>
+        /// True when a coupon covers the whole price.
+        /// </summary>
+        public bool IsFullDiscounted { get; private set; }
+
+        /// <summary>
+        /// The rental term bought; empty for a purchase that is no rental.
+        /// </summary>
+        public string RentalTerm { get; private set; }
+
+        /// <summary>
+        /// The store's payment gateway type (StoreCommon.PGType), when the store names one.
+        /// </summary>
+        public string PGType { get; set; }
+
+        /// <summary>
+        /// This PC's address, for the payment gateway of the card code stores.
+        /// </summary>
+        public string ipAddress { get; set; }
+
+        public AStorePaidPurchaseCompleteRequestArgs(string productId, string categoryId, string freeTrialDownYn,
+                                                     string totalAmount, string guid, string easyBuySetlement,
+                                                     string isCompatible, string couponIssuedSeq, bool isFullDiscounted,
+                                                     string key, string galsaren, string mnc, string csc)
+            : this(productId, categoryId, freeTrialDownYn, totalAmount, guid, easyBuySetlement, isCompatible, couponIssuedSeq, key, galsaren, mnc, csc)
+        {
+            IsFullDiscounted = isFullDiscounted;
+        }
+
+        public AStorePaidPurchaseCompleteRequestArgs(string productId, string categoryId, string freeTrialDownYn,
+                                                     string totalAmount, string guid, string easyBuySetlement,
+                                                     string isCompatible, string couponIssuedSeq, bool isFullDiscounted,
+                                                     string key, string galsaren, string mnc, string csc, string rentalTerm)
+            : this(productId, categoryId, freeTrialDownYn, totalAmount, guid, easyBuySetlement, isCompatible, couponIssuedSeq, isFullDiscounted, key, galsaren, mnc, csc)
+        {
+            RentalTerm = rentalTerm;
+        }
+
         public AStorePaidPurchaseCompleteRequestArgs(string productId, string categoryId, string freeTrialDownYn,
                                                      string totalAmount, string guid, string easyBuySetlement,
                                                      string isCompatible, string couponIssuedSeq, string key, string galsaren, string mnc, string csc)
@@ -597,6 +644,21 @@ namespace Kies.Plugin.AStore.Controllers
             if (!string.IsNullOrEmpty(CvsCode))
             {
                 argument = string.Format("{0}&{1}={2}", argument, "cvsCode", this.CvsCode);
+            }
+
+            if (!string.IsNullOrEmpty(RentalTerm))
+            {
+                argument = string.Format("{0}&{1}={2}", argument, "rentalTerm", this.RentalTerm);
+            }
+
+            if (!string.IsNullOrEmpty(PGType))
+            {
+                argument = string.Format("{0}&{1}={2}", argument, "pgType", this.PGType);
+            }
+
+            if (!string.IsNullOrEmpty(ipAddress))
+            {
+                argument = string.Format("{0}&{1}={2}", argument, "ipAddress", this.ipAddress);
             }
 
             return base.GenerateArgumentStrings(argument);

@@ -489,6 +489,8 @@ namespace Kies.Interface.Device
         TransferredCount = 0x7103,
         WriteToDevice = 0x7104,
         list_end = 0x7105,
+        // Name that the AStore plug-in (044) uses for the end of a file's transfer.
+        Pop = End,
     }
 
     /// <summary>
@@ -535,6 +537,8 @@ namespace Kies.Interface.Device
         MessageBox_Disable_Operation = 0x7107,
         NotSupportedFile = 0x7108,
         Write = 0x7109,
+        // Name that the AStore plug-in (044) uses.
+        Disconnect = Disconnected,
     }
 
     public enum EventMode

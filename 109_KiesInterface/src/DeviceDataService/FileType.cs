@@ -14,6 +14,14 @@ namespace Kies.Interface.DeviceDataService
         ThemeApplication,    /*  5 : Theme Application */
         Flash,               /*  6 : Flash application */
         WebApp,              /*  7 : html + native widget */
-        Content             /*  8 : Content */            
+        Content,            /*  8 : Content */            
+        // Names that the AStore plug-in (044) uses for the members above.
+        NATIVE_APP = NativeApplication,
+        NATIVE_WIDGET = NativeWidget,
+        JAVA_APP = JavaApplication,
+        THEME_APP = ThemeApplication,
+        FLASH_APP = Flash,
+        CONTENT_APP = Content,
+        WEB_TV_APP = WebApp,
     }
 }

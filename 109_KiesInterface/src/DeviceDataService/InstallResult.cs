@@ -15,7 +15,11 @@ namespace Kies.Interface.DeviceDataService
         InstallingOtherApp,
         UnusableAppPackage,
         LicenseFileError,
-        InstallTimeout
-
+        InstallTimeout,
+        // Names that the AStore plug-in (044) uses: its names for members above, then its own kinds.
+        OK = Success,
+        Error = Fail,
+        Uninstalling = 11,
+        DifferentSignature = 12,
     }
 }

@@ -10,5 +10,7 @@ namespace Kies.Interface.DeviceDataService
         // Names that the device data service (024/107) uses.
         RESOURCE = AppInstallPartition,
         NORMAL = MediaPartition,
+        // Name that the AStore plug-in (044) uses.
+        App = AppInstallPartition,
     }
 }

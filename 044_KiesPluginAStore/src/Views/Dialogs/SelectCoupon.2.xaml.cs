@@ -100,12 +100,12 @@ namespace Kies.Plugin.AStore.Views.Dialogs
                         if (rdoRadioBox.IsChecked == true)
                         {
 
-                            TextBlock tbCouponID = listitem.GetDescendantByName("ui_tbkCouponID") as TextBlock;
-                            TextBlock tbDiscountType = listitem.GetDescendantByName("ui_tbkDiscountType") as TextBlock;
-                            TextBlock tbDiscountPrice = listitem.GetDescendantByName("ui_tbkDiscountPrice") as TextBlock;
-                            TextBlock tbDiscountSeq = listitem.GetDescendantByName("ui_tbkDiscountSeq") as TextBlock;
-                            TextBlock tbDiscountRate = listitem.GetDescendantByName("ui_tbkDiscountRate") as TextBlock;
-                            TextBlock tbCouponName = listitem.GetDescendantByName("ui_tbkCouponName") as TextBlock;
+                            TextBlock tbCouponID = VisualTreeSearch.GetDescendantByName(listitem, "ui_tbkCouponID") as TextBlock;
+                            TextBlock tbDiscountType = VisualTreeSearch.GetDescendantByName(listitem, "ui_tbkDiscountType") as TextBlock;
+                            TextBlock tbDiscountPrice = VisualTreeSearch.GetDescendantByName(listitem, "ui_tbkDiscountPrice") as TextBlock;
+                            TextBlock tbDiscountSeq = VisualTreeSearch.GetDescendantByName(listitem, "ui_tbkDiscountSeq") as TextBlock;
+                            TextBlock tbDiscountRate = VisualTreeSearch.GetDescendantByName(listitem, "ui_tbkDiscountRate") as TextBlock;
+                            TextBlock tbCouponName = VisualTreeSearch.GetDescendantByName(listitem, "ui_tbkCouponName") as TextBlock;
 
                             string couponID = tbCouponID.Text;
                             string discountType = tbDiscountType.Text;
