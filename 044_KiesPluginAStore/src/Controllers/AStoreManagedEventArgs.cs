@@ -66,6 +66,28 @@ namespace Kies.Plugin.AStore.Controllers
         }
 
         /// <summary>
+        /// The product whose detail page opens after sign-in.
+        /// </summary>
+        public AStoreProductDetailRequestArgs GoDetailPageArgs { get; private set; }
+
+        /// <summary>
+        /// The product to recommend by e-mail after sign-in.
+        /// </summary>
+        public AStoreEmailRecommendArgs RecommendEmailArgs { get; private set; }
+
+        public AStoreSignInNextJobArgs(AStoreSignInNextJobType nextJobType, AStoreProductDetailRequestArgs goDetailPageArgs)
+        {
+            _nextJobType = nextJobType;
+            GoDetailPageArgs = goDetailPageArgs;
+        }
+
+        public AStoreSignInNextJobArgs(AStoreSignInNextJobType nextJobType, AStoreEmailRecommendArgs recommendEmailArgs)
+        {
+            _nextJobType = nextJobType;
+            RecommendEmailArgs = recommendEmailArgs;
+        }
+
+        /// <summary>
         /// For next jobs that need no payload, every payload property is null.
         /// </summary>
         public AStoreSignInNextJobArgs(AStoreSignInNextJobType nextJobType)

@@ -1207,6 +1207,10 @@ namespace Kies.Plugin.AStore.Controllers
                             {
                                 tmpControl.PurchaesPaymentKrVM = tmpArgs.PurchasePaymentKrVM;
                             }
+                            else if (tmpArgs.ModifyMemberProfileVM != null)
+                            {
+                                tmpControl.ModifyMemberProfileVM = tmpArgs.ModifyMemberProfileVM;
+                            }
                             string uriStr = tmpArgs.Url;
                             tmpControl.UriSource = new Uri(uriStr);
                             if (CurrentGALSAREN == "432")

@@ -24,6 +24,18 @@ namespace Kies.Plugin.AStore.Controllers
 
         public PersonalProfileViewModel MemberProfileVM { get; set; }
 
+        /// <summary>
+        /// The checkout that opened the card page, refreshed when the page closes.
+        /// </summary>
+        public PurchasePaymentViewModel PurchasePaymentVM { get; set; }
+
+        public PurchasePaymentKrViewModel PurchasePaymentKrVM { get; set; }
+
+        /// <summary>
+        /// The profile form that opened the page, told when the page closes.
+        /// </summary>
+        public ProfileModifyViewModel ModifyMemberProfileVM { get; set; }
+
         public AStoreUrlArgs(string url)
         {
             this.Url = url;
@@ -52,6 +64,39 @@ namespace Kies.Plugin.AStore.Controllers
         {
             this.BuyUri = buyUri;
             this.ItemKey = itemKey;
+        }
+    }
+
+    /// <summary>
+    /// Opens the phone picker: with the store's supported phones (the device list answer), and,
+    /// when a purchase or re-download waits for the pick, the product.
+    /// </summary>
+    public sealed class AStoreAvailablePlatformArgs : AStorePopupArgs
+    {
+        public System.Xml.Linq.XDocument SupportedDeviceList { get; private set; }
+
+        public bool IsDummyDeviceConnect { get; private set; }
+
+        public Product Product { get; private set; }
+
+        public bool IsReDownload { get; private set; }
+
+        public AStoreAvailablePlatformArgs(System.Xml.Linq.XDocument supportedDeviceList)
+            : this(supportedDeviceList, false)
+        {
+        }
+
+        public AStoreAvailablePlatformArgs(System.Xml.Linq.XDocument supportedDeviceList, bool isDummyDeviceConnect)
+        {
+            SupportedDeviceList = supportedDeviceList;
+            IsDummyDeviceConnect = isDummyDeviceConnect;
+        }
+
+        public AStoreAvailablePlatformArgs(Product product, bool isReDownload)
+            : this(AStoreStatic.AStoreManagerRef != null ? AStoreStatic.AStoreManagerRef._supportedDeviceListXML : null)
+        {
+            Product = product;
+            IsReDownload = isReDownload;
         }
     }
 }
