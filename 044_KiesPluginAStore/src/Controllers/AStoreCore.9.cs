@@ -96,7 +96,7 @@ namespace Kies.Plugin.AStore.Controllers
             catch (Exception e)
             {
                 AStoreLogger.Error("[AStoreCore] An exception has occurred while parse countryList.xml!", e);
-                this.OpenFlashFrame(FlashFrameName.ErrorCase, new AStoreRollbackArgs(StringResource.AQuavilorApps298, RollbackType.PlguinInit));
+                this.OpenFlashFrame(FlashFrameName.ErrorCase, new AStoreRollbackArgs(StringResource.AQuavilorApps298, AStoreRollbackType.PlguinInit));
                 return;
             }
 
@@ -133,7 +133,7 @@ namespace Kies.Plugin.AStore.Controllers
             catch (Exception e)
             {
                 AStoreLogger.Error("[AStoreCore] An exception has occurred while parse xx_strRes.xml", e);
-                this.OpenFlashFrame(FlashFrameName.ErrorCase, new AStoreRollbackArgs(StringResource.AQuavilorApps298, RollbackType.PlguinInit));
+                this.OpenFlashFrame(FlashFrameName.ErrorCase, new AStoreRollbackArgs(StringResource.AQuavilorApps298, AStoreRollbackType.PlguinInit));
             }
 
         }

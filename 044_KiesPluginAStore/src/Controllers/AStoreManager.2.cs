@@ -309,7 +309,7 @@ namespace Kies.Plugin.AStore.Controllers
 
         #endregion
 
-        public void ChangeTab(TabTypes tabType)
+        public void ChangeTab(AStoreTabTypes tabType)
         {
             if (this.TabChanging != null)
             {

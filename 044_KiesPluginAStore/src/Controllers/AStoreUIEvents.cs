@@ -4,8 +4,8 @@ namespace Kies.Plugin.AStore.Controllers
 {
     public class ChangingTabArgs : EventArgs
     {
-        public readonly TabTypes CurrentTabType;
-        public ChangingTabArgs(TabTypes tabType)
+        public readonly AStoreTabTypes CurrentTabType;
+        public ChangingTabArgs(AStoreTabTypes tabType)
         {
             this.CurrentTabType = tabType;
         }

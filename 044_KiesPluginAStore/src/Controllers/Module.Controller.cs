@@ -59,7 +59,7 @@ namespace Kies.Plugin.AStore.Controllers
 
                     default:
                         AStoreLogger.Error("[AStoreCore] An unhandled resultCode for storeCommonEx2.as - resultCode : " + resultCode);
-                        OpenFlashFrame(FlashFrameName.ErrorCase, new AStoreRollbackArgs(StringResource.AQuavilorApps298, RollbackType.StoreInit));
+                        OpenFlashFrame(FlashFrameName.ErrorCase, new AStoreRollbackArgs(StringResource.AQuavilorApps298, AStoreRollbackType.StoreInit));
                         break;
                 }
 
@@ -85,7 +85,7 @@ namespace Kies.Plugin.AStore.Controllers
             catch (Exception ex)
             {
                 AStoreLogger.Error("[AStoreCore] An exception has occurred while parse response of storeCommonEx2.as!", ex);
-                OpenFlashFrame(FlashFrameName.ErrorCase, new AStoreRollbackArgs(StringResource.AQuavilorApps298, RollbackType.StoreInit));
+                OpenFlashFrame(FlashFrameName.ErrorCase, new AStoreRollbackArgs(StringResource.AQuavilorApps298, AStoreRollbackType.StoreInit));
             }
         }
 

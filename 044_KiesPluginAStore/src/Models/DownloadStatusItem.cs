@@ -63,7 +63,7 @@ namespace Kies.Plugin.AStore.Models
         public string EMailID { get; set; }
         public string GALSAREN { get; set; }
         public string Imei { get; set; }
-        public string Platform { get; set; }
+        public AStorePlatformType Platform { get; set; }
         public string PlatformVer { get; set; }
         public string AvailableDevice { get; set; }
         public List<IDeviceInfo> DeviceList { get; set; }

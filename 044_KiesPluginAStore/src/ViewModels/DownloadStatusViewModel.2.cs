@@ -91,7 +91,7 @@ namespace Kies.Plugin.AStore.ViewModels
             }
             else
             {
-                Manager.ChangeTab(TabTypes.MyDownloads);
+                Manager.ChangeTab(AStoreTabTypes.MyDownloads);
             }
         }
 
@@ -104,7 +104,7 @@ namespace Kies.Plugin.AStore.ViewModels
             }
             else
             {
-                this.ChangeTab(TabTypes.MyDownloads);
+                this.ChangeTab(AStoreTabTypes.MyDownloads);
             }
         }
 

@@ -242,7 +242,7 @@ namespace Kies.Plugin.AStore.ViewModels
             return result;
         }
 
-        protected void ChangeTab(TabTypes tabType)
+        protected void ChangeTab(AStoreTabTypes tabType)
         {
             Manager.ChangeTab(tabType);
         }

@@ -160,7 +160,7 @@ namespace Kies.Plugin.AStore.ViewModels
 			PageViewModelBase currentPageVM = ManagedViewModelBase.Manager.GetCurrentPageVM();
 			if (currentPageVM != null)
 			{
-				ChangeTab(TabTypes.ApplicationStore);
+				ChangeTab(AStoreTabTypes.ApplicationStore);
 				Type type = ((object)currentPageVM).GetType();
 				// Profile-related pages are left for the home page after logout; any other page is
 				// reset.

@@ -370,7 +370,7 @@ namespace Kies.Plugin.AStore.ViewModels
         private void Manager_TabChanging(object sender, ChangingTabArgs e)
         {
             // Null args count as a non-menu tab, so the download view gets selected.
-            if (e != null && e.CurrentTabType == TabType.TabMenu)
+            if (e != null && e.CurrentTabType == AStoreTabTypes.ApplicationStore)
             {
                 SelectedMyDownloadView = false;
             }

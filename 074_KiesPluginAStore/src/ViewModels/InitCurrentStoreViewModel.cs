@@ -48,7 +48,7 @@ namespace Kies.Plugin.AStore.ViewModels
             else
             {
                 Manager.OpenFlashFrame(FlashFrameName.ErrorCase,
-                    new AStoreRollbackArgs(StringResource.AQuavilorApps298, RollbackType.StoreInit));
+                    new AStoreRollbackArgs(StringResource.AQuavilorApps298, AStoreRollbackType.StoreInit));
             }
             IsLoadingControlVisibility = Visibility.Collapsed;
         }

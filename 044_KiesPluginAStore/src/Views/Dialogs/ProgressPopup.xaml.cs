@@ -272,7 +272,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
         /// </summary>
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
-            this._manager.ChangeTab(TabTypes.MyDownloads);
+            this._manager.ChangeTab(AStoreTabTypes.MyDownloads);
 
             this.startJob();
         }
