@@ -309,14 +309,6 @@ namespace Kies.Plugin.AStore.Controllers
 
         #endregion
 
-        public void ChangeTab(AStoreTabTypes tabType)
-        {
-            if (this.TabChanging != null)
-            {
-                this.TabChanging(this, new ChangingTabArgs(tabType));
-            }
-        }
-
 #region Pop-up UIs
 #region 폭폭-4065
 #endregion
