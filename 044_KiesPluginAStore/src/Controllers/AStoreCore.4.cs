@@ -365,7 +365,7 @@ namespace Kies.Plugin.AStore.Controllers
                     return false;
                 }
 
-                List<DownloadStatusItem> dwnStatusItems = DownloadManager.GetAllItemList(DownloadManagerType.DownloadStatus);
+                List<DownloadStatusItem> dwnStatusItems = new List<DownloadStatusItem>(DownloadManager.GetAllItemList(DownloadManagerType.DownloadStatus));
                 foreach (DownloadStatusItem item in dwnStatusItems)
                 {
                     if (AStoreUtil.IsActiveItem(item.Status))

@@ -45,6 +45,17 @@ namespace Kies.Plugin.AStore.ViewModels
         }
 
         /// <summary>
+        /// Raises PropertyChanged for each name in turn.
+        /// </summary>
+        protected void OnPropertyChanged(params string[] propertyNames)
+        {
+            foreach (string propertyName in propertyNames)
+            {
+                OnPropertyChanged(propertyName);
+            }
+        }
+
+        /// <summary>
         /// Cleean up ViewModel
         /// </summary>
         public void Dispose()

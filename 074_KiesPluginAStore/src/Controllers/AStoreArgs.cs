@@ -392,6 +392,15 @@ namespace Kies.Plugin.AStore.Controllers
             RestrictedAge = restrictedAge;
         }
 
+        /// <summary>
+        /// For the phone with deviceId (the connected phone's IMEI).
+        /// </summary>
+        public AStoreProductDetailRequestArgs(string productId, string productName, string categoryId, string categoryName, string restrictedAge, string deviceId)
+            : this(productId, productName, categoryId, categoryName, restrictedAge)
+        {
+            DeviceId = deviceId;
+        }
+
         public AStoreProductDetailRequestArgs(string productId, string productName, string categoryId, string categoryName, string restrictedAge, ProductList products)
             : this(productId, productName, categoryId, categoryName, products)
         {

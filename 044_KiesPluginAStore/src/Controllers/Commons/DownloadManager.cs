@@ -191,7 +191,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
         /// Remove the item from the download manager list
         /// </summary>
         /// <param name="key"></param>
-        public static void RemoveDownloadItem(string key, DownloadManagerType type, bool isForced)
+        public static void RemoveDownloadItem(string key, DownloadManagerType type, bool isForced = false)
         {
             if (MyDownloadsViewModel == null || DownloadStatusViewModel == null)
             {

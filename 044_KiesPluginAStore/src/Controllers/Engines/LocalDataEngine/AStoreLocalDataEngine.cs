@@ -389,7 +389,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines.LocalDataEngine
 
             // Downloads still in progress have no database row yet. They are added here unless an
             // item with the same Key is already listed. They bypass the filter and the counts.
-            List<DownloadStatusItem> curDownList = DownloadManager.GetAllItemList(DownloadManagerType.DownloadStatus);
+            List<DownloadStatusItem> curDownList = new List<DownloadStatusItem>(DownloadManager.GetAllItemList(DownloadManagerType.DownloadStatus));
             foreach (var item in curDownList)
             {
                 if (!AStoreUtil.IsActiveItem(item.Status)) continue;

@@ -1920,7 +1920,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines.DeviceEngine
                 _badaSideloadingTarget = TargetVolume.OSP;
                 try
                 {
-                    _badaDeviceForModem.GetAppInstallPartitionMemorySize(_badaConnForMTPInternal, TargetVolume.Internal, ref available, ref total, PartitionType.App);
+                    _badaDeviceForModem.GetAppInstallPartitionMemorySize(_badaConnForMTPInternal, TargetVolume.Internal, out available, out total, PartitionType.App);
                     AStoreLogger.Information(String.Format("[AStoreDeviceEngine] Target Memory : {0}, Target Partition : {1}, Available : {2}, Total : {3}", "Internal", "App Partition", available, total));
                 }
                 catch (Exception e)
@@ -2040,7 +2040,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines.DeviceEngine
                         {
                             _curDeviceHelper.GetMemorySize(_badaConnForMTPInternal, ref availableInternal, ref totalInternal);
                             AStoreLogger.Information(String.Format("[AStoreDeviceEngine] Target Memory : {0}, Target Partition : {1}, Available : {2}, Total : {3}", "Internal", "Media Partition", availableInternal, totalInternal));
-                            _badaDeviceForModem.GetAppInstallPartitionMemorySize(_badaConnForMTPInternal, TargetVolume.Internal, ref availableOSP, ref totalOSP, PartitionType.App);
+                            _badaDeviceForModem.GetAppInstallPartitionMemorySize(_badaConnForMTPInternal, TargetVolume.Internal, out availableOSP, out totalOSP, PartitionType.App);
                             AStoreLogger.Information(String.Format("[AStoreDeviceEngine] Target Memory : {0}, Target Partition : {1}, Available : {2}, Total : {3}", "Internal", "App Partition", availableInternal, totalInternal));
                         }
                         catch(Exception e)
