@@ -513,6 +513,11 @@ namespace Kies.Plugin.AStore.Controllers
             set { _freeTrialDownYn = value; }
         }
 
+        /// <summary>
+        /// The rental term bought; empty for a purchase that is no rental.
+        /// </summary>
+        public string RentalTerm { get; protected set; }
+
         private string _wishItemId;
         public string WishItemId
         {
@@ -535,6 +540,12 @@ namespace Kies.Plugin.AStore.Controllers
             _itemKey = key;
         }
 
+        public AStorePurchaseCompleteRequestArgs(string productId, string categoryId, string freeTrialDownYn, string key, string galsaren, string mnc, string csc, string rentalTerm)
+            : this(productId, categoryId, freeTrialDownYn, key, galsaren, mnc, csc)
+        {
+            RentalTerm = rentalTerm;
+        }
+
         protected override string GenerateArgumentStrings(string args)
         {
             // Shared by every purchase-completion request. These six pairs are appended after any
@@ -546,6 +557,11 @@ namespace Kies.Plugin.AStore.Controllers
                                                                                             "galsaren", _galsaren,
                                                                                             "mnc", _mnc,
                                                                                             "csc", _csc);
+
+            if (!string.IsNullOrEmpty(RentalTerm))
+            {
+                argument = string.Format("{0}&{1}={2}", argument, "rentalTerm", RentalTerm);
+            }
 
             return base.GenerateArgumentStrings(argument);
         }
@@ -593,11 +609,6 @@ namespace Kies.Plugin.AStore.Controllers
         /// True when a coupon covers the whole price.
         /// </summary>
         public bool IsFullDiscounted { get; private set; }
-
-        /// <summary>
-        /// The rental term bought; empty for a purchase that is no rental.
-        /// </summary>
-        public string RentalTerm { get; private set; }
 
         /// <summary>
         /// The store's payment gateway type (StoreCommon.PGType), when the store names one.
@@ -653,11 +664,6 @@ namespace Kies.Plugin.AStore.Controllers
             if (!string.IsNullOrEmpty(CvsCode))
             {
                 argument = string.Format("{0}&{1}={2}", argument, "cvsCode", this.CvsCode);
-            }
-
-            if (!string.IsNullOrEmpty(RentalTerm))
-            {
-                argument = string.Format("{0}&{1}={2}", argument, "rentalTerm", this.RentalTerm);
             }
 
             if (!string.IsNullOrEmpty(PGType))
@@ -745,9 +751,25 @@ namespace Kies.Plugin.AStore.Controllers
             _productId = productId;
         }
 
+        /// <summary>
+        /// Asks about the purchase for the phone with imei.
+        /// </summary>
+        public AStorePurchaseRequestArgs(string productId, string imei)
+            : this(productId)
+        {
+            Imei = imei;
+        }
+
+        public string Imei { get; private set; }
+
         protected override string GenerateArgumentStrings(string args)
         {
             var argument = string.Format("{0}&{1}={2}", args, "productId", ProductId);
+            if (!string.IsNullOrEmpty(Imei))
+            {
+                argument = string.Format("{0}&{1}={2}", argument, "imei", Imei);
+            }
+
             return base.GenerateArgumentStrings(argument);
         }
     }
@@ -842,6 +864,9 @@ namespace Kies.Plugin.AStore.Controllers
 
         private readonly string _itemKey;
 
+        private readonly string UserId;
+        private readonly string ProductId;
+
         public AStoreInstallRequestArgs(string orderId, string imei, string key)
         {
             OrderId = orderId;
@@ -851,10 +876,30 @@ namespace Kies.Plugin.AStore.Controllers
 
         }
 
+        /// <summary>
+        /// The install of productId for the signed-in user userId.
+        /// </summary>
+        public AStoreInstallRequestArgs(string orderId, string imei, string userId, string key, string productId)
+            : this(orderId, imei, key)
+        {
+            UserId = userId;
+            ProductId = productId;
+        }
+
         protected override string GenerateArgumentStrings(string args)
         {
             var argument = string.Format("?{0}&{1}={2}&{3}={4}", args, "orderId", OrderId, 
                                                                         "imei", Imei);
+            if (!string.IsNullOrEmpty(UserId))
+            {
+                argument = string.Format("{0}&{1}={2}", argument, "userId", UserId);
+            }
+
+            if (!string.IsNullOrEmpty(ProductId))
+            {
+                argument = string.Format("{0}&{1}={2}", argument, "productId", ProductId);
+            }
+
             return base.GenerateArgumentStrings(argument); 
         }
 
@@ -876,6 +921,11 @@ namespace Kies.Plugin.AStore.Controllers
         /// </summary>
         public readonly MemberProfile profileModel;
         public readonly Action<int, XDocument> Callback;
+
+        public MemberProfileModifyArgs(MemberProfile profileModels)
+            : this(profileModels, null)
+        {
+        }
 
         public MemberProfileModifyArgs(MemberProfile profileModels, Action<int, System.Xml.Linq.XDocument> callback)
             : base()

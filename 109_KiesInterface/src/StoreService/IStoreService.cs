@@ -8,7 +8,9 @@ namespace Kies.Interface.StoreService
 		Music,
 		Photo,
 		Video,
-		EBook
+		EBook,
+		// Name that the AStore plug-in (044) registers its application store under.
+		AStore = App,
 	}
 
 	/// <summary>

@@ -163,6 +163,23 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             _devicePlatform = devicePlatform;
             _devicePlatformVer = devicePlatformVer;
         }
+
+        /// <summary>
+        /// True for a phone the store lists for testing only.
+        /// </summary>
+        public bool IsTestDevice { get; private set; }
+
+        /// <summary>
+        /// The store's kind of the phone (phone, tablet, ...).
+        /// </summary>
+        public string DeviceType { get; private set; }
+
+        public AStoreDevice(String deviceId, String deviceGroupId, String deviceName, String devicePlatform, String devicePlatformVer, bool isTestDevice, String deviceType)
+            : this(deviceId, deviceGroupId, deviceName, devicePlatform, devicePlatformVer)
+        {
+            IsTestDevice = isTestDevice;
+            DeviceType = deviceType;
+        }
     }
 
     public class AStoreDeviceGroup

@@ -255,6 +255,16 @@ namespace Kies.Plugin.AStore.Controllers.Engines.DeviceEngine
         /// <param name="appPath">the path of application file (.spk, .jar, .cab, .sis, sisx)</param>
         /// <param name="productName">the productName of installing application</param>
         /// <param name="applType">the type of application (NativeApp, JavaApp, AgentApp, Theme, NativeWidget)</param>
+        /// <summary>
+        /// As the six-argument form; packageHash is the raw package's hash the core computed for
+        /// the install, logged with it.
+        /// </summary>
+        public void DoInstall(string appPath, string productName, AStoreApplType applType, string realAppSize, string appId, string appVer, string packageHash)
+        {
+            AStoreLogger.Information(String.Format("[AStoreDeviceEngine] Install of {0} requested, package hash : {1}", productName, packageHash));
+            DoInstall(appPath, productName, applType, realAppSize, appId, appVer);
+        }
+
         public void DoInstall(string appPath, string productName, AStoreApplType applType, string realAppSize, string appId, string appVer)
         {
             try
