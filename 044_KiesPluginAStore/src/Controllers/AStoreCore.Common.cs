@@ -245,7 +245,7 @@ namespace Kies.Plugin.AStore.Controllers
                                     // BadaOsp app on a Bada device whose AppId is empty or the
                                     // placeholder "xxxxxxxxxx". Example: an item with LocalDataVer
                                     // 13 and IsHashed true is still redownloaded.
-                                    if (!i.IsHashed || i.LocalDataVer < newestLocalDataVersion || (AStoreDeviceEngineUtil.IsBadaDevice() && i.ApplType == ApplType.BadaOsp && (string.IsNullOrEmpty(i.AppId) || i.AppId == "xxxxxxxxxx")))
+                                    if (!i.IsHashed || i.LocalDataVer < newestLocalDataVersion || (AStoreDeviceEngineUtil.IsBadaDevice() && i.ApplType == AStoreApplType.BadaOsp && (string.IsNullOrEmpty(i.AppId) || i.AppId == "xxxxxxxxxx")))
                                     {
                                         // 설치 App이 이미 Validate 하지 않은 경우에는 해시 확인과 동시에 Redownload를 시도한다.
                                         if (!i.IsHashed)

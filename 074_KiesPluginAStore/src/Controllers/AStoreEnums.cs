@@ -489,7 +489,9 @@ public enum AStoreApplType
     AdobeAir_App,
     Content_App,
     Flash_App,
-    Web_App
+    Web_App,
+    // A bada (OSP) application, a native application of that platform.
+    BadaOsp = Native_App
 }
 #endregion
 #region MyDownloadsEngine

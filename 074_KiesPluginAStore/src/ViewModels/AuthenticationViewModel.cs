@@ -28,6 +28,8 @@ namespace Kies.Plugin.AStore.ViewModels
         private Action<UserLoginRequestArgs> _callbackLogin = null;
         private Product _product = null;
         private Action<Product> _callbackPurchase = null;
+        // The wish list, product detail and bulk download paths: their callback with its args.
+        private Action _callbackNext = null;
         #endregion
 
         #region Properties
@@ -137,6 +139,36 @@ namespace Kies.Plugin.AStore.ViewModels
         {
             _callbackPurchase = callback;
             _product = arg;
+        }
+
+        /// <summary>
+        /// Wish list path: the product's restricted age is its age limit.
+        /// </summary>
+        public AuthenticationViewModel(Action<AStoreAddWishListRequestArgs> callback, AStoreAddWishListRequestArgs arg)
+            : this()
+        {
+            _product = new Product { AgeLimit = AStoreUtil.ParseAgeLimit(arg.RestrictedAge).ToString() };
+            _callbackNext = () => callback(arg);
+        }
+
+        /// <summary>
+        /// Product detail path: the product's restricted age is its age limit.
+        /// </summary>
+        public AuthenticationViewModel(Action<AStoreProductDetailRequestArgs> callback, AStoreProductDetailRequestArgs arg)
+            : this()
+        {
+            _product = new Product { AgeLimit = AStoreUtil.ParseAgeLimit(arg.RestrictedAge).ToString() };
+            _callbackNext = () => callback(arg);
+        }
+
+        /// <summary>
+        /// Bulk download path: the store's own age limit applies.
+        /// </summary>
+        public AuthenticationViewModel(Action<object> callback, object productList)
+            : this()
+        {
+            _product = new Product { AgeLimit = "0" };
+            _callbackNext = () => callback(productList);
         }
         
 		~AuthenticationViewModel()
@@ -273,7 +305,7 @@ namespace Kies.Plugin.AStore.ViewModels
                         #region 실명인증 성공
                         // The purchase path stores the result on Manager. The login path stores it
                         // on the args that are handed back.
-                        if (_callbackPurchase != null)
+                        if (_callbackPurchase != null || _callbackNext != null)
                         {
                             // ProductDetail에서 넘어온 경우
                             Manager.UserNameAuthYn = true;
@@ -329,6 +361,10 @@ namespace Kies.Plugin.AStore.ViewModels
             {
                 _callbackPurchase(_product);
             }
+            else if (_callbackNext != null)
+            {
+                _callbackNext();
+            }
         }
         #endregion
 
@@ -348,6 +384,7 @@ namespace Kies.Plugin.AStore.ViewModels
 
             _product = null;
             _callbackPurchase = null;
+            _callbackNext = null;
 
 
             // The base class is called last, so the popup closes only after this view model's own

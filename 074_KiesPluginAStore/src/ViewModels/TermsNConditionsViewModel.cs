@@ -137,6 +137,14 @@ namespace Kies.Plugin.AStore.ViewModels
         /// UnChecked, gets the standard disclaimer title.
         /// </summary>
         public TermsNConditionsViewModel(DisclaimerType checkType)
+            : this(checkType, ManagedViewModelBase.Manager.CurrentGALSAREN)
+        {
+        }
+
+        /// <summary>
+        /// The disclaimer of the store galsaren.
+        /// </summary>
+        public TermsNConditionsViewModel(DisclaimerType checkType, string galsaren)
         {
             switch (checkType)
             {               
@@ -164,7 +172,7 @@ namespace Kies.Plugin.AStore.ViewModels
             this.IsLoadingControlVisibility = Visibility.Visible;
 
             ManagedViewModelBase.Manager.WebDataEngine.Request(AStoreServiceRequest.disclaimer, OnModelLoaded,
-                            string.Format(@"?galsaren={0}", ManagedViewModelBase.Manager.CurrentGALSAREN));
+                            string.Format(@"?galsaren={0}", galsaren));
         }
         #endregion
 
