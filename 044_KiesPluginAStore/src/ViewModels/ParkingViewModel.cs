@@ -1,4 +1,5 @@
 using Kies.Plugin.AStore.Controllers;
+using Kies.Plugin.AStore.Models;
 using Kies.MVVM;
 using System.Windows.Input;
 using Kies.Plugin.AStore.Properties;

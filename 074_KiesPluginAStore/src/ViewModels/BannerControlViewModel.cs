@@ -117,7 +117,7 @@ namespace Kies.Plugin.AStore.ViewModels
                     // the link, and start failures are only logged.
                     if (!string.IsNullOrEmpty(selectedBanner.BannerLink))
                     {                        
-                        if(Verifier.IsUrl(selectedBanner.BannerLink))
+                        if(AStoreUtil.IsValidUrl(selectedBanner.BannerLink))
                         {
                             try
                             {
@@ -142,6 +142,14 @@ namespace Kies.Plugin.AStore.ViewModels
         public BannerControlViewModel()
         {
             _currentArgument = new AStoreDeviceInfoRequstArgs();
+        }
+
+        /// <summary>
+        /// The banners the main banner request args ask for.
+        /// </summary>
+        public BannerControlViewModel(AStoreMainBannerRequestArgs args)
+        {
+            _currentArgument = args;
         }
 
         ~BannerControlViewModel()

@@ -204,7 +204,7 @@ namespace Kies.Plugin.AStore.ViewModels
         /// Only AStoreCategoryProductListRequestArgs initialises paging and the item lists. With
         /// any other args they stay null.
         /// </summary>
-        public CoverFlowViewModel(PageRegionViewModelBase parentRegionViewModel,
+        public CoverFlowViewModel(ManagedViewModelBase parentRegionViewModel,
                                     AStoreManagedArgs args)
         {
             AStoreCategoryProductListRequestArgs reqArgs = args as AStoreCategoryProductListRequestArgs;

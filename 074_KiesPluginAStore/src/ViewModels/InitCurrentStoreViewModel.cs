@@ -103,7 +103,7 @@ namespace Kies.Plugin.AStore.ViewModels
                     // ContinentList must be assigned before CurrentNationGALSAREN, because that setter
                     // walks it.
                     ContinentList = e.Model as ContinentList;
-                    CurrentNationGALSAREN = StaticModel.MainCurrentNation.NationID;
+                    CurrentNationGALSAREN = ContinentList.CurrentNationID;
                 }
                 IsLoadingControlVisibility = Visibility.Collapsed;
                 base.OnModelLoaded(sender, e);

@@ -288,7 +288,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
 
         private void OnSSN_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
-            if (!Verifier.IsNumeric(e.Text))
+            if (!AStoreFieldValidUtil.CheckIsNumeric(e.Text))
             {
                 e.Handled = true;
             }

@@ -160,7 +160,7 @@ namespace Kies.Plugin.AStore.ViewModels
             }
             else
             {
-                ProductList = EmptyProductList;
+                ProductList = new ProductList { Products = new List<Product>() };
             }
         }
 

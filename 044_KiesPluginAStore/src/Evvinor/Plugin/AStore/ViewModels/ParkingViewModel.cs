@@ -3,36 +3,6 @@ using System;
 using System.Globalization;
 namespace Kies.Plugin.AStore.ViewModels
 {
-	public sealed class AStorePeriodArgs : AStoreManagedArgs
-	{
-		public string Title
-		{
-			get;
-			set;
-		}
-		public string Message
-		{
-			get;
-			set;
-		}
-		public DateTime StartTime
-		{
-			get;
-			set;
-		}
-		public DateTime EndTime
-		{
-			get;
-			set;
-		}
-		public AStorePeriodArgs(string title, string message, DateTime startTime, DateTime endTime)
-		{
-			this.Title = title;
-			this.Message = message;
-			this.StartTime = startTime;
-			this.EndTime = endTime;
-		}
-	}
 	/// <summary>
 	/// Maintenance pop-up: shows the title, text and period, with times formatted for the user's
 	/// language.
@@ -48,7 +18,7 @@ namespace Kies.Plugin.AStore.ViewModels
 			string name = "en-gb";
 			if (ManagedViewModelBase.Manager != null)
 			{
-				cultureInfo = new CultureInfo(ManagedViewModelBase.Manager.GetEvvinorLanguageCode);
+				cultureInfo = new CultureInfo(ManagedViewModelBase.Manager.GetKiesLanguageCode);
 			}
 			else
 			{
