@@ -7,7 +7,7 @@ namespace Kies.Plugin.AStore.Controllers
     {
         public readonly string ProductId;
         public readonly string PerPage;
-        public readonly string PageNo;
+        public string PageNo;
         /// <summary>
         /// The constructor takes pageNo before perPage, but the query sends perPage first.
         /// </summary>

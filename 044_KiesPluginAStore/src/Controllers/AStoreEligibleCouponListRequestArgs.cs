@@ -28,6 +28,15 @@ namespace Kies.Plugin.AStore.Controllers
             : this(couponID, "03", "1", "10")
         {
         }
+        /// <summary>
+        /// The items of the coupon for the phone deviceId.
+        /// </summary>
+        public AStoreEligibleCouponListRequestArgs(string couponID, string deviceId)
+            : this(couponID)
+        {
+            DeviceId = deviceId;
+        }
+
         public AStoreEligibleCouponListRequestArgs(string couponId, string sortby, string pageNo, string perPage)
         {
             _couponId = couponId;

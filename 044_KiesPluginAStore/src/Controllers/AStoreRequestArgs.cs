@@ -19,5 +19,22 @@ namespace Kies.Plugin.AStore.Controllers
             _receiptInfoResponse = response;
             _shopId = shopId;
         }
+
+        /// <summary>
+        /// The product's image shown on the receipt.
+        /// </summary>
+        public string ContentImgUrl { get; private set; }
+
+        /// <summary>
+        /// How the product was got (free, paid, trial, rental).
+        /// </summary>
+        public AStoreProductBizType BizType { get; private set; }
+
+        public AStoreReceiptArgs(System.Xml.Linq.XDocument response, string shopId, string contentImgUrl, AStoreProductBizType bizType)
+            : this(response, shopId)
+        {
+            ContentImgUrl = contentImgUrl;
+            BizType = bizType;
+        }
     }
 }

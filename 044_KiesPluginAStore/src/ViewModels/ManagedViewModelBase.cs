@@ -222,6 +222,14 @@ namespace Kies.Plugin.AStore.ViewModels
         }
 
         /// <summary>
+        /// obj is handed back to the callback with the answer.
+        /// </summary>
+        protected int RequestJob(AStoreServiceRequest requestType, Action<int, XDocument, object> responseXDoc, AStoreRequestArgs requestArgs, object obj)
+        {
+            return Manager.RequestJob(requestType, responseXDoc, requestArgs, obj);
+        }
+
+        /// <summary>
         /// Same as the two-argument DoJob, but also passes a callback that gets the request id and
         /// the response document.
         /// </summary>

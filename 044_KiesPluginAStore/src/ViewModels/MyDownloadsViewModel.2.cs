@@ -22,6 +22,11 @@ namespace Kies.Plugin.AStore.ViewModels
     {
       get { return sortByChangedCommand ?? (sortByChangedCommand = new RelayCommand(param => OnSortByChanged(param))); }
     }
+    /// <summary>
+    /// The items checked in the My Downloads list, which CheckedItemInstallCommand installs.
+    /// </summary>
+    public ObservableCollection<DownloadStatusItem> SelectedItems { get; set; }
+
     public ICommand CheckedItemInstallCommand
     {
       get { return _checkedItemInstallCommand ?? (_checkedItemInstallCommand = new RelayCommand(param => OnCheckedItemInstall(param))); }

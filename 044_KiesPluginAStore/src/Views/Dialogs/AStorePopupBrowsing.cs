@@ -218,7 +218,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
             return returnValue.ToUpper();
         }
 
-        private void ClosePopup()
+        internal void ClosePopup()
         {
             Close close = this.Closed;
             if (close != null)

@@ -95,7 +95,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
                         ListViewItem listitem = ucListView.ItemContainerGenerator.ContainerFromItem(item) as ListViewItem;
                         if (listitem == null) break;
 
-                        RadioButton rdoRadioBox = listitem.GetDescendantByType(typeof(RadioButton)) as RadioButton;
+                        RadioButton rdoRadioBox = VisualTreeSearch.GetDescendantByType(listitem, typeof(RadioButton)) as RadioButton;
 
                         if (rdoRadioBox.IsChecked == true)
                         {

@@ -160,7 +160,7 @@ namespace Kies.Plugin.AStore.ViewModels
             }
             else
             {
-                ProductList = new ProductList { Products = new List<Product>() };
+                ProductList = new ProductList { Products = new System.Collections.Generic.List<Product>() };
             }
         }
 
