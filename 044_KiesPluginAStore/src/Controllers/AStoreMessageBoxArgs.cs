@@ -56,7 +56,7 @@ namespace Kies.Plugin.AStore.Controllers
             set;
         }
 
-        public Kies.Plugin.AStore.ViewModels.PurchasePaymentCnViewModel TempRef // DANGER IF USE: ONLY ONE COMMAND! FULL CONTROLL BY ONLY ONE COMMAND!
+        public Kies.Plugin.AStore.Interfaces.IAStoreBalancePayment TempRef // DANGER IF USE: ONLY ONE COMMAND! FULL CONTROLL BY ONLY ONE COMMAND!
         {
             get;
             set;

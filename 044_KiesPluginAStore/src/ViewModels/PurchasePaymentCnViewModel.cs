@@ -17,7 +17,7 @@ using System.Globalization;
 namespace Kies.Plugin.AStore.ViewModels
 {
     using static Kies.Plugin.AStore.Models.CommonResource;
-    public class PurchasePaymentCnViewModel : PurchasePaymentBaseViewModel
+    public class PurchasePaymentCnViewModel : PurchasePaymentBaseViewModel, Kies.Plugin.AStore.Interfaces.IAStoreBalancePayment
     {       
         /// <summary>
         /// -1 means nothing is selected until InitPurchaseMethods finds method infos.

@@ -30,7 +30,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
         private AStoreManager _manager;
         private AStoreObjectArgs _args;
 
-        private PurchasePaymentCnViewModel _purchaseNPaymentRef;
+        private Kies.Plugin.AStore.Interfaces.IAStoreBalancePayment _purchaseNPaymentRef;
         private PurchaseMethodInfo _currentPurchaseMethodInfo;
 
         public event Close Closed;

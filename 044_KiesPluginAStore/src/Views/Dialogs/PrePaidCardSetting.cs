@@ -34,7 +34,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
         private AStoreManager _manager;
 
         private AStoreObjectArgs _args;
-        private PurchaseNPayment _purchaseNPaymentRef;
+        private Kies.Plugin.AStore.Interfaces.IAStoreBalancePayment _purchaseNPaymentRef;
         private PersonalProfileViewModel _personalProfileVMRef;
         private ProfileModifyViewModel _profileModifyVMRef;
 

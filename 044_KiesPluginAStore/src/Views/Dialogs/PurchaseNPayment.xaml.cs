@@ -19,7 +19,7 @@ using Kies.UI.Dialogs;
 namespace Kies.Plugin.AStore.Views.Dialogs
 {
     using static Kies.Plugin.AStore.Models.CommonResource;
-    public partial class PurchaseNPayment : UserControl, IPopupFrame, IPopupFrameClosing
+    public partial class PurchaseNPayment : UserControl, IPopupFrame, IPopupFrameClosing, Kies.Plugin.AStore.Interfaces.IAStoreBalancePayment
     {
         #region Properties
         private AStoreManager _manager = null;
