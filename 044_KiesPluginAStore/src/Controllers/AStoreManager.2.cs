@@ -334,6 +334,23 @@ namespace Kies.Plugin.AStore.Controllers
             }
         }
 
+        /// <summary>
+        /// The session's account was refused: the user is told, the caller's action runs, and
+        /// sign-in opens for another account.
+        /// </summary>
+        public void ChangeAccountConfirm(Action postAction)
+        {
+            OpenMessageLayerPopup(AStoreMessageBoxNormal.SessionDisconnect, (MessageBoxResult result) =>
+            {
+                if (postAction != null)
+                {
+                    postAction();
+                }
+
+                OpenLayerPopup(LayerPopupName.SignIn);
+            });
+        }
+
         public int RequestJob(AStoreServiceRequest requestType, Action<int, System.Xml.Linq.XDocument> responseXDoc, AStoreRequestArgs requestArgs)
         {
             return RequestService(requestType, responseXDoc, requestArgs);

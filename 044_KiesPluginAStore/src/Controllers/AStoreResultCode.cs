@@ -20,6 +20,17 @@ namespace Kies.Plugin.AStore.Controllers
     }
 
     /// <summary>
+    /// Message popups of the Chinese store's own error codes.
+    /// </summary>
+    public enum AStoreMessageBoxChina
+    {
+        /// <summary>
+        /// A prepaid card's number or validation number was refused (error 06-0000).
+        /// </summary>
+        AStoreErrorCode06_0000
+    }
+
+    /// <summary>
     /// Tag names of the prepaid card answers, as the store's element names hold them.
     /// </summary>
     public static class AStoreXmlConstant

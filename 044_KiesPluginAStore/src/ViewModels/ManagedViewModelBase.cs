@@ -148,6 +148,14 @@ namespace Kies.Plugin.AStore.ViewModels
             Manager.OpenMessageLayerPopup(popupName, postAction);
         }
 
+        /// <summary>
+        /// The Chinese store's card errors are shown as the store's error popup.
+        /// </summary>
+        protected void OpenMessageLayerPopup(AStoreMessageBoxChina popupName, Action<MessageBoxResult> postAction)
+        {
+            Manager.OpenMessageLayerPopup(AStoreMessageBoxNormal.NormalError, postAction);
+        }
+
         protected void OpenMessageLayerPopup(AStoreMessageBoxNormal popupName, AStoreSimpleArgs messageArgs, Action<MessageBoxResult> postAction = null)
         {
             Manager.OpenMessageLayerPopup(popupName, messageArgs, postAction);
