@@ -330,19 +330,7 @@ namespace Kies.Plugin.AStore.ViewModels
 
         protected ObservableCollection<Coupon> ParsingCouponList(XDocument xDoc)
         {
-            return new ObservableCollection<Coupon>(xDoc.Descendants("couponInfo").Select(item => new Coupon
-            {
-                CouponID = AStoreXmlUtil.GetElementValue(item, "couponId"),
-                CouponName = AStoreXmlUtil.GetElementValue(item, "couponName"),
-                CouponType = AStoreXmlUtil.GetElementValue(item, "couponType"),
-                CouponIssuedSEQ = AStoreXmlUtil.GetElementValue(item, "couponIssuedSeq"),
-                CouponIssuedDate = AStoreXmlUtil.GetElementValue(item, "couponIssueDate"),
-                NewYN = AStoreXmlUtil.GetElementValue(item, "newYn"),
-                DiscountType = AStoreXmlUtil.GetElementValue(item, "discountType"),
-                DiscountRate = AStoreXmlUtil.GetElementValue(item, "discountRate"),
-                DiscountPrice = AStoreXmlUtil.GetElementValue(item, "discountPrice"),
-                ExpireDate = AStoreXmlUtil.GetElementValue(item, "expiredDate")
-            }));
+            return new ObservableCollection<Coupon>(AStoreModelParsingUtil.ParsingCoupons(xDoc));
         }
 
         /// <summary>

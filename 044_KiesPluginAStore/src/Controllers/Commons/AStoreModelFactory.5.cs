@@ -77,7 +77,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             });
         }
 
-        private IEnumerable<Coupon> ParsingCoupon(XDocument doc)
+        internal IEnumerable<Coupon> ParsingCoupon(XDocument doc)
         {
             return doc.Descendants("couponInfo").Select(item => new Coupon
             {

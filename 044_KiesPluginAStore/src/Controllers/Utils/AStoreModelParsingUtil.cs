@@ -50,6 +50,14 @@ namespace Kies.Plugin.AStore.Controllers.Utils
             return Parsers.ParsingProduct(doc).ToList();
         }
 
+        /// <summary>
+        /// The coupons (couponInfo) an answer lists.
+        /// </summary>
+        public static IEnumerable<Coupon> ParsingCoupons(XDocument doc)
+        {
+            return Parsers.ParsingCoupon(doc).ToList();
+        }
+
         public static IEnumerable<DetailDescription> ParsingProductDetailDesc(XDocument doc)
         {
             return doc.Descendants("productDetail").Select(each => new DetailDescription
