@@ -309,14 +309,6 @@ namespace Kies.Plugin.AStore.Controllers
 
         #endregion
 
-        public void ChangeTab(TabTypes tabType)
-        {
-            if (this.TabChanging != null)
-            {
-                this.TabChanging(this, new ChangingTabArgs(tabType));
-            }
-        }
-
 #region Pop-up UIs
 #region 폭폭-4065
 #endregion
@@ -340,6 +332,23 @@ namespace Kies.Plugin.AStore.Controllers
             {
                 _isNotificationExist = value;
             }
+        }
+
+        /// <summary>
+        /// The session's account was refused: the user is told, the caller's action runs, and
+        /// sign-in opens for another account.
+        /// </summary>
+        public void ChangeAccountConfirm(Action postAction)
+        {
+            OpenMessageLayerPopup(AStoreMessageBoxNormal.SessionDisconnect, (MessageBoxResult result) =>
+            {
+                if (postAction != null)
+                {
+                    postAction();
+                }
+
+                OpenLayerPopup(LayerPopupName.SignIn);
+            });
         }
 
         public int RequestJob(AStoreServiceRequest requestType, Action<int, System.Xml.Linq.XDocument> responseXDoc, AStoreRequestArgs requestArgs)
@@ -499,7 +508,7 @@ namespace Kies.Plugin.AStore.Controllers
                         // sent now.
                         if (CurrentUserLoginState == AStoreUserLoginState.Logout)
                         {
-                            addWishReq.Callback = callback;
+                            addWishReq.Callback = (requestId, xDoc, obj) => callback(requestId, xDoc);
                             OpenLayerPopup(LayerPopupName.SignIn, new AStoreSignInNextJobArgs(AStoreSignInNextJobType.AddWishList, addWishReq));
                         }
                         else

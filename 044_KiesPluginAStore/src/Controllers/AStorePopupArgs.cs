@@ -1,5 +1,6 @@
 using System.Windows;
 using Kies.Plugin.AStore.ViewModels;
+using Kies.Plugin.AStore.Models;
 
 namespace Kies.Plugin.AStore.Controllers
 {
@@ -23,6 +24,18 @@ namespace Kies.Plugin.AStore.Controllers
 
         public PersonalProfileViewModel MemberProfileVM { get; set; }
 
+        /// <summary>
+        /// The checkout that opened the card page, refreshed when the page closes.
+        /// </summary>
+        public PurchasePaymentViewModel PurchasePaymentVM { get; set; }
+
+        public PurchasePaymentKrViewModel PurchasePaymentKrVM { get; set; }
+
+        /// <summary>
+        /// The profile form that opened the page, told when the page closes.
+        /// </summary>
+        public ProfileModifyViewModel ModifyMemberProfileVM { get; set; }
+
         public AStoreUrlArgs(string url)
         {
             this.Url = url;
@@ -36,11 +49,54 @@ namespace Kies.Plugin.AStore.Controllers
     {
         public readonly string BuyUri;
         public readonly string ItemKey;
+        public readonly Product Product;
+
+        /// <summary>
+        /// item is the download item the purchase is for; product the product to be bought.
+        /// </summary>
+        public AStorePurchaseNPaymentArgs(string buyUri, DownloadStatusItem item, Product product)
+            : this(buyUri, item != null ? item.Key : string.Empty)
+        {
+            this.Product = product;
+        }
 
         public AStorePurchaseNPaymentArgs(string buyUri, string itemKey)
         {
             this.BuyUri = buyUri;
             this.ItemKey = itemKey;
+        }
+    }
+
+    /// <summary>
+    /// Opens the phone picker: with the store's supported phones (the device list answer), and,
+    /// when a purchase or re-download waits for the pick, the product.
+    /// </summary>
+    public sealed class AStoreAvailablePlatformArgs : AStorePopupArgs
+    {
+        public System.Xml.Linq.XDocument SupportedDeviceList { get; private set; }
+
+        public bool IsDummyDeviceConnect { get; private set; }
+
+        public Product Product { get; private set; }
+
+        public bool IsReDownload { get; private set; }
+
+        public AStoreAvailablePlatformArgs(System.Xml.Linq.XDocument supportedDeviceList)
+            : this(supportedDeviceList, false)
+        {
+        }
+
+        public AStoreAvailablePlatformArgs(System.Xml.Linq.XDocument supportedDeviceList, bool isDummyDeviceConnect)
+        {
+            SupportedDeviceList = supportedDeviceList;
+            IsDummyDeviceConnect = isDummyDeviceConnect;
+        }
+
+        public AStoreAvailablePlatformArgs(Product product, bool isReDownload)
+            : this(AStoreStatic.AStoreManagerRef != null ? AStoreStatic.AStoreManagerRef._supportedDeviceListXML : null)
+        {
+            Product = product;
+            IsReDownload = isReDownload;
         }
     }
 }

@@ -148,6 +148,14 @@ namespace Kies.Plugin.AStore.ViewModels
             Manager.OpenMessageLayerPopup(popupName, postAction);
         }
 
+        /// <summary>
+        /// The Chinese store's card errors are shown as the store's error popup.
+        /// </summary>
+        protected void OpenMessageLayerPopup(AStoreMessageBoxChina popupName, Action<MessageBoxResult> postAction)
+        {
+            Manager.OpenMessageLayerPopup(AStoreMessageBoxNormal.NormalError, postAction);
+        }
+
         protected void OpenMessageLayerPopup(AStoreMessageBoxNormal popupName, AStoreSimpleArgs messageArgs, Action<MessageBoxResult> postAction = null)
         {
             Manager.OpenMessageLayerPopup(popupName, messageArgs, postAction);
@@ -214,6 +222,22 @@ namespace Kies.Plugin.AStore.ViewModels
         }
 
         /// <summary>
+        /// For a callback that also takes the caller's object (null here).
+        /// </summary>
+        protected int RequestJob(AStoreServiceRequest requestType, Action<int, XDocument, object> responseXDoc, AStoreRequestArgs requestArgs)
+        {
+            return Manager.RequestJob(requestType, responseXDoc, requestArgs);
+        }
+
+        /// <summary>
+        /// obj is handed back to the callback with the answer.
+        /// </summary>
+        protected int RequestJob(AStoreServiceRequest requestType, Action<int, XDocument, object> responseXDoc, AStoreRequestArgs requestArgs, object obj)
+        {
+            return Manager.RequestJob(requestType, responseXDoc, requestArgs, obj);
+        }
+
+        /// <summary>
         /// Same as the two-argument DoJob, but also passes a callback that gets the request id and
         /// the response document.
         /// </summary>
@@ -234,7 +258,7 @@ namespace Kies.Plugin.AStore.ViewModels
             return result;
         }
 
-        protected void ChangeTab(TabTypes tabType)
+        protected void ChangeTab(AStoreTabTypes tabType)
         {
             Manager.ChangeTab(tabType);
         }
@@ -247,6 +271,18 @@ namespace Kies.Plugin.AStore.ViewModels
         protected void Navigate(PageName pageViewName, AStoreRequestArgs args)
         {
             Manager.Navigate(pageViewName, args);
+        }
+
+        /// <summary>
+        /// Continues to a product's detail page once the name check is done: the page opens only
+        /// when the buyer's verified age reaches the product's age limit.
+        /// </summary>
+        protected void CallbackGotoDetail(AStoreProductDetailRequestArgs goDetailArgs)
+        {
+            if (goDetailArgs != null && AStoreUtil.ParseAgeLimit(goDetailArgs.RestrictedAge) <= Manager.UserRealAge)
+            {
+                Navigate(PageName.ProductDetail, goDetailArgs);
+            }
         }
 
         protected void Popup(PopupName popupName)
@@ -428,10 +464,16 @@ namespace Kies.Plugin.AStore.ViewModels
                 Manager.ModelLoaded += OnModelLoaded;
 
                 _canActivate = false;
+                _isActivatedOnce = true;
             }
         }
 
         protected bool _canActivate;
+
+        /// <summary>
+        /// Set by the first activation; a list activated again reloads when its load is pending.
+        /// </summary>
+        protected bool _isActivatedOnce;
 
     }
 }

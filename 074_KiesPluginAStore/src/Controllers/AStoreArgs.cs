@@ -39,8 +39,8 @@ namespace Kies.Plugin.AStore.Controllers
         /// <summary>
         /// Not used when building the query. It is only carried for whoever handles the response.
         /// </summary>
-        private Action<int, XDocument> _callback;
-        public Action<int, XDocument> Callback
+        private Action<int, XDocument, object> _callback;
+        public Action<int, XDocument, object> Callback
         {
             get
             {
@@ -55,6 +55,17 @@ namespace Kies.Plugin.AStore.Controllers
         /// <summary>
         /// Leaves Callback null.
         /// </summary>
+        /// <summary>
+        /// The age the product is restricted to; adding it needs the buyer's verified age.
+        /// </summary>
+        public string RestrictedAge { get; set; }
+
+        public AStoreAddWishListRequestArgs(string productId, string categoryId, string restrictedAge)
+            : this(productId, categoryId)
+        {
+            RestrictedAge = restrictedAge;
+        }
+
         public AStoreAddWishListRequestArgs(string productId, string categoryId)
         {
             _productId = productId;
@@ -65,7 +76,10 @@ namespace Kies.Plugin.AStore.Controllers
         {
             _productId = productId;
             _categoryId = categoryId;
-            _callback = callback;
+            if (callback != null)
+            {
+                _callback = (requestId, xDoc, obj) => callback(requestId, xDoc);
+            }
         }
 
         protected override string GenerateArgumentStrings(string args)
@@ -281,6 +295,22 @@ namespace Kies.Plugin.AStore.Controllers
         }
 
         /// <summary>
+        /// The banner's image, shown on top of the banner's product list.
+        /// </summary>
+        public string BannerImg { get; set; }
+
+        /// <summary>
+        /// True when the list is opened from the promotion popup.
+        /// </summary>
+        public bool FromPromotion { get; set; }
+
+        public AStoreBannerProductListRequestArgs(string bannerListId, string bannerListTitle, string bannerImg, string deviceId)
+            : this(bannerListId, bannerListTitle, deviceId)
+        {
+            BannerImg = bannerImg;
+        }
+
+        /// <summary>
         /// deviceId is handed to the base constructor rather than stored here.
         /// </summary>
         public AStoreBannerProductListRequestArgs(string bannerListId, string bannerListTitle, string deviceId)
@@ -340,6 +370,43 @@ namespace Kies.Plugin.AStore.Controllers
             get { return _products; }
         }
 
+        /// <summary>
+        /// The age the product is restricted to, as the product gives it; the detail page's age
+        /// check reads it.
+        /// </summary>
+        public string RestrictedAge { get; set; }
+
+        /// <summary>
+        /// The wish list entry of the product, when it is on the wish list.
+        /// </summary>
+        public string WishItemId { get; set; }
+
+        public AStoreProductDetailRequestArgs(string productId, string productName)
+            : this(productId, productName, string.Empty, string.Empty)
+        {
+        }
+
+        public AStoreProductDetailRequestArgs(string productId, string productName, string categoryId, string categoryName, string restrictedAge)
+            : this(productId, productName, categoryId, categoryName)
+        {
+            RestrictedAge = restrictedAge;
+        }
+
+        /// <summary>
+        /// For the phone with deviceId (the connected phone's IMEI).
+        /// </summary>
+        public AStoreProductDetailRequestArgs(string productId, string productName, string categoryId, string categoryName, string restrictedAge, string deviceId)
+            : this(productId, productName, categoryId, categoryName, restrictedAge)
+        {
+            DeviceId = deviceId;
+        }
+
+        public AStoreProductDetailRequestArgs(string productId, string productName, string categoryId, string categoryName, string restrictedAge, ProductList products)
+            : this(productId, productName, categoryId, categoryName, products)
+        {
+            RestrictedAge = restrictedAge;
+        }
+
         public AStoreProductDetailRequestArgs(string productId, string productName, string categoryId, string categoryName)
         {            
             _productId = productId;
@@ -389,6 +456,14 @@ namespace Kies.Plugin.AStore.Controllers
             SellerId = sellerId;
             DeviceId = deviceId;           
         }
+
+        /// <summary>
+        /// The seller's list filtered by status (all, free, paid, ...).
+        /// </summary>
+        public AStoreProductListBySellerRequestArgs(string sellerId, string status, string deviceId):this(sellerId, deviceId)
+        {
+            Status = status;
+        }
         
         protected override string GenerateArgumentStrings(string args)
         {
@@ -429,6 +504,20 @@ namespace Kies.Plugin.AStore.Controllers
         /// <summary>
         /// WishItemId is not part of the query built here.
         /// </summary>
+        /// <summary>
+        /// "true" when the product is got as a free trial (or, after a full discount, free).
+        /// </summary>
+        public string FreeTrialDownYn
+        {
+            get { return _freeTrialDownYn; }
+            set { _freeTrialDownYn = value; }
+        }
+
+        /// <summary>
+        /// The rental term bought; empty for a purchase that is no rental.
+        /// </summary>
+        public string RentalTerm { get; protected set; }
+
         private string _wishItemId;
         public string WishItemId
         {
@@ -451,6 +540,12 @@ namespace Kies.Plugin.AStore.Controllers
             _itemKey = key;
         }
 
+        public AStorePurchaseCompleteRequestArgs(string productId, string categoryId, string freeTrialDownYn, string key, string galsaren, string mnc, string csc, string rentalTerm)
+            : this(productId, categoryId, freeTrialDownYn, key, galsaren, mnc, csc)
+        {
+            RentalTerm = rentalTerm;
+        }
+
         protected override string GenerateArgumentStrings(string args)
         {
             // Shared by every purchase-completion request. These six pairs are appended after any
@@ -462,6 +557,11 @@ namespace Kies.Plugin.AStore.Controllers
                                                                                             "galsaren", _galsaren,
                                                                                             "mnc", _mnc,
                                                                                             "csc", _csc);
+
+            if (!string.IsNullOrEmpty(RentalTerm))
+            {
+                argument = string.Format("{0}&{1}={2}", argument, "rentalTerm", RentalTerm);
+            }
 
             return base.GenerateArgumentStrings(argument);
         }
@@ -505,6 +605,39 @@ namespace Kies.Plugin.AStore.Controllers
             set { _easyBuySettlement = value; }
         }
 
+        /// <summary>
+        /// True when a coupon covers the whole price.
+        /// </summary>
+        public bool IsFullDiscounted { get; private set; }
+
+        /// <summary>
+        /// The store's payment gateway type (StoreCommon.PGType), when the store names one.
+        /// </summary>
+        public string PGType { get; set; }
+
+        /// <summary>
+        /// This PC's address, for the payment gateway of the card code stores.
+        /// </summary>
+        public string ipAddress { get; set; }
+
+        public AStorePaidPurchaseCompleteRequestArgs(string productId, string categoryId, string freeTrialDownYn,
+                                                     string totalAmount, string guid, string easyBuySetlement,
+                                                     string isCompatible, string couponIssuedSeq, bool isFullDiscounted,
+                                                     string key, string galsaren, string mnc, string csc)
+            : this(productId, categoryId, freeTrialDownYn, totalAmount, guid, easyBuySetlement, isCompatible, couponIssuedSeq, key, galsaren, mnc, csc)
+        {
+            IsFullDiscounted = isFullDiscounted;
+        }
+
+        public AStorePaidPurchaseCompleteRequestArgs(string productId, string categoryId, string freeTrialDownYn,
+                                                     string totalAmount, string guid, string easyBuySetlement,
+                                                     string isCompatible, string couponIssuedSeq, bool isFullDiscounted,
+                                                     string key, string galsaren, string mnc, string csc, string rentalTerm)
+            : this(productId, categoryId, freeTrialDownYn, totalAmount, guid, easyBuySetlement, isCompatible, couponIssuedSeq, isFullDiscounted, key, galsaren, mnc, csc)
+        {
+            RentalTerm = rentalTerm;
+        }
+
         public AStorePaidPurchaseCompleteRequestArgs(string productId, string categoryId, string freeTrialDownYn,
                                                      string totalAmount, string guid, string easyBuySetlement,
                                                      string isCompatible, string couponIssuedSeq, string key, string galsaren, string mnc, string csc)
@@ -531,6 +664,16 @@ namespace Kies.Plugin.AStore.Controllers
             if (!string.IsNullOrEmpty(CvsCode))
             {
                 argument = string.Format("{0}&{1}={2}", argument, "cvsCode", this.CvsCode);
+            }
+
+            if (!string.IsNullOrEmpty(PGType))
+            {
+                argument = string.Format("{0}&{1}={2}", argument, "pgType", this.PGType);
+            }
+
+            if (!string.IsNullOrEmpty(ipAddress))
+            {
+                argument = string.Format("{0}&{1}={2}", argument, "ipAddress", this.ipAddress);
             }
 
             return base.GenerateArgumentStrings(argument);
@@ -608,9 +751,25 @@ namespace Kies.Plugin.AStore.Controllers
             _productId = productId;
         }
 
+        /// <summary>
+        /// Asks about the purchase for the phone with imei.
+        /// </summary>
+        public AStorePurchaseRequestArgs(string productId, string imei)
+            : this(productId)
+        {
+            Imei = imei;
+        }
+
+        public string Imei { get; private set; }
+
         protected override string GenerateArgumentStrings(string args)
         {
             var argument = string.Format("{0}&{1}={2}", args, "productId", ProductId);
+            if (!string.IsNullOrEmpty(Imei))
+            {
+                argument = string.Format("{0}&{1}={2}", argument, "imei", Imei);
+            }
+
             return base.GenerateArgumentStrings(argument);
         }
     }
@@ -705,6 +864,9 @@ namespace Kies.Plugin.AStore.Controllers
 
         private readonly string _itemKey;
 
+        private readonly string UserId;
+        private readonly string ProductId;
+
         public AStoreInstallRequestArgs(string orderId, string imei, string key)
         {
             OrderId = orderId;
@@ -714,10 +876,30 @@ namespace Kies.Plugin.AStore.Controllers
 
         }
 
+        /// <summary>
+        /// The install of productId for the signed-in user userId.
+        /// </summary>
+        public AStoreInstallRequestArgs(string orderId, string imei, string userId, string key, string productId)
+            : this(orderId, imei, key)
+        {
+            UserId = userId;
+            ProductId = productId;
+        }
+
         protected override string GenerateArgumentStrings(string args)
         {
             var argument = string.Format("?{0}&{1}={2}&{3}={4}", args, "orderId", OrderId, 
                                                                         "imei", Imei);
+            if (!string.IsNullOrEmpty(UserId))
+            {
+                argument = string.Format("{0}&{1}={2}", argument, "userId", UserId);
+            }
+
+            if (!string.IsNullOrEmpty(ProductId))
+            {
+                argument = string.Format("{0}&{1}={2}", argument, "productId", ProductId);
+            }
+
             return base.GenerateArgumentStrings(argument); 
         }
 
@@ -739,6 +921,11 @@ namespace Kies.Plugin.AStore.Controllers
         /// </summary>
         public readonly MemberProfile profileModel;
         public readonly Action<int, XDocument> Callback;
+
+        public MemberProfileModifyArgs(MemberProfile profileModels)
+            : this(profileModels, null)
+        {
+        }
 
         public MemberProfileModifyArgs(MemberProfile profileModels, Action<int, System.Xml.Linq.XDocument> callback)
             : base()

@@ -500,7 +500,9 @@ namespace Kies.Interface.Device
         STATUS_DATA = Progress,
         STATUS_JOB_COMPLETED = End,
         Start = START,
-        Transferring = Progress
+        Transferring = Progress,
+        // Name that the AStore plug-in (044) uses for the end of a file's transfer.
+        Pop = End,
     }
 
     /// <summary>
@@ -550,7 +552,9 @@ namespace Kies.Interface.Device
         // Names that the sync providers (116) use.
         CodecError = NotInstallCodec,
         FileExist = Duplicate,
-        RespFileExists = Duplicate
+        RespFileExists = Duplicate,
+        // Name that the AStore plug-in (044) uses.
+        Disconnect = Disconnected,
     }
 
     public enum EventMode

@@ -52,6 +52,10 @@ namespace Kies.Interface.Device
         // Names that the sync providers (116) use.
         Phone = Internal,
         kInternal = Internal,
-        kExternal = External
+        kExternal = External,
+        // Names that the AStore plug-in (044) uses for the MTP volumes of a bada or Tizen phone.
+        MTP_Host = OSP,
+        MTP_Internal = Internal,
+        MTP_External = External,
     }
 }

@@ -255,6 +255,16 @@ namespace Kies.Plugin.AStore.Controllers.Engines.DeviceEngine
         /// <param name="appPath">the path of application file (.spk, .jar, .cab, .sis, sisx)</param>
         /// <param name="productName">the productName of installing application</param>
         /// <param name="applType">the type of application (NativeApp, JavaApp, AgentApp, Theme, NativeWidget)</param>
+        /// <summary>
+        /// As the six-argument form; packageHash is the raw package's hash the core computed for
+        /// the install, logged with it.
+        /// </summary>
+        public void DoInstall(string appPath, string productName, AStoreApplType applType, string realAppSize, string appId, string appVer, string packageHash)
+        {
+            AStoreLogger.Information(String.Format("[AStoreDeviceEngine] Install of {0} requested, package hash : {1}", productName, packageHash));
+            DoInstall(appPath, productName, applType, realAppSize, appId, appVer);
+        }
+
         public void DoInstall(string appPath, string productName, AStoreApplType applType, string realAppSize, string appId, string appVer)
         {
             try
@@ -579,9 +589,9 @@ namespace Kies.Plugin.AStore.Controllers.Engines.DeviceEngine
                             return;
                         }
 
-                        // Kept in step with AStoreDeviceEngineUtil._deviceInfo;
+                        // Kept in step with AStoreDeviceEngineUtil.DeviceInfo;
                         // RemoveAStoreDeviceInstance clears both together.
-                        AStoreDeviceEngineUtil._deviceInfo = _currentDeviceInfo = currDeviceInfo;
+                        AStoreDeviceEngineUtil.DeviceInfo = _currentDeviceInfo = currDeviceInfo;
 
                         string checkDevice = AStoreDeviceEngineUtil.GetConnectedDeviceIMEI(true);
 
@@ -900,7 +910,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines.DeviceEngine
             {
                 RemoveAStoreDeviceInstance(_currentDevInstance);
 
-                AStoreDeviceEngineUtil._deviceInfo = _currentDeviceInfo = null;
+                AStoreDeviceEngineUtil.DeviceInfo = _currentDeviceInfo = null;
                 _currentDevInstance = null;
                 _curDeviceHelper = null;
 
@@ -1920,7 +1930,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines.DeviceEngine
                 _badaSideloadingTarget = TargetVolume.OSP;
                 try
                 {
-                    _badaDeviceForModem.GetAppInstallPartitionMemorySize(_badaConnForMTPInternal, TargetVolume.Internal, ref available, ref total, PartitionType.App);
+                    _badaDeviceForModem.GetAppInstallPartitionMemorySize(_badaConnForMTPInternal, TargetVolume.Internal, out available, out total, PartitionType.App);
                     AStoreLogger.Information(String.Format("[AStoreDeviceEngine] Target Memory : {0}, Target Partition : {1}, Available : {2}, Total : {3}", "Internal", "App Partition", available, total));
                 }
                 catch (Exception e)
@@ -2040,7 +2050,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines.DeviceEngine
                         {
                             _curDeviceHelper.GetMemorySize(_badaConnForMTPInternal, ref availableInternal, ref totalInternal);
                             AStoreLogger.Information(String.Format("[AStoreDeviceEngine] Target Memory : {0}, Target Partition : {1}, Available : {2}, Total : {3}", "Internal", "Media Partition", availableInternal, totalInternal));
-                            _badaDeviceForModem.GetAppInstallPartitionMemorySize(_badaConnForMTPInternal, TargetVolume.Internal, ref availableOSP, ref totalOSP, PartitionType.App);
+                            _badaDeviceForModem.GetAppInstallPartitionMemorySize(_badaConnForMTPInternal, TargetVolume.Internal, out availableOSP, out totalOSP, PartitionType.App);
                             AStoreLogger.Information(String.Format("[AStoreDeviceEngine] Target Memory : {0}, Target Partition : {1}, Available : {2}, Total : {3}", "Internal", "App Partition", availableInternal, totalInternal));
                         }
                         catch(Exception e)
