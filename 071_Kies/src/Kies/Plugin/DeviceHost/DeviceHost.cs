@@ -1,0 +1,282 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+using Kies.Interface.Device;
+using Kies.Interface.Framework;
+using Kies.Interface.Multimedia;
+using Kies.Interface.Sync;
+using Kies.Interface.Util;
+using DeviceHost.Model;
+
+namespace Kies.Plugin.DeviceHost
+{
+    /// <summary>
+    /// The device host plug-in: the main frame creates it (KiesPluginInfo names it) with its plug-in
+    /// host, one per connected device. It holds the device's view model and view, the device plug-ins
+    /// shown under it, and the backup/restore state that those plug-ins read and write.
+    /// Written from its callers (the main frame, DeviceHostVM, the batch services and the PIMS views).
+    /// </summary>
+    public class DeviceHost : PluginBase, IDeviceHost
+    {
+        private readonly List<IDevicePlugin> _devicePluginList = new List<IDevicePlugin>();
+        private IDeviceHelper _deviceHelper;
+
+        public DeviceHost(IPluginHost pluginHost)
+            : base(pluginHost)
+        {
+            this.PluginName = "DeviceHost";
+            this.SyncSetting = new SyncSettingObject();
+            this.UpdateBnREvent = new AutoResetEvent(false);
+            this.UpdateInEEvent = new AutoResetEvent(false);
+            this.BnRCancelEvent = new AutoResetEvent(false);
+            this.BnRAppListEvent = new AutoResetEvent(false);
+            this.AppInfoList = new List<BnRApplicationInfo>();
+            this.BatchRestoreInfoList = new List<BatchRestoreFileInfo>();
+            this.DeviceHostVM = new DeviceHostVM();
+            this.DeviceHostVM.DeviceHost = this;
+            this.MainView = new DeviceHostView { DataContext = this.DeviceHostVM };
+        }
+
+        #region State read by the view model and the batch services
+        public DeviceHostVM DeviceHostVM { get; private set; }
+        public SyncSettingObject SyncSetting { get; set; }
+        public AutoBackupManager AutoBackupManager { get; set; }
+        public AsyncCommandType AsyncCmdType { get; set; }
+        /// <summary>Index of the device among the connected ones; the sync providers key their metadata by it.</summary>
+        public int _DeviceID { get; set; }
+        public bool isBAT_TestMode { get; set; }
+        /// <summary>Set while the sync standby step runs; a sync started without it checks again.</summary>
+        public bool IsStartCheck { get; set; }
+        /// <summary>Which memory (phone or card) the user last chose for the sync of multimedia.</summary>
+        public int SavedMemoryIndex { get; set; }
+
+        public void SetMultiSyncMemory()
+        {
+            this.SavedMemoryIndex = this.SelectConnectionInfo == null ? 0 : this.SavedMemoryIndex;
+        }
+
+        public void SetInteraction()
+        {
+            this.IsWorking = false;
+            this.IsLoading = false;
+        }
+        #endregion
+
+        #region IDeviceHost
+        public bool IsPrivacyLockCanceled { get; set; }
+
+        public IDeviceHelper DeviceHelper
+        {
+            get { return _deviceHelper; }
+            set
+            {
+                _deviceHelper = value;
+                NotifyPropertyChanged("DeviceHelper");
+            }
+        }
+
+        public List<IDevicePlugin> DevicePluginList
+        {
+            get { return _devicePluginList; }
+        }
+
+        public LockResponseInfo CheckPrivacyLock(PrivacyLockType type)
+        {
+            return null;
+        }
+
+        public void CheckAsynObex(IDeviceHelper devicehelper, AsyncObexType datatype)
+        {
+            CheckAsyncObexMulti(devicehelper, new List<AsyncObexType> { datatype });
+        }
+
+        public void CheckAsyncObexMulti(IDeviceHelper devicehelper, List<AsyncObexType> dataList)
+        {
+        }
+
+        public bool CheckAsyncSupport(PROFILECATEGORY_DEVICE category)
+        {
+            return false;
+        }
+
+        public void SelectTab(TabType type)
+        {
+        }
+
+        public void LoadDevicePlugin()
+        {
+        }
+
+        public void SetAutoWiFiConnectionCheck(bool falg)
+        {
+        }
+
+        public IMultimediaSync MultimediaSync
+        {
+            get { return this.DeviceHostVM; }
+        }
+
+        public void DeviceUnLockView()
+        {
+            this.IsPrivacyLockCanceled = false;
+        }
+
+        public void DevicePluginReload()
+        {
+            LoadDevicePlugin();
+        }
+
+        public bool IsModemListing { get; set; }
+        public IDeviceConnectionInfo SelectConnectionInfo { get; set; }
+        public bool IsFusInProgress { get; set; }
+        public bool IsListingFromRoot { get; set; }
+
+        private readonly List<DataTable> _itemTable = new List<DataTable>();
+        public List<DataTable> ItemTable
+        {
+            get { return _itemTable; }
+        }
+
+        public void SetListedStatusofDevicePlugin()
+        {
+        }
+
+        public void RefreshMetadata()
+        {
+        }
+
+        public void ShowLoadingAnimationofDevicePlugin(bool Active)
+        {
+            this.DeviceHostVM.ShowLoadingAnimation = Active;
+        }
+
+        public bool CheckPodCastData(FileInfo_ FileInfo)
+        {
+            return false;
+        }
+
+        public void SetForceTaskCanceled()
+        {
+        }
+
+        public bool SkipOnSelectedOnce { get; set; }
+
+        public void SetLoadComplete()
+        {
+            this.IsLoading = false;
+        }
+
+        public bool IsGetMetaData { get; set; }
+
+        public string GetDefaultFolder(IDeviceConnectionInfo connInfo, EMediaType type, bool IncludeDrive)
+        {
+            return string.Empty;
+        }
+
+        public string GetAllVideoFormat()
+        {
+            return string.Empty;
+        }
+
+        public string GetSupportVideoFromDevice()
+        {
+            return string.Empty;
+        }
+
+        public string GetSupportPhotoFromDevice()
+        {
+            return string.Empty;
+        }
+
+        public string GetSupportMusicFromDevice()
+        {
+            return string.Empty;
+        }
+
+        public bool IsAllowExportList(CallbackInfo info, out EMediaType fixedType)
+        {
+            return IsAllowExportList(info, out fixedType, false);
+        }
+
+        public bool IsAllowExportList(CallbackInfo info, out EMediaType fixedType, bool checkNotSavedPhoto)
+        {
+            fixedType = default(EMediaType);
+            return info != null;
+        }
+
+        public void SetAutoBackupInfo()
+        {
+        }
+
+        /// <summary>Hex MD5 of the value: the key under which per-device settings are kept.</summary>
+        public string HashString(String Value)
+        {
+            using (MD5 md5 = MD5.Create())
+            {
+                byte[] hash = md5.ComputeHash(Encoding.UTF8.GetBytes(Value ?? string.Empty));
+                StringBuilder sb = new StringBuilder();
+                foreach (byte b in hash)
+                    sb.Append(b.ToString("x2"));
+                return sb.ToString();
+            }
+        }
+
+        public void PopupAutoBackup()
+        {
+        }
+
+        public string WifiAutoBackupFolder { get; set; }
+
+        public void GetVMemoInformation(ref IDeviceConnectionInfo mmdaConInfo, ref string vmemoFolder, ref List<string> vmemoFormatList)
+        {
+            if (vmemoFormatList == null)
+                vmemoFormatList = new List<string>();
+        }
+
+        public void AddDeviceEvent()
+        {
+        }
+
+        public bool StartBackup(ref Dictionary<IDeviceConnectionInfo, Kies.Interface.Framework.MultimediaTransferItem> OthersItemDic)
+        {
+            return false;
+        }
+
+        public bool StartRestore()
+        {
+            return false;
+        }
+
+        public void DisposeRestoreVM()
+        {
+        }
+
+        public void GetAppList()
+        {
+            this.BnRAppListEvent.Set();
+        }
+
+        public uint GetApplicationCheckvalue()
+        {
+            return this.BackupCheckedItems;
+        }
+
+        public uint BackupCheckedItems { get; set; }
+        public bool RestoreFirst { get; set; }
+        public bool BnRAllFail { get; set; }
+        public BackupRestoreEventArgs EventArg { get; set; }
+        public AutoResetEvent UpdateBnREvent { get; set; }
+        public AutoResetEvent UpdateInEEvent { get; set; }
+        public AutoResetEvent BnRCancelEvent { get; set; }
+        public AutoResetEvent BnRAppListEvent { get; set; }
+        public string ImportExportFolderPath { get; set; }
+        public string SBUPath { get; set; }
+        public List<BnRApplicationInfo> AppInfoList { get; set; }
+        public List<BatchRestoreFileInfo> BatchRestoreInfoList { get; set; }
+        public bool IsFusBackupforJ { get; set; }
+        #endregion
+    }
+}
