@@ -15,7 +15,8 @@ namespace Kies.Plugin.SyncProviderLib
         Multimedia_Photo,
         Multimedia_Video,
         Multimedia_PodCast,
-        Multimedia_PCFile
+        Multimedia_PCFile,
+        Multimedia_Music
     }
 
     /// <summary>
