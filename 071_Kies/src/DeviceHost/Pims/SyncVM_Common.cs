@@ -4,9 +4,30 @@ using Kies.Interface.Device;
 using Kies.Interface.Framework;
 using Kies.Interface.MainUI;
 using Kies.Plugin.SyncProviderLib;
+using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
+using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 
 namespace DeviceHost.Pims
 {
+    /// <summary>The other side of a PIMS sync; SyncVM_Phonebook picks its provider by it.</summary>
+    public enum SyncTarget
+    {
+        SYNC_TARGET_OUTLOOK,
+        SYNC_TARGET_GOOGLE,
+        SYNC_TARGET_YAHOO,
+        SYNC_TARGET_LOTUS,
+        SYNC_TARGET_WINDOWSADDRESS,
+        SYNC_TARGET_WINDOWSCONTACT
+    }
+
+    /// <summary>Where a PIMS sync stands.</summary>
+    public enum SyncStatus
+    {
+        SYNC_STATUS_READY,
+        SYNC_STATUS_SYNCING,
+        SYNC_STATUS_CONFLICT
+    }
+
     /// <summary>
     /// Common base of the PIMS sync view models (SyncVM_Phonebook, SyncVM_Schedule): it holds the
     /// device, the plug-in host, the account and the host view model, the sync job that the batch
@@ -19,6 +40,51 @@ namespace DeviceHost.Pims
         protected IPluginHost _pluginHost;
         protected string _sCurrentAccount;
         protected Kies.Plugin.DeviceHost.DeviceHostVM _deviceHostVM;
+        protected IDeviceConnection _deviceConnection;
+        protected IDeviceProfile _phoneProfile;
+        protected IDeviceProfile _targetProfile;
+
+        /// <summary>The phone's side and the other side of the sync.</summary>
+        protected GeneralProvider _providerPhone;
+        protected GeneralProvider _providerTarget;
+
+        protected SyncTarget _eSyncTarget;
+        protected SyncStatus _eSyncStatus = SyncStatus.SYNC_STATUS_READY;
+        protected SYNC_DATASTORE _eSyncDatastore;
+        protected string _targetName;
+        protected string _datastoreName;
+
+        /// <summary>Sync folders: the kept metadata (local/remote) and the work copies of this run.</summary>
+        protected string _folderLocal;
+        protected string _folderRemote;
+        protected string _tempFolderLocal;
+        protected string _tempFolderRemote;
+        protected string _tempFolderUri;
+
+        protected bool _IsTask;
+        protected bool _bToPhoneSyncFirst;
+        protected bool _bSupportSyncHistory;
+        protected bool _bSupportSyncHistoryInDevice;
+        protected bool _bFirstSyncHistory;
+        protected bool _bSupportLastModificationTime;
+        protected bool _bSupportRecurrenceException;
+        protected bool _bGroupSyncOptionChanged;
+        protected bool _bDirectSendAction;
+        protected bool _bCancelPhoneAction;
+        protected bool _bIsSyncCompleteToTarget;
+        protected bool _bIsStartedOutlookSyncCount;
+        protected bool _isRequestSyncID;
+
+        protected int _totalPhonedataCount;
+        protected int _loadedPhonedataCount;
+        protected int _iOutlookTotalCount;
+        protected int _iOutlookCompleteCount;
+
+        /// <summary>Ends the sync (timer_SyncEnd) off the provider's thread.</summary>
+        protected System.Threading.Timer _timer;
+
+        /// <summary>The last step entered, kept for the crash report.</summary>
+        public string LastProcessMethodInfo { get; private set; }
 
         /// <summary>The job the batch service hands to the progress manager (ContactSyncBatchService and the like).</summary>
         public SyncJob _SyncJob;
@@ -31,6 +97,16 @@ namespace DeviceHost.Pims
             _pluginHost = pluginHost;
             _sCurrentAccount = sAccount;
             _deviceHostVM = deviceHostVM;
+        }
+
+        protected void SetLastProcessMethodInfo(string info)
+        {
+            this.LastProcessMethodInfo = info;
+        }
+
+        protected void DebugPrint(string message)
+        {
+            System.Diagnostics.Debug.WriteLine("[SyncVM] " + message);
         }
 
         protected abstract void loadPhonedata();
