@@ -9,3 +9,5 @@ global using TodayType = CalleVex.Common.Data.TodayType;
 global using SaveFailReason = CalleVex.Common.Interfaces.DeviceDataService.SaveFailReason;
 global using ServiceResponseType = CalleVex.Common.Interfaces.DeviceDataService.ServiceResponseType;
 global using ServiceState = CalleVex.Common.Interfaces.DeviceDataService.ServiceState;
+global using MemoEnumType = CalleVex.Common.Data.MemoEnumType;
+global using SerivceErrorReason = CalleVex.Common.Interfaces.DeviceDataService.SerivceErrorReason;

@@ -35,6 +35,42 @@ namespace Kies.Plugin.DeviceHost.Popup
         private IDeviceHelper _deviceHelper;
         private SBUManager _sbuManager = new SBUManager();
         private BnRContentBlock _stBnRContentBlock;
+        private BnRApplicationListManager _appListManager;
+        private List<BnRProfileInfo> _listBnRProfileInfo;
+        private IDeviceConnectionInfo _deviceConnectionInfoInternal;
+        /// <summary>The content kinds checked for backup (BackupRestoreItem flags), and those of them the SBU file holds.</summary>
+        private uint _checkedItem;
+        private uint _checkedItemForSBU;
+        /// <summary>The kind being backed up now.</summary>
+        private BackupRestoreItem _currentContent;
+        /// <summary>The backup file of this run, and the registry key (under \BnR\) named after it.</summary>
+        private string _sbuFilePath;
+        private string _regRoot;
+    }
+
+    /// <summary>Which content kinds of a restore have finished, one flag a kind.</summary>
+    public class EachItemFinish
+    {
+        public bool bFinishConfiguration;
+        public bool bFinishBookmark;
+        public bool bFinishMessage;
+        public bool bFinishEmail;
+        public bool bFinishAccount;
+        public bool bFinishNetwork;
+        public bool bFinishCall;
+        public bool bFinishApplication;
+        public bool bFinishMinidiary;
+        public bool bFinishPenmemo;
+        public bool bFinishSMemo;
+        public bool bFinishSMemo2;
+        public bool bFinishTMemo2;
+        public bool bFinishSnote;
+        public bool bFinishNavigation;
+        public bool bFinishEbook;
+        public bool bFInishMusic;
+        public bool bFinishPhoto;
+        public bool bFinishVideo;
+        public bool bFinishOthers;
     }
 
     // The state the restore popup's pieces share (written from their uses).
@@ -43,6 +79,9 @@ namespace Kies.Plugin.DeviceHost.Popup
         private IDeviceHelper _deviceHelper;
         /// <summary>Applications restored so far; the progress is this over checkApplicationInfoList.</summary>
         private int _numberOfApp;
+        private List<BnRProfileInfo> _listBnRProfileInfo;
+        private IDeviceConnectionInfo _deviceConnectionInfoInternal;
+        private EachItemFinish _eachItemFinish = new EachItemFinish();
         /// <summary>The applications the user checked for restore.</summary>
         private List<BnRApplicationInfo> checkApplicationInfoList = new List<BnRApplicationInfo>();
     }
