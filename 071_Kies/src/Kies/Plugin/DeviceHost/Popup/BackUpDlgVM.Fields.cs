@@ -1,6 +1,9 @@
 using System.Collections.Generic;
 using Kies.Common.MDG;
+using Kies.Common.Util;
+using Kies.Interface.Framework;
 using Kies.Interface.Device;
+using Kies.Interface.Util;
 
 namespace Kies.Plugin.DeviceHost.Popup
 {
@@ -84,5 +87,36 @@ namespace Kies.Plugin.DeviceHost.Popup
         private EachItemFinish _eachItemFinish = new EachItemFinish();
         /// <summary>The applications the user checked for restore.</summary>
         private List<BnRApplicationInfo> checkApplicationInfoList = new List<BnRApplicationInfo>();
+        private IDeviceHost _devicehost;
+        /// <summary>Files to restore, and the count left to restore once the files that do not fit are taken off.</summary>
+        private int _totalRestoreCount;
+        private int _totalRestoreCountBk;
+        /// <summary>Set while an application waits for the user's verification on the device.</summary>
+        private bool bAppVerification;
+        private System.Windows.Threading.DispatcherTimer _Timer;
+
+        private int _progressValue;
+        public int ProgressValue
+        {
+            get { return _progressValue; }
+            set
+            {
+                _progressValue = value;
+                OnPropertyChanged("ProgressValue");
+            }
+        }
+
+        private string _progressString;
+        public string ProgressString
+        {
+            get { return _progressString; }
+            set
+            {
+                _progressString = value;
+                OnPropertyChanged("ProgressString");
+            }
+        }
+
+        static void Log(string strMsg) { OBRARENLogger.Log("[RestoreDlgVM] " + strMsg, LOG_LEVEL.DEBUG); }
     }
 }
