@@ -49,6 +49,9 @@ namespace Kies.Plugin.DeviceHost.Popup
         /// <summary>The backup file of this run, and the registry key (under \BnR\) named after it.</summary>
         private string _sbuFilePath;
         private string _regRoot;
+        /// <summary>Items left to back up, and the work folder their files are gathered in.</summary>
+        private int _totalCount;
+        private string _tempPath;
     }
 
     /// <summary>Which content kinds of a restore have finished, one flag a kind.</summary>
@@ -94,6 +97,20 @@ namespace Kies.Plugin.DeviceHost.Popup
         /// <summary>Set while an application waits for the user's verification on the device.</summary>
         private bool bAppVerification;
         private System.Windows.Threading.DispatcherTimer _Timer;
+        /// <summary>The kind whose restore state the device reports now.</summary>
+        private BackupRestoreItem _contentTypeState;
+
+        private string _transferTitle;
+        /// <summary>What is being restored now ("Restoring ..."), shown above the progress bar.</summary>
+        public string TransferTitle
+        {
+            get { return _transferTitle; }
+            set
+            {
+                _transferTitle = value;
+                OnPropertyChanged("TransferTitle");
+            }
+        }
 
         private int _progressValue;
         public int ProgressValue
