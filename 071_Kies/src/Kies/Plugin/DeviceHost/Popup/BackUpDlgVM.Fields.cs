@@ -99,6 +99,36 @@ namespace Kies.Plugin.DeviceHost.Popup
         private System.Windows.Threading.DispatcherTimer _Timer;
         /// <summary>The kind whose restore state the device reports now.</summary>
         private BackupRestoreItem _contentTypeState;
+        /// <summary>The files of the backup that are restored, in transfer order.</summary>
+        private List<RestoreFileInfo> _listRestoreFileInfo = new List<RestoreFileInfo>();
+
+        private RestoreItem _restoreItemProperty;
+        /// <summary>The kinds listed on the restore screen, each with its check and state.</summary>
+        public RestoreItem RestoreItemProperty
+        {
+            get { return _restoreItemProperty; }
+            set
+            {
+                _restoreItemProperty = value;
+                OnPropertyChanged("RestoreItemProperty");
+            }
+        }
+
+        /// <summary>Shows the state of one kind on its row of the restore screen.</summary>
+        private void SetItemStatus(BackupRestoreItem contentType, RestoreState state)
+        {
+            if ((RestoreItemProperty == null) || (RestoreItemProperty.RestoreContentList == null))
+                return;
+
+            foreach (RestoreContent content in RestoreItemProperty.RestoreContentList)
+            {
+                if (content.BnRContentType == contentType)
+                {
+                    content.BnrState = state;
+                    return;
+                }
+            }
+        }
 
         private string _transferTitle;
         /// <summary>What is being restored now ("Restoring ..."), shown above the progress bar.</summary>
