@@ -52,6 +52,26 @@ namespace Kies.Plugin.DeviceHost.Popup
         /// <summary>Items left to back up, and the work folder their files are gathered in.</summary>
         private int _totalCount;
         private string _tempPath;
+        /// <summary>Kinds dropped from this backup (they fail or are not supported).</summary>
+        private uint _discardItem;
+
+        private BackupItem _backupItemProperty;
+        /// <summary>The kinds listed on the backup screen, with the progress of the run.</summary>
+        public BackupItem BackupItemProperty
+        {
+            get { return _backupItemProperty; }
+            set
+            {
+                _backupItemProperty = value;
+                OnPropertyChanged("BackupItemProperty");
+            }
+        }
+
+        /// <summary>Whether every flag of the kind is set in the item flags (a kind may span several flags).</summary>
+        private static bool IsContainContentInItem(BackupRestoreItem content, uint item)
+        {
+            return (item & (uint)content) == (uint)content;
+        }
     }
 
     /// <summary>Which content kinds of a restore have finished, one flag a kind.</summary>
