@@ -119,6 +119,8 @@ namespace Kies.Plugin.DeviceHost.Popup
         private System.Windows.Threading.DispatcherTimer _Timer;
         /// <summary>The kind whose restore state the device reports now.</summary>
         private BackupRestoreItem _contentTypeState;
+        /// <summary>The "Restoring ..." line of each file to restore, in transfer order.</summary>
+        private List<string> listRestoreMessage = new List<string>();
         /// <summary>The files of the backup that are restored, in transfer order.</summary>
         private List<RestoreFileInfo> _listRestoreFileInfo = new List<RestoreFileInfo>();
 
