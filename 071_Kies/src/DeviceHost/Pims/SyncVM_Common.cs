@@ -91,6 +91,80 @@ namespace DeviceHost.Pims
         /// <summary>The task the job runs; the sync services put it on the job as its provider.</summary>
         public ITaskProvider _taskProvider;
 
+        /// <summary>Runs a step on the UI thread (prepareSync, makeConflictDialog).</summary>
+        public delegate void NoArgDelegate();
+
+        /// <summary>The phone's data store that the sync reads from and writes to (phonebook, calendar or task).</summary>
+        protected Kies.Common.DeviceServiceLib.DeviceDataService.DeviceDataProvider _dataProvider;
+
+        /// <summary>Set while the phone data is being loaded for this run; the load handler clears it once used.</summary>
+        protected bool _loadPhonedata;
+
+        /// <summary>The group state and direction of the last sync (read back from the local metadata folder).</summary>
+        protected PrevSettingInfo _PrevSettingInfo;
+
+        /// <summary>The two sides of the item in conflict (the phone's and the target's data), read by getConflictInfo.</summary>
+        protected object _phoneConflictData;
+        protected object _targetConflictData;
+
+        /// <summary>The side the user chose in the conflict dialog.</summary>
+        protected Microsoft.Synchronization.ConflictResolutionAction _resolutionAction = Microsoft.Synchronization.ConflictResolutionAction.SkipChange;
+
+        /// <summary>The sync thread waits on it while the conflict dialog is open; the dialog sets it.</summary>
+        protected System.Threading.ManualResetEvent _conflictEvent = new System.Threading.ManualResetEvent(false);
+
+        /// <summary>The rows of the conflict dialog: field name, phone value, target value.</summary>
+        protected List<ConflictFieldData> _conflictFieldList = new List<ConflictFieldData>();
+
+        /// <summary>
+        /// Adds one field to the conflict dialog's rows when either side has a value; returns whether
+        /// it was added.
+        /// </summary>
+        protected bool addConflictData(string fieldName, string phoneValue, string targetValue)
+        {
+            if (string.IsNullOrEmpty(phoneValue) && string.IsNullOrEmpty(targetValue))
+            {
+                return false;
+            }
+            _conflictFieldList.Add(new ConflictFieldData(fieldName, phoneValue, targetValue));
+            return true;
+        }
+
+        private const string PrevSettingInfoFileName = "PrevSettingInfo.xml";
+
+        /// <summary>Reads the settings of the last sync kept in the folder; false (and null) when none were kept.</summary>
+        public static bool TryGetPrevSettingInfo(string folder, out PrevSettingInfo info)
+        {
+            info = null;
+            string path = System.IO.Path.Combine(folder, PrevSettingInfoFileName);
+            if (!System.IO.File.Exists(path))
+            {
+                return false;
+            }
+            try
+            {
+                using (System.IO.FileStream fs = System.IO.File.OpenRead(path))
+                {
+                    info = new System.Xml.Serialization.XmlSerializer(typeof(PrevSettingInfo)).Deserialize(fs) as PrevSettingInfo;
+                }
+            }
+            catch (InvalidOperationException)
+            {
+                info = null;
+            }
+            return info != null;
+        }
+
+        /// <summary>Keeps the settings of this sync in the folder for the next run to compare against.</summary>
+        public static void SetPrevSettingInfo(string folder, PrevSettingInfo info)
+        {
+            System.IO.Directory.CreateDirectory(folder);
+            using (System.IO.FileStream fs = System.IO.File.Create(System.IO.Path.Combine(folder, PrevSettingInfoFileName)))
+            {
+                new System.Xml.Serialization.XmlSerializer(typeof(PrevSettingInfo)).Serialize(fs, info);
+            }
+        }
+
         protected SyncVM_Common(IDeviceHelper deviceHelper, IPluginHost pluginHost, string sAccount, Kies.Plugin.DeviceHost.DeviceHostVM deviceHostVM)
         {
             _deviceHelper = deviceHelper;
@@ -134,6 +208,72 @@ namespace DeviceHost.Pims
             // No web sync site can be reached from here: the sign-in is refused.
             if (loginResult != null)
                 loginResult(-1, loginID);
+        }
+    }
+
+    /// <summary>The group-sync choices and the direction of the last PIMS sync, kept beside its metadata.</summary>
+    public class PrevSettingInfo
+    {
+        public bool PrevGroupSync { get; set; }
+        public bool PrevGroupSyncForSchedule { get; set; }
+        public int SyncDirection { get; set; }
+
+        public PrevSettingInfo()
+        {
+        }
+
+        public PrevSettingInfo(bool groupSync, bool groupSyncForSchedule, int syncDirection)
+        {
+            PrevGroupSync = groupSync;
+            PrevGroupSyncForSchedule = groupSyncForSchedule;
+            SyncDirection = syncDirection;
+        }
+    }
+
+    /// <summary>One row of the sync conflict dialog.</summary>
+    public class ConflictFieldData
+    {
+        public string FieldName { get; private set; }
+        public string PhoneValue { get; private set; }
+        public string TargetValue { get; private set; }
+
+        public ConflictFieldData(string fieldName, string phoneValue, string targetValue)
+        {
+            FieldName = fieldName;
+            PhoneValue = phoneValue;
+            TargetValue = targetValue;
+        }
+
+        public override string ToString()
+        {
+            return FieldName + ": " + PhoneValue + " / " + TargetValue;
+        }
+    }
+
+    /// <summary>
+    /// Keeps the web sync accounts and tokens in the settings encrypted for the current Windows
+    /// user (DPAPI), as Base64 text.
+    /// </summary>
+    public static class WebSync_CryptSettings
+    {
+        public static string Protect(string plain)
+        {
+            if (string.IsNullOrEmpty(plain))
+            {
+                return string.Empty;
+            }
+            byte[] data = System.Security.Cryptography.ProtectedData.Protect(System.Text.Encoding.UTF8.GetBytes(plain), null, System.Security.Cryptography.DataProtectionScope.CurrentUser);
+            return Convert.ToBase64String(data);
+        }
+
+        public static string Unprotect(string cipher)
+        {
+            if (string.IsNullOrEmpty(cipher))
+            {
+                return string.Empty;
+            }
+            byte[] data = System.Security.Cryptography.ProtectedData.Unprotect(Convert.FromBase64String(cipher), null, System.Security.Cryptography.DataProtectionScope.CurrentUser);
+            return System.Text.Encoding.UTF8.GetString(data);
         }
     }
 }
