@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Kies.Common.MDG;
 using Kies.Common.Util;
@@ -32,9 +33,77 @@ namespace Kies.Plugin.DeviceHost.Popup
         public ContentBlock _smemoBlock;
     }
 
+    /// <summary>The device's event messages for the PIMS kinds during a backup.</summary>
+    public struct BnREventMsg
+    {
+        public string _phonebookEventMsg;
+        public string _calendarEventMsg;
+        public string _taskEventMsg;
+        public string _memoEventMsg;
+    }
+
     // The state the backup popup's pieces share (written from their uses).
     public partial class BackUpDlgVM
     {
+        private IDeviceHost _devicehost;
+        private IDeviceProfile _deviceProfile;
+        /// <summary>The backup folder (default or chosen) and the model's folder under it that the backup file goes to.</summary>
+        private string strDefaultFolder = "";
+        private string _workingPath = "";
+        /// <summary>Set when the user cancels; the transfer steps stop at it.</summary>
+        private bool bCancelOperation;
+        /// <summary>The names of the dropped kinds, comma-separated, for the notice.</summary>
+        private string _discardItemstr = "";
+        /// <summary>The device's PC-link (modem) and external-storage connections, and the hidden ones opened for app data.</summary>
+        private IDeviceConnectionInfo _deviceConnectionInfoModem;
+        private IDeviceConnectionInfo _deviceConnectionInfoExternal;
+        private List<IDeviceConnectionInfo> _deviceConnectionListHidden = new List<IDeviceConnectionInfo>();
+        /// <summary>The device profile's backup version and platform, written into the backup file.</summary>
+        private string _bnrversion;
+        private string _devicePlatform;
+        /// <summary>The file extensions the device lists for photo, video and music.</summary>
+        private string _supportPhotoType;
+        private string _supportVideoType;
+        private string _supportMusicType;
+        /// <summary>"TRUE"/"FALSE" from the device profile: several local calendars, task groups.</summary>
+        private string _SupportMultiLocalCalendar;
+        private string _SupportTodoGroup;
+        private bool _bSupportSplanner;
+        /// <summary>The device paths of the settings kinds (one a SettingsIndex).</summary>
+        private string[] _settingsList = new string[Enum.GetValues(typeof(SettingsIndex)).Length];
+        /// <summary>The files to copy from the device, one list a TargetFileListIndex, with their counts and sizes.</summary>
+        private List<string>[] _listTargetFiles = NewFileLists(Enum.GetValues(typeof(TargetFileListIndex)).Length - 1);
+        private int[] _transferTotalCount = new int[Enum.GetValues(typeof(TargetFileListIndex)).Length - 1];
+        private ulong[] _transferTotalSIze = new ulong[Enum.GetValues(typeof(TargetFileListIndex)).Length - 1];
+        private bool[] _bCountTarget = new bool[Enum.GetValues(typeof(TargetFileListIndex)).Length - 1];
+        /// <summary>The files of the transfer in progress, and the app files listed in the profile.</summary>
+        private List<string> _listAllFiles = new List<string>();
+        private List<string> _listApplicationFiles = new List<string>();
+        private List<MusicFileListInfo> _listMusicFileInfo;
+        private List<CalleVex.Common.Data.EContentsType> _listContentType = new List<CalleVex.Common.Data.EContentsType>();
+        private List<SBUFile> _SBUTempFileItemList = new List<SBUFile>();
+        /// <summary>The app being backed up now, and how many are checked.</summary>
+        private BnRApplicationInfo _currentapplication;
+        private int _numberOfApp;
+        private ulong _configurationTotalSize;
+        private ulong _applicationTotalSize;
+        /// <summary>Files written into the backup file so far, all files of this transfer, and those done in it.</summary>
+        private int _fileCount;
+        private int _totalTransferFileCount;
+        private int _tempCount;
+        /// <summary>The device's event messages for the PIMS kinds, parsed when their settings are listed.</summary>
+        private BnREventMsg _stBnREventMsg;
+
+        private static List<string>[] NewFileLists(int count)
+        {
+            List<string>[] lists = new List<string>[count];
+            for (int i = 0; i < count; i++)
+            {
+                lists[i] = new List<string>();
+            }
+            return lists;
+        }
+
         private IDeviceHelper _deviceHelper;
         private SBUManager _sbuManager = new SBUManager();
         private BnRContentBlock _stBnRContentBlock;
