@@ -33,6 +33,15 @@ namespace Kies.Plugin.DeviceHost.Popup
         public ContentBlock _smemoBlock;
     }
 
+    /// <summary>Where a backup or restore was started from (the popups' Caller).</summary>
+    public enum BackUpAndRestoreCaller
+    {
+        DeviceTab,
+        SideBar,
+        ImportExport,
+        SyncShell
+    }
+
     /// <summary>The device's event messages for the PIMS kinds during a backup.</summary>
     public struct BnREventMsg
     {
@@ -93,6 +102,46 @@ namespace Kies.Plugin.DeviceHost.Popup
         private int _tempCount;
         /// <summary>The device's event messages for the PIMS kinds, parsed when their settings are listed.</summary>
         private BnREventMsg _stBnREventMsg;
+
+        /// <summary>Where the backup was started from (a BackUpAndRestoreCaller value); Import/Export puts each kind in its own folder.</summary>
+        public int Caller { get; set; }
+
+        private StepLevel _currentStep;
+        /// <summary>The popup's step: choosing, transferring, result.</summary>
+        public StepLevel CurrentStep
+        {
+            get { return _currentStep; }
+            set { _currentStep = value; OnPropertyChanged("CurrentStep"); }
+        }
+
+        private bool _isBackupFailed;
+        /// <summary>The run ended in failure (the result step shows it).</summary>
+        public bool IsBackupFailed
+        {
+            get { return _isBackupFailed; }
+            set { _isBackupFailed = value; OnPropertyChanged("IsBackupFailed"); }
+        }
+
+        private static BackupRestoreItem GetBnRContentsByBnRIndex(BnRIndex index)
+        {
+            return RestoreDlgVM.GetBnRContentsByBnRIndex(index);
+        }
+
+        /// <summary>Sets the state of the backup list's row for the kind.</summary>
+        private void ChangeContentState(BackupRestoreItem content, BackupState state)
+        {
+            if (BackupItemProperty == null || BackupItemProperty.BackupContentList == null)
+            {
+                return;
+            }
+            foreach (BackupContent row in BackupItemProperty.BackupContentList)
+            {
+                if (row.BnRContentType == content)
+                {
+                    row.BnrState = state;
+                }
+            }
+        }
 
         private static List<string>[] NewFileLists(int count)
         {

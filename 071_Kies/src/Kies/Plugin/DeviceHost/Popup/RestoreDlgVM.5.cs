@@ -20,7 +20,7 @@ namespace Kies.Plugin.DeviceHost.Popup
     {
         #region Function Part.
 
-        private BackupRestoreItem GetBnRContentsByBnRIndex(BnRIndex index)
+        internal static BackupRestoreItem GetBnRContentsByBnRIndex(BnRIndex index)
         {
 
             BackupRestoreItem retvalue = BackupRestoreItem.None;
