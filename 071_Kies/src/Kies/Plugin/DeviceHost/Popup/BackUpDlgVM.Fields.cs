@@ -242,6 +242,77 @@ namespace Kies.Plugin.DeviceHost.Popup
         /// <summary>The files of the backup that are restored, in transfer order.</summary>
         private List<RestoreFileInfo> _listRestoreFileInfo = new List<RestoreFileInfo>();
 
+        /// <summary>The backup file chosen for restore.</summary>
+        private BackupedSBUFileInfo _currentSBUFileInfo;
+        public BackupedSBUFileInfo CurrentSBUFileInfo
+        {
+            get { return _currentSBUFileInfo; }
+            set
+            {
+                _currentSBUFileInfo = value;
+                OnPropertyChanged("CurrentSBUFileInfo");
+            }
+        }
+        /// <summary>The restore was started from Import/Export (no per-kind result notice).</summary>
+        private bool _bImportExport;
+        /// <summary>The work folder the backup file is unpacked into.</summary>
+        private string _targetPath;
+        /// <summary>The kinds checked for restore (BackupRestoreItem flags).</summary>
+        private uint selectedItems;
+        /// <summary>Bytes restored so far (the result written to the backup file's record).</summary>
+        private ulong fileTotalSize;
+        /// <summary>Set by the cancel; the device events after it are dropped.</summary>
+        private bool bCancel;
+        /// <summary>The device reported too little memory; the media kinds stop.</summary>
+        private bool bNotEnoughMemory;
+        /// <summary>The PIMS kinds are done.</summary>
+        private bool bFinishPIMs;
+        /// <summary>The application verify popup is showing.</summary>
+        private bool bAppPopup;
+        /// <summary>The names of the kinds that failed, went over the device's count or capacity, or are unstable apps, for the result step.</summary>
+        private string _Restorefailitems;
+        private string _countOverItems;
+        private string _capacityOverItems;
+        private string _unstableItems;
+        /// <summary>The application files of the backup to restore.</summary>
+        private List<RestoreFileInfo> _listRestoreAppInfo = new List<RestoreFileInfo>();
+        /// <summary>The index of the file being transferred, install attempts of the current app and the apps that failed.</summary>
+        private int _TransferCurrentIndex;
+        private int _restoreStartCount;
+        private int _restoreFailCountOfApp;
+        /// <summary>Files left to restore, one counter a kind (the ...Fix counters keep the first total, the ...Setting counters the media settings files).</summary>
+        private int _ApplicationFileCount;
+        private int _ApplicationFileCountFix;
+        private int _appDeleteFileCount;
+        private int _othersFileCount;
+        private int _othersFileCountFix;
+        private int EnoughMemoryFileCount;
+        private int _configurationFileCount;
+        private int _bookmarkFileCount;
+        private int _messageFileCount;
+        private int _emailFileCount;
+        private int _accountFileCount;
+        private int _networkFileCount;
+        private int _callFileCount;
+        private int _minidiaryFileCount;
+        private int _penmemoFileCount;
+        private int _smemoFileCount;
+        private int _snoteFileCount;
+        private int _smemo2FileCount;
+        private int _tmemo2FileCount;
+        private int _navigationFileCount;
+        private int _ebookFileCount;
+        private int _drmFileCount;
+        private int _photoFileCount;
+        private int _photoFileCountFix;
+        private int _photoSettingFileCount;
+        private int _videoFileCount;
+        private int _videoFileCountFix;
+        private int _videoSettingFileCount;
+        private int _musicFileCount;
+        private int _musicFileCountFix;
+        private int _musicSettingFileCount;
+
         private RestoreItem _restoreItemProperty;
         /// <summary>The kinds listed on the restore screen, each with its check and state.</summary>
         public RestoreItem RestoreItemProperty
