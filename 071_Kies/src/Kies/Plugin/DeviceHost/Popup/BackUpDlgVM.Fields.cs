@@ -143,6 +143,8 @@ namespace Kies.Plugin.DeviceHost.Popup
             }
         }
 
+        void Log(string strMsg) { OBRARENLogger.Log("[BackUpDlgVM] " + strMsg, LOG_LEVEL.DEBUG); }
+
         private static List<string>[] NewFileLists(int count)
         {
             List<string>[] lists = new List<string>[count];
@@ -375,6 +377,6 @@ namespace Kies.Plugin.DeviceHost.Popup
             }
         }
 
-        static void Log(string strMsg) { OBRARENLogger.Log("[RestoreDlgVM] " + strMsg, LOG_LEVEL.DEBUG); }
+        void Log(string strMsg) { OBRARENLogger.Log("[RestoreDlgVM] " + strMsg, LOG_LEVEL.DEBUG); }
     }
 }
