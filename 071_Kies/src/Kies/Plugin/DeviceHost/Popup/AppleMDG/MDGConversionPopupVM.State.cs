@@ -10,6 +10,22 @@ namespace Kies.Plugin.DeviceHost.Popup.AppleMDG
     // The conversion popup's state that its pieces share (written from their uses).
     public partial class MDGConversionPopupVM : ViewModelBase
     {
+        /// <summary>The popup's view (released when the popup closes).</summary>
+        private MDGConversionPopup _View;
+
+        /// <summary>
+        /// Made by the host view model for the popup it shows: keeps the view, the device host, the
+        /// backup's type and folder, and lists the backup's kinds.
+        /// </summary>
+        public MDGConversionPopupVM(MDGConversionPopup view, IDeviceHost deviceHost, BackupType backupType, string backupFolder)
+        {
+            _View = view;
+            _deviceHost = deviceHost;
+            _backupType = backupType;
+            backupFolderPath = backupFolder;
+            InitContentSizeInfo();
+        }
+
         /// <summary>The device host that the conversion writes to (its sync-protocol support is asked per kind).</summary>
         private IDeviceHost _deviceHost;
 
