@@ -21,6 +21,7 @@ using Kies.Interface.MainUI;
 using DeviceHost.ViewModel;
 
 using Kies.Common.DeviceServiceLib.FirmwareUpdate.FirmwareUpdateAgentHelper;
+using AppType = Kies.Plugin.DeviceHost.SNoteBatchService.AppType;
 
 namespace Kies.Plugin.DeviceHost
 {
