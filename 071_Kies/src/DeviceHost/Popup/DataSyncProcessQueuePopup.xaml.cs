@@ -6,7 +6,7 @@ using System.Windows.Controls;
 using Kies.Locale.Resources;
 using Kies.Interface.MainUI;
 using Kies.MVVM;
-using Evvinor.UI.Dialogs;
+using Kies.UI.Dialogs;
 using Kies.Common.MainUI;
 
 namespace DeviceHost.Popup
@@ -164,7 +164,7 @@ namespace DeviceHost.Popup
                 return new RelayCommand(p =>
                 {
                     // The whole backup is cancelled only after the user confirms with Yes.
-                    if (EvvinorMessageBox.Show(Res.MSG_BackupCancelWarning, Res.MNU_DataBackUp, MessageBoxButton.YesNo) == MessageBoxResult.Yes)
+                    if (KiesMessageBox.Show(Res.MSG_BackupCancelWarning, Res.MNU_DataBackUp, MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                     {
                         AutoBackupManager.Cancel();
                     }

@@ -3,7 +3,7 @@ using Kies.Interface.Framework;
 using Kies.Interface.MainUI;
 using Kies.Locale.Resources;
 using Kies.MVVM;
-using Evvinor.UI.Dialogs;
+using Kies.UI.Dialogs;
 using Kies.Common.Util;
 using System;
 using System.Collections.Generic;
@@ -84,7 +84,7 @@ namespace Kies.Plugin.DeviceHost.Popup
                                     // In that case the whole app backup stops.
                                     if (CheckApplicationMemoryFullReadyResponse(e.EventStringMessage))
                                     {
-                                        EvvinorMessageBox.Show(Res.MSG_MDGFileSizeInteralNoty1, Res.MNU_Notice);
+                                        KiesMessageBox.Show(Res.MSG_MDGFileSizeInteralNoty1, Res.MNU_Notice);
                                         BatchService._isMemoryFullBackupApp = true;
                                         _deviceHelper.BackupRestoreEvent -= new EventHandler<BackupRestoreEventArgs>(BackupApplicationEvent);
                                         OBRARENLogger.Log("[BackUpDlgVM] : Device is not ready to backup.");
@@ -120,7 +120,7 @@ namespace Kies.Plugin.DeviceHost.Popup
                                     // told, and the backup then goes on.
                                     if (bytesizeExcluded > 0)
                                     {
-                                        EvvinorMessageBox.Show(string.Format(Res.MSG_BackupItemsExcluded, Res.MNU_ItemApplication), Res.MNU_Backup, MessageBoxButton.OK);
+                                        KiesMessageBox.Show(string.Format(Res.MSG_BackupItemsExcluded, Res.MNU_ItemApplication), Res.MNU_Backup, MessageBoxButton.OK);
                                     }
                                     _deviceHelper.BackupRestoreEvent -= new EventHandler<BackupRestoreEventArgs>(BackupApplicationEvent);
                                     // Unsubscribe before the next stage so that this handler does
@@ -157,7 +157,7 @@ namespace Kies.Plugin.DeviceHost.Popup
                                 if (memoryLack > 0)
                                 {
                                     BatchService._isMemoryFullBackupApp = true;
-                                    EvvinorMessageBox.Show(Res.MSG_MDGFileSizeInteralNoty1, Res.MNU_Notice);
+                                    KiesMessageBox.Show(Res.MSG_MDGFileSizeInteralNoty1, Res.MNU_Notice);
                                     // Reset so that the memory notice is shown at most once for
                                     // each ready analysis.
                                     memoryLack = 0;
@@ -167,7 +167,7 @@ namespace Kies.Plugin.DeviceHost.Popup
                             // whole app backup. This is unlike a single Failed app.
                             if(e.BnRState == BackupRestoreState.memory_Only)
                             {
-                                EvvinorMessageBox.Show(Res.MSG_MDGFileSizeInteralNoty1, Res.MNU_Notice);
+                                KiesMessageBox.Show(Res.MSG_MDGFileSizeInteralNoty1, Res.MNU_Notice);
                                 _deviceHelper.BackupRestoreEvent -= new EventHandler<BackupRestoreEventArgs>(BackupApplicationEvent);
                                 OBRARENLogger.Log("[BackUpDlgVM] : It is not enough memory for backup app start");
                                 BatchService._isMemoryFullBackupApp = true;
@@ -482,7 +482,7 @@ namespace Kies.Plugin.DeviceHost.Popup
 
         public MessageBoxResult ShowContinuePopup()
         {
-            MessageBoxResult nResult = EvvinorMessageBox.Show(Res.MSG_BackupCannotAllItemWarning, Res.MNU_Backup, MessageBoxButton.YesNo);
+            MessageBoxResult nResult = KiesMessageBox.Show(Res.MSG_BackupCannotAllItemWarning, Res.MNU_Backup, MessageBoxButton.YesNo);
             return nResult;
         }
 

@@ -15,7 +15,7 @@ using Kies.Interface.Device;
 using Kies.Interface.MainUI;
 using Kies.Interface.Util;
 using Kies.Locale.Resources;
-using Evvinor.UI.Dialogs;
+using Kies.UI.Dialogs;
 using Kies.Common.Util;
 using Kies.Common.MDG;
 using BackupRestoreLib;
@@ -599,7 +599,7 @@ namespace Kies.Plugin.DeviceHost.Popup
             else
             {
                 String message = string.Format(Res.MSG_RestoreSelectFile, ConnectDeviceName);
-                EvvinorMessageBox.Show(message);
+                KiesMessageBox.Show(message);
             }
         }
 
@@ -667,7 +667,7 @@ namespace Kies.Plugin.DeviceHost.Popup
                 {
                     message = string.Format(Res.MSG_RestoreSelectFile + "\n" + Res.MSG_RestoreDescriptionFindFile, this._deviceHelper.Device.DisplayName);
                 }
-                EvvinorMessageBox.Show(message);
+                KiesMessageBox.Show(message);
                 return;
             }
             CurrentStep = RestoreStep.Step2;
@@ -873,7 +873,7 @@ namespace Kies.Plugin.DeviceHost.Popup
         public void DisplayFailPopup()
         {
             string Popup11 = string.Format(Res.MSG_FWU_POPUP11, _deviceHelper.Device.DisplayName);
-            EvvinorMessageBox.Show(Popup11);
+            KiesMessageBox.Show(Popup11);
         }
 
         public void DisplayAllFail()
@@ -1260,12 +1260,12 @@ namespace Kies.Plugin.DeviceHost.Popup
                 // wizard as finished; no message is shown if it was already at Step4.
                 if (RestoreStep.Step3 == CurrentStep)
                 {
-                    EvvinorMessageBox.Show(Res.MSG_StopTransferByDisconnected1 + "\n" + Res.MSG_StopTransferByDisconnected2 + "\n" + Res.MSG_StopTransferByDisconnected3);
+                    KiesMessageBox.Show(Res.MSG_StopTransferByDisconnected1 + "\n" + Res.MSG_StopTransferByDisconnected2 + "\n" + Res.MSG_StopTransferByDisconnected3);
                     CurrentStep = RestoreStep.Step4;
                 }
                 else if (RestoreStep.Step4 != CurrentStep)
                 {
-                    EvvinorMessageBox.Show(Res.MSG_StopTransferByDisconnected1 + "\n" + Res.MSG_StopTransferByDisconnected2);
+                    KiesMessageBox.Show(Res.MSG_StopTransferByDisconnected1 + "\n" + Res.MSG_StopTransferByDisconnected2);
                 }
             }
             ));
@@ -1295,7 +1295,7 @@ namespace Kies.Plugin.DeviceHost.Popup
             if (!GetConnectionInfo())
             {
                 Log("fail : GetConnectionInfo == false");
-                EvvinorMessageBox.Show(Res.MSG_NetSyncLicence2, "BnR");
+                KiesMessageBox.Show(Res.MSG_NetSyncLicence2, "BnR");
                 return;
             }
 
