@@ -153,6 +153,9 @@ namespace Kies.Plugin.DeviceHost
         [XmlIgnore]
         public BatchServiceState State { get; set; }
 
+        /// <summary>How the batch runs (background items, such as the backup's messages, are left out of the counts and lists).</summary>
+        public BatchServiceProperty ServiceProperty { get; set; }
+
         /// <summary>
         /// Strips what a restore item does not carry before it is written; the derived
         /// informations clear their own fields and then call this.
