@@ -19,6 +19,7 @@ using Kies.UI.Dialogs;
 using Kies.Locale.Resources;
 using System.Windows.Threading;
 using DeviceHost.Popup;
+using Category = CalleVex.Common.Data.Category;
 
 namespace DeviceHost.Pims
 {
