@@ -40,6 +40,18 @@ namespace Kies.Plugin.DeviceHost
         private string _FusMRDescriptionString;
         private int _FusMemorySizeCheck;
 
+        private string _modelName;
+        /// <summary>The model the update check answered for (the firmware panel's title and the display-version rules).</summary>
+        public string ModelName
+        {
+            get { return _modelName; }
+            set
+            {
+                _modelName = value;
+                OnPropertyChanged("ModelName");
+            }
+        }
+
         private string _currentFirmwareVersion;
         /// <summary>The device's current firmware version shown on the panel.</summary>
         public string CurrentFirmwareVersion
