@@ -852,6 +852,11 @@ namespace Kies.Interface.Device {
 		Ebook = 30,
 		Downloaded_application = 31,
 		Document = 32,
+		// Names that the device host (071) uses.
+		AsyncRingotone = Ringtone,
+		Calllog = CallLog,
+		StoryAlbum = Storyalbum,
+		Wallpaper = BgImage
 	}
 
 	/// <summary>

@@ -255,7 +255,12 @@ namespace Kies.Interface.Device
     {
         NONE = 0x00000000,
         WMMYDOC = 0x00000001,
-        WMPIMS = 0x00000002
+        WMPIMS = 0x00000002,
+        // Names that the device host (071) uses.
+        MyDocs = WMMYDOC,
+        CONTENTS_EXTERNAL_MEMORY = WMMYDOC,
+        Phonebook = WMPIMS,
+        CONTENTS_ADDRESSBOOK = WMPIMS
     }
 
     public enum DeviceOperation
@@ -651,6 +656,29 @@ namespace Kies.Interface.Device
         Transferring = Progress,
         // Name that the AStore plug-in (044) uses for the end of a file's transfer.
         Pop = End,
+        // Names that the device host (071) uses.
+        GetMsgFileCount = list_end + 1,
+        Idle = GetMsgFileCount + 1,
+        RequestApi = Idle + 1,
+        SwitchingProcess = RequestApi + 1,
+        StatusTransferFile = SwitchingProcess + 1,
+        StatusFileInfo = StatusTransferFile + 1,
+        Update = StatusFileInfo + 1,
+        CS_EVENT_MESSAGE = Update + 1,
+        CS_TC_FILE = CS_EVENT_MESSAGE + 1,
+        CS_TC_FOLDER = CS_TC_FILE + 1,
+        ALL_COMPLETED = CS_TC_FOLDER + 1,
+        FinalMessage = ALL_COMPLETED + 1,
+        Incomplete = FinalMessage + 1,
+        Send_Finished = Incomplete + 1,
+        StatusProgress = Progress,
+        StatusUserCanceled = Cancel,
+        StatusEnded = End,
+        ListEnd = list_end,
+        CS_EVENT_FINISHED = End,
+        CS_ERROR = Error,
+        OperationComplete = OperationCompleted,
+        Processing = Progress
     }
 
     /// <summary>

@@ -57,5 +57,23 @@ namespace Kies.Interface.Device
         MTP_Host = OSP,
         MTP_Internal = Internal,
         MTP_External = External,
+        // Names that the device host (071) uses.
+        Default = MSTORAGE + 1,
+        OTHERS = Default + 1,
+        Hidden2 = OTHERS + 1,
+        Hidden3 = Hidden2 + 1,
+        Hidden4 = Hidden3 + 1,
+        Hidden1 = OSP,
+        Memory = External,
+        Primary = Internal,
+        Secondary = External,
+        SD = External,
+        PLUGABLE_EXTERNAL = External,
+        VOLUME_PHONE = Internal,
+        INTERNAL_MEM = Internal,
+        EXTERNAL_MEM = External,
+        External_Memory = External,
+        DEVICETYPE_INTERNAL = Internal,
+        DEVICETYPE_EXTERNAL = External
     }
 }

@@ -92,6 +92,15 @@ namespace Kies.Interface.Framework
         Music = 0x0002,
         Video = 0x0004,
         All = 0xFFFF,
+        // Names that the device host's (071) Wi-Fi auto backup uses; Document is a kind of its own.
+        Document = 0x0008,
+        None = Empty,
+        _None = Empty,
+        Image = Photo,
+        Images = Photo,
+        Audio = Music,
+        Musics = Music,
+        Videos = Video,
     }
 
     /// <summary>
