@@ -48,6 +48,14 @@ namespace Kies.Interface.Multimedia
         APPLICATION = App,
         All = 0x7100,
         _NONE = None,
+        // Names that the device host (071) uses.
+        External = All + 1,
+        _Multimedia = External + 1,
+        EBOOK_CONTENTS = Ebook,
+        MUSIC_CONTENTS = Music,
+        PHOTO_CONTENTS = Photo,
+        PODCAST_CONTENTS = Podcast,
+        VIDEO_CONTENTS = Video
     }
 
 }

@@ -233,7 +233,28 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         NotSavePhone = NotSaved,
         ServiceNotInitialized = Uninitialized,
         Retrieving = Loading,
-        CANCELING = Cancelled
+        CANCELING = Cancelled,
+        // Names that the device host (071) uses.
+        Initial = MemoryFull + 1,
+        Merged = Initial + 1,
+        Progress = Merged + 1,
+        ReadyToUse = Progress + 1,
+        READY_FAIL = ReadyToUse + 1,
+        TrialVersionOver = READY_FAIL + 1,
+        DEVICEDATASERVICE_STATE_DONE_BACKUP = TrialVersionOver + 1,
+        DEVICEDATASERVICE_STATE_DONE_RESTORE = DEVICEDATASERVICE_STATE_DONE_BACKUP + 1,
+        DEVICEDATASERVICE_STATE_INSUFFICIENT_STORAGE = DEVICEDATASERVICE_STATE_DONE_RESTORE + 1,
+        DEVICEDATASERVICE_STATE_INVALID_PARAM = DEVICEDATASERVICE_STATE_INSUFFICIENT_STORAGE + 1,
+        DEVICEDATASERVICE_STATE_STOP = DEVICEDATASERVICE_STATE_INVALID_PARAM + 1,
+        Canceling = CANCELING,
+        Data = Loaded,
+        DataSaved = DATA_SAVED,
+        Done = DONE,
+        DEVICEDATASERVICE_STATE_BACKUP = BACKUP,
+        DEVICEDATASERVICE_STATE_RESTORE = RESTORE,
+        DEVICEDATASERVICE_STATE_INVALID = INVALID,
+        DEVICEDATASERVICE_STATE_NOT_SUPPORT = NotSupport,
+        DEVICEDATASERVICE_STATE_READY = Ready
     }
 
     /// <summary>
