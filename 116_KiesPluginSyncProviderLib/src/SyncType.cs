@@ -16,7 +16,21 @@ namespace Kies.Plugin.SyncProviderLib
         Multimedia_Video,
         Multimedia_PodCast,
         Multimedia_PCFile,
-        Multimedia_Music
+        Multimedia_Music,
+        // Names that the device host (071) uses.
+        EBOOK_SYNC = Multimedia_Music + 1,
+        SYNC_TYPE_PIM_ReverseMAPTOWMANDROID = EBOOK_SYNC + 1,
+        SYNC_TYPE_PIM_WindowsADDRESS = SYNC_TYPE_PIM_ReverseMAPTOWMANDROID + 1,
+        SYNC_TYPE_PIM_WindowsCONTACT = SYNC_TYPE_PIM_WindowsADDRESS + 1,
+        SYNC_TYPE_PIM_YANDEX = SYNC_TYPE_PIM_WindowsCONTACT + 1,
+        SYNC_TYPE_TMP_ContactYANDEX = SYNC_TYPE_PIM_YANDEX + 1,
+        MUSIC = Multimedia_Music,
+        MUSIC_SYNC = Multimedia_Music,
+        PHOTO_SYNC = Multimedia_Photo,
+        VIDEO_SYNC = Multimedia_Video,
+        PODCAST_SYNC = Multimedia_PodCast,
+        SYNC_SCHEDULE = Outlook_Schedule,
+        SYNC_TASK = Outlook_Todo
     }
 
     /// <summary>

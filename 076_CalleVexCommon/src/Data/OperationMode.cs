@@ -18,5 +18,9 @@ namespace CalleVex.Common.Data
         INSERT = Insert,
         UPDATE = Update,
         DELETE = Delete,
+        // Names that the device host (071) uses.
+        ADD = Insert,
+        MODIFIED = Update,
+        NOCHANGE = NonChange
     }
 }

@@ -24,6 +24,23 @@ namespace Kies.Interface.Device
         ModeBackupApplicationStart = 0x06,
         ModeRestoreApplicationStart = 0x07,
         ModeRestore = 0x08,
+        // Names that the device host (071) uses.
+        ModeRestoreFail = ModeRestore + 1,
+        Application = ModeRestoreFail + 1,
+        Backup_Init = Application + 1,
+        Export = Backup_Init + 1,
+        INITEX = Export + 1,
+        SAVEAPP = INITEX + 1,
+        GETLISTING = SAVEAPP + 1,
+        GETAPPBIN = GETLISTING + 1,
+        RESTOREAPP = GETAPPBIN + 1,
+        Default = ModeBackup,
+        application_Ready = ModeBackupApplicationReady,
+        application_start = ModeBackupApplicationStart,
+        Restore = ModeRestore,
+        RESTORE = ModeRestore,
+        Restoring = ModeRestoreStart,
+        FINISH = ModeRestoreFinish
     }
 
     /// <summary>
