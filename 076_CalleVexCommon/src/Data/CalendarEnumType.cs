@@ -39,6 +39,10 @@ namespace CalleVex.Common.Data
         CAL_TYPE_SINGLE_MEETING = CALENDARTYPE_SCHEDULE,
         Task = CALENDARTYPE_TODO,
         CAL_TYPE_TODO = CALENDARTYPE_TODO,
-        Normal = CALENDARTYPE_NORMAL
+        Normal = CALENDARTYPE_NORMAL,
+        // Names that the device host (071) uses.
+        D_DAY = CALENDARTYPE_DDAY,
+        NONE = CALENDARTYPE_NONE,
+        TASK = CALENDARTYPE_TODO
     }
 }

@@ -55,6 +55,15 @@ namespace CalleVex.Common.Data
         General = NORMAL_TEXT_MEMO,
         Call = MEMOTYPE_CALLING,
         Home = H_MODE_TEXT_MEMO,
-        Business = 44
+        Business = 44,
+        // Names that the device host (071) uses.
+        SERVER_TYPE_TEXT_MEMO = Business + 1,
+        SERVER_TYPE_TALKBURST_MEMO = SERVER_TYPE_TEXT_MEMO + 1,
+        SERVER_TYPE_MOBILE_MEMO = SERVER_TYPE_TALKBURST_MEMO + 1,
+        SERVER_TYPE_CALLING_MEMO = SERVER_TYPE_MOBILE_MEMO + 1,
+        SERVER_TYPE_CALLING_MEMO2 = SERVER_TYPE_CALLING_MEMO + 1,
+        SERVER_TYPE_REMOVED_MEMO = SERVER_TYPE_CALLING_MEMO2 + 1,
+        SERVER_TYPE_COMPLETED = SERVER_TYPE_REMOVED_MEMO + 1,
+        SERVER_TYPE_UNKNOWEN = SERVER_TYPE_COMPLETED + 1
     }
 }

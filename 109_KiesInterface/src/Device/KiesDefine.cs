@@ -748,6 +748,15 @@ namespace Kies.Interface.Device
         RespFileExists = Duplicate,
         // Name that the AStore plug-in (044) uses.
         Disconnect = Disconnected,
+        // Names that the device host (071) uses.
+        False = Write + 1,
+        DeviceConnectionFail = False + 1,
+        FailInitialize = DeviceConnectionFail + 1,
+        _ErrorHasNoMediaStorage = FailInitialize + 1,
+        CE_NOERROR = Success,
+        _NoError = Success,
+        CE_NOTENOUGHSPACE = NotEnoughMemory,
+        fail = Fail
     }
 
     public enum EventMode

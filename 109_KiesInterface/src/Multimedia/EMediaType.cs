@@ -184,6 +184,18 @@ namespace Kies.Interface.Multimedia
         Multimedia_Photo = MT_PHOTO,
         Multimedia_Video = MT_VIDEO,
         kEMediaType_Podcast = MT_PODCAST,
-        Folder = 0x00008000
+        Folder = 0x00008000,
+        // Names that the device host (071) uses.
+        MEDIA_TYPE_ALL = ALL,
+        SONG = MT_AUDIO,
+        TYPE_AUDIO = MT_AUDIO,
+        _MUSIC = MT_AUDIO,
+        TYPE_IMAGE = MT_PHOTO,
+        _PICTURE = MT_PHOTO,
+        _VIDEO = MT_VIDEO,
+        TYPE_NONE = MT_UNKNOWN,
+        _None = MT_UNKNOWN,
+        TYPE_STORY = MT_STORYALBUM,
+        iPodAudio = MT_PODCAST
     }
 }

@@ -57,7 +57,13 @@ namespace Kies.Interface.Sync
 		First = 0,
 		Second,
 		Third,
-		Fourth
+		Fourth,
+		// Names that the device host (071) uses.
+		SDCard = Fourth + 1,
+		Main = First,
+		MemoryStick = Second,
+		SimCard1 = Third,
+		SimCard2 = Fourth
 	}
 
 	public interface IPodcastSync

@@ -141,7 +141,25 @@ namespace Kies.Interface.Util
 		OutlookTodoSync,
 		OutlookTodoSyncAllFolder,
 		OutlookTodoSyncPeriod,
-		OutlookMemoSyncAllFolder
+		OutlookMemoSyncAllFolder,
+		// Names that the device host (071) uses.
+		SYNC_CONTACT = OutlookMemoSyncAllFolder + 1,
+		SYNC_SCHEDULE = SYNC_CONTACT + 1,
+		SYNC_MEMO = SYNC_SCHEDULE + 1,
+		SYNC_TASK = SYNC_MEMO + 1,
+		SYNC_MESSAGE = SYNC_TASK + 1,
+		BNR_CONTACT_DTOP = SYNC_MESSAGE + 1,
+		BNR_SCHEDULE_DTOP = BNR_CONTACT_DTOP + 1,
+		BNR_MEMO = BNR_SCHEDULE_DTOP + 1,
+		BNR_MESSAGE = BNR_MEMO + 1,
+		BNR_TASK = BNR_MESSAGE + 1,
+		IMPORT = BNR_TASK + 1,
+		MultimediaMusicSync = MusicSync,
+		MultimediaPhotoSync = PhotoSync,
+		MultimediaVideoSync = VideoSync,
+		PodcastSync = PodCastSync,
+		BNR_CONTACT_DTOD = Device2DeviceContact,
+		BNR_SCHEDULE_DTOD = Device2DeviceAppointment
 	}
 
 	/// <summary>

@@ -177,7 +177,10 @@ namespace Kies.Common.MDG
 		BLOCK = eTypeB,
 		// The firmware-update backup's name of a content kept as one block whose file it copied
 		// into its backup folder.
-		SBU_FOLDER = eTypeB
+		SBU_FOLDER = eTypeB,
+		// Names that the device host (071) uses.
+		SBUCONTACT = eTypeB + 1,
+		SBU_ADDINFO = SBUCONTACT + 1
 	}
 
 	public enum STORAGETYPE

@@ -357,7 +357,24 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         DeviceUSBUnplugged = Disconnected,
         ConnectionWasUnavaileble = DeviceDataChanged,
         WM_CAPACITY_NOT_ENOUGH = WMSavingError,
-        FileMemoryFull = WMSavingError
+        FileMemoryFull = WMSavingError,
+        // Names that the device host (071) uses.
+        DataConnFail = DeviceSimUnplugged + 1,
+        EXTERNAL = DataConnFail + 1,
+        TooLong = EXTERNAL + 1,
+        USB_THREAD_CREATE_FAIL = TooLong + 1,
+        CANCELED = ERROR_CANCELED,
+        ConnFail = Disconnected,
+        DEV_DISCONNECTED = Disconnected,
+        DMO_DS_AREA_FULL = DEVICE_FULL,
+        DSWriteFail = CAN_NOT_WRITE_DATA,
+        DeviceBusy = DEVICE_IN_USE,
+        GeneralException = Exception,
+        INVAILD_ACCOUNT_FAIL = InvalidAccount,
+        NotExistsFile = NO_FILE,
+        ReceiveInvalid = UnexpectedResponse,
+        UnknowType = Unknown,
+        WaitNoResponse = NoResponse
     }
 
     public enum WidgetListViewStyle
