@@ -120,6 +120,18 @@ namespace Kies.Interface.Device
 		NoSDCard = 301,
 
         // Verify on. NonTested App Exist
-        AppVerifyOn = 401
+        AppVerifyOn = 401,
+        // Names that the device host (071) uses.
+        DRM_FAIL = AppVerifyOn + 1,
+        ReadOnly = DRM_FAIL + 1,
+        Result = ReadOnly + 1,
+        Retry = Result + 1,
+        UNSUPPORT_OSP_MODEL = Retry + 1,
+        Waiting = UNSUPPORT_OSP_MODEL + 1,
+        memory_Only = Waiting + 1,
+        Fail = Failed,
+        INITEX_SUCCESS = Success,
+        INITEX_FAIL = Failed,
+        INITEX_BUSY = Busy
 	};
 }

@@ -776,6 +776,9 @@ namespace Kies.Interface.Device {
 		Ready = 1,
 		Success = 2,
 		Fail = 3,
+		// Names that the device host (071) uses.
+		Processing = Fail + 1,
+		Compile = Processing + 1
 	}
 
 	/// <summary>
@@ -794,6 +797,11 @@ namespace Kies.Interface.Device {
 		Import_Listing = 8,
 		// Names that the device data service (024/107) uses.
 		Import = 9,
+		// Names that the device host (071) uses.
+		ConverstaionTransferInit = Import + 1,
+		ConverstaionTransfer = ConverstaionTransferInit + 1,
+		Import_Aobex_Listing = ConverstaionTransfer + 1,
+		Import_Mkdir = Import_Aobex_Listing + 1
 	}
 
 	/// <summary>
@@ -812,6 +820,10 @@ namespace Kies.Interface.Device {
 		Preparing = 8,
 		InProgress = 9,
 		Cancel = 10,
+		// Names that the device host (071) uses.
+		NoData = Cancel + 1,
+		DeviceMemoryFull = Mem,
+		Success = Ok
 	}
 
 	/// <summary>

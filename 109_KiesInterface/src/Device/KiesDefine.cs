@@ -433,7 +433,14 @@ namespace Kies.Interface.Device
         REMOTE = 0x7101,
         // Names that the sync providers (116) use.
         kMTP = MTP,
-        kUMS = UMS
+        kUMS = UMS,
+        // Names that the device host (071) uses.
+        ETHERNET = REMOTE + 1,
+        USBAOAP = ETHERNET + 1,
+        WIFI_CONNECTED = USBAOAP + 1,
+        BT = Bluetooth,
+        USB = Cable,
+        WIFI = WiFi
     }
 
     /// <summary>
@@ -856,6 +863,10 @@ namespace Kies.Interface.Device
         App = 15,
         MusicAll = 16,
         Media = 17,
+        // Names that the device host (071) uses.
+        Mtd = Media + 1,
+        PHONEBOOK = Phonebook,
+        Calllog = CallLog
     }
 
     /// <summary>

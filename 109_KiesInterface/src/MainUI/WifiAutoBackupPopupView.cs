@@ -16,6 +16,16 @@ namespace Kies.Interface.MainUI
         Complete,
         Skip,
         WaitingSkip,
+        // Names that the device host (071) uses.
+        Pause = WaitingSkip + 1,
+        DeviceFull = Pause + 1,
+        Stopped = DeviceFull + 1,
+        UserStopped = Stopped + 1,
+        Disconnected = UserStopped + 1,
+        Standby = Ready,
+        Transfer = Ongoing,
+        Processing = Ongoing,
+        Error = Fail
 
     }
 

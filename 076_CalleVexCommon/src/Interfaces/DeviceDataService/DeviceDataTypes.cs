@@ -436,7 +436,11 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         OccupiedProcessFault = FILE_READ_ONLY,
         // Names that the phone book widget uses.
         DisableRestrictUser = AuthorityProtect,
-        UnableToSaveFileOrDirecory = ReadOnlyProtect
+        UnableToSaveFileOrDirecory = ReadOnlyProtect,
+        // Names that the device host (071) uses.
+        Cancel = NOT_ENOUGH_MEMORY + 1,
+        NoData = Cancel + 1,
+        NONE = None
     }
 
     public enum SYNC_RESOLVE_TYPE
