@@ -8,6 +8,10 @@ namespace Kies.Plugin.MDGLib
 		iPhone = 0,
 		iPod = 1,
 		iPad = 2,
-		NONE = 3
+		NONE = 3,
+		// Names that the device host (071) uses.
+		iPHONE = iPhone,
+		iPOD = iPod,
+		iPAD = iPad
 	}
 }
