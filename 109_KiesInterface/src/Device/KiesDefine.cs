@@ -24,6 +24,23 @@ namespace Kies.Interface.Device
         ModeBackupApplicationStart = 0x06,
         ModeRestoreApplicationStart = 0x07,
         ModeRestore = 0x08,
+        // Names that the device host (071) uses.
+        ModeRestoreFail = ModeRestore + 1,
+        Application = ModeRestoreFail + 1,
+        Backup_Init = Application + 1,
+        Export = Backup_Init + 1,
+        INITEX = Export + 1,
+        SAVEAPP = INITEX + 1,
+        GETLISTING = SAVEAPP + 1,
+        GETAPPBIN = GETLISTING + 1,
+        RESTOREAPP = GETAPPBIN + 1,
+        Default = ModeBackup,
+        application_Ready = ModeBackupApplicationReady,
+        application_start = ModeBackupApplicationStart,
+        Restore = ModeRestore,
+        RESTORE = ModeRestore,
+        Restoring = ModeRestoreStart,
+        FINISH = ModeRestoreFinish
     }
 
     /// <summary>
@@ -53,7 +70,44 @@ namespace Kies.Interface.Device
         SMS = 0x04000000,
         MMS = 0x08000000,
         ETC = 0x10000000,
-        UNKNOWN = 0x0000FFFF
+        UNKNOWN = 0x0000FFFF,
+        // Names that the device host (071) uses. Its kinds of its own take free single bits (EMAIL,
+        // CALLLOG and APPLICATIONS the bits of BackupRestoreItem's EMAIL, CALL and APPLICATION).
+        EMAIL = 0x00001000,
+        CALLLOG = 0x00008000,
+        APPLICATIONS = 0x00010000,
+        APPLICATIONDATA = 0x00020000,
+        LOCALAPPLICATIONS = 0x00040000,
+        LOCALAPPLICATIONDATA = 0x00080000,
+        ALBUMS = 0x00100000,
+        EBOOKS = 0x00200000,
+        MY_FILES = 0x00400000,
+        MYFILEDATA = 0x00800000,
+        SEAMLESS_PHONEBOOK = 0x02000000,
+        ContentsTotalCount = 0x20000000,
+        // The MDG conversion lists Phonebook and PhoneBook as two kinds.
+        Phonebook = 0x40000000,
+        PhoneBook = PHONEBOOK,
+        DEVICEMDM_PBOOK = PHONEBOOK,
+        Calendar = CALENDAR,
+        DEVICEMDM_SCHEDULE = CALENDAR,
+        Memo = MEMO,
+        DEVICEMDM_NOTE = MEMO,
+        BookMark = BOOKMARK,
+        CONTENT_BOOKMARK = BOOKMARK,
+        Message = SMS,
+        CONTENT_MESSAGES = SMS,
+        Music = MUSIC,
+        AUDIO = MUSIC,
+        CONTENT_RINGTONE = MUSIC,
+        Photo = PHOTO,
+        CONTENT_IMAGES = PHOTO,
+        Video = VIDEO,
+        CONTENT_VIDEO = VIDEO,
+        Podcast = PODCAST,
+        CONTENT_PODCAST = PODCAST,
+        OtherContents = OTHERS,
+        CONTENT_SOUND = OTHERS
     }
 
     /// <summary>
@@ -99,7 +153,118 @@ namespace Kies.Interface.Device
         TASKGROUP = 0x10000000,
         MUSICPLAYLIST = 0x20000000,
         SMEMO = 0x40000000,
-        SMEMO2 = 0x80000000
+        SMEMO2 = 0x80000000,
+        // Names that the device host (071) uses.
+        None = NONE,
+        BACKUP_NONE = NONE,
+        BNR_CONTENT_NULL = NONE,
+        Configuration = CONFIGURATION,
+        Config = CONFIGURATION,
+        CONFIG = CONFIGURATION,
+        BNR_CONTENT_CONFIGURATION = CONFIGURATION,
+        DEVICE_SETTINGS = CONFIGURATION,
+        Device_Setting = CONFIGURATION,
+        SOUND_SETTING_OPT = CONFIGURATION,
+        Bookmark = BOOKMARK,
+        BNR_CONTENT_BOOKMARK = BOOKMARK,
+        DCF = BOOKMARK,
+        Others_Bookmark_Wireless = BOOKMARK,
+        PhoneBook = PHONEBOOK,
+        Phonebook = PHONEBOOK,
+        Contact = PHONEBOOK,
+        CONTACT = PHONEBOOK,
+        CONTACTS = PHONEBOOK,
+        BNR_CONTENT_PHONEBOOK = PHONEBOOK,
+        Calendar = CALENDAR,
+        SCHEDULE = CALENDAR,
+        BNR_CONTENT_CALENDAR = CALENDAR,
+        Memo = MEMO,
+        BNR_CONTENT_MEMO = MEMO,
+        Task = TASK,
+        Todo = TASK,
+        ToDoList = TASK,
+        BNR_CONTENT_TASK = TASK,
+        Message = MESSAGE,
+        SMS = MESSAGE,
+        Message_Sms = MESSAGE,
+        BNR_CONTENT_MESSAGE = MESSAGE,
+        Music = MUSIC,
+        Audio = MUSIC,
+        AUDIO = MUSIC,
+        BACKUP_MUSIC_CONTENTS = MUSIC,
+        BNR_CONTENT_MUSIC = MUSIC,
+        Photo = PHOTO,
+        Image = PHOTO,
+        IMAGE = PHOTO,
+        Picture = PHOTO,
+        BACKUP_IMAGE_CONTENTS = PHOTO,
+        BNR_CONTENT_PHOTO = PHOTO,
+        Video = VIDEO,
+        BACKUP_VIDEO_CONTENTS = VIDEO,
+        BNR_CONTENT_VIDEO = VIDEO,
+        Others = OTHERS,
+        OTHER = OTHERS,
+        BNR_CONTENT_OTHER = OTHERS,
+        Email = EMAIL,
+        BNR_CONTENT_EMAIL = EMAIL,
+        Account = ACCOUNT,
+        AccountInfo = ACCOUNT,
+        BNR_CONTENT_ACCOUNT = ACCOUNT,
+        Network = NETWORK,
+        NETWORKS = NETWORK,
+        NetworkSetting = NETWORK,
+        Network_Setting = NETWORK,
+        Wifi_AP_Setting = NETWORK,
+        NETWORKBOOKMARK = NETWORK,
+        BOOKMARK_N_NETWORK = NETWORK,
+        BNR_CONTENT_NETWORK = NETWORK,
+        Call = CALL,
+        CallLog = CALL,
+        Calllog = CALL,
+        Call_Log = CALL,
+        CALLLOG = CALL,
+        BNR_CONTENT_CALL = CALL,
+        Application = APPLICATION,
+        Apps = APPLICATION,
+        Application1_0 = APPLICATION,
+        NORMALAPPLICATION = APPLICATION,
+        BACKUP_APK = APPLICATION,
+        BNR_CONTENT_APP = APPLICATION,
+        DRM_v2_0 = DRM,
+        BNR_CONTENT_DRM = DRM,
+        SNote = SNOTE,
+        BNR_CONTENT_SNOTE = SNOTE,
+        SPlanner = SPLANNER,
+        Splanner = SPLANNER,
+        SCHEDULER = SPLANNER,
+        TMemo2 = TMEMO2,
+        BNR_CONTENT_S_PLANNER = TMEMO2,
+        Java = JAVA,
+        JavaApp = JAVA,
+        ATTACHEDAPPLICATION = JAVA,
+        Navigation = NAVIGATION,
+        NAVI = NAVIGATION,
+        Device_Navi_Set = NAVIGATION,
+        BNR_CONTENT_NAVI = NAVIGATION,
+        Widget = WIDGET,
+        WIDGETAPPLICATION = WIDGET,
+        MiniDiary = MINIDIARY,
+        Minidiary = MINIDIARY,
+        iDiary = MINIDIARY,
+        BNR_CONTENT_MINIDIARY = MINIDIARY,
+        PenMemo = PENMEMO,
+        Penmemo = PENMEMO,
+        PEN_MEMO = PENMEMO,
+        BNR_CONTENT_PENMEMO = PENMEMO,
+        EBook = EBOOK,
+        Ebook = EBOOK,
+        eBook = EBOOK,
+        BACKUP_EBOOK_CONTENTS = EBOOK,
+        BNR_CONTENT_EBOOK = EBOOK,
+        SMemo = SMEMO,
+        BNR_CONTENT_SMEMO1 = SMEMO,
+        SMemo2 = SMEMO2,
+        BNR_CONTENT_SMEMO = SMEMO2
     }
 
     [Flags]
@@ -107,7 +272,12 @@ namespace Kies.Interface.Device
     {
         NONE = 0x00000000,
         WMMYDOC = 0x00000001,
-        WMPIMS = 0x00000002
+        WMPIMS = 0x00000002,
+        // Names that the device host (071) uses.
+        MyDocs = WMMYDOC,
+        CONTENTS_EXTERNAL_MEMORY = WMMYDOC,
+        Phonebook = WMPIMS,
+        CONTENTS_ADDRESSBOOK = WMPIMS
     }
 
     public enum DeviceOperation
@@ -263,7 +433,14 @@ namespace Kies.Interface.Device
         REMOTE = 0x7101,
         // Names that the sync providers (116) use.
         kMTP = MTP,
-        kUMS = UMS
+        kUMS = UMS,
+        // Names that the device host (071) uses.
+        ETHERNET = REMOTE + 1,
+        USBAOAP = ETHERNET + 1,
+        WIFI_CONNECTED = USBAOAP + 1,
+        BT = Bluetooth,
+        USB = Cable,
+        WIFI = WiFi
     }
 
     /// <summary>
@@ -503,6 +680,29 @@ namespace Kies.Interface.Device
         Transferring = Progress,
         // Name that the AStore plug-in (044) uses for the end of a file's transfer.
         Pop = End,
+        // Names that the device host (071) uses.
+        GetMsgFileCount = list_end + 1,
+        Idle = GetMsgFileCount + 1,
+        RequestApi = Idle + 1,
+        SwitchingProcess = RequestApi + 1,
+        StatusTransferFile = SwitchingProcess + 1,
+        StatusFileInfo = StatusTransferFile + 1,
+        Update = StatusFileInfo + 1,
+        CS_EVENT_MESSAGE = Update + 1,
+        CS_TC_FILE = CS_EVENT_MESSAGE + 1,
+        CS_TC_FOLDER = CS_TC_FILE + 1,
+        ALL_COMPLETED = CS_TC_FOLDER + 1,
+        FinalMessage = ALL_COMPLETED + 1,
+        Incomplete = FinalMessage + 1,
+        Send_Finished = Incomplete + 1,
+        StatusProgress = Progress,
+        StatusUserCanceled = Cancel,
+        StatusEnded = End,
+        ListEnd = list_end,
+        CS_EVENT_FINISHED = End,
+        CS_ERROR = Error,
+        OperationComplete = OperationCompleted,
+        Processing = Progress
     }
 
     /// <summary>
@@ -555,6 +755,15 @@ namespace Kies.Interface.Device
         RespFileExists = Duplicate,
         // Name that the AStore plug-in (044) uses.
         Disconnect = Disconnected,
+        // Names that the device host (071) uses.
+        False = Write + 1,
+        DeviceConnectionFail = False + 1,
+        FailInitialize = DeviceConnectionFail + 1,
+        _ErrorHasNoMediaStorage = FailInitialize + 1,
+        CE_NOERROR = Success,
+        _NoError = Success,
+        CE_NOTENOUGHSPACE = NotEnoughMemory,
+        fail = Fail
     }
 
     public enum EventMode
@@ -654,6 +863,10 @@ namespace Kies.Interface.Device
         App = 15,
         MusicAll = 16,
         Media = 17,
+        // Names that the device host (071) uses.
+        Mtd = Media + 1,
+        PHONEBOOK = Phonebook,
+        Calllog = CallLog
     }
 
     /// <summary>

@@ -47,7 +47,29 @@ namespace Kies.Common.MDG
 		CONFIG = MEDIATYPE_CONFIG,
 		// The firmware-update backup's names.
 		MEDIATYPE_NONE = MEDIATYPE_UNK,
-		MEDIATYPE_CONFIGURATION = MEDIATYPE_CONFIG
+		MEDIATYPE_CONFIGURATION = MEDIATYPE_CONFIG,
+		// Names that the device host (071) uses.
+		OTHER = MEDIATYPE_TMEMO2 + 1,
+		WIDER = OTHER + 1,
+		AGENT_APP = WIDER + 1,
+		LANGUAGE_PACK = AGENT_APP + 1,
+		LAUNCHER_THEME = LANGUAGE_PACK + 1,
+		CHARGING_PLATE = LAUNCHER_THEME + 1,
+		TTS = CHARGING_PLATE + 1,
+		TASK = TTS + 1,
+		SKIN = TASK + 1,
+		TEMPLATE = SKIN + 1,
+		IMAGE = MEDIATYPE_IMAGE,
+		PHOTO = MEDIATYPE_IMAGE,
+		MUSIC = MEDIATYPE_SOUND,
+		MEDIA_TYPE_MUSIC = MEDIATYPE_SOUND,
+		VIDEO = MEDIATYPE_VIDEO,
+		E_BOOK = MEDIATYPE_EBOOK,
+		SNOTE = MEDIATYPE_SNOTE,
+		SMEMO = MEDIATYPE_SMEMO,
+		TMEMO = MEDIATYPE_TMEMO2,
+		MINIDIARY = MEDIATYPE_MINIDIARY,
+		MEDIA_TYPE_UNDEFINED = MEDIATYPE_UNK
 	}
 
 	public enum MESSAGEBOX_TYPE
@@ -155,7 +177,10 @@ namespace Kies.Common.MDG
 		BLOCK = eTypeB,
 		// The firmware-update backup's name of a content kept as one block whose file it copied
 		// into its backup folder.
-		SBU_FOLDER = eTypeB
+		SBU_FOLDER = eTypeB,
+		// Names that the device host (071) uses.
+		SBUCONTACT = eTypeB + 1,
+		SBU_ADDINFO = SBUCONTACT + 1
 	}
 
 	public enum STORAGETYPE

@@ -233,7 +233,28 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         NotSavePhone = NotSaved,
         ServiceNotInitialized = Uninitialized,
         Retrieving = Loading,
-        CANCELING = Cancelled
+        CANCELING = Cancelled,
+        // Names that the device host (071) uses.
+        Initial = MemoryFull + 1,
+        Merged = Initial + 1,
+        Progress = Merged + 1,
+        ReadyToUse = Progress + 1,
+        READY_FAIL = ReadyToUse + 1,
+        TrialVersionOver = READY_FAIL + 1,
+        DEVICEDATASERVICE_STATE_DONE_BACKUP = TrialVersionOver + 1,
+        DEVICEDATASERVICE_STATE_DONE_RESTORE = DEVICEDATASERVICE_STATE_DONE_BACKUP + 1,
+        DEVICEDATASERVICE_STATE_INSUFFICIENT_STORAGE = DEVICEDATASERVICE_STATE_DONE_RESTORE + 1,
+        DEVICEDATASERVICE_STATE_INVALID_PARAM = DEVICEDATASERVICE_STATE_INSUFFICIENT_STORAGE + 1,
+        DEVICEDATASERVICE_STATE_STOP = DEVICEDATASERVICE_STATE_INVALID_PARAM + 1,
+        Canceling = CANCELING,
+        Data = Loaded,
+        DataSaved = DATA_SAVED,
+        Done = DONE,
+        DEVICEDATASERVICE_STATE_BACKUP = BACKUP,
+        DEVICEDATASERVICE_STATE_RESTORE = RESTORE,
+        DEVICEDATASERVICE_STATE_INVALID = INVALID,
+        DEVICEDATASERVICE_STATE_NOT_SUPPORT = NotSupport,
+        DEVICEDATASERVICE_STATE_READY = Ready
     }
 
     /// <summary>
@@ -336,7 +357,24 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         DeviceUSBUnplugged = Disconnected,
         ConnectionWasUnavaileble = DeviceDataChanged,
         WM_CAPACITY_NOT_ENOUGH = WMSavingError,
-        FileMemoryFull = WMSavingError
+        FileMemoryFull = WMSavingError,
+        // Names that the device host (071) uses.
+        DataConnFail = DeviceSimUnplugged + 1,
+        EXTERNAL = DataConnFail + 1,
+        TooLong = EXTERNAL + 1,
+        USB_THREAD_CREATE_FAIL = TooLong + 1,
+        CANCELED = ERROR_CANCELED,
+        ConnFail = Disconnected,
+        DEV_DISCONNECTED = Disconnected,
+        DMO_DS_AREA_FULL = DEVICE_FULL,
+        DSWriteFail = CAN_NOT_WRITE_DATA,
+        DeviceBusy = DEVICE_IN_USE,
+        GeneralException = Exception,
+        INVAILD_ACCOUNT_FAIL = InvalidAccount,
+        NotExistsFile = NO_FILE,
+        ReceiveInvalid = UnexpectedResponse,
+        UnknowType = Unknown,
+        WaitNoResponse = NoResponse
     }
 
     public enum WidgetListViewStyle
@@ -398,7 +436,11 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         OccupiedProcessFault = FILE_READ_ONLY,
         // Names that the phone book widget uses.
         DisableRestrictUser = AuthorityProtect,
-        UnableToSaveFileOrDirecory = ReadOnlyProtect
+        UnableToSaveFileOrDirecory = ReadOnlyProtect,
+        // Names that the device host (071) uses.
+        Cancel = NOT_ENOUGH_MEMORY + 1,
+        NoData = Cancel + 1,
+        NONE = None
     }
 
     public enum SYNC_RESOLVE_TYPE
