@@ -19,6 +19,23 @@ namespace Kies.Plugin.DeviceHost.Popup
     /// </summary>
     public class BRAppVM : ViewModelBase  
     {
+        /// <summary>
+        /// The application-list load types sent to the device (list: 0 phone apps, 2 java,
+        /// 4 widgets; detail: 1, 3 and 5 as GetNextApplicationID hands them out) and the drive
+        /// bits of ApplicationDriveList that chain the list loads.
+        /// </summary>
+        private enum requestFlags
+        {
+            LIST_FLAG_FILE_FROM_PHONE = 0,
+            LIST_FLAG_FILE_DETAIL_FROM_PHONE = 1,
+            LIST_FLAG_FILE_FROM_INTERNAL = 2,
+            LIST_FLAG_FILE_DETAIL_FROM_INTERNAL = 3,
+            LIST_FLAG_FILE_FROM_EXTERNAL = 4,
+            LIST_FLAG_FILE_DETAIL_FROM_WIDGET = 5,
+            APPLICATION_INTERNAL_DRIVE = 2,
+            APPLICATION_SD_DRIVE = 4,
+        }
+
         private IDeviceHost _deivcehost = null;
         private IDeviceHelper _devicehelper = null;
         

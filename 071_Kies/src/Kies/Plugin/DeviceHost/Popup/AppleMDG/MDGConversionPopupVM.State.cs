@@ -29,6 +29,31 @@ namespace Kies.Plugin.DeviceHost.Popup.AppleMDG
         /// <summary>The device host that the conversion writes to (its sync-protocol support is asked per kind).</summary>
         private IDeviceHost _deviceHost;
 
+        /// <summary>
+        /// Whether the connected device takes this kind: asks the device helper for the device
+        /// service that the kind is written into (false with no device or a kind it has none for).
+        /// </summary>
+        private bool CheckSupportApp(CONTENTTYPE type)
+        {
+            if (_deviceHost == null || _deviceHost.DeviceHelper == null)
+                return false;
+            DeviceServiceEnum service;
+            switch (type)
+            {
+                case CONTENTTYPE.PHONE_BOOK: service = DeviceServiceEnum.Phonebook; break;
+                case CONTENTTYPE.SCHEDULE: service = DeviceServiceEnum.Calendar; break;
+                case CONTENTTYPE.MESSAGE:
+                case CONTENTTYPE.BACKUPMESSAGE: service = DeviceServiceEnum.Message; break;
+                case CONTENTTYPE.MEMO: service = DeviceServiceEnum.Memo; break;
+                case CONTENTTYPE.PHOTO: service = DeviceServiceEnum.Photo; break;
+                case CONTENTTYPE.VIDEO: service = DeviceServiceEnum.Video; break;
+                case CONTENTTYPE.MUSIC: service = DeviceServiceEnum.Music; break;
+                case CONTENTTYPE.PODCAST: service = DeviceServiceEnum.Podcast; break;
+                default: return false;
+            }
+            return _deviceHost.DeviceHelper.CheckSupportApp(service);
+        }
+
         /// <summary>The kind of backup converted and its folder (or file, for a BlackBerry backup).</summary>
         private BackupType _backupType;
         private string backupFolderPath;
