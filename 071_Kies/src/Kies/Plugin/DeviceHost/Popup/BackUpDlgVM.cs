@@ -14,6 +14,7 @@ using Kies.Interface.Device;
 using Kies.MVVM;
 using Kies.UI;
 using Kies.UI.Dialogs;
+using AppListManager = Kies.Plugin.DeviceHost.Popup.BnRApplicationListManager;
 
 namespace Kies.Plugin.DeviceHost.Popup
 {

@@ -18,6 +18,27 @@ namespace Kies.Plugin.DeviceHost.Popup
     /// </summary>
     public class BnRApplicationListManager
     {
+        /// <summary>
+        /// The kind bits of GetApplicationCheckvalue: phone apps ("app"), the internal drive's
+        /// ("java") and the SD card's ("widget"), as the list loads name them.
+        /// </summary>
+        public enum APP_INFO : uint
+        {
+            ANDROID_PHONE = 0x00010000,
+            ANDROID_INTERNAL = 0x00200000,
+            ANDROID_SD = 0x00800000,
+        }
+
+        /// <summary>
+        /// The drive bits of ApplicationDriveList: 0x02 chains the internal drive's list load and
+        /// 0x04 the SD card's.
+        /// </summary>
+        public enum APP_DRIVE_INFO
+        {
+            DEVICE_RAM = 0x02,
+            DEVICE_ROM = 0x04,
+        }
+
         private bool _continueLoad = true;
         public bool ContinueLoad
         {

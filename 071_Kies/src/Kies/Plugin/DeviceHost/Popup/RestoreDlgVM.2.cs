@@ -210,6 +210,34 @@ namespace Kies.Plugin.DeviceHost.Popup
 
 
         /// <summary>
+        /// Finishes a category once its remaining-file counter is down to zero, as the application
+        /// branch does: the row shows Failed when a file of it failed, else the state handed in;
+        /// the finish flag keeps it from being set twice and the failure flag is reset for the
+        /// next category.
+        /// </summary>
+        private void GategoryState(BackupRestoreItem item, RestoreState state, ref int fileCount, ref bool bFinish)
+        {
+            if (fileCount != 0 || bFinish == true)
+                return;
+
+            SetItemStatus(item, bSumFilesTransferFail ? RestoreState.Failed : state);
+            bFinish = true;
+            bSumFilesTransferFail = false;
+        }
+
+        /// <summary>
+        /// GategoryState for a media category, which is finished only when both its main files
+        /// and its setting files are counted down.
+        /// </summary>
+        private void GategoryStateMedia(BackupRestoreItem item, RestoreState state, int fileCountFix, ref int fileCount, ref int settingFileCount, ref bool bFinish)
+        {
+            if (settingFileCount != 0)
+                return;
+
+            GategoryState(item, state, ref fileCount, ref bFinish);
+        }
+
+        /// <summary>
         /// Removes exactly one file from the current category's remaining count per call. Media
         /// categories count down their main files before their setting files. Applications count
         /// down install files before delete files. The &gt; 0 guards keep every counter at zero or
