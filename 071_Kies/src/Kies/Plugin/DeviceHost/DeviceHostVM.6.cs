@@ -456,6 +456,69 @@ namespace Kies.Plugin.DeviceHost
             #endregion            
         }
 
+        /// <summary>
+        /// The memory commands: each selects its memory of the device (the first, second or third
+        /// browsable internal one, or the external card) as the host's working connection and
+        /// keeps its index (0 to 3) for the next time the memory panel shows. The selection is
+        /// null when the device has no such memory.
+        /// </summary>
+        private void SetIntMemorySelectCommand_Execute(object param)
+        {
+            SelectMemory(Kies.Interface.Device.VolumeInfo.Internal, 0, 0);
+        }
+
+        private void SetIntMemorySelectCommand2_Execute(object param)
+        {
+            SelectMemory(Kies.Interface.Device.VolumeInfo.Internal, 1, 1);
+        }
+
+        private void SetIntMemorySelectCommand3_Execute(object param)
+        {
+            SelectMemory(Kies.Interface.Device.VolumeInfo.Internal, 2, 2);
+        }
+
+        private void SetExtMemorySelectCommand_Execute(object param)
+        {
+            SelectMemory(Kies.Interface.Device.VolumeInfo.External, 0, 3);
+        }
+
+        private void SelectMemory(Kies.Interface.Device.VolumeInfo volume, int order, int memoryIndex)
+        {
+            if (this.DeviceHost == null || this.DeviceHost.DeviceHelper == null || this.DeviceHost.DeviceHelper.Device == null)
+                return;
+
+            IDeviceConnectionInfo selected = null;
+            int found = 0;
+            foreach (IDeviceConnectionInfo connection in this.DeviceHost.DeviceHelper.Device.DeviceConnectionList)
+            {
+                if (connection.VolumeInfo != volume || !connection.CanBeBrowsed)
+                    continue;
+                if (found++ == order)
+                {
+                    selected = connection;
+                    break;
+                }
+            }
+
+            this.DeviceHost.SelectConnectionInfo = selected;
+            this.DeviceHost.SavedMemoryIndex = memoryIndex;
+        }
+
+        /// <summary>Checks or clears the radio button of a memory (one not loaded yet is skipped).</summary>
+        private void SetMemoryRadioButtonIsChecked(DeviceMemoryType type, bool isChecked)
+        {
+            RadioButton button = null;
+            switch (type)
+            {
+                case DeviceMemoryType.INTERNAL: button = _interMemoryRadioButton; break;
+                case DeviceMemoryType.INTERNAL_2: button = _interMemory2RadioButton; break;
+                case DeviceMemoryType.INTERNAL_3: button = _interMemory3RadioButton; break;
+                case DeviceMemoryType.EXTERNAL: button = _externalMemoryRadioButton; break;
+            }
+            if (button != null)
+                button.IsChecked = isChecked;
+        }
+
         private void SetSyncMemoryPriority()
         {
             if (this.DeviceHost == null || this.DeviceHost.SyncSetting == null) return;
