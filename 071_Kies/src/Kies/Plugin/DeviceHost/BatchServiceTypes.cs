@@ -69,16 +69,6 @@ namespace Kies.Plugin.DeviceHost
     }
 
     /// <summary>
-    /// What a support list is asked for: backup, restore or the firmware-update backup.
-    /// </summary>
-    public enum SupportType
-    {
-        BackUp,
-        Restore,
-        FUSBackup,
-    }
-
-    /// <summary>
     /// How the backup page is entered.
     /// </summary>
     public enum BnRStartType

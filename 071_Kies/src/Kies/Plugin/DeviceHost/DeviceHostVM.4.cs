@@ -28,6 +28,16 @@ namespace Kies.Plugin.DeviceHost
     public partial class DeviceHostVM : ViewModelBase, IDisposable, IMultimediaSync, IHasChildContextMenu, Kies.Interface.MainUI.IShowLoadingAnimation
     {
         /// <summary>
+        /// What a support list is asked for: backup, restore or the firmware-update backup.
+        /// </summary>
+        public enum SupportType
+        {
+            BackUp,
+            Restore,
+            FUSBackup,
+        }
+
+        /// <summary>
         /// Builds the map of data types the connected phone supports for the given support type,
         /// each type mapped to its display title or to a packed descriptor string. An empty map is
         /// returned when the Pims list or the device is missing. Dictionary.Add throws on a
