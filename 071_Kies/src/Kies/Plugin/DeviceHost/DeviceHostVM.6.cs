@@ -851,6 +851,29 @@ namespace Kies.Plugin.DeviceHost
             return true;
         }
 
+        /// <summary>
+        /// Outlook is installed here (its version is found), so the calendar, to-do and memo
+        /// sync that only go to Outlook can be offered.
+        /// </summary>
+        public bool IsUseOutlook
+        {
+            get { return this.GetOutlookVerFromRegistry() != -1; }
+        }
+
+        /// <summary>
+        /// The data transfer tool (MDG) is installed: its uninstall entry is found in the 32-bit
+        /// or the 64-bit registry view.
+        /// </summary>
+        public bool IsMDGInstalled
+        {
+            get
+            {
+                const string key = "Microsoft\\Windows\\CurrentVersion\\Uninstall\\{DD8E31B0-E088-4430-AA6A-6AB325676710}";
+                return Registry.GetValue("HKEY_LOCAL_MACHINE\\SOFTWARE\\" + key, "DisplayName", null) != null
+                    || Registry.GetValue("HKEY_LOCAL_MACHINE\\SOFTWARE\\Wow6432Node\\" + key, "DisplayName", null) != null;
+            }
+        }
+
         protected int GetOutlookVerFromRegistry()
         {
             object outlookCurVer;
