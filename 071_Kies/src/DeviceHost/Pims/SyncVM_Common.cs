@@ -130,6 +130,31 @@ namespace DeviceHost.Pims
             return true;
         }
 
+        /// <summary>
+        /// Runs on the UI thread while the sync thread waits: shows the conflict popup with the
+        /// rows that addConflictData collected, keeps the side the user chose (a skip when the
+        /// popup is closed otherwise), clears the rows for the next conflict and lets the sync
+        /// thread go on.
+        /// </summary>
+        protected void makeConflictDialog()
+        {
+            try
+            {
+                string deviceName = (_deviceHelper != null && _deviceHelper.Device != null) ? _deviceHelper.Device.DisplayName : string.Empty;
+                var vm = new Kies.Plugin.DeviceHost.Popup.SyncConflictPopupVM(_targetName, deviceName, _datastoreName);
+                vm.SetConflictList(new List<ConflictFieldData>(_conflictFieldList));
+                var popup = new Kies.Plugin.DeviceHost.Popup.SyncConflictPopup();
+                popup.DataContext = vm;
+                Kies.UI.Dialogs.KiesPopupFrame.Show(System.Windows.Application.Current.MainWindow, popup, vm.bindtxt_Title);
+                _resolutionAction = vm.ConflictAction;
+            }
+            finally
+            {
+                _conflictFieldList.Clear();
+                _conflictEvent.Set();
+            }
+        }
+
         private const string PrevSettingInfoFileName = "PrevSettingInfo.xml";
 
         /// <summary>Reads the settings of the last sync kept in the folder; false (and null) when none were kept.</summary>
