@@ -1,0 +1,60 @@
+using System.Collections.Generic;
+using Kies.MVVM;
+
+namespace Kies.Plugin.DeviceHost.Popup
+{
+    // The restore view model's run state that its pieces share (written from their uses).
+    public partial class RestoreDlgVM
+    {
+        /// <summary>A file of the category being restored failed; the category then finishes as Failed.</summary>
+        private bool bSumFilesTransferFail;
+
+        /// <summary>The previous file's transfer ended, so the next new path counts one more file.</summary>
+        private bool _callbackEnd = true;
+
+        /// <summary>The path of the last transfer callback (one file counts once however often it reports).</summary>
+        private string prevName;
+
+        /// <summary>Files counted so far, against TransferProgressMax.</summary>
+        private int _tempProgressValue;
+
+        private int _transferProgressMax;
+        /// <summary>The number of files that make 100 percent.</summary>
+        public int TransferProgressMax
+        {
+            get { return _transferProgressMax; }
+            set { _transferProgressMax = value; OnPropertyChanged("TransferProgressMax"); }
+        }
+
+        /// <summary>Part of the restore (of the applications) did not complete.</summary>
+        private bool bRestorePartComliete;
+        private bool bRestoreappPartComliete;
+
+        /// <summary>The message file shown now, of the restore's message list.</summary>
+        private int _restoreFileListIndex;
+
+        /// <summary>The applications restored, failed, and failed for lack of memory, by name.</summary>
+        private List<string> _restoreSucceed = new List<string>();
+        private List<string> _restoreFailed = new List<string>();
+        private List<string> _restoreFailed_NEM = new List<string>();
+
+        /// <summary>The memory that the applications' restore needs, summed from the device's answer.</summary>
+        private uint _requireMemorySize;
+
+        /// <summary>The cancel warning is not shown again.</summary>
+        private bool _skipShowCancelWarning;
+
+        /// <summary>The restore has started.</summary>
+        private bool bRestoreStart;
+
+        /// <summary>The PIMS categories are finished (the Temp flags: their finish is still to be handled).</summary>
+        private bool bFinishFiles;
+        private bool bFinishCals;
+        private bool bFinishCalsTemp;
+        private bool bFinishTasks;
+        private bool bFinishTasksTemp;
+        private bool bFinishMemos;
+        private bool bFinishMemosTemp;
+        private bool bFinishPIMsTemp;
+    }
+}
