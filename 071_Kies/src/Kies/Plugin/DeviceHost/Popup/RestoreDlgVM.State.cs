@@ -56,5 +56,20 @@ namespace Kies.Plugin.DeviceHost.Popup
         private bool bFinishMemos;
         private bool bFinishMemosTemp;
         private bool bFinishPIMsTemp;
+
+        /// <summary>The app-verification popup while it is up (null once closed), and the answer of the last one.</summary>
+        private ApplicationRestoreVerifyPopup AppVerifyPopup;
+        private ApplicationRestoreVerifyPopupResult AppPopupResult;
+
+        /// <summary>The connected device's platform ("" without a device); a backup of another model restores its media only onto the same platform.</summary>
+        private string CurrentPlatformName
+        {
+            get
+            {
+                if (_deviceHelper == null || _deviceHelper.Device == null || _deviceHelper.Device.Platform == null)
+                    return string.Empty;
+                return _deviceHelper.Device.Platform;
+            }
+        }
     }
 }
