@@ -33,6 +33,14 @@ namespace Kies.Plugin.DeviceHost.Popup
         private bool _bSupportSmemo2;
         private bool _bSupportEbook;
 
+        private bool _cancelEnable = true;
+        /// <summary>The Cancel button can be pressed.</summary>
+        public bool CancelEnable
+        {
+            get { return _cancelEnable; }
+            set { _cancelEnable = value; OnPropertyChanged("CancelEnable"); }
+        }
+
         private bool _isAppListLoading;
         /// <summary>The application list is being read from the device.</summary>
         public bool IsAppListLoading

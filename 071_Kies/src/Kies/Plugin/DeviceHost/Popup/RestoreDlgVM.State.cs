@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Windows;
+using Kies.Interface.Device;
 using Kies.MVVM;
 
 namespace Kies.Plugin.DeviceHost.Popup
@@ -56,6 +58,28 @@ namespace Kies.Plugin.DeviceHost.Popup
         private bool bFinishMemos;
         private bool bFinishMemosTemp;
         private bool bFinishPIMsTemp;
+
+        private bool _cancelEnable = true;
+        /// <summary>The Cancel button can be pressed.</summary>
+        public bool CancelEnable
+        {
+            get { return _cancelEnable; }
+            set { _cancelEnable = value; OnPropertyChanged("CancelEnable"); }
+        }
+
+        private Visibility _cancelBtnVisibility = Visibility.Visible;
+        /// <summary>The Cancel button shows.</summary>
+        public Visibility CancelBtnVisibility
+        {
+            get { return _cancelBtnVisibility; }
+            set { _cancelBtnVisibility = value; OnPropertyChanged("CancelBtnVisibility"); }
+        }
+
+        /// <summary>The category is chosen for the restore (its row is checked).</summary>
+        private bool IsSelecetedItem(BackupRestoreItem item)
+        {
+            return GetCategoryIsChecked(item);
+        }
 
         /// <summary>The app-verification popup while it is up (null once closed), and the answer of the last one.</summary>
         private ApplicationRestoreVerifyPopup AppVerifyPopup;
