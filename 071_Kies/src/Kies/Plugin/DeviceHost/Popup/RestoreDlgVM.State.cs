@@ -43,6 +43,12 @@ namespace Kies.Plugin.DeviceHost.Popup
         /// <summary>The memory that the applications' restore needs, summed from the device's answer.</summary>
         private uint _requireMemorySize;
 
+        /// <summary>The categories (a bit mask) that the device cannot take for lack of memory.</summary>
+        private uint _discardItem;
+
+        /// <summary>The device's hidden volumes, searched by their volume name for a restore file's drive.</summary>
+        private List<IDeviceConnectionInfo> _deviceConnectionListHidden = new List<IDeviceConnectionInfo>();
+
         /// <summary>The cancel warning is not shown again.</summary>
         private bool _skipShowCancelWarning;
 
