@@ -157,6 +157,27 @@ namespace DeviceHost.Pims
 
         private const string PrevSettingInfoFileName = "PrevSettingInfo.xml";
 
+        /// <summary>
+        /// Drops the kept sync knowledge and metadata (every file of the local and remote folders
+        /// but the last sync's settings), so the next run syncs everything anew; the folders stay
+        /// for the providers.
+        /// </summary>
+        protected void DeleteMetadata()
+        {
+            foreach (string folder in new string[] { _folderLocal, _folderRemote })
+            {
+                if (string.IsNullOrEmpty(folder) || !System.IO.Directory.Exists(folder))
+                    continue;
+                foreach (string file in System.IO.Directory.GetFiles(folder))
+                {
+                    if (string.Equals(System.IO.Path.GetFileName(file), PrevSettingInfoFileName, StringComparison.OrdinalIgnoreCase))
+                        continue;
+                    System.IO.File.Delete(file);
+                }
+            }
+        }
+
+
         /// <summary>Reads the settings of the last sync kept in the folder; false (and null) when none were kept.</summary>
         public static bool TryGetPrevSettingInfo(string folder, out PrevSettingInfo info)
         {
