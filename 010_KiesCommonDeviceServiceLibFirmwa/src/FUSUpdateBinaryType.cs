@@ -7,6 +7,10 @@ namespace Kies.Common.DeviceServiceLib.FirmwareUpdate.FirmwareUpdateAgentHelper
     {
         HomeBinary,
         FactoryBinary,
-        None
+        None,
+        // Names that the device host (071) uses.
+        FactoryFirmware = FactoryBinary,
+        FactoryKies = 3,
+        SWVersion = 4
     }
 }

@@ -8,6 +8,9 @@ namespace Kies.Common.DeviceServiceLib.FirmwareUpdate.FirmwareUpdateAgentHelper
         DisableFactory,
         BothSupport,
         FusSupport,
-        SmartSupport
+        SmartSupport,
+        // Names that the device host (071) uses.
+        IsNotSupport = DisableFactory,
+        BinaryTooLarge = 4
     }
 }

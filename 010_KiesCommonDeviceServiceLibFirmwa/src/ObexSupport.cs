@@ -6,6 +6,8 @@ namespace Kies.Common.DeviceServiceLib.FirmwareUpdate.FirmwareUpdateAgentHelper
     public enum ObexSupport
     {
         Obex_NotSupportDevice,
-        Obex_SupportDevice
+        Obex_SupportDevice,
+        // Names that the device host (071) uses.
+        Available = Obex_SupportDevice
     }
 }

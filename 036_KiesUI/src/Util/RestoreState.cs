@@ -12,6 +12,14 @@ namespace Kies.UI.Util
         Failed,
 		ItemOverFlow,
 		DiscFull,
-		Cancel
+		Cancel,
+        // Names that the device host (071) uses.
+        Standby = Ready,
+        Transfer = Restoring,
+        Complete = Success,
+        Fail = Failed,
+        Prepare = 8,
+        LowBattery = 9,
+        LowMemory = 10
     }
 }

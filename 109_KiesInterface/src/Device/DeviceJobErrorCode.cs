@@ -55,7 +55,10 @@ namespace Kies.Interface.Device
         WRITE_PROTECTION_ENABLED = Protected,
         // Names that the sync providers (116) use.
         Cancelled = UserCanceled,
-        Succeeded = Success
+        Succeeded = Success,
+        // Names that the device host (071) uses.
+        INVALID_ARG = 0x7107,
+        Aborted = 0x7108
 	};
 
     /*
@@ -90,7 +93,9 @@ namespace Kies.Interface.Device
         ROLLBACK = 7,
         // Names that the sync providers (116) use.
         Cancelled = Canceled,
-        Completed = Done
+        Completed = Done,
+        // Names that the device host (071) uses.
+        Aborted = 8
     };
 
     /// <summary>

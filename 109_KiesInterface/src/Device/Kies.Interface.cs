@@ -666,7 +666,13 @@ namespace Kies.Interface.Device {
 		Null = None,
 		FileOnly = 1 << 12,
 		// Names that the sync providers (116) use.
-		kGetOption_MultimediaPodcastHasPostData = 1 << 5
+		kGetOption_MultimediaPodcastHasPostData = 1 << 5,
+		// Names that the device host (071) uses.
+		NONE = None,
+		LO_FILE = FileOnly,
+		LO_NORECURSIVE = 1 << 13,
+		KEEP = 1 << 14,
+		EXCLUDE_PIM_DIR = 1 << 15
 	}
 
 	/// <summary>
@@ -752,6 +758,13 @@ namespace Kies.Interface.Device {
 		Locked = Lock,
 		NEW = 0x7102,
 		NO_MATCH = 0x7103,
+		// Names that the device host (071) uses.
+		NotMatch = NO_MATCH,
+		LOCK_RESPONSE_INFO_DISABLED_NONE = None,
+		RESET = 0x7104,
+		ReEnter = 0x7105,
+		InputUnlocked = 0x7106,
+		Unlock = 0x7107
 	}
 
 	/// <summary>
@@ -896,6 +909,9 @@ namespace Kies.Interface.Device {
 		// Names that the device service (104) uses.
 		CloseStarted = Closing,
 		CloseCompleted = Closed,
+		// Names that the device host (071) uses.
+		Open = Opened,
+		ONLY_MEID = Closed + 1
 	}
 
 	/// <summary>

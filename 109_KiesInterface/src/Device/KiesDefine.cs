@@ -384,7 +384,12 @@ namespace Kies.Interface.Device
         // Names that the sync providers (116) use.
         Storage = UMS,
         PC_Sync = Charge + 6,
-        PIM = Charge + 7
+        PIM = Charge + 7,
+        // Names that the device host (071) uses.
+        BlueTooth = BLUETOOTH,
+        WPD_CONNECTION_MODE_FULL = WPD,
+        Custom = Charge + 8,
+        CONNECT_MODE_PC_TO_MOBILE_BACKUP_RESTORE = Charge + 9
     }
 
     public enum DeviceType
@@ -410,6 +415,10 @@ namespace Kies.Interface.Device
         // Names that the device service (104) uses.
         Android = 0x7100,
         PC = 0x7101,
+        // Names that the device host (071) uses.
+        UMS = 0x7102,
+        KIES_MOBILE = 0x7103,
+        IPODTouch = 0x7104
     }
 
     public enum DeviceConnectMode
@@ -458,6 +467,13 @@ namespace Kies.Interface.Device
         SUCCESS = Opened,
         SUCCESS_CLOSED = Closed,
         CLOSING = Closing,
+        // Names that the device host (071) uses.
+        ERR_LOST_CONNECTION = 101,
+        ERR_CHARGE_ONLY_MODE = 102,
+        ERR_WAIT_THREAD_TIMEOUT = 103,
+        phone_disconnected = 104,
+        scp_connecting = 105,
+        transmission_stopped = 106
     }
 
     /// <summary>
@@ -822,7 +838,12 @@ namespace Kies.Interface.Device
         None = 0x00,
         Import,
         Export,
-        TransferOtherDevice
+        TransferOtherDevice,
+        // Names that the device host (071) uses.
+        BatchImport,
+        BatchExport,
+        BatchTransfer,
+        SUPPORT_API
     }
 
     public enum AsyncObexStatus

@@ -64,6 +64,10 @@ namespace Kies.Interface.Device
         BookmarkLocked = 39,
         // Names that the device service (104) uses.
         UMS = STORAGE_WRITE,
+        // Names that the device host (071) uses.
+        SYNC = 40,
+        PROFILE_BROWSE_SYNC = 41,
+        All = 42
     }
 
     public enum ProfileCategory

@@ -102,7 +102,9 @@ namespace Kies.Interface.Device
         TransferFileByFile = 0x8000000,
         TransferToSpecificFolder = 0x10000000,
         transferdevice_keepalbum = 0x20000000,
-        transferdevice_keepyear = 0x40000000
+        transferdevice_keepyear = 0x40000000,
+        // Names that the device host (071) uses.
+        ALLF_OWRT = Overwrite
     }
 
     /// <summary>
@@ -140,7 +142,15 @@ namespace Kies.Interface.Device
         TRANSFER_ONLY_DUPLCATE_DECISION = 0x40000,
         // Names that the sync providers (116) use.
         TransferPC_Podcast = 0x80000,
-        TRANSFER_PC_FLAG_IGNORE_RENAME_FOR_PHOTOBACKUP = 0x100000
+        TRANSFER_PC_FLAG_IGNORE_RENAME_FOR_PHOTOBACKUP = 0x100000,
+        // Names that the device host (071) uses.
+        Default = BASE_FLAG,
+        SkipFileOnOverwrite = FORCE_SKIP,
+        Toast_Disable = 0x200000,
+        TPF_SYNCHRONOUS = 0x400000,
+        OVERWRITE = 0x800000,
+        IgnoreToMakeERROREND = 0x1000000,
+        Files_sync_Application = 0x2000000
     }
 
     public enum TransferSender

@@ -58,5 +58,9 @@ namespace Kies.Interface.Framework
         PreConditionSettingFailed = 32,     // the item to test is not there
         None = Success,
         ACTION_SUCCEEDED_BUT_NO_ITEM_FOUND = EmptyContainer,
+        // Names that the device host (071) uses.
+        NONE = Success,
+        FAIL = Fail,
+        GENERAL_ERROR = UnknownError
     }
 }

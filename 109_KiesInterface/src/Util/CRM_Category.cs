@@ -41,5 +41,12 @@ namespace Kies.Interface.Util
 		APPSTORE_ACTION = AppStore,
 		CRM_188_Transfer = Transfer,
 		UX_CLICK_ACTION = 0x7100,
+		// Names that the device host (071) uses.
+		CRM_SYNC = Sync,
+		CRM_DCONTACT = Device_Contact,
+		DMain = Device_Main,
+		BNR = BackupRestore,
+		USAGE = 0x7101,
+		MultimediaSync = 0x7102
 	}
 }

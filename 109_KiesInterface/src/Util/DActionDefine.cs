@@ -48,7 +48,10 @@ namespace Kies.Interface.Util
 		Restore,
 		KiesViaWiFi,
 		FirmUpgrade,
-		ConnectStatus
+		ConnectStatus,
+		// Names that the device host (071) uses.
+		RESTORE = Restore,
+		PreBackup = ConnectStatus + 1
 	}
 
 	public enum DMusicAction
@@ -78,7 +81,15 @@ namespace Kies.Interface.Util
 		Save,
 		LoadSIM,
 		SaveSIM,
-		SaveToDevice
+		SaveToDevice,
+		// Names that the device host (071) uses.
+		IMPORT_FROM_PC = Import,
+		IMPORT_FROM_SIM = LoadSIM,
+		LOCAL_TO_SIM = SaveSIM,
+		LOCAL_TO_DEVICE = SaveToDevice,
+		IMPORT_FROM_PHONE = SaveToDevice + 1,
+		DEVICE_TO_SIM = SaveToDevice + 2,
+		DEVICE_TO_PHONE = SaveToDevice + 3
 	}
 
 	public enum DEbookAction

@@ -18,6 +18,9 @@ namespace Kies.Interface.Util
 		L_ERROR = ERROR,
 		LOG_DEBUG = DEBUG,
 		KIES_DEBUG = DEBUG,
+		// Names that the device host (071) uses.
+		Debug = DEBUG,
+		RELEASE = 6
 	}
 
 	public interface ILogger

@@ -613,7 +613,11 @@ namespace Kies.Plugin.MDGLib
 			START,
 			PROGRESS,
 			PROGRESS_ITEM,
-			END
+			END,
+			// Names that the device host (071) uses.
+			READY = 5,
+			SUCCESS = 6,
+			FAIL = 7
 		}
 
 		public enum SBUTYPE
