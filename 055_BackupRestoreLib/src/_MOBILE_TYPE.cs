@@ -13,6 +13,9 @@ namespace BackupRestoreLib
 		WINDOWS_MOBILE = 1,
 		UNKNOWN = 2,
 		/// <summary>A Galaxy phone in PC sync (MTP or PTP) mode, backed up with the Windows Mobile content masks.</summary>
-		MOBILE_GALAXY = 3
+		MOBILE_GALAXY = 3,
+		// Names that the device host (071) uses.
+		WM_BRMAIN = WINDOWS_MOBILE,
+		_MOBILE_TYPE_QUAVILOR = 4
 	}
 }

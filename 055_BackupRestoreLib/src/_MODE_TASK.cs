@@ -10,6 +10,9 @@ namespace BackupRestoreLib
 		/// Passed to SetMobileInfo as an integer; renumbering would swap backup and restore.
 		/// </summary>
 		MODE_BACKUP = 0,
-		MODE_RESTORE = 1
+		MODE_RESTORE = 1,
+		// Names that the device host (071) uses.
+		_MODE_TASK_BACKUP = MODE_BACKUP,
+		WM_BRMODE_RESTORE = MODE_RESTORE
 	}
 }

@@ -77,7 +77,10 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         None,
         Save,
         DontSave,
-        Cancel
+        Cancel,
+        // Names that the device host (071) uses.
+        OK,
+        WaitUntilCompleted
     }
     public interface ISupportsCancellation
     {

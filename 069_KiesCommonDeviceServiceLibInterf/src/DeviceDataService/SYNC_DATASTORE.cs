@@ -30,6 +30,9 @@ namespace Kies.Common.DeviceServiceLib.Interface.DeviceDataService
         TODO = SYNC_DS_TASK,
         MEMO = SYNC_DS_MEMO,
         MESSAGE = SYNC_DS_MESSAGE,
+        // Names that the device host (071) uses.
+        SYNC_CALENDARPRIVATE = 11,
+        SYNC_TASKPRIVATE = 12
     };
 
 }

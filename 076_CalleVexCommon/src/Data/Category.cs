@@ -26,5 +26,12 @@ namespace CalleVex.Common.Data
         COMIC,
         BOOK = Book,
         RESTAURANT = Restaurant,
+        // Names that the device host (071) uses.
+        WANT_TO_HAVE = WantToHave,
+        WANT_TO_GO = WantToGo,
+        WANT_SOMETHING = WantSomething,
+        WANT_RESTAURANT = WantToRestaurant,
+        WANT_BOOKLIST = WantToReadBook,
+        WANT_PERFORMANCE = WantToPerformance
     }
 }

@@ -23,5 +23,7 @@ namespace CalleVex.Common.Data
         ANYLOG = Anylog,
         MISSION = Mission,
         MISSON = Mission,
+        // Names that the device host (071) uses.
+        PROGRESSIVE_TODAY = 8
     }
 }

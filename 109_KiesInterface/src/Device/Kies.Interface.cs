@@ -703,6 +703,8 @@ namespace Kies.Interface.Device {
 		// Names that the device service (104) uses.
 		Normal = NOT_LOCKED,
 		On = LOCKED,
+		// Names that the device host (071) uses.
+		UseLimit = REQUEST_LOCK_INSTALLATION + 1
 	}
 
 	/// <summary>
@@ -722,6 +724,9 @@ namespace Kies.Interface.Device {
 		ERROR = Fail,
 		INVALID_PASSWORD = PasswordNoty,
 		CANCELED = 0x7100,
+		// Names that the device host (071) uses.
+		MismatchPassword = PasswordNoty,
+		DeviceNotConnected = 0x7101
 	}
 
 	/// <summary>

@@ -859,6 +859,8 @@ namespace Kies.Interface.Device
         FailNeedApp = 6,
         FailCompareSW = 7,
         Canceled = 8,
+        // Names that the device host (071) uses.
+        SUCCESS = Ok
     }
 
     public enum AsyncObexType

@@ -45,6 +45,8 @@ namespace Kies.Interface.Device
         UseJobQueue = USE_JOB_QUEUE,
         IsBnRCalled = IS_BnR,
         DisableCRMLog = DISABLE_WRITE_CRM_LOG,
+        // Names that the device host (071) uses.
+        TransferDeviceASync_FileToPhone = 0x100
     }
     
     /// <summary>

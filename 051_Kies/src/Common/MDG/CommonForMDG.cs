@@ -192,7 +192,10 @@ namespace Kies.Common.MDG
 		// The CalleVex backup dialogs' name of the phone's own memory.
 		STORAGE_INTERNAL = STORAGETYPE_PHONE,
 		// The firmware-update backup's name of it.
-		STORAGE_PHONE = STORAGETYPE_PHONE
+		STORAGE_PHONE = STORAGETYPE_PHONE,
+		// Names that the device host (071) uses.
+		INTERNAL = STORAGETYPE_PHONE,
+		UNDEFINED = 4
 	}
 
 	/////////////////////////////////////////////////////////

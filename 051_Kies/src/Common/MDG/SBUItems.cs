@@ -27,7 +27,10 @@ namespace Kies.Common.MDG
 		// The CalleVex backup dialogs' name of a block held in memory.
 		DATA_MEM = eTypeBuffer,
 		// The firmware-update backup's name of a block whose bytes are in a file (strBlockPath).
-		DATA_FILE_STORAGE = eTypePath
+		DATA_FILE_STORAGE = eTypePath,
+		// Names that the device host (071) uses.
+		PIM = 3,
+		DT_TYPE_ADDITIONALINFO = 4
 	}
 
 	public enum FILETYPE
