@@ -264,7 +264,12 @@ namespace Kies.Interface.Device
         SMemo = SMEMO,
         BNR_CONTENT_SMEMO1 = SMEMO,
         SMemo2 = SMEMO2,
-        BNR_CONTENT_SMEMO = SMEMO2
+        BNR_CONTENT_SMEMO = SMEMO2,
+        // More names that the device host (071) uses; All is every item at once.
+        PersonalCalendar = CALENDAR,
+        Group = PHONEBOOKGROUP,
+        PIMS = PHONEBOOK,
+        All = 0xFFFFFFFF
     }
 
     [Flags]
