@@ -62,7 +62,7 @@ namespace CookComputing.XmlRpc
             var rpc = (XmlRpcMethodAttribute)Attribute.GetCustomAttribute(method, typeof(XmlRpcMethodAttribute));
 
             var call = new StringBuilder("<?xml version=\"1.0\"?><methodCall><methodName>");
-            call.Append(SecurityElement(rpc.Method ?? methodName)).Append("</methodName><params>");
+            call.Append(System.Security.SecurityElement.Escape(rpc.Method ?? methodName)).Append("</methodName><params>");
             foreach (object p in parameters)
                 call.Append("<param>").Append(Serialize(p)).Append("</param>");
             call.Append("</params></methodCall>");
@@ -92,16 +92,11 @@ namespace CookComputing.XmlRpc
             return value == null || method.ReturnType == typeof(void) ? null : Deserialize(value, method.ReturnType);
         }
 
-        static string SecurityElement(string text)
-        {
-            return System.Security.SecurityElement.Escape(text);
-        }
-
         static string Serialize(object value)
         {
             string inner;
             if (value == null) inner = "<string></string>";
-            else if (value is string) inner = "<string>" + SecurityElement((string)value) + "</string>";
+            else if (value is string) inner = "<string>" + System.Security.SecurityElement.Escape((string)value) + "</string>";
             else if (value is bool) inner = "<boolean>" + ((bool)value ? "1" : "0") + "</boolean>";
             else if (value is int) inner = "<i4>" + ((int)value).ToString(CultureInfo.InvariantCulture) + "</i4>";
             else if (value is double) inner = "<double>" + ((double)value).ToString("R", CultureInfo.InvariantCulture) + "</double>";

@@ -60,12 +60,12 @@ namespace CalleVex.Common.Util
         /// </summary>
         public static bool IsToWebShow(SettingToWebType type)
         {
-            return GetData(SettingToWebSectionName, "SHOW_" + (int)type) != "0";
+            return GetFlag(SettingToWebSectionName, "SHOW_" + (int)type, true);
         }
 
         public static void SetToWebShow(SettingToWebType type, bool show)
         {
-            SetValue(SettingToWebSectionName, "SHOW_" + (int)type, show ? "1" : "0");
+            SetFlag(SettingToWebSectionName, "SHOW_" + (int)type, show);
         }
 
         /// <summary>
@@ -74,12 +74,12 @@ namespace CalleVex.Common.Util
         /// </summary>
         public static bool IsToWebInputUse(SettingToWebType type)
         {
-            return GetData(SettingToWebSectionName, "INPUT_" + (int)type) != "0";
+            return GetFlag(SettingToWebSectionName, "INPUT_" + (int)type, true);
         }
 
         public static void SetToWebInputUse(SettingToWebType type, bool use)
         {
-            SetValue(SettingToWebSectionName, "INPUT_" + (int)type, use ? "1" : "0");
+            SetFlag(SettingToWebSectionName, "INPUT_" + (int)type, use);
         }
 
         /// <summary>
@@ -87,12 +87,12 @@ namespace CalleVex.Common.Util
         /// </summary>
         public static bool IsToWebRememberID(SettingToWebType type)
         {
-            return GetData(SettingToWebSectionName, "REMEMBERID_" + (int)type) == "1";
+            return GetFlag(SettingToWebSectionName, "REMEMBERID_" + (int)type, false);
         }
 
         public static void SetToWebRememberID(SettingToWebType type, bool remember)
         {
-            SetValue(SettingToWebSectionName, "REMEMBERID_" + (int)type, remember ? "1" : "0");
+            SetFlag(SettingToWebSectionName, "REMEMBERID_" + (int)type, remember);
         }
 
         public static string GetToWebUserID(SettingToWebType type)
@@ -1174,13 +1174,13 @@ namespace CalleVex.Common.Util
 
         public static int SaveIDOption
         {
-            get { return GetNumber("SaveIDOption"); }
+            get { return GetInt("", "SaveIDOption", 0); }
             set { SetValue("", "SaveIDOption", value.ToString()); }
         }
 
         public static int AutoSignInOption
         {
-            get { return GetNumber("AutoSignInOption"); }
+            get { return GetInt("", "AutoSignInOption", 0); }
             set { SetValue("", "AutoSignInOption", value.ToString()); }
         }
 
@@ -1203,12 +1203,6 @@ namespace CalleVex.Common.Util
         {
             get { return GetFlag("IsDownloading", false); }
             set { SetFlag("IsDownloading", value); }
-        }
-
-        private static int GetNumber(string key)
-        {
-            int value;
-            return int.TryParse(GetData("", key), out value) ? value : 0;
         }
     }
 }
