@@ -55,7 +55,7 @@ namespace DeviceHost.Popup
                 // popup is up.
                 Application.Current.MainWindow.IsEnabled = false;
 
-                EvvinorPopupFrame.Show(Application.Current.MainWindow,
+                KiesPopupFrame.Show(Application.Current.MainWindow,
                                               popup,
                                               Res.MNU_DataBackUp,
                                               false,

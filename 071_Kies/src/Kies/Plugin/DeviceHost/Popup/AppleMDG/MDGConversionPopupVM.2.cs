@@ -27,6 +27,7 @@ using Kies.Plugin.DeviceHost.Popup;
 using Kies.Plugin.DeviceHost;
 using ZipStore;
 using RegistryManager = Kies.Common.DeviceServiceLib.DeviceDataService.RegistryManager;
+using TaskResult = Kies.Plugin.DeviceHost.PimsWorkspaceViewModel.PimsTaskManager.TaskResult;
 
 namespace Kies.Plugin.DeviceHost.Popup.AppleMDG
 {
@@ -470,13 +471,13 @@ namespace Kies.Plugin.DeviceHost.Popup.AppleMDG
         {
             try
             {
-                DriveInfo[] driveInfos = DriveInfo.GetDrives();
+                System.IO.DriveInfo[] driveInfos = System.IO.DriveInfo.GetDrives();
                 long saveDriveAvailableFreeSpace = 0;
                 long saveFileSize = convertFileSize;
 
                 DirectoryInfo myDir = new DirectoryInfo(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData));
 
-                foreach (DriveInfo tempInfo in driveInfos)
+                foreach (System.IO.DriveInfo tempInfo in driveInfos)
                 {
                     // The drive is matched by its root name. If no drive matches, free space stays
                     // 0 and the check fails for any positive size.

@@ -1,6 +1,10 @@
+using System;
 using System.Collections.ObjectModel;
 using System.Windows;
+using Kies.Interface.Device;
 using Kies.Interface.Framework;
+using Kies.Interface.Util;
+using Kies.Locale.Resources;
 using Kies.MVVM;
 using Kies.Plugin.MDGLib;
 using Kies.Plugin.MDGLib.CommonForMDG;
@@ -23,6 +27,7 @@ namespace Kies.Plugin.DeviceHost.Popup.AppleMDG
             _deviceHost = deviceHost;
             _backupType = backupType;
             backupFolderPath = backupFolder;
+            _staticVM = this;
             InitContentSizeInfo();
         }
 
@@ -125,6 +130,285 @@ namespace Kies.Plugin.DeviceHost.Popup.AppleMDG
             {
                 _isDataErroStringVisibility = value;
                 OnPropertyChanged("IsDataErroStringVisibility");
+            }
+        }
+
+        /// <summary>The open popup (cleared when it is disposed).</summary>
+        private static MDGConversionPopupVM _staticVM;
+
+        /// <summary>The name under which the registry keeps the last opened backup folder (as the host's "MDG").</summary>
+        private string _widgetName = "MDG";
+
+        /// <summary>The backup's contacts; the megabytes the PC's drive lacks for the chosen data.</summary>
+        private int _phoneBookCount;
+        private long _discNeedSize;
+
+        /// <summary>The kind being written to the device now.</summary>
+        private SBUFileContent _currentContent;
+
+        private string _appleFilePathString = string.Empty;
+        /// <summary>The backup's path as shown, or the prompt to choose a folder.</summary>
+        public string AppleFilePathString
+        {
+            get { return _appleFilePathString; }
+            set
+            {
+                _appleFilePathString = value;
+                OnPropertyChanged("AppleFilePathString");
+            }
+        }
+
+        private MDGConversionStep _conversionStep = MDGConversionStep.ConversionStep1;
+        /// <summary>The popup's page: choosing (step 1) through the result (step 5).</summary>
+        public MDGConversionStep ConversionStep
+        {
+            get { return _conversionStep; }
+            set
+            {
+                _conversionStep = value;
+                OnPropertyChanged("ConversionStep");
+                OnPropertyChanged("IsProcessing");
+            }
+        }
+
+        /// <summary>A conversion runs between the first step and the result.</summary>
+        public bool IsProcessing
+        {
+            get { return _conversionStep != MDGConversionStep.ConversionStep1 && _conversionStep != MDGConversionStep.ConversionStep5; }
+        }
+
+        private bool _isCanceled;
+        public bool IsCanceled
+        {
+            get { return _isCanceled; }
+            set
+            {
+                _isCanceled = value;
+                OnPropertyChanged("IsCanceled");
+            }
+        }
+
+        private bool _isEnabledCancel = true;
+        public bool IsEnabledCancel
+        {
+            get { return _isEnabledCancel; }
+            set
+            {
+                _isEnabledCancel = value;
+                OnPropertyChanged("IsEnabledCancel");
+            }
+        }
+
+        private DateTime _transferDateTime;
+        /// <summary>When the conversion ended (shown with its result).</summary>
+        public DateTime TransferDateTime
+        {
+            get { return _transferDateTime; }
+            set
+            {
+                _transferDateTime = value;
+                OnPropertyChanged("TransferDateTime");
+            }
+        }
+
+        private int _progressValue;
+        /// <summary>The conversion's progress in percent, from the reader's progress reports.</summary>
+        public int ProgressValue
+        {
+            get { return _progressValue; }
+            set
+            {
+                _progressValue = value;
+                OnPropertyChanged("ProgressValue");
+            }
+        }
+
+        private bool _isFileSizeNotAvailable;
+        /// <summary>The chosen data does not fit on the PC's drive (shown in red).</summary>
+        public bool isFileSizeNotAvailable
+        {
+            get { return _isFileSizeNotAvailable; }
+            set
+            {
+                _isFileSizeNotAvailable = value;
+                OnPropertyChanged("isFileSizeNotAvailable");
+            }
+        }
+
+        private bool _isAllChecked;
+        /// <summary>Every kind that can be chosen is chosen.</summary>
+        public bool IsAllChecked
+        {
+            get { return _isAllChecked; }
+            set
+            {
+                _isAllChecked = value;
+                OnPropertyChanged("IsAllChecked");
+            }
+        }
+
+        /// <summary>
+        /// Back to the first step when the popup opens: no transfer rows, nothing cancelled, the
+        /// backup's path (or the prompt), and for an Apple backup the backup folders of this PC.
+        /// </summary>
+        public void Iinitalize()
+        {
+            IsCanceled = false;
+            IsEnabledCancel = true;
+            ProgressValue = 0;
+            _TransferItems.Clear();
+            OnPropertyChanged("TransferItems");
+            AppleFilePathString = string.IsNullOrEmpty(backupFolderPath) ? Res.MSG_MDGSelectFolder : backupFolderPath;
+            if (_backupType == BackupType.Apple)
+            {
+                _folderlist.Clear();
+                GetAppleDeviceDisplayName();
+            }
+            ConversionStep = MDGConversionStep.ConversionStep1;
+        }
+
+        /// <summary>
+        /// After the checks change: the chosen media's bytes (the PIMS rows count items) must fit
+        /// on the PC's drive; otherwise _discNeedSize tells how many megabytes are missing.
+        /// </summary>
+        private void UpdateChecked()
+        {
+            long size = 0;
+            foreach (ConversionItem info in _ContentSizeInfos)
+            {
+                if (!info.IsChecked)
+                    continue;
+                switch (info.ContentType)
+                {
+                    case CONTENTTYPE.MUSIC:
+                    case CONTENTTYPE.PHOTO:
+                    case CONTENTTYPE.VIDEO:
+                    case CONTENTTYPE.PODCAST:
+                    case CONTENTTYPE.MUSIC_LIBRARY:
+                    case CONTENTTYPE.PHOTO_LIBRARY:
+                    case CONTENTTYPE.VIDEO_LIBARRY:
+                        size += info.ItemSize;
+                        break;
+                }
+            }
+            isFileSizeNotAvailable = size > 0 && !getDirveInfo(size);
+        }
+
+        private void CheckAllCheckStatus()
+        {
+            bool all = false;
+            foreach (ConversionItem info in _ContentSizeInfos)
+            {
+                if (!info.IsEnabled)
+                    continue;
+                if (!info.IsChecked)
+                {
+                    all = false;
+                    break;
+                }
+                all = true;
+            }
+            IsAllChecked = all;
+        }
+
+        /// <summary>The device-side kind that a backup kind is written to (NONE for kinds with none).</summary>
+        private BackupRestoreContent ConvertContentType2BackupRestore(CONTENTTYPE type)
+        {
+            switch (type)
+            {
+                case CONTENTTYPE.PHONE_BOOK: return BackupRestoreContent.Phonebook;
+                case CONTENTTYPE.SCHEDULE: return BackupRestoreContent.Calendar;
+                case CONTENTTYPE.MESSAGE:
+                case CONTENTTYPE.BACKUPMESSAGE: return BackupRestoreContent.Message;
+                case CONTENTTYPE.MMS: return BackupRestoreContent.MMS;
+                case CONTENTTYPE.MEMO: return BackupRestoreContent.Memo;
+                case CONTENTTYPE.PHOTO:
+                case CONTENTTYPE.PHOTO_LIBRARY: return BackupRestoreContent.Photo;
+                case CONTENTTYPE.VIDEO:
+                case CONTENTTYPE.VIDEO_LIBARRY: return BackupRestoreContent.Video;
+                case CONTENTTYPE.MUSIC:
+                case CONTENTTYPE.MUSIC_LIBRARY: return BackupRestoreContent.Music;
+                case CONTENTTYPE.PODCAST: return BackupRestoreContent.Podcast;
+                default: return BackupRestoreContent.NONE;
+            }
+        }
+
+        /// <summary>The reader's progress reports (reading the backup and writing the data): the percent done.</summary>
+        private int ImportCallBack(ref Kies.Plugin.MDGLib.CommonForMDG.ProgressInfo pInfo)
+        {
+            if (pInfo.nTotal > 0)
+                ProgressValue = (int)((long)pInfo.nCurrent * 100 / pInfo.nTotal);
+            return 0;
+        }
+
+        private int ExportCallBack(ref Kies.Plugin.MDGLib.CommonForMDG.ProgressInfo pInfo)
+        {
+            return ImportCallBack(ref pInfo);
+        }
+
+        /// <summary>
+        /// After a successful export: the chosen kinds become the transfer rows, ready to be
+        /// written to the device, and the popup moves to the transfer step.
+        /// </summary>
+        private void CheckDataThread(object result)
+        {
+            KiesLogger.Log("[MDGConversionPopupVM]CheckDataThread : " + result);
+            Application.Current.Dispatcher.BeginInvoke(new System.Action(() =>
+            {
+                _TransferItems.Clear();
+                foreach (ConversionItem info in _ContentSizeInfos)
+                {
+                    if (info.IsChecked)
+                        _TransferItems.Add(new TransferItem(ConvertContentType2BackupRestore(info.ContentType), ServiceState.DEVICEDATASERVICE_STATE_READY));
+                }
+                OnPropertyChanged("TransferItems");
+                ConversionStep = MDGConversionStep.ConversionStep4;
+            }));
+        }
+
+        /// <summary>
+        /// Stops the conversion: the reader and the kind being written are cancelled; only a
+        /// user's cancel marks that kind cancelled (otherwise it keeps the state it was given).
+        /// </summary>
+        public void Cancel(bool userCancel)
+        {
+            IsCanceled = true;
+            IsEnabledCancel = false;
+            if (_manager != null)
+                _manager.Cancel();
+            if (_currentContent != null)
+            {
+                if (_currentContent.WorkSpaceVM != null)
+                    _currentContent.WorkSpaceVM.Cancel();
+                if (userCancel)
+                    _currentContent.State = RestoreState.Cancel;
+            }
+        }
+
+        /// <summary>
+        /// A kind is done: its transfer row shows its result; when every row is done the popup
+        /// shows the result page with the time.
+        /// </summary>
+        private void OnCompleted(SBUFileContent content)
+        {
+            if (content == null)
+                return;
+            if (content.WorkSpaceVM != null)
+                content.WorkSpaceVM.EndTransfer();
+            bool allFinished = true;
+            foreach (TransferItem item in _TransferItems)
+            {
+                if (item.ContentType == content.ContentType)
+                {
+                    item.Status = content.State == RestoreState.Success ? MDGConversionStatus.Success : MDGConversionStatus.Fail;
+                    item.IsFinished = true;
+                }
+                allFinished &= item.IsFinished;
+            }
+            if (allFinished)
+            {
+                TransferDateTime = DateTime.Now;
+                ConversionStep = MDGConversionStep.ConversionStep5;
             }
         }
     }
