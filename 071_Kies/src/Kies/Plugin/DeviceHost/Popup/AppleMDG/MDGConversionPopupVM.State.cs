@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Windows;
+using System.Windows.Input;
 using Kies.Interface.Device;
 using Kies.Interface.Framework;
 using Kies.Interface.Util;
@@ -8,6 +9,7 @@ using Kies.Locale.Resources;
 using Kies.MVVM;
 using Kies.Plugin.MDGLib;
 using Kies.Plugin.MDGLib.CommonForMDG;
+using Kies.UI.Dialogs;
 
 namespace Kies.Plugin.DeviceHost.Popup.AppleMDG
 {
@@ -344,6 +346,43 @@ namespace Kies.Plugin.DeviceHost.Popup.AppleMDG
         private int ExportCallBack(ref Kies.Plugin.MDGLib.CommonForMDG.ProgressInfo pInfo)
         {
             return ImportCallBack(ref pInfo);
+        }
+
+        private RelayCommand _convertCommand;
+        public ICommand ConvertCommand
+        {
+            get
+            {
+                if (_convertCommand == null)
+                    _convertCommand = new RelayCommand((execute) => StartConversion(), (canexecute) => !IsProcessing);
+                return _convertCommand;
+            }
+        }
+
+        /// <summary>
+        /// Converts the checked kinds: nothing happens with no reader or nothing checked, and a
+        /// PC drive without room for the chosen media is told with the megabytes it lacks.
+        /// Otherwise the reader exports them (cancel waits until it ends) and
+        /// _manager_ExportCompleted takes over.
+        /// </summary>
+        private void StartConversion()
+        {
+            long exportType = GetExportType();
+            if (_manager == null || exportType == 0)
+                return;
+            UpdateChecked();
+            if (isFileSizeNotAvailable)
+            {
+                KiesMessageBox.Show(string.Format("{0} ({1}MB)", Res.MSG_NotEnoughPCSpace, _discNeedSize), Res.FUS_MNU_Popup, MessageBoxButton.OK);
+                return;
+            }
+            IsCanceled = false;
+            IsEnabledCancel = false;
+            ProgressValue = 0;
+            _currentTransferFilePath = backupFolderPath;
+            ConversionStep = MDGConversionStep.ConversionStep3;
+            _manager.ExportCompleted += _manager_ExportCompleted;
+            _manager.ImportExport2SBU(backupFolderPath, exportType);
         }
 
         /// <summary>
