@@ -20,7 +20,7 @@ namespace Kies.Plugin.DeviceHost
     /// phone's content profile and reports progress through a task provider. Types that IsPIMSType
     /// accepts are left out of the checked-item mask.
     /// </summary>
-    public class CommonBnRService : BatchService
+    public partial class CommonBnRService : BatchService
     {
         private IDeviceProfile _deviceProfile;
 

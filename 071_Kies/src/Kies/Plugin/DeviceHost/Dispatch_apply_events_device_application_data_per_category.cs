@@ -36,7 +36,10 @@ namespace Kies.Plugin.DeviceHost
         Successed,
         PartialSuccess,
         Fail,
-        Cancel
+        Cancel,
+        // The bundle's names for the chain's end: a run that went through, and one the user stopped.
+        Successful = Successed,
+        UserCancel = Cancel
     }
 
     /// <summary>
@@ -58,7 +61,9 @@ namespace Kies.Plugin.DeviceHost
         NotSupportFuction,
         CallingWhileProcess,
         LocalMemoryFull,
-        PartialSuccessMaxcount
+        PartialSuccessMaxcount,
+        // The bundle's name for a PC disk too full to go on.
+        NotEnoughStorage = LocalMemoryFull
     }
 
     /// <summary>
@@ -74,7 +79,9 @@ namespace Kies.Plugin.DeviceHost
         Successed,
         PartialSuccess,
         Fail,
-        Cancel
+        Cancel,
+        // The check-all name: a checked item waits to run as Ready (Pass is an unchecked one).
+        Unchecked = Ready
     }
 
     /// <summary>
@@ -87,7 +94,9 @@ namespace Kies.Plugin.DeviceHost
         WifiAutoBackup,
         AutoSync,
         Sync,
-        FUS
+        FUS,
+        // The bundle's name for the user's own backup, kept in a folder of its own per run.
+        Data = Basic
     }
 
     /// <summary>

@@ -45,7 +45,7 @@ namespace Kies.Plugin.DeviceHost
             // as a failure even when no device host is set.
             if (System.IO.File.Exists(this.FilePath) == false)
             {
-                this.EndBatchService(Kies.Interface.Framework.BatchServiceResultState.Fail, BatchServiceSaveFailReason.FileNotExist);
+                this.EndBatchService(BatchServiceResultState.Fail, BatchServiceSaveFailReason.FileNotExist);
                 return;
             }
 
@@ -104,7 +104,7 @@ namespace Kies.Plugin.DeviceHost
             PimsWorkspaceViewModel.PimsTaskManager.TaskResult t = sender as PimsWorkspaceViewModel.PimsTaskManager.TaskResult;
 
             BatchServiceResultState resultState = BatchServiceResultState.Successed;
-            Kies.Interface.Framework.BatchServiceSaveFailReason failReason = BatchServiceSaveFailReason.Success;
+            BatchServiceSaveFailReason failReason = BatchServiceSaveFailReason.Success;
 
             if (t != null && !t.IsSuccess)
             {

@@ -7,6 +7,9 @@ using System.Windows;
 
 namespace Kies.Plugin.DeviceHost.BatchImportExport.BatchConverter
 {
+   // The service's own state (BatchService.State), not the item list's BatchImportExport.BatchServiceState.
+   using BatchServiceState = Kies.Plugin.DeviceHost.BatchServiceState;
+
    public class BatchServiceToolTipContantNameConveter : IMultiValueConverter
    {
       public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
