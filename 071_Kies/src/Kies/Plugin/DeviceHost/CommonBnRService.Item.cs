@@ -109,35 +109,14 @@ namespace Kies.Plugin.DeviceHost
         /// </summary>
         protected void ListEach(List<Action<ExecCallback>> listings, Action<FileInfo_> found, Action done)
         {
-            int index = 0;
-            Action next = null;
-            next = delegate
+            RunEach(listings.Count, (index, callback) => listings[index](callback), delegate(CallbackInfo info)
             {
-                if (_itemEnded)
-                    return;
-                if (index >= listings.Count)
-                {
-                    done();
-                    return;
-                }
-                bool listEnded = false;
-                listings[index++](delegate(CallbackInfo info)
-                {
-                    if (listEnded || _itemEnded)
-                        return false;
-                    if (IsEndStatus(info.Status) || IsFailStatus(info.Status))
-                    {
-                        listEnded = true;
-                        RunOnUI(next);
-                    }
-                    else if (info.FileInfo != null && !info.FileInfo.IsDirectory && !string.IsNullOrEmpty(info.FileInfo.Path))
-                    {
-                        found(info.FileInfo);
-                    }
+                if (IsEndStatus(info.Status) || IsFailStatus(info.Status))
                     return true;
-                });
-            };
-            next();
+                if (info.FileInfo != null && !info.FileInfo.IsDirectory && !string.IsNullOrEmpty(info.FileInfo.Path))
+                    found(info.FileInfo);
+                return false;
+            }, done);
         }
 
         /// <summary>
@@ -147,37 +126,55 @@ namespace Kies.Plugin.DeviceHost
         /// </summary>
         protected void TransferEach(IList<string> paths, Action<string, ExecCallback> start, Action<int> done)
         {
-            int index = 0;
             int copied = 0;
+            RunEach(paths.Count, delegate(int index, ExecCallback callback)
+            {
+                if (_taskProvider != null)
+                    _taskProvider.Current = index * 100 / paths.Count;
+                start(paths[index], callback);
+            }, delegate(CallbackInfo info)
+            {
+                if (info.Status == CallStatus.Cancel)
+                {
+                    RunOnUI(Cancel);
+                    return true;
+                }
+                bool failed = IsFailStatus(info.Status);
+                if (!failed && !IsEndStatus(info.Status))
+                    return false;
+                if (!failed && info.Error == CallError.None)
+                    copied++;
+                return true;
+            }, () => done(copied));
+        }
+
+        /// <summary>
+        /// Runs count device jobs one after another: start(index, callback) begins one, which is
+        /// over at the first report for which ended is true; later reports of it are ignored.
+        /// done runs on the UI thread after the last job; nothing more runs once the item has
+        /// ended.
+        /// </summary>
+        private void RunEach(int count, Action<int, ExecCallback> start, Func<CallbackInfo, bool> ended, Action done)
+        {
+            int index = 0;
             Action next = null;
             next = delegate
             {
                 if (_itemEnded)
                     return;
-                if (index >= paths.Count)
+                if (index >= count)
                 {
-                    done(copied);
+                    done();
                     return;
                 }
-                if (_taskProvider != null)
-                    _taskProvider.Current = index * 100 / paths.Count;
-                bool fileEnded = false;
-                start(paths[index++], delegate(CallbackInfo info)
+                bool jobEnded = false;
+                start(index++, delegate(CallbackInfo info)
                 {
-                    if (fileEnded || _itemEnded)
+                    if (jobEnded || _itemEnded)
                         return false;
-                    if (info.Status == CallStatus.Cancel)
-                    {
-                        fileEnded = true;
-                        RunOnUI(Cancel);
-                        return false;
-                    }
-                    bool failed = IsFailStatus(info.Status);
-                    if (!failed && !IsEndStatus(info.Status))
+                    if (!ended(info))
                         return true;
-                    fileEnded = true;
-                    if (!failed && info.Error == CallError.None)
-                        copied++;
+                    jobEnded = true;
                     RunOnUI(next);
                     return true;
                 });

@@ -19,9 +19,17 @@ namespace Kies.Plugin.DeviceHost
     public class MultimediaBatchService : CommonBnRService
     {
         /// <summary>
-        /// The media kinds that the phone lists by content type, in listing order.
+        /// The media kinds that the phone lists by content type, in listing order, each with the
+        /// content type it is listed by and the media type of its default folder.
         /// </summary>
-        private static readonly BatchServiceType[] ListedTypes = { BatchServiceType.Music, BatchServiceType.Photo, BatchServiceType.Video, BatchServiceType.EBook, BatchServiceType.Others };
+        private static readonly Dictionary<BatchServiceType, KeyValuePair<EContentsType, EMediaType>> ListedKinds = new Dictionary<BatchServiceType, KeyValuePair<EContentsType, EMediaType>>
+        {
+            { BatchServiceType.Music, new KeyValuePair<EContentsType, EMediaType>(EContentsType.Music, EMediaType.MT_AUDIO) },
+            { BatchServiceType.Photo, new KeyValuePair<EContentsType, EMediaType>(EContentsType.Photo, EMediaType.MT_PHOTO) },
+            { BatchServiceType.Video, new KeyValuePair<EContentsType, EMediaType>(EContentsType.Video, EMediaType.MT_VIDEO) },
+            { BatchServiceType.EBook, new KeyValuePair<EContentsType, EMediaType>(EContentsType.Ebook, EMediaType.MT_EBOOK) },
+            { BatchServiceType.Others, new KeyValuePair<EContentsType, EMediaType>(EContentsType.Others, EMediaType.MT_UNKNOWN) },
+        };
 
         public bool MultimediaListing { get; set; }
 
@@ -39,28 +47,10 @@ namespace Kies.Plugin.DeviceHost
                 return;
             }
 
-            ListContents(delegate
+            string localFolder = LocalSavedFolder;
+            CopyListedFiles(delegate(string path, IDeviceConnectionInfo connection, ExecCallback callback)
             {
-                List<string> paths;
-                Dictionary<string, IDeviceConnectionInfo> connections;
-                ulong totalSize = GetListedFiles(out paths, out connections);
-                if (paths.Count == 0)
-                {
-                    EndBackupItem(BatchServiceResultState.Fail, BatchServiceSaveFailReason.NoDataToSave);
-                    return;
-                }
-                string localFolder = LocalSavedFolder;
-                TransferEach(paths, delegate(string path, ExecCallback callback)
-                {
-                    DeviceHelper.TransferToPC(connections[path], new string[] { path }, 0, localFolder, callback, TransferPCFlag.Default | TransferPCFlag.Toast_Disable);
-                }, delegate(int copied)
-                {
-                    ItemsCount = copied;
-                    FileSize = BatchServiceBundleManagerHelper.GetDirectorySize(localFolder);
-                    BatchServiceSaveFailReason reason;
-                    BatchServiceResultState result = CopyResult(copied, paths.Count, out reason);
-                    EndBackupItem(result, reason);
-                });
+                DeviceHelper.TransferToPC(connection, new string[] { path }, 0, localFolder, callback, TransferPCFlag.Default | TransferPCFlag.Toast_Disable);
             });
         }
 
@@ -111,6 +101,19 @@ namespace Kies.Plugin.DeviceHost
                 return;
             }
 
+            CopyListedFiles(delegate(string path, IDeviceConnectionInfo connection, ExecCallback callback)
+            {
+                DeviceHelper.TransferDeviceToDevice(connection, new string[] { path }, target, callback, false, false);
+            });
+        }
+
+        /// <summary>
+        /// Lists the kind (ListContents), then copies each listed file with copy(path, its volume,
+        /// callback). FileSize is the size listed, ItemsCount the files copied; nothing listed
+        /// ends the item as "nothing to save".
+        /// </summary>
+        private void CopyListedFiles(Action<string, IDeviceConnectionInfo, ExecCallback> copy)
+        {
             ListContents(delegate
             {
                 List<string> paths;
@@ -118,18 +121,15 @@ namespace Kies.Plugin.DeviceHost
                 FileSize = (long)GetListedFiles(out paths, out connections);
                 if (paths.Count == 0)
                 {
-                    EndItem(BatchServiceResultState.Fail, BatchServiceSaveFailReason.NoDataToSave);
+                    EndBackupItem(BatchServiceResultState.Fail, BatchServiceSaveFailReason.NoDataToSave);
                     return;
                 }
-                TransferEach(paths, delegate(string path, ExecCallback callback)
-                {
-                    DeviceHelper.TransferDeviceToDevice(connections[path], new string[] { path }, target, callback, false, false);
-                }, delegate(int copied)
+                TransferEach(paths, (path, callback) => copy(path, connections[path], callback), delegate(int copied)
                 {
                     ItemsCount = copied;
                     BatchServiceSaveFailReason reason;
                     BatchServiceResultState result = CopyResult(copied, paths.Count, out reason);
-                    EndItem(result, reason);
+                    EndBackupItem(result, reason);
                 });
             });
         }
@@ -149,7 +149,7 @@ namespace Kies.Plugin.DeviceHost
             List<BatchServiceType> types = new List<BatchServiceType>();
             if (MultimediaListing)
             {
-                foreach (BatchServiceType type in ListedTypes)
+                foreach (BatchServiceType type in ListedKinds.Keys)
                 {
                     BackupRestoreItem item = ConvertBatchServiceTypetoBnRItem(type);
                     if (type != Type && item != BackupRestoreItem.NONE && IsCheckedItem(item, CheckedItems))
@@ -204,7 +204,7 @@ namespace Kies.Plugin.DeviceHost
                 if (!connection.CanBeBrowsed)
                     continue;
                 IDeviceConnectionInfo listedConnection = connection;
-                listings.Add(callback => DeviceHelper.ListAllFiles(listedConnection, GetContentsType(type), delegate(CallbackInfo info)
+                listings.Add(callback => DeviceHelper.ListAllFiles(listedConnection, ListedKinds[type].Key, delegate(CallbackInfo info)
                 {
                     if (info.FileInfo != null && !info.FileInfo.IsDirectory && !string.IsNullOrEmpty(info.FileInfo.Path))
                     {
@@ -285,45 +285,11 @@ namespace Kies.Plugin.DeviceHost
                 if (connection.CanBeBrowsed)
                 {
                     target = connection;
-                    targetFolder = DeviceHost.GetDefaultFolder(connection, GetMediaType(Type), true);
+                    targetFolder = DeviceHost.GetDefaultFolder(connection, ListedKinds[Type].Value, true);
                     return true;
                 }
             }
             return false;
-        }
-
-        private static EContentsType GetContentsType(BatchServiceType type)
-        {
-            switch (type)
-            {
-                case BatchServiceType.Music:
-                    return EContentsType.Music;
-                case BatchServiceType.Photo:
-                    return EContentsType.Photo;
-                case BatchServiceType.Video:
-                    return EContentsType.Video;
-                case BatchServiceType.EBook:
-                    return EContentsType.Ebook;
-                default:
-                    return EContentsType.Others;
-            }
-        }
-
-        private static EMediaType GetMediaType(BatchServiceType type)
-        {
-            switch (type)
-            {
-                case BatchServiceType.Music:
-                    return EMediaType.MT_AUDIO;
-                case BatchServiceType.Photo:
-                    return EMediaType.MT_PHOTO;
-                case BatchServiceType.Video:
-                    return EMediaType.MT_VIDEO;
-                case BatchServiceType.EBook:
-                    return EMediaType.MT_EBOOK;
-                default:
-                    return EMediaType.MT_UNKNOWN;
-            }
         }
     }
 
