@@ -84,12 +84,12 @@ namespace Kies.Plugin.DeviceHost
         }
 
         /// <summary>
-        /// Data and FUS backups go into a per-run folder, DefaultFolder\Model_Id\Model_timestamp.
+        /// Basic (the user's own) and FUS backups go into a per-run folder, DefaultFolder\Model_Id\Model_timestamp.
         /// Other modes share one AUTOBACKUP folder per device.
         /// </summary>
         private void SetBundleFolderPath(string identifyValue)
         {
-            if (Mode == BatchServiceWorkMode.Data || Mode == BatchServiceWorkMode.FUS)
+            if (Mode == BatchServiceWorkMode.Basic || Mode == BatchServiceWorkMode.FUS)
             {
                 // The "hh" format is a 12-hour clock with no AM/PM, so runs at 01:00 and 13:00 on
                 // the same day give the same folder name.
@@ -148,7 +148,7 @@ namespace Kies.Plugin.DeviceHost
         /// </summary>
         private void SetItemsFolderPath(BatchService item)
         {
-            if (Mode == BatchServiceWorkMode.Data || Mode == BatchServiceWorkMode.FUS)
+            if (Mode == BatchServiceWorkMode.Basic || Mode == BatchServiceWorkMode.FUS)
             {
                 item.FolderPath = FolderPath;
             }

@@ -94,9 +94,7 @@ namespace Kies.Plugin.DeviceHost
         WifiAutoBackup,
         AutoSync,
         Sync,
-        FUS,
-        // The bundle's name for the user's own backup, kept in a folder of its own per run.
-        Data = Basic
+        FUS
     }
 
     /// <summary>
