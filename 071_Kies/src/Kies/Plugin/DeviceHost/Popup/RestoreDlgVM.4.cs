@@ -357,7 +357,7 @@ namespace Kies.Plugin.DeviceHost.Popup
 					if (_bImportExport == false)
 					{
 						// All three application categories share the single Application checkbox.
-						if (RestoreItemProperty.RestoreContentList[(int)RestoreUIIndex.Application].IsChecked == false)
+						if (RestoreItemProperty.RestoreContentList[(int)RestoreUIIndex.APPLICATION].IsChecked == false)
 							continue;
 					}
 				}

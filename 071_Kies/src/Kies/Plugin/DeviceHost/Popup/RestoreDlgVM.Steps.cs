@@ -1,0 +1,666 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using System.Windows;
+using System.Xml;
+using Kies.Interface.Device;
+using Kies.Interface.Framework;
+using Kies.Locale.Resources;
+using Kies.MVVM;
+using Kies.Plugin.DeviceHost.Popup.Converter;
+using Kies.UI.Dialogs;
+
+namespace Kies.Plugin.DeviceHost.Popup
+{
+    // The restore view model's steps that its pieces call (written from their uses): the file
+    // transfer loop, the result step, cancel/complete and the release of the run.
+    public partial class RestoreDlgVM
+    {
+        #region Ready and PIMS
+
+        /// <summary>
+        /// Asks the device to get ready for the selected kinds (hex flags, the form the device's
+        /// detail answer uses).
+        /// </summary>
+        private void GetReadyCommand()
+        {
+            _command = selectedItems.ToString("X");
+            Log("RestoreReady command = " + _command);
+            _deviceHelper.RestoreReady(_command);
+        }
+
+        /// <summary>
+        /// Goes on once the device is ready: takes the device's PC-link (modem) connection, then
+        /// the next PIMS step (or the files when the PIMS kinds are done).
+        /// </summary>
+        private void ModemListing()
+        {
+            if (_deviceConnectionInfoModem == null && _deviceHelper.Device != null)
+            {
+                _deviceConnectionInfoModem = _deviceHelper.Device.GetPCLinkConnection();
+            }
+            Log("ModemListing");
+            PIMSRestore();
+        }
+
+        /// <summary>Calendar and tasks, the kinds that S Planner restores as one item.</summary>
+        private bool isCalendarTask(BackupRestoreItem item)
+        {
+            return item == BackupRestoreItem.Calendar || item == BackupRestoreItem.Task;
+        }
+
+        #endregion
+
+        #region Files
+
+        /// <summary>
+        /// Sends the file at _TransferCurrentIndex to its folder on the device; the answer comes
+        /// to TransferToDeviceCallBack. The PIMS entries, restored by their own steps, are passed.
+        /// </summary>
+        private void FilesTransferToDevice()
+        {
+            if (bCancel)
+            {
+                return;
+            }
+
+            RestoreFileInfo file = _listRestoreFileInfo[_TransferCurrentIndex];
+            if (IsPimsEntry(file._contentType))
+            {
+                if (_TransferCurrentIndex >= _listRestoreFileInfo.Count - 1)
+                {
+                    FilesRestoreFinished();
+                }
+                else
+                {
+                    FileTransferToDeviceIndex(0);
+                }
+                return;
+            }
+
+            _contentTypeState = file._contentType;
+            SetCurrentBnRIndex(_TransferCurrentIndex);
+            CurrentContentToLog(file._contentType);
+
+            IDeviceConnectionInfo connection = GetConnectionOfDevicePath(file._devicePath);
+            string folder = file._deviceFolderPath ?? string.Empty;
+            if (_deviceConnectionListHidden.Contains(connection))
+            {
+                folder = @"\" + TargetPathTrim(folder);
+            }
+            else if (connection.ConnectionMode == ConnectionMode.WPD)
+            {
+                folder = connection.Drive + TargetPathTrim(folder);
+            }
+
+            restoreTransferFileinfo = new RestoreTransferFileinfo();
+            restoreTransferFileinfo._RTconnection = connection;
+            restoreTransferFileinfo._RTtargetPath = folder;
+            restoreTransferFileinfo._RTnewname = file._devicePath.Substring(file._devicePath.LastIndexOf(@"\") + 1);
+            restoreTransferFileinfo._RTContensFilePath = file._localPath;
+
+            Log("TransferToDevice " + file._localPath + " -> " + folder + @"\" + restoreTransferFileinfo._RTnewname);
+            _deviceHelper.TransferToDevice(connection, new string[] { file._localPath }, folder, restoreTransferFileinfo._RTnewname,
+                TransferToDeviceCallBack, TransferDeviceSyncFlag.IsBnRCalled);
+        }
+
+        /// <summary>The entries that FileTransferToDeviceIndex passes over (their kinds are restored by the PIMS steps).</summary>
+        private static bool IsPimsEntry(BackupRestoreItem contentType)
+        {
+            return contentType == BackupRestoreItem.Contact || contentType == BackupRestoreItem.Group ||
+                   contentType == BackupRestoreItem.Calendar || contentType == BackupRestoreItem.Sticker ||
+                   contentType == BackupRestoreItem.Memo || contentType == BackupRestoreItem.TMemo ||
+                   contentType == BackupRestoreItem.Task;
+        }
+
+        /// <summary>
+        /// The volume a backed-up device path names before its last ':' ("Internal:\...",
+        /// "External:\...", a hidden volume's name); the internal one otherwise.
+        /// </summary>
+        private IDeviceConnectionInfo GetConnectionOfDevicePath(string devicePath)
+        {
+            int colon = devicePath.LastIndexOf(":");
+            if (colon > 0)
+            {
+                string volume = devicePath.Substring(0, colon).ToLowerInvariant();
+                if (volume.Contains("external") && _deviceConnectionInfoExternal != null)
+                {
+                    return _deviceConnectionInfoExternal;
+                }
+                if (!volume.Contains("internal"))
+                {
+                    foreach (IDeviceConnectionInfo device in _deviceConnectionListHidden)
+                    {
+                        if (!string.IsNullOrEmpty(device.DisplayVolumeName) && volume.Contains(device.DisplayVolumeName.ToLowerInvariant()))
+                        {
+                            return device;
+                        }
+                    }
+                }
+            }
+            return _deviceConnectionInfoInternal;
+        }
+
+        /// <summary>
+        /// The path after the volume part (the last ':'), without its leading '\', so a drive can
+        /// be put in front of it. "Internal:\Media\a.jpg" gives "Media\a.jpg".
+        /// </summary>
+        private static string TargetPathTrim(string path)
+        {
+            return path.Substring(path.LastIndexOf(":") + 1).TrimStart('\\');
+        }
+
+        /// <summary>
+        /// The transfer's answers: progress moves the bar, the end of a file counts it off its
+        /// kind and sends the next, and Send_Finished (sent by the steps when nothing is left)
+        /// ends the file part. A dummy (zero-size) file, sent to make its folder, is deleted on
+        /// the device before the next file.
+        /// </summary>
+        private bool TransferToDeviceCallBack(CallbackInfo info)
+        {
+            if (bCancel)
+            {
+                return false;
+            }
+
+            switch (info.Status)
+            {
+                case CallStatus.Progress:
+                    if (info.FileInfo != null)
+                    {
+                        CallbackProgress(info);
+                    }
+                    break;
+                case CallStatus.End:
+                case CallStatus.Error:
+                    if (info.FileInfo != null)
+                    {
+                        CallbackProgress(info);
+                    }
+                    bool failed = RestoreFileEnded(info);
+                    RestoreFileInfo file = (_TransferCurrentIndex < _listRestoreFileInfo.Count) ? _listRestoreFileInfo[_TransferCurrentIndex] : null;
+                    if (!failed && file != null && file._localPath.ToLowerInvariant().Contains("bnrdummyzerofile"))
+                    {
+                        _listDeleteFileInfo.Add(file);
+                        DeleteNonData();
+                    }
+                    else
+                    {
+                        RestoreNextFile();
+                    }
+                    break;
+                case CallStatus.Send_Finished:
+                    FilesRestoreFinished();
+                    break;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// The delete of a dummy file ended: it counts off its kind like a file, then the next
+        /// pending delete runs, or the next file is sent.
+        /// </summary>
+        private bool NonDataDeleteCallback(CallbackInfo info)
+        {
+            if (bCancel)
+            {
+                return false;
+            }
+            if (info.Status == CallStatus.Progress)
+            {
+                return true;
+            }
+
+            if (info.Error != CallError.Success)
+            {
+                Log("Delete dummy file fail : " + info.Error.ToString());
+            }
+            ReductionItemFileCount();
+            GategoryStatusChange(RestoreState.Success);
+
+            if (_listDeleteFileInfo.Count > 0)
+            {
+                DeleteNonData();
+            }
+            else
+            {
+                RestoreNextFile();
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Counts one file of the current kind as done and lets the kind finish. A failed file
+        /// marks the kind failed; lack of memory on the device stops the media kinds. Returns
+        /// whether the file failed.
+        /// </summary>
+        private bool RestoreFileEnded(CallbackInfo info)
+        {
+            _callbackEnd = true;
+            bool failed = info.Status == CallStatus.Error || (info.Error != CallError.Success && info.Error != CallError.False);
+            if (failed)
+            {
+                Log("Transfer fail : " + info.Error.ToString() + " " + info.ErrorMessage);
+                bSumFilesTransferFail = true;
+                if (info.Error == CallError.NotEnoughMemory)
+                {
+                    bNotEnoughMemory = true;
+                }
+            }
+            else if (restoreTransferFileinfo != null && File.Exists(restoreTransferFileinfo._RTContensFilePath))
+            {
+                fileTotalSize += (ulong)new FileInfo(restoreTransferFileinfo._RTContensFilePath).Length;
+            }
+
+            ReductionItemFileCount();
+            GategoryStatusChange(RestoreState.Success);
+            return failed;
+        }
+
+        /// <summary>Sends the next file (passing the rest of a kind stopped for lack of memory), or ends the file part.</summary>
+        private void RestoreNextFile()
+        {
+            int skip = 1;
+            if (_skipCurrentKind)
+            {
+                _skipCurrentKind = false;
+                while (_TransferCurrentIndex + skip < _listRestoreFileInfo.Count &&
+                       _listRestoreFileInfo[_TransferCurrentIndex + skip]._contentType == _contentTypeState)
+                {
+                    skip++;
+                }
+            }
+
+            if (_TransferCurrentIndex + skip < _listRestoreFileInfo.Count)
+            {
+                FileTransferToDeviceIndex(skip);
+            }
+            else
+            {
+                FilesRestoreFinished();
+            }
+        }
+
+        /// <summary>Every file is on the device: the device is told to start restoring them (its answer comes to RestoreEvent).</summary>
+        private void FilesRestoreFinished()
+        {
+            Log("Files transfer finished. RestoreStart");
+            SetCurrentBnRIndex(_listRestoreFileInfo.Count);
+            _deviceHelper.RestoreStart(2);
+        }
+
+        /// <summary>
+        /// The device has no room for the current media kind: the kind's files left are taken off
+        /// the restore, it shows as disc full, and its remaining files are not sent.
+        /// </summary>
+        private void InternalEnoughMemory(RestoreState state)
+        {
+            Log("Not enough memory for " + _contentTypeState.ToString() + " (" + state.ToString() + ")");
+            bNotEnoughMemory = false;
+            int left = 0;
+            if (_contentTypeState == BackupRestoreItem.Music)
+            {
+                left = _musicFileCount + _musicSettingFileCount;
+                _musicFileCount = _musicSettingFileCount = 0;
+                _eachItemFinish.bFInishMusic = true;
+            }
+            else if (_contentTypeState == BackupRestoreItem.Photo)
+            {
+                left = _photoFileCount + _photoSettingFileCount;
+                _photoFileCount = _photoSettingFileCount = 0;
+                _eachItemFinish.bFinishPhoto = true;
+            }
+            else if (_contentTypeState == BackupRestoreItem.Video)
+            {
+                left = _videoFileCount + _videoSettingFileCount;
+                _videoFileCount = _videoSettingFileCount = 0;
+                _eachItemFinish.bFinishVideo = true;
+            }
+            else if (_contentTypeState == BackupRestoreItem.Others)
+            {
+                left = _othersFileCount;
+                _othersFileCount = 0;
+                _eachItemFinish.bFinishOthers = true;
+            }
+
+            EnoughMemoryFileCount += left;
+            _totalRestoreCountBk -= left;
+            SetItemStatus(_contentTypeState, RestoreState.DiscFull);
+            _capacityOverItems = AddName(_capacityOverItems, ContentName(_contentTypeState));
+            bSumFilesTransferFail = false;
+            _skipCurrentKind = left > 0;
+        }
+
+        /// <summary>
+        /// Writes the descriptor of the checked applications of one category ("app", "java",
+        /// "widget") in the form the application list is read in (BnRApplicationListManager).
+        /// </summary>
+        private void CreateXML(string filePath, string category)
+        {
+            XmlWriterSettings settings = new XmlWriterSettings();
+            settings.Indent = true;
+            settings.Encoding = new UTF8Encoding(false);
+            using (XmlWriter writer = XmlWriter.Create(filePath, settings))
+            {
+                writer.WriteStartElement("Applications");
+                foreach (BnRApplicationInfo app in checkApplicationInfoList)
+                {
+                    if (string.Compare(app.ApplicationTypeCategory, category, StringComparison.OrdinalIgnoreCase) != 0)
+                    {
+                        continue;
+                    }
+                    writer.WriteStartElement("Application");
+                    writer.WriteAttributeString("AppId", app.ApplicationID ?? string.Empty);
+                    writer.WriteAttributeString("Name", app.ApplicationName ?? string.Empty);
+                    writer.WriteElementString("Type", app.ApplicationType ?? string.Empty);
+                    writer.WriteElementString("Version", app.ApplicationVersion ?? string.Empty);
+                    writer.WriteElementString("Size", app.ApplicaionSize.ToString());
+                    if (!string.IsNullOrEmpty(app.ApplicationDataPath))
+                    {
+                        writer.WriteElementString("DataPath", app.ApplicationDataPath);
+                    }
+                    writer.WriteElementString("Path", app.ApplicationFullPath ?? string.Empty);
+                    writer.WriteEndElement();
+                }
+                writer.WriteEndElement();
+            }
+        }
+
+        #endregion
+
+        #region Result
+
+        /// <summary>
+        /// The device started the restore: every checked kind still under way is done, but the
+        /// applications when their install step follows.
+        /// </summary>
+        private void RestoreStartCheckStatus(BackupRestoreEventArgs BREvent)
+        {
+            Log("RestoreStartCheckStatus Param = " + BREvent.EventStringParams);
+            if (RestoreItemProperty == null || RestoreItemProperty.RestoreContentList == null)
+            {
+                return;
+            }
+
+            bool appStepFollows = _listRestoreAppInfo.Count > 0 && !_deviceHelper.Device.Platform.ToLowerInvariant().Contains("bada");
+            foreach (RestoreContent content in RestoreItemProperty.RestoreContentList)
+            {
+                if (!content.IsChecked || !IsUnderWay(content.BnrState))
+                {
+                    continue;
+                }
+                if (appStepFollows && content.BnRContentType == BackupRestoreItem.Application)
+                {
+                    continue;
+                }
+                content.BnrState = RestoreState.Success;
+            }
+        }
+
+        /// <summary>
+        /// Shows the state on every checked kind that has not finished and returns their names
+        /// (comma-separated), the kinds the run stopped.
+        /// </summary>
+        private string DisplayAllChangeStatus(RestoreState state)
+        {
+            string names = string.Empty;
+            if (RestoreItemProperty == null || RestoreItemProperty.RestoreContentList == null)
+            {
+                return names;
+            }
+
+            foreach (RestoreContent content in RestoreItemProperty.RestoreContentList)
+            {
+                if (content.IsChecked && IsUnderWay(content.BnrState))
+                {
+                    content.BnrState = state;
+                    names = AddName(names, ContentName(content.BnRContentType));
+                }
+            }
+            return names;
+        }
+
+        private static bool IsUnderWay(RestoreState state)
+        {
+            return state == RestoreState.None || state == RestoreState.Ready || state == RestoreState.Restoring;
+        }
+
+        /// <summary>Shows one outcome of the run (restoring, complete, failed, canceled) and hides the others.</summary>
+        private void SetRestoreResultVisibility(RestoreOrder order)
+        {
+            RestoringVisibility = order == RestoreOrder.Restoreing ? Visibility.Visible : Visibility.Collapsed;
+            RestoreCompleteVisibility = order == RestoreOrder.Complete ? Visibility.Visible : Visibility.Collapsed;
+            RestoreFailVisibility = order == RestoreOrder.Fail ? Visibility.Visible : Visibility.Collapsed;
+            RestoreCancelVisibility = order == RestoreOrder.Cancel ? Visibility.Visible : Visibility.Collapsed;
+        }
+
+        /// <summary>
+        /// The result step: the run is complete unless a kind failed; the kinds over the device's
+        /// count or capacity and the unstable applications are listed with it. Cancel goes, and
+        /// the popup can be closed again.
+        /// </summary>
+        private void ChangeStep4(string failItems, string countOverItems, string capacityOverItems, string unstableItems)
+        {
+            FailItems = failItems;
+            CountOverItems = countOverItems;
+            CapacityOverItems = capacityOverItems;
+            UnstableItems = unstableItems;
+            SetRestoreResultVisibility(string.IsNullOrEmpty(failItems) ? RestoreOrder.Complete : RestoreOrder.Fail);
+            CancelEnable = false;
+            CancelBtnVisibility = Visibility.Collapsed;
+            CurrentStep = RestoreStep.Step4;
+
+            IPopupFrameXButton xButton = RestoreUI as IPopupFrameXButton;
+            if (xButton != null && Application.Current != null)
+            {
+                Application.Current.Dispatcher.BeginInvoke(new Action(() => xButton.SetXButtonEnable(true)));
+            }
+        }
+
+        /// <summary>Reports the end of an automated test run to the host (the file count only once the restore started).</summary>
+        private void ReturnBATResult(bool bSuccess, string description, ulong size, bool bRestoreStarted)
+        {
+            Log("ReturnBATResult : " + bSuccess.ToString() + " / " + description);
+            if (_devicehost == null || _devicehost.PluginHost == null)
+            {
+                return;
+            }
+
+            ActionResponse response = new ActionResponse();
+            response.ActionID = _devicehost.BatActionID;
+            response.Parameter.ErrorCode = bSuccess ? BATErrorCode.Success : BATErrorCode.Fail;
+            response.Parameter.ErrorDescription = description;
+            response.Parameter.TotalValidFileSize = (long)size;
+            if (bRestoreStarted)
+            {
+                response.Parameter.ValidFileCount = _listRestoreFileInfo.Count;
+            }
+            _devicehost.PluginHost.SendBATResult(response);
+        }
+
+        private void CurrentContentToLog(BackupRestoreItem content)
+        {
+            Log("Current content = " + content.ToString() + " / restoring = " + _contentTypeState.ToString());
+        }
+
+        /// <summary>The kind's name as the restore list shows it.</summary>
+        private static string ContentName(BackupRestoreItem content)
+        {
+            return new BRTypeToolTipConverter().Convert(content, typeof(string), null, null) as string;
+        }
+
+        private static string AddName(string names, string name)
+        {
+            if (string.IsNullOrEmpty(name))
+            {
+                return names;
+            }
+            return string.IsNullOrEmpty(names) ? name : names + "," + name;
+        }
+
+        #endregion
+
+        #region Check items
+
+        /// <summary>The kinds to restore are the checked rows the backup holds.</summary>
+        public void RefreshAllCheckitems()
+        {
+            uint items = 0;
+            if (RestoreItemProperty != null && RestoreItemProperty.RestoreContentList != null)
+            {
+                foreach (RestoreContent content in RestoreItemProperty.RestoreContentList)
+                {
+                    if (content.IsChecked && content.IsEnabled && content.IsDataExist)
+                    {
+                        items |= (uint)content.BnRContentType;
+                    }
+                }
+            }
+            selectedItems = items;
+        }
+
+        /// <summary>
+        /// The calendar (true) or task (false) box was checked: its row is checked, and the S
+        /// Planner row too where S Planner restores the two together.
+        /// </summary>
+        public void ScheduleCheckItems(bool bSchedule)
+        {
+            SetCategoryIsChecked(bSchedule ? BackupRestoreItem.Calendar : BackupRestoreItem.Task, true);
+            if (_bSupportSplanner)
+            {
+                SetCategoryIsChecked(BackupRestoreItem.Splanner, true);
+            }
+            RefreshAllCheckitems();
+        }
+
+        #endregion
+
+        #region Commands and release
+
+        /// <summary>Closes the popup once the run has ended (the Complete button).</summary>
+        public void CompleteCommand_Execute()
+        {
+            UnInitialize();
+            if (RestoreUI != null)
+            {
+                RestoreUI.Close();
+            }
+        }
+
+        /// <summary>
+        /// Before the restore runs, Cancel closes the popup. While it runs, the user confirms
+        /// (unless the warning is skipped), the device is told to stop, the kinds not finished
+        /// show as canceled and the result step shows.
+        /// </summary>
+        public void CancelCommand_Execute()
+        {
+            if (CurrentStep != RestoreStep.Step3)
+            {
+                CompleteCommand_Execute();
+                return;
+            }
+
+            if (!_skipShowCancelWarning &&
+                KiesMessageBox.Show(Res.MSG_RestoreCancelWarning, Res.MNU_RestoreCancelCaption, MessageBoxButton.YesNo) != MessageBoxResult.Yes)
+            {
+                return;
+            }
+
+            Log("Restore canceled");
+            bCancel = true;
+            if (_Timer != null)
+            {
+                _Timer.Stop();
+            }
+            _deviceHelper.RestoreCancel();
+            _deviceHelper.BackupRestoreDeInit();
+            SetRestoreResult(false, BackupRestoreMode.ModeRestoreFail, RestoreState.Cancel);
+            CancelItems = DisplayAllChangeStatus(RestoreState.Cancel);
+            SetRestoreResultVisibility(RestoreOrder.Cancel);
+            CurrentStep = RestoreStep.Step4;
+        }
+
+        /// <summary>
+        /// Releases the run: the work folder the backup was unpacked into (two levels above
+        /// _targetPath, as SetRestoreResult does), the retry timer and the device's events.
+        /// Safe to call more than once.
+        /// </summary>
+        public void UnInitialize()
+        {
+            if (!string.IsNullOrEmpty(_targetPath))
+            {
+                string tarpath = _targetPath.Substring(0, _targetPath.LastIndexOf("\\"));
+                tarpath = tarpath.Substring(0, tarpath.LastIndexOf("\\"));
+                if (!DeleteFolder(tarpath))
+                {
+                    Log("DeleteFolder Temp Fail_1");
+                }
+                _targetPath = string.Empty;
+            }
+
+            if (_Timer != null)
+            {
+                _Timer.Stop();
+            }
+
+            if (_deviceHelper != null)
+            {
+                _deviceHelper.BackupRestoreEvent -= new EventHandler<BackupRestoreEventArgs>(RestoreEvent);
+                _deviceHelper.BackupRestoreEvent -= new EventHandler<BackupRestoreEventArgs>(RestoreApplicationEvent);
+            }
+
+            _totalRestoreCount = 0;
+            Log("Restore UnInitialize");
+        }
+
+        /// <summary>Deletes the folder and all under it (read-only files too); true when it is gone.</summary>
+        public bool DeleteFolder(string strPath)
+        {
+            try
+            {
+                if (Directory.Exists(strPath))
+                {
+                    foreach (FileInfo fileInfo in new DirectoryInfo(strPath).GetFiles("*.*", SearchOption.AllDirectories))
+                    {
+                        fileInfo.Attributes = FileAttributes.Normal;
+                    }
+                    Directory.Delete(strPath, true);
+                }
+            }
+            catch (Exception ex)
+            {
+                Log("DeleteFolder : " + ex.Message);
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>Empties the run's lists.</summary>
+        private void ListClear()
+        {
+            _listRestoreFileInfo.Clear();
+            _listRestoreAppInfo.Clear();
+            _listDeleteFileInfo.Clear();
+            listRestoreMessage.Clear();
+            checkApplicationInfoList.Clear();
+            _deviceConnectionListHidden.Clear();
+            if (_listBackupedSBUInfo != null)
+            {
+                _listBackupedSBUInfo.Clear();
+            }
+            if (_listBnRProfileInfo != null)
+            {
+                _listBnRProfileInfo.Clear();
+            }
+        }
+
+        /// <summary>The hook on the main window's messages: it handles none and passes each on.</summary>
+        private IntPtr WndProc(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
+        {
+            return IntPtr.Zero;
+        }
+
+        #endregion
+    }
+}
