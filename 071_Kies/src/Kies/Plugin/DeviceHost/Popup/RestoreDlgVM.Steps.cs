@@ -152,8 +152,8 @@ namespace Kies.Plugin.DeviceHost.Popup
         }
 
         /// <summary>
-        /// The transfer's answers: progress moves the bar, the end of a file counts it off its
-        /// kind and sends the next, and Send_Finished (sent by the steps when nothing is left)
+        /// The transfer's answers: progress moves the bar, the end of a file (complete, failed or
+        /// rolled back) counts it off its kind and sends the next, and Send_Finished (sent by the steps when nothing is left)
         /// ends the file part. A dummy (zero-size) file, sent to make its folder, is deleted on
         /// the device before the next file.
         /// </summary>
@@ -174,21 +174,26 @@ namespace Kies.Plugin.DeviceHost.Popup
                     break;
                 case CallStatus.End:
                 case CallStatus.Error:
+                case CallStatus.Cancel:
                     if (info.FileInfo != null)
                     {
                         CallbackProgress(info);
                     }
                     bool failed = RestoreFileEnded(info);
                     RestoreFileInfo file = (_TransferCurrentIndex < _listRestoreFileInfo.Count) ? _listRestoreFileInfo[_TransferCurrentIndex] : null;
-                    if (!failed && file != null && file._localPath.ToLowerInvariant().Contains("bnrdummyzerofile"))
+                    // The next step starts on the UI thread, after this callback has returned.
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
-                        _listDeleteFileInfo.Add(file);
-                        DeleteNonData();
-                    }
-                    else
-                    {
-                        RestoreNextFile();
-                    }
+                        if (!failed && file != null && file._localPath.ToLowerInvariant().Contains("bnrdummyzerofile"))
+                        {
+                            _listDeleteFileInfo.Add(file);
+                            DeleteNonData();
+                        }
+                        else
+                        {
+                            RestoreNextFile();
+                        }
+                    }));
                     break;
                 case CallStatus.Send_Finished:
                     FilesRestoreFinished();
@@ -219,14 +224,17 @@ namespace Kies.Plugin.DeviceHost.Popup
             ReductionItemFileCount();
             GategoryStatusChange(RestoreState.Success);
 
-            if (_listDeleteFileInfo.Count > 0)
+            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
-                DeleteNonData();
-            }
-            else
-            {
-                RestoreNextFile();
-            }
+                if (_listDeleteFileInfo.Count > 0)
+                {
+                    DeleteNonData();
+                }
+                else
+                {
+                    RestoreNextFile();
+                }
+            }));
             return true;
         }
 
@@ -238,7 +246,8 @@ namespace Kies.Plugin.DeviceHost.Popup
         private bool RestoreFileEnded(CallbackInfo info)
         {
             _callbackEnd = true;
-            bool failed = info.Status == CallStatus.Error || (info.Error != CallError.Success && info.Error != CallError.False);
+            bool failed = info.Status == CallStatus.Error || info.Status == CallStatus.Cancel ||
+                          (info.Error != CallError.Success && info.Error != CallError.False);
             if (failed)
             {
                 Log("Transfer fail : " + info.Error.ToString() + " " + info.ErrorMessage);
