@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Kies.Interface.Device;
 using Kies.Interface.Framework;
 using Kies.Interface.MainUI;
+using Kies.Common.DeviceServiceLib.DeviceDataService;
 using Kies.Plugin.SyncProviderLib;
 using Kies.Common.DeviceServiceLib.Interface.DeviceDataService;
 using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
@@ -45,7 +46,7 @@ namespace DeviceHost.Pims
         protected IDeviceProfile _targetProfile;
 
         /// <summary>The phone's side and the other side of the sync.</summary>
-        protected GeneralProvider _providerPhone;
+        protected PhoneProvider _providerPhone;
         protected GeneralProvider _providerTarget;
 
         protected SyncTarget _eSyncTarget;
@@ -217,7 +218,313 @@ namespace DeviceHost.Pims
             _pluginHost = pluginHost;
             _sCurrentAccount = sAccount;
             _deviceHostVM = deviceHostVM;
+
+            // The sync talks to the phone over its PC-link connection; the work folders of a run
+            // sit under the PIMS temp folder.
+            if (_deviceHelper != null && _deviceHelper.Device != null)
+            {
+                _deviceConnection = _deviceHelper.Device.GetPCLinkConnection() as IDeviceConnection;
+            }
+            _tempFolderUri = System.IO.Path.Combine(Kies.Common.DeviceServiceLib.DeviceDataService.PimsEnvironment._defaultTempFolderPath, "Sync");
+
+            // The job's progress; an abort from the progress view cancels the running sync.
+            _taskProvider = new TaskProvider();
+            _taskProvider.Aborted += new Action<ITaskProvider>(taskProvider_Aborted);
         }
+
+        private void taskProvider_Aborted(ITaskProvider provider)
+        {
+            _bCancelPhoneAction = true;
+            if (_providerPhone != null)
+            {
+                _providerPhone.IsSyncCancel = true;
+            }
+            if (_providerTarget != null)
+            {
+                _providerTarget.IsSyncCancel = true;
+            }
+        }
+
+        #region Sync run
+        private const string SyncIdFileName = "SyncId.Sync";
+
+        /// <summary>
+        /// Reads the sync ID kept beside the local metadata at the last sync (the ID the phone was
+        /// given then). With none kept, a new random ID is returned, which never equals the phone's,
+        /// so the caller takes the full-load path.
+        /// </summary>
+        public static bool TryGetSyncId(string folder, out string syncId)
+        {
+            string path = System.IO.Path.Combine(folder, SyncIdFileName);
+            if (!System.IO.File.Exists(path))
+            {
+                syncId = Guid.NewGuid().ToString();
+                return false;
+            }
+            syncId = System.IO.File.ReadAllText(path).Trim();
+            return true;
+        }
+
+        /// <summary>Keeps the sync ID that was sent to the phone beside the local metadata.</summary>
+        public static void SetSyncId(string folder, string syncId)
+        {
+            System.IO.Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, SyncIdFileName), syncId);
+        }
+
+        /// <summary>
+        /// Runs after the phone data is loaded, on a thread-pool thread: makes the replicas of both
+        /// sides, builds the providers, runs the sync sessions both ways (target to phone first when
+        /// the reverse order is on) and hands the phone's queued actions to finalizeSync.
+        /// </summary>
+        protected void prepareSync()
+        {
+            SetLastProcessMethodInfo("Begin : prepareSync");
+            try
+            {
+                Guid localReplicaId;
+                if (!SyncHelper.TryGetReplicaId(_folderLocal, out localReplicaId))
+                {
+                    localReplicaId = Guid.NewGuid();
+                    SyncHelper.SetReplicaId(_folderLocal, localReplicaId);
+                }
+                Guid remoteReplicaId;
+                if (!SyncHelper.TryGetReplicaId(_folderRemote, out remoteReplicaId))
+                {
+                    remoteReplicaId = Guid.NewGuid();
+                    SyncHelper.SetReplicaId(_folderRemote, remoteReplicaId);
+                }
+                if (!string.IsNullOrEmpty(_tempFolderLocal))
+                {
+                    System.IO.Directory.CreateDirectory(_tempFolderLocal);
+                }
+                if (!string.IsNullOrEmpty(_tempFolderRemote))
+                {
+                    System.IO.Directory.CreateDirectory(_tempFolderRemote);
+                }
+
+                // Providers left from an earlier run are released before new ones are made; a
+                // failed createProvider has already closed everything.
+                initProvider();
+                if (!createProvider(localReplicaId, remoteReplicaId))
+                {
+                    return;
+                }
+
+                _eSyncStatus = SyncStatus.SYNC_STATUS_SYNCING;
+                _providerPhone.DestinationCallbacks.ItemConflicting += new EventHandler<Microsoft.Synchronization.ItemConflictingEventArgs>(item_conflictHandler);
+                _providerTarget.DestinationCallbacks.ItemConflicting += new EventHandler<Microsoft.Synchronization.ItemConflictingEventArgs>(item_conflictHandler);
+
+                GeneralProvider firstSource = _bToPhoneSyncFirst ? _providerTarget : _providerPhone;
+                GeneralProvider firstDestination = _bToPhoneSyncFirst ? _providerPhone : _providerTarget;
+
+                SyncController controller = new SyncController();
+                controller.Synchronize(firstSource, firstDestination, SyncBatchSize, SyncScopeName);
+                if (!_bCancelPhoneAction)
+                {
+                    controller.Synchronize(firstDestination, firstSource, SyncBatchSize, SyncScopeName);
+                }
+
+                // The target applies its changes inside the sessions, so it is done here; the
+                // phone's changes are still queued for finalizeSync.
+                _bIsSyncCompleteToTarget = true;
+                _eSyncStatus = SyncStatus.SYNC_STATUS_READY;
+                _taskProvider.Current = 70;
+                finalizeSync();
+            }
+            catch (Exception ex)
+            {
+                DebugPrint("[prepareSync] " + ex.ToString());
+                if (_providerPhone != null)
+                {
+                    _providerPhone.IsSyncCancel = true;
+                }
+                if (_providerTarget != null)
+                {
+                    _providerTarget.IsSyncCancel = true;
+                }
+                showMessage(2);
+                CloseAllInstance();
+            }
+            SetLastProcessMethodInfo("End : prepareSync");
+        }
+
+        private const uint SyncBatchSize = 10000;
+        private const string SyncScopeName = "GENERIC_SCOPE";
+
+        /// <summary>
+        /// Checks the last answer of the phone: a failed action (a call coming in, the phone gone)
+        /// cancels both providers, reports the device error and closes the sync; false then.
+        /// </summary>
+        protected bool PhoneErrorChk()
+        {
+            if (_dataProvider == null)
+            {
+                return false;
+            }
+            if (_dataProvider.LastActionResponse.actionFlag == DeviceDataServiceLib.tagACTIONFLAG.ACTIONFLAG_CANCEL_FAIL
+                && !_dataProvider.IsLastActionSuccessed)
+            {
+                DebugPrint(String.Format("[PhoneErrorChk] Phone action failed : {0}", _dataProvider.GetLastErrorCode()));
+                if (_providerPhone != null)
+                {
+                    _providerPhone.IsSyncCancel = true;
+                }
+                if (_providerTarget != null)
+                {
+                    _providerTarget.IsSyncCancel = true;
+                }
+                showMessage(6);
+                CloseAllInstance();
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// The phone side finds its changes in the sync sessions: the bar moves from 40 to 55.
+        /// </summary>
+        protected void phone_changeProgressHandler(GeneralProvider provider, ProgressEventArgs eventArgs)
+        {
+            if (_taskProvider == null || eventArgs.iTotal <= 0)
+            {
+                return;
+            }
+            _taskProvider.Current = 40 + (int)(15 * Math.Min(1.0, (double)eventArgs.iCurrent / eventArgs.iTotal));
+        }
+
+        /// <summary>
+        /// The target side finds its changes: 55 to 70 of the bar. In the reverse order the target's
+        /// reports are counted instead (two passes, each item once a pass) for timer_SyncEnd, which
+        /// measures the whole run by them.
+        /// </summary>
+        protected void target_changeProgressHandler(GeneralProvider provider, ProgressEventArgs eventArgs)
+        {
+            if (eventArgs.iTotal <= 0)
+            {
+                return;
+            }
+            if (_bToPhoneSyncFirst)
+            {
+                _bIsStartedOutlookSyncCount = true;
+                _iOutlookTotalCount = Math.Max(_iOutlookTotalCount, eventArgs.iTotal);
+                _iOutlookCompleteCount++;
+                return;
+            }
+            if (_taskProvider != null)
+            {
+                _taskProvider.Current = 55 + (int)(15 * Math.Min(1.0, (double)eventArgs.iCurrent / eventArgs.iTotal));
+            }
+        }
+
+        /// <summary>
+        /// Gives the phone a new sync ID at the end of a sync, and keeps the same ID beside the
+        /// local metadata: the next run finds them equal and loads only the phone's history.
+        /// </summary>
+        protected void SendSetSyncIDAction2Phone(DeviceDataServiceLib.tagDATATYPE dataType)
+        {
+            string syncId = Guid.NewGuid().ToString();
+            _dataProvider.SetSyncID(syncId, dataType, new ActionResultHandler(SetSyncIDActionHandler));
+            SetSyncId(_folderLocal, syncId);
+        }
+
+        /// <summary>The phone took the sync ID: the sync is done and closes.</summary>
+        private void SetSyncIDActionHandler(bool isEnd)
+        {
+            if (!isEnd)
+            {
+                return;
+            }
+            if (_timer != null)
+            {
+                _timer.Dispose();
+            }
+            showMessage(0);
+            CloseAllInstance();
+        }
+
+        /// <summary>Logs what was applied to the phone and to the target in this run.</summary>
+        protected void updateApplyPhoneCount()
+        {
+            if (_providerPhone != null)
+            {
+                DebugPrint(String.Format("[Applied to phone] added {0}, updated {1}, deleted {2}", _providerPhone.AddedCount, _providerPhone.UpdatedCount, _providerPhone.DeletedCount));
+            }
+            if (_providerTarget != null)
+            {
+                DebugPrint(String.Format("[Applied to {0}] added {1}, updated {2}, deleted {3}", _targetName, _providerTarget.AddedCount, _providerTarget.UpdatedCount, _providerTarget.DeletedCount));
+            }
+        }
+
+        /// <summary>
+        /// Reports how the sync ended: 0 done (the settings of this sync are kept for the next),
+        /// 1 cancelled, 2 failed, 5 the target (Outlook) failed, 6 the phone failed. The automated
+        /// test gets the result; a user sees the end of a done or cancelled sync.
+        /// </summary>
+        protected void showMessage(int messageType)
+        {
+            DebugPrint(String.Format("[showMessage] {0}", messageType));
+            if (messageType == 0)
+            {
+                saveSyncLog();
+            }
+            if (_taskProvider != null)
+            {
+                _taskProvider.TaskStatus = messageType == 0 ? TaskStatus.Complete : (messageType == 1 ? TaskStatus.Cancel : TaskStatus.Fail);
+            }
+
+            if (_deviceHostVM != null && _deviceHostVM.DeviceHost != null && _deviceHostVM.DeviceHost.isBAT_TestMode)
+            {
+                Endtest(messageType == 0 ? BATErrorCode.Success : (messageType == 1 ? BATErrorCode.Cancelled : BATErrorCode.Fail), _datastoreName);
+                return;
+            }
+
+            string message = null;
+            if (messageType == 0)
+            {
+                message = Kies.Locale.Resources.Res.MSG_CompleteSynchronization;
+            }
+            else if (messageType == 1)
+            {
+                message = Kies.Locale.Resources.Res.MSG_CancelSynchronization;
+            }
+            if (message != null && System.Windows.Application.Current != null)
+            {
+                System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() => Kies.UI.Dialogs.KiesMessageBox.Show(message, _datastoreName)));
+            }
+        }
+
+        /// <summary>Sends the automated test's result through the host view model.</summary>
+        protected void Endtest(BATErrorCode errorCode, string errorDescription)
+        {
+            if (_deviceHostVM != null)
+            {
+                _deviceHostVM.Endtest(errorCode, errorDescription);
+            }
+        }
+
+        /// <summary>
+        /// Ends the phone's sync state and clears the state of this run, so the view model can run
+        /// the next sync; the data provider itself is kept for the next load.
+        /// </summary>
+        protected void deConstruct()
+        {
+            if (_dataProvider != null)
+            {
+                _dataProvider.SetSyncStatusEnd();
+            }
+            _eSyncStatus = SyncStatus.SYNC_STATUS_READY;
+            _bCancelPhoneAction = false;
+            _isRequestSyncID = false;
+            _bIsSyncCompleteToTarget = false;
+            _bIsStartedOutlookSyncCount = false;
+            _bGroupSyncOptionChanged = false;
+            _iOutlookTotalCount = 0;
+            _iOutlookCompleteCount = 0;
+            _totalPhonedataCount = 0;
+            _loadedPhonedataCount = 0;
+        }
+        #endregion
 
         protected void SetLastProcessMethodInfo(string info)
         {
@@ -254,6 +561,22 @@ namespace DeviceHost.Pims
             // No web sync site can be reached from here: the sign-in is refused.
             if (loginResult != null)
                 loginResult(-1, loginID);
+        }
+
+        /// <summary>The tokens a Yahoo sign-in handed back (token, secret, session handle, user GUID).</summary>
+        private List<string> _authInfos = new List<string>();
+
+        /// <summary>The verification code the user typed for the site.</summary>
+        private string _verifier;
+
+        public object GetAuthInfos()
+        {
+            return _authInfos;
+        }
+
+        public void SetVerifier(string verifier)
+        {
+            _verifier = verifier;
         }
     }
 

@@ -5,14 +5,16 @@ namespace DeviceHost.Popup
 {
     /// <summary>
     /// What to do with an item that already exists on the target. None is set to 4, so the values 0
-    /// to 2 stay as they are and 3 is left unused.
+    /// to 2 stay as they are and 3 is left unused. Remove is the memo merge's name for OverWrite:
+    /// the target's item is removed and the source's put in its place.
     /// </summary>
     public enum DuplicateOption
     {
         OverWrite,
         Add,
         Exclude,
-        None = 4
+        None = 4,
+        Remove = OverWrite
     }
 }
 

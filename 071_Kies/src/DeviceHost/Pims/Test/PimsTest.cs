@@ -33,6 +33,7 @@ namespace DeviceHost.Pims.Test
             Passed,         // 성공
             Failed,         // 실패
             Waiting,        // 실행 됨
+            Enabled = NotTested,    // switched back on: to be run
         }
 
         public PimsTestBase TestClass;
