@@ -235,6 +235,12 @@ namespace DeviceHost.Pims
         private void taskProvider_Aborted(ITaskProvider provider)
         {
             _bCancelPhoneAction = true;
+            cancelProviders();
+        }
+
+        /// <summary>Tells both providers to stop the sync.</summary>
+        private void cancelProviders()
+        {
             if (_providerPhone != null)
             {
                 _providerPhone.IsSyncCancel = true;
@@ -246,6 +252,17 @@ namespace DeviceHost.Pims
         }
 
         #region Sync run
+        /// <summary>
+        /// Starts a sync run (for the job's begin routine, DeviceHostVM.ContactSyncStart and its
+        /// siblings): the phone data is loaded first, and the run goes on from its callbacks.
+        /// </summary>
+        public void StartSync()
+        {
+            _taskProvider.Current = 0;
+            _taskProvider.TaskStatus = TaskStatus.Working;
+            loadPhonedata();
+        }
+
         private const string SyncIdFileName = "SyncId.Sync";
 
         /// <summary>
@@ -335,14 +352,7 @@ namespace DeviceHost.Pims
             catch (Exception ex)
             {
                 DebugPrint("[prepareSync] " + ex.ToString());
-                if (_providerPhone != null)
-                {
-                    _providerPhone.IsSyncCancel = true;
-                }
-                if (_providerTarget != null)
-                {
-                    _providerTarget.IsSyncCancel = true;
-                }
+                cancelProviders();
                 showMessage(2);
                 CloseAllInstance();
             }
@@ -366,14 +376,7 @@ namespace DeviceHost.Pims
                 && !_dataProvider.IsLastActionSuccessed)
             {
                 DebugPrint(String.Format("[PhoneErrorChk] Phone action failed : {0}", _dataProvider.GetLastErrorCode()));
-                if (_providerPhone != null)
-                {
-                    _providerPhone.IsSyncCancel = true;
-                }
-                if (_providerTarget != null)
-                {
-                    _providerTarget.IsSyncCancel = true;
-                }
+                cancelProviders();
                 showMessage(6);
                 CloseAllInstance();
                 return false;
