@@ -33,7 +33,6 @@ namespace DeviceHost.Pims.Test
             Passed,         // 성공
             Failed,         // 실패
             Waiting,        // 실행 됨
-            Enabled = NotTested,    // switched back on: to be run
         }
 
         public PimsTestBase TestClass;
