@@ -337,6 +337,14 @@ namespace DeviceHost.Pims
 
                 SyncController controller = new SyncController();
                 controller.Synchronize(firstSource, firstDestination, SyncBatchSize, SyncScopeName);
+
+                // A cancelled batch cancels its job: the sync stops as a user cancel would, and
+                // timer_SyncEnd closes it.
+                if (_SyncJob != null && _SyncJob.IsCanceled)
+                {
+                    _bCancelPhoneAction = true;
+                    cancelProviders();
+                }
                 if (!_bCancelPhoneAction)
                 {
                     controller.Synchronize(firstDestination, firstSource, SyncBatchSize, SyncScopeName);
