@@ -207,7 +207,7 @@ namespace Kies.Plugin.DeviceHost.Popup
             }
             else
             {
-                if (curBATreq.Action == ActionEvent.EVENT_BACKUP_PARTIAL)
+                if (curBATreq.Action == KiesTrayBATReq.InstallAppsType.BACKUP_PARTIAL)
                 {
                     // BAT files have fixed names, so any leftover file is deleted to start the
                     // backup from empty.
@@ -217,7 +217,7 @@ namespace Kies.Plugin.DeviceHost.Popup
                         File.Delete(_sbuFilePath);
                     }
                 }
-                else if (curBATreq.Action == ActionEvent.EVENT_BACKUP_ALL)
+                else if (curBATreq.Action == KiesTrayBATReq.InstallAppsType.BACKUP_ALL)
                 {
                     _sbuFilePath = _workingPath + string.Format("BAT_All.sbu");
                     if (File.Exists(_sbuFilePath))

@@ -42,6 +42,13 @@ namespace Kies.Plugin.DeviceHost.Popup
         SyncShell
     }
 
+    /// <summary>The Caller values that the backup popup tells apart.</summary>
+    public static class AppCaller
+    {
+        /// <summary>A backup asked from the device page's own popup: only it keeps the X button.</summary>
+        public const int iLinkBackUp = (int)BackUpAndRestoreCaller.DeviceTab;
+    }
+
     /// <summary>The device's event messages for the PIMS kinds during a backup.</summary>
     public struct BnREventMsg
     {

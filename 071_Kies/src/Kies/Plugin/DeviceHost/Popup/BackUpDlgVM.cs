@@ -162,7 +162,7 @@ namespace Kies.Plugin.DeviceHost.Popup
         /// </summary>
         private bool GetConnectionList()
         {
-            IDeviceConnectionInfo deviceInfoList;
+            IDeviceInfo deviceInfoList;
 
             if (_deviceHelper.Device == null)
                 return false;
