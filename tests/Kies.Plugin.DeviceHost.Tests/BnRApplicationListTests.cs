@@ -1,0 +1,97 @@
+using System.IO;
+using Kies.Plugin.DeviceHost.Popup;
+using Xunit;
+
+namespace Kies.Plugin.DeviceHost.Tests
+{
+    // The backup popup's application list: the device's list file ("<kind>:<path>") is read by
+    // BnRApplicationListManager, whose checked entries give the ready request's kind bits, the
+    // size and the detail requests one application at a time.
+    public class BnRApplicationListTests
+    {
+        private static string WriteList(string xml)
+        {
+            string path = Path.Combine(Path.GetTempPath(), "bnr_applist_" + Path.GetRandomFileName() + ".xml");
+            File.WriteAllText(path, xml);
+            return path;
+        }
+
+        private const string TwoApps =
+            "<AppList>" +
+            "<App AppId=\"com.a.b\" Name=\"A\"><Type>download</Type><Size>100</Size><Path>~8:\\app\\com.a.b.apk</Path></App>" +
+            "<App AppId=\"com.c.d\" Name=\"C\"><Type>download</Type><Size>50</Size><Path>internal:\\app\\com.c.d.apk</Path></App>" +
+            "</AppList>";
+
+        [Fact]
+        public void PhoneListLoadsCheckedApplicationsAndHandsOutEachOnce()
+        {
+            string path = WriteList(TwoApps);
+            try
+            {
+                var manager = new BnRApplicationListManager();
+                Assert.True(manager.MakeXMLBody("0:" + path, "APP"));
+
+                Assert.Equal(2, manager.GetApplicationListCount());
+                Assert.Equal("8", manager.GetApplicationElement("com.a.b").ApplicationDriveName);
+                Assert.Equal("internal", manager.GetApplicationElement("com.c.d").ApplicationDriveName);
+                Assert.Equal(0x00010000u, manager.GetApplicationCheckvalue());
+                Assert.Equal(150u, manager.GetCheckedApplicationSize());
+
+                manager.ChangeCheckedStatus(false, 1);
+                Assert.Equal(1, manager.GetCheckedApplicationListCount());
+
+                int loadType = 0;
+                Assert.Equal("com.a.b", manager.GetNextApplicationID(ref loadType));
+                Assert.Equal(1, loadType);
+                Assert.Equal("com.c.d", manager.GetNextApplicationID(ref loadType));
+                Assert.Null(manager.GetNextApplicationID(ref loadType));
+
+                // Reading the same list again adds no entry twice.
+                Assert.True(manager.MakeXMLBody("0:" + path, "APP"));
+                Assert.Equal(2, manager.GetApplicationListCount());
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void ListWithNonzeroCodeOrMissingFileIsNotRead()
+        {
+            string path = WriteList(TwoApps);
+            try
+            {
+                var manager = new BnRApplicationListManager();
+                Assert.False(manager.MakeXMLBody("2:" + path, "JAVA"));
+                Assert.False(manager.MakeXMLBody("0:" + path + ".missing", "APP"));
+                Assert.Equal(0, manager.GetApplicationListCount());
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void AndroidFileBelongsToTheApplicationWhoseIdItsPathHolds()
+        {
+            string path = WriteList(TwoApps);
+            try
+            {
+                var manager = new BnRApplicationListManager();
+                manager.PlatForm = "android";
+                manager.MakeXMLBody("0:" + path, "APP");
+
+                string category = "";
+                Assert.True(manager.IsExistInXMLList(@"\data\app\com.c.d-1.apk", ref category));
+                Assert.Equal("app", category);
+                Assert.False(manager.IsExistInXMLList(@"\data\app\com.x.y.apk", ref category));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+    }
+}
