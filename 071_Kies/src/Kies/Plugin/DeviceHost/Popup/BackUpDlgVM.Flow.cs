@@ -350,7 +350,10 @@ namespace Kies.Plugin.DeviceHost.Popup
             }
         }
 
-        /// <summary>The popup closes: the device events and the window hook are let go, and the run's state is released.</summary>
+        /// <summary>
+        /// The popup closes: the device's backup session ends, its events and the window hook are
+        /// let go, and the run's state is released.
+        /// </summary>
         public void UnInitialize()
         {
             if (_deviceHelper != null)
@@ -358,6 +361,7 @@ namespace Kies.Plugin.DeviceHost.Popup
                 _deviceHelper.BackupRestoreEvent -= new EventHandler<BackupRestoreEventArgs>(BackupEventToListing);
                 _deviceHelper.BackupRestoreEvent -= new EventHandler<BackupRestoreEventArgs>(BackupEvent);
                 _deviceHelper.BackupRestoreEvent -= new EventHandler<BackupRestoreEventArgs>(BackupApplicationEvent);
+                _deviceHelper.BackupRestoreDeInit();
             }
             if (_hWndSource != null)
             {
@@ -384,13 +388,11 @@ namespace Kies.Plugin.DeviceHost.Popup
             CurrentStep = step;
             if (step == StepLevel.Step2)
             {
-                CancelEnable = true;
                 VisiBilityStep2Prg = Visibility.Visible;
                 VisiBilityStep2PrgCross = Visibility.Collapsed;
             }
             else if (step == StepLevel.Step3)
             {
-                CancelEnable = false;
                 VisiBilityStep2Prg = Visibility.Collapsed;
                 VisiBilityStep2PrgCross = Visibility.Collapsed;
                 if (BackupUI != null)
@@ -730,7 +732,8 @@ namespace Kies.Plugin.DeviceHost.Popup
                 _tempCount++;
                 DisplayNotifyBackupTransfer(_tempCount, _totalTransferFileCount);
             }
-            if (info.Error != CallError.None)
+            bool failed = info.Error != CallError.None;
+            if (failed)
             {
                 Log(string.Format("Transfer of {0} ended with {1}", _currentContent, info.Error));
                 if (!synthetic)
@@ -738,9 +741,11 @@ namespace Kies.Plugin.DeviceHost.Popup
                     IsPartialTransferred = true;
                 }
             }
-            else if (!IsContainContentInItem(_currentContent, _checkedItem))
+            // The kind's last file is done (its bit is off); a kind with nothing to send keeps the
+            // state its step gave it.
+            if (!IsContainContentInItem(_currentContent, _checkedItem) && !(synthetic && failed))
             {
-                ChangeContentState(_currentContent, BackupState.Success);
+                ChangeContentState(_currentContent, failed ? BackupState.Failed : BackupState.Success);
             }
             NextBackupContent();
         }
@@ -760,13 +765,17 @@ namespace Kies.Plugin.DeviceHost.Popup
             FinishBackup();
         }
 
-        /// <summary>Makes the backup file (Import/Export keeps the copied files instead) and shows the result.</summary>
+        /// <summary>
+        /// Ends the device's backup and makes the backup file (Import/Export keeps the copied files
+        /// and ends the device's backup itself), then shows the result.
+        /// </summary>
         private void FinishBackup()
         {
             _deviceHelper.BackupRestoreEvent -= new EventHandler<BackupRestoreEventArgs>(BackupEvent);
             uint errors = 0;
             if (Caller != (int)BackUpAndRestoreCaller.ImportExport)
             {
+                _deviceHelper.BackupFinish();
                 errors = MakeSBUFile();
                 if (errors == 0)
                 {
