@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Kies.Common.DeviceServiceLib.DeviceManagement;
-using Kies.Common.Util.Framework;
 using Kies.Interface;
 using Kies.Interface.Device;
 using Kies.UI.Dialogs;
