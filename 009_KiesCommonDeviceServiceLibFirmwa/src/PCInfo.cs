@@ -63,5 +63,18 @@ namespace Kies.Common.DeviceServiceLib.FirmwareUpdate.Common
             OperatingSystem os = Environment.OSVersion;
             return os.Platform == PlatformID.Win32NT && os.Version.Major == 6 && os.Version.Minor == 1;
         }
+
+        public static bool IsAdministrator()
+        {
+            return global::FirmwareUpdate.Agent.Common.PCInfo.IsAdministrator();
+        }
+
+        /// <summary>
+        /// Starts the administrator command agent; false when the user refused the rights.
+        /// </summary>
+        public static bool GetAuthorityAsAdmin()
+        {
+            return global::FirmwareUpdate.Agent.Common.AdminDelegator.GetAuthorityAsAdmin();
+        }
     }
 }

@@ -333,6 +333,32 @@ namespace Kies.Plugin.DeviceMusic
         private RelayCommand _movePlayingItemCommand;
 
         public DeviceMusicPlugin DeviceMusicPlugin { get; set; }
+
+        /// <summary>
+        /// Whether a playlist of this plug-in is being renamed in the main frame's tree (set by
+        /// the tree's playlist item).
+        /// </summary>
+        public bool IsInEditMode { get; set; }
+
+        /// <summary>
+        /// The main frame hands on a playlist name edited in its tree; the rename goes to the
+        /// plug-in unless it was cancelled or left unchanged.
+        /// </summary>
+        public void RenamePlaylistCommand_Execute(object sender)
+        {
+            EditableTextChangedEventArgs e = sender as EditableTextChangedEventArgs;
+            if (e == null || e.Reason == TextChangedResultReason.ESC || string.IsNullOrEmpty(e.NewValue) || e.NewValue == e.OldValue)
+                return;
+
+            foreach (IPluginPlaylist playlist in PlaylistItemMgr)
+            {
+                if (playlist.Name == e.OldValue)
+                {
+                    DeviceMusicPlugin.OnRenamePlaylist(playlist, e.NewValue);
+                    return;
+                }
+            }
+        }
         private RelayCommand _wholeMemoryCheckCommand;
         private EMemoryType _type;
         private RelayCommand _LoadGridViewCommand;

@@ -47,6 +47,7 @@ using Kies.Common.DeviceServiceLib.FirmwareUpdate.Common;
 using Kies.Common.DeviceServiceLib.FirmwareUpdate.Downloader;
 using Kies.Properties;
 using Kies.Theme;
+using RegistryManager = Kies.Common.Util.RegistryManager;
 
 namespace Kies.MainFrame
 {
@@ -1026,7 +1027,7 @@ namespace Kies.MainFrame
                 // from showing it.
                 if (!string.IsNullOrEmpty(deviceHost.DeviceHelper.DeviceName) && deviceHost.DeviceHelper.Device.IsDummyDevice)
                 {
-                    deviceHost.PluginInfo.PluginHost.ProgressManager.RegisterMessage(string.Format(Res.MSG_DeviceConnecting, deviceHost.DeviceHelper.DeviceName));
+                    deviceHost.PluginHost.ProgressManager.RegisterMessage(string.Format(Res.MSG_DeviceConnecting, deviceHost.DeviceHelper.DeviceName));
                 }
 
                 // The host must be in the tree before LoadDevicePlugin runs, because the child

@@ -60,22 +60,13 @@ namespace Kies.MainFrame
                     {
                         // Names listed here resolve to types compiled into this program and never
                         // touch the plugin file; only names not listed fall through to loading
-                        // DllName.
+                        // DllName (so do the BAT, story album, podcast, video and device photo,
+                        // video and podcast plug-ins, which this program's parts don't hold).
                         switch (PluginName)
                         {
-                            case "Kies.Plugin.BATPlugin.BATPlugin":
-                                {
-                                    _PluginType = typeof(Kies.Plugin.BATPlugin.BATPlugin);
-                                    break;
-                                }
                             case "Kies.Plugin.MusicManager.MusicManager":
                                 {
                                     _PluginType = typeof(Kies.Plugin.MusicManager.MusicManager);
-                                    break;
-                                }
-                            case "Kies.Plugin.StoryAlbumManager.StoryAlbumManager":
-                                {
-                                    _PluginType = typeof(Kies.Plugin.StoryAlbumManager.StoryAlbumManager);
                                     break;
                                 }
                             case "Kies.Plugin.Phonebook.PhonebookPlugin":
@@ -88,16 +79,6 @@ namespace Kies.MainFrame
                                     _PluginType = typeof(Kies.Plugin.PhotoManager.PhotoManager);
                                     break;
                                 }
-                            case "Kies.Plugin.Podcaster.Podcaster":
-                                {
-                                    _PluginType = typeof(Kies.Plugin.Podcaster.Podcaster);
-                                    break;
-                                }
-                            case "Kies.Plugin.VideoManager.VideoManager":
-                                {
-                                    _PluginType = typeof(Kies.Plugin.VideoManager.VideoManager);
-                                    break;
-                                }
 
                             case "Kies.Plugin.DeviceHost.DeviceHost":
                                 {
@@ -107,21 +88,6 @@ namespace Kies.MainFrame
                             case "Kies.Plugin.DeviceMusic.DeviceMusicPlugin":
                                 {
                                     _PluginType = typeof(Kies.Plugin.DeviceMusic.DeviceMusicPlugin);
-                                    break;
-                                }
-                            case "Kies.Plugin.DevicePhoto.DevicePhotoPlugin":
-                                {
-                                    _PluginType = typeof(Kies.Plugin.DevicePhoto.DevicePhotoPlugin);
-                                    break;
-                                }
-                            case "Kies.Plugin.DeviceVideo.DeviceVideoPlugin":
-                                {
-                                    _PluginType = typeof(Kies.Plugin.DeviceVideo.DeviceVideoPlugin);
-                                    break;
-                                }
-                            case "Kies.Plugin.DevicePodcast.DevicePodcastPlugin":
-                                {
-                                    _PluginType = typeof(Kies.Plugin.DevicePodcast.DevicePodcastPlugin);
                                     break;
                                 }
                             case "Kies.Plugin.DeviceStoryAlbum.DeviceStoryAlbumPlugin":

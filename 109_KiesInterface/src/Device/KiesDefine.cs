@@ -454,7 +454,11 @@ namespace Kies.Interface.Device
         WIFI_CONNECTED = USBAOAP + 1,
         BT = Bluetooth,
         USB = Cable,
-        WIFI = WiFi
+        WIFI = WiFi,
+        // Names that the main frame (103) uses: a device served through its web server, and the
+        // mode its Bluetooth popup waits for.
+        WEBSERVER = WIFI_CONNECTED + 1,
+        Connect = Bluetooth
     }
 
     /// <summary>
@@ -601,7 +605,9 @@ namespace Kies.Interface.Device
         SocketRecvError = EmptyResponse,
         // Names that the firmware downloaders (007) use for members above.
         None = NoError,
-        NOT_SUPPORT_APP = NotSupportFirmware
+        NOT_SUPPORT_APP = NotSupportFirmware,
+        // The main frame's (103) first value of a firmware error, before a check sets it.
+        Unknown = LimitFusService + 1
     }
 
     /// <summary>

@@ -61,6 +61,8 @@ namespace Kies.Interface.Framework
         // Names that the device host (071) uses.
         NONE = Success,
         FAIL = Fail,
-        GENERAL_ERROR = UnknownError
+        GENERAL_ERROR = UnknownError,
+        // The main frame (103): the plug-in a BAT command is for is not there.
+        NullReference = 33
     }
 }

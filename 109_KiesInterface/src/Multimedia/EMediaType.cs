@@ -196,6 +196,28 @@ namespace Kies.Interface.Multimedia
         TYPE_NONE = MT_UNKNOWN,
         _None = MT_UNKNOWN,
         TYPE_STORY = MT_STORYALBUM,
-        iPodAudio = MT_PODCAST
+        iPodAudio = MT_PODCAST,
+        // Names that the main frame (103) uses: its own kinds first (PC and sharing items, which
+        // no format bit marks, and the WBMP picture), then its names for members above; the
+        // format names are those in the devices' format lists.
+        PcType = unchecked((int)0x80000000),
+        PcType_CLIP = PcType | 0x00000001,
+        SharingType = PcType | 0x00010000,
+        MediaType_WBMP = MT_PHOTO | 0x00000200,
+        MediaType_Music = MT_AUDIO,
+        MediaType_Video = MT_VIDEO,
+        MediaType_Photo = MT_PHOTO,
+        MediaType_StoryAlbum = MT_STORYALBUM,
+        Picture = MT_PHOTO,
+        Ogg_Media = MT_AUDIO_OGG,
+        WMA_Media = MT_AUDIO_WMA,
+        OMA_Media = MT_AUDIO_DCF,
+        M4A_Media = MT_AUDIO_M4A,
+        MediaType_JPEG = MT_PHOTO_JPG,
+        MediaType_TIFF = MT_PHOTO_TIF,
+        MediaType_MP4 = MT_VIDEO_M4V,
+        MediaType_MPEG = MT_VIDEO_MPG,
+        MediaType_RMVB = MT_VIDEO_RM,
+        MediaType_FLAC = MT_AUDIO_FLC
     }
 }

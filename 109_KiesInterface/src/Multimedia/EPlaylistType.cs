@@ -15,5 +15,7 @@ namespace Kies.Interface.Multimedia
         A_Sec,
         // The phone book plug-in (041) lists its recently opened contact files as playlists of this kind.
         USER_DUMMY,
+        // The main frame (103): the default playlists, which can't be renamed.
+        DefaultPlaylist,
     }
 }

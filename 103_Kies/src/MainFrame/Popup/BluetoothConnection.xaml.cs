@@ -69,11 +69,11 @@ namespace Kies.MainFrame.Popup
 
         /// <summary>
         /// Forwards the raw SelectedItem, which is null once the selection is cleared. Nothing
-        /// happens unless DataContext is a BluetoothConnectionVM.
+        /// happens unless DataContext is a SerialSearchVM.
         /// </summary>
         private void ListBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            var viewModel = this.DataContext as BluetoothConnectionVM;
+            var viewModel = this.DataContext as SerialSearchVM;
 
             if (viewModel != null)
             {

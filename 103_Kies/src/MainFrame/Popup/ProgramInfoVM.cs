@@ -1,5 +1,6 @@
 using System.Windows.Input;
 using Kies.MVVM;
+using DeviceHost.Popup;
 
 namespace Kies.MainFrame.Popup
 {

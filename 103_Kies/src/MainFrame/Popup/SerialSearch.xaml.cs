@@ -13,7 +13,7 @@ namespace Kies.MainFrame.Popup
     public partial class SerialSearch : UserControl, IPopupFrame
     {
         /// <summary>
-        /// Serial device picker; selection is handed on to a BluetoothConnectionVM set as
+        /// Serial device picker; selection is handed on to a SerialSearchVM set as
         /// DataContext.
         /// </summary>
         public SerialSearch()
@@ -43,7 +43,7 @@ namespace Kies.MainFrame.Popup
         private void ListBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             // With any other DataContext the selection change is ignored.
-            BluetoothConnectionVM VM = this.DataContext as BluetoothConnectionVM;
+            SerialSearchVM VM = this.DataContext as SerialSearchVM;
             if (VM != null)
                 VM.ListBox_SelectionChanged(lsv_One.SelectedItem);                                
         }

@@ -454,6 +454,17 @@ namespace Kies.UI.Dialogs
 
 			return result;
 		}
+
+		/// <summary>
+		/// Sets the opacity of every open popup frame (the tray's start shows them fully again).
+		/// </summary>
+		public static void SetPopupOpacity(double opacity)
+		{
+			foreach (KiesPopupFrame popupFrame in PopupFrameStack)
+			{
+				popupFrame.Opacity = opacity;
+			}
+		}
 		#endregion
 
 		#region 이벤트 핸들러
