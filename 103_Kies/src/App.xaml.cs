@@ -64,6 +64,10 @@ namespace Kies
                 mainWindow.Show();
             }
 
+            // The PIMS debug view shows the device stores' tables as they load (Debug key).
+            if (PimsDebugWindow.IsDebugViewEnabled)
+                new PimsDebugWindow().Show();
+
             PluginHost.EnvironVar.InitDefaultFolder();
             PluginHost.CreateDefaultFolder();
             PluginHost.LoadPluginCoreModule();
