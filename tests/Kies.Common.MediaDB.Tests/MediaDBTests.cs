@@ -154,6 +154,29 @@ namespace Kies.Common.MediaDB.Tests
         }
     
         [Fact]
+        public void DeviceCopiesAreKeptPerDeviceAndDroppedWithTheirPCFile()
+        {
+            var copies = new DeviceMediaDBManager(_db.DB);
+            var photo = new DeviceMediaFileInfo { PCFilePath = "/pc/a.jpg", PCFileSize = 10, DeviceSpecificID = "DEV1", DeviceFilePath = "/sd/a.jpg", DeviceMemType = "External", metaWidth = "640" };
+            Assert.True(copies.AddDeviceMediaFileItem(photo));
+            // The same copy again updates its row.
+            photo.metaWidth = "800";
+            Assert.True(copies.AddDeviceMediaFileItem(photo));
+            Assert.True(copies.AddDeviceMediaFileItem(new DeviceMediaFileInfo { PCFilePath = "/pc/a.jpg", DeviceSpecificID = "DEV2", DeviceFilePath = "/sd/a.jpg", DeviceMemType = "External" }));
+
+            Assert.Equal("800", copies.GetDataRowFromDB("DEV1", "/sd/a.jpg", "External")["Width"]);
+            Assert.Null(copies.GetDataRowFromDB("DEV1", "/sd/a.jpg", "Internal"));
+            Assert.Equal(1, copies.GetSpecificIDTable("DEV2").Rows.Count);
+            Assert.Equal(2L, _db.Scalar("select count(*) from DeviceMediaFile where FilePath='/pc/a.jpg'"));
+
+            Assert.True(copies.DeleteDeviceMediaFileItem("DEV2", "/sd/a.jpg", "External"));
+            Assert.False(copies.DeleteDeviceMediaFileItem("DEV2", "/sd/a.jpg", "External"));
+            Assert.Equal(1L, _db.Scalar("select count(*) from DeviceMediaFile"));
+            Assert.True(copies.DeleteDeviceMediaFileItem("/pc/a.jpg"));
+            Assert.Equal(0L, _db.Scalar("select count(*) from DeviceMediaFile"));
+        }
+
+        [Fact]
         public void RichInfoFileIsWrittenBesideTheTrack()
         {
             var music = new MusicDB(_db.DB, null);

@@ -10,7 +10,7 @@ namespace Kies.MainFrame
     /// program carries, each language installed under the working folder's Locale folder (where
     /// the language download puts it), and this PC's own language, which can be downloaded.
     /// </summary>
-    internal class SettingsPopupVM
+    public class SettingsPopupVM
     {
         private const string DefaultLocale = "en-US";
 
