@@ -295,9 +295,9 @@ namespace Kies.Plugin.DeviceHost
         {
             KiesLogger.Log("s");
 
-            // Unsubscribes itself from gu first so that this check runs once for each listing
+            // Unsubscribes itself from ComplatedDeviceFolderListCallback first so that this check runs once for each listing
             // result.
-            gu -= IsExistSelectedFolderInDevice;
+            ComplatedDeviceFolderListCallback -= IsExistSelectedFolderInDevice;
         
             string checkPath = SelectedDeviceFolderPath;
 
@@ -638,13 +638,13 @@ namespace Kies.Plugin.DeviceHost
 
             try
             {
-                // Nothing is reported when no gv handler is attached. In that case the CRM action
+                // Nothing is reported when no FileSyncCompleted handler is attached. In that case the CRM action
                 // is also skipped, although the instance count above has already been lowered.
-                if (gv != null)
+                if (FileSyncCompleted != null)
                 {
                     this.DeviceHost.PluginHost.CRMManager.AddAction(Kies.Interface.Util.CRM_Category.MultimediaSync, SyncAction, flag);
 
-                    gv(flag, ebookSyncList);
+                    FileSyncCompleted(flag, ebookSyncList);
 
                     // The e-book list is passed on only for e-book sync and only when the provider
                     // supplied one.

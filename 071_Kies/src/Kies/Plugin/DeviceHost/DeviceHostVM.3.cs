@@ -814,10 +814,10 @@ namespace Kies.Plugin.DeviceHost
 					Kies.Plugin.DeviceHost.BatchImportExport.BatchBackupSelectionPopup view = new Kies.Plugin.DeviceHost.BatchImportExport.BatchBackupSelectionPopup();
 					view.DataContext = new DeviceHostVM.FusBackupPopupViewModel(
 						batchInfomationItem
-						, new Func<BatchInfomationItem, bool>(this.AllDataForBackupCheckedGetStatic)
-						, new Action<BatchInfomationItem, bool>(this.AllDataForBackupCheckedSetStatic)
-						, new Func<BatchInfomationItem, string>(this.SelectedDataforBackupDisplayStatic)
-						, new Func<BatchInfomationItem, bool>(this.AnyDataforBackupDisplayStatic)
+						, new Func<BatchInfomationItem, bool>(AllDataForBackupCheckedGetStatic)
+						, new Action<BatchInfomationItem, bool>(AllDataForBackupCheckedSetStatic)
+						, new Func<BatchInfomationItem, string>(SelectedDataforBackupDisplayStatic)
+						, new Func<BatchInfomationItem, bool>(AnyDataforBackupDisplayStatic)
 						, new Action<object>(this.BRAppShowCommand_Execute)
 						, BackupPath
 					);

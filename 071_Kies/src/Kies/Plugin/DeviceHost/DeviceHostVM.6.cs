@@ -21,6 +21,7 @@ using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 using Kies.Common.MainUI;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
 using Kies.Common.DeviceService;
+using FirmwareRestoreListPopup = Kies.Common.DeviceService.Popup.FirmwareRestoreListPopup;
 using DeviceDataServiceLib;
 using DeviceHost.Popup;
 using Kies.Plugin.MDGLib;
