@@ -264,46 +264,30 @@ namespace Kies.Plugin.DeviceHost
                 return FusBatchExportResult.Skip;
             }
 
+            FusBatchExportResult result = FusBatchExportResult.Fail;
             BackupPopup = new BatchExportPopup();
             BackupPopUpVM = new BatchBackupViewModel();
-            BackupPopUpVM.DeviceHost = this.DeviceHost;
-            BackupPopUpVM.TargetBundle = targetbundle;
-            BackupPopUpVM.initProgressManager(targetbundle);
-            BackupPopup.DataContext = BackupPopUpVM;
-
-            FusBatchExportResult result = FusBatchExportResult.Fail;
             BatchBackupViewModel popupVM = BackupPopUpVM;
-            BackupPopup.Loaded += (loadedSender, eargs) =>
+            bool confirmed = RunBundlePopup(BackupPopup, BackupPopUpVM, targetbundle, Res.MNU_DataBackUp, targetbundle.Export, () =>
             {
-                targetbundle.BatchItemImportExport_Finished += (sender, saveFailReason) =>
-                {
-                    popupVM.IsJobEnd = true;
-                    popupVM.Jobdate = targetbundle.SavedTime;
-                    popupVM.TransTotalSize = targetbundle.FileSize;
-                    result = targetbundle.AllServicesSuccess ? FusBatchExportResult.Success : FusBatchExportResult.Retry;
+                popupVM.Jobdate = targetbundle.SavedTime;
+                result = targetbundle.AllServicesSuccess ? FusBatchExportResult.Success : FusBatchExportResult.Retry;
 
-                    targetbundle.CleanUpTheList();
-                    if (targetbundle.ItemList.Count != 0)
-                    {
-                        BatchInfomationData info = BatchServiceBundleManagerHelper.LoadInformation();
-                        BatchInfomationItem newItem = BatchServiceBundleManagerHelper.GetBatchInfomationItemFromBatchServiceBundle(targetbundle);
-                        BatchServiceBundleManagerHelper.SaveInformation(newItem);
-                        info.Add(newItem);
-                        BatchServiceBundleManagerHelper.SaveInformation(info);
-                    }
-                };
-                targetbundle.Export();
-            };
-
-            if (!KiesPopupFrame.Show(Application.Current.MainWindow, BackupPopup, Res.MNU_DataBackUp, false))
-            {
-                targetbundle.Cancel();
-                if (result != FusBatchExportResult.Success)
+                targetbundle.CleanUpTheList();
+                if (targetbundle.ItemList.Count != 0)
                 {
-                    result = FusBatchExportResult.Cancel;
+                    BatchInfomationData info = BatchServiceBundleManagerHelper.LoadInformation();
+                    BatchInfomationItem newItem = BatchServiceBundleManagerHelper.GetBatchInfomationItemFromBatchServiceBundle(targetbundle);
+                    BatchServiceBundleManagerHelper.SaveInformation(newItem);
+                    info.Add(newItem);
+                    BatchServiceBundleManagerHelper.SaveInformation(info);
                 }
-            }
+            });
             BackupPopup = null;
+            if (!confirmed && result != FusBatchExportResult.Success)
+            {
+                result = FusBatchExportResult.Cancel;
+            }
             return result;
         }
 
@@ -319,28 +303,11 @@ namespace Kies.Plugin.DeviceHost
 
             RestorePopup = new BatchExportPopup();
             RestorePopupVM = new BatchRestoreViewModel();
-            RestorePopupVM.DeviceHost = this.DeviceHost;
-            RestorePopupVM.TargetBundle = targetbundle;
-            RestorePopupVM.initProgressManager(targetbundle);
-            RestorePopup.DataContext = RestorePopupVM;
-
-            BatchRestoreViewModel popupVM = RestorePopupVM;
-            RestorePopup.Loaded += (loadedSender, eargs) =>
+            RunBundlePopup(RestorePopup, RestorePopupVM, targetbundle, Res.MNU_RestoreStep3Title, () =>
             {
-                targetbundle.BatchItemImportExport_Finished += (sender, saveFailReason) =>
-                {
-                    popupVM.IsJobEnd = true;
-                    popupVM.Jobdate = DateTime.Now;
-                    popupVM.TransTotalSize = targetbundle.FileSize;
-                };
                 targetbundle.SetInternalDCAndSnoteDefaultFolder(this._internalDC, this._SNoteDefaultFolder);
                 targetbundle.Import();
-            };
-
-            if (!KiesPopupFrame.Show(Application.Current.MainWindow, RestorePopup, Res.MNU_RestoreStep3Title, false))
-            {
-                targetbundle.Cancel();
-            }
+            }, null);
             RestorePopup = null;
         }
 
@@ -361,28 +328,43 @@ namespace Kies.Plugin.DeviceHost
 
             TransferPopup = new BatchExportPopup();
             TransferPopupVM = new BatchTransferViewModel();
-            TransferPopupVM.DeviceHost = this.DeviceHost;
-            TransferPopupVM.TargetBundle = targetbundle;
-            TransferPopupVM.initProgressManager(targetbundle);
-            TransferPopup.DataContext = TransferPopupVM;
+            RunBundlePopup(TransferPopup, TransferPopupVM, targetbundle, Res.MNU_TransferAnotherDevice, () => targetbundle.ExportToOtherDevice(targetHelper), null);
+            TransferPopup = null;
+        }
 
-            BatchTransferViewModel popupVM = TransferPopupVM;
-            TransferPopup.Loaded += (loadedSender, eargs) =>
+        /// <summary>
+        /// Shows the bundle's progress popup and starts the bundle once the popup is loaded; when
+        /// the bundle finishes the popup shows the end (and finished runs). Closing the popup with
+        /// a false result cancels the bundle. Returns the popup's result.
+        /// </summary>
+        private bool RunBundlePopup(BatchExportPopup popup, BatchImportingExportingViewModel popupVM, BatchServiceBundle targetbundle, string title, Action start, Action finished)
+        {
+            popupVM.DeviceHost = this.DeviceHost;
+            popupVM.TargetBundle = targetbundle;
+            popupVM.initProgressManager(targetbundle);
+            popup.DataContext = popupVM;
+
+            popup.Loaded += (loadedSender, eargs) =>
             {
                 targetbundle.BatchItemImportExport_Finished += (sender, saveFailReason) =>
                 {
                     popupVM.IsJobEnd = true;
                     popupVM.Jobdate = DateTime.Now;
                     popupVM.TransTotalSize = targetbundle.FileSize;
+                    if (finished != null)
+                    {
+                        finished();
+                    }
                 };
-                targetbundle.ExportToOtherDevice(targetHelper);
+                start();
             };
 
-            if (!KiesPopupFrame.Show(Application.Current.MainWindow, TransferPopup, Res.MNU_TransferAnotherDevice, false))
+            if (!KiesPopupFrame.Show(Application.Current.MainWindow, popup, title, false))
             {
                 targetbundle.Cancel();
+                return false;
             }
-            TransferPopup = null;
+            return true;
         }
 
         /// <summary>The kinds that need the device's async OBEX check before a batch run.</summary>

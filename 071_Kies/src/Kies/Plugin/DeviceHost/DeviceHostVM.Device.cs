@@ -39,8 +39,8 @@ namespace Kies.Plugin.DeviceHost
         }
 
         /// <summary>
-        /// Loads the device page once: its menus, the sync page (settings and lists), the
-        /// import/export and transfer lists, the firmware check, the MDG menu and the auto sync.
+        /// Loads the device page once: its menus, the PIMS kinds it shows, the sync page (settings
+        /// and lists), the import/export and transfer lists, the firmware check, the MDG menu and the auto sync.
         /// </summary>
         public void LoadedCommand_Execute()
         {
@@ -51,7 +51,9 @@ namespace Kies.Plugin.DeviceHost
             _hasExecutedLoadedCommand = true;
 
             InitPluginContextMenu();
+            TogglePIMSButtons(false);
             SetSyncLoad();
+            MakePimsImportExportItemList();
             MakeMultimediaImportExortItemList();
             MakeTransferList();
             InitFirmwareUpgrade();
