@@ -28,13 +28,12 @@ namespace Kies.Plugin.DeviceHost
         }
 
         /// <summary>
-        /// Resets the view model's per-device holders; the page loads again with the next
+        /// Resets the view model's PIMS workspaces; the page loads again with the next
         /// LoadedCommand_Execute.
         /// </summary>
         public void InitVM()
         {
             _pims = new Dictionary<Type, object>();
-            MultimediaDic = new Dictionary<IDeviceConnectionInfo, MultimediaTransferItem>();
             _hasExecutedLoadedCommand = false;
         }
 
