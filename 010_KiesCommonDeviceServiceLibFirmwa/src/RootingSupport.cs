@@ -6,6 +6,8 @@ namespace Kies.Common.DeviceServiceLib.FirmwareUpdate.FirmwareUpdateAgentHelper
     public enum RootingSupport
     {
         Rooting_Check_Skip,
-        Rooting_Check_Support
+        Rooting_Check_Support,
+        // The device host's (071) name for the agent's rooting check.
+        RootingSupport = Rooting_Check_Support
     }
 }

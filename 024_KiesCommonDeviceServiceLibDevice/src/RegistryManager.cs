@@ -169,6 +169,15 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             }
         }
 
+        /// <summary>
+        /// A value under the program's key (a path below it, "" for the key itself), or
+        /// defaultValue when it is missing; the same settings that Kies.Common.Util's manager reads.
+        /// </summary>
+        public static T GetValue<T>(string key, string name, T defaultValue)
+        {
+            return Kies.Common.Util.RegistryManager.GetValue<T>(key, name, defaultValue);
+        }
+
         public static string InstallPath
         {
             get { return (string)Registry.GetValue(_root, "InstallPath", ""); }

@@ -4878,6 +4878,11 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement
             return strValue;
         }
 
+        public string GetPropertyValueFromProfile(string category, uint ePath)
+        {
+            return GetPropertyValueFromProfile(category, (int)ePath);
+        }
+
         /// <summary>
         /// This is the inverse of CheckDeviceSupportMultimedia: true when a phone-info element
         /// contains strInfo. Both compare upper-cased names, so strInfo must be upper case to

@@ -1049,6 +1049,14 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             return new DateTime(nYear, nMonth, nDay, nHour, nMinute, nSecond);
         }
 
+        /// <summary>
+        /// Code pages that Charset2CodePage returns and callers compare with (UNICODE is UTF-16).
+        /// </summary>
+        public enum CHARSET_CODEPAGE
+        {
+            UNICODE = 1200
+        }
+
         // Code Page ID값을 리턴하는 함수.
         // 각 Charset에 대한 참조는 http://www.iana.org/assignments/character-sets를 참조.
         public static int Charset2CodePage(string charset)

@@ -20,6 +20,23 @@ namespace Kies.Common.Util
             return value is T ? (T)value : defaultValue;
         }
 
+        /// <summary>
+        /// A text value, or defaultValue (which may be null) when it is missing or not text.
+        /// </summary>
+        public static string GetValue(string key, string name, string defaultValue)
+        {
+            return GetValue<string>(key, name, defaultValue);
+        }
+
+        /// <summary>
+        /// Stores the value with the kind the registry gives its type (text as a string, an int as
+        /// a DWORD).
+        /// </summary>
+        public static void SetValue<T>(string key, string name, T value)
+        {
+            Registry.SetValue(Root + key, name, value);
+        }
+
         public static void SetValue<T>(string key, string name, T value, RegistryValueKind valueKind)
         {
             // A string value is stored as the value's text (Windows does so itself; Mono's

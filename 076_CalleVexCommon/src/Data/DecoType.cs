@@ -19,5 +19,7 @@ namespace CalleVex.Common.Data
         ImageDeco,
         Picture = PICTURE,
         Image = IMAGE,
+        // The device host's (071) name for a photo decoration (tagged "PICTURE" in a diary file).
+        PHOTO = PICTURE,
     }
 }

@@ -740,7 +740,9 @@ namespace Kies.Interface.Device
             eImageLinkSupport_InternalRootPath = (int)PROFILECATEGORY_CALENDAR.InternalRootPath,
             eImageLinkSupport_ExternalRootPath = (int)PROFILECATEGORY_CALENDAR.ExternalRootPath,
             eSchedule_MaxScheduleCount = (int)PROFILECATEGORY_CALENDAR.MaxCountRoot,
-            eASyncObex_FileFolderPath = (int)PROFILECATEGORY_CALENDAR.AsyncObexFilePath
+            eASyncObex_FileFolderPath = (int)PROFILECATEGORY_CALENDAR.AsyncObexFilePath,
+            eSchedule_Type_Schedule = (int)PROFILECATEGORY_CALENDAR.ScheduleTypeSchedule,
+            eSchedule_Type_Appointment = (int)PROFILECATEGORY_CALENDAR.ScheduleTypeAppointment
         }
 
         public enum Memo

@@ -408,6 +408,8 @@ namespace Kies.Interface.Device {
 		void SetVideoForceConvertOption(bool value);
 		void SetImageForceConvertOption(bool value);
 		string GetPropertyValueFromProfile(string category, int ePath);
+		// The same, for callers that hold the profile key unsigned (the device host, 071).
+		string GetPropertyValueFromProfile(string category, uint ePath);
 
 		void AllProfiledownload();
 		void UpdateVersion();

@@ -112,10 +112,11 @@ namespace Kies.Interface.Device
 
     /// <summary>
     /// Unsigned so SMEMO2 can use bit 31 (0x80000000). A signed int cannot hold that value as a
-    /// positive flag.
+    /// positive flag. The device's items fill the low 32 bits; the kinds of the device host (071)
+    /// that the device has no bit for take bits from 32 upward.
     /// </summary>
     [Flags]
-    public enum BackupRestoreItem : uint
+    public enum BackupRestoreItem : ulong
     {
         NONE = 0x00000000,
         CONFIGURATION = 0x00000001,
@@ -269,7 +270,39 @@ namespace Kies.Interface.Device
         PersonalCalendar = CALENDAR,
         Group = PHONEBOOKGROUP,
         PIMS = PHONEBOOK,
-        All = 0xFFFFFFFF
+        All = 0xFFFFFFFF,
+        // The device host's names for items above: Usage is the "etc" files, TouchMemo the TMemo2
+        // item, NAVI2 the S Planner's BnR content. Settings, System and the file configuration
+        // are parts of the configuration backup; Security is sent to the device as bit 16.
+        Usage = OTHERS,
+        TouchMemo = TMEMO2,
+        BNR_CONTENT_NAVI2 = SPLANNER,
+        BACKUP_PHONE = PHONEBOOK,
+        Settings = CONFIGURATION,
+        System = CONFIGURATION,
+        FileConfiguration = CONFIGURATION,
+        _FileConfiguration = CONFIGURATION,
+        Environment_Setting = CONFIGURATION,
+        Account_Email_Setting = ACCOUNT,
+        Security = MEMO,
+        // Kinds of the device host's own, with no device bit.
+        Bookmark_SBrowser = 0x100000000,
+        AL_CALL = 0x200000000,
+        AIRBUTTONSMEMO = 0x400000000,
+        AutomatableSetting = 0x800000000,
+        App_Settings = 0x1000000000,
+        AppDataDelete = 0x2000000000,
+        Application_Delete = 0x4000000000,
+        Application_ExceptFillApp = 0x8000000000,
+        CalendarTask = 0x10000000000,
+        CalendarAttach = 0x20000000000,
+        TaskAttach = 0x40000000000,
+        Wallpaper = 0x80000000000,
+        Sticker = 0x100000000000,
+        TMemo = 0x200000000000,
+        SMemo_Book = 0x400000000000,
+        BACKUP_DATA_DATA = 0x800000000000,
+        COMMON = 0x1000000000000
     }
 
     [Flags]

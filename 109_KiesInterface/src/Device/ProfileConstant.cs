@@ -1598,6 +1598,8 @@ namespace Kies.Interface.Device
             _dic10.Add((int)Constant.Calendar.eSchedule_Support, "Calendar/Schedule/{0}/Support");
             _dic10.Add((int)Constant.Calendar.eSchedule_DataField_Attendees, "Calendar/Schedule/{0}/DataField/Attendees");
             _dic10.Add((int)Constant.Calendar.eSchedule_DataField_Priority, "Calendar/Schedule/{0}/DataField/Priority");
+            _dic10.Add((int)Constant.Calendar.eSchedule_Type_Schedule, "Calendar/Schedule/Schedule");
+            _dic10.Add((int)Constant.Calendar.eSchedule_Type_Appointment, "Calendar/Schedule/Appointment");
             _dic10.Add((int)Constant.Calendar.eCategory_Schedule, "Calendar/Schedule/Schedule");
             _dic10.Add((int)Constant.Calendar.eCategory_Anniversary, "Calendar/Schedule/Anniversary");
             _dic10.Add((int)Constant.Calendar.eCategory_Miscellaneous, "Calendar/Schedule/Miscellaneous");
@@ -1710,6 +1712,8 @@ namespace Kies.Interface.Device
             _dic20.Add((int)Constant.Calendar.eSchedule_Support, "Calendar/Schedule/{0}/Support");
             _dic20.Add((int)Constant.Calendar.eSchedule_DataField_Attendees, "Calendar/Schedule/{0}/DataField/Attendees");
             _dic20.Add((int)Constant.Calendar.eSchedule_DataField_Priority, "Calendar/Schedule/{0}/DataField/Priority");
+            _dic20.Add((int)Constant.Calendar.eSchedule_Type_Schedule, "Calendar/Schedule/Schedule");
+            _dic20.Add((int)Constant.Calendar.eSchedule_Type_Appointment, "Calendar/Schedule/Appointment");
             _dic20.Add((int)Constant.Calendar.eCategory_Schedule, "Calendar/Schedule/Schedule");
             _dic20.Add((int)Constant.Calendar.eCategory_Anniversary, "Calendar/Schedule/Anniversary");
             _dic20.Add((int)Constant.Calendar.eCategory_Miscellaneous, "Calendar/Schedule/Miscellaneous");

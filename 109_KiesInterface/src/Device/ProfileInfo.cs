@@ -678,6 +678,60 @@ namespace Kies.Interface.Device
         ALLDAY = 589953,
         ALARM = 589954,
         RECURRENCEEXPIREVALUE = 589955,
+        // The schedule nodes a phone may report its schedule fields under.
+        ScheduleTypeSchedule = 589956,
+        ScheduleTypeAppointment = 589957,
+    }
+
+    /// <summary>
+    /// The device host's (071) names for profile keys above: each member is the key of the same item.
+    /// </summary>
+    public enum PROFILECATEGORY_SCHEDULE
+    {
+        SCHEDULE_TYPE = (int)PROFILECATEGORY_CALENDAR.ScheduleTypeSchedule,
+        APPOINTMENT_TYPE = (int)PROFILECATEGORY_CALENDAR.ScheduleTypeAppointment
+    }
+
+    /// <summary>
+    /// A schedule's data fields (the schedule node's name fills the key's path).
+    /// </summary>
+    public enum schedule_kind
+    {
+        SUMMARY = (int)PROFILECATEGORY_CALENDAR.CalendarDataFieldTitle,
+        PLACE = (int)PROFILECATEGORY_CALENDAR.CalendarDataFieldLocation,
+        DESCRIPTION = (int)PROFILECATEGORY_CALENDAR.CalendarDataFieldContent,
+        STARTTIME = (int)PROFILECATEGORY_CALENDAR.CalendarDataFieldStartDate,
+        ENDTIME = (int)PROFILECATEGORY_CALENDAR.CalendarDataFieldEndDate,
+        ALARM = (int)PROFILECATEGORY_CALENDAR.CalendarDataFieldAlarm
+    }
+
+    /// <summary>
+    /// A memo's data fields.
+    /// </summary>
+    public enum memo_kind
+    {
+        DESCRIPTION = (int)PROFILECATEGORY_MEMO.Content,
+        DATE = (int)PROFILECATEGORY_MEMO.SupportDateTime
+    }
+
+    /// <summary>
+    /// The folders on the phone that the note applications keep their files in.
+    /// </summary>
+    public enum PROFILEKIND_CONTENTS
+    {
+        PROFILE_KIND_CONTENTS_SNOTEFILEDIR = (int)PROFILECATEGORY_SNOTE.DefaultInternalFolder,
+        PROFILE_KIND_CONTENTS_SNOTE3FILEDIR = (int)PROFILECATEGORY_SNOTE3.DefaultInternalFolder,
+        PROFILE_KIND_CONTENTS_SMEMO2FILEDIR = (int)PROFILECATEGORY_SMEMO2.DefaultInternalFolder,
+        PROFILE_KIND_CONTENTS_TMEMO2FILEDIR = (int)PROFILECATEGORY_TMEMO2.DefaultInternalFolder
+    }
+
+    /// <summary>
+    /// The backup profile's version node, whose attributes name the phone's platform and its
+    /// backup file extension.
+    /// </summary>
+    public enum PROFILECATEGORY_COMMON
+    {
+        PROFILECATEGORY_VERSION = (int)PROFILECATEGORY_BACKUPRESTORE.BackupRestoreVersion
     }
 
     public enum PROFILECATEGORY_DRM

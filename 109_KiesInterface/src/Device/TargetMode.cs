@@ -54,7 +54,7 @@ namespace Kies.Interface.Device
     /// 0x20 here and 0x40 there, so never cast one flag type to the other.
     /// </summary>
     [Flags]
-    public enum TransferDeviceSyncFlag
+    public enum TransferDeviceSyncFlag : long
     {
         NONE = 0x00,
         USE_TASK_PROVIDER = 0x01,
@@ -94,7 +94,7 @@ namespace Kies.Interface.Device
         DisableCRMLog = DISABLE_WRITE_CRM_LOG,
         DisableFileVisibility = INVISIBILITY_PLUGIN,
         IsTempAvailVideoConvertOption = CONVERT_VIDEO_FILE,
-        IgnoreDuplication = unchecked((int)0x80000000),
+        IgnoreDuplication = 0x80000000,
         // Names that the sync providers (116) use.
         RenameIfExist = 0x400000,
         TRANSFER_DEVICE_FLAG_COPY_CHECK = 0x800000,
@@ -106,7 +106,11 @@ namespace Kies.Interface.Device
         transferdevice_keepalbum = 0x20000000,
         transferdevice_keepyear = 0x40000000,
         // Names that the device host (071) uses.
-        ALLF_OWRT = Overwrite
+        ALLF_OWRT = Overwrite,
+        // The device host's own flags, above the 32 bits the others fill: a PIMS data file, and an
+        // application that the device keeps under its crypt management.
+        Pims = 0x100000000,
+        CryptManage = 0x200000000
     }
 
     /// <summary>

@@ -47,6 +47,7 @@ namespace Kies.Interface.Util
 		DMain = Device_Main,
 		BNR = BackupRestore,
 		USAGE = 0x7101,
-		MultimediaSync = 0x7102
+		MultimediaSync = 0x7102,
+		OptimizedBackup = 0x7103
 	}
 }

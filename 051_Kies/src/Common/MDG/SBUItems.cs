@@ -563,11 +563,105 @@ namespace Kies.Common.MDG
 		public string strVersion;
 	}
 
+#if !MDGLIB
+	/// <summary>
+	/// Kinds of the blocks in an additional-info content, with the values of the plug-in's
+	/// CommonForMDG.ADDTYPE: the number of packages (APPNUM), a package's ID (APPLIST) and its
+	/// icon (APPICON).
+	/// </summary>
+	public enum ADDTYPE
+	{
+		AF_PKG_COUNT = 0x01,
+		AF_PKG_ID = 0x02,
+		AF_PKG_ICON = 0x03
+	}
+#endif
+
 	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
 	public struct AdditionalInfo
 	{
 		public string strTitle;
 		public string strValue;
+
+		// The blocks set so far, in the order they were set.
+		private ADDTYPE[] blockTypes;
+		private uint[] blockIndexes;
+		private byte[][] blockData;
+		private int blockCount;
+
+		/// <summary>
+		/// Empties the content and makes room for count blocks (more may still be added).
+		/// </summary>
+		public void Init(int count)
+		{
+			blockTypes = new ADDTYPE[count];
+			blockIndexes = new uint[count];
+			blockData = new byte[count][];
+			blockCount = 0;
+		}
+
+		/// <summary>
+		/// Adds a block of the given kind; index ties together the blocks of one package (0 for
+		/// the count block).
+		/// </summary>
+		public void setAddBlock(ADDTYPE type, uint index, byte[] data)
+		{
+			if (blockData == null)
+			{
+				Init(1);
+			}
+			if (blockCount == blockData.Length)
+			{
+				Array.Resize(ref blockTypes, blockCount + 1);
+				Array.Resize(ref blockIndexes, blockCount + 1);
+				Array.Resize(ref blockData, blockCount + 1);
+			}
+			blockTypes[blockCount] = type;
+			blockIndexes[blockCount] = index;
+			blockData[blockCount] = data ?? new byte[0];
+			blockCount++;
+		}
+
+		/// <summary>
+		/// The length of toByte's result.
+		/// </summary>
+		public int size()
+		{
+			int total = 4;
+			for (int i = 0; i < blockCount; i++)
+			{
+				total += 12 + blockData[i].Length;
+			}
+			return total;
+		}
+
+		/// <summary>
+		/// The content as the backup file keeps it: the block count, then for each block its
+		/// kind, its index and its length (32-bit little-endian each) followed by its bytes.
+		/// </summary>
+		public byte[] toByte()
+		{
+			byte[] result = new byte[size()];
+			int offset = 0;
+			WriteUInt(result, ref offset, (uint)blockCount);
+			for (int i = 0; i < blockCount; i++)
+			{
+				WriteUInt(result, ref offset, (uint)blockTypes[i]);
+				WriteUInt(result, ref offset, blockIndexes[i]);
+				WriteUInt(result, ref offset, (uint)blockData[i].Length);
+				Buffer.BlockCopy(blockData[i], 0, result, offset, blockData[i].Length);
+				offset += blockData[i].Length;
+			}
+			return result;
+		}
+
+		private static void WriteUInt(byte[] buffer, ref int offset, uint value)
+		{
+			buffer[offset++] = (byte)value;
+			buffer[offset++] = (byte)(value >> 8);
+			buffer[offset++] = (byte)(value >> 16);
+			buffer[offset++] = (byte)(value >> 24);
+		}
 	}
 
 	/// <summary>

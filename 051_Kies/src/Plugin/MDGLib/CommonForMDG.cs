@@ -549,7 +549,13 @@ namespace Kies.Plugin.MDGLib
 			Apple,
 			Nokia,
 			LG,
-			BlackBerry
+			BlackBerry,
+			// The device host's (071) names for the kinds above: an iPhone backup folder, a Nokia
+			// DsNote backup, a BlackBerry backup archive.
+			iPhone = Apple,
+			AppleBackupOne = Apple,
+			DsNote = Nokia,
+			BlackBerryBackup = BlackBerry
 		};
 
 		/// <summary>

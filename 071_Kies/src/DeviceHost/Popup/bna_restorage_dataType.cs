@@ -12,6 +12,8 @@ namespace DeviceHost.Popup
         OverWrite,
         Add,
         Exclude,
+        // Deletes the matching items on the phone; the source item is still added.
+        Remove = 3,
         None = 4
     }
 }
@@ -358,7 +360,8 @@ namespace Kies.Plugin.DeviceHost.Popup
         SMEMO,
         SNOTE,
         SMEMO2,
-        TMEMO2
+        TMEMO2,
+        Application = APPLICATION
     }
 
     public enum SettingsIndex

@@ -637,7 +637,9 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         All = 15,
         ALL_TABLET = 16,
         // Names that the memo widget uses.
-        Array
+        Array,
+        // The device host's (071) name: the second phone of a group phone.
+        GROUP_PHONE2_MODE = 18
     }
 
     public delegate void UnInstallCompleted(IAStoreEx astore, bool result);

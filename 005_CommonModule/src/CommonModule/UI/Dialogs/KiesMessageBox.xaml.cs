@@ -35,9 +35,18 @@ namespace Kies.UI.Dialogs
         private static KiesMessageBox kmb = null;
         private static System.Collections.Generic.Stack<KiesMessageBox> PopupStack = new Stack<KiesMessageBox>();
 
+        /// <summary>
+        /// The key of the plug-in that showed this box (null when none was given); ClosePopups
+        /// closes the box of one key.
+        /// </summary>
+        public string PluginKey { get; private set; }
+        private static string _showingPluginKey;
+
         public KiesMessageBox()
         {
             InitializeComponent();
+            PluginKey = _showingPluginKey;
+            _showingPluginKey = null;
             this.Loaded += new RoutedEventHandler(KiesMessageBox_Loaded);
         }
 
@@ -276,6 +285,36 @@ namespace Kies.UI.Dialogs
             // The result is read from the view model after the dialog closes. If nothing changes
             // it, the caller gets defaultResult back.
             return popUpData.MessageBoxResult;
+        }
+
+        /// <summary>
+        /// Shows the box as Show(owner, messageBoxText, caption) does, keyed by the plug-in that
+        /// shows it, so that ClosePopups(pluginKey) can close it.
+        /// </summary>
+        public static MessageBoxResult Show(Window owner, string messageBoxText, string caption, string pluginKey)
+        {
+            _showingPluginKey = pluginKey;
+            try
+            {
+                return Show(owner, messageBoxText, caption);
+            }
+            finally
+            {
+                _showingPluginKey = null;
+            }
+        }
+
+        /// <summary>
+        /// Closes the open message box (only one is open at a time) when it was shown under
+        /// pluginKey.
+        /// </summary>
+        public static void ClosePopups(string pluginKey)
+        {
+            if (kmb != null && kmb.PluginKey != null && kmb.PluginKey == pluginKey)
+            {
+                kmb.Close();
+                kmb = null;
+            }
         }
 
         /// <summary>

@@ -17,6 +17,13 @@ namespace Kies.UI.Dialogs
 		public bool IsFullScreenMode { get; set; }
 
 		static bool IsEventClosed = false;
+
+		/// <summary>
+		/// The key of the plug-in that showed this frame (null when none was given); ClosePopups
+		/// closes the frames of one key. A new frame takes the key that Show was given.
+		/// </summary>
+		public string PluginKey { get; private set; }
+		private static string _showingPluginKey;
 		#endregion
 
 		#region 생성자 & 소멸자
@@ -24,6 +31,8 @@ namespace Kies.UI.Dialogs
 		{
 			InitializeComponent();
 			IsFullScreenMode = false;
+			PluginKey = _showingPluginKey;
+			_showingPluginKey = null;
 			this.LocationChanged += new EventHandler(KiesPopupFrame_LocationChanged);
 			this.Deactivated += new EventHandler(KiesPopupFrame_Deactivated);
 			this.Loaded += new RoutedEventHandler(KiesPopupFrame_Loaded);
@@ -453,6 +462,68 @@ namespace Kies.UI.Dialogs
 			}
 
 			return result;
+		}
+
+		/// <summary>
+		/// Shows the frame as the overload without pluginKey does, keyed by the plug-in that shows
+		/// it, so that ClosePopups(pluginKey) can close it.
+		/// </summary>
+		public static bool Show(Window owner, UserControl usercontrol, string title, bool IsCloseButtonVisible, bool IsFullScreenMode, bool IsCenterScreen, bool IsModeless, string pluginKey)
+		{
+			_showingPluginKey = pluginKey;
+			try
+			{
+				return Show(owner, usercontrol, title, string.Empty, IsCloseButtonVisible, IsFullScreenMode, IsCenterScreen, IsModeless);
+			}
+			finally
+			{
+				_showingPluginKey = null;
+			}
+		}
+
+		/// <summary>
+		/// A new popup may be shown only while no other popup frame is open (a running sync shows
+		/// its own frame).
+		/// </summary>
+		public static bool IsPossiblePopup()
+		{
+			return PopupFrameStack.Count == 0;
+		}
+
+		/// <summary>
+		/// Closes the open frames that were shown under pluginKey, topmost first; frames of other
+		/// plug-ins stay open.
+		/// </summary>
+		public static void ClosePopups(string pluginKey)
+		{
+			foreach (KiesPopupFrame popupFrame in PopupFrameStack.ToArray())
+			{
+				if (popupFrame.PluginKey == null || popupFrame.PluginKey != pluginKey)
+				{
+					continue;
+				}
+
+				// The frame leaves the stack here (it need not be the top one), so PopupFrame_Closed
+				// must not pop another.
+				KiesPopupFrame[] frames = PopupFrameStack.ToArray();
+				PopupFrameStack.Clear();
+				for (int i = frames.Length - 1; i >= 0; i--)
+				{
+					if (frames[i] != popupFrame)
+					{
+						PopupFrameStack.Push(frames[i]);
+					}
+				}
+
+				if (PopupFrameStack.Count == 0 && popupFrame.Owner != null)
+				{
+					popupFrame.Owner.IsEnabled = true;
+				}
+
+				IsEventClosed = true;
+				popupFrame.Close();
+				IsEventClosed = false;
+			}
 		}
 		#endregion
 

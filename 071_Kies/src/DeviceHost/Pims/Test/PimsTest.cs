@@ -33,6 +33,8 @@ namespace DeviceHost.Pims.Test
             Passed,         // 성공
             Failed,         // 실패
             Waiting,        // 실행 됨
+            // A test switched on waits to run.
+            Enabled = NotTested,
         }
 
         public PimsTestBase TestClass;

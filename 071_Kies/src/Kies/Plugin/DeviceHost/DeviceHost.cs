@@ -83,9 +83,19 @@ namespace Kies.Plugin.DeviceHost
             get { return _devicePluginList; }
         }
 
+        /// <summary>
+        /// None when the device keeps the function open; Lock (and the device plug-ins' views stay
+        /// locked until DeviceUnLockView) when the phone's privacy lock holds it.
+        /// </summary>
         public LockResponseInfo CheckPrivacyLock(PrivacyLockType type)
         {
-            return null;
+            if (_deviceHelper == null || _deviceHelper.Device == null || _deviceHelper.Device.CheckPrivacyLock(type) == LockInfo.Opened)
+            {
+                return LockResponseInfo.None;
+            }
+
+            this.IsPrivacyLockCanceled = true;
+            return LockResponseInfo.Lock;
         }
 
         public void CheckAsynObex(IDeviceHelper devicehelper, AsyncObexType datatype)

@@ -574,12 +574,12 @@ namespace Kies.Plugin.DeviceHost.Popup
                                                 {
                                                     if (e.BnRState == BackupRestoreState.Failed)
                                                     {
-                                                        _devicehost.PluginHost.CRMManager.AddAction((Evvinor.Interface.Util.CRM_Category)CRM_Category.OptimizedBackup,
+                                                        _devicehost.PluginHost.CRMManager.AddAction((Kies.Interface.Util.CRM_Category)Kies.Interface.Util.CRM_Category.OptimizedBackup,
                                                         GetSubCategory(index), BackUpFailList.Backup_ready_FAIL.ToString(), false);
                                                     }
                                                     else
                                                     {
-                                                        _devicehost.PluginHost.CRMManager.AddAction((Evvinor.Interface.Util.CRM_Category)CRM_Category.OptimizedBackup,
+                                                        _devicehost.PluginHost.CRMManager.AddAction((Kies.Interface.Util.CRM_Category)Kies.Interface.Util.CRM_Category.OptimizedBackup,
                                                         GetSubCategory(index), BackUpFailList.UnExpectedError_FAIL.ToString(), false);
                                                     }
                                                 }

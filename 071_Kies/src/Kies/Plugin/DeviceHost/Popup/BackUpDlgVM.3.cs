@@ -435,7 +435,7 @@ namespace Kies.Plugin.DeviceHost.Popup
                 }
                 else if (checkType == BackupRestoreItem.BACKUP_EBOOK_CONTENTS
                     || checkType == (BackupRestoreItem)262144
-                    || checkType == (BackupRestoreItem)int.MinValue
+                    || checkType == (BackupRestoreItem)unchecked((uint)int.MinValue)
                     || checkType == (BackupRestoreItem)1048576)
                 {
                     // These contents are kept typed only under their profile paths. Elsewhere the

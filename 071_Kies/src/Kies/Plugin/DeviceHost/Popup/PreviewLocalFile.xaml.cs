@@ -97,7 +97,7 @@ namespace Kies.Plugin.DeviceHost.Popup
 
                         double width = 0;
 
-                        UI.Controls.EditableTextBlock textBlock = popup.PlacementTarget as UI.Controls.EditableTextBlock;
+                        Evvinor.UI.Controls.EditableTextBlock textBlock = popup.PlacementTarget as Evvinor.UI.Controls.EditableTextBlock;
 
                         // An empty name hides the popup content instead of closing the popup. The
                         // popup stays open as long as IsMouseOver is true.

@@ -525,8 +525,8 @@ namespace Kies.Plugin.DeviceHost.Popup.AppleMDG
                     {
                         if (content.WorkSpaceVM != null)
                         {
-                            if (content.WorkSpaceVM.State == Kies.Common.DeviceServiceLib.DeviceDataService.ServiceState.EXECUTING
-                                || content.WorkSpaceVM.State == Kies.Common.DeviceServiceLib.DeviceDataService.ServiceState.REQUEST_CANCEL)
+                            if (content.WorkSpaceVM.State == ServiceState.EXECUTING
+                                || content.WorkSpaceVM.State == ServiceState.REQUEST_CANCEL)
                                 content.WorkSpaceVM.Cancel();
                         }
                     }
