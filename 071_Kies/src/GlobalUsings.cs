@@ -25,3 +25,5 @@ global using FirmwareRestoreListPopup = Kies.Common.DeviceService.Popup.Firmware
 global using EditableTextBlock = Evvinor.UI.Controls.EditableTextBlock;
 // A popup frame of the Evvinor line is the Kies popup frame (036).
 global using EvvinorPopupFrame = Kies.UI.Dialogs.KiesPopupFrame;
+// The MDG plug-in's (051) shared types, named through their namespace (CommonForMDG.BackupType).
+global using CommonForMDG = Kies.Plugin.MDGLib.CommonForMDG;

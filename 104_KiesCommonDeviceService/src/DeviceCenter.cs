@@ -351,7 +351,7 @@ namespace Kies.Common.DeviceService
             return _deviceManagement.DeviceList.Cast<IDeviceInfo>().ToList();
         }
 
-        public IList<IDeviceInfo> GetConnectedDeviceList()
+        public List<IDeviceInfo> GetConnectedDeviceList()
         {
             lock (_deviceHelperList)
             {

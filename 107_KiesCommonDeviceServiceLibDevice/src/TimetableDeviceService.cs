@@ -13,7 +13,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
     /// <summary>
     /// Timetable service. Reads the device's timetable capabilities once, when it is created.
     /// </summary>
-    internal class TimetableDeviceService : PimsDeviceServiceBase<TimetableItems>
+    public class TimetableDeviceService : PimsDeviceServiceBase<TimetableItems>
     {
         public TimetableDeviceService(IDeviceConnection deviceConnection, OnStateChanged stateChanged, bool isSupportedDevice)
             : base(deviceConnection, "Timetable", stateChanged, isSupportedDevice)

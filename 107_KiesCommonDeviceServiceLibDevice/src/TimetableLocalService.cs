@@ -14,7 +14,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
     /// Loads a timetable from .stt, .ntf or .dif files and saves it only as .stt, the encrypted and
     /// optionally password-locked format, on background threads.
     /// </summary>
-    class TimetableLocalService : PimsLocalServiceBase<TimetableItems>
+    public class TimetableLocalService : PimsLocalServiceBase<TimetableItems>
     {
         #region TimeTable Key
         private const string _rgbKey = "RGB_KEY_PLACEHOLDER";

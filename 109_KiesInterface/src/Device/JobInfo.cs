@@ -28,6 +28,14 @@ namespace Kies.Interface.Device
             this.CRMError = crmError;
             this.CRMErrorMessage = crmErrorMessage;
         }
+
+        /// <summary>
+        /// A state and error with no message, description or CRM error.
+        /// </summary>
+        public JobInfo(DeviceJobState state, DeviceJobError error)
+            : this(state, error, string.Empty, string.Empty, 0, string.Empty)
+        {
+        }
         #endregion ctor
     }
 

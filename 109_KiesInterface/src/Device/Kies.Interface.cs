@@ -12,7 +12,8 @@ namespace Kies.Interface.Device {
 		/// which devices they include.
 		/// </summary>
 		IList<IDeviceInfo> GetConnectedDeviceListAll();
-		IList<IDeviceInfo> GetConnectedDeviceList();
+		// A List, which callers read as IList<IDeviceInfo> or as a plain IList (the diary, 071).
+		List<IDeviceInfo> GetConnectedDeviceList();
 
 		IDeviceHelper GetDeviceHelper(IDeviceInfo deviceInfo);
 		ObservableCollection<MenuItem> GetConnectedDeviceMenuItems(ICommand DeviceSelectCommand);

@@ -726,6 +726,15 @@ namespace Kies.Interface.Device
     }
 
     /// <summary>
+    /// The message profile's fields under the device host's (071) names: the parser version is the
+    /// MMS version ("3.0" when the phone's messages carry MMS).
+    /// </summary>
+    public enum WAB_EVVINOR_MESSAGE_FIELDS
+    {
+        WAB_PARSER_VERSION = (int)PROFILECATEGORY_MESSAGE.MMSVersion
+    }
+
+    /// <summary>
     /// The backup profile's version node, whose attributes name the phone's platform and its
     /// backup file extension.
     /// </summary>

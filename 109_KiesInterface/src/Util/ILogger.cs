@@ -23,6 +23,15 @@ namespace Kies.Interface.Util
 		RELEASE = 6
 	}
 
+	/// <summary>
+	/// The log levels under the names that the device host (071) logs with.
+	/// </summary>
+	public static class KiesLogConstants
+	{
+		public const LOG_LEVEL Debug = LOG_LEVEL.DEBUG;
+		public const LOG_LEVEL Info = LOG_LEVEL.INFO;
+	}
+
 	public interface ILogger
 	{
 		void Log(string logMessage);

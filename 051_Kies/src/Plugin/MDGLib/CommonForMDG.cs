@@ -555,7 +555,9 @@ namespace Kies.Plugin.MDGLib
 			iPhone = Apple,
 			AppleBackupOne = Apple,
 			DsNote = Nokia,
-			BlackBerryBackup = BlackBerry
+			BlackBerryBackup = BlackBerry,
+			// A Nokia backup file (.nbu).
+			NOKIA_NBU = Nokia
 		};
 
 		/// <summary>

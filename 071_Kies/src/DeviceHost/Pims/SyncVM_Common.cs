@@ -45,7 +45,7 @@ namespace DeviceHost.Pims
         protected IDeviceProfile _targetProfile;
 
         /// <summary>The phone's side and the other side of the sync.</summary>
-        protected GeneralProvider _providerPhone;
+        protected PhoneProvider _providerPhone;
         protected GeneralProvider _providerTarget;
 
         protected SyncTarget _eSyncTarget;

@@ -966,7 +966,7 @@ namespace DeviceHost.Pims
             try
             {
                 // Failures here are ignored, because the sync type is only a hint for the helper.
-                PhonebookSyncHelper._SyncType = this._providerPhone._enSyncType;
+                PhonebookSyncHelper._SyncType = (SYNC_TYPES)Enum.Parse(typeof(SYNC_TYPES), this._providerPhone._enSyncType.ToString());
             }
             catch (Exception)
             { }

@@ -254,7 +254,9 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         DEVICEDATASERVICE_STATE_RESTORE = RESTORE,
         DEVICEDATASERVICE_STATE_INVALID = INVALID,
         DEVICEDATASERVICE_STATE_NOT_SUPPORT = NotSupport,
-        DEVICEDATASERVICE_STATE_READY = Ready
+        DEVICEDATASERVICE_STATE_READY = Ready,
+        EXECUTING = Working,
+        REQUEST_CANCEL = CANCELING
     }
 
     /// <summary>

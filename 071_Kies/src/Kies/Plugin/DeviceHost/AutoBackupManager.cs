@@ -10,15 +10,32 @@ namespace Kies.Plugin.DeviceHost
     {
         private BatchServiceBundle _currentBackupService;
 
+        /// <summary>
+        /// Raised when the bundle being backed up finishes, with its result (the auto-backup queue
+        /// popup listens).
+        /// </summary>
+        public event BatchServiceEventHandler AutoSyncCheck_Handler;
+
         public BatchServiceBundle CurrentBackupService
         {
             get { return _currentBackupService; }
             set
             {
                 if (_currentBackupService == value) return;
+                if (_currentBackupService != null)
+                    _currentBackupService.BatchItemImportExport_Finished -= CurrentBackupServiceFinished;
                 _currentBackupService = value;
+                if (_currentBackupService != null)
+                    _currentBackupService.BatchItemImportExport_Finished += CurrentBackupServiceFinished;
                 OnPropertyChanged("CurrentBackupService");
             }
+        }
+
+        private void CurrentBackupServiceFinished(BatchServiceResultState resultState, BatchServiceSaveFailReason saveFailReason)
+        {
+            BatchServiceEventHandler handler = AutoSyncCheck_Handler;
+            if (handler != null)
+                handler(resultState, saveFailReason);
         }
 
         /// <summary>

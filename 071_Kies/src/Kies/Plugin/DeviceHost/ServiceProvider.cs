@@ -2,14 +2,16 @@ using System;
 using System.Collections.ObjectModel;
 using Kies.Interface.Device;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
+using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 
 namespace Kies.Plugin.DeviceHost
 {
     /// <summary>
     /// Holds the PIMS data services of one profile category for a workspace: the device's and the
     /// opened files'. PimsWorkspaceViewModel creates one and works through it.
-    /// Written from its callers. UNFINISHED: the Create* factories do not yet map a category to its
-    /// Kies local/device service class (PhonebookLocalService, MemoDeviceService, ...) and give null.
+    /// Written from its callers. The Create* factories map a category to its local or device
+    /// service class of the device data service (107); a category that has no such class (the
+    /// calendar and the messages have no device service there) gives null.
     /// </summary>
     public class ServiceProvider : IDisposable
     {
@@ -52,19 +54,116 @@ namespace Kies.Plugin.DeviceHost
             }
         }
 
+        /// <summary>
+        /// A service over a backup file of the category (filePath; password for a locked file). The
+        /// provider keeps it; with isOpen it is initialized at once.
+        /// </summary>
         public IService CreateLocalFileService(PROFILECATEGORY_DEVICE category, string filePath, bool isOpen, string password)
         {
-            return null;
+            IService service = null;
+            switch (category)
+            {
+                case PROFILECATEGORY_DEVICE.Phonebook:
+                    service = new PhonebookLocalService(filePath, _stateChanged, password);
+                    break;
+                case PROFILECATEGORY_DEVICE.Calendar:
+                case PROFILECATEGORY_DEVICE.Task:
+                    service = new CalendarLocalService(filePath, _stateChanged, password);
+                    break;
+                case PROFILECATEGORY_DEVICE.Memo:
+                    service = new MemoLocalService(filePath, _stateChanged, password);
+                    break;
+                case PROFILECATEGORY_DEVICE.MessageManager:
+                    service = new MessageLocalService(filePath, _stateChanged, password, string.Empty);
+                    break;
+                case PROFILECATEGORY_DEVICE.MyDiary:
+                    service = new MyDiaryLocalService(filePath, _stateChanged, password);
+                    break;
+                case PROFILECATEGORY_DEVICE.TimeTable:
+                    service = new TimetableLocalService(filePath, _stateChanged, password);
+                    break;
+                case PROFILECATEGORY_DEVICE.SMemo:
+                    service = new SMemoLocalService(filePath, _stateChanged, password);
+                    break;
+                case PROFILECATEGORY_DEVICE.SNote:
+                    service = new SNoteLocalService(filePath, _stateChanged, password);
+                    break;
+            }
+            return AddService(service, isOpen);
         }
 
+        /// <summary>
+        /// A file service for a converted backup of another phone: the same local service as
+        /// CreateLocalFileService.
+        /// </summary>
         public IService CreateMDGFileService(PROFILECATEGORY_DEVICE category, string filePath, bool isOpen, string password)
         {
-            return null;
+            return CreateLocalFileService(category, filePath, isOpen, password);
         }
 
+        /// <summary>
+        /// A service over data already converted from another phone's backup: it starts out loaded
+        /// with that data.
+        /// </summary>
+        public IService CreateMDGFileService<T>(T data)
+        {
+            if (data == null)
+                return null;
+            return AddService(new PimsLocalServiceBase<T>(data, _stateChanged), false);
+        }
+
+        /// <summary>
+        /// A service over the category's data on the device of deviceHelper (its PC link
+        /// connection). reloadMetadata reads the device's metadata again for the phonebook's
+        /// fields; with isOpen the service is initialized at once.
+        /// </summary>
         public IService CreateDeviceService(PROFILECATEGORY_DEVICE category, IDeviceHelper deviceHelper, bool isOpen, bool reloadMetadata)
         {
-            return null;
+            if (deviceHelper == null || deviceHelper.Device == null)
+                return null;
+            IDeviceConnection connection = deviceHelper.Device.GetPCLinkConnection() as IDeviceConnection;
+            if (connection == null)
+                return null;
+            bool isSupported = deviceHelper.Device.CheckSupportApp(category);
+
+            IService service = null;
+            switch (category)
+            {
+                case PROFILECATEGORY_DEVICE.Phonebook:
+                    DeviceMetadatParser parser = new DeviceMetadatParser(connection.DeviceConnectionID);
+                    if (reloadMetadata)
+                        parser.LoadXML();
+                    service = new PhonebookDeviceService(deviceHelper, connection, DeviceDataServiceLib.tagDATASTORE.DATASTORE_PB, _stateChanged, isSupported, parser);
+                    break;
+                case PROFILECATEGORY_DEVICE.Memo:
+                    service = new MemoDeviceService(connection, _stateChanged, isSupported, deviceHelper.Device.GetDeviceProfile("Memo"));
+                    break;
+                case PROFILECATEGORY_DEVICE.MyDiary:
+                    service = new MyDiaryDeviceService(deviceHelper, connection, _stateChanged, isSupported);
+                    break;
+                case PROFILECATEGORY_DEVICE.TimeTable:
+                    service = new TimetableDeviceService(connection, _stateChanged, isSupported);
+                    break;
+                case PROFILECATEGORY_DEVICE.SMemo:
+                    service = new SMemoDeviceService(deviceHelper, connection, _stateChanged, isSupported);
+                    break;
+            }
+            if (service != null)
+            {
+                service.DeviceHelper = deviceHelper;
+                service.IsSupportAsyncObex = _isSupportAsyncObex;
+            }
+            return AddService(service, isOpen);
+        }
+
+        private IService AddService(IService service, bool initialize)
+        {
+            if (service == null)
+                return null;
+            _services.Add(service);
+            if (initialize)
+                service.Initialize();
+            return service;
         }
 
         public void RemoveService(IService service)

@@ -40,6 +40,26 @@ namespace Kies.Plugin.SyncProviderLib
             }
         }
 
+        /// <summary>
+        /// The access token and its secret that SetAuthInfo restores (in that order) for the next
+        /// sync.
+        /// </summary>
+        public string GetAuthToken
+        {
+            get
+            {
+                return this.AuthToken;
+            }
+        }
+
+        public string GetAuthTokenSecret
+        {
+            get
+            {
+                return this.AuthTokenSecret;
+            }
+        }
+
         public string GetAuthSessionHandle
         {
             get

@@ -6,7 +6,6 @@ using System.Windows.Data;
 
 using Kies.Plugin.DeviceHost.Popup.AppleMDG;
 using Kies.Plugin.MDGLib;
-using CommonForMDG = Kies.Plugin.MDGLib.CommonForMDG;
 using Kies.Locale.Resources;
 
 namespace Kies.Plugin.DeviceHost.Popup.MDGConverter
