@@ -12,7 +12,8 @@ namespace Kies.Interface.Device {
 		/// which devices they include.
 		/// </summary>
 		IList<IDeviceInfo> GetConnectedDeviceListAll();
-		IList<IDeviceInfo> GetConnectedDeviceList();
+		// A List, which callers read as IList<IDeviceInfo> or as a plain IList (the diary, 071).
+		List<IDeviceInfo> GetConnectedDeviceList();
 
 		IDeviceHelper GetDeviceHelper(IDeviceInfo deviceInfo);
 		ObservableCollection<MenuItem> GetConnectedDeviceMenuItems(ICommand DeviceSelectCommand);
@@ -408,6 +409,8 @@ namespace Kies.Interface.Device {
 		void SetVideoForceConvertOption(bool value);
 		void SetImageForceConvertOption(bool value);
 		string GetPropertyValueFromProfile(string category, int ePath);
+		// The same, for callers that hold the profile key unsigned (the device host, 071).
+		string GetPropertyValueFromProfile(string category, uint ePath);
 
 		void AllProfiledownload();
 		void UpdateVersion();

@@ -254,7 +254,9 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         DEVICEDATASERVICE_STATE_RESTORE = RESTORE,
         DEVICEDATASERVICE_STATE_INVALID = INVALID,
         DEVICEDATASERVICE_STATE_NOT_SUPPORT = NotSupport,
-        DEVICEDATASERVICE_STATE_READY = Ready
+        DEVICEDATASERVICE_STATE_READY = Ready,
+        EXECUTING = Working,
+        REQUEST_CANCEL = CANCELING
     }
 
     /// <summary>
@@ -637,7 +639,9 @@ namespace CalleVex.Common.Interfaces.DeviceDataService
         All = 15,
         ALL_TABLET = 16,
         // Names that the memo widget uses.
-        Array
+        Array,
+        // The device host's (071) name: the second phone of a group phone.
+        GROUP_PHONE2_MODE = 18
     }
 
     public delegate void UnInstallCompleted(IAStoreEx astore, bool result);
