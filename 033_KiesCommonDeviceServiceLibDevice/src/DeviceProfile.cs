@@ -157,6 +157,11 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement
             return this.GetFieldInfo(this.ConvProfilePath(ePath));
         }
 
+        public DataFieldInfo GetFieldInfo(uint ePath)
+        {
+            return this.GetFieldInfo((int)ePath);
+        }
+
         public DataFieldInfo GetFieldInfo(int ePath, string param)
         {
             // The profile path is used as a format string, so the param fills its "{0}"

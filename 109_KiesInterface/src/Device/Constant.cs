@@ -616,7 +616,8 @@ namespace Kies.Interface.Device
             eMMS_Content = (int)PROFILECATEGORY_MESSAGE.MMSContentFormat,
             eMMS_Version = (int)PROFILECATEGORY_MESSAGE.MMSVersion,
             eMMS_TargetFilePath = (int)PROFILECATEGORY_MESSAGE.TargetFilePath,
-            eASyncObex_FileFolderPath = (int)PROFILECATEGORY_MESSAGE.AsyncObexFilePath
+            eASyncObex_FileFolderPath = (int)PROFILECATEGORY_MESSAGE.AsyncObexFilePath,
+            eSupportImport = (int)PROFILECATEGORY_MESSAGE.SupportImport
         }
 
         public enum SIMPhonebook
@@ -742,7 +743,9 @@ namespace Kies.Interface.Device
             eSchedule_MaxScheduleCount = (int)PROFILECATEGORY_CALENDAR.MaxCountRoot,
             eASyncObex_FileFolderPath = (int)PROFILECATEGORY_CALENDAR.AsyncObexFilePath,
             eSchedule_Type_Schedule = (int)PROFILECATEGORY_CALENDAR.ScheduleTypeSchedule,
-            eSchedule_Type_Appointment = (int)PROFILECATEGORY_CALENDAR.ScheduleTypeAppointment
+            eSchedule_Type_Appointment = (int)PROFILECATEGORY_CALENDAR.ScheduleTypeAppointment,
+            eErrorEvent_CanNotSendToDeviceTypeBasic = (int)PROFILECATEGORY_CALENDAR.ErrorEventCanNotSendToDeviceTypeBasic,
+            eErrorEvent_CanNotSendToDeviceTypeLegacy = (int)PROFILECATEGORY_CALENDAR.ErrorEventCanNotSendToDeviceTypeLegacy
         }
 
         public enum Memo

@@ -464,6 +464,7 @@ namespace Kies.Interface.Device {
 		bool GetPropertyValueBoolean(int ePath, bool defaultvalue);
 		string GetAttributeValue(int ePath, string attr);
 		DataFieldInfo GetFieldInfo(int ePath);
+		DataFieldInfo GetFieldInfo(uint ePath);
 		DataFieldInfo GetFieldInfo(int ePath, string param);
 		EnumInfo GetEnumInfo(int ePath);
 		EnumInfo GetEnumInfo(int ePath, string param);

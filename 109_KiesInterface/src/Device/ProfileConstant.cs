@@ -1494,6 +1494,7 @@ namespace Kies.Interface.Device
             _dic10.Add((int)Constant.Message.eMMS_Recipient, "Message/MMS/Recipients/Recipient");
             _dic10.Add((int)Constant.Message.eMMS_Content, "Message/MMS/Content");
             _dic10.Add((int)Constant.Message.eMMS_Version, "Message/MMS/Version");
+            _dic10.Add((int)Constant.Message.eSupportImport, "Message/SupportImport");
             _dic10.Add((int)Constant.Message.eMMS_TargetFilePath, "Message/MMS/TargetFilePath");
             _dic10.Add((int)Constant.Message.eASyncObex_FileFolderPath, "Message/ASyncObex/FileFolderPath");
 
@@ -1531,6 +1532,7 @@ namespace Kies.Interface.Device
             _dic20.Add((int)Constant.Message.eMMS_Recipient, "Message/MMS/Recipients/Recipient");
             _dic20.Add((int)Constant.Message.eMMS_Content, "Message/MMS/Content");
             _dic20.Add((int)Constant.Message.eMMS_Version, "Message/MMS/Version");
+            _dic20.Add((int)Constant.Message.eSupportImport, "Message/SupportImport");
             _dic20.Add((int)Constant.Message.eMMS_TargetFilePath, "Message/MMS/TargetFilePath");
             _dic20.Add((int)Constant.Message.eASyncObex_FileFolderPath, "ServiceCommon/ASyncObex/FileFolderPath");
         }
@@ -1600,6 +1602,8 @@ namespace Kies.Interface.Device
             _dic10.Add((int)Constant.Calendar.eSchedule_DataField_Priority, "Calendar/Schedule/{0}/DataField/Priority");
             _dic10.Add((int)Constant.Calendar.eSchedule_Type_Schedule, "Calendar/Schedule/Schedule");
             _dic10.Add((int)Constant.Calendar.eSchedule_Type_Appointment, "Calendar/Schedule/Appointment");
+            _dic10.Add((int)Constant.Calendar.eErrorEvent_CanNotSendToDeviceTypeBasic, "Calendar/ErrorEvent/CanNotSendToDeviceTypeBasic");
+            _dic10.Add((int)Constant.Calendar.eErrorEvent_CanNotSendToDeviceTypeLegacy, "Calendar/ErrorEvent/CanNotSendToDeviceTypeLegacy");
             _dic10.Add((int)Constant.Calendar.eCategory_Schedule, "Calendar/Schedule/Schedule");
             _dic10.Add((int)Constant.Calendar.eCategory_Anniversary, "Calendar/Schedule/Anniversary");
             _dic10.Add((int)Constant.Calendar.eCategory_Miscellaneous, "Calendar/Schedule/Miscellaneous");
@@ -1714,6 +1718,8 @@ namespace Kies.Interface.Device
             _dic20.Add((int)Constant.Calendar.eSchedule_DataField_Priority, "Calendar/Schedule/{0}/DataField/Priority");
             _dic20.Add((int)Constant.Calendar.eSchedule_Type_Schedule, "Calendar/Schedule/Schedule");
             _dic20.Add((int)Constant.Calendar.eSchedule_Type_Appointment, "Calendar/Schedule/Appointment");
+            _dic20.Add((int)Constant.Calendar.eErrorEvent_CanNotSendToDeviceTypeBasic, "Calendar/ErrorEvent/CanNotSendToDeviceTypeBasic");
+            _dic20.Add((int)Constant.Calendar.eErrorEvent_CanNotSendToDeviceTypeLegacy, "Calendar/ErrorEvent/CanNotSendToDeviceTypeLegacy");
             _dic20.Add((int)Constant.Calendar.eCategory_Schedule, "Calendar/Schedule/Schedule");
             _dic20.Add((int)Constant.Calendar.eCategory_Anniversary, "Calendar/Schedule/Anniversary");
             _dic20.Add((int)Constant.Calendar.eCategory_Miscellaneous, "Calendar/Schedule/Miscellaneous");

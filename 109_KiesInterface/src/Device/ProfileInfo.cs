@@ -681,6 +681,26 @@ namespace Kies.Interface.Device
         // The schedule nodes a phone may report its schedule fields under.
         ScheduleTypeSchedule = 589956,
         ScheduleTypeAppointment = 589957,
+        // Flags a phone sets when its events can't be sent to a phone of the basic or the legacy type.
+        ErrorEventCanNotSendToDeviceTypeBasic = 589958,
+        ErrorEventCanNotSendToDeviceTypeLegacy = 589959,
+    }
+
+    /// <summary>
+    /// The device host's (071) names for the calendar's error-event flags above.
+    /// </summary>
+    public enum EvvinorCalendarErrorEventEnum
+    {
+        ERROR_EVENT_CAN_NOT_SEND_TO_DEVICE_TYPE_BASIC = (int)PROFILECATEGORY_CALENDAR.ErrorEventCanNotSendToDeviceTypeBasic,
+        ERROR_EVENT_CAN_NOT_SEND_TO_DEVICE_TYPE_LEGACY = (int)PROFILECATEGORY_CALENDAR.ErrorEventCanNotSendToDeviceTypeLegacy
+    }
+
+    /// <summary>
+    /// The device host's (071) names for personal-data profile keys.
+    /// </summary>
+    public enum ePIElementType
+    {
+        Msg = (int)PROFILECATEGORY_MESSAGE.SupportImport
     }
 
     /// <summary>
@@ -891,6 +911,8 @@ namespace Kies.Interface.Device
         SUPPORT_SENDWITHMSG_LOCK,
         SUPPORT_CALLREJECTWITHMSG_UNLOCK,
         SUPPORT_MSGCONTENTCASESENSITIVITY,
+        // Whether the phone takes messages imported from the PC (the device host's import button).
+        SupportImport = SUPPORT_MSGCONTENTCASESENSITIVITY + 1,
     }
 
     /// <summary>

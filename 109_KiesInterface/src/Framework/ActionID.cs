@@ -199,6 +199,19 @@ namespace Kies.Interface.Framework
         SaveAllPlaylist = DevMusic_ImportToExt,
         ListPlaylist = DevMusic_ListPlaylist,
         SaveSinglePlaylist = DevMusic_SavePlaylist,
+        // Names that the device host (071) uses for its PIMS import/export requests.
+        PHONEBOOK_IMPORT = DevContact_Import,
+        PHONEBOOK_EXPORT = DevContact_ExportAll,
+        CALENDAR_IMPORT = DevSchedule_Import,
+        CALENDAR_EXPORT = DevSchedule_ExportAll,
+        TODO_IMPORT = DevTodo_Import,
+        TODO_EXPORT = DevTodo_ExportAll,
+        MESSAGE_IMPORT = DevMessage_Import,
+        MESSAGE_EXPORT = DevMessage_ExportAll,
+        MEMO_IMPORT = DevMemo_Import,
+        MEMO_EXPORT = DevMemo_ExportAll,
+        SMEMO_IMPORT = DevSMemo_Import,
+        SMEMO_EXPORT = DevSMemo_ExportAll,
     }
 
     /// <summary>

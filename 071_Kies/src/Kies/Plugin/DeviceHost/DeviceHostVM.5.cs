@@ -23,7 +23,6 @@ using System.Windows.Forms;
 using System.Windows.Interop;
 using System.Management;
 using System.Data;
-using IDevice = Kies.Common.DeviceServiceLib.Interface.DeviceManagement.IDevice;
 namespace Kies.Plugin.DeviceHost
 {
     public partial class DeviceHostVM : Kies.MVVM.ViewModelBase, IDisposable, IMultimediaSync, Kies.Interface.Device.IHasChildContextMenu, IShowLoadingAnimation

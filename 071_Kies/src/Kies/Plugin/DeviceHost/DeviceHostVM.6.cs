@@ -21,7 +21,6 @@ using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
 using Kies.Common.MainUI;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
 using Kies.Common.DeviceService;
-using FirmwareRestoreListPopup = Kies.Common.DeviceService.Popup.FirmwareRestoreListPopup;
 using DeviceDataServiceLib;
 using DeviceHost.Popup;
 using Kies.Plugin.MDGLib;
@@ -90,7 +89,7 @@ namespace Kies.Plugin.DeviceHost
             // Firmware upgrade opens as a popup owned by the main window, without switching the
             // root to full screen.
             KiesPopupFrame.Show(System.Windows.Application.Current.MainWindow,
-                tempView, Kies.Locale.Resources.Res.MNU_FirmwareUpgrade1, switchRootToFullScreen: false);
+                tempView, Kies.Locale.Resources.Res.MNU_FirmwareUpgrade1, true, false);
         }
 
         public ICommand StartRestoreMenuItemClickCommand

@@ -28,7 +28,6 @@ using System.Runtime.CompilerServices;
 
 using FirmwareUpdateAgentHelper = Kies.Common.DeviceServiceLib.FirmwareUpdate.FirmwareUpdateAgentHelper;
 using RegistryManager = Kies.Common.DeviceServiceLib.DeviceDataService.RegistryManager;
-using EditableTextBlock = Evvinor.UI.Controls.EditableTextBlock;
 
 namespace Kies.Plugin.DeviceHost
 {

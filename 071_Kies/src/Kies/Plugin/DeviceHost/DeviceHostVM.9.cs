@@ -38,7 +38,6 @@ using System.Security;
 using Kies.Common.Util;
 using RegistryManager = Kies.Common.DeviceServiceLib.DeviceDataService.RegistryManager;
 using ActionEnum = Kies.Interface.Framework.BATAction;
-using CommonForMDG = Kies.Plugin.MDGLib.CommonForMDG;
 
 namespace Kies.Plugin.DeviceHost
 {

@@ -12,8 +12,6 @@ using IDeviceConnection = Kies.Common.DeviceServiceLib.Interface.DeviceManagemen
 using Kies.Locale.Resources;
 using Kies.MVVM;
 using Kies.UI.Dialogs;
-using CommonForMDG = Kies.Plugin.MDGLib.CommonForMDG;
-using EditableTextBlock = Evvinor.UI.Controls.EditableTextBlock;
 
 namespace Kies.Plugin.DeviceHost
 {
