@@ -10,16 +10,12 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Calendar
     using CalleVex.Services.DeviceDataServiceImpl.Calendar;
 
     // The calendar's to-do store: loads the TASK table of the "Task" database into CalendarItems
-    // as CALENDARTYPE_TODO items and writes added and changed to-dos back.
-    public class TaskDeviceDataStore : PimsDeviceDataStoreBase<CalendarItems>
+    // as CALENDARTYPE_TODO items; CalendarTypeDeviceDataStore writes added and changed to-dos back.
+    public class TaskDeviceDataStore : CalendarTypeDeviceDataStore
     {
-        private BackgroundWorker _curBackgroundWorker;
-
         public TaskDeviceDataStore(IDeviceConnection connection, string appNameForDataEngine, string appName, DeviceDataServiceLib.tagDATASTORE dataStore, DeviceDataServiceLib.tagDATATYPE itemType, IDeviceProfile deviceProfile, bool isForceMakeChangeLog)
-            : base(connection, appNameForDataEngine, appName, dataStore, itemType)
+            : base(connection, appNameForDataEngine, appName, dataStore, itemType, deviceProfile, isForceMakeChangeLog, CalendarEnumType.CALENDARTYPE_TODO, "TASK")
         {
-            _deviceProfile = deviceProfile;
-            _isForceMakeChangeLog = isForceMakeChangeLog;
         }
 
         public override bool LoadDataFromDB(ref CalendarItems data, BackgroundWorker worker, DoWorkEventArgs ev)
@@ -171,158 +167,6 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Calendar
                 return (platform != null && platform.CompareTo("Windows Mobile") == 0) ? DateTime.Now.Date : DateTime.MinValue;
             }
             return DateTime.TryParse(value, out dt) ? dt : DateTime.MinValue;
-        }
-
-        public override bool SaveDataToDB(object changeLog, BackgroundWorker worker, DoWorkEventArgs ev)
-        {
-            _curBackgroundWorker = worker;
-            CalendarItems calendarItems = ev.Argument as CalendarItems;
-            CalendarCompareResult res = new CalendarCompareResult();
-
-            QueryHelper._connection = _connection;
-
-            if (calendarItems == null)
-            {
-                return false;
-            }
-
-            calendarItems.ChangeLog = changeLog as CalendarItems.ChangeLogClass;
-            if (calendarItems.ChangeLog == null)
-            {
-                ev.Result = calendarItems;
-                return false;
-            }
-
-            res.added = AddItem(calendarItems.ChangeLog.Added);
-            res.updated = UpdateItem(calendarItems.ChangeLog.Updated);
-            ev.Result = res;
-
-            // Deleted to-dos are only counted: the phone deletes them in RequestSaveToDENG.
-            int deletedCount = calendarItems.ChangeLog.Deleted.FindAll(item => item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO).Count;
-            _leftCount = _totalCount;
-
-            // Nothing to send: the items go back as the result and the save ends here.
-            if (res.added.Count == 0 && res.updated.Count == 0 && deletedCount == 0)
-            {
-                ev.Result = calendarItems;
-                return false;
-            }
-            return true;
-        }
-
-        public override bool RequestSaveToDENG(object changeLog, BackgroundWorker worker, DoWorkEventArgs ev, ActionResultHandler onResponseSave)
-        {
-            _onResponseSave = onResponseSave;
-            _curBackgroundWorker = worker;
-
-            // SaveDataToDB leaves the compare result in ev.Result.
-            CalendarCompareResult res = ev.Result as CalendarCompareResult;
-            CalendarItems calendarItems = ev.Argument as CalendarItems;
-            if (res == null || calendarItems == null)
-            {
-                return false;
-            }
-
-            DeviceActionHelper<CalendarItems> helper = new DeviceActionHelper<CalendarItems>(this, new ActionResultHandler(OnResponseSaveInternal));
-            helper.SaveToDevice(res.added, res.updated, calendarItems.ChangeLog.Deleted, CalendarEnumType.CALENDARTYPE_TODO);
-
-            ev.Result = calendarItems;
-            return true;
-        }
-
-        internal override object MakeChangeLog(CalendarItems oldData, CalendarItems newData)
-        {
-            CalendarItems.ChangeLogClass changeLog = new CalendarItems.ChangeLogClass();
-
-            // Without the force flag every to-do of newData is new; with it, the to-do part of
-            // newData's own change log is taken.
-            if (!_isForceMakeChangeLog)
-            {
-                foreach (CalendarItem item in newData.Items)
-                {
-                    if (item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
-                    {
-                        changeLog.Added.Add(item);
-                    }
-                }
-            }
-            else
-            {
-                changeLog.Added = newData.ChangeLog.Added.FindAll(item => item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO);
-                changeLog.Updated = newData.ChangeLog.Updated.FindAll(item => item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO);
-                changeLog.Deleted = newData.ChangeLog.Deleted.FindAll(item => item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO);
-            }
-
-            _totalCount = changeLog.Added.Count + changeLog.Updated.Count + changeLog.Deleted.Count;
-            return changeLog;
-        }
-
-        private List<CalendarItem> AddItem(List<CalendarItem> changeLogAddedItems)
-        {
-            return WriteItems(changeLogAddedItems, true);
-        }
-
-        private List<CalendarItem> UpdateItem(List<CalendarItem> changeLogUpdatedItems)
-        {
-            return WriteItems(changeLogUpdatedItems, false);
-        }
-
-        // Writes the to-dos of the list to the TASK table; an inserted row's ID becomes the item's
-        // RecordID. Items of other calendar types are skipped and left out of the result.
-        private List<CalendarItem> WriteItems(List<CalendarItem> items, bool insert)
-        {
-            CalendarDBHandler dbHandler = new CalendarDBHandler(_connection, false);
-            string dbPath = PimsEnvironment._appDataPath + string.Format("\\{0:D8}.dat", _connection.DeviceConnectionID);
-            List<CalendarItem> result = new List<CalendarItem>();
-
-            try
-            {
-                dbHandler.OpenDB(dbPath);
-                foreach (CalendarItem item in items)
-                {
-                    if (dbHandler.CurrentDBState() == (int)DBState.Closed)
-                    {
-                        dbHandler.OpenDB(dbPath);
-                    }
-
-                    if (item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
-                    {
-                        if (insert)
-                        {
-                            dbHandler.ExecuteQuery(QueryHelper.GetInsertQuery(item));
-                            item.RecordID = (int)dbHandler.GetLastIDFromTable("TASK");
-                        }
-                        else
-                        {
-                            dbHandler.ExecuteQuery(QueryHelper.GetUpdateQuery(item));
-                        }
-                        result.Add(item);
-                    }
-
-                    if (_curBackgroundWorker != null && _curBackgroundWorker.CancellationPending)
-                    {
-                        throw new ApplicationException("CanceledByUser");
-                    }
-                }
-                dbHandler.CloseDB();
-            }
-            catch (Exception ex)
-            {
-                Log(ex.Message);
-                dbHandler.CloseDB();
-            }
-            return result;
-        }
-
-        internal override bool OnSavingWorkCompleted(object sender, DoWorkEventArgs ev)
-        {
-            CalendarItems calendarItems = ev.Argument as CalendarItems;
-            CalendarItems newItems = (calendarItems == null) ? new CalendarItems() : calendarItems.Clone() as CalendarItems;
-
-            // The to-dos are read again so the result carries the stored rows and their IDs.
-            LoadDataFromDB(ref newItems, sender as BackgroundWorker, ev);
-            ev.Result = newItems;
-            return true;
         }
     }
 }
