@@ -10,8 +10,8 @@ namespace Kies.Plugin.DeviceHost
     /// Holds the PIMS data services of one profile category for a workspace: the device's and the
     /// opened files'. PimsWorkspaceViewModel creates one and works through it.
     /// Written from its callers. The Create* factories map a category to its local or device
-    /// service class of the device data service (107); a category that has no such class (the
-    /// calendar and the messages have no device service there) gives null.
+    /// service class of the device data service (107); a category that has no such class gives
+    /// null.
     /// </summary>
     public class ServiceProvider : IDisposable
     {
@@ -135,8 +135,15 @@ namespace Kies.Plugin.DeviceHost
                         parser.LoadXML();
                     service = new PhonebookDeviceService(deviceHelper, connection, DeviceDataServiceLib.tagDATASTORE.DATASTORE_PB, _stateChanged, isSupported, parser);
                     break;
+                case PROFILECATEGORY_DEVICE.Calendar:
+                case PROFILECATEGORY_DEVICE.Task:
+                    service = new CalendarDeviceService(connection, _stateChanged, isSupported);
+                    break;
                 case PROFILECATEGORY_DEVICE.Memo:
                     service = new MemoDeviceService(connection, _stateChanged, isSupported, deviceHelper.Device.GetDeviceProfile("Memo"));
+                    break;
+                case PROFILECATEGORY_DEVICE.MessageManager:
+                    service = new MessageDeviceService(connection, _stateChanged, isSupported);
                     break;
                 case PROFILECATEGORY_DEVICE.MyDiary:
                     service = new MyDiaryDeviceService(deviceHelper, connection, _stateChanged, isSupported);
