@@ -6,20 +6,23 @@ using System.Windows.Data;
 using System.Windows.Input;
 using Kies.Common.DeviceServiceLib.DeviceDataService;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
+using Kies.Interface.Device;
+using Kies.Interface.Framework;
 using Kies.Locale.Resources;
 using Kies.MVVM;
+using Kies.Plugin.DeviceHost;
 using Phonebook.Popup;
 using Phonebook.ViewModels;
 
 namespace Kies.Plugin.Phonebook
 {
     /// <summary>
-    /// The phone book screen: the service it shows (the phone's contacts or a contact file on the
-    /// PC), that service's sync accounts grouped by kind, the group list and the contact list.
+    /// The phone book screen: the PIMS workspace of the device's contacts (its services, load
+    /// tasks and loading messages are PimsWorkspaceViewModel's), that service's sync accounts
+    /// grouped by kind, the group list and the contact list.
     /// </summary>
-    public class PhonebookMainViewModel : ViewModelBase
+    public class PhonebookMainViewModel : PimsWorkspaceViewModel
     {
-        private IService _currentService;
         private PhoneBookData _data;
         private PhonebookSyncAccountListViewModel _syncAccounts;
         private ICollectionView _syncAccountsGroup;
@@ -29,7 +32,12 @@ namespace Kies.Plugin.Phonebook
         private SIMCurrentDataCountCheck _simCurrentDataCountCheck = new SIMCurrentDataCountCheck();
         private RelayCommand _mergeContactsCommand;
 
-        public PhonebookMainViewModel(Kies.Interface.Framework.IPlugin plugin)
+        /// <summary>
+        /// The workspace of the phone book category on the plug-in's device, as the device host's
+        /// own contacts workspace is built.
+        /// </summary>
+        public PhonebookMainViewModel(IPlugin plugin, IDeviceHost deviceHost)
+            : base(deviceHost, deviceHost.DeviceHelper, PROFILECATEGORY_DEVICE.PHONEBOOK, Res.MNU_Contact, deviceHost.DeviceHelper.DeviceName)
         {
             GroupListViewModel = new PhonebookGroupListViewModel(_undoManager, plugin);
             ContentViewModel = new PhonebookListViewModel(this);
@@ -43,23 +51,36 @@ namespace Kies.Plugin.Phonebook
         /// The service of the selected tab; the view sets it. Its contacts are shown once it has
         /// loaded them.
         /// </summary>
-        public IService CurrentService
+        public override IService CurrentService
         {
-            get { return _currentService; }
+            get { return base.CurrentService; }
             set
             {
-                if (_currentService == value)
+                if (base.CurrentService == value)
                 {
                     return;
                 }
-                _currentService = value;
+                base.CurrentService = value;
+                if (base.CurrentService != value)
+                {
+                    return;
+                }
                 IsCurrentServiceChanged = true;
-                OnPropertyChanged("CurrentService");
                 if (value != null && (value.State == ServiceState.Loaded || value.State == ServiceState.Saved))
                 {
-                    SetData(value.GetItems() as PhoneBookData);
+                    RefreshContent(value.GetItems());
                 }
             }
+        }
+
+        /// <summary>
+        /// The loaded contacts of the current service are shown (the workspace calls this when the
+        /// service has loaded).
+        /// </summary>
+        public override bool RefreshContent(object data, bool reset)
+        {
+            SetData(data as PhoneBookData);
+            return true;
         }
 
         public bool IsCurrentServiceChanged

@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using GongSolutions.Wpf.DragDrop;
+using Kies.Common.DeviceServiceLib.DeviceDataService;
 using Kies.Interface.Framework;
 using Kies.Interface.Util;
 using Kies.Locale.Resources;
@@ -38,7 +39,7 @@ namespace Kies.Plugin.Phonebook
             PhonebookDeviceCenter.DeviceHost = deviceHost;
             PhonebookDeviceCenter.SetDeviceUsbHwId();
 
-            this.PluginMainVM = new PhonebookMainViewModel(this);
+            this.PluginMainVM = new PhonebookMainViewModel(this, deviceHost);
         }
 
         public static void Log(string message, int callDepth)
@@ -71,6 +72,12 @@ namespace Kies.Plugin.Phonebook
                 this.MainView.DataContext = this.PluginMainVM;
             }
             this.PluginMainVM.GroupListViewModel.LoadPlugin();
+            // The workspace starts in easy start mode, where a ready service is loaded only on
+            // request: the phone's contacts are read once the plug-in is shown.
+            if (this.PluginMainVM.State == ServiceState.ReadyToUse)
+            {
+                this.PluginMainVM.RequestLoadData();
+            }
 
             base.LoadPlugin();
         }
