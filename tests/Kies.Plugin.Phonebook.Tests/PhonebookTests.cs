@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
+using Kies.Common.DeviceServiceLib.DeviceDataService.Phonebook;
 using Kies.Plugin.Phonebook;
 using Xunit;
 
@@ -38,6 +39,26 @@ namespace Kies.Plugin.Phonebook.Tests
 
             // Twelve icons a category: icon 13 is the second category's.
             Assert.EndsWith("\\01_13.bmp", item.PhotoLocalPath);
+        }
+    
+        [Fact]
+        public void TheMergeTakesContactsOfTheSameNameForDuplicates()
+        {
+            // The merge popup's duplicate rule (MergeContactsVM): names compared as the profile
+            // composes them; a profile that names no name field compares the display names.
+            PhonebookProfile profile = new PhonebookProfile();
+            PhonebookItem hong = new PhonebookItem { DisplayName = "Gildong Hong" };
+
+            Assert.Equal(0, hong.Compare(new PhonebookItem { DisplayName = "Gildong Hong" }, PhonebookProfile._info.Name, profile));
+            Assert.Equal(1, hong.Compare(new PhonebookItem { DisplayName = "Gildong Kim" }, PhonebookProfile._info.Name, profile));
+        }
+
+        [Fact]
+        public void AMergeGroupIsNamedLastNameFirstForKoreanNames()
+        {
+            // The merge list groups duplicates under the contact's composed name.
+            Assert.Equal("John Smith", PhonebookItemHelper.ComposeDisplayNameFromName(new PhonebookItem { FirstName = "John", LastName = "Smith" }));
+            Assert.Equal("홍길동", PhonebookItemHelper.ComposeDisplayNameFromName(new PhonebookItem { FirstName = "길동", LastName = "홍" }));
         }
     }
 }
