@@ -63,6 +63,12 @@ namespace Kies.Plugin.DeviceHost
             this.IsWorking = false;
             this.IsLoading = false;
         }
+
+        /// <summary>The host shows the device page (its tree entry is selected): the page loads once.</summary>
+        public override void LoadPlugin()
+        {
+            this.DeviceHostVM.LoadedCommand_Execute();
+        }
         #endregion
 
         #region IDeviceHost

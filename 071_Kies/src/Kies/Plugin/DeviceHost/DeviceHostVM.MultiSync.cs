@@ -111,6 +111,21 @@ namespace Kies.Plugin.DeviceHost
             syncBundle = new BatchServiceBundle(this._ModelName, "", BatchServiceWorkMode.Sync);
             syncBundle.Init(this.DeviceHost, this.DeviceHost.PluginHost.ProgressManager);
 
+            // Each checked PIMS kind gets its sync view model, made with the current sync settings
+            // (all of the phone's accounts); memo has no sync view model class.
+            if (ContactsSyncIsChecked)
+            {
+                syncvm_phonebook = new global::DeviceHost.Pims.SyncVM_Phonebook(this.DeviceHost.DeviceHelper, this.DeviceHost.PluginHost, string.Empty, this);
+            }
+            if (CalendarSyncIsChecked)
+            {
+                syncvm_schedule = new global::DeviceHost.Pims.SyncVM_Schedule(this.DeviceHost.DeviceHelper, this.DeviceHost.PluginHost, string.Empty, false, this);
+            }
+            if (TodoSyncIsChecked)
+            {
+                syncvm_Task = new global::DeviceHost.Pims.SyncVM_Schedule(this.DeviceHost.DeviceHelper, this.DeviceHost.PluginHost, string.Empty, true, this);
+            }
+
             if (ContactsSyncIsChecked && syncvm_phonebook != null)
             {
                 AddPimsSyncService(new ContactSyncBatchService());
@@ -171,7 +186,7 @@ namespace Kies.Plugin.DeviceHost
             PimsSyncStart(obj, syncvm_memo, "Memo");
         }
 
-        /// <summary>A job without its sync view model cannot run and is aborted.</summary>
+        /// <summary>The job's sync view model runs the sync; a job without one cannot run and is aborted.</summary>
         private void PimsSyncStart(object obj, global::DeviceHost.Pims.SyncVM_Common syncVM, string name)
         {
             SyncJob job = obj as SyncJob;
@@ -180,7 +195,11 @@ namespace Kies.Plugin.DeviceHost
                 OBRARENLogger.Log(name + " SyncJob Null!!");
                 return;
             }
-            if (syncVM == null && job.provider != null)
+            if (syncVM != null)
+            {
+                syncVM.StartSync();
+            }
+            else if (job.provider != null)
             {
                 job.provider.Abort();
             }
