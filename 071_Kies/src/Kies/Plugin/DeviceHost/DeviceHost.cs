@@ -118,8 +118,20 @@ namespace Kies.Plugin.DeviceHost
             return false;
         }
 
+        /// <summary>The device page shows the tab the host asks for.</summary>
         public void SelectTab(TabType type)
         {
+            DeviceHostView view = this.MainView as DeviceHostView;
+            if (view == null)
+                return;
+            switch (type)
+            {
+                case TabType.General: view.SelectGeneral(); break;
+                case TabType.Sync: view.SelectSync(); break;
+                case TabType.ImportExport: view.SelectImportExport(); break;
+                case TabType.BackupRestore: view.SelectBackupRestore(); break;
+                case TabType.Firmware: view.SelectFirmWare(); break;
+            }
         }
 
         public void LoadDevicePlugin()
