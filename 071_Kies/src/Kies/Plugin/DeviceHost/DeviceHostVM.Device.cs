@@ -47,6 +47,9 @@ namespace Kies.Plugin.DeviceHost
             }
             _hasExecutedLoadedCommand = true;
 
+            // A memory card the device adds later shows in the memory panel.
+            this.DeviceHost.DeviceHelper.Device.AddableConnectionEvent -= AddableConnection_Event;
+            this.DeviceHost.DeviceHelper.Device.AddableConnectionEvent += AddableConnection_Event;
             InitPluginContextMenu();
             TogglePIMSButtons(false);
             SetSyncLoad();
