@@ -80,6 +80,12 @@ namespace Kies.Plugin.DeviceHost
             set
             {
                 _deviceHelper = value;
+                // Without a device this host is the connection guide; a device still connecting
+                // shows the connecting page; a device shows the device page.
+                if (value == null)
+                    this.MainView = new DeviceConnectionGuideView(this.PluginHost);
+                else if (value.Device != null && value.Device.IsDummyDevice)
+                    this.MainView = new DeviceConnectingView();
                 NotifyPropertyChanged("DeviceHelper");
             }
         }
