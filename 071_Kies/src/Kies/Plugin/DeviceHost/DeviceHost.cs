@@ -63,6 +63,12 @@ namespace Kies.Plugin.DeviceHost
             this.IsWorking = false;
             this.IsLoading = false;
         }
+
+        /// <summary>The host shows the device page (its tree entry is selected): the page loads once.</summary>
+        public override void LoadPlugin()
+        {
+            this.DeviceHostVM.LoadedCommand_Execute();
+        }
         #endregion
 
         #region IDeviceHost
@@ -74,6 +80,12 @@ namespace Kies.Plugin.DeviceHost
             set
             {
                 _deviceHelper = value;
+                // Without a device this host is the connection guide; a device still connecting
+                // shows the connecting page; a device shows the device page.
+                if (value == null)
+                    this.MainView = new DeviceConnectionGuideView(this.PluginHost);
+                else if (value.Device != null && value.Device.IsDummyDevice)
+                    this.MainView = new DeviceConnectingView();
                 NotifyPropertyChanged("DeviceHelper");
             }
         }
@@ -112,8 +124,20 @@ namespace Kies.Plugin.DeviceHost
             return false;
         }
 
+        /// <summary>The device page shows the tab the host asks for.</summary>
         public void SelectTab(TabType type)
         {
+            DeviceHostView view = this.MainView as DeviceHostView;
+            if (view == null)
+                return;
+            switch (type)
+            {
+                case TabType.General: view.SelectGeneral(); break;
+                case TabType.Sync: view.SelectSync(); break;
+                case TabType.ImportExport: view.SelectImportExport(); break;
+                case TabType.BackupRestore: view.SelectBackupRestore(); break;
+                case TabType.Firmware: view.SelectFirmWare(); break;
+            }
         }
 
         public void LoadDevicePlugin()
