@@ -93,5 +93,44 @@ namespace Kies.Plugin.DeviceHost.Tests
                 File.Delete(path);
             }
         }
+
+        // During the backup each file copied from the phone marks the application it belongs to,
+        // which gives the transferred/total count; files in an application's exception folder are
+        // left out. An entry whose list gives no path stands at "<kind>:\<id>".
+        [Fact]
+        public void CopiedFilesMarkTheirApplicationTransferred()
+        {
+            string path = WriteList(
+                "<AppList>" +
+                "<App AppId=\"com.a.b\" Name=\"A\"><Type>download</Type><Path>~8:\\apps\\foo</Path>" +
+                "<ExceptionFolderPath>8:\\apps\\foo\\cache</ExceptionFolderPath></App>" +
+                "<App AppId=\"com.c.d\" Name=\"C\"><Type>download</Type></App>" +
+                "</AppList>");
+            try
+            {
+                var manager = new BnRApplicationListManager();
+                manager.PlatForm = "bada";
+                Assert.True(manager.MakeXMLBody("0:" + path, "APP"));
+
+                Assert.True(manager.IsExceptFolder(@"\apps\foo\cache\x.tmp"));
+                Assert.False(manager.IsExceptFolder(@"\apps\foo\data\x.dat"));
+
+                int transferred, total;
+                Assert.True(manager.SetTransferredApplication(@"C:\tmp\apps\foo\x.dat"));
+                Assert.True(manager.IsSameApplicationTransfer(@"C:\tmp\apps\foo\y.dat"));
+                Assert.False(manager.SetTransferredApplication(@"C:\tmp\other\z.dat"));
+                manager.GetTotalAndTransferredCount(out transferred, out total);
+                Assert.Equal(1, transferred);
+                Assert.Equal(2, total);
+
+                Assert.True(manager.SetTransferredApplication(@"C:\tmp\com.c.d\base.apk"));
+                manager.GetTotalAndTransferredCount(out transferred, out total);
+                Assert.Equal(2, transferred);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
     }
 }

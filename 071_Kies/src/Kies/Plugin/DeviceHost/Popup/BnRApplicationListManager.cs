@@ -501,7 +501,7 @@ namespace Kies.Plugin.DeviceHost.Popup
                         listElements.ApplicationDriveName = driveName;
                     }
 
-                    if (listElements.ApplicationPath == "")
+                    if (listElements.ApplicationFullPath == "")
                     {
                         listElements.ApplicationFullPath = driveName + ":\\" + listElements.ApplicationID;
                     }
