@@ -1,5 +1,8 @@
 using System.IO;
+using Kies.Common.Util;
+using Kies.Interface.Util;
 using Kies.Plugin.DeviceHost.Popup;
+using Microsoft.Win32;
 using Xunit;
 
 namespace Kies.Plugin.DeviceHost.Tests
@@ -9,6 +12,13 @@ namespace Kies.Plugin.DeviceHost.Tests
     // size and the detail requests one application at a time.
     public class BnRApplicationListTests
     {
+        static BnRApplicationListTests()
+        {
+            // The logger writes through kernel32, which Mono lacks: its level is FATAL for this run.
+            Registry.SetValue(RegistryManager.Root, "LogLevel", (int)LOG_LEVEL.FATAL);
+            OBRARENLogger.Log(string.Empty, LOG_LEVEL.DEBUG);
+        }
+
         private static string WriteList(string xml)
         {
             string path = Path.Combine(Path.GetTempPath(), "bnr_applist_" + Path.GetRandomFileName() + ".xml");
@@ -126,6 +136,62 @@ namespace Kies.Plugin.DeviceHost.Tests
                 Assert.True(manager.SetTransferredApplication(@"C:\tmp\com.c.d\base.apk"));
                 manager.GetTotalAndTransferredCount(out transferred, out total);
                 Assert.Equal(2, transferred);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        // Each detail reply names one application: its launch count and icon go to that entry; a
+        // broken icon leaves it without one but keeps the count.
+        [Fact]
+        public void DetailReplyGivesItsApplicationCountAndIcon()
+        {
+            string list = WriteList(TwoApps);
+            string detail = WriteList("<AppDetail><App AppId=\"com.c.d\"><LaunchCount>7</LaunchCount><Icon>AQID</Icon></App></AppDetail>");
+            string broken = WriteList("<AppDetail><App AppId=\"com.a.b\"><LaunchCount>3</LaunchCount><Icon>@@</Icon></App></AppDetail>");
+            try
+            {
+                var manager = new BnRApplicationListManager();
+                manager.MakeXMLBody("0:" + list, "APP");
+
+                Assert.True(manager.AddApplicationDetailInfo("0:" + detail));
+                Assert.True(manager.AddApplicationDetailInfo("0:" + broken));
+                Assert.False(manager.AddApplicationDetailInfo("1:" + detail));
+
+                Assert.Equal(7, manager.GetApplicationElement("com.c.d").LoadCount);
+                Assert.Equal(new byte[] { 1, 2, 3 }, manager.GetApplicationElement("com.c.d").AppIcon);
+                Assert.Equal(3, manager.GetApplicationElement("com.a.b").LoadCount);
+                Assert.Null(manager.GetApplicationElement("com.a.b").AppIcon);
+            }
+            finally
+            {
+                File.Delete(list);
+                File.Delete(detail);
+                File.Delete(broken);
+            }
+        }
+
+        // A folder copied from the phone is read from the hidden drive of the application it lies
+        // in; on android the application's folder is the parent of its package file.
+        [Fact]
+        public void AppFolderIsReadFromItsApplicationsDrive()
+        {
+            string path = WriteList(
+                "<AppList>" +
+                "<App AppId=\"com.a.b\" Name=\"A\"><Type>download</Type><Path>~8:\\data\\a\\com.a.b.apk</Path></App>" +
+                "<App AppId=\"com.c.d\" Name=\"C\"><Type>download</Type><Path>internal:\\data\\c\\com.c.d.apk</Path></App>" +
+                "</AppList>");
+            try
+            {
+                var manager = new BnRApplicationListManager();
+                manager.PlatForm = "android";
+                manager.MakeXMLBody("0:" + path, "APP");
+
+                Assert.Equal("8", manager.GetApplicationDrvName(@"\data\a\lib"));
+                Assert.Equal("internal", manager.GetApplicationDrvName(@"\data\c\files"));
+                Assert.Equal("", manager.GetApplicationDrvName(@"\data\x\files"));
             }
             finally
             {
