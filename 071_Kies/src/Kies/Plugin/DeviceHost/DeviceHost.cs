@@ -279,13 +279,39 @@ namespace Kies.Plugin.DeviceHost
             return false;
         }
 
+        /// <summary>
+        /// Runs the phone's restore of the batch run (BatchServiceBundle: the batch list and the
+        /// checked kinds) in a restore view model of this device; its steps reach the batch
+        /// services through the device's events and BnRResultState. The restore of a .sbu file
+        /// (SBUPath) needs the reading of that file, which the restore view model does not hold:
+        /// it is not started. False when nothing is started.
+        /// </summary>
         public bool StartRestore()
         {
-            return false;
+            if (_deviceHelper == null || !string.IsNullOrEmpty(this.SBUPath))
+                return false;
+
+            DisposeRestoreVM();
+            Popup.RestoreDlgVM restoreVM = new Popup.RestoreDlgVM(this, _deviceHelper);
+            restoreVM.isBATMode = this.isBAT_TestMode;
+            if (!restoreVM.StartBatchRestore(this.BatchRestoreInfoList, this.BackupCheckedItems, this.AppInfoList))
+            {
+                restoreVM.Dispose();
+                return false;
+            }
+            this.DeviceHostVM.RestoreVM = restoreVM;
+            return true;
         }
 
+        /// <summary>Releases the restore view model of the last restore (its device events, its lists).</summary>
         public void DisposeRestoreVM()
         {
+            Popup.RestoreDlgVM restoreVM = this.DeviceHostVM.RestoreVM;
+            if (restoreVM == null)
+                return;
+            this.DeviceHostVM.RestoreVM = null;
+            restoreVM.UnInitialize();
+            restoreVM.Dispose();
         }
 
         public void GetAppList()

@@ -845,6 +845,9 @@ namespace Kies.Plugin.DeviceHost
 
 		private RestoreDlgVM vm;
 
+		/// <summary>The restore that the device host runs (DeviceHost.StartRestore), until it is released.</summary>
+		internal RestoreDlgVM RestoreVM { get { return vm; } set { vm = value; } }
+
         private ActionRequest curBatBackupReq;
 
 		private ActionResponse curBatBackupRes;

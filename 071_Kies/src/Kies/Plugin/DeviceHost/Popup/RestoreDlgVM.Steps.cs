@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Xml;
@@ -17,6 +19,139 @@ namespace Kies.Plugin.DeviceHost.Popup
     // transfer loop, the result step, cancel/complete and the release of the run.
     public partial class RestoreDlgVM
     {
+        #region Start
+
+        /// <summary>The restore of the device host's device (its events, its connections, its results).</summary>
+        public RestoreDlgVM(IDeviceHost devicehost, IDeviceHelper deviceHelper)
+        {
+            _devicehost = devicehost;
+            _deviceHelper = deviceHelper;
+        }
+
+        /// <summary>
+        /// Starts the restore of a batch (import/export) run: the files of the checked kinds of
+        /// the batch list go to the device, the applications of the run are those of the host's
+        /// list, and the device is asked to get ready for the kinds (its answer comes to
+        /// RestoreEvent; each step is reported through SetRestoreResult). False without the
+        /// device's connection or with no file of a checked kind.
+        /// </summary>
+        public bool StartBatchRestore(List<BatchRestoreFileInfo> batchList, uint checkedItems, List<Kies.Interface.Framework.BnRApplicationInfo> appInfoList)
+        {
+            if (!GetConnectionList())
+            {
+                return false;
+            }
+
+            ObservableCollection<RestoreContent> contents = new ObservableCollection<RestoreContent>();
+            CurrentSBUFileInfo = new BackupedSBUFileInfo();
+            CurrentSBUFileInfo.PlatformName = string.Empty;
+            CurrentSBUFileInfo._appListManager = new BnRApplicationListManager();
+            foreach (BatchRestoreFileInfo batchInfo in BatchRestoreFiles.OfCheckedKinds(batchList, checkedItems))
+            {
+                RestoreFileInfo info = new RestoreFileInfo();
+                info._deviceModelName = batchInfo._deviceModelName;
+                info._devicePath = batchInfo._devicePath;
+                info._localPath = batchInfo._localPath;
+                info._deviceFolderPath = batchInfo._deviceFolderPath;
+                info._localFolderPath = batchInfo._localFolderPath;
+                info._contentType = batchInfo._contentType;
+                info.Data = batchInfo.Data;
+                _listRestoreFileInfo.Add(info);
+                CurrentSBUFileInfo.ModelName = info._deviceModelName;
+                if (!contents.Any(m => m.BnRContentType == info._contentType))
+                {
+                    contents.Add(new RestoreContent(info._contentType, RestoreState.Ready));
+                }
+            }
+            if (_listRestoreFileInfo.Count == 0)
+            {
+                Log("StartBatchRestore : no file of the checked kinds " + checkedItems.ToString("X"));
+                return false;
+            }
+
+            if (appInfoList != null)
+            {
+                foreach (Kies.Interface.Framework.BnRApplicationInfo app in appInfoList)
+                {
+                    CurrentSBUFileInfo._appListManager._ListAppListInfo.Add(ToRestoreAppInfo(app));
+                }
+            }
+
+            RestoreItemProperty = new RestoreItem(contents);
+            _bImportExport = true;
+            selectedItems = checkedItems;
+            _restoreFileListIndex = -1;
+            CurrentStep = RestoreStep.Step3;
+            _deviceHelper.BackupRestoreEvent += new EventHandler<BackupRestoreEventArgs>(RestoreEvent);
+            GetReadyCommand();
+            return true;
+        }
+
+        /// <summary>
+        /// Takes the device's connections from its PC-link (modem) one: the browsable phone
+        /// volume is the internal one, the memory card the external one, and the hidden volumes
+        /// are kept by their names. False without a device or its connection list.
+        /// </summary>
+        private bool GetConnectionList()
+        {
+            if (_deviceHelper == null || _deviceHelper.Device == null)
+            {
+                return false;
+            }
+
+            _deviceConnectionInfoModem = _deviceHelper.Device.GetPCLinkConnection();
+            if (_deviceConnectionInfoModem == null || _deviceConnectionInfoModem.Parent == null)
+            {
+                return false;
+            }
+
+            _deviceConnectionListHidden.Clear();
+            foreach (IDeviceConnectionInfo connInfo in _deviceConnectionInfoModem.Parent.DeviceConnectionList)
+            {
+                if (connInfo == null)
+                {
+                    continue;
+                }
+                if (connInfo.VolumeInfo == VolumeInfo.Phone && connInfo.CanBeBrowsed)
+                {
+                    _deviceConnectionInfoInternal = connInfo;
+                }
+                else if (connInfo.VolumeInfo == VolumeInfo.Memory)
+                {
+                    _deviceConnectionInfoExternal = connInfo;
+                }
+                else if (connInfo.VolumeInfo == VolumeInfo.Hidden1 || connInfo.VolumeInfo == VolumeInfo.Hidden2 ||
+                         connInfo.VolumeInfo == VolumeInfo.Hidden3 || connInfo.VolumeInfo == VolumeInfo.Hidden4)
+                {
+                    _deviceConnectionListHidden.Add(connInfo);
+                }
+            }
+            return _deviceConnectionInfoInternal != null;
+        }
+
+        /// <summary>The host's application entry as the restore's application list holds it.</summary>
+        private static BnRApplicationInfo ToRestoreAppInfo(Kies.Interface.Framework.BnRApplicationInfo app)
+        {
+            BnRApplicationInfo info = new BnRApplicationInfo();
+            info.ApplicationPath = app.ApplicationPath;
+            info.ApplicationID = app.ApplicationID;
+            info.ApplicationName = app.ApplicationName;
+            info.ApplicaionSize = app.ApplicaionSize;
+            info.ApplicationType = app.ApplicationType;
+            info.ApplicationVersion = app.ApplicationVersion;
+            info.ApplicationDriveName = app.ApplicationDriveName;
+            info.ApplicationTypeCategory = app.ApplicationTypeCategory;
+            info.ApplicationDataPath = app.ApplicationDataPath;
+            info.ApplicationFullPath = app.ApplicationFullPath;
+            info.IsChecked = app.IsChecked;
+            info.IsEnable = app.IsEnable;
+            info.IsExist = app.IsExist;
+            info.Status = app.Status;
+            return info;
+        }
+
+        #endregion
+
         #region Ready and PIMS
 
         /// <summary>
@@ -671,5 +806,32 @@ namespace Kies.Plugin.DeviceHost.Popup
         }
 
         #endregion
+    }
+
+    /// <summary>The files of a batch restore that the phone's restore takes.</summary>
+    public static class BatchRestoreFiles
+    {
+        /// <summary>
+        /// The entries whose kind is checked (every bit of it in the checked kinds); the entries
+        /// of no kind, and those of the kinds that their own services restore (not in the mask),
+        /// are left out. The order of the list stays.
+        /// </summary>
+        public static List<BatchRestoreFileInfo> OfCheckedKinds(IEnumerable<BatchRestoreFileInfo> batchList, uint checkedItems)
+        {
+            List<BatchRestoreFileInfo> files = new List<BatchRestoreFileInfo>();
+            if (batchList == null)
+            {
+                return files;
+            }
+            foreach (BatchRestoreFileInfo info in batchList)
+            {
+                ulong kind = (ulong)info._contentType;
+                if (kind != 0 && (checkedItems & kind) == kind)
+                {
+                    files.Add(info);
+                }
+            }
+            return files;
+        }
     }
 }
