@@ -205,9 +205,38 @@ namespace Kies.Plugin.DeviceHost
 
         public bool IsGetMetaData { get; set; }
 
+        /// <summary>
+        /// The folder of the media kind on the volume, from the default folders the device
+        /// reports (its file system info): the internal folder on the phone's own volume, the
+        /// external one (under "External Memory\" on a card in storage mode) elsewhere. The
+        /// volume's drive leads it when IncludeDrive is set, else the root ("\"); without a
+        /// folder of the kind, the drive or the root alone.
+        /// </summary>
         public string GetDefaultFolder(IDeviceConnectionInfo connInfo, EMediaType type, bool IncludeDrive)
         {
-            return string.Empty;
+            if (connInfo == null)
+                return string.Empty;
+
+            string path = IncludeDrive ? connInfo.Drive : @"\";
+            if (connInfo.Parent == null || connInfo.Parent.DevFileSystemInfo.DefaultFolders == null)
+                return path;
+
+            foreach (DefaultFolder folder in connInfo.Parent.DevFileSystemInfo.DefaultFolders)
+            {
+                if (folder.MediaType != type)
+                    continue;
+
+                string defaultFolder = folder.ExternalDefaultFolder;
+                if (connInfo.VolumeInfo == VolumeInfo.Internal)
+                    defaultFolder = folder.InternalDefaultFolder;
+                else if (folder.ExternalDefaultFolder != null && connInfo.VolumeInfo == VolumeInfo.External && connInfo.ConnectionMode == ConnectionMode.Storage)
+                    path += @"External Memory\";
+
+                if (defaultFolder != null)
+                    path += defaultFolder.Replace('/', '\\').TrimStart('\\').TrimEnd('\\');
+                break;
+            }
+            return path;
         }
 
         public string GetAllVideoFormat()
