@@ -140,8 +140,11 @@ namespace Kies.Plugin.DeviceHost
             }
         }
 
+        /// <summary>The device plug-ins the device supports are added under this host (it is in the tree by then).</summary>
         public void LoadDevicePlugin()
         {
+            if (this.PluginHost != null)
+                this.PluginHost.LoadDevicePlugin(this);
         }
 
         public void SetAutoWiFiConnectionCheck(bool falg)
@@ -264,9 +267,15 @@ namespace Kies.Plugin.DeviceHost
             return IsAllowExportList(info, out fixedType, false);
         }
 
+        /// <summary>
+        /// A listed device file may be exported; fixedType is its media kind, which the host's
+        /// file formats give by its name (the callers keep the files of the kinds they list).
+        /// </summary>
         public bool IsAllowExportList(CallbackInfo info, out EMediaType fixedType, bool checkNotSavedPhoto)
         {
             fixedType = default(EMediaType);
+            if (info != null && info.FileInfo != null && !info.FileInfo.IsDirectory && this.PluginHost != null && this.PluginHost.FileFormatManager != null)
+                fixedType = this.PluginHost.FileFormatManager.RetrieveFileMediaType(info.FileInfo.Path);
             return info != null;
         }
 
