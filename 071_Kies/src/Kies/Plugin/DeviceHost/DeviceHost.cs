@@ -161,9 +161,11 @@ namespace Kies.Plugin.DeviceHost
             this.IsPrivacyLockCanceled = false;
         }
 
+        /// <summary>After a restore: the device plug-ins the first load found unsupported are tried again (the host's ReLoadDevicePlugin).</summary>
         public void DevicePluginReload()
         {
-            LoadDevicePlugin();
+            if (this.PluginHost != null)
+                this.PluginHost.ReLoadDevicePlugin(this);
         }
 
         public bool IsModemListing { get; set; }
