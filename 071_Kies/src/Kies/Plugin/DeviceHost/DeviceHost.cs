@@ -140,8 +140,11 @@ namespace Kies.Plugin.DeviceHost
             }
         }
 
+        /// <summary>The device plug-ins the device supports are added under this host (it is in the tree by then).</summary>
         public void LoadDevicePlugin()
         {
+            if (this.PluginHost != null)
+                this.PluginHost.LoadDevicePlugin(this);
         }
 
         public void SetAutoWiFiConnectionCheck(bool falg)
@@ -158,9 +161,11 @@ namespace Kies.Plugin.DeviceHost
             this.IsPrivacyLockCanceled = false;
         }
 
+        /// <summary>After a restore: the device plug-ins the first load found unsupported are tried again (the host's ReLoadDevicePlugin).</summary>
         public void DevicePluginReload()
         {
-            LoadDevicePlugin();
+            if (this.PluginHost != null)
+                this.PluginHost.ReLoadDevicePlugin(this);
         }
 
         public bool IsModemListing { get; set; }
@@ -205,9 +210,38 @@ namespace Kies.Plugin.DeviceHost
 
         public bool IsGetMetaData { get; set; }
 
+        /// <summary>
+        /// The folder of the media kind on the volume, from the default folders the device
+        /// reports (its file system info): the internal folder on the phone's own volume, the
+        /// external one (under "External Memory\" on a card in storage mode) elsewhere. The
+        /// volume's drive leads it when IncludeDrive is set, else the root ("\"); without a
+        /// folder of the kind, the drive or the root alone.
+        /// </summary>
         public string GetDefaultFolder(IDeviceConnectionInfo connInfo, EMediaType type, bool IncludeDrive)
         {
-            return string.Empty;
+            if (connInfo == null)
+                return string.Empty;
+
+            string path = IncludeDrive ? connInfo.Drive : @"\";
+            if (connInfo.Parent == null || connInfo.Parent.DevFileSystemInfo.DefaultFolders == null)
+                return path;
+
+            foreach (DefaultFolder folder in connInfo.Parent.DevFileSystemInfo.DefaultFolders)
+            {
+                if (folder.MediaType != type)
+                    continue;
+
+                string defaultFolder = folder.ExternalDefaultFolder;
+                if (connInfo.VolumeInfo == VolumeInfo.Internal)
+                    defaultFolder = folder.InternalDefaultFolder;
+                else if (folder.ExternalDefaultFolder != null && connInfo.VolumeInfo == VolumeInfo.External && connInfo.ConnectionMode == ConnectionMode.Storage)
+                    path += @"External Memory\";
+
+                if (defaultFolder != null)
+                    path += defaultFolder.Replace('/', '\\').TrimStart('\\').TrimEnd('\\');
+                break;
+            }
+            return path;
         }
 
         public string GetAllVideoFormat()
@@ -235,9 +269,15 @@ namespace Kies.Plugin.DeviceHost
             return IsAllowExportList(info, out fixedType, false);
         }
 
+        /// <summary>
+        /// A listed device file may be exported; fixedType is its media kind, which the host's
+        /// file formats give by its name (the callers keep the files of the kinds they list).
+        /// </summary>
         public bool IsAllowExportList(CallbackInfo info, out EMediaType fixedType, bool checkNotSavedPhoto)
         {
             fixedType = default(EMediaType);
+            if (info != null && info.FileInfo != null && !info.FileInfo.IsDirectory && this.PluginHost != null && this.PluginHost.FileFormatManager != null)
+                fixedType = this.PluginHost.FileFormatManager.RetrieveFileMediaType(info.FileInfo.Path);
             return info != null;
         }
 
@@ -279,13 +319,39 @@ namespace Kies.Plugin.DeviceHost
             return false;
         }
 
+        /// <summary>
+        /// Runs the phone's restore of the batch run (BatchServiceBundle: the batch list and the
+        /// checked kinds) in a restore view model of this device; its steps reach the batch
+        /// services through the device's events and BnRResultState. The restore of a .sbu file
+        /// (SBUPath) needs the reading of that file, which the restore view model does not hold:
+        /// it is not started. False when nothing is started.
+        /// </summary>
         public bool StartRestore()
         {
-            return false;
+            if (_deviceHelper == null || !string.IsNullOrEmpty(this.SBUPath))
+                return false;
+
+            DisposeRestoreVM();
+            Popup.RestoreDlgVM restoreVM = new Popup.RestoreDlgVM(this, _deviceHelper);
+            restoreVM.isBATMode = this.isBAT_TestMode;
+            if (!restoreVM.StartBatchRestore(this.BatchRestoreInfoList, this.BackupCheckedItems, this.AppInfoList))
+            {
+                restoreVM.Dispose();
+                return false;
+            }
+            this.DeviceHostVM.RestoreVM = restoreVM;
+            return true;
         }
 
+        /// <summary>Releases the restore view model of the last restore (its device events, its lists).</summary>
         public void DisposeRestoreVM()
         {
+            Popup.RestoreDlgVM restoreVM = this.DeviceHostVM.RestoreVM;
+            if (restoreVM == null)
+                return;
+            this.DeviceHostVM.RestoreVM = null;
+            restoreVM.UnInitialize();
+            restoreVM.Dispose();
         }
 
         public void GetAppList()
