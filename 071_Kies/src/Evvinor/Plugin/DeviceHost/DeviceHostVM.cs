@@ -375,8 +375,8 @@ namespace Kies.Plugin.DeviceHost
                     {
                         IDeviceProfile selectedDeviceMessageProfile = this.DeviceHost.DeviceHelper.Device.GetDeviceProfile("Message");
                         IDeviceProfile targetDeviceMessageProfile = ConnectedDeviceItemsList[SelectedTargetDeviceIndex].GetDeviceProfile("Message");
-                        DataFieldInfo selectedFieldInfo = selectedDeviceMessageProfile.GetFieldInfo((int)PROFILECATEGORY_MESSAGE.MMSVersion);
-                        DataFieldInfo targetFieldInfo = targetDeviceMessageProfile.GetFieldInfo((int)PROFILECATEGORY_MESSAGE.MMSVersion);
+                        DataFieldInfo selectedFieldInfo = selectedDeviceMessageProfile.GetFieldInfo((int)WAB_EVVINOR_MESSAGE_FIELDS.WAB_PARSER_VERSION);
+                        DataFieldInfo targetFieldInfo = targetDeviceMessageProfile.GetFieldInfo((int)WAB_EVVINOR_MESSAGE_FIELDS.WAB_PARSER_VERSION);
 
                         // Both message profiles must report parser version "3.0" for the label to
                         // read SMS and MMS. Any missing or different value on either side falls

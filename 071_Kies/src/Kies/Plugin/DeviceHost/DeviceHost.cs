@@ -212,7 +212,8 @@ namespace Kies.Plugin.DeviceHost
 
         /// <summary>
         /// The folder of the media kind on the volume, from the default folders the device
-        /// reports (its file system info): the internal folder on the phone's own volume, the
+        /// reports (its file system info): the internal folder on the internal volume (and a phone
+        /// volume in PC sync mode, as the sync providers take it), the
         /// external one (under "External Memory\" on a card in storage mode) elsewhere. The
         /// volume's drive leads it when IncludeDrive is set, else the root ("\"); without a
         /// folder of the kind, the drive or the root alone.
@@ -232,7 +233,7 @@ namespace Kies.Plugin.DeviceHost
                     continue;
 
                 string defaultFolder = folder.ExternalDefaultFolder;
-                if (connInfo.VolumeInfo == VolumeInfo.Internal)
+                if (connInfo.VolumeInfo == VolumeInfo.Internal || (connInfo.VolumeInfo == VolumeInfo.Phone && connInfo.ConnectionMode == ConnectionMode.PC_Sync))
                     defaultFolder = folder.InternalDefaultFolder;
                 else if (folder.ExternalDefaultFolder != null && connInfo.VolumeInfo == VolumeInfo.External && connInfo.ConnectionMode == ConnectionMode.Storage)
                     path += @"External Memory\";

@@ -206,11 +206,11 @@ namespace Kies.Plugin.DeviceHost
             BatchImportVM1.Init(data);
         }
 
-        /// <summary>Adds a backup file the user picks to the history.</summary>
+        /// <summary>Adds a backup the user picks (the history file saved beside it) to the history.</summary>
         private void AddHistory()
         {
             System.Windows.Forms.OpenFileDialog dialog = new System.Windows.Forms.OpenFileDialog();
-            dialog.Filter = string.Format("{0}|*.sbu", Res.MNU_BackupFile);
+            dialog.Filter = string.Format("{0}|backupHistoryInfo.xml", Res.MNU_BackupFile);
             if (dialog.ShowDialog() != System.Windows.Forms.DialogResult.OK || !File.Exists(dialog.FileName))
             {
                 return;

@@ -126,7 +126,17 @@ namespace Kies.Plugin.DeviceHost
         /// </summary>
         private bool CheckDeviceConnectList()
         {
-            return ConnectedDeviceItemsList == null || ConnectedDeviceItemsList.Count == 0;
+            if (ConnectedDeviceItemsList != null)
+            {
+                foreach (IDeviceInfo device in ConnectedDeviceItemsList)
+                {
+                    if (device.DeviceGUID != this.DeviceHost.DeviceHelper.Device.DeviceGUID)
+                    {
+                        return false;
+                    }
+                }
+            }
+            return true;
         }
 
         /// <summary>

@@ -262,6 +262,8 @@ namespace Kies.Plugin.DeviceHost
                 GroupingThumnailList item = new GroupingThumnailList();
                 item.Name = file.FileName;
                 item.FileInfo = file;
+                item.IsChecked = this.DeviceHost.SyncSetting != null && this.DeviceHost.SyncSetting.EBOOK_PlayListSource != null
+                    && this.DeviceHost.SyncSetting.EBOOK_PlayListSource.Contains(item.Name);
                 EbookListItemsSource.Add(item);
             }
         }

@@ -114,7 +114,7 @@ namespace Kies.Plugin.DeviceHost
             {
                 return true;
             }
-            if (info.Error != CallError.None || info.Status == CallStatus.Finished || info.Status == CallStatus.End || info.Status == CallStatus.Cancel)
+            if (info.Error != CallError.None || info.Status == CallStatus.Finished || info.Status == CallStatus.End || info.Status == CallStatus.Cancel || info.Status == CallStatus.Fail)
             {
                 System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() => SetIsProcessing(tab, title, false, isImport, false)));
             }

@@ -358,19 +358,15 @@ namespace Kies.Plugin.DeviceHost
         }
 
         /// <summary>
-        /// The device chosen on the transfer tab (the first connected one when none is chosen),
-        /// or null when no other device is connected.
+        /// The device chosen on the transfer tab, or null when none is chosen (as
+        /// BatchTransferItemsCommand_Execute_DO leaves it).
         /// </summary>
         private IDeviceHelper GetSelectedTargetDeviceHelper()
         {
-            if (ConnectedDeviceItemsList == null || ConnectedDeviceItemsList.Count == 0)
+            int targetDeviceIndex = SelectedTargetDeviceIndex;
+            if (ConnectedDeviceItemsList == null || targetDeviceIndex < 0 || targetDeviceIndex >= ConnectedDeviceItemsList.Count)
             {
                 return null;
-            }
-            int targetDeviceIndex = SelectedTargetDeviceIndex;
-            if (targetDeviceIndex < 0 || targetDeviceIndex >= ConnectedDeviceItemsList.Count)
-            {
-                targetDeviceIndex = 0;
             }
             return this.DeviceHost.PluginHost.DeviceCenter.GetDeviceHelper(ConnectedDeviceItemsList[targetDeviceIndex]);
         }

@@ -36,6 +36,9 @@ namespace Kies.Plugin.DeviceHost
             OnNotifyHandler = notifyHandler;
             _isDevice = isDevice;
             _isSupportAsyncObex = isSupportAsyncObex;
+            // A device workspace (SetDevice) takes the device's service of the category from here.
+            if (isDevice && deviceHelper != null)
+                CreateDeviceService(profileCategory, deviceHelper, false, false);
         }
 
         public ObservableCollection<IService> Services
