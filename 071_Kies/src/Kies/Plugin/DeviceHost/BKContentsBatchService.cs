@@ -13,7 +13,8 @@ namespace Kies.Plugin.DeviceHost
     /// Base of the services whose content the phone itself packs into backup ("BK") files:
     /// settings, bookmarks, e-mail, messages, call logs, applications and the like, and the
     /// restore-finish step. Backup: the phone is prepared (BackupReady), the first such item of a
-    /// run (BKFileListing) lists the phone's backup folders of every checked content, and each
+    /// run (BKFileListing) and the Application item list the phone's backup folders of every
+    /// checked content, and each
     /// item copies the files of its own profile entry into FolderPath\FileName, under the folder
     /// they have on the phone. Restore: the device host runs the phone's restore, and each item
     /// ends when the phone reports its content.
@@ -70,7 +71,9 @@ namespace Kies.Plugin.DeviceHost
 
         private void ListBackupFiles()
         {
-            if (!BKFileListing)
+            // The bundle never makes the Application item the lister, and it may run before the
+            // lister does, so it lists for itself.
+            if (!BKFileListing && Type != BatchServiceType.Application)
             {
                 CopyOwnFiles();
                 return;
