@@ -741,8 +741,8 @@ namespace Kies.Plugin.DeviceHost.Popup
                     IsPartialTransferred = true;
                 }
             }
-            // The kind's last file is done (its bit is off); a kind with nothing to send keeps the
-            // state its step gave it.
+            // The kind's last file is done (its bit is off); a kind whose step ended it with a
+            // failure and no copy (an empty application choice) keeps the state that step gave it.
             if (!IsContainContentInItem(_currentContent, _checkedItem) && !(synthetic && failed))
             {
                 ChangeContentState(_currentContent, failed ? BackupState.Failed : BackupState.Success);
