@@ -157,6 +157,11 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement
             return this.GetFieldInfo(this.ConvProfilePath(ePath));
         }
 
+        public bool CheckItem(uint ePath)
+        {
+            return this.CheckItem((int)ePath);
+        }
+
         public DataFieldInfo GetFieldInfo(uint ePath)
         {
             return this.GetFieldInfo((int)ePath);

@@ -30,6 +30,7 @@ namespace Kies.Plugin.DeviceHost.Tests
             }
             public DataFieldInfo GetFieldInfo(uint ePath) { return GetFieldInfo((int)ePath, null); }
             public bool CheckItem(int ePath) { return Items.Contains(ePath); }
+            public bool CheckItem(uint ePath) { return CheckItem((int)ePath); }
 
             public string ConvProfilePath(int ePath) { return null; }
             public IProfileItem GetProfileItem(string path) { return null; }

@@ -469,6 +469,7 @@ namespace Kies.Interface.Device {
 		EnumInfo GetEnumInfo(int ePath);
 		EnumInfo GetEnumInfo(int ePath, string param);
 		bool CheckItem(int ePath);
+		bool CheckItem(uint ePath);
 		bool SupportUpgradeModel { get; set; }
 		string Version { get; }
 		string Category { get; set; }

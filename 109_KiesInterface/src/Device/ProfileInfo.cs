@@ -700,7 +700,8 @@ namespace Kies.Interface.Device
     /// </summary>
     public enum ePIElementType
     {
-        Msg = (int)PROFILECATEGORY_MESSAGE.SupportImport
+        Msg = (int)PROFILECATEGORY_MESSAGE.SupportImport,
+        Task = (int)PROFILECATEGORY_CALENDAR.DeviceSupportTodo
     }
 
     /// <summary>

@@ -823,7 +823,7 @@ namespace Kies.Plugin.DeviceHost
             {
                 if (this.DeviceHost.DeviceHelper.Device.GetDeviceProfile("Calendar") != null)
                 {
-                    todo = this.DeviceHost.DeviceHelper.Device.GetDeviceProfile("Calendar").CheckItem((int)PROFILECATEGORY_CALENDAR.DeviceSupportTodo);
+                    todo = this.DeviceHost.DeviceHelper.Device.GetDeviceProfile("Calendar").CheckItem((uint)ePIElementType.Task);
                 }
             }
             TodoVisibility = calendar && todo == true ? Visibility.Visible : Visibility.Collapsed;
