@@ -39,12 +39,14 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 _data.IsSupportEvent = profile.CheckItem((int)PROFILECATEGORY_CALENDAR.DeviceSupportCalendar);
                 _data.IsSupportDDay = profile.CheckItem((int)PROFILECATEGORY_CALENDAR.DeviceSupportDDay);
                 _data.IsSupportTask = profile.CheckItem((int)PROFILECATEGORY_CALENDAR.DeviceSupportTodo);
-                _data.IsSupportMultiLocalCalendar = profile.CheckItem((int)PROFILECATEGORY_CALENDAR.SupportMultiLocalCalendar);
-                _data.IsSupportExceptionRecurrence = profile.CheckItem((int)PROFILECATEGORY_CALENDAR.SupportExceptionRecurrence);
-                _data.IsSupportTodoGroup = profile.CheckItem((int)PROFILECATEGORY_CALENDAR.SupportTodoGroup);
+                // These three are "TRUE"/"FALSE" values, not nodes whose presence tells.
+                _data.IsSupportMultiLocalCalendar = profile.GetPropertyValueBoolean((int)PROFILECATEGORY_CALENDAR.SupportMultiLocalCalendar, false);
+                _data.IsSupportExceptionRecurrence = profile.GetPropertyValueBoolean((int)PROFILECATEGORY_CALENDAR.SupportExceptionRecurrence, false);
+                _data.IsSupportTodoGroup = profile.GetPropertyValueBoolean((int)PROFILECATEGORY_CALENDAR.SupportTodoGroup, false);
 
-                // The contact groups serve as the events' categories where the phone has them.
-                if (profile.CheckItem((int)PROFILECATEGORY_CALENDAR.CalendarDataFieldCategory))
+                // The contact groups serve as the events' categories where the phone has them
+                // (the category field of the schedule node).
+                if (profile.GetFieldInfo((int)PROFILECATEGORY_CALENDAR.CalendarDataFieldCategory, "Schedule") != null)
                     _dataStores.Add(new PhonebookDeviceDataStoreForCalendar(deviceConnection, "Phonebook", "PHONEBOOK", tagDATASTORE.DATASTORE_PIM_CONTACT, tagDATATYPE.DATATYPE_NONE, true));
             }
 

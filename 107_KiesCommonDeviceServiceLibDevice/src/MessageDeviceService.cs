@@ -51,7 +51,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
         private static bool IsBoxSupported(IDeviceProfile profile, PROFILECATEGORY_MESSAGE box)
         {
-            return profile == null || profile.GetPropertyValueBoolean((int)box, true);
+            string value = profile == null ? null : profile.GetPropertyValue((int)box);
+            return value == null || value.ToLower() != bool.FalseString.ToLower();
         }
 
         public override object GetItems()

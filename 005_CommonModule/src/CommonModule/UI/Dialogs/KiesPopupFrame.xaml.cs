@@ -484,7 +484,7 @@ namespace Kies.UI.Dialogs
 			_showingPluginKey = pluginKey;
 			try
 			{
-				return Show(owner, usercontrol, title, string.Empty, IsCloseButtonVisible, IsFullScreenMode, IsCenterScreen, IsModeless);
+				return Show(owner, usercontrol, title, IsCloseButtonVisible, IsFullScreenMode, IsCenterScreen, IsModeless);
 			}
 			finally
 			{
