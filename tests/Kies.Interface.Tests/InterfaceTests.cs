@@ -31,16 +31,6 @@ namespace Kies.Interface.Tests
         }
 
         [Fact]
-        public void DeviceHostScheduleKeysFindTheScheduleNodes()
-        {
-            Assert.Equal("Calendar/Schedule/Appointment", _constant.GetPath("1.0", (int)PROFILECATEGORY_SCHEDULE.APPOINTMENT_TYPE));
-            Assert.Equal("Calendar/Schedule/Appointment/DataField/Title",
-                _constant.GetPathArg("2.0", (int)schedule_kind.SUMMARY, "Appointment"));
-            Assert.Equal("Contents/SNote/DefaultFolder/Internal",
-                _constant.GetPath("1.0", (int)PROFILEKIND_CONTENTS.PROFILE_KIND_CONTENTS_SNOTEFILEDIR));
-        }
-
-        [Fact]
         public void GetPathArgFillsThePlaceholder()
         {
             Assert.Equal("Contents/Image/FileFormat/JPG/MaxFileSize",

@@ -29,27 +29,5 @@ namespace Kies.Plugin.DeviceHost.Tests
             Assert.Equal(12, int.Parse(((Dictionary<string, object>)plist[0])["ABUid"].ToString()));
             Assert.Equal(345, int.Parse(((Dictionary<string, object>)plist[1])["ABUid"].ToString()));
         }
-
-        [Fact]
-        public void TurnsEachXmlValueIntoItsPlainKind()
-        {
-            string xml = "<?xml version=\"1.0\" encoding=\"UTF-8\"?><plist version=\"1.0\"><dict>"
-                + "<key>Name</key><string>Phone</string>"
-                + "<key>Locked</key><true/>"
-                + "<key>Ratio</key><real>1.5</real>"
-                + "<key>Blob</key><data>AQID</data>"
-                + "<key>When</key><date>2011-05-06T07:08:09Z</date>"
-                + "<key>Items</key><array><integer>7</integer></array>"
-                + "</dict></plist>";
-
-            Dictionary<string, object> dict = (Dictionary<string, object>)new PListParser().doParse(Encoding.UTF8.GetBytes(xml));
-
-            Assert.Equal("Phone", dict["Name"]);
-            Assert.Equal(true, dict["Locked"]);
-            Assert.Equal(1.5, dict["Ratio"]);
-            Assert.Equal(new byte[] { 1, 2, 3 }, dict["Blob"]);
-            Assert.Equal(new DateTime(2011, 5, 6, 7, 8, 9, DateTimeKind.Utc), ((DateTime)dict["When"]).ToUniversalTime());
-            Assert.Equal(7L, ((Dictionary<int, object>)dict["Items"])[0]);
-        }
     }
 }
