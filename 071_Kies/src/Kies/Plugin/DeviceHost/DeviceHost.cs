@@ -321,22 +321,26 @@ namespace Kies.Plugin.DeviceHost
         }
 
         /// <summary>
-        /// Runs the phone's restore of the batch run (BatchServiceBundle: the batch list and the
-        /// checked kinds) in a restore view model of this device; its steps reach the batch
-        /// services through the device's events and BnRResultState. The restore of a .sbu file
-        /// (SBUPath) needs the reading of that file, which the restore view model does not hold:
-        /// it is not started. False when nothing is started.
+        /// Runs the phone's restore in a restore view model of this device: of the .sbu file that
+        /// the user picked (SBUPath), or else of the batch run (BatchServiceBundle: the batch list
+        /// and the checked kinds), whose steps reach the batch services through the device's
+        /// events and BnRResultState. False when nothing is started.
         /// </summary>
         public bool StartRestore()
         {
-            if (_deviceHelper == null || !string.IsNullOrEmpty(this.SBUPath))
+            if (_deviceHelper == null)
                 return false;
 
             DisposeRestoreVM();
             Popup.RestoreDlgVM restoreVM = new Popup.RestoreDlgVM(this, _deviceHelper);
             restoreVM.isBATMode = this.isBAT_TestMode;
-            if (!restoreVM.StartBatchRestore(this.BatchRestoreInfoList, this.BackupCheckedItems, this.AppInfoList))
+            bool started = string.IsNullOrEmpty(this.SBUPath)
+                ? restoreVM.StartBatchRestore(this.BatchRestoreInfoList, this.BackupCheckedItems, this.AppInfoList)
+                : restoreVM.StartSBURestore(this.SBUPath, this.AppInfoList);
+            if (!started)
             {
+                // UnInitialize deletes the work folder a .sbu file was unpacked into.
+                restoreVM.UnInitialize();
                 restoreVM.Dispose();
                 return false;
             }

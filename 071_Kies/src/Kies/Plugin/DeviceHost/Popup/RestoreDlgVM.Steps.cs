@@ -43,9 +43,7 @@ namespace Kies.Plugin.DeviceHost.Popup
             }
 
             ObservableCollection<RestoreContent> contents = new ObservableCollection<RestoreContent>();
-            CurrentSBUFileInfo = new BackupedSBUFileInfo();
-            CurrentSBUFileInfo.PlatformName = string.Empty;
-            CurrentSBUFileInfo._appListManager = new BnRApplicationListManager();
+            NewSBUFileInfo(null, appInfoList);
             foreach (BatchRestoreFileInfo batchInfo in BatchRestoreFiles.OfCheckedKinds(batchList, checkedItems))
             {
                 RestoreFileInfo info = new RestoreFileInfo();
@@ -69,6 +67,159 @@ namespace Kies.Plugin.DeviceHost.Popup
                 return false;
             }
 
+            _bImportExport = true;
+            StartDeviceSteps(contents, checkedItems);
+            return true;
+        }
+
+        /// <summary>
+        /// Starts the restore of a backup file (.sbu) that the user picked, as the popup's own run
+        /// (no batch caller waits; the device's restore is finished by the steps). The file is
+        /// unpacked into a work folder of this restore only (_targetPath, two levels below it;
+        /// UnInitialize deletes it); the entries of the kinds that it holds and the device's
+        /// profile takes become the files to restore (GetFileListFromSBU, the applications with
+        /// their descriptors), each kind's row is checked and the device is asked to get ready for
+        /// them. False without the device's connection, when the file can't be read, or when it
+        /// holds nothing that the device takes.
+        /// </summary>
+        public bool StartSBURestore(string sbuPath, List<Kies.Interface.Framework.BnRApplicationInfo> appInfoList)
+        {
+            if (!GetConnectionList())
+            {
+                return false;
+            }
+
+            _targetPath = Path.Combine(Path.GetTempPath(), "KiesRestore" + DateTime.Now.ToFileTimeUtc().ToString()) + @"\sbu\files";
+            Kies.Common.MDG.SBUManager sbu = null;
+            try
+            {
+                Directory.CreateDirectory(_targetPath);
+                sbu = new Kies.Common.MDG.SBUManager();
+                sbu.TargetFilePath = _targetPath;
+                sbu.FileFlag = (uint)Kies.Common.MDG.SBU_MODE.ALL;
+                if (sbu.Open(sbuPath) != 0 || sbu.Parse() != 0)
+                {
+                    Log("StartSBURestore : the file can't be read " + sbuPath);
+                    return false;
+                }
+
+                NewSBUFileInfo(sbu.header.strModelName, appInfoList);
+                CurrentSBUFileInfo.FullPath = sbuPath;
+                CurrentSBUFileInfo.FileName = Path.GetFileName(sbuPath);
+
+                IDeviceProfile profile = _deviceHelper.Device.GetDeviceProfile("Contents");
+                List<BackupRestoreItem> kinds = SBURestoreKinds.Supported(sbu.FileList.Select(m => GetFileType(m.m_field.efileType)),
+                    category => profile != null && profile.GetFieldInfo((int)category) != null);
+                List<RestoreFileInfo> appFiles = new List<RestoreFileInfo>();
+                foreach (BackupRestoreItem kind in kinds)
+                {
+                    if (SBURestoreKinds.IsApplication(kind))
+                    {
+                        appFiles.AddRange(GetFileListFromSBU(sbu, kind));
+                    }
+                    else
+                    {
+                        _listRestoreFileInfo.AddRange(GetFileListFromSBU(sbu, kind));
+                    }
+                }
+                if (appFiles.Count > 0)
+                {
+                    AddApplicationFiles(appFiles);
+                }
+            }
+            catch (Exception ex)
+            {
+                Log("StartSBURestore : " + ex.Message);
+                return false;
+            }
+            finally
+            {
+                if (sbu != null)
+                {
+                    sbu.Close();
+                }
+            }
+
+            if (_listRestoreFileInfo.Count == 0)
+            {
+                Log("StartSBURestore : nothing of " + sbuPath + " that the device takes");
+                return false;
+            }
+
+            // One row a kind, in the order the rows are read by (RestoreUIIndex); the rows of the
+            // kinds the file holds are checked.
+            ObservableCollection<RestoreContent> contents = new ObservableCollection<RestoreContent>();
+            foreach (RestoreUIIndex index in Enum.GetValues(typeof(RestoreUIIndex)))
+            {
+                BackupRestoreItem kind = (BackupRestoreItem)Enum.Parse(typeof(BackupRestoreItem), index.ToString(), true);
+                bool held = _listRestoreFileInfo.Exists(m => m._contentType == kind ||
+                    (kind == BackupRestoreItem.Application && SBURestoreKinds.IsApplication(m._contentType)));
+                RestoreContent content = new RestoreContent(kind, RestoreState.Ready);
+                content.IsChecked = held;
+                content.IsDataExist = held;
+                contents.Add(content);
+            }
+
+            uint items = 0;
+            foreach (RestoreFileInfo info in _listRestoreFileInfo)
+            {
+                items |= (uint)info._contentType;
+            }
+            _bImportExport = false;
+            StartDeviceSteps(contents, items);
+            return true;
+        }
+
+        /// <summary>
+        /// The application entries of the file that go to the device, those of the checked
+        /// applications: on Android their data with the list (.bk); elsewhere their files with the
+        /// list of their category and its descriptor, written in the work folder (MakeXMLFile).
+        /// </summary>
+        private void AddApplicationFiles(List<RestoreFileInfo> appFiles)
+        {
+            checkApplicationInfoList.Clear();
+            checkApplicationInfoList.AddRange(CurrentSBUFileInfo._appListManager._ListAppListInfo.FindAll(m => m.IsChecked));
+
+            List<RestoreFileInfo> templist = new List<RestoreFileInfo>();
+            int listappcount = 0;
+            string bkfilelocalpath = string.Empty;
+            if (CurrentPlatformName.ToLowerInvariant().Contains("android"))
+            {
+                MakeApplicationFileListforAndroid(templist, appFiles, ref listappcount, ref bkfilelocalpath);
+            }
+            else
+            {
+                string appFile, appRoot, appPath, javaFile, javaRoot, javaPath, widgetFile, widgetRoot, widgetPath;
+                bool badacheck, javacheck, widgetcheck;
+                RestoreFileInfo xmlfileInfoBada, xmlfileInfoJava, xmlfileInfoWidget;
+                DescriptorTarget(appFiles, "application.bk", out appFile, out appRoot, out appPath);
+                DescriptorTarget(appFiles, "java.bk", out javaFile, out javaRoot, out javaPath);
+                DescriptorTarget(appFiles, "widget.bk", out widgetFile, out widgetRoot, out widgetPath);
+                MakeXMLFile(appFile, appRoot, appPath, javaFile, javaRoot, javaPath, widgetFile, widgetRoot, widgetPath,
+                    out badacheck, out javacheck, out widgetcheck, out xmlfileInfoBada, out xmlfileInfoJava, out xmlfileInfoWidget);
+                MakeApplicationFileList(templist, appFiles, ref listappcount, ref bkfilelocalpath, badacheck, javacheck, widgetcheck,
+                    xmlfileInfoBada, xmlfileInfoJava, xmlfileInfoWidget);
+            }
+            Log("Application files = " + listappcount.ToString() + " / list = " + bkfilelocalpath);
+            _listRestoreFileInfo.AddRange(templist);
+        }
+
+        /// <summary>A category's descriptor goes beside its list (.bk) on the device, named after it (.xml).</summary>
+        private static void DescriptorTarget(List<RestoreFileInfo> appFiles, string listName, out string file, out string root, out string path)
+        {
+            RestoreFileInfo list = appFiles.Find(m => m._devicePath.ToLowerInvariant().Contains(listName));
+            file = Path.GetFileNameWithoutExtension(listName) + ".xml";
+            root = list != null ? list._deviceFolderPath : string.Empty;
+            path = root + @"\" + file;
+        }
+
+        /// <summary>The record of the backup being restored: its model, no platform, the host's applications in its list.</summary>
+        private void NewSBUFileInfo(string modelName, List<Kies.Interface.Framework.BnRApplicationInfo> appInfoList)
+        {
+            CurrentSBUFileInfo = new BackupedSBUFileInfo();
+            CurrentSBUFileInfo.ModelName = modelName;
+            CurrentSBUFileInfo.PlatformName = string.Empty;
+            CurrentSBUFileInfo._appListManager = new BnRApplicationListManager();
             if (appInfoList != null)
             {
                 foreach (Kies.Interface.Framework.BnRApplicationInfo app in appInfoList)
@@ -76,15 +227,20 @@ namespace Kies.Plugin.DeviceHost.Popup
                     CurrentSBUFileInfo._appListManager._ListAppListInfo.Add(ToRestoreAppInfo(app));
                 }
             }
+        }
 
+        /// <summary>
+        /// Shows the kinds' rows and asks the device to get ready for the kinds (the first
+        /// RestoreReady); its answers come to RestoreEvent, which runs the steps.
+        /// </summary>
+        private void StartDeviceSteps(ObservableCollection<RestoreContent> contents, uint items)
+        {
             RestoreItemProperty = new RestoreItem(contents);
-            _bImportExport = true;
-            selectedItems = checkedItems;
+            selectedItems = items;
             _restoreFileListIndex = -1;
             CurrentStep = RestoreStep.Step3;
             _deviceHelper.BackupRestoreEvent += new EventHandler<BackupRestoreEventArgs>(RestoreEvent);
             GetReadyCommand();
-            return true;
         }
 
         /// <summary>
@@ -806,6 +962,41 @@ namespace Kies.Plugin.DeviceHost.Popup
         }
 
         #endregion
+    }
+
+    /// <summary>The kinds of an opened backup file (.sbu) that the phone's restore takes.</summary>
+    public static class SBURestoreKinds
+    {
+        /// <summary>
+        /// The kinds of the file's entries that the device's profile declares (its category
+        /// "Content" and the kind's name, as the backup reads it), once each, in the order of the
+        /// backup's kinds (BnRIndex) with java and widget after the applications. Entries of no
+        /// kind stay out.
+        /// </summary>
+        public static List<BackupRestoreItem> Supported(IEnumerable<BackupRestoreItem> entryKinds, Predicate<PROFILECATEGORY_BACKUPRESTORE> deviceHolds)
+        {
+            List<string> names = Enum.GetNames(typeof(BnRIndex)).ToList();
+            names.InsertRange(names.IndexOf(BnRIndex.Application.ToString()) + 1, new[] { "Java", "Widget" });
+            List<BackupRestoreItem> held = entryKinds.ToList();
+            List<BackupRestoreItem> kinds = new List<BackupRestoreItem>();
+            foreach (string name in names)
+            {
+                BackupRestoreItem kind = (BackupRestoreItem)Enum.Parse(typeof(BackupRestoreItem), name, true);
+                PROFILECATEGORY_BACKUPRESTORE category;
+                if (held.Contains(kind) && !kinds.Contains(kind) &&
+                    Enum.TryParse("Content" + name, true, out category) && deviceHolds(category))
+                {
+                    kinds.Add(kind);
+                }
+            }
+            return kinds;
+        }
+
+        /// <summary>The kinds that are restored as applications (their entries, lists and descriptors go together).</summary>
+        public static bool IsApplication(BackupRestoreItem kind)
+        {
+            return kind == BackupRestoreItem.Application || kind == BackupRestoreItem.Java || kind == BackupRestoreItem.Widget;
+        }
     }
 
     /// <summary>The files of a batch restore that the phone's restore takes.</summary>
