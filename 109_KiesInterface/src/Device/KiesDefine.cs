@@ -305,6 +305,25 @@ namespace Kies.Interface.Device
         COMMON = 0x1000000000000
     }
 
+    /// <summary>
+    /// BackupRestoreItem gives most values several names, and ToString may return any of them:
+    /// KindName gives the value's first-declared name, the kind's own (PHOTO, never Image).
+    /// </summary>
+    public static class BackupRestoreItemNames
+    {
+        public static string KindName(this BackupRestoreItem item)
+        {
+            foreach (System.Reflection.FieldInfo field in typeof(BackupRestoreItem).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
+            {
+                if ((BackupRestoreItem)field.GetValue(null) == item)
+                {
+                    return field.Name;
+                }
+            }
+            return item.ToString();
+        }
+    }
+
     [Flags]
     public enum BackupRestoreWMItem : int
     {

@@ -367,7 +367,7 @@ namespace Kies.Plugin.DeviceHost.Popup
 					{
 						// The UI index is found by matching the category name case-insensitively.
 						// A category with no matching UI entry throws and is skipped by the catch.
-						var index = (RestoreUIIndex)(Enum.Parse(typeof(RestoreUIIndex), file._contentType.ToString(), true));
+						var index = (RestoreUIIndex)(Enum.Parse(typeof(RestoreUIIndex), file._contentType.KindName(), true));
 						if (_bImportExport == false)
 						{
 							if (RestoreItemProperty.RestoreContentList[(int)index].IsChecked == false)
