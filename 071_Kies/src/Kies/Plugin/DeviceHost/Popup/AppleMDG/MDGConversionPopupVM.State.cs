@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Input;
@@ -386,22 +387,32 @@ namespace Kies.Plugin.DeviceHost.Popup.AppleMDG
         }
 
         /// <summary>
-        /// After a successful export: the chosen kinds become the transfer rows, ready to be
-        /// written to the device, and the popup moves to the transfer step.
+        /// After a successful export: the exported data is read as device data, the chosen kinds
+        /// become the transfer rows and the kinds to write, and the popup moves to the transfer
+        /// step and writes the first kind.
         /// </summary>
         private void CheckDataThread(object result)
         {
             KiesLogger.Log("[MDGConversionPopupVM]CheckDataThread : " + result);
+            Dictionary<BackupRestoreContent, object> converted = ReadConvertedData();
             Application.Current.Dispatcher.BeginInvoke(new System.Action(() =>
             {
                 _TransferItems.Clear();
+                _pendingContents.Clear();
                 foreach (ConversionItem info in _ContentSizeInfos)
                 {
                     if (info.IsChecked)
-                        _TransferItems.Add(new TransferItem(ConvertContentType2BackupRestore(info.ContentType), ServiceState.DEVICEDATASERVICE_STATE_READY));
+                    {
+                        BackupRestoreContent type = ConvertContentType2BackupRestore(info.ContentType);
+                        object data;
+                        converted.TryGetValue(type, out data);
+                        _TransferItems.Add(new TransferItem(type, ServiceState.DEVICEDATASERVICE_STATE_READY));
+                        _pendingContents.Enqueue(new SBUFileContent(data, type, data != null, 0));
+                    }
                 }
                 OnPropertyChanged("TransferItems");
                 ConversionStep = MDGConversionStep.ConversionStep4;
+                WriteNextContent();
             }));
         }
 
@@ -426,7 +437,7 @@ namespace Kies.Plugin.DeviceHost.Popup.AppleMDG
 
         /// <summary>
         /// A kind is done: its transfer row shows its result; when every row is done the popup
-        /// shows the result page with the time.
+        /// shows the result page with the time, otherwise the next kind is written.
         /// </summary>
         private void OnCompleted(SBUFileContent content)
         {
@@ -449,6 +460,8 @@ namespace Kies.Plugin.DeviceHost.Popup.AppleMDG
                 TransferDateTime = DateTime.Now;
                 ConversionStep = MDGConversionStep.ConversionStep5;
             }
+            else
+                Application.Current.Dispatcher.BeginInvoke(new System.Action(WriteNextContent));
         }
     }
 }
