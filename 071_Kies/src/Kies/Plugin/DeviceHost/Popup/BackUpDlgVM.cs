@@ -334,7 +334,7 @@ namespace Kies.Plugin.DeviceHost.Popup
         /// value nor text, and the caller then assigns that null over its profile. Names are
         /// compared without regard to case.
         /// </summary>
-        private BnRProfileInfo GetProfileValueInProfile(string propertyName, BnRProfileInfo profileInfo, IProfileItem child)
+        internal static BnRProfileInfo GetProfileValueInProfile(string propertyName, BnRProfileInfo profileInfo, IProfileItem child)
         {
             string value = child.GetItemValue();
             if (value == null || value == "")

@@ -41,6 +41,7 @@ namespace Kies.Plugin.DeviceHost.Popup
             {
                 return false;
             }
+            GetBnRProfileInfo();
 
             ObservableCollection<RestoreContent> contents = new ObservableCollection<RestoreContent>();
             NewSBUFileInfo(null, appInfoList);
@@ -88,6 +89,7 @@ namespace Kies.Plugin.DeviceHost.Popup
             {
                 return false;
             }
+            GetBnRProfileInfo();
 
             _targetPath = Path.Combine(Path.GetTempPath(), "KiesRestore" + DateTime.Now.ToFileTimeUtc().ToString()) + @"\sbu\files";
             Kies.Common.MDG.SBUManager sbu = null;
@@ -107,8 +109,16 @@ namespace Kies.Plugin.DeviceHost.Popup
                 CurrentSBUFileInfo.FullPath = sbuPath;
                 CurrentSBUFileInfo.FileName = Path.GetFileName(sbuPath);
 
+                // Contacts, calendar, tasks and memo are kept as content blocks (each with its group's), not as entries.
+                Dictionary<BackupRestoreItem, Kies.Common.MDG.ContentBlock[]> pims = new Dictionary<BackupRestoreItem, Kies.Common.MDG.ContentBlock[]>
+                {
+                    { BackupRestoreItem.PIMS, new[] { sbu.ContactBlock, sbu.ContGroupBlock } },
+                    { BackupRestoreItem.PersonalCalendar, new[] { sbu.CalendarBlock, sbu.CalGroupBlock } },
+                    { BackupRestoreItem.ToDoList, new[] { sbu.TaskBlock, sbu.TaskGroupBlock } },
+                    { BackupRestoreItem.Memo, new[] { sbu.MemoBlock, new Kies.Common.MDG.ContentBlock() } }
+                };
                 IDeviceProfile profile = _deviceHelper.Device.GetDeviceProfile("Contents");
-                List<BackupRestoreItem> kinds = SBURestoreKinds.Supported(sbu.FileList.Select(m => GetFileType(m.m_field.efileType)),
+                List<BackupRestoreItem> kinds = SBURestoreKinds.Supported(sbu.FileList.Select(m => GetFileType(m.m_field.efileType)).Concat(pims.Keys),
                     category => profile != null && profile.GetFieldInfo((int)category) != null);
                 List<RestoreFileInfo> appFiles = new List<RestoreFileInfo>();
                 foreach (BackupRestoreItem kind in kinds)
@@ -116,6 +126,16 @@ namespace Kies.Plugin.DeviceHost.Popup
                     if (SBURestoreKinds.IsApplication(kind))
                     {
                         appFiles.AddRange(GetFileListFromSBU(sbu, kind));
+                    }
+                    else if (pims.ContainsKey(kind))
+                    {
+                        foreach (KeyValuePair<BackupRestoreItem, string> part in SBURestoreKinds.PimsParts(kind, pims[kind][0], pims[kind][1]))
+                        {
+                            RestoreFileInfo info = new RestoreFileInfo();
+                            info._contentType = part.Key;
+                            info._localPath = part.Value;
+                            _listRestoreFileInfo.Add(info);
+                        }
                     }
                     else
                     {
@@ -225,6 +245,36 @@ namespace Kies.Plugin.DeviceHost.Popup
                 foreach (Kies.Interface.Framework.BnRApplicationInfo app in appInfoList)
                 {
                     CurrentSBUFileInfo._appListManager._ListAppListInfo.Add(ToRestoreAppInfo(app));
+                }
+            }
+        }
+
+        /// <summary>
+        /// The device's application kinds as the install step finds them (GetTargetFolder,
+        /// DeleteApplication): each one that the "Contents" profile declares, under the profile's
+        /// name for it, with its folder read from its items as the backup reads them
+        /// (BackUpDlgVM.GetProfileValueInProfile).
+        /// </summary>
+        private void GetBnRProfileInfo()
+        {
+            _listBnRProfileInfo = new List<BnRProfileInfo>();
+            IDeviceProfile profile = _deviceHelper.Device.GetDeviceProfile("Contents");
+            foreach (PROFILECATEGORY_BACKUPRESTORE category in new[] { PROFILECATEGORY_BACKUPRESTORE.ContentApplication,
+                PROFILECATEGORY_BACKUPRESTORE.ContentJava, PROFILECATEGORY_BACKUPRESTORE.ContentWidget })
+            {
+                DataFieldInfo field = profile != null ? profile.GetFieldInfo((int)category) : null;
+                IProfileItem item = field != null ? profile.GetProfileItem((int)category) : null;
+                BnRProfileInfo info = field != null ? new BnRProfileInfo { Contents = field.name, type = field.dataType } : null;
+                for (IProfileItem child = item != null ? item.FirstChild : null; child != null && info != null; child = child.NextSibling)
+                {
+                    if (!string.IsNullOrEmpty(child.name))
+                    {
+                        info = BackUpDlgVM.GetProfileValueInProfile(child.name, info, child);
+                    }
+                }
+                if (info != null)
+                {
+                    _listBnRProfileInfo.Add(info);
                 }
             }
         }
@@ -365,6 +415,7 @@ namespace Kies.Plugin.DeviceHost.Popup
                 }
                 else
                 {
+                    _TransferCurrentIndex++;
                     FileTransferToDeviceIndex(0);
                 }
                 return;
@@ -396,13 +447,14 @@ namespace Kies.Plugin.DeviceHost.Popup
                 TransferToDeviceCallBack, TransferDeviceSyncFlag.IsBnRCalled);
         }
 
-        /// <summary>The entries that FileTransferToDeviceIndex passes over (their kinds are restored by the PIMS steps).</summary>
+        /// <summary>The entries that the file transfer passes over (their kinds, and the groups PIMSRestore sends with them, are restored by the PIMS steps).</summary>
         private static bool IsPimsEntry(BackupRestoreItem contentType)
         {
             return contentType == BackupRestoreItem.Contact || contentType == BackupRestoreItem.Group ||
                    contentType == BackupRestoreItem.Calendar || contentType == BackupRestoreItem.Sticker ||
                    contentType == BackupRestoreItem.Memo || contentType == BackupRestoreItem.TMemo ||
-                   contentType == BackupRestoreItem.Task;
+                   contentType == BackupRestoreItem.Task || contentType == BackupRestoreItem.Wallpaper ||
+                   contentType == BackupRestoreItem.CalendarAttach || contentType == BackupRestoreItem.TaskAttach;
         }
 
         /// <summary>
@@ -991,6 +1043,35 @@ namespace Kies.Plugin.DeviceHost.Popup
             }
             return kinds;
         }
+
+        /// <summary>
+        /// The parts of a PIMS kind of an opened file, as PIMSRestore reads them from the restore's
+        /// list: the backup keeps contacts, calendar, tasks and memo as content blocks, the first
+        /// three with their groups' blocks (MakePIMsBlock), and the file's parse unpacks each block
+        /// to the file that its path names. A kind whose block the file holds gives that file, then
+        /// its group's file under the kind that PIMSRestore sends with it (contacts: Wallpaper,
+        /// the phonebook's first part; calendar: CalendarAttach; tasks: TaskAttach).
+        /// </summary>
+        public static List<KeyValuePair<BackupRestoreItem, string>> PimsParts(BackupRestoreItem kind, Kies.Common.MDG.ContentBlock data, Kies.Common.MDG.ContentBlock group)
+        {
+            List<KeyValuePair<BackupRestoreItem, string>> parts = new List<KeyValuePair<BackupRestoreItem, string>>();
+            if (!string.IsNullOrEmpty(data.strBlockPath))
+            {
+                parts.Add(new KeyValuePair<BackupRestoreItem, string>(kind, data.strBlockPath));
+                if (PimsGroupKinds.ContainsKey(kind) && !string.IsNullOrEmpty(group.strBlockPath))
+                {
+                    parts.Add(new KeyValuePair<BackupRestoreItem, string>(PimsGroupKinds[kind], group.strBlockPath));
+                }
+            }
+            return parts;
+        }
+
+        private static readonly Dictionary<BackupRestoreItem, BackupRestoreItem> PimsGroupKinds = new Dictionary<BackupRestoreItem, BackupRestoreItem>
+        {
+            { BackupRestoreItem.PIMS, BackupRestoreItem.Wallpaper },
+            { BackupRestoreItem.PersonalCalendar, BackupRestoreItem.CalendarAttach },
+            { BackupRestoreItem.ToDoList, BackupRestoreItem.TaskAttach }
+        };
 
         /// <summary>The kinds that are restored as applications (their entries, lists and descriptors go together).</summary>
         public static bool IsApplication(BackupRestoreItem kind)
