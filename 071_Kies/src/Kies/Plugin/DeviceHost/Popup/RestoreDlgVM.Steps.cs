@@ -264,7 +264,7 @@ namespace Kies.Plugin.DeviceHost.Popup
             {
                 DataFieldInfo field = profile != null ? profile.GetFieldInfo((int)category) : null;
                 IProfileItem item = field != null ? profile.GetProfileItem((int)category) : null;
-                BnRProfileInfo info = field != null ? new BnRProfileInfo { Contents = field.name, type = field.dataType } : null;
+                BnRProfileInfo info = field != null ? new BnRProfileInfo { Contents = field.name, type = field.dataType, TargetPaths = new List<string>() } : null;
                 for (IProfileItem child = item != null ? item.FirstChild : null; child != null && info != null; child = child.NextSibling)
                 {
                     if (!string.IsNullOrEmpty(child.name))
