@@ -178,9 +178,10 @@ namespace Kies.Common.MDG
 		// The firmware-update backup's name of a content kept as one block whose file it copied
 		// into its backup folder.
 		SBU_FOLDER = eTypeB,
-		// Names that the device host (071) uses.
-		SBUCONTACT = eTypeB + 1,
-		SBU_ADDINFO = SBUCONTACT + 1
+		// The device host's (071) names of a content kept as one block, and of its additional-info
+		// block (SBUManager writes and loads either only as eTypeB).
+		SBUCONTACT = eTypeB,
+		SBU_ADDINFO = eTypeB
 	}
 
 	public enum STORAGETYPE
