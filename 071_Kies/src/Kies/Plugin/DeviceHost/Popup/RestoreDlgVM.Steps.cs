@@ -160,10 +160,15 @@ namespace Kies.Plugin.DeviceHost.Popup
                 contents.Add(content);
             }
 
+            // The kinds asked for are the checked rows, as RefreshAllCheckitems takes them (java
+            // and widget entries go under the application row).
             uint items = 0;
-            foreach (RestoreFileInfo info in _listRestoreFileInfo)
+            foreach (RestoreContent content in contents)
             {
-                items |= (uint)info._contentType;
+                if (content.IsChecked)
+                {
+                    items |= (uint)content.BnRContentType;
+                }
             }
             _bImportExport = false;
             StartDeviceSteps(contents, items);
