@@ -336,7 +336,7 @@ namespace Kies.Plugin.DeviceHost
             restoreVM.isBATMode = this.isBAT_TestMode;
             bool started = string.IsNullOrEmpty(this.SBUPath)
                 ? restoreVM.StartBatchRestore(this.BatchRestoreInfoList, this.BackupCheckedItems, this.AppInfoList)
-                : restoreVM.StartSBURestore(this.SBUPath, this.AppInfoList);
+                : restoreVM.StartSBURestore(this.SBUPath);
             if (!started)
             {
                 // UnInitialize deletes the work folder a .sbu file was unpacked into.
@@ -345,6 +345,14 @@ namespace Kies.Plugin.DeviceHost
                 return false;
             }
             this.DeviceHostVM.RestoreVM = restoreVM;
+            if (!string.IsNullOrEmpty(this.SBUPath))
+            {
+                // The .sbu file's steps, progress and result show in the restore popup (the batch run shows its own).
+                Popup.RestoreDlg view = new Popup.RestoreDlg();
+                view.DataContext = restoreVM;
+                restoreVM.RestoreUI = view;
+                Kies.UI.Dialogs.KiesPopupFrame.Show(System.Windows.Application.Current.MainWindow, view, Kies.Locale.Resources.Res.MNU_RestoreStep3Title);
+            }
             return true;
         }
 

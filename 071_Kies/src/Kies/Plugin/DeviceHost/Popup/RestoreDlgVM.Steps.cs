@@ -78,12 +78,12 @@ namespace Kies.Plugin.DeviceHost.Popup
         /// (no batch caller waits; the device's restore is finished by the steps). The file is
         /// unpacked into a work folder of this restore only (_targetPath, two levels below it;
         /// UnInitialize deletes it); the entries of the kinds that it holds and the device's
-        /// profile takes become the files to restore (GetFileListFromSBU, the applications with
-        /// their descriptors), each kind's row is checked and the device is asked to get ready for
-        /// them. False without the device's connection, when the file can't be read, or when it
+        /// profile takes become the files to restore (GetFileListFromSBU, the applications of the
+        /// file's own lists with their descriptors), each kind's row is checked and the device is
+        /// asked to get ready for them. False without the device's connection, when the file can't be read, or when it
         /// holds nothing that the device takes.
         /// </summary>
-        public bool StartSBURestore(string sbuPath, List<Kies.Interface.Framework.BnRApplicationInfo> appInfoList)
+        public bool StartSBURestore(string sbuPath)
         {
             if (!GetConnectionList())
             {
@@ -105,7 +105,7 @@ namespace Kies.Plugin.DeviceHost.Popup
                     return false;
                 }
 
-                NewSBUFileInfo(sbu.header.strModelName, appInfoList);
+                NewSBUFileInfo(sbu.header.strModelName, null);
                 CurrentSBUFileInfo.FullPath = sbuPath;
                 CurrentSBUFileInfo.FileName = Path.GetFileName(sbuPath);
 
@@ -144,6 +144,7 @@ namespace Kies.Plugin.DeviceHost.Popup
                 }
                 if (appFiles.Count > 0)
                 {
+                    CurrentSBUFileInfo._appListManager = SBURestoreKinds.FileApplications(appFiles.Select(m => m._localPath));
                     AddApplicationFiles(appFiles);
                 }
             }
@@ -238,7 +239,7 @@ namespace Kies.Plugin.DeviceHost.Popup
             path = root + @"\" + file;
         }
 
-        /// <summary>The record of the backup being restored: its model, no platform, the host's applications in its list.</summary>
+        /// <summary>The record of the backup being restored: its model, no platform, the given applications (the host's, of a batch run) in its list.</summary>
         private void NewSBUFileInfo(string modelName, List<Kies.Interface.Framework.BnRApplicationInfo> appInfoList)
         {
             CurrentSBUFileInfo = new BackupedSBUFileInfo();
@@ -1077,6 +1078,28 @@ namespace Kies.Plugin.DeviceHost.Popup
             { BackupRestoreItem.PersonalCalendar, BackupRestoreItem.CalendarAttach },
             { BackupRestoreItem.ToDoList, BackupRestoreItem.TaskAttach }
         };
+
+        /// <summary>
+        /// The applications of an opened file: its own lists, unpacked with it (application.bk,
+        /// java.bk, widget.bk), read as the backup popup reads the device's lists (MakeXMLBody
+        /// under the kinds "APP", "JAVA", "WIDGET"), each entry checked and found under its full
+        /// path as the popup's rows take it. A list that can't be read adds nothing.
+        /// </summary>
+        public static BnRApplicationListManager FileApplications(IEnumerable<string> localPaths)
+        {
+            BnRApplicationListManager manager = new BnRApplicationListManager();
+            foreach (string path in localPaths)
+            {
+                string name = path.ToLowerInvariant();
+                string kind = name.EndsWith("application.bk") ? "APP" : name.EndsWith("java.bk") ? "JAVA" : name.EndsWith("widget.bk") ? "WIDGET" : null;
+                if (kind != null)
+                {
+                    manager.MakeXMLBody("0:" + path, kind);
+                }
+            }
+            manager._ListAppListInfo.ForEach(m => m.ApplicationPath = m.ApplicationFullPath);
+            return manager;
+        }
 
         /// <summary>The kinds that are restored as applications (their entries, lists and descriptors go together).</summary>
         public static bool IsApplication(BackupRestoreItem kind)
