@@ -69,7 +69,8 @@ namespace Kies.Plugin.DeviceHost.Popup
             }
 
             _bImportExport = true;
-            StartDeviceSteps(contents, checkedItems);
+            RestoreItemProperty = new RestoreItem(contents);
+            StartDeviceSteps(checkedItems);
             return true;
         }
 
@@ -181,18 +182,12 @@ namespace Kies.Plugin.DeviceHost.Popup
                 contents.Add(content);
             }
 
-            // The kinds asked for are the checked rows, as RefreshAllCheckitems takes them (java
-            // and widget entries go under the application row).
-            uint items = 0;
-            foreach (RestoreContent content in contents)
-            {
-                if (content.IsChecked)
-                {
-                    items |= (uint)content.BnRContentType;
-                }
-            }
+            // The kinds asked for are the checked rows (java and widget entries go under the
+            // application row).
+            RestoreItemProperty = new RestoreItem(contents);
+            RefreshAllCheckitems();
             _bImportExport = false;
-            StartDeviceSteps(contents, items);
+            StartDeviceSteps(selectedItems);
             return true;
         }
 
@@ -286,12 +281,11 @@ namespace Kies.Plugin.DeviceHost.Popup
         }
 
         /// <summary>
-        /// Shows the kinds' rows and asks the device to get ready for the kinds (the first
-        /// RestoreReady); its answers come to RestoreEvent, which runs the steps.
+        /// Asks the device to get ready for the kinds (the first RestoreReady) whose rows
+        /// RestoreItemProperty shows; its answers come to RestoreEvent, which runs the steps.
         /// </summary>
-        private void StartDeviceSteps(ObservableCollection<RestoreContent> contents, uint items)
+        private void StartDeviceSteps(uint items)
         {
-            RestoreItemProperty = new RestoreItem(contents);
             selectedItems = items;
             _restoreFileListIndex = -1;
             CurrentStep = RestoreStep.Step3;
