@@ -372,15 +372,11 @@ namespace Kies.Plugin.DeviceHost.Popup
         }
 
         /// <summary>
-        /// Goes on once the device is ready: takes the device's PC-link (modem) connection, then
-        /// the next PIMS step (or the files when the PIMS kinds are done).
+        /// Goes on once the device is ready (its PC-link connection was taken by GetConnectionList
+        /// when the run started): the next PIMS step, or the files when the PIMS kinds are done.
         /// </summary>
         private void ModemListing()
         {
-            if (_deviceConnectionInfoModem == null && _deviceHelper.Device != null)
-            {
-                _deviceConnectionInfoModem = _deviceHelper.Device.GetPCLinkConnection();
-            }
             Log("ModemListing");
             PIMSRestore();
         }
