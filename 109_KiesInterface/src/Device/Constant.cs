@@ -742,8 +742,6 @@ namespace Kies.Interface.Device
             eImageLinkSupport_ExternalRootPath = (int)PROFILECATEGORY_CALENDAR.ExternalRootPath,
             eSchedule_MaxScheduleCount = (int)PROFILECATEGORY_CALENDAR.MaxCountRoot,
             eASyncObex_FileFolderPath = (int)PROFILECATEGORY_CALENDAR.AsyncObexFilePath,
-            eSchedule_Type_Schedule = (int)PROFILECATEGORY_CALENDAR.ScheduleTypeSchedule,
-            eSchedule_Type_Appointment = (int)PROFILECATEGORY_CALENDAR.ScheduleTypeAppointment,
             eErrorEvent_CanNotSendToDeviceTypeBasic = (int)PROFILECATEGORY_CALENDAR.ErrorEventCanNotSendToDeviceTypeBasic,
             eErrorEvent_CanNotSendToDeviceTypeLegacy = (int)PROFILECATEGORY_CALENDAR.ErrorEventCanNotSendToDeviceTypeLegacy
         }

@@ -1600,8 +1600,6 @@ namespace Kies.Interface.Device
             _dic10.Add((int)Constant.Calendar.eSchedule_Support, "Calendar/Schedule/{0}/Support");
             _dic10.Add((int)Constant.Calendar.eSchedule_DataField_Attendees, "Calendar/Schedule/{0}/DataField/Attendees");
             _dic10.Add((int)Constant.Calendar.eSchedule_DataField_Priority, "Calendar/Schedule/{0}/DataField/Priority");
-            _dic10.Add((int)Constant.Calendar.eSchedule_Type_Schedule, "Calendar/Schedule/Schedule");
-            _dic10.Add((int)Constant.Calendar.eSchedule_Type_Appointment, "Calendar/Schedule/Appointment");
             _dic10.Add((int)Constant.Calendar.eErrorEvent_CanNotSendToDeviceTypeBasic, "Calendar/ErrorEvent/CanNotSendToDeviceTypeBasic");
             _dic10.Add((int)Constant.Calendar.eErrorEvent_CanNotSendToDeviceTypeLegacy, "Calendar/ErrorEvent/CanNotSendToDeviceTypeLegacy");
             _dic10.Add((int)Constant.Calendar.eCategory_Schedule, "Calendar/Schedule/Schedule");
@@ -1716,8 +1714,6 @@ namespace Kies.Interface.Device
             _dic20.Add((int)Constant.Calendar.eSchedule_Support, "Calendar/Schedule/{0}/Support");
             _dic20.Add((int)Constant.Calendar.eSchedule_DataField_Attendees, "Calendar/Schedule/{0}/DataField/Attendees");
             _dic20.Add((int)Constant.Calendar.eSchedule_DataField_Priority, "Calendar/Schedule/{0}/DataField/Priority");
-            _dic20.Add((int)Constant.Calendar.eSchedule_Type_Schedule, "Calendar/Schedule/Schedule");
-            _dic20.Add((int)Constant.Calendar.eSchedule_Type_Appointment, "Calendar/Schedule/Appointment");
             _dic20.Add((int)Constant.Calendar.eErrorEvent_CanNotSendToDeviceTypeBasic, "Calendar/ErrorEvent/CanNotSendToDeviceTypeBasic");
             _dic20.Add((int)Constant.Calendar.eErrorEvent_CanNotSendToDeviceTypeLegacy, "Calendar/ErrorEvent/CanNotSendToDeviceTypeLegacy");
             _dic20.Add((int)Constant.Calendar.eCategory_Schedule, "Calendar/Schedule/Schedule");

@@ -678,9 +678,6 @@ namespace Kies.Interface.Device
         ALLDAY = 589953,
         ALARM = 589954,
         RECURRENCEEXPIREVALUE = 589955,
-        // The schedule nodes a phone may report its schedule fields under.
-        ScheduleTypeSchedule = 589956,
-        ScheduleTypeAppointment = 589957,
         // Flags a phone sets when its events can't be sent to a phone of the basic or the legacy type.
         ErrorEventCanNotSendToDeviceTypeBasic = 589958,
         ErrorEventCanNotSendToDeviceTypeLegacy = 589959,
@@ -705,12 +702,13 @@ namespace Kies.Interface.Device
     }
 
     /// <summary>
-    /// The device host's (071) names for profile keys above: each member is the key of the same item.
+    /// The device host's (071) names for the schedule nodes a phone may report its schedule fields
+    /// under: the keys of the Schedule and Appointment categories (Calendar/Schedule/...).
     /// </summary>
     public enum PROFILECATEGORY_SCHEDULE
     {
-        SCHEDULE_TYPE = (int)PROFILECATEGORY_CALENDAR.ScheduleTypeSchedule,
-        APPOINTMENT_TYPE = (int)PROFILECATEGORY_CALENDAR.ScheduleTypeAppointment
+        SCHEDULE_TYPE = (int)Constant.Calendar.eCategory_Schedule,
+        APPOINTMENT_TYPE = (int)PROFILECATEGORY_CALENDAR.SupportAppointment
     }
 
     /// <summary>
