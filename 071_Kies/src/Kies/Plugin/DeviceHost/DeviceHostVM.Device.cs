@@ -131,18 +131,10 @@ namespace Kies.Plugin.DeviceHost
             }
         }
 
-        /// <summary>A byte count in the largest unit that keeps it at 1 or more, e.g. 1536 gives "1.5 KB".</summary>
+        /// <summary>A byte count as the device lists show it (DeviceCommonLib's Util.GetFileSize).</summary>
         public static string FormatBytes(long bytes)
         {
-            string[] units = { "B", "KB", "MB", "GB", "TB" };
-            double value = bytes;
-            int unit = 0;
-            while (value >= 1024 && unit < units.Length - 1)
-            {
-                value /= 1024;
-                unit++;
-            }
-            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.##} {1}", value, units[unit]);
+            return DeviceCommonLib.Util.GetFileSize(bytes);
         }
 
         /// <summary>
