@@ -116,26 +116,16 @@ namespace Kies.Plugin.DeviceHost
             if (ContactsSyncIsChecked)
             {
                 syncvm_phonebook = new global::DeviceHost.Pims.SyncVM_Phonebook(this.DeviceHost.DeviceHelper, this.DeviceHost.PluginHost, string.Empty, this);
+                AddPimsSyncService(new ContactSyncBatchService());
             }
             if (CalendarSyncIsChecked)
             {
                 syncvm_schedule = new global::DeviceHost.Pims.SyncVM_Schedule(this.DeviceHost.DeviceHelper, this.DeviceHost.PluginHost, string.Empty, false, this);
+                AddPimsSyncService(new CalendarSyncBatchService());
             }
             if (TodoSyncIsChecked)
             {
                 syncvm_Task = new global::DeviceHost.Pims.SyncVM_Schedule(this.DeviceHost.DeviceHelper, this.DeviceHost.PluginHost, string.Empty, true, this);
-            }
-
-            if (ContactsSyncIsChecked && syncvm_phonebook != null)
-            {
-                AddPimsSyncService(new ContactSyncBatchService());
-            }
-            if (CalendarSyncIsChecked && syncvm_schedule != null)
-            {
-                AddPimsSyncService(new CalendarSyncBatchService());
-            }
-            if (TodoSyncIsChecked && syncvm_Task != null)
-            {
                 AddPimsSyncService(new TodoSyncBatchService());
             }
             if (MemoSyncIsChecked && syncvm_memo != null)
