@@ -18,16 +18,8 @@ namespace Kies.Plugin.DeviceHost
         #region Phonebook
         public void PhonebookExportCommand_Execute_Main(string path)
         {
-            PhonebookWorkspaceViewModel phonebook = PhonebookWorkspace;
-            phonebook.IsInBATTest = this.DeviceHost.isBAT_TestMode;
-
-            if (phonebook.IsInBATTest)
+            if (RunPimsExport(PhonebookWorkspace, Res.MNU_Phonebook, path))
             {
-                phonebook.BATTest_ExportToFile(path, string.Empty);
-            }
-            else if (phonebook.ExportToFile())
-            {
-                SetIsProcessing(CurrentImportExportTransferTab.EXPORT_TAB, Res.MNU_Phonebook, true, false, true);
                 IsEnablePhonebookButton = false;
             }
         }
@@ -178,8 +170,11 @@ namespace Kies.Plugin.DeviceHost
             }
         }
 
-        /// <summary>Exports the device's items of the kind to a file, as RunPimsImport does.</summary>
-        private void RunPimsExport(PimsWorkspaceViewModel vm, string title, string path)
+        /// <summary>
+        /// Exports the device's items of the kind to a file, as RunPimsImport does; true when the
+        /// user's export started (its line shows processing).
+        /// </summary>
+        private bool RunPimsExport(PimsWorkspaceViewModel vm, string title, string path)
         {
             vm.IsInBATTest = this.DeviceHost.isBAT_TestMode;
             if (vm.IsInBATTest)
@@ -189,7 +184,9 @@ namespace Kies.Plugin.DeviceHost
             else if (vm.ExportToFile())
             {
                 SetIsProcessing(CurrentImportExportTransferTab.EXPORT_TAB, title, true, false, true);
+                return true;
             }
+            return false;
         }
 
         /// <summary>Ends the processing line of the kind on whichever tab it ran.</summary>
