@@ -1,7 +1,10 @@
 // Stand-in for the native MP3 tag COM server (MP3FileInfoCOMLib), which cannot be had here.
-// It holds the fields that are set on it, but parses and writes no tag: ReadFile, WriteFile,
-// the artwork and mood writers report failure (a value below 1) and no artwork is found.
+// ReadFile and WriteFile read and write the file's tags through TagLibSharp (1 on success; 0 for a
+// missing or unreadable file or one without tags); the artwork and mood writers report failure
+// (a value below 1) and no artwork is found.
 using System;
+using System.IO;
+using TagLib;
 
 namespace MP3FileInfoCOMLib
 {
@@ -39,12 +42,74 @@ namespace MP3FileInfoCOMLib
 
         public int ReadFile(string filePath)
         {
-            return 0;
+            try
+            {
+                using (var file = TagLib.File.Create(filePath))
+                {
+                    if (file.TagTypesOnDisk == TagTypes.None)
+                        return 0;
+                    Tag tag = file.Tag;
+                    FilePath = filePath;
+                    FileExt = Path.GetExtension(filePath);
+                    Title = tag.Title;
+                    Album = tag.Album;
+                    Artist = tag.JoinedPerformers;
+                    AlbumArtist = tag.JoinedAlbumArtists;
+                    Genre = tag.JoinedGenres;
+                    Composer = tag.JoinedComposers;
+                    Comments = tag.Comment;
+                    Lyrics = tag.Lyrics;
+                    nTrackNumber = tag.Track;
+                    nTotalTrackNumber = tag.TrackCount;
+                    nYear = tag.Year;
+                    nBPM = tag.BeatsPerMinute;
+                    nNumOfAttachedPicture = tag.Pictures.Length;
+                    nMediaBitRate = file.Properties.AudioBitrate * 1000;
+                    fMediaSampleRate = file.Properties.AudioSampleRate;
+                    nMediaChannel = file.Properties.AudioChannels;
+                    lMediaPlayTime = (int)file.Properties.Duration.TotalSeconds;
+                    lMediaSize = (int)file.Length;
+                    return 1;
+                }
+            }
+            catch (Exception)
+            {
+                return 0;
+            }
         }
 
         public int WriteFile(int updateLyrics, int updateArtwork)
         {
-            return 0;
+            try
+            {
+                using (var file = TagLib.File.Create(FilePath))
+                {
+                    Tag tag = file.Tag;
+                    tag.Title = Title;
+                    tag.Album = Album;
+                    tag.Performers = Names(Artist);
+                    tag.AlbumArtists = Names(AlbumArtist);
+                    tag.Genres = Names(Genre);
+                    tag.Composers = Names(Composer);
+                    tag.Comment = Comments;
+                    if (updateLyrics != 0)
+                        tag.Lyrics = Lyrics;
+                    tag.Track = (uint)nTrackNumber;
+                    tag.TrackCount = (uint)nTotalTrackNumber;
+                    tag.Year = (uint)nYear;
+                    file.Save();
+                    return 1;
+                }
+            }
+            catch (Exception)
+            {
+                return 0;
+            }
+        }
+
+        private static string[] Names(string name)
+        {
+            return string.IsNullOrEmpty(name) ? new string[0] : new[] { name };
         }
 
         public void Parse_ID3Tag(object tagData, int length)

@@ -1,6 +1,9 @@
 // Stand-in for the native OGG tag COM server (OGGFileInfoCOMLib), which cannot be had here.
-// It holds the tag fields that are set on it, but reads and writes no file: ReadFile,
-// WriteFile(Ex) and the mood writers report failure (a value below 1).
+// ReadFile and WriteFile(Ex) read and write the Vorbis comments of the file through TagLibSharp
+// (1 on success; 0 for a missing or unreadable file); the mood writers report failure (a value below 1).
+using System;
+using TagLib;
+
 namespace OGGFileInfoCOMLib
 {
     public class OGGFileInfoManagerClass
@@ -25,17 +28,74 @@ namespace OGGFileInfoCOMLib
 
         public int ReadFile(string filePath)
         {
-            return 0;
+            try
+            {
+                using (var file = TagLib.File.Create(filePath))
+                {
+                    if (file.TagTypesOnDisk == TagTypes.None)
+                        return 0;
+                    Tag tag = file.Tag;
+                    FileName = filePath;
+                    Title = tag.Title;
+                    Album = tag.Album;
+                    Artist = tag.JoinedPerformers;
+                    AlbumArtist = tag.JoinedAlbumArtists;
+                    Genre = tag.JoinedGenres;
+                    Composer = tag.JoinedComposers;
+                    Comment = tag.Comment;
+                    Lyrics = tag.Lyrics;
+                    Date = tag.Year > 0 ? tag.Year.ToString() : null;
+                    TrackNo = (int)tag.Track;
+                    TotalTrackNumber = (int)tag.TrackCount;
+                    SampleRate = file.Properties.AudioSampleRate;
+                    Bitrate = (uint)file.Properties.AudioBitrate;
+                    Length = (uint)file.Properties.Duration.TotalSeconds;
+                    return 1;
+                }
+            }
+            catch (Exception)
+            {
+                return 0;
+            }
         }
 
         public int WriteFile()
         {
-            return 0;
+            try
+            {
+                using (var file = TagLib.File.Create(FileName))
+                {
+                    Tag tag = file.Tag;
+                    tag.Title = Title;
+                    tag.Album = Album;
+                    tag.Performers = Names(Artist);
+                    tag.AlbumArtists = Names(AlbumArtist);
+                    tag.Genres = Names(Genre);
+                    tag.Composers = Names(Composer);
+                    tag.Comment = Comment;
+                    tag.Lyrics = Lyrics;
+                    tag.Track = (uint)TrackNo;
+                    tag.TrackCount = (uint)TotalTrackNumber;
+                    uint year;
+                    tag.Year = uint.TryParse(Date, out year) ? year : 0;
+                    file.Save();
+                    return 1;
+                }
+            }
+            catch (Exception)
+            {
+                return 0;
+            }
         }
 
         public int WriteFileEx(int updateArtist)
         {
-            return 0;
+            return WriteFile();
+        }
+
+        private static string[] Names(string name)
+        {
+            return string.IsNullOrEmpty(name) ? new string[0] : new[] { name };
         }
 
         public int SetMoodInfoEx(string filePath, string moodInfo)

@@ -128,6 +128,92 @@ namespace Kies.Common.Multimedia.Tests
             return path;
         }
 
+        private static byte[] Concat(params byte[][] parts)
+        {
+            var ms = new MemoryStream();
+            foreach (byte[] b in parts) ms.Write(b, 0, b.Length);
+            return ms.ToArray();
+        }
+
+        /// <summary>
+        /// An MP3 file: an ID3v2.3 tag with the given text frames (none: no tag), then twenty
+        /// silent MPEG-1 layer III frames (128 kbit/s, 44.1 kHz).
+        /// </summary>
+        private string WriteMp3(string name, params string[] frames)
+        {
+            var tag = new MemoryStream();
+            for (int i = 0; i + 1 < frames.Length; i += 2)
+            {
+                byte[] text = Encoding.ASCII.GetBytes(frames[i + 1]);
+                byte[] frame = Concat(Encoding.ASCII.GetBytes(frames[i]), Big(text.Length + 1, 4), new byte[3], text);
+                tag.Write(frame, 0, frame.Length);
+            }
+            byte[] header = frames.Length == 0 ? new byte[0] : Concat(Encoding.ASCII.GetBytes("ID3"), new byte[] { 3, 0, 0, 0, 0, (byte)(tag.Length >> 7), (byte)(tag.Length & 0x7f) });
+            string path = Path.Combine(_folder, name);
+            using (var f = File.Create(path))
+            {
+                f.Write(header, 0, header.Length);
+                tag.WriteTo(f);
+                for (int i = 0; i < 20; i++)
+                {
+                    byte[] audio = new byte[417];
+                    audio[0] = 0xFF; audio[1] = 0xFB; audio[2] = 0x90; audio[3] = 0x64;
+                    f.Write(audio, 0, audio.Length);
+                }
+            }
+            return path;
+        }
+
+        private static byte[] Little(uint value)
+        {
+            return BitConverter.GetBytes(value);
+        }
+
+        private static byte[] VorbisString(string s)
+        {
+            byte[] b = Encoding.UTF8.GetBytes(s);
+            return Concat(Little((uint)b.Length), b);
+        }
+
+        /// <summary>
+        /// One Ogg page holding whole packets, with its CRC.
+        /// </summary>
+        private static byte[] OggPage(byte flags, long granule, uint sequence, params byte[][] packets)
+        {
+            var lacing = new List<byte>();
+            foreach (byte[] p in packets)
+            {
+                for (int n = p.Length; n >= 255; n -= 255) lacing.Add(255);
+                lacing.Add((byte)(p.Length % 255));
+            }
+            byte[] page = Concat(Encoding.ASCII.GetBytes("OggS"), new byte[] { 0, flags }, BitConverter.GetBytes(granule), Little(1), Little(sequence), new byte[4], new[] { (byte)lacing.Count }, lacing.ToArray(), Concat(packets));
+            uint crc = 0;
+            foreach (byte b in page)
+            {
+                crc ^= (uint)b << 24;
+                for (int i = 0; i < 8; i++) crc = (crc & 0x80000000) != 0 ? (crc << 1) ^ 0x04C11DB7 : crc << 1;
+            }
+            Array.Copy(Little(crc), 0, page, 22, 4);
+            return page;
+        }
+
+        /// <summary>
+        /// An Ogg Vorbis file of two seconds (44.1 kHz stereo, 128 kbit/s nominal) whose comment
+        /// header holds the given FIELD=value comments.
+        /// </summary>
+        private string WriteOgg(params string[] comments)
+        {
+            byte[] vorbis = Encoding.ASCII.GetBytes("vorbis");
+            byte[] id = Concat(new byte[] { 1 }, vorbis, Little(0), new byte[] { 2 }, Little(44100), Little(0), Little(128000), Little(0), new byte[] { 0xB8, 1 });
+            var list = new List<byte[]> { new byte[] { 3 }, vorbis, VorbisString("test"), Little((uint)comments.Length) };
+            foreach (string c in comments) list.Add(VorbisString(c));
+            list.Add(new byte[] { 1 });
+            byte[] setup = Concat(new byte[] { 5 }, vorbis, new byte[8]);
+            string path = Path.Combine(_folder, "song.ogg");
+            File.WriteAllBytes(path, Concat(OggPage(2, 0, 0, id), OggPage(0, 0, 1, Concat(list.ToArray()), setup), OggPage(4, 88200, 2, new byte[16])));
+            return path;
+        }
+
         #endregion
 
         /// <summary>
@@ -190,6 +276,50 @@ namespace Kies.Common.Multimedia.Tests
             Assert.Equal(EMediaType.MT_UNKNOWN, new WMAFileInfo().GetFileType(wma));
             VideoMetadata video;
             Assert.False(new MetadataManagerFacade().GetVideoMetadata(mp4, out video));
+        }
+
+        [Fact]
+        public void Mp3TagsAreReadAndATitleWrittenBack()
+        {
+            string path = WriteMp3("song.mp3", "TIT2", "Morning", "TPE1", "The Band", "TALB", "The Album", "TCON", "Jazz", "TYER", "2009", "TRCK", "4");
+            var mp3 = new MP3FileInfo();
+            MusicInfo music = new MusicInfo(path);
+            Assert.True(mp3.GetFileInfo(ref music));
+            Assert.Equal(new object[] { "Morning", "The Band", "The Album", "Jazz", 2009, 4 }, new object[] { music.Title, music.Artist, music.Album, music.Genre, music.Year, music.TrackNo });
+
+            music.Title = "Evening";
+            Assert.True(mp3.SetFileInfo(music, false));
+            MusicInfo again = new MusicInfo(path);
+            Assert.True(new MP3FileInfo().GetFileInfo(ref again));
+            Assert.Equal("Evening", again.Title);
+            Assert.Equal("The Band", again.Artist);
+
+            MusicInfo untagged = new MusicInfo(WriteMp3("plain.mp3"));
+            Assert.False(mp3.GetFileInfo(ref untagged));
+            MusicInfo missing = new MusicInfo(Path.Combine(_folder, "missing.mp3"));
+            Assert.False(mp3.GetFileInfo(ref missing));
+        }
+
+        [Fact]
+        public void OggTagsAreReadAndATitleWrittenBack()
+        {
+            string path = WriteOgg("TITLE=Morning", "ARTIST=The Band", "ALBUM=The Album", "GENRE=Jazz", "DATE=2009", "TRACKNUMBER=4");
+            MusicInfo music = new MusicInfo(path);
+            using (var ogg = new OGGFileInfo())
+            {
+                Assert.True(ogg.GetFileInfo(ref music));
+                Assert.Equal(new object[] { "Morning", "The Band", "The Album", "Jazz", 2009, 4 }, new object[] { music.Title, music.Artist, music.Album, music.Genre, music.Year, music.TrackNo });
+
+                music.Title = "Evening";
+                Assert.True(ogg.SetFileInfo(music, false));
+                MusicInfo again = new MusicInfo(path);
+                Assert.True(ogg.GetFileInfo(ref again));
+                Assert.Equal("Evening", again.Title);
+                Assert.Equal("The Band", again.Artist);
+
+                MusicInfo missing = new MusicInfo(Path.Combine(_folder, "missing.ogg"));
+                Assert.False(ogg.GetFileInfo(ref missing));
+            }
         }
 
         [Fact]

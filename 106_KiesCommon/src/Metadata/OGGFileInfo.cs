@@ -248,9 +248,10 @@ namespace Kies.Common.Metadata
 
         public void DisposeComObject()
         {
-            // Setting the field to null makes repeated calls harmless. Any later tag call on this
+            // Only a COM server is released (the stand-in is a plain object). Setting the field to
+            // null makes repeated calls harmless. Any later tag call on this
             // instance throws NullReferenceException.
-            if (_oggLib != null)
+            if (_oggLib != null && Marshal.IsComObject(_oggLib))
             {
                 Marshal.ReleaseComObject(_oggLib);
             }
