@@ -559,6 +559,19 @@ namespace Kies.Plugin.PhotoManager
 			ChangeListType(this.ui_lsvPhotoList.CurrentViewType);
 		}
 
+		/// <summary>
+		/// The mouse-down on the list goes to the view model, which tells the host's drag helper
+		/// whether a drag may start from there.
+		/// </summary>
+		private void ui_lsvPhotoList_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+		{
+			PhotoManagerVM vm = this.DataContext as PhotoManagerVM;
+			if (vm != null)
+			{
+				vm.PreviewMouseLeftButtonDownCommand.Execute(e);
+			}
+		}
+
 		//초기 그룹 설정 시
 		private void DefaultView_ListChanged(object sender, ListChangedEventArgs e)
 		{

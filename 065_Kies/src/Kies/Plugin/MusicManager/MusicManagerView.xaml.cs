@@ -751,6 +751,7 @@ namespace Kies.Plugin.MusicManager
 				if (vm != null)
 				{
 					vm.RefreshPlayerPlaylistProvider();
+					vm.MusicManagerViewLoadedCommand.Execute(null);
 				}
 			}
 		}
@@ -1260,6 +1261,37 @@ namespace Kies.Plugin.MusicManager
 		{
 		}
 
+		/// <summary>
+		/// The thumbnail list hands its selection changes and double clicks to the view model as
+		/// they come; both lists hand it the mouse-down that may start a drag.
+		/// </summary>
+		private void ui_lsvThumbnail_SelectionChanged(object sender, SelectionChangedEventArgs e)
+		{
+			MusicManagerVM vm = this.DataContext as MusicManagerVM;
+			if (vm != null)
+			{
+				vm.ThumbnailViewItemSelectionChangedCommand.Execute(e);
+			}
+		}
+
+		private void ui_lsvThumbnail_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+		{
+			MusicManagerVM vm = this.DataContext as MusicManagerVM;
+			if (vm != null)
+			{
+				vm.ThumbnailViewDoubleClickCommand.Execute(e);
+			}
+		}
+
+		private void OnListPreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+		{
+			MusicManagerVM vm = this.DataContext as MusicManagerVM;
+			if (vm != null)
+			{
+				vm.PreviewMouseLeftButtonDownCommand.Execute(e);
+			}
+		}
+
 		private void ListViewHeader_ContextMenu_Checked(object sender, RoutedEventArgs e)
 		{
 			MenuItem menuItem = sender as MenuItem;
@@ -1707,6 +1739,13 @@ namespace Kies.Plugin.MusicManager
 				if (this.previousToggleBtn == null)
 				{
 					this.previousToggleBtn = toggleButton;
+				}
+				// The cell's Tag holds the view model's genre or equalizer command, which fills
+				// and opens the button's menu.
+				ICommand command = toggleButton.Tag as ICommand;
+				if (command != null)
+				{
+					command.Execute(e);
 				}
 			}
 		}
