@@ -851,6 +851,19 @@ namespace Kies.Plugin.DiscRipping
 
 
         /// <summary>
+        /// Return, which the preview handler lets through, reaches the view model's play-on-return
+        /// command here.
+        /// </summary>
+        private void ui_listview_KeyDown(object sender, System.Windows.Input.KeyEventArgs e)
+        {
+            DiscRippingVM vm = this.DataContext as DiscRippingVM;
+            if (vm != null)
+            {
+                vm.KeyReturnCommand.Execute(e);
+            }
+        }
+
+        /// <summary>
         ///  UP Down Key 적용
         /// </summary>     
         private void ui_listview_PreviewKeyDown(object sender, System.Windows.Input.KeyEventArgs e)
