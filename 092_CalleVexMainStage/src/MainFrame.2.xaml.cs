@@ -476,6 +476,7 @@ namespace CalleVex.MainStage
 			if (!WidgetHelper.GetWidgetType(widgetNamespace, out widgetType))
 			{
 				WidgetEventAgent.MessageBoxPopup(this, Res.CMN_MSG_FailLoadWidget);
+				return null;
             }
             
 			// A widget that is already open is not created again. It is brought to the current
