@@ -541,7 +541,7 @@ namespace CalleVex.UI.Controls
 
             try
             {
-                BitmapImage image = new BitmapImage(new Uri("pack://application:,,/CalleVex.UI;component/Controls/EasyStart/Image/iconPhone.png"));
+                BitmapImage image = new BitmapImage(new Uri("pack://application:,,,/CalleVex.UI;component/Controls/EasyStart/Image/iconPhone.png"));
                 Icon = image;
             }
             catch (Exception)
