@@ -599,6 +599,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                 drive.ListChild(ref fileJob_);
 
                 SetLodingView(true);
+                fileJob_.JobStart += new EventHandler<JobStartEventArgs>(this.fileJob_JobStart);
                 fileJob_.JobEnd += new EventHandler<JobEndEventArgs>(this.fileJob_JobEnd);
 
                 fileJob_.Begin();
@@ -642,6 +643,7 @@ namespace CalleVex.MainStage.DeviceBrowser
             folder.ListChild(ref fileJob_);
 
             SetLodingView(true);
+            fileJob_.JobStart += new EventHandler<JobStartEventArgs>(this.fileJob_JobStart);
             fileJob_.JobEnd += new EventHandler<JobEndEventArgs>(this.fileJob_JobEnd);
 
             fileJob_.Begin();
