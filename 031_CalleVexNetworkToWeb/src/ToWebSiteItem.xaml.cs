@@ -219,6 +219,7 @@ namespace CalleVex.Network.ToWeb
             tipguide.Subject = "";
             tipguide.Description = Res.WEB_Tooltip;
             tipguide.Placement = PlacementMode.Top;
+            tipguide.PrePopup += new CustomPopupEventHandler(tipguide_PrePopup);
             this.SetValue(TipGuideManager.TipGuideProperty, tipguide);
 
             // The content starts collapsed and unhittable. The enter animation shows it, and the
@@ -227,6 +228,7 @@ namespace CalleVex.Network.ToWeb
             ui_grdContent.IsHitTestVisible = false;
 
             ui_grdGeneral.IsVisibleChanged += new DependencyPropertyChangedEventHandler(ui_grdGeneral_IsVisibleChanged);
+            ui_grdGeneral.Drop += new DragEventHandler(GrdGeneralDrop);
         }
 
         /// <summary>

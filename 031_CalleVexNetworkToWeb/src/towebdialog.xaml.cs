@@ -104,6 +104,9 @@ namespace CalleVex.Network.ToWeb
                     newWebSiteItem.Drop += new System.Windows.DragEventHandler(item_Drop);
                     newWebSiteItem.CompletedLeaveAnimationEvent += new ToWebSiteItem.CompletedLeaveAnimation(item_CompletedLeaveAnimationEvent);
                     newWebSiteItem.DragOver += new DragEventHandler(item_DragOver);
+                    newWebSiteItem.DragLeave += new DragEventHandler(item_DragLeave);
+                    newWebSiteItem.MouseLeave += new MouseEventHandler(item_MouseLeave);
+                    newWebSiteItem.MouseMove += new MouseEventHandler(item_MouseMove);
 
                     newWebSiteList.Add(newWebSiteItem);
                 }
@@ -117,6 +120,9 @@ namespace CalleVex.Network.ToWeb
                     newWebSiteItem.Drop += new System.Windows.DragEventHandler(item_Drop);
                     newWebSiteItem.CompletedLeaveAnimationEvent += new ToWebSiteItem.CompletedLeaveAnimation(item_CompletedLeaveAnimationEvent);
                     newWebSiteItem.DragOver += new DragEventHandler(item_DragOver);
+                    newWebSiteItem.DragLeave += new DragEventHandler(item_DragLeave);
+                    newWebSiteItem.MouseLeave += new MouseEventHandler(item_MouseLeave);
+                    newWebSiteItem.MouseMove += new MouseEventHandler(item_MouseMove);
 
                     newWebSiteList.Add(newWebSiteItem);
                 }
@@ -132,6 +138,9 @@ namespace CalleVex.Network.ToWeb
                     newWebSiteItem.Drop += new System.Windows.DragEventHandler(item_Drop);
                     newWebSiteItem.CompletedLeaveAnimationEvent += new ToWebSiteItem.CompletedLeaveAnimation(item_CompletedLeaveAnimationEvent);
                     newWebSiteItem.DragOver += new DragEventHandler(item_DragOver);
+                    newWebSiteItem.DragLeave += new DragEventHandler(item_DragLeave);
+                    newWebSiteItem.MouseLeave += new MouseEventHandler(item_MouseLeave);
+                    newWebSiteItem.MouseMove += new MouseEventHandler(item_MouseMove);
 
                     newWebSiteList.Add(newWebSiteItem);
                 }
@@ -145,6 +154,9 @@ namespace CalleVex.Network.ToWeb
                     newWebSiteItem.Drop += new System.Windows.DragEventHandler(item_Drop);
                     newWebSiteItem.CompletedLeaveAnimationEvent += new ToWebSiteItem.CompletedLeaveAnimation(item_CompletedLeaveAnimationEvent);
                     newWebSiteItem.DragOver += new DragEventHandler(item_DragOver);
+                    newWebSiteItem.DragLeave += new DragEventHandler(item_DragLeave);
+                    newWebSiteItem.MouseLeave += new MouseEventHandler(item_MouseLeave);
+                    newWebSiteItem.MouseMove += new MouseEventHandler(item_MouseMove);
 
                     newWebSiteList.Add(newWebSiteItem);
                 }
@@ -160,6 +172,9 @@ namespace CalleVex.Network.ToWeb
                         newWebSiteItem.Drop += new System.Windows.DragEventHandler(item_Drop);
                         newWebSiteItem.CompletedLeaveAnimationEvent += new ToWebSiteItem.CompletedLeaveAnimation(item_CompletedLeaveAnimationEvent);
                         newWebSiteItem.DragOver += new DragEventHandler(item_DragOver);
+                        newWebSiteItem.DragLeave += new DragEventHandler(item_DragLeave);
+                        newWebSiteItem.MouseLeave += new MouseEventHandler(item_MouseLeave);
+                        newWebSiteItem.MouseMove += new MouseEventHandler(item_MouseMove);
 
                         newWebSiteList.Add(newWebSiteItem);
                     }
@@ -173,6 +188,9 @@ namespace CalleVex.Network.ToWeb
                         newWebSiteItem.Drop += new System.Windows.DragEventHandler(item_Drop);
                         newWebSiteItem.CompletedLeaveAnimationEvent += new ToWebSiteItem.CompletedLeaveAnimation(item_CompletedLeaveAnimationEvent);
                         newWebSiteItem.DragOver += new DragEventHandler(item_DragOver);
+                        newWebSiteItem.DragLeave += new DragEventHandler(item_DragLeave);
+                        newWebSiteItem.MouseLeave += new MouseEventHandler(item_MouseLeave);
+                        newWebSiteItem.MouseMove += new MouseEventHandler(item_MouseMove);
 
                         newWebSiteList.Add(newWebSiteItem);
                     }
@@ -187,6 +205,9 @@ namespace CalleVex.Network.ToWeb
                     newWebSiteItem.Drop += new System.Windows.DragEventHandler(item_Drop);
                     newWebSiteItem.CompletedLeaveAnimationEvent += new ToWebSiteItem.CompletedLeaveAnimation(item_CompletedLeaveAnimationEvent);
                     newWebSiteItem.DragOver += new DragEventHandler(item_DragOver);
+                    newWebSiteItem.DragLeave += new DragEventHandler(item_DragLeave);
+                    newWebSiteItem.MouseLeave += new MouseEventHandler(item_MouseLeave);
+                    newWebSiteItem.MouseMove += new MouseEventHandler(item_MouseMove);
 
                     newWebSiteList.Add(newWebSiteItem);
                 };
@@ -200,6 +221,9 @@ namespace CalleVex.Network.ToWeb
                     newWebSiteItem.Drop += new System.Windows.DragEventHandler(item_Drop);
                     newWebSiteItem.CompletedLeaveAnimationEvent += new ToWebSiteItem.CompletedLeaveAnimation(item_CompletedLeaveAnimationEvent);
                     newWebSiteItem.DragOver += new DragEventHandler(item_DragOver);
+                    newWebSiteItem.DragLeave += new DragEventHandler(item_DragLeave);
+                    newWebSiteItem.MouseLeave += new MouseEventHandler(item_MouseLeave);
+                    newWebSiteItem.MouseMove += new MouseEventHandler(item_MouseMove);
 
                     newWebSiteList.Add(newWebSiteItem);
                 }
@@ -213,6 +237,9 @@ namespace CalleVex.Network.ToWeb
                     newWebSiteItem.Drop += new System.Windows.DragEventHandler(item_Drop);
                     newWebSiteItem.CompletedLeaveAnimationEvent += new ToWebSiteItem.CompletedLeaveAnimation(item_CompletedLeaveAnimationEvent);
                     newWebSiteItem.DragOver += new DragEventHandler(item_DragOver);
+                    newWebSiteItem.DragLeave += new DragEventHandler(item_DragLeave);
+                    newWebSiteItem.MouseLeave += new MouseEventHandler(item_MouseLeave);
+                    newWebSiteItem.MouseMove += new MouseEventHandler(item_MouseMove);
 
                     newWebSiteList.Add(newWebSiteItem);
                 }
@@ -502,6 +529,7 @@ namespace CalleVex.Network.ToWeb
                     if (mainFrame != null)
                     {
                         mainFrame.PreviewClose  += new FeedbackEventHandler(mainFrame_PreviewClose);
+                        mainFrame.Closed += new SubFrameCloseEventHandler(mainFrame_Closed);
                         mainFrame.MainCanvasSizeChanged += new MainCanvasSizeEventHandler(OnMainCanvasSizeChanged);
                     }
 
@@ -689,6 +717,9 @@ namespace CalleVex.Network.ToWeb
                         newWebSiteItem.Drop += new DragEventHandler(item_Drop);
                         newWebSiteItem.CompletedLeaveAnimationEvent += new ToWebSiteItem.CompletedLeaveAnimation(item_CompletedLeaveAnimationEvent);
                         newWebSiteItem.DragOver += new DragEventHandler(item_DragOver);
+                        newWebSiteItem.DragLeave += new DragEventHandler(item_DragLeave);
+                        newWebSiteItem.MouseLeave += new MouseEventHandler(item_MouseLeave);
+                        newWebSiteItem.MouseMove += new MouseEventHandler(item_MouseMove);
                     }
                 }
                 else
@@ -736,6 +767,9 @@ namespace CalleVex.Network.ToWeb
                         newWebSiteItem.Drop += new DragEventHandler(item_Drop);
                         newWebSiteItem.CompletedLeaveAnimationEvent += new ToWebSiteItem.CompletedLeaveAnimation(item_CompletedLeaveAnimationEvent);
                         newWebSiteItem.DragOver += new DragEventHandler(item_DragOver);
+                        newWebSiteItem.DragLeave += new DragEventHandler(item_DragLeave);
+                        newWebSiteItem.MouseLeave += new MouseEventHandler(item_MouseLeave);
+                        newWebSiteItem.MouseMove += new MouseEventHandler(item_MouseMove);
                     }
                 }
                 else
@@ -784,6 +818,9 @@ namespace CalleVex.Network.ToWeb
                         newWebSiteItem.Drop += new DragEventHandler(item_Drop);
                         newWebSiteItem.CompletedLeaveAnimationEvent += new ToWebSiteItem.CompletedLeaveAnimation(item_CompletedLeaveAnimationEvent);
                         newWebSiteItem.DragOver += new DragEventHandler(item_DragOver);
+                        newWebSiteItem.DragLeave += new DragEventHandler(item_DragLeave);
+                        newWebSiteItem.MouseLeave += new MouseEventHandler(item_MouseLeave);
+                        newWebSiteItem.MouseMove += new MouseEventHandler(item_MouseMove);
                     }
                 }
                 else
@@ -830,6 +867,9 @@ namespace CalleVex.Network.ToWeb
                         newWebSiteItem.Drop += new DragEventHandler(item_Drop);
                         newWebSiteItem.CompletedLeaveAnimationEvent += new ToWebSiteItem.CompletedLeaveAnimation(item_CompletedLeaveAnimationEvent);
                         newWebSiteItem.DragOver += new DragEventHandler(item_DragOver);
+                        newWebSiteItem.DragLeave += new DragEventHandler(item_DragLeave);
+                        newWebSiteItem.MouseLeave += new MouseEventHandler(item_MouseLeave);
+                        newWebSiteItem.MouseMove += new MouseEventHandler(item_MouseMove);
                     }
                 }
                 else
@@ -879,6 +919,9 @@ namespace CalleVex.Network.ToWeb
                             newWebSiteItem.Drop += new DragEventHandler(item_Drop);
                             newWebSiteItem.CompletedLeaveAnimationEvent += new ToWebSiteItem.CompletedLeaveAnimation(item_CompletedLeaveAnimationEvent);
                             newWebSiteItem.DragOver += new DragEventHandler(item_DragOver);
+                            newWebSiteItem.DragLeave += new DragEventHandler(item_DragLeave);
+                            newWebSiteItem.MouseLeave += new MouseEventHandler(item_MouseLeave);
+                            newWebSiteItem.MouseMove += new MouseEventHandler(item_MouseMove);
                         }
                     }
                     else
@@ -927,6 +970,9 @@ namespace CalleVex.Network.ToWeb
                             newWebSiteItem.Drop += new DragEventHandler(item_Drop);
                             newWebSiteItem.CompletedLeaveAnimationEvent += new ToWebSiteItem.CompletedLeaveAnimation(item_CompletedLeaveAnimationEvent);
                             newWebSiteItem.DragOver += new DragEventHandler(item_DragOver);
+                            newWebSiteItem.DragLeave += new DragEventHandler(item_DragLeave);
+                            newWebSiteItem.MouseLeave += new MouseEventHandler(item_MouseLeave);
+                            newWebSiteItem.MouseMove += new MouseEventHandler(item_MouseMove);
                         }
                     }
                     else
@@ -976,6 +1022,9 @@ namespace CalleVex.Network.ToWeb
                         newWebSiteItem.Drop += new DragEventHandler(item_Drop);
                         newWebSiteItem.CompletedLeaveAnimationEvent += new ToWebSiteItem.CompletedLeaveAnimation(item_CompletedLeaveAnimationEvent);
                         newWebSiteItem.DragOver += new DragEventHandler(item_DragOver);
+                        newWebSiteItem.DragLeave += new DragEventHandler(item_DragLeave);
+                        newWebSiteItem.MouseLeave += new MouseEventHandler(item_MouseLeave);
+                        newWebSiteItem.MouseMove += new MouseEventHandler(item_MouseMove);
                     }
                 }
                 else
@@ -1022,6 +1071,9 @@ namespace CalleVex.Network.ToWeb
                         newWebSiteItem.Drop += new DragEventHandler(item_Drop);
                         newWebSiteItem.CompletedLeaveAnimationEvent += new ToWebSiteItem.CompletedLeaveAnimation(item_CompletedLeaveAnimationEvent);
                         newWebSiteItem.DragOver += new DragEventHandler(item_DragOver);
+                        newWebSiteItem.DragLeave += new DragEventHandler(item_DragLeave);
+                        newWebSiteItem.MouseLeave += new MouseEventHandler(item_MouseLeave);
+                        newWebSiteItem.MouseMove += new MouseEventHandler(item_MouseMove);
                     }
                 }
                 else
@@ -1068,6 +1120,9 @@ namespace CalleVex.Network.ToWeb
                         newWebSiteItem.Drop += new DragEventHandler(item_Drop);
                         newWebSiteItem.CompletedLeaveAnimationEvent += new ToWebSiteItem.CompletedLeaveAnimation(item_CompletedLeaveAnimationEvent);
                         newWebSiteItem.DragOver += new DragEventHandler(item_DragOver);
+                        newWebSiteItem.DragLeave += new DragEventHandler(item_DragLeave);
+                        newWebSiteItem.MouseLeave += new MouseEventHandler(item_MouseLeave);
+                        newWebSiteItem.MouseMove += new MouseEventHandler(item_MouseMove);
                     }
                 }
                 else

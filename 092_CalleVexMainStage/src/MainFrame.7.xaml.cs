@@ -104,6 +104,12 @@ namespace CalleVex.MainStage
                             imgAdd.DragLeave -= new DragEventHandler(imgAdd_DragLeave);
                             imgAdd.DragLeave += new DragEventHandler(imgAdd_DragLeave);
 
+                            imgAdd.Drop -= new DragEventHandler(imgAdd_Drop);
+                            imgAdd.Drop += new DragEventHandler(imgAdd_Drop);
+
+                            imgAdd.DragOver -= new DragEventHandler(imgAdd_DragOver);
+                            imgAdd.DragOver += new DragEventHandler(imgAdd_DragOver);
+
                             ui_stpToWebIconList.Children.Add(imgAdd);
 
                             // These container handlers are reattached inside the loop for every

@@ -1207,6 +1207,7 @@ namespace CalleVex.UI.Controls
             if (ui_btnMusicPhotoBackupSync != null)
             {
                 ui_btnMusicPhotoBackupSync.Visibility = System.Windows.Visibility.Collapsed;
+                ui_btnMusicPhotoBackupSync.Click += new RoutedEventHandler(ui_btnMusicPhotoBackupSync_Click);
             }
             if (ui_btnDeviceInfo != null)
             {
@@ -1318,6 +1319,7 @@ namespace CalleVex.UI.Controls
             SetVisibleWaitProgress(false);
             SetVisibleProgress(false);
             this.KeyUp += new KeyEventHandler(DeviceIconCtrl_KeyUp);
+            this.Click += new RoutedEventHandler(DeviceIconCtrl_Click);
 
             // This is used without a null check, so the template must contain
             // Part_UnsupportedConnectionConfirmButton.

@@ -190,6 +190,7 @@ namespace CalleVex.UI.Controls
 						{
 							IFileJob_ fetchTimeTableJob = new CalleVex.Services.FileServiceImpl.FileJob_();
 							fetchTimeTableJob.JobEnd += new EventHandler<JobEndEventArgs>(FileJob_End);
+							fetchTimeTableJob.ProgressChanged += new EventHandler<ProgressChangedEventArgs>(FileJob_ProgressChanged);
 							folder.UpdateTimeTable(deviceConnection, ref fetchTimeTableJob);
 							fetchTimeTableJob.Begin();
 

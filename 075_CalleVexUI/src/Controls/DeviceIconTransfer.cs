@@ -2387,6 +2387,7 @@ namespace CalleVex.UI.Controls
 
             ctrl.subFrame = frame;
             frame.TopMost = true;
+            frame.Closed += new SubFrameCloseEventHandler(CloseResultFrame);
             WidgetEventAgent.PopupSubFrame(this, frame, false);
 
             _DataTransferWindow.RemoveTransferCompleteList();

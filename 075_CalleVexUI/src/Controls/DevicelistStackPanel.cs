@@ -131,6 +131,7 @@ namespace CalleVex.UI.Controls
         public DeviceListStackPanel()
         {
             Loaded += new RoutedEventHandler(OnLoaded);
+            Initialized += new EventHandler(DeviceListStackPanel_Initialized);
             KeyUp += new KeyEventHandler(DeviceListStackPanel_KeyUp);
             // Creates the shared download manager bound to this panel. A second panel instance
             // would replace the first one's manager.
