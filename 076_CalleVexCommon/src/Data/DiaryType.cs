@@ -16,7 +16,7 @@ namespace CalleVex.Common.Data
         MyDiary,
         Dear,
         Restaurant,
-        CALENDAR,
+        CALENDAR = Today, // the diary workspace names the today folder so
         AnyLog = Anylog,
         TODAY = Today,
         DIARY = Diary,
