@@ -21,7 +21,7 @@ using Kies.Locale.Resources;
 using Kies.UI.Controls;
 namespace Kies.Common.MediaPlay.Video
 {
-	public class VideoFullScreenView : UserControl, IVideoPlayerUI, IComponentConnector
+	public partial class VideoFullScreenView : UserControl, IVideoPlayerUI
 	{
 		public delegate void _PrevCommand_Execute();
 
@@ -48,38 +48,6 @@ namespace Kies.Common.MediaPlay.Video
 		internal BeginStoryboard bsd_OnMouseEnter;
 
 		internal BeginStoryboard bsd_OnMouseEnter_Leave;
-
-		internal BeginStoryboard bsd_MouseOver_Storyboard;
-
-		internal BeginStoryboard bsd_MouseLeave_Storyboard;
-
-		internal Grid pnl_Play;
-
-		internal Grid ui_pnlVideoView;
-
-		internal ContentControl ui_metVideoView;
-
-		internal TextBlock ui_txtShadeSmiView;
-
-		internal TextBlock ui_txtSmiView;
-
-		internal Canvas ui_pnl_Close;
-
-		internal ImageButton IBtn_Close;
-
-		internal Border pnl_MediaController;
-
-		internal ImageButton IBtn_playerrew;
-
-		internal ImageToggleButton ui_tgbPlay;
-
-		internal ImageButton IBtn_playff;
-
-		internal ImageToggleButton ui_imagetogglebuttonSize;
-
-		internal ImageToggleButton ui_imagetogglebuttonVolumn;
-
-		private bool _contentLoaded;
 
 		public bool IsFullScreenMode
 		{
@@ -857,88 +825,6 @@ namespace Kies.Common.MediaPlay.Video
 			}
 			this.volumnTimer = null;
 			BindingOperations.ClearAllBindings(this);
-		}
-
-		[DebuggerNonUserCode]
-		public void InitializeComponent()
-		{
-			if (this._contentLoaded)
-			{
-				return;
-			}
-			this._contentLoaded = true;
-			Application.LoadComponent(this, new Uri("/Kies.Common.Multimedia;component/mediaplay/video/ui/videofullscreenview.xaml", UriKind.Relative));
-		}
-
-		[DebuggerNonUserCode]
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		void IComponentConnector.Connect(int connectionId, object target)
-		{
-			switch (connectionId)
-			{
-			case 1:
-				((VideoFullScreenView)target).PreviewMouseDoubleClick += new MouseButtonEventHandler(this.UserControl_PreviewMouseDoubleClick);
-				return;
-			case 2:
-				this.OnMouseEnter_Copy1_BeginStoryboard = (BeginStoryboard)target;
-				return;
-			case 3:
-				this.bsd_OnMouseEnter = (BeginStoryboard)target;
-				return;
-			case 4:
-				this.bsd_OnMouseEnter_Leave = (BeginStoryboard)target;
-				return;
-			case 5:
-				this.bsd_MouseOver_Storyboard = (BeginStoryboard)target;
-				return;
-			case 6:
-				this.bsd_MouseLeave_Storyboard = (BeginStoryboard)target;
-				return;
-			case 7:
-				this.pnl_Play = (Grid)target;
-				return;
-			case 8:
-				this.ui_pnlVideoView = (Grid)target;
-				return;
-			case 9:
-				this.ui_metVideoView = (ContentControl)target;
-				this.ui_metVideoView.PreviewMouseLeftButtonDown += new MouseButtonEventHandler(this.ui_metVideoView_PreviewMouseLeftButtonDown);
-				return;
-			case 10:
-				this.ui_txtShadeSmiView = (TextBlock)target;
-				return;
-			case 11:
-				this.ui_txtSmiView = (TextBlock)target;
-				return;
-			case 12:
-				this.ui_pnl_Close = (Canvas)target;
-				return;
-			case 13:
-				this.IBtn_Close = (ImageButton)target;
-				return;
-			case 14:
-				this.pnl_MediaController = (Border)target;
-				return;
-			case 15:
-				this.IBtn_playerrew = (ImageButton)target;
-				return;
-			case 16:
-				this.ui_tgbPlay = (ImageToggleButton)target;
-				return;
-			case 17:
-				this.IBtn_playff = (ImageButton)target;
-				return;
-			case 18:
-				this.ui_imagetogglebuttonSize = (ImageToggleButton)target;
-				return;
-			case 19:
-				this.ui_imagetogglebuttonVolumn = (ImageToggleButton)target;
-				return;
-			// Connection ids not listed above only mark the content as loaded.
-			default:
-				this._contentLoaded = true;
-				return;
-			}
 		}
 	}
 }
