@@ -220,11 +220,12 @@ namespace KiesLogger_CoreLibrary
 
                 Microsoft.Win32.RegistryKey rootKey = (rInfo.RootKeyType == RootType.CURRENTUSER) ? Microsoft.Win32.Registry.CurrentUser : Microsoft.Win32.Registry.LocalMachine;
 
-                // OpenSubKey returns null when the key is absent, so this loop expects every key
-                // to exist and also every value, which DeleteValue throws on when missing.
+                // A key or value that is not there has nothing to delete.
                 Microsoft.Win32.RegistryKey tmpKey = rootKey.OpenSubKey( rInfo.SubKeyName, true);
+                if (tmpKey == null)
+                    continue;
 
-                tmpKey.DeleteValue(rInfo.ValueName);
+                tmpKey.DeleteValue(rInfo.ValueName, false);
                 tmpKey.Close();
             }
 
