@@ -115,13 +115,48 @@ namespace Kies.Plugin.DeviceHost
             CheckAsyncObexMulti(devicehelper, new List<AsyncObexType> { datatype });
         }
 
+        /// <summary>
+        /// The phone is asked whether the kinds are free; the action recorded in AsyncCmdType runs
+        /// once they are (the device page's StartAsyncObexCheck).
+        /// </summary>
         public void CheckAsyncObexMulti(IDeviceHelper devicehelper, List<AsyncObexType> dataList)
         {
+            this.DeviceHostVM.StartAsyncObexCheck(devicehelper, dataList);
         }
 
+        /// <summary>
+        /// The phone takes the kind's data through async OBEX when its profile of the kind names
+        /// an async OBEX file folder (as PhonebookProfile.IsSupportAsyncObex reads it).
+        /// </summary>
         public bool CheckAsyncSupport(PROFILECATEGORY_DEVICE category)
         {
-            return false;
+            if (_deviceHelper == null || _deviceHelper.Device == null)
+                return false;
+
+            IDeviceProfile profile;
+            int asyncObexFilePath;
+            switch (category)
+            {
+                case PROFILECATEGORY_DEVICE.PHONEBOOK:
+                    profile = _deviceHelper.Device.GetDeviceProfile("Phonebook");
+                    asyncObexFilePath = (int)PROFILECATEGORY_PHONEBOOK.AsyncObexFilePath;
+                    break;
+                case PROFILECATEGORY_DEVICE.SCHEDULE:
+                    profile = _deviceHelper.Device.GetDeviceProfile("Calendar");
+                    asyncObexFilePath = (int)PROFILECATEGORY_CALENDAR.AsyncObexFilePath;
+                    break;
+                case PROFILECATEGORY_DEVICE.MESSAGE:
+                    profile = _deviceHelper.Device.GetDeviceProfile("Message");
+                    asyncObexFilePath = (int)PROFILECATEGORY_MESSAGE.AsyncObexFilePath;
+                    break;
+                case PROFILECATEGORY_DEVICE.MEMO:
+                    profile = _deviceHelper.Device.GetDeviceProfile("Memo");
+                    asyncObexFilePath = (int)PROFILECATEGORY_MEMO.AsyncObexFilePath;
+                    break;
+                default:
+                    return false;
+            }
+            return profile != null && profile.GetFieldInfo(asyncObexFilePath) != null;
         }
 
         /// <summary>The device page shows the tab the host asks for.</summary>
@@ -147,8 +182,10 @@ namespace Kies.Plugin.DeviceHost
                 this.PluginHost.LoadDevicePlugin(this);
         }
 
+        /// <summary>Whether the phone connects over Wi-Fi by itself, as it or the user last said.</summary>
         public void SetAutoWiFiConnectionCheck(bool falg)
         {
+            this.DeviceHostVM.IsWifiAutoConnectChecked = falg;
         }
 
         public IMultimediaSync MultimediaSync
@@ -282,8 +319,13 @@ namespace Kies.Plugin.DeviceHost
             return info != null;
         }
 
+        /// <summary>
+        /// After an automatic backup stops, the page shows the backup date that the backups
+        /// recorded (the BnR key's BackupDate).
+        /// </summary>
         public void SetAutoBackupInfo()
         {
+            this.DeviceHostVM.BackupDate = Microsoft.Win32.Registry.GetValue(@"HKEY_CURRENT_USER\Software\Quavilor\Kies2.0\BnR\", "BackupDate", "") as string;
         }
 
         /// <summary>Hex MD5 of the value: the key under which per-device settings are kept.</summary>
@@ -305,14 +347,41 @@ namespace Kies.Plugin.DeviceHost
 
         public string WifiAutoBackupFolder { get; set; }
 
+        /// <summary>
+        /// The phone's voice memos: its MMDA connection, the voice memo default folder that its
+        /// file system info names, and the recording formats the host takes for voice records
+        /// (IsVoiceRecordFile). Left as they are when the phone has none.
+        /// </summary>
         public void GetVMemoInformation(ref IDeviceConnectionInfo mmdaConInfo, ref string vmemoFolder, ref List<string> vmemoFormatList)
         {
             if (vmemoFormatList == null)
                 vmemoFormatList = new List<string>();
+            if (_deviceHelper == null || _deviceHelper.Device == null || _deviceHelper.Device.DevFileSystemInfo.DefaultFolders == null)
+                return;
+
+            foreach (IDeviceConnectionInfo connection in _deviceHelper.Device.DeviceConnectionList)
+            {
+                if (connection.ConnectionMode == ConnectionMode.MMDA)
+                {
+                    mmdaConInfo = connection;
+                    break;
+                }
+            }
+            foreach (DefaultFolder folder in _deviceHelper.Device.DevFileSystemInfo.DefaultFolders)
+            {
+                if (folder.MediaType == EMediaType.MT_AUDIO_VMEMO && !string.IsNullOrEmpty(folder.InternalDefaultFolder))
+                {
+                    vmemoFolder = folder.InternalDefaultFolder.Replace('/', '\\');
+                    vmemoFormatList.AddRange(new[] { "*.amr", "*.evrc", "*.3ga", "*.m4a" });
+                    break;
+                }
+            }
         }
 
+        /// <summary>The device page follows the device's events again (the host turns to full mode).</summary>
         public void AddDeviceEvent()
         {
+            this.DeviceHostVM.AddDeviceEvent();
         }
 
         public bool StartBackup(ref Dictionary<IDeviceConnectionInfo, Kies.Interface.Framework.MultimediaTransferItem> OthersItemDic)

@@ -47,9 +47,7 @@ namespace Kies.Plugin.DeviceHost
             }
             _hasExecutedLoadedCommand = true;
 
-            // A memory card the device adds later shows in the memory panel.
-            this.DeviceHost.DeviceHelper.Device.AddableConnectionEvent -= AddableConnection_Event;
-            this.DeviceHost.DeviceHelper.Device.AddableConnectionEvent += AddableConnection_Event;
+            AddDeviceEvent();
             InitPluginContextMenu();
             TogglePIMSButtons(false);
             SetSyncLoad();
@@ -59,6 +57,95 @@ namespace Kies.Plugin.DeviceHost
             InitFirmwareUpgrade();
             AddMDGMenu();
             AutoSyncCheck();
+        }
+
+        /// <summary>
+        /// The device's events that the page follows: a memory card the device adds later shows in
+        /// the memory panel. Subscribed once, however often it is asked (the host asks again when
+        /// it turns to full mode).
+        /// </summary>
+        public void AddDeviceEvent()
+        {
+            if (this.DeviceHost.DeviceHelper == null || this.DeviceHost.DeviceHelper.Device == null)
+            {
+                return;
+            }
+            this.DeviceHost.DeviceHelper.Device.AddableConnectionEvent -= AddableConnection_Event;
+            this.DeviceHost.DeviceHelper.Device.AddableConnectionEvent += AddableConnection_Event;
+        }
+
+        /// <summary>
+        /// The host's async OBEX check of the kinds (CheckAsyncObexMulti): the phone answers for
+        /// each kind whether it is free; when all are, the action that waited for the check (the
+        /// host's AsyncCmdType) runs, else the user is asked to try again. Without a PC link
+        /// connection the action runs at once.
+        /// </summary>
+        public void StartAsyncObexCheck(IDeviceHelper deviceHelper, List<AsyncObexType> kinds)
+        {
+            IDeviceConnection connection = deviceHelper == null || deviceHelper.Device == null ? null : deviceHelper.Device.GetPCLinkConnection() as IDeviceConnection;
+            if (connection == null || kinds == null || kinds.Count == 0)
+            {
+                RunAfterAsyncObexCheck();
+                return;
+            }
+
+            AsyncObex aobex = new AsyncObex(connection);
+            ShowLoadingAnimation = true;
+            aobex.NotifyAsyncObex += (sender, e) =>
+            {
+                aobex.Dispose();
+                Application.Current.Dispatcher.BeginInvoke(new System.Action(() =>
+                {
+                    ShowLoadingAnimation = false;
+                    if (e.InfoList != null && e.InfoList.Exists(info => info.Status != AsyncObexStatus.SUCCESS))
+                    {
+                        this.DeviceHost.AsyncCmdType = AsyncCommandType.None;
+                        KiesMessageBox.Show(string.Format(Res.MSG_DataUpdateInDevice + "\r\n" + Res.MSG_TryAgain, Res.MNU_Contact));
+                        return;
+                    }
+                    RunAfterAsyncObexCheck();
+                }));
+            };
+            aobex.CheckAsyncObexStatus(kinds);
+        }
+
+        /// <summary>
+        /// Runs the action recorded in the host's AsyncCmdType and clears it; the backup tab's
+        /// check (no action recorded) shows the tab.
+        /// </summary>
+        private void RunAfterAsyncObexCheck()
+        {
+            AsyncCommandType command = this.DeviceHost.AsyncCmdType;
+            this.DeviceHost.AsyncCmdType = AsyncCommandType.None;
+            switch (command)
+            {
+                case AsyncCommandType.BatchTransfer:
+                    BatchTransferItemsCommand_Execute_DO();
+                    break;
+                case AsyncCommandType.BatchExport:
+                    BatchExportCommand_Execute_DO();
+                    break;
+                case AsyncCommandType.BatchImport:
+                    BatchimportCommand_Execute_DO();
+                    break;
+                case AsyncCommandType.SUPPORT_API:
+                    PhonebookImportCommand_Execute_DO(true);
+                    break;
+                default:
+                    OnPropertyChanged("ShowBnR");
+                    break;
+            }
+        }
+
+        /// <summary>The phone connects over Wi-Fi by itself (the host's SetAutoWiFiConnectionCheck).</summary>
+        public bool IsWifiAutoConnectChecked
+        {
+            get { return _isWifiAutoConnectChecked; }
+            set
+            {
+                _isWifiAutoConnectChecked = value;
+                OnPropertyChanged("IsWifiAutoConnectChecked");
+            }
         }
 
         /// <summary>The device's model name (the name its batch bundles are saved under).</summary>
