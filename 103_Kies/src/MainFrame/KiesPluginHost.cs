@@ -817,7 +817,8 @@ namespace Kies.MainFrame
         /// <summary>
         /// Both COM registrations must succeed before the device center is created. If either
         /// fails, this returns with no device events wired. Handlers are added on each call, so
-        /// calling twice subscribes twice.
+        /// calling twice subscribes twice. Once wired, the disc watch starts and the devices
+        /// already connected are looked for.
         /// </summary>
         public void LoadPluginCoreModule()
         {
@@ -834,6 +835,8 @@ namespace Kies.MainFrame
             _deviceCenter.OnDeviceUnLocked += this.DeviceServiceCenter_OnDeviceUnLocked; 
             _deviceCenter.OnDiscInsertedEvent += this.DeviceCenter_OnDiscInsertedEvent;
             _deviceCenter.OnDiscEjectedEvent += this.DeviceCenter_OnDiscEjectedEvent;
+            _deviceCenter.InitDiscManagement();
+            _deviceCenter.FindConnectedDevice();
         }
 
         private void PreloadModule()
@@ -1374,6 +1377,12 @@ namespace Kies.MainFrame
                     }
                     else if (this.IsSupportStoryAlbum == false && pluginDirName.Contains("StoryAlbumManager"))
                         continue;
+                    else if (pluginDirName.ToLower().Contains("podcastservice") || pluginDirName.ToLower().Contains("musicstore") || pluginDirName.ToLower().Contains("astore"))
+                    {
+                        // A store folder joins as the story album folder does: a store whose
+                        // plug-in has not been downloaded gets the dummy store's entry.
+                        LoadPartPlugin(Path.GetFileName(pluginDirName));
+                    }
                     else
                     {
                         string[] deviceHostFiles = Directory.GetFiles(pluginDirName, "*.xml");
