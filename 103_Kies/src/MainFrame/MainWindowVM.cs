@@ -54,13 +54,27 @@ namespace Kies.MainFrame
         }
 
         /// <summary>
-        /// Tool > language: the language of the program's texts.
+        /// Tool > language: the language of the program's texts. The popup closes when its model
+        /// does; a language saved (Restart) takes effect in a new start of the program, which
+        /// follows at once.
         /// </summary>
         private void ShowLanguageSelect()
         {
             LanguageSelectPopup view = new LanguageSelectPopup();
-            view.DataContext = new LanguageSelectionPopupVM();
+            LanguageSelectionPopupVM vm = new LanguageSelectionPopupVM();
+            bool restart = false;
+            vm.Close += (sender, e) =>
+            {
+                restart = vm.Result == LanguageSelectionPopupVM.LangSelectionResult.Restart;
+                view.Close();
+            };
+            view.DataContext = vm;
             KiesPopupFrame.Show(Application.Current.MainWindow, view, Res.MNU_Language);
+            if (restart)
+            {
+                PluginHost.NormalTerminate();
+                Process.Start(Process.GetCurrentProcess().MainModule.FileName);
+            }
         }
 
         public KiesPluginHost PluginHost { get; private set; }
