@@ -38,7 +38,7 @@ namespace Kies.Plugin.Phonebook.Tests
             Group(item);
 
             // Twelve icons a category: icon 13 is the second category's.
-            Assert.EndsWith("\\01_13.bmp", item.PhotoLocalPath);
+            Assert.EndsWith("/01_13.bmp", item.PhotoLocalPath);
         }
     
         [Fact]

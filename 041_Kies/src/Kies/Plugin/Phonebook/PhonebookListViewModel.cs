@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Windows.Data;
 using System.Windows.Input;
 using Kies.Common.DeviceServiceLib.DeviceDataService.Data;
+using Kies.Locale.Resources;
 using Kies.MVVM;
 
 namespace Kies.Plugin.Phonebook
@@ -22,7 +23,27 @@ namespace Kies.Plugin.Phonebook
         public PhonebookListViewModel(PhonebookMainViewModel mainViewModel)
         {
             _mainViewModel = mainViewModel;
+
+            // The list's columns (each one's width and visibility are kept in the settings under
+            // its cell template key); the header menu shows and hides the columns that are not
+            // default.
+            ColumnHeaderList = new ColumnHeaderViewModelList("cxt_ListHeaderContextMenu", null);
+            ColumnHeaderList.Add(new ColumnHeaderViewModel(string.Empty, null, true, ColumnHeaderType.CheckboxHeader, 30, 30, 30, "dtp_CheckCell"), true, false);
+            ColumnHeaderList.Add(new ColumnHeaderViewModel(Res.MNU_DisplayName, "DisplayName", true, true, ColumnHeaderType.Normal, 160, 60, 400, "dtp_NameCell"), true, true);
+            ColumnHeaderList.Add(new ColumnHeaderViewModel(Res.MNU_Number, null, true, ColumnHeaderType.PhoneNumberHeader, 120, 60, 300, "dtp_NumberCell"), true, true);
+            ColumnHeaderList.Add(new ColumnHeaderViewModel(Res.MNU_Email, null, false, ColumnHeaderType.Normal, 160, 60, 400, "dtp_EmailCell"), true, true);
+            ColumnHeaderList.Add(new ColumnHeaderViewModel(Res.MNU_Group, "GroupNames", false, ColumnHeaderType.Normal, 120, 60, 300, "dtp_GroupCell"), true, true);
+
+            // The merge view's columns: the contacts of each name found twice.
+            MergeColumnHeaderList = new MergeListColumnHeaderViewModelList("cxt_MergeListHeaderContextMenu", null);
+            MergeColumnHeaderList.Add(new ColumnHeaderViewModelBase(string.Empty, null, true, ColumnHeaderType.MergeListCheckBoxHeader, 30, 30, 30, "dtp_CheckCell"), true, false);
+            MergeColumnHeaderList.Add(new ColumnHeaderViewModelBase(Res.MNU_DisplayName, "DisplayName", true, ColumnHeaderType.Normal, 160, 60, 400, "dtp_NameCell"), true, true);
+            MergeColumnHeaderList.Add(new ColumnHeaderViewModelBase(Res.MNU_Number, null, true, ColumnHeaderType.PhoneNumberHeader, 120, 60, 300, "dtp_NumberCell"), true, true);
         }
+
+        public ColumnHeaderViewModelList ColumnHeaderList { get; private set; }
+
+        public MergeListColumnHeaderViewModelList MergeColumnHeaderList { get; private set; }
 
         public bool IsFavoriteOnly
         {

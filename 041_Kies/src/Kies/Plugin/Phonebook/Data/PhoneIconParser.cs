@@ -33,7 +33,7 @@ namespace Kies.Plugin.Phonebook
         private const int CountTableOffset = 9;
         private const int CountTableSize = 20;
 
-        private static string _currentIconPath = "pack://application:,,,/Kies.Plugin.Phonebook;component/Images/PhonebookIconFiles";
+        private static string _currentIconPath = "pack://application:,,,/Kies.Plugin.Phonebook;component/Images/PhonebookIconFiles/";
 
         private IconItems _iconList = new IconItems();
         public IconItems IconList { get { return _iconList; } }
@@ -94,7 +94,7 @@ namespace Kies.Plugin.Phonebook
                     Category = category,
                     Index = index,
                     FileName = string.Format("{0:d2}_{1:d2}.bmp", category, index),
-                    FilePath = string.Format("{0}\\{1:d2}_{2:d2}.bmp", _currentIconPath, category, index)
+                    FilePath = string.Format("{0}{1:d2}_{2:d2}.bmp", _currentIconPath, category, index)
                 });
             }
         }
@@ -110,7 +110,7 @@ namespace Kies.Plugin.Phonebook
             if (category == 3)
                 category -= 1;
 
-            return string.Format("{0}\\{1:d2}_{2:d2}.bmp", _currentIconPath, category, nindex);
+            return string.Format("{0}{1:d2}_{2:d2}.bmp", _currentIconPath, category, nindex);
         }
     }
 }
