@@ -90,9 +90,10 @@ namespace Kies.Plugin.DeviceHost
             }
 
             AsyncObex aobex = new AsyncObex(connection);
-            ShowLoadingAnimation = true;
-            aobex.NotifyAsyncObex += (sender, e) =>
+            AsyncObex.NotifyAsyncObexInfo answered = null;
+            answered = (sender, e) =>
             {
+                aobex.NotifyAsyncObex -= answered;
                 aobex.Dispose();
                 Application.Current.Dispatcher.BeginInvoke(new System.Action(() =>
                 {
@@ -106,6 +107,8 @@ namespace Kies.Plugin.DeviceHost
                     RunAfterAsyncObexCheck();
                 }));
             };
+            aobex.NotifyAsyncObex += answered;
+            ShowLoadingAnimation = true;
             aobex.CheckAsyncObexStatus(kinds);
         }
 
