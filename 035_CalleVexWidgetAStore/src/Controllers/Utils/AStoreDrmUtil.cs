@@ -28,10 +28,10 @@ namespace CalleVex.Widget.AStore.Controllers.Utils
 
             try
             {
-                // Skips the first 256 bytes; the 14 bytes after them must spell the marker
+                // Skips the first 256 bytes; the 15 bytes after them must spell the marker
                 // exactly, or the method returns false with all outputs empty.
                 bytes = br.ReadBytes(256);
-                bytes = br.ReadBytes(14);
+                bytes = br.ReadBytes(15);
 
                 szHedaer = Encoding.Default.GetString(bytes);
                 // Encoding.Default is the machine's ANSI code page, so the marker and the XML
