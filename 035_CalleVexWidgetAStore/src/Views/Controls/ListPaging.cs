@@ -103,6 +103,9 @@ namespace CalleVex.Widget.AStore.Views.Controls
 
         public ListPaging()
         {
+            // The dialog and frame templates that IsDialogUse switches between, in plainest form.
+            this.Resources.Add("ui_ctpDialogPaging", new ControlTemplate(typeof(ListPaging)));
+            this.Resources.Add("ui_ctpFramePaging", new ControlTemplate(typeof(ListPaging)));
         }
 
         #region DependencyProperty
