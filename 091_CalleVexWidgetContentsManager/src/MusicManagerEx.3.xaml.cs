@@ -267,6 +267,12 @@ namespace CalleVex.Widget.ContentsManager
             mi_ResetGenreArtwork.Header = CMN.Resources.Res.CTM_UndoImage;
             mi_GenreMenu.Items.Add(mi_ChangeGenreArtwork);
             mi_GenreMenu.Items.Add(mi_ResetGenreArtwork);
+            mi_ChangeGenreArtwork.Click += ui_changeGenreImageMenuClick;
+            mi_ResetGenreArtwork.Click += ui_revertGenreImageMenuClick;
+            // The genre item sits in the cover wrap view's menu, where AddDynamicListViewContextMenuItem
+            // finds it by its header and shows it while the genre covers are shown.
+            mi_GenreMenu.Visibility = Visibility.Collapsed;
+            ui_lbxCoverWrapView.ContextMenu.Items.Add(mi_GenreMenu);
         }
 
         /// <summary>
