@@ -84,6 +84,7 @@ namespace Kies.Plugin.AStore
                 try
                 {
                     _astoreManager = new AStoreManager(PluginHost);
+                    _astoreManager.ClosePlugin += _astoreManager_ClosePlugin;
                     AStoreMainView _view = new AStoreMainView();
                     _view.DataContext = _astoreManager.MainShellVM;
 
