@@ -11,6 +11,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using System.ComponentModel;
 using Kies.Plugin.AStore.Properties;
+using Kies.Plugin.AStore.ViewModels;
 
 namespace Kies.Plugin.AStore.Views
 {
@@ -112,6 +113,19 @@ namespace Kies.Plugin.AStore.Views
         private void OnUnChecked(object sender, RoutedEventArgs e)
         {
             Kies.Plugin.AStore.Properties.Settings.Default.MemorableListVisibility = false;
+        }
+
+        /// <summary>
+        /// Hands the picked entry (its Tag: wish list, Twitter, Facebook, embed code) to the view
+        /// model, which sets the index back to -1 afterwards; that clearing change is skipped.
+        /// </summary>
+        private void ui_cbbMoreTool_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            DetailInfoFrameViewModel viewModel = DataContext as DetailInfoFrameViewModel;
+            if (viewModel != null && ui_cbbMoreTool.SelectedItem != null)
+            {
+                viewModel.MoreToolSelectCommand.Execute(ui_cbbMoreTool.SelectedItem);
+            }
         }
     }
 }

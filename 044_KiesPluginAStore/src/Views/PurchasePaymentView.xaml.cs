@@ -1,4 +1,5 @@
 using System.Windows.Controls;
+using Kies.Plugin.AStore.ViewModels;
 
 namespace Kies.Plugin.AStore.Views
 {
@@ -10,6 +11,19 @@ namespace Kies.Plugin.AStore.Views
         public PurchasePaymentView()
         {
             this.InitializeComponent();
+        }
+
+        /// <summary>
+        /// Hands the typed validation code to the view model, which keeps it trimmed and updates
+        /// the purchase button.
+        /// </summary>
+        private void ui_tbxCvcCode_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            PurchasePaymentViewModel viewModel = this.DataContext as PurchasePaymentViewModel;
+            if (viewModel != null)
+            {
+                viewModel.CVCCodeCommand.Execute(ui_tbxCvcCode.Text);
+            }
         }
     
     }
