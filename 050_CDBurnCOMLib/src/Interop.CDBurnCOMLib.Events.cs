@@ -1,6 +1,6 @@
 // The rest of the CDBurnCOMLib interop definitions that the other files use: the BurningWraper
 // coclass interface, the _IBurningWraperEvents_Event interface with the VerifyFileEvent delegate,
-// the events of BurningWraperClass, and the event provider's interface events and finalizer.
+// and the event provider's interface events and finalizer.
 using System;
 using System.Runtime.InteropServices;
 using System.Threading;
@@ -42,22 +42,6 @@ namespace CDBurnCOMLib
 
 	[ComVisible(false)]
 	public delegate void _IBurningWraperEvents_VerifyFileEventEventHandler([In][MarshalAs(UnmanagedType.BStr)] string fileName);
-
-	public partial class BurningWraperClass
-	{
-		public virtual extern event _IBurningWraperEvents_FinalizeEventEventHandler FinalizeEvent;
-		public virtual extern event _IBurningWraperEvents_BurnDoneEventEventHandler BurnDoneEvent;
-		public virtual extern event _IBurningWraperEvents_ProcessEventEventHandler ProcessEvent;
-		public virtual extern event _IBurningWraperEvents_StartVerifyEventEventHandler StartVerifyEvent;
-		public virtual extern event _IBurningWraperEvents_VerifyFileEventEventHandler VerifyFileEvent;
-		public virtual extern event _IBurningWraperEvents_VerifyErrorEventEventHandler VerifyErrorEvent;
-		public virtual extern event _IBurningWraperEvents_VerifyDoneEventEventHandler VerifyDoneEvent;
-		public virtual extern event _IBurningWraperEvents_CDDetectedEventEventHandler CDDetectedEvent;
-		public virtual extern event _IBurningWraperEvents_CDRemovedEventEventHandler CDRemovedEvent;
-		public virtual extern event _IBurningWraperEvents_EraseDoneEventEventHandler EraseDoneEvent;
-		public virtual extern event _IBurningWraperEvents_CDDeviceDisconnectedEventHandler CDDeviceDisconnected;
-		public virtual extern event _IBurningWraperEvents_CDDeviceConnectedEventHandler CDDeviceConnected;
-	}
 
 	internal sealed partial class _IBurningWraperEvents_EventProvider
 	{
