@@ -1,6 +1,5 @@
 // The .NET side of the player control's _DIP3MPInterfaceEvent source interface: the
-// _DIP3MPInterfaceEvent_Event interface, the events of P3MPInterfaceClass, and the event
-// provider's interface events and finalizer.
+// _DIP3MPInterfaceEvent_Event interface and the event provider's interface events and finalizer.
 namespace P3MPINTERFACECTRLLib
 {
     using System;
@@ -28,24 +27,6 @@ namespace P3MPINTERFACECTRLLib
         event _DIP3MPInterfaceEvent_openStateChange64EventHandler openStateChange64;
         event _DIP3MPInterfaceEvent_playStateChange64EventHandler playStateChange64;
         event _DIP3MPInterfaceEvent_EndOfStreamEventHandler EndOfStream;
-    }
-
-    public partial class P3MPInterfaceClass
-    {
-        public virtual extern event _DIP3MPInterfaceEvent_playStateChangeEventHandler playStateChange;
-        public virtual extern event _DIP3MPInterfaceEvent_bufferingEventHandler buffering;
-        public virtual extern event _DIP3MPInterfaceEvent_currentItemChangeEventHandler currentItemChange;
-        public virtual extern event _DIP3MPInterfaceEvent_currentPlaylistChangeEventHandler currentPlaylistChange;
-        public virtual extern event _DIP3MPInterfaceEvent_errorEventHandler error;
-        public virtual extern event _DIP3MPInterfaceEvent_modeChangeEventHandler modeChange;
-        public virtual extern event _DIP3MPInterfaceEvent_openStateChangeEventHandler openStateChange;
-        public virtual extern event _DIP3MPInterfaceEvent_positionChangeEventHandler positionChange;
-        public virtual extern event _DIP3MPInterfaceEvent_statusChangeEventHandler statusChange;
-        public virtual extern event _DIP3MPInterfaceEvent_playlistChangeEventHandler playlistChange;
-        public virtual extern event _DIP3MPInterfaceEvent_NewStreamEventHandler NewStream;
-        public virtual extern event _DIP3MPInterfaceEvent_openStateChange64EventHandler openStateChange64;
-        public virtual extern event _DIP3MPInterfaceEvent_playStateChange64EventHandler playStateChange64;
-        public virtual extern event _DIP3MPInterfaceEvent_EndOfStreamEventHandler EndOfStream;
     }
 
     internal sealed partial class _DIP3MPInterfaceEvent_EventProvider
