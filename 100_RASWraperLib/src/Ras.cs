@@ -1,4 +1,4 @@
-// The RAS wrapper's COM interface and class, written from the calls of the internet connector
+// The RAS wrapper's COM interfaces, written from the calls of the internet connector
 // widget (ICMainWindow): the members it calls, with the argument and result types it uses. The
 // type library is not part of this source, so the GUIDs and DispIds below are placeholders, not
 // the server's.
@@ -60,63 +60,4 @@ public interface IRas
 [CoClass(typeof(RasClass))]
 public interface Ras : IRas, _IRasEvents_Event
 {
-}
-
-/// <summary>
-/// Class RasClass
-/// </summary>
-[ComImport]
-[Guid("1C4DB0AE-96E5-48FA-8AE3-682AAE9722FA")]
-[TypeLibType(TypeLibTypeFlags.FCanCreate)]
-[ClassInterface(ClassInterfaceType.None)]
-[ComSourceInterfaces("RASWraperLib._IRasEvents\0\0")]
-public class RasClass : IRas, Ras, _IRasEvents_Event
-{
-	[DispId(1)]
-	[MethodImpl(MethodImplOptions.InternalCall)]
-	public virtual extern int InitConnetion([In] int nDCID, [In] int pID);
-
-	[DispId(2)]
-	[MethodImpl(MethodImplOptions.InternalCall)]
-	public virtual extern int GetDeviceID([In] int nDCID, [In] int pID);
-
-	[DispId(3)]
-	[MethodImpl(MethodImplOptions.InternalCall)]
-	public virtual extern int ToPhone([In] int nDCID, [In] int pID);
-
-	[DispId(4)]
-	[MethodImpl(MethodImplOptions.InternalCall)]
-	public virtual extern int CreatePhonebook([In] int Port, [In, MarshalAs(UnmanagedType.BStr)] string ConnectionName, [In, MarshalAs(UnmanagedType.BStr)] string Country,
-		[In, MarshalAs(UnmanagedType.BStr)] string Provider, [In, MarshalAs(UnmanagedType.BStr)] string APN, [In, MarshalAs(UnmanagedType.BStr)] string PhoneNumber,
-		[In] int Type, [In, MarshalAs(UnmanagedType.BStr)] string FisrtDNSAddress, [In, MarshalAs(UnmanagedType.BStr)] string SecondDNSAddress,
-		[In, MarshalAs(UnmanagedType.BStr)] string ID, [In, MarshalAs(UnmanagedType.BStr)] string PW, [In, MarshalAs(UnmanagedType.BStr)] string DeviceName,
-		[In] int Supported, [In] int SubEntryIndex, [In, MarshalAs(UnmanagedType.BStr)] string MinimalDataRate, [In, MarshalAs(UnmanagedType.BStr)] string RequiredDataRate);
-
-	[DispId(5)]
-	[MethodImpl(MethodImplOptions.InternalCall)]
-	public virtual extern int RasConnect([In, MarshalAs(UnmanagedType.BStr)] string sProfileName);
-
-	[DispId(6)]
-	[MethodImpl(MethodImplOptions.InternalCall)]
-	public virtual extern int RasDisconnnect();
-
-	[DispId(7)]
-	[MethodImpl(MethodImplOptions.InternalCall)]
-	public virtual extern void OpenConnect();
-
-	[DispId(8)]
-	[MethodImpl(MethodImplOptions.InternalCall)]
-	public virtual extern void Disconnect();
-
-	[MethodImpl(MethodImplOptions.InternalCall)]
-	public virtual extern void add_RasError(_IRasEvents_RasErrorEventHandler handler);
-
-	[MethodImpl(MethodImplOptions.InternalCall)]
-	public virtual extern void remove_RasError(_IRasEvents_RasErrorEventHandler handler);
-
-	[MethodImpl(MethodImplOptions.InternalCall)]
-	public virtual extern void add_RasState(_IRasEvents_RasStateEventHandler handler);
-
-	[MethodImpl(MethodImplOptions.InternalCall)]
-	public virtual extern void remove_RasState(_IRasEvents_RasStateEventHandler handler);
 }
