@@ -16,5 +16,12 @@ namespace CalleVex.Widget.Test
 
         }
 
+        public override void InitializeSubFrame()
+        {
+            base.InitializeSubFrame();
+
+            MainSubFrame = new BigSubFrame(new TestWidgetMainWindow(), Title);
+        }
+
     }
 }
