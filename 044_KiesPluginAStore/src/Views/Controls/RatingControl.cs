@@ -100,7 +100,7 @@ namespace Kies.Plugin.AStore.Views.Controls
         {
             // The star styles are looked up by key in this dictionary, so the XAML must define all
             // six Big/small full, half and empty Path styles.
-            Resources = Application.LoadComponent(new Uri(@"Kies.Plugin.AStore;component/Themes/AStoreRatingControl.xaml", UriKind.Relative)) as ResourceDictionary;
+            Resources = Application.LoadComponent(new Uri(@"AStorePlugin;component/Themes/AStoreRatingControl.xaml", UriKind.Relative)) as ResourceDictionary;
         }
 
         #endregion Constructor
