@@ -155,6 +155,13 @@ namespace CalleVex.Services.FileServiceImpl
 				_deviceManagement = ServiceManager.Resolve<IDeviceManagement>();
 				_deviceManagement.ConnectionEvent += Connected;
 			}
+			// Once per process: the wrapper's job table, event dispatcher and device file service pool.
+			if (CoreWrapper.DevFileServiceWrapper._jobs == null)
+				CoreWrapper.DevFileServiceWrapper._jobs = new Dictionary<int, FileJob_>();
+			if (CoreWrapper.DevFileServiceWrapper.EventDispatcher == null)
+				CoreWrapper.DevFileServiceWrapper.EventDispatcher = Dispatcher.CurrentDispatcher;
+			if (CoreWrapper.DevFileServiceWrapper._devFileServicePool == null)
+				CoreWrapper.DevFileServiceWrapper.CreatePool();
 		}
 
 		static FileService_()

@@ -359,6 +359,29 @@ namespace CalleVex.Services.FileServiceImpl.CoreWrapper
         }
 
 
+        /// <summary>
+        /// Creates the device file service pool and subscribes the handlers above to its events;
+        /// device management's connections are watched so that the pool hears of each one opened.
+        /// </summary>
+        public static void CreatePool()
+        {
+            _devFileServicePool = new DevFileServicePoolClass();
+            _devFileServicePool.Listed += DevFileServicePool_Listed;
+            _devFileServicePool.Created += DevFileServicePool_Created;
+            _devFileServicePool.Deleted += DevFileServicePool_Deleted;
+            _devFileServicePool.NameChanged += DevFileServicePool_NameChanged;
+            _devFileServicePool.AttributeChanged += DevFileServicePool_AttributeChanged;
+            _devFileServicePool.ProgressChanged += DevFileServicePool_ProgressChanged;
+            _devFileServicePool.JobStart += DevFileServicePool_JobStart;
+            _devFileServicePool.JobEnd += DevFileServicePool_JobEnd;
+            _devFileServicePool.JobReady += DevFileServicePool_JobReady;
+            _devFileServicePool.JobIdle += DevFileServicePool_JobIdle;
+            _devFileServicePool.SyncListed += _devFileServicePool_SyncListed;
+            _devFileServicePool.SyncAcquired += _devFileServicePool_SyncAcquired;
+            _deviceManagement = CalleVex.Common.ServiceManager.Resolve<IDeviceManagement>();
+            _deviceManagement.ConnectionEvent += Connected;
+        }
+
         public static void RegisterEventWindow(System.Windows.Media.Visual visual)
         {
             HwndSource presentationSource = PresentationSource.FromVisual(visual) as HwndSource;
