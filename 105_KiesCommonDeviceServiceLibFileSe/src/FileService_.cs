@@ -41,8 +41,8 @@ namespace Kies.Common.DeviceServiceLib.FileService
 
         /// <summary>
         /// Creates the conversion filters that transfers run through and, once per process, the
-        /// job table, the event dispatcher and the native file service pool that
-        /// DevFileServiceWrapper reads.
+        /// job table, the event dispatcher and the native file service pool (with the handlers of
+        /// its events) that DevFileServiceWrapper reads.
         /// </summary>
         public FileService_(Kies.Interface.Framework.IPluginHost pluginHost)
         {
@@ -52,7 +52,7 @@ namespace Kies.Common.DeviceServiceLib.FileService
             if (DevFileServiceWrapper.EventDispatcher == null)
                 DevFileServiceWrapper.EventDispatcher = Dispatcher.CurrentDispatcher;
             if (DevFileServiceWrapper._devFileServicePool == null)
-                DevFileServiceWrapper._devFileServicePool = new DevFileServicePoolClass();
+                DevFileServiceWrapper.CreatePool();
         }
 
         private void _devFileServicePool_AddedStorageObject(string hardwareID)

@@ -79,6 +79,22 @@ namespace Kies.Common.DeviceServiceLib.FileService.CoreWrapper
 			return con;
 		}
 
+		/// <summary>
+		/// Creates the device file service pool and subscribes the handlers below that take its
+		/// events' shapes. Listed and Created here take metadata and Deleted a file info, where the
+		/// pool's events give none and a path; the pool raises no metadata event: those four stay
+		/// unsubscribed.
+		/// </summary>
+		public static void CreatePool()
+		{
+			_devFileServicePool = new DevFileServiceLib.DevFileServicePoolClass();
+			_devFileServicePool.NameChanged += DevFileServicePool_NameChanged;
+			_devFileServicePool.AttributeChanged += DevFileServicePool_AttributeChanged;
+			_devFileServicePool.ProgressChanged += DevFileServicePool_ProgressChanged;
+			_devFileServicePool.JobStart += DevFileServicePool_JobStart;
+			_devFileServicePool.JobEnd += DevFileServicePool_JobEnd;
+		}
+
 		public static void NotifyDeviceStatus(IDeviceConnectionInfo con)
 		{
 			_devFileServicePool.NotifyDeviceStatus((UInt32)(con.DeviceConnectionID), (UInt32)(con.HardwareIndex), DevFileServiceLib.DeviceStatus.NEW_DEVICE);
