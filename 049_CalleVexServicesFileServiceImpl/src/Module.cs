@@ -28,12 +28,14 @@ namespace CalleVex.Services.FileServiceImpl
 		}
 
 		/// <summary>
-		/// Releases the COM service pool before the service manager and the file service instance
-		/// are torn down, then clears the field so the pool is not reused.
+		/// Releases the COM service pool (a stand-in, being no COM object, is only dropped) before
+		/// the service manager and the file service instance are torn down, then clears the field
+		/// so the pool is not reused.
 		/// </summary>
 		public void DeInitialize()
 		{
-			Marshal.ReleaseComObject(DevFileServiceWrapper._devFileServicePool);
+			if (Marshal.IsComObject(DevFileServiceWrapper._devFileServicePool))
+				Marshal.ReleaseComObject(DevFileServiceWrapper._devFileServicePool);
 			DevFileServiceWrapper._devFileServicePool = null;
 			
 			ServiceManager.DeInitialize();
@@ -45,7 +47,8 @@ namespace CalleVex.Services.FileServiceImpl
 		/// </summary>
 		public void DeInitialize(Boolean bConnectionClose)
 		{
-			Marshal.ReleaseComObject(DevFileServiceWrapper._devFileServicePool);
+			if (Marshal.IsComObject(DevFileServiceWrapper._devFileServicePool))
+				Marshal.ReleaseComObject(DevFileServiceWrapper._devFileServicePool);
 			DevFileServiceWrapper._devFileServicePool = null;
 
 			ServiceManager.DeInitialize();

@@ -83,7 +83,8 @@ namespace CalleVex.Media.MetaData
 
         public void DisposeComObject()
         {
-            if (_mp3Lib != null)
+            // Only a COM server is released (the stand-in is a plain object).
+            if (_mp3Lib != null && Marshal.IsComObject(_mp3Lib))
             {
                 Marshal.ReleaseComObject(_mp3Lib);
             }

@@ -499,8 +499,9 @@ namespace  CalleVex.Services.DeviceManagementImpl.CoreWraper
             if (_deviceManager != null)
             {
                 // ReleaseComObject returns the remaining reference count. Looping until it reaches
-                // 0 drops every runtime-callable-wrapper reference this process holds.
-                while (System.Runtime.InteropServices.Marshal.ReleaseComObject(_deviceManager) != 0) { }
+                // 0 drops every runtime-callable-wrapper reference this process holds; a stand-in,
+                // being no COM object, is only dropped.
+                while (System.Runtime.InteropServices.Marshal.IsComObject(_deviceManager) && System.Runtime.InteropServices.Marshal.ReleaseComObject(_deviceManager) != 0) { }
                 _deviceManager = null;
             }
 
