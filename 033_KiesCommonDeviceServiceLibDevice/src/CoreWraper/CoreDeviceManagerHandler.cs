@@ -354,7 +354,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement.CoreWraper
         {
             if (_deviceManager != null)
             {
-                while (Marshal.ReleaseComObject(_deviceManager) != 0) ;
+                while (Marshal.IsComObject(_deviceManager) && Marshal.ReleaseComObject(_deviceManager) != 0) ;
                 _deviceManager = null;
             }
             // The hook window is disposed after the COM object. After Clear, no device messages
