@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using Kies.Plugin.AStore.ViewModels;
 
 namespace Kies.Plugin.AStore.Views
 {
@@ -14,6 +15,18 @@ namespace Kies.Plugin.AStore.Views
         public ReportAnIssueView()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// Content of 2000 characters or more tells the view model, which shows its length notice.
+        /// </summary>
+        private void OnIssueContent_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            ReportAnIssueViewModel viewModel = this.DataContext as ReportAnIssueViewModel;
+            if (viewModel != null && 2000 <= ui_tbxIssueContent.Text.Length)
+            {
+                viewModel.ReportAnIssueContentChangeCommand.Execute(true);
+            }
         }
     }
 }
