@@ -1,4 +1,5 @@
 using Kies.Plugin.AStore.Controllers.Utils;
+using Kies.Plugin.AStore.ViewModels;
 using System.Windows.Controls;
 using System.Windows.Input;
 namespace Kies.Plugin.AStore.Views
@@ -78,6 +79,14 @@ namespace Kies.Plugin.AStore.Views
         /// </summary>
         private void SSNFieldCheck()
         {
+            // A PasswordBox has no bindable password, so the second part is handed to the view
+            // model on every field change, and it always holds what the box shows.
+            AuthenticationViewModel viewModel = this.DataContext as AuthenticationViewModel;
+            if (viewModel != null)
+            {
+                viewModel.SecondSSN = ui_pwbSSN.Password;
+            }
+
             if (string.IsNullOrEmpty(ui_tbxSSN.Text.Trim()) ||
                 string.IsNullOrEmpty(ui_pwbSSN.Password.Trim()) ||
                 string.IsNullOrEmpty(ui_tbxSsnFirstName.Text.Trim()) ||
