@@ -1,5 +1,6 @@
 using System.Windows.Controls;
 using Kies.Plugin.AStore.Controllers.Utils;
+using Kies.Plugin.AStore.ViewModels;
 
 namespace Kies.Plugin.AStore.Views
 {
@@ -11,6 +12,18 @@ namespace Kies.Plugin.AStore.Views
 		public PurchasePaymentCnView()
 		{
 			this.InitializeComponent();
+		}
+
+		/// <summary>
+		/// The chosen term goes to the view model, which prices the purchase at it.
+		/// </summary>
+		private void Period_SelectionChanged(object sender, SelectionChangedEventArgs e)
+		{
+			PurchasePaymentCnViewModel viewModel = this.DataContext as PurchasePaymentCnViewModel;
+			if (viewModel != null && ui_cbbPeriod.SelectedItem != null)
+			{
+				viewModel.PeriodSelectCommand.Execute(ui_cbbPeriod.SelectedItem);
+			}
 		}
 	}
 }

@@ -3,6 +3,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 
 using Kies.Plugin.AStore.Controllers.Utils;
+using Kies.Plugin.AStore.ViewModels;
 
 namespace Kies.Plugin.AStore.Views
 {
@@ -47,6 +48,13 @@ namespace Kies.Plugin.AStore.Views
 
         private void OnSSN_PasswordChanged(object sender, RoutedEventArgs e)
         {
+            // A PasswordBox has no bindable password, so the second part is handed on here.
+            PurchasePaymentKrViewModel viewModel = this.DataContext as PurchasePaymentKrViewModel;
+            if (viewModel != null)
+            {
+                viewModel.SecondSSN = ui_pwbSSN.Password;
+            }
+
             this.EnabledAuthButton();
         }
 
@@ -91,6 +99,19 @@ namespace Kies.Plugin.AStore.Views
         {
             ui_tbxAuthentification.IsEnabled = true;
         }
+
+        /// <summary>
+        /// The chosen term goes to the view model, which prices the purchase at it.
+        /// </summary>
+        private void Period_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            PurchasePaymentKrViewModel viewModel = this.DataContext as PurchasePaymentKrViewModel;
+            if (viewModel != null && ui_cbbPeriod.SelectedItem != null)
+            {
+                viewModel.PeriodSelectCommand.Execute(ui_cbbPeriod.SelectedItem);
+            }
+        }
+
         public PurchasePaymentKrView()
         {
             this.InitializeComponent();

@@ -25,6 +25,18 @@ namespace Kies.Plugin.AStore.Views
                 viewModel.CVCCodeCommand.Execute(ui_tbxCvcCode.Text);
             }
         }
+
+        /// <summary>
+        /// The chosen term goes to the view model, which prices the purchase at it.
+        /// </summary>
+        private void Period_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            PurchasePaymentViewModel viewModel = this.DataContext as PurchasePaymentViewModel;
+            if (viewModel != null && ui_cbbPeriod.SelectedItem != null)
+            {
+                viewModel.PeriodSelectCommand.Execute(ui_cbbPeriod.SelectedItem);
+            }
+        }
     
     }
 }

@@ -76,8 +76,12 @@ namespace Kies.Plugin.AStore.Views.Dialogs
         {
             base.OnApplyTemplate();
 
-            // _parent must be assigned before the template is applied, or this call throws.
-            _parent.RequestPurchasePaymentData(new Action<int, XDocument>(this.CallbackRefreshPurchasePayment));
+            // Only the purchase window sets _parent; in the checkout views the list comes from the
+            // view model, so there is nothing to ask for.
+            if (_parent != null)
+            {
+                _parent.RequestPurchasePaymentData(new Action<int, XDocument>(this.CallbackRefreshPurchasePayment));
+            }
         }
 
         private void Ok_Click(object sender, RoutedEventArgs e)
