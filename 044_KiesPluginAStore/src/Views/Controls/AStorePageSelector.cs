@@ -121,6 +121,26 @@ namespace Kies.Plugin.AStore.Views.Controls
         {
             return new SignUpSuccessView();
         };
+
+        private static readonly Func<FrameworkElement> GetAppsForMeListView = () =>
+        {
+            return new AppsForMeListView();
+        };
+
+        private static readonly Func<FrameworkElement> GetCoolZoneListView = () =>
+        {
+            return new CoolZoneListView();
+        };
+
+        private static readonly Func<FrameworkElement> GetEventListView = () =>
+        {
+            return new EventListView();
+        };
+
+        private static readonly Func<FrameworkElement> GetSellerMoreView = () =>
+        {
+            return new SellerMoreView();
+        };
 		
 		/// <summary>
 		/// Each selector has its own instance map from view-model type to view factory, filled in
@@ -212,6 +232,10 @@ namespace Kies.Plugin.AStore.Views.Controls
             _pageViewDic.Add(typeof(SignUpAdditionalPageViewModel), GetSignUpAdditionalPageView);
             _pageViewDic.Add(typeof(TopNormalListViewModel), GetTopNormalListView);
 			_pageViewDic.Add(typeof(SignUpSuccessViewModel), GetSignUpSuccessPage);
+            _pageViewDic.Add(typeof(AppsForMeListViewModel), GetAppsForMeListView);
+            _pageViewDic.Add(typeof(CoolZoneListViewModel), GetCoolZoneListView);
+            _pageViewDic.Add(typeof(EventListViewModel), GetEventListView);
+            _pageViewDic.Add(typeof(SellerMoreViewModel), GetSellerMoreView);
         }
     }
 }
