@@ -144,6 +144,15 @@ namespace Kies.Plugin.AStore.Views.Controls
             get { return new ReportAnIssueView(); }
         }
 
+        /// <summary>
+        /// Its default look (Themes/Generic.xaml) frames the view with the popup's title bar: the
+        /// title and the close button, as the view model's PopupStyle asks.
+        /// </summary>
+        static LayerControl()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(LayerControl), new FrameworkPropertyMetadata(typeof(LayerControl)));
+        }
+
         public LayerControl()
         {
             DataContextChanged += new DependencyPropertyChangedEventHandler(LayerControl_DataContextChanged);
