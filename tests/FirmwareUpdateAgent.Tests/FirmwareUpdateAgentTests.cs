@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Serialization;
+using FirmwareUpdate.Agent.Enum;
 using Xunit;
 
 namespace FirmwareUpdate.Agent.Tests
@@ -13,8 +14,8 @@ namespace FirmwareUpdate.Agent.Tests
             return File.ReadAllBytes(path);
         }
 
-        // The constructors show a WPF window and call the native Agent.dll, neither of which runs
-        // under Mono; the step that the constructors take first is called on its own.
+        // The constructors show a WPF window, which Mono can't load; the step that the constructors
+        // take first is called on its own.
         private static void CreateKeyAndIV()
         {
             object agent = FormatterServices.GetUninitializedObject(typeof(FirmwareUpdateAgent));
@@ -56,6 +57,23 @@ namespace FirmwareUpdate.Agent.Tests
                 File.Delete(tempIV);
                 Directory.Delete(home, true);
             }
+        }
+
+        // The device host's firmware update with no phone connected, driven as 010's FUSAgentHelper
+        // drives the agent: its constructor's first agent call answers, the agent is set up, finds no
+        // update information (the update keeps its own NoInitialized result) and does not start.
+        [Fact]
+        public void WithNoPhoneTheUpdateEndsInItsOwnFailure()
+        {
+            FirmwareUpdateAgent agent = (FirmwareUpdateAgent)FormatterServices.GetUninitializedObject(typeof(FirmwareUpdateAgent));
+            typeof(FirmwareUpdateAgent).GetMethod("CallNative_SetCallerProgram", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(agent, new object[] { (int)ProgramCaller.Kies });
+
+            Assert.True(agent.Initialize("0", "GT-I9000", "GT-I9000", "", "", "", "", "BROADCOM3G", "true", "", "", "", "", 0, "", (int)FUSUpdateBinaryType.HomeBinary, "", ""));
+            FUSUpdateInfo info = agent.GetUpdateInfo_ZLog(FUSUpdateBinaryType.HomeBinary);
+            Assert.Equal((int)FUSErrorCode.NoInitialized, info.ErrorCode);
+            Assert.Null(info.LatestDisplayVersion);
+            Assert.False(agent.StartFUS(0, "true", (int)FUSUpdateBinaryType.HomeBinary));
         }
     }
 }
