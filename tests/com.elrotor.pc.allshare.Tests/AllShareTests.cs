@@ -1,13 +1,14 @@
 using System;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Threading;
 using com.elrotor.pc.allshare;
 using Xunit;
 
 namespace com.elrotor.pc.allshare.Tests
 {
-    // The device jobs of this library go through the native AllShare client library (ASFAPI),
-    // which is not had here; these tests cover what those jobs rest on and what runs without it.
+    // The device jobs of this library go through the native AllShare client library (ASFAPI), here
+    // its stand-in (stubs/native/ASFAPI.c: no device on the network).
     public class AllShareTests
     {
         private static readonly Type Utilities =
@@ -53,6 +54,35 @@ namespace com.elrotor.pc.allshare.Tests
             }
 
             Assert.Equal("", FromNative(IntPtr.Zero));
+        }
+
+        // As 039's AllShareCenter joins the service: create the provider, take its device finder and
+        // ask for the renderers; no AllShare device is on the network here. The provider is deleted
+        // again, so no other test sees it.
+        [Fact]
+        public void TheProviderIsCreatedAndItsFinderFindsNoRenderer()
+        {
+            ServiceProvider provider = null;
+            ManualResetEvent created = new ManualResetEvent(false), deleted = new ManualResetEvent(false);
+            ServiceConnector.CreateResponseListener onCreated = (p, state, err) => { provider = p; created.Set(); };
+            ServiceConnector.DeleteResponseListener onDeleted = (state, err) => deleted.Set();
+            ServiceConnector.Created += onCreated;
+            ServiceConnector.Deleted += onDeleted;
+            try
+            {
+                ServiceConnector.createServiceProvider();
+                Assert.True(created.WaitOne(5000));
+                Assert.Equal(ServiceState.ENABLED, provider.getServiceState());
+                Assert.Empty(provider.getDeviceFinder().getDevices(DeviceType.DEVICE_TYPE_AVPLAYER));
+
+                ServiceConnector.deleteServiceProvider();
+                Assert.True(deleted.WaitOne(5000));
+            }
+            finally
+            {
+                ServiceConnector.Created -= onCreated;
+                ServiceConnector.Deleted -= onDeleted;
+            }
         }
 
         [Fact]
