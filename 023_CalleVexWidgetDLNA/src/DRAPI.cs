@@ -226,10 +226,10 @@ namespace CalleVex.Widget.DLNA
                 rs.chs = Marshal.AllocCoTaskMem(Marshal.SizeOf(tmp[0]) * 3);
 
                 // The 0, 8 and 16 offsets assume an 8-byte dmr_ch_state_t, so 3 × 8 = 24 bytes
-                // fill the block. ToInt32 truncates the pointer value in a 64-bit process.
-                Marshal.StructureToPtr(tmp[0], new IntPtr(((IntPtr)rs.chs).ToInt32() + 0), false);
-                Marshal.StructureToPtr(tmp[1], new IntPtr(((IntPtr)rs.chs).ToInt32() + 8), false);
-                Marshal.StructureToPtr(tmp[2], new IntPtr(((IntPtr)rs.chs).ToInt32() + 16), false);
+                // fill the block.
+                Marshal.StructureToPtr(tmp[0], new IntPtr(((IntPtr)rs.chs).ToInt64() + 0), false);
+                Marshal.StructureToPtr(tmp[1], new IntPtr(((IntPtr)rs.chs).ToInt64() + 8), false);
+                Marshal.StructureToPtr(tmp[2], new IntPtr(((IntPtr)rs.chs).ToInt64() + 16), false);
 
                 err = dmr_init(ref rs, protocol_info, "Kies AllShare v1003");
 

@@ -97,6 +97,33 @@ namespace CalleVex.Widget.DLNA.Tests
             }
         }
 
+        // The widget starts the control point and asks for the media servers as InitializeWidget and
+        // getDmsList do (getDmsList itself logs through Global); no DLNA server is on the network here.
+        [Fact]
+        public void TheMediaServerListIsEmpty()
+        {
+            DAPI dapi = DmcManager.Instance.getDAPI();
+            Assert.Equal(dapi_err_code.DERR_NO_ERROR, dapi.DAPI_INIT());
+            Assert.Equal(0, dapi.DAPI_REGISTER_CALLBACK(DmcManager.callbackDmcEvent));
+
+            DEVICE_ARG_T[] servers = new DEVICE_ARG_T[30];
+            int count;
+            Assert.Equal(dapi_err_code.DERR_NO_ERROR, dapi.DAPI_GET_DMS_LIST(0, out count, ref servers));
+            Assert.Equal(0, count);
+        }
+
+        // The widget's renderer is set up as SetDMRState does it (with DmrManager's DRAPI, which
+        // Mono can't hold: its command bindings are WPF); nothing here can offer a renderer to the
+        // network, so the start answers that it can't.
+        [Fact]
+        public void TheRendererIsSetUpAndAnswersThatItCannotStart()
+        {
+            DRAPI renderer = new DRAPI();
+            Assert.Equal(derr.DRERR_NO_ERROR, renderer.DMR_INIT("Kies AllShare"));
+            Assert.Equal(derr.DRERR_NO_ERROR, DRAPICallBacks.registerCallbackFunctions(renderer));
+            Assert.Equal(derr.DRERR_ERROR, renderer.DMR_START());
+        }
+
         [Fact]
         public void EachDeviceEventGetsItsCommand()
         {
