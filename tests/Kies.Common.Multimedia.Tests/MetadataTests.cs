@@ -164,6 +164,18 @@ namespace Kies.Common.Multimedia.Tests
             return path;
         }
 
+        /// <summary>
+        /// A WAV file: a tenth of a second of silence, 44.1 kHz stereo, 16 bits.
+        /// </summary>
+        private string WriteWav(string name)
+        {
+            string path = Path.Combine(_folder, name);
+            byte[] data = new byte[17640];
+            File.WriteAllBytes(path, Concat(Encoding.ASCII.GetBytes("RIFF"), Little((uint)(36 + data.Length)), Encoding.ASCII.GetBytes("WAVEfmt "),
+                Little(16), new byte[] { 1, 0, 2, 0 }, Little(44100), Little(176400), new byte[] { 4, 0, 16, 0 }, Encoding.ASCII.GetBytes("data"), Little((uint)data.Length), data));
+            return path;
+        }
+
         private static byte[] Little(uint value)
         {
             return BitConverter.GetBytes(value);
@@ -298,6 +310,36 @@ namespace Kies.Common.Multimedia.Tests
             Assert.False(mp3.GetFileInfo(ref untagged));
             MusicInfo missing = new MusicInfo(Path.Combine(_folder, "missing.mp3"));
             Assert.False(mp3.GetFileInfo(ref missing));
+        }
+
+        /// <summary>
+        /// The music library's import (040 MusicDB.AddItem through the metadata facade) asks the
+        /// manager of the file's extension whether it takes the file, then reads it. The facade's
+        /// audio map also makes WMAMetadataManager, whose artwork members carry WPF types that Mono
+        /// cannot load, so the MP3 and WAV managers are made here as the map makes them.
+        /// </summary>
+        [Fact]
+        public void ImportReadsMp3TitlesAndAWavFileAndNothingOfAMissingFile()
+        {
+            Func<string, Kies.Common.Metadata.Manager.MetadataManagerBase> manager = name =>
+                (Kies.Common.Metadata.Manager.MetadataManagerBase)Activator.CreateInstance(typeof(MP3FileInfo).Assembly.GetType("Kies.Common.Metadata.Manager." + name), true);
+            var mp3 = manager("MP3MetadataManager");
+            var wav = manager("WAVMetadataManager");
+
+            string first = WriteMp3("first.mp3", "TIT2", "Morning");
+            string second = WriteMp3("second.mp3", "TIT2", "Evening");
+            Assert.True(mp3.IsSupported(first));
+            Assert.Equal("Morning", ((AudioMetadata)mp3.Read(first, true)).Title);
+            Assert.Equal("Evening", ((AudioMetadata)mp3.Read(second, true)).Title);
+
+            // The WAV manager opens the file through the Bass library, which asks the DRM client first.
+            string take = WriteWav("take.wav");
+            Assert.True(wav.IsSupported(take));
+            AudioMetadata song = (AudioMetadata)wav.Read(take, true);
+            Assert.Equal(new object[] { "take", EMediaType.MT_AUDIO_WAV, EMediaProperty.MP_NON_DRM }, new object[] { song.Title, song.MediaType, song.DRMProperty });
+
+            Assert.False(mp3.IsSupported(Path.Combine(_folder, "missing.mp3")));
+            Assert.False(wav.IsSupported(Path.Combine(_folder, "missing.wav")));
         }
 
         [Fact]
