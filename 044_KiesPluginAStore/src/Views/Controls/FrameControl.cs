@@ -50,7 +50,7 @@ namespace Kies.Plugin.AStore.Views.Controls
 
         /// <summary>
         /// The view models that AStoreManager.OpenFlashFrame builds; a cleared DataContext leaves
-        /// the control empty, and the old view's DataContext is cleared with it.
+        /// the control empty.
         /// </summary>
         private void FrameControl_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
@@ -69,16 +69,7 @@ namespace Kies.Plugin.AStore.Views.Controls
             else if (viewModel is CheckUpdateViewModel)
                 view = GetCheckUpdateView;
 
-            var oldView = Content as FrameworkElement;
-            if (oldView != null)
-            {
-                oldView.DataContext = null;
-            }
-            if (view != null)
-            {
-                view.DataContext = viewModel;
-            }
-            Content = view;
+            LayerControl.ShowView(this, view, viewModel);
         }
     }
 }

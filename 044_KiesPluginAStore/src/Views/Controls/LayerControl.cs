@@ -160,8 +160,7 @@ namespace Kies.Plugin.AStore.Views.Controls
 
         /// <summary>
         /// A view model with no view here (PropertiesWindowViewModel, AvailablePlatformViewModel)
-        /// or a cleared DataContext leaves the control empty. The old view's DataContext is
-        /// cleared so it stops reacting to its former view model.
+        /// or a cleared DataContext leaves the control empty.
         /// </summary>
         private void LayerControl_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
@@ -220,7 +219,16 @@ namespace Kies.Plugin.AStore.Views.Controls
             else if (viewModel is ReportAnIssueViewModel)
                 view = GetReportAnIssueView;
 
-            var oldView = Content as FrameworkElement;
+            ShowView(this, view, viewModel);
+        }
+
+        /// <summary>
+        /// Puts the view, with the view model as its DataContext, in the host (the layer or frame
+        /// control); the old view's DataContext is cleared so it stops reacting to its former view model.
+        /// </summary>
+        internal static void ShowView(ContentControl host, FrameworkElement view, object viewModel)
+        {
+            var oldView = host.Content as FrameworkElement;
             if (oldView != null)
             {
                 oldView.DataContext = null;
@@ -229,7 +237,7 @@ namespace Kies.Plugin.AStore.Views.Controls
             {
                 view.DataContext = viewModel;
             }
-            Content = view;
+            host.Content = view;
         }
     }
 }
