@@ -257,6 +257,8 @@ namespace com.elrotor.pc.allshare
 										if(IPC_Constants.XML_DEVICE == name)
 										{
 											state = states.DEVICE_INFO;
+											model = null; dType = DeviceType.UNKNOWN; ip = null; devName = null; icon = null; id = null;
+											dDomain = DeviceDomain.UNKNOWN; searchable = false; root = null; uploadable = false;
 										}
 										break;
 									}
@@ -310,9 +312,9 @@ namespace com.elrotor.pc.allshare
 										}
 										else if(IPC_Constants.XML_ICON_URL == name)
 										{
-											// Throws if the value is not an absolute URI, which
-											// aborts the whole callback.
-											icon = new Uri(value);
+											// A value that is not an absolute URI leaves the
+											// icon null.
+											Uri.TryCreate(value, UriKind.Absolute, out icon);
 										}
 										else if(IPC_Constants.XML_DEVICE_ID == name)
 										{
@@ -385,9 +387,9 @@ namespace com.elrotor.pc.allshare
 									case states.DEVICE_INFO:
 										{
 											// A closing boundary in DEVICE_INFO means one device
-											// is complete. The field locals are not reset, so a
-											// later device with a missing field inherits the value
-											// from the one before it.
+											// is complete. The field locals are reset when the
+											// next device starts, so a missing field keeps its
+											// default value.
 											state = states.DEVICE;
 											
 											// Matching is by ID only. A device already known is
