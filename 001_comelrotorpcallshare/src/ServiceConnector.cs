@@ -433,14 +433,6 @@ namespace com.elrotor.pc.allshare
                     throw new Exception(API_STUB_Constants.SP_NOT_EXIST);
                 }
             }
-            ((ServiceProviderImpl)sp_Obj).ObjCount--;
-
-            sp_Obj = null;
-            sc_Obj = null;
-            sp_createReq = false;
-            sp_deleteReq = false;
-            conn_mgr.Close();
-            processId = -1;
             Logger.Log("End : deleteServiceProvider");
         }
         #endregion
