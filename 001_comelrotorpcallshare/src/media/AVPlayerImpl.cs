@@ -258,7 +258,7 @@ namespace com.elrotor.pc.allshare.media
 										{
 											state = states.PLAYER_STATE;
 										}
-										if(state != states.PLAYER_STATE)
+										if(state == states.RESULT)
 										{
 											state = states.UNKNOWN;
 										}
