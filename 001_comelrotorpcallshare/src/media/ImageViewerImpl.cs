@@ -39,6 +39,8 @@ namespace com.elrotor.pc.allshare.media
         ImageViewerState IV_state;
         Device device;
         App_IPC.Conn_Mgr conn_mgr;
+        // Request ids sent by this instance, so replies meant for other viewers are skipped.
+        Hashtable ownReqIds = Hashtable.Synchronized(new Hashtable());
 
 
         /// <summary>
@@ -60,6 +62,11 @@ namespace com.elrotor.pc.allshare.media
             // Replies for other classes return before ReadStart, so ReadEnd is not called and the
             // request table is left untouched.
             if (className != API_STUB_Constants.CLASSNAME_IMAGE_VIEWER)
+            {
+                return;
+            }
+            // Replies to requests sent by another instance are left to that instance.
+            if (methodName != API_STUB_Constants.METHODNAME_PLAYER_STATE_CHANGED && !ownReqIds.ContainsKey(reqID))
             {
                 return;
             }
@@ -185,6 +192,7 @@ namespace com.elrotor.pc.allshare.media
             // SortedList.Remove does nothing for a missing key, so notifications whose id was
             // never registered pass through harmlessly.
             removeReqData(reqID);
+            ownReqIds.Remove(reqID);
             ipc_rspMsg.ReadEnd();
             Logger.Log("End : ImageViewerImpl.ResponseCallBack");
         }
@@ -236,6 +244,7 @@ namespace com.elrotor.pc.allshare.media
             // Registered before sending so that a fast reply can already find the content. Add
             // throws ArgumentException if the id is already pending.
             ImageViewerReqList.Add(reqId, reqData);
+            ownReqIds[reqId] = true;
 
             //send a message
             conn_mgr.SendReqASync(request);
@@ -279,6 +288,7 @@ namespace com.elrotor.pc.allshare.media
             reqData.cpObj = null;
 
             ImageViewerReqList.Add(reqId, reqData);
+            ownReqIds[reqId] = true;
 
             //send a message
             conn_mgr.SendReqASync(request);
