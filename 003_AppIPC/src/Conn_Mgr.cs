@@ -133,6 +133,8 @@ namespace App_IPC
 					ipc_err_msg.AddNodeAsSibling(IPC_Constants.XML_METHOD_NAME, ipc_msg.GetMethodName());
 					ipc_err_msg.AddNodeAsSibling(IPC_Constants.XML_ERROR, "SERVICE NOT CONNECTED");
 					ipc_err_msg.ExitToPrevLevel();
+
+					ipc_err_msg.WriteEnd();
 					
 					//Notify the Proxy
 					RespDispatcher.OnResponse(ipc_err_msg);
@@ -148,22 +150,34 @@ namespace App_IPC
 		}
 		
 		/// <summary>
-		/// Requires a prior successful Connect; any field left null by a dropped link throws here
-		/// before the receiver and dispatcher are shut down.
+		/// Skips any field left null by a dropped link or a failed Connect, then shuts down the
+		/// receiver and dispatcher.
 		/// </summary>
 		public void Close()
 		{
 			//Free Disposables
-			sw.Close(); 
+			if(null != sw)
+			{
+				sw.Close(); 
+			}
 			sw = null;
 			
-			sr.Close(); 
+			if(null != sr)
+			{
+				sr.Close(); 
+			}
 			sr = null;
 			
-			s.Close(); 
+			if(null != s)
+			{
+				s.Close(); 
+			}
 			s = null;
 			
-			client.Close(); 
+			if(null != client)
+			{
+				client.Close(); 
+			}
 			client = null;
 
 			//Deinit the Receiver
