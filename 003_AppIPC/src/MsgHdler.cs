@@ -27,7 +27,7 @@ namespace App_IPC
         /// </summary>
         public string FrameRequestMsg(IPC_Message ipc_msg, int port)
         {
-            StringBuilder text = new StringBuilder(50, 1000);
+            StringBuilder text = new StringBuilder(50);
             XmlWriterSettings strSetting = new XmlWriterSettings();
             strSetting.OmitXmlDeclaration = true;
             XmlWriter xmlWriter = XmlWriter.Create(text, strSetting);

@@ -43,7 +43,7 @@ namespace App_IPC.Tests
         }
 
         // The service side: reads the framed request, answers on the port it names.
-        private static string Serve(TcpListener service, string error)
+        private static string Serve(TcpListener service, string error, string extra = "")
         {
             using (Socket soc = service.AcceptSocket())
             using (NetworkStream ns = new NetworkStream(soc))
@@ -60,7 +60,7 @@ namespace App_IPC.Tests
                 int port = Convert.ToInt32(text.Substring(start, text.IndexOf("</Port>") - start));
 
                 string body = "<Root><ASFVersion>0.1</ASFVersion><AppID>7</AppID><ReqID>41</ReqID>" +
-                    "<ClassName>FSConnector</ClassName><MethodName>connect</MethodName><ERROR>" + error + "</ERROR></Root>";
+                    "<ClassName>FSConnector</ClassName><MethodName>connect</MethodName><ERROR>" + error + "</ERROR>" + extra + "</Root>";
                 byte[] resp = Encoding.UTF8.GetBytes(IPC_Constants.XML_HEADER_PART + Encoding.UTF8.GetBytes(body).Length +
                     IPC_Constants.XML_HEADER_END + body);
                 using (TcpClient back = new TcpClient(IPC_Constants.LOCAL_IP, port))
@@ -113,6 +113,66 @@ namespace App_IPC.Tests
                 conn.Close();
                 service.Stop();
             }
+        }
+
+        // A response that names a device in accented text and spans more than one socket read.
+        [Fact]
+        public void AResponseWithNonAsciiTextIsDispatchedWhole()
+        {
+            Environment.CurrentDirectory = Path.GetTempPath();
+            TcpListener service = new TcpListener(IPAddress.Parse(IPC_Constants.LOCAL_IP), 0);
+            service.Start();
+            IPC_Constants.REQUEST_PORT = ((IPEndPoint)service.LocalEndpoint).Port;
+
+            string name = "";
+            for (int i = 0; i < 40; i++) name += "T\u00e9l\u00e9viseur du salon ";
+            string got = null;
+            ManualResetEvent done = new ManualResetEvent(false);
+            RespDispatcher.RespEventListener listener = delegate(IPC_Message rsp)
+            {
+                rsp.ReadStart();
+                while (rsp.Read())
+                {
+                    if (IPC_Message.LEVEL.LEVEL_START == rsp.level && IPC_Constants.XML_NAME == rsp.GetName()) got = rsp.GetValue();
+                }
+                rsp.ReadEnd();
+                done.Set();
+            };
+            RespDispatcher.Response += listener;
+            Conn_Mgr conn = new Conn_Mgr();
+            try
+            {
+                new Thread(() => Serve(service, "SUCCESS", "<Name>" + name + "</Name>")).Start();
+                Assert.True(conn.Connect(NewRequest(43)));
+                Assert.True(done.WaitOne(10000));
+                Assert.Equal(name, got);
+            }
+            finally
+            {
+                RespDispatcher.Response -= listener;
+                conn.Close();
+                service.Stop();
+            }
+        }
+
+        // A request whose file path argument makes the framed XML longer than 1000 characters.
+        [Fact]
+        public void ARequestWithALongFilePathIsFramed()
+        {
+            string path = "C:\\Users\\Public\\Music";
+            for (int i = 0; i < 80; i++) path += "\\Collection " + i;
+            IPC_Message req = new IPC_Message();
+            req.Clean();
+            req.WriteStart();
+            req.AddNodeAsSibling(IPC_Constants.XML_ROOT);
+            req.AddNodeAsChild(IPC_Constants.XML_REQ_ID, "44");
+            req.AddNodeAsSibling(IPC_Constants.XML_ARGUMENT);
+            req.AddNodeAsChild(IPC_Constants.XML_ARGUMENT_CONTENT_FILE_PATH, path);
+            req.ExitToPrevLevel();
+            req.ExitToPrevLevel();
+            req.WriteEnd();
+
+            Assert.Contains("<contentFilePath>" + path + "</contentFilePath>", new MsgHdler().FrameRequestMsg(req, -1));
         }
 
         [Fact]
