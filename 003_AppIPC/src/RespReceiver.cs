@@ -123,6 +123,7 @@ namespace App_IPC
             int bytesAvailable = 0;
             byte[] arry;
             bool isMore = false;
+            Decoder utf8Decoder = Encoding.UTF8.GetDecoder();
 
             try
             {
@@ -138,7 +139,9 @@ namespace App_IPC
                     {
                         break;
                     }
-                    str += new string(Encoding.UTF8.GetChars(arry, 0, bytesAvailable));
+                    char[] chunkChars = new char[utf8Decoder.GetCharCount(arry, 0, bytesAvailable)];
+                    utf8Decoder.GetChars(arry, 0, bytesAvailable, chunkChars, 0);
+                    str += new string(chunkChars);
                     strLen += bytesAvailable;
                     do
                     {
@@ -151,6 +154,8 @@ namespace App_IPC
                             if (size <= Encoding.UTF8.GetBytes(str.Substring(str.IndexOf(
                                     IPC_Constants.XML_HEADER_END) + IPC_Constants.XML_HEADER_END.Length)).Length)
                             {
+                                size = Encoding.UTF8.GetString(Encoding.UTF8.GetBytes(str.Substring(str.IndexOf(
+                                    IPC_Constants.XML_HEADER_END) + IPC_Constants.XML_HEADER_END.Length)), 0, size).Length;
                                 RespMsgQueue respMsgQue = new RespMsgQueue();
                                 //Enqueue the whole XML packet
                                 respMsgQue.Enqueue(str.Substring(
