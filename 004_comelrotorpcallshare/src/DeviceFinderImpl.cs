@@ -120,8 +120,10 @@ namespace com.elrotor.pc.allshare
 						icon_info_t.depth = iconInfo.icon_depth;
 						icon_info_t.height = iconInfo.icon_height;
 						icon_info_t.mime_type = Utilities.Marshal_PtrToStringUTF8(iconInfo.mime_type);
-						// Throws if the native URL string is not a valid absolute URI.
-						icon_info_t.url = new Uri(Utilities.Marshal_PtrToStringUTF8(iconInfo.p_icon_url));
+						// A native URL string that cannot be parsed leaves the icon URL null.
+						Uri iconUrl;
+						Uri.TryCreate(Utilities.Marshal_PtrToStringUTF8(iconInfo.p_icon_url), UriKind.RelativeOrAbsolute, out iconUrl);
+						icon_info_t.url = iconUrl;
 						icon_info_t.width = iconInfo.icon_width;
 
 						device.setIconInfo(icon_info_t);
@@ -178,7 +180,9 @@ namespace com.elrotor.pc.allshare
 						icon_info_t.depth = iconInfo.icon_depth;
 						icon_info_t.height = iconInfo.icon_height;
 						icon_info_t.mime_type = Utilities.Marshal_PtrToStringUTF8(iconInfo.mime_type);
-						icon_info_t.url = new Uri(Utilities.Marshal_PtrToStringUTF8(iconInfo.p_icon_url));
+						Uri iconUrl;
+						Uri.TryCreate(Utilities.Marshal_PtrToStringUTF8(iconInfo.p_icon_url), UriKind.RelativeOrAbsolute, out iconUrl);
+						icon_info_t.url = iconUrl;
 						icon_info_t.width = iconInfo.icon_width;
 
 						device.setIconInfo(icon_info_t);
@@ -305,7 +309,9 @@ namespace com.elrotor.pc.allshare
 								iconInfo_t.depth = iconInfo.icon_depth;
 								iconInfo_t.height = iconInfo.icon_height;
 								iconInfo_t.mime_type = Utilities.Marshal_PtrToStringUTF8(iconInfo.mime_type);
-								iconInfo_t.url = new Uri(Utilities.Marshal_PtrToStringUTF8(iconInfo.p_icon_url));
+								Uri iconUrl;
+								Uri.TryCreate(Utilities.Marshal_PtrToStringUTF8(iconInfo.p_icon_url), UriKind.RelativeOrAbsolute, out iconUrl);
+								iconInfo_t.url = iconUrl;
 								iconInfo_t.width = iconInfo.icon_width;
 								
 								device.setIconInfo(iconInfo_t);
@@ -393,7 +399,9 @@ namespace com.elrotor.pc.allshare
 								iconInfo_t.depth = iconInfo.icon_depth;
 								iconInfo_t.height = iconInfo.icon_height;
 								iconInfo_t.mime_type = Utilities.Marshal_PtrToStringUTF8(iconInfo.mime_type);
-								iconInfo_t.url = new Uri(Utilities.Marshal_PtrToStringUTF8(iconInfo.p_icon_url));
+								Uri iconUrl;
+								Uri.TryCreate(Utilities.Marshal_PtrToStringUTF8(iconInfo.p_icon_url), UriKind.RelativeOrAbsolute, out iconUrl);
+								iconInfo_t.url = iconUrl;
 								iconInfo_t.width = iconInfo.icon_width;
 								
 								device.setIconInfo(iconInfo_t);
@@ -469,7 +477,9 @@ namespace com.elrotor.pc.allshare
 							iconInfo_t.depth = iconInfo.icon_depth;
 							iconInfo_t.height = iconInfo.icon_height;
 							iconInfo_t.mime_type = Utilities.Marshal_PtrToStringUTF8(iconInfo.mime_type);
-							iconInfo_t.url = new Uri(Utilities.Marshal_PtrToStringUTF8(iconInfo.p_icon_url));
+							Uri iconUrl;
+							Uri.TryCreate(Utilities.Marshal_PtrToStringUTF8(iconInfo.p_icon_url), UriKind.RelativeOrAbsolute, out iconUrl);
+							iconInfo_t.url = iconUrl;
 							iconInfo_t.width = iconInfo.icon_width;
 
 							device.setIconInfo(iconInfo_t);

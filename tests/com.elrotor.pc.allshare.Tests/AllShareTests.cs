@@ -85,6 +85,43 @@ namespace com.elrotor.pc.allshare.Tests
             }
         }
 
+        // The native library reports a renderer that gives no icon address; its add callback must
+        // still hand the device on (an exception there would go back into native code).
+        [Fact]
+        public void ARendererWithoutIconAddressIsReportedAdded()
+        {
+            Assembly asm = typeof(ServiceConnector).Assembly;
+            Type finder = asm.GetType("com.elrotor.pc.allshare.DeviceFinderImpl");
+            Type infoType = asm.GetType("com.elrotor.pc.allshare.service_device_info_s");
+            Type iconType = asm.GetType("com.elrotor.pc.allshare.service_icon_info_s");
+            IntPtr icon = Marshal.AllocHGlobal(Marshal.SizeOf(iconType));
+            Marshal.StructureToPtr(Activator.CreateInstance(iconType), icon, false);
+            object info = Activator.CreateInstance(infoType);
+            infoType.GetField("type").SetValue(info, DeviceType.DEVICE_TYPE_AVPLAYER);
+            infoType.GetField("device_id").SetValue(info, ToNative("uuid:tv-1"));
+            infoType.GetField("name").SetValue(info, ToNative("Living room TV"));
+            infoType.GetField("i_icon_num").SetValue(info, 1);
+            infoType.GetField("i_icon_info").SetValue(info, icon);
+            IntPtr record = Marshal.AllocHGlobal(Marshal.SizeOf(infoType));
+            Marshal.StructureToPtr(info, record, false);
+
+            Device added = null;
+            DeviceFinder.EventListener onAdded = (type, device) => added = device;
+            DeviceFinder.DeviceAdded += onAdded;
+            try
+            {
+                finder.GetMethod("OnDeviceAddedCB", BindingFlags.Static | BindingFlags.NonPublic)
+                    .Invoke(null, new object[] { DeviceType.DEVICE_TYPE_AVPLAYER, record });
+                Assert.Equal("Living room TV", added.getName());
+                Assert.Single(added.getIconInfo());
+            }
+            finally
+            {
+                DeviceFinder.DeviceAdded -= onAdded;
+                finder.GetMethod("clearDeviceList", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+            }
+        }
+
         [Fact]
         public void DeletingBeforeAnyProviderWasCreatedThrows()
         {
