@@ -75,6 +75,7 @@ namespace com.elrotor.pc.allshare
 							// still be null.
 							sp_createReq = false;
 						}
+						OnCreated(null, ServiceState.DISABLED, err);
 					}
 				}
 				else
@@ -131,7 +132,7 @@ namespace com.elrotor.pc.allshare
 				{
 					// Only the last holder disconnects. With a count of 3, two deletes only
 					// decrease it, and the third starts the native disconnect.
-					if(1 == ((ServiceProviderImpl)sp_Obj).ObjCount)
+					if(1 == ((ServiceProviderImpl)sp_Obj).ObjCount && sp_deleteReq == false)
 					{
 						// Set the flag that the Delete Service Provider request is processing
 						sp_deleteReq = true;
@@ -141,13 +142,18 @@ namespace com.elrotor.pc.allshare
 
 						// The count is not decreased here; OnDisconnectCB decreases it and clears
 						// all state only when the disconnect succeeds. On failure sp_deleteReq
-						// stays true, so later creates and deletes throw.
-						asf_disconnect(OnResponseDisconnectCB);
+						// is reset, so a later delete can try again.
+						ERROR err = asf_disconnect(OnResponseDisconnectCB);
+						if(err != ERROR.SUCCESS)
+						{
+							sp_deleteReq = false;
+							OnDeleted(sp_Obj.getServiceState(), err);
+						}
 
 					}
 					else
 					{
-						// Operation count is not 1
+						// Operation count is not 1, or a delete is already in process
 						// Delete operation is not yet requested by anyone
 						
 						if(sp_deleteReq == false)
@@ -246,6 +252,10 @@ namespace com.elrotor.pc.allshare
 			}
 			else
 			{
+				if (sp_Obj == null)
+				{
+					sp_createReq = false;
+				}
 				OnCreated(null, ServiceState.DISABLED, err);
 			}
 		}
@@ -277,8 +287,9 @@ namespace com.elrotor.pc.allshare
 			}
 			else
 			{
-				// On failure nothing is reset: the provider, its count and sp_deleteReq stay as
-				// they were.
+				// On failure the provider and its count stay as they were; only sp_deleteReq is
+				// reset so a later delete can try again.
+				sp_deleteReq = false;
 				OnDeleted(ServiceState.DISABLED, err);
 			}
 		}
