@@ -259,10 +259,10 @@ namespace com.elrotor.pc.allshare.media
 
                         if (null != player)
                         {
-                            // A mute value greater than zero is reported as false, and zero or
-                            // less as true. This is the inverse of setMute, which sends 1 for
+                            // A mute value greater than zero is reported as true, and zero or
+                            // less as false. This matches setMute, which sends 1 for
                             // true.
-                            player.OnSetMuteResponseReceived(response.mute > 0 ? false : true, err);
+                            player.OnSetMuteResponseReceived(response.mute > 0 ? true : false, err);
                         }
                     }
                     break;
@@ -290,9 +290,9 @@ namespace com.elrotor.pc.allshare.media
 
                         if (null != player)
                         {
-                            // Same inverted mapping as SET_MUTE: a value greater than zero is
-                            // reported as false.
-                            player.OnGetMuteResponseReceived(response.mute > 0 ? false : true, err);
+                            // Same mapping as SET_MUTE: a value greater than zero is
+                            // reported as true.
+                            player.OnGetMuteResponseReceived(response.mute > 0 ? true : false, err);
                         }
                     }
                     break;
