@@ -218,9 +218,13 @@ namespace com.elrotor.pc.allshare.media
 					{
 						Content content = new Content();
 
-						// The URL string is parsed by System.Uri, which throws on an empty or
-						// malformed value.
-						content.resp.url = new System.Uri(Utilities.Marshal_PtrToStringUTF8(__show_response.url));
+						// The URL string is parsed by System.Uri; an empty or malformed value
+						// leaves the URL unset.
+						System.Uri __url;
+						if (System.Uri.TryCreate(Utilities.Marshal_PtrToStringUTF8(__show_response.url), UriKind.Absolute, out __url))
+						{
+							content.resp.url = __url;
+						}
 
 						// The cached state moves to SHOWING only on success; listeners are told of
 						// failures without changing it.
