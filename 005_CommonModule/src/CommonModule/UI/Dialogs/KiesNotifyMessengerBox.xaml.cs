@@ -42,7 +42,7 @@ namespace Kies.UI.Dialogs
             this.Left = 0d; 
             // Places the 118-high window flush with the bottom of the primary work area. With a
             // work area 1040 high, Top is 922.
-            this.Top = Screen.PrimaryScreen.WorkingArea.Height - 118;
+            this.Top = SystemParameters.WorkArea.Bottom - 118;
         }
 
         public static bool Show(string message) => KiesNotifyMessengerBox.Show(message, string.Empty, null);
