@@ -252,8 +252,11 @@ namespace Kies.UI.Dialogs
 					// The frame is aligned to the owner's bottom-right corner. With owner Left 100
 					// and Width 800, Left is 448. With owner Top 50 and Height 600, Top is 50 +
 					// 600 - 217 - 15 = 418.
-					popupFrame.Left = owner.Left + owner.Width - popupFrame.Width;
-					popupFrame.Top = owner.Top + owner.Height - popupFrame.MinHeight - 15;
+					if (owner != null)
+					{
+						popupFrame.Left = owner.Left + owner.Width - popupFrame.Width;
+						popupFrame.Top = owner.Top + owner.Height - popupFrame.MinHeight - 15;
+					}
 
 					popupFrame.bdr_UserControl.HorizontalAlignment = HorizontalAlignment.Stretch;
 					popupFrame.bdr_UserControl.VerticalAlignment = VerticalAlignment.Stretch;
@@ -406,8 +409,11 @@ namespace Kies.UI.Dialogs
 					popupFrame.MinHeight = popupFrame.Height;
 					popupFrame.MaxHeight = 469;
 
-					popupFrame.Left = owner.Left + owner.Width - popupFrame.Width;
-					popupFrame.Top = owner.Top + owner.Height - popupFrame.MinHeight - 15;
+					if (owner != null)
+					{
+						popupFrame.Left = owner.Left + owner.Width - popupFrame.Width;
+						popupFrame.Top = owner.Top + owner.Height - popupFrame.MinHeight - 15;
+					}
 
 					popupFrame.bdr_UserControl.HorizontalAlignment = HorizontalAlignment.Stretch;
 					popupFrame.bdr_UserControl.VerticalAlignment = VerticalAlignment.Stretch;
@@ -643,7 +649,8 @@ namespace Kies.UI.Dialogs
 		{
 			if (IsEventClosed == false)
 			{
-				KiesPopupFrame popupFrame = PopupFrameStack.Pop();
+				KiesPopupFrame popupFrame = sender as KiesPopupFrame;
+				RemoveFromStack(popupFrame);
 
 				// The owner is re-enabled only when the last stacked frame closes. With two modal
 				// frames open, closing the inner one keeps the owner disabled.
@@ -654,6 +661,14 @@ namespace Kies.UI.Dialogs
 
 				popupFrame = null;
 			}
+		}
+
+		private static void RemoveFromStack(KiesPopupFrame frame)
+		{
+			List<KiesPopupFrame> frames = new List<KiesPopupFrame>(PopupFrameStack);
+			frames.Remove(frame);
+			frames.Reverse();
+			PopupFrameStack = new Stack<KiesPopupFrame>(frames);
 		}
 
 		private static void ipf_Closed()
