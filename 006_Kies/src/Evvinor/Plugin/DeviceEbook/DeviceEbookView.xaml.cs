@@ -250,8 +250,6 @@ namespace Kies.Plugin.DeviceEbook
                 ListSortType.SortDirection = ListSortDirection.Ascending;
                 ListSortType.SortName = "Title";
             }
-            ListSortType.SortDirection = ListSortDirection.Ascending;
-            ListSortType.SortName = "Title";
             ListSortType.SortLevel = SortKind.Level1;
             ListSortType.BaseSortList = columnToSort;
 
@@ -455,7 +453,7 @@ namespace Kies.Plugin.DeviceEbook
                 view.Columns.Remove(ele);
             }
 
-            int headerCount = HeaderdicList.Count;
+            int headerCount = HeaderdicList.Count > 0 ? HeaderdicList.Keys.Max() + 1 : 0;
             view.Columns.Clear();
 
             // Rebuilds the columns in key order. Keys with no column are skipped, so gaps in the
@@ -902,7 +900,7 @@ namespace Kies.Plugin.DeviceEbook
                 }
             }
 
-            int headerCount = view.Columns.Count;
+            int headerCount = HeaderdicList.Count > 0 ? HeaderdicList.Keys.Max() + 1 : 0;
             view.Columns.Clear();
 
             for (int i = 0; i < headerCount; i++)
