@@ -523,13 +523,14 @@ namespace Kies.Common.DeviceServiceLib.FirmwareUpdate.Downloader
                 }
                 else
                 {
-                    // The empty last entry of VSP ends the loop. One name can count more than once
+                    // The empty last entry of VSP ends the loop. One name counts only once even
                     // if it contains several patterns.
                     for (int j = 0; VSP[j].Length > 0; j++)
                     {
                         if (sSubKeys[i].ToLowerInvariant().Contains(VSP[j]))
                         {
                             nVSPValue++;
+                            break;
                         }
                     }
                 }
@@ -563,24 +564,32 @@ namespace Kies.Common.DeviceServiceLib.FirmwareUpdate.Downloader
             {
                 string sCompareString = "BATGETLEVEL=";
                 // A reply without " VOLT=" makes IndexOf return -1, and Substring then throws.
-                // Nothing here catches that.
-                string sParsingString = sErrorResponse.Substring(0, sErrorResponse.IndexOf(" VOLT="));
+                // The catch below treats that as a failed check.
+                try
+                {
+                    string sParsingString = sErrorResponse.Substring(0, sErrorResponse.IndexOf(" VOLT="));
 
-                sParsingString = sParsingString.Substring(sParsingString.IndexOf(sCompareString) + sCompareString.Length);
-                sParsingString.Trim();
+                    sParsingString = sParsingString.Substring(sParsingString.IndexOf(sCompareString) + sCompareString.Length);
+                    sParsingString.Trim();
 
-                string sCompareString2 = "VOLT=";
-                string sParsingString2 = sErrorResponse.Substring(sErrorResponse.IndexOf(sCompareString2) + sCompareString2.Length);
-                sParsingString2.Trim();
+                    string sCompareString2 = "VOLT=";
+                    string sParsingString2 = sErrorResponse.Substring(sErrorResponse.IndexOf(sCompareString2) + sCompareString2.Length);
+                    sParsingString2.Trim();
 
-                sParsingString2 = sParsingString2.Substring(0, sParsingString2.IndexOf("mV"));
-                int nVoltValue = int.Parse(sParsingString2);
+                    sParsingString2 = sParsingString2.Substring(0, sParsingString2.IndexOf("mV"));
+                    int nVoltValue = int.Parse(sParsingString2);
 
-                if (nVoltValue < 3850)
+                    if (nVoltValue < 3850)
+                    {
+                        bATResponse = false;
+                    }
+                    sBatteryLevel = nVoltValue.ToString();
+                }
+                catch (Exception ex)
                 {
                     bATResponse = false;
+                    FirmwareUpdateInfo.WriteTrace(ex.ToString());
                 }
-                sBatteryLevel = nVoltValue.ToString();
             }
 
             RegistryKey nKey = Registry.CurrentUser.OpenSubKey(@"Software\Quavilor\Kies\DeviceDB\" + nDeviceContextID);
@@ -774,11 +783,12 @@ namespace Kies.Common.DeviceServiceLib.FirmwareUpdate.Downloader
             this._ipc.Write(nData, nMaxCapacity);
 
             // Waits up to 3 minutes for the helper to report start or wait-option 1. On timeout it
-            // reports an error and ends IPC, but execution still continues.
+            // reports an error, ends IPC and returns.
             if (!this._nextWaitEvent.WaitOne(180000))
             {
                 this.SendReport(DownloadInfo.DownloadInfo_ERR, 0, "");
                 this._ipc.EndIPC();
+                return;
             }
 
             int nWaitCount = 0;
