@@ -178,7 +178,8 @@ namespace Kies.Common.DeviceServiceLib.FirmwareUpdate.Downloader
             if (PCInfo.IsWin7())
             {
                 gpcinfo = new PCInfo(RegistryHive.LocalMachine, @"Software\Microsoft\Windows\CurrentVersion\DriverSearching");
-                _searchOrderConfig = gpcinfo.GetRegValueToOpen(KeyValue);
+                Object readValue = gpcinfo.GetRegValueToOpen(KeyValue);
+                if (!_searchOrderConfigChange) _searchOrderConfig = readValue;
                 if (_searchOrderConfig == null)
                 {
                     gpcinfo.RegClose();
