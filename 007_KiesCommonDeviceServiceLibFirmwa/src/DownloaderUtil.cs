@@ -368,12 +368,12 @@ namespace Kies.Common.DeviceServiceLib.FirmwareUpdate.Downloader
 				// "AB12/XY34".
 				if(info.DevicePlatform.ToUpperInvariant() == "BROADCOM3G" || info.DevicePlatform.ToUpperInvariant() == "QSCGSM")
 				{					
-					if ( Char.IsLower(info.FirmwareVersion[info.FirmwareVersion.IndexOf('/')-1] ) )
+					if ( info.FirmwareVersion.IndexOf('/') > 0 && Char.IsLower(info.FirmwareVersion[info.FirmwareVersion.IndexOf('/')-1] ) )
 					{
 						info.FirmwareVersion = info.FirmwareVersion.Remove(info.FirmwareVersion.IndexOf('/')-1, 1);
 					}
 					
-					if ( Char.IsLower(info.FirmwareVersion[info.FirmwareVersion.Length-1] ) )
+					if ( info.FirmwareVersion.Length > 0 && Char.IsLower(info.FirmwareVersion[info.FirmwareVersion.Length-1] ) )
 					{
 						info.FirmwareVersion = info.FirmwareVersion.Remove(info.FirmwareVersion.Length-1, 1);
 					}

@@ -43,6 +43,24 @@ namespace Kies.Common.DeviceServiceLib.FirmwareUpdate.Downloader.Tests
         }
 
         [Fact]
+        public void BroadcomRecordWithoutAStoredVersionIsLeftOutOfTheRecoveryList()
+        {
+            string key = @"Software\Quavilor\Kies\DeviceDB\FusTest" + Guid.NewGuid().ToString("N");
+            RegistryKey record = Registry.CurrentUser.CreateSubKey(key);
+            record.SetValue("EmergencyMode", "true");
+            record.SetValue("DevicePlatform", "BROADCOM3G");
+            record.Close();
+            try
+            {
+                Assert.Empty(DownloaderUtil.GetRecoveryRegList());
+            }
+            finally
+            {
+                Registry.CurrentUser.DeleteSubKeyTree(key, false);
+            }
+        }
+
+        [Fact]
         public void AndroidVersionsAreShownByPart()
         {
             UpdateDeviceInfo info = new UpdateDeviceInfo();
