@@ -700,9 +700,9 @@ namespace Kies.Common.DeviceServiceLib.FirmwareUpdate.Downloader
             for (int i = 0; i < listAddress.Count; i++)
             {
                 address[i] = listAddress[i];
-                // Address items are hex text. Convert.ToInt32 with base 16 throws on bad input,
+                // Address items are hex text. Convert.ToUInt32 with base 16 throws on bad input,
                 // and that exception is not caught here.
-                Int32 iAddress = Convert.ToInt32(address[i], 16);
+                UInt32 iAddress = Convert.ToUInt32(address[i], 16);
                 address[i] = iAddress.ToString();
             }
 
