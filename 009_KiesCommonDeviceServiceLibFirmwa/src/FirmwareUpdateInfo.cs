@@ -376,7 +376,7 @@ namespace Kies.Common.DeviceServiceLib.FirmwareUpdate.Common
             {
                 
                 Item item = UpdateInfo.FWInfo.GetItemFromRecv("NOTIFY");
-                if (item != null && (item.Data != null || item.Data == "1"))
+                if (item != null && (item.Data != null && item.Data == "1"))
                 {
                     if (UpdateInfo.FirmwareVersion == "" || UpdateInfo.FirmwareVersion == null)
                         return false;
@@ -411,7 +411,7 @@ namespace Kies.Common.DeviceServiceLib.FirmwareUpdate.Common
                     {
                         UpdateDeviceInfo UpdateInfo = new UpdateDeviceInfo();
                         UpdateInfo.DeviceID = subkeyname;
-                        string type = Registry.GetValue(rk.Name, "TYPE", "PHONE") as string;
+                        string type = Registry.GetValue(rk.Name + @"\" + subkeyname, "TYPE", "PHONE") as string;
                         switch (type)
                         {
                             case "MP3":
@@ -531,12 +531,12 @@ namespace Kies.Common.DeviceServiceLib.FirmwareUpdate.Common
                         if (UpdateInfo.DevicePlatform.ToUpperInvariant().CompareTo("BROADCOM3G") == 0 ||
                             UpdateInfo.DevicePlatform.ToUpperInvariant().CompareTo("QSCGSM") == 0)
                         {
-                            if (Char.IsLower(UpdateInfo.FirmwareVersion[UpdateInfo.FirmwareVersion.IndexOf('/') - 1]))
+                            if (UpdateInfo.FirmwareVersion.IndexOf('/') > 0 && Char.IsLower(UpdateInfo.FirmwareVersion[UpdateInfo.FirmwareVersion.IndexOf('/') - 1]))
                             {
                                 UpdateInfo.FirmwareVersion = UpdateInfo.FirmwareVersion.Remove(UpdateInfo.FirmwareVersion.IndexOf('/') - 1, 1);
                             }
 
-                            if (Char.IsLower(UpdateInfo.FirmwareVersion[UpdateInfo.FirmwareVersion.Length - 1]))
+                            if (UpdateInfo.FirmwareVersion.Length > 0 && Char.IsLower(UpdateInfo.FirmwareVersion[UpdateInfo.FirmwareVersion.Length - 1]))
                             {
                                 UpdateInfo.FirmwareVersion = UpdateInfo.FirmwareVersion.Remove(UpdateInfo.FirmwareVersion.Length - 1, 1);
                             }
@@ -608,7 +608,7 @@ namespace Kies.Common.DeviceServiceLib.FirmwareUpdate.Common
                             Item item = UpdateInfo.FWInfo.GetItemFromRecv("NOTIFY");
                             if (item != null)
                             {
-                                if (item.Data != null || item.Data == "1")
+                                if (item.Data != null && item.Data == "1")
                                 {
                                     EmergencyNoti = true;
                                     return true;
