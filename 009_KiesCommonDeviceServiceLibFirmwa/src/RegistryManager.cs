@@ -26,8 +26,8 @@ namespace Kies.Common.DeviceServiceLib.FirmwareUpdate.Common
         {
             get
             {
-                string commonVersion = (Registry.GetValue(_root, VersionCommonKeyName, @"0.0.0.0") as string);
-                string localVersion = (Registry.GetValue(_root, VersionLocalKeyName, @"0.0.0.0") as string);
+                string commonVersion = (Registry.GetValue(_root, VersionCommonKeyName, @"0.0.0.0") as string) ?? @"0.0.0.0";
+                string localVersion = (Registry.GetValue(_root, VersionLocalKeyName, @"0.0.0.0") as string) ?? @"0.0.0.0";
                 string[] commonVersions = commonVersion.Split('.');
                 string[] localVersions = localVersion.Split('.');
                 int limit = commonVersions.Length > localVersions.Length ? localVersions.Length : commonVersions.Length;
