@@ -421,12 +421,12 @@ namespace Kies.Common.DeviceServiceLib.FirmwareUpdate.FirmwareUpdateAgentHelper
         }
 
         /// <summary>
-        /// Each overload is looked up by name. With two overloads in the agent, GetMethod by name
-        /// alone would throw, so the other overload passes explicit types.
+        /// Each overload is looked up by name and parameter types. With two overloads in the agent,
+        /// GetMethod by name alone would throw, so both overloads pass explicit types.
         /// </summary>
         public bool ShowFactoryBinaryUpdateCautionView()
         {
-            return (bool)this.AgentType.GetMethod("ShowFactoryBinaryUpdateCautionView").Invoke(this.AgentInstance, null);
+            return (bool)this.AgentType.GetMethod("ShowFactoryBinaryUpdateCautionView", Type.EmptyTypes).Invoke(this.AgentInstance, null);
         }
 
         public bool ShowFactoryBinaryUpdateCautionView(string strDisplayModelName)
