@@ -159,6 +159,7 @@ namespace Kies.Plugin.CrashBroker
                         // The size is reset before each listing because it is summed across
                         // callbacks.
                         _transferFileSize = 0uL;
+                        _listLoadingPath.Clear();
                         _deviceHelper.ListAllFiles(_conInfo, PATH_REPORT, Callback_ListFiles);
                         return;
                     }
