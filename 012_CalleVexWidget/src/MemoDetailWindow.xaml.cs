@@ -311,8 +311,8 @@ namespace CalleVex.Widget
                     else
                     {
                         // Every button passed before a match, or all of them when nothing matches,
-                        // is also left checked.
-                        cpb.IsChecked = true;
+                        // is left unchecked.
+                        cpb.IsChecked = false;
                     }
                 }
             }
