@@ -430,6 +430,9 @@ namespace CalleVex.Widget
 
             PopupCaptionContextMenuArgs margs = args as PopupCaptionContextMenuArgs;
 
+            menu.PlacementTarget = this;
+            menu.IsOpen = true;
+
             args.Handled = true;
         }
 
@@ -936,7 +939,7 @@ namespace CalleVex.Widget
             int MemoLeftCount = dstdata.MemoMaxCount;
             for (int i = srcdata.Items.Count - 1; i >= 0; --i)
             {
-                if (savedTextMemoCount >= MemoLeftCount)
+                if (MemoLeftCount != -1 && savedTextMemoCount >= MemoLeftCount)
                     break;
 
                 // During-call memos are copied in this pass only when the target has no separate
@@ -947,10 +950,10 @@ namespace CalleVex.Widget
                    )
                 {
                     savedTextMemoCount++;
-                    MemoItem newitem = srcdata.Items[i];
+                    MemoItem newitem = srcdata.Items[i].Clone() as MemoItem;
 
-                    // The type change is made on the source item itself, before cloning. The shown
-                    // list therefore also carries the new type afterwards.
+                    // The type change is made on the clone, so the shown list keeps its own
+                    // types.
                     if (dstdata.MemoPhoneinfoVersion == 2) // G Memo
                     {
                         newitem.MemoType = MemoEnumType.Normal;
@@ -962,7 +965,7 @@ namespace CalleVex.Widget
 
                     // A clone is added, so the target's items are separate objects from the shown
                     // ones.
-                    dstdata.Items.Add(newitem.Clone() as MemoItem);
+                    dstdata.Items.Add(newitem);
                 }
             }
 
@@ -983,7 +986,7 @@ namespace CalleVex.Widget
 
                 for (int i = srcdata.Items.Count - 1; i >= 0; --i)
                 {
-                    if (CallingMemoCount >= MemoLeftCount)
+                    if (MemoLeftCount != -1 && CallingMemoCount >= MemoLeftCount)
                         break;
 
                     if (srcdata.Items[i].MemoType == MemoEnumType.CallingTextMemo || srcdata.Items[i].MemoType == MemoEnumType.ArrayCallingTextMemo)
@@ -1000,7 +1003,7 @@ namespace CalleVex.Widget
         }
 
         /// <summary>
-        /// Asks the selected service to reload its data. Without a selection only a message is
+        /// Asks the selected service to save its data. Without a selection only a message is
         /// shown.
         /// </summary>
         private void ui_btnSaveAs_Click(object sender, RoutedEventArgs e)
@@ -1011,7 +1014,7 @@ namespace CalleVex.Widget
 
                 if (srv != null)
                 {
-                    srv.RequestLoadData();
+                    srv.RequestSaveData(srv.GetItems());
                 }
                 else
                 {
@@ -1316,6 +1319,19 @@ namespace CalleVex.Widget
             if (removeMemo == MessageBoxResult.Yes)
             {
                 srclist.Items.Remove(selectedItem);
+
+                MemoWorkSpaceViewModel viewModel = this.DataContext as MemoWorkSpaceViewModel;
+                viewModel.IsChanged = true;
+                if (viewModel.CurrentService is MemoDeviceService)
+                {
+                    SetGuideText(true);
+                }
+                else
+                {
+                    ui_btnSaveDeviceNoticePopup.Visibility = Visibility.Collapsed;
+                    ui_btnSaveNoticePopup.Visibility = Visibility.Visible;
+                }
+                viewModel.SetWindowTitle(null);
             }
         }
 
@@ -1796,8 +1812,9 @@ namespace CalleVex.Widget
         private bool ItemSave()
         {
             MemoItem selectedItem = GetOpendDetailMemo();
-            // Cleared before the empty check. It is set again on failure, so a cancel after a
+            // Cleared before the empty check. It is restored on failure, so a cancel after a
             // failed save still removes a memo that was never saved.
+            bool wasNew = selectedItem.IsNew;
             selectedItem.IsNew = false;
 
             ListBoxItem listBoxItem = null;
@@ -1807,7 +1824,7 @@ namespace CalleVex.Widget
             if (tbxContent.Text == "")
             {
                 WrapperMessageBox(this, MessageType.Question, Res.MEM_DetailWnd_EnterContents, res_memoTitle, MessageBoxOption.OK);
-                selectedItem.IsNew = true;
+                selectedItem.IsNew = wasNew;
                 return false;
             }
 
@@ -1853,6 +1870,13 @@ namespace CalleVex.Widget
             lbxContent.SelectedItem = selectedItem;
             lbxContent.Items.Refresh();
 
+            if (data.SupportDateTime)
+            {
+                btnSort.IsEnabled = true;
+            }
+            btnAdd.IsEnabled = true;
+            btnDelete.IsEnabled = true;
+
             _isEditMode = false;
 
             return true;
@@ -1881,7 +1905,7 @@ namespace CalleVex.Widget
                 if (savedResult == MessageBoxResult.Yes)
                 {
                     ui_btnSave_Click(sender, e);
-                    service.RequestSaveData(viewModel.Items);
+                    service.RequestSaveData(service.GetItems());
                     SetGuideText(false);
                 }
                 else if (savedResult == MessageBoxResult.No)
@@ -2784,14 +2808,14 @@ namespace CalleVex.Widget
         }
 
         /// <summary>
-        /// Returns only unlocked plain text memos that are selected, in list order.
+        /// Returns only unlocked memos that are selected, in list order.
         /// </summary>
         private List<MemoItem> GetSelectedItem()
         {
             List<MemoItem> selectedItems = new List<MemoItem>();
             foreach (MemoItem item in lbxContent.ItemsSource)
             {
-                if (lbxContent.SelectedItems.IndexOf(item) >= 0 && !item.IsLock && item.MemoType == MemoEnumType.Normal)
+                if (lbxContent.SelectedItems.IndexOf(item) >= 0 && !item.IsLock)
                 {
                     selectedItems.Add(item);
                 }
@@ -2855,8 +2879,8 @@ namespace CalleVex.Widget
 
         /// <summary>
         /// Reorders SourceItems in place. With true it orders by OriginalTime. With false it groups
-        /// by type: text and drafts first, then during-call memos, then voice memos, each group
-        /// keeping its current relative order.
+        /// by type: text and drafts first, then during-call memos, then voice memos, then all other
+        /// types, each group keeping its current relative order.
         /// </summary>
         private void Sort(bool isSortDate)
         {
@@ -2920,6 +2944,16 @@ namespace CalleVex.Widget
             foreach (MemoItem item in tmpItems.Items)
             {
                 if (item.MemoType == MemoEnumType.Voice || item.MemoType == MemoEnumType.ArrayVoice)
+                {
+                    SourceItems.Items[index++] = item;
+                }
+            }
+
+            foreach (MemoItem item in tmpItems.Items)
+            {
+                if (!(item.MemoType == MemoEnumType.Normal || item.MemoType == MemoEnumType.Draft ||
+                    item.MemoType == MemoEnumType.ArrayCallingTextMemo || item.MemoType == MemoEnumType.CallingTextMemo ||
+                    item.MemoType == MemoEnumType.Voice || item.MemoType == MemoEnumType.ArrayVoice))
                 {
                     SourceItems.Items[index++] = item;
                 }
