@@ -90,6 +90,12 @@ namespace CalleVex.Widget
         XpsDocumentWriter _xpsdwActive;
 
         /// <summary>
+        /// Holds the package read for the async job in progress. It stays open until the write
+        /// completes, since the sequence loads its pages from it.
+        /// </summary>
+        XpsDocument _xpsDocActive;
+
+        /// <summary>
         /// Maximum characters per printed content line. Longer lines are cut into pieces of this
         /// length, e.g. 150 chars -&gt; 70, 70, 10.
         /// </summary>
@@ -584,14 +590,16 @@ namespace CalleVex.Widget
 
             _yOffset += 20;
 
+            int firstItemIndex = _lastPrintedItemIndex;
+
             for (int i = _lastPrintedItemIndex; i < _objList.Count; i++)
             {
                 // Checks whether the item fits before writing anything: the current lines, plus 2,
                 // plus the estimated content lines. For example, 4 lines used and 150-char content
-                // give 4 + 2 + 4 = 10, which is under 50. An item whose estimate alone reaches the
-                // limit never fits, so every page breaks before it and the loop in
-                // AddDocumentContent keeps adding pages.
-                if (lineNumber + 2 + PreCountContentLine(xmlWriter, fontResourceList[0], _objList[i].Content) >= this._printableLineMaxCnt)
+                // give 4 + 2 + 4 = 10, which is under 50. The first item on a page is always
+                // placed, so an item whose estimate alone reaches the limit still advances the
+                // loop in AddDocumentContent.
+                if (i > firstItemIndex && lineNumber + 2 + PreCountContentLine(xmlWriter, fontResourceList[0], _objList[i].Content) >= this._printableLineMaxCnt)
                     break;
 
                 xmlWriter.WriteStartElement("Glyphs");
@@ -879,6 +887,10 @@ namespace CalleVex.Widget
 
             // Load the FixedDocumentSequence from the temporary XPS package.
             FixedDocumentSequence fds = LoadFixedDocumentSequenceFromDocument();
+            if (fds == null)
+            {
+                return;
+            }
 
             // Create an XpsDocumentWriter to write to a XPS print queue.
             XpsDocumentWriter xpsdw = GetPrintXpsDocumentWriter(pq);
@@ -980,9 +992,9 @@ namespace CalleVex.Widget
                      System.IO.Packaging.CompressionOption.NotCompressed);
                 FixedDocumentSequence fixedDocSeq
                     = doc.GetFixedDocumentSequence();
-                // The document is closed before printing uses the returned sequence, so the
-                // sequence relies on content already loaded by GetFixedDocumentSequence.
-                doc.Close();
+                // The document stays open while printing uses the returned sequence, and is
+                // closed when the async write completes.
+                _xpsDocActive = doc;
 
                 return fixedDocSeq;
             }
@@ -1002,13 +1014,18 @@ namespace CalleVex.Widget
             xpsdw.WritingCompleted += new WritingCompletedEventHandler(AsyncPrintCompleted);
             xpsdw.WritingProgressChanged
                 += new WritingProgressChangedEventHandler(AsyncPrintingProgress);
-            // This returns at once. Completion and progress arrive through the handlers above,
-            // which currently do nothing.
+            // This returns at once. Completion and progress arrive through the handlers above;
+            // completion closes the package.
             xpsdw.WriteAsync(fds);
         }
 
         private void AsyncPrintCompleted(object sender, WritingCompletedEventArgs e)
         {
+            if (_xpsDocActive != null)
+            {
+                _xpsDocActive.Close();
+                _xpsDocActive = null;
+            }
         }
 
         private void AsyncPrintingProgress(object sender, WritingProgressChangedEventArgs e)
