@@ -173,7 +173,7 @@ namespace CalleVex.Widget.ViewModel
                     if (Services.Count > 1)
                     {
                         // check status
-                        if (base.CurrentService.State == ServiceState.NOT_SUPPORTED)
+                        if (base.CurrentService != null && base.CurrentService.State == ServiceState.NOT_SUPPORTED)
                         {
                             MemoView.ui_notSupportMode.Visibility = Visibility.Visible;
                         }
@@ -585,6 +585,8 @@ namespace CalleVex.Widget.ViewModel
                     bool isDevice_save = false;
                     string message_save= "";
                     isDevice_save = service.DeviceConnection != null;
+                    if (_widget == null)        // in case without html(main.ocx)
+                        break;
 
                     message_save = (service as MemoDeviceService) != null ? _widget.PimsRes.device_saving : _widget.PimsRes.pc_saving;
 
