@@ -115,7 +115,14 @@ namespace Kies.Plugin.PhotoManager
                             var r = rows.ElementAtOrDefault(i);
                             if (r != null)
                             {
-                                jobParam.JobFunction(jobParam.TaskProvider, r);
+                                try
+                                {
+                                    jobParam.JobFunction(jobParam.TaskProvider, r);
+                                }
+                                catch (Exception ex)
+                                {
+                                    KiesLogger.Log(ex.ToString());
+                                }
                             }
                         }
                     }
