@@ -20,7 +20,7 @@ namespace Kies.Plugin.PhotoManager.Converters
             //
             if (values == null || values.Length != 2)
             {
-                return 100;
+                return 100.0;
             }
 
             // Both inputs must be boxed doubles. Ints or a wrong count fall back to 100.
@@ -58,7 +58,7 @@ namespace Kies.Plugin.PhotoManager.Converters
                     }
                     if (newWidth > 256)
                     {
-                        return 256;
+                        return 256.0;
                     }
                     else
                     {
@@ -67,12 +67,12 @@ namespace Kies.Plugin.PhotoManager.Converters
                 }
                 catch
                 {
-                    return 100;
+                    return 100.0;
                 }
             }
             else
             {
-                return 100;
+                return 100.0;
             }
         }
 
