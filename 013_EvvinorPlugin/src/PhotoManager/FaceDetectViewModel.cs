@@ -144,6 +144,11 @@ namespace Kies.Plugin.PhotoManager
                     drawing.DrawArc(penRed, rcREye, 0, 365.0f);
                 }
 				BitmapSource bmpSource = ConvertToBitmapSource(bmpTemp);
+				penRed.Dispose();
+				brRed.Dispose();
+				drawing.Dispose();
+				bmpTemp.Dispose();
+				img.Dispose();
 
                 System.Windows.Controls.Image img1 = new System.Windows.Controls.Image();
                 img1.Source = bmpSource;
@@ -252,6 +257,7 @@ namespace Kies.Plugin.PhotoManager
 			BitmapSource source = null;
 			Bitmap temp = new Bitmap(path);
 			_HBitmap = temp.GetHbitmap();
+			temp.Dispose();
 			System.Windows.Media.Imaging.BitmapSizeOptions options = System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions();
 			source = Imaging.CreateBitmapSourceFromHBitmap(_HBitmap, IntPtr.Zero, Int32Rect.Empty, options);
 			source.Freeze();
@@ -312,6 +318,7 @@ namespace Kies.Plugin.PhotoManager
             {
                 DeleteObject(bitmap);
             }
+            _bitmapsToDelete.Clear();
             GC.Collect(0, GCCollectionMode.Forced);
         }
 
