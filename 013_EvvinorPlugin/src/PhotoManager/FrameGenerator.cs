@@ -402,10 +402,10 @@ namespace Kies.Plugin.PhotoManager
                             {
                                 this.GetNewPointXY(out yPoint, out xPoint);
                                 // If the cell is already taken, the frame jumps to a free odd grid
-                                // cell, inset 50 px horizontally and 25 px at the bottom. A cell
-                                // narrower than 100 px makes the Random.Next bounds invalid.
-                                newRect.X = random.Next((int)(((this.ActualWidth / 10.0d) * xPoint) + 50.0d), (int)(((this.ActualWidth / 10.0d) * (xPoint + 1)) - 50.0d));
-                                newRect.Y = random.Next((int)((this.ActualHeight / 10.0d) * yPoint), (int)(((this.ActualHeight / 10.0d) * (yPoint + 1)) - 25.0d));
+                                // cell, inset 50 px horizontally and 25 px at the bottom. In a cell
+                                // too small for the insets, the two bounds are taken in order.
+                                newRect.X = NextInRange(random, (int)(((this.ActualWidth / 10.0d) * xPoint) + 50.0d), (int)(((this.ActualWidth / 10.0d) * (xPoint + 1)) - 50.0d));
+                                newRect.Y = NextInRange(random, (int)((this.ActualHeight / 10.0d) * yPoint), (int)(((this.ActualHeight / 10.0d) * (yPoint + 1)) - 25.0d));
                             }
                             // When the list already holds every image, as during ReOrdering, the
                             // entry for this index is replaced instead of appended.
@@ -437,8 +437,8 @@ namespace Kies.Plugin.PhotoManager
                             if (isAreaOverlapChk)
                             {
                                 this.GetNewPointXY(out yPoint, out xPoint);
-                                newRect.X = random.Next((int)(((this.ActualWidth / 10.0d) * xPoint) + 50.0d), (int)(((this.ActualWidth / 10.0d) * (xPoint + 1)) - 50.0d));
-                                newRect.Y = random.Next((int)((this.ActualHeight / 10.0d) * yPoint), (int)(((this.ActualHeight / 10.0d) * (yPoint + 1)) - 25.0d));
+                                newRect.X = NextInRange(random, (int)(((this.ActualWidth / 10.0d) * xPoint) + 50.0d), (int)(((this.ActualWidth / 10.0d) * (xPoint + 1)) - 50.0d));
+                                newRect.Y = NextInRange(random, (int)((this.ActualHeight / 10.0d) * yPoint), (int)(((this.ActualHeight / 10.0d) * (yPoint + 1)) - 25.0d));
                             }
                             
                             if (this._prevRects.Count == imagesCount)
@@ -463,6 +463,11 @@ namespace Kies.Plugin.PhotoManager
                 }
             }
             return newRect;
+        }
+
+        private static int NextInRange(Random random, int first, int second)
+        {
+            return random.Next(Math.Min(first, second), Math.Max(first, second));
         }
 
         private void GetNewPositonRect(Rect TempRect)
