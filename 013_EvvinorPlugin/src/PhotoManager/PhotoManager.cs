@@ -354,8 +354,12 @@ namespace Kies.Plugin.PhotoManager
 
         public override bool IsReadyToClose()
         {
-            // Columns are saved on every close check, whether or not the base then allows closing.
-            SaveColumn();
+            // Columns are saved on every close check while the view exists, whether or not the
+            // base then allows closing.
+            if (this.MainView is PhotoManagerView)
+            {
+                SaveColumn();
+            }
 
             return base.IsReadyToClose();
         }
