@@ -508,6 +508,7 @@ namespace Kies.Plugin.PhotoManager
 		{
 			//객체가 Unload 되면 Event Handler가 새로 지정되지 않는 문제가 있어 Event Handler Control 코드를
 			//Loaded Event에서 추가 정리해 주어 Unload 후 다시 Load되었을때 Event Handler가 자동 생성해 주도록 수정(지우고 다시 추가함)
+			RemoveEventHandler();
 			AddEventHandler();
 		}
 
