@@ -513,6 +513,9 @@ namespace Kies.Plugin.PhotoManager
             // the image when either ratio is 0.
             if (bwheelControll == false)
             {
+                if (e != null && e.ExtentHeightChange == 0 && e.ExtentWidthChange == 0
+                    && e.ViewportHeightChange == 0 && e.ViewportWidthChange == 0)
+                    return;
                 _vofsv = ui_ScrollImageCtr.ScrollableHeight;
                 _hofsv = ui_ScrollImageCtr.ScrollableWidth;
                 if (RealVOffsetRatio > 0 && RealHOffsetRatio > 0)
