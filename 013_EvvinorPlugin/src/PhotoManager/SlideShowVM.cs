@@ -116,9 +116,10 @@ namespace Kies.Plugin.PhotoManager
             if (!string.IsNullOrEmpty(strCurrentAudio))
             {
                 // Everything before the last backslash is the folder; a source with no backslash
-                // would give -1 here and make Substring throw.
+                // has no folder and leaves it null.
                 int filelastIdx = strCurrentAudio.LastIndexOfAny(@"\".ToCharArray());
-                strCurrentAudioFolder = strCurrentAudio.Substring(0, filelastIdx);
+                if (filelastIdx >= 0)
+                    strCurrentAudioFolder = strCurrentAudio.Substring(0, filelastIdx);
             }
             // Audio playing from outside the temporary audio-photo folder belongs to something
             // else, so the flag is cleared and this tick will not replace that audio with a
@@ -291,6 +292,7 @@ namespace Kies.Plugin.PhotoManager
         {
             this.IsPlayStatusCheck = false;
 
+            bool stepped = false;
             this.DoMove(p =>
             {
                 // Stepping forward from the last photo wraps around to the first one.
@@ -300,10 +302,12 @@ namespace Kies.Plugin.PhotoManager
                 }
                 else
                 {
-                    this.LastIndex++;
+                    stepped = true;
                     p.MoveNext();
                 }
             });
+            if (stepped)
+                this.LastIndex++;
         }
 
         public ICommand SettingCommand
