@@ -34,10 +34,10 @@ namespace Kies.Plugin.StoreLib.Converters
 
                 // Rectangle from thumbX to thumbX + thumb width, and from 0 to the thumb height.
                 // With the example above, that is x 90..110.
-                string pathString = "M" + thumbX.ToString() + ",0"
-                    + " L" + (thumbX + thumb.ActualWidth).ToString() + ",0"
-                    + " L" + (thumbX + thumb.ActualWidth).ToString() + "," + thumb.ActualHeight.ToString()
-                    + " L" + thumbX.ToString() + "," + thumb.ActualHeight.ToString()
+                string pathString = "M" + thumbX.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",0"
+                    + " L" + (thumbX + thumb.ActualWidth).ToString(System.Globalization.CultureInfo.InvariantCulture) + ",0"
+                    + " L" + (thumbX + thumb.ActualWidth).ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + thumb.ActualHeight.ToString(System.Globalization.CultureInfo.InvariantCulture)
+                    + " L" + thumbX.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + thumb.ActualHeight.ToString(System.Globalization.CultureInfo.InvariantCulture)
                     + " z";
          
                 try
