@@ -47,6 +47,8 @@ namespace Kies.Plugin.StoreLib.Helpers
             var FrameworkElement = obj as FrameworkElement;
             if (FrameworkElement != null)
             {
+                FrameworkElement.MouseLeftButtonDown -= HandlePreviewMouseLeftButtonDown;
+                FrameworkElement.MouseLeftButtonUp -= HandlePreviewMouseLeftButtonUp;
                 FrameworkElement.MouseLeftButtonDown += HandlePreviewMouseLeftButtonDown;
                 FrameworkElement.MouseLeftButtonUp += HandlePreviewMouseLeftButtonUp;
             }
@@ -127,6 +129,7 @@ namespace Kies.Plugin.StoreLib.Helpers
             var FrameworkElement = obj as FrameworkElement;
             if (FrameworkElement != null)
             {
+                FrameworkElement.MouseLeftButtonDown -= HandlePreviewMouseLeftButtonDown;
                 FrameworkElement.MouseLeftButtonDown += HandlePreviewMouseLeftButtonDown;
             }
         }
@@ -144,8 +147,8 @@ namespace Kies.Plugin.StoreLib.Helpers
         {
             var command = (ICommand)depObj.GetValue(ClickCommandProperty);
             var parameter = depObj.GetValue(CommandParameterProperty);
-            // ClickCommand must be set here, because the value read is not checked for null.
-            if ( command.CanExecute( parameter ) )
+            // A missing command is ignored.
+            if ( command != null && command.CanExecute( parameter ) )
                 command.Execute( parameter );
         }
     }
@@ -193,6 +196,8 @@ namespace Kies.Plugin.StoreLib.Helpers
             {
                 // MouseDown and MouseUp are raised for every button, so right- and middle-clicks
                 // also run the command.
+                FrameworkElement.MouseDown -= new MouseButtonEventHandler( clickControl_MouseDown );
+                FrameworkElement.MouseUp -= new MouseButtonEventHandler( clickControl_MouseUp );
                 FrameworkElement.MouseDown += new MouseButtonEventHandler( clickControl_MouseDown );
                 FrameworkElement.MouseUp += new MouseButtonEventHandler( clickControl_MouseUp );
             }
@@ -221,7 +226,7 @@ namespace Kies.Plugin.StoreLib.Helpers
         {
             var command = (ICommand)depObj.GetValue( ClickCommandProperty );
             var parameter = depObj.GetValue( CommandParameterProperty );
-            if ( command.CanExecute( parameter ) )
+            if ( command != null && command.CanExecute( parameter ) )
                 command.Execute( parameter );
         }
     }
