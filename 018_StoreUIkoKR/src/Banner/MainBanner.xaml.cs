@@ -39,6 +39,8 @@ namespace StoreUI_ko_KR.Banner
         {
             // The first tick fires at the timer's default zero interval, which shows item 0 at
             // once; Timer_Tick then switches to nInterval.
+            if (Timer == null)
+                Timer = new DispatcherTimer();
             Timer.Tick += new EventHandler(Timer_Tick);
             Timer.Start();
             InitializeImage();
@@ -51,8 +53,8 @@ namespace StoreUI_ko_KR.Banner
             {
                 Timer.Stop();
                 Timer.Tick -= new EventHandler(Timer_Tick);
-                // Timer is nulled here, so handlers that run later must check for null; reloading
-                // the control would hit the null timer in Loaded.
+                // Timer is nulled here, so handlers that run later must check for null; Loaded
+                // creates a new timer when the control is reloaded.
                 Timer = null;
             }
            
