@@ -105,6 +105,17 @@ namespace StoreUI_ko_KR.Common
             DragEnter -= new DragEventHandler(Cart_DragEnter);
             DragLeave -= new DragEventHandler(Cart_DragLeave);
             this.Unloaded -= new RoutedEventHandler(Cart_Unloaded);
+            this.Loaded += new RoutedEventHandler(Cart_Loaded);
+        }
+
+        private void Cart_Loaded(object sender, RoutedEventArgs e)
+        {
+            this.Loaded -= new RoutedEventHandler(Cart_Loaded);
+            Drop += new DragEventHandler(DropComplete);
+            Click += new RoutedEventHandler(Cart_Click);
+            DragEnter += new DragEventHandler(Cart_DragEnter);
+            DragLeave += new DragEventHandler(Cart_DragLeave);
+            this.Unloaded += new RoutedEventHandler(Cart_Unloaded);
         }
 
         void Cart_DragLeave(object sender, DragEventArgs e)
