@@ -7,12 +7,14 @@ using CalleVex.UI.Common;
 namespace StoreUI_ko_KR.Common
 {
 	/// <summary>
-	/// Backs four coupon text boxes that all read and write one shared field, so setting any one
-	/// changes what all four return.
+	/// Backs four coupon text boxes, each reading and writing its own field.
 	/// </summary>
 	public class Couponbox : INotifyPropertyChanged, IDataErrorInfo
 	{
 		private string coupon = string.Empty;
+		private string coupon2 = string.Empty;
+		private string coupon3 = string.Empty;
+		private string coupon4 = string.Empty;
 
 		public event PropertyChangedEventHandler PropertyChanged;
 
@@ -35,28 +37,28 @@ namespace StoreUI_ko_KR.Common
 		}
 		public string Coupon2
 		{
-			get { return this.coupon; }
+			get { return this.coupon2; }
 			set
 			{
-				this.coupon = value;
+				this.coupon2 = value;
 				OnPropertyChanged("Coupon2");
 			}
 		}
 		public string Coupon3
 		{
-			get { return this.coupon; }
+			get { return this.coupon3; }
 			set
 			{
-				this.coupon = value;
+				this.coupon3 = value;
 				OnPropertyChanged("Coupon3");
 			}
 		}
 		public string Coupon4
 		{
-			get { return this.coupon; }
+			get { return this.coupon4; }
 			set
 			{
-				this.coupon = value;
+				this.coupon4 = value;
 				OnPropertyChanged("Coupon4");
 			}
 		}
@@ -69,13 +71,16 @@ namespace StoreUI_ko_KR.Common
 		{
 			get
 			{
-				// Any property name containing "Coupon" is validated against the shared value, not
-				// its own box.
+				// Any property name containing "Coupon" is validated against its own box's value.
 				if (columnName.IndexOf("Coupon") > -1)
 				{
-					if (!IsVaildStr(this.coupon))
+					string value = columnName == "Coupon2" ? this.coupon2
+						: columnName == "Coupon3" ? this.coupon3
+						: columnName == "Coupon4" ? this.coupon4
+						: this.coupon;
+					if (!IsVaildStr(value))
 					{
-						return string.Format("Coupon Text {0} : 숫자와 영대문자만 사용할수 있습니다.", this.coupon);
+						return string.Format("Coupon Text {0} : 숫자와 영대문자만 사용할수 있습니다.", value);
 					}
 				}
 				return "";
