@@ -28,6 +28,18 @@ namespace StoreUI_ko_KR.Common
 			this.DragEnter += new DragEventHandler(Download_DragEnter);
 			this.DragLeave += new DragEventHandler(Download_DragLeave);
 			this.Unloaded += new RoutedEventHandler(Download_Unloaded);
+			this.Loaded += new RoutedEventHandler(Download_Loaded);
+		}
+
+
+		private void Download_Loaded(object sender, RoutedEventArgs e)
+		{
+			Download_Unloaded(sender, e);
+			this.Drop += new DragEventHandler(DrapComplete);
+			this.Click += new RoutedEventHandler(Download_Click);
+			this.DragEnter += new DragEventHandler(Download_DragEnter);
+			this.DragLeave += new DragEventHandler(Download_DragLeave);
+			this.Unloaded += new RoutedEventHandler(Download_Unloaded);
 		}
 
 
@@ -38,8 +50,7 @@ namespace StoreUI_ko_KR.Common
 		/// <param name="e"></param>
 		private void Download_Unloaded(object sender, RoutedEventArgs e)
 		{
-			// Handlers are removed on unload, so a control reloaded into the tree no longer
-			// answers drops or clicks.
+			// Handlers are removed on unload and attached again when the control is loaded.
 			this.Drop -= new DragEventHandler(DrapComplete);
 			this.Click -= new RoutedEventHandler(Download_Click);
 			this.DragEnter -= new DragEventHandler(Download_DragEnter);
