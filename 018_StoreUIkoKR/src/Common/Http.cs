@@ -83,14 +83,16 @@ namespace StoreUI_ko_KR.Common
                 resStream = hResponse.GetResponseStream();
 
                 byte[] data = new byte[256];
+                Decoder decoder = Encoding.Default.GetDecoder();
+                char[] chars = new char[Encoding.Default.GetMaxCharCount(data.Length)];
                 int length = resStream.Read(data, 0, data.Length);
 
                 while (length > 0)
                 {
-                    // Each 256-byte chunk is decoded on its own with the system ANSI code page, so
-                    // a multibyte character split across chunks can be garbled.
-                    string strResData = Encoding.Default.GetString(data, 0, length);
-                    sb.Append(strResData);
+                    // Each 256-byte chunk is decoded with the system ANSI code page; the decoder
+                    // keeps a multibyte character split across chunks until it is complete.
+                    int charCount = decoder.GetChars(data, 0, length, chars, 0);
+                    sb.Append(chars, 0, charCount);
 
                     length = resStream.Read(data, 0, data.Length);
                 }
