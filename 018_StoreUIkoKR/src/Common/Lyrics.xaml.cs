@@ -82,6 +82,8 @@ namespace StoreUI_ko_KR.Common
             // Only the ID3v2 tag region is handed to the native library, capped at the bytes
             // actually downloaded.
             int id3v2size = GetId3V2Size(header);
+            if (id3v2size > 0)
+                id3v2size += 10;
 
             if (id3v2size > header.Length)
                 id3v2size = header.Length;
