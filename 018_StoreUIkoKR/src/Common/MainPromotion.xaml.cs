@@ -21,6 +21,9 @@ namespace StoreUI_ko_KR.Common
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
             LstNewAlbum.Unloaded += delegate { UnloadTimer(); };
+            LstNewAlbum.DataContextChanged -= new DependencyPropertyChangedEventHandler(LstNewAlbum_DataContextChanged);
+            LstNewAlbum.DataContextChanged += new DependencyPropertyChangedEventHandler(LstNewAlbum_DataContextChanged);
+            if (_Timer == null && _ArrangeInfo != null) LoadTimer();
 
             LstNewAlbum.SelectionChanged += new SelectionChangedEventHandler(LstNewAlbum_SelectionChanged);
             LstNewAlbum.MouseEnter += delegate { if (_Timer != null) _Timer.Stop(); };
