@@ -26,9 +26,19 @@ namespace StoreUI_ko_KR.Common
 			set { SetValue(LoginIDProperty, value); }
 		}
 
+		private CommandBinding[] savedBindings;
+
 		public MusicShopInfoControl()
 		{
 			InitializeComponent();
+			this.Loaded += delegate
+			{
+				if (savedBindings != null)
+				{
+					this.CommandBindings.AddRange(savedBindings);
+					savedBindings = null;
+				}
+			};
 		}
 
 		/// <summary>
@@ -163,7 +173,9 @@ namespace StoreUI_ko_KR.Common
 		private void UserControl_Unloaded(object sender, RoutedEventArgs e)
 		{
 			// Drops the command bindings on unload so routed commands no longer reach this
-			// control's handlers.
+			// control's handlers; they are restored when the control is loaded again.
+			savedBindings = new CommandBinding[this.CommandBindings.Count];
+			this.CommandBindings.CopyTo(savedBindings, 0);
 			this.CommandBindings.Clear();
 		}
 	}
