@@ -414,6 +414,8 @@ namespace StoreUI_ko_KR.Common
 
         private void Total_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
+            mTimer.Tick -= new EventHandler(mTimer_Tick);
+            mTimer.Tick += new EventHandler(mTimer_Tick);
             mTimer.Start();
         }
 
