@@ -118,17 +118,13 @@ namespace StoreUI_ko_KR.Common
                 {
                     _ListSnbMenu.Clear();
                 }
-                _ListSnbMenu = null;
+                _ListSnbMenu = new List<SnbMenuItem>();
             }
-            // After this the control does not rebuild on a later Loaded, because the handler and
-            // rootPanel are both gone.
-            this.Loaded -= new RoutedEventHandler(Snb_Loaded);
-            this.Unloaded -= new RoutedEventHandler(Snb_Unloaded);
-
+            // Both handlers stay attached and rootPanel is kept, so a later Loaded rebuilds the
+            // menu.
             if (rootPanel != null)
             {
                 rootPanel.Children.Clear();
-                rootPanel = null;
             }
         }
         #endregion
