@@ -52,6 +52,11 @@ namespace StoreUI_ko_KR.Common
         /// </summary>
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
+            this.PreviewMouseLeftButtonDown -= new MouseButtonEventHandler(GnbMenu_PreviewMouseLeftButtonDown);
+            this.PreviewMouseLeftButtonDown += new MouseButtonEventHandler(GnbMenu_PreviewMouseLeftButtonDown);
+            if (menuText == null)
+                menuText = (TextBlock)FindName("menuText");
+
             if (menuNode == MenuNode.Third)
                 menuText.Text = string.Format("  {0}", MenuName);
             else
