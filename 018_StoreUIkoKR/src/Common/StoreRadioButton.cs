@@ -38,9 +38,17 @@ namespace StoreUI_ko_KR.Common
 
         public StoreRadioButton()
         {
-            // Unsubscribed on Unloaded. A button that is unloaded and loaded again no longer
-            // reacts to clicks.
+            // Unsubscribed on Unloaded and subscribed again on Loaded.
             this.Click += new RoutedEventHandler(StoreRadioButton_Click);
+            this.Unloaded += new RoutedEventHandler(StoreRadioButton_Unloaded);
+            this.Loaded += new RoutedEventHandler(StoreRadioButton_Loaded);
+        }
+
+        private void StoreRadioButton_Loaded(object sender, RoutedEventArgs e)
+        {
+            this.Click -= new RoutedEventHandler(StoreRadioButton_Click);
+            this.Click += new RoutedEventHandler(StoreRadioButton_Click);
+            this.Unloaded -= new RoutedEventHandler(StoreRadioButton_Unloaded);
             this.Unloaded += new RoutedEventHandler(StoreRadioButton_Unloaded);
         }
 
