@@ -395,7 +395,6 @@ namespace StoreUI_ko_KR.Common
             {
                 // 클릭을 시작했던 객체와 다른 경우이므로 자식 객체나 드래그앤드랍이 시작된 클릭입니다.
                 // 이 경우 클릭의 종료이지만 다른 객체에서 처리하도록 기억하고 무효 판정합니다.
-                _ClickSender = null;
                 return false;
             }
         }
