@@ -163,12 +163,31 @@ namespace StoreUI_ko_KR.Common
             this.CommandBindings.Add(RequestCancelBinding);
 
             this.Unloaded += new RoutedEventHandler(StoreUITemplate_Unloaded);
+            this.Loaded += new RoutedEventHandler(StoreUITemplate_Loaded);
+        }
+
+        private void StoreUITemplate_Loaded(object sender, RoutedEventArgs e)
+        {
+            if (this.CommandBindings.Contains(GoToBinding)) return;
+
+            this.CommandBindings.Add(GoToBinding);
+            this.CommandBindings.Add(GoToSecureBinding);
+            this.CommandBindings.Add(PlaybackBinding);
+            this.CommandBindings.Add(DownloadBinding);
+            this.CommandBindings.Add(CartAddBinding);
+            this.CommandBindings.Add(CartDeleteBinding);
+            this.CommandBindings.Add(CartDeleteAllBinding);
+            this.CommandBindings.Add(ScrapBinding);
+            this.CommandBindings.Add(PopupBinding);
+            this.CommandBindings.Add(UseCouponBinding);
+            this.CommandBindings.Add(RequestCancelBinding);
+
+            this.Unloaded += new RoutedEventHandler(StoreUITemplate_Unloaded);
         }
 
         private void StoreUITemplate_Unloaded(object sender, RoutedEventArgs e)
         {
-            // Bindings are added only in the constructor, so after this removal the instance
-            // handles none of these commands, even if it is loaded again.
+            // The Loaded handler adds these bindings again when the instance is loaded again.
             this.CommandBindings.Remove(GoToBinding);
             this.CommandBindings.Remove(GoToSecureBinding);
             this.CommandBindings.Remove(PlaybackBinding);
