@@ -339,6 +339,9 @@ namespace StoreUI_ko_KR.List
 
         private void ScrollDraggedRegion()
         {
+            if (this._ParentElement == null)
+                return;
+
             Point point = Mouse.GetPosition(this._ParentElement);
 
             if (point.X < 0)
