@@ -22,7 +22,18 @@ namespace StoreUI_ko_KR.List
         {
             InitializeComponent();
             // Handlers are attached in code and removed on Unloaded; a control that is loaded
-            // again after unloading no longer has them.
+            // again after unloading has them attached again on Loaded.
+            this.ContextMenuOpening += new ContextMenuEventHandler(ListBoxControl_ContextMenuOpening);
+            this.MouseLeftButtonDown += new MouseButtonEventHandler(ListBoxControl_MouseLeftButtonDown);
+            this.MouseDoubleClick += new MouseButtonEventHandler(ListBoxControl_MouseDoubleClick);
+            this.Loaded += new RoutedEventHandler(ListBoxControl_Loaded);
+        }
+
+        private void ListBoxControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            this.ContextMenuOpening -= new ContextMenuEventHandler(ListBoxControl_ContextMenuOpening);
+            this.MouseLeftButtonDown -= new MouseButtonEventHandler(ListBoxControl_MouseLeftButtonDown);
+            this.MouseDoubleClick -= new MouseButtonEventHandler(ListBoxControl_MouseDoubleClick);
             this.ContextMenuOpening += new ContextMenuEventHandler(ListBoxControl_ContextMenuOpening);
             this.MouseLeftButtonDown += new MouseButtonEventHandler(ListBoxControl_MouseLeftButtonDown);
             this.MouseDoubleClick += new MouseButtonEventHandler(ListBoxControl_MouseDoubleClick);
