@@ -88,14 +88,26 @@ namespace StoreUI_ko_KR.List
             this.CommandBindings.Add(LineRightBinding);
 
             this.Unloaded += new RoutedEventHandler(ScrollViewerControl_Unloaded);
+            this.Loaded += new RoutedEventHandler(ScrollViewerControl_Loaded);
         }
 
 
         #region Private Methods
 
         /// <summary>
-        /// Bindings are removed on unload, so a control that loads again no longer has them.
+        /// Bindings are removed on unload and added again when the control loads again.
         /// </summary>
+        private void ScrollViewerControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            if (this.CommandBindings.Contains(LineUpBinding)) return;
+
+            this.CommandBindings.Add(LineUpBinding);
+            this.CommandBindings.Add(LineDownBinding);
+            this.CommandBindings.Add(LineLeftBinding);
+            this.CommandBindings.Add(LineRightBinding);
+
+            this.Unloaded += new RoutedEventHandler(ScrollViewerControl_Unloaded);
+        }
         private void ScrollViewerControl_Unloaded(object sender, RoutedEventArgs e)
         {
             this.CommandBindings.Remove(LineUpBinding);
@@ -215,11 +227,12 @@ namespace StoreUI_ko_KR.List
 
         /// <summary>
         /// BeginAnimation replaces any running animation on the property, so rapid presses start
-        /// again from the current animated value.
+        /// again from the current scroll offset.
         /// </summary>
         private void DoAnimate(DependencyProperty dp, double to)
         {
             DoubleAnimation da = new DoubleAnimation(to, TimeSpan.FromMilliseconds(AnimateDuration));
+            da.From = dp == ScrollViewerControl.EditableVerticalOffsetProperty ? VerticalOffset : HorizontalOffset;
             da.AccelerationRatio = AnimateAcceleration;
             da.DecelerationRatio = AnimateDeceleration;
             this.BeginAnimation(dp, da);
