@@ -47,6 +47,8 @@ namespace StoreUI_ko_KR.List
 			// on the page.
 			if (this.ListCut.SelectedIndex == -1)
 			{
+				if (this.nSelectedIndex >= this.ListCut.Items.Count)
+					this.nSelectedIndex = this.ListCut.Items.Count - 1;
 				this.ListCut.SelectedIndex = 0;
 			}
 
