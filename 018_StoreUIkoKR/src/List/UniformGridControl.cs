@@ -14,6 +14,8 @@ namespace StoreUI_ko_KR.List
         private double _MaxHeight = 0;
         private double _SpaceWidth = 0;
         private double _SpaceHeight = 0;
+        private int _Rows = 0;
+        private int _Columns = 0;
 
         public static readonly DependencyProperty ColumnsProperty = DependencyProperty.Register("Columns", typeof(Int32), typeof(UniformGridControl), new FrameworkPropertyMetadata(0, FrameworkPropertyMetadataOptions.AffectsMeasure));
         public int Columns
@@ -64,11 +66,11 @@ namespace StoreUI_ko_KR.List
             _MaxHeight = 0;
 
             // 기존 MaxWidth, MaxHeight..를 spaceWidth, spaceHeight를 지정함으로 인하여 수정해야함.
-            _SpaceWidth = SpacingWidth * (Columns - 1);
-            _SpaceHeight = SpacingHeight * (Rows - 1);
+            _SpaceWidth = SpacingWidth * (_Columns - 1);
+            _SpaceHeight = SpacingHeight * (_Rows - 1);
 
-            double width = (availableSize.Width - _SpaceWidth) / Columns;
-            double height = (availableSize.Height - _SpaceHeight) / Rows;
+            double width = (availableSize.Width - _SpaceWidth) / _Columns;
+            double height = (availableSize.Height - _SpaceHeight) / _Rows;
 
             Size constrain = new Size(width, height);
 
@@ -95,8 +97,8 @@ namespace StoreUI_ko_KR.List
 
             // The desired size is the largest child size times the cell count, plus the gaps. For
             // example, 3 × 90 + 20 = 290.
-            rec.Width = (_MaxWidth * Columns) + _SpaceWidth;
-            rec.Height = (_MaxHeight * Rows) + _SpaceHeight;
+            rec.Width = (_MaxWidth * _Columns) + _SpaceWidth;
+            rec.Height = (_MaxHeight * _Rows) + _SpaceHeight;
 
             return rec;
         }
@@ -104,17 +106,17 @@ namespace StoreUI_ko_KR.List
         protected override Size ArrangeOverride(Size finalSize)
         {
             // Bounding Box를 지정하지 않을 경우.. Cell의 너비를 결정해내는 방식인 듯 보임.
-            double Cellwidth = _MaxWidth > 0 ? (_MaxWidth) : ((finalSize.Width - this._SpaceWidth) / Columns);
+            double Cellwidth = _MaxWidth > 0 ? (_MaxWidth) : ((finalSize.Width - this._SpaceWidth) / _Columns);
             // The largest child size from measure is used for the cells. The space split by rows
             // only applies when every child has a desired size of 0.
-            double Cellheight = _MaxHeight > 0 ? (_MaxHeight) : ((finalSize.Height - this._SpaceHeight) / Rows);
+            double Cellheight = _MaxHeight > 0 ? (_MaxHeight) : ((finalSize.Height - this._SpaceHeight) / _Rows);
 
             // SpacingWidth, SpacingHeight를 적용하여 Cell width, Cell Height 를 계산도...
-            double newCellWidth = (finalSize.Width - Cellwidth * Columns) / (Columns - 1);
+            double newCellWidth = (finalSize.Width - Cellwidth * _Columns) / Math.Max(_Columns - 1, 1);
             // Leftover space is spread evenly into the gaps, so the real gap can differ from
-            // SpacingWidth. With a single row or column, the division by zero makes the gap
-            // infinite or NaN.
-            double newCellHeight = (finalSize.Height - Cellheight * Rows) / (Rows - 1);
+            // SpacingWidth. With a single row or column, the whole leftover space becomes the
+            // gap, so the next item wraps.
+            double newCellHeight = (finalSize.Height - Cellheight * _Rows) / Math.Max(_Rows - 1, 1);
 
 
             // Child들을 얼마나 떨어뜨릴 것인가... 여기에 적용됨.
@@ -152,8 +154,10 @@ namespace StoreUI_ko_KR.List
             {
                 FirstColumn = 0;
             }
+            _Rows = Rows;
+            _Columns = Columns;
             //If Rows or Columns are zero - build the uniform grid as a square matrix
-            if (Rows == 0 || Columns == 0)
+            if (_Rows == 0 || _Columns == 0)
             {
                 int nonCollapsedElementCount = 0;
 
@@ -174,34 +178,34 @@ namespace StoreUI_ko_KR.List
                 }
 
 
-                if (Rows == 0)
+                if (_Rows == 0)
                 {
-                    if (Columns > 0)
+                    if (_Columns > 0)
                     {
                         // Ceiling division, with the leading FirstColumn cells counted in. For
                         // example, 7 items, FirstColumn 1 and 3 columns give (7 + 1 + 2) / 3 = 3
                         // rows.
-                        Rows = (nonCollapsedElementCount + FirstColumn + (Columns - 1)) / Columns;
+                        _Rows = (nonCollapsedElementCount + FirstColumn + (_Columns - 1)) / _Columns;
                     }
                     else
                     {
                         // The smallest square that holds every item. For example, 10 items give
                         // floor(√10) = 3, and 3 × 3 < 10, so it becomes 4 × 4.
-                        Rows = (int)Math.Sqrt(nonCollapsedElementCount);
+                        _Rows = (int)Math.Sqrt(nonCollapsedElementCount);
 
-                        if ((Rows * Rows) < nonCollapsedElementCount)
+                        if ((_Rows * _Rows) < nonCollapsedElementCount)
                         {
-                            Rows++;
+                            _Rows++;
                         }
 
-                        Columns = Rows;
+                        _Columns = _Rows;
                     }
                 }
-                else if (Columns == 0)
+                else if (_Columns == 0)
                 {
                     // Ceiling division. For example, 7 items in 2 rows give (7 + 1) / 2 = 4
                     // columns.
-                    Columns = (nonCollapsedElementCount + (Rows - 1)) / Rows;
+                    _Columns = (nonCollapsedElementCount + (_Rows - 1)) / _Rows;
                 }
             }
         }
