@@ -47,10 +47,18 @@ namespace StoreUI_ko_KR.ListViewControl
         private void SetStyleFlatListControl(bool isDragDrop)
         {
             this.Style = TryFindResource("FlatListView") as Style;
-            this.ItemContainerStyle = TryFindResource("FlatListViewItem") as Style;
-            // Without drag and drop, the first setter of the item style is removed. This depends
-            // on the setter order in the FlatListViewItem resource.
-            if(!isDragDrop) this.ItemContainerStyle.Setters.RemoveAt(0);
+            Style itemStyle = TryFindResource("FlatListViewItem") as Style;
+            // Without drag and drop, the first setter of the item style is left out of a copy of it.
+            // This depends on the setter order in the FlatListViewItem resource.
+            if(!isDragDrop)
+            {
+                Style copy = new Style(itemStyle.TargetType, itemStyle.BasedOn);
+                for (int i = 1; i < itemStyle.Setters.Count; i++) copy.Setters.Add(itemStyle.Setters[i]);
+                foreach (TriggerBase trigger in itemStyle.Triggers) copy.Triggers.Add(trigger);
+                copy.Resources = itemStyle.Resources;
+                itemStyle = copy;
+            }
+            this.ItemContainerStyle = itemStyle;
 
             // View must be a GridView at this point.
             GridView gridView = View as GridView;
