@@ -490,6 +490,8 @@ namespace StoreUI_ko_KR.ListViewControl
         private string strArtistID = string.Empty;
         private bool bIsSongItem = false;
         private string strAdultYN = string.Empty;
+        private bool bColumnsBuilt = false;
+        private CommandBinding[] savedCommandBindings = null;
 
         protected override void OnRender(DrawingContext drawingContext)
         {
@@ -506,15 +508,32 @@ namespace StoreUI_ko_KR.ListViewControl
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
             SetBindingHeaderStyle(PRIVINIXListHederType);
-            SetBindingList();
+            if (!bColumnsBuilt)
+            {
+                SetBindingList();
+                bColumnsBuilt = true;
+            }
+
+            if (savedCommandBindings != null)
+            {
+                this.CommandBindings.AddRange(savedCommandBindings);
+                savedCommandBindings = null;
+            }
+            this.ContextMenuOpening -= new ContextMenuEventHandler(ListControl_ContextMenuOpening);
+            this.ContextMenuOpening += new ContextMenuEventHandler(ListControl_ContextMenuOpening);
         }
 
         private void UserControl_Unloaded(object sender, System.Windows.RoutedEventArgs e)
         {
             // Detaches the handler added in the constructor and drops the command bindings so the
             // unloaded control no longer handles commands. If the control is loaded again, the
-            // constructor does not run again, so the context-menu guard is not re-attached.
+            // Loaded handler restores the saved bindings and re-attaches the context-menu guard.
             this.ContextMenuOpening -= new ContextMenuEventHandler(ListControl_ContextMenuOpening);
+            if (savedCommandBindings == null)
+            {
+                savedCommandBindings = new CommandBinding[this.CommandBindings.Count];
+                this.CommandBindings.CopyTo(savedCommandBindings, 0);
+            }
             this.CommandBindings.Clear();
         }
 
