@@ -170,8 +170,8 @@ namespace StoreUI_ko_KR.ListViewControl
 
         /// <summary>
         /// Rebuilds the day list for the selected year and month and re-selects the previous day
-        /// string. If that day is absent from the new list (e.g. "31" after switching to "04"), the
-        /// assignment matches no row.
+        /// string. If that day is past the new month's end (e.g. "31" after switching to "04"), the
+        /// month's last day is selected instead.
         /// </summary>
         private void SetRefreshDay(ref ComboBox year, ref ComboBox month, ref ComboBox day)
         {
@@ -187,6 +187,7 @@ namespace StoreUI_ko_KR.ListViewControl
             selectDay = (day.SelectedValue == null) ? this.SetFormatDisplayDate(DateTime.Now.Day.ToString()) : day.SelectedValue.ToString();
             if (selectMonth == 2) setMaxDay = GetLastDays(selectYear);
             else setMaxDay = daysInMonth[selectMonth - 1];
+            if (Convert.ToInt32(selectDay) > setMaxDay) selectDay = setMaxDay.ToString();
 
             SetBindingCombo(ref day, GetDayByComboboxBinding(setMaxDay));
             day.SelectedValue = selectDay;
@@ -233,7 +234,8 @@ namespace StoreUI_ko_KR.ListViewControl
         }
 
         /// <summary>
-        /// Builds "yyyy/MM/dd" strings from the selected values and parses them. The message stays
+        /// Builds "yyyy/MM/dd" strings from the selected values, with each day capped at its month's
+        /// last day, and parses them. The message stays
         /// empty when the end date is on or after the start date.
         /// </summary>
         private string CheckValidation(ref SelectionChangedEventArgs e)
@@ -243,8 +245,8 @@ namespace StoreUI_ko_KR.ListViewControl
 
             string message = string.Empty;
 
-            startDate = cbStartYear.SelectedValue.ToString() + "/" + cbStartMonth.SelectedValue.ToString() + "/" + cbStartDay.SelectedValue.ToString();
-            endDate = cbEndYear.SelectedValue.ToString() + "/" + cbEndMonth.SelectedValue.ToString() + "/" + cbEndDay.SelectedValue.ToString();
+            startDate = cbStartYear.SelectedValue.ToString() + "/" + cbStartMonth.SelectedValue.ToString() + "/" + GetValidDay(cbStartYear, cbStartMonth, cbStartDay);
+            endDate = cbEndYear.SelectedValue.ToString() + "/" + cbEndMonth.SelectedValue.ToString() + "/" + GetValidDay(cbEndYear, cbEndMonth, cbEndDay);
 
             if (Convert.ToDateTime(endDate) < Convert.ToDateTime(startDate))
             {
@@ -252,6 +254,12 @@ namespace StoreUI_ko_KR.ListViewControl
             }
 
             return message;
+        }
+
+        private string GetValidDay(ComboBox year, ComboBox month, ComboBox day)
+        {
+            int maxDay = DateTime.DaysInMonth(Convert.ToInt32(year.SelectedValue), Convert.ToInt32(month.SelectedValue));
+            return SetFormatDisplayDate(Math.Min(Convert.ToInt32(day.SelectedValue), maxDay).ToString());
         }
 
         private void ComboboxPreviewMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
