@@ -108,9 +108,10 @@ namespace StoreUI_ko_KR.Video
 				else
 					Canvas.SetLeft(thumb, origCursorLocation.X - nHalf);
 
-				// Position is the offset within the range, not including m_nMin. For example, a
+				origCursorLocation.X = Math.Min(origCursorLocation.X, channelback.ActualWidth - horiGap);
+				// Position is m_nMin plus the offset within the range. For example, a
 				// cursor at 50 on a 105-wide channel with range 0..200 gives 50/100*200 = 100.
-				m_nPos = (int)(origCursorLocation.X / (channelback.ActualWidth - horiGap) * (m_nMax - m_nMin));
+				m_nPos = m_nMin + (int)(origCursorLocation.X / (channelback.ActualWidth - horiGap) * (m_nMax - m_nMin));
 			}
 			else
 			{
@@ -144,10 +145,13 @@ namespace StoreUI_ko_KR.Video
 					Canvas.SetTop(thumb, origCursorLocation.Y - nHalf);
 				}
 
-				m_nPos = (int)(origCursorLocation.Y / channelback.ActualHeight * (m_nMax - m_nMin));
+				origCursorLocation.Y = Math.Min(origCursorLocation.Y, channelback.ActualHeight);
+				m_nPos = m_nMin + (int)(origCursorLocation.Y / channelback.ActualHeight * (m_nMax - m_nMin));
 			}
 
 			// Listeners hear moves only while dragging, not from SetPos.
+			if (m_bLButtonDown && Mouse.LeftButton == MouseButtonState.Released)
+				m_bLButtonDown = false;
 			if (sliderPosition_ValueChanged != null && m_bLButtonDown)
 				sliderPosition_ValueChanged(this, new ModeChangedEventArgs());
 		}
@@ -156,12 +160,12 @@ namespace StoreUI_ko_KR.Video
 		{
 			if (m_bLButtonDown && !Vertical)
 			{
-				m_nPos = (int)(origCursorLocation.X / (channelback.ActualWidth - horiGap) * (m_nMax - m_nMin));
+				m_nPos = m_nMin + (int)(origCursorLocation.X / (channelback.ActualWidth - horiGap) * (m_nMax - m_nMin));
 				m_bLButtonDown = false;
 			}
 			if (m_bLButtonDown && Vertical)
 			{
-				m_nPos = (int)(origCursorLocation.Y / channelback.ActualHeight * (m_nMax - m_nMin));
+				m_nPos = m_nMin + (int)(origCursorLocation.Y / channelback.ActualHeight * (m_nMax - m_nMin));
 				m_bLButtonDown = false;
 			}
 
