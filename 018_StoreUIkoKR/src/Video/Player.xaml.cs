@@ -426,10 +426,7 @@ namespace StoreUI_ko_KR.Video
 
             sliderVolume.sliderPosition_ValueChanged -= new SliderEventHandler(sliderVolumeChanged);
             sliderPosition.sliderPosition_ValueChanged -= new SliderEventHandler(sliderPositionChanged);
-            // The sliders are cleared after unhooking, so this control cannot be loaded a second
-            // time without a null reference.
-            if (sliderVolume != null) sliderVolume = null;
-            if (sliderPosition != null) sliderPosition = null;
+            // The sliders are kept after unhooking, so the Loaded handler can hook them again.
         }
 
         private void ChangeStatus(bool isPlaying)
