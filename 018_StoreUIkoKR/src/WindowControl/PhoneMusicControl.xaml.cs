@@ -543,6 +543,7 @@ namespace StoreUI_ko_KR.WindowControl
                 }
                 else if (down_step == DOWNLOAD_STEP.CERTIFY_STEP1)
                 {
+                    if (!GetCertifyNumber(sender)) return;
                     CertifyStep2(sender);
                 }
                 else if (down_step == DOWNLOAD_STEP.CERTIFY_STEP2)
@@ -1482,9 +1483,9 @@ namespace StoreUI_ko_KR.WindowControl
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                throw ex;
+                Utils.MessageBox(sender, errorMessage, "폰뮤직", CalleVex.UI.Dialogs.TypedMessagePanel.MessageType.Warning);
             }
             finally
             {
