@@ -119,7 +119,10 @@ namespace CalleVex.Widget
 
             // Clamps to 0..255; e.g. typing 300 becomes 255. Rewriting Text re-enters this handler
             // once with the clamped value.
-            this.ui_tbR.Text = Math.Max(Math.Min(Int32.Parse(this.ui_tbR.Text), 255), 0).ToString();
+            int value;
+            if (!Int32.TryParse(this.ui_tbR.Text, out value))
+                value = (int)this.ui_SliderR.Value;
+            this.ui_tbR.Text = Math.Max(Math.Min(value, 255), 0).ToString();
             this.ui_SliderR.Value = Double.Parse(this.ui_tbR.Text);
         }
 
@@ -128,7 +131,10 @@ namespace CalleVex.Widget
             if (string.Empty == this.ui_tbG.Text)
                 this.ui_tbG.Text = 0.ToString();
 
-            this.ui_tbG.Text = Math.Max(Math.Min(Int32.Parse(this.ui_tbG.Text), 255), 0).ToString();
+            int value;
+            if (!Int32.TryParse(this.ui_tbG.Text, out value))
+                value = (int)this.ui_SliderG.Value;
+            this.ui_tbG.Text = Math.Max(Math.Min(value, 255), 0).ToString();
             this.ui_SliderG.Value = Double.Parse(this.ui_tbG.Text);
         }
 
@@ -137,7 +143,10 @@ namespace CalleVex.Widget
             if (string.Empty == this.ui_tbB.Text)
                 this.ui_tbB.Text = 0.ToString();
 
-            this.ui_tbB.Text = Math.Max(Math.Min(Int32.Parse(this.ui_tbB.Text), 255), 0).ToString();
+            int value;
+            if (!Int32.TryParse(this.ui_tbB.Text, out value))
+                value = (int)this.ui_SliderB.Value;
+            this.ui_tbB.Text = Math.Max(Math.Min(value, 255), 0).ToString();
             this.ui_SliderB.Value = Double.Parse(this.ui_tbB.Text);
         }
         #endregion
