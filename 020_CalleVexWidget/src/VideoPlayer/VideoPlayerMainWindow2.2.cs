@@ -499,6 +499,9 @@ namespace CalleVex.Widget.VideoPlayer
             // second entry to full screen from subscribing them twice.
             this.MouseDoubleClick -= this.VideoPlayerMainWindow_MouseDoubleClick;
             this.MouseMove -= this.VideoPlayerMainWindow_MouseMove;
+            _timeSliderTimerClock.Tick -= VideoTimeStatusReport;
+            _timeSliderTimerClock.Tick += VideoTimeStatusReport;
+            _timeSliderTimerClock.Start();
             this._mediaAreaContextMenu.Visibility = Visibility.Visible;
             _isFullScreenMode = false;
             ui_grdRoot.ClipToBounds = true;
