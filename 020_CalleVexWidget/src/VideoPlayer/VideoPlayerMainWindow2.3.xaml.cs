@@ -336,11 +336,12 @@ namespace CalleVex.Widget.VideoPlayer
 		// ㅇ	speaker icon을 변경하기 위한 함수
 		private void SetSpeakerIcon()
 		{
-			// Returns -1 when no row matches the current file, and indexing a row with -1 throws.
-			int currentItemIndex= GetPlayingDataIndexFromGridControl();
-			// Column 0 is the IsPlay flag; grid order is used as a table index, which only agrees
-			// while the grid is unsorted.
-			_tempPlayList.Rows[currentItemIndex][0] = true;
+			// Returns -1 when no row matches the current file, and then no row is flagged.
+			int currentItemIndex= GetPlayingDataIndex();
+			// Column 0 is the IsPlay flag; the index is in table order, so it matches the table
+			// row whatever the grid sort.
+			if (currentItemIndex >= 0)
+				_tempPlayList.Rows[currentItemIndex][0] = true;
 		}
 
 		// ok
@@ -465,12 +466,18 @@ namespace CalleVex.Widget.VideoPlayer
 
 				index = 0;
 				// If the shuffled path is no longer in the table, index ends at Rows.Count and the
-				// lookup below throws.
+				// shuffled list is rebuilt from the table before stepping again.
 				foreach (DataRow row in playList.Rows)
 				{
 					if (row["FilePath"].ToString() == _RandomPlayList.Rows[_currentRandomIndex][0].ToString())
 						break;
 					index++;
+				}
+
+				if (index >= playList.Rows.Count)
+				{
+					MakeRandomList();
+					continue;
 				}
 
 				DataRow dataRow = playList.Rows[index];
