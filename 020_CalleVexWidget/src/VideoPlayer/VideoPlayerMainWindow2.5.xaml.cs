@@ -66,10 +66,10 @@ namespace CalleVex.Widget.VideoPlayer
 
             string fileName = _videoFileName;
             // The name shown is the text between the last backslash and the last dot. A path
-            // without an extension gives LastIndexOf('.') of -1 and a negative length, so
-            // Substring throws here, outside the try block below.
+            // with no dot after the last backslash shows everything after that backslash.
             int iStartPoss = fileName.LastIndexOf('\\');
             int iLastPoss = fileName.LastIndexOf('.');
+            if (iLastPoss <= iStartPoss) iLastPoss = fileName.Length;
             fileName = fileName.Substring(iStartPoss + 1, iLastPoss - iStartPoss - 1);
 
             ui_tbkFileNameStatusBar.Text = fileName;
@@ -854,14 +854,13 @@ namespace CalleVex.Widget.VideoPlayer
         {
             // The returned control is not used.
             GetCurrentDataGridControl();
-            if (_playType == PLAYTYPE.Normal)
+            if (_playType != PLAYTYPE.Random)
             {
                 ui_btnPlayListType.Content = "Random";
                 ui_btnPlayListType.ToolTip = Common.Resources.Res.VPW_Random;
                 ui_btnPlayListType.Style = FindResource("ui_stlbtnShuffle") as System.Windows.Style;
-                // Switching to Random builds a new random order. The other branch sets Shuffle
-                // rather than Normal, so a later click compares against Normal and takes this
-                // branch again.
+                // Switching to Random builds a new random order. The other branch sets Shuffle,
+                // and any type other than Random takes this branch on the next click.
                 _playType = PLAYTYPE.Random;
 
                 MakeRandomList();
