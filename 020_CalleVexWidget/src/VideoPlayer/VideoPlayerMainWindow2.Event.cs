@@ -107,10 +107,13 @@ namespace CalleVex.Widget.VideoPlayer {
                     // skipped.
                     if ((save.FileName != null) && (save.FileName != string.Empty)) {
                         try {
-                            // Overwrites an existing target. Any copy failure is swallowed, so the
-                            // user gets no message and the loop goes on to the next selected row.
+                            // Overwrites an existing target. A copy failure is shown to the user,
+                            // and the loop goes on to the next selected row.
                             System.IO.File.Copy(downloadFileName, save.FileName, true);
-                        } catch (Exception) {}
+                        } catch (Exception exp) {
+                            TraceLog("BtnSaveToPC_Click", exp.Message, LOG_LEVEL.ERROR);
+                            WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Error, exp.Message, Res.CMN_Error, MessageBoxOption.None);
+                        }
                     }
                 }
             }
