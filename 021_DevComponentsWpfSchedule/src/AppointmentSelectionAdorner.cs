@@ -26,13 +26,13 @@ namespace DevComponents.WpfSchedule
 		/// Identifies the MouseDoubleClick routed event.
 		/// </summary>
 		public static readonly RoutedEvent MouseDoubleClickEvent = EventManager.RegisterRoutedEvent(
-			"MouseDoubleClick", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(AppointmentSelectionAdorner));
+			"MouseDoubleClick", RoutingStrategy.Bubble, typeof(MouseButtonEventHandler), typeof(AppointmentSelectionAdorner));
 
 		/// <summary>
 		/// Identifies the PreviewMouseDoubleClick routed event.
 		/// </summary>
 		public static readonly RoutedEvent PreviewMouseDoubleClickEvent = EventManager.RegisterRoutedEvent(
-			"PreviewMouseDoubleClick", RoutingStrategy.Tunnel, typeof(RoutedEventHandler), typeof(AppointmentSelectionAdorner));
+			"PreviewMouseDoubleClick", RoutingStrategy.Tunnel, typeof(MouseButtonEventHandler), typeof(AppointmentSelectionAdorner));
 
 		public Pen SelectionPen
 		{
@@ -411,7 +411,9 @@ namespace DevComponents.WpfSchedule
 									}
 									else if (dt.Value.IsSameDay(app.EndTime.Value))
 									{
-										app.StartTime = new DateTime(app.EndTime.Value.Year, app.EndTime.Value.Month, app.EndTime.Value.Day, app.StartTime.Value.Hour, app.StartTime.Value.Minute, app.StartTime.Value.Second);
+										DateTime temp = new DateTime(app.EndTime.Value.Year, app.EndTime.Value.Month, app.EndTime.Value.Day, app.StartTime.Value.Hour, app.StartTime.Value.Minute, app.StartTime.Value.Second);
+										if (temp < app.EndTime.Value)
+											app.StartTime = temp;
 									}
 
 								}
@@ -441,7 +443,9 @@ namespace DevComponents.WpfSchedule
 									}
 									else if (dt.Value.IsSameDay(app.StartTime.Value))
 									{
-										app.EndTime = new DateTime(app.StartTime.Value.Year, app.StartTime.Value.Month, app.StartTime.Value.Day, app.EndTime.Value.Hour, app.EndTime.Value.Minute, app.EndTime.Value.Second);
+										DateTime dtNew = new DateTime(app.StartTime.Value.Year, app.StartTime.Value.Month, app.StartTime.Value.Day, app.EndTime.Value.Hour, app.EndTime.Value.Minute, app.EndTime.Value.Second);
+										if (dtNew > app.StartTime.Value)
+											app.EndTime = dtNew;
 									}
 									SetAppointmentOpacity(app, true);
 								}
@@ -826,13 +830,14 @@ namespace DevComponents.WpfSchedule
 
 		protected override void OnKeyDown(KeyEventArgs e)
 		{
-			// Escape cancels a move by restoring only the start time. Resizes cannot be cancelled
+			// Escape cancels a move by moving the appointment back to its start time, keeping its
+			// duration. Resizes cannot be cancelled
 			// this way.
 			if (_IsMoving && e.Key == Key.Escape)
 			{
 				AppointmentView app = AdornedElement as AppointmentView;
-				if (app != null && _InitialMoveStartTime != DateTime.MinValue)
-					app.StartTime = _InitialMoveStartTime;
+				if (app != null && app.Appointment != null && _InitialMoveStartTime != DateTime.MinValue)
+					app.Appointment.MoveTo(_InitialMoveStartTime);
 				SetIsMoving(false);
 				e.Handled = true;
 			}
