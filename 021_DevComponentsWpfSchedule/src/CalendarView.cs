@@ -305,10 +305,10 @@ namespace DevComponents.WpfSchedule
             if (newValue != null)
             {
                 newValue.CollectionChanged += DisplayedOwnersCollectionChanged;
-                // An empty collection does not switch multi-owner mode on. Later adds and removes
-                // are tracked by DisplayedOwnersCollectionChanged.
-                if (newValue.Count > 0)
-                    IsMultiCalendar = true;
+                // The mode follows the new collection's count, and the per-owner views are rebuilt
+                // to match. Later adds and removes are tracked by DisplayedOwnersCollectionChanged.
+                IsMultiCalendar = newValue.Count > 0;
+                UpdateMultiCalendarControls();
             }
             else
                 IsMultiCalendar = false;
