@@ -308,12 +308,12 @@ namespace DevComponents.WpfSchedule
                         _Selection.Remove(elem);
                     }
                     // Deselecting one item while everything is selected turns off select-all and
-                    // drops the rest of the tracked list. Their IsSelected values are not reset
-                    // here.
+                    // drops the rest of the tracked list. Their IsSelected values are reset
+                    // as well.
                     if (IsSelectedAll && _Selection.Count > 0)
                     {
                         IsSelectedAll = false;
-                        _Selection.Clear();
+                        ClearSelection();
                     }
                 }
                 finally
