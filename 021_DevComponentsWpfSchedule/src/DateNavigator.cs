@@ -484,7 +484,7 @@ namespace DevComponents.WpfSchedule
                 end = start;
 
             // The date text follows the schedule's active culture, not the thread culture.
-            IFormatProvider format = ScheduleSettings.GetActiveCulture().GetFormat(typeof (DateTime)) as IFormatProvider;
+            IFormatProvider format = ScheduleSettings.GetActiveCulture().DateTimeFormat;
             switch (NavigationType)
             {
                 case eDateNavigationType.Day:
