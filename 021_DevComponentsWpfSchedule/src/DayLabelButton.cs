@@ -19,9 +19,8 @@ namespace DevComponents.WpfSchedule
         public DayLabelButton()
         {
             this.Command = WeekCalendarView.DayLabelCommand;
-            // The parameter is captured once, while DisplayDate still holds its default
-            // DateTime.MinValue, so a date set later does not change it.
-            this.CommandParameter = this.DisplayDate;        
+            // The parameter is bound to DisplayDate, so a date set later is passed along.
+            this.SetBinding(CommandParameterProperty, new System.Windows.Data.Binding("DisplayDate") { Source = this });
                   
         }
         
