@@ -203,7 +203,7 @@ namespace DevComponents.WpfSchedule
             // Busy shading is skipped only when both ends are empty.
             if (!this.BusyTimeStart.IsEmpty || !this.BusyTimeEnd.IsEmpty)
             {
-                if (hour >= BusyTimeStart.Hour && hour < BusyTimeEnd.Hour && minute >= BusyTimeStart.Minute && (minute <= BusyTimeEnd.Minute || hour < BusyTimeEnd.Hour))
+                if (hour * 60 + minute >= BusyTimeStart.Hour * 60 + BusyTimeStart.Minute && hour * 60 + minute < BusyTimeEnd.Hour * 60 + BusyTimeEnd.Minute)
                 {
                     return this.BusyTimeBackground;
                 }
@@ -470,13 +470,15 @@ namespace DevComponents.WpfSchedule
             #region IComparer<UIElement> Members
 
             /// <summary>
-            /// Items with no start or end compare as greater, so they sort toward the end. An
-            /// AppointmentView here must have both StartTime and EndTime, since .Value is read
-            /// directly.
+            /// Items with no start or end compare as greater, so they sort toward the end; two such
+            /// items compare as equal.
             /// </summary>
             public int Compare(UIElement x, UIElement y)
             {
                 DateTime xsdate, ysdate, xedate, yedate;
+                bool xHasTime = AppointmentSliceSpan.HasTimeSet(x), yHasTime = AppointmentSliceSpan.HasTimeSet(y);
+                if (!xHasTime || !yHasTime)
+                    return xHasTime == yHasTime ? 0 : (xHasTime ? -1 : 1);
                 if (x is AppointmentView)
                 {
                     xsdate = ((AppointmentView)x).StartTime.Value;
@@ -518,7 +520,7 @@ namespace DevComponents.WpfSchedule
                 {
                     if (xedate > yedate)
                         return -1;
-                    return 0;
+                    return xedate < yedate ? 1 : 0;
                 }
                 if (xsdate < ysdate)
                     return -1;
@@ -655,10 +657,12 @@ namespace DevComponents.WpfSchedule
                 TimeSpan ts = endTime.Subtract(startTime);
                 double height = Math.Max(minHeight, Math.Round(ts.TotalMinutes / 30d * minHeight));
                 Size s = elem.DesiredSize;
-                // Height is set only when the desired height is below the duration height.
-                // Otherwise it is left at 0.
+                // Height is the duration height when the desired height is below it.
+                // Otherwise the desired height is used.
                 if (s.Height < height)
                     rect.Height = height;
+                else
+                    rect.Height = s.Height;
             }
             else
             {
