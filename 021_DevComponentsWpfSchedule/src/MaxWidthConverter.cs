@@ -20,7 +20,7 @@ namespace DevComponents.WpfSchedule
             if (values.Length == 3)
             {
                 var timeTextBlock = values[1] as TextBlock;
-                var controlButton = values[2] as TextBlock;
+                var controlButton = values[2] as System.Windows.FrameworkElement;
 
                 if (values[0] is double && (double)values[0] > 0 )
                 {
