@@ -361,6 +361,8 @@ namespace DevComponents.WpfSchedule
             }
             _Days.Clear();
             RemoveCustomItemsFromView();
+            _Model.PropertyChanged -= ModelPropertyChanged;
+            _Model.SubPropertyChanged -= ModelSubPropertyChanged;
             _IsConnected = false;
         }
 
@@ -666,7 +668,10 @@ namespace DevComponents.WpfSchedule
             }
             _Days.Clear();
             if (_Model != null)
+            {
                 _Model.SubPropertyChanged -= ModelSubPropertyChanged;
+                _Model.PropertyChanged -= ModelPropertyChanged;
+            }
         }
 
         #endregion
