@@ -191,7 +191,8 @@ namespace DevComponents.WpfSchedule
                 RemoveCustomItemsFromPanel(panel);
                 dic.Add(panel.DisplayedDate.Date, panel);
             }
-            RemoveCustomItemsFromPanel(multiDayViewPanel);
+            if (multiDayViewPanel != null)
+                RemoveCustomItemsFromPanel(multiDayViewPanel);
 
             // With no displayed dates there is no range, so items stay removed.
             if (_WeekView.DisplayedDates.Count == 0)
@@ -370,8 +371,7 @@ namespace DevComponents.WpfSchedule
 
         /// <summary>
         /// Returns the child count of the multi-day panel after the update. With no multi-day
-        /// appointments the panel is cleared, which also removes custom items; they are added again
-        /// later by UpdateCustomItems.
+        /// appointments only the appointment views are removed, so custom items stay in place.
         /// </summary>
         private int UpdateMultiDayView(Panel multiDayViewPanel)
         {
@@ -390,7 +390,7 @@ namespace DevComponents.WpfSchedule
 
             if (allMultiDayAppointments.Count == 0)
             {
-                multiDayViewPanel.Children.Clear();
+                ClearViews(RemoveOutdatedViews(multiDayViewPanel, allMultiDayAppointments));
                 return multiDayViewPanel.Children.Count;
             }
 
@@ -743,11 +743,12 @@ namespace DevComponents.WpfSchedule
             var multiDayViewPanel = _WeekView.MultiDayViewPanel;
             if (multiDayViewPanel != null)
             {
-                // This cast assumes the multi-day panel holds only AppointmentViews. A custom item
-                // in that panel would throw an InvalidCastException.
-                foreach (AppointmentView view in multiDayViewPanel.Children)
+                // Custom items in the multi-day panel are skipped.
+                foreach (UIElement element in multiDayViewPanel.Children)
                 {
-                    view.IsSelected = true;
+                    AppointmentView view = element as AppointmentView;
+                    if (view != null)
+                        view.IsSelected = true;
                 }
             }
             foreach (var hourPanel in _HourViewPanels)
@@ -766,9 +767,11 @@ namespace DevComponents.WpfSchedule
             var multiDayViewPanel = _WeekView.MultiDayViewPanel;
             if (multiDayViewPanel != null)
             {
-                foreach (AppointmentView view in multiDayViewPanel.Children)
+                foreach (UIElement element in multiDayViewPanel.Children)
                 {
-                    view.IsSelected = false;
+                    AppointmentView view = element as AppointmentView;
+                    if (view != null)
+                        view.IsSelected = false;
                 }
             }
             foreach (var hourPanel in _HourViewPanels)
