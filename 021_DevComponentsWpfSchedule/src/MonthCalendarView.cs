@@ -569,13 +569,14 @@ namespace DevComponents.WpfSchedule
         {
 
             // A second template application would leave the old week parts in the old grid. They
-            // are taken out here so they can be added again to the new grid.
+            // are taken out here and the list is emptied so the parts are built again in the new grid.
             if (_WeekGrid != null && _WeekParts.Count > 0)
             {
                 foreach (var monthWeekPart in _WeekParts)
                 {
                     _WeekGrid.Children.Remove(monthWeekPart);
                 }
+                _WeekParts.Clear();
             }
 
             _WeekGrid = GetTemplateChild("PART_WeekViewGrid") as Grid;
@@ -928,12 +929,13 @@ namespace DevComponents.WpfSchedule
                 {
                     if (isSelected)
                     {
-                        // This assumes a selected element is an AppointmentView. Selecting another
-                        // element type makes the cast give null, and reading Appointment then
-                        // throws.
-                        RoutedEventArgs args = new RoutedEventArgs(SelectionChangedEvent);
-                        args.Source = (selectedElement as AppointmentView).Appointment;
-                        RaiseEvent(args);
+                        // The event is raised only when the selected element is an AppointmentView.
+                        if (selectedElement is AppointmentView)
+                        {
+                            RoutedEventArgs args = new RoutedEventArgs(SelectionChangedEvent);
+                            args.Source = (selectedElement as AppointmentView).Appointment;
+                            RaiseEvent(args);
+                        }
 
                         // Selecting an appointment clears any date range selection.
                         SetDateSelection(null, null);
