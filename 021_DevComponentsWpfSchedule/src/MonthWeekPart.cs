@@ -837,7 +837,7 @@ namespace DevComponents.WpfSchedule
         }
 
         /// <summary>
-        /// Finds the highest first-free row among the spanned days and converts it to a Y offset.
+        /// Finds the lowest row that is free on every spanned day and converts it to a Y offset.
         /// Row 1 maps to 0, and row 3 at 20 px maps to 40.
         /// </summary>
         private double GetMaxDayOffsetInRange(ref List<double>[] dayOffsetIndex, int start, int end, double height)
@@ -856,8 +856,25 @@ namespace DevComponents.WpfSchedule
                     offset = (offsetIndex > offset) ? offsetIndex : offset;
                 }
             }
-            return (offset - 1) * height;
+            return (GetFreeRowInRange(dayOffsetIndex, start, end) - 1) * height;
 
+        }
+
+        /// <summary>
+        /// Returns the lowest row number, starting from 1, not taken on any day of the range.
+        /// </summary>
+        private double GetFreeRowInRange(List<double>[] dayOffsetIndex, int start, int end)
+        {
+            double row = 1;
+            for (int i = start; i <= end; i++)
+            {
+                if (dayOffsetIndex[i] != null && dayOffsetIndex[i].Contains(row))
+                {
+                    row++;
+                    i = start - 1;
+                }
+            }
+            return row;
         }
 
         /// <summary>
@@ -885,6 +902,7 @@ namespace DevComponents.WpfSchedule
                     offset = (offsetIndex > offset) ? offsetIndex : offset;
                 }
             }
+            offset = GetFreeRowInRange(dayOffsetIndex, start, end);
             for (int i = start; i <= end; i++)
             {
                 dayOffsetIndex[i].Add(offset);
@@ -1068,7 +1086,7 @@ namespace DevComponents.WpfSchedule
 
                         // Selection takes precedence over inactive-month shading, and inactive
                         // shading takes precedence over today.
-                        if (selectionBackground != null && start != null && end != null && day >= start && day <= end)
+                        if (selectionBackground != null && start != null && end != null && ((day >= start && day <= end) || (day >= end && day <= start)))
                         {
                             dc.DrawRectangle(selectionBackground, null, dayRectangle);
                             this.SelectedDate.Add(day);
@@ -1080,14 +1098,6 @@ namespace DevComponents.WpfSchedule
                         else if (day == DateTime.Today)
                         {
                             dc.DrawRectangle(currentDayBackground, null, dayRectangle);
-                        }
-                        else if (start != null && end != null && start > end)
-                        {
-                            if (selectionBackground != null && start != null && end != null && day >= end && day <= start)
-                            {
-                                dc.DrawRectangle(selectionBackground, null, dayRectangle);
-                                this.SelectedDate.Add(day);
-                            }
                         }
 
                         // Runs for every day, whatever background was drawn.
