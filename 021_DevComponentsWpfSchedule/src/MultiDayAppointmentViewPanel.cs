@@ -265,9 +265,9 @@ namespace DevComponents.WpfSchedule
                 childElements.Sort(GetDurationComparer());
 
             Rect childRect = new Rect(finalSize);
-            // Children start below the top padding; X starts at 0.
-            childRect.Location = new Point(0, this.Padding.Top);
-            childRect.Width = Math.Max(0, childRect.Width);
+            // Children start below the top padding; X starts at the left padding.
+            childRect.Location = new Point(this.Padding.Left, this.Padding.Top);
+            childRect.Width = Math.Max(0, childRect.Width - this.Padding.Left - this.Padding.Right);
 
             DateTime displayFromDate = this.DisplayFromDate;
             DateTime displayToDate = this.DisplayFromDate.AddDays(this.DisplayNumberOfDays);
@@ -449,9 +449,11 @@ namespace DevComponents.WpfSchedule
                 {
                     if (xDuration == yDuration)
                     {
-                        // Only the later start returns -1; an earlier or equal start returns 0.
+                        // The later start returns -1, the earlier start 1, and an equal start 0.
                         if (xStart > yStart)
                             return -1;
+                        if (xStart < yStart)
+                            return 1;
                         return 0;
                     }
 
