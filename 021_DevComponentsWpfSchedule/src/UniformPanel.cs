@@ -164,11 +164,11 @@ namespace DevComponents.WpfSchedule
                 return finalSize;
             }
 
-            // Slots are not clamped to 2 here as they are in measure, so a very small size can
-            // give a negative slot width.
+            // Slots are clamped to zero here rather than to 2 as they are in measure, so a very
+            // small size gives an empty slot.
             Size itemSize = Orientation == Orientation.Horizontal ?
-                    new Size((finalSize.Width - (numberOfElements - 1) * this.ItemSpacing) / numberOfElements, finalSize.Height) :
-                    new Size(finalSize.Width, (finalSize.Height - (numberOfElements - 1) * this.ItemSpacing) / numberOfElements);
+                    new Size(Math.Max(0, (finalSize.Width - (numberOfElements - 1) * this.ItemSpacing) / numberOfElements), finalSize.Height) :
+                    new Size(finalSize.Width, Math.Max(0, (finalSize.Height - (numberOfElements - 1) * this.ItemSpacing) / numberOfElements));
 
             Rect rect = new Rect(itemSize);
             foreach (UIElement child in children)
