@@ -1308,6 +1308,18 @@ namespace DevComponents.WpfSchedule
 
         public void Dispose()
         {
+            if (_Connector != null)
+            {
+                _Connector.Disconnect();
+                _Connector = null;
+            }
+            if (_AppointmentScrollViewer != null)
+                _AppointmentScrollViewer.ScrollChanged -= AppointmentScrollViewerScrollChanged;
+            if (_AllDayScrollViewer != null)
+                _AllDayScrollViewer.ScrollChanged -= AllDayScrollViewerScrollChanged;
+            if (DisplayedDates != null)
+                DisplayedDates.CollectionChanged -= DisplayedDatesCollectionChanged;
+
             this._MultiDayViewPanel = null;
             this._AppointmentScrollViewer = null;
 
