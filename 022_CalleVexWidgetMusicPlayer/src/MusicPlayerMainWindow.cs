@@ -129,7 +129,13 @@ namespace CalleVex.Widget.MusicPlayer
             if (this.InitializeApplication() == false)
             {
                 OBRARENLogger.Log(("[MPW] MusicPlayerMainWindow : if(!this.InitializeApplication())"));
-                _mainSubFrame.Close();
+                this.Dispatcher.BeginInvoke(DispatcherPriority.Loaded, new Action(() =>
+                {
+                    if (this._mainSubFrame != null)
+                    {
+                        this._mainSubFrame.Close();
+                    }
+                }));
                 return;
             }
         }
