@@ -592,7 +592,7 @@ namespace CalleVex.Widget.DLNA
 			_buf.Initialize();
             Marshal.Copy(_buf, 0, pobjectIdList, datasize);
 		
-            dapi_err_code ret = dapi_browse(dmsUdn, objectId, offset, NUMBER_OBJECT_ONE_TIME, strSortCriteria, out returnSize, pobjectIdList, out totalSize, 0);
+            dapi_err_code ret = dapi_browse(dmsUdn, objectId, offset, NUMBER_OBJECT_ONE_TIME, strSortCriteria, out returnSize, pobjectIdList, out totalSize, history_sync);
 
             tempList = (OBJECT_ARG_T_LIST)Marshal.PtrToStructure(pobjectIdList, typeof(OBJECT_ARG_T_LIST));
             pobj = tempList.object_arg_t;
@@ -886,9 +886,9 @@ namespace CalleVex.Widget.DLNA
 		/// </summary>
 		public dapi_err_code DAPI_UPLOAD(string parentobjectID, string filename, string filepath, string destDmsUdn)
 		{
-			byte[] filename_b = System.Text.Encoding.UTF8.GetBytes(filename);
-			byte[] filepath_b = System.Text.Encoding.UTF8.GetBytes(filepath);
-			byte[] destDmsUdn_b = System.Text.Encoding.UTF8.GetBytes(destDmsUdn);
+			byte[] filename_b = System.Text.Encoding.UTF8.GetBytes(filename + "\0");
+			byte[] filepath_b = System.Text.Encoding.UTF8.GetBytes(filepath + "\0");
+			byte[] destDmsUdn_b = System.Text.Encoding.UTF8.GetBytes(destDmsUdn + "\0");
 
 
 
@@ -897,10 +897,10 @@ namespace CalleVex.Widget.DLNA
 		
 		public dapi_err_code DAPI_DOWNLOAD(string strUrl, string title, string downloadpath, int downloadOption, out int download_id)
 		{
-			byte[] url = System.Text.Encoding.UTF8.GetBytes(strUrl);
+			byte[] url = System.Text.Encoding.UTF8.GetBytes(strUrl + "\0");
 			// The title is passed in the filename position of the native call.
-			byte[] destDir = System.Text.Encoding.UTF8.GetBytes(title);
-			byte[] downloadpath_b = System.Text.Encoding.UTF8.GetBytes(downloadpath);
+			byte[] destDir = System.Text.Encoding.UTF8.GetBytes(title + "\0");
+			byte[] downloadpath_b = System.Text.Encoding.UTF8.GetBytes(downloadpath + "\0");
             return dapi_download(url, destDir, downloadpath_b, downloadOption, out download_id);
 		}
 		
