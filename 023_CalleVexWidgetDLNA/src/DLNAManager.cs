@@ -229,13 +229,20 @@ namespace CalleVex.Widget.DLNA
 
                     if (svcStatus == ServiceStatus.SVC_STS_START)
                     {
-                        // The return values of startService and stopService are not checked, so
-                        // this branch returns true even when the operation failed.
-                        startService(serviceName, timeoutMilliSec);			
+                        // A failed start or a service not stopped afterwards makes this branch
+                        // return false.
+                        if (!startService(serviceName, timeoutMilliSec))
+                        {
+                            return false;
+                        }
                     }
                     else if (svcStatus == ServiceStatus.SVC_STS_STOP)
                     {
                         stopService(serviceName, timeoutMilliSec);
+                        if (getServiceStatus(serviceName) != ServiceControllerStatus.Stopped)
+                        {
+                            return false;
+                        }
                     }
                     else
                     {
