@@ -41,7 +41,7 @@ namespace CalleVex.Widget.DLNA
         static DRAPICallBacks _instance = null;
 
         /// <summary>
-        /// A non-generic Queue with no locking, shared between the callback threads that enqueue
+        /// A non-generic Queue, locked on itself, shared between the callback threads that enqueue
         /// and the worker thread that dequeues.
         /// </summary>
         static Queue MessageQueue = new Queue();
@@ -157,7 +157,10 @@ namespace CalleVex.Widget.DLNA
             dmr_avts_param_t avtsParam = (dmr_avts_param_t)Marshal.PtrToStructure(data, typeof(dmr_avts_param_t));
             // Enqueued without starting the worker, so this command runs only when a later message
             // starts the thread.
-            MessageQueue.Enqueue(new DmrMessage(new DmrSetPlayModeMsgExe(avtsParam)));
+            lock (MessageQueue)
+            {
+                MessageQueue.Enqueue(new DmrMessage(new DmrSetPlayModeMsgExe(avtsParam)));
+            }
             return 0;
         }
 
@@ -343,8 +346,11 @@ namespace CalleVex.Widget.DLNA
         {
             // Enqueue first, then start the worker, so a newly started thread always finds at
             // least this message.
-            MessageQueue.Enqueue(msg);
-            StartMessageExecution();
+            lock (MessageQueue)
+            {
+                MessageQueue.Enqueue(msg);
+                StartMessageExecution();
+            }
         }
 
         /// <summary>
@@ -353,8 +359,8 @@ namespace CalleVex.Widget.DLNA
         /// </summary>
         private static void StartMessageExecution()
         {
-            // If the worker is alive but just leaving its loop, a message enqueued at that moment
-            // can stay in the queue until the next enqueue.
+            // Called under the queue lock; a worker leaving its loop clears MessageExeThread under
+            // the same lock, so a new worker is started for any message enqueued after that.
             if (MessageExeThread == null
                 || !MessageExeThread.IsAlive)
             {
@@ -374,9 +380,18 @@ namespace CalleVex.Widget.DLNA
             {
                 // The thread exits as soon as the queue is empty; a later enqueue starts a new
                 // thread.
-                while (MessageQueue.Count > 0)
+                while (true)
                 {
-                    DmrMessage message = MessageQueue.Dequeue() as DmrMessage;
+                    DmrMessage message;
+                    lock (MessageQueue)
+                    {
+                        if (MessageQueue.Count == 0)
+                        {
+                            MessageExeThread = null;
+                            break;
+                        }
+                        message = MessageQueue.Dequeue() as DmrMessage;
+                    }
                     if (message != null)
                     {
                         message.Execute();
