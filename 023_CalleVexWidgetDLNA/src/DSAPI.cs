@@ -249,8 +249,9 @@ namespace CalleVex.Widget.DLNA
             try
             {
                 dev_num = (Int32)BitConverter.ToInt32(bytes, 0);
-                // dev_list is zero-length, so any input with bytes after the 4-byte count throws
-                // and the method returns false. A 4-byte input copies nothing and returns true.
+                // dev_list is sized to hold every byte after the 4-byte count. A 4-byte input
+                // copies nothing and returns true.
+                dev_list = new byte[bytes.Length - sizeof(Int32)];
                 System.Buffer.BlockCopy(bytes, sizeof(Int32), dev_list, 0, bytes.Length - sizeof(Int32));
             }
             catch (Exception)
