@@ -346,6 +346,8 @@ namespace CalleVex.Widget.DLNA
                 Buffer.BlockCopy(buf, 0, msg.data, 0, buf.Length);
 
                 int result = this.WinDMSMsgSndRcv(msg, 10);
+                if (result != 0)
+                    return;
 
                 // Reply layout is a 4-byte count, then count entries of 66 bytes each. Example:
                 // the third entry (index 2) starts at 4 + 2 × 66 = 136.
@@ -502,8 +504,7 @@ namespace CalleVex.Widget.DLNA
 
                 Buffer.BlockCopy(acl_cmd_msg.ToByte(), 0, msg.data, 0, 78);
 
-                // WinDMSMsgSndRcv always returns 0, so callers cannot tell failure from success by
-                // this value.
+                // WinDMSMsgSndRcv returns 0 on success and 302 when no reply is received.
                 int result = this.WinDMSMsgSndRcv(msg, 10);
                 return result;
             }
@@ -608,8 +609,8 @@ namespace CalleVex.Widget.DLNA
                 int result = this.WinDMSMsgSndRcv(msg, 10);
                 if (result == 0)
                 {
-                    // Decoded only when result is 0. Since result is always 0 here, an empty reply
-                    // still reaches the negative-size path and ends in the catch.
+                    // Decoded only when result is 0. An empty reply with result 0 still reaches
+                    // the negative-size path and ends in the catch.
                     byte[] directoryNameLength = new byte[msg.leng - 1];
 
                     Buffer.BlockCopy(msg.data, 0, directoryNameLength, 0, msg.leng - 1);
@@ -818,14 +819,15 @@ namespace CalleVex.Widget.DLNA
         /// Integer, 호출 성공 여부 (0:성공, 그 이외의 경우 에러) </returns>
         private int WinDMSMsgSndRcv(dms_msg_t msg, int sec)
         {
+            int result = 302;
             try
             {
                 IPEndPoint iep = new IPEndPoint(IPAddress.Parse("127.0.0.1"), 6355);
 
                 Socket sock = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
 
-                // ReceiveTimeout is in milliseconds, so sec = 10 waits 10 ms, not 10 seconds.
-                sock.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReceiveTimeout, sec);
+                // ReceiveTimeout is in milliseconds, so sec is converted before it is set.
+                sock.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReceiveTimeout, sec * 1000);
 
                 // The same buffer is used for sending and receiving, so a reply longer than the
                 // request raises error 10040.
@@ -833,7 +835,11 @@ namespace CalleVex.Widget.DLNA
 
                 int ret = AdvSndRcvData(sock, buf, iep);
 
-                msg.FromByte(buf);
+                if (ret > 0)
+                {
+                    msg.FromByte(buf);
+                    result = 0;
+                }
 
                 sock.Close();
 
@@ -855,7 +861,7 @@ namespace CalleVex.Widget.DLNA
                 Global.DebugLog(ex.ToString());
             }
 
-            return 0;
+            return result;
         }
 
         /// <summary>

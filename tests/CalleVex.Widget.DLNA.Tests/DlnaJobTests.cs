@@ -36,7 +36,7 @@ namespace CalleVex.Widget.DLNA.Tests
             {
                 int askedCommand = -1;
                 bool asked = false;
-                // The widget waits only 10 ms for each reply and asks up to five times, so every
+                // The widget asks up to five times for each reply, so every
                 // request that comes in is answered.
                 Thread answer = new Thread(() =>
                 {
@@ -94,6 +94,37 @@ namespace CalleVex.Widget.DLNA.Tests
 
                 Assert.Equal(13, askedCommand);
                 Assert.Equal("Living room PC", serverName);
+            }
+        }
+
+        // The service answers every try with an empty datagram, so no reply comes: the request's own
+        // bytes (the list type where the reply's count stands) are not read back as a device list.
+        [Fact]
+        public void NoDeviceIsListedWhenTheServiceGivesNoReply()
+        {
+            using (UdpClient service = new UdpClient(new IPEndPoint(IPAddress.Loopback, Upnp.UPNP_APP_SVC_PORT)))
+            {
+                Thread answer = new Thread(() =>
+                {
+                    try
+                    {
+                        while (true)
+                        {
+                            IPEndPoint from = new IPEndPoint(IPAddress.Any, 0);
+                            service.Receive(ref from);
+                            service.Send(new byte[0], 0, from);
+                        }
+                    }
+                    catch (Exception)
+                    {
+                    }
+                });
+                answer.IsBackground = true;
+                answer.Start();
+
+                DeviceList devices = new DeviceList();
+                DmsManager.Instance.send_DMS_MSG_CMD_GET_DEVICE_LIST(devices, upnp_acl_t.UPNP_ACL_D);
+                Assert.Empty(devices);
             }
         }
 
