@@ -65,7 +65,9 @@ namespace CalleVex.Widget.DLNA
             // default icon from MediaType.
             SetMediaType(Mime);
             SetThumbnailUri(System.Text.Encoding.UTF8.GetString(arg.thumbnailUri).TrimEnd(cTrimChar), false);
-            FileSize = GetFileSizeString(FileSizeValue);
+            long rawSize;
+            long.TryParse(FileSize, out rawSize);
+            FileSize = GetFileSizeString(rawSize);
             dmsUdn = udn;
         }
         public MediaElement(System.IO.FileInfo file)
@@ -87,7 +89,7 @@ namespace CalleVex.Widget.DLNA
             FileSize = file.Length.ToString();
             // FileSizeValue is taken straight from the file length so the display string below
             // does not depend on parsing FileSize.
-            fileSizeValue = (int)file.Length;
+            fileSizeValue = (int)Math.Min(file.Length, int.MaxValue);
             ItemUri = file.FullName;
             Mime = GetMime(file.FullName);
             Id = "0";
@@ -96,7 +98,7 @@ namespace CalleVex.Widget.DLNA
             // With a null path and IsLocal set, every local file starts with the default icon for
             // its type. Photo pixels are loaded later by SetRichInformation.
             SetThumbnailUri(null, true);
-            FileSize = GetFileSizeString(FileSizeValue);
+            FileSize = GetFileSizeString(file.Length);
         }
 
         /// <summary>
@@ -238,15 +240,15 @@ namespace CalleVex.Widget.DLNA
 
         /// <summary>
         /// The argument is not read; the value comes from the FileSize property. Text that does not
-        /// parse, or is out of range, leaves the value at 0.
+        /// parse leaves the value at 0; a size beyond the int range is capped at int.MaxValue.
         /// </summary>
         private void SetFileSizeValue(string filesize)
         {
-            int size=0;
+            long size=0;
 
-            int.TryParse(FileSize, out size);
+            long.TryParse(FileSize, out size);
 
-            FileSizeValue = size;
+            FileSizeValue = (int)Math.Min(size, int.MaxValue);
         }
 
         /// <summary>
@@ -474,9 +476,9 @@ namespace CalleVex.Widget.DLNA
         /// <summary>
         /// Get file size string.
         /// </summary>
-        /// <param name="nFileSize">Int file size.</param>
+        /// <param name="nFileSize">Long file size.</param>
         /// <returns>String file size.</returns>
-        private string GetFileSizeString(int nFileSize)
+        private string GetFileSizeString(long nFileSize)
         {
             string fileSizeString;
             int nStep = 1;
