@@ -37,7 +37,7 @@ namespace CalleVex.Widget.DLNA.Player
 
                 // The file is preallocated to the full size and closed, then reopened shared so a
                 // player can read it while the download is still writing.
-                _outStream = File.Create(Element.FilePath, (int)Element.OriginFileSize);
+                _outStream = File.Create(Element.FilePath);
                 _outStream.SetLength(Element.OriginFileSize);
                 _outStream.Close();
                 _outStream.Dispose();
@@ -49,15 +49,16 @@ namespace CalleVex.Widget.DLNA.Player
                 bool IsFileHeadRead = false;
                 bool IsStreamBitrateRead = false;
                 bool IsDataHeadRead = false;
+                byte[] scanTail = new byte[0];
 
                 TotalBytesToReceive = 0;
 
                 // 그리고나서 파일 읽기/쓰기 용도로 오픈
                 _outStream = new FileStream(Element.FilePath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
 
-                // Each marker is looked for only within a single buffer, so a marker split across
-                // two reads is never found. If the stream ends before all four are found, it is
-                // reported as invalid media.
+                // Each marker is looked for in the new data joined with the tail of the previous
+                // read, so a marker split across two reads is still found. If the stream ends
+                // before all four are found, it is reported as invalid media.
                 while ((IsAsfHeadRead & IsFileHeadRead & IsStreamBitrateRead & IsDataHeadRead) == false)
                 {
                     if ((ReadSize = _inStream.Read(readBuff, 0, readBuff.Length)) <= 0)
@@ -70,25 +71,33 @@ namespace CalleVex.Widget.DLNA.Player
 
                     TotalBytesToReceive += ReadSize;
 
+                    byte[] scanBuff = new byte[scanTail.Length + ReadSize];
+                    Buffer.BlockCopy(scanTail, 0, scanBuff, 0, scanTail.Length);
+                    Buffer.BlockCopy(readBuff, 0, scanBuff, scanTail.Length, ReadSize);
+
                     if (IsAsfHeadRead == false)
                     {
-                        IsAsfHeadRead = MemCmp(readBuff, asf_header);
+                        IsAsfHeadRead = MemCmp(scanBuff, asf_header);
                     }
 
                     if (IsFileHeadRead == false)
                     {
-                        IsFileHeadRead = MemCmp(readBuff, file_header);
+                        IsFileHeadRead = MemCmp(scanBuff, file_header);
                     }
 
                     if (IsStreamBitrateRead == false)
                     {
-                        IsStreamBitrateRead = MemCmp(readBuff, stream_bitrate_property);
+                        IsStreamBitrateRead = MemCmp(scanBuff, stream_bitrate_property);
                     }
 
                     if (IsDataHeadRead == false)
                     {
-                        IsDataHeadRead = MemCmp(readBuff, data_header);
+                        IsDataHeadRead = MemCmp(scanBuff, data_header);
                     }
+
+                    int keep = Math.Min(scanBuff.Length, asf_header.Length - 1);
+                    scanTail = new byte[keep];
+                    Buffer.BlockCopy(scanBuff, scanBuff.Length - keep, scanTail, 0, keep);
 
 
 
