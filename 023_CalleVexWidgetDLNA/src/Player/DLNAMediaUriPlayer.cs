@@ -114,10 +114,12 @@ namespace CalleVex.Widget.DLNA.Player
                             break;
                         }
                         // After the second attempt (mode 0) the counter drops to -1 and the loop
-                        // ends. If neither attempt succeeded, the method still goes on to raise
-                        // MediaOpened with all graph fields null.
+                        // ends. If neither attempt succeeded, MediaFailed is raised instead of
+                        // MediaOpened.
                         FilterCnt--;
                     } while (FilterCnt >= 0);
+                    if (m_graph == null)
+                        throw new InvalidOperationException("The media graph could not be built for " + filePath);
                 }
                 catch (System.Exception ex)
                 {
