@@ -57,8 +57,8 @@ namespace CalleVex.Widget.DLNA.Player
 
         void client_DownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
         {
-            TotalBytesToReceive += e.TotalBytesToReceive;
-            Element.ReceivedDataSize += e.TotalBytesToReceive;
+            TotalBytesToReceive = e.TotalBytesToReceive;
+            Element.ReceivedDataSize = e.BytesReceived;
             Element.ReceivedPercent = e.ProgressPercentage;
             RaiseProgressChangedEvent(Element);
         }
@@ -78,9 +78,9 @@ namespace CalleVex.Widget.DLNA.Player
             }
             else if (e.Error != null)
             {
-                // A WebException, which a cancelled or timed-out request can surface, is only
-                // passed through to Dispose without raising a failure event.
-                if (e.Error.GetType() != typeof(System.Net.WebException))
+                // A WebException from a cancelled request is only passed through to Dispose
+                // without raising a failure event.
+                if (!(e.Error is System.Net.WebException) || ((System.Net.WebException)e.Error).Status != WebExceptionStatus.RequestCanceled)
                 {
                     Global.DebugLog("[DOWN] ERROR : " + e.Error.Message);
                     RaiseDownloadingFail(Element);
