@@ -84,10 +84,13 @@ namespace CalleVex.Widget.DLNA.Player
                 // last read of 3616.
                 int tempReadCnt = ID3HeadSize / BUFFSIZE;
                 int lastReadLength = ID3HeadSize - tempReadCnt * BUFFSIZE;
+                int got;
 
                 for (int i = 0; i < tempReadCnt; i++)
                 {
-                    ReadByte = _inStream.Read(readBuff, 0, readBuff.Length);
+                    ReadByte = 0;
+                    while (ReadByte < readBuff.Length && (got = _inStream.Read(readBuff, ReadByte, readBuff.Length - ReadByte)) > 0)
+                        ReadByte += got;
                     _outStream.Write(readBuff, 0, ReadByte);
                     TotalBytesToReceive += ReadByte;
                     Element.ReceivedDataSize += ReadByte;
@@ -96,10 +99,12 @@ namespace CalleVex.Widget.DLNA.Player
                     // offset where audio frames begin.
                     Element.MetaDataSize = (int)Element.ReceivedDataSize;
                 }
-                ReadByte = _inStream.Read(readBuff, 0, lastReadLength);
+                ReadByte = 0;
+                while (ReadByte < lastReadLength && (got = _inStream.Read(readBuff, ReadByte, lastReadLength - ReadByte)) > 0)
+                    ReadByte += got;
                 _outStream.Write(readBuff, 0, ReadByte);
                 // The totals here grow by the requested length rather than by ReadByte. If the
-                // stream returns fewer bytes, they drift ahead of the file position.
+                // stream ends early, they drift ahead of the file position.
                 TotalBytesToReceive += lastReadLength;
                 Element.ReceivedDataSize += lastReadLength;
 
@@ -474,7 +479,7 @@ namespace CalleVex.Widget.DLNA.Player
                 }
                 else if ((MPEGVersionID == 3) && (LayerID == 1))
                 {
-                    result = 176000;
+                    result = 160000;
                 }
                 else if ((MPEGVersionID == 2) && (LayerID == 3))
                 {
@@ -570,7 +575,7 @@ namespace CalleVex.Widget.DLNA.Player
                 }
                 else if ((MPEGVersionID == 3) && (LayerID == 1))
                 {
-                    result = 620000;
+                    result = 320000;
                 }
                 else if ((MPEGVersionID == 2) && (LayerID == 3))
                 {
