@@ -450,9 +450,9 @@ namespace CalleVex.Widget.DLNA
                 }
 
                 // Case 1 : Android, DMC에서 선택된 임시 파일명이 MKV 포맷
-                if (!string.IsNullOrEmpty(_filePath))
+                if (!string.IsNullOrEmpty(strTitle))
                 {
-                    if (Path.GetExtension(_filePath).ToLower().Equals(".mkv") || Path.GetExtension(_filePath).ToLower().Equals(".x-mkv"))
+                    if (Path.GetExtension(strTitle).ToLower().Equals(".mkv") || Path.GetExtension(strTitle).ToLower().Equals(".x-mkv"))
                     {
                         PlayFailed();
                         return;
@@ -978,7 +978,8 @@ namespace CalleVex.Widget.DLNA
 
                         DmrManager.Instance.DMRHelper.DMR_UPDATE_AVTS_TSTATE(0, DRAPICallBacks.g_ts);
 
-                        PlayingMedia.PlayVisibility = Visibility.Collapsed;
+                        if (PlayingMedia != null)
+                            PlayingMedia.PlayVisibility = Visibility.Collapsed;
                         if (PlayerInfo.RepeatMode != Global._enumRepeatMode.RepeatOne)
                         {
                             PlayingMedia = null;
@@ -1000,7 +1001,8 @@ namespace CalleVex.Widget.DLNA
                     else if (nState == Global._enumPlayState.StatePause)
                     {
                         dlnaPlayer._timerSlideShow.Stop();
-                        PlayingMedia.PlayVisibility = Visibility.Collapsed;
+                        if (PlayingMedia != null)
+                            PlayingMedia.PlayVisibility = Visibility.Collapsed;
                     }
                 }
 
