@@ -197,14 +197,14 @@ namespace CalleVex.Widget.DLNA.View
 
         private void DisplayFileStatus(int current, int max)
 		{
-            if (this.ui_lblFileStatus.Visibility == Visibility.Visible)
+            string format = "{0}/{1}";
+            this.ui_lblFileStatus.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
             {
-                string format = "{0}/{1}";
-                this.ui_lblFileStatus.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                if (this.ui_lblFileStatus.Visibility == Visibility.Visible)
                 {
                     this.ui_lblFileStatus.Text = string.Format(format, current, max);
-                }));
-            }
+                }
+            }));
 		}
 
         //파일 다운로드/업로드 체크하는 Task Handler의 호출 지점
@@ -428,6 +428,7 @@ namespace CalleVex.Widget.DLNA.View
                     {
                         if (!isCompleted)
                         {
+                            bCancelPopup = false;
                             args.ContinueEvent = false;
                             return;
                         }
