@@ -366,11 +366,12 @@ namespace CalleVex.Widget.DLNA.View
             {
                 foreach (MediaElement item in BrowseMediaElement(media, true))
                 {
-                    // Returns the child itself, not the deeper result, so a hit further down
-                    // starts play from this child.
-                    if (FindPlayableMedia(item) != null)
+                    // Returns the deeper result, so a hit further down starts play from the
+                    // folder that directly holds the items.
+                    MediaElement found = FindPlayableMedia(item);
+                    if (found != null)
                     {
-                        return item;
+                        return found;
                     }
                 }
                 return null;
@@ -814,6 +815,8 @@ namespace CalleVex.Widget.DLNA.View
             try
             {
                 Global.DebugLog("TV_DMS_LIST_SelectedItemChanged_ThreadProc(ENTER)");
+                ArrayList loadedList = null;
+                dapi_err_code ret = dapi_err_code.DERR_NO_ERROR;
                 lock (me.ThisLock)
                 {
                     // Child folders are fetched only once. After that, subElementLoaded keeps an
@@ -823,43 +826,48 @@ namespace CalleVex.Widget.DLNA.View
                         //Connection Test 를 하지 않고 DAPI_BROWSE 에서 끊긴 DMS에 대해 Error를 출력한다.
                         //또한 에러가 발생되면 무조건 DMS List로 돌아가도록 한다.
                         ArrayList elementList = null;
-                        dapi_err_code ret = DmcManager.Instance.DAPI_BROWSE(udn, me.Id, ref elementList);
-                        if (ret != dapi_err_code.DERR_NO_ERROR)
-                        {
-                            if (ret == dapi_err_code.DERR_NO_RESPONSE)
-                            {
-                                Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal,
-                                    new Action(() =>
-                                    {
-                                        string content = CalleVex.Common.Resources.Res.CHW_Msg_DisconnectedDeviceForSearching + "\n" + CalleVex.Common.Resources.Res.CHW_Msg_BackToSharedList;
-                                        CalleVex.UI.Events.WidgetEventAgent.MessageBoxPopup(this, content, CalleVex.Common.Resources.Res.CHW_Title_DisconnectedDevice, CalleVex.UI.Dialogs.MessageBoxOption.OkOnly);
-                                        ContentListViewModel.Instance.ResetItemSource(false);
-                                    }));
-                            }
-                            else
-                            {
-                                Global.DebugLog("ERR:" + ret);
-                            }
-                            return;
-                        }
-                        if (elementList != null)
-                        {
-                            foreach (MediaElement element in elementList)
-                            {
-                                Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal,
-                                    new Action(() =>
-                                    {
-                                        me.SubElement.Add(element);
-                                    }));
-                            }
-                        }
-                        Global.DebugLog("SUB_ELEMENT_LOADED:" + me.Title);
-                        me.subElementLoaded = true;
+                        ret = DmcManager.Instance.DAPI_BROWSE(udn, me.Id, ref elementList);
+                        loadedList = (elementList != null) ? elementList : new ArrayList();
                     }
                     else
                     {
                         Global.DebugLog("SUB_ELEMENT ALREADY LOADED:" + me.Title);
                     }
+                }
+                if (ret != dapi_err_code.DERR_NO_ERROR)
+                {
+                    if (ret == dapi_err_code.DERR_NO_RESPONSE)
+                    {
+                        Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal,
+                            new Action(() =>
+                            {
+                                string content = CalleVex.Common.Resources.Res.CHW_Msg_DisconnectedDeviceForSearching + "\n" + CalleVex.Common.Resources.Res.CHW_Msg_BackToSharedList;
+                                CalleVex.UI.Events.WidgetEventAgent.MessageBoxPopup(this, content, CalleVex.Common.Resources.Res.CHW_Title_DisconnectedDevice, CalleVex.UI.Dialogs.MessageBoxOption.OkOnly);
+                                ContentListViewModel.Instance.ResetItemSource(false);
+                            }));
+                    }
+                    else
+                    {
+                        Global.DebugLog("ERR:" + ret);
+                    }
+                    return;
+                }
+                if (loadedList != null)
+                {
+                    // All children are added and the flag set in one step on the UI thread.
+                    Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal,
+                        new Action(() =>
+                        {
+                            if (me.SubElement.Count == 0 && !me.subElementLoaded)
+                            {
+                                foreach (MediaElement element in loadedList)
+                                {
+                                    me.SubElement.Add(element);
+                                }
+                                me.subElementLoaded = true;
+                            }
+                        }));
+                    Global.DebugLog("SUB_ELEMENT_LOADED:" + me.Title);
                 }
 
                 // folder is true when the selected item has child folders. This decides how
