@@ -583,7 +583,7 @@ namespace CalleVex.Widget.DLNA.View
                     visibleColumns += gvcc1.SortPropertyName;
                     visibleColumns += ";";
                     
-                    widths += gvcc1.Width.ToString();
+                    widths += ((int)Math.Round(double.IsNaN(gvcc1.Width) ? gvcc1.ActualWidth : gvcc1.Width)).ToString();
                     widths += ";";
                 }
                 Global.SetVisibleColumns(visibleColumns, DIRTYPE.IMAGE);
