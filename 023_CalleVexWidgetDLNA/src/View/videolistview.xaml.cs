@@ -655,9 +655,9 @@ namespace CalleVex.Widget.DLNA.View
                     GroupSortGridViewColumn gs = GridViewColumn[i] as GroupSortGridViewColumn;
                     vcola += gs.SortPropertyName;
                     vcola += ";";
-                    // Width is a double and is written with the current culture, while the reader
-                    // parses ints. A value like "120.5" fails TryParse and loads back as 0.
-                    vwa += gs.Width.ToString();
+                    // Width is a double and may be NaN when auto-sized, while the reader parses
+                    // ints, so the actual width is used then and the value is written whole.
+                    vwa += ((int)(double.IsNaN(gs.Width) ? gs.ActualWidth : gs.Width)).ToString();
                     vwa += ";";
                 }
                 Global.SetVisibleColumns(vcola, DIRTYPE.VIDEO);
