@@ -26,9 +26,9 @@ namespace CalleVex.Widget.DLNA.ViewModels
         public int PlayIndex
         {
             get { return this._playIndex; }
-            // The notification uses the field name "_playIndex", not "PlayIndex", so any binding
-            // to PlayIndex is not refreshed by it.
-            set { this._playIndex = value; this.Notify("_playIndex"); }
+            // The notification uses the property name "PlayIndex", so any binding
+            // to PlayIndex is refreshed by it.
+            set { this._playIndex = value; this.Notify("PlayIndex"); }
         }
         #endregion
 
