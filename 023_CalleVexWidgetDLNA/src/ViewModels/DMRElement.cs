@@ -1205,7 +1205,7 @@ namespace CalleVex.Widget.DLNA.ViewModels
             MediaElement oldItem = null;
             try
             {
-                if (this.playIndex >= 0)
+                if (this.playIndex >= 0 && this.playIndex < this.playList.Count)
                 {
                     oldItem = this.playList[this.playIndex];
                 }
@@ -1260,7 +1260,10 @@ namespace CalleVex.Widget.DLNA.ViewModels
         private System.ComponentModel.BackgroundWorker ThreadAddPlayList = null;
         private void EnqueueMediaList(MediaElement me)
         {
-            this._mediaListQueue.Enqueue(me);
+            lock (this._mediaListQueue.SyncRoot)
+            {
+                this._mediaListQueue.Enqueue(me);
+            }
             // One AutoResetEvent signal can cover several enqueued items. The worker re-signals
             // itself while the queue is non-empty.
             QueueItemEvent.Set();
@@ -1322,7 +1325,11 @@ namespace CalleVex.Widget.DLNA.ViewModels
                         return;
                     }
 
-                    MediaElement me = this._mediaListQueue.Dequeue() as MediaElement;
+                    MediaElement me;
+                    lock (this._mediaListQueue.SyncRoot)
+                    {
+                        me = this._mediaListQueue.Dequeue() as MediaElement;
+                    }
 
                     //避免重複作加入播放清單
                     bool bExist = false;
