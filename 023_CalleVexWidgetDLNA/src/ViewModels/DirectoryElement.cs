@@ -222,7 +222,15 @@ namespace CalleVex.Widget.DLNA.ViewModels
                 return;
             }
 
-            FileInfo[] fileinfo = dir.GetFiles();
+            FileInfo[] fileinfo;
+            try
+            {
+                fileinfo = dir.GetFiles();
+            }
+            catch (UnauthorizedAccessException)
+            {
+                return;
+            }
             foreach (FileInfo file in fileinfo)
             {
                 if (((file.Attributes & FileAttributes.System) != 0) || ((file.Attributes & FileAttributes.Hidden) != 0))
@@ -239,16 +247,23 @@ namespace CalleVex.Widget.DLNA.ViewModels
                         // dir.Name is the immediate folder holding the file, not the root shared
                         // folder, so files in subfolders carry their subfolder's name.
                         MEDIALIST.Add(new MediaElement(file, dir.Name));
-                        // Length is cast to int and summed into an int, so a single file over 2
-                        // GB, or a total over about 2 GB, wraps to a wrong or negative SIZE.
-                        size += (int)file.Length;
+                        // SIZE is an int, so a total over int.MaxValue is held at int.MaxValue.
+                        size = (int)Math.Min((long)int.MaxValue, (long)size + file.Length);
                     }
                 }
             }
 
-            // This recursion has no depth limit or cycle check. An unreadable folder makes
-            // GetFiles or GetDirectories throw, which aborts the whole scan.
-            DirectoryInfo[] dirinfo = dir.GetDirectories();
+            // This recursion has no depth limit or cycle check. An unreadable folder is
+            // skipped without aborting the rest of the scan.
+            DirectoryInfo[] dirinfo;
+            try
+            {
+                dirinfo = dir.GetDirectories();
+            }
+            catch (UnauthorizedAccessException)
+            {
+                return;
+            }
             foreach (DirectoryInfo di in dirinfo)
             {
                 AddDirectoryFiles(di, dirType);
