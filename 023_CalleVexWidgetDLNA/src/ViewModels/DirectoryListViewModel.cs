@@ -364,7 +364,6 @@ namespace CalleVex.Widget.DLNA.ViewModels
 
                     DIRTYPE[] enType = { DIRTYPE.SOUND, DIRTYPE.IMAGE, DIRTYPE.VIDEO };
 
-                    lock (dir_LIST)
                     {
                         try
                         {
@@ -374,8 +373,16 @@ namespace CalleVex.Widget.DLNA.ViewModels
                             Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(
                                 delegate
                                 {
-                                    dir_LIST.Clear();
-                                    if (AddSharedFolders(folders, enType) == true)
+                                    bool bCancel;
+                                    lock (dir_LIST)
+                                    {
+                                        dir_LIST.Clear();
+                                        IsImageFileExist = false;
+                                        IsSoundFileExist = false;
+                                        IsVideoFileExist = false;
+                                        bCancel = AddSharedFolders(folders, enType);
+                                    }
+                                    if (bCancel == true)
                                     {
                                         CancelDirectoryNotFound(folders, enType);
                                     }
@@ -478,10 +485,11 @@ namespace CalleVex.Widget.DLNA.ViewModels
             bool res = false;
             int mediaCount = 0;
 
-            // This early return happens after the workers were stopped, and they are not restarted
-            // on this path.
+            // This early return happens after the workers were stopped, so they are restarted
+            // before returning.
             if (string.IsNullOrEmpty(folder) || !Directory.Exists(folder))
             {
+                StartAddMediaInfoThread();
                 return res;
             }            
 
