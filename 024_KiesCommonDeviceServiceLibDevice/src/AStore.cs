@@ -112,9 +112,18 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 AsyncResult result = (System.Runtime.Remoting.Messaging.AsyncResult)ar;
                 InstallCaller caller = (InstallCaller)result.AsyncDelegate;
 
-                // EndInvoke rethrows any exception from Install here on the pool thread, and the
-                // callback is then never raised.
-                int rv = caller.EndInvoke(ar);
+                // EndInvoke rethrows any exception from Install here on the pool thread; it is
+                // logged and the callback is then never raised.
+                int rv;
+                try
+                {
+                    rv = caller.EndInvoke(ar);
+                }
+                catch (Exception e)
+                {
+                    Log(e.Message + e.StackTrace, Kies.Interface.Util.LOG_LEVEL.WRN);
+                    return;
+                }
                 dispatcher.Invoke(DispatcherPriority.Normal, new Action(delegate() { callback(this, rv); }));
             };
 
@@ -134,7 +143,16 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 AsyncResult result = (System.Runtime.Remoting.Messaging.AsyncResult)ar;
                 UninstallCaller caller = (UninstallCaller)result.AsyncDelegate;
 
-                bool isSucceeded = caller.EndInvoke(ar);
+                bool isSucceeded;
+                try
+                {
+                    isSucceeded = caller.EndInvoke(ar);
+                }
+                catch (Exception e)
+                {
+                    Log(e.Message + e.StackTrace, Kies.Interface.Util.LOG_LEVEL.WRN);
+                    return;
+                }
 
                 dispatcher.Invoke(DispatcherPriority.Normal, new Action(delegate() { callback(this, isSucceeded); }));
             };
