@@ -326,13 +326,13 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         /// </summary>
         public List<IAppInfo> GetAppInfo(uint loadType, string appId)
         {
-            // The count is read here and again in the check below, so the two reads can differ if
-            // the app list changes in between.
-            int appCount = AppListCount();
-
             List<IAppInfo> appinfos = new List<IAppInfo>();
             try
             {
+                // The count is read here and again in the check below, so the two reads can differ
+                // if the app list changes in between.
+                int appCount = AppListCount();
+
                 if (AppListCount() > 0)
                 {
                     DeviceDataServiceLib.IAppInfo daAppInfo = this._appSideLoading.GetAppInfo((uint)loadType, appId);
