@@ -180,7 +180,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         private bool IsSupportForever()
         {
             bool isSupport = false;
-            if (null != _device.GetDeviceProfile("Calendar"))
+            if (null != _device && null != _device.GetDeviceProfile("Calendar"))
             {
                 DataFieldInfo info = _device.GetDeviceProfile("Calendar").GetFieldInfo(589832);
                 if (info != null)
@@ -202,7 +202,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         private bool IsSupportDayoff()
         {
             bool isSupport = false;
-            if (null != _device.GetDeviceProfile("Calendar"))
+            if (null != _device && null != _device.GetDeviceProfile("Calendar"))
             {
                 DataFieldInfo info = _device.GetDeviceProfile("Calendar").GetFieldInfo(589867);
                 if (info != null)
@@ -224,7 +224,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         private bool IsNotEncodingDelimeter()
         {
             bool isNoEncoding = false;
-            if (null != _device.GetDeviceProfile("Calendar"))
+            if (null != _device && null != _device.GetDeviceProfile("Calendar"))
             {
                 DataFieldInfo info = _device.GetDeviceProfile("Calendar").GetFieldInfo(589833);
                 if (info != null)
@@ -254,7 +254,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
             long maxValue = 10;
 
-            if (null != _device.GetDeviceProfile("Phonebook"))
+            if (null != _device && null != _device.GetDeviceProfile("Phonebook"))
             {
 
                 DataFieldInfo info = _device.GetDeviceProfile("Phonebook").GetFieldInfo(327723);
