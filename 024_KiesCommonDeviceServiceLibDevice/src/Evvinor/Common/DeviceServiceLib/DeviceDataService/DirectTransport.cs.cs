@@ -52,7 +52,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             }
             if (dtParams.option != null)
             {
-                DataSize += 2 + (int)Encoding.Default.GetByteCount(dtParams.option);
+                DataSize += 4 + (int)Encoding.Default.GetByteCount(dtParams.option);
             }
            
 
@@ -108,6 +108,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             {
                 byte[] bodySize = ConvertUInt32ToBytes((UInt32)0);
                 Array.Copy(bodySize, 0, DataBody, Offset, bodySize.Length);
+                Offset += bodySize.Length;
             }
             if (dtParams.option != null)
             {
