@@ -225,10 +225,12 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     fields.SetValue("MemDBBatchProcess", 0);
                     foreach (MemDBRecord record in lstRecord)
                     {
-                        // This uses Fields dictionary order, not scheme order. It matches the
-                        // layout only when the dictionary was filled in scheme order, as the
-                        // MemDBRecord(MemDBTable) constructor does.
-                        fields.SetValue(record.Fields.Values.ToArray(), nIndex++);
+                        // Values go in scheme order, the same as the single-record insert. A
+                        // field the record lacks is sent as null.
+                        object[] values = new object[_schemeArray.Length];
+                        for (int i = 0; i < _schemeArray.Length; i++)
+                            values[i] = record.GetField(_schemeArray[i].Name);
+                        fields.SetValue(values, nIndex++);
                     }
 
                     nLUID = (int)_memDataTable.InsertRecord(fields);
@@ -550,9 +552,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     foreach (string value in strValues)
                     {
                         string strTempValue = value.Trim();
-                        // An empty piece throws here on index 0. More joined values than field
+                        // An empty piece is kept as an empty value. More joined values than field
                         // names overflow strTempValues.
-                        if ((strTempValue[0] == '\'' && strTempValue[strTempValue.Length - 1] != '\'') || stringbuilder.Length > 0) 
+                        if ((strTempValue.Length > 0 && strTempValue[0] == '\'' && strTempValue[strTempValue.Length - 1] != '\'') || stringbuilder.Length > 0) 
                         {
                             if (stringbuilder.Length > 0)
                                 stringbuilder.Append(",");
@@ -712,8 +714,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
             MemDBRecord record = LoadFirstRecord();
             // The loop runs to the count read up front. If the cursor ends early, record is null
-            // and the next iteration throws.
-            for (int i = 0; i < _memDataTable.GetRecordCount(); i++)
+            // and the loop stops.
+            for (int i = 0; record != null && i < _memDataTable.GetRecordCount(); i++)
             {
                 XmlElement xmlelem_item = AddItemToXmlDoc(xmldoc);
                 foreach (KeyValuePair<string, Type> kvp in record.Scheme)
@@ -735,7 +737,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         public void UpdateLUID(List<UInt64> list)
         {
             MemDBRecord record = LoadFirstRecord();
-            for (int i = 0; i < _memDataTable.GetRecordCount(); i++)
+            for (int i = 0; record != null && i < _memDataTable.GetRecordCount(); i++)
             {
                 if (record.Fields.ContainsKey("INDEX"))
                 {
