@@ -59,6 +59,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     // The failed engine is dropped from the provider so a later Init creates a
                     // fresh one instead of reusing it.
                     CoreDataEngineProvider.RemoveValue(_key);
+                    this._dataService = null;
                     throw new Exception("Fail to initialize PROFILE dataengine.");
                 }
 
