@@ -249,7 +249,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             get
             {
                 object obj = Registry.GetValue(_root + "\\Connect", "DevMode", "");
-                string strVal = obj.ToString();
+                string strVal = obj != null ? obj.ToString() : string.Empty;
                 if (strVal.Length > 0)
                 {
                     int allowedValue = int.Parse(strVal);
