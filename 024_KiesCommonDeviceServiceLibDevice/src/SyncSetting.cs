@@ -185,6 +185,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
         public void StartSync(uint targetID, SYNC_DATASTORE dataStore, SyncProgressHandler resultOfSync)
         {
+            _datastore = dataStore;
             // Handlers are added on every start and removed only in _syncHandler_EndSync, so
             // starting again before EndSync fires attaches them twice and the end-of-sync work
             // runs twice.
@@ -204,6 +205,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
         public void StartSync2(uint targetID, SYNC_DATASTORE dataStore, string filter, SyncProgressHandler resultOfSync)
         {
+            _datastore = dataStore;
             _syncHandler.EndSync += _syncHandler_EndSync;
             _dataEngine.SyncNextEvent += _dataEngine_SyncNextEvent;
             _syncHandler.StartSync2(targetID, (CalleVex.Common.Interfaces.DeviceDataService.SYNC_DATASTORE)dataStore, resultOfSync, (uint)(_dataEngine.HWNDSource.Handle), filter);
@@ -293,7 +295,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             guestPath = PimsEnvironment._appDataPath + "\\Guest.dat";
             _pimsDBHandler.OpenDB(guestPath);
 
-            // _datastore is never assigned in this class, so it holds the enum's default; a store
+            // _datastore holds the store passed to the last started sync; a store
             // other than calendar or phonebook leaves the new list empty.
             if (_datastore == SYNC_DATASTORE.SYNC_DATASTORE_CALENDAR)
             {
