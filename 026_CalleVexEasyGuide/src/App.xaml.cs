@@ -9,10 +9,10 @@ namespace CalleVex.EasyGuide
     /// </summary>
     public partial class App : System.Windows.Application
     {
+        private static System.Threading.Mutex mutex;
+
         protected override void OnStartup(StartupEventArgs e)
         {
-            System.Threading.Mutex mutex;
-
             string managedMutexName = "MSEasyGuide(D9DF87E9-7302-440e-9500-0B2246CFF7FA)";
 
             try
