@@ -118,7 +118,7 @@ namespace Kies.Plugin.CrashBroker
                         OnTransferPC_Finished(this);
                         
                         //For crash only
-                        if (this._transferFileSize > 0)
+                        if (this._transferFileSize > 0 && info.Error == CallError.Success)
                         {
                             try
                             {
@@ -266,8 +266,12 @@ namespace Kies.Plugin.CrashBroker
                     // start, and the finished event still fires so callers are never left waiting.
                     if (_waitMemoryLoadedCount > 10)
                     {
-                        _timerCheckMemorySize.Dispose();
-                        _timerCheckMemorySize = null;
+                        System.Threading.Timer timer = Interlocked.Exchange(ref _timerCheckMemorySize, null);
+                        if (timer == null)
+                        {
+                            return;
+                        }
+                        timer.Dispose();
                         if (OnTransferPC_Finished != null)
                         {
                             OnTransferPC_Finished(this);
