@@ -167,6 +167,7 @@ namespace CalleVex.Network.ToWeb
                     continue;
                 }
 
+                _vid = "";
                 if (root != null)
                 {
                     XmlNode clipNode = root.DocumentElement["clip"];
