@@ -103,7 +103,7 @@ namespace CalleVex.Network.ToWeb
             }
             else
             {
-                DispatchEvent(true, ToWebAction.Login, ToWebErrorCode.Unknown);
+                DispatchEvent(false, ToWebAction.Login, ToWebErrorCode.Unknown);
             }
         }
 
@@ -119,7 +119,11 @@ namespace CalleVex.Network.ToWeb
 
         public void Logout()
         {   
-            session.Logout();
+            if (session != null)
+            {
+                session.Logout();
+            }
+            _isAuthenticated = false;
         }
 
         public void Upload(ObservableCollection<ToWebFileObj> fileList)
@@ -139,6 +143,7 @@ namespace CalleVex.Network.ToWeb
             if (!_isUploadingThreadRun)
             {                
                 _uploadThread = new Thread(new ThreadStart(UploadThreadProcedure));
+                _isUploadingThreadRun = true;
                 _uploadThread.Start();
             }
         }
@@ -177,9 +182,17 @@ namespace CalleVex.Network.ToWeb
                     LastUploadImageLink = res.link;
                     DispatchEvent(true, ToWebAction.Upload, ToWebErrorCode.Success, "", path);
                 }
-                catch (ToWebException) { }
-                catch (Exception)
+                catch (ToWebException ex)
                 {
+                    DispatchEvent(false, ToWebAction.Upload, ex, path);
+                }
+                catch (ThreadAbortException)
+                {
+                    throw;
+                }
+                catch (Exception ex)
+                {
+                    DispatchEvent(false, ToWebAction.Upload, ToWebErrorCode.Unknown, ex.Message, path);
 
                 }
             }
