@@ -30,6 +30,7 @@ namespace CalleVex.Network.ToWeb
 
 		private Thread _uploadThread;
 		private bool _isUploadingThreadRun;
+		private readonly Object _uploadLock = new Object();
 
 		private System.Threading.Timer _authWaitTimer;
 		private int _authWaitCounter;
@@ -251,7 +252,7 @@ namespace CalleVex.Network.ToWeb
             String tag = "";
             String openLevel = "";
 
-			while ( _waitingFileList.Count > 0 )
+			while ( HasWaitingFile() )
 			{
 				try
 				{
@@ -330,8 +331,20 @@ namespace CalleVex.Network.ToWeb
                     DispatchEvent(true, ToWebAction.Upload, ToWebErrorCode.Success, "", _currentFilePath);
                 }
 			}
-			_waitingFileList.Clear();
-			_isUploadingThreadRun = false;
+		}
+
+		private bool HasWaitingFile()
+		{
+			lock ( _uploadLock )
+			{
+				if ( _waitingFileList.Count > 0 )
+				{
+					return true;
+				}
+				_waitingFileList.Clear();
+				_isUploadingThreadRun = false;
+				return false;
+			}
 		}
 
 		/// <summary>
@@ -589,7 +602,7 @@ namespace CalleVex.Network.ToWeb
 			else
 			{
                 _isAuthenticated = false;
-				DispatchEvent(true, ToWebAction.Login, ToWebErrorCode.InvalidReturn, "Invalid token");
+				DispatchEvent(false, ToWebAction.Login, ToWebErrorCode.InvalidReturn, "Invalid token");
 			}
 		}
 
@@ -849,6 +862,8 @@ namespace CalleVex.Network.ToWeb
         {
 			if ( _isAuthenticated == true )
 			{
+				lock ( _uploadLock )
+				{
                 foreach (ToWebFileObj fileObj in fileList)
                 {
                     if (fileObj.IsUploadReady)
@@ -859,8 +874,10 @@ namespace CalleVex.Network.ToWeb
 
 				if ( _isUploadingThreadRun == false )
 				{
+					_isUploadingThreadRun = true;
 					this._uploadThread = new Thread( new ThreadStart(UploadThreadProcedure) );
 					this._uploadThread.Start();
+				}
 				}
 			}
         }
