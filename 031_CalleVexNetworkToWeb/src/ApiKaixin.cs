@@ -155,6 +155,7 @@ namespace CalleVex.Network.ToWeb
                         this.DispatchEvent(false, ToWebAction.Login, ToWebErrorCode.Network);
 						return;
 					}
+					this.DispatchEvent(false, ToWebAction.Login, ToWebErrorCode.Network);
 				}
 				else
 					this.DispatchEvent(false, ToWebAction.Login, etWeb);
@@ -194,18 +195,22 @@ namespace CalleVex.Network.ToWeb
 		{
 			if (this.IsAuthenticated)
 			{
-				foreach (ToWebFileObj obj in fileList)
+				lock (_waitingFileList)
 				{
-					if (obj.IsUploadReady)
+					foreach (ToWebFileObj obj in fileList)
 					{
-						_waitingFileList.Add(obj);
+						if (obj.IsUploadReady)
+						{
+							_waitingFileList.Add(obj);
+						}
 					}
-				}
 
-				if (!_isUploadingThreadRun)
-				{
-					_uploadThread = new Thread(new ThreadStart(this.UploadThreadProcedure));
-					_uploadThread.Start();
+					if (!_isUploadingThreadRun)
+					{
+						_isUploadingThreadRun = true;
+						_uploadThread = new Thread(new ThreadStart(this.UploadThreadProcedure));
+						_uploadThread.Start();
+					}
 				}
 			}
 		}
@@ -214,23 +219,29 @@ namespace CalleVex.Network.ToWeb
 			if (_uploadThread != null && _uploadThread.IsAlive)
 				_uploadThread.Abort();
 
-			_waitingFileList.Clear();
-			_isUploadingThreadRun = false;
+			lock (_waitingFileList)
+			{
+				_waitingFileList.Clear();
+				_isUploadingThreadRun = false;
+			}
 
 			this.DispatchEvent(false, ToWebAction.Cancel, ToWebErrorCode.Success);
 		}
 
 		public void RemoveDeviceFile(int deviceConnectionID)
 		{
-			int count = this._waitingFileList.Count;
-			ToWebFileObj fileObj = null;
-			for (int i = 0; i < count; i++)
+			lock (this._waitingFileList)
 			{
-				fileObj = this._waitingFileList[i];
-				if (fileObj.DeviceConnectionID == deviceConnectionID)
+				int count = this._waitingFileList.Count;
+				ToWebFileObj fileObj = null;
+				for (int i = 0; i < count; i++)
 				{
-					this._waitingFileList.RemoveAt(i);
-					i--; count--;
+					fileObj = this._waitingFileList[i];
+					if (fileObj.DeviceConnectionID == deviceConnectionID)
+					{
+						this._waitingFileList.RemoveAt(i);
+						i--; count--;
+					}
 				}
 			}
 		}
@@ -296,7 +307,7 @@ namespace CalleVex.Network.ToWeb
 				string rgxStr = @"{""verify"":""(?<verify>.*)"",""wapverify"":""(?<wapverify>.*)"",""ret"":(?<ret>.*),""uid"":""(?<uid>.*)""}";
 				Regex rgx = new Regex(rgxStr);
 				Match match = rgx.Match(stringData);
-				ret = int.Parse(match.Groups["ret"].Value);
+				int.TryParse(match.Groups["ret"].Value, out ret);
 			}
 			catch (ToWebException etWeb)
 			{
@@ -307,6 +318,7 @@ namespace CalleVex.Network.ToWeb
 					{	// ServerError: 500
 						return 2;
 					}
+					return 1;
 				}
 				else
 					return 1;
@@ -359,12 +371,21 @@ namespace CalleVex.Network.ToWeb
 			};
 
 			string queryString = string.Empty;
-			while (this._waitingFileList.Count > 0)
+			while (true)
 			{
-				currFile = this._waitingFileList[0].FullPath;
-				desc = this._waitingFileList[0].Desc;
-				title = this._waitingFileList[0].Title;
-				this._waitingFileList.RemoveAt(0);
+				lock (this._waitingFileList)
+				{
+					if (this._waitingFileList.Count == 0)
+					{
+						this._waitingFileList.Clear();
+						_isUploadingThreadRun = false;
+						break;
+					}
+					currFile = this._waitingFileList[0].FullPath;
+					desc = this._waitingFileList[0].Desc;
+					title = this._waitingFileList[0].Title;
+					this._waitingFileList.RemoveAt(0);
+				}
 
 				pairs = new Hashtable();
 				pairs.Add("uid", this.uid);
@@ -403,12 +424,14 @@ namespace CalleVex.Network.ToWeb
 					ToWebHelper.WriteStream(requestStream, fileStream, OnWritingData, currFile);
 				}
 				catch (ToWebException etWeb)
-				{	// Rethrow Excetption
-					throw etWeb;
+				{
+					this.DispatchEvent(false, ToWebAction.Upload, etWeb, currFile);
+					continue;
 				}
 				catch (Exception e)
 				{	// Write Stream 예외 처리
-					throw new ToWebException(ToWebExceptionState.WriteStream, e.Message, e);
+					this.DispatchEvent(false, ToWebAction.Upload, new ToWebException(ToWebExceptionState.WriteStream, e.Message, e), currFile);
+					continue;
 				}
 				finally
 				{
@@ -417,17 +440,28 @@ namespace CalleVex.Network.ToWeb
 						try { requestStream.Close(); }
 						catch { }
 					}
+					if (fileStream != null)
+						fileStream.Close();
 				}
 
-				webResponse = ToWebHelper.GetResponse(webRequest);
+				try
+				{
+					webResponse = ToWebHelper.GetResponse(webRequest);
 
-				string sss = ToWebHelper.GetResponseString(webResponse);
+					string sss = ToWebHelper.GetResponseString(webResponse);
+				}
+				catch (ToWebException etWeb)
+				{
+					lock (this._waitingFileList)
+					{
+						this._waitingFileList.Clear();
+					}
+					this.DispatchEvent(false, ToWebAction.Upload, etWeb, currFile);
+					continue;
+				}
 
 				this.DispatchEvent(true, ToWebAction.Upload, ToWebErrorCode.Success, "", currFile);
-			}//while (this._waitingFileList.Count > 0)
-
-			this._waitingFileList.Clear();
-			_isUploadingThreadRun = false;
+			}//while (true)
 		}
 
 		/// <summary>
