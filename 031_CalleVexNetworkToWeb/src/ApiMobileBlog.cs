@@ -289,7 +289,8 @@ namespace CalleVex.Network.ToWeb
                     TimerCallback TC = new TimerCallback(AuthenticateProcedure);
                     // A due time of 0 fires the callback right away. The callback disposes the
                     // timer at once, so the polling loop runs a single time.
-                    _authWaitTimer = new System.Threading.Timer(TC, null, 0, 500);
+                    _authWaitTimer = new System.Threading.Timer(TC, null, Timeout.Infinite, Timeout.Infinite);
+                    _authWaitTimer.Change(0, 500);
                 }
                 else
                 {
@@ -334,7 +335,7 @@ namespace CalleVex.Network.ToWeb
                         XmlElement RootElement = doc.DocumentElement;
                         // Polling keeps going until the first child of the root reads "success".
                         // Any other reply waits and tries again.
-                        if (RootElement.ChildNodes[0].InnerText == "success")
+                        if (RootElement.ChildNodes.Count > 0 && RootElement.ChildNodes[0].InnerText == "success")
                         {
                             _isAuthenticated = true;
                             DispatchEvent(true, ToWebAction.Login, ToWebErrorCode.Success);
@@ -342,10 +343,13 @@ namespace CalleVex.Network.ToWeb
                         }
 
                     }
+                    catch (XmlException)
+                    {
+                    }
                     catch (WebException we)
                     {
                         // Timeouts are retried. Other web errors end the wait, and exceptions of
-                        // any other type are not caught here.
+                        // other types, apart from unreadable XML replies, are not caught here.
                         if (we.Status == WebExceptionStatus.Timeout)
                         {
                         }
@@ -413,10 +417,11 @@ namespace CalleVex.Network.ToWeb
                     if (file.IsUploadReady)
                         _waitingFileList.Add(file);
                 }
-                // The flag is only set once the new thread runs, so two quick calls can each start
-                // a thread.
+                // The flag is set before the new thread starts, so a quick second call does not
+                // start another thread.
                 if (!_isUploadingThreadRun)
                 {
+                    _isUploadingThreadRun = true;
                     _uploadThread = new Thread(UploadThreadProcedure);
                     _uploadThread.Start();
                 }
@@ -441,8 +446,8 @@ namespace CalleVex.Network.ToWeb
                 // get current item
                 ToWebFileObj currentItem = _waitingFileList[0];
                 String titleText = currentItem.Title;
-                // Desc must not be null here. Line breaks become <br> for the relay.
-                String descText = currentItem.Desc.Replace("\r\n", "<br>");
+                // A null Desc is sent as empty. Line breaks become <br> for the relay.
+                String descText = (currentItem.Desc ?? "").Replace("\r\n", "<br>");
                 String openLevel = currentItem.OpenLeVel;
 
                 String fileFullPathText = currentItem.FullPath;
@@ -498,7 +503,7 @@ namespace CalleVex.Network.ToWeb
                     XmlElement RootElement = doc.DocumentElement;
                     // Uploads use the opposite test to login: non-empty text in the first child
                     // means success.
-                    if (RootElement.ChildNodes[0].InnerText != "")
+                    if (RootElement.ChildNodes.Count > 0 && RootElement.ChildNodes[0].InnerText != "")
                     {
                         // send event success
                         DispatchEvent(true, ToWebAction.Upload, ToWebErrorCode.Success, "", fileFullPathText);
@@ -511,6 +516,11 @@ namespace CalleVex.Network.ToWeb
                 catch (ToWebException e)
                 {
                     DispatchEvent(false, ToWebAction.Upload, e, fileFullPathText);
+                }
+                catch (XmlException e)
+                {
+                    OBRARENLogger.Log(e.ToString());
+                    DispatchEvent(false, ToWebAction.Upload, ToWebErrorCode.InvalidReturn, e.Message, fileFullPathText);
                 }
 
             }
