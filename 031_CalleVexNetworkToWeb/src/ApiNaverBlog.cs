@@ -350,7 +350,7 @@ namespace CalleVex.Network.ToWeb
             }
 
             // Items are taken from the front one at a time, in the order Upload added them. The
-            // loop ends only when the list is empty or an upload throws.
+            // loop ends only when the list is empty.
             while (this._waitingFileList.Count > 0)
             {
                 string fileToUpload = this._waitingFileList[0].FullPath;
@@ -401,10 +401,9 @@ namespace CalleVex.Network.ToWeb
                 }
                 catch (Exception ae)
                 {
-                    // An exception here leaves the thread without reaching the lines below, so
-                    // _isUploadingThreadRun stays true and later Upload calls add files but start
-                    // no new thread until Cancel resets the flag.
-                    throw new ToWebException(ToWebExceptionState.WriteStream, ae.Message, ae);
+                    // A failed file is reported as a failure result and the loop goes on with
+                    // the next file, so the lines below still reset _isUploadingThreadRun.
+                    DispatchEvent(false, ToWebAction.Upload, new ToWebException(ToWebExceptionState.WriteStream, ae.Message, ae), fileToUpload);
                 }
             }
 
