@@ -121,16 +121,20 @@ namespace CalleVex.Network.ToWeb
 		{
 			if (_isAuthenticated)
 			{
-				foreach (ToWebFileObj fileObj in fileList)
+				lock (_waitingFileList)
 				{
-					if (fileObj.IsUploadReady)
-						_waitingFileList.Add(fileObj);
-				}
+					foreach (ToWebFileObj fileObj in fileList)
+					{
+						if (fileObj.IsUploadReady)
+							_waitingFileList.Add(fileObj);
+					}
 
-				if (!_isUploadingThreadRun)
-				{
-					_uploadThread = new Thread(new ThreadStart(this.UploadThreadProcedure));
-					_uploadThread.Start();
+					if (!_isUploadingThreadRun)
+					{
+						_isUploadingThreadRun = true;
+						_uploadThread = new Thread(new ThreadStart(this.UploadThreadProcedure));
+						_uploadThread.Start();
+					}
 				}
 			}
 		}
@@ -138,24 +142,30 @@ namespace CalleVex.Network.ToWeb
 		{
 			if (_uploadThread != null && _uploadThread.IsAlive)
 				_uploadThread.Abort();
-			_waitingFileList.Clear();
-			_isUploadingThreadRun = false;
+			lock (_waitingFileList)
+			{
+				_waitingFileList.Clear();
+				_isUploadingThreadRun = false;
+			}
 
 			DispatchEvent(false, ToWebAction.Cancel, ToWebErrorCode.Success);
 		}
 
 		public void RemoveDeviceFile(int deviceConnectionID)
 		{
-			int iLength = _waitingFileList.Count;
-			ToWebFileObj fileObj = null;
-			for (int i = 0; i < iLength; i++)
+			lock (_waitingFileList)
 			{
-				fileObj = _waitingFileList[i];
-				if (fileObj.DeviceConnectionID == deviceConnectionID)
+				int iLength = _waitingFileList.Count;
+				ToWebFileObj fileObj = null;
+				for (int i = 0; i < iLength; i++)
 				{
-					_waitingFileList.RemoveAt(i);
-					i--;
-					iLength--;
+					fileObj = _waitingFileList[i];
+					if (fileObj.DeviceConnectionID == deviceConnectionID)
+					{
+						_waitingFileList.RemoveAt(i);
+						i--;
+						iLength--;
+					}
 				}
 			}
 		}
@@ -250,11 +260,20 @@ namespace CalleVex.Network.ToWeb
 				if (UploadProgress != null)
 					UploadProgress(file, total, current, bComplete);
 			});
-			while (_waitingFileList.Count > 0)
+			while (true)
 			{
-				uploadingFile = _waitingFileList[0].FullPath;
-				title = _waitingFileList[0].Title;
-				_waitingFileList.RemoveAt(0);
+				lock (_waitingFileList)
+				{
+					if (_waitingFileList.Count == 0)
+					{
+						_waitingFileList.Clear();
+						_isUploadingThreadRun = false;
+						break;
+					}
+					uploadingFile = _waitingFileList[0].FullPath;
+					title = _waitingFileList[0].Title;
+					_waitingFileList.RemoveAt(0);
+				}
 				postPara = new Hashtable();
 				postPara.Add("api_key", "YOUR_RENREN_API_KEY");
 				postPara.Add("method", "photos.upload");
@@ -339,21 +358,33 @@ namespace CalleVex.Network.ToWeb
 						uploadurl = "http://photo.renren.com/photo/" + uid.ToString() + "/photo-" + pid.ToString() + "?curpage=0&t=";
 						DispatchEvent(true, ToWebAction.Upload, ToWebErrorCode.Success, "", uploadingFile);
 					}
-					catch
+					catch (ToWebException we)
 					{
+						lock (_waitingFileList)
+						{
+							_waitingFileList.Clear();
+						}
+						DispatchEvent(false, ToWebAction.Upload, we, uploadingFile);
+					}
+					catch (System.Exception ex)
+					{
+						DispatchEvent(false, ToWebAction.Upload, ToWebErrorCode.InvalidReturn, ex.Message, uploadingFile);
 					}
 				}
 				catch (ToWebException e)
 				{
-					throw e;
+					DispatchEvent(false, ToWebAction.Upload, e, uploadingFile);
 				}
 				catch (System.Exception e)
 				{
-					throw new ToWebException(ToWebExceptionState.WriteStream, e.Message, e);
+					DispatchEvent(false, ToWebAction.Upload, new ToWebException(ToWebExceptionState.WriteStream, e.Message, e), uploadingFile);
+				}
+				finally
+				{
+					if (fileStream != null)
+						fileStream.Close();
 				}
 			}
-			_waitingFileList.Clear();
-			_isUploadingThreadRun = false;
 		}
 
 		public void ViewUploadedPage()
