@@ -364,10 +364,16 @@ namespace CalleVex.Network.ToWeb
                     DispatchEvent(false, ToWebAction.Upload, ToWebErrorCode.InvalidData, e.Message, curFileName);
                     continue;
                 }
+                catch (IOException e)
+                {
+                    DispatchEvent(false, ToWebAction.Upload, ToWebErrorCode.InvalidData, e.Message, curFileName);
+                    continue;
+                }
 
                 if (fs.Length > LimitLength)
                 {
                     DispatchEvent(false, ToWebAction.Upload, ToWebErrorCode.InvalidData, "Limit Length", curFileName);
+                    fs.Close();
                     continue;
                 }
 
@@ -386,6 +392,7 @@ namespace CalleVex.Network.ToWeb
                 catch(ToWebException e)
                 {
                     DispatchEvent(false, ToWebAction.Upload, e, curFileName);
+                    fs.Close();
                     continue;
                 }
                 webRequest.Timeout = Math.Max(300 * 1000, (int)((long)(fs.Length / 1024) * 50));
@@ -422,6 +429,7 @@ namespace CalleVex.Network.ToWeb
                 }
                 finally
                 {
+                    fs.Close();
                     if(rs != null)
                     {
                         try
@@ -507,10 +515,10 @@ namespace CalleVex.Network.ToWeb
             entry += "xmlns:yt=\"http://gdata.youtube.com/schemas/2007\">";
             entry += "<media:group>";
             entry += "<media:title type=\"plain\">";
-            entry += fileTitle.Substring(0, Math.Min(fileTitle.Length, 30));
+            entry += System.Security.SecurityElement.Escape(fileTitle.Substring(0, Math.Min(fileTitle.Length, 30)));
             entry += "</media:title>";
             entry += "<media:description type=\"plain\">";
-            entry += fileContents;
+            entry += System.Security.SecurityElement.Escape(fileContents);
             entry += "</media:description>";
             entry += "<media:category scheme=\"http://gdata.youtube.com/schemas/2007/categories.cat\">";
             entry += "People";
