@@ -211,7 +211,7 @@ namespace CalleVex.Network.ToWeb
 
         private void fileJob_JobEnd(object sender, JobEndEventArgs e)
         {
-            this._isUploadReady = true;
+            this._isUploadReady = e.JobInfo.Error != JobError.Cancel;
             this._isCopyWait = false;
 
             if (_copyToLocalProgress != null)
