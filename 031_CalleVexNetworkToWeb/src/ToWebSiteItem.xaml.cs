@@ -1348,7 +1348,7 @@ namespace CalleVex.Network.ToWeb
             // Overall percentage counts bytes already sent, bytes of the current file, and bytes
             // copied to the temp folder, all against the batch total. For example, 100 bytes done,
             // 50 in flight and 0 copied out of 300 gives 50.
-            this.Progress = (double)(_uploadCompleteSize + _currentUploadSize + _copyCompleteSize + _copyCurrentSize) / (double)_totalUploadSize * 100;
+            this.Progress = (_totalUploadSize > 0) ? (double)(_uploadCompleteSize + _currentUploadSize + _copyCompleteSize + _copyCurrentSize) / (double)_totalUploadSize * 100 : 0;
 
         }
 
@@ -1561,7 +1561,7 @@ namespace CalleVex.Network.ToWeb
                 {
                     _copyCurrentSize = e.Current;
                 }
-                Progress = (double)(_uploadCompleteSize + _currentUploadSize + _copyCompleteSize + _copyCurrentSize) / (double)_totalUploadSize * 100;
+                Progress = (_totalUploadSize > 0) ? (double)(_uploadCompleteSize + _currentUploadSize + _copyCompleteSize + _copyCurrentSize) / (double)_totalUploadSize * 100 : 0;
             }
         }
 
