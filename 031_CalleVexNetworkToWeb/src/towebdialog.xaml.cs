@@ -1431,6 +1431,7 @@ namespace CalleVex.Network.ToWeb
             }
             
             _mouseStartPos = e.GetPosition(this);
+            _dragStarted = true;
             base.OnPreviewMouseLeftButtonDown(e);
         }
         #endregion
