@@ -76,6 +76,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement.CoreWraper
             this.bRequestClose = device2.bRequestClose;
             this.strDCAProgID = device2.strDCAProgID;
             this.bAutoRunDexplorer = device2.bAutoRunDexplorer;
+            this.deviceManager = device2.deviceManager;
         }
         #endregion       
         #region public method
@@ -212,9 +213,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement.CoreWraper
         {
             try
             {
-                // Locks on this instance but touches the shared static cache, so it does not
-                // exclude the static overload or other instances.
-                lock (this)
+                // Locks the shared static cache, so it excludes the static overload and other
+                // instances.
+                lock (propertyStore)
                 {
                     string tname = this.GetModelDBTargetName();
                     string key = "ModelDB:" + tname + ":" + property;
@@ -232,8 +233,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement.CoreWraper
                         Marshal.ReleaseComObject(model);
                         Marshal.ReleaseComObject(mdb);
                         mdb = null;
-                        // Add throws if another thread cached the same key first; the catch then
-                        // returns "".
+                        // The cache lock keeps another thread from adding the same key first.
                         propertyStore.Add(key, prop);
                     }
 
@@ -251,7 +251,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement.CoreWraper
         {
             try
             {
-                // Locks the cache itself, unlike the instance overload.
+                // Locks the cache itself, as the instance overload does.
                 lock (propertyStore)
                 {
                     string key = "ModelDB:" + strModel + ":" + property;
@@ -336,9 +336,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement.CoreWraper
                     {
                         Guid classId;
                         WIN32API.CLSIDFromProgID(s, out classId);
-                        // Guid.ToString is never empty, so an unregistered ProgID is still
-                        // returned.
-                        if (classId.ToString() != "")
+                        // An unregistered ProgID gives an empty CLSID and is not returned.
+                        if (classId != Guid.Empty)
                         {
                             //if comregs is invalid, clsid return 00000...
                             return s;
