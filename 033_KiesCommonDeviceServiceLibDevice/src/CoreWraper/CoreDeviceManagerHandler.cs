@@ -1940,8 +1940,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement.CoreWraper
 
             // The order of these checks matters. An opened connection whose mode equals the
             // model's NPS mode counts as PC-manager mode before any substring test runs. "MODEM"
-            // and "UMS" are tested before "UMS_MMDA", so a mode containing "UMS_MMDA" already
-            // matches the "UMS" branch.
+            // and "UMS" are tested before "UMS_MMDA", but the "UMS" branch skips modes containing
+            // "UMS_MMDA", so those reach their own branch.
             if (nps == mode && state == ConnectionManagerLib.CONNECTIONSTATE.CONNECTION_STATE_OPENED)
                 return MODECHANGE.ID_POPUP_MODECHANGE_PCMANAGER;
             else if (mode.Contains("MODEM"))
@@ -1951,7 +1951,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement.CoreWraper
                 else
                     return MODECHANGE.ID_POPUP_MODECHANGE_OPENED_MODEM;
             }
-            else if (mode.Contains("UMS"))
+            else if (mode.Contains("UMS") && !mode.Contains("UMS_MMDA"))
                 return MODECHANGE.ID_POPUP_MODECHANGE_UMS;
             else if (mode.Contains("MTP"))
                 return MODECHANGE.ID_POPUP_MODECHANGE_MTP;
