@@ -1887,25 +1887,24 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement
             switch (State)
             {
                 case 1:
-                    // A null property value makes ToUpperInvariant throw here. An empty value
-                    // gives false.
-                    if (this.GetPropertyValueFromProfile("Message", (int)Kies.Interface.Device.PROFILECATEGORY_MESSAGE.SUPPORT_CALLREJECTWITHMSG_UNLOCK).ToUpperInvariant() == "TRUE")
+                    // A null or empty property value gives false.
+                    if ((this.GetPropertyValueFromProfile("Message", (int)Kies.Interface.Device.PROFILECATEGORY_MESSAGE.SUPPORT_CALLREJECTWITHMSG_UNLOCK) ?? string.Empty).ToUpperInvariant() == "TRUE")
                         return true;
                     return false;
                 case 2:
-                    if (this.GetPropertyValueFromProfile("Message", (int)Kies.Interface.Device.PROFILECATEGORY_MESSAGE.SUPPORT_SENDWITHNUMBER_LOCK).ToUpperInvariant() == "TRUE")
+                    if ((this.GetPropertyValueFromProfile("Message", (int)Kies.Interface.Device.PROFILECATEGORY_MESSAGE.SUPPORT_SENDWITHNUMBER_LOCK) ?? string.Empty).ToUpperInvariant() == "TRUE")
                         return true;
                     return false;
                 case 3:
-                    if (this.GetPropertyValueFromProfile("Message", (int)Kies.Interface.Device.PROFILECATEGORY_MESSAGE.SUPPORT_SENDWITHNUMBER_UNLOCK).ToUpperInvariant() == "TRUE")
+                    if ((this.GetPropertyValueFromProfile("Message", (int)Kies.Interface.Device.PROFILECATEGORY_MESSAGE.SUPPORT_SENDWITHNUMBER_UNLOCK) ?? string.Empty).ToUpperInvariant() == "TRUE")
                         return true;
                     return false;
                 case 4:
-                    if (this.GetPropertyValueFromProfile("Message", (int)Kies.Interface.Device.PROFILECATEGORY_MESSAGE.SUPPORT_SENDWITHMSG_LOCK).ToUpperInvariant() == "TRUE")
+                    if ((this.GetPropertyValueFromProfile("Message", (int)Kies.Interface.Device.PROFILECATEGORY_MESSAGE.SUPPORT_SENDWITHMSG_LOCK) ?? string.Empty).ToUpperInvariant() == "TRUE")
                         return true;
                     return false;
                 case 5:
-                    if (this.GetPropertyValueFromProfile("Message", (int)Kies.Interface.Device.PROFILECATEGORY_MESSAGE.SUPPORT_MSGCONTENTCASESENSITIVITY).ToUpperInvariant() == "TRUE")
+                    if ((this.GetPropertyValueFromProfile("Message", (int)Kies.Interface.Device.PROFILECATEGORY_MESSAGE.SUPPORT_MSGCONTENTCASESENSITIVITY) ?? string.Empty).ToUpperInvariant() == "TRUE")
                         return true;
                     return false;
             }
@@ -2142,10 +2141,10 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement
                 return "";
             string progID = connection.GetModelDBProperty("DCAProgID");
             // The ProgID is upper-cased so that callers can use plain Contains checks. A missing
-            // main connection gives "", and a missing value stays null.
+            // main connection or value gives "".
             if (progID != null)
                 progID = progID.ToUpper();
-            return progID;
+            return progID ?? "";
         }
 
         public bool SetPhoneMode(TargetMode mode)
