@@ -438,6 +438,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement
             // Opening the subkey needs a path relative to HKEY_CURRENT_USER, so the hive prefix is
             // removed from the full name.
             RegistryKey modelIDKey = Registry.CurrentUser.OpenSubKey(deviceDbKeyName.Replace(@"HKEY_CURRENT_USER\", string.Empty));
+            if (modelIDKey == null)
+                return value;
 
             // The "Not Exist" default makes sure GetValueKind is only asked about a value that is
             // present.
