@@ -25,11 +25,15 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement
         string _category = null;
         private PhoneInfoParser _phoneInfo;
         private Dictionary<string, object> _profileCache = null;
+        private Dictionary<string, DataFieldInfo> _fieldInfoCache = null;
+        private Dictionary<string, EnumInfo> _enumInfoCache = null;
         private bool _SupportUpgradeModel = false;
 
         public DeviceProfile()
         {
             this._profileCache = new Dictionary<string, object>();
+            this._fieldInfoCache = new Dictionary<string, DataFieldInfo>();
+            this._enumInfoCache = new Dictionary<string, EnumInfo>();
         }
 
         public DeviceManagerLib.DeviceProfile DeviceProfileCore
@@ -535,9 +539,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement
 
             try
             {
-                if (this._profileCache.ContainsKey(path))
+                if (this._fieldInfoCache.ContainsKey(path))
                 {
-                    return this._profileCache[path] as DataFieldInfo;
+                    return this._fieldInfoCache[path];
                 }
 
                 IProfileItem item = this.GetProfileItem(path);
@@ -654,7 +658,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement
 
             // A failure or a miss also caches null, so later calls return null without asking the
             // profile again.
-            this._profileCache[path] = info;
+            this._fieldInfoCache[path] = info;
 
             return info;
         }
@@ -676,9 +680,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement
 
             try
             {
-                if (this._profileCache.ContainsKey(path))
+                if (this._enumInfoCache.ContainsKey(path))
                 {
-                    return this._profileCache[path] as EnumInfo;
+                    return this._enumInfoCache[path];
                 }
 
                 ((DeviceManagerLib.IDeviceProfile)_DeviceProfile).GetProfileItem(this.GetXmlPath(path), out item);
@@ -721,7 +725,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement
                 Trace.WriteLine("[KIESDM] " + e.StackTrace);
             }
 
-            this._profileCache[path] = info;
+            this._enumInfoCache[path] = info;
 
             return info;
         }

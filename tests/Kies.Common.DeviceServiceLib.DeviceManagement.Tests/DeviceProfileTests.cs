@@ -85,5 +85,16 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement.Tests
             // A run-time item that names no source gives null.
             Assert.Null(profile.GetPropertyValue("Applications/NoSource"));
         }
+
+        [Fact]
+        public void ValueFieldInfoAndEnumInfoOfOnePathKeepEachOther()
+        {
+            DeviceProfile profile = Load();
+
+            Assert.Equal("Stored", profile.GetPropertyValue("Applications/Plain"));
+            Assert.Equal("Stored", profile.GetFieldInfo("Applications/Plain").value);
+            Assert.Equal("Plain", profile.GetEnumInfo("Applications/Plain").name);
+            Assert.Equal("Stored", profile.GetPropertyValue("Applications/Plain"));
+        }
     }
 }
