@@ -195,8 +195,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement
             }
             catch(Exception error)
             {
-                // Only these COM codes and cast failures become ERR_MMDA_CONNECTION. Every other
-                // exception, including DeviceException from EnableDrive, is swallowed here.
+                // Only these COM codes and cast failures become ERR_MMDA_CONNECTION. A
+                // DeviceException, such as ERR_BUSY from EnableDrive, is rethrown; any other
+                // exception is swallowed here.
                 if (error is COMException)
                 {
                     uint errcode = (uint)((COMException)error).ErrorCode;
@@ -209,6 +210,10 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement
                 else if (error is InvalidCastException)
                 {
                     throw new DeviceException(DeviceManagementErrorCode.ERR_MMDA_CONNECTION);
+                }
+                else if (error is DeviceException)
+                {
+                    throw;
                 }
             }
         }
@@ -388,8 +393,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement
             // The password result replaces the session lock state whether it passes or fails.
             _confirmPrivacyLock = CheckPassword(password);
 
-            // The key is requested and saved even when the password check failed.
-            if (savePassword)
+            // The key is requested and saved only when the password check passed.
+            if (savePassword && _confirmPrivacyLock == LockResponseInfo.CHECK_OK)
             {
                 string certKey = RequestCertifiedKey();
                 GetMMDAConnection().SetDeviceDBProperty("CERTKEY", certKey);
