@@ -505,11 +505,13 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement.TypeConverter
         #region ITypeConverter Members
 
         /// <summary>
-        /// Input is "hexValue&amp;modelName". Input without '&amp;' throws, and so does null input,
-        /// because this method has no try block.
+        /// Input is "hexValue&amp;modelName". Empty input gives "FALSE". Other input without '&amp;'
+        /// throws, and so does null input, because this method has no try block.
         /// </summary>
         public string Convert(string input)
         {
+            if (input == "")
+                return "FALSE";
             string[] str = input.Split('&');
 
             string hexaStr = str[0];
