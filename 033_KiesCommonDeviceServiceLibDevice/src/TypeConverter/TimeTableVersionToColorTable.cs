@@ -39,9 +39,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement.TypeConverter
                         // dropped in any letter case.
                         if (str.ToUpper() != "(NULL)" && i != 0)
                         {
-                            // The separator is keyed on position, so a skipped field or one
-                            // without three parts can still leave a stray ", ".
-                            if (i > 1)
+                            // The separator is added only between fields that produce a colour,
+                            // so skipped fields leave no stray ", ".
+                            if (cResult.Length > 0 && str.Split(',').Count() == 3)
                                 cResult += ", ";
 
                             string[] tempHex = str.Split(',');
