@@ -375,8 +375,9 @@ namespace com.elrotor.pc.allshare
         /// <returns>nothing</returns>
         public static void deleteServiceProvider()
         {
-            // Throws when nothing was created. With one reference left a disconnect request is
-            // sent; otherwise the count drops and Deleted is raised at once.
+            // Throws when nothing was created or a disconnect is still pending. With one reference
+            // left a disconnect request is sent; otherwise the count drops and Deleted is raised at
+            // once.
             Logger.Log("Start : deleteServiceProvider");
 
             if (null == sc_Obj)
@@ -389,6 +390,11 @@ namespace com.elrotor.pc.allshare
 
                 if (null != sp_Obj)
                 {
+                    if (sp_deleteReq)
+                    {
+                        Logger.Log(API_STUB_Constants.SP_DELETE_REQ_IN_PROGRESS);
+                        throw new Exception(API_STUB_Constants.SP_DELETE_REQ_IN_PROGRESS);
+                    }
                     if (((ServiceProviderImpl)sp_Obj).ObjCount == 1)
                     {
                         sp_deleteReq = true;
