@@ -756,6 +756,10 @@ namespace com.elrotor.pc.allshare.media
         internal override void setIconInfo(icon_info iconInfo)
         {
             // Appends to the list rather than replacing it, so each call adds another icon.
+            if (null == deviceInfo.iconInfoList)
+            {
+                deviceInfo.iconInfoList = new List<icon_info>();
+            }
             deviceInfo.iconInfoList.Add(iconInfo);
         }
 
