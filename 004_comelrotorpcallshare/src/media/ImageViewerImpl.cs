@@ -671,6 +671,10 @@ namespace com.elrotor.pc.allshare.media
 
 		internal override void setIconInfo(icon_info iconInfo)
 		{
+			if(null == deviceInfo.iconInfoList)
+			{
+				deviceInfo.iconInfoList = new List<icon_info>();
+			}
 			deviceInfo.iconInfoList.Add(iconInfo);
 		}
 
