@@ -217,6 +217,7 @@ namespace Kies.Plugin.CrashBroker
                     {
                         _conInfo = info;
                         this._transferFileSize = 0;
+                        _listLoadingPath.Clear();
                         // Polls every second, starting after one second, until the storage reports
                         // a capacity or the retry limit is hit.
                         _timerCheckMemorySize = new System.Threading.Timer(CheckMemoryLoaded, null, 1000, 1000);
