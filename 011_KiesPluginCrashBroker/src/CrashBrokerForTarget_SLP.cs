@@ -84,9 +84,9 @@ namespace Kies.Plugin.CrashBroker
                 {
                     this.OnTransferPC_Finished(this);
                     // The device folder is deleted only when the listed files had a nonzero total
-                    // size, and only when a finished handler is subscribed. If no one listens, the
-                    // reports stay on the device.
-                    if (_transferFileSize > 0)
+                    // size, the transfer ended without an error, and only when a finished handler
+                    // is subscribed. If no one listens, the reports stay on the device.
+                    if (_transferFileSize > 0 && info.Error == CallError.Success)
                     {
                         try
                         {
