@@ -237,7 +237,11 @@ namespace CalleVex.FirmwareUpdate.Downloader
             if (PCInfo.IsWin7())
             {
                 pi = new PCInfo(RegistryHive.LocalMachine, "Software\\Microsoft\\Windows\\CurrentVersion\\DriverSearching");
-                _searchOrderConfig = pi.GetRegValueToOpen(KeyValue);
+                object readValue = pi.GetRegValueToOpen(KeyValue);
+                if (_searchOrderConfigChange == false)
+                {
+                    _searchOrderConfig = readValue;
+                }
                 if (_searchOrderConfig == null)
                 {
                     pi.RegClose();
