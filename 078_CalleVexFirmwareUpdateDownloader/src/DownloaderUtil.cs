@@ -277,15 +277,13 @@ namespace CalleVex.FirmwareUpdate.Downloader
 
                 // For these platforms a lowercase letter just before the first '/' and a trailing
                 // lowercase letter are removed, then the rest is upper-cased. Example: "abcX/defy"
-                // becomes "ABC/DEF". A version with no '/' gives IndexOf = -1 and an index of -2,
-                // which throws an out-of-range exception that the null-reference catch below does
-                // not handle.
+                // becomes "ABC/DEF".
                 if (info.DevicePlatform.ToUpper() == "BROADCOM3G" || info.DevicePlatform.ToUpper() == "QSCGSM")
                 {
-                    if (char.IsLower(info.FirmwareVersion[info.FirmwareVersion.IndexOf('/') - 1]))
+                    if (info.FirmwareVersion.IndexOf('/') > 0 && char.IsLower(info.FirmwareVersion[info.FirmwareVersion.IndexOf('/') - 1]))
                         info.FirmwareVersion = info.FirmwareVersion.Remove(info.FirmwareVersion.IndexOf('/') - 1, 1);
 
-                    if (char.IsLower(info.FirmwareVersion[info.FirmwareVersion.Length - 1]))
+                    if (info.FirmwareVersion.Length > 0 && char.IsLower(info.FirmwareVersion[info.FirmwareVersion.Length - 1]))
                         info.FirmwareVersion = info.FirmwareVersion.Remove(info.FirmwareVersion.Length - 1, 1);
 
                     info.FirmwareVersion = info.FirmwareVersion.ToUpper();
