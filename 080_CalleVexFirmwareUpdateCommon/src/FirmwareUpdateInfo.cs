@@ -335,7 +335,7 @@ namespace CalleVex.FirmwareUpdate.Common
             if (GetUpdateInformation(ref info, ref firmwareException))
             {
                 Item notifyItem = info.FWInfo.GetItemFromRecv("NOTIFY");
-                if (notifyItem != null && (notifyItem.Data != null || notifyItem.Data == "1"))
+                if (notifyItem != null && (notifyItem.Data != null && notifyItem.Data == "1"))
                 {
                     if (string.IsNullOrEmpty(info.FirmwareVersion))
                         return false;
@@ -390,11 +390,11 @@ namespace CalleVex.FirmwareUpdate.Common
 						if (info.DevicePlatform.ToUpper().CompareTo("BROADCOM3G") == 0 ||
 							info.DevicePlatform.ToUpper().CompareTo("QSCGSM") == 0)
 						{
-							if (char.IsLower(info.FirmwareVersion[info.FirmwareVersion.IndexOf('/') - 1]))
+							if (info.FirmwareVersion.IndexOf('/') > 0 && char.IsLower(info.FirmwareVersion[info.FirmwareVersion.IndexOf('/') - 1]))
 							{
 								info.FirmwareVersion = info.FirmwareVersion.Remove(info.FirmwareVersion.IndexOf('/') - 1, 1);
 							}
-							if (char.IsLower(info.FirmwareVersion[info.FirmwareVersion.Length - 1]))
+							if (info.FirmwareVersion.Length > 0 && char.IsLower(info.FirmwareVersion[info.FirmwareVersion.Length - 1]))
 							{
 								info.FirmwareVersion = info.FirmwareVersion.Remove(info.FirmwareVersion.Length - 1, 1);
 							}
@@ -429,7 +429,7 @@ namespace CalleVex.FirmwareUpdate.Common
 						if (GetUpdateInformation(ref info, ref firmwareException))
 						{
 							Item notifyItem = info.FWInfo.GetItemFromRecv("NOTIFY");
-							if (notifyItem != null && (notifyItem.Data != null || notifyItem.Data == "1"))
+							if (notifyItem != null && (notifyItem.Data != null && notifyItem.Data == "1"))
 							{
 								EmergencyNoti = true;
 								return true;
