@@ -698,9 +698,9 @@ namespace CalleVex.FirmwareUpdate.Downloader
             {
                 hexAddress[i] = address[i];
                 // Item addresses are hex text and become decimal text here, e.g. "1000" becomes
-                // "4096". Text that is not hex, or values above Int32.MaxValue, throw and end the
+                // "4096". Text that is not hex, or values above UInt32.MaxValue, throw and end the
                 // download.
-                int t = Convert.ToInt32(hexAddress[i], 16);
+                uint t = Convert.ToUInt32(hexAddress[i], 16);
                 hexAddress[i] = t.ToString();
             }
 
