@@ -467,13 +467,13 @@ namespace CalleVex.FirmwareUpdate.Downloader
                 else
                 {
                     // One value name can match several markers (for example "sscdserd" also
-                    // contains "sscd") and is then counted more than once, which makes the count
-                    // check fail.
+                    // contains "sscd"); it is counted once.
                     for (int j = 0; extension[j].Length > 0; j++)
                     {
                         if (stringValue[i].ToLower().Contains(extension[j]))
                         {
                             portCount++;
+                            break;
                         }
                     }
                 }
@@ -502,25 +502,34 @@ namespace CalleVex.FirmwareUpdate.Downloader
             if (batteryLevelCheckValue)
             {
                 //retString = "+BATGETLEVEL=1; VOLT=3900mV"
-                string findString1 = "BATGETLEVEL=";
-                string strBATGETLEVEL = retString.Substring(0, retString.IndexOf(" VOLT="));
-                strBATGETLEVEL = strBATGETLEVEL.Substring(strBATGETLEVEL.IndexOf(findString1) + findString1.Length);
-                strBATGETLEVEL.Trim();
+                // A reply without the voltage field or unit fails the check.
+                try
+                {
+                    string findString1 = "BATGETLEVEL=";
+                    string strBATGETLEVEL = retString.Substring(0, retString.IndexOf(" VOLT="));
+                    strBATGETLEVEL = strBATGETLEVEL.Substring(strBATGETLEVEL.IndexOf(findString1) + findString1.Length);
+                    strBATGETLEVEL.Trim();
 
-                string findString2 = "VOLT=";
-                string volt = retString.Substring(retString.IndexOf(findString2) + findString2.Length);
-                volt.Trim();
-                volt = volt.Substring(0, volt.IndexOf("mV"));
-                int nVolt = int.Parse(volt);        // 3200
+                    string findString2 = "VOLT=";
+                    string volt = retString.Substring(retString.IndexOf(findString2) + findString2.Length);
+                    volt.Trim();
+                    volt = volt.Substring(0, volt.IndexOf("mV"));
+                    int nVolt = int.Parse(volt);        // 3200
 
-                FirmwareUpdateInfo.WriteTraceNotUseReg(
-                           String.Format("Response : {0}, Volt : {1} [Need more 3850mV]", retString, nVolt));
+                    FirmwareUpdateInfo.WriteTraceNotUseReg(
+                               String.Format("Response : {0}, Volt : {1} [Need more 3850mV]", retString, nVolt));
 
-                if (nVolt < 3850)
+                    if (nVolt < 3850)
+                    {
+                        batteryLevelCheckValue = false;
+                    }
+                    strBatteryLevelCheck = nVolt.ToString();
+                }
+                catch (Exception ex)
                 {
                     batteryLevelCheckValue = false;
+                    FirmwareUpdateInfo.WriteTraceNotUseReg(ex.ToString());
                 }
-                strBatteryLevelCheck = nVolt.ToString();
             }
 
             RegistryKey regKey;
@@ -711,6 +720,7 @@ namespace CalleVex.FirmwareUpdate.Downloader
             {
                 SendReport(DownInfo.NOT_READY, 0, "");
                 _ipc.EndIPC();
+                return;
             }
 
             if (_isPreConfig)
