@@ -189,7 +189,7 @@ namespace CalleVex.FirmwareUpdate.Downloader
             //Kies의 레지스트리 값을구한다
             IDeviceConnection deviceConnection = UpdateInfo.Device.DeviceConnectionList[0];
             // The AT command below is sent in PHONE_MODE_KIES; the mode is set back to normal
-            // before return, but an exception while parsing would leave it in KIES mode.
+            // before return.
             deviceConnection.SetPhoneMode(TargetMode.PHONE_MODE_KIES);
             bool batteryLevelCheckValue = false;
 
@@ -200,33 +200,41 @@ namespace CalleVex.FirmwareUpdate.Downloader
             {
                 //retString = "+BATGETLEVEL=1; VOLT=3900mV"
                 string findString1 = "BATGETLEVEL=";
-                // Expects a reply like "+BATGETLEVEL=1; VOLT=3900mV"; IndexOf returns -1 when "
-                // VOLT=" is missing, and Substring then throws.
-                string strBATGETLEVEL = retString.Substring(0, retString.IndexOf(" VOLT="));
-                strBATGETLEVEL = strBATGETLEVEL.Substring(strBATGETLEVEL.IndexOf(findString1) + findString1.Length);
-                // The result of Trim is discarded here, so the level text is kept unchanged and is
-                // not used afterwards.
-                strBATGETLEVEL.Trim();
+                // Expects a reply like "+BATGETLEVEL=1; VOLT=3900mV"; a reply without the voltage
+                // field or unit fails the check.
+                try
+                {
+                    string strBATGETLEVEL = retString.Substring(0, retString.IndexOf(" VOLT="));
+                    strBATGETLEVEL = strBATGETLEVEL.Substring(strBATGETLEVEL.IndexOf(findString1) + findString1.Length);
+                    // The result of Trim is discarded here, so the level text is kept unchanged and is
+                    // not used afterwards.
+                    strBATGETLEVEL.Trim();
 
-                string findString2 = "VOLT=";
-                string volt = retString.Substring(retString.IndexOf(findString2) + findString2.Length);
-                volt.Trim();
-                // For "VOLT=3900mV" this leaves "3900", which int.Parse turns into 3900.
-                volt = volt.Substring(0, volt.IndexOf("mV"));
-                int nVolt = int.Parse(volt);        // 3200
+                    string findString2 = "VOLT=";
+                    string volt = retString.Substring(retString.IndexOf(findString2) + findString2.Length);
+                    volt.Trim();
+                    // For "VOLT=3900mV" this leaves "3900", which int.Parse turns into 3900.
+                    volt = volt.Substring(0, volt.IndexOf("mV"));
+                    int nVolt = int.Parse(volt);        // 3200
 
-                FirmwareUpdateInfo.WriteTraceNotUseReg(
-                           String.Format("Response : {0}, Volt : {1} [Need more 3850mV]", retString, nVolt));
+                    FirmwareUpdateInfo.WriteTraceNotUseReg(
+                               String.Format("Response : {0}, Volt : {1} [Need more 3850mV]", retString, nVolt));
 
-                // Below 3850 mV the check fails, although the measured value is still stored in
-                // the registry.
-                if (nVolt < 3850)
+                    // Below 3850 mV the check fails, although the measured value is still stored in
+                    // the registry.
+                    if (nVolt < 3850)
+                    {
+                        batteryLevelCheckValue = false;
+                    }
+                    // The registry gets the voltage in mV, or "No Response" when the AT command
+                    // failed.
+                    strBatteryLevelCheck = nVolt.ToString();
+                }
+                catch (Exception ex)
                 {
                     batteryLevelCheckValue = false;
+                    FirmwareUpdateInfo.WriteTraceNotUseReg(ex.ToString());
                 }
-                // The registry gets the voltage in mV, or "No Response" when the AT command
-                // failed.
-                strBatteryLevelCheck = nVolt.ToString();
             }
 
             RegistryKey regKey;
