@@ -300,33 +300,41 @@ namespace CalleVex.FirmwareUpdate.Downloader
 
             IDeviceConnection cont = UpdateInfo.Device.DeviceConnectionList[0];
 
-            // The response is expected to look like "...BATGETLEVEL=<n> VOLT=<v>mV". The parsing
-            // below relies on both " VOLT=" and "mV" being present.
+            // The response is expected to look like "...BATGETLEVEL=<n> VOLT=<v>mV". A response
+            // without " VOLT=" or "mV" fails the check.
             isOK = DeviceManagement.RunATCommand(nPort, "AT+BATGETLEVEL?" + "\r\n", out Response);
 
             if (isOK == true)
             {
                 String String_Index = "BATGETLEVEL=";
-                String Battery_Level_String = Response.Substring(0, Response.IndexOf(" VOLT="));
-                Battery_Level_String = Battery_Level_String.Substring(Battery_Level_String.IndexOf(String_Index) + String_Index.Length);
-                Battery_Level_String.Trim();
+                try
+                {
+                    String Battery_Level_String = Response.Substring(0, Response.IndexOf(" VOLT="));
+                    Battery_Level_String = Battery_Level_String.Substring(Battery_Level_String.IndexOf(String_Index) + String_Index.Length);
+                    Battery_Level_String.Trim();
 
-                String Volt_Index = "VOLT=";
-                // Example: for "BATGETLEVEL=80 VOLT=3900mV", the text after "VOLT=" is "3900mV",
-                // and cutting at "mV" leaves 3900.
-                String Volt_Level_String = Response.Substring(Response.IndexOf(Volt_Index) + Volt_Index.Length);
-                Volt_Level_String.Trim();
-                Volt_Level_String = Volt_Level_String.Substring(0, Volt_Level_String.IndexOf("mV"));
-                int value = Int32.Parse(Volt_Level_String);
+                    String Volt_Index = "VOLT=";
+                    // Example: for "BATGETLEVEL=80 VOLT=3900mV", the text after "VOLT=" is "3900mV",
+                    // and cutting at "mV" leaves 3900.
+                    String Volt_Level_String = Response.Substring(Response.IndexOf(Volt_Index) + Volt_Index.Length);
+                    Volt_Level_String.Trim();
+                    Volt_Level_String = Volt_Level_String.Substring(0, Volt_Level_String.IndexOf("mV"));
+                    int value = Int32.Parse(Volt_Level_String);
 
-                FirmwareUpdateInfo.WriteTraceNotUseReg(string.Format("Response : {0}, Volt : {1} [Need more 3850mV]", Response, value));
-                // 3850 mV is the minimum voltage needed to start flashing. A reading below it
-                // fails the check but is still recorded.
-                if (value < 3850)
+                    FirmwareUpdateInfo.WriteTraceNotUseReg(string.Format("Response : {0}, Volt : {1} [Need more 3850mV]", Response, value));
+                    // 3850 mV is the minimum voltage needed to start flashing. A reading below it
+                    // fails the check but is still recorded.
+                    if (value < 3850)
+                    {
+                        isOK = false;
+                    }
+                    Battery = value.ToString();
+                }
+                catch (Exception ex)
                 {
                     isOK = false;
+                    FirmwareUpdateInfo.WriteTraceNotUseReg(ex.ToString());
                 }
-                Battery = value.ToString();
             }
 
             // The battery value is written only if this device's entry already exists. This method
