@@ -127,8 +127,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         {
             get
             {
-                string commonVersion = Registry.GetValue(_root, VersionCommonKeyName, "0.0.0.0") as string;
-                string localVersion = Registry.GetValue(_root, VersionLocalKeyName, "0.0.0.0") as string;
+                string commonVersion = Registry.GetValue(_root, VersionCommonKeyName, "0.0.0.0") as string ?? "0.0.0.0";
+                string localVersion = Registry.GetValue(_root, VersionLocalKeyName, "0.0.0.0") as string ?? "0.0.0.0";
 
                 string[] commonVerSplit = commonVersion.Split('.');
                 string[] localVerSplit = localVersion.Split('.');
