@@ -16,8 +16,8 @@ namespace Kies.Plugin.StoreLib.Utils
         #region DependencyProperties
 
         /// <summary>
-        /// Setting this subscribes handlers each time the value changes, so setting it twice runs
-        /// the command twice per click.
+        /// Each change of the value detaches the handlers before attaching them, so one click runs
+        /// the command once.
         /// </summary>
         public static readonly DependencyProperty ClickCommandProperty =
             DependencyProperty.RegisterAttached("ClickCommand", typeof(ICommand), typeof(ElementClickCommand),
@@ -74,6 +74,8 @@ namespace Kies.Plugin.StoreLib.Utils
             {
                 // Down records the element and Up executes, so a press that starts elsewhere does
                 // not count as a click.
+                ctrl.MouseLeftButtonDown -= new MouseButtonEventHandler(OnMouseLeftButtonDown);
+                ctrl.MouseLeftButtonUp -= new MouseButtonEventHandler(OnExecuteHandle);
                 ctrl.MouseLeftButtonDown += new MouseButtonEventHandler(OnMouseLeftButtonDown);
                 ctrl.MouseLeftButtonUp += new MouseButtonEventHandler(OnExecuteHandle);
             }
@@ -127,6 +129,8 @@ namespace Kies.Plugin.StoreLib.Utils
             FrameworkElement ctrl = obj as FrameworkElement;
             if (ctrl != null)
             {
+                ctrl.MouseLeftButtonDown -= new MouseButtonEventHandler(OnLeftButtonDownExecuteHandle);
+                ctrl.Unloaded -= new RoutedEventHandler(OnLeftButtonDownExecuteHandleUnloaded);
                 ctrl.MouseLeftButtonDown += new MouseButtonEventHandler(OnLeftButtonDownExecuteHandle);
                 // Unloaded detaches the handlers and clears the command, so a reloaded element
                 // needs the command set again.
