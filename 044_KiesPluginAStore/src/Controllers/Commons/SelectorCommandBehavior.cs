@@ -97,6 +97,8 @@ namespace Kies.Plugin.AStore.Controllers.Commons
                 // These are the bubbling events, not the preview ones the handler names suggest. A
                 // child that marks the press or release as handled therefore stops the command
                 // from running.
+                element.MouseLeftButtonDown -= HandlePreviewMouseLeftButtonDown;
+                element.MouseLeftButtonUp -= HandlePreviewMouseLeftButtonUp;
                 element.MouseLeftButtonDown += HandlePreviewMouseLeftButtonDown;
                 element.MouseLeftButtonUp += HandlePreviewMouseLeftButtonUp;
             }
