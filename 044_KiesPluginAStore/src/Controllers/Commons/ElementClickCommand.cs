@@ -88,6 +88,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             {
                 // This is the bubbling press event, so a descendant that marks it as handled keeps
                 // the command from running.
+                element.MouseLeftButtonDown -= HandlePreviewMouseLeftButtonDown;
                 element.MouseLeftButtonDown += HandlePreviewMouseLeftButtonDown;
             }
         }
