@@ -45,6 +45,8 @@ namespace Kies.Plugin.AStore.Controllers.Commons
 
             if (element != null)
             {
+                element.MouseDown -= clickControl_MouseDown;
+                element.MouseUp -= clickControl_MouseUp;
                 element.MouseDown += clickControl_MouseDown;
                 element.MouseUp += clickControl_MouseUp;
             }
