@@ -39,8 +39,8 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
         }
 
         /// <summary>
-        /// Handlers are added on every change of ClickCommand and never removed, so setting it
-        /// twice makes each press and release fire twice.
+        /// Handlers are removed and added again on every change of ClickCommand, so each press and
+        /// release fires once.
         /// </summary>
         private static void ClickCommandChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
         {
@@ -48,6 +48,8 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
 
             if (clickControl != null)
             {
+                clickControl.MouseLeftButtonDown -= HandlePreviewMouseLeftButtonDown;
+                clickControl.MouseLeftButtonUp -= HandlePreviewMouseLeftButtonUp;
                 clickControl.MouseLeftButtonDown += HandlePreviewMouseLeftButtonDown;
                 clickControl.MouseLeftButtonUp += HandlePreviewMouseLeftButtonUp;
             }
