@@ -38,8 +38,7 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
         }
 
         /// <summary>
-        /// Each change of ClickCommand adds another handler, so setting it more than once runs the
-        /// command once per handler.
+        /// Each change of ClickCommand replaces the handler, so the command runs once per press.
         /// </summary>
         private static void ClickCommandChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
         {
@@ -47,6 +46,7 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
 
             if (clickControl != null)
             {
+                clickControl.MouseLeftButtonDown -= HandlePreviewMouseLeftButtonDown;
                 clickControl.MouseLeftButtonDown += HandlePreviewMouseLeftButtonDown;
             }
         }
