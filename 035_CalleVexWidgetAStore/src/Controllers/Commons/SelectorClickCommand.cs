@@ -38,7 +38,7 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
         }
 
         /// <summary>
-        /// Handlers are added again on every ClickCommand change and never removed.
+        /// Handlers are removed and added again on every ClickCommand change.
         /// </summary>
         private static void ClickCommandChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
         {
@@ -46,6 +46,8 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
 
             if (clickControl != null)
             {
+                clickControl.MouseDown -= clickControl_MouseDown;
+                clickControl.MouseUp -= clickControl_MouseUp;
                 clickControl.MouseDown += clickControl_MouseDown;
                 clickControl.MouseUp += clickControl_MouseUp;
             }
