@@ -51,8 +51,10 @@ namespace AStoreUI.Controls
             UIElement element = obj as UIElement;
             if (element != null)
             {
-                // Handlers are added on every change, including a change back to null, so setting
-                // the property twice makes a click fire twice.
+                // Handlers are detached before being added on every change, including a change
+                // back to null, so a click fires once.
+                element.MouseLeftButtonDown -= new MouseButtonEventHandler(HandlePreviewMouseLeftButtonDown);
+                element.MouseLeftButtonUp -= new MouseButtonEventHandler(HandlePreviewMouseLeftButtonUp);
                 element.MouseLeftButtonDown += new MouseButtonEventHandler(HandlePreviewMouseLeftButtonDown);
                 element.MouseLeftButtonUp += new MouseButtonEventHandler(HandlePreviewMouseLeftButtonUp);
             }
