@@ -232,7 +232,7 @@ namespace CalleVex.Media.MetaData
                 offset -= 7;
             }
 
-            return nV2Size;
+            return (nV2Size > 0) ? nV2Size + 10 : 0;
         }
 
         #endregion
