@@ -272,8 +272,8 @@ namespace Kies.Common.Metadata
 
         /// <summary>
         /// Returns 0 unless the buffer starts with "ID3". The size is four 7-bit syncsafe bytes at
-        /// offsets 6-9, e.g. 00 00 02 01 gives 2*128 + 1 = 257. The 10-byte header itself is not
-        /// added.
+        /// offsets 6-9, e.g. 00 00 02 01 gives 2*128 + 1 = 257, plus the 10-byte header: 267, the
+        /// whole tag from offset 0.
         /// </summary>
         private int GetId3V2Size(byte[] header)
         {
@@ -289,7 +289,7 @@ namespace Kies.Common.Metadata
                 j -= 7;
             }
 
-            return tagsize;
+            return (tagsize > 0) ? tagsize + 10 : 0;
         }
 
         #endregion
