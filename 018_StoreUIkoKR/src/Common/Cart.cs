@@ -448,10 +448,9 @@ namespace StoreUI_ko_KR.Common
 					Utils.GoToPageItem(this, StoreUITemplate.XAML_DOMAIN + strSkip, GoPageType.SecurePage, "N");
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                // Rethrowing with "throw e" resets the stack trace to this line.
-                throw e;
+                Utils.MessageBox(this, "인터넷 연결을 확인해 주십시오.", "장바구니", TypedMessagePanel.MessageType.Warning);
             }
             finally
             {
