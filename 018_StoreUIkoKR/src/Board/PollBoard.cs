@@ -182,9 +182,9 @@ namespace StoreUI_ko_KR.Board
                     Utils.MessageBox(sender, message, "평가 하기", MessageBoxOption.None);
 
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                    throw ex;
+                    Utils.MessageBox(sender, "인터넷 연결을 확인해 주십시오.", "평가 하기", TypedMessagePanel.MessageType.Warning);
                 }
                 finally
                 {
