@@ -62,9 +62,19 @@ namespace StoreUI_ko_KR.Common
         private string strSeqNo = string.Empty;
         private string strGoodsInfo = string.Empty;
 
+        private CommandBinding[] savedBindings;
+
         public MusicShopAgreementControl()
         {
             InitializeComponent();
+            this.Loaded += delegate
+            {
+                if (savedBindings != null)
+                {
+                    CommandBindings.AddRange(savedBindings);
+                    savedBindings = null;
+                }
+            };
         }
 
         #region Event
@@ -256,8 +266,9 @@ namespace StoreUI_ko_KR.Common
         /// <param name="e">핸들러</param>
         private void UserControl_Unloaded(object sender, RoutedEventArgs e)
         {
-            // Removing the bindings disables the purchase and back buttons if this same instance
-            // is loaded again.
+            // The bindings are removed here and restored when this same instance is loaded again.
+            savedBindings = new CommandBinding[CommandBindings.Count];
+            CommandBindings.CopyTo(savedBindings, 0);
             CommandBindings.Clear();
         }
 
