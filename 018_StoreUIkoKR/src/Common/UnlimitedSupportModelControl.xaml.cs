@@ -8,9 +8,19 @@ namespace StoreUI_ko_KR.Common
 {
 	public partial class UnlimitedSupportModelControl : UserControl
 	{
+		private CommandBinding[] savedBindings;
+
 		public UnlimitedSupportModelControl()
 		{
 			this.InitializeComponent();
+			this.Loaded += delegate
+			{
+				if (savedBindings != null)
+				{
+					this.CommandBindings.AddRange(savedBindings);
+					savedBindings = null;
+				}
+			};
 		}
 
 		private string strServiceType = string.Empty;
@@ -102,7 +112,9 @@ namespace StoreUI_ko_KR.Common
 		private void UserControl_Unloaded(object sender, RoutedEventArgs e)
 		{
 			// Clearing the bindings stops the commands reaching this control after it leaves the
-			// tree.
+			// tree; they are restored when the control is loaded again.
+			savedBindings = new CommandBinding[this.CommandBindings.Count];
+			this.CommandBindings.CopyTo(savedBindings, 0);
 			this.CommandBindings.Clear();
 		}
 
