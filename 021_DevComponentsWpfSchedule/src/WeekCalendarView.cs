@@ -1217,14 +1217,16 @@ namespace DevComponents.WpfSchedule
             try
             {
 
-                // The selected element is assumed to be an AppointmentView. Selecting an
-                // appointment raises SelectionChanged with the appointment as Source, and it also
-                // clears any time-range selection.
+                // Selecting an appointment raises SelectionChanged with the appointment as Source.
+                // Any selection clears the time-range selection.
                 if (isSelected)
                 {
-                    RoutedEventArgs args = new RoutedEventArgs(SelectionChangedEvent);
-                    args.Source = (selectedElement as AppointmentView).Appointment;
-                    this.RaiseEvent(args);
+                    if (selectedElement is AppointmentView)
+                    {
+                        RoutedEventArgs args = new RoutedEventArgs(SelectionChangedEvent);
+                        args.Source = (selectedElement as AppointmentView).Appointment;
+                        this.RaiseEvent(args);
+                    }
                     SetDateSelection(null, null);
                 }
             }
