@@ -41,7 +41,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
 
             // Years are formatted with the scheduler's active culture rather than the thread
             // culture.
-            IFormatProvider provider = (IFormatProvider)ScheduleSettings.GetActiveCulture().GetFormat(typeof(DateTime));
+            IFormatProvider provider = ScheduleSettings.GetActiveCulture().DateTimeFormat;
 
             var navigationType = ContentCalendalViewModel.View.ui_CalendarViewCtrl.CurrentDateNavigator.NavigationType;
             if (navigationType == eDateNavigationType.Day)
