@@ -56,7 +56,7 @@ namespace CalleVex.Widget.DLNA.Player
                 }
 
                 // 여유 공간만큼 캐시 파일을 확보한다
-                _outStream = File.Create(Element.FilePath, (int)Element.OriginFileSize);
+                _outStream = File.Create(Element.FilePath);
                 // Preallocating to the full size means a reader can open the file while it is
                 // still downloading. The first handle is closed so that the file can be reopened
                 // below with FileShare.ReadWrite.
