@@ -720,9 +720,9 @@ namespace CalleVex.Widget.DLNA.View
 
                     sortStr += col.SortPropertyName;
                     sortStr += ";";
-                    // Width is a double and may be NaN for auto-sized columns; such entries fail
-                    // int.TryParse when loaded and come back as 0.
-                    widthStr += col.Width.ToString();
+                    // Width is a double and may be NaN for auto-sized columns, while the reader
+                    // parses ints, so the actual width is used then and the value is written whole.
+                    widthStr += ((int)(double.IsNaN(col.Width) ? col.ActualWidth : col.Width)).ToString();
                     widthStr += ";";
 
                 }
