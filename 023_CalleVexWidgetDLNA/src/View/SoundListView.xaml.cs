@@ -656,7 +656,7 @@ namespace CalleVex.Widget.DLNA.View
                     var res = gcc[i] as GroupSortGridViewColumn;
                     hearderArray += res.SortPropertyName;
                     hearderArray += ";";
-                    widthArray += ((GridViewColumn)res).Width.ToString();
+                    widthArray += ((int)(double.IsNaN(res.Width) ? res.ActualWidth : res.Width)).ToString();
                     widthArray += ";";
                 }
                 Global.SetVisibleColumns(hearderArray, DIRTYPE.SOUND);
