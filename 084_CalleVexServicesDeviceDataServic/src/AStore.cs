@@ -90,7 +90,16 @@ namespace CalleVex.Services.DeviceDataServiceImpl
           {
             var asyncResult = (System.Runtime.Remoting.Messaging.AsyncResult)ar;
             var caller = (AStore.InstallCaller)asyncResult.AsyncDelegate;
-            var rv = caller.EndInvoke(ar);
+            int rv;
+            try
+            {
+              rv = caller.EndInvoke(ar);
+            }
+            catch (Exception ex)
+            {
+              Log(ex.Message + ex.StackTrace, LOG_LEVEL.WARN);
+              return;
+            }
 
             Action operation = delegate()
             {
@@ -110,7 +119,16 @@ namespace CalleVex.Services.DeviceDataServiceImpl
           {
             var asyncResult = (System.Runtime.Remoting.Messaging.AsyncResult)ar;
             var caller = (AStore.UninstallCaller)asyncResult.AsyncDelegate;
-            var isSucceeded = caller.EndInvoke(ar);
+            bool isSucceeded;
+            try
+            {
+              isSucceeded = caller.EndInvoke(ar);
+            }
+            catch (Exception ex)
+            {
+              Log(ex.Message + ex.StackTrace, LOG_LEVEL.WARN);
+              return;
+            }
 
             Action operation = delegate()
             {
