@@ -402,8 +402,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 foreach (string valueStr in valueArray)
                 {
                     string str = valueStr.Trim();
-                    // An empty piece makes str[0] throw.
-                    if ((str[0] == '\'' && str[str.Length - 1] != '\'') || tempStr != "")
+                    // An empty piece is kept as an empty value.
+                    if ((str.Length > 0 && str[0] == '\'' && str[str.Length - 1] != '\'') || tempStr != "")
                     {
                         //combine a new string
                         if (tempStr.Length != 0)
@@ -559,9 +559,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             CreateXmlDocForMemDBTable(Name, ref xmldoc, ref xmlelem_Root_MemDBTable);
             // save record by SchemeMap
             MemDBRecord record = LoadFirstRecord();
-            // Walks the table by its record count. If a load returns null part way through,
-            // record.Scheme throws.
-            while (i++ < _memDataTable.GetRecordCount())
+            // Walks the table by its record count; the walk stops if a load returns null.
+            while (record != null && i++ < _memDataTable.GetRecordCount())
             {
                 XmlElement xmlelem_item = AddItemToXmlDoc(xmldoc);
                 foreach (KeyValuePair<string, Type> item in record.Scheme)
