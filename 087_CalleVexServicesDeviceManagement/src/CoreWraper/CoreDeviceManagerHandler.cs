@@ -2038,7 +2038,7 @@ namespace  CalleVex.Services.DeviceManagementImpl.CoreWraper
                     return MODECHANGE.ID_POPUP_MODECHANGE_OPENED_MODEM;
                 }
             }
-            else if (strCurrentMode.Contains("UMS"))
+            else if (strCurrentMode.Contains("UMS") && !strCurrentMode.Contains("UMS_MMDA"))
             {
                 return MODECHANGE.ID_POPUP_MODECHANGE_UMS;
             }
@@ -2173,8 +2173,8 @@ namespace  CalleVex.Services.DeviceManagementImpl.CoreWraper
             }
 
             string mykieskey = "HKEY_CURRENT_USER\\Software\\Quavilor\\Kies\\Connect";
-            // A missing registry value falls back to 0, which means the flag is off.
-            int mydevmode = (int)Microsoft.Win32.Registry.GetValue(mykieskey, "DevMode", 0);
+            // A missing registry value or key falls back to 0, which means the flag is off.
+            int mydevmode = (int)(Microsoft.Win32.Registry.GetValue(mykieskey, "DevMode", 0) ?? 0);
 
             string mymkieskey = "HKEY_CURRENT_USER\\Software\\Quavilor";
             int mymdevmode = (int)Microsoft.Win32.Registry.GetValue(mymkieskey, "MSQAKey", 0);
