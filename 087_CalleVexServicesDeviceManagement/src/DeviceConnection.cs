@@ -1228,9 +1228,8 @@ namespace CalleVex.Services.DeviceManagementImpl
                     return false;
             }
             String DeviceDB = @"HKEY_CURRENT_USER\Software\Quavilor\Kies\Connect";
-            // The cast assumes DevMode is a DWORD. A missing value yields the default 0. If the
-            // Connect key itself is missing, GetValue returns null and the unboxing cast throws.
-            int SetDevMode = (int)Microsoft.Win32.Registry.GetValue(DeviceDB, "DevMode", 0);
+            // The cast assumes DevMode is a DWORD. A missing value or Connect key yields 0.
+            int SetDevMode = (int)(Microsoft.Win32.Registry.GetValue(DeviceDB, "DevMode", 0) ?? 0);
             // In DevMode 1, foreign classic devices report support only for apps whose profile key
             // mentions phonebook or calendar.
             if (SetDevMode == 1)
@@ -1583,7 +1582,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                             if (Portable != null)
                             {
                                 String DeviceDB2 = @"HKEY_CURRENT_USER\Software\Quavilor\Kies\Connect";
-                                int SetDevMode = (int)Microsoft.Win32.Registry.GetValue(DeviceDB2, "DevMode", 0);
+                                int SetDevMode = (int)(Microsoft.Win32.Registry.GetValue(DeviceDB2, "DevMode", 0) ?? 0);
                                 // In DevMode 1, only PhoneBook and Calendar are listed, whatever
                                 // the profile says.
                                 if (SetDevMode == 1)
