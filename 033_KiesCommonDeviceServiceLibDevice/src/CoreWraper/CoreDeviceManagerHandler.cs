@@ -2090,9 +2090,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement.CoreWraper
             else
             {
                 string strKey = "HKEY_CURRENT_USER\\Software\\Quavilor\\Kies\\Connect";
-                // The casts assume DWORD values. If the key is missing, Registry.GetValue returns
-                // null and the cast throws.
-                int iDevMode = (int)Registry.GetValue(strKey, "DevMode", 0);
+                // The casts assume DWORD values. A missing Connect key reads as 0.
+                int iDevMode = (int)(Registry.GetValue(strKey, "DevMode", 0) ?? 0);
 
                 string strMSQAKey = "HKEY_CURRENT_USER\\Software\\Quavilor";
                 int iMSQAKey = (int)Registry.GetValue(strMSQAKey, "MSQAKey", 0);
