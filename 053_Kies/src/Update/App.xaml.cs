@@ -167,9 +167,10 @@ namespace Kies.Update
                                                 UpdateSDKVersion, LocalVersion, ServerURL, IsPluginHoseUpdateWithParamemerMode);
         }
 
+        private static System.Threading.Mutex mutex;
+
         protected override void OnStartup(StartupEventArgs e)
         {
-            System.Threading.Mutex mutex;
             string mutexName = "MSUpdateAgent(9d8fab45-0c11-4995-a8bd-8736cd413370)";
             try
             {
