@@ -11,6 +11,8 @@ namespace KiesLogger
 {
   internal static class Program
   {
+    static Mutex mutex;
+
     [STAThread]
     static void Main()
     {
@@ -36,7 +38,7 @@ namespace KiesLogger
         // The mutex is named after the assembly's full name, so a rebuilt copy with a different
         // version number is not blocked. It must stay referenced while the form runs, or it could
         // be collected and released early.
-        Mutex mutex = new Mutex(true, typeof(Program).Assembly.FullName, out newInstance);
+        mutex = new Mutex(true, typeof(Program).Assembly.FullName, out newInstance);
 
         if (!newInstance)
         {
