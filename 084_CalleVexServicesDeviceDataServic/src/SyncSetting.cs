@@ -275,6 +275,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         /// <param name="dataStore"></param>
         public void StartSync(uint targetID, SYNC_DATASTORE dataStore, SyncProgressHandler resultOfSync)
         {
+            _datastore = dataStore;
             // Both handlers are attached on every start and removed in _syncHandler_EndSync.
             // Starting again before EndSync fires attaches them twice.
             _syncHandler.EndSync += new EventHandler(_syncHandler_EndSync);
@@ -293,6 +294,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         /// </summary>
         public void StartSync2(uint targetID, SYNC_DATASTORE dataStore, String filter, SyncProgressHandler resultOfSync)
         {
+            _datastore = dataStore;
             _syncHandler.EndSync += new EventHandler(_syncHandler_EndSync);
             _dataEngine.SyncNextEvent += new EventHandler(_dataEngine_SyncNextEvent);
             _syncHandler.StartSync2(targetID, dataStore, resultOfSync, (UInt32)_dataEngine.HWNDSource.Handle, filter);
