@@ -60,6 +60,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				{
 					// Drops the failed engine from the provider so a later Init builds a new one.
 					CoreDataEngineProvider.RemoveValue(_key);
+					_dataService = null;
 
 					throw new Exception("Fail to initialize PROFILE dataengine.");
 				}
