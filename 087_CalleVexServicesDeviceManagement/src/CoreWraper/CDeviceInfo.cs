@@ -203,9 +203,8 @@ namespace CalleVex.Services.DeviceManagementImpl.CoreWraper
         {
             try
             {
-                // The lock is per instance, while the cache is static, so two instances can still
-                // reach the shared dictionary at the same time.
-                lock (this)
+                // Locks the static cache itself, so other instances wait for it too.
+                lock (propertyStore)
                 {
                     string strModelName = GetModelName();
 
@@ -230,8 +229,7 @@ namespace CalleVex.Services.DeviceManagementImpl.CoreWraper
 
                         modelDB = null;
 
-                        // Add throws if another thread stored the same key first; the catch then
-                        // returns an empty string for this call.
+                        // The cache lock keeps another thread from storing the same key first.
                         propertyStore.Add(storageKey, Value);
                     }
 
@@ -313,9 +311,8 @@ namespace CalleVex.Services.DeviceManagementImpl.CoreWraper
                         Guid clsidActx;
                         WIN32API.CLSIDFromProgID(strDcaProgId, out clsidActx);
 
-                        // A Guid's string form is never empty, so any non-empty ProgID is returned
-                        // even when the lookup fails.
-                        if (clsidActx.ToString() != "")
+                        // An unregistered ProgID gives an empty CLSID and is not returned.
+                        if (clsidActx != Guid.Empty)
                         {
                             return strDcaProgId;
                         }
