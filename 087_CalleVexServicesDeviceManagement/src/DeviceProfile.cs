@@ -20,11 +20,15 @@ namespace CalleVex.Services.DeviceManagementImpl
 
         // 2012-02-06 키값 없을 때 parsing 하지 않도록 cache 도입
         private Dictionary<string, object> _profileCache;
+        private Dictionary<string, DataFieldInfo> _fieldInfoCache;
+        private Dictionary<string, EnumInfo> _enumInfoCache;
 
         public DeviceProfile()
         {
             _connection = null;
             _profileCache = new System.Collections.Generic.Dictionary<string, object>();
+            _fieldInfoCache = new Dictionary<string, DataFieldInfo>();
+            _enumInfoCache = new Dictionary<string, EnumInfo>();
         }
 
         public DeviceManagerLib.DeviceProfile DeviceProfileCore
@@ -331,10 +335,10 @@ namespace CalleVex.Services.DeviceManagementImpl
             try
             {
                 // 2012-02-06
-                if (_profileCache.ContainsKey(path))
+                if (_fieldInfoCache.ContainsKey(path))
                 {
                     // 2012-02-06 키값 없을 때 parsing 하지 않도록 cache 도입
-                    return _profileCache[path] as DataFieldInfo;
+                    return _fieldInfoCache[path];
                 }
 
                 IProfileItem item = GetProfileItem(path);
@@ -378,10 +382,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                 Trace.WriteLine(e.StackTrace);
             }
 
-            // The cache shares one dictionary with the string lookups, and entries are keyed by
-            // path alone, so a path first cached by another method is returned here through "as"
-            // and may come back null.
-            _profileCache[path] = di;
+            _fieldInfoCache[path] = di;
             return di;
         }
 
@@ -401,10 +402,10 @@ namespace CalleVex.Services.DeviceManagementImpl
             try
             {
                 // 2012-02-06
-                if (_profileCache.ContainsKey(path))
+                if (_enumInfoCache.ContainsKey(path))
                 {
                     // 2012-02-06 키값 없을 때 parsing 하지 않도록 cache 도입
-                    return _profileCache[path] as EnumInfo;
+                    return _enumInfoCache[path];
                 }
 
                 string sz = "SDP/" + path;
@@ -449,7 +450,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                 Trace.WriteLine(e.StackTrace);
             }
 
-            _profileCache[path] = ei;
+            _enumInfoCache[path] = ei;
             return ei;
         }
 
