@@ -882,9 +882,8 @@ namespace CalleVex.Services.DeviceManagementImpl.TypeConverter
                         // "FF0010".
                         if (color.ToUpper() != "(NULL)" && UniqueNumber != 0)
                         {
-                            // The separator goes before every colour after field one, even when
-                            // that colour is not added.
-                            if (UniqueNumber > 1)
+                            // The separator goes only between colours that are added.
+                            if (ResultString.Length > 0 && color.Split(',').Count() == 3)
                                 ResultString += ", ";
                             Color = color.Split(',');
                             if (Color.Count() == 3)
