@@ -329,6 +329,7 @@ namespace CalleVex.Network.ToWeb
                 // files added after it began.
                 if (this._isUploadingThreadRun == false)
                 {
+                    this._isUploadingThreadRun = true;
                     this._uploadThread = new Thread(this.UploadThreadProcedure);
                     this._uploadThread.Start();
                 }
@@ -340,8 +341,8 @@ namespace CalleVex.Network.ToWeb
         /// </summary>
         private void UploadThreadProcedure()
         {
-            // The flag is set on the new thread, not in Upload, so two Upload calls close together
-            // can both see false and start two threads over the same list.
+            // Upload also sets the flag before it starts this thread, so two Upload calls close
+            // together start one thread over the list.
             this._isUploadingThreadRun = true;
 
             if (this._waitingFileList == null)
