@@ -219,6 +219,7 @@ namespace CalleVex.Network.ToWeb
             }
             if (!_isUploadingThreadRun)
             {
+                _isUploadingThreadRun = true;
                 _uploadThread = new Thread(new ThreadStart(UploadThreadProcedure));
                 _uploadThread.Start();
             }
