@@ -661,7 +661,8 @@ namespace CalleVex.Network.ToWeb
 
 			_authWaitCounter = 0;
 			TimerCallback cb = new TimerCallback(AuthenticateProcedure);
-			_authWaitTimer = new System.Threading.Timer(cb, null, 0, 500);
+			_authWaitTimer = new System.Threading.Timer(cb, null, Timeout.Infinite, Timeout.Infinite);
+			_authWaitTimer.Change(0, 500);
 		}
 
 		/// <summary>
