@@ -121,9 +121,7 @@ namespace com.elrotor.pc.allshare
 						icon_info_t.height = iconInfo.icon_height;
 						icon_info_t.mime_type = Utilities.Marshal_PtrToStringUTF8(iconInfo.mime_type);
 						// A native URL string that cannot be parsed leaves the icon URL null.
-						Uri iconUrl;
-						Uri.TryCreate(Utilities.Marshal_PtrToStringUTF8(iconInfo.p_icon_url), UriKind.RelativeOrAbsolute, out iconUrl);
-						icon_info_t.url = iconUrl;
+						icon_info_t.url = Utilities.Marshal_PtrToUri(iconInfo.p_icon_url);
 						icon_info_t.width = iconInfo.icon_width;
 
 						device.setIconInfo(icon_info_t);
@@ -180,9 +178,7 @@ namespace com.elrotor.pc.allshare
 						icon_info_t.depth = iconInfo.icon_depth;
 						icon_info_t.height = iconInfo.icon_height;
 						icon_info_t.mime_type = Utilities.Marshal_PtrToStringUTF8(iconInfo.mime_type);
-						Uri iconUrl;
-						Uri.TryCreate(Utilities.Marshal_PtrToStringUTF8(iconInfo.p_icon_url), UriKind.RelativeOrAbsolute, out iconUrl);
-						icon_info_t.url = iconUrl;
+						icon_info_t.url = Utilities.Marshal_PtrToUri(iconInfo.p_icon_url);
 						icon_info_t.width = iconInfo.icon_width;
 
 						device.setIconInfo(icon_info_t);
@@ -309,9 +305,7 @@ namespace com.elrotor.pc.allshare
 								iconInfo_t.depth = iconInfo.icon_depth;
 								iconInfo_t.height = iconInfo.icon_height;
 								iconInfo_t.mime_type = Utilities.Marshal_PtrToStringUTF8(iconInfo.mime_type);
-								Uri iconUrl;
-								Uri.TryCreate(Utilities.Marshal_PtrToStringUTF8(iconInfo.p_icon_url), UriKind.RelativeOrAbsolute, out iconUrl);
-								iconInfo_t.url = iconUrl;
+								iconInfo_t.url = Utilities.Marshal_PtrToUri(iconInfo.p_icon_url);
 								iconInfo_t.width = iconInfo.icon_width;
 								
 								device.setIconInfo(iconInfo_t);
@@ -399,9 +393,7 @@ namespace com.elrotor.pc.allshare
 								iconInfo_t.depth = iconInfo.icon_depth;
 								iconInfo_t.height = iconInfo.icon_height;
 								iconInfo_t.mime_type = Utilities.Marshal_PtrToStringUTF8(iconInfo.mime_type);
-								Uri iconUrl;
-								Uri.TryCreate(Utilities.Marshal_PtrToStringUTF8(iconInfo.p_icon_url), UriKind.RelativeOrAbsolute, out iconUrl);
-								iconInfo_t.url = iconUrl;
+								iconInfo_t.url = Utilities.Marshal_PtrToUri(iconInfo.p_icon_url);
 								iconInfo_t.width = iconInfo.icon_width;
 								
 								device.setIconInfo(iconInfo_t);
@@ -477,9 +469,7 @@ namespace com.elrotor.pc.allshare
 							iconInfo_t.depth = iconInfo.icon_depth;
 							iconInfo_t.height = iconInfo.icon_height;
 							iconInfo_t.mime_type = Utilities.Marshal_PtrToStringUTF8(iconInfo.mime_type);
-							Uri iconUrl;
-							Uri.TryCreate(Utilities.Marshal_PtrToStringUTF8(iconInfo.p_icon_url), UriKind.RelativeOrAbsolute, out iconUrl);
-							iconInfo_t.url = iconUrl;
+							iconInfo_t.url = Utilities.Marshal_PtrToUri(iconInfo.p_icon_url);
 							iconInfo_t.width = iconInfo.icon_width;
 
 							device.setIconInfo(iconInfo_t);

@@ -65,5 +65,25 @@ namespace com.elrotor.pc.allshare
             // zero is left out.
             return System.Text.Encoding.UTF8.GetString(buff, 0, i - 1);
         }
+
+        /// <summary>
+        /// Marshal_StringToHGlobalUTF8 of the URI's text. A null URI gives a zero pointer, which
+        /// FreeHGlobal ignores.
+        /// </summary>
+        internal static IntPtr Marshal_UriToHGlobalUTF8(Uri uri)
+        {
+            return (null == uri) ? IntPtr.Zero : Marshal_StringToHGlobalUTF8(uri.ToString());
+        }
+
+        /// <summary>
+        /// Reads a UTF-8 URL string as a relative or absolute URI. Text that cannot be parsed gives
+        /// null.
+        /// </summary>
+        internal static Uri Marshal_PtrToUri(IntPtr utf8StrPtr)
+        {
+            Uri uri;
+            Uri.TryCreate(Marshal_PtrToStringUTF8(utf8StrPtr), UriKind.RelativeOrAbsolute, out uri);
+            return uri;
+        }
     }
 }

@@ -430,7 +430,7 @@ namespace com.elrotor.pc.allshare.media
                 {
                     case item_type_e.ITEM_TYPE_AUDIO:
 
-                        more_meta.album_art_url = (null == content.remoteContent.audioInfo.album_art_url) ? IntPtr.Zero : Utilities.Marshal_StringToHGlobalUTF8(content.remoteContent.audioInfo.album_art_url.ToString());
+                        more_meta.album_art_url = Utilities.Marshal_UriToHGlobalUTF8(content.remoteContent.audioInfo.album_art_url);
                         more_meta.album_title = Utilities.Marshal_StringToHGlobalUTF8(content.remoteContent.audioInfo.album_title);
                         more_meta.artist = Utilities.Marshal_StringToHGlobalUTF8(content.remoteContent.audioInfo.artist);
                         more_meta.duration = content.remoteContent.audioInfo.duration;
@@ -454,7 +454,7 @@ namespace com.elrotor.pc.allshare.media
                         more_meta_2.location = Utilities.Marshal_StringToHGlobalUTF8(content.remoteContent.imageInfo.location);
                         more_meta_2.mime_type = Utilities.Marshal_StringToHGlobalUTF8(content.remoteContent.imageInfo.mime_type);
                         more_meta_2.resolution = Utilities.Marshal_StringToHGlobalUTF8(content.remoteContent.imageInfo.resolution);
-                        more_meta_2.thumbmail_url = (null == content.remoteContent.imageInfo.thumbmail_url) ? IntPtr.Zero : Utilities.Marshal_StringToHGlobalUTF8(content.remoteContent.imageInfo.thumbmail_url.ToString());
+                        more_meta_2.thumbmail_url = Utilities.Marshal_UriToHGlobalUTF8(content.remoteContent.imageInfo.thumbmail_url);
                         item_meta.more_meta = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(image_info)));
                         Marshal.StructureToPtr(more_meta_2, item_meta.more_meta, false);
                         break;
@@ -464,8 +464,8 @@ namespace com.elrotor.pc.allshare.media
                         more_meta_3.extension = Utilities.Marshal_StringToHGlobalUTF8(content.remoteContent.videoInfo.extension);
                         more_meta_3.mime_type = Utilities.Marshal_StringToHGlobalUTF8(content.remoteContent.videoInfo.mime_type);
                         more_meta_3.resolution = Utilities.Marshal_StringToHGlobalUTF8(content.remoteContent.videoInfo.resolution);
-                        more_meta_3.subtitle_url = (null == content.remoteContent.videoInfo.subtitle_url) ? IntPtr.Zero : Utilities.Marshal_StringToHGlobalUTF8(content.remoteContent.videoInfo.subtitle_url.ToString());
-                        more_meta_3.thumbmail_url = (null == content.remoteContent.videoInfo.thumbmail_url) ? IntPtr.Zero : Utilities.Marshal_StringToHGlobalUTF8(content.remoteContent.videoInfo.thumbmail_url.ToString());
+                        more_meta_3.subtitle_url = Utilities.Marshal_UriToHGlobalUTF8(content.remoteContent.videoInfo.subtitle_url);
+                        more_meta_3.thumbmail_url = Utilities.Marshal_UriToHGlobalUTF8(content.remoteContent.videoInfo.thumbmail_url);
                         item_meta.more_meta = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(video_info)));
                         Marshal.StructureToPtr(more_meta_3, item_meta.more_meta, false);
                         break;

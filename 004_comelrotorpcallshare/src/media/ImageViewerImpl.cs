@@ -352,7 +352,7 @@ namespace com.elrotor.pc.allshare.media
 					switch (content.remoteContent.type)
 					{
 					case item_type_e.ITEM_TYPE_AUDIO:
-						__audio_info.album_art_url = (null == content.remoteContent.audioInfo.album_art_url) ? IntPtr.Zero : Utilities.Marshal_StringToHGlobalUTF8(content.remoteContent.audioInfo.album_art_url.ToString());
+						__audio_info.album_art_url = Utilities.Marshal_UriToHGlobalUTF8(content.remoteContent.audioInfo.album_art_url);
 						__audio_info.album_title = Utilities.Marshal_StringToHGlobalUTF8(content.remoteContent.audioInfo.album_title);
 						__audio_info.artist = Utilities.Marshal_StringToHGlobalUTF8(content.remoteContent.audioInfo.artist);
 						__audio_info.duration = content.remoteContent.audioInfo.duration;
@@ -375,7 +375,7 @@ namespace com.elrotor.pc.allshare.media
 						__image_info.location = Utilities.Marshal_StringToHGlobalUTF8(content.remoteContent.imageInfo.location);
 						__image_info.mime_type = Utilities.Marshal_StringToHGlobalUTF8(content.remoteContent.imageInfo.mime_type);
 						__image_info.resolution = Utilities.Marshal_StringToHGlobalUTF8(content.remoteContent.imageInfo.resolution);
-						__image_info.thumbmail_url = (null == content.remoteContent.imageInfo.thumbmail_url) ? IntPtr.Zero : Utilities.Marshal_StringToHGlobalUTF8(content.remoteContent.imageInfo.thumbmail_url.ToString());
+						__image_info.thumbmail_url = Utilities.Marshal_UriToHGlobalUTF8(content.remoteContent.imageInfo.thumbmail_url);
 
 						__item_info_t.more_meta = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(image_info)));
 						Marshal.StructureToPtr(__image_info, __item_info_t.more_meta, false);
@@ -385,8 +385,8 @@ namespace com.elrotor.pc.allshare.media
 						__video_info.extension = Utilities.Marshal_StringToHGlobalUTF8(content.remoteContent.videoInfo.extension);
 						__video_info.mime_type = Utilities.Marshal_StringToHGlobalUTF8(content.remoteContent.videoInfo.mime_type);
 						__video_info.resolution = Utilities.Marshal_StringToHGlobalUTF8(content.remoteContent.videoInfo.resolution);
-						__video_info.subtitle_url = (null == content.remoteContent.videoInfo.subtitle_url) ? IntPtr.Zero : Utilities.Marshal_StringToHGlobalUTF8(content.remoteContent.videoInfo.subtitle_url.ToString());
-						__video_info.thumbmail_url = (null == content.remoteContent.videoInfo.thumbmail_url) ? IntPtr.Zero : Utilities.Marshal_StringToHGlobalUTF8(content.remoteContent.videoInfo.thumbmail_url.ToString());
+						__video_info.subtitle_url = Utilities.Marshal_UriToHGlobalUTF8(content.remoteContent.videoInfo.subtitle_url);
+						__video_info.thumbmail_url = Utilities.Marshal_UriToHGlobalUTF8(content.remoteContent.videoInfo.thumbmail_url);
 
 						__item_info_t.more_meta = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(video_info)));
 						Marshal.StructureToPtr(__video_info, __item_info_t.more_meta, false);

@@ -92,7 +92,7 @@ namespace com.elrotor.pc.allshare.media
 							switch(content_cs1.remoteContent.type)
 							{
 								case item_type_e.ITEM_TYPE_AUDIO:
-									audio_cs[j].album_art_url = (null == content_cs1.remoteContent.audioInfo.album_art_url) ? IntPtr.Zero : Utilities.Marshal_StringToHGlobalUTF8(content_cs1.remoteContent.audioInfo.album_art_url.ToString());
+									audio_cs[j].album_art_url = Utilities.Marshal_UriToHGlobalUTF8(content_cs1.remoteContent.audioInfo.album_art_url);
 									audio_cs[j].album_title = Utilities.Marshal_StringToHGlobalUTF8(content_cs1.remoteContent.audioInfo.album_title);
 									audio_cs[j].artist = Utilities.Marshal_StringToHGlobalUTF8(content_cs1.remoteContent.audioInfo.artist);
 									audio_cs[j].duration = content_cs1.remoteContent.audioInfo.duration;
@@ -114,7 +114,7 @@ namespace com.elrotor.pc.allshare.media
 									image_cs[j].location = Utilities.Marshal_StringToHGlobalUTF8(content_cs1.remoteContent.imageInfo.location);
 									image_cs[j].mime_type = Utilities.Marshal_StringToHGlobalUTF8(content_cs1.remoteContent.imageInfo.mime_type);
 									image_cs[j].resolution = Utilities.Marshal_StringToHGlobalUTF8(content_cs1.remoteContent.imageInfo.resolution);
-									image_cs[j].thumbmail_url = (null == content_cs1.remoteContent.imageInfo.thumbmail_url) ? IntPtr.Zero : Utilities.Marshal_StringToHGlobalUTF8(content_cs1.remoteContent.imageInfo.thumbmail_url.ToString());
+									image_cs[j].thumbmail_url = Utilities.Marshal_UriToHGlobalUTF8(content_cs1.remoteContent.imageInfo.thumbmail_url);
 									item_cs[j].more_meta = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(image_info)));
 									Marshal.StructureToPtr(image_cs[j], item_cs[j].more_meta, false);
 									break;
@@ -123,8 +123,8 @@ namespace com.elrotor.pc.allshare.media
 									video_cs[j].extension = Utilities.Marshal_StringToHGlobalUTF8(content_cs1.remoteContent.videoInfo.extension);
 									video_cs[j].mime_type = Utilities.Marshal_StringToHGlobalUTF8(content_cs1.remoteContent.videoInfo.mime_type);
 									video_cs[j].resolution = Utilities.Marshal_StringToHGlobalUTF8(content_cs1.remoteContent.videoInfo.resolution);
-									video_cs[j].subtitle_url = (null == content_cs1.remoteContent.videoInfo.subtitle_url) ? IntPtr.Zero : Utilities.Marshal_StringToHGlobalUTF8(content_cs1.remoteContent.videoInfo.subtitle_url.ToString());
-									video_cs[j].thumbmail_url = (null == content_cs1.remoteContent.videoInfo.thumbmail_url) ? IntPtr.Zero : Utilities.Marshal_StringToHGlobalUTF8(content_cs1.remoteContent.videoInfo.thumbmail_url.ToString());
+									video_cs[j].subtitle_url = Utilities.Marshal_UriToHGlobalUTF8(content_cs1.remoteContent.videoInfo.subtitle_url);
+									video_cs[j].thumbmail_url = Utilities.Marshal_UriToHGlobalUTF8(content_cs1.remoteContent.videoInfo.thumbmail_url);
 									item_cs[j].more_meta = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(video_info)));
 									Marshal.StructureToPtr(video_cs[j], item_cs[j].more_meta, false);
 									break;
