@@ -842,22 +842,7 @@ namespace DevComponents.WpfSchedule
         /// </summary>
         private double GetMaxDayOffsetInRange(ref List<double>[] dayOffsetIndex, int start, int end, double height)
         {
-            double offset = 0;
-            for (int i = start; i <= end; i++)
-            {
-                double offsetIndex = 0;
-                if (start == end)
-                {
-                    offset = offsetIndex = GetSpaceOffset(ref dayOffsetIndex[i]);
-                }
-                else
-                {
-                    offsetIndex = GetSpaceOffset(ref dayOffsetIndex[i]);
-                    offset = (offsetIndex > offset) ? offsetIndex : offset;
-                }
-            }
             return (GetFreeRowInRange(dayOffsetIndex, start, end) - 1) * height;
-
         }
 
         /// <summary>
@@ -883,72 +868,14 @@ namespace DevComponents.WpfSchedule
         /// </summary>
         private void IncreaseDayOffsetInSpan(ref List<double>[] dayOffsetIndex, int start, int end, double height)
         {
-            double offset = 0;
+            double offset = GetFreeRowInRange(dayOffsetIndex, start, end);
             for (int i = start; i <= end; i++)
             {
                 if (dayOffsetIndex[i] == null)
                 {
                     dayOffsetIndex[i] = new List<double>();
                 }
-                double offsetIndex = 0;
-                if (start == end)
-                {
-                    offset = offsetIndex = GetSpaceOffset(ref dayOffsetIndex[i]);
-                }
-                else
-                {
-
-                    offsetIndex = GetSpaceOffset(ref dayOffsetIndex[i]);
-                    offset = (offsetIndex > offset) ? offsetIndex : offset;
-                }
-            }
-            offset = GetFreeRowInRange(dayOffsetIndex, start, end);
-            for (int i = start; i <= end; i++)
-            {
                 dayOffsetIndex[i].Add(offset);
-            }
-        }
-
-        /// <summary>
-        /// Returns the lowest row number not yet taken in a day, starting from 1. For example, {}
-        /// gives 1, {2,3} gives 1, {1,2,4} gives 3 and {1,2} gives 3.
-        /// </summary>
-        private double GetSpaceOffset(ref List<double> dayOffsetIndex)
-        {
-            if (dayOffsetIndex == null)
-            {
-                dayOffsetIndex = new List<double>();
-            }
-
-            if (dayOffsetIndex.Count == 0)
-            {
-                return 1;
-            }
-
-            double min = dayOffsetIndex.Min();
-            double max = dayOffsetIndex.Max();
-            double missedValue = 0;
-            if (min != 1)
-            {
-                return 1;
-            }
-            else
-            {
-                for (double i = min; i <= max; i++)
-                {
-                    if (dayOffsetIndex.Contains(i) == false)
-                    {
-                        missedValue = i;
-                        break;
-                    }
-                }
-
-                if (missedValue != 0)
-                {
-                    return missedValue;
-                }
-
-                return max + 1;
             }
         }
 
