@@ -87,11 +87,7 @@ namespace StoreUI_ko_KR.Common
 
         public Cart()
         {
-            Drop += new DragEventHandler(DropComplete);
-            Click += new RoutedEventHandler(Cart_Click);
-            DragEnter += new DragEventHandler(Cart_DragEnter);
-            DragLeave += new DragEventHandler(Cart_DragLeave);
-            this.Unloaded += new RoutedEventHandler(Cart_Unloaded);
+            AttachHandlers();
         }
 
         /// <summary>
@@ -111,6 +107,11 @@ namespace StoreUI_ko_KR.Common
         private void Cart_Loaded(object sender, RoutedEventArgs e)
         {
             this.Loaded -= new RoutedEventHandler(Cart_Loaded);
+            AttachHandlers();
+        }
+
+        private void AttachHandlers()
+        {
             Drop += new DragEventHandler(DropComplete);
             Click += new RoutedEventHandler(Cart_Click);
             DragEnter += new DragEventHandler(Cart_DragEnter);

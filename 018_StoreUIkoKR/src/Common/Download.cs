@@ -23,11 +23,7 @@ namespace StoreUI_ko_KR.Common
 		private bool bValidData = false;
 		public Download()
 		{
-			this.Drop += new DragEventHandler(DrapComplete);
-			this.Click += new RoutedEventHandler(Download_Click);
-			this.DragEnter += new DragEventHandler(Download_DragEnter);
-			this.DragLeave += new DragEventHandler(Download_DragLeave);
-			this.Unloaded += new RoutedEventHandler(Download_Unloaded);
+			AttachHandlers();
 			this.Loaded += new RoutedEventHandler(Download_Loaded);
 		}
 
@@ -35,6 +31,11 @@ namespace StoreUI_ko_KR.Common
 		private void Download_Loaded(object sender, RoutedEventArgs e)
 		{
 			Download_Unloaded(sender, e);
+			AttachHandlers();
+		}
+
+		private void AttachHandlers()
+		{
 			this.Drop += new DragEventHandler(DrapComplete);
 			this.Click += new RoutedEventHandler(Download_Click);
 			this.DragEnter += new DragEventHandler(Download_DragEnter);

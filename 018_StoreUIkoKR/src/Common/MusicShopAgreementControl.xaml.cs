@@ -62,19 +62,9 @@ namespace StoreUI_ko_KR.Common
         private string strSeqNo = string.Empty;
         private string strGoodsInfo = string.Empty;
 
-        private CommandBinding[] savedBindings;
-
         public MusicShopAgreementControl()
         {
             InitializeComponent();
-            this.Loaded += delegate
-            {
-                if (savedBindings != null)
-                {
-                    CommandBindings.AddRange(savedBindings);
-                    savedBindings = null;
-                }
-            };
         }
 
         #region Event
@@ -267,9 +257,7 @@ namespace StoreUI_ko_KR.Common
         private void UserControl_Unloaded(object sender, RoutedEventArgs e)
         {
             // The bindings are removed here and restored when this same instance is loaded again.
-            savedBindings = new CommandBinding[CommandBindings.Count];
-            CommandBindings.CopyTo(savedBindings, 0);
-            CommandBindings.Clear();
+            Utils.ClearCommandBindingsUntilLoaded(this);
         }
 
     }//end of class

@@ -26,19 +26,9 @@ namespace StoreUI_ko_KR.Common
 			set { SetValue(LoginIDProperty, value); }
 		}
 
-		private CommandBinding[] savedBindings;
-
 		public MusicShopInfoControl()
 		{
 			InitializeComponent();
-			this.Loaded += delegate
-			{
-				if (savedBindings != null)
-				{
-					this.CommandBindings.AddRange(savedBindings);
-					savedBindings = null;
-				}
-			};
 		}
 
 		/// <summary>
@@ -174,9 +164,7 @@ namespace StoreUI_ko_KR.Common
 		{
 			// Drops the command bindings on unload so routed commands no longer reach this
 			// control's handlers; they are restored when the control is loaded again.
-			savedBindings = new CommandBinding[this.CommandBindings.Count];
-			this.CommandBindings.CopyTo(savedBindings, 0);
-			this.CommandBindings.Clear();
+			Utils.ClearCommandBindingsUntilLoaded(this);
 		}
 	}
 }

@@ -150,19 +150,7 @@ namespace StoreUI_ko_KR.Common
             UseCouponBinding = new CommandBinding(UseCouponCommand, UseCouponCommand_Executed);
             RequestCancelBinding = new CommandBinding(RequestCancelCommand, RequestCancelCommand_Executed);
             
-            this.CommandBindings.Add(GoToBinding);
-            this.CommandBindings.Add(GoToSecureBinding);
-            this.CommandBindings.Add(PlaybackBinding);
-            this.CommandBindings.Add(DownloadBinding);
-            this.CommandBindings.Add(CartAddBinding);
-            this.CommandBindings.Add(CartDeleteBinding);
-            this.CommandBindings.Add(CartDeleteAllBinding);
-            this.CommandBindings.Add(ScrapBinding);
-            this.CommandBindings.Add(PopupBinding);
-            this.CommandBindings.Add(UseCouponBinding);
-            this.CommandBindings.Add(RequestCancelBinding);
-
-            this.Unloaded += new RoutedEventHandler(StoreUITemplate_Unloaded);
+            AddCommandBindings();
             this.Loaded += new RoutedEventHandler(StoreUITemplate_Loaded);
         }
 
@@ -170,6 +158,11 @@ namespace StoreUI_ko_KR.Common
         {
             if (this.CommandBindings.Contains(GoToBinding)) return;
 
+            AddCommandBindings();
+        }
+
+        private void AddCommandBindings()
+        {
             this.CommandBindings.Add(GoToBinding);
             this.CommandBindings.Add(GoToSecureBinding);
             this.CommandBindings.Add(PlaybackBinding);

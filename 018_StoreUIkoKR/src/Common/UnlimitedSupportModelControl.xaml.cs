@@ -8,19 +8,9 @@ namespace StoreUI_ko_KR.Common
 {
 	public partial class UnlimitedSupportModelControl : UserControl
 	{
-		private CommandBinding[] savedBindings;
-
 		public UnlimitedSupportModelControl()
 		{
 			this.InitializeComponent();
-			this.Loaded += delegate
-			{
-				if (savedBindings != null)
-				{
-					this.CommandBindings.AddRange(savedBindings);
-					savedBindings = null;
-				}
-			};
 		}
 
 		private string strServiceType = string.Empty;
@@ -113,9 +103,7 @@ namespace StoreUI_ko_KR.Common
 		{
 			// Clearing the bindings stops the commands reaching this control after it leaves the
 			// tree; they are restored when the control is loaded again.
-			savedBindings = new CommandBinding[this.CommandBindings.Count];
-			this.CommandBindings.CopyTo(savedBindings, 0);
-			this.CommandBindings.Clear();
+			Utils.ClearCommandBindingsUntilLoaded(this);
 		}
 
 	}

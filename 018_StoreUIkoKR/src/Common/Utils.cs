@@ -35,6 +35,24 @@ namespace StoreUI_ko_KR.Common
         #region Public methods
 
         /// <summary>
+        /// Takes the control's command bindings out until it is loaded again, so an unloaded control
+        /// handles no routed commands and a reloaded one has them back.
+        /// </summary>
+        public static void ClearCommandBindingsUntilLoaded(FrameworkElement control)
+        {
+            CommandBinding[] saved = new CommandBinding[control.CommandBindings.Count];
+            control.CommandBindings.CopyTo(saved, 0);
+            control.CommandBindings.Clear();
+            RoutedEventHandler restore = null;
+            restore = delegate
+            {
+                control.Loaded -= restore;
+                control.CommandBindings.AddRange(saved);
+            };
+            control.Loaded += restore;
+        }
+
+        /// <summary>
         /// Attached flag (default false) that makes a nested ScrollViewer pass wheel scrolling to
         /// its parent once it reaches its top or bottom.
         /// </summary>

@@ -23,17 +23,18 @@ namespace StoreUI_ko_KR.List
             InitializeComponent();
             // Handlers are attached in code and removed on Unloaded; a control that is loaded
             // again after unloading has them attached again on Loaded.
-            this.ContextMenuOpening += new ContextMenuEventHandler(ListBoxControl_ContextMenuOpening);
-            this.MouseLeftButtonDown += new MouseButtonEventHandler(ListBoxControl_MouseLeftButtonDown);
-            this.MouseDoubleClick += new MouseButtonEventHandler(ListBoxControl_MouseDoubleClick);
+            AttachHandlers();
             this.Loaded += new RoutedEventHandler(ListBoxControl_Loaded);
         }
 
         private void ListBoxControl_Loaded(object sender, RoutedEventArgs e)
         {
-            this.ContextMenuOpening -= new ContextMenuEventHandler(ListBoxControl_ContextMenuOpening);
-            this.MouseLeftButtonDown -= new MouseButtonEventHandler(ListBoxControl_MouseLeftButtonDown);
-            this.MouseDoubleClick -= new MouseButtonEventHandler(ListBoxControl_MouseDoubleClick);
+            ListBox_Unloaded(sender, e);
+            AttachHandlers();
+        }
+
+        private void AttachHandlers()
+        {
             this.ContextMenuOpening += new ContextMenuEventHandler(ListBoxControl_ContextMenuOpening);
             this.MouseLeftButtonDown += new MouseButtonEventHandler(ListBoxControl_MouseLeftButtonDown);
             this.MouseDoubleClick += new MouseButtonEventHandler(ListBoxControl_MouseDoubleClick);

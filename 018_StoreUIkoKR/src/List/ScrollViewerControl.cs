@@ -82,25 +82,22 @@ namespace StoreUI_ko_KR.List
             LineLeftBinding = new CommandBinding(ScrollBar.LineLeftCommand, new ExecutedRoutedEventHandler(LineMoveCommand_Executed));
             LineRightBinding = new CommandBinding(ScrollBar.LineRightCommand, new ExecutedRoutedEventHandler(LineMoveCommand_Executed));
 
-            this.CommandBindings.Add(LineUpBinding);
-            this.CommandBindings.Add(LineDownBinding);
-            this.CommandBindings.Add(LineLeftBinding);
-            this.CommandBindings.Add(LineRightBinding);
-
-            this.Unloaded += new RoutedEventHandler(ScrollViewerControl_Unloaded);
+            AddLineBindings();
             this.Loaded += new RoutedEventHandler(ScrollViewerControl_Loaded);
         }
 
 
         #region Private Methods
 
-        /// <summary>
-        /// Bindings are removed on unload and added again when the control loads again.
-        /// </summary>
         private void ScrollViewerControl_Loaded(object sender, RoutedEventArgs e)
         {
             if (this.CommandBindings.Contains(LineUpBinding)) return;
 
+            AddLineBindings();
+        }
+
+        private void AddLineBindings()
+        {
             this.CommandBindings.Add(LineUpBinding);
             this.CommandBindings.Add(LineDownBinding);
             this.CommandBindings.Add(LineLeftBinding);
@@ -108,6 +105,10 @@ namespace StoreUI_ko_KR.List
 
             this.Unloaded += new RoutedEventHandler(ScrollViewerControl_Unloaded);
         }
+
+        /// <summary>
+        /// Bindings are removed on unload and added again when the control loads again.
+        /// </summary>
         private void ScrollViewerControl_Unloaded(object sender, RoutedEventArgs e)
         {
             this.CommandBindings.Remove(LineUpBinding);

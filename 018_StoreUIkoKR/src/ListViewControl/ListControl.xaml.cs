@@ -491,7 +491,6 @@ namespace StoreUI_ko_KR.ListViewControl
         private bool bIsSongItem = false;
         private string strAdultYN = string.Empty;
         private bool bColumnsBuilt = false;
-        private CommandBinding[] savedCommandBindings = null;
 
         protected override void OnRender(DrawingContext drawingContext)
         {
@@ -514,11 +513,6 @@ namespace StoreUI_ko_KR.ListViewControl
                 bColumnsBuilt = true;
             }
 
-            if (savedCommandBindings != null)
-            {
-                this.CommandBindings.AddRange(savedCommandBindings);
-                savedCommandBindings = null;
-            }
             this.ContextMenuOpening -= new ContextMenuEventHandler(ListControl_ContextMenuOpening);
             this.ContextMenuOpening += new ContextMenuEventHandler(ListControl_ContextMenuOpening);
         }
@@ -527,14 +521,9 @@ namespace StoreUI_ko_KR.ListViewControl
         {
             // Detaches the handler added in the constructor and drops the command bindings so the
             // unloaded control no longer handles commands. If the control is loaded again, the
-            // Loaded handler restores the saved bindings and re-attaches the context-menu guard.
+            // bindings come back and the Loaded handler re-attaches the context-menu guard.
             this.ContextMenuOpening -= new ContextMenuEventHandler(ListControl_ContextMenuOpening);
-            if (savedCommandBindings == null)
-            {
-                savedCommandBindings = new CommandBinding[this.CommandBindings.Count];
-                this.CommandBindings.CopyTo(savedCommandBindings, 0);
-            }
-            this.CommandBindings.Clear();
+            Utils.ClearCommandBindingsUntilLoaded(this);
         }
 
         /// <summary>
