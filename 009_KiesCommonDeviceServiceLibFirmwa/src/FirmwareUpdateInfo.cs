@@ -376,7 +376,7 @@ namespace Kies.Common.DeviceServiceLib.FirmwareUpdate.Common
             {
                 
                 Item item = UpdateInfo.FWInfo.GetItemFromRecv("NOTIFY");
-                if (item != null && (item.Data != null && item.Data == "1"))
+                if (item != null && item.Data == "1")
                 {
                     if (UpdateInfo.FirmwareVersion == "" || UpdateInfo.FirmwareVersion == null)
                         return false;
@@ -608,7 +608,7 @@ namespace Kies.Common.DeviceServiceLib.FirmwareUpdate.Common
                             Item item = UpdateInfo.FWInfo.GetItemFromRecv("NOTIFY");
                             if (item != null)
                             {
-                                if (item.Data != null && item.Data == "1")
+                                if (item.Data == "1")
                                 {
                                     EmergencyNoti = true;
                                     return true;

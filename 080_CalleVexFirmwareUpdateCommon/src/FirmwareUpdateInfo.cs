@@ -335,7 +335,7 @@ namespace CalleVex.FirmwareUpdate.Common
             if (GetUpdateInformation(ref info, ref firmwareException))
             {
                 Item notifyItem = info.FWInfo.GetItemFromRecv("NOTIFY");
-                if (notifyItem != null && (notifyItem.Data != null && notifyItem.Data == "1"))
+                if (notifyItem != null && notifyItem.Data == "1")
                 {
                     if (string.IsNullOrEmpty(info.FirmwareVersion))
                         return false;
@@ -429,7 +429,7 @@ namespace CalleVex.FirmwareUpdate.Common
 						if (GetUpdateInformation(ref info, ref firmwareException))
 						{
 							Item notifyItem = info.FWInfo.GetItemFromRecv("NOTIFY");
-							if (notifyItem != null && (notifyItem.Data != null && notifyItem.Data == "1"))
+							if (notifyItem != null && notifyItem.Data == "1")
 							{
 								EmergencyNoti = true;
 								return true;
