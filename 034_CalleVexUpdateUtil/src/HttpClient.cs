@@ -48,6 +48,7 @@ namespace CalleVex.Update.Util
             uint hndDstFile = 0;
 
             CmdAgentLib.AdminCmdAgent cmd = new CmdAgentLib.AdminCmdAgent();
+            HttpWebResponse response = null;
 
 
 
@@ -61,7 +62,7 @@ namespace CalleVex.Update.Util
                 req.Timeout = 15000;
                 req.ReadWriteTimeout = 15000;
                 req.UserAgent = "QUAVILOR_KIES";
-                HttpWebResponse response = (HttpWebResponse)req.GetResponse();
+                response = (HttpWebResponse)req.GetResponse();
                 Stream fileStream = response.GetResponseStream();
 
                 nStartTicks = System.DateTime.Now.Ticks * 100 / 1000000000;
@@ -123,6 +124,11 @@ namespace CalleVex.Update.Util
                     cmd.FileWrite(ref hndDstFile, "", null, 0);
                 return false;
             }
+            finally
+            {
+                if (response != null)
+                    response.Close();
+            }
             return true;
         }
 
@@ -135,6 +141,7 @@ namespace CalleVex.Update.Util
             int bytesRead = 0;
 
             FileStream dest = null;
+            HttpWebResponse response = null;
 
             try
             {
@@ -146,7 +153,7 @@ namespace CalleVex.Update.Util
                 req.Timeout = 15000;
                 req.ReadWriteTimeout = 15000;
                 req.UserAgent = "QUAVILOR_KIES";
-                HttpWebResponse response = (HttpWebResponse)req.GetResponse();
+                response = (HttpWebResponse)req.GetResponse();
                 Stream fileStream = response.GetResponseStream();
 
                 dest = new FileStream(saveFilePath, FileMode.Create);
@@ -207,6 +214,11 @@ namespace CalleVex.Update.Util
                 if (dest != null)
                     dest.Close();
                 return false;
+            }
+            finally
+            {
+                if (response != null)
+                    response.Close();
             }
             return true;
         }
