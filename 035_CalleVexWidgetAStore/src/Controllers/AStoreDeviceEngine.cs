@@ -918,6 +918,10 @@ namespace CalleVex.Widget.AStore.Controllers
                     {
                         prog = this._wmDevice.GetCurrentProgress();
                     }
+                    else
+                    {
+                        throw new InvalidOperationException("Device is disconnected.");
+                    }
 
                     if (this.AStoreSideloadingHandler != null)
                     {
@@ -957,15 +961,8 @@ namespace CalleVex.Widget.AStore.Controllers
 
                 job.Status = AStoreSideloadingStatus.SideloadingFail;
 
-                Dispatcher current = Dispatcher.CurrentDispatcher;
-                current.BeginInvoke(
-                   (Action)(() =>
-                   {
-                       if (AStoreSideloadingHandler != null)
-                       {
-                           AStoreSideloadingHandler(this, new AStoreSideloadingEventArgs(prog, AStoreSideloadingStatus.SideloadingFail, AStoreSideloadingError.Disconnect));
-                       }
-                   }));
+                // InstallCompleteCallback_WM reports the failure on the thread that started the
+                // install.
                 e.Result = job;
 
             }
@@ -985,7 +982,8 @@ namespace CalleVex.Widget.AStore.Controllers
                 this._currentJob = job;
 
                 // Only a successful transfer is promoted to InstallSuccess. A failed job is stored
-                // as the current job with its sideloading status unchanged.
+                // as the current job with its sideloading status unchanged and reported as a
+                // disconnect.
                 if ((AStoreSideloadingStatus)job.Status == AStoreSideloadingStatus.SideloadingSuccess)
                 {
                     job.Status = AStoreInstallStatus.InstallSuccess;
@@ -994,6 +992,10 @@ namespace CalleVex.Widget.AStore.Controllers
                     {
                         AStoreSideloadingHandler(this, new AStoreSideloadingEventArgs(100, AStoreSideloadingStatus.SideloadingSuccess));
                     }
+                }
+                else if (AStoreSideloadingHandler != null)
+                {
+                    AStoreSideloadingHandler(this, new AStoreSideloadingEventArgs(0, AStoreSideloadingStatus.SideloadingFail, AStoreSideloadingError.Disconnect));
                 }
             }
             catch (Exception)
@@ -1575,7 +1577,7 @@ namespace CalleVex.Widget.AStore.Controllers
         private void InstallCompleteCallback_Bada(IAStoreEx astore, InstallResult rv)
         {
             AStoreInstallEventArgs evtArg = null;
-            AStoreInstallStatus status = (AStoreInstallStatus)this._currentJob.Status;
+            AStoreInstallStatus status = AStoreInstallStatus.Installing;
             AStoreInstallError statusError = AStoreInstallError.None;
 
             try
