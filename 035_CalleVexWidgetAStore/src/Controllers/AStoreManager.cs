@@ -58,6 +58,7 @@ namespace CalleVex.Widget.AStore.Controllers
             try
             {
                 xEl = countryListXDoc.Root.Element("serviceLanguageList");
+                if (xEl == null) throw new ArgumentNullException("serviceLanguageList");
             }
             catch
             {
@@ -444,7 +445,7 @@ namespace CalleVex.Widget.AStore.Controllers
                 case AStoreManagerJob.NavigateProfileModify:
                     {
                         MessageBoxResult result = MessageBoxPopup(AStoreMessageBoxNormal.ConfirmModifyProfile);
-                        if (result == MessageBoxResult.Yes)
+                        if (result == MessageBoxResult.OK)
                         {
                             // Navigation is deferred through the dispatcher so it runs after the
                             // confirmation dialog has closed.
@@ -1068,13 +1069,13 @@ namespace CalleVex.Widget.AStore.Controllers
             hashCode = Int32.Parse(xDoc.Root.Element("hashCode").Value);
             downloadItem = DownloadManager.DownloadStatusViewModel.GetItemFromHashCode(hashCode);
 
-            // If the app was already bought, the user must answer Yes to go on. Any other answer
+            // If the app was already bought, the user must answer OK to go on. Any other answer
             // drops the download row.
             if (xDoc.Root.Element("buyYn").Value == "true")
             {
                 MessageBoxResult result = this.MessageBoxPopup(AStoreMessageBoxNormal.AlreadyBought);
 
-                if (result != MessageBoxResult.Yes)
+                if (result != MessageBoxResult.OK)
                 {
                     DownloadManager.RemoveDownloadItem(downloadItem.Key);
                     this.ShootWaitingItem();
@@ -1111,7 +1112,7 @@ namespace CalleVex.Widget.AStore.Controllers
                 MessageBoxResult result = this.MessageBoxPopup(MessageBoxPopupName.Alert_AvailableDevice, 
                                                                     this.MainView, availableDeviceName);
 
-                if (result != MessageBoxResult.Yes)
+                if (result != MessageBoxResult.OK)
                 {
                     return false;
                 }
