@@ -58,15 +58,15 @@ namespace CalleVex.Widget.AStore.Controllers
         protected override string GenerateArgumentStrings(string args)
         {
             string resultString = string.Empty;
-            // categoryId is sent only when it is non-empty. keyword is always sent, without
-            // encoding.
+            // categoryId is sent only when it is non-empty. keyword is always sent,
+            // URL-encoded.
             if (string.IsNullOrEmpty(_categoryId))
             {
-                resultString = string.Format("{0}&{1}={2}", args, "keyword", _searchKeyword);
+                resultString = string.Format("{0}&{1}={2}", args, "keyword", System.Uri.EscapeDataString(_searchKeyword ?? string.Empty));
             }
             else
             {
-                resultString = string.Format("{0}&{1}={2}&{3}={4}", args, "keyword", _searchKeyword, "categoryId", _categoryId);
+                resultString = string.Format("{0}&{1}={2}&{3}={4}", args, "keyword", System.Uri.EscapeDataString(_searchKeyword ?? string.Empty), "categoryId", _categoryId);
             }
 
 
@@ -95,7 +95,7 @@ namespace CalleVex.Widget.AStore.Controllers
         {
             string resultString = string.Empty;
  
-                resultString = string.Format("{0}&{1}={2}", args, "keyword", _searchKeyword);
+                resultString = string.Format("{0}&{1}={2}", args, "keyword", System.Uri.EscapeDataString(_searchKeyword ?? string.Empty));
 
             return base.GenerateArgumentStrings(resultString);
         }
