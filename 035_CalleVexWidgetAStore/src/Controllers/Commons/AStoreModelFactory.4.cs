@@ -19,7 +19,7 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
 			{
 				//	국가 정보로 셋팅
 				Continents = ParsingContinents(xDoc.Root.Element("continentList")),
-				CurrentNationID = xDoc.Root.Element("currentNationId").Value ?? string.Empty
+				CurrentNationID = (string)xDoc.Root.Element("currentNationId") ?? string.Empty
 			};
 		}
 
