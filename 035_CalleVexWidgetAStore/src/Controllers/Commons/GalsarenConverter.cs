@@ -660,6 +660,7 @@ namespace CalleVex.Widget.AStore.Controllers.Commons
                 case "cr":
                     return "712";
                 case "cs":
+                case "cz":
                     return "230";
                 case "cy":
                     return "280";
