@@ -18,9 +18,9 @@ namespace CalleVex.Widget.AStore.Controllers.Converters
 
             bool p1 = false;
 
-            // An empty or unset expected value in values[2] enables the button whatever values[1]
-            // holds; values[2] being null throws here.
-            if (values[2].Equals(string.Empty) || values[2] == DependencyProperty.UnsetValue)
+            // An empty, null or unset expected value in values[2] enables the button whatever values[1]
+            // holds.
+            if (values[2] == null || values[2].Equals(string.Empty) || values[2] == DependencyProperty.UnsetValue)
             {
                 p1 = true;
             } 
