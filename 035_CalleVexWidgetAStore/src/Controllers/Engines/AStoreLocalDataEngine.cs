@@ -508,9 +508,9 @@ namespace CalleVex.Widget.AStore.Controllers.Engines
                 info = this.GetAppFileInfoFromItem(item);
                 info.userID = userID;
                 var fs = new FileStream(fullPath, FileMode.Open, FileAccess.Read);
-                // Integer division stores whole megabytes, so a file under 1 MB records 0.
-                // GetDownloadItemFromAppInfo divides by 1048576 again when it displays this value.
-                info.FileSize = fs.Length / 1048576L;
+                // The size is stored in bytes; GetDownloadItemFromAppInfo divides by 1048576 when
+                // it displays this value.
+                info.FileSize = fs.Length;
                 fs.Close();
 
                 // Extract only thumbnail image before insert
@@ -616,13 +616,19 @@ namespace CalleVex.Widget.AStore.Controllers.Engines
                 updateAppInfo.version = item.Version;
                 updateAppInfo.downloadDate = item.DownloadDate;
 
-                // The old .app file is deleted before the new one is written. If CreateAppFile
-                // then fails, the catch returns null and the old file is already gone.
-                DeleteAppFromLocalData(appPath, out totalSize);
+                // The new .app file takes the name of the incoming item's path, not the old
+                // file's name. The old .app file is deleted only after the new one is written.
+                if (!updateAppInfo.CreateAppFile(GetRawFilename(item.AppPath)))
+                {
+                    AStoreLogger.Error(string.Format("[AStoreLocalDataEngine] Failed to create .app file for {0}.",
+                                                     appPath));
+                    return null;
+                }
 
-                // The new .app file takes the name of the incoming item's path, not the deleted
-                // file's name.
-                updateAppInfo.CreateAppFile(GetRawFilename(item.AppPath));
+                if (!string.Equals(appPath, updateAppInfo.FilePath, StringComparison.OrdinalIgnoreCase))
+                {
+                    DeleteAppFromLocalData(appPath, out totalSize);
+                }
 
                 //Get downloadStatusItem from AppFileInfo.
                 newItemData = GetDownloadItemFromAppInfo(updateAppInfo);
@@ -871,10 +877,10 @@ namespace CalleVex.Widget.AStore.Controllers.Engines
 
                 // A blank IMEI or the all-zero placeholder means not installed. InstallDate is
                 // padded with "000000" to the same 14-digit yyyyMMddHHmmss form written by
-                // UpdateStatusToInstalled.
+                // UpdateStatusToInstalled; a date already 14 digits long is kept as it is.
                 if (!item.Imei.Equals(string.Empty) && !item.Imei.Equals("000000000000000"))
                 {
-                    info.installDate = item.InstallDate + "000000";
+                    info.installDate = (item.InstallDate != null && item.InstallDate.Length == 14) ? item.InstallDate : item.InstallDate + "000000";
                     info.installDevIMEI = item.Imei;
                     info.installComplete = 1;
                 }
