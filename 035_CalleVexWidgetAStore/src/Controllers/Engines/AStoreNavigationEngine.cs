@@ -68,9 +68,8 @@ namespace CalleVex.Widget.AStore.Controllers.Engines
 		/// <returns></returns>
 		public PageViewModelBase Navigate(PageName pageViewName, AStoreManagedArgs args)
 		{
-			// If CreatePageViewModel falls to its default branch, it has already called
-			// NavigateHome and returns the home view model, not null. In that case the code below
-			// treats home like any new page.
+			// For HOME or an unknown name, CreatePageViewModel returns null and Navigate goes home
+			// through NavigateHome below.
 			PageViewModelBase newPageVM = CreatePageViewModel(pageViewName, args);
 
 			// 의도하지 않은 argument를 사용했다면 무조건 HomePage로 이동합니다.
@@ -382,9 +381,8 @@ namespace CalleVex.Widget.AStore.Controllers.Engines
 				// 유효하지 않은 인자를 받으면 홈 페이지로 이동합니다.
 				case PageName.HOME:
 				default:
-					// This navigates home as a side effect while the page is still being built.
-					// The caller's Navigate then goes on with home as the new page.
-					newPageVM = NavigateHome();
+					// No page is created here; null sends Navigate home through NavigateHome.
+					newPageVM = null;
 					break;
 			}
 
@@ -457,10 +455,11 @@ namespace CalleVex.Widget.AStore.Controllers.Engines
 				resultPageVM = new SearchResultListViewModel(searchResultArgs);
 			else
 			{
-				// The fallback view model gets the fixed keyword, but the breadcrumb item below
-				// receives searchResultArgs, which is null on this path.
+				// The fallback view model and the breadcrumb item below both get the fixed
+				// keyword.
 				AStoreSearchResultListRequestArgs dummyArgs = new AStoreSearchResultListRequestArgs("kies");
 				resultPageVM = new SearchResultListViewModel(dummyArgs);
+				searchResultArgs = dummyArgs;
 			}
 
 			List<AStoreLineMapItem> newLineMap = new List<AStoreLineMapItem>(MAX_CAPACITY);
