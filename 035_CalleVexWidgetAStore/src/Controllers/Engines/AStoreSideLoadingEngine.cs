@@ -267,7 +267,9 @@ namespace CalleVex.Widget.AStore.Controllers.Engines {
             wc.DownloadProgressChanged -= this.wcDownload_DownloadProgressChanged;
             wc.DownloadFileCompleted -= this.wcDownload_DownloadFileCompleted;
 
-            this._jobKeyWM = 0;
+            if (this._jobKeyWM == hashCode) {
+                this._jobKeyWM = 0;
+            }
             // The callback runs after the tables and status are updated, in every outcome.
             item.Callback.Invoke(item);
         }
