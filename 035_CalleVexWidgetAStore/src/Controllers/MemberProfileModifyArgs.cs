@@ -27,10 +27,15 @@ namespace CalleVex.Widget.AStore.Controllers
             // The value of the emailAgreement pair is taken from NewsAgreementYN. Birth parts are
             // sent as three separate pairs.
             var postArgs = string.Format("?{0}&{1}={2}&{3}={4}&{5}={6}&{7}={8}&{9}={10}&{11}={12}&{13}={14}",
-                                         args, "firstName", profileModel.FirstName, "lastName", profileModel.LastName, "genderCode", profileModel.GenderCode,
-                                         "birthYear", profileModel.BirthYear, "birthMonth", profileModel.BirthMonth, "birthDate", profileModel.BirthDate,
-                                         "emailAgreement", profileModel.NewsAgreementYN);
+                                         args, "firstName", Encode(profileModel.FirstName), "lastName", Encode(profileModel.LastName), "genderCode", Encode(profileModel.GenderCode),
+                                         "birthYear", Encode(profileModel.BirthYear), "birthMonth", Encode(profileModel.BirthMonth), "birthDate", Encode(profileModel.BirthDate),
+                                         "emailAgreement", Encode(profileModel.NewsAgreementYN));
             return base.GenerateArgumentStrings(postArgs);
+        }
+
+        private static string Encode(object value)
+        {
+            return Uri.EscapeDataString(Convert.ToString(value) ?? string.Empty);
         }
     }
 }
