@@ -21,7 +21,7 @@ namespace CalleVex.Widget.AStore.Controllers
         protected override string GenerateArgumentStrings(string args)
         {
             var postArgs = string.Format("{0}&{1}={2}&{3}={4}",
-                                         args, "newPassword", NewPW, "currentPassword", CurrentPW);
+                                         args, "newPassword", System.Uri.EscapeDataString(NewPW), "currentPassword", System.Uri.EscapeDataString(CurrentPW));
             return base.GenerateArgumentStrings(postArgs);
         }
     }
