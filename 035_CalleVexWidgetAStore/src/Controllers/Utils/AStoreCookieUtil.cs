@@ -113,9 +113,9 @@ namespace CalleVex.Widget.AStore.Controllers.Utils
                 string temp = item.Trim();
                 if (temp.StartsWith(key, StringComparison.OrdinalIgnoreCase))
                 {
-                    // The value is split on every '=', so for "k=a=b" only "a" is returned; "k="
+                    // The value is split on the first '=' only, so for "k=a=b" "a=b" is returned; "k="
                     // gives an empty string.
-                    string[] cookiePairs = temp.Split('=');
+                    string[] cookiePairs = temp.Split(new[] { '=' }, 2);
                     if (cookiePairs.Length >= 2) return cookiePairs[1];
                     else return string.Empty;
                 }
