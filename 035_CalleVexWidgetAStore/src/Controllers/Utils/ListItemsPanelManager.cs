@@ -164,10 +164,10 @@ namespace CalleVex.Widget.AStore.Controllers.Utils
                 child.BeginAnimation(OpacityProperty, new DoubleAnimation(0, 1, TimeSpan.FromSeconds(1)));
             }
 
-            // Compose hands off from any running animation so a slide interrupted midway continues
-            // smoothly.
-            element.BeginAnimation(TranslateTransform.XProperty, anim1, HandoffBehavior.Compose);
-            element.BeginAnimation(TranslateTransform.YProperty, anim2, HandoffBehavior.Compose);
+            // SnapshotAndReplace hands off from any running animation's current value so a slide
+            // interrupted midway continues smoothly.
+            element.BeginAnimation(TranslateTransform.XProperty, anim1, HandoffBehavior.SnapshotAndReplace);
+            element.BeginAnimation(TranslateTransform.YProperty, anim2, HandoffBehavior.SnapshotAndReplace);
         }
         #endregion
 
