@@ -465,8 +465,6 @@ namespace CalleVex.Widget.AStore.Models
             this._userID = string.Empty;
             this._version = string.Empty;
             this._appVersion = string.Empty;
-            this._downloadDate = string.Empty;
-            this._sellerName = string.Empty;
             this._contentType = "1";
             this._appId = "xxxxxxxxxx";
             // Must run last, because the key reads the current ProductId and DownloadDate.
