@@ -655,8 +655,8 @@ namespace CalleVex.Widget.AStore.ViewModels
                     }
                     i++;
                 }
-                // The cover flow stays disabled after the popup closes until Initilize runs in
-                // LoadModel.
+                // The cover flow stays disabled while the popup shows and is re-enabled when it
+                // closes.
                 IsEnabled = false;
                 IsPopupVisibility = true;
             }
@@ -665,6 +665,7 @@ namespace CalleVex.Widget.AStore.ViewModels
         void OnCloseClicked()
         {
             IsPopupVisibility = false;
+            IsEnabled = true;
         }
 
         /// <summary>
