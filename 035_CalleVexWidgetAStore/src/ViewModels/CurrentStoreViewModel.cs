@@ -189,6 +189,7 @@ namespace CalleVex.Widget.AStore.ViewModels
         {
             this.nationSelectedIndex = 0;
             this.regionSelectedIndex = 0;
+            this.count = 0;
 
             foreach (var region in this.ContinentList.Continents)
             {
