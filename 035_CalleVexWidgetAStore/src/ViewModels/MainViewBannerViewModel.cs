@@ -128,13 +128,13 @@ namespace CalleVex.Widget.AStore.ViewModels
 
                 //QueryString중 상품코드만 넘겨준다.
                 string[] uri = bannerItem.BannerDataUri.Split('?');
-                // This assumes a URI of the form path?key=value; without '?' or '=' the indexing
-                // throws IndexOutOfRangeException. Only the value after the first '=' is used as
+                // This assumes a URI of the form path?key=value; without '?' or '=' it is
+                // reported as a network error. Only the value after the first '=' is used as
                 // the product code.
-                string[] qrString = uri[1].Split('=');  
+                string[] qrString = uri.Length > 1 ? uri[1].Split('=') : new string[0];  
                 // An empty product code, as in "...?code=", is reported as a network error instead
                 // of opening an empty detail page.
-                if (string.IsNullOrEmpty(qrString[1]))
+                if (qrString.Length < 2 || string.IsNullOrEmpty(qrString[1]))
                 {
                     ManagedViewModelBase.Manager.MessageBoxPopup(AStoreMessageBoxNormal.NetworkError);
                     return;
