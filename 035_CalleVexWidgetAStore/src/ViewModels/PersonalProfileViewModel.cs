@@ -30,10 +30,6 @@ namespace CalleVex.Widget.AStore.ViewModels
 
         private MemberProfile _memberProfile;
 
-        private bool _isEasyBuySetting;
-
-        private bool _isEasyBuyPrePaidSetting;
-
         private bool _isEasyBuySettingDeleteClick = false;
 
         #endregion        
@@ -110,11 +106,13 @@ namespace CalleVex.Widget.AStore.ViewModels
             {
                 this._memberProfile = value;
                 this.OnPropertyChanged("MemberProfile");
+                this.OnPropertyChanged("IsEasyBuySetting");
+                this.OnPropertyChanged("IsEasyBuyPrePaidSetting");
             }
         }
 
         /// <summary>
-        /// The getter returns a field that no setter writes. Setting the value writes "true" or
+        /// The getter reads MemberProfile.EasyBuyYN. Setting the value writes "true" or
         /// "false" into MemberProfile.EasyBuyYN and raises MemberProfile, so MemberProfile must be
         /// non-null.
         /// </summary>
@@ -122,12 +120,13 @@ namespace CalleVex.Widget.AStore.ViewModels
         {
             get
             {
-                return this._isEasyBuySetting;
+                return this.MemberProfile != null && string.Equals(this.MemberProfile.EasyBuyYN, "true", StringComparison.OrdinalIgnoreCase);
             }
             set
             {
                 MemberProfile.EasyBuyYN = value ? "true" : "false";
                 this.OnPropertyChanged("MemberProfile");
+                this.OnPropertyChanged("IsEasyBuySetting");
             }
         }
 
@@ -138,12 +137,13 @@ namespace CalleVex.Widget.AStore.ViewModels
         {
             get
             {
-                return this._isEasyBuyPrePaidSetting;
+                return this.MemberProfile != null && string.Equals(this.MemberProfile.PpcYN, "true", StringComparison.OrdinalIgnoreCase);
             }
             set
             {
                 MemberProfile.PpcYN = value ? "true" : "false";
                 this.OnPropertyChanged("MemberProfile");
+                this.OnPropertyChanged("IsEasyBuyPrePaidSetting");
             }
         }
         #endregion  
@@ -221,7 +221,7 @@ namespace CalleVex.Widget.AStore.ViewModels
         {
             if (this._isEasyBuySettingDeleteClick) return;
 
-            if (this.MessageBoxPopup(AStoreMessageBoxNormal.ConfirmDeleteEasyBuy) == MessageBoxResult.Yes)
+            if (this.MessageBoxPopup(AStoreMessageBoxNormal.ConfirmDeleteEasyBuy) == MessageBoxResult.OK)
             {
                 AStoreJobResultArgs jobResultArgs = this.DoJob(AStoreManagerJob.DeleteEasyBuySetting, new AStoreRequestArgs(), this.CheckResetEasyBuySetting);
 
