@@ -179,17 +179,17 @@ namespace CalleVex.Widget.AStore.ViewModels
             if (listView != null)
             {
                 List<string> deleteQnaList = new List<string>();
-                // Reads the check state from the realized containers, so any item without a
-                // generated container stops the whole delete.
+                // Reads the check state from the realized containers; items without a
+                // generated container are skipped.
                 foreach (Question ques in listView.Items)
                 {
                     ListViewItem listViewItem = listView.ItemContainerGenerator.ContainerFromItem(ques) as ListViewItem;
                     CheckBox result = VisualTreeSearch.GetDescendantByType(listViewItem, typeof(CheckBox)) as CheckBox;
                     
-                    // Returns without deleting anything, even if earlier items were checked.
+                    // Skips items that have no check box to read.
                     if (result == null)
                     {
-                        return;
+                        continue;
                     }
                     
                     if (result.IsChecked ?? false)
@@ -282,10 +282,15 @@ namespace CalleVex.Widget.AStore.ViewModels
 
                         break;
                     default:
-                        // A failure leaves _deleteCount above zero, so OnDeleteClicked keeps
-                        // rejecting new deletes afterwards.
+                        // A failure still counts as a reply, so the batch can finish.
                         AStoreLogger.Error(string.Format("[QnaListViewModel] An unhandled resultCode for myQnaDelete.as - resultCode : {0}", resultCode));
                         Manager.MessageBoxPopup(AStoreMessageBoxNormal.NormalError);
+                        this._deleteCount--;
+                        if (this._deleteCount == 0)
+                        {
+                            LoadModel();
+                        }
+
                         return;
                 }
             }
@@ -293,6 +298,12 @@ namespace CalleVex.Widget.AStore.ViewModels
             {
                 AStoreLogger.Error(string.Format("[QnaListViewModel] Failed to parse response of myQnaDelete.as!"));
                 Manager.MessageBoxPopup(AStoreMessageBoxNormal.NetworkError);
+                this._deleteCount--;
+                if (this._deleteCount == 0)
+                {
+                    LoadModel();
+                }
+
                 return;
             }
         }
