@@ -252,10 +252,10 @@ namespace CalleVex.Widget.AStore.ViewModels
                 // can happen for rows scrolled out of view under virtualization.
                 System.Windows.Controls.ListViewItem parent =
                     listView.ItemContainerGenerator.ContainerFromItem(item) as System.Windows.Controls.ListViewItem;
+                if (parent == null) { continue; }
                 System.Windows.Controls.CheckBox checkBox = Common.Util.VisualTreeSearch.GetDescendantByType(parent, typeof(System.Windows.Controls.CheckBox)) as System.Windows.Controls.CheckBox;
-                // If any row lacks a CheckBox, the whole deletion is cancelled, including rows
-                // already marked.
-                if (checkBox == null) { this.IsLoading = false; return; }
+                // A row without a CheckBox is skipped; the other marked rows are still deleted.
+                if (checkBox == null) { continue; }
                 if (checkBox.IsChecked == true)
                 {
                     // The ID comes from the CheckBox DataContext, which is expected to be the
