@@ -88,16 +88,17 @@ namespace CalleVex.Widget.AStore.Views.Controls
                     var child = children[i];
                     if (child != null)
                     {
-                        // DesiredSize is read before this pass's Measure, so the fill child's
-                        // start depends on sizes from the previous measure.
+                        // Each top child is measured against the height left below the previous
+                        // ones before its DesiredSize is read.
                         var size = child.DesiredSize;
                         var rect = new Rect(0, y, System.Math.Max(0, constraint.Width), System.Math.Max(0, constraint.Height - y));
                         if (i < fillIndex)
                         {
+                            child.Measure(new Size(rect.Width, rect.Height));
+                            size = child.DesiredSize;
                             rect.Height = size.Height;
 
                             y += size.Height;
-                            child.Measure(new Size(rect.Width, rect.Height));
                         }
                         else
                         {
@@ -122,9 +123,25 @@ namespace CalleVex.Widget.AStore.Views.Controls
 
                 InternalChildren[fillIndex].Measure(new Size(lastRect.Width, lastRect.Height));
             }
-            // Reports the full constraint as the panel's size, so an infinite constraint is
-            // returned unchanged.
-            return constraint;
+            // Reports the full constraint as the panel's size; an infinite dimension is replaced
+            // by the extent of the children.
+            var desired = constraint;
+            if (double.IsInfinity(desired.Width) || double.IsInfinity(desired.Height))
+            {
+                var width = 0d;
+                var height = 0d;
+                foreach (UIElement child in children)
+                {
+                    if (child != null)
+                    {
+                        width = System.Math.Max(width, child.DesiredSize.Width);
+                        height += child.DesiredSize.Height;
+                    }
+                }
+                if (double.IsInfinity(desired.Width)) desired.Width = width;
+                if (double.IsInfinity(desired.Height)) desired.Height = height;
+            }
+            return desired;
         }
     }
 }
