@@ -174,14 +174,14 @@ namespace CalleVex.Widget.AStore.Views.Controls
             Image topImage = Template.FindName("ui_imgTop", this) as Image;
             Image bottomImage = Template.FindName("ui_imgBottom", this) as Image;
 
-            if (topImage != null)
+            if (topImage != null && !string.IsNullOrEmpty(this.TopImage))
             {
-                // If TopImage is unset, ConvertFromString receives null, and the
+                // ConvertFromString is called only when TopImage is set, since the
                 // ImageSourceConverter rejects null input.
                 topImage.Source = converter.ConvertFromString(this.TopImage) as ImageSource;
             }
 
-            if (bottomImage != null)
+            if (bottomImage != null && !string.IsNullOrEmpty(this.BottomImage))
             {
                 bottomImage.Source = converter.ConvertFromString(this.BottomImage) as ImageSource;
             }
