@@ -69,7 +69,7 @@ namespace CalleVex.Widget.AStore.Views.Controls
         /// <summary>
         /// The handler attached to the command's CanExecuteChanged event.
         /// </summary>
-        private static EventHandler canExecuteChangedHandler;
+        private EventHandler canExecuteChangedHandler;
         
         /// <summary>
         /// Initializes a new instance of the <see cref="ListFilterControl"/> class.
@@ -143,11 +143,10 @@ namespace CalleVex.Widget.AStore.Views.Controls
             if (cs != null)
             {
                 cs.Command = null;
-            }
 
-            // The handler field is static and shared by every ListFilterControl, so unloading one
-            // instance clears the field for all of them.
-            canExecuteChangedHandler = null;
+                // The handler field belongs to each control, so unloading one clears only its own.
+                cs.canExecuteChangedHandler = null;
+            }
         }
 
         /// <summary>
@@ -362,8 +361,8 @@ namespace CalleVex.Widget.AStore.Views.Controls
         private void AddCommand(ICommand oldCommand, ICommand newCommand)
         {
             EventHandler handler = new EventHandler(this.CanExecuteChanged);
-            // Keeps the latest handler in a static field, which each control that adds a command
-            // overwrites.
+            // Keeps the latest handler in this control's field so the command's reference to it
+            // stays alive.
             canExecuteChangedHandler = handler;
             if (newCommand != null)
             {
