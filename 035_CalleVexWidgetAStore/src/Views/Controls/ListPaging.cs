@@ -154,11 +154,13 @@ namespace CalleVex.Widget.AStore.Views.Controls
         private static void PagingSourceChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var lp = d as ListPaging;
+            if (lp == null || lp.Template == null) return;
             lp.OnApplyTemplate();
         }
 
         /// <summary>
-        /// Looks the list up in the current Template, so a template must already be applied.
+        /// Looks the list up in the current Template; before one is applied, OnApplyTemplate hides
+        /// the list instead.
         /// </summary>
         private static void ViewPagePropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -168,7 +170,7 @@ namespace CalleVex.Widget.AStore.Views.Controls
 
             if (!(bool) e.NewValue)
             {
-                var list = lp.Template.FindName("ui_lstPagingButtons", lp) as ListBox;
+                var list = lp.Template != null ? lp.Template.FindName("ui_lstPagingButtons", lp) as ListBox : null;
                 if (list != null)
                 {
                     list.Visibility = Visibility.Collapsed;
@@ -179,7 +181,7 @@ namespace CalleVex.Widget.AStore.Views.Controls
             }
             else
             {
-                var list = lp.Template.FindName("ui_lstPagingButtons", lp) as ListBox;
+                var list = lp.Template != null ? lp.Template.FindName("ui_lstPagingButtons", lp) as ListBox : null;
                 if (list != null)
                 {
                     list.Visibility = Visibility.Visible;
@@ -212,6 +214,11 @@ namespace CalleVex.Widget.AStore.Views.Controls
             var list = this.Template.FindName("ui_lstPagingButtons", this) as ListBox;
             if (list != null)
             {
+                if (!IsViewPage)
+                {
+                    list.Visibility = Visibility.Collapsed;
+                }
+
                 list.SetBinding(ListBox.ItemsSourceProperty, pageNoListBinding);
 
                 Binding currentPagingNumberBinding = new Binding();
