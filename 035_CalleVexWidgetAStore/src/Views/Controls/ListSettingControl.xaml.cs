@@ -269,8 +269,8 @@ namespace CalleVex.Widget.AStore.Views.Controls
         }
 
         /// <summary>
-        /// Once the slider unloads, both handlers are dropped, so the slider holds no reference
-        /// back to this control. A later OnApplyTemplate attaches them again.
+        /// Once the slider unloads, both handlers are dropped. They are attached again when the
+        /// slider loads again or a later OnApplyTemplate runs.
         /// </summary>
         private void DisplayModeSlider_Unloaded(object sender, System.Windows.RoutedEventArgs e)
         {
@@ -279,7 +279,19 @@ namespace CalleVex.Widget.AStore.Views.Controls
             {
                 element.Unloaded -= DisplayModeSlider_Unloaded;
                 element.ValueChanged -= DisplayModeSlider_ValueChanged;
+                element.Loaded += TemplatePart_Loaded;
             }
+        }
+
+        private void TemplatePart_Loaded(object sender, System.Windows.RoutedEventArgs e)
+        {
+            ((FrameworkElement)sender).Loaded -= TemplatePart_Loaded;
+            if (sender == displayModeSlider)
+                DisplayModeSlider = displayModeSlider;
+            else if (sender == sliderLeftButton)
+                SliderLeftButton = sliderLeftButton;
+            else if (sender == sliderRightButton)
+                SliderRightButton = sliderRightButton;
         }
 
         
@@ -311,6 +323,7 @@ namespace CalleVex.Widget.AStore.Views.Controls
             {
                 element.Unloaded -= SliderLeftButton_Unloaded;
                 element.Click -= OnSliderLeftClick;
+                element.Loaded += TemplatePart_Loaded;
             }
 
         }
@@ -345,6 +358,7 @@ namespace CalleVex.Widget.AStore.Views.Controls
             {
                 element.Unloaded -= SliderRightButton_Unloaded;
                 element.Click -= OnSliderRightClick;
+                element.Loaded += TemplatePart_Loaded;
             }
         }
 
@@ -597,7 +611,7 @@ namespace CalleVex.Widget.AStore.Views.Controls
         }
 
         //add property changed handler for the Command property
-        static EventHandler canExecuteChangedHandler;
+        EventHandler canExecuteChangedHandler;
         /// <summary>
         /// Clears Command on unload, and HookUpCommand then detaches from the old command. The
         /// shown code never subscribes this handler.
@@ -609,10 +623,9 @@ namespace CalleVex.Widget.AStore.Views.Controls
             if (cs != null)
             {
                 cs.Command = null;
+                // Clears only the handler of the instance that unloaded.
+                cs.canExecuteChangedHandler = null;
             }
-            // The field is static, so clearing it affects every instance, not just the one that
-            // unloaded.
-            canExecuteChangedHandler = null;
         }
 
         //remove existing command and add new command
@@ -640,8 +653,7 @@ namespace CalleVex.Widget.AStore.Views.Controls
         {
             EventHandler handler = new EventHandler(CanExecuteChanged);
 
-            // Stored in a static field, so only the most recent instance to attach a command is
-            // kept there.
+            // Stored in an instance field, so each control keeps its own handler alive.
             canExecuteChangedHandler = handler;
 
             if (newCommand != null)
@@ -942,7 +954,7 @@ namespace CalleVex.Widget.AStore.Views.Controls
 
         /// <summary>
         /// Sends this control as CommandParameter, so the host can read all the current settings.
-        /// Nothing happens when no Command is bound.
+        /// The SettingChanged routed event is raised whether or not a Command is bound.
         /// </summary>
         private void RaiseSettingChanged()
         {
@@ -957,6 +969,7 @@ namespace CalleVex.Widget.AStore.Views.Controls
                 else
                     Command.Execute(CommandParameter);
             }
+            RaiseEvent(new RoutedEventArgs(ListSettingControl.SettingChangedEvent));
         }
 
         private void RaiseDisplayModeChanged()
