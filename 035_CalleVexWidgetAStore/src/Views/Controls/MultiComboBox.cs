@@ -159,13 +159,16 @@ namespace CalleVex.Widget.AStore.Views.Controls
         }
 
         /// <summary>
-        /// SelectionChanged is attached only from Loaded on. Selection changes made before that,
-        /// such as those during OnApplyTemplate, do not write Value.
+        /// SelectionChanged is attached only from Loaded on, so a plain-string selection made
+        /// before that, such as one during OnApplyTemplate, is copied into Value here.
         /// </summary>
         void MultiComboBox_Loaded(object sender, RoutedEventArgs e)
         {
             this.SelectionChanged += new SelectionChangedEventHandler(MultiComboBox_SelectionChanged);
             this.Unloaded += new RoutedEventHandler(MultiComboBox_Unloaded);
+            string selectedText = this.SelectedItem as string;
+            if (selectedText != null)
+                this.Value = selectedText;
         }
 
         /// <summary>
@@ -188,17 +191,19 @@ namespace CalleVex.Widget.AStore.Views.Controls
                 return;
             if (e.NewValue == null)
                 return;
-            // Assigning Value here re-enters this callback with the replaced text before the
-            // selection below runs.
+            // Assigning Value here re-enters this callback, which selects the replaced text;
+            // this call then stops.
             if (AStoreStatic.AStoreManagerRef.GetKiesLanguageCode.Equals("ru-ru"))
             {
                 if (e.NewValue.Equals("DD"))
                 {
                     ((MultiComboBox)sender).Value = "ДД";
+                    return;
                 }
                 else if (e.NewValue.Equals("YYYY"))
                 {
                     ((MultiComboBox)sender).Value = "ГГГГ";
+                    return;
                 }
 
             }
