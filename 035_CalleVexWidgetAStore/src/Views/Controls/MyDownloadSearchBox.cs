@@ -105,17 +105,35 @@ namespace CalleVex.Widget.AStore.Views.Controls
         }
 
         /// <summary>
-        /// Clearing Command on unload runs OnCommandChanged again, which unhooks the old command's
-        /// CanExecuteChanged.
+        /// Unhooks the command's CanExecuteChanged on unload; it is hooked again when the box
+        /// is loaded.
         /// </summary>
         static private void cs_Unloaded(object sender, RoutedEventArgs e)
         {
             ((FrameworkElement)sender).Unloaded -= new RoutedEventHandler(cs_Unloaded);
             MyDownloadSearchBox mds = sender as MyDownloadSearchBox;
-            if (mds != null)
-                mds.Command = null;
+            if (mds != null && mds.Command != null)
+            {
+                mds.RemoveCommand(mds.Command, null);
+                mds.Loaded -= new RoutedEventHandler(cs_Loaded);
+                mds.Loaded += new RoutedEventHandler(cs_Loaded);
+            }
 
             canExecuteChangedHandler = null;
+        }
+
+        static private void cs_Loaded(object sender, RoutedEventArgs e)
+        {
+            MyDownloadSearchBox mds = (MyDownloadSearchBox)sender;
+            mds.Loaded -= new RoutedEventHandler(cs_Loaded);
+            if (mds.Command != null)
+            {
+                mds.RemoveCommand(mds.Command, null);
+                mds.AddCommand(null, mds.Command);
+                mds.Unloaded -= new RoutedEventHandler(cs_Unloaded);
+                mds.Unloaded += new RoutedEventHandler(cs_Unloaded);
+                mds.CanExecuteChanged(mds, EventArgs.Empty);
+            }
         }
 
         private void HookUpCommand(ICommand oldCommand, ICommand newCommand)
