@@ -92,10 +92,9 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
             string month = (ui_cbbPassMonth.SelectedIndex + 1).ToString();
             string date = ui_cbbPassDay.Text;
 
-            // The values go into the query string without escaping, so the e-mail address is sent
-            // exactly as typed.
+            // The e-mail address is escaped in the query string, so it is sent exactly as typed.
             Manager.WebDataEngine.Request(AStoreServiceRequest.issuePassword, FindPWCallback,
-                string.Format("?email={0}&year={1}&month={2}&days={3}", email, year, month, date));
+                string.Format("?email={0}&year={1}&month={2}&days={3}", Uri.EscapeDataString(email), year, month, date));
         }
 
         private void FindPWCallback(int requestID, XDocument xDoc)
