@@ -81,26 +81,26 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
         /// it.
         /// </summary>
         private void _webEngine_AStoreWebDownloadHandler(object sender, AStoreWebDownloadEventArgs args)
-        {if (!ui_btnCancel.IsEnabled)
-                this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() => ui_btnCancel.IsEnabled = true));
+        {this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() => { if (!ui_btnCancel.IsEnabled)
+                ui_btnCancel.IsEnabled = true; }));
 
             switch (args.Status)
             {
                 case AStoreWebDownloadStatus.Downloading:
                     this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() => ui_pgbPopup.Value = args.Progress));
                     // At 95 percent cancel is turned off so the download is not cancelled at its
-                    // very end. This write is made directly, not through the Dispatcher.
+                    // very end. This write also goes through the Dispatcher.
                     if (args.Progress == 95)
-                        ui_btnCancel.IsEnabled = false;
+                        this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() => ui_btnCancel.IsEnabled = false));
                     return;
                 case AStoreWebDownloadStatus.DownloadFail:
                     // A failed download closes the popup; the Closed handler then detaches the
                     // engine handlers.
-                    this.KiesSubFrame.Close();                    
+                    this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() => this.KiesSubFrame.Close()));
                     return;
                 case AStoreWebDownloadStatus.DownloadSuccess:
                     this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() => ui_pgbPopup.Value = args.Progress));
-                    this.KiesSubFrame.Close();
+                    this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() => this.KiesSubFrame.Close()));
                     return;
                 default:
                     return;
@@ -171,11 +171,13 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
                 case AStoreInstallStatus.InstallFail:
                     // Every install failure closes the popup; the message box is shown only when
                     // the error is a disconnect.
+                    this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() => {
                     if (args.Error == AStoreInstallError.Disconnect)
                     {
                         this._manager.MessageBoxPopup(AStoreMessageBoxNormal.DisconnectError);
                     }
                     this.KiesSubFrame.Close();
+                    }));
                     break;
                 default:                    
                     return;
