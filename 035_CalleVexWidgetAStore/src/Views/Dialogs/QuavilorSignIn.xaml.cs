@@ -91,13 +91,13 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
                 xDoc = XDocument.Parse(provider.Document.InnerXml);
                 result = int.Parse(xDoc.Root.Element("resultCode").Value);
 
-                string firstName = xDoc.Root.Element("firstName").Value ?? string.Empty;
-                string lastName = xDoc.Root.Element("lastName").Value ?? string.Empty;
-                string emailID = xDoc.Root.Element("emailId").Value ?? string.Empty;
-                string genderCode = xDoc.Root.Element("genderCode").Value ?? string.Empty;
-                string birthYear = xDoc.Root.Element("birthYear").Value ?? string.Empty;
-                string birthMonth = xDoc.Root.Element("birthMonth").Value ?? string.Empty;
-                string birthDate = xDoc.Root.Element("birthDate").Value ?? string.Empty;
+                string firstName = (string)xDoc.Root.Element("firstName") ?? string.Empty;
+                string lastName = (string)xDoc.Root.Element("lastName") ?? string.Empty;
+                string emailID = (string)xDoc.Root.Element("emailId") ?? string.Empty;
+                string genderCode = (string)xDoc.Root.Element("genderCode") ?? string.Empty;
+                string birthYear = (string)xDoc.Root.Element("birthYear") ?? string.Empty;
+                string birthMonth = (string)xDoc.Root.Element("birthMonth") ?? string.Empty;
+                string birthDate = (string)xDoc.Root.Element("birthDate") ?? string.Empty;
 
                 int resultCode = result;
                 switch (resultCode)
@@ -123,6 +123,8 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
             {
                 AStoreLogger.Error(@"[QuavilorSignIn] Exception is occured while parse response of signUpSfc.as!");
                 AStoreLogger.Error(exp.StackTrace + "\r\n" + exp.Message);
+
+                EnableAllButtons();
 
                 ((AStoreCore)_manager).MessageBoxPopup(AStoreMessageBoxNormal.NetworkError, this);
             }
