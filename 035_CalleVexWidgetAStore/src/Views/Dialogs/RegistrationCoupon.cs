@@ -199,14 +199,16 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
                 this.ui_tbxCouponID.Text = string.Empty;
                 this.ui_LoadingAni.Visibility = Visibility.Collapsed;
                 EnableAllFields();
-                // Cleared only on a parsed response; if parsing throws, _isClicked stays true and
-                // OK does nothing afterward.
+                // Cleared here on a parsed response; the catch below clears it if parsing throws.
                 _isClicked = false;
             }
             catch (Exception exp)
             {
                 AStoreLogger.Error("[RegistrationCoupon] Exception is occured while parse response of createCoupon.as!");
                 AStoreLogger.Error(exp.StackTrace + "\r\n" + exp.Message);
+                this.ui_LoadingAni.Visibility = Visibility.Collapsed;
+                EnableAllFields();
+                _isClicked = false;
                 WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Error, CommonResource.StringResource.CNetworkErrorDesc, CommonResource.StringResource.CNetworkError, MessageBoxOption.OK);
             }
         }
