@@ -182,7 +182,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
                 ListView lsv = this.FindName("ui_lsvCoupons") as ListView;
 
                 // 리스트 뷰 참조 체크
-                if (lsv != null)
+                if (lsv != null && lsv.ItemsSource != null)
                 {
                     // 레지스터 버튼
                     RadioButton rbtn;
