@@ -135,6 +135,11 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
             _timer.Stop();
         }
 
+        private static string Encode(string value)
+        {
+            return Uri.EscapeDataString(value ?? string.Empty);
+        }
+
         private void SignUpCallback(int requestID, XDocument xDoc)
         {
             string resultCode = string.Empty;
@@ -158,7 +163,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
                 //OSP sign up
                 if (this._args.ChannelType == AStoreOtherChannel.OSP || this._args.ChannelType == AStoreOtherChannel.Seller)
                 {
-                    _manager.WebDataEngine.Request(AStoreServiceRequest.login, CallbackReSignIn, string.Format("?Id={0}&password={1}", this._args.EmailID, this._args.Password));
+                    _manager.WebDataEngine.Request(AStoreServiceRequest.login, CallbackReSignIn, string.Format("?Id={0}&password={1}", Encode(this._args.EmailID), Encode(this._args.Password)));
                 }
                 else //ODC signup
                 {
@@ -255,9 +260,9 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
                         AStoreServiceRequest.updateProfile, SignUpCallback,
                         string.Format(
                             "?firstName={1}&lastName={2}&genderCode={3}&birthYear={4}&birthMonth={5}&birthDate={6}&emailAgreement={7}",
-                            email,
-                            firstName,
-                            lastName,
+                            Encode(email),
+                            Encode(firstName),
+                            Encode(lastName),
                             genderCode,
                             birthYear,
                             birthMonth,
@@ -273,17 +278,17 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
                         SignUpCallback,
                         string.Format(
                             "?Id={0}&password={1}&repassword={2}&firstName={3}&lastName={4}&genderCode={5}&birthYear={6}&birthMonth={7}&birthDate={8}&emailAgreement={9}&userId={10}&code={11}",
-                            email,
-                            rePassword,
-                            rePassword,
-                            firstName,
-                            lastName,
+                            Encode(email),
+                            Encode(rePassword),
+                            Encode(rePassword),
+                            Encode(firstName),
+                            Encode(lastName),
                             genderCode,
                             birthYear,
                             birthMonth,
                             birthDate,
                             newsAgrement,
-                            this._args.UserID,
+                            Encode(this._args.UserID),
                             country
                         )
                     );
@@ -333,7 +338,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
             XmlDataProvider sourceProvider = sender as XmlDataProvider;
 
             XDocument rootDoc = new XDocument();
-            rootDoc = XDocument.Parse(sourceProvider.Document.InnerXml);
+            rootDoc = sourceProvider.Document == null ? new XDocument(new XElement("error")) : XDocument.Parse(sourceProvider.Document.InnerXml);
 
             if (!rootDoc.Root.Name.LocalName.Equals("result") || !rootDoc.Root.Element("resultCode").Value.Equals("0"))
             {
@@ -354,7 +359,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
             XmlDataProvider sourceProvider = sender as XmlDataProvider;
 
             XDocument rootDoc = new XDocument();
-            rootDoc = XDocument.Parse(sourceProvider.Document.InnerXml);
+            rootDoc = sourceProvider.Document == null ? new XDocument(new XElement("error")) : XDocument.Parse(sourceProvider.Document.InnerXml);
 
             if (!rootDoc.Root.Name.LocalName.Equals("result") ||
                 !rootDoc.Root.Element("resultCode").Value.Equals("0"))
@@ -376,7 +381,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
             XmlDataProvider sourceProvider = sender as XmlDataProvider;
 
             XDocument rootDoc = new XDocument();
-            rootDoc = XDocument.Parse(sourceProvider.Document.InnerXml);
+            rootDoc = sourceProvider.Document == null ? new XDocument(new XElement("error")) : XDocument.Parse(sourceProvider.Document.InnerXml);
 
             if (!rootDoc.Root.Name.LocalName.Equals("result") ||
                 !rootDoc.Root.Element("resultCode").Value.Equals("0"))
@@ -398,7 +403,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
             XmlDataProvider sourceProvider = sender as XmlDataProvider;
 
             XDocument rootDoc = new XDocument();
-            rootDoc = XDocument.Parse(sourceProvider.Document.InnerXml);
+            rootDoc = sourceProvider.Document == null ? new XDocument(new XElement("error")) : XDocument.Parse(sourceProvider.Document.InnerXml);
 
             if (!rootDoc.Root.Name.LocalName.Equals("Letter"))
             {
@@ -542,7 +547,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
         void provider_DataChanged(object sender, EventArgs e)
         {
             XmlDataProvider data = sender as XmlDataProvider;
-            if (string.IsNullOrEmpty(data.Document.InnerXml))
+            if (data.Document == null || string.IsNullOrEmpty(data.Document.InnerXml))
             {
                 _manager.MessageBoxPopup(AStoreMessageBoxNormal.NetworkError, this);
                 return;
@@ -564,7 +569,8 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
                     this.ui_cbbDay.Value = memberProfile.Element("birthDate").Value;
                     this.ui_cbbMonth.SelectedIndex = int.Parse(memberProfile.Element("birthMonth").Value) - 1;
                     this.ui_cbbYear.Value = memberProfile.Element("birthYear").Value;
-                    if (bool.Parse(memberProfile.Element("newsAgreementYn").Value))
+                    string newsAgreement = memberProfile.Element("newsAgreementYn").Value;
+                    if (newsAgreement.Equals("Y", StringComparison.OrdinalIgnoreCase) || newsAgreement.Equals("true", StringComparison.OrdinalIgnoreCase))
                     {
                         this.ui_rdbEmailRecvYes.IsChecked = true;
                     }
