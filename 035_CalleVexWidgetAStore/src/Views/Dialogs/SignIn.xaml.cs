@@ -49,7 +49,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
             {
                 _nextJobArgs = args;
             }
-            else
+            else if (KiesSubFrame != null)
             {
                 KiesSubFrame.Close();
             }
@@ -223,6 +223,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
                 AStoreLogger.Error("[SignIn] Exception is occured while parse response of login.as!");
                 AStoreLogger.Error(exception.StackTrace + "\r\n" + exception.Message);
                 _manager.MessageBoxPopup(AStoreMessageBoxNormal.NetworkError, this);
+                EnableAllFields();
             }
 
             ui_LoadingAni.Visibility = Visibility.Collapsed;
@@ -399,7 +400,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
 						break;
 					}
 
-					this.Dispatcher.BeginInvoke(new Action(() =>
+					this.Dispatcher.Invoke(new Action(() =>
 					{
                         encPW = _manager.UserPassword;
 
