@@ -1253,11 +1253,11 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
 
                 _manager.WebDataEngine.Request(AStoreServiceRequest.signUp, SignUpCallback,
                    string.Format("?{0}={1}&{2}={3}&{4}={5}&{6}={7}&{8}={9}&{10}={11}&{12}={13}&{14}={15}&{16}={17}&{18}={19}"
-                        , "Id"              , email
-                        , "password"        , password
-                        , "repassword"      , rePassword
-                        , "firstName"       , firstName
-                        , "lastName"        , lastName
+                        , "Id"              , Uri.EscapeDataString(email)
+                        , "password"        , Uri.EscapeDataString(password)
+                        , "repassword"      , Uri.EscapeDataString(rePassword)
+                        , "firstName"       , Uri.EscapeDataString(firstName)
+                        , "lastName"        , Uri.EscapeDataString(lastName)
                         , "genderCode"      , gender
                         , "birthYear"       , year
                         , "birthMonth"      , month
