@@ -40,7 +40,9 @@ namespace CalleVex.Widget.AStore.Views
         {
             ListView listView = sender as ListView;
 
-            (VisualTreeSearch.GetDescendantByName(listView, "ui_chbColumnHeader") as CheckBox).IsChecked = false;
+            CheckBox headerCheckBox = VisualTreeSearch.GetDescendantByName(listView, "ui_chbColumnHeader") as CheckBox;
+            if (headerCheckBox != null)
+                headerCheckBox.IsChecked = false;
 
             if (listView != null && listView.Items.Count > 0)
             {
