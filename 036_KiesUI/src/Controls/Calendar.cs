@@ -216,8 +216,11 @@ DependencyProperty.Register("ResetCalendarNow", typeof(bool), typeof(Calendar), 
                     selectedDateMonth = displayDateMonth;
                     selectedDateDay = displayDateDay;
 
-                    SetHeader();
-                    SetDayButtons();
+                    if (calendarItems != null)
+                    {
+                        SetHeader();
+                        SetDayButtons();
+                    }
                 }
             }
         }
