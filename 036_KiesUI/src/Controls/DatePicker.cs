@@ -273,12 +273,12 @@ namespace Kies.UI.Controls
                 }
 
                 // Out of range years are replaced by the bound but the input is still marked bad,
-                // so the warning and fallback path run below. Month and day are kept, so 29
-                // February moved into a non-leap bound year would throw here.
+                // so the warning and fallback path run below. The month is kept and the day is
+                // capped at the length of that month in the bound year.
                 if (!setIner)
                 {
                     isTextYear = false;
-                    nowText = new DateTime(maxYear, nowText.Month, nowText.Day);
+                    nowText = new DateTime(maxYear, nowText.Month, Math.Min(nowText.Day, DateTime.DaysInMonth(maxYear, nowText.Month)));
                 }
 
                 // Split on '.' for the manual fallback; "24.3.5" gives three parts, "15" or
@@ -590,7 +590,7 @@ namespace Kies.UI.Controls
                     isTextYear = false;
                 }
 
-                if (setText.Day > leapDay)
+                if (leapDay > 0 && setText.Day > leapDay)
                 {
                     setText = new DateTime(setText.Year, setText.Month, leapDay);
                     _Calendar.SelectedDateString = setText.ToString("yyyy-MM-dd");
