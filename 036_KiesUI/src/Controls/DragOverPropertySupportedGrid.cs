@@ -31,6 +31,7 @@ namespace Kies.UI.Controls
         {
             this.DragOver += new DragEventHandler(DragOverPropertySupportedGridView_DragOver);
             this.DragLeave += new DragEventHandler(DragOverPropertySupportedGridView_DragLeave);
+            this.AddHandler(DropEvent, new DragEventHandler(DragOverPropertySupportedGridView_DragLeave), true);
         }
 
         private void DragOverPropertySupportedGridView_Unloaded(object sender, RoutedEventArgs e)
@@ -39,11 +40,11 @@ namespace Kies.UI.Controls
             // target compare equal.
             this.DragOver -= new DragEventHandler(DragOverPropertySupportedGridView_DragOver);
             this.DragLeave -= new DragEventHandler(DragOverPropertySupportedGridView_DragLeave);
+            this.RemoveHandler(DropEvent, new DragEventHandler(DragOverPropertySupportedGridView_DragLeave));
         }
 
         /// <summary>
-        /// IsDragOver is set but never cleared on Drop, only on DragLeave, so a drop inside the
-        /// grid leaves it true.
+        /// IsDragOver is set here and cleared on DragLeave or Drop.
         /// </summary>
         private void DragOverPropertySupportedGridView_DragOver(object sender, DragEventArgs e)
         {
