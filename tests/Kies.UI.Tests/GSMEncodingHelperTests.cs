@@ -39,5 +39,11 @@ namespace Kies.UI.Tests
             // wider: two bytes a character and one more
             Assert.Equal(2 * 2 + 1, SimSize("\uAC00\u0410"));
         }
+
+        [Fact]
+        public void BacktickIsSizedAsAUcs2Character()
+        {
+            Assert.Equal(3 + 3, SimSize("a`b"));
+        }
     }
 }

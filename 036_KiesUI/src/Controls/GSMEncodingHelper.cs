@@ -33,7 +33,7 @@ namespace Kies.UI.Controls
 
         /// <summary>
         /// Each GSM character costs one byte, or two when it converts to the 0x1B escape plus a
-        /// second byte. Every other character costs whatever Encoding.Default reports for it alone.
+        /// second byte. Every other character costs whatever Encoding.Unicode reports for it alone.
         /// </summary>
         public static int WmGetSimCodeSizeNWithGSM7andUTF16(char[] mszInText, int charCount)
         {
@@ -57,7 +57,7 @@ namespace Kies.UI.Controls
                 else
                 {
                     var readCharArray = new[] {mszInText[charPos]};
-                    outputSize += Encoding.Default.GetByteCount(readCharArray);
+                    outputSize += Encoding.Unicode.GetByteCount(readCharArray);
                 }
                 charPos++;
             }
@@ -348,7 +348,7 @@ namespace Kies.UI.Controls
 
         private static bool __WmLngIsGSMChar(ushort mChar)
         {
-            if ((mChar >= ' ' && mChar <= '_') || (mChar >= '`' && mChar <= '~') || mChar == 0x00a3 || mChar == 0x00a5 || mChar == 0x00e8 || mChar == 0x00e9 || mChar == 0x00f9 || mChar == 0x00ec || mChar == 0x00f2 || mChar == 0x00e7 || mChar == 0x00d8 || mChar == 0x00f8 || mChar == 0xc5 || mChar == 0xe5 || mChar == 0x394 || mChar == 0x3a6 || mChar == 0x393 || mChar == 0x39b || mChar == 0x3a9 || mChar == 0x3a0 || mChar == 0x3a8 || mChar == 0x3a3 || mChar == 0x398 || mChar == 0x39e || mChar == 0xc6 || mChar == 0xe6 || mChar == 0xdf || mChar == 0xc9 || mChar == 0xa4 || mChar == 0xa1 ||
+            if ((mChar >= ' ' && mChar <= '_') || (mChar >= 'a' && mChar <= '~') || mChar == 0x00a3 || mChar == 0x00a5 || mChar == 0x00e8 || mChar == 0x00e9 || mChar == 0x00f9 || mChar == 0x00ec || mChar == 0x00f2 || mChar == 0x00e7 || mChar == 0x00d8 || mChar == 0x00f8 || mChar == 0xc5 || mChar == 0xe5 || mChar == 0x394 || mChar == 0x3a6 || mChar == 0x393 || mChar == 0x39b || mChar == 0x3a9 || mChar == 0x3a0 || mChar == 0x3a8 || mChar == 0x3a3 || mChar == 0x398 || mChar == 0x39e || mChar == 0xc6 || mChar == 0xe6 || mChar == 0xdf || mChar == 0xc9 || mChar == 0xa4 || mChar == 0xa1 ||
                 mChar == 0x00c4 || mChar == 0x00d6 || mChar == 0x00d1 || mChar == 0x00dc || mChar == 0x00a7 || mChar == 0x00bf || mChar == 0x00e4 || mChar == 0x00f6 || mChar == 0x00f1 || mChar == 0x00fc || mChar == 0x00e0 || mChar == 0x20AC)
                 return true;
             return false;
