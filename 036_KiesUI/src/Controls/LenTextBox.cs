@@ -87,6 +87,8 @@ namespace Kies.UI.Controls
             PreviewTextInput += LenTextBox_PreviewTextInput;
             LostFocus += OnLenTextBoxLostFocus;
             IsVisibleChanged += this.LenTextBox_IsVisibleChanged;
+            this.DataContextChanged -= this.LenTextBox_DataContextChanged;
+            this.DataContextChanged += this.LenTextBox_DataContextChanged;
 		}
 
         private void LenTextBox_GotFocus(object sender, RoutedEventArgs e)
@@ -523,7 +525,7 @@ namespace Kies.UI.Controls
                                     if (GSMEncodingHelper.IsSimCodePage(CodePage))
                                     {
 
-                                        _GetByteNow = GSMEncodingHelper.WmGetSimCodeSizeN(CodePage, textP.ToCharArray(), textP.ToCharArray().Length - 1);
+                                        _GetByteNow = GSMEncodingHelper.WmGetSimCodeSizeN(CodePage, textP.ToCharArray(), textP.ToCharArray().Length);
                                         if (_GetByteNow == -1)
                                         {
                                             testBool = true;
