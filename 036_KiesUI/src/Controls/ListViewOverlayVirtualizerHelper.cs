@@ -38,13 +38,20 @@ namespace Kies.UI.Controls
             var ListView = sender as ListView;
             if((bool)e.NewValue) {
                 // The adorner layer is looked up during initialization, so setup waits for Loaded
-                // when the list is not loaded yet. That handler is never detached, so a later
-                // Loaded event runs initialization again.
+                // when the list is not loaded yet. That handler stays attached until the overlay is
+                // turned off, and a later Loaded adds the overlay only when the list has none.
                 if(ListView.IsLoaded) InitializeVirtializer(ListView);
-                else ListView.Loaded += (ss, ee)=> InitializeVirtializer(ListView);
+                else { ListView.Loaded -= OnListViewLoaded; ListView.Loaded += OnListViewLoaded; }
             } else {
+                ListView.Loaded -= OnListViewLoaded;
                 UnInitializeVirtualizer(ListView);
             }
+        }
+        private static void OnListViewLoaded(object sender, RoutedEventArgs e) {
+            var ListView = (ListView)sender;
+            var AdornerLayer = System.Windows.Documents.AdornerLayer.GetAdornerLayer(ListView);
+            var Adorners = AdornerLayer != null ? AdornerLayer.GetAdorners(ListView) : null;
+            if(Adorners == null || !Adorners.Any(A => A is ListViewOverlayVirtualizerAdorner)) InitializeVirtializer(ListView);
         }
         private static void InitializeVirtializer(ListView ListView) {
             // GetAdornerLayer returns null when no ancestor provides an adorner layer; this path
