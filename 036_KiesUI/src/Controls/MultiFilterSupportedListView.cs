@@ -80,9 +80,10 @@ namespace Kies.UI.Controls
             {
                 if (this.Items != null && this.Items.Count > 0)
                 {
-                    // The filter is applied only when the item count changes and is above zero.
+                    // The filter is applied when the item count changes or the items are reset,
+                    // and the count is above zero.
                     // Changes that keep the same count, such as Replace, do not trigger it.
-                    if (oldItemsCount != Items.Count)
+                    if (oldItemsCount != Items.Count || e.Action == NotifyCollectionChangedAction.Reset)
                     {
                         ApplyFilter();
                         oldItemsCount = Items.Count;
