@@ -237,7 +237,7 @@ namespace Kies.UI.Controls
             bool ret = true;
 
             // With minus enabled, the current culture's negative sign is accepted as a whole
-            // input; all other culture number symbols are refused.
+            // input or ahead of the digits; all other culture number symbols are refused.
             if (IsEnableMinus)
             {
                 if ( str == System.Globalization.NumberFormatInfo.CurrentInfo.CurrencyDecimalSeparator
@@ -257,6 +257,8 @@ namespace Kies.UI.Controls
                 else
                     if (str == System.Globalization.NumberFormatInfo.CurrentInfo.NegativeSign)
                         return true;
+                    else if (str.StartsWith(System.Globalization.NumberFormatInfo.CurrentInfo.NegativeSign, StringComparison.Ordinal))
+                        str = str.Substring(System.Globalization.NumberFormatInfo.CurrentInfo.NegativeSign.Length);
                 
             }
 
