@@ -83,6 +83,7 @@ namespace Kies.UI.Controls
         private void BtnCancelClick(object sender, RoutedEventArgs e)
         {
             DialogResult = false;
+            Close();
         }
 
         #region IPopupFrame
