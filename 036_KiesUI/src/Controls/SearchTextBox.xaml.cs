@@ -346,7 +346,7 @@ namespace Kies.UI.Controls
         {
             if (text != null && text.Length > 0)
             {
-                string filterStr = "";
+                string filterStr = text;
                 if (this.FilterString != null)
                 {
                     if (this.FilterString.Length > 0)
