@@ -250,8 +250,8 @@ namespace Kies.UI.Controls
         }
 
         /// <summary>
-        /// An empty or null byte array shows the default picture. Only NotSupportedException is
-        /// caught here, so other decoding errors propagate to the caller.
+        /// An empty or null byte array shows the default picture. Decoding errors are logged
+        /// and the default picture is shown.
         /// </summary>
         private void SetLowImage(byte[] byteValue)
         {
@@ -272,10 +272,11 @@ namespace Kies.UI.Controls
                 bitmap.EndInit();
                 this.Source = bitmap;
             }
-            catch (NotSupportedException ex)
+            catch (Exception ex)
             {
                 Kies.Interface.Util.KiesLogger.Log(ex.StackTrace);
                 bitmap = null;
+                SetThumbnailImage(true);
             }
         }
         #endregion
