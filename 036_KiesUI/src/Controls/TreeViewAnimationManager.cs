@@ -120,7 +120,7 @@ namespace Kies.UI.Controls
         {
             IsExpandedProgress = false;
 
-            itemsPresenter.Visibility = System.Windows.Visibility.Hidden;
+            itemsPresenter.Visibility = System.Windows.Visibility.Visible;
             if (!IsCollapsedProgress)
             {
                 // Slides the children in from 10 px to the left over 300 ms, but only if no
@@ -137,6 +137,10 @@ namespace Kies.UI.Controls
         private void CollapsedAnimation_Completed(object sender, EventArgs e)
         {
             IsCollapsedProgress = false;
+            if (itemsPresenter == null)
+            {
+                return;
+            }
             StoryboardHelperClass.CancelTranslate(itemsPresenter);
 
             if (!IsExpandedProgress)
