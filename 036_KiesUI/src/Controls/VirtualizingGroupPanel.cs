@@ -246,12 +246,11 @@ namespace Kies.UI.Controls
                     {
                         if (args.ItemUICount > 0)
                         {
-                        // Removes the containers at the generator position together with the same
-                        // number of children, so both stay aligned; the regenerate then refills
+                        // The generator has already dropped the containers, so the same number of
+                        // children is removed at that position to keep both aligned; the regenerate then refills
                         // the visible range. Any exception from the removal is swallowed.
                         if (this.InternalChildren.Count > 0 && (args.Position.Index <= this.InternalChildren.Count))
                         {
-                            this.ItemContainerGenerator.Remove(args.Position, args.ItemUICount);
                             this.RemoveInternalChildRange(args.Position.Index, args.ItemUICount);
 
                             this.InvalidateArrange();
@@ -446,8 +445,8 @@ namespace Kies.UI.Controls
         
         /// <summary>
         /// Removes realized group containers whose group has no item in firstIndex..lastIndex. It
-        /// walks backwards so removing a child does not shift the indices still to be checked. Only
-        /// GroupItem children are considered, so in the ungrouped case nothing is removed.
+        /// walks backwards so removing a child does not shift the indices still to be checked. In
+        /// the ungrouped case, containers whose item index lies outside that range are removed.
         /// </summary>
         protected virtual void CleanUpOutRange(int firstIndex, int lastIndex)
         {
@@ -508,6 +507,16 @@ namespace Kies.UI.Controls
                                         {
                                         }
                                     }
+                                }
+                            }
+                            else if (!itemsControl.IsGrouping)
+                            {
+                                var childGenPos = new GeneratorPosition(childIndex, 0);
+                                int itemIndex = generator.IndexFromGeneratorPosition(childGenPos);
+                                if (itemIndex != -1 && (itemIndex < firstIndex || itemIndex > lastIndex))
+                                {
+                                    generator.Remove(childGenPos, 1);
+                                    this.RemoveInternalChildRange(childIndex, 1);
                                 }
                             }
                         }
