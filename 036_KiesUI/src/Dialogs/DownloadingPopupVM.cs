@@ -150,10 +150,10 @@ namespace Kies.UI.Dialogs
 			{
 				if (!_httpClient.IsNetworkAvailable())
 				{
-					// OnAbort clears PopupWindow but execution continues, so the download is still
-					// started after the warning.
+					// OnAbort clears PopupWindow and the download is not started after the warning.
 					KiesMessageBox.Show(Res.MNU_WebSyncDisconnectNetwork,Application.Current.MainWindow.Title, MessageBoxButton.OK, MessageBoxImage.Warning);
 					this.OnAbort();
+					return;
 				}
 
 				_httpClient.ServerFilePath = DownloadUri;
@@ -305,6 +305,9 @@ namespace Kies.UI.Dialogs
 			public void StartDownload(ProgressChangedEventHandler OnProgressChange,
 									  RunWorkerCompletedEventHandler OnRunWorkComplete)
 			{
+				// Resets any earlier cancel so a reused client can download again.
+				_bCancel = false;
+
 				BackgroundWorker transferWorker = new BackgroundWorker();
 				transferWorker.WorkerSupportsCancellation = true;
 				transferWorker.DoWork += new DoWorkEventHandler(bw_DoWork);
@@ -382,9 +385,6 @@ namespace Kies.UI.Dialogs
 					long LastTick = DateTime.Now.Ticks * 100 / 1000000000;
 					lFileSize = response.ContentLength;
 					iTotalBytesProcessed = 0;
-
-					// Resets any earlier cancel so a reused client can download again.
-					_bCancel = false;
 
 					while (!_bCancel)
 					{
