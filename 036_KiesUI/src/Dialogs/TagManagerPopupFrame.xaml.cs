@@ -190,10 +190,10 @@ namespace Kies.UI.Dialogs
                     IPopupFrameClosing ipfc = popup.ui_panelForUserControl.Children[0] as IPopupFrameClosing;
                     if (ipfc != null)
                     {
-                        e.Cancel = isCancel;
                         // The hosted control may veto the close through isCancel. A veto skips the
                         // animation.
                         ipfc.Closing(out isCancel);
+                        e.Cancel = isCancel;
                     }
 
                     if (!isCancel)
@@ -359,6 +359,7 @@ namespace Kies.UI.Dialogs
                     }
                 }
                 IsEventClosed = true;
+                popup.Closed -= PopupFrame_Closed;
                 popup.Close();
                 IsEventClosed = false;
                 popup = null;
