@@ -290,7 +290,7 @@ namespace Kies.UI.Dialogs
         /// <param name="title">title string</param>
         void ipf_TitleChange(string title)
         {
-            KiesPopupFrameVM vm = this.DataContext as KiesPopupFrameVM;
+            VideoPlayerFramePopupVM vm = this.DataContext as VideoPlayerFramePopupVM;
 
             if (vm != null)
             {
