@@ -38,8 +38,7 @@ namespace Evvinor.UI.Controls
             // Without a bound view the text change only updates the box; no filtering happens.
             if (this.SearchTargetCollectionView != null)
             {
-                // Writes the shared static filter text, so every CustomSearchBox instance and
-                // every view filtered by one sees this value.
+                // Writes the shared static filter text, which every CustomSearchBox instance shares.
                 filterText = this.Text;
                 // Refresh re-runs the Filter delegate over every item, so each keystroke scans all
                 // items by reflection.
@@ -87,10 +86,11 @@ namespace Evvinor.UI.Controls
             // keeps filtering.
             if (collectionView != null)
             {
-                // The filter reads the static filterText at call time rather than capturing the
-                // text, so it follows whichever box last changed.
+                // The filter reads this box's Text at call time, so it follows only the box bound
+                // to this view.
                 collectionView.Filter = (obj) =>
                 { // フィルタの必要条件
+                    string filterText = ((CustomSearchBox)dobj).Text;
 
                     // Null or empty search text shows every item.
                     if (string.IsNullOrEmpty(filterText))
