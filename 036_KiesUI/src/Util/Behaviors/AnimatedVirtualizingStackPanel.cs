@@ -53,8 +53,8 @@ namespace Kies.UI.Util.Behaviors
         {
             this.Loaded += OnLoaded;
             this.Unloaded += OnUnLoaded;
-            // The panel starts hidden and becomes visible only when the fade-in runs in
-            // ArrangeOverride, so items never show before they animate.
+            // The panel starts hidden and becomes visible when the fade-in runs in
+            // ArrangeOverride, or at the latest when it is loaded.
             this.Visibility = Visibility.Hidden;
         }
 
@@ -65,6 +65,7 @@ namespace Kies.UI.Util.Behaviors
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
             RunStackFlowAnimation = false;
+            this.Visibility = Visibility.Visible;
         }
 
         private void OnUnLoaded(object sender, RoutedEventArgs e)
