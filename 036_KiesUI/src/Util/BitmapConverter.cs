@@ -149,6 +149,11 @@ namespace Kies.UI.Util
                         KiesLogger.Log(ex.StackTrace);
                         convertBitmapImage = null;
                     }
+                    catch (FileFormatException ex)
+                    {
+                        KiesLogger.Log(ex.StackTrace);
+                        convertBitmapImage = null;
+                    }
                 }
             }
 
