@@ -68,8 +68,8 @@ namespace Kies.UI.Util
 
 
 
-            // How many items of the requested width fit across. Example: 983 / 120 = 8.19.
-            double factor = ( window_width / item_width );
+            // How many whole items of the requested width fit across. Example: 983 / 120 = 8.19, floored to 8.
+            double factor = Math.Floor( window_width / item_width );
 
             // A window narrower than one item is treated as holding exactly one item.
             if (factor < 1d)
