@@ -207,16 +207,16 @@ namespace Kies.UI.Util
                     return null;
                 }
 
-                // Only the exact type is checked. A missing property or a null value throws, and
-                // the catch ends the whole search with null.
+                // Only the exact type is checked. A missing property or a null value counts as no
+                // match, and the search goes on.
                 if (element.GetType() == type)
                 {
                     Type t = element.GetType();
                     System.Reflection.PropertyInfo p = t.GetProperty(propertyName);
 
-                    object value = p.GetValue(element, null);
+                    object value = p != null ? p.GetValue(element, null) : null;
 
-                    if (value.Equals(valueToCompare))
+                    if (value != null && value.Equals(valueToCompare))
                         return element;
                 }
 
