@@ -226,8 +226,8 @@ namespace CalleVex.Widget.MyDiary
 
         /// <summary>
         /// Adds a supported or not-supported suffix to ModelName for USB devices only. It
-        /// overwrites the name in place, so calling it twice on the same services appends the
-        /// suffix twice. Example: "X" becomes "X - " followed by the resource text.
+        /// overwrites the name in place; a name that already carries either suffix is left as it
+        /// is. Example: "X" becomes "X - " followed by the resource text.
         /// </summary>
         private void ChangeModelName(ObservableCollection<IService> services)
         {
@@ -235,6 +235,10 @@ namespace CalleVex.Widget.MyDiary
             {
                 if (service.DeviceConnection.ConnectionMode == CalleVex.Common.Interfaces.DeviceManagement.ConnectionMode.USB)
                 {
+                    if (service.ModelName != null && (service.ModelName.EndsWith(" - " + CalleVex.Common.Resources.Res.CMN_NotSupport) || service.ModelName.EndsWith(" - " + CalleVex.Common.Resources.Res.MYD_Support)))
+                    {
+                        continue;
+                    }
                     // A missing Datastore.Mydiary_diary property counts as not supported, the same
                     // as "false". Any other value counts as supported.
                     if (service.DeviceConnection.GetModelDBProperty("Datastore.Mydiary_diary") == "false" || service.DeviceConnection.GetModelDBProperty("Datastore.Mydiary_diary") == null)
