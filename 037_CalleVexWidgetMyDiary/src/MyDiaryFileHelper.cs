@@ -82,13 +82,20 @@ namespace CalleVex.Widget.MyDiary
                 }
 
                 // 제목을 표준 파일명으로 규칙화 한다.
-                Title = Title.Replace("\\", "").Replace(":", "").Replace("/", "").Replace("*", "").Replace("?", "").Replace("<", "").Replace(">", "").Replace("|", "").Replace("\n", "");
+                Title = Title.Replace("\\", "").Replace(":", "").Replace("/", "").Replace("*", "").Replace("?", "").Replace("<", "").Replace(">", "").Replace("|", "").Replace("\n", "").Replace("\"", "").Replace("\r", "").Replace("\t", "");
                 // Name format is "date;HH-mm-ss;title.dry", for example
                 // "2014-03-05;09-07-02;Trip.dry". The ';' separators mean a ';' in the title makes
                 // the name ambiguous.
                 item.FileName = string.Format("{0};{1};{2}.dry", item.Date.ToString("yyyy-MM-dd"), Hour +"-"+ item.Date.ToString("mm-ss"), Title);
 
                 item.FullPath = string.Format(@"{0}\{1};{2};{3}.dry", destinationPath, item.Date.ToString("yyyy-MM-dd"), Hour+"-"+ item.Date.ToString("mm-ss"), Title);
+
+                // The bytes are built before the old file is removed, so a failed build keeps it.
+                byte[] diaryBuffer = MakeDiaryByte(item);
+                if (diaryBuffer == null)
+                {
+                    return string.Empty;
+                }
 
                 // Any existing file with the same date, time and title is overwritten.
                 if (File.Exists(item.FullPath) == true)
@@ -104,9 +111,8 @@ namespace CalleVex.Widget.MyDiary
                     // 다이어리 메모리에 쓰기 
                     binaryWriter = new System.IO.BinaryWriter(fileStream);
                     byte[] buffer = null;
-                    // A null buffer from MakeDiaryByte makes Write throw, which the catch below
-                    // turns into an empty name.
-                    buffer = MakeDiaryByte(item);
+                    // The buffer was built and checked before the file was created.
+                    buffer = diaryBuffer;
                     binaryWriter.Write(buffer);
 
                     // An empty return value means the save failed; the name is set only after the
@@ -492,7 +498,7 @@ namespace CalleVex.Widget.MyDiary
 
                 string temp = MakeString(item.Title, 16);
                 // 제목을 표준 파일명으로 규칙화 한다.
-                temp = temp.Replace("\\", "").Replace("/", "").Replace("*", "").Replace("?", "").Replace("<", "").Replace(">", "").Replace("|", "").Replace(":", "").Replace('\n', ' ');
+                temp = temp.Replace("\\", "").Replace("/", "").Replace("*", "").Replace("?", "").Replace("<", "").Replace(">", "").Replace("|", "").Replace(":", "").Replace('\n', ' ').Replace("\"", "").Replace("\r", "").Replace("\t", "");
                 // Name format is "date;HH-mm-ss;score;idx;theme;title.alg". IDX is padded to three
                 // digits, so 7 becomes "007".
                 temp = string.Format("{0};{1};{2:d};{3:d};{4};{5}.alg"
@@ -1122,7 +1128,7 @@ namespace CalleVex.Widget.MyDiary
         {
             // The file name comes from the first item, so an empty collection throws.
             // ToShortDateString follows the current culture, which can put '/' in the name.
-            string fileName = items[0].Date.ToShortDateString() + ".dco";
+            string fileName = items[0].Date.ToShortDateString().Replace('/', '-') + ".dco";
             string fullname = localPath + "\\" + fileName;
 
             if (File.Exists(fullname) == true)
