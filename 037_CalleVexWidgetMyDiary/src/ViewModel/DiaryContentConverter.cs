@@ -23,7 +23,7 @@ namespace CalleVex.Widget.MyDiary.ViewModel
             try
             {
                 string strReturn = string.Format("({0})", Res.MYD_EmptyContent);
-                if (string.IsNullOrEmpty(value.ToString().Trim()))
+                if (value == null || string.IsNullOrEmpty(value.ToString().Trim()))
                     return strReturn;
                 return value.ToString();
             }
