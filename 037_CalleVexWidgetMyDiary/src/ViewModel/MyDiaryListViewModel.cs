@@ -1275,15 +1275,15 @@ namespace CalleVex.Widget.MyDiary.ViewModel
 
 
             ObservableCollection<TodayItem> sortedList = null;
-            // The && binds tighter than ||, so the IsDeleted check applies only to schedules;
-            // deleted calendar or mission items of the day still match here. The search is a
+            // The IsDeleted check applies to every type, so deleted items of the day do not
+            // match here. The search is a
             // case-sensitive substring match on Content, and the whole result is sorted by date
             // ascending instead of being grouped.
             IEnumerable<TodayItem> todayItems =
               from todayItem in _repository.TodayList
               where (todayItem.Date.ToShortDateString() == this._currentDate.ToShortDateString() &&
               (todayItem.Type == TodayType.Calendar || todayItem.Type == TodayType.Mission) ||
-              todayItem.Type == TodayType.Schedule && todayItem.IsDeleted == false)
+              todayItem.Type == TodayType.Schedule) && todayItem.IsDeleted == false
               && todayItem.Content.Contains(searchStr)
               orderby todayItem.Date ascending
               select todayItem;
@@ -1391,11 +1391,13 @@ namespace CalleVex.Widget.MyDiary.ViewModel
             }
 
             ObservableCollection<DiaryItem> sortedList = new ObservableCollection<DiaryItem>();
-            // IsDeleted is not checked here. A diary matches when its Content or the Text of any
+            // Deleted diaries are skipped. A diary matches when its Content or the Text of any
             // deco item contains the search string, and it is added at most once because of the
             // break.
             foreach (DiaryItem diaryItem in _repository.DiaryList)
             {
+                if (diaryItem.IsDeleted)
+                    continue;
                 if (diaryItem.Content.Contains(searchStr))
                 {
                     sortedList.Add(diaryItem);
@@ -1467,11 +1469,10 @@ namespace CalleVex.Widget.MyDiary.ViewModel
                     }
                     #endregion
                     #region discriminate message string
-                    // The message count uses only checked today items. When only missions are
-                    // checked it is 0, so the "nothing selected" text and an OK-only popup are
-                    // shown.
-                    checkedItemCount = CheckedTodayCount;
-                    if (checkedItemCount == 0)  // two case, mission data is exist, yet today data is not exist. or there is nothing.
+                    // The message count adds checked today items and checked missions. When it is
+                    // 0, the "nothing selected" text and an OK-only popup are shown.
+                    checkedItemCount = CheckedTodayCount + CheckedMissionCount;
+                    if (checkedItemCount == 0)  // nothing is checked.
                     {
                         deleteMessage = Res.SCH_NoSelectedItem;
                     }
@@ -1538,11 +1539,19 @@ namespace CalleVex.Widget.MyDiary.ViewModel
                     break;
                 case DiaryType.Mission:
                     caption = Res.MYD_TT_Mission;
-                    // deleteMessage is set only when nothing is checked. checkedItemCount stays 0
-                    // in this branch, so the popup is always OK-only.
+                    // The popup is OK-only when nothing is checked.
+                    checkedItemCount = CheckedMissionCount;
                     if (CheckedMissionCount == 0)
                     {
                         deleteMessage = Res.MYD_MSG_NOT_SELECTED_MISSION;
+                    }
+                    else if (CheckedMissionCount == 1)
+                    {
+                        deleteMessage = Res.MYD_MSG_DELETE_ITEM_MISSION;
+                    }
+                    else
+                    {
+                        deleteMessage = string.Format(Res.MYD_MSG_DELETE_ITEMS_MISSION, checkedItemCount);
                     }
                     break;
             }
