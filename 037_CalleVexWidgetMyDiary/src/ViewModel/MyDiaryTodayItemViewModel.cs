@@ -102,14 +102,22 @@ namespace CalleVex.Widget.MyDiary.ViewModel
         public string ConvertFromSolarDate(DateTime solarDate)
         {
             // Months come back as the lunisolar calendar's month index, so in a leap-month year
-            // the numbers after the leap month are one higher than the named month. For example,
+            // the numbers from the leap month on are one higher than the named month and are
+            // brought back down here. For example,
             // with a leap month after month 4, month 5 comes back as 6.
             EastAsianLunisolarCalendar cal = new KoreanLunisolarCalendar();
             string lunarDate = string.Empty;
+            int year = cal.GetYear(solarDate);
+            int month = cal.GetMonth(solarDate);
+            int leapMonth = cal.GetLeapMonth(year);
+            if (leapMonth > 0 && month >= leapMonth)
+            {
+                month--;
+            }
             // Parts are not zero-padded, so a result reads like "2024-3-7" rather than
             // "2024-03-07".
-            lunarDate += cal.GetYear(solarDate) + "-";
-            lunarDate += cal.GetMonth(solarDate) + "-";
+            lunarDate += year + "-";
+            lunarDate += month + "-";
             lunarDate += cal.GetDayOfMonth(solarDate);
 
             return lunarDate;
