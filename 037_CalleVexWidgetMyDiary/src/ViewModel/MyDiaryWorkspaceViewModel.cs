@@ -675,7 +675,7 @@ namespace CalleVex.Widget.MyDiary.ViewModel
                 ProgressClose();
                 LocalEventArgs evtArgs = new LocalEventArgs();
                 evtArgs.action = ActionType.SEND;
-                evtArgs.data = _requestedAction.data;
+                evtArgs.data = _requestedAction != null ? _requestedAction.data : null;
                 evtArgs.service = service;
                 evtArgs.closingResponse = ClosingResponseType.CLOSED_NOT_SAVED;
                 this.RaiseResponseEvent(evtArgs);
