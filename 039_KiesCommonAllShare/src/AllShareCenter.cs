@@ -53,13 +53,11 @@ namespace Kies.Common.AllShare
             }
             set
             {
-                // The new value is taken only when both the ID and the model name differ from the
-                // current device's. A null value, or a device that matches on either field, is
-                // ignored and no change event is raised.
-                if (_currentSelectedDevice != null
-                    && value != null
-                    && _currentSelectedDevice.DeviceID != value.DeviceID
-                    && _currentSelectedDevice.ModelName != value.ModelName)
+                // The new value is taken only when it is a different device from the current one.
+                // A null value, or the device already selected, is ignored and no change event is
+                // raised.
+                if (value != null
+                    && !object.ReferenceEquals(_currentSelectedDevice, value))
                 {
                     IAllShareDevice previousDevice = _currentSelectedDevice;
 
@@ -335,6 +333,7 @@ namespace Kies.Common.AllShare
                                 using (MemoryStream ms = new MemoryStream(data, 0, data.Length))
                                 {
                                     ms.Write(data, 0, data.Length);
+                                    ms.Position = 0;
                                     Image image = Image.FromStream(ms);
                                     // The icon is shrunk to 25 x 25 pixels and saved to a new
                                     // temporary file, whose path the device then keeps.
@@ -469,8 +468,7 @@ namespace Kies.Common.AllShare
                                         {
                                             // This goes through the property setter, so listeners
                                             // get a selection-changed event. The setter ignores
-                                            // the PC entry if its ID or model name matches the
-                                            // removed device's.
+                                            // the PC entry only if it is already selected.
                                             this.CurrentSelectedDevice = _connectedDeviceList[Res.MNU_PC];
                                         }
                                     }
