@@ -71,9 +71,9 @@ namespace Kies.Common.AllShare
             {
                 if (_iconImg == null && Icon != null)
                 {
-                    // Built only when Icon is non-null, which means IconPath is non-empty and the
-                    // Uri can be formed; the Image is then cached for later reads.
-                    _iconImg = new Image() { Source = new BitmapImage(new Uri(IconPath)) };
+                    // Built only when Icon is non-null, reusing that bitmap; the Image is then
+                    // cached for later reads.
+                    _iconImg = new Image() { Source = Icon };
                 }
                 return _iconImg;
             }
@@ -337,14 +337,14 @@ namespace Kies.Common.AllShare
             {
                 if (Application.Current == null)
                     break;
-                // Each pass runs a 300 ms sleep on the UI dispatcher at ContextIdle so pending
-                // work is processed first; after 21 passes, about 6.3 s, the wait gives up and
-                // still returns true.
+                // Each pass lets the UI dispatcher process pending work at ContextIdle and then
+                // waits 300 ms on the calling thread; after 21 passes, about 6.3 s, the wait gives
+                // up and still returns true.
                 Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.ContextIdle, new Action(() =>
                     {
                         count++;
-                        Thread.Sleep(300);
                     }));
+                Thread.Sleep(300);
                 if (count > 20)
                     break;
             }
@@ -506,7 +506,7 @@ namespace Kies.Common.AllShare
             _currentTime = TimeSpan.FromSeconds(0);
         }
 
-        void Dispose()
+        void IDisposable.Dispose()
         {
             // Dropping the callback first means no state change reaches the owner after disposal,
             // although the device handlers stay attached.
