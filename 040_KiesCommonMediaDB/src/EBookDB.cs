@@ -346,20 +346,20 @@ namespace Kies.Common.MediaDB
                 string baseTable = "TempTable";
                 string coverTable = "TempCoverTable";
 
-                // This query reads the EBook table directly and not listQuery. Blank categories
+                // This query reads listQuery. Blank categories
                 // group under null through Cate, and GroupName is the trimmed name.
                 query = "SELECT "
                       + (int)EBookGroupType.Category + " as GroupType, "
                       + "Trim(Category) as GroupName, "
                       + "Count(FilePath) as BookCount "
-                      + ",(Select BookCover as DBBookCoverImage From (EBook) Where Category=a.Category or (Category is null and a.Category is null) order by Date desc limit 1)as DBBookCoverImage"
+                      + ",(Select BookCover as DBBookCoverImage From (" + listQuery + ") Where Category=a.Category or (Category is null and a.Category is null) order by Date desc limit 1)as DBBookCoverImage"
                       + ",null as DBBookCoverImage2, "
                       + "null as DBBookCoverImage3 "
                       + "FROM"
                       + "(select"
                       + " case Trim(Category) when '' then null"
                       + " else Trim(Category) end as Cate, *"
-                      + " from ebook)A GROUP BY Cate ";
+                      + " from (" + listQuery + "))A GROUP BY Cate ";
                 list = HostDBManager.GetQueryTable(query, GetEBookGroupTableName(listName, eBookGroupType));
 
                 query = "select count(*) as Count, Category as CATEGORY from (" + listQuery + ") group by Category";
@@ -383,8 +383,8 @@ namespace Kies.Common.MediaDB
                     }
                     else if (hasCount.Equals("2"))
                     {
-                        // Matching uses the untrimmed Category. The later group lookup uses
-                        // GroupName, which is trimmed, so padded names may find no row.
+                        // Matching uses the untrimmed Category. The later group lookup trims it
+                        // to match GroupName, which is trimmed.
                         query = "select BookCover as BCover from (" + listQuery + ") where CATEGORY='" + HostDBManager.MakeArgumentForEqualStatement(CATEGORY) + "'";
                         dt = HostDBManager.GetQueryTable(query, coverTable);
                         ArrayList bookCoverList = new ArrayList();
@@ -392,7 +392,7 @@ namespace Kies.Common.MediaDB
                         {
                             bookCoverList.Add(row.Field<object>("BCover"));
                         }
-                        string where = "GroupName='" + CATEGORY.Replace("'", "''") + "'";
+                        string where = "GroupName='" + CATEGORY.Trim().Replace("'", "''") + "'";
                         DataRow[] drows = list.Select(where);
 
                         byte[] origin = (byte[])drows[0].Field<object>("DBBookCoverImage");
@@ -423,7 +423,7 @@ namespace Kies.Common.MediaDB
                             if (count > 2)
                                 break;
                         }
-                        string where = "GroupName='" + CATEGORY.Replace("'", "''") + "'";
+                        string where = "GroupName='" + CATEGORY.Trim().Replace("'", "''") + "'";
                         DataRow[] drows = list.Select(where);
 
                         byte[] origin = (byte[])drows[0].Field<object>("DBBookCoverImage");
@@ -497,18 +497,18 @@ namespace Kies.Common.MediaDB
             string query = "";
             DataTable listContents = HostDBManager.GetTable(GetEBookGroupTableName(listName, eBookGroupType));
 
-            // Each case builds a query over the Music and PlaylistItems tables filtered by
+            // Each case builds a query over the EBook and PlaylistItems tables filtered by
             // playlist name. The result then goes to the grouping method as listQuery.
             switch (eBookGroupType)
             {
                 case EBookGroupType.Title:
-                    query = "SELECT AlbumArt, Album, Artist, m.FilePath as FilePath FROM Music m, PlaylistItems i WHERE i.FilePath = m.FilePath AND i.PlaylistName ='" + HostDBManager.MakeArgumentForEqualStatement(listName) + "'";
+                    query = "SELECT e.* FROM EBook e, PlaylistItems i WHERE i.FilePath = e.FilePath AND i.PlaylistName ='" + HostDBManager.MakeArgumentForEqualStatement(listName) + "'";
                     break;
                 case EBookGroupType.Author:
-                    query = "SELECT AlbumArt, Album, Artist, m.FilePath as FilePath FROM Music m, PlaylistItems i WHERE i.FilePath = m.FilePath and i.PlaylistName ='" + HostDBManager.MakeArgumentForEqualStatement(listName) + "'";
+                    query = "SELECT e.* FROM EBook e, PlaylistItems i WHERE i.FilePath = e.FilePath and i.PlaylistName ='" + HostDBManager.MakeArgumentForEqualStatement(listName) + "'";
                     break;
                 case EBookGroupType.Category:
-                    query = "SELECT AlbumArt, Album, Genre, m.FilePath as FilePath FROM Music m, PlaylistItems i WHERE i.FilePath = m.FilePath and i.PlaylistName = '" + HostDBManager.MakeArgumentForEqualStatement(listName) + "'";
+                    query = "SELECT e.* FROM EBook e, PlaylistItems i WHERE i.FilePath = e.FilePath and i.PlaylistName = '" + HostDBManager.MakeArgumentForEqualStatement(listName) + "'";
                     break;
                 default:
                     return null;

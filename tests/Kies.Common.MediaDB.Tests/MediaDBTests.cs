@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SQLite;
 using System.IO;
+using System.Linq;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using Kies.Common.Util;
@@ -200,6 +201,19 @@ namespace Kies.Common.MediaDB.Tests
             byte[] content = File.ReadAllBytes(written);
             Assert.True(content.Length > 0 && content.Length % 16 == 0);
             Assert.DoesNotContain("Jazz", System.Text.Encoding.UTF8.GetString(content));
+        }
+
+        [Fact]
+        public void BookGroupsOfAListHoldTheBooksOfThatList()
+        {
+            var books = new EBookDB(_db.DB);
+            _db.Execute(
+                "insert into EBook(FilePath, Title, Author, Category) values('/books/a.epub', 'Alpha', 'Ann', 'Novel')",
+                "insert into EBook(FilePath, Title, Author, Category) values('/books/b.epub', 'Beta', 'Bob', 'Poem')",
+                "insert into PlaylistItems(PlaylistName, ContentsType, FilePath) values('Shelf', " + (int)EContentsType.Ebook + ", '/books/a.epub')");
+
+            DataTable groups = books.GetlistEBookGroupTable("Shelf", Kies.Interface.Database.EBookGroupType.Title);
+            Assert.Equal("Alpha", Assert.Single(groups.Rows.Cast<DataRow>())["GroupName"]);
         }
     }
 }
