@@ -143,6 +143,12 @@ namespace Kies.Common.MediaDB
                     return true;
             }
 
+            foreach (TableColumnInfo field in dbSchema.columns)
+            {
+                if (!table.Columns.Contains(field.Name))
+                    return true;
+            }
+
             return false;
         }
 
@@ -951,9 +957,9 @@ namespace Kies.Common.MediaDB
 
         private bool DeleteSmartPlaylistCondition(string playlistName)
         {
-            // The filter uses LIKE on the name only, with no contents type test, so condition rows
-            // with the same name under any contents type are removed.
-            string deleteQuery = string.Format("PlaylistName Like '{0}'", HostDBManager.MakeArgumentForLikeStatement(playlistName));
+            // The filter uses LIKE on the name and tests this manager's contents type, so only
+            // condition rows of this contents type are removed.
+            string deleteQuery = string.Format("PlaylistName Like '{0}' AND ContentsType = {1}", HostDBManager.MakeArgumentForLikeStatement(playlistName), (int)MyContentsType);
 
             DataRow[] findRow = _smartPlaylistPropertyTable.Select(deleteQuery);
 
@@ -970,7 +976,7 @@ namespace Kies.Common.MediaDB
 
         public bool RenameSmartPlaylist(string oldPlaylistName, string newPlaylistName)
         {
-            string selExpr = string.Format("PlaylistName Like '{0}'", HostDBManager.MakeArgumentForLikeStatement(oldPlaylistName));
+            string selExpr = string.Format("PlaylistName Like '{0}' AND ContentsType = {1}", HostDBManager.MakeArgumentForLikeStatement(oldPlaylistName), (int)MyContentsType);
 
             DataRow[] findRow = _smartPlaylistPropertyTable.Select(selExpr);
 
@@ -998,6 +1004,14 @@ namespace Kies.Common.MediaDB
         {
             //old Playlist item 의 playlistitem table의 playlist이름만 바꾼다.
             HostDBManager.CommandExecuteScalar("Update PlaylistItems SET PlaylistName='" + HostDBManager.MakeArgumentForEqualStatement(newPlaylistName) + "' WHERE PlaylistName='" + HostDBManager.MakeArgumentForEqualStatement(oldPlaylistName) + "' AND ContentsType=" + (int)MyContentsType);
+
+            foreach (DataRow row in PlaylistItemsTable.Select("PlaylistName='" + HostDBManager.MakeArgumentForEqualStatement(oldPlaylistName) + "' AND ContentsType=" + (int)MyContentsType))
+            {
+                bool wasUnchanged = row.RowState == DataRowState.Unchanged;
+                row["PlaylistName"] = newPlaylistName;
+                if (wasUnchanged)
+                    row.AcceptChanges();
+            }
 
             return true;
         }
@@ -1186,7 +1200,7 @@ namespace Kies.Common.MediaDB
             // the first row only.
             bool bCheckSmartPlaylistOption = true;
 
-            string conditionQuery = string.Format("PlaylistName Like '{0}'", HostDBManager.MakeArgumentForLikeStatement(playlistName));
+            string conditionQuery = string.Format("PlaylistName Like '{0}' AND ContentsType = {1}", HostDBManager.MakeArgumentForLikeStatement(playlistName), (int)MyContentsType);
 
             DataRow[] rows = SmartPlaylistConditionTable.Select(conditionQuery);
 

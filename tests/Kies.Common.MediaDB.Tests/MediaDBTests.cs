@@ -204,6 +204,26 @@ namespace Kies.Common.MediaDB.Tests
         }
 
         [Fact]
+        public void SmartPlaylistConditionsStayWithTheirContentsType()
+        {
+            var music = new MusicDB(_db.DB, null);
+            var video = new VideoDB(_db.DB, null);
+            foreach (var db in new MediaDBManager[] { music, video })
+            {
+                var playlist = new SmartPlaylistProperty("Often played", db.MyContentsType, true);
+                playlist.Init();
+                playlist.SmartPlaylistConditionList.Add(new SmartPlaylistInfo(SmartPlayCondition.PlayCount, ConditionCompare.Bigger, false, db.MyContentsType == EContentsType.Music ? "5" : "2", ""));
+                Assert.True(db.AddSmartPlaylist(playlist));
+            }
+
+            // Saving and deleting the video list of the same name keeps the music list's condition.
+            string musicConditions = "select group_concat(Detail1) from SmartPlaylistCondition where PlaylistName='Often played' and ContentsType=" + (int)EContentsType.Music;
+            Assert.Equal("5", _db.Scalar(musicConditions));
+            Assert.True(video.DeletePlaylist("Often played"));
+            Assert.Equal("5", _db.Scalar(musicConditions));
+        }
+
+        [Fact]
         public void BookGroupsOfAListHoldTheBooksOfThatList()
         {
             var books = new EBookDB(_db.DB);
