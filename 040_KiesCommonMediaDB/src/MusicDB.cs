@@ -796,6 +796,8 @@ namespace Kies.Common.MediaDB
             if (dataRow == null)
             {
                 MetadataManager.GetAudioMetadata(filePath, out songInfo);
+                if (songInfo == null)
+                    return false;
                 strGenre = songInfo.Genre;
             }
             else
@@ -1171,6 +1173,7 @@ namespace Kies.Common.MediaDB
 
         #region preloading playlisttable
         IList<PreLoadingMusicGroupTableItem> _preLoadingMusicGroupTableWorks;
+        private readonly object _preLoadingLock = new object();
         public IList<PreLoadingMusicGroupTableItem> PreLoadingMusicGroupTableWorks
         {
             get
@@ -1263,15 +1266,18 @@ namespace Kies.Common.MediaDB
             string playlistName = par.PlaylistName;
             string playlistQuery = par.PlaylistQuery;
 
-            foreach (var work in PreLoadingMusicGroupTableWorks)
+            lock (_preLoadingLock)
             {
-                if (work.PlaylistName == par.PlaylistName && work.PlaylistQuery == par.PlaylistQuery)
+                foreach (var work in PreLoadingMusicGroupTableWorks)
                 {
-                    OBRARENLogger.Log("[MusicDB] preloading already works  /" + playlistName + "/" + playlistQuery);
-                    return;
+                    if (work.PlaylistName == par.PlaylistName && work.PlaylistQuery == par.PlaylistQuery)
+                    {
+                        OBRARENLogger.Log("[MusicDB] preloading already works  /" + playlistName + "/" + playlistQuery);
+                        return;
+                    }
                 }
+                PreLoadingMusicGroupTableWorks.Add(par);
             }
-            PreLoadingMusicGroupTableWorks.Add(par);
 
             OBRARENLogger.Log("[MusicDB] MusicGroupTablePreLoadingFunc Start");
             foreach (MusicGroupType otherMusicGroupType in Enum.GetValues(typeof(MusicGroupType)))
@@ -1284,7 +1290,10 @@ namespace Kies.Common.MediaDB
                 }
             }
 
-            PreLoadingMusicGroupTableWorks.Remove(par);
+            lock (_preLoadingLock)
+            {
+                PreLoadingMusicGroupTableWorks.Remove(par);
+            }
 
             // 플레이리스트 갱신의 Thread Blocking 방지
             SetPlaylistRefreshed(playlistName);
