@@ -111,10 +111,10 @@ namespace Kies.Common.MediaDB
                             thumbPath = thumbPath.Substring(0, thumbPath.Length - ext.Length) + "_" + ext;
                         }
 
-                        // The JPEG is written later through the dispatcher, while the path is
-                        // stored right away. If the deferred write fails, the row still points at
-                        // a path with no file behind it.
-                        Dispatcher.CurrentDispatcher.BeginInvoke((Action)(() =>
+                        // The JPEG is written through the dispatcher before the path is stored.
+                        // If the write fails, the row keeps its embedded art.
+                        var saved = false;
+                        Dispatcher.CurrentDispatcher.Invoke((Action)(() =>
                         {
                             try
                             {
@@ -126,6 +126,7 @@ namespace Kies.Common.MediaDB
                                 };
                                 pe.Save(fs);
                                 fs.Close();
+                                saved = true;
                             }
                             catch
                             {
@@ -133,10 +134,13 @@ namespace Kies.Common.MediaDB
                             }
                         }), new object[] { });
 
-                        row["AlbumArtLocalPath"] = thumbPath;
-                        // The embedded art is dropped only after the path is set. If an exception
-                        // happens before that, the bytes are kept.
-                        row["AlbumArt"] = null;
+                        if (saved)
+                        {
+                            row["AlbumArtLocalPath"] = thumbPath;
+                            // The embedded art is dropped only after the path is set. If an exception
+                            // happens before that, the bytes are kept.
+                            row["AlbumArt"] = null;
+                        }
                     }
                     catch { }
                 }
