@@ -110,9 +110,9 @@ namespace Kies.Common.MediaDB
                             thumbPath = thumbPath.Substring(0, thumbPath.Length - ext.Length) + "_" + ext;
                         }
 
-                        // The write is deferred to the current thread's dispatcher. The thumbnail
-                        // file may not exist yet when the path is saved below.
-                        Dispatcher.CurrentDispatcher.BeginInvoke((Action)(() =>
+                        // The write runs at once, so the thumbnail file exists before the path is
+                        // saved below.
+                        ((Action)(() =>
                         {
                             try
                             {
@@ -128,8 +128,9 @@ namespace Kies.Common.MediaDB
                             catch
                             {
                                 Trace.WriteLine("[PhotoThumbnailMigrate] : thumbnail file create fail - " + thumbPath);
+                                throw;
                             }
-                        } ), new object[] { } );
+                        } ))();
 
                         row["ThumbnailPath"] = thumbPath;
                         // The image bytes are cleared only once ThumbnailPath is set, so a failure
