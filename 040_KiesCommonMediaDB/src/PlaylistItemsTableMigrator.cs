@@ -75,7 +75,7 @@ namespace Kies.Common.MediaDB
         {
             long playListID = oldRow.Field<long>("PlayListID");
             DataRow playList = GetPlaylist(playListID);
-            bool isUserPlayList = CheckUserPlayList(playList);
+            bool isUserPlayList = playList != null && CheckUserPlayList(playList);
 
 
             if (isUserPlayList)
