@@ -331,7 +331,7 @@ namespace Kies.Common.MediaDB
                             bool matchResult = false;
                             foreach (DataRow tempPostRow in PostsTable.Rows)
                             {
-                                if (tempPostRow["NID"] == mediaRow["PostNID"])
+                                if (tempPostRow["NID"].ToString() == mediaRow["PostNID"].ToString())
                                 {
                                     mediaRow["PostGuid"] = tempPostRow["PostGuid"];
                                     postRow = new DataRow[] { tempPostRow };
@@ -1279,11 +1279,11 @@ namespace Kies.Common.MediaDB
                                         postItem1.ChannelURL = channelInfo.ChannelURL;
                                         postItem1.ChannelTitle = channelInfo.Title;
                                         postItem1.Category = channelInfo.Category;
-                                        // PostGuid is the channel URL followed by the item guid.
-                                        // This matches the key that ValidateTables builds for
-                                        // stored posts that have a Guid, so a re-fetched episode
-                                        // finds its existing row.
-                                        postItem1.PostGuid = channelInfo.ChannelURL + postItem1.Guid;
+                                        // PostGuid is the channel URL followed by the item guid,
+                                        // or its link when it has none. This matches the key that
+                                        // ValidateTables builds for stored posts, so a re-fetched
+                                        // episode finds its existing row.
+                                        postItem1.PostGuid = channelInfo.ChannelURL + (string.IsNullOrEmpty(postItem1.Guid) ? postItem1.Link : postItem1.Guid);
                                         postItem1.Media.PostGuid = postItem1.PostGuid;
                                         channelInfo.ChannelItemCollection.Add(postItem1);
                                     }
@@ -1307,7 +1307,7 @@ namespace Kies.Common.MediaDB
                                             postItem.ChannelURL = channelInfo.ChannelURL;
                                             postItem.ChannelTitle = channelInfo.Title;
                                             postItem.Category = channelInfo.Category;
-                                            postItem.PostGuid = channelInfo.ChannelURL + postItem.Guid;
+                                            postItem.PostGuid = channelInfo.ChannelURL + (string.IsNullOrEmpty(postItem.Guid) ? postItem.Link : postItem.Guid);
                                             postItem.Media.PostGuid = postItem.PostGuid;
                                             channelInfo.ChannelItemCollection.Add(postItem);
                                         }
@@ -1349,6 +1349,7 @@ namespace Kies.Common.MediaDB
             else
             {
                 bool returnValue = false;
+                channelInfo = null;
 
                 for (int i = 0; i < fileList.Count; i++)
                 {
@@ -1356,8 +1357,8 @@ namespace Kies.Common.MediaDB
                     // channelInfo. Later files are matched by title against that same episode
                     // list, without a new fetch, so all the files are assumed to belong to that
                     // channel.
-                    if (!returnValue)
-                        returnValue = AddItem(fileList[i]);
+                    if (!returnValue || channelInfo == null || channelInfo.ChannelItemCollection == null)
+                        returnValue |= AddItem(fileList[i]);
                     else
                     {
                         foreach (PodcastEpisode episodeInfo in channelInfo.ChannelItemCollection)
@@ -2168,9 +2169,9 @@ namespace Kies.Common.MediaDB
 
             try
             {
-                // The result has no Kind and is not converted to local time. Any text
+                // The result is treated as UTC and is not converted to local time. Any text
                 // DateTime.Parse rejects yields DateTime.MinValue instead of an exception.
-                ret = DateTime.Parse(temp);
+                ret = DateTime.Parse(temp, null, System.Globalization.DateTimeStyles.AdjustToUniversal | System.Globalization.DateTimeStyles.AssumeUniversal);
                 ret = ret.Subtract(TimeSpan.FromHours(sub));
             }
             catch (Exception)
