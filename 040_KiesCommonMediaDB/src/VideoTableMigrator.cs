@@ -99,7 +99,9 @@ namespace Kies.Common.MediaDB
 							thumbPath = thumbPath.Substring(0, thumbPath.Length - szExtension.Length) + @"_" + szExtension; 
 						}
                         
-                        System.Windows.Threading.Dispatcher.CurrentDispatcher.BeginInvoke( (Action) (() =>{
+                        // The write runs at once, so the thumbnail file exists before the path is
+                        // saved below, and a failed write keeps the image.
+                        ((Action) (() =>{
 
                             try
                             {
@@ -117,9 +119,10 @@ namespace Kies.Common.MediaDB
                             catch
                             {
                                 System.Diagnostics.Trace.WriteLine("[VideoThumbnailMigrate] : thumbnail file create fail - " + thumbPath);
+                                throw;
                             }
 
-                        }));
+                        }))();
 						
 						row["ThumbnailPath"] = thumbPath;
 						row["Image"]		 = null;
