@@ -313,6 +313,8 @@ namespace Kies.Plugin.Phonebook
                     /* 장치날짜(SIM Card)에 표시되는 음력데이터를 양력으로 변환시 날짜가 2달 적어지지 않도록 전날로 적용되도록 함
                     *  2010-01-01 --> 2009-11-01 ==> 2010-01-01 --> 2009-12-01로 변경되도록 개선
                     */
+                    try
+                    {
                     switch (_item.DateType)
                     {
                         case 0:
@@ -340,6 +342,11 @@ namespace Kies.Plugin.Phonebook
 
                         default:
                             break;
+                    }
+                    }
+                    catch (ArgumentOutOfRangeException)
+                    {
+                        tmpDateTime = DateTime.MinValue;
                     }
 
                 }
