@@ -37,13 +37,14 @@ namespace Kies.Plugin.Phonebook.Views
 
         private ScrollViewer _mergeViewScrollViewer;
         private bool _hasSetSizeChangedHandlerToHeaderRowPresenter;
+        private bool _selectionKeptOnHide;
 
         public PhonebookBaseMergeListView()
         {
             searchIndexHelper = new SearchIndexHelper();
             keyBoardHelper = new KeyBoardHelper();
             selectionLogicHelper = new SelectionLogicHelper();
-            _listViewsByColumnsSource = new Dictionary<ICollectionView, ListView>();
+            _listViewsByColumnsSource = _listViewsByColumnsSource ?? new Dictionary<ICollectionView, ListView>();
 
             // event handlers
             Loaded += OnPhonebookBaseMergeListViewLoaded;
@@ -1406,7 +1407,7 @@ namespace Kies.Plugin.Phonebook.Views
                  && !keyBoardHelper.IsShiftKeyDown()
                  && _itemSelectionChangedByCtrlClickFlag == false)
             {
-                SetItemSelectionChangedByCtrlClick(SelectedIndex, true);
+                SetItemSelectionChangedByCtrlClick(SelectedIndex, false);
             }
         }
 
@@ -1619,10 +1620,11 @@ namespace Kies.Plugin.Phonebook.Views
             {
                 if ((bool)e.NewValue)
                 {
-                    if (SelectedItems != null)
+                    if (SelectedItems != null && !_selectionKeptOnHide)
                     {
                         // When the list becomes visible, the groups are counted up once for every
-                        // item already selected. The loop casts every selected item to
+                        // item already selected, unless the selection and its counts were kept
+                        // when the list was hidden. The loop casts every selected item to
                         // PhonebookDetailViewModel, so any other item type in SelectedItems throws
                         // here.
                         foreach (PhonebookDetailViewModel item in SelectedItems)
@@ -1634,8 +1636,10 @@ namespace Kies.Plugin.Phonebook.Views
                         }
                     }
 
+                    _selectionKeptOnHide = false;
+
                     // The header presenter is searched for by name. Its size handler is attached
-                    // only after the presenter exists, and only once.
+                    // only after the presenter exists, and once a showing: hiding detaches it.
                     if (!_hasSetSizeChangedHandlerToHeaderRowPresenter)
                     {
                         GridViewHeaderRowPresenter ghrp = VisualTreeSearch.GetDescendantByName(this, "gvhrp_HeaderRowPresenter") as GridViewHeaderRowPresenter;
@@ -1658,6 +1662,10 @@ namespace Kies.Plugin.Phonebook.Views
                             // Clear all selected items when content has been changed (Phonebook->Favorites)
                             UnselectAll();
                         }
+                        else
+                        {
+                            _selectionKeptOnHide = true;
+                        }
                     }
 
                     if (_hasSetSizeChangedHandlerToHeaderRowPresenter)
@@ -1666,6 +1674,7 @@ namespace Kies.Plugin.Phonebook.Views
                         if (ghrp != null)
                         {
                             ghrp.SizeChanged -= ghrp_SizeChanged;
+                            _hasSetSizeChangedHandlerToHeaderRowPresenter = false;
                         }
                     }
                 }
