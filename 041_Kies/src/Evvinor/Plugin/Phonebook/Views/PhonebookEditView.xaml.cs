@@ -273,7 +273,7 @@ namespace Kies.Plugin.Phonebook.Views
                     // with those buttons' parameters; they work only while focus is in a
                     // LenTextBox.
                     ICommand command = btn_EditConfirmButton.Command;
-                    if (command != null)
+                    if (command != null && command.CanExecute(btn_EditConfirmButton.CommandParameter))
                         command.Execute(btn_EditConfirmButton.CommandParameter);
                 }
                 else if (e.Key == Key.Escape)
