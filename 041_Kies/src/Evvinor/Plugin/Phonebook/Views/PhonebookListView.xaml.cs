@@ -173,9 +173,9 @@ namespace Kies.Plugin.Phonebook.Views
             lsvOne.HeaderChangedEvent += new PhonebookBaseMultiDragListView.HeaderChanged(lsvOne_HeaderChangedEvent);
             lsvOne.ViewLoadedCompletedEvent += new PhonebookBaseMultiDragListView.ViewLoadedCompleted(lsvOne_ViewLoadedCompletedEvent);
 
-            // LastGridView is overwritten only when one has already been recorded and the list is
-            // not in thumbnail mode. The card GridView is never stored as the list layout.
-            if (lsvOne.CurrentViewType != ViewType.THUMB_NAIL && LastGridView != null)
+            // LastGridView is recorded only when the list is not in thumbnail mode. The card
+            // GridView is never stored as the list layout.
+            if (lsvOne.CurrentViewType != ViewType.THUMB_NAIL)
             {
                 LastGridView = lsvOne.View as GridView;
             }
@@ -530,8 +530,8 @@ namespace Kies.Plugin.Phonebook.Views
 
         #region private void btn_Unloaded(object sender, RoutedEventArgs e)
         /// <summary>
-        /// Removes the Click handler and this Unloaded handler. A button whose Loaded handler is
-        /// already gone does not get Click rewired when it is loaded again.
+        /// Removes the Click handler and this Unloaded handler, and rewires Loaded so Click is
+        /// wired again when the button is loaded again.
         /// </summary>
         private void btn_Unloaded(object sender, RoutedEventArgs e)
         {
@@ -542,6 +542,7 @@ namespace Kies.Plugin.Phonebook.Views
                 button.Click -= new RoutedEventHandler(OnGroupItemButtonClick);
 
                 button.Unloaded -= new RoutedEventHandler(btn_Unloaded);
+                button.Loaded += new RoutedEventHandler(btn_Loaded);
             }
         }
         #endregion
@@ -741,7 +742,7 @@ namespace Kies.Plugin.Phonebook.Views
                             // Before switching to the card layout, the current list GridView is
                             // recorded so LIST/CARD can put it back. The check avoids recording
                             // the card layout itself.
-                            if (LastGridView != GridViewByCardView)
+                            if (lsvOne.View != GridViewByCardView)
                             {
                                 LastGridView = lsvOne.View as GridView;
                             }
