@@ -806,7 +806,7 @@ namespace Kies.Plugin.Phonebook.Views
 
         /// <summary>
         /// Hides at most one part per call when space is short, in this order: search box, view
-        /// switcher, save button. It shows parts again in this order: PC buttons, view switcher,
+        /// switcher, save button. It shows parts again in this order: save button, view switcher,
         /// search box. Example: a 600 px toolbar with 580 px of parts and 30 px of margins gives
         /// -10, so the search box is collapsed.
         /// </summary>
@@ -878,12 +878,12 @@ namespace Kies.Plugin.Phonebook.Views
                 }
                 else
                 {
-                    if (width > 0 && ui_PCFuncBtns.Visibility == Visibility.Collapsed)
+                    if (width > DevicePCFuncBtnsWidth && ui_GridSaveBtn.Visibility == Visibility.Collapsed)
                     {
-                        ui_PCFuncBtns.Visibility = Visibility.Visible;
+                        ui_GridSaveBtn.Visibility = Visibility.Visible;
                     }
 
-                    if (this.ui_PCFuncBtns.Visibility == Visibility.Visible)
+                    if (this.ui_GridSaveBtn.Visibility == Visibility.Visible)
                     {
                         if (width > DeviceGridViewToolBarWidth && this.ui_GridViewToolBar.Visibility == Visibility.Collapsed)
                         {
