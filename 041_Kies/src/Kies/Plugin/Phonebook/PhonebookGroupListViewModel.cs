@@ -309,6 +309,7 @@ namespace Kies.Plugin.Phonebook
             Items = new ObservableCollection<PhonebookGroupViewModel>();
 
             bool containNotAssignedGroup = false;
+            _notAssignedGroupVM = null;
 
             // Selection-changed events arriving while the list is being filled are ignored;
             // GroupSelectedCommand_Execute clears the selection instead.
