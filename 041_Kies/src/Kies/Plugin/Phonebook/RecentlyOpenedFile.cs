@@ -197,7 +197,7 @@ namespace Kies.Plugin.Phonebook
     }
 
     /// <summary>
-    /// Inserts, trims and removals go to both this collection and the plugin's playlist list.
+    /// Inserts, moves, trims and removals go to both this collection and the plugin's playlist list.
     /// Trimming by index relies on both holding the same order.
     /// </summary>
     public class RecentlyOpenedFiles : ObservableCollection<RecentlyOpenedFile>
@@ -402,6 +402,7 @@ namespace Kies.Plugin.Phonebook
                 item.ChangeDisplayName(dupItem.DisplayName);
 
                 this.MoveItem(this.IndexOf(dupItem), 0);
+                _pluginRecentList.Move(_pluginRecentList.IndexOf(dupItem), 0);
             }
             else
             {
