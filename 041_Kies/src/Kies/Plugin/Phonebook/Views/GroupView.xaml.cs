@@ -126,11 +126,13 @@ namespace Kies.Plugin.Phonebook.Views
 
             if (this.ui_lbSyncAccounts.Items == null || this.ui_lbSyncAccounts.Items.Count <= 0)
             {
+                groupvm.IsAllTabGroupChanged = false;
                 return;
             }
 
             if (_selectedExpanderList == null || _selectedExpanderList.Count <= 0)
             {
+                groupvm.IsAllTabGroupChanged = false;
                 return;
             }
 
