@@ -405,8 +405,9 @@ namespace Phonebook.Popup
         /// </summary>
         private void SetDeltaValue(Direction direction, ref double horizontalChange, ref double verticalChange)
         {
-            // Equal sizes already keep the box square, so signs are left as they are.
-            if (Math.Abs(horizontalChange) == Math.Abs(verticalChange))
+            // Changes that already match the corner keep the box square, so they are left as they are.
+            bool diagonalNwSe = direction == Direction.NORTH_WEST || direction == Direction.SOUTH_EAST;
+            if (diagonalNwSe ? horizontalChange == verticalChange : horizontalChange == -verticalChange)
             {
                 return;
             }
