@@ -1062,6 +1062,7 @@ namespace Phonebook.ViewModels
             }
             telCount = 0;
             memoCombined = false;
+            int memoCountBeforeMerge = DuplicatedData[index].Item.MemoList.Count;
             if (_profile.MemoMaxCount > 0)
             {
                 // With a limit of one, two non-empty memos are left untouched and fall to the loss
@@ -1107,11 +1108,10 @@ namespace Phonebook.ViewModels
                     }
                 }
             }
-            // After the merge, the count that remains is added to item's count again. For example
-            // 1 + 1 > 1 flags loss even when item's memo was copied in. This applies only when
-            // item's first memo is non-empty.
+            // The preview's count from before the merge is added to item's count. This applies
+            // only when item's first memo is non-empty.
             if (memoCombined == false
-                && DuplicatedData[index].Item.MemoList.Count + item.MemoList.Count > _profile.MemoMaxCount
+                && memoCountBeforeMerge + item.MemoList.Count > _profile.MemoMaxCount
                 && item.MemoList.Count > 0
                 && !item.MemoList[0].IsEmpty)
             {
@@ -1120,6 +1120,7 @@ namespace Phonebook.ViewModels
 
             telCount = 0;
             // Empty addresses are skipped. Appending stops at AddressMaxCount.
+            int addressCountBeforeMerge = DuplicatedData[index].Item.Address.Count;
             if (_profile.IsSupportAddress)
             {
                 while (DuplicatedData[index].Item.Address.Count < _profile.AddressMaxCount && telCount < item.Address.Count)
@@ -1133,7 +1134,7 @@ namespace Phonebook.ViewModels
             }
             // This check runs even when addresses are unsupported. With AddressMaxCount 0, any
             // non-empty first address means loss.
-            if (DuplicatedData[index].Item.Address.Count + item.Address.Count > _profile.AddressMaxCount
+            if (addressCountBeforeMerge + item.Address.Count > _profile.AddressMaxCount
                 && item.Address.Count > 0
                 && !item.Address[0].IsEmpty)
             {
@@ -1144,6 +1145,7 @@ namespace Phonebook.ViewModels
             memoCombined = false;
             // Same pattern as memos, for nicknames. memoCombined is reused as the "single slot
             // handled" flag.
+            int nicknameCountBeforeMerge = DuplicatedData[index].Item.NickNameList.Count;
             if (_profile.NicknameMaxCount > 0)
             {
                 if (_profile.NicknameMaxCount == 1)
@@ -1187,7 +1189,7 @@ namespace Phonebook.ViewModels
                 }
             }
             if (memoCombined == false
-                && DuplicatedData[index].Item.NickNameList.Count + item.NickNameList.Count > _profile.NicknameMaxCount
+                && nicknameCountBeforeMerge + item.NickNameList.Count > _profile.NicknameMaxCount
                 && item.NickNameList.Count > 0
                 && !item.NickNameList[0].IsEmpty)
             {
@@ -1198,6 +1200,7 @@ namespace Phonebook.ViewModels
             memoCombined = false;
             // Same pattern as memos, for organizations. In the multi-slot branch, values equal to
             // the first are not filtered out.
+            int organizationCountBeforeMerge = DuplicatedData[index].Item.CompanyList.Count;
             if (_profile.OrganizationMaxCount > 0)
             {
                 if (_profile.OrganizationMaxCount == 1)
@@ -1238,7 +1241,7 @@ namespace Phonebook.ViewModels
                 }
             }
             if (memoCombined == false
-                && DuplicatedData[index].Item.CompanyList.Count + item.CompanyList.Count > _profile.OrganizationMaxCount
+                && organizationCountBeforeMerge + item.CompanyList.Count > _profile.OrganizationMaxCount
                 && item.CompanyList.Count > 0
                 && !item.CompanyList[0].IsEmpty)
             {
@@ -1246,6 +1249,7 @@ namespace Phonebook.ViewModels
             }
 
             telCount = 0;
+            int urlCountBeforeMerge = DuplicatedData[index].Item.Url.Count;
             if (_profile.UrlMaxCount > 0)
             {
                 while (DuplicatedData[index].Item.Url.Count < _profile.UrlMaxCount && telCount < item.Url.Count)
@@ -1260,7 +1264,7 @@ namespace Phonebook.ViewModels
                     telCount++;
                 }
             }
-            if (DuplicatedData[index].Item.Url.Count + item.Url.Count > _profile.UrlMaxCount
+            if (urlCountBeforeMerge + item.Url.Count > _profile.UrlMaxCount
                 && item.Url.Count > 0
                 && !item.Url[0].IsEmpty)
             {
@@ -1268,6 +1272,7 @@ namespace Phonebook.ViewModels
             }
 
             telCount = 0;
+            int messengerCountBeforeMerge = DuplicatedData[index].Item.Messenger.Count;
             if (_profile.ImMaxCnt > 0)
             {
                 while (DuplicatedData[index].Item.Messenger.Count < _profile.ImMaxCnt && telCount < item.Messenger.Count)
@@ -1279,7 +1284,7 @@ namespace Phonebook.ViewModels
                     telCount++;
                 }
             }
-            if (DuplicatedData[index].Item.Messenger.Count + item.Messenger.Count > _profile.ImMaxCnt
+            if (messengerCountBeforeMerge + item.Messenger.Count > _profile.ImMaxCnt
                 && item.Messenger.Count > 0
                 && !item.Messenger[0].IsEmpty)
             {
@@ -1288,6 +1293,7 @@ namespace Phonebook.ViewModels
             telCount = 0;
             // Lists are merged only when more than one anniversary is allowed. A single
             // anniversary is handled as a date further below.
+            int anniversaryCountBeforeMerge = DuplicatedData[index].Item.Anniversarys.Count;
             if (_profile.AnniversaryMaxCount > 1)
             {
                 while (DuplicatedData[index].Item.Anniversarys.Count < _profile.AnniversaryMaxCount && telCount < item.Anniversarys.Count)
@@ -1300,7 +1306,7 @@ namespace Phonebook.ViewModels
                 }
             }
             if (_profile.AnniversaryMaxCount > 1
-                && (DuplicatedData[index].Item.Anniversarys.Count + item.Anniversarys.Count
+                && (anniversaryCountBeforeMerge + item.Anniversarys.Count
                 > _profile.AnniversaryMaxCount)
                     && item.Anniversarys.Count > 0
                     && !item.Anniversarys[0].IsEmpty)
@@ -1309,6 +1315,7 @@ namespace Phonebook.ViewModels
             }
 
             telCount = 0;
+            int eventCountBeforeMerge = DuplicatedData[index].Item.EventList.Count;
             if (_profile.EventMaxCount > 0)
             {
                 while (DuplicatedData[index].Item.EventList.Count < _profile.EventMaxCount && telCount < item.EventList.Count)
@@ -1320,7 +1327,7 @@ namespace Phonebook.ViewModels
                     telCount++;
                 }
             }
-            if ((DuplicatedData[index].Item.EventList.Count + item.EventList.Count
+            if ((eventCountBeforeMerge + item.EventList.Count
                     > _profile.EventMaxCount)
                 && item.EventList.Count > 0
                 && !item.EventList[0].IsEmpty)
@@ -1329,6 +1336,7 @@ namespace Phonebook.ViewModels
             }
 
             telCount = 0;
+            int relationCountBeforeMerge = DuplicatedData[index].Item.RelationList.Count;
             if (_profile.RelationMaxByte > 0)
             {
                 // RelationMaxByte is used here as a count of relations.
@@ -1341,7 +1349,7 @@ namespace Phonebook.ViewModels
                     telCount++;
                 }
             }
-            if ((DuplicatedData[index].Item.RelationList.Count + item.RelationList.Count
+            if ((relationCountBeforeMerge + item.RelationList.Count
                     > _profile.RelationMaxByte)
                 && item.RelationList.Count > 0
                 && !item.RelationList[0].IsEmpty)
