@@ -311,7 +311,7 @@ namespace Kies.Plugin.AStore
             _astoreManager.CloseFlashFrame();
             _astoreManager.BlockPlugin();
 
-            if (_astoreManager.CurrentStoreState == StoreState.PluginInitialized)
+            if (_astoreManager.CurrentStoreState == StoreState.PluginInitialized || _astoreManager.CurrentStoreState == StoreState.StoreInitialized)
             {
                 if (_astoreManager.CurrentStoreState == StoreState.StoreInitialized)
                 {
@@ -323,22 +323,13 @@ namespace Kies.Plugin.AStore
                     else
                     {
                         _astoreManager.NavigateMarketingWebDetail(_marketingWebArg.ProductID);
+                        _astoreManager.MarketingWebArg = null;
                     }
                 }
                 else
                 {
                     _astoreManager.DoManagerJob(AStoreManagerJob.StoreInit, null,
                                            new AStoreStoreNationInfoArgs(GalsarenConverter.AStoreNationCodeToGALSAREN(_marketingWebArg.NationCode)));
-                }
-
-                if (_astoreManager.CurrentGALSAREN != GalsarenConverter.AStoreNationCodeToGALSAREN(_marketingWebArg.NationCode))
-                {
-                    _astoreManager.DoManagerJob(AStoreManagerJob.StoreChange, null,
-                                                new AStoreStoreNationInfoArgs(GalsarenConverter.AStoreNationCodeToGALSAREN(_marketingWebArg.NationCode)));
-                }
-                else
-                {
-                    _astoreManager.NavigateMarketingWebDetail(_marketingWebArg.ProductID);
                 }
             }
             else
