@@ -242,7 +242,7 @@ namespace Kies.Plugin.AStore.Controllers
             // with the casing from the supported list.
             this.CurrentSelectPhoneStatus = args.SelectType;
             this.CurrentSelectedDeviceID = args.deviceId;
-            this.CurrentSelectedDeviceGrpID = args.deviceId;
+            this.CurrentSelectedDeviceGrpID = args.deviceGroupId;
             
             DeviceList deviceList = AStoreModelParsingUtil.ParsingDeviceList(_supportedDeviceListXML);
             // 단말 선택
@@ -252,6 +252,7 @@ namespace Kies.Plugin.AStore.Controllers
                 GetDevicePlatformVerFromStoreCommon(args.deviceId, out platform, out platformVer);
                 CurrentSelectedDevicePlatform = platform;
                 CurrentSelectedDevicePlatformVer = platformVer;
+                CurrentSelectedDeviceName = string.Empty;
 
                 foreach (Device device in deviceList.Devices)
                 {
