@@ -410,8 +410,11 @@ namespace Kies.Plugin.AStore.Controllers
                                         // refers to it.
                                         killArg.CallbackIsKillToSender(false, killArg.ProductName);
 
-                                        DownloadManager.RemoveDownloadItem(_installList[0].Key, DownloadManagerType.Both, false);
-                                        RemoveCurrentInstallItem();
+                                        if (_installList.Count > 0)
+                                        {
+                                            DownloadManager.RemoveDownloadItem(_installList[0].Key, DownloadManagerType.Both, false);
+                                            RemoveCurrentInstallItem();
+                                        }
                                         RefreshMyDownloads();
                                     }
                                 }
@@ -423,7 +426,8 @@ namespace Kies.Plugin.AStore.Controllers
                                     killArg.CallbackIsKillToSender(false, killArg.ProductName);
 
                                     var message = StringResource.AQuavilorApps125;
-                                    DownloadManager.UpdateErrorMessage(_installList[0].Key, message);
+                                    if (_installList.Count > 0)
+                                        DownloadManager.UpdateErrorMessage(_installList[0].Key, message);
                                     OpenMessageLayerPopup(AStoreMessageBoxNormal.ErrorMessage, new AStoreSimpleArgs(StringResource.AQuavilorApps157), null);
                                     RemoveCurrentInstallItem();
                                     RefreshMyDownloads();
