@@ -85,5 +85,13 @@ namespace AStorePlugin.Tests
             Assert.Equal("?productId=P1&categoryId=C1", noPhone.GetArgumentStrings);
             Assert.Equal("18", forPhone.RestrictedAge);
         }
+
+        [Fact]
+        public void QuestionQueryKeepsTheUsersTextInItsOwnValues()
+        {
+            var args = new AStoreCreateIssueReqeustArgs("O1", "S1", "P1", "Refund?", "Paid 2+1 times");
+
+            Assert.Equal("?orderId=O1&shopId=S1&productId=P1&qnaSubject=Refund%3F&qnaContent=Paid%202%2B1%20times", args.GetArgumentStrings);
+        }
     }
 }

@@ -19,15 +19,15 @@ namespace Kies.Plugin.AStore.Controllers
 
         protected override string GenerateArgumentStrings(string args)
         {
-            // qnaSubject and qnaContent are user text inserted unescaped, so an '&' in them would
+            // qnaSubject and qnaContent are user text and are escaped, so an '&' in them cannot
             // start a new pair. Null formats as an empty value.
             string arg = string.Format("{0}&{1}={2}&{3}={4}&{5}={6}&{7}={8}&{9}={10}",
                 args,
                 "orderId", OrderId,
                 "shopId", ShopId,
                 "productId", ProductId,
-                "qnaSubject", QnaSubject,
-                "qnaContent", QnaContent);
+                "qnaSubject", System.Uri.EscapeDataString(QnaSubject ?? string.Empty),
+                "qnaContent", System.Uri.EscapeDataString(QnaContent ?? string.Empty));
             return base.GenerateArgumentStrings(arg);
         }
     }
