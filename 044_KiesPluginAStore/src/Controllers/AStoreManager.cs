@@ -678,6 +678,12 @@ namespace Kies.Plugin.AStore.Controllers
                     msgBoxImage = MessageBoxImage.Question;
                     msgBoxButton = MessageBoxButton.YesNo;
                     break;
+                case AStoreMessageBoxNormal.ConfirmAgeVerification:
+                    title = StringResource.CConfirm;
+                    message = parameter1;
+                    msgBoxImage = MessageBoxImage.Question;
+                    msgBoxButton = MessageBoxButton.OKCancel;
+                    break;
                 #endregion General ErrorMessage
 
                 #region Network Related
