@@ -20,17 +20,22 @@ namespace Kies.Plugin.AStore.Controllers
 
         protected override string GenerateArgumentStrings(string args)
         {
-            // addr, sender and shortMsg are inserted unescaped. An address list or message
-            // containing '&' or '=' would split into extra pairs.
+            // addr, sender and shortMsg are escaped so that '&' or '=' in an address list or
+            // message stays inside its own pair.
             var arg = string.Format(
                     "{0}&{1}={2}&{3}={4}&{5}={6}&{7}={8}",
                     args,
-                    "addr", Addr,
+                    "addr", EscapeValue(Addr),
                     "productId", ProductId,
-                    "sender", Sender,
-                    "shortMsg", ShortMsg);
+                    "sender", EscapeValue(Sender),
+                    "shortMsg", EscapeValue(ShortMsg));
 
             return base.GenerateArgumentStrings(arg);
+        }
+
+        private static string EscapeValue(string value)
+        {
+            return value == null ? null : System.Uri.EscapeDataString(value);
         }
     }
 }
