@@ -33,12 +33,12 @@ namespace Kies.Plugin.AStore.Controllers.Commons
 
         #region Send Notify Event to ViewModel
         /// <summary>
-        /// There is no registration check here. Calling it with DownloadStatus after Dispose throws
-        /// a NullReferenceException. Other types do nothing.
+        /// Only needs the status list to be registered. Calling it with DownloadStatus before
+        /// registration or after Dispose does nothing. Other types do nothing.
         /// </summary>
         public static void OnModelChanged(DownloadManagerType type)
         {
-            if (type == DownloadManagerType.DownloadStatus)
+            if (type == DownloadManagerType.DownloadStatus && DownloadStatusViewModel != null)
             {
                 DownloadStatusViewModel.OnModelChanged();
             }
