@@ -49,6 +49,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
 
             if (element != null)
             {
+                element.MouseLeftButtonDown -= HandlePreviewMouseLeftButtonDown;
                 element.MouseLeftButtonDown += HandlePreviewMouseLeftButtonDown;
             }
         }
