@@ -289,7 +289,7 @@ namespace Kies.Plugin.AStore.Controllers.Commons
                 case "283": return "hy_AM";
                 case "284": return "bg_BG";
                 case "286": return "tr_TR";
-                case "293": return "si_SI";
+                case "293": return "sl_SI";
                 case "294": return "mk_MK";
                 case "297": return "sr_ME";
                 // NORTH AMERICA
