@@ -174,6 +174,12 @@ namespace Kies.Plugin.AStore.Controllers.Commons
             if (xdp == null)
                 return;
 
+            if (xdp.Error != null)
+            {
+                xdp.DataChanged -= new EventHandler(XmlProviderDataChanged);
+                return;
+            }
+
             if (isProvider)
             {
                 XmlDataProvider.Document = xdp.Document;
