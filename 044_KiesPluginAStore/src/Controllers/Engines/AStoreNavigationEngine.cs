@@ -147,8 +147,8 @@ namespace Kies.Plugin.AStore.Controllers.Engines
         public PageViewModelBase Navigate(PageName pageViewName, AStoreManagedArgs args)
         {
             // Creating the page runs before the active page is deactivated, so builders that copy
-            // the trail read the current page's trail; Main and unknown names reset everything
-            // here through NavigateHome.
+            // the trail read the current page's trail; Main and unknown names give null and go
+            // home through NavigateHome below.
             PageViewModelBase targetPageVM = this.CreatePageViewModel(pageViewName, args);
             
             // check target page is home
@@ -552,12 +552,11 @@ namespace Kies.Plugin.AStore.Controllers.Engines
                     pageVM.IsEnableHistory = false;
                     break;
 
-                // For Main or an unknown name, NavigateHome runs here and its page is returned as
-                // the created page, so Navigate pushes the old active page onto the undo stack
-                // after InitializeNavigator has already disposed it and cleared both stacks.
+                // For Main or an unknown name, no page is created here and null is returned, so
+                // Navigate goes home through NavigateHome.
                 case PageName.Main:
                 default:
-                    pageVM = this.NavigateHome();
+                    pageVM = null;
                     break;
             }
 
