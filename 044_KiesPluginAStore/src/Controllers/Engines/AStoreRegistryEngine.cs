@@ -484,7 +484,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
 
                     if (galsarenVerionArray.Length == 2)
                     {
-                        if (galsarenVerionArray[0].Length == 3 || galsarenVerionArray[0] == "1000")
+                        if (galsarenVerionArray[0].Length == 3 || galsarenVerionArray[0] == "1000" || galsarenVerionArray[0] == "10001")
                         {
                             if (galsarenVerionArray[1].Length >= 7)
                                 _disclaimerCheckedStores.Add(galsarenVerionArray[0], galsarenVerionArray[1]);
