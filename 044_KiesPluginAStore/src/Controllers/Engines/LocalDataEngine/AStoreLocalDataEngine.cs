@@ -708,6 +708,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines.LocalDataEngine
             catch (Exception ex)
             {
                 AStoreLogger.Error("[AStoreLocalDataEngine] Exception is occured while extract app package.", ex);
+                callback.Invoke(string.Empty);
             }
         }
 
@@ -831,6 +832,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines.LocalDataEngine
             {
                 AStoreLogger.Error("[AStoreLocalDataEngine] An exception has occurred while update app from local storage.", ex);
                 storeItem = null;
+                return null;
             }
             // The caller gets its own item back, with AppPath updated.
             return item;
