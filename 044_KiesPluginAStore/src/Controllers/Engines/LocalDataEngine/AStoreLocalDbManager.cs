@@ -64,14 +64,16 @@ namespace Kies.Plugin.AStore.Controllers.Engines.LocalDataEngine
           AStoreLogger.Error(String.Format("[AStoreLocalDbManager] Failed to remove invalid DB file - {0}", _localDbPath));
         }
 
+        _isExistDb = false;
+
         if (_sqlConn.State == ConnectionState.Closed)
         {
           _sqlConn.Open();
         }
       }
 
-      // When the open failed and the old file was deleted, _isExistDb still holds true from the
-      // earlier check, so no table is created and GetDataSet logs an error and returns null.
+      // When the open failed and the old file was deleted, _isExistDb is reset to false above, so
+      // the table is created in the new file.
       if (false == _isExistDb)
       {
         AStoreLogger.Information("[AStoreLocalDbUtil] Local DB is not exists.");
@@ -154,6 +156,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines.LocalDataEngine
     public bool InsertFromAppInfo(AStoreAppFileInfo info)
     {
       bool retVal = false;
+      SQLiteTransaction transaction = null;
 
       try
       {
@@ -200,9 +203,9 @@ namespace Kies.Plugin.AStore.Controllers.Engines.LocalDataEngine
                                     "Platform_Version"
                                     );
 
-        // If ExecuteNonQuery throws, the transaction is never committed or disposed and the
-        // connection keeps it open. A later BeginTransaction on the same connection then fails.
-        SQLiteTransaction transaction = _sqlConn.BeginTransaction();
+        // If anything below throws, the transaction is disposed in the catch block, which rolls it
+        // back so the connection can begin later transactions.
+        transaction = _sqlConn.BeginTransaction();
 
         SQLiteCommand cmd = new SQLiteCommand(sqlText, _sqlConn);
         cmd.Transaction = transaction;
@@ -261,6 +264,11 @@ namespace Kies.Plugin.AStore.Controllers.Engines.LocalDataEngine
       catch (Exception e)
       {
         AStoreLogger.Error("[AStoreLocalDbManager] An exception has occurred while convert AppInfo to DataRow!", e);
+
+        if (transaction != null)
+        {
+          transaction.Dispose();
+        }
 
         retVal = false;
       }
