@@ -125,6 +125,12 @@ namespace Kies.Plugin.AStore.Controllers.Engines.NavigationEngine
                 return NavigateHome();
             }
 
+            // Home is already active and its history cleared by NavigateHome in the factory.
+            if (activePageVM == _activePageVM)
+            {
+                return activePageVM;
+            }
+
             try
             {
                 if (_activePageVM != null)
@@ -553,8 +559,8 @@ namespace Kies.Plugin.AStore.Controllers.Engines.NavigationEngine
                     break;
 
                 // For Main or any name not listed, NavigateHome runs here. History is already
-                // cleared and home is active before Navigate goes on, and Navigate then takes the
-                // returned home view model as the new page.
+                // cleared and home is active before Navigate goes on, and Navigate then returns
+                // that home view model as it is.
                 case PageName.Main:
                 default:
                     createdViewModel = NavigateHome();
@@ -855,7 +861,10 @@ namespace Kies.Plugin.AStore.Controllers.Engines.NavigationEngine
             }
             else
             {
-                viewModel = new SearchResultListViewModel(new AStoreSearchResultListRequestArgs("kies"), StringResource.SearchResultTitleStr);
+                AStoreSearchResultListRequestArgs dummyArgs = new AStoreSearchResultListRequestArgs("kies");
+                viewModel = new SearchResultListViewModel(dummyArgs, StringResource.SearchResultTitleStr);
+                // The breadcrumb item below gets the same fallback arguments.
+                args = dummyArgs;
             }
 
             List<AStoreLineMapItem> searchResultLineMap = new List<AStoreLineMapItem>(MAX_CAPACITY);
