@@ -1,3 +1,4 @@
+using System;
 using Kies.Plugin.AStore.Controllers.Commons;
 
 namespace Kies.Plugin.AStore.Controllers
@@ -22,15 +23,15 @@ namespace Kies.Plugin.AStore.Controllers
 
 		/// <summary>
 		/// Appends Id, password and galsaren after whatever args the caller passed, then hands the
-		/// result to the base for its own additions. Values are inserted as given, with no
-		/// escaping, so an '&amp;' or '=' inside a value would split it into extra parameters.
+		/// result to the base for its own additions. The password is escaped; the other values are
+		/// inserted as given, so an '&amp;' or '=' inside them would split them into extra parameters.
 		/// </summary>
 		protected override string GenerateArgumentStrings(string args)
 		{
 			string tempArgs = string.Format("{0}&{1}={2}&{3}={4}&{5}={6}"
 				, args
 				, "Id", this.Id
-				, "password", this.Password
+				, "password", Uri.EscapeDataString(this.Password ?? string.Empty)
 				, "galsaren", this.Galsaren);
 			return base.GenerateArgumentStrings(tempArgs);
 		}
@@ -48,14 +49,14 @@ namespace Kies.Plugin.AStore.Controllers
 		}
 
 		/// <summary>
-		/// The new password is written before the current one. Both are inserted unescaped.
+		/// The new password is written before the current one. Both are escaped.
 		/// </summary>
 		protected override string GenerateArgumentStrings(string args)
 		{
 			string tempArgs = string.Format("{0}&{1}={2}&{3}={4}"
 				, args
-				, "newPassword", this.NewPW
-				, "currentPassword", this.CurrentPW);
+				, "newPassword", Uri.EscapeDataString(this.NewPW ?? string.Empty)
+				, "currentPassword", Uri.EscapeDataString(this.CurrentPW ?? string.Empty));
 			return base.GenerateArgumentStrings(tempArgs);
 		}
 	}
@@ -175,15 +176,14 @@ namespace Kies.Plugin.AStore.Controllers
 		}
 
 		/// <summary>
-		/// commentText is inserted raw. Free text containing '&amp;' or '=' changes how the query
-		/// is parsed.
+		/// commentText is escaped, so free text containing '&amp;' or '=' stays one value.
 		/// </summary>
 		protected override string GenerateArgumentStrings(string args)
 		{
 			string tempArgs = string.Format("{0}&{1}={2}&{3}={4}"
 				, args
 				, "productId", this.ProductId
-				, "commentText", this.CommentText);
+				, "commentText", Uri.EscapeDataString(this.CommentText ?? string.Empty));
 			return base.GenerateArgumentStrings(tempArgs);
 		}
 	}
@@ -267,7 +267,7 @@ namespace Kies.Plugin.AStore.Controllers
 		}
 
 		/// <summary>
-		/// addr, sender and shortMsg are user-entered text appended without encoding.
+		/// addr, sender and shortMsg are user-entered text; sender and shortMsg are escaped.
 		/// </summary>
 		protected override string GenerateArgumentStrings(string args)
 		{
@@ -275,8 +275,8 @@ namespace Kies.Plugin.AStore.Controllers
 				, args
 				, "addr", this.Addr
 				, "productId", this.ProductId
-				, "sender", this.Sender
-				, "shortMsg", this.ShortMsg);
+				, "sender", Uri.EscapeDataString(this.Sender ?? string.Empty)
+				, "shortMsg", Uri.EscapeDataString(this.ShortMsg ?? string.Empty));
 			return base.GenerateArgumentStrings(tempArgs);
 		}
 	}
