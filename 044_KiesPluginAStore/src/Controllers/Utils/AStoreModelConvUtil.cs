@@ -304,8 +304,9 @@ namespace Kies.Plugin.AStore.Controllers.Utils
 				else
 				{
 					// Appends six zeros to the install date, so an 8-digit day becomes the
-					// 14-digit yyyyMMddHHmmss form also used for downloadDate.
-					aStoreAppFileInfo.installDate = item.InstallDate + "000000";
+					// 14-digit yyyyMMddHHmmss form also used for downloadDate. A date already
+					// 14 digits long is kept as it is.
+					aStoreAppFileInfo.installDate = (item.InstallDate != null && item.InstallDate.Length == 14) ? item.InstallDate : item.InstallDate + "000000";
 					aStoreAppFileInfo.installDevIMEI = item.Imei;
 					aStoreAppFileInfo.installComplete = 1;
 				}
