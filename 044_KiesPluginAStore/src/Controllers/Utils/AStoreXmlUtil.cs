@@ -11,8 +11,8 @@ namespace Kies.Plugin.AStore.Controllers.Utils
         {
             XDocument xml = new XDocument(
                 new XElement("result",
-                    new XElement("resultCode", "2A"),
-                    new XElement("resultMsg", string.Empty)
+                    new XElement("resultCode", resultCode),
+                    new XElement("resultMsg", resultMsg)
                     )
             );
             return xml;
