@@ -48,9 +48,9 @@ namespace Evvinor.Plugin.AStore.Controllers
                 "paymentTypeId",
                 _paymentTypeId,
                 "cashId",
-                _cashId,
+                System.Uri.EscapeDataString(_cashId ?? string.Empty),
                 "cashPw",
-                _cashPw);
+                System.Uri.EscapeDataString(_cashPw ?? string.Empty));
 
             return base.GenerateArgumentStrings(requestUri);
         }
