@@ -211,6 +211,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
 
                 if (webEx.Response != null)
                 {
+                    response = webEx.Response as HttpWebResponse;
                     stream = webEx.Response.GetResponseStream();
                     sr = new StreamReader(stream);
                     try
@@ -248,14 +249,17 @@ namespace Kies.Plugin.AStore.Controllers.Engines
                     response.Close();
                 }
 
-                if (_requestDic.ContainsKey(requestID))
+                lock (_requestDic)
                 {
-                    string request = null;
-                    request = RequestParsing(requestID);
-                    _requestDic[requestID].Request = null; 
+                    if (_requestDic.ContainsKey(requestID))
+                    {
+                        string request = null;
+                        request = RequestParsing(requestID);
+                        _requestDic[requestID].Request = null; 
 
-                    _requestDic.Remove(requestID);
-                    AStoreLogger.Warning(String.Format("[AStoreWebDataEngine] [{0}] Response {1} : (waiting count -1 = {2})", requestID.ToString(), request, _requestDic.Count.ToString()));
+                        _requestDic.Remove(requestID);
+                        AStoreLogger.Warning(String.Format("[AStoreWebDataEngine] [{0}] Response {1} : (waiting count -1 = {2})", requestID.ToString(), request, _requestDic.Count.ToString()));
+                    }
                 }
             }
         }
@@ -426,7 +430,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
                 item.State = obj;
                 try
                 {
-                    _requestDic.Add(waitingNumber, item);
+                    lock (_requestDic) { _requestDic.Add(waitingNumber, item); }
                 }
                 catch (Exception aEx)
                 {
@@ -497,7 +501,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
 
                 waitingNumber = webRequest.GetHashCode();
                 AStoreXmlRequestItem item = new AStoreXmlRequestItem(webRequest, requestCallback);
-                _requestDic.Add(waitingNumber, item);
+                lock (_requestDic) { _requestDic.Add(waitingNumber, item); }
 
                 AStoreLogger.Warning(string.Format("[AStoreWebDataEngine] Request {0} [{1}] : (waiting count +1 = {2})", RequestProtocolParsing(uri), waitingNumber.ToString(), _requestDic.Count.ToString()));
                 webRequest.BeginGetResponse(new AsyncCallback(WebRequestCallback), (object)item);
@@ -531,7 +535,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
 
                 waitingNumber = webRequest.GetHashCode();
                 AStoreXmlRequestItem item = new AStoreXmlRequestItem(webRequest, requestCallback);
-                _requestDic.Add(waitingNumber, item);
+                lock (_requestDic) { _requestDic.Add(waitingNumber, item); }
 
                 AStoreLogger.Warning(string.Format("[AStoreWebDataEngine] Request {0} [{1}] : (waiting count +1 = {2})", serviceType.ToString(), waitingNumber.ToString(), _requestDic.Count.ToString()));
                 webRequest.BeginGetResponse(new AsyncCallback(WebRequestCallback), (object)item);
@@ -565,7 +569,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
 
                 waitingNumber = webRequest.GetHashCode();
                 AStoreXmlRequestItem item = new AStoreXmlRequestItem(webRequest, requestCallback);
-                _requestDic.Add(waitingNumber, item);
+                lock (_requestDic) { _requestDic.Add(waitingNumber, item); }
 
                 AStoreLogger.Warning(string.Format("[AStoreWebDataEngine] Request {0} [{1}] : (waiting count +1 = {2})", resName, waitingNumber.ToString(), _requestDic.Count.ToString()));
                 webRequest.BeginGetResponse(new AsyncCallback(WebRequestCallback), (object)item);
@@ -599,7 +603,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
                 waitingNumber = webRequest.GetHashCode();
                 AStoreXmlRequestItem item = new AStoreXmlRequestItem(webRequest, uriBody, requestCallback);
 
-                _requestDic.Add(waitingNumber, item);
+                lock (_requestDic) { _requestDic.Add(waitingNumber, item); }
 
                 AStoreLogger.Warning(string.Format("[AStoreWebDataEngine] Request {0} [{1}] : (waiting count +1 = {2})", RequestProtocolParsing(uri), waitingNumber.ToString(), _requestDic.Count.ToString()));
 
@@ -637,7 +641,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
 
             FileInfo downFile = new FileInfo(downPath);
             AStoreDownRequestItem item = new AStoreDownRequestItem(webRequest, downCallback, downPath);
-            _requestDic.Add(waitingNumber, (AStoreRequestItemBase)item);
+            lock (_requestDic) { _requestDic.Add(waitingNumber, (AStoreRequestItemBase)item); }
 
             AStoreLogger.Warning(string.Format("[AStoreWebDataEngine] Download Request [{0}] : (waiting count +1 = {1})", waitingNumber.ToString(), _requestDic.Count.ToString()));
            
@@ -661,11 +665,14 @@ namespace Kies.Plugin.AStore.Controllers.Engines
         {
             AStoreRequestItemBase requestItem = null;
 
-            if (_requestDic.TryGetValue(requestID, out requestItem))
+            lock (_requestDic)
             {
-                requestItem.Request.Abort();
-                _requestDic.Remove(requestID);
-                return;
+                if (_requestDic.TryGetValue(requestID, out requestItem))
+                {
+                    requestItem.Request.Abort();
+                    _requestDic.Remove(requestID);
+                    return;
+                }
             }
 
             AStoreLogger.Error(string.Format("[AStoreWebDataEngine] Request iD {0} was not exist. So can't not Abort.", requestID));
@@ -675,17 +682,20 @@ namespace Kies.Plugin.AStore.Controllers.Engines
         {
             try
             {
-                foreach (KeyValuePair<int, AStoreRequestItemBase> pair in _requestDic)
+                lock (_requestDic)
                 {
-                    pair.Value.Request.Abort();
-                    pair.Value.Request = null;
+                    foreach (KeyValuePair<int, AStoreRequestItemBase> pair in _requestDic)
+                    {
+                        pair.Value.Request.Abort();
+                        pair.Value.Request = null;
+                    }
                 }
             }
             catch
             {
             }
 
-            _requestDic.Clear();
+            lock (_requestDic) { _requestDic.Clear(); }
             _serviceRequestDic.Clear();
 
             if (SessionDisconnected != null)
@@ -814,7 +824,14 @@ namespace Kies.Plugin.AStore.Controllers.Engines
                             AStoreLogger.Error(String.Format("[AStoreWebDataEngine] [{0}] Request was canceled. {1}\n downPath: {2}", waitingNumber, webEx.Message, downPath));
                             
                             fileStream.Close();
-                            webRequest.GetResponse().Close();
+                            try
+                            {
+                                webRequest.GetResponse().Close();
+                            }
+                            catch (Exception closeEx)
+                            {
+                                AStoreLogger.Error(String.Format("[AStoreWebDataEngine] [{0}] Response close failed. {1}", waitingNumber, closeEx.Message));
+                            }
                             stream.Close();
                             response.Close();
                         }
@@ -890,7 +907,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
 
             if (status != "downloading")
             {
-                _requestDic.Remove(requestID);
+                lock (_requestDic) { _requestDic.Remove(requestID); }
                 AStoreLogger.Warning(string.Format("[AStoreWebDataEngine] Download Response [{0}] : (waiting count -1 = {1})", requestID.ToString(), _requestDic.Count.ToString()));
             }
 
@@ -909,7 +926,10 @@ namespace Kies.Plugin.AStore.Controllers.Engines
 
                 int waitingNumber = webRequest.GetHashCode();
 
-                if (!_requestDic.ContainsKey(waitingNumber))
+                bool exists;
+                lock (_requestDic) { exists = _requestDic.ContainsKey(waitingNumber); }
+
+                if (!exists)
                 {
                     break;
                 }
@@ -926,7 +946,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
             try
             {
                 AStoreRequestItemBase requestItem;
-                _requestDic.TryGetValue(requestID, out requestItem);
+                lock (_requestDic) { _requestDic.TryGetValue(requestID, out requestItem); }
                 HttpWebRequest requestUri = requestItem.Request;
 
                 string absoluteUri = requestUri.Address.AbsolutePath;
