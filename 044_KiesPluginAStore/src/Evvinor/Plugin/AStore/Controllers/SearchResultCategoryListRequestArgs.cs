@@ -23,7 +23,7 @@ namespace Kies.Plugin.AStore.Controllers
         {
             // The value is sent under the name "keyword". It is always appended, so an empty or
             // null keyword sends "keyword=".
-            string requestUri = string.Format("{0}&{1}={2}", args, "keyword", _searchKeyword);
+            string requestUri = string.Format("{0}&{1}={2}", args, "keyword", System.Uri.EscapeDataString(_searchKeyword ?? string.Empty));
 
             return base.GenerateArgumentStrings(requestUri);
         }
