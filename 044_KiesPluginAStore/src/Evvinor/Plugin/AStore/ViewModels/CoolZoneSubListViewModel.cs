@@ -225,8 +225,8 @@ namespace Kies.Plugin.AStore.ViewModels
                             // Serves the image from the cache when it is present there.
                             imgRequest.CachePolicy = new System.Net.Cache.RequestCachePolicy(System.Net.Cache.RequestCacheLevel.CacheIfAvailable);
 
-                            WebResponse imgResponse = imgRequest.GetResponse();
-                            Stream imgStream = imgResponse.GetResponseStream();
+                            using (WebResponse imgResponse = imgRequest.GetResponse())
+                            using (Stream imgStream = imgResponse.GetResponseStream())
 
                             // An unreadable stream leaves buffer null, and the product is still
                             // announced.
