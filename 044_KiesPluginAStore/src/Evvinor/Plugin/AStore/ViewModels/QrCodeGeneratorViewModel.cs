@@ -88,7 +88,11 @@ namespace Kies.Plugin.AStore.ViewModels
 
                 // The message is shown only for BADA products whose ApiVer, once trimmed, is not
                 // exactly "1.1".
-                if (ProductData.OSName.ToLowerInvariant() == "BADA".ToLowerInvariant())
+                if (ProductData == null)
+                {
+                    MessageVisibility = false;
+                }
+                else if (ProductData.OSName.ToLowerInvariant() == "BADA".ToLowerInvariant())
                 {
                     if (ProductData.ApiVer.Trim() == "1.1")
                     {
