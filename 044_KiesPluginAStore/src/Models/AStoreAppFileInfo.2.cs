@@ -160,8 +160,8 @@ namespace Kies.Plugin.AStore.Models {
             if (this.localDataVer >= 12) {
                 returnValue = true;
                 if (doHash) {
-                    if (fileStream.Length - dataSize > STANDARD) {
-                        fileStream.Seek(0 - HASH_POSITION_FROM_END - HASH_DATA_SIZE, SeekOrigin.End);
+                    if (fileStream.Length - dataSize - 10 - HASH_DATA_SIZE > STANDARD) {
+                        fileStream.Seek(Math.Max(dataSize + 10, fileStream.Length - HASH_POSITION_FROM_END - HASH_DATA_SIZE), SeekOrigin.Begin);
                     }
                     else {
                         fileStream.Seek(0 - HASH_DATA_SIZE, SeekOrigin.End);
@@ -692,6 +692,7 @@ namespace Kies.Plugin.AStore.Models {
             byte[] tbbb = new byte[1];
 
             int itemp = 0;
+            long hashPosition = 0;
 
             if (deltaFileStream.Length > STANDARD) {
                 while (deltaFileStream.Position < (deltaFileStream.Length - (DATA_READ_BLOCK + HASH_POSITION_FROM_END))) {
@@ -703,6 +704,7 @@ namespace Kies.Plugin.AStore.Models {
                     appfileStream.Write(tbbb, 0, itemp);
                 }
 
+                hashPosition = appfileStream.Position;
                 appfileStream.Write(new byte[HASH_DATA_SIZE], 0, HASH_DATA_SIZE);
 
                 while (deltaFileStream.Position < deltaFileStream.Length) {
@@ -716,6 +718,7 @@ namespace Kies.Plugin.AStore.Models {
                     appfileStream.Write(ttt, 0, itemp);
                 }
 
+                hashPosition = appfileStream.Position;
                 appfileStream.Write(new byte[HASH_DATA_SIZE], 0, HASH_DATA_SIZE);
             }
 
@@ -742,10 +745,10 @@ namespace Kies.Plugin.AStore.Models {
             hashbuffer = GetHash(dataBytes);
 
             if (fileStreamToHash.Length - dataUInt32 > STANDARD) {
-                fileStreamToHash.Seek(0 - HASH_POSITION_FROM_END - HASH_DATA_SIZE, SeekOrigin.End);
+                fileStreamToHash.Seek(hashPosition, SeekOrigin.Begin);
             }
             else {
-                fileStreamToHash.Seek(0, SeekOrigin.End);
+                fileStreamToHash.Seek(0 - HASH_DATA_SIZE, SeekOrigin.End);
             }
             fileStreamToHash.Write(hashbuffer, 0, hashbuffer.Length);
             fileStreamToHash.Close();
@@ -786,7 +789,7 @@ namespace Kies.Plugin.AStore.Models {
 
                 int itemp = 0;
 
-                if (deltaFileStream.Length > STANDARD) {
+                if (deltaFileStream.Length - (long)packPosition - HASH_DATA_SIZE > STANDARD) {
                     while (deltaFileStream.Position < (deltaFileStream.Length - (DATA_READ_BLOCK + HASH_POSITION_FROM_END + HASH_DATA_SIZE))) {
                         itemp = deltaFileStream.Read(ttt, 0, DATA_READ_BLOCK);
                         appfileStream.Write(ttt, 0, itemp);
@@ -805,7 +808,7 @@ namespace Kies.Plugin.AStore.Models {
                 }
                 else {
                     while (deltaFileStream.Position < (deltaFileStream.Length - HASH_DATA_SIZE)) {
-                        itemp = deltaFileStream.Read(ttt, 0, DATA_READ_BLOCK);
+                        itemp = deltaFileStream.Read(ttt, 0, (int)Math.Min((long)DATA_READ_BLOCK, deltaFileStream.Length - HASH_DATA_SIZE - deltaFileStream.Position));
                         appfileStream.Write(ttt, 0, itemp);
                     }
                 }
