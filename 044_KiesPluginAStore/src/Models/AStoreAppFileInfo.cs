@@ -136,6 +136,7 @@ namespace Kies.Plugin.AStore.Models
         public bool CreateAppFile(string filename)
         {
             uint writingPosition = 0;
+            long hashPosition = 0;
             ushort mlstLen = 0;
             byte[] buffer;
 
@@ -411,6 +412,7 @@ namespace Kies.Plugin.AStore.Models
                         newAppFileStream.Write(buffer1, 0, NumReadBytes);
                     }
 
+                    hashPosition = newAppFileStream.Position;
                     newAppFileStream.Write(new byte[HASH_DATA_SIZE], 0, HASH_DATA_SIZE);
                     while (originalFileStream.Position < originalFileStream.Length)
                     {
@@ -426,6 +428,7 @@ namespace Kies.Plugin.AStore.Models
                         newAppFileStream.Write(buffer, 0, NumReadBytes);
                     }
 
+                    hashPosition = newAppFileStream.Position;
                     newAppFileStream.Write(new byte[HASH_DATA_SIZE], 0, HASH_DATA_SIZE);
                 }                                                
             }
@@ -476,7 +479,7 @@ namespace Kies.Plugin.AStore.Models
 
             if (stream_hash.Length - dyn_header_size > STANDARD)
             {
-                stream_hash.Seek(-(HASH_POSITION_FROM_END + HASH_DATA_SIZE), SeekOrigin.End);
+                stream_hash.Seek(hashPosition, SeekOrigin.Begin);
             }
             else
             {
@@ -534,7 +537,7 @@ namespace Kies.Plugin.AStore.Models
                 byte[] buffer1 = new byte[1];
                 int NumReadBytes = 0;
 
-                if (appFileStream.Length - metadataSize > STANDARD)
+                if (appFileStream.Length - metadataSize - 10 - HASH_DATA_SIZE > STANDARD)
                 {
                     while (appFileStream.Position < appFileStream.Length - (DATA_READ_BLOCK + HASH_POSITION_FROM_END + HASH_DATA_SIZE))
                     {
@@ -761,9 +764,9 @@ namespace Kies.Plugin.AStore.Models
                 bIsHashed = true;
                 if (doHash == true)
                 {                    
-                    if (stream.Length - dyn_header_size > 8 << 10)
+                    if (stream.Length - dyn_header_size - 10 - HASH_DATA_SIZE > 8 << 10)
                     {
-                        stream.Seek(-(HASH_POSITION_FROM_END + HASH_DATA_SIZE), SeekOrigin.End);                        
+                        stream.Seek(Math.Max(dyn_header_size + 10, stream.Length - (HASH_POSITION_FROM_END + HASH_DATA_SIZE)), SeekOrigin.Begin);                        
                     }
                     else
                     {
