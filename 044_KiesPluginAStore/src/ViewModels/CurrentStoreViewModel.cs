@@ -88,7 +88,7 @@ namespace Kies.Plugin.AStore.ViewModels
         {
             get
             {
-                // _count counts reads and only goes up. Only the read whose number equals
+                // _count counts reads since the index was last set. Only the read whose number equals
                 // RegionSelectedIndex gets the stored index. Every other read gets -1. With region
                 // 2, reads 0 and 1 return -1, read 2 returns the index and later reads return -1.
                 if (this.RegionSelectedIndex == _count)
@@ -102,6 +102,7 @@ namespace Kies.Plugin.AStore.ViewModels
             set
             {
                 _nationSelectedIndex = value;
+                _count = 0;
                 OnPropertyChanged("NationSelectedIndex");
             }
         }
@@ -177,8 +178,8 @@ namespace Kies.Plugin.AStore.ViewModels
         /// </summary>
         private void SetSelectedIndex(string galsaren)
         {
-            NationSelectedIndex = 0;
             RegionSelectedIndex = 0;
+            NationSelectedIndex = 0;
 
             if (ContinentList != null)
             {
@@ -192,7 +193,7 @@ namespace Kies.Plugin.AStore.ViewModels
                             {
                                 return;
                             }
-                            NationSelectedIndex += 1;
+                            NationSelectedIndex = _nationSelectedIndex + 1;
                         }
                         RegionSelectedIndex += 1;
                         NationSelectedIndex = 0;
