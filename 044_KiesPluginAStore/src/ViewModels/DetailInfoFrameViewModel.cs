@@ -1677,7 +1677,7 @@ namespace Kies.Plugin.AStore.ViewModels
                             sourceTable += "</tr>";
                             sourceTable += "<tr valign='top'>";
 
-                            string tmpProductCode = string.Format(sourceTable, this.Product.ContentImgBig, this.Product.CategoryName, this.Product.ProductID, this.Product.ProductName);
+                            string tmpProductCode = string.Format(sourceTable, this.Product.ContentImgBig, HttpUtility.HtmlEncode(this.Product.CategoryName), this.Product.ProductID, HttpUtility.HtmlEncode(this.Product.ProductName));
 
                             this.OpenLayerPopup(LayerPopupName.SourceCodeCopy, new AStoreSimpleArgs(tmpProductCode));
                             break;
