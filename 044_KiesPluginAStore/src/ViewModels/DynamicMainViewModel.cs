@@ -630,7 +630,7 @@ namespace Kies.Plugin.AStore.ViewModels
         /// </summary>
         private bool IsSupportSmart()
         {
-            if (Manager.CurrentUserLoginState == AStoreUserLoginState.Logout)
+            if (Manager != null && Manager.CurrentUserLoginState == AStoreUserLoginState.Logout)
             {
                 return false;
             }
