@@ -49,8 +49,8 @@ namespace Kies.Plugin.AStore.ViewModels
 
 		private void OnEmailResend(object param)
 		{
-			// Builds the query "?Id=" followed by the stored e-mail, as the request's extra data.
-			string text = string.Format("?{0}={1}", "Id", this._userEmail);
+			// Builds the query "?Id=" followed by the URL-encoded stored e-mail, as the request's extra data.
+			string text = string.Format("?{0}={1}", "Id", Uri.EscapeDataString(this._userEmail ?? string.Empty));
 			this._manager.WebDataEngine.Request(AStoreServiceRequest.emailValidation, new Action<int, XDocument, object>(this.EmailResendCallback), text);
 		}
 
