@@ -130,7 +130,6 @@ namespace Kies.Plugin.AStore.ViewModels
     {
       foreach (DownloadStatusItem t in DisplayMyDownloadItems)
       {
-        t.UpdateYn = false;
         if (t.OrderID.Equals(orderId))
         {
           t.UpdateYn = true;
