@@ -73,9 +73,8 @@ namespace Kies.Plugin.AStore.ViewModels
 		}
 
 		/// <summary>
-		/// The getter reads a field filled only in LoadModel, while the setter writes the model
-		/// string and notifies "MemberProfile", so after a set the getter still returns the value
-		/// from load time.
+		/// The getter reads the field that the setter fills; the setter also writes the model
+		/// string and notifies "MemberProfile" and "IsEasyBuySetting".
 		/// </summary>
 		public bool IsEasyBuySetting
 		{
@@ -85,8 +84,10 @@ namespace Kies.Plugin.AStore.ViewModels
 			}
 			set
 			{
+				_isEasyBuySetting = value;
 				MemberProfile.EasyBuyYN = ((!value) ? "false" : "true");
 				OnPropertyChanged("MemberProfile");
+				OnPropertyChanged("IsEasyBuySetting");
 			}
 		}
 
@@ -98,8 +99,10 @@ namespace Kies.Plugin.AStore.ViewModels
 			}
 			set
 			{
+				_isEasyBuyPrePaidSetting = value;
 				MemberProfile.PpcYN = ((!value) ? "false" : "true");
 				OnPropertyChanged("MemberProfile");
+				OnPropertyChanged("IsEasyBuyPrePaidSetting");
 			}
 		}
 
