@@ -112,12 +112,12 @@ namespace Kies.Plugin.AStore.ViewModels
                 foreach (Question item in listView.Items)
                 {
                     ListViewItem listViewItem = listView.ItemContainerGenerator.ContainerFromItem(item) as ListViewItem;
-                    // A container that is not realized yet yields no check box; the whole delete
-                    // is then abandoned, not just that row.
+                    // A container that is not realized yet yields no check box; that row is then
+                    // skipped.
                     CheckBox checkBox = VisualTreeSearch.GetDescendantByType((Visual)listViewItem, typeof(CheckBox)) as CheckBox;
                     if (checkBox == null)
                     {
-                        return;
+                        continue;
                     }
 
                     var mod = checkBox.IsChecked;
@@ -178,7 +178,7 @@ namespace Kies.Plugin.AStore.ViewModels
 
         /// <summary>
         /// Reloads the list only once the counter reaches zero. A non-zero resultCode or a parse
-        /// error is logged without lowering the counter, and IsLoading is not reset here.
+        /// error is logged and also lowers the counter, so the reload still happens.
         /// </summary>
         private void CallbackMyQnaDelete(int requestID, XDocument xDoc)
         {
@@ -197,12 +197,26 @@ namespace Kies.Plugin.AStore.ViewModels
                         break;
                     default:
                         AStoreLogger.Error(string.Format("[QnaListViewModel] An unhandled resultCode for myQnaDelete.as - resultCode : {0}", resultCode));
+                        OnDeleteReplyFailed();
                         break;
                 }
             }
             catch (Exception e)
             {
                 AStoreLogger.Error("[QnaListViewModel] An exception has occurred while parse response of myQnaDelete.as!", e);
+                if (resultCode != "0")
+                {
+                    OnDeleteReplyFailed();
+                }
+            }
+        }
+
+        private void OnDeleteReplyFailed()
+        {
+            this._deleteCount--;
+            if (this._deleteCount == 0)
+            {
+                LoadModel();
             }
         }
     }
