@@ -179,9 +179,10 @@ namespace Kies.Plugin.AStore.ViewModels
                 // and the popup still opens, with empty fields.
                 if (!this.ParseReceiptXml(xDoc))
                 {
-                    // Close does not end the constructor, so the order id and business type below
-                    // are still read.
+                    // Close does not end the constructor, so return here and leave the order id
+                    // and business type unread.
                     base.Close("close");
+                    return;
                 }
 
                 // The e-mail request uses the order sequence from the response, not a value from
@@ -268,10 +269,10 @@ namespace Kies.Plugin.AStore.ViewModels
 
                             // 프린트 사이즈, element의 50%, 한장으로 출력되게 만든다.  
                             uiElement.Measure(new Size(element.ActualWidth * 2, element.ActualHeight * 2));
-                            // The rectangle spans from the imageable-area origin to the on-screen
+                            // The rectangle starts at the imageable-area origin and has the on-screen
                             // size. With origin (48, 48) and a 600 x 800 grid, the receipt is laid
-                            // out in 552 x 752, starting at the printable margin.
-                            uiElement.Arrange(new Rect(new Point(printCAPCaps.PageImageableArea.OriginWidth, printCAPCaps.PageImageableArea.OriginHeight), new Point(element.ActualWidth, element.ActualHeight)));
+                            // out in 600 x 800, starting at the printable margin.
+                            uiElement.Arrange(new Rect(new Point(printCAPCaps.PageImageableArea.OriginWidth, printCAPCaps.PageImageableArea.OriginHeight), new Size(element.ActualWidth, element.ActualHeight)));
                             pd.PrintVisual(uiElement as Visual, StringResource.CPrintingReceipt);
                         }
                     }
