@@ -371,9 +371,10 @@ namespace Kies.Plugin.AStore.ViewModels
                     this.StampEventProducts = stampEventProducts;
                     this.IsMissionComplete = false;
                 }
-                else if(iGapCount == 0)
+                else
                 {
                     // When every slot is filled, the mission is marked complete.
+                    this.StampEventProducts = stampEventProducts;
                     this.IsMissionComplete = true;
                 }
             }
