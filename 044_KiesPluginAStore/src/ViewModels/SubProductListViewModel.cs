@@ -593,6 +593,7 @@ namespace Kies.Plugin.AStore.ViewModels
         private ICommand _topPaidSelectCommand;
 
         private string _selectedFilteringType = string.Empty;
+        private string _requestedFilteringType = string.Empty;
 
         #endregion
 
@@ -735,15 +736,20 @@ namespace Kies.Plugin.AStore.ViewModels
                 {
                     ProductList productItems = (e.Model as ProductList);
 
-                    // The result is cached under whichever tab is selected when it arrives, and
-                    // that cache is what the next switch back to that tab shows without reloading.
-                    if (this.IsTopFreeSelected)
+                    // The result is cached under the tab that requested it, and that cache is what
+                    // the next switch back to that tab shows without reloading.
+                    if (_requestedFilteringType == "02")
                     {
-                        ListItems = _listFreeItems = productItems;
+                        _listFreeItems = productItems;
                     }
                     else
                     {
-                        ListItems = _listPaidItems = productItems;
+                        _listPaidItems = productItems;
+                    }
+
+                    if (_requestedFilteringType == this.SelectedFilteringType)
+                    {
+                        ListItems = productItems;
                     }
                 }
 
@@ -754,6 +760,7 @@ namespace Kies.Plugin.AStore.ViewModels
         public override void LoadModel()
         {
             this.ListItems = null;
+            _requestedFilteringType = this.SelectedFilteringType;
             base.LoadModel();
         }
 
