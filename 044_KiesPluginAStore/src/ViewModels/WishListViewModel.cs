@@ -201,22 +201,22 @@ namespace Kies.Plugin.AStore.ViewModels
         {
             String result = String.Empty;
 
+            // Guarded so the count never drops below zero.
+            if (this._deleteCount > 0)
+            {
+                this._deleteCount--;
+            }
+
             try
             {
                 result = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
-
-                // Guarded so the count never drops below zero.
-                if (this._deleteCount > 0)
-                {
-                    this._deleteCount--;
-                }
 
                 switch (result)
                 {
                     case "0":
                         #region Success
-                        // Reloads once, after the last outstanding delete returns success. An
-                        // error response still decrements the count but does not reload.
+                        // Reloads once, after the last outstanding delete returns. An error
+                        // response also reloads when it is the last one outstanding.
                         if (this._deleteCount == 0)
                         {
                             LoadModel();
@@ -229,6 +229,11 @@ namespace Kies.Plugin.AStore.ViewModels
                         AStoreLogger.Error(String.Format("[WishListViewModel] An unhandled resultCode for deleteWishItem.as - resultCode : {0}", result));
                         
                         OpenMessageLayerPopup(AStoreMessageBoxNormal.NetworkErrorWithCode, new AStoreSimpleArgs(result), (Action<MessageBoxResult>)null);
+
+                        if (this._deleteCount == 0)
+                        {
+                            LoadModel();
+                        }
                         #endregion
                         break;
                 }     
@@ -238,6 +243,11 @@ namespace Kies.Plugin.AStore.ViewModels
                 // A malformed response falls back to the generic network error popup.
                 AStoreLogger.Error("[WishListViewModel] An exception has occurred while parse response of deleteWishItem.as!", excp);
                 OpenMessageLayerPopup(AStoreMessageBoxNormal.NetworkError, (Action<MessageBoxResult>)null);
+
+                if (this._deleteCount == 0)
+                {
+                    LoadModel();
+                }
             }
         }
         private void OnItemDeleteClick(Object param)
@@ -290,13 +300,13 @@ namespace Kies.Plugin.AStore.ViewModels
             
             foreach (Product item in listView.Items)
             {
-                // ContainerFromItem returns null for items whose container has not been generated;
-                // then nothing is deleted at all.
+                // ContainerFromItem returns null for items whose container has not been generated,
+                // such as rows scrolled out of view; such a row is skipped.
                 ListViewItem lvi = listView.ItemContainerGenerator.ContainerFromItem(item) as ListViewItem;
 
                 if (lvi == null)
                 {
-                    return;
+                    continue;
                 }
 
                 // The checked state is read from the CheckBox in the item template, not from the
@@ -305,7 +315,7 @@ namespace Kies.Plugin.AStore.ViewModels
 
                 if (cb == null)
                 {
-                    return;
+                    continue;
                 }
 
                 if (cb.IsChecked == true)
