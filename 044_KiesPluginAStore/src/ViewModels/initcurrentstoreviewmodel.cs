@@ -188,7 +188,7 @@ namespace Kies.Plugin.AStore.ViewModels
                             if (galsaren == nation.NationID)
                                 return;
 
-                            NationSelectedIndex += 1;
+                            NationSelectedIndex = _nationSelectedIndex + 1;
                         }
 
                         RegionSelectedIndex += 1;
