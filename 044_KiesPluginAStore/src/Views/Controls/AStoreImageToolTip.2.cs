@@ -102,9 +102,9 @@ namespace Kies.Plugin.AStore.Views.Controls
             var ui_top    = this.Template.FindName("ui_imgTop",    this) as Image;
             var ui_bottom = this.Template.FindName("ui_imgBottom", this) as Image;    
             // ConvertFromString turns the string into an ImageSource through ImageSourceConverter.
-            // A null or unreadable path makes the conversion throw here.
-            if (ui_top != null)      ui_top.Source = converter.ConvertFromString(this.TopImage) as ImageSource;
-            if (ui_bottom != null)   ui_bottom.Source = converter.ConvertFromString(this.BottomImage) as ImageSource;
+            // A null or empty path leaves that image unset; an unreadable path makes the conversion throw here.
+            if (ui_top != null && !string.IsNullOrEmpty(this.TopImage))         ui_top.Source = converter.ConvertFromString(this.TopImage) as ImageSource;
+            if (ui_bottom != null && !string.IsNullOrEmpty(this.BottomImage))   ui_bottom.Source = converter.ConvertFromString(this.BottomImage) as ImageSource;
         }
         #endregion                                                                     
     }
