@@ -220,21 +220,21 @@ namespace Kies.Plugin.AStore.Views.Controls
 			MultiComboBox multiComboBox = sender as MultiComboBox;
 			if (multiComboBox != null)
 			{
-				// Setting Value here runs this handler again with the localized text before the
-				// outer call continues. "MM" maps to itself, so no second change is raised for it.
+				// Setting Value here runs this handler again, which selects the localized text; the
+				// outer call then stops. "MM" maps to itself, so no second change is raised for it.
 				if (AStoreStatic.AStoreManagerRef.GetKiesLanguageCode.Equals("ru-ru"))
 				{
 					switch (e.NewValue.ToString().Trim())
 					{
 					case "DD":
 						multiComboBox.Value = "ДД";
-						break;
+						return;
 					case "MM":
 						multiComboBox.Value = "MM";
 						break;
 					case "YYYY":
 						multiComboBox.Value = "ГГГГ";
-						break;
+						return;
 					}
 				}
 				if (e.NewValue is string)
@@ -296,10 +296,15 @@ namespace Kies.Plugin.AStore.Views.Controls
 
 		private void MultiComboBox_Loaded(object sender, RoutedEventArgs e)
 		{
-			// Selection is wired only while loaded, so a selection made before Loaded, such as
-			// SelectedIndex = 0 during template application, is not copied into Value.
+			// Selection is wired only while loaded, so a plain-string selection made before Loaded,
+			// such as SelectedIndex = 0 during template application, is copied into Value here.
 			SelectionChanged += MultiComboBox_SelectionChanged;
 			Unloaded += MultiComboBox_Unloaded;
+			string selectedText = SelectedItem as string;
+			if (selectedText != null)
+			{
+				Value = selectedText;
+			}
 		}
 
 		private void MultiComboBox_Unloaded(object sender, RoutedEventArgs e)
