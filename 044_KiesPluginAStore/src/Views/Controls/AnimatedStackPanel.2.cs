@@ -136,8 +136,13 @@ namespace Kies.Plugin.AStore.Views.Controls
         
             _extent = nItemCount;
 
-            // Children before _offset are never measured. Their DesiredSize stays from the last
-            // pass, and ArrangeOverride still uses it to place them.
+            // Children before _offset are measured but do not add to the desired size or
+            // _viewport. ArrangeOverride still uses their DesiredSize to place them.
+            for (int i = 0; i < _offset && i < nItemCount; ++i)
+            {
+                if (children[i] != null) { children[i].Measure(layoutConstraint); }
+            }
+
             for (int i = _offset; i < nItemCount; ++i)
             {
                 var child = children[i];
