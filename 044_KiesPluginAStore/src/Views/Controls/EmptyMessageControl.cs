@@ -60,6 +60,10 @@ namespace Kies.Plugin.AStore.Views.Controls
         public override void OnApplyTemplate()
         {
             base.OnApplyTemplate();
+            if (!string.IsNullOrEmpty(this.ItemsCount))
+            {
+                this.OnMessageView(this.ItemsCount);
+            }
         }
 
         private static void ItemCountPropertyChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
