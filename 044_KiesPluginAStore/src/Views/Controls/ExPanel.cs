@@ -75,8 +75,8 @@ namespace Kies.Plugin.AStore.Views.Controls
                 // The margin grows by 15 per child. For example, the first child is placed at 15
                 // and the second at its own height plus 30.
                 double DestPoint = nYPosition + (nMarginY += 15);
-                // Children are right-aligned against the panel's Width.
-                fe.Arrange(new Rect(this.Width - fe.DesiredSize.Width, DestPoint, fe.DesiredSize.Width, fe.DesiredSize.Height));
+                // Children are right-aligned against the panel's arranged width.
+                fe.Arrange(new Rect(finalSize.Width - fe.DesiredSize.Width, DestPoint, fe.DesiredSize.Width, fe.DesiredSize.Height));
 
                 if (Children.IndexOf(fe) > 0)
                 {
