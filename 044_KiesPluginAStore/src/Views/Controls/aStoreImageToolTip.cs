@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -77,8 +78,15 @@ namespace Kies.Plugin.AStore.Views.Controls
 			{
 				ImageSourceConverter imgConverter = new ImageSourceConverter();
 				// BindingImage is parsed as an image location. Any result that is not an
-				// ImageSource leaves Source null.
-				_image.Source = imgConverter.ConvertFromString(BindingImage) as ImageSource;
+				// ImageSource, or a value that cannot be parsed, leaves Source null.
+				try
+				{
+					_image.Source = imgConverter.ConvertFromString(BindingImage) as ImageSource;
+				}
+				catch (Exception)
+				{
+					_image.Source = null;
+				}
 			}
 
 			if (_textBlock != null)
