@@ -59,6 +59,20 @@ namespace Kies.Plugin.AStore.Views
                 propDesc["SelectedItem"].AddValueChanged(ui_lbxTagList, OnTagListSelectionChanged);
 
             Unloaded += DetailInfoFrameView_Unloaded;
+            Loaded += DetailInfoFrameView_Loaded;
+        }
+
+        private void DetailInfoFrameView_Loaded(object sender, RoutedEventArgs e)
+        {
+            // Reattaches the handlers that Unloaded detached, without adding them twice.
+            Unloaded -= DetailInfoFrameView_Unloaded;
+            Unloaded += DetailInfoFrameView_Unloaded;
+            System.ComponentModel.PropertyDescriptorCollection propDesc = System.ComponentModel.TypeDescriptor.GetProperties(ui_lbxTagList);
+            if (propDesc != null)
+            {
+                propDesc["SelectedItem"].RemoveValueChanged(ui_lbxTagList, OnTagListSelectionChanged);
+                propDesc["SelectedItem"].AddValueChanged(ui_lbxTagList, OnTagListSelectionChanged);
+            }
         }
 
         private void DetailInfoFrameView_Unloaded(object sender, RoutedEventArgs e)
