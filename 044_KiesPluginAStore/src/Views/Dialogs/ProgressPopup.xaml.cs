@@ -30,6 +30,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
 
         private bool _isWebDownload;
         private bool _isWebDownloadComplete;
+        private bool _isInstallFailed;
 
         private AStoreWebDownloadProgressPopupArgs _webDownloadArg;
 
@@ -150,6 +151,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
                     break;
 
                 case AStoreWebDownloadStatus.DownloadFail:
+                    this._isWebDownloadComplete = true;
                     this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
                     {
                         this.ClosePopup();
@@ -213,6 +215,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
                         args.Error == AStoreInstallError.DeviceNotConnected ||
                         args.Error == AStoreInstallError.Fail)
                     {
+                        this._isInstallFailed = true;
                         // Background priority lets already queued progress updates run before the
                         // popup closes.
                         this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() =>
@@ -243,6 +246,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
                 case AStoreInstallStatus.InstallSuccess:
                     break;
                 case AStoreInstallStatus.InstallFail:
+                    this._isInstallFailed = true;
                     // Only a Disconnect error shows the message layer. Every InstallFail closes
                     // the popup.
                     if (args.Error == AStoreInstallError.Disconnect)
@@ -333,7 +337,8 @@ namespace Kies.Plugin.AStore.Views.Dialogs
 
         /// <summary>
         /// Runs synchronously on the UI thread. Cancel is hidden because a device install cannot be
-        /// cancelled from this popup; Closing refuses to close until the Close button is shown.
+        /// cancelled from this popup; Closing refuses to close until the Close button is shown or
+        /// the install has failed.
         /// </summary>
         private void SetPhoneDownloadState(string productName)
         {
@@ -415,9 +420,9 @@ namespace Kies.Plugin.AStore.Views.Dialogs
         }
 
         /// <summary>
-        /// In the web flow, closing before success cancels the download. In the device flow,
-        /// closing is refused until the Close button is visible, which happens only after
-        /// sideloading succeeds.
+        /// In the web flow, closing before success or failure cancels the download. In the device
+        /// flow, closing is refused until the Close button is visible, which happens only after
+        /// sideloading succeeds, or until the install has failed.
         /// </summary>
         public void Closing(out bool Cancel)
         {
@@ -431,7 +436,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
             }
             else
             {
-                if (this.ui_btnClose.Visibility != Visibility.Visible)
+                if (this.ui_btnClose.Visibility != Visibility.Visible && !this._isInstallFailed)
                 {
                     Cancel = true;
                     return;
