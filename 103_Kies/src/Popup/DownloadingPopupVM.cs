@@ -267,6 +267,8 @@ namespace Kies.Popup
             /// </summary>
             public void StartDownload(ProgressChangedEventHandler OnProgressChange, RunWorkerCompletedEventHandler OnRunWorkComplete)
             {
+                // Resets any earlier cancel so a reused client can download again.
+                _bCancel = false;
                 BackgroundWorker bw = new BackgroundWorker();
                 bw.WorkerSupportsCancellation = true;
                 bw.DoWork += new DoWorkEventHandler(bw_DoWork);
@@ -321,10 +323,6 @@ namespace Kies.Popup
                     long totalLen = webResponse.ContentLength;
                     nTotalRecvByte = totalLen;
                     nRecvByte = 0;
-                    // Cancel is reset here, after the response arrives, so a CancelDownload call
-                    // made while GetResponse is still waiting is cleared and the download
-                    // proceeds.
-                    _bCancel = false;
                     // _bCancel is checked only between 1024-byte reads, so a cancel takes effect
                     // after the read in progress returns, which can take up to the 20 s
                     // ReadWriteTimeout.
