@@ -69,7 +69,7 @@ namespace Kies.MainUpdate.Util
             }
 
             HttpWebRequest HttpWebReq;
-            HttpWebResponse HttpWebRes;
+            HttpWebResponse HttpWebRes = null;
             Stream HttpWebStream;
             AdminCmdAgent adminCmdAgent = new AdminCmdAgent();
 
@@ -179,6 +179,13 @@ namespace Kies.MainUpdate.Util
                 }
                 return false;
             }
+            finally
+            {
+                if (HttpWebRes != null)
+                {
+                    HttpWebRes.Close();
+                }
+            }
 
             return true;
         }
@@ -203,7 +210,7 @@ namespace Kies.MainUpdate.Util
             }
 
             HttpWebRequest HttpWebReq;
-            HttpWebResponse HttpWebRes;
+            HttpWebResponse HttpWebRes = null;
             Stream HttpWebStream;
             FileStream writeStream = null;
 
@@ -301,6 +308,13 @@ namespace Kies.MainUpdate.Util
                     writeStream.Close();
                 }
                 return false;
+            }
+            finally
+            {
+                if (HttpWebRes != null)
+                {
+                    HttpWebRes.Close();
+                }
             }
 
             return true;
