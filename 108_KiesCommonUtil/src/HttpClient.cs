@@ -45,6 +45,7 @@ namespace Kies.Common.Util
 			long fileSize;
 			int retDataSize = 0;
 			FileStream fileStream = null;
+			System.Net.HttpWebResponse response = null;
 			try
 			{
 				if (!IsNetworkAvailable())
@@ -68,7 +69,7 @@ namespace Kies.Common.Util
                 request.UserAgent = "QUAVILOR_KIES";
 
 				// 원격 서버로부터 응답을 받는다.
-				System.Net.HttpWebResponse response =
+				response =
 					(HttpWebResponse)request.GetResponse();
 
 				System.IO.Stream fileInStream =
@@ -145,6 +146,11 @@ namespace Kies.Common.Util
 					fileStream.Close();
 
 				return false;
+			}
+			finally
+			{
+				if (response != null)
+					response.Close();
 			}
 			return true;
 		}
