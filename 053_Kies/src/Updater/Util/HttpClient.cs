@@ -62,6 +62,7 @@ namespace Kies.Updater.Util
             long length;
             int received = 0;
             FileStream fs = null;
+            HttpWebResponse response = null;
             try
             {
 
@@ -75,7 +76,7 @@ namespace Kies.Updater.Util
                 request.Timeout = 20000;
                 request.ReadWriteTimeout = 30000;
                 request.UserAgent = "QUAVILOR_KIES";
-                HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+                response = (HttpWebResponse)request.GetResponse();
                 Stream st = response.GetResponseStream();
                 fs = new FileStream(localFilePath, FileMode.Create);
 
@@ -143,6 +144,13 @@ namespace Kies.Updater.Util
                 }
                 Complete(false);
                 return false;
+            }
+            finally
+            {
+                if (response != null)
+                {
+                    response.Close();
+                }
             }
 
             Complete(true);
