@@ -105,6 +105,7 @@ namespace CalleVex.FirmwareUpdate.Downloader
             long ellapsedTick;
 
             int readCount;
+            HttpWebResponse httpWebResponse = null;
 
             try
             {
@@ -119,7 +120,7 @@ namespace CalleVex.FirmwareUpdate.Downloader
                 httpw.ReadWriteTimeout = 15000; //Gets or sets a time-out in milliseconds when writing to or reading from a stream. // 기본 설정 Timeout은 300초
                 httpw.UserAgent = "QUAVILOR_KIES";
 
-                HttpWebResponse httpWebResponse = (HttpWebResponse)httpw.GetResponse();
+                httpWebResponse = (HttpWebResponse)httpw.GetResponse();
                 Stream s = httpWebResponse.GetResponseStream();
 
                 _fileStream = new FileStream(saveFilePath, FileMode.Create);
@@ -178,6 +179,13 @@ namespace CalleVex.FirmwareUpdate.Downloader
                 }
 
                 return false;
+            }
+            finally
+            {
+                if (httpWebResponse != null)
+                {
+                    httpWebResponse.Close();
+                }
             }
             return true;
         }
