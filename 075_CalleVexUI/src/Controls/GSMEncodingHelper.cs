@@ -231,7 +231,7 @@ namespace CalleVex.UI.Controls
         /// <returns></returns>
         private static bool __WmLngIsGSMChar(ushort mChar)
         {
-            if (((mChar >= 0x20) && (mChar <= 0x5f)) || ((mChar >= 0x60) && (mChar <= 0x7e)) ||
+            if (((mChar >= 0x20) && (mChar <= 0x5f)) || ((mChar >= 0x61) && (mChar <= 0x7e)) ||
                  (mChar == 0xA3) || (mChar == 0xA5) || (mChar == 0xE8) || (mChar == 0xE9) || (mChar == 0xF9) || (mChar == 0xEC) || (mChar == 0xF2) ||
                  (mChar == 0xE7) || (mChar == 0xD8) || (mChar == 0xF8) || (mChar == 0xC5) || (mChar == 0xE5) || (mChar == 0x394) || (mChar == 0x3A6) ||
                  (mChar == 0x393) || (mChar == 0x39b) || (mChar == 0x3A9) || (mChar == 0x3A0) || (mChar == 0x3A8) || (mChar == 0x3A3) || (mChar == 0x398) ||
