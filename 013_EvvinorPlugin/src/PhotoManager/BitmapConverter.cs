@@ -171,13 +171,18 @@ namespace Kies.Plugin.PhotoManager
                         fromStream.DecodePixelWidth = 200;
                     }
 
-                    // Only NotSupportedException, raised for undecodable bytes, is turned into the
-                    // default. Any other decoding exception leaves Convert.
+                    // NotSupportedException and FileFormatException, raised for undecodable or
+                    // corrupt bytes, are turned into the default.
                     try
                     {
                         fromStream.EndInit();
                     }
                     catch (NotSupportedException e)
+                    {
+                        Console.WriteLine(e.StackTrace);
+                        fromStream = null;
+                    }
+                    catch (FileFormatException e)
                     {
                         Console.WriteLine(e.StackTrace);
                         fromStream = null;
