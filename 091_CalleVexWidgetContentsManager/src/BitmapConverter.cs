@@ -158,6 +158,11 @@ namespace CalleVex.Widget.ContentsManager
                         System.Console.WriteLine(e.StackTrace);
                         imgSrc = null;
                     }
+                    catch (FileFormatException e)
+                    {
+                        System.Console.WriteLine(e.StackTrace);
+                        imgSrc = null;
+                    }
                 }
             }
             // Covers no value, the wrong type and undecodable bytes alike.
