@@ -165,6 +165,11 @@ namespace CalleVex.Widget.ContentsManager
                     System.Console.WriteLine(e.StackTrace);
                     imgSrc = null;
                 }
+                catch (FileFormatException e)
+                {
+                    System.Console.WriteLine(e.StackTrace);
+                    imgSrc = null;
+                }
             }
 
             // In AllCover mode a missing cover stays null and no default icon is shown.
