@@ -91,12 +91,12 @@ namespace CalleVex.Widget.ContentsManager
                     tempImgSrc.CreateOptions = BitmapCreateOptions.IgnoreColorProfile;
                     try
                     {
-                        // Decoding happens in EndInit, so undecodable bytes raise
-                        // NotSupportedException here.
+                        // Decoding happens in EndInit, so undecodable or corrupt bytes raise
+                        // NotSupportedException or FileFormatException here.
                         tempImgSrc.EndInit();
                         return tempImgSrc;
                     }
-                    catch (NotSupportedException e)
+                    catch (Exception e) when (e is NotSupportedException || e is FileFormatException)
                     {
                         System.Console.WriteLine(e.StackTrace);
 
