@@ -488,7 +488,7 @@ namespace CalleVex.Widget.AStore.Controllers
 
             if (IsOldVersionClient(serverVersion))
             {
-                if (MessageBoxPopup(AStoreMessageBoxNormal.ConflictVersion) == MessageBoxResult.Yes)
+                if (MessageBoxPopup(AStoreMessageBoxNormal.ConflictVersion) == MessageBoxResult.OK)
                 {
                     WidgetEventArgs updateArgs = new DeviceUploadEventArgs();
                     updateArgs.Destination = WidgetEventDestination.KiesMain;
@@ -1300,7 +1300,7 @@ namespace CalleVex.Widget.AStore.Controllers
                         try
                         {
 
-                            if (MessageBoxPopup(AStoreMessageBoxNormal.KillProcess) == MessageBoxResult.Yes)
+                            if (MessageBoxPopup(AStoreMessageBoxNormal.KillProcess) == MessageBoxResult.OK)
                                 castedArgs.CallbackIsKillToSender(true, castedArgs.ProductName);
                             else
                             {
