@@ -370,7 +370,7 @@ namespace CalleVex.Widget.AStore.ViewModels
 
             // The confirm box comes before the busy check, so a second click while a request is
             // pending still asks, then does nothing.
-            if (Manager.MessageBoxPopup(AStoreMessageBoxNormal.ConfirmSubmitComment) != MessageBoxResult.Yes)
+            if (Manager.MessageBoxPopup(AStoreMessageBoxNormal.ConfirmSubmitComment) != MessageBoxResult.OK)
             {
                 return;
             }
@@ -401,7 +401,7 @@ namespace CalleVex.Widget.AStore.ViewModels
                 return;
             }
 
-            if (Manager.MessageBoxPopup(AStoreMessageBoxNormal.ConfirmDeleteComment) != MessageBoxResult.Yes)
+            if (Manager.MessageBoxPopup(AStoreMessageBoxNormal.ConfirmDeleteComment) != MessageBoxResult.OK)
             {
                 return;
             }
