@@ -180,7 +180,7 @@ namespace CalleVex.Widget.AStore.Views.Controls
                     ModifyBtn.IsEnabled = true;
 
                     // The prohibited-character check runs before the confirmation prompt, so an
-                    // invalid edit never reaches the Yes/No dialog.
+                    // invalid edit never reaches the OK/Cancel dialog.
                     if (AStoreFieldValidUtil.IsContainProhibitString(modifyComment.Text))
                     {
                         ((DetailTabCommentsViewModel)this.DataContext).AManager.MessageBoxPopup(AStoreMessageBoxNormal.SpecialCharComment);
@@ -190,7 +190,7 @@ namespace CalleVex.Widget.AStore.Views.Controls
                         ModifyBtn.IsEnabled = false;
                         return;
                     }
-                    if (((DetailTabCommentsViewModel)this.DataContext).AManager.MessageBoxPopup(AStoreMessageBoxNormal.ConfirmModifyComment) != MessageBoxResult.Yes)
+                    if (((DetailTabCommentsViewModel)this.DataContext).AManager.MessageBoxPopup(AStoreMessageBoxNormal.ConfirmModifyComment) != MessageBoxResult.OK)
                     {
                         ((DetailTabCommentsViewModel)this.DataContext).ModifyButtonEnabled = false;//投稿
                         ModifyBtn.IsEnabled = false;
