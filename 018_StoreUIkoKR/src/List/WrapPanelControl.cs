@@ -281,17 +281,17 @@ namespace StoreUI_ko_KR.List
 				item.RenderTransformOrigin = new Point(0.0, 0.0);
 			}
 
-			// Compose continues from the item's current animated position instead of snapping, so
-			// repeated layouts chain smoothly.
+			// SnapshotAndReplace continues from the item's current animated position instead of
+			// snapping, so repeated layouts chain smoothly.
 			transform.BeginAnimation(
 				TranslateTransform.XProperty,
 				CreateAnimation(x),
-				HandoffBehavior.Compose);
+				HandoffBehavior.SnapshotAndReplace);
 
 			transform.BeginAnimation(
 				TranslateTransform.YProperty,
 				CreateAnimation(y),
-				HandoffBehavior.Compose);
+				HandoffBehavior.SnapshotAndReplace);
 		}
 
 		private DoubleAnimation CreateAnimation(double to)
