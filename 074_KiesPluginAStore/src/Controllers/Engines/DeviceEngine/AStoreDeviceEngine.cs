@@ -1098,13 +1098,8 @@ namespace Kies.Plugin.AStore.Controllers.Engines.DeviceEngine
                 AStoreLogger.Error("[AStoreDeviceEngine] An exception has occurred while install Windows Mobile application!", exc);
                 job.Status = AStoreInstallStatus.SideloadingFail;
 
-                Dispatcher.CurrentDispatcher.BeginInvoke(new Action(delegate
-                {
-                    SendSideloadingEvent(prog / 2, job.Status, AStoreInstallError.Disconnect, false);
-                }));
-
                 // The job is returned on failure too, so the completion callback sees a job
-                // whenever one was passed in.
+                // whenever one was passed in and reports the failure.
                 e.Result = job;
             }
         }
@@ -1132,7 +1127,10 @@ namespace Kies.Plugin.AStore.Controllers.Engines.DeviceEngine
             {
                 _jobManager.SetCurrentJobStatus(AStoreInstallStatus.InstallFail);
             }
-            SendSideloadingEvent(100, AStoreInstallStatus.SideloadingSuccess, AStoreInstallError.None, false);
+            if (job != null && job.Status == AStoreInstallStatus.SideloadingFail)
+                SendSideloadingEvent(0, AStoreInstallStatus.SideloadingFail, AStoreInstallError.Disconnect, false);
+            else
+                SendSideloadingEvent(100, AStoreInstallStatus.SideloadingSuccess, AStoreInstallError.None, false);
         }
 
         /// <summary>
