@@ -82,11 +82,11 @@ namespace Kies.Plugin.AStore.ViewModels
                 if ("true".Equals(banner.LinkFlag))
                 {
                     string[] temp = banner.BannerDataUri.Split('?');
-                    string[] idVal = temp[1].Split('=');
+                    string[] idVal = temp.Length > 1 ? temp[1].Split('=') : new string[0];
 
-                    // An empty ID is reported with the network-error message instead of opening a
-                    // page with no product.
-                    if (string.IsNullOrEmpty(idVal[1]))
+                    // A missing or empty ID is reported with the network-error message instead of
+                    // opening a page with no product.
+                    if (idVal.Length < 2 || string.IsNullOrEmpty(idVal[1]))
                     {
                         //Message
                         Manager.OpenMessageLayerPopup(AStoreMessageBoxNormal.NetworkError, null);
