@@ -97,12 +97,12 @@ namespace Kies.Plugin.AStore.ViewModels
                     // Expects a URI of the form "path?key=productId"; "detail?productId=123" gives
                     // product ID "123". Only the first parameter's value is used.
                     string[] bannerDataUri = banner.BannerDataUri.Split('?');
-                    string[] bannerDatas = bannerDataUri[1].Split('=');
+                    string[] bannerDatas = bannerDataUri.Length > 1 ? bannerDataUri[1].Split('=') : new string[0];
 
                     #region Network 검사
-                    // An empty product ID, as in "detail?productId=", is reported as a network
-                    // error instead of navigating.
-                    if (string.IsNullOrEmpty(bannerDatas[1]))
+                    // A missing or empty product ID, as in "detail?productId=", is reported as a
+                    // network error instead of navigating.
+                    if (bannerDatas.Length < 2 || string.IsNullOrEmpty(bannerDatas[1]))
                     {
                         Manager.OpenMessageLayerPopup(AStoreMessageBoxNormal.NetworkError);
                         return;
