@@ -96,7 +96,8 @@ namespace Kies.Plugin.AStore.Views.Controls
                 {
                     // Suppresses the command for the selection change that the next line causes;
                     // OnSelectionChanged sets the flag back to true afterwards.
-                    comboBox._needCommand = false;
+                    if (comboBox.SelectedIndex != comboBox.Items.IndexOf(item))
+                        comboBox._needCommand = false;
                     comboBox.SelectedIndex = comboBox.Items.IndexOf(item);
                 }
             }
