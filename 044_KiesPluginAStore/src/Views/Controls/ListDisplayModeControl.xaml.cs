@@ -69,8 +69,8 @@ namespace Kies.Plugin.AStore.Views.Controls
         }
 
         /// <summary>
-        /// Clearing Command here runs OnCommandChanged again, which detaches CanExecuteChanged from
-        /// the old command and adds another Unloaded handler.
+        /// Detaches CanExecuteChanged from the command while keeping Command and its binding;
+        /// the handler is attached again when the control is loaded.
         /// </summary>
         private static void cs_Unloaded(object sender, RoutedEventArgs e)
         {
@@ -80,11 +80,22 @@ namespace Kies.Plugin.AStore.Views.Controls
 
             if (cs != null)
             {
-                cs.Command = null;
+                cs.HookUpCommand(cs.Command, null);
+                cs.Loaded -= new RoutedEventHandler(cs_Loaded);
+                cs.Loaded += new RoutedEventHandler(cs_Loaded);
             }
 
             // Clears the shared handler field for all instances, not only the one being unloaded.
             canExecuteChangedHandler = null;
+        }
+
+        private static void cs_Loaded(object sender, RoutedEventArgs e)
+        {
+            ListDisplayModeControl cs = (ListDisplayModeControl)sender;
+            cs.Loaded -= new RoutedEventHandler(cs_Loaded);
+            cs.HookUpCommand(cs.Command, cs.Command);
+            cs.Unloaded -= new RoutedEventHandler(cs_Unloaded);
+            cs.Unloaded += new RoutedEventHandler(cs_Unloaded);
         }
 
         private void RaiseDisplayModeChanged()
