@@ -165,8 +165,8 @@ namespace CalleVex.Widget.AStore.Views.Controls
         }
 
         /// <summary>
-        /// Moves CanExecuteChanged from the old command to the new one, and clears Command when the
-        /// control unloads.
+        /// Moves CanExecuteChanged from the old command to the new one, and detaches it while the
+        /// control is unloaded.
         /// </summary>
         private static void OnCommandChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -182,12 +182,23 @@ namespace CalleVex.Widget.AStore.Views.Controls
             SearchBox o = sender as SearchBox;
             if (o != null)
             {
-                // Setting Command to null reenters OnCommandChanged, which detaches the handler
-                // from the old command.
-                o.Command = null;
+                // Detaches the handler from the command but keeps Command and its binding; it is
+                // attached again when the control is loaded.
+                o.HookUpCommand(o.Command, null);
+                o.Loaded -= new RoutedEventHandler(cs_Loaded);
+                o.Loaded += new RoutedEventHandler(cs_Loaded);
             }
             // Clears the shared static slot for all instances.
             canExecuteChangedHandler = null;
+        }
+
+        static void cs_Loaded(object sender, RoutedEventArgs e)
+        {
+            SearchBox o = (SearchBox)sender;
+            o.Loaded -= new RoutedEventHandler(cs_Loaded);
+            o.HookUpCommand(o.Command, o.Command);
+            o.Unloaded -= new RoutedEventHandler(cs_Unloaded);
+            o.Unloaded += new RoutedEventHandler(cs_Unloaded);
         }
 
         private void HookUpCommand(ICommand oldCommand, ICommand newCommand)
