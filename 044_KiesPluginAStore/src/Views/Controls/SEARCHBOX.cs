@@ -283,12 +283,27 @@ namespace Kies.Plugin.AStore.Views.Controls
             {
                 element.Unloaded -= cs_Unloaded;
 
+                // The handler is detached but Command and its binding stay; it is attached
+                // again when the control is loaded.
                 var control = sender as SearchBox;
                 if (control != null)
-                    control.Command = null;
+                {
+                    control.HookUpCommand(control.Command, null);
+                    control.Loaded -= cs_Loaded;
+                    control.Loaded += cs_Loaded;
+                }
             }
 
             canExecuteChangedHandler = null;
+        }
+
+        private static void cs_Loaded(object sender, RoutedEventArgs e)
+        {
+            var control = (SearchBox)sender;
+            control.Loaded -= cs_Loaded;
+            control.HookUpCommand(control.Command, control.Command);
+            control.Unloaded -= cs_Unloaded;
+            control.Unloaded += cs_Unloaded;
         }
 
         /// <summary>
