@@ -154,9 +154,9 @@ namespace AStoreUI.Controls
 
             if (!(bool)e.NewValue)
             {
-                // Template is null before any template is applied, and FindName would then throw
-                // here.
-                var uiLstPagingNumbers = listPaging.Template.FindName("ui_lstPagingButtons", listPaging) as ListBox;
+                // Template is null before any template is applied; OnApplyTemplate then hides
+                // the list.
+                var uiLstPagingNumbers = listPaging.Template != null ? listPaging.Template.FindName("ui_lstPagingButtons", listPaging) as ListBox : null;
 
                 if (uiLstPagingNumbers != null)
                 {
@@ -166,7 +166,7 @@ namespace AStoreUI.Controls
             }
             else
             {
-                var uiLstPagingNumbers = listPaging.Template.FindName("ui_lstPagingButtons", listPaging) as ListBox;
+                var uiLstPagingNumbers = listPaging.Template != null ? listPaging.Template.FindName("ui_lstPagingButtons", listPaging) as ListBox : null;
                 if (uiLstPagingNumbers != null)
                 {
                     uiLstPagingNumbers.Visibility = System.Windows.Visibility.Visible;
@@ -200,6 +200,11 @@ namespace AStoreUI.Controls
             ListBox lstPagingNumbers = Template.FindName("ui_lstPagingButtons", this) as ListBox;
             if (lstPagingNumbers != null)
             {
+                if (!IsViewPage)
+                {
+                    lstPagingNumbers.Visibility = System.Windows.Visibility.Collapsed;
+                }
+
                 lstPagingNumbers.SetBinding(ListBox.ItemsSourceProperty, binding1);
 
                 Binding binding2 = new Binding();
