@@ -89,14 +89,20 @@ namespace AStoreUI.Controls
         private static void ValuePropertyChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
             // Under ru-RU the placeholders "DD" and "YYYY" are swapped for their Cyrillic forms.
-            // That assignment re-enters this callback with the new text before the outer call goes
-            // on.
+            // That assignment re-enters this callback, which selects the new text; the outer call
+            // then stops.
             if (GalsarenCultureManager.GetCultureCode().Equals("ru-RU"))
             {
                 if (e.NewValue.Equals("DD"))
+                {
                     (sender as MultiComboBox).Value = "ДД";
+                    return;
+                }
                 else if (e.NewValue.Equals("YYYY"))
+                {
                     (sender as MultiComboBox).Value = "ГГГГ";
+                    return;
+                }
             }
             // A null new value is tested only after this reference check, so clearing Value from a
             // non-null value reaches NewValue.ToString() and throws.
