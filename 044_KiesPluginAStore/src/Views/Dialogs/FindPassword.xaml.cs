@@ -104,9 +104,9 @@ namespace Kies.Plugin.AStore.Views.Dialogs
             month = (this.ui_cbbPassMonth.SelectedIndex + 1).ToString();
             string days = this.ui_cbbPassDay.Text;
 
-            // Values go into the query string unencoded; FindPWCallback receives the answer and
-            // re-enables the form.
-            this._manager.WebDataEngine.Request(AStoreServiceRequest.issuePassword, this.FindPWCallback, string.Format("?email={0}&year={1}&month={2}&days={3}", email, year, month, days));
+            // The e-mail address is escaped in the query string; FindPWCallback receives the answer
+            // and re-enables the form.
+            this._manager.WebDataEngine.Request(AStoreServiceRequest.issuePassword, this.FindPWCallback, string.Format("?email={0}&year={1}&month={2}&days={3}", Uri.EscapeDataString(email), year, month, days));
         }
 
         /// <summary>
