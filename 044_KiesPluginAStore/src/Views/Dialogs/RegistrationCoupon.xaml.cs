@@ -155,6 +155,9 @@ namespace Kies.Plugin.AStore.Views.Dialogs
             catch (Exception e)
             {
                 AStoreLogger.Error("[RegistrationCoupon] An exception has occurred while parse response of createCoupon.as!", e);
+                ui_LoadingAni.Visibility = Visibility.Collapsed;
+                EnableAllFields();
+                _isClicked = false;
 
                 KiesMessageBox.Show(
                       StringResource.CNetworkErrorDesc
