@@ -167,7 +167,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
 
             _manager.WebDataEngine.Request(AStoreServiceRequest.login,
                 LogInCallback,
-                string.Format("?Id={0}&password={1}", userID, password));
+                string.Format("?Id={0}&password={1}", Uri.EscapeDataString(userID), Uri.EscapeDataString(password)));
 
             ui_LoadingAni.Visibility = Visibility.Visible;
         }
@@ -420,7 +420,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
                         break;
                     }
 
-                    this.Dispatcher.BeginInvoke(new Action(() =>
+                    this.Dispatcher.Invoke(new Action(() =>
                         {
                             encPW = _manager.UserPassword;
 
