@@ -93,5 +93,13 @@ namespace AStorePlugin.Tests
 
             Assert.Equal("?orderId=O1&shopId=S1&productId=P1&qnaSubject=Refund%3F&qnaContent=Paid%202%2B1%20times", args.GetArgumentStrings);
         }
+
+        [Fact]
+        public void PasswordChangeQueryCarriesBothPasswordsWhole()
+        {
+            var args = new MyProfileChangePasswordRequestArgs("old#pass1", "new+pass2");
+
+            Assert.Equal("?newPassword=new%2Bpass2&currentPassword=old%23pass1", args.GetArgumentStrings);
+        }
     }
 }

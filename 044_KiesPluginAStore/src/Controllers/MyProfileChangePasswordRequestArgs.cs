@@ -20,8 +20,8 @@ namespace Kies.Plugin.AStore.Controllers
         protected override string GenerateArgumentStrings(string args)
         {
             // newPassword is written before currentPassword, the reverse of the constructor's
-            // parameter order.
-            string arg = string.Format("{0}&{1}={2}&{3}={4}", args, "newPassword", NewPW, "currentPassword", CurrentPW);
+            // parameter order. Both are escaped.
+            string arg = string.Format("{0}&{1}={2}&{3}={4}", args, "newPassword", System.Uri.EscapeDataString(NewPW ?? string.Empty), "currentPassword", System.Uri.EscapeDataString(CurrentPW ?? string.Empty));
             return base.GenerateArgumentStrings(arg);
         }
 	}
