@@ -15,13 +15,13 @@ namespace Kies.Plugin.AStore.Controllers
 
         protected override string GenerateArgumentStrings(string args)
         {
-            // commentText is inserted unescaped, so an '&' or '=' in it would break the pair. Null
+            // commentText is escaped, so an '&' or '=' in it stays inside its own pair. Null
             // becomes an empty value.
             var arg = string.Format(
                     "{0}&{1}={2}&{3}={4}",
                     args,
                     "productId", ProductId,
-                    "commentText", CommentText);
+                    "commentText", System.Uri.EscapeDataString(CommentText ?? string.Empty));
 
             return base.GenerateArgumentStrings(arg);
         }
