@@ -16,12 +16,12 @@ namespace Kies.Plugin.AStore.Controllers
         protected override string GenerateArgumentStrings(string args)
         {
             // The comment is identified by commentId alone, with no productId. commentText is
-            // inserted unescaped, as in the submit request.
+            // escaped, as in the submit request.
             var arg = string.Format(
                     "{0}&{1}={2}&{3}={4}",
                     args,
                     "commentId", CommentId,
-                    "commentText", CommentText);
+                    "commentText", System.Uri.EscapeDataString(CommentText ?? string.Empty));
 
             return base.GenerateArgumentStrings(arg);
         }
