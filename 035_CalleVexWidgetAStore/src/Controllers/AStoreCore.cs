@@ -632,7 +632,7 @@ namespace CalleVex.Widget.AStore.Controllers
 
             CurrentSelectPhoneStatus = args.SelectType;
             CurrentSelectedDeviceID = args.deviceId;
-            CurrentSelectedDeviceGrpID = args.deviceId;
+            CurrentSelectedDeviceGrpID = args.deviceGroupId;
 
             String deviceImg = String.Empty;
             SelectedPhoneChangedArgs changedArgs = null;
@@ -1306,8 +1306,11 @@ namespace CalleVex.Widget.AStore.Controllers
                             {
                                 castedArgs.CallbackIsKillToSender(false, castedArgs.ProductName);
 
-                                DownloadManager.RemoveDownloadItem(_installList[0].Key);
-                                _installList.RemoveAt(0);
+                                if (_installList.Count > 0)
+                                {
+                                    DownloadManager.RemoveDownloadItem(_installList[0].Key);
+                                    _installList.RemoveAt(0);
+                                }
                                 this.RefreshMyDownloads();
                             }
                         }
@@ -1315,9 +1318,12 @@ namespace CalleVex.Widget.AStore.Controllers
                         {
                             castedArgs.CallbackIsKillToSender(false, castedArgs.ProductName);
 
-                            DownloadManager.UpdateErrorMessage(_installList[0].Key, CommonResource.StringResource.AQuavilorApps125);
+                            if (_installList.Count > 0)
+                            {
+                                DownloadManager.UpdateErrorMessage(_installList[0].Key, CommonResource.StringResource.AQuavilorApps125);
 
-                            _installList.RemoveAt(0);
+                                _installList.RemoveAt(0);
+                            }
                             this.RefreshMyDownloads();
                         }
                     }
