@@ -500,14 +500,12 @@ namespace CalleVex.Widget.AStore.ViewModels
         }
 
         /// <summary>
-        /// Clears UpdateYn on each item up to the matching order ID; items after the match keep
-        /// their value.
+        /// Sets UpdateYn on the item with the matching order ID; the other items keep their value.
         /// </summary>
         public void ChangeStatusToUpdated(string orderId)
         {
             foreach (DownloadStatusItem item in this.DisplayMyDownloadItems)
             {
-                item.UpdateYn = false;
                 if (item.OrderID.Equals(orderId))
                 {
                     item.UpdateYn = true;
