@@ -76,6 +76,14 @@ namespace AStorePlugin.Tests
         }
 
         [Fact]
+        public void CashBalanceQueryKeepsIdAndPasswordWhole()
+        {
+            var args = new AStoreCheckCashBalanceRequestArgs("PT1", "kim+cash@mail.example", "pa&ss=1");
+
+            Assert.Equal("?paymentTypeId=PT1&cashId=kim%2Bcash%40mail.example&cashPw=pa%26ss%3D1", args.GetArgumentStrings);
+        }
+
+        [Fact]
         public void ProductDetailQueryAddsThePhoneOnlyWhenGiven()
         {
             var forPhone = new AStoreProductDetailRequestArgs("P1", "Name", "C1", "Cat", "18", "IMEI1");

@@ -883,8 +883,8 @@ namespace Kies.Plugin.AStore.Controllers
         protected override string GenerateArgumentStrings(string args)
         {
             // All three fields are always appended in this order, and cashPw is sent as part of
-            // the query string.
-            string resultStrings = string.Format("{0}&{1}={2}&{3}={4}&{5}={6}", args, "paymentTypeId", _paymentTypeId, "cashId", _cashId, "cashPw", _cashPw);
+            // the query string. The id and password are URL-encoded.
+            string resultStrings = string.Format("{0}&{1}={2}&{3}={4}&{5}={6}", args, "paymentTypeId", _paymentTypeId, "cashId", Uri.EscapeDataString(_cashId ?? string.Empty), "cashPw", Uri.EscapeDataString(_cashPw ?? string.Empty));
             return base.GenerateArgumentStrings(resultStrings);
         }
     }
