@@ -542,9 +542,8 @@ namespace Kies.Plugin.AStore.ViewModels
                                 // CacheIfAvailable lets a repeated image URL be served from the
                                 // local cache.
                                 request1.CachePolicy = new System.Net.Cache.RequestCachePolicy(System.Net.Cache.RequestCacheLevel.CacheIfAvailable);
-                                WebResponse response = request1.GetResponse();
-
-                                Stream stream = response.GetResponseStream();
+                                using (WebResponse response = request1.GetResponse())
+                                using (Stream stream = response.GetResponseStream())
                                 if (stream.CanRead)
                                 {
                                     // The buffer is sized from ContentLength. Each read asks for
