@@ -335,13 +335,13 @@ namespace Kies.Plugin.AStore.ViewModels
 
                 SnsDetailUrl += "<tr valign='top'>";
 
-                // Values are inserted without HTML encoding. If Product is null this throws, and
-                // the catch below logs it so no popup opens.
+                // The category and product names are HTML-encoded. If Product is null this throws,
+                // and the catch below logs it so no popup opens.
                 string url = string.Format(SnsDetailUrl
                     , Product.ContentImgBig
-                    , Product.CategoryName
+                    , HttpUtility.HtmlEncode(Product.CategoryName)
                     , Product.ProductID
-                    , Product.ProductName);
+                    , HttpUtility.HtmlEncode(Product.ProductName));
 
                 this.OpenLayerPopup(LayerPopupName.SourceCodeCopy, new AStoreSimpleArgs(url));
             }
