@@ -593,6 +593,7 @@ namespace Kies.Plugin.AStore.ViewModels
         #region Variables
         private bool _isTopFreeSelected;
         private string _selectedFilteringType = string.Empty;
+        private string _requestedFilteringType = string.Empty;
 
         private ProductList _productListItems;
         private ProductList _listFreeItems;
@@ -756,15 +757,21 @@ namespace Kies.Plugin.AStore.ViewModels
                 {
                     ProductList productList = e.Model as ProductList;
 
-                    // The reply is stored both as the shown list and as the cache for the current
-                    // tab. Switching back to that tab then reuses it with no new request.
-                    if (IsTopFreeSelected == true)
+                    // The reply is stored as the cache for the tab that requested it, and shown when
+                    // that tab is still selected. Switching back to that tab then reuses it with no
+                    // new request.
+                    if (_requestedFilteringType == "02")
                     {
-                        this.ListItems = this._listFreeItems = productList;
+                        this._listFreeItems = productList;
                     }
                     else
                     {
-                        this.ListItems = this._listPaidItems = productList;
+                        this._listPaidItems = productList;
+                    }
+
+                    if (_requestedFilteringType == this.SelectedFilteringType)
+                    {
+                        this.ListItems = productList;
                     }
                 }
 
@@ -776,6 +783,7 @@ namespace Kies.Plugin.AStore.ViewModels
         {
             // Unlike the parent's LoadModel, the tab caches are kept here.
             ListItems = null;
+            _requestedFilteringType = this.SelectedFilteringType;
 
             base.LoadModel();
         }
@@ -854,9 +862,6 @@ namespace Kies.Plugin.AStore.ViewModels
                 }
             }
 
-            // This flag runs after LoadModel(), and OnModelLoaded files the reply under whichever
-            // of IsTopFreeSelected or IsTopPaidSelected is set when the reply arrives. The flag
-            // must match the tab before any reply lands, or the items go into the wrong cache.
             IsTopFreeSelected = true;
         }
 
