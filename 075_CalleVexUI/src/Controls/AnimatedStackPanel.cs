@@ -135,9 +135,9 @@ namespace CalleVex.UI.Controls
 		#endregion
 
 		/// <summary>
-		/// Children before _offset are not measured. Each child is measured unbounded along the
-		/// stacking axis. _viewport counts the items whose running total stays strictly below the
-		/// constraint.
+		/// Children before _offset are measured but add nothing to the desired size or _viewport.
+		/// Each child is measured unbounded along the stacking axis. _viewport counts the items whose
+		/// running total stays strictly below the constraint.
 		/// </summary>
 		protected override Size MeasureOverride(Size constraint)
 		{
@@ -158,6 +158,14 @@ namespace CalleVex.UI.Controls
 			}
 
 			_extent = count;
+
+			for (int i = 0; i < _offset && i < count; i++)
+			{
+				if (children[i] != null)
+				{
+					children[i].Measure(size);
+				}
+			}
 
 			for (int i = _offset; i < count; i++)
 			{
