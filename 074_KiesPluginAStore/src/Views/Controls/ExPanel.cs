@@ -78,8 +78,8 @@ namespace Kies.Plugin.AStore.Views.Controls
     
                 // The margin grows by 15 before use, so children 50 high get tops of 15 and 80.
                 double fY = nYPosition + (nMarginY += 15);
-                // Right-aligned against Width, which must be set explicitly.
-                fe.Arrange(new Rect(this.Width - fe.DesiredSize.Width, fY, fe.DesiredSize.Width, fe.DesiredSize.Height));     
+                // Right-aligned against the panel's arranged width.
+                fe.Arrange(new Rect(finalSize.Width - fe.DesiredSize.Width, fY, fe.DesiredSize.Width, fe.DesiredSize.Height));     
 
                 if (Children.IndexOf(fe) > 0)
                 {
