@@ -124,9 +124,8 @@ namespace CalleVex.UI.Controls
                 child.MouseEnter -= new MouseEventHandler(fe_MouseEnter);
                 child.MouseEnter += new MouseEventHandler(fe_MouseEnter);
 
-                // Right-aligns the child. This uses the panel's Width property, which is NaN
-                // unless Width is set explicitly.
-                double nHppositionX = this.Width - child.DesiredSize.Width;
+                // Right-aligns the child against the panel's arranged width.
+                double nHppositionX = finalSize.Width - child.DesiredSize.Width;
                 // The margin grows by 15 per child before it is added. The first child sits at 15,
                 // and the second at its height plus 30.
                 double nHppositionY = nYPosition + (nMarginY += 15);
