@@ -33,7 +33,23 @@ namespace Kies.Plugin.AStore.Views
             }
 
             this.Unloaded += new RoutedEventHandler(SellerMoreListView_Unloaded);
+            this.Loaded += new RoutedEventHandler(SellerMoreListView_Loaded);
 		}
+
+        private void SellerMoreListView_Loaded(object sender, RoutedEventArgs e)
+        {
+            // A reload after an unload attaches both handlers again, once each.
+            this.Unloaded -= new RoutedEventHandler(SellerMoreListView_Unloaded);
+            this.Unloaded += new RoutedEventHandler(SellerMoreListView_Unloaded);
+
+            PropertyDescriptorCollection descriptor = TypeDescriptor.GetProperties(ui_listBox);
+
+            if (descriptor != null)
+            {
+                descriptor["ItemsSource"].RemoveValueChanged(ui_listBox, new EventHandler(this.ListView_ItemsSourceChanged));
+                descriptor["ItemsSource"].AddValueChanged(ui_listBox, new EventHandler(this.ListView_ItemsSourceChanged));
+            }
+        }
 
         /// <summary>
         /// AddValueChanged keeps a reference to this view, so the handler is removed on unload; a
