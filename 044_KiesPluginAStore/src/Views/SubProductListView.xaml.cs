@@ -25,6 +25,17 @@ namespace Kies.Plugin.AStore.Views
             // it is removed in Unloaded.
             if (temp != null) temp["ItemsSource"].AddValueChanged(ui_listBox, ListView_ItemsSourceChanged);
             Unloaded += new RoutedEventHandler(SubProductListView_Unloaded);
+            Loaded += new RoutedEventHandler(SubProductListView_Loaded);
+        }
+
+        void SubProductListView_Loaded(object sender, RoutedEventArgs e)
+        {
+            // A reload after an unload attaches both handlers again, once each.
+            Unloaded -= new RoutedEventHandler(SubProductListView_Unloaded);
+            Unloaded += new RoutedEventHandler(SubProductListView_Unloaded);
+            System.ComponentModel.PropertyDescriptorCollection temp = System.ComponentModel.TypeDescriptor.GetProperties(ui_listBox);
+            if (temp != null) temp["ItemsSource"].RemoveValueChanged(ui_listBox, ListView_ItemsSourceChanged);
+            if (temp != null) temp["ItemsSource"].AddValueChanged(ui_listBox, ListView_ItemsSourceChanged);
         }
 
         void SubProductListView_Unloaded(object sender, RoutedEventArgs e)
