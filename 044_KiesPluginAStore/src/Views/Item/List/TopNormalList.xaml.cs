@@ -25,11 +25,26 @@ namespace Kies.Plugin.AStore.Views.Item.List
             {
                 properties["ItemsSource"].AddValueChanged(ui_listBox, new EventHandler(ListView_ItemsSourceChanged));
                 Unloaded += new RoutedEventHandler(TopNormalListView_Unloaded);
+                Loaded += new RoutedEventHandler(TopNormalListView_Loaded);
             }
         }
 
 
         #region private method implementation
+        private void TopNormalListView_Loaded(object sender, RoutedEventArgs e)
+        {
+            // A reload after an unload attaches both handlers again, once each.
+            Unloaded -= new RoutedEventHandler(TopNormalListView_Unloaded);
+            Unloaded += new RoutedEventHandler(TopNormalListView_Unloaded);
+
+            PropertyDescriptorCollection properties = TypeDescriptor.GetProperties(ui_listBox);
+            if (properties != null)
+            {
+                properties["ItemsSource"].RemoveValueChanged(ui_listBox, new EventHandler(this.ListView_ItemsSourceChanged));
+                properties["ItemsSource"].AddValueChanged(ui_listBox, new EventHandler(this.ListView_ItemsSourceChanged));
+            }
+        }
+
         private void TopNormalListView_Unloaded(object sender, RoutedEventArgs e)
         {
             // A new delegate for the same method and instance compares equal, so this detaches the
