@@ -41,7 +41,30 @@ namespace Kies.Plugin.AStore.Views
             }
 
             this.Unloaded += new RoutedEventHandler(SearchResultListView_Unloaded);
+            this.Loaded += new RoutedEventHandler(SearchResultListView_Loaded);
 		}
+
+        private void SearchResultListView_Loaded(object sender, RoutedEventArgs e)
+        {
+            // A reload after an unload attaches all three handlers again, once each.
+            this.Unloaded -= new RoutedEventHandler(SearchResultListView_Unloaded);
+            this.Unloaded += new RoutedEventHandler(SearchResultListView_Unloaded);
+
+            PropertyDescriptorCollection descriptor = TypeDescriptor.GetProperties(ui_listBox);
+            PropertyDescriptorCollection hotdescriptor = TypeDescriptor.GetProperties(ui_lstHotKeyWordList);
+
+            if (descriptor != null)
+            {
+                descriptor["ItemsSource"].RemoveValueChanged(ui_listBox, new EventHandler(this.ListView_ItemsSourceChanged));
+                descriptor["ItemsSource"].AddValueChanged(ui_listBox, new EventHandler(this.ListView_ItemsSourceChanged));
+            }
+
+            if (hotdescriptor != null)
+            {
+                hotdescriptor["SelectedItem"].RemoveValueChanged(ui_lstHotKeyWordList, new EventHandler(this.HotList_SelectionChanged));
+                hotdescriptor["SelectedItem"].AddValueChanged(ui_lstHotKeyWordList, new EventHandler(this.HotList_SelectionChanged));
+            }
+        }
 
         /// <summary>
         /// Both value-changed handlers keep a reference to this view, so both are removed on
