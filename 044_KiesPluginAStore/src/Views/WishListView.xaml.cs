@@ -41,6 +41,7 @@ namespace Kies.Plugin.AStore.Views {
 
             Loaded += new RoutedEventHandler(WishListView_Loaded);
             Unloaded += new RoutedEventHandler(WishListView_Unloaded);
+            Loaded += new RoutedEventHandler(ReattachOnLoaded);
         }
     #endregion
 
@@ -76,6 +77,20 @@ namespace Kies.Plugin.AStore.Views {
             InitWishListView();
 
             Application.Current.Exit += new ExitEventHandler(Current_Exit);
+        }
+
+        private void ReattachOnLoaded(object sender, RoutedEventArgs e) {
+            // A reload after an unload attaches the handlers that Unloaded removed again, once each.
+            Application.Current.Exit -= new ExitEventHandler(Current_Exit);
+            Application.Current.Exit += new ExitEventHandler(Current_Exit);
+            Unloaded -= new RoutedEventHandler(WishListView_Unloaded);
+            Unloaded += new RoutedEventHandler(WishListView_Unloaded);
+
+            PropertyDescriptorCollection props = TypeDescriptor.GetProperties(ui_lsvTableView);
+            if (props != null) {
+                props["ItemsSource"].RemoveValueChanged(ui_lsvTableView, ListView_ItemsSourceChanged);
+                props["ItemsSource"].AddValueChanged(ui_lsvTableView, ListView_ItemsSourceChanged);
+            }
         }
 
         private void WishListView_Unloaded(object sender, RoutedEventArgs e) {
