@@ -45,6 +45,7 @@ namespace Kies.Plugin.AStore.Views {
 
             Loaded += new RoutedEventHandler(PurchaseHistoryListView_Loaded);
             Unloaded += new RoutedEventHandler(PurchaseHistoryListView_Unloaded);
+            Loaded += new RoutedEventHandler(ReattachOnLoaded);
         }
     #endregion
 
@@ -59,6 +60,20 @@ namespace Kies.Plugin.AStore.Views {
             // Saving on Exit keeps the widths when the app closes without raising Unloaded.
             // Unloaded removes this handler again.
             Application.Current.Exit += new ExitEventHandler(Current_Exit);
+        }
+
+        private void ReattachOnLoaded(object sender, RoutedEventArgs e) {
+            // A reload after an unload attaches the handlers that Unloaded removed again, once each.
+            Application.Current.Exit -= new ExitEventHandler(Current_Exit);
+            Application.Current.Exit += new ExitEventHandler(Current_Exit);
+            this.Unloaded -= new RoutedEventHandler(PurchaseHistoryListView_Unloaded);
+            this.Unloaded += new RoutedEventHandler(PurchaseHistoryListView_Unloaded);
+
+            PropertyDescriptorCollection props = TypeDescriptor.GetProperties(ui_lsvTableView);
+            if (props != null) {
+                props["ItemsSource"].RemoveValueChanged(ui_lsvTableView, ListView_ItemsSourceChanged);
+                props["ItemsSource"].AddValueChanged(ui_lsvTableView, ListView_ItemsSourceChanged);
+            }
         }
 
         private void PurchaseHistoryListView_Unloaded(object sender, RoutedEventArgs e) {
