@@ -28,6 +28,7 @@ namespace Kies.Plugin.AStore.Views
 
             Loaded += new RoutedEventHandler(MyCouponListView_Loaded);
             Unloaded += new RoutedEventHandler(MyCouponListView_Unloaded);
+            Loaded += new RoutedEventHandler(ReattachOnLoaded);
            
         }
 
@@ -72,6 +73,18 @@ namespace Kies.Plugin.AStore.Views
             Loaded -= new RoutedEventHandler(MyCouponListView_Loaded);
             // Saving on Exit covers shutdown while the view is still shown.
             Application.Current.Exit += new ExitEventHandler(Current_Exit);
+        }
+
+        void ReattachOnLoaded(object sender, RoutedEventArgs e)
+        {
+            // A reload after an unload attaches the handlers that Unloaded removed again, once each.
+            Application.Current.Exit -= new ExitEventHandler(Current_Exit);
+            Application.Current.Exit += new ExitEventHandler(Current_Exit);
+            Unloaded -= new RoutedEventHandler(MyCouponListView_Unloaded);
+            Unloaded += new RoutedEventHandler(MyCouponListView_Unloaded);
+            System.ComponentModel.PropertyDescriptorCollection temp = System.ComponentModel.TypeDescriptor.GetProperties(ui_lsvMyCouponList);
+            if (temp != null) temp["ItemsSource"].RemoveValueChanged(ui_lsvMyCouponList, ListView_ItemsSourceChanged);
+            if (temp != null) temp["ItemsSource"].AddValueChanged(ui_lsvMyCouponList, ListView_ItemsSourceChanged);
         }
 
         void MyCouponListView_Unloaded(object sender, RoutedEventArgs e)
