@@ -221,6 +221,11 @@ namespace Kies.Common.MediaDB.Tests
             Assert.Equal("5", _db.Scalar(musicConditions));
             Assert.True(video.DeletePlaylist("Often played"));
             Assert.Equal("5", _db.Scalar(musicConditions));
+
+            // Read back, the music list still holds its condition.
+            SmartPlaylistInfo condition = Assert.Single(music.GetSmartPlaylistProperty("Often played").SmartPlaylistConditionList);
+            Assert.Equal("5", condition.ConditionValue1);
+            Assert.False(condition.ConditionDetail);
         }
 
         [Fact]
@@ -234,6 +239,8 @@ namespace Kies.Common.MediaDB.Tests
 
             DataTable groups = books.GetlistEBookGroupTable("Shelf", Kies.Interface.Database.EBookGroupType.Title);
             Assert.Equal("Alpha", Assert.Single(groups.Rows.Cast<DataRow>())["GroupName"]);
+            groups = books.GetlistEBookGroupTable("Shelf", Kies.Interface.Database.EBookGroupType.Author);
+            Assert.Equal("Ann", Assert.Single(groups.Rows.Cast<DataRow>())["GroupName"]);
         }
     }
 }
