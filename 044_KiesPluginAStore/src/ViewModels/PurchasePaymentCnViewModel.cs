@@ -460,7 +460,7 @@ namespace Kies.Plugin.AStore.ViewModels
             if (!IsFullDiscounted)
             {
                 // A trial product stays enabled in these states, since it needs no payment method.
-                if (PaymentCase == AStoreChinaSelectCase.INIT || PaymentCase == AStoreChinaSelectCase.NONE || PaymentCase ==AStoreChinaSelectCase.CYBERCASH_NOT_REGISTERED || PaymentCase == AStoreChinaSelectCase.PPC_NOT_REGISTERED)
+                if (PaymentCase == AStoreChinaSelectCase.INIT || PaymentCase == AStoreChinaSelectCase.None || PaymentCase ==AStoreChinaSelectCase.CYBERCASH_NOT_REGISTERED || PaymentCase == AStoreChinaSelectCase.PPC_NOT_REGISTERED)
                 {
                     if (!IsFullDiscounted && PurchasePaymentModel.PurchaseProduct.BizType != AStoreProductBizType.TRY)
                     {
