@@ -11,7 +11,6 @@ namespace Kies.Plugin.AStore.Controllers
         CYBERCASH_NOT_REGISTERED,
         PPC_REGISTERED,
         PPC_NOT_REGISTERED,
-        NONE
     }
 
     public enum AStoreDataRepository
