@@ -80,8 +80,6 @@ namespace Kies.Plugin.AStore.Views
             // A reload after an unload attaches the handlers that Unloaded removed again, once each.
             Application.Current.Exit -= new ExitEventHandler(Current_Exit);
             Application.Current.Exit += new ExitEventHandler(Current_Exit);
-            Unloaded -= new RoutedEventHandler(MyCouponListView_Unloaded);
-            Unloaded += new RoutedEventHandler(MyCouponListView_Unloaded);
             System.ComponentModel.PropertyDescriptorCollection temp = System.ComponentModel.TypeDescriptor.GetProperties(ui_lsvMyCouponList);
             if (temp != null) temp["ItemsSource"].RemoveValueChanged(ui_lsvMyCouponList, ListView_ItemsSourceChanged);
             if (temp != null) temp["ItemsSource"].AddValueChanged(ui_lsvMyCouponList, ListView_ItemsSourceChanged);
@@ -92,7 +90,6 @@ namespace Kies.Plugin.AStore.Views
             SaveSetting();
             Application.Current.Exit -= new ExitEventHandler(Current_Exit);
 
-            Unloaded -= new RoutedEventHandler(MyCouponListView_Unloaded);
             System.ComponentModel.PropertyDescriptorCollection temp = System.ComponentModel.TypeDescriptor.GetProperties(ui_lsvMyCouponList);
             if (temp != null) temp["ItemsSource"].RemoveValueChanged(ui_lsvMyCouponList, ListView_ItemsSourceChanged);
         }

@@ -66,9 +66,6 @@ namespace Kies.Plugin.AStore.Views {
             // A reload after an unload attaches the handlers that Unloaded removed again, once each.
             Application.Current.Exit -= new ExitEventHandler(Current_Exit);
             Application.Current.Exit += new ExitEventHandler(Current_Exit);
-            this.Unloaded -= new RoutedEventHandler(PurchaseHistoryListView_Unloaded);
-            this.Unloaded += new RoutedEventHandler(PurchaseHistoryListView_Unloaded);
-
             PropertyDescriptorCollection props = TypeDescriptor.GetProperties(ui_lsvTableView);
             if (props != null) {
                 props["ItemsSource"].RemoveValueChanged(ui_lsvTableView, ListView_ItemsSourceChanged);
@@ -80,7 +77,6 @@ namespace Kies.Plugin.AStore.Views {
             SaveSetting();
 
             Application.Current.Exit -= new ExitEventHandler(Current_Exit);
-            this.Unloaded -= new RoutedEventHandler(PurchaseHistoryListView_Unloaded);
 
             PropertyDescriptorCollection props = TypeDescriptor.GetProperties(ui_lsvTableView);
             if (props != null) {

@@ -46,10 +46,7 @@ namespace Kies.Plugin.AStore.Views
 
         private void SearchResultListView_Loaded(object sender, RoutedEventArgs e)
         {
-            // A reload after an unload attaches all three handlers again, once each.
-            this.Unloaded -= new RoutedEventHandler(SearchResultListView_Unloaded);
-            this.Unloaded += new RoutedEventHandler(SearchResultListView_Unloaded);
-
+            // A reload after an unload attaches the two watchers that Unloaded removed again, once each.
             PropertyDescriptorCollection descriptor = TypeDescriptor.GetProperties(ui_listBox);
             PropertyDescriptorCollection hotdescriptor = TypeDescriptor.GetProperties(ui_lstHotKeyWordList);
 
@@ -72,7 +69,6 @@ namespace Kies.Plugin.AStore.Views
         /// </summary>
         private void SearchResultListView_Unloaded(object sender, RoutedEventArgs e)
         {
-            this.Unloaded -= new RoutedEventHandler(SearchResultListView_Unloaded);
 
             PropertyDescriptorCollection descriptor = TypeDescriptor.GetProperties(ui_listBox);
             PropertyDescriptorCollection hotdescriptor = TypeDescriptor.GetProperties(ui_lstHotKeyWordList);

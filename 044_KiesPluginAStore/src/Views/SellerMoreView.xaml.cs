@@ -38,10 +38,7 @@ namespace Kies.Plugin.AStore.Views
 
         private void SellerMoreListView_Loaded(object sender, RoutedEventArgs e)
         {
-            // A reload after an unload attaches both handlers again, once each.
-            this.Unloaded -= new RoutedEventHandler(SellerMoreListView_Unloaded);
-            this.Unloaded += new RoutedEventHandler(SellerMoreListView_Unloaded);
-
+            // A reload after an unload attaches the watcher that Unloaded removed again, once.
             PropertyDescriptorCollection descriptor = TypeDescriptor.GetProperties(ui_listBox);
 
             if (descriptor != null)
@@ -57,7 +54,6 @@ namespace Kies.Plugin.AStore.Views
         /// </summary>
         private void SellerMoreListView_Unloaded(object sender, RoutedEventArgs e)
         {
-            this.Unloaded -= new RoutedEventHandler(SellerMoreListView_Unloaded);
 
             PropertyDescriptorCollection descriptor = TypeDescriptor.GetProperties(ui_listBox);
 

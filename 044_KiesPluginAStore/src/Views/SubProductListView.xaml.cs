@@ -30,9 +30,7 @@ namespace Kies.Plugin.AStore.Views
 
         void SubProductListView_Loaded(object sender, RoutedEventArgs e)
         {
-            // A reload after an unload attaches both handlers again, once each.
-            Unloaded -= new RoutedEventHandler(SubProductListView_Unloaded);
-            Unloaded += new RoutedEventHandler(SubProductListView_Unloaded);
+            // A reload after an unload attaches the watcher that Unloaded removed again, once.
             System.ComponentModel.PropertyDescriptorCollection temp = System.ComponentModel.TypeDescriptor.GetProperties(ui_listBox);
             if (temp != null) temp["ItemsSource"].RemoveValueChanged(ui_listBox, ListView_ItemsSourceChanged);
             if (temp != null) temp["ItemsSource"].AddValueChanged(ui_listBox, ListView_ItemsSourceChanged);
@@ -40,7 +38,6 @@ namespace Kies.Plugin.AStore.Views
 
         void SubProductListView_Unloaded(object sender, RoutedEventArgs e)
         {
-            Unloaded -= new RoutedEventHandler(SubProductListView_Unloaded);
             System.ComponentModel.PropertyDescriptorCollection temp = System.ComponentModel.TypeDescriptor.GetProperties(ui_listBox);
             if (temp != null) temp["ItemsSource"].RemoveValueChanged(ui_listBox, ListView_ItemsSourceChanged);
         }

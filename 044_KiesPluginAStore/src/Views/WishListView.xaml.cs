@@ -83,9 +83,6 @@ namespace Kies.Plugin.AStore.Views {
             // A reload after an unload attaches the handlers that Unloaded removed again, once each.
             Application.Current.Exit -= new ExitEventHandler(Current_Exit);
             Application.Current.Exit += new ExitEventHandler(Current_Exit);
-            Unloaded -= new RoutedEventHandler(WishListView_Unloaded);
-            Unloaded += new RoutedEventHandler(WishListView_Unloaded);
-
             PropertyDescriptorCollection props = TypeDescriptor.GetProperties(ui_lsvTableView);
             if (props != null) {
                 props["ItemsSource"].RemoveValueChanged(ui_lsvTableView, ListView_ItemsSourceChanged);
@@ -97,7 +94,6 @@ namespace Kies.Plugin.AStore.Views {
             SaveSetting();
 
             Application.Current.Exit -= new ExitEventHandler(Current_Exit);
-            Unloaded -= new RoutedEventHandler(WishListView_Unloaded);
 
             PropertyDescriptorCollection props = TypeDescriptor.GetProperties(ui_lsvTableView);
             if (props != null) {

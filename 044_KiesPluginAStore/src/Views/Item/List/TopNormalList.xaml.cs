@@ -33,10 +33,7 @@ namespace Kies.Plugin.AStore.Views.Item.List
         #region private method implementation
         private void TopNormalListView_Loaded(object sender, RoutedEventArgs e)
         {
-            // A reload after an unload attaches both handlers again, once each.
-            Unloaded -= new RoutedEventHandler(TopNormalListView_Unloaded);
-            Unloaded += new RoutedEventHandler(TopNormalListView_Unloaded);
-
+            // A reload after an unload attaches the watcher that Unloaded removed again, once.
             PropertyDescriptorCollection properties = TypeDescriptor.GetProperties(ui_listBox);
             if (properties != null)
             {
@@ -50,7 +47,6 @@ namespace Kies.Plugin.AStore.Views.Item.List
             // A new delegate for the same method and instance compares equal, so this detaches the
             // one added in the constructor. Left attached, the descriptor keeps this control
             // reachable.
-            Unloaded -= new RoutedEventHandler(TopNormalListView_Unloaded);
 
             PropertyDescriptorCollection properties = TypeDescriptor.GetProperties(ui_listBox);
             if (properties != null)
