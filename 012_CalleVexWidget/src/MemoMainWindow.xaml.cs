@@ -1322,15 +1322,7 @@ namespace CalleVex.Widget
 
                 MemoWorkSpaceViewModel viewModel = this.DataContext as MemoWorkSpaceViewModel;
                 viewModel.IsChanged = true;
-                if (viewModel.CurrentService is MemoDeviceService)
-                {
-                    SetGuideText(true);
-                }
-                else
-                {
-                    ui_btnSaveDeviceNoticePopup.Visibility = Visibility.Collapsed;
-                    ui_btnSaveNoticePopup.Visibility = Visibility.Visible;
-                }
+                ShowSaveNotice(viewModel);
                 viewModel.SetWindowTitle(null);
             }
         }
@@ -2458,15 +2450,7 @@ namespace CalleVex.Widget
                     viewModel.IsChanged = true;
                 }
 
-                if (viewModel.CurrentService is MemoDeviceService)
-                {
-                    SetGuideText(true);
-                }
-                else
-                {
-                    ui_btnSaveDeviceNoticePopup.Visibility = Visibility.Collapsed;
-                    ui_btnSaveNoticePopup.Visibility = Visibility.Visible;
-                }
+                ShowSaveNotice(viewModel);
 
                 _isEditMode = false;
                 btnAdd.IsEnabled = true;
@@ -2676,6 +2660,23 @@ namespace CalleVex.Widget
                 {
                     btnSave.IsEnabled = true;
                 }
+            }
+        }
+
+        /// <summary>
+        /// Shows the save notice of the current service: the device notice for a phone, the file
+        /// notice for a local file.
+        /// </summary>
+        private void ShowSaveNotice(MemoWorkSpaceViewModel viewModel)
+        {
+            if (viewModel.CurrentService is MemoDeviceService)
+            {
+                SetGuideText(true);
+            }
+            else
+            {
+                ui_btnSaveDeviceNoticePopup.Visibility = Visibility.Collapsed;
+                ui_btnSaveNoticePopup.Visibility = Visibility.Visible;
             }
         }
 
