@@ -5,7 +5,6 @@ using System.IO;
 using System.Windows.Media.Imaging;
 using Kies.Common.Multimedia;
 using Kies.Interface.Multimedia;
-using System.Windows.Threading;
 using Kies.Interface;
 using System.Diagnostics.Contracts;
 
@@ -111,10 +110,8 @@ namespace Kies.Common.MediaDB
                             thumbPath = thumbPath.Substring(0, thumbPath.Length - ext.Length) + "_" + ext;
                         }
 
-                        // The JPEG is written through the dispatcher before the path is stored.
-                        // If the write fails, the row keeps its embedded art.
-                        var saved = false;
-                        Dispatcher.CurrentDispatcher.Invoke((Action)(() =>
+                        // The JPEG is written before the path is stored. If the write fails,
+                        // the row keeps its embedded art.
                         {
                             try
                             {
@@ -126,21 +123,18 @@ namespace Kies.Common.MediaDB
                                 };
                                 pe.Save(fs);
                                 fs.Close();
-                                saved = true;
                             }
                             catch
                             {
                                 Trace.WriteLine("[MusicAlbumArtMigrate] : thumbnail file create fail - " + thumbPath);
+                                throw;
                             }
-                        }), new object[] { });
-
-                        if (saved)
-                        {
-                            row["AlbumArtLocalPath"] = thumbPath;
-                            // The embedded art is dropped only after the path is set. If an exception
-                            // happens before that, the bytes are kept.
-                            row["AlbumArt"] = null;
                         }
+
+                        row["AlbumArtLocalPath"] = thumbPath;
+                        // The embedded art is dropped only after the path is set. If an exception
+                        // happens before that, the bytes are kept.
+                        row["AlbumArt"] = null;
                     }
                     catch { }
                 }

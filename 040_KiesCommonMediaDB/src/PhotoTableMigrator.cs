@@ -6,7 +6,6 @@ using Ionic.Zlib;
 using Kies.Common.Multimedia;
 using Kies.Interface.Multimedia;
 using System.Windows.Media.Imaging;
-using System.Windows.Threading;
 
 namespace Kies.Common.MediaDB
 {
@@ -112,7 +111,6 @@ namespace Kies.Common.MediaDB
 
                         // The write runs at once, so the thumbnail file exists before the path is
                         // saved below.
-                        ((Action)(() =>
                         {
                             try
                             {
@@ -130,7 +128,7 @@ namespace Kies.Common.MediaDB
                                 Trace.WriteLine("[PhotoThumbnailMigrate] : thumbnail file create fail - " + thumbPath);
                                 throw;
                             }
-                        } ))();
+                        }
 
                         row["ThumbnailPath"] = thumbPath;
                         // The image bytes are cleared only once ThumbnailPath is set, so a failure

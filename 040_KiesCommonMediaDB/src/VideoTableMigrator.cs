@@ -101,7 +101,7 @@ namespace Kies.Common.MediaDB
                         
                         // The write runs at once, so the thumbnail file exists before the path is
                         // saved below, and a failed write keeps the image.
-                        ((Action) (() =>{
+                        {
 
                             try
                             {
@@ -122,7 +122,7 @@ namespace Kies.Common.MediaDB
                                 throw;
                             }
 
-                        }))();
+                        }
 						
 						row["ThumbnailPath"] = thumbPath;
 						row["Image"]		 = null;
