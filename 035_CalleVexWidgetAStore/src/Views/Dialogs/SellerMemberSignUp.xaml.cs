@@ -135,6 +135,15 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
             _timer.Stop();
         }
 
+        /// <summary>
+        /// A provider whose load failed has no document; it reads as an "error" root, which no
+        /// handler takes for a result.
+        /// </summary>
+        private static XDocument ReadProviderDocument(XmlDataProvider provider)
+        {
+            return provider.Document == null ? new XDocument(new XElement("error")) : XDocument.Parse(provider.Document.InnerXml);
+        }
+
         private static string Encode(string value)
         {
             return Uri.EscapeDataString(value ?? string.Empty);
@@ -338,7 +347,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
             XmlDataProvider sourceProvider = sender as XmlDataProvider;
 
             XDocument rootDoc = new XDocument();
-            rootDoc = sourceProvider.Document == null ? new XDocument(new XElement("error")) : XDocument.Parse(sourceProvider.Document.InnerXml);
+            rootDoc = ReadProviderDocument(sourceProvider);
 
             if (!rootDoc.Root.Name.LocalName.Equals("result") || !rootDoc.Root.Element("resultCode").Value.Equals("0"))
             {
@@ -359,7 +368,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
             XmlDataProvider sourceProvider = sender as XmlDataProvider;
 
             XDocument rootDoc = new XDocument();
-            rootDoc = sourceProvider.Document == null ? new XDocument(new XElement("error")) : XDocument.Parse(sourceProvider.Document.InnerXml);
+            rootDoc = ReadProviderDocument(sourceProvider);
 
             if (!rootDoc.Root.Name.LocalName.Equals("result") ||
                 !rootDoc.Root.Element("resultCode").Value.Equals("0"))
@@ -381,7 +390,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
             XmlDataProvider sourceProvider = sender as XmlDataProvider;
 
             XDocument rootDoc = new XDocument();
-            rootDoc = sourceProvider.Document == null ? new XDocument(new XElement("error")) : XDocument.Parse(sourceProvider.Document.InnerXml);
+            rootDoc = ReadProviderDocument(sourceProvider);
 
             if (!rootDoc.Root.Name.LocalName.Equals("result") ||
                 !rootDoc.Root.Element("resultCode").Value.Equals("0"))
@@ -403,7 +412,7 @@ namespace CalleVex.Widget.AStore.Views.Dialogs
             XmlDataProvider sourceProvider = sender as XmlDataProvider;
 
             XDocument rootDoc = new XDocument();
-            rootDoc = sourceProvider.Document == null ? new XDocument(new XElement("error")) : XDocument.Parse(sourceProvider.Document.InnerXml);
+            rootDoc = ReadProviderDocument(sourceProvider);
 
             if (!rootDoc.Root.Name.LocalName.Equals("Letter"))
             {
