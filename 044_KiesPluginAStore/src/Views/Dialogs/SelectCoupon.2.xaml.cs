@@ -222,7 +222,11 @@ namespace Kies.Plugin.AStore.Views.Dialogs
             {
                 AStoreLogger.Error(string.Format("[SelectCoupon] An exception has occurred while parse createCoupon.as!"), ex);
                 _parent.Manager.OpenMessageLayerPopup(AStoreMessageBoxNormal.NetworkError);
-                // Returning here skips turning off the loading animation.
+                // The loading animation is turned off before returning.
+                if (_parent != null)
+                {
+                    _parent.SetLoadingAni(false);
+                }
                 return;
             }
 
