@@ -83,12 +83,13 @@ namespace Kies.Plugin.AStore.Views
 			}
 			else
 			{
-				// Saved widths map to columns by position, so the stored list must have at least
-				// as many entries as there are columns.
+				// Saved widths map to columns by position; columns beyond the stored list keep
+				// their XAML widths.
 				foreach (GridViewColumn field in this._view.Columns)
 				{
 					int index = this._view.Columns.IndexOf(field);
-					field.Width = (double)Kies.Plugin.AStore.Properties.Settings.Default.MyCouponListHeaderSize[index];
+					if (index < Kies.Plugin.AStore.Properties.Settings.Default.MyCouponListHeaderSize.Count)
+						field.Width = (double)Kies.Plugin.AStore.Properties.Settings.Default.MyCouponListHeaderSize[index];
 				}
 
 			}
