@@ -151,6 +151,9 @@ namespace Kies.Plugin.AStore.Views {
                         contentToggleButton.Visibility = Visibility.Hidden;
 
                         if (_previewToggleButton != null) {
+                            if (_previewToggleButton != contentToggleButton) {
+                                _previewToggleButton.Visibility = Visibility.Visible;
+                            }
                             _previewToggleButton.IsChecked = false;
                         }
                         contentToggleButton.IsChecked = true;
@@ -161,6 +164,7 @@ namespace Kies.Plugin.AStore.Views {
                         }
                         _preItemToggleButton = _currentToggleButton;
                     } else {
+                        contentToggleButton.Visibility = Visibility.Visible;
                         contentToggleButton.IsChecked = false;
 
                         if (_preItemToggleButton != null) {
