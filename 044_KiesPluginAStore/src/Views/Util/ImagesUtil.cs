@@ -28,7 +28,7 @@ namespace Kies.Plugin.AStore.Views.Util
     {
         /// <summary>
         /// Keyed by the exact path string, so differently written paths to one file get separate
-        /// entries; nothing here removes entries.
+        /// entries; entries are removed only for images whose download fails.
         /// </summary>
         public static System.Collections.Hashtable hashTable = new System.Collections.Hashtable();
 
@@ -108,6 +108,11 @@ namespace Kies.Plugin.AStore.Views.Util
                 {
                     bmpImage.Dispatcher.BeginInvoke(DispatcherPriority.Background, callback ?? (callback = delegate()
                     {
+                        object failedKey = ImagesUtil.hashTable.Keys.Cast<object>().FirstOrDefault(k => Object.ReferenceEquals(ImagesUtil.hashTable[k], bmpImage));
+                        if (failedKey != null)
+                        {
+                            ImagesUtil.hashTable.Remove(failedKey);
+                        }
                         bmpImage.UriCachePolicy = new System.Net.Cache.RequestCachePolicy(System.Net.Cache.RequestCacheLevel.CacheIfAvailable);
                         bmpImage.CacheOption = BitmapCacheOption.OnLoad;
                         bmpImage.CreateOptions = BitmapCreateOptions.None;
@@ -180,7 +185,10 @@ namespace Kies.Plugin.AStore.Views.Util
                 BitmapEncoder enc = new BmpBitmapEncoder();
                 enc.Frames.Add(BitmapFrame.Create(bitmapsource));
                 enc.Save(outStream);
-                return new DrawingBitmap(outStream);
+                using (DrawingBitmap streamBitmap = new DrawingBitmap(outStream))
+                {
+                    return new DrawingBitmap(streamBitmap);
+                }
             } 
         }
 
@@ -191,7 +199,14 @@ namespace Kies.Plugin.AStore.Views.Util
             // Empty rect and empty size options copy the whole bitmap at its own size.
             IntPtr ptr = bitmap.GetHbitmap(); //obtain the Hbitmap
             BitmapSizeOptions sizeOptions = BitmapSizeOptions.FromEmptyOptions();
-            returnSource = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(ptr, IntPtr.Zero, System.Windows.Int32Rect.Empty, sizeOptions);
+            try
+            {
+                returnSource = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(ptr, IntPtr.Zero, System.Windows.Int32Rect.Empty, sizeOptions);
+            }
+            finally
+            {
+                DeleteObject(ptr);
+            }
 
             // Frozen so the result can be handed to other threads.
             returnSource.Freeze();
@@ -227,7 +242,10 @@ namespace Kies.Plugin.AStore.Views.Util
                 using (System.IO.MemoryStream ms = new System.IO.MemoryStream(thumbnail, 0, thumbnail.Length))
                 {
                     ms.Write(thumbnail, 0, thumbnail.Length);
-                    image = System.Drawing.Image.FromStream(ms, true);
+                    using (System.Drawing.Image streamImage = System.Drawing.Image.FromStream(ms, true))
+                    {
+                        image = new DrawingBitmap(streamImage);
+                    }
                     ms.Close();
                 }
             }
