@@ -13,6 +13,7 @@ using Kies.Interface.Device;
 using Kies.Interface.Framework;
 using Kies.Locale.Resources;
 using Kies.UI.Controls;
+using Kies.UI.Dialogs;
 using Kies.UI.Util;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -500,6 +501,8 @@ namespace Kies.Plugin.DeviceStoryAlbum
             {
                 DeleteFailDialog wDelete = new DeleteFailDialog();
                 wDelete.DataContext = new DeleteFailDialogVM(string.Format(Res.MSG_NotSupportedFilePormat2, drv.Row["coverImage"].ToString(), CheckedDeviceName));
+                KiesPopupFrame.Show(Application.Current.MainWindow, wDelete, Res.MNU_Notice);
+                return;
             }
 
             // Nothing is requested while _transfertToPC is set.
@@ -573,7 +576,7 @@ namespace Kies.Plugin.DeviceStoryAlbum
                             }
                         }
                     }
-                    bnrv = "1";
+                    if (bnrv == null) bnrv = "1";
                     // "2" selects the "metaview" parameter; any other value selects "metaitem".
                     if (!bnrv.ToLower().CompareTo("2").Equals(0))
                     {
