@@ -49,9 +49,9 @@ namespace Kies.Plugin.DiscRipping
             Console.WriteLine("Initialize AMGHelper");
             if (!IsAMG)
                 InitializeAMG();
-            // Runs even if InitializeAMG failed; after a COM error while creating the engine,
-            // _lassoEngine is null and this throws.
-            Authenticate();
+            // Skipped when a COM error while creating the engine left _lassoEngine null.
+            if (_lassoEngine != null)
+                Authenticate();
         }
 
         private void Authenticate()
@@ -176,14 +176,14 @@ namespace Kies.Plugin.DiscRipping
         }
 
         /// <summary>
-        /// Caches the first table of contents read; later calls return it even for a different
-        /// drive or disc.
+        /// Reads the table of contents of the disc in the given drive on every call and keeps it
+        /// as the current one.
         /// </summary>
         public CdToc GetDiscTOC(string drive)
         {
-            if (_currentCDToc == null)
-                _currentCDToc = CdToc.Generate(drive);
-            return _currentCDToc;
+            CdToc toc = CdToc.Generate(drive);
+            _currentCDToc = toc;
+            return toc;
         }
 
         public void RequestDiscToc(string drive)
