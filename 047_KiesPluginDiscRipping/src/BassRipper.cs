@@ -81,7 +81,6 @@ namespace Kies.Plugin.DiscRipping
             }
             catch (IOException ioe)
             {
-                _myEndoderProc = null;
                 // Raised from the encoder callback; it throws if no error handler is attached.
                 OnErrorEvent(new ErrorEventArgs(Type, ErrorType.System, ioe));
             }
@@ -362,7 +361,7 @@ namespace Kies.Plugin.DiscRipping
             DirectoryInfo info = new DirectoryInfo(targetPath);
             DriveInfo driveInfo = new DriveInfo(info.Root.FullName);
             // Requires about 10,000 KB (roughly 10 MB) free on the target drive's root.
-            if ((int)(driveInfo.AvailableFreeSpace / 1024 ) < 10000)
+            if ((driveInfo.AvailableFreeSpace / 1024 ) < 10000)
                 return false;
             return true;
         }
