@@ -290,7 +290,7 @@ namespace Kies.Plugin.DiscRipping
 
             // The saved layout is rebuilt from scratch, so both lists are cleared first and then
             // filled in column order, keeping names and widths at matching indexes.
-            if (Kies.Plugin.Properties.Settings.Default.RipColumnHeader != null)
+            if (Kies.Plugin.Properties.Settings.Default.RipColumnHeader != null && DiscRippingView.view != null)
             {
                 Kies.Plugin.Properties.Settings.Default.RipColumnHeaderSize.Clear();
                 Kies.Plugin.Properties.Settings.Default.RipColumnHeader.Clear();
