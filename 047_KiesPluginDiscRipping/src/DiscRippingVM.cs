@@ -1901,10 +1901,11 @@ namespace Kies.Plugin.DiscRipping
             }
 
             // When nothing is selected and no rippable item was found, every item is checked and
-            // the selection is retried once.
+            // selected, and the selection is retried once.
             if (items.Count == 0 && SelectedItems.Count == 0)
             {
                 IsAllChecked = true;
+                SelecteAllCommand_Execute(null);
                 items = GetSelectedItems(_destinationPath);
                 if (items == null)
                 {
