@@ -784,6 +784,9 @@ namespace Kies.Plugin.DiscRipping
             GridView gridview = this.ui_listview.View as GridView;
             ContextMenu menu = sender as ContextMenu;
 
+            if (gridview == null || menu == null)
+                return;
+
             // PlacementTarget is the column header that was right-clicked.
             GridViewColumnHeader columnheader = menu.PlacementTarget as GridViewColumnHeader;
 
@@ -795,7 +798,7 @@ namespace Kies.Plugin.DiscRipping
             {
                 // A header without a column (the filler area past the last column) resets the
                 // position to 0.
-                if (columnheader.Column == null)
+                if (columnheader == null || columnheader.Column == null)
                 {
                     currentHederindex = 0;
                     break;
@@ -813,9 +816,6 @@ namespace Kies.Plugin.DiscRipping
                 }
             }
 
-
-            if (gridview == null || menu == null)
-                return;
 
             bool bexist = false;
 
