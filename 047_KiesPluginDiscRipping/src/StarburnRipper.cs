@@ -247,6 +247,7 @@ namespace Kies.Plugin.DiscRipping
                 {
                     _plugin.KiesLogger.Log(e.ToString());
                     OnErrorEvent(new ErrorEventArgs(Type, ErrorType.System, e));
+                    return false;
                 }
 			}
 
