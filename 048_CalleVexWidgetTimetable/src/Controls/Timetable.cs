@@ -611,6 +611,8 @@ namespace CalleVex.Widget.Timetable.Controls
 
             _panel.RowDefinitions.Clear();
             _ledger.RowDefinitions.Clear();
+            foreach (var oldSlot in _ledger.Children.OfType<TimetableLedger>().ToList())
+                _ledger.Children.Remove(oldSlot);
 
             var ledgerHeader = new RowDefinition() { Height = new GridLength(0, GridUnitType.Auto) };
             _ledger.RowDefinitions.Add(ledgerHeader);
