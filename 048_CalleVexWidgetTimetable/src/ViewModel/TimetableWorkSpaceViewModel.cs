@@ -1230,18 +1230,16 @@ namespace CalleVex.Widget.Timetable.ViewModel
                                 var item = CurrentIemsSource.NonEmptyItems[index].Clone() as TimetableItem;
 
                                 // An ARGB string such as "#FF3366CC" contains "#FF", and
-                                // Substring(3, 6) keeps the six RGB digits "3366CC". Any colour
-                                // containing "#FF" must have at least nine characters or Substring
-                                // throws, and the surrounding catch then abandons the whole
-                                // transfer.
-                                if (item.Color != null && item.Color.ToUpper().Contains("#FF"))
+                                // Substring(3, 6) keeps the six RGB digits "3366CC". Only a
+                                // colour of at least nine characters is trimmed this way.
+                                if (item.Color != null && item.Color.Length >= 9 && item.Color.ToUpper().Contains("#FF"))
                                     item.Color = item.Color.Substring(3, 6);
 
                                 // The colour must be one the device lists in
                                 // SupportTimetable.Color; any other value falls back to the first
                                 // listed colour, so the device list is expected to hold at least
                                 // one entry.
-                                if (deviceVM._currentTimetableItems.SupportTimetable.Color.FindIndex(color => color.ToUpper() == item.Color.ToUpper()) < 0)
+                                if (item.Color == null || deviceVM._currentTimetableItems.SupportTimetable.Color.FindIndex(color => color.ToUpper() == item.Color.ToUpper()) < 0)
                                     item.Color = deviceVM._currentTimetableItems.SupportTimetable.Color[0];
 
                                 // When the device timetable starts at class one, items in class 0
@@ -2340,13 +2338,13 @@ namespace CalleVex.Widget.Timetable.ViewModel
                 if (timetableEditSubjectViewModel.Result == MessageBoxResult.OK)
                 {
                     // Every item filled from this popup gets the same SubjectId, one above the
-                    // stored PrimaryCount, so they count as one subject for apply-all edits.
-                    int primaryCount = _currentTimetableItems.TimeSetting.PrimaryCount + 1;
+                    // current PrimaryCount, so they count as one subject for apply-all edits.
                     TimetableTimeSettingItem primaryCountTimeSettingItem;
                     if (_changeLogger != null && _changeLogger.IsTimetableSettingChanged && IsDevice)
                         primaryCountTimeSettingItem = _changeLogger.TimeSettingItem.Clone() as TimetableTimeSettingItem;
                     else
                         primaryCountTimeSettingItem = _currentTimetableItems.TimeSetting.Clone() as TimetableTimeSettingItem;
+                    int primaryCount = primaryCountTimeSettingItem.PrimaryCount + 1;
 
                     // update changed item list
                     foreach (TimetableItem item in items)
@@ -2768,7 +2766,7 @@ namespace CalleVex.Widget.Timetable.ViewModel
                         deviceservice.InputPassword = string.Empty;
                     }
 
-                    SaveFailReason result = deviceservice.RequestSaveData(_currentTimetableItems);
+                    SaveFailReason result = deviceservice.RequestSaveData(saveData);
 
                     if (result == SaveFailReason.NO_WRITE_PERMISSON)
                     {
