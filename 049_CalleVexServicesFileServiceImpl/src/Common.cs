@@ -25,8 +25,8 @@ namespace CalleVex.Services.FileServiceImpl
             IsHidden = fileInfo.isHidden;
             IsReadOnly = fileInfo.isReadOnly;
             IsSystem = fileInfo.isSystem;
-            // Only the low part of the size is copied.
-            Size = fileInfo.sizeLow;
+            // The size is built from its high and low parts.
+            Size = ((UInt64)fileInfo.sizeHigh << 32) | fileInfo.sizeLow;
             PUOID = fileInfo.PUOID;
             TimeCreation = fileInfo.timeCreation;
             TimeLastAccess = fileInfo.timeLastAccess;
