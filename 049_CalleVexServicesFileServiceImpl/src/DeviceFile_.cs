@@ -389,14 +389,17 @@ namespace CalleVex.Services.FileServiceImpl
             }
 
             // Only reached when no direct device move was queued, so a move becomes a copy whose
-            // end handler deletes the source; the delete is queued even when the copy failed,
-            // since the handler does not look at the result.
+            // end handler deletes the source once the copy has ended done with no error.
             fJob.JobEnd += FileCopyForMove_JobEnd;
             CopyToThreadFunc(state);
         }
 
         private void FileCopyForMove_JobEnd(object sender, JobEndEventArgs e)
         {
+            if (e.JobInfo.State != CalleVex.Common.Interfaces.FileService.JobState.Done ||
+                (e.JobInfo.Error != CalleVex.Common.Interfaces.FileService.JobError.None &&
+                 e.JobInfo.Error != CalleVex.Common.Interfaces.FileService.JobError.Success))
+                return;
             // Move 완료 이벤트 핸들러
             // Copy(Move) Job의 완료 이벤트 핸들러에서 소스를 지우는 Job을 실행
             DevFileServiceWrapper.EventDispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new DevFileServiceWrapper.ChildListOperation(() =>
@@ -655,7 +658,10 @@ namespace CalleVex.Services.FileServiceImpl
                 fJob.SimulateJobEndEvent(jobInfo);
                 OBRARENLogger.Log(ex.Message + " : Exception Occured duing MoveTo()", LOG_LEVEL.ERROR);
             }
-            FullPath = filePath;
+            finally
+            {
+                FullPath = filePath;
+            }
         }
 
         public void CopyTo(IFolder_ target, ref IFileJob_ fileJob)
