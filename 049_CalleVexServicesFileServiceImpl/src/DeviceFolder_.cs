@@ -494,11 +494,15 @@ namespace CalleVex.Services.FileServiceImpl
         /// <summary>
         /// Runs only when the copy made for a cross-connection or local move has ended, and then
         /// deletes the source. The delete is queued on the shared dispatcher rather than run on the
-        /// thread that raised the event. e is not checked, so the source is deleted whatever the
-        /// copy's result was.
+        /// thread that raised the event. The source is deleted only when the copy ended done with
+        /// no error.
         /// </summary>
         private void FileCopyForMove_JobEnd(object sender, JobEndEventArgs e)
         {
+            if (e.JobInfo.State != CalleVex.Common.Interfaces.FileService.JobState.Done ||
+                (e.JobInfo.Error != CalleVex.Common.Interfaces.FileService.JobError.None &&
+                 e.JobInfo.Error != CalleVex.Common.Interfaces.FileService.JobError.Success))
+                return;
             DevFileServiceWrapper.EventDispatcher.BeginInvoke(DispatcherPriority.Normal,
                 new DevFileServiceWrapper.ChildListOperation(() =>
                 {
@@ -544,10 +548,9 @@ namespace CalleVex.Services.FileServiceImpl
 
                     DeviceProfileInfo deviceinfo = fileJob.DstConnection.GetDeviceProfileInfo() as DeviceProfileInfo;
 
-                    // The hardware index is passed as 0 here, while every other query uses the
-                    // connection's HarewareIndex.
+                    // The hardware index comes from the destination connection.
                     devFileService = DevFileServiceWrapper._devFileServicePool.QueryDevFileService((uint)fileJob.DstConnection.DeviceConnectionID, 
-                        0,
+                        (uint)fileJob.DstConnection.HarewareIndex,
                         (uint)fileJob.DstConnection.GetConnectionModeIndex(), fileJob.DstConnection.StructSerialize(deviceinfo.devInfo));
 
                     FileJob_ fileJob2 = new FileJob_();
@@ -789,9 +792,12 @@ namespace CalleVex.Services.FileServiceImpl
             {
                 DeviceProfileInfo deviceinfo = this.Connection.GetDeviceProfileInfo() as DeviceProfileInfo;
 
-                // If creation is not allowed, the method returns without an end event.
+                // If creation is not allowed, the job ends with a failure.
                 if (!FileService_.CanCreateSubFolder(deviceinfo, this.Connection, this.FullPath))
                 {
+                    FileJobInfo_ jobInfo_ = new FileJobInfo_(JobState.AbnormalTerminated, 100, 100, null,
+                        JobError.NotSupported, Res.SYN_CannotCreateFolder, true);
+                    fileJob.SimulateJobEndEvent(jobInfo_);
                     return;
                 }
 
