@@ -722,11 +722,15 @@ public class LocalFolder_ : DispatcherObject, IFolder_
 			if (this.Name == newName)
 			{
 				// 이름이 같으면 바꿀 필요가 없다
+				fileJobInfo = new FileJobInfo_(JobState.Done, 0, 0, null, JobError.None, null);
+				fileJob.SimulateJobEndEvent(fileJobInfo);
 				return;
 			}
 
 			if (!Directory.Exists(FullPath))
 			{
+				fileJobInfo = new FileJobInfo_(JobState.Done, 0, 0, null, JobError.PathNotFound, Res.CMN_MSG_FileOperationFail);
+				fileJob.SimulateJobEndEvent(fileJobInfo);
 				return;
 			}
 
@@ -1105,6 +1109,14 @@ public class LocalFolder_ : DispatcherObject, IFolder_
 						FileService_.AsyncFileCopy(this.FullPath, targetFullPath, AsyncFileCopyCallback, fileJob);
 					}
 				}
+				else
+				{
+					this.FileWatcherStart();
+					this.ChildFileWatcherStart(this._childList);
+
+					FileJobInfo_ fileJobInfo = new FileJobInfo_(JobState.Done, 100, 100, null, JobError.None, null);
+					fileJob.SimulateJobEndEvent(fileJobInfo);
+				}
 			}
 			/// 관리자 권한 획득 실패
 			catch (UnauthorizedAccessException e)
@@ -1219,6 +1231,10 @@ public class LocalFolder_ : DispatcherObject, IFolder_
 
 	private void FileCopyForMove_JobEnd(object sender, JobEndEventArgs e)
 	{
+		if (e.JobInfo.State != CalleVex.Common.Interfaces.FileService.JobState.Done ||
+			(e.JobInfo.Error != CalleVex.Common.Interfaces.FileService.JobError.None &&
+			 e.JobInfo.Error != CalleVex.Common.Interfaces.FileService.JobError.Success))
+			return;
 		// Drive - 복사 - 폴더삭제 return;
 		IFileJob_ fileJob = new FileJob_();
 		this.Delete(ref fileJob);
@@ -1685,6 +1701,7 @@ public class LocalFolder_ : DispatcherObject, IFolder_
 
     public void RefreshChildList(ref IFileJob_ fileJob)
     {
+        ChildFileWatcherEnd(_childList);
         _childList.Clear();
         _childListed = false;
 
