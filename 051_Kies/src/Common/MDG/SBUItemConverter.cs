@@ -2376,7 +2376,7 @@ namespace Kies.Common.MDG
 
             for (int i = 0; i < match.Count; ++i)
             {
-                group.m_contactIndexesList[i] = match[i].PB_ID;
+                group.m_contactIndexesList.Add(match[i].PB_ID);
             }
             return group;
         }
