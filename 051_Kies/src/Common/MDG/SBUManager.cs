@@ -342,11 +342,11 @@ namespace Kies.Common.MDG
 
                     SetBlockToImportBlock(ref m_BlockAddInfo, ref block);
                     SetBlockToImportBlock_version(ref m_BlockAddInfo, ref block);
-                    // For additional info the bytes are fetched when the block is of path type.
-                    // The other blocks in SetContainer fetch them only for buffer type. The array
+                    // For additional info the bytes are fetched when the block is of buffer type,
+                    // as for the other blocks in SetContainer. The array
                     // is sized from ulBlockSize, so a size above int.MaxValue cannot be allocated
                     // through this cast.
-                    if (m_BlockAddInfo.eDataType == DATATYPE.eTypePath && m_BlockAddInfo.ulBlockSize > 0)
+                    if (m_BlockAddInfo.eDataType == DATATYPE.eTypeBuffer && m_BlockAddInfo.ulBlockSize > 0)
                     {
                         m_BlockAddInfo.byContentBlock = new byte[(int)m_BlockAddInfo.ulBlockSize];
                         SBUInterface.SBU_GetAddInfoBlockBinary(m_BlockAddInfo.byContentBlock, m_BlockAddInfo.ulBlockSize);
