@@ -69,6 +69,10 @@ namespace Kies.Plugin.MDGLib
         {
             try
             {
+                if (_zipStore != null)
+                {
+                    _zipStore.Close();
+                }
                 _zipStore = ZipStore.ZipStorer.Open(filePath, FileAccess.Read);
                 if (_fileEntry != null)
                 {
@@ -114,6 +118,7 @@ namespace Kies.Plugin.MDGLib
                 {
                     fs.Seek(0, SeekOrigin.Begin);
                     XmlTextReader reader = new XmlTextReader(fs);
+                    reader.XmlResolver = null;
 
                     bool nextValue = false;
                     string uidVal = "";
@@ -1070,10 +1075,9 @@ namespace Kies.Plugin.MDGLib
                             {
                                 if (addr.Type == CommonTypeElement.TYPE.HOME)
                                 {
-                                    // Unlike the other street tags, this one assigns instead of
-                                    // appending, so it replaces any street text already read for
-                                    // the home address.
-                                    addr.AddrStreet = value;
+                                    // Like the other street tags, this one appends to any street
+                                    // text already read for the home address.
+                                    addr.AddrStreet += value;
                                     sw = true;
                                     break;
                                 }
