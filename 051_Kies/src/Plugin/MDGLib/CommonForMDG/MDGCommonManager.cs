@@ -124,6 +124,10 @@ namespace Kies.Plugin.MDGLib.CommonForMDG
                     {
                         result = 0;
                     }
+                    else
+                    {
+                        result = 0x80100026;
+                    }
                     KiesLogger.Log("[MDG] Nokia_ExportData End");
                 } // For Future use
                 else if (_backUpType == BackupType.LG || _backUpType == BackupType.BlackBerry)
