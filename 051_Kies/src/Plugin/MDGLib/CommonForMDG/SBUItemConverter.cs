@@ -1326,8 +1326,8 @@ namespace Kies.Plugin.MDGLib.CommonForMDG
                 }
 
                 // An explicit until-date takes precedence over the count logic above and forces
-                // expireType "0". With no until-date, the rule becomes open-ended with
-                // DateTime.MaxValue, which overrides a count set above.
+                // expireType "0". With no until-date, expireDate becomes DateTime.MaxValue and
+                // the rule is open-ended unless a count was set above.
                 if (recurrence.strfirstUntileDate.Length > 0)
                 {
                     expireDate = SBUToDateTime(recurrence.strfirstUntileDate);
@@ -1336,7 +1336,10 @@ namespace Kies.Plugin.MDGLib.CommonForMDG
                 else
                 {
                     expireDate = System.DateTime.MaxValue;
-                    expireType = "2";
+                    if (expireValue <= 0)
+                    {
+                        expireType = "2";
+                    }
                 }
             }
             else if (recurrence.eType[1] == CALENDARITEM_RECUR_TYPE.RECUR_MONTHLY_BYPOS)
@@ -2172,10 +2175,10 @@ namespace Kies.Plugin.MDGLib.CommonForMDG
                     // year so that it shows as a recurring date.
                     if (anniday.Year == 1604)
                     {
-                        // DateTime can throw here if the stored day is 29 February and the current
-                        // year is not a leap year.
+                        // A stored 29 February becomes 28 February when the current year is not a
+                        // leap year.
                         eDay.Date = new DateTime(System.DateTime.Now.Year
-                            , anniday.Month, anniday.Day, anniday.Hour, anniday.Minute, anniday.Second, DateTimeKind.Local); //Every Year.
+                            , anniday.Month, Math.Min(anniday.Day, DateTime.DaysInMonth(System.DateTime.Now.Year, anniday.Month)), anniday.Hour, anniday.Minute, anniday.Second, DateTimeKind.Local); //Every Year.
                     }
                     else
                     {
@@ -2511,12 +2514,10 @@ namespace Kies.Plugin.MDGLib.CommonForMDG
 
                 match.Add(GMatch);
             }
-            // Every entry of match is written back into m_contactIndexesList by index. The list
-            // must already hold at least match.Count entries, or the indexer throws
-            // ArgumentOutOfRangeException.
+            // Every entry of match is appended to m_contactIndexesList in order.
             for (int i = 0; i < match.Count; i++)
             {
-                group.m_contactIndexesList[i] = match[i].PB_ID;
+                group.m_contactIndexesList.Add(match[i].PB_ID);
             }
 
             return group;
