@@ -73,6 +73,7 @@ namespace Kies.Plugin.MDGLib.CommonForMDG
         BackupType sourceBackupType;
 
         PROGRESS_NOTIFY m_progress;
+        PROGRESS_NOTIFY m_exportProgress;
 
         ///////////////////////////////////////////////////////////////
         //                                                           //
@@ -388,11 +389,11 @@ namespace Kies.Plugin.MDGLib.CommonForMDG
                     SetBlockToImportBlock(ref m_BlockAddInfo, ref contentBlock_import);
                     SetBlockToImportBlock_version(ref m_BlockAddInfo, ref contentBlock_import);
 
-                    // Unlike every other block, the add-info payload is copied only when its data
-                    // type is eTypePath, not eTypeBuffer. The buffer is sized from ulBlockSize,
+                    // As with every other block, the add-info payload is copied only when its data
+                    // type is eTypeBuffer. The buffer is sized from ulBlockSize,
                     // and the same size is passed to the native copy. A block of size 0 keeps a
                     // null byContentBlock, and Save then skips its binary.
-                    if (m_BlockAddInfo.eDataType == DATATYPE.eTypePath && m_BlockAddInfo.ulBlockSize > 0)
+                    if (m_BlockAddInfo.eDataType == DATATYPE.eTypeBuffer && m_BlockAddInfo.ulBlockSize > 0)
                     {
                         m_BlockAddInfo.byContentBlock = new byte[m_BlockAddInfo.ulBlockSize];
                         SBUInterface.SBU_GetAddInfoBlockBinary(m_BlockAddInfo.byContentBlock, m_BlockAddInfo.ulBlockSize);
@@ -1450,8 +1451,7 @@ namespace Kies.Plugin.MDGLib.CommonForMDG
             }
 
             // The delegate is kept in a field so it stays reachable for as long as this manager
-            // lives while native code holds it. Import and export share this one field, so
-            // registering one releases the manager's hold on the other.
+            // lives while native code holds it. Import and export are kept in separate fields.
             m_progress = importProgress;
 
             SBUInterface.SBU_SetImportProgress(m_progress, ptrUserData);
@@ -1474,8 +1474,8 @@ namespace Kies.Plugin.MDGLib.CommonForMDG
         }
 
         /// <summary>
-        /// Registers a callback for build progress, with the same null rule and field sharing as
-        /// the import overloads.
+        /// Registers a callback for build progress, with the same null rule as the import
+        /// overloads, kept in its own field.
         /// </summary>
         public bool SetExportProgress(PROGRESS_NOTIFY exportProgress, IntPtr ptrUserData)
         {
@@ -1484,9 +1484,9 @@ namespace Kies.Plugin.MDGLib.CommonForMDG
                 return false;
             }
 
-            m_progress = exportProgress;
+            m_exportProgress = exportProgress;
 
-            SBUInterface.SBU_SetExportProgress(m_progress, ptrUserData);
+            SBUInterface.SBU_SetExportProgress(m_exportProgress, ptrUserData);
 
             return true;
         }
@@ -1498,9 +1498,9 @@ namespace Kies.Plugin.MDGLib.CommonForMDG
                 return false;
             }
 
-            m_progress = exportProgress;
+            m_exportProgress = exportProgress;
 
-            SBUInterface.SBU_SetExportProgress(m_progress);
+            SBUInterface.SBU_SetExportProgress(m_exportProgress);
 
             return true;
         }
