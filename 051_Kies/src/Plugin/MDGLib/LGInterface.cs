@@ -369,9 +369,8 @@ namespace Kies.Plugin.MDGLib
         /// <returns></returns>
         public static uint GetImageSize()
         {
-            // The sum is kept in a long, but the result is cast to uint. In an unchecked context,
-            // totals of 4 GiB or more wrap modulo 2^32. For example, 5 GiB (5368709120) comes back
-            // as 1073741824.
+            // The sum is kept in a long, but the result is returned as a uint, so totals of 4 GiB
+            // or more are capped at uint.MaxValue.
             long imageSize = 0;
             if (dirInfo.Exists == true)
             {
@@ -389,7 +388,7 @@ namespace Kies.Plugin.MDGLib
                     }
                 }
             }
-            return (uint)imageSize;
+            return imageSize > uint.MaxValue ? uint.MaxValue : (uint)imageSize;
         }
 
         /// <summary>
@@ -415,9 +414,8 @@ namespace Kies.Plugin.MDGLib
                     }
                 }
             }
-            // This has the same uint wrap as GetImageSize, so video totals of 4 GiB or more are
-            // reduced modulo 2^32.
-            return (uint)videoSize;
+            // As in GetImageSize, video totals of 4 GiB or more are capped at uint.MaxValue.
+            return videoSize > uint.MaxValue ? uint.MaxValue : (uint)videoSize;
         }
 
         /// <summary>
