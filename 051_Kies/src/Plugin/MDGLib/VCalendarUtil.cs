@@ -158,12 +158,12 @@ namespace Kies.Plugin.MDGLib
                     }
                     else
                     {                        
-                        List<string> arr = line.Split(':').ToList();
+                        List<string> arr = line.Split(new char[] { ':' }, 2).ToList();
                         string title = "";
                         string detail = "";
                         string strencoding = "";
-                        // Only lines with exactly one colon are used. A memo property whose value
-                        // contains ':' is skipped whole, unlike the calendar parser.
+                        // Only the first colon separates the name from the value, so a memo
+                        // property whose value contains ':' keeps the whole value.
                         if (arr.Count == 2)
                         {
                             detail = arr[1];
@@ -357,11 +357,11 @@ namespace Kies.Plugin.MDGLib
                         string title = "";
                         string detail = "";
                         string strencoding = "";
-                        // Splitting on ':' breaks values that contain colons. Only the second
-                        // piece is the value, and X-TZ relies on the third piece.
+                        // The value is everything after the first ':', and X-TZ relies on the
+                        // third piece of the split.
                         if (msgParam.Count >= 2)
                         {
-                            detail = msgParam[1];
+                            detail = msg.Substring(msg.IndexOf(':') + 1);
                             if (!string.IsNullOrEmpty(msgParam[0]))
                             {
                                 List<string> ps = msgParam[0].Split(';').ToList();
@@ -550,7 +550,7 @@ namespace Kies.Plugin.MDGLib
                                         bool btemp2 = double.TryParse(msgParam[2], out temp2);
                                         if (btemp1 && btemp2)
                                         {
-                                            dTimeOffset = temp1 * 60 + temp2;
+                                            dTimeOffset = Math.Abs(temp1) * 60 + temp2;
                                         }
                                         // The sign is taken from the hour text, so the minutes are
                                         // added before the sign is applied to the total.
@@ -879,8 +879,8 @@ namespace Kies.Plugin.MDGLib
             try
             {
                 timearr = strDay.Split('Z').ToList();
-                // Split always returns at least one element, so this check always passes. The base
-                // UTC offset below is therefore added whether or not the value ends in 'Z'.
+                // Split always returns at least one element, so this check always passes. The UTC
+                // conversion below applies only when the value ends in 'Z'.
                 if (timearr.Count > 0)
                 {
                     dayarr = timearr[0].Split('T').ToList();
@@ -906,10 +906,10 @@ namespace Kies.Plugin.MDGLib
                     sec = 0;
                 }
                 DateTime dt = new DateTime(year, month, day, hour, min, sec, DateTimeKind.Local);
-                if (timearr.Count > 0)
+                if (timearr.Count > 1)
                 {
                     // Convert UTC to Local
-                    dt = dt + TimeZoneInfo.Local.BaseUtcOffset;
+                    dt = DateTime.SpecifyKind(dt, DateTimeKind.Utc).ToLocalTime();
                 }
                 return dt;
             }
