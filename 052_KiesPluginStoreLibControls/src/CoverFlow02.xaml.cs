@@ -138,9 +138,15 @@ namespace Kies.Plugin.StoreLib.Controls
                 isLoad = true;
                 // This must come after isLoad = true, because SetSelectionItemByIndex ignores
                 // changes while isLoad is false. It is a change only if SelectedIndex was not
-                // already 0. If it was, no animation runs and the covers keep the start layout set
-                // above.
-                SelectedIndex = 0;
+                // already 0. If it was, the selection is applied directly to the new covers.
+                if (SelectedIndex == 0)
+                {
+                    SetSelectionItemByIndex(0);
+                }
+                else
+                {
+                    SelectedIndex = 0;
+                }
             }
         }
 
@@ -575,6 +581,8 @@ namespace Kies.Plugin.StoreLib.Controls
             {
                 control.SetSelectionItemByIndex((int)args.NewValue);
             }
+            control.OnSelectedIndexChanged(new RoutedPropertyChangedEventArgs<int>(
+                (int)args.OldValue, (int)args.NewValue, CoverFlow02.SelectedIndexChangedEvent));
 
         }
 
