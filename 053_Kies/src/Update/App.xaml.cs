@@ -113,10 +113,10 @@ namespace Kies.Update
                     log.WriteLog("PluginHost Update with parameter");
                     IsPluginHoseUpdateWithParamemerMode = true;
                     UpdateStatus = args[3];
-                    UpdateURL = args[4];
-                    UpdateSDKVersion = args[5];
-                    LocalVersion = args[6];
-                    ServerURL = args[7];
+                    UpdateURL = args.Length > 4 ? args[4] : string.Empty;
+                    UpdateSDKVersion = args.Length > 5 ? args[5] : string.Empty;
+                    LocalVersion = args.Length > 6 ? args[6] : string.Empty;
+                    ServerURL = args.Length > 7 ? args[7] : string.Empty;
 
                     log.WriteLog("UpdateStatus = " + UpdateStatus);
                     log.WriteLog("UpdateURL = " + UpdateURL);
@@ -133,8 +133,9 @@ namespace Kies.Update
                     // path, download path.
                     for (int i = 1; i < args.Length; i += 3)
                     {
-                        // Stops once a full triple no longer fits before the end of the array.
-                        if (i + 2 > args.Length - 1)
+                        // Stops once a full triple and its two following entries no longer fit
+                        // before the end of the array.
+                        if (i + 4 > args.Length - 1)
                             break;
                         FileInfo_S fileInfo = new FileInfo_S();
 
