@@ -442,14 +442,21 @@ namespace Kies.Update
             ui_btn_next.Content = Properties.Resources.MUA_Next;
 
             // Set Language
-            string language = RegistryLanguage.ToUpper();
+            string language = (RegistryLanguage ?? "en-US").ToUpper();
             if (language.Equals("AR-AE") || language.Equals("HE-IL"))
                 Application.Current.Resources["stl_fdDefault"] = FlowDirection.RightToLeft;
             if (language.Equals("ZH-CN"))
                 Application.Current.Resources["stl_ffDefault"] = new FontFamily("SimSun,Arial");
             if (language.Equals("JA-JP"))
                 Application.Current.Resources["stl_ffDefault"] = new FontFamily("MS P Gothic,Arial");
-            this.Language = System.Windows.Markup.XmlLanguage.GetLanguage(language);
+            try
+            {
+                this.Language = System.Windows.Markup.XmlLanguage.GetLanguage(language);
+            }
+            catch (ArgumentException le)
+            {
+                _log.WriteLog(le.Message);
+            }
         }
 
         private void ui_btnKiesDownload_Click(object sender, RoutedEventArgs e)
@@ -949,6 +956,19 @@ namespace Kies.Update
                 {
                     _log.WriteLog(e.Message);
                 }
+            }
+
+            try
+            {
+                if (_realProcessThread.IsAlive == true)
+                {
+                    _realProcess.IsThreadStop = true;
+                    _realProcessThread.Resume();
+                }
+            }
+            catch (Exception e)
+            {
+                _log.WriteLog(e.Message);
             }
 
             ui_tbkState.Text = Properties.Resources.MUA_UpdateCanceled;
