@@ -345,6 +345,7 @@ namespace CalleVex.MainStage.Setting
         {
             // Removes the picture under the mouse, as recorded by the last MouseEnter.
             ui_lstImageBackground.Items.Remove(_currImageButton);
+            IsModified = true;
 
             // Clear Checked
             bool isChecked = false;
