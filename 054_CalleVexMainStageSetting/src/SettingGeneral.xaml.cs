@@ -49,6 +49,11 @@ namespace CalleVex.MainStage.Setting
         /// </summary>
         private static string s_tempLanguageCulture = "";
 
+        /// <summary>
+        /// Region applied in this session but not yet written to the registry.
+        /// </summary>
+        private static string s_tempRegion = "";
+
         #endregion // Properties
 
         private static SettingGeneral _instance = null;
@@ -483,7 +488,7 @@ namespace CalleVex.MainStage.Setting
             }
 
             // Select ComboBox item
-            string strRegion = RegistryManager.Region;
+            string strRegion = (s_tempRegion.Length > 0) ? s_tempRegion : RegistryManager.Region;
 
             // The region code is compared exactly, so a stored code with different casing selects
             // nothing.
@@ -625,6 +630,10 @@ namespace CalleVex.MainStage.Setting
                         RegistryManager.LanguageCulture = s_tempLanguageCulture;
                 };
             }
+            else if (null != cultureItem)
+            {
+                s_tempLanguageCulture = cultureItem.LanguageCode;
+            }
 
             string strRegion = string.Empty;
             object countryItem = ui_cbbCountry.SelectedItem;
@@ -640,6 +649,7 @@ namespace CalleVex.MainStage.Setting
             // the last one added wins.
             if (!string.IsNullOrEmpty(strRegion))
             {
+                s_tempRegion = strRegion;
                 Application.Current.MainWindow.Closed += (object sender, EventArgs e) =>
                 {
                     if (RegistryManager.Region != strRegion)
