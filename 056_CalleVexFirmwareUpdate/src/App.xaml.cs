@@ -24,6 +24,7 @@ namespace CalleVex.FirmwareUpdate
                 {
                     //already running
                     Application.Current.Shutdown();
+                    return;
                 }
             }
             catch (Exception)
@@ -39,7 +40,7 @@ namespace CalleVex.FirmwareUpdate
                 idx = Int32.Parse(e.Args[0].ToString());
             }
 
-            // This window is still created and shown even when Shutdown was just requested.
+            // This window is created and shown only when no other instance holds the mutex.
             FirmwareUpdateMainWindow fwuw = new FirmwareUpdateMainWindow(idx);
             fwuw.Show();
 
