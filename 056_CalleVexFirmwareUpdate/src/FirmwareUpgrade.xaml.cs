@@ -16,7 +16,7 @@ namespace CalleVex.FirmwareUpdate
         void FirmwareUpgrade_MouseDown(object sender, MouseButtonEventArgs e)
         {
             // DragMove needs the left button; pressing another button while left is up can throw.
-            if (e.ButtonState == MouseButtonState.Pressed)
+            if (e.ChangedButton == MouseButton.Left && e.ButtonState == MouseButtonState.Pressed)
                 this.DragMove();
         }
 
