@@ -593,6 +593,8 @@ namespace CalleVex.FirmwareUpdate
 
                 BRInstance.SetMobileInfo(m_eMobileType, _MODE_TASK.MODE_BACKUP, mode, DeviceConnection.ModelName, GetIMEINumber());
                 BRInstance.SetContents(Contents);
+                _workingPath = string.Format("{0}\\{1}", System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal) + @"\Quavilor\Kies", DeviceConnection.ModelName);
+                Directory.CreateDirectory(_workingPath);
                 BRInstance.SetFilePath(GetFileName());
                 BRInstance.Start();
 
@@ -601,8 +603,8 @@ namespace CalleVex.FirmwareUpdate
             }
             else
             {
-                // _workingPath has no trailing backslash. GetFileName appends the name directly,
-                // while GetFileNameSBU inserts one.
+                // _workingPath has no trailing backslash. GetFileName and GetFileNameSBU insert
+                // one.
                 _workingPath = string.Format("{0}\\{1}", System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal) + @"\Quavilor\Kies", DeviceConnection.ModelName);
                 _tempWorkingPath = _workingPath + "\\Tmp";
                 tempDeviceConnection = DeviceConnection;
@@ -633,7 +635,7 @@ namespace CalleVex.FirmwareUpdate
             filename = String.Format("{0:D4}{1:D2}{2:D2}T{3:D2}{4:D2}.wbu",
                 date.Year, date.Month, date.Day, date.Hour, date.Minute);
             _currentFileName = filename;
-            return _workingPath + filename;
+            return _workingPath + "\\" + filename;
         }
 
         /// <summary>
@@ -941,6 +943,10 @@ namespace CalleVex.FirmwareUpdate
                 }
                 else
                 {
+                    if (_transferItems.Count == 0)
+                    {
+                        Transfer_JobEnd(this, null);
+                    }
                     foreach (TransferItem job in _transferItems)
                     {
                         CurrentTransferItem = job;
@@ -1703,6 +1709,10 @@ namespace CalleVex.FirmwareUpdate
                         _transferItems[_currentCnt++].filejob.Begin();
                     }
                 }
+                else if (isSearchComplete)
+                {
+                    Transfer_JobEnd(this, null);
+                }
             }
         }
 
@@ -1774,6 +1784,17 @@ namespace CalleVex.FirmwareUpdate
                         _BackupRestore.BackupFinish();
                         _BackupRestore.DeInit();
                         MakeSBUFile(_transferItems);
+                        SetActivaeGrid(PageLevel.Level1_2);
+                        tempDeviceConnection.EndOperation(DeviceConnectionOperation.FirmwareUpdate);
+                        DeleteFolder(_tempWorkingPath);
+                        try
+                        {
+                            if (File.Exists(phonebookPath)) { File.Delete(phonebookPath); }
+                            if (File.Exists(groupPath)) { File.Delete(groupPath); }
+                        }
+                        catch (Exception)
+                        {
+                        }
                     }
                 }
                 else
