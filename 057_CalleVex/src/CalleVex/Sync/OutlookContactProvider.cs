@@ -779,6 +779,7 @@ namespace CalleVex.Sync
             catch (Exception ex)
             {
                 DebugPrint("Read AddInfo Fail : " + ex.ToString());
+                throw;
             }
               
         }
@@ -1288,6 +1289,8 @@ namespace CalleVex.Sync
             if (saveAction == SaveChangeAction.UpdateVersionAndMergeData)
             {
                 outlook.ContactItem oldContact = FindContactItem(item.Suid);
+                if (oldContact != null)
+                {
                 PhonebookItem srcPbItem = GetPhonebookItem(oldContact);
 
                 Dictionary<string, string> mergedSrcTarget = PhonebookItem.GetMergeItemSource2Target(contactMechanism.Contact.GetDataDictionary(), srcPbItem.GetDataDictionary());
@@ -1300,6 +1303,7 @@ namespace CalleVex.Sync
                     (item as ItemContactMetadata).ItemOldData = GetPhonebookItem(oldContact);
                     AddedCount++;
                     return;
+                }
                 }
 
             }
