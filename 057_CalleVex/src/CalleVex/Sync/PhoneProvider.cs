@@ -297,6 +297,12 @@ namespace CalleVex.Sync
                     {
                         while (record != null)
                         {
+                            if ((!string.IsNullOrEmpty(_sCurrentAccount) && record.GetField("SYNCACCOUNT").ToString() != _sCurrentAccount.Trim())
+                                || (this._bIsTwoPhoneModeService && record.GetField("TWOPHONE_MODE").ToString() != _sCurrentTwoPhoneMode))
+                            {
+                                record = memTable.LoadNextRecord();
+                                continue;
+                            }
                             if (record.GetField("SUID") != null)
                             {
                                 lstTemp.Add(record.GetField("SUID").ToString());
