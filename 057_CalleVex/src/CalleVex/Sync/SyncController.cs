@@ -104,16 +104,19 @@ namespace CalleVex.Sync
 				this.syncAgent.StateChanged += stateChanged.Invoke;
 
 			bool bSucceeded = false;
+			int iLastSkipped = int.MaxValue;
 			while (!bSucceeded)
 			{
 				syncAgent.Synchronize();
-				if (((GeneralProvider)localProvider).SkippedItems.Count == 0
-					&& ((GeneralProvider)remoteProvider).SkippedItems.Count == 0)
+				int iSkipped = ((GeneralProvider)localProvider).SkippedItems.Count
+					+ ((GeneralProvider)remoteProvider).SkippedItems.Count;
+				if (iSkipped == 0 || iSkipped >= iLastSkipped)
 				{
 					bSucceeded = true;
 				}
 				else
 				{
+					iLastSkipped = iSkipped;
 					((GeneralProvider)localProvider).SkippedItems.Clear();
 					((GeneralProvider)remoteProvider).SkippedItems.Clear();
 				}
