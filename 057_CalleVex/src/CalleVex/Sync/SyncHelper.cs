@@ -73,7 +73,7 @@ namespace CalleVex.Sync
 
             foreach (string sColumn in arrTmp)
             {
-                string[] arrTmp2 = sColumn.Split(' ');
+                string[] arrTmp2 = sColumn.Trim().Split(' ');
                 // An empty definition, for example one left by a trailing comma, still produces a
                 // column entry: an empty string.
                 arrColumns.SetValue(arrTmp2[0], index++);
