@@ -24,7 +24,7 @@ namespace SyncProvider.SQLBuilder
             string sql_foot = "";
 
             // Only general and to-do entries produce SQL. For any other type the statement stays
-            // empty and the failure is swallowed by the catch below.
+            // empty and the failure is logged and rethrown by the catch below.
             if (c.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
             {
                 sql_head = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
@@ -148,8 +148,8 @@ namespace SyncProvider.SQLBuilder
                 sql = SQLGenerator.GenerateCalendarAddQuery(_deviceConnection, c);
             }
 
-            // Failures are only logged. The method returns 1 whether or not the row was written,
-            // so callers cannot detect an error from the result.
+            // Failures are logged and rethrown, so the method returns 1 only when the statement
+            // ran.
             try
             {
                 OleDbCommand command = new OleDbCommand(sql, conn);
@@ -164,6 +164,7 @@ namespace SyncProvider.SQLBuilder
             catch (Exception ex)
             {
                 DebugPrint(ex.ToString());
+                throw;
             }
 
             return 1;
@@ -300,6 +301,7 @@ namespace SyncProvider.SQLBuilder
             catch (Exception ex)
             {
                 DebugPrint(ex.ToString());
+                throw;
             }
 
             return 1;
