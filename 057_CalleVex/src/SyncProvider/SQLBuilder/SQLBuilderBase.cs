@@ -1476,6 +1476,7 @@ namespace SyncProvider.SQLBuilder
                 {
                     OleDbCommand cmdInsert = new OleDbCommand(queryHelper.strQueryInsert + queryHelper.strQueryValues, _dbConnection);
                     cmdInsert.ExecuteNonQuery();
+                    cmdInsert.Dispose();
 
                     // Create SQl Command.
                     cmdInsert = new OleDbCommand("SELECT @@IDENTITY", _dbConnection);
@@ -1483,9 +1484,17 @@ namespace SyncProvider.SQLBuilder
                     OleDbDataReader reader;
                     // 입력된 자료의 identity를 찾아온다.
                     reader = cmdInsert.ExecuteReader();
-                    if (reader.Read())
+                    try
                     {
-                        insertedId = reader.GetInt32(0);
+                        if (reader.Read())
+                        {
+                            insertedId = reader.GetInt32(0);
+                        }
+                    }
+                    finally
+                    {
+                        reader.Close();
+                        cmdInsert.Dispose();
                     }
                 }
             }
@@ -1570,11 +1579,11 @@ namespace SyncProvider.SQLBuilder
             {
                 DebugPrint(strQueryUpdate);
                 DebugPrint(ex.ToString());
+                return -1;
             }
 
-            // This always returns 1, even when the update threw and the exception was only logged.
-            // Callers cannot tell success from failure by this value. The in-memory path returns
-            // -1 only when the table is missing.
+            // This returns 1 on success and -1 when the update threw. The in-memory path also
+            // returns -1 when the table is missing.
             return 1;
         }
 
