@@ -16,7 +16,7 @@ namespace SyncProvider.SQLBuilder
             string Temp2 = "";
             if (c.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE) // Appointment
             {
-                string detail = c.Detail;
+                string detail = c.Detail ?? string.Empty;
                 if (string.IsNullOrEmpty(c.Detail) && c.Subject != null)
                 {
                     detail = c.Subject;
@@ -131,12 +131,12 @@ namespace SyncProvider.SQLBuilder
             string sSQL = "";
             if (c.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE) // Appointment
             {
-                string detail = c.Detail;
+                string detail = c.Detail ?? string.Empty;
                 if (string.IsNullOrEmpty(c.Detail) && c.Subject != null)
                 {
                     detail = c.Subject;
                 }
-                sSQL = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', DETAIL = '{1}', START_DATE='{2}',END_DATE='{3}'", c.Type, MakeInsertableString(detail.Substring(0, Math.Min(detail.Length, 255))), c.StartTime, c.EndTime);
+                sSQL = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", c.Type, MakeInsertableString(detail.Substring(0, Math.Min(detail.Length, 255))), c.StartTime, c.EndTime);
 
                 if (c.RecurrenceType != null && c.RecurrenceType.Length != 0)
                 {
