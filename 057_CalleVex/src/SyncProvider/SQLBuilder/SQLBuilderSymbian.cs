@@ -171,7 +171,7 @@ namespace SyncProvider.SQLBuilder
                         ToLiteral(c.RecurrenceEvery), ToLiteral(c.RecurrenceFlag), ToLiteral(c.RecurrenceExpireType), ToLiteral(c.RecurrenceExpireValue), c.RecurrenceExpireDate);
                 }
 
-                string sThird = string.Format(" PRIORITY='{0}', DONE_STATE='{1}'", "1", c.DoneState.Length == 0 ? "0": ToLiteral(c.DoneState));
+                string sThird = string.Format(" PRIORITY='{0}', DONE_STATE='{1}'", "1", string.IsNullOrEmpty(c.DoneState) ? "0": ToLiteral(c.DoneState));
                 string sFourth = string.Format(" ISALLDAY = '{0}', ALARM_TARGET_DATE = '{1}'", c.IsAllDay.ToString().ToUpper(), c.AlarmTargetDate);
                 sSQL = string.Format("Update CALENDAR_EVENT set {0},{1},{2},{3} where SUID = ?", sFirst, sSecond, sThird, sFourth);
                 keyValue = Uri;
@@ -205,6 +205,7 @@ namespace SyncProvider.SQLBuilder
             catch (Exception ex)
             {
                 SyncHelper.DebugPrint(ex.ToString());
+                throw;
             }
             return 1;
         }
