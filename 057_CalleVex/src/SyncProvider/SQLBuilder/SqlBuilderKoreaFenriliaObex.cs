@@ -119,7 +119,7 @@ namespace SyncProvider.SQLBuilder
                 if (c.Attendees != null && c.Attendees.Length != 0)
                 {
                     szSQL += ",ATTENDEES";
-                    szSQLValues += String.Format(",'{0}'", c.Attendees);
+                    szSQLValues += String.Format(",'{0}'", MakeInsertableString(c.Attendees));
                 }
             }
 
@@ -135,6 +135,7 @@ namespace SyncProvider.SQLBuilder
             catch (Exception e)
             {
                 DebugPrint(e.ToString());
+                throw;
             }
             return 1;
         }
@@ -211,7 +212,7 @@ namespace SyncProvider.SQLBuilder
                 }
                 if (c.Attendees != null && c.Attendees.Length != 0)
                 {
-                    szSQLResult += ",ATTENDEES='" + c.Attendees + "'";
+                    szSQLResult += ",ATTENDEES='" + MakeInsertableString(c.Attendees) + "'";
                 }
             }
 
