@@ -118,6 +118,7 @@ namespace SyncProvider.SQLBuilder
             catch (Exception e)
             {
                 DebugPrint(e.ToString());
+                throw;
             }
             return 1;
 
@@ -206,6 +207,7 @@ namespace SyncProvider.SQLBuilder
             catch (Exception e)
             {
                 DebugPrint(e.ToString());
+                throw;
             }
             return 1;
         }
