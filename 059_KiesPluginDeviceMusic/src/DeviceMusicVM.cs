@@ -1290,6 +1290,10 @@ namespace Kies.Plugin.DeviceMusic
                                 Player.PlayListProvider.CurrentIndex = SelectedIndex;
                                 playrow = _mdListView.Items.GetItemAt(SelectedIndex) as DataRowView;
                             }
+                            else
+                            {
+                                playrow = _mdListView.Items.GetItemAt(SelectedIndex) as DataRowView;
+                            }
                         }
 
                         if (playrow == null)
@@ -1594,10 +1598,10 @@ namespace Kies.Plugin.DeviceMusic
                         }
 
                         // For non-browser media the source is set to the device path and the
-                        // method runs again; it recurses once more only if the player reports the
-                        // same non-browser media type.
+                        // method runs again only if the player then reports browser media.
                         Player.Source = rowView.Row["FilePath"].ToString();
-                        MusicPlayForEtc(obj);
+                        if ((Player.MediaType & EMediaType.CONTENTS_BROWSER_MEDIA) == EMediaType.CONTENTS_BROWSER_MEDIA)
+                            MusicPlayForEtc(obj);
                     }
                 }
             }
@@ -3379,7 +3383,7 @@ namespace Kies.Plugin.DeviceMusic
             }
             else
             {
-                if (info.Status == CallStatus.Finished)
+                if (info.Status == CallStatus.Finished || info.Status == CallStatus.Running)
                 {
                     BATWaitHandle.Set();
                 }
