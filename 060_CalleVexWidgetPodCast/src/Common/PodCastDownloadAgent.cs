@@ -322,7 +322,7 @@ namespace CalleVex.Widget.PodCast.Common
             {
                 downloadTask.WebClient.DownloadFileAsync(new Uri(urlPath), filePath);
             }
-            catch (WebException)
+            catch (Exception)
             {
                 _downloadingPostQueue.Remove(downloadInfo);
                 downloadInfo.DownloadStatus = PodCastDownloadStatus.Error;
