@@ -53,7 +53,7 @@ namespace CalleVex.Widget.PodCast.Common
         private string _rdfRootNodeName = "rdf:RDF";
         private string _rssRootNodeName = "rss";
         /// <summary>
-        /// Tasks queued while a feed is running. The queue is not locked, yet the UI thread adds to
+        /// Tasks queued while a feed is running. The queue is locked, since the UI thread adds to
         /// it while the worker thread removes from it.
         /// </summary>
         List<PodCastFeedTask> _standbyFeedTask = new List<PodCastFeedTask>();
@@ -80,17 +80,20 @@ namespace CalleVex.Widget.PodCast.Common
         {
             // Only one worker thread runs at a time; requests that arrive during a run wait in the
             // standby list and are processed on that same thread.
-            if (InUpdateProcess == false)
+            lock (_standbyFeedTask)
             {
-                InUpdateProcess = true;
-                System.Threading.Thread thread =
-                    new System.Threading.Thread(new System.Threading.ParameterizedThreadStart(FeedRssThread));
-                thread.IsBackground = true;
-                thread.Start(feedTask);
-            }
-            else
-            {
-                _standbyFeedTask.Add(feedTask);
+                if (InUpdateProcess == false)
+                {
+                    InUpdateProcess = true;
+                    System.Threading.Thread thread =
+                        new System.Threading.Thread(new System.Threading.ParameterizedThreadStart(FeedRssThread));
+                    thread.IsBackground = true;
+                    thread.Start(feedTask);
+                }
+                else
+                {
+                    _standbyFeedTask.Add(feedTask);
+                }
             }
         }
 
@@ -102,10 +105,22 @@ namespace CalleVex.Widget.PodCast.Common
                 this.InUpdateProcess = false;
                 return;
             }
-            FeedRssThreadCore(feedTask);
-            // Cleared only after FeedRssThreadCore returns, and that call also drains every queued
-            // task through ReturnBackTask.
-            InUpdateProcess = false;
+            while (true)
+            {
+                FeedRssThreadCore(feedTask);
+                lock (_standbyFeedTask)
+                {
+                    // Cleared only after FeedRssThreadCore returns, and that call also drains every queued
+                    // task through ReturnBackTask.
+                    if (_standbyFeedTask.Count == 0)
+                    {
+                        InUpdateProcess = false;
+                        return;
+                    }
+                    feedTask = _standbyFeedTask[0];
+                    _standbyFeedTask.RemoveAt(0);
+                }
+            }
         }
 
         public bool IsNetworkAvailable()
@@ -123,11 +138,18 @@ namespace CalleVex.Widget.PodCast.Common
         {
             Action a = delegate { task.CallCompleted(); };
             Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, a);
-            if (_standbyFeedTask.Count > 0)
+            PodCastFeedTask standbyTask = null;
+            lock (_standbyFeedTask)
             {
-                //task runing
-                PodCastFeedTask standbyTask = _standbyFeedTask[0];
-                _standbyFeedTask.Remove(standbyTask);
+                if (_standbyFeedTask.Count > 0)
+                {
+                    //task runing
+                    standbyTask = _standbyFeedTask[0];
+                    _standbyFeedTask.Remove(standbyTask);
+                }
+            }
+            if (standbyTask != null)
+            {
                 FeedRssThreadCore(standbyTask);
             }
         }
@@ -166,6 +188,7 @@ namespace CalleVex.Widget.PodCast.Common
                 StreamReader tmpReader;
                 Stream tmpStream;
                 string tmpMSG;
+                HttpWebResponse tmpHttpResponse = null;
 
                 try
                 {
@@ -176,7 +199,7 @@ namespace CalleVex.Widget.PodCast.Common
                     tmpHttpRequest.Timeout = 10000;
                     tmpHttpRequest.Method = "GET";
 
-                    HttpWebResponse tmpHttpResponse =
+                    tmpHttpResponse =
                         (HttpWebResponse)tmpHttpRequest.GetResponse();
 
                     tmpStream = tmpHttpResponse.GetResponseStream();
@@ -200,6 +223,10 @@ namespace CalleVex.Widget.PodCast.Common
                     }
 
                     HttpWebResponse tmpObj = webException.Response as HttpWebResponse;
+                    if (tmpObj != null)
+                    {
+                        tmpHttpResponse = tmpObj;
+                    }
 
                     if (tmpObj != null
                         && (tmpObj.StatusCode == HttpStatusCode.BadGateway
@@ -222,6 +249,13 @@ namespace CalleVex.Widget.PodCast.Common
                     feedTask.IsSuccess = UpdateResult.Fail;
                     ReturnBackTask(feedTask);
                     return;
+                }
+                finally
+                {
+                    if (tmpHttpResponse != null)
+                    {
+                        tmpHttpResponse.Close();
+                    }
                 }
 
                 XmlDocument tmpXmlDocument;
@@ -433,9 +467,14 @@ namespace CalleVex.Widget.PodCast.Common
 
                     case "enclosure":
                         tmpPodCastPostItem.Media.Url = postItemNode.ChildNodes[i].Attributes["url"].Value;
-                        // A missing attribute or a non-numeric length, or one above int.MaxValue,
-                        // throws and makes the caller report the whole feed as Fail.
-                        tmpPodCastPostItem.Media.Length = int.Parse(postItemNode.ChildNodes[i].Attributes["length"].Value);
+                        // A missing url or type attribute throws and makes the caller report the
+                        // whole feed as Fail; a missing or unusable length is skipped.
+                        XmlAttribute tmpLengthAttribute = postItemNode.ChildNodes[i].Attributes["length"];
+                        int tmpLength;
+                        if (tmpLengthAttribute != null && int.TryParse(tmpLengthAttribute.Value, out tmpLength))
+                        {
+                            tmpPodCastPostItem.Media.Length = tmpLength;
+                        }
                         tmpPodCastPostItem.Media.Type = postItemNode.ChildNodes[i].Attributes["type"].Value;
                         isPodCast = true;
                         break;
