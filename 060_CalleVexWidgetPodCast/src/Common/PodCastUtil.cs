@@ -133,6 +133,10 @@ namespace CalleVex.Widget.PodCast.Common
             DateTime result;
             //parse
             int index = RFCString.IndexOf(" +");
+            if (index < 0)
+            {
+                index = RFCString.IndexOf(" -");
+            }
             double hoursOffset = 0;
             string source = null;
             // The index must be above zero, so a string that starts with " +" is not treated as
@@ -142,9 +146,13 @@ namespace CalleVex.Widget.PodCast.Common
                 source = RFCString.Remove(index);
                 string operand = RFCString.Substring(index);
                 // Integer division drops a half-hour offset: "+0930" parses to 930, and 930 / 100
-                // gives 9, not 9.5. Only "+" is searched for, so a "-0500" suffix falls through to
-                // the name checks.
-                hoursOffset = int.Parse(operand) / 100;
+                // gives 9, not 9.5. A "-0500" suffix is read the same way as a "+" one.
+                int offsetValue;
+                if (!int.TryParse(operand, out offsetValue))
+                {
+                    return DateTime.MinValue;
+                }
+                hoursOffset = offsetValue / 100;
             }
             else
             {
