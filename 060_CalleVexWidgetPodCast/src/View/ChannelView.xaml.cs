@@ -79,6 +79,8 @@ namespace CalleVex.Widget.PodCast.View
             ui_lsvPost.ContextMenuOpening -= ui_lsvPost_ContextMenuOpening;
             this.PreviewKeyUp -= ChannelView_PreviewKeyUp;
             ((INotifyCollectionChanged)ui_lsvPost.Items).CollectionChanged -= ui_lsvPost_CollectionChanged;
+            this.Loaded -= OnLoaded;
+            this.Loaded += OnLoaded;
             // The handlers are removed from the main view's events so it no longer calls into this
             // unloaded view.
             if (_mainView != null)
@@ -94,8 +96,20 @@ namespace CalleVex.Widget.PodCast.View
 
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
-            // Loaded detaches itself, so the subscriptions below are made only once.
+            // Loaded detaches itself until the next Unloaded, so the subscriptions below are made
+            // once per load.
             this.Loaded -= OnLoaded;
+            ui_lsvPost.SelectionChanged -= ui_lsvPost_SelectionChanged;
+            ui_lsvPost.SelectionChanged += ui_lsvPost_SelectionChanged;
+            ui_lsvPost.PreviewMouseLeftButtonDown -= ui_lsvPost_PreviewMouseLeftButtonDown;
+            ui_lsvPost.PreviewMouseLeftButtonDown += ui_lsvPost_PreviewMouseLeftButtonDown;
+            ui_lsvPost.MouseRightButtonDown -= ui_lsvPost_MouseRightButtonDown;
+            ui_lsvPost.MouseRightButtonDown += ui_lsvPost_MouseRightButtonDown;
+            ui_lsvPost.ContextMenuOpening -= ui_lsvPost_ContextMenuOpening;
+            ui_lsvPost.ContextMenuOpening += ui_lsvPost_ContextMenuOpening;
+            this.PreviewKeyUp -= ChannelView_PreviewKeyUp;
+            this.PreviewKeyUp += ChannelView_PreviewKeyUp;
+            ((INotifyCollectionChanged)ui_lsvPost.Items).CollectionChanged -= ui_lsvPost_CollectionChanged;
             ((INotifyCollectionChanged)ui_lsvPost.Items).CollectionChanged += ui_lsvPost_CollectionChanged;   
             _mainView = VisualTreeSearch.FindParentControlOfType(this, typeof(MainView)) as MainView;
             if (_mainView != null)
