@@ -77,6 +77,16 @@ namespace CalleVex.Widget.PodCast.View
             // MainView events from being subscribed twice.
             this.Loaded -= OnLoaded;
 
+            //item select
+            ui_lsvPosts.SelectionChanged -= OnPostSelectionChanged;
+            ui_lsvPosts.SelectionChanged += OnPostSelectionChanged;
+            ui_lsvPosts.PreviewMouseLeftButtonDown -= ui_lsvPosts_PreviewMouseLeftButtonDown;
+            ui_lsvPosts.PreviewMouseLeftButtonDown += ui_lsvPosts_PreviewMouseLeftButtonDown;
+            ui_lsvPosts.MouseRightButtonDown -= ui_lsvPosts_MouseRightButtonDown;
+            ui_lsvPosts.MouseRightButtonDown += ui_lsvPosts_MouseRightButtonDown;
+            ui_lsvPosts.ContextMenuOpening -= ui_lsvPosts_ContextMenuOpening;
+            ui_lsvPosts.ContextMenuOpening += ui_lsvPosts_ContextMenuOpening;
+
             ((INotifyCollectionChanged)ui_lsvPosts.Items).CollectionChanged += ui_lsvPosts_CollectionChanged;
 
             // Without a MainView ancestor nothing is wired up, and the handlers that use _mainView
@@ -124,6 +134,8 @@ namespace CalleVex.Widget.PodCast.View
             ui_lsvPosts.ContextMenuOpening -= ui_lsvPosts_ContextMenuOpening;
 
             ((INotifyCollectionChanged)ui_lsvPosts.Items).CollectionChanged -= ui_lsvPosts_CollectionChanged;
+            this.Loaded -= OnLoaded;
+            this.Loaded += OnLoaded;
             if (_mainView != null)
             {
                 _mainView.BottomButtonClickEvent -= OnBottomButtonClickEventEvent;
