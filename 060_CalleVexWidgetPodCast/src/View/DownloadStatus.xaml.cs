@@ -36,7 +36,6 @@ namespace CalleVex.Widget.PodCast.View
 
         void OnUnLoaded(object sender, RoutedEventArgs e)
         {
-            this.Unloaded -= new RoutedEventHandler(OnUnLoaded);
             ui_lsvDowloading.PreviewMouseLeftButtonDown-=new MouseButtonEventHandler(ui_lsvDowloading_PreviewMouseLeftButtonDown);
             ui_lsvDowloading.MouseRightButtonDown-=new MouseButtonEventHandler(ui_lsvDowloading_MouseRightButtonDown);
             ui_lsvDowloading.ContextMenuOpening-=new ContextMenuEventHandler(ui_lsvDowloading_ContextMenuOpening);
@@ -53,8 +52,14 @@ namespace CalleVex.Widget.PodCast.View
 
         void OnLoaded(object sender, RoutedEventArgs e)
         {
-            // Each handler unsubscribes itself, so Load and Unload each run their setup only once.
-            this.Loaded -= new RoutedEventHandler(OnLoaded);
+            // Load and Unload run on every attach and detach, so Load restores what Unload removed.
+            ui_lsvDowloading.PreviewMouseLeftButtonDown -= new MouseButtonEventHandler(ui_lsvDowloading_PreviewMouseLeftButtonDown);
+            ui_lsvDowloading.PreviewMouseLeftButtonDown += new MouseButtonEventHandler(ui_lsvDowloading_PreviewMouseLeftButtonDown);
+            ui_lsvDowloading.MouseRightButtonDown -= new MouseButtonEventHandler(ui_lsvDowloading_MouseRightButtonDown);
+            ui_lsvDowloading.MouseRightButtonDown += new MouseButtonEventHandler(ui_lsvDowloading_MouseRightButtonDown);
+            ui_lsvDowloading.ContextMenuOpening -= new ContextMenuEventHandler(ui_lsvDowloading_ContextMenuOpening);
+            ui_lsvDowloading.ContextMenuOpening += new ContextMenuEventHandler(ui_lsvDowloading_ContextMenuOpening);
+            (ui_lsvDowloading.Items as INotifyCollectionChanged).CollectionChanged -= new NotifyCollectionChangedEventHandler(ui_lsvDowloading_CollectionChanged);
             (ui_lsvDowloading.Items as INotifyCollectionChanged).CollectionChanged += new NotifyCollectionChangedEventHandler(ui_lsvDowloading_CollectionChanged);
             // The parent can be found only once the control is in the visual tree, so the search
             // runs on Loaded and not in the constructor.
