@@ -34,7 +34,7 @@ namespace CalleVex.Widget.PodCast.View.Popup
          DependencyProperty.Register("IsModify",
                                      typeof(bool),
                                      typeof(AddressDlg),
-                                     new PropertyMetadata(null));
+                                     new PropertyMetadata(false));
 
         public static readonly DependencyProperty GroupCollectionProperty =
          DependencyProperty.Register("GroupCollection",
@@ -304,6 +304,7 @@ namespace CalleVex.Widget.PodCast.View.Popup
             // The handler is attached before Execute, because the check may report back through
             // ResultCalled either synchronously or later.
             argsURLAvailable.ResultCalled += OnURLAvailableResultCalled;
+            ChangeStep(PageStatus.Continue);
             PodCastCommand.Execute(argsURLAvailable);
 
             // This checks only whether the request was accepted. The Continue page shows a wait
@@ -314,7 +315,6 @@ namespace CalleVex.Widget.PodCast.View.Popup
                 ChangeStep(PageStatus.Basic);
                 return;
             }
-            ChangeStep(PageStatus.Continue);
         }
 
         /// <summary>
