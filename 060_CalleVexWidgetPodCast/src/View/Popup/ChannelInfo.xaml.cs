@@ -41,14 +41,14 @@ namespace CalleVex.Widget.PodCast.View.Popup
                                                 new PropertyMetadata(new ObservableCollection<PodCastGroupInfo>()));
 
         /// <summary>
-        /// The property type is int, so reading GroupNID before the binding supplies a value would
-        /// fail to unbox the null default.
+        /// The property type is int, so reading GroupNID before the binding supplies a value
+        /// returns the int default.
         /// </summary>
         public static readonly DependencyProperty GroupNIDProperty =
                                     DependencyProperty.Register("GroupNID",
                                                                 typeof(int),
                                                                 typeof(ChannelInfo),
-                                                                new PropertyMetadata(null));
+                                                                new PropertyMetadata(default(int)));
 
         private PodCastChannelInfo _PodCastChannelInfo;
         private ObservableCollection<object> _groupList;
