@@ -619,7 +619,12 @@ namespace CalleVex.Widget.PodCast.ViewModel
                     {
                         // DeletePost removes the item from this collection, so index 0 advances
                         // each time.
+                        int countBefore = channelInfo.ChannelItemCollection.Count;
                         DeletePost(channelInfo.ChannelItemCollection[0], false);
+                        if (channelInfo.ChannelItemCollection.Count == countBefore)
+                        {
+                            break;
+                        }
                     }
                 }
             }
