@@ -305,6 +305,7 @@ namespace AgentUpdate
             catch (Exception ex)
             {
                 FUSDebug.WriteTrace("CopyNewAgentFiles Exception : " + ex.Message);
+                CurrentState = AgentUpdateView.State.Finish;
             }
         }
         
