@@ -418,7 +418,7 @@ namespace Kies.Plugin.MusicManager
         private byte[] _albumArt;
         public byte[] AlbumArt
         {
-            get { return null; }
+            get { return _albumArt; }
             set
             {
                 if (_albumArt != value)
