@@ -298,6 +298,8 @@ namespace Kies.Plugin.MusicManager
                 string strArtist = Left(listData, u);
                 listData = Mid(listData, u + 2, listData.Length);
                 u = listData.IndexOf("@#");
+                if (u == -1)
+                    break;
                 string strTitle = Left(listData, u);
                 listData = Mid(listData, u + 2, listData.Length);
                 u = listData.IndexOf("@#");
