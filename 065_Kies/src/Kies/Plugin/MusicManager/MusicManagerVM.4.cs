@@ -805,7 +805,7 @@ namespace Kies.Plugin.MusicManager
         {
             // The playlist's current file is read before the delete so a shifted position can be
             // noticed afterwards.
-            string strPrePlayFile = Player.PlayListProvider.Current;
+            string strPrePlayFile = Player.PlayListProvider != null ? Player.PlayListProvider.Current : null;
 
             base.DelMediaFile(filePath);
 
@@ -817,7 +817,7 @@ namespace Kies.Plugin.MusicManager
                     Player.Source = Player.PlayListProvider.Current;
             }
 
-            string strAftPlayFile = Player.PlayListProvider.Current;
+            string strAftPlayFile = Player.PlayListProvider != null ? Player.PlayListProvider.Current : null;
             // When deleting a file moved the current entry, the index is stepped back one so
             // playback stays on the track that was playing.
             if (strPrePlayFile != strAftPlayFile)
