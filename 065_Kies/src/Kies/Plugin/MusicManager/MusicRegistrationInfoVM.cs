@@ -480,10 +480,11 @@ namespace Kies.Plugin.MusicManager
             _albumArtist = _data["AlbumArtist"].ToString();
             _album = _data["Album"].ToString();
             _composer = _data["Composer"].ToString();
-            // -1 in the row means "no value" and leaves the field empty or zero. int.Parse throws
-            // on any other non-numeric text.
+            // -1 in the row means "no value" and leaves the field empty or zero. Non-numeric
+            // release dates are kept as text; int.Parse throws on a non-numeric track number.
+            int dateReleasedValue;
             if (!string.IsNullOrEmpty(_data["DateReleased"].ToString()) &&
-                (int.Parse(_data["DateReleased"].ToString()) != -1))
+                (!int.TryParse(_data["DateReleased"].ToString(), out dateReleasedValue) || dateReleasedValue != -1))
             {
                 _dateReleased = _data["DateReleased"].ToString();
             }
@@ -1064,7 +1065,7 @@ namespace Kies.Plugin.MusicManager
                     this.FileName = Path.GetFileNameWithoutExtension(FileFullPath);
                 }
                 //If title is not set, use metadata title.
-                if(String.IsNullOrEmpty(this.Title))
+                if(String.IsNullOrEmpty(this.Title) && this._audioMetaData != null)
                 {
                     // Uses the title from the file's tags; this needs the tags to have loaded.
                     this.Title = this._audioMetaData.Title;
