@@ -171,7 +171,8 @@ namespace Kies.Plugin.MusicManager.Popup
                 AnalyzeMoodProgressValue = 100;
             }
     
-            BeWitch();
+            if (!_IsAnalyzeCanceled)
+                BeWitch();
         }
 
         public void BeWitch()
