@@ -97,8 +97,8 @@ namespace Kies.Plugin.Popup
 
         /// <summary>
         /// This returns early only after both feeds have finished, whether they found results or
-        /// not. Until then, each call rebuilds the lists and providers and starts again only the
-        /// searches that have not finished. View must be set before this is called.
+        /// not. Until then, each call rebuilds the providers and the lists of unfinished feeds, and
+        /// starts again only the searches that have not finished. View must be set before this is called.
         /// </summary>
         public void ActiveMediaTab()
         {
@@ -107,11 +107,13 @@ namespace Kies.Plugin.Popup
                 return;
             }
 
-            VideoDataList = new List<MediaVideoData>();
+            if(!_isLoadedVideo)
+                VideoDataList = new List<MediaVideoData>();
             View.ui_lbxVedioList.ItemsSource = VideoDataList;
             View.ui_lbxVedioList.PreviewMouseDoubleClick += LbxYoutubeList_PreviewMouseDoubleClick;
 
-            NewsDataList = new List<MediaNewsData>();
+            if(!_isLoadedNews)
+                NewsDataList = new List<MediaNewsData>();
             View.ui_lbxNewsList.ItemsSource = NewsDataList;
             View.ui_lbxNewsList.PreviewMouseDoubleClick += LbxNewsList_PreviewMouseDoubleClick;
 
@@ -234,7 +236,7 @@ namespace Kies.Plugin.Popup
                 XmlNodeList nodes = root.ChildNodes;
                 foreach (XmlNode node in nodes)
                 {
-                    if (node.Name == "item" || node.Name == "description")
+                    if (node.Name == "item")
                     {
                         MediaNewsData data = new MediaNewsData();
                         data.Title = node["title"].InnerXml;
