@@ -14,7 +14,8 @@ namespace AStoreUI
         /// </summary>
         public static void GenerateEvent(object sender, AStoreEventArgs args)
         {
-            AStoreEventCalled(sender, args);
+            AStoreEventHandler handler = AStoreEventCalled;
+            if (handler != null) handler(sender, args);
         }
     }
 }
