@@ -207,8 +207,9 @@ namespace AStoreUI.Common
                 Storyboard.SetTargetProperty(scaleX, new PropertyPath("(UIElement.RenderTransform).(TransformGroup.Children)[0].(ScaleTransform.ScaleX)"));
                 Storyboard.SetTargetProperty(scaleY, new PropertyPath("(UIElement.RenderTransform).(TransformGroup.Children)[0].(ScaleTransform.ScaleY)"));
 
-                // Children are added on every call and never removed, so earlier animations stay
-                // in the storyboard alongside the new ones.
+                // Children from the previous call are removed first, so the storyboard only holds
+                // the animations for the current move.
+                moveStoryboard.Children.Clear();
                 moveStoryboard.Children.Add(animationX);
                 moveStoryboard.Children.Add(animationY);
                 moveStoryboard.Children.Add(opacity);
