@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
+using System.Windows.Threading;
 using AStoreUI.Controls;
 using CalleVex.UI.Common;
 using CalleVex.Common.Util;
@@ -75,6 +76,8 @@ namespace AStoreUI.Common
             doubleanimtion.BeginTime = increaseTime;
             item.BeginAnimation(FrameworkElement.OpacityProperty, doubleanimtion);
             milliseconds += 200;
+            // Once the current batch of containers has loaded, the delay restarts for the next batch.
+            item.Dispatcher.BeginInvoke(new Action(() => milliseconds = 0), DispatcherPriority.Background);
         }
     }
 }
