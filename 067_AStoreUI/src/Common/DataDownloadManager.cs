@@ -40,6 +40,10 @@ namespace AStoreUI.Common
             webClient.DownloadDataCompleted += delegate(object sender, DownloadDataCompletedEventArgs e)
             {
                 // Reading e.Result throws if the download failed or was cancelled.
+                if (e.Error != null || e.Cancelled)
+                {
+                    return;
+                }
                 string tempStr = Encoding.UTF8.GetString(e.Result);
                 XmlDocument xmlDoc = new XmlDocument();
                 // Keeps only the text from the first '<' to the last '>', discarding anything
