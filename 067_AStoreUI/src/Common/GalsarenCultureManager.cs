@@ -80,6 +80,7 @@ namespace AStoreUI.Common
                 case "jp":
                     return "440";
                 case "uk":
+                case "gb":
                 case "gbr":
                     return "234";
                 case "it":
