@@ -188,9 +188,10 @@ namespace AStoreUI.Controls {
                 }
                 if (doc == null) return;
                 CoverflowXElementRoot = doc.Root;
-                // Shows Top Free first and checks its radio button. TopFree_Checked then rebuilds
-                // the same list a second time.
-                SetTopPaidItem(CoverflowMode.TopFree);
+                // Shows Top Free and checks its radio button. When the button is not yet checked,
+                // TopFree_Checked builds the list.
+                if (ui_rdbTopFree.IsChecked == true)
+                    SetTopPaidItem(CoverflowMode.TopFree);
                 ui_rdbTopFree.IsChecked = true;
                 LoadingElement loading = VisualTreeSearch.GetDescendantByType(Root, typeof(LoadingElement)) as LoadingElement;
                 if (loading != null) loading.Visibility = Visibility.Collapsed;
@@ -429,6 +430,7 @@ namespace AStoreUI.Controls {
 
         public void Start() {
             tickLimite = 0;
+            if (timer != null) timer.Stop();
             timer = new DispatcherTimer();
             timer.Interval = new TimeSpan(0, 0, 0, 0, 33);
             timer.Tick += Timer_Tick;
@@ -568,6 +570,8 @@ namespace AStoreUI.Controls {
 
             if (index == CurrentItemIndex) {
                 bigCarouseItem.IsSelected = true;
+            } else {
+                bigCarouseItem.IsSelected = false;
             }
 
             // Opacity 1 - |d| × 2 means only a big item within half a step of current is visible.
