@@ -553,6 +553,7 @@ namespace AStoreUI.Controls
         private void ChooseVisibleItem()
         {
             UIElement current, other;
+            if (ui_vp3Front == null || ui_bdrFrontWrapper == null) return;
 
             if (Math.Abs(Angle) < 0.5)
             {
