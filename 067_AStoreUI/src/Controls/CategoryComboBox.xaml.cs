@@ -182,8 +182,9 @@ namespace AStoreUI.Controls
 								Style = ( Style )ctrl.FindResource( "categoryItem" )
 							};
                     ctrl.Items.Add( cbbItem );
-                    // The button is looked up right after the item is added, usually before any
-                    // template has been applied, so it may not be found yet.
+                    cbbItem.ApplyTemplate();
+                    // The template is applied right after the item is added, so that the button
+                    // can be found in it.
                     Button btn = VisualTreeSearch.GetDescendantByName( cbbItem, "btn" ) as Button;
                     if ( btn != null )
                     {
@@ -236,6 +237,7 @@ namespace AStoreUI.Controls
 								Style = ( Style )cbo.FindResource( "categoryItem" )
 							};
                     cbo.Items.Add( cbbItem );
+                    cbbItem.ApplyTemplate();
                     Button btn = VisualTreeSearch.GetDescendantByName( cbbItem, "btn" ) as Button;
                     if ( btn != null )
                     {
