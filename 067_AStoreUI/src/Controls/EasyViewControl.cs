@@ -186,11 +186,16 @@ namespace AStoreUI.Controls
             }
 
             // With zero or one page there is nothing to move between, so both arrows are disabled.
-            // Nothing in this method enables them again when the count later grows.
+            // When the count later grows past one page, both arrows are enabled again.
             if (ui_tblTotalPage.Text == "0" || ui_tblTotalPage.Text == "1")
             {
                 ui_btnEasyViewPreview.IsEnabled = false;
                 ui_btnEasyViewNext.IsEnabled = false;
+            }
+            else
+            {
+                ui_btnEasyViewPreview.IsEnabled = true;
+                ui_btnEasyViewNext.IsEnabled = true;
             }
         }
 
