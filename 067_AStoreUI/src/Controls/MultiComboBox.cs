@@ -93,19 +93,19 @@ namespace AStoreUI.Controls
             // then stops.
             if (GalsarenCultureManager.GetCultureCode().Equals("ru-RU"))
             {
-                if (e.NewValue.Equals("DD"))
+                if ("DD".Equals(e.NewValue))
                 {
                     (sender as MultiComboBox).Value = "ДД";
                     return;
                 }
-                else if (e.NewValue.Equals("YYYY"))
+                else if ("YYYY".Equals(e.NewValue))
                 {
                     (sender as MultiComboBox).Value = "ГГГГ";
                     return;
                 }
             }
             // A null new value is tested only after this reference check, so clearing Value from a
-            // non-null value reaches NewValue.ToString() and throws.
+            // non-null value clears the selection.
             if (e.OldValue == e.NewValue) return;
             if (e.NewValue is string)
             {
@@ -113,7 +113,7 @@ namespace AStoreUI.Controls
             }
             else
             {
-                (sender as MultiComboBox).SelectedItem = e.NewValue.ToString();
+                (sender as MultiComboBox).SelectedItem = e.NewValue == null ? null : e.NewValue.ToString();
             }
             
         }
