@@ -14,10 +14,9 @@ namespace AStoreUI.Controls
             set { SetValue(RankProperty, value); }
         }
         /// <summary>
-        /// Registered as ImageSource while the wrapper uses string, so the types of the two must be
-        /// kept in step by callers.
+        /// Registered as string, the same type as the wrapper.
         /// </summary>
-        public static readonly DependencyProperty IconProperty = DependencyProperty.Register("Icon", typeof(ImageSource), typeof(RankIcon), new PropertyMetadata());
+        public static readonly DependencyProperty IconProperty = DependencyProperty.Register("Icon", typeof(string), typeof(RankIcon), new PropertyMetadata());
         public string Icon
         {
             get { return (string)GetValue(IconProperty); }
