@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -234,16 +235,45 @@ namespace AStoreUI.Controls
             SetButtonToolTip(ui_btnGet, AvailableDevice);
         }
 
+        private static readonly DependencyProperty[] _savedButtonProperties = { Button.CommandProperty, Button.CommandParameterProperty, FrameworkElement.StyleProperty, FrameworkElement.ToolTipProperty };
+
+        private readonly Dictionary<Button, Tuple<object[], ResourceDictionary>> _savedButtonStates = new Dictionary<Button, Tuple<object[], ResourceDictionary>>();
+
         /// <summary>
-        /// Does nothing when enabled is true, so a button disabled earlier keeps its null Command
-        /// and disabled style even after a compatible item is selected.
+        /// When enabled is true, a button disabled earlier gets back its previous Command, style,
+        /// resources and tooltip.
         /// </summary>
         private void SetButtonToolTip(object obj, bool enabled)
         {
-            if (!enabled)
+            if (enabled)
+            {
+                if (obj is Button enabledBtn && _savedButtonStates.TryGetValue(enabledBtn, out var saved))
+                {
+                    enabledBtn.Resources = saved.Item2;
+                    for (int i = 0; i < _savedButtonProperties.Length; i++)
+                    {
+                        var value = saved.Item1[i];
+                        if (value is BindingExpressionBase expr)
+                            enabledBtn.SetBinding(_savedButtonProperties[i], expr.ParentBindingBase);
+                        else if (value == DependencyProperty.UnsetValue)
+                            enabledBtn.ClearValue(_savedButtonProperties[i]);
+                        else
+                            enabledBtn.SetValue(_savedButtonProperties[i], value);
+                    }
+                    _savedButtonStates.Remove(enabledBtn);
+                }
+            }
+            else
             {
                 if (obj is Button btn)
                 {
+                    if (!_savedButtonStates.ContainsKey(btn))
+                    {
+                        var values = new object[_savedButtonProperties.Length];
+                        for (int i = 0; i < _savedButtonProperties.Length; i++)
+                            values[i] = btn.ReadLocalValue(_savedButtonProperties[i]);
+                        _savedButtonStates[btn] = Tuple.Create(values, btn.Resources);
+                    }
                     btn.Command = null;
                     btn.CommandParameter = null;
                     // A resource dictionary is loaded per call so that the style key below can be
