@@ -298,7 +298,7 @@ namespace AStoreUI.Controls
 			}
 			foreach (var button in buttons)
 			{
-				button.Click += PageButtonClick;
+				if (button != null) button.Click += PageButtonClick;
 			}
 
 			var links = GetLinkButton();
@@ -327,7 +327,7 @@ namespace AStoreUI.Controls
 			}
 			foreach (var button in buttons)
 			{
-				button.Click -= PageButtonClick;
+				if (button != null) button.Click -= PageButtonClick;
 			}
 
 			var links = GetLinkButton();
@@ -406,7 +406,7 @@ namespace AStoreUI.Controls
 		{
 			var iSC = new System.Windows.Media.ImageSourceConverter();
 			var doc = ((XmlDataProvider)sender).Document;
-            var statusNode = doc.DocumentElement;
+            var statusNode = doc != null ? doc.DocumentElement : null;
 			if (statusNode != null)
 			{
 				if (!string.IsNullOrEmpty(statusNode.SelectSingleNode("img1b").InnerText))
@@ -800,7 +800,7 @@ namespace AStoreUI.Controls
 			{
 				var dataResource = (XmlDataProvider)(FindResource("ui_pvdCommentList"));
 				var doc = dataResource.Document;
-				var statusNode = doc.DocumentElement;
+				var statusNode = doc != null ? doc.DocumentElement : null;
 
                 // An unloaded comment document has no root, so the click is ignored.
                 if (null == statusNode)
@@ -846,7 +846,7 @@ namespace AStoreUI.Controls
 		{
 			var dataResource = (XmlDataProvider) (FindResource("ui_pvdCommentList"));
 			var doc = dataResource.Document;
-			var statusNode = doc.DocumentElement;
+			var statusNode = doc != null ? doc.DocumentElement : null;
 			if (statusNode != null)
 			{
 				var rateFlag = statusNode.SelectSingleNode("rateFlag").InnerText;
