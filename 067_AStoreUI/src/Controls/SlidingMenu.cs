@@ -243,19 +243,19 @@ namespace AStoreUI.Controls
                 case Place.Left:
                     // The negative margin of one header width pushes the header outside the menu
                     // edge, e.g. width 40 and margin 1 give -39.
-                    headerButton.Margin = new Thickness(0, topMargin, -HeaderWidth + rightMargin, bottomMargin);
+                    headerButton.Margin = new Thickness(0, topMargin, -(double.IsNaN(HeaderWidth) ? 0 : HeaderWidth) + rightMargin, bottomMargin);
                     break;
 
                 case Place.Right:
-                    headerButton.Margin = new Thickness(-HeaderWidth + leftMargin, topMargin, rightMargin, bottomMargin);
+                    headerButton.Margin = new Thickness(-(double.IsNaN(HeaderWidth) ? 0 : HeaderWidth) + leftMargin, topMargin, rightMargin, bottomMargin);
                     break;
 
                 case Place.Top:
-                    headerButton.Margin = new Thickness(leftMargin, topMargin, rightMargin, -HeaderHeight + bottomMargin);
+                    headerButton.Margin = new Thickness(leftMargin, topMargin, rightMargin, -(double.IsNaN(HeaderHeight) ? 0 : HeaderHeight) + bottomMargin);
                     break;
 
                 case Place.Bottom:
-                    headerButton.Margin = new Thickness(leftMargin, -HeaderHeight + topMargin, rightMargin, bottomMargin);
+                    headerButton.Margin = new Thickness(leftMargin, -(double.IsNaN(HeaderHeight) ? 0 : HeaderHeight) + topMargin, rightMargin, bottomMargin);
                     break;
             }
         }
@@ -265,9 +265,9 @@ namespace AStoreUI.Controls
         /// </summary>
         public void LinkOpenStoryBoard()
         {
-            // Opening slides expandSite from a left margin of minus the control width to 0; with
-            // Width unset it is NaN.
-            AnimationManager.SetThicknessAnimation(new Thickness(-this.Width, 0, 0, 0), new Thickness(0, 0, 0, 0), TimeSpan.FromMilliseconds(AnimationTime));
+            // Opening slides expandSite from a left margin of minus the control's rendered width
+            // to 0.
+            AnimationManager.SetThicknessAnimation(new Thickness(-this.ActualWidth, 0, 0, 0), new Thickness(0, 0, 0, 0), TimeSpan.FromMilliseconds(AnimationTime));
             AnimationManager.DoAnimation(AnimationBeginTime, expandSite, MarginProperty);
             AnimationManager.GetCurrentStoryBoard();
         }
@@ -277,7 +277,7 @@ namespace AStoreUI.Controls
         /// </summary>
         public void LinkCloseStoryBoard()
         {
-            AnimationManager.SetThicknessAnimation(new Thickness(0, 0, 0, 0), new Thickness(-this.Width, 0, 0, 0), TimeSpan.FromMilliseconds(AnimationTime));
+            AnimationManager.SetThicknessAnimation(new Thickness(0, 0, 0, 0), new Thickness(-this.ActualWidth, 0, 0, 0), TimeSpan.FromMilliseconds(AnimationTime));
             AnimationManager.DoAnimation(AnimationBeginTime, expandSite, MarginProperty);
             AnimationManager.GetCurrentStoryBoard();
         }
