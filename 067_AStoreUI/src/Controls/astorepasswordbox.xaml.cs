@@ -15,7 +15,17 @@ namespace AStoreUI.Controls
         /// template shows the masking asterisks.
         /// </summary>
         public static readonly DependencyProperty ContNameProperty = DependencyProperty.Register("ContName", typeof(string), typeof(AStorePasswordBox), new PropertyMetadata(String.Empty));
-        public static readonly DependencyProperty PasswordProperty = DependencyProperty.Register("Password", typeof(string), typeof(AStorePasswordBox), new PropertyMetadata(String.Empty));
+        public static readonly DependencyProperty PasswordProperty = DependencyProperty.Register("Password", typeof(string), typeof(AStorePasswordBox), new PropertyMetadata(String.Empty, OnPasswordChanged));
+
+        private static void OnPasswordChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            AStorePasswordBox box = (AStorePasswordBox)d;
+            string value = (string)e.NewValue ?? String.Empty;
+            if (box.password != null && box.password.Text != value)
+            {
+                box.password.Text = value;
+            }
+        }
 
         public string ContName
         {
