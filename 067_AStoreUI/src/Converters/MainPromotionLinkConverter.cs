@@ -20,7 +20,9 @@ namespace AStoreUI.Converters
             if (link.Length <= 0)
                 return null;
             
-            // A null value throws here; the value must be bound.
+            // A null value gives no link; the value must be bound.
+            if (value == null)
+                return null;
             string path = value is XmlElement ? (value as XmlElement).InnerText : value.ToString();
 
             // Example: path "jpop" gives hide "none", while "news" gives "all".
