@@ -148,6 +148,19 @@ namespace AStoreUI.Converters
     /// </summary>
     public class MultiButtonStatusConverter : IMultiValueConverter
     {
+        internal static readonly DependencyProperty SavedCommandProperty =
+            DependencyProperty.RegisterAttached("SavedCommand", typeof(object), typeof(MultiButtonStatusConverter));
+
+        internal static void RestoreValue(Button button, DependencyProperty dp, object saved)
+        {
+            BindingExpressionBase expr = saved as BindingExpressionBase;
+            if (expr != null)
+                BindingOperations.SetBinding(button, dp, expr.ParentBindingBase);
+            else if (saved == DependencyProperty.UnsetValue)
+                button.ClearValue(dp);
+            else
+                button.SetValue(dp, saved);
+        }
         /// <summary>
         /// values[0] must be the Button. values[1] to values[4] are XmlElements: the flag that
         /// picks Buy or Get, running, compatibility, and free trial. The parameter names which
@@ -236,6 +249,10 @@ namespace AStoreUI.Converters
             {
                 if (button != null)
                 {
+                    if (button.ReadLocalValue(SavedCommandProperty) == DependencyProperty.UnsetValue)
+                    {
+                        button.SetValue(SavedCommandProperty, new object[] { button.ReadLocalValue(Button.CommandProperty), button.ReadLocalValue(Button.CommandParameterProperty) });
+                    }
                     //设置实际处理命令为空
                     button.Command = null;
                     button.CommandParameter = null;
@@ -261,9 +278,15 @@ namespace AStoreUI.Converters
                 {
                     if (button != null)
                     {
-                        // The compatible branch only swaps the style back. It does not restore a
-                        // Command cleared by an earlier incompatible pass, so a button once locked
-                        // stays without a command.
+                        // The compatible branch swaps the style back and restores a Command
+                        // cleared by an earlier incompatible pass.
+                        object[] saved = button.ReadLocalValue(SavedCommandProperty) as object[];
+                        if (saved != null)
+                        {
+                            RestoreValue(button, Button.CommandProperty, saved[0]);
+                            RestoreValue(button, Button.CommandParameterProperty, saved[1]);
+                            button.ClearValue(SavedCommandProperty);
+                        }
                         button.Resources = (ResourceDictionary)Application.LoadComponent(new Uri("AStoreUI;component/Themes/AStoreButtons.xaml", UriKind.Relative));
                         button.Style = button.FindResource("ui_stlSubBuy") as System.Windows.Style;
                     }
@@ -607,6 +630,10 @@ namespace AStoreUI.Converters
             //Compatible MSG Bind
             if (!bIsCompatible && bFlag && (string)parameter != "Cart")
             {
+                if (button.ReadLocalValue(MultiButtonStatusConverter.SavedCommandProperty) == DependencyProperty.UnsetValue)
+                {
+                    button.SetValue(MultiButtonStatusConverter.SavedCommandProperty, new object[] { button.ReadLocalValue(Button.CommandProperty), button.ReadLocalValue(Button.CommandParameterProperty) });
+                }
                 //设置实际处理命令为空
                 button.Command = null;
                 button.CommandParameter = null;
@@ -628,6 +655,13 @@ namespace AStoreUI.Converters
             {
                 if ((string)parameter != "Cart")
                 {
+                    object[] saved = button.ReadLocalValue(MultiButtonStatusConverter.SavedCommandProperty) as object[];
+                    if (saved != null)
+                    {
+                        MultiButtonStatusConverter.RestoreValue(button, Button.CommandProperty, saved[0]);
+                        MultiButtonStatusConverter.RestoreValue(button, Button.CommandParameterProperty, saved[1]);
+                        button.ClearValue(MultiButtonStatusConverter.SavedCommandProperty);
+                    }
                     button.Resources = (ResourceDictionary)Application.LoadComponent(new Uri("AStoreUI;component/Themes/AStoreButtons.xaml", UriKind.Relative));
                     button.Style = button.FindResource("ui_stlSubBuy") as System.Windows.Style;
                 }
