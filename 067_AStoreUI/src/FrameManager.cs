@@ -175,11 +175,14 @@ namespace AStoreUI
         /// <param name="uri">Address that you want to hop</param>
         public static void NavigateLocal(string uri)
         {
-            // The test frame needs an absolute address, so a relative uri throws
-            // UriFormatException here, before the main frame changes.
-            Uri newUri = new Uri(uri, UriKind.Absolute);
+            // The test frame needs an absolute address, so it is navigated only when uri is
+            // absolute; the main frame changes either way.
+            Uri newUri = new Uri(uri, UriKind.RelativeOrAbsolute);
             // DateTime.Now is passed as navigation state, so each call carries its own timestamp.
-            test.Navigate(newUri, DateTime.Now);
+            if (newUri.IsAbsoluteUri)
+            {
+                test.Navigate(newUri, DateTime.Now);
+            }
             // The main frame accepts relative or absolute addresses and navigates through its
             // Source; both frames must be set first, or this throws NullReferenceException.
             main.Source = new Uri(uri, UriKind.RelativeOrAbsolute);
