@@ -339,14 +339,13 @@ namespace CalleVex.Media
                 for (int i = 0; i < numFileFormat; i++)
                 {
                     // Each record is 17 characters, starting after the two count digits, so record
-                    // 0 starts at 2, record 1 at 19 and record 2 at 36. The substring runs to the
-                    // end of the string, so it equals a stored CodecName only for the last record,
-                    // and only when nothing follows it.
-                    string codecName = optionString.Substring(2 + (i * 17));
+                    // 0 starts at 2, record 1 at 19 and record 2 at 36. The name takes the first
+                    // 16 characters of the record, with trailing padding removed.
+                    string codecName = optionString.Substring(2 + (i * 17), 16).TrimEnd('\0', ' ');
                     // The flag is the seventeenth character of each record (offset 16), so for
-                    // record 1 it is at index 35. Any character above '\0' counts as true, so '0'
-                    // and '1' both enable the scan.
-                    SetFileOption(codecName, optionString[(2 + (i * 17)) + 16] > '\0');
+                    // record 1 it is at index 35. Any character above '0' counts as true, so '1'
+                    // enables the scan and '0' disables it.
+                    SetFileOption(codecName, optionString[(2 + (i * 17)) + 16] > '0');
                 }
             }
         }
