@@ -120,12 +120,13 @@ namespace CalleVex.Media
             }
 
 
-            // LastIndexOf returns -1 when FileName has no dot, and Substring then throws, so an
-            // untitled file needs an extension.
+            // LastIndexOf returns -1 when FileName has no dot, and the whole FileName is then used
+            // as the title.
             if(String.IsNullOrEmpty(musicInfo.Title))
             {
                 // Retreieve filename
-                musicInfo.Title = musicInfo.FileName.Substring(0, musicInfo.FileName.LastIndexOf('.'));
+                int dotIndex = musicInfo.FileName.LastIndexOf('.');
+                musicInfo.Title = dotIndex < 0 ? musicInfo.FileName : musicInfo.FileName.Substring(0, dotIndex);
             }
 
             // A MediaProperty below 1 means no DRM. A file with no DRM and a zero length is
