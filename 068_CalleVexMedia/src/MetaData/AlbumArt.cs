@@ -73,7 +73,7 @@ namespace CalleVex.Media.MetaData
                 this.AlbumArtImage.Save(stream, ImageFormat.Jpeg);
 
             
-                this._ImageBuffer = stream.GetBuffer();
+                this._ImageBuffer = stream.ToArray();
             
 
                 this.GetMimeTypeFromImage();
@@ -106,7 +106,7 @@ namespace CalleVex.Media.MetaData
 
                 newMap.Save(stream, AlbumArtImage.RawFormat);
 
-                this._ImageBuffer = stream.GetBuffer();
+                this._ImageBuffer = stream.ToArray();
             }
             catch (Exception ex)
             {
@@ -196,7 +196,8 @@ namespace CalleVex.Media.MetaData
                 }
 
                 this.GetEncoder(imgFormat);
-                newImage.Save(@"D:\\temp.jpg", imgFormat);
+                newFilePath = System.IO.Path.GetTempFileName();
+                newImage.Save(newFilePath, imgFormat);
             }
 
             return newFilePath;
@@ -229,7 +230,7 @@ namespace CalleVex.Media.MetaData
                         System.IO.MemoryStream stream = new System.IO.MemoryStream();
 
                         newImage.Save(stream, imgFormat);
-                        resizeBuffer = stream.GetBuffer();
+                        resizeBuffer = stream.ToArray();
                     }
                 }
 
@@ -244,7 +245,8 @@ namespace CalleVex.Media.MetaData
 
         public void Dispose()
         {
-            this.AlbumArtImage.Dispose();
+            if (this.AlbumArtImage != null)
+                this.AlbumArtImage.Dispose();
         }
 
         /// <summary>
