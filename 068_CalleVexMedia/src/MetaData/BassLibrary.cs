@@ -270,7 +270,7 @@ namespace CalleVex.Media.MetaData
 
             if (skip > 0)
             {
-                Bass.BASS_ChannelSetPosition(stream, skip / 1000);
+                Bass.BASS_ChannelSetPosition(stream, skip / 1000.0);
             }
 
             byte[] samples = new byte[length];
