@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Interop;
 using System.Windows.Media.Imaging;
 using System.IO;
+using System.Runtime.InteropServices;
 
 namespace CalleVex.Media.MetaData
 {
@@ -11,6 +12,10 @@ namespace CalleVex.Media.MetaData
 	/// </summary>
 	public static class BitmapExtension
 	{
+		[DllImport("gdi32.dll")]
+		[return: MarshalAs(UnmanagedType.Bool)]
+		private static extern bool DeleteObject(System.IntPtr hObject);
+
 		/// <summary>
 		/// 비트맵 변환
 		/// </summary>
@@ -18,8 +23,16 @@ namespace CalleVex.Media.MetaData
 		/// <returns></returns>
 		public static BitmapSource Convert(this System.Drawing.Bitmap source)
 		{
-			// GetHbitmap creates a GDI bitmap handle, and nothing here deletes it.
-			return Imaging.CreateBitmapSourceFromHBitmap(source.GetHbitmap(), System.IntPtr.Zero, Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+			// GetHbitmap creates a GDI bitmap handle, which is deleted once the source is created.
+			System.IntPtr hBitmap = source.GetHbitmap();
+			try
+			{
+				return Imaging.CreateBitmapSourceFromHBitmap(hBitmap, System.IntPtr.Zero, Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+			}
+			finally
+			{
+				DeleteObject(hBitmap);
+			}
 		}
 
 		/// <summary>
@@ -62,7 +75,7 @@ namespace CalleVex.Media.MetaData
 		/// <returns></returns>
 		public static System.Drawing.Image Convert(this System.Drawing.Bitmap bitmap, System.Drawing.Color background)
 		{
-			// This handle is also not deleted after FromHbitmap copies it.
+			// This handle is not deleted after FromHbitmap copies it.
 			System.IntPtr handle = bitmap.GetHbitmap(background);
 
 			return System.Drawing.Image.FromHbitmap(handle);
