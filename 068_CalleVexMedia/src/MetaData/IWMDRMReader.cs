@@ -19,8 +19,8 @@ namespace CalleVex.Media.MetaData
         UInt32 CancelLicenseAcquisition();
         UInt32 CancelMonitorLicenseAcquisition();
         /// <summary>
-        /// As in IWMDRMEditor, pValue must be sized by the caller beforehand; pcbLength only
-        /// reports the length.
+        /// pValue must be sized by the caller beforehand; pcbLength passes in
+        /// the buffer size and reports the length.
         /// </summary>
         UInt32 GetDRMProperty(
 	                                [In, MarshalAs (UnmanagedType.LPWStr)]
@@ -28,7 +28,7 @@ namespace CalleVex.Media.MetaData
 	                                out WMT_ATTR_DATATYPE pdwType,
 	                                [Out, MarshalAs(UnmanagedType.LPArray)] 
                                     byte[] pValue,
-	                                out System.UInt16 pcbLength);
+	                                ref System.UInt16 pcbLength);
         UInt32 Individualize(
                                 [In]
                                     UInt32 dwFlags);
