@@ -47,7 +47,7 @@ namespace CalleVex.Media.MetaData
                 UInt32 GetAttributeByName(
                 [In, Out] 
                     ref ushort pwStreamNum,
-                [Out, MarshalAs(UnmanagedType.LPWStr)]
+                [In, MarshalAs(UnmanagedType.LPWStr)]
                     string pszName, 
                 out 
                     WMT_ATTR_DATATYPE pType,
