@@ -21,6 +21,7 @@ namespace CalleVex.Media.MetaData
         /// <summary>
         /// Times use 100-nanosecond units, and dwOutputNum follows the reader's output numbering.
         /// </summary>
+        [PreserveSig]
         UInt32 OnSample(
             [In]uint dwOutputNum,
             [In]UInt64 cnsSampleTime,
