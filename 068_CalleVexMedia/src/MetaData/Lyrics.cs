@@ -297,7 +297,7 @@ namespace CalleVex.Media.MetaData
             try
             {
                 bufferLyrics = client.DownloadData(url);
-                int nSize = GetId3V2Size(bufferLyrics);
+                int nSize = Math.Min(GetId3V2Size(bufferLyrics), bufferLyrics.Length);
 
                 if (!LDBCShIsLyricsBufW(bufferLyrics, nSize, 0, null))
                 {
@@ -412,7 +412,7 @@ namespace CalleVex.Media.MetaData
             try
             {
                 bufferLyrics = client.DownloadData(url);
-                int nSize = GetId3V2Size(bufferLyrics);
+                int nSize = Math.Min(GetId3V2Size(bufferLyrics), bufferLyrics.Length);
 
                 if (!LDBCShIsLyricsBufW(bufferLyrics, nSize, 0, null))
                 {
