@@ -240,9 +240,9 @@ namespace CalleVex.Media.MetaData
 			int delLen = 0;
 
 			// Keeps only the first three characters, so "1411" becomes 141 and "320" stays 320. A
-			// string shorter than three gives a negative length and Substring throws. Non-digits
+			// string shorter than three is parsed whole. Non-digits
 			// make int.Parse throw.
-			if (nBitrate.Length != 3)
+			if (nBitrate.Length > 3)
 			{
 				delLen = nBitrate.Length - 3;
 				nBitrate = nBitrate.Substring(0, nBitrate.Length - delLen);
