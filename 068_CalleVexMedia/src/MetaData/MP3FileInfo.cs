@@ -473,6 +473,8 @@ namespace CalleVex.Media.MetaData
             // 복호입 파일을 연다.
             if (_drmManager.Open(fileName) != -1)
             {
+                _headerBits = 0;
+                _dataBegin = 0;
                 Read_Tag_ID3V1();
                 Read_Tag_ID3V2();
                 CheckVBR();
@@ -769,7 +771,7 @@ namespace CalleVex.Media.MetaData
             }
             else
             {
-                int bitrate = _bitRates[(int)_mp3Lib.nMpegVersion & 0x1, GetLayerBits() - 1, GetBitrateBits()];
+                int bitrate = (GetLayerBits() == 0) ? 0 : _bitRates[(int)_mp3Lib.nMpegVersion & 0x1, GetLayerBits() - 1, GetBitrateBits()];
                 _mp3Lib.nMediaBitRate = (float)(bitrate * 1000);
             }
 
