@@ -212,9 +212,11 @@ namespace CalleVex.Media.MetaData
             int error;
             string temp = ParsingFilePath(photoInfo.FilePath);
 
-            // CSPInit is paired with CSPExit below, but a thrown exception or the early return
-            // from the catch skips the exit call.
+            // CSPInit is paired with CSPExit below, which runs even when an exception is thrown
+            // or the catch returns early.
             CSPInit();
+            try
+            {
             string strExifInfo = GetPhotoInfo(temp, out error);
 
             // error 
@@ -264,15 +266,21 @@ namespace CalleVex.Media.MetaData
                         else
                             photoInfo.Image = albumArt.ImageBuffer;
                     }
-                    albumArt.Dispose();
                 }
                 catch (System.Exception e)
                 {
                     return false;
                 }
+                finally
+                {
+                    albumArt.Dispose();
+                }
             }
-
-            CSPExit();
+            }
+            finally
+            {
+                CSPExit();
+            }
 
             if (error == 0)
                 return true;
