@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Drawing;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Interop;
 using System.Windows.Media;
@@ -18,6 +19,9 @@ namespace CalleVex.Media.MetaData
     public class VideoFileInfo
     {
         private static BackgroundWorker _thumbnailWorker;
+
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
 
         /// <summary>
         /// Fills videoInfo from the converter's file probe and, when addContentsManager is set,
@@ -95,14 +99,22 @@ namespace CalleVex.Media.MetaData
 
                             if (shellThumb != null)
                             {
-                                // GetHbitmap creates a GDI handle, and this code never releases
-                                // it.
-                                bitmapSource = Imaging.CreateBitmapSourceFromHBitmap(
-                                                            shellThumb.GetHbitmap(),
+                                // GetHbitmap creates a GDI handle, which is released once the
+                                // BitmapSource has been created.
+                                IntPtr hBitmap = shellThumb.GetHbitmap();
+                                try
+                                {
+                                    bitmapSource = Imaging.CreateBitmapSourceFromHBitmap(
+                                                            hBitmap,
                                                             IntPtr.Zero,
                                                             Int32Rect.Empty,
                                                             BitmapSizeOptions.FromEmptyOptions()
                                                             );
+                                }
+                                finally
+                                {
+                                    DeleteObject(hBitmap);
+                                }
                             }
                         }
                         catch (FileNotFoundException fe)
@@ -143,11 +155,14 @@ namespace CalleVex.Media.MetaData
             return true;
         }
         /// <summary>
-        /// Drops any current worker and starts a new one. A worker that is still running is not
-        /// stopped, so two scans can run at once over the same table.
+        /// Drops any current worker and starts a new one. While a worker is still running, the
+        /// call returns and that scan carries on alone.
         /// </summary>
         public static void RunThumbnailThread()
         {
+            if (_thumbnailWorker != null && _thumbnailWorker.IsBusy)
+                return;
+
             if (_thumbnailWorker != null)
             {
                 _thumbnailWorker.DoWork -= ThumbnailWorker_DoWork;
