@@ -226,9 +226,23 @@ namespace CalleVex.Media.MetaData
                 return false;
             }
 
+            RetrieveAllAttribute();
             SetArtworkImage(imgBuffer, pictureType);
             SetAttribute("WM/Picture", WMT_ATTR_DATATYPE.WMT_TYPE_BINARY);
+            SetAllArtworksToWMHeader();
 
+            try
+            {
+                wmEditor.Flush();
+            }
+            catch (Exception ex)
+            {
+                Console.Write(ex.ToString());
+                Close();
+                return false;
+            }
+
+            Close();
             return true;
         }
 
@@ -395,7 +409,7 @@ namespace CalleVex.Media.MetaData
                 try
                 {
                     UInt32 err = this.wmEditor.Open(filePath);
-                    if (err < 0)
+                    if (unchecked((int)err) < 0)
                     {
                         if (mode == WM_OPEN_MODE.WM_READ)
                         {
@@ -436,7 +450,7 @@ namespace CalleVex.Media.MetaData
             try
             {
                 UInt32 err = this.wmSyncReader.Open(filePath);
-                if (err < 0)
+                if (unchecked((int)err) < 0)
                 {
                     return false;
                 }
@@ -804,7 +818,7 @@ namespace CalleVex.Media.MetaData
                     {
                         try
                         {
-                            wmHeader3.DeleteAttribute(0, attributeIndices[i]);
+                            wmHeader3.DeleteAttribute(0, attributeIndices[0]);
                         }
                         catch (Exception e)
                         {
@@ -997,6 +1011,9 @@ namespace CalleVex.Media.MetaData
                         }
 
                         Marshal.FreeCoTaskMem(ptrV);
+                        Marshal.FreeCoTaskMem(wmPicture.pwszMIMEType);
+                        Marshal.FreeCoTaskMem(wmPicture.pwszDescription);
+                        Marshal.FreeCoTaskMem(wmPicture.pbData);
                     }
                 }
             }
