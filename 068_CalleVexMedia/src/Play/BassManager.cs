@@ -134,6 +134,7 @@ namespace CalleVex.Media.Play
         private long _mp3HDLength = 0;
         private long _mp3HDCurrentOffset = 0;
         private MelodyDecoder _melodyDecoder = null;
+        private int _melodyOpenCount = 0;
 
         private int _bassPlugInFLAC;
         private int _bassPlugInWMA;
@@ -751,8 +752,12 @@ namespace CalleVex.Media.Play
                 Dispatcher dispatcher = Application.Current.Dispatcher;
                 // The melody stop is queued on the dispatcher and true is returned before it runs.
                 // This requires a running WPF Application.
+                int openCount = this._melodyOpenCount;
                 dispatcher.BeginInvoke(new System.Action(() =>
                 {
+                    if (openCount != this._melodyOpenCount)
+                        return;
+
                     if (_melodyDecoder != null)
                     {
                         _melodyDecoder.Stop();
@@ -1002,8 +1007,15 @@ namespace CalleVex.Media.Play
         /// <returns>파일 타입</returns>
         private int Open(string filePath)
         {
-            // The melody flag is cleared first, so a non-melody file opened after a melody file
-            // goes through BASS.
+            if (this._isMelodyType && this._melodyDecoder != null)
+            {
+                this._melodyDecoder.Stop();
+                this._melodyDecoder.Close();
+            }
+            this._melodyOpenCount++;
+
+            // The melody flag is cleared before the type check, so a non-melody file opened after
+            // a melody file goes through BASS.
             this._isMelodyType = false;
 
             int result;
@@ -1041,6 +1053,7 @@ namespace CalleVex.Media.Play
                 else
                 {
                     uint isMP3HD = 0;
+                    bool isOpenedMP3HD = false;
                     // The MP3HD decoder is tried only when the DRM open returned 0.
                     if (theResult == 0 && System.IO.Path.GetExtension(filePath).ToLower().Equals(".mp3")){
                         // A temporary plain BASS stream checks that the file decodes and has a
@@ -1051,6 +1064,8 @@ namespace CalleVex.Media.Play
 
                             if (nRtn == 0)
                             {
+                                isOpenedMP3HD = true;
+                                this._mp3HDCurrentOffset = 0;
                                 isMP3HD = getIsMP3HD(this._mp3HDDecoder);
                                 getBitDepth(this._mp3HDDecoder);
                                 getNumChannels(this._mp3HDDecoder);
@@ -1068,7 +1083,7 @@ namespace CalleVex.Media.Play
                     }
 
                     // Only a decoder that reports itself as MP3HD keeps its handle open. Otherwise
-                    // the handle is closed and the file plays as an ordinary stream.
+                    // an opened handle is closed and the file plays as an ordinary stream.
                     if (isMP3HD == 1)
                     {
                         result = (int)_enumMediaType.MP3HD;
@@ -1076,7 +1091,7 @@ namespace CalleVex.Media.Play
                     else
                     {
                         result = (int)_enumMediaType.Other;
-                        if (System.IO.Path.GetExtension(filePath).ToLower().Equals(".mp3")){
+                        if (isOpenedMP3HD && System.IO.Path.GetExtension(filePath).ToLower().Equals(".mp3")){
                             close_mp3HD(this._mp3HDDecoder);
                         }
                     }
