@@ -15,6 +15,7 @@ namespace OutlookAddInNet4
         }
         private System.Timers.Timer _timer = null;
         private Dictionary<string, int> _dicKeyBuffer = null;
+        private readonly object _bufferLock = new object();
         public DifferdActionManager(int iDifferTime, differdActionDelegate actionHandler)
         {
             _iDifferTime = iDifferTime;
@@ -32,10 +33,13 @@ namespace OutlookAddInNet4
         /// </summary>
         private void _timer_Elapsed(object sender, ElapsedEventArgs e)
         {
-            _timer.Stop();
-            if (_actionDelegate != null)
-                _actionDelegate();
-            _dicKeyBuffer.Clear();
+            lock (_bufferLock)
+            {
+                _timer.Stop();
+                if (_actionDelegate != null)
+                    _actionDelegate();
+                _dicKeyBuffer.Clear();
+            }
         }
 
         /// <summary>
@@ -44,12 +48,15 @@ namespace OutlookAddInNet4
         /// </summary>
         public void AddActionKey(string sKey)
         {
-            _timer.Stop();
-            if (!_dicKeyBuffer.ContainsKey(sKey))
+            lock (_bufferLock)
             {
-                _dicKeyBuffer.Add(sKey, 0);
+                _timer.Stop();
+                if (!_dicKeyBuffer.ContainsKey(sKey))
+                {
+                    _dicKeyBuffer.Add(sKey, 0);
+                }
+                _timer.Start();
             }
-            _timer.Start();
         }
 
         /// <summary>
