@@ -300,6 +300,7 @@ namespace DeviceHost.Pims
                                     // that removal is logged as a delete or dropped from Added by
                                     // the collection handler.
                                     target.Items.RemoveAt(target.Items.IndexOf(targetDupList[0]));
+                                    targetList.Remove(targetDupList[0]);
                                     target.AddItem(AddjustSubjectDetail(duplList[0], source, target, notSupportTypes));
                                     break;
                                 }
