@@ -503,7 +503,7 @@ namespace DeviceHost.Pims
 							    }
 							    if (adddest2.Items[i].IsNew)
 							    {
-								    if ((adddest2.Items[i].MemoType == MemoEnumType.SERVER_TYPE_TEXT_MEMO) || (adddest2.Items[i].MemoType == MemoEnumType.SERVER_TYPE_TALKBURST_MEMO) || (adddest2.Items[i].MemoType == MemoEnumType.SERVER_TYPE_UNKNOWEN))
+								    if (adddest2.Items[i].MemoType == MemoEnumType.SERVER_TYPE_MOBILE_MEMO)
 								    {
 									    adddest2.Items.RemoveAt(i);
 									    removedNum++;
