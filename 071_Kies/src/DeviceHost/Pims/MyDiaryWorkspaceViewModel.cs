@@ -1865,6 +1865,7 @@ namespace DeviceHost.Pims
                                 sticker.StickerID = sticker.StickerID - 1;
                             }
                         }
+                        item.fileByte = this.MakeDiaryByte(item);
                         retData.DiaryList.Add(item);
                     }
                 }
@@ -2701,8 +2702,8 @@ namespace DeviceHost.Pims
 
 
         /// <summary>
-        /// Builds a "MEMO" deco block. The length field written and the buffer allocated both use
-        /// DECO_OBJ_SIZE + DECO_TEXT_SIZE + ImageSize, so the two always agree.
+        /// Builds a "MEMO" deco block. The length field written uses DECO_OBJ_SIZE +
+        /// DECO_TEXT_SIZE + ImageSize, and the buffer is sized to hold every field copied.
         /// </summary>
         private byte[] MakeDecoPart(DecoItem item)
         {
@@ -2752,7 +2753,7 @@ namespace DeviceHost.Pims
                 // copy, which leaves decoImage null and the image area zero.
                 byte[] decoImage = this.MakeDecoPartBytes(item.ImageSize, item.ImageBuffer);
 
-                resultSize = DECO_OBJ_SIZE + DECO_TEXT_SIZE + item.ImageSize;
+                resultSize = DECO_HEAD_SIZE * 3 + SIZE_HEAD_SIZE * 13 + 1 + DECO_RESERVED + DECO_TEXT_SIZE + item.ImageSize;
                 result = new byte[resultSize];
 
                 int resultCount = 0;
