@@ -153,7 +153,7 @@ namespace DeviceHost.Pims
             string keyPath = "HKEY_CURRENT_USER\\Software\\Quavilor\\Kies2.0\\";
             // The value defaults to 1 when missing, which turns the reverse (to-phone-first) order
             // on. Any other stored value leaves it off.
-            int regValue = (int) Microsoft.Win32.Registry.GetValue(keyPath, "ReverseSyncDirection", 1);
+            int regValue = (int) (Microsoft.Win32.Registry.GetValue(keyPath, "ReverseSyncDirection", 1) ?? 1);
             if (regValue == 1)
             {
                 _bToPhoneSyncFirst = true;
@@ -576,7 +576,7 @@ namespace DeviceHost.Pims
                     }
                 }
 
-                // The list is the provider's own memory DB, so clearing it empties that data too.
+                // GetDataStream builds a new list on each call, so clearing it frees only this copy.
                 aList.Clear();
             }
             catch (SystemException se1)
@@ -1244,12 +1244,10 @@ namespace DeviceHost.Pims
 
                 if (objSrc == null || objTgt == null) return false;
 
-                // If one contact is null, merging is allowed only when the diff finds no differing
-                // fields.
+                // A missing contact on either side can't be merged.
                 if (objTgt.Contact == null || objSrc.Contact == null)
                 {
-                    Dictionary<string, string> diffTargetDict = PhonebookSyncHelper.GetDataDiff(PhonebookSyncHelper.GetDataDictionary(objSrc.Contact), PhonebookSyncHelper.GetDataDictionary(objTgt.Contact));
-                    if (diffTargetDict.Count > 0) return false;
+                    return false;
                 }
                 else if (objSrc.Contact != null && objTgt.Contact != null)
                 {                     
@@ -1612,9 +1610,9 @@ namespace DeviceHost.Pims
                 _timer.Dispose();
             }
 
-            // Yahoo tokens are saved on the UI thread, queued before the providers are disposed
+            // Yahoo tokens are saved on the UI thread, run before the providers are disposed
             // below. The revision number is kept only when the sync wasn't cancelled.
-            Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new System.Action(() =>
+            Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal, new System.Action(() =>
             {
                 try
                 {
