@@ -729,12 +729,7 @@ namespace DeviceHost.Pims
 
             if (tgtScheduleMechanism.Schedule == null || srcScheduleMechanism.Schedule == null)
             {
-                Dictionary<string, string> diffDic;
-                diffDic = CalendarItem.GetDataDiff(srcScheduleMechanism.Schedule.GetDataDictionary(false), tgtScheduleMechanism.Schedule.GetDataDictionary(false));
-                if (diffDic.Count > 0)
-                {
-                    return false;
-                }
+                return false;
             }
             else if (srcScheduleMechanism.Schedule != null && tgtScheduleMechanism.Schedule != null)
             {
