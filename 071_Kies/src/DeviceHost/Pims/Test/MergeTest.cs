@@ -401,6 +401,8 @@ namespace DeviceHost.Pims.Test
                 FirstName = "길동",
                 LastName = "홍",
             };
+            TelNumbers.InitTypeDictionary(pbProfile.GuiTemplate);
+            CommonTypeElement.InitTypeDictionary(pbProfile.GuiTemplate);
             // The nine types mix ones the profile supports (PAGER, MOBILE, LANDLINE_FAX) with ones
             // it does not, so both pass-through and remapping are checked in a single call.
             item.TelNum.Add(new TelNumbers() { Value = "000", Type = TelNumbers.TEL_TYPE.CUSTOM });
@@ -412,8 +414,8 @@ namespace DeviceHost.Pims.Test
             item.TelNum.Add(new TelNumbers() { Value = "666", Type = TelNumbers.TEL_TYPE.PTT });
             item.TelNum.Add(new TelNumbers() { Value = "777", Type = TelNumbers.TEL_TYPE.VIDEO_CALL });
             item.TelNum.Add(new TelNumbers() { Value = "888", Type = TelNumbers.TEL_TYPE.VIDEO_CALL_PRIVATE });
-            // Unlike the bada20 test, the type dictionaries are not re-initialised here, so the
-            // mapping left by an earlier test may still be in effect.
+            // As in the bada20 test, the type dictionaries were initialised above from this
+            // profile's GUI template, so the mapping for ANDROID is in effect.
             pbProfile.ConvertValidTargetItem(item);
             {
                 int i = 0;
