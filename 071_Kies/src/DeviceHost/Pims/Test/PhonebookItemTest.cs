@@ -647,9 +647,9 @@ namespace DeviceHost.Pims.Test
                 }
             };
 
-            // The same empty list is passed as both arguments.
+            // dst.TelNum is the source and the empty list is the target.
             List<TelNumbers> dstTels = new List<TelNumbers>();
-            dst.CloneList(dstTels, dstTels);
+            dst.CloneList(dst.TelNum, dstTels);
 
             // i is captured by the lambda and increments once per entry, so entry n of dst.TelNum
             // is compared with entry n of dstTels. This relies on dstTels holding at least as many
