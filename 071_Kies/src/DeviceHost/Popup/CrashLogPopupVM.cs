@@ -243,14 +243,17 @@ namespace DeviceHost.Popup
 
         void SendToServer()
         {
-            // Exceptions are swallowed, so the caller carries on as if the send returned.
+            // Exceptions are swallowed; completion is reported only when the send returns.
             try
             {
                 CrashBrokerForServer crashForServer = new CrashBrokerForServer();
                 crashForServer.SendLogToServer();
+                Message = "Crash Log를 서버로 전송 완료";
+                HasCompletedTask = true;
             }
             catch
             {
+                Message = "Crash Log를 서버로 전송 실패";
             }
         }
 
@@ -281,8 +284,6 @@ namespace DeviceHost.Popup
                 CurrentJobState = CurrentState.TRANSFERING_TO_SERVER;
                 // Runs synchronously inside the progress handler.
                 SendToServer();
-                Message = "Crash Log를 서버로 전송 완료";
-                HasCompletedTask = true;
             }
         }
 
