@@ -416,7 +416,7 @@ namespace DeviceHost.Popup
             {
                 CalendarItems _sourceItem = this.SourceItems as CalendarItems;
                 CalendarItems _targetItem = this.TargetItems as CalendarItems;
-                if (_sourceItem == null || _targetItem == null)
+                if (_sourceItem == null || _targetItem == null || _targetItem.SupportDataFields == null || _targetItem.SupportDataFields.Count == 0)
                     return false;
                 // Halving MaxBytes turns the byte limit into a character count, assuming two bytes
                 // per character. For example, a SubjectMaxBytes of 200 shows as 100 letters.
