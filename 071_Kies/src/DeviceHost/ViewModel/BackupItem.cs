@@ -188,7 +188,7 @@ namespace DeviceHost.ViewModel
 
         /// <summary>
         /// Checking or unchecking an item also shows or hides it. The visibility field is written
-        /// directly, so no "IsVisibleItem" notification is raised from here.
+        /// directly, and an "IsVisibleItem" notification is raised for it as well.
         /// </summary>
         public bool IsChecked
         {
@@ -198,6 +198,7 @@ namespace DeviceHost.ViewModel
                 isChecked = value;
                 isVisibleItem = value;
                 OnPropertyChanged("IsChecked");
+                OnPropertyChanged("IsVisibleItem");
             }
         }
 
