@@ -212,7 +212,7 @@ namespace DeviceHost.Views
             {
                 if (ui_lbMultimedia.Items != null)
                 {
-                    // With nothing selected (index -1) the else branch sets SelectedIndex to -2.
+                    // With nothing selected (index -1), the key is left to the ListBox's default handling.
                     if (ui_lbMultimedia.SelectedIndex == 0)
                     {
                         e.Handled = true;
@@ -223,7 +223,7 @@ namespace DeviceHost.Views
                             ui_lbPims.Focus();
                         }
                     }
-                    else
+                    else if (ui_lbMultimedia.SelectedIndex > 0)
                     {
                         e.Handled = true;
                         ui_lbMultimedia.SelectedIndex = ui_lbMultimedia.SelectedIndex - 1;
