@@ -392,7 +392,7 @@ namespace Kies.Plugin.DeviceHost
             MtpUtilDataLocalService.IsMtpUtilDataComputerErrorSave = false;
             MyDiaryLocalService.IsMyDiaryComputerErrorSave = false;
             TimetableLocalService.IsTimeTableComputerErrorSave = false;
-            MemoLocalService.IsMemoComputerErrorUnknown = false;
+            MemoLocalService.IsMemoComputerErrorSave = false;
         }
         
         public void ResetVariableValuesForFailCaseSTATUS_COMPUTER_ERROR_UNKNOWN()
@@ -430,15 +430,14 @@ namespace Kies.Plugin.DeviceHost
             // This group decides _isComputerErrorSave, and its reset method clears exactly the
             // flags tested here.
             if (CalendarLocalService.IsCalendarComputerErrorSave || PhonebookLocalService.IsPhonebookComputerErrorSave || SMemoLocalService.IsSmemoComputerErrorSave || SNoteLocalService.IsSnoteComputerErrorSave || MessageLocalService.IsMessageComputerErrorSave
-                ||MemoLocalService.IsMemoComputerErrorUnknown
+                || MemoLocalService.IsMemoComputerErrorSave
                 || MtpUtilDataLocalService.IsMtpUtilDataComputerErrorSave || MyDiaryLocalService.IsMyDiaryComputerErrorSave || TimetableLocalService.IsTimeTableComputerErrorSave)
             {
                 _isComputerErrorSave = true;
                 ResetVariableValuesForFailCaseSTATUS_COMPUTER_ERROR_SAVE();
             }
-            // The Unknown flags are tested after the save group, and the save reset also clears
-            // MemoLocalService.IsMemoComputerErrorUnknown. If the save group fires first, the memo
-            // unknown error is counted as a save error and not as unknown.
+            // The Unknown flags are tested after the save group, and the save reset leaves them
+            // untouched.
             if (PhonebookLocalService.IsPhonebookComputerErrorUnknown || CalendarLocalService.IsCalendarComputerErrorUnknown || SMemoLocalService.IsSmemoComputerErrorUnknown || SNoteLocalService.IsSnoteComputerErrorUnknown || MessageLocalService.IsMessageComputerErrorUnknown || MemoLocalService.IsMemoComputerErrorUnknown || MtpUtilDataLocalService.IsMtpUtilDataComputerErrorUnknown || MyDiaryLocalService.IsMyDiaryComputerErrorUnknown)
             {
                 _isComputerErrorUnknown = true;
