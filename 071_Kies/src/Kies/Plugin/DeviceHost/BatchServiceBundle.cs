@@ -397,9 +397,9 @@ namespace Kies.Plugin.DeviceHost
 
                 BatchRestoreFileInfo restoreFileInfo = new BatchRestoreFileInfo();
 
-                // Each item starts from the bundle folder. For every matching profile target path,
-                // the part after the first backslash is appended, prefixed with the item's
-                // FileName.
+                // Each item starts from the bundle folder. For each matching profile target path,
+                // the local path is the bundle folder plus the part after the first backslash,
+                // prefixed with the item's FileName.
                 string batchFilePath = FolderPath;
                 BackupRestoreItem contentsType = (CurrentItem as CommonBnRService).ConvertBatchServiceTypetoBnRItem(item.Type);                
 
@@ -422,7 +422,7 @@ namespace Kies.Plugin.DeviceHost
                             {
                                 index = path.IndexOf('\\') + 1;
                                 string batchFileName = path.Substring(index, path.Length - index);
-                                batchFilePath += '\\' + item.FileName + batchFileName;
+                                batchFilePath = FolderPath + '\\' + item.FileName + batchFileName;
                             }
                         }
                     }
