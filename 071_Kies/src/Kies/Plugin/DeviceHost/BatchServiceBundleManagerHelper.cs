@@ -738,8 +738,8 @@ namespace Kies.Plugin.DeviceHost
         }
 
         /// <summary>
-        /// Saves bundle-level information only. The saved items have no ItemsInfo. ValidateHistory
-        /// removes entries from the live manager before saving.
+        /// Saves bundle-level information together with each service's entry in ItemsInfo.
+        /// ValidateHistory removes entries from the live manager before saving.
         /// </summary>
         public static void SaveInformation(this BatchServiceBundleManager data)
         {
@@ -761,6 +761,10 @@ namespace Kies.Plugin.DeviceHost
                 {
                     BatchInfomationItem subItem = new BatchInfomationItem();
                     subItem.BundleInfo = runItem.Information;
+                    foreach (BatchService service in runItem.ItemList)
+                    {
+                        subItem.ItemsInfo.Add(service.Information);
+                    }
                     Bdata.Add(subItem);
                 }
                 SaveInformation(Bdata);
