@@ -122,7 +122,12 @@ namespace Kies.Plugin.DeviceHost
             TaskProvider.Title = string.Format(Res.MSG_CancelSyncPodcastDevice, this.DeviceHost.DeviceHelper.DeviceName);
             DeviceHost.PluginHost.ProgressManager.DeRegisterTask(TaskProvider);
 
-            // Unlike photo and video, PodcastJob is not checked for null before Cancel.
+            if (PodcastJob == null)
+            {
+                OBRARENLogger.Log("PodcastJob  Null");
+                return;
+            }
+
             PodcastJob.Cancel();
             PodcastJob.SimulateJobEndEvent(new Kies.Interface.Device.JobInfo(Kies.Interface.Device.DeviceJobState.ERROR, Kies.Interface.Device.DeviceJobError.INVALID_ARG, "", "", 0, ""));
             this.Provider_FileSyncEnd(Kies.Plugin.SyncProviderLib.SYNC_TYPE.PODCAST_SYNC, true, null);
@@ -152,7 +157,12 @@ namespace Kies.Plugin.DeviceHost
             TaskProvider.Title = string.Format(Res.MSG_CancelSyncEbookDevice, this.DeviceHost.DeviceHelper.DeviceName);
             DeviceHost.PluginHost.ProgressManager.DeRegisterTask(TaskProvider);
 
-            // EbookJob is not checked for null before Cancel, unlike the photo and video handlers.
+            if (EbookJob == null)
+            {
+                OBRARENLogger.Log("EbookJob  Null");
+                return;
+            }
+
             EbookJob.Cancel();
             EbookJob.SimulateJobEndEvent(new Kies.Interface.Device.JobInfo(Kies.Interface.Device.DeviceJobState.ERROR, Kies.Interface.Device.DeviceJobError.INVALID_ARG, "", "", 0, ""));
             this.Provider_FileSyncEnd(Kies.Plugin.SyncProviderLib.SYNC_TYPE.EBOOK_SYNC, true, null);
@@ -481,8 +491,8 @@ namespace Kies.Plugin.DeviceHost
             }
 
             // PodcastSyncType stays null when the selected index is not 0, 1 or 2. The ToString
-            // call below then throws, the catch only logs it, and the cast to PodcastSyncType when
-            // the provider is built still receives that null.
+            // call below then throws, the catch only logs it, and the job is then aborted before
+            // the provider is built.
             object PodcastSyncType = null;
             try
             {
@@ -504,6 +514,12 @@ namespace Kies.Plugin.DeviceHost
             catch (Exception err)
             {
                 KiesLogger.Log("Podcast 동기화 Kiescast 기능추가. 에러시 무시." + err.Message);
+            }
+
+            if (PodcastSyncType == null)
+            {
+                job.provider.Abort();
+                return;
             }
 
             // The target counts as external when the chosen device path contains the localized
