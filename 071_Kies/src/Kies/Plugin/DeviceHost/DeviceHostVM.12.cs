@@ -245,7 +245,8 @@ namespace Kies.Plugin.DeviceHost
             // The handler reacts only when the disconnected device is this view model's device,
             // matched by GUID. It captures the BEP and BPEP variables rather than their values, so
             // it sees later assignments, including BEP being created and BPEP being set to null.
-            this.DeviceHost.PluginHost.DeviceCenter.OnDeviceDisconnected += new DeviceEventHandler((IDeviceHelper deviceHelper) =>
+            DeviceEventHandler disconnectedHandler = null;
+            this.DeviceHost.PluginHost.DeviceCenter.OnDeviceDisconnected += disconnectedHandler = new DeviceEventHandler((IDeviceHelper deviceHelper) =>
             {
                 if (deviceHelper.Device.DeviceGUID == this.DeviceHelper.Device.DeviceGUID)
                 {
@@ -315,6 +316,7 @@ namespace Kies.Plugin.DeviceHost
                     BEMVM.TargetBundle.Cancel();
                 }
             }
+            this.DeviceHost.PluginHost.DeviceCenter.OnDeviceDisconnected -= disconnectedHandler;
         }
 
         /// <summary>
@@ -607,7 +609,8 @@ namespace Kies.Plugin.DeviceHost
             BEP.SetUIForRestore(false);
             BEP.DataContext = BEMVM;
 
-            this.DeviceHost.PluginHost.DeviceCenter.OnDeviceDisconnected += new DeviceEventHandler((IDeviceHelper deviceHelper) =>
+            DeviceEventHandler disconnectedHandler = null;
+            this.DeviceHost.PluginHost.DeviceCenter.OnDeviceDisconnected += disconnectedHandler = new DeviceEventHandler((IDeviceHelper deviceHelper) =>
             {
                 // This handler is registered on every import. Like the transfer handler, it acts
                 // only for this device's GUID and swallows any error while closing.
@@ -678,6 +681,7 @@ namespace Kies.Plugin.DeviceHost
 
             // The popup is keyed by this view model's hash code string.
             KiesPopupFrame.Show(System.Windows.Application.Current.MainWindow, BEP, Res.MNU_RestoreStep3Title, false, false, true, false, this.GetHashCode().ToString());
+            this.DeviceHost.PluginHost.DeviceCenter.OnDeviceDisconnected -= disconnectedHandler;
         }
 
         public void BatchExportCommand_Execute_DO()
