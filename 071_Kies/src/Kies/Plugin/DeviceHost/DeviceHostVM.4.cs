@@ -205,7 +205,7 @@ namespace Kies.Plugin.DeviceHost
                         // The value is packed as "Title;SupportVersion;MtpUtilData…". For example,
                         // version "2" with package value "model" on model "X" gives
                         // "Title;2;MtpUtilData;model;X".
-                        supportDic.Add(BatchServiceType.Calllog, bundle.Title + ";" + supportVersion.value + ";" + GetMtpUtilData(packageName, packageType));
+                        supportDic.Add(BatchServiceType.Calllog, bundle.Title + ";" + (supportVersion != null ? supportVersion.value : null) + ";" + GetMtpUtilData(packageName, packageType));
 
                     }
                 }
@@ -216,7 +216,7 @@ namespace Kies.Plugin.DeviceHost
                         DataFieldInfo packageName = pBackupRestoreProfile.GetFieldInfo(82073);
                         DataFieldInfo packageType = pBackupRestoreProfile.GetFieldInfo(82072);
                         DataFieldInfo supportVersion = pBackupRestoreProfile.GetFieldInfo(82127);
-                        supportDic.Add(BatchServiceType.Wallpaper, bundle.Title + ";" + supportVersion.value + ";" + GetMtpUtilData(packageName, packageType));
+                        supportDic.Add(BatchServiceType.Wallpaper, bundle.Title + ";" + (supportVersion != null ? supportVersion.value : null) + ";" + GetMtpUtilData(packageName, packageType));
 
                     }
                 }
@@ -227,7 +227,7 @@ namespace Kies.Plugin.DeviceHost
                         DataFieldInfo packageName = pBackupRestoreProfile.GetFieldInfo(82076);
                         DataFieldInfo packageType = pBackupRestoreProfile.GetFieldInfo(82075);
                         DataFieldInfo supportVersion = pBackupRestoreProfile.GetFieldInfo(82128);
-                        supportDic.Add(BatchServiceType.Alarm, bundle.Title + ";" + supportVersion.value + ";" + GetMtpUtilData(packageName, packageType));
+                        supportDic.Add(BatchServiceType.Alarm, bundle.Title + ";" + (supportVersion != null ? supportVersion.value : null) + ";" + GetMtpUtilData(packageName, packageType));
 
                     }
                 }
@@ -238,7 +238,7 @@ namespace Kies.Plugin.DeviceHost
                         DataFieldInfo packageName = pBackupRestoreProfile.GetFieldInfo(82080);
                         DataFieldInfo packageType = pBackupRestoreProfile.GetFieldInfo(82079);
                         DataFieldInfo supportVersion = pBackupRestoreProfile.GetFieldInfo(82129);
-                        supportDic.Add(BatchServiceType.SHealth, bundle.Title + ";" + supportVersion.value + ";" + GetMtpUtilData(packageName, packageType));
+                        supportDic.Add(BatchServiceType.SHealth, bundle.Title + ";" + (supportVersion != null ? supportVersion.value : null) + ";" + GetMtpUtilData(packageName, packageType));
 
                     }
                 }
@@ -251,7 +251,7 @@ namespace Kies.Plugin.DeviceHost
                         DataFieldInfo packageType = pBackupRestoreProfile.GetFieldInfo("Applications/Application:Bookmark/Platform");
                         DataFieldInfo supportVersion = pBackupRestoreProfile.GetFieldInfo("Applications/Application:Bookmark/SupportVersion");
 
-                        supportDic.Add(BatchServiceType.AsyncBookmark, bundle.Title + ";" + supportVersion.value + ";" + GetMtpUtilData(packageName, packageType));
+                        supportDic.Add(BatchServiceType.AsyncBookmark, bundle.Title + ";" + (supportVersion != null ? supportVersion.value : null) + ";" + GetMtpUtilData(packageName, packageType));
 
                     }
                 }
@@ -266,7 +266,7 @@ namespace Kies.Plugin.DeviceHost
 
                         // applicationProvider is appended as the DataFieldInfo object, not its
                         // value, so the fourth field is whatever that object's ToString returns.
-                        supportDic.Add(BatchServiceType.NMemo, bundle.Title + ";" + supportVersion.value + ";" + GetMtpUtilData(packageName, packageType) + ";" + applicationProvider);
+                        supportDic.Add(BatchServiceType.NMemo, bundle.Title + ";" + (supportVersion != null ? supportVersion.value : null) + ";" + GetMtpUtilData(packageName, packageType) + ";" + applicationProvider);
 
                     }
                 }
@@ -277,7 +277,7 @@ namespace Kies.Plugin.DeviceHost
                         DataFieldInfo packageName = pBackupRestoreProfile.GetFieldInfo(82089);
                         DataFieldInfo packageType = pBackupRestoreProfile.GetFieldInfo(82088);
                         DataFieldInfo supportVersion = pBackupRestoreProfile.GetFieldInfo(82131);
-                        supportDic.Add(BatchServiceType.StoryAlbum, bundle.Title + ";" + supportVersion.value + ";" + GetMtpUtilData(packageName, packageType));
+                        supportDic.Add(BatchServiceType.StoryAlbum, bundle.Title + ";" + (supportVersion != null ? supportVersion.value : null) + ";" + GetMtpUtilData(packageName, packageType));
 
                     }
                 }
@@ -288,7 +288,7 @@ namespace Kies.Plugin.DeviceHost
                         DataFieldInfo packageName = pBackupRestoreProfile.GetFieldInfo(82095);
                         DataFieldInfo packageType = pBackupRestoreProfile.GetFieldInfo(82094);
                         DataFieldInfo supportVersion = pBackupRestoreProfile.GetFieldInfo(82132);
-                        supportDic.Add(BatchServiceType.LocationServiceVzw, bundle.Title + ";" + supportVersion.value + ";" + GetMtpUtilData(packageName, packageType));
+                        supportDic.Add(BatchServiceType.LocationServiceVzw, bundle.Title + ";" + (supportVersion != null ? supportVersion.value : null) + ";" + GetMtpUtilData(packageName, packageType));
 
                     }
                 }
@@ -307,12 +307,12 @@ namespace Kies.Plugin.DeviceHost
                         {
                             if (DeviceHelper.Device.DeviceConnectionMode == DeviceConnectMode.USB)
                             {
-                                supportDic.Add(BatchServiceType.WIFI, bundle.Title + ";" + supportVersion.value + ";" + GetMtpUtilData(packageName, packageType));
+                                supportDic.Add(BatchServiceType.WIFI, bundle.Title + ";" + (supportVersion != null ? supportVersion.value : null) + ";" + GetMtpUtilData(packageName, packageType));
                             }
                         }
                         else
                         {
-                            supportDic.Add(BatchServiceType.WIFI, bundle.Title + ";" + supportVersion.value + ";" + GetMtpUtilData(packageName, packageType));
+                            supportDic.Add(BatchServiceType.WIFI, bundle.Title + ";" + (supportVersion != null ? supportVersion.value : null) + ";" + GetMtpUtilData(packageName, packageType));
                         }
 
                     }
@@ -324,7 +324,7 @@ namespace Kies.Plugin.DeviceHost
                         DataFieldInfo packageName = pBackupRestoreProfile.GetFieldInfo(82104);
                         DataFieldInfo packageType = pBackupRestoreProfile.GetFieldInfo(82103);
                         DataFieldInfo supportVersion = pBackupRestoreProfile.GetFieldInfo(82134);
-                        supportDic.Add(BatchServiceType.LockScreen, bundle.Title + ";" + supportVersion.value + ";" + GetMtpUtilData(packageName, packageType));
+                        supportDic.Add(BatchServiceType.LockScreen, bundle.Title + ";" + (supportVersion != null ? supportVersion.value : null) + ";" + GetMtpUtilData(packageName, packageType));
 
                     }
                 }
@@ -335,7 +335,7 @@ namespace Kies.Plugin.DeviceHost
                         DataFieldInfo packageName = pBackupRestoreProfile.GetFieldInfo(82108);
                         DataFieldInfo packageType = pBackupRestoreProfile.GetFieldInfo(82107);
                         DataFieldInfo supportVersion = pBackupRestoreProfile.GetFieldInfo(82135);
-                        supportDic.Add(BatchServiceType.AsyncRingtone, bundle.Title + ";" + supportVersion.value + ";" + GetMtpUtilData(packageName, packageType));
+                        supportDic.Add(BatchServiceType.AsyncRingtone, bundle.Title + ";" + (supportVersion != null ? supportVersion.value : null) + ";" + GetMtpUtilData(packageName, packageType));
 
                     }
                 }
@@ -346,7 +346,7 @@ namespace Kies.Plugin.DeviceHost
                         DataFieldInfo packageName = pBackupRestoreProfile.GetFieldInfo(82114);
                         DataFieldInfo packageType = pBackupRestoreProfile.GetFieldInfo(82113);
                         DataFieldInfo supportVersion = pBackupRestoreProfile.GetFieldInfo(82136);
-                        supportDic.Add(BatchServiceType.Radio, bundle.Title + ";" + supportVersion.value + ";" + GetMtpUtilData(packageName, packageType));
+                        supportDic.Add(BatchServiceType.Radio, bundle.Title + ";" + (supportVersion != null ? supportVersion.value : null) + ";" + GetMtpUtilData(packageName, packageType));
 
                     }
                 }
