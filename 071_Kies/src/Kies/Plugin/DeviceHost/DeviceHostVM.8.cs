@@ -936,7 +936,7 @@ namespace Kies.Plugin.DeviceHost
                 {
                     binvers[0] = binvers[0].Replace(model, "");
                 }
-                else if (binvers[0].IndexOf(tokenModelName[1]) > -1)
+                else if (tokenModelName.Length > 1 && binvers[0].IndexOf(tokenModelName[1]) > -1)
                 {
                     binvers[0] = binvers[0].Replace(tokenModelName[1], "");
                 }
