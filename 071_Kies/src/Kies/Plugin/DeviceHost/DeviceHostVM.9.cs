@@ -336,8 +336,9 @@ namespace Kies.Plugin.DeviceHost
                 {
                     // GetLatestNokiaBackupFolder may already return an .NBU file path.
                     // GetNbuFilePath only returns a non-empty result when it is given a directory,
-                    // so a file path comes back as empty here.
-                    string iPhoneBackupFile = GetNbuFilePath(GetLatestNokiaBackupFolder());
+                    // so a file path is used as it is.
+                    string nokiaBackupPath = GetLatestNokiaBackupFolder();
+                    string iPhoneBackupFile = System.IO.File.Exists(nokiaBackupPath) ? nokiaBackupPath : GetNbuFilePath(nokiaBackupPath);
                     bool bSucces = NBUInterface.NBU_OpenNbuFile(iPhoneBackupFile);
                     // If the NBU file fails to open, no popup is shown and no registry flag is
                     // written.
@@ -426,7 +427,8 @@ namespace Kies.Plugin.DeviceHost
                 }
                 else
                 {
-                    string iPhoneBackupFile = GetNbuFilePath(GetLatestNokiaBackupFolder());
+                    string nokiaBackupPath = GetLatestNokiaBackupFolder();
+                    string iPhoneBackupFile = System.IO.File.Exists(nokiaBackupPath) ? nokiaBackupPath : GetNbuFilePath(nokiaBackupPath);
                     bool bSucces = NBUInterface.NBU_OpenNbuFile(iPhoneBackupFile);
                     if (bSucces)
                     {
