@@ -728,7 +728,8 @@ namespace Kies.Plugin.DeviceHost
 
         public void BatchimportStartCommand_Execute()
         {
-            SelectedBundle.CleanUpTheList();
+            if (SelectedBundle != null)
+                SelectedBundle.CleanUpTheList();
         }
 
         /// <summary>
