@@ -322,8 +322,8 @@ namespace Kies.Plugin.DeviceHost
                 return;
             }
 
-            // Only the type field is checked. The platform and version fields are read below
-            // without a null check.
+            // Only the type field is required. The platform and version fields are set below
+            // only when present.
             if (backupTypeInfo == null)
             {
                 Log("[MtpUtil]Data folde Platform path is not described at BackupRestore.xml");
@@ -331,10 +331,12 @@ namespace Kies.Plugin.DeviceHost
             }
 
             BnRType = backupTypeInfo.value;
-            BnRPlatform = backupPlatformInfo.value;
+            if (backupPlatformInfo != null)
+                BnRPlatform = backupPlatformInfo.value;
             // IMEI comes from the attached device, so it is only reached once a profile was found.
             BnRIMEI = DeviceHelper.Device.IMEI;
-            BnRVersion = backupModelVersionInfo.value;
+            if (backupModelVersionInfo != null)
+                BnRVersion = backupModelVersionInfo.value;
         }
 
         #endregion
@@ -641,6 +643,7 @@ namespace Kies.Plugin.DeviceHost
                         {
                             CompleteMtpUtilDataTaskProvider(true, true, BatchServiceSaveFailReason.DeviceError); // if updated failed the update will be canceled or finish
                             DisposeAOBEX();
+                            return;
                         }
                     }
                     else
@@ -1062,6 +1065,10 @@ namespace Kies.Plugin.DeviceHost
             catch (Exception ex)
             {
                 Log("[loadMtpUtilFileThread]" + ex.ToString());
+                if (!(ex is ThreadAbortException))
+                {
+                    CompleteMtpUtilDataTaskProvider(true, true, BatchServiceSaveFailReason.DeviceError);
+                }
                 return;
             }
         }
@@ -1197,14 +1204,14 @@ namespace Kies.Plugin.DeviceHost
             if (!isFolderType())
             {
                 // The device expects the file name from its profile. A differently named local
-                // file is copied under that name and the original removed. File.Copy throws if the
-                // target name already exists locally.
+                // file is copied under that name and the original removed. A local file that
+                // already has the target name is overwritten.
                 if (Path.GetFileName(_filePaths[0]) != Path.GetFileName(dataFieldInfo.value))
                 {
                     string filenamewithoutpath = Path.GetFileName(_filePaths[0]);
                     string newfilename = Path.GetFileName(dataFieldInfo.value);
                     string filepath = _filePaths[0].Replace(filenamewithoutpath, newfilename);
-                    File.Copy(_filePaths[0], filepath);
+                    File.Copy(_filePaths[0], filepath, true);
                     File.Delete(_filePaths[0]);
                     _filePaths[0] = filepath;
                 }
@@ -2163,12 +2170,14 @@ namespace Kies.Plugin.DeviceHost
                                         mtpUtilDataLocalService.TargetSessionKeyHashValue = _targetkeystringhk;
 
                                         // Re-encrypts from the source device's key to the target's
-                                        // key. On failure the user is told, yet the transfer below
-                                        // still runs.
+                                        // key. On failure the user is told and the transfer below
+                                        // is skipped.
                                         if (!mtpUtilDataLocalService.UpdateEncryptedFile(MtpUtilDataTempFolder, _filePaths[0], bkfilename, encryptfilename, defaultxmlfilename))
                                         {
                                             KiesMessageBox.Show(string.Format(Res.MSG_DataUpdateInDevice, failtypenames) + "\n" + Res.MSG_TryAgain);
+                                            CompleteMtpUtilDataTaskProvider(true, true, BatchServiceSaveFailReason.DeviceError);
                                             DisposeAOBEX();
+                                            return;
                                         }
                                     }
                                     else
