@@ -513,6 +513,7 @@ namespace Kies.Plugin.DeviceHost
         public MessageBatchService(string FolderPath, string FileName)
             : base()
         {
+            this.Information = new MessageInformation();
             Type = BatchServiceType.Message;
             this.FolderPath = FolderPath;
             this.FileName = FileName;
@@ -533,6 +534,9 @@ namespace Kies.Plugin.DeviceHost
         {
             // This handler is attached before base.Export adds the shared one, which disposes the
             // view model. The SMS and MMS counts are meant to be read while it is still alive.
+            if (ViewModel == null)
+                return;
+
             this.ViewModel.TaskManager.EndAllTasksEvent += new EventHandler(TaskManager_EndMessageTasksEventForExport);
             base.Export();
         }
