@@ -593,6 +593,8 @@ namespace Kies.Plugin.DeviceHost
 
                 }
 
+                _displayTask = null;
+
                 // The usage statistics are sent before the end event. A cancel by the user is
                 // recorded as a success value of true.
                 SendCRMInfo(canceledByUser);
@@ -3476,6 +3478,8 @@ namespace Kies.Plugin.DeviceHost
                 catch (Exception ex)
                 {
                     Trace.WriteLine(ex.Message + ex.StackTrace);
+                    this.FailReason = SaveFailReason.EXCEPTION_HANDLE;
+                    return false;
                 }
                 return true;
             }
@@ -3545,6 +3549,8 @@ namespace Kies.Plugin.DeviceHost
                 catch (Exception ex)
                 {
                     Trace.WriteLine(ex.Message + ex.StackTrace);
+                    this.FailReason = SaveFailReason.EXCEPTION_HANDLE;
+                    return false;
                 }
                 return true;
             }
