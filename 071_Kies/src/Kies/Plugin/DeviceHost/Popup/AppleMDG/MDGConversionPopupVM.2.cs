@@ -49,6 +49,8 @@ namespace Kies.Plugin.DeviceHost.Popup.AppleMDG
                 {
                     ZipStorer zip = new ZipStorer();
                     zip = ZipStorer.Open(backupFolderPath, FileAccess.Read);
+                    try
+                    {
                     List<ZipStorer.ZipFileEntry> dir = zip.ReadCentralDir();
 
                     foreach (ZipStorer.ZipFileEntry entry in dir)
@@ -67,9 +69,13 @@ namespace Kies.Plugin.DeviceHost.Popup.AppleMDG
                             {
                                 KiesMessageBox.Show(Res.MSG_NotSupportMacBackupFile, Res.FUS_MNU_Popup, MessageBoxButton.OK);
                             }));
-                            zip.Close();
                             return;
                         }
+                    }
+                    }
+                    finally
+                    {
+                        zip.Close();
                     }
                 }
                 if (!String.IsNullOrEmpty(backupFolderPath))
@@ -552,6 +558,8 @@ namespace Kies.Plugin.DeviceHost.Popup.AppleMDG
 
                     foreach (var item in backupPath)
                     {
+                        try
+                        {
                         if (File.Exists(item + "\\info.plist"))
                         {
                             FileStream filestream = new FileStream(item + "\\info.plist", FileMode.Open);
@@ -580,6 +588,11 @@ namespace Kies.Plugin.DeviceHost.Popup.AppleMDG
                             }
                             filestream.Close();
                             sr.Close();
+                        }
+                        }
+                        catch (Exception ex)
+                        {
+                            KiesLogger.Log("[DeviceHostVM][GetAppleDeviceDisplayName]" + item + " : " + ex.Message);
                         }
                     }
                 }
