@@ -834,7 +834,7 @@ namespace Kies.Plugin.DeviceHost.Popup.AppleMDG
 
         /// <summary>
         /// This overload records MaxItemCount for PIMS content only. Podcast data is stored here
-        /// but FileItems stays null, so ItemCount throws for a podcast built this way.
+        /// and each PostObject entry becomes a FileItem with the same local and original path.
         /// </summary>
         public SBUFileContent(object data, BackupRestoreContent contenttype, bool isDataExist, int maxItemCount)
         {
@@ -850,6 +850,18 @@ namespace Kies.Plugin.DeviceHost.Popup.AppleMDG
                 this.Type = RestoreItemType.Multimedia;
                 this.MediaType = GetMediaType();
                 this.Data = data;
+                this.FileItems = new List<FileItem>();
+                List<Kies.Interface.Sync.PostObject> posts = data as List<Kies.Interface.Sync.PostObject>;
+                if (posts != null)
+                {
+                    foreach (var item in posts)
+                    {
+                        FileItem fileitem = new FileItem();
+                        fileitem.localPath = item.FilePath;
+                        fileitem.originalPath = item.FilePath;
+                        FileItems.Add(fileitem);
+                    }
+                }
             }
             else
             {
