@@ -33,8 +33,8 @@ namespace Kies.Plugin.DeviceHost.Popup.AppleMDG
         private bool _IsSupportMMS;
         
         /// <summary>
-        /// Builds a row from a conversion progress code. Photo copies are shown as Photo, MMS photo
-        /// as MMS, MMS voice as Message and MMS video as Video, so each sub-type lands under the
+        /// Builds a row from a conversion progress code. Photo copies are shown as Photo, and MMS
+        /// photo, MMS voice and MMS video as MMS, so each sub-type lands under the
         /// category the list displays.
         /// </summary>
         public ConversionItem(Kies.Plugin.MDGLib.CommonForMDG.CONTENTTYPE type, Kies.Plugin.MDGLib.CommonForMDG.PROGRESS_STATUS status, bool isSupport)
@@ -44,9 +44,9 @@ namespace Kies.Plugin.DeviceHost.Popup.AppleMDG
             else if (type == Kies.Plugin.MDGLib.CommonForMDG.CONTENTTYPE.MMS_PHOTO)
                 this.ContentType = Kies.Plugin.MDGLib.CommonForMDG.CONTENTTYPE.MMS;
             else if (type == Kies.Plugin.MDGLib.CommonForMDG.CONTENTTYPE.MMS_VOICE)
-                this.ContentType = Kies.Plugin.MDGLib.CommonForMDG.CONTENTTYPE.Message;
+                this.ContentType = Kies.Plugin.MDGLib.CommonForMDG.CONTENTTYPE.MMS;
             else if (type == Kies.Plugin.MDGLib.CommonForMDG.CONTENTTYPE.MMS_VIDEO)
-                this.ContentType = Kies.Plugin.MDGLib.CommonForMDG.CONTENTTYPE.Video;
+                this.ContentType = Kies.Plugin.MDGLib.CommonForMDG.CONTENTTYPE.MMS;
             else
                 this.ContentType = type;
             // SetStatus has no case for codes outside READY, START, PROGRESS, SUCCESS and FAIL, so
