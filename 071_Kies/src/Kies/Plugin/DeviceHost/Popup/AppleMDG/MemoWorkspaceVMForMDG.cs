@@ -103,7 +103,7 @@ namespace Kies.Plugin.DeviceHost.Popup.AppleMDG
                 IService mdgService = _serviceProvider.CreateMDGFileService<MemoItems>(_data);
 				if (mdgService == null)
 					return false;
-				IsSupportAsyncObex = DeviceHost.CheckAsyncSupport(PROFILECATEGORY_DEVICE.HANDSET_PHONEBOOK);
+				IsSupportAsyncObex = DeviceHost.CheckAsyncSupport(PROFILECATEGORY_DEVICE.HANDSET_MEMO);
 				// With async OBEX no separate load is queued before the merge; otherwise the order
 				// is load, merge, save.
 				if (IsSupportAsyncObex)
