@@ -190,9 +190,10 @@ namespace Kies.Plugin.DeviceHost.Popup
             // transfer below does not happen.
             _checkedItem ^= (uint)_currentContent;
 
-            // ConnectionInfo is dereferenced here, before the null check below, so a null
-            // connection fails at this line.
-            OBRARENLogger.Log(string.Format("[BackUpDlgVM] connectionmode is {0} / Open? {1} / close? {2}", ConnectionInfo.ConnectionMode.ToString(), ConnectionInfo.OpenState.ToString(), ConnectionInfo.ClosePhysically.ToString(), LOG_LEVEL.INFO));
+            // ConnectionInfo is logged only when present; a null connection is handled by the
+            // check below.
+            if (ConnectionInfo != null)
+                OBRARENLogger.Log(string.Format("[BackUpDlgVM] connectionmode is {0} / Open? {1} / close? {2}", ConnectionInfo.ConnectionMode.ToString(), ConnectionInfo.OpenState.ToString(), ConnectionInfo.ClosePhysically.ToString(), LOG_LEVEL.INFO));
 
             string TempPath;
 
@@ -839,17 +840,16 @@ namespace Kies.Plugin.DeviceHost.Popup
             if (filePath.IndexOf(":\\\\") > 0)
             {
                 driveName = filePath.Substring(0, filePath.IndexOf(":\\\\") + 3);
-                // LastIndexOf(driveName) finds where the drive prefix starts. The offset added
-                // after it is the colon plus its separators, which leaves just the path below the
-                // drive.
-                filePath = filePath.Substring(filePath.LastIndexOf(driveName) + 3);
+                // LastIndexOf(driveName) finds where the drive prefix starts. The prefix length
+                // added after it leaves just the path below the drive.
+                filePath = filePath.Substring(filePath.LastIndexOf(driveName) + driveName.Length);
             }
             else
             {
                 // If the path has no ":\" at all, IndexOf returns -1 and the prefix length works
                 // out to 1. Callers are expected to pass paths that carry a drive.
                 driveName = filePath.Substring(0, filePath.IndexOf(":\\") + 2);
-                filePath = filePath.Substring(filePath.LastIndexOf(driveName) + 2);
+                filePath = filePath.Substring(filePath.LastIndexOf(driveName) + driveName.Length);
             }
 
             return filePath;
