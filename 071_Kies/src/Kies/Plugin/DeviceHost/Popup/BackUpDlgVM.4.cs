@@ -21,14 +21,14 @@ namespace Kies.Plugin.DeviceHost.Popup
         /// <summary>
         /// Builds the backup file from the blocks the user checked, writes the backup's details to
         /// the registry and settings, and returns the error code from _sbuManager.Save. A return of
-        /// 0 means success. A nonzero value is either the Save error code or 0 left unchanged when
-        /// an exception was caught, so 0 on its own does not prove a file was written.
+        /// 0 means success. A nonzero value is either the Save error code or uint.MaxValue when
+        /// an exception was caught before Save returned.
         /// </summary>
         uint MakeSBUFile()
         {
-            // Starts at 0 so that an exception thrown before Save still returns 0. Callers cannot
-            // tell that case from success by this value alone.
-            uint DCErrors = 0;
+            // Starts nonzero so that an exception thrown before Save does not read as success.
+            // Save replaces it with its own result.
+            uint DCErrors = uint.MaxValue;
             // Packaging is marked as running before any work starts. Nothing in this method sets
             // it to another state, so the caller has to move it on.
             SbuPackageState = SbuPackaging.Running;
