@@ -312,7 +312,7 @@ namespace Kies.Plugin.DeviceHost.Popup
                         for (IProfileItem child = deviceProfileItem.FirstChild; child != null; child = child.NextSibling)
                         {
                             if (child.name != null && child.name != "")
-                                backupProfileInfo = GetProfileValueInProfile(child.name, backupProfileInfo, child);
+                                backupProfileInfo = GetProfileValueInProfile(child.name, backupProfileInfo, child) ?? backupProfileInfo;
                         }
                     }
                 }
@@ -331,7 +331,7 @@ namespace Kies.Plugin.DeviceHost.Popup
 
         /// <summary>
         /// Reads one child property into the profile. It returns null when the child has neither a
-        /// value nor text, and the caller then assigns that null over its profile. Names are
+        /// value nor text, and the caller then keeps its existing profile. Names are
         /// compared without regard to case.
         /// </summary>
         internal static BnRProfileInfo GetProfileValueInProfile(string propertyName, BnRProfileInfo profileInfo, IProfileItem child)
