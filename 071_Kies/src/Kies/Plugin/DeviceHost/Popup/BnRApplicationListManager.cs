@@ -683,10 +683,10 @@ namespace Kies.Plugin.DeviceHost.Popup
                 if (info == null)
                     continue;
 
-                if (info.IsChecked)
+                if (info.IsChecked && info.Status == 0)
                 {
-                    // The check here is IsChecked only, while the count above also needs Status 0.
-                    // If the two differ, the number of blocks differs from the size given to Init.
+                    // The same filter as the count above, so the number of blocks matches the size
+                    // given to Init.
                     _addIconInfo.setAddBlock(ADDTYPE.AF_PKG_ICON, (uint)applicationCount, info.AppIcon);
                     _addIconInfo.setAddBlock(ADDTYPE.AF_PKG_ID, (uint)applicationCount, Encoding.UTF8.GetBytes(info.ApplicationID));
 
@@ -1049,8 +1049,8 @@ namespace Kies.Plugin.DeviceHost.Popup
 
         public bool IsAppListFinished()
         {
-            // Needs at least one java entry, so a list with no java apps never reports finished.
-            return this._ListAppListInfo.Count > 0 && this.IsJavaApplicationListExist();
+            // Reports whether listing has completed.
+            return this.IsListingFinished;
         }
 
         public int GetCheckedApplicationListCount()
