@@ -140,8 +140,13 @@ public partial class LockedFunction : UserControl, IPopupFrame
         {
             if (_deviceHelper != null && _deviceHelper.Device != null)
             {
-                // Return sends the password without the empty check and never asks to remember it.
-                this._lockResponse = _deviceHelper.Device.ConfirmPrivacyLock(ui_Textbox.Password, false);
+                // Return checks and sends the password the same way Confirm does.
+                if (ui_Textbox.Password == null || ui_Textbox.Password.Length == 0)
+                {
+                    KiesMessageBox.Show(Res.MSG_EnterPassword, _deviceHelper.Device.DisplayName);
+                    return;
+                }
+                this._lockResponse = _deviceHelper.Device.ConfirmPrivacyLock(ui_Textbox.Password, ui_chkSave.IsChecked == true);
                 if (this._lockResponse == LockResponseInfo.Unlock)
                 {
                     DialogResult = true;
