@@ -20,6 +20,7 @@ namespace Kies.Plugin.DeviceHost.Popup
         private int _lastCaretIndex = 0;
         private StringBuilder LastInputString = new StringBuilder();
         private string validatedPassword = string.Empty;
+        private string validatedConfirmPassword = string.Empty;
         /// <summary>
         /// Set just before the handler writes Password back, so the PasswordChanged raised by that
         /// write is ignored exactly once.
@@ -184,7 +185,10 @@ namespace Kies.Plugin.DeviceHost.Popup
 
                         if (validationPass)
                         {
-                            validatedPassword = ui_pwBox.Password;
+                            if (ui_pwBox == ui_pwbCheck)
+                                validatedConfirmPassword = ui_pwBox.Password;
+                            else
+                                validatedPassword = ui_pwBox.Password;
                             HideBalloon(ui_pwBox.Tag.ToString());
                         }
                         else
@@ -195,7 +199,7 @@ namespace Kies.Plugin.DeviceHost.Popup
 
                             GetDiff(tempPassword.ToString(), ui_pwBox.Password);
                             // Reverts the box to the last value that passed validation.
-                            ui_pwBox.Password = validatedPassword;
+                            ui_pwBox.Password = ui_pwBox == ui_pwbCheck ? validatedConfirmPassword : validatedPassword;
 
                             // Places the caret at the position GetDiff found, with nothing
                             // selected.
