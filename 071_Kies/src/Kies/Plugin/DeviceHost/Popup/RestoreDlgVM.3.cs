@@ -103,6 +103,11 @@ namespace Kies.Plugin.DeviceHost.Popup
                                     this._deviceHelper.BackupRestoreDeInit();
                                 }
                             }
+                            else
+                            {
+                                this._deviceHelper.bExceptAppRestore = true;
+                                this.AppReadyEvent.Set();
+                            }
 
                             break;
                         }
