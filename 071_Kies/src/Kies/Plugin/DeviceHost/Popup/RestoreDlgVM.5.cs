@@ -515,9 +515,9 @@ namespace Kies.Plugin.DeviceHost.Popup
                                 break;
                             case BackupRestoreState.Fail:
                                 _restoreStartCount = 0;
-                                // Only codes "1", "5" and "6" are handled. Any other code resets
-                                // the retry count but never deletes the file, so the loop stops on
-                                // this app.
+                                // Codes "1", "5" and "6" are handled specially. Any other code
+                                // counts the app as failed and deletes the file, so the loop
+                                // moves on.
                                 switch (e.EventStringMessage)
                                 {
                                     case "1":
@@ -567,6 +567,14 @@ namespace Kies.Plugin.DeviceHost.Popup
 
                                         bRestoreappPartComliete = true;
                                         bRestorePartComliete = true;
+                                        Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                                        {
+                                            DeleteApplication();
+                                        }));
+                                        break;
+                                    default:
+                                        OBRARENLogger.Log(string.Format("[RestoreDlgVM] : {0} is restored fail.", checkApplicationInfoList[_numberOfApp].ApplicationName));
+                                        _restoreFailCountOfApp++;
                                         Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                                         {
                                             DeleteApplication();
