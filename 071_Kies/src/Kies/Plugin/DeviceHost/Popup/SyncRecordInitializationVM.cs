@@ -25,6 +25,8 @@ namespace Kies.Plugin.DeviceHost.Popup
         /// </summary>
         public bool IsInitSync = false;
 
+        private bool _bDeleteFailed = false;
+
         #region Properties
 
         private string _txtTitle1 = "";
@@ -206,7 +208,10 @@ namespace Kies.Plugin.DeviceHost.Popup
                 // Records are deleted before the flag is set and the dialog closed, so callers see
                 // IsInitSync only after a finished delete; an exception the catches below do not
                 // cover leaves the dialog open.
+                _bDeleteFailed = false;
                 this.DeleteMetadata();
+                if (_bDeleteFailed)
+                    return;
                 IsInitSync = true;
                 dlg.DialogResult = true;
                 dlg.Close();
@@ -232,10 +237,12 @@ namespace Kies.Plugin.DeviceHost.Popup
             }
             catch (System.IO.IOException ex)
             {
+                _bDeleteFailed = true;
                 KiesMessageBox.Show("Res.MMW_MSG_DeleteFail:" + ex.Message);
             }
             catch (UnauthorizedAccessException)
             {
+                _bDeleteFailed = true;
                 KiesMessageBox.Show("Res.CMN_FileAuthorizeFail");
             }
         }
