@@ -329,6 +329,7 @@ namespace Kies.Plugin.DeviceHost
             _SNoteExportCount = 0;
             _SNoteImportCount = 0;
             _SNoteImportExportCanceled = true;
+            _isNotEnoughMemory = false;
 
             _SNoteLocalService = null;
             importSNoteFileThread = null;
@@ -525,6 +526,11 @@ namespace Kies.Plugin.DeviceHost
                         // phone, so it is not restored again.
                         if (!string.IsNullOrEmpty(srcFileName))
                         {
+                            string newFileName = Path.GetFileName(srcFileName);
+                            if (Path.HasExtension(newFileName) && string.Compare(newFileName, Path.GetFileName(transferFile.DeivceFilePath), true) != 0)
+                            {
+                                transferFile.DeivceFilePath = Path.Combine(Path.GetDirectoryName(transferFile.DeivceFilePath), newFileName);
+                            }
                             _SNoteImportList.Add(transferFile);
                         }
                     }
@@ -853,6 +859,7 @@ namespace Kies.Plugin.DeviceHost
                         if (!isSuccess)
                         {
                             CompleteSNoteTaskProvider(false, false, BatchServiceSaveFailReason.ComputerError);
+                            return isSuccess;
                         }
                         // The count is advanced once more so the bar reaches its last step when
                         // the transfer ends.
@@ -862,8 +869,8 @@ namespace Kies.Plugin.DeviceHost
                     }
                     else
                     {
-                        CompleteSNoteTaskProvider(false, true, BatchServiceSaveFailReason.ComputerError);
                         _SNoteTransferToDeviceProvider.TaskStatus = TaskStatus.TS_FAIL;
+                        CompleteSNoteTaskProvider(false, true, BatchServiceSaveFailReason.ComputerError);
                     }                    
                 }
                 else
@@ -990,6 +997,7 @@ namespace Kies.Plugin.DeviceHost
         private AppType _TargetAppType = AppType.SNOTE;
         private IDeviceHelper _TargetDeviceHelper = null;
         List<string> TransferToOtherFileNameList = new List<string>();
+        private Dictionary<string, string> _TransferToOtherNewNameList = new Dictionary<string, string>();
         List<string> TargetPCFileNameList = new List<string>();
         private long _TransferSizeByOtherDevice = 0;
         private int _TransferCountByOtherDevice = 0;
@@ -1005,6 +1013,7 @@ namespace Kies.Plugin.DeviceHost
             _TransferCountByOtherDevice = 0;
             InitSNoteTransferToOtherDeviceTaskProvider();
             TransferToOtherFileNameList.Clear();
+            _TransferToOtherNewNameList.Clear();
             _SNoteImportCount = 0;
             transferToOtherDeviceSNoteFileThread = new Thread(new ThreadStart(this.transferToOtherDeviceSNoteThread));
             transferToOtherDeviceSNoteFileThread.IsBackground = true;
@@ -1055,6 +1064,14 @@ namespace Kies.Plugin.DeviceHost
                         _TargetDeviceHelper.ListAllFiles(TargetDCBySNote, _TargetDefaultFolder, ListingOption.LO_NORECURSIVE | ListingOption.LO_FILE, SNoteTargetListing_Callback);
                     });
                 }
+                else
+                {
+                    Application.Current.Dispatcher.BeginInvoke((Action)delegate()
+                    {
+                        CompleteSNoteTransferToOtherDeviceTaskProvider(true, BatchServiceSaveFailReason.DeviceError);
+                    });
+                    return;
+                }
                 Kies.Common.Util.OBRARENLogger.Log(string.Format("[SNote] TransferToOtherDevice Target Listing Wait"));
                 // The target listing starts only after the source listing has finished. The two
                 // runs share no state except through their separate lists.
@@ -1063,12 +1080,19 @@ namespace Kies.Plugin.DeviceHost
 
                 // Only source notes that are new or need renaming on the target are collected. If
                 // none remain, the job ends with NoDataToSave.
+                List<string> transferSourcePathList = new List<string>();
                 foreach (FileInfo_ sourcefile in SourceSNoteFileList)
                 {
                     string srcFileName = GetDuplicateSNoteFileName(sourcefile.Path, sourcefile.Size, ref TargetSNoteFileList, _TargetDefaultFolder);
                     if (!string.IsNullOrEmpty(srcFileName))
                     {
                         TransferToOtherFileNameList.Add(srcFileName);
+                        transferSourcePathList.Add(sourcefile.Path);
+                        string newFileName = Path.GetFileName(srcFileName);
+                        if (Path.HasExtension(newFileName) && string.Compare(newFileName, Path.GetFileName(sourcefile.Path), true) != 0)
+                        {
+                            _TransferToOtherNewNameList[Path.GetFileName(sourcefile.Path)] = newFileName;
+                        }
                     }
                 }
 
@@ -1096,7 +1120,10 @@ namespace Kies.Plugin.DeviceHost
                         List<string> _sNoteFileList = new List<string>();
                         foreach (FileInfo_ info in SourceSNoteFileList)
                         {
-                            _sNoteFileList.Add(info.Path);
+                            if (transferSourcePathList.Contains(info.Path))
+                            {
+                                _sNoteFileList.Add(info.Path);
+                            }
                         }
                         // This is the number of files requested from the source phone, and the
                         // denominator for the first-half progress.
@@ -1112,6 +1139,7 @@ namespace Kies.Plugin.DeviceHost
                     {
                         CompleteSNoteTransferToOtherDeviceTaskProvider(true, BatchServiceSaveFailReason.NoDataToSave);
                     });
+                    return;
                 }
 
                 _waitSNoteTransferToOtherDevice.WaitOne();
@@ -1147,6 +1175,10 @@ namespace Kies.Plugin.DeviceHost
                             string tmpTargetFolderPath = Path.GetDirectoryName(item.DeivceFilePath).TrimStart(new char[] { '\\' });
                             string tmpTargetFilePath = tmpTargetFolderPath.TrimEnd(new char[] { '\\' });
                             string tmpFileName = Path.GetFileName(item.DeivceFilePath);
+                            if (_TransferToOtherNewNameList.ContainsKey(tmpFileName))
+                            {
+                                tmpFileName = _TransferToOtherNewNameList[tmpFileName];
+                            }
 
                             int test = _TargetDefaultFolder.IndexOf(@"/");
                             if (test >= 0)
@@ -1174,6 +1206,7 @@ namespace Kies.Plugin.DeviceHost
                             {
                                 FileInfo info = new FileInfo(item.PcFilePath);
                                 this._TransferSizeByOtherDevice = this._TransferSizeByOtherDevice + info.Length;
+                                this._TransferCountByOtherDevice++;
                             }
                         });
                     }
