@@ -106,7 +106,7 @@ namespace Kies.Plugin.DeviceHost
                         info2 = _phoneprofile.GetFieldInfo((int)PROFILECATEGORY_PHONEBOOK.EXCEED_FIELD_KIND02);
                         // A non-empty KIND02 value means the anniversary is supported and the
                         // birthday is not. A missing or empty value gives the reverse.
-                        if (info2 != null && info2.value.Length > 0)
+                        if (info2 != null && info2.value != null && info2.value.Length > 0)
                         {
                             if ((int)type == ((int)PROFILECATEGORY_PHONEBOOK.BIRTHDAY))
                                 newItem.LeftSupportContent = notSupportStr;
@@ -162,7 +162,7 @@ namespace Kies.Plugin.DeviceHost
                 if (mSView.ToUpper(CultureInfo.InvariantCulture) == "DOMESTIC" && ((int)type == ((int)PROFILECATEGORY_PHONEBOOK.BIRTHDAY) || (int)type == ((int)PROFILECATEGORY_PHONEBOOK.ANNIVERSARY)))
                 {
                         info2 = _targetprofile.GetFieldInfo((int)PROFILECATEGORY_PHONEBOOK.EXCEED_FIELD_KIND02);
-                        if (info2 != null && info2.value.Length > 0)
+                        if (info2 != null && info2.value != null && info2.value.Length > 0)
                         {
                             if ((int)type == ((int)PROFILECATEGORY_PHONEBOOK.BIRTHDAY))
                                 newItem.RightSupportContent = notSupportStr;
