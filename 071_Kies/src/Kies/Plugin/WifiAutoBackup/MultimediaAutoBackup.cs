@@ -287,7 +287,7 @@ namespace Kies.Plugin.WifiAutoBackup
                     if (_backupCategoryItem[nCategoryIndex]._taskProvider.TaskStatus != TaskStatus.Processing)
                         _backupCategoryItem[nCategoryIndex]._taskProvider.TaskStatus = TaskStatus.Processing;
 
-                    if (_backupCategoryItem[nCategoryIndex]._backupItem.WifiBackupStatus != ItemStatus.Processing)
+                    if (_backupCategoryItem[nCategoryIndex]._backupItem != null && _backupCategoryItem[nCategoryIndex]._backupItem.WifiBackupStatus != ItemStatus.Processing)
                         _backupCategoryItem[nCategoryIndex]._backupItem.WifiBackupStatus = ItemStatus.Processing;
                 }
 
@@ -306,19 +306,22 @@ namespace Kies.Plugin.WifiAutoBackup
                 // This flag stops the StatusEnded branch that follows from overwriting the
                 // UserStopped or Disconnected status with Error.
                 _backupCategoryItem[nCategoryIndex]._taskCanceled = true;
-                _backupCategoryItem[nCategoryIndex]._backupItem.WifiBackupStatus = ItemStatus.Stopped;
+                if (_backupCategoryItem[nCategoryIndex]._backupItem != null)
+                    _backupCategoryItem[nCategoryIndex]._backupItem.WifiBackupStatus = ItemStatus.Stopped;
 
                 // An empty message means the user stopped the backup. "Disconnected" means the
                 // link was lost. Any other message leaves the status at Stopped.
                 if (string.IsNullOrEmpty(info.ErrorMessage))
                 {
                     _backupCategoryItem[nCategoryIndex]._taskProvider.TaskStatus = TaskStatus.UserStopped;
-                    _backupCategoryItem[nCategoryIndex]._backupItem.WifiBackupStatus = ItemStatus.UserStopped;
+                    if (_backupCategoryItem[nCategoryIndex]._backupItem != null)
+                        _backupCategoryItem[nCategoryIndex]._backupItem.WifiBackupStatus = ItemStatus.UserStopped;
                 }
                 else if (info.ErrorMessage == "Disconnected")
                 {
                     _backupCategoryItem[nCategoryIndex]._taskProvider.TaskStatus = TaskStatus.Disconnected;
-                    _backupCategoryItem[nCategoryIndex]._backupItem.WifiBackupStatus = ItemStatus.Disconnected;
+                    if (_backupCategoryItem[nCategoryIndex]._backupItem != null)
+                        _backupCategoryItem[nCategoryIndex]._backupItem.WifiBackupStatus = ItemStatus.Disconnected;
                 }
                 _backupCategoryItem[nCategoryIndex]._taskProvider.Abort();
                 // Cancel reports false, meaning not finished, together with the bytes copied so
@@ -337,12 +340,14 @@ namespace Kies.Plugin.WifiAutoBackup
                     if (info.Error == CallError._ErrorHasNoMediaStorage)
                     {
                         _backupCategoryItem[nCategoryIndex]._taskProvider.TaskStatus = TaskStatus.Disconnected;
-                        _backupCategoryItem[nCategoryIndex]._backupItem.WifiBackupStatus = ItemStatus.Disconnected;
+                        if (_backupCategoryItem[nCategoryIndex]._backupItem != null)
+                            _backupCategoryItem[nCategoryIndex]._backupItem.WifiBackupStatus = ItemStatus.Disconnected;
                     }
                     else
                     {
                         _backupCategoryItem[nCategoryIndex]._taskProvider.TaskStatus = TaskStatus.Error;
-                        _backupCategoryItem[nCategoryIndex]._backupItem.WifiBackupStatus = ItemStatus.Error;
+                        if (_backupCategoryItem[nCategoryIndex]._backupItem != null)
+                            _backupCategoryItem[nCategoryIndex]._backupItem.WifiBackupStatus = ItemStatus.Error;
                     }
                 }
 
@@ -370,7 +375,7 @@ namespace Kies.Plugin.WifiAutoBackup
                 }
 
                 // The finished event fires only after the last outstanding transfer has ended.
-                if (_transfer_Count <= 0)
+                if (_transfer_Count <= 0 && _IsCreateAfterCancel == false)
                 {
                     abd(true, TotalTransferSize);
 
@@ -640,7 +645,8 @@ namespace Kies.Plugin.WifiAutoBackup
                         {
                             if (_transfer_Count <= 0)
                             {
-                                _backupCategoryItem[i]._backupItem.WifiBackupStatus = ItemStatus.Error;
+                                if (_backupCategoryItem[i]._backupItem != null)
+                                    _backupCategoryItem[i]._backupItem.WifiBackupStatus = ItemStatus.Error;
                             }
                         }
                     }
