@@ -542,6 +542,7 @@ namespace CalleVex.Widget.EasyStart.Backup
                 {
                     DeviceConnection.EndOperation(DeviceConnectionOperation.Backup);
                     CancelBackup();
+                    _currentPage = PageLevel.Idle;
                 }
                 else
                 {
