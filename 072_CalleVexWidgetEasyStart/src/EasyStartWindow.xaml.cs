@@ -494,7 +494,7 @@ namespace CalleVex.Widget.EasyStart
                     // This is a substring match of the profile folder names against the tree path.
                     // A file under any of the three folders is collected, and AddTargetFile then
                     // sorts it by type.
-                    if (treePath.Contains(_musicTargetFolder) || treePath.Contains(_photoTargetFolder) || treePath.Contains(_videoTargetFolder))
+                    if (IsTargetPath(treePath))
                     {
                         AddTargetFile(fileobject);
                         continue;
@@ -507,7 +507,7 @@ namespace CalleVex.Widget.EasyStart
                     treePath = diveFolder.TreePath;
                     // A folder whose path matches a target name is searched into. A folder that is
                     // not listed yet is handed to a SearchItem for listing.
-                    if (treePath.Contains(_musicTargetFolder) || treePath.Contains(_photoTargetFolder) || treePath.Contains(_videoTargetFolder))
+                    if (IsTargetPath(treePath))
                     {
                         if (diveFolder.ChildList.Count > 0)
                         {
@@ -523,6 +523,13 @@ namespace CalleVex.Widget.EasyStart
                     }
                 }
             }
+        }
+
+        private bool IsTargetPath(string treePath)
+        {
+            return (_musicTargetFolder != null && treePath.Contains(_musicTargetFolder))
+                || (_photoTargetFolder != null && treePath.Contains(_photoTargetFolder))
+                || (_videoTargetFolder != null && treePath.Contains(_videoTargetFolder));
         }
 
         public void SearchIFolder(IFolder_ folder)
@@ -570,7 +577,7 @@ namespace CalleVex.Widget.EasyStart
             folder.ListChild(ref fileJob_);
             // The JobEnd handler is attached before Begin so the completion callback can't be
             // missed.
-            fileJob_.JobEnd += new EventHandler<CalleVex.Common.Interfaces.FileService.JobEndEventArgs>(DriveListingfileJob_JobEnd);
+            fileJob_.JobEnd += (s, args) => DriveListingfileJob_JobEnd(folder, args);
             fileJob_.Begin();
         }
 
@@ -580,9 +587,8 @@ namespace CalleVex.Widget.EasyStart
             this.Dispatcher.BeginInvoke(DispatcherPriority.Normal,
              new Action(() =>
              {
-                 // A finished listing searches the root at _indexCnt, then advances the counter.
-                 // Roots are taken in the order listings finish, not by which folder finished.
-                 SearchRoot(_indexCnt++);
+                 // A finished listing searches the root folder that was listed, passed as sender.
+                 SearchRoot(_rootFolder.IndexOf(sender as IFolder_));
              }));
         }
 
@@ -631,8 +637,6 @@ namespace CalleVex.Widget.EasyStart
                 BackupStart();
             }
         }
-
-        private int _indexCnt = 0;
 
         /// <summary>
         /// Types other than the three ALL values return null.
@@ -736,6 +740,8 @@ namespace CalleVex.Widget.EasyStart
 
         private void FileTransfer_Progress(object sender, CalleVex.Common.Interfaces.FileService.ProgressChangedEventArgs e)
             {
+                this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
+                {
                 ui_txtTitle.Text = string.Format("'{0}' 저장중..", e.JobInfo.FileName);
                 ui_txtCount.Text = string.Format("{0}/{1}", _currentCnt, _totalCnt);
 
@@ -743,6 +749,7 @@ namespace CalleVex.Widget.EasyStart
                 // files, the 2nd file at 50% sets the bar to 50 + 1*100 = 150 of 300.
                 double progress = ((double)e.JobInfo.Current / e.JobInfo.Max) * 100;
                 ui_prgContentsBackup.Value = (progress + ((_currentCnt - 1) * 100));
+                }));
             }
 
         private void FileTransfer_JobStart(object sender, CalleVex.Common.Interfaces.FileService.JobStartEventArgs e)
@@ -751,6 +758,8 @@ namespace CalleVex.Widget.EasyStart
 
         public void FileTransfer_JobEnd(object sender, CalleVex.Common.Interfaces.FileService.JobEndEventArgs e)
             {
+                this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
+                {
                 // The check runs before the increment. With _currentCnt starting at 1, the N-th
                 // job end sees _currentCnt == N and shows the result page.
                 if (_currentCnt == _totalCnt)
@@ -759,6 +768,7 @@ namespace CalleVex.Widget.EasyStart
                 }
 
                 _currentCnt++;
+                }));
             }
         #endregion PC로 데이터 저장
     }
