@@ -307,7 +307,7 @@ namespace CalleVex.Widget.EasyStart.Restore
                                      this.GetIMEINumber());
 
             BRInstance.SetContents(Contents);
-            // The combo box holds bare file names, so the full path is built by simple
+            // The combo box holds paths relative to _workingPath, so the full path is built by simple
             // concatenation. This requires _workingPath to end with a directory separator.
             BRInstance.SetFilePath(_workingPath + ui_comboFile.SelectedValue);   // File 위치 지정
 
@@ -463,7 +463,7 @@ namespace CalleVex.Widget.EasyStart.Restore
                 _backupList.RemoveAt(i);
 
             foreach(var path in pathes)
-                _backupList.Add(System.IO.Path.GetFileName(path));
+                _backupList.Add(path.Substring(_workingPath.Length));
 
             // The first file is preselected so that a restore can start without touching the combo
             // box.
