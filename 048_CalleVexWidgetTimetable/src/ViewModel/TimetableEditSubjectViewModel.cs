@@ -432,7 +432,7 @@ namespace CalleVex.Widget.Timetable.ViewModel
             // Turns an ARGB value such as "#FF1E90FF" into the plain "1E90FF" used by the colour
             // buttons. This changes the caller's item before it is cloned, so the original keeps
             // the stripped form too and does not show a difference.
-            if (item.Color != null && item.Color.ToUpper().Contains("#FF"))
+            if (item.Color != null && item.Color.Length >= 9 && item.Color.ToUpper().Contains("#FF"))
             {
                 item.Color = item.Color.Substring(3, 6);
             }
