@@ -707,12 +707,14 @@ namespace CalleVex.Services.FileServiceImpl
         }
 
         /// <summary>
-        /// Any end event with state JS_FINISHED triggers the delete. JS_FINISHED is also used for
-        /// failed jobs, so the error code is not checked here.
+        /// An end event with state JS_FINISHED and no error triggers the delete. JS_FINISHED is
+        /// also used for failed jobs, so the error code is checked too.
         /// </summary>
         private void FileCopyForMove_JobEnd(object sender, JobEndEventArgs e)
         {
-            if ((e.JobInfo.State == CalleVex.Common.Interfaces.FileService.JobState.Done))
+            if ((e.JobInfo.State == CalleVex.Common.Interfaces.FileService.JobState.Done) &&
+                (e.JobInfo.Error == CalleVex.Common.Interfaces.FileService.JobError.None ||
+                 e.JobInfo.Error == CalleVex.Common.Interfaces.FileService.JobError.Success))
             {
                 IFileJob_ deleteJob = new FileJob_();
                 this.Delete(ref deleteJob);
