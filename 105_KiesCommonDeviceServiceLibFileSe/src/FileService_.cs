@@ -64,14 +64,14 @@ namespace Kies.Common.DeviceServiceLib.FileService
 
         private void _devFileServicePool_Direct_Deleted(uint deviceDBId, IFileInfo info)
         {
-            DirectFileEventArgs args = new DirectFileEventArgs((int)deviceDBId, EventMode.EMOD_DELETED, new FileInfo_(null, info.fullPath, info.PUOID, info.ObjectID, info.sizeLow, info.timeCreation, info.timeLastWrite, false));
+            DirectFileEventArgs args = new DirectFileEventArgs((int)deviceDBId, EventMode.EMOD_DELETED, new FileInfo_(null, info.fullPath, info.PUOID, info.ObjectID, (ulong)info.sizeHigh << 32 | info.sizeLow, info.timeCreation, info.timeLastWrite, false));
             if (DirectDeleteEvent != null)
                 DirectDeleteEvent(this, args);
         }
 
         private void _devFileServicePool_Direct_Updated(uint deviceDBId, IFileInfo info, IMetaDataInfo metaInfo)
         {
-            Kies.Interface.Device.FileInfo_ fileInfo = new Kies.Interface.Device.FileInfo_(null, info.fullPath, info.PUOID, info.ObjectID, info.sizeLow, info.timeCreation, info.timeLastWrite, false);
+            Kies.Interface.Device.FileInfo_ fileInfo = new Kies.Interface.Device.FileInfo_(null, info.fullPath, info.PUOID, info.ObjectID, (ulong)info.sizeHigh << 32 | info.sizeLow, info.timeCreation, info.timeLastWrite, false);
             if (metaInfo != null)
                 fileInfo.MetaDataInfo = DevFileServiceWrapper.ConvertMetaDataInfo(metaInfo);
             DirectFileEventArgs args = new DirectFileEventArgs((int)deviceDBId, EventMode.EMOD_UPDATED, fileInfo);
@@ -81,7 +81,7 @@ namespace Kies.Common.DeviceServiceLib.FileService
 
         private void _devFileServicePool_Direct_Created(uint deviceDBId, IFileInfo info, IMetaDataInfo metaInfo)
         {
-            Kies.Interface.Device.FileInfo_ fileInfo = new Kies.Interface.Device.FileInfo_(null, info.fullPath, info.PUOID, info.ObjectID, info.sizeLow, info.timeCreation, info.timeLastWrite, false);
+            Kies.Interface.Device.FileInfo_ fileInfo = new Kies.Interface.Device.FileInfo_(null, info.fullPath, info.PUOID, info.ObjectID, (ulong)info.sizeHigh << 32 | info.sizeLow, info.timeCreation, info.timeLastWrite, false);
             if (metaInfo != null)
                 fileInfo.MetaDataInfo = DevFileServiceWrapper.ConvertMetaDataInfo(metaInfo);
             DirectFileEventArgs args = new DirectFileEventArgs((int)deviceDBId, EventMode.EMOD_CREATED, fileInfo);
