@@ -75,12 +75,15 @@ namespace Kies.Plugin.AStore.Views
             }
             else
             {
-                // Widths are restored by position, so the saved list needs at least one double for
-                // each column. For example, four columns need entries 0 to 3.
+                // Widths are restored by position; columns beyond the saved list keep their XAML
+                // widths.
                 foreach (GridViewColumn column in _view.Columns)
                 {
                     int index = _view.Columns.IndexOf(column);
-                    column.Width = (double)Kies.Plugin.AStore.Properties.Settings.Default.MyCouponListHeaderSize[index];
+                    if (index < Kies.Plugin.AStore.Properties.Settings.Default.MyCouponListHeaderSize.Count)
+                    {
+                        column.Width = (double)Kies.Plugin.AStore.Properties.Settings.Default.MyCouponListHeaderSize[index];
+                    }
                 }
             }
         }
