@@ -2011,7 +2011,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
             foreach (string temp in columns)
             {
-                string[] tempArray = temp.Split(' ');
+                string[] tempArray = temp.Trim().Split(' ');
                 resultArray.SetValue(tempArray[0], tempCount++);
             }
 
@@ -2107,7 +2107,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 List<string> headList = new List<string>();
                 foreach (string temp in columns)
                 {
-                    string[] tempArray = temp.Split(' ');
+                    string[] tempArray = temp.Trim().Split(' ');
                     
                     string name = tempArray[0].Substring((tempArray[0].LastIndexOf("_") == -1) ? 0 : tempArray[0].LastIndexOf("_") + 1);
                     if (char.IsNumber(name[0]))
@@ -2139,7 +2139,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             {
                 foreach (string temp in columns)
                 {
-                    string[] tempArray = temp.Split(' ');
+                    string[] tempArray = temp.Trim().Split(' ');
                     resultArray.SetValue(tempArray[0], tempCount++);
                 }
             }
