@@ -393,7 +393,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
             foreach (String field in info)
             {
-                String[] temp = field.Split(' ');
+                String[] temp = field.Trim().Split(' ');
                 schemaArray.SetValue(temp[0], count);
                 count++;
             }
