@@ -60,19 +60,22 @@ namespace Kies.Plugin.SyncProviderLib
 
 
             bool bFinish = false;
+            int iLastSkipped = int.MaxValue;
             // Synchronize until we don't have any more skipped items
             while (!bFinish)
             {
                 syncAgent.Synchronize();
-                // The session is re-run until neither provider reports skipped items; if an item
-                // is skipped every time, the loop never ends.
-                if (((GeneralProvider)localProvider).SkippedItems.Count == 0 &&
-                     ((GeneralProvider)remoteProvider).SkippedItems.Count == 0)
+                // The session is re-run while the providers report fewer skipped items than on
+                // the previous pass.
+                int iSkipped = ((GeneralProvider)localProvider).SkippedItems.Count +
+                     ((GeneralProvider)remoteProvider).SkippedItems.Count;
+                if (iSkipped == 0 || iSkipped >= iLastSkipped)
                 {
                     bFinish = true;
                 }
                 else
                 {
+                    iLastSkipped = iSkipped;
                     ((GeneralProvider)localProvider).SkippedItems.Clear();
                     ((GeneralProvider)remoteProvider).SkippedItems.Clear();
                 }
