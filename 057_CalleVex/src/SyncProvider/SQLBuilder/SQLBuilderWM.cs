@@ -125,6 +125,7 @@ namespace SyncProvider.SQLBuilder
 			catch (Exception exception)
 			{
 				DebugPrint(exception.ToString());
+				throw;
 			}
 
 			return 1;
@@ -220,6 +221,7 @@ namespace SyncProvider.SQLBuilder
 			catch (Exception exception)
 			{
 				DebugPrint(exception.ToString());
+				throw;
 			}
 			return 1;
 
