@@ -34,8 +34,7 @@ namespace SyncProvider.SQLBuilder
             string strSQL = SQLGenerator.GenerateCalendarAddQuery(_devCon, c);
 
             OleDbCommand cmd = new OleDbCommand(strSQL, conn);
-            // Execution errors are logged and swallowed so one bad record does not stop the rest
-            // of the sync.
+            // Execution errors are logged and rethrown.
             try
             {
                 cmd.ExecuteNonQuery();
@@ -43,10 +42,9 @@ namespace SyncProvider.SQLBuilder
             catch (Exception e)
             {
                 DebugPrint ( e.ToString());
+                throw;
             }
 
-            // Returns 1 whether or not the command succeeded, so callers cannot tell a failure
-            // from this value.
             return 1;
         }
 
@@ -63,7 +61,7 @@ namespace SyncProvider.SQLBuilder
             string strSQL = SQLGenerator.GenerateCalendarUpdatenQuery(_devCon, c, Uri);
 
             OleDbCommand cmd = new OleDbCommand(strSQL, conn);
-            // Failures are only logged here, just as in the insert path, and the loop continues.
+            // Failures are logged and rethrown, just as in the insert path.
             try
             {
                 cmd.ExecuteNonQuery();
@@ -71,9 +69,9 @@ namespace SyncProvider.SQLBuilder
             catch (Exception e)
             {
                 DebugPrint(e.ToString());
+                throw;
             }
 
-            // Always 1, even when execution threw.
             return 1;
         }
     }
