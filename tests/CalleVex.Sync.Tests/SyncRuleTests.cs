@@ -99,6 +99,13 @@ namespace CalleVex.Sync.Tests
             }
         }
         [Fact]
+        public void Schema_columns_after_a_comma_and_two_spaces_keep_their_names()
+        {
+            Assert.Equal(new[] { "ID", "SUID", "NAME", "TEL" },
+                SyncHelper.MakeSchemaArray("NAME varchar(50),  TEL varchar(20)"));
+        }
+
+        [Fact]
         public void Outlook_reminder_goes_to_the_phone_alarm_form_its_profile_names_and_back()
         {
             DateTime start = new DateTime(2027, 3, 5, 9, 0, 0);
