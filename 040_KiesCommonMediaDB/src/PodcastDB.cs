@@ -2056,7 +2056,12 @@ namespace Kies.Common.MediaDB
                 // The division is done on integers, so only whole hours survive. "+0900" gives 900
                 // / 100 = 9, and "+0530" gives 5, not 5.5. That number of hours is then
                 // subtracted, so 04:00 +0900 becomes 19:00 on the previous day.
-                sub = int.Parse(temp1) / 100;
+                int offset;
+                if (!int.TryParse(temp1, out offset))
+                {
+                    return DateTime.MinValue;
+                }
+                sub = offset / 100;
             }
             else if ((findIndex = RFCString.IndexOf(" UTC")) > 0)
             {
