@@ -556,8 +556,8 @@ namespace CalleVex.UI.Controls.EasyStart.Restore
 
             foreach (string path in pathes)
             {
-                // Only file names are kept. The full path is rebuilt later from _workingPath.
-                _backupList.Add(System.IO.Path.GetFileName(path));
+                // Paths relative to _workingPath are kept. The full path is rebuilt later from _workingPath.
+                _backupList.Add(path.Substring(_workingPath.Length));
             }
 
             if (_backupList.Count > 0)
