@@ -1553,6 +1553,11 @@ namespace CalleVex.UI.Controls.EasyStart
 
         private void FileTransfer_Progress(object sender, CalleVex.Common.Interfaces.FileService.ProgressChangedEventArgs e)
         {
+            if (!this.Dispatcher.CheckAccess())
+            {
+                this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => FileTransfer_Progress(sender, e)));
+                return;
+            }
             this.ui_txtTitle.Text = string.Format("{0}", e.JobInfo.FileName);
             this.ui_txtCount.Text = string.Format("{0}/{1}", _currentCnt, _totalCnt);
             // This is the per-file percentage. For example, 512 of 2048 gives 25. The bar's
@@ -1574,6 +1579,11 @@ namespace CalleVex.UI.Controls.EasyStart
         /// </summary>
         public void FileTransfer_JobEnd(object sender, JobEndEventArgs e)
         {
+            if (!this.Dispatcher.CheckAccess())
+            {
+                this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => FileTransfer_JobEnd(sender, e)));
+                return;
+            }
             try
             {
                 IFileJob_ job = sender as IFileJob_;
