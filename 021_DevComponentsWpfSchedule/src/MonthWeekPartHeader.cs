@@ -28,7 +28,7 @@ namespace DevComponents.WpfSchedule
         /// Identifies the Day1ContentVisibility dependency property.
         /// </summary>
         public static readonly DependencyProperty Day1ContentVisibilityProperty =
-            DependencyProperty.Register("Day1ContentVisibility", typeof(Visibility), typeof(MonthWeekPartHeader), new FrameworkPropertyMetadata(null));
+            DependencyProperty.Register("Day1ContentVisibility", typeof(Visibility), typeof(MonthWeekPartHeader), new FrameworkPropertyMetadata(Visibility.Visible));
 
         /// <summary>
         /// Identifies the Day1ContentDate dependency property.
@@ -52,7 +52,7 @@ namespace DevComponents.WpfSchedule
         /// Identifies the Day2ContentVisibility dependency property.
         /// </summary>
         public static readonly DependencyProperty Day2ContentVisibilityProperty =
-            DependencyProperty.Register("Day2ContentVisibility", typeof(Visibility), typeof(MonthWeekPartHeader), new FrameworkPropertyMetadata(null));
+            DependencyProperty.Register("Day2ContentVisibility", typeof(Visibility), typeof(MonthWeekPartHeader), new FrameworkPropertyMetadata(Visibility.Visible));
 
         /// <summary>
         /// Identifies the Day2ContentDate dependency property.
@@ -76,7 +76,7 @@ namespace DevComponents.WpfSchedule
         /// Identifies the Day3ContentVisibility dependency property.
         /// </summary>
         public static readonly DependencyProperty Day3ContentVisibilityProperty =
-            DependencyProperty.Register("Day3ContentVisibility", typeof(Visibility), typeof(MonthWeekPartHeader), new FrameworkPropertyMetadata(null));
+            DependencyProperty.Register("Day3ContentVisibility", typeof(Visibility), typeof(MonthWeekPartHeader), new FrameworkPropertyMetadata(Visibility.Visible));
 
         /// <summary>
         /// Identifies the Day3ContentDate dependency property.
@@ -100,7 +100,7 @@ namespace DevComponents.WpfSchedule
         /// Identifies the Day4ContentVisibility dependency property.
         /// </summary>
         public static readonly DependencyProperty Day4ContentVisibilityProperty =
-            DependencyProperty.Register("Day4ContentVisibility", typeof(Visibility), typeof(MonthWeekPartHeader), new FrameworkPropertyMetadata(null));
+            DependencyProperty.Register("Day4ContentVisibility", typeof(Visibility), typeof(MonthWeekPartHeader), new FrameworkPropertyMetadata(Visibility.Visible));
 
         /// <summary>
         /// Identifies the Day4ContentDate dependency property.
@@ -124,7 +124,7 @@ namespace DevComponents.WpfSchedule
         /// Identifies the Day5ContentVisibility dependency property.
         /// </summary>
         public static readonly DependencyProperty Day5ContentVisibilityProperty =
-            DependencyProperty.Register("Day5ContentVisibility", typeof(Visibility), typeof(MonthWeekPartHeader), new FrameworkPropertyMetadata(null));
+            DependencyProperty.Register("Day5ContentVisibility", typeof(Visibility), typeof(MonthWeekPartHeader), new FrameworkPropertyMetadata(Visibility.Visible));
 
         /// <summary>
         /// Identifies the Day5ContentDate dependency property.
@@ -148,7 +148,7 @@ namespace DevComponents.WpfSchedule
         /// Identifies the Day6ContentVisibility dependency property.
         /// </summary>
         public static readonly DependencyProperty Day6ContentVisibilityProperty =
-            DependencyProperty.Register("Day6ContentVisibility", typeof(Visibility), typeof(MonthWeekPartHeader), new FrameworkPropertyMetadata(null));
+            DependencyProperty.Register("Day6ContentVisibility", typeof(Visibility), typeof(MonthWeekPartHeader), new FrameworkPropertyMetadata(Visibility.Visible));
 
         /// <summary>
         /// Identifies the Day6ContentDate dependency property.
@@ -172,7 +172,7 @@ namespace DevComponents.WpfSchedule
         /// Identifies the Day7ContentVisibility dependency property.
         /// </summary>
         public static readonly DependencyProperty Day7ContentVisibilityProperty =
-            DependencyProperty.Register("Day7ContentVisibility", typeof(Visibility), typeof(MonthWeekPartHeader), new FrameworkPropertyMetadata(null));
+            DependencyProperty.Register("Day7ContentVisibility", typeof(Visibility), typeof(MonthWeekPartHeader), new FrameworkPropertyMetadata(Visibility.Visible));
 
         /// <summary>
         /// Identifies the Day7ContentDate dependency property.
@@ -184,7 +184,7 @@ namespace DevComponents.WpfSchedule
         /// Identifies the LunarVisibility dependency property.
         /// </summary>
         public static readonly DependencyProperty LunarVisibilityProperty =
-            DependencyProperty.Register("LunarVisibility", typeof(Visibility), typeof(MonthWeekPartHeader), new FrameworkPropertyMetadata(null));
+            DependencyProperty.Register("LunarVisibility", typeof(Visibility), typeof(MonthWeekPartHeader), new FrameworkPropertyMetadata(Visibility.Visible));
 
         #endregion        
 
