@@ -215,7 +215,7 @@ namespace Kies.Plugin.AStore.Views.Controls
                                 DependencyProperty.Register("PageButtonCount",
                                 typeof(int),
                                 typeof(NormalListPagingControl),
-                                new PropertyMetadata(null));
+                                new PropertyMetadata(0));
 
         public int PageButtonCount
         {
