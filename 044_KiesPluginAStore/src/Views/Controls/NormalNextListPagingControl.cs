@@ -17,7 +17,7 @@ namespace Kies.Plugin.AStore.Views.Controls
                                 DependencyProperty.Register("TotalCountVisibility",
                                 typeof(Visibility),
                                 typeof(NormalNextListPagingControl),
-                                new FrameworkPropertyMetadata(null));
+                                new FrameworkPropertyMetadata(Visibility.Visible));
 
         public Visibility TotalCountVisibility
         {
