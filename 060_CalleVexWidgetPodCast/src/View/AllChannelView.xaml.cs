@@ -78,18 +78,26 @@ namespace CalleVex.Widget.PodCast.View
             ui_lsvChannels.PreviewMouseLeftButtonDown -= this.ui_lsvChannels_PreviewMouseLeftButtonDown;
             ui_lsvChannels.MouseRightButtonDown -= this.ui_lsvChannels_MouseRightButtonDown;
             ((INotifyCollectionChanged)ui_lsvChannels.Items).CollectionChanged -= ui_lsvChannels_CollectionChanged;
+            this.Loaded -= OnLoaded;
+            this.Loaded += OnLoaded;
         }
 
         void OnLoaded(object sender, RoutedEventArgs e)
         {
-            // Detached at once so the wiring below runs only on the first load; a later reload
-            // does not resubscribe the MainView events that OnUnloaded removes.
+            // Detached until the next Unloaded, so the wiring below runs once per load.
             this.Loaded -= OnLoaded;
+            ui_lsvChannels.ContextMenuOpening -= ui_lsvChannels_ContextMenuOpening;
+            ui_lsvChannels.ContextMenuOpening += ui_lsvChannels_ContextMenuOpening;
+            ui_lsvChannels.PreviewMouseLeftButtonDown -= this.ui_lsvChannels_PreviewMouseLeftButtonDown;
+            ui_lsvChannels.PreviewMouseLeftButtonDown += this.ui_lsvChannels_PreviewMouseLeftButtonDown;
+            ui_lsvChannels.MouseRightButtonDown -= this.ui_lsvChannels_MouseRightButtonDown;
+            ui_lsvChannels.MouseRightButtonDown += this.ui_lsvChannels_MouseRightButtonDown;
 
             ui_lsvChannels.Focus();
             // OneWayToSource pushes double-clicked items out to the DataContext's SelectedItem and
             // never reads that property back.
             this.SetBinding(AllChannelView.SelectedItemProperty, new System.Windows.Data.Binding("SelectedItem") { Mode = System.Windows.Data.BindingMode.OneWayToSource });
+            ((INotifyCollectionChanged)ui_lsvChannels.Items).CollectionChanged -= ui_lsvChannels_CollectionChanged;
             ((INotifyCollectionChanged)ui_lsvChannels.Items).CollectionChanged += ui_lsvChannels_CollectionChanged;
 
             if (_mainView == null)
