@@ -341,6 +341,11 @@ namespace CalleVex.Widget.ContentsManager
 
                 nTemp = listData.IndexOf("@#");
 
+                if (nTemp == -1)
+                {
+                    break;
+                }
+
                 String szSinger = this.Left(listData, nTemp);
 
                 if (nTemp == -1)
