@@ -143,8 +143,8 @@ namespace AStoreUI.Controls
         }
 
         /// <summary>
-        /// Hiding page numbers forces the reduced layout. Showing them again only sets it back to
-        /// true when there are fewer than 10 pages, and never clears it.
+        /// Hiding page numbers forces the reduced layout. Showing them again sets it from the
+        /// page count.
         /// </summary>
         private static void ViewPagePropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -172,12 +172,7 @@ namespace AStoreUI.Controls
                     uiLstPagingNumbers.Visibility = System.Windows.Visibility.Visible;
                 }
 
-                // When there are 10 or more pages, IsMinimumPaging keeps whatever value it already
-                // had, including a true left by an earlier hide.
-                if (listPaging.TotalPageCount < 10)
-                {
-                    listPaging.IsMinimumPaging = true;
-                }
+                listPaging.IsMinimumPaging = listPaging.TotalPageCount < 10;
             }
         }
         #endregion
@@ -258,9 +253,7 @@ namespace AStoreUI.Controls
 
             Binding binding7 = new Binding();
             binding7.Source = PagingSource;
-            // This XPath never gets the DataXPath prefix, so the total page count is always read
-            // from paging/totalPageNo at the document root.
-            binding7.XPath = "paging/totalPageNo";
+            binding7.XPath = (DataXPath != "" ? DataXPath + "/" : "") + "paging/totalPageNo";
 
             this.SetBinding(TotalPageCountProperty, binding7);
 
