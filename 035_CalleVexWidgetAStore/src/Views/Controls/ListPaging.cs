@@ -19,7 +19,7 @@ namespace CalleVex.Widget.AStore.Views.Controls
                 DependencyProperty.Register("DataUri", typeof(Uri), typeof(ListPaging), new PropertyMetadata());
 
         /// <summary>
-        /// Prefix for every paging XPath except totalPageNo; an empty value means the paging
+        /// Prefix for every paging XPath; an empty value means the paging
         /// element sits at the root of the data.
         /// </summary>
         public static readonly DependencyProperty DataXPathProperty =
@@ -187,12 +187,7 @@ namespace CalleVex.Widget.AStore.Views.Controls
                     list.Visibility = Visibility.Visible;
                 }
 
-                // Showing them again sets minimum paging only for fewer than 10 pages; this branch
-                // never clears it.
-                if (lp.TotalPageCount < 10)
-                {
-                    lp.IsMinimumPaging = true;
-                }
+                lp.IsMinimumPaging = lp.TotalPageCount < 10;
             }
         }
 
@@ -272,8 +267,7 @@ namespace CalleVex.Widget.AStore.Views.Controls
 
             Binding totalPageCountBinding = new Binding();
             totalPageCountBinding.Source = PagingSource;
-            // This path is used without the DataXPath prefix.
-            totalPageCountBinding.XPath = "paging/totalPageNo";
+            totalPageCountBinding.XPath = (DataXPath != "" ? DataXPath + "/" : "") + "paging/totalPageNo";
             SetBinding(TotalPageCountProperty, totalPageCountBinding);
 
             // Covers a count that is already below 10, where the change callback does not fire.
