@@ -1251,12 +1251,19 @@ namespace AStoreUI.Controls {
             SetButtonToolTip(ui_btnGet, currItem.AvailableDevice);
         }
 
+        private static readonly DependencyProperty[] savedButtonProperties = { Button.CommandProperty, StyleProperty, ToolTipProperty };
+
+        private readonly Dictionary<Button, object[]> savedButtonStates = new Dictionary<Button, object[]>();
+
         private void SetButtonToolTip(object obj, bool enabled) {
             // For a device that cannot run the product, the button loses its command, takes the
-            // disabled style and shows the incompatibility message as its tooltip.
+            // disabled style and shows the incompatibility message as its tooltip; a compatible
+            // product gets them back.
             if (!enabled) {
                 Button btn = obj as Button;
                 if (btn != null) {
+                    if (!savedButtonStates.ContainsKey(btn))
+                        savedButtonStates[btn] = new object[] { btn.ReadLocalValue(Button.CommandProperty), btn.ReadLocalValue(StyleProperty), btn.ReadLocalValue(ToolTipProperty), btn.Resources };
                     btn.Command = null;
                     btn.CommandParameter = null;
                     btn.Resources = (ResourceDictionary)Application.LoadComponent(new Uri("AStoreUI;component/Themes/AStoreButtons.xaml", UriKind.Relative));
@@ -1269,6 +1276,19 @@ namespace AStoreUI.Controls {
                 tbd.Source = StringResources.StringDataProvider;
                 tbd.XPath = "stringRes/inCompatibleMsg";
                 if (btn != null) btn.SetBinding(ToolTipProperty, tbd);
+            } else {
+                Button btn = obj as Button;
+                object[] saved;
+                if (btn != null && savedButtonStates.TryGetValue(btn, out saved)) {
+                    btn.Resources = (ResourceDictionary)saved[3];
+                    for (int i = 0; i < savedButtonProperties.Length; i++) {
+                        BindingExpressionBase expr = saved[i] as BindingExpressionBase;
+                        if (expr != null) btn.SetBinding(savedButtonProperties[i], expr.ParentBindingBase);
+                        else if (saved[i] == DependencyProperty.UnsetValue) btn.ClearValue(savedButtonProperties[i]);
+                        else btn.SetValue(savedButtonProperties[i], saved[i]);
+                    }
+                    savedButtonStates.Remove(btn);
+                }
             }
         }
 
