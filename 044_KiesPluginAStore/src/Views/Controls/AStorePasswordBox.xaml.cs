@@ -20,7 +20,17 @@ namespace Kies.Plugin.AStore.Views.Controls
                                  "Password",
                                  typeof(string),
                                  typeof(AStorePasswordBox),
-                                 new PropertyMetadata(string.Empty));
+                                 new PropertyMetadata(string.Empty, OnPasswordChanged));
+        }
+
+        private static void OnPasswordChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            AStorePasswordBox box = (AStorePasswordBox)d;
+            string value = (string)e.NewValue ?? string.Empty;
+            if (box.password != null && box.password.Text != value)
+            {
+                box.password.Text = value;
+            }
         }
 
         public static readonly DependencyProperty ContNameProperty;
