@@ -150,9 +150,13 @@ namespace Kies.Common.DeviceService.Popup
 
                 if (_deviceHelper != null && _deviceHelper.Device != null)
                 {
-                    // Unlike OK, Enter skips the empty-password check and never saves the
-                    // password.
-                    _lockResponse = _deviceHelper.Device.ConfirmPrivacyLock(ui_Textbox.Password, false);
+                    // Enter checks and sends the password the same way OK does.
+                    if (ui_Textbox.Password == null || ui_Textbox.Password.Length == 0)
+                    {
+                        KiesMessageBox.Show(Kies.Locale.Resources.Res.MSG_EnterPassword, _deviceHelper.Device.DisplayName);
+                        return;
+                    }
+                    _lockResponse = _deviceHelper.Device.ConfirmPrivacyLock(ui_Textbox.Password, ui_chkSave.IsChecked == true);
                     if (_lockResponse == LockResponseInfo.OK)
                     {
                         DialogResult = true;
