@@ -1,4 +1,5 @@
 using System.IO;
+using Kies.Common.MDG;
 using Kies.Common.Util;
 using Kies.Interface.Util;
 using Kies.Plugin.DeviceHost.Popup;
@@ -170,6 +171,29 @@ namespace Kies.Plugin.DeviceHost.Tests
                 File.Delete(list);
                 File.Delete(detail);
                 File.Delete(broken);
+            }
+        }
+
+        // The icon chunk of the backup holds the count block and an icon and an ID block for each
+        // checked application that the phone answered without error, as many as the count says.
+        [Fact]
+        public void IconChunkHoldsTheBlocksOfTheCountedApplicationsOnly()
+        {
+            string path = WriteList(TwoApps);
+            try
+            {
+                var manager = new BnRApplicationListManager();
+                manager.MakeXMLBody("0:" + path, "APP");
+                manager.GetApplicationElement("com.c.d").Status = 1;
+                SBUManager sbu = new SBUManager();
+
+                manager.MakeApplicationIconsInTargetFolder(ref sbu, "1");
+
+                Assert.Equal(3u, System.BitConverter.ToUInt32(sbu.AddInfoBlock.byContentBlock, 0));
+            }
+            finally
+            {
+                File.Delete(path);
             }
         }
 
