@@ -102,6 +102,22 @@ namespace Kies.Plugin.DeviceHost.Tests
             Assert.Equal(Res.MSG_SupportFieldSupport + " (" + Res.MNU_Custom + ")", Row(rows, Res.MNU_FirstName).RightSupportContent);
         }
 
+        // A domestic phone's KIND02 entry without a value counts as a missing one: the birthday
+        // is supported and the anniversary is not.
+        [Fact]
+        public void DomesticKindEntryWithoutValueGivesTheBirthday()
+        {
+            var domestic = new Profile()
+                .With(PROFILECATEGORY_PHONEBOOK.EXCEED_VERSION, value: "DOMESTIC")
+                .With(PROFILECATEGORY_PHONEBOOK.EXCEED_FIELD_KIND02);
+            bool all = true;
+
+            SupportFieldDataItems rows = SupportFieldDataItems.AnalyzeProfile(domestic, null, ref all);
+
+            Assert.Equal(Res.MSG_SupportFieldSupport, Row(rows, Res.MNU_Birthday).LeftSupportContent);
+            Assert.Equal(Res.MSG_SupportFieldNotSupport, Row(rows, Res.MNU_Anniversary).LeftSupportContent);
+        }
+
         [Fact]
         public void ScheduleAndMemoFieldsAreReadFromThePhonesSection()
         {
