@@ -92,7 +92,7 @@ namespace Kies.Common.Metadata
                 // as JPEG.
                 var ms = new MemoryStream();
                 AlbumArtImage.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
-                _ImageBuffer = ms.GetBuffer();
+                _ImageBuffer = ms.ToArray();
                 GetMimeTypeFromImage();
             }
             catch (Exception e)
@@ -120,7 +120,7 @@ namespace Kies.Common.Metadata
                 var ms = new MemoryStream();
                 Bitmap bitmap = new Bitmap(AlbumArtImage, width, height);
                 bitmap.Save(ms, AlbumArtImage.RawFormat);
-                _ImageBuffer = ms.GetBuffer();
+                _ImageBuffer = ms.ToArray();
             }
             catch (Exception e)
             {
@@ -213,7 +213,8 @@ namespace Kies.Common.Metadata
 
                 ImageCodecInfo encoderInfo = GetEncoder(fmt);
 
-                newImage.Save(@"D:\\temp.jpg", fmt);
+                resizeImagePath = Path.GetTempFileName();
+                newImage.Save(resizeImagePath, fmt);
             }
 
             return resizeImagePath;
@@ -244,7 +245,7 @@ namespace Kies.Common.Metadata
 
                         MemoryStream ms = new MemoryStream();
                         newImage.Save(ms, fmt);
-                        resizeBuffer = ms.GetBuffer();
+                        resizeBuffer = ms.ToArray();
                     }
                 }
                 else
