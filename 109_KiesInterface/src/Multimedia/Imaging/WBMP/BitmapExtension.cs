@@ -8,6 +8,7 @@ using System.Windows.Interop;
 using System.Windows.Media.Imaging;
 using WPFsSize = System.Windows.Size;
 using System.IO;
+using System.Runtime.InteropServices;
 
 namespace Kies.Interface.Multimedia.Imaging.WBMP
 {
@@ -16,6 +17,9 @@ namespace Kies.Interface.Multimedia.Imaging.WBMP
 	/// </summary>
 	public static class BitmapExtension
 	{
+		[DllImport("gdi32.dll")]
+		private static extern bool DeleteObject(IntPtr hObject);
+
 		/// <summary>
 		/// System.Drawing.Bitmap to System.Windows.Media.Imaging.BitmapSource
 		/// </summary>
@@ -24,12 +28,20 @@ namespace Kies.Interface.Multimedia.Imaging.WBMP
 		public static BitmapSource Convert(this Bitmap source)
 		{
 			// Int32Rect.Empty converts the whole bitmap.
-			BitmapSource result = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
-				source.GetHbitmap(),
-				IntPtr.Zero, System.Windows.Int32Rect.Empty,
-				System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+			IntPtr hBitmap = source.GetHbitmap();
+			try
+			{
+				BitmapSource result = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
+					hBitmap,
+					IntPtr.Zero, System.Windows.Int32Rect.Empty,
+					System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
 
-			return result;
+				return result;
+			}
+			finally
+			{
+				DeleteObject(hBitmap);
+			}
 		}
 
 		/// <summary>
