@@ -11,6 +11,7 @@ using Kies.Interface.Multimedia.Imaging.WBMP;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Security.Cryptography;
+using System.Runtime.InteropServices;
 using Size = System.Windows.Size;
 
 namespace Kies.Common.MediaPlay
@@ -21,15 +22,26 @@ namespace Kies.Common.MediaPlay
     /// </summary>
     public class ImageUtility : IImageHelper
     {
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         // encoding & convert
         public BitmapSource ConvertBitmapToBitmapSource(Bitmap source)
         {
-            // GetHbitmap creates a GDI handle that this method does not release.
-            return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
-                              source.GetHbitmap(),
+            // GetHbitmap creates a GDI handle, which is released once the source is created.
+            IntPtr hBitmap = source.GetHbitmap();
+            try
+            {
+                return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
+                              hBitmap,
                               IntPtr.Zero,
                               Int32Rect.Empty,
                               BitmapSizeOptions.FromEmptyOptions());
+            }
+            finally
+            {
+                DeleteObject(hBitmap);
+            }
         }
 
         public byte[] ConvertImageToByteArray(BitmapSource imageToConvert)
