@@ -273,7 +273,8 @@ namespace Kies.Common.Metadata
 
             // Opens the native session. CSPExit below closes it whatever nError turns out to be.
             CSPInit();
-
+            try
+            {
             string retExif = GetPhotoInfo(filePath, out nError);
 
             if (nError == 0)
@@ -309,8 +310,11 @@ namespace Kies.Common.Metadata
                 }
                 albumArt.Dispose();
             }
-
-            CSPExit();
+            }
+            finally
+            {
+                CSPExit();
+            }
 
             if (nError == 0)
             {
