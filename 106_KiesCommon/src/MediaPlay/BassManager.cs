@@ -707,6 +707,7 @@ namespace Kies.Common.MediaPlay
                 else
                 {
                     uint isMP3HD = 0;
+                    bool isOpenedMP3HD = false;
                     var fileLength = GetMusicLength(filePath);
                     // The decoder is only opened for an unprotected MP3 that BASS itself can
                     // measure at more than 0 seconds.
@@ -715,6 +716,8 @@ namespace Kies.Common.MediaPlay
                         uint value = open_mp3HD(out this._mp3HDDecoder, filePath);
                         if (value == 0)
                         {
+                            isOpenedMP3HD = true;
+                            this._mp3HDCurrentOffset = 0;
                             isMP3HD = getIsMP3HD(this._mp3HDDecoder);
                             uint depth = getBitDepth(this._mp3HDDecoder);
                             uint channel = getNumChannels(this._mp3HDDecoder);
@@ -743,7 +746,7 @@ namespace Kies.Common.MediaPlay
                         {
                             // The decoder opened for the probe is not needed for plain playback,
                             // so its handle is closed again.
-                            if (System.IO.Path.GetExtension(filePath).ToLower().Equals(".mp3") && drmType == 0 && fileLength > 0 && this._mp3HDDecoder.MP3HD_DECODER_HANDLE != System.IntPtr.Zero)
+                            if (isOpenedMP3HD && System.IO.Path.GetExtension(filePath).ToLower().Equals(".mp3") && drmType == 0 && fileLength > 0 && this._mp3HDDecoder.MP3HD_DECODER_HANDLE != System.IntPtr.Zero)
                             {
                                 close_mp3HD(this._mp3HDDecoder);
                             }
