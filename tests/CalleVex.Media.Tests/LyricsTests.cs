@@ -35,5 +35,15 @@ namespace CalleVex.Media.Tests
                 File.Delete(path);
             }
         }
+
+        [Fact]
+        public void MarkingTakesATwoDigitBitrate()
+        {
+            // The lyrics server's stand-in refuses the licence, so marking answers ERROR_LICENSE.
+            var search = new LyricsSearch();
+
+            Assert.Equal((int)LyricsSearch._enumError.ERROR_LICENSE,
+                search.Marking("Artist", "Title", "1", Path.Combine(Path.GetTempPath(), "song.mp3"), "180", "96"));
+        }
     }
 }
