@@ -33,6 +33,7 @@ namespace Kies.Common.MDG
         private SBUTYPE m_eTypeTodoGroup;
 
         private PROGRESS_NOTIFY m_progress;
+        private PROGRESS_NOTIFY m_exportProgress;
 
         /// <summary>
         /// Clear runs before the native interface is initialised, and it touches only managed
@@ -1397,8 +1398,6 @@ namespace Kies.Common.MDG
                 return false;
             }
 
-            // Import and export callbacks share this one field, so setting one replaces the
-            // reference kept for the other.
             m_progress = importProgress;
             SBUInterface.SBU_SetImportProgress(m_progress, ptrUserData);
             return true;
@@ -1430,8 +1429,8 @@ namespace Kies.Common.MDG
                 return false;
             }
 
-            m_progress = exportProgress;
-            SBUInterface.SBU_SetExportProgress(m_progress, ptrUserData);
+            m_exportProgress = exportProgress;
+            SBUInterface.SBU_SetExportProgress(m_exportProgress, ptrUserData);
             return true;
         }
 
@@ -1442,8 +1441,8 @@ namespace Kies.Common.MDG
                 return false;
             }
 
-            m_progress = exportProgress;
-            SBUInterface.SBU_SetExportProgress(m_progress);
+            m_exportProgress = exportProgress;
+            SBUInterface.SBU_SetExportProgress(m_exportProgress);
             return true;
         }
 
