@@ -126,10 +126,10 @@ namespace Kies.Updater
                     log.WriteLog("PluginHost Update with parameter");
                     this.UpdateWithParamemerMode = true;
                     UpdateStatus = args[3];
-                    UpdateURL = args[4];
-                    UpdateSDKVersion = args[5];
-                    LocalVersion = args[6];
-                    ServerURL = args[7];
+                    UpdateURL = args.Length > 4 ? args[4] : string.Empty;
+                    UpdateSDKVersion = args.Length > 5 ? args[5] : string.Empty;
+                    LocalVersion = args.Length > 6 ? args[6] : string.Empty;
+                    ServerURL = args.Length > 7 ? args[7] : string.Empty;
 
                     log.WriteLog("UpdateStatus = " + UpdateStatus);
                     log.WriteLog("UpdateURL = " + UpdateURL);
@@ -172,8 +172,8 @@ namespace Kies.Updater
                     fileInfo.fileRealName = args[1];
                     fileInfo.filePath = args[2];
                     fileInfo.downloadPath = args[3];
-                    LocalVersion = args[4];
-                    ServerURL = args[5];
+                    LocalVersion = args.Length > 4 ? args[4] : string.Empty;
+                    ServerURL = args.Length > 5 ? args[5] : string.Empty;
                     UpdateURL = fileInfo.downloadPath;
 
 
