@@ -129,7 +129,7 @@ namespace Kies.Updater.Util
                             return false;
                         }
                     }
-                } while (totalReceived < length);
+                } while (length < 0 ? received > 0 : totalReceived < length);
 
                 fs.Close();
                 fs = null;
