@@ -44,5 +44,18 @@ namespace Kies.Common.MDG.Tests
             Assert.Equal(CONTACTITEM_ADDRTYPE.ADDRTYPE_HOME, back.m_addressList[0].eType);
             Assert.Equal("Main St", back.m_addressList[0].street);
         }
+
+        [Fact]
+        public void GroupMembersAreWrittenToTheRecord()
+        {
+            PhoneBookGroupItem item = new PhoneBookGroupItem { RecordID = 3, GroupName = "Family" };
+            GroupMatchItems match = new GroupMatchItems();
+            match.Add(new GroupMacthItem { RecordID = 1, PB_ID = 11, GROUP_ID = 3 });
+            match.Add(new GroupMacthItem { RecordID = 2, PB_ID = 12, GROUP_ID = 3 });
+
+            SBUContGroup group = SBUItemConverter.PhonebookGroupItemToSBU(item, match);
+
+            Assert.Equal(new[] { 11, 12 }, group.m_contactIndexesList);
+        }
     }
 }
