@@ -35,5 +35,19 @@ namespace Kies.Plugin.MDGLib.Tests
             Assert.Equal("EVENT", evt.m_field.categories);
             Assert.Equal(CALENDARITEM_TYPE.CALTYPE_EVENT, evt.m_field.eType);
         }
+
+        [Fact]
+        public void CountedRecurrenceKeepsItsCount()
+        {
+            SBUCalendar cal = NewCalendar("meeting");
+            cal.m_recurrence.eType[0] = CALENDARITEM_RECUR_TYPE.RECUR_WEEKLY;
+            cal.m_recurrence.interval[0] = 1;
+            cal.m_recurrence.duration[0] = 5;
+
+            CalendarItem item = SBUItemConverter.SBUToCalendarItem(cal);
+
+            Assert.Equal("1", item.RecurrenceExpireType);
+            Assert.Equal(5, item.RecurrenceExpireValue);
+        }
     }
 }
