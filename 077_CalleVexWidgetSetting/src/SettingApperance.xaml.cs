@@ -792,6 +792,7 @@ namespace CalleVex.Widget.Setting
         private void deleteButton_Click(object sender, RoutedEventArgs e)
         {
             this.ui_lstImageBackground.Items.Remove(_currImageButton);
+            IsModified = true;
             bool someImagePickerChecked = false;
 
             for (int i = 0; i < ui_lstImageBackground.Items.Count - 1; i++)
