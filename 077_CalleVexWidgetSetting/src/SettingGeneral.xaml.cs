@@ -22,6 +22,9 @@ namespace CalleVex.Widget.Setting
 
         private static SettingGeneral _instance;
 
+        private static string s_tempLanguageCulture = "";
+        private static string s_tempRegion = "";
+
         public bool IsModified
         {
             get { return _isModified; }
@@ -343,7 +346,7 @@ namespace CalleVex.Widget.Setting
 
             ui_chbAutomatic.IsChecked = RegistryManager.IsAutoStartDaemonWhenWindowStart();
 
-            string _strCulture = RegistryManager.LanguageCulture;
+            string _strCulture = (s_tempLanguageCulture.Length > 0) ? s_tempLanguageCulture : RegistryManager.LanguageCulture;
 
             object _obj = null;
             // When no item matches the stored culture, the current selection is left unchanged.
@@ -363,7 +366,7 @@ namespace CalleVex.Widget.Setting
                 }
             }
 
-             string _strRegion = RegistryManager.Region;
+             string _strRegion = (s_tempRegion.Length > 0) ? s_tempRegion : RegistryManager.Region;
 
             // Region lookup uses the same rule as the language lookup: exact code match, and on no
             // match the previous selection is kept.
@@ -429,6 +432,7 @@ namespace CalleVex.Widget.Setting
                 // the running UI keeps its current culture until restart. Each WriteToRegistry
                 // call adds one more handler. Handlers run in the order they were added, so the
                 // selection from the last Apply is the value left in the registry.
+                s_tempLanguageCulture = selectedLanguageData.LanguageCode;
                 Application.Current.MainWindow.Closed += delegate(object o, EventArgs e) { if (CalleVex.Common.Util.RegistryManager.LanguageCulture != selectedLanguageData.LanguageCode) CalleVex.Common.Util.RegistryManager.LanguageCulture = selectedLanguageData.LanguageCode; };
             }
 
@@ -446,6 +450,7 @@ namespace CalleVex.Widget.Setting
             {
                 // The region is deferred the same way as the language. strRegion is captured by
                 // the closure, so the value at Apply time is the one written on close.
+                s_tempRegion = strRegion;
                 Application.Current.MainWindow.Closed += delegate(object s, EventArgs e) { if (CalleVex.Common.Util.RegistryManager.Region != strRegion) CalleVex.Common.Util.RegistryManager.Region = strRegion; };
             }
 
