@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Data;
 using System.Drawing;
 using System.IO;
-using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Interop;
 using System.Windows.Media;
@@ -19,9 +18,6 @@ namespace CalleVex.Media.MetaData
     public class VideoFileInfo
     {
         private static BackgroundWorker _thumbnailWorker;
-
-        [DllImport("gdi32.dll")]
-        private static extern bool DeleteObject(IntPtr hObject);
 
         /// <summary>
         /// Fills videoInfo from the converter's file probe and, when addContentsManager is set,
@@ -99,22 +95,9 @@ namespace CalleVex.Media.MetaData
 
                             if (shellThumb != null)
                             {
-                                // GetHbitmap creates a GDI handle, which is released once the
-                                // BitmapSource has been created.
-                                IntPtr hBitmap = shellThumb.GetHbitmap();
-                                try
-                                {
-                                    bitmapSource = Imaging.CreateBitmapSourceFromHBitmap(
-                                                            hBitmap,
-                                                            IntPtr.Zero,
-                                                            Int32Rect.Empty,
-                                                            BitmapSizeOptions.FromEmptyOptions()
-                                                            );
-                                }
-                                finally
-                                {
-                                    DeleteObject(hBitmap);
-                                }
+                                // Convert releases the GDI handle once the BitmapSource has
+                                // been created.
+                                bitmapSource = shellThumb.Convert();
                             }
                         }
                         catch (FileNotFoundException fe)
