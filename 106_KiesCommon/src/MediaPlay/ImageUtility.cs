@@ -11,7 +11,6 @@ using Kies.Interface.Multimedia.Imaging.WBMP;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Security.Cryptography;
-using System.Runtime.InteropServices;
 using Size = System.Windows.Size;
 
 namespace Kies.Common.MediaPlay
@@ -22,26 +21,11 @@ namespace Kies.Common.MediaPlay
     /// </summary>
     public class ImageUtility : IImageHelper
     {
-        [DllImport("gdi32.dll")]
-        private static extern bool DeleteObject(IntPtr hObject);
-
         // encoding & convert
         public BitmapSource ConvertBitmapToBitmapSource(Bitmap source)
         {
-            // GetHbitmap creates a GDI handle, which is released once the source is created.
-            IntPtr hBitmap = source.GetHbitmap();
-            try
-            {
-                return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
-                              hBitmap,
-                              IntPtr.Zero,
-                              Int32Rect.Empty,
-                              BitmapSizeOptions.FromEmptyOptions());
-            }
-            finally
-            {
-                DeleteObject(hBitmap);
-            }
+            // Convert releases the GDI handle once the source is created.
+            return source.Convert();
         }
 
         public byte[] ConvertImageToByteArray(BitmapSource imageToConvert)
