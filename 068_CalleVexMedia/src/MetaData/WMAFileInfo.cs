@@ -201,19 +201,7 @@ namespace CalleVex.Media.MetaData
             if (this.moodType > 0)
                 SetAttribute("ZSMD", WMT_ATTR_DATATYPE.WMT_TYPE_BINARY);
 
-            try
-            {
-                wmEditor.Flush();
-            }
-            catch (Exception ex)
-            {
-                Console.Write(ex.ToString());
-                Close();
-                return false;
-            }
-
-            Close();
-            return true;
+            return FlushAndClose();
         }
 
         public bool UpdateAlbumArt(string filePath, byte[] imgBuffer, ID3_PictureType pictureType)
@@ -228,9 +216,16 @@ namespace CalleVex.Media.MetaData
 
             RetrieveAllAttribute();
             SetArtworkImage(imgBuffer, pictureType);
-            SetAttribute("WM/Picture", WMT_ATTR_DATATYPE.WMT_TYPE_BINARY);
             SetAllArtworksToWMHeader();
 
+            return FlushAndClose();
+        }
+
+        /// <summary>
+        /// Writes the edited header to the file and closes it; false when the write fails.
+        /// </summary>
+        private bool FlushAndClose()
+        {
             try
             {
                 wmEditor.Flush();
