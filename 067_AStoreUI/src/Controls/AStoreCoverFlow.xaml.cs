@@ -1281,12 +1281,8 @@ namespace AStoreUI.Controls {
                 object[] saved;
                 if (btn != null && savedButtonStates.TryGetValue(btn, out saved)) {
                     btn.Resources = (ResourceDictionary)saved[3];
-                    for (int i = 0; i < savedButtonProperties.Length; i++) {
-                        BindingExpressionBase expr = saved[i] as BindingExpressionBase;
-                        if (expr != null) btn.SetBinding(savedButtonProperties[i], expr.ParentBindingBase);
-                        else if (saved[i] == DependencyProperty.UnsetValue) btn.ClearValue(savedButtonProperties[i]);
-                        else btn.SetValue(savedButtonProperties[i], saved[i]);
-                    }
+                    for (int i = 0; i < savedButtonProperties.Length; i++)
+                        Converters.MultiButtonStatusConverter.RestoreValue(btn, savedButtonProperties[i], saved[i]);
                     savedButtonStates.Remove(btn);
                 }
             }

@@ -251,15 +251,7 @@ namespace AStoreUI.Controls
                 {
                     enabledBtn.Resources = saved.Item2;
                     for (int i = 0; i < _savedButtonProperties.Length; i++)
-                    {
-                        var value = saved.Item1[i];
-                        if (value is BindingExpressionBase expr)
-                            enabledBtn.SetBinding(_savedButtonProperties[i], expr.ParentBindingBase);
-                        else if (value == DependencyProperty.UnsetValue)
-                            enabledBtn.ClearValue(_savedButtonProperties[i]);
-                        else
-                            enabledBtn.SetValue(_savedButtonProperties[i], value);
-                    }
+                        Converters.MultiButtonStatusConverter.RestoreValue(enabledBtn, _savedButtonProperties[i], saved.Item1[i]);
                     _savedButtonStates.Remove(enabledBtn);
                 }
             }

@@ -161,6 +161,32 @@ namespace AStoreUI.Converters
             else
                 button.SetValue(dp, saved);
         }
+
+        /// <summary>
+        /// Keeps the button's own Command and CommandParameter before an incompatible pass clears
+        /// them; a later pass keeps what was saved first.
+        /// </summary>
+        internal static void SaveCommand(Button button)
+        {
+            if (button.ReadLocalValue(SavedCommandProperty) == DependencyProperty.UnsetValue)
+            {
+                button.SetValue(SavedCommandProperty, new object[] { button.ReadLocalValue(Button.CommandProperty), button.ReadLocalValue(Button.CommandParameterProperty) });
+            }
+        }
+
+        /// <summary>
+        /// Gives back the Command and CommandParameter that SaveCommand kept, if any.
+        /// </summary>
+        internal static void RestoreCommand(Button button)
+        {
+            object[] saved = button.ReadLocalValue(SavedCommandProperty) as object[];
+            if (saved != null)
+            {
+                RestoreValue(button, Button.CommandProperty, saved[0]);
+                RestoreValue(button, Button.CommandParameterProperty, saved[1]);
+                button.ClearValue(SavedCommandProperty);
+            }
+        }
         /// <summary>
         /// values[0] must be the Button. values[1] to values[4] are XmlElements: the flag that
         /// picks Buy or Get, running, compatibility, and free trial. The parameter names which
@@ -249,10 +275,7 @@ namespace AStoreUI.Converters
             {
                 if (button != null)
                 {
-                    if (button.ReadLocalValue(SavedCommandProperty) == DependencyProperty.UnsetValue)
-                    {
-                        button.SetValue(SavedCommandProperty, new object[] { button.ReadLocalValue(Button.CommandProperty), button.ReadLocalValue(Button.CommandParameterProperty) });
-                    }
+                    SaveCommand(button);
                     //设置实际处理命令为空
                     button.Command = null;
                     button.CommandParameter = null;
@@ -280,13 +303,7 @@ namespace AStoreUI.Converters
                     {
                         // The compatible branch swaps the style back and restores a Command
                         // cleared by an earlier incompatible pass.
-                        object[] saved = button.ReadLocalValue(SavedCommandProperty) as object[];
-                        if (saved != null)
-                        {
-                            RestoreValue(button, Button.CommandProperty, saved[0]);
-                            RestoreValue(button, Button.CommandParameterProperty, saved[1]);
-                            button.ClearValue(SavedCommandProperty);
-                        }
+                        RestoreCommand(button);
                         button.Resources = (ResourceDictionary)Application.LoadComponent(new Uri("AStoreUI;component/Themes/AStoreButtons.xaml", UriKind.Relative));
                         button.Style = button.FindResource("ui_stlSubBuy") as System.Windows.Style;
                     }
@@ -630,10 +647,7 @@ namespace AStoreUI.Converters
             //Compatible MSG Bind
             if (!bIsCompatible && bFlag && (string)parameter != "Cart")
             {
-                if (button.ReadLocalValue(MultiButtonStatusConverter.SavedCommandProperty) == DependencyProperty.UnsetValue)
-                {
-                    button.SetValue(MultiButtonStatusConverter.SavedCommandProperty, new object[] { button.ReadLocalValue(Button.CommandProperty), button.ReadLocalValue(Button.CommandParameterProperty) });
-                }
+                MultiButtonStatusConverter.SaveCommand(button);
                 //设置实际处理命令为空
                 button.Command = null;
                 button.CommandParameter = null;
@@ -655,13 +669,7 @@ namespace AStoreUI.Converters
             {
                 if ((string)parameter != "Cart")
                 {
-                    object[] saved = button.ReadLocalValue(MultiButtonStatusConverter.SavedCommandProperty) as object[];
-                    if (saved != null)
-                    {
-                        MultiButtonStatusConverter.RestoreValue(button, Button.CommandProperty, saved[0]);
-                        MultiButtonStatusConverter.RestoreValue(button, Button.CommandParameterProperty, saved[1]);
-                        button.ClearValue(MultiButtonStatusConverter.SavedCommandProperty);
-                    }
+                    MultiButtonStatusConverter.RestoreCommand(button);
                     button.Resources = (ResourceDictionary)Application.LoadComponent(new Uri("AStoreUI;component/Themes/AStoreButtons.xaml", UriKind.Relative));
                     button.Style = button.FindResource("ui_stlSubBuy") as System.Windows.Style;
                 }
