@@ -1296,7 +1296,7 @@ namespace CalleVex.Sync
                 Dictionary<string, string> mergedSrcTarget = PhonebookItem.GetMergeItemSource2Target(contactMechanism.Contact.GetDataDictionary(), srcPbItem.GetDataDictionary());
                 // When the merge gives no result (null), control falls through to the end and the
                 // contact is not saved.
-                if (oldContact != null && mergedSrcTarget != null)
+                if (mergedSrcTarget != null)
                 {
                     GetContactItemFromDiffDic(oldContact, mergedSrcTarget);
                     oldContact.Save();
