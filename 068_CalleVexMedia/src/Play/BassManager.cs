@@ -1091,7 +1091,7 @@ namespace CalleVex.Media.Play
                     else
                     {
                         result = (int)_enumMediaType.Other;
-                        if (isOpenedMP3HD && System.IO.Path.GetExtension(filePath).ToLower().Equals(".mp3")){
+                        if (isOpenedMP3HD){
                             close_mp3HD(this._mp3HDDecoder);
                         }
                     }

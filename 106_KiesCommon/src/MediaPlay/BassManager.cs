@@ -746,7 +746,7 @@ namespace Kies.Common.MediaPlay
                         {
                             // The decoder opened for the probe is not needed for plain playback,
                             // so its handle is closed again.
-                            if (isOpenedMP3HD && System.IO.Path.GetExtension(filePath).ToLower().Equals(".mp3") && drmType == 0 && fileLength > 0 && this._mp3HDDecoder.MP3HD_DECODER_HANDLE != System.IntPtr.Zero)
+                            if (isOpenedMP3HD && this._mp3HDDecoder.MP3HD_DECODER_HANDLE != System.IntPtr.Zero)
                             {
                                 close_mp3HD(this._mp3HDDecoder);
                             }
