@@ -185,7 +185,7 @@ namespace AStoreUI
             }
             // The main frame accepts relative or absolute addresses and navigates through its
             // Source; both frames must be set first, or this throws NullReferenceException.
-            main.Source = new Uri(uri, UriKind.RelativeOrAbsolute);
+            main.Source = newUri;
         }
 
         #endregion
