@@ -35,10 +35,8 @@ namespace AStoreUI.Controls
         public string Password
         {
             get { return (string)GetValue(PasswordProperty); }
-            // Setting the property through this wrapper also pushes the value into the inner
-            // TextBox, but a binding or style that sets PasswordProperty directly bypasses this
-            // line.
-            set { SetValue(PasswordProperty, value); password.Text = value; }
+            // OnPasswordChanged pushes the value into the inner TextBox.
+            set { SetValue(PasswordProperty, value); }
         }
         public static DependencyProperty RefreshProperty;
 

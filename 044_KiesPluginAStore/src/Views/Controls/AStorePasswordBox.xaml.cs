@@ -51,10 +51,8 @@ namespace Kies.Plugin.AStore.Views.Controls
             get { return (string) GetValue(PasswordProperty); }
             set
             {
+                // OnPasswordChanged pushes the value into the inner TextBox.
                 SetValue(PasswordProperty, value);
-                // Also writes to the inner TextBox, which raises OnTextChanged and sets Password
-                // again with the same text.
-                this.password.Text = value;
             }
         }  
 
