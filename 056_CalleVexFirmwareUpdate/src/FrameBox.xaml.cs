@@ -576,6 +576,10 @@ namespace CalleVex.FirmwareUpdate
         private void BackupStart(int Contents)
         {
             SetActivaeGrid(PageLevel.Level1_1);
+            // _workingPath has no trailing backslash. GetFileName and GetFileNameSBU insert
+            // one.
+            _workingPath = string.Format("{0}\\{1}", System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal) + @"\Quavilor\Kies", DeviceConnection.ModelName);
+            Directory.CreateDirectory(_workingPath);
             if (DeviceConnection.ConnectionMode == ConnectionMode.PC_Sync_MTP || DeviceConnection.ConnectionMode == ConnectionMode.PC_Sync_PTP)
             {
                 m_nFileCnt = 0;
@@ -593,8 +597,6 @@ namespace CalleVex.FirmwareUpdate
 
                 BRInstance.SetMobileInfo(m_eMobileType, _MODE_TASK.MODE_BACKUP, mode, DeviceConnection.ModelName, GetIMEINumber());
                 BRInstance.SetContents(Contents);
-                _workingPath = string.Format("{0}\\{1}", System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal) + @"\Quavilor\Kies", DeviceConnection.ModelName);
-                Directory.CreateDirectory(_workingPath);
                 BRInstance.SetFilePath(GetFileName());
                 BRInstance.Start();
 
@@ -603,12 +605,8 @@ namespace CalleVex.FirmwareUpdate
             }
             else
             {
-                // _workingPath has no trailing backslash. GetFileName and GetFileNameSBU insert
-                // one.
-                _workingPath = string.Format("{0}\\{1}", System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal) + @"\Quavilor\Kies", DeviceConnection.ModelName);
                 _tempWorkingPath = _workingPath + "\\Tmp";
                 tempDeviceConnection = DeviceConnection;
-                Directory.CreateDirectory(_workingPath.TrimEnd('\\'));
                 CheckSupportCategory();
                 BackupRestoreEvent_ProgressInitEvent(m_nFileCnt);
                 BackupStart();
@@ -1113,29 +1111,38 @@ namespace CalleVex.FirmwareUpdate
                     _BackupRestore.BackupFinish();
                     _BackupRestore.DeInit();
 
-                    // Backup/Restore 하는 동안 권장펌웨어 버전은 계속 null 이어야함
-                    tempDeviceConnection.EndOperation(DeviceConnectionOperation.FirmwareUpdate);
-
-                    // 임시 폴더 삭제
-                    DeleteFolder(_tempWorkingPath);
-
-                    // Phonebook
-                    try
-                    {
-                        // The phonebook and group files were registered in the archive by
-                        // PhonebookUpload before this point, so they are removed only after
-                        // MakeSBUFile has run.
-                        if (File.Exists(phonebookPath)) { File.Delete(phonebookPath); }
-                        if (File.Exists(groupPath)) { File.Delete(groupPath); }
-                    }
-                    catch (Exception)
-                    {
-                    }
+                    EndBackupOperation();
 
                     // Clearing the list leaves Transfer_JobEnd nothing to act on if it is raised
                     // again for this run.
                     _transferItems.Clear();
                 }));
+            }
+        }
+
+        /// <summary>
+        /// Ends the backup's FirmwareUpdate operation and removes its temporary folder and the
+        /// phonebook and group files.
+        /// </summary>
+        private void EndBackupOperation()
+        {
+            // Backup/Restore 하는 동안 권장펌웨어 버전은 계속 null 이어야함
+            tempDeviceConnection.EndOperation(DeviceConnectionOperation.FirmwareUpdate);
+
+            // 임시 폴더 삭제
+            DeleteFolder(_tempWorkingPath);
+
+            // Phonebook
+            try
+            {
+                // The phonebook and group files were registered in the archive by
+                // PhonebookUpload before this point, so they are removed only after
+                // MakeSBUFile has run.
+                if (File.Exists(phonebookPath)) { File.Delete(phonebookPath); }
+                if (File.Exists(groupPath)) { File.Delete(groupPath); }
+            }
+            catch (Exception)
+            {
             }
         }
 
@@ -1785,16 +1792,7 @@ namespace CalleVex.FirmwareUpdate
                         _BackupRestore.DeInit();
                         MakeSBUFile(_transferItems);
                         SetActivaeGrid(PageLevel.Level1_2);
-                        tempDeviceConnection.EndOperation(DeviceConnectionOperation.FirmwareUpdate);
-                        DeleteFolder(_tempWorkingPath);
-                        try
-                        {
-                            if (File.Exists(phonebookPath)) { File.Delete(phonebookPath); }
-                            if (File.Exists(groupPath)) { File.Delete(groupPath); }
-                        }
-                        catch (Exception)
-                        {
-                        }
+                        EndBackupOperation();
                     }
                 }
                 else
