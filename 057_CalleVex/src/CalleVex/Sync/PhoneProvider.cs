@@ -180,6 +180,16 @@ namespace CalleVex.Sync
             DebugPrint(String.Format("[Sync] OnDeviceResponse : {0}  <----- RequestCount={1}", isEnd, _requestCount2nd));
         }
 
+        /// <summary>
+        /// True for a record of another sync account, or of another two-phone mode when the
+        /// service runs in two-phone mode; such records are not this sync's.
+        /// </summary>
+        private bool IsOtherAccountOrMode(MemDBRecord record)
+        {
+            return (!string.IsNullOrEmpty(_sCurrentAccount) && record.GetField("SYNCACCOUNT").ToString() != _sCurrentAccount.Trim())
+                || (this._bIsTwoPhoneModeService && record.GetField("TWOPHONE_MODE").ToString() != _sCurrentTwoPhoneMode);
+        }
+
         protected int GetLocalItemCountAtMemDB(string sDBTableName)
         {
             int nCnt = 0;
@@ -193,13 +203,7 @@ namespace CalleVex.Sync
                 {
                     while (record != null)
                     {
-                        if (!string.IsNullOrEmpty(_sCurrentAccount) && record.GetField("SYNCACCOUNT").ToString() != _sCurrentAccount.Trim())
-                        {
-                            record = memTable.LoadNextRecord();
-                            continue;
-                        }
-
-                        if (this._bIsTwoPhoneModeService && record.GetField("TWOPHONE_MODE").ToString() != _sCurrentTwoPhoneMode)
+                        if (IsOtherAccountOrMode(record))
                         {
                             record = memTable.LoadNextRecord();
                             continue;
@@ -297,8 +301,7 @@ namespace CalleVex.Sync
                     {
                         while (record != null)
                         {
-                            if ((!string.IsNullOrEmpty(_sCurrentAccount) && record.GetField("SYNCACCOUNT").ToString() != _sCurrentAccount.Trim())
-                                || (this._bIsTwoPhoneModeService && record.GetField("TWOPHONE_MODE").ToString() != _sCurrentTwoPhoneMode))
+                            if (IsOtherAccountOrMode(record))
                             {
                                 record = memTable.LoadNextRecord();
                                 continue;
