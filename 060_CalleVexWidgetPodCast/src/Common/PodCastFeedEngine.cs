@@ -110,8 +110,8 @@ namespace CalleVex.Widget.PodCast.Common
                 FeedRssThreadCore(feedTask);
                 lock (_standbyFeedTask)
                 {
-                    // Cleared only after FeedRssThreadCore returns, and that call also drains every queued
-                    // task through ReturnBackTask.
+                    // Queued tasks run one after another on this thread; the flag is cleared
+                    // only once the queue is empty.
                     if (_standbyFeedTask.Count == 0)
                     {
                         InUpdateProcess = false;
@@ -130,28 +130,13 @@ namespace CalleVex.Widget.PodCast.Common
         }
 
         /// <summary>
-        /// CallCompleted is posted to the UI dispatcher, so it runs after this method has moved on
-        /// to the next queued task. The queue is drained by recursion, so each waiting task adds a
-        /// stack level.
+        /// CallCompleted is posted to the UI dispatcher, so it runs after the worker has moved on
+        /// to the next queued task, which FeedRssThread takes from the queue.
         /// </summary>
         private void ReturnBackTask(PodCastFeedTask task)
         {
             Action a = delegate { task.CallCompleted(); };
             Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, a);
-            PodCastFeedTask standbyTask = null;
-            lock (_standbyFeedTask)
-            {
-                if (_standbyFeedTask.Count > 0)
-                {
-                    //task runing
-                    standbyTask = _standbyFeedTask[0];
-                    _standbyFeedTask.Remove(standbyTask);
-                }
-            }
-            if (standbyTask != null)
-            {
-                FeedRssThreadCore(standbyTask);
-            }
         }
 
 
