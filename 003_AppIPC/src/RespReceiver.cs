@@ -151,11 +151,11 @@ namespace App_IPC
                             int size = Convert.ToInt32(str.Substring(str.IndexOf(':') + 1, (str.IndexOf(IPC_Constants.XML_HEADER_END) -
                                     (str.IndexOf(':') + 1))).Trim());
 
-                            if (size <= Encoding.UTF8.GetBytes(str.Substring(str.IndexOf(
-                                    IPC_Constants.XML_HEADER_END) + IPC_Constants.XML_HEADER_END.Length)).Length)
+                            byte[] body = Encoding.UTF8.GetBytes(str.Substring(str.IndexOf(
+                                    IPC_Constants.XML_HEADER_END) + IPC_Constants.XML_HEADER_END.Length));
+                            if (size <= body.Length)
                             {
-                                size = Encoding.UTF8.GetString(Encoding.UTF8.GetBytes(str.Substring(str.IndexOf(
-                                    IPC_Constants.XML_HEADER_END) + IPC_Constants.XML_HEADER_END.Length)), 0, size).Length;
+                                size = Encoding.UTF8.GetCharCount(body, 0, size);
                                 RespMsgQueue respMsgQue = new RespMsgQueue();
                                 //Enqueue the whole XML packet
                                 respMsgQue.Enqueue(str.Substring(
