@@ -388,15 +388,11 @@ namespace DevComponents.WpfSchedule
                 }
             }
 
-            if (allMultiDayAppointments.Count == 0)
-            {
-                ClearViews(RemoveOutdatedViews(multiDayViewPanel, allMultiDayAppointments));
-                return multiDayViewPanel.Children.Count;
-            }
-
             var cachedViews = RemoveOutdatedViews(multiDayViewPanel, allMultiDayAppointments);
 
             ClearViews(cachedViews);
+            if (allMultiDayAppointments.Count == 0)
+                return multiDayViewPanel.Children.Count;
             // Only the week layout decides whether the time field is collapsed. The temporary flag
             // is set here and reset when it is read below.
             if(_WeekView.ParentView.SelectedView==eCalendarView.Week)
