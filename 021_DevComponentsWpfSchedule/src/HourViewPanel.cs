@@ -471,7 +471,7 @@ namespace DevComponents.WpfSchedule
 
             /// <summary>
             /// Items with no start or end compare as greater, so they sort toward the end; two such
-            /// items compare as equal.
+            /// items compare as equal. Past that check every item has both times.
             /// </summary>
             public int Compare(UIElement x, UIElement y)
             {
@@ -486,16 +486,8 @@ namespace DevComponents.WpfSchedule
                 }
                 else
                 {
-                    DateTime? value = CalendarView.GetStartTime(x);
-                    if (value != null)
-                        xsdate = value.Value;
-                    else
-                        return 1;
-                    value = CalendarView.GetEndTime(x);
-                    if (value != null)
-                        xedate = value.Value;
-                    else
-                        return 1;
+                    xsdate = CalendarView.GetStartTime(x).Value;
+                    xedate = CalendarView.GetEndTime(x).Value;
                 }
 
                 if (y is AppointmentView)
@@ -505,16 +497,8 @@ namespace DevComponents.WpfSchedule
                 }
                 else
                 {
-                    DateTime? value = CalendarView.GetStartTime(y);
-                    if (value != null)
-                        ysdate = value.Value;
-                    else
-                        return 1;
-                    value = CalendarView.GetEndTime(y);
-                    if (value != null)
-                        yedate = value.Value;
-                    else
-                        return 1;
+                    ysdate = CalendarView.GetStartTime(y).Value;
+                    yedate = CalendarView.GetEndTime(y).Value;
                 }
                 if (xsdate == ysdate)
                 {
