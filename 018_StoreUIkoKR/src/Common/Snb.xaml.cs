@@ -118,7 +118,6 @@ namespace StoreUI_ko_KR.Common
                 {
                     _ListSnbMenu.Clear();
                 }
-                _ListSnbMenu = new List<SnbMenuItem>();
             }
             // Both handlers stay attached and rootPanel is kept, so a later Loaded rebuilds the
             // menu.
