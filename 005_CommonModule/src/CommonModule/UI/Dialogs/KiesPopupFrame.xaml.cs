@@ -522,15 +522,7 @@ namespace Kies.UI.Dialogs
 
 				// The frame leaves the stack here (it need not be the top one), so PopupFrame_Closed
 				// must not pop another.
-				KiesPopupFrame[] frames = PopupFrameStack.ToArray();
-				PopupFrameStack.Clear();
-				for (int i = frames.Length - 1; i >= 0; i--)
-				{
-					if (frames[i] != popupFrame)
-					{
-						PopupFrameStack.Push(frames[i]);
-					}
-				}
+				RemoveFromStack(popupFrame);
 
 				if (PopupFrameStack.Count == 0 && popupFrame.Owner != null)
 				{
