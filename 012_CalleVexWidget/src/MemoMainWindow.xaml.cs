@@ -1781,7 +1781,18 @@ namespace CalleVex.Widget
             lbxContent.Items.Refresh();
 
             viewModel.IsVisibleNoItems();
-            if (srclist.SupportDateTime)
+            LeaveEditMode(srclist.SupportDateTime);
+
+            viewModel.SetWindowTitle(null);
+        }
+
+        /// <summary>
+        /// Ends edit mode and enables the list buttons again; sort only where the list supports
+        /// date and time.
+        /// </summary>
+        private void LeaveEditMode(bool supportDateTime)
+        {
+            if (supportDateTime)
             {
                 btnSort.IsEnabled = true;
             }
@@ -1789,8 +1800,6 @@ namespace CalleVex.Widget
             btnDelete.IsEnabled = true;
 
             _isEditMode = false;
-
-            viewModel.SetWindowTitle(null);
         }
         private void ui_btnItemSave_Click(object sender, RoutedEventArgs e)
         {
@@ -1862,14 +1871,7 @@ namespace CalleVex.Widget
             lbxContent.SelectedItem = selectedItem;
             lbxContent.Items.Refresh();
 
-            if (data.SupportDateTime)
-            {
-                btnSort.IsEnabled = true;
-            }
-            btnAdd.IsEnabled = true;
-            btnDelete.IsEnabled = true;
-
-            _isEditMode = false;
+            LeaveEditMode(data.SupportDateTime);
 
             return true;
         }
