@@ -312,7 +312,7 @@ namespace Kies.Plugin.DeviceHost.Popup
                         for (IProfileItem child = deviceProfileItem.FirstChild; child != null; child = child.NextSibling)
                         {
                             if (child.name != null && child.name != "")
-                                backupProfileInfo = GetProfileValueInProfile(child.name, backupProfileInfo, child) ?? backupProfileInfo;
+                                backupProfileInfo = GetProfileValueInProfile(child.name, backupProfileInfo, child);
                         }
                     }
                 }
@@ -330,9 +330,8 @@ namespace Kies.Plugin.DeviceHost.Popup
         }
 
         /// <summary>
-        /// Reads one child property into the profile. It returns null when the child has neither a
-        /// value nor text, and the caller then keeps its existing profile. Names are
-        /// compared without regard to case.
+        /// Reads one child property into the profile. It returns the profile unchanged when the
+        /// child has neither a value nor text. Names are compared without regard to case.
         /// </summary>
         internal static BnRProfileInfo GetProfileValueInProfile(string propertyName, BnRProfileInfo profileInfo, IProfileItem child)
         {
@@ -341,7 +340,7 @@ namespace Kies.Plugin.DeviceHost.Popup
             {
                 value = child.GetText();
                 if (value == null || value == "")
-                    return null;
+                    return profileInfo;
             }
 
             if (propertyName.ToLowerInvariant().CompareTo("targetfilepath") == 0

@@ -270,7 +270,7 @@ namespace Kies.Plugin.DeviceHost.Popup
                 {
                     if (!string.IsNullOrEmpty(child.name))
                     {
-                        info = BackUpDlgVM.GetProfileValueInProfile(child.name, info, child) ?? info;
+                        info = BackUpDlgVM.GetProfileValueInProfile(child.name, info, child);
                     }
                 }
                 if (info != null)
