@@ -348,11 +348,6 @@ namespace CalleVex.Widget.ContentsManager
 
                 String szSinger = this.Left(listData, nTemp);
 
-                if (nTemp == -1)
-                {
-                    this.listSearch.SelectedItems.Insert(i, listData);
-                }
-
                 listData = this.Mid(listData, nTemp + 2, listData.Length);
                 nTemp = listData.IndexOf("@#");
 
