@@ -25,8 +25,6 @@ namespace Kies.Plugin.DeviceHost.Popup
         /// </summary>
         public bool IsInitSync = false;
 
-        private bool _bDeleteFailed = false;
-
         #region Properties
 
         private string _txtTitle1 = "";
@@ -208,9 +206,7 @@ namespace Kies.Plugin.DeviceHost.Popup
                 // Records are deleted before the flag is set and the dialog closed, so callers see
                 // IsInitSync only after a finished delete; an exception the catches below do not
                 // cover leaves the dialog open.
-                _bDeleteFailed = false;
-                this.DeleteMetadata();
-                if (_bDeleteFailed)
+                if (!this.DeleteMetadata())
                     return;
                 IsInitSync = true;
                 dlg.DialogResult = true;
@@ -220,30 +216,31 @@ namespace Kies.Plugin.DeviceHost.Popup
 
         /// <summary>
         /// Deletes the parent of the sync folder, not the folder itself: for "C:\a\b\sync" it
-        /// removes "C:\a\b" and everything under it.
+        /// removes "C:\a\b" and everything under it. Returns false when the delete failed.
         /// </summary>
-        void DeleteMetadata()
+        bool DeleteMetadata()
         {
             int index = _sSyncFolder.LastIndexOf("\\");
             // A folder path with no backslash has no parent to remove, so nothing is deleted.
             if(index < 0)
-                return;
+                return true;
 
             string sMetadataPath = _sSyncFolder.Substring(0, index);
            
             try
             {
                 ForceDeleteDirectory(sMetadataPath);
+                return true;
             }
             catch (System.IO.IOException ex)
             {
-                _bDeleteFailed = true;
                 KiesMessageBox.Show("Res.MMW_MSG_DeleteFail:" + ex.Message);
+                return false;
             }
             catch (UnauthorizedAccessException)
             {
-                _bDeleteFailed = true;
                 KiesMessageBox.Show("Res.CMN_FileAuthorizeFail");
+                return false;
             }
         }
 
