@@ -1117,14 +1117,7 @@ namespace Kies.Plugin.DeviceHost
                         catch (Exception)
                         {
                         }
-                        List<string> _sNoteFileList = new List<string>();
-                        foreach (FileInfo_ info in SourceSNoteFileList)
-                        {
-                            if (transferSourcePathList.Contains(info.Path))
-                            {
-                                _sNoteFileList.Add(info.Path);
-                            }
-                        }
+                        List<string> _sNoteFileList = transferSourcePathList;
                         // This is the number of files requested from the source phone, and the
                         // denominator for the first-half progress.
                         _SNoteExportCount = _sNoteFileList.Count;
