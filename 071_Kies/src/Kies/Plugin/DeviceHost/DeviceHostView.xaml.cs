@@ -39,24 +39,18 @@ namespace Kies.Plugin.DeviceHost
 
         /// <summary>
         /// Unhooking DataContextChanged here and hooking it again in Loaded means a view that is
-        /// unloaded and loaded again gets only one subscription. Loaded and Unloaded each remove
-        /// themselves and hook the other again.
+        /// unloaded and loaded again gets only one subscription. Loaded and Unloaded both stay
+        /// hooked.
         /// </summary>
         void DeviceHostView_Unloaded(object sender, RoutedEventArgs e)
         {
-            Unloaded -= new RoutedEventHandler(DeviceHostView_Unloaded);
             DataContextChanged -= new DependencyPropertyChangedEventHandler(DeviceHostView_DataContextChanged);
-            Loaded -= new RoutedEventHandler(DeviceHostView_Loaded);
-            Loaded += new RoutedEventHandler(DeviceHostView_Loaded);
         }
 
         void DeviceHostView_Loaded(object sender, RoutedEventArgs e)
         {
-            Loaded -= new RoutedEventHandler(DeviceHostView_Loaded);
             DataContextChanged -= new DependencyPropertyChangedEventHandler(DeviceHostView_DataContextChanged);
             DataContextChanged += new DependencyPropertyChangedEventHandler(DeviceHostView_DataContextChanged);
-            Unloaded -= new RoutedEventHandler(DeviceHostView_Unloaded);
-            Unloaded += new RoutedEventHandler(DeviceHostView_Unloaded);
         }
 
         private void ui_rdbBackup_Checked(object sender, RoutedEventArgs e)
