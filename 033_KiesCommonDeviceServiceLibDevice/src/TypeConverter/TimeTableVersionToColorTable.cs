@@ -39,15 +39,16 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement.TypeConverter
                         // dropped in any letter case.
                         if (str.ToUpper() != "(NULL)" && i != 0)
                         {
-                            // The separator is added only between fields that produce a colour,
-                            // so skipped fields leave no stray ", ".
-                            if (cResult.Length > 0 && str.Split(',').Count() == 3)
-                                cResult += ", ";
-
                             string[] tempHex = str.Split(',');
 
                             if (tempHex.Count() == 3)
+                            {
+                                // The separator is added only between fields that produce a
+                                // colour, so skipped fields leave no stray ", ".
+                                if (cResult.Length > 0)
+                                    cResult += ", ";
                                 cResult += string.Format("{0:X2}{01:X2}{02:X2}", int.Parse(tempHex[0]), int.Parse(tempHex[1]), int.Parse(tempHex[2]));
+                            }
                         }
                         i++;
                     }

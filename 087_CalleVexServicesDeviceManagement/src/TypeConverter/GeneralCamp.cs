@@ -882,12 +882,12 @@ namespace CalleVex.Services.DeviceManagementImpl.TypeConverter
                         // "FF0010".
                         if (color.ToUpper() != "(NULL)" && UniqueNumber != 0)
                         {
-                            // The separator goes only between colours that are added.
-                            if (ResultString.Length > 0 && color.Split(',').Count() == 3)
-                                ResultString += ", ";
                             Color = color.Split(',');
                             if (Color.Count() == 3)
                             {
+                                // The separator goes only between colours that are added.
+                                if (ResultString.Length > 0)
+                                    ResultString += ", ";
                                 ResultString += String.Format("{0:X2}{01:X2}{02:X2}", Int32.Parse(Color[0]), Int32.Parse(Color[1]), Int32.Parse(Color[2]));
                             }
                         }
