@@ -153,12 +153,7 @@ namespace CalleVex.Widget.ContentsManager
                     {
                         imgSrc.EndInit();
                     }
-                    catch (NotSupportedException e)
-                    {
-                        System.Console.WriteLine(e.StackTrace);
-                        imgSrc = null;
-                    }
-                    catch (FileFormatException e)
+                    catch (Exception e) when (e is NotSupportedException || e is FileFormatException)
                     {
                         System.Console.WriteLine(e.StackTrace);
                         imgSrc = null;

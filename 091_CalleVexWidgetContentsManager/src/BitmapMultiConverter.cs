@@ -160,12 +160,7 @@ namespace CalleVex.Widget.ContentsManager
                     // Unsupported image data is logged and treated as no image.
                     imgSrc.EndInit();
                 }
-                catch (NotSupportedException e)
-                {
-                    System.Console.WriteLine(e.StackTrace);
-                    imgSrc = null;
-                }
-                catch (FileFormatException e)
+                catch (Exception e) when (e is NotSupportedException || e is FileFormatException)
                 {
                     System.Console.WriteLine(e.StackTrace);
                     imgSrc = null;

@@ -144,12 +144,7 @@ namespace Kies.UI.Util
 
                         convertBitmapImage.EndInit();
                     }
-                    catch (NotSupportedException ex)
-                    {
-                        KiesLogger.Log(ex.StackTrace);
-                        convertBitmapImage = null;
-                    }
-                    catch (FileFormatException ex)
+                    catch (Exception ex) when (ex is NotSupportedException || ex is FileFormatException)
                     {
                         KiesLogger.Log(ex.StackTrace);
                         convertBitmapImage = null;
