@@ -38,8 +38,6 @@ namespace Evvinor.UI.Controls
             // Without a bound view the text change only updates the box; no filtering happens.
             if (this.SearchTargetCollectionView != null)
             {
-                // Writes the shared static filter text, which every CustomSearchBox instance shares.
-                filterText = this.Text;
                 // Refresh re-runs the Filter delegate over every item, so each keystroke scans all
                 // items by reflection.
                 this.SearchTargetCollectionView.Refresh();
@@ -204,14 +202,6 @@ namespace Evvinor.UI.Controls
         /// プロパティが存在しない時に例外を投げるかどうか
         /// </summary>
         protected virtual bool ThrowOnInvalidPropertyName { get; private set; }
-
-        #endregion
-
-        #region static
-        /// <summary>
-        /// 文字列
-        /// </summary>
-        public static string filterText = string.Empty;
 
         #endregion
 
