@@ -318,33 +318,25 @@ namespace Kies.UI.Dialogs
             }
         }
 
-        /// <summary>
-        /// While this is set, PopupFrame_Closed does not pop. ipf_Closed has already popped its own
-        /// frame before calling Close.
-        /// </summary>
-        static bool IsEventClosed = false;
         private static void PopupFrame_Closed(object sender, EventArgs e)
         {
-            if (!IsEventClosed)
+            if (PopupFrameStack.Count > 0)
             {
-                if (PopupFrameStack.Count > 0)
+                TagManagerPopupFrame popup = PopupFrameStack.Pop();
+                if (PopupFrameStack.Count == 0)
                 {
-                    TagManagerPopupFrame popup = PopupFrameStack.Pop();
-                    if (PopupFrameStack.Count == 0)
+                    if (popup.Owner != null)
                     {
-                        if (popup.Owner != null)
-                        {
-                            popup.Owner.IsEnabled = true;
-                        }
+                        popup.Owner.IsEnabled = true;
                     }
-                    popup = null;
                 }
+                popup = null;
             }
         }
 
         /// <summary>
         /// This runs when the hosted control asks to close. It pops and re-enables the owner
-        /// itself, then closes the frame.
+        /// itself, then closes the frame without PopupFrame_Closed, which would pop again.
         /// </summary>
         private static void ipf_Closed()
         {
@@ -358,10 +350,8 @@ namespace Kies.UI.Dialogs
                         popup.Owner.IsEnabled = true;
                     }
                 }
-                IsEventClosed = true;
                 popup.Closed -= PopupFrame_Closed;
                 popup.Close();
-                IsEventClosed = false;
                 popup = null;
             }
         }
