@@ -125,12 +125,6 @@ namespace Kies.Plugin.AStore.Controllers.Engines.NavigationEngine
                 return NavigateHome();
             }
 
-            // Home is already active and its history cleared by NavigateHome in the factory.
-            if (activePageVM == _activePageVM)
-            {
-                return activePageVM;
-            }
-
             try
             {
                 if (_activePageVM != null)
@@ -558,12 +552,11 @@ namespace Kies.Plugin.AStore.Controllers.Engines.NavigationEngine
                     createdViewModel = GetPageAppsForMeSeeAllList(args);
                     break;
 
-                // For Main or any name not listed, NavigateHome runs here. History is already
-                // cleared and home is active before Navigate goes on, and Navigate then returns
-                // that home view model as it is.
+                // For Main or any name not listed, no page is created here and null is returned,
+                // so Navigate goes home through NavigateHome.
                 case PageName.Main:
                 default:
-                    createdViewModel = NavigateHome();
+                    createdViewModel = null;
                     break;
             }
 
@@ -855,20 +848,13 @@ namespace Kies.Plugin.AStore.Controllers.Engines.NavigationEngine
         {
             PageViewModelBase viewModel = null;
 
-            if (args as AStoreSearchResultListRequestArgs != null)
-            {
-                viewModel = new SearchResultListViewModel(args as AStoreSearchResultListRequestArgs, StringResource.SearchResultTitleStr);
-            }
-            else
-            {
-                AStoreSearchResultListRequestArgs dummyArgs = new AStoreSearchResultListRequestArgs("kies");
-                viewModel = new SearchResultListViewModel(dummyArgs, StringResource.SearchResultTitleStr);
-                // The breadcrumb item below gets the same fallback arguments.
-                args = dummyArgs;
-            }
+            // Without search arguments, the view model and the breadcrumb item below both get the
+            // fixed keyword.
+            AStoreSearchResultListRequestArgs searchResultArgs = (args as AStoreSearchResultListRequestArgs) ?? new AStoreSearchResultListRequestArgs("kies");
+            viewModel = new SearchResultListViewModel(searchResultArgs, StringResource.SearchResultTitleStr);
 
             List<AStoreLineMapItem> searchResultLineMap = new List<AStoreLineMapItem>(MAX_CAPACITY);
-            searchResultLineMap.Add(new AStoreSearchResultListLineMapItem(PageName.SearchResultList, StringResource.SearchResultTitleStr, args as AStoreSearchResultListRequestArgs, true));
+            searchResultLineMap.Add(new AStoreSearchResultListLineMapItem(PageName.SearchResultList, StringResource.SearchResultTitleStr, searchResultArgs, true));
             viewModel.LineMapNavigation = searchResultLineMap;
 
             return viewModel;
