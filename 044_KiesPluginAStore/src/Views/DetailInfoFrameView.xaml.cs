@@ -64,9 +64,7 @@ namespace Kies.Plugin.AStore.Views
 
         private void DetailInfoFrameView_Loaded(object sender, RoutedEventArgs e)
         {
-            // Reattaches the handlers that Unloaded detached, without adding them twice.
-            Unloaded -= DetailInfoFrameView_Unloaded;
-            Unloaded += DetailInfoFrameView_Unloaded;
+            // Reattaches the watcher that Unloaded detached, without adding it twice.
             System.ComponentModel.PropertyDescriptorCollection propDesc = System.ComponentModel.TypeDescriptor.GetProperties(ui_lbxTagList);
             if (propDesc != null)
             {
@@ -77,8 +75,7 @@ namespace Kies.Plugin.AStore.Views
 
         private void DetailInfoFrameView_Unloaded(object sender, RoutedEventArgs e)
         {
-            // Detaches both handlers so nothing outside the view keeps it alive.
-            Unloaded -= DetailInfoFrameView_Unloaded;
+            // Detaches the watcher so nothing outside the view keeps it alive.
             System.ComponentModel.PropertyDescriptorCollection propDesc = System.ComponentModel.TypeDescriptor.GetProperties(ui_lbxTagList);
             if (propDesc != null)
                 propDesc["SelectedItem"].RemoveValueChanged(ui_lbxTagList, OnTagListSelectionChanged);
