@@ -71,13 +71,12 @@ namespace Kies.Plugin.AStore.Views
             // The handler is removed after its first run, so widths are restored once per
             // instance.
             Loaded -= new RoutedEventHandler(MyCouponListView_Loaded);
-            // Saving on Exit covers shutdown while the view is still shown.
-            Application.Current.Exit += new ExitEventHandler(Current_Exit);
         }
 
         void ReattachOnLoaded(object sender, RoutedEventArgs e)
         {
-            // A reload after an unload attaches the handlers that Unloaded removed again, once each.
+            // Every load, the first included, attaches the handlers that Unloaded removes, once
+            // each; saving on Exit covers shutdown while the view is still shown.
             Application.Current.Exit -= new ExitEventHandler(Current_Exit);
             Application.Current.Exit += new ExitEventHandler(Current_Exit);
             System.ComponentModel.PropertyDescriptorCollection temp = System.ComponentModel.TypeDescriptor.GetProperties(ui_lsvMyCouponList);

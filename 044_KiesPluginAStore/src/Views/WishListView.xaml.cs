@@ -75,12 +75,11 @@ namespace Kies.Plugin.AStore.Views {
             Loaded -= new RoutedEventHandler(WishListView_Loaded);
 
             InitWishListView();
-
-            Application.Current.Exit += new ExitEventHandler(Current_Exit);
         }
 
         private void ReattachOnLoaded(object sender, RoutedEventArgs e) {
-            // A reload after an unload attaches the handlers that Unloaded removed again, once each.
+            // Every load, the first included, attaches the handlers that Unloaded removes, once
+            // each; saving on Exit covers shutdown while the view is still shown.
             Application.Current.Exit -= new ExitEventHandler(Current_Exit);
             Application.Current.Exit += new ExitEventHandler(Current_Exit);
             PropertyDescriptorCollection props = TypeDescriptor.GetProperties(ui_lsvTableView);
