@@ -274,22 +274,14 @@ namespace CalleVex.Widget.AStore.ViewModels
                 switch (resultCode)
                 {
                     case "0":
-                        this._deleteCount--;
-                        if (this._deleteCount == 0)
-                        {
-                            LoadModel();
-                        }
+                        OnDeleteReplied();
 
                         break;
                     default:
                         // A failure still counts as a reply, so the batch can finish.
                         AStoreLogger.Error(string.Format("[QnaListViewModel] An unhandled resultCode for myQnaDelete.as - resultCode : {0}", resultCode));
                         Manager.MessageBoxPopup(AStoreMessageBoxNormal.NormalError);
-                        this._deleteCount--;
-                        if (this._deleteCount == 0)
-                        {
-                            LoadModel();
-                        }
+                        OnDeleteReplied();
 
                         return;
                 }
@@ -298,13 +290,21 @@ namespace CalleVex.Widget.AStore.ViewModels
             {
                 AStoreLogger.Error(string.Format("[QnaListViewModel] Failed to parse response of myQnaDelete.as!"));
                 Manager.MessageBoxPopup(AStoreMessageBoxNormal.NetworkError);
-                this._deleteCount--;
-                if (this._deleteCount == 0)
-                {
-                    LoadModel();
-                }
+                OnDeleteReplied();
 
                 return;
+            }
+        }
+
+        /// <summary>
+        /// Counts one delete reply; the list reloads after the last one.
+        /// </summary>
+        private void OnDeleteReplied()
+        {
+            this._deleteCount--;
+            if (this._deleteCount == 0)
+            {
+                LoadModel();
             }
         }
     }

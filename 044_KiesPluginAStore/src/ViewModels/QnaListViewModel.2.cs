@@ -189,15 +189,11 @@ namespace Kies.Plugin.AStore.ViewModels
                 switch (resultCode)
                 {
                     case "0":
-                        this._deleteCount--;
-                        if (this._deleteCount == 0)
-                        {
-                            LoadModel();
-                        }
+                        OnDeleteReplied();
                         break;
                     default:
                         AStoreLogger.Error(string.Format("[QnaListViewModel] An unhandled resultCode for myQnaDelete.as - resultCode : {0}", resultCode));
-                        OnDeleteReplyFailed();
+                        OnDeleteReplied();
                         break;
                 }
             }
@@ -206,12 +202,15 @@ namespace Kies.Plugin.AStore.ViewModels
                 AStoreLogger.Error("[QnaListViewModel] An exception has occurred while parse response of myQnaDelete.as!", e);
                 if (resultCode != "0")
                 {
-                    OnDeleteReplyFailed();
+                    OnDeleteReplied();
                 }
             }
         }
 
-        private void OnDeleteReplyFailed()
+        /// <summary>
+        /// Counts one delete reply; the list reloads after the last one.
+        /// </summary>
+        private void OnDeleteReplied()
         {
             this._deleteCount--;
             if (this._deleteCount == 0)
