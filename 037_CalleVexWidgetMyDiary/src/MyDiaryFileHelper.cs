@@ -110,10 +110,8 @@ namespace CalleVex.Widget.MyDiary
 
                     // 다이어리 메모리에 쓰기 
                     binaryWriter = new System.IO.BinaryWriter(fileStream);
-                    byte[] buffer = null;
                     // The buffer was built and checked before the file was created.
-                    buffer = diaryBuffer;
-                    binaryWriter.Write(buffer);
+                    binaryWriter.Write(diaryBuffer);
 
                     // An empty return value means the save failed; the name is set only after the
                     // buffer is written.
