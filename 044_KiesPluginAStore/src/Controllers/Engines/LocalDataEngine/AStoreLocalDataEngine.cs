@@ -831,7 +831,6 @@ namespace Kies.Plugin.AStore.Controllers.Engines.LocalDataEngine
             catch (Exception ex)
             {
                 AStoreLogger.Error("[AStoreLocalDataEngine] An exception has occurred while update app from local storage.", ex);
-                storeItem = null;
                 return null;
             }
             // The caller gets its own item back, with AppPath updated.
