@@ -106,8 +106,8 @@ namespace Kies.Update
             else if (args.Length > 3)
             {
 
-                // The -PU switch is matched at the second user argument, and this branch reads up
-                // to args[7], so it needs at least eight entries.
+                // The -PU switch is matched at the second user argument; this branch reads up to
+                // args[7], and entries past the end read as empty.
                 if (args[2].ToUpper().Equals("-PU"))
                 {// For PluginHost Updater with parameter
                     log.WriteLog("PluginHost Update with parameter");
