@@ -90,15 +90,11 @@ namespace CalleVex.Widget.AStore.Views.Controls
                     {
                         // Each top child is measured against the height left below the previous
                         // ones before its DesiredSize is read.
-                        var size = child.DesiredSize;
                         var rect = new Rect(0, y, System.Math.Max(0, constraint.Width), System.Math.Max(0, constraint.Height - y));
                         if (i < fillIndex)
                         {
                             child.Measure(new Size(rect.Width, rect.Height));
-                            size = child.DesiredSize;
-                            rect.Height = size.Height;
-
-                            y += size.Height;
+                            y += child.DesiredSize.Height;
                         }
                         else
                         {
