@@ -184,16 +184,23 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             return;
         }
 
+        /// <summary>
+        /// The record's values in scheme order, because the device array is positional. A field
+        /// the record lacks is sent as null.
+        /// </summary>
+        private object[] ToSchemeValues(MemDBRecord record)
+        {
+            object[] values = new object[_schemeArray.Length];
+            for (int i = 0; i < _schemeArray.Length; i++)
+                values[i] = record.GetField(_schemeArray[i].Name);
+            return values;
+        }
+
         public bool InsertRecord(MemDBRecord record)
         {
             try
             {
-                // Values go in scheme order, because the device array is positional. A field the
-                // record lacks is sent as null.
-                object[] tmp = new object[_schemeArray.GetLength(0)];
-                Array fields = (Array)tmp;
-                for (int i = 0; i < _schemeArray.Length; i++)
-                    tmp[i] = record.GetField(_schemeArray[i].Name);
+                Array fields = ToSchemeValues(record);
 
                 // The device returns the new local id, which is written back onto the record only
                 // on success.
@@ -225,12 +232,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     fields.SetValue("MemDBBatchProcess", 0);
                     foreach (MemDBRecord record in lstRecord)
                     {
-                        // Values go in scheme order, the same as the single-record insert. A
-                        // field the record lacks is sent as null.
-                        object[] values = new object[_schemeArray.Length];
-                        for (int i = 0; i < _schemeArray.Length; i++)
-                            values[i] = record.GetField(_schemeArray[i].Name);
-                        fields.SetValue(values, nIndex++);
+                        fields.SetValue(ToSchemeValues(record), nIndex++);
                     }
 
                     nLUID = (int)_memDataTable.InsertRecord(fields);
@@ -248,10 +250,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         {
             try
             {
-                object[] tmp = new object[_schemeArray.GetLength(0)];
-                Array fields = (Array)tmp;
-                for (int i = 0; i < _schemeArray.Length; i++)
-                    tmp[i] = record.GetField(_schemeArray[i].Name);
+                Array fields = ToSchemeValues(record);
                 // The LUID is truncated to 32 bits for the COM call. Values above UInt32.MaxValue
                 // lose their high bits.
                 _memDataTable.UpdateRecord((uint)record.LUID, fields);
