@@ -517,7 +517,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement.TypeConverter
             string hexaStr = str[0];
             string modeStr = str[1];
 
-            if (input == "" || hexaStr.ToUpper() == "(NULL)")
+            if (hexaStr.ToUpper() == "(NULL)")
                 return "FALSE";
             else if (modeStr == "SCH-W940")
                 return "FALSE";
