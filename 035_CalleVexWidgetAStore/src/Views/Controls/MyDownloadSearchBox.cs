@@ -128,8 +128,7 @@ namespace CalleVex.Widget.AStore.Views.Controls
             mds.Loaded -= new RoutedEventHandler(cs_Loaded);
             if (mds.Command != null)
             {
-                mds.RemoveCommand(mds.Command, null);
-                mds.AddCommand(null, mds.Command);
+                mds.HookUpCommand(mds.Command, mds.Command);
                 mds.Unloaded -= new RoutedEventHandler(cs_Unloaded);
                 mds.Unloaded += new RoutedEventHandler(cs_Unloaded);
                 mds.CanExecuteChanged(mds, EventArgs.Empty);
