@@ -450,17 +450,10 @@ namespace CalleVex.Widget.AStore.Controllers.Engines
 		{
 			PageViewModelBase resultPageVM = null;
 
-			AStoreSearchResultListRequestArgs searchResultArgs = args as AStoreSearchResultListRequestArgs;
-			if (searchResultArgs != null)
-				resultPageVM = new SearchResultListViewModel(searchResultArgs);
-			else
-			{
-				// The fallback view model and the breadcrumb item below both get the fixed
-				// keyword.
-				AStoreSearchResultListRequestArgs dummyArgs = new AStoreSearchResultListRequestArgs("kies");
-				resultPageVM = new SearchResultListViewModel(dummyArgs);
-				searchResultArgs = dummyArgs;
-			}
+			// Without search arguments, the view model and the breadcrumb item below both get the
+			// fixed keyword.
+			AStoreSearchResultListRequestArgs searchResultArgs = (args as AStoreSearchResultListRequestArgs) ?? new AStoreSearchResultListRequestArgs("kies");
+			resultPageVM = new SearchResultListViewModel(searchResultArgs);
 
 			List<AStoreLineMapItem> newLineMap = new List<AStoreLineMapItem>(MAX_CAPACITY);
 			newLineMap.Add(new AStoreSearchResultListLineMapItem(PageName.SearchResultList, CommonResource.StringResource.SearchResultTitleStr, searchResultArgs, true));
