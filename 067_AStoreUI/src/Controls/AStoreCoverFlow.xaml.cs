@@ -568,11 +568,7 @@ namespace AStoreUI.Controls {
             var left = big_XCenter + bigImage_Width * scaleTransform.ScaleX / (-3);
             var top = big_YCenter - (bigImage_Height * scaleTransform.ScaleY / 2 + diffFactor * 60);
 
-            if (index == CurrentItemIndex) {
-                bigCarouseItem.IsSelected = true;
-            } else {
-                bigCarouseItem.IsSelected = false;
-            }
+            bigCarouseItem.IsSelected = index == CurrentItemIndex;
 
             // Opacity 1 - |d| × 2 means only a big item within half a step of current is visible.
             // The others go to zero or below, which WPF treats as transparent.
