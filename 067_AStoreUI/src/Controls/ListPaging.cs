@@ -152,12 +152,11 @@ namespace AStoreUI.Controls
             ListPaging listPaging = d as ListPaging;
             if (listPaging == null) return;
 
+            // Template is null before any template is applied; OnApplyTemplate then hides the
+            // list.
+            var uiLstPagingNumbers = listPaging.Template != null ? listPaging.Template.FindName("ui_lstPagingButtons", listPaging) as ListBox : null;
             if (!(bool)e.NewValue)
             {
-                // Template is null before any template is applied; OnApplyTemplate then hides
-                // the list.
-                var uiLstPagingNumbers = listPaging.Template != null ? listPaging.Template.FindName("ui_lstPagingButtons", listPaging) as ListBox : null;
-
                 if (uiLstPagingNumbers != null)
                 {
                     uiLstPagingNumbers.Visibility = System.Windows.Visibility.Collapsed;
@@ -166,7 +165,6 @@ namespace AStoreUI.Controls
             }
             else
             {
-                var uiLstPagingNumbers = listPaging.Template != null ? listPaging.Template.FindName("ui_lstPagingButtons", listPaging) as ListBox : null;
                 if (uiLstPagingNumbers != null)
                 {
                     uiLstPagingNumbers.Visibility = System.Windows.Visibility.Visible;

@@ -168,9 +168,9 @@ namespace CalleVex.Widget.AStore.Views.Controls
             var lp = d as ListPaging;
             if (lp == null) return;
 
+            var list = lp.Template != null ? lp.Template.FindName("ui_lstPagingButtons", lp) as ListBox : null;
             if (!(bool) e.NewValue)
             {
-                var list = lp.Template != null ? lp.Template.FindName("ui_lstPagingButtons", lp) as ListBox : null;
                 if (list != null)
                 {
                     list.Visibility = Visibility.Collapsed;
@@ -181,7 +181,6 @@ namespace CalleVex.Widget.AStore.Views.Controls
             }
             else
             {
-                var list = lp.Template != null ? lp.Template.FindName("ui_lstPagingButtons", lp) as ListBox : null;
                 if (list != null)
                 {
                     list.Visibility = Visibility.Visible;
