@@ -27,19 +27,19 @@ namespace App_IPC.Tests
             return req;
         }
 
-        private static string ErrorOf(IPC_Message msg)
+        private static string ValueOf(IPC_Message msg, string name)
         {
-            string error = null;
+            string value = null;
             msg.ReadStart();
             while (msg.Read())
             {
-                if (IPC_Message.LEVEL.LEVEL_START == msg.level && IPC_Constants.XML_ERROR == msg.GetName())
+                if (IPC_Message.LEVEL.LEVEL_START == msg.level && name == msg.GetName())
                 {
-                    error = msg.GetValue();
+                    value = msg.GetValue();
                 }
             }
             msg.ReadEnd();
-            return error;
+            return value;
         }
 
         // The service side: reads the framed request, answers on the port it names.
@@ -86,7 +86,7 @@ namespace App_IPC.Tests
             RespDispatcher.RespEventListener listener = delegate(IPC_Message rsp)
             {
                 reqId = rsp.GetRequestID();
-                error = ErrorOf(rsp);
+                error = ValueOf(rsp, IPC_Constants.XML_ERROR);
                 got.Set();
             };
             RespDispatcher.Response += listener;
@@ -128,16 +128,7 @@ namespace App_IPC.Tests
             for (int i = 0; i < 40; i++) name += "T\u00e9l\u00e9viseur du salon ";
             string got = null;
             ManualResetEvent done = new ManualResetEvent(false);
-            RespDispatcher.RespEventListener listener = delegate(IPC_Message rsp)
-            {
-                rsp.ReadStart();
-                while (rsp.Read())
-                {
-                    if (IPC_Message.LEVEL.LEVEL_START == rsp.level && IPC_Constants.XML_NAME == rsp.GetName()) got = rsp.GetValue();
-                }
-                rsp.ReadEnd();
-                done.Set();
-            };
+            RespDispatcher.RespEventListener listener = delegate(IPC_Message rsp) { got = ValueOf(rsp, IPC_Constants.XML_NAME); done.Set(); };
             RespDispatcher.Response += listener;
             Conn_Mgr conn = new Conn_Mgr();
             try
@@ -185,7 +176,7 @@ namespace App_IPC.Tests
             unused.Stop();
 
             string error = null;
-            RespDispatcher.RespEventListener listener = delegate(IPC_Message rsp) { error = ErrorOf(rsp); };
+            RespDispatcher.RespEventListener listener = delegate(IPC_Message rsp) { error = ValueOf(rsp, IPC_Constants.XML_ERROR); };
             RespDispatcher.Response += listener;
             try
             {
