@@ -76,8 +76,8 @@ namespace CalleVex.Widget.DLNA.Tests
                 answer.IsBackground = true;
                 answer.Start();
 
-                // One round trip first, so the answering thread is running before the widget's
-                // short waits begin.
+                // One round trip first, so the answering thread is known to run before the widget
+                // asks.
                 using (UdpClient warmUp = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
                 {
                     warmUp.Client.ReceiveTimeout = 5000;
