@@ -6,6 +6,7 @@ using System.Windows.Media.Imaging;
 using System.Windows.Data;
 using System.Windows.Controls.Primitives;
 using System.Windows.Interop;
+using System.Runtime.InteropServices;
 using System.IO;
 using CalleVex.Common;
 using System.Windows.Media.Effects;
@@ -18,6 +19,10 @@ namespace CalleVex.Widget.ImageViewer
 	[ValueConversion(typeof(object), typeof(ImageSource))]
 	public class ListThumbnail : IValueConverter
 	{
+		[DllImport("gdi32.dll")]
+		[return: MarshalAs(UnmanagedType.Bool)]
+		private static extern bool DeleteObject(IntPtr hObject);
+
 		/// <summary>
 		/// 이미지 리스트의 데이터 형식을 변경
 		/// </summary>
@@ -83,7 +88,18 @@ namespace CalleVex.Widget.ImageViewer
 					ShellThumbnail myGetThumbnail = new ShellThumbnail();
 					// If the shell thumbnail or its HBITMAP cannot be made, the exception drops
 					// into the fallback below, which decodes the file itself.
-					imgSource = Imaging.CreateBitmapSourceFromHBitmap(myGetThumbnail.GetThumbnail(strFilePath).GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+					using (var thumbnail = myGetThumbnail.GetThumbnail(strFilePath))
+					{
+						IntPtr hBitmap = thumbnail.GetHbitmap();
+						try
+						{
+							imgSource = Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+						}
+						finally
+						{
+							DeleteObject(hBitmap);
+						}
+					}
 					myGetThumbnail.Dispose();
 					if (imgSource.CanFreeze)
 					{
