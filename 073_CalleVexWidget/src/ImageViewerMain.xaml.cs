@@ -176,7 +176,7 @@ namespace CalleVex.Widget
                     ui_pthAutoLevel.Click -= Level_Click;
                     undoImage.SetUndoPoint(ui_imgMainView);
 
-                    WriteableBitmap tmpBitmap = new WriteableBitmap(((BitmapSource)ui_imgMainView.Source));
+                    WriteableBitmap tmpBitmap = new WriteableBitmap(new FormatConvertedBitmap((BitmapSource)ui_imgMainView.Source, PixelFormats.Bgra32, null, 0));
 
                     // 방법 1 : presentation.bitmapsource를 비트맵으로 불러오기
                     byte[] data;
