@@ -416,7 +416,7 @@ namespace CalleVex.Widget
                 return;
             }
 
-            double rateForText = (ui_imgMainView.ActualWidth * ui_imgMainView.ActualHeight) /
+            double rateForText = ui_imgMainView.Source == null ? 0 : (ui_imgMainView.ActualWidth * ui_imgMainView.ActualHeight) /
                                  (((System.Windows.Media.Imaging.BitmapSource)ui_imgMainView.Source).PixelWidth * ((System.Windows.Media.Imaging.BitmapSource)ui_imgMainView.Source).PixelHeight);
 
             // Left Shift zooms quickly and a plain wheel zooms finely. One notch of 120 passes 360
