@@ -88,6 +88,7 @@ namespace CalleVex.Widget
                     // viewer keeps receiving events after a disconnect.
                     WidgetEventAgent.WidgetEventCalled += _widgetEventHandler;
 				}));
+				return;
 			}
 
 			// The disconnect case above runs for every destination; everything below applies only
