@@ -233,7 +233,7 @@ namespace CalleVex.Widget
             set
             {
                 _dataRow["image"] = value;
-                OnPropertyChanged("image");
+                OnPropertyChanged("Image");
             }
         }
 
