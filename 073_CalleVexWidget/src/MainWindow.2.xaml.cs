@@ -300,6 +300,8 @@ namespace CalleVex.Widget
         private void ui_ctxMnuMain_Opened(object sender, RoutedEventArgs e)
         {
             // The menu state follows the selected thumbnail's file path.
+            if (ui_lsvImageThumbnail.SelectedItem == null)
+                return;
             string targetFile = ((CustomDataRow)ui_lsvImageThumbnail.SelectedItem).FilePath;
             // The extension is upper-cased first, so ".wbmp" and ".WBMP" are treated the same.
             bool isWbmp = System.IO.Path.GetExtension(targetFile).ToUpper().Equals(".WBMP");
