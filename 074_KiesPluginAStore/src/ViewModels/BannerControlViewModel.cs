@@ -99,8 +99,8 @@ namespace Kies.Plugin.AStore.ViewModels
                         // For example, "x?id=123" gives "123". An empty value shows the network
                         // error popup.
                         string[] tokenURI = selectedBanner.BannerDataUri.Split('?');
-                        string[] paramString = tokenURI[1].Split('=');
-                        if (0 >= paramString[1].Length)
+                        string[] paramString = tokenURI.Length > 1 ? tokenURI[1].Split('=') : new string[0];
+                        if (paramString.Length < 2 || 0 >= paramString[1].Length)
                         {
                             ManagedViewModelBase.Manager.OpenMessageLayerPopup(AStoreMessageBoxNormal.NetworkError);
                             return;
