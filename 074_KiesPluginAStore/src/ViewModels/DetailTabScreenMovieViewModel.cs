@@ -228,7 +228,8 @@ namespace Kies.Plugin.AStore.ViewModels
         #endregion
 
         /// <summary>
-        /// Takes the text after the last "?v=" up to the first "&amp;". For example,
+        /// Takes the text after the last "?v=" (or the last "&amp;v=" when there is no "?v=") up to
+        /// the next "&amp;". For example,
         /// ".../watch?v=abc12&amp;t=5" gives "abc12", and a URL with no "&amp;" gives everything
         /// after "?v=". Blank or whitespace-only input gives null.
         /// </summary>
@@ -238,7 +239,9 @@ namespace Kies.Plugin.AStore.ViewModels
                 return null;
 
             int pos = keyUrl.LastIndexOf("?v=");
-            int lastPos = keyUrl.IndexOf("&");
+            if (pos == -1)
+                pos = keyUrl.LastIndexOf("&v=");
+            int lastPos = keyUrl.IndexOf("&", pos + 3);
             int count = 0;
             string texKey = string.Empty;
 
