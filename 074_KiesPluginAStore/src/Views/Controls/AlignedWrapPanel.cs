@@ -40,7 +40,7 @@ namespace Kies.Plugin.AStore.Views.Controls
                     // 4 = 125, so x = 0, 125, 250, 375. With 4 or fewer children, slots are 120
                     // wide.
                     upperBoundCount = (int)(finalSize.Width / cWidth);
-                    isExpected = (count > upperBoundCount);
+                    isExpected = (upperBoundCount > 0 && count > upperBoundCount);
                     // don't go past the right border then go to next line
                     if (nextPosition.Width > 0 && nextPosition.Width + cWidth > finalSize.Width)
                     {
