@@ -56,9 +56,22 @@ namespace Kies.Plugin.AStore.Views.Controls
         protected override Size ArrangeOverride(Size finalSize)
         {
             // Offsets are computed once per child count. While the count matches, the earlier
-            // layout is kept.
+            // offsets are kept and the children are only placed again.
             if ((listChildrenInfo.Count > 0) && (listChildrenInfo.Count == Children.Count))
             {
+                double fTop = 0, fMargin = 0;
+                foreach (FrameworkElement fe in Children)
+                {
+                    fe.MouseEnter -= fe_MouseEnter;
+                    fe.MouseEnter += fe_MouseEnter;
+                    if (!(fe.RenderTransform is TranslateTransform))
+                    {
+                        fe.RenderTransformOrigin = new Point(0, 0);
+                        fe.RenderTransform = new TranslateTransform(0, listChildrenInfo[Children.IndexOf(fe)].nYTransforms);
+                    }
+                    fe.Arrange(new Rect(finalSize.Width - fe.DesiredSize.Width, fTop + (fMargin += 15), fe.DesiredSize.Width, fe.DesiredSize.Height));
+                    fTop += fe.DesiredSize.Height;
+                }
                 return base.ArrangeOverride(finalSize);  
             }
 
