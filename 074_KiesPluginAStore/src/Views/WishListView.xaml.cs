@@ -69,6 +69,16 @@ namespace Kies.Plugin.AStore.Views
             this.Unloaded -= new RoutedEventHandler(WishListView_Unloaded);
             TypeDescriptor.GetProperties(ui_lsvTableView)["ItemsSource"].RemoveValueChanged(
                     ui_lsvTableView, ListView_ItemsSourceChanged);
+            this.Loaded += new RoutedEventHandler(WishListView_Reloaded);
+        }
+        private void WishListView_Reloaded(object sender, RoutedEventArgs e)
+        {
+            // Restores the handlers released in Unloaded; column widths are not restored again.
+            this.Loaded -= new RoutedEventHandler(WishListView_Reloaded);
+            TypeDescriptor.GetProperties(ui_lsvTableView)["ItemsSource"].AddValueChanged(
+                    ui_lsvTableView, ListView_ItemsSourceChanged);
+            Application.Current.Exit += new ExitEventHandler(Current_Exit);
+            this.Unloaded += new RoutedEventHandler(WishListView_Unloaded);
         }
         private void SaveSetting()
         {
