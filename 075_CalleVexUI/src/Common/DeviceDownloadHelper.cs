@@ -278,6 +278,7 @@ namespace CalleVex.UI.Common
                 }
                 parent.Device = device;
                 parent.ModelName = device.DisplayName;
+                parent.isSupportDatacast = false;
                 if (parent.DeviceList.Count > 0)
                 {
                     // The children are rebuilt each time, so a repeated call does not duplicate
@@ -431,9 +432,8 @@ namespace CalleVex.UI.Common
                     }
 
                     // for parentManager
-                    parent.isSupportDatacast = false;
-                    // The datacast flag is reset for each item, so the parent keeps only the value
-                    // from the last browsable connection.
+                    // The datacast flag is reset once per device, so the parent is marked when any
+                    // browsable connection supports datacast.
                     if (item.SupportCastType != null && item.SupportCastType != "")
                     {
                         if (!IsExistItemPodCast(item))
@@ -681,8 +681,8 @@ namespace CalleVex.UI.Common
 		public static void FileTransferJobEnd(object sender, JobEndEventArgs e)
 		{
             DeviceDownloadEventArgs deviceDownloadEventArgs = new DeviceDownloadEventArgs();
-			// A job that is done but skipped a file is reported as failed.
-			if (e.JobInfo.Error == JobError.SkippedFile && e.JobInfo.State == JobState.Done)
+			// A job that is done but skipped a file or ran out of disk is reported as failed.
+			if ((e.JobInfo.Error == JobError.SkippedFile || e.JobInfo.Error == JobError.NotEnoughDisk) && e.JobInfo.State == JobState.Done)
 			{
                 if (e.JobInfo.Error == JobError.NotEnoughDisk)
                 {
