@@ -368,11 +368,11 @@ namespace CalleVex.UI.Common
 				foreach (string strFilterExt in allExts)
 				{
 					dotPosition = strFilterExt.LastIndexOf(".");
-					ext = strFilterExt.Substring(dotPosition);
+					ext = (dotPosition >= 0) ? strFilterExt.Substring(dotPosition) : "";
 					
 					if (ext.Length > 0)
 					{
-						fileFilterDictionary.Add(ext.ToUpper(), "O");
+						fileFilterDictionary[ext.ToUpper()] = "O";
 					}
 				}
 
@@ -409,7 +409,7 @@ namespace CalleVex.UI.Common
 				foreach (string strFilterExt in allExts)
 				{
 					dotPosition = strFilterExt.LastIndexOf(".");
-					ext = strFilterExt.Substring(dotPosition);
+					ext = (dotPosition >= 0) ? strFilterExt.Substring(dotPosition) : "";
 
 					if (ext.Length > 0)
 					{
@@ -474,10 +474,10 @@ namespace CalleVex.UI.Common
             if (subframe != null)
             {
                 MessageBoxFrame messageBox = (subframe as MessageBoxFrame);
-                // Cast with "as" and used unchecked: a SubFrame that is not a MessageBoxFrame
-                // throws here. Any close other than OK clears both selections to null, which is
+                // A SubFrame that is not a MessageBoxFrame keeps the selection. Any close other
+                // than OK clears both selections to null, which is
                 // how callers detect cancel.
-                if (messageBox.ReturnMessageBoxResult != MessageBoxResult.OK)
+                if (messageBox != null && messageBox.ReturnMessageBoxResult != MessageBoxResult.OK)
                 {
                     FileName = null;
                     FileNames = null;
@@ -619,11 +619,11 @@ namespace CalleVex.UI.Common
 							textBoxFileNameList.Add(folderInfo.FullPath);
 
 							// With one selected item the box shows its bare name. With several,
-							// quoted names are appended to whatever text is already there.
+							// the eligible names are listed in quotes.
 							if (ui_lsvFileList.SelectedItems.Count == 1)
 								ui_tbxFileName.Text = folderInfo.Name;
 							else
-								ui_tbxFileName.Text += "\"" + folderInfo.Name + "\" ";
+								ui_tbxFileName.Text = (textBoxFileNameList.Count == 1 ? "" : ui_tbxFileName.Text) + "\"" + folderInfo.Name + "\" ";
 						}
 					}
 				}
