@@ -72,7 +72,7 @@ namespace CalleVex.UI.Common
 
             // Subscribes on every change, including removal. Each change adds one more
             // LayoutUpdated handler, and the handler rechecks the mapping every layout pass.
-            uiElt.LayoutUpdated += new EventHandler(sourceElt_LayoutUpdated);
+            uiElt.LayoutUpdated += (s, ev) => sourceElt_LayoutUpdated(uiElt, ev);
 
             // Only transitions from null to non-null and back are handled. Swapping one advisor
             // for another leaves the old wiring in place.
@@ -134,6 +134,16 @@ namespace CalleVex.UI.Common
             }
 
             var sourceAdvisor = GetDragSource(sender as DependencyObject); 
+            if (sourceAdvisor == null)
+                return;
+
+            if (appliedUI != null)
+            {
+                appliedUI.PreviewMouseLeftButtonDown -= new MouseButtonEventHandler(DragSource_PreviewMouseLeftButtonDown);
+                appliedUI.PreviewMouseMove -= new MouseEventHandler(DragSource_PreviewMouseMove);
+                appliedUI.PreviewMouseUp -= new MouseButtonEventHandler(DragSource_PreviewMouseUp);
+                SouceUIDragUIMapper.RemoveDragableUI(appliedUI);
+            }
 
             RemoveSourceAdvisorUI(source);
             AddSourceAdvisorUI(source, sourceAdvisor);
