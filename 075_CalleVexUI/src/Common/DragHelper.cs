@@ -178,7 +178,7 @@ namespace CalleVex.UI.Common
 		{
 			// Passing null DraggedData means the media-type flags are never consulted, so only the
 			// type name picks the icon.
-			return DragHelper.GetDragImage(draggedData.DraggedItems.Count, DragHelper.GetImagePath(imageTypeName, null));
+			return DragHelper.GetDragImage((draggedData == null) ? 0 : draggedData.DraggedItems.Count, DragHelper.GetImagePath(imageTypeName, null));
 		}
 
 		/// <summary>
