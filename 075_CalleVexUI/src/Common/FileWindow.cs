@@ -518,13 +518,13 @@ namespace CalleVex.UI.Common
 
                 foreach (string extention in filterExtentions)
                 {
-                    // A pattern with no dot gives -1, and Substring(-1) throws.
+                    // A pattern with no dot gives -1 and is skipped.
                     int dotIdx = extention.LastIndexOf(".");
-                    string dot_extention = extention.Substring(dotIdx);
+                    string dot_extention = dotIdx >= 0 ? extention.Substring(dotIdx) : "";
                     if (dot_extention.Length > 0)
                     {
-                        // Add throws on a repeated extension such as "*.png;*.PNG".
-                        dictionary.Add(dot_extention.ToUpper(), "O");
+                        // A repeated extension such as "*.png;*.PNG" keeps one entry.
+                        dictionary[dot_extention.ToUpper()] = "O";
                     }
                 }
                 if (dictionary.Count == 0)
@@ -551,7 +551,7 @@ namespace CalleVex.UI.Common
                 foreach (string extention in filterExtentions)
                 {
                     int dotIdx = extention.LastIndexOf(".");
-                    string dot_extention = extention.Substring(dotIdx);
+                    string dot_extention = dotIdx >= 0 ? extention.Substring(dotIdx) : "";
                     if (dot_extention.Length > 0)
                     {
                         retList.Add(dot_extention.ToUpper());
@@ -704,7 +704,7 @@ namespace CalleVex.UI.Common
             if (owner != null)
             {
                 MessageBoxFrame mfOwner = owner as MessageBoxFrame;
-                if (mfOwner.ReturnMessageBoxResult != MessageBoxResult.OK)
+                if (mfOwner != null && mfOwner.ReturnMessageBoxResult != MessageBoxResult.OK)
                 {
                     FileName = null;
                     FileNames = null;
@@ -909,8 +909,8 @@ namespace CalleVex.UI.Common
                         IFileSystemObject_ oSelectedFileInfo = FileService_.GetFileSystemObject(null, oItemInfo.FullPath);
                         if (oSelectedFileInfo == null)
                         {
-                            new InvalidDataException();
-                            return;
+                            oFileXferWindow.FileXferPass();
+                            continue;
                         }
 
                         oFileXferWindow.SetFolder(oSelectedFileInfo.ParentPath, targetFolder.FullPath);
@@ -961,7 +961,7 @@ namespace CalleVex.UI.Common
 
                             if (bNewFolderContinueExist == true)
                             {
-                                if (bPreClipboardFileExist == true)
+                                if (bPreClipboardFileExist == true && tmp.Name == oSelectedFileInfo.Name)
                                 {
                                     oFileXferWindow.FileXferPass();
                                     bPass = true;
@@ -1128,8 +1128,9 @@ namespace CalleVex.UI.Common
             // refresh. It is cleared once the new item's container is generated.
             _userCreateFolder = true;
 
-			// The job is created but this method does not call Begin on it.
+			// The job is created and then begun here.
 			folder.CreateChildFolder(ref oJob, strNewFolderName);
+			oJob.Begin();
 
             // The returned path is compared with the path from the creation event to decide which
             // item goes into rename mode.
@@ -1849,7 +1850,7 @@ namespace CalleVex.UI.Common
             folder = FileService_.GetFileSystemObject(null, fullPath) as IFolder_;
 
             // An unknown path falls back to the first drive and adds that to history. If that
-            // drive also fails to resolve, this recurses on the first entry again.
+            // drive also fails to resolve, false is returned.
             if (folder == null)
             {
                 WidgetEventAgent.MessageBoxPopup(this,
@@ -1858,7 +1859,8 @@ namespace CalleVex.UI.Common
                                 Res.CMN_Warning,
                                 MessageBoxOption.OK);
                 DriveComboData defaultComboData = ui_cbDrive.Items[0] as DriveComboData;
-                if (defaultComboData != null)
+                if (defaultComboData != null &&
+                    !string.Equals(defaultComboData.FullPath.TrimEnd('\\'), fullPath, StringComparison.OrdinalIgnoreCase))
                 {
                     return SetCurrentFolder(defaultComboData.FullPath, _fileFilterDictionary, true);
                 }
