@@ -77,9 +77,11 @@ namespace CalleVex.UI.Common
             }
             else if (uiElement is TreeViewItem)
             {
-                // A tree item is stored as the element itself, so the media-type scan finds no
-                // list and leaves the type unknown.
-                draggedData.Data = uiElement; //단일 선택 리스트 생성
+                // A tree item is stored as a one-entry list of its bound item, so the media-type
+                // scan can read it.
+                List<IFileSystemObject_> list = new List<IFileSystemObject_>();
+                list.Add((uiElement as TreeViewItem).DataContext as IFileSystemObject_);
+                draggedData.Data = list; //단일 선택 리스트 생성
             }
 
             DataObject dataObject = new DataObject();
@@ -113,7 +115,7 @@ namespace CalleVex.UI.Common
 
             if (draggedList.Count > 0)
             {
-                var firstItemType = draggedList[0].GetType();
+                var firstItemType = draggedList[0] != null ? draggedList[0].GetType() : typeof(object);
                 
                 // Playlist XML rows are typed only from the first element's tag name. Song and
                 // LiveBell both map to the song type.
