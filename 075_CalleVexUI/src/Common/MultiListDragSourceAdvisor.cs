@@ -81,11 +81,13 @@ namespace CalleVex.UI.Common
             else if (uiElement is TreeViewItem)
             {
                 draggedData.Data = uiElement; //단일 선택 리스트 생성
-                GetDragType(draggedData.Data as IFileSystemObject_, ref draggedData);
+                IFileSystemObject_ file = (uiElement as TreeViewItem).DataContext as IFileSystemObject_;
+                if (file != null)
+                    GetDragType(file, ref draggedData);
             }
 
-            // The base class handles these element types again and overwrites Data with the same
-            // values before packaging.
+            // The base class handles these element types again and overwrites Data before
+            // packaging; a tree item becomes a one-entry list of its bound item.
             return base.GetDataObject(uiElement, draggedData);
         }
 
