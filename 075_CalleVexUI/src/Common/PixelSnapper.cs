@@ -37,9 +37,13 @@ namespace CalleVex.UI.Common
                 _transform.X = 0D; 
                 _transform.Y = 0D; 
             } 
-            // Position is measured relative to the main window. Any transform that is not a plain
-            // matrix, such as one through a 3D layer, leaves the content unsnapped.
-            MatrixTransform matrixTransform = element.TransformToVisual(Application.Current.MainWindow) as MatrixTransform; 
+            // Position is measured relative to the root of the window or popup hosting the content.
+            // Any transform that is not a plain matrix, such as one through a 3D layer, leaves the
+            // content unsnapped.
+            PresentationSource source = PresentationSource.FromVisual(element);
+            if (source == null || source.RootVisual == null)
+                return;
+            MatrixTransform matrixTransform = element.TransformToVisual(source.RootVisual) as MatrixTransform; 
             if (matrixTransform == null)
                 return; 
             Point matrixPoint = matrixTransform.Matrix.Transform(_zero);
