@@ -64,11 +64,11 @@ namespace CalleVex.UI.Common
                         {
                             try
                             {
-                                // The stream is left positioned at its end after Write; decoding
-                                // depends on BitmapFrame reading from the start of the stream on
-                                // its own.
+                                // The stream is rewound after Write so that BitmapFrame reads
+                                // from the start of the stream.
                                 MemoryStream stream = new MemoryStream();
                                 stream.Write(buf, 0, buf.Length);
+                                stream.Position = 0;
 
                                 // The Default cache option decodes lazily, so the stream must stay
                                 // open for the frame to render.
