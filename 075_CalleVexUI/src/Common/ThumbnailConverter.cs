@@ -102,21 +102,28 @@ namespace CalleVex.UI.Common
                         if (artworkBuffer != null)
                         {
                             // The embedded artwork is written to a temp file so BitmapImage can
-                            // load it by URI; the file is not deleted.
+                            // load it by URI; the file is deleted once it has been read.
                             string filename = System.IO.Path.GetTempFileName();
-                            System.IO.File.WriteAllBytes(filename, artworkBuffer);
-
                             BitmapImage bitmap = new BitmapImage();
-                            bitmap.BeginInit();
-                            bitmap.UriSource = new Uri(filename);
-                            bitmap.CreateOptions = BitmapCreateOptions.IgnoreColorProfile | BitmapCreateOptions.IgnoreImageCache;
-                            // OnLoad reads the whole image during EndInit, so the file is not kept
-                            // open.
-                            bitmap.CacheOption = BitmapCacheOption.OnLoad;
-                            // Decoding at 100 pixels wide keeps memory small; the height follows
-                            // the aspect ratio.
-                            bitmap.DecodePixelWidth = 100;
-                            bitmap.EndInit();
+                            try
+                            {
+                                System.IO.File.WriteAllBytes(filename, artworkBuffer);
+
+                                bitmap.BeginInit();
+                                bitmap.UriSource = new Uri(filename);
+                                bitmap.CreateOptions = BitmapCreateOptions.IgnoreColorProfile | BitmapCreateOptions.IgnoreImageCache;
+                                // OnLoad reads the whole image during EndInit, so the file is not kept
+                                // open.
+                                bitmap.CacheOption = BitmapCacheOption.OnLoad;
+                                // Decoding at 100 pixels wide keeps memory small; the height follows
+                                // the aspect ratio.
+                                bitmap.DecodePixelWidth = 100;
+                                bitmap.EndInit();
+                            }
+                            finally
+                            {
+                                System.IO.File.Delete(filename);
+                            }
 
                             image = new Image();
                             image.Width = 100;
@@ -215,16 +222,23 @@ namespace CalleVex.UI.Common
                         {
                             string extension = filePath.Substring(dotPosition);
 
-                            string tempPath = System.IO.Path.GetTempFileName();
-                            // GetTempFileName also creates a ".tmp" file that is left behind; only
-                            // the renamed copy is deleted.
-                            tempPath = tempPath + extension;
-                            System.IO.FileStream fs = System.IO.File.Create(tempPath);
-                            fs.Close();
+                            string tempFile = System.IO.Path.GetTempFileName();
+                            // GetTempFileName also creates a ".tmp" file; it is deleted together
+                            // with the renamed copy.
+                            string tempPath = tempFile + extension;
+                            object source;
+                            try
+                            {
+                                System.IO.FileStream fs = System.IO.File.Create(tempPath);
+                                fs.Close();
 
-                            object source = IconReader.Instance.GetLargeFileTypeIcon(tempPath, true);
-
-                            System.IO.File.Delete(tempPath);
+                                source = IconReader.Instance.GetLargeFileTypeIcon(tempPath, true);
+                            }
+                            finally
+                            {
+                                System.IO.File.Delete(tempPath);
+                                System.IO.File.Delete(tempFile);
+                            }
 
                             image = new Image();
                             image.Width = 100;
