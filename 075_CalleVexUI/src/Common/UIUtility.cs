@@ -112,7 +112,7 @@ namespace CalleVex.UI.Common
         {
             IEnumerator<T> enumerator = info.Items.GetEnumerator();
 
-            while (enumerator.MoveNext())
+            if (enumerator.MoveNext())
             {
                 T nextItem = enumerator.Current;
 
@@ -163,8 +163,7 @@ namespace CalleVex.UI.Common
                 else
                 {
                     // When containers are not ready, the deferred retry's result is discarded, so
-                    // this call returns null and the loop moves to the next path element at the
-                    // same level.
+                    // this call returns null.
                     EventHandler selectWhenReadyMethod = null;
                     selectWhenReadyMethod = (ds, de) =>
                     {
