@@ -353,8 +353,9 @@ namespace CalleVex.UI.Common
         }
 
         /// <summary>
-        /// Starts from EMediaType.All and ORs in each row's file media type, so the result can only
-        /// gain bits beyond All. Returns false when there is no data or it is not an IList.
+        /// Starts from no media type and ORs in each row's file media type, so the result is the
+        /// combined media type of the dragged rows. Returns false when there is no data or it is not
+        /// an IList, leaving the type as EMediaType.All.
         /// </summary>
         private bool SetEMediaTypeAtXceed(DraggedData draggedData)
         {
@@ -372,6 +373,8 @@ namespace CalleVex.UI.Common
                 OBRARENLogger.Log("[XceedGridDragSourceAdvisor] SetEMediaTypeAtXceed : if (draggedList == null)");
                 return false;
             }
+
+            draggedData.EMediaType = 0;
 
             // The cast to DataRow throws if the list holds anything else, such as raw grid items
             // that are not DataRows.
