@@ -237,8 +237,9 @@ namespace CalleVex.UI.Controls
             }
             ui_btnInstall.Visibility = Visibility.Collapsed;
             ui_prgInstalling.Visibility = Visibility.Visible;
-            // A handler is added on every click and never removed, so the same item can be
-            // notified more than once per progress report.
+            // Any handler from an earlier click is removed first, so the item is notified once
+            // per progress report.
+            _widgetInfo.WidgetDownloadProgress -= new WidgetDownloadProgressEventHandler(OnWidgetDownloadProgress);
             _widgetInfo.WidgetDownloadProgress += new WidgetDownloadProgressEventHandler(OnWidgetDownloadProgress);
             WidgetManager.DownloadWidget(this.WidgetInfo);
         }
