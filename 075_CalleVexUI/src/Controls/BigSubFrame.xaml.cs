@@ -193,8 +193,11 @@ namespace CalleVex.UI.Controls
                     // The image takes the source's own width and height, so the title icon is not
                     // scaled.
                     ui_imgIcon.Source = value;
-                    ui_imgIcon.Width = value.Width;
-                    ui_imgIcon.Height = value.Height;
+                    if (value != null)
+                    {
+                        ui_imgIcon.Width = value.Width;
+                        ui_imgIcon.Height = value.Height;
+                    }
                 }
             }
         }
