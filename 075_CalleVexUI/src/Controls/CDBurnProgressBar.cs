@@ -53,18 +53,23 @@ namespace CalleVex.UI.Controls
         static CDBurnProgressBar()
         {
             OverbunValueProperty = DependencyProperty.Register("OverbunValue",
-                typeof(System.Double), typeof(CDBurnProgressBar), new FrameworkPropertyMetadata((double)0));
+                typeof(System.Double), typeof(CDBurnProgressBar), new FrameworkPropertyMetadata((double)0, OnBarValuePropertyChanged));
 
             RulerMarkProperty = DependencyProperty.Register("RulerMark",
                 typeof(System.String), typeof(CDBurnProgressBar), new FrameworkPropertyMetadata("mm"));
 
             StandardValueProperty = DependencyProperty.Register("StandardValue",
-                typeof(System.Double), typeof(CDBurnProgressBar), new FrameworkPropertyMetadata((double)50));
+                typeof(System.Double), typeof(CDBurnProgressBar), new FrameworkPropertyMetadata((double)50, OnBarValuePropertyChanged));
 
             IsLastMarkOnlyProperty = DependencyProperty.Register("IsLastMarkOnly",
                 typeof(bool), typeof(CDBurnProgressBar), new FrameworkPropertyMetadata((bool)false));
 
             RangeBase.MaximumProperty.OverrideMetadata(typeof(CDBurnProgressBar), new FrameworkPropertyMetadata((double)100));
+        }
+
+        private static void OnBarValuePropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            ((CDBurnProgressBar)d).SetValueChanged();
         }
         #endregion
 
@@ -78,8 +83,8 @@ namespace CalleVex.UI.Controls
         public double OverbunValue
         {
             get { return (double)GetValue(OverbunValueProperty); }
-            // Setting through the CLR wrapper recalculates widths; setting the dependency property
-            // directly, e.g. by binding, does not.
+            // Setting through the CLR wrapper or the dependency property directly, e.g. by binding,
+            // recalculates widths.
             set { SetValue(OverbunValueProperty, value); SetValueChanged(); }
         }
 
@@ -248,6 +253,7 @@ namespace CalleVex.UI.Controls
             //if the OverBunning is not set, it should be same as Standard, the OverBunning should empty too.
             if (0 == overbunningPercent)
             {
+                _overBunningIndicator.Width = 0;
                 return;
             }
 
@@ -418,7 +424,7 @@ namespace CalleVex.UI.Controls
             string serializedElt = XamlWriter.Save(_seperator);
 
             //draw the seperator
-            for (int i = 0; i < totalCount; i++)
+            for (int i = 0; LargeChange > 0 && i < totalCount; i++)
             {
                 if (i == 0)
                 {
