@@ -944,7 +944,12 @@ namespace CalleVex.UI.Controls
                     Month = 1;
                 }
                 KoreanLunisolarCalendar lk = new KoreanLunisolarCalendar();
-                int max = lk.GetDaysInMonth(Year, Month);
+                int rawMonth = Month;
+                if (lk.GetMonthsInYear(Year) != 12 && Month >= lk.GetLeapMonth(Year))
+                {
+                    rawMonth++;
+                }
+                int max = lk.GetDaysInMonth(Year, rawMonth);
                 if (max < Day)
                 {
                     Day = max;
