@@ -333,7 +333,7 @@ namespace CalleVex.UI.Controls
 		}
 
 		/// <summary>
-		/// Returns the top-left corner of the popup in screen pixels and stores the tail side. When
+		/// Returns the top-left corner of the popup in device-independent screen units and stores the tail side. When
 		/// no PlacementTarget is set, it returns (0,0) and leaves the stored tail unchanged.
 		/// </summary>
 		public Point GetPopupPosition(System.Windows.Controls.Primitives.PlacementMode placement, bool callPrePopupEvent)
@@ -356,6 +356,17 @@ namespace CalleVex.UI.Controls
 					screenRect = new Rect(inputPoint.X, _parentPanel.PointToScreen(new System.Windows.Point(0, 0)).Y, _parentPanel.ActualWidth, _parentPanel.ActualHeight);
 				}
 
+				// Screen coordinates come in device pixels; they are converted to the
+				// device-independent units used by the window position and the child size.
+				// ActualWidth and ActualHeight are device-independent already, so only the
+				// corners taken from the screen are converted.
+				System.Windows.Media.Matrix fromDevice = GetFromDeviceMatrix(targetElement);
+				targetRect = new Rect(fromDevice.Transform(targetRect.TopLeft), targetRect.Size);
+				if (_parentPanel != null)
+					screenRect = new Rect(fromDevice.Transform(screenRect.TopLeft), screenRect.Size);
+				else
+					screenRect = Rect.Transform(screenRect, fromDevice);
+
 				// The child is measured against a fixed 1000 by 1000 limit, so its DesiredSize is
 				// capped at that size.
 				Child.Measure(new System.Windows.Size(1000, 1000));
@@ -367,7 +378,8 @@ namespace CalleVex.UI.Controls
 					//Align Left(Center) or Right
 					tailInfo = new TailInfo(1, 1);
 
-					var mousePos = MouseUtilities.GetMousePosition(null);
+					var rawMousePos = MouseUtilities.GetMousePosition(null);
+					var mousePos = fromDevice.Transform(new Point(rawMousePos.X, rawMousePos.Y));
 
 					// The tail-side test only runs in the overflow branch. Without overflow the
 					// tail stays on the right.
@@ -590,6 +602,14 @@ namespace CalleVex.UI.Controls
 			}
 
 			return physicalPoint;
+		}
+
+		private static System.Windows.Media.Matrix GetFromDeviceMatrix(System.Windows.Media.Visual visual)
+		{
+			PresentationSource source = PresentationSource.FromVisual(visual);
+			if (source == null || source.CompositionTarget == null)
+				return System.Windows.Media.Matrix.Identity;
+			return source.CompositionTarget.TransformFromDevice;
 		}
 		#endregion methods
 
