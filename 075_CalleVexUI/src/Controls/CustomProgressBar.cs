@@ -143,11 +143,11 @@ namespace CalleVex.UI.Controls
                 if (control.Minimum < control.Maximum && control.Value <= control.Maximum &&
                     control.Value >= control.Minimum && control.PART_Indicator != null)
                 {
-                    // Width = Value * Width / (Maximum - Minimum). Minimum is not subtracted from
-                    // Value. With 0..100, Value 25 and Width 200, the result is 50. With 50..150,
-                    // Value 100 and Width 200, the result is 200, not 100. A Width of NaN (unset)
+                    // Width = (Value - Minimum) * Width / (Maximum - Minimum).
+                    // With 0..100, Value 25 and Width 200, the result is 50. With 50..150,
+                    // Value 100 and Width 200, the result is 100. A Width of NaN (unset)
                     // gives NaN.
-                    control.PART_Indicator.Width = control.Value * control.Width / (control.Maximum - control.Minimum);
+                    control.PART_Indicator.Width = (control.Value - control.Minimum) * control.Width / (control.Maximum - control.Minimum);
                 }
             }
         }
