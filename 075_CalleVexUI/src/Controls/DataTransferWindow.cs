@@ -203,9 +203,9 @@ namespace CalleVex.UI.Controls
 
             if (devinfo.Operator == null)
             {
-                // This condition is true for every value, including null, so any non-MI device
-                // with no operator in its profile is sent without conversion.
-                if (OperatorName != null || OperatorName != "")
+                // A non-MI device with no operator in its profile is sent without conversion
+                // when its model name gives an operator.
+                if (OperatorName != null && OperatorName != "")
                 {
                     if (_ParentCtrl.DeviceConnection.TypeOfDevice != ConnectedDeviceType.MI)
                     {
@@ -892,6 +892,8 @@ namespace CalleVex.UI.Controls
 
             // Error counts are read before CloseWindow resets them.
             int nErrCnt = ErrorCnt + NotSupportCnt;
+            int nRemoveCnt = RemoveCnt;
+            int nNotSupportCnt = NotSupportCnt;
             int nMusicCnt = 0;
             int nVideoCnt = 0;
             int nPhotoCnt = 0;
@@ -917,7 +919,7 @@ namespace CalleVex.UI.Controls
                         {
                             // NotSupportCnt is added into nErrCnt and then subtracted back out, so
                             // the error argument is ErrorCnt plus RemoveCnt.
-                            BrowserOpen(isMyComputer, nMusicCnt, nVideoCnt, nPhotoCnt, nEtcCnt, nErrCnt + RemoveCnt - NotSupportCnt, NotSupportCnt, nCancelCnt, nRingtoneCnt);
+                            BrowserOpen(isMyComputer, nMusicCnt, nVideoCnt, nPhotoCnt, nEtcCnt, nErrCnt + nRemoveCnt - nNotSupportCnt, nNotSupportCnt, nCancelCnt, nRingtoneCnt);
                         }));
             }
             else
@@ -1449,6 +1451,7 @@ namespace CalleVex.UI.Controls
         public void CancelAllItems(bool isPopup)
         {
             int cancelCnt = 0, nMusicCnt = 0, nPhotoCnt = 0, nVideoCnt = 0, nEtcCnt = 0, nRingtoneCnt = 0, nErrCnt = ErrorCnt + NotSupportCnt;
+            int nRemoveCnt = RemoveCnt, nNotSupportCnt = NotSupportCnt;
 
             // Iterating backwards; completed items are counted by type, and all others are
             // cancelled.
@@ -1494,7 +1497,7 @@ namespace CalleVex.UI.Controls
             CloseWindow();
 
             if (isPopup)
-                this.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(delegate() { BrowserOpen(false, nMusicCnt, nVideoCnt, nPhotoCnt, nEtcCnt, nErrCnt + RemoveCnt - NotSupportCnt, NotSupportCnt, cancelCnt, nRingtoneCnt); }));
+                this.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(delegate() { BrowserOpen(false, nMusicCnt, nVideoCnt, nPhotoCnt, nEtcCnt, nErrCnt + nRemoveCnt - nNotSupportCnt, nNotSupportCnt, cancelCnt, nRingtoneCnt); }));
 
         }
 
