@@ -152,8 +152,8 @@ namespace CalleVex.UI.Controls
                     calendar = new System.Globalization.KoreanCalendar();
                 }
 
-                // Month lengths come from the Korean solar or lunisolar calendar and are looked up
-                // using the current year of that calendar, not the year that was typed.
+                // Month lengths come from the Korean solar or lunisolar calendar. This initial value
+                // uses the current year of that calendar; typed dates use the year that was typed.
                 int thisYear = calendar.GetYear(CurrentDate);
                 int thisMonth_Days = calendar.GetDaysInMonth(thisYear, CurrentDate.Month);
 
@@ -202,7 +202,7 @@ namespace CalleVex.UI.Controls
                             }
                             else
                             {
-                                thisMonth_Days = calendar.GetDaysInMonth(thisYear, month);
+                                thisMonth_Days = GetDaysInTypedMonth(calendar, year, month);
                                 // A day beyond the month's length is clamped to the last day
                                 // rather than rejected, so "2024.02.31" is accepted as the last
                                 // day of February.
@@ -303,12 +303,12 @@ namespace CalleVex.UI.Controls
                                 else if (_DateAray[0].Length == 8)
                                 {
                                     // Example: "20240315" splits into year 2024, month 3 and day
-                                    // 15. The day is checked against the current month's length,
-                                    // not against the length of the month that was parsed.
+                                    // 15. The day is checked against the length of the month that
+                                    // was parsed.
                                     year = (int)totalDays / 10000;
                                     month = (int)totalDays / 100 % 100;
                                     day = (int)totalDays % 100;
-                                    if (year < (int)918 || year > 2050 || month < 1 || month > 12 || day < 1 || day > thisMonth_Days)
+                                    if (year < (int)918 || year > 2050 || month < 1 || month > 12 || day < 1 || day > GetDaysInTypedMonth(calendar, year, month))
                                     {
                                         IsValidDate = false;
                                     }
@@ -414,6 +414,16 @@ namespace CalleVex.UI.Controls
                     _EditableTextBox.Text = _Calendar.InitialSunnyDate;
                 }
             }
+        }
+
+        // A typed lunar month is a display month: after the year's leap month it is the
+        // calendar's next raw month, as in Calendar.
+        private int GetDaysInTypedMonth(System.Globalization.Calendar calendar, int year, int month)
+        {
+            if (!_Calendar.IsLuniSolar)
+                return DateTime.DaysInMonth(year, month);
+            int leapMonth = calendar.GetLeapMonth(year);
+            return calendar.GetDaysInMonth(year, leapMonth > 0 && month >= leapMonth ? month + 1 : month);
         }
 
         // EditableTextBox lost focus일때
