@@ -94,14 +94,25 @@ namespace CalleVex.UI.Controls
                 else
                 {
                     MessageBox.Show("Mode Type 값을 정의 할 수 없습니다.");
-                    DoClose();
+                    CloseWhenHosted();
                 }
             }
             catch (Exception)
             {
                 MessageBox.Show("Mode Type 값을 정의 할 수 없습니다.");
-                DoClose();
+                CloseWhenHosted();
             }
+        }
+
+        private void CloseWhenHosted()
+        {
+            RoutedEventHandler handler = null;
+            handler = (s, e) =>
+            {
+                Loaded -= handler;
+                DoClose();
+            };
+            Loaded += handler;
         }
 
         #endregion
