@@ -72,6 +72,11 @@ namespace CalleVex.UI.Controls
         /// <param name="e">event argument</param>
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
+            if (_deviceManager != null)
+            {
+                _deviceManager.ConnectionEvent -= ConnectionEvent;
+                _deviceManager.ConnectionEvent += ConnectionEvent;
+            }
         }
 
         /// <summary>
@@ -81,6 +86,10 @@ namespace CalleVex.UI.Controls
         /// <param name="e">event argument</param>
         private void UserControl_Unloaded(object sender, RoutedEventArgs e)
         {
+            if (_deviceManager != null)
+            {
+                _deviceManager.ConnectionEvent -= ConnectionEvent;
+            }
         
         }
 
