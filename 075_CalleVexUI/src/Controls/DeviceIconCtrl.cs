@@ -1132,10 +1132,14 @@ namespace CalleVex.UI.Controls
             // fills every ui_ field, and the handlers that follow dereference them.
             this.ApplyTemplate();
 
-            // The default connection is chosen again here because the constructor taking an
-            // IDeviceConnection leaves _device null, so this call only succeeds when the IDevice
-            // constructor was used.
-            SetDefaultDeviceConnection(_device);
+            // The constructor taking an IDeviceConnection leaves _device null, so the device is
+            // taken from the connection and the default connection is chosen here; the IDevice
+            // constructor has already done this.
+            if (_device == null)
+            {
+                _device = _deviceConnection.Parent;
+                SetDefaultDeviceConnection(_device);
+            }
             if (ui_btnTransferAllCancel != null)
             {
                 ui_btnTransferAllCancel.Click += new RoutedEventHandler(btnTransferAllCancel_Click);
@@ -1286,7 +1290,8 @@ namespace CalleVex.UI.Controls
                         if (DeviceConnection.Parent.IsBluetoothMode)
                             iconUri = new Uri("pack://application:,,,/CalleVex.UI;component/Image/Device/phone_bluetooth.png");
 
-                        ui_imgDeviceIcon.Source = new BitmapImage(iconUri);
+                        if (iconUri != null)
+                            ui_imgDeviceIcon.Source = new BitmapImage(iconUri);
                     }
                 }
             }
