@@ -256,6 +256,8 @@ namespace CalleVex.UI.Controls
 
             request.DownloadProgressChanged +=
                  new DownloadProgressChangedEventHandler(client_DownloadProgressChanged);
+            request.DownloadFileCompleted +=
+                 new System.ComponentModel.AsyncCompletedEventHandler(client_DownloadFileCompleted);
 
             if (System.Environment.OSVersion.Version.Major >= 6)// windows Vista or Win7 os user
             {
@@ -281,12 +283,19 @@ namespace CalleVex.UI.Controls
             {
                 string stateMessage = string.Format(Res.FWU_Download_Desc1);
                 this.ui_tbkRecoveryReady.Text = stateMessage;
+            }
+        }
+
+        void client_DownloadFileCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
+        {
+            if (e.Error == null && !e.Cancelled)
+            {
                 isComplete = true;
                 if (isComplete)
                 {
                     RunSetup();
                     isComplete = false;
-                }             
+                }
             }
         }
 
