@@ -412,7 +412,8 @@ namespace CalleVex.UI.Controls
 
                 // Space already promised to queued transfers is taken off the device's free space
                 // first. For example, 500 MB free with 200 MB queued leaves 300 MB for this drop.
-                ulong freeSize = GetFreeSpace() - addFileSize;
+                ulong deviceFreeSpace = GetFreeSpace();
+                ulong freeSize = deviceFreeSpace > addFileSize ? deviceFreeSpace - addFileSize : 0;
                 // Korean single-volume phones put music and photos on the card. Only that size,
                 // plus what is already queued for it, is checked against card space.
                 if (isAskedActive && this.DeviceConnection.VolumeInfo == VolumeInfo.SINGLE &&
@@ -587,7 +588,7 @@ namespace CalleVex.UI.Controls
                             }
                             else
                             {
-                                int drivePos = defaultPath.IndexOf('\\');
+                                int drivePos = defaultPath == null ? -1 : defaultPath.IndexOf('\\');
                                 if (drivePos < 0)
                                     targetNode.Name = "\\";
                                 else
@@ -812,7 +813,8 @@ namespace CalleVex.UI.Controls
                     // Podcasts are checked against the free space left after already queued
                     // transfers, with no format or name checks.
                     ulong addFileSize = _DataTransferWindow.GetTransferFileSize();
-                    ulong freeSize = GetFreeSpace() - addFileSize;
+                    ulong deviceFreeSpace = GetFreeSpace();
+                    ulong freeSize = deviceFreeSpace > addFileSize ? deviceFreeSpace - addFileSize : 0;
                     ulong fileSize = 0;
 
                     List<TransferInfoItem> transferItems = new List<TransferInfoItem>();
