@@ -53,6 +53,22 @@ namespace CalleVex.UI.Controls
 
             // Closes the panel when this connection reports the device was removed.
             _deviceConnection.OpenStateEvent += new EventHandler<DeviceConnectionEventArgs>(_deviceConnection_OpenStateEvent);
+
+            Loaded += new RoutedEventHandler(DevicePropertyWindow_Loaded);
+            Unloaded += new RoutedEventHandler(DevicePropertyWindow_Unloaded);
+        }
+
+        private void DevicePropertyWindow_Loaded(object sender, RoutedEventArgs e)
+        {
+            DevicePropertyWindow_Unloaded(sender, e);
+            _deviceConnection.OpenStateEvent += new EventHandler<DeviceConnectionEventArgs>(_deviceConnection_OpenStateEvent);
+            _deviceConnection.WorkingState += new EventHandler<DeviceWorkingEventArgs>(DeviceConnection_WorkingState);
+        }
+
+        private void DevicePropertyWindow_Unloaded(object sender, RoutedEventArgs e)
+        {
+            _deviceConnection.OpenStateEvent -= new EventHandler<DeviceConnectionEventArgs>(_deviceConnection_OpenStateEvent);
+            _deviceConnection.WorkingState -= new EventHandler<DeviceWorkingEventArgs>(DeviceConnection_WorkingState);
         }
 
 
@@ -64,7 +80,9 @@ namespace CalleVex.UI.Controls
         {
             base.OnInitialized(e);
 
-            ui_imgDeviceIcon.Source = new BitmapImage(DeviceIconManager.GetDeviceIcon(DeviceConnection.TypeOfDevice, _device.ModelName));
+            var deviceIcon = DeviceIconManager.GetDeviceIcon(DeviceConnection.TypeOfDevice, _device.ModelName);
+            if (deviceIcon != null)
+                ui_imgDeviceIcon.Source = new BitmapImage(deviceIcon);
             ui_tbkDeviceTitle.Text = _device.DisplayName;
             
 
