@@ -183,7 +183,7 @@ namespace CalleVex.UI.Controls
                     // Crossing a circle that lies between the last circle and this one adds it
                     // too. For example, 1 then 3 records 1,2,3.
                     int overStepNumber = GetOverStepPatternCircle(_LastCheckedPatternCircle, current.Value);
-                    if (overStepNumber != 0 && !_PatternLockPassword.Contains(overStepNumber))
+                    if (overStepNumber != 0 && _PatternLockPassword.Count != 0 && !_PatternLockPassword.Contains(overStepNumber))
                     {
                         _PatternLockPassword.Add(overStepNumber);
                         offset = 1;
@@ -436,6 +436,10 @@ namespace CalleVex.UI.Controls
         /// </summary>
         private void Border_MouseUp(object sender, MouseButtonEventArgs e)
         {
+            if (_PatternMode == PatternInputMode.Finish)
+            {
+                return;
+            }
             _PatternMode = PatternInputMode.Finish;
             string key = "";
             // Patterns shorter than four circles are discarded locally and never sent to the
