@@ -1394,12 +1394,15 @@ namespace CalleVex.UI.Controls
                     // _deviceControlList.
                     RemoveNoDevice();
                     DeviceIconCtrl iconCtrl = GetDeviceIconCtrlFromCallingList((uint)devID);
+                    if (iconCtrl != null)
+                    {
                     _deviceCallingList.Remove(iconCtrl);
                     _deviceControlList.Add(iconCtrl);
 
                     // The restored icon goes to the end, not to its original position, so the icon
                     // order can change after a call.
                     this.Children.Insert((int)this.Children.Count, iconCtrl);
+                    }
 
 
                     DeviceManagementEventArgs dmea = new DeviceManagementEventArgs(DeviceManagementErrorCode.DeviceReconnected,
@@ -1700,8 +1703,9 @@ namespace CalleVex.UI.Controls
             EMediaType media;
             bool bOgg = false;
 
-            // _MusicInfo may be null here if only video or image info exists, and the foreach
-            // would then throw.
+            // _MusicInfo may be null here if only video or image info exists, and the music
+            // loop is then skipped.
+            if (DP._supportMediaType._MusicInfo != null)
             foreach (SupportMediaDetailInfo whatsthat in DP._supportMediaType._MusicInfo)
             {
                 // One disabled music entry counts the whole music category as disabled. Later
