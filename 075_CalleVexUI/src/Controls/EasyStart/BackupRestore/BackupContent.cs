@@ -382,22 +382,21 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                         foreach (DriveInfo di in CurrentDeviceInfo.DriveList)
                         {
                             // A failed check with more than one drive asks for another drive; if
-                            // that one has room the loop goes on, otherwise the whole transfer
-                            // stops as DiscFull and then the posted callback overwrites the state
-                            // from failCount.
+                            // that one has room the loop goes on, otherwise (or when there is no
+                            // other drive) the whole transfer stops as DiscFull and then the posted
+                            // callback sets the state from failCount.
                             if (!CheckDriveFreespace(CurrentDriveInfo, item.localPath))
                             {
                                 if (CurrentDeviceInfo.DriveList.Count > 1)
                                 {
                                     CurrentDriveInfo = CurrentDeviceInfo.GetavailableDrive(CurrentDriveInfo);
-                                    if (CurrentDriveInfo == null)
-                                        continue;
-                                    CurrentConnection = CurrentDriveInfo.Connection;
+                                    if (CurrentDriveInfo != null)
+                                        CurrentConnection = CurrentDriveInfo.Connection;
 
                                     // continue only moves to the next drive in the loop, so the
                                     // file is still placed on the newly chosen CurrentDriveInfo
                                     // after the loop ends.
-                                    if (CheckDriveFreespace(CurrentDriveInfo, item.localPath))
+                                    if (CurrentDriveInfo != null && CheckDriveFreespace(CurrentDriveInfo, item.localPath))
                                         continue;
                                     else
                                     {
@@ -408,11 +407,13 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                                             ProgressValue = 100;
                                             Thread.Sleep(500);
                                             if (failCount == 0)
-                                                State = BackupState.Success;
+                                                State = BackupState.DiscFull;
                                             else if (failCount == totalCount)
                                                 State = BackupState.Failed;
                                             else
                                                 State = BackupState.Failed;
+                                            OnPropertyChanged("DisplayState");
+                                            FinisiEvent();
 
                                         }));
 
@@ -484,15 +485,15 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                             if (temp != null && temp.Length > 4 && temp.Substring(0, 4) == "root")
                             {
                                 defaultFolder = GetDefaultFolderFromMediaType(tii.mediaType, deviceProfileInfo);
-                                defaultFolder = defaultFolder.Substring(4);
+                                defaultFolder = defaultFolder == null ? "\\" : defaultFolder.Substring(4);
 
                                 targetFolder.Name = defaultFolder;
                             }
                             else
                             {
                                 // temp can be null here when the profile has no "music" entry, and
-                                // then IndexOf throws and the catch below rethrows it.
-                                int idx = temp.IndexOf('\\');
+                                // then the root folder is used.
+                                int idx = temp == null ? -1 : temp.IndexOf('\\');
                                 if (idx < 0)
                                     targetFolder.Name = "\\";
                                 else
@@ -544,9 +545,8 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             {
                 try
                 {
-                    // Files are matched by name only, case-insensitively, so two source files with
-                    // the same name in different folders map to the first one, and the second
-                    // completion is dropped by the Result check.
+                    // Files are matched by name only, case-insensitively. Among files with the
+                    // same name, one whose job is still running is preferred.
                     BackupFileItem item = GetBackupFile(e.JobInfo.FileName);
 
                     if (item == null) return;
@@ -1183,8 +1183,13 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                 FileInfo fi = new FileInfo(item.localPath);
                 if (fi.Name.ToLower().Equals(fileName.ToLower()))
                 {
-                    findout = item;
-                    break;
+                    if (findout == null)
+                        findout = item;
+                    if (jobList.Contains(item))
+                    {
+                        findout = item;
+                        break;
+                    }
                 }
             }
             return findout;
