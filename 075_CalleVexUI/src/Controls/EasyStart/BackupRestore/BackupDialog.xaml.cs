@@ -603,8 +603,13 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                 }
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                System.Windows.MessageBox.Show(ex.Message);
+                CurrentFileItem.BackupContents[0].State = BackupState.Failed;
+                OnPropertyChanged("DisplayState");
+                SetNextStep();
+                SetCurrentStep();
             }
         }
 
@@ -2158,6 +2163,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                         {
                             ui_tbkTransferItem.Text = CalleVex.Common.Resources.Res.MDG_TRANSFERING_PHOTO;
                         }
+                        CurrentTransferItem = item;
                         _currentCnt++;
                         item.filejob.Begin();
                         break;
