@@ -99,7 +99,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                         break;
                     case TRANSFERSTATUS.Success:
                         TextContent = Res.PCW_Success;
-                        color = (System.Windows.Media.Color)ColorConverter.ConvertFromString("#FF0000");
+                        color = (System.Windows.Media.Color)ColorConverter.ConvertFromString("#0000FF");
                         colorBrush.Color = color;
                         TextforColor = colorBrush;
                         break;
