@@ -324,26 +324,24 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                         {
                             if (CurrentDeviceInfo.DriveList.Count > 1)
                             {
-                                // Asks for a drive other than the current one. A null result skips
-                                // to the next pass, so CurrentDriveInfo can stay null for later
-                                // checks in this loop.
+                                // Asks for a drive other than the current one. A null result means
+                                // no other drive is available and ends the run as a full disk below.
                                 CurrentDriveInfo = CurrentDeviceInfo.GetavailableDrive(CurrentDriveInfo);
 
-                                if (CurrentDriveInfo == null)
-                                    continue;
-                                CurrentConnection = CurrentDriveInfo.Connection;
+                                if (CurrentDriveInfo != null)
+                                    CurrentConnection = CurrentDriveInfo.Connection;
                                 // When the new drive has room, continue moves on to the next drive
                                 // pass, not straight to the copy. The copy below runs only after
                                 // every pass has ended.
-                                if (CheckDriveFreespace(CurrentDriveInfo, item.localPath) == true)
+                                if (CurrentDriveInfo != null && CheckDriveFreespace(CurrentDriveInfo, item.localPath) == true)
                                     continue;
                                 else
                                 {
                                     State = RestoreState.DiscFull;
                                     // Only the first file that fits on no drive stops the run.
                                     // Jobs already started keep going, and the final state here
-                                    // depends only on failCount: zero gives Success and any
-                                    // failure gives Failed.
+                                    // depends only on failCount: zero keeps DiscFull and any
+                                    // failure gives Failed, then the finish event is raised.
                                     Application.Current.Dispatcher.BeginInvoke(
                                     System.Windows.Threading.DispatcherPriority.Normal,
                                     (Action)delegate()
@@ -353,7 +351,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
 
                                         if (failCount == 0)
                                         {
-                                            State = RestoreState.Success;
+                                            State = RestoreState.DiscFull;
                                         }
                                         else if (failCount == totalCount)
                                         {
@@ -363,6 +361,8 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                                         {
                                             State = RestoreState.Failed;
                                         }
+                                        OnPropertyChanged("DisplayState");
+                                        FinisiEvent();
                                         
                                     });
 
@@ -435,14 +435,14 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                         string folderPath = GetDefaultFolderInProfile("music");
                         if (folderPath != null && folderPath.Length > 4 && folderPath.Substring(0, 4) == "root")
                         {
-                            folderPath = GetDefaultFolderFromMediaType(mType, deviceProfileInfo).Substring(4);
-                            targetFolder.Name = folderPath;
+                            folderPath = GetDefaultFolderFromMediaType(mType, deviceProfileInfo);
+                            targetFolder.Name = (folderPath != null) ? folderPath.Substring(4) : "\\";
                         }
                         else
                         {
-                            // This line needs a "music" entry in the profile; when
-                            // GetDefaultFolderInProfile returns null, IndexOf throws.
-                            int index = folderPath.IndexOf('\\');
+                            // With no "music" entry in the profile the path is treated as
+                            // having no backslash.
+                            int index = (folderPath == null) ? -1 : folderPath.IndexOf('\\');
                             if (index < 0)
                                 targetFolder.Name = "\\";
                             else
@@ -480,9 +480,8 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                     System.Windows.Threading.DispatcherPriority.Normal,
                     (Action)delegate()
                     {
-                        // Jobs are matched back to items only by file name, case-insensitive. Two
-                        // items with the same name in different folders both map to the first one,
-                        // and the second job's end is dropped by the Ready check below.
+                        // Jobs are matched back to items only by file name, case-insensitive. Among
+                        // items with the same name, one whose job is still running is preferred.
                         RestoreFileItem item = GetRestoreFile(e.JobInfo.FileName);
 
                         if (item == null)
@@ -934,7 +933,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             {
                 // These audio formats on a ThunderDevice in a "korea" market go to the "melody"
                 // folder. On NormalMemory volumes no folder is returned at all, and the SwapMode
-                // branch then throws on Substring.
+                // branch then uses "\".
                 if ((EMediaType.MT_AUDIO_RINGTONE == mediaType || EMediaType.MT_AUDIO_M4A == mediaType || EMediaType.MT_AUDIO_M4A == mediaType || EMediaType.MT_AUDIO_MP3 == mediaType || EMediaType.MT_AUDIO_WAV == mediaType))
                 {
                     if (CurrentConnection.TargetMarket != null &&
@@ -1014,11 +1013,10 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                     totalCount = calendatrdata.Items.Count;
                 }
 
-                // The limit check runs only while the service reports Restoring. The count reaches
-                // it at or above MaxItemCount, so a backup holding exactly the limit is still
-                // refused. If the limit was never read from the profile, MaxItemCount stays 0 and
-                // any count trips the check.
-                if (totalCount >= this.MaxItemCount)
+                // The limit check runs only while the service reports Restoring. The count must
+                // exceed MaxItemCount, so a backup holding exactly the limit is accepted. If the
+                // limit was never read from the profile, MaxItemCount stays 0 and no check is made.
+                if (this.MaxItemCount > 0 && totalCount > this.MaxItemCount)
                 {
                     State = RestoreState.ItemOverFlow;
                     service.CancelClose();
@@ -1121,8 +1119,13 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                 FileInfo info = new FileInfo(restoreitem.localPath);
                 if(info.Name.ToLower().Equals(fileName.ToLower()))
                 {
-                    item = restoreitem;
-                    break;
+                    if (item == null)
+                        item = restoreitem;
+                    if (jobList.Contains(restoreitem))
+                    {
+                        item = restoreitem;
+                        break;
+                    }
                 }                
               
             }
