@@ -918,11 +918,30 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                 item._transferSate = TRANSFERSTATUS.Ready;
                 _restoreItems.Add(item);
                 }catch(Exception){
+                    ClearResultFlag(path.OriginPath);
                 
                 }
             }
             Trace.WriteLine("[RestoreDialog] SetSourceItemSBU #03 " + _restoreItems.Count);
             }
+
+        /// <summary>
+        /// Clears the result flag of the category the given path belongs to.
+        /// </summary>
+        private void ClearResultFlag(string filePath)
+        {
+            MEDIATYPE type = GetMediaType(GetFileType(filePath));
+            if (type == MEDIATYPE.CONFIG)
+                bIsCfgResult = false;
+            else if (type == MEDIATYPE.bookmark)
+                bIsBMResult = false;
+            else if (type == MEDIATYPE.MEDIATYPE_AUDIO)
+                bIsMusicResult = false;
+            else if (type == MEDIATYPE.MEDIATYPE_PHOTO)
+                bIsPhotoResult = false;
+            else if (type == MEDIATYPE.MEDIATYPE_VIDEO)
+                bIsVideoResult = false;
+        }
 
         /// <summary>
         /// The copy queue always runs in the order configuration, bookmark, music, photo, video.
@@ -1102,8 +1121,8 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
         private void Transfer_JobEnd(object sender, JobEndEventArgs e)
         {
             // This relies on the JobError ordering: Canceled and every value after it count as a
-            // failed job.
-            if (e.JobInfo.Error >= JobError.Canceled)
+            // failed job, and so does a full disk.
+            if (e.JobInfo.Error >= JobError.Canceled || e.JobInfo.Error == JobError.NotEnoughDisk)
             {
                 // Disk full ends the whole restore at once. The remaining queued jobs are not
                 // started, and the connection is released through NotifyDeviceDisconnectedStatus.
@@ -1112,6 +1131,9 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                     // popup to alert no space
                     String msg = Res.CMN_Toast_Transfer_Failed_FullDisk;
                     CalleVex.UI.Events.WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.WARNING, msg, Res.CDB_NOTICE_TITLE, MessageBoxOption.OK);
+                    // DisplayAllItemState sets row 0 from its result flag first, so the DiscFull
+                    // states set just below stay on screen.
+                    DisplayAllItemState();
                     CurrentFileItem.RestoreContents[5].State = RestoreState.DiscFull;
                     CurrentFileItem.RestoreContents[6].State = RestoreState.DiscFull;
                     CurrentFileItem.RestoreContents[7].State = RestoreState.DiscFull;
@@ -1119,9 +1141,6 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                     CurrentFileItem.RestoreContents[9].State = RestoreState.DiscFull;
                     OnPropertyChanged("DisplayState");
 
-                    // DisplayAllItemState rewrites rows 0 and 5 to 9 from the result flags, so the
-                    // DiscFull states set just above are replaced on screen.
-                    DisplayAllItemState();
                     _BackupRestore.RestoreFinish();
                     SetNextStep();
                     FileService_.NotifyDeviceDisconnectedStatus(DeviceConnection.DeviceConnectionID, DeviceConnection.HarewareIndex);
