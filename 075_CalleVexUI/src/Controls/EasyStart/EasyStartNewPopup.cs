@@ -301,31 +301,31 @@ namespace CalleVex.UI.Controls.EasyStart
         /// <summary>
         /// Checks every slot whose device ID equals the selected connection's ID. If nothing
         /// matches, the check left by SetVisibilityList stays. SelectedDeviceConnection must not be
-        /// null when any slot is bound, because its ID is read right after the null check on the
-        /// slot.
+        /// null when any bound slot has a connection, because its ID is read right after the null
+        /// checks on the slot and its connection.
         /// </summary>
         public void SetCheckedDevice(IDeviceConnection SelectedDeviceConnection)
         {
             DeviceIconCtrl firstDeviceIconCtrl = this.ui_rdbFirstDevice.DataContext as DeviceIconCtrl;
-            if (firstDeviceIconCtrl != null && firstDeviceIconCtrl.DeviceConnection.DeviceConnectionID == SelectedDeviceConnection.DeviceConnectionID)
+            if (firstDeviceIconCtrl != null && firstDeviceIconCtrl.DeviceConnection != null && firstDeviceIconCtrl.DeviceConnection.DeviceConnectionID == SelectedDeviceConnection.DeviceConnectionID)
             {
                 this.ui_rdbFirstDevice.IsChecked = true;
             }
 
             DeviceIconCtrl secondDeviceIconCtrl = this.ui_rdbSecondDevice.DataContext as DeviceIconCtrl;
-            if (secondDeviceIconCtrl != null && secondDeviceIconCtrl.DeviceConnection.DeviceConnectionID == SelectedDeviceConnection.DeviceConnectionID)
+            if (secondDeviceIconCtrl != null && secondDeviceIconCtrl.DeviceConnection != null && secondDeviceIconCtrl.DeviceConnection.DeviceConnectionID == SelectedDeviceConnection.DeviceConnectionID)
             {
                 this.ui_rdbSecondDevice.IsChecked = true;
             }
 
             DeviceIconCtrl thirdDeviceIconCtrl = this.ui_rdbThirdDevice.DataContext as DeviceIconCtrl;
-            if (thirdDeviceIconCtrl != null && thirdDeviceIconCtrl.DeviceConnection.DeviceConnectionID == SelectedDeviceConnection.DeviceConnectionID)
+            if (thirdDeviceIconCtrl != null && thirdDeviceIconCtrl.DeviceConnection != null && thirdDeviceIconCtrl.DeviceConnection.DeviceConnectionID == SelectedDeviceConnection.DeviceConnectionID)
             {
                 this.ui_rdbThirdDevice.IsChecked = true;
             }
 
             DeviceIconCtrl fourthDeviceIconCtrl = this.ui_rdbFourthDevice.DataContext as DeviceIconCtrl;
-            if (fourthDeviceIconCtrl != null && fourthDeviceIconCtrl.DeviceConnection.DeviceConnectionID == SelectedDeviceConnection.DeviceConnectionID)
+            if (fourthDeviceIconCtrl != null && fourthDeviceIconCtrl.DeviceConnection != null && fourthDeviceIconCtrl.DeviceConnection.DeviceConnectionID == SelectedDeviceConnection.DeviceConnectionID)
             {
                 this.ui_rdbFourthDevice.IsChecked = true;
             }
@@ -362,7 +362,8 @@ namespace CalleVex.UI.Controls.EasyStart
                         this.ui_tbkFirstDeviceModelName.Text = DeviceIconCtrlList[0].DeviceConnection.ModelName;
                         this.ui_tbkFirstDevicePhoneNumber.Text = DeviceIconCtrlList[0].DeviceConnection.PhoneNumber;
                         iconUri = DeviceIconManager.GetDeviceIcon(DeviceIconCtrlList[0].DeviceConnection.TypeOfDevice, DeviceIconCtrlList[0].DeviceConnection.Parent.ModelName);
-                        this.ui_imgFirstDeviceIcon.Source = new BitmapImage(iconUri);
+                        if (iconUri != null)
+                            this.ui_imgFirstDeviceIcon.Source = new BitmapImage(iconUri);
 
                         /// 첫번째 라디오 버튼을 체크한다.
                         this.ui_rdbFirstDevice.IsChecked = true;
@@ -379,7 +380,8 @@ namespace CalleVex.UI.Controls.EasyStart
                         this.ui_tbkSecondDeviceModelName.Text = DeviceIconCtrlList[1].DeviceConnection.ModelName;
                         this.ui_tbkSecondDevicePhoneNumber.Text = DeviceIconCtrlList[1].DeviceConnection.PhoneNumber;
                         iconUri = DeviceIconManager.GetDeviceIcon(DeviceIconCtrlList[1].DeviceConnection.TypeOfDevice, DeviceIconCtrlList[1].DeviceConnection.Parent.ModelName);
-                        this.ui_imgSecondDeviceIcon.Source = new BitmapImage(iconUri);
+                        if (iconUri != null)
+                            this.ui_imgSecondDeviceIcon.Source = new BitmapImage(iconUri);
 
                         this.ui_rdbSecondDevice.IsChecked = true;
                     }
@@ -395,7 +397,8 @@ namespace CalleVex.UI.Controls.EasyStart
                         this.ui_tbkThirdDeviceModelName.Text = DeviceIconCtrlList[2].DeviceConnection.ModelName;
                         this.ui_tbkThirdDevicePhoneNumber.Text = DeviceIconCtrlList[2].DeviceConnection.PhoneNumber;
                         iconUri = DeviceIconManager.GetDeviceIcon(DeviceIconCtrlList[2].DeviceConnection.TypeOfDevice, DeviceIconCtrlList[2].DeviceConnection.Parent.ModelName);
-                        this.ui_imgThirdDeviceIcon.Source = new BitmapImage(iconUri);
+                        if (iconUri != null)
+                            this.ui_imgThirdDeviceIcon.Source = new BitmapImage(iconUri);
 
                         this.ui_rdbThirdDevice.IsChecked = true;
                     }
@@ -412,7 +415,8 @@ namespace CalleVex.UI.Controls.EasyStart
                         this.ui_tbkFourthDeviceModelName.Text = DeviceIconCtrlList[3].DeviceConnection.ModelName;
                         this.ui_tbkFourthDevicePhoneNumber.Text = DeviceIconCtrlList[3].DeviceConnection.PhoneNumber;
                         iconUri = DeviceIconManager.GetDeviceIcon(DeviceIconCtrlList[3].DeviceConnection.TypeOfDevice, DeviceIconCtrlList[3].DeviceConnection.Parent.ModelName);
-                        this.ui_imgFourthDeviceIcon.Source = new BitmapImage(iconUri);
+                        if (iconUri != null)
+                            this.ui_imgFourthDeviceIcon.Source = new BitmapImage(iconUri);
 
                         this.ui_rdbFourthDevice.IsChecked = true;
                     }
