@@ -167,6 +167,8 @@ namespace CalleVex.UI.Controls.EasyStart
         private void OnClosed(object sender, SubFrameCloseEventArgs args)
         {
             _mainSubFrame.Closed -= OnClosed;
+            _mainSubFrame.PreviewClose -= OnPreviewClose;
+            _deviceConnection.OpenStateEvent -= OpenStateEvent;
 
             WidgetEventAgent.WidgetEventCalled -= _widgetEventHandler;
         }
@@ -529,7 +531,9 @@ namespace CalleVex.UI.Controls.EasyStart
                     this.ui_chkContents_DCAM.IsChecked = false;
                 }
                 this.ui_contentsButton.Visibility = Visibility.Visible;
+                this._deviceConnection.OpenStateEvent -= OpenStateEvent;
                 this._deviceConnection.OpenStateEvent += OpenStateEvent;
+                this._mainSubFrame.PreviewClose -= OnPreviewClose;
                 this._mainSubFrame.PreviewClose += OnPreviewClose;
 
             }
@@ -825,15 +829,15 @@ namespace CalleVex.UI.Controls.EasyStart
                 _videoTargetFolder = "NotSupportTransferContents";
             }
 
-            if( _musicTargetFolder.Substring(0,4).ToLower() == "root" )
+            if( _musicTargetFolder.ToLower().StartsWith("root") )
             {
                 _musicTargetFolder = _musicTargetFolder.Substring(5);
             }
-            if (_photoTargetFolder.Substring(0, 4).ToLower() == "root")
+            if (_photoTargetFolder.ToLower().StartsWith("root"))
             {
                 _photoTargetFolder = _photoTargetFolder.Substring(5);
             }
-            if (_videoTargetFolder.Substring(0, 4).ToLower() == "root")
+            if (_videoTargetFolder.ToLower().StartsWith("root"))
             {
                 _videoTargetFolder = _videoTargetFolder.Substring(5);
             }
@@ -851,6 +855,10 @@ namespace CalleVex.UI.Controls.EasyStart
         private string GetDefaultFolderInProfile(string target, DeviceProfileInfo dpInfo)
         {
             
+            if (dpInfo == null)
+            {
+                return null;
+            }
             foreach (DefalutFolders item in dpInfo._DefaultFolder)
             {
                 if (item.Contents == target)
@@ -1589,9 +1597,10 @@ namespace CalleVex.UI.Controls.EasyStart
                 IFileJob_ job = sender as IFileJob_;
 
                 // When the delete box is checked, the original on the device is removed only after
-                // its own copy job has ended. The matching _fileList entry supplies the source
-                // object.
-                if (this.ui_chkDelete.IsChecked == true)
+                // its own copy job has ended done with no error. The matching _fileList entry
+                // supplies the source object.
+                if (this.ui_chkDelete.IsChecked == true && e.JobInfo.State == JobState.Done &&
+                    (e.JobInfo.Error == JobError.None || e.JobInfo.Error == JobError.Success))
                 {
                     foreach (FileItem item in _fileList)
                     {
