@@ -118,6 +118,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                 usedSize = value;
                 OnPropertyChanged("UsedSize");
                 OnPropertyChanged("UsedDiscSpace");
+                OnPropertyChanged("ProgressValue");
             }
         }
 
@@ -167,9 +168,8 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
         {
             get
             {
-                // This formats the used percentage with the MB/GB rule, so a value of 66 appears
-                // as "66MB".
-                return FormatDiscSize(usedSize);
+                // This formats the used megabytes (total minus free) with the MB/GB rule.
+                return FormatDiscSize(totalSize - freeSize);
             }
         }
 
