@@ -421,9 +421,14 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                 }
             }
             // GetNextAvailableItem returns null when nothing checked has data. CheckItem above
-            // only requires at least one checked content, so this relies on the checkboxes being
-            // enabled only where data exists.
+            // only requires at least one checked content, so that case is reported here as no
+            // selection.
             CurrentItem = GetNextAvailableItem(0);
+            if (CurrentItem == null)
+            {
+                WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.WARNING, Res.MDG_WARNING_NOITEM, Res.CMN_Notice, MessageBoxOption.OK);
+                return;
+            }
             // Only the first item is started here. Each later item is started from
             // OnWidgetEventCalled when the previous one reports that it was sent.
             CurrentItem.Start(currentDeviceInfo);
