@@ -110,7 +110,7 @@ namespace CalleVex.UI.Controls
             string sw = RegistryManager.CurrentVersion;
             string comment = "...";
             string uri = "http://reports.example/ms_exception.jsp";
-            string param = string.Format("IP={0}&OS_Version={1}&OS_Locale={2}&SW_Version={3}&Error={4}&Comments={5}", localip, os, locale, sw, strDetailException, comment);
+            string param = string.Format("IP={0}&OS_Version={1}&OS_Locale={2}&SW_Version={3}&Error={4}&Comments={5}", System.Net.WebUtility.UrlEncode(localip), System.Net.WebUtility.UrlEncode(os), System.Net.WebUtility.UrlEncode(locale), System.Net.WebUtility.UrlEncode(sw), System.Net.WebUtility.UrlEncode(strDetailException), System.Net.WebUtility.UrlEncode(comment));
 
             HttpPost(uri, param);
         }
