@@ -103,8 +103,8 @@ namespace CalleVex.UI.Controls
         catch (Exception exception)
         {
           MessageBox.Show(exception.Message, "경고", MessageBoxButton.OK);
-          // The parse error is shown to the user and then rethrown to the caller.
-          throw;
+          // The parse error is shown to the user and the handler returns.
+          return;
         }
       }
     }
