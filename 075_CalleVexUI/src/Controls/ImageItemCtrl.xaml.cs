@@ -47,6 +47,7 @@ namespace CalleVex.UI.Controls
             set
             {
                 _imgItemPaths = value;
+                _currentImgItem = 0;
                 if (_imgItemPaths != null && _imgItemPaths.Count > 0)
                 {
                     MediaSource = _imgItemPaths[0] as string;
@@ -154,6 +155,7 @@ namespace CalleVex.UI.Controls
         {
             //Navigation_Control
             #region Navigation
+            int itemCount = (_imgItemPaths != null) ? _imgItemPaths.Count : 1;
             if (_currentImgItem <= 0)
             {
                 ui_btnPrev.Visibility = Visibility.Hidden;
@@ -163,7 +165,7 @@ namespace CalleVex.UI.Controls
                 ui_btnPrev.Visibility = Visibility.Visible;
             }
 
-            if (_currentImgItem >= _imgItemPaths.Count - 1)
+            if (_currentImgItem >= itemCount - 1)
             {
                 ui_btnNext.Visibility = Visibility.Hidden;
 
@@ -175,7 +177,7 @@ namespace CalleVex.UI.Controls
 
             string strText = string.Format("{0}/{1}"
             , (_currentImgItem + 1).ToString()
-            , _imgItemPaths.Count.ToString());
+            , itemCount.ToString());
             ui_lblImgCounter.Content = strText;
             #endregion
 
