@@ -109,7 +109,10 @@ namespace CalleVex.UI.Controls
                 imagePath = this._imageFullPath;
             }
 
-            InsertImage(imagePath);
+            if (imagePath != null)
+            {
+                InsertImage(imagePath);
+            }
 
             // Each template application adds the handler again, so repeated OnApplyTemplate calls
             // attach duplicate handlers.
