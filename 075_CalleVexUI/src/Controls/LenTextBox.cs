@@ -100,6 +100,11 @@ namespace CalleVex.UI.Controls
         private bool IsBackSpace;
 
         /// <summary>
+        /// Set while OnTextChanged updates GetByteNow, so the count change does not rewrite the text.
+        /// </summary>
+        private bool _updatingByteCount;
+
+        /// <summary>
         /// Gets or sets ForceFocus.
         /// </summary>
         public bool ForceFocus
@@ -341,6 +346,8 @@ namespace CalleVex.UI.Controls
         private static void GetByteNowPropertyChagned(DependencyObject obj, DependencyPropertyChangedEventArgs e)
         {
             LenTextBox LenTextBox = obj as LenTextBox;
+            if (LenTextBox._updatingByteCount)
+                return;
             LenTextBox.ReviseText();
         }
 
@@ -477,7 +484,10 @@ namespace CalleVex.UI.Controls
         {
             base.OnTextChanged(e);
             if (IsBackSpace)
+            {
+                this.oldText = base.Text;
                 return;
+            }
 
             this.isGuideTextActive = false;
             SetGuideText(GuideText);
@@ -486,6 +496,7 @@ namespace CalleVex.UI.Controls
             {
                 string currentText = base.Text;
                 int maxBytes = MaxBytes;
+                this._updatingByteCount = true;
                 try
                 {
                     int maxChars = 0;
@@ -503,8 +514,8 @@ namespace CalleVex.UI.Controls
                     }
                     else
                     {
-                        // Can be -1 when the text contains a char outside the GSM tables.
-                        maxChars = GSMEncodingHelper.WmGetSimCodeSizeN(currentText.ToCharArray(), currentText.ToCharArray().Length);//安字节算
+                        // The helper returns -1 when the text contains a char outside the GSM tables.
+                        maxChars = Math.Max(0, GSMEncodingHelper.WmGetSimCodeSizeN(currentText.ToCharArray(), currentText.ToCharArray().Length));//安字节算
                         this.GetByteNow = maxChars;
                     }
 
@@ -571,6 +582,10 @@ namespace CalleVex.UI.Controls
                     this.textRollback = true;
                     this.ReviseText();
                     this.textRollback = false;
+                }
+                finally
+                {
+                    this._updatingByteCount = false;
                 }
             }
         }
@@ -678,9 +693,13 @@ namespace CalleVex.UI.Controls
 
                     if (this.CodePage == _temporarySimCodePage)
                     {
-                        // The GSM converter reads the unfiltered text and returns its byte count,
-                        // which is then used below as a char count.
-                        GSMEncodingHelper.WmConvertPCode2GSM(ref inStr, ref byteSize, text.ToCharArray(), text.Length);
+                        // The char count kept is the longest prefix of the filtered chars whose
+                        // GSM size fits maxBytes.
+                        byteSize = ChirArr.Length;
+                        while (byteSize > 0 && GSMEncodingHelper.WmGetSimCodeSizeN(ChirArr, byteSize) > maxBytes)
+                        {
+                            byteSize--;
+                        }
                     }
                     else
                     {
