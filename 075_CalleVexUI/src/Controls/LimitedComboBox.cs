@@ -20,7 +20,9 @@ namespace CalleVex.UI.Controls
 
 		private static void defaultValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
-			(d as LimitedComboBox).OnDefaultValueChanged((double)e.NewValue, (double)e.OldValue);
+			if (e.NewValue == null)
+				return;
+			(d as LimitedComboBox).OnDefaultValueChanged((double)e.NewValue, (double)(e.OldValue ?? (double)0));
 		}
 
 		public double? DefaultValue
@@ -117,10 +119,14 @@ namespace CalleVex.UI.Controls
 
 				newVal = double.Parse(tb.Text);
 
-				// Resetting the text does not stop this pass; the checks below still use the
-				// parsed 0.
-				if (newVal == 0)
+				// Resetting the text hands the checks to the pass it raises. Below Minimum this pass
+				// stops; otherwise the checks below still use the parsed 0.
+				if (newVal == 0 && tb.Text != Value.ToString())
+				{
 					tb.Text = Value.ToString();
+					if (newVal < Minimum)
+						return;
+				}
 
 				if (newVal > Maximum)
 				{
@@ -208,11 +214,12 @@ namespace CalleVex.UI.Controls
 		/// </summary>
 		private void LimitedComboBox_DropDownOpened(object sender, EventArgs e)
 		{
-			if (this.Text != string.Empty)
+			int typed;
+			if (this.Text != string.Empty && int.TryParse(this.Text, out typed))
 			{
 				foreach (int item in this.ItemsSource)
 				{
-					if (item == int.Parse(this.Text))
+					if (item == typed)
 					{
 						this.SelectedItem = item;
 						break;
