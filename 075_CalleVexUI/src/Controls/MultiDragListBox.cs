@@ -111,6 +111,9 @@ namespace CalleVex.UI.Controls
                 GotFocus += CustomListBox_GotFocus;
 
                 AdornerLayer aLayer = null;
+                AdornerLayer oldLayer = (dragAdorner != null) ? dragAdorner.Parent as AdornerLayer : null;
+                if (oldLayer != null)
+                    oldLayer.Remove(dragAdorner);
                 if (panelS != null)
                 {
                     aLayer = AdornerLayer.GetAdornerLayer(panelS);
@@ -267,9 +270,7 @@ namespace CalleVex.UI.Controls
                     // SystemIdle priority lets the timer run only after input and rendering work,
                     // so auto-scroll does not starve the drag itself.
                     _autoScrollTimer = new DispatcherTimer(DispatcherPriority.SystemIdle);
-                    // The TimeSpan constructor takes ticks here, so 200 is 200 ticks (20
-                    // microseconds); in practice the tick rate is bounded by the idle priority.
-                    _autoScrollTimer.Interval = new TimeSpan(200);
+                    _autoScrollTimer.Interval = TimeSpan.FromMilliseconds(200);
                     _autoScrollTimer.Tick += OnAutoScrollTimeout;
                     _autoScrollTimer.Start();
                 }
@@ -758,8 +759,11 @@ namespace CalleVex.UI.Controls
         private void ClearSelectionArea()
         {
             bStartTrackingSelection = false;
-            dragAdorner.Visibility = Visibility.Hidden;
-            dragAdorner.UpdateLocation(new Point(0, 0), new Point(0, 0));
+            if (dragAdorner != null)
+            {
+                dragAdorner.Visibility = Visibility.Hidden;
+                dragAdorner.UpdateLocation(new Point(0, 0), new Point(0, 0));
+            }
 
             SelectionMode = System.Windows.Controls.SelectionMode.Extended;
         }
