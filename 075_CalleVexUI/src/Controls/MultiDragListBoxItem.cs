@@ -45,9 +45,9 @@ namespace CalleVex.UI.Controls
         {
             if (this == CurrentItem)
             {
-                IsDragable = false;
                 // The click is completed on release by running the base press handling.
                 base.OnMouseLeftButtonDown(e);
+                IsDragable = IsSelected;
             }
 
             CurrentItem = null;
