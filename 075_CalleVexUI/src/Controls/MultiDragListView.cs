@@ -89,7 +89,8 @@ namespace CalleVex.UI.Controls
 
         /// <summary>
         /// Only one of the two panels is expected. The stack panel wins when both are found. Each
-        /// load adds a new adorner to the layer of whichever panel was found.
+        /// load removes the old adorner and adds a new one to the layer of whichever panel was
+        /// found.
         /// </summary>
         private void PanelLoad(bool bLoad)
         {
@@ -101,6 +102,11 @@ namespace CalleVex.UI.Controls
                 }
 
                 scvPrsnt = null;
+                AdornerLayer oldAdornerLayer = dragAdorner != null ? dragAdorner.Parent as AdornerLayer : null;
+                if (oldAdornerLayer != null)
+                {
+                    oldAdornerLayer.Remove(dragAdorner);
+                }
                 panelS = VisualTreeSearch.GetDescendantByType(this, typeof(VirtualizingStackPanel)) as VirtualizingStackPanel;
                 panelT = VisualTreeSearch.GetDescendantByType(this, typeof(VirtualizingTilePanel)) as VirtualizingTilePanel;
 
@@ -273,7 +279,7 @@ namespace CalleVex.UI.Controls
                 if (_autoScrollTimer == null)
                 {
                     _autoScrollTimer = new DispatcherTimer(DispatcherPriority.SystemIdle);
-                    _autoScrollTimer.Interval = new TimeSpan(200);
+                    _autoScrollTimer.Interval = TimeSpan.FromMilliseconds(200);
                     _autoScrollTimer.Tick += new EventHandler(OnAutoScrollTimeout);
                     _autoScrollTimer.Start();
                 }
@@ -838,12 +844,18 @@ namespace CalleVex.UI.Controls
         }
 
         /// <summary>
-        /// A release without modifiers within 5 px of the press in either axis counts as a click.
+        /// A release without modifiers within 5 px of the press in both axes counts as a click.
         /// The selection is cleared unless the release is over the same container that was pressed.
         /// </summary>
         private void ItemsPanel_PreviewMouseLeftUp(object sender, MouseButtonEventArgs e)
         {
             Point upPoint;
+
+            if (panelS == null && panelT == null)
+            {
+                this.ReleaseMouseCapture();
+                return;
+            }
 
             if (panelS != null)
             {
@@ -857,7 +869,7 @@ namespace CalleVex.UI.Controls
             if (!IsCtrlKekPressed && !IsShiftPressed)
             {
                 if (Math.Abs(upPoint.X - downPoint.X) < 5
-               || Math.Abs(upPoint.Y - downPoint.Y) < 5)
+               && Math.Abs(upPoint.Y - downPoint.Y) < 5)
                 {
                     MultiDragListViewItem tmpDownItem = null;
 
