@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Resources;
 
@@ -67,6 +68,10 @@ namespace CalleVex.UI.Controls
         /// </summary>
         private bool bRaiseEvent = true;
 
+        private object savedMinimum = DependencyProperty.UnsetValue;
+        private object savedMaximum = DependencyProperty.UnsetValue;
+        private object savedValue = DependencyProperty.UnsetValue;
+
         public NumericUpDownBase()
         {
             InitializeComponent();
@@ -76,11 +81,37 @@ namespace CalleVex.UI.Controls
 
             // Task 22302 GUI - Delete <<Touch with PC>> window tool memory leak.
             this.Unloaded += new RoutedEventHandler(NumericUpDownBase_Unloaded);
+            this.Loaded += new RoutedEventHandler(NumericUpDownBase_Loaded);
+        }
+
+        void NumericUpDownBase_Loaded(object sender, RoutedEventArgs e)
+        {
+            this.Unloaded -= new RoutedEventHandler(NumericUpDownBase_Unloaded);
+            this.Unloaded += new RoutedEventHandler(NumericUpDownBase_Unloaded);
+            upButton.Click -= new RoutedEventHandler(upButton_Click);
+            upButton.Click += new RoutedEventHandler(upButton_Click);
+            downButton.Click -= new RoutedEventHandler(downButton_Click);
+            downButton.Click += new RoutedEventHandler(downButton_Click);
+            LengthText.KeyUp -= new KeyEventHandler(SecText_KeyUp);
+            LengthText.KeyUp += new KeyEventHandler(SecText_KeyUp);
+
+            RestoreLocalValue(MinimumProperty, savedMinimum);
+            RestoreLocalValue(MaximumProperty, savedMaximum);
+            RestoreLocalValue(ValueProperty, savedValue);
+        }
+
+        private void RestoreLocalValue(DependencyProperty dp, object saved)
+        {
+            BindingExpressionBase expr = saved as BindingExpressionBase;
+            if (expr != null)
+                BindingOperations.SetBinding(this, dp, expr.ParentBindingBase);
+            else if (saved != DependencyProperty.UnsetValue)
+                this.SetValue(dp, saved);
         }
 
         /// <summary>
-        /// Nothing re-adds these handlers, so after an unload the buttons and typing no longer
-        /// change Value. This also removes the handlers wired up in XAML.
+        /// Loaded re-adds these handlers, so after a reload the buttons and typing change Value
+        /// again. This also removes the handlers wired up in XAML.
         /// </summary>
         void NumericUpDownBase_Unloaded(object sender, RoutedEventArgs e)
         {
@@ -89,8 +120,12 @@ namespace CalleVex.UI.Controls
             downButton.Click -= new RoutedEventHandler(downButton_Click);
             LengthText.KeyUp -= new KeyEventHandler(SecText_KeyUp);
 
+            savedMinimum = this.ReadLocalValue(MinimumProperty);
+            savedMaximum = this.ReadLocalValue(MaximumProperty);
+            savedValue = this.ReadLocalValue(ValueProperty);
+
             // ClearValue returns to the metadata defaults 1, 9999 and 1. Clearing Value raises
-            // ValueChanged if the current value was not 1.
+            // ValueChanged if the current value was not 1. Loaded restores the saved values.
             this.ClearValue(MinimumProperty);
             this.ClearValue(MaximumProperty);
             this.ClearValue(ValueProperty);
@@ -254,12 +289,11 @@ namespace CalleVex.UI.Controls
                 return;
             }
 
-            // Out-of-range input is clamped and the box is rewritten. With the default bounds, 0
-            // becomes 1 and 12000 becomes 9999.
+            // Input below Minimum is left as typed so more digits can follow. Input above Maximum
+            // is clamped and the box is rewritten; with the default bounds 12000 becomes 9999.
             if(nSecond < Minimum)
             {
-                nSecond = (int)Minimum;
-                txt.Text = Convert.ToString(nSecond);
+                return;
             }
             else if(nSecond > Maximum)
             {
