@@ -75,6 +75,13 @@ namespace CalleVex.UI.Controls
                     }
                 );
             }
+            PathInfo info = null;
+            if (one.typicalPath != null && e.NewValue != null && _PathInfoDic.TryGetValue((String)e.NewValue, out info))
+            {
+                one.typicalPath.Data = info.PathGeometry;
+                one.typicalPath.Width = info.PathWidth;
+                one.typicalPath.Height = info.PathHeight;
+            }
             if(e.OldValue != null && !_PathInfoDic.ContainsKey((String)e.OldValue))
             {
                 _PathInfoDic.Remove((String)e.OldValue);
