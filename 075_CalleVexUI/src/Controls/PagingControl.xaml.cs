@@ -147,13 +147,30 @@ namespace CalleVex.UI.Controls
             InitializeComponent();
 
             Unloaded += PagingControl_Unloaded;
+            Loaded += PagingControl_Loaded;
 
             InitControl();
         }
 
+        private void PagingControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            Unloaded -= PagingControl_Unloaded;
+            Unloaded += PagingControl_Unloaded;
+
+            for (int i = 0; i < ui_stkPages.Children.Count; i++)
+            {
+                TextBlock pageButton = ui_stkPages.Children[i] as TextBlock;
+                if (pageButton != null)
+                {
+                    pageButton.MouseLeftButtonDown -= new MouseButtonEventHandler(ui_tbk_MouseLeftButtonDown);
+                    pageButton.MouseLeftButtonDown += new MouseButtonEventHandler(ui_tbk_MouseLeftButtonDown);
+                }
+            }
+        }
+
         private void PagingControl_Unloaded(object sender, RoutedEventArgs e)
         {
-            // Detaches the page handlers once; the control does not rebuild them if it is loaded
+            // Detaches the page handlers; they are attached again when the control is loaded
             // again.
             Unloaded -= PagingControl_Unloaded;
 
