@@ -122,6 +122,12 @@ namespace CalleVex.UI.Controls
         private void ui_listbox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             this.SelectedIndex = this.ui_listbox.SelectedIndex;
+            foreach (IService service in this.Services)
+            {
+                service.DeviceConnection.OpenStateEvent -= this.connection_OpenStateEvent;
+                service.DeviceConnection.Parent.Parent.ConnectionEvent -= this.OnDeviceManager_Connected;
+            }
+
             this._parentFrame.Close();
         }
         #endregion
@@ -156,7 +162,10 @@ namespace CalleVex.UI.Controls
             else
             {
                 this.SelectedIndex = 0;
-                this._parentFrame.Close();
+                if (this._parentFrame != null)
+                {
+                    this._parentFrame.Close();
+                }
             }
         }
 
