@@ -97,7 +97,13 @@ namespace CalleVex.UI.Controls
 
             WidgetEventAgent.PopupSubFrame(parent, this._popup, true);
 
-            int nRtn = this.Services.IndexOf(this._innerCtrl.DeviceList[this._innerCtrl.SelectedIndex].Service);
+            int nSel = this._innerCtrl.SelectedIndex;
+            if (nSel < 0 || nSel >= this._innerCtrl.DeviceList.Count)
+            {
+                return -1;
+            }
+
+            int nRtn = this.Services.IndexOf(this._innerCtrl.DeviceList[nSel].Service);
             return nRtn;
         }    
     }
