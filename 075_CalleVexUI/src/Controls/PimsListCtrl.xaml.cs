@@ -63,11 +63,11 @@ namespace CalleVex.UI.Controls
             // popup. A null list throws here.
             ui_listbox.ItemsSource = new List<string>(items);
 
-            if (ui_listbox.Items.Count > 0)
+            if (ui_listbox.Items.Count > 0 && isOkCancelButtonEnabled)
             {
                 // Selecting the first entry raises SelectionChanged, which copies 0 into
                 // SelectedIndex. _parentFrame is still null at that point, so the popup does not
-                // close.
+                // close. In button-list mode nothing is preselected, so any entry can be clicked.
                 ui_listbox.SelectedIndex = 0;
             }
 
