@@ -242,12 +242,13 @@ namespace CalleVex.UI.Controls
         }
 
         /// <summary>
-        /// Both handlers detach themselves, so loading and unloading each happen only once per
-        /// instance. A reloaded box will not search for its frame again.
+        /// Each handler detaches itself and re-attaches the other, so a reloaded box searches
+        /// for its frame again.
         /// </summary>
         private void ResizeControlBox_Unloaded(object sender, RoutedEventArgs e)
         {
             this.Unloaded -= new RoutedEventHandler(ResizeControlBox_Unloaded);
+            this.Loaded += new RoutedEventHandler(ResizeControlBox_Loaded);
             this.ClearValue(ResizeControlBox.UnderControlFrameProperty);
             if (this.UnderControlFrame != null)
                 this.UnderControlFrame = null;
@@ -261,6 +262,8 @@ namespace CalleVex.UI.Controls
         private void ResizeControlBox_Loaded(object sender, RoutedEventArgs e)
         {
             this.Loaded -= new RoutedEventHandler(ResizeControlBox_Loaded);
+            this.Unloaded -= new RoutedEventHandler(ResizeControlBox_Unloaded);
+            this.Unloaded += new RoutedEventHandler(ResizeControlBox_Unloaded);
 
             if (this.UnderControlFrame == null)
                 this.UnderControlFrame = VisualTreeSearch.FindParentControlOfType(this, typeof(SubFrame)) as SubFrame;
@@ -533,7 +536,7 @@ namespace CalleVex.UI.Controls
                     rHeight = UnderControlFrame.Height;
                 }
 
-                MoveWindow(hWindow, (int)rLeft, (int)rTop, (int)rWidth, (int)rHeight, true);
+                MoveWindowDip(rLeft, rTop, rWidth, rHeight);
             }
         }
 
@@ -584,7 +587,7 @@ namespace CalleVex.UI.Controls
                     rHeight = NewHeight + (Application.Current.MainWindow.Top + ChangedTop);
                 }
 
-                MoveWindow(hWindow, (int)rLeft, (int)rTop, (int)rWidth, (int)rHeight, true);
+                MoveWindowDip(rLeft, rTop, rWidth, rHeight);
             }
         }
 
@@ -605,7 +608,7 @@ namespace CalleVex.UI.Controls
                 {
                     rWidth = NewWidth;
 
-                    MoveWindow(hWindow, (int)rLeft, (int)rTop, (int)rWidth, (int)rHeight, true);
+                    MoveWindowDip(rLeft, rTop, rWidth, rHeight);
                 }
             }
         }
@@ -627,9 +630,15 @@ namespace CalleVex.UI.Controls
                 {
                     rHeight = NewHeight;
 
-                    MoveWindow(hWindow, (int)rLeft, (int)rTop, (int)rWidth, (int)rHeight, true);
+                    MoveWindowDip(rLeft, rTop, rWidth, rHeight);
                 }
             }
+        }
+
+        private void MoveWindowDip(double left, double top, double width, double height)
+        {
+            System.Windows.Media.Matrix m = PresentationSource.FromVisual(Application.Current.MainWindow).CompositionTarget.TransformToDevice;
+            MoveWindow(hWindow, (int)(left * m.M11), (int)(top * m.M22), (int)(width * m.M11), (int)(height * m.M22), true);
         }
     }
 }
