@@ -148,6 +148,7 @@ namespace CalleVex.UI.Controls
                     break;
 
                 case System.Windows.Input.Key.Escape:       // ESC Key
+                    Reason = TextChangedResultReason.ESC;
                     IsComboBoxMode = false;
                     break;
             }
