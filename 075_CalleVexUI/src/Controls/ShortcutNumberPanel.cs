@@ -65,7 +65,7 @@ namespace CalleVex.UI.Controls
         protected override Size MeasureOverride(Size availableSize)
         {
             int cols = (int)this.GetValue(ColumnsProperty);
-            double w = availableSize.Width;
+            double w = double.IsInfinity(availableSize.Width) ? 0.0 : availableSize.Width;
             int rows = 0;
             // Row count is the ceiling of children over columns, e.g. 23 children in 10 columns
             // gives 2 + 1 = 3 rows; with no children it is 0.
@@ -82,7 +82,7 @@ namespace CalleVex.UI.Controls
             double h = 16 * rows;
 
             // Returns the available width as desired width; an infinite width from a scrolling
-            // parent would be passed straight through.
+            // parent is reported as zero.
             return new Size(w, h);
         }
 
