@@ -103,9 +103,10 @@ namespace CalleVex.UI.Controls
             set
             {
                 this._soundItemList = value;
+                this._currentSoundItem = 0;
 
                 // A null or empty list is stored as it is and nothing is loaded. The current index
-                // is not reset to 0.
+                // is reset to 0.
                 if (this._soundItemList != null && this._soundItemList.Count > 0)
                 {
                     MediaSource = _soundItemList[0] as string;
