@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -102,7 +103,11 @@ namespace CalleVex.UI.Controls
         //private
         private static void defaultValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            ((SpinButton)d).OnDefaultValueChanged((Double)e.NewValue, (Double)e.OldValue);
+            Nullable<Double> gnu = (Nullable<Double>)e.NewValue;
+            if (gnu.HasValue)
+            {
+                ((SpinButton)d).OnDefaultValueChanged(gnu.Value, ((Nullable<Double>)e.OldValue).GetValueOrDefault());
+            }
         }
 
 
@@ -196,6 +201,10 @@ namespace CalleVex.UI.Controls
         {
             TextBox tb = (TextBox)sender;
             if (tb.Text == String.Empty) return;
+            String sep = NumberFormatInfo.CurrentInfo.NumberDecimalSeparator;
+            String neg = NumberFormatInfo.CurrentInfo.NegativeSign;
+            // A lone minus sign or a trailing decimal point is left alone while the user is still typing.
+            if (tb.Text == neg || tb.Text.EndsWith(sep)) return;
 
             try
             {
@@ -203,7 +212,7 @@ namespace CalleVex.UI.Controls
                 String stringToSet = "";
                 // Leading zeros are stripped, so "007" becomes "7". Assigning the text raises
                 // TextChanged again before this call goes on.
-                if (tb.Text.StartsWith("0") && tb.Text.Length != 1) //0으로 시작하면... && String.Length가 1이상이면 강제 형변환
+                if (tb.Text.StartsWith("0") && tb.Text.Length != 1 && !tb.Text.StartsWith("0" + sep)) //0으로 시작하면... && String.Length가 1이상이면 강제 형변환
                 {
                     stringToSet = tb.Text.TrimStart('0');
                     tb.Text = stringToSet;
@@ -211,9 +220,11 @@ namespace CalleVex.UI.Controls
 
                 val = Double.Parse(tb.Text);
 
-                // Text that parses to zero is replaced by the current Value.
+                // Text that parses to zero without a sign or decimal point is replaced by the current Value.
                 if (val == 0)
                 {
+                    // Zero written with a sign or a decimal point may still be the start of a longer number.
+                    if (tb.Text.Contains(sep) || tb.Text.Contains(neg)) return;
                     tb.Text = Value.ToString();
                 }
 
