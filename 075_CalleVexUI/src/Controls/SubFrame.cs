@@ -684,7 +684,10 @@ if (isMaximize)
 {
 var args = new SubFrameEventArgs();
 args.EventOption = "Maximize";
+if (SubFrameMaximize != null)
+{
 SubFrameMaximize(this, args);
+}
 IsMovable = false;
 IsMaximized = true;
 }
@@ -692,7 +695,10 @@ else
 {
 var args = new SubFrameEventArgs();
 args.EventOption = "Rollback";
+if (SubFrameMaximize != null)
+{
 SubFrameMaximize(this, args);
+}
 IsMovable = true;
 IsMaximized = false;
 }
