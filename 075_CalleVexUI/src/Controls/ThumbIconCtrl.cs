@@ -34,6 +34,9 @@ namespace CalleVex.UI.Controls
         private static readonly DependencyProperty FileSystemInfoProperty;
 
         private static readonly DependencyProperty IsSelectedProperty;
+
+        // True while OnApplyTemplate stores the image it loaded from ThumbnailUri.
+        private bool applyingThumbnail;
         /// <summary>
         /// Used in OnApplyTemplate to get the My Videos folder path for the folder badge check.
         /// </summary>
@@ -369,7 +372,7 @@ namespace CalleVex.UI.Controls
         {
             if (e.NewValue != null && e.OldValue != e.NewValue)
             {
-                if ((d as ThumbIconCtrl).Template != null)
+                if ((d as ThumbIconCtrl).Template != null && !(d as ThumbIconCtrl).applyingThumbnail)
                     (d as ThumbIconCtrl).OnApplyTemplate();
             }
         }
@@ -408,10 +411,11 @@ namespace CalleVex.UI.Controls
         {
             base.OnApplyTemplate();
 
-            // FilePath must be set before the template applies. The name is the text after the
+            // Without a FilePath the name is left as it is. The name is the text after the
             // last backslash, so "D:\Media\clip.mp4" gives "clip.mp4". With no backslash,
             // LastIndexOf returns -1 and the whole path is kept.
-            this.FileName = this.FilePath.Substring(this.FilePath.LastIndexOf("\\") + 1);
+            if (this.FilePath != null)
+                this.FileName = this.FilePath.Substring(this.FilePath.LastIndexOf("\\") + 1);
 
             if (this.Template != null)
             {
@@ -446,7 +450,15 @@ namespace CalleVex.UI.Controls
 
                         tempImage.Source = decoder.Frames[0];
 
-                        this.Thumbnail = tempImage;
+                        this.applyingThumbnail = true;
+                        try
+                        {
+                            this.Thumbnail = tempImage;
+                        }
+                        finally
+                        {
+                            this.applyingThumbnail = false;
+                        }
                     }
                     catch (FileNotFoundException)
                     {
