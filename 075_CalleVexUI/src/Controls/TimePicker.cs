@@ -88,6 +88,7 @@ namespace CalleVex.UI.Controls
             set
             {
                 SetValue(HourProperty, value);
+                isValidationSuccess = true;
                 SetCurrentTime();
             }
         }
@@ -98,6 +99,7 @@ namespace CalleVex.UI.Controls
             set
             {
                 SetValue(MinuteProperty, value);
+                isValidationSuccess = true;
                 SetCurrentTime();
             }
         }
@@ -133,10 +135,11 @@ namespace CalleVex.UI.Controls
        
         void TimePicker_Unloaded(object sender, RoutedEventArgs e)
         {
-            this.Loaded -= new RoutedEventHandler(TimePicker_Loaded);
-            this.Unloaded -= new RoutedEventHandler(TimePicker_Unloaded);
+            _isLoaded = false;
             this.KeyDown -= new System.Windows.Input.KeyEventHandler(TimePicker_KeyDown);
-            this.LostFocus -= new RoutedEventHandler((a, b) => { SetTime(); });
+            this.LostFocus -= new RoutedEventHandler(le);
+            if (null != sv)
+                sv.ScrollChanged -= new ScrollChangedEventHandler(sv1_ScrollChanged);
             this.SelectionChanged -= new SelectionChangedEventHandler(TimePicker_SelectionChanged);
 
             if (null != _part_EditBox)
@@ -157,7 +160,7 @@ namespace CalleVex.UI.Controls
                 SetTime();
 
                 this.KeyDown += new KeyEventHandler(TimePicker_KeyDown);
-                this.LostFocus += new RoutedEventHandler((a, b) => { SetTime(); });
+                this.LostFocus += new RoutedEventHandler(le);
                 this.SelectionChanged += new SelectionChangedEventHandler(TimePicker_SelectionChanged);
 
                 SetItems();
@@ -280,6 +283,10 @@ namespace CalleVex.UI.Controls
 
                     e.Handled = true;
                 }
+                else if (e.Key != Key.Tab)
+                {
+                    _IsComparedWithStartTime = false;
+                }
                 return;
             }
 
@@ -367,8 +374,11 @@ namespace CalleVex.UI.Controls
 
                         if (!String.IsNullOrEmpty(stringFirstTime) && !String.IsNullOrEmpty(stringSecTime))
                         {
-                            hour = int.Parse(stringFirstTime);
-                            minute = int.Parse(stringSecTime);
+                            if (!int.TryParse(stringFirstTime, out hour) || !int.TryParse(stringSecTime, out minute))
+                            {
+                                isValidationSuccess = false;
+                                return;
+                            }
 
                             int TimeFormatChanged = isAMPM(ampm.Trim(), hour);
 
