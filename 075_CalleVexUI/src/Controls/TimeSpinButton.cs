@@ -171,7 +171,7 @@ namespace CalleVex.UI.Controls
             // one-character text.
             if (box.Name == "ui_tbxHour" && box.Text.Length == 1)
             {
-                Hour = int.Parse(box.Text);
+                Hour = IsCompact ? int.Parse(box.Text) : GetHourAmPm(int.Parse(box.Text));
             }
             else if (box.Name == "ui_tbxMinute" && box.Text.Length == 1)
             {
@@ -259,7 +259,7 @@ namespace CalleVex.UI.Controls
                     {
                         // Parse failures, such as overflow from long digit strings, leave the
                         // value unchanged.
-                        Hour = int.Parse(mbox.Text);
+                        Hour = IsCompact ? int.Parse(mbox.Text) : GetHourAmPm(int.Parse(mbox.Text));
                     }
                     catch
                     {
@@ -484,7 +484,8 @@ namespace CalleVex.UI.Controls
         {
             if (ui_tbxAmOrPm.Text == "PM")
             {
-                if (value == 12)
+                // 12 and hours already written on the 24-hour clock are kept as typed.
+                if (value >= 12)
                     return value;
                 else
                     return value + 12;
