@@ -170,7 +170,7 @@ namespace CalleVex.UI.Controls
             else if (this._NotSupportCnt > 0)
             {
                 this.ui_txtDescription.Text = String.Format(Res.DIC_Transfer_Result_Complete1 + Environment.NewLine +
-                                                           Res.DIC_Transfer_Result_Des3, (this._MusicCnt + this._PhotoCnt + this._VideoCnt + this._EtcCnt), this._ErrCnt);
+                                                           Res.DIC_Transfer_Result_Des3, (this._MusicCnt + this._PhotoCnt + this._VideoCnt + this._EtcCnt), this._NotSupportCnt);
             }
             else
             {
