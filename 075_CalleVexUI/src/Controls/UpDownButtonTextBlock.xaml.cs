@@ -307,9 +307,12 @@ namespace CalleVex.UI.Controls
                                 }
                             }
                             str = cntMinuteDown(str);
-                            ui_txbTextBox.Text = strTemp(str);
+                            if (Decimal.Parse(str) <= Decimal.Parse(nextString))
+                            {
+                                ui_txbTextBox.Text = strTemp(str);
 
-                            Text = ui_txbTextBox.Text;
+                                Text = ui_txbTextBox.Text;
+                            }
                         }
                     }
                 }
@@ -342,9 +345,12 @@ namespace CalleVex.UI.Controls
                             }
 
                             str = cntMinuteDown(str);
-                            ui_txbTextBox.Text = strTemp(str);
+                            if (Decimal.Parse(str) <= Decimal.Parse(lyricLength))
+                            {
+                                ui_txbTextBox.Text = strTemp(str);
 
-                            Text = ui_txbTextBox.Text;
+                                Text = ui_txbTextBox.Text;
+                            }
                         }
                     }
                 }
@@ -412,8 +418,11 @@ namespace CalleVex.UI.Controls
                             }
 
                             str = numericMinuteUp(str);
-                            ui_txbTextBox.Text = strTemp(str);
-                            Text = ui_txbTextBox.Text;
+                            if (Decimal.Parse(str) >= Decimal.Parse(beforeString))
+                            {
+                                ui_txbTextBox.Text = strTemp(str);
+                                Text = ui_txbTextBox.Text;
+                            }
                         }
                     }
                 }
