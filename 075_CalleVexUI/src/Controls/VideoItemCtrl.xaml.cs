@@ -58,6 +58,7 @@ namespace CalleVex.UI.Controls
                 // is not reset.
                 if (_videoItemList != null && _videoItemList.Count > 0)
                 {
+                    _currentVideoItem = 0;
                     MediaSource = _videoItemList[0] as string;
                 }
             }
@@ -200,7 +201,7 @@ namespace CalleVex.UI.Controls
                 {
                     ui_btnPrev.IsEnabled = true;
                 }
-                if (_currentVideoItem >= _videoItemList.Count - 1)
+                if (_videoItemList == null || _currentVideoItem >= _videoItemList.Count - 1)
                 {
                     ui_btnNext.IsEnabled = false;
                 }
