@@ -83,11 +83,11 @@ namespace CalleVex.Common.Util
 
             if (element.GetType() == type)
             {
-                // GetProperty returns null for a missing property name, and GetValue may return
-                // null, so the property must exist on the type and hold a non-null value.
+                // GetProperty returns null for a missing property name, so the property must exist
+                // on the type; an element whose value is null is skipped.
                 var prop = element.GetType().GetProperty(propertyName);
                 var val = prop.GetValue(element, null);
-                if (val.Equals(valueToCompare))
+                if (val != null && val.Equals(valueToCompare))
                 {
                     return element;
                 }
