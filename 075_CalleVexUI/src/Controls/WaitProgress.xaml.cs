@@ -22,6 +22,8 @@ namespace CalleVex.UI.Controls
         void WaitProgress_Unloaded(object sender, RoutedEventArgs e)
         {
             sb.Stop();
+            Loaded -= WaitProgress_Loaded;
+            Loaded += WaitProgress_Loaded;
         }
 
         void WaitProgress_Loaded(object sender, RoutedEventArgs e)
