@@ -1798,7 +1798,9 @@ namespace CalleVex.UI.Controls
         public void SkewedWidgetManager_Close3DEvent(bool isKiesClose)
         {
             // Repeated close requests are ignored until Widget3D_CloseCompleted resets this flag.
-            if (_isClosing)
+            // A close that arrives while another transition is running is dropped here, before
+            // any state changes.
+            if (_isClosing || this.IsContinueStoryboard)
             {
                 return;
             }
