@@ -972,8 +972,8 @@ namespace CalleVex.UI.Controls
 
         void OnNormalWidgetDock_PreviewDragEnter(object sender, DragEventArgs e)
         {
-            // Index 1 of the formats is read, so the drag data must offer at least two formats.
-            string type = e.Data.GetFormats()[1];
+            // Index 1 of the formats is read when the drag data offers at least two formats.
+            string type = e.Data.GetFormats().Length > 1 ? e.Data.GetFormats()[1] : string.Empty;
             int cmp = type.CompareTo("WidgetIconVM");
         }
 
@@ -983,7 +983,7 @@ namespace CalleVex.UI.Controls
 
         void OnNormalWidgetDock_PreviewDragOver(object sender, DragEventArgs e)
         {
-            string type = e.Data.GetFormats()[1];
+            string type = e.Data.GetFormats().Length > 1 ? e.Data.GetFormats()[1] : string.Empty;
             int cmp = type.CompareTo("WidgetIconVM");
             if (cmp == 0)
             {
@@ -1062,7 +1062,7 @@ namespace CalleVex.UI.Controls
             WidgetIconCtrlVM targetWidgetIconVM = null;
             int index = GetGapIndexFromPoint(ui_itcNormalWidgetDock, pos);
 
-            if (index != -1)
+            if (index >= 0 && index < ui_itcNormalWidgetDock.Items.Count)
             {
                 targetWidgetIconVM =
                     ui_itcNormalWidgetDock.Items[index] as WidgetIconCtrlVM;
@@ -1861,11 +1861,9 @@ namespace CalleVex.UI.Controls
 
                 foreach (object iconVM in ui_itcNormalWidgetDock.Items)
                 {
-                    // Items are matched as WidgetIconCtrl against the frame's Tag. When
-                    // ItemsSource holds view models, no item matches and only the status refresh
-                    // runs.
-                    if (iconVM is WidgetIconCtrl &&
-                            (iconVM as WidgetIconCtrl).WidgetNamespace == (string)frame.Tag)
+                    // Items are matched as WidgetIconCtrlVM by namespace against the frame's Tag.
+                    if (iconVM is WidgetIconCtrlVM &&
+                            (iconVM as WidgetIconCtrlVM).WidgetNamespace == (string)frame.Tag)
                     {
                         var content = ui_itcNormalWidgetDock
                             .ItemContainerGenerator.ContainerFromItem(iconVM) as UIElement;
