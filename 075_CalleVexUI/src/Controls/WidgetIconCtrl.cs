@@ -476,7 +476,7 @@ namespace CalleVex.UI.Controls
             }
 
             // The parent dock is searched for after initialization. It can be null, and the
-            // context-menu handlers use it without a check.
+            // context-menu handlers check for that before using it.
             _parentWidgetDock = CalleVex.Common.Util.VisualTreeSearch.FindParentControlOfType(this, typeof(WidgetDock)) as WidgetDock;
         }
         #endregion
@@ -606,7 +606,7 @@ namespace CalleVex.UI.Controls
         {
             // The dock's menu-open flag is cleared only while a menu is attached. This matches the
             // condition under which ContextMenuOpening sets it.
-            if (this.ContextMenu != null)
+            if (this.ContextMenu != null && _parentWidgetDock != null)
                 _parentWidgetDock.IsWidgetIconContextMenuOpened = false;
         }
 
@@ -624,7 +624,8 @@ namespace CalleVex.UI.Controls
                     return;
                 }
 
-                _parentWidgetDock.IsWidgetIconContextMenuOpened = true;
+                if (_parentWidgetDock != null)
+                    _parentWidgetDock.IsWidgetIconContextMenuOpened = true;
 
                 // The menu item order is fixed by the constructor: 0 is Restore, 1 is Minimize, 2
                 // is Close. A running, not minimized, unskewed widget can only be minimized. A
