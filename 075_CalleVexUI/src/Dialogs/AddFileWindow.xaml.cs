@@ -137,16 +137,19 @@ namespace CalleVex.UI.Dialogs
         }
 
         /// <summary>
-        /// Called from the worker thread; reading Visibility here is a cross-thread access to a UI
-        /// element.
+        /// Called from the worker thread; Visibility is read on the UI thread through the
+        /// dispatcher.
         /// </summary>
         private void DisplayFileStatus(int current, int max)
         {
-            if (Visibility.Visible == ui_lblFileStatus.Visibility)
+            string fmt = "{0}/{1} files";
+            ui_lblFileStatus.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
             {
-                string fmt = "{0}/{1} files";
-                ui_lblFileStatus.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() => { ui_lblFileStatus.Text = string.Format(fmt, current, max); }));
-            }
+                if (Visibility.Visible == ui_lblFileStatus.Visibility)
+                {
+                    ui_lblFileStatus.Text = string.Format(fmt, current, max);
+                }
+            }));
         }
  
         private Object AddFile()
