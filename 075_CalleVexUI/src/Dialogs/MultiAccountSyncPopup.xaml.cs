@@ -34,9 +34,16 @@ namespace CalleVex.UI.Dialogs
         {
             get
             {
-                // Index into the raw list, not the display list; the two stay aligned only while
-                // every account contains ';', since entries without it are skipped for display.
-                // Throws when nothing is selected (index -1).
+                // Maps the display index back to the raw list, skipping entries without ';' as the
+                // display list does. Throws when nothing is selected (index -1).
+                int displayIndex = this.ui_cbbAccount.SelectedIndex;
+                foreach (string account in this._lstSyncAccount)
+                {
+                    if (account.IndexOf(";") != -1 && displayIndex-- == 0)
+                    {
+                        return account;
+                    }
+                }
                 return this._lstSyncAccount[this.ui_cbbAccount.SelectedIndex];
             }
         }
