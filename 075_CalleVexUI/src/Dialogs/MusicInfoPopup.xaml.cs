@@ -402,7 +402,7 @@ namespace CalleVex.UI.Dialogs
 
       if (String.IsNullOrEmpty(sGenre) == false)
       {
-        int index = ConvertGenreIndex(MatchingAMGGenre(sGenre));
+        int index = ConvertGenreIndex(sGenre);
         if (index > 0 || (index == 0 && string.IsNullOrEmpty(sGenre.Trim())))
           ui_comboGenre.SelectedIndex = index;
         else
@@ -488,10 +488,9 @@ namespace CalleVex.UI.Dialogs
         if (musicInfo.DiscNum > -1)
           ui_tbxDiscNo.Text = musicInfo.DiscNum.ToString();
 
-        // An exact list name selects that entry. Any name not in the list maps to the entry at
-        // index 24. Index 0 is applied only when the genre text is blank, and any other case keeps
-        // the raw text in the editable combo.
-        int index = ConvertGenreIndex(MatchingAMGGenre(musicInfo.Genre));
+        // A list name, compared without case, selects that entry. Index 0 is applied only when the
+        // genre text is blank, and any other case keeps the raw text in the editable combo.
+        int index = ConvertGenreIndex(musicInfo.Genre);
         if (index > 0 || (index == 0 && string.IsNullOrEmpty(musicInfo.Genre.Trim())))
           ui_comboGenre.SelectedIndex = index;
         else
@@ -866,8 +865,7 @@ namespace CalleVex.UI.Dialogs
         return false;
       }
 
-      // Errors from writing the tags are only traced. The method still returns true, so the caller
-      // treats that item as saved.
+      // Errors from writing the tags are traced and reported to the caller as a failure.
       try
       {
         _mediaFileManager.SetMusicInfo(musicInfo, updateAlbumArt, updateLyrics);
@@ -875,6 +873,8 @@ namespace CalleVex.UI.Dialogs
       catch (Exception sysex)
       {
         Trace.WriteLine(sysex.Message);
+        errMsg = sysex.Message;
+        return false;
       }
       return true;
     }
@@ -966,6 +966,12 @@ namespace CalleVex.UI.Dialogs
           info2.TrackNo = info1.TrackNo;
           isChange = true;
           ChangeInfo.TrackNo = true;
+        }
+        if (ui_tbxDiscNo.Text != "" && info1.DiscNum != info2.DiscNum)
+        {
+          info2.DiscNum = info1.DiscNum;
+          isChange = true;
+          ChangeInfo.DiscNum = true;
         }
       }
       if (ui_cbxGenre.IsChecked.Value)
@@ -1174,6 +1180,22 @@ namespace CalleVex.UI.Dialogs
               isChange = true;
               ChangeInfo.TrackNo = true;
             }
+          }
+        }
+        if (ui_tbxDiscNo.Text != musicInfo.DiscNum.ToString())
+        {
+          int disc = 0;
+          if (Int32.TryParse(ui_tbxDiscNo.Text, out disc))
+          {
+            musicInfo.DiscNum = disc;
+            isChange = true;
+            ChangeInfo.DiscNum = true;
+          }
+          else if (musicInfo.DiscNum != -1)
+          {
+            musicInfo.DiscNum = -1;
+            isChange = true;
+            ChangeInfo.DiscNum = true;
           }
         }
         // An index of 0 clears the genre to an empty string. An index of -1 falls to the free-text
