@@ -383,9 +383,13 @@ namespace CalleVex.UI.Dialogs
                     newFilePath = currentPath + ui_tbxFileName.Text;
                     fileName = ui_tbxFileName.Text;
                 }
+                else
+                {
+                    newFilePath = ui_tbxFileName.Text;
+                }
 
-                // With absolute input newFilePath is still empty here, so LastIndexOf returns -1
-                // and the folder resolution below is skipped.
+                // With absolute input newFilePath is the typed path, so its folder part is
+                // resolved below like any other.
                 int nameIndex = newFilePath.LastIndexOf('\\');
                 // An index of 1 or less cannot follow a drive prefix such as "C:", so only paths
                 // with a real separator after the drive are split into folder and name.
