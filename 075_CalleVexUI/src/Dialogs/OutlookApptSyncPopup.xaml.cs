@@ -1028,9 +1028,9 @@ namespace CalleVex.UI.Dialogs
         {
             SourceCalendar = sourceItem as CalendarItem;
             TargetCalendar = targetItem as CalendarItem;
+            conflictEvent.Reset();
             ui_btnApply.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new NoArgDelegate(this.EnableConflictUI));
 
-            conflictEvent.Reset();
             // The sync thread stops here until the UI thread releases conflictEvent. This happens
             // through Apply, Skip, or the apply-all shortcut in EnableConflictUI. Only then is
             // _resolutionAction read, so it holds the choice made for this conflict.
@@ -1042,9 +1042,9 @@ namespace CalleVex.UI.Dialogs
         {
             SourceCalendar = sourceItem as CalendarItem;
             TargetCalendar = targetItem as CalendarItem;
+            conflictEvent.Reset();
             ui_btnApply.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new NoArgDelegate(this.EnableConflictUI));
 
-            conflictEvent.Reset();
             // This is the same handshake as the Outlook provider's conflict handler. The phone
             // provider picks up whatever _resolutionAction holds once the UI has set
             // conflictEvent.
@@ -1292,7 +1292,8 @@ namespace CalleVex.UI.Dialogs
 
             // FinalizeSync runs after the orchestrator reaches Idle. The phone applies its changes
             // asynchronously, and the timer tracks that to completion.
-            _timer = new Timer(this.SyncEndTimerCallback, null, 0, 500);
+            _timer = new Timer(this.SyncEndTimerCallback, null, Timeout.Infinite, 500);
+            _timer.Change(0, 500);
         }
 
         private void SendSetSyncAction2Phone()
@@ -1344,9 +1345,9 @@ namespace CalleVex.UI.Dialogs
             else
                 TargetCalendar = (e.DestinationChangeData as TransferScheduleMechanism).Schedule;
 
+            conflictEvent.Reset();
             ui_btnApply.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new NoArgDelegate(this.EnableConflictUI));
 
-            conflictEvent.Reset();
             // This runs on the sync thread, which blocks until ui_btnApply_Click, ui_btnSkip_Click
             // or the apply-all path in EnableConflictUI sets the event. The resolution is applied
             // only after that, and the status then goes back to syncing.
