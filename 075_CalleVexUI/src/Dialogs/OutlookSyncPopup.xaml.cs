@@ -732,6 +732,28 @@ namespace CalleVex.UI.Dialogs
             }
         }
 
+        /// <summary>
+        /// Shows the error, cancels the phone's sync and closes the popup without OK.
+        /// </summary>
+        private void CloseOnSyncError(Exception e)
+        {
+            this.ui_btnSkip.Dispatcher.Invoke((Action)(() =>
+            {
+                WidgetEventAgent.MessageBoxPopup(
+                                  this,
+                                  e.Message,
+                                  MessageBoxOption.OK);
+
+                if (this.phone != null)
+                {
+                    this.phone.IsSyncCancel = true;
+                }
+
+                this.OKClose = false;
+                this.SubFrameInstance_Closed(null, null);
+            }));
+        }
+
         private void ContactSync()
         {
             Guid localReplicaId;
@@ -773,21 +795,7 @@ namespace CalleVex.UI.Dialogs
             }
             catch (Exception e)
             {
-                this.ui_btnSkip.Dispatcher.Invoke((Action)(() =>
-                {
-                    WidgetEventAgent.MessageBoxPopup(
-                                      this,
-                                      e.Message,
-                                      MessageBoxOption.OK);
-
-                    if (this.phone != null)
-                    {
-                        this.phone.IsSyncCancel = true;
-                    }
-
-                    this.OKClose = false;
-                    this.SubFrameInstance_Closed(null, null);
-                }));
+                this.CloseOnSyncError(e);
 
                 return;
             }
@@ -895,6 +903,10 @@ namespace CalleVex.UI.Dialogs
             catch (Exception e)
             {
                 System.Diagnostics.Trace.WriteLine(e.Message);
+
+                this.CloseOnSyncError(e);
+
+                return;
             }
 
             foreach (ItemChange change in targetModifyBatch)
@@ -1172,11 +1184,11 @@ namespace CalleVex.UI.Dialogs
             this.SourcePhonebook = sourceItem as PhonebookItem;
             this.TargetPhonebook = targetItem as PhonebookItem;
 
+            conflictEvent.Reset();
             this.ui_btnApply.Dispatcher.BeginInvoke(
                  DispatcherPriority.Normal,
                  new NoArgDelegate(this.EnableConflictUI));
 
-            conflictEvent.Reset();
             // This blocks the outlook provider's sync thread until Apply or Skip sets
             // conflictEvent on the UI thread. The choice left in _resolutionAction is then handed
             // back to the provider. The event is reset first so that a signal left over from an
@@ -1193,12 +1205,12 @@ namespace CalleVex.UI.Dialogs
             this.SourcePhonebook = sourceItem as PhonebookItem;
             this.TargetPhonebook = targetItem as PhonebookItem;
 
+            conflictEvent.Reset();
             this.ui_btnApply.Dispatcher.BeginInvoke(
                  DispatcherPriority.Normal,
                  new NoArgDelegate(this.EnableConflictUI));
 
             //  wait util UI thread singal
-            conflictEvent.Reset();
             // This blocks the phone provider's thread until the user answers the conflict page.
             // Apply or Skip signal the event. If "Apply to all" is checked, EnableConflictUI
             // signals it at once instead, so the previous _resolutionAction is reused.
@@ -1500,6 +1512,8 @@ namespace CalleVex.UI.Dialogs
                         //// sync2.0 2011.09.26 progress report 파악하기 힘든 문제로 변경 상황을 물어보도록 강제로 수정되었으나 변경건수를 초과해서 보이는 문제 있어 보정데이타 추가함.
                         this.UpdateApplyPhoneCount();
                     }));
+
+                    this._timer.Change(500, Timeout.Infinite);
                 }
             }
         }
@@ -1545,7 +1559,8 @@ namespace CalleVex.UI.Dialogs
             // This polls every 500 ms, starting immediately, on a thread-pool thread. The callback
             // disposes the timer once the phone has no pending requests and has received the end
             // of session.
-            this._timer = new Timer(this.SyncEndTimerCallback, null, 0, 500);
+            this._timer = new Timer(this.SyncEndTimerCallback, null, Timeout.Infinite, Timeout.Infinite);
+            this._timer.Change(0, Timeout.Infinite);
             System.Diagnostics.Trace.WriteLine(string.Format("[sync2] TotalRequestCount={0}, RequestCount={1}", this.phone.TotalRequestCount, this.phone.RequestCount));
         }
 
@@ -1619,11 +1634,11 @@ namespace CalleVex.UI.Dialogs
                 this.TargetPhonebook = ((TransferContactMechanism)(e.DestinationChangeData)).Contact;
             }
 
+            conflictEvent.Reset();
             this.ui_btnApply.Dispatcher.BeginInvoke(
                 DispatcherPriority.Normal,
                 new NoArgDelegate(this.EnableConflictUI));
 
-            conflictEvent.Reset();
             // This waits for the user's answer on the sync orchestrator's thread. The answer is
             // then applied with SetResolutionAction and the status goes back to syncing. This
             // handler must never run on the UI thread, or the wait could not be released.
