@@ -103,7 +103,7 @@ public partial class PIMSProgressPopup : UserControl
         set
         {
             _isForceCompleted = value;
-            // Before Loaded the flag is only stored, and InitControls does not read it.
+            // Before Loaded the flag is only stored, and InitControls acts on it later.
             if (!_isLoaded)
             {
                 return;
@@ -202,6 +202,18 @@ public partial class PIMSProgressPopup : UserControl
                 dispatcherTimer.Interval = TimeSpan.FromMilliseconds(1000.0);
                 dispatcherTimer.Tick += CloseProc;
                 dispatcherTimer.Start();
+            }
+            else
+            {
+                ChangeLayout();
+            }
+        }
+        else if (IsForceCompleted)
+        {
+            InitProgressBar();
+            if (!IsWaitAfterCompleted)
+            {
+                ClosePopup();
             }
             else
             {
