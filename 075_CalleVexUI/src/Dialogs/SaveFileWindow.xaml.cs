@@ -290,12 +290,16 @@ namespace CalleVex.UI.Dialogs
             if (ui_tbxFileName.Text.Length > 0)
             {
                 // Text that looks like an absolute path, such as "D:\x\y.txt", is not used as a
-                // relative name. fileName and fullPath stay empty here, the character check
-                // passes, and the seperatorPos test below skips the rest.
+                // relative name. It is taken as the full path with fileName left empty, so the
+                // character check passes and the seperatorPos test below splits it.
                 if (ui_tbxFileName.Text.Length <= 2 || ui_tbxFileName.Text[1] != ':' || ui_tbxFileName.Text.LastIndexOf('\\') <= 1)
                 {
                     fullPath = seperator + ui_tbxFileName.Text;
                     fileName = ui_tbxFileName.Text;
+                }
+                else
+                {
+                    fullPath = ui_tbxFileName.Text;
                 }
 
                 // A name that starts with '.' is rejected along with the characters Windows does
@@ -338,7 +342,8 @@ namespace CalleVex.UI.Dialogs
 
                     if (System.IO.Directory.Exists(parentPath))
                     {
-                        fileName = SetAutoExtention(fileName);
+                        if (fileName.Length > 0)
+                            fileName = SetAutoExtention(fileName);
                         // DirectoryInfo.FullName normalizes the parent path, so "C:\a\..\"
                         // resolves to "C:\" before the file name is appended.
                         fullPath = new DirectoryInfo(parentPath).FullName + fileName;
@@ -459,9 +464,8 @@ namespace CalleVex.UI.Dialogs
         {
             if (_fileFilterDictionary == null) return fileName; // 필터가 없으면 자동 확장명을 붙이지 않는다.
             int dotPos = fileName.LastIndexOf('.');
-            // This indexes the last character, so fileName must not be empty. The caller clears
-            // fileName only for "." and "..", and those always end in '.', so this branch returns
-            // first.
+            // This indexes the last character, so fileName must not be empty; the caller skips
+            // an empty name.
             if (fileName[fileName.Length - 1] == '.' ||
                 fileName[fileName.Length - 1] == ':' ||
                 fileName[fileName.Length - 1] == '\\')
@@ -471,9 +475,9 @@ namespace CalleVex.UI.Dialogs
             bool isFileFilterMatch = false;
             if (dotPos > 0)
             {
-                // dotPos is taken from fileName but applied to ui_tbxFileName.Text. The two give
-                // the same result only when the typed text is the bare file name.
-                string inputExtWithDot = ui_tbxFileName.Text.Substring(dotPos);
+                // dotPos is taken from fileName and applied to it, so a typed absolute path
+                // gives the extension of its file name.
+                string inputExtWithDot = fileName.Substring(dotPos);
                 string found = null;
                 // Dictionary keys are looked up in upper case, with the dot included, for example
                 // ".TXT".
