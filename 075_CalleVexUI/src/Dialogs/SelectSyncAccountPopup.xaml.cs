@@ -73,8 +73,9 @@ namespace CalleVex.UI.Dialogs
         {
             this._syncAccounts = deviceSyncAccount;
             // SyncAccounts is read before InitializeComponent so display names exist before
-            // binding; an empty list makes this index throw.
-            this.CurrentSyncAccount = SyncAccounts[0];
+            // binding; an empty list leaves no current account.
+            SyncAccountInfos accounts = SyncAccounts;
+            this.CurrentSyncAccount = accounts != null ? accounts[0] : null;
             InitializeComponent();
         }
 
