@@ -73,6 +73,7 @@ namespace CalleVex.UI.Dialogs
 			}
 
 			ui_cbxDeviceList.Items.Clear();
+			int firstEnabledIndex = -1;
 
 			foreach (var dev in _devList)
 			{
@@ -84,9 +85,13 @@ namespace CalleVex.UI.Dialogs
 				{
 					item.IsEnabled = false;
 				}
+				else if (firstEnabledIndex < 0)
+				{
+					firstEnabledIndex = ui_cbxDeviceList.Items.Count;
+				}
 				ui_cbxDeviceList.Items.Add(item);
 			}
-			ui_cbxDeviceList.SelectedIndex = 0;
+			ui_cbxDeviceList.SelectedIndex = firstEnabledIndex;
 		}
 
 		private void UserControl_Loaded(object sender, RoutedEventArgs e)
@@ -105,6 +110,7 @@ namespace CalleVex.UI.Dialogs
 		{
 			WidgetEventAgent.WidgetEventCalled -= new WidgetEventHandler(WidgetEventAgent_WidgetEventCalled);
 			_devList = null;
+			_isInit = false;
 		}
 
 		/// <summary>
