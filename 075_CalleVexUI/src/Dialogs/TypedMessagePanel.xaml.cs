@@ -278,7 +278,7 @@ namespace CalleVex.UI.Dialogs
             // Create buttons.
             if (option == MessageBoxOption.OK)
             {
-                // Every option branch gives its first button IsDefault or IsCancel so that Enter
+                // Every option branch gives one of its buttons IsDefault or IsCancel so that Enter
                 // and Esc map to a result. A MessageBoxOption value with no branch here gets no
                 // buttons at all, and then the dialog has nothing to close it with.
                 Button btnOK = new Button
@@ -422,12 +422,10 @@ namespace CalleVex.UI.Dialogs
                     Content = Res.CMN_Yes_To_All,
                 };
                 // The "yes to all" button reports OK rather than Yes, so callers tell it apart
-                // from the plain Yes button by that result. It is also the IsCancel button, so Esc
-                // reports OK.
+                // from the plain Yes button by that result.
                 ui_stkButtonPanel.Children.Add(btnAllOK);
 
                 btnAllOK.Click += (a, b) => { OnDialogButton(MessageBoxResult.OK); };
-                btnAllOK.IsCancel = true;
 
                 ui_stkButtonPanel.Children.Add(new Grid { Width = 6 });
 
@@ -458,9 +456,9 @@ namespace CalleVex.UI.Dialogs
                 };
                 ui_stkButtonPanel.Children.Add(btnNo);
 
-                // No button here is IsCancel apart from "yes to all", so No can only be chosen by
-                // clicking it.
+                // No is the IsCancel button here, so Esc reports No.
                 btnNo.Click += (a, b) => { OnDialogButton(MessageBoxResult.No); };
+                btnNo.IsCancel = true;
             }
             else if (option == MessageBoxOption.EXITCANCEL)
             {
