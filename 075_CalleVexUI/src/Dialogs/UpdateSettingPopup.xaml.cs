@@ -107,7 +107,9 @@ namespace CalleVex.UI.Dialogs
 				locationInfoRequest.Timeout = 3000;
 				locationInfoRequest.ReadWriteTimeout = 3000;
 				locationInfoRequest.UserAgent = "QUAVILOR_KIES";
-				HttpWebResponse locationInfoResponse = (HttpWebResponse)locationInfoRequest.GetResponse();
+				using (HttpWebResponse locationInfoResponse = (HttpWebResponse)locationInfoRequest.GetResponse())
+				{
+				}
 			}
 			catch (WebException ex)
 			{
