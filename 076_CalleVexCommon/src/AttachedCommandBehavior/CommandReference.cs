@@ -134,16 +134,22 @@ namespace CalleVex.Common.AttachedCommandBehavior
             // notifications through this instance.
             if (oldCommand != null)
             {
-                // Subscribing the event field passes the handlers attached at this moment.
-                // Handlers added to CanExecuteChanged after Command is set are not forwarded to
-                // the command.
-                oldCommand.CanExecuteChanged -= commandReference.CanExecuteChanged;
+                // A single forwarding handler is subscribed, so handlers added to CanExecuteChanged
+                // at any time receive the command's notifications.
+                oldCommand.CanExecuteChanged -= commandReference.ForwardCanExecuteChanged;
             }
             // A null new value leaves nothing subscribed, and CanExecute then returns false.
             if (newCommand != null)
             {
-                newCommand.CanExecuteChanged += commandReference.CanExecuteChanged;
+                newCommand.CanExecuteChanged += commandReference.ForwardCanExecuteChanged;
             }
+        }
+
+        private void ForwardCanExecuteChanged(object sender, EventArgs e)
+        {
+            EventHandler handler = CanExecuteChanged;
+            if (handler != null)
+                handler(sender, e);
         }
     }
     #endregion
