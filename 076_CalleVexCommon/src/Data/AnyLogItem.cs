@@ -647,7 +647,7 @@ namespace CalleVex.Common.Data
             foreach (IProperty property in dataitem.PropertyList)
             {
                 // 조회된 데이터
-                string sValue = (property.Value.ToString() != null ? property.Value.ToString() : null);
+                string sValue = (property.Value != null ? property.Value.ToString() : null);
 
                 int intValue = 0;
 
@@ -678,25 +678,25 @@ namespace CalleVex.Common.Data
                         break;
 
                     case "A_TITLE":
-                        item.Title = property.Value.ToString();
+                        item.Title = sValue;
                         break;
 
                     case "A_MEMO":
-                        item.Memo = property.Value.ToString();
+                        item.Memo = sValue;
                         break;
 
                     case "A_PRICE":
-                        item.Price = property.Value.ToString(); ;
+                        item.Price = sValue; ;
                         break;
 
                     case "A_DATE":
                         // An empty date leaves Date at its default, so DateString returns "" and
                         // DateValue stays 0.
-                        if (!string.IsNullOrEmpty(property.Value.ToString()))
+                        if (!string.IsNullOrEmpty(sValue))
                         {
                             // Parsed with the current culture; text that does not parse throws and
                             // stops the whole conversion.
-                            item.Date = DateTime.Parse(property.Value.ToString());
+                            item.Date = DateTime.Parse(sValue);
                             // Packs the date as yyyyMMdd, e.g. 2012-09-10 becomes 20120910, so
                             // integer order matches date order.
                             item.DateValue = int.Parse(item.Date.ToString("yyyyMMdd"));
