@@ -836,9 +836,9 @@ namespace CalleVex.Common.Data
             }
             else
             {
-                while (oldFile.Position < oldFile.Length - HASH_DATA_SIZE)
+                while (oldFile.Position < oldFile.Length - HASH_DATA_SIZE - HASH_DATA_SIZE)
                 {
-                    readLength = oldFile.Read(bytesBuff, 0, DATA_READ_BLOCK);
+                    readLength = oldFile.Read(bytesBuff, 0, (int)Math.Min(DATA_READ_BLOCK, oldFile.Length - HASH_DATA_SIZE - HASH_DATA_SIZE - oldFile.Position));
                     newFile.Write(bytesBuff, 0, readLength);
                 }
             }
