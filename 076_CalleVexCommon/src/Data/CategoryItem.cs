@@ -311,10 +311,13 @@ namespace CalleVex.Common.Data
             {
                 return ScheduleEnumType.SCHTYPE_SPECIALOCCASION;
             }
+            else if (cate.Contains(Res.SCH_MainWnd_CalTye_.ToUpper()))
+            {
+                return ScheduleEnumType.SCHTYPE_SIDEJOB;
+            }
 
             // Reached for any non-empty text containing none of the names tested above.
-            // SCHTYPE_SIDEJOB has no branch here, so its display name maps to an earlier match or
-            // to this value rather than back to SCHTYPE_SIDEJOB.
+            // SCHTYPE_SIDEJOB is tested last, so its name cannot hide a name tested after it.
             return ScheduleEnumType.SCHTYPE_NOCATEGORY;
         }
     }
