@@ -888,9 +888,8 @@ namespace CalleVex.Common.Data
         public bool AddPlayListItem(long playListID, long itemID, bool isCallByMTPSync)
         {
             bool assumeValue = false;
-            // isCallByMTPSync is not forwarded; false is always passed, so this overload behaves
-            // like the two-argument one.
-            return AddPlayListItem(playListID, itemID, false, ref assumeValue);
+            // isCallByMTPSync is passed on, so sync-driven additions skip the change log.
+            return AddPlayListItem(playListID, itemID, isCallByMTPSync, ref assumeValue);
         }
 
         /// <summary>
@@ -1218,9 +1217,9 @@ namespace CalleVex.Common.Data
             DataRow[] result = null;
             DataRow row = null;
 
-            // The filter is built from the untrimmed title, before the trim below, so the
-            // duplicate check and the NID lookup use the raw title.
-            string filter = "Title = '" + saveData.Title.Replace("'", "''") + "' and ContentsType = " + (int)saveData.ContentsType;
+            // The filter is built from the trimmed title, which is the one stored, so the
+            // duplicate check and the NID lookup match the saved row.
+            string filter = "Title = '" + saveData.Title.Trim().Replace("'", "''") + "' and ContentsType = " + (int)saveData.ContentsType;
 
             string title = saveData.Title.Trim();
             if (string.IsNullOrEmpty(title))
@@ -3457,7 +3456,10 @@ namespace CalleVex.Common.Data
                 RemovePlayListItems(id, contentsType);
             }
 
-            // Delete the grouping info.
+            // Delete the grouping info; only managed items were counted in the groups.
+            bool isManagedItem = false;
+            bool.TryParse(rowFound["IsManaged"].ToString(), out isManagedItem);
+            if (isManagedItem)
             switch (contentsType)
             {
                 case EContentsType.Music:
@@ -3575,7 +3577,7 @@ namespace CalleVex.Common.Data
         }
 
         /// <summary>
-        /// Deletes all playlist entries with this item id whatever their type, then the app row; a
+        /// Deletes the app playlist entries with this item id, then the app row; a
         /// missing app row throws.
         /// </summary>
         public void DeleteApp(long nID)
@@ -3589,7 +3591,11 @@ namespace CalleVex.Common.Data
             {
                 for (int i = 0; i < itemResult.Length; i++)
                 {
-                    itemResult[i].Delete();
+                    DataRow playlistProp = GetPlayListPropertyByNID((long)itemResult[i]["PlayListID"]);
+                    if ((playlistProp != null) && ((long)playlistProp["ContentsType"] == (int)EContentsType.App))
+                    {
+                        itemResult[i].Delete();
+                    }
                 }
                 DBManager.Instance.UpdateTable(_tableEnum.TablePlayListItems);
             }
@@ -3599,13 +3605,13 @@ namespace CalleVex.Common.Data
         }
 
         /// <summary>
-        /// Delete on unsaved added rows removes them from Rows during the loop.
+        /// Delete on unsaved added rows removes them from Rows, so the loop runs over a snapshot.
         /// </summary>
         public void DeleteAllApp()
         {
             DataTable dataTable = _dataSet.Tables[(int)_tableEnum.TableApp];
 
-            foreach (DataRow row in dataTable.Rows)
+            foreach (DataRow row in dataTable.Select())
             {
                 row.Delete();
             }
@@ -3710,6 +3716,12 @@ namespace CalleVex.Common.Data
             if (tableName.ToLower().Equals("music") || tableName.ToLower().Equals("photo") || tableName.ToLower().Equals("video"))
             {
                 tableName += " "; //2012.10.13 iPhone 연동에서 Music, Photo, Video 예약어 될 시 space 추가.
+            }
+            // A title equal to an internal table name also gets a trailing space so the scratch
+            // table stays separate from it.
+            if (Array.Exists(_tableNames, n => string.Equals(n, tableName, StringComparison.OrdinalIgnoreCase)))
+            {
+                tableName += " ";
             }
             string sqlStatement = "select * from " + _tableNames[(int)tableID] + ", " + _tableNames[(int)_tableEnum.TablePlayListItems] +
                                     " where " + _tableNames[(int)tableID] + ".NID = PlayListItems.ItemID and " +
@@ -4461,7 +4473,7 @@ namespace CalleVex.Common.Data
 
         /// <summary>
         /// Compares the loaded columns with the schema. A table missing a column is dropped and
-        /// recreated, and its old rows for music, video, photo and playlists are copied back.
+        /// recreated, and its old rows for media, playlist, tag, app and group tables are copied back.
         /// Always returns false.
         /// </summary>
         public bool CheckDBSchemaChanged(string dbPath)
@@ -4643,8 +4655,8 @@ namespace CalleVex.Common.Data
         }
 
         /// <summary>
-        /// Saves a copy of the rows of music, video, photo and playlist tables and adds their count
-        /// to the migration total; other tables give null.
+        /// Saves a copy of the rows of media, playlist, tag, app and group tables and adds their
+        /// count to the migration total; other tables give null.
         /// </summary>
         private void CopyMigrationTable(DBManager._tableEnum tableID, out DataTable tempTable)
         {
@@ -4655,8 +4667,12 @@ namespace CalleVex.Common.Data
                 switch (tableID)
                 {
                     case _tableEnum.TableApp:
-                        break;
-
+                    case _tableEnum.TablePlayListItems:
+                    case _tableEnum.TableTagInfo:
+                    case _tableEnum.TableTagItems:
+                    case _tableEnum.TableMusicGroupInfo:
+                    case _tableEnum.TablePhotoGroupInfo:
+                    case _tableEnum.TableVideoGroupInfo:
                     case _tableEnum.TableMusic:
                         tempTable = _dataSet.Tables[(int)tableID].Copy();
                         _dbDataTotalCount += tempTable.Rows.Count;
@@ -4888,6 +4904,22 @@ namespace CalleVex.Common.Data
                                     row["NOrder"] = Int32.Parse(rows["NOrder"].ToString());
                                     row["IsDisplayed"] = true;
                                     
+                                    dataTable.Rows.Add(row);
+                                    UpdateTable(tableEnum, row);
+                                    break;
+                                }
+                            default:
+                                {
+                                    DataTable dataTable = _dataSet.Tables[(int)tableEnum];
+                                    DataRow row = dataTable.NewRow();
+                                    foreach (DataColumn column in tempTable[(int)tableEnum].Columns)
+                                    {
+                                        if (dataTable.Columns.Contains(column.ColumnName))
+                                        {
+                                            row[column.ColumnName] = rows[column];
+                                        }
+                                    }
+
                                     dataTable.Rows.Add(row);
                                     UpdateTable(tableEnum, row);
                                     break;
