@@ -26,6 +26,9 @@ namespace CalleVex.Common.Data
         private const double ScrollView_ViewPoint_Width = 194.0;
         private const double ScrollView_ViewPoint_Height = 250.0;
         private BitmapSource _decoView;
+
+        [System.Runtime.InteropServices.DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
         #endregion
 
         #region - 프로퍼티 - 
@@ -92,11 +95,19 @@ namespace CalleVex.Common.Data
                         {
                             // GetHbitmap creates a GDI bitmap handle for the copy; disposing the
                             // Bitmap afterwards does not release that handle.
-                            source = Imaging.CreateBitmapSourceFromHBitmap(
-                                bitmap.GetHbitmap(),
-                                IntPtr.Zero,
-                                Int32Rect.Empty,
-                                BitmapSizeOptions.FromEmptyOptions());
+                            IntPtr hBitmap = bitmap.GetHbitmap();
+                            try
+                            {
+                                source = Imaging.CreateBitmapSourceFromHBitmap(
+                                    hBitmap,
+                                    IntPtr.Zero,
+                                    Int32Rect.Empty,
+                                    BitmapSizeOptions.FromEmptyOptions());
+                            }
+                            finally
+                            {
+                                DeleteObject(hBitmap);
+                            }
                             bitmap.Dispose();
                         }
 
@@ -125,10 +136,10 @@ namespace CalleVex.Common.Data
         {
             get
             {
-                // The ratio uses DiaryBaseLeft (55), not the view width. With LCDWidth 0 the
-                // double division gives infinity, and the int cast result is unspecified.
+                // The ratio uses DiaryBaseLeft (55), not the view width. A non-positive LCDWidth
+                // leaves the size unscaled.
                 double ViewPoint_Width = DiaryBaseLeft;
-                double Scale = (ViewPoint_Width / LCDWidth);
+                double Scale = LCDWidth > 0 ? (ViewPoint_Width / LCDWidth) : 1.0;
                 int width = (int)(Width * Scale);
                 return width;
             }
@@ -138,9 +149,9 @@ namespace CalleVex.Common.Data
             get
             {
                 double ViewPoint_Width = DiaryBaseLeft;
-                double Scale = (ViewPoint_Width / LCDWidth);
-                // Height is derived from Width, so ScaleHeight always equals ScaleWidth.
-                int height = (int)(Width * Scale);
+                double Scale = LCDWidth > 0 ? (ViewPoint_Width / LCDWidth) : 1.0;
+                // Height is scaled with the same ratio as ScaleWidth.
+                int height = (int)(Height * Scale);
                 return height;
             }
         }
@@ -220,8 +231,8 @@ namespace CalleVex.Common.Data
         }
 
         /// <summary>
-        /// Vertical counterpart of Scale, using the 250-high view and LCDHeight. CanvasTop uses the
-        /// horizontal Scale rather than this one.
+        /// Vertical counterpart of Scale, using the 250-high view and LCDHeight. CanvasTop uses
+        /// this one.
         /// </summary>
         public double ScaleY
         {
@@ -248,10 +259,9 @@ namespace CalleVex.Common.Data
         {
             get
             {
-                // Scale is applied to Y before DiaryBaseTop is subtracted, so the offset is in
-                // canvas units. With LCDWidth 480, Scale is about 0.404, and Y 500 gives 202 - 158
-                // = 44. Values above the visible area clamp to 0.
-                int cvTop = (int)(Y * Scale - DiaryBaseTop);
+                // DiaryBaseTop is subtracted from Y in device units before ScaleY is applied.
+                // Values above the visible area clamp to 0.
+                int cvTop = (int)((Y - DiaryBaseTop) * ScaleY);
                 if (cvTop < 0)
                     cvTop = 0;
                 return cvTop;
@@ -262,16 +272,16 @@ namespace CalleVex.Common.Data
         {
             get
             {
-                // Unlike CanvasTop, the DiaryBaseLeft offset is subtracted in device units before
+                // Like CanvasTop, the DiaryBaseLeft offset is subtracted in device units before
                 // scaling. With X 255 and LCDWidth 388, Scale is 0.5 and the result is 100.
                 int cvLeft = (int)((X - DiaryBaseLeft) * Scale);
-                // Width is the unscaled width here. When the item would reach the right edge of
+                // CanvasWidth is the scaled width here. When the item would reach the right edge of
                 // the 194-wide view, it is pinned so that its right side sits 4 units inside the
                 // edge.
-                if (cvLeft + Width <  ScrollView_ViewPoint_Width)
+                if (cvLeft + CanvasWidth <  ScrollView_ViewPoint_Width)
                     return cvLeft;
                 else
-                    return (int)(ScrollView_ViewPoint_Width - Width - 4);
+                    return (int)(ScrollView_ViewPoint_Width - CanvasWidth - 4);
             }
         }
 
@@ -340,9 +350,8 @@ namespace CalleVex.Common.Data
             
             foreach (IProperty prop in dataitem.PropertyList)
             {
-                // The ToString check never yields null for a non-null value, and a null prop.Value
-                // throws here.
-                string _data = prop.Value.ToString() != null ? prop.Value.ToString() : null;
+                // A null prop.Value, such as an empty image column, gives a null string here.
+                string _data = prop.Value != null ? prop.Value.ToString() : null;
                 switch (prop.Name)
                 {
                     case "DD_DIARY_ID" :
@@ -561,6 +570,9 @@ namespace CalleVex.Common.Data
         public TodayDecoItem(System.DateTime date, string title, DiaryPhone phoneinfo, int index)
         {
             this.Date = date;
+            this.Title = title;
+            this.PhoneInfo = phoneinfo;
+            this.Index = index;
             this.decoKind = DecoType.NONE;
         }
         #endregion
