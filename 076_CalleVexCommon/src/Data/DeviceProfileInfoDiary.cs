@@ -422,7 +422,7 @@ namespace CalleVex.Common.Data
             alarmInfoDatas.Add(GetAlarmInfoData(false, "2", Res.MYD_15MinutesAgo, "15", STR_PROFILE_FIELD_VALUE.LABLE_MINUTE));
             alarmInfoDatas.Add(GetAlarmInfoData(false, "3", Res.MYD_30MinutesAgo, "30", STR_PROFILE_FIELD_VALUE.LABLE_MINUTE));
             alarmInfoDatas.Add(GetAlarmInfoData(false, "4", Res.MYD_1HourAgo, "1", STR_PROFILE_FIELD_VALUE.LABLE_HOUR));
-            alarmInfoDatas.Add(GetAlarmInfoData(false, "5", Res.MYD_2HourAgo, "12", STR_PROFILE_FIELD_VALUE.LABLE_HOUR));
+            alarmInfoDatas.Add(GetAlarmInfoData(false, "5", Res.MYD_2HourAgo, "2", STR_PROFILE_FIELD_VALUE.LABLE_HOUR));
             alarmInfoDatas.Add(GetAlarmInfoData(false, "6", Res.SCH_MainWnd_AtTheTime, "0", STR_PROFILE_FIELD_VALUE.LABLE_ONTIME));
             supportType.AlarmInfoDatas = alarmInfoDatas;
             supportType.ProfileAlarmSupportDate = EnumProfileAlarmSupportDate.DateTime;
@@ -1921,13 +1921,13 @@ namespace CalleVex.Common.Data
             DataFieldInfo dataInfoAlarmDate = profile.GetFieldInfo(ShareData.Enumations.P_EVENT_ALARM_DATE, strDataField);
             DataFieldInfo dataInfoAlarmTime = profile.GetFieldInfo(ShareData.Enumations.P_EVENT_ALARM_TIME, strDataField);
             // The time field counts only when its data type is not NOTSUPPORT after upper-casing.
-            // If the date is present and the time field is present but marked NOTSUPPORT, no
-            // branch before the last matches and the result is NotSupport, not DateOnly.
+            // If the date is present and the time field is present but marked NOTSUPPORT, the
+            // result is DateOnly.
             if (dataInfoAlarmDate != null && dataInfoAlarmTime != null && dataInfoAlarmTime.dataType.ToUpper() != ShareData.Enumations.NOTSUPPORT)
             {
                 supportType.ProfileAlarmSupportDate = EnumProfileAlarmSupportDate.DateTime;
             }
-            else if (dataInfoAlarmDate != null && dataInfoAlarmTime == null)
+            else if (dataInfoAlarmDate != null && (dataInfoAlarmTime == null || dataInfoAlarmTime.dataType.ToUpper() == ShareData.Enumations.NOTSUPPORT))
             {
                 supportType.ProfileAlarmSupportDate = EnumProfileAlarmSupportDate.DateOnly;
             }
