@@ -484,10 +484,10 @@ namespace CalleVex.Common.Data
         /// <returns></returns>
         public string GetFileName()
         {
-            // "hh" is the 12-hour clock without AM/PM, so 09:30:00 and 21:30:00 on the same day
-            // with the same Title give the same name. For example, 2014-03-05 21:30:00 with Title
-            // "Picnic" gives "2014-03-05;09-30-00;Picnic.dry".
-            return string.Format("{0};{1};{2}.dry", Date.ToString("yyyy-MM-dd"), Date.ToString("hh-mm-ss"), Title);
+            // "HH" is the 24-hour clock, so 09:30:00 and 21:30:00 on the same day with the same
+            // Title give different names. For example, 2014-03-05 21:30:00 with Title
+            // "Picnic" gives "2014-03-05;21-30-00;Picnic.dry".
+            return string.Format("{0};{1};{2}.dry", Date.ToString("yyyy-MM-dd"), Date.ToString("HH-mm-ss"), Title);
         }
 
 
@@ -503,9 +503,8 @@ namespace CalleVex.Common.Data
             // and names not handled here are ignored.
             foreach (IProperty prop in dataitem.PropertyList)
             {
-                // ToString is called on prop.Value before any check, so a null Value throws here;
-                // the null test only compares the resulting string.
-                string value = prop.Value.ToString() != null ? prop.Value.ToString() : null;
+                // A null Value, such as an empty image column, gives a null string here.
+                string value = prop.Value != null ? prop.Value.ToString() : null;
                 switch (prop.Name)
                 {
                     case "ID":
