@@ -187,13 +187,13 @@ namespace CalleVex.Common.Data
         public Brush GetTextMemoColorBrush(int i)
         {
 
-            // The bound is checked against TextBrushTable but the index reads MemoBrushTable
-            // without subtracting 1, unlike GetMemoColorBrush.
-            if (i >= 1 && i <= this.TextBrushTable.Length)
+            // The bound is checked against MemoBrushTable and, like GetMemoColorBrush, i selects
+            // entry i - 1.
+            if (i >= 1 && i <= this.MemoBrushTable.Length)
                 return (new System.Windows.Media.SolidColorBrush(
-                                            System.Windows.Media.Color.FromRgb(MemoBrushTable[i].r,
-                                                                                      MemoBrushTable[i].g,
-                                                                                       MemoBrushTable[i].b)));
+                                            System.Windows.Media.Color.FromRgb(MemoBrushTable[(i - 1)].r,
+                                                                                      MemoBrushTable[(i - 1)].g,
+                                                                                       MemoBrushTable[(i - 1)].b)));
             return (new System.Windows.Media.SolidColorBrush(
                                             System.Windows.Media.Color.FromRgb(MemoBrushTable[0].r,
                                                                                     MemoBrushTable[0].g,
