@@ -80,13 +80,13 @@ namespace CalleVex.Common.Data
                 {
                     if (image.StreamSource != null)
                     {
-                        // The using block disposes the image's own StreamSource, so the bitmap's
-                        // stream cannot be read again after this call.
-                        using (Stream stream = image.StreamSource)
+                        // The image's own StreamSource is left open, so the bitmap's
+                        // stream can be read again after this call.
+                        Stream stream = image.StreamSource;
                         {
                             if (stream != null && stream.Length > 0)
                             {
-                                using (BinaryReader br = new BinaryReader(stream))
+                                using (BinaryReader br = new BinaryReader(stream, System.Text.Encoding.UTF8, true))
                                 {
                                     stream.Position = 0;
                                     buffer = br.ReadBytes((int)stream.Length);
