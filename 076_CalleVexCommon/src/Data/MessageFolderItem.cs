@@ -47,7 +47,8 @@ namespace CalleVex.Common.Data
             AttributeType attribute)
         {
             _id = id;
-            _idMax ++;
+            if (_id >= _idMax)
+                _idMax = _id + 1;
             _deviceID = deviceID;
             _deviceName = deviceName;
             _suid = suid;
@@ -296,6 +297,8 @@ namespace CalleVex.Common.Data
         private void InitData(MessageFolderItemSaveData saveData)
         {
             _id = saveData.ID;
+            if (_id >= _idMax)
+                _idMax = _id + 1;
             _deviceID = saveData.DeviceID;
             _deviceName = saveData.DeviceName;
             _suid = saveData.Suid;
