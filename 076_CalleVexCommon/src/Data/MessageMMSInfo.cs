@@ -764,13 +764,14 @@ namespace CalleVex.Common.Data
         }
 
         /// <summary>
-        /// ID is not copied, so data saved here restores with ID 0. Reading AttachmentFilePath
+        /// ID is copied, so data saved here restores with the same ID. Reading AttachmentFilePath
         /// re-encodes the attachment file into EncodedContent.
         /// </summary>
         public MessageMMSInfoSaveData GetSaveData()
         {
             return new MessageMMSInfoSaveData()
             {
+                ID = this.ID,
                 DeviceID = this.DeviceID,
                 DeviceName = this.DeviceName,
                 SUID = this.SUID,
@@ -809,8 +810,9 @@ namespace CalleVex.Common.Data
         }
 
         /// <summary>
-        /// The argument's value comes first in each comparison, so ascending sorts run in reverse
-        /// order of receiver or sender. Any other type, or a folder outside these cases, compares
+        /// Each message's sort key is chosen by its own folder, by the same rule as
+        /// MessageSMSInfo.CompareTo. The argument's value comes first in each comparison, so
+        /// ascending sorts run in reverse order of receiver or sender. Any other type compares
         /// as equal.
         /// </summary>
         public int CompareTo(object info)
@@ -818,35 +820,13 @@ namespace CalleVex.Common.Data
             if (info is MessageMMSInfo)
             {
                 MessageMMSInfo msg = info as MessageMMSInfo;
-                if (msg.Folder == FolderType.SENT || msg.Folder == FolderType.RESERVED || msg.Folder == FolderType.DRAFT || msg.Folder == FolderType.OUTBOX)
-                {
-                    // Throws when either Receivers list is empty or null.
-                    return msg.Receivers[0].CompareTo(this.Receivers[0]);
-                }
-                else if (msg.Folder == FolderType.INBOX)
-                {
-                    return msg.Sender.CompareTo(this.Sender);
-                }
-                else
-                {
-                    return 0;
-                }
+                // Throws when either Receivers list of an outgoing message is empty or null.
+                return string.Compare(MessageSMSInfo.SortKey(msg.Folder, msg.Sender, msg.Receivers), MessageSMSInfo.SortKey(Folder, Sender, Receivers));
             }
             else if (info is MessageSMSInfo)
             {
                 MessageSMSInfo msg = info as MessageSMSInfo;
-                if (msg.Folder == FolderType.SENT || msg.Folder == FolderType.RESERVED || msg.Folder == FolderType.DRAFT || msg.Folder == FolderType.OUTBOX)
-                {
-                    return msg.Receivers[0].CompareTo(this.Receivers[0]);
-                }
-                else if (msg.Folder == FolderType.INBOX)
-                {
-                    return msg.Sender.CompareTo(this.Sender);
-                }
-                else
-                {
-                    return 0;
-                }
+                return string.Compare(MessageSMSInfo.SortKey(msg.Folder, msg.Sender, msg.Receivers), MessageSMSInfo.SortKey(Folder, Sender, Receivers));
             }
             return 0;
         }
