@@ -362,13 +362,13 @@ namespace CalleVex.Common.Data
         }
         internal bool RemoveMediaFile(MediaType type)
         {
-            FileInfo fileInfo = null;
+            long removedSize = 0;
             switch (type)
             {
                 case MediaType.Image:
-                    // The path is captured before it is cleared below, so the file length can
-                    // still be read afterwards.
-                    fileInfo = new FileInfo(_imageContetPath);
+                    // The stored size is captured before it is cleared below, so it can
+                    // still be subtracted afterwards.
+                    removedSize = _imageSize;
                     _hasImage = false;
                     _imageContetPath = "";
                     _imageSize = 0;
@@ -376,7 +376,7 @@ namespace CalleVex.Common.Data
                     this.Notify("ImageContentPath");
                     break;
                 case MediaType.Sound:
-                    fileInfo = new FileInfo(_soundContetPath);
+                    removedSize = _soundSize;
                     _hasSound = false;
                     _soundContetPath = "";
                     _soundSize = 0;
@@ -384,7 +384,7 @@ namespace CalleVex.Common.Data
                     this.Notify("SoundContentPath");
                     break;
                 case MediaType.Video:
-                    fileInfo = new FileInfo(_videoContetPath);
+                    removedSize = _videoSize;
                     _hasVideo = false;
                     _videoContetPath = "";
                     _videoSize = 0;
@@ -392,9 +392,9 @@ namespace CalleVex.Common.Data
                     this.Notify("VideoContentPath");
                     break;
             }
-            // FileInfo.Length reads the file on disk at this point, so the file must still exist
+            // The size recorded at insertion is subtracted, so the file need not still exist
             // when this runs.
-            Size -= fileInfo.Length;
+            Size -= removedSize;
             return true;
         }
         #endregion Methods
