@@ -448,45 +448,38 @@ namespace CalleVex.Common.Data
         }
 
         /// <summary>
-        /// The sort key is chosen by the argument's folder. Outgoing folders compare the first
-        /// receiver, INBOX compares the sender, and any other folder counts as equal. The
-        /// argument's value is compared against this one's, so the order runs reverse to a plain
-        /// string sort.
+        /// Each message's sort key is chosen by its own folder. Outgoing folders use the first
+        /// receiver, INBOX uses the sender, and any other folder has no key. The argument's key is
+        /// compared against this one's, so the order runs reverse to a plain string sort.
         /// </summary>
+        internal static string SortKey(FolderType folder, string sender, List<string> receivers)
+        {
+            if (folder == FolderType.SENT ||
+                folder == FolderType.RESERVED ||
+                folder == FolderType.DRAFT ||
+                folder == FolderType.OUTBOX)
+            {
+                return receivers[0];
+            }
+            if (folder == FolderType.INBOX)
+            {
+                return sender;
+            }
+            return null;
+        }
+
         public int CompareTo(object info)
         {
             // MMS and SMS items are ordered by the same rule, so mixed lists sort together.
             if (info is MessageMMSInfo)
             {
                 var temp = info as MessageMMSInfo;
-                if (temp.Folder == FolderType.SENT ||
-                    temp.Folder == FolderType.RESERVED ||
-                    temp.Folder == FolderType.DRAFT ||
-                    temp.Folder == FolderType.OUTBOX)
-                {
-                    return temp.Receivers[0].CompareTo(Receivers[0]);
-                }
-                if (temp.Folder == FolderType.INBOX)
-                {
-                    return temp.Sender.CompareTo(Sender);
-                }
-                return 0;
+                return string.Compare(SortKey(temp.Folder, temp.Sender, temp.Receivers), SortKey(Folder, Sender, Receivers));
             }
             else if (info is MessageSMSInfo)
             {
                 var temp = info as MessageSMSInfo;
-                if (temp.Folder == FolderType.SENT ||
-                    temp.Folder == FolderType.RESERVED ||
-                    temp.Folder == FolderType.DRAFT ||
-                    temp.Folder == FolderType.OUTBOX)
-                {
-                    return temp.Receivers[0].CompareTo(Receivers[0]);
-                }
-                if (temp.Folder == FolderType.INBOX)
-                {
-                    return temp.Sender.CompareTo(Sender);
-                }
-                return 0;
+                return string.Compare(SortKey(temp.Folder, temp.Sender, temp.Receivers), SortKey(Folder, Sender, Receivers));
             }
             // Objects that are neither message kind compare as equal.
             return 0;
