@@ -218,8 +218,8 @@ namespace CalleVex.Common.Data
         {
             get
             {
-                // Made lazily from the bitmap and then cached; if the bitmap is replaced
-                // afterwards, this cached array is not refreshed.
+                // Made lazily from the bitmap and then cached; assigning a new bitmap clears
+                // this cached array.
                 if (_imageByte == null)
                 {
                     if (_imageBitmap != null)
@@ -233,8 +233,9 @@ namespace CalleVex.Common.Data
             set
             {
                 _imageByte = value;
-                // Raises "ImageBitmap", but the bitmap cache is not cleared, so an existing
-                // ImageBitmap stays in place after the bytes change.
+                // Raises "ImageBitmap" and clears the bitmap cache so it is rebuilt from the
+                // new bytes.
+                _imageBitmap = null;
                 Notify("ImageBitmap");
             }
         }
@@ -492,6 +493,7 @@ namespace CalleVex.Common.Data
             set
             {
                 _imageBitmap = value;
+                _imageByte = null;
                 Notify("ImageBitmap");
             }
         }
@@ -594,8 +596,7 @@ namespace CalleVex.Common.Data
             Content = string.Empty;
 
             ImagePath = string.Empty;
-            // Setting ImageByte to null does not clear a cached ImageBitmap, and ImageByte
-            // rebuilds itself from that bitmap on the next read.
+            // Setting ImageByte to null also clears a cached ImageBitmap.
             ImageByte = null;
             ImageFullPath = string.Empty;
             Level = string.Empty;
