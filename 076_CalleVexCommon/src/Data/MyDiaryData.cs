@@ -417,7 +417,7 @@ namespace CalleVex.Common.Data
         }
 
         /// <summary>
-        /// Unlike the other searches, deleted pages are included. A page matches on its content or
+        /// As with the other searches, deleted pages are skipped. A page matches on its content or
         /// on any decoration text and is added at most once.
         /// </summary>
         public ObservableCollection<DiaryItem> RefreshDiaryList(string searchStr)
@@ -426,6 +426,8 @@ namespace CalleVex.Common.Data
             ObservableCollection<DiaryItem> finder = new ObservableCollection<DiaryItem>();
             foreach (DiaryItem item in DiaryList)
             {
+                if (item.IsDeleted)
+                    continue;
                 if (item.Content.Contains(searchStr))
                 {
                     finder.Add(item);
