@@ -261,6 +261,7 @@ namespace CalleVex.Common.Data
         /// </summary>
         private void SetAttribute(string value)
         {
+            value = value ?? string.Empty;
             IsLock = value.Contains(ATTR_LOCKED);
             IsReadOnly = value.Contains(ATTR_READ_ONLY);
             IsDefault = value.Contains(ATTR_DEFAULT);
