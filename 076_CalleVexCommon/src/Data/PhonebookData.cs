@@ -692,7 +692,7 @@ namespace CalleVex.Common.Data
 			{
 				// Any value of six or more characters that starts with "custom" or "Custom" maps
 				// to the Custom entry, whatever follows. For example, "custom(Gym)" looks up the
-				// key "custom". That six-letter key must exist in the dictionary passed in.
+				// key "custom", or "Custom" when the dictionary passed in has only that spelling.
 				if (value.Length > 5)
 				{
 					string tmp = value.Substring(0, 6);
@@ -700,7 +700,12 @@ namespace CalleVex.Common.Data
 					{
 						case "custom":
 						case "Custom":
-							return typeDic[tmp].ItemValue;
+							string key = typeDic.ContainsKey(tmp) ? tmp : (tmp == "custom" ? "Custom" : "custom");
+							if (typeDic.ContainsKey(key))
+							{
+								return typeDic[key].ItemValue;
+							}
+							break;
 					}
 				}
 
