@@ -275,10 +275,9 @@ namespace CalleVex.Common.Data
 
             int i = 0, iCount = 0;
 
-            // Only the first count slots are copied by index. Filled entries are assumed to sit at
-            // the front, so a value after an empty slot is left out of the clone.
+            // Every slot is copied by index, so filled entries keep their positions in the clone.
             iCount = GetNumCount();
-            for (i = 0; i < iCount; i++)
+            for (i = 0; i < TelNum.Length; i++)
             {
                 item.TelNum[i] = TelNum[i].Clone() as TelNumbers;
             }
@@ -289,46 +288,43 @@ namespace CalleVex.Common.Data
                 item.KeyNumber = TelNum[0].TelNum;
             }
 
-            iCount = GetEmailCount();
-            for (i = 0; i < iCount; i++)
+            for (i = 0; i < Email.Length; i++)
             {
                 item.Email[i] = Email[i].Clone() as NormalData;
             }
 
-            iCount = GetAddressCount();
-            for (i = 0; i < iCount; i++)
+            for (i = 0; i < Address.Length; i++)
             {
-                item.Address[i] = Address[i].Clone() as Addresses;
+                if (Address[i] != null)
+                    item.Address[i] = Address[i].Clone() as Addresses;
             }
 
-            iCount = GetUrlCount();
-            for (i = 0; i < iCount; i++)
+            for (i = 0; i < Url.Length; i++)
             {
                 item.Url[i] = Url[i].Clone() as NormalData;
             }
 
-            iCount = GetMemoCount();
-            for (i = 0; i < iCount; i++)
+            for (i = 0; MemoList != null && i < MemoList.Length; i++)
             {
-                item.MemoList[i] = MemoList[i].Clone() as NormalData;
+                if (MemoList[i] != null)
+                    item.MemoList[i] = MemoList[i].Clone() as NormalData;
             }
 
-            iCount = GetNickCount();
-            for (i = 0; i < iCount; i++)
+            for (i = 0; i < NickNameList.Length; i++)
             {
-                item.NickNameList[i] = NickNameList[i].Clone() as NormalData;
+                if (NickNameList[i] != null)
+                    item.NickNameList[i] = NickNameList[i].Clone() as NormalData;
             }
 
-            iCount = GetCompanyCount();
-            for (i = 0; i < iCount; i++)
+            for (i = 0; i < CompanyList.Length; i++)
             {
                 item.CompanyList[i] = CompanyList[i].Clone() as Organization;
             }
 
-            iCount = GetIMCount();
-            for (i = 0; i < iCount; i++)
+            for (i = 0; Messenger != null && i < Messenger.Length; i++)
             {
-                item.Messenger[i] = Messenger[i].Clone() as NormalData;
+                if (Messenger[i] != null)
+                    item.Messenger[i] = Messenger[i].Clone() as NormalData;
             }
 
             item.SyncAccountName = this.SyncAccountName;
@@ -739,8 +735,7 @@ namespace CalleVex.Common.Data
         #region New Methods
 
         /// <summary>
-        /// Counts filled numbers anywhere in the array, not the index of the last one. Clone relies
-        /// on them being packed at the front.
+        /// Counts filled numbers anywhere in the array, not the index of the last one.
         /// </summary>
         public int GetNumCount()
         {
@@ -1787,8 +1782,8 @@ namespace CalleVex.Common.Data
         /// </summary>
         public Dictionary<string, string> GetDataDictionary()
         {
-            // Dictionary.Add throws on a repeated key, so every key below must stay unique. The
-            // insertion order is the one GetDataDiff and GetMergeItemSource2Target pair by.
+            // Dictionary.Add throws on a repeated key, so every key below must stay unique.
+            // GetDataDiff and GetMergeItemSource2Target pair entries by key.
             Dictionary<string, string> dicMerge = new Dictionary<string, string>();
 
             dicMerge.Add("FirstName",   this.FirstName);
@@ -1991,13 +1986,14 @@ namespace CalleVex.Common.Data
             Dictionary<string, string>.Enumerator enumServer = newData.GetEnumerator();
             while (enumServer.MoveNext())
             {
-                enumMobile.MoveNext();
+                string oldValue;
+                oldData.TryGetValue(enumServer.Current.Key, out oldValue);
 
                 // Null and empty are treated alike on both sides, so a field that is null on one
                 // side and "" on the other is not reported.
                 string strKey = (string.IsNullOrEmpty(enumServer.Current.Key)) ? string.Empty : enumServer.Current.Key;
                 string strServer = (string.IsNullOrEmpty(enumServer.Current.Value)) ? string.Empty : enumServer.Current.Value;
-                string strMobile = (string.IsNullOrEmpty(enumMobile.Current.Value)) ? string.Empty : enumMobile.Current.Value;
+                string strMobile = (string.IsNullOrEmpty(oldValue)) ? string.Empty : oldValue;
 
                 if (strKey.Contains("TelephoneNumber") || strKey.Contains("FaxNumber") || strKey.Contains("ISDNNumber"))
                 {
@@ -2024,6 +2020,14 @@ namespace CalleVex.Common.Data
                 }
             }
 
+            foreach (KeyValuePair<string, string> oldItem in oldData)
+            {
+                if (!newData.ContainsKey(oldItem.Key) && !string.IsNullOrEmpty(oldItem.Value))
+                {
+                    diffData.Add(oldItem.Key, string.Empty);
+                }
+            }
+
             return diffData;
         }
 
@@ -2041,7 +2045,7 @@ namespace CalleVex.Common.Data
         /// <summary>
         /// Fills only fields that are empty in the target and set in the source. If any field is
         /// set on both sides with different values, it returns null instead of a partial merge.
-        /// Like GetDataDiff, it pairs entries by position.
+        /// Like GetDataDiff, it pairs entries by key.
         /// </summary>
         public static Dictionary<string, string> GetMergeItemSource2Target(Dictionary<string, string> dataSource, Dictionary<string, string> dataTarget)
         {
@@ -2052,15 +2056,17 @@ namespace CalleVex.Common.Data
             Dictionary<string, string>.Enumerator enumServer = dataTarget.GetEnumerator();
             while (enumMobile.MoveNext())
             {
-                enumServer.MoveNext();
+                string targetValue;
+                dataTarget.TryGetValue(enumMobile.Current.Key, out targetValue);
+                KeyValuePair<string, string> serverItem = new KeyValuePair<string, string>(enumMobile.Current.Key, targetValue);
 
-                KeyValuePair<string, string> item = enumServer.Current;
+                KeyValuePair<string, string> item = serverItem;
                 if (item.Value != enumMobile.Current.Value)
                 {
                     item = enumMobile.Current;
                     if (string.IsNullOrEmpty(item.Value) == false) //모바일 용의 값이 있다.
                     {
-                        item = enumServer.Current;
+                        item = serverItem;
                         if (string.IsNullOrEmpty(item.Value)) //서버 용의 값이 없다.
                         {
                             // 서버에 비어 있고 모바일가 값이 있으므로 merge한다.
