@@ -205,6 +205,7 @@ namespace CalleVex.Common.Data
             }
             catch (Exception e)
             {
+                throw;
             }
             finally
             {
@@ -339,6 +340,7 @@ namespace CalleVex.Common.Data
             }
             catch (Exception e)
             {
+                throw;
             }
             finally
             {
