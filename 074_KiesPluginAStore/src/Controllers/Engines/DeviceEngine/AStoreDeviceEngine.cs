@@ -1429,8 +1429,6 @@ namespace Kies.Plugin.AStore.Controllers.Engines.DeviceEngine
                 {
                     AStoreLogger.Error(String.Format("[AStoreDeviceEngine] An exception has occurred while copy from {0} to {1}!", iconSource, iconPath), e);
                 }
-                fileList.Add(iconPath);
-                _jobManager.IncreaseCallbackCount();
 
                 // Get sideloading path and sideloading target.
                 string sideloadingPath = GetSideloadingPath();
