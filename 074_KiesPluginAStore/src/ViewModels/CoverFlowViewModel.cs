@@ -494,11 +494,12 @@ namespace Kies.Plugin.AStore.ViewModels
         /// </summary>
         private void LoadBitmapInfoItems(IList<Product> productList)
         {
+            List<Product> snapshot = new List<Product>(productList);
             Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.ApplicationIdle, new Action(() => {
                 ParameterizedThreadStart start = new ParameterizedThreadStart(RequestItemsInfoThread);
                 Thread itemInfoThread = new Thread(start)
                 { IsBackground = true };
-                itemInfoThread.Start(productList);
+                itemInfoThread.Start(snapshot);
             }));
         }
         private void OnItemBitmapLoadedCompleted(Product obj)
