@@ -239,9 +239,9 @@ namespace Kies.Plugin.AStore.ViewModels
         }
 
         /// <summary>
-        /// Returns the text after the last "?v=", up to the first "&amp;". Null input or empty
-        /// input gives null; input without "?v=" gives an empty result. E.g. "x?v=ab&amp;t=1":
-        /// start 1, end 6, length 6 - 4 = 2, result "ab".
+        /// Returns the text after the last "?v=" (or the last "&amp;v=" when there is no "?v="), up
+        /// to the next "&amp;". Null input or empty input gives null; input with neither gives an
+        /// empty result. E.g. "x?v=ab&amp;t=1": start 1, end 6, length 6 - 4 = 2, result "ab".
         /// </summary>
         private string GetVideoKey(string keyUrl)
         {
@@ -253,10 +253,12 @@ namespace Kies.Plugin.AStore.ViewModels
                 if (string.IsNullOrEmpty(keyUrl)) return null;
 
                 startIndex = keyUrl.Trim().LastIndexOf("?v=");
-                endIndex = keyUrl.Trim().IndexOf("&");
+                if (startIndex == -1)
+                    startIndex = keyUrl.Trim().LastIndexOf("&v=");
 
                 if (startIndex != -1)
                 {
+                    endIndex = keyUrl.Trim().IndexOf("&", startIndex + 3);
                     if (endIndex != -1)
                     {
                         // 3 is the length of "?v=".
