@@ -4,6 +4,7 @@ using System.Data;
 using System.Windows;
 using System.Windows.Data;
 using System.Windows.Interop;
+using System.Runtime.InteropServices;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Forms;
@@ -364,6 +365,10 @@ namespace CalleVex.Widget.ContentsManager {
     /// </summary>
     [ValueConversion(typeof(object), typeof(ImageSource))]
     public class ListThumbnail : IValueConverter {
+        [DllImport("gdi32.dll")]
+        [return: MarshalAs(UnmanagedType.Bool)]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture) {
             GC.Collect();
             if (targetType != typeof(ImageSource)) return null;
@@ -413,7 +418,14 @@ namespace CalleVex.Widget.ContentsManager {
                     ShellThumbnail st = new ShellThumbnail();
                     // The shell thumbnail is tried first. Any failure falls back to decoding the
                     // file itself at 50 pixels wide.
-                    source = Imaging.CreateBitmapSourceFromHBitmap(st.GetThumbnail(strFilePath).GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                    using (var thumbnail = st.GetThumbnail(strFilePath)) {
+                        IntPtr hBitmap = thumbnail.GetHbitmap();
+                        try {
+                            source = Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                        } finally {
+                            DeleteObject(hBitmap);
+                        }
+                    }
                     st.Dispose();
                     if (source.CanFreeze)
                         source.Freeze();
