@@ -598,8 +598,9 @@ namespace CalleVex.MainStage.Setting
                 return false;
             }
 
-            // The handler is added on every call, so installing the same info twice delivers each
-            // progress event twice.
+            // Any handler from an earlier install is removed first, so each progress event is
+            // delivered once.
+            widgetInfo.WidgetDownloadProgress -= OnWidgetDownloadProgress;
             widgetInfo.WidgetDownloadProgress += OnWidgetDownloadProgress;
             WidgetManager.DownloadWidget(widgetInfo);
 
