@@ -299,7 +299,7 @@ namespace CalleVex.UI.Controls.EasyStart.Restore
             
             if (FreeSpace * 1024 * 1024 < (ulong)fi.Length)
             {
-                return true;
+                return false;
             }
 
             return true;
