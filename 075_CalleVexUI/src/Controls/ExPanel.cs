@@ -13,7 +13,7 @@ namespace CalleVex.UI.Controls
     /// <summary>
     /// Stacks children top to bottom and, on hover, animates later children down to make room for
     /// the hovered one. Layout is computed once: after that, ArrangeOverride reuses
-    /// listChildrenInfo until the child count changes.
+    /// listChildrenInfo until the children change.
     /// </summary>
     public class ExPanel : Panel
     {
@@ -89,15 +89,25 @@ namespace CalleVex.UI.Controls
             }
         }
 
+        protected override void OnVisualChildrenChanged(DependencyObject visualAdded, DependencyObject visualRemoved)
+        {
+            listChildrenInfo.Clear();
+            base.OnVisualChildrenChanged(visualAdded, visualRemoved);
+        }
+
         protected override Size MeasureOverride(Size availableSize)
         {
+            double nWidth = 0;
+            double nHeight = 0;
             foreach (FrameworkElement child in base.Children)
             {
                 // Every child is measured against a fixed 400×100 box, whatever size the panel is
                 // offered.
                 child.Measure(new Size(400, 100));
+                nWidth = Math.Max(nWidth, child.DesiredSize.Width);
+                nHeight += child.DesiredSize.Height + 15;
             }
-            return base.MeasureOverride(availableSize);
+            return new Size(nWidth, nHeight);
         }
 
         protected override Size ArrangeOverride(Size finalSize)
