@@ -39,18 +39,27 @@ namespace Kies.Plugin.AStore.Views.Controls
         /// </summary>
         protected override Size MeasureOverride(Size availableSize)
         {
+            double fWidth = 0, fHeight = 0;
             foreach (FrameworkElement fe in Children)
             {
                 fe.Measure(new Size(400, 100));
+                fWidth = Math.Max(fWidth, fe.DesiredSize.Width);
+                fHeight += fe.DesiredSize.Height + 15;
             }
 
-            return base.MeasureOverride(availableSize);
+            return new Size(fWidth, fHeight);
+        }
+
+        protected override void OnVisualChildrenChanged(DependencyObject visualAdded, DependencyObject visualRemoved)
+        {
+            listChildrenInfo.Clear();
+            base.OnVisualChildrenChanged(visualAdded, visualRemoved);
         }
 
         protected override Size ArrangeOverride(Size finalSize)
         {
-            // Once the offsets are recorded for the current child count, layout is not recomputed.
-            // Adding or removing a child reruns it.
+            // Once the offsets are recorded for the current children, layout is not recomputed.
+            // Any change of the children reruns it.
             if (listChildrenInfo.Count > 0 && listChildrenInfo.Count == Children.Count)
             {
                 return base.ArrangeOverride(finalSize);
