@@ -338,18 +338,17 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                                 if (CurrentDeviceInfo.DriveList.Count > 1)
                                 {
                                     CurrentDriveInfo = CurrentDeviceInfo.GetavailableDrive(CurrentDriveInfo);
-                                    // The drive lookup can return null. In that case the next pass
-                                    // of the drive loop repeats the check against the null drive.
-                                    if (CurrentDriveInfo == null)
-                                        continue;
-                                    CurrentConnection = CurrentDriveInfo.Connection;
-                                    if (!CheckDriveFreespace(CurrentDriveInfo, restorefileItem.localPath))
+                                    // The drive lookup can return null. Then no other drive is
+                                    // available and the restore ends as a full disk below.
+                                    if (CurrentDriveInfo != null)
+                                        CurrentConnection = CurrentDriveInfo.Connection;
+                                    if (CurrentDriveInfo == null || !CheckDriveFreespace(CurrentDriveInfo, restorefileItem.localPath))
                                     {
                                         // terminate restore
                                         State = RestoreState.DiscFull;
-                                        // This path sets DiscFull and then queues a final Success
-                                        // or Failed based on failCount, which overwrites DiscFull.
-                                        // It does not raise the finish event.
+                                        // This path sets DiscFull and then queues the final state:
+                                        // DiscFull with no failures, Failed otherwise, and raises
+                                        // the finish event.
                                         Application.Current.Dispatcher.BeginInvoke(
                                             System.Windows.Threading.DispatcherPriority.Normal,
                                             new Action(() =>
@@ -358,7 +357,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                                                 Thread.Sleep(500);
                                                 if (failCount == 0)
                                                 {
-                                                    State = RestoreState.Success;
+                                                    State = RestoreState.DiscFull;
                                                 }
                                                 else if (failCount == totalCount)
                                                 {
@@ -368,6 +367,8 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                                                 {
                                                     State = RestoreState.Failed;
                                                 }
+                                                OnPropertyChanged("DisplayState");
+                                                FinisiEvent();
                                             })
                                         );
                                         // Returning here leaves the jobs queued so far unstarted,
@@ -491,8 +492,8 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                 {
                     try
                     {
-                        // Jobs are matched by file name without extension and without case, so two
-                        // local files that differ only in extension map to the same item.
+                        // Jobs are matched by file name without extension and without case. Among
+                        // items with the same name, one whose job is still running is preferred.
                         RestoreFileItem fileItem = GetRestoreFile(e.JobInfo.FileName);
                         if (fileItem == null)
                         {                           
@@ -580,8 +581,8 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                     data = calendar.GetFieldInfo(0x00090000);
                 if(data !=null)
                 {
-                   // A value that does not parse sets MaxItemCount to 0, which makes every later
-                   // count check report overflow.
+                   // A value that does not parse sets MaxItemCount to 0, which the check made
+                   // while deleting treats as no limit.
                    MaxItemCount = Int32.TryParse(data.value, out value)?value:0;
                     return;
                 }
@@ -1075,8 +1076,13 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
 
                 if (localfile.Equals(filenameWithoutExt))
                 {
-                    fileItem = item;
-                    break;
+                    if (fileItem == null)
+                        fileItem = item;
+                    if (jobList.Contains(item))
+                    {
+                        fileItem = item;
+                        break;
+                    }
                 }
             }
 
@@ -1104,10 +1110,10 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
                     var loadedContent = pimsService.LoadedData as CalendarItems;
                     totalCount = loadedContent.Items.Count;
                 }
-                // The limit check uses ">=", so a count exactly equal to MaxItemCount already
-                // counts as overflow. If GetPimsMaxItemCount found no field, MaxItemCount stays 0,
-                // and any count, even 0, then overflows.
-                if (totalCount >= MaxItemCount)
+                // The count must exceed MaxItemCount, so a backup holding exactly the limit is
+                // accepted. If GetPimsMaxItemCount found no field, MaxItemCount stays 0 and no check
+                // is made.
+                if (MaxItemCount > 0 && totalCount > MaxItemCount)
                 {
                     State = RestoreState.ItemOverFlow;
                     service.CancelClose();
