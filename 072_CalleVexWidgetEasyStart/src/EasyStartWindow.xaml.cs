@@ -133,6 +133,7 @@ namespace CalleVex.Widget.EasyStart
         void OnClosed(object sender, SubFrameCloseEventArgs args)
         {
             _mainSubFrame.Closed -= new SubFrameCloseEventHandler(OnClosed);
+            _deviceConnection.OpenStateEvent -= OpenStateEvent;
 
             // The handler is detached from the agent so that it stops receiving widget events
             // after the frame closes.
@@ -296,6 +297,7 @@ namespace CalleVex.Widget.EasyStart
                 ui_chkContents_Music.IsChecked = true;
                 ui_chkContents_Video.IsChecked = true;
                 ui_chkContents_Photo.IsChecked = true;
+                _deviceConnection.OpenStateEvent -= OpenStateEvent;
                 _deviceConnection.OpenStateEvent += OpenStateEvent;
             }
             else if (level == PageLevel.Processing)
@@ -444,6 +446,10 @@ namespace CalleVex.Widget.EasyStart
 
         private string GetDefaultFolderInProfile(string target, DeviceProfileInfo dpInfo)
         {
+            if (dpInfo == null)
+            {
+                return null;
+            }
             foreach (DefalutFolders df in dpInfo._DefaultFolder)
             {
                 if (df.Contents == target)
