@@ -47,9 +47,9 @@ namespace Kies.Plugin.Phonebook
         protected override Size MeasureOverride(Size availableSize)
         {
             int columns = (int)GetValue(ColumnsProperty);
-            // Returns the full available width, so an infinite width offered by the parent is
-            // passed back as infinite.
-            var width = availableSize.Width;
+            // Returns the full available width; an infinite width offered by the parent is
+            // reported as zero.
+            var width = double.IsInfinity(availableSize.Width) ? 0.0 : availableSize.Width;
 
             var lines = 0;
             if (InternalChildren.Count % columns == 0)
