@@ -1882,9 +1882,9 @@ namespace CalleVex.Widget.MyDiary.ViewModel
         /// <returns></returns>
         private string GetDiaryFileName(DiaryItem item)
         {
-            // hh is a 12-hour clock, so two diaries twelve hours apart with the same title get the
-            // same key.
-            return string.Format("{0};{1};{2}.dry", item.Date.ToString("yyyy-MM-dd"), item.Date.ToString("hh-mm-ss"), item.Title);
+            // HH is the 24-hour clock, as in the saved file names, so two diaries twelve hours
+            // apart with the same title get different keys.
+            return string.Format("{0};{1};{2}.dry", item.Date.ToString("yyyy-MM-dd"), item.Date.ToString("HH-mm-ss"), item.Title);
         }
 
         /// <summary>
