@@ -382,7 +382,7 @@ namespace CalleVex.Common.Data
             foreach (IProperty property in dataitem.PropertyList)
             {
                 // 조회된 데이터
-                string sValue = (property.Value.ToString() != null ? property.Value.ToString() : null);
+                string sValue = (property.Value != null ? property.Value.ToString() : null);
 
                 int intValue = 0;
 
