@@ -34,8 +34,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
         }
 
         /// <summary>
-        /// Reads the bitmap's source stream from the start on the UI thread. The using block
-        /// disposes StreamSource, so it cannot be read a second time.
+        /// Reads the bitmap's source stream from the start on the UI thread. StreamSource is left
+        /// open, so it can be read a second time.
         /// </summary>
         public static byte[] BitmapImageToByte(BitmapImage image)
         {
@@ -49,11 +49,11 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
                 {
                     if (image.StreamSource != null)
                     {
-                        using (System.IO.Stream stream = image.StreamSource)
+                        System.IO.Stream stream = image.StreamSource;
                         {
                             if (stream != null && stream.Length > 0)
                             {
-                                using (System.IO.BinaryReader br = new System.IO.BinaryReader(stream))
+                                using (System.IO.BinaryReader br = new System.IO.BinaryReader(stream, System.Text.Encoding.UTF8, true))
                                 {
                                     stream.Position = 0;
                                     buffer = br.ReadBytes((int)stream.Length);
