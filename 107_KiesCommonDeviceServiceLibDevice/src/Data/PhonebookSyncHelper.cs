@@ -418,10 +418,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
         }
 
         /// <summary>
-        /// Walks both dictionaries in lockstep by position, not by key, so oldData and newData must
-        /// hold the same keys in the same insertion order (as two GetDataDictionary results do). If
-        /// oldData is shorter, its enumerator stops advancing and the compared old value becomes
-        /// empty.
+        /// Pairs the entries of oldData and newData by key. A key missing on one side counts as an
+        /// empty value there.
         /// </summary>
         public static Dictionary<string, string> GetDataDiff(Dictionary<string, string> oldData, Dictionary<string, string> newData)
         {
@@ -430,13 +428,12 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
             Dictionary<string, string>.Enumerator enumerator_data = newData.GetEnumerator();
             while (enumerator_data.MoveNext())
             {
-                // The MoveNext result is ignored; once oldData runs out, Current is the default
-                // pair, whose null value is mapped to empty below.
-                enumerator_target.MoveNext();
+                string value_old;
+                oldData.TryGetValue(enumerator_data.Current.Key, out value_old);
 
                 string key_new = string.IsNullOrEmpty(enumerator_data.Current.Key) ? string.Empty : enumerator_data.Current.Key;
                 string value_new = string.IsNullOrEmpty(enumerator_data.Current.Value) ? string.Empty : enumerator_data.Current.Value;
-                string value = string.IsNullOrEmpty(enumerator_target.Current.Value) ? string.Empty : enumerator_target.Current.Value;
+                string value = string.IsNullOrEmpty(value_old) ? string.Empty : value_old;
 
                 // A pair where both sides are null or empty is never reported.
                 if (!string.IsNullOrEmpty(value) || !string.IsNullOrEmpty(value_new))
@@ -517,6 +514,14 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
                 }
             }
 
+            foreach (KeyValuePair<string, string> oldItem in oldData)
+            {
+                if (!newData.ContainsKey(oldItem.Key) && !string.IsNullOrEmpty(oldItem.Value))
+                {
+                    diffData.Add(oldItem.Key, string.Empty);
+                }
+            }
+
             return diffData;
         }
 
@@ -572,7 +577,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
         }
 
         /// <summary>
-        /// Also walks both dictionaries by position, so they need the same key order. It returns
+        /// Also pairs the entries by key; a key missing in the target counts as empty. It returns
         /// the fields that are empty in the target and filled in the source. It returns null as
         /// soon as a field is filled on both sides with a real conflict, meaning the items cannot
         /// be merged.
@@ -584,24 +589,25 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
             Dictionary<string, string>.Enumerator enumerator_data = dataTarget.GetEnumerator();
             while (enumerator_target.MoveNext())
             {
-                enumerator_data.MoveNext(); 
+                string value_target;
+                dataTarget.TryGetValue(enumerator_target.Current.Key, out value_target);
 
                 if (!string.IsNullOrEmpty(enumerator_target.Current.Value))
                 {
-                    if (string.IsNullOrEmpty(enumerator_data.Current.Value))
+                    if (string.IsNullOrEmpty(value_target))
                     {
                         dataNeededAdd.Add(enumerator_target.Current.Key, enumerator_target.Current.Value);
                         continue;
                     }
 
                     // Only CR is ignored here, unlike GetDataDiff, which also ignores LF and tab.
-                    if (enumerator_data.Current.Value.Replace("\r", "") != enumerator_target.Current.Value.Replace("\r", ""))
+                    if (value_target.Replace("\r", "") != enumerator_target.Current.Value.Replace("\r", ""))
                     {
                         if (enumerator_target.Current.Key.Contains("Group") ||
                             enumerator_target.Current.Key.Contains("IMAddress") ||
                             enumerator_target.Current.Key.Contains("Relation"))
                         {
-                            if (IsGroupSame(enumerator_data.Current.Value, enumerator_target.Current.Value))
+                            if (IsGroupSame(value_target, enumerator_target.Current.Value))
                             {
                                 continue;
                             }
