@@ -90,6 +90,14 @@ namespace CalleVex.UI.Common
         {
             UIElement dragableUI = GetDragAdnDropUIWitdSourceUIStrategy(sourceElt);
 
+            RemoveDragableUI(dragableUI);
+        }
+
+        /// <summary>
+        /// Takes the drag handlers off the element that receives them and drops its mapping.
+        /// </summary>
+        private static void RemoveDragableUI(UIElement dragableUI)
+        {
             dragableUI.PreviewMouseLeftButtonDown -= new MouseButtonEventHandler(DragSource_PreviewMouseLeftButtonDown);
             dragableUI.PreviewMouseMove -= new MouseEventHandler(DragSource_PreviewMouseMove);
             dragableUI.PreviewMouseUp -= new MouseButtonEventHandler(DragSource_PreviewMouseUp);
@@ -138,12 +146,7 @@ namespace CalleVex.UI.Common
                 return;
 
             if (appliedUI != null)
-            {
-                appliedUI.PreviewMouseLeftButtonDown -= new MouseButtonEventHandler(DragSource_PreviewMouseLeftButtonDown);
-                appliedUI.PreviewMouseMove -= new MouseEventHandler(DragSource_PreviewMouseMove);
-                appliedUI.PreviewMouseUp -= new MouseButtonEventHandler(DragSource_PreviewMouseUp);
-                SouceUIDragUIMapper.RemoveDragableUI(appliedUI);
-            }
+                RemoveDragableUI(appliedUI);
 
             RemoveSourceAdvisorUI(source);
             AddSourceAdvisorUI(source, sourceAdvisor);
