@@ -907,6 +907,19 @@ namespace CalleVex.UI.Controls
         }
 
         /// <summary>
+        /// Days in a lunar display month that is not the leap month: from the year's leap month
+        /// on, the display month is the calendar's next raw month, as in LunarToSolar.
+        /// </summary>
+        internal static int GetDaysInLunarMonth(System.Globalization.Calendar lk, int Year, int Month)
+        {
+            if (lk.GetMonthsInYear(Year) != 12 && Month >= lk.GetLeapMonth(Year))
+            {
+                Month++;
+            }
+            return lk.GetDaysInMonth(Year, Month);
+        }
+
+        /// <summary>
         /// Clamps the year to 918..2049 and the month to 1..12, and caps the day to that lunar
         /// month's length. Null, empty or short input returns today in solar format.
         /// </summary>
@@ -944,12 +957,7 @@ namespace CalleVex.UI.Controls
                     Month = 1;
                 }
                 KoreanLunisolarCalendar lk = new KoreanLunisolarCalendar();
-                int rawMonth = Month;
-                if (lk.GetMonthsInYear(Year) != 12 && Month >= lk.GetLeapMonth(Year))
-                {
-                    rawMonth++;
-                }
-                int max = lk.GetDaysInMonth(Year, rawMonth);
+                int max = GetDaysInLunarMonth(lk, Year, Month);
                 if (max < Day)
                 {
                     Day = max;

@@ -422,8 +422,7 @@ namespace CalleVex.UI.Controls
         {
             if (!_Calendar.IsLuniSolar)
                 return DateTime.DaysInMonth(year, month);
-            int leapMonth = calendar.GetLeapMonth(year);
-            return calendar.GetDaysInMonth(year, leapMonth > 0 && month >= leapMonth ? month + 1 : month);
+            return Calendar.GetDaysInLunarMonth(calendar, year, month);
         }
 
         // EditableTextBox lost focus일때
