@@ -76,6 +76,14 @@ namespace CalleVex.UI.Controls
 
         ~PimsDeviceListCtrl()
         {
+            this.DetachConnectionHandlers();
+        }
+
+        /// <summary>
+        /// Stops listening to every service's connection and device manager.
+        /// </summary>
+        private void DetachConnectionHandlers()
+        {
             foreach (IService service in this.Services)
             {
                 service.DeviceConnection.OpenStateEvent -= this.connection_OpenStateEvent;
@@ -122,11 +130,7 @@ namespace CalleVex.UI.Controls
         private void ui_listbox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             this.SelectedIndex = this.ui_listbox.SelectedIndex;
-            foreach (IService service in this.Services)
-            {
-                service.DeviceConnection.OpenStateEvent -= this.connection_OpenStateEvent;
-                service.DeviceConnection.Parent.Parent.ConnectionEvent -= this.OnDeviceManager_Connected;
-            }
+            this.DetachConnectionHandlers();
 
             this._parentFrame.Close();
         }
