@@ -210,15 +210,8 @@ public partial class PIMSProgressPopup : UserControl
         }
         else if (IsForceCompleted)
         {
-            InitProgressBar();
-            if (!IsWaitAfterCompleted)
-            {
-                ClosePopup();
-            }
-            else
-            {
-                ChangeLayout();
-            }
+            // Before Loaded the setter could only store the flag; set again now, it acts on it.
+            IsForceCompleted = true;
         }
         IsInitialize = true;
     }
