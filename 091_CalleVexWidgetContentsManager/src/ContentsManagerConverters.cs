@@ -4,7 +4,6 @@ using System.Data;
 using System.Windows;
 using System.Windows.Data;
 using System.Windows.Interop;
-using System.Runtime.InteropServices;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Forms;
@@ -12,6 +11,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using CalleVex.Common;
+using CalleVex.Media.MetaData;
 using CalleVex.Common.Util;
 using CalleVex.Common.Resources;
 using CalleVex.Common.Data;
@@ -365,10 +365,6 @@ namespace CalleVex.Widget.ContentsManager {
     /// </summary>
     [ValueConversion(typeof(object), typeof(ImageSource))]
     public class ListThumbnail : IValueConverter {
-        [DllImport("gdi32.dll")]
-        [return: MarshalAs(UnmanagedType.Bool)]
-        private static extern bool DeleteObject(IntPtr hObject);
-
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture) {
             GC.Collect();
             if (targetType != typeof(ImageSource)) return null;
@@ -418,13 +414,9 @@ namespace CalleVex.Widget.ContentsManager {
                     ShellThumbnail st = new ShellThumbnail();
                     // The shell thumbnail is tried first. Any failure falls back to decoding the
                     // file itself at 50 pixels wide.
+                    // Convert deletes the GDI handle that it makes for the copy.
                     using (var thumbnail = st.GetThumbnail(strFilePath)) {
-                        IntPtr hBitmap = thumbnail.GetHbitmap();
-                        try {
-                            source = Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
-                        } finally {
-                            DeleteObject(hBitmap);
-                        }
+                        source = thumbnail.Convert();
                     }
                     st.Dispose();
                     if (source.CanFreeze)

@@ -6,9 +6,9 @@ using System.Windows.Media.Imaging;
 using System.Windows.Data;
 using System.Windows.Controls.Primitives;
 using System.Windows.Interop;
-using System.Runtime.InteropServices;
 using System.IO;
 using CalleVex.Common;
+using CalleVex.Media.MetaData;
 using System.Windows.Media.Effects;
 
 namespace CalleVex.Widget.ImageViewer
@@ -19,10 +19,6 @@ namespace CalleVex.Widget.ImageViewer
 	[ValueConversion(typeof(object), typeof(ImageSource))]
 	public class ListThumbnail : IValueConverter
 	{
-		[DllImport("gdi32.dll")]
-		[return: MarshalAs(UnmanagedType.Bool)]
-		private static extern bool DeleteObject(IntPtr hObject);
-
 		/// <summary>
 		/// 이미지 리스트의 데이터 형식을 변경
 		/// </summary>
@@ -88,17 +84,10 @@ namespace CalleVex.Widget.ImageViewer
 					ShellThumbnail myGetThumbnail = new ShellThumbnail();
 					// If the shell thumbnail or its HBITMAP cannot be made, the exception drops
 					// into the fallback below, which decodes the file itself.
+					// Convert deletes the GDI handle that it makes for the copy.
 					using (var thumbnail = myGetThumbnail.GetThumbnail(strFilePath))
 					{
-						IntPtr hBitmap = thumbnail.GetHbitmap();
-						try
-						{
-							imgSource = Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
-						}
-						finally
-						{
-							DeleteObject(hBitmap);
-						}
+						imgSource = thumbnail.Convert();
 					}
 					myGetThumbnail.Dispose();
 					if (imgSource.CanFreeze)
