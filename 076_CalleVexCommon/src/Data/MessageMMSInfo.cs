@@ -817,16 +817,10 @@ namespace CalleVex.Common.Data
         /// </summary>
         public int CompareTo(object info)
         {
-            if (info is MessageMMSInfo)
+            if (info is MessageMMSInfo || info is MessageSMSInfo)
             {
-                MessageMMSInfo msg = info as MessageMMSInfo;
                 // Throws when either Receivers list of an outgoing message is empty or null.
-                return string.Compare(MessageSMSInfo.SortKey(msg.Folder, msg.Sender, msg.Receivers), MessageSMSInfo.SortKey(Folder, Sender, Receivers));
-            }
-            else if (info is MessageSMSInfo)
-            {
-                MessageSMSInfo msg = info as MessageSMSInfo;
-                return string.Compare(MessageSMSInfo.SortKey(msg.Folder, msg.Sender, msg.Receivers), MessageSMSInfo.SortKey(Folder, Sender, Receivers));
+                return string.Compare(MessageSMSInfo.SortKey((IMessageInfo)info), MessageSMSInfo.SortKey(this));
             }
             return 0;
         }

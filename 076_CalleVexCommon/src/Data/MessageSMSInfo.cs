@@ -452,18 +452,18 @@ namespace CalleVex.Common.Data
         /// receiver, INBOX uses the sender, and any other folder has no key. The argument's key is
         /// compared against this one's, so the order runs reverse to a plain string sort.
         /// </summary>
-        internal static string SortKey(FolderType folder, string sender, List<string> receivers)
+        internal static string SortKey(IMessageInfo message)
         {
-            if (folder == FolderType.SENT ||
-                folder == FolderType.RESERVED ||
-                folder == FolderType.DRAFT ||
-                folder == FolderType.OUTBOX)
+            if (message.Folder == FolderType.SENT ||
+                message.Folder == FolderType.RESERVED ||
+                message.Folder == FolderType.DRAFT ||
+                message.Folder == FolderType.OUTBOX)
             {
-                return receivers[0];
+                return message.Receivers[0];
             }
-            if (folder == FolderType.INBOX)
+            if (message.Folder == FolderType.INBOX)
             {
-                return sender;
+                return message.Sender;
             }
             return null;
         }
@@ -471,15 +471,9 @@ namespace CalleVex.Common.Data
         public int CompareTo(object info)
         {
             // MMS and SMS items are ordered by the same rule, so mixed lists sort together.
-            if (info is MessageMMSInfo)
+            if (info is MessageMMSInfo || info is MessageSMSInfo)
             {
-                var temp = info as MessageMMSInfo;
-                return string.Compare(SortKey(temp.Folder, temp.Sender, temp.Receivers), SortKey(Folder, Sender, Receivers));
-            }
-            else if (info is MessageSMSInfo)
-            {
-                var temp = info as MessageSMSInfo;
-                return string.Compare(SortKey(temp.Folder, temp.Sender, temp.Receivers), SortKey(Folder, Sender, Receivers));
+                return string.Compare(SortKey((IMessageInfo)info), SortKey(this));
             }
             // Objects that are neither message kind compare as equal.
             return 0;
