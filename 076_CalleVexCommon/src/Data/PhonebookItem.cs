@@ -1982,7 +1982,6 @@ namespace CalleVex.Common.Data
             Dictionary<string, string> diffData = new Dictionary<string, string>();
 
             // 데이터 만들기. 같은 binary일경우에 모바일은 필드가 동일하다는 가정하에 만든다.
-            Dictionary<string, string>.Enumerator enumMobile = oldData.GetEnumerator();
             Dictionary<string, string>.Enumerator enumServer = newData.GetEnumerator();
             while (enumServer.MoveNext())
             {
@@ -2053,7 +2052,6 @@ namespace CalleVex.Common.Data
 
             // Mobile 데이터 뽑기.
             Dictionary<string, string>.Enumerator enumMobile = dataSource.GetEnumerator();
-            Dictionary<string, string>.Enumerator enumServer = dataTarget.GetEnumerator();
             while (enumMobile.MoveNext())
             {
                 string targetValue;

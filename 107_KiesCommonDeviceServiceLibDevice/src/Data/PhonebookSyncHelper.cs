@@ -424,7 +424,6 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
         public static Dictionary<string, string> GetDataDiff(Dictionary<string, string> oldData, Dictionary<string, string> newData)
         {
             Dictionary<string, string> diffData = new Dictionary<string, string>();
-            Dictionary<string, string>.Enumerator enumerator_target = oldData.GetEnumerator();
             Dictionary<string, string>.Enumerator enumerator_data = newData.GetEnumerator();
             while (enumerator_data.MoveNext())
             {
@@ -586,7 +585,6 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
         {
             Dictionary<string, string> dataNeededAdd = new Dictionary<string, string>();
             Dictionary<string, string>.Enumerator enumerator_target = dataSource.GetEnumerator();
-            Dictionary<string, string>.Enumerator enumerator_data = dataTarget.GetEnumerator();
             while (enumerator_target.MoveNext())
             {
                 string value_target;
