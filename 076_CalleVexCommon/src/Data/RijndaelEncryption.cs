@@ -203,10 +203,6 @@ namespace CalleVex.Common.Data
 
                 byteReadCount = csDecrypt.Read(decryptedBytes, 0, decryptedBytes.Length);
             }
-            catch (Exception e)
-            {
-                throw;
-            }
             finally
             {
                 if (msDecrypt != null)
@@ -337,10 +333,6 @@ namespace CalleVex.Common.Data
                     // Encrypt the content and write it to output stream
                     csEncrypt.WriteByte((byte)byteReadCount);
                 }
-            }
-            catch (Exception e)
-            {
-                throw;
             }
             finally
             {
