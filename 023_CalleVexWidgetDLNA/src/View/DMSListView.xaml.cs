@@ -215,22 +215,8 @@ namespace CalleVex.Widget.DLNA.View
                     ret = DmcManager.Instance.DAPI_BROWSE(folder.dmsUdn, folder.Id, ref elementList);
                     if (ret != dapi_err_code.DERR_NO_ERROR)
                     {
-                        // A server that does not respond sends the content list back to the server
-                        // list. Any other error is only logged, and the folder stays empty.
-                        if (ret == dapi_err_code.DERR_NO_RESPONSE)
-                        {
-                            Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal,
-                                new Action(() =>
-                                {
-                                    string content = CalleVex.Common.Resources.Res.CHW_Msg_DisconnectedDeviceForSearching + "\n" + CalleVex.Common.Resources.Res.CHW_Msg_BackToSharedList;
-                                    CalleVex.UI.Events.WidgetEventAgent.MessageBoxPopup(this, content, CalleVex.Common.Resources.Res.CHW_Title_DisconnectedDevice, CalleVex.UI.Dialogs.MessageBoxOption.OkOnly);
-                                    ContentListViewModel.Instance.ResetItemSource(false);
-                                }));
-                        }
-                        else
-                        {
-                            Global.DebugLog("ERR:" + ret);
-                        }
+                        // The folder stays empty.
+                        ReportBrowseError(ret);
                         return;
                     }
                     if (elementList != null)
@@ -810,6 +796,28 @@ namespace CalleVex.Widget.DLNA.View
             }
         }
 
+        /// <summary>
+        /// A server that does not respond to a browse sends the content list back to the server
+        /// list. Any other error is only logged.
+        /// </summary>
+        private void ReportBrowseError(dapi_err_code ret)
+        {
+            if (ret == dapi_err_code.DERR_NO_RESPONSE)
+            {
+                Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal,
+                    new Action(() =>
+                    {
+                        string content = CalleVex.Common.Resources.Res.CHW_Msg_DisconnectedDeviceForSearching + "\n" + CalleVex.Common.Resources.Res.CHW_Msg_BackToSharedList;
+                        CalleVex.UI.Events.WidgetEventAgent.MessageBoxPopup(this, content, CalleVex.Common.Resources.Res.CHW_Title_DisconnectedDevice, CalleVex.UI.Dialogs.MessageBoxOption.OkOnly);
+                        ContentListViewModel.Instance.ResetItemSource(false);
+                    }));
+            }
+            else
+            {
+                Global.DebugLog("ERR:" + ret);
+            }
+        }
+
         private void DmsList_SelectedItemChanged_ThreadProc(string udn, MediaElement me)
         {
             try
@@ -836,20 +844,7 @@ namespace CalleVex.Widget.DLNA.View
                 }
                 if (ret != dapi_err_code.DERR_NO_ERROR)
                 {
-                    if (ret == dapi_err_code.DERR_NO_RESPONSE)
-                    {
-                        Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal,
-                            new Action(() =>
-                            {
-                                string content = CalleVex.Common.Resources.Res.CHW_Msg_DisconnectedDeviceForSearching + "\n" + CalleVex.Common.Resources.Res.CHW_Msg_BackToSharedList;
-                                CalleVex.UI.Events.WidgetEventAgent.MessageBoxPopup(this, content, CalleVex.Common.Resources.Res.CHW_Title_DisconnectedDevice, CalleVex.UI.Dialogs.MessageBoxOption.OkOnly);
-                                ContentListViewModel.Instance.ResetItemSource(false);
-                            }));
-                    }
-                    else
-                    {
-                        Global.DebugLog("ERR:" + ret);
-                    }
+                    ReportBrowseError(ret);
                     return;
                 }
                 if (loadedList != null)
