@@ -88,8 +88,8 @@ namespace CalleVex.Common.Data
             string supportstring = Res.PHB_SupportField_Support;
             // Divisor that turns the left profile's maxLength into a letter count: 2 when the
             // field's charset maps to code page 1200, otherwise 1. It starts at 1, so a left-side
-            // row that uses it before any row has set it divides by 1. The value is carried from
-            // row to row, not reset for each field.
+            // row that uses it before any row has set it divides by 1. Rows after Last name work
+            // out the same divisor inline from their own field's charset.
             int charsetParm = 1;
 #region Tile field
             // A new item is created for each row because the list keeps a reference to each one.
@@ -205,10 +205,7 @@ namespace CalleVex.Common.Data
                 fieldinfo = leftprofile.GetFieldInfo(LastNameFieldId);
                 if (fieldinfo != null)
                 {
-                    // The divisor set here for the Last name field is the last one computed. Every
-                    // later left-side row up to Children divides by it, whatever charset its own
-                    // field uses. Moving, removing or adding a charset check here changes the
-                    // numbers shown for all of those fields.
+                    // Recomputed for Last name from that field's own charset.
                     charsetParm = ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1;
                     item.LeftSupportContent = fieldinfo.maxLength / charsetParm + lettersstring;
                 }
@@ -237,11 +234,10 @@ namespace CalleVex.Common.Data
             item.FieldName = Res.PHB_PEP_Name_Suffix;
             if (leftprofile != null)
             {
-                // When the left profile is missing this field, the row shows "not supported", and
-                // the divisor from the Last name row stays as it was.
+                // When the left profile is missing this field, the row shows "not supported".
                 fieldinfo = leftprofile.GetFieldInfo(SuffixFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / charsetParm + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -268,9 +264,9 @@ namespace CalleVex.Common.Data
             if (leftprofile != null)
             {
                 fieldinfo = leftprofile.GetFieldInfo(DisplayNameFieldId);
-                // Uses the divisor left by the Last name row.
+                // Uses the divisor for this field's own charset.
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / charsetParm + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -289,9 +285,9 @@ namespace CalleVex.Common.Data
             if (leftprofile != null)
             {
                 fieldinfo = leftprofile.GetFieldInfo(NickNameFieldId);
-                // Uses the divisor left by the Last name row.
+                // Uses the divisor for this field's own charset.
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / charsetParm + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -318,9 +314,9 @@ namespace CalleVex.Common.Data
             if (leftprofile != null)
             {
                 fieldinfo = leftprofile.GetFieldInfo(ReadingNameFieldId);
-                // Uses the divisor left by the Last name row.
+                // Uses the divisor for this field's own charset.
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / charsetParm + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -347,9 +343,9 @@ namespace CalleVex.Common.Data
             if (leftprofile != null)
             {
                 fieldinfo = leftprofile.GetFieldInfo(PhoneFieldId);
-                // Uses the divisor left by the Last name row.
+                // Uses the divisor for this field's own charset.
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / charsetParm + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -377,7 +373,7 @@ namespace CalleVex.Common.Data
             {
                 fieldinfo = leftprofile.GetFieldInfo(EmailFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / charsetParm + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -404,7 +400,7 @@ namespace CalleVex.Common.Data
             {
                 fieldinfo = leftprofile.GetFieldInfo(HomepageFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / charsetParm + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -432,7 +428,7 @@ namespace CalleVex.Common.Data
             {
                 fieldinfo = leftprofile.GetFieldInfo(ImFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / charsetParm + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -488,7 +484,7 @@ namespace CalleVex.Common.Data
             {
                 fieldinfo = leftprofile.GetFieldInfo(PostCodeFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / charsetParm + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -515,7 +511,7 @@ namespace CalleVex.Common.Data
             {
                 fieldinfo = leftprofile.GetFieldInfo(RegionFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / charsetParm + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -542,7 +538,7 @@ namespace CalleVex.Common.Data
             {
                 fieldinfo = leftprofile.GetFieldInfo(LocalityFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / charsetParm + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -570,7 +566,7 @@ namespace CalleVex.Common.Data
             {
                 fieldinfo = leftprofile.GetFieldInfo(StreetFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / charsetParm + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -597,7 +593,7 @@ namespace CalleVex.Common.Data
             {
                 fieldinfo = leftprofile.GetFieldInfo(ExtendedAddressFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / charsetParm + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -629,7 +625,7 @@ namespace CalleVex.Common.Data
                 // This field shows a letter count, unlike the Address row, which only shows
                 // presence.
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / charsetParm + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -656,7 +652,7 @@ namespace CalleVex.Common.Data
             {
                 fieldinfo = leftprofile.GetFieldInfo(OrganizationFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / charsetParm + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -683,7 +679,7 @@ namespace CalleVex.Common.Data
             {
                 fieldinfo = leftprofile.GetFieldInfo(DepartmentFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / charsetParm + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -711,7 +707,7 @@ namespace CalleVex.Common.Data
             {
                 fieldinfo = leftprofile.GetFieldInfo(JobTitleFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / charsetParm + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -738,7 +734,7 @@ namespace CalleVex.Common.Data
             {
                 fieldinfo = leftprofile.GetFieldInfo(OfficeLocationFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / charsetParm + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -765,7 +761,7 @@ namespace CalleVex.Common.Data
             {
                 fieldinfo = leftprofile.GetFieldInfo(AssistantNameFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / charsetParm + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -792,7 +788,7 @@ namespace CalleVex.Common.Data
             {
                 fieldinfo = leftprofile.GetFieldInfo(AssistantTelephoneFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / charsetParm + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -819,7 +815,7 @@ namespace CalleVex.Common.Data
             {
                 fieldinfo = leftprofile.GetFieldInfo(ManagerFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / charsetParm + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -932,7 +928,7 @@ namespace CalleVex.Common.Data
             {
                 fieldinfo = leftprofile.GetFieldInfo(HobbyFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / charsetParm + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -958,9 +954,9 @@ namespace CalleVex.Common.Data
             if (leftprofile != null)
             {
                 fieldinfo = leftprofile.GetFieldInfo(NotesFieldId);
-                // Uses the divisor left by the Last name row.
+                // Uses the divisor for this field's own charset.
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / charsetParm + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -1066,10 +1062,10 @@ namespace CalleVex.Common.Data
             item.FieldName = Res.PHB_PEP_GovernmentID;
             if (leftprofile != null)
             {
-                // Uses the divisor left by the Last name row.
+                // Uses the divisor for this field's own charset.
                 fieldinfo = leftprofile.GetFieldInfo(GovernmentIdFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / charsetParm + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -1096,7 +1092,7 @@ namespace CalleVex.Common.Data
             {
                 fieldinfo = leftprofile.GetFieldInfo(CustomerIdFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / charsetParm + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -1124,7 +1120,7 @@ namespace CalleVex.Common.Data
             {
                 fieldinfo = leftprofile.GetFieldInfo(AccountFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / charsetParm + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -1151,7 +1147,7 @@ namespace CalleVex.Common.Data
             {
                 fieldinfo = leftprofile.GetFieldInfo(SpouseFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / charsetParm + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -1177,9 +1173,9 @@ namespace CalleVex.Common.Data
             if (leftprofile != null)
             {
                 fieldinfo = leftprofile.GetFieldInfo(ChildrenFieldId);
-                // Uses the divisor left by the Last name row.
+                // Uses the divisor for this field's own charset.
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / charsetParm + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
