@@ -393,12 +393,12 @@ namespace CalleVex.Common.Data
         }
 
         /// <summary>
-        /// Lookup is linear. A key that is not found leaves Index at 0, so the first entry comes
-        /// back instead of an error.
+        /// Lookup is linear. A key that is not found gets a fresh all-false instance instead of
+        /// an error.
         /// </summary>
         public RepeatSupportType GetValue(string key)
         {
-            int Index = 0;
+            int Index = -1;
 
             for (int i = 0; i < _keys.Count; i++)
             {
@@ -409,9 +409,9 @@ namespace CalleVex.Common.Data
                 }
             }
             
-            // With no entries, a fresh all-false instance is returned. It is not stored, so
+            // With no matching entry, a fresh all-false instance is returned. It is not stored, so
             // changes made to it are lost.
-            if (_repeatSupportType.Count == 0)
+            if (Index < 0 || _repeatSupportType.Count == 0)
             {
                 return new RepeatSupportType();
             }
