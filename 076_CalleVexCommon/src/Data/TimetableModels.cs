@@ -425,7 +425,7 @@ namespace CalleVex.Common.Data
 		}
 
 		/// <summary>
-		/// Reads a 6-digit hex string, or 7 to 9 characters with the digits starting at offset 3;
+		/// Reads a 6-digit hex string, or 7 to 9 characters with the digits in the last six;
 		/// null, empty or other lengths give opaque white.
 		/// </summary>
 		private Color RGB
@@ -460,13 +460,14 @@ namespace CalleVex.Common.Data
 					}
 					else if (Color.Length > 6 && Color.Length <= 9)
 					{
-                        int temp = Convert.ToInt32(Color.Substring(3, 2), 16);
+                        int offset = Color.Length - 6;
+                        int temp = Convert.ToInt32(Color.Substring(offset, 2), 16);
                         byte.TryParse(temp.ToString(), out blue);
 
-                        temp = Convert.ToInt32(Color.Substring(5, 2), 16);
+                        temp = Convert.ToInt32(Color.Substring(offset + 2, 2), 16);
                         byte.TryParse(temp.ToString(), out green);
 
-                        byte.TryParse(Convert.ToInt32(Color.Substring(7, 2), 16).ToString(), out red);
+                        byte.TryParse(Convert.ToInt32(Color.Substring(offset + 4, 2), 16).ToString(), out red);
 
 
 						_colorValue = System.Windows.Media.Color.FromArgb(255, blue, green, red);
@@ -764,7 +765,7 @@ namespace CalleVex.Common.Data
 
 
         /// <summary>
-        /// The setter only reassigns a loop variable, so the collection itself is left as it was.
+        /// The setter replaces each cell whose RecordIndex matches an incoming item with a clone of it.
         /// </summary>
         public List<TimetableItem> SelectedItems
         {
@@ -778,7 +779,7 @@ namespace CalleVex.Common.Data
                     {
                         if(originalItem.RecordIndex == newItem.RecordIndex)
                         {
-                            originalItem = newItem.Clone() as TimetableItem;
+                            this[i] = newItem.Clone() as TimetableItem;
                         }
                     }
                 }
