@@ -546,8 +546,8 @@ namespace CalleVex.Common.Data
                 if (Type == TodayType.DDay)
                 {
                     // A D-day counts from CurrentDate, which the DDay and Calendar constructors
-                    // never set. In that case it stays DateTime.MinValue unless assigned.
-                    DateTime currentDate = CurrentDate;
+                    // never set. While it is unset, the current time is used instead.
+                    DateTime currentDate = CurrentDate == DateTime.MinValue ? DateTime.Now : CurrentDate;
                     TimeSpan nowtime = new TimeSpan(currentDate.Ticks);
 
                     DateTime Date = this.Date;
