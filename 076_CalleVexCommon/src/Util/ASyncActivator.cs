@@ -18,20 +18,12 @@ namespace CalleVex.Common.Util
 
         public static void EnterLock(object obj)
         {
-            MethodCall(new VoidMethod(() =>
-            {
-                Monitor.Enter(obj);
-                return null;
-            }), "EnterLock");
+            Monitor.Enter(obj);
         }
 
         public static void ExitLock(object obj)
         {
-            MethodCall(new VoidMethod(() =>
-            {
-                Monitor.Exit(obj);
-                return null;
-            }), "ExitLock");
+            Monitor.Exit(obj);
         }
 
         public static object CreateInstance(Type instanceType)
