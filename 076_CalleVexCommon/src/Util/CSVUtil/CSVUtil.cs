@@ -503,6 +503,9 @@ namespace CalleVex.Common.Util.CSVUtil
         /// <returns>Header item</returns>
         public List<string> GetCSVHeader(string filePath, Encoding encoding, DelimiterType delimiterType)
         {
+            // Cleared so that reading another file does not append to the old header.
+            m_CSVHeader.Clear();
+
             using (TextFieldParser parser = new Microsoft.VisualBasic.FileIO.TextFieldParser(filePath, encoding))
             {
                 string delim = ",";
@@ -524,8 +527,8 @@ namespace CalleVex.Common.Util.CSVUtil
                     break;
                 }
 
-                // This overload does not clear m_CSVHeader or detect the source type, so the
-                // mapping follows whatever state was left by earlier calls.
+                // This overload does not detect the source type, so the mapping follows whatever
+                // source type was left by earlier calls.
                 SetMappingInfo();
             }
 
@@ -608,13 +611,13 @@ namespace CalleVex.Common.Util.CSVUtil
                     parser.TextFieldType = Microsoft.VisualBasic.FileIO.FieldType.Delimited;
                     parser.SetDelimiters(new string[] { delim });
 
+                    int rowCount = 0;
                     while (!parser.EndOfData)
                     {
                         string[] items = parser.ReadFields();       //Read one line
 
-                        // LineNumber has already moved past the row just read, so values of 2 or
-                        // less mean the header row. That row is left out of the result.
-                        if (parser.LineNumber > 2)
+                        // The first row read is the header, and it is left out of the result.
+                        if (rowCount++ > 0)
                         { //Without using the csvheader details    
                             retItemList.Add(items);
                         }
@@ -673,9 +676,9 @@ namespace CalleVex.Common.Util.CSVUtil
         public bool ChangeCSVHeader(string pbHeaderItem, int pbHeaderIndex, string csvHeaderItem, int csvHeaderIndex)
         {
 
-            // Only an existing matched entry is updated. If the phonebook field matches no CSV
-            // column, nothing changes, yet the method still returns true.
-            MappingInfo selectedCsvFieldPhonebook = GetMatchedCSVFieldPhonebook(pbHeaderItem, pbHeaderIndex);
+            // Only an existing mapping entry is updated. If the phonebook field has no entry in
+            // the mapping table, nothing changes, yet the method still returns true.
+            MappingInfo selectedCsvFieldPhonebook = GetMatchHeader(pbHeaderItem);
             if (selectedCsvFieldPhonebook != null)
             {
                 selectedCsvFieldPhonebook.CSVHeaderItem = csvHeaderItem;
@@ -1517,7 +1520,7 @@ namespace CalleVex.Common.Util.CSVUtil
 
             for (int i = 0; i < m_CSVHeader.Count; i++)
             {
-                if (MatchFieldPhonebook(PbField, m_CSVHeader[i]))
+                if (MatchFieldPhonebook(m_CSVHeader[i], PbField))
                 {
                     csvInfo = new MappingInfo();
                     csvInfo.PhoneBookHeaderItem = PbField;
@@ -2502,13 +2505,13 @@ namespace CalleVex.Common.Util.CSVUtil
 
                 if (str.Length == 1)
                 {
-                    message.AppendFormat("\"{0}\"", str[0]);
+                    message.AppendFormat("\"{0}\"", (str[0] ?? string.Empty).Replace("\"", "\"\""));
                 }
                 else
                 {
                     for (int i = 0; i < str.Length; i++)
                     {
-                        message.AppendFormat("\"{0}\"{1}", str[i], deli);
+                        message.AppendFormat("\"{0}\"{1}", (str[i] ?? string.Empty).Replace("\"", "\"\""), deli);
 
                     }
                     // Removes the delimiter appended after the last value.
