@@ -1143,7 +1143,7 @@ namespace CalleVex.Common.Util
             numberOfRow = 0;
 
             // Each data set adds a row group and 21 more columns to the one table. The table is
-            // also added to the document twice: once by CreateTable and again at the end.
+            // added to the document once, by CreateTable.
             foreach (PhoneBookData phBkData in ItemsSource)
             {
                 PhonebookItems phbkItems = phBkData.dataList;
@@ -1174,7 +1174,6 @@ namespace CalleVex.Common.Util
                     table.RowGroups[numberOfTable - 1].Rows[numberOfRow - 1].Cells.Add(GetTableCell(item.Email[0].Value, 5, TableCellType.Item, TextAlignment.Left));
                 }
             }
-            Document.Blocks.Add(table);
         }
 
         public void MakeSimplePhoneBookTableByGroup()
@@ -1277,8 +1276,11 @@ namespace CalleVex.Common.Util
                         table.RowGroups[numberOfTable - 1].Rows[numberOfRow - 1].Cells.Add(GetTableCell(address, 8, TableCellType.Item, TextAlignment.Left));
                         #endregion
                     }
-                    // The same shared table is added again for every data set that has no groups.
-                    Document.Blocks.Add(table);
+                    // The shared table is added once, at the first data set that has no groups.
+                    if (!Document.Blocks.Contains(table))
+                    {
+                        Document.Blocks.Add(table);
+                    }
                 }
             }
         }
@@ -1355,10 +1357,9 @@ namespace CalleVex.Common.Util
         private Hashtable GetDayTable(List<CalendarItem> items)
         {
             Hashtable retValue = new Hashtable();
-            // Year, month and day are joined without a separator or padding. For example 2012-1-11
-            // and 2012-11-1 both give "2012111", which would make Hashtable.Add throw on a
-            // duplicate key.
-            foreach(IGrouping<string, CalendarItem> group in items.GroupBy(c=>c.StartTime.Year.ToString() + c.StartTime.Month.ToString() + c.StartTime.Day.ToString()).Select(g=>g))
+            // Year, month and day are joined without a separator, and month and day are padded to
+            // two digits. For example 2012-1-11 gives "20120111" and 2012-11-1 gives "20121101".
+            foreach(IGrouping<string, CalendarItem> group in items.GroupBy(c=>c.StartTime.Year.ToString() + c.StartTime.Month.ToString("00") + c.StartTime.Day.ToString("00")).Select(g=>g))
             {
                 int count = 0;
                 foreach(CalendarItem dic in group)
@@ -1437,13 +1438,6 @@ namespace CalleVex.Common.Util
                     int fromLine = i * calculate;
                     int toLine = i * calculate + calculate;
 
-                    // header 개수만큼 더해준다.
-                    if (i > 0)
-                    {
-                        fromLine += i;
-                        toLine = fromLine + calculate + 1;
-                    }
-
                     for (int j = fromLine; j < toLine; j++)
                     {
                         if (j >= _calendar.Count)
@@ -1455,7 +1449,7 @@ namespace CalleVex.Common.Util
                     }
 
                     // make table
-                    Document.Blocks.Add(MakeCalendarTablePage(splitedCalendar[i]));
+                    MakeCalendarTablePage(splitedCalendar[i]);
                 }                
             }
             catch (Exception e)
@@ -1538,7 +1532,7 @@ namespace CalleVex.Common.Util
                     }
                 }
 
-                string temp3 = string.Format(@"{0}{1}{2}", item.StartTime.Year.ToString(), item.StartTime.Month.ToString(), item.StartTime.Day.ToString());
+                string temp3 = string.Format(@"{0}{1}{2}", item.StartTime.Year.ToString(), item.StartTime.Month.ToString("00"), item.StartTime.Day.ToString("00"));
                 if (string.IsNullOrEmpty(day) || !day.Equals(temp3))
                 {
                     day = temp3;
