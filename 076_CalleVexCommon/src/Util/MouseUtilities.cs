@@ -21,8 +21,8 @@ namespace CalleVex.Common.Util
         private static extern bool ScreenToClient(IntPtr hwnd, ref Win32Point pt);
 
         /// <summary>
-        /// Returns the cursor position in device pixels, relative to relativeTo's top-left corner,
-        /// or in screen coordinates when relativeTo is null.
+        /// Returns the cursor position in WPF units, relative to relativeTo's top-left corner,
+        /// or in screen device pixels when relativeTo is null.
         /// </summary>
         public static Point GetMousePosition(Visual relativeTo)
         {
@@ -38,9 +38,10 @@ namespace CalleVex.Common.Util
                 ScreenToClient(presentationSource.Handle, ref mouse);
                 GeneralTransform transform = relativeTo.TransformToAncestor(presentationSource.RootVisual);
                 // The offset of relativeTo inside the window's root turns client coordinates into
-                // element coordinates. It is in WPF units, while mouse is in device pixels.
+                // element coordinates. It is in WPF units, so mouse is converted from device pixels.
                 Point offset = transform.Transform(new Point(0, 0));
-                return new Point(mouse.X - offset.X, mouse.Y - offset.Y);
+                Point client = presentationSource.CompositionTarget.TransformFromDevice.Transform(new Point(mouse.X, mouse.Y));
+                return new Point(client.X - offset.X, client.Y - offset.Y);
             }
             else
             {
