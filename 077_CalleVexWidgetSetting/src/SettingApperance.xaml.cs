@@ -283,7 +283,7 @@ namespace CalleVex.Widget.Setting
             }
 
             // 이미지
-            if ((this.ui_lstImageBackground.Items.Count - 1 > 0) && (this.arrStageData[nChangeIndex].SelectedImageIndex != -1))
+            if ((this.ui_lstImageBackground.Items.Count - 1 > 0) && (this.arrStageData[nChangeIndex].SelectedImageIndex != -1) && (this.arrStageData[nChangeIndex].SelectedImageIndex < this.ui_lstImageBackground.Items.Count - 1))
                 (ui_lstImageBackground.Items[arrStageData[nChangeIndex].SelectedImageIndex] as ImagePicker).IsChecked = true;
 
             // The option check boxes are set last; their Checked and Unchecked handlers clear or
