@@ -151,7 +151,8 @@ namespace CalleVex.Widget.Setting
                 data[i].IsBalloonUse = true;
                 // Get the DataTemplate-generated CheckBox.
                 FrameworkElement targetElement = FindByName("ui_chbUseHelpCheck", ui_lsvWidgets.ItemContainerGenerator.ContainerFromIndex(i) as ListViewItem);
-                (targetElement as CheckBox).IsChecked = true;
+                if (targetElement is CheckBox)
+                    (targetElement as CheckBox).IsChecked = true;
             }
         }
         private void ui_chbColumnHeader_Unchecked(object sender, RoutedEventArgs e)
@@ -164,7 +165,8 @@ namespace CalleVex.Widget.Setting
             {
                 data[i].IsBalloonUse = false;
                 FrameworkElement targetElement = FindByName("ui_chbUseHelpCheck", ui_lsvWidgets.ItemContainerGenerator.ContainerFromIndex(i) as ListViewItem);
-                (targetElement as CheckBox).IsChecked = false;
+                if (targetElement is CheckBox)
+                    (targetElement as CheckBox).IsChecked = false;
             }
         }
 
@@ -176,7 +178,8 @@ namespace CalleVex.Widget.Setting
         private FrameworkElement FindByName(string name, FrameworkElement root)
         {
             System.Collections.Generic.Stack<FrameworkElement> tree = new System.Collections.Generic.Stack<FrameworkElement>();
-            tree.Push(root);
+            if (root != null)
+                tree.Push(root);
 
             while (tree.Count > 0)
             {
