@@ -69,6 +69,7 @@ namespace CalleVex.Widget.Setting
                 SettingWidgetMng.Instance._isModified = false;
                 SettingApperance.Instance._isModified = false;
                 SettingHelp.Instance._isModified = false;
+                SettingUpdate.Instance._isModified = false;
                 _isLoaded = true;
             }
         }
