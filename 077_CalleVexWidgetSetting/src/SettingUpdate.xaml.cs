@@ -290,7 +290,7 @@ namespace CalleVex.Widget.Setting
             // ahead selects index 1 (three days), and 20 days ahead selects index 4.
             DateTime time = RegistryManager.GetUpdateTime();
             //업데이트 지연 체크 박스
-            if (time == DateTime.Now)
+            if (time <= DateTime.Now)
             {
                 ui_cbxUpdateDelay.IsChecked = false;
                 _delay = UpdateSettingPopupResult.NoDelay;      //지연 설정 없음
@@ -315,6 +315,7 @@ namespace CalleVex.Widget.Setting
                 // The index is set before the box is checked, so SelectionChanged above marks the
                 // page modified only if the box was already checked.
                 ui_cbxUpdateDelay.IsChecked = true;
+                _delay = GetDelayTime();
 
                 //새로운 버전이 업데이트 되어 있고, '업데이트 지연' 체크박스에 체크할 경우 'btnUpdate' 비 활성화
                 if (_isUpdate)
