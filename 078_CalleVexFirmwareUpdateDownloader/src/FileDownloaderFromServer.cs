@@ -321,13 +321,23 @@ namespace CalleVex.FirmwareUpdate.Downloader
                         else
                         {
                             this.SendReport(DownInfo.DownloadError, 3, CalleVex.Common.Resources.Res.FWU_Popup16);
+                            this._downState = DownState.FINISH;
+                            return;
                         }
                     }
                     catch (Exception ex)
                     {
                         FirmwareUpdateInfo.WriteTraceNotUseReg(ex.Message);
                         this.SendReport(DownInfo.DownloadError, 2, ex.Message);
+                        this._downState = DownState.FINISH;
+                        return;
                     }
+                }
+                else
+                {
+                    this.SendReport(DownInfo.DownloadError, 3, CalleVex.Common.Resources.Res.FWU_Popup16);
+                    this._downState = DownState.FINISH;
+                    return;
                 }
             }
             else
@@ -551,6 +561,7 @@ namespace CalleVex.FirmwareUpdate.Downloader
             {
                 this.SendReport(DownInfo.CryptoError, 0, "Uncompress Fail");
                 FirmwareUpdateInfo.WriteTraceNotUseReg(ex.StackTrace);
+                return;
             }
 
             //delete zip file

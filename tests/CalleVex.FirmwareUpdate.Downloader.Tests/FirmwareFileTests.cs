@@ -30,7 +30,7 @@ namespace CalleVex.FirmwareUpdate.Downloader.Tests
         }
 
         // Hands a kept firmware file (as an emergency recovery has it) to the downloader and
-        // waits for its last report.
+        // waits for its last report: Finish, or the unpacking's error.
         private static List<DownInfo> Prepare(string firmwareFile, out UpdateDeviceInfo info, out FileDownloaderFromServer downloader)
         {
             var reports = new List<DownInfo>();
@@ -41,7 +41,7 @@ namespace CalleVex.FirmwareUpdate.Downloader.Tests
             {
                 lock (reports)
                     reports.Add(report);
-                if (report == DownInfo.Finish)
+                if (report == DownInfo.Finish || report == DownInfo.CryptoError)
                     finished.Set();
             }, info);
             Assert.True(finished.WaitOne(20000));
@@ -75,7 +75,10 @@ namespace CalleVex.FirmwareUpdate.Downloader.Tests
             List<DownInfo> reports = Prepare(firmware, out info, out downloader);
 
             Assert.Contains(DownInfo.CryptoError, reports);
-            Assert.False(File.Exists(Path.Combine(Path.GetDirectoryName(info.UpgradeFilePath), "escaped.bin")));
+            Thread.Sleep(500);
+            Assert.DoesNotContain(DownInfo.Finish, reports);
+            Assert.Null(info.UpgradeFilePath);
+            Assert.False(File.Exists(Path.Combine(Path.GetDirectoryName(downloader.BinaryZipFolderPath), "escaped.bin")));
             downloader.DeleteFileForEmergency(true);
             Assert.False(File.Exists(firmware));
         }
