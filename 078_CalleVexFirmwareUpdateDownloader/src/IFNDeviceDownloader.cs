@@ -566,9 +566,12 @@ namespace CalleVex.FirmwareUpdate.Downloader
         private int GetMemoryType(String FilePath)
         {
             int memory_type = -1;
-            FileStream iniFileReader = new FileStream(FilePath, FileMode.Open, FileAccess.Read);
-            StreamReader iniFileStringReader = new StreamReader(iniFileReader);
-            String iniString = iniFileStringReader.ReadToEnd();
+            String iniString;
+            using (FileStream iniFileReader = new FileStream(FilePath, FileMode.Open, FileAccess.Read))
+            using (StreamReader iniFileStringReader = new StreamReader(iniFileReader))
+            {
+                iniString = iniFileStringReader.ReadToEnd();
+            }
 
             int cntLine = 0;//한줄씩읽어들여서 저장할String 배열을 초기화하기 위한 변수
             int indexLine = 0;
@@ -604,7 +607,7 @@ namespace CalleVex.FirmwareUpdate.Downloader
                     str = str.TrimStart().TrimEnd();
                 }
 
-                if (iniLine[i].CompareTo("[MEMORY_TYPE]") == 0)
+                if (str != "" && iniLine[i].CompareTo("[MEMORY_TYPE]") == 0)
                 {
                     for (int j = i + 1; j < iniLine.Length; j++)
                     {
