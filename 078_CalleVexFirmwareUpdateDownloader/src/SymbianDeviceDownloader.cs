@@ -202,7 +202,7 @@ namespace CalleVex.FirmwareUpdate.Downloader
 
             // boot flag
             Item item1 = UpdateInfo.FWInfo.GetItemFromRecv("SYMBIAN_BOOT_FLAG");
-            int boot_flag = (item1.Data == "1") ? 1 : 0;
+            int boot_flag = (item1 != null && item1.Data == "1") ? 1 : 0;
             ms.Write(BitConverter.GetBytes(boot_flag), 0, 4);
 
             foreach (string strFile in fileList)
