@@ -124,10 +124,20 @@ namespace CalleVex.FirmwareUpdate.Common
             }
             // The reader is used after the try block, so a failure anywhere in building, posting
             // or reading the response returns false before this point; errors from the read itself
-            // are not caught here.
-            info.RecvDocument = sr.ReadToEnd();
-            sr.Close();
-            resStream.Close();
+            // also return false, and the reader and stream are closed either way.
+            try
+            {
+                info.RecvDocument = sr.ReadToEnd();
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+            finally
+            {
+                sr.Close();
+                resStream.Close();
+            }
 
             FirmwareUpdateInfo.WriteTrace(info.SendDocument);
             FirmwareUpdateInfo.WriteTrace(info.RecvDocument);
