@@ -212,7 +212,7 @@ namespace CalleVex.FirmwareUpdate.Common
 			{
 				// For any hive not listed, such as PerformanceData, Root stays empty and the path
 				// starts with a backslash.
-				Root = "HKEY_USER";
+				Root = "HKEY_USERS";
 			}
 			else if (RootKey == RegistryHive.CurrentConfig)
 			{
@@ -384,7 +384,7 @@ namespace CalleVex.FirmwareUpdate.Common
 			// Reads RegistryKey's private "hkey" field by reflection to get a raw hive handle to
 			// pass to RegOpenKeyEx. This depends on the framework's internal field name.
 			System.Reflection.FieldInfo hkey = rk.GetField("hkey", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-			RegistryKey myRegKey = RegistryKey.OpenRemoteBaseKey(RootKey, Environment.UserDomainName);
+			RegistryKey myRegKey = RegistryKey.OpenRemoteBaseKey(RootKey, Environment.MachineName);
 			System.Runtime.InteropServices.SafeHandle handle1 = (System.Runtime.InteropServices.SafeHandle)hkey.GetValue(myRegKey);
 			IntPtr handle = handle1.DangerousGetHandle();
 
@@ -453,9 +453,9 @@ namespace CalleVex.FirmwareUpdate.Common
 		{
 			WindowsIdentity current = WindowsIdentity.GetCurrent();
 			WindowsPrincipal windowsPrincipal = new WindowsPrincipal(current);
-			// Checks the group by its English name "Administrators". Under UAC, a filtered admin
+			// Checks the built-in Administrators group. Under UAC, a filtered admin
 			// token reports false here.
-			return windowsPrincipal.IsInRole("Administrators");
+			return windowsPrincipal.IsInRole(WindowsBuiltInRole.Administrator);
 		}
 
 		public static bool GetAuthorityAsAdmin()
