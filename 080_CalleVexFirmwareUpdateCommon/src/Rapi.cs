@@ -180,7 +180,7 @@ namespace CalleVex.FirmwareUpdate.Common {
 
             do {
                 iReturn = WaitForSingleObject(this.ri.heRapiInit, 5000);
-                if (iReturn == WAIT_FAILED || iReturn == WAIT_ABANDONED) {
+                if ((uint)iReturn == WAIT_FAILED || (uint)iReturn == WAIT_ABANDONED) {
                     break;
                 }
             } while (iReturn != WAIT_OBJECT_0);
