@@ -236,7 +236,16 @@ namespace CalleVex.FirmwareUpdate.Common
                 return false;
             }
 
-            info.RecvDocument = sr.ReadToEnd();
+            try
+            {
+                info.RecvDocument = sr.ReadToEnd();
+            }
+            catch (Exception)
+            {
+                sr.Close();
+                receiveStream.Close();
+                return false;
+            }
             sr.Close();
             receiveStream.Close();
 
