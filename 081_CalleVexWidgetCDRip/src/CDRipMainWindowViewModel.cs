@@ -228,9 +228,9 @@ namespace CalleVex.Widget.CDRip
             Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.ApplicationIdle, new Action(() =>
             {
                 RefreshDisplayName(drive.Replace(":", ""));
-                // CurrentDrive is dereferenced without a null check. Only a change on the drive
+                // Nothing is cleared while no drive is selected. Only a change on the drive
                 // shown right now clears the album.
-                if (CurrentDrive.DriveName.Replace(":", "").Equals(drive.Replace(":", "")))
+                if (CurrentDrive != null && CurrentDrive.DriveName.Replace(":", "").Equals(drive.Replace(":", "")))
                 {
                     RippingAlbumInfo.Clear();
                     State = RippState.NoDisc;
@@ -243,7 +243,7 @@ namespace CalleVex.Widget.CDRip
             Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.ApplicationIdle, new Action(() =>
             {
                 RefreshDisplayName(drive.Replace(":", ""));
-                if (CurrentDrive.DriveName.Replace(":", "").Equals(drive.Replace(":", "")))
+                if (CurrentDrive != null && CurrentDrive.DriveName.Replace(":", "").Equals(drive.Replace(":", "")))
                 {
                     // A newly inserted disc in the selected drive triggers a fresh track read and
                     // a new online lookup.
@@ -436,10 +436,10 @@ namespace CalleVex.Widget.CDRip
             {
                 _currentCDDeviceInfo = value;
                 // The grabber is pointed at the new drive before the track read is queued.
-                // value.Drive is read before value is checked for null.
+                // A null selection clears the grabber's drive.
                 if (audioGrabber != null)
                 {
-                    audioGrabber.m_currentDrive = value.Drive as Drive;
+                    audioGrabber.m_currentDrive = value != null ? value.Drive as Drive : null;
                 }
                 if(value != null)
                 {
@@ -728,11 +728,11 @@ namespace CalleVex.Widget.CDRip
         void RemoveDrive(string drive)
         {
             CDDeviceInfo device = GetCDDevice(drive);
-            // When the selected drive is removed, the selection moves to the first entry before
-            // removal. That can be the same device that is about to be removed.
+            // When the selected drive is removed, the selection moves to the first other entry
+            // before removal, or to null when no other entry is left.
             if (CurrentDrive == device)
             {
-                CurrentDrive = (DriveList.Count > 0) ? DriveList[0] : null;
+                CurrentDrive = DriveList.FirstOrDefault(d => d != device);
             }
 
             if (device != null)
@@ -931,7 +931,7 @@ namespace CalleVex.Widget.CDRip
 
             // The drive is opened by its first letter. Only tracks that the drive reports as audio
             // are listed, and they are numbered from 1.
-            if (cdDrive.Open(CurrentDrive.Drive.DriveInfo.Letter[0]))
+            if (CurrentDrive.Drive != null && cdDrive.Open(CurrentDrive.Drive.DriveInfo.Letter[0]))
             {
                 if (cdDrive.IsCDReady() && cdDrive.Refresh())
                 {
@@ -1268,7 +1268,7 @@ namespace CalleVex.Widget.CDRip
             string _reName = _name;
             string tmpName = string.Empty;
 
-            if (IsReName)
+            if (IsReName || idx != -1)
             {
                 // The renamed form is the prefix, then the counter (left out when idx is -1), then
                 // the delimiter, then the original name. For example, with prefix "Copy", idx 2
@@ -1290,7 +1290,7 @@ namespace CalleVex.Widget.CDRip
                     // collision. The recursion stops at the first name that does not exist.
                     _reName = CheckTrackName(_preName, reNameSeed++, _reName);
                 }
-                else if (IsReName == true)
+                else if (IsReName == true || idx != -1)
                 {
                     _reName = _reName = CheckTrackName(_preName, reNameSeed++, _reName);
                 }
@@ -1301,7 +1301,7 @@ namespace CalleVex.Widget.CDRip
             }
             else
             {
-                if (IsReName)
+                if (IsReName || idx != -1)
                 {
                     _reName = string.Format("{0}{1}{2}{3}", _preName, (idx == -1) ? string.Empty : idx.ToString(), config.CurrentDelimiterItem.Value, _name);
                 }
@@ -1375,12 +1375,13 @@ namespace CalleVex.Widget.CDRip
         {
             bool isExist = false;
             // Destinations are compared as exact strings. A path that is already known is not
-            // created again and does not become the current path.
+            // created again but becomes the current path.
             foreach (string path in DestinationList)
             {
                 if (strPath == path)
                 {
                     isExist = true;
+                    CurrentDestinationPath = strPath;
                     break;
                 }
             }
@@ -1445,13 +1446,14 @@ namespace CalleVex.Widget.CDRip
         public string FormatRippingName(RippingItem item)
         {
             string fileName = string.Empty;
+            bool isValid = true;
             // The parts follow the configured order. A part is skipped when its text is empty, so
             // no double delimiter appears.
             foreach (FileNameTypeItem typeItem in config.FileNameTypeList)
             {
                 if (typeItem.DisplayName.Equals(Res.CMN_Artist) && typeItem.IsChecked && !string.IsNullOrEmpty(item.Artist))
                 {
-                    fileName += MakeString(fileName, item.Artist.ToString(), config.CurrentDelimiterItem.Value);
+                    fileName += MakeString(fileName, CheckillegalCharacter(item.Artist.ToString(), ref isValid), config.CurrentDelimiterItem.Value);
                 }
                 if (typeItem.DisplayName.Equals(Res.CMN_TrackNo) && typeItem.IsChecked)
                 {
@@ -1459,15 +1461,15 @@ namespace CalleVex.Widget.CDRip
                 }
                 if (typeItem.DisplayName.Equals(Res.CMN_Album) && typeItem.IsChecked && !string.IsNullOrEmpty(item.AlbumTitle))
                 {
-                    fileName += MakeString(fileName, item.AlbumTitle.ToString(), config.CurrentDelimiterItem.Value);
+                    fileName += MakeString(fileName, CheckillegalCharacter(item.AlbumTitle.ToString(), ref isValid), config.CurrentDelimiterItem.Value);
                 }
                 if (typeItem.DisplayName.Equals(Res.CMN_Title) && typeItem.IsChecked && !string.IsNullOrEmpty(item.Title))
                 {
-                    fileName += MakeString(fileName, item.Title.ToString(), config.CurrentDelimiterItem.Value);
+                    fileName += MakeString(fileName, CheckillegalCharacter(item.Title.ToString(), ref isValid), config.CurrentDelimiterItem.Value);
                 }
                 if (typeItem.DisplayName.Equals(Res.CMN_Genre) && typeItem.IsChecked && !string.IsNullOrEmpty(item.Genre))
                 {
-                    fileName += MakeString(fileName, item.Genre.ToString(), config.CurrentDelimiterItem.Value);
+                    fileName += MakeString(fileName, CheckillegalCharacter(item.Genre.ToString(), ref isValid), config.CurrentDelimiterItem.Value);
                 }
                 if (typeItem.DisplayName.Equals(Res.CMN_Bitrate) && typeItem.IsChecked)
                 {
@@ -1706,13 +1708,13 @@ namespace CalleVex.Widget.CDRip
 
         private void PopupConfig()
         {
-            // The settings dialog edits a clone. It reads the first track, so the track list must
-            // not be empty.
+            // The settings dialog edits a clone. Its sample is the first track, or none while the
+            // track list is empty.
             RippingSetting setting = new RippingSetting(
                 CDRipWidget.GetMainView(),
                 this,
                 Config.Clone() as RippingConfiguration,
-                RippingAlbumInfo.List[0]);
+                RippingAlbumInfo.List.FirstOrDefault());
 
             MessageBoxFrame frame = new MessageBoxFrame(setting, Res.CDR_TT_SETTING_1);
             setting.SubFrameInstance = frame;
