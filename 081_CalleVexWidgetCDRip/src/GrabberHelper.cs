@@ -238,7 +238,7 @@ namespace CalleVex.Widget.CDRip
         private string ReName(int trackNumber)
         {
             string extension = m_currentGrabber.AudioCompression == STARBURN_AUDIO_COMPRESSION.STARBURN_AUDIO_COMPRESSION_None ? ".wav" : ".wma";
-            return string.Format("Track{0}{1}", trackNumber, extension);
+            return m_crossThreadParam_targetFolder + "\\" + string.Format("Track{0}{1}", trackNumber, extension);
         }
 
         private bool Grab(int trackNumber, string filePath)
@@ -252,13 +252,17 @@ namespace CalleVex.Widget.CDRip
             catch (Exception e)
             {
                 // On a file-exists or generic grab error the track is retried once under the name
-                // "Track{n}.wav/.wma", with no folder in front of it. The retry's own result is
-                // discarded, so success is judged afterwards from LastError alone.
+                // "Track{n}.wav/.wma" in the target folder, unless that name already failed. The
+                // retry's own result is discarded, so success is judged afterwards from LastError
+                // alone.
                 if (m_currentGrabber.LastErrorCode == STARBURN_RESULT_CODES.STARBURN_RESULT_CODE_AudioGrabber_Grabbing_Error_FileExist
                     || m_currentGrabber.LastErrorCode == STARBURN_RESULT_CODES.STARBURN_RESULT_CODE_AudioGrabber_Grabbing_Error)
                 {
                     Trace.WriteLine(string.Format("File:{0} - ErrorCode:{1},Error:{2}", m_currentCompressingFile, m_currentGrabber.LastErrorCode, m_currentGrabber.LastError));
-                    Grab(trackNumber, ReName(trackNumber));
+                    if (!string.Equals(filePath, ReName(trackNumber), StringComparison.OrdinalIgnoreCase))
+                    {
+                        Grab(trackNumber, ReName(trackNumber));
+                    }
                 }
                 else
                 {
