@@ -649,9 +649,9 @@ namespace CalleVex.Widget.CDRip
             SetStatusText(Res.CDR_MSG_CANCEL);
             SetDiscRippingUIStatus(DiscRippingUIStatus.DiscFail);
             ui_btnDone.IsEnabled = false;
-            // WAV rips unsubscribe the grabber events; every other type removes the window hook
-            // instead.
-            if (ViewModel._musicType == MusicType.WAV)
+            // Grabber-mode rips unsubscribe the grabber events; the message mode removes the
+            // window hook instead.
+            if (!_isBassMode)
             {
                 DeInitGrabberEvent();
             }
@@ -985,6 +985,11 @@ namespace CalleVex.Widget.CDRip
         {
             this.SubFrameInstance.PreviewClose -= SubFrameInstance_PreviewClose;
             this.SubFrameInstance.Closed -= SubFrameInstance_Closed;
+
+            if (!_isBassMode)
+                DeInitGrabberEvent();
+            else
+                DeInitBass();
 
             // The library is told about new files only after a successful rip that reached the
             // completion path, and the status goes back to READY so this does not repeat.
