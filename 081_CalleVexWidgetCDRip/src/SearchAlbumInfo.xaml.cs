@@ -76,8 +76,8 @@ namespace CalleVex.Widget.CDRip
         {
             // The lookup runs on a background thread so the timer can animate the bar meanwhile;
             // IsBackground lets the process exit even if the lookup never returns.
-            new Thread(new ThreadStart(RequestThread)) { IsBackground = true }.Start();
             StartTimer();
+            new Thread(new ThreadStart(RequestThread)) { IsBackground = true }.Start();
         }
 
         private void RequestThread()
@@ -136,7 +136,8 @@ namespace CalleVex.Widget.CDRip
         {
             var sub = (SubFrame)this.GetValue(CalleVex.UI.Common.DependencyProperties.MainSubFrameProperty);
             var popup = (sub as MessageBoxFrame);
-            popup.ReturnMessageBoxResult = result;
+            if (popup != null)
+                popup.ReturnMessageBoxResult = result;
             // Closing a frame has to happen on the application dispatcher; when the caller is on
             // another thread, the close is queued there instead.
             if (Dispatcher.CurrentDispatcher != Application.Current.Dispatcher)
