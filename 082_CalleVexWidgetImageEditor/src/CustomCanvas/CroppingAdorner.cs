@@ -1037,7 +1037,7 @@ namespace CalleVex.Widget.ImageEditor.CustomCanvas
 					rcInner.Top + mrgn.Top);
 			System.Drawing.Point ptRenBotRight = UnitsToPx(
 					this.AdornedElement.RenderSize.Width + mrgn.Left,
-					this.AdornedElement.RenderSize.Height + mrgn.Left);
+					this.AdornedElement.RenderSize.Height + mrgn.Top);
 			// The crop size is limited to what lies inside the rendered bitmap, and never goes
 			// below 0. A crop that starts past the element's right or bottom edge yields 0, and
 			// the method then returns null.
@@ -1203,7 +1203,7 @@ namespace CalleVex.Widget.ImageEditor.CustomCanvas
 					return;
 				}
 
-				if (e.ButtonState == MouseButtonState.Pressed)
+				if (e.ButtonState == MouseButtonState.Released)
 				{
 					Point posMouse = e.GetPosition((UIElement)sender);
 
