@@ -273,7 +273,6 @@ namespace CalleVex.Widget.ImageEditor.CustomCanvas
 
         private void ImageDrawingCanvas_Unloaded(object sender, RoutedEventArgs e)
         {
-            this.Loaded -= ImageDrawingCanvas_Loaded;
             this.MouseLeftButtonDown -= ImageDrawingCanvas_MouseLeftButtonDown;
             this.MouseUp -= ImageDrawingCanvas_MouseUp;
             this.MouseMove -= ImageDrawingCanvas_MouseMove;
@@ -307,12 +306,6 @@ namespace CalleVex.Widget.ImageEditor.CustomCanvas
                 }
                 LastSavingImageData.graphicsList.Clear();
                 LastSavingImageData = null;
-            }
-
-            if(colorList != null)
-            {
-                colorList.Clear();
-                colorList = null;
             }
 
             if (originalbitmapSource != null)
@@ -628,11 +621,19 @@ namespace CalleVex.Widget.ImageEditor.CustomCanvas
             fixed (byte* ptr = imageData)
             {
                 IntPtr intPtr = new IntPtr((void*)ptr);
-                // The Bitmap wraps the pinned managed array and does not copy it. Once the fixed
-                // block ends the pointer is no longer pinned, so the returned bitmap must not
-                // outlive imageData's pinning. The pixel format is always taken as 32bpp
-                // premultiplied ARGB, whatever bitSource.Format is.
-                newBitmap = new Bitmap(width, height, stride, System.Drawing.Imaging.PixelFormat.Format32bppPArgb, intPtr);
+                // The wrapping Bitmap does not copy the pinned managed array, so its pixels are
+                // drawn into a new bitmap that owns its memory before the fixed block ends. The
+                // pixel format is always taken as 32bpp premultiplied ARGB, whatever
+                // bitSource.Format is.
+                using (Bitmap wrapped = new Bitmap(width, height, stride, System.Drawing.Imaging.PixelFormat.Format32bppPArgb, intPtr))
+                {
+                    newBitmap = new Bitmap(width, height, System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
+                    using (Graphics g = Graphics.FromImage(newBitmap))
+                    {
+                        g.CompositingMode = System.Drawing.Drawing2D.CompositingMode.SourceCopy;
+                        g.DrawImage(wrapped, new Rectangle(0, 0, width, height));
+                    }
+                }
             }
             // return the bitmap
             return newBitmap;
@@ -953,7 +954,7 @@ namespace CalleVex.Widget.ImageEditor.CustomCanvas
                         savingFileBuilder.Append(fInfo.Name);
                         String tempSavingPath = savingFileBuilder.ToString();
 
-                        fInfo.CopyTo(tempSavingPath);
+                        fInfo.CopyTo(tempSavingPath, true);
                         FileInfo fInfo2 = new FileInfo(tempSavingPath);
                         fInfo2.IsReadOnly = false;
                         filename = tempSavingPath;
@@ -1982,8 +1983,7 @@ namespace CalleVex.Widget.ImageEditor.CustomCanvas
             this.mainui.LockUI(false);
 
             // Here the handler removal happens on both paths, but separately. The success path
-            // keeps e.Result alive and copies it before removing handlers, which is unlike
-            // bw_RunWorkerCompleted.
+            // copies e.Result before removing handlers, which is unlike bw_RunWorkerCompleted.
             if (e.Cancelled || e.Error != null)
             {
                 ImgUtils.bw.DoWork -= curEvent;
@@ -2007,6 +2007,9 @@ namespace CalleVex.Widget.ImageEditor.CustomCanvas
             }
 
             this.OpenImageData = CommonMethods.MakeCopyBitmap(e.Result as Bitmap);
+            Bitmap temp = e.Result as Bitmap;
+            temp.Dispose();
+            temp = null;
 
             if (this.CurEditingData == null)
             {
@@ -3258,6 +3261,7 @@ namespace CalleVex.Widget.ImageEditor.CustomCanvas
             System.Windows.Controls.MenuItem titleBar = new System.Windows.Controls.MenuItem();
             titleBar.Header = hitem.historyString;
             this.mainui.topButtonBar.undoContextMenu.Items.Insert(0, titleBar);
+            titleBar.Click += undoMenu_Click;
 
             if (this.OpenImageData != null)
                 hItem.image = CommonMethods.MakeCopyBitmap(hitem.image);
