@@ -856,7 +856,7 @@ namespace CalleVex.Widget.ImageEditor.CustomCanvas
 				{
 					return;
 				}
-				if (e.ButtonState == MouseButtonState.Pressed)
+				if (e.ButtonState == MouseButtonState.Released)
 				{
 					Point p4Mouse = e.GetPosition((UIElement)sender);
 					this.mainui.detailCanvas.EndThumbDrag(p4Mouse);
