@@ -44,6 +44,8 @@ namespace CalleVex.Widget.ImageEditor.CustomCanvas
 
         private void DrawOutlines(DrawingContext drawingContext)
         {
+            if (CurrentBox.IsEmpty)
+                return;
             drawingContext.DrawRectangle(Brushes.Transparent,
                                           _StrokePen,
                                           new Rect(CurrentBox.X,
@@ -63,7 +65,7 @@ namespace CalleVex.Widget.ImageEditor.CustomCanvas
             HorizontalAlignment = System.Windows.HorizontalAlignment.Stretch;
             VerticalAlignment = System.Windows.VerticalAlignment.Stretch;
             _originalBox = initBox;
-            CurrentBox = initBox;
+            _currentBox = initBox;
             // Keeps the outline thickness constant on screen while zooming.
             MainUI.ScaleChanged += new ImageBase.ScaleChangedDelegate(MainUI_ScaleChanged);
         }
