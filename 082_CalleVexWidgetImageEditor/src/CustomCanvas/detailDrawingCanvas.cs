@@ -545,11 +545,11 @@ namespace CalleVex.Widget.ImageEditor.CustomCanvas
         {
             if (graphicsList == null)
                 return null;
-            // With both containers visible, the text container is returned for every index past
-            // the list, and the sticker container is never reached.
+            // The text container, when visible, takes the first index past the list, and the
+            // sticker container takes the next one.
             if (index < 0 || index >= graphicsList.Count)
             {
-                if (richtextContainer != null && richtextContainer.Visibility == Visibility.Visible)
+                if (index == graphicsList.Count && richtextContainer != null && richtextContainer.Visibility == Visibility.Visible)
                     return richtextContainer;
                 if (stickerContainer != null && stickerContainer.Visibility == Visibility.Visible)
                     return stickerContainer;
