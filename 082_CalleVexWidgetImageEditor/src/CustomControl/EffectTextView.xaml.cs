@@ -65,6 +65,7 @@ namespace CalleVex.Widget.ImageEditor.CustomControl
                 System.Windows.Media.Color clr = ColorExtension.Convert(_colorDialog.Color);
                 modify.MainUI.detailCanvas.TextColor = clr;
                 colorButton.Content = MakeColorRect(clr);
+                SetButton(true);
             }
             _customColors = _colorDialog.CustomColors;
         }
