@@ -204,7 +204,8 @@ namespace CalleVex.Widget.ImageEditor.CustomControl
                     using (MemoryStream ms = new MemoryStream())
                     {
                         encoder.Save(ms);
-                        newFrame = new Bitmap(ms);
+                        using (Bitmap tmp = new Bitmap(ms))
+                            newFrame = new Bitmap(tmp);
                         ms.Dispose();
                         ms.Close();
                     }
@@ -239,7 +240,8 @@ namespace CalleVex.Widget.ImageEditor.CustomControl
                 using (MemoryStream ms = new MemoryStream())
                 {
                     encoder.Save(ms);
-                    bmpimg = new Bitmap(ms);
+                    using (Bitmap tmp = new Bitmap(ms))
+                        bmpimg = new Bitmap(tmp);
                     ms.Dispose();
                     ms.Close();
                 }
@@ -308,8 +310,8 @@ namespace CalleVex.Widget.ImageEditor.CustomControl
                 int XPos = ((int)newWidth - bmp.Width) / 2;
                 int YPos = ((int)newHeight - bmp.Height) / 2;
                 gg.DrawImage(bmp, new System.Drawing.Rectangle(XPos, YPos, bmp.Width, bmp.Height));
-                // The overlays are stretched to this control's actual size, not to the photo size.
-                gg.DrawImage(bmpimg, new System.Drawing.Rectangle(XPos, YPos, (int)this.ActualWidth, (int)this.ActualHeight));
+                // The overlays are drawn at the drawing canvas's actual size, not at the photo size.
+                gg.DrawImage(bmpimg, new System.Drawing.Rectangle(XPos, YPos, (int)mainui.detailCanvas.ActualWidth, (int)mainui.detailCanvas.ActualHeight));
             }
             #endregion
 
