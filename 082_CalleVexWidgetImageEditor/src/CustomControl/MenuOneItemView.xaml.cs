@@ -372,6 +372,7 @@ namespace CalleVex.Widget.ImageEditor.CustomControl
             }
 
             int nCount = str.Length;
+            ret = true;
             for (int n = 0; n < nCount; n++)
             {
                 Char c = str[n];
@@ -1243,12 +1244,12 @@ namespace CalleVex.Widget.ImageEditor.CustomControl
         }
 
         /// <summary>
-        /// The start-from-zero mode is inferred from the slider value itself: a value of 0 is
-        /// treated as zero-based, so ConvertValueToIndex yields index 0 either way for 0.
+        /// The start-from-zero mode comes from the bStartZero property, so a value of 0 maps to
+        /// index 0 in zero-based mode and to the centre index 5 otherwise.
         /// </summary>
         private void SetupThumbnail(double value)
         {
-            SetupThumbnail((((int)MoveThumbSlider.Value).Equals(0)), value);
+            SetupThumbnail(bstartzero, value);
         }
         private void SetupThumbnail(bool isStartFromZero, double value)
         {
