@@ -220,6 +220,8 @@ namespace CalleVex.Widget.ImageEditor.CustomControl
               
             CropWidSpin.Value = Convert.ToDecimal((int)wid);
             CropHeightSpin.Value = Convert.ToDecimal((int)height);
+            CropWidSpin.bRaiseValueChangeEvent = true;
+            CropHeightSpin.bRaiseValueChangeEvent = true;
               
             this.okBtn.IsEnabled = true;
             // The buttons are enabled only when the crop size differs from the canvas size; an
@@ -402,7 +404,7 @@ namespace CalleVex.Widget.ImageEditor.CustomControl
                         if (imageRatio.Height > imageSize.Height)
                         {
                             imageRatio.Height = imageSize.Height;
-                            imageRatio.Width = imageRatio.Height * tempwid / temheight;
+                            imageRatio.Width = imageRatio.Height * temheight / tempwid;
                         }
 
                     }
@@ -413,7 +415,7 @@ namespace CalleVex.Widget.ImageEditor.CustomControl
                         if (imageRatio.Width > imageSize.Width)
                         {
                             imageRatio.Width = imageSize.Width;
-                            imageRatio.Height = imageRatio.Width * tempwid / temheight;
+                            imageRatio.Height = imageRatio.Width * temheight / tempwid;
                         }
                     }
                     wid = imageRatio.Width;
