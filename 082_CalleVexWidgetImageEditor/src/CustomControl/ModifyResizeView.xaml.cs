@@ -33,6 +33,7 @@ namespace CalleVex.Widget.ImageEditor.CustomControl
 
 
         private bool bUpdateImage = false;
+        private bool bSizeApplied = false;
 		private ObservableCollection<ComboBoxItemData> _itemList;
         private bool bedited = false;
 
@@ -276,6 +277,7 @@ namespace CalleVex.Widget.ImageEditor.CustomControl
             RefreshSizeInfo(newwidth, newheight);
             parent.MainUI.detailCanvas.LoadResizeAdornor(newwidth, newheight, bFixedRatio, bUserSize);
             parent.MainUI.detailCanvas.ResizeGraphics(new Size(newwidth, newheight), new Size(parent.MainUI.detailCanvas.ActualWidth, parent.MainUI.detailCanvas.ActualHeight));
+            this.bSizeApplied = true;
         }
 
         public void RefreshSizeInfo(double wid, double height)
@@ -359,6 +361,7 @@ namespace CalleVex.Widget.ImageEditor.CustomControl
 	        SizeValCombo.ItemsSource = _itemList;
             // Cause Twice for Update image on Combobox
             this.bUpdateImage = false;
+            this.bSizeApplied = false;
             SizeValCombo.SelectedIndex = 0;		
 		}
 
@@ -419,7 +422,7 @@ namespace CalleVex.Widget.ImageEditor.CustomControl
 	        if (this.SizeValCombo.SelectedItem == null)
 		        return;
 
-	        MakeNewResizeImage(false);
+	        MakeNewResizeImage(this.bSizeApplied);
         }
 
 		#region Implementation of IApplyCancel
