@@ -138,6 +138,7 @@ namespace CalleVex.Widget.ImageEditor.CustomControl
 
             bRaiseEvent = false;
             ValueInputText.Text = Convert.ToString(angleval);
+            bRaiseEvent = true;
             
 
             if (parent.MainUI.ImageCanvas.LastSavingImageData.rotateval != angleval)
@@ -168,11 +169,13 @@ namespace CalleVex.Widget.ImageEditor.CustomControl
             {
                 // When only updating the display, each programmatic change clears the flag so its
                 // handler does not push the angle back to the canvas.
+                if (angle > 180) angle -= 360;
                 bRaiseEvent = false;
                 ValueInputText.Text = Convert.ToString(Convert.ToInt32(angle));
 
                 bRaiseEvent = false;
                 MoveThumbSlider.Value = angle;
+                bRaiseEvent = true;
             }
         }
 
