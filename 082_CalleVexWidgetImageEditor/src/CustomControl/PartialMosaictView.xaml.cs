@@ -114,6 +114,7 @@ namespace CalleVex.Widget.ImageEditor.CustomControl
             partialview.MainUI.detailCanvas.SetPartialMosaicValue(curVal);
             bRaiseEvent = false;
             MoveThumbSlider.Value = curVal;
+            bRaiseEvent = true;
             // Apply and cancel are enabled only while the value differs from the last saved one.
             if (partialview.MainUI.ImageCanvas.LastSavingImageData.mosaicval != curVal)
             {
@@ -175,6 +176,7 @@ namespace CalleVex.Widget.ImageEditor.CustomControl
             // Convert.ToInt32 rounds half to even, so 2.5 shows as 2 and 3.5 as 4. The canvas
             // above received the unrounded slider value.
             ValueInputText.Text = System.Convert.ToString(System.Convert.ToInt32(MoveThumbSlider.Value));
+            bRaiseEvent = true;
             if (partialview.MainUI.ImageCanvas.LastSavingImageData.mosaicval !=  System.Convert.ToInt32(MoveThumbSlider.Value))
             {
                 this.okBtn.IsEnabled = true;
