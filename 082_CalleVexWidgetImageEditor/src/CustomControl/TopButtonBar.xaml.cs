@@ -425,6 +425,7 @@ namespace CalleVex.Widget.ImageEditor.CustomControl
             {
                 string filePath = ofw.FileName;
                 OriginalDeviceImageName = "";
+                OpenDeviceObj = null;
                 FileInfo OpenFileinfo = new FileInfo(ofw.FileName);
                 DriveInfo _driveinfo = new DriveInfo(OpenFileinfo.Directory.Root.ToString());
                 // Files on removable drives are never edited in place. They are copied into a
@@ -612,7 +613,7 @@ namespace CalleVex.Widget.ImageEditor.CustomControl
             WidgetEventAgent.PopupSubFrame(mainui, mwf, true);
 
             // In this branch the file is copied first and the notice is shown afterwards. Any
-            // answer but Yes returns after the copy and the device state are already set, without
+            // answer but Yes returns after the copy, without setting the device state or
             // opening the file.
             if (mwf.ReturnMessageBoxResult == MessageBoxResult.OK)
             {
@@ -638,11 +639,6 @@ namespace CalleVex.Widget.ImageEditor.CustomControl
                     string path_temp = Temppath.ToString();
                     FileInfo fi = new FileInfo(ofw.FileName);
                     fi.CopyTo(path_temp, true);
-                    OriginalDeviceImageName = ofw.FileName;
-                    if (mainui.detailCanvas.ModifyOption == SELECTEDMENU.RESIZE && mainui.ModifyView.ResizeItem.IsExpanded)
-                        mainui.ModifyView.ResizeItem.IsExpanded = false;
-                    OpenDeviceObj = devicemenu;
-                    bopendevice = true;
 
 
 
@@ -663,6 +659,11 @@ namespace CalleVex.Widget.ImageEditor.CustomControl
                         return;
                     }
 
+                    OriginalDeviceImageName = ofw.FileName;
+                    if (mainui.detailCanvas.ModifyOption == SELECTEDMENU.RESIZE && mainui.ModifyView.ResizeItem.IsExpanded)
+                        mainui.ModifyView.ResizeItem.IsExpanded = false;
+                    OpenDeviceObj = devicemenu;
+                    bopendevice = true;
                     mainui.ImageCanvas.BeginOpenFile(path_temp);
 
 
@@ -874,6 +875,7 @@ namespace CalleVex.Widget.ImageEditor.CustomControl
                     mainui.ImageCanvas.InitializeCanvas();
                     mainui.ImageCanvas.OpenNewFileName(_imagename);
                     mainui.ImageCanvas.MakeLastImageData();
+                    ImageEditorCommonSettings.IsSaved = true;
 
                     MediaFileManager mfm = new MediaFileManager();
                     PhotoInfo info = new PhotoInfo(_imagename);
@@ -894,7 +896,6 @@ namespace CalleVex.Widget.ImageEditor.CustomControl
             {
                 SaveAsFileToMyCom();
             }
-            ImageEditorCommonSettings.IsSaved = true;
         }
 
         private void SaveAsFileToDevice(object sender, RoutedEventArgs e)
@@ -1097,6 +1098,7 @@ namespace CalleVex.Widget.ImageEditor.CustomControl
                     if (!bsave) return;
 
                     mainui.ImageCanvas.OpenNewFileName(_savepath);
+                    ImageEditorCommonSettings.IsSaved = true;
                 }
                 else
                 {
