@@ -59,6 +59,7 @@ namespace CalleVex.Widget.ImageEditor.CustomControl
 			if (e.Key == Key.Return)
 			{
 				okBtn.RaiseEvent(new RoutedEventArgs(Button.ClickEvent, this.okBtn));
+				e.Handled = true;
 			}
 		}
 		/// <summary>
