@@ -206,14 +206,15 @@ namespace CalleVex.Widget.ImageEditor.EffectGraphic
             }
             
             double maxHeight = 0;
-            // Starting line box, inset by the parent canvas padding. maxHeight is not reset
-            // between paragraphs, so each line advances by the tallest run seen so far.
+            // Starting line box, inset by the parent canvas padding. maxHeight is reset for
+            // each paragraph, so each line advances by its own tallest run.
             Rect tiRect = new Rect(DrawingRect.Left + offsetX + parentCanvas.paddingSize.Width, DrawingRect.Top + offsetY + parentCanvas.paddingSize.Height, DrawingRect.Width, maxHeight);
 
             foreach (System.Windows.Documents.Paragraph pa in pList)
             {
                 double arrangeWidth = 0;
                 double maxparaHeight = 0;
+                maxHeight = 0;
 
                 // First pass: measures the total width and the tallest run of this paragraph, for
                 // alignment.
@@ -238,6 +239,7 @@ namespace CalleVex.Widget.ImageEditor.EffectGraphic
                     // give X = Left + 40. Right alignment gives X = Right - 120.
                     case TextAlignment.Center: tiRect = new Rect(DrawingRect.Left + (DrawingRect.Width - arrangeWidth) / 2, tiRect.Top, arrangeWidth, maxHeight); break;
                     case TextAlignment.Right: tiRect.X = DrawingRect.Right - arrangeWidth; break;
+                    case TextAlignment.Justify: tiRect.X = DrawingRect.Left; break;
                     // Other alignments keep the current X.
                     default: break;
                 }
@@ -302,6 +304,7 @@ namespace CalleVex.Widget.ImageEditor.EffectGraphic
             {
                 double arrangeWidth = 0;
                 double maxparaHeight = 0;
+                maxHeight = 0;
                 if (pa != null)
                 {
                     foreach (Inline ini in pa.Inlines)
@@ -323,6 +326,7 @@ namespace CalleVex.Widget.ImageEditor.EffectGraphic
                         case TextAlignment.Left: tiRect.X = _drawingRect.Left; break;
                         case TextAlignment.Center: tiRect = new Rect(_drawingRect.Left + (_drawingRect.Width - arrangeWidth) / 2, tiRect.Top, arrangeWidth, maxHeight); break;
                         case TextAlignment.Right: tiRect.X = _drawingRect.Right - arrangeWidth; break;
+                        case TextAlignment.Justify: tiRect.X = _drawingRect.Left; break;
                         default: break;
                     }
                     if (resultSize.Width < tiRect.X + arrangeWidth)
