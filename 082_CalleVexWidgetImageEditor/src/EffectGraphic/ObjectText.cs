@@ -77,6 +77,7 @@ namespace CalleVex.Widget.ImageEditor.EffectGraphic
 
             gt.Id = this.ID;
             gt.ActualScale = this.actualScale; ;
+            gt.TextOpacity = this.textOpacity;
 
             return gt;
         }
