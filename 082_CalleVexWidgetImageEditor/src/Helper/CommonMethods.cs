@@ -55,6 +55,12 @@ namespace CalleVex.Widget.ImageEditor.Helper
                 {
                     newimagwid = (int)width;
                     newimagheight = newimagwid * db / da;
+
+                    if (newimagheight > newheight)
+                    {
+                        newimagheight = newheight;
+                        newimagwid = newimagheight * da / db;
+                    }
                 }
             }
 
@@ -76,6 +82,12 @@ namespace CalleVex.Widget.ImageEditor.Helper
                 {
                     newimagheight = (int)height;
                     newimagwid = newimagheight * da / db;
+
+                    if (newimagwid > newwid)
+                    {
+                        newimagwid = newwid;
+                        newimagheight = newimagwid * db / da;
+                    }
                 }
             }
 
@@ -148,6 +160,20 @@ namespace CalleVex.Widget.ImageEditor.Helper
             return src;
         }
 
+        private static Bitmap CopyFromPixels(int width, int height, int stride, IntPtr scan0)
+        {
+            using (Bitmap wrapped = new Bitmap(width, height, stride, System.Drawing.Imaging.PixelFormat.Format32bppPArgb, scan0))
+            {
+                Bitmap copy = new Bitmap(width, height, System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
+                using (Graphics g = Graphics.FromImage(copy))
+                {
+                    g.CompositingMode = System.Drawing.Drawing2D.CompositingMode.SourceCopy;
+                    g.DrawImage(wrapped, new Rectangle(0, 0, width, height));
+                }
+                return copy;
+            }
+        }
+
         public static Bitmap BitmapSourceToBitmap(BitmapSource bmp)
         {
             BitmapSource encoderSource = new TransformedBitmap(bmp, new ScaleTransform(1, 1));
@@ -168,7 +194,7 @@ namespace CalleVex.Widget.ImageEditor.Helper
                     IntPtr intPtr = new IntPtr(ptr);
                     // The bytes are read as 32bpp premultiplied ARGB, so the source is expected in
                     // a matching 32-bit layout.
-                    img = new Bitmap(width, height, stride, System.Drawing.Imaging.PixelFormat.Format32bppPArgb, intPtr);
+                    img = CopyFromPixels(width, height, stride, intPtr);
                 }
             }
 
@@ -191,7 +217,7 @@ namespace CalleVex.Widget.ImageEditor.Helper
                 fixed (byte* ptr = pixels) // pin the byte[] and get a pointer to it
                 {
                     IntPtr intPtr = new IntPtr(ptr);
-                    img = new Bitmap((int)bmp.Width, (int)bmp.Height, stride, System.Drawing.Imaging.PixelFormat.Format32bppPArgb, intPtr);
+                    img = CopyFromPixels((int)bmp.Width, (int)bmp.Height, stride, intPtr);
                 }
             }
            
