@@ -293,7 +293,10 @@ namespace CalleVex.Widget.ImageEditor.Helper
 			{
 				int c = item.graphicsList.Count - 1;
 				if (i < c)
+				{
 					rlt = item;
+					i = c;
+				}
 			}
 
 			return rlt;
