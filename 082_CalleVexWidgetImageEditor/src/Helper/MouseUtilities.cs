@@ -40,7 +40,7 @@ namespace CalleVex.Widget.ImageEditor.Helper
             // Subtracting the offset of relativeTo inside the root visual turns the client point
             // into a point local to relativeTo.
             GeneralTransform transform = relativeTo.TransformToAncestor(presentationSource.RootVisual);
-            Point offset = transform.Transform(new Point(0, 0));
+            Point offset = presentationSource.CompositionTarget.TransformToDevice.Transform(transform.Transform(new Point(0, 0)));
             return new Point(mouse.X - offset.X, mouse.Y - offset.Y);
         }
     }
