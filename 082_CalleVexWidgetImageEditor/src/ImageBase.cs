@@ -308,9 +308,18 @@ namespace CalleVex.Widget.ImageEditor
                             bool bSave = detailCanvas.SaveImage(fileName, imgformat, false);
                             // If the save fails, the method returns here, before the unhooking and
                             // history cleanup below, and the IsSaved flag stays false.
-                            if (!bSave) return;
+                            if (!bSave)
+                            {
+                                args.ContinueEvent = false;
+                                return;
+                            }
 
                             ImageEditorCommonSettings.IsSaved = true;
+                        }
+                        else
+                        {
+                            args.ContinueEvent = false;
+                            return;
                         }
                     }
                     else if (messageBoxResult == MessageBoxResult.No)
