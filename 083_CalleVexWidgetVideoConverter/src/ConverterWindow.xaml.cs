@@ -390,7 +390,7 @@ namespace CalleVex.Widget.VideoConverter
                 {
                     for(int i=0; i<disconnectDevice.DriveLetter.Length; i++)
                     {
-                        if (_convertSetItem._targetExt.Substring(0, 1).Equals(disconnectDevice.DriveLetter.Substring(i, 1)))
+                        if (_convertSetItem._targetPath.Substring(0, 1).Equals(disconnectDevice.DriveLetter.Substring(i, 1)))
                         {
                             convertWnd.StopConverting();
                             Dispatcher.BeginInvoke(new Action(() =>
@@ -1961,13 +1961,22 @@ namespace CalleVex.Widget.VideoConverter
                     {
                         ConvertListItem[] convertItem = new ConvertListItem[_ListItem.Count];
                         _ListItem.CopyTo(convertItem, 0);
+                        List<long> drmNids = new List<long>();
                         // Walks a copied array because matching items are removed from _ListItem
                         // during the loop.
                         foreach (ConvertListItem item in convertItem)
                         {
                             ConvertListItem convertlistItem = item as ConvertListItem;
                             if (convertlistItem.MediaProperty > 0)
+                            {
                                 _ListItem.Remove(convertlistItem);
+                                drmNids.Add(convertlistItem.NID);
+                            }
+                        }
+                        if (drmNids.Count > 0)
+                        {
+                            DBManager.Instance.DeleteConvertItems(drmNids.ToArray());
+                            SetSourceFromDB(true);
                         }
                         ui_gridControl.Items.Refresh();
                     }
@@ -2076,10 +2085,10 @@ namespace CalleVex.Widget.VideoConverter
             {
                 // PlayerVersion is a comma-separated string, and only the part before the first
                 // comma is compared. For example, "11,0,5721,5145" gives 11, which passes. The
-                // value must exist and contain a comma.
-                string playerVersion = (string)Microsoft.Win32.Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\MediaPlayer\PlayerUpgrade", "PlayerVersion", 0);
-                string wmpVersion = playerVersion.Substring(0, playerVersion.IndexOf(','));
-                if (int.Parse(playerVersion.Substring(0, playerVersion.IndexOf(','))) < 11)
+                // value must contain a comma; a missing value counts as too old.
+                string playerVersion = Microsoft.Win32.Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\MediaPlayer\PlayerUpgrade", "PlayerVersion", null) as string;
+                string wmpVersion = playerVersion == null ? null : playerVersion.Substring(0, playerVersion.IndexOf(','));
+                if (playerVersion == null || int.Parse(playerVersion.Substring(0, playerVersion.IndexOf(','))) < 11)
                 {
                     string message = string.Format(Res.VCW_Install_WMP11, playerVersion);
                     WidgetEventAgent.MessageBoxPopup(this, 
@@ -3162,8 +3171,9 @@ namespace CalleVex.Widget.VideoConverter
                 return;
 
             ConvertListItem selectedItem = ui_gridControl.SelectedItem as ConvertListItem;            
-            // Converted items and the item converting now keep their place.
-            if (selectedItem.IsConverted || _CurrentConverNID == selectedItem.NID)
+            // Converted items and the item converting now keep their place, so neither the
+            // selected item nor its lower neighbour may be the one converting.
+            if (selectedItem.IsConverted || _CurrentConverNID == selectedItem.NID || _CurrentConverNID == selectedItem.NID+1)
             {
                 string content = Res.VCW_NOT_CHANGE_NUMBER;
                 WidgetEventAgent.MessageBoxPopup(this, content, Res.CMN_Ok, MessageBoxOption.None);
