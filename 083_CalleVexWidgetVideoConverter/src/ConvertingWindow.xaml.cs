@@ -221,6 +221,7 @@ namespace CalleVex.Widget.VideoConverter
 
 		private void ConvertStart()
 		{
+			_CurrentTargetPath = null;
 			ui_progressConvert.Value	= 0;
 			ui_txtPercentage.Text		= string.Empty;
 
@@ -707,6 +708,7 @@ namespace CalleVex.Widget.VideoConverter
 			}
 
 			WidgetEventAgent.WidgetEventCalled -= _widgetEventHandler;
+			_hWndSource.RemoveHook(WndProc);
 
 			RegistryManager.SetValueEx(@"\ConvertInfo", "IsPopupWidget", 0, RegistryValueKind.DWord);		// for restart app operation
 		}
