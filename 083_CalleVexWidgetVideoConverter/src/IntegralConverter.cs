@@ -27,7 +27,7 @@ namespace CalleVex.Widget.VideoConverter
 				value = 0;
 			}
 
-			// Each mode parses the value as an int, so a long above int.MaxValue throws.
+			// The PlayTime and Bitrate modes parse the value as an int, so a long above int.MaxValue throws.
 			if ((string)parameter == "PlayTime")
 			{
 				toReturn = fileManager.GetPlayTimeToString((ulong)(int.Parse(value.ToString())));
@@ -40,12 +40,12 @@ namespace CalleVex.Widget.VideoConverter
 			}
 			else if ((string)parameter == "FileSize")
 			{
-				toReturn = fileManager.GetFileSizeToString((ulong)(int.Parse(value.ToString())), "KB");
+				toReturn = fileManager.GetFileSizeToString((ulong)(long.Parse(value.ToString())), "KB");
 				toReturn += "KB";
 			}
 			else if ((string)parameter == "FileSize_MB")
 			{
-				toReturn = fileManager.GetFileSizeToString((ulong)(int.Parse(value.ToString())), "MB");
+				toReturn = fileManager.GetFileSizeToString((ulong)(long.Parse(value.ToString())), "MB");
 				toReturn += " MB";
 			}
 			else if ((string)parameter == "TotalCount")
