@@ -162,6 +162,10 @@ namespace CalleVex.Widget.VideoConverter
                 }
 
             }
+            if (ui_combo_frame.SelectedIndex == -1)
+            {
+                ui_combo_frame.SelectedIndex = 0;
+            }
             foreach (string item in captionSize)
             {
                 ui_combo_CaptionSize.Items.Add(item);
@@ -216,7 +220,7 @@ namespace CalleVex.Widget.VideoConverter
             string strResolution = string.Format("{0}x{1}", _setItem._physicalInfo.nLCDWidth, _setItem._physicalInfo.nLCDHeight);
             ui_combo_resolution.SelectedItem = strResolution;
             // A device size that is not in the list is appended so it can still be selected. A
-            // height of 0 means no size is known, so the last entry is taken and written back into
+            // height of 0 means no size is known, so the last size entry is taken and written back into
             // _physicalInfo.
             if (ui_combo_resolution.SelectedItem == null && _setItem._physicalInfo.nLCDHeight != 0)
             {
@@ -225,7 +229,10 @@ namespace CalleVex.Widget.VideoConverter
             }
             else if (_setItem._physicalInfo.nLCDHeight == 0)
             {
-                ui_combo_resolution.SelectedIndex = ui_combo_resolution.Items.Count - 1;
+                int lastIndex = ui_combo_resolution.Items.Count - 1;
+                if (ui_combo_resolution.Items[lastIndex] as string == Res.VCW_Setting_Custom)
+                    lastIndex--;
+                ui_combo_resolution.SelectedIndex = lastIndex;
                 String[] Str = ui_combo_resolution.SelectedValue.ToString().Split('x');
                 _setItem._physicalInfo.nLCDWidth = int.Parse(Str[0].ToString());
                 _setItem._physicalInfo.nLCDHeight = int.Parse(Str[1].ToString());
