@@ -154,18 +154,17 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 if (!_dataService.IsInitDataEngine("CALENDAR", (uint)connection.DeviceConnectionID, tagDATASTORE.DATASTORE_KIES_MC, (int)WIN32Message.NPS_MAINLIST_LOADING))
                 {
                     Log("Init - fail to IsInitDataEngine key : " + _key);
-                    // If initialisation fails, the engine is removed from the provider, so a later
-                    // Init builds a fresh one. _dataService still points at the failed engine,
-                    // however, and a later Init skips creation and calls IsInitDataEngine on it
-                    // again.
+                    // If initialisation fails, the engine is removed from the provider and dropped
+                    // here, so a later Init builds a fresh one.
                     CoreDataEngineProvider.RemoveValue(_key);
+                    _dataService = null;
 
                     throw new Exception("Fail to initialize CALENDAR dataengine.");
                 }
 
-                // Each successful Init adds the handler once more. Calling Init twice without
-                // DeInit makes the callback run twice per message, and each run lowers
-                // ActionCount.
+                // A handler added by an earlier Init is removed first, so the callback runs once
+                // per message.
+                _dataService.LoadingCallBack -= new System.Windows.RoutedEventHandler(_dataService_LoadingCallBack);
                 _dataService.LoadingCallBack += new System.Windows.RoutedEventHandler(_dataService_LoadingCallBack);
 
                 if (_dataItems == null)
@@ -235,18 +234,21 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                             ResultOfSync(false);
                         return;
                     }
+                    return;
                 }
             
-                // Only calendar action types from the DATASTORE_KIES_MC store count here.
-                // SaveCategory raises ActionCount but uses DATASTORE_SIEM, so its reply never
-                // lowers the count.
+                // Calendar action types from the DATASTORE_KIES_MC store count here, as does the
+                // group reply from DATASTORE_SIEM that SaveCategory issues.
                 if ((args.action.actionFlag == tagACTIONFLAG.ACTIONFLAG_LOAD
                     || args.action.actionFlag == tagACTIONFLAG.ACTIONFLAG_NEW
                     || args.action.actionFlag == tagACTIONFLAG.ACTIONFLAG_DELETE
                     || args.action.actionFlag == tagACTIONFLAG.ACTIONFLAG_PCSYNC_CALENDAR_SYNC_START
                     || args.action.actionFlag == tagACTIONFLAG.ACTIONFLAG_PCSYNC_CALENDAR_SYNC_CANCEL
                     || args.action.actionFlag == tagACTIONFLAG.ACTIONFLAG_UPDATE)
-                    && args.action.dataStore == tagDATASTORE.DATASTORE_KIES_MC)
+                    && args.action.dataStore == tagDATASTORE.DATASTORE_KIES_MC
+                    || (args.action.actionFlag == tagACTIONFLAG.ACTIONFLAG_NEW
+                    && args.action.dataStore == tagDATASTORE.DATASTORE_SIEM
+                    && args.action.dataType == tagDATATYPE.DATATYPE_GROUP))
                 {
                     if (ActionCount > 0)
                         ActionCount -= 1;
