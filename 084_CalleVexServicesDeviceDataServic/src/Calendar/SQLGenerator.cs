@@ -417,7 +417,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Calendar
                     }
                 }
 
-                if (Item.RecurrenceEveryDate != null && Item.RecurrenceEveryDate != DateTime.MinValue)
+                if (Calendar_Schema.ContainsKey("RECURRENCE_EVERY_DATE") && Item.RecurrenceEveryDate != null && Item.RecurrenceEveryDate != DateTime.MinValue)
                 {
                     query += ",RECURRENCE_EVERY_DATE ='" + Item.RecurrenceEveryDate + "'";
                 }
@@ -608,13 +608,15 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Calendar
 
         private static string MakeInsertableString(string strString)
         {
+            if (strString == null)
+                return "";
             int nPosition = strString.IndexOf("'");
             if (nPosition == -1)
                 return strString;
 
             string strTemp = strString;
 
-            strTemp = strString.Replace("'", "'+\"'\"+'");
+            strTemp = strString.Replace("'", "''");
 
             return strTemp;
             
