@@ -291,6 +291,7 @@ namespace CalleVex.Common.Util
 			// 연락처순 정렬 시 전화번호의 첫 자리수가 2가 아니면 자동저장 될 확률을 높여서 나온 버그인 것 같다.
 			// PhonebookItem의 Phone_Source에  저장할 때 public으로만 가능하게 해두어서 여기서 뽑아 올 때 몇번째 전화번호 타입인지 모른다.
 			//  처음 읽어들이는 전화번호인지 유무를 알아내서, 처음일 때만 번호백에 있는 전화번호로 자동설정 해주는 방식으로 변경
+			tmpBytes = new byte[33];
 			for ( j = 0; j < 5; j++)
 			{	
 				// Reads up to five number slots of 33 bytes each. Non-digit bytes become NUL and
