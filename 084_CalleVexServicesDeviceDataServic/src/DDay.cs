@@ -58,15 +58,17 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				}
 
 				Log("Init - try to IsInitDataEngine key : " + _key);
-				// If setup fails, the engine is removed from the provider under this key before
-				// the exception is thrown, and Init returns false.
+				// If setup fails, the engine is removed from the provider under this key and
+				// dropped before the exception is thrown, so a later Init builds a new one.
 				if (_dataService.IsInitDataEngine("DDAY", (uint)connection.DeviceConnectionID, tagDATASTORE.DATASTORE_DDAY, WIN32Message.NPS_MAINLIST_LOADING) == false)
 				{
 					Log("Init - fail to IsInitDataEngine key : " + _key);
 					CoreDataEngineProvider.RemoveValue(_key);
+					_dataService = null;
 					throw new Exception("Fail to initialize DDAY dataengine.");
 				}
 
+				_dataService.LoadingCallBack -= new RoutedEventHandler(_dataService_LoadingCallBack);
 				_dataService.LoadingCallBack += new RoutedEventHandler(_dataService_LoadingCallBack);
 
 				if (_dataItems == null)
@@ -228,8 +230,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					_currentActionFlag, dataArgs.action.actionFlag, dataArgs.poped, dataArgs.isOverflown, dataArgs.action.response));
 
 				// When the engine reports a failure, one pending request is treated as done. If
-				// requests are still pending, the code falls through to the checks below, so the
-				// same message can take off a second count when its flag matches.
+				// requests are still pending, the message is not counted a second time.
 				if (dataArgs.isSuccessed == false)
 				{
 					if (ActionCount > 0)
@@ -242,6 +243,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 							ResultOfSync(false);
 						return;
 					}
+					return;
 				}
 
 				// Only DDAY load, delete, save and update replies count here; messages for other
