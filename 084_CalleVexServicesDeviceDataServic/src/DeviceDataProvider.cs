@@ -325,7 +325,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     if (allActionDone && _waitingActions.Count > 0)
                     {
                         ActionInfo info = _waitingActions[0];
-                        RequestActionToDataService(info.action.actionFlag, info.action.dataType, info.action.luid, info.handler);
+                        RequestActionToDataServiceWithParam(info.action.actionFlag, info.action.dataType, info.action.luid, info.action.@params, info.handler);
                         _waitingActions.RemoveAt(0);
                     }
                 }
@@ -390,7 +390,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                                 if (bAllActionDone && _waitingActions.Count > 0)
                                 {
                                     ActionInfo info = _waitingActions[0];
-                                    RequestActionToDataService(info.action.actionFlag, info.action.dataType, info.action.luid, info.handler);
+                                    RequestActionToDataServiceWithParam(info.action.actionFlag, info.action.dataType, info.action.luid, info.action.@params, info.handler);
                                     _waitingActions.RemoveAt(0);
                                 }
                                 break;
@@ -553,11 +553,17 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         protected void ReadDBTableEx(string dbName, string tableName)
         {
             // The list is replaced by whatever GetDataStream returns, which can be null. The
-            // handler is closed again even when the memory store path never opened it.
-            _dataItems.Clear();
+            // handler, if one exists, is closed again even when the memory store path never opened it.
+            if (_dataItems != null)
+            {
+                _dataItems.Clear();
+            }
             _dataItems = GetDataStream(dbName, tableName);
 
-            _dbHandler.CloseDB();
+            if (_dbHandler != null)
+            {
+                _dbHandler.CloseDB();
+            }
         }
             
        
@@ -1003,17 +1009,14 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     _connection = connection;                    
                     _key = MakeKeyForDictionary(_appNameForDataEngine, connection, _dataStore);
 
-                    if (_dataService == null)
-                    {
-                        _dataService = CoreDataEngineProvider.CreateCoreDataEngine(_key);
-                    }
+                    _dataService = CoreDataEngineProvider.CreateCoreDataEngine(_key);
 
                     if (_dataService.IsInitDataEngine(_appNameForDataEngine, connection, _dataStore, WIN32Message.NPS_MAINLIST_LOADING) !=true)
                     {
                         // After a failed engine init, the count and the engine registration are
                         // reset and the exception is thrown, so the catch below logs it and
-                        // returns false. _dataService still holds the failed engine, so the next
-                        // Init reuses it instead of creating a new one.
+                        // returns false. The next Init creates a new engine in place of the failed
+                        // one.
                         _initCount = 0;
                         CoreDataEngineProvider.RemoveValue(_key);
                         throw new Exception(string.Format("Fail to initialize {0} dataengine.", _appNameForDataEngine));
