@@ -280,6 +280,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             _isCancelProcessFlag = false;
             _currProviderIndex = 0;
             _progressNotifyHandler = notifyProgress;
+            _modifyData = modifyData;
             if (_progressNotifyHandler == null)
             {
                 if (_providerList != null && _providerList.Count > 1)
@@ -501,9 +502,13 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 }
                 else
                 {
-                    // Counting is done, so the real run starts. _currProviderIndex is reset to 0
-                    // there.
-                    if (_isLoadProcessFlag)
+                    // Counting is done, so the real run starts unless it was cancelled.
+                    // _currProviderIndex is reset to 0 there.
+                    if (_isCancelProcessFlag)
+                    {
+                        _endHandler(true);
+                    }
+                    else if (_isLoadProcessFlag)
                     {
                         ProcessProviderLoadData();
                     }
