@@ -136,6 +136,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl {
 
                                         // 24 Hour 인경우 Day로 타입변환
                                         if ((dataSoltServ.AlarmMinutes == 24 &&
+                                             data.SupportDataFields.Count > 0 &&
                                              data.SupportDataFields[0].SupportDataField.ProfileAlarmTimeType ==
                                              EnumProfileAlarmTimeType.Minute &&
                                              dataSoltServ.AlarmType == "Hour")) {
@@ -366,11 +367,11 @@ namespace CalleVex.Services.DeviceDataServiceImpl {
             catch (ApplicationException) {
                 ev.Cancel = true;
                 data = null;
-                return true;
+                return false;
             }
             catch (Exception) {
                 data = null;
-                return true;
+                return false;
             }
 
             return true;
@@ -416,11 +417,14 @@ namespace CalleVex.Services.DeviceDataServiceImpl {
                 // text before they are typed.
                 temp = Query.Substring(Query.IndexOf(@"VALUES(") + 7, Query.LastIndexOf(@")") - (Query.IndexOf(@"VALUES(") + 7));
                 Index = 0;
+                bool inQuote = false;
                 for (int i = 0; i < temp.Length; ++i)
                 {
-                    if (temp[i] == ',' || i == temp.Length - 1)
+                    if (temp[i] == '\'')
+                        inQuote = !inQuote;
+                    if ((temp[i] == ',' && !inQuote) || i == temp.Length - 1)
                     {
-                        Values.Add(temp.Substring(Index, i - Index).Replace(",", "").Replace(@"'", ""));
+                        Values.Add(temp.Substring(Index, i - Index).TrimStart(',').Replace(@"'", ""));
                         Index = i;
                     }
                 }
@@ -577,7 +581,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl {
 
                 if (newData.ChangeLog.Added.Count > 0)
                 {
-                    result.added = CreateMemDBData(newData.ChangeLog.Added, Fields, Values, CalendarTable_Dic, CalendarTable_Fields_Type_Value, 1);
+                    result.added = CreateMemDBData(newData.ChangeLog.Added, Fields, Values, CalendarTable_Dic, CalendarTable_Fields_Type_Value, 1) ?? new List<CalendarItem>();
                 }
                 else
                     result.added = newData.ChangeLog.Added;
@@ -590,7 +594,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl {
 
                 if (newData.ChangeLog.Updated.Count > 0)
                 {
-                    result.updated = CreateMemDBData(newData.ChangeLog.Updated, Fields, Values, CalendarTable_Dic, CalendarTable_Fields_Type_Value, 2);
+                    result.updated = CreateMemDBData(newData.ChangeLog.Updated, Fields, Values, CalendarTable_Dic, CalendarTable_Fields_Type_Value, 2) ?? new List<CalendarItem>();
                 }
                 else
                     result.updated = newData.ChangeLog.Updated;
