@@ -78,11 +78,13 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				if (_dataService.IsInitDataEngine("MMS", (uint)connection.DeviceConnectionID, tagDATASTORE.DATASTORE_MMS, WIN32Message.NPS_MAINLIST_LOADING) == false)
 				{
 					CoreDataEngineProvider.RemoveValue(_key);
+					_dataService = null;
 					throw new Exception("Fail to initialize MMS dataengine.");
 				}
 
-				// The handler is attached once per successful Init, and DeInit and Dispose detach
-				// it again.
+				// The handler is attached once, even when Init runs again, and DeInit and Dispose
+				// detach it again.
+				_dataService.LoadingCallBack -= new RoutedEventHandler(_dataService_LoadingCallBack);
 				_dataService.LoadingCallBack += new RoutedEventHandler(_dataService_LoadingCallBack);
 
 				if (_dataItems == null)
