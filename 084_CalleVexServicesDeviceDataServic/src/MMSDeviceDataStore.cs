@@ -43,14 +43,20 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         /// <returns></returns>
         public override bool LoadDataFromDB(ref EntrySaveData data, BackgroundWorker worker, DoWorkEventArgs ev)
         {
-            // Pairs each kept message with the stream entry at the same position, so this assumes
-            // the stream order and count line up with _mmsList. If mode filtering dropped items,
-            // positions can shift; a null or shorter stream throws here.
+            // Pairs each kept message with the stream entry carrying the same ID, so mode
+            // filtering does not shift the pairing; a null stream throws here.
             List<IDataItem> attachmentFilePathList = this._deviceDataProvider.GetDataStream("MMS", "MMS");
-            int i = 0;
             foreach (IMessageInfo message in this._mmsList)
             {
-                string filePath = GetMMSAttachmentFilePathFromDataItemList(attachmentFilePathList[i++]);
+                string filePath = null;
+                foreach (IDataItem item in attachmentFilePathList)
+                {
+                    if (object.Equals(new MessageMMSInfo(item).ID, message.ID))
+                    {
+                        filePath = GetMMSAttachmentFilePathFromDataItemList(item);
+                        break;
+                    }
+                }
                 (message as MessageMMSInfo).SetAttachedFilePath(filePath);
                 data.MessageList.Add(message);
             }
