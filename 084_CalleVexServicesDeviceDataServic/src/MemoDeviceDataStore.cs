@@ -146,6 +146,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                                         }
                                         else if (memoType != 0)
                                         {
+                                            addMemo = false;
                                             if (memoType == 1)
                                             {
                                                 data.PictureMemoCount++;
@@ -158,7 +159,6 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                                                     addMemo = true;
                                                 }
                                             }
-                                            addMemo = false;
                                         }
                                     }
                                 }
