@@ -50,11 +50,13 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 if (!_dataService.IsInitDataEngine("MESSAGE", (uint)connection.DeviceConnectionID, DeviceDataServiceLib.tagDATASTORE.tagDATASTORE_DEVICE, WIN32Message.NPS_MAINLIST_LOADING))
                 {
                     CoreDataEngineProvider.RemoveValue(_key);
+                    _dataService = null;
                     throw new Exception("Fail to initialize MESSAGE dataengine.");
                 }
                  
                 // Init can be called again after DeInit, because DeInit sets _dataService to null.
-                // Calling it twice without DeInit attaches the handler a second time.
+                // A handler added by an earlier Init is removed first, so it is attached once.
+                _dataService.LoadingCallBack -= new RoutedEventHandler(_dataService_LoadingCallBack);
                 _dataService.LoadingCallBack += new RoutedEventHandler(_dataService_LoadingCallBack);
 
                 // An existing list is kept, so a repeated Init does not drop items that are
