@@ -182,6 +182,10 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             {
                 Console.WriteLine(ex.Message);
             }
+            finally
+            {
+                if (reader != null) reader.Close();
+            }
 
             return collection;
         }
@@ -207,6 +211,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
                 while (reader.Read())
                 {
+                    try
+                    {
                     data = new MessageMMSInfoSaveData();
                     data.MyFolder = Int32.Parse(reader["MY_FOLDER"].ToString());
                     data.CreateDate = DateTime.Parse(reader["CREATE_DATE"].ToString());
@@ -284,7 +290,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                             int CharacterPos = temp.LastIndexOf("\\");
                             if (CharacterPos != -1)
                             {
-                                string FileName = temp.Substring(CharacterPos + 1);
+                                string FileName = Path.GetFileName(temp.Substring(CharacterPos + 1));
                                 FileName = _defaultPath + "\\" + FileName;
 
                                 // kind of file path change when overlap.
@@ -317,12 +323,21 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     }
 
                     collection.Add(data);
+                    }
+                    catch (Exception ex)
+                    {
+                        Console.WriteLine(ex.Message);
+                    }
                 }
 
             }
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
+            }
+            finally
+            {
+                if (reader != null) reader.Close();
             }
 
             return collection;
@@ -366,6 +381,10 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 reader = cmd.ExecuteReader(CommandBehavior.CloseConnection);
             }
             catch (OleDbException)
+            {
+                return ret;
+            }
+            catch (InvalidOperationException)
             {
                 return ret;
             }
