@@ -169,7 +169,6 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     ret = crypto.SaveToFileStream(header, ms);
                     crypto.Close();
                     ms.Close();
-                    ret = true;
                 }
                 catch (Exception)
                 {
