@@ -34,6 +34,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         /// </summary>
         string _tempDeviceImagePath = Environment.GetFolderPath(Environment.SpecialFolder.Templates) + "\\Quavilor\\Kies";
         ManualResetEvent FileJob = new ManualResetEvent(false);
+        private readonly object _todayListLock = new object();
 
         DeviceDataServiceLib.tagDATASTORE _dataStore;
         protected DeviceDataProvider _dataProvider_Mission = null;
@@ -188,7 +189,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 this.WriteError(e);
             }
             // State becomes LOADING even when the provider start threw, because WriteError
-            // rethrows only after this point is skipped. On a normal path this always runs last.
+            // only logs. On a normal path this always runs last.
             State = ServiceState.Loading;
         }
 
@@ -455,6 +456,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             IFileJob_ job = new FileJob_();
             srcPath.CopyTo(root, ref job);
             job.JobEnd += fileJob_JobEnd;
+            isSuccess = false;
             job.Begin();
             // This blocks until fileJob_JobEnd signals. The reset re-arms the manual event for the
             // next job.
@@ -466,6 +468,10 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             if (isSuccess)
             {
                 ApplyDiaryFile();
+            }
+            else
+            {
+                Completed(ServiceResponseType.FAIL);
             }
         }
 
@@ -1483,17 +1489,20 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 MyDiaryHelper helper = new MyDiaryHelper();
                 List<IDataItem> ScheduleList = this._dataProvider_Calendar.GetDataStream("Schedule", "CALENDAR_EVENT");
                 this.WriteLog(string.Format("Schedule Count={0:d}", ScheduleList.Count));
-                foreach (IDataItem item in ScheduleList)
+                lock (_todayListLock)
                 {
-                    if (isCanceled)
+                    foreach (IDataItem item in ScheduleList)
                     {
-                        // A cancel empties the list instead of leaving it partly filled. The DDay
-                        // loader clears the same TodayList.
-                        _data.TodayList.Clear();
-                        break;
-                    }
+                        if (isCanceled)
+                        {
+                            // A cancel empties the list instead of leaving it partly filled. The DDay
+                            // loader clears the same TodayList.
+                            _data.TodayList.Clear();
+                            break;
+                        }
 
-                    helper.AddTodayList(_data, item, TodayType.Schedule);
+                        helper.AddTodayList(_data, item, TodayType.Schedule);
+                    }
                 }
 
                 ScheduleList.Clear();
@@ -1519,15 +1528,18 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 MyDiaryHelper helper = new MyDiaryHelper();
                 List<IDataItem> DDayList = this._dataProvider_DDay.GetDataStream("DDay", "DDAY");
                 this.WriteLog(string.Format("DDay Count={0:d}", DDayList.Count));
-                foreach (IDataItem item in DDayList)
+                lock (_todayListLock)
                 {
-                    if (isCanceled)
+                    foreach (IDataItem item in DDayList)
                     {
-                        _data.TodayList.Clear();
-                        break;
-                    }
+                        if (isCanceled)
+                        {
+                            _data.TodayList.Clear();
+                            break;
+                        }
 
-                    helper.AddTodayList(_data, item, TodayType.DDay);
+                        helper.AddTodayList(_data, item, TodayType.DDay);
+                    }
                 }
 
                 DDayList.Clear();
@@ -2267,10 +2279,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             this.Log(log);
             WriteLog(log);
 
-            // Logging is followed by a rethrow, so every catch block that calls WriteError still
-            // propagates the exception. Statements after WriteError in such a block, like
-            // Completed(FAIL) or State = LOADED, are never reached.
-            throw e;
+            // Logging does not rethrow, so statements after WriteError in a catch block, like
+            // Completed(FAIL) or State = LOADED, still run.
         }
 
         public void WriteLog(string msg)
