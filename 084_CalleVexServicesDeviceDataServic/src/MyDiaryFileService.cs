@@ -224,11 +224,9 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 IDeviceConnection connection = GetDeviceConnection(DeviceConnection, MemoryType.Internal);
                 if (connection == null)
                 {
-                    // With no internal connection, the external folder is created under "<load
-                    // folder>\internal" and not under the load folder, so it ends up at "<load
-                    // folder>\internal\external". GetDiaryData only looks in "<load
-                    // folder>\external\MYD", so files copied here are never read.
-                    TransferExternalMemory(path);
+                    // With no internal connection, only the external copy runs, into "<load
+                    // folder>\external", where GetDiaryData and the other readers look.
+                    TransferExternalMemory(_destinationFolder);
                     return;
                 }
                 string Drive = GetDrive(connection);
@@ -252,7 +250,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             {
                 WriteError(e);
                 // This raise has no null check, so with no Loaded subscriber it throws
-                // NullReferenceException. It is reached only if WriteError returns.
+                // NullReferenceException.
                 this.q(new DiaryLoadedEventArgs(_diaryData));
             }
         }
@@ -642,10 +640,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             OBRARENLogger.Log(_msg, 3);
             WriteLog(message);
 
-           // Whatever WriteError receives is rethrown after logging, so each caller's catch block
-           // stops here and its following notify call is never reached; the exception goes to
-           // whoever called Load or to the transfer job that raised JobEnd.
-           throw e;
+           // After logging, control returns to the caller's catch block, which carries on with its
+           // own handling.
         }
 
         /// <summary>
