@@ -140,6 +140,9 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         public void Load()
         {
             _isCanceled = false;
+            _diaryData.DiaryList.Clear();
+            _diaryData.AnyLogList.Clear();
+            _diaryData.TodayDecoList.Clear();
             // The timestamp uses "hh", a 12-hour hour with no AM/PM marker, so a load at 01:05:09
             // and one at 13:05:09 on the same day get the same folder name, and the second copy
             // deletes the first.
