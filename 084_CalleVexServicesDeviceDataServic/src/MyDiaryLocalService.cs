@@ -56,6 +56,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
          private void ClearData()
         {
+            if (_data == null)
+                return;
             _data.TodayList.Clear();
             _data.MissionList.Clear();
             _data.DiaryList.Clear();
@@ -265,6 +267,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             }
             catch (Exception e)
             {
+                next = ServiceState.Failed;
                 System.Diagnostics.Trace.WriteLine(string.Format("{0} : [{1}]-{2}", DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"), "MyDiaryLocalService", string.Format("[{0}]:Message:{1}\r\n{0} : StacTrace:{2}", "Exception", e.Message, e.StackTrace)));
             }
             finally
@@ -304,6 +307,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             }
             catch( Exception e )
             {
+                _nextState = ServiceState.Failed;
                 WriteError(e);
             }
 
@@ -500,7 +504,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 x.Serialize(stream, _data);
 
                 StreamCrypto crypto = new StreamCrypto(_filePath);
-                HeaderData header = new HeaderData( _currentDBVersion, InputPassword, _superKey, null );
+                HeaderData header = new HeaderData( _currentDBVersion, InputPassword ?? _header.password, _superKey, null );
                 if (!crypto.SaveToFileStream( header, stream ))
                 {
                     throw new InvalidDataException();
@@ -513,7 +517,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             catch ( Exception e )
             {
                 System.Diagnostics.Trace.WriteLine(string.Format("{0} : [{1}]-{2}", DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"), "MyDiaryLocalService", string.Format("[{0}]:Message:{1}\r\n{0} : StacTrace:{2}", "Exception", e.Message, e.StackTrace)));
-                
+                if (!isCanceled)
+                    State = ServiceState.Failed;
             }
             finally
             {
