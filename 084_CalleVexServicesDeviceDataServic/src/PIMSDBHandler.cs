@@ -187,7 +187,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
 			foreach( string attribute in schemaArray)
 			{
-				string[] attArray = attribute.Split(' ');
+				string[] attArray = attribute.Trim().Split(' ');
 				schemaList.SetValue( attArray[0],cnt++);
 			}
 			length = schemaList.Length;
@@ -313,7 +313,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 						schemaClone[i] = schema[i];						
 					}		
 				}
-				readTable(appName, tableName, schemaClone, ref dataItems);			
+				if (!readTable(appName, tableName, schemaClone, ref dataItems))
+					throw new Exception( String.Format( "{0} table could not be read", tableName));
 			}
 			catch (Exception e)
 			{	
