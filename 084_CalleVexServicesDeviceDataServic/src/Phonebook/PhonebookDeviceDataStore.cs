@@ -999,6 +999,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
         /// </summary>
         private void AddGroupsToDevice(PhoneBookGroupItems grouplist, GroupMatchItems matchList)
         {
+            this._requestedGroupCnt = grouplist.Count;
             if (grouplist.Count > 0)
             {
                 this._groupCreateEndEvent = new AutoResetEvent(false);
@@ -1211,7 +1212,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
 
                     if (_mergedPicuteTotalSize + MAX_PHOTO_SIZE < this._deviceFreeSize)
                     {
-                        if (wbpi.Photo_Type == PhonebookItem.Photo_Image)
+                        if (wbpi.Photo_Type == PhonebookItem.Photo_Image && File.Exists(wbpi.ThumbNailPath))
                         {
                             FileInfo fileInfo = new FileInfo(wbpi.ThumbNailPath);
                             _mergedPicuteTotalSize += (ulong)fileInfo.Length;
