@@ -1294,14 +1294,12 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
 
             // The phone-number settings below are static, so the first profile that gets here
             // fills them for every later instance, whatever its template or SIM type. If the
-            // template is empty the method returns null and the list is left empty but non-null,
-            // so later calls skip this block and convert with no valid types.
-            if (_validTelTypes == null && _deviceProfile != null)
+            // template is empty the settings are not filled, the numbers are left as they are,
+            // and a later call tries again.
+            if (_validTelTypes == null && _deviceProfile != null && GuiTemplate != "")
             {
                 _validTelTypes = new List<string>();
                 string template = GuiTemplate;
-                if (template == "")
-                    return null;
                 // The count must be read before GetValidTypeStringList runs, because that call
                 // replaces _validTelTypes through GetRepeatEnumInfo and then returns the list that
                 // is finally kept.
@@ -1331,7 +1329,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Phonebook
                                 // Types that are already valid are recorded as used, so that
                                 // remapped numbers under the WM and TOUCHWIZ templates do not take
                                 // a slot that is already filled.
-                                usedTypes.Add(telItem.TelType.ToString());
+                                usedTypes.Add(TelNumbers.ConvertTypeToString(telItem.TelType));
                                 continue;
                             }
                         }
