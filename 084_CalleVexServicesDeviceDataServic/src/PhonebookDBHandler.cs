@@ -432,12 +432,12 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                                 int iFileIndex = 0;
                                 while (true)
                                 {
-                                    strFieldvalue = strTemImagSourcePath + "(" + iFileIndex + ")";
+                                    strFieldvalue = Path.ChangeExtension(strTemImagSourcePath, null) + "(" + iFileIndex + ")" + Path.GetExtension(strTemImagSourcePath);
                                     if (File.Exists(strFieldvalue) == false)
                                     {
-                                        item.ThumbNailPath = strTemImagSourcePath;
+                                        item.ThumbNailPath = strFieldvalue;
 
-                                        fs = File.Create(strTemImagSourcePath);
+                                        fs = File.Create(strFieldvalue);
                                         fs.Write(photoSource, 0, photoSource.Length);
                                         fs.Close();
                                         break;
@@ -630,12 +630,12 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                             int iFileIndex = 0;
                             while (true)
                             {
-                                strNewPath = strTemImagSourcePath + "(" + iFileIndex + ")";
+                                strNewPath = Path.ChangeExtension(strTemImagSourcePath, null) + "(" + iFileIndex + ")" + Path.GetExtension(strTemImagSourcePath);
                                 if (File.Exists(strNewPath) == false)
                                 {
-                                    item.ThumbNailPath = strTemImagSourcePath;
+                                    item.ThumbNailPath = strNewPath;
 
-                                    fs = File.Create(strTemImagSourcePath);
+                                    fs = File.Create(strNewPath);
                                     fs.Write(photoSource, 0, photoSource.Length);
                                     fs.Close();
                                     break;
@@ -895,9 +895,9 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 }
                 else if (columnName.Contains("ANNIVERSARY_COUNT"))
                 {
-                    // ANNIVERSARY_COUNT is written as 1 only when the anniversary's short date
+                    // ANNIVERSARY_COUNT is written as 1 only when the anniversary's yyyy-MM-dd text
                     // differs from the default date string. Otherwise it is 0.
-                    queryHelper.AddField("ANNIVERSARY_COUNT", columnName, (phonebookItem.Anniversary.ToString().Length > 0 && phonebookItem.Anniversary.ToShortDateString() != PhonebookItem.DefaultDateTimeSting) ? 1 : 0);
+                    queryHelper.AddField("ANNIVERSARY_COUNT", columnName, (phonebookItem.Anniversary.ToString().Length > 0 && phonebookItem.Anniversary.ToString("yyyy-MM-dd") != PhonebookItem.DefaultDateTimeSting) ? 1 : 0);
                 }
                 else if (columnName.Contains("ANNIVERSARY_DATE"))
                 {
