@@ -871,6 +871,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             index++;
             for (j = 0; j < 5; j++)
             {
+                tempStr = new Byte[33];
                 //telephone
                 for (i = 0; i < 33; i++)
                 {
@@ -1283,7 +1284,11 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 foreach (PhonebookItem item in newData.dataList)
                 {
                     // add to database
-                    _data.dataList.Add(MakeNewItemOnthisVersion(item));
+                    try
+                    {
+                        _data.dataList.Add(MakeNewItemOnthisVersion(item));
+                    }
+                    catch (Exception) { /*null*/ }
                 }
             }
             catch (Exception) { /*null*/ }
