@@ -393,11 +393,14 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				strInsertColume +=",ISALLDAY";
 				strInsertValue +=",'" + Item.IsAllDay.ToString().ToUpper() + "'";
 
-				strInsertColume += ",START_DATE_TYPE";
-				strInsertValue += ",'"+ Item.DateType.ToUpper()+"'";
+				if(Item.DateType!= null && Item.DateType.Length>0)
+				{
+					strInsertColume += ",START_DATE_TYPE";
+					strInsertValue += ",'"+ Item.DateType.ToUpper()+"'";
 
-				strInsertColume += ",END_DATE_TYPE";
-				strInsertValue += ",'"+ Item.DateType.ToUpper()+"'";
+					strInsertColume += ",END_DATE_TYPE";
+					strInsertValue += ",'"+ Item.DateType.ToUpper()+"'";
+				}
 
 				strInsertColume +=",ISHOLIDAY";
 				strInsertValue +=",'" + "UNSET'";
@@ -1934,6 +1937,9 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
 		public static string MakeInsertableString(string strString)
 		{
+			if(strString == null)
+				return string.Empty;
+
 			int index = strString.IndexOf("\'");
 			
 			if(index == -1)
