@@ -154,7 +154,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     tableststr = tableststr + ",CATEGORIES ";
                     valuestr = valuestr + ",'" + MakeInsertableString(Item.CategoryNames) + "'";
                 }
-                if (CalendarDictionary.ContainsKey("ATTENDEES"))
+                if (CalendarDictionary.ContainsKey("ATTENDEES") && Item.Attendees != null)
                 {
                     tableststr = tableststr + ",ATTENDEES ";
                     valuestr = valuestr + ",'" + MakeInsertableString(Item.Attendees) + "'";
@@ -163,7 +163,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
             {
                 tableststr = @"INSERT INTO TASK(SUBJECT,DETAIL,START_DATE,END_DATE";
-                valuestr = String.Format(@"VALUES('{0}','{1}','{2}','{3}'", MakeInsertableString(Item.Subject), MakeInsertableString(Item.Detail), Item.StartTime, Item.EndTime);
+                valuestr = String.Format(@"VALUES('{0}','{1}','{2}','{3}'", MakeInsertableString(Item.Subject), MakeInsertableString(Item.Detail ?? string.Empty), Item.StartTime, Item.EndTime);
                 if (TaskDictionary.ContainsKey("ALARM_TYPE") && Item.AlarmType != null && Item.AlarmType.Length > 0)
                 {
                     tableststr = tableststr + ",ALARM_TYPE";
@@ -332,7 +332,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 {
                     query = query + ",RECURRENCE_EXPIRE_DATE='" + Item.RecurrenceExpireDate + "'";
                 }
-                if (Item.RecurrenceEveryDate != DateTime.MinValue)
+                if (CalendarDictionary.ContainsKey("RECURRENCE_EVERY_DATE") && Item.RecurrenceEveryDate != DateTime.MinValue)
                 {
                     query = query + ",RECURRENCE_EVERY_DATE ='" + Item.RecurrenceEveryDate + "'";
                 }
