@@ -369,10 +369,19 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     isSupportedMode = true;
                 }
 
+                foreach (IService isvc in this.Services)
+                {
+                    if (isvc.DeviceConnection != null && isvc.DeviceConnection.Parent == device)
+                    {
+                        Log("device is already aded.");
+                        return null;
+                    }
+                }
+
                 if (device.DeviceConnectionList.Count > 0)
                 {
-                    // The fallback does not go through the duplicate check in the else branch, so
-                    // a device that is connected again through this path can get a second service.
+                    // The fallback skips a device that already has a service, so a device that is
+                    // connected again through this path does not get a second service.
                     connection = device.DeviceConnectionList[0];
                     if (connection.ServiceMode != ServiceMode.SYNC)
                     {
@@ -911,9 +920,12 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                             if (iDeviceConnection != null)
                             {
                                 IService iService = FindServiceByConnection(iDeviceConnection);
-                                // FindServiceByConnection can return null here, and the call would
-                                // then throw inside the event handler.
-                                ClosingResponseType result = iService.OnClosing(type, null); ;
+                                // FindServiceByConnection can return null here, and then nothing
+                                // is closed.
+                                if (iService != null)
+                                {
+                                    ClosingResponseType result = iService.OnClosing(type, null); ;
+                                }
                             }
                         }
                         break;
