@@ -94,6 +94,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                                                    tagDATASTORE.DATASTORE_MAINMEM, WIN32Message.NPS_MAINLIST_LOADING))
                 {
                     CoreDataEngineProvider.RemoveValue(_key);
+                    _dataService = null;
                     throw new Exception("Fail to initialize TASK dataengine.");
                 }
                 // Subscribing happens only after the engine starts, so a failed Init leaves no
@@ -138,7 +139,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 System.Diagnostics.Trace.WriteLine(string.Format("[TASK] current aciton flag({0}) aciton flag({1}), poped({2}), overflown({3}, response({4}))", _currentActionFlag, args.action.actionFlag, args.poped, args.isOverflown, args.action.response));
 
                 // A failed reply still uses up one request. The failure is reported only when it
-                // is the last one; otherwise it falls through to the normal countdown below.
+                // is the last one; otherwise the reply only lowers the count.
                 if (!args.isSuccessed)
                 {
                     if (ActionCount >0) ActionCount--;
@@ -150,6 +151,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                             ResultOfSync(false);
                         return;
                     }
+                    return;
                 }
 
                 // Only task replies for main memory count here; replies for other stores or types
@@ -197,6 +199,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 // After an unexpected error the count is reset so later requests start from zero
                 // and are not left waiting on replies that will never come.
                 ActionCount = 0;
+                if (ResultOfSync != null)
+                    ResultOfSync(false);
                 List();
                 Log(err.Message + err.StackTrace);                
             }
