@@ -67,11 +67,11 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                                     case "ID":
                                         // An unparsable non-empty ID becomes 0, and an empty one
                                         // leaves RecordID at its initial value.
-                                        if (value.Length > 0)
+                                        if (!string.IsNullOrEmpty(value))
                                             calendarInfo.RecordID = int.TryParse(value, out intResult) ? intResult : 0;
                                         break;
                                     case "SUID":
-                                        if (value.Length > 0)
+                                        if (!string.IsNullOrEmpty(value))
                                             calendarInfo.SUID = int.TryParse(value, out intResult) ? intResult : 0;
                                         break;
                                     case "SUBJECT":
@@ -121,7 +121,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                                         calendarInfo.AlarmType = value;
                                         break;
                                     case "ALARM_VALUE":
-                                        if (value.Length > 0)
+                                        if (!string.IsNullOrEmpty(value))
                                             calendarInfo.AlarmMinutes = int.TryParse(value, out intResult) ? intResult : 0;
                                         break;
                                     case "PRIORITY":
@@ -175,11 +175,11 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                                         calendarInfo.RecurrenceType = value;
                                         break;
                                     case "RECURRENCE_EVERY":
-                                        if (value.Length > 0)
+                                        if (!string.IsNullOrEmpty(value))
                                             calendarInfo.RecurrenceEvery = int.TryParse(value, out intResult) ? intResult : 0;
                                         break;
                                     case "RECURRENCE_FLAG":
-                                        if (value.Length > 0)
+                                        if (!string.IsNullOrEmpty(value))
                                             calendarInfo.RecurrenceFlag = int.TryParse(value, out intResult) ? intResult : 0;
                                         break;
                                     case "RECURRENCE_EXPIRE_TYPE":
@@ -200,7 +200,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                                         }
                                         break;
                                     case "RECURRENCE_EXPIRE_VALUE":
-                                        if (value.Length > 0)
+                                        if (!string.IsNullOrEmpty(value))
                                             calendarInfo.RecurrenceExpireValue = int.TryParse(value, out intResult) ? intResult : 0;
                                         break;
                                     case "RECURRENCE_EXPIRE_DATE":
@@ -217,7 +217,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                                         }
                                         break;
                                     case "CATEGORIES":
-                                        calendarInfo.CategoryNames = value.ToString();
+                                        calendarInfo.CategoryNames = value;
                                         break;
                                     default:
                                         break;
