@@ -102,8 +102,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         Trace.WriteLine(string.Format("[TimeTable] current aciton flag({0}) aciton flag({1}), poped({2}), overflown({3}, response({4}), successed({5}))", _currentActionFlag, arg.action.actionFlag, arg.poped, arg.isOverflown, arg.action.response, arg.isSuccessed));
         if (!arg.isSuccessed)
         {
-          // A failed reply counts against the pending total. With requests still pending, control
-          // falls through to the flag checks below, so the same reply can decrement a second time.
+          // A failed reply counts against the pending total. With requests still pending, the reply
+          // is consumed here and the flag checks below are skipped.
           if (ActionCount > 0)
             ActionCount--;
 
@@ -116,6 +116,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
               ResultOfSync(false);
             return;
           }
+          return;
         }
           
 
@@ -148,8 +149,10 @@ namespace CalleVex.Services.DeviceDataServiceImpl
       catch (Exception ex)
       {
         // After an exception the pending count is reset, so the next request starts from zero. The
-        // caller's handler is not invoked on this path.
+        // caller's handler is told the request failed.
         ActionCount = 0;
+        if (ResultOfSync != null)
+          ResultOfSync(false);
         List();
         Log(ex.Message + ex.StackTrace);
       }
@@ -268,9 +271,10 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
         if (!_dataService.IsInitDataEngine("TIMETABLE", (uint)connection.DeviceConnectionID, tagDATASTORE.DATASTORE_TIMETABLE, WIN32Message.NPS_MAINLIST_LOADING))
         {
-          // On a failed engine init the cached engine is removed from the provider. _dataService
-          // keeps its reference, so a later Init skips creation.
+          // On a failed engine init the cached engine is removed from the provider and
+          // _dataService is cleared, so a later Init creates a new one.
           CoreDataEngineProvider.RemoveValue(_key);
+          _dataService = null;
           throw new Exception("Fail to initialize TIMETABLE dataengine.");
         }
         // Each successful Init adds another handler. Calling Init twice without DeInit delivers
