@@ -451,6 +451,9 @@ namespace CalleVex.Services.DeviceDataServiceImpl
       saveTimetableItems.SubjectMaxBytes = _data.SubjectMaxBytes;
       saveTimetableItems.SupportTimetable = _data.SupportTimetable;
       saveTimetableItems.TeacherMaxBytes = _data.TeacherMaxBytes;
+      saveTimetableItems.CodePage = _data.CodePage;
+      saveTimetableItems.ContentMaxBytes = _data.ContentMaxBytes;
+      saveTimetableItems.ClassRoomMaxBytes = _data.ClassRoomMaxBytes;
 
       XmlSerializer formatter = new XmlSerializer(typeof(TimetableItems));
       formatter.Serialize(ms, saveTimetableItems);
