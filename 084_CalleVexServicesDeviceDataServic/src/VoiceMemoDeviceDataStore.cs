@@ -118,7 +118,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                             break;
                     }
                 }
-                info.VoiceName = GetNameFormFilePath(info.VoiceFilePath);
+                if (info.VoiceFilePath != null)
+                    info.VoiceName = GetNameFormFilePath(info.VoiceFilePath);
                 info.VoiceOrginalFilePath = info.VoiceFilePath;
                 info.IsSaved = true;
 
