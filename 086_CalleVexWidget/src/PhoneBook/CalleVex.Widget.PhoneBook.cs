@@ -192,7 +192,7 @@ namespace CalleVex.Widget.PhoneBook
                             return;
                         }
                     }
-                    else    //다른 보이지 않는 탭이면서 Merge상황에서 탭 선택시
+                    else if (theOtherOne.CurrentService != null)    //다른 보이지 않는 탭이면서 Merge상황에서 탭 선택시
                     {
                         theOtherOne.CurrentService.RequestLoadData();
                         return;
@@ -243,7 +243,7 @@ namespace CalleVex.Widget.PhoneBook
                         // During a merge, the queued request is replayed only while the device
                         // connection is still listed under its parent, meaning the device is still
                         // attached.
-                        if (currentService.DeviceConnection.Parent.DeviceConnectionList.Contains(currentService.DeviceConnection))
+                        if (RequestedQueue.Count > 0 && currentService.DeviceConnection.Parent.DeviceConnectionList.Contains(currentService.DeviceConnection))
                         {
                             RequestedItem item = RequestedQueue.Dequeue();
                             if (item.requestArgs != null || item.requestSender != null)
