@@ -206,18 +206,17 @@ namespace CalleVex.Widget.PhoneBook.PhonebookEditPopup
 
         public void ui_btnOK_Click(object sender, RoutedEventArgs e)
         {
-            // isValidate is set before validation runs, so a failed OK still counts as valid if
-            // the frame is later closed some other way; the Cancel path clears Item instead.
+            // isValidate is set before validation runs and cleared again if validation fails;
+            // the Cancel path clears Item instead.
             _viewModel.isValidate = true;
             _viewModel.BuildMatchItems();
 
             // The popup closes only when both validation passes succeed. The error checks below
             // still run afterwards, using whatever PopupErrorType the view model set.
-            if (_viewModel.BuildValidItemList())
-            {
-                if (_viewModel.BuildValiteItemListEx())
-                    ClosePopupWindow();
-            }
+            if (_viewModel.BuildValidItemList() && _viewModel.BuildValiteItemListEx())
+                ClosePopupWindow();
+            else
+                _viewModel.isValidate = false;
 
             if (_viewModel.PopupErrorType == PhonebookDetailViewModel.PopoupError.Tel)
             {
