@@ -27,6 +27,7 @@ namespace CalleVex.Widget.PhoneBook.PhonebookWidgetPopup
 
         private PhoneBookGroupItems _groupList = new PhoneBookGroupItems();
         private PhoneBookGroupItems _backupUpdateGroupList = new PhoneBookGroupItems();
+        private List<PhoneBookGroupItem> _originalGroupList = new List<PhoneBookGroupItem>();
         /// <summary>
         /// A value of -1 means no limit on the number of groups. It stays -1 when no profile is
         /// given.
@@ -83,8 +84,12 @@ namespace CalleVex.Widget.PhoneBook.PhonebookWidgetPopup
             {
                 // The caller's collection is used as it is, not copied. Adds, edits and deletes
                 // therefore change the caller's list directly, which is why Cancel has to put the
-                // edited items back.
+                // original items back.
                 _groupList = grouplist;
+                foreach (PhoneBookGroupItem originalGroup in grouplist)
+                {
+                    this._originalGroupList.Add(originalGroup);
+                }
             }
             else
             {
@@ -229,8 +234,8 @@ namespace CalleVex.Widget.PhoneBook.PhonebookWidgetPopup
             {
                 if (this._groupList[i].RecordID == group.RecordID)
                 {
-                    this._groupList[i] = editedGroup;
                     this.MakeUpdateGroupList(editedGroup);
+                    this._groupList[i] = editedGroup;
                     targetRecordID = group.RecordID;
                     break;
                 }
@@ -271,7 +276,16 @@ namespace CalleVex.Widget.PhoneBook.PhonebookWidgetPopup
 
             // The clone is taken only the first time a group enters UpdateList, so there is one
             // backup per RecordID.
-            PhoneBookGroupItem backupGroup = (PhoneBookGroupItem)updateGroup.Clone();
+            PhoneBookGroupItem originalGroup = updateGroup;
+            for (i = 0; i < this._groupList.Count; i++)
+            {
+                if (this._groupList[i].RecordID == updateGroup.RecordID)
+                {
+                    originalGroup = this._groupList[i];
+                    break;
+                }
+            }
+            PhoneBookGroupItem backupGroup = (PhoneBookGroupItem)originalGroup.Clone();
             //// let this group item not to do the grey background color display
             //// otherwise the ui looks changed strangely
             backupGroup.bItemChanged = false;
@@ -302,8 +316,12 @@ namespace CalleVex.Widget.PhoneBook.PhonebookWidgetPopup
             // matches the sorted order.
             this.ui_lbxGroup.Items.Refresh();
             this.ui_lbxGroup.ScrollIntoView(this._groupList[index]);
+            this.ui_lbxGroup.UpdateLayout();
             ListBoxItem listItem = this.ui_lbxGroup.ItemContainerGenerator.ContainerFromIndex(index) as ListBoxItem;
-            listItem.Focus();
+            if (listItem != null)
+            {
+                listItem.Focus();
+            }
         }
 
         public void ui_btnDelGroup_Click(object sender, RoutedEventArgs e)
@@ -343,6 +361,31 @@ namespace CalleVex.Widget.PhoneBook.PhonebookWidgetPopup
             if (group.memberNumber == 0)
             {
                 this._groupList.Remove(group);
+                group.DeleteType = false;
+
+                bool bExist = false;
+                foreach (PhoneBookGroupItem tempGroup in this.GLRValue.AddList)
+                {
+                    if (tempGroup.RecordID == group.RecordID)
+                    {
+                        this.GLRValue.AddList.Remove(tempGroup);
+                        bExist = true;
+                        break;
+                    }
+                }
+
+                if (!bExist)
+                {
+                    foreach (PhoneBookGroupItem tempGroup in this.GLRValue.UpdateList)
+                    {
+                        if (tempGroup.RecordID == group.RecordID)
+                        {
+                            this.GLRValue.UpdateList.Remove(tempGroup);
+                            break;
+                        }
+                    }
+                }
+
                 this.GLRValue.DeleteList.Add(group);
 
                 this.ui_lbxGroup.Items.Refresh();
@@ -435,6 +478,15 @@ namespace CalleVex.Widget.PhoneBook.PhonebookWidgetPopup
         {
             //// recover the old records, because for further use
             //// this record is a pick-by-reference object
+            for (int j = this._groupList.Count - 1; j >= 0; j--)
+            {
+                this._groupList.Remove(this._groupList[j]);
+            }
+            foreach (PhoneBookGroupItem originalGroup in this._originalGroupList)
+            {
+                this._groupList.Add(originalGroup);
+            }
+
             if (this._backupUpdateGroupList.Count > 0)
             {
                 foreach (PhoneBookGroupItem group in this._backupUpdateGroupList)
