@@ -46,14 +46,27 @@ namespace CalleVex.Widget.PhoneBook
             SettingInfo info = new SettingInfo();
             if (File.Exists(_settingPath))
             {
-                FileStream fs = File.OpenRead(_settingPath);
+                FileStream fs = null;
+                try
+                {
+                    fs = File.OpenRead(_settingPath);
 
-                XmlSerializer xmlSerializer = new XmlSerializer(typeof(SettingInfo), "CalleVex.Widget.SettingInfo");
-                // A malformed file throws InvalidOperationException here and leaves the stream
-                // open.
-                info = (SettingInfo)xmlSerializer.Deserialize(fs);
-
-                fs.Close();
+                    XmlSerializer xmlSerializer = new XmlSerializer(typeof(SettingInfo), "CalleVex.Widget.SettingInfo");
+                    // A malformed file throws InvalidOperationException here; the defaults are used
+                    // instead.
+                    info = (SettingInfo)xmlSerializer.Deserialize(fs);
+                }
+                catch
+                {
+                    info = null;
+                }
+                finally
+                {
+                    if (fs != null)
+                    {
+                        fs.Close();
+                    }
+                }
             }
             else
             {
