@@ -137,8 +137,10 @@ namespace CalleVex.Widget.PhoneBook.Popups
             try
             {
                 // SetCountryCode loads the file only when the stored language matches a list
-                // entry. Otherwise the mapping stays empty.
+                // entry. Otherwise the file is loaded here with the system default encoding.
                 SetCountryCode();
+                if (MappingData == null)
+                    SettingInitMappingInfo(CSVDelType, Encoding.Default, this.CSVFilePath);
             }
             catch(Exception e)
             {
@@ -292,7 +294,7 @@ namespace CalleVex.Widget.PhoneBook.Popups
 
         private void SetCountryCode()//언어 코드 셋팅
         {
-            string languageName = (string)Registry.GetValue("HKEY_CURRENT_USER\\Software\\Quavilor\\Kies", "Language", "");
+            string languageName = (string)Registry.GetValue("HKEY_CURRENT_USER\\Software\\Quavilor\\Kies", "Language", "") ?? "";
             // An empty or unknown registry value leaves no language selected and the file unread.
             for(int i = 0; i< LanguageList.Count;i++)
             {
