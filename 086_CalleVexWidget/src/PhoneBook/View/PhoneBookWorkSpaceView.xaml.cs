@@ -23,6 +23,7 @@ namespace CalleVex.Widget.PhoneBook.View
             // The clear button starts hidden because the search box is empty at construction;
             // TextChanged shows it once trimmed text is non-empty.
             this.ui_btnClear.Visibility = Visibility.Hidden;
+            ui_rdbImageStyle_Normal.IsChecked = true;
             this.Loaded += PhonebookWorkSpaceView_Loaded;
         }
 
@@ -34,16 +35,15 @@ namespace CalleVex.Widget.PhoneBook.View
         {
             this.Unloaded -= PhonebookWorkSpaceView_Unloaded;
             WidgetEventAgent.WidgetEventCalled -= WidgetEventAgent_WidgetEventCalled;
+            this.Loaded += PhonebookWorkSpaceView_Loaded;
         }
 
         void PhonebookWorkSpaceView_Loaded(object sender, RoutedEventArgs e)
         {
             // Loaded can fire again when the control is re-added to the tree, so the handler
-            // detaches itself to subscribe to the widget event only once.
+            // detaches itself and Unloaded re-hooks it, keeping a single widget event subscription.
             this.Loaded -= PhonebookWorkSpaceView_Loaded;
             WidgetEventAgent.WidgetEventCalled += WidgetEventAgent_WidgetEventCalled;
-
-            ui_rdbImageStyle_Normal.IsChecked = true;
 
             // Unloaded is hooked only after Loaded so the static event subscription is always
             // paired with its removal, keeping the static agent from holding this view alive.
