@@ -333,8 +333,8 @@ namespace CalleVex.Widget.PhoneBook.View
                 // The popup is hidden while the file dialog is open, then either closed when
                 // SaveAsFileDialog returns false or shown again to display saving progress.
                 _popup.Hide();
-                // Cleared before the dialog so no further state changes re-enter this callback;
-                // the SaveFinished branch clears it as well.
+                // Cleared while the dialog is open so no further state changes re-enter this
+                // callback; restored once saving proceeds, and the SaveFinished branch clears it.
                 workspace._afterStateChanged = null;
 
                 bool SaveResult = workspace.SaveAsFileDialog();
@@ -346,6 +346,7 @@ namespace CalleVex.Widget.PhoneBook.View
                 }
                 else
                 {
+                    workspace._afterStateChanged = this.AfterServiceStateChanged;
                     _popup.Show();
                 }
                     
