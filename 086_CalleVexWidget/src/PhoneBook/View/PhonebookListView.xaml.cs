@@ -197,6 +197,9 @@ namespace CalleVex.Widget.PhoneBook.View
 
         void PhonebookListView_Loaded(object sender, RoutedEventArgs e)
         {
+            CalleVex.UI.Events.WidgetEventAgent.WidgetEventCalled -= new WidgetEventHandler(WidgetEventAgent_WidgetEventCalled);
+            CalleVex.UI.Events.WidgetEventAgent.WidgetEventCalled += new WidgetEventHandler(WidgetEventAgent_WidgetEventCalled);
+
             ui_lsvListView.View = _grdView;
 
             // Index 1 is the first data column after the check-box column. Raising Click on it
@@ -345,7 +348,7 @@ namespace CalleVex.Widget.PhoneBook.View
         private void ApplyColumnList(PhonebookListViewModel vm, ColEvent cle)
         {
             string oldColumns = _presentGUITemplate;
-            string tmpColumns = (DataContext as PhonebookListViewModel).Profile.GuiTemplate;
+            string tmpColumns = vm.Profile != null ? vm.Profile.GuiTemplate : "";
 
             if (vm.TabName == cle.TabName)
             {
@@ -402,6 +405,7 @@ namespace CalleVex.Widget.PhoneBook.View
                 }
 
                 ListBoxItem target = (ListBoxItem)obj;
+                if (target == null) return;
 
                 PhoneBookGroupItem targetContext = target.DataContext as PhoneBookGroupItem;
 
