@@ -296,9 +296,13 @@ namespace CalleVex.Widget.PhoneBook.ViewModel
 
             if (items == null)
             {
-                // A null items argument gives null slots, and no existing rows are loaded from
+                // A null items argument gives blank slots, and no existing rows are loaded from
                 // them.
                 _address = new Addresses[_maxCount];
+                for (int idx = 0; idx < _address.Length; idx++)
+                {
+                    _address[idx] = new Addresses();
+                }
             }
             else
             {
@@ -412,6 +416,10 @@ namespace CalleVex.Widget.PhoneBook.ViewModel
                     {
                         _address[i + 1] = new Addresses();
                     }
+                }
+                else
+                {
+                    _address[i] = new Addresses();
                 }
             }
         }
