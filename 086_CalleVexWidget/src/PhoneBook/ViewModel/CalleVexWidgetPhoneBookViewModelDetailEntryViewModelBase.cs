@@ -177,10 +177,15 @@ namespace CalleVex.Widget.PhoneBook.ViewModel
         public virtual int GetEmptySlotIndex()
         {
             // Scans the whole array, not just the first _maxCount slots. A slot counts as empty
-            // only when its Value is a non-null, zero-length string.
+            // when it holds no data yet, or when its Value is a non-null, zero-length string.
             int i = 0;
             foreach (NormalData item in _items)
             {
+                if (item == null)
+                {
+                    _items[i] = new NormalData();
+                    return i;
+                }
                 if (item.Value != null && item.Value.Length == 0)
                 {
                     return i;
@@ -246,6 +251,10 @@ namespace CalleVex.Widget.PhoneBook.ViewModel
                     {
                         _items[i + 1] = new NormalData();
                     }
+                }
+                else
+                {
+                    _items[i] = new NormalData();
                 }
             }
         }
