@@ -312,8 +312,12 @@ namespace CalleVex.Widget.PhoneBook.ViewModel
 
             if (items == null)
             {
-                // A null items argument gives null slots, and no rows are loaded from them.
+                // A null items argument gives blank slots, and no rows are loaded from them.
                 _organizes = new Organization[_maxCount];
+                for (int idx = 0; idx < _organizes.Length; idx++)
+                {
+                    _organizes[idx] = new Organization();
+                }
             }
             else
             {
@@ -421,6 +425,10 @@ namespace CalleVex.Widget.PhoneBook.ViewModel
                     {
                         _organizes[i + 1] = new Organization();
                     }
+                }
+                else
+                {
+                    _organizes[i] = new Organization();
                 }
             }
         }
