@@ -43,6 +43,7 @@ namespace CalleVex.Widget.PhoneBook.ViewModel
                 _item = item;
 
             _parentVM = parentVM;
+            _checked = isChecked;
         }
     }
 
