@@ -1694,10 +1694,9 @@ namespace CalleVex.Widget.PhoneBook.ViewModel
                     IsAnniversaryLeap = false;
                 }
 
-                // Unlike Birthday, this compares ToShortDateString, which depends on the current
-                // culture, against DefaultDateTimeSting.
+                // As with Birthday, the yyyy-MM-dd form is compared against DefaultDateTimeSting.
                 if (Item.Anniversary.ToString().Length > 0
-                    && Item.Anniversary.ToShortDateString() != PhonebookItem.DefaultDateTimeSting)
+                    && Item.Anniversary.ToString("yyyy-MM-dd") != PhonebookItem.DefaultDateTimeSting)
                 {
                     return Item.Anniversary.ToString("yyyy.MM.dd");
                 }
@@ -3876,9 +3875,9 @@ namespace CalleVex.Widget.PhoneBook.ViewModel
                         }
                         else
                         {
-                            // A messenger row without a selection takes the type of the first
-                            // messenger row instead.
-                            this.Item.Messenger[i].Type = (NormalData.TYPE)MessengerItemList[0].Type.ItemValue;
+                            // A messenger row without a selection takes the first type in its
+                            // own list instead.
+                            this.Item.Messenger[i].Type = (NormalData.TYPE)infoVm.TypeList[0].ItemValue;
                         }
                     }
                     ++i;
