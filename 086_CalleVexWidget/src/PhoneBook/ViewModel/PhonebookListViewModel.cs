@@ -395,17 +395,21 @@ namespace CalleVex.Widget.PhoneBook.ViewModel
             {
                 _blockSyncAccountChangedRefresh = true;
                 string oldSyncAccountName = oldSyncAccount == null ? null : oldSyncAccount.Name;
+                bool found = false;
                 if (oldSyncAccountName != null)
                 {
                     foreach (SyncAccountInfo syncAccount in _repository.syncAccountList)
                     {
                         // If the names clash, the last account with that name wins.
                         if (syncAccount.Name == oldSyncAccountName)
+                        {
                             CurrentSyncAccount = syncAccount;
+                            found = true;
+                        }
                     }
                 }
 
-                if (CurrentSyncAccount == null)
+                if (!found)
                     CurrentSyncAccount = _repository.syncAccountList[0];
 
                 _blockSyncAccountChangedRefresh = false;
@@ -1187,8 +1191,8 @@ namespace CalleVex.Widget.PhoneBook.ViewModel
 
             Log(string.Format("items.Count({0}), groups.Count({1}), matchItem.Count({2})", 
                 _repository.dataList.Count, 
-                _repository.groupList.Count,
-                _repository.matchList.Count));
+                _repository.groupList == null ? 0 : _repository.groupList.Count,
+                _repository.matchList == null ? 0 : _repository.matchList.Count));
 
             List<PhonebookItemViewModel> itemList = new List<PhonebookItemViewModel>();
             
