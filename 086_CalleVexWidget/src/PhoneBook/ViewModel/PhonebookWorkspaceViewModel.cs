@@ -1422,7 +1422,7 @@ namespace CalleVex.Widget.PhoneBook.ViewModel
                         {
                             // When the user ticks "include groups with no members", all groups are
                             // annexed. Otherwise empty groups are left out.
-                            if (IsTransferWithNoMembersGroups == true)
+                            if (IsTransferWithNoMembersGroups != true)
                             {
                                 _SelectAllGroupOption = false;
                             }
@@ -1672,6 +1672,25 @@ namespace CalleVex.Widget.PhoneBook.ViewModel
                 tempFilterSet.Items.Add(new FilterSet(Res.PHB_Extension_SPB, "|*.spb", "", true, true));
                 saveFileWindow.FilterSetting = tempFilterSet;
             }
+            // From a phone tab, overwriting is checked against the file open in the other
+            // tab and its unsaved state.
+            if (this.IsDevice)
+            {
+                saveFileWindow.OverWritingOption = true;
+                if (this._theOther != null && this._theOther.Services.Count > 0)
+                {
+                    string filePath = this._theOther.Services[0].FilePath;
+                    saveFileWindow.OpenedFilePath = filePath;
+                    saveFileWindow.IsDataChanged = this._theOther.IsDataChanged;
+                }
+            }
+            else
+            {
+                saveFileWindow.OverWritingOption = false;
+                saveFileWindow.OpenedFilePath = (this.CurrentService != null) ? this.CurrentService.FilePath : null;
+            }
+            saveFileWindow.CurrentUsedFileName = saveFileWindow.OpenedFilePath;
+            saveFileWindow.IsAlertCurrentUsedFile = saveFileWindow.OpenedFilePath != null;
             MessageBoxFrame saveFileSubFrame = new MessageBoxFrame(saveFileWindow, Res.CMN_SaveAs_File);
             WidgetEventAgent.PopupSubFrame(PhoneBookWidget.GetMainView(), saveFileSubFrame, true);
 
@@ -1689,24 +1708,6 @@ namespace CalleVex.Widget.PhoneBook.ViewModel
 
                 if (fileInfo.Extension.ToUpper().Equals(".SPB"))
                 {
-                    // From a phone tab, overwriting is checked against the file open in the other
-                    // tab and its unsaved state.
-                    if (this.IsDevice)
-                    {
-                        saveFileWindow.OverWritingOption = true;
-                        if (this._theOther != null && this._theOther.Services.Count > 0)
-                        {
-                            string filePath = this._theOther.Services[0].FilePath;
-                            saveFileWindow.OpenedFilePath = filePath;
-                            saveFileWindow.IsDataChanged = this._theOther.IsDataChanged;
-                        }
-                    }
-                    else
-                    {
-                        saveFileWindow.OverWritingOption = false;
-                        saveFileWindow.OpenedFilePath = this.CurrentService.FilePath;
-                    }
-
                     password = saveFileWindow.Password;
 
                     FileInfo info = new FileInfo(address);
@@ -2152,9 +2153,10 @@ namespace CalleVex.Widget.PhoneBook.ViewModel
                         return false;
                     }
                     // Makes CheckSaveTargetData name the picked device in its prompt. The flag is
-                    // not reset here.
+                    // reset once the prompt is done.
                     _isLoadandSave = true;
                     PhoneBookData temp_pbData = CheckSaveTargetData(service.DisplayName, true);
+                    _isLoadandSave = false;
                     if (temp_pbData != null)
                     {
                         PimsWorkspaceViewModel.LocalEventArgs eventArgs = new LocalEventArgs();
@@ -2608,14 +2610,14 @@ namespace CalleVex.Widget.PhoneBook.ViewModel
             if (this.CurrentService != null)
             {
                 //프로파일에 저장되있는 최대 개수와 전체 데이타 개수의 합이 최대 PhoneBook 개수를 넘지 않도록.
-                int maxBookCount = 0;
+                int maxBookCount = -1;
                 if (!string.IsNullOrEmpty(profile.MaxItemCountString))
                 {
-                    // A missing or unparsable maximum leaves 0, which fails any non-empty merge.
-                    // Only -1 turns the check off.
+                    // A missing maximum leaves -1, which turns the check off. An unparsable one
+                    // leaves 0, which fails any non-empty merge.
                     int.TryParse(profile.MaxItemCountString, out maxBookCount);
                 }
-                if (CurrentService.DeviceConnection.TwoPhoneSupport)
+                if (maxBookCount != -1 && CurrentService.DeviceConnection.TwoPhoneSupport)
                 {
                     // In two-phone mode the other mode's contacts share the capacity. For example,
                     // a maximum of 1000 with 200 used gives 800 left.
