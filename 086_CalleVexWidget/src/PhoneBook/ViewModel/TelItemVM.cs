@@ -286,6 +286,11 @@ namespace CalleVex.Widget.PhoneBook.ViewModel
             if (telNums == null)
             {
                 this._telNums = new TelNumbers[this._maxCount];
+                for (int i0 = 0; i0 < this._telNums.Length; i0++)
+                {
+                    this._telNums[i0] = new TelNumbers();
+                }
+                base.Add(new TelItemVM(this._telNums[0], telTypes, MaxLength, isSupportSpeedDial));
             }
             else
             {
@@ -304,6 +309,10 @@ namespace CalleVex.Widget.PhoneBook.ViewModel
                 if (this.Count == 0)
                 {
                     int i = this.GetEmptySlotIndex();
+                    if (i < 0)
+                    {
+                        i = 0;
+                    }
                     var tivm = new TelItemVM(_telNums[i], telTypes, MaxLength, isSupportSpeedDial);
                     base.Add(tivm);
                 }
@@ -355,6 +364,10 @@ namespace CalleVex.Widget.PhoneBook.ViewModel
                     this.RemoveAt(i);
                     break;
                 }
+            }
+            if (index == this._telNums.Length - 1)
+            {
+                this._telNums[index] = new TelNumbers();
             }
             // When the row is not found, index stays 0 and the shift still starts from the first
             // slot.
