@@ -441,14 +441,22 @@ namespace CalleVex.Widget.PhonebookEditPopup
                 {
                     // For icons, Photo holds the icon index as text, and the display path is
                     // rebuilt from it.
-                    string iconFilePath = PhoneIconParser.MakeIconPath(this.Item.Photo);
+                    try
+                    {
+                        string iconFilePath = PhoneIconParser.MakeIconPath(this.Item.Photo);
 
-                    BitmapImage bit = new BitmapImage();
-                    bit.BeginInit();
-                    bit.UriSource = new Uri(iconFilePath);
-                    bit.EndInit();
-                    ui_imgPhoto.Source = bit;
-                    ShowAddPhoto(false);
+                        BitmapImage bit = new BitmapImage();
+                        bit.BeginInit();
+                        bit.UriSource = new Uri(iconFilePath);
+                        bit.EndInit();
+                        ui_imgPhoto.Source = bit;
+                        ShowAddPhoto(false);
+                    }
+                    catch
+                    {
+                        // The icon stays set on the contact; only its picture can't be shown.
+                        ShowAddPhoto(true);
+                    }
                 }
                 else
                 {
@@ -1736,13 +1744,11 @@ namespace CalleVex.Widget.PhonebookEditPopup
         }
 
         /// <summary>
-        /// isValidate is set before validation. A failed check returns with the dialog still open,
-        /// and Cancel then nulls Item, so Popup still hands back nothing.
+        /// isValidate is set only after every check passes. A failed check returns with the dialog
+        /// still open and isValidate false, so Popup hands back nothing unless OK later succeeds.
         /// </summary>
         public void ui_btnOK_Click(object sender, RoutedEventArgs e)
         {
-            isValidate = true;
-
             if (Item == null)
             {
                 Item = new PhonebookItem();
@@ -2363,7 +2369,7 @@ namespace CalleVex.Widget.PhonebookEditPopup
             {
                 index2 = 1;
             }
-            else if (Item.GetEmailCount() == 2)
+            else if (Item.GetEmailCount() >= 2)
             {
                 index2 = 2;
             }
@@ -2422,7 +2428,7 @@ namespace CalleVex.Widget.PhonebookEditPopup
             }
             Item.Messenger[index2].Value = ui_tbxInstantMsg_2.Text;
 
-            if (ui_tbxInstantMsg_1.Text.Length > 0)
+            if (ui_tbxInstantMsg_2.Text.Length > 0)
             {
                 index2++;
             }
@@ -2455,6 +2461,7 @@ namespace CalleVex.Widget.PhonebookEditPopup
             }
 
             // Only reached when every check has passed.
+            isValidate = true;
             ClosePopupWindow();
         }
         
