@@ -249,8 +249,7 @@ namespace CalleVex.Widget.PhonebookEditPopup
              }
 
              // Filled boxes are written to consecutive slots from 0, so a blank second box lets
-             // the third number move into slot 1. Slots after the last filled one keep their old
-             // values.
+             // the third number move into slot 1. Slots after the last filled one are cleared.
              int nTelNum = -1;
 
              if (this.ui_tbxTel_a.Text != null && this.ui_tbxTel_a.Text.Length > 0)
@@ -274,6 +273,11 @@ namespace CalleVex.Widget.PhonebookEditPopup
                  nTelNum += 1;
                  Item.TelNum[nTelNum].TelNum = this.ui_tbxTel_c.Text;
                  Item.TelNum[nTelNum].TelType = TelNumbers.TEL_TYPE.VOICE;
+             }
+
+             for (int i = nTelNum + 1; i < 3; i++)
+             {
+                 Item.TelNum[i].TelNum = string.Empty;
              }
 
              if (!PhonebookItem.CheckEmailFormat(this.ui_tbxEmail.Text))
