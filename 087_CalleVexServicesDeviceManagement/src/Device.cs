@@ -591,7 +591,8 @@ namespace CalleVex.Services.DeviceManagementImpl
 
                                 String modelName = (String)Registry.GetValue(str, "Model Name", (String)"");
                                 Debug.WriteLine("modelName2 : " + modelName);
-                                _softwareRevision = SearchBinariVerForDU(modelName, _imei, _CompositeID, did);
+                                if (_softwareRevision == "")
+                                    _softwareRevision = SearchBinariVerForDU(modelName, _imei, _CompositeID, did);
                             }
                         }
                     }
