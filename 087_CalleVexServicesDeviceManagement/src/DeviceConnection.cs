@@ -743,7 +743,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                         _parent.ModelName = ModelName;
                         if (ConnectionMode == ConnectionMode.Modem)
                         {
-                            string ClientName = GetModelDBProperty("DCAProgID").ToUpper();
+                            string ClientName = (GetModelDBProperty("DCAProgID") ?? "").ToUpper();
                             if (ClientName.Contains("OBEX"))
                             {
                                 // A client name containing ATOBEX switches to AT mode and ignores
@@ -3754,7 +3754,7 @@ namespace CalleVex.Services.DeviceManagementImpl
 
                         if (i_iteminfo.thumbnailWidth > 0 && i_iteminfo.thunbnailHeight > 0)
                         {
-                            String ImageString = String.Format(@"{0}x{1}", i_iteminfo.width, i_iteminfo.height);
+                            String ImageString = String.Format(@"{0}x{1}", i_iteminfo.thumbnailWidth, i_iteminfo.thunbnailHeight);
                             RegistryManager.SetValue(DeviceDB, "ExifRes", ImageString);
                         }
                         else
