@@ -1197,11 +1197,11 @@ namespace CalleVex.Services.DeviceManagementImpl
                                     bool allConnected = CompositeDeviceCompleted(device);
                                     if (allConnected)
                                     {
-                                        // This branch tests !IsNotSupportDevice, while the
-                                        // new-device branch above tests IsNotSupportDevice. The
+                                        // This branch tests IsNotSupportDevice, as the
+                                        // new-device branch above does. The
                                         // event is raised with device ID 0 and the UID as the
                                         // instance id.
-                                        if (device.IsBluetoothMode && !device.IsNotSupportDevice)
+                                        if (device.IsBluetoothMode && device.IsNotSupportDevice)
                                         {
                                             // The event carries device ID 0, so subscribers
                                             // identify the handset by the instance id alone.
@@ -1674,7 +1674,7 @@ namespace CalleVex.Services.DeviceManagementImpl
 
                 if (con.CompositeInfo == CompositeInfo.MainConnection)
                 {
-                    string dcaProg = con.GetModelDBProperty("DCAProgID").ToUpper();
+                    string dcaProg = (con.GetModelDBProperty("DCAProgID") ?? "").ToUpper();
 
                     // DU handsets in PCSync mode outside the firmware-update process must be both
                     // idle and ready. Readiness is asked only once idle returns 0, and any other
@@ -2664,7 +2664,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                 {
                     break;                
                 }
-                if(requestRes==3)       
+                else
                 {
                     // Each tick sleeps on the UI dispatcher at ApplicationIdle priority. Work of
                     // higher priority runs between ticks, while the UI thread is still held for 10
