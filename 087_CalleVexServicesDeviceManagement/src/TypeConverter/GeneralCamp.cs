@@ -300,9 +300,9 @@ namespace CalleVex.Services.DeviceManagementImpl.TypeConverter
             }
             else
             {
-                // A single field whose value is "(null)" reaches here and throws, since index 1
-                // does not exist and there is no catch.
-                if (inputsplit[1] != null)
+                // A single field whose value is "(null)" reaches here; index 1 does not exist,
+                // so it gives NotSupport.
+                if (inputsplit.Length > 1 && inputsplit[1] != null)
                 {
                     if (inputsplit[1] == "109")
                     {
