@@ -38,9 +38,8 @@ namespace CalleVex.Widget.MessageViewer
             if (dlg.ShowDialog().Value)
             {
                 AddPlayItem(dlg.FileName);
-                // This moves the current index to 3 whatever the list holds, so UiUpdate reads
-                // entry 3 and throws unless the list has at least four entries.
-                PlayListLoading(3);
+                // This moves the current index to the entry just added, so UiUpdate reports it.
+                PlayListLoading(_playItemList.Count - 1);
                 UiUpdate();
             }
         }
@@ -63,9 +62,9 @@ namespace CalleVex.Widget.MessageViewer
             // target.
             if (dlg.FileName != null && dlg.FileName != String.Empty)
             {
-                // Copy is called without overwrite, so an existing target file raises an
-                // IOException here.
-                System.IO.File.Copy((string)_playItemList[ui_vicContent.CurrentItemIndex], dlg.FileName );
+                // Copy is called with overwrite, so an existing target file chosen in the dialog
+                // is replaced.
+                System.IO.File.Copy((string)_playItemList[ui_vicContent.CurrentItemIndex], dlg.FileName, true );
             }
         }
 
