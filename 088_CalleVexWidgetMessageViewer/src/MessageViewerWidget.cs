@@ -436,9 +436,9 @@ namespace CalleVex.Widget.MessageViewer
             CalleVex.UI.Events.WidgetEventAgent.PopupSubFrame(this, _saveFrame, true);
 
             // An empty or null FileName means the dialog gave no target and nothing is copied.
-            // File.Copy without an overwrite flag throws if the target already exists.
+            // An existing target file is overwritten.
             if (_saveFileWindow.FileName != null && _saveFileWindow.FileName != string.Empty)
-                System.IO.File.Copy((string)_playItemList[ui_iicContent.CurrentItemIndex], _saveFileWindow.FileName);
+                System.IO.File.Copy((string)_playItemList[ui_iicContent.CurrentItemIndex], _saveFileWindow.FileName, true);
         }
 
         public void SetPlayItem(ArrayList clonePlayList)
