@@ -199,11 +199,11 @@ namespace CalleVex.Widget.MessageViewer
             MessageBoxFrame mbFrame = new MessageBoxFrame(sfWindow, Res.CMN_SaveAs_File);
             WidgetEventAgent.PopupSubFrame(this, mbFrame, true);
 
-            // An empty or null file name means the user cancelled. File.Copy does not overwrite,
-            // so an existing target file makes it throw.
+            // An empty or null file name means the user cancelled. An existing target file is
+            // overwritten.
             if (sfWindow.FileName != null && sfWindow.FileName != string.Empty)
             {
-                File.Copy((string)_playItemList[ui_sicContent.CurrentItemIndex], sfWindow.FileName);
+                File.Copy((string)_playItemList[ui_sicContent.CurrentItemIndex], sfWindow.FileName, true);
             }
         }
 
