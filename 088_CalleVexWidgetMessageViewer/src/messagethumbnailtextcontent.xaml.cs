@@ -215,11 +215,23 @@ namespace CalleVex.Widget.MessageViewer
 
             this.DataContextChanged += new DependencyPropertyChangedEventHandler(MessageThumbnailTextContent_DataContextChanged);
             this.Unloaded += new RoutedEventHandler(MessageThumbnailTextContent_Unloaded);
+            this.Loaded += new RoutedEventHandler(MessageThumbnailTextContent_Loaded);
+        }
+
+        private void MessageThumbnailTextContent_Loaded(object sender, RoutedEventArgs e)
+        {
+            this.DataContextChanged -= new DependencyPropertyChangedEventHandler(MessageThumbnailTextContent_DataContextChanged);
+            this.DataContextChanged += new DependencyPropertyChangedEventHandler(MessageThumbnailTextContent_DataContextChanged);
+            this.Unloaded -= new RoutedEventHandler(MessageThumbnailTextContent_Unloaded);
+            this.Unloaded += new RoutedEventHandler(MessageThumbnailTextContent_Unloaded);
+
+            if (ui_expContectFiled.DataContext == null)
+                MessageThumbnailTextContent_DataContextChanged(this, new DependencyPropertyChangedEventArgs());
         }
 
         /// <summary>
-        /// Detaches both handlers and disposes the contact data, so a reused control reacts to
-        /// DataContextChanged only until its first unload.
+        /// Detaches both handlers and disposes the contact data; they are attached and rebuilt
+        /// again when the control is loaded.
         /// </summary>
         private void MessageThumbnailTextContent_Unloaded(object sender, RoutedEventArgs e)
         {
@@ -260,6 +272,11 @@ namespace CalleVex.Widget.MessageViewer
                 // been applied yet it is null and nothing is disabled.
                 ToggleButton tb = VisualTreeSearch.GetDescendantByType(ui_expContectFiled, typeof(ToggleButton)) as ToggleButton;
                 if (tb != null) tb.IsEnabled = false;
+            }
+            else
+            {
+                ToggleButton tb = VisualTreeSearch.GetDescendantByType(ui_expContectFiled, typeof(ToggleButton)) as ToggleButton;
+                if (tb != null) tb.IsEnabled = true;
             }
         }
 
