@@ -66,16 +66,13 @@ namespace CalleVex.Widget.MessageViewer
         /// <param name="e">이벤트 데이터를 포함하고 있습니다.</param>
         private void MessageWorkspaceView_Unloaded(object sender, RoutedEventArgs e)
         {
-            Loaded -= MessageWorkspaceView_Loaded;
             DataContextChanged -= MessageWorkspaceView_DataContextChanged;
      
             //-- 리스트뷰 선택변경시 체크상태와 선택된 아이템을 동기화한다
             ui_dtgMessage.SelectionChanged -= ui_dtgMessage_SelectionChanged;
             ui_dtgMessageThumbnail.SelectionChanged -= ui_dtgMessageThumbnail_SelectionChanged;
 
-            // The view unhooks its own Unloaded handler, so after the first unload none of these
-            // handlers run again, even if the control is loaded once more.
-            Unloaded -= MessageWorkspaceView_Unloaded;
+            // The Loaded handler attaches these handlers again when the control is loaded once more.
 
             //-- 리스트뷰 커스터마이징
             ui_dtgMessage.RemoveHandler(Thumb.DragDeltaEvent, dragDelegate);
@@ -535,6 +532,15 @@ namespace CalleVex.Widget.MessageViewer
 
 		void MessageWorkspaceView_Loaded(object sender, RoutedEventArgs e)
 		{
+            if (dragDelegate == null)
+            {
+                DataContextChanged += MessageWorkspaceView_DataContextChanged;
+                ui_dtgMessage.SelectionChanged += ui_dtgMessage_SelectionChanged;
+                ui_dtgMessageThumbnail.SelectionChanged += ui_dtgMessageThumbnail_SelectionChanged;
+                dragDelegate = new DragDeltaEventHandler(Thumb_DragDelta);
+                ui_dtgMessage.AddHandler(Thumb.DragDeltaEvent, dragDelegate, true);
+                ui_dtgMessageThumbnail.AddHandler(Thumb.DragDeltaEvent, dragDelegate, true);
+            }
             if (!_isLoded)
 		    {
                 _isLoded = true;
