@@ -87,8 +87,6 @@ namespace CalleVex.Widget.Calendar.Controls
         }
         void CalendarListView_Unloaded(object sender, RoutedEventArgs e)
         {
-            this.Loaded -= CalendarListView_Loaded;
-            this.Unloaded -= CalendarListView_Unloaded;
             ui_calendarListView.MouseDoubleClick -= ui_calendarListView_MouseDoubleClick;
         }
 
@@ -842,6 +840,10 @@ namespace CalleVex.Widget.Calendar.Controls
         /// <param name="e"></param>
         private void Executed_PrintAll(object sender, ExecutedRoutedEventArgs e)
         {
+            if (ViewModel.WorkSpaceViewModel == null || ViewModel.WorkSpaceViewModel.CurrentCalendarItems == null)
+            {
+                return;
+            }
             // This snapshot of the items is built but never read again below.
             var tempItems = new List<CalendarItem>();
             foreach (var item in ViewModel.WorkSpaceViewModel.CurrentCalendarItems.Items)
