@@ -93,8 +93,9 @@ namespace CalleVex.Common.Data
             item = new SupportFieldDataItem();
             item.FieldName = Res.SCH_Event_Place;
             typeinfo = leftprofile.GetFieldInfo(589838, deviceString);
-            // There is no charset lookup here, so Place uses whichever divisor the Title or
-            // Content step left. Moving these regions changes the Place figure.
+            if (typeinfo != null)
+                codepageconst = ImportPrePIMSData.Charset2CodePage(typeinfo.charset) == 1200 ? 2 : 1;
+
             item.LeftSupportContent = (typeinfo == null) ? snotsupport : (typeinfo.maxLength / codepageconst) + sletters;
             item.RightSupportContent = 255 + sletters;
             Items.Add(item);
