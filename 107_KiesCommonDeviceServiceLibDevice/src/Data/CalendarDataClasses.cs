@@ -657,9 +657,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 
         public RepeatSupportType GetValue(string key)
         {
-            // An unknown key leaves idx at 0, so the first entry is returned rather than an error.
-            // Only an empty list returns a new all-false RepeatSupportType.
-            int idx=0;
+            // An unknown key or an empty list returns a new all-false RepeatSupportType.
+            int idx=-1;
             for (int i = 0; i < _keys.Count; i++)
             {
                 if (key == _keys[i])
@@ -668,7 +667,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
                     break;
                 }
             }
-            if(_repeatSupportType.Count == 0)
+            if(idx < 0 || _repeatSupportType.Count == 0)
             {
                 return new RepeatSupportType();
             }
