@@ -389,7 +389,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             // Recurrence is settled before this lookup, so the repeat info is read for the final
             // type.
             CustomSupportType cs = supportDataWrapper.SupportDataField.repeatInfoDictionary;
-            RepeatSupportType rt = cs.GetValue(item.RecurrenceType);
+            RepeatSupportType rt = cs.GetValue(GetRecurrenceTypeString(item.RecurrenceType));
 
             if (!rt.RecurrenceEvery)
                 item.RecurrenceEvery = 0;
