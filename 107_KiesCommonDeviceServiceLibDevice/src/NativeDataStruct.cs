@@ -339,24 +339,22 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             Title = new byte[128];
             startTime = new byte[6];
             endTime = new byte[6];
-            // Several arrays here are allocated at 16 bytes against a SizeConst of 17. Marshalling
-            // still writes the declared length for each field, so the layout does not change.
-            startDate = new byte[16];
-            endDate = new byte[16];
+            startDate = new byte[17];
+            endDate = new byte[17];
             ScheduleRepeat = 0;
             RepeatOption = new byte[10];
             AlarmType = 0;
             alarmTime = new byte[10];
-            alarmDate = new byte[16];
+            alarmDate = new byte[17];
             RingType = 0;
             HolidaySet = 0;
             AlarmMelody = new TSNDType(0);
             Decorate = 0;
-            StoredTime = new byte[16];
-            LunarStoredTime = new byte[16];
+            StoredTime = new byte[17];
+            LunarStoredTime = new byte[17];
             Birth = new TJulianType(0);
             StoredType = 0;
-            TimeStamp = new byte[16];
+            TimeStamp = new byte[17];
             
             unknown = 0;
             unknown2 = 0;
