@@ -393,9 +393,9 @@ namespace CalleVex.MainStage.Setting
         public void ReadFromRegistry()
         {
             DateTime temp = RegistryManager.GetUpdateTime();
-            // Comparing to DateTime.Now with exact equality only matches if GetUpdateTime returns
-            // that very instant. Any other stored time goes to the delay branch below.
-            if (temp == DateTime.Now)
+            // No stored time, or one that has passed, means no delay; a later time goes to the
+            // delay branch below.
+            if (temp <= DateTime.Now)
             {
                 ui_cbxUpdateDelay.IsChecked = false;
                 _delay = UpdateSettingPopupResult.SetUpdateContinue;
@@ -422,6 +422,7 @@ namespace CalleVex.MainStage.Setting
 
 
             ui_cbxUpdateDelay.IsChecked = true;
+            _delay = GetDelayTime();
 
             if (_isUpdate == true)
                 ui_btnUpdate.IsEnabled = false;
