@@ -100,6 +100,7 @@ namespace CalleVex.MainStage.Setting
 				SettingWidgetMng.Instance._isModified = false;
 				SettingApperance.Instance._isModified = false;
 				SettingHelp.Instance._isModified = false;
+				SettingUpdate.Instance._isModified = false;
 
 				SubFrame frame = (SubFrame)GetValue(DependencyProperties.MainSubFrameProperty);
 				if (frame != null)
