@@ -194,12 +194,14 @@ namespace CalleVex.Widget.Setting {
 
                 FrameworkElement obj1 = FindByName("ui_chbAutoLoginCheck", (ListViewItem)this.ui_lsvService.ItemContainerGenerator.ContainerFromIndex(i));
                 CheckBox chb1 = obj1 as CheckBox;
-                chb1.IsChecked = true;
+                if (chb1 != null)
+                    chb1.IsChecked = true;
                 data[i].IsAutoLogin = false;
                 
                 FrameworkElement obj2 = FindByName("ui_chbOnlyCheck", (ListViewItem)this.ui_lsvService.ItemContainerGenerator.ContainerFromIndex(i));
                 CheckBox chb2 = obj2 as CheckBox;
-                chb2.IsChecked = false;
+                if (chb2 != null)
+                    chb2.IsChecked = false;
             }
             this.ui_chbFickrShowPanel.IsChecked = true;
         }
@@ -213,12 +215,14 @@ namespace CalleVex.Widget.Setting {
 
                 FrameworkElement obj1 = FindByName("ui_chbAutoLoginCheck", (ListViewItem)this.ui_lsvService.ItemContainerGenerator.ContainerFromIndex(i));
                 CheckBox chb1 = obj1 as CheckBox;
-                chb1.IsChecked = false;
+                if (chb1 != null)
+                    chb1.IsChecked = false;
                 data[i].IsAutoLogin = false;
 
                 FrameworkElement obj2 = FindByName("ui_chbOnlyCheck", (ListViewItem)this.ui_lsvService.ItemContainerGenerator.ContainerFromIndex(i));
                 CheckBox chb2 = obj2 as CheckBox;
-                chb2.IsChecked = false;
+                if (chb2 != null)
+                    chb2.IsChecked = false;
             }
             this.ui_chbFickrShowPanel.IsChecked = false;
         }
@@ -541,7 +545,8 @@ namespace CalleVex.Widget.Setting {
         private FrameworkElement FindByName(string name, FrameworkElement root)
         {
             Stack<FrameworkElement> tree = new Stack<FrameworkElement>();
-            tree.Push(root);
+            if (root != null)
+                tree.Push(root);
 
             while (tree.Count > 0)
             {
