@@ -408,7 +408,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 
 
 		/// <summary>
-		/// Parses "RRGGBB", or a 7 to 9 character form whose hex digits start at index 3. Alpha is
+		/// Parses "RRGGBB", or a 7 to 9 character form whose hex digits are the last six. Alpha is
 		/// always 255. A null, empty or other-length value gives white, and text that is not hex
 		/// throws FormatException.
 		/// </summary>
@@ -439,13 +439,12 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
                     }
                     else if (this.Color.Length > 6 && this.Color.Length <= 9)
                     {
-                        // For a 7 or 8 character value, Substring(7, 2) reads past the end and
-                        // throws ArgumentOutOfRangeException.
-                        int Tmp = System.Convert.ToInt32(this.Color.Substring(3, 2), 16);   // 먼저 16진값을 int로 바꿔준다.
+                        int offset = this.Color.Length - 6;
+                        int Tmp = System.Convert.ToInt32(this.Color.Substring(offset, 2), 16);   // 먼저 16진값을 int로 바꿔준다.
                         byte.TryParse((Tmp.ToString()), out bR);                           // 바꿔준 값(255이하)은 byte로 처리해준다.
-                        Tmp = System.Convert.ToInt32(this.Color.Substring(5, 2), 16);
+                        Tmp = System.Convert.ToInt32(this.Color.Substring(offset + 2, 2), 16);
                         byte.TryParse((Tmp.ToString()), out bG);
-                        Tmp = System.Convert.ToInt32(this.Color.Substring(7, 2), 16);
+                        Tmp = System.Convert.ToInt32(this.Color.Substring(offset + 4, 2), 16);
                         byte.TryParse((Tmp.ToString()), out bB);
 
                         RGBColor = System.Windows.Media.Color.FromArgb(255, bR, bG, bB);
