@@ -27,8 +27,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
                 }
                 return items;
             }
-            // The setter assigns the clone to a local variable only, so the items stored in the
-            // collection are not changed.
+            // The setter replaces each item whose RecordIndex matches an incoming item with a clone of it.
             set
             {
                 for (int i=0; i<this.Count; i++)
@@ -38,7 +37,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
                     {
                         if (timetableItem.RecordIndex == item.RecordIndex)
                         {
-                            timetableItem = (item.Clone()) as TimetableItem;
+                            this[i] = (item.Clone()) as TimetableItem;
                         }
                     }
                 }
