@@ -1,6 +1,7 @@
 using System.IO;
 using System.Text;
 using CalleVex.Common.Data;
+using CalleVex.Common.Resources;
 using CalleVex.Common.Util.CSVUtil;
 using Xunit;
 
@@ -32,6 +33,28 @@ namespace CalleVex.Common.Tests
                 Assert.Contains("Mina", lines[1]);
                 // In the default (Korean) program language numbers are written with hyphens.
                 Assert.Contains("\"010-123-4567\"", lines[1]);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        // A file that names a column by an alias ("Firstname") is mapped to that field.
+        [Fact]
+        public void MapsAliasHeader()
+        {
+            string path = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(path, "Firstname\nMina\n");
+                CSVUtil csv = new CSVUtil();
+                csv.Encoding = Encoding.UTF8;
+                csv.SourceFilePath = path;
+                csv.GetCSVHeader();
+                csv.MappingHeader();
+
+                Assert.Equal(0, csv.GetMappingInfo(Res.PHB_PEP_FirstName).CSVHeaderIndex);
             }
             finally
             {
