@@ -20,7 +20,7 @@ namespace CalleVex.FirmwareUpdate.Downloader
     {
         private bool _isQSC = false;
         private bool _isPreConfig = false;
-        private bool _isWaitStart = false;
+        private volatile bool _isWaitStart = false;
         public BroadCom3GDeviceDownloader(UpdateDeviceInfo Info, IDeviceManagement deviceManagement)
             : base(Info, deviceManagement)
         {
