@@ -22,7 +22,7 @@ namespace Kies.Common.DeviceServiceLib.FirmwareUpdate.Downloader
 
         private bool _isQSC;
         private bool _isPreConfig;
-        private bool _isWaitStart;
+        private volatile bool _isWaitStart;
 
         public BroadCom3GDeviceDownloader(IFUSUpdateDeviceInfo itfUpdateDeviceInfo, IDeviceHelper deviceHelper)
             : base(itfUpdateDeviceInfo, deviceHelper)
