@@ -577,8 +577,10 @@ namespace CalleVex.FirmwareUpdate.Common
                                         length = 4;
                                     }
 
-                                    for (int xx = 0; xx < receivedversion.Length; xx++)
+                                    for (int xx = 0; xx < receivedversion.Length && xx < sendedversion.Length; xx++)
                                     {
+                                        if (sendedversion[xx].Length < length || receivedversion[xx].Length < length)
+                                            continue;
                                         string strReceived = sendedversion[xx].Substring(sendedversion[xx].Length - length);
                                         string strSended = receivedversion[xx].Substring(receivedversion[xx].Length - length);
 
