@@ -504,7 +504,7 @@ namespace CalleVex.Widget.CDBurn
         }
 
         /// <summary>
-        /// Checks membership of the "Administrators" role by name. It also stores the answer in
+        /// Checks membership of the built-in Administrators group. It also stores the answer in
         /// _isAdmin as a side effect.
         /// </summary>
         private bool IsAdministrator()
@@ -515,7 +515,7 @@ namespace CalleVex.Widget.CDBurn
 
             WindowsPrincipal principal = new WindowsPrincipal(windowsPrincipal);
 
-            if (principal.IsInRole("Administrators"))
+            if (principal.IsInRole(WindowsBuiltInRole.Administrator))
             {
                 this._isAdmin = true;
                 bResult = true;
