@@ -185,12 +185,21 @@ namespace Kies.Common.DeviceServiceLib.FirmwareUpdate.Common
                 return false;
             }
 
-            // Reading the body happens outside the try, so a read timeout or network error here
-            // propagates to the caller.
-            info.RecvDocument = sr.ReadToEnd();
-
-            sr.Close();
-            respStream.Close();
+            // A read timeout or network error while reading the body returns false; the reader and
+            // stream are closed either way.
+            try
+            {
+                info.RecvDocument = sr.ReadToEnd();
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+            finally
+            {
+                sr.Close();
+                respStream.Close();
+            }
 
             FirmwareUpdateInfo.WriteTrace(info.SendDocument);
 
