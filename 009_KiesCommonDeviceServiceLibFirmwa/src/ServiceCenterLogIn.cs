@@ -261,10 +261,19 @@ namespace Kies.Common.DeviceServiceLib.FirmwareUpdate.Common
                 return false;
             }
 
-            info.RecvDocument = reader.ReadToEnd();
-
-            reader.Close();
-            stream.Close();
+            try
+            {
+                info.RecvDocument = reader.ReadToEnd();
+            }
+            catch (System.Exception)
+            {
+                return false;
+            }
+            finally
+            {
+                reader.Close();
+                stream.Close();
+            }
             FirmwareUpdateInfo.MakeXMLFile(info.SendDocument, "LogInSend.xml");
             FirmwareUpdateInfo.MakeXMLFile(info.RecvDocument, "LogInRecv.xml");
             if (info.RecvDocument != "")
