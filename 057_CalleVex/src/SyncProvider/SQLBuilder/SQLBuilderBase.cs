@@ -1357,11 +1357,11 @@ namespace SyncProvider.SQLBuilder
                 }
                 else if (column.Contains("ANNIVERSARY_COUNT"))
                 {
-                    // Writes 1 only when the anniversary's short date differs from
+                    // Writes 1 only when the anniversary's yyyy-MM-dd form differs from
                     // PhonebookItem.DefaultDateTimeSting. The Length check is always true for a
                     // DateTime string, so the date comparison alone decides the value.
                     queryHelper.AddField("ANNIVERSARY_COUNT", column, ((phonebookItem.Anniversary.ToString().Length > 0)
-                        && (phonebookItem.Anniversary.ToShortDateString() != PhonebookItem.DefaultDateTimeSting)) ? 1 : 0);
+                        && (phonebookItem.Anniversary.ToString("yyyy-MM-dd") != PhonebookItem.DefaultDateTimeSting)) ? 1 : 0);
                 }
                 else if (column.Contains("ANNIVERSARY_DATE"))
                 {
