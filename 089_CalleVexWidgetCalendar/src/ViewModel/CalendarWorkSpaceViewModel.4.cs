@@ -433,6 +433,23 @@ namespace CalleVex.Widget.Calendar.ViewModel
             dialog.InitialFileName = defaultFileName;
             dialog.Password = pw;
             dialog.FilterSetting = FiltetSetAdd("Save");
+            if (base.IsDevice)
+            {
+                dialog.OverWritingOption = true;
+                if (_theOther != null && _theOther.Services.Count > 0)
+                {
+                    dialog.OpenedFilePath = _theOther.Services[0].FilePath;
+                    dialog.IsDataChanged = _theOther.IsDataChanged;
+                }
+            }
+            else
+            {
+
+                dialog.OverWritingOption = false;
+                dialog.OpenedFilePath = (CurrentService != null) ? CurrentService.FilePath : null;
+            }
+            dialog.CurrentUsedFileName = dialog.OpenedFilePath;
+            dialog.IsAlertCurrentUsedFile = dialog.OpenedFilePath != null;
 
             MessageBoxFrame windowspopup = new MessageBoxFrame(dialog, Common.Resources.Res.CMN_SaveAs_File);
             WidgetEventAgent.PopupSubFrame(CalendarWidget.MainView, windowspopup, true);
@@ -453,22 +470,6 @@ namespace CalleVex.Widget.Calendar.ViewModel
                 // null and fileSaveSuccess false.
                 if (fileexinfo.Extension.ToUpper().Equals(".SSC"))
                 {
-                    if (base.IsDevice)
-                    {
-                        dialog.OverWritingOption = true;
-                        if (_theOther != null && _theOther.Services.Count > 0)
-                        {
-                            dialog.OpenedFilePath = _theOther.Services[0].FilePath;
-                            dialog.IsDataChanged = _theOther.IsDataChanged;
-                        }
-                    }
-                    else
-                    {
-
-                        dialog.OverWritingOption = false;
-                        dialog.OpenedFilePath = CurrentService.FilePath;
-                    }
-
                     pw = dialog.Password;
 
                     FileInfo fileinfo = new FileInfo(savedFilePath);
