@@ -434,7 +434,7 @@ namespace CalleVex.Services.DeviceManagementImpl.CoreWraper
         public void MakeType()
         {
             string strType;
-            string strModelName = GetModelName();
+            string strModelName = GetModelName() ?? "";
             CONNECTIONTYPE connectionType = GetConnectionType();
 
             if (GetDCAProgID().Length > 0)
@@ -449,7 +449,7 @@ namespace CalleVex.Services.DeviceManagementImpl.CoreWraper
                 }
             }
             else if (strModelName.Contains("SCH-") || strModelName.Contains("SPH-")
-                || (strModelName.Contains("SH") && strModelName.Substring(3, 1).Contains("-")))
+                || (strModelName.Contains("SH") && strModelName.Length > 3 && strModelName.Substring(3, 1).Contains("-")))
             {
                 strType = "PHONE";
             }
