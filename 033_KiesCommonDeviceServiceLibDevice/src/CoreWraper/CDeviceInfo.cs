@@ -467,7 +467,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement.CoreWraper
         public void MakeType()
         {
             string strType;
-            string model = GetModelName();
+            string model = GetModelName() ?? "";
             ConnectionManagerLib.CONNECTIONTYPE connType = GetConnectionType();
 
             // A usable DCA ProgID means a phone, whatever its name; a composite connection marks
@@ -479,7 +479,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement.CoreWraper
                 else
                     strType = "PHONE";
             }
-            else if (model.Contains("SCH-") || model.Contains("SPH-") || ((model.Contains("SH") && (model.Substring(3, 1).Contains("-")))))
+            else if (model.Contains("SCH-") || model.Contains("SPH-") || ((model.Contains("SH") && model.Length > 3 && (model.Substring(3, 1).Contains("-")))))
             {
                 strType = "PHONE";
             }
