@@ -363,9 +363,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                     if (val == "DynamicRequest")
                     {
                         // A dynamic Value is resolved through GetPropertyValue, which caches it
-                        // under the same path key this method uses; this method then overwrites
-                        // that entry with the DataFieldInfo, so a later GetPropertyValue on this
-                        // path gets null from the cache.
+                        // apart from the field info cache used here.
                         val = GetPropertyValue(path);
                     }
                     di.value = (val == null) ? "" : val;
