@@ -288,8 +288,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement.TypeConverter
                 }
             }
 
-            // An input without '&' throws here when the first part is "(null)".
-            if (splited[1] != null)
+            // An input without '&' whose first part is "(null)" gives NotSupport.
+            if (splited.Length > 1 && splited[1] != null)
             {
                 if (splited[1] == "109")
                 {
