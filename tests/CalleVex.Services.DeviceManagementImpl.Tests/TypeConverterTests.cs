@@ -43,6 +43,7 @@ namespace CalleVex.Services.DeviceManagementImpl.Tests
             Assert.Equal("20", Convert("TimeTableTeacherNameLengthSelect", "3&20&SCH-W760"));
             Assert.Null(Convert("TimeTableTeacherNameLengthSelect", "3&20"));
             Assert.Equal("ICON_TYPEB", Convert("DisplayIconToDisplayIconType", "(null)&111"));
+            Assert.Equal("NotSupport", Convert("DisplayIconToDisplayIconType", "(null)"));
             Assert.Equal("12", Convert("PlusExtLength", "8"));
         }
     }
