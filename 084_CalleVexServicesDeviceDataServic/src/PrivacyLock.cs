@@ -273,7 +273,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         /// </summary>
         public ulong ConfirmPrivacyLock(string lockCode, ActionResultHandler resultOfSync)
         {
-            string type = _connection.GetModelDBProperty("DCAProgID").ToUpper();
+            string type = (_connection.GetModelDBProperty("DCAProgID") ?? "").ToUpper();
             if (type.Contains("DU") && _connection.Parent.IsCompositeDevice)
             {
                 this.ResultOfSync = resultOfSync;
@@ -411,7 +411,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             {
                 return false;
             }
-            string type = _connection.GetModelDBProperty("DCAProgID").ToUpper();
+            string type = (_connection.GetModelDBProperty("DCAProgID") ?? "").ToUpper();
             if (type.Contains("DU"))
             {
                 if (_connection.Parent.IsCompositeDevice)
@@ -441,7 +441,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 result = true;
                 return result;
             }
-            string type = _connection.GetModelDBProperty("DCAProgID").ToUpper();
+            string type = (_connection.GetModelDBProperty("DCAProgID") ?? "").ToUpper();
             if (type.Contains("DU"))
             {
                 string strPrivacyLock = DeviceConnection.GetDeviceDBProperty("UMSLockInfo");
