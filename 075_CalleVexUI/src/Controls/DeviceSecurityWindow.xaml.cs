@@ -133,7 +133,7 @@ namespace CalleVex.UI.Controls
             {
                 // The save-key checkbox is shown only for these program IDs; ToUpper makes the
                 // "DU" and "MITSOBEX" checks case-insensitive.
-                string pointNo = _deviceConnection.GetModelDBProperty("DCAProgID").ToUpper();
+                string pointNo = (_deviceConnection.GetModelDBProperty("DCAProgID") ?? "").ToUpper();
                 if (pointNo.Contains("DU") || (pointNo.Contains("MITSOBEX") && _device.ModelName.StartsWith("SHW-")))
                 {
                     this.ui_chkSaveCertKey.Content = Res.PCW_SavePasswordAutoConnection;
@@ -307,7 +307,7 @@ namespace CalleVex.UI.Controls
             {
                 if (_mode == SecureMode.ByConnectivity)
                 {
-                    string pointNo = _deviceConnection.GetModelDBProperty("DCAProgID").ToUpper();
+                    string pointNo = (_deviceConnection.GetModelDBProperty("DCAProgID") ?? "").ToUpper();
                     // Composite "DU" devices are checked directly over their fastMTP connection;
                     // all others go through the asynchronous privacy lock whose result arrives in
                     // _actionPrivacyLockResultHadler.
@@ -383,7 +383,7 @@ namespace CalleVex.UI.Controls
                 {
 
 
-                     string pointNo = _deviceConnection.GetModelDBProperty("DCAProgID").ToUpper();
+                     string pointNo = (_deviceConnection.GetModelDBProperty("DCAProgID") ?? "").ToUpper();
                     if (pointNo.Contains("DU")&& _deviceConnection.Parent.IsCompositeDevice)
                     {
 
@@ -516,7 +516,7 @@ namespace CalleVex.UI.Controls
             if (isEnd)
             {
                 _device.ConnectionLock = LockInfo.Lost;
-                string pointNo = _deviceConnection.GetModelDBProperty("DCAProgID").ToUpper();
+                string pointNo = (_deviceConnection.GetModelDBProperty("DCAProgID") ?? "").ToUpper();
                 if (pointNo.Contains("DU") && _deviceConnection.Parent.IsCompositeDevice)
                 {
                     WriteUMSLockInfo();
