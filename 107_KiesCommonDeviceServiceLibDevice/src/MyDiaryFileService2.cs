@@ -98,8 +98,6 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             catch (Exception ex)
             {
                 WriteError(ex);
-                // Not reached when WriteError rethrows, so callers see the exception instead of a
-                // Loaded event.
                 _hndDiaryLoaded(new DiaryLoadedEventArgs(this._diaryData));
             }
         }
@@ -140,6 +138,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             // Resets cancellation, then starts the copy. Loaded is raised from the copy or
             // transfer path, not from here.
             this._isCanceled = false;
+            this._diaryData.DiaryList.Clear();
+            this._diaryData.AnyLogList.Clear();
+            this._diaryData.TodayDecoList.Clear();
             this.CopyToLocalTemp(this._localPath);
         }
 
@@ -303,8 +304,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         }
 
         /// <summary>
-        /// Logs to OBRARENLogger and trace output, then rethrows, so the calling catch block does not
-        /// complete.
+        /// Logs to OBRARENLogger and trace output; the calling catch block then carries on.
         /// </summary>
         private void WriteError(Exception e)
         {
@@ -314,7 +314,6 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             OBRARENLogger.Log(exceptionLog, Kies.Interface.Util.LOG_LEVEL.ERROR);
 
             WriteLog(filter);
-            throw e;
         }
 
         private void WriteLog(string msg)
