@@ -53,6 +53,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         }
         private void ClearData()
         {
+            if (_data == null)
+                return;
             _data.TodayList.Clear();
             _data.MissionList.Clear();
             _data.DiaryList.Clear();
@@ -732,7 +734,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 MemoryStream memStream = new MemoryStream();
                 serializer.Serialize(memStream, _data);
                 StreamCrypto stream = new StreamCrypto(_filePath);
-                HeaderData header = new HeaderData(_currentDBVersion, InputPassword, _superKey, null);
+                HeaderData header = new HeaderData(_currentDBVersion, InputPassword ?? _header.password, _superKey, null);
 
                 if (!stream.SaveToFileStream(header, memStream))
                 {
