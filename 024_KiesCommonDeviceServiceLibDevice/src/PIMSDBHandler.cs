@@ -291,7 +291,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
             foreach (string schemaTemp in schemaTmpArray)
             {
-                string[] tmp = schemaTemp.Split(' ');
+                string[] tmp = schemaTemp.Trim().Split(' ');
                 schemaArray.SetValue(tmp[0], offset++);
             }
 
@@ -439,7 +439,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
                 // readTable opens its reader with CloseConnection, so the database connection is
                 // closed after this read and must be opened again before the next query.
-                readTable(appName, tableName, schema, ref dataItems);
+                if (!readTable(appName, tableName, schema, ref dataItems))
+                    throw new Exception(string.Format("{0} table could not be read", tableName));
             }
             catch (OleDbException ex)
             {
