@@ -77,21 +77,22 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 _key = string.Format("{0}_{1}_{2}", "MYDIARY_DIARY", (uint)connection.DeviceConnectionID, DeviceDataServiceLib.tagDATASTORE.DATASTORE_PHONE);
                 _key = DeviceDataProvider.MakeKeyForDictionary("MYDIARY_DIARY", connection, DeviceDataServiceLib.tagDATASTORE.DATASTORE_PHONE);
 
-                // Reuses the engine if Init is called again, but the callback is still added once
-                // per successful call, so repeated Init calls deliver each event several times.
+                // Reuses the engine if Init is called again; the callback is attached once.
                 if (_dataService == null)
                 {
                     _dataService = CoreDataEngineProvider.CreateCoreDataEngine(_key);
                 }
 
-                // On failure the key is removed from the provider before throwing, so a later Init
-                // creates a new engine under that key.
+                // On failure the key is removed from the provider and the engine dropped before
+                // throwing, so a later Init creates a new engine under that key.
                 if (_dataService.IsInitDataEngine("MYDIARY_DIARY", (uint)connection.DeviceConnectionID, DeviceDataServiceLib.tagDATASTORE.DATASTORE_PHONE,WIN32Message.NPS_MAINLIST_LOADING) == false)
                 {
                     CoreDataEngineProvider.RemoveValue(_key);
+                    _dataService = null;
                     throw new Exception("Fail to initialize MYDIARY_DIARY dataengine.");
                 }
 
+                _dataService.LoadingCallBack -= _dataService_LoadingCallBack;
                 _dataService.LoadingCallBack += _dataService_LoadingCallBack;
 
                 #region Prepare storage for data of item
@@ -181,6 +182,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 // After an error the pending count is cleared and the list reloaded, so later
                 // requests start counting from zero.
                 ActionCount = 0;
+                if (ResultOfSync != null)
+                    ResultOfSync(false);
                 List();
                 System.Windows.MessageBox.Show(ex.Message);
             }
