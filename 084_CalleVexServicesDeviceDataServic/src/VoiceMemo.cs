@@ -146,6 +146,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 // On error the pending count is reset and the list reloaded so later requests are
                 // counted from zero.
                 ActionCount = 0;
+                if (ResultOfSync != null)
+                    ResultOfSync(false);
                 List();
                 Log(ex.Message + ex.StackTrace);
             }
@@ -166,7 +168,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 // Initialize a DataService instance
                 _key = DeviceDataProvider.MakeKeyForDictionary("VOICEMEMO", connection, DeviceDataServiceLib.tagDATASTORE.DATASTORE_FILE);
 
-                // Reuses an existing engine, but each successful Init adds the callback again.
+                // Reuses an existing engine; the callback is attached once.
                 if (_dataService == null)
                 {
                     _dataService = CoreDataEngineProvider.CreateCoreDataEngine(_key);
@@ -178,9 +180,11 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     // The failed engine is removed from the provider so a later Init can create a
                     // new one.
                     CoreDataEngineProvider.RemoveValue(_key);
+                    _dataService = null;
                     throw new Exception("Fail to initialize VOICEMEMO dataengine.");
                 }
 
+                _dataService.LoadingCallBack -= _dataService_LoadingCallBack;
                 _dataService.LoadingCallBack += _dataService_LoadingCallBack;
 
                 #region Prepare storage for data of item
