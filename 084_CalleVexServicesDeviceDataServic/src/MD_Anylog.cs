@@ -54,8 +54,10 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         if (!_dataService.IsInitDataEngine("MYDIARY_ANYLOG", (uint)connection.DeviceConnectionID, tagDATASTORE.DATASTORE_ANYLOG, WIN32Message.NPS_MAINLIST_LOADING))
         {
           CoreDataEngineProvider.RemoveValue(_key);
+          _dataService = null;
           throw new Exception("Fail to initialize MYDIARY_ANYLOG dataengine.");
         }
+        _dataService.LoadingCallBack -= new RoutedEventHandler(_dataService_LoadingCallBack);
         _dataService.LoadingCallBack += new RoutedEventHandler(_dataService_LoadingCallBack);
 
         if (_dataItems == null)
@@ -122,6 +124,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         // This resets the pending count so later requests can complete, then reloads from the
         // database. The message box shows only the exception message.
         ActionCount = 0;
+        if (ResultOfSync != null)
+          ResultOfSync(false);
         List();
         MessageBox.Show(ex.Message);
       }
