@@ -124,13 +124,14 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 if (!_dataService.IsInitDataEngine("BACKUPRESTORE", (uint)connection.DeviceConnectionID, tagDATASTORE.DATASTORE_PCSYNC, (int)WIN32Message.NPS_MAINLIST_LOADING))
                 {
                     CoreDataEngineProvider.RemoveValue(_key);
+                    _dataService = null;
 
                     // Init returns false for any failure, and this message is discarded.
                     throw new Exception("Fail to initialize MEMO dataengine.");
                 }
 
-                // As in the calendar class, each successful Init adds another subscription unless
-                // DeInit runs in between.
+                // As in the calendar class, a subscription from an earlier Init is removed first.
+                _dataService.LoadingCallBack -= new System.Windows.RoutedEventHandler(_dataService_LoadingCallBack);
                 _dataService.LoadingCallBack +=new System.Windows.RoutedEventHandler(_dataService_LoadingCallBack);
             }
             catch (Exception)
