@@ -593,11 +593,12 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 tempItems.ModelName = _data.ModelName;
                 tempItems.Name = _data.Name;
                 tempItems.SerialNumber = _data.SerialNumber;
-                // CodePage, ContentMaxBytes and ClassRoomMaxBytes are not copied, so they are
-                // saved with default values.
                 tempItems.SubjectMaxBytes = _data.SubjectMaxBytes;
                 tempItems.SupportTimetable = _data.SupportTimetable;
                 tempItems.TeacherMaxBytes = _data.TeacherMaxBytes;
+                tempItems.CodePage = _data.CodePage;
+                tempItems.ContentMaxBytes = _data.ContentMaxBytes;
+                tempItems.ClassRoomMaxBytes = _data.ClassRoomMaxBytes;
 
                 XmlSerializer ser = new XmlSerializer(typeof(TimetableItems));
 
