@@ -1194,6 +1194,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Phonebook
         }
         private void AddGroupsToDevice(PhoneBookGroupItems grouplist)
         {
+            _requestedGroupCnt = grouplist.Count;
             if (grouplist.Count > 0)
             {
                 // The event is created only when there are groups to add, so anything waiting on
@@ -1399,7 +1400,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Phonebook
                                 item.Photo = null;
                                 item.ThumbNailPath = null;
                             }
-                            else
+                            else if (File.Exists(item.ThumbNailPath))
                             {
                                 FileInfo info = new FileInfo(item.ThumbNailPath);
                                 _mergedPicuteTotalSize += (ulong)info.Length;
