@@ -3121,7 +3121,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Phonebook
                     ValidateTelNumberChar(telItem, GuiTemplate);
                     if ((!string.IsNullOrEmpty(telItem.Value)) && (_validTelTypes.Contains(TelNumbers.GetTypeKeyString(telItem.Type))))
                     {
-                        usedTypeList.Add(telItem.Type.ToString());
+                        usedTypeList.Add(TelNumbers.GetTypeKeyString(telItem.Type));
                     }
                     // A speed-dial value of -1 means none. It is set when the device has no
                     // speed-dial slots.
