@@ -318,8 +318,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Calendar
 
                 }
 
-                // Written whenever the column exists. MakeInsertableString needs a non-null
-                // string.
+                // Written whenever the column exists; a null list is written empty.
                 if (dicCalendar.ContainsKey("ATTENDEES"))
                 {
                     sSQLCmdFront = sSQLCmdFront + ",ATTENDEES ";
@@ -697,8 +696,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Calendar
                         sSqlCmdBase = sSqlCmdBase + ",RECURRENCE_EXPIRE_DATE='" + Item.RecurrenceExpireDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                     }
                 }
-                // Written without checking the schema for RECURRENCE_EVERY_DATE.
-                if (Item.RecurrenceEveryDate != DateTime.MinValue)
+                if (dicCalendar.ContainsKey("RECURRENCE_EVERY_DATE") && Item.RecurrenceEveryDate != DateTime.MinValue)
                 {
                     sSqlCmdBase = sSqlCmdBase + ",RECURRENCE_EVERY_DATE ='" + Item.RecurrenceEveryDate.ToString("yyyy-MM-dd HH:mm:ss") + "'"; 
                 }
@@ -977,10 +975,12 @@ namespace CalleVex.Services.DeviceDataServiceImpl.Calendar
 
         /// <summary>
         /// Normalises CRLF to LF and doubles single quotes for a SQL string literal, for example
-        /// "It's" becomes "It''s". A null argument throws NullReferenceException.
+        /// "It's" becomes "It''s". Null becomes an empty string.
         /// </summary>
         private static string MakeInsertableString(string strString)
         {
+            if (strString == null)
+                return "";
             strString = strString.Replace("\r\n", "\n");
             // When there is no quote, the LF-normalised string is returned unchanged.
             int findIndex = strString.IndexOf("'");
