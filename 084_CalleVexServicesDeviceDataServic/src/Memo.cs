@@ -171,8 +171,10 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     // The key is removed after a failed start so that a later Init can try again
                     // with a new engine.
                     CoreDataEngineProvider.RemoveValue(_key);
+                    _dataService = null;
                     throw new Exception("Fail to initialize MEMO dataengine.");
                 }
+                _dataService.LoadingCallBack -= _dataService_LoadingCallBack;
                 _dataService.LoadingCallBack += _dataService_LoadingCallBack;
 
                 if (_dataItems == null)
