@@ -368,7 +368,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     throw new Exception("Fail to initialize MEMO dataengine.");
                 }
                 // Subscribed only after a successful init, so a failed Init leaves no handler
-                // attached.
+                // attached; one from an earlier Init is removed first.
+                this._dataService.LoadingCallBack -= new System.Windows.RoutedEventHandler(this._dataService_LoadingCallBack);
                 this._dataService.LoadingCallBack += new System.Windows.RoutedEventHandler(this._dataService_LoadingCallBack);
             }
             catch (Exception)
@@ -399,7 +400,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     this._key = DeviceDataProvider.MakeKeyForDictionary("BACKUPRESTORE", connection, DeviceDataServiceLib.tagDATASTORE.NCISDS_DATASTORE_MEMO);
                 }
                 // Reuses an existing engine, so calling Init twice keeps the first engine even if
-                // the key changed, and adds a second handler.
+                // the key changed; its handler is attached once.
                 if (this._dataService == null)
                 {
                     this._dataService = CoreDataEngineProvider.CreateCoreDataEngine(_key);
@@ -423,10 +424,12 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 // DeInit otherwise.
                 if (content == BackupRestoreContent.CATEGORY_PHONEBOOK)
                 {
+                    this._dataService.LoadingCallBack -= new System.Windows.RoutedEventHandler(this._dataService_LoadingCallBackPhonebook);
                     this._dataService.LoadingCallBack += new System.Windows.RoutedEventHandler(this._dataService_LoadingCallBackPhonebook);
                 }
                 else
                 {
+                    this._dataService.LoadingCallBack -= new System.Windows.RoutedEventHandler(this._dataService_LoadingCallBack);
                     this._dataService.LoadingCallBack += new System.Windows.RoutedEventHandler(this._dataService_LoadingCallBack);
                 }
             }
