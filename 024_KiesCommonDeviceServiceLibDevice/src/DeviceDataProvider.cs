@@ -421,8 +421,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             {
                 ActionInfo action = _waitingActions[0];
                 // Resubmitting goes through the overload that uses the provider's own data store,
-                // so a waiting request keeps its type and luid but loses its original param.
-                RequestActionToDataService(action.action.actionFlag, action.action.dataType, action.action.luid, action.handler);
+                // so a waiting request keeps its type, luid and param.
+                RequestActionToDataServiceWithParam(action.action.actionFlag, action.action.dataType, action.action.luid, action.action.@params, action.handler);
                 _waitingActions.RemoveAt(0);
             }
         }
@@ -1089,10 +1089,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     _connection = connection;
                     _key = MakeKeyForDictionary(_appNameForDataEngine, connection, _dataStore);
 
-                    if (_dataService == null)
-                    {
-                        _dataService = CoreDataEngineProvider.CreateCoreDataEngine(_key);
-                    }
+                    _dataService = CoreDataEngineProvider.CreateCoreDataEngine(_key);
 
                     if (!_dataService.IsInitDataEngine(_appNameForDataEngine, (uint)connection.DeviceConnectionID, _dataStore, WIN32Message.NPS_MAINLIST_LOADING, connection.Parent))
                     {
