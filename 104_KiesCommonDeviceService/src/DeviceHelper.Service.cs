@@ -610,6 +610,7 @@ namespace Kies.Common.DeviceService
                     _dataService = null;
                     return false;
                 }
+                _dataService.LoadingCallBack -= new RoutedEventHandler(BackupRestore_LoadingCallBack);
                 _dataService.LoadingCallBack += new RoutedEventHandler(BackupRestore_LoadingCallBack);
             }
             catch (Exception e)
