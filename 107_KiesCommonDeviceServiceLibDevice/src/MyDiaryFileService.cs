@@ -232,8 +232,6 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             }
             catch (Exception ex)
             {
-                // WriteError rethrows, so an exception here leaves this method and reaches Load's
-                // caller.
                 WriteError(ex);
                 return false;
             }
@@ -367,8 +365,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         }
 
         /// <summary>
-        /// Logs to OBRARENLogger at Error level and to trace output, then rethrows the same exception
-        /// object. Callers must expect the exception to continue after this call.
+        /// Logs to OBRARENLogger at Error level and to trace output; the calling catch block then
+        /// carries on.
         /// </summary>
         private void WriteError(Exception e)
         {
@@ -379,7 +377,6 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             OBRARENLogger.Log(exceptionLog, Kies.Interface.Util.LOG_LEVEL.ERROR);
 
             WriteLog(filter);
-            throw e;
         }
 
         private void WriteLog(string msg)
