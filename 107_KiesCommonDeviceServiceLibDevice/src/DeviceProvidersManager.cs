@@ -286,6 +286,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
 			_currProviderIndex = 0;
 			_progressNotifyHandler = notifyProgress;
+			_modifyData = modifyData;
 
             if (_progressNotifyHandler == null)
             {
@@ -574,9 +575,13 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 				else
 				{
 					// After every provider has been counted, the real pass starts again from index
-					// 0. The ProcessProvider methods without a notify handler set the index back
-					// to 0 themselves.
-					if (_isLoadProcessFlag == true)
+					// 0, unless it was cancelled. The ProcessProvider methods without a notify handler
+					// set the index back to 0 themselves.
+					if (_isCancelProcessFlag == true)
+					{
+						_endHandler(true);
+					}
+					else if (_isLoadProcessFlag == true)
 					{
 						ProcessProviderLoadData();
 					}
