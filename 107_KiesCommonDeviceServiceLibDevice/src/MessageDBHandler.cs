@@ -232,8 +232,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
             try
             {
-                // CloseConnection closes _dbConnection when the reader is closed. This reader is
-                // never closed, so the connection stays open until CloseDB or a reopen.
+                // CloseConnection closes _dbConnection when the reader is closed.
                 reader = dbCmd.ExecuteReader(CommandBehavior.CloseConnection);
                 MessageSMSInfoSaveData contactItem;
                 string strValue = "";
@@ -370,6 +369,10 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             {
                 Console.WriteLine(e.Message);
             }
+            finally
+            {
+                if (reader != null) reader.Close();
+            }
 
             return msgInfos;
         }
@@ -391,6 +394,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
                 while (reader.Read())
                 {
+                    try
+                    {
                     contactItem = new MessageMMSInfoSaveData();
                     contactItem.MyFolder = int.Parse(reader["MY_FOLDER"].ToString());
                     contactItem.CreateDate = DateTime.Parse(reader["CREATE_DATE"].ToString());
@@ -471,7 +476,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                             int dotPos = strFilePath.LastIndexOf('\\');
                             if (dotPos != -1)
                             {
-                                string fileName = strFilePath.Substring(dotPos + 1);
+                                string fileName = Path.GetFileName(strFilePath.Substring(dotPos + 1));
                                 fileName = _defaultPath + "\\" + fileName;
                                 if (File.Exists(fileName))
                                 {
@@ -502,11 +507,20 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     }
 
                     msgInfos.Add(contactItem);
+                    }
+                    catch (Exception e)
+                    {
+                        Console.WriteLine(e.Message);
+                    }
                 }
             }
             catch (Exception e)
             {
                 Console.WriteLine(e.Message);
+            }
+            finally
+            {
+                if (reader != null) reader.Close();
             }
 
             return msgInfos;
@@ -548,6 +562,10 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 reader = dbCmd.ExecuteReader(CommandBehavior.CloseConnection);
             }
             catch (OleDbException)
+            {
+                return msgFolderList;
+            }
+            catch (InvalidOperationException)
             {
                 return msgFolderList;
             }
