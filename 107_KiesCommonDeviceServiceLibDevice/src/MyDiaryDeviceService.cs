@@ -60,6 +60,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         private int remainCount = 0;
         private int TotalCount = 0;
         private object progressLock = new object();
+        private object todayListLock = new object();
 
         private bool isLoadingExternal = false;
         private IDeviceConnection conn = null;
@@ -1421,17 +1422,20 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 MyDiaryHelper myDiaryHelper = new MyDiaryHelper();
                 List<IDataItem> results = _dataProvider_Calendar.GetDataStream("Schedule", "CALENDAR_EVENT");
                 WriteLog(string.Format("Schedule Count={0:d}", results.Count));
-                foreach (IDataItem item in results)
+                lock (todayListLock)
                 {
-                    // On cancel, the partly filled list is cleared so a half-loaded set is never
-                    // kept.
-                    if (isCanceled)
+                    foreach (IDataItem item in results)
                     {
-                        _data.TodayList.Clear();
-                        break;
+                        // On cancel, the partly filled list is cleared so a half-loaded set is never
+                        // kept.
+                        if (isCanceled)
+                        {
+                            _data.TodayList.Clear();
+                            break;
+                        }
+                        myDiaryHelper.AddTodayList(_data, item, TodayType.Schedule);
+                        ProgressUpdate();
                     }
-                    myDiaryHelper.AddTodayList(_data, item, TodayType.Schedule);
-                    ProgressUpdate();
                 }
                 results.Clear();
             }
@@ -1456,15 +1460,18 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 MyDiaryHelper myDiaryHelper = new MyDiaryHelper();
                 List<IDataItem> results = _dataProvider_DDay.GetDataStream("DDay", "DDAY");
                 WriteLog(string.Format("DDay Count={0:d}", results.Count));
-                foreach (IDataItem item in results)
+                lock (todayListLock)
                 {
-                    if (isCanceled)
+                    foreach (IDataItem item in results)
                     {
-                        _data.TodayList.Clear();
-                        break;
+                        if (isCanceled)
+                        {
+                            _data.TodayList.Clear();
+                            break;
+                        }
+                        myDiaryHelper.AddTodayList(_data, item, TodayType.DDay);
+                        ProgressUpdate();
                     }
-                    myDiaryHelper.AddTodayList(_data, item, TodayType.DDay);
-                    ProgressUpdate();
                 }
                 results.Clear();
             }
