@@ -51,11 +51,13 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Calendar
                 this.Log("ApplicationException error: " + e.Message);
                 ev.Cancel = true;
                 data = null;
+                return false;
             }
             catch (Exception e)
             {                
                 this.Log("Exception error: " + e.Message);
                 data = null;
+                return false;
             }
             return true;
         }
@@ -966,7 +968,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Calendar
                 if (data.ChangeLog.Added.Count > 0)
                 {
                     KiesLogger.Log("[EventDeviceDataStore] Enter into CreateMemDBData() for Added");
-                    result.added = CreateMemDBData(data.ChangeLog.Added, Field_List, Value_List, CalendarTable_Dic, CalendarTable_Fields_Type_Value, 1);
+                    result.added = CreateMemDBData(data.ChangeLog.Added, Field_List, Value_List, CalendarTable_Dic, CalendarTable_Fields_Type_Value, 1) ?? new List<CalendarItem>();
                     KiesLogger.Log("[EventDeviceDataStore] Leave into CreateMemDBData() for Added");
                 }
                 else
@@ -978,7 +980,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Calendar
                 if (data.ChangeLog.Updated.Count > 0)
                 {
                     KiesLogger.Log("[EventDeviceDataStore] Enter into CreateMemDBData() for Updated");
-                    result.updated = CreateMemDBData(data.ChangeLog.Updated, Field_List, Value_List, CalendarTable_Dic, CalendarTable_Fields_Type_Value, 2);
+                    result.updated = CreateMemDBData(data.ChangeLog.Updated, Field_List, Value_List, CalendarTable_Dic, CalendarTable_Fields_Type_Value, 2) ?? new List<CalendarItem>();
                     KiesLogger.Log("[EventDeviceDataStore] Leave into CreateMemDBData() for Updated");
                 }
                 else
