@@ -362,30 +362,7 @@ namespace CalleVex.Widget.PhoneBook.PhonebookWidgetPopup
             {
                 this._groupList.Remove(group);
                 group.DeleteType = false;
-
-                bool bExist = false;
-                foreach (PhoneBookGroupItem tempGroup in this.GLRValue.AddList)
-                {
-                    if (tempGroup.RecordID == group.RecordID)
-                    {
-                        this.GLRValue.AddList.Remove(tempGroup);
-                        bExist = true;
-                        break;
-                    }
-                }
-
-                if (!bExist)
-                {
-                    foreach (PhoneBookGroupItem tempGroup in this.GLRValue.UpdateList)
-                    {
-                        if (tempGroup.RecordID == group.RecordID)
-                        {
-                            this.GLRValue.UpdateList.Remove(tempGroup);
-                            break;
-                        }
-                    }
-                }
-
+                DiscardPendingChange(group);
                 this.GLRValue.DeleteList.Add(group);
 
                 this.ui_lbxGroup.Items.Refresh();
@@ -422,36 +399,40 @@ namespace CalleVex.Widget.PhoneBook.PhonebookWidgetPopup
                     group.DeleteType = true;
                 }
 
-                // if this group is the AddedList item, discard it
-                bool bExist = false;
-                foreach (PhoneBookGroupItem tempGroup in this.GLRValue.AddList)
-                {
-                    if (tempGroup.RecordID == group.RecordID)
-                    {
-                        this.GLRValue.AddList.Remove(tempGroup);
-                        bExist = true;
-                        break;
-                    }
-                }
-
-                // if this group is the updatedList item, discard it
-                if (!bExist)
-                {
-                    foreach (PhoneBookGroupItem tempGroup in this.GLRValue.UpdateList)
-                    {
-                        if (tempGroup.RecordID == group.RecordID)
-                        {
-                            this.GLRValue.UpdateList.Remove(tempGroup);
-                            bExist = true;
-                            break;
-                        }
-                    }
-                }
-
+                DiscardPendingChange(group);
                 this.GLRValue.DeleteList.Add(group);
 
                 this.ui_lbxGroup.Items.Refresh();
                 CheckGroupMaxItem();
+            }
+        }
+
+        private void DiscardPendingChange(PhoneBookGroupItem group)
+        {
+            // if this group is the AddedList item, discard it
+            bool bExist = false;
+            foreach (PhoneBookGroupItem tempGroup in this.GLRValue.AddList)
+            {
+                if (tempGroup.RecordID == group.RecordID)
+                {
+                    this.GLRValue.AddList.Remove(tempGroup);
+                    bExist = true;
+                    break;
+                }
+            }
+
+            // if this group is the updatedList item, discard it
+            if (!bExist)
+            {
+                foreach (PhoneBookGroupItem tempGroup in this.GLRValue.UpdateList)
+                {
+                    if (tempGroup.RecordID == group.RecordID)
+                    {
+                        this.GLRValue.UpdateList.Remove(tempGroup);
+                        bExist = true;
+                        break;
+                    }
+                }
             }
         }
 
