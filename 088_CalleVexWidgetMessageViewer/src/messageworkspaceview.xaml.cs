@@ -45,6 +45,14 @@ namespace CalleVex.Widget.MessageViewer
 			InitializeComponent();
 			Loaded += MessageWorkspaceView_Loaded;
             Unloaded += MessageWorkspaceView_Unloaded;
+			AttachListHandlers();
+		}
+
+		/// <summary>
+		/// Attaches the handlers that Unloaded removes; Loaded calls it again after an unload.
+		/// </summary>
+		private void AttachListHandlers()
+		{
 			DataContextChanged += MessageWorkspaceView_DataContextChanged;
 
             // 리스트뷰 선택변경시 체크상태와 선택된 아이템을 동기화한다
@@ -533,14 +541,7 @@ namespace CalleVex.Widget.MessageViewer
 		void MessageWorkspaceView_Loaded(object sender, RoutedEventArgs e)
 		{
             if (dragDelegate == null)
-            {
-                DataContextChanged += MessageWorkspaceView_DataContextChanged;
-                ui_dtgMessage.SelectionChanged += ui_dtgMessage_SelectionChanged;
-                ui_dtgMessageThumbnail.SelectionChanged += ui_dtgMessageThumbnail_SelectionChanged;
-                dragDelegate = new DragDeltaEventHandler(Thumb_DragDelta);
-                ui_dtgMessage.AddHandler(Thumb.DragDeltaEvent, dragDelegate, true);
-                ui_dtgMessageThumbnail.AddHandler(Thumb.DragDeltaEvent, dragDelegate, true);
-            }
+                AttachListHandlers();
             if (!_isLoded)
 		    {
                 _isLoded = true;
