@@ -396,21 +396,9 @@ namespace CalleVex.Widget.DLNA.View
 
             if (errCode != dapi_err_code.DERR_NO_ERROR)
             {
-                if (errCode == dapi_err_code.DERR_NO_RESPONSE)
-                {
-                    // Losing the server shows the disconnect message and resets the content list,
-                    // the same as every other browse in this view.
-                    Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
-                    {
-                        string content = CalleVex.Common.Resources.Res.CHW_Msg_DisconnectedDeviceForSearching + "\n" + CalleVex.Common.Resources.Res.CHW_Msg_BackToSharedList;
-                        CalleVex.UI.Events.WidgetEventAgent.MessageBoxPopup(this, content, CalleVex.Common.Resources.Res.CHW_Title_DisconnectedDevice, CalleVex.UI.Dialogs.MessageBoxOption.OkOnly);
-                        ContentListViewModel.Instance.ResetItemSource(false);
-                    }));
-                }
-                else
-                {
-                    Global.DebugLog("ERR:" + errCode);
-                }
+                // Losing the server shows the disconnect message and resets the content list,
+                // the same as every other browse in this view.
+                ReportBrowseError(errCode);
             }
             //네트워크 통신에 오류가 있을 수 있으니 요청이 실패하더라도 null을 반환하지 않는다.
             return (ret != null) ? ret : new ArrayList();
@@ -874,20 +862,7 @@ namespace CalleVex.Widget.DLNA.View
                 dapi_err_code browseRet = DmcManager.Instance.DAPI_BROWSE(udn, me.Id, ref mediaList, false);
                 if (browseRet != dapi_err_code.DERR_NO_ERROR)
                 {
-                    if (browseRet == dapi_err_code.DERR_NO_RESPONSE)
-                    {
-                        Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal,
-                            new Action(() =>
-                            {
-                                string content = CalleVex.Common.Resources.Res.CHW_Msg_DisconnectedDeviceForSearching + "\n" + CalleVex.Common.Resources.Res.CHW_Msg_BackToSharedList;
-                                CalleVex.UI.Events.WidgetEventAgent.MessageBoxPopup(this, content, CalleVex.Common.Resources.Res.CHW_Title_DisconnectedDevice, CalleVex.UI.Dialogs.MessageBoxOption.OkOnly);
-                                ContentListViewModel.Instance.ResetItemSource(false);
-                            }));
-                    }
-                    else
-                    {
-                        Global.DebugLog("ERR:" + browseRet);
-                    }
+                    ReportBrowseError(browseRet);
                     return;
                 }
 
@@ -956,20 +931,7 @@ namespace CalleVex.Widget.DLNA.View
                     dapi_err_code subRet = DmcManager.Instance.DAPI_BROWSE(udn, subElement.Id, ref subElementList, false);
                     if (subRet != dapi_err_code.DERR_NO_ERROR)
                     {
-                        if (subRet == dapi_err_code.DERR_NO_RESPONSE)
-                        {
-                            Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal,
-                                new Action(() =>
-                                {
-                                    string content = CalleVex.Common.Resources.Res.CHW_Msg_DisconnectedDeviceForSearching + "\n" + CalleVex.Common.Resources.Res.CHW_Msg_BackToSharedList;
-                                    CalleVex.UI.Events.WidgetEventAgent.MessageBoxPopup(this, content, CalleVex.Common.Resources.Res.CHW_Title_DisconnectedDevice, CalleVex.UI.Dialogs.MessageBoxOption.OkOnly);
-                                    ContentListViewModel.Instance.ResetItemSource(false);
-                                }));
-                        }
-                        else
-                        {
-                            Global.DebugLog("ERR:" + subRet);
-                        }
+                        ReportBrowseError(subRet);
                         return;
                     }
                     Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal,
@@ -1018,22 +980,7 @@ namespace CalleVex.Widget.DLNA.View
                             dapi_err_code ret = DmcManager.Instance.DAPI_BROWSE(udn, element.Id, ref elementList);
                             if (ret != dapi_err_code.DERR_NO_ERROR)
                             {
-                                if (ret == dapi_err_code.DERR_NO_RESPONSE)
-                                {
-                                    Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal,
-                                        new Action(() =>
-                                        {
-                                            string content = CalleVex.Common.Resources.Res.CHW_Msg_DisconnectedDeviceForSearching + "\n" + CalleVex.Common.Resources.Res.CHW_Msg_BackToSharedList;
-                                            CalleVex.UI.Events.WidgetEventAgent.MessageBoxPopup(this, content, CalleVex.Common.Resources.Res.CHW_Title_DisconnectedDevice, CalleVex.UI.Dialogs.MessageBoxOption.OkOnly);
-
-                                            ContentListViewModel.Instance.ResetItemSource(false);
-
-                                        }));
-                                }
-                                else
-                                {
-                                    Global.DebugLog("ERR:" + ret);
-                                }
+                                ReportBrowseError(ret);
                                 return;
                             }
                             if (elementList != null)
