@@ -21,6 +21,15 @@ namespace CalleVex.Common.Data
         private const int UnicodeCodePage = 1200;
 
         /// <summary>
+        /// Divisor that turns a field's maxLength into a letter count: 2 when its charset maps to
+        /// code page 1200, otherwise 1.
+        /// </summary>
+        private static int CharsetDivisor(DataFieldInfo fieldinfo)
+        {
+            return ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1;
+        }
+
+        /// <summary>
         /// Field IDs passed to IDeviceProfile.GetFieldInfo. They must match the IDs the profiles
         /// use, or the lookup returns null and the field reads as not supported.
         /// </summary>
@@ -86,11 +95,6 @@ namespace CalleVex.Common.Data
             string lettersstring = Res.PHB_SupportField_Letters;
             string notsupportstring = Res.PHB_SupportField_NotSupport;
             string supportstring = Res.PHB_SupportField_Support;
-            // Divisor that turns the left profile's maxLength into a letter count: 2 when the
-            // field's charset maps to code page 1200, otherwise 1. It starts at 1, so a left-side
-            // row that uses it before any row has set it divides by 1. Rows after Last name work
-            // out the same divisor inline from their own field's charset.
-            int charsetParm = 1;
 #region Tile field
             // A new item is created for each row because the list keeps a reference to each one.
             // Reusing a single item would make every row show the last field's values.
@@ -105,10 +109,9 @@ namespace CalleVex.Common.Data
                     // For a field stored as UTF-16, maxLength 30 shows as 15 letters. Integer
                     // division rounds down, so 31 also shows as 15. Any other charset shows the
                     // stored number unchanged.
-                    charsetParm = ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1;
                     // Only the left side is divided. The right side below shows maxLength as it
                     // is, so the same stored number can read differently on the two sides.
-                    item.LeftSupportContent = fieldinfo.maxLength / charsetParm + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / CharsetDivisor(fieldinfo) + lettersstring;
                 }
                 else
                     item.LeftSupportContent = notsupportstring;
@@ -141,9 +144,7 @@ namespace CalleVex.Common.Data
                 fieldinfo = leftprofile.GetFieldInfo(FirstNameFieldId);
                 if (fieldinfo != null)
                 {
-                    // Recomputed for First name from that field's own charset.
-                    charsetParm = ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1;
-                    item.LeftSupportContent = fieldinfo.maxLength / charsetParm + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / CharsetDivisor(fieldinfo) + lettersstring;
                 }
                 else
                     item.LeftSupportContent = notsupportstring;
@@ -173,9 +174,7 @@ namespace CalleVex.Common.Data
                 fieldinfo = leftprofile.GetFieldInfo(MiddleNameFieldId);
                 if (fieldinfo != null)
                 {
-                    // Recomputed for Middle name from that field's own charset.
-                    charsetParm = ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1;
-                    item.LeftSupportContent = fieldinfo.maxLength / charsetParm + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / CharsetDivisor(fieldinfo) + lettersstring;
                 }
                 else
                     item.LeftSupportContent = notsupportstring;
@@ -205,9 +204,7 @@ namespace CalleVex.Common.Data
                 fieldinfo = leftprofile.GetFieldInfo(LastNameFieldId);
                 if (fieldinfo != null)
                 {
-                    // Recomputed for Last name from that field's own charset.
-                    charsetParm = ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1;
-                    item.LeftSupportContent = fieldinfo.maxLength / charsetParm + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / CharsetDivisor(fieldinfo) + lettersstring;
                 }
                 else
                     item.LeftSupportContent = notsupportstring;
@@ -237,7 +234,7 @@ namespace CalleVex.Common.Data
                 // When the left profile is missing this field, the row shows "not supported".
                 fieldinfo = leftprofile.GetFieldInfo(SuffixFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / CharsetDivisor(fieldinfo) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -266,7 +263,7 @@ namespace CalleVex.Common.Data
                 fieldinfo = leftprofile.GetFieldInfo(DisplayNameFieldId);
                 // Uses the divisor for this field's own charset.
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / CharsetDivisor(fieldinfo) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -287,7 +284,7 @@ namespace CalleVex.Common.Data
                 fieldinfo = leftprofile.GetFieldInfo(NickNameFieldId);
                 // Uses the divisor for this field's own charset.
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / CharsetDivisor(fieldinfo) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -316,7 +313,7 @@ namespace CalleVex.Common.Data
                 fieldinfo = leftprofile.GetFieldInfo(ReadingNameFieldId);
                 // Uses the divisor for this field's own charset.
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / CharsetDivisor(fieldinfo) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -345,7 +342,7 @@ namespace CalleVex.Common.Data
                 fieldinfo = leftprofile.GetFieldInfo(PhoneFieldId);
                 // Uses the divisor for this field's own charset.
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / CharsetDivisor(fieldinfo) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -373,7 +370,7 @@ namespace CalleVex.Common.Data
             {
                 fieldinfo = leftprofile.GetFieldInfo(EmailFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / CharsetDivisor(fieldinfo) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -400,7 +397,7 @@ namespace CalleVex.Common.Data
             {
                 fieldinfo = leftprofile.GetFieldInfo(HomepageFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / CharsetDivisor(fieldinfo) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -428,7 +425,7 @@ namespace CalleVex.Common.Data
             {
                 fieldinfo = leftprofile.GetFieldInfo(ImFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / CharsetDivisor(fieldinfo) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -484,7 +481,7 @@ namespace CalleVex.Common.Data
             {
                 fieldinfo = leftprofile.GetFieldInfo(PostCodeFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / CharsetDivisor(fieldinfo) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -511,7 +508,7 @@ namespace CalleVex.Common.Data
             {
                 fieldinfo = leftprofile.GetFieldInfo(RegionFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / CharsetDivisor(fieldinfo) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -538,7 +535,7 @@ namespace CalleVex.Common.Data
             {
                 fieldinfo = leftprofile.GetFieldInfo(LocalityFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / CharsetDivisor(fieldinfo) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -566,7 +563,7 @@ namespace CalleVex.Common.Data
             {
                 fieldinfo = leftprofile.GetFieldInfo(StreetFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / CharsetDivisor(fieldinfo) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -593,7 +590,7 @@ namespace CalleVex.Common.Data
             {
                 fieldinfo = leftprofile.GetFieldInfo(ExtendedAddressFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / CharsetDivisor(fieldinfo) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -625,7 +622,7 @@ namespace CalleVex.Common.Data
                 // This field shows a letter count, unlike the Address row, which only shows
                 // presence.
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / CharsetDivisor(fieldinfo) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -652,7 +649,7 @@ namespace CalleVex.Common.Data
             {
                 fieldinfo = leftprofile.GetFieldInfo(OrganizationFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / CharsetDivisor(fieldinfo) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -679,7 +676,7 @@ namespace CalleVex.Common.Data
             {
                 fieldinfo = leftprofile.GetFieldInfo(DepartmentFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / CharsetDivisor(fieldinfo) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -707,7 +704,7 @@ namespace CalleVex.Common.Data
             {
                 fieldinfo = leftprofile.GetFieldInfo(JobTitleFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / CharsetDivisor(fieldinfo) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -734,7 +731,7 @@ namespace CalleVex.Common.Data
             {
                 fieldinfo = leftprofile.GetFieldInfo(OfficeLocationFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / CharsetDivisor(fieldinfo) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -761,7 +758,7 @@ namespace CalleVex.Common.Data
             {
                 fieldinfo = leftprofile.GetFieldInfo(AssistantNameFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / CharsetDivisor(fieldinfo) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -788,7 +785,7 @@ namespace CalleVex.Common.Data
             {
                 fieldinfo = leftprofile.GetFieldInfo(AssistantTelephoneFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / CharsetDivisor(fieldinfo) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -815,7 +812,7 @@ namespace CalleVex.Common.Data
             {
                 fieldinfo = leftprofile.GetFieldInfo(ManagerFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / CharsetDivisor(fieldinfo) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -928,7 +925,7 @@ namespace CalleVex.Common.Data
             {
                 fieldinfo = leftprofile.GetFieldInfo(HobbyFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / CharsetDivisor(fieldinfo) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -956,7 +953,7 @@ namespace CalleVex.Common.Data
                 fieldinfo = leftprofile.GetFieldInfo(NotesFieldId);
                 // Uses the divisor for this field's own charset.
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / CharsetDivisor(fieldinfo) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -1065,7 +1062,7 @@ namespace CalleVex.Common.Data
                 // Uses the divisor for this field's own charset.
                 fieldinfo = leftprofile.GetFieldInfo(GovernmentIdFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / CharsetDivisor(fieldinfo) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -1092,7 +1089,7 @@ namespace CalleVex.Common.Data
             {
                 fieldinfo = leftprofile.GetFieldInfo(CustomerIdFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / CharsetDivisor(fieldinfo) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -1120,7 +1117,7 @@ namespace CalleVex.Common.Data
             {
                 fieldinfo = leftprofile.GetFieldInfo(AccountFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / CharsetDivisor(fieldinfo) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -1147,7 +1144,7 @@ namespace CalleVex.Common.Data
             {
                 fieldinfo = leftprofile.GetFieldInfo(SpouseFieldId);
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / CharsetDivisor(fieldinfo) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
@@ -1175,7 +1172,7 @@ namespace CalleVex.Common.Data
                 fieldinfo = leftprofile.GetFieldInfo(ChildrenFieldId);
                 // Uses the divisor for this field's own charset.
                 if (fieldinfo != null)
-                    item.LeftSupportContent = fieldinfo.maxLength / (ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1) + lettersstring;
+                    item.LeftSupportContent = fieldinfo.maxLength / CharsetDivisor(fieldinfo) + lettersstring;
                 else
                     item.LeftSupportContent = notsupportstring;
             }
