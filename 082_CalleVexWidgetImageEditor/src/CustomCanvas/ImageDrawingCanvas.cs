@@ -625,15 +625,7 @@ namespace CalleVex.Widget.ImageEditor.CustomCanvas
                 // drawn into a new bitmap that owns its memory before the fixed block ends. The
                 // pixel format is always taken as 32bpp premultiplied ARGB, whatever
                 // bitSource.Format is.
-                using (Bitmap wrapped = new Bitmap(width, height, stride, System.Drawing.Imaging.PixelFormat.Format32bppPArgb, intPtr))
-                {
-                    newBitmap = new Bitmap(width, height, System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
-                    using (Graphics g = Graphics.FromImage(newBitmap))
-                    {
-                        g.CompositingMode = System.Drawing.Drawing2D.CompositingMode.SourceCopy;
-                        g.DrawImage(wrapped, new Rectangle(0, 0, width, height));
-                    }
-                }
+                newBitmap = CommonMethods.CopyFromPixels(width, height, stride, intPtr);
             }
             // return the bitmap
             return newBitmap;

@@ -160,7 +160,7 @@ namespace CalleVex.Widget.ImageEditor.Helper
             return src;
         }
 
-        private static Bitmap CopyFromPixels(int width, int height, int stride, IntPtr scan0)
+        internal static Bitmap CopyFromPixels(int width, int height, int stride, IntPtr scan0)
         {
             using (Bitmap wrapped = new Bitmap(width, height, stride, System.Drawing.Imaging.PixelFormat.Format32bppPArgb, scan0))
             {
