@@ -58,10 +58,7 @@ namespace CalleVex.Widget.ImageEditor.CustomControl
             string resId = string.Format("sticker{0}", index);
             Bitmap bmp = ImageWidgetResource.ImageWidgetResource.ResourceManager.GetObject(resId) as Bitmap;
             // The GDI handle from GetHbitmap is released once WPF has copied the pixels.
-            IntPtr pBitmap = bmp.GetHbitmap();
-
-            ImageSource iSource = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(pBitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
-            Helper.ShellUtilities.DeleteObject(pBitmap);
+            ImageSource iSource = Helper.CommonMethods.BitmapToBitmapSource(bmp);
             // Freezing makes the image read-only, so it can be shared with other threads and used
             // by handlers without copying.
             iSource.Freeze();
