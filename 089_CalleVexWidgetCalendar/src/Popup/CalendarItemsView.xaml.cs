@@ -28,7 +28,7 @@ namespace CalleVex.Widget.Calendar.Popup
 		private CalendarWorkSpaceViewModel _workSpaceVM;
         /// <summary>
         /// _item and _originalItem hold only the most recently added entry. Each AddView call
-        /// replaces them, so the final change check covers the last tab only.
+        /// replaces them; the final change check uses _items and _originalItems for every tab.
         /// </summary>
         private CalendarItem _item;
 		private CalendarItem _originalItem;
@@ -42,6 +42,7 @@ namespace CalleVex.Widget.Calendar.Popup
         /// two must stay aligned.
         /// </summary>
         private ObservableCollection<CalendarItem> _items;
+        private ObservableCollection<CalendarItem> _originalItems;
         private bool _isLoaded = false;
         
         public string sHeader
@@ -76,6 +77,7 @@ namespace CalleVex.Widget.Calendar.Popup
             this.isChanged = false;
             _workSpaceVM = vm;
             this._items = new ObservableCollection<CalendarItem>();
+            this._originalItems = new ObservableCollection<CalendarItem>();
             InitializeComponent();
             this.Loaded += new RoutedEventHandler(CalendarItemsView_Loaded);
             this.Unloaded += new RoutedEventHandler(CalendarItemsView_Unloaded);
@@ -143,6 +145,7 @@ namespace CalleVex.Widget.Calendar.Popup
             // Snapshot taken before any editing, so Save can detect whether the entry really
             // changed.
             this._originalItem = this._item.Clone() as CalendarItem;
+            this._originalItems.Add(this._originalItem);
             string type = itemVM.Item.CalendarType.ToString();
             index = type.IndexOf("_") + 1;
             type = type.Substring(index, type.Length - index);
@@ -182,6 +185,7 @@ namespace CalleVex.Widget.Calendar.Popup
             this._item = itemVM.Item;
             this._items.Add(this._item);
             this._originalItem = this._item.Clone() as CalendarItem;
+            this._originalItems.Add(this._originalItem);
             string type = itemVM.Item.CalendarType.ToString();
             index = type.IndexOf("_") + 1;
             type = type.Substring(index, type.Length - index);
@@ -373,7 +377,7 @@ namespace CalleVex.Widget.Calendar.Popup
                         // 음력일 경우 AlarmDate의 데이터를 년월일만 확인하여 처리함
                         if (item.DateType == "LUNAR" || item.DateType == "LEAP")
                         {
-                            bool bMonth1 = false;
+                            bool bMonth1 = item.DateType == "LEAP";
                             int tmpMonth1 = 0;
                             
                             // A reminder is converted only when one is actually set: the date is
@@ -397,8 +401,8 @@ namespace CalleVex.Widget.Calendar.Popup
                                 {
                                     tmpDay = daysInMonth;
                                 }
-                                // bMonth1 is always false here, so the reminder is converted as a
-                                // non-leap month even when DateType is "LEAP".
+                                // bMonth1 is true only when DateType is "LEAP", so the reminder is
+                                // converted in the leap month for leap-month entries.
                                 item.AlarmTargetDate = SolarLunarConverter.LunarToSolarCalendar(item.AlarmTargetDate.Year, item.AlarmTargetDate.Month , tmpDay, bMonth1);
 
                                 item.AlarmTargetDate = ReturnDateTime(item.AlarmTargetDate, tmpHour, tmpMonth1);
@@ -406,13 +410,14 @@ namespace CalleVex.Widget.Calendar.Popup
                         }
 
                         // 시작일과 종료일의 시간 체크
+                        CalendarEventView selectedEventView = this.ui_tab.SelectedContent as CalendarEventView;
                         if (DateTime.Compare(item.StartTime, item.EndTime) > 0 &&
-                            !(this.ui_tab.SelectedContent as CalendarEventView).VM.isPopupEndTimeValidPopup)
+                            (selectedEventView == null || !selectedEventView.VM.isPopupEndTimeValidPopup))
                         {
-                            (this.ui_tab.SelectedContent as CalendarEventView).VM.isPopupEndTimeValidPopup = true;
+                            if (selectedEventView != null) selectedEventView.VM.isPopupEndTimeValidPopup = true;
                             string txt = string.Format(Res.SCH_ERR_DURINGTIME, Res.SCH_EndDate, Res.SCH_StartDate);
                             WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Warning, txt);
-                            (this.ui_tab.SelectedContent as CalendarEventView).VM.isPopupEndTimeValidPopup = false;
+                            if (selectedEventView != null) selectedEventView.VM.isPopupEndTimeValidPopup = false;
                             return;
                         }
 
@@ -423,10 +428,10 @@ namespace CalleVex.Widget.Calendar.Popup
                             DateTime startTime;
 
                             // With one tab the flag is read from itemVM; otherwise it comes from
-                            // the selected event view.
+                            // the view model of this entry's own tab.
                             canStartDateEqualsTimeEvent = ui_tab.Items.Count == 1
                                                               ? itemVM.StartTimeEnabled
-                                                              : (this.ui_tab.SelectedContent as CalendarEventView).VM.StartTimeEnabled;
+                                                              : (((ui_tab.Items[i] as TabItem).Content as FrameworkElement).DataContext as CalendarEventViewModel).StartTimeEnabled;
 
                             // When only a date is chosen, the start is treated as 23:59 that day,
                             // so a reminder earlier on the same day still passes.
@@ -480,7 +485,15 @@ namespace CalleVex.Widget.Calendar.Popup
 
                 // New entries always count as changed. Existing ones count as changed only if they
                 // differ from the snapshot.
-                if (!this._item.IsNewItem && this._item.IsSameItem(this._originalItem))
+                bool anyChanged = false;
+                for (int i = 0; i < _items.Count; i++)
+                {
+                    if (_items[i].IsNewItem || !_items[i].IsSameItem(_originalItems[i]))
+                    {
+                        anyChanged = true;
+                    }
+                }
+                if (!anyChanged)
                 {
                     this.isChanged = false;
                 }
