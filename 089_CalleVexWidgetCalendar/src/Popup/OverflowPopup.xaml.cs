@@ -34,7 +34,7 @@ namespace CalleVex.Widget.Calendar.Popup
 		private ePIMSAppType _pimsType = ePIMSAppType.Calendar;
 
 		/// <summary>
-		/// isAddWithoutOverflow is not stored, so the message always uses the Message2 ending.
+		/// isAddWithoutOverflow selects the Message3 ending instead of the Message2 ending.
 		/// </summary>
 		public OverflowPopup(string modelName, eOverFlowTypes overflowType, IDeviceProfile profile, ePIMSAppType pimsType, bool isAddWithoutOverflow = false)
 		{
@@ -43,6 +43,7 @@ namespace CalleVex.Widget.Calendar.Popup
 			this._overflowTypes = overflowType;
 			this._deviceProfile = profile;
 			this._pimsType = pimsType;
+			this._isAddWithoutOverflow = isAddWithoutOverflow;
 
 			Loaded += new RoutedEventHandler(OverflowPopup_Loaded);
 			Unloaded += new RoutedEventHandler(OverflowPopup_Unloaded);
