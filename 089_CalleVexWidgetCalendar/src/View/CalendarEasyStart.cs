@@ -120,8 +120,8 @@ namespace CalleVex.Widget.Calendar.View
             }
             else if (this.workspace.EzSaveState == ServiceState.CheckPasswordFinished)
             {
-                // Other password outcomes keep the popup open and the handler attached.
-                if (this.workspace.PasswordState == PasswordStateType.InputtedCorectly)
+                // A correct password keeps the popup open and the handler attached.
+                if (this.workspace.PasswordState != PasswordStateType.InputtedCorectly)
                 {
                     this.workspace._afterStateChanged = null;
                     this._popup.Close();
