@@ -1113,7 +1113,9 @@ namespace CalleVex.Widget.Calendar.ViewModel
                     if (!DateTimeCompare(_startDate, _item.EndTime))
                     {
                         _item.EndTime = _startDate.AddMinutes(30);
+                        ReAssemblesEndDateString();
                         EndSunnyDate = sEndDateString;
+                        OnPropertyChanged("sEndDateString");
                     }
 
                 }
