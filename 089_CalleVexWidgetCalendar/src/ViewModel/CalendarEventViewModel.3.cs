@@ -596,7 +596,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
             get
             {
                 // Entries that are neither events nor to-dos get a null list, which the
-                // Sensitivity accessors would then loop over.
+                // Sensitivity accessors skip.
                 if (_item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
                 {
                     return SupportDataField.SensitivityArray;
@@ -615,6 +615,8 @@ namespace CalleVex.Widget.Calendar.ViewModel
             get
             {
                 int count = 0;
+                if (SensitivityList == null)
+                    return null;
                 // Empty or null sensitivity is stored as "Normal" the first time it is read.
                 if (_item.Sensitivity == "" || _item.Sensitivity == null)
                     _item.Sensitivity = "Normal";
@@ -631,6 +633,8 @@ namespace CalleVex.Widget.Calendar.ViewModel
             }
             set
             {
+                if (SensitivityList == null)
+                    return;
                 foreach (DetailInfoData data in SensitivityList)
                 {
 
