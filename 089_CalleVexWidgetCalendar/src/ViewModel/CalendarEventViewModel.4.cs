@@ -625,12 +625,15 @@ namespace CalleVex.Widget.Calendar.ViewModel
             {
                 try
                 {
-                    // The "0" branch has no return. The picker is re-enabled at once and the loop
-                    // may still overwrite "None".
+                    // The "0" branch turns the alarm off and returns before the loop.
                     if (value.Name == "0")
                     {
                         DDayAlarmTimePickerEnable = false;
                         _item.AlarmType = "None";
+                        OnPropertyChanged("AlarmCTLEnabled");
+                        OnPropertyChanged("AlarmSpinEnabled");
+                        OnPropertyChanged("DDayAlarmTimePickerEnable");
+                        return;
                     }
 
                     DDayAlarmTimePickerEnable = true;
@@ -1131,8 +1134,8 @@ namespace CalleVex.Widget.Calendar.ViewModel
                 // The expire date takes the start's hour and minute.
                 tempExpireDateTime = ReturnDateTime(value, _item.StartTime.Hour, _item.StartTime.Minute);
 
-                // This branch can assign StartTime, but the assignment below always overwrites it,
-                // so the final expire date is always the parsed date.
+                // When this branch assigns StartTime it returns, so that value is kept; otherwise
+                // the final expire date is the parsed date.
                 if (tempExpireDateTime.ToString("yyyy.MM.dd") != DateTime.Now.ToString("yyyy.MM.dd"))
                 {
                     if (DateTimeCompare(_item.StartTime, tempExpireDateTime) == false)
@@ -1140,6 +1143,9 @@ namespace CalleVex.Widget.Calendar.ViewModel
                         if (DateTimeHelper.IsSameDay(_item.RecurrenceStartDate, _item.RecurrenceExpireDate) == false)
                         {
                             _item.RecurrenceExpireDate = _item.StartTime;
+                            _expireDateString = _item.RecurrenceExpireDate.ToString("yyyy.MM.dd");
+                            OnPropertyChanged("ExpireDateString");
+                            return;
                         }
                     }
                 }
