@@ -75,10 +75,10 @@ namespace CalleVex.Widget.Calendar.ViewModel
                     {
                         // Builds the picked day in the year of StartTime. Type "5" takes its month
                         // from returnFlagMonth(ReMonth) + 1, so that call is read as a zero-based
-                        // month index. The DateTime constructor throws if the day does not exist
-                        // in that month, for example day 31 in a 30-day month, and this branch has
-                        // no catch.
-                        DateTime pickdate = new DateTime(_item.StartTime.Year, _item.RecurrenceType == "5" ? returnFlagMonth(ReMonth) + 1 : _item.StartTime.Month, value, _item.StartTime.Hour, _item.StartTime.Minute, _item.StartTime.Second);
+                        // month index. A day past the end of that month, for example day 31 in a
+                        // 30-day month, is taken as the last day of the month.
+                        int pickmonth = _item.RecurrenceType == "5" ? returnFlagMonth(ReMonth) + 1 : _item.StartTime.Month;
+                        DateTime pickdate = new DateTime(_item.StartTime.Year, pickmonth, Math.Min(value, DateTime.DaysInMonth(_item.StartTime.Year, pickmonth)), _item.StartTime.Hour, _item.StartTime.Minute, _item.StartTime.Second);
                         // A picked day before StartTime would place the first repeat in the past,
                         // so it moves forward one period: a month for type "3", a year for type
                         // "5".
@@ -91,12 +91,12 @@ namespace CalleVex.Widget.Calendar.ViewModel
                             if (_item.RecurrenceType == "3")
                             {
                                 if (_item.StartTime.Month != 12)
-                                    _item.RecurrenceStartDate = new DateTime(_item.StartTime.Year, _item.StartTime.Month + 1, value, _item.StartTime.Hour, _item.StartTime.Minute, _item.StartTime.Second);
+                                    _item.RecurrenceStartDate = new DateTime(_item.StartTime.Year, _item.StartTime.Month + 1, Math.Min(value, DateTime.DaysInMonth(_item.StartTime.Year, _item.StartTime.Month + 1)), _item.StartTime.Hour, _item.StartTime.Minute, _item.StartTime.Second);
                                 else if (_item.StartTime.Month == 12)
                                     _item.RecurrenceStartDate = new DateTime(_item.StartTime.Year + 1, 1, value, _item.StartTime.Hour, _item.StartTime.Minute, _item.StartTime.Second);
                             }
                             else if (_item.RecurrenceType == "5")
-                                _item.RecurrenceStartDate = new DateTime(_item.StartTime.Year + 1, _item.StartTime.Month, value, _item.StartTime.Hour, _item.StartTime.Minute, _item.StartTime.Second);
+                                _item.RecurrenceStartDate = pickdate.AddYears(1);
                         }
                         else
                         {
@@ -136,7 +136,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                                         plusyear = SolarLunarConverter.LunarToSolarCalendar(LunarYearFromStartTime + 1, 1, value, out _check);
                                 }
                                 else if (_item.RecurrenceType == "5")
-                                    plusyear = SolarLunarConverter.LunarToSolarCalendar(LunarYearFromStartTime + 1, LunarMonthFromStartTime, value, out _check);
+                                    plusyear = SolarLunarConverter.LunarToSolarCalendar(LunarYearFromStartTime + 1, returnFlagMonth(ReMonth) + 1, value, out _check);
 
                                 // Keeps the solar date from the conversion but takes hour, minute
                                 // and second from StartTime, so the time of day does not drift.
