@@ -83,12 +83,12 @@ namespace CalleVex.Widget.Calendar.ViewModel
                 // is checked.
                 int num = 0;
                 int num2;
-                if (this._item.IconType != null && this._item.IconType.Length > 0)
+                if (setItem.IconType != null && setItem.IconType.Length > 0)
                 {
                     // Assumes _iconArray and iconCheck hold at least 20 items.
                     for (num2 = 0; num2 < 20; num2++)
                     {
-                        if (this._item.IconType == this._iconArray[num2])
+                        if (setItem.IconType == this._iconArray[num2])
                         {
                             num = num2;
                             break;
@@ -101,17 +101,17 @@ namespace CalleVex.Widget.Calendar.ViewModel
                     string propertyNmae = "IconsChecked" + num;
                     OnPropertyChanged(propertyNmae);
                 }
-                else if (this._item.Type == "1")
+                else if (setItem.Type == "1")
                 {
                     // When there is no icon, type "1" defaults to icon 4 and everything else to
                     // icon 0. The default is also written back to the item.
-                    this._item.IconType = this._iconArray[4];
+                    setItem.IconType = this._iconArray[4];
                     this.iconCheck[4] = true;
                     OnPropertyChanged("IconsChecked4");
                 }
                 else
                 {
-                    this._item.IconType = this._iconArray[0];
+                    setItem.IconType = this._iconArray[0];
                     this.iconCheck[0] = true;
                     OnPropertyChanged("IconsChecked0");
                 }
@@ -121,16 +121,16 @@ namespace CalleVex.Widget.Calendar.ViewModel
                 this._lunarsolar = CalleVex.Common.Resources.Res.SCH_Solar;
                 if (setItem.CalendarType == CalendarEnumType.APPLE)
                 {
-                    if (this._item.DateType == "SOLAR")
+                    if (setItem.DateType == "SOLAR")
                     {
                         // For APPLE, a DateType other than SOLAR, LUNAR or LEAP leaves
                         // LunarSolarChecked unchanged.
                         LunarSolarChecked = false;
                     }
-                    else if (this._item.DateType == "LUNAR" || this._item.DateType == "LEAP")
+                    else if (setItem.DateType == "LUNAR" || setItem.DateType == "LEAP")
                     {
                         LunarSolarChecked = true;
-                        if (this._item.DateType == "LEAP")
+                        if (setItem.DateType == "LEAP")
                         {
                             this._lunarsolar = CalleVex.Common.Resources.Res.PHB_CSV_Leaf;
                             this.isLeap = true;
@@ -143,12 +143,12 @@ namespace CalleVex.Widget.Calendar.ViewModel
                 }
                 else if (setItem.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
                 {
-                    if (this._item.DateType == "LUNAR")
+                    if (setItem.DateType == "LUNAR")
                     {
                         LunarSolarChecked = true;
                         this._lunarsolar = CalleVex.Common.Resources.Res.SCH_Lunar;
                     }
-                    else if (this._item.DateType == "LEAP")
+                    else if (setItem.DateType == "LEAP")
                     {
                         LunarSolarChecked = true;
                         // Only DDAY entries set isleapstart. APPLE leap dates set isLeap alone.
@@ -163,9 +163,9 @@ namespace CalleVex.Widget.Calendar.ViewModel
 
                     // The DDAY base date has its own lunar/leap state. Any value other than LUNAR
                     // or LEAP is normalized to "SOLAR" on the item.
-                    if (this._item.BasicDateType == "LUNAR" || this._item.BasicDateType == "LEAP")
+                    if (setItem.BasicDateType == "LUNAR" || setItem.BasicDateType == "LEAP")
                     {
-                        if (this._item.BasicDateType == "LEAP")
+                        if (setItem.BasicDateType == "LEAP")
                         {
                             this._ddayBasicLunarsolar = CalleVex.Common.Resources.Res.PHB_CSV_Leaf;
                             this._isBaiscLeap = true;
@@ -179,7 +179,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                     }
                     else
                     {
-                        this._item.BasicDateType = "SOLAR";
+                        setItem.BasicDateType = "SOLAR";
                         BasicLuniSolarChecked = false;
                         this._ddayBasicLunarsolar = CalleVex.Common.Resources.Res.SCH_Solar;
                     }
@@ -294,10 +294,12 @@ namespace CalleVex.Widget.Calendar.ViewModel
                         }
                         else if (profileAlarmTimeType == CalleVex.Common.Data.EnumProfileAlarmTimeType.NONE)
                         {
-                            // int.Parse(null) throws if the matched alarm has no Name; the outer
-                            // catch then ends the whole fill.
-                            num3 = int.Parse(this.SetCalendarAlarm(setItem).Name);
-                            this._isAlarmChecked = (num3 > 0);
+                            // A matched alarm without a Name leaves the alarm state as set above.
+                            if (this.SetCalendarAlarm(setItem).Name != null)
+                            {
+                                num3 = int.Parse(this.SetCalendarAlarm(setItem).Name);
+                                this._isAlarmChecked = (num3 > 0);
+                            }
                         }
                         num3 = 0;
                         if (!this._calendarItems.IsSuperSet)
@@ -340,9 +342,9 @@ namespace CalleVex.Widget.Calendar.ViewModel
                         this._ExceptWeekendChecked = true;
                     }
                 }
-                // Everything above wrote defaults into the old this._item. This line replaces it,
-                // so only values copied into fields survive. Icon and date type defaults written
-                // earlier are lost unless setItem is the same object.
+                // Some values above were written into the old this._item. This line replaces it,
+                // so only values copied into fields or written to setItem survive. Icon and date
+                // type defaults are written to setItem, so they are kept.
                 this._item = setItem;
             }
             catch (Exception ex)
