@@ -689,23 +689,23 @@ namespace CalleVex.Widget.Calendar.ViewModel
 
                 // Monthly by weekday: iPickDate is the day of the month for the nth chosen
                 // weekday, counted from weekday 1. For example, with the 1st on a Wednesday (3),
-                // the 2nd Monday (index 1, Monday 1) gives 1*7 + (1-3) + 1 = 6. Since that is not
-                // above 0, another 7 is added, giving the 13th.
+                // the 2nd Monday (index 1, Monday 1) gives 1*7 + (1-3) + 1 = 6. Since the weekday
+                // difference is negative, another 7 is added, giving the 13th.
                 DateTime fDate = new DateTime(_item.StartTime.Year, _item.StartTime.Month, 1);
                 int iPickWeek = returnIndexWeek(iWeek);
                 System.DayOfWeek pickDayOfWeek = returnDayOfWeek(iTmp);
                 int iDiff = (int)pickDayOfWeek - (int)fDate.DayOfWeek;
                 int iPickDate = iPickWeek * 7 + iDiff + 1;
-                if (iPickDate <= 0)
+                if (iDiff < 0)
                 {
                     iPickDate += 7;
                 }
-                else if (iPickDate < _item.StartTime.Day)
+                if (iPickDate < _item.StartTime.Day)
                 {
                     fDate = new DateTime(_item.StartTime.Year, _item.StartTime.Month, 1).AddMonths(1);
                     iDiff = (int)pickDayOfWeek - (int)fDate.DayOfWeek;
                     iPickDate = iPickWeek * 7 + iDiff + 1;
-                    if (iPickDate <= 0)
+                    if (iDiff < 0)
                     {
                         iPickDate += 7;
                     }
@@ -766,13 +766,13 @@ namespace CalleVex.Widget.Calendar.ViewModel
                 _item.RecurrenceFlag = iDay;
 
                 DateTime fDate = new DateTime(_item.StartTime.Year, returnFlagMonth(ReMonth) + 1, 1);
-                // Unlike the monthly weekday case, 1 is added to the week index here. The day
-                // calculation then uses the pick week plus one.
-                int iPickWeek = returnIndexWeek(iWeek) + 1;
+                // As in the monthly weekday case, the week index counts from 0 and a negative
+                // weekday difference moves the day on by one week.
+                int iPickWeek = returnIndexWeek(iWeek);
                 System.DayOfWeek pickDayOfWeek = returnDayOfWeek(iTmp);
                 int iDiff = (int)pickDayOfWeek - (int)fDate.DayOfWeek;
                 int iPickDate = iPickWeek * 7 + iDiff + 1;
-                if (iPickDate <= 0)
+                if (iDiff < 0)
                 {
                     iPickDate += 7;
                 }
@@ -792,7 +792,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                     fDate = new DateTime(_item.StartTime.Year + 1, returnFlagMonth(ReMonth) + 1, 1);
                     iDiff = (int)pickDayOfWeek - (int)fDate.DayOfWeek;
                     iPickDate = iPickWeek * 7 + iDiff + 1;
-                    if (iPickDate <= 0)
+                    if (iDiff < 0)
                     {
                         iPickDate += 7;
                     }
@@ -863,7 +863,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                     break;
                 case "4":
                     RecurrenceType = Res.SCH_Recurrence_Monthly;
-                    ByDateChecked = true;
+                    ByDayChecked = true;
                     break;
                 case "5":
                     RecurrenceType = Res.SCH_Recurrence_Yearly;
@@ -871,7 +871,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                     break;
                 case "6":
                     RecurrenceType = Res.SCH_Recurrence_Yearly;
-                    ByDateChecked = true;
+                    ByDayChecked = true;
                     break;
             }
 
