@@ -534,10 +534,15 @@ namespace CalleVex.Widget.Calendar.ViewModel
                                SolarLunarConverter.LunarToSolarCalendar(LunarYearFromStartTime, LunarMonthFromStartTime, 1, out isLeap);
             int weekflagnum = returnIndexWeek(startdayflag);
             System.DayOfWeek dayofweek = returnDayOfWeek(dayofweekflag);
-            // Can be negative when the target weekday comes earlier in the week than the weekday
-            // of the 1st. For example, Tuesday (2) minus Thursday (4) gives -2. With ordinal index
-            // 1 this makes startday = 1*7 - 2 + 1 = 6.
+            // Is negative when the target weekday comes earlier in the week than the weekday
+            // of the 1st, and is then moved one week later. For example, Tuesday (2) minus
+            // Thursday (4) gives -2, which becomes 5. With ordinal index 1 this makes
+            // startday = 1*7 + 5 + 1 = 13.
             int weekday = (int)dayofweek - (int)monthStartDate.DayOfWeek;
+            if (weekday < 0)
+            {
+                weekday = weekday + 7;
+            }
             int startday = weekflagnum * 7 + weekday + 1;
             // A non-positive day would fall in the previous month, so it is moved one week later.
             if (startday <= 0)
@@ -552,9 +557,8 @@ namespace CalleVex.Widget.Calendar.ViewModel
 
                 weekday = (int)dayofweek - (int)monthStartDate.DayOfWeek;
                 startday = weekflagnum * 7 + weekday + 1;
-                // This check is strict (< 0), unlike the <= 0 check above, so a startday of 0 is
-                // left as is. AddDays(-1) then lands on the day before monthStartDate.
-                if (startday < 0)
+                // As in the first month, a negative weekday moves the day one week later.
+                if (weekday < 0)
                 {
                     startday = startday + 7;
                 }
@@ -570,7 +574,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                 weekday = (int)dayofweek - (int)monthStartDate.DayOfWeek;
                 startday = weekflagnum * 7 + weekday + 1;
 
-                if (startday < 0)
+                if (weekday < 0)
                 {
                     startday = startday + 7;
                 }
@@ -635,7 +639,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                 else
                 {
                     susra = SolarLunarConverter.LunarToSolarCalendar(LunarYearFromStartTime + 1, month, lunarday, out isLeap);
-                    _item.RecurrenceEveryDate = new DateTime(susra.Year, susra.Month, susra.Day, susra.Hour, susra.Minute, susra.Second);
+                    _item.RecurrenceEveryDate = new DateTime(susra.Year, susra.Month, susra.Day, _item.StartTime.Hour, _item.StartTime.Minute, _item.StartTime.Second);
                 }
             }
             else
@@ -761,8 +765,8 @@ namespace CalleVex.Widget.Calendar.ViewModel
 
         /// <summary>
         /// Returns the 0-based week index of the start day within its month. It is meant to
-        /// preselect the ordinal. For example, day 15 gives day=14 and weekf=2. One more week is
-        /// added when the start's weekday number is lower than the weekday number of the 1st.
+        /// preselect the ordinal. For example, day 15 gives day=14 and weekf=2. The weekday of the
+        /// 1st does not change the result.
         /// </summary>
         private int ReSetWeek()
         {
@@ -778,7 +782,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
 
             if (doW < 0)
             {
-                weeknum = weeknum + 1;
+                doW = doW + 7;
             }
 
             int weekf = 0;
