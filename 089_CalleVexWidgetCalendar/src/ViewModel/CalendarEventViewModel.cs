@@ -739,9 +739,10 @@ namespace CalleVex.Widget.Calendar.ViewModel
 
             // PopupSubFrame is called modally here, so the code below reads _patternPopupResult
             // only after the popup has closed through OK, Cancel or Remove.
+            _patternPopupResult = MessageBoxResult.None;
             WidgetEventAgent.PopupSubFrame(owner, patternSubFrame, true);
-            // _patternPopupResult is set to OK only in PopupOK and is never reset in this method,
-            // so once OK has been pressed, later Cancel or Remove closes also take this branch.
+            // _patternPopupResult is set to OK only in PopupOK and is reset before each opening,
+            // so Cancel or Remove closes take the other branch.
             if (_patternPopupResult == MessageBoxResult.OK)
             {
                 if (isPattern)
@@ -781,16 +782,19 @@ namespace CalleVex.Widget.Calendar.ViewModel
         // RecurrencePattern OK Command 
         public void PopupOK()
         {
+            DateTime previousStartTime = default(DateTime);
             if (null == _item) { throw new InvalidOperationException("Failed"); }
             else
             {
-                // StartTime is overwritten with the recurrence start before any check, so an event
-                // whose pattern fails validation still keeps this new start.
+                // StartTime is overwritten with the recurrence start before any check, and the
+                // previous start is put back when the pattern fails validation.
+                previousStartTime = _item.StartTime;
                 _item.StartTime = _item.RecurrenceStartDate;
             }
 
             if (!IsValidRecurrence(_item.StartTime, _item.EndTime))
             {
+                _item.StartTime = previousStartTime;
                 WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.TYPE_0_WARNING, Res.SCH_RecurrenceValid, "");
                 return;
             }
@@ -799,6 +803,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
             // no-end and occurrence-count patterns skip this test.
             if (!DateTimeCompare(_item.RecurrenceStartDate, _item.RecurrenceExpireDate) && ExpiredChecked)
             {
+                _item.StartTime = previousStartTime;
                 WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.TYPE_0_WARNING, Res.SCH_RecurrenceEndValid, "");
                 return;
             }
