@@ -302,6 +302,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
             // returns early and skips ClearSelection.
             if (_delItems.Count == this.CalendarModel.Appointments.Count)
             {
+                this.View.ui_CalendarViewCtrl.CalendarModel.IsContinueJob = false;
                 this.CalendarModel.ClearAppointment();
                 return;
             }
