@@ -14,7 +14,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
     {
         public void SetNavigatorDate()
         {
-            if (null != ContentCalendalViewModel && null == ContentCalendalViewModel.View) { return; }
+            if (null == ContentCalendalViewModel || null == ContentCalendalViewModel.View) { return; }
 
             // Defaults to a single date label. The week and split-month branches below turn on the
             // hyphen and second labels.
@@ -26,13 +26,12 @@ namespace CalleVex.Widget.Calendar.ViewModel
             this.CurrentYearVisibility2 = System.Windows.Visibility.Collapsed;
 
 
+            if (null == ContentCalendalViewModel.View.ui_CalendarViewCtrl || null == ContentCalendalViewModel.View.ui_CalendarViewCtrl.CurrentDateNavigator) { return; }
             this.CurrentMonthDay = ((System.Windows.Controls.ContentControl)ContentCalendalViewModel.View.ui_CalendarViewCtrl.CurrentDateNavigator).Content as string;
             String monthDay = "";
             String monthDay2 = "";
             String year = "";
             String year2 = "";
-
-            if (null == ContentCalendalViewModel.View.ui_CalendarViewCtrl || null == ContentCalendalViewModel.View.ui_CalendarViewCtrl.CurrentDateNavigator) { return; }
             DateTime startdate1 = ContentCalendalViewModel.View.ui_CalendarViewCtrl.CurrentDateNavigator.StartDate;
             DateTime enddate1 = ContentCalendalViewModel.View.ui_CalendarViewCtrl.CurrentDateNavigator.EndDate;
             // Guards against a navigator reporting an end before its start, so range labels never
@@ -367,7 +366,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
 
         /// <summary>
         /// Refreshes an existing appointment in place, unlike the overload above that creates one.
-        /// Reminders are added without clearing the existing ones.
+        /// Existing reminders are replaced by the one computed from the calendar item.
         /// </summary>
         public void ConvertCalendarItem2Appointment(Appointment appItem, CalendarItem calendarItem)
         {
@@ -384,6 +383,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
             appItem.IsAllDay = calendarItem.IsAllDay;
             appItem.IsCannotResizing = calendarItem.IsCannotResizning;
 
+            appItem.Reminders.Clear();
             DateTime? reminderTime = GetReminderTime(calendarItem);
             if (reminderTime != null)
             {
