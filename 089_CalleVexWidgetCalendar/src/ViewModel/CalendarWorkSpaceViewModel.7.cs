@@ -227,6 +227,12 @@ namespace CalleVex.Widget.Calendar.ViewModel
 				}
                 else 
                 {
+                    if (isSendToDevice)
+                    {
+                        this.CurrentCalendarItems.ChangeLog.Added.AddRange(originalLogAdded);
+                        this.CurrentCalendarItems.ChangeLog.Deleted.AddRange(originalLogDeleted);
+                        this.CurrentCalendarItems.ChangeLog.Updated.AddRange(originalLogChanged);
+                    }
                     return null;
                 }
 			}
