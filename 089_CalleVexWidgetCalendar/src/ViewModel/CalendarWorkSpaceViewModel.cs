@@ -610,9 +610,9 @@ namespace CalleVex.Widget.Calendar.ViewModel
             }
             set
             {
-                // Only a tab other than Month is remembered as the previous tab, so a
-                // Month-to-Month set keeps the earlier non-month tab in _preSelectedTabType.
-                if (_SelectedTabType != CalendarTab.Month)
+                // The current tab is remembered as the previous tab only when the tab actually
+                // changes, so re-setting the same tab keeps the earlier tab in _preSelectedTabType.
+                if (_SelectedTabType != value)
                 {
                     _preSelectedTabType = _SelectedTabType;
                 }
