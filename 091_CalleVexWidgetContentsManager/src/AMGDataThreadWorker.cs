@@ -76,6 +76,16 @@ namespace CalleVex.Widget.ContentsManager
                     }
 
                     //Thread Stop Check
+                    if (this.IsStop && !this.IsSuspend)
+                    {
+                        if (ThreadTrackBaseCompleteEvent != null)
+                        {
+                            ThreadTrackBaseCompleteEvent(null);
+                        }
+
+                        return;
+                    }
+
                     if (this.IsSuspend)
                     {
                         WaitEvent.WaitOne();
@@ -140,6 +150,16 @@ namespace CalleVex.Widget.ContentsManager
                     try
                     {
                         //Thread Stop Check
+                        if (this.IsStop && !this.IsSuspend)
+                        {
+                            if (ThreadTrackBaseCompleteEvent != null)
+                            {
+                                ThreadTrackBaseCompleteEvent(null);
+                            }
+
+                            return;
+                        }
+
                         if (this.IsSuspend)
                         {
                             WaitEvent.WaitOne();
