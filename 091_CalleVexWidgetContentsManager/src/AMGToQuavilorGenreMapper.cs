@@ -89,6 +89,7 @@ namespace CalleVex.Widget.ContentsManager{
                 case  27: return ReturnGenre(styleNum, QuavilorGenre.Country);
                 case  30: return ReturnGenre(styleNum, QuavilorGenre.EasyListening);
                 case  41: return ReturnGenre(styleNum, QuavilorGenre.Blues);
+                case 14073:
                 case  64: return ReturnGenre(styleNum, QuavilorGenre.Religious);
                 case  90: return ReturnGenre(styleNum, QuavilorGenre.Folk);
                 case  97: return ReturnGenre(styleNum, QuavilorGenre.Childrens);
