@@ -124,7 +124,9 @@ namespace CalleVex.Widget.ContentsManager
                               System.Globalization.CultureInfo culture)
         {
             byte[] imageBytes = values[0] as byte[];
-            // A direct unbox: values[1] must be a boxed MusicCoverViewType, or the cast throws.
+            // values[1] must be a boxed MusicCoverViewType; until it is, no image is returned.
+            if (!(values[1] is MusicCoverViewType))
+                return null;
             MusicCoverViewType musicCoverViewType = (MusicCoverViewType)values[1];
             string param = parameter as string;
 
