@@ -226,7 +226,15 @@ namespace CalleVex.Widget.ContentsManager
                         break;
                     }
 
-                    RemoveMediaFileFunc(aBrwsDel[i], bAllPlaylist, bDelActual, delParam.PlayList);
+                    try
+                    {
+                        RemoveMediaFileFunc(aBrwsDel[i], bAllPlaylist, bDelActual, delParam.PlayList);
+                    }
+                    catch (Exception delEx)
+                    {
+                        OBRARENLogger.Log(delEx.ToString());
+                        continue;
+                    }
                     // Counts only calls that returned without throwing.
                     delCount++;
                     Thread.Sleep(1);    // Context Exchange(효과 미미)
@@ -263,7 +271,7 @@ namespace CalleVex.Widget.ContentsManager
                 // With delCount 5 and MUSIC, the count 5 and the music label fill the format
                 // slots.
                 delResult.Message = String.Format(Res.CMT_DeleteComplete, delCount, strMark);
-                delResult.IsCanceled = true;
+                delResult.IsCanceled = IsCancel;
                 _delCompleteEvent(delResult);
             }
         }
