@@ -151,15 +151,15 @@ namespace CalleVex.Widget.ContentsManager
                     if (curProperyData.PropertyName != Res.CMN_Select)
                     {
                         // For a range the filled test looks only at ValueTo; otherwise only
-                        // ValueFrom. A null value throws on Trim, and text that is not an integer
-                        // throws from int.Parse.
+                        // ValueFrom. A null value, or text that is not an integer, counts as
+                        // blank.
                         if (curProperyData.IsCondition && curProperyData.CanHaveRange && curConditionOperatorData.OperatorValue == PlayListProperty.ConditionCompare.CONDITION_COMPARE_RANGE)
                         {
-                            if (!string.IsNullOrEmpty(this.ValueTo.Trim()))
+                            if (!string.IsNullOrEmpty(this.ValueTo) && !string.IsNullOrEmpty(this.ValueTo.Trim()))
                             {
-                                int valueTo = int.Parse(this.ValueTo.Trim());
+                                int valueTo;
                                 // Zero or a negative play time counts as blank, e.g. "0" or "-5".
-                                if (valueTo > 0)
+                                if (int.TryParse(this.ValueTo.Trim(), out valueTo) && valueTo > 0)
                                 {
                                     ret = true;
                                 }
@@ -167,10 +167,10 @@ namespace CalleVex.Widget.ContentsManager
                         }
                         else
                         {
-                            if (!string.IsNullOrEmpty(this.ValueFrom.Trim()))
+                            if (!string.IsNullOrEmpty(this.ValueFrom) && !string.IsNullOrEmpty(this.ValueFrom.Trim()))
                             {
-                                int valueFrom = int.Parse(this.ValueFrom.Trim());
-                                if (valueFrom > 0)
+                                int valueFrom;
+                                if (int.TryParse(this.ValueFrom.Trim(), out valueFrom) && valueFrom > 0)
                                 {
                                     ret = true;
                                 }
