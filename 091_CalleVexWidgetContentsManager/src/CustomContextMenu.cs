@@ -918,15 +918,15 @@ namespace CalleVex.Widget.ContentsManager
                 return;
             }
 
-            // The count here is of IsDefault columns, but every column with a position in range is
-            // placed, AlbumArt included. A slot that is still unfilled adds an empty name.
+            // The slot count is the highest position among IsDefault columns, but every column with a
+            // position in range is placed, AlbumArt included. Slots left unfilled are skipped.
             int visibleCount = 0;
             int i;
             for (i = 0; i < _gridColumnHeader.Count; i++)
             {
-                if (_gridColumnHeader[i].IsDefault)
+                if (_gridColumnHeader[i].IsDefault && _gridColumnHeader[i].DefalutPosition > visibleCount)
                 {
-                    visibleCount++;
+                    visibleCount = _gridColumnHeader[i].DefalutPosition;
                 }
             }
 
@@ -949,6 +949,10 @@ namespace CalleVex.Widget.ContentsManager
 
             for (int j = 0; j < visibleCount; j++)
             {
+                if (string.IsNullOrEmpty(columnNames[j]))
+                {
+                    continue;
+                }
                 visibles += columnNames[j];
                 visibleWidths += visibleWidthArray[j];
                 visibles += ";";
