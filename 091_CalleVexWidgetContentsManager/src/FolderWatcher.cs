@@ -87,14 +87,16 @@ namespace CalleVex.Widget.ContentsManager
 
 			newWatcher.Changed += new FileSystemEventHandler( FolderChangeEventHandler );
 			newWatcher.Created += new FileSystemEventHandler( FolderAddEventHandler );
-			// Deleted is never hooked here, so FolderDeleteEventHandler does not run from these
-			// watchers.
+			newWatcher.Deleted += new FileSystemEventHandler( FolderDeleteEventHandler );
+			// Deleted is hooked here, so FolderDeleteEventHandler removes deleted files from the
+			// library.
 			newWatcher.Renamed += new RenamedEventHandler( FolderRenameEventHandler );
 
 			newWatcher.IncludeSubdirectories = isIncludeSubdirectories;
 			newWatcher.EnableRaisingEvents = true;
 
-			this._WatchingFolders.Add( newWatcher );
+			lock( this._WatchingFolders.SyncRoot )
+				this._WatchingFolders.Add( newWatcher );
 			return true;
 		}
 
@@ -105,7 +107,8 @@ namespace CalleVex.Widget.ContentsManager
 				if ( string.Compare( fileWatcher.Path, folderPath ) == 0 )
 				{
 					fileWatcher.EnableRaisingEvents = false;
-					this._WatchingFolders.Remove( fileWatcher );
+					lock( this._WatchingFolders.SyncRoot )
+						this._WatchingFolders.Remove( fileWatcher );
 
 					return true;
 				}
@@ -132,7 +135,10 @@ namespace CalleVex.Widget.ContentsManager
 
 		public void SyncDBnFolders()
 		{
-			foreach( FileSystemWatcher fileWatcher in this._WatchingFolders )
+			object[] watchers;
+			lock( this._WatchingFolders.SyncRoot )
+				watchers = this._WatchingFolders.ToArray();
+			foreach( FileSystemWatcher fileWatcher in watchers )
 			{
 				CheckForSync_DBtoFolder( fileWatcher.Path );
 				CheckForSync_FoldertoDB( fileWatcher.Path );
@@ -191,7 +197,8 @@ namespace CalleVex.Widget.ContentsManager
 			try
 			{
 				// Events come on thread-pool threads while the list is added to and removed from
-				// elsewhere, so the loop can throw; the outer catch logs that.
+				// elsewhere, so the loop holds the list's lock.
+				lock( this._FileCreateWatchingList )
 				foreach( FileCreateDoneInfo createInfo in this._FileCreateWatchingList )
 				{
 					if ( createInfo.FilePath == e.FullPath )
@@ -223,7 +230,8 @@ namespace CalleVex.Widget.ContentsManager
 			// short gap is not seen by the loop.
 			doCreateDoneCB.BeginInvoke( info, FileWatchCreateDone, null );
 
-			this._FileCreateWatchingList.Add( info );
+			lock( this._FileCreateWatchingList )
+				this._FileCreateWatchingList.Add( info );
 			Console.WriteLine("Create Event Start");
 		}
 
@@ -285,7 +293,7 @@ namespace CalleVex.Widget.ContentsManager
 		{
             createDoneFuncArg.isAvailable = false;
 			// Waits 1, 2, 4 … 32 seconds, doubling after each failed open; past 60 seconds it
-			// waits with no time limit until a change event comes.
+			// retries every 60 seconds, or sooner when a change event comes.
 			int sleepTime = 1000;
 			bool isChanged = false;
 
@@ -294,7 +302,7 @@ namespace CalleVex.Widget.ContentsManager
 			{
 				if ( sleepTime > 1000 * 60 )
 				{
-					isChanged = createDoneFuncArg.ChangedEvent.WaitOne();
+					isChanged = createDoneFuncArg.ChangedEvent.WaitOne( 1000 * 60, false );
 				}
 				else
 				{
@@ -318,18 +326,24 @@ namespace CalleVex.Widget.ContentsManager
 			// gone, this throws and the file is not added.
 			FileStream file = new FileStream( createDoneFuncArg.FilePath, FileMode.Open, FileAccess.Read );
 			_AddMediaFileMutex.WaitOne();
-			file.Close();
-			Console.WriteLine( "In Mutex{0}", createDoneFuncArg.FilePath );
-			// Checked inside the mutex so AddMediaFile and the view refresh for one file never
-			// overlap with another add.
-			if ( createDoneFuncArg.isAvailable )
+			try
 			{
-				bool result = true;
-				this._MainWnd.AddMediaFile( createDoneFuncArg.FilePath, false, ref result );
+				file.Close();
+				Console.WriteLine( "In Mutex{0}", createDoneFuncArg.FilePath );
+				// Checked inside the mutex so AddMediaFile and the view refresh for one file never
+				// overlap with another add.
+				if ( createDoneFuncArg.isAvailable )
+				{
+					bool result = true;
+					this._MainWnd.AddMediaFile( createDoneFuncArg.FilePath, false, ref result );
 
-				this.RefreshContentsView( createDoneFuncArg.FilePath );
+					this.RefreshContentsView( createDoneFuncArg.FilePath );
+				}
 			}
-			_AddMediaFileMutex.ReleaseMutex();
+			finally
+			{
+				_AddMediaFileMutex.ReleaseMutex();
+			}
 			Console.WriteLine( "Release Mutex{0}", createDoneFuncArg.FilePath );
 
 			return createDoneFuncArg;
@@ -348,7 +362,8 @@ namespace CalleVex.Widget.ContentsManager
 				// Closed only after EndInvoke, since the wait thread no longer uses the event by
 				// then.
 				createDoneInfo.ChangedEvent.Close();
-				this._FileCreateWatchingList.Remove( this.FindInFileCreateWatchingList( createDoneInfo.FilePath ) );
+				lock( this._FileCreateWatchingList )
+					this._FileCreateWatchingList.Remove( this.FindInFileCreateWatchingList( createDoneInfo.FilePath ) );
 			}
 			catch( Exception e )
 			{
@@ -561,7 +576,8 @@ namespace CalleVex.Widget.ContentsManager
 				fileWatcher.Renamed -= new RenamedEventHandler( FolderRenameEventHandler );
 			}
 
-			this._FileCreateWatchingList.Clear();
+			lock( this._FileCreateWatchingList )
+				this._FileCreateWatchingList.Clear();
 		}
 	}
 }
