@@ -103,9 +103,11 @@ namespace CalleVex.Widget.ContentsManager
                     resultParam = value.ToString();
                 }
 
-                // long.Parse throws on an empty or DBNull column; a negative value wraps to a huge
+                // An empty, DBNull or unparsable column is shown as 0; a negative value wraps to a huge
                 // UInt64.
-                result = fileManager.GetPlayTimeToString((System.UInt64)long.Parse(resultParam));
+                long playLength = 0;
+                long.TryParse(resultParam, out playLength);
+                result = fileManager.GetPlayTimeToString((System.UInt64)playLength);
             }
 
             return result;
