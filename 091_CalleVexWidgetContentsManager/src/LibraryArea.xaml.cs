@@ -437,7 +437,7 @@ namespace CalleVex.Widget.ContentsManager
 		{
 			var curPlayListName = playListName.Trim();
 
-			int curIndex = ui_lbxAlbumListBar.Items.Count;
+			int curIndex = ui_lbxAlbumListBar.Items.Cast<PlayListProperty>().Count(pl => pl.PlayListType != (int)PlayListProperty.EPlayListType.Device);
 
 			PlayListProperty newProp = new PlayListProperty(curPlayListName);
 			newProp.ContentsType = Convert.ToInt32(ContentsManagerData.EMediaType2EContentsType(CurrentLibraryInfo.CurrentMediaType));
@@ -1366,7 +1366,7 @@ namespace CalleVex.Widget.ContentsManager
 			{
 				format = "MusicPlayer";
 			}
-			else if (e.Data.GetDataPresent("VideoViewArea"))
+			else if (e.Data.GetDataPresent("VideoViewArea") && !IsFilePathList(e.Data.GetData("VideoViewArea") as DraggedData))
 			{
 				format = "VideoViewArea";
 			}
@@ -1591,6 +1591,12 @@ namespace CalleVex.Widget.ContentsManager
 			}
 		}
 
+
+		private bool IsFilePathList(DraggedData draggedData)
+		{
+			IList list = draggedData == null ? null : draggedData.Data as IList;
+			return list != null && list.Count > 0 && list[0] is string;
+		}
 
 		private void ui_lbxAlbumListBar_Drop(object sender, DragEventArgs e)
 		{
