@@ -267,7 +267,8 @@ namespace CalleVex.Widget.ContentsManager
                 return;
             }
 
-            txt.DetailCount = int.Parse(ui_txtSetSync.Text);
+            int detailCount;
+            txt.DetailCount = int.TryParse(ui_txtSetSync.Text, out detailCount) ? detailCount : syncNum;
             txt.RowCount    = ui_lstLyricsEditView.Items.Count;
             txt.RowPosition = ui_lstLyricsEditView.Items.CurrentPosition;
             txt.LyricLength = numericEnd;
@@ -505,7 +506,8 @@ namespace CalleVex.Widget.ContentsManager
             {
                 // This counts lines by repeatedly cutting just past each "\r". When it ends, cnt
                 // is one less than the number of CRLF pairs. For example, "a\r\nb\r\nc" leaves cnt
-                // = 1, so only "a" and "b" become rows and text after the last CRLF is not added.
+                // = 1, so the loop below makes rows "a" and "b"; text after the last CRLF is then
+                // added as a last row.
                 for (int a = 0; a < s; a++)
                 {
                     until = listDataTemp.IndexOf("\r\n");
@@ -523,11 +525,17 @@ namespace CalleVex.Widget.ContentsManager
                     string time;
 
                     iLen = listData.IndexOf("\r\n");
+                    if (iLen < 0) iLen = listData.Length;
                     time = Left(listData, iLen);
-                    listData = Mid(listData, iLen + 2, listData.Length);
+                    listData = Mid(listData, Math.Min(iLen + 2, listData.Length), listData.Length);
 
                     LyricsInfo item = new LyricsInfo(null, time);
                     this._lyricsData.Add(item);
+                }
+                if (listData != "")
+                {
+                    this._lyricsData.Add(new LyricsInfo(null, listData));
+                    cnt++;
                 }
 
                 ui_lstLyricsEditView.ItemsSource = (_lyricsData);
@@ -546,7 +554,7 @@ namespace CalleVex.Widget.ContentsManager
             compareLyrics = listData;
             var until = 0;
             string listDataTemp = listData;
-            int s = listDataTemp.Length;
+            int s = listDataTemp == null ? 0 : listDataTemp.Length;
 
             string aaa = "";
             aaa = EndPos(pos2);
@@ -555,7 +563,7 @@ namespace CalleVex.Widget.ContentsManager
             // The sync button stays visible only when no timed rows were loaded. If existing timed
             // lyrics are parsed, it is hidden.
             ui_btnSetSync.Visibility = Visibility.Visible;
-            if (listData.Length != 10 && listData != null)
+            if (listData != null && listData.Length != 10)
             {
                 ui_btnSetSync.Visibility = Visibility.Collapsed;
                 for (int a = 0; a < s; a++)
@@ -1124,6 +1132,7 @@ namespace CalleVex.Widget.ContentsManager
         private void ui_btnSyncSave_Click(object sender, RoutedEventArgs e)
         {
             bool bSet = false;
+            this.LrcLyrics = "";
             for (int i = 0; i < ui_lstLyricsEditView.Items.Count; i++)
             {
                 LyricsInfo Position = ui_lstLyricsEditView.Items[i] as LyricsInfo;
@@ -1140,7 +1149,6 @@ namespace CalleVex.Widget.ContentsManager
                     {
                         bSet = true;
                     }
-                    cnt++;
                 }
                 else
                 {
@@ -1351,6 +1359,7 @@ namespace CalleVex.Widget.ContentsManager
             {
                 WidgetEventAgent.MessageBoxPopup(TypedMessagePanel.MessageType.Exclamation,
                         Res.CTM_UNKNOWN_ERROR, string.Empty);
+                return null;
             }
             return str;
         }
