@@ -315,6 +315,11 @@ namespace CalleVex.Widget.ContentsManager
                 }
             }
 
+            if(cntSuccess > 0)
+            {
+                DBManager.Instance.UpdateTable(DBManager._tableEnum.MUSIC);
+            }
+
             _progressWindow.IsSuccessed = (cntSuccess > 0) ? true : false;
 
             int failCnt = cntTotal - cntSuccess;
