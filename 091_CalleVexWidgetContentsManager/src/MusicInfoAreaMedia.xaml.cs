@@ -96,7 +96,7 @@ namespace CalleVex.Widget.ContentsManager
             }
             else if (ui_tclMedia.SelectedIndex == 1)
             {
-                if (!_isLoadedNews)
+                if (!_isLoadedNews && MediaSearchTitle != null)
                 {
                     SetNewsData(MediaSearchTitle);
                 }
