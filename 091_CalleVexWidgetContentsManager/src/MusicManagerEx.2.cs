@@ -178,7 +178,7 @@ namespace CalleVex.Widget.ContentsManager
 
             this.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
             {
-                if (e.PropertyName == " AlbumCountVal")
+                if (e.PropertyName == "AlbumCountVal")
                 {
                     TextBlock albumCount = VisualTreeSearch.GetDescendantByName(lbxitem, "ui_txtAlbumCnt") as TextBlock;
                     albumCount.Text = changedItem.AlbumCount;
@@ -570,6 +570,8 @@ namespace CalleVex.Widget.ContentsManager
             DataTable allMusicTable = DBManager.Instance.GetTable(DBManager._tableEnum.audiotable);
             if (allMusicTable == null)
             {
+                MainWnd.IsMusicUpdateRunning = false;
+                ProgressCompleteMessage(String.Format(Res.CTM_UpdateCount, 0), true);
                 return;
             }
 
@@ -580,11 +582,11 @@ namespace CalleVex.Widget.ContentsManager
             string strPath = "";
             IList selectedItemsList = null;
 
-            // SelectedItems belongs to the UI thread, so only the reference is taken through the
+            // SelectedItems belongs to the UI thread, so a copy is taken through the
             // dispatcher before the loop walks it.
             this.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
                 {
-                    selectedItemsList = this.ui_lsvMusicList.SelectedItems;
+                    selectedItemsList = new ArrayList(this.ui_lsvMusicList.SelectedItems);
                 }
                 ));
 
