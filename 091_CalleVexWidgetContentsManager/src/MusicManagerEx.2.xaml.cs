@@ -51,11 +51,12 @@ namespace CalleVex.Widget.ContentsManager
                 ((EditableTextBlock)sender).Text = defaultName;
                 return;
             }
-            // The old value is cleared before the rename, so EditCoverViewItemName receives an
-            // empty old name.
+            // The old value is kept before it is cleared, so EditCoverViewItemName receives the
+            // original name.
+            string oldName = e.OldValue;
             e.OldValue = "";
             // 이름을 수정하면 커버뷰와 뮤직리스트의 이름을 변경한다.
-            EditCoverViewItemName(e.OldValue, curName);
+            EditCoverViewItemName(oldName, curName);
         }
         private void RemoveCoverviewItemExcludeCurrentView(DataRow item) { }
         private void AddCoverviewItemExcludeCurrentView(DataRow item) { }
@@ -595,10 +596,10 @@ namespace CalleVex.Widget.ContentsManager
             if (ui_ucLibraryArea.CurrentSelectedPlayListType == PlayListProperty.EPlayListType.Normal
                 || ui_ucLibraryArea.CurrentSelectedPlayListType == PlayListProperty.EPlayListType.Test)
             {
-                // Unlike the insert path, the smart filter is used here even when it is empty, so
-                // the filter ends in " AND " with nothing after it.
+                // As in the insert path, an empty smart filter falls back to the managed-only
+                // condition.
                 filter = string.Format("{0}='{1}' AND NID <> {2} AND {3}",
-                                        groupValue, ContentsManagerData.EscapeSinglequotationMark(coverName), dbNID, SmartFilterString);
+                                        groupValue, ContentsManagerData.EscapeSinglequotationMark(coverName), dbNID, string.IsNullOrEmpty(SmartFilterString) ? "IsManaged = true" : SmartFilterString);
             }
             else
             {
