@@ -325,7 +325,7 @@ namespace CalleVex.Widget.ContentsManager
         public void ToggleListBoxContextMenu(string header, Visibility visibility)
         {
             ContextMenu horiConMenu = ui_lbxCoverHorizontalView.ContextMenu;
-            ContextMenu wrapConMenu = ui_lbxCoverHorizontalView.ContextMenu;
+            ContextMenu wrapConMenu = ui_lbxCoverWrapView.ContextMenu;
 
             foreach (var item in horiConMenu.Items)
             {
@@ -618,7 +618,7 @@ namespace CalleVex.Widget.ContentsManager
                 return;
             }
 
-            if (ui_lbxCoverHorizontalView.SelectedItem == null)
+            if (ui_lbxCoverWrapView.SelectedItem == null)
             {
                 ShowMusicInfoArea(null);
                 return;
