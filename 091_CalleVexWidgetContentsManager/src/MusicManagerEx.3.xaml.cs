@@ -825,7 +825,7 @@ namespace CalleVex.Widget.ContentsManager
             RichInfo richInfo = musicInfo.RichInfoData;
             // The NID is copied only when it starts with a digit, otherwise the rich info keeps
             // its earlier MusicNID before the database lookup.
-            if (char.IsDigit(rview["NID"].ToString(), 0))
+            if (rview["NID"].ToString().Length > 0 && char.IsDigit(rview["NID"].ToString(), 0))
             {
                 richInfo.MusicNID = int.Parse(rview["NID"].ToString());
             }
@@ -839,7 +839,7 @@ namespace CalleVex.Widget.ContentsManager
                 richInfo.AlbumArtist = rview["AlbumArtist"].ToString();
                 // The release date is filled from the track's Year column as text.
                 richInfo.AlbumReleaseDate = rview["Year"].ToString();
-                if (char.IsDigit(rview["Rating"].ToString(), 0))
+                if (rview["Rating"].ToString().Length > 0 && char.IsDigit(rview["Rating"].ToString(), 0))
                 {
                     // The album rating falls back to the song's own Rating when no rich record
                     // exists.
