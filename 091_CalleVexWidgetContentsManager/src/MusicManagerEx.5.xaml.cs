@@ -207,7 +207,7 @@ namespace CalleVex.Widget.ContentsManager
 
       if (e.LeftButton == MouseButtonState.Pressed)
       {
-        if (ui_lbxCoverWrapView.SelectedItem != null && DragDropStatus != DragDropStausType.HorizontalCoverViewIsDragging)
+        if (ui_lbxCoverHorizontalView.SelectedItem != null && DragDropStatus != DragDropStausType.HorizontalCoverViewIsDragging)
           DragDropStatus = DragDropStausType.HorizontalCoverViewIsDragging;
       }
     }
