@@ -141,10 +141,10 @@ namespace CalleVex.Widget.ContentsManager
 					if (lbl != null)
 					{
 						lbl.Content = rating;
-						// The held value always points at the row of SelectedItem, not the row
-						// being looped over, so with several rows selected only one row is held
-						// for ApplyStarHolderChangedValue.
-						SetStarHolderValue(rating, (ui_lsvMusicList.SelectedItem as DataRowView).Row);
+						// The holder keeps one row, so on a drag refresh a row already held is
+						// written out before the row being looped over is held.
+						if (isByDrag) ApplyStarHolderChangedValue();
+						SetStarHolderValue(rating, row.Row);
 					}	
 
 					// On a drag refresh only the label and the held value change; the database
@@ -754,6 +754,8 @@ namespace CalleVex.Widget.ContentsManager
 				{
 					var filepath = row.Row["FilePath"].ToString();
 					var musicTableRow = GetDataRowFromMusicTable(filepath);
+					if (musicTableRow == null)
+						continue;
 					// The value written back equals the one read; the BeginEdit/EndEdit pair is
 					// there to raise a change for the row so UpdateTable and bindings pick it up.
 					var hasLyrics = (bool)musicTableRow["HasLyrics"];
