@@ -277,7 +277,7 @@ namespace CalleVex.Widget.ContentsManager
                     SetMusicRating(int.Parse(item.Tag.ToString()), null, false);
                     break;
                 case "ui_cmnuResetPlayCount":
-                    ResetPalyCount(selectedItem.CoverName);
+                    ResetPalyCount("InWrapView");
                     break;
                 case "ui_subPlayListItem":             // add to play list
                     this.ui_lsvMusicList.SelectAll();
