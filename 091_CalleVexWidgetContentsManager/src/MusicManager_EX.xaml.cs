@@ -568,6 +568,7 @@ namespace CalleVex.Widget.ContentsManager
                 {
                     // With no cover selected, the method stops here. The list is left on the
                     // managed-only filter set above.
+                    _isSearching = false;
                     return;
                 }
                 // In the All layout, the search is narrowed to the selected cover's category
