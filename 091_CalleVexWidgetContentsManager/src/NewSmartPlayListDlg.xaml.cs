@@ -242,18 +242,18 @@ namespace CalleVex.Widget.ContentsManager
                     if (!string.IsNullOrEmpty(item.ProperyData.DBColumnName))
                     {
                         // Playtime values must parse as an int and be above zero; Between checks
-                        // only ValueTo. A non-numeric value makes int.Parse throw.
+                        // only ValueTo. A non-numeric value is rejected with the same message.
                         if (item.ProperyData.PropertyType == SmartPlayListPropertyValueType.Playtime)
                         {
                             if (item.ConditionOperatorData.OperatorValue == PlayListProperty.ConditionCompare.Between)
                             {
-                                if (string.IsNullOrEmpty(item.ValueTo) || int.Parse(item.ValueTo) <= 0)
+                                if (string.IsNullOrEmpty(item.ValueTo) || !IsPositiveInt(item.ValueTo))
                                 {
                                     WidgetEventAgent.MessageBoxPopup(this, string.Format(Res.CTM_EmptyConditionValue, item.Name));
                                     return false;
                                 }
                             }
-                            else if (string.IsNullOrEmpty(item.ValueFrom) || int.Parse(item.ValueFrom) <= 0)
+                            else if (string.IsNullOrEmpty(item.ValueFrom) || !IsPositiveInt(item.ValueFrom))
                             {
                                 WidgetEventAgent.MessageBoxPopup(this, string.Format(Res.CTM_EmptyConditionValue, item.Name));
                                 return false;
@@ -288,6 +288,12 @@ namespace CalleVex.Widget.ContentsManager
                 }
             }
             return true;
+        }
+
+        private static bool IsPositiveInt(string value)
+        {
+            int result;
+            return int.TryParse(value, out result) && result > 0;
         }
 
         /// <summary>
