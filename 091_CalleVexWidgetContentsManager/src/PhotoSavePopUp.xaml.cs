@@ -140,6 +140,11 @@ namespace CalleVex.Widget.ContentsManager
             SubFrameInstance.Title = Res.CMN_Save + " | " + file.Name;
 
             //Load Image
+            if (fileData.ThumbnailImage == null)
+            {
+                ui_imgThumbs.Source = new BitmapImage(new Uri("pack://application:,,,/CalleVex.Widget.ContentsManager;component/images/list_icon_picture.PNG"));
+                return;
+            }
             MemoryStream stream = new MemoryStream(fileData.ThumbnailImage, 0, fileData.ThumbnailImage.Length, false, false);
             BitmapImage imgOrig = new BitmapImage();
             imgOrig.BeginInit();
@@ -252,6 +257,10 @@ namespace CalleVex.Widget.ContentsManager
             {
                 try
                 {
+                    if (imgOrig.Format == PixelFormats.Indexed8 || imgOrig.Format == PixelFormats.Indexed4 || imgOrig.Format == PixelFormats.Indexed2 || imgOrig.Format == PixelFormats.Indexed1)
+                    {
+                        imgOrig = new FormatConvertedBitmap(imgOrig, PixelFormats.Bgra32, null, 0);
+                    }
                     WriteableBitmap wbSource = new WriteableBitmap(imgOrig);
 
                     //Source pixel reference
