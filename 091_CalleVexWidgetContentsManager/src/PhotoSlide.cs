@@ -115,6 +115,8 @@ namespace CalleVex.Widget.ContentsManager
 
         string _savedFilePath = null;
 
+        bool _captureFailed = false;
+
         WidgetEventHandler _widgetEventHandler;
 
         #endregion
@@ -237,8 +239,11 @@ namespace CalleVex.Widget.ContentsManager
             // containers.
             ui_lsvImageThumbnail.DataContext = null;
 
-            _deviceManager.ConnectionEvent -= new System.EventHandler<DeviceManagementEventArgs>(OnDeviceManager_Connected);
-            _deviceManager = null;
+            if (_deviceManager != null)
+            {
+                _deviceManager.ConnectionEvent -= new System.EventHandler<DeviceManagementEventArgs>(OnDeviceManager_Connected);
+                _deviceManager = null;
+            }
 
             WidgetEventAgent.WidgetEventCalled -= _widgetEventHandler;
             _widgetEventHandler = null;
@@ -480,11 +485,7 @@ namespace CalleVex.Widget.ContentsManager
             {
                 BitmapSource bitmapSrc = null;
 
-                bitmapSrc = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
-                    bmp.GetHbitmap(),
-                    IntPtr.Zero,
-                    Int32Rect.Empty,
-                    BitmapSizeOptions.FromEmptyOptions());
+                bitmapSrc = CalleVex.Media.MetaData.BitmapExtension.Convert(bmp);
 
                 FormatConvertedBitmap bitmapSrc24 = new FormatConvertedBitmap();
                 bitmapSrc24.BeginInit();
@@ -687,6 +688,7 @@ namespace CalleVex.Widget.ContentsManager
         /// </summary>
         private void SaveCaptureImage()
         {
+            _captureFailed = false;
             try
             {
                 SaveClipImage(ui_lsvImageThumbnail.SelectedItem as CustomDataRow);
@@ -839,6 +841,7 @@ namespace CalleVex.Widget.ContentsManager
             catch (Exception e)
             {
                 OBRARENLogger.Log("PhotoSlide Error :" + e.Message);
+                _captureFailed = true;
             }
         }
 
@@ -1377,6 +1380,8 @@ namespace CalleVex.Widget.ContentsManager
                 saveWindow.Filter = Res.CMN_AllSupportedMediaType + "(*.gif) |*.gif";
 
             SaveCaptureImage();
+            if (_captureFailed)
+                return;
 
             MessageBoxFrame framePopup = new MessageBoxFrame(saveWindow, Res.CMN_SaveAs_File);
             WidgetEventAgent.PopupSubFrame(this, framePopup, true);
@@ -1817,6 +1822,8 @@ namespace CalleVex.Widget.ContentsManager
                 if (_slideMode == SlideMode.MY_IMAGE)
                 {
                     SaveCaptureImage();
+                    if (_captureFailed)
+                        return;
 
                     string saveToDevicePath = _tempSaveDirectory + "\\MyPhoto.mgi";
 
@@ -1831,6 +1838,8 @@ namespace CalleVex.Widget.ContentsManager
                 else if (_slideMode == SlideMode.PHONE_SLIDE)
                 {
                     SaveCaptureImage();
+                    if (_captureFailed)
+                        return;
                     // Going past the phone slide limit only shows a message. Building and sending
                     // still go ahead.
                     if (ui_lsvImageThumbnail.Items.Count > PhotoMakerMaxCountPhone)
