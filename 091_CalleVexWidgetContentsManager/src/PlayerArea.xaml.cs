@@ -525,11 +525,21 @@ namespace CalleVex.Widget.ContentsManager
             {
                 CurrentPlayItem = GetPlayListItem_DataRow(current);
 
-                // Unplayable items are skipped by recursing in the same direction. In Repeat_All
-                // with no playable file left, this keeps wrapping.
+                // Unplayable items are skipped by recursing in the same direction. The search
+                // gives up once as many items as the list holds have been skipped.
                 if (!IsPlayableItem(CurrentPlayItem))
                 {
-                    if (!SetCurrentPlayItem_PrevNextItem(isPrev))
+                    if (_skipCount >= count)
+                    {
+                        _skipCount = 0;
+                        return false;
+                    }
+
+                    _skipCount++;
+                    bool isFound = SetCurrentPlayItem_PrevNextItem(isPrev);
+                    _skipCount = 0;
+
+                    if (!isFound)
                     {
                         return false;
                     }                   
@@ -1344,7 +1354,7 @@ namespace CalleVex.Widget.ContentsManager
         {
             //dispatcherPriority.Normal은 delegate 수행 순번 결정
 
-            SetTopType((int)_enumPlayInfo.Visual_Title);
+            SetTopType(_playInfo.nVisualType);
 
             ui_btnPlay.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
             {
@@ -1707,6 +1717,8 @@ namespace CalleVex.Widget.ContentsManager
         /// engine since.
         /// </summary>
         private bool _isPlayOwnerMe;
+
+        private int _skipCount;
 
         private WidgetEventHandler _widgetEventHandler;
 
