@@ -144,11 +144,7 @@ namespace CalleVex.Widget.ContentsManager
             try
             {
                 System.Windows.Media.Imaging.BitmapSource bitmapSourceTemp = null;
-                bitmapSourceTemp = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
-                    bmp.GetHbitmap(),
-                    IntPtr.Zero,
-                    System.Windows.Int32Rect.Empty,
-                    System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                bitmapSourceTemp = CalleVex.Media.MetaData.BitmapExtension.Convert(bmp);
 
                 System.Windows.Media.Imaging.FormatConvertedBitmap newFormatedBitmapSource = new System.Windows.Media.Imaging.FormatConvertedBitmap();
                 newFormatedBitmapSource.BeginInit();
