@@ -38,14 +38,22 @@ namespace CalleVex.Widget.ContentsManager
             else
             {
                 byte[] tempByteArray = values[1] as byte[];
-                MemoryStream tempStreamSrc = new MemoryStream(tempByteArray);
+                try
+                {
+                    MemoryStream tempStreamSrc = new MemoryStream(tempByteArray);
 
-                bitmapImage = new BitmapImage();
-                bitmapImage.BeginInit();
-                bitmapImage.StreamSource = tempStreamSrc;
-                bitmapImage.CreateOptions = BitmapCreateOptions.IgnoreColorProfile;
-                // This decode is outside any try, so unreadable bytes throw out of Convert.
-                bitmapImage.EndInit();
+                    bitmapImage = new BitmapImage();
+                    bitmapImage.BeginInit();
+                    bitmapImage.StreamSource = tempStreamSrc;
+                    bitmapImage.CreateOptions = BitmapCreateOptions.IgnoreColorProfile;
+                    // Unreadable bytes leave the cell drawn without an image.
+                    bitmapImage.EndInit();
+                }
+                catch (Exception e)
+                {
+                    System.Console.WriteLine(e);
+                    bitmapImage = null;
+                }
             }
 
             ImageSource targetImageSource = null;
