@@ -130,15 +130,19 @@ namespace CalleVex.Widget.ContentsManager
         {
             int result = 0;
 
-            result = ReadByte(_aslFile, StrToByteArray(_fileHeader.magic_key), 9 /*sizeof(_fileHeader.magic_key)*/);
-            result = ReadByte(_aslFile, StrToByteArray(_fileHeader.model_str), 11 /*sizeof(_fileHeader.model_str)*/);
+            byte[] magic = new byte[9];
+            result = ReadByte(_aslFile, magic, 9 /*sizeof(_fileHeader.magic_key)*/);
+            _fileHeader.magic_key = Encoding.ASCII.GetString(magic).TrimEnd('\0');
+            byte[] model = new byte[11];
+            result = ReadByte(_aslFile, model, 11 /*sizeof(_fileHeader.model_str)*/);
+            _fileHeader.model_str = Encoding.ASCII.GetString(model).TrimEnd('\0');
 
-            if(_fileHeader.magic_key.Equals("SECSLIDE"))
+            if(!_fileHeader.magic_key.Equals("SECSLIDE"))
             {
                 // error !
                 return 0;
             }
-            if(_fileHeader.model_str.Equals("MAJOR"))
+            if(!_fileHeader.model_str.Equals("MAJOR"))
             {
                 // error !
                 return 0;
@@ -157,11 +161,11 @@ namespace CalleVex.Widget.ContentsManager
             return result;
         }
 
-        private int ReadItemHeader(ASL_ITEM item, bool readItem)
+        private int ReadItemHeader(ref ASL_ITEM item, bool readItem)
         {
             int result = 0;
 
-            byte[] bytes = StructureToByteArray(item.item_header.name);
+            byte[] bytes = new byte[68];
             result = ReadByte(_aslFile, bytes, 68 /*sizeof(item.item_header.name)*/);
             item.item_header.name = System.Text.Encoding.ASCII.GetString(bytes);
             
@@ -171,7 +175,7 @@ namespace CalleVex.Widget.ContentsManager
             long pos = _aslFile.Position;
 
             long itemEnd = (long)item.item_header.offset + (long)item.item_header.size;
-            if(readItem && itemEnd <= pos && itemEnd <= _aslFile.Length)
+            if(readItem && pos <= (long)item.item_header.offset && itemEnd <= _aslFile.Length)
             {
                 _aslFile.Seek((long)item.item_header.offset, SeekOrigin.Begin);
 
@@ -257,7 +261,7 @@ namespace CalleVex.Widget.ContentsManager
                 for (int i = 0; i < itemTotal; i++)
                 {
                     ASL_ITEM item = new ASL_ITEM();
-                    ReadItemHeader(item, true);
+                    ReadItemHeader(ref item, true);
                     _items.Add(item);
                     _ItemCount++;
                 }
@@ -393,6 +397,7 @@ namespace CalleVex.Widget.ContentsManager
             {
                 _aslFile.Write(_items[j].img_data, 0, (int)_items[j].item_header.size);
             }
+            result = 1;
 
             _aslFile.Close();
             
