@@ -157,6 +157,11 @@ namespace CalleVex.Widget.ContentsManager
                 CompleteMessage(message);
                 if (isAutoClose)
                 {
+                    if (progressCloseTimer != null)
+                    {
+                        progressCloseTimer.Stop();
+                        progressCloseTimer.Tick -= new EventHandler(ProgressAreaClose_Tick);
+                    }
                     progressCloseTimer = new DispatcherTimer();
                     // 3000 ms, which is 3 seconds.
                     progressCloseTimer.Interval = new TimeSpan(0, 0, 0, 0, 3000);
