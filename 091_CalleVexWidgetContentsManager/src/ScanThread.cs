@@ -50,7 +50,7 @@ namespace CalleVex.Widget.ContentsManager
                 _scanCompleteEvent(scanResult);
             }
 
-            if (_threadHandleScan != null)
+            if (_threadHandleScan != null && _threadHandleScan == Thread.CurrentThread)
             {
                 _threadHandleScan.Abort();
                 _threadHandleScan = null;
