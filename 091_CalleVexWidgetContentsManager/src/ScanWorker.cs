@@ -259,12 +259,12 @@ namespace CalleVex.Widget.ContentsManager {
                     string winFolderPath = System.Environment.ExpandEnvironmentVariables("%WinDir%");
                     string progFolderPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ProgramFiles);
 
-                    // The comparison is exact and case-sensitive, so a differently cased or
-                    // trailing-slash path for the same folder is not excluded.
-                    if (info.FullName.Equals(winFolderPath) == true)
+                    // The comparison ignores case but is otherwise exact, so a trailing-slash
+                    // path for the same folder is not excluded.
+                    if (info.FullName.Equals(winFolderPath, StringComparison.OrdinalIgnoreCase) == true)
                         return;
 
-                    if (info.FullName.Equals(progFolderPath) == true)
+                    if (info.FullName.Equals(progFolderPath, StringComparison.OrdinalIgnoreCase) == true)
                         return;
                 }
 
