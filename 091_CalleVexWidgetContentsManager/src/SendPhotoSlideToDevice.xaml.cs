@@ -22,8 +22,8 @@ namespace CalleVex.Widget.ContentsManager
     public partial class SendPhotoSlideToDevice : UserControl
     {
         /// <summary>
-        /// Set on the first Loaded only, so the event subscription and the list fill are not
-        /// repeated if the control is loaded again.
+        /// Set on Loaded and cleared on Unloaded, so the event subscription and the list fill
+        /// happen once per load.
         /// </summary>
         bool _isInit ;
         string[] _filePaths;
@@ -110,6 +110,7 @@ namespace CalleVex.Widget.ContentsManager
             // subscription, because delegates compare equal by target and method.
             UI.Events.WidgetEventAgent.WidgetEventCalled -= new UI.Events.WidgetEventHandler(WidgetEventAgent_WidgetEventCalled);
             _devList = null;
+            _isInit = false;
         }
 
         /// <summary>
@@ -128,7 +129,7 @@ namespace CalleVex.Widget.ContentsManager
 
                 // Entries are numbered from 1 up to and including MaxID. If MaxID is missing, the
                 // default of 0 skips the loop.
-                int maxId = (int)Microsoft.Win32.Registry.GetValue("HKEY_CURRENT_USER\\Software\\Quavilor\\Kies\\DeviceDB", "MaxID", 0);
+                int maxId = (Microsoft.Win32.Registry.GetValue("HKEY_CURRENT_USER\\Software\\Quavilor\\Kies\\DeviceDB", "MaxID", 0) as int?) ?? 0;
                 for (int i = 1; i <= maxId; i++)
                 {
                     string modelDBRegistryKey = String.Format("HKEY_CURRENT_USER\\Software\\Quavilor\\Kies\\DeviceDB\\{0:D}", i);
