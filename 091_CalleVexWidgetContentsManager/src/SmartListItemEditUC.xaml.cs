@@ -423,6 +423,11 @@ namespace CalleVex.Widget.ContentsManager
 
         private void thisUC_UnLoaded(object sender, RoutedEventArgs e)
         {
+            if (Data == null)
+            {
+                return;
+            }
+
             ManualControlData2Property();
         }
 
