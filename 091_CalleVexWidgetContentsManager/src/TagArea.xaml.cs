@@ -117,6 +117,10 @@ namespace CalleVex.Widget.ContentsManager
 
                     foreach (DataRow dataRow in _gridControl.SelectedItems)
                     {
+                        if (dataRow.RowState == DataRowState.Detached || dataRow.RowState == DataRowState.Deleted)
+                        {
+                            continue;
+                        }
                         DBManager.Instance.UpdateFileKeyword(nid, long.Parse(dataRow["NID"].ToString()), true);
                     }
 
@@ -306,6 +310,10 @@ namespace CalleVex.Widget.ContentsManager
                 {
                     foreach (DataRow dataRow in _gridControl.SelectedItems)
                     {
+                        if (dataRow.RowState == DataRowState.Detached || dataRow.RowState == DataRowState.Deleted)
+                        {
+                            continue;
+                        }
                         if(button.IsChecked == true)
                             DBManager.Instance.UpdateFileKeyword(selectedTag.NID, long.Parse(dataRow["NID"].ToString()), true);
                         else
