@@ -176,9 +176,8 @@ namespace CalleVex.Widget.ContentsManager
                 this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, (Action)(
                     () =>
                     {
-                        // The list box row index is used as the index into _albumInfoList. This
-                        // holds only while every album produced a row, because albums without
-                        // tracks were skipped.
+                        // Albums without tracks produced no row, so the list box row index is
+                        // mapped back to its index in _albumInfoList.
                         for (nIndex = 0; nIndex < ui_mainlistBox.Items.Count; nIndex++)
                         {
                             ObservableCollection<SelectedMusicsInfo> selMusics = (ui_mainlistBox.Items[nIndex] as GetMusicsInfoData).selectedMusics;
@@ -196,7 +195,7 @@ namespace CalleVex.Widget.ContentsManager
 
                                         if (musicInfo.SongID == track.TrackId)
                                         {
-                                            selectAlbumList.Add(nIndex);
+                                            selectAlbumList.Add(GetAlbumIndex(nIndex));
                                             selectInfoList.Add(nInfo);
 
                                             break;
@@ -258,6 +257,20 @@ namespace CalleVex.Widget.ContentsManager
                    Close();
                }
              ));
+        }
+
+        private int GetAlbumIndex(int nRow)
+        {
+            for (int i = 0; i < _albumInfoList.Count; i++)
+            {
+                AlbumInfo albumInfo = (AlbumInfo)_albumInfoList[i];
+                if (albumInfo != null && albumInfo.Tracks != null)
+                {
+                    if (nRow == 0) return i;
+                    nRow--;
+                }
+            }
+            return -1;
         }
 
         private void ui_btnClose_Click(object sender, RoutedEventArgs e)
