@@ -131,7 +131,8 @@ namespace CalleVex.Widget.ContentsManager
                 albumResult.Add(None);
 
                 // Items must be empty before ItemsSource is assigned, or WPF throws.
-                ui_lvwAlbums.Items.Clear();
+                if (ui_lvwAlbums.ItemsSource == null)
+                    ui_lvwAlbums.Items.Clear();
                 ui_lvwAlbums.ItemsSource = albumResult;
                 ui_lvwAlbums.Items.Refresh();
                 // Setting index 0 raises SelectionChanged, which draws the first album's details
