@@ -162,8 +162,10 @@ namespace CalleVex.Widget.ContentsManager
         ///<param name="e"/>
         private void ui_lsvSelectedMusics_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // SelectedIndex is -1 when the selection is cleared, and the index below would then
-            // throw.
+            // SelectedIndex is -1 when the selection is cleared; the last selected track is kept
+            // then.
+            if (ui_lsvSelectedMusics.SelectedIndex < 0)
+                return;
             _selectTrack = ui_lsvSelectedMusics.SelectedIndex;
 
             // Tracks already looked up are redrawn from the cached result instead of querying
