@@ -935,7 +935,7 @@ namespace CalleVex.Widget.ContentsManager
                 return;
 
             List<string> paths = new List<string>();
-            foreach (DataRow row in ui_dtgVideo.SelectedItems)
+            foreach (DataRow row in new ArrayList(ui_dtgVideo.SelectedItems))
             {
                 if (CheckFileExist(row))
                     paths.Add(row["FilePath"].ToString());
