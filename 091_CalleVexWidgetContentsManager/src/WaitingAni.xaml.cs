@@ -22,6 +22,10 @@ namespace CalleVex.Widget.ContentsManager
             // Removing before adding keeps exactly one handler when the control is loaded again.
             this.IsVisibleChanged -= WaitingAni_IsVisibleChanged;
             this.IsVisibleChanged += new DependencyPropertyChangedEventHandler(WaitingAni_IsVisibleChanged);
+            if (this.IsVisible)
+            {
+                (this.FindResource("ui_stbLoading") as Storyboard).Begin();
+            }
         }
 
         /// <summary>
