@@ -1173,7 +1173,7 @@ namespace CalleVex.Widget.ContentsManager
 
             List<string> list = new List<string>();
 
-            foreach (DataRow item in ui_dtgPhoto.SelectedItems)
+            foreach (DataRow item in new ArrayList(ui_dtgPhoto.SelectedItems))
             {
                 if (CheckFileExist(item))
                 {
@@ -3111,12 +3111,15 @@ namespace CalleVex.Widget.ContentsManager
                             byte[] imageData = new byte[height * stride];
                             converted.CopyPixels(imageData, stride, 0);
 
-                            // The Bitmap wraps the pinned array without copying it. GetHbitmap
-                            // below makes a copy before the array can move.
+                            // The Bitmap wraps the pinned array without copying it, so a copy is
+                            // made while the array is still pinned.
                             fixed (byte* p = imageData)
                             {
                                 System.IntPtr iptr = new System.IntPtr(p);
-                                img = new System.Drawing.Bitmap(width, height, stride, System.Drawing.Imaging.PixelFormat.Format32bppRgb, iptr);
+                                using (System.Drawing.Bitmap pinnedImg = new System.Drawing.Bitmap(width, height, stride, System.Drawing.Imaging.PixelFormat.Format32bppRgb, iptr))
+                                {
+                                    img = new System.Drawing.Bitmap(pinnedImg);
+                                }
                             }
                         }
 
@@ -3124,7 +3127,11 @@ namespace CalleVex.Widget.ContentsManager
                         {
                             // The thumbnail is re-encoded in the same format as the file on disk,
                             // read here from the original image.
-                            System.Drawing.Imaging.ImageFormat pngFormat = System.Drawing.Image.FromFile(item["FilePath"].ToString()).RawFormat;
+                            System.Drawing.Imaging.ImageFormat pngFormat;
+                            using (System.Drawing.Image srcImg = System.Drawing.Image.FromFile(item["FilePath"].ToString()))
+                            {
+                                pngFormat = srcImg.RawFormat;
+                            }
                             System.Drawing.Bitmap img2 = System.Drawing.Image.FromHbitmap(img.GetHbitmap());
                             MemoryStream memo = new MemoryStream();
                             img2.Save(memo, pngFormat);
