@@ -142,8 +142,15 @@ namespace CalleVex.MainStage
                 Type type2;
                 WidgetHelper.GetWidgetType(e.Exception.Source, out type2);
 
+                if (mainWindow == null)
+                {
+                    e.Handled = true;
+                    return;
+                }
+
                 RegistryManager.RemoveStartupWidgetNamespacesofStage(mainWindow.ui_MainFrame._currStageIndex);
                 Type t;
+                bool removeFailedWidget = false;
                 foreach (WidgetBase widget in mainWindow.ui_MainFrame._widgetBaseDictionary.Values)
                 {
                     t = widget.GetType();
@@ -154,10 +161,13 @@ namespace CalleVex.MainStage
                     else
                     {
                         // Removing while enumerating the dictionary would invalidate the
-                        // enumerator, so the loop stops right after the removal.
-                        mainWindow.ui_MainFrame._widgetBaseDictionary.Remove(t);
-                        break;
+                        // enumerator, so the removal is done after the loop.
+                        removeFailedWidget = true;
                     }
+                }
+                if (removeFailedWidget)
+                {
+                    mainWindow.ui_MainFrame._widgetBaseDictionary.Remove(type2);
                 }
             }
             catch(Exception exp)
