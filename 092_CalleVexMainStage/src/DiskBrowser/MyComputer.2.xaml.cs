@@ -309,9 +309,10 @@ namespace CalleVex.MainStage.DiskBrowser
                                 IFileSystemObject_ srcFSObject = FileService_.GetFileSystemObject(connection, cbitem.FullPath);
                                 if (srcFSObject == null)
                                 {
-                                    // If a source can no longer be resolved, the whole paste loop
-                                    // ends here, before Start is called.
-                                    return;
+                                    // A source that can no longer be resolved is skipped, and the
+                                    // remaining items are still pasted.
+                                    fileXfer.FileXferPass();
+                                    continue;
                                 }
 
                                 fileXfer.SetFolder(srcFSObject.ParentPath, dstFolder.FullPath);
@@ -348,7 +349,7 @@ namespace CalleVex.MainStage.DiskBrowser
                                         }
                                         break;
                                     }
-                                    else if (sameOpAllApply == true)
+                                    else if (child.Name == srcFSObject.Name && sameOpAllApply == true)
                                     {
                                         if (sameOpNoOverWrite == true)
                                         {
