@@ -169,10 +169,9 @@ namespace CalleVex.MainStage.DiskBrowser
 								break;
 							}
 
-							// This check runs for the first child even when its name does not
-							// match. So once "skip all" is active, every later file is skipped,
-							// whether or not it clashes.
-							if (isApplyAll.Value)
+							// Once "skip all" is active, a later file whose name matches a child
+							// is skipped without asking.
+							if (isApplyAll.Value && obj.Name.ToUpper() == xObj.Name.ToUpper())
 							{
 								if (isApplyStatus)
 								{
@@ -737,9 +736,8 @@ namespace CalleVex.MainStage.DiskBrowser
 									}
 									else if (ddata.Element.ToString() == "CalleVex.VideoPlayerLibrary.VideoPlayerMediaKit.DirectShow.Controls.MediaUriElement")
 									{
-										// This reads item 0 on every pass, not item mi, so each
-										// pass resolves the same path.
-										string strPath = (fileList[0] as string);
+										// Each pass resolves the path of item mi.
+										string strPath = (fileList[mi] as string);
 
 										xObj = FileService_.GetFileSystemObject(null, strPath);
 
@@ -806,7 +804,7 @@ namespace CalleVex.MainStage.DiskBrowser
 											break;
 										}
 
-										if (isApplyAll.Value)
+										if (isApplyAll.Value && obj.Name.ToUpper() == xObj.Name.ToUpper())
 										{
 											if (isApplyStatus)
 											{
