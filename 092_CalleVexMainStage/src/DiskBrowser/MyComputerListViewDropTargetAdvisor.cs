@@ -116,9 +116,9 @@ namespace CalleVex.MainStage.DiskBrowser
                             // window and Begin use whatever job CopyTo leaves.
                             IFileJob_ fileJob = new CalleVex.Services.FileServiceImpl.FileJob_();
                             if (target is IDrive_)
-                                (srcObj as IFolder_).CopyTo((IDrive_)target, ref fileJob);
+                                srcObj.CopyTo((IDrive_)target, ref fileJob);
                             else if (target != null)
-                                (srcObj as IFolder_).CopyTo(target, ref fileJob);
+                                srcObj.CopyTo(target, ref fileJob);
 
 
                             fileXfer.SetFolder(srcObj.ParentPath, target.FullPath);
