@@ -326,7 +326,7 @@ namespace CalleVex.MainStage
 				RegistryManager.IsEngPage = 0;
 
 			_updateTimer = new DispatcherTimer();
-			_updateTimer.Interval = new TimeSpan(2000);
+			_updateTimer.Interval = TimeSpan.FromMilliseconds(2000);
 			_updateTimer.Tick += new EventHandler(UpdateCheckTimer);
 
 			_updateTimer.Start();
