@@ -71,11 +71,10 @@ namespace CalleVex.MainStage {
 
                 //Make Modal Stack
                 while (childFrame.IsModal && ownerFrame != null) {
-                    // Both stacks receive the selected frame and its direct owner on every pass,
-                    // not the walked childFrame/ownerFrame, so after the loop they hold one
-                    // repeated pair per modal level above the selection.
-                    childFrameStack.Push(selectedSubFrame.OwnerFrame);
-                    ownerFrameStack.Push(selectedSubFrame);
+                    // Both stacks receive the walked childFrame/ownerFrame pair on every pass,
+                    // so after the loop they hold one pair per modal level above the selection.
+                    childFrameStack.Push(ownerFrame);
+                    ownerFrameStack.Push(childFrame);
 
                     childFrame = ownerFrame;
                     ownerFrame = ownerFrame.OwnerFrame;
@@ -633,8 +632,8 @@ namespace CalleVex.MainStage {
                 }
 
                 if (imageFillType == RegistryManager.SettingImageFillType.Uniform_To_Fill) {
-                    // Uniform_To_Fill uses Stretch.None, so the image is drawn at its own size.
-                    mainbackgroundVisualBrush.Stretch = Stretch.None;
+                    // Uniform_To_Fill uses Stretch.UniformToFill, so the image fills the window keeping its aspect ratio.
+                    mainbackgroundVisualBrush.Stretch = Stretch.UniformToFill;
                 }
             }
 
