@@ -85,8 +85,8 @@ namespace CalleVex.MainStage
                 }
                 else if (args.EventName == WidgetEventName.PIMS_CHECK)
                 {
-                    // The flag is only written when at least one widget is open. With none open,
-                    // PhonebookItem.CheckPimsWidgetActive keeps whatever value it had before.
+                    // The flag is set from the open widgets. With none open,
+                    // PhonebookItem.CheckPimsWidgetActive is set to false.
                     if (_widgetBaseDictionary.Values.Count > 0)
                     {
                         bool bMQWidgetExists = false;
@@ -106,6 +106,7 @@ namespace CalleVex.MainStage
                         PhonebookItem.CheckPimsWidgetActive = bMQWidgetExists;
                         return;
                     }
+                    PhonebookItem.CheckPimsWidgetActive = false;
                 }
             }
 
@@ -193,9 +194,9 @@ namespace CalleVex.MainStage
                         this.BtnImageViewer_Click(sender, fArgs);
                 }
 
-                // SHOW_IMAGE is also handled by the if/else chain above, so this block runs
-                // BtnImageViewer_Click a second time for the same event.
-                if (args.EventName == WidgetEventName.SHOW_IMAGE)
+                // SHOW_IMAGE is already handled by the if/else chain above, so this branch
+                // is not reached for it.
+                else if (args.EventName == WidgetEventName.SHOW_IMAGE)
                 {
                     FileWidgetEventArgs fArgs = args as FileWidgetEventArgs;
                     if (fArgs != null)
