@@ -432,7 +432,7 @@ namespace CalleVex.MainStage
                 this.ui_grdMainFrameScreen.Children.Remove(this.ui_rtgDisabledArea);
                 _firmwareUpdateCheckTimer.Stop();
                 IDeviceManagement iTest = ServiceManager.Resolve<IDeviceManagement>();
-                iTest.DisableErrorRecovery(true);
+                iTest.DisableErrorRecovery(false);
                 FirmWareUpdateCloseDelegate v = FirmWareUpdateCloseEventHandler;
                 if (v != null)
                 {
