@@ -628,6 +628,8 @@ namespace CalleVex.MainStage
 
         private SplashWindow _splashWindow = null;
 
+        private readonly ManualResetEvent _splashWindowCreated = new ManualResetEvent(false);
+
         private double _splashPercent = -1;
         private string _splashVersionText = null;
 
@@ -708,6 +710,7 @@ namespace CalleVex.MainStage
             // Shutting down the dispatcher on Closed lets Dispatcher.Run return, so the splash
             // thread can end.
             _splashWindow.Closed += (s, e) => _splashWindow.Dispatcher.InvokeShutdown(); ;
+            this._splashWindowCreated.Set();
 
             // Dispatcher.Run blocks and pumps messages for the splash window until its dispatcher
             // is shut down.
@@ -923,6 +926,7 @@ namespace CalleVex.MainStage
                 {
                     // The splash window belongs to its own thread, so it has to be closed through
                     // that thread's dispatcher.
+                    this._splashWindowCreated.WaitOne();
                     this._splashWindow.Dispatcher.Invoke
                     (
                         DispatcherPriority.Normal,
