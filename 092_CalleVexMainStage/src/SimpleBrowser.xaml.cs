@@ -91,7 +91,17 @@ namespace CalleVex.MainStage
 
                 if (!_allowMultiPopup)
                 {
-                    _singlePopupBrowserDictionary.Add(url, browser);
+                    lock (_singlePopupBrowserDictionary)
+                    {
+                        SimpleBrowser existing;
+                        if (_singlePopupBrowserDictionary.TryGetValue(url, out existing))
+                        {
+                            MainWindow.ApplicationClosed -= browser.Application_Closed;
+                            existing.Dispatcher.BeginInvoke(DispatcherPriority.ContextIdle, new Action(() => { existing.Activate(); }));
+                            return;
+                        }
+                        _singlePopupBrowserDictionary.Add(url, browser);
+                    }
                 }
 
                 browser.Closed += OnSimpleBrowserClosed;
@@ -145,10 +155,13 @@ namespace CalleVex.MainStage
                 SimpleBrowser browser = null;
                 // The existing window may belong to another thread, so it is activated through its
                 // own dispatcher.
-                if (_singlePopupBrowserDictionary.TryGetValue(url, out browser))
+                lock (_singlePopupBrowserDictionary)
                 {
-                    browser.Dispatcher.BeginInvoke(DispatcherPriority.ContextIdle, new Action(() => { browser.Activate(); }));
-                    return;
+                    if (_singlePopupBrowserDictionary.TryGetValue(url, out browser))
+                    {
+                        browser.Dispatcher.BeginInvoke(DispatcherPriority.ContextIdle, new Action(() => { browser.Activate(); }));
+                        return;
+                    }
                 }
             }
 
@@ -181,7 +194,10 @@ namespace CalleVex.MainStage
 
                 if (!_allowMultiPopup)
                 {
-                    _singlePopupBrowserDictionary.Add(url, browser);
+                    lock (_singlePopupBrowserDictionary)
+                    {
+                        _singlePopupBrowserDictionary.Add(url, browser);
+                    }
                 }
                 browser.Closed += OnSimpleBrowserClosed;
                 browser.PopupUrl = url;
@@ -213,7 +229,10 @@ namespace CalleVex.MainStage
                     RegistryManager.MainFrameTooltipDisabled = true;
                 }
 
-                _singlePopupBrowserDictionary.Remove(browser.PopupUrl);
+                lock (_singlePopupBrowserDictionary)
+                {
+                    _singlePopupBrowserDictionary.Remove(browser.PopupUrl);
+                }
 
                 browser.Closed -= OnSimpleBrowserClosed;
                 MainWindow.ApplicationClosed -= browser.Application_Closed;
