@@ -245,6 +245,7 @@ namespace CalleVex.MainStage
             }
 
             _isDragging = false;
+            _originalSubFrame = null;
         }
     }
 }
