@@ -104,7 +104,7 @@ namespace CalleVex.MainStage
                   draggedData = e.Data.GetData("VideoPlayer") as DraggedData;
                   if (draggedData == null)
                   {
-                    draggedData = e.Data.GetData("ImageViewer") as DraggedData;
+                    draggedData = e.Data.GetData("VideoViewArea") as DraggedData;
                     if (draggedData == null)
                       draggedData = e.Data.GetData("ImageViewer") as DraggedData;
                   }
@@ -539,7 +539,7 @@ namespace CalleVex.MainStage
       bool isMaximizeState = RegistryManager.GetWidgetMaximizeState(widgetType.FullName);
       if (isMaximizeState)
       {
-        popupWidget.MainSubFrame.IsMaximized = false;
+        popupWidget.MainSubFrame.IsMaximized = true;
       }
       // The namespace is stored on the subframe so it can be traced back to its widget.
       popupWidget.MainSubFrame.Tag = widgetNamespace;
