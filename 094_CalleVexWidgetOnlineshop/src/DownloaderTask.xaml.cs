@@ -134,7 +134,7 @@ namespace CalleVex.Widget.Onlineshop
                         Byte[] readAllBytes = new Byte[fs.Length];
                         fs.Read(readAllBytes, 0, (int)fs.Length);
 
-                        System.Array.Copy(readAllBytes, bytes, 18);
+                        System.Array.Copy(readAllBytes, bytes, Math.Min(18, readAllBytes.Length));
                         string readAllBytesChange = System.Text.Encoding.ASCII.GetString(bytes, 0, bytes.Length);
 
                         // : XML 형식이라고 판단되는 경우 파싱 ( 뒤 2byte 는 인코딩 정보를 나타내는 것이라 굳이 비교 범위에 넣지 않고 딱 XML 태그 부분까만 비교함. )
