@@ -121,7 +121,7 @@ namespace CalleVex.Widget.Onlineshop
             {
                 // SSO 의 경우 post방식으로 Navigation을 해야함. 
                 string url = "https://sso.example/siteminderagent/forms/sso.fcc";
-                string userdata = string.Format("target=http://sso.example/redirect.jsp?TARGET=http://portal.example/login/anypathLoginDo.do?where=renlenix&smauthreason=0&user={0}&password={1}&siteID=X", _txtUserId, _txtUserPassword);
+                string userdata = string.Format("target=http://sso.example/redirect.jsp?TARGET=http://portal.example/login/anypathLoginDo.do?where=renlenix&smauthreason=0&user={0}&password={1}&siteID=X", HttpUtility.UrlEncode(_txtUserId), HttpUtility.UrlEncode(_txtUserPassword));
                 ASCIIEncoding encoding = new ASCIIEncoding();
                 byte[] postData = encoding.GetBytes(userdata);
                 _browser.Navigate(url, postData);
@@ -547,7 +547,7 @@ namespace CalleVex.Widget.Onlineshop
             if (_mainFrame.IsConnected())
             {
                 string url = "https://sso.example/siteminderagent/forms/sso.fcc";
-                string userdata = string.Format("target=http://sso.example/redirect.jsp?TARGET=http://portal.example/login/anypathLoginDo.do?where=renlenix&smauthreason=0&user={0}&password={1}&siteID=X", txtUserId, txtUserPassword);
+                string userdata = string.Format("target=http://sso.example/redirect.jsp?TARGET=http://portal.example/login/anypathLoginDo.do?where=renlenix&smauthreason=0&user={0}&password={1}&siteID=X", HttpUtility.UrlEncode(txtUserId), HttpUtility.UrlEncode(txtUserPassword));
                 ASCIIEncoding encoding = new ASCIIEncoding();
                 byte[] postData = encoding.GetBytes(userdata);
                 _browser.Navigate(url, postData);
