@@ -146,7 +146,7 @@ namespace CalleVex.Widget.Onlineshop
             {
                 this.ui_rtgListBack.SetValue(DragDropManager.DropTargetProperty, new ListDropTargetAdvisor
                 {
-                    SupportedFormats = "ListForamt"
+                    SupportedFormats = "ListFormat"
                 });
                 this._sliderTimer.Tick += new EventHandler(this.timer_Tick);
                 this._sliderTimer.Interval = new TimeSpan(0, 0, 0, 1);
@@ -1424,7 +1424,8 @@ namespace CalleVex.Widget.Onlineshop
             // The loop skips rows that PlayItem refuses. It stops on repeat-one, where GetNextRow
             // returns the same row, and when GetNextRow returns null at the end of a non-repeating
             // list.
-            for (DataRow dataRow = this.GetNextRow(this._currentItem); dataRow != null && this._tableList.Rows.Count > 0; dataRow = this.GetNextRow(dataRow))
+            int tries = 0;
+            for (DataRow dataRow = this.GetNextRow(this._currentItem); dataRow != null && this._tableList.Rows.Count > 0 && tries++ < this._tableList.Rows.Count; dataRow = this.GetNextRow(dataRow))
             {
                 if (this.PlayItem(dataRow))
                 {
@@ -1488,7 +1489,8 @@ namespace CalleVex.Widget.Onlineshop
             // If a row fails to play (for example, an adult track without permission), the loop
             // keeps walking backwards. Repeat-one would return the same row forever, so it gives
             // up at once.
-            while (dataRow != null && this._tableList.Rows.Count > 0)
+            int tries = 0;
+            while (dataRow != null && this._tableList.Rows.Count > 0 && tries++ < this._tableList.Rows.Count)
             {
                 if (this.PlayItem(dataRow))
                 {
