@@ -128,8 +128,8 @@ namespace CalleVex.Widget.InternetConnector
         }
 
         /// <summary>
-        /// Setup runs only on the first load. Later loads only recheck whether the settings link
-        /// can be used.
+        /// Setup runs only on the first load. Later loads reinstall the event hooks and recheck
+        /// whether the settings link can be used.
         /// </summary>
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
@@ -143,10 +143,9 @@ namespace CalleVex.Widget.InternetConnector
 
                 LoadCurrentCountryName();
 
-                // Profiles are loaded only when a device is already current and is not WiMAX or
-                // PAN. On first load _currentDevice is normally still null, because devices are
-                // scanned afterwards.
-                if (_currentDevice != null && (_currentDevice.DeviceConnection.ConnectionMode != ConnectionMode.WiMAX) 
+                // Profiles are loaded unless a current device is WiMAX or PAN. On first load
+                // _currentDevice is normally still null, because devices are scanned afterwards.
+                if (_currentDevice == null || (_currentDevice.DeviceConnection.ConnectionMode != ConnectionMode.WiMAX) 
                     && (_currentDevice.DeviceConnection.ConnectionMode != ConnectionMode.BT_PAN))
                 {
                     LoadConnectionProfile();
@@ -154,6 +153,10 @@ namespace CalleVex.Widget.InternetConnector
                 GetServiceModules();
 
                 ui_cmbDevice.ItemsSource = _DeviceList;
+            }
+            else
+            {
+                InitEvent();
             }
 
             if (_currentDevice == null)
@@ -163,8 +166,7 @@ namespace CalleVex.Widget.InternetConnector
         }
 
         /// <summary>
-        /// Event hooks are removed on every unload, but they are installed again only in the
-        /// constructor, so a reload does not resubscribe.
+        /// Event hooks are removed on every unload and installed again on the next load.
         /// </summary>
         private void UserControl_Unloaded(object sender, RoutedEventArgs e)
         {
