@@ -758,6 +758,7 @@ namespace CalleVex.Widget.VideoEditor
 
             Queue QueueCopyedPath = new Queue();
             int nCopyedCount = 0;
+            int nCompletedCount = 0;
 
             // 비디오가 있는지 체크
             foreach (string strFilePath in filenames)
@@ -801,20 +802,30 @@ namespace CalleVex.Widget.VideoEditor
                     {
                         string strFile = (string)args.Argument;
                         File.Copy(strFile, strNewPath);
-                        QueueCopyedPath.Enqueue(strNewPath);
-                        args.Result = nCopyedCount;
-                        nCopyedCount++;
+                        lock (QueueCopyedPath)
+                        {
+                            QueueCopyedPath.Enqueue(strNewPath);
+                            args.Result = nCopyedCount;
+                            nCopyedCount++;
+                        }
                     });
                     //작업이 done하면 실행
                     _worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(delegate(object s, RunWorkerCompletedEventArgs args)
                     {
-                        while (QueueCopyedPath.Count > 0)
+                        while (true)
                         {
-                            string strFullPath = (string)QueueCopyedPath.Dequeue();
+                            string strFullPath;
+                            lock (QueueCopyedPath)
+                            {
+                                if (QueueCopyedPath.Count <= 0)
+                                    break;
+                                strFullPath = (string)QueueCopyedPath.Dequeue();
+                            }
                             AddMediaFile(strFullPath, -1);
                         }
 
-                        if ((int)args.Result == filenames.Length - 1)
+                        nCompletedCount++;
+                        if (nCompletedCount == nCnt)
                         {
                             StartOneThumbnail();
                         }
@@ -2471,6 +2482,7 @@ namespace CalleVex.Widget.VideoEditor
                 return true;
             }
 
+            this.m_bRequestPreviewPlay = false;
             return false;
         }
 
@@ -2596,7 +2608,10 @@ namespace CalleVex.Widget.VideoEditor
                 fixed (byte* ptr = pixels)
                 {
                     IntPtr intptr = new IntPtr(ptr);
-                    tmp = new System.Drawing.Bitmap(width, height, stride, System.Drawing.Imaging.PixelFormat.Format32bppPArgb, intptr);
+                    using (System.Drawing.Bitmap view = new System.Drawing.Bitmap(width, height, stride, System.Drawing.Imaging.PixelFormat.Format32bppPArgb, intptr))
+                    {
+                        tmp = new System.Drawing.Bitmap(view);
+                    }
                 }
                 
             }
