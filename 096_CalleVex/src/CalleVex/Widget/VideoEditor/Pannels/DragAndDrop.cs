@@ -986,7 +986,7 @@ namespace CalleVex.Widget.VideoEditor.Pannels
                     }
                 }
                 else if (DragSource == null)
-                    DragDrop.DoDragDrop(DragSource, DragObject, DragDropEffects.None);
+                    e.Effects = e.AllowedEffects;
             }
         }
 
