@@ -191,7 +191,7 @@ namespace CalleVex.Widget.VideoEditor.Pannels
             // The class comes from the caller, so an empty entry can sit in any category.
             this.nClass = nType;
 
-            switch (index)
+            switch (nType)
             {
                 case 0:
                     this.Trans = Common.Resources.Res.VEW_TR_3DEFFECT;
