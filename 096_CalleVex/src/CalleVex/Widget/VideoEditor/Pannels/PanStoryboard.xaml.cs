@@ -1779,14 +1779,14 @@ namespace CalleVex.Widget.VideoEditor.Pannels
         }
 
         /// <summary>
-        /// These menu handlers only swap the icons. They leave the Mute flag that MakeProject reads
-        /// unchanged.
+        /// These menu handlers swap the icons and set the Mute flag that MakeProject reads.
         /// </summary>
         private void mnMute_Checked(object sender, RoutedEventArgs e)
         {
             ClipData data = (ClipData)GetObjectDataFromPoint(ThumbList2, m_PointRightButtonClick);
             if (data != null)
             {
+                data.Mute = true;
                 data.VolOn = Visibility.Hidden;
                 data.VolOff = Visibility.Visible;
             }
@@ -1797,6 +1797,7 @@ namespace CalleVex.Widget.VideoEditor.Pannels
             ClipData data = (ClipData)GetObjectDataFromPoint(ThumbList2, m_PointRightButtonClick);
             if (data != null)
             {
+                data.Mute = false;
                 data.VolOn = Visibility.Visible;
                 data.VolOff = Visibility.Hidden;
             }
@@ -2169,14 +2170,15 @@ namespace CalleVex.Widget.VideoEditor.Pannels
         }
 
         /// <summary>
-        /// Checking stores the current music volume. Unchecking restores it. The volume field is
-        /// not lowered here.
+        /// Checking stores the current music volume and lowers it to the muted level. Unchecking
+        /// restores it.
         /// </summary>
         private void mnMuteMusic_Click(object sender, RoutedEventArgs e)
         {
             if (mnMuteMusic.IsChecked)
             {
                 m_nPrevBGMVolume = m_nBGMVolume;
+                m_nBGMVolume = -99;
             }
             else
             {
