@@ -316,6 +316,7 @@ namespace CalleVex.Widget.VideoEditor.Pannels {
                     }
                     else if (wParam.ToInt32() == 2) {
                         long lPrevTime = m_nMovieLength;
+                        bool bFound = false;
                         // The thumbnail helper writes its images into the temp folder. A file
                         // belongs to this import only if its name, up to the first '_', equals
                         // m_strMovieFileName, the seconds-of-day stamp set in OpenMovieFile.
@@ -339,6 +340,7 @@ namespace CalleVex.Widget.VideoEditor.Pannels {
                                     }
                                     System.IO.File.Move(entry, strNewDestPath);
                                     MainWindow.AddMovieClip(m_strMovieFilePath, strNewDestPath, lPrevTime);
+                                    bFound = true;
                                     // Only the first matching file is used. Other files from the
                                     // same run stay in the temp folder.
                                     break;
@@ -346,7 +348,7 @@ namespace CalleVex.Widget.VideoEditor.Pannels {
                             }
 
                         }
-                        else {
+                        if (!bFound) {
                             MainWindow.imgPreview.Visibility = Visibility.Visible;
                             MainWindow.video.Visibility = Visibility.Collapsed;
                             MainWindow.SetDisable(false, 5);
@@ -618,10 +620,10 @@ namespace CalleVex.Widget.VideoEditor.Pannels {
                     bms.CopyPixels(bits, stride, 0);
 
                     Bitmap bmp1 = null;
+                    GCHandle hBits = GCHandle.Alloc(bits, GCHandleType.Pinned);
 
-                    // The Bitmap wraps the pinned array without copying it. It must only be used
-                    // inside this block or before the array can move, which is why it is cloned
-                    // and disposed right away.
+                    // The Bitmap wraps the array without copying it, so hBits keeps the array
+                    // pinned until the Bitmap has been cloned and disposed.
                     fixed (byte* ptr = bits) {
                         IntPtr bmpPtr = new IntPtr(ptr);
                         bmp1 = new Bitmap(width, height, stride, System.Drawing.Imaging.PixelFormat.Format32bppPArgb, bmpPtr);
@@ -641,6 +643,7 @@ namespace CalleVex.Widget.VideoEditor.Pannels {
                     System.Drawing.Rectangle rect1 = new System.Drawing.Rectangle(nLeft, nTop, (int)MainWindow.video.ActualWidth, (int)MainWindow.video.ActualHeight);
                     System.Drawing.Bitmap bmp2 = bmp1.Clone(rect1, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
                     bmp1.Dispose();
+                    hBits.Free();
                     // The thumbnail name is seconds since midnight, so two cuts in the same second
                     // write to the same file.
                     string strTempName = Convert.ToInt32(DateTime.Now.TimeOfDay.TotalSeconds).ToString();
@@ -773,7 +776,8 @@ namespace CalleVex.Widget.VideoEditor.Pannels {
         }
 
         public void TerminateSMV() {
-            exeSMV.Kill();
+            if (exeSMV != null && !exeSMV.HasExited)
+                exeSMV.Kill();
         }
 
         /// <summary>
