@@ -108,10 +108,10 @@ namespace CalleVex.Widget.VideoEditor.Pannels
                 }
                 else
                 {
-                    // Convert.ToInt32 throws on digit strings longer than int can hold, for
-                    // example 99999999999.
-                    int nW = Convert.ToInt32(ui_txtWidth.Text);
-                    if (nW > 1600)
+                    // Digit strings longer than int can hold, for example 99999999999, count as
+                    // too large.
+                    int nW;
+                    if (!Int32.TryParse(ui_txtWidth.Text, out nW) || nW > 1600)
                     {
                         nTemp = 1;
                     }
@@ -136,8 +136,8 @@ namespace CalleVex.Widget.VideoEditor.Pannels
                 }
                 else
                 {
-                    int nH = Convert.ToInt32(ui_txtHeight.Text);
-                    if (nH > 1200)
+                    int nH;
+                    if (!Int32.TryParse(ui_txtHeight.Text, out nH) || nH > 1200)
                     {
                         nTemp = 3;
                     }
@@ -219,8 +219,8 @@ namespace CalleVex.Widget.VideoEditor.Pannels
                 }
                 else
                 {
-                    int nW = Convert.ToInt32(ui_txtWidth.Text);
-                    if (nW > 1600 || nW < 200)
+                    int nW;
+                    if (!Int32.TryParse(ui_txtWidth.Text, out nW) || nW > 1600 || nW < 200)
                     {
                         bErr =  true;
                     }
@@ -241,8 +241,8 @@ namespace CalleVex.Widget.VideoEditor.Pannels
                 }
                 else
                 {
-                    int nH = Convert.ToInt32(ui_txtHeight.Text);
-                    if (nH > 1200 || nH < 150)
+                    int nH;
+                    if (!Int32.TryParse(ui_txtHeight.Text, out nH) || nH > 1200 || nH < 150)
                     {
                         bErr = true;
                     }
@@ -401,6 +401,7 @@ namespace CalleVex.Widget.VideoEditor.Pannels
             Transition_sec.Value = settingData.lTransitionDuration;
             // Index 0 is selected first, so the Preset handler fires even when the Text below
             // matches no item.
+            var lPreset = settingData.lPreset;
             ComboBox_Preset.SelectedIndex = 0;
             ComboBox_Format.Text = settingData.strOutFormat;
 
@@ -408,7 +409,7 @@ namespace CalleVex.Widget.VideoEditor.Pannels
 
             szText = String.Format("{0} fps", settingData.lFPS);
             ComboBox_Framerate.Text = szText;
-            szText = String.Format("{0} kbps", settingData.lPreset);
+            szText = String.Format("{0} kbps", lPreset);
             // A rate that is not in the list selects nothing and leaves the previous selection in
             // place; only the other ShowWindow overload adds missing items.
             ComboBox_Preset.Text = szText;
