@@ -159,6 +159,7 @@ namespace CalleVex.Widget.VideoEditor.Pannels
             }
             timercount = 0;
             nVal1 = 0;
+            nVal2 = 0;
 
             // Resets the speed to 1. ShowTransitionPreview applies the caller's nSec only after
             // this method returns, so that assignment has to stay after the call.
