@@ -182,11 +182,11 @@ namespace CalleVex.Widget.VideoEditor
         {
             public COPYDATASTRUCT(int dwdata, int cbdata, IntPtr lpdata)
             {
-                this.dwData = dwdata;
+                this.dwData = (IntPtr)dwdata;
                 this.cbData = cbdata;
                 this.lpData = lpdata;
             }
-            public Int32 dwData;
+            public IntPtr dwData;
             public Int32 cbData;
             public IntPtr lpData;
         }
@@ -217,7 +217,7 @@ namespace CalleVex.Widget.VideoEditor
         {
             COPYDATASTRUCT* pCDS = (COPYDATASTRUCT*)lParam;
             strReturn = ReadAnsiString((*pCDS).lpData, (*pCDS).cbData);
-            return (*pCDS).dwData;
+            return (int)(*pCDS).dwData.ToInt64();
         }
 
         /// <summary>
