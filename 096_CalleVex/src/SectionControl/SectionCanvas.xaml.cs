@@ -134,6 +134,16 @@ namespace SectionControl
             this.MouseUp += new MouseButtonEventHandler(SectionCanvas_MouseUp);
 
             this.Unloaded += new RoutedEventHandler(OnSectionUnLoad);
+            this.Loaded += new RoutedEventHandler(OnSectionLoad);
+        }
+
+        private void OnSectionLoad(object obj, RoutedEventArgs args)
+        {
+            // Detach first so the handlers are never attached twice.
+            OnSectionUnLoad(obj, args);
+            this.MouseDown += new MouseButtonEventHandler(SectionCanvas_MouseDown);
+            this.MouseMove += new MouseEventHandler(SectionCanvas_MouseMove);
+            this.MouseUp += new MouseButtonEventHandler(SectionCanvas_MouseUp);
         }
 
         private void OnSectionUnLoad(object obj,RoutedEventArgs args)
