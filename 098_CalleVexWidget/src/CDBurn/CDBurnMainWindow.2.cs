@@ -596,7 +596,7 @@ namespace CalleVex.Widget.CDBurn
                                 var d = new FileItem();
                                 // Any existing placeholder (empty Name) is taken out before the
                                 // new one is inserted. This keeps at most one in the list.
-                                foreach (var v in _FileSystemForAudio.FileList)
+                                foreach (var v in _FileSystemForAudio.FileList.ToList())
                                 {
                                     if (v.Name.Equals(""))
                                     {
@@ -881,7 +881,7 @@ namespace CalleVex.Widget.CDBurn
                 {
                     if (item.Content.ToString().Equals(_FileSystemForAudio.FileList[j].Name))
                     {
-                        itemForAudioTemp.FileList.Add(_FileSystemForAudio.FileList[i]);
+                        itemForAudioTemp.FileList.Add(_FileSystemForAudio.FileList[j]);
                     }
                 }
             }
