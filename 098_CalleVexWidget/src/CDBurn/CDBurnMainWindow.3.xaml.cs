@@ -483,7 +483,7 @@ namespace CalleVex.Widget.CDBurn
             if (lbValue > 0)
             {
                 double img = (lbValue / 1024);
-                return (long)(img * 2048);
+                return (long)(img * 2);
             }
             return 0;
         }
@@ -714,7 +714,8 @@ namespace CalleVex.Widget.CDBurn
                     fileTemp = strFile.Substring(strFile.Length - 3, 3).ToUpper();
                     if (fileTemp.Contains("MP3")
                         || fileTemp.Contains("OGG")
-                        || fileTemp.Contains("WMA"))
+                        || fileTemp.Contains("WMA")
+                        || fileTemp.Contains("WAV"))
                     {
 
                         isSupport = true;
@@ -983,8 +984,8 @@ namespace CalleVex.Widget.CDBurn
 
         /// <summary>
         /// Matches by Name within the given list. It returns true, meaning "do not add it again",
-        /// both when the user skips and when the old entry is replaced. Replacements always go into
-        /// the data-DVD root list. The dialog's OK result means "yes to all" and sets bAllYes, so
+        /// both when the user skips and when the old entry is replaced. Replacements go into the
+        /// given list. The dialog's OK result means "yes to all" and sets bAllYes, so
         /// later duplicates in the batch are replaced without asking.
         /// </summary>
         bool IsExist(ObservableCollection<FileItem> list, FileItem file)
@@ -1009,13 +1010,13 @@ namespace CalleVex.Widget.CDBurn
                             case MessageBoxResult.No:
                                 return true;
                             case MessageBoxResult.Yes:
-                                _FileSystemForData.FileList.Remove(item);
-                                _FileSystemForData.FileList.Add(file);
+                                list.Remove(item);
+                                list.Add(file);
                                 break;
                             case MessageBoxResult.OK:
                                 bAllYes = true;
-                                _FileSystemForData.FileList.Remove(item);
-                                _FileSystemForData.FileList.Add(file);
+                                list.Remove(item);
+                                list.Add(file);
                                 break;
                             case MessageBoxResult.Cancel:
                                 return true;
@@ -1023,8 +1024,8 @@ namespace CalleVex.Widget.CDBurn
                     }
                     else
                     {
-                        _FileSystemForData.FileList.Remove(item);
-                        _FileSystemForData.FileList.Add(file);
+                        list.Remove(item);
+                        list.Add(file);
 
                         _totalBYTESize = file.ByteSize - item.ByteSize;
                     }
@@ -1185,6 +1186,8 @@ namespace CalleVex.Widget.CDBurn
 
                     CurrentItem = _FileSystemForAudio;
                 }
+                _srcTemp = (((ListView)ui_listviewFileList).ItemsSource
+                    as ObservableCollection<FileItem>);
             }
 
             if (_burnMode == BurnMode.AUDIOCD)
