@@ -39,7 +39,7 @@ namespace CalleVex.Widget.CDBurn
                     addItem.IsSelected = true;
                     addItem.DestinationPath = dest;
 
-                    if (isAddFile)
+                    if (isAddFile && isSubList == false)
                     {
                         sourcefile.FileList.Add(addItem);
                     }
