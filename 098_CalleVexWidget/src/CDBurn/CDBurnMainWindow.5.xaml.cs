@@ -355,9 +355,9 @@ public partial class CDBurnMainWindow : UserControl, INotifyPropertyChanged
         for (int i = 0; i < filepath.Length; ++i)
         {
             FileInfo info = new FileInfo(filepath[i]);
-            // Uses an exact equality test, not a flag test. A directory that has any other
-            // attribute as well (for example, ReadOnly or Hidden) is sorted as a file.
-            if (info.Attributes == FileAttributes.Directory)
+            // Uses a flag test, so a directory that has any other attribute as well
+            // (for example, ReadOnly or Hidden) is still sorted as a folder.
+            if ((info.Attributes & FileAttributes.Directory) == FileAttributes.Directory)
             {
                 folders.Add(filepath[i]);
             }
@@ -396,9 +396,9 @@ public partial class CDBurnMainWindow : UserControl, INotifyPropertyChanged
         foreach (string item in strFiles)
         {
             FileInfo info = new FileInfo(item);
-            // This is the same exact-attribute test as above, with the same handling of
+            // This is the same flag test as above, with the same handling of
             // directories that carry extra attributes.
-            if (info.Attributes == FileAttributes.Directory)
+            if ((info.Attributes & FileAttributes.Directory) == FileAttributes.Directory)
             {
                 folders.Add(item);
             }
@@ -877,14 +877,14 @@ public partial class CDBurnMainWindow : UserControl, INotifyPropertyChanged
                 return bul;
             }
             // If the destination is an ancestor of the source, the move is refused. If the
-            // destination is inside the source, the second test overrides the first and allows it.
+            // destination is inside the source, the move is refused as well.
             if (src.Contains(dest))
             {
                 bul = false;
             }
             if (dest.Contains(src))
             {
-                bul = true;
+                bul = false;
             }
         }
         else  // 파일 처리
@@ -1061,8 +1061,13 @@ public partial class CDBurnMainWindow : UserControl, INotifyPropertyChanged
                 this.IsEnabled = true;
             }));
         }
-        catch
+        catch (Exception ex)
         {
+            WriteError(ex);
+            this.Dispatcher.BeginInvoke(new Action(delegate()
+            {
+                this.IsEnabled = true;
+            }));
         }
 
     }
