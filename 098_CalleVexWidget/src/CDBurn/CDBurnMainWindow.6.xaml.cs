@@ -231,6 +231,10 @@ namespace CalleVex.Widget.CDBurn
                     }
 
                 }
+                else
+                {
+                    DisableUI(true);
+                }
 
 
 
@@ -251,22 +255,27 @@ namespace CalleVex.Widget.CDBurn
             // Seconds restart at zero on every nested call. The recursive calls happen before the
             // parent adds its own seconds, so nested running times get dropped.
             _totalSeconds = 0;
+            // The parent's ByteSize is cleared once before the loop, so it holds what every
+            // selected item added.
+            item.ByteSize = 0;
             foreach (FileItem fileItem in item.FileList)
             {
-                // The parent's ByteSize is cleared at the start of each loop pass, so it ends up
-                // holding only what the last item added.
-                item.ByteSize = 0;
                 if (fileItem.IsSelected)
                 {
                     if (fileItem.IsDirectory == true && !fileItem.IsMoveUp)
                     {
+                        var savedTotalBYTESize = _totalBYTESize;
                         item.ByteSize += CalcFolderTotalSize(fileItem);
+                        _totalBYTESize = savedTotalBYTESize;
 
                     }
                     // Only plain files add to the byte total. Folder contents are added by the
                     // recursive call below.
                     if (fileItem.IsDirectory == false && !fileItem.IsMoveUp)
+                    {
                         _totalBYTESize += fileItem.Size;
+                        item.ByteSize += fileItem.ByteSize;
+                    }
 
                     if (_burnMode == BurnMode.DATACD)
                         CalcTotalTotalSize2(fileItem);
@@ -847,14 +856,19 @@ namespace CalleVex.Widget.CDBurn
         }
         /// <summary>
         /// The finally block always signals AddFileThread, even after an error, so audioBurn never
-        /// blocks; it then burns whatever tracks got added. This reads ui_listviewFileList.Items
-        /// from a worker thread.
+        /// blocks; it then burns whatever tracks got added. It reads ui_listviewFileList.Items
+        /// on the UI thread through the dispatcher.
         /// </summary>
         void addAudio()
         {
             try
             {
-                foreach (FileItem item in ui_listviewFileList.Items)
+                List<FileItem> items = null;
+                this.Dispatcher.Invoke(new Action(() =>
+                {
+                    items = ui_listviewFileList.Items.Cast<FileItem>().ToList();
+                }));
+                foreach (FileItem item in items)
                 {
                     if (item.IsSelected)
                     {
