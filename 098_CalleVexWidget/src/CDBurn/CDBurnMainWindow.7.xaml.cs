@@ -229,10 +229,10 @@ namespace CalleVex.Widget.CDBurn
 
             cdBurnProgressBar_Width = this.ui_cdBurnProgressBar.RenderSize.Width;
             cdBurnProgressBar_Ex_Width = this.ui_cdBurnProgressBar_Ex.RenderSize.Width;
-            // checkSize is the total size divided by 1024, and the thresholds below are compared
-            // against it. For example, a total of 838,860,800 gives 819,200, which is past 800 and
+            // checkSize is the total size in megabytes, and the thresholds below are compared
+            // against it. For example, a total of 838,860,800 gives 800, which is not under 800 and
             // lands in the middle branch.
-            checkSize = _totalBYTESize / 1024;
+            checkSize = _totalBYTESize / (1024 * 1024);
 
             //음원CD는 무조건 74min 만 표시
             if (BurnMode.AUDIOCD == _burnMode)
@@ -590,6 +590,8 @@ namespace CalleVex.Widget.CDBurn
             currentContextMenu.Items.Add(currentMenuItem);
             currentContextMenu.Items.Add(cmnuVersionInfoItem);
             PopupCaptionContextMenuArgs arg = args as PopupCaptionContextMenuArgs;            
+            currentContextMenu.PlacementTarget = sender as UIElement;
+            currentContextMenu.IsOpen = true;
             // The event is marked handled, so the caption's own menu is not shown.
             args.Handled = true;
         }
