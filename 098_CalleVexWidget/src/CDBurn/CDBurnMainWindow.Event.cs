@@ -510,10 +510,10 @@ namespace CalleVex.Widget.CDBurn
 
         private bool CheckDiskSize()
         {
-            // In data mode, bytes are compared against the media size. In audio mode, seconds are
-            // compared against the media size converted to minutes.
-            if (_burnMode == BurnMode.DATACD && m_currentMediaTotalSize < _totalBYTESize
-                || _burnMode == BurnMode.AUDIOCD && _totalSeconds < ConvertKByteToMinutes(m_currentMediaTotalSize))
+            // In data mode, kilobytes are compared against the media size. In audio mode, seconds
+            // are compared against the media size in whole minutes, times 60.
+            if (_burnMode == BurnMode.DATACD && m_currentMediaTotalSize < _totalBYTESize / 1024
+                || _burnMode == BurnMode.AUDIOCD && _totalSeconds > ConvertKByteToMinutes(m_currentMediaTotalSize) * 60)
             {
                 DiskInsertErrorPopUp main = new DiskInsertErrorPopUp();
                 main._MainWindow = this;
@@ -766,7 +766,7 @@ namespace CalleVex.Widget.CDBurn
                                 {
 
 
-                                    path = path.Replace(editItem.Extension, "");
+                                    path = editItem.Extension != "" ? path.Replace(editItem.Extension, "") : Path.Combine(Path.GetDirectoryName(path), Path.GetRandomFileName());
                                     Directory.CreateDirectory(path);
                                     path = path+@"\"+editItem.Name;
                                 }
