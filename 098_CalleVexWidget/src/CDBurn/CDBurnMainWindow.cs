@@ -441,10 +441,10 @@ namespace CalleVex.Widget.CDBurn
       m_prevSessionSize = ConvertLB2Kb(m_currentDiscInfo.UsedSize);
       m_totalDiscCapacity = ConvertLB2Kb(m_currentDiscInfo.TotalSize);
 
-      // The used size is counted twice here, because the current and previous session sizes both
-      // hold UsedSize. Example: TotalSize 1000, UsedSize 200 gives a free size of 1000 - (200 +
-      // 200) = 600, while the used size shown is 200.
-      m_currentMediaFreeSize = ConvertLB2Kb(m_currentDiscInfo.TotalSize) - (m_curSessionSize + m_prevSessionSize);
+      // The current and previous session sizes both hold UsedSize, so the used size is subtracted
+      // once. Example: TotalSize 1000, UsedSize 200 gives a free size of 1000 - 200 = 800, while
+      // the used size shown is 200.
+      m_currentMediaFreeSize = ConvertLB2Kb(m_currentDiscInfo.TotalSize) - m_curSessionSize;
       m_currentMediaTotalSize = ConvertLB2Kb(m_currentDiscInfo.TotalSize);
       m_currentMediaUsedSize = ConvertLB2Kb(m_currentDiscInfo.UsedSize);
 
@@ -506,9 +506,10 @@ namespace CalleVex.Widget.CDBurn
     {
       if (ui_cbDriveList.Items.Count == 0) return null;
 
-      // This relies on the combo box rows and m_driveList sharing the same order and count. With
-      // no selection, SelectedIndex is -1 and the indexer throws.
-      return m_driveList[ui_cbDriveList.SelectedIndex];
+      // The drive is taken from the selected combo box row. With no selection or the placeholder
+      // row, null is returned.
+      CDDeviceInfo selected = ui_cbDriveList.SelectedItem as CDDeviceInfo;
+      return selected == null ? null : selected.Drive;
     }
     /// <summary>
     /// 현재 활성화 되어 있는 드라이브에 대한 eject
@@ -521,6 +522,7 @@ namespace CalleVex.Widget.CDBurn
         // drive that was active when Eject was called, even if m_activeDrive changes before the
         // dispatcher reaches idle.
         Drive driver = m_activeDrive;
+        if (driver == null) return;
 
         this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.ApplicationIdle, new System.Action(() =>
         {
