@@ -418,9 +418,9 @@ Destination Path:{2}", fileitem.Name, fileitem.FullSourcePath, fileitem.Destinat
                 if (m_crossThreadParam_CurFolder != null)
                 {
 
-                    // CreateFolder receives the full source path here, while CreateFolder in the
-                    // method below passes only the name.
-                    RocketDivision.StarBurnX.IDataFolder dataFolder = m_crossThreadParam_CurFolder.CreateFolder(file.FullSourcePath);
+                    // CreateFolder receives the folder name here, as CreateFolder in the
+                    // method below does.
+                    RocketDivision.StarBurnX.IDataFolder dataFolder = m_crossThreadParam_CurFolder.CreateFolder(file.Name);
                     if (dataFolder.LastError != null)
                         Trace.WriteLine(string.Format("ErrorCode:{0},Error:{1}", dataFolder.LastErrorCode, dataFolder.LastError));
 
@@ -472,12 +472,7 @@ Destination Path:{2}", file.Name, file.FullSourcePath, file.DestinationPath));
                         return false;
                     }
                     m_crossThreadParam_CurFolder = m_dataBurner.GetFileObject(@"\") as RocketDivision.StarBurnX.IDataFolder;
-                    if (m_crossThreadParam_CurFolder != null)
-                    {
-                        System.Diagnostics.Trace.WriteLine("Folder Exist..... Skip Create Folder Name is {0}", file.Name);
-                        return false;
-                    }
-                    else
+                    if (m_crossThreadParam_CurFolder == null)
                     {
                         m_crossThreadParam_CurFolder = this.m_dataBurner;
                     }
@@ -662,7 +657,7 @@ Destination Path:{2}", fileitem.Name, fileitem.FullSourcePath, fileitem.Destinat
 
             try
             {
-                if (fileitem.Parent.Name.Equals(""))
+                if (fileitem.Parent == null || fileitem.Parent.Name.Equals(""))
                 {
                     _dataFolder = m_dataBurner;
                 }
@@ -725,9 +720,14 @@ Destination Path:{2}", fileitem.Name, fileitem.FullSourcePath, fileitem.Destinat
         public void RemoveAll()
         {
 
-            // Removing entries from the collection that foreach is iterating may throw or skip
-            // entries; each failure only records the error code.
-            foreach (RocketDivision.StarBurnX.IDataFile _file in m_dataBurner.Files)
+            // The entries are copied first so removing them does not disturb the enumeration;
+            // each failure only records the error code.
+            List<RocketDivision.StarBurnX.IDataFile> _files = new List<RocketDivision.StarBurnX.IDataFile>();
+            foreach (RocketDivision.StarBurnX.IDataFile _entry in m_dataBurner.Files)
+            {
+                _files.Add(_entry);
+            }
+            foreach (RocketDivision.StarBurnX.IDataFile _file in _files)
             {
                 try
                 {
