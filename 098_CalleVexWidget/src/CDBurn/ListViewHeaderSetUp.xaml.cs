@@ -365,11 +365,11 @@ namespace CalleVex.Widget.CDBurn
 		{
 			// Selecting in one list clears the other, so the move buttons always act on a single
 			// list.
-			if (ui_lbxShowItem.SelectedIndex > -1)
+			if (e.OriginalSource == ui_lbxShowItem && ui_lbxShowItem.SelectedIndex > -1)
 			{
 				ui_lbxHideItem.UnselectAll();
 			}
-			else if (ui_lbxHideItem.SelectedIndex > -1)
+			else if (e.OriginalSource == ui_lbxHideItem && ui_lbxHideItem.SelectedIndex > -1)
 			{
 				ui_lbxShowItem.UnselectAll();
 			}
