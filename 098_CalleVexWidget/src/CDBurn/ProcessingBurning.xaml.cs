@@ -415,9 +415,9 @@ namespace CalleVex.Widget.CDBurn
         public void ErrorEvent()
         {
             _MainWindow._burnStatus = BurnStatus.ERROR;
-            SetStatusUIText(Res.CDB_MSG_BURN_COMPLETE);
             SetDiscBurningUIStatus(DiscBurningUIStatus.DiscFail);
             FinishUI();
+            SetStatusUIText(Res.CDB_MSG_DISK_BURN_FAILE);
         }
 
         public void EjectedEvent(string driveName)
