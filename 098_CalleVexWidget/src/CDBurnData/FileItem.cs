@@ -427,15 +427,14 @@ namespace CDBurnData
             IsHidden = false;
             IsSystem = false;
 
-            // The switch matches the whole attribute value, so a flag is set only when it is the
-            // sole attribute; a file that is both hidden and read-only, or carries Archive, leaves
-            // all four flags false.
-            switch (file.Attributes)
+            // Each flag is tested on its own, so a file that is both hidden and read-only, or
+            // carries Archive, still sets the matching flags.
+            FileAttributes fileAttributes = file.Attributes;
             {
-                case FileAttributes.Directory: IsDirectory = true; break;
-                case FileAttributes.ReadOnly: IsReadOnly = true; break;
-                case FileAttributes.Hidden: IsHidden = true; break;
-                case FileAttributes.System: IsSystem = true; break;
+                if ((fileAttributes & FileAttributes.Directory) != 0) IsDirectory = true;
+                if ((fileAttributes & FileAttributes.ReadOnly) != 0) IsReadOnly = true;
+                if ((fileAttributes & FileAttributes.Hidden) != 0) IsHidden = true;
+                if ((fileAttributes & FileAttributes.System) != 0) IsSystem = true;
             }
 
             // FileInfo.Length throws if the file does not exist, so the constructor fails for a
@@ -525,14 +524,14 @@ namespace CDBurnData
             IsDirectory = true;
             IsHidden = false;
             IsSystem = false;
-            // Same exact-match rule as the file constructor: a directory with Hidden plus
-            // Directory sets no extra flag, and IsDirectory is already true before the switch.
-            switch (dir.Attributes)
+            // Same per-flag rule as the file constructor: a directory with Hidden plus
+            // Directory sets IsHidden, and IsDirectory is already true before the checks.
+            FileAttributes dirAttributes = dir.Attributes;
             {
-                case FileAttributes.Directory: IsDirectory = true; break;
-                case FileAttributes.ReadOnly: IsReadOnly = true; break;
-                case FileAttributes.Hidden: IsHidden = true; break;
-                case FileAttributes.System: IsSystem = true; break;
+                if ((dirAttributes & FileAttributes.Directory) != 0) IsDirectory = true;
+                if ((dirAttributes & FileAttributes.ReadOnly) != 0) IsReadOnly = true;
+                if ((dirAttributes & FileAttributes.Hidden) != 0) IsHidden = true;
+                if ((dirAttributes & FileAttributes.System) != 0) IsSystem = true;
             }
             Size = 0;
             ByteSize = 0;
@@ -563,9 +562,14 @@ namespace CDBurnData
             FileList.Clear();
             for (int i = 0; i < TmpFileCount; i++)
             {
-                // Each child is rebuilt from disk through its FullSourcePath, so a ".." entry with
-                // an empty path, a directory entry, or a file that no longer exists does not come
-                // through as it was; the FileInfo constructor throws on an empty path.
+                // A ".." entry is recreated as a new move-up entry; every other child is rebuilt
+                // from disk through its FullSourcePath, so a directory entry or a file that no
+                // longer exists does not come through as it was.
+                if (sourceFile.FileList[i].IsMoveUp)
+                {
+                    MakeFirstMoveUp();
+                    continue;
+                }
                 System.IO.FileInfo compareFile = new FileInfo(sourceFile.FileList[i].FullSourcePath);
                 FileItem addedFileItem = new FileItem(compareFile);
                 FileList.Add(addedFileItem);
