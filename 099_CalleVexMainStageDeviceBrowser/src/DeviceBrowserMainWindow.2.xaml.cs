@@ -366,7 +366,8 @@ namespace CalleVex.MainStage.DeviceBrowser
                                     
                                     if (srcFile == null)
                                     {
-                                        new InvalidDataException();
+                                        fileXferWindow.FileXferPass();
+                                        continue;
                                     }
 
                                     bBackFlag = false;
@@ -407,7 +408,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                                         {
                                             if (bSameNameUseErrorOnOff.Value)
                                             {
-                                                if (bCheckApplyAllFilenameChk)
+                                                if (bCheckApplyAllFilenameChk && IsExistFileCheck(srcFile.FullPath, item.Name))
                                                 {
                                                     fileXferWindow.FileXferPass();
                                                     bBackFlag = true;
