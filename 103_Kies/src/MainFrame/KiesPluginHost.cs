@@ -1167,11 +1167,9 @@ namespace Kies.MainFrame
         {
             if (deviceHost.DeviceHelper != null && !deviceHost.DeviceHelper.Device.IsDummyDevice && !deviceHost.DeviceHelper.Device.IsForeignClassic)
             {
-                // _NotsupportPluginLists is a single shared list that is cleared here and then
-                // stored by reference in the dictionary. A later LoadDevicePlugin clears and
-                // refills that same list, which changes the entry already stored for an earlier
-                // host.
-                this._NotsupportPluginLists.Clear();
+                // _NotsupportPluginLists gets a fresh list here, which is then stored by
+                // reference in the dictionary, so each host keeps its own entry.
+                this._NotsupportPluginLists = new List<KiesPluginInfo>();
 
                 foreach (KiesPluginInfo info in this.DevicePluginList)
                 {
@@ -2246,7 +2244,7 @@ namespace Kies.MainFrame
         /// </summary>
         public void NormalTerminate()
         {
-            for (int i = 0; i < this._pluginTree._pluginCategoryList.Count; i++)
+            for (int i = 0; this._pluginTree != null && i < this._pluginTree._pluginCategoryList.Count; i++)
             {
                 PluginCategory pluginCategory = this._pluginTree._pluginCategoryList[i];
 
@@ -2265,8 +2263,9 @@ namespace Kies.MainFrame
                 }
             }
 
-            MainWindowVM vm = (MainWindowVM)Application.Current.MainWindow.DataContext;
-            vm.ClosedCommand_Execute();
+            MainWindowVM vm = Application.Current.MainWindow != null ? Application.Current.MainWindow.DataContext as MainWindowVM : null;
+            if (vm != null)
+                vm.ClosedCommand_Execute();
 
             Application.Current.Shutdown();
 
