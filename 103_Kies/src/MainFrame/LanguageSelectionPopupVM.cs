@@ -70,6 +70,10 @@ namespace Kies.MainFrame
 
         private void webDownload_Finished(object sender, bool isSuccess)
         {
+            if (Result == LangSelectionResult.Shutdown)
+            {
+                return;
+            }
             // A failed download falls back to en-US, but the app still restarts.
             SetLanguageRegistryAndClose(isSuccess ? SelectedLanguageInfo.Locale : DefaultLocale);
         }
