@@ -86,7 +86,7 @@ namespace Kies.MainFrame
 	                // Moving one further skips that item, and past the end it clamps to the last
 	                // child. With 4 children and index 1 removed, the child now at index 2 is
 	                // selected.
-	                if (index + 1 > Children.Count)
+	                if (index + 1 >= Children.Count)
 	                    index = Children.Count - 1;
 	                else
 	                    index++;
@@ -192,9 +192,9 @@ namespace Kies.MainFrame
 	        }
 	        else if (CategoryType == PluginCategoryEnum.Service)
 	        {
-	            // Service drops go to the first child, while Service drag-over uses the child
-	            // under the pointer, so the two can target different children.
-	            PluginVM pluginVM = Children.FirstOrDefault() as PluginVM;
+	            // Service drops go to the child under the pointer, the same child that
+	            // Service drag-over uses.
+	            PluginVM pluginVM = FindPluginVM<PluginVM>(dropInfo);
 	            if (pluginVM != null)
 	                pluginVM.Drop(dropInfo);
 	        }
