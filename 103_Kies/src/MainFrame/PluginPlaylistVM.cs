@@ -342,8 +342,10 @@ namespace Kies.MainFrame
 	    public bool CheckIsVaildFileDragOver(DropInfo dropInfo, EMediaType type)
 	    {
 	        DataObject dataObject = dropInfo.Data as DataObject;
-	        // Assumes dropInfo.Data is a DataObject. Any other data type makes dataObject null
-	        // here.
+	        // Any data type other than DataObject makes dataObject null here, and the drag is
+	        // refused.
+	        if (dataObject == null)
+	            return false;
 	        StringCollection fileCollection = dataObject.GetFileDropList();
 
 	        bool IsVaildMedia = false;
@@ -369,6 +371,8 @@ namespace Kies.MainFrame
 	    public bool CheckIsVaildFileDrop(DropInfo dropInfo, EMediaType type)
 	    {
 	        DataObject dataObject = dropInfo.Data as DataObject;
+	        if (dataObject == null)
+	            return false;
 	        StringCollection fileCollection = dataObject.GetFileDropList();
 	        StringCollection tempCollection = new StringCollection();
 
