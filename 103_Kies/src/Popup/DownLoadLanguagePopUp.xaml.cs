@@ -45,8 +45,9 @@ namespace Kies.Popup
 
         private void Confirm_event(object sender, System.Windows.RoutedEventArgs e)
         {
-            // Confirm records the choice but leaves the pop-up open.
+            // Confirm records the choice, then closes the pop-up.
             DialogResult = true;
+            Close();
         }
 
         void btnCancel_Click(object sender, System.Windows.RoutedEventArgs e)
