@@ -181,7 +181,10 @@ namespace Kies.TrayIcon
             if (notifyIcon != null)
             {
                 App.Current.Dispatcher.BeginInvoke(new Action(() =>
-                   notifyIcon.Text = text));
+                {
+                    if (notifyIcon != null)
+                        notifyIcon.Text = text;
+                }));
             }
         }
         private static void RunTrayIconOpenWindowCheckTimer()
