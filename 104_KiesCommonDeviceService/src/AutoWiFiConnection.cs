@@ -90,12 +90,13 @@ namespace Kies.Common.DeviceService
         {
             if (Application.Current != null)
             {
+                WiFiAutoConnectNotiPopup popup = WACNP;
                 Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
                 {
-                    if (null != WACNP)
+                    if (null != popup)
                     {
-                        WACNP.Close();
-                        WACNP.DataContext = null;
+                        popup.Close();
+                        popup.DataContext = null;
                         WACNP = null;
                     }
                 }));
@@ -165,11 +166,11 @@ namespace Kies.Common.DeviceService
                             // Any other value leaves _AutoConnectionState and the device host
                             // unchanged, and no prompt is shown.
                             int re_state = body[1];
-                            byte[] arr = null;
+                            byte[] arr = new byte[0];
 
                             // The reason text starts at body[2], and the last 4 bytes are left
                             // out. For a 10-byte body, len is 4, so bytes 2..5 are copied. A body
-                            // of 6 bytes or fewer leaves arr null.
+                            // of 6 bytes or fewer leaves arr empty.
                             int len = body.Length - 6;
 
                             if (len > 0)
