@@ -521,6 +521,7 @@ namespace Kies.Common.DeviceService
             if (FileService != null)
             {
                 IFile_ deviceFile = FileService.GetMediaDefaultFolder(connection, type);
+                if (deviceFile == null) return;
 
                 // A default folder can hold several paths separated by ';'. These go to
                 // MultiListFiles, which lists each path recursively. Because the test is > 0, a
