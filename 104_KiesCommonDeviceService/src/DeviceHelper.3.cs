@@ -87,7 +87,10 @@ namespace Kies.Common.DeviceService
                         // through the callback but are kept out of the cache.
                         if (!FileManager.CheckNameException(Path.GetFileNameWithoutExtension(fileInfo.Path)))
                         {
-                            arrFileList.Add(fileInfo);
+                            lock (arrFileList)
+                            {
+                                arrFileList.Add(fileInfo);
+                            }
                         }
                     }
                 }
@@ -506,8 +509,8 @@ namespace Kies.Common.DeviceService
         }
         /// <summary>
         /// Returns the cache list that would hold fileInfo. When mediaType is _NONE, the type comes
-        /// from Path or SourcePath, following compareCache. As a side effect, a matching .smi is
-        /// deleted from the device for videos.
+        /// from Path or SourcePath, following compareCache. As a side effect, when IsDelSMIFile is
+        /// set, a matching .smi is deleted from the device for videos.
         /// </summary>
         private List<FileInfo_> GetCacheList(FileInfo_ fileInfo, CompareDuplicateCache compareCache, EMediaType mediaType, bool IsDelSMIFile)
         {
@@ -558,13 +561,15 @@ namespace Kies.Common.DeviceService
                                 arrList = _dicDeviceVideoCache[fileInfo.ConInfo];
                             }
                         }
-                        // On this branch the .smi search uses the video list itself. Every lookup
-                        // of a video, including AddCacheFile and CheckExistCache, deletes a
-                        // matching subtitle from the device.
-                        string tempSMIPath = ExistSMICache(fileInfo.ConInfo, arrList, fileInfo.Path);
-                        if (tempSMIPath!=string.Empty)
+                        // On this branch the .smi search uses the video list itself. Only a
+                        // lookup with IsDelSMIFile set deletes a matching subtitle from the device.
+                        if (IsDelSMIFile)
                         {
-                            Delete(fileInfo.ConInfo, tempSMIPath, null, null);
+                            string tempSMIPath = ExistSMICache(fileInfo.ConInfo, arrList, fileInfo.Path);
+                            if (tempSMIPath!=string.Empty)
+                            {
+                                Delete(fileInfo.ConInfo, tempSMIPath, null, null);
+                            }
                         }
                     }
                     else if ((type & EMediaType.Photo) == EMediaType.Photo)
