@@ -249,7 +249,7 @@ namespace Kies.Common.DeviceService
                         {
                             // Applies the rename only to the file-name part. Replace acts on every
                             // occurrence, so a folder with the same text is also changed.
-                            rename = rename.Replace(System.IO.Path.GetFileName(filePath), reName[filePath]).ToLowerInvariant();
+                            rename = rename.Replace(System.IO.Path.GetFileName(filePath).ToLowerInvariant(), reName[filePath]).ToLowerInvariant();
                         }
 
                     }
