@@ -129,7 +129,7 @@ namespace Kies.Common.DeviceService
         /// </summary>
         private bool CheckIsTransVideoFiles(TransferToDeviceInfo info, ref List<string> listNormalFiles, ref List<string> listConvertFiles, ref Dictionary<string, bool> forceConvertFiles, ref ConvertPopupResult result, ref Dictionary<string, string> reNameSort)
         {
-            bool isVideoTranslate = false;
+            bool isVideoTranslate = CheckIsVideoTranslate();
             listNormalFiles.Clear();
             listConvertFiles.Clear();
             forceConvertFiles.Clear();
