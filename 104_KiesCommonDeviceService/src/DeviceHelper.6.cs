@@ -514,7 +514,8 @@ namespace Kies.Common.DeviceService
                 {
                     KiesMessageBox.Show(Res.MSG_ExistDuplicatedItem, Res.MNU_Notice);
                     CallbackInfo cInfo = new CallbackInfo(CallError.None, CallStatus.Fail, string.Empty, 0, 0, null, null);
-                    callback.Invoke(cInfo);
+                    if (callback != null)
+                        callback.Invoke(cInfo);
                     return;
                 }
             }
