@@ -233,8 +233,8 @@ namespace Kies.Common.DeviceService
 		bool _bIsPimsOverFlow = false;
 
 		/// <summary>
-		/// Both worker threads start here and run for the life of the process; they are not
-		/// background threads and have no exit condition.
+		/// Both worker threads start here as background threads, so they do not keep the
+		/// process alive; they have no exit condition.
 		/// </summary>
 		public DeviceHelper(IDevice device, DeviceCenter deviceCenter)
 		{
@@ -247,10 +247,12 @@ namespace Kies.Common.DeviceService
 
 			_jobQueue = new Queue<IDeviceJob>();
 			_jobQueueThread = new Thread(new ParameterizedThreadStart(this.JobQueueThread));
+			_jobQueueThread.IsBackground = true;
 			_jobQueueThread.Start(this);
 
 			_subJobQueue = new Queue<IDeviceJob>();
 			_subJobQueueThread = new Thread(new ParameterizedThreadStart(this.SubJobQueueThread));
+			_subJobQueueThread.IsBackground = true;
 			_subJobQueueThread.Start(this);
 		}
 
