@@ -339,7 +339,7 @@ namespace Kies.Common.DeviceService
                 {
                     foreach (System.Xml.XmlNode node in orgPostElement[info.MediaURL].ChildNodes)
                     {
-                        XmlNode tempNode = node[node.Name];
+                        XmlNode tempNode = post[node.Name];
                         if (tempNode != null)
                             node.InnerText = post[node.Name].InnerText;
                     }
@@ -422,7 +422,7 @@ namespace Kies.Common.DeviceService
 
                     foreach (System.Xml.XmlNode node in orgPostElement[info.MediaURL].ChildNodes)
                     {
-                        XmlNode tempNode = node[node.Name];
+                        XmlNode tempNode = post[node.Name];
                         if (tempNode != null)
                             node.InnerText = post[node.Name].InnerText;
                     }
@@ -1028,12 +1028,13 @@ namespace Kies.Common.DeviceService
 
                             foreach (System.Xml.XmlNode node in orgPostElement[info.Guid].ChildNodes)
                             {
-                                XmlNode tempNode = node[node.Name];
+                                XmlNode tempNode = post[node.Name];
                                 if (tempNode != null)
                                     node.InnerText = post[node.Name].InnerText;
                             }
                         }
                         //insert
+                        else
                         {
                             doc.LastChild.AppendChild(doc.ImportNode(post, true));
                         }
