@@ -460,6 +460,7 @@ namespace Kies.Common.DeviceServiceLib.FileService
             }
             catch (Exception exp)
             {
+                job.SimulateJobEndEvent(new JobInfo(DeviceJobState.FAILED, DeviceJobError.JOB_ERROR, string.Empty, string.Empty, 1, exp.Message));
             }
         }
 
@@ -702,12 +703,13 @@ namespace Kies.Common.DeviceServiceLib.FileService
                
                 if (fileExtension.Equals(".pya") || (fileExtension.Equals(".pyv")))
                 {
-                    string hwid = fileJob.DstConnection.HardwareID.Substring(0, fileJob.DstConnection.HardwareID.IndexOf('}') + 1);
+                    string hwid = destDeviceFile.Connection.HardwareID.Substring(0, destDeviceFile.Connection.HardwareID.IndexOf('}') + 1);
                     string destPath = destDeviceFile.FullName.Split('\\')[1];
 
                     PRParam prparam = new PRParam(sourceFile, destPath, hwid, fileJob);
                     PlayReadyTransferThread = new Thread(new ParameterizedThreadStart(PlayReadyTransferThreadFunc));
                     PlayReadyTransferThread.Start(prparam);
+                    return;
                 }
                
                 IDevFileService deviceFileSrv = QueryDevFileService(destDeviceFile.Connection);
