@@ -107,7 +107,8 @@ namespace Kies.Common.DeviceServiceLib.FileService
         {
             fileJob.JobError = error;
             fileJob.Cancel();
-            transferFile(fileJob, null);
+            if (transferFile != null)
+                transferFile(fileJob, null);
 
             return filterlist;
         }
@@ -404,7 +405,7 @@ namespace Kies.Common.DeviceServiceLib.FileService
                     !deviceConnectionInfo.Parent.IsSupportNetsync)
             {
                 drmManager.Close();
-                return CancelFileJob(filterList, fileJob, DeviceJobError.DRM_NOT_SUPPORT);
+                return CancelFileJob(filterList, fileJob, transferFile, DeviceJobError.DRM_NOT_SUPPORT);
             }
 
             drmManager.Close();
@@ -1290,7 +1291,7 @@ namespace Kies.Common.DeviceServiceLib.FileService
                 encodingInfo.nVideoBitrate = videoCodecInfo.bitrates;
                 bSupported = false;
             }
-            else if (encodingInfo.nVideoBitrate > info.maxVideoBitrate)
+            else if (info.maxVideoBitrate > 0 && encodingInfo.nVideoBitrate > info.maxVideoBitrate)
             {
                 encodingInfo.nVideoBitrate = info.maxVideoBitrate;
                 bSupported = false;
