@@ -111,6 +111,7 @@ namespace Kies.Common.DeviceServiceLib.FileService
                 }
                 catch (Exception)
                 {
+                    _hWndSource.RemoveHook(WndProc);
                     _currentJob.Cancel();
                     return;
                 }
@@ -318,13 +319,14 @@ namespace Kies.Common.DeviceServiceLib.FileService
 									}
 								}
 
+                        }
+
                             // Removing the hook is queued instead of done inline, because this
                             // code is running inside that hook.
                             Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
                             {                                
                                 _hWndSource.RemoveHook(WndProc);
                             }));
-                        }
                     }
                     else if (wParam.ToInt32() >= 0 && wParam.ToInt32() <= 100 || wParam.ToInt32() > 100)
                     {
