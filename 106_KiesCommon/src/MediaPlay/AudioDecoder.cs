@@ -61,18 +61,26 @@ namespace Kies.Common.MediaPlay
       int bitrate, nChannel;
       if (kies3_oMI.Open(filePath) != 0)
       {
-        // Convert.ToInt32 throws on a non-integer string, and nothing here catches it, so the
-        // exception leaves Open.
+        // Convert.ToInt32 throws on a non-integer string; a FormatException makes Open return
+        // false.
+        try
+        {
         _audioFormatID = Convert.ToInt32(kies3_oMI.Get(StreamKind.Audio, 0, "ID"));
         _timeLength = Convert.ToInt32(kies3_oMI.Get(StreamKind.Audio, 0, "Duration")); //File's Playing Time ms
         bitrate = Convert.ToInt32(kies3_oMI.Get(StreamKind.Audio, 0, "BitRate")); //voice Rate
         nChannel = Convert.ToInt32(kies3_oMI.Get(StreamKind.Audio, 0, "Channel(s)")); //ChannelType
         int samplingRate = Convert.ToInt32(kies3_oMI.Get(StreamKind.Audio, 0, "SamplingRate")); // audio sample fre
         SampleRate = samplingRate;
+        }
+        catch (FormatException e)
+        {
+          Util.OBRARENLogger.Log("[AudioDecoder] Open : invalid audio field " + e.ToString());
+          return false;
+        }
 
-        // Example: 44100 Hz, bitrate 16 and 2 channels give 44100 * 2 * 2 = 176400 bytes per
-        // second.
-        _bytesPerSec = (samplingRate * (bitrate / 8) * nChannel);
+        // The reported bitrate is in bits per second. Example: 1411200 bits/s gives 176400 bytes
+        // per second.
+        _bytesPerSec = bitrate / 8;
         // Widening to long before multiplying keeps the product in range. At 176400 bytes/s and
         // 180000 ms it reaches 31,752,000,000, and dividing by 1000 gives 31,752,000.
         _byteLength = (int)(_bytesPerSec * (long)_timeLength / 1000);
