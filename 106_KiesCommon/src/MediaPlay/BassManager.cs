@@ -243,8 +243,8 @@ namespace Kies.Common.MediaPlay
             try
             {
                 // The integer division is applied left to right. With offset 48000, 24-bit depth
-                // and 2 channels: 48000 / 24 = 2000, × 4 = 8000, / 2 = 4000.
-                uint position = (uint)(offset / getBitDepth(this._mp3HDDecoder) * 4 / getNumChannels(this._mp3HDDecoder));
+                // and 2 channels: 48000 × 8 = 384000, / 24 = 16000, / 2 = 8000.
+                uint position = (uint)(offset * 8 / getBitDepth(this._mp3HDDecoder) / getNumChannels(this._mp3HDDecoder));
                 seek_to_sample_mp3HD(position, this._mp3HDDecoder);
 
                 // A seek to offset 0 makes the next read send the WAV header again.
@@ -769,9 +769,9 @@ namespace Kies.Common.MediaPlay
             this._bExternalPlay = false;
             this._strFilePath = strFilePath;
 
-            // When the state is already Stop, the previous stream was freed by Stop or by the end
-            // sync, so it is only freed here while it may still be alive.
-            if (this._playState != (int)_enumPlayState.Stop &&
+            // Any previous stream is freed here. If Stop or the end sync already freed it, the
+            // call only fails and is logged.
+            if (this._stream != 0 &&
                 !Bass.BASS_StreamFree(this._stream))
             {
                 OBRARENLogger.Log("[BassManager] SetSource : Bass.BASS_StreamFree()");
@@ -866,6 +866,7 @@ namespace Kies.Common.MediaPlay
         /// </summary>
         public bool SetUrlSource(string strURLPath)
         {
+            this._bExternalPlay = false;
             this._strFilePath = strURLPath;
 
             if (this._playState != (int)_enumPlayState.Stop &&
@@ -875,7 +876,8 @@ namespace Kies.Common.MediaPlay
                 OBRARENLogger.Log(Enum.GetName(typeof(BASSError), Bass.BASS_ErrorGetCode()));
             }
 
-            this.Open(strURLPath);
+            if (File.Exists(strURLPath))
+                this.Open(strURLPath);
 
             this._stream = Bass.BASS_StreamCreateURL(strURLPath, 0, BASSFlag.BASS_DEFAULT, null, System.IntPtr.Zero);
             if (this._stream == 0)
