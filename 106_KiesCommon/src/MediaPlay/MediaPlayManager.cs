@@ -279,10 +279,11 @@ namespace Kies.Common.MediaPlay
                 if (CurrentPlayer != null && !(CurrentPlayer is AllSharePlayToAdaptor))
                 {
                     string currentPath = CurrentPlayer.Source;
-                    // This branch calls the controller directly, so the new adaptor is neither
-                    // connected to the handlers nor recorded in _prevPlayer.
-                    CurrentPlayer = MediaPlayControl.GetMediaPlayer(CurrentPlayer.Source);
-                    CurrentPlayer.Source = currentPath;
+                    // This branch goes through the path overload, so the new adaptor is
+                    // connected to the handlers and recorded in _prevPlayer.
+                    CurrentPlayer = GetMediaPlayContol(currentPath);
+                    if (CurrentPlayer != null)
+                        CurrentPlayer.Source = currentPath;
                     if (!string.IsNullOrEmpty(_pluginHost.Player.Source) && _pluginHost.Player.Source != currentPath)
                     {
                         _pluginHost.Player.Source = currentPath;
