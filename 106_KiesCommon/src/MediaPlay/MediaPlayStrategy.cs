@@ -447,6 +447,11 @@ namespace Kies.Common.MediaPlay
         /// </summary>
         public virtual void Dispose()
         {
+            if (_progressTimer != null)
+            {
+                _progressTimer.Stop();
+                _progressTimer.Tick -= new EventHandler(_progressTimer_Tick);
+            }
             if (ProgressUpdated != null)
                 foreach (var item in ProgressUpdated.GetInvocationList())
                 {
