@@ -94,21 +94,21 @@ namespace Kies.Common.MediaPlay
         public bool _isInit = false;
 
         /// <summary>
-        /// Sets _isInit to false if the player object cannot be created; otherwise runs
-        /// individualization before marking it ready.
+        /// Sets _isInit to false if the player object cannot be created or individualized;
+        /// otherwise marks it ready.
         /// </summary>
         public void InitPRPlayer() // 외부에서 사용.
         {
             try
             {
                 _prplayer = new PRPlayerControllerClass();
+                _prplayer.DoIndividualization(0, 3600000);
             }
             catch
             {
                 _isInit = false;
                 return;
             }
-            _prplayer.DoIndividualization(0, 3600000);
             _isInit = true;
         }
 
@@ -121,9 +121,10 @@ namespace Kies.Common.MediaPlay
                 if (_isInit == false)
                 {
                     // This event is raised with no null check, so a PRManager with no subscriber
-                    // throws here. Play still goes on to call the player.
+                    // throws here. Play then returns without calling the player.
                     InvalidDRMContentsEvent();
                     _playState = (int)_enumPlayState.STOPPED;
+                    return;
                 }
             }
             _playState = (int)_enumPlayState.PLAYING;
