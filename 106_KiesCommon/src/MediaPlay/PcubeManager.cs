@@ -210,7 +210,10 @@ namespace Kies.Common.MediaPlay
         // 플레이어 재생 시간 리턴
         public double GetDuration()
         {
-            // Unlike the other getters, this one does not check _isInit first.
+            // Like the other getters, this one returns 0 before init.
+            if (_isInit == false)
+                return 0;
+
             return _pcube.Duration;
         }
         #endregion
