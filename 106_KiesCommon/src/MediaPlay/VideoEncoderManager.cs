@@ -169,11 +169,13 @@ namespace Kies.Common.MediaPlay
 
         private void StartEncoding()
         {
+            bool conversionStarted = false;
             try
             {
                 string targetPath = GetEncodingTargetPath(this._destFolder, this._SourceList[0].ToString());
                 VideoConverter.MCL_Init(_wndPtr, null, this._deviceNum);
                 VideoConverter.MCL_ConvertVideo(this._SourceList[0].ToString(), targetPath, this._modelName, this._playTime, this._deviceNum, this._EncodingInfo);
+                conversionStarted = true;
                 //BAT Flow
                 if (this._plugIn != null && !string.IsNullOrEmpty(this._plugIn.BatActionID))
                 {
@@ -194,17 +196,23 @@ namespace Kies.Common.MediaPlay
                 }
             }
             catch(Exception)
-            { }
+            {
+                if (!conversionStarted)
+                {
+                    this._encodingTaskProvider.Title = Res.MSG_EncodingCanceledInfo;
+                    this._encodingTaskProvider.Complete();
+                }
+            }
         }
 
         private IntPtr WndProc(IntPtr hWnd, int message, IntPtr wParam, IntPtr lParam, ref bool handled)
         {
-            if (message == WM_MCL_PROGRESS)
+            if (message == WM_MCL_PROGRESS || message == WM_MCL_ERROR_VALUE)
             {
                 int nDeviceIndex = lParam.ToInt32();
                 // 1000 identifies the encoder handle; messages for any other index are ignored
                 // here.
-                if (nDeviceIndex == 1000 /* ENC_HANDLE_INDEX */)
+                if (message == WM_MCL_PROGRESS && nDeviceIndex == 1000 /* ENC_HANDLE_INDEX */)
                 {
                     // 10000 means the encoder has finished the current file. Any value from 0 to
                     // 99 is the percent done for that file.
