@@ -54,6 +54,11 @@ namespace Kies.Common.Metadata.AMG
             this.Id = id;
             this.Title = title;
             base.NameYomi = titleYomi;
+
+            // Properties
+
+            Composers = new List<IAMGPerformerInfo>();
+            Performers = new List<IAMGPerformerInfo>();
         }
 
         /// <summary>
@@ -65,6 +70,11 @@ namespace Kies.Common.Metadata.AMG
             this.Title = title;
             base.NameYomi = titleYomi;
             base.KeyName = keyTitle;
+
+            // Properties
+
+            Composers = new List<IAMGPerformerInfo>();
+            Performers = new List<IAMGPerformerInfo>();
         }
 
         #endregion // Constructors
