@@ -862,7 +862,7 @@ namespace Kies.Common.Metadata.AMG
 
                 if (simpleInfo["Name"] != null)
                 {
-                    info.Name = simpleInfo["Name"].InnerXml;
+                    info.Name = simpleInfo["Name"].InnerText;
                 }
             }
 
@@ -923,7 +923,7 @@ namespace Kies.Common.Metadata.AMG
                             }
                             if (artistNode["Name"] != null)
                             {
-                                tmpPerformerInfo.Name = artistNode["Name"].InnerXml;
+                                tmpPerformerInfo.Name = artistNode["Name"].InnerText;
                             }
                             tmpAlbumInfo.Artist = tmpPerformerInfo;
                         }
@@ -959,7 +959,7 @@ namespace Kies.Common.Metadata.AMG
                         }
                         if (similarArtist["Name"] != null)
                         {
-                            tmpPerformerInfo.Name = similarArtist["Name"].InnerXml;
+                            tmpPerformerInfo.Name = similarArtist["Name"].InnerText;
                         }
                         info.Similar.Add(tmpPerformerInfo);
                     }
@@ -983,7 +983,7 @@ namespace Kies.Common.Metadata.AMG
                         }
                         if (influenceArtist["Name"] != null)
                         {
-                            tmpPerformerInfo.Name = influenceArtist["Name"].InnerXml;
+                            tmpPerformerInfo.Name = influenceArtist["Name"].InnerText;
                         }
                         info.Influences.Add(tmpPerformerInfo);
                     }
@@ -1007,7 +1007,7 @@ namespace Kies.Common.Metadata.AMG
                         }
                         if (follower["Name"] != null)
                         {
-                            tmpPerformerInfo.Name = follower["Name"].InnerXml;
+                            tmpPerformerInfo.Name = follower["Name"].InnerText;
                         }
                         info.Followers.Add(tmpPerformerInfo);
                     }
@@ -1073,7 +1073,7 @@ namespace Kies.Common.Metadata.AMG
                     }
                     if (artistNode["Name"] != null)
                     {
-                        tmpPerformerInfo.Name = artistNode["Name"].InnerXml;
+                        tmpPerformerInfo.Name = artistNode["Name"].InnerText;
                     }
                     info.Artist = tmpPerformerInfo;
                 }
@@ -1192,7 +1192,7 @@ namespace Kies.Common.Metadata.AMG
                             }
                             if (performerNode["Name"] != null)
                             {
-                                tmpPerformerInfo.Name = performerNode["Name"].InnerXml;
+                                tmpPerformerInfo.Name = performerNode["Name"].InnerText;
                             }
                             tmpAlbumCreditInfo.Performer = tmpPerformerInfo;
                         }
@@ -1238,10 +1238,9 @@ namespace Kies.Common.Metadata.AMG
                                     }
                                     if (trackNode["Title"] != null)
                                     {
-                                        // Track titles here skip GetFilteredString, unlike the
-                                        // title in GetTrackInfo, so entity references stay
-                                        // escaped.
-                                        tmp.Title = trackNode["Title"].InnerXml;
+                                        // Track titles here are read as plain text, so entity
+                                        // references come back decoded.
+                                        tmp.Title = trackNode["Title"].InnerText;
                                     }
                                     if (trackNode["Number"] != null)
                                     {
@@ -1288,7 +1287,7 @@ namespace Kies.Common.Metadata.AMG
                                                 }
                                                 if (composer["Name"] != null)
                                                 {
-                                                    tmpPerformerInfo.Name = composer["Name"].InnerXml;
+                                                    tmpPerformerInfo.Name = composer["Name"].InnerText;
                                                 }
                                                 tmp.Composers.Add(tmpPerformerInfo);
                                             }
@@ -1315,7 +1314,7 @@ namespace Kies.Common.Metadata.AMG
                                                 }
                                                 if (performer["Name"] != null)
                                                 {
-                                                    tmpPerformerInfo.Name = performer["Name"].InnerXml;
+                                                    tmpPerformerInfo.Name = performer["Name"].InnerText;
                                                 }
                                                 tmp.Performers.Add(tmpPerformerInfo);
                                             }
@@ -1414,7 +1413,7 @@ namespace Kies.Common.Metadata.AMG
                             }
                             if (artistNode["Name"] != null)
                             {
-                                tmpPerformerInfo.Name = artistNode["Name"].InnerXml;
+                                tmpPerformerInfo.Name = artistNode["Name"].InnerText;
                             }
                             tmpAlbumInfo.Artist = tmpPerformerInfo;
                         }
@@ -1525,7 +1524,7 @@ namespace Kies.Common.Metadata.AMG
                         }
                         if (composer["Name"] != null)
                         {
-                            tmpPerformerInfo.Name = composer["Name"].InnerXml;
+                            tmpPerformerInfo.Name = composer["Name"].InnerText;
                         }
                         tmpTrackInfo.Composers.Add(tmpPerformerInfo);
                     }
@@ -1552,7 +1551,7 @@ namespace Kies.Common.Metadata.AMG
                         }
                         if (performer["Name"] != null)
                         {
-                            tmpPerformerInfo.Name = performer["Name"].InnerXml;
+                            tmpPerformerInfo.Name = performer["Name"].InnerText;
                         }
                         tmpTrackInfo.Performers.Add(tmpPerformerInfo);
                     }
