@@ -25,9 +25,8 @@ namespace Kies.Common.Metadata
 			if (manager == null)
 				return false;
 
-			// The caller's picture type is not passed on; the default ID3_PictureType value is
-			// always used for resizing.
-			return manager.ResizeArtwork(path, newSize, default(ID3_PictureType));
+			// The caller's picture type is passed on and used for resizing.
+			return manager.ResizeArtwork(path, newSize, pictureType);
 		}	
 
 		public bool RemoveArtwork(string path, ID3_PictureType pictureType)
