@@ -212,11 +212,10 @@ namespace Kies.Common.Metadata
                                 while (xmlReader.Read())
                                 {
                                     Console.WriteLine(@"Type:{1},NodeName:{0},AttributeCount:{2:d}", xmlReader.Name, xmlReader.NodeType.ToString(), xmlReader.AttributeCount);
-                                    // Stops at the first end tag seen at this level. Each
-                                    // recognised child has its own end tag consumed inside
-                                    // GetElementValue, so the end tag reached here is expected to
-                                    // be the metadata close.
-                                    if(xmlReader.NodeType == XmlNodeType.EndElement)
+                                    // Stops at the metadata end tag. End tags of children that were
+                                    // not consumed inside GetElementValue are passed over.
+                                    if(xmlReader.NodeType == XmlNodeType.EndElement &&
+                                       (xmlReader.Name.ToLower().Equals("metadata") || xmlReader.Name.ToLower().Equals("opf:metadata")))
                                     {
                                         break;
                                     }
@@ -668,7 +667,7 @@ namespace Kies.Common.Metadata
                                                 // Adds a cover meta pointing at the id "coverImage"
                                                 // when the source had none and a cover is set. The
                                                 // matching manifest item is added at </manifest>.
-                                                if (string.IsNullOrEmpty(coverContent) && !imageFlag && !string.IsNullOrEmpty(eBookInfo.BookCoverPath))
+                                                if (string.IsNullOrEmpty(coverContent) && !imageFlag && !string.IsNullOrEmpty(eBookInfo.BookCoverPath) && !eBookInfo.BookCoverPath.Equals(@"\\"))
                                                 {
                                                     xmlWriter.WriteStartElement("meta");
                                                     xmlWriter.WriteAttributeString("name", "cover");
@@ -737,7 +736,7 @@ namespace Kies.Common.Metadata
                                                     // The branch that copies meta elements and records
                                                     // the cover meta's content id, which WriteNoneValue
                                                     // later uses to find the cover item in the manifest.
-                                                    if (eBookInfo.BookCoverPath != null && !eBookInfo.BookCoverPath.Equals(@"\\"))
+                                                    else if (eBookInfo.BookCoverPath != null && !eBookInfo.BookCoverPath.Equals(@"\\"))
                                                     {
                                                         xmlWriter.WriteStartElement(xmlReader.Name);
                                                         while (xmlReader.MoveToNextAttribute())
@@ -765,6 +764,7 @@ namespace Kies.Common.Metadata
                                                         // back as they were.
                                                         string metaName = xmlReader.Name;
                                                         var attributeList = new Dictionary<string, string>();
+                                                        imageFlag = false;
                                                         while (xmlReader.MoveToNextAttribute())
                                                         {
                                                             attributeList[xmlReader.Name] = xmlReader.Value;
@@ -882,7 +882,7 @@ namespace Kies.Common.Metadata
                                                 // so the default item coverImage.jpg with id
                                                 // coverImage is appended. It matches the meta
                                                 // written at </metadata>.
-                                                if (string.IsNullOrEmpty(resultCoverContentFilePath) && !string.IsNullOrEmpty(eBookInfo.BookCoverPath))
+                                                if (string.IsNullOrEmpty(resultCoverContentFilePath) && !string.IsNullOrEmpty(eBookInfo.BookCoverPath) && !eBookInfo.BookCoverPath.Equals(@"\\"))
                                                 {
                                                     xmlWriter.WriteStartElement("item");
                                                     xmlWriter.WriteAttributeString("href", "coverImage.jpg");
