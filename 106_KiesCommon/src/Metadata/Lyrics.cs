@@ -342,6 +342,7 @@ namespace Kies.Common.Metadata
             }
             else
             {
+                _DRMManager.Close();
                 _isSetLyrics = LDBCShSetLyricsW(filePath);
                 _lyricsType = (int) _enumLyricsType.None;
             }
@@ -524,6 +525,8 @@ namespace Kies.Common.Metadata
                     return false;
                 }
 
+                _DRMManager.Close();
+
                 // Set V2 Tag Header;
                  LDBCShSetLyricsBufferW(v2Header, nTagSize, 0);
                  _isSetLyrics = false;
@@ -536,6 +539,7 @@ namespace Kies.Common.Metadata
             }
             else
             {
+                _DRMManager.Close();
                 if (!LDBCShIsLyricsW(filePath))
                     return false;
 
@@ -656,17 +660,16 @@ namespace Kies.Common.Metadata
         }
 
         /// <summary>
-        /// Keeps only the first three characters unless the string is three or one long, e.g.
-        /// "128000" gives 128. Strings of length 2 are padded with a negative length, and Substring
-        /// throws.
+        /// Drops the last three digits of strings longer than three characters, e.g. "128000"
+        /// gives 128 and "96000" gives 96. Shorter strings are parsed as they are.
         /// </summary>
         private int GetBitrate(string nBitrate)
         {
             int extra = 0;
 
-            if (nBitrate.Length != 3 && nBitrate.Length != 1)
+            if (nBitrate.Length > 3)
             {
-                extra = nBitrate.Length - 3;
+                extra = 3;
                 nBitrate = nBitrate.Substring(0, nBitrate.Length - extra);
             }
 
