@@ -43,7 +43,7 @@ namespace Kies.Common.Metadata
         }
 
         /// <summary>
-        /// Null or empty input gives a Bitmap built with zero width and height instead of null.
+        /// Null or empty input gives null.
         /// </summary>
         public static Image Base64ToImage(string based64Value)
         {
@@ -52,14 +52,18 @@ namespace Kies.Common.Metadata
                 // The stream is closed right after the image is built, so the returned Image must
                 // not rely on the stream staying open.
                 MemoryStream ms = new MemoryStream(Convert.FromBase64String(based64Value));
-                Image retValue = Image.FromStream(ms);
+                Image retValue;
+                using (Image img = Image.FromStream(ms))
+                {
+                    retValue = new Bitmap(img);
+                }
                 ms.Close();
                 ms.Dispose();
                 return retValue;
             }
             else
             {
-                return new Bitmap(0, 0);
+                return null;
             }
         }
 
