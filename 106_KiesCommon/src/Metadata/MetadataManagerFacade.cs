@@ -180,7 +180,7 @@ namespace Kies.Common.Metadata
 
         /// <summary>
         /// Only ImageMetadataManager can return true here; other managers still fill the metadata
-        /// but the call returns false. An extension with no manager throws, because mgr is null.
+        /// but the call returns false. An extension with no manager returns false with null metadata.
         /// </summary>
         public bool GetDetailImageMetadata(string path, out ImageMetadata imageMetadata)
         {
@@ -199,7 +199,7 @@ namespace Kies.Common.Metadata
             }
             else
             {
-                imageMetadata = (ImageMetadata)mgr.Read(path, false);
+                imageMetadata = null == mgr ? null : (ImageMetadata)mgr.Read(path, false);
                 return false;
             }
         }
