@@ -75,12 +75,12 @@ namespace Kies.Common.Metadata
             ASCIIEncoding ascii = new ASCIIEncoding();
             UnicodeEncoding unicode = new UnicodeEncoding();
             byte[] origin = unicode.GetBytes(pdfInfo);
-            byte[] retByte = new byte[origin.Length / 2 - 2];
-
-            if (origin[0] != 0xfe && origin[2] != 0xff)
+            if (origin.Length < 4 || (origin[0] != 0xfe && origin[2] != 0xff))
             {
                 return unicode.GetString(origin);
             }
+
+            byte[] retByte = new byte[origin.Length / 2 - 2];
 
             for (int i = 0; i < origin.Length / 2 - 3; i += 2)
             {
