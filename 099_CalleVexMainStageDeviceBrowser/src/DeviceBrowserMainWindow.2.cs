@@ -253,7 +253,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                                         break;
                                     }
                                 }
-                                else if(applyAll.Value == true)
+                                else if(isSameDup == true && applyAll.Value == true)
                                 {
                                     if(isAllApply == true)
                                     {
