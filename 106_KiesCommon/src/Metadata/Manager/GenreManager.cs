@@ -460,9 +460,7 @@ namespace Kies.Common.Metadata.Manager
                     return ReturnGenre(AMGStyleID, SGenreDictionary[SGenreEnum.Easy_Listening]);
                 case 41: //// BLUES
                     return ReturnGenre(AMGStyleID, SGenreDictionary[SGenreEnum.Blues]);
-                // No _Genre2DidMap entry produces 64, since "GSPL" maps to 14073. That means 64 is
-                // only reached from a style code passed straight to MapDid, and 14073 itself falls
-                // to "Unknown".
+                case 14073: //// GOSPEL ("GSPL" in _Genre2DidMap)
                 case 64: //// GOSPEL
                     return ReturnGenre(AMGStyleID, SGenreDictionary[SGenreEnum.Religious]);
                 case 90: //// FOLK
