@@ -148,6 +148,11 @@ namespace CalleVex.Widget.ContentsManager
 
         private void BtnSearch_Click(Object sender, RoutedEventArgs e)
         {
+            if (this._searchStartThread != null && this._searchStartThread.IsAlive)
+            {
+                return;
+            }
+
             if (SearchData() == false)
             {
                 String filePath = this._currentItem["FilePath"].ToString();
@@ -202,6 +207,10 @@ namespace CalleVex.Widget.ContentsManager
             if (this.sArtist.Length == 0 && this.sTitle.Length == 0)
             {
                 WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Warning, Res.CTM_EnterKeyword, Res.CMN_Confirm, MessageBoxOption.None);
+                this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+                {
+                    this.ui_btnSearch.IsEnabled = true;
+                }));
                 return false;
             }
 
