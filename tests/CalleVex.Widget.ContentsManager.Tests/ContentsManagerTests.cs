@@ -78,6 +78,21 @@ namespace CalleVex.Widget.ContentsManager.Tests
         }
 
         [Fact]
+        public void SmartListPlayTimeRowWithNoValueOrNoNumberIsBlank()
+        {
+            var row = new UISmartPlayListItemInfo(NewSmartList())
+            {
+                ProperyData = new SmartPlayListPropertyInfo(PlayListProperty.SmartPlayCondition.Time, "Time", true, false, SmartPlayListPropertyValueType.Playtime, true, "PlayLength"),
+                ConditionOperatorData = new ConditionOperatorInfo("is", PlayListProperty.ConditionCompare.Equal, false, true),
+            };
+            Assert.True(row.IsDummy);
+            row.ValueFrom = "abc";
+            Assert.True(row.IsDummy);
+            row.ValueFrom = "90";
+            Assert.False(row.IsDummy);
+        }
+
+        [Fact]
         public void PhotoSlideGifHasEveryFrameTheDelayAndTheLoop()
         {
             string dir = Path.Combine(Path.GetTempPath(), "cm-gif-" + System.Guid.NewGuid().ToString("N"));
