@@ -555,10 +555,10 @@ namespace CalleVex.Widget.ContentsManager
                     string winFolder = Environment.ExpandEnvironmentVariables("%WinDir%");
                     string progFolder = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles);
 
-                    // Plain string equality, so only an exact match of the path text excludes the
+                    // Case is ignored, but otherwise only an exact match of the path text excludes the
                     // folder. Subfolders are excluded because the recursion reaches this check for
                     // them too.
-                    if (di.FullName.Equals(winFolder) || di.FullName.Equals(progFolder))
+                    if (di.FullName.Equals(winFolder, StringComparison.OrdinalIgnoreCase) || di.FullName.Equals(progFolder, StringComparison.OrdinalIgnoreCase))
                     {
                         return;
                     }
