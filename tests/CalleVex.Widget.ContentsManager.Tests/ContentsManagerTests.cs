@@ -134,5 +134,36 @@ namespace CalleVex.Widget.ContentsManager.Tests
                 Directory.Delete(dir, true);
             }
         }
+
+        [Fact]
+        public void PhoneSlideFileIsWrittenAndReadBack()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "cm-asl-" + System.Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            try
+            {
+                string[] frames = { Path.Combine(dir, "0.jpg"), Path.Combine(dir, "1.jpg") };
+                File.WriteAllBytes(frames[0], new byte[] { 0xFF, 0xD8, 1, 2, 3 });
+                File.WriteAllBytes(frames[1], new byte[] { 0xFF, 0xD8, 4, 5, 6, 7 });
+                string file = Path.Combine(dir, "slide.asl");
+                var writer = new SEALSCodec();
+                writer.InitNewAsl(file, 240, 320, 2000, SEALSCodec.ASL_ROTATE.ASL_ROTATE_NO);
+                foreach (string frame in frames)
+                    writer.AddItem(frame, SEALSCodec.ASL_EFFECT.ASL_EFFECT_0);
+                Assert.Equal(1, writer.Finalize());
+
+                var reader = new SEALSCodec();
+                Assert.Equal(1, reader.ParseASL(file));
+                Assert.Equal(2, reader.GetItemCount());
+                Assert.Equal(320u, reader.GetAslFileHeader().height);
+                string copy = Path.Combine(dir, "copy.jpg");
+                reader.SaveItemImageToFile(copy, 1);
+                Assert.Equal(File.ReadAllBytes(frames[1]), File.ReadAllBytes(copy));
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
     }
 }
