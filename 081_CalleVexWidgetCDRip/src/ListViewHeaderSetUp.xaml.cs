@@ -226,9 +226,9 @@ namespace CalleVex.Widget.CDRip
         {
             // Clearing the other list's selection makes Up, Down, add and remove act on one list
             // only.
-            if (this.ui_lbxShowItem.SelectedIndex > -1)
+            if (e.OriginalSource == this.ui_lbxShowItem && this.ui_lbxShowItem.SelectedIndex > -1)
                 this.ui_lbxHideItem.UnselectAll();
-            else if (this.ui_lbxHideItem.SelectedIndex > -1)
+            else if (e.OriginalSource == this.ui_lbxHideItem && this.ui_lbxHideItem.SelectedIndex > -1)
                 this.ui_lbxShowItem.UnselectAll();
         }
 
