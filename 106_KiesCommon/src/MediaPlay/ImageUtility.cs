@@ -117,6 +117,12 @@ namespace Kies.Common.MediaPlay
                     {
                         // do nothing.
                     }
+
+                    if (height > desiredHeight)
+                    {
+                        width = width * desiredHeight / height;
+                        height = desiredHeight;
+                    }
                 }
                 else
                 {
@@ -327,8 +333,9 @@ namespace Kies.Common.MediaPlay
                 }
                 else
                 {
-                    // A size of 0x0 decodes at the full pixel size.
-                    source = LoadImage(stream, new System.Windows.Size(0, 0), cacheOption, createOption);
+                    // A size of 0x0 decodes at the full pixel size. The stream is closed below,
+                    // so the image is decoded fully here.
+                    source = LoadImage(stream, new System.Windows.Size(0, 0), BitmapCacheOption.OnLoad, createOption);
                 }
 
                 if ((source != null) && source.CanFreeze)
