@@ -379,10 +379,10 @@ namespace CalleVex.Media.Play
             try
             {
                 // BASS passes a byte offset, and this turns it into a decoder sample position as
-                // offset / bitDepth * 4 / channels, using integer division at each step. For
-                // example, offset 8000 with 16 bits and 2 channels gives 8000 / 16 = 500, then 500
-                // * 4 = 2000, then 2000 / 2 = 1000.
-                uint position = (uint)((offset / getBitDepth(this._mp3HDDecoder) * 4) / getNumChannels(this._mp3HDDecoder));
+                // offset * 8 / bitDepth / channels, using integer division at each step. For
+                // example, offset 8000 with 16 bits and 2 channels gives 8000 * 8 = 64000, then
+                // 64000 / 16 = 4000, then 4000 / 2 = 2000.
+                uint position = (uint)((offset * 8 / getBitDepth(this._mp3HDDecoder)) / getNumChannels(this._mp3HDDecoder));
                 seek_to_sample_mp3HD(position, _mp3HDDecoder);
                 // The byte offset is stored so that a nonzero value makes the next read decode
                 // audio. A zero value makes the next read resend the header.
@@ -1115,9 +1115,9 @@ namespace CalleVex.Media.Play
         {
             this._strFilePath = strFilePath;
 
-            // The previous stream is freed only when the state is not Stop, because Stop and
-            // StopWithWidgetEnd already free it.
-            if (this._playState != (int)_enumPlayState.Stop)
+            // Any previous stream is freed here. If Stop, StopWithWidgetEnd or the end sync
+            // already freed it, the call only fails and is logged.
+            if (this._stream != 0)
             {
                 bool isSuccess = Bass.BASS_StreamFree(this._stream);
                 
