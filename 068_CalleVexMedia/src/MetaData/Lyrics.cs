@@ -276,6 +276,7 @@ namespace CalleVex.Media.MetaData
             }
             else
             {
+                _DRMManager.Close();
                 _isSetLyrics = LDBCShSetLyricsW(filePath);
                 _lyricsType = (int)_enumLyricsType.None;
             }
@@ -458,6 +459,8 @@ namespace CalleVex.Media.MetaData
                     return false;
                 }
 
+                _DRMManager.Close();
+
                 LDBCShSetLyricsBufferW(v2Header, nV2Size, 0);
                 _isSetLyrics = false;
 
@@ -468,6 +471,7 @@ namespace CalleVex.Media.MetaData
                 return true;
             }
 
+            _DRMManager.Close();
             if (!LDBCShIsLyricsW(filePath))
             {
                 return false;
@@ -603,7 +607,7 @@ namespace CalleVex.Media.MetaData
             int retVal = 0;
             if (nBitrate.Length > 3)
             {
-                int nLeng = nBitrate.Length - 3;
+                int nLeng = 3;
                 nBitrate = nBitrate.Substring(0, (nBitrate.Length - nLeng));
             }
             retVal = int.Parse(nBitrate);
