@@ -364,6 +364,70 @@ namespace Kies.Common.Multimedia.Tests
             }
         }
 
+        /// <summary>
+        /// A meta element with text content before the title, as EPUB 3 books have: the title and
+        /// author after it are read, and saving writes each meta back once.
+        /// </summary>
+        [Fact]
+        public void EPubDetailsAfterAMetaWithTextAreReadAndSavedWithoutRepeatedMeta()
+        {
+            string name = "book" + Guid.NewGuid().ToString("N");
+            // The program keeps extracted books under a lower-case "quavilor" folder; one this test
+            // makes is removed whole, so that no second spelling of the suite's folder stays behind.
+            string root = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "quavilor");
+            bool hadRoot = Directory.Exists(root);
+            string path = Path.Combine(_folder, name + ".epub");
+            using (var zip = System.IO.Compression.ZipFile.Open(path, System.IO.Compression.ZipArchiveMode.Create))
+            {
+                using (var w = new StreamWriter(zip.CreateEntry("META-INF/container.xml").Open()))
+                    w.Write("<container><rootfiles><rootfile full-path=\"OEBPS/content.opf\"/></rootfiles></container>");
+                using (var w = new StreamWriter(zip.CreateEntry("OEBPS/content.opf").Open()))
+                    w.Write("<package version=\"3.0\"><metadata xmlns:dc=\"http://purl.org/dc/elements/1.1/\"><meta property=\"dcterms:modified\">2013-04-05</meta>" +
+                            "<dc:title>Night Train</dc:title><dc:creator>Ann Lee</dc:creator></metadata>" +
+                            "<manifest><item id=\"ncx\" href=\"toc.ncx\" media-type=\"application/x-dtbncx+xml\"/></manifest><spine/></package>");
+            }
+            try
+            {
+                var facade = new MetadataManagerFacade();
+                EBookMetadata book;
+                Assert.True(facade.GetEBookMetadata(path, out book));
+                Assert.Equal("Night Train", book.Title);
+                Assert.Equal("Ann Lee", book.Author);
+
+                book.Title = "Day Train";
+                Assert.True(facade.SetMetadata(path, book));
+                using (var zip = System.IO.Compression.ZipFile.OpenRead(path))
+                using (var r = new StreamReader(zip.GetEntry("OEBPS/content.opf").Open()))
+                {
+                    Assert.Contains("<metadata xmlns:dc=\"http://purl.org/dc/elements/1.1/\"><meta property=\"dcterms:modified\" /><dc:title>Day Train</dc:title>", r.ReadToEnd());
+                }
+                Assert.True(facade.GetEBookMetadata(path, out book));
+                Assert.Equal("Day Train", book.Title);
+                Assert.Equal("Ann Lee", book.Author);
+            }
+            finally
+            {
+                string extracted = hadRoot ? Path.Combine(root, "Kies", "EBook", "metadatas", name) : root;
+                if (Directory.Exists(extracted))
+                    Directory.Delete(extracted, true);
+            }
+        }
+
+        /// <summary>
+        /// Album details kept as XML, as disc ripping reads them back: the artist's name and a
+        /// disc track's title come back as written, ampersand included.
+        /// </summary>
+        [Fact]
+        public void AlbumXmlGivesNamesAndTitlesUnescaped()
+        {
+            var album = new Kies.Common.Metadata.AMG.AMGWrapHelper().GetAlbumInfo(
+                "<Album><AlbumSimpleInfo><AlbumID>R1</AlbumID><Artist><ID>P1</ID><Name>Simon &amp; Garfunkel</Name></Artist></AlbumSimpleInfo>" +
+                "<Discs><Disc><Tracks><Track><TrackID>T1</TrackID><Title>Cecilia &amp; Me</Title></Track></Tracks></Disc></Discs></Album>");
+
+            Assert.Equal("Simon & Garfunkel", album.Artist.Name);
+            Assert.Equal("Cecilia & Me", album.Discs[0].Tracks[0].Title);
+        }
+
         [Fact]
         public void FormatsAreKnownByExtension()
         {
