@@ -295,9 +295,10 @@ namespace CalleVex.Widget.Calendar.ViewModel
                         else if (profileAlarmTimeType == CalleVex.Common.Data.EnumProfileAlarmTimeType.NONE)
                         {
                             // A matched alarm without a Name leaves the alarm state as set above.
-                            if (this.SetCalendarAlarm(setItem).Name != null)
+                            string alarmName = this.SetCalendarAlarm(setItem).Name;
+                            if (alarmName != null)
                             {
-                                num3 = int.Parse(this.SetCalendarAlarm(setItem).Name);
+                                num3 = int.Parse(alarmName);
                                 this._isAlarmChecked = (num3 > 0);
                             }
                         }
