@@ -27,11 +27,10 @@ namespace CalleVex.Widget.Calendar.Popup
 		private Expander _expander;
 		private CalendarWorkSpaceViewModel _workSpaceVM;
         /// <summary>
-        /// _item and _originalItem hold only the most recently added entry. Each AddView call
-        /// replaces them; the final change check uses _items and _originalItems for every tab.
+        /// _item holds only the most recently added entry. Each AddView call replaces it; the
+        /// final change check uses _items and _originalItems for every tab.
         /// </summary>
         private CalendarItem _item;
-		private CalendarItem _originalItem;
 		public SubFrame SubFrameInstance
 		{
 			get; set;
@@ -144,8 +143,7 @@ namespace CalleVex.Widget.Calendar.Popup
             this._items.Add(this._item);
             // Snapshot taken before any editing, so Save can detect whether the entry really
             // changed.
-            this._originalItem = this._item.Clone() as CalendarItem;
-            this._originalItems.Add(this._originalItem);
+            this._originalItems.Add(this._item.Clone() as CalendarItem);
             string type = itemVM.Item.CalendarType.ToString();
             index = type.IndexOf("_") + 1;
             type = type.Substring(index, type.Length - index);
@@ -184,8 +182,7 @@ namespace CalleVex.Widget.Calendar.Popup
             itemVM = ((FrameworkElement)view).DataContext as CalendarEventViewModel;
             this._item = itemVM.Item;
             this._items.Add(this._item);
-            this._originalItem = this._item.Clone() as CalendarItem;
-            this._originalItems.Add(this._originalItem);
+            this._originalItems.Add(this._item.Clone() as CalendarItem);
             string type = itemVM.Item.CalendarType.ToString();
             index = type.IndexOf("_") + 1;
             type = type.Substring(index, type.Length - index);
