@@ -544,12 +544,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                 weekday = weekday + 7;
             }
             int startday = weekflagnum * 7 + weekday + 1;
-            // A non-positive day would fall in the previous month, so it is moved one week later.
-            if (startday <= 0)
-            {
-                startday = startday + 7;
-            }
-            else if (startday < (_item.DateType == "SOLAR" ? _item.StartTime.Day : LunarDayFromStartTime))
+            if (startday < (_item.DateType == "SOLAR" ? _item.StartTime.Day : LunarDayFromStartTime))
             {
                 //月がちがう場合
                 monthStartDate = _item.DateType == "SOLAR" ? new DateTime(_item.StartTime.Year, _item.StartTime.Month, 1).AddMonths(1) :
@@ -778,12 +773,6 @@ namespace CalleVex.Widget.Calendar.ViewModel
             // For non-SOLAR items, the lunar day is counted against the solar weekday of lunar day
             // 1, which is what the converter returns.
             int day = (_item.DateType == "SOLAR" ? _item.StartTime.Day : LunarDayFromStartTime) - 1;
-            int doW = (int)_item.StartTime.DayOfWeek - (int)monthStartDate.DayOfWeek;
-
-            if (doW < 0)
-            {
-                doW = doW + 7;
-            }
 
             int weekf = 0;
             if (day >= 7)
