@@ -115,8 +115,6 @@ namespace CalleVex.Widget.ContentsManager
 
         string _savedFilePath = null;
 
-        bool _captureFailed = false;
-
         WidgetEventHandler _widgetEventHandler;
 
         #endregion
@@ -684,11 +682,10 @@ namespace CalleVex.Widget.ContentsManager
         /// Writes one frame file per row, in list order, named tempFrame_0000, tempFrame_0001 and
         /// so on. GIF and device picture frames are BMP and phone slide frames are JPEG, matching
         /// what the three savers read. The currently selected row is captured first so its latest
-        /// edits are included.
+        /// edits are included. Returns false when a frame could not be written.
         /// </summary>
-        private void SaveCaptureImage()
+        private bool SaveCaptureImage()
         {
-            _captureFailed = false;
             try
             {
                 SaveClipImage(ui_lsvImageThumbnail.SelectedItem as CustomDataRow);
@@ -841,8 +838,9 @@ namespace CalleVex.Widget.ContentsManager
             catch (Exception e)
             {
                 OBRARENLogger.Log("PhotoSlide Error :" + e.Message);
-                _captureFailed = true;
+                return false;
             }
+            return true;
         }
 
         /// <summary>
@@ -1379,8 +1377,7 @@ namespace CalleVex.Widget.ContentsManager
             else
                 saveWindow.Filter = Res.CMN_AllSupportedMediaType + "(*.gif) |*.gif";
 
-            SaveCaptureImage();
-            if (_captureFailed)
+            if (!SaveCaptureImage())
                 return;
 
             MessageBoxFrame framePopup = new MessageBoxFrame(saveWindow, Res.CMN_SaveAs_File);
@@ -1821,8 +1818,7 @@ namespace CalleVex.Widget.ContentsManager
                 SendPhotoSlideToDevice sendDialog;
                 if (_slideMode == SlideMode.MY_IMAGE)
                 {
-                    SaveCaptureImage();
-                    if (_captureFailed)
+                    if (!SaveCaptureImage())
                         return;
 
                     string saveToDevicePath = _tempSaveDirectory + "\\MyPhoto.mgi";
@@ -1837,8 +1833,7 @@ namespace CalleVex.Widget.ContentsManager
                 }
                 else if (_slideMode == SlideMode.PHONE_SLIDE)
                 {
-                    SaveCaptureImage();
-                    if (_captureFailed)
+                    if (!SaveCaptureImage())
                         return;
                     // Going past the phone slide limit only shows a message. Building and sending
                     // still go ahead.
