@@ -469,8 +469,9 @@ namespace CalleVex.Widget.ContentsManager
         /// 만약, 리스트의 마지막 곡에서 Next 버튼을 누르면 false 리턴.
         /// </summary>
         /// <param name="isPrev">다음 곡, 이전 곡 플레이 수행</param> 
+        /// <param name="skipCount">how many unplayable items this search has already skipped</param>
         /// <returns>다음 곡 활성화 여부</returns>
-        private bool SetCurrentPlayItem_PrevNextItem(bool isPrev)
+        private bool SetCurrentPlayItem_PrevNextItem(bool isPrev, int skipCount = 0)
         {
             //You must run 'Playback()'function at least once before run this function         
             if (CurrentPlayItem == null)
@@ -529,17 +530,12 @@ namespace CalleVex.Widget.ContentsManager
                 // gives up once as many items as the list holds have been skipped.
                 if (!IsPlayableItem(CurrentPlayItem))
                 {
-                    if (_skipCount >= count)
+                    if (skipCount >= count)
                     {
-                        _skipCount = 0;
                         return false;
                     }
 
-                    _skipCount++;
-                    bool isFound = SetCurrentPlayItem_PrevNextItem(isPrev);
-                    _skipCount = 0;
-
-                    if (!isFound)
+                    if (!SetCurrentPlayItem_PrevNextItem(isPrev, skipCount + 1))
                     {
                         return false;
                     }                   
@@ -1717,8 +1713,6 @@ namespace CalleVex.Widget.ContentsManager
         /// engine since.
         /// </summary>
         private bool _isPlayOwnerMe;
-
-        private int _skipCount;
 
         private WidgetEventHandler _widgetEventHandler;
 
