@@ -106,17 +106,6 @@ namespace CalleVex.Widget.ContentsManager
             return asciiEncoding.GetBytes(str);
         }
 
-        private byte[] StructureToByteArray(object obj)
-        {
-            int len = Marshal.SizeOf(obj);
-            byte[] arr = new byte[len];
-            IntPtr ptr = Marshal.AllocHGlobal(len);
-            Marshal.StructureToPtr(obj, ptr, true);
-            Marshal.Copy(ptr, arr, 0, len);
-            Marshal.FreeHGlobal(ptr);
-            return arr;
-        }
-
         private void ByteArrayToStructure(byte[] bytearray, ref object obj)
         {
             int len = Marshal.SizeOf(obj);
