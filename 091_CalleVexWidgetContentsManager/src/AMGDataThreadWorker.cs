@@ -76,7 +76,17 @@ namespace CalleVex.Widget.ContentsManager
                     }
 
                     //Thread Stop Check
-                    if (this.IsStop && !this.IsSuspend)
+                    if (this.IsSuspend)
+                    {
+                        WaitEvent.WaitOne();
+                        if (!this.IsStop)
+                        {
+                            this.IsSuspend = false;
+                            this.IsStop = false;
+                        }
+                    }
+
+                    if (this.IsStop)
                     {
                         if (ThreadTrackBaseCompleteEvent != null)
                         {
@@ -84,23 +94,6 @@ namespace CalleVex.Widget.ContentsManager
                         }
 
                         return;
-                    }
-
-                    if (this.IsSuspend)
-                    {
-                        WaitEvent.WaitOne();
-                        if (this.IsStop)
-                        {
-                            if (ThreadTrackBaseCompleteEvent != null)
-                            {
-                                ThreadTrackBaseCompleteEvent(null);
-                            }
-
-                            return;
-                        }
-
-                        this.IsSuspend = false;
-                        this.IsStop = false;
                     }
 
                     if (File.Exists(loadPath) == false)
@@ -150,7 +143,17 @@ namespace CalleVex.Widget.ContentsManager
                     try
                     {
                         //Thread Stop Check
-                        if (this.IsStop && !this.IsSuspend)
+                        if (this.IsSuspend)
+                        {
+                            WaitEvent.WaitOne();
+                            if (!this.IsStop)
+                            {
+                                this.IsSuspend = false;
+                                this.IsStop = false;
+                            }
+                        }
+
+                        if (this.IsStop)
                         {
                             if (ThreadTrackBaseCompleteEvent != null)
                             {
@@ -158,23 +161,6 @@ namespace CalleVex.Widget.ContentsManager
                             }
 
                             return;
-                        }
-
-                        if (this.IsSuspend)
-                        {
-                            WaitEvent.WaitOne();
-                            if (this.IsStop)
-                            {
-                                if (ThreadTrackBaseCompleteEvent != null)
-                                {
-                                    ThreadTrackBaseCompleteEvent(null);
-                                }
-                                
-                                return;
-                            }
-
-                            this.IsSuspend = false;
-                            this.IsStop = false;
                         }
 
                         musicInfo = (MusicInfo)loadedAMG[i];
