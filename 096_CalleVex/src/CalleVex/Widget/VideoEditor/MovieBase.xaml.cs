@@ -757,7 +757,6 @@ namespace CalleVex.Widget.VideoEditor
                 }));
 
             Queue QueueCopyedPath = new Queue();
-            int nCopyedCount = 0;
             int nCompletedCount = 0;
 
             // 비디오가 있는지 체크
@@ -805,8 +804,6 @@ namespace CalleVex.Widget.VideoEditor
                         lock (QueueCopyedPath)
                         {
                             QueueCopyedPath.Enqueue(strNewPath);
-                            args.Result = nCopyedCount;
-                            nCopyedCount++;
                         }
                     });
                     //작업이 done하면 실행
