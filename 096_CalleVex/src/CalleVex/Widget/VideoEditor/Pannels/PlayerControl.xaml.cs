@@ -624,10 +624,7 @@ namespace CalleVex.Widget.VideoEditor.Pannels {
 
                     // The Bitmap wraps the array without copying it, so hBits keeps the array
                     // pinned until the Bitmap has been cloned and disposed.
-                    fixed (byte* ptr = bits) {
-                        IntPtr bmpPtr = new IntPtr(ptr);
-                        bmp1 = new Bitmap(width, height, stride, System.Drawing.Imaging.PixelFormat.Format32bppPArgb, bmpPtr);
-                    }
+                    bmp1 = new Bitmap(width, height, stride, System.Drawing.Imaging.PixelFormat.Format32bppPArgb, hBits.AddrOfPinnedObject());
                     double dLeft = Canvas.GetLeft(MainWindow.video);
                     double dTop = Canvas.GetTop(MainWindow.video);
                     // Canvas.GetLeft and GetTop return NaN when no position was set. NaN is
