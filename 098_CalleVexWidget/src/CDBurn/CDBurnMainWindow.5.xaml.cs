@@ -878,11 +878,7 @@ public partial class CDBurnMainWindow : UserControl, INotifyPropertyChanged
             }
             // If the destination is an ancestor of the source, the move is refused. If the
             // destination is inside the source, the move is refused as well.
-            if (src.Contains(dest))
-            {
-                bul = false;
-            }
-            if (dest.Contains(src))
+            if (src.Contains(dest) || dest.Contains(src))
             {
                 bul = false;
             }
