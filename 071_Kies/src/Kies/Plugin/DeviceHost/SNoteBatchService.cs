@@ -1117,11 +1117,10 @@ namespace Kies.Plugin.DeviceHost
                         catch (Exception)
                         {
                         }
-                        List<string> _sNoteFileList = transferSourcePathList;
                         // This is the number of files requested from the source phone, and the
                         // denominator for the first-half progress.
-                        _SNoteExportCount = _sNoteFileList.Count;
-                        TransferPCParam param = new TransferPCParam(this._internalDC, _sNoteFileList.ToArray(), SourceSnoteFileSize, tempFolder, SNoteTransferToPCByTransOtherDevice_Callback);
+                        _SNoteExportCount = transferSourcePathList.Count;
+                        TransferPCParam param = new TransferPCParam(this._internalDC, transferSourcePathList.ToArray(), SourceSnoteFileSize, tempFolder, SNoteTransferToPCByTransOtherDevice_Callback);
                         param.SetDeviceBasePath(exportBaseDefaultFolder);
                         this.DeviceHost.DeviceHelper.TransferToPC(param, TransferPCFlag.TPF_SYNCHRONOUS);
                     }
