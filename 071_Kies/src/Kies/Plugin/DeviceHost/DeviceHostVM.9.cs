@@ -184,10 +184,16 @@ namespace Kies.Plugin.DeviceHost
         /// <summary>
         /// Returns the full path of the .NBU file with the newest LastAccessTime in folderPath, or
         /// an empty string if there is none. The ".NBU" match is a substring test, so a name such
-        /// as "x.nbu.bak" also matches.
+        /// as "x.nbu.bak" also matches. A folderPath that is itself a file (GetLatestNokiaBackupFolder
+        /// may already return the .NBU file) is returned as it is.
         /// </summary>
         private string GetNbuFilePath(string folderPath)
         {
+            if (File.Exists(folderPath))
+            {
+                return folderPath;
+            }
+
             string backupFile = string.Empty;
 
             if (Directory.Exists(folderPath) == true)
@@ -334,11 +340,7 @@ namespace Kies.Plugin.DeviceHost
                 }
                 else
                 {
-                    // GetLatestNokiaBackupFolder may already return an .NBU file path.
-                    // GetNbuFilePath only returns a non-empty result when it is given a directory,
-                    // so a file path is used as it is.
-                    string nokiaBackupPath = GetLatestNokiaBackupFolder();
-                    string iPhoneBackupFile = System.IO.File.Exists(nokiaBackupPath) ? nokiaBackupPath : GetNbuFilePath(nokiaBackupPath);
+                    string iPhoneBackupFile = GetNbuFilePath(GetLatestNokiaBackupFolder());
                     bool bSucces = NBUInterface.NBU_OpenNbuFile(iPhoneBackupFile);
                     // If the NBU file fails to open, no popup is shown and no registry flag is
                     // written.
@@ -427,8 +429,7 @@ namespace Kies.Plugin.DeviceHost
                 }
                 else
                 {
-                    string nokiaBackupPath = GetLatestNokiaBackupFolder();
-                    string iPhoneBackupFile = System.IO.File.Exists(nokiaBackupPath) ? nokiaBackupPath : GetNbuFilePath(nokiaBackupPath);
+                    string iPhoneBackupFile = GetNbuFilePath(GetLatestNokiaBackupFolder());
                     bool bSucces = NBUInterface.NBU_OpenNbuFile(iPhoneBackupFile);
                     if (bSucces)
                     {
