@@ -712,15 +712,7 @@ namespace CalleVex.UI.Controls
                         byteSize = enc.GetDecoder().GetChars(inStr, 0, charsUsed, ChirArr, 0);
                     }
 
-                    if (byteSize > -1)
-                    {
-                        return new string(ChirArr, 0, byteSize);
-                    }
-
-                    // Reached only when byteSize is negative, so ChirArr.Length + byteSize is at
-                    // most ChirArr.Length.
-                    int start = ChirArr.Length + byteSize;
-                    return new string(ChirArr, 0, start);
+                    return new string(ChirArr, 0, byteSize);
 
                 }
             }
