@@ -891,8 +891,7 @@ namespace CalleVex.UI.Controls
                 return;
 
             // Error counts are read before CloseWindow resets them.
-            int nErrCnt = ErrorCnt + NotSupportCnt;
-            int nRemoveCnt = RemoveCnt;
+            int nErrCnt = ErrorCnt + RemoveCnt;
             int nNotSupportCnt = NotSupportCnt;
             int nMusicCnt = 0;
             int nVideoCnt = 0;
@@ -917,9 +916,7 @@ namespace CalleVex.UI.Controls
                         new Action(
                         delegate()
                         {
-                            // NotSupportCnt is added into nErrCnt and then subtracted back out, so
-                            // the error argument is ErrorCnt plus RemoveCnt.
-                            BrowserOpen(isMyComputer, nMusicCnt, nVideoCnt, nPhotoCnt, nEtcCnt, nErrCnt + nRemoveCnt - nNotSupportCnt, nNotSupportCnt, nCancelCnt, nRingtoneCnt);
+                            BrowserOpen(isMyComputer, nMusicCnt, nVideoCnt, nPhotoCnt, nEtcCnt, nErrCnt, nNotSupportCnt, nCancelCnt, nRingtoneCnt);
                         }));
             }
             else
@@ -1450,8 +1447,8 @@ namespace CalleVex.UI.Controls
 
         public void CancelAllItems(bool isPopup)
         {
-            int cancelCnt = 0, nMusicCnt = 0, nPhotoCnt = 0, nVideoCnt = 0, nEtcCnt = 0, nRingtoneCnt = 0, nErrCnt = ErrorCnt + NotSupportCnt;
-            int nRemoveCnt = RemoveCnt, nNotSupportCnt = NotSupportCnt;
+            int cancelCnt = 0, nMusicCnt = 0, nPhotoCnt = 0, nVideoCnt = 0, nEtcCnt = 0, nRingtoneCnt = 0, nErrCnt = ErrorCnt + RemoveCnt;
+            int nNotSupportCnt = NotSupportCnt;
 
             // Iterating backwards; completed items are counted by type, and all others are
             // cancelled.
@@ -1497,7 +1494,7 @@ namespace CalleVex.UI.Controls
             CloseWindow();
 
             if (isPopup)
-                this.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(delegate() { BrowserOpen(false, nMusicCnt, nVideoCnt, nPhotoCnt, nEtcCnt, nErrCnt + nRemoveCnt - nNotSupportCnt, nNotSupportCnt, cancelCnt, nRingtoneCnt); }));
+                this.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(delegate() { BrowserOpen(false, nMusicCnt, nVideoCnt, nPhotoCnt, nEtcCnt, nErrCnt, nNotSupportCnt, cancelCnt, nRingtoneCnt); }));
 
         }
 
