@@ -80,7 +80,6 @@ namespace CalleVex.UI.Common
             }
             else if (uiElement is TreeViewItem)
             {
-                draggedData.Data = uiElement; //단일 선택 리스트 생성
                 IFileSystemObject_ file = (uiElement as TreeViewItem).DataContext as IFileSystemObject_;
                 if (file != null)
                     GetDragType(file, ref draggedData);
