@@ -17,7 +17,7 @@ namespace CalleVex.Common
         }
 
         [DllImport("gdi32.dll")]
-        private static extern bool DeleteObject(IntPtr hObject);
+        internal static extern bool DeleteObject(IntPtr hObject);
 
         public Bitmap GetThumbnail(string filePath)
         {

@@ -17,10 +17,6 @@ namespace CalleVex.Common
 
     public static class ThumbnailGenerator
     {
-        [DllImport("gdi32.dll")]
-        [return: MarshalAs(UnmanagedType.Bool)]
-        private static extern bool DeleteObject(IntPtr hObject);
-
         public static System.Windows.Media.Imaging.BitmapSource GenerateThumbnail(string filename)
         {
             IShellItem psi = null;
@@ -39,7 +35,7 @@ namespace CalleVex.Common
             // avoid memory leak.
             Marshal.ReleaseComObject(psi);
 
-            DeleteObject(ptrHBitmap);
+            ShellThumbnail.DeleteObject(ptrHBitmap);
 
             return bs;
         }

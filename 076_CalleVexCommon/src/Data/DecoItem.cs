@@ -26,9 +26,6 @@ namespace CalleVex.Common.Data
         private const double ScrollView_ViewPoint_Width = 194.0;
         private const double ScrollView_ViewPoint_Height = 250.0;
         private BitmapSource _decoView;
-
-        [System.Runtime.InteropServices.DllImport("gdi32.dll")]
-        private static extern bool DeleteObject(IntPtr hObject);
         #endregion
 
         #region - 프로퍼티 - 
@@ -106,7 +103,7 @@ namespace CalleVex.Common.Data
                             }
                             finally
                             {
-                                DeleteObject(hBitmap);
+                                ShellThumbnail.DeleteObject(hBitmap);
                             }
                             bitmap.Dispose();
                         }
