@@ -93,10 +93,7 @@ namespace CalleVex.Common.Data
             item = new SupportFieldDataItem();
             item.FieldName = Res.SCH_Event_Place;
             typeinfo = leftprofile.GetFieldInfo(589838, deviceString);
-            if (typeinfo != null)
-                codepageconst = ImportPrePIMSData.Charset2CodePage(typeinfo.charset) == 1200 ? 2 : 1;
-
-            item.LeftSupportContent = (typeinfo == null) ? snotsupport : (typeinfo.maxLength / codepageconst) + sletters;
+            item.LeftSupportContent = (typeinfo == null) ? snotsupport : (typeinfo.maxLength / SupportFieldDataItems.CharsetDivisor(typeinfo)) + sletters;
             item.RightSupportContent = 255 + sletters;
             Items.Add(item);
             #endregion

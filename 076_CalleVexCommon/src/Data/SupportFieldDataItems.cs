@@ -24,7 +24,7 @@ namespace CalleVex.Common.Data
         /// Divisor that turns a field's maxLength into a letter count: 2 when its charset maps to
         /// code page 1200, otherwise 1.
         /// </summary>
-        private static int CharsetDivisor(DataFieldInfo fieldinfo)
+        internal static int CharsetDivisor(DataFieldInfo fieldinfo)
         {
             return ImportPrePIMSData.Charset2CodePage(fieldinfo.charset) == UnicodeCodePage ? 2 : 1;
         }
