@@ -242,12 +242,13 @@ namespace CalleVex.FirmwareUpdate.Common
             }
             catch (Exception)
             {
-                sr.Close();
-                receiveStream.Close();
                 return false;
             }
-            sr.Close();
-            receiveStream.Close();
+            finally
+            {
+                sr.Close();
+                receiveStream.Close();
+            }
 
             FirmwareUpdateInfo.WriteTrace(info.SendDocument);
             if (info.RecvDocument != "")
