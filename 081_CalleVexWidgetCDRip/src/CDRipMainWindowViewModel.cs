@@ -1267,8 +1267,9 @@ namespace CalleVex.Widget.CDRip
         {
             string _reName = _name;
             string tmpName = string.Empty;
+            bool isRenamed = IsReName || idx != -1;
 
-            if (IsReName || idx != -1)
+            if (isRenamed)
             {
                 // The renamed form is the prefix, then the counter (left out when idx is -1), then
                 // the delimiter, then the original name. For example, with prefix "Copy", idx 2
@@ -1290,7 +1291,7 @@ namespace CalleVex.Widget.CDRip
                     // collision. The recursion stops at the first name that does not exist.
                     _reName = CheckTrackName(_preName, reNameSeed++, _reName);
                 }
-                else if (IsReName == true || idx != -1)
+                else if (isRenamed)
                 {
                     _reName = _reName = CheckTrackName(_preName, reNameSeed++, _reName);
                 }
@@ -1301,14 +1302,7 @@ namespace CalleVex.Widget.CDRip
             }
             else
             {
-                if (IsReName || idx != -1)
-                {
-                    _reName = string.Format("{0}{1}{2}{3}", _preName, (idx == -1) ? string.Empty : idx.ToString(), config.CurrentDelimiterItem.Value, _name);
-                }
-                else
-                {
-                    _reName = _name;
-                }
+                _reName = tmpName;
             }
 
             return _reName;
