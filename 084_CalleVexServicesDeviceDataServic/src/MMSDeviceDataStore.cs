@@ -44,19 +44,25 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         public override bool LoadDataFromDB(ref EntrySaveData data, BackgroundWorker worker, DoWorkEventArgs ev)
         {
             // Pairs each kept message with the stream entry carrying the same ID, so mode
-            // filtering does not shift the pairing; a null stream throws here.
+            // filtering does not shift the pairing; the first entry of an ID is used. Each entry
+            // is read once. A null stream throws here when there are messages to pair.
             List<IDataItem> attachmentFilePathList = this._deviceDataProvider.GetDataStream("MMS", "MMS");
-            foreach (IMessageInfo message in this._mmsList)
+            Dictionary<int, IDataItem> itemsById = new Dictionary<int, IDataItem>();
+            if (this._mmsList.Count > 0)
             {
-                string filePath = null;
                 foreach (IDataItem item in attachmentFilePathList)
                 {
-                    if (object.Equals(new MessageMMSInfo(item).ID, message.ID))
+                    int id = new MessageMMSInfo(item).ID;
+                    if (!itemsById.ContainsKey(id))
                     {
-                        filePath = GetMMSAttachmentFilePathFromDataItemList(item);
-                        break;
+                        itemsById.Add(id, item);
                     }
                 }
+            }
+            foreach (IMessageInfo message in this._mmsList)
+            {
+                IDataItem item;
+                string filePath = itemsById.TryGetValue(message.ID, out item) ? GetMMSAttachmentFilePathFromDataItemList(item) : null;
                 (message as MessageMMSInfo).SetAttachedFilePath(filePath);
                 data.MessageList.Add(message);
             }
