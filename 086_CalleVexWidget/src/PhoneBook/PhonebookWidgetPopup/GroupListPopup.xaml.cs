@@ -234,7 +234,7 @@ namespace CalleVex.Widget.PhoneBook.PhonebookWidgetPopup
             {
                 if (this._groupList[i].RecordID == group.RecordID)
                 {
-                    this.MakeUpdateGroupList(editedGroup);
+                    this.MakeUpdateGroupList(editedGroup, this._groupList[i]);
                     this._groupList[i] = editedGroup;
                     targetRecordID = group.RecordID;
                     break;
@@ -252,7 +252,7 @@ namespace CalleVex.Widget.PhoneBook.PhonebookWidgetPopup
         /// UpdateList has its entry replaced. Any other group is appended to UpdateList once, and a
         /// clone is kept for Cancel.
         /// </summary>
-        private void MakeUpdateGroupList(PhoneBookGroupItem updateGroup)
+        private void MakeUpdateGroupList(PhoneBookGroupItem updateGroup, PhoneBookGroupItem originalGroup)
         {
             int i = 0;
             for (i = 0; i < this.GLRValue.AddList.Count; i++)
@@ -276,15 +276,6 @@ namespace CalleVex.Widget.PhoneBook.PhonebookWidgetPopup
 
             // The clone is taken only the first time a group enters UpdateList, so there is one
             // backup per RecordID.
-            PhoneBookGroupItem originalGroup = updateGroup;
-            for (i = 0; i < this._groupList.Count; i++)
-            {
-                if (this._groupList[i].RecordID == updateGroup.RecordID)
-                {
-                    originalGroup = this._groupList[i];
-                    break;
-                }
-            }
             PhoneBookGroupItem backupGroup = (PhoneBookGroupItem)originalGroup.Clone();
             //// let this group item not to do the grey background color display
             //// otherwise the ui looks changed strangely
