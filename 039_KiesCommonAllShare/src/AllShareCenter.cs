@@ -328,12 +328,9 @@ namespace Kies.Common.AllShare
                             using (IconDownloader wreq = new IconDownloader())
                             {
                                 byte[] data = wreq.DownloadData(url);
-                                // The stream already holds the downloaded bytes. The Write call
-                                // writes the same bytes over them, so the contents do not change.
+                                // The stream wraps the downloaded bytes and is read from the start.
                                 using (MemoryStream ms = new MemoryStream(data, 0, data.Length))
                                 {
-                                    ms.Write(data, 0, data.Length);
-                                    ms.Position = 0;
                                     Image image = Image.FromStream(ms);
                                     // The icon is shrunk to 25 x 25 pixels and saved to a new
                                     // temporary file, whose path the device then keeps.
