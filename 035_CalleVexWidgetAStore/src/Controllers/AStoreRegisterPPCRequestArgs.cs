@@ -69,13 +69,5 @@ namespace CalleVex.Widget.AStore.Controllers
 
             return base.GenerateArgumentStrings(resultString);
         }
-
-        /// <summary>
-        /// Returns null for null input, because Uri.EscapeDataString throws on null.
-        /// </summary>
-        private static string EscapeValue(string value)
-        {
-            return value == null ? null : Uri.EscapeDataString(value);
-        }
     }
 }

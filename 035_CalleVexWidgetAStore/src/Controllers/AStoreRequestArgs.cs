@@ -36,6 +36,14 @@ namespace CalleVex.Widget.AStore.Controllers
 
             return resultArgs;
         }
+
+        /// <summary>
+        /// Returns null for null input, because Uri.EscapeDataString throws on null.
+        /// </summary>
+        protected static string EscapeValue(string value)
+        {
+            return value == null ? null : System.Uri.EscapeDataString(value);
+        }
     }
 
     public class AStoreObjectArgs : AStoreRequestArgs

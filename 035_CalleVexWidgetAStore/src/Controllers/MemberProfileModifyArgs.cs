@@ -27,15 +27,10 @@ namespace CalleVex.Widget.AStore.Controllers
             // The value of the emailAgreement pair is taken from NewsAgreementYN. Birth parts are
             // sent as three separate pairs.
             var postArgs = string.Format("?{0}&{1}={2}&{3}={4}&{5}={6}&{7}={8}&{9}={10}&{11}={12}&{13}={14}",
-                                         args, "firstName", Encode(profileModel.FirstName), "lastName", Encode(profileModel.LastName), "genderCode", Encode(profileModel.GenderCode),
-                                         "birthYear", Encode(profileModel.BirthYear), "birthMonth", Encode(profileModel.BirthMonth), "birthDate", Encode(profileModel.BirthDate),
-                                         "emailAgreement", Encode(profileModel.NewsAgreementYN));
+                                         args, "firstName", EscapeValue(profileModel.FirstName), "lastName", EscapeValue(profileModel.LastName), "genderCode", EscapeValue(profileModel.GenderCode),
+                                         "birthYear", EscapeValue(profileModel.BirthYear), "birthMonth", EscapeValue(profileModel.BirthMonth), "birthDate", EscapeValue(profileModel.BirthDate),
+                                         "emailAgreement", EscapeValue(profileModel.NewsAgreementYN));
             return base.GenerateArgumentStrings(postArgs);
-        }
-
-        private static string Encode(object value)
-        {
-            return Uri.EscapeDataString(Convert.ToString(value) ?? string.Empty);
         }
     }
 }
