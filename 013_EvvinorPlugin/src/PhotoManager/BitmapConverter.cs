@@ -177,12 +177,7 @@ namespace Kies.Plugin.PhotoManager
                     {
                         fromStream.EndInit();
                     }
-                    catch (NotSupportedException e)
-                    {
-                        Console.WriteLine(e.StackTrace);
-                        fromStream = null;
-                    }
-                    catch (FileFormatException e)
+                    catch (Exception e) when (e is NotSupportedException || e is FileFormatException)
                     {
                         Console.WriteLine(e.StackTrace);
                         fromStream = null;
