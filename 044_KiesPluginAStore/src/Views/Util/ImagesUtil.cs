@@ -177,41 +177,13 @@ namespace Kies.Plugin.AStore.Views.Util
 
         public static DrawingBitmap BitmapSourceToBitmap(BitmapSource bitmapsource)
         {
-
-            using (MemoryStream outStream = new MemoryStream())
-            {
-                // Goes through BMP encoding in memory, so any pixel format the encoder accepts can
-                // be turned into a Bitmap.
-                BitmapEncoder enc = new BmpBitmapEncoder();
-                enc.Frames.Add(BitmapFrame.Create(bitmapsource));
-                enc.Save(outStream);
-                using (DrawingBitmap streamBitmap = new DrawingBitmap(outStream))
-                {
-                    return new DrawingBitmap(streamBitmap);
-                }
-            } 
+            return _bitmapFromSource(bitmapsource);
         }
 
 
         public static BitmapSource BitmapToBitmapSource(DrawingBitmap bitmap)
         {
-            BitmapSource returnSource;
-            // Empty rect and empty size options copy the whole bitmap at its own size.
-            IntPtr ptr = bitmap.GetHbitmap(); //obtain the Hbitmap
-            BitmapSizeOptions sizeOptions = BitmapSizeOptions.FromEmptyOptions();
-            try
-            {
-                returnSource = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(ptr, IntPtr.Zero, System.Windows.Int32Rect.Empty, sizeOptions);
-            }
-            finally
-            {
-                DeleteObject(ptr);
-            }
-
-            // Frozen so the result can be handed to other threads.
-            returnSource.Freeze();
-            
-            return returnSource;
+            return _bitmapToSource(bitmap);
         }
 
         /// <summary>
