@@ -396,9 +396,7 @@ namespace CalleVex.Services.FileServiceImpl
 
         private void FileCopyForMove_JobEnd(object sender, JobEndEventArgs e)
         {
-            if (e.JobInfo.State != CalleVex.Common.Interfaces.FileService.JobState.Done ||
-                (e.JobInfo.Error != CalleVex.Common.Interfaces.FileService.JobError.None &&
-                 e.JobInfo.Error != CalleVex.Common.Interfaces.FileService.JobError.Success))
+            if (!FileService_.CopyEndedWell(e))
                 return;
             // Move 완료 이벤트 핸들러
             // Copy(Move) Job의 완료 이벤트 핸들러에서 소스를 지우는 Job을 실행

@@ -499,9 +499,7 @@ namespace CalleVex.Services.FileServiceImpl
         /// </summary>
         private void FileCopyForMove_JobEnd(object sender, JobEndEventArgs e)
         {
-            if (e.JobInfo.State != CalleVex.Common.Interfaces.FileService.JobState.Done ||
-                (e.JobInfo.Error != CalleVex.Common.Interfaces.FileService.JobError.None &&
-                 e.JobInfo.Error != CalleVex.Common.Interfaces.FileService.JobError.Success))
+            if (!FileService_.CopyEndedWell(e))
                 return;
             DevFileServiceWrapper.EventDispatcher.BeginInvoke(DispatcherPriority.Normal,
                 new DevFileServiceWrapper.ChildListOperation(() =>

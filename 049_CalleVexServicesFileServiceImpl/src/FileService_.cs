@@ -2328,6 +2328,15 @@ namespace CalleVex.Services.FileServiceImpl
 		}
 
 		/// <summary>
+		/// True when a copy job ended done with no error; a move deletes its source only then.
+		/// </summary>
+		internal static bool CopyEndedWell(JobEndEventArgs e)
+		{
+			return e.JobInfo.State == CalleVex.Common.Interfaces.FileService.JobState.Done &&
+				(e.JobInfo.Error == CalleVex.Common.Interfaces.FileService.JobError.None || e.JobInfo.Error == CalleVex.Common.Interfaces.FileService.JobError.Success);
+		}
+
+		/// <summary>
 		/// Get write possible permission
 		/// </summary>
 		/// <param name="dpInfo">Device Profile Info</param>

@@ -1231,9 +1231,7 @@ public class LocalFolder_ : DispatcherObject, IFolder_
 
 	private void FileCopyForMove_JobEnd(object sender, JobEndEventArgs e)
 	{
-		if (e.JobInfo.State != CalleVex.Common.Interfaces.FileService.JobState.Done ||
-			(e.JobInfo.Error != CalleVex.Common.Interfaces.FileService.JobError.None &&
-			 e.JobInfo.Error != CalleVex.Common.Interfaces.FileService.JobError.Success))
+		if (!FileService_.CopyEndedWell(e))
 			return;
 		// Drive - 복사 - 폴더삭제 return;
 		IFileJob_ fileJob = new FileJob_();
