@@ -416,15 +416,7 @@ namespace CalleVex.Sync
 
                     // The memory database path applies the same account, two-phone mode and sync
                     // history filters in code that the mirror database path puts in SQL.
-                    if (!string.IsNullOrEmpty(_sCurrentAccount)
-                        && record.GetField("SYNCACCOUNT").ToString() != _sCurrentAccount.Trim())
-                    {
-                        record = table.LoadNextRecord();
-                        continue;
-                    }
-
-                    if (_bIsTwoPhoneModeService
-                        && record.GetField("TWOPHONE_MODE").ToString() != _sCurrentTwoPhoneMode)
+                    if (IsOtherAccountOrMode(record))
                     {
                         record = table.LoadNextRecord();
                         continue;

@@ -184,7 +184,7 @@ namespace CalleVex.Sync
         /// True for a record of another sync account, or of another two-phone mode when the
         /// service runs in two-phone mode; such records are not this sync's.
         /// </summary>
-        private bool IsOtherAccountOrMode(MemDBRecord record)
+        protected bool IsOtherAccountOrMode(MemDBRecord record)
         {
             return (!string.IsNullOrEmpty(_sCurrentAccount) && record.GetField("SYNCACCOUNT").ToString() != _sCurrentAccount.Trim())
                 || (this._bIsTwoPhoneModeService && record.GetField("TWOPHONE_MODE").ToString() != _sCurrentTwoPhoneMode);
