@@ -15,7 +15,7 @@ namespace CalleVex.Services.FileServiceImpl.Tests
     public class PoolEventTests
     {
         // Answers each call with the value given for its member, else the type's default.
-        private class Fake : RealProxy
+        internal class Fake : RealProxy
         {
             private readonly object[] _values;
             public Fake(Type type, params object[] values) : base(type) { _values = values; }
