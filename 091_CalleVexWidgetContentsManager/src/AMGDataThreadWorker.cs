@@ -76,25 +76,8 @@ namespace CalleVex.Widget.ContentsManager
                     }
 
                     //Thread Stop Check
-                    if (this.IsSuspend)
-                    {
-                        WaitEvent.WaitOne();
-                        if (!this.IsStop)
-                        {
-                            this.IsSuspend = false;
-                            this.IsStop = false;
-                        }
-                    }
-
-                    if (this.IsStop)
-                    {
-                        if (ThreadTrackBaseCompleteEvent != null)
-                        {
-                            ThreadTrackBaseCompleteEvent(null);
-                        }
-
+                    if (StopRequested())
                         return;
-                    }
 
                     if (File.Exists(loadPath) == false)
                         continue;
@@ -143,25 +126,8 @@ namespace CalleVex.Widget.ContentsManager
                     try
                     {
                         //Thread Stop Check
-                        if (this.IsSuspend)
-                        {
-                            WaitEvent.WaitOne();
-                            if (!this.IsStop)
-                            {
-                                this.IsSuspend = false;
-                                this.IsStop = false;
-                            }
-                        }
-
-                        if (this.IsStop)
-                        {
-                            if (ThreadTrackBaseCompleteEvent != null)
-                            {
-                                ThreadTrackBaseCompleteEvent(null);
-                            }
-
+                        if (StopRequested())
                             return;
-                        }
 
                         musicInfo = (MusicInfo)loadedAMG[i];
 
@@ -202,6 +168,35 @@ namespace CalleVex.Widget.ContentsManager
             {
                 ThreadTrackBaseCompleteEvent(loadedAMG);
             }
+        }
+
+        /// <summary>
+        /// Waits while the run is suspended. When a stop was asked for, reports the run as
+        /// cancelled (a null list) and returns true.
+        /// </summary>
+        private bool StopRequested()
+        {
+            if (this.IsSuspend)
+            {
+                WaitEvent.WaitOne();
+                if (!this.IsStop)
+                {
+                    this.IsSuspend = false;
+                    this.IsStop = false;
+                }
+            }
+
+            if (this.IsStop)
+            {
+                if (ThreadTrackBaseCompleteEvent != null)
+                {
+                    ThreadTrackBaseCompleteEvent(null);
+                }
+
+                return true;
+            }
+
+            return false;
         }
         #endregion TrackBase
 
