@@ -658,12 +658,16 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                         string[] fields = parser.ReadFields();
                         foreach (string headerField in fields)
                         {
-                            // Blank or whitespace-only header cells are dropped. Later cells
-                            // therefore shift left in m_CSVHeader, and positions here can differ
-                            // from column positions in the data rows.
+                            // Blank or whitespace-only header cells are kept as empty names, so
+                            // positions here match column positions in the data rows. Trailing
+                            // blank cells are dropped below, as they shift nothing.
                             if (headerField.Trim().Length > 0)
                                 m_CSVHeader.Add(headerField);
+                            else
+                                m_CSVHeader.Add(string.Empty);
                         }
+                        while (m_CSVHeader.Count > 0 && m_CSVHeader[m_CSVHeader.Count - 1].Length == 0)
+                            m_CSVHeader.RemoveAt(m_CSVHeader.Count - 1);
                         break;
                     }
                     // Source Detect
@@ -702,12 +706,11 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     {
                         try
                         {
+                            bool isHeader = parser.LineNumber == 1;
                             string[] fields = parser.ReadFields();
-                            // After the first record is read, LineNumber points to the next line,
-                            // which is 2, so this skips the header row. LineNumber is -1 once the
-                            // end of the file is reached, so a last row read at the end is never
-                            // skipped here.
-                            if (parser.LineNumber == 2 && parser.LineNumber != -1)
+                            // LineNumber is 1 before the first record is read, so this skips the
+                            // header row. A null result means nothing was left to read.
+                            if (isHeader || fields == null)
                             {
                                 continue;
                             }
@@ -741,11 +744,10 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
                     while (!parser.EndOfData)
                     {
+                        bool isHeader = parser.LineNumber == 1;
                         string[] fields = parser.ReadFields();
-                        // Same header skip as the overload above. LineNumber > 2 means the first
-                        // record has already passed, and -1 means the end was reached, so a last
-                        // data row is kept.
-                        if (parser.LineNumber > 2 || parser.LineNumber == -1)
+                        // Same header skip as the overload above.
+                        if (!isHeader)
                         {
                             _csvParsedItemList.Add(fields);
                         }
@@ -787,9 +789,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         /// </summary>
         public bool ChangeCSVHeader(string pbHeaderItem, int pbHeaderIndex, string csvHeaderItem, int csvHeaderIndex)
         {
-            // The match runs against the current m_CSVHeader, so that header must already be
-            // loaded.
-            MappingInfo info = GetMatchedCSVFieldPhonebook(pbHeaderItem, pbHeaderIndex);
+            // The entry is looked up in m_MappingInfo, so the mapping must already be built.
+            MappingInfo info = GetMappingInfo(pbHeaderItem);
             
 
             if (info != null)
@@ -908,8 +909,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         }
 
         /// <summary>
-        /// Returns true if either name is present, or the item has no phone numbers or a non-empty
-        /// first number, or the same for email. MakePhonebookItem has already removed empty numbers
+        /// Returns true if either name is present, or the item has a non-empty first number, or the
+        /// same for email. MakePhonebookItem has already removed empty numbers
         /// and addresses.
         /// </summary>
         private bool CheckValidItem(PhonebookItem item)
@@ -918,8 +919,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 return false;
 
             return ((!string.IsNullOrEmpty(item.FirstName) || !string.IsNullOrEmpty(item.LastName)) ||
-                (item.TelNum.Count <= 0 || !string.IsNullOrEmpty(item.TelNum[0].Value)) ||
-                (item.Email.Count <= 0 || !string.IsNullOrEmpty(item.Email[0].Value)));
+                (item.TelNum.Count > 0 && !string.IsNullOrEmpty(item.TelNum[0].Value)) ||
+                (item.Email.Count > 0 && !string.IsNullOrEmpty(item.Email[0].Value)));
         }
 
         protected TelNumbers.TEL_TYPE GetTelType(string value)
