@@ -1198,6 +1198,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Calendar
             {
                 Log(ex.Message);
                 calendarDB.CloseDB();
+                throw;
             }
             return WorkComplItems;
         }
@@ -1240,6 +1241,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Calendar
             {
                 Log(ex.Message);
                 calendarDB.CloseDB();
+                throw;
             }
             return WorkComplItems;
         }
@@ -1544,6 +1546,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Calendar
                         KiesLogger.Log("[EventDeviceDataStore] Enter into AddItem()");
                         result.added = AddItem(data.ChangeLog.Added);
                         KiesLogger.Log("[EventDeviceDataStore] Leave into AddItem()");
+                        result.updated = UpdateItem(data.ChangeLog.Updated);
                     }
                     Log("Create DB Data e");
                     QueryHelper.IsSupportExceptionRecurrence = false;
