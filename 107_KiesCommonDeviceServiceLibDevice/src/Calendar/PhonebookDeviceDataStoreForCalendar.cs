@@ -130,7 +130,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Calendar
             foreach (uint suid in retSUIDList)
             {
                 _deviceDataProvider.SaveItemInDeviceEx(
-                    DeviceDataServiceLib.tagDATATYPE.DATATYPE_CALLLOG,
+                    DeviceDataServiceLib.tagDATATYPE.GROUP,
                     suid,
                     OnResponseSaveInternal);
             }
