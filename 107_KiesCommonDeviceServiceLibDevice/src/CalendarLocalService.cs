@@ -130,15 +130,15 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 }
                 else if (fileInfo.Extension.ToLowerInvariant() == ".nsf")
                 {
-                    LoadNPSFileThread(CalendarEnumType.CALENDARTYPE_SCHEDULE);
+                    afterState = LoadNPSFileThread(CalendarEnumType.CALENDARTYPE_SCHEDULE);
                 }
                 else if (fileInfo.Extension.ToLowerInvariant() == ".ntf")
                 {
-                    LoadNPSFileThread(CalendarEnumType.CALENDARTYPE_TODO);
+                    afterState = LoadNPSFileThread(CalendarEnumType.CALENDARTYPE_TODO);
                 }
                 else if (fileInfo.Extension.ToLowerInvariant() == ".naf")
                 {
-                    LoadNPSFileThread(CalendarEnumType.CALENDARTYPE_DDAY);
+                    afterState = LoadNPSFileThread(CalendarEnumType.CALENDARTYPE_DDAY);
                 }
                 else if (fileInfo.Extension.ToLowerInvariant() == ".dif")
                 {
@@ -155,8 +155,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 env._recentFilePath = this._filePath;
                 PimsEnvironment.Save(env);
 
-                // Only the .ssc/.std path sets afterState. The other formats end in Loaded unless
-                // they throw.
+                // The .ssc/.std and .nsf/.ntf/.naf paths set afterState. The other formats end in
+                // Loaded unless they throw.
                 if (afterState != ServiceState.None)
                 {
                     State = afterState;
@@ -1596,7 +1596,10 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                                                                             case XmlNodeType.Element:
                                                                                 {
                                                                                     if (reader.IsEmptyElement)
+                                                                                    {
+                                                                                        reader.Read();
                                                                                         continue;
+                                                                                    }
 
                                                                                     if (reader.IsStartElement("DisplayName"))
                                                                                     {
