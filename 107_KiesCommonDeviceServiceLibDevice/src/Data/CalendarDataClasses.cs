@@ -140,17 +140,16 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
             }
             else
             {
-                // Only one root being given still takes this branch. A null root then makes
-                // IndexOf throw, and an empty root matches at index 0, so Replace("") throws
-                // ArgumentException.
-                if (this.DeviceImagePath.IndexOf(extRootPath) > -1)
+                // Only one root being given still takes this branch. A null or empty root is
+                // skipped.
+                if (!string.IsNullOrEmpty(extRootPath) && this.DeviceImagePath.IndexOf(extRootPath) > -1)
                 {
                     this.DeviceImagePath = this.DeviceImagePath.Replace(extRootPath, "");
                     this.isExternalFile = true;
                 }
                 // Both roots are stripped in turn. If one root is a prefix of the other, the order
                 // decides what remains: external is stripped first.
-                if (this.DeviceImagePath.IndexOf(intRootPath) > -1)
+                if (!string.IsNullOrEmpty(intRootPath) && this.DeviceImagePath.IndexOf(intRootPath) > -1)
                 {
                     this.DeviceImagePath = this.DeviceImagePath.Replace(intRootPath, "");
                 }
@@ -325,13 +324,13 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
             }
             else
             {
-                if (path.IndexOf(extRootPath) > -1)
+                if (!string.IsNullOrEmpty(extRootPath) && path.IndexOf(extRootPath) > -1)
                 {
                     path = path.Replace(extRootPath, "");
                     this.isExternalFile = true;
                     devicePathReplaced = true;
                 }
-                if (path.IndexOf(intRootPath) > -1)
+                if (!string.IsNullOrEmpty(intRootPath) && path.IndexOf(intRootPath) > -1)
                 {
                     path = path.Replace(intRootPath, "");
                     devicePathReplaced = true;
