@@ -436,11 +436,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
                             }
                             if (isFieldFound)
                             {
-                                // This loop reuses i and ends with i equal to the attribute count,
-                                // so the outer attribute loop stops after this pass.
-                                for (i = 0; i < node.Attributes.Count; i++)
+                                for (int j = 0; j < node.Attributes.Count; j++)
                                 {
-                                    att = node.Attributes[i];
+                                    att = node.Attributes[j];
                                     switch (att.Name.ToLowerInvariant())
                                     {
                                         case "count":
@@ -461,7 +459,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
                                             node.Attributes.Remove(att);
                                             // Steps back one place because Remove shifts the
                                             // following attributes down by one.
-                                            i--;
+                                            if (j < i) i--;
+                                            j--;
                                             break;
                                     }
                                 }
@@ -709,8 +708,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
                     else if (item.RecurrenceType != "" && item.RecurrenceType != "0")
                     {
                         expireDate = item.RecurrenceExpireDate;
-                        // In this branch, expire type "2" treats the series as never ending. The
-                        // two typed branches below use RecurrenceExpireDate as stored.
+                        // Here and in the two typed branches below, expire type "2" treats the
+                        // series as never ending.
                         if (item.RecurrenceExpireType == "2")
                         {
                             // infinite period
@@ -754,10 +753,17 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
                     }
                     else if (item.RecurrenceType != "" && item.RecurrenceType != "0")
                     {
+                        expireDate = item.RecurrenceExpireDate;
+                        if (item.RecurrenceExpireType == "2")
+                        {
+                            // infinite period
+                            expireDate = DateTime.MaxValue;
+                        }
+
                         if (DateTime.Compare(item.StartTime, startDate) <= 0 &&
-                            DateTime.Compare(startDate, item.RecurrenceExpireDate) <= 0 &&
+                            DateTime.Compare(startDate, expireDate) <= 0 &&
                             DateTime.Compare(item.StartTime, endDate) <= 0 &&
-                             DateTime.Compare(endDate, item.RecurrenceExpireDate) <= 0)
+                             DateTime.Compare(endDate, expireDate) <= 0)
                         {
                             selecteditems.Add(item);
                         }
@@ -789,10 +795,17 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
                     }
                     else if (item.RecurrenceType != "" && item.RecurrenceType != "0")
                     {
+                        expireDate = item.RecurrenceExpireDate;
+                        if (item.RecurrenceExpireType == "2")
+                        {
+                            // infinite period
+                            expireDate = DateTime.MaxValue;
+                        }
+
                         if (DateTime.Compare(item.StartTime, startDate) <= 0 &&
-                            DateTime.Compare(startDate, item.RecurrenceExpireDate) <= 0 &&
+                            DateTime.Compare(startDate, expireDate) <= 0 &&
                             DateTime.Compare(item.StartTime, endDate) <= 0 &&
-                             DateTime.Compare(endDate, item.RecurrenceExpireDate) <= 0)
+                             DateTime.Compare(endDate, expireDate) <= 0)
                         {
                             selecteditems.Add(item);
                         }
