@@ -227,12 +227,12 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
             }
             else
             {
-                _addedList.Remove(item);
+                _addedList.RemoveAll(x => x.UniqueID == item.UniqueID);
             }
 
             if (IsContainInLog(_updatedList, item.UniqueID))
             {
-                _updatedList.Remove(item);
+                _updatedList.RemoveAll(x => x.UniqueID == item.UniqueID);
             }
         }
 
