@@ -1044,6 +1044,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 
 							RepeatSupportType repeatSptType = new RepeatSupportType();
 							EnumInfo reapeatValueType = profile.GetEnumInfo(ENUM_INFO_TYPE, repeatTypeElement.type);
+							if (reapeatValueType == null) continue;
 							foreach (EnumElement repeatValueTypeElement in reapeatValueType.elements)
 							{
 								string type = repeatValueTypeElement.name;
