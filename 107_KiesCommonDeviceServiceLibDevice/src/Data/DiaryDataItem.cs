@@ -161,7 +161,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
             // Properties may arrive in any order. If a name repeats, the last value wins.
             foreach (IProperty prop in dataitem.PropertyList)
             {
-                value = (prop.Value.ToString() != null) ? prop.Value.ToString() : null;
+                value = (prop.Value != null) ? prop.Value.ToString() : null;
 
                 switch (prop.Name)
                 {
@@ -549,7 +549,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
             // Unknown names are ignored, and repeated names overwrite earlier values.
             foreach (IProperty prop in dataitem.PropertyList)
             {
-                value = (prop.Value.ToString() != null) ? prop.Value.ToString() : null;
+                value = (prop.Value != null) ? prop.Value.ToString() : null;
 
                 switch (prop.Name)
                 {
