@@ -301,8 +301,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
                     else if (fields.ToLowerInvariant().Contains("type"))
                     {
                         // The integer is read only for Book or Restaurant. For other categories
-                        // the body is not consumed, and the stream goes out of step with the next
-                        // field.
+                        // the body is skipped.
                         if (item.Type == Category.Book)
                         {
                             item.BookType = item.GetBookCategory(BitConverter.ToInt32(br.ReadBytes(itemSize), 0));
@@ -310,6 +309,10 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
                         else if (item.Type == Category.Restaurant)
                         {
                             item.RestaurantType = item.GetRestaurantCategory(BitConverter.ToInt32(br.ReadBytes(itemSize), 0));
+                        }
+                        else
+                        {
+                            br.ReadBytes(itemSize);
                         }
                     }
                     else
