@@ -348,8 +348,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
                     for (int index = 0; index < nPage; index++)
                     {
                         // AddPage returns null once MMSMaxPage pages exist. Pages beyond that
-                        // point would be written through a null page.
+                        // point are not loaded.
                         MessagePage page = AddPage();
+                        if (null == page) break;
                         SMILPage page_info = new SMILPage();
                         if ( mmsDoc.getPageInfo(index, ref page_info) ) 
                         {      
