@@ -296,7 +296,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
         }
         /// <summary>
         /// The size taken away is the file's current length on disk, not the size recorded when it
-        /// was inserted. The stored media size field is also left unchanged.
+        /// was inserted. The stored media size field is reset to zero.
         /// </summary>
         internal bool RemoveMediaFile(MediaType type)
         {
@@ -309,6 +309,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
                     f = new FileInfo(this._imageContetPath);
                     this._hasImage = false;
                     this._imageContetPath = string.Empty;
+                    this._imageSize = 0;
                     Notify("HasImage");
                     Notify("ImageContentPath");
                     break;
@@ -316,6 +317,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
                     f = new FileInfo(this._soundContetPath);
                     this._hasSound = false;
                     this._soundContetPath = string.Empty;
+                    this._soundSize = 0;
                     Notify("HasSound");
                     Notify("SoundContentPath");
                     break;
@@ -323,6 +325,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
                     f = new FileInfo(this._videoContetPath);
                     this._hasVideo = false;
                     this._videoContetPath = string.Empty;
+                    this._videoSize = 0;
                     Notify("HasVideo");
                     Notify("VideoContentPath");
                     break;
