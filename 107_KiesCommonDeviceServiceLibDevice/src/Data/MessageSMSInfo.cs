@@ -299,8 +299,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
                 {
                     bool isFirst = true;
                     string res = "";
-                    // This throws when Receivers is null, which happens if the device sent no
-                    // RECEIVER property.
+                    // Receivers is null when the device sent no RECEIVER property, which gives an
+                    // empty result.
+                    if (this.Receivers != null)
                     foreach (string s in this.Receivers)
                     {
                         if (isFirst == false)
