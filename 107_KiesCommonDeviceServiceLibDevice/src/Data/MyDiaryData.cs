@@ -371,12 +371,12 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
         public TodayItem GetTodayItem(int id)
         {
             ObservableCollection<TodayItem> results = null;
-            IEnumerable<TodayItem> filted = (from item in TodayList select item);
+            IEnumerable<TodayItem> filted = (from item in TodayList where item.ID == id select item);
             results = new ObservableCollection<TodayItem>(filted);
-            TodayItem item2 = results[0];
+            TodayItem item2 = results.Count == 1 ? results[0] : null;
             results.Clear();
 
-            if (results.Count == 1)
+            if (item2 != null)
             {
                 return item2;
             }
@@ -485,12 +485,12 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
         public DiaryItem GetDiaryItem(int id)
         {
             ObservableCollection<DiaryItem> results1 = null;
-            IEnumerable<DiaryItem> filted = (from item in DiaryList select item);
+            IEnumerable<DiaryItem> filted = (from item in DiaryList where item.ID == id select item);
             results1 = new ObservableCollection<DiaryItem>(filted);
-            DiaryItem item2 = results1[0];
+            DiaryItem item2 = results1.Count == 1 ? results1[0] : null;
             results1.Clear();
 
-            if (results1.Count == 1)
+            if (item2 != null)
             {
                 return item2;
             }
