@@ -158,10 +158,24 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 			foreach (object _item in _addChangedItemList)
 			{
 				PhonebookItem phoneitem = (PhonebookItem)_item;
+				if (phoneitem.Equals(oldItem))
+				{
+					this._addChangedItemList.Remove(phoneitem);
+					this._addChangedItemList.Add(newitem);
+					this.CheckIsChaned();
+					return;
+				}
 			}
 			foreach (object _item in _updateChangedItemList)
 			{
 				PhonebookItem phoneitem = (PhonebookItem)_item;
+				if (phoneitem.Equals(oldItem))
+				{
+					this._updateChangedItemList.Remove(phoneitem);
+					this._updateChangedItemList.Add(newitem);
+					this.CheckIsChaned();
+					return;
+				}
 			}
 			this._updateChangedItemList.Add(newitem);
 			this.CheckIsChaned();
@@ -183,6 +197,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 				}
 			}
 
+			_updateChangedItemList.Remove(item);
 			_deleteChangedItemList.Add(item);
 			this.CheckIsChaned();
 		}
