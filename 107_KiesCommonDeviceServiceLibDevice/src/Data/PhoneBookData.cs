@@ -366,9 +366,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 
                                     //DynamicGet으로 인해 다른 attribute 값이 정해진 범위를 벗어나는 경우가 발생할 수 있기 때문에
                                     // Value와 연관된 Attribute 외에는 값을 정리해준다.
-                                    for (i = 0; i < subNode.Attributes.Count; i++)
+                                    for (int j = 0; j < subNode.Attributes.Count; j++)
                                     {
-                                        eachAttribute = subNode.Attributes[i];
+                                        eachAttribute = subNode.Attributes[j];
 
                                         switch (eachAttribute.Name.ToLower(CultureInfo.InvariantCulture))
                                         {
@@ -386,7 +386,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
                                         // Removing an attribute shifts the later ones down by one,
                                         // so the index steps back to avoid skipping the next
                                         // attribute.
-                                        i--;
+                                        if (j < i) i--;
+                                        j--;
                                     }
                                     break;
                                 case "maxlength":
@@ -939,7 +940,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 
                     // A slot that is out of range or already taken makes the number lose its speed
                     // dial (set to -1), so the first contact in merge order keeps the slot.
-                    if ((subIndex >= 0) && (telNumber.TelShortCut < dst.ShortcutList.Count) && (dst.ShortcutList[subIndex].Item == null))
+                    if ((subIndex >= 0) && (subIndex < dst.ShortcutList.Count) && (dst.ShortcutList[subIndex].Item == null))
                     {
                         // On the WM template, the profile's invalid speed-dial value is cleared
                         // instead of being assigned to a slot.
@@ -1124,7 +1125,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
                             // UpdateShortcutList. Clearing the slot frees it for the incoming
                             // contact.
                             int shortcutListIndex = telNumber.TelShortCut - shortcutMinValue;
-                            if (shortcutListIndex >= 0 && telNumber.TelShortCut != -1 && telNumber.TelShortCut < dst.ShortcutList.Count && dst.ShortcutList[shortcutListIndex].Item != null)
+                            if (shortcutListIndex >= 0 && telNumber.TelShortCut != -1 && shortcutListIndex < dst.ShortcutList.Count && dst.ShortcutList[shortcutListIndex].Item != null)
                             {
                                 dst.ShortcutList[shortcutListIndex].Initialize(null, -1);
                             }
