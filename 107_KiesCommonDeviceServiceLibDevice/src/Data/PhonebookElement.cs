@@ -1238,12 +1238,14 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
                 switch (subValue)
                 {
                     // Any value of six or more characters that starts with "custom" or "Custom"
-                    // maps to Custom, so "custom(Gym)" yields the Custom value. The dictionary
-                    // must hold that exact six-character key, or the indexer throws
-                    // KeyNotFoundException. The TelNumbers table registers only "Custom", not
-                    // "custom".
-                    case "custom": return typeDic[subValue].ItemValue;
-                    case "Custom": return typeDic[subValue].ItemValue;
+                    // maps to Custom, so "custom(Gym)" yields the Custom value. Whichever of the
+                    // two keys the dictionary holds is used. The TelNumbers table registers only
+                    // "Custom", not "custom".
+                    case "custom":
+                    case "Custom":
+                        if (typeDic.ContainsKey("custom")) return typeDic["custom"].ItemValue;
+                        if (typeDic.ContainsKey("Custom")) return typeDic["Custom"].ItemValue;
+                        break;
                 }
             }
 
