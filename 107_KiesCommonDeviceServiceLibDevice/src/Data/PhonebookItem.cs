@@ -957,7 +957,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 
         private void RemoveExcessCompanies(int limit)
         {
-            RemoveExessedItems(MemoList, limit); 
+            RemoveExessedItems(CompanyList, limit); 
         }
 
         public void RemoveExcessAnniversaries()
