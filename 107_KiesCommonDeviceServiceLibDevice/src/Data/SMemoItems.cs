@@ -110,11 +110,6 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 
 		~SMemoItems()
 		{
-			if (this.Items != null)
-			{
-				this.Items.Clear();
-			}
-
 			this.Items = null;
 		}
 
