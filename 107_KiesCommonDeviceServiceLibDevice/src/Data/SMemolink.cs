@@ -7,6 +7,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
     /// <summary>
     /// Links a memo to an attached file on the PC and on the device.
     /// </summary>
+    [Serializable]
     public class SMemolink : ICloneable
     {
         public string PCLocalPath { get; set; } 					// PC Local Path
