@@ -144,9 +144,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
                     }
                 }
             }
-            // Month 13 is clamped to 12, so the last regular month of a leap year maps to the
-            // month before it.
-            DateTime date = objCal.ToDateTime(year, (month > 12 ? 12 : month), day, 0, 0, 0, 0);
+            // Month 13 is passed through, so the last regular month of a leap year maps to
+            // itself.
+            DateTime date = objCal.ToDateTime(year, month, day, 0, 0, 0, 0);
 
             return date;
         }
