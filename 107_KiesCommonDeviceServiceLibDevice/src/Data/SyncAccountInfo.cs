@@ -370,15 +370,13 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
         }
 
         /// <summary>
-        /// The source's Groups list is cleared before the copy is made. Because MemberwiseClone
-        /// shares that list, the original and the clone both end up with the same empty Groups. The
+        /// The clone gets its own empty Groups list, so the original keeps its groups. The
         /// group references are then dropped from the clone only.
         /// </summary>
         public object Clone()
         {
-            Groups.Clear();
-
             SyncAccountInfo retVal = this.MemberwiseClone() as SyncAccountInfo;
+            retVal.Groups = new List<PhoneBookGroupItem>();
             retVal.NotAssignedGroup = null;
             retVal.DefaultGroup = null;
             retVal.StarredInAndroid = null;
