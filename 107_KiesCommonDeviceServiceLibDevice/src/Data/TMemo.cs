@@ -366,7 +366,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
             string temp1;
 
             // use first index of '''. if exist, en-code it.
-            int idx = strString.IndexOf("'");
+            int idx = strString == null ? -1 : strString.IndexOf("'");
             if (idx == -1)
                 return strString;
 
@@ -412,7 +412,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 
             foreach (string value in tempBuffer)
             {
-                string[] valueBuffer = value.Split(new char[] { ' ' });
+                string[] valueBuffer = value.Trim().Split(new char[] { ' ' });
                 buffer.SetValue(valueBuffer[0], idx++);
             }
 
@@ -556,8 +556,6 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 
         ~MemoItems()
         {
-            if (Items != null)
-                Items.Clear();
             Items = null;
         }
 
