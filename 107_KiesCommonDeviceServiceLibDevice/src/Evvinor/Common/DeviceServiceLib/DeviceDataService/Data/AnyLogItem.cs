@@ -242,6 +242,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
                     case "A_TYPE":
                         // The value is matched by prefix; an unmatched type keeps the default
                         // Category.
+                        if (strvalue == null)
+                            break;
                         if (item.Value.ToString().StartsWith("WantToHave"))
                             newItem.Type = Category.Wish;
                         else if (item.Value.ToString().StartsWith("WantToGo"))
@@ -250,19 +252,19 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
                             newItem.Type = Category.Etc;
                         break;
                     case "A_TITLE":
-                        newItem.Title = item.Value.ToString();
+                        newItem.Title = strvalue;
                         break;
                     case "A_MEMO":
-                        newItem.Memo = item.Value.ToString();
+                        newItem.Memo = strvalue;
                         break;
                     case "A_PRICE":
-                        newItem.Price = item.Value.ToString();
+                        newItem.Price = strvalue;
                         break;
                     case "A_DATE":
-                        if (string.IsNullOrEmpty(item.Value.ToString()) == true)
+                        if (string.IsNullOrEmpty(strvalue) == true)
                             continue;
 
-                        newItem.Date = DateTime.Parse(item.Value.ToString());
+                        newItem.Date = DateTime.Parse(strvalue);
                         // Date as a yyyyMMdd number, e.g. 2015-03-07 gives 20150307; unlike
                         // DiaryItem, this is not seconds.
                         newItem.DateValue = int.Parse(newItem.Date.ToString("yyyyMMdd"));
@@ -333,7 +335,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
         /// </summary>
         private string MakeString(string temp, int length)
         {
-            string strTemp = temp.Replace("\\", "").Replace("/", "").Replace("*", "").Replace("?", "").Replace("<", "").Replace(">", "").Replace("|", "").Replace(":", "").Replace('\n', ' ');
+            string strTemp = temp.Replace("\\", "").Replace("/", "").Replace("*", "").Replace("?", "").Replace("<", "").Replace(">", "").Replace("|", "").Replace(":", "").Replace('\n', ' ').Replace('\r', ' ').Replace('\t', ' ').Replace("\"", "");
 
             byte[] b = System.Text.Encoding.Default.GetBytes(strTemp); 
             string str = string.Empty;
