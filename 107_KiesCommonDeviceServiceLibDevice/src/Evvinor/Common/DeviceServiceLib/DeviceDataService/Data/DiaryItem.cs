@@ -177,9 +177,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
         /// </summary>
         public string GetFileName()
         {
-            // Strips characters that Windows rejects in file names; "\n" is removed but "\r" and
-            // '"' are kept.
-            string strTitle = this.Title.Replace(@"\", "").Replace(":", "").Replace("/", "").Replace("*", "").Replace("?", "").Replace("<", "").Replace(">", "").Replace("|", "").Replace("\n", "");
+            // Strips characters that Windows rejects in file names, including '"', "\t", "\r" and
+            // "\n".
+            string strTitle = this.Title.Replace(@"\", "").Replace(":", "").Replace("/", "").Replace("*", "").Replace("?", "").Replace("<", "").Replace(">", "").Replace("|", "").Replace("\n", "").Replace("\r", "").Replace("\t", "").Replace("\"", "");
             // "hh" is a 12-hour clock with no AM/PM marker, so 02:00 and 14:00 give the same time
             // part.
             string fileNameTemp = string.Format("{0};{1};{2}.dry", this.Date.ToString(@"yyyy-MM-dd"), this.Date.ToString(@"hh-mm-ss"), strTitle);
