@@ -51,11 +51,12 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
         }
 
         /// <summary>
-        /// id and syncStatus are accepted but not stored, and no DDay or Calendar is created, so
-        /// DoneState and StartTime throw when read.
+        /// syncStatus is accepted but not stored, and no DDay is created.
         /// </summary>
         public TodayItem(int id, int syncStatus, DateTime date, TodayType type, string content)
         {
+            this.ID = id;
+            this.Calendar = new CalendarItem();
             this.Type = type;
             this.Date = date;
             this.Content = content;
