@@ -1415,7 +1415,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     codePage = 38598;
                     break;
                 case "euc-kr":
-                    codePage = 50225;
+                    codePage = 51949;
                     break;
                 case "x-cp50227":
                     codePage = 50227;
