@@ -185,16 +185,18 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService {
                                     mms.DRM = int.TryParse(tempVal, out _dRM) ? (DRMType)_dRM : 0;
                                     break;
                                 case "MSG_FLAG_NOTI":
-                                    // The flag fields use Int32.Parse, which throws on empty or
-                                    // non-numeric text, while the other numeric fields fall back
-                                    // to defaults.
-                                    mms.MsgFlagNoti = Int32.Parse(tempVal) == 1 ? true : false;
+                                    // The flag fields are true only for the value 1; empty or
+                                    // non-numeric text gives false.
+                                    int _msgFlagNoti;
+                                    mms.MsgFlagNoti = int.TryParse(tempVal, out _msgFlagNoti) ? _msgFlagNoti == 1 : false;
                                     break;
                                 case "MSG_FLAG_LOCK":
-                                    mms.MsgFlagLock = Int32.Parse(tempVal) == 1 ? true : false;
+                                    int _msgFlagLock;
+                                    mms.MsgFlagLock = int.TryParse(tempVal, out _msgFlagLock) ? _msgFlagLock == 1 : false;
                                     break;
                                 case "MSG_FLAG_TEMPLATE_MSG_LOCK":
-                                    mms.MsgFlagTemplateMSGLock = Int32.Parse(tempVal) == 1 ? true : false;
+                                    int _msgFlagTemplate;
+                                    mms.MsgFlagTemplateMSGLock = int.TryParse(tempVal, out _msgFlagTemplate) ? _msgFlagTemplate == 1 : false;
                                     break;
                                 case "RESERVE_TIMESTAMP":
                                     int _reserveTimestamp;
@@ -267,7 +269,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService {
                                     mms.Mode = int.TryParse(tempVal, out _messageType) ? (SMSMode)_messageType : 0;
                                     break;
                                 case "MSG_FLAG_ATTACHMENT":
-                                    mms.MsgFlagAttachment = Int32.Parse(tempVal) == 1 ? true : false;
+                                    int _msgFlagAttachment;
+                                    mms.MsgFlagAttachment = int.TryParse(tempVal, out _msgFlagAttachment) ? _msgFlagAttachment == 1 : false;
                                     break;
                                 case "MSG_STATE":
                                     int _messageState;
@@ -928,7 +931,10 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService {
 
                     List<int> posList = new List<int>();
                     Log("MTP MMS write at DB(+)");
-                    this.SaveItemsToDB(msg.MMSList, posList);     //save mtp
+                    if (!this.SaveItemsToDB(msg.MMSList, posList) && !(worker != null && worker.CancellationPending))     //save mtp
+                    {
+                        throw new InvalidOperationException("Message mirror database write failed");
+                    }
                     Log("MTP MMS write at DB(-)");
 
                     Log("MTP MMS Action Transfer(+)");
@@ -954,6 +960,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService {
             catch (Exception e)
             {
                 Log(e.ToString());
+                throw;
             }
 
             return true;
@@ -988,7 +995,10 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService {
 
                     List<int> posList = new List<int>();
                     Log("MTP MMS write at DB(+)");
-                    this.SaveItemsToDB(msg.MMSList, posList);     //save mtp
+                    if (!this.SaveItemsToDB(msg.MMSList, posList) && !(worker != null && worker.CancellationPending))     //save mtp
+                    {
+                        throw new InvalidOperationException("Message mirror database write failed");
+                    }
                     Log("MTP MMS write at DB(-)");
 
                     Log("MTP MMS Action Transfer(+)");
@@ -1017,6 +1027,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService {
 			catch (Exception e)
 			{
                 Log(e.ToString());
+                throw;
 			}
 
             return true;
