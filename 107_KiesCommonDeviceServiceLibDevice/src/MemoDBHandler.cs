@@ -149,13 +149,18 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             schema = schema.TrimStart(' ');
 
             string replaceKey = " ";
-            // Each pass turns a run of i+2 spaces into one. After 20 passes, runs up to 21 spaces
-            // are collapsed, so the first token of each entry is the column name.
+            // Each pass shortens runs of spaces. Any run left after the loop is collapsed below and
+            // the space after each comma removed, so the first token of each entry is the column name.
             for (int i = 0; i < 20; i++)
             {
                 schema = schema.Replace(replaceKey, " ");
                 replaceKey = replaceKey + " ";
             }
+            while (schema.Contains("  "))
+            {
+                schema = schema.Replace("  ", " ");
+            }
+            schema = schema.Replace(", ", ",");
 
             string[] strArray = schema.Split(splitChar);
             // plus 2 is for ID and SUID column
@@ -248,9 +253,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
         private string MakeInsertableString(string strString)
         {
-            // The input must not be null, because IndexOf would throw. "it's" becomes "it''s", the
-            // SQL escape for a single quote.
-            int iFind = strString.IndexOf("'");
+            // Null comes back as it is. "it's" becomes "it''s", the SQL escape for a single quote.
+            int iFind = strString == null ? -1 : strString.IndexOf("'");
             if (-1 == iFind) return strString;
 
             string strRet = strString;
