@@ -412,7 +412,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             strArray.SetValue("SUID", index++);
             foreach (string str3 in strArray2)
             {
-                string[] strArray3 = str3.Split(new char[] { ' ' });
+                string[] strArray3 = str3.Trim().Split(new char[] { ' ' });
                 strArray.SetValue(strArray3[0], index++);
             }
             return strArray;
@@ -421,8 +421,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         /// <summary>
         /// File database path. The last ID is read from MEMOS only once, after the first successful
         /// insert. Each later call hands out that value and then increments it, so IDs are assumed
-        /// to follow on from one another. If a query fails, the current _lastIndex is returned
-        /// without being advanced.
+        /// to follow on from one another. If a query fails, the exception is passed on, so
+        /// AddItems returns false.
         /// </summary>
         private int CreateMemoItem(PIMSDBHandler db, Data.MemoItem item, IDeviceConnection connection)
         {
@@ -438,12 +438,13 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             string query = Data.MemoItem.CreateMemoQuery(item, item.SupportCreateDate, connection, Pimode);
             try
             {
-                db.ExecuteQuery(query);
+                if (!db.ExecuteQuery(query))
+                    throw new InvalidOperationException("MEMOS insert failed");
             }
             catch (Exception exception)
             {
                 this.Log(exception.ToString());
-                return this._lastIndex;
+                throw;
             }
             if (this._lastIndex == -1)
             {
@@ -499,6 +500,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     this.InsertItemList.Add(record);
                     table.UpdateRecord(record);
                 }
+                this.InsertItemList.Clear();
             }
             else
             {
@@ -713,7 +715,11 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     this.Log(result.added.Count.ToString());
                     this.AddItemsSessionStartForMTP(result.added.Count, new ActionResultHandler(this.OnResponseSaveInternalForMTP));
                     this.Log("[bmwe3]MTP Memo write at DB(+)");
-                    this.AddItems(result.added);
+                    if (!this.AddItems(result.added))
+                    {
+                        this.Log("[bmwe3]MTP Memo write at DB failed");
+                        return false;
+                    }
                     this.Log("[bmwe3]MTP Memo write at DB(-)");
                     this.Log("[bmwe3]MTP Memo Action Transfer(+)");
                     this._deviceDataProvider.SaveBatchItemInDeviceByMTP(result.added[0].RecordID, result.added.Count, DeviceDataServiceLib.tagDATATYPE.TAPI_MEMO, new ActionResultHandler(this.OnResponseSaveInternalForMTP));
@@ -757,7 +763,10 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 if ((result.added.Count + result.updated.Count) > 0)
                 {
                     this.AddItemsSessionStartForImportMTP(result.added.Count + result.updated.Count, new ActionResultHandler(this.OnResponseSaveInternalForMTP));
-                    this.AddItems(result.added);
+                    if (!this.AddItems(result.added))
+                    {
+                        return false;
+                    }
                     this.UpdateItems(result.updated);
                     string updatedItemIds = null;
                     foreach (object obj2 in result.updated)
