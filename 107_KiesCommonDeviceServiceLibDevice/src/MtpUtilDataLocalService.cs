@@ -355,7 +355,11 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 {
                     // Each item's archive is rewritten in the temp folder, and its PcFilePath is
                     // changed to point there.
-                    SaveMtpUtilFilesIntoTempFolder(item, _data.SessionKey);
+                    if (SaveMtpUtilFilesIntoTempFolder(item, _data.SessionKey) == null)
+                    {
+                        Log(string.Format("{0} : SaveMtpUtilFilesIntoTempFolder failed", FileName));
+                        return ServiceState.Failed;
+                    }
                 }
 
                 ret = ServiceState.Loaded;
@@ -391,7 +395,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 if (mitem.FileContent == null || mitem.PcFilePath == null)
                 {
                     Log("[SaveMtpUtilFilesIntoTempFolder]mitem.FileContent == null || mitem.PcFilePath == null");
-                    return null;
+                    return "";
                 }
 
                 string path = mitem.PcFilePath;
@@ -444,10 +448,11 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             Log("[SaveMtpUtilFilesIntoTempFolder]Start UpdateEncryptedFile Process(+)");
             string sourceFolder = targetFolder + "\\Unzip";
 
-            if (!Directory.Exists(sourceFolder))
+            if (Directory.Exists(sourceFolder))
             {
-                Directory.CreateDirectory(sourceFolder);
+                Directory.Delete(sourceFolder, true);
             }
+            Directory.CreateDirectory(sourceFolder);
 
             try
             {
@@ -536,15 +541,21 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                         byte[] tempByte = new byte[fileStream.Length];
                         fileStream.Read(tempByte, 0, (int)fileStream.Length);
                         fileStream.Close();
+                        // If decryption fails, DecryptAES128 returns null and the update stops
+                        // before the source file is deleted.
+                        byte[] decryptedByte = DecryptAES128(tempByte);
+                        if (decryptedByte == null)
+                        {
+                            return false;
+                        }
                         Log("[SaveMtpUtilFilesIntoTempFolder] File.Deletey(+)" + source);
                         File.Delete(source);
                         Log("[SaveMtpUtilFilesIntoTempFolder] File.Deletey(-)" + source);
-                        // If decryption fails, DecryptAES128 returns null, and Encrypt then
-                        // catches the resulting exception and returns false. The source file has
-                        // already been deleted by this point.
-                        byte[] decryptedByte = DecryptAES128(tempByte);
 
-                        Encrypt(decryptedByte, source);
+                        if (!Encrypt(decryptedByte, source))
+                        {
+                            return false;
+                        }
                         Log("[SaveMtpUtilFilesIntoTempFolder]Normal Encryption(-)");
                     }
 
@@ -591,8 +602,12 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                         byte[] tempByte = new byte[fileStream.Length];
                         fileStream.Read(tempByte, 0, (int)fileStream.Length);
                         fileStream.Close();
-                        File.Delete(exmlfilepath);
                         byte[] returnbyte = DecryptAES128(tempByte);
+                        if (returnbyte == null)
+                        {
+                            return false;
+                        }
+                        File.Delete(exmlfilepath);
                         FileStream outputFile = File.Create(defaultxmlfilepath);
                         outputFile.Write(returnbyte, 0, returnbyte.Length);
                         outputFile.Close();
@@ -744,9 +759,15 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             MemoryStream msDecrypt = new MemoryStream(value);
             CryptoStream csDecrypt = new CryptoStream(msDecrypt, decryptor, CryptoStreamMode.Read);
             // The buffer is sized to the ciphertext length, and PKCS7 padding only ever makes
-            // ciphertext longer, so the plaintext fits. The unused tail stays zero.
+            // ciphertext longer, so the plaintext fits. The unused tail is trimmed off.
             byte[] returnbyte = new byte[value.Length];
-            csDecrypt.Read(returnbyte, 0, returnbyte.Length);
+            int total = 0;
+            int read;
+            while ((read = csDecrypt.Read(returnbyte, total, returnbyte.Length - total)) > 0)
+            {
+                total += read;
+            }
+            Array.Resize(ref returnbyte, total);
 
 
             msDecrypt.Close();
