@@ -239,6 +239,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     // comes back. Callers tell failure apart by that -1.
                     lastId = drLastId.GetInt32(0);
                 }
+                drLastId.Close();
             }
             catch (System.Exception ex)
             {
@@ -298,7 +299,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             }
             else if (item.Type == TodayType.Schedule || item.Type == TodayType.Anniversary)
             {
-                sqlString = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', DETAIL = '{1}', START_DATE='{2}',END_DATE='{3}'", EscapeSql(item.Calendar.Type), EscapeSql(item.Calendar.Detail), item.Calendar.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), item.Calendar.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                sqlString = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", EscapeSql(item.Calendar.Type), EscapeSql(item.Calendar.Detail), item.Calendar.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), item.Calendar.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (item.Calendar.RecurrenceType != null && item.Calendar.RecurrenceType.Length != 0)
                 {
                     sqlString = sqlString + "," + "RECURRENCE_TYPE" + " = '" + EscapeSql(item.Calendar.RecurrenceType) + "'";
@@ -399,6 +400,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     sqlString = "Delete From DDAY Where " + "id" + "=" + item.DDay.RecordID;
                     break;
                 case TodayType.Schedule:
+                case TodayType.Anniversary:
                     sqlString = "Delete From CALENDAR_EVENT Where " + "id" + "=" + item.Calendar.RecordID;
                     break;
             }
@@ -589,9 +591,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             foreach (string element in tempSchemaArray)
             {
                 // Each column entry is "NAME TYPE ...", so the first space-separated token is the
-                // column name. This only works because leading spaces, tabs and ", " were removed
-                // above; a leading space would give an empty name.
-                string[] fieldDataType = element.Split(' ');
+                // column name. The entry is trimmed first, as a space left before the name would give
+                // an empty one.
+                string[] fieldDataType = element.Trim().Split(' ');
                 
                 schemaArray.SetValue(fieldDataType[0], index++);    
             }
