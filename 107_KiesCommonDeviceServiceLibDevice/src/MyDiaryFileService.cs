@@ -197,7 +197,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                             DiaryItem _tmp = diaryFileHelper.ReadDIary(file, MemoryType.Internal, this._diaryData.DeviceInfo.PhoneInfo, _diaryData.ModelName);
 
                             this._diaryData.DiaryList.Add((DiaryItem)_tmp);
-                            this.mHndDiaryFileLoad(null);
+                            if (this.mHndDiaryFileLoad != null)
+                                this.mHndDiaryFileLoad(null);
                             OBRARENLogger.Log(string.Format("[MyDiary] Load Diary FileName: {0}", file));
                         }
                     }
@@ -224,7 +225,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                             }
                             DiaryItem _tmp = diaryFileHelper.ReadDIary(file, MemoryType.External, this._diaryData.DeviceInfo.PhoneInfo, _diaryData.ModelName);
                             this._diaryData.DiaryList.Add((DiaryItem)_tmp);
-                            this.mHndDiaryFileLoad(null);
+                            if (this.mHndDiaryFileLoad != null)
+                                this.mHndDiaryFileLoad(null);
                             OBRARENLogger.Log(string.Format("[MyDiary] Load Anylog FileName: {0}", file));
                         }
                     }
@@ -270,7 +272,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                         // items are added below without setting Version.
                         _tmp.Version = this._diaryData.DeviceInfo.DiaryInfo.Version;
                         this._diaryData.AnyLogList.Add(_tmp);
-                        this.mHndDiaryFileLoad(null);
+                        if (this.mHndDiaryFileLoad != null)
+                            this.mHndDiaryFileLoad(null);
                         OBRARENLogger.Log(string.Format("[MyDiary] Load Anylog FileName: {0}", file));
                     }
                 }
@@ -289,7 +292,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                             return false;
                         }
                         this._diaryData.AnyLogList.Add(diaryFileHelper.ReadAnylog(file, MemoryType.External));
-                        this.mHndDiaryFileLoad(null);
+                        if (this.mHndDiaryFileLoad != null)
+                            this.mHndDiaryFileLoad(null);
                         OBRARENLogger.Log(string.Format("[MyDiary] Load Anylog FileName: {0}", file));
                     }
                 }
@@ -328,7 +332,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     {
                         this._diaryData.TodayDecoList.Add(item);
                     }
-                    this.mHndDiaryFileLoad(null);
+                    if (this.mHndDiaryFileLoad != null)
+                        this.mHndDiaryFileLoad(null);
                     OBRARENLogger.Log(string.Format("[MyDiary] Load TodayDeco FileName: {0}", file));
                 }
             }
@@ -353,7 +358,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             this.GetDiaryData();
             this.GetAnylogData();
             this.GetTodayDecoData();
-            this.mHndDiaryLoaded(new DiaryLoadedEventArgs(this._diaryData));
+            if (this.mHndDiaryLoaded != null)
+                this.mHndDiaryLoaded(new DiaryLoadedEventArgs(this._diaryData));
         }
 
         /// <summary>
