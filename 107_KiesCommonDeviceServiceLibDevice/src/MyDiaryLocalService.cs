@@ -233,6 +233,10 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             }
             catch (Exception e)
             {
+                if (e is ThreadAbortException)
+                {
+                    return;
+                }
                 ServiceEventArgs errorEvent = new ServiceEventArgs();
                 errorEvent.errExcetion = e;
 
@@ -751,6 +755,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 Kies.Common.Util.OBRARENLogger.Log(string.Format("[MyDiary] StackTrace : {0}", e.StackTrace));
                 System.Diagnostics.Trace.WriteLine(string.Format("{0} : [{1}]-{2}", DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"), "MyDiaryLocalService", string.Format("[{0}]:Message:{1}\r\n{0} : StacTrace:{2}", "Exception", e.Message, e.StackTrace)));
                 IsMyDiaryComputerErrorSave = true;
+                if (isCanceled == false)
+                    State = ServiceState.Failed;
             }
             finally
             {
