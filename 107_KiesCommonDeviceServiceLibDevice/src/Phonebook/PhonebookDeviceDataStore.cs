@@ -1004,7 +1004,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Phonebook
                         #region Issue #193470
                         // The add list indexes that matched a deleted item are collected, then
                         // removed from the highest index down so the lower indexes stay valid. An
-                        // index can appear more than once if it matched several deleted items.
+                        // index that matched several deleted items is removed once.
                         List<int> Removelist = new List<int>();
                         for (int i = 0; i < deletedData.dataList.Count; i++)
                         {
@@ -1022,6 +1022,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Phonebook
                                 }
                             }
                         }
+                        Removelist = Removelist.Distinct().OrderBy(x => x).ToList();
                         for (int i = Removelist.Count - 1; i >= 0; i--)
                         {
                             PhonebookItem source = null;
@@ -1673,6 +1674,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Phonebook
             catch (Exception ex)
             {
                 this.Log(ex.ToString());
+                return false;
             }
             return true;
         }
@@ -1828,6 +1830,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Phonebook
                         #region Group Members Do (+)
                         // Each remapped membership is written to the mirror DB immediately. This
                         // differs from the bulk SaveGroupMembers in SaveDataToDB.
+                        if (this._matchGroupItems != null)
                         foreach (GroupMacthItem matchItem in this._matchGroupItems)
                         {
                             if (matchItem.PB_ID == changedID && !matchItem.bChanged)
@@ -2043,6 +2046,7 @@ return true;
                         }
 #endregion
             phoneBookItem.RecordID = _dataDB.CreateItemToMirrorDB(phoneBookItem);
+            if (_matchGroupItems != null)
             foreach (GroupMacthItem matchItem in _matchGroupItems)
             {
                 if (matchItem.PB_ID == changedID && !matchItem.bChanged)
@@ -2065,7 +2069,8 @@ return true;
             {
                 throw new System.ApplicationException("CanceledByUser");
             }
-            _matchGroupItems.ResetAllChangedValue();
+            if (_matchGroupItems != null)
+                _matchGroupItems.ResetAllChangedValue();
 
             _recentSessionID = _deviceDataProvider.StartSession((uint)0, (uint)(data as PhonebookItems).Count, dengResultHandler);
             return true;
@@ -2126,6 +2131,7 @@ return true;
 
             _dataDB.UpdateItemToMirrorDB(phonebookItem);
 
+            if (_matchGroupItems != null)
             foreach (GroupMacthItem matchItem in _matchGroupItems)
             {
                 if (matchItem.PB_ID == phonebookItem.RecordID)
@@ -2148,7 +2154,8 @@ return true;
             {
                 throw new System.ApplicationException("CanceledByUser");
             }
-            _matchGroupItems.ResetAllChangedValue();
+            if (_matchGroupItems != null)
+                _matchGroupItems.ResetAllChangedValue();
 
             _recentSessionID = _deviceDataProvider.StartSession((uint)1, (uint)(data as PhonebookItems).Count, dengResultHandler);
 
