@@ -76,9 +76,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Phonebook
                 return count;
             }
 
-            // Existence is checked on iconPath, but the bytes are read from
-            // PhonebookIconCopyedPath.
-            FileStream fs = File.OpenRead(PhonebookDeviceDataStore.PhonebookIconCopyedPath);
+            FileStream fs = File.OpenRead(iconPath);
             if (fs.Length < Marshal.SizeOf(typeof(T_HSP_ICON)))
             {
                 fs.Close();
