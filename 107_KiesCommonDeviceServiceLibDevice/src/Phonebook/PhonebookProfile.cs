@@ -1174,7 +1174,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Phonebook
                 }
                 else
                 {
-                    string DualSIMSupport = _deviceProfileDevice.GetPropertyValue(72).ToLower();
+                    string DualSIMSupport = (_deviceProfileDevice.GetPropertyValue(72) ?? string.Empty).ToLower();
                     if (DualSIMSupport == "true")
                     {
                         string swap = _deviceProfileDevice.GetPropertyValue(16);
