@@ -103,10 +103,14 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     }
                     catch
                     {
-                        // A failed profile build is only logged; the export step below is then
-                        // skipped unless an earlier profile exists.
+                        // A failed profile build is logged; unless an earlier profile exists, the
+                        // save fails with InvalidDataException.
                         string mes = String.Format("GetDeviceProfileFromFile DeviceProfilePath = {0}", profilePath);
                         this.Log(mes);
+                        if (!(this._pimsProfile is PhonebookProfile))
+                        {
+                            throw new InvalidDataException();
+                        }
                     }
                 }
                 try
