@@ -39,10 +39,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         {
             get
             {
-                // _deviceDataProvider is dereferenced here before the null checks below, so this
-                // property requires a provider. Handlers built with the parameterless constructor
-                // have none.
-                if(_deviceDataProvider.DevicePlatformType == PlatformType.OWL)
+                // Handlers built with the parameterless constructor have no provider, and for
+                // them this property is false.
+                if(_deviceDataProvider != null && _deviceDataProvider.DevicePlatformType == PlatformType.OWL)
                 {
                     return _deviceDataProvider != null && _deviceDataProvider.GetModelDBProperty("UseMemDB") == "true" && _tableName != null;
                 }
@@ -733,8 +732,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                         {
                             item.GroupName = ObjRepository["name"] as string;
                             // Groups with duplicate names are skipped after the first. Members
-                            // whose f_group points at a skipped row's address then fail the lookup
-                            // at the AddItem call below.
+                            // whose f_group points at a skipped row's address are then left
+                            // without that group.
                             if (gropuNames.Contains(item.GroupName)) { continue; }
                             gropuNames.Add(item.GroupName);
                         }
@@ -805,7 +804,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                         }
 
                         // set Groups
-                        if (ObjRepository["f_group"] is int && ((int)ObjRepository["f_group"]) > 0)
+                        if (ObjRepository["f_group"] is int && ((int)ObjRepository["f_group"]) > 0 &&
+                            _dicPhonebookGroupItem.ContainsKey((int)ObjRepository["f_group"]))
                         {
                             _dicPhonebookGroupItem[(int)ObjRepository["f_group"]].AddItem(item);
                         }
@@ -972,11 +972,10 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                         }
 
                         // Numbers are keyed per contact by spec. A second row with the same f_id
-                        // and spec throws on Add, and GetItemsInTable is not involved, so the
-                        // exception ends the member read through the caller's catch.
+                        // and spec replaces the earlier one.
                         if (_dicTelNumItem.ContainsKey((int)ObjRepository["f_id"]))
                         {
-                            _dicTelNumItem[(int)ObjRepository["f_id"]].Add((int)ObjRepository["spec"], telNumbers);
+                            _dicTelNumItem[(int)ObjRepository["f_id"]][(int)ObjRepository["spec"]] = telNumbers;
                         }
                         else
                         {
@@ -1017,13 +1016,14 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 // Any failure, for example a missing table, yields 0, so readers of an absent
                 // table simply produce no rows.
                 System.Data.OleDb.OleDbCommand cmd = new System.Data.OleDb.OleDbCommand("SELECT COUNT(*) AS CNT FROM " + TableName, _dbConnection);
-                System.Data.OleDb.OleDbDataReader reader = cmd.ExecuteReader();
+                using (System.Data.OleDb.OleDbDataReader reader = cmd.ExecuteReader())
+                {
+                    int RowCount = 0;
 
-                int RowCount = 0;
-
-                if (reader.Read())
-                    RowCount = (int)reader["CNT"];
-                return RowCount;
+                    if (reader.Read())
+                        RowCount = (int)reader["CNT"];
+                    return RowCount;
+                }
             }
             catch
             {
@@ -1040,15 +1040,16 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 // requested one. The caller must pass a fresh dictionary, because a repeated key
                 // makes Add throw, and any exception returns false.
                 System.Data.OleDb.OleDbCommand cmd = new System.Data.OleDb.OleDbCommand("SELECT * FROM " + TableName, _dbConnection);
-                System.Data.OleDb.OleDbDataReader reader = cmd.ExecuteReader();
+                using (System.Data.OleDb.OleDbDataReader reader = cmd.ExecuteReader())
+                {
+                    for (int i = 0; i < ItemIndex + 1; i++)
+                        reader.Read(); // Select ItemIndex'th Data.
 
-                for (int i = 0; i < ItemIndex + 1; i++)
-                    reader.Read(); // Select ItemIndex'th Data.
+                    for (int i = 0; i < reader.FieldCount; i++)
+                        ObjRepository.Add(reader.GetName(i), reader.GetValue(i));
 
-                for (int i = 0; i < reader.FieldCount; i++)
-                    ObjRepository.Add(reader.GetName(i), reader.GetValue(i));
-
-                return true;
+                    return true;
+                }
             }
             catch
             {
@@ -1798,6 +1799,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     {
                         iRecordID = reader.GetInt32(0);
                     }
+                    reader.Close();
                 }
             }
             catch (Exception e)
@@ -1858,6 +1860,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     {
                         iRecordID = reader.GetInt32(0);
                     }
+                    reader.Close();
                 }
             }
             catch (Exception ex)
@@ -2219,6 +2222,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     {
                         iRecordID = reader.GetInt32(0);
                     }
+                    reader.Close();
                 }
             }
             catch (Exception e)
@@ -2421,6 +2425,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 {
                     iRecordID = reader.GetInt32(0);
                 }
+                reader.Close();
             }
             catch (Exception e)
             {
