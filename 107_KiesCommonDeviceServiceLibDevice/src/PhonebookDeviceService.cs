@@ -615,10 +615,10 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     {
                         newItem = new Kies.Common.DeviceServiceLib.DeviceDataService.Data.ShortcutItem(pbItem, i, comboItems);
                         // The slot index is shortcut number minus minCount. An index below zero
-                        // that is not exactly -1 is not filtered, so such a number would index out
-                        // of range. When two numbers share a slot, the last one wins.
+                        // or past the last slot is skipped. When two numbers share a slot, the
+                        // last one wins.
                         index = newItem.ShortcutNumber - minCount;
-                        if (index != -1 && index < data.ShortcutList.Count)
+                        if (index >= 0 && index < data.ShortcutList.Count)
                         {
                             newItem.StrIndex = data.ShortcutList[index].StrIndex;
                             newItem.StartNumber = minCount;
