@@ -105,9 +105,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             }
             catch (Exception e)
             {
-                // A write failure is only logged; the open below then fails if no file was
-                // created.
+                // A write failure is logged and passed on to the caller.
                 this.Log( string.Format("CSV.Bak파일 생성하다 오류 발생 : {0}", e.ToString()));
+                throw;
             }
 
             // The returned stream holds the temp file open; the caller owns closing it.
