@@ -902,6 +902,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             _startMemory = Process.GetCurrentProcess().WorkingSet64;
             _startTick = System.Environment.TickCount;
             SetSyncStatusStart();
+            _isCancelFlag = false;
             if (_data == null || IsSupportAsyncObex)
                 _data = obj as T;
 
@@ -975,7 +976,10 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 foreach (PimsDeviceDataStoreBase<T> store in _dataStores.SaveStores)
                 {
                     if (bw.CancellationPending)
+                    {
+                        ev.Cancel = true;
                         return;
+                    }
 
                     if (IsSupportAsyncObex)
                     {
@@ -1026,9 +1030,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                         if (IsSupportAsyncObex)
                         {
                             store.DeviceHelper = DeviceHelper;
-                            // mtpData holds only the payload of the last store built above, not
-                            // the payload for this store.
-                            finished = store.SaveDataByMTP(mtpData, bw, ev, OnResponseSave, OnNotifyProgress);
+                            // Each store is given the payload built for it above.
+                            finished = store.SaveDataByMTP(mtpDataList[_dataStores.SaveStores.IndexOf(store)], bw, ev, OnResponseSave, OnNotifyProgress);
                         }
                         else
                         {
@@ -1037,7 +1040,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                                 Log("AsyncImport SaveDataByImportMTP");
                                 store.DeviceHelper = DeviceHelper;
                                 store._isRebootAfterRestore = DeviceHelper.IsRebootAfterRestore;
-                                finished = store.SaveDataByImportMTP(mtpData, bw, ev, OnResponseSave, OnNotifyProgress);
+                                finished = store.SaveDataByImportMTP(mtpDataList[_dataStores.SaveStores.IndexOf(store)], bw, ev, OnResponseSave, OnNotifyProgress);
                             }
                             else if (immediateseq)
                             {
@@ -1060,10 +1063,6 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     {
                         ev.Cancel = true;
                     }
-                    catch (Exception)
-                    {
-                        ev.Cancel = true;
-                    }
 
                     if (!ev.Cancel)
                     {
@@ -1076,7 +1075,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
                             _endTick = Environment.TickCount;
                             _endMemory = Process.GetCurrentProcess().WorkingSet64;
-                            if (_worker.CancellationPending)
+                            if (bw.CancellationPending)
                                 ev.Cancel = true;
                             else
                                 store.OnSavingWorkCompleted(sender, ev);
@@ -1087,6 +1086,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             catch (Exception e)
             {
                 Log(e.ToString());
+                throw;
             }
         }
 
@@ -1100,7 +1100,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             if (isEnd)
             {
                 Log("isEnd == true");
-                if (_worker.CancellationPending == false)
+                if (_worker != null && _worker.CancellationPending == false)
                 {
                     Log("_autoResetEvent.Set()");
                     _autoResetEvent.Set();
@@ -1360,9 +1360,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         }
 
         /// <summary>
-        /// Runs only once. Managed objects are released only when called from Dispose.
-        /// CancelAllRequests and the store cleanup also run from the finalizer; there, _worker is
-        /// not cleared, so a busy worker can still be cancelled.
+        /// Runs only once, and does its work only when called from Dispose; the finalizer
+        /// releases nothing.
         /// </summary>
         protected virtual void Dispose(bool isDisposing)
         {
@@ -1370,6 +1369,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 return;
 
             isDisposed = true;
+
+            if (!isDisposing)
+                return;
 
             Log("");
 
@@ -1384,6 +1386,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 if (OnStateChangedHandler != null)
                     OnStateChangedHandler = null;
 
+                CancelBackgroundWork();
                 _worker.Dispose();
                 _worker = null;
                 _autoResetEvent.Close();
