@@ -1235,7 +1235,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             {
                 if (dataStream != null) dataStream.Close();
                 if (cryptor != null) cryptor.Close();
-                if (!_filePath.Equals(tempFilePath)) File.Delete(tempFilePath);
+                if (!_filePath.Equals(tempFilePath)) if (File.Exists(tempFilePath)) File.Delete(tempFilePath);
             }
 
             UpdateProgressMessage(0);
@@ -1347,7 +1347,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             {
                 if (dataStream != null) dataStream.Close();
                 if (cryptor != null) cryptor.Close();
-                if (!_filePath.Equals(tempFilePath)) File.Delete(tempFilePath);
+                if (!_filePath.Equals(tempFilePath)) if (File.Exists(tempFilePath)) File.Delete(tempFilePath);
             }
 
             UpdateProgressMessage(0);
