@@ -337,10 +337,13 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 str3 += ",'0'";
                 str2 += ",ISALLDAY";
                 str3 = str3 + ",'" + Item.IsAllDay.ToString().ToUpper() + "'";
-                str2 += ",START_DATE_TYPE";
-                str3 = str3 + ",'" + Item.DateType.ToUpper() + "'";
-                str2 += ",END_DATE_TYPE";
-                str3 = str3 + ",'" + Item.DateType.ToUpper() + "'";
+                if (Item.DateType != null && Item.DateType.Length > 0)
+                {
+                    str2 += ",START_DATE_TYPE";
+                    str3 = str3 + ",'" + Item.DateType.ToUpper() + "'";
+                    str2 += ",END_DATE_TYPE";
+                    str3 = str3 + ",'" + Item.DateType.ToUpper() + "'";
+                }
                 str2 += ",ISHOLIDAY";
                 str3 += ",'UNSET'";
                 if (Item.AlarmTargetDate != System.DateTime.MinValue)
@@ -1131,7 +1134,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             string str = "";
             if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_CALENDAR)
             {
-                str = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', DETAIL = '{1}', START_DATE='{2}',END_DATE='{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                str = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.DateType != null && Item.DateType.Length > 0)
                 {
                     str += ",START_DATE_TYPE = '" + Item.DateType.ToUpper() + "'";
@@ -1786,7 +1789,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         }
         public static string MakeInsertableString(string strString)
         {
-            if (strString.IndexOf("'") == -1)
+            if (strString == null || strString.IndexOf("'") == -1)
                 return strString;
             string strInsertable = string.Empty;
             strInsertable = strString.Replace("'", @"'+""'""+'");
