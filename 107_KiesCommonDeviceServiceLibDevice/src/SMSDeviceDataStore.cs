@@ -314,7 +314,10 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     Log("MTP SMS write at DB(+)");
                     // Items must be written to the mirror first; the batch start index comes from
                     // the numbers it returns.
-                    SaveItemsToDB(modifyData.SMSList, CurntNumberList);
+                    if (!SaveItemsToDB(modifyData.SMSList, CurntNumberList) && !(worker != null && worker.CancellationPending))
+                    {
+                        throw new InvalidOperationException("Message mirror database write failed");
+                    }
                     Log("MTP SMS write at DB(-)");
                     Log("MTP SMS Action Transfer(+)");
 
@@ -323,8 +326,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                         throw new ApplicationException("CanceledByUser");
                     }
 
-                    // If SaveItemsToDB recorded no number, CurntNumberList[0] throws and the
-                    // general handler below only logs it.
+                    // If no number was recorded, CurntNumberList[0] throws and the handler below
+                    // passes it on.
                     AddSMSItemBatchForMTP(CurntNumberList[0] + 1, modifyData.SMSList.Count, OnResponseSaveInternalForMTP);
 
                     Log("MTP SMS Action Transfer(-)");
@@ -340,9 +343,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             }
             catch (Exception ex)
             {
-                // Errors other than cancellation are logged and swallowed, and the method still
-                // returns true.
+                // Errors other than cancellation are logged and passed on to the caller.
                 Log(ex.ToString());
+                throw;
             }
 
             return true;
@@ -375,7 +378,10 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     AddItemsSessionStartForImportMTP(OnResponseSaveInternalForMTPStart, modifyData.SMSList.Count);
                     List<int> CurntNumberList = new List<int>();
                     Log("MTP SMS write at DB(+)");
-                    SaveItemsToDB(modifyData.SMSList, CurntNumberList);
+                    if (!SaveItemsToDB(modifyData.SMSList, CurntNumberList) && !(worker != null && worker.CancellationPending))
+                    {
+                        throw new InvalidOperationException("Message mirror database write failed");
+                    }
                     Log("MTP SMS write at DB(-)");
                     Log("MTP SMS Action Transfer(+)");
 
@@ -415,6 +421,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             catch (Exception ex)
             {
                 Log(ex.ToString());
+                throw;
             }
 
             return true;
