@@ -509,14 +509,14 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
             try
             {
-                db.ExecuteQuery(input);
+                if (!db.ExecuteQuery(input))
+                    throw new InvalidOperationException("SMEMO insert failed");
             }
             catch (Exception e)
             {
                 Log(e.ToString());
-                // On failure the current value is returned without being incremented, so the next
-                // item gets the same number.
-                return _lastIndex;
+                // On failure the exception is passed on, so AddItems returns false.
+                throw;
             }
 
             if (_lastIndex == -1)
