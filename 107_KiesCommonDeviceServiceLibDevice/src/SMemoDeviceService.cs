@@ -153,7 +153,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 				{
 					List<string> listedFolders = new List<string>();
 					// Over Bluetooth or Modem only the root is listed, once, so the folder counter
-					// goes up by one. Otherwise each distinct parent folder of a device path is
+					// is one. Otherwise each distinct parent folder of a device path is
 					// listed once, and _transferFolderCount is the number of Complete callbacks to
 					// wait for.
 					if (this._deviceConnectionForAttached.ConnectionMode == ConnectionMode.Bluetooth || this._deviceConnectionForAttached.ConnectionMode == ConnectionMode.Modem)
@@ -166,7 +166,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 							this._deviceHelper.ListFilesForPims(this._deviceConnectionForAttached, "\\", new ExecCallback(this.TransferListFileInfoCallback));
 						}));
 						this._transferListFileCount = linksToTransfer.Count;
-						this._transferFolderCount++;
+						this._transferFolderCount = 1;
 						Log("[SMEMO] ListFile For Root by BLuTooth || Modem");
 					}
 					else
@@ -359,6 +359,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 			{
 				if (worker.CancellationPending)
 				{
+					ev.Cancel = true;
 					return;
 				}
 				changeLog = dataStore.MakeChangeLog(this._data, ev.Argument as SMemoItems);
@@ -409,7 +410,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 						this._deviceHelper.ListFilesForPims(this._deviceConnectionForAttached, "\\", new ExecCallback(this.TransferListFileInfoCallbackToDevice));
 					}));
 					this._transferListFileCount = linksToTransfer.Count;
-					this._transferFolderCount++;
+					this._transferFolderCount = 1;
 					Log("[SMEMO] ListFile For Root by BLuTooth || Modem");
 				}
 				else
@@ -444,6 +445,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 			{
 				Log("Smemo1_Must Transfer Files Count : " + this._deviceFileList.Count);
 				int transferredCount = 0;
+				// Held at one while transfers are queued, so the count cannot reach zero early.
+				this._transferTotalCount = 1;
 				// Each remaining device path is matched back to its link to get the local source
 				// file. "\\external_sd" is removed from the target folder before the directory
 				// name is taken.
@@ -457,14 +460,15 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 							// folder already exists. Each queued transfer raises
 							// _transferTotalCount, and TransferCallback lowers it on Complete or
 							// Error.
-							this._deviceHelper.TransferToDevice(this._deviceConnectionForAttached, new string[] { link.PCLocalPath }, Path.GetDirectoryName(link.DeviceLocalPath.Replace("\\external_sd", "")), string.Empty, new ExecCallback(this.TransferCallback), TransferDeviceSyncFlag.Overwrite | TransferDeviceSyncFlag.CreateFolder | TransferDeviceSyncFlag.SkipMediaScan);
 							this._transferTotalCount++;
+							this._deviceHelper.TransferToDevice(this._deviceConnectionForAttached, new string[] { link.PCLocalPath }, Path.GetDirectoryName(link.DeviceLocalPath.Replace("\\external_sd", "")), string.Empty, new ExecCallback(this.TransferCallback), TransferDeviceSyncFlag.Overwrite | TransferDeviceSyncFlag.CreateFolder | TransferDeviceSyncFlag.SkipMediaScan);
 							transferredCount++;
 							Log("Smemo1_Try Transfer File : " + link.PCLocalPath);
 						}
 					}
 				}
 				Log("[SMEMO] ListFile End");
+				this._transferTotalCount--;
 				if (this._transferTotalCount > 0)
 				{
 					// The wait is released when TransferCallback brings the count back to 0, or
@@ -526,10 +530,6 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 					{
 						ev.Cancel = true;
 					}
-					catch (Exception)
-					{
-						ev.Cancel = true;
-					}
 
 					if (!ev.Cancel && result)
 					{
@@ -538,7 +538,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 						this._autoResetEvent.WaitOne();
 						this._endTick = Environment.TickCount;
 						this._endMemory = Process.GetCurrentProcess().WorkingSet64;
-						if (this._worker.CancellationPending)
+						if (worker.CancellationPending)
 						{
 							ev.Cancel = true;
 						}
@@ -552,6 +552,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 			catch (Exception exception)
 			{
 				Log(exception.ToString());
+				throw;
 			}
 		}
 
