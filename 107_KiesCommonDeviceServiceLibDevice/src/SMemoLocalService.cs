@@ -169,6 +169,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService {
             }
 
             FileInfo info = new FileInfo(this._filePath);
+            bool existedBeforeSave = info.Exists;
 
             try
             {
@@ -184,13 +185,23 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService {
             {
                 ServiceEventArgs _args = new ServiceEventArgs();
                 _args.errExcetion = ex;
-                // An IOException is treated as a full disk, and the partial file is deleted so a
-                // truncated backup is not left behind. Any other exception only sets the static
-                // save-error flag.
+                // An IOException is treated as a full disk, and a partial file that did not exist
+                // before this save is deleted so a truncated backup is not left behind. Any other
+                // exception only sets the static save-error flag.
                 if (ex is IOException)
                 {
                     //디스크가 full임.
-                    File.Delete(this.FilePath);
+                    if (!existedBeforeSave)
+                    {
+                        try
+                        {
+                            File.Delete(this.FilePath);
+                        }
+                        catch (Exception deleteEx)
+                        {
+                            Log(deleteEx.ToString());
+                        }
+                    }
 
                     _args.err = SerivceErrorReason.MemoryFull;
                     Log(string.Format("{0} : 저장용량초과로 인한 저장 실패", FileName));
@@ -642,7 +653,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService {
 
                /// <summary>
                /// Rewrites each attachment's PCLocalPath to point into the SMemo temp folder and
-               /// decodes its content there. It assumes FilePath is non-null and throws otherwise.
+               /// decodes its content there. A null FilePath means no attachments.
                /// </summary>
                public bool SaveSMemoAttachedFilesIntoTempFolder(SMemoItem smemoItem) {
             if (smemoItem != null) {
@@ -655,7 +666,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService {
                     Directory.CreateDirectory(tempFolderFilePath);
                 }
 
-                for (int i = 0; i < smemoItem.FilePath.Count; i++) {
+                for (int i = 0; smemoItem.FilePath != null && i < smemoItem.FilePath.Count; i++) {
                     if (smemoItem.FilePath[i].PCLocalPath != null) {
                         string originalFilePath = smemoItem.FilePath[i].PCLocalPath;
                         int lastIndex = originalFilePath.LastIndexOf('\\');
