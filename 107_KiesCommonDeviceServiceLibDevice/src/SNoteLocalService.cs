@@ -123,6 +123,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService {
 
         private void SaveFileThread() {
             FileInfo info = new FileInfo(this._filePath);
+            bool existedBeforeSave = info.Exists;
 
             try {
                 SaveSSNFile();
@@ -142,11 +143,17 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService {
             catch (Exception ex) {
                 ServiceEventArgs _args = new ServiceEventArgs();
                 _args.errExcetion = ex;
-                // An IOException is treated as a full disk, and the partial output file is
-                // deleted.
+                // An IOException is treated as a full disk, and a partial output file that did
+                // not exist before this save is deleted.
                 if (ex is IOException) {
                     //디스크가 full임.
-                    File.Delete(this.FilePath);
+                    if (!existedBeforeSave) {
+                        try {
+                            File.Delete(this.FilePath);
+                        }
+                        catch (Exception) {
+                        }
+                    }
 
                     _args.err = SerivceErrorReason.MemoryFull;
                     Log(string.Format("{0} : 저장용량초과로 인한 저장 실패", FileName));
@@ -229,6 +236,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService {
                                    if (reader.Name == "SNoteItem" || reader.Name == "SNoteStoreItem") {
                                        snoteObj = null;
                                        snoteObj = new SNoteItem();
+                                       filePath = "";
                                    }
                                    prevName = reader.Name;
                                    break;
@@ -275,11 +283,10 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService {
                                        snoteObj.PcFilePath = tempNamePath;
                                    }
                                    else if (prevName == "FileContent" && !string.IsNullOrEmpty(filePath)) {
-                                       // Content is written to the path from the most recent
+                                       // Content is written to the path from this item's
                                        // PcFilePath, and an item with no such path skips its
-                                       // content. OpenWrite does not truncate, so a longer
-                                       // existing file keeps its old tail bytes.
-                                       Stream fowStream = File.OpenWrite(filePath);
+                                       // content. An existing file is overwritten from empty.
+                                       Stream fowStream = File.Create(filePath);
 
                                        try {
                                            while ((readContent = reader.ReadContentAsBase64(buffer, 0, buffer.Length)) != 0) {
