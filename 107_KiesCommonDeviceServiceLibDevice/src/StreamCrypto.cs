@@ -417,7 +417,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                         break;
                     }
 
-                    if (iTemp == 272)
+                    if (iTemp == 272 && fs.Position < fs.Length)
                     {
                         temp = Decrypt(byteArray, _key, _iv);
                         _memoryStream.Write(temp, 0, temp.Length);
@@ -427,7 +427,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     int padcount = 0;
                     temp = Decrypt(byteArray, _key, _iv);
 
-                    for (int i = 0; i < temp.Length; i++)
+                    for (int i = 0; i < temp.Length && temp[temp.Length - i - 1] == 0; i++)
                     {
                         if (temp[temp.Length - i - 1] == 0)
                         {
@@ -485,7 +485,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
                 int iTemp = 0;
 
-                while ((iTemp = fs.Read(_byteArray, 0, 272)) == 272)
+                while ((iTemp = fs.Read(_byteArray, 0, 272)) == 272 && fs.Position < fs.Length)
                 {
                     byteArray = Decrypt(
                                 _byteArray,
@@ -518,8 +518,10 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 if (e is System.Security.Cryptography.CryptographicException)
                 {
                     // CryptographicException 0x10 padding일 수 있다.
-                    this.LoadStreamWithNoPadding(outFileStream);
+                    return this.LoadStreamWithNoPadding(outFileStream);
                 }
+
+                return false;
             }
             finally
             {
@@ -616,6 +618,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             catch (System.Exception e)
             {
                 Log(e.ToString());
+                return false;
             }
             finally
             {
