@@ -170,7 +170,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Timetable
             // Starts the progress countdown from the total that MakeChangeLog set.
             _leftCount = _totalCount;
 
-            if ((Result.added.Count == 0) && (Result.updated.Count == 0) && (_deleteCount == 0))
+            if ((Result.added.Count == 0) && (Result.updated.Count == 0) && (_deleteCount == 0) && (Result.timeTableSetting == null))
             {
                 ev.Result = argumentInfo;
                 return false;
