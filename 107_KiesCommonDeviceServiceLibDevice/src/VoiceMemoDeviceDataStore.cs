@@ -125,7 +125,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     }
                 }
 
-                newItem.VoiceName = GetNameFormFilePath(newItem.VoiceFilePath);
+                if (newItem.VoiceFilePath != null)
+                    newItem.VoiceName = GetNameFormFilePath(newItem.VoiceFilePath);
                 newItem.VoiceOrginalFilePath = newItem.VoiceFilePath;
                 newItem.IsSaved = true;
 
