@@ -317,8 +317,8 @@ namespace Kies.Common.Util
                     //{"dataType":"S","answer":{"value":["MAIN_SUCCESS_FILE_BROWSE"]}}
 
                     bool hasParam = false;
-                    // This checks whether any Data child has text. When none has, the value is
-                    // written with no items, for example "value":[].
+                    // This checks whether any Data child has text. When none has, an array is
+                    // written with no items, for example "value":[], and a scalar as "" or null.
                     foreach (XmlElement parameter in xmlElement.ChildNodes)
                     {
                         if (!string.IsNullOrEmpty(parameter.InnerText))
@@ -332,7 +332,7 @@ namespace Kies.Common.Util
                     bool _appendDoubleQuote = false;
                     foreach (XmlElement xmlElementData in xmlElement.ChildNodes)
                     {
-                        if (secondCheckCompleted)
+                        if (secondCheckCompleted && hasParam)
                         {
                             sb.Append(",");
                         }
@@ -355,7 +355,7 @@ namespace Kies.Common.Util
                             sb.Append("\"");
                             // Inside an array that has at least one non-empty entry, an empty
                             // entry is written as "(No Param)" instead of an empty string.
-                            sb.Append(string.IsNullOrEmpty(xmlElementData.InnerText) ? "(No Param)" : xmlElementData.InnerText);
+                            sb.Append(string.IsNullOrEmpty(xmlElementData.InnerText) ? "(No Param)" : EscapeJson(xmlElementData.InnerText));
                             sb.Append("\"");
                         }
                         else
@@ -367,6 +367,11 @@ namespace Kies.Common.Util
                         }
                     }
 
+
+                    if (hasParam == false && appendBracket == false)
+                    {
+                        sb.Append(appendDoubleQuote ? "\"\"" : "null");
+                    }
 
                     if (appendBracket)
                     {
@@ -785,6 +790,35 @@ namespace Kies.Common.Util
         }
 
         /// <summary>
+        /// Escapes text for use inside a JSON string literal.
+        /// </summary>
+        private static string EscapeJson(string text)
+        {
+            if (string.IsNullOrEmpty(text))
+            {
+                return text;
+            }
+
+            StringBuilder escaped = new StringBuilder(text.Length);
+            foreach (char c in text)
+            {
+                if (c == '"' || c == '\\')
+                {
+                    escaped.Append('\\').Append(c);
+                }
+                else if (c < ' ')
+                {
+                    escaped.Append("\\u").Append(((int)c).ToString("x4"));
+                }
+                else
+                {
+                    escaped.Append(c);
+                }
+            }
+            return escaped.ToString();
+        }
+
+        /// <summary>
         /// Kies 버전 얻기　For　CRM
         /// </summary>
         public string GetKiesVersion()
@@ -843,9 +877,9 @@ namespace Kies.Common.Util
                         case MainAction.ERROR_OCCURED:
                             level3name = "ErrorLog";
                             ccrDataType = "OA";
-                            // actionParam is placed inside a JSON string literal as it is. Text
-                            // containing quotes or backslashes changes the object's structure.
-                            data = string.Format("{{\"usageObjKey\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+                            // actionParam is escaped before it is placed inside a JSON string
+                            // literal.
+                            data = string.Format("{{\"usageObjKey\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
                             break;
                         case MainAction.MAIN_START_RUN_COUNT:
                             level3name = "RunCount";
@@ -1337,7 +1371,7 @@ namespace Kies.Common.Util
                             ccrDataType = "OA";
                             // The parameter becomes the usageObjKey itself, so each distinct
                             // parameter shows as a separate key.
-                            data = string.Format("{{\"usageObjKey\":\"{0}\",\"Result\":\"{1}\"}}", actionParam, success);
+                            data = string.Format("{{\"usageObjKey\":\"{0}\",\"Result\":\"{1}\"}}", EscapeJson(actionParam), success);
                             break;
                         default:
                             return false;
@@ -1587,22 +1621,22 @@ namespace Kies.Common.Util
                         case SyncAction.IMPORT_CONTACT_PIMS_FILETYPE:
                             level3name = "ImportPimsFileType";
                             ccrDataType = "OA";
-                            data = string.Format("{{\"usageObjKey\":\"Contact\",\"FileType\":\"{0}\"}}", actionParam);
+                            data = string.Format("{{\"usageObjKey\":\"Contact\",\"FileType\":\"{0}\"}}", EscapeJson(actionParam));
                             break;
                         case SyncAction.IMPORT_APPOITMENT_PIMS_FILETYPE:
                             level3name = "ImportPimsFileType";
                             ccrDataType = "OA";
-                            data = string.Format("{{\"usageObjKey\":\"Appointment\",\"FileType\":\"{0}\"}}", actionParam);
+                            data = string.Format("{{\"usageObjKey\":\"Appointment\",\"FileType\":\"{0}\"}}", EscapeJson(actionParam));
                             break;
                         case SyncAction.EXPORT_CONTACT_PIMS_FILETYPE:
                             level3name = "ExportPimsFileType";
                             ccrDataType = "OA";
-                            data = string.Format("{{\"usageObjKey\":\"Contact\",\"FileType\":\"{0}\"}}", actionParam);
+                            data = string.Format("{{\"usageObjKey\":\"Contact\",\"FileType\":\"{0}\"}}", EscapeJson(actionParam));
                             break;
                         case SyncAction.EXPORT_APPOITMENT_PIMS_FILETYPE:
                             level3name = "ExportPimsFileType";
                             ccrDataType = "OA";
-                            data = string.Format("{{\"usageObjKey\":\"Appointment\",\"FileType\":\"{0}\"}}", actionParam);
+                            data = string.Format("{{\"usageObjKey\":\"Appointment\",\"FileType\":\"{0}\"}}", EscapeJson(actionParam));
                             break;
 
                         case SyncAction.IMPORT_MUSIC_MULTI_DATA:
@@ -1747,6 +1781,7 @@ namespace Kies.Common.Util
                     }
                     break;
                 case CRM_Category.BackupRestore:
+                    actionParam = EscapeJson(actionParam);
 
                     switch ((BackUpAction)intActionId)
                     {
@@ -1998,47 +2033,47 @@ namespace Kies.Common.Util
                         case MDGAction.PHONEBOOK:
                             level3name = "BackupCount";
                             ccrDataType = "OA";
-                            data = string.Format("{{\"usageObjKey\":\"Phonebook\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", actionParam, success);
+                            data = string.Format("{{\"usageObjKey\":\"Phonebook\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", EscapeJson(actionParam), success);
                             break;
                         case MDGAction.CALENDAR:
                             level3name = "BackupCount";
                             ccrDataType = "OA";
-                            data = string.Format("{{\"usageObjKey\":\"Calendar\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", actionParam, success);
+                            data = string.Format("{{\"usageObjKey\":\"Calendar\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", EscapeJson(actionParam), success);
                             break;
                         case MDGAction.MEMO:
                             level3name = "BackupCount";
                             ccrDataType = "OA";
-                            data = string.Format("{{\"usageObjKey\":\"Memo\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", actionParam, success);
+                            data = string.Format("{{\"usageObjKey\":\"Memo\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", EscapeJson(actionParam), success);
                             break;
                         case MDGAction.SMS:
                             level3name = "BackupCount";
                             ccrDataType = "OA";
-                            data = string.Format("{{\"usageObjKey\":\"SMS\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", actionParam, success);
+                            data = string.Format("{{\"usageObjKey\":\"SMS\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", EscapeJson(actionParam), success);
                             break;
                         case MDGAction.MMS:
                             level3name = "BackupCount";
                             ccrDataType = "OA";
-                            data = string.Format("{{\"usageObjKey\":\"MMS\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", actionParam, success);
+                            data = string.Format("{{\"usageObjKey\":\"MMS\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", EscapeJson(actionParam), success);
                             break;
                         case MDGAction.MUSIC:
                             level3name = "BackupCount";
                             ccrDataType = "OA";
-                            data = string.Format("{{\"usageObjKey\":\"Music\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", actionParam, success);
+                            data = string.Format("{{\"usageObjKey\":\"Music\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", EscapeJson(actionParam), success);
                             break;
                         case MDGAction.PHOTO:
                             level3name = "BackupCount";
                             ccrDataType = "OA";
-                            data = string.Format("{{\"usageObjKey\":\"Photo\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", actionParam, success);
+                            data = string.Format("{{\"usageObjKey\":\"Photo\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", EscapeJson(actionParam), success);
                             break;
                         case MDGAction.VIDEO:
                             level3name = "BackupCount";
                             ccrDataType = "OA";
-                            data = string.Format("{{\"usageObjKey\":\"Video\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", actionParam, success);
+                            data = string.Format("{{\"usageObjKey\":\"Video\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", EscapeJson(actionParam), success);
                             break;
                         case MDGAction.UNKNOWN:
                             level3name = "BackupCount";
                             ccrDataType = "OA";
-                            data = string.Format("{{\"usageObjKey\":\"Unknown\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", actionParam, success);
+                            data = string.Format("{{\"usageObjKey\":\"Unknown\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", EscapeJson(actionParam), success);
                             break;
                         default:
                             // Ids that match no MDGAction member are retried as MDGInfoAction. If
@@ -2058,12 +2093,12 @@ namespace Kies.Common.Util
                                 case MDGInfoAction.MDG_SOURCE_INFO:
                                     level3name = "DeviceInfo";
                                     ccrDataType = "OA";
-                                    data = string.Format("{{\"usageObjKey\":\"Source\",\"DeviceName\":\"{0}\"}}", actionParam);
+                                    data = string.Format("{{\"usageObjKey\":\"Source\",\"DeviceName\":\"{0}\"}}", EscapeJson(actionParam));
                                     break;
                                 case MDGInfoAction.MDG_TARGET_INFO:
                                     level3name = "DeviceInfo";
                                     ccrDataType = "OA";
-                                    data = string.Format("{{\"usageObjKey\":\"Target\",\"DeviceName\":\"{0}\"}}", actionParam);
+                                    data = string.Format("{{\"usageObjKey\":\"Target\",\"DeviceName\":\"{0}\"}}", EscapeJson(actionParam));
                                     break;
                                 default:
                                     return false;
