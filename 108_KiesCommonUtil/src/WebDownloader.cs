@@ -251,6 +251,21 @@ namespace Kies.Common.Util
 
         public bool StartDownloadFiles(UpdateTypeEnum type)
         {
+            if (_isBusy == true)
+            {
+                return false;
+            }
+
+            _isCanceled = false;
+            Kies3DownFlag = false;
+            KiesContentsViewerFlag = false;
+            _completedFiles.Clear();
+
+            if (!Directory.Exists(_tempDownloadPath))
+            {
+                Directory.CreateDirectory(_tempDownloadPath);
+            }
+
             bool result = SetDownloadType(type);
 
             if(type == UpdateTypeEnum.Kies3 || type == UpdateTypeEnum.DeviceDriver)
@@ -264,6 +279,8 @@ namespace Kies.Common.Util
 
             if (result == false)
             {
+                _isBusy = false;
+                _downloadUriQueue.Clear();
                 return result;
             }
 
@@ -292,6 +309,8 @@ namespace Kies.Common.Util
                         catch (Exception e)
                         {
                             KiesLogger.Log("WebDownloader : " + e.Message);
+                            _isBusy = false;
+                            _downloadUriQueue.Clear();
                             return false;
                         }
                         finally
@@ -308,12 +327,19 @@ namespace Kies.Common.Util
                 if (_isCanceled == true)
                 {
                     queue.Clear();
+                    _isBusy = false;
+                    _downloadUriQueue.Clear();
                     return false;
                 }
             }
             _downloadUriQueue = queue;
 
-            return DownloadFile();
+            result = DownloadFile();
+            if (result == false)
+            {
+                _isBusy = false;
+            }
+            return result;
         }
 
         private bool SetDownloadType(UpdateTypeEnum type)
@@ -830,6 +856,10 @@ namespace Kies.Common.Util
                         KiesPopupFrame.Show(Application.Current.MainWindow, window, "");
                         OnDownloadFileFinished(this, false);
                     }));
+                }
+                else
+                {
+                    OnDownloadFileFinished(this, false);
                 }
             }
             else
