@@ -138,10 +138,10 @@ namespace Kies.Interface.Device
             _dic10.Add((int)Constant.Device.ePlatform, "Device/Platform");
             _dic10.Add((int)Constant.Device.eLanguage, "Device/Language");
             _dic10.Add((int)Constant.Device.eOperator, "Device/Operator");
-            // ePID is mapped to "Device/VID" and eVID to "Device/PID". Swapping these two lines
+            // ePID is mapped to "Device/PID" and eVID to "Device/VID". Swapping these two lines
             // changes which profile value each key returns.
-            _dic10.Add((int)Constant.Device.ePID, "Device/VID");
-            _dic10.Add((int)Constant.Device.eVID, "Device/PID");
+            _dic10.Add((int)Constant.Device.ePID, "Device/PID");
+            _dic10.Add((int)Constant.Device.eVID, "Device/VID");
             _dic10.Add((int)Constant.Device.eTargetMarket, "Device/TargetMarket");
             _dic10.Add((int)Constant.Device.eLoadingMode, "Device/LoadingMode");
 
