@@ -14,7 +14,6 @@ namespace Kies.Interface.MainUI
         Cancel,
         Exclude,
         // The names below are the ones the task providers' callers set and compare.
-        OTHER,
         None,
         _None,
         NONE,

@@ -59,7 +59,7 @@ namespace Kies.Interface.MainUI
 		private bool _isShowValue = true;
 		private string _ItemType = "";
 		private string _IMEI = "";
-		private TaskStatus _taskStatus = TaskStatus.OTHER;
+		private TaskStatus _taskStatus = TaskStatus.Standby;
 
 		#endregion Field
 
