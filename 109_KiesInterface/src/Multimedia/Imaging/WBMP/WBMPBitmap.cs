@@ -118,6 +118,10 @@ namespace Kies.Interface.Multimedia.Imaging.WBMP
 		{
 			WBMPBitmapDecoder decoder = new WBMPBitmapDecoder();
 			WBMPBitmap wbmp = (WBMPBitmap)decoder.Decode(wbmpFilePath);
+			if (wbmp == null)
+			{
+				throw new InvalidDataException("The file is not a valid WBMP image.");
+			}
 			return WBMPBitmap.Convert(wbmp);
 		}
 
