@@ -22,6 +22,7 @@ namespace Kies.Interface.Multimedia.Podcast
 		/// Raised by Complete with this channel as the argument; the event field is not part of a
 		/// clone.
 		/// </summary>
+		[field: NonSerialized]
 		public event Action<object> Completed;
 
     public void Complete()
