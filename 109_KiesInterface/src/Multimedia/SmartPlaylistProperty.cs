@@ -103,12 +103,13 @@ namespace Kies.Interface.Multimedia
 				{
 					// The joiner goes in before each part after the first that produced text, so
 					// skipped conditions leave no dangling AND or OR.
+					String strJoin = String.Empty;
 					if (!bFirstJoin)
 					{
 						if (IsCheckAndOrCondition)
-							ruleStatement += " AND ";
+							strJoin = " AND ";
 						else
-							ruleStatement += " OR ";
+							strJoin = " OR ";
 					}
 
 					String strPart = String.Empty;
@@ -185,7 +186,7 @@ namespace Kies.Interface.Multimedia
 					// preceded by a joiner.
 					if (strPart != String.Empty)
 					{
-						ruleStatement += strPart;
+						ruleStatement += strJoin + strPart;
 						bFirstJoin = false;
 					}
 				}
@@ -315,9 +316,9 @@ namespace Kies.Interface.Multimedia
 				}
                 else if (info.ConditionItem == ConditionCompare.NotEqual)
                 {
-                    // NotEqual is the complement of that day range and is not wrapped in
+                    // NotEqual is the complement of that day range and is wrapped in
                     // parentheses.
-                    strPart = String.Format(" {0} < '{1}' OR {0} >= '{2}' ", StrCondition, d2.Ticks, d3.Ticks);
+                    strPart = String.Format("( {0} < '{1}' OR {0} >= '{2}' )", StrCondition, d2.Ticks, d3.Ticks);
                 }
 				else
 					strPart = String.Format("( {0} {1} '{2}' )", StrCondition, strCompare, d1.Ticks);
