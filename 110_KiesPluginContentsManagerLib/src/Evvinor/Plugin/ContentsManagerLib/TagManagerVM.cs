@@ -562,7 +562,7 @@ namespace Kies.Plugin.ContentsManagerLib
 
                     // runed by key click (not hover - hover works as IsMouseOver)
                     // 아래 화살표 키를 눌렀지만, 콤보박스가 포커스되지 않은 상황
-                    if (!cb.IsFocused && cb.IsDropDownOpen &&
+                    if (cb != null && !cb.IsFocused && cb.IsDropDownOpen &&
                         cb.Items != null && cb.Items.Count > 0)
                     {
                         // 콤보박스 포커스 설정
@@ -573,7 +573,7 @@ namespace Kies.Plugin.ContentsManagerLib
                 {
                     SkipSelectionChangedCommandOnce = true;
                     // when popup, up() under first item go to the textinput
-                    if (cb.IsFocused && cb.IsDropDownOpen &&
+                    if (cb != null && cb.IsFocused && cb.IsDropDownOpen &&
                         cb.Items != null && cb.Items.Count > 0 &&
                         cb.SelectedIndex == 0)
                     {
