@@ -134,7 +134,7 @@ namespace Kies.Plugin.ContentsManagerLib
 
         /// <summary>
         /// The filePath argument is not used; the library path is looked up again through _xmlUri.
-        /// Tracks are appended to trackItems on every call, so repeated calls collect duplicates.
+        /// trackItems is cleared and refilled from the library on every call.
         /// </summary>
         private List<PlayList> Parse(String filePath)        
         {
@@ -152,6 +152,7 @@ namespace Kies.Plugin.ContentsManagerLib
                     node = node.NextSibling;
                 }
 
+                this.trackItems.Clear();
                 foreach (XmlNode childNode in node.ChildNodes)  // trackItems
                 {
                     if (childNode.Name == "dict")
