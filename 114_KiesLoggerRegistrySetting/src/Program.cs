@@ -39,7 +39,7 @@ namespace KiesLogger_RegistrySetting
                 // With no second argument, isRegistrySetting keeps its default of true. An
                 // argument that is not a boolean makes TryParse set it to false, which selects
                 // deletion.
-                bool isConvertable = parameters.Length > 1 ? Boolean.TryParse(parameters[1], out isRegistrySetting) : false;
+                bool isConvertable = parameters.Length > 1 ? Boolean.TryParse(parameters[1], out isRegistrySetting) : true;
 
                 // The failure message is shown, but execution continues with whatever
                 // isRegistrySetting now holds.
