@@ -34,9 +34,9 @@ namespace KiesLogger_RegistrySetting
 
                     // Writing under HKEY_LOCAL_MACHINE requires administrator rights.
                     _registryInfoDic.Add("_ssudmdmRegRoot", new RegistryInfo(RootType.LOCALMACHINE, _ssudmdmRegRoot, "STATIC_SETTING", 2, RegistryValueKind.DWord));
-                    // Same path as the entry above, but placed under HKEY_CURRENT_USER, so it is a
-                    // separate key.
-                    _registryInfoDic.Add("_ssumdmdmParametersRoot", new RegistryInfo(RootType.CURRENTUSER, _ssumdmdmParametersRoot, "STATIC_SETTING", 2, RegistryValueKind.DWord));
+                    // Parameters subkey of the entry above, also placed under HKEY_LOCAL_MACHINE,
+                    // where the service reads it.
+                    _registryInfoDic.Add("_ssumdmdmParametersRoot", new RegistryInfo(RootType.LOCALMACHINE, _ssumdmdmParametersRoot, "STATIC_SETTING", 2, RegistryValueKind.DWord));
                     // Value is the boxed enum, not an int.
                     _registryInfoDic.Add("_kies20RegRoot", new RegistryInfo(RootType.CURRENTUSER, _kies20RegRoot, "LogLevel", LOG_LEVEL.DEBUG, RegistryValueKind.DWord));
                     // Shares the Kies2.0 key with the LogLevel entry, but uses a different value
