@@ -112,7 +112,7 @@ namespace Quavilor.WitchPlaylist
                     if (this.isInCriteria())
                     {
                         wDBListArr[wCntListArray].wPath = wDB_table[i]["FilePath"].ToString();
-                        wDBListArr[wCntListArray].wDistance = Convert.ToInt32(wDB_table[i]["MoodScore0"]);
+                        wDBListArr[wCntListArray].wDistance = wMoodDistance();
                         wDBListArr[wCntListArray].wFileSize = Convert.ToDouble(wDB_table[i]["FileSize"]) / 1048576.0;
                         wDBListArr[wCntListArray].wPlayLength = Convert.ToInt32(wDB_table[i]["PlayLength"]);
                         wDBListArr[wCntListArray].wID = i;
@@ -250,6 +250,16 @@ namespace Quavilor.WitchPlaylist
                 }
             }
             return retStr;
+        }
+        private int wMoodDistance()
+        {
+            int sum = 0;
+            for (int k = 0; k < 4; k++)
+            {
+                int d = this.wSeedMood[k] - this.wtmpMood[k];
+                sum += d * d;
+            }
+            return sum;
         }
         private bool isInCriteria()
         {
