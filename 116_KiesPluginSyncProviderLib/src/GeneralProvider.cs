@@ -471,7 +471,7 @@ namespace Kies.Plugin.SyncProviderLib
             }
             
             //This value is Value Data that want to check SyncLog. If value is 1, LogPrinting with metadata each item
-            bPrintLastProcessMethod = (int)Microsoft.Win32.Registry.GetValue("HKEY_CURRENT_USER\\Software\\Quavilor\\Kies2.0\\", "PrintLastMethod", 0);
+            bPrintLastProcessMethod = (int)(Microsoft.Win32.Registry.GetValue("HKEY_CURRENT_USER\\Software\\Quavilor\\Kies2.0\\", "PrintLastMethod", 0) ?? 0);
 
             this._dicChangedGroupNameForOutlook = new Dictionary<string, string>();
             this._dicChangedGroupNameForPhone = new Dictionary<string, string>();
@@ -852,7 +852,7 @@ namespace Kies.Plugin.SyncProviderLib
                         DupFlag = FirstSyncDuplicateState.SameButConflict;
                     }
 
-                    if(this.tempMetaDataStoreForOneDirectionSync != null)
+                    if(this.tempMetaDataStoreForOneDirectionSync != null && targetMetaItem != null)
                     {
                         this.tempMetaDataStoreForOneDirectionSync.SetItemInfo(targetMetaItem);
                     }
@@ -1938,7 +1938,7 @@ namespace Kies.Plugin.SyncProviderLib
                     else
                         continue;
                 }
-                else if (columnString.Contains("Title"))
+                else if (columnString.Contains("Title") && !columnString.Contains("JobTitle"))
                 {
                     if (profile.TitleNameMaxByte > 0)
                     {
