@@ -467,7 +467,7 @@ namespace Kies.Plugin.SyncProviderLib
                     }
 
                     (item as ItemContactMetadata).LastWriteTimeUtc = modifyEntry.Updated;
-                    (item as ItemContactMetadata).ItemOldData = targetContact2kies(googleContact);
+                    (item as ItemContactMetadata).ItemOldData = targetContact2kies(modifyEntry);
                     AddedCount++;
                     SetLastProcessMethodInfo("End : ApplyChangeData_forContact");
                     return;
@@ -476,7 +476,7 @@ namespace Kies.Plugin.SyncProviderLib
             else
             {
                 // 0/3 :  Create/Update
-                if (change.ChangeKind != ChangeKind.Update && saveAction != SaveChangeAction.UpdateVersionOnly && !item.IsTombstone || change.ChangeKind == ChangeKind.Deleted && saveAction == SaveChangeAction.Create && item.IsTombstone)
+                if (change.ChangeKind != ChangeKind.Deleted && saveAction != SaveChangeAction.UpdateVersionOnly && !item.IsTombstone || change.ChangeKind == ChangeKind.Update && saveAction == SaveChangeAction.Create && item.IsTombstone)
                 {
                     DebugLog("Applying changes..");
                     item.IsTombstone = false;
@@ -540,7 +540,7 @@ namespace Kies.Plugin.SyncProviderLib
                 return;
 
             // 0/3 :  Create/Update    
-            if (change.ChangeKind != ChangeKind.Update && saveAction != SaveChangeAction.UpdateVersionOnly && !item.IsTombstone || change.ChangeKind == ChangeKind.Deleted && saveAction == SaveChangeAction.Create && item.IsTombstone)
+            if (change.ChangeKind != ChangeKind.Deleted && saveAction != SaveChangeAction.UpdateVersionOnly && !item.IsTombstone || change.ChangeKind == ChangeKind.Update && saveAction == SaveChangeAction.Create && item.IsTombstone)
             {
                 DebugLog("Applying changes..");
                 item.IsTombstone = false;
@@ -585,7 +585,7 @@ namespace Kies.Plugin.SyncProviderLib
             {
                 #region Delete Group -> Update Contact
                 Group googleGroup = FindGroup(item.Suid);
-                Feed<Contact> groupContactList = FindGroupContacts(googleGroup);
+                Feed<Contact> groupContactList = googleGroup != null ? FindGroupContacts(googleGroup) : null;
                 if (groupContactList != null)
                 {
                     try
@@ -1667,17 +1667,16 @@ namespace Kies.Plugin.SyncProviderLib
                 state.item = item;
 
 
+                allDone.Reset();
                 IAsyncResult result = request.BeginGetResponse(new AsyncCallback(ReadRespCallback), state);
                 // The wait handle fires TimeoutCallback once after DefaultTimeout (120000 ms, two
                 // minutes); if the request has not finished by then it is aborted, so the read
                 // callbacks end and release allDone.
                 ThreadPool.RegisterWaitForSingleObject(result.AsyncWaitHandle, new WaitOrTimerCallback(TimeoutCallback), request, GoogleProvider_Contact.DefaultTimeout, true);
 
-                // allDone is static and shared by every instance; it is reset here and waited on
-                // with no timeout, so the method returns only when ReadRespCallback or
-                // ReadCallBack sets it.
-                allDone.Reset();
-
+                // allDone is static and shared by every instance; it is reset before the request
+                // starts and waited on with no timeout, so the method returns only when
+                // ReadRespCallback or ReadCallBack sets it.
                 allDone.WaitOne();
 
 
@@ -1771,8 +1770,14 @@ namespace Kies.Plugin.SyncProviderLib
                         FileStream cs = fi.Create();
                         if (cs == null) return;
 
-                        cs.Write(state.TotalBuff.ToArray(), 0, state.TotalBuff.Count);
-                        cs.Close();
+                        try
+                        {
+                            cs.Write(state.TotalBuff.ToArray(), 0, state.TotalBuff.Count);
+                        }
+                        finally
+                        {
+                            cs.Close();
+                        }
 
                         SyncHelper.DebugPrint(string.Format("[ReadCallBack] buffer info : length : {0}, FilePath : {1}", state.TotalBuff.Count, state.FilePath), SYNC_TYPE.Google);
                     }
@@ -1790,6 +1795,20 @@ namespace Kies.Plugin.SyncProviderLib
             {
                 SyncHelper.DebugPrint(ex.Message, SYNC_TYPE.Google);
                 SyncHelper.DebugPrint(ex.StackTrace, SYNC_TYPE.Google);
+                allDone.Set();
+            }
+            catch (Exception ex)
+            {
+                SyncHelper.DebugPrint(ex.Message, SYNC_TYPE.Google);
+                SyncHelper.DebugPrint(ex.StackTrace, SYNC_TYPE.Google);
+                GoogleProvider_Contact.RequestState state = asyncResult.AsyncState as GoogleProvider_Contact.RequestState;
+                if (state != null)
+                {
+                    if (state.streamResponse != null)
+                        state.streamResponse.Close();
+                    if (state.response != null)
+                        state.response.Close();
+                }
                 allDone.Set();
             }
         }
@@ -2461,10 +2480,12 @@ namespace Kies.Plugin.SyncProviderLib
             {
                 if (kiesPhonebook.Birthday.ToString() != null && !string.IsNullOrEmpty(kiesPhonebook.Birthday.ToString()))
                 {
-                    // Year 1 marks an unset DateTime (default value), so no birthday is written
-                    // for it.
+                    // Year 1 marks an unset DateTime (default value), so any existing birthday is
+                    // cleared for it.
                     if (kiesPhonebook.Birthday.Year != 1)
                         googleEntry.Birthday = kiesPhonebook.Birthday.ToString("yyyy-MM-dd");
+                    else
+                        googleEntry.Birthday = null;
                 }
 
                 if (googleEntry.Events != null)
@@ -3254,7 +3275,8 @@ namespace Kies.Plugin.SyncProviderLib
                         {
                             // The cache is updated only when the server kept the title that was
                             // sent.
-                            _groupList[newGroup.Id] = newGroupItem;
+                            newGroupItem.GroupId = newGroup.Id;
+                            _groupList[entryID] = newGroupItem;
                             DebugLog(string.Format("modify group='{0}' succeed.", (newGroup.Title)));
                             return newGroup;
                         }
