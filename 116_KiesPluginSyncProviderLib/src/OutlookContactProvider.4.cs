@@ -628,6 +628,7 @@ namespace Kies.Plugin.SyncProviderLib
                         contact.BusinessAddressPostalCode = tempAddressCollection[i].AddrPostalCode;
                         contact.BusinessAddressPostOfficeBox = tempAddressCollection[i].AddrPobox;
                         contact.BusinessAddressCity = tempAddressCollection[i].AddrLocality;
+                        outlookCount[0] = outlookCount[0] + 1;
 
                     }
                     else if (outlookCount[1] == -1)
@@ -638,6 +639,7 @@ namespace Kies.Plugin.SyncProviderLib
                         contact.HomeAddressPostalCode = tempAddressCollection[i].AddrPostalCode;
                         contact.HomeAddressPostOfficeBox = tempAddressCollection[i].AddrPobox;
                         contact.HomeAddressCity = tempAddressCollection[i].AddrLocality;
+                        outlookCount[1] = outlookCount[1] + 1;
 
                     }
                     else if (outlookCount[2] == -1)
@@ -648,6 +650,7 @@ namespace Kies.Plugin.SyncProviderLib
                         contact.OtherAddressPostalCode = tempAddressCollection[i].AddrPostalCode;
                         contact.OtherAddressPostOfficeBox = tempAddressCollection[i].AddrPobox;
                         contact.OtherAddressCity = tempAddressCollection[i].AddrLocality;
+                        outlookCount[2] = outlookCount[2] + 1;
                     }
                     else
                         break;
