@@ -121,8 +121,10 @@ namespace Kies.Plugin.SyncProviderLib
 					catch
 					{
 						// A property that throws is skipped by moving past it. The loop then ends
-						// only through the count check, which is not reached on this path.
+						// through the same count check.
 						j++;
+						if( contact.UserProperties.Count == 0 || j > contact.UserProperties.Count )
+							break;
 					}
 				}
 			}
