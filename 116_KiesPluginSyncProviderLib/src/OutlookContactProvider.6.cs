@@ -263,9 +263,16 @@ namespace Kies.Plugin.SyncProviderLib
                             // Suid. If the item cannot be opened as a contact, nothing is written.
                             string chO_EntryID = null;
                             string ch_StoreID = null;
-                            getSUID2OL(item.Suid, out chO_EntryID, out ch_StoreID);
+                            try
+                            {
+                                getSUID2OL(item.Suid, out chO_EntryID, out ch_StoreID);
 
-                            RC_Contact = _session.GetMessageFromID(chO_EntryID, ch_StoreID, null) as Redemption.RDOContactItem;
+                                RC_Contact = _session.GetMessageFromID(chO_EntryID, ch_StoreID, null) as Redemption.RDOContactItem;
+                            }
+                            catch (Exception lone)
+                            {
+                                DebugPrint(lone.ToString(), SYNC_TYPE.Outlook_Contact);
+                            }
 
                             if (RC_Contact != null)
                             {
