@@ -403,6 +403,7 @@ namespace Kies.Plugin.SyncProviderLib
                         {
                             DebugPrint("Found by Outlook API", SYNC_TYPE.Outlook_Contact);
                             (duplicateMetadataItem as ItemContactMetadata).ItemOldData = GetPhonebookItem(contactItem);
+                            duplicateItem = (duplicateMetadataItem as ItemContactMetadata).ItemOldData as PhonebookItem;
                         }
                         else
                         {
@@ -466,9 +467,8 @@ namespace Kies.Plugin.SyncProviderLib
                     {
                         sourceDic = PhonebookSyncHelper.GetDataDictionary(newItem);
                     }
-                    // duplicateItem is set only when the old data came from Dic_SyncData. When it
-                    // was read through FindContactItem, duplicateItem stays null here, even though
-                    // ItemOldData is filled.
+                    // duplicateItem holds the old data, whether it came from Dic_SyncData or was
+                    // read through FindContactItem.
                     duplicateItemDic = PhonebookSyncHelper.GetDataDictionary(duplicateItem);                    
                     // A null mergeSource means the two sides conflict and must not be merged. An
                     // empty one means they differ but nothing needs to be copied across.
