@@ -344,11 +344,14 @@ namespace Kies.Plugin.SyncProviderLib
         {
             if (_sOutlookVersion.Equals("11"))
             {
-                // If the list was never loaded, this starts from an empty list without reading the
-                // registry, and the write below stores only the names held in it. Names are
+                // If the list was never loaded, it is read from the registry first, and the write
+                // below stores the names held in it. Names are
                 // appended even when they are already present.
                 if (CategoriesOutlook2003 == null)
+                {
                     CategoriesOutlook2003 = new List <string>();
+                    GetOutlook2003Categories(ref CategoriesOutlook2003);
+                }
                 CategoriesOutlook2003.Add(sCatName);
                 if (SetRegstryForCategory(CategoriesOutlook2003))
                     return sCatName;
