@@ -757,11 +757,13 @@ namespace Kies.Plugin.SyncProviderLib
                         if (currentSchedule == CalendarEnumType.Schedule)
                         {
                             schedule = this.FindAppointmentItem(suid);
+                            if (schedule == null) continue;
                             lastmodifytime = schedule.LastModificationTime;
                         }
                         else if (currentSchedule == CalendarEnumType.Task)
                         {
                             task = this.FindTaskItem(suid);
+                            if (task == null) continue;
                             lastmodifytime = task.LastModificationTime;
                         }
 
@@ -1015,7 +1017,7 @@ namespace Kies.Plugin.SyncProviderLib
                             // or their folder group differs from the stored one.
                             if (task.LastModificationTime > itemMetadata.LastWriteTimeUtc ||
                                 (lstFirstCustomSyncSuid.Count > 0 &&
-                                 lstFirstCustomSyncSuid.Exists(IsDifferent = entry => entry == task.EntryID)) ||
+                                 lstFirstCustomSyncSuid.Exists(IsDifferent = entry => entry == suid)) ||
                                  SupportGroup && (_deleteGroupList.Contains(task.Categories) || groupName != orgGroupName))
                             {
                                 itemMetadata.ChangeVersion = new SyncVersion(0, tickCount);
@@ -1025,7 +1027,7 @@ namespace Kies.Plugin.SyncProviderLib
 
                                 ((ItemScheduleMetadata)itemMetadata).AlterEndTime = GetAlterEndTime(calendar);
 
-                                if (_rangeSync && !SyncHelper.IsScheduleIncludeRange(this._dtRangeStart, this._dtRangeEnd, ((ItemScheduleMetadata)itemMetadata).ItemOldData))
+                                if (_rangeSync && !SyncHelper.IsScheduleIncludeRange(this._dtRangeStart, this._dtRangeEnd, calendar))
                                     continue; // skip
 
                                 if (SupportGroup)
@@ -1910,8 +1912,8 @@ namespace Kies.Plugin.SyncProviderLib
                             selectedFolder = this._oSelectedFolder;
                     }
 
-                    // 1 time
-                    if (this._items == null) _items = selectedFolder.Items;
+                    // items of the chosen folder
+                    _items = selectedFolder.Items;
                     schedule = (AppointmentItem)_items.Add(OlItemType.olAppointmentItem);
                     DebugPrint("Created new Appointment..", SYNC_TYPE.Outlook_Schedule);
 
