@@ -490,7 +490,7 @@ namespace Kies.Plugin.SyncProviderLib
             // as removed locally.
             foreach (var data in groupHash)
             {
-                if (!GroupSUIDInfo.ContainsValue(data.Key))
+                if (GroupSUIDInfo == null || !GroupSUIDInfo.ContainsValue(data.Key))
                 {
                     if (deletedList == null)
                         deletedList = new List<string>();
@@ -994,7 +994,7 @@ namespace Kies.Plugin.SyncProviderLib
             {
                 // Deletion detection relies on TaskGroupSUIDInfo, which is filled as a side effect
                 // of GetGroupInfoForTask just above.
-                if (!TaskGroupSUIDInfo.ContainsValue(data.Key))
+                if (TaskGroupSUIDInfo == null || !TaskGroupSUIDInfo.ContainsValue(data.Key))
                 {
                     if (deletedList == null)
                         deletedList = new List<string>();
