@@ -194,7 +194,7 @@ namespace Kies.Plugin.SyncProviderLib
 
             public int GetHashCode(FileObject obj)
             {
-                return obj.FileName.GetHashCode();
+                return obj.DeviceFileName.ToLowerInvariant().GetHashCode();
             }
         }
 
@@ -214,7 +214,7 @@ namespace Kies.Plugin.SyncProviderLib
 
             public int GetHashCode(FileObject obj)
             {
-                return obj.FileName.GetHashCode();
+                return obj.DeviceFileName.ToLowerInvariant().GetHashCode();
             }
         }
 
