@@ -225,10 +225,11 @@ namespace Kies.Plugin.SyncProviderLib {
             // check, 50 after the update check, 70 after delete queueing, 100 when queued.
             m_SyncInfo.TaskProvider.Max = 100;
 
+            CallBackFlag = true;
+            DeviceConnectionCount = 0;
+
             if ( PreProgress( 20 ) == false )
                 return;
-
-            CallBackFlag = true;
 
             m_FileSyncBaseData = new FileSyncBaseData();
             m_FileSyncTransferData = new FileSyncTransferData();
@@ -675,9 +676,9 @@ namespace Kies.Plugin.SyncProviderLib {
 
             if ( m_DeviceHelper.Device.Platform.ToLowerInvariant().Replace( " ", "_" ) == FileSyncDevicePlatform.windows_mobile.ToString() )
             {
-                // On this platform free space is checked before each job. When it fails, the
+                // On this platform free space is checked before each update job. When it fails, the
                 // current job and everything still queued are reported as not transferred.
-                if ( FreeMemoryCheck_VM() == false )
+                if ( TransferJob.Func != new FileSyncFunc( DeviceDelete ) && FreeMemoryCheck_VM() == false )
                 {
                     SyncNotEnoughMemory();
                 }
@@ -827,6 +828,11 @@ namespace Kies.Plugin.SyncProviderLib {
                     if ( callInfo.FileInfo == null )
                     {
                         SyncHelper.DebugPrint( " =====> TransferCallback -  CallError.Fail(FileInfo=NULL)", LogType );
+                        if ( CallBackFlag == true )
+                        {
+                            CallBackProgress( 100 );
+                            CallBackEnd( callInfo );
+                        }
                         return CallBackFlag;
                     }
 
@@ -1045,6 +1051,8 @@ namespace Kies.Plugin.SyncProviderLib {
                 // Metadata is written before completion is reported. If writing fails, the run
                 // aborts instead of completing.
                 MetaDataSerialize();
+                if ( CallBackFlag == false )
+                    return;
                 FileSyncCompletedForProvider();
             }
             catch ( Exception e )
