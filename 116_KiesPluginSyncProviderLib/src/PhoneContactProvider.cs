@@ -288,7 +288,11 @@ namespace Kies.Plugin.SyncProviderLib
                             }
                         }
 
-                        if (!SupportLastModificationTime)
+                        if (SupportLastModificationTime)
+                        {
+                            newItem.LastWriteTimeUtc = (DateTime)myReader[LastModificationField];
+                        }
+                        else
                         {
                             newItem.Hash = GetHashString(myReader);
                         } 
@@ -860,8 +864,8 @@ namespace Kies.Plugin.SyncProviderLib
                 }
             }
             //Applr (신규 갱신)
-            else if ((change.ChangeKind != ChangeKind.Update && saveAction != SaveChangeAction.UpdateVersionOnly && !item.IsTombstone) ||
-                         (change.ChangeKind == ChangeKind.Deleted && saveAction == SaveChangeAction.Create && item.IsTombstone))
+            else if ((change.ChangeKind != ChangeKind.Deleted && saveAction != SaveChangeAction.UpdateVersionOnly && !item.IsTombstone) ||
+                         (change.ChangeKind == ChangeKind.Update && saveAction == SaveChangeAction.Create && item.IsTombstone))
             {
 
                 if (data == null)
@@ -1660,8 +1664,8 @@ namespace Kies.Plugin.SyncProviderLib
             // When the ViewHashString registry value is nonzero, the per-field hash input is
             // logged for diagnosis. A missing value defaults to 0 and nothing is logged.
             int viewHashString =
-                (int)Microsoft.Win32.Registry.GetValue(_regKeyRoot,
-                                                       "ViewHashString", 0);
+                (int)(Microsoft.Win32.Registry.GetValue(_regKeyRoot,
+                                                       "ViewHashString", 0) ?? 0);
             if (viewHashString != 0)
             {
                 DebugPrint(sbDebugPrint.ToString(), SYNC_TYPE.common);
