@@ -50,8 +50,8 @@ namespace Kies.Plugin.SyncProviderLib
                    sAccount,
                    SyncDirection)
         {
-            // Set before GetGroupInfo, which may turn it on again but never off.
-            SupportGroup = true;
+            // Set before GetGroupInfo, which may turn it on but never off.
+            SupportGroup = false;
             GetGroupInfo();
         }
 
@@ -437,7 +437,7 @@ namespace Kies.Plugin.SyncProviderLib
             }
 
             //Finally check and remove deleted items.
-            SetDeleteMetaForGroup(SYNC_TABLES.PB_GROUP, listCurrentSuid);
+            setDeleteMeta(SYNC_TABLES.PB_GROUP, listCurrentSuid);
         }
 
         /// <summary>
@@ -510,41 +510,29 @@ namespace Kies.Plugin.SyncProviderLib
 
         public object LoadChangeDataForGroup_MirrorDB(ItemMetadata item, uint suid)
         {
-            ItemContactMetadata outlookItem = item as ItemContactMetadata;
-            if (outlookItem == null)
+            ItemGroupMetadata groupItem = item as ItemGroupMetadata;
+            if (groupItem == null)
             {
                 return null;
             }
-            TransferContactMechanism tm = null;
+            TransferGroupMechanism tm = null;
             using (OleDbConnection connection = new OleDbConnection(getConnectionString))
             {
-                string sql = string.Format("SELECT TOP 1 * FROM {0} WHERE SUID = {1}", getTableName(SYNC_TABLES.PHONEBOOK), suid);
+                string sql = string.Format("SELECT TOP 1 * FROM {0} WHERE SUID = {1}", getTableName(SYNC_TABLES.PB_GROUP), suid);
                 OleDbCommand cmd = new OleDbCommand(sql, connection);
                 connection.Open();
                 OleDbDataReader reader = cmd.ExecuteReader();
                 if (reader.Read())
                 {
-                    PhonebookItem item2 = _sqlBuilder.GetContact(reader);
-                    if (item2 == null)
+                    PhoneBookGroupItem updatedGroup = _sqlBuilder.GetGroup(reader);
+                    if (updatedGroup != null)
                     {
-                        return null;
+                        tm = new TransferGroupMechanism(updatedGroup, updatedGroup.GroupName);
+                        tm.OldItemData = updatedGroup;
+                        groupItem.ItemOldData = updatedGroup;
+                        groupItem.Uri = updatedGroup.GroupName;
+                        metadataStore.SetItemInfo(item);
                     }
-                    //Group
-                    if (SupportGroup)
-                    {
-                        object retobj = FindGroupList(item2.RecordID);
-                        if (retobj != null)
-                        {
-                            List<PhoneBookGroupItem> grouplist = retobj as List<PhoneBookGroupItem>;
-                            if (item2.Groups == null)
-                            {
-                                item2.Groups = new List<PhoneBookGroupItem>();
-                            }
-                            item2.Groups = grouplist;
-                        }
-                    }
-                    tm = new TransferContactMechanism(item2, outlookItem.Uri, outlookItem.MobileNumberUri, outlookItem.EmailAddressUri, outlookItem.MessengerAddressUri);
-                    tm.OldContact = outlookItem.ItemOldData;
                 }
                 reader.Close();
             }
@@ -758,7 +746,7 @@ namespace Kies.Plugin.SyncProviderLib
             else
             {
                 // Save and send
-                phoneActionBuffer2nd.Add(new PhoneActionArgs(PhoneActionType.Insert, (uint)recordID));
+                phoneActionBuffer2nd.Add(new PhoneActionArgs(type, (uint)recordID));
             }
             PhoneProvider._requestCount++;
             
@@ -984,7 +972,7 @@ namespace Kies.Plugin.SyncProviderLib
                 else
                 {
                     // Save and send
-                    phoneActionBuffer2nd.Add(new PhoneActionArgs(PhoneActionType.Insert, (uint)recordID));
+                    phoneActionBuffer2nd.Add(new PhoneActionArgs(type, (uint)recordID));
                 }
                 PhoneProvider._requestCount++;
             }
@@ -1708,7 +1696,7 @@ namespace Kies.Plugin.SyncProviderLib
                                 && lstFirstCustomSyncSuid.Exists(item => item == existingItem.Suid)))
                             {
                                 DateTime lastModified = new DateTime();
-                                if (SupportLastModificationTime)
+                                if (SupportLastModificationTime && !string.IsNullOrEmpty(reader[LastModificationField].ToString()))
                                 {
                                     lastModified = (DateTime)reader[LastModificationField];
                                 }
