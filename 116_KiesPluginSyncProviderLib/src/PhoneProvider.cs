@@ -799,7 +799,7 @@ namespace Kies.Plugin.SyncProviderLib
             string Root = RegistryManager.Root;
             // When the registry value is nonzero, the raw text being hashed is written to the
             // debug log.
-            int viewHashValue = (int)Microsoft.Win32.Registry.GetValue(Root, "ViewHashString", 0);
+            int viewHashValue = (int)(Microsoft.Win32.Registry.GetValue(Root, "ViewHashString", 0) ?? 0);
 
             if (viewHashValue != 0)
                 DebugPrint(Value, SYNC_TYPE.common);
@@ -1565,7 +1565,7 @@ namespace Kies.Plugin.SyncProviderLib
                 if (this._table == null)
                     this._table = _dataProvider.GetMemDBTable(_mirrorDBTableName);
 
-                MemDBRecord R = this._table.LoadFirstRecord();
+                MemDBRecord R = this._table != null ? this._table.LoadFirstRecord() : null;
                 if (R != null)
                 {
                     while (R != null)
