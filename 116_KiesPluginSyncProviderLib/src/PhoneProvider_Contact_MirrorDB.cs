@@ -245,7 +245,7 @@ namespace Kies.Plugin.SyncProviderLib
                 }
                 else
                 {
-                    getParent().phoneActionBuffer2nd.Add(new PhoneActionArgs(PhoneActionType.Insert, (uint)newID));
+                    getParent().phoneActionBuffer2nd.Add(new PhoneActionArgs(phoneAction, (uint)newID));
                 }
 
                 // Counts one phone action per saved item, whether it was sent or queued.
@@ -479,7 +479,7 @@ namespace Kies.Plugin.SyncProviderLib
                             if (bUpdate)
                             {
                                 DateTime oldLastUpdateTime = new DateTime();
-                                if (_supportLastModified)
+                                if (_supportLastModified && !string.IsNullOrEmpty(oReader[_lastModifiedFieldName].ToString()))
                                     oldLastUpdateTime = ((DateTime)oReader[_lastModifiedFieldName]);
                                 else
                                     oldLastUpdateTime = DateTime.Now;
