@@ -1185,6 +1185,7 @@ namespace Kies.Plugin.SyncProviderLib
                     catch (Exception ex)
                     {
                         DebugPrint("[exception] Make _exDateList Part" + ex.ToString(), SYNC_TYPE.common);
+                        record = table.LoadNextRecord();
                     } 
                 }
             }
@@ -1565,7 +1566,7 @@ namespace Kies.Plugin.SyncProviderLib
                             {
                                 item.LastWriteTimeUtc = DateTime.Now;
                             }
-                            item.Hash = sHashTemp;
+                            item.Hash = sHashTemp + string.Concat(sHashTempExlist.ToArray());
                             metadataStore.SetItemInfo(item);
                         }
                     }
@@ -1753,7 +1754,7 @@ namespace Kies.Plugin.SyncProviderLib
                     {
                         foreach (string newRecordID in recordExceptionInsertedList)
                         {
-                            SendActionToPhoneImmediately(PhoneActionType.Insert, (uint)recordUpdated.LUID, OnDeviceResponse);
+                            SendActionToPhoneImmediately(PhoneActionType.Insert, (uint)int.Parse(newRecordID), OnDeviceResponse);
                         }
                     }
                 }
