@@ -129,7 +129,7 @@ namespace Kies.Plugin.SyncProviderLib
                     while (reader.Read())
                     {
                         // On cancel the loop stops early, and suidList then holds only part of the
-                        // table. The delete pass that follows compares against that partial list.
+                        // table. The delete pass that follows is skipped in that case.
                         if (this.IsSyncCancel == true)
                             break;
 
@@ -204,10 +204,11 @@ namespace Kies.Plugin.SyncProviderLib
                 }
 
             }
-            // This runs even when the table is empty or the read was cut short. A null list
+            // This runs even when the table is empty, but not when the sync was cancelled. A null list
             // returns at once and nothing is tombstoned. A shorter list marks every known group
             // missing from it as deleted.
-            SetDeleteMetaForGroup(SYNC_TABLES.CATEGORY, suidList);
+            if (this.IsSyncCancel == false)
+                SetDeleteMetaForGroup(SYNC_TABLES.CATEGORY, suidList);
         }
 
         public void FindLocalChangeForGroup(int iSequence, ref int iCurrent, int iTotal)
@@ -292,8 +293,8 @@ namespace Kies.Plugin.SyncProviderLib
             {
                 return;
             }
-            else if ((change.ChangeKind != ChangeKind.Update && saveAction != SaveChangeAction.UpdateVersionOnly && !item.IsTombstone)
-                || (change.ChangeKind == ChangeKind.Deleted && saveAction == SaveChangeAction.Create && item.IsTombstone))
+            else if ((change.ChangeKind != ChangeKind.Deleted && saveAction != SaveChangeAction.UpdateVersionOnly && !item.IsTombstone)
+                || (change.ChangeKind == ChangeKind.Update && saveAction == SaveChangeAction.Create && item.IsTombstone))
             {
                 DebugPrint("Applying changes..", SYNC_TYPE.common);
                 // The tombstone flag is cleared and a placeholder hash is set before the write, so
@@ -1280,9 +1281,10 @@ namespace Kies.Plugin.SyncProviderLib
                 }
 
             }
-            // Like the calendar scan, a null list returns at once and nothing is deleted, while a
-            // list cut short by cancel tombstones the groups it missed.
-            SetDeleteMetaForGroup(SYNC_TABLES.TODOGROUP, suidList);
+            // Like the calendar scan, a null list returns at once and nothing is deleted, and a
+            // scan cut short by cancel skips the delete pass.
+            if (this.IsSyncCancel == false)
+                SetDeleteMetaForGroup(SYNC_TABLES.TODOGROUP, suidList);
 
             SetLastProcessMethodInfo("End : FindLocalChangeForTaskGroup");
 
@@ -1407,8 +1409,8 @@ namespace Kies.Plugin.SyncProviderLib
             {
                 return;
             }
-            else if ((change.ChangeKind != ChangeKind.Update && saveAction != SaveChangeAction.UpdateVersionOnly && !item.IsTombstone)
-                || (change.ChangeKind == ChangeKind.Deleted && saveAction == SaveChangeAction.Create && item.IsTombstone))
+            else if ((change.ChangeKind != ChangeKind.Deleted && saveAction != SaveChangeAction.UpdateVersionOnly && !item.IsTombstone)
+                || (change.ChangeKind == ChangeKind.Update && saveAction == SaveChangeAction.Create && item.IsTombstone))
             {
                 DebugPrint("Applying changes..", SYNC_TYPE.common);
                 item.IsTombstone = false;
