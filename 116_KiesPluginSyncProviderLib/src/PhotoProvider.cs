@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Collections.Generic;
+using System.Threading;
 using Kies.Interface.Sync;
 using Kies.Interface.Multimedia;
 using Kies.Interface.Framework;
@@ -26,6 +27,10 @@ namespace Kies.Plugin.SyncProviderLib
         /// progress titles and transfer steps fall back to plain sync.
         /// </summary>
         private bool PhotoBackupIsUse;
+        /// <summary>
+        /// Number of backup transfers that have not yet reported completion.
+        /// </summary>
+        private int m_PendingBackupCount;
 
         public PhotoProvider(IDeviceHelper device, IPluginHost pluginhost, Dictionary<FileSyncConnectionOrder, IDeviceConnectionInfo> connInfo, SyncJob job, bool photoBackupIsUse, int deviceID)
             : base(device, pluginhost, connInfo, deviceID)
@@ -133,14 +138,21 @@ namespace Kies.Plugin.SyncProviderLib
 
         protected override void SetDeviceFileList(CallbackInfo info)
         {
-            // In backup mode entries whose type includes the photo flag return early and are never
-            // added to any list; all other entries fall through and are dropped as well.
+            // In backup mode entries whose type includes the photo flag are added to the list of
+            // their connection; all other entries are dropped.
             if (this.PhotoBackupIsUse)
             {
                 EMediaType fileMediaType = m_PluginHost.FileFormatManager.RetrieveFileMediaType(info.FileInfo.Path);
                 if (
                     (fileMediaType & EMediaType.Multimedia_Photo) == EMediaType.Multimedia_Photo
-                   ) return;
+                   )
+                {
+                    if (!DevicePhotoAllList.ContainsKey(info.FileInfo.ConInfo))
+                    {
+                        DevicePhotoAllList[info.FileInfo.ConInfo] = new List<string>();
+                    }
+                    DevicePhotoAllList[info.FileInfo.ConInfo].Add(info.FileInfo.Path);
+                }
             }
             else
             {
@@ -189,6 +201,7 @@ namespace Kies.Plugin.SyncProviderLib
             }
 
             string[] toBePhotoFileList;
+            m_PendingBackupCount = DevicePhotoAllList.Count;
             foreach (KeyValuePair<IDeviceConnectionInfo, List<string>> conInfo in DevicePhotoAllList)
             {
                 toBePhotoFileList = ListToStringArry(conInfo.Value);
@@ -216,6 +229,10 @@ namespace Kies.Plugin.SyncProviderLib
 	            // call, or FileSyncDeviceToTransfer would try the backup again.
 	            case CallStatus.STATUS_JOB_COMPLETED:
 		            {
+			            if (Interlocked.Decrement(ref m_PendingBackupCount) > 0)
+			            {
+				            return CallBackFlag;
+			            }
 			            // PHOTO BACKUP가 종료 되었음을 표시
 			            this.PhotoBackupIsUse = false;
 			            m_SyncInfo.TaskProvider.Title = GetProgressMessage(FileSyncProgressMessage.SYNC_OK);
