@@ -89,10 +89,10 @@ namespace Kies.Plugin.SyncProviderLib {
             foreach (KeyValuePair<FileSyncConnectionOrder, IDeviceConnectionInfo> iter in m_ConnInfoDict) {
                 // The device path is normalised to single backslashes and ends with one, so names
                 // can be appended directly.
-                string defaultPath = m_DeviceHelper.GetDefaultFolderFromMediaType(m_ConnInfoDict[iter.Key], EMediaType.kEMediaType_Podcast, m_ConnInfoDict[iter.Key].VolumeInfo) + "\\";
+                string defaultPath = m_DeviceHelper.GetDefaultFolderFromMediaType(m_ConnInfoDict[iter.Key], EMediaType.kEMediaType_Podcast, m_ConnInfoDict[iter.Key].VolumeInfo);
                 Log(string.Format("key: {0}, value: {1}, default: {2}", iter.Key.ToString(), iter.Value.VolumeInfo.ToString(), defaultPath));
                 if (!string.IsNullOrEmpty(defaultPath))
-                    devicePath.Add(iter.Key, defaultPath.Replace('/', '\\').Replace(@"\\", @"\"));
+                    devicePath.Add(iter.Key, (defaultPath + "\\").Replace('/', '\\').Replace(@"\\", @"\"));
             }
             return devicePath;
         }
@@ -1124,7 +1124,7 @@ namespace Kies.Plugin.SyncProviderLib {
                 // Channels with an empty title are left out. Looking up such a title in
                 // RemoveChannelNotIncludeEpisode then throws and is logged.
                 if (!string.IsNullOrEmpty(channelTitle))
-                    dicPcpodcastdata.Add(channelTitle, existcount);
+                    dicPcpodcastdata[channelTitle] = (dicPcpodcastdata.ContainsKey(channelTitle) ? dicPcpodcastdata[channelTitle] : 0) + existcount;
             }
             return dicPcpodcastdata;
         }
@@ -1322,7 +1322,6 @@ namespace Kies.Plugin.SyncProviderLib {
                     if (!ReferenceEquals(deviceFile, null)) {
                         deviceFile.LocalFileInfo = metaFile.DeviceFileInfo;
                         deviceFile.Tag = metaFile.Tag;
-                        deviceFile.FilePath = deviceFile.LocalFilePath;
                         deviceFile.LocalFileName = metaFile.DeviceFileName;
                         deviceFile.LocalFilePath = metaFile.LocalFilePath;
                         deviceFile.LocalFileSize = metaFile.DeviceFileSize;
@@ -1330,6 +1329,7 @@ namespace Kies.Plugin.SyncProviderLib {
                         if (string.IsNullOrEmpty(deviceFile.LocalFilePath)) {
                             deviceFile.LocalFilePath = metaFile.FilePath;
                         }
+                        deviceFile.FilePath = deviceFile.LocalFilePath;
                         if (string.IsNullOrEmpty(deviceFile.FileSize)) {
                             deviceFile.FileSize = metaFile.DeviceFileSize;
                         }
@@ -1547,7 +1547,7 @@ namespace Kies.Plugin.SyncProviderLib {
                         isError = false;
                     }
 
-                    if (!isError) {
+                    if (!isError || string.IsNullOrEmpty(strPostGuid)) {
                         try {
                             strPostGuid = FindChannelObjectType(channelDataList_pc, fileInfo, channelTitle, ChannelObjectFindType.PostGuid);
                         }
@@ -1572,7 +1572,7 @@ namespace Kies.Plugin.SyncProviderLib {
                             isError = false;
                         }
 
-                        if (!isError) {
+                        if (!isError || string.IsNullOrEmpty(strPostGuid)) {
                             try {
                                 strPostGuid = FindChannelObjectType(channelDataList, fileInfo, channelTitle, ChannelObjectFindType.PostGuid);
                             }
@@ -1853,6 +1853,10 @@ namespace Kies.Plugin.SyncProviderLib {
 
                     if (ReferenceEquals(callInfo.FileInfo, null)) {
                         SyncHelper.DebugPrint(" =====> TransferCallback -  CallError.Fail(FileInfo=NULL)", LogType);
+                        if (callInfo.Status == CallStatus.End && CallBackFlag == true) {
+                            CallBackProgress(100);
+                            CallBackEnd(callInfo);
+                        }
                         return CallBackFlag;
                     }
                     Log("Fail- fileinfo: " + callInfo.FileInfo.Path + ", " + callInfo.ErrorMessage.ToString());
@@ -2003,12 +2007,15 @@ namespace Kies.Plugin.SyncProviderLib {
                     m_FileSyncTransferData.UPDATE[UpdateFileCount].DevicePUOID = obj.DevicePUOID;
                 }
                 else {
-                    m_FileSyncTransferData.UPDATE[UpdateFileCount].LocalFileName = obj.LocalFileName;
-                    m_FileSyncTransferData.UPDATE[UpdateFileCount].LocalFilePath = obj.LocalFilePath + @"\" + obj.DeviceFileName;
-                    m_FileSyncTransferData.UPDATE[UpdateFileCount].LocalFileInfo = obj.LocalFileInfo;
-                    m_FileSyncTransferData.UPDATE[UpdateFileCount].LocalFileSize = obj.LocalFileSize;
-                    m_FileSyncTransferData.UPDATE[UpdateFileCount].LocalFileDate = obj.LocalFileDate;
-                    m_FileSyncTransferData.UPDATE[UpdateFileCount].LocalPUOID = obj.LocalPUOID;
+                    obj = m_FileSyncBaseData.DeviceFileList.Find(p => p.DeviceFileName.ToLowerInvariant() == fileName);
+                    if (!ReferenceEquals(obj, null)) {
+                        m_FileSyncTransferData.UPDATE[UpdateFileCount].LocalFileName = obj.LocalFileName;
+                        m_FileSyncTransferData.UPDATE[UpdateFileCount].LocalFilePath = obj.LocalFilePath + @"\" + obj.DeviceFileName;
+                        m_FileSyncTransferData.UPDATE[UpdateFileCount].LocalFileInfo = obj.LocalFileInfo;
+                        m_FileSyncTransferData.UPDATE[UpdateFileCount].LocalFileSize = obj.LocalFileSize;
+                        m_FileSyncTransferData.UPDATE[UpdateFileCount].LocalFileDate = obj.LocalFileDate;
+                        m_FileSyncTransferData.UPDATE[UpdateFileCount].LocalPUOID = obj.LocalPUOID;
+                    }
                 }
                 UpdateFileCount++;
             }
@@ -2224,15 +2231,15 @@ namespace Kies.Plugin.SyncProviderLib {
 
             if (m_FileSyncTransferData.UPDATE.Count > 0) {
                 // Entries that need no conversion sort ahead of those that do. Within each group
-                // the smaller file goes first. FileSize must parse as an unsigned number; an empty
-                // or non-numeric size throws from ulong.Parse here.
+                // the smaller file goes first. An empty FileSize counts as 0; a non-numeric size
+                // throws from ulong.Parse here.
                 m_FileSyncTransferData.UPDATE.Sort(delegate(FileObject n1, FileObject n2) {
                     int nCompare = n1.NeedConvert.CompareTo(n2.NeedConvert);
                     if (nCompare != 0) {
                         return nCompare;
                     }
-                    ulong r1 = ulong.Parse(n1.FileSize);
-                    ulong r2 = ulong.Parse(n2.FileSize);
+                    ulong r1 = string.IsNullOrEmpty(n1.FileSize) ? 0 : ulong.Parse(n1.FileSize);
+                    ulong r2 = string.IsNullOrEmpty(n2.FileSize) ? 0 : ulong.Parse(n2.FileSize);
                     return r1.CompareTo(r2);
                 });
             }
