@@ -545,6 +545,23 @@ namespace Kies.Plugin.SyncProviderLib
 
                         try
                         {
+                            exItem.Subject = Event.Subject ?? string.Empty;
+                            exItem.StartTime = Event.Start;
+                            exItem.EndTime = Event.AllDayEvent ? Event.End.AddMinutes(-1) : Event.End;
+                            if (exItem.StartTime > exItem.EndTime)
+                            {
+                                exItem.EndTime = exItem.StartTime;
+                            }
+                            exItem.IsAllDay = Event.AllDayEvent;
+                            exItem.Location = Event.Location ?? string.Empty;
+                            exItem.Detail = Event.Body ?? string.Empty;
+                        }
+                        catch (System.Exception ex)
+                        {
+                        }
+
+                        try
+                        {
                             DateTime eventStart = Event.Start;
 
                             DateTime originalDate;
