@@ -193,11 +193,10 @@ namespace Kies.Plugin.SyncProviderLib.SQLBuilder
 					return;
 				}
 				Fields.Add("SUBJECT");
-				// Task text is quote-doubled here but event text is not, so a task subject like
-				// O'Neil is stored as O''Neil in the value list.
-				Values.Add(MakeInsertableString(Item.Subject));
+				// Task subject and detail are stored as given, like event text.
+				Values.Add(Item.Subject);
 				Fields.Add("DETAIL");
-				Values.Add(MakeInsertableString(Item.Detail));
+				Values.Add(Item.Detail);
 				Fields.Add("START_DATE");
 				Values.Add(Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"));
 				Fields.Add("END_DATE");
@@ -1638,13 +1637,17 @@ namespace Kies.Plugin.SyncProviderLib.SQLBuilder
 					cmdText = cmdText + "DETAIL=?";
 					command.Parameters.AddWithValue("DETAIL", item.Content);
 				}
-				// The leading comma assumes DETAIL was added first.
+				// The leading comma is added only when DETAIL was added first.
 				if (item.CreateDate != null && SuportCreateTime)
 				{
-					cmdText += ",CREATE_DATE=";
+					cmdText += ((item.Content != null) ? ",CREATE_DATE=" : "CREATE_DATE=");
 					cmdText = cmdText + "?";
 					command.Parameters.AddWithValue("CREATE_DATE", item.CreateDate);
 				}
+			}
+			if (command.Parameters.Count == 0)
+			{
+				return 1;
 			}
 			cmdText = cmdText + " where SUID = ?";
 			// A null Uri is sent as DBNull, and "SUID = NULL" matches no row.
