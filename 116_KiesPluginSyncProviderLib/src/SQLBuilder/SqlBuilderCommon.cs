@@ -30,8 +30,7 @@ namespace Kies.Plugin.SyncProviderLib.SQLBuilder
             return InsertAppointment(conn, c, "");
         }
         /// <summary>
-        /// Query failures are logged and swallowed, so callers always get 1 whether or not the row
-        /// was written.
+        /// Query failures are logged and -1 is returned; 1 means the row was written.
         /// </summary>
         protected override int InsertAppointment(OleDbConnection conn, CalendarItem c, string sSuid)
         {
@@ -46,11 +45,12 @@ namespace Kies.Plugin.SyncProviderLib.SQLBuilder
             catch (Exception e)
             {
                 DebugPrint(e.ToString());
+                return -1;
             }
             return 1;
         }
         /// <summary>
-        /// Like the insert, this always returns 1 even when the update throws.
+        /// This always returns 1 even when the update throws.
         /// </summary>
         protected override int UpdateAppointment(OleDbConnection conn, CalendarItem c, string Uri)
         {
@@ -105,6 +105,7 @@ namespace Kies.Plugin.SyncProviderLib.SQLBuilder
             catch (Exception e)
             {
                 DebugPrint(e.ToString());
+                return -1;
             }
             return 1;
         }
@@ -141,9 +142,8 @@ namespace Kies.Plugin.SyncProviderLib.SQLBuilder
             string query = "select * from " + tableName;
             OleDbCommand command = new OleDbCommand(query, _dbConnection);
 
-            // CloseConnection closes the passed connection when the reader closes, so the caller's
-            // connection is closed after a successful lookup.
-            OleDbDataReader dataReader = command.ExecuteReader(System.Data.CommandBehavior.CloseConnection);
+            // The passed connection stays open after the reader closes.
+            OleDbDataReader dataReader = command.ExecuteReader();
 
             uint maxID = 0;
             while (dataReader.Read())
@@ -171,6 +171,7 @@ namespace Kies.Plugin.SyncProviderLib.SQLBuilder
             catch (Exception e)
             {
                 DebugPrint(e.ToString());
+                return -1;
             }
             return 1;
         }
