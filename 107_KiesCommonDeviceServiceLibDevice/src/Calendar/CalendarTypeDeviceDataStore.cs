@@ -181,8 +181,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Calendar
 					}
 				    
 
-				    // Cancellation is checked after each item. The exception is caught below, so
-				    // items already inserted stay in the store and are still returned.
+				    // Cancellation is checked after each item. The exception is passed on below
+				    // once the store is closed.
 				    if ( _curBackgroundWorker.CancellationPending )
 				    {
 				        throw new ApplicationException ( "CanceledByUser" ) ;
@@ -195,6 +195,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Calendar
 			{
 				Log ( ex.Message ) ;
 				_calDBHandler.CloseDB ( ) ;
+				throw ;
 			}
 
 			return result ;
@@ -241,6 +242,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Calendar
 			{
 				Log ( ex.Message ) ;
 				_calDBHandler.CloseDB ( ) ;
+				throw ;
 			}
 
 			return result ;
