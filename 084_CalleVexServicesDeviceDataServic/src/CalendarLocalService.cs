@@ -79,15 +79,15 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				}
 				else if (fileInfo.Extension.ToLower() == ".nsf")
 				{
-					LoadNPSFileThread(CalendarEnumType.CALENDARTYPE_SCHEDULE);
+					serviceState = LoadNPSFileThread(CalendarEnumType.CALENDARTYPE_SCHEDULE);
 				}
 				else if (fileInfo.Extension.ToLower() == ".ntf")
 				{
-					LoadNPSFileThread(CalendarEnumType.CALENDARTYPE_TODO);
+					serviceState = LoadNPSFileThread(CalendarEnumType.CALENDARTYPE_TODO);
 				}
 				else if (fileInfo.Extension.ToLower() == ".naf")
 				{
-					LoadNPSFileThread(CalendarEnumType.CALENDARTYPE_DDAY);
+					serviceState = LoadNPSFileThread(CalendarEnumType.CALENDARTYPE_DDAY);
 				}
 				else
 				{
