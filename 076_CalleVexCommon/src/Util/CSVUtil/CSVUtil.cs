@@ -560,13 +560,12 @@ namespace CalleVex.Common.Util.CSVUtil
 
                         try
                         {
+                            bool isHeader = parser.LineNumber == 1;
                             string[] items = parser.ReadFields();       //Read one line
 
-                            // After ReadFields, LineNumber already points at the next line. So the
-                            // value 2 means the first row, the header, was just read, and that row
-                            // is the one skipped. At end of data LineNumber is -1, so the last row
-                            // is still kept.
-                            if ((parser.LineNumber != 2 || parser.LineNumber == -1))
+                            // LineNumber is 1 before the first row, the header, is read, and that
+                            // row is the one skipped. A null row means nothing was left to read.
+                            if (!isHeader && items != null)
                             { //Without using the csvheader details    
                                 retItemList.Add(items);
                             }
