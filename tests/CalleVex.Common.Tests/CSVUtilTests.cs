@@ -61,5 +61,25 @@ namespace CalleVex.Common.Tests
                 File.Delete(path);
             }
         }
+
+        // A file with only the header holds no row to import.
+        [Fact]
+        public void HeaderOnlyFileHoldsNoRow()
+        {
+            string path = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(path, "Firstname\n");
+                CSVUtil csv = new CSVUtil();
+                csv.Encoding = Encoding.UTF8;
+                csv.SourceFilePath = path;
+
+                Assert.Empty(csv.GetCSVItems());
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
     }
 }
