@@ -203,7 +203,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
             foreach (string line in column)
             {
-                string[] rawColumn = line.Split(' ');
+                string[] rawColumn = line.Trim().Split(' ');
                 retStrArr.SetValue(rawColumn[0], idx++);
             }
 
@@ -240,9 +240,13 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 while (reader.Read())
                 {
                     contactItem = new MessageSMSInfoSaveData();
-                    contactItem.DeviceID = int.Parse(reader["DEVICE_ID"].ToString());
+                    strValue = reader["DEVICE_ID"].ToString();
+                    if (strValue.Length > 0)
+                        contactItem.DeviceID = int.Parse(strValue);
                     contactItem.DeviceName = reader["DEVICE_NAME"].ToString();
-                    contactItem.SUID = int.Parse(reader["SUID"].ToString());
+                    strValue = reader["SUID"].ToString();
+                    if (strValue.Length > 0)
+                        contactItem.SUID = int.Parse(strValue);
 
                     strValue = reader["TYPE"].ToString();
                     switch (strValue)
@@ -297,7 +301,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                             break;
                     }
 
-                    contactItem.MyFolder = int.Parse(reader["MY_FOLDER"].ToString());
+                    strValue = reader["MY_FOLDER"].ToString();
+                    if (strValue.Length > 0)
+                        contactItem.MyFolder = int.Parse(strValue);
 
                     strValue = reader["ATTRIBUTE"].ToString();
 
@@ -343,7 +349,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     contactItem.Content = msgItem;
 
                
-                    contactItem.CreateDate = DateTime.Parse(reader["CREATE_DATE"].ToString());
+                    strValue = reader["CREATE_DATE"].ToString();
+                    if (strValue.Length > 0)
+                        contactItem.CreateDate = DateTime.Parse(strValue);
 
                     contactItem.Sender = reader["SENDER"].ToString();
 
@@ -470,7 +478,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
                         if (strFilePath.Length > 0)
                         {
-                            // Only the file name after the last backslash is kept, and it is saved
+                            // Only the file name after the last backslash or slash is kept, and it is saved
                             // under the app-data Message folder. A path without a backslash skips
                             // saving entirely.
                             int dotPos = strFilePath.LastIndexOf('\\');
@@ -939,6 +947,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     {
                         nCreatedID = reader.GetInt32(0);
                     }
+                    reader.Close();
                 }
             }
             catch (Exception e)
@@ -1000,6 +1009,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     {
                         nCreatedID = reader.GetInt32(0);
                     }
+                    reader.Close();
                 }
             }
             catch (Exception e)
