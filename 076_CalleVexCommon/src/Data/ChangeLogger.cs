@@ -229,11 +229,11 @@ namespace CalleVex.Common.Data
 				_removedList.Add(item);
             //새로 추가된 것이 있다면
 			else
-				_addedList.Remove(item);
+				_addedList.RemoveAll(x => x.UniqueID == item.UniqueID);
 
             //수정된게 있다면
 			if (IsContainInLog(_updatedList, item.UniqueID))
-				_updatedList.Remove(item);
+				_updatedList.RemoveAll(x => x.UniqueID == item.UniqueID);
 		}       
 	}
 }
