@@ -362,11 +362,14 @@ namespace CalleVex.Common.Data
                 this.BGColor = new SolidColorBrush(Color.FromRgb((byte)((smlDoc.rootLayout.backgroundColor & 0x00FF0000) >> 16),
                                                                  (byte)((smlDoc.rootLayout.backgroundColor & 0x0000FF00) >> 8),
                                                                  (byte)((smlDoc.rootLayout.backgroundColor & 0x000000FF))));
-                // AddPage returns null once MMSMaxPage pages exist. Later pages then fail on
-                // newPage, and the outer catch stops the load.
+                // AddPage returns null once MMSMaxPage pages exist. Later pages are not loaded.
                 for (int pageIndex = 0; pageIndex < pageCount; pageIndex++)
                 {
                     MessagePage newPage = this.AddPage();
+                    if (newPage == null)
+                    {
+                        break;
+                    }
                     smlPage = default(SMILPage);
                     if (doc.getPageInfo(pageIndex, ref smlPage))
                     {
