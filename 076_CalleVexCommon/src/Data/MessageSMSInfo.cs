@@ -228,6 +228,7 @@ namespace CalleVex.Common.Data
                 }
                 var isFirst = true;
                 var result = "";
+                if (Receivers != null)
                 foreach (var item in Receivers)
                 {
                     if (!isFirst)
