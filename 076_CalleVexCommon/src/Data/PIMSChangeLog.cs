@@ -142,10 +142,24 @@ namespace CalleVex.Common.Data
         {
             foreach (PhonebookItem listItem in _addChangedItemList)
             {
+                if (listItem.Equals(oldItem))
+                {
+                    _addChangedItemList.Remove(listItem);
+                    _addChangedItemList.Add(newitem);
+                    CheckIsChaned();
+                    return;
+                }
             }
 
             foreach (PhonebookItem listItem in _updateChangedItemList)
             {
+                if (listItem.Equals(oldItem))
+                {
+                    _updateChangedItemList.Remove(listItem);
+                    _updateChangedItemList.Add(newitem);
+                    CheckIsChaned();
+                    return;
+                }
             }
             _updateChangedItemList.Add(newitem);
             CheckIsChaned();
@@ -166,6 +180,7 @@ namespace CalleVex.Common.Data
                     return;
                 }
             }
+            _updateChangedItemList.Remove(item);
             _deleteChangedItemList.Add(item);
             CheckIsChaned();
         }
