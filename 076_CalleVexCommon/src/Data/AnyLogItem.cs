@@ -663,6 +663,10 @@ namespace CalleVex.Common.Data
                     case "A_TYPE":
                         // Matching is by prefix, and a value that matches none of the three leaves
                         // Type at its default.
+                        if (sValue == null)
+                        {
+                            break;
+                        }
                         if (property.Value.ToString().StartsWith("WantToHave"))
                         {
                             item.Type = Category.Wish;
