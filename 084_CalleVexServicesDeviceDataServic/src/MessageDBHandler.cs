@@ -98,11 +98,13 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 {
                     data = new MessageSMSInfoSaveData();
 
-                    // Int32.Parse throws on an empty or non-numeric value; the catch below then
-                    // ends the loop, and only rows read before the bad one are returned.
-                    data.DeviceID = Int32.Parse(reader["DEVICE_ID"].ToString());
+                    // Empty numeric or date columns keep the default value instead of failing to
+                    // parse.
+                    temp = reader["DEVICE_ID"].ToString();
+                    if (temp.Length > 0) data.DeviceID = Int32.Parse(temp);
                     data.DeviceName = reader["DEVICE_NAME"].ToString();
-                    data.SUID = Int32.Parse(reader["SUID"].ToString());
+                    temp = reader["SUID"].ToString();
+                    if (temp.Length > 0) data.SUID = Int32.Parse(temp);
 
                     temp = reader["TYPE"].ToString();
                     // A TYPE, FOLDER or ATTRIBUTE value that matches no case leaves the property
@@ -130,7 +132,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         case "Draft": data.Folder = FolderType.DRAFT; break;
                     }
 
-                    data.MyFolder = Int32.Parse(reader["MY_FOLDER"].ToString());
+                    temp = reader["MY_FOLDER"].ToString();
+                    if (temp.Length > 0) data.MyFolder = Int32.Parse(temp);
 
                     temp = reader["ATTRIBUTE"].ToString();
                     switch (temp)
@@ -158,7 +161,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     temp1.PageList[0].TextContent = temp;
 
                     data.Content = temp1;
-                    data.CreateDate = DateTime.Parse(reader["CREATE_DATE"].ToString());
+                    temp = reader["CREATE_DATE"].ToString();
+                    if (temp.Length > 0) data.CreateDate = DateTime.Parse(temp);
                     data.Sender = reader["SENDER"].ToString();
 
                     temp = reader["RECEIVER"].ToString();
