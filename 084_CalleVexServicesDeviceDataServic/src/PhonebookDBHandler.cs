@@ -987,6 +987,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
                     if (myDataReader.Read())
                         newID = myDataReader.GetInt32(0);
+                    myDataReader.Close();
                 }
             }//end try
             catch (Exception e)
@@ -1126,8 +1127,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
             int i;
             // Each pass replaces one longer run of spaces with a single space, from one space up
-            // to twenty. This leaves single spaces between the words of a definition, so Split('
-            // ') puts the column name at index 0.
+            // to twenty. A run can still leave two spaces, so each definition is trimmed before
+            // Split(' ') takes the column name at index 0.
             for (i = 0; i < space_interval; i++)
             {
                 schema = schema.Replace(strOneSpace, " ");
@@ -1145,7 +1146,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
             foreach (string s in words)
             {
-                string[] value = s.Split(' ');
+                string[] value = s.Trim().Split(' ');
                 item.SetValue(value[0], p++);
             }
             return item;
@@ -1221,6 +1222,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
                         if (myDataReader.Read())
                             newID = myDataReader.GetInt32(0);
+                        myDataReader.Close();
                     }
                 }//end try
                 catch (Exception e)
@@ -1407,6 +1409,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
                 if (myDataReader.Read())
                     newID = myDataReader.GetInt32(0);
+                myDataReader.Close();
 
             }//end try
             catch (Exception e)
