@@ -91,8 +91,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
             {
                 // Every field is read as text first, and the TryParse calls below turn unparsable
                 // numbers into 0 and dates into DateTime.MinValue instead of throwing. A null
-                // Value still throws at the ToString call.
-                string strVal = (item.Value.ToString() != null) ? item.Value.ToString() : null;
+                // Value is read as null.
+                string strVal = (item.Value != null) ? item.Value.ToString() : null;
 
                 switch (item.Name)
                 {
