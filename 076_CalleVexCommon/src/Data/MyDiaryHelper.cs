@@ -91,7 +91,7 @@ namespace CalleVex.Common.Data
                 // Unlike GetDDayItem, every numeric and date field here falls back instead of
                 // throwing. Integers fall back to 0, dates to DateTime.MinValue, and booleans to
                 // false. So one malformed value never aborts the whole schedule.
-                string strval = (prop.Value.ToString() != null) ? prop.Value.ToString() : null;
+                string strval = (prop.Value != null) ? prop.Value.ToString() : null;
 
                 switch (prop.Name)
                 {
