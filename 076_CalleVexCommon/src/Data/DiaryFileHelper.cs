@@ -299,9 +299,8 @@ namespace CalleVex.Common.Data
                     }
                     else if (MimeHeadString.ToLower().Contains("type"))
                     {
-                        // The payload is consumed only for the Book and Restaurant categories. For
-                        // any other category these bytes stay unread, so the following tags are
-                        // read from the wrong offset.
+                        // The payload is read for the Book and Restaurant categories and skipped
+                        // for any other category.
                         if (item.Type == Category.Book)
                         {
                             item.BookType = item.GetBookCategory(BitConverter.ToInt32(br.ReadBytes(PartSize), 0));
@@ -309,6 +308,10 @@ namespace CalleVex.Common.Data
                         else if (item.Type == Category.Restaurant)
                         {
                             item.RestaurantType = item.GetRestaurantCategory(BitConverter.ToInt32(br.ReadBytes(PartSize), 0));
+                        }
+                        else
+                        {
+                            br.ReadBytes(PartSize);
                         }
                     }
                     // added content reserved.        
