@@ -104,7 +104,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
         private string MakeInsertableString(string strString)
         {
-            int index = strString.IndexOf("'");
+            int index = strString == null ? -1 : strString.IndexOf("'");
 
             if (index == -1)
                 return strString;
