@@ -132,8 +132,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             else if (item.Type == TodayType.Calendar || item.Type == TodayType.Task)
             {
                 strCol = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
-                // SUBJECT takes Calendar.Detail. Update writes the same property to DETAIL
-                // instead.
+                // SUBJECT takes Calendar.Detail, as in Update.
                 strVal = "VALUES(" + Param(values, item.Calendar.Type) + "," + Param(values, item.Calendar.Detail) + "," + Param(values, item.Calendar.StartTime) + "," + Param(values, item.Calendar.EndTime);
 
                 if (item.Calendar.RecurrenceType != null && item.Calendar.RecurrenceType.Length > 0)
@@ -302,7 +301,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             }
             else if (item.Type == TodayType.Calendar || item.Type == TodayType.Task)
             {
-                query = "Update CALENDAR_EVENT set TYPE = " + Param(values, item.Calendar.Type) + ", DETAIL = " + Param(values, item.Calendar.Detail) + ", START_DATE=" + Param(values, item.Calendar.StartTime) + ",END_DATE=" + Param(values, item.Calendar.EndTime);
+                query = "Update CALENDAR_EVENT set TYPE = " + Param(values, item.Calendar.Type) + ", SUBJECT = " + Param(values, item.Calendar.Detail) + ", START_DATE=" + Param(values, item.Calendar.StartTime) + ",END_DATE=" + Param(values, item.Calendar.EndTime);
 
                 if (item.Calendar.RecurrenceType != null && item.Calendar.RecurrenceType.Length > 0)
                 {
@@ -403,6 +402,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     query = "Delete From DDAY Where id=" + item.DDay.RecordID;
                     break;
                 case TodayType.Calendar:
+                case TodayType.Task:
                     query = "Delete From CALENDAR_EVENT Where id=" + item.Calendar.RecordID;
                     break;
             }
@@ -614,7 +614,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             {
                 // Only the first token is kept. Types and defaults such as "default Now()" are
                 // dropped.
-                string[] token = fieldDef.Split(new char[] { ' ' });
+                string[] token = fieldDef.Trim().Split(new char[] { ' ' });
                 arr.SetValue(token[0], idx++);
             }
 
