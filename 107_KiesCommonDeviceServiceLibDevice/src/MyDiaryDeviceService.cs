@@ -799,7 +799,11 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     ProgressUpdate();
                 }
             }
-            // This blocks until DiaryFileCallBack has counted fileNumber down to zero.
+            // Every transfer above has already been waited on one by one, so the pass ends here
+            // even when fewer files were sent than fileNumber counted.
+            fileNumber = 0;
+            State = ServiceState.Saved;
+            fileTransFinish.Set();
             fileTransFinish.WaitOne();
         }
 
@@ -875,9 +879,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
                 fileNumber--;
 
-                // fileNumber must equal the number of transfers started in this pass. Each
-                // finished transfer lowers it by one, and only when it reaches zero is
-                // fileTransFinish set, which releases the final wait in TransToDevice.
+                // Each finished transfer lowers fileNumber by one, and when it reaches zero
+                // fileTransFinish is set. TransToDevice also sets it after its last transfer.
                 if (fileNumber == 0)
                 {
                     fileTransFinish.Set();
@@ -1000,8 +1003,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             TodayItems dday_item = new TodayItems();
             foreach (TodayItem item in items)
             {
-                // Only Insert and Update items are routed here, split into countdown days and
-                // schedules. Items in Delete mode are not passed on.
+                // Insert, Update and Delete items are routed here, split into countdown days and
+                // schedules.
                 if (OperationMode.Insert == item.Mode)
                 {
                     if (item.Type == TodayType.DDay)
@@ -1009,7 +1012,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     else
                         schedule_item.Add(item);                    
                 }
-                else if (OperationMode.Update == item.Mode)
+                else if (OperationMode.Update == item.Mode || OperationMode.Delete == item.Mode)
                 {
                      if (item.Type == TodayType.DDay)
                         dday_item.Add(item);
@@ -1100,10 +1103,10 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     string[] splited = mis.ImageFullPath.Split('\\');
                     string fileName = splited[splited.Length - 1];
                     // The new image name is "mission" + the short date with '-' removed + the time
-                    // of day with ':' removed + "_" + the mission index + ".jpg". Only '-' and ':'
-                    // are removed, so other separators from the culture's short date format stay
+                    // of day with ':' removed + "_" + the mission index + ".jpg". Only '-', '/' and
+                    // ':' are removed, so other separators from the culture's short date format stay
                     // in the name.
-                    string newName = @"mission" + mis.WriteDate.ToShortDateString().Replace("-", "") + mis.WriteDate.TimeOfDay.ToString().Replace(":", "") + "_" + mis.MissionIndex.ToString() + @".jpg";
+                    string newName = @"mission" + mis.WriteDate.ToShortDateString().Replace("-", "").Replace("/", "") + mis.WriteDate.TimeOfDay.ToString().Replace(":", "") + "_" + mis.MissionIndex.ToString() + @".jpg";
 
                     mis.ImageFullPath = mis.ImageFullPath.Replace(fileName, newName);
                     mis.ImagePath = mis.ImagePath.Replace(fileName, newName);
@@ -1246,7 +1249,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
                         string[] splited = mis.ImageFullPath.Split('\\');
                         string fileName = splited[splited.Length - 1];
-                        string newName = @"mission" + mis.WriteDate.ToShortDateString().Replace("-", "") + mis.WriteDate.TimeOfDay.ToString().Replace(":", "") + "_" + mis.MissionIndex.ToString() + @".jpg";
+                        string newName = @"mission" + mis.WriteDate.ToShortDateString().Replace("-", "").Replace("/", "") + mis.WriteDate.TimeOfDay.ToString().Replace(":", "") + "_" + mis.MissionIndex.ToString() + @".jpg";
 
                         mis.ImageFullPath = mis.ImageFullPath.Replace(fileName, newName);
                         mis.ImagePath = mis.ImagePath.Replace(fileName, newName);
