@@ -749,8 +749,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     string fileName = "mission";
                     // The file is renamed from its write time and slot. For example, a mission
                     // written at 14:05:30 in slot 3 becomes "mission" + the short date without '-'
-                    // + "140530_3.jpg". The date part depends on the current culture.
-                    fileName += mis.WriteDate.ToShortDateString().Replace("-", "") + mis.WriteDate.TimeOfDay.ToString().Replace(":", "") + "_" + mis.MissionIndex.ToString() + ".jpg";
+                    // and '/' + "140530_3.jpg". The date part depends on the current culture.
+                    fileName += mis.WriteDate.ToShortDateString().Replace("-", "").Replace("/", "") + mis.WriteDate.TimeOfDay.ToString().Replace(":", "") + "_" + mis.MissionIndex.ToString() + ".jpg";
 
                     // Both the full and the relative path get the new name, so the stored path
                     // matches the saved file.
