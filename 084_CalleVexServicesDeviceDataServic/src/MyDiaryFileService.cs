@@ -249,9 +249,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             catch (Exception e)
             {
                 WriteError(e);
-                // This raise has no null check, so with no Loaded subscriber it throws
-                // NullReferenceException.
-                this.q(new DiaryLoadedEventArgs(_diaryData));
+                if (this.q != null)
+                    this.q(new DiaryLoadedEventArgs(_diaryData));
             }
         }
 
@@ -308,7 +307,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             catch (Exception e)
             {
                 WriteError(e);
-                this.q(new DiaryLoadedEventArgs(_diaryData));
+                if (this.q != null)
+                    this.q(new DiaryLoadedEventArgs(_diaryData));
             }
         }
 
@@ -571,12 +571,14 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 }
                 // Listeners receive the same MyDiaryData instance that was passed to the
                 // constructor, filled in place.
-                this.q(new DiaryLoadedEventArgs(_diaryData));
+                if (this.q != null)
+                    this.q(new DiaryLoadedEventArgs(_diaryData));
             }
             catch (Exception e)
             {
                 WriteError(e);
-                this.q(new DiaryLoadedEventArgs(_diaryData));
+                if (this.q != null)
+                    this.q(new DiaryLoadedEventArgs(_diaryData));
             }
         }
 
