@@ -222,8 +222,10 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     State = ServiceState.DONE;
                 }
             }
-            catch
+            catch (Exception e)
             {
+                if (e is ThreadAbortException)
+                    return;
                 State = ServiceState.Failed;
             }
         }
