@@ -946,6 +946,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 		public virtual SaveFailReason RequestSaveData(object obj)
 		{
 			SetSyncStatusStart();
+			_isCancelFlag = false;
 
 			_worker.WorkerSupportsCancellation = true;
 			_worker.DoWork += new System.ComponentModel.DoWorkEventHandler(DoSavingWork);
@@ -974,6 +975,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 {
                     if (worker.CancellationPending)
                     {
+                        ev.Cancel = true;
                         return;
                     }
 
@@ -1022,11 +1024,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 						}
 					} catch (ApplicationException aex)
 					{
-						// Any exception from a store marks the save as cancelled. The later stores
+						// A cancel from a store marks the save as cancelled. The later stores
 						// are skipped because ev.Cancel stays true.
-						ev.Cancel = true;
-					} catch (Exception exSaveDE)
-					{
 						ev.Cancel = true;
 					}
 
@@ -1038,7 +1037,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 							// sets the event. Each store must produce exactly one such signal, or
 							// this thread waits forever.
 							_autoResetEvent.WaitOne();
-							if (_worker.CancellationPending)
+							if (worker.CancellationPending)
 							{
 								ev.Cancel = true;
 							} else
@@ -1051,6 +1050,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 			} catch (Exception ex)
 			{
 				Log(ex.ToString());
+				throw;
 			}
 		}
 
@@ -1061,7 +1061,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 Log("isEnd == true");
 				// If a cancel is pending, the end signal is dropped. The waiting thread is then
 				// released by CancelBackgroundWork instead.
-				if (!_worker.CancellationPending)
+				if (_worker != null && !_worker.CancellationPending)
 				{
 					_autoResetEvent.Set();
 				}
@@ -1109,8 +1109,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
 			try
 			{
-				// e.Result throws if DoSavingWork threw, and that exception is caught below. Note
-				// that DoSavingWork catches its own exceptions, so this case is rare.
+				// e.Result throws if DoSavingWork threw, and that exception is caught below.
 				_data = (T)e.Result;
 				OnResponseAllSaved(sender, e);
 				State = ServiceState.Saved;
@@ -1355,13 +1354,18 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 		protected virtual void Dispose(bool isDisposing)
 		{
 			// Guards against a second Dispose and against the finalizer running after an explicit
-			// Dispose.
+			// Dispose. The finalizer releases nothing.
 			if (isDisposed)
 			{
 				return;
 			}
 
 			isDisposed = true;
+
+			if (!isDisposing)
+			{
+				return;
+			}
 
             Log("");
 			
@@ -1377,6 +1381,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				{
 					OnStateChangedHandler = null;
 				}
+				CancelBackgroundWork();
 				_worker.Dispose();
 				_worker = null;
 
@@ -1390,8 +1395,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				this.PrivacyLcok = null;
 			}
 
-			// This runs after the worker has been nulled, so CancelBackgroundWork finds no worker
-			// and does not touch the closed event.
+			// The worker was cancelled and nulled above, so CancelBackgroundWork finds no worker
+			// here and does not touch the closed event.
 			CancelAllRequests(null);
 
 			_dataStores.ForEach(dataStore => dataStore.Dispose());
