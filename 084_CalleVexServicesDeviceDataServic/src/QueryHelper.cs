@@ -1215,7 +1215,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
 			if(Item.CalendarType == CalendarEnumType.CALENDARTYPE_SCHEDULE)
 			{
-				strQuery = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', DETAIL = '{1}', START_DATE='{2}',END_DATE='{3}'", Item.Type, QueryHelper.MakeInsertableString(Item.Detail), Item.StartTime, Item.EndTime);
+				strQuery = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", Item.Type, QueryHelper.MakeInsertableString(Item.Detail), Item.StartTime, Item.EndTime);
 
 				if(Item.DateType!= null && Item.DateType.Length>0)
 				{
