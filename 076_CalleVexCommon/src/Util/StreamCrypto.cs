@@ -418,6 +418,7 @@ namespace CalleVex.Common.Util
 
                 if (fs != null)
                     fs.Close();
+                return false;
             }
 
             return true;
