@@ -98,6 +98,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 			this.Type = item.Type;
 			this.SubjectId = item.SubjectId;
 			this.UniqueID = item.UniqueID;
+			this.AlarmType = item.AlarmType;
+			this.AlarmValue = item.AlarmValue;
 			this.IsEmpty = item.IsEmpty;
 
 			// A source still at -1 gets its index worked out from the day and class just copied.
