@@ -100,6 +100,8 @@ namespace CalleVex.Common.Data
             Type = item.Type;
             SubjectId = item.SubjectId;
             UniqueID = item.UniqueID;
+            AlarmType = item.AlarmType;
+            AlarmValue = item.AlarmValue;
             IsEmpty = item.IsEmpty;
             // A source still at -1 gets its index computed from the day and class copied above.
             if (item.RecordIndex == -1)
