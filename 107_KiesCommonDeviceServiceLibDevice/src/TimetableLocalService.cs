@@ -176,20 +176,18 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 }
                 else if (fi.Extension.ToLowerInvariant() == ".ntf")
                 {
-                    // The return values of the .ntf and .dif loaders are ignored, so those loads
-                    // report Loaded unless they throw.
-                    LoadNPSFileThread();
+                    loadState = LoadNPSFileThread();
                 }
                 else if (fi.Extension.ToLowerInvariant() == ".dif")
                 {
-                    LoadDIFThread();
+                    loadState = LoadDIFThread();
                 }
                 else
                 {
                     throw new InvalidDataException();
                 }
 
-                // The path is stored as the recent file even when the .stt result is Locked or
+                // The path is stored as the recent file even when the result is Locked or
                 // Failed.
                 PimsEnvironment.Save(new PimsEnvironment { _recentFilePath = _filePath });
                 if (loadState != ServiceState.None)
