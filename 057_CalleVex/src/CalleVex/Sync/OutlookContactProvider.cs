@@ -1422,6 +1422,10 @@ namespace CalleVex.Sync
                         catch
                         {
                             DelCount++;
+                            if (contact.UserProperties.Count == 0 || DelCount > contact.UserProperties.Count)
+                            {
+                                break;
+                            }
                         }
                     }
                 }
