@@ -739,8 +739,8 @@ namespace Kies.Plugin.SyncProviderLib
                 // The first condition covers a create or full update of a live item. The second
                 // covers a remote create that resurrects an item that is locally a tombstone. Both
                 // write the memo back and clear IsTombstone.
-                if ((change.ChangeKind != ChangeKind.Update) && (saveAction != SaveChangeAction.UpdateVersionOnly) && (!item.IsTombstone) ||
-                        (change.ChangeKind == ChangeKind.Deleted) && (saveAction == SaveChangeAction.Create) && (item.IsTombstone))
+                if ((change.ChangeKind != ChangeKind.Deleted) && (saveAction != SaveChangeAction.UpdateVersionOnly) && (!item.IsTombstone) ||
+                        (change.ChangeKind == ChangeKind.Update) && (saveAction == SaveChangeAction.Create) && (item.IsTombstone))
                 {
                     if (memoMechanism == null)
                     {
@@ -981,8 +981,8 @@ namespace Kies.Plugin.SyncProviderLib
             }
             else
             {
-                if ((change.ChangeKind != ChangeKind.Update) && (saveAction != SaveChangeAction.UpdateVersionOnly) && (!item.IsTombstone) ||
-                    (change.ChangeKind == ChangeKind.Deleted) && (saveAction == SaveChangeAction.Create) && (item.IsTombstone))
+                if ((change.ChangeKind != ChangeKind.Deleted) && (saveAction != SaveChangeAction.UpdateVersionOnly) && (!item.IsTombstone) ||
+                    (change.ChangeKind == ChangeKind.Update) && (saveAction == SaveChangeAction.Create) && (item.IsTombstone))
                 {
                     if (memoMechanism == null)
                     {
