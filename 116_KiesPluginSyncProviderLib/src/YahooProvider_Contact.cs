@@ -249,9 +249,9 @@ namespace Kies.Plugin.SyncProviderLib
 					return;
 				}
 			}
-			else if ((change.ChangeKind != ChangeKind.Update && saveAction != SaveChangeAction.UpdateVersionOnly && !item.IsTombstone) 
+			else if ((change.ChangeKind != ChangeKind.Deleted && saveAction != SaveChangeAction.UpdateVersionOnly && !item.IsTombstone) 
 				||
-				(change.ChangeKind == ChangeKind.Deleted && saveAction == SaveChangeAction.Create && item.IsTombstone))
+				(change.ChangeKind == ChangeKind.Update && saveAction == SaveChangeAction.Create && item.IsTombstone))
 			{
 				DebugLog("Applying changes..");
 				item.IsTombstone = false;
@@ -370,8 +370,8 @@ namespace Kies.Plugin.SyncProviderLib
 				return;
 			}
 
-			if ((change.ChangeKind != ChangeKind.Update && saveAction != SaveChangeAction.UpdateVersionOnly && !item.IsTombstone) ||
-				(change.ChangeKind == ChangeKind.Deleted && saveAction == SaveChangeAction.Create && item.IsTombstone))
+			if ((change.ChangeKind != ChangeKind.Deleted && saveAction != SaveChangeAction.UpdateVersionOnly && !item.IsTombstone) ||
+				(change.ChangeKind == ChangeKind.Update && saveAction == SaveChangeAction.Create && item.IsTombstone))
 			{
 				this.DebugLog("Applying changes..");
 				item.IsTombstone = false;
