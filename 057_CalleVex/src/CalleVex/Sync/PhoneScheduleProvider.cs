@@ -643,10 +643,10 @@ namespace CalleVex.Sync
                     }
                 }
             }
-            else if ((change.ChangeKind != ChangeKind.Update
+            else if ((change.ChangeKind != ChangeKind.Deleted
                 && saveAction != SaveChangeAction.UpdateVersionOnly
                 && !item.IsTombstone)
-                || (change.ChangeKind == ChangeKind.Deleted
+                || (change.ChangeKind == ChangeKind.Update
                     && saveAction == SaveChangeAction.Create
                     && item.IsTombstone == true
                 )
