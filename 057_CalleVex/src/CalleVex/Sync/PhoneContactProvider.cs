@@ -308,7 +308,11 @@ namespace CalleVex.Sync
                             }
                             // The hash is stored only when timestamps are not in use, so new items
                             // compared later by hash need it set here.
-                            if (!SupportLastModificationTime)
+                            if (SupportLastModificationTime)
+                            {
+                                metadata.LastWriteTimeUtc = (DateTime)myReader[LastModificationField];
+                            }
+                            else
                             {
                                 metadata.Hash = GetHashString(myReader);
                             }
