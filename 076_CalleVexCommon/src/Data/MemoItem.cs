@@ -602,7 +602,7 @@ namespace CalleVex.Common.Data
             resultArray.SetValue("SUID", j++);
             foreach (string str in schArray)
             {
-                string[] tmpArray = str.Split(new char[] { ' ' });
+                string[] tmpArray = str.Trim().Split(new char[] { ' ' });
                 // The first word of each definition is taken as its column name. For "CREATE TABLE
                 // MEMOS(DETAIL TEXT" this gives "CREATE", so the first real column is not matched.
                 resultArray.SetValue(tmpArray[0], j++);
