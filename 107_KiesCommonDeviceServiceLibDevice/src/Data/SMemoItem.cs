@@ -178,7 +178,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 			string[] splitSchema;
 			foreach(string str in stringArray)
 			{
-				splitSchema = str.Split(' ');
+				splitSchema = str.Trim().Split(' ');
 				schemaArray.SetValue(splitSchema[0], schemaCount++);
 			}
 
