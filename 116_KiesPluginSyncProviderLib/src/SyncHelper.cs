@@ -1309,7 +1309,7 @@ namespace Kies.Plugin.SyncProviderLib
 
             foreach (string data in datas)
             {
-                string[] array = data.Split(' ');
+                string[] array = data.Trim().Split(' ');
                 // A trailing comma gives an empty piece, whose first word is an empty string. That
                 // empty name is still added.
                 schemaFiles.SetValue(array[0], nNum++);
