@@ -90,6 +90,7 @@ namespace Kies.Interface.Multimedia.Imaging.WBMP
 			// Transparent pixels are flattened onto the given background colour.
 			IntPtr intPtr = bitmap.GetHbitmap(background);
 			System.Drawing.Image img = System.Drawing.Image.FromHbitmap(intPtr);
+			DeleteObject(intPtr);
 			return img;
 		}
 	}
