@@ -75,10 +75,12 @@ namespace CalleVex.Media.MetaData
 		/// <returns></returns>
 		public static System.Drawing.Image Convert(this System.Drawing.Bitmap bitmap, System.Drawing.Color background)
 		{
-			// This handle is not deleted after FromHbitmap copies it.
+			// This handle is deleted once FromHbitmap has copied it.
 			System.IntPtr handle = bitmap.GetHbitmap(background);
 
-			return System.Drawing.Image.FromHbitmap(handle);
+			System.Drawing.Image img = System.Drawing.Image.FromHbitmap(handle);
+			DeleteObject(handle);
+			return img;
 		}
 	}
 }
