@@ -107,6 +107,10 @@ namespace CalleVex.Media.MetaData
             WBMPBitmapDecoder decoder = new WBMPBitmapDecoder();
 
             WBMPBitmap wbmp = decoder.Decode(wbmpFilePath);
+            if (wbmp == null)
+            {
+                throw new InvalidDataException("The file is not a valid WBMP image.");
+            }
 
             return Convert(wbmp);
         }
