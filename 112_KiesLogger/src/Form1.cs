@@ -260,8 +260,10 @@ namespace KiesLogger
               SFDShowDialogResult = SFD.ShowDialog();
             }));
 
-            // On Cancel nothing is zipped or deleted and collection stays flagged as running; the
-            // gathered files remain in the temp folder, and btnEnd stays disabled.
+            // On Cancel nothing is zipped or deleted; the gathered files remain in the temp folder,
+            // collection is flagged as stopped, and btnEnd is enabled again so saving can be retried.
+            if (SFDShowDialogResult != DialogResult.OK)
+              tabPage1.Invoke(new Action(() => { IsCollectingNow = false; btnEnd.Enabled = true; }));
             if (SFDShowDialogResult == DialogResult.OK)
             {
               KiesLoggerZip zipor = new KiesLoggerZip();
