@@ -185,7 +185,7 @@ namespace KiesLogger_CoreLibrary
                 {
                     _registryInfoDic = new Dictionary<string, RegistryInfo>();
                     _registryInfoDic.Add("_ssudmdmRegRoot", new RegistryInfo( RootType.LOCALMACHINE, _ssudmdmRegRoot,                  "STATIC_SETTING", 2, Microsoft.Win32.RegistryValueKind.DWord));
-                    _registryInfoDic.Add("_ssumdmdmParametersRoot", new RegistryInfo(RootType.CURRENTUSER, _ssumdmdmParametersRoot, "STATIC_SETTING", 2, Microsoft.Win32.RegistryValueKind.DWord));
+                    _registryInfoDic.Add("_ssumdmdmParametersRoot", new RegistryInfo(RootType.LOCALMACHINE, _ssumdmdmParametersRoot, "STATIC_SETTING", 2, Microsoft.Win32.RegistryValueKind.DWord));
                     // The enum value is stored as a DWORD, so DEBUG is written as 0.
                     _registryInfoDic.Add("_kies20RegRoot", new RegistryInfo( RootType.CURRENTUSER, _kies20RegRoot,            "LogLevel",       LOG_LEVEL.DEBUG, Microsoft.Win32.RegistryValueKind.DWord));
                 }
