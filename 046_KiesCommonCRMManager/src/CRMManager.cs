@@ -395,7 +395,7 @@ namespace Kies.Common.CRMManager
                         bTag4 = false;
                         foreach (XmlElement valueNode in actionNode.ChildNodes)
                         {
-                            if (bTag4)
+                            if (bTag4 && bTag3)
                             {
                                 sb.Append(",");
                             }
@@ -405,8 +405,8 @@ namespace Kies.Common.CRMManager
                             }
 
                             // Values are written only when at least one entry has text; an entry
-                            // with no text is then sent as "(No Param)" for string types, while
-                            // the commas are still written for every entry.
+                            // with no text is then sent as "(No Param)" for string types, and
+                            // commas are written only between values.
                             if (bTag3)
                             {
                                 sb.Append("{");
@@ -416,7 +416,7 @@ namespace Kies.Common.CRMManager
                                     sb.Append("\"");
                                     // An empty string answer is replaced by "(No Param)" so the
                                     // server gets a non-empty label.
-                                    sb.Append(string.IsNullOrEmpty(valueNode.InnerText) ? "(No Param)" : valueNode.InnerText);
+                                    sb.Append(string.IsNullOrEmpty(valueNode.InnerText) ? "(No Param)" : EscapeJson(valueNode.InnerText));
                                     sb.Append("\"");
                                 }
                                 else
@@ -458,7 +458,7 @@ namespace Kies.Common.CRMManager
                         bTag4 = false;
                         foreach (XmlElement valueNode in actionNode.ChildNodes)
                         {
-                            if (bTag4)
+                            if (bTag4 && bTag3)
                             {
                                 sb.Append(",");
                             }
@@ -472,7 +472,7 @@ namespace Kies.Common.CRMManager
                                 if (bStringType)
                                 {
                                     sb.Append("\"");
-                                    sb.Append(string.IsNullOrEmpty(valueNode.InnerText) ? "(No Param)" : valueNode.InnerText);
+                                    sb.Append(string.IsNullOrEmpty(valueNode.InnerText) ? "(No Param)" : EscapeJson(valueNode.InnerText));
                                     sb.Append("\"");
                                 }
                                 else
@@ -754,6 +754,35 @@ namespace Kies.Common.CRMManager
             md5.Clear();
 
             return sb.ToString();
+        }
+
+        /// <summary>
+        /// Escapes text for use inside a JSON string literal.
+        /// </summary>
+        private static string EscapeJson(string text)
+        {
+            if (string.IsNullOrEmpty(text))
+            {
+                return text;
+            }
+
+            StringBuilder escaped = new StringBuilder(text.Length);
+            foreach (char c in text)
+            {
+                if (c == '"' || c == '\\')
+                {
+                    escaped.Append('\\').Append(c);
+                }
+                else if (c < ' ')
+                {
+                    escaped.Append("\\u").Append(((int)c).ToString("x4"));
+                }
+                else
+                {
+                    escaped.Append(c);
+                }
+            }
+            return escaped.ToString();
         }
 
         public string GetKiesVersion()
@@ -1119,7 +1148,7 @@ namespace Kies.Common.CRMManager
                         case MainAction.ErrorLog:
                             level3name = "ErrorLog";
                             ccrDataType = "OA";
-                            data = string.Format("{{\"usageObjKey\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+                            data = string.Format("{{\"usageObjKey\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
                             break;
                         case MainAction.RunCount:
                             level3name = "RunCount";
@@ -1558,7 +1587,7 @@ namespace Kies.Common.CRMManager
 								}
 								actionParam = GetConnectionErrorString(param);
 							}
-							data = string.Format("{{\"usageObjKey\":\"{0}\",\"ErrorCode\":\"{1}\"}}", success, actionParam);
+							data = string.Format("{{\"usageObjKey\":\"{0}\",\"ErrorCode\":\"{1}\"}}", success, EscapeJson(actionParam));
 							break;
 						default:
 							return false;
@@ -1707,12 +1736,12 @@ namespace Kies.Common.CRMManager
 						case AppStoreAction.AppsSaveToDeviceSuccess:
 							level3name = "TransferCount";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"{0}\",\"Result\":\"{1}\"}}", actionParam, success);
+							data = string.Format("{{\"usageObjKey\":\"{0}\",\"Result\":\"{1}\"}}", EscapeJson(actionParam), success);
 							break;
 						case AppStoreAction.AppsSaveToDeviceFail:
 							level3name = "TransferCount";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"{0}\",\"Result\":\"{1}\"}}", actionParam, success);
+							data = string.Format("{{\"usageObjKey\":\"{0}\",\"Result\":\"{1}\"}}", EscapeJson(actionParam), success);
 							break;
                         default:
 							return false;
@@ -1947,22 +1976,22 @@ namespace Kies.Common.CRMManager
 						case SyncAction.ImportContactFileType: //// Contact
 							level3name = "ImportPimsFileType";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Contact\",\"FileType\":\"{0}\"}}", actionParam);
+							data = string.Format("{{\"usageObjKey\":\"Contact\",\"FileType\":\"{0}\"}}", EscapeJson(actionParam));
 							break;
 						case SyncAction.ImportAppointmentType: //// Appointment
 							level3name = "ImportPimsFileType";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Appointment\",\"FileType\":\"{0}\"}}", actionParam);
+							data = string.Format("{{\"usageObjKey\":\"Appointment\",\"FileType\":\"{0}\"}}", EscapeJson(actionParam));
 							break;
 						case SyncAction.ExportContactFileType: //// Contact
 							level3name = "ExportPimsFileType";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Contact\",\"FileType\":\"{0}\"}}", actionParam);
+							data = string.Format("{{\"usageObjKey\":\"Contact\",\"FileType\":\"{0}\"}}", EscapeJson(actionParam));
 							break;
 						case SyncAction.ExportAppointmentType: //// Appointment
 							level3name = "ExportPimsFileType";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Appointment\",\"FileType\":\"{0}\"}}", actionParam);
+							data = string.Format("{{\"usageObjKey\":\"Appointment\",\"FileType\":\"{0}\"}}", EscapeJson(actionParam));
 							break;
 						case SyncAction.ImportMusic:
 							level3name = "ImportMultimediaData";
@@ -2110,137 +2139,137 @@ namespace Kies.Common.CRMManager
 						case BackUpAction.Backup_cat_Phonebook:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Phonebook\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+							data = string.Format("{{\"usageObjKey\":\"Phonebook\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 							break;
 						case BackUpAction.Backup_cat_Calendar:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Calendar\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+							data = string.Format("{{\"usageObjKey\":\"Calendar\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 							break;
 						case BackUpAction.Backup_cat_Memo:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Memo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+							data = string.Format("{{\"usageObjKey\":\"Memo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 							break;
 						case BackUpAction.Backup_cat_Task:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Task\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+							data = string.Format("{{\"usageObjKey\":\"Task\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 							break;
 						case BackUpAction.Backup_cat_Message:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Message\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+							data = string.Format("{{\"usageObjKey\":\"Message\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 							break;
 						case BackUpAction.Backup_cat_Email:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Email\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+							data = string.Format("{{\"usageObjKey\":\"Email\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 							break;
 						case BackUpAction.Backup_cat_Configuration:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Configuration\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+							data = string.Format("{{\"usageObjKey\":\"Configuration\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 							break;
 						case BackUpAction.Backup_cat_Bookmark:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Bookmark\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+							data = string.Format("{{\"usageObjKey\":\"Bookmark\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 							break;
 						case BackUpAction.Backup_cat_Minidiary:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Minidiary\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+							data = string.Format("{{\"usageObjKey\":\"Minidiary\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 							break;
 						case BackUpAction.Backup_cat_Music:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Music\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+							data = string.Format("{{\"usageObjKey\":\"Music\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 							break;
 						case BackUpAction.Backup_cat_Photo:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Photo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+							data = string.Format("{{\"usageObjKey\":\"Photo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 							break;
 						case BackUpAction.Backup_cat_Video:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Video\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+							data = string.Format("{{\"usageObjKey\":\"Video\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 							break;
 						case BackUpAction.Backup_cat_Others:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Others\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+							data = string.Format("{{\"usageObjKey\":\"Others\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 							break;
 						case BackUpAction.Backup_cat_Account:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Account\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+							data = string.Format("{{\"usageObjKey\":\"Account\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 							break;
 						case BackUpAction.Backup_cat_Network:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Network\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+							data = string.Format("{{\"usageObjKey\":\"Network\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 							break;
 						case BackUpAction.Backup_cat_Call:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Call\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+							data = string.Format("{{\"usageObjKey\":\"Call\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 							break;
 						case BackUpAction.Backup_cat_Application:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Application\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+							data = string.Format("{{\"usageObjKey\":\"Application\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 							break;
 						case BackUpAction.Backup_cat_Navigation:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Navigation\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+							data = string.Format("{{\"usageObjKey\":\"Navigation\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 							break;
 						case BackUpAction.Backup_cat_DRM:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"DRM\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+							data = string.Format("{{\"usageObjKey\":\"DRM\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 							break;
 						case BackUpAction.Backup_cat_PenMemo:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"PenMemo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+							data = string.Format("{{\"usageObjKey\":\"PenMemo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 							break;
 						case BackUpAction.Backup_cat_EBook:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"EBook\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+							data = string.Format("{{\"usageObjKey\":\"EBook\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 							break;
 						case BackUpAction.Backup_cat_SMemo:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"SMemo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+							data = string.Format("{{\"usageObjKey\":\"SMemo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 							break;
 						case BackUpAction.Backup_cat_SNote:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"SNote\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+							data = string.Format("{{\"usageObjKey\":\"SNote\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 							break;
 						case BackUpAction.Backup_cat_SPlanner:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"SNote\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+							data = string.Format("{{\"usageObjKey\":\"SNote\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 							break;
 						case BackUpAction.Backup_cat_SMemo2:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"SPlanner\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+							data = string.Format("{{\"usageObjKey\":\"SPlanner\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 							break;
 						case BackUpAction.Backup_cat_TMemo2:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"SMemo2\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+							data = string.Format("{{\"usageObjKey\":\"SMemo2\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 							break;
 						case BackUpAction.Backup_cat_SNote3:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"TMemo2\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+							data = string.Format("{{\"usageObjKey\":\"TMemo2\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 							break;
                         default:
 							// Backup and restore actions share this category; any action not
@@ -2250,137 +2279,137 @@ namespace Kies.Common.CRMManager
 								case RestoreAction.Restore_cat_Phonebook:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"Phonebook\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+									data = string.Format("{{\"usageObjKey\":\"Phonebook\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 									break;
 								case RestoreAction.Restore_cat_Calendar:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"Calendar\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+									data = string.Format("{{\"usageObjKey\":\"Calendar\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 									break;
 								case RestoreAction.Restore_cat_Memo:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"Memo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+									data = string.Format("{{\"usageObjKey\":\"Memo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 									break;
 								case RestoreAction.Restore_cat_Task:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"Task\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+									data = string.Format("{{\"usageObjKey\":\"Task\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 									break;
 								case RestoreAction.Restore_cat_Message:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"Message\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+									data = string.Format("{{\"usageObjKey\":\"Message\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 									break;
 								case RestoreAction.Restore_cat_Email:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"Email\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+									data = string.Format("{{\"usageObjKey\":\"Email\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 									break;
 								case RestoreAction.Restore_cat_Configuration:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"Configuration\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+									data = string.Format("{{\"usageObjKey\":\"Configuration\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 									break;
 								case RestoreAction.Restore_cat_Bookmark:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"Bookmark\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+									data = string.Format("{{\"usageObjKey\":\"Bookmark\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 									break;
 								case RestoreAction.Restore_cat_Minidiary:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"Minidiary\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+									data = string.Format("{{\"usageObjKey\":\"Minidiary\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 									break;
 								case RestoreAction.Restore_cat_Music:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"Music\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+									data = string.Format("{{\"usageObjKey\":\"Music\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 									break;
 								case RestoreAction.Restore_cat_Photo:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"Photo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+									data = string.Format("{{\"usageObjKey\":\"Photo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 									break;
 								case RestoreAction.Restore_cat_Video:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"Video\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+									data = string.Format("{{\"usageObjKey\":\"Video\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 									break;
 								case RestoreAction.Restore_cat_Others:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"Others\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+									data = string.Format("{{\"usageObjKey\":\"Others\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 									break;
 								case RestoreAction.Restore_cat_Account:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"Account\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+									data = string.Format("{{\"usageObjKey\":\"Account\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 									break;
 								case RestoreAction.Restore_cat_Network:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"Network\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+									data = string.Format("{{\"usageObjKey\":\"Network\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 									break;
 								case RestoreAction.Restore_cat_Call:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"Call\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+									data = string.Format("{{\"usageObjKey\":\"Call\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 									break;
 								case RestoreAction.Restore_cat_Application:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"Application\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+									data = string.Format("{{\"usageObjKey\":\"Application\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 									break;
 								case RestoreAction.Restore_cat_Navigation:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"Navigation\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+									data = string.Format("{{\"usageObjKey\":\"Navigation\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 									break;
 								case RestoreAction.Restore_cat_DRM:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"DRM\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+									data = string.Format("{{\"usageObjKey\":\"DRM\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 									break;
 								case RestoreAction.Restore_cat_PenMemo:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"PenMemo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+									data = string.Format("{{\"usageObjKey\":\"PenMemo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 									break;
 								case RestoreAction.Restore_cat_EBook:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"EBook\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+									data = string.Format("{{\"usageObjKey\":\"EBook\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 									break;
 								case RestoreAction.Restore_cat_SMemo:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"SMemo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+									data = string.Format("{{\"usageObjKey\":\"SMemo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 									break;
 								case RestoreAction.Restore_cat_SNote:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"SNote\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+									data = string.Format("{{\"usageObjKey\":\"SNote\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 									break;
 								case RestoreAction.Restore_cat_SPlanner:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"SNote\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+									data = string.Format("{{\"usageObjKey\":\"SNote\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 									break;
 								case RestoreAction.Restore_cat_SMemo2:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"SPlanner\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+									data = string.Format("{{\"usageObjKey\":\"SPlanner\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 									break;
 								case RestoreAction.Restore_cat_TMemo2:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"SMemo2\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+									data = string.Format("{{\"usageObjKey\":\"SMemo2\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 									break;
 								case RestoreAction.Restore_cat_SNote3:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"TMemo2\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
+									data = string.Format("{{\"usageObjKey\":\"TMemo2\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
 									break;
                                 default:
 									return false;
@@ -2396,52 +2425,52 @@ namespace Kies.Common.CRMManager
 						case MDGAction.MDG_Phonebook:
 							level3name = "BackupCount";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Phonebook\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", actionParam, success);
+							data = string.Format("{{\"usageObjKey\":\"Phonebook\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", EscapeJson(actionParam), success);
 							break;
 						case MDGAction.MDG_Calendar:
 							level3name = "BackupCount";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Calendar\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", actionParam, success);
+							data = string.Format("{{\"usageObjKey\":\"Calendar\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", EscapeJson(actionParam), success);
 							break;
 						case MDGAction.MDG_Memo:
 							level3name = "BackupCount";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Memo\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", actionParam, success);
+							data = string.Format("{{\"usageObjKey\":\"Memo\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", EscapeJson(actionParam), success);
 							break;
 						case MDGAction.MDG_SMS:
 							level3name = "BackupCount";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"SMS\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", actionParam, success);
+							data = string.Format("{{\"usageObjKey\":\"SMS\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", EscapeJson(actionParam), success);
 							break;
 						case MDGAction.MDG_MMS:
 							level3name = "BackupCount";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"MMS\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", actionParam, success);
+							data = string.Format("{{\"usageObjKey\":\"MMS\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", EscapeJson(actionParam), success);
 							break;
 						case MDGAction.MDG_Music:
 							level3name = "BackupCount";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Music\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", actionParam, success);
+							data = string.Format("{{\"usageObjKey\":\"Music\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", EscapeJson(actionParam), success);
 							break;
 						case MDGAction.MDG_Photo:
 							level3name = "BackupCount";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Photo\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", actionParam, success);
+							data = string.Format("{{\"usageObjKey\":\"Photo\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", EscapeJson(actionParam), success);
 							break;
 						case MDGAction.MDG_Video:
 							level3name = "BackupCount";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Video\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", actionParam, success);
+							data = string.Format("{{\"usageObjKey\":\"Video\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", EscapeJson(actionParam), success);
 							break;
 						case MDGAction.MDG_Podcast:
 							level3name = "BackupCount";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Podcast\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", actionParam, success);
+							data = string.Format("{{\"usageObjKey\":\"Podcast\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", EscapeJson(actionParam), success);
 							break;
 						case MDGAction.MDG_UNKNOWN:
 							level3name = "BackupCount";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Unknown\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", actionParam, success);
+							data = string.Format("{{\"usageObjKey\":\"Unknown\",\"Device\":\"{0}\",\"Result\":\"{1}\"}}", EscapeJson(actionParam), success);
 							break;
                         default:
 							// MDG backup actions and MDG info actions share this category;
