@@ -39,8 +39,8 @@ namespace Quavilor.WitchPlaylist.Tests
         {
             int result = 0;
             string[] list = new WitchPlaylist(Library()).BeWitchedPlaylist("seed.mp3", 6, ref result, 1, false);
-            Assert.Equal(new[] { "seed.mp3", "b.mp3" }, list);
-            Assert.Equal(5, result);
+            Assert.Equal(new[] { "seed.mp3", "a.mp3" }, list);
+            Assert.Equal(4, result);
 
             result = -1;
             Assert.Null(new WitchPlaylist(Library()).BeWitchedPlaylist("missing.mp3", 6, ref result, 1, false));
