@@ -53,6 +53,22 @@ namespace Kies.Plugin.MusicManager.Tests
         }
 
         [Fact]
+        public void ConditionsJoinedByAndAllHoldWhateverConditionIsSkipped()
+        {
+            SmartPlaylistProperty sp = new SmartPlaylistProperty("Not that day", EContentsType.Music, true);
+            sp.SmartPlaylistConditionList.Add(new SmartPlaylistInfo(SmartPlayCondition.Title, ConditionCompare.Include, false, "0", ""));
+            sp.SmartPlaylistConditionList.Add(new SmartPlaylistInfo(SmartPlayCondition.DateAdded, ConditionCompare.NotEqual, false, DateTime.Now.AddDays(-20).ToString(), ""));
+            sp.IsCheckAndOrCondition = true;
+            sp.IsCheckCondition = true;
+
+            Assert.Equal(2, new DataView(MusicTable(), sp.GetSmartPlaylistFilter(), "", DataViewRowState.CurrentRows).Count);
+
+            // A year that is no number gives no condition and no joiner.
+            sp.SmartPlaylistConditionList.Insert(1, new SmartPlaylistInfo(SmartPlayCondition.Year, ConditionCompare.Equal, false, "abc", ""));
+            Assert.Equal(2, new DataView(MusicTable(), sp.GetSmartPlaylistFilter(), "", DataViewRowState.CurrentRows).Count);
+        }
+
+        [Fact]
         public void UncheckedConditionsListTheWholeLibrary()
         {
             SmartPlaylistProperty sp = new SmartPlaylistProperty("All", EContentsType.Music, true);
