@@ -91,6 +91,7 @@ namespace Kies.Common.CRMManager.Tests
             crm = new CRMManager((IPluginHost)host.GetTransparentProxy());
             Assert.True(crm.AddAction(CRM_Category.PC_Music, PCMusicAction.PlayMusic, "mp3", true));
             Assert.Equal(3L, Convert.ToInt64(reopened.CommandExecuteScalar("select Count from CRMData where IsSuccess=1")));
+            Assert.True(crm.AddAction(CRM_Category.MainFrame, MainAction.ErrorLog, "C:\\no \"disk\"", false));
 
             // Every request goes through a proxy on this machine, which answers them all.
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
@@ -148,6 +149,8 @@ namespace Kies.Common.CRMManager.Tests
             string survey = System.Text.Encoding.UTF8.GetString(bodies[1]);
             Assert.Contains("name=\"modelVer\";\r\n\r\n2.0.1", survey);
             Assert.Contains("PlayMusicCount", survey);
+            // Quotes and backslashes of a parameter are escaped in the survey's JSON.
+            Assert.Contains(@"""ErrorMsg"":""C:\\no \""disk\""""", survey);
             // After a send the counts start again.
             Assert.Equal(0L, Convert.ToInt64(reopened.CommandExecuteScalar("select count(*) from CRMData")));
         }
