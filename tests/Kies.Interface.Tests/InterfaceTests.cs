@@ -15,6 +15,7 @@ namespace Kies.Interface.Tests
             Assert.Equal("Device/ConnectModes/{0}/ConnectMode:{1}/SupportApp",
                 _constant.GetPath("1.0", (int)PROFILECATEGORY_DEVICE.SupportApp));
             Assert.Equal("Device/ModelName", _constant.GetPath("0.9", (int)PROFILECATEGORY_DEVICE.ModelName));
+            Assert.Equal("Device/PID", _constant.GetPath("1.0", (int)PROFILECATEGORY_DEVICE.PID));
             Assert.Equal("Deviceinfo/ModelName", _constant.GetPath("2.0", (int)PROFILECATEGORY_DEVICE.ModelName));
             Assert.Equal("Devconinfo/Platform", _constant.GetPath(null, (int)PROFILECATEGORY_DEVICEINFO.Platform));
             Assert.Equal("Contents/DRM/NETSYNC/Subscription",
