@@ -328,6 +328,10 @@ namespace Kies.Common.MediaPlay
                 {
                     WBMPBitmapDecoder decoder = new WBMPBitmapDecoder();
                     WBMPBitmap wbmp = decoder.Decode(stream);
+                    if (wbmp == null)
+                    {
+                        throw new InvalidDataException("The file is not a valid WBMP image.");
+                    }
                     Bitmap wbmpBitmap = WBMPBitmap.Convert(wbmp);
                     source = wbmpBitmap.Convert();
                 }
