@@ -36,9 +36,9 @@ namespace CalleVex.Widget.ImageEditor.CustomControl
             // frames.
             ThumbnailData[] thdata = new ThumbnailData[21];   //개별 Frame을 보여주기 위한 변수.
 
-            // One placeholder item per slot is added first; the loop further down overwrites
-            // these.
-            for (int i = 0; i < thdata.Length; i++)    //thumblist의 초기화.
+            // Ten placeholder items are added first; the loop further down overwrites these and
+            // appends the remaining entries.
+            for (int i = 0; i < 10; i++)    //thumblist의 초기화.
             {
                 ThumbnailData tdfake = new ThumbnailData();
                 FrameMenu.thumbList.Items.Add(tdfake);
