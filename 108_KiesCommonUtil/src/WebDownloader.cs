@@ -344,11 +344,6 @@ namespace Kies.Common.Util
 
         private bool SetDownloadType(UpdateTypeEnum type)
         {
-            if (_isBusy == true)
-            {
-                return false;
-            }
-
             _isBusy = true;
 
             if(NetworkInterface.GetIsNetworkAvailable() == false)
