@@ -264,7 +264,7 @@ namespace KiesLogger
             // collection is flagged as stopped, and btnEnd is enabled again so saving can be retried.
             if (SFDShowDialogResult != DialogResult.OK)
               tabPage1.Invoke(new Action(() => { IsCollectingNow = false; btnEnd.Enabled = true; }));
-            if (SFDShowDialogResult == DialogResult.OK)
+            else
             {
               KiesLoggerZip zipor = new KiesLoggerZip();
               zipor.CreateZip(SFD.FileName, Path.TempSaveDirectoryPath, true, "");
