@@ -1,4 +1,5 @@
 using CalleVex.Common.Interfaces.FileService;
+using CalleVex.Services.FileServiceImpl;
 using CalleVex.UI.Common;
 using Xunit;
 
@@ -7,19 +8,6 @@ namespace CalleVex.UI.Tests
     // The file service ends a copy to a full device with State Done and Error NotEnoughDisk.
     public class DeviceDownloadHelperTests
     {
-        class JobInfo : IFileJobInfo_
-        {
-            public JobState State { get; set; }
-            public double Max { get; set; }
-            public double Current { get; set; }
-            public string Description { get; set; }
-            public JobError Error { get; set; }
-            public string ErrorMessage { get; set; }
-            public bool CancelFlag { get; set; }
-            public double TransferRate { get; set; }
-            public string FileName { get; set; }
-        }
-
         [Fact]
         public void JobDoneWithNotEnoughDiskIsReportedAsNotEnoughDisk()
         {
@@ -28,7 +16,7 @@ namespace CalleVex.UI.Tests
             DeviceDownloadHelper.DownloadEvent += handler;
             try
             {
-                JobInfo info = new JobInfo { State = JobState.Done, Error = JobError.NotEnoughDisk, FileName = "song.mp3" };
+                FileJobInfo_ info = new FileJobInfo_(DevFileServiceLib.JobState.Done, 0, 0, null, DevFileServiceLib.JobError.NotEnoughDisk) { FileName = "song.mp3" };
                 DeviceDownloadHelper.FileTransferJobEnd(null, new JobEndEventArgs(info));
             }
             finally
