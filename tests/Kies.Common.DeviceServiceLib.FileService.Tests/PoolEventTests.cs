@@ -12,11 +12,12 @@ namespace Kies.Common.DeviceServiceLib.FileService.Tests
     // to the job that the service keeps in its job table under the pool's job ID.
     public class PoolEventTests
     {
-        // The pool's job: answers each call with the value given for its member, else the default.
-        private class Job : RealProxy
+        // Stands for an interface of the pool (its job, a connection): answers each call with the
+        // value given for its member, else the default.
+        internal class Fake : RealProxy
         {
             private readonly object[] _values;
-            public Job(params object[] values) : base(typeof(DevFileServiceLib.IJob)) { _values = values; }
+            public Fake(Type type, params object[] values) : base(type) { _values = values; }
             public override IMessage Invoke(IMessage msg)
             {
                 var call = (IMethodCallMessage)msg;
@@ -40,7 +41,7 @@ namespace Kies.Common.DeviceServiceLib.FileService.Tests
 
             // The native pool raises ProgressChanged with its job; the stand-in raises none, so the
             // test raises it as the pool would.
-            var job = new Job("get_ID", 7, "get_ProgressCurrent", 40.0).GetTransparentProxy();
+            var job = new Fake(typeof(DevFileServiceLib.IJob), "get_ID", 7, "get_ProgressCurrent", 40.0).GetTransparentProxy();
             var raise = (Delegate)typeof(DevFileServiceLib.DevFileServicePoolClass).GetField("ProgressChanged", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(DevFileServiceWrapper._devFileServicePool);
             raise.DynamicInvoke(job);
 
