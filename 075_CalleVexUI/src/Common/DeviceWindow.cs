@@ -355,43 +355,19 @@ namespace CalleVex.UI.Common
 		// 파일 포맷(확장자) 사전 반환
 		Dictionary<string, string> GetFileFilterDIctionary(FileFilterComboData selectedComboData)
 		{
-			if (selectedComboData != null && selectedComboData.Extention.Length > 0 && selectedComboData.Extention != "*.*")
+			Dictionary<string, string> fileFilterDictionary = new Dictionary<string, string>();
+
+			foreach (string ext in GetFileFilterArray(selectedComboData))
 			{
-				Dictionary<string, string> fileFilterDictionary = new Dictionary<string, string>();
-				char[] charSep = new char[] { ';' };
-
-				string[] allExts = selectedComboData.Extention.Split(charSep, StringSplitOptions.RemoveEmptyEntries);
-
-				int dotPosition;
-				string ext;
-
-				foreach (string strFilterExt in allExts)
-				{
-					dotPosition = strFilterExt.LastIndexOf(".");
-					ext = (dotPosition >= 0) ? strFilterExt.Substring(dotPosition) : "";
-					
-					if (ext.Length > 0)
-					{
-						fileFilterDictionary[ext.ToUpper()] = "O";
-					}
-				}
-
-				if (fileFilterDictionary.Count == 0)
-				{
-					fileFilterDictionary = null;
-				}
-
-				return fileFilterDictionary;
+				fileFilterDictionary[ext] = "O";
 			}
-			else
-			{
-				return null;
-			}
+
+			return fileFilterDictionary.Count == 0 ? null : fileFilterDictionary;
 		}
 
 		/// <summary>
-		/// Same parsing as the dictionary, but it returns an empty array instead of null, and keeps
-		/// duplicates.
+		/// The dictionary is built from this array; here no filter gives an empty array instead of
+		/// null, and duplicates are kept.
 		/// </summary>
 		public string[] GetFileFilterArray(FileFilterComboData selectedComboData)
 		{

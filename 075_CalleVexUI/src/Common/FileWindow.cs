@@ -508,33 +508,13 @@ namespace CalleVex.UI.Common
         /// </summary>
         private Dictionary<string, string> GetFileFilterDIctionary(FileFilterComboData selectedComboData)
         {
-            if (selectedComboData != null && 
-                selectedComboData.Extention.Length > 0 && 
-                selectedComboData.Extention != "*.*")
+            Dictionary<string, string> dictionary = new Dictionary<string, string>();
+            foreach (string dot_extention in GetFileFilterArray(selectedComboData))
             {
-                Dictionary<string, string> dictionary = new Dictionary<string, string>();
-                char[] charSeparators = new char[] { ';' };
-                string[] filterExtentions = selectedComboData.Extention.Split(charSeparators, StringSplitOptions.RemoveEmptyEntries);
-
-                foreach (string extention in filterExtentions)
-                {
-                    // A pattern with no dot gives -1 and is skipped.
-                    int dotIdx = extention.LastIndexOf(".");
-                    string dot_extention = dotIdx >= 0 ? extention.Substring(dotIdx) : "";
-                    if (dot_extention.Length > 0)
-                    {
-                        // A repeated extension such as "*.png;*.PNG" keeps one entry.
-                        dictionary[dot_extention.ToUpper()] = "O";
-                    }
-                }
-                if (dictionary.Count == 0)
-                {
-                    dictionary = null;
-                }
-                return dictionary;
+                // A repeated extension such as "*.png;*.PNG" keeps one entry.
+                dictionary[dot_extention] = "O";
             }
-
-            return null;
+            return dictionary.Count == 0 ? null : dictionary;
         }
 
         public string[] GetFileFilterArray(FileFilterComboData selectedComboData)
