@@ -154,9 +154,6 @@ namespace CalleVex.UI.Controls
 
         private void PagingControl_Loaded(object sender, RoutedEventArgs e)
         {
-            Unloaded -= PagingControl_Unloaded;
-            Unloaded += PagingControl_Unloaded;
-
             for (int i = 0; i < ui_stkPages.Children.Count; i++)
             {
                 TextBlock pageButton = ui_stkPages.Children[i] as TextBlock;
@@ -172,8 +169,6 @@ namespace CalleVex.UI.Controls
         {
             // Detaches the page handlers; they are attached again when the control is loaded
             // again.
-            Unloaded -= PagingControl_Unloaded;
-
             for (int i = 0; i < ui_stkPages.Children.Count; i++)
             {
                 if (ui_stkPages.Children[i] is TextBlock)

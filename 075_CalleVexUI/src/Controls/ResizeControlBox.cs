@@ -242,13 +242,11 @@ namespace CalleVex.UI.Controls
         }
 
         /// <summary>
-        /// Each handler detaches itself and re-attaches the other, so a reloaded box searches
-        /// for its frame again.
+        /// Both handlers stay attached from the constructor, so a reloaded box searches for its
+        /// frame again.
         /// </summary>
         private void ResizeControlBox_Unloaded(object sender, RoutedEventArgs e)
         {
-            this.Unloaded -= new RoutedEventHandler(ResizeControlBox_Unloaded);
-            this.Loaded += new RoutedEventHandler(ResizeControlBox_Loaded);
             this.ClearValue(ResizeControlBox.UnderControlFrameProperty);
             if (this.UnderControlFrame != null)
                 this.UnderControlFrame = null;
@@ -261,10 +259,6 @@ namespace CalleVex.UI.Controls
         /// </summary>
         private void ResizeControlBox_Loaded(object sender, RoutedEventArgs e)
         {
-            this.Loaded -= new RoutedEventHandler(ResizeControlBox_Loaded);
-            this.Unloaded -= new RoutedEventHandler(ResizeControlBox_Unloaded);
-            this.Unloaded += new RoutedEventHandler(ResizeControlBox_Unloaded);
-
             if (this.UnderControlFrame == null)
                 this.UnderControlFrame = VisualTreeSearch.FindParentControlOfType(this, typeof(SubFrame)) as SubFrame;
             if (this.UnderControlFrame == null)
