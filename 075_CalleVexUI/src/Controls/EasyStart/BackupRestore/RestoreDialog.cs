@@ -918,7 +918,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                 item._transferSate = TRANSFERSTATUS.Ready;
                 _restoreItems.Add(item);
                 }catch(Exception){
-                    ClearResultFlag(path.OriginPath);
+                    ClearResultFlag(GetMediaType(GetFileType(path.OriginPath)));
                 
                 }
             }
@@ -926,11 +926,10 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             }
 
         /// <summary>
-        /// Clears the result flag of the category the given path belongs to.
+        /// Clears the result flag of the given category.
         /// </summary>
-        private void ClearResultFlag(string filePath)
+        private void ClearResultFlag(MEDIATYPE type)
         {
-            MEDIATYPE type = GetMediaType(GetFileType(filePath));
             if (type == MEDIATYPE.CONFIG)
                 bIsCfgResult = false;
             else if (type == MEDIATYPE.bookmark)
@@ -1154,28 +1153,24 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                     if (type == MEDIATYPE.CONFIG)
                     {
                         CurrentFileItem.RestoreContents[5].State = RestoreState.Failed;
-                        bIsCfgResult = false;
                     }
                     else if (type == MEDIATYPE.bookmark)
                     {
                         CurrentFileItem.RestoreContents[6].State = RestoreState.Failed;
-                        bIsBMResult = false;
                     }
                     else if (type == MEDIATYPE.MEDIATYPE_PHOTO)
                     {
                         CurrentFileItem.RestoreContents[8].State = RestoreState.Failed;
-                        bIsPhotoResult = false;
                     }
                     else if (type == MEDIATYPE.MEDIATYPE_VIDEO)
                     {
                         CurrentFileItem.RestoreContents[9].State = RestoreState.Failed;
-                        bIsVideoResult = false;
                     }
                     else if (type == MEDIATYPE.MEDIATYPE_AUDIO)
                     {
                         CurrentFileItem.RestoreContents[7].State = RestoreState.Failed;
-                        bIsMusicResult = false;
                     }
+                    ClearResultFlag(type);
                     OnPropertyChanged("DisplayState");
 
                     // _currentCnt already points past the job that just ended, so this checks
