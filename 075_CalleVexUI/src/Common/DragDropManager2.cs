@@ -148,7 +148,7 @@ namespace CalleVex.UI.Common
             if (appliedUI != null)
                 RemoveDragableUI(appliedUI);
 
-            RemoveSourceAdvisorUI(source);
+            RemoveDragableUI(dragDropUI);
             AddSourceAdvisorUI(source, sourceAdvisor);
         }
 
