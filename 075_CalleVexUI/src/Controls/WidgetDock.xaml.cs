@@ -973,7 +973,8 @@ namespace CalleVex.UI.Controls
         void OnNormalWidgetDock_PreviewDragEnter(object sender, DragEventArgs e)
         {
             // Index 1 of the formats is read when the drag data offers at least two formats.
-            string type = e.Data.GetFormats().Length > 1 ? e.Data.GetFormats()[1] : string.Empty;
+            string[] formats = e.Data.GetFormats();
+            string type = formats.Length > 1 ? formats[1] : string.Empty;
             int cmp = type.CompareTo("WidgetIconVM");
         }
 
@@ -983,7 +984,8 @@ namespace CalleVex.UI.Controls
 
         void OnNormalWidgetDock_PreviewDragOver(object sender, DragEventArgs e)
         {
-            string type = e.Data.GetFormats().Length > 1 ? e.Data.GetFormats()[1] : string.Empty;
+            string[] formats = e.Data.GetFormats();
+            string type = formats.Length > 1 ? formats[1] : string.Empty;
             int cmp = type.CompareTo("WidgetIconVM");
             if (cmp == 0)
             {
