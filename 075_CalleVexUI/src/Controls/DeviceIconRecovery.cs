@@ -291,11 +291,8 @@ namespace CalleVex.UI.Controls
             if (e.Error == null && !e.Cancelled)
             {
                 isComplete = true;
-                if (isComplete)
-                {
-                    RunSetup();
-                    isComplete = false;
-                }
+                RunSetup();
+                isComplete = false;
             }
         }
 
