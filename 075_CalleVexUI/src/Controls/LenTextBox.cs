@@ -683,12 +683,6 @@ namespace CalleVex.UI.Controls
 
                 if (fallback || reviseText)
                 {
-                    // Output buffer sized to the limit, so the encoder stops at maxBytes bytes.
-                    byte[] inStr = new byte[maxBytes];
-
-                    int charsUsed;
-                    bool completed;
-
                     int byteSize = 0;
 
                     if (this.CodePage == _temporarySimCodePage)
@@ -703,6 +697,12 @@ namespace CalleVex.UI.Controls
                     }
                     else
                     {
+                        // Output buffer sized to the limit, so the encoder stops at maxBytes bytes.
+                        byte[] inStr = new byte[maxBytes];
+
+                        int charsUsed;
+                        bool completed;
+
                         Encoding enc = Encoding.GetEncoding(codePage);
                         // flush true means the encoder writes only whole chars, so charsUsed
                         // covers complete chars that fit in maxBytes.
