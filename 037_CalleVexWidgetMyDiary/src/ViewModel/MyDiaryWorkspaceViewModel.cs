@@ -1876,18 +1876,6 @@ namespace CalleVex.Widget.MyDiary.ViewModel
         }
 
         /// <summary>
-        /// Diary return fileName
-        /// </summary>
-        /// <param name="item"></param>
-        /// <returns></returns>
-        private string GetDiaryFileName(DiaryItem item)
-        {
-            // HH is the 24-hour clock, as in the saved file names, so two diaries twelve hours
-            // apart with the same title get different keys.
-            return string.Format("{0};{1};{2}.dry", item.Date.ToString("yyyy-MM-dd"), item.Date.ToString("HH-mm-ss"), item.Title);
-        }
-
-        /// <summary>
         /// Anylog return fileName
         /// </summary>
         /// <param name="item"></param>
@@ -2109,7 +2097,7 @@ namespace CalleVex.Widget.MyDiary.ViewModel
 
             foreach (DiaryItem dia in items)
             {
-                if (GetDiaryFileName(dia) == GetDiaryFileName(item))
+                if (dia.GetFileName() == item.GetFileName())
                 {
                     ret = dia;
                     break;
