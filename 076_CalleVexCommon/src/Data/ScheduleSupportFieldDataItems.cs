@@ -22,10 +22,6 @@ namespace CalleVex.Common.Data
             string sletters = Res.PHB_SupportField_Letters;
             string snotsupport = Res.PHB_SupportField_NotSupport;
             string ssupport = Res.PHB_SupportField_Support;
-            // Divisor from a field's byte limit to letters: 2 when the field's charset maps to
-            // code page 1200 (UTF-16), otherwise 1. Example: maxLength 100 in UTF-16 shows 50
-            // followed by the letters suffix.
-            int codepageconst = 1;
 
             // Field lookups are keyed by this record name. If neither item is present, it stays
             // "Schedule".
@@ -39,11 +35,9 @@ namespace CalleVex.Common.Data
             item = new SupportFieldDataItem();
             item.FieldName = Res.SCH_Event_Title;
             DataFieldInfo typeinfo = leftprofile.GetFieldInfo(589837, deviceString);
-            if (typeinfo != null)
-                codepageconst = ImportPrePIMSData.Charset2CodePage(typeinfo.charset) == 1200 ? 2 : 1;
 
             // Integer division drops an odd byte, so 101 bytes in UTF-16 also shows 50.
-            item.LeftSupportContent = (typeinfo == null) ? snotsupport : (typeinfo.maxLength / codepageconst) + sletters;
+            item.LeftSupportContent = (typeinfo == null) ? snotsupport : (typeinfo.maxLength / SupportFieldDataItems.CharsetDivisor(typeinfo)) + sletters;
             item.RightSupportContent = 255 + sletters;
             Items.Add(item);
             #endregion
@@ -70,12 +64,7 @@ namespace CalleVex.Common.Data
             item = new SupportFieldDataItem();
             item.FieldName = Res.SCH_Event_Contents;
             typeinfo = leftprofile.GetFieldInfo(589839, deviceString);
-            // The divisor is recomputed for Content. When Content is not reported, the Title
-            // divisor stays.
-            if (typeinfo != null)
-                codepageconst = ImportPrePIMSData.Charset2CodePage(typeinfo.charset) == 1200 ? 2 : 1;
-
-            item.LeftSupportContent = (typeinfo == null) ? snotsupport : (typeinfo.maxLength / codepageconst) + sletters;
+            item.LeftSupportContent = (typeinfo == null) ? snotsupport : (typeinfo.maxLength / SupportFieldDataItems.CharsetDivisor(typeinfo)) + sletters;
             item.RightSupportContent = sinfinite;
             Items.Add(item);
             #endregion
