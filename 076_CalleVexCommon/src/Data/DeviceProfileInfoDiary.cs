@@ -1927,7 +1927,7 @@ namespace CalleVex.Common.Data
             {
                 supportType.ProfileAlarmSupportDate = EnumProfileAlarmSupportDate.DateTime;
             }
-            else if (dataInfoAlarmDate != null && (dataInfoAlarmTime == null || dataInfoAlarmTime.dataType.ToUpper() == ShareData.Enumations.NOTSUPPORT))
+            else if (dataInfoAlarmDate != null)
             {
                 supportType.ProfileAlarmSupportDate = EnumProfileAlarmSupportDate.DateOnly;
             }
