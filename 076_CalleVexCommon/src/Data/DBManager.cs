@@ -1217,16 +1217,16 @@ namespace CalleVex.Common.Data
             DataRow[] result = null;
             DataRow row = null;
 
-            // The filter is built from the trimmed title, which is the one stored, so the
-            // duplicate check and the NID lookup match the saved row.
-            string filter = "Title = '" + saveData.Title.Trim().Replace("'", "''") + "' and ContentsType = " + (int)saveData.ContentsType;
-
             string title = saveData.Title.Trim();
             if (string.IsNullOrEmpty(title))
             {
                 return false;
             }
             saveData.Title = title;
+
+            // The filter is built from the trimmed title, which is the one stored, so the
+            // duplicate check and the NID lookup match the saved row.
+            string filter = "Title = '" + title.Replace("'", "''") + "' and ContentsType = " + (int)saveData.ContentsType;
 
             DataTable dataTable = _dataSet.Tables[(int)_tableEnum.TablePlayListProperty];
             if (dataTable.PrimaryKey.Length <= 0)
