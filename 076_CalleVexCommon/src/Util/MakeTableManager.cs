@@ -1458,7 +1458,7 @@ namespace CalleVex.Common.Util
             }
         }
 
-        private Table MakeCalendarTablePage(List<CalendarItem> calendar)
+        private void MakeCalendarTablePage(List<CalendarItem> calendar)
         {
             Hashtable yearTable = GetYearTable(calendar);
             Hashtable monthTable = GetMonthTable(calendar);
@@ -1555,8 +1555,6 @@ namespace CalleVex.Common.Util
 
                 table.RowGroups[0].Rows[rows - 1].Cells.Add(GetTableCell(item.Detail, 8, TableCellType.Item, TextAlignment.Left));
             }
-
-            return table;
         } 
 
         public void MakeMemoTable()
