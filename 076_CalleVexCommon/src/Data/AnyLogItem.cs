@@ -667,15 +667,15 @@ namespace CalleVex.Common.Data
                         {
                             break;
                         }
-                        if (property.Value.ToString().StartsWith("WantToHave"))
+                        if (sValue.StartsWith("WantToHave"))
                         {
                             item.Type = Category.Wish;
                         }
-                        else if (property.Value.ToString().StartsWith("WantToGo"))
+                        else if (sValue.StartsWith("WantToGo"))
                         {
                             item.Type = Category.Place;
                         }
-                        else if (property.Value.ToString().StartsWith("WantSomething"))
+                        else if (sValue.StartsWith("WantSomething"))
                         {
                             item.Type = Category.Etc;
                         }
