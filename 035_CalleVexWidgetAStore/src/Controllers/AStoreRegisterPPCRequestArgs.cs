@@ -1,4 +1,3 @@
-using System;
 using CalleVex.Widget.AStore.Controllers;
 
 namespace CalleVex.Widget.AStore.Controllers
