@@ -765,13 +765,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
         /// </summary>
         private int ReSetWeek()
         {
-            bool leap;
-            System.DateTime monthStartDate = _item.DateType == "SOLAR" ? new DateTime(_item.StartTime.Year, _item.StartTime.Month, 1) :
-                                     SolarLunarConverter.LunarToSolarCalendar(LunarYearFromStartTime, LunarMonthFromStartTime, 1, out leap);
-            System.DayOfWeek dayofweekNum = monthStartDate.DayOfWeek;
             int weeknum = 0;
-            // For non-SOLAR items, the lunar day is counted against the solar weekday of lunar day
-            // 1, which is what the converter returns.
             int day = (_item.DateType == "SOLAR" ? _item.StartTime.Day : LunarDayFromStartTime) - 1;
 
             int weekf = 0;
