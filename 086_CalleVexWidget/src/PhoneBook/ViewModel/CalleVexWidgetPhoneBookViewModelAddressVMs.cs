@@ -411,11 +411,6 @@ namespace CalleVex.Widget.PhoneBook.ViewModel
                 if (i + 1 < _address.Length)
                 {
                     _address[i] = _address[i + 1];
-                    // 最後の後尾を空白に設定する
-                    if (i + 1 == _address.Length - 1)
-                    {
-                        _address[i + 1] = new Addresses();
-                    }
                 }
                 else
                 {

@@ -246,11 +246,6 @@ namespace CalleVex.Widget.PhoneBook.ViewModel
                 if (i + 1 < _items.Length)
                 {
                     _items[i] = _items[i + 1];
-                    // 最後の後尾を空白に設定する
-                    if (i + 1 == _items.Length - 1)
-                    {
-                        _items[i + 1] = new NormalData();
-                    }
                 }
                 else
                 {

@@ -420,11 +420,6 @@ namespace CalleVex.Widget.PhoneBook.ViewModel
                 if (i + 1 < _organizes.Length)
                 {
                     _organizes[i] = _organizes[i + 1];
-                    // 最後の後尾を空白に設定する
-                    if (i + 1 == _organizes.Length - 1)
-                    {
-                        _organizes[i + 1] = new Organization();
-                    }
                 }
                 else
                 {
