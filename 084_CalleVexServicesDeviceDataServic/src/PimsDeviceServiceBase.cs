@@ -1371,23 +1371,19 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 			
 			OnDispose();
 
-			if (isDisposing)
+			// CLOSED is reported before the handler is removed.
+			State = ServiceState.Closed;
+
+			if (OnStateChangedHandler != null)
 			{
-				// CLOSED is reported only on an explicit Dispose, and before the handler is
-				// removed. During finalization no callbacks reach UI code.
-				State = ServiceState.Closed;
-
-				if (OnStateChangedHandler != null)
-				{
-					OnStateChangedHandler = null;
-				}
-				CancelBackgroundWork();
-				_worker.Dispose();
-				_worker = null;
-
-				_autoResetEvent.Close();
-				_autoResetEvent = null;
+				OnStateChangedHandler = null;
 			}
+			CancelBackgroundWork();
+			_worker.Dispose();
+			_worker = null;
+
+			_autoResetEvent.Close();
+			_autoResetEvent = null;
 
 			if (this.PrivacyLcok != null)
 			{

@@ -1379,19 +1379,16 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
             CommonDialogHelper.CloseCommonDialog();
 
-            if (isDisposing)
-            {
-                State = ServiceState.Closed;
+            State = ServiceState.Closed;
 
-                if (OnStateChangedHandler != null)
-                    OnStateChangedHandler = null;
+            if (OnStateChangedHandler != null)
+                OnStateChangedHandler = null;
 
-                CancelBackgroundWork();
-                _worker.Dispose();
-                _worker = null;
-                _autoResetEvent.Close();
-                _autoResetEvent = null;
-            }
+            CancelBackgroundWork();
+            _worker.Dispose();
+            _worker = null;
+            _autoResetEvent.Close();
+            _autoResetEvent = null;
 
             if (PrivacyLcok != null)
             {
