@@ -232,7 +232,6 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         List();
                         if (ResultOfSync != null)
                             ResultOfSync(false);
-                        return;
                     }
                     return;
                 }

@@ -241,7 +241,6 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 						List();
 						if (ResultOfSync != null)
 							ResultOfSync(false);
-						return;
 					}
 					return;
 				}

@@ -149,7 +149,6 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                         List();
                         if (ResultOfSync != null)
                             ResultOfSync(false);
-                        return;
                     }
                     return;
                 }

@@ -114,7 +114,6 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             List();
             if (ResultOfSync != null)
               ResultOfSync(false);
-            return;
           }
           return;
         }
