@@ -869,9 +869,9 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 pb.VoiceRecognition = true;
             }
             index++;
+            tempStr = new Byte[33];
             for (j = 0; j < 5; j++)
             {
-                tempStr = new Byte[33];
                 //telephone
                 for (i = 0; i < 33; i++)
                 {
