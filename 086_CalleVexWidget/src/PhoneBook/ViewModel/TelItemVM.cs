@@ -290,7 +290,6 @@ namespace CalleVex.Widget.PhoneBook.ViewModel
                 {
                     this._telNums[i0] = new TelNumbers();
                 }
-                base.Add(new TelItemVM(this._telNums[0], telTypes, MaxLength, isSupportSpeedDial));
             }
             else
             {
@@ -304,18 +303,18 @@ namespace CalleVex.Widget.PhoneBook.ViewModel
                     var tivm = new TelItemVM(_telNums[i1], telTypes, MaxLength, isSupportSpeedDial);
                     base.Add(tivm);
                 }
-                // With no filled numbers, one blank row is still shown so the user has a place to
-                // type.
-                if (this.Count == 0)
+            }
+            // With no filled numbers, one blank row is still shown so the user has a place to
+            // type.
+            if (this.Count == 0)
+            {
+                int i = this.GetEmptySlotIndex();
+                if (i < 0)
                 {
-                    int i = this.GetEmptySlotIndex();
-                    if (i < 0)
-                    {
-                        i = 0;
-                    }
-                    var tivm = new TelItemVM(_telNums[i], telTypes, MaxLength, isSupportSpeedDial);
-                    base.Add(tivm);
+                    i = 0;
                 }
+                var tivm = new TelItemVM(_telNums[i], telTypes, MaxLength, isSupportSpeedDial);
+                base.Add(tivm);
             }
         }
 
