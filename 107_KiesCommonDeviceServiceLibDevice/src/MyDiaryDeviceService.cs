@@ -27,7 +27,6 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
         private String _tempDeviceImagePath = Environment.GetFolderPath(Environment.SpecialFolder.Templates) + @"\Quavilor\Kies";
 
-        private AutoResetEvent fileTransFinish = new AutoResetEvent(false);
         private AutoResetEvent MyDiaryFileTransfer = new AutoResetEvent(false);
 
         private ServiceEventArgs serviceEvent = null;
@@ -649,10 +648,6 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
         private void TransToDevice(MyDiaryData addDiary, IDeviceConnection dc, MemoryType memorytype)
         {
-            // The event is reset first so that a signal left over from an earlier pass cannot end
-            // the final wait early.
-            fileTransFinish.Reset();
-
             Int64 freeMemory = 0;
             Int64 totalMemory = 0;
             string driveLetter = string.Empty;
@@ -803,8 +798,6 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             // even when fewer files were sent than fileNumber counted.
             fileNumber = 0;
             State = ServiceState.Saved;
-            fileTransFinish.Set();
-            fileTransFinish.WaitOne();
         }
 
         private void DeleteFolder()
@@ -880,10 +873,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 fileNumber--;
 
                 // Each finished transfer lowers fileNumber by one, and when it reaches zero
-                // fileTransFinish is set. TransToDevice also sets it after its last transfer.
+                // the state becomes Saved. TransToDevice also sets it after its last transfer.
                 if (fileNumber == 0)
                 {
-                    fileTransFinish.Set();
                     State = ServiceState.Saved;
                 }
                 // This releases the per-file WaitOne in TransToDevice, so transfers run one at a
