@@ -497,7 +497,6 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     Data.MemoItem item = (Data.MemoItem)obj2;
                     Data.MemoItem.CreateMemoQuery(item, item.SupportCreateDate, this._connection, TwoPhoneMode.NormalMode);
                     MemDBRecord record = table.NewRecord((ulong)item.RecordID, Data.MemoItem.Fields, Data.MemoItem.Values);
-                    this.InsertItemList.Add(record);
                     table.UpdateRecord(record);
                 }
                 this.InsertItemList.Clear();
