@@ -1538,16 +1538,14 @@ namespace Kies.Plugin.SyncProviderLib {
                 // The episode's PostGuid is looked up first in the device channel data, then in
                 // the PC channel data. An empty guid is still passed to RemoveEpisode.
                 if (channelDataList.Find(p => ConvertAvailableFileName(p.Title) == channelTitle) != null) {
-                    bool isError = true;
                     try {
                         strPostGuid = FindChannelObjectType(channelDataList, fileInfo, channelTitle, ChannelObjectFindType.PostGuid);
                     }
                     catch (Exception e) {
                         Log("device channelData error: " + e.Message);
-                        isError = false;
                     }
 
-                    if (!isError || string.IsNullOrEmpty(strPostGuid)) {
+                    if (string.IsNullOrEmpty(strPostGuid)) {
                         try {
                             strPostGuid = FindChannelObjectType(channelDataList_pc, fileInfo, channelTitle, ChannelObjectFindType.PostGuid);
                         }
@@ -1563,16 +1561,14 @@ namespace Kies.Plugin.SyncProviderLib {
                     Log(string.Format("Error: do not find this episode from channelData channelTitle: {0}, path: {1}, name: {2}", channelTitle, fileInfo.FilePath, fileInfo.FileName));
 
                     if (channelDataList_pc.Find(p => ConvertAvailableFileName(p.Title) == channelTitle) != null) {
-                        bool isError = true;
                         try {
                             strPostGuid = FindChannelObjectType(channelDataList_pc, fileInfo, channelTitle, ChannelObjectFindType.PostGuid);
                         }
                         catch (Exception e) {
                             Log("device channelData error: " + e.Message);
-                            isError = false;
                         }
 
-                        if (!isError || string.IsNullOrEmpty(strPostGuid)) {
+                        if (string.IsNullOrEmpty(strPostGuid)) {
                             try {
                                 strPostGuid = FindChannelObjectType(channelDataList, fileInfo, channelTitle, ChannelObjectFindType.PostGuid);
                             }
