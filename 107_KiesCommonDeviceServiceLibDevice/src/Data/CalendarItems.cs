@@ -692,9 +692,10 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
             DateTime startDate = new DateTime(StartDate.Year, StartDate.Month, StartDate.Day, 0, 0, 0);
             DateTime endDate = new DateTime(EndDate.Year, EndDate.Month, EndDate.Day, 23, 59, 59);
 
-            DateTime expireDate;
             foreach (CalendarItem item in Items)
             {
+                // Expire type "2" treats the series as never ending.
+                DateTime expireDate = item.RecurrenceExpireType == "2" ? DateTime.MaxValue : item.RecurrenceExpireDate;
                 if (type == CalendarEnumType.CALENDARTYPE_NONE) // ALL                
                 {
                     if (DateTime.Compare(startDate, item.StartTime) <= 0) // startDate <= StartTime
@@ -707,15 +708,6 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
                     }
                     else if (item.RecurrenceType != "" && item.RecurrenceType != "0")
                     {
-                        expireDate = item.RecurrenceExpireDate;
-                        // Here and in the two typed branches below, expire type "2" treats the
-                        // series as never ending.
-                        if (item.RecurrenceExpireType == "2")
-                        {
-                            // infinite period
-                            expireDate = DateTime.MaxValue;
-                        }
-
                         // Selected when the series window covers the whole range. The third test
                         // compares against the raw expire date, not the widened one.
                         if (DateTime.Compare(item.StartTime, startDate) <= 0 &&
@@ -753,13 +745,6 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
                     }
                     else if (item.RecurrenceType != "" && item.RecurrenceType != "0")
                     {
-                        expireDate = item.RecurrenceExpireDate;
-                        if (item.RecurrenceExpireType == "2")
-                        {
-                            // infinite period
-                            expireDate = DateTime.MaxValue;
-                        }
-
                         if (DateTime.Compare(item.StartTime, startDate) <= 0 &&
                             DateTime.Compare(startDate, expireDate) <= 0 &&
                             DateTime.Compare(item.StartTime, endDate) <= 0 &&
@@ -795,13 +780,6 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
                     }
                     else if (item.RecurrenceType != "" && item.RecurrenceType != "0")
                     {
-                        expireDate = item.RecurrenceExpireDate;
-                        if (item.RecurrenceExpireType == "2")
-                        {
-                            // infinite period
-                            expireDate = DateTime.MaxValue;
-                        }
-
                         if (DateTime.Compare(item.StartTime, startDate) <= 0 &&
                             DateTime.Compare(startDate, expireDate) <= 0 &&
                             DateTime.Compare(item.StartTime, endDate) <= 0 &&
