@@ -828,24 +828,20 @@ namespace Kies.Plugin.SyncProviderLib {
                     if ( callInfo.FileInfo == null )
                     {
                         SyncHelper.DebugPrint( " =====> TransferCallback -  CallError.Fail(FileInfo=NULL)", LogType );
-                        if ( CallBackFlag == true )
-                        {
-                            CallBackProgress( 100 );
-                            CallBackEnd( callInfo );
-                        }
-                        return CallBackFlag;
                     }
-
-                    Log( "Fail- fileinfo: " + callInfo.FileInfo.Path + ", " + callInfo.ErrorMessage.ToString() );
-
-                    // The failed file is found by name only, so the first local file with that
-                    // name is dropped from both lists. It is then left out of the saved metadata
-                    // and tried again on the next sync.
-                    FileObject failFileItem = m_FileSyncBaseData.LocalFileList.Find( p => p.FileName == Path.GetFileName( callInfo.FileInfo.Path ) );
-                    if ( !ReferenceEquals( failFileItem, null ) )
+                    else
                     {
-                        m_FileSyncBaseData.LocalFileList.Remove( failFileItem );
-                        m_FileSyncTransferData.UPDATE.Remove(failFileItem);
+                        Log( "Fail- fileinfo: " + callInfo.FileInfo.Path + ", " + callInfo.ErrorMessage.ToString() );
+
+                        // The failed file is found by name only, so the first local file with that
+                        // name is dropped from both lists. It is then left out of the saved metadata
+                        // and tried again on the next sync.
+                        FileObject failFileItem = m_FileSyncBaseData.LocalFileList.Find( p => p.FileName == Path.GetFileName( callInfo.FileInfo.Path ) );
+                        if ( !ReferenceEquals( failFileItem, null ) )
+                        {
+                            m_FileSyncBaseData.LocalFileList.Remove( failFileItem );
+                            m_FileSyncTransferData.UPDATE.Remove(failFileItem);
+                        }
                     }
 
                     if ( CallBackFlag == true )

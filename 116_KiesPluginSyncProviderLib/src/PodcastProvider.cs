@@ -1849,14 +1849,11 @@ namespace Kies.Plugin.SyncProviderLib {
 
                     if (ReferenceEquals(callInfo.FileInfo, null)) {
                         SyncHelper.DebugPrint(" =====> TransferCallback -  CallError.Fail(FileInfo=NULL)", LogType);
-                        if (callInfo.Status == CallStatus.End && CallBackFlag == true) {
-                            CallBackProgress(100);
-                            CallBackEnd(callInfo);
-                        }
-                        return CallBackFlag;
                     }
-                    Log("Fail- fileinfo: " + callInfo.FileInfo.Path + ", " + callInfo.ErrorMessage.ToString());
-                    RemoveFailList(callInfo.FileInfo.Path);
+                    else {
+                        Log("Fail- fileinfo: " + callInfo.FileInfo.Path + ", " + callInfo.ErrorMessage.ToString());
+                        RemoveFailList(callInfo.FileInfo.Path);
+                    }
                     // The job is ended only when the failure arrives with the End status. Other
                     // failure reports just drop the file from the lists.
                     if (callInfo.Status == CallStatus.End && CallBackFlag == true) {
