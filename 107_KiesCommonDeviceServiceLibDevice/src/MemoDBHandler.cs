@@ -148,14 +148,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             schema = schema.Replace("\r", null);
             schema = schema.TrimStart(' ');
 
-            string replaceKey = " ";
-            // Each pass shortens runs of spaces. Any run left after the loop is collapsed below and
-            // the space after each comma removed, so the first token of each entry is the column name.
-            for (int i = 0; i < 20; i++)
-            {
-                schema = schema.Replace(replaceKey, " ");
-                replaceKey = replaceKey + " ";
-            }
+            // Every run of spaces is collapsed to one and the space after each comma removed, so
+            // the first token of each entry is the column name.
             while (schema.Contains("  "))
             {
                 schema = schema.Replace("  ", " ");
