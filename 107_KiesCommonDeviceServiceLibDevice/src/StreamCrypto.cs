@@ -429,10 +429,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
                     for (int i = 0; i < temp.Length && temp[temp.Length - i - 1] == 0; i++)
                     {
-                        if (temp[temp.Length - i - 1] == 0)
-                        {
-                            padcount++;
-                        }
+                        padcount++;
                     }
 
                     _memoryStream.Write(temp, 0, (temp.Length - padcount));
