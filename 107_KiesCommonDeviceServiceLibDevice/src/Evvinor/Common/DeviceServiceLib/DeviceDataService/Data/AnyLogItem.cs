@@ -244,11 +244,11 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
                         // Category.
                         if (strvalue == null)
                             break;
-                        if (item.Value.ToString().StartsWith("WantToHave"))
+                        if (strvalue.StartsWith("WantToHave"))
                             newItem.Type = Category.Wish;
-                        else if (item.Value.ToString().StartsWith("WantToGo"))
+                        else if (strvalue.StartsWith("WantToGo"))
                             newItem.Type = Category.Place;
-                        else if (item.Value.ToString().StartsWith("WantSomething"))
+                        else if (strvalue.StartsWith("WantSomething"))
                             newItem.Type = Category.Etc;
                         break;
                     case "A_TITLE":
