@@ -149,8 +149,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 		}
 
 		/// <summary>
-		/// Every entry in both lists is cast to PhonebookItem, so any other type in the log throws
-		/// InvalidCastException here.
+		/// Merges like UpdateItem. Entries are cast to PhonebookItem one by one until the match is
+		/// found, so another type met before it throws InvalidCastException here.
 		/// </summary>
 		public void UpdateItemA(PhonebookItem oldItem, PhonebookItem newitem)
 		{
