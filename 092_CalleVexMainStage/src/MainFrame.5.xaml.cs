@@ -193,15 +193,6 @@ namespace CalleVex.MainStage
                     if (fArgs != null)
                         this.BtnImageViewer_Click(sender, fArgs);
                 }
-
-                // SHOW_IMAGE is already handled by the if/else chain above, so this branch
-                // is not reached for it.
-                else if (args.EventName == WidgetEventName.SHOW_IMAGE)
-                {
-                    FileWidgetEventArgs fArgs = args as FileWidgetEventArgs;
-                    if (fArgs != null)
-                        this.BtnImageViewer_Click(sender, fArgs);
-                }
             }
             
             if (args.Destination == WidgetEventDestination.Widget_MessageSender && args.EventName == WidgetEventName.MESSAGESENDER_MESSAGE)
