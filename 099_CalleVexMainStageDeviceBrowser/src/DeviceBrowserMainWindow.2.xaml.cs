@@ -385,7 +385,8 @@ namespace CalleVex.MainStage.DeviceBrowser
                                             if (DeviceConnection.ConnectionMode == ConnectionMode.Mass)
                                                 break;
                                         }
-                                        if (IsExistFileCheck(srcFile.FullPath, item.Name) && !bSameNameUseErrorOnOff.Value)
+                                        bool isSameName = IsExistFileCheck(srcFile.FullPath, item.Name);
+                                        if (isSameName && !bSameNameUseErrorOnOff.Value)
                                         {
                                             string strMessage = string.Format(Resources::Res.SBR_SameFileExist, item.Name);
                                             MessageBoxResult res = WidgetEventAgent.MessageBoxPopup(this, TypedMessagePanel.MessageType.Information,
@@ -408,7 +409,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                                         {
                                             if (bSameNameUseErrorOnOff.Value)
                                             {
-                                                if (bCheckApplyAllFilenameChk && IsExistFileCheck(srcFile.FullPath, item.Name))
+                                                if (bCheckApplyAllFilenameChk && isSameName)
                                                 {
                                                     fileXferWindow.FileXferPass();
                                                     bBackFlag = true;
