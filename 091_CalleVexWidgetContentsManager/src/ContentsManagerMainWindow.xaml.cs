@@ -155,7 +155,7 @@ namespace CalleVex.Widget.ContentsManager
                         // blank.
                         if (curProperyData.IsCondition && curProperyData.CanHaveRange && curConditionOperatorData.OperatorValue == PlayListProperty.ConditionCompare.CONDITION_COMPARE_RANGE)
                         {
-                            if (!string.IsNullOrEmpty(this.ValueTo) && !string.IsNullOrEmpty(this.ValueTo.Trim()))
+                            if (this.ValueTo != null)
                             {
                                 int valueTo;
                                 // Zero or a negative play time counts as blank, e.g. "0" or "-5".
@@ -167,7 +167,7 @@ namespace CalleVex.Widget.ContentsManager
                         }
                         else
                         {
-                            if (!string.IsNullOrEmpty(this.ValueFrom) && !string.IsNullOrEmpty(this.ValueFrom.Trim()))
+                            if (this.ValueFrom != null)
                             {
                                 int valueFrom;
                                 if (int.TryParse(this.ValueFrom.Trim(), out valueFrom) && valueFrom > 0)

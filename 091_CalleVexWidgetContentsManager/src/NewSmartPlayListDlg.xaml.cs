@@ -247,13 +247,13 @@ namespace CalleVex.Widget.ContentsManager
                         {
                             if (item.ConditionOperatorData.OperatorValue == PlayListProperty.ConditionCompare.Between)
                             {
-                                if (string.IsNullOrEmpty(item.ValueTo) || !IsPositiveInt(item.ValueTo))
+                                if (!IsPositiveInt(item.ValueTo))
                                 {
                                     WidgetEventAgent.MessageBoxPopup(this, string.Format(Res.CTM_EmptyConditionValue, item.Name));
                                     return false;
                                 }
                             }
-                            else if (string.IsNullOrEmpty(item.ValueFrom) || !IsPositiveInt(item.ValueFrom))
+                            else if (!IsPositiveInt(item.ValueFrom))
                             {
                                 WidgetEventAgent.MessageBoxPopup(this, string.Format(Res.CTM_EmptyConditionValue, item.Name));
                                 return false;
