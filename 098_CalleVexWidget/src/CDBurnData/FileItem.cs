@@ -430,12 +430,10 @@ namespace CDBurnData
             // Each flag is tested on its own, so a file that is both hidden and read-only, or
             // carries Archive, still sets the matching flags.
             FileAttributes fileAttributes = file.Attributes;
-            {
-                if ((fileAttributes & FileAttributes.Directory) != 0) IsDirectory = true;
-                if ((fileAttributes & FileAttributes.ReadOnly) != 0) IsReadOnly = true;
-                if ((fileAttributes & FileAttributes.Hidden) != 0) IsHidden = true;
-                if ((fileAttributes & FileAttributes.System) != 0) IsSystem = true;
-            }
+            if ((fileAttributes & FileAttributes.Directory) != 0) IsDirectory = true;
+            if ((fileAttributes & FileAttributes.ReadOnly) != 0) IsReadOnly = true;
+            if ((fileAttributes & FileAttributes.Hidden) != 0) IsHidden = true;
+            if ((fileAttributes & FileAttributes.System) != 0) IsSystem = true;
 
             // FileInfo.Length throws if the file does not exist, so the constructor fails for a
             // missing path.
@@ -525,14 +523,11 @@ namespace CDBurnData
             IsHidden = false;
             IsSystem = false;
             // Same per-flag rule as the file constructor: a directory with Hidden plus
-            // Directory sets IsHidden, and IsDirectory is already true before the checks.
+            // Directory sets IsHidden; IsDirectory is always true.
             FileAttributes dirAttributes = dir.Attributes;
-            {
-                if ((dirAttributes & FileAttributes.Directory) != 0) IsDirectory = true;
-                if ((dirAttributes & FileAttributes.ReadOnly) != 0) IsReadOnly = true;
-                if ((dirAttributes & FileAttributes.Hidden) != 0) IsHidden = true;
-                if ((dirAttributes & FileAttributes.System) != 0) IsSystem = true;
-            }
+            if ((dirAttributes & FileAttributes.ReadOnly) != 0) IsReadOnly = true;
+            if ((dirAttributes & FileAttributes.Hidden) != 0) IsHidden = true;
+            if ((dirAttributes & FileAttributes.System) != 0) IsSystem = true;
             Size = 0;
             ByteSize = 0;
             Name = dir.Name;
