@@ -665,12 +665,9 @@ namespace Kies.Common.Metadata
         /// </summary>
         private int GetBitrate(string nBitrate)
         {
-            int extra = 0;
-
             if (nBitrate.Length > 3)
             {
-                extra = 3;
-                nBitrate = nBitrate.Substring(0, nBitrate.Length - extra);
+                nBitrate = nBitrate.Substring(0, nBitrate.Length - 3);
             }
 
             return int.Parse(nBitrate);
