@@ -141,11 +141,14 @@ namespace CalleVex.MainStage.DiskBrowser
 						// name filter
 						foreach (IFileSystemObject_ obj in target.ChildList)
 						{
-							// Names are compared without regard to case with ToUpper. Once "apply
-							// to all" is set, this branch is no longer entered, and the check
-							// below decides instead.
-							if (obj.Name.ToUpper() == xObj.Name.ToUpper() &&
-								(!isApplyAll.Value))
+							// Names are compared without regard to case with ToUpper; a child with
+							// another name is passed over.
+							if (obj.Name.ToUpper() != xObj.Name.ToUpper())
+								continue;
+
+							// Once "apply to all" is set, this branch is no longer entered, and the
+							// check below decides instead.
+							if (!isApplyAll.Value)
 							{
 								string warningMsg = string.Format(Res.SBR_SameFileExist, obj.Name);
 								MessageBoxResult result = WidgetEventAgent.MessageBoxPopupEx(this, TypedMessagePanel.MessageType.Question, Res.CMN_Ok, warningMsg, null, MessageBoxOption.YESNO, null, out isApplyAll, false, Res.CTM_AllApply, 0);
@@ -171,7 +174,7 @@ namespace CalleVex.MainStage.DiskBrowser
 
 							// Once "skip all" is active, a later file whose name matches a child
 							// is skipped without asking.
-							if (isApplyAll.Value && obj.Name.ToUpper() == xObj.Name.ToUpper())
+							if (isApplyAll.Value)
 							{
 								if (isApplyStatus)
 								{
@@ -783,8 +786,10 @@ namespace CalleVex.MainStage.DiskBrowser
 									// name filter
 									foreach (IFileSystemObject_ obj in target.ChildList)
 									{
-										if (obj.Name.ToUpper() == xObj.Name.ToUpper() &&
-											(!isApplyAll.Value))
+										if (obj.Name.ToUpper() != xObj.Name.ToUpper())
+											continue;
+
+										if (!isApplyAll.Value)
 										{
 											string warningMsg = string.Format(Res.SBR_SameFileExist, obj.Name);
 											MessageBoxResult result = WidgetEventAgent.MessageBoxPopupEx(this, TypedMessagePanel.MessageType.Question, Res.CMN_Ok, warningMsg, null, MessageBoxOption.YESNO, null, out isApplyAll, false, Res.CTM_AllApply, 0);
@@ -804,7 +809,7 @@ namespace CalleVex.MainStage.DiskBrowser
 											break;
 										}
 
-										if (isApplyAll.Value && obj.Name.ToUpper() == xObj.Name.ToUpper())
+										if (isApplyAll.Value)
 										{
 											if (isApplyStatus)
 											{
