@@ -341,7 +341,7 @@ namespace Kies.Common.DeviceService
                     {
                         XmlNode tempNode = post[node.Name];
                         if (tempNode != null)
-                            node.InnerText = post[node.Name].InnerText;
+                            node.InnerText = tempNode.InnerText;
                     }
                 }
                 //insert
@@ -424,7 +424,7 @@ namespace Kies.Common.DeviceService
                     {
                         XmlNode tempNode = post[node.Name];
                         if (tempNode != null)
-                            node.InnerText = post[node.Name].InnerText;
+                            node.InnerText = tempNode.InnerText;
                     }
                 }
                 //insert
@@ -1030,7 +1030,7 @@ namespace Kies.Common.DeviceService
                             {
                                 XmlNode tempNode = post[node.Name];
                                 if (tempNode != null)
-                                    node.InnerText = post[node.Name].InnerText;
+                                    node.InnerText = tempNode.InnerText;
                             }
                         }
                         //insert
