@@ -44,23 +44,17 @@ namespace CalleVex.Widget.ImageEditor.Helper
                     // Integer division truncates, so the derived side can come out one pixel
                     // short.
                     newimagheight = newimagwid * db / da;
-
-                    if (newimagheight > newheight)
-                    {
-                        newimagheight = newheight;
-                        newimagwid = newimagheight * da / db;
-                    }
                 }
                 else
                 {
                     newimagwid = (int)width;
                     newimagheight = newimagwid * db / da;
+                }
 
-                    if (newimagheight > newheight)
-                    {
-                        newimagheight = newheight;
-                        newimagwid = newimagheight * da / db;
-                    }
+                if (newimagheight > newheight)
+                {
+                    newimagheight = newheight;
+                    newimagwid = newimagheight * da / db;
                 }
             }
 
