@@ -2088,7 +2088,7 @@ namespace CalleVex.Widget.VideoConverter
                 // value must contain a comma; a missing value counts as too old.
                 string playerVersion = Microsoft.Win32.Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\MediaPlayer\PlayerUpgrade", "PlayerVersion", null) as string;
                 string wmpVersion = playerVersion == null ? null : playerVersion.Substring(0, playerVersion.IndexOf(','));
-                if (playerVersion == null || int.Parse(playerVersion.Substring(0, playerVersion.IndexOf(','))) < 11)
+                if (wmpVersion == null || int.Parse(wmpVersion) < 11)
                 {
                     string message = string.Format(Res.VCW_Install_WMP11, playerVersion);
                     WidgetEventAgent.MessageBoxPopup(this, 
