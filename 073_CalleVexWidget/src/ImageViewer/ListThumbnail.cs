@@ -5,7 +5,6 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Data;
 using System.Windows.Controls.Primitives;
-using System.Windows.Interop;
 using System.IO;
 using CalleVex.Common;
 using CalleVex.Media.MetaData;
