@@ -259,9 +259,10 @@ namespace CalleVex.Widget.CDRip
                     || m_currentGrabber.LastErrorCode == STARBURN_RESULT_CODES.STARBURN_RESULT_CODE_AudioGrabber_Grabbing_Error)
                 {
                     Trace.WriteLine(string.Format("File:{0} - ErrorCode:{1},Error:{2}", m_currentCompressingFile, m_currentGrabber.LastErrorCode, m_currentGrabber.LastError));
-                    if (!string.Equals(filePath, ReName(trackNumber), StringComparison.OrdinalIgnoreCase))
+                    string retryPath = ReName(trackNumber);
+                    if (!string.Equals(filePath, retryPath, StringComparison.OrdinalIgnoreCase))
                     {
-                        Grab(trackNumber, ReName(trackNumber));
+                        Grab(trackNumber, retryPath);
                     }
                 }
                 else
