@@ -579,7 +579,7 @@ namespace CalleVex.Widget.VideoEditor.Pannels {
         /// current video frame as a JPEG to use as the new clip's thumbnail. A nDestIndex of -1
         /// comes from the overlay button.
         /// </summary>
-        public unsafe void InsertTrimmingClip(int nDestIndex) {
+        public void InsertTrimmingClip(int nDestIndex) {
             if (SectionControl.sectioncanvas.bDragDrop)
             {
                 SectionControl.sectioncanvas.bDragDrop = false;
