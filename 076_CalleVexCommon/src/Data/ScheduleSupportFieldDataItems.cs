@@ -1,7 +1,6 @@
 using System.Collections.ObjectModel;
 using CalleVex.Common.Interfaces.DeviceManagement;
 using CalleVex.Common.Resources;
-using CalleVex.Common.Util;
 
 namespace CalleVex.Common.Data
 {
