@@ -1991,11 +1991,10 @@ namespace Kies.Plugin.SyncProviderLib
         /// </summary>
         public static void GetPhonebookItemFromDiffDic(Dictionary<string, string> srcDic, Kies.Common.DeviceServiceLib.DeviceDataService.Data.PhonebookItem updatedData)
         {
+            int emailIdx = 0;
+            int webPageIdx = 0;
             foreach (KeyValuePair<string, string> item in srcDic)
             {
-                // These indexes are declared inside the loop, so every key starts from slot 0.
-                int emailIdx = 0;
-                int webPageIdx = 0;
                 #region Name(first, last, middle, suffix...)
                 //Name(first, last, middle, suffix...)
                 {
@@ -2092,9 +2091,7 @@ namespace Kies.Plugin.SyncProviderLib
 
                         for (int i = 0; i < updatedData.TelNum.Count; i++)
                         {
-                            // The existing entry is looked up by comparing the enum name with the
-                            // dictionary key.
-                            if (updatedData.TelNum[i].Type.ToString() == item.Key)
+                            if (updatedData.TelNum[i].Type == Kies.Common.DeviceServiceLib.DeviceDataService.Data.TelNumbers.TEL_TYPE.TEL_MOBILE)
                             {
                                 tempMobile = updatedData.TelNum[i];
                             }
@@ -2102,13 +2099,11 @@ namespace Kies.Plugin.SyncProviderLib
                         if (tempMobile == null)
                         {
                             tempMobile = new Kies.Common.DeviceServiceLib.DeviceDataService.Data.TelNumbers();
+                            updatedData.TelNum.Add(tempMobile);
                         }
 
                         tempMobile.Type = Kies.Common.DeviceServiceLib.DeviceDataService.Data.TelNumbers.TEL_TYPE.TEL_MOBILE;
                         tempMobile.Value = item.Value;
-                        // The entry is always added to TelNum. When an existing entry was found,
-                        // that same object is added a second time.
-                        updatedData.TelNum.Add(tempMobile);
                     }
                     else if (item.Key == "HomeTelephoneNumber")
                     {
@@ -2116,7 +2111,7 @@ namespace Kies.Plugin.SyncProviderLib
 
                         for (int i = 0; i < updatedData.TelNum.Count; i++)
                         {
-                            if (updatedData.TelNum[i].Type.ToString() == item.Key)
+                            if (updatedData.TelNum[i].Type == Kies.Common.DeviceServiceLib.DeviceDataService.Data.TelNumbers.TEL_TYPE.TEL_HOME)
                             {
                                 tempMobile = updatedData.TelNum[i];
                             }
@@ -2124,11 +2119,11 @@ namespace Kies.Plugin.SyncProviderLib
                         if (tempMobile == null)
                         {
                             tempMobile = new Kies.Common.DeviceServiceLib.DeviceDataService.Data.TelNumbers();
+                            updatedData.TelNum.Add(tempMobile);
                         }
 
                         tempMobile.Type = Kies.Common.DeviceServiceLib.DeviceDataService.Data.TelNumbers.TEL_TYPE.TEL_HOME;
                         tempMobile.Value = item.Value;
-                        updatedData.TelNum.Add(tempMobile);
                     }
                     else if (item.Key == "Home2TelephoneNumber")
                     {
@@ -2136,7 +2131,7 @@ namespace Kies.Plugin.SyncProviderLib
 
                         for (int i = 0; i < updatedData.TelNum.Count; i++)
                         {
-                            if (updatedData.TelNum[i].Type.ToString() == item.Key)
+                            if (updatedData.TelNum[i].Type == Kies.Common.DeviceServiceLib.DeviceDataService.Data.TelNumbers.TEL_TYPE.TEL_HOME2)
                             {
                                 tempMobile = updatedData.TelNum[i];
                             }
@@ -2144,11 +2139,11 @@ namespace Kies.Plugin.SyncProviderLib
                         if (tempMobile == null)
                         {
                             tempMobile = new Kies.Common.DeviceServiceLib.DeviceDataService.Data.TelNumbers();
+                            updatedData.TelNum.Add(tempMobile);
                         }
 
                         tempMobile.Type = Kies.Common.DeviceServiceLib.DeviceDataService.Data.TelNumbers.TEL_TYPE.TEL_HOME2;
                         tempMobile.Value = item.Value;
-                        updatedData.TelNum.Add(tempMobile);
                     }
                     else if (item.Key == "BusinessTelephoneNumber")
                     {
@@ -2156,7 +2151,7 @@ namespace Kies.Plugin.SyncProviderLib
 
                         for (int i = 0; i < updatedData.TelNum.Count; i++)
                         {
-                            if (updatedData.TelNum[i].Type.ToString() == item.Key)
+                            if (updatedData.TelNum[i].Type == Kies.Common.DeviceServiceLib.DeviceDataService.Data.TelNumbers.TEL_TYPE.TEL_OFFICE)
                             {
                                 tempMobile = updatedData.TelNum[i];
                             }
@@ -2164,11 +2159,11 @@ namespace Kies.Plugin.SyncProviderLib
                         if (tempMobile == null)
                         {
                             tempMobile = new Kies.Common.DeviceServiceLib.DeviceDataService.Data.TelNumbers();
+                            updatedData.TelNum.Add(tempMobile);
                         }
 
                         tempMobile.Type = Kies.Common.DeviceServiceLib.DeviceDataService.Data.TelNumbers.TEL_TYPE.TEL_OFFICE;
                         tempMobile.Value = item.Value;
-                        updatedData.TelNum.Add(tempMobile);
                     }
                     else if (item.Key == "Business2TelephoneNumber")
                     {
@@ -2176,7 +2171,7 @@ namespace Kies.Plugin.SyncProviderLib
 
                         for (int i = 0; i < updatedData.TelNum.Count; i++)
                         {
-                            if (updatedData.TelNum[i].Type.ToString() == item.Key)
+                            if (updatedData.TelNum[i].Type == Kies.Common.DeviceServiceLib.DeviceDataService.Data.TelNumbers.TEL_TYPE.TEL_OFFICE2)
                             {
                                 tempMobile = updatedData.TelNum[i];
                             }
@@ -2184,11 +2179,11 @@ namespace Kies.Plugin.SyncProviderLib
                         if (tempMobile == null)
                         {
                             tempMobile = new Kies.Common.DeviceServiceLib.DeviceDataService.Data.TelNumbers();
+                            updatedData.TelNum.Add(tempMobile);
                         }
 
                         tempMobile.Type = Kies.Common.DeviceServiceLib.DeviceDataService.Data.TelNumbers.TEL_TYPE.TEL_OFFICE2;
                         tempMobile.Value = item.Value;
-                        updatedData.TelNum.Add(tempMobile);
                     }
                     else if (item.Key == "HomeFaxNumber")
                     {
@@ -2196,7 +2191,7 @@ namespace Kies.Plugin.SyncProviderLib
 
                         for (int i = 0; i < updatedData.TelNum.Count; i++)
                         {
-                            if (updatedData.TelNum[i].Type.ToString() == item.Key)
+                            if (updatedData.TelNum[i].Type == Kies.Common.DeviceServiceLib.DeviceDataService.Data.TelNumbers.TEL_TYPE.TEL_FAX_HOME)
                             {
                                 tempMobile = updatedData.TelNum[i];
                             }
@@ -2204,11 +2199,11 @@ namespace Kies.Plugin.SyncProviderLib
                         if (tempMobile == null)
                         {
                             tempMobile = new Kies.Common.DeviceServiceLib.DeviceDataService.Data.TelNumbers();
+                            updatedData.TelNum.Add(tempMobile);
                         }
 
                         tempMobile.Type = Kies.Common.DeviceServiceLib.DeviceDataService.Data.TelNumbers.TEL_TYPE.TEL_FAX_HOME;
                         tempMobile.Value = item.Value;
-                        updatedData.TelNum.Add(tempMobile);
                     }
                     else if (item.Key == "BusinessFaxNumber")
                     {
@@ -2216,7 +2211,7 @@ namespace Kies.Plugin.SyncProviderLib
 
                         for (int i = 0; i < updatedData.TelNum.Count; i++)
                         {
-                            if (updatedData.TelNum[i].Type.ToString() == item.Key)
+                            if (updatedData.TelNum[i].Type == Kies.Common.DeviceServiceLib.DeviceDataService.Data.TelNumbers.TEL_TYPE.TEL_FAX_OFFICE)
                             {
                                 tempMobile = updatedData.TelNum[i];
                             }
@@ -2224,11 +2219,11 @@ namespace Kies.Plugin.SyncProviderLib
                         if (tempMobile == null)
                         {
                             tempMobile = new Kies.Common.DeviceServiceLib.DeviceDataService.Data.TelNumbers();
+                            updatedData.TelNum.Add(tempMobile);
                         }
 
                         tempMobile.Type = Kies.Common.DeviceServiceLib.DeviceDataService.Data.TelNumbers.TEL_TYPE.TEL_FAX_OFFICE;
                         tempMobile.Value = item.Value;
-                        updatedData.TelNum.Add(tempMobile);
                     }
                     else if (item.Key == "CarTelephoneNumber")
                     {
@@ -2236,7 +2231,7 @@ namespace Kies.Plugin.SyncProviderLib
 
                         for (int i = 0; i < updatedData.TelNum.Count; i++)
                         {
-                            if (updatedData.TelNum[i].Type.ToString() == item.Key)
+                            if (updatedData.TelNum[i].Type == Kies.Common.DeviceServiceLib.DeviceDataService.Data.TelNumbers.TEL_TYPE.TEL_CAR)
                             {
                                 tempMobile = updatedData.TelNum[i];
                             }
@@ -2244,11 +2239,11 @@ namespace Kies.Plugin.SyncProviderLib
                         if (tempMobile == null)
                         {
                             tempMobile = new Kies.Common.DeviceServiceLib.DeviceDataService.Data.TelNumbers();
+                            updatedData.TelNum.Add(tempMobile);
                         }
 
                         tempMobile.Type = Kies.Common.DeviceServiceLib.DeviceDataService.Data.TelNumbers.TEL_TYPE.TEL_CAR;
                         tempMobile.Value = item.Value;
-                        updatedData.TelNum.Add(tempMobile);
                     }
                     else if (item.Key == "ISDNNumber")
                     {
@@ -2256,7 +2251,7 @@ namespace Kies.Plugin.SyncProviderLib
 
                         for (int i = 0; i < updatedData.TelNum.Count; i++)
                         {
-                            if (updatedData.TelNum[i].Type.ToString() == item.Key)
+                            if (updatedData.TelNum[i].Type == Kies.Common.DeviceServiceLib.DeviceDataService.Data.TelNumbers.TEL_TYPE.TEL_ISDN)
                             {
                                 tempMobile = updatedData.TelNum[i];
                             }
@@ -2264,11 +2259,11 @@ namespace Kies.Plugin.SyncProviderLib
                         if (tempMobile == null)
                         {
                             tempMobile = new Kies.Common.DeviceServiceLib.DeviceDataService.Data.TelNumbers();
+                            updatedData.TelNum.Add(tempMobile);
                         }
 
                         tempMobile.Type = Kies.Common.DeviceServiceLib.DeviceDataService.Data.TelNumbers.TEL_TYPE.TEL_ISDN;
                         tempMobile.Value = item.Value;
-                        updatedData.TelNum.Add(tempMobile);
                     }
                     else if (item.Key == "RadioTelephoneNumber")
                     {
@@ -2276,7 +2271,7 @@ namespace Kies.Plugin.SyncProviderLib
 
                         for (int i = 0; i < updatedData.TelNum.Count; i++)
                         {
-                            if (updatedData.TelNum[i].Type.ToString() == item.Key)
+                            if (updatedData.TelNum[i].Type == Kies.Common.DeviceServiceLib.DeviceDataService.Data.TelNumbers.TEL_TYPE.TEL_RADIO)
                             {
                                 tempMobile = updatedData.TelNum[i];
                             }
@@ -2284,11 +2279,11 @@ namespace Kies.Plugin.SyncProviderLib
                         if (tempMobile == null)
                         {
                             tempMobile = new Kies.Common.DeviceServiceLib.DeviceDataService.Data.TelNumbers();
+                            updatedData.TelNum.Add(tempMobile);
                         }
 
                         tempMobile.Type = Kies.Common.DeviceServiceLib.DeviceDataService.Data.TelNumbers.TEL_TYPE.TEL_RADIO;
                         tempMobile.Value = item.Value;
-                        updatedData.TelNum.Add(tempMobile);
                     }
                     else if (item.Key == "OtherTelephoneNumber")
                     {
@@ -2296,7 +2291,7 @@ namespace Kies.Plugin.SyncProviderLib
 
                         for (int i = 0; i < updatedData.TelNum.Count; i++)
                         {
-                            if (updatedData.TelNum[i].Type.ToString() == item.Key)
+                            if (updatedData.TelNum[i].Type == Kies.Common.DeviceServiceLib.DeviceDataService.Data.TelNumbers.TEL_TYPE.TEL_OTHER)
                             {
                                 tempMobile = updatedData.TelNum[i];
                             }
@@ -2304,17 +2299,20 @@ namespace Kies.Plugin.SyncProviderLib
                         if (tempMobile == null)
                         {
                             tempMobile = new Kies.Common.DeviceServiceLib.DeviceDataService.Data.TelNumbers();
+                            updatedData.TelNum.Add(tempMobile);
                         }
 
                         tempMobile.Type = Kies.Common.DeviceServiceLib.DeviceDataService.Data.TelNumbers.TEL_TYPE.TEL_OTHER;
                         tempMobile.Value = item.Value;
-                        updatedData.TelNum.Add(tempMobile);
                     }
                 }
                 #endregion
                 #region Email
                 //Email
                 {
+                    // A filled email or web page is kept; a new one goes into the next empty slot.
+                    while (emailIdx < updatedData.Email.Count && !String.IsNullOrEmpty(updatedData.Email[emailIdx].Value))
+                        emailIdx++;
                     if (item.Key == "Email1Address")
                     {
                         // Add new item when data is coming without add event
@@ -2358,9 +2356,6 @@ namespace Kies.Plugin.SyncProviderLib
                         item.Key == "HomeAddressPostalCode" || item.Key == "HomeAddressPostOfficeBox" || item.Key == "HomeAddressState" ||
                         item.Key == "HomeAddressStreet")
                     {
-                        // GetAddressesInfo is called with ADDRESS_HOME in every address branch.
-                        // Business and Other fields therefore write to the same entry, and only
-                        // its Type is set differently.
                         Kies.Common.DeviceServiceLib.DeviceDataService.Data.PhonebookSyncHelper.GetAddressesInfo(updatedData, Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_HOME).DomesticType = Kies.Common.DeviceServiceLib.DeviceDataService.Data.Addresses.DOMESTIC_TYPE.DOMESTIC_DOMESTIC;   //AddrOrder값을 Domestic으로 맞춥니다.
                         Kies.Common.DeviceServiceLib.DeviceDataService.Data.PhonebookSyncHelper.GetAddressesInfo(updatedData, Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_HOME).Type = Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_HOME;  
                         if (item.Key == "HomeAddressCity")
@@ -2392,62 +2387,62 @@ namespace Kies.Plugin.SyncProviderLib
                         item.Key == "BusinessAddressPostalCode" || item.Key == "BusinessAddressPostOfficeBox" || item.Key == "BusinessAddressState" ||
                         item.Key == "BusinessAddressStreet")
                     {
-                        Kies.Common.DeviceServiceLib.DeviceDataService.Data.PhonebookSyncHelper.GetAddressesInfo(updatedData, Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_HOME).DomesticType = Kies.Common.DeviceServiceLib.DeviceDataService.Data.Addresses.DOMESTIC_TYPE.DOMESTIC_DOMESTIC;
-                        Kies.Common.DeviceServiceLib.DeviceDataService.Data.PhonebookSyncHelper.GetAddressesInfo(updatedData, Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_HOME).Type = Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_OFFICE;  
+                        Kies.Common.DeviceServiceLib.DeviceDataService.Data.PhonebookSyncHelper.GetAddressesInfo(updatedData, Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_OFFICE).DomesticType = Kies.Common.DeviceServiceLib.DeviceDataService.Data.Addresses.DOMESTIC_TYPE.DOMESTIC_DOMESTIC;
+                        Kies.Common.DeviceServiceLib.DeviceDataService.Data.PhonebookSyncHelper.GetAddressesInfo(updatedData, Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_OFFICE).Type = Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_OFFICE;  
                         if (item.Key == "BusinessAddressCity")
                         {
-                            Kies.Common.DeviceServiceLib.DeviceDataService.Data.PhonebookSyncHelper.GetAddressesInfo(updatedData, Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_HOME).AddrLocality = item.Value;
+                            Kies.Common.DeviceServiceLib.DeviceDataService.Data.PhonebookSyncHelper.GetAddressesInfo(updatedData, Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_OFFICE).AddrLocality = item.Value;
                         }
                         else if (item.Key == "BusinessAddressCountry")
                         {
-                            Kies.Common.DeviceServiceLib.DeviceDataService.Data.PhonebookSyncHelper.GetAddressesInfo(updatedData, Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_HOME).AddrCountry = item.Value;
+                            Kies.Common.DeviceServiceLib.DeviceDataService.Data.PhonebookSyncHelper.GetAddressesInfo(updatedData, Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_OFFICE).AddrCountry = item.Value;
                         }
                         else if (item.Key == "BusinessAddressPostalCode")
                         {
-                            Kies.Common.DeviceServiceLib.DeviceDataService.Data.PhonebookSyncHelper.GetAddressesInfo(updatedData, Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_HOME).AddrPostalCode = item.Value;
+                            Kies.Common.DeviceServiceLib.DeviceDataService.Data.PhonebookSyncHelper.GetAddressesInfo(updatedData, Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_OFFICE).AddrPostalCode = item.Value;
                         }
                         else if (item.Key == "BusinessAddressPostOfficeBox")
                         {
-                            Kies.Common.DeviceServiceLib.DeviceDataService.Data.PhonebookSyncHelper.GetAddressesInfo(updatedData, Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_HOME).AddrPobox = item.Value;
+                            Kies.Common.DeviceServiceLib.DeviceDataService.Data.PhonebookSyncHelper.GetAddressesInfo(updatedData, Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_OFFICE).AddrPobox = item.Value;
                         }
                         else if (item.Key == "BusinessAddressState")
                         {
-                            Kies.Common.DeviceServiceLib.DeviceDataService.Data.PhonebookSyncHelper.GetAddressesInfo(updatedData, Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_HOME).AddrRegion = item.Value;
+                            Kies.Common.DeviceServiceLib.DeviceDataService.Data.PhonebookSyncHelper.GetAddressesInfo(updatedData, Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_OFFICE).AddrRegion = item.Value;
                         }
                         else if (item.Key == "BusinessAddressStreet")
                         {
-                            Kies.Common.DeviceServiceLib.DeviceDataService.Data.PhonebookSyncHelper.GetAddressesInfo(updatedData, Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_HOME).AddrStreet = item.Value;
+                            Kies.Common.DeviceServiceLib.DeviceDataService.Data.PhonebookSyncHelper.GetAddressesInfo(updatedData, Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_OFFICE).AddrStreet = item.Value;
                         }
                     }
                     else if (item.Key == "OtherAddress" || item.Key == "OtherAddressCity" || item.Key == "OtherAddressCountry" ||
                         item.Key == "OtherAddressPostalCode" || item.Key == "OtherAddressPostOfficeBox" || item.Key == "OtherAddressState" ||
                         item.Key == "OtherAddressStreet")
                     {
-                        Kies.Common.DeviceServiceLib.DeviceDataService.Data.PhonebookSyncHelper.GetAddressesInfo(updatedData, Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_HOME).DomesticType = Kies.Common.DeviceServiceLib.DeviceDataService.Data.Addresses.DOMESTIC_TYPE.DOMESTIC_DOMESTIC;  
-                        Kies.Common.DeviceServiceLib.DeviceDataService.Data.PhonebookSyncHelper.GetAddressesInfo(updatedData, Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_HOME).Type = Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_OTHER;  
+                        Kies.Common.DeviceServiceLib.DeviceDataService.Data.PhonebookSyncHelper.GetAddressesInfo(updatedData, Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_OTHER).DomesticType = Kies.Common.DeviceServiceLib.DeviceDataService.Data.Addresses.DOMESTIC_TYPE.DOMESTIC_DOMESTIC;  
+                        Kies.Common.DeviceServiceLib.DeviceDataService.Data.PhonebookSyncHelper.GetAddressesInfo(updatedData, Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_OTHER).Type = Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_OTHER;  
                         if (item.Key == "OtherAddressCity")
                         {
-                            Kies.Common.DeviceServiceLib.DeviceDataService.Data.PhonebookSyncHelper.GetAddressesInfo(updatedData, Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_HOME).AddrLocality = item.Value;
+                            Kies.Common.DeviceServiceLib.DeviceDataService.Data.PhonebookSyncHelper.GetAddressesInfo(updatedData, Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_OTHER).AddrLocality = item.Value;
                         }
                         else if (item.Key == "OtherAddressCountry")
                         {
-                            Kies.Common.DeviceServiceLib.DeviceDataService.Data.PhonebookSyncHelper.GetAddressesInfo(updatedData, Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_HOME).AddrCountry = item.Value;
+                            Kies.Common.DeviceServiceLib.DeviceDataService.Data.PhonebookSyncHelper.GetAddressesInfo(updatedData, Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_OTHER).AddrCountry = item.Value;
                         }
                         else if (item.Key == "OtherAddressPostalCode")
                         {
-                            Kies.Common.DeviceServiceLib.DeviceDataService.Data.PhonebookSyncHelper.GetAddressesInfo(updatedData, Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_HOME).AddrPostalCode = item.Value;
+                            Kies.Common.DeviceServiceLib.DeviceDataService.Data.PhonebookSyncHelper.GetAddressesInfo(updatedData, Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_OTHER).AddrPostalCode = item.Value;
                         }
                         else if (item.Key == "OtherAddressPostOfficeBox")
                         {
-                            Kies.Common.DeviceServiceLib.DeviceDataService.Data.PhonebookSyncHelper.GetAddressesInfo(updatedData, Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_HOME).AddrPobox = item.Value;
+                            Kies.Common.DeviceServiceLib.DeviceDataService.Data.PhonebookSyncHelper.GetAddressesInfo(updatedData, Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_OTHER).AddrPobox = item.Value;
                         }
                         else if (item.Key == "OtherAddressState")
                         {
-                            Kies.Common.DeviceServiceLib.DeviceDataService.Data.PhonebookSyncHelper.GetAddressesInfo(updatedData, Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_HOME).AddrRegion = item.Value;
+                            Kies.Common.DeviceServiceLib.DeviceDataService.Data.PhonebookSyncHelper.GetAddressesInfo(updatedData, Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_OTHER).AddrRegion = item.Value;
                         }
                         else if (item.Key == "OtherAddressStreet")
                         {
-                            Kies.Common.DeviceServiceLib.DeviceDataService.Data.PhonebookSyncHelper.GetAddressesInfo(updatedData, Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_HOME).AddrStreet = item.Value;
+                            Kies.Common.DeviceServiceLib.DeviceDataService.Data.PhonebookSyncHelper.GetAddressesInfo(updatedData, Kies.Common.DeviceServiceLib.DeviceDataService.Data.CommonTypeElement.TYPE.ADDRESS_OTHER).AddrStreet = item.Value;
                         }
                     }
                 }
@@ -2455,6 +2450,8 @@ namespace Kies.Plugin.SyncProviderLib
                 #region WebSite
                 //WebSite
                 {
+                    while (webPageIdx < updatedData.Url.Count && !String.IsNullOrEmpty(updatedData.Url[webPageIdx].Value))
+                        webPageIdx++;
                     if (item.Key == "PersonalHomePage")
                     {
                         // Add new item when data is coming without add event
