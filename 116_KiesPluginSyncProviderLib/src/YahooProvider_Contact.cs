@@ -304,11 +304,11 @@ namespace Kies.Plugin.SyncProviderLib
 					}
 				}
 
-				// If the insert or modify failed, the item is marked deleted instead of throwing,
-				// so the sync keeps going.
+				// If the insert or modify failed, the change is reported as an error.
 				if (originData == null)
 				{
-					item.IsTombstone = true;
+					this.SetLastProcessMethodInfo("End : ApplyChangeData_forContact");
+					throw new Exception("Res.SYN_ERR_CannotUse");
 				}
 
 				item.LastWriteTimeUtc = this.lastAction.Modified;
@@ -325,9 +325,7 @@ namespace Kies.Plugin.SyncProviderLib
 				{
 					if (itemSame is ItemContactMetadata)
 					{
-						// item.IsTombstone is true in this branch, so this condition never holds
-						// and bRealDelete stays true.
-						if (itemSame.Suid == item.Suid && itemSame.ItemId != item.ItemId && !item.IsTombstone)
+						if (itemSame.Suid == item.Suid && itemSame.ItemId != item.ItemId && !itemSame.IsTombstone)
 						{
 							bRealDelete = false;
 							break;
@@ -871,7 +869,7 @@ namespace Kies.Plugin.SyncProviderLib
 			kiesItem.GroupName = tmpGroup = GetValidGroupName(tmpGroup, kiesItem.RecordID);
 
 			_xmlActionBody = string.Format("<category><name>{0}</name></category>",
-				tmpGroup);
+				ReplaceXmlSymbol(tmpGroup));
 			return true;
 		}
 
@@ -2695,7 +2693,6 @@ namespace Kies.Plugin.SyncProviderLib
 			YahooXml xmlDoc = new YahooXml(xmlResponse);
 			if (xmlDoc != null && xmlDoc.IsRootName("contactsync"))
 			{
-				this.lastAction.RevisionNumber = xmlDoc.GetAttributeValue("yahoo:rev");
 				XmlNodeList tmpNodeList = xmlDoc.GetSelectNodes("/contactsync/categories");
 				if (tmpNodeList != null)
 				{
@@ -2944,7 +2941,7 @@ namespace Kies.Plugin.SyncProviderLib
 				{
 					string categoryXml =
 						string.Format("<categories><op>update</op><old><id>{0}</id></old><new><name>{1}</name></new></categories>",
-						item.RecordID, item.GroupName);
+						item.RecordID, ReplaceXmlSymbol(item.GroupName));
 					strData = string.Format(XmlMarkup.CONTACT_SYNC, this.lastAction.RevisionNumber, categoryXml);
 
 					this.lastAction.GroupName = HttpUtility.UrlEncode(item.GroupName);
