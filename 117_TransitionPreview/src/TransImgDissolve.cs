@@ -45,6 +45,7 @@ namespace TransitionPreview
                 g.DrawImage(next_b, 0, 0, m_ptCanvasSize.X, m_ptCanvasSize.Y);
             }
 
+            g.Dispose();
             return true;
         }
 
