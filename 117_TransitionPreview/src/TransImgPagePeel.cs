@@ -70,6 +70,11 @@ namespace TransitionPreview
             ALImageAttributes.SetColorMatrix(ALColorMatrix, System.Drawing.Imaging.ColorMatrixFlag.Default, System.Drawing.Imaging.ColorAdjustType.Bitmap);
             g.DrawImage(b, new Rectangle(nStartX + (m_ptCanvasSize.X - IN_SIZE_X), 0, m_ptCanvasSize.X / 5, m_ptCanvasSize.Y), 0, 0, m_ptCanvasSize.X / 5, m_ptCanvasSize.Y, GraphicsUnit.Pixel, ALImageAttributes);
 
+            ALImageAttributes.Dispose();
+            NAMI_tmpG.Dispose();
+            b.Dispose();
+            g.Dispose();
+
             return true;
         }
     }
