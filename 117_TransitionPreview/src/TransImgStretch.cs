@@ -58,6 +58,7 @@ namespace TransitionPreview
                             nExpandH,
                             GraphicsUnit.Pixel);
 
+            g_img.Dispose();
             // Returns true on every path.
             return true;
         }
