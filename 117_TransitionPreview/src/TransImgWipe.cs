@@ -50,6 +50,9 @@ namespace TransitionPreview
 
             // 前イメージ描画
             g.DrawImage(prev_b, 0, 0, m_ptCanvasSize.X, m_ptCanvasSize.Y);
+            gp.Dispose();
+            rg.Dispose();
+            g.Dispose();
             return true;
         }
         public bool ZoomBoxes(Bitmap prev_b, Bitmap next_b, Bitmap org_b, int nBox)
@@ -84,6 +87,9 @@ namespace TransitionPreview
 
             // 前イメージ描画
             g.DrawImage(prev_b, 0, 0, m_ptCanvasSize.X, m_ptCanvasSize.Y);
+            gp.Dispose();
+            rg.Dispose();
+            g.Dispose();
             return true;
         }
         public bool ClockWipe(Bitmap prev_b, Bitmap next_b, Bitmap org_b, int nCircle)
@@ -101,10 +107,11 @@ namespace TransitionPreview
             // GraphicsPathオブジェクトを作成しオブジェクトを追加する
             GraphicsPath gp = new GraphicsPath();
 
-            // Phase 1 is chosen only while nEndSpinScale_4 is still zero. After that, phase 2
-            // measures nCircle minus nEndSpinScale_1, so the sweep down the right edge starts at y
-            // = 0. For example, if phase 1 ended at 200, then frame 250 draws down to y = 50.
-            if ((m_ptCanvasSize.X / 2) + nCircle <= m_ptCanvasSize.Y && nEndSpinScale_4 == 0)
+            // Phase 1 sweeps the top edge to the right corner, and only while nEndSpinScale_4 is
+            // still zero. After that, phase 2 measures nCircle minus nEndSpinScale_1, so the sweep
+            // down the right edge starts at y = 0. For example, if phase 1 ended at 200, then
+            // frame 250 draws down to y = 50.
+            if ((m_ptCanvasSize.X / 2) + nCircle <= m_ptCanvasSize.X && nEndSpinScale_4 == 0)
             {
                 gp.AddLine(m_ptCanvasSize.X / 2, m_ptCanvasSize.Y / 2, m_ptCanvasSize.X / 2, 0);
                 gp.AddLine(m_ptCanvasSize.X / 2, 0, (m_ptCanvasSize.X / 2) + nCircle, 0);
@@ -189,6 +196,9 @@ namespace TransitionPreview
 
             // 前イメージ描画
             g.DrawImage(prev_b, 0, 0, m_ptCanvasSize.X, m_ptCanvasSize.Y);
+            gp.Dispose();
+            rg.Dispose();
+            g.Dispose();
             return true;
         }
 
@@ -217,8 +227,7 @@ namespace TransitionPreview
 			// GraphicsPathオブジェクトを作成しオブジェクトを追加する
 			GraphicsPath gp = new GraphicsPath();
 
-			// The phase 1 test compares against X, not Y as ClockWipe does. Two edges open outward
-			// from the top centre at the same rate.
+			// Two edges open outward from the top centre at the same rate.
 			if ((m_ptCanvasSize.X / 2) + nCircle <= m_ptCanvasSize.X && nEndSpinScale_4 == 0)
 			{
 				gp.AddLine(m_ptCanvasSize.X / 2, m_ptCanvasSize.Y, m_ptCanvasSize.X / 2, 0);
@@ -260,6 +269,9 @@ namespace TransitionPreview
 
 			// 前イメージ描画
 			g.DrawImage(prev_b, 0, 0, m_ptCanvasSize.X, m_ptCanvasSize.Y);
+			gp.Dispose();
+			rg.Dispose();
+			g.Dispose();
 			return true;
 		}
 
@@ -292,6 +304,9 @@ namespace TransitionPreview
 
             // 前イメージ描画
             g.DrawImage(prev_b, 0, 0, m_ptCanvasSize.X, m_ptCanvasSize.Y);
+            gp.Dispose();
+            rg.Dispose();
+            g.Dispose();
             return true;
         }
 
@@ -388,6 +403,9 @@ namespace TransitionPreview
 
 			// 前イメージ描画
 			g.DrawImage(prev_b, 0, 0, m_ptCanvasSize.X, m_ptCanvasSize.Y);
+			gp.Dispose();
+			rg.Dispose();
+			g.Dispose();
 			return true;
 		}
 
@@ -489,6 +507,9 @@ namespace TransitionPreview
 
 			// 前イメージ描画
 			g.DrawImage(prev_b, 0, 0, m_ptCanvasSize.X, m_ptCanvasSize.Y);
+			gp.Dispose();
+			rg.Dispose();
+			g.Dispose();
 			return true;
 		}
 
@@ -558,6 +579,9 @@ namespace TransitionPreview
 
             // 前イメージ描画
             g.DrawImage(prev_b, 0, 0, m_ptCanvasSize.X, m_ptCanvasSize.Y);
+			gp.Dispose();
+			rg.Dispose();
+			g.Dispose();
 			return true;
         }
 		public bool Propeller(Bitmap prev_b, Bitmap next_b, Bitmap org_b, int nCircle)
@@ -677,6 +701,9 @@ namespace TransitionPreview
 
 			// 前イメージ描画
 			g.DrawImage(prev_b, 0, 0, m_ptCanvasSize.X, m_ptCanvasSize.Y);
+			gp.Dispose();
+			rg.Dispose();
+			g.Dispose();
 			return true;
 		}
 
@@ -706,6 +733,7 @@ namespace TransitionPreview
 				// copied from the same place in prev_b without scaling.
 				g.DrawImage(prev_b, new Rectangle(nX + (30 * i) , nY, 30 - nBlindVerticalSize, nH), (nX + (30 * i) ), nY, 30 - nBlindVerticalSize, nH, GraphicsUnit.Pixel);
 			}
+			g.Dispose();
 			return true;
 		}
 
@@ -730,6 +758,7 @@ namespace TransitionPreview
 			{
 				g.DrawImage(prev_b, new Rectangle(nX, nY + (30 * i), nW, 30 - nBlindHorizontallSize), nX, nY + (30 * i), nW, 30 - nBlindHorizontallSize, GraphicsUnit.Pixel);
 			}
+			g.Dispose();
 			return true;
 		}
 	}
