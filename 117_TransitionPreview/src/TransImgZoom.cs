@@ -53,6 +53,7 @@ namespace TransitionPreview
                     ALImageAttributes = new System.Drawing.Imaging.ImageAttributes();
                     ALImageAttributes.SetColorMatrix(ALColorMatrix, System.Drawing.Imaging.ColorMatrixFlag.Default, System.Drawing.Imaging.ColorAdjustType.Bitmap);
                     g.DrawImage(prev_b, new Rectangle(0, 0, m_ptCanvasSize.X * 3 - SIZE_X, m_ptCanvasSize.Y * 3 - SIZE_Y), 0, 0, m_ptCanvasSize.X, m_ptCanvasSize.Y, GraphicsUnit.Pixel, ALImageAttributes);
+                    ALImageAttributes.Dispose();
                 }
                 else
                 {
@@ -67,6 +68,7 @@ namespace TransitionPreview
                 g.DrawImage(prev_b, new Rectangle(0, 0, m_ptCanvasSize.X + SIZE_X, m_ptCanvasSize.Y + SIZE_Y), 0, 0, m_ptCanvasSize.X, m_ptCanvasSize.Y, GraphicsUnit.Pixel);
             }
 
+            g.Dispose();
             return true;
         }
 
@@ -104,6 +106,8 @@ namespace TransitionPreview
                 // stay visible inside until the rectangle closes.
                 g.ExcludeClip(region);
                 g.DrawImage(next_b, 0, 0, m_ptCanvasSize.X, m_ptCanvasSize.Y);
+                path.Dispose();
+                region.Dispose();
             }
             else
             {
@@ -118,6 +122,7 @@ namespace TransitionPreview
                 }
             }
 
+            g.Dispose();
             return true;
         }
 
