@@ -800,6 +800,10 @@ namespace CalleVex.Widget.VideoEditor.Pannels
                 {
                     #region Next Bitmap Reset
                     // Allocated fresh on each tick.
+                    if (m_nextTemp != null)
+                    {
+                        m_nextTemp.Dispose();
+                    }
                     m_nextTemp = new Bitmap(IMAGESIZEX, IMAGESIZEY);
 
                     Graphics g = Graphics.FromImage(m_nextTemp);
@@ -831,6 +835,10 @@ namespace CalleVex.Widget.VideoEditor.Pannels
                 else
                 {
                     #region Next Bitmap Reset
+                    if (m_nextTemp != null)
+                    {
+                        m_nextTemp.Dispose();
+                    }
                     m_nextTemp = new Bitmap(IMAGESIZEX, IMAGESIZEY);
 
                     Graphics g = Graphics.FromImage(m_nextTemp);
@@ -861,6 +869,10 @@ namespace CalleVex.Widget.VideoEditor.Pannels
                 else
                 {
                     #region Next Bitmap Reset
+                    if (m_nextTemp != null)
+                    {
+                        m_nextTemp.Dispose();
+                    }
                     m_nextTemp = new Bitmap(IMAGESIZEX, IMAGESIZEY);
 
                     Graphics g = Graphics.FromImage(m_nextTemp);
@@ -892,6 +904,10 @@ namespace CalleVex.Widget.VideoEditor.Pannels
                 else
                 {
                     #region Next Bitmap Reset
+                    if (m_nextTemp != null)
+                    {
+                        m_nextTemp.Dispose();
+                    }
                     m_nextTemp = new Bitmap(IMAGESIZEX, IMAGESIZEY);
 
                     Graphics g = Graphics.FromImage(m_nextTemp);
@@ -922,6 +938,10 @@ namespace CalleVex.Widget.VideoEditor.Pannels
                 else
                 {
                     #region Next Bitmap Reset
+                    if (m_nextTemp != null)
+                    {
+                        m_nextTemp.Dispose();
+                    }
                     m_nextTemp = new Bitmap(IMAGESIZEX, IMAGESIZEY);
 
                     Graphics g = Graphics.FromImage(m_nextTemp);
@@ -952,6 +972,10 @@ namespace CalleVex.Widget.VideoEditor.Pannels
                 else
                 {
                     #region Next Bitmap Reset
+                    if (m_nextTemp != null)
+                    {
+                        m_nextTemp.Dispose();
+                    }
                     m_nextTemp = new Bitmap(IMAGESIZEX, IMAGESIZEY);
 
                     Graphics g = Graphics.FromImage(m_nextTemp);
@@ -982,6 +1006,10 @@ namespace CalleVex.Widget.VideoEditor.Pannels
                 else
                 {
                     #region Next Bitmap Reset
+                    if (m_nextTemp != null)
+                    {
+                        m_nextTemp.Dispose();
+                    }
                     m_nextTemp = new Bitmap(IMAGESIZEX, IMAGESIZEY);
 
                     Graphics g = Graphics.FromImage(m_nextTemp);
@@ -1010,6 +1038,10 @@ namespace CalleVex.Widget.VideoEditor.Pannels
                 else
                 {
                     #region Next Bitmap Reset
+                    if (m_nextTemp != null)
+                    {
+                        m_nextTemp.Dispose();
+                    }
                     m_nextTemp = new Bitmap(IMAGESIZEX, IMAGESIZEY);
 
                     Graphics g = Graphics.FromImage(m_nextTemp);
