@@ -1405,16 +1405,13 @@ namespace CalleVex.Sync
 
         private void GetPhonebookItemFromDiffDic(Dictionary<string, string> srcDic, PhonebookItem updatedData)
         {
+            int nIndexPhone = 0;
+            int nIndexEmail = 0;
+            int nIndexHomePage = 0;
             // Keys are the desktop field names returned by the merge; keys not listed here are
             // ignored.
             foreach (KeyValuePair<string, string> t in srcDic)
             {
-                // These indices start at zero for each key, so each telephone, email or URL entry
-                // is written to slot 0.
-                int nIndexPhone = 0;
-                int nIndexEmail = 0;
-                int nIndexHomePage = 0;
-
                 if (t.Key == "FirstName")
                 {
                     updatedData.FirstName = t.Value;
