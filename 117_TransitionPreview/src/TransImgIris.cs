@@ -63,8 +63,11 @@ namespace TransitionPreview
 
                 // 转换图像的底板
                 g_img.DrawImage(prev_b, 0, 0, m_ptCanvasSize.X, m_ptCanvasSize.Y);
+                path.Dispose();
+                clipRegion.Dispose();
             }
 
+            g_img.Dispose();
             // Returns true on every path.
             return true;
         }
@@ -224,6 +227,7 @@ namespace TransitionPreview
                 }
             }
 
+            g_img.Dispose();
             // Returns true on every path.
             return true;
         }
@@ -363,6 +367,7 @@ namespace TransitionPreview
                 }
             }
 
+            g_img.Dispose();
             // Returns true on every path.
             return true;
         }
