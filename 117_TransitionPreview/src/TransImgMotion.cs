@@ -104,6 +104,9 @@ namespace TransitionPreview
                                imgAttr);
             }
 
+            imgAttr.Dispose();
+            mtx.Dispose();
+            g_img.Dispose();
             return true;
         }
 
@@ -200,6 +203,8 @@ namespace TransitionPreview
                                GraphicsUnit.Pixel);
             }
 
+            mtx.Dispose();
+            g_img.Dispose();
             // Returns true on every path.
             return true;
         }
