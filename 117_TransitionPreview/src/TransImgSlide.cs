@@ -178,6 +178,7 @@ namespace TransitionPreview
                 }
             }
 
+            g_img.Dispose();
             // Returns true on every path; no result is reported as failure.
             return true;
         }
