@@ -224,6 +224,7 @@ namespace TransitionPreview
             OffsetFilter(prev_b, next_b, 1);
             Graphics g = Graphics.FromImage(org_b);
             g.DrawImage(prev_b, 0, 0, m_ptCanvasSize.X, m_ptCanvasSize.Y);
+            g.Dispose();
 
             return true;
         }
@@ -273,6 +274,7 @@ namespace TransitionPreview
                     ALImageAttributes = new System.Drawing.Imaging.ImageAttributes();
                     ALImageAttributes.SetColorMatrix(ALColorMatrix, System.Drawing.Imaging.ColorMatrixFlag.Default, System.Drawing.Imaging.ColorAdjustType.Bitmap);
                     g.DrawImage(next_b, new Rectangle(0, 0, m_ptCanvasSize.X, m_ptCanvasSize.Y), 0, 0, m_ptCanvasSize.X, m_ptCanvasSize.Y, GraphicsUnit.Pixel, ALImageAttributes);
+                    ALImageAttributes.Dispose();
                 }
                 else
                 {
@@ -284,6 +286,7 @@ namespace TransitionPreview
                 g.DrawImage(next_b, 0, 0, m_ptCanvasSize.X, m_ptCanvasSize.Y);
             }
 
+            g.Dispose();
             return true;
         }
 
@@ -328,6 +331,7 @@ namespace TransitionPreview
                     ALImageAttributes = new System.Drawing.Imaging.ImageAttributes();
                     ALImageAttributes.SetColorMatrix(ALColorMatrix, System.Drawing.Imaging.ColorMatrixFlag.Default, System.Drawing.Imaging.ColorAdjustType.Bitmap);
                     g.DrawImage(next_b, new Rectangle(0, 0, m_ptCanvasSize.X, m_ptCanvasSize.Y), 0, 0, m_ptCanvasSize.X, m_ptCanvasSize.Y, GraphicsUnit.Pixel, ALImageAttributes);
+                    ALImageAttributes.Dispose();
                 }
                 else
                 {
@@ -339,6 +343,7 @@ namespace TransitionPreview
                 g.DrawImage(next_b, 0, 0, m_ptCanvasSize.X, m_ptCanvasSize.Y);
             }
 
+            g.Dispose();
             return true;
         }
 
@@ -374,6 +379,7 @@ namespace TransitionPreview
                     ALImageAttributes = new System.Drawing.Imaging.ImageAttributes();
                     ALImageAttributes.SetColorMatrix(ALColorMatrix, System.Drawing.Imaging.ColorMatrixFlag.Default, System.Drawing.Imaging.ColorAdjustType.Bitmap);
                     g.DrawImage(next_b, new Rectangle(0, 0, m_ptCanvasSize.X, m_ptCanvasSize.Y), 0, 0, m_ptCanvasSize.X, m_ptCanvasSize.Y, GraphicsUnit.Pixel, ALImageAttributes);
+                    ALImageAttributes.Dispose();
                 }
                 else
                 {
@@ -385,6 +391,7 @@ namespace TransitionPreview
                 g.DrawImage(next_b, 0, 0, m_ptCanvasSize.X, m_ptCanvasSize.Y);
             }
 
+            g.Dispose();
             return true;
         }
 
@@ -419,6 +426,7 @@ namespace TransitionPreview
                     ALImageAttributes = new System.Drawing.Imaging.ImageAttributes();
                     ALImageAttributes.SetColorMatrix(ALColorMatrix, System.Drawing.Imaging.ColorMatrixFlag.Default, System.Drawing.Imaging.ColorAdjustType.Bitmap);
                     g.DrawImage(next_b, new Rectangle(0, 0, m_ptCanvasSize.X, m_ptCanvasSize.Y), 0, 0, m_ptCanvasSize.X, m_ptCanvasSize.Y, GraphicsUnit.Pixel, ALImageAttributes);
+                    ALImageAttributes.Dispose();
                 }
                 else
                 {
@@ -430,6 +438,7 @@ namespace TransitionPreview
                 g.DrawImage(next_b, 0, 0, m_ptCanvasSize.X, m_ptCanvasSize.Y);
             }
 
+            g.Dispose();
             return true;
         }
     }
