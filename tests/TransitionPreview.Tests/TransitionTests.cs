@@ -25,6 +25,17 @@ public class TransitionTests
     }
 
     [Fact]
+    public void ClockWipeSweepsTheTopEdgeUntilTheHandReachesTheCorner()
+    {
+        TransImgWipe.nEndSpinScale_1 = TransImgWipe.nEndSpinScale_2 = TransImgWipe.nEndSpinScale_3 = TransImgWipe.nEndSpinScale_4 = 0;
+        var wipe = new TransImgWipe(new Point(270, 200));
+        // Stepped as the preview does on its 270x200 canvas; the hand's last stop on the top edge
+        // is 135 + 120 = 255, and nEndSpinScale_1 keeps the last frame of that phase.
+        for (int n = 20; n <= 200; n += 20) wipe.ClockWipe(Solid(100), Solid(200), Solid(0), n);
+        Assert.Equal(120, TransImgWipe.nEndSpinScale_1);
+    }
+
+    [Fact]
     public void ImageTooWideForANarrowScreenIsCentredInsideIt()
     {
         int x = 0, y = 0, w = 0, h = 0;
