@@ -142,27 +142,12 @@ namespace CalleVex.Common.Data
         {
             foreach (PhonebookItem listItem in _addChangedItemList)
             {
-                if (listItem.Equals(oldItem))
-                {
-                    _addChangedItemList.Remove(listItem);
-                    _addChangedItemList.Add(newitem);
-                    CheckIsChaned();
-                    return;
-                }
             }
 
             foreach (PhonebookItem listItem in _updateChangedItemList)
             {
-                if (listItem.Equals(oldItem))
-                {
-                    _updateChangedItemList.Remove(listItem);
-                    _updateChangedItemList.Add(newitem);
-                    CheckIsChaned();
-                    return;
-                }
             }
-            _updateChangedItemList.Add(newitem);
-            CheckIsChaned();
+            UpdateItem(oldItem, newitem);
         }
 
         /// <summary>

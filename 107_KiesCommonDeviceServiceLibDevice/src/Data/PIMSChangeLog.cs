@@ -149,8 +149,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 		}
 
 		/// <summary>
-		/// Merges like UpdateItem. Entries are cast to PhonebookItem one by one until the match is
-		/// found, so another type met before it throws InvalidCastException here.
+		/// Every entry in both lists is cast to PhonebookItem, so any other type in the log throws
+		/// InvalidCastException here; then the item is merged as UpdateItem does.
 		/// </summary>
 		public void UpdateItemA(PhonebookItem oldItem, PhonebookItem newitem)
 		{
@@ -158,27 +158,12 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 			foreach (object _item in _addChangedItemList)
 			{
 				PhonebookItem phoneitem = (PhonebookItem)_item;
-				if (phoneitem.Equals(oldItem))
-				{
-					this._addChangedItemList.Remove(phoneitem);
-					this._addChangedItemList.Add(newitem);
-					this.CheckIsChaned();
-					return;
-				}
 			}
 			foreach (object _item in _updateChangedItemList)
 			{
 				PhonebookItem phoneitem = (PhonebookItem)_item;
-				if (phoneitem.Equals(oldItem))
-				{
-					this._updateChangedItemList.Remove(phoneitem);
-					this._updateChangedItemList.Add(newitem);
-					this.CheckIsChaned();
-					return;
-				}
 			}
-			this._updateChangedItemList.Add(newitem);
-			this.CheckIsChaned();
+			this.UpdateItem(oldItem, newitem);
 		}
 
 		/// <summary>
