@@ -148,13 +148,14 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             schema = schema.Replace("\r", null);
             schema = schema.TrimStart(' ');
 
-            // Every run of spaces is collapsed to one and the space after each comma removed, so
-            // the first token of each entry is the column name.
-            while (schema.Contains("  "))
+            string replaceKey = " ";
+            // Each pass turns a run of i+2 spaces into one. After 20 passes, runs up to 21 spaces
+            // are collapsed, so the first token of each entry is the column name.
+            for (int i = 0; i < 20; i++)
             {
-                schema = schema.Replace("  ", " ");
+                schema = schema.Replace(replaceKey, " ");
+                replaceKey = replaceKey + " ";
             }
-            schema = schema.Replace(", ", ",");
 
             string[] strArray = schema.Split(splitChar);
             // plus 2 is for ID and SUID column
@@ -167,7 +168,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             // because there is no ID and SUID column in MDB schema, it starts from 2th column
             foreach (string str in strArray)
             {
-                string[] pairString = str.Split(' ');
+                string[] pairString = str.Trim().Split(' ');
                 // index 0 is the column name
                 schemaArray.SetValue(pairString[0], cnt++);
             }
