@@ -796,7 +796,6 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             }
             // Every transfer above has already been waited on one by one, so the pass ends here
             // even when fewer files were sent than fileNumber counted.
-            fileNumber = 0;
             State = ServiceState.Saved;
         }
 
