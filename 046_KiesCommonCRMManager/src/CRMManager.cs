@@ -1730,18 +1730,19 @@ namespace Kies.Common.CRMManager
 					#endregion
                     break;
                 case CRM_Category.AppStore:
+                    actionParam = EscapeJson(actionParam);
                     #region formating DAppStore
 					switch ((AppStoreAction) action)
 					{
 						case AppStoreAction.AppsSaveToDeviceSuccess:
 							level3name = "TransferCount";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"{0}\",\"Result\":\"{1}\"}}", EscapeJson(actionParam), success);
+							data = string.Format("{{\"usageObjKey\":\"{0}\",\"Result\":\"{1}\"}}", actionParam, success);
 							break;
 						case AppStoreAction.AppsSaveToDeviceFail:
 							level3name = "TransferCount";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"{0}\",\"Result\":\"{1}\"}}", EscapeJson(actionParam), success);
+							data = string.Format("{{\"usageObjKey\":\"{0}\",\"Result\":\"{1}\"}}", actionParam, success);
 							break;
                         default:
 							return false;
@@ -2133,143 +2134,144 @@ namespace Kies.Common.CRMManager
 					#endregion
                     break;
                 case CRM_Category.BackupRestore:
+                    actionParam = EscapeJson(actionParam);
                     #region formating BackUpCategory
 					switch ((BackUpAction) action)
 					{
 						case BackUpAction.Backup_cat_Phonebook:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Phonebook\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+							data = string.Format("{{\"usageObjKey\":\"Phonebook\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
 						case BackUpAction.Backup_cat_Calendar:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Calendar\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+							data = string.Format("{{\"usageObjKey\":\"Calendar\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
 						case BackUpAction.Backup_cat_Memo:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Memo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+							data = string.Format("{{\"usageObjKey\":\"Memo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
 						case BackUpAction.Backup_cat_Task:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Task\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+							data = string.Format("{{\"usageObjKey\":\"Task\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
 						case BackUpAction.Backup_cat_Message:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Message\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+							data = string.Format("{{\"usageObjKey\":\"Message\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
 						case BackUpAction.Backup_cat_Email:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Email\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+							data = string.Format("{{\"usageObjKey\":\"Email\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
 						case BackUpAction.Backup_cat_Configuration:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Configuration\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+							data = string.Format("{{\"usageObjKey\":\"Configuration\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
 						case BackUpAction.Backup_cat_Bookmark:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Bookmark\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+							data = string.Format("{{\"usageObjKey\":\"Bookmark\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
 						case BackUpAction.Backup_cat_Minidiary:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Minidiary\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+							data = string.Format("{{\"usageObjKey\":\"Minidiary\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
 						case BackUpAction.Backup_cat_Music:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Music\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+							data = string.Format("{{\"usageObjKey\":\"Music\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
 						case BackUpAction.Backup_cat_Photo:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Photo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+							data = string.Format("{{\"usageObjKey\":\"Photo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
 						case BackUpAction.Backup_cat_Video:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Video\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+							data = string.Format("{{\"usageObjKey\":\"Video\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
 						case BackUpAction.Backup_cat_Others:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Others\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+							data = string.Format("{{\"usageObjKey\":\"Others\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
 						case BackUpAction.Backup_cat_Account:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Account\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+							data = string.Format("{{\"usageObjKey\":\"Account\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
 						case BackUpAction.Backup_cat_Network:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Network\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+							data = string.Format("{{\"usageObjKey\":\"Network\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
 						case BackUpAction.Backup_cat_Call:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Call\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+							data = string.Format("{{\"usageObjKey\":\"Call\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
 						case BackUpAction.Backup_cat_Application:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Application\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+							data = string.Format("{{\"usageObjKey\":\"Application\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
 						case BackUpAction.Backup_cat_Navigation:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"Navigation\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+							data = string.Format("{{\"usageObjKey\":\"Navigation\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
 						case BackUpAction.Backup_cat_DRM:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"DRM\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+							data = string.Format("{{\"usageObjKey\":\"DRM\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
 						case BackUpAction.Backup_cat_PenMemo:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"PenMemo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+							data = string.Format("{{\"usageObjKey\":\"PenMemo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
 						case BackUpAction.Backup_cat_EBook:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"EBook\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+							data = string.Format("{{\"usageObjKey\":\"EBook\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
 						case BackUpAction.Backup_cat_SMemo:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"SMemo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+							data = string.Format("{{\"usageObjKey\":\"SMemo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
 						case BackUpAction.Backup_cat_SNote:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"SNote\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+							data = string.Format("{{\"usageObjKey\":\"SNote\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
 						case BackUpAction.Backup_cat_SPlanner:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"SNote\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+							data = string.Format("{{\"usageObjKey\":\"SNote\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
 						case BackUpAction.Backup_cat_SMemo2:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"SPlanner\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+							data = string.Format("{{\"usageObjKey\":\"SPlanner\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
 						case BackUpAction.Backup_cat_TMemo2:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"SMemo2\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+							data = string.Format("{{\"usageObjKey\":\"SMemo2\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
 						case BackUpAction.Backup_cat_SNote3:
 							level3name = "Backup";
 							ccrDataType = "OA";
-							data = string.Format("{{\"usageObjKey\":\"TMemo2\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+							data = string.Format("{{\"usageObjKey\":\"TMemo2\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 							break;
                         default:
 							// Backup and restore actions share this category; any action not
@@ -2279,137 +2281,137 @@ namespace Kies.Common.CRMManager
 								case RestoreAction.Restore_cat_Phonebook:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"Phonebook\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+									data = string.Format("{{\"usageObjKey\":\"Phonebook\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
 								case RestoreAction.Restore_cat_Calendar:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"Calendar\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+									data = string.Format("{{\"usageObjKey\":\"Calendar\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
 								case RestoreAction.Restore_cat_Memo:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"Memo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+									data = string.Format("{{\"usageObjKey\":\"Memo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
 								case RestoreAction.Restore_cat_Task:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"Task\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+									data = string.Format("{{\"usageObjKey\":\"Task\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
 								case RestoreAction.Restore_cat_Message:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"Message\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+									data = string.Format("{{\"usageObjKey\":\"Message\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
 								case RestoreAction.Restore_cat_Email:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"Email\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+									data = string.Format("{{\"usageObjKey\":\"Email\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
 								case RestoreAction.Restore_cat_Configuration:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"Configuration\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+									data = string.Format("{{\"usageObjKey\":\"Configuration\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
 								case RestoreAction.Restore_cat_Bookmark:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"Bookmark\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+									data = string.Format("{{\"usageObjKey\":\"Bookmark\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
 								case RestoreAction.Restore_cat_Minidiary:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"Minidiary\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+									data = string.Format("{{\"usageObjKey\":\"Minidiary\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
 								case RestoreAction.Restore_cat_Music:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"Music\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+									data = string.Format("{{\"usageObjKey\":\"Music\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
 								case RestoreAction.Restore_cat_Photo:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"Photo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+									data = string.Format("{{\"usageObjKey\":\"Photo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
 								case RestoreAction.Restore_cat_Video:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"Video\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+									data = string.Format("{{\"usageObjKey\":\"Video\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
 								case RestoreAction.Restore_cat_Others:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"Others\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+									data = string.Format("{{\"usageObjKey\":\"Others\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
 								case RestoreAction.Restore_cat_Account:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"Account\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+									data = string.Format("{{\"usageObjKey\":\"Account\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
 								case RestoreAction.Restore_cat_Network:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"Network\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+									data = string.Format("{{\"usageObjKey\":\"Network\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
 								case RestoreAction.Restore_cat_Call:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"Call\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+									data = string.Format("{{\"usageObjKey\":\"Call\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
 								case RestoreAction.Restore_cat_Application:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"Application\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+									data = string.Format("{{\"usageObjKey\":\"Application\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
 								case RestoreAction.Restore_cat_Navigation:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"Navigation\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+									data = string.Format("{{\"usageObjKey\":\"Navigation\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
 								case RestoreAction.Restore_cat_DRM:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"DRM\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+									data = string.Format("{{\"usageObjKey\":\"DRM\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
 								case RestoreAction.Restore_cat_PenMemo:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"PenMemo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+									data = string.Format("{{\"usageObjKey\":\"PenMemo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
 								case RestoreAction.Restore_cat_EBook:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"EBook\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+									data = string.Format("{{\"usageObjKey\":\"EBook\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
 								case RestoreAction.Restore_cat_SMemo:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"SMemo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+									data = string.Format("{{\"usageObjKey\":\"SMemo\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
 								case RestoreAction.Restore_cat_SNote:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"SNote\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+									data = string.Format("{{\"usageObjKey\":\"SNote\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
 								case RestoreAction.Restore_cat_SPlanner:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"SNote\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+									data = string.Format("{{\"usageObjKey\":\"SNote\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
 								case RestoreAction.Restore_cat_SMemo2:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"SPlanner\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+									data = string.Format("{{\"usageObjKey\":\"SPlanner\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
 								case RestoreAction.Restore_cat_TMemo2:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"SMemo2\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+									data = string.Format("{{\"usageObjKey\":\"SMemo2\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
 								case RestoreAction.Restore_cat_SNote3:
 									level3name = "Restore";
 									ccrDataType = "OA";
-									data = string.Format("{{\"usageObjKey\":\"TMemo2\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, EscapeJson(actionParam));
+									data = string.Format("{{\"usageObjKey\":\"TMemo2\",\"Result\":\"{0}\",\"ErrorMsg\":\"{1}\"}}", success, actionParam);
 									break;
                                 default:
 									return false;
