@@ -2504,13 +2504,13 @@ namespace CalleVex.Common.Util.CSVUtil
 
                 if (str.Length == 1)
                 {
-                    message.AppendFormat("\"{0}\"", (str[0] ?? string.Empty).Replace("\"", "\"\""));
+                    message.AppendFormat("\"{0}\"", GetValue(str[0]).Replace("\"", "\"\""));
                 }
                 else
                 {
                     for (int i = 0; i < str.Length; i++)
                     {
-                        message.AppendFormat("\"{0}\"{1}", (str[i] ?? string.Empty).Replace("\"", "\"\""), deli);
+                        message.AppendFormat("\"{0}\"{1}", GetValue(str[i]).Replace("\"", "\"\""), deli);
 
                     }
                     // Removes the delimiter appended after the last value.
