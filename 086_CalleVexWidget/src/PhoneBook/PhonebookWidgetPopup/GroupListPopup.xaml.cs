@@ -27,7 +27,7 @@ namespace CalleVex.Widget.PhoneBook.PhonebookWidgetPopup
 
         private PhoneBookGroupItems _groupList = new PhoneBookGroupItems();
         private PhoneBookGroupItems _backupUpdateGroupList = new PhoneBookGroupItems();
-        private List<PhoneBookGroupItem> _originalGroupList = new List<PhoneBookGroupItem>();
+        private PhoneBookGroupItems _originalGroupList = new PhoneBookGroupItems();
         /// <summary>
         /// A value of -1 means no limit on the number of groups. It stays -1 when no profile is
         /// given.
@@ -86,10 +86,7 @@ namespace CalleVex.Widget.PhoneBook.PhonebookWidgetPopup
                 // therefore change the caller's list directly, which is why Cancel has to put the
                 // original items back.
                 _groupList = grouplist;
-                foreach (PhoneBookGroupItem originalGroup in grouplist)
-                {
-                    this._originalGroupList.Add(originalGroup);
-                }
+                this._originalGroupList = (PhoneBookGroupItems)grouplist.Clone();
             }
             else
             {
@@ -450,10 +447,7 @@ namespace CalleVex.Widget.PhoneBook.PhonebookWidgetPopup
         {
             //// recover the old records, because for further use
             //// this record is a pick-by-reference object
-            for (int j = this._groupList.Count - 1; j >= 0; j--)
-            {
-                this._groupList.Remove(this._groupList[j]);
-            }
+            this._groupList.Clear();
             foreach (PhoneBookGroupItem originalGroup in this._originalGroupList)
             {
                 this._groupList.Add(originalGroup);
