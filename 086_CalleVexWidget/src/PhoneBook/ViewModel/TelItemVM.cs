@@ -364,10 +364,6 @@ namespace CalleVex.Widget.PhoneBook.ViewModel
                     break;
                 }
             }
-            if (index == this._telNums.Length - 1)
-            {
-                this._telNums[index] = new TelNumbers();
-            }
             // When the row is not found, index stays 0 and the shift still starts from the first
             // slot.
             for (int i = index; i < this._telNums.Length; i++)
@@ -375,11 +371,10 @@ namespace CalleVex.Widget.PhoneBook.ViewModel
                 if (i + 1 < this._telNums.Length)
                 {
                     this._telNums[i] = this._telNums[i + 1];
-                    if (i + 1 == this._telNums.Length - 1)
-                    {
-                        this._telNums[i + 1] = new TelNumbers();
-                        break;
-                    }
+                }
+                else
+                {
+                    this._telNums[i] = new TelNumbers();
                 }
             }
         }
