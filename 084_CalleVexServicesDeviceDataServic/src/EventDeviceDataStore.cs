@@ -455,10 +455,10 @@ namespace CalleVex.Services.DeviceDataServiceImpl {
                     }
                 }
 
-                // If the in-memory table is missing, the method returns null at the first item and
-                // nothing is written.
+                // If the in-memory table is missing, the method returns an empty list at the first
+                // item and nothing is written.
                 if (CalendarTable == null)
-                    return null;
+                    return insertCompleteList;
 
                 int id = 0;
                 // Status 1 inserts, 2 updates and 3 only assigns ids. For an update the record key
@@ -581,7 +581,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl {
 
                 if (newData.ChangeLog.Added.Count > 0)
                 {
-                    result.added = CreateMemDBData(newData.ChangeLog.Added, Fields, Values, CalendarTable_Dic, CalendarTable_Fields_Type_Value, 1) ?? new List<CalendarItem>();
+                    result.added = CreateMemDBData(newData.ChangeLog.Added, Fields, Values, CalendarTable_Dic, CalendarTable_Fields_Type_Value, 1);
                 }
                 else
                     result.added = newData.ChangeLog.Added;
@@ -594,7 +594,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl {
 
                 if (newData.ChangeLog.Updated.Count > 0)
                 {
-                    result.updated = CreateMemDBData(newData.ChangeLog.Updated, Fields, Values, CalendarTable_Dic, CalendarTable_Fields_Type_Value, 2) ?? new List<CalendarItem>();
+                    result.updated = CreateMemDBData(newData.ChangeLog.Updated, Fields, Values, CalendarTable_Dic, CalendarTable_Fields_Type_Value, 2);
                 }
                 else
                     result.updated = newData.ChangeLog.Updated;
