@@ -2278,9 +2278,6 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             string log = string.Format("{0} : [{1}]-Message:{2}\r\n{0} : [{1}]-StacTrace:{3}", DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"), "MyDiary", e.Message, e.StackTrace);
             this.Log(log);
             WriteLog(log);
-
-            // Logging does not rethrow, so statements after WriteError in a catch block, like
-            // Completed(FAIL) or State = LOADED, still run.
         }
 
         public void WriteLog(string msg)

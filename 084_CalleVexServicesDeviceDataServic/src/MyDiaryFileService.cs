@@ -641,9 +641,6 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
             OBRARENLogger.Log(_msg, 3);
             WriteLog(message);
-
-           // After logging, control returns to the caller's catch block, which carries on with its
-           // own handling.
         }
 
         /// <summary>
