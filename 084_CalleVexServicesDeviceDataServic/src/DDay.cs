@@ -230,7 +230,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					_currentActionFlag, dataArgs.action.actionFlag, dataArgs.poped, dataArgs.isOverflown, dataArgs.action.response));
 
 				// When the engine reports a failure, one pending request is treated as done. If
-				// requests are still pending, the message is not counted a second time.
+				// requests are still pending, the message only lowers the count.
 				if (dataArgs.isSuccessed == false)
 				{
 					if (ActionCount > 0)
