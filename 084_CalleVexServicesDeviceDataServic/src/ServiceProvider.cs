@@ -380,8 +380,6 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
                 if (device.DeviceConnectionList.Count > 0)
                 {
-                    // The fallback skips a device that already has a service, so a device that is
-                    // connected again through this path does not get a second service.
                     connection = device.DeviceConnectionList[0];
                     if (connection.ServiceMode != ServiceMode.SYNC)
                     {
