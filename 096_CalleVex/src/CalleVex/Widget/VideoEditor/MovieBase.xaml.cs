@@ -756,7 +756,7 @@ namespace CalleVex.Widget.VideoEditor
                     }
                 }));
 
-            Queue QueueCopyedPath = new Queue();
+            Queue QueueCopyedPath = Queue.Synchronized(new Queue());
             int nCompletedCount = 0;
 
             // 비디오가 있는지 체크
@@ -801,23 +801,14 @@ namespace CalleVex.Widget.VideoEditor
                     {
                         string strFile = (string)args.Argument;
                         File.Copy(strFile, strNewPath);
-                        lock (QueueCopyedPath)
-                        {
-                            QueueCopyedPath.Enqueue(strNewPath);
-                        }
+                        QueueCopyedPath.Enqueue(strNewPath);
                     });
                     //작업이 done하면 실행
                     _worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(delegate(object s, RunWorkerCompletedEventArgs args)
                     {
-                        while (true)
+                        while (QueueCopyedPath.Count > 0)
                         {
-                            string strFullPath;
-                            lock (QueueCopyedPath)
-                            {
-                                if (QueueCopyedPath.Count <= 0)
-                                    break;
-                                strFullPath = (string)QueueCopyedPath.Dequeue();
-                            }
+                            string strFullPath = (string)QueueCopyedPath.Dequeue();
                             AddMediaFile(strFullPath, -1);
                         }
 
