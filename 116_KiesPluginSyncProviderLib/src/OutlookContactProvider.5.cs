@@ -115,17 +115,15 @@ namespace Kies.Plugin.SyncProviderLib
 							// Go to next item
 							j++;
 						}
-						if( contact.UserProperties.Count == 0 || j > contact.UserProperties.Count )
-							break;
 					}
 					catch
 					{
 						// A property that throws is skipped by moving past it. The loop then ends
-						// through the same count check.
+						// through the count check after the catch.
 						j++;
-						if( contact.UserProperties.Count == 0 || j > contact.UserProperties.Count )
-							break;
 					}
+					if( contact.UserProperties.Count == 0 || j > contact.UserProperties.Count )
+						break;
 				}
 			}
 		

@@ -1412,20 +1412,16 @@ namespace CalleVex.Sync
                             {
                                 DelCount++;
                             }
-                            // The loop ends once the index passes the end of the shrinking
-                            // collection.
-                            if (contact.UserProperties.Count == 0 || DelCount > contact.UserProperties.Count)
-                            {
-                                break;
-                            }
                         }
                         catch
                         {
                             DelCount++;
-                            if (contact.UserProperties.Count == 0 || DelCount > contact.UserProperties.Count)
-                            {
-                                break;
-                            }
+                        }
+                        // The loop ends once the index passes the end of the shrinking
+                        // collection.
+                        if (contact.UserProperties.Count == 0 || DelCount > contact.UserProperties.Count)
+                        {
+                            break;
                         }
                     }
                 }
