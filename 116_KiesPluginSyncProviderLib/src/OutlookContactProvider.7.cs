@@ -402,8 +402,7 @@ namespace Kies.Plugin.SyncProviderLib
                         if (contactItem != null)
                         {
                             DebugPrint("Found by Outlook API", SYNC_TYPE.Outlook_Contact);
-                            (duplicateMetadataItem as ItemContactMetadata).ItemOldData = GetPhonebookItem(contactItem);
-                            duplicateItem = (duplicateMetadataItem as ItemContactMetadata).ItemOldData as PhonebookItem;
+                            (duplicateMetadataItem as ItemContactMetadata).ItemOldData = duplicateItem = GetPhonebookItem(contactItem);
                         }
                         else
                         {
@@ -467,8 +466,6 @@ namespace Kies.Plugin.SyncProviderLib
                     {
                         sourceDic = PhonebookSyncHelper.GetDataDictionary(newItem);
                     }
-                    // duplicateItem holds the old data, whether it came from Dic_SyncData or was
-                    // read through FindContactItem.
                     duplicateItemDic = PhonebookSyncHelper.GetDataDictionary(duplicateItem);                    
                     // A null mergeSource means the two sides conflict and must not be merged. An
                     // empty one means they differ but nothing needs to be copied across.
