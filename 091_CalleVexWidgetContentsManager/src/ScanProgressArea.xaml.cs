@@ -157,11 +157,7 @@ namespace CalleVex.Widget.ContentsManager
                 CompleteMessage(message);
                 if (isAutoClose)
                 {
-                    if (progressCloseTimer != null)
-                    {
-                        progressCloseTimer.Stop();
-                        progressCloseTimer.Tick -= new EventHandler(ProgressAreaClose_Tick);
-                    }
+                    StopCloseTimer();
                     progressCloseTimer = new DispatcherTimer();
                     // 3000 ms, which is 3 seconds.
                     progressCloseTimer.Interval = new TimeSpan(0, 0, 0, 0, 3000);
