@@ -182,7 +182,6 @@ namespace CalleVex.Widget.ContentsManager
                 if (!this.IsStop)
                 {
                     this.IsSuspend = false;
-                    this.IsStop = false;
                 }
             }
 
