@@ -266,18 +266,10 @@ namespace CalleVex.Widget.MessageViewer
             ui_expContectFiled.DataContext = ContactData;
 
             //Only one Contact Item, IsEnabled = false, can't show list box;
-            if (ContactData.ListData == null || ContactData.ListData.Count == 0)
-            {
-                // The toggle button is found in the template at run time; if the template has not
-                // been applied yet it is null and nothing is disabled.
-                ToggleButton tb = VisualTreeSearch.GetDescendantByType(ui_expContectFiled, typeof(ToggleButton)) as ToggleButton;
-                if (tb != null) tb.IsEnabled = false;
-            }
-            else
-            {
-                ToggleButton tb = VisualTreeSearch.GetDescendantByType(ui_expContectFiled, typeof(ToggleButton)) as ToggleButton;
-                if (tb != null) tb.IsEnabled = true;
-            }
+            // The toggle button is found in the template at run time; if the template has not
+            // been applied yet it is null and nothing is disabled.
+            ToggleButton tb = VisualTreeSearch.GetDescendantByType(ui_expContectFiled, typeof(ToggleButton)) as ToggleButton;
+            if (tb != null) tb.IsEnabled = ContactData.ListData != null && ContactData.ListData.Count > 0;
         }
 
         /// <summary>
