@@ -1197,10 +1197,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                                     bool allConnected = CompositeDeviceCompleted(device);
                                     if (allConnected)
                                     {
-                                        // This branch tests IsNotSupportDevice, as the
-                                        // new-device branch above does. The
-                                        // event is raised with device ID 0 and the UID as the
-                                        // instance id.
+                                        // The event is raised with device ID 0 and the UID as the instance id.
                                         if (device.IsBluetoothMode && device.IsNotSupportDevice)
                                         {
                                             // The event carries device ID 0, so subscribers
