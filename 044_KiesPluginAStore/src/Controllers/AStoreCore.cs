@@ -154,8 +154,8 @@ namespace Kies.Plugin.AStore.Controllers
 		private void CallbackCountryList(int requestID, XDocument xDoc, object obj)
 		{
 			AStoreLogger.Information("[AStoreManager] CountryListCallback() is start.");
-			string text = string.Empty;
-			string text2 = string.Empty;
+			string resultCode = string.Empty;
+			string stringResourceAddress = string.Empty;
 			XElement xElement = null;
 			try
 			{
@@ -163,9 +163,9 @@ namespace Kies.Plugin.AStore.Controllers
 				// as a nonzero code.
 				if (xDoc != null)
 				{
-					text = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
+					resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
 				}
-				if (text != "0")
+				if (resultCode != "0")
 				{
 					throw new AStoreParsingException("countryList's resultCode is not 0");
 				}
@@ -190,8 +190,8 @@ namespace Kies.Plugin.AStore.Controllers
 			// The country list is stored only after a successful parse. Later steps read it
 			// without a null check.
 			this._countryListXDoc = xDoc;
-			text2 = this.GetStringResourceAddress(xElement);
-			this.LoadLanguageResource(text2);
+			stringResourceAddress = this.GetStringResourceAddress(xElement);
+			this.LoadLanguageResource(stringResourceAddress);
 		}
 
 		/// <summary>
@@ -202,13 +202,13 @@ namespace Kies.Plugin.AStore.Controllers
 		/// </summary>
 		private string GetStringResourceAddress(XElement xEl)
 		{
-			string text = "uk_strRes.xml";
+			string resourceName = "uk_strRes.xml";
 			try
 			{
 				string fakeCultureCode = this._registryEngine.FakeCultureCode;
 				if (!string.IsNullOrEmpty(fakeCultureCode))
 				{
-					text = fakeCultureCode.ToLowerInvariant() + "_strRes.xml";
+					resourceName = fakeCultureCode.ToLowerInvariant() + "_strRes.xml";
 				}
 				else
 				{
@@ -219,7 +219,7 @@ namespace Kies.Plugin.AStore.Controllers
 					select xLanguage;
 					foreach (XElement current in enumerable)
 					{
-						text = AStoreXmlUtil.GetElementValue(current, "resName", "uk_strRes.xml");
+						resourceName = AStoreXmlUtil.GetElementValue(current, "resName", "uk_strRes.xml");
 						break;
 					}
 				}
@@ -227,9 +227,9 @@ namespace Kies.Plugin.AStore.Controllers
 			catch (Exception ex)
 			{
 				AStoreLogger.Error("[AStoreCore] An exception has occurred while process GetStringResourceAddress()!", ex);
-				text = "uk_strRes.xml";
+				resourceName = "uk_strRes.xml";
 			}
-			return text;
+			return resourceName;
 		}
 
 		private void LoadLanguageResource(string resName)
@@ -246,11 +246,11 @@ namespace Kies.Plugin.AStore.Controllers
 
 		private void CallbackStringResource(int requestID, XDocument xDoc, object obj)
 		{
-			string text = string.Empty;
+			string resultCode = string.Empty;
 			try
 			{
-				text = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
-				if (text != "0")
+				resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
+				if (resultCode != "0")
 				{
 					throw new AStoreParsingException("countryList's resultCode is not 0.");
 				}
@@ -271,56 +271,56 @@ namespace Kies.Plugin.AStore.Controllers
 			AStoreLogger.Information("[AStoreCore] WidgetStartProcess() is start.");
 			try
 			{
-				string text = string.Empty;
-				string text2 = string.Empty;
-				string text3 = string.Empty;
-				string text4 = string.Empty;
-				string text5 = string.Empty;
+				string timeServerUrl = string.Empty;
+				string startTime = string.Empty;
+				string endTime = string.Empty;
+				string countries = string.Empty;
+				string allCountriesEntry = string.Empty;
 				// All four registry overrides must be set for any of them to apply. If even one is
 				// empty, server, start, end and country list all come from the countryList
 				// emergencyTime element, so the two sources are never mixed.
 				if (string.IsNullOrEmpty(this._registryEngine.EmergencyTimeServer) || string.IsNullOrEmpty(this._registryEngine.EmergencyTimeStart) || string.IsNullOrEmpty(this._registryEngine.EmergencyTimeEnd) || string.IsNullOrEmpty(this._registryEngine.EmergencyCountrys))
 				{
 					XElement xElement = this._countryListXDoc.Root.Element("emergencyTime");
-					text = AStoreXmlUtil.GetElementValue(xElement, "timeServerUrl");
-					text2 = AStoreXmlUtil.GetElementValue(xElement, "startTime");
-					text3 = AStoreXmlUtil.GetElementValue(xElement, "endTime");
-					text4 = AStoreXmlUtil.GetElementValue(xElement, "country");
+					timeServerUrl = AStoreXmlUtil.GetElementValue(xElement, "timeServerUrl");
+					startTime = AStoreXmlUtil.GetElementValue(xElement, "startTime");
+					endTime = AStoreXmlUtil.GetElementValue(xElement, "endTime");
+					countries = AStoreXmlUtil.GetElementValue(xElement, "country");
 				}
 				else
 				{
-					text = this._registryEngine.EmergencyTimeServer;
-					text2 = this._registryEngine.EmergencyTimeStart;
-					text3 = this._registryEngine.EmergencyTimeEnd;
-					text4 = this._registryEngine.EmergencyCountrys;
+					timeServerUrl = this._registryEngine.EmergencyTimeServer;
+					startTime = this._registryEngine.EmergencyTimeStart;
+					endTime = this._registryEngine.EmergencyTimeEnd;
+					countries = this._registryEngine.EmergencyCountrys;
 				}
-				this.ntp = new SNTPClient(text);
+				this.ntp = new SNTPClient(timeServerUrl);
 				this.ntp.Connect(false);
-				this._emergencyCountrys = text4.Split(new char[]
+				this._emergencyCountrys = countries.Split(new char[]
 				{
 					','
 				});
 				string[] emergencyCountrys = this._emergencyCountrys;
 				for (int i = 0; i < emergencyCountrys.Length; i++)
 				{
-					string text6 = emergencyCountrys[i];
-					if (text6.Trim().Contains("000"))
+					string country = emergencyCountrys[i];
+					if (country.Trim().Contains("000"))
 					{
-						text5 = text6.Trim();
+						allCountriesEntry = country.Trim();
 						break;
 					}
 				}
 				// Times are in the 12-digit yyyyMMddHHmm form. They parse with an unspecified kind
 				// and are compared as-is against the time server's reference time converted to
 				// UTC, so they are read as UTC.
-				this._emergencyStartTime = DateTime.ParseExact(text2, "yyyyMMddHHmm", CultureInfo.InvariantCulture, DateTimeStyles.None);
-				this._emergencyEndTime = DateTime.ParseExact(text3, "yyyyMMddHHmm", CultureInfo.InvariantCulture, DateTimeStyles.None);
+				this._emergencyStartTime = DateTime.ParseExact(startTime, "yyyyMMddHHmm", CultureInfo.InvariantCulture, DateTimeStyles.None);
+				this._emergencyEndTime = DateTime.ParseExact(endTime, "yyyyMMddHHmm", CultureInfo.InvariantCulture, DateTimeStyles.None);
 				// An entry of exactly "000" turns on the maintenance notice for every country
 				// before any store opens. The window is open only strictly between start and end,
 				// so at exactly the start or end time the store still opens.
-				if (text5 == "000" && this.ntp.ReferenceTimestamp.ToUniversalTime() > this._emergencyStartTime && this.ntp.ReferenceTimestamp.ToUniversalTime() < this._emergencyEndTime)
+				if (allCountriesEntry == "000" && this.ntp.ReferenceTimestamp.ToUniversalTime() > this._emergencyStartTime && this.ntp.ReferenceTimestamp.ToUniversalTime() < this._emergencyEndTime)
 				{
-					this.OpenFlashFrame(FlashFrameName.Parking, new AStorePeriodArgs(CommonResource.StringResource.AQuavilorApps357, CommonResource.StringResource.AQuavilorApps358, this._emergencyStartTime, this._emergencyEndTime, text5));
+					this.OpenFlashFrame(FlashFrameName.Parking, new AStorePeriodArgs(CommonResource.StringResource.AQuavilorApps357, CommonResource.StringResource.AQuavilorApps358, this._emergencyStartTime, this._emergencyEndTime, allCountriesEntry));
 					return;
 				}
 			}
@@ -333,18 +333,18 @@ namespace Kies.Plugin.AStore.Controllers
 				string elementValue = string.Empty;
 				if (elementValue != "true")
 				{
-					string str = AStoreCryptoUtil.Encrypt("1.0.0.0");
-					string text7 = str;
-					text7 = AStoreXmlUtil.GetElementValue(this._countryListXDoc.Root, "astoreSdkVersion", str);
-					string text8 = AStoreCryptoUtil.Decrypt(text7);
-					AStoreLogger.Information(string.Format("[AStoreCore] Received SDK version : {0}, Decrypted SDK version : {1}", text7, text8));
+					string defaultVersion = AStoreCryptoUtil.Encrypt("1.0.0.0");
+					string receivedVersion = defaultVersion;
+					receivedVersion = AStoreXmlUtil.GetElementValue(this._countryListXDoc.Root, "astoreSdkVersion", defaultVersion);
+					string decryptedVersion = AStoreCryptoUtil.Decrypt(receivedVersion);
+					AStoreLogger.Information(string.Format("[AStoreCore] Received SDK version : {0}, Decrypted SDK version : {1}", receivedVersion, decryptedVersion));
 					// Both '.' and '_' act as version separators.
 					AStoreVersion aStoreVersion = new AStoreVersion(AStoreUtil.GetCurrentSdkVersion(), new char[]
 					{
 						'.',
 						'_'
 					});
-					AStoreVersion aStoreVersion2 = new AStoreVersion(text8, new char[]
+					AStoreVersion aStoreVersion2 = new AStoreVersion(decryptedVersion, new char[]
 					{
 						'.',
 						'_'
@@ -357,15 +357,15 @@ namespace Kies.Plugin.AStore.Controllers
 						this.OpenFlashFrame(FlashFrameName.PluginUpdate);
 						return;
 					}
-					text7 = AStoreXmlUtil.GetElementValue(this._countryListXDoc.Root, "astorePluginVersion", str);
-					text8 = AStoreCryptoUtil.Decrypt(text7);
-					AStoreLogger.Information(string.Format("[AStoreCore] Received SDK version : {0}, Decrypted SDK version : {1}", text7, text8));
+					receivedVersion = AStoreXmlUtil.GetElementValue(this._countryListXDoc.Root, "astorePluginVersion", defaultVersion);
+					decryptedVersion = AStoreCryptoUtil.Decrypt(receivedVersion);
+					AStoreLogger.Information(string.Format("[AStoreCore] Received SDK version : {0}, Decrypted SDK version : {1}", receivedVersion, decryptedVersion));
 					aStoreVersion = new AStoreVersion(AStoreUtil.GetCurrentPluginVersion(), new char[]
 					{
 						'.',
 						'_'
 					});
-					aStoreVersion2 = new AStoreVersion(text8, new char[]
+					aStoreVersion2 = new AStoreVersion(decryptedVersion, new char[]
 					{
 						'.',
 						'_'
@@ -399,9 +399,9 @@ namespace Kies.Plugin.AStore.Controllers
 				}
 				this.StoreInitProcess(galsaren);
 			}
-			catch (Exception ex2)
+			catch (Exception ex)
 			{
-				AStoreLogger.Error(string.Format("{0}\n{1}", ex2.Message, ex2.StackTrace));
+				AStoreLogger.Error(string.Format("{0}\n{1}", ex.Message, ex.StackTrace));
 				this.OpenFlashFrame(FlashFrameName.ErrorCase, new AStoreRollbackArgs(CommonResource.StringResource.AQuavilorApps642, AStoreRollbackType.PlguinInit));
 			}
 		}
@@ -440,7 +440,7 @@ namespace Kies.Plugin.AStore.Controllers
 					}
 				}
 			}
-			string text = string.Empty;
+			string matchedCountry = string.Empty;
 			// The first trimmed entry containing the GALSAREN is chosen. The notice shows only if that
 			// entry is then exactly equal to the GALSAREN.
 			if (this._emergencyCountrys != null)
@@ -448,22 +448,22 @@ namespace Kies.Plugin.AStore.Controllers
 				string[] emergencyCountrys = this._emergencyCountrys;
 				for (int i = 0; i < emergencyCountrys.Length; i++)
 				{
-					string text2 = emergencyCountrys[i];
-					if (galsaren != null && text2 != null && text2.Trim().Contains(galsaren))
+					string country = emergencyCountrys[i];
+					if (galsaren != null && country != null && country.Trim().Contains(galsaren))
 					{
-						text = text2.Trim();
+						matchedCountry = country.Trim();
 						break;
 					}
 				}
 			}
-			if (text != null && galsaren != null && text == galsaren)
+			if (matchedCountry != null && galsaren != null && matchedCountry == galsaren)
 			{
 				// This is reached only when _emergencyCountrys was set, which happens after ntp
 				// was created, so ntp is not null here.
 				DateTime referenceTimestamp = this.ntp.ReferenceTimestamp;
 				if (referenceTimestamp.ToUniversalTime() > this._emergencyStartTime && this.ntp.ReferenceTimestamp.ToUniversalTime() < this._emergencyEndTime)
 				{
-					this.OpenFlashFrame(FlashFrameName.Parking, new AStorePeriodArgs(CommonResource.StringResource.AQuavilorApps357, CommonResource.StringResource.AQuavilorApps358, this._emergencyStartTime, this._emergencyEndTime, text));
+					this.OpenFlashFrame(FlashFrameName.Parking, new AStorePeriodArgs(CommonResource.StringResource.AQuavilorApps357, CommonResource.StringResource.AQuavilorApps358, this._emergencyStartTime, this._emergencyEndTime, matchedCountry));
 					return;
 				}
 			}
@@ -489,26 +489,26 @@ namespace Kies.Plugin.AStore.Controllers
 					this.OpenFlashFrame(FlashFrameName.SelectCountryStore);
 					return;
 				}
-				string text = string.Empty;
+				string matchedCountry = string.Empty;
 				if (this._emergencyCountrys != null)
 				{
 					string[] emergencyCountrys = this._emergencyCountrys;
 					for (int i = 0; i < emergencyCountrys.Length; i++)
 					{
-						string text2 = emergencyCountrys[i];
-						if (aStoreStoreNationInfoArgs.StoreGALSAREN != null && text2.Trim().Contains(aStoreStoreNationInfoArgs.StoreGALSAREN))
+						string country = emergencyCountrys[i];
+						if (aStoreStoreNationInfoArgs.StoreGALSAREN != null && country.Trim().Contains(aStoreStoreNationInfoArgs.StoreGALSAREN))
 						{
-							text = text2.Trim();
+							matchedCountry = country.Trim();
 							break;
 						}
 					}
 				}
-				if (text != null && aStoreStoreNationInfoArgs.StoreGALSAREN != null && text == aStoreStoreNationInfoArgs.StoreGALSAREN)
+				if (matchedCountry != null && aStoreStoreNationInfoArgs.StoreGALSAREN != null && matchedCountry == aStoreStoreNationInfoArgs.StoreGALSAREN)
 				{
 					DateTime referenceTimestamp = this.ntp.ReferenceTimestamp;
 					if (referenceTimestamp.ToUniversalTime() > this._emergencyStartTime && this.ntp.ReferenceTimestamp.ToUniversalTime() < this._emergencyEndTime)
 					{
-						this.OpenFlashFrame(FlashFrameName.Parking, new AStorePeriodArgs(CommonResource.StringResource.AQuavilorApps357, CommonResource.StringResource.AQuavilorApps358, this._emergencyStartTime, this._emergencyEndTime, text));
+						this.OpenFlashFrame(FlashFrameName.Parking, new AStorePeriodArgs(CommonResource.StringResource.AQuavilorApps357, CommonResource.StringResource.AQuavilorApps358, this._emergencyStartTime, this._emergencyEndTime, matchedCountry));
 						return;
 					}
 				}
