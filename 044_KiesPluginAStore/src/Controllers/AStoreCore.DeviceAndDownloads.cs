@@ -163,15 +163,15 @@ namespace Kies.Plugin.AStore.Controllers
                     {
                         _isDummyDeviceConnect = true;
 
-                        if (ck != null)
-                            ck(null, new SelectedPhoneChangedArgs(string.Empty, String.Empty, "Dummy Device", string.Empty, SelectedPhoneStatus.DeviceConnected));
+                        if (_dummyDeviceConnectedHandler != null)
+                            _dummyDeviceConnectedHandler(null, new SelectedPhoneChangedArgs(string.Empty, String.Empty, "Dummy Device", string.Empty, SelectedPhoneStatus.DeviceConnected));
                     }
                     else if (args.DeviceStateIs == AStoreDeviceIs.DummyDisconnected)
                     {
                         _isDummyDeviceConnect = false;
 
-                        if (ck != null)
-                            ck(null, new SelectedPhoneChangedArgs(string.Empty, String.Empty, "Dummy Device", string.Empty, SelectedPhoneStatus.NoneOrAll));
+                        if (_dummyDeviceConnectedHandler != null)
+                            _dummyDeviceConnectedHandler(null, new SelectedPhoneChangedArgs(string.Empty, String.Empty, "Dummy Device", string.Empty, SelectedPhoneStatus.NoneOrAll));
                     }
                 }
             }
@@ -276,7 +276,7 @@ namespace Kies.Plugin.AStore.Controllers
 
                     resultArg = new SelectedPhoneChangedArgs( string.Empty, string.Empty, StringResource.AllSearchStr, @"pack://application:,,,/AStorePlugin;component/Images/DefaultPhone_03.png", args.SelectType);
 
-                    // Returning here skips raising ci, so listeners get no change for an
+                    // Returning here skips raising _selectedPhoneChangedHandler, so listeners get no change for an
                     // unsupported choice.
                     return;
                 }
@@ -346,8 +346,8 @@ namespace Kies.Plugin.AStore.Controllers
                 }
             }
 
-            if (ci != null)
-                ci(this, resultArg);
+            if (_selectedPhoneChangedHandler != null)
+                _selectedPhoneChangedHandler(this, resultArg);
         }
 
         /// <summary>

@@ -262,10 +262,10 @@ namespace Kies.Plugin.AStore.Controllers
                     ShootWaitingItem();
                     DoNextInstallJob();
 
-                    // cl is raised after both success and failure.
-                    if (cl != null)
+                    // _installCompletedHandler is raised after both success and failure.
+                    if (_installCompletedHandler != null)
                     {
-                        cl(this, new EventArgs());
+                        _installCompletedHandler(this, new EventArgs());
                     }
 
                     break;
@@ -365,8 +365,8 @@ namespace Kies.Plugin.AStore.Controllers
                         });
                     }
 
-                    if (cl != null)
-                        cl(this, new EventArgs());
+                    if (_installCompletedHandler != null)
+                        _installCompletedHandler(this, new EventArgs());
                     break;
             }
         }

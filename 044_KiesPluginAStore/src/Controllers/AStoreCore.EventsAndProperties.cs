@@ -15,15 +15,15 @@ namespace Kies.Plugin.AStore.Controllers
 	public abstract partial class AStoreCore
 	{
 		// Subscribers of the events below.
-		private EventHandler<EventArgs> cf;
-		private EventHandler<LoginStateArgs> ch;
-		private EventHandler<SelectedPhoneChangedArgs> ci;
+		private EventHandler<EventArgs> _pluginInitializedHandler;
+		private EventHandler<LoginStateArgs> _loginStateChangedHandler;
+		private EventHandler<SelectedPhoneChangedArgs> _selectedPhoneChangedHandler;
 		private EventHandler<PurchaseCompleteEventArgs> cj;
-		private EventHandler<SelectedPhoneChangedArgs> ck;
-		private EventHandler<EventArgs> cl;
-		private EventHandler<EventArgs> cm;
-		private EventHandler<DisclaimerAgree> cn;
-		private AStoreWebDownloadEventHandler co;
+		private EventHandler<SelectedPhoneChangedArgs> _dummyDeviceConnectedHandler;
+		private EventHandler<EventArgs> _installCompletedHandler;
+		private EventHandler<EventArgs> _storeCommonReceivedHandler;
+		private EventHandler<DisclaimerAgree> _disclaimerHandler;
+		private AStoreWebDownloadEventHandler _webDownloadHandler;
 
 		
 		/// <summary>
@@ -32,8 +32,8 @@ namespace Kies.Plugin.AStore.Controllers
 		public event EventHandler<EventArgs> PlguinInitialized
 		{
 			// Subscribers are kept in a backing field. Dispose does not clear this one.
-			add { cf += value; }
-			remove { cf -= value; }
+			add { _pluginInitializedHandler += value; }
+			remove { _pluginInitializedHandler -= value; }
 		}
 
 		/// <summary>
@@ -41,8 +41,8 @@ namespace Kies.Plugin.AStore.Controllers
 		/// </summary>
 		public event EventHandler<LoginStateArgs> LoginStateChanged
 		{
-			add { ch += value; }
-			remove { ch -= value; }
+			add { _loginStateChangedHandler += value; }
+			remove { _loginStateChangedHandler -= value; }
 		}
 		
 
@@ -51,8 +51,8 @@ namespace Kies.Plugin.AStore.Controllers
 		/// </summary>
 		public event EventHandler<SelectedPhoneChangedArgs> SelectedPhoneChanged
 		{
-			add { ci += value; }
-			remove { ci -= value; }
+			add { _selectedPhoneChangedHandler += value; }
+			remove { _selectedPhoneChangedHandler -= value; }
 		}
 
 		/// <summary>
@@ -69,8 +69,8 @@ namespace Kies.Plugin.AStore.Controllers
 		/// </summary>
 		public event EventHandler<SelectedPhoneChangedArgs> DummyDeviceConnected
 		{
-			add { ck += value; }
-			remove { ck -= value; }
+			add { _dummyDeviceConnectedHandler += value; }
+			remove { _dummyDeviceConnectedHandler -= value; }
 		}
 
 		/// <summary>
@@ -78,8 +78,8 @@ namespace Kies.Plugin.AStore.Controllers
 		/// </summary>
 		public event EventHandler<EventArgs> InstallCompleted
 		{
-			add { cl += value; }
-			remove { cl -= value; }
+			add { _installCompletedHandler += value; }
+			remove { _installCompletedHandler -= value; }
 		}
 
 		/// <summary>
@@ -87,20 +87,20 @@ namespace Kies.Plugin.AStore.Controllers
 		/// </summary>
 		public event EventHandler<EventArgs> StoreCommonReceived
 		{
-			add { cm += value; }
-			remove { cm -= value; }
+			add { _storeCommonReceivedHandler += value; }
+			remove { _storeCommonReceivedHandler -= value; }
 		}
 
 		public event EventHandler<DisclaimerAgree> DisclaimerHandler
 		{
-			add { cn += value; }
-			remove { cn -= value; }
+			add { _disclaimerHandler += value; }
+			remove { _disclaimerHandler -= value; }
 		}
 
 		public event AStoreWebDownloadEventHandler AStoreWebDownloadHandler
 		{
-			add { co += value; }
-			remove { co -= value; }
+			add { _webDownloadHandler += value; }
+			remove { _webDownloadHandler -= value; }
 		}
 
 		/// <summary>
@@ -893,33 +893,33 @@ namespace Kies.Plugin.AStore.Controllers
 				}
 			}
 
-			if (ch != null)
+			if (_loginStateChangedHandler != null)
 			{
 				EventHandler<LoginStateArgs> p_EventCommon;
-				foreach (Delegate itemCommon in ch.GetInvocationList())
+				foreach (Delegate itemCommon in _loginStateChangedHandler.GetInvocationList())
 				{
 					p_EventCommon = (EventHandler<LoginStateArgs>)itemCommon;
-					ch -= p_EventCommon;
+					_loginStateChangedHandler -= p_EventCommon;
 				}
 			}
 
-			if (ci != null)
+			if (_selectedPhoneChangedHandler != null)
 			{
 				EventHandler<SelectedPhoneChangedArgs> p_EventCommon;
-				foreach (Delegate itemCommon in ci.GetInvocationList())
+				foreach (Delegate itemCommon in _selectedPhoneChangedHandler.GetInvocationList())
 				{
 					p_EventCommon = (EventHandler<SelectedPhoneChangedArgs>)itemCommon;
-					ci -= p_EventCommon;
+					_selectedPhoneChangedHandler -= p_EventCommon;
 				}
 			}
 
-			if (ck != null)
+			if (_dummyDeviceConnectedHandler != null)
 			{
 				EventHandler<SelectedPhoneChangedArgs> p_EventCommon;
-				foreach (Delegate itemCommon in ck.GetInvocationList())
+				foreach (Delegate itemCommon in _dummyDeviceConnectedHandler.GetInvocationList())
 				{
 					p_EventCommon = (EventHandler<SelectedPhoneChangedArgs>)itemCommon;
-					ck -= p_EventCommon;
+					_dummyDeviceConnectedHandler -= p_EventCommon;
 				}
 			}
 

@@ -597,7 +597,7 @@ namespace Kies.Plugin.AStore.Controllers
         {
             // Copied to a local so that an unsubscribe between the check and the call cannot make
             // the handler null.
-            var eventHandler = this.ch;
+            var eventHandler = this._loginStateChangedHandler;
             if (eventHandler != null)
             {
                 var loginStateForEvent = this.CurrentUserLoginState = loginState;
@@ -689,7 +689,7 @@ namespace Kies.Plugin.AStore.Controllers
                             Kies.Plugin.AStore.Models.CommonResource.StoreCommon.IsModelInitialized = true;
                             // IsModelInitialized is already true when this event fires, so
                             // handlers can rely on the model.
-                            EventHandler<EventArgs> eventCaller = cm;
+                            EventHandler<EventArgs> eventCaller = _storeCommonReceivedHandler;
                             if (eventCaller != null)
                             {
                                 eventCaller(this, new System.EventArgs());

@@ -533,11 +533,11 @@ namespace Kies.Plugin.AStore.Controllers
 
             if (args.status == DownStatus.holding)
             {
-                if (co != null)
+                if (_webDownloadHandler != null)
                 {
                     // The download fills only the first half of the bar. For example, 80%
                     // downloaded shows as 40%, and installing covers the rest.
-                    co(this, new AStoreWebDownloadEventArgs(args.progress / 2, AStoreWebDownloadStatus.Downloading));
+                    _webDownloadHandler(this, new AStoreWebDownloadEventArgs(args.progress / 2, AStoreWebDownloadStatus.Downloading));
                 }
                 DownloadManager.UpdateDownloadValue(_downloadTable[requestKey].Key, args.progress / 2);
                 return;
@@ -553,9 +553,9 @@ namespace Kies.Plugin.AStore.Controllers
                     // install.
                     DownloadManager.UpdateDownloadValue(item.Key, 50);
 
-                    if (co != null)
+                    if (_webDownloadHandler != null)
                     {
-                        co(this, new AStoreWebDownloadEventArgs(50, AStoreWebDownloadStatus.DownloadSuccess));
+                        _webDownloadHandler(this, new AStoreWebDownloadEventArgs(50, AStoreWebDownloadStatus.DownloadSuccess));
                     }
                     InsertAppForInstall(item);
                 }
@@ -576,9 +576,9 @@ namespace Kies.Plugin.AStore.Controllers
                     }
 
                     item.Status = SideLoadingStatus.Error;
-                    if (co != null)
+                    if (_webDownloadHandler != null)
                     {
-                        co(this, new AStoreWebDownloadEventArgs(args.progress / 2, AStoreWebDownloadStatus.DownloadFail));
+                        _webDownloadHandler(this, new AStoreWebDownloadEventArgs(args.progress / 2, AStoreWebDownloadStatus.DownloadFail));
                     }
                 }
             }
