@@ -277,73 +277,73 @@ namespace Kies.Plugin.AStore.ViewModels
 		/// </summary>
 		private void OnMoveWebPage(object param)
 		{
-			string text = param as string;
-			string text2 = string.Empty;
-			if (text == null)
+			string linkKey = param as string;
+			string url = string.Empty;
+			if (linkKey == null)
 			{
 				return;
 			}
-			switch (text)
+			switch (linkKey)
 			{
 			case "userguide":
-				text2 = string.Format("http://www.appstore.example/about/onPc.as?galsaren={0}", ManagedViewModelBase.Manager.CurrentGALSAREN);
+				url = string.Format("http://www.appstore.example/about/onPc.as?galsaren={0}", ManagedViewModelBase.Manager.CurrentGALSAREN);
 				break;
 			case "faq":
-				text2 = string.Format("http://www.appstore.example/faq/getfaqList.as?galsaren={0}", ManagedViewModelBase.Manager.CurrentGALSAREN);
+				url = string.Format("http://www.appstore.example/faq/getfaqList.as?galsaren={0}", ManagedViewModelBase.Manager.CurrentGALSAREN);
 				break;
 			case "notice":
-				text2 = string.Format("http://www.appstore.example/notice/getNoticeList.as?galsaren={0}", ManagedViewModelBase.Manager.CurrentGALSAREN);
+				url = string.Format("http://www.appstore.example/notice/getNoticeList.as?galsaren={0}", ManagedViewModelBase.Manager.CurrentGALSAREN);
 				break;
 			case "onlinesupport":
-				text2 = string.Format("http://www.appstore.example/mypage/getQnaList.as?galsaren={0}", ManagedViewModelBase.Manager.CurrentGALSAREN);
+				url = string.Format("http://www.appstore.example/mypage/getQnaList.as?galsaren={0}", ManagedViewModelBase.Manager.CurrentGALSAREN);
 				break;
 			case "partnerdeveloper":
-				text2 = "http://innovator.mobile.example";
+				url = "http://innovator.mobile.example";
 				break;
 			case "quavilormobiledevices":
-				text2 = "http://www.mobile.example";
+				url = "http://www.mobile.example";
 				break;
 			case "quavilormobileinnovator":
-				text2 = "http://innovator.mobile.example";
+				url = "http://innovator.mobile.example";
 				break;
 			case "quavilorappstv":
-				text2 = "http://tv.appstore.example";
+				url = "http://tv.appstore.example";
 				break;
 			case "privacypolicy":
-				text2 = string.Format("http://www.appstore.example/common/privacy.as?galsaren={0}", ManagedViewModelBase.Manager.CurrentGALSAREN);
+				url = string.Format("http://www.appstore.example/common/privacy.as?galsaren={0}", ManagedViewModelBase.Manager.CurrentGALSAREN);
 				break;
 			case "termsandconditions":
-				text2 = string.Format("http://www.appstore.example/common/term.as?galsaren={0}", ManagedViewModelBase.Manager.CurrentGALSAREN);
+				url = string.Format("http://www.appstore.example/common/term.as?galsaren={0}", ManagedViewModelBase.Manager.CurrentGALSAREN);
 				break;
 			case "sitemap":
-				text2 = string.Format("http://www.appstore.example/common/sitemap.as?galsaren={0}", ManagedViewModelBase.Manager.CurrentGALSAREN);
+				url = string.Format("http://www.appstore.example/common/sitemap.as?galsaren={0}", ManagedViewModelBase.Manager.CurrentGALSAREN);
 				break;
 			case "becomeapartner":
-				text2 = string.Format("http://www.appstore.example/about/becomePartner.as?galsaren={0}", ManagedViewModelBase.Manager.CurrentGALSAREN);
+				url = string.Format("http://www.appstore.example/about/becomePartner.as?galsaren={0}", ManagedViewModelBase.Manager.CurrentGALSAREN);
 				break;
 			case "websitecredits":
-				text2 = string.Format("http://www.appstore.example/common/Imprint.as?galsaren={0}", ManagedViewModelBase.Manager.CurrentGALSAREN);
+				url = string.Format("http://www.appstore.example/common/Imprint.as?galsaren={0}", ManagedViewModelBase.Manager.CurrentGALSAREN);
 				break;
 			case "twitter":
-				text2 = string.Format("http://www.twitter.com/quavilorapps", new object[0]);
+				url = string.Format("http://www.twitter.com/quavilorapps", new object[0]);
 				break;
 			case "facebook":
-				text2 = string.Format("http://www.facebook.com/quavilorapps", new object[0]);
+				url = string.Format("http://www.facebook.com/quavilorapps", new object[0]);
 				break;
 			case "youtube":
-				text2 = string.Format("http://www.youtube.com/quavilorapps", new object[0]);
+				url = string.Format("http://www.youtube.com/quavilorapps", new object[0]);
 				break;
 			default:
-				text2 = string.Format("http://www.appstore.example?galsaren={0}", ManagedViewModelBase.Manager.CurrentGALSAREN);
+				url = string.Format("http://www.appstore.example?galsaren={0}", ManagedViewModelBase.Manager.CurrentGALSAREN);
 				break;
 			}
 			// Failures are only logged; the user gets no message if the URL is invalid or the
 			// browser cannot be started.
-			if (AStoreUtil.IsValidUrl(text2))
+			if (AStoreUtil.IsValidUrl(url))
 			{
 				try
 				{
-					System.Diagnostics.Process.Start(text2);
+					System.Diagnostics.Process.Start(url);
 					return;
 				}
 				catch (Exception ex)
@@ -352,7 +352,7 @@ namespace Kies.Plugin.AStore.ViewModels
 					return;
 				}
 			}
-			AStoreLogger.Error(string.Format("[FooterViewModel] Invalid URL : {0}", text2));
+			AStoreLogger.Error(string.Format("[FooterViewModel] Invalid URL : {0}", url));
 		}
 	}
 }
