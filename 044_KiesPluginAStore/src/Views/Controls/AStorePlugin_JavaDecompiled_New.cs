@@ -286,10 +286,10 @@ namespace Kies.Plugin.AStore.Views.Controls
 			{
 				// In all other modes items are plain strings; any other item type leaves Value
 				// unchanged.
-				string text3 = multiComboBox.SelectedItem as string;
-				if (text3 != null)
+				string selectedText = multiComboBox.SelectedItem as string;
+				if (selectedText != null)
 				{
-					Value = text3;
+					Value = selectedText;
 				}
 			}
 		}
@@ -316,27 +316,27 @@ namespace Kies.Plugin.AStore.Views.Controls
 
 		private void SetDataOfYear()
 		{
-			int num = StartYear;
+			int year = StartYear;
 			// Counts down from StartYear to EndYear inclusive, giving StartYear - EndYear + 1
 			// items. If StartYear is below EndYear, the list stays empty.
-			while (num >= EndYear)
+			while (year >= EndYear)
 			{
 				ItemCollection items = Items;
-				int num2 = num--;
-				items.Add(num2.ToString());
+				int addedYear = year--;
+				items.Add(addedYear.ToString());
 			}
 		}
 
 		private void SetDataOfYearOfCard()
 		{
-			int num = DateTime.Now.Year;
+			int year = DateTime.Now.Year;
 			// Current year through 20 years ahead, which is 21 entries.
-			int num2 = DateTime.Now.Year + 20;
-			while (num <= num2)
+			int lastYear = DateTime.Now.Year + 20;
+			while (year <= lastYear)
 			{
 				ItemCollection items = Items;
-				int num3 = num++;
-				items.Add(num3.ToString());
+				int addedYear = year++;
+				items.Add(addedYear.ToString());
 			}
 			// A card year is always preselected, so OnApplyTemplate skips the placeholder.
 			SelectedIndex = 0;
@@ -344,50 +344,50 @@ namespace Kies.Plugin.AStore.Views.Controls
 
 		private void SetDataOfMonth()
 		{
-			int num = 0;
-			foreach (string text in curFormat.AbbreviatedMonthNames)
+			int index = 0;
+			foreach (string monthName in curFormat.AbbreviatedMonthNames)
 			{
-				int num2 = 0;
+				int month = 0;
 				// AbbreviatedMonthNames has 13 entries, and the cap stops after the first twelve.
-				if (num > 11)
+				if (index > 11)
 				{
 					break;
 				}
 				// Numeric month names are zero-padded, so "1" becomes "01"; names that aren't
 				// numeric are added as they are.
-				if (int.TryParse(text, out num2))
+				if (int.TryParse(monthName, out month))
 				{
-					if (num2 < 10)
+					if (month < 10)
 					{
-						Items.Add(num2.ToString("00"));
+						Items.Add(month.ToString("00"));
 					}
 					else
 					{
-						Items.Add(num2.ToString());
+						Items.Add(month.ToString());
 					}
 				}
 				else
 				{
-					Items.Add(text);
+					Items.Add(monthName);
 				}
-				num++;
+				index++;
 			}
 		}
 
 		private void SetCardDataOfMonth()
 		{
-			int num = 1;
-			while (num <= 12)
+			int month = 1;
+			while (month <= 12)
 			{
-				if (num < 10)
+				if (month < 10)
 				{
-					Items.Add("0" + num.ToString());
+					Items.Add("0" + month.ToString());
 				}
 				else
 				{
-					Items.Add(num.ToString());
+					Items.Add(month.ToString());
 				}
-				num++;
+				month++;
 			}
 		}
 
