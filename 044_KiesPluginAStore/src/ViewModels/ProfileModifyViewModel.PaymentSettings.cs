@@ -112,10 +112,10 @@ namespace Kies.Plugin.AStore.ViewModels
 
 		private void OnCreditCardSetting(object param)
 		{
-			string text = param as string;
-			if (!string.IsNullOrEmpty(text))
+			string pgUri = param as string;
+			if (!string.IsNullOrEmpty(pgUri))
 			{
-				EditCreditCardInfo(text);
+				EditCreditCardInfo(pgUri);
 				return;
 			}
 			AStoreLogger.Error("PG Uri is Null or Empty.");
@@ -124,10 +124,10 @@ namespace Kies.Plugin.AStore.ViewModels
 
 		private void OnEditCreditCardSetting(object param)
 		{
-			string text = param as string;
-			if (!string.IsNullOrEmpty(text))
+			string pgUri = param as string;
+			if (!string.IsNullOrEmpty(pgUri))
 			{
-				EditCreditCardInfo(text);
+				EditCreditCardInfo(pgUri);
 				return;
 			}
 			AStoreLogger.Error("PG Uri is Null or Empty.");
@@ -162,18 +162,16 @@ namespace Kies.Plugin.AStore.ViewModels
 		/// </summary>
 		private void CheckResetEasyBuySetting(int requestID, XDocument xDoc)
 		{
-			string text = string.Empty;
+			string resultCode = string.Empty;
 			try
 			{
-				text = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
-				string text2 = text;
-				string text3 = text2;
-				if (text2 != null && text3 == "0")
+				resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
+				if (resultCode != null && resultCode == "0")
 				{
 					IsEasyBuySetting = false;
 					return;
 				}
-				AStoreLogger.Error(string.Format("[ProfileModifyViewModel] An unhandled resultCode for deleteEasyBuySetting.as - resultCode : {0}", text));
+				AStoreLogger.Error(string.Format("[ProfileModifyViewModel] An unhandled resultCode for deleteEasyBuySetting.as - resultCode : {0}", resultCode));
 			}
 			catch (Exception e)
 			{
@@ -201,11 +199,11 @@ namespace Kies.Plugin.AStore.ViewModels
 
 		private void CallbackChangePassword(int requestID, XDocument xDoc)
 		{
-			string text = string.Empty;
+			string resultCode = string.Empty;
 			try
 			{
-				text = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
-				switch (text)
+				resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
+				switch (resultCode)
 				{
 				case "0":
 					// On success the stored password is cleared, so the old one is not reused.
@@ -214,15 +212,15 @@ namespace Kies.Plugin.AStore.ViewModels
 					ChangePasswordLayerVisibility = false;
 					break;
 				case "1":
-					AStoreLogger.Error(string.Format("[ProfileModifyViewModel] Current Password is invalid - resultCode : {0}", text));
+					AStoreLogger.Error(string.Format("[ProfileModifyViewModel] Current Password is invalid - resultCode : {0}", resultCode));
 					_timer.Stop();
 					ErrorMsg = StringResource.AQuavilorApps141;
 					ShowErrorMsg = Visibility.Visible;
 					_timer.Start();
 					break;
 				default:
-					AStoreLogger.Error(string.Format("[ProfileModifyViewModel] An unhandled resultCode for changePassword.as - resultCode : {0}", text));
-					OpenMessageLayerPopup(AStoreMessageBoxNormal.NetworkErrorWithCode, new AStoreSimpleArgs(text), null);
+					AStoreLogger.Error(string.Format("[ProfileModifyViewModel] An unhandled resultCode for changePassword.as - resultCode : {0}", resultCode));
+					OpenMessageLayerPopup(AStoreMessageBoxNormal.NetworkErrorWithCode, new AStoreSimpleArgs(resultCode), null);
 					break;
 				}
 			}
@@ -239,13 +237,11 @@ namespace Kies.Plugin.AStore.ViewModels
 
 		private void CallbackModifyProfile(int requestID, XDocument xDoc)
 		{
-			string text = string.Empty;
+			string resultCode = string.Empty;
 			try
 			{
-				text = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
-				string text2 = text;
-				string text3 = text2;
-				if (text2 != null && text3 == "0")
+				resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
+				if (resultCode != null && resultCode == "0")
 				{
 					AStoreLogger.Information("[ProfileModifyViewModel] Update profile has been complete successfully!");
 					// After a successful update the member profile is fetched again to refresh
@@ -254,8 +250,8 @@ namespace Kies.Plugin.AStore.ViewModels
 				}
 				else
 				{
-					AStoreLogger.Error(string.Format("[ProfileModifyViewModel] An unhandled resultCode for updateProfile.as - resultCode : {0}", text));
-					OpenMessageLayerPopup(AStoreMessageBoxNormal.NetworkErrorWithCode, new AStoreSimpleArgs(text), null);
+					AStoreLogger.Error(string.Format("[ProfileModifyViewModel] An unhandled resultCode for updateProfile.as - resultCode : {0}", resultCode));
+					OpenMessageLayerPopup(AStoreMessageBoxNormal.NetworkErrorWithCode, new AStoreSimpleArgs(resultCode), null);
 				}
 			}
 			catch (Exception e)
