@@ -50,8 +50,8 @@ namespace Kies.Plugin.AStore.ViewModels
 		private void OnEmailResend(object param)
 		{
 			// Builds the query "?Id=" followed by the URL-encoded stored e-mail, as the request's extra data.
-			string text = string.Format("?{0}={1}", "Id", Uri.EscapeDataString(this._userEmail ?? string.Empty));
-			this._manager.WebDataEngine.Request(AStoreServiceRequest.emailValidation, new Action<int, XDocument, object>(this.EmailResendCallback), text);
+			string query = string.Format("?{0}={1}", "Id", Uri.EscapeDataString(this._userEmail ?? string.Empty));
+			this._manager.WebDataEngine.Request(AStoreServiceRequest.emailValidation, new Action<int, XDocument, object>(this.EmailResendCallback), query);
 		}
 
 		/// <summary>
@@ -60,22 +60,21 @@ namespace Kies.Plugin.AStore.ViewModels
 		/// </summary>
 		private void EmailResendCallback(int requestID, XDocument xDoc, object obj)
 		{
-			string text = string.Empty;
+			string resultCode = string.Empty;
 			try
 			{
 				// A null xDoc makes xDoc.Root throw, so the catch block below handles it.
-				text = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
+				resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
 				AStoreXmlUtil.GetElementValue(xDoc.Root, "resultMsg");
-				string text3 = text;
-				if (text3 != null && text3 == "0")
+				if (resultCode != null && resultCode == "0")
 				{
 					base.OpenMessageLayerPopup(AStoreMessageBoxNormal.InfoMessage, new AStoreSimpleArgs(StringResource.AQuavilorApps610), null);
 					AStoreLogger.Information("[EmailValidation] Send Email has been complett successfully!");
 				}
 				else
 				{
-					AStoreLogger.Error(string.Format("[EmailValidation] An unhandled resultCode for emailValidation.as - resultCode : {0}", text));
-					base.OpenMessageLayerPopup(AStoreMessageBoxNormal.NetworkErrorWithCode, new AStoreSimpleArgs(text), null);
+					AStoreLogger.Error(string.Format("[EmailValidation] An unhandled resultCode for emailValidation.as - resultCode : {0}", resultCode));
+					base.OpenMessageLayerPopup(AStoreMessageBoxNormal.NetworkErrorWithCode, new AStoreSimpleArgs(resultCode), null);
 				}
 				// Reached on both result branches; after an exception the popup stays open behind
 				// the error message.
