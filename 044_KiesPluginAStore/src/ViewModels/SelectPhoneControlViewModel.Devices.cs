@@ -68,17 +68,15 @@ namespace Kies.Plugin.AStore.ViewModels
 
 		private void DeviceStyleCallback(int requestID, XDocument xDoc)
 		{
-			string empty = string.Empty;
+			string resultCode = string.Empty;
 			try
 			{
-				empty = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
-				string text = empty;
-				string text2 = text;
+				resultCode = AStoreXmlUtil.GetElementValue(xDoc.Root, "resultCode");
 				// Only resultCode "0" is treated as success; anything else is logged and the
 				// current list is kept.
-				if (text == null || !(text2 == "0"))
+				if (resultCode == null || !(resultCode == "0"))
 				{
-					AStoreLogger.Error(string.Format("[SelectPhoneControlViewModel] An unhandled resultCode for searchDeviceStyle.as - resultCode : {0}", empty));
+					AStoreLogger.Error(string.Format("[SelectPhoneControlViewModel] An unhandled resultCode for searchDeviceStyle.as - resultCode : {0}", resultCode));
 					return;
 				}
 				if (Devices == null)
