@@ -105,9 +105,9 @@ namespace Kies.Plugin.AStore.Controllers.Utils
 
             char[] CHAR_1 = {'@', '.'};
             // Every label between '@' and '.' may hold only letters, digits, '_' or '-'.
-            String[] array1 = email.Split(CHAR_1);
+            String[] labels = email.Split(CHAR_1);
 
-            foreach (string temp in array1)
+            foreach (string temp in labels)
             {
                 string tempStr = temp;
                 for (int i = 0; i < tempStr.Length; i++)
@@ -118,15 +118,15 @@ namespace Kies.Plugin.AStore.Controllers.Utils
                 }
             }
 
-            String[] array2 = {"quavilor", "quavilorapps", "administrator", "admin", "supervisor"};
-            String[] array3 = email.Split('@');
+            String[] reservedWords = {"quavilor", "quavilorapps", "administrator", "admin", "supervisor"};
+            String[] emailParts = email.Split('@');
 
 
-            // The bound 5 is the length of array2. Contains is ordinal, so the match is
+            // The bound 5 is the length of reservedWords. Contains is ordinal, so the match is
             // case-sensitive and applies only to the part before the first '@'.
             for (int i = 0; i < 5; i++) 
             {
-                if (array3[0].Contains(array2[i]))
+                if (emailParts[0].Contains(reservedWords[i]))
                     return false;
             }
 
