@@ -35,11 +35,11 @@ namespace Kies.Plugin.AStore.Controllers
                 if (item != null && item.Status == SideLoadingStatus.Ready)
                 {
                     _isExistInternalDownloadItem = false;
-                    foreach (var item2 in _downloadList)
+                    foreach (var downloadItem in _downloadList)
                     {
                         // A Ready item with a null Key never matches here, so it is always
                         // removed.
-                        if (item.Key != null && item.Key == item2.Key)
+                        if (item.Key != null && item.Key == downloadItem.Key)
                         {
                             _isExistInternalDownloadItem = true;
                         }
