@@ -435,7 +435,7 @@ namespace AStoreUI.Controls
             GeneralSearchControl uc = (GeneralSearchControl)d;
             // The sort labels go into the shared ComboBoxItem fields and not into the combo box.
             // This lets them be set before SetSortControl adds the items.
-            uc.item1.Content = e.NewValue;
+            uc.alphabetItem.Content = e.NewValue;
         }
 
         private static void BestSellingChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -444,7 +444,7 @@ namespace AStoreUI.Controls
                 return;
 
             GeneralSearchControl uc = (GeneralSearchControl)d;
-            uc.item2.Content = e.NewValue;
+            uc.bestSellingItem.Content = e.NewValue;
         }
 
 
@@ -455,7 +455,7 @@ namespace AStoreUI.Controls
                 return;
 
             GeneralSearchControl uc = (GeneralSearchControl)d;
-            uc.item3.Content = e.NewValue;
+            uc.lowPriceItem.Content = e.NewValue;
         }
 
 
@@ -466,9 +466,9 @@ namespace AStoreUI.Controls
                 return;
 
             GeneralSearchControl uc = (GeneralSearchControl)d;
-            // HighPriceStr labels item5 (tag "07") and MostRecentStr labels item4 (tag "06"). The
-            // label-to-item pairing is not in declaration order.
-            uc.item5.Content = e.NewValue;
+            // HighPriceStr labels highPriceItem (tag "07"), the fifth entry; MostRecentStr labels
+            // mostRecentItem (tag "06"), the fourth.
+            uc.highPriceItem.Content = e.NewValue;
         }
 
         private static void MostRecentStrChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -477,7 +477,7 @@ namespace AStoreUI.Controls
                 return;
 
             GeneralSearchControl uc = (GeneralSearchControl)d;
-            uc.item4.Content = e.NewValue;
+            uc.mostRecentItem.Content = e.NewValue;
         }
 
         private static void BestMatchStrChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -486,19 +486,19 @@ namespace AStoreUI.Controls
                 return;
 
             GeneralSearchControl uc = (GeneralSearchControl)d;
-            uc.item6.Content = e.NewValue;
+            uc.bestMatchItem.Content = e.NewValue;
         }
 
         /// <summary>
         /// These six items are created once per control and re-added to the sort combo box by every
         /// SetSortControl call. Labels and tags set on them therefore survive a rebuild.
         /// </summary>
-        ComboBoxItem item1 = new ComboBoxItem();
-        ComboBoxItem item2 = new ComboBoxItem();
-        ComboBoxItem item3 = new ComboBoxItem();
-        ComboBoxItem item4 = new ComboBoxItem();
-        ComboBoxItem item5 = new ComboBoxItem();
-        ComboBoxItem item6 = new ComboBoxItem();
+        ComboBoxItem alphabetItem = new ComboBoxItem();
+        ComboBoxItem bestSellingItem = new ComboBoxItem();
+        ComboBoxItem lowPriceItem = new ComboBoxItem();
+        ComboBoxItem mostRecentItem = new ComboBoxItem();
+        ComboBoxItem highPriceItem = new ComboBoxItem();
+        ComboBoxItem bestMatchItem = new ComboBoxItem();
 
         public GeneralSearchControl()
         {
@@ -537,14 +537,14 @@ namespace AStoreUI.Controls
         {
             // Each sort entry carries the code sent as "sortby", and OnSortbyPropertyChanged
             // matches ConditionSortBy against these tags. The entries are appended to the combo
-            // box in field order (item1 to item5, then item6), not in tag order, so the fifth
+            // box in field order (alphabetItem to highPriceItem, then bestMatchItem), not in tag order, so the fifth
             // entry is "07" and the fourth is "06".
-            this.item1.Tag = "02";
-            this.item2.Tag = "03";
-            this.item3.Tag = "04";
-            this.item4.Tag = "06";
-            this.item5.Tag = "07";
-            this.item6.Tag = "01";
+            this.alphabetItem.Tag = "02";
+            this.bestSellingItem.Tag = "03";
+            this.lowPriceItem.Tag = "04";
+            this.mostRecentItem.Tag = "06";
+            this.highPriceItem.Tag = "07";
+            this.bestMatchItem.Tag = "01";
 
             switch (ControlFlag)
             {
@@ -556,11 +556,11 @@ namespace AStoreUI.Controls
                     // between both branches, and an item can belong to only one items control, so
                     // the list is cleared before the same instances are added again.
                     ui_cbbBestSelling.Items.Clear();
-                    ui_cbbBestSelling.Items.Add(item1);
-                    ui_cbbBestSelling.Items.Add(item2);
-                    ui_cbbBestSelling.Items.Add(item3);
-                    ui_cbbBestSelling.Items.Add(item4);
-                    ui_cbbBestSelling.Items.Add(item5);
+                    ui_cbbBestSelling.Items.Add(alphabetItem);
+                    ui_cbbBestSelling.Items.Add(bestSellingItem);
+                    ui_cbbBestSelling.Items.Add(lowPriceItem);
+                    ui_cbbBestSelling.Items.Add(mostRecentItem);
+                    ui_cbbBestSelling.Items.Add(highPriceItem);
 
                     break;
 
@@ -568,16 +568,16 @@ namespace AStoreUI.Controls
 
                 #region 검색결과 화면에 사용되는 Sort By
 
-                // The search results screen adds item6 (tag "01") as a sixth entry. It is the only
+                // The search results screen adds bestMatchItem (tag "01") as a sixth entry. It is the only
                 // difference from the Nomal list.
                 case ChoiseFlag.Search:
                     ui_cbbBestSelling.Items.Clear();
-                    ui_cbbBestSelling.Items.Add(item1);
-                    ui_cbbBestSelling.Items.Add(item2);
-                    ui_cbbBestSelling.Items.Add(item3);
-                    ui_cbbBestSelling.Items.Add(item4);
-                    ui_cbbBestSelling.Items.Add(item5);
-                    ui_cbbBestSelling.Items.Add(item6);
+                    ui_cbbBestSelling.Items.Add(alphabetItem);
+                    ui_cbbBestSelling.Items.Add(bestSellingItem);
+                    ui_cbbBestSelling.Items.Add(lowPriceItem);
+                    ui_cbbBestSelling.Items.Add(mostRecentItem);
+                    ui_cbbBestSelling.Items.Add(highPriceItem);
+                    ui_cbbBestSelling.Items.Add(bestMatchItem);
 
                     break;
 
