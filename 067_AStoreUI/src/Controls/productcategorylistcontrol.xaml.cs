@@ -146,9 +146,9 @@ namespace AStoreUI.Controls
                         {
                             if (node.ChildNodes.Count > 0)
                             {
-                                foreach (XmlNode node1 in node.ChildNodes)
+                                foreach (XmlNode subCategoryNode in node.ChildNodes)
                                 {
-                                    if (node1.NodeType == XmlNodeType.Element && node1.InnerText != "")
+                                    if (subCategoryNode.NodeType == XmlNodeType.Element && subCategoryNode.InnerText != "")
                                     {
                                         isExistSubData = true;
                                         // Binds the whole subCategoryList children, not only the
