@@ -108,10 +108,10 @@ namespace AStoreUI.Common
         public override bool CanDraggable(MouseButtonEventArgs e)
         {
             
-            ListViewItem item1 = VisualTreeSearch.FindParentControlOfType(e.OriginalSource, typeof(ListViewItem)) as ListViewItem;
-            ListBoxItem item2 = VisualTreeSearch.FindParentControlOfType(e.OriginalSource, typeof(ListBoxItem)) as ListBoxItem;
+            ListViewItem listViewItem = VisualTreeSearch.FindParentControlOfType(e.OriginalSource, typeof(ListViewItem)) as ListViewItem;
+            ListBoxItem listBoxItem = VisualTreeSearch.FindParentControlOfType(e.OriginalSource, typeof(ListBoxItem)) as ListBoxItem;
 
-            if (item2 == null && item1 == null)
+            if (listBoxItem == null && listViewItem == null)
             {
                 return false;
             }
