@@ -73,13 +73,13 @@ namespace AStoreUI.Controls
 
             if (parentItem != null)
             {
-                XmlElement item1 = parentItem.SelectedItem as XmlElement;
+                XmlElement selectedElement = parentItem.SelectedItem as XmlElement;
 
-                if (item1 != null)
+                if (selectedElement != null)
                 {
                     AStoreEventArgs EventArgs = new AStoreEventArgs();
                     EventArgs.EventName = "Playback";
-                    XmlAttribute attr = item1.Attributes["uri"];
+                    XmlAttribute attr = selectedElement.Attributes["uri"];
                     if (attr != null)
                     {
                         EventArgs.Param1 = attr.Value;
