@@ -547,12 +547,12 @@ namespace Kies.Plugin.AStore.Controllers
 			get
 			{
 				// Default when the registry gives no language. The result is always lower-case.
-				string text = "en-gb";
+				string languageCode = "en-gb";
 				if (this._registryEngine != null && !string.IsNullOrEmpty(this._registryEngine.KiesLanguage))
 				{
-					text = this._registryEngine.KiesLanguage;
+					languageCode = this._registryEngine.KiesLanguage;
 				}
-				return text.ToLowerInvariant();
+				return languageCode.ToLowerInvariant();
 			}
 		}
 
