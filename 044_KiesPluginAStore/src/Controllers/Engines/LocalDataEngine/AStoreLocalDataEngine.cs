@@ -1134,7 +1134,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines.LocalDataEngine
         {
             string name = string.Empty;
             int count = 0;
-            int num = 0;
+            int titleNumber = 0;
             maxNum = 0;
 
             try
@@ -1162,9 +1162,9 @@ namespace Kies.Plugin.AStore.Controllers.Engines.LocalDataEngine
                         {
                             name = name.Remove(name.Length - 1, 1);
 
-                            if (Int32.TryParse(name.Substring(name.LastIndexOf('(') + 1), out num) && num > maxNum)
+                            if (Int32.TryParse(name.Substring(name.LastIndexOf('(') + 1), out titleNumber) && titleNumber > maxNum)
                             {
-                                maxNum = num;
+                                maxNum = titleNumber;
                             }
                         }
                     }
