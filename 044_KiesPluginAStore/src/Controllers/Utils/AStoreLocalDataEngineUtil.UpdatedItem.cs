@@ -24,9 +24,9 @@ namespace Kies.Plugin.AStore.Controllers.Utils
             {
                 foreach (PurchaseProduct product in productList.PurchaseProducts)
                 {
-                    bool flag = false;
-                    bool.TryParse(product.UpdateYN, out flag);
-                    if (flag && ((product.ProductID == productId) && (product.OrderID == orderId)))
+                    bool isUpdate = false;
+                    bool.TryParse(product.UpdateYN, out isUpdate);
+                    if (isUpdate && ((product.ProductID == productId) && (product.OrderID == orderId)))
                     {
                         return true;
                     }
