@@ -88,15 +88,15 @@ namespace Kies.Plugin.AStore.ViewModels
         {
             // Boolean.TryParse accepts only "True" or "False" in any casing, so any other EventYN
             // text leaves IsEventYn false and no event tab is built.
-            bool flag = false;
-            if(Boolean.TryParse(product.EventYN, out flag))
+            bool isEventYn = false;
+            if(Boolean.TryParse(product.EventYN, out isEventYn))
             {
-                IsEventYn = flag;                
+                IsEventYn = isEventYn;                
             }
             else
             {
                 // Only the local is reset here; IsEventYn keeps its initial false value.
-                flag = false;
+                isEventYn = false;
             }
             
 
