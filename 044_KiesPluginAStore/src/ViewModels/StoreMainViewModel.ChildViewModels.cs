@@ -118,29 +118,29 @@ namespace Kies.Plugin.AStore.ViewModels
 		/// </summary>
 		private void OnSeeAllClick(object sender)
 		{
-			string text = (string)sender;
-			if (text == "New")
+			string listName = (string)sender;
+			if (listName == "New")
 			{
 				// Outside global-free mode the default see-all request is used; otherwise an
 				// explicit count and the fixed parameters "1", "02", "06" are passed.
 				if (!StoreCommon.IsGlobalFree)
 				{
-					ManagedViewModelBase.Manager.Navigate(PageName.MainNewProductSeeAll, new AStoreSeeAllListRequestArgs(text));
+					ManagedViewModelBase.Manager.Navigate(PageName.MainNewProductSeeAll, new AStoreSeeAllListRequestArgs(listName));
 				}
 				else
 				{
-					ManagedViewModelBase.Manager.Navigate(PageName.MainNewProductSeeAll, new AStoreSeeAllListRequestArgs(text, Settings.Default.SeeAllListCount, "1", "02", "06"));
+					ManagedViewModelBase.Manager.Navigate(PageName.MainNewProductSeeAll, new AStoreSeeAllListRequestArgs(listName, Settings.Default.SeeAllListCount, "1", "02", "06"));
 				}
 			}
-			else if (text == "Hot")
+			else if (listName == "Hot")
 			{
 				if (!StoreCommon.IsGlobalFree)
 				{
-					ManagedViewModelBase.Manager.Navigate(PageName.MainHotProductSeeAll, new AStoreSeeAllListRequestArgs(text));
+					ManagedViewModelBase.Manager.Navigate(PageName.MainHotProductSeeAll, new AStoreSeeAllListRequestArgs(listName));
 				}
 				else
 				{
-					ManagedViewModelBase.Manager.Navigate(PageName.MainHotProductSeeAll, new AStoreSeeAllListRequestArgs(text, Settings.Default.SeeAllListCount, "1", "02", "06"));
+					ManagedViewModelBase.Manager.Navigate(PageName.MainHotProductSeeAll, new AStoreSeeAllListRequestArgs(listName, Settings.Default.SeeAllListCount, "1", "02", "06"));
 				}
 			}
 		}
