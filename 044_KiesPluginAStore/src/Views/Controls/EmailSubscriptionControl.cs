@@ -44,16 +44,16 @@ namespace Kies.Plugin.AStore.Views.Controls
                 return;
             }
 
-            var str = sender as EmailSubscriptionControl;
-            if (str != null)
+            var control = sender as EmailSubscriptionControl;
+            if (control != null)
             {
                 switch (e.NewValue as string)
                 {
                     case "true":
-                        str.ui_rdbYes.IsChecked = true;
+                        control.ui_rdbYes.IsChecked = true;
                         break;
                     case "false":
-                        str.ui_rdbNo.IsChecked = true;
+                        control.ui_rdbNo.IsChecked = true;
                         break;
                     default:
                         break;
