@@ -67,7 +67,7 @@ namespace CalleVex.Widget.AStore.Views.Controls
         {
             get
             {
-                return (object)GetValue(CommandParameterProperty);
+                return GetValue(CommandParameterProperty);
             }
             set
             {
