@@ -164,7 +164,7 @@ namespace Kies.Plugin.AStore.Views.Controls
         {
             get
             {
-                return (object)GetValue(CommandParameterProperty);
+                return GetValue(CommandParameterProperty);
             }
             set
             {
