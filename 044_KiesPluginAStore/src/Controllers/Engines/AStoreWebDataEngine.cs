@@ -439,7 +439,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
                 }
 
                 AStoreLogger.Warning(string.Format("[AStoreWebDataEngine] Request {0} [{1}] : (waiting count +1 = {2})", serviceType.ToString(), waitingNumber.ToString(), _requestDic.Count.ToString()));
-                webRequest.BeginGetResponse(new AsyncCallback(WebRequestCallback), (object)item);
+                webRequest.BeginGetResponse(new AsyncCallback(WebRequestCallback), item);
                 AStoreLogger.Information(string.Format("[AStoreWebDataEngine] [{0}] Request Country : {1}, Server Protocol : {2}", waitingNumber, RequestCountryParsing(request), RequestProtocolParsing(request)));
             }
             catch (Exception ex)
@@ -504,7 +504,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
                 lock (_requestDic) { _requestDic.Add(waitingNumber, item); }
 
                 AStoreLogger.Warning(string.Format("[AStoreWebDataEngine] Request {0} [{1}] : (waiting count +1 = {2})", RequestProtocolParsing(uri), waitingNumber.ToString(), _requestDic.Count.ToString()));
-                webRequest.BeginGetResponse(new AsyncCallback(WebRequestCallback), (object)item);
+                webRequest.BeginGetResponse(new AsyncCallback(WebRequestCallback), item);
                 AStoreLogger.Information(string.Format("[AStoreWebDataEngine] [{0}] Request Country : {1}, Server Protocol : {2}", waitingNumber, RequestCountryParsing(uri), RequestProtocolParsing(uri)));
             }
             catch (Exception ex)
@@ -538,7 +538,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
                 lock (_requestDic) { _requestDic.Add(waitingNumber, item); }
 
                 AStoreLogger.Warning(string.Format("[AStoreWebDataEngine] Request {0} [{1}] : (waiting count +1 = {2})", serviceType.ToString(), waitingNumber.ToString(), _requestDic.Count.ToString()));
-                webRequest.BeginGetResponse(new AsyncCallback(WebRequestCallback), (object)item);
+                webRequest.BeginGetResponse(new AsyncCallback(WebRequestCallback), item);
                 AStoreLogger.Information(string.Format("[AStoreWebDataEngine] [{0}] Request Country : {1}, Server Protocol : {2}", waitingNumber, RequestCountryParsing(request), RequestProtocolParsing(request)));
 
             }
@@ -572,7 +572,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
                 lock (_requestDic) { _requestDic.Add(waitingNumber, item); }
 
                 AStoreLogger.Warning(string.Format("[AStoreWebDataEngine] Request {0} [{1}] : (waiting count +1 = {2})", resName, waitingNumber.ToString(), _requestDic.Count.ToString()));
-                webRequest.BeginGetResponse(new AsyncCallback(WebRequestCallback), (object)item);
+                webRequest.BeginGetResponse(new AsyncCallback(WebRequestCallback), item);
                 AStoreLogger.Information(string.Format("[AStoreWebDataEngine] [{0}] Request Country : {1}, Server Protocol : {2}", waitingNumber, RequestCountryParsing(request), RequestProtocolParsing(request)));
 
             }
@@ -608,7 +608,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
                 AStoreLogger.Warning(string.Format("[AStoreWebDataEngine] Request {0} [{1}] : (waiting count +1 = {2})", RequestProtocolParsing(uri), waitingNumber.ToString(), _requestDic.Count.ToString()));
 
                 AStoreLogger.Information(String.Format("[AStoreWebDataEngine] DRM Asynchronous start.\n{0}", uriBody));
-                webRequest.BeginGetRequestStream(new AsyncCallback(RequestDrm_Callback), (object)item);
+                webRequest.BeginGetRequestStream(new AsyncCallback(RequestDrm_Callback), item);
 
             }
             catch (Exception ex)
