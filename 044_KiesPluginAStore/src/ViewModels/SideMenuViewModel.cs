@@ -161,7 +161,7 @@ namespace Kies.Plugin.AStore.ViewModels
 			if (currentPageVM != null)
 			{
 				ChangeTab(AStoreTabTypes.ApplicationStore);
-				Type type = ((object)currentPageVM).GetType();
+				Type type = currentPageVM.GetType();
 				// Profile-related pages are left for the home page after logout; any other page is
 				// reset.
 				if (type.Equals(typeof(PersonalProfileViewModel)) || type.Equals(typeof(ProfileModifyViewModel)) || type.Equals(typeof(PurchaseHistoryListViewModel)) || type.Equals(typeof(PurchaseHistoryViewModel)) || type.Equals(typeof(ReportAnIssueViewModel)) || type.Equals(typeof(WishListViewModel)) || type.Equals(typeof(QnaListViewModel)) || type.Equals(typeof(QnaDetailViewModel)) || type.Equals(typeof(MyCouponListViewModel)))
