@@ -51,7 +51,7 @@ namespace Kies.Plugin.AStore.Views.Controls
         private void ViewDetail_Click(object sender, RoutedEventArgs e)
         {
             Grid ui_grdMyDownloads = VisualTreeSearch.FindParentControlByName(
-                                            (object)this.TemplatedParent, "ui_grdMyDownloads") as Grid;  
+                                            this.TemplatedParent, "ui_grdMyDownloads") as Grid;  
                             
             CheckBox btnClose = VisualTreeSearch.GetDescendantByName(
                                             ((this.Parent as Grid).Parent as DockPanel), 
@@ -65,7 +65,7 @@ namespace Kies.Plugin.AStore.Views.Controls
         private void ProductImage_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
             Grid ui_grdMyDownloads = VisualTreeSearch.FindParentControlByName(
-                                            (object)this.TemplatedParent, "ui_grdMyDownloads") as Grid;  
+                                            this.TemplatedParent, "ui_grdMyDownloads") as Grid;  
                             
             CheckBox btnClose = VisualTreeSearch.GetDescendantByName(
                                             ((this.Parent as Grid).Parent as DockPanel), 
