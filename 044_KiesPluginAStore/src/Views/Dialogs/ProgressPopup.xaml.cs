@@ -36,11 +36,11 @@ namespace Kies.Plugin.AStore.Views.Dialogs
 
         #region Popup event
 
-        private event Close tr;
+        private event Close _closedHandler;
         public event Close Closed
         {
-            add { tr += value; }
-            remove { tr -= value; }
+            add { _closedHandler += value; }
+            remove { _closedHandler -= value; }
         }
 
         public void Close()
@@ -50,25 +50,25 @@ namespace Kies.Plugin.AStore.Views.Dialogs
 
         public bool DialogResult { set; get; }
 
-        private event SetTitle ts;
+        private event SetTitle _titleChangeHandler;
         public event SetTitle TitleChange
         {
             add
             {
-                ts += value;
+                _titleChangeHandler += value;
             }
 
             remove
             {
-                ts -= value;
+                _titleChangeHandler -= value;
             }
         }
 
         public void SetTitle(string title)
         {
-            if (ts != null)
+            if (_titleChangeHandler != null)
             {
-                ts(title);
+                _titleChangeHandler(title);
             }
         }
 
@@ -303,7 +303,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
         #region Page state
         /// <summary>
         /// Called from Loaded on the UI thread. The work is still queued through the Dispatcher,
-        /// and ts is invoked without a null check, so a TitleChange subscriber must exist by then.
+        /// and _titleChangeHandler is invoked without a null check, so a TitleChange subscriber must exist by then.
         /// An exception raised inside the queued action is not caught by this try.
         /// </summary>
         private void SetDownloadState()
@@ -312,7 +312,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
             {
                 this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
                 {
-                    ts(StringResource.CDownloading);
+                    _titleChangeHandler(StringResource.CDownloading);
                     this.ui_tbkDownloadnInstall.Text = StringResource.CDownloading;
                     this.ui_imgFromImg.Source = new BitmapImage(new Uri("../../Images/StoreToPC.png", UriKind.RelativeOrAbsolute));
 
@@ -344,7 +344,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
         {
             try
             {
-                ts(StringResource.InstallingStr);
+                _titleChangeHandler(StringResource.InstallingStr);
                 this.ui_tbkDownloadnInstall.Text = StringResource.InstallingStr;
                 this.ui_imgFromImg.Source = new BitmapImage(new Uri("../../Images/PCToPhone.png", UriKind.RelativeOrAbsolute));
 
@@ -373,7 +373,7 @@ namespace Kies.Plugin.AStore.Views.Dialogs
                     this._deviceEngine.AStoreInstallHandler -= _deviceEngine_AStoreInstallHandler;
                     this._deviceEngine.AStoreSideloadingHandler -= _deviceEngine_AStoreSideloadingHandler;
 
-                    ts(StringResource.InstallingStr);
+                    _titleChangeHandler(StringResource.InstallingStr);
                     this.ui_tbkDownloadnInstall.Text = StringResource.InstallingStr;
                     this.ui_imgFromImg.Visibility = Visibility.Visible;
                     // Hides the progress frame and shows the install picture and the Close button.
@@ -401,9 +401,9 @@ namespace Kies.Plugin.AStore.Views.Dialogs
         /// </summary>
         private void ClosePopup()
         {
-            if (this.tr != null)
+            if (this._closedHandler != null)
             {
-                this.tr();
+                this._closedHandler();
             }
         }
 
