@@ -23,11 +23,11 @@ namespace Kies.Plugin.AStore.Views.Dialogs
         /// <summary>
         /// Backing field for Closed. It is raised only by ClosePopup.
         /// </summary>
-        private event Close ua;
+        private event Close _closedHandler;
         public event Close Closed
         {
-            add { ua += value; }
-            remove { ua -= value; }
+            add { _closedHandler += value; }
+            remove { _closedHandler -= value; }
         }
 
         public void Close()
@@ -37,25 +37,25 @@ namespace Kies.Plugin.AStore.Views.Dialogs
 
         public bool DialogResult { set; get; }
 
-        private event SetTitle ub;
+        private event SetTitle _titleChangeHandler;
         public event SetTitle TitleChange
         {
             add
             {
-                ub += value;
+                _titleChangeHandler += value;
             }
 
             remove
             {
-                ub -= value;
+                _titleChangeHandler -= value;
             }
         }
 
         public void SetTitle(string title)
         {
-            if (ub != null)
+            if (_titleChangeHandler != null)
             {
-                ub(title);
+                _titleChangeHandler(title);
             }
         }
 
@@ -170,9 +170,9 @@ namespace Kies.Plugin.AStore.Views.Dialogs
 
         private void ClosePopup()
         {
-            if (this.ua != null)
+            if (this._closedHandler != null)
             {
-                this.ua();
+                this._closedHandler();
             }
         }
 
