@@ -339,12 +339,12 @@ namespace Kies.Plugin.AStore.Controllers
 					string decryptedVersion = AStoreCryptoUtil.Decrypt(receivedVersion);
 					AStoreLogger.Information(string.Format("[AStoreCore] Received SDK version : {0}, Decrypted SDK version : {1}", receivedVersion, decryptedVersion));
 					// Both '.' and '_' act as version separators.
-					AStoreVersion aStoreVersion = new AStoreVersion(AStoreUtil.GetCurrentSdkVersion(), new char[]
+					AStoreVersion localVersion = new AStoreVersion(AStoreUtil.GetCurrentSdkVersion(), new char[]
 					{
 						'.',
 						'_'
 					});
-					AStoreVersion aStoreVersion2 = new AStoreVersion(decryptedVersion, new char[]
+					AStoreVersion serverVersion = new AStoreVersion(decryptedVersion, new char[]
 					{
 						'.',
 						'_'
@@ -352,7 +352,7 @@ namespace Kies.Plugin.AStore.Controllers
 					// The SDK is checked before the plugin. An outdated SDK opens PluginUpdate,
 					// and only a current SDK goes on to the plugin check, which opens CheckUpdate.
 					// Either way startup stops there.
-					if (aStoreVersion < aStoreVersion2)
+					if (localVersion < serverVersion)
 					{
 						this.OpenFlashFrame(FlashFrameName.PluginUpdate);
 						return;
@@ -360,28 +360,28 @@ namespace Kies.Plugin.AStore.Controllers
 					receivedVersion = AStoreXmlUtil.GetElementValue(this._countryListXDoc.Root, "astorePluginVersion", defaultVersion);
 					decryptedVersion = AStoreCryptoUtil.Decrypt(receivedVersion);
 					AStoreLogger.Information(string.Format("[AStoreCore] Received SDK version : {0}, Decrypted SDK version : {1}", receivedVersion, decryptedVersion));
-					aStoreVersion = new AStoreVersion(AStoreUtil.GetCurrentPluginVersion(), new char[]
+					localVersion = new AStoreVersion(AStoreUtil.GetCurrentPluginVersion(), new char[]
 					{
 						'.',
 						'_'
 					});
-					aStoreVersion2 = new AStoreVersion(decryptedVersion, new char[]
+					serverVersion = new AStoreVersion(decryptedVersion, new char[]
 					{
 						'.',
 						'_'
 					});
-					if (aStoreVersion < aStoreVersion2)
+					if (localVersion < serverVersion)
 					{
 						this.OpenFlashFrame(FlashFrameName.CheckUpdate);
 						return;
 					}
 				}
-				XElement xElement2 = this._countryListXDoc.Root.Element("serviceCountryList");
-				if (xElement2 == null)
+				XElement serviceCountryList = this._countryListXDoc.Root.Element("serviceCountryList");
+				if (serviceCountryList == null)
 				{
 					throw new AStoreParsingException("countryList's serviceCountryList node was null.");
 				}
-				this.SetServiceCountryList(xElement2);
+				this.SetServiceCountryList(serviceCountryList);
 				// Handlers run before the state becomes PluginInitialized, so they still see the
 				// earlier state.
 				EventHandler<EventArgs> pluginInitialized = this.PluginInitialized;
