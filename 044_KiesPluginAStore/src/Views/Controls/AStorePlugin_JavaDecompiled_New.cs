@@ -273,12 +273,12 @@ namespace Kies.Plugin.AStore.Views.Controls
 			{
 				if (multiComboBox != null)
 				{
-					XmlElement xmlElement2 = multiComboBox.SelectedItem as XmlElement;
-					if (xmlElement2 != null)
+					XmlElement cardElement = multiComboBox.SelectedItem as XmlElement;
+					if (cardElement != null)
 					{
 						// Card items must contain a cardType child; unlike national items there is
 						// no empty-string fallback.
-						Value = xmlElement2.SelectSingleNode("cardType").InnerText;
+						Value = cardElement.SelectSingleNode("cardType").InnerText;
 					}
 				}
 			}
