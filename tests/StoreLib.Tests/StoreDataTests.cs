@@ -146,7 +146,7 @@ namespace StoreLib.Tests
         public void RequestThatCannotStartReturnsMinusOne()
         {
             Assert.Equal(-1, new CookieHelper().HttpWebRequestAsync("not a uri"));
-            // The 7digital provider builds no URI yet, so its requests never start.
+            // The 7digital provider builds an empty URI, so its requests never start.
             var param = new DataRequestParam(DayOfWeek.Monday, null);
             Assert.Equal(-1, new SevenDigitalDataProvider().RequestWebData(param, args => { }));
         }
