@@ -398,9 +398,9 @@ namespace CalleVex.UI.Controls
 				return true;
 
 			double eps = (Math.Abs(value1) + Math.Abs(value2) + 10.0) * 2.2204460492503131E-16;
-			double num2 = value1 - value2;
+			double delta = value1 - value2;
 
-			return (-eps < num2) && (eps > num2);
+			return (-eps < delta) && (eps > delta);
 		}
 
 		void curPosAnimation_Completed(object sender, EventArgs e)
