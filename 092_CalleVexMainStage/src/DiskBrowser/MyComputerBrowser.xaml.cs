@@ -49,14 +49,14 @@ namespace CalleVex.MainStage.DiskBrowser
         /// Filter state: the predicate decides visibility and accumulates the number of hidden
         /// items it removes.
         /// </summary>
-        private class n  
+        private class HiddenItemFilter
         {
-            public int retCount = 0;
+            public int hiddenCount = 0;
 
             /// <summary>
             /// Filter predicate that returns true for items to show.
             /// </summary>
-            public bool cb( object item)
+            public bool IsShown( object item)
             {
                 bool retVal = false;
                 // Items that are not IFileSystemObject_ are rejected and are not counted.
@@ -73,7 +73,7 @@ namespace CalleVex.MainStage.DiskBrowser
                     {
                         // Counts the hidden items left out by this filter so the caller can tell
                         // how many were skipped.
-                        retCount++;
+                        hiddenCount++;
                     }
                 }
 
