@@ -318,27 +318,27 @@ namespace CalleVex.MainStage.DeviceBrowser
         {
             // The casts throw InvalidCastException for any item that is not an IFileSystemObject_,
             // so the list must hold only such items.
-            IFileSystemObject_ obj1 = (IFileSystemObject_)x;
-            IFileSystemObject_ obj2 = (IFileSystemObject_)y;
+            IFileSystemObject_ xItem = (IFileSystemObject_)x;
+            IFileSystemObject_ yItem = (IFileSystemObject_)y;
 
             // Pairs of the same runtime type are ordered by name; a folder and a file are ordered
             // by kind alone, with folders first when ascending and last when descending.
-            if (obj1.GetType() == obj2.GetType())
+            if (xItem.GetType() == yItem.GetType())
             {
                 if (_direction == ListSortDirection.Ascending)
                 {
                     // Name.CompareTo uses culture-sensitive string comparison, and a null Name on
-                    // obj1 throws.
-                    return obj1.Name.CompareTo(obj2.Name);
+                    // xItem throws.
+                    return xItem.Name.CompareTo(yItem.Name);
                 }
                 else
                 {
-                    return obj2.Name.CompareTo(obj1.Name);
+                    return yItem.Name.CompareTo(xItem.Name);
                 }
             }
             else
             {
-                if (obj1 is IFolder_)
+                if (xItem is IFolder_)
                 {
                     if (_direction == ListSortDirection.Ascending)
                     {
@@ -379,23 +379,23 @@ namespace CalleVex.MainStage.DeviceBrowser
 
         public int Compare(object x, object y)
         {
-            IFileSystemObject_ obj1 = (IFileSystemObject_)x;
-            IFileSystemObject_ obj2 = (IFileSystemObject_)y;
+            IFileSystemObject_ xItem = (IFileSystemObject_)x;
+            IFileSystemObject_ yItem = (IFileSystemObject_)y;
 
             // Two folders have no size to compare, so they are ordered by name in the chosen
             // direction instead.
-            if (obj1 is IFolder_ && obj2 is IFolder_)
+            if (xItem is IFolder_ && yItem is IFolder_)
             {
                 if (_direction == ListSortDirection.Ascending)
                 {
-                    return obj1.Name.CompareTo(obj2.Name);
+                    return xItem.Name.CompareTo(yItem.Name);
                 }
                 else
                 {
-                    return obj2.Name.CompareTo(obj1.Name);
+                    return yItem.Name.CompareTo(xItem.Name);
                 }
             }
-            else if(obj1 is IFolder_)
+            else if(xItem is IFolder_)
             {
                 if (_direction == ListSortDirection.Ascending)
                 {
@@ -406,7 +406,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                     return 1;
                 }
             }
-            else if (obj2 is IFolder_)
+            else if (yItem is IFolder_)
             {
                 if (_direction == ListSortDirection.Ascending)
                 {
@@ -423,11 +423,11 @@ namespace CalleVex.MainStage.DeviceBrowser
                 // above; the casts rely on a non-folder always being an IFile_.
                 if (_direction == ListSortDirection.Ascending)
                 {
-                    return ((IFile_)obj1).FileSize.CompareTo(((IFile_)obj2).FileSize);
+                    return ((IFile_)xItem).FileSize.CompareTo(((IFile_)yItem).FileSize);
                 }
                 else
                 {
-                    return ((IFile_)obj2).FileSize.CompareTo(((IFile_)obj1).FileSize);
+                    return ((IFile_)yItem).FileSize.CompareTo(((IFile_)xItem).FileSize);
                 }
             }
         }
@@ -456,13 +456,13 @@ namespace CalleVex.MainStage.DeviceBrowser
 
         public int Compare(object x, object y)
         {
-            IFileSystemObject_ obj1 = (IFileSystemObject_)x;
-            IFileSystemObject_ obj2 = (IFileSystemObject_)y;
+            IFileSystemObject_ xItem = (IFileSystemObject_)x;
+            IFileSystemObject_ yItem = (IFileSystemObject_)y;
 
             // Same runtime type means both are folders or both are files; only then are times
             // compared. Mixed pairs fall through so folders stay grouped ahead of files when
             // ascending and after them when descending.
-            if (obj1.GetType() == obj2.GetType())
+            if (xItem.GetType() == yItem.GetType())
             {
                 // Stays zero if _tt holds a value outside the three cases, so every pair of the
                 // same type then compares as equal.
@@ -472,13 +472,13 @@ namespace CalleVex.MainStage.DeviceBrowser
                     switch (_tt)
                     {
                         case TimeType.Creation:
-                            ts = obj1.TimeCreation.Subtract(obj2.TimeCreation);
+                            ts = xItem.TimeCreation.Subtract(yItem.TimeCreation);
                             break;
                         case TimeType.LastAccess:
-                            ts = obj1.TimeLastAccess.Subtract(obj2.TimeLastAccess);
+                            ts = xItem.TimeLastAccess.Subtract(yItem.TimeLastAccess);
                             break;
                         case TimeType.LastWrite:
-                            ts = obj1.TimeLastWrite.Subtract(obj2.TimeLastWrite);
+                            ts = xItem.TimeLastWrite.Subtract(yItem.TimeLastWrite);
                             break;
                     }
                 }
@@ -487,13 +487,13 @@ namespace CalleVex.MainStage.DeviceBrowser
                     switch (_tt)
                     {
                         case TimeType.Creation:
-                            ts = obj2.TimeCreation.Subtract(obj1.TimeCreation);
+                            ts = yItem.TimeCreation.Subtract(xItem.TimeCreation);
                             break;
                         case TimeType.LastAccess:
-                            ts = obj2.TimeLastAccess.Subtract(obj1.TimeLastAccess);
+                            ts = yItem.TimeLastAccess.Subtract(xItem.TimeLastAccess);
                             break;
                         case TimeType.LastWrite:
-                            ts = obj2.TimeLastWrite.Subtract(obj1.TimeLastWrite);
+                            ts = yItem.TimeLastWrite.Subtract(xItem.TimeLastWrite);
                             break;
                     }
                 }
@@ -505,7 +505,7 @@ namespace CalleVex.MainStage.DeviceBrowser
             }
             else
             {
-                if (obj1 is IFolder_)
+                if (xItem is IFolder_)
                 {
                     if (_direction == ListSortDirection.Ascending)
                     {
