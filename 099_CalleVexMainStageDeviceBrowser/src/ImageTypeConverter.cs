@@ -71,18 +71,18 @@ namespace CalleVex.MainStage.DeviceBrowser
 
                                 if ("BigIcon" == (string)parameter)
                                 {
-                                    obj = (object)IconReader.Instance.GetLargeFileTypeIcon(fullPath, true);
+                                    obj = IconReader.Instance.GetLargeFileTypeIcon(fullPath, true);
                                 }
                                 else
                                 {
-                                    obj = (object)IconReader.Instance.GetLargeFileTypeIcon(fullPath, false);
+                                    obj = IconReader.Instance.GetLargeFileTypeIcon(fullPath, false);
                                 }
                             }
                             else
                             {
                                 // Flags are tested in order photo, music, video, so a value
                                 // carrying several bits gets the first match.
-                                EMediaType mediaType =(EMediaType)FileFormat.Instance.RetrieveFileMediaType(str);
+                                EMediaType mediaType =FileFormat.Instance.RetrieveFileMediaType(str);
                                 
                                 if ((((int)mediaType) & 0x04000000) > 0)
                                 {
