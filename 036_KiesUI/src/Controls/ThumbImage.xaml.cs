@@ -61,7 +61,7 @@ namespace Kies.UI.Controls
 
         public object LowImage
         {
-            get { return (object)GetValue(LowImageProperty); }
+            get { return GetValue(LowImageProperty); }
             set { SetValue(LowImageProperty, value); }
         }
 
