@@ -682,7 +682,7 @@ namespace CalleVex.UI.Controls
             {
                 foreach (IDeviceConnection deviceConnection in _subConnections)
                 {
-                    if ((object)deviceConnection != (object)DeviceConnection && deviceConnection.CanBeBrowsed)
+                    if (deviceConnection != DeviceConnection && deviceConnection.CanBeBrowsed)
                     {
                         isExist = false;
                         foreach (DeviceIconSubCtrl con in _iconSubCtrl)
@@ -712,7 +712,7 @@ namespace CalleVex.UI.Controls
                 {
                     foreach (IDeviceConnection deviceConnection in _subConnections)
                     {
-                        if ((object)deviceConnection != (object)DeviceConnection && deviceConnection.CanBeBrowsed)
+                        if (deviceConnection != DeviceConnection && deviceConnection.CanBeBrowsed)
                         {
                             _TransferManager.DeviceConnection = deviceConnection;
                             break;
