@@ -22,7 +22,7 @@ namespace CalleVex.UI.Controls
         /// or style writes through SetValue directly and skips that step.
         /// </summary>
         public static DependencyProperty IsMultiSelectionEnabledProperty =
-            DependencyProperty.Register("IsMultiSelectionEnabled", typeof(bool), typeof(MultiDragListView), new PropertyMetadata((object)true));
+            DependencyProperty.Register("IsMultiSelectionEnabled", typeof(bool), typeof(MultiDragListView), new PropertyMetadata(true));
 
         public bool IsMultiSelectionEnabled
         {
