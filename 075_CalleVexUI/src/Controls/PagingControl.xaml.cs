@@ -21,12 +21,12 @@ namespace CalleVex.UI.Controls
         /// </summary>
         private static readonly DependencyProperty MaxPageCountProperty =
             DependencyProperty.Register("MaxPageCount", typeof(int), typeof(PagingControl),
-            new FrameworkPropertyMetadata((int)0, new PropertyChangedCallback(MaxPageCountChangedCallback)));
+            new FrameworkPropertyMetadata(0, new PropertyChangedCallback(MaxPageCountChangedCallback)));
 
         // 현재 페이지
         private static readonly DependencyProperty CurrentPageProperty =
             DependencyProperty.Register("CurrentPage", typeof(int), typeof(PagingControl),
-            new FrameworkPropertyMetadata((int)1, new PropertyChangedCallback(CurrentPageChangedCallback)));
+            new FrameworkPropertyMetadata(1, new PropertyChangedCallback(CurrentPageChangedCallback)));
 
         /// <summary>
         /// PageChanged 이벤트
