@@ -110,7 +110,7 @@ namespace CalleVex.UI.Controls
 				{					
 					double nRemainPixel = length % itemSize;
 
-					if(nRemainPixel > (double)0.5 * itemSize)
+					if(nRemainPixel > 0.5 * itemSize)
 					{
 						nCurrentViewItems_DesignPixel = (int)(length / itemSize) + 1;
 					}
