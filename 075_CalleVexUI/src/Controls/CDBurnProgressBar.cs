@@ -62,7 +62,7 @@ namespace CalleVex.UI.Controls
                 typeof(System.Double), typeof(CDBurnProgressBar), new FrameworkPropertyMetadata((double)50, OnBarValuePropertyChanged));
 
             IsLastMarkOnlyProperty = DependencyProperty.Register("IsLastMarkOnly",
-                typeof(bool), typeof(CDBurnProgressBar), new FrameworkPropertyMetadata((bool)false));
+                typeof(bool), typeof(CDBurnProgressBar), new FrameworkPropertyMetadata(false));
 
             RangeBase.MaximumProperty.OverrideMetadata(typeof(CDBurnProgressBar), new FrameworkPropertyMetadata((double)100));
         }
