@@ -196,7 +196,7 @@ namespace CalleVex.UI.Controls
                                 IsValidDate = false;
                             }
 
-                            if (month < (int)1 || month > 12)
+                            if (month < 1 || month > 12)
                             {
                                 IsValidDate = false;
                             }
@@ -308,7 +308,7 @@ namespace CalleVex.UI.Controls
                                     year = (int)totalDays / 10000;
                                     month = (int)totalDays / 100 % 100;
                                     day = (int)totalDays % 100;
-                                    if (year < (int)918 || year > 2050 || month < 1 || month > 12 || day < 1 || day > GetDaysInTypedMonth(calendar, year, month))
+                                    if (year < 918 || year > 2050 || month < 1 || month > 12 || day < 1 || day > GetDaysInTypedMonth(calendar, year, month))
                                     {
                                         IsValidDate = false;
                                     }
