@@ -1401,7 +1401,7 @@ namespace CalleVex.UI.Controls
 
                     // The restored icon goes to the end, not to its original position, so the icon
                     // order can change after a call.
-                    this.Children.Insert((int)this.Children.Count, iconCtrl);
+                    this.Children.Insert(this.Children.Count, iconCtrl);
                     }
 
 
