@@ -28,13 +28,13 @@ namespace CalleVex.UI.Controls
                 DependencyProperty.Register("Maximum",
                 typeof(int),
                 typeof(ShortcutNumberPanel),
-                new FrameworkPropertyMetadata((int)1));
+                new FrameworkPropertyMetadata(1));
 
             ColumnsProperty =
                 DependencyProperty.Register("Columns",
                 typeof(int),
                 typeof(ShortcutNumberPanel),
-                new FrameworkPropertyMetadata((int)10));
+                new FrameworkPropertyMetadata(10));
         }
 
         public int Maximum
