@@ -401,7 +401,7 @@ namespace CalleVex.MainStage
                                 }// end switch
                             }// end foreach
                             
-                            if (CompareVersion(localVer, (string)"1.1.0") != VERSION_RESULT.FIRST_IS_OLD &&
+                            if (CompareVersion(localVer, "1.1.0") != VERSION_RESULT.FIRST_IS_OLD &&
                                   (WidgetNamespace == "CalleVex.Widget.VoiceMemo" || WidgetNamespace == "CalleVex.Widget.MessageManager"))
                             {
                                 continue;
