@@ -2343,11 +2343,11 @@ namespace  CalleVex.Services.DeviceManagementImpl.CoreWraper
         {
             if (optUpdate)
             {
-                _deviceManager.UpdateProfile(did, (int)1);
+                _deviceManager.UpdateProfile(did, 1);
             }
 			else
             {
-                _deviceManager.UpdateProfile(did, (int)0);
+                _deviceManager.UpdateProfile(did, 0);
             }
         }
         
