@@ -477,7 +477,7 @@ namespace CalleVex.Services.DeviceManagementImpl
                 String readHWID;
                 String readsw;
                 String readSWRev = "";
-                int dummy = (int)Registry.GetValue(@"HKEY_CURRENT_USER\Software\Quavilor\Kies\DeviceDB", "MaxID", (int)0);
+                int dummy = (int)Registry.GetValue(@"HKEY_CURRENT_USER\Software\Quavilor\Kies\DeviceDB", "MaxID", 0);
                 // Scans every DeviceDB entry from 1 to MaxID and skips this device's own id. The
                 // first other entry with the same model name whose IMEI contains this IMEI
                 // supplies the revision. An empty IMEI is contained in any string, so then only
