@@ -1208,8 +1208,8 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
             }
             else
             {
-                MEDIATYPE type2 = GetMediaType(GetFileType(_currentItem.sourceFile.DisplayName));
-                if (type2 == MEDIATYPE.bookmark || type2 == MEDIATYPE.CONFIG)
+                MEDIATYPE type = GetMediaType(GetFileType(_currentItem.sourceFile.DisplayName));
+                if (type == MEDIATYPE.bookmark || type == MEDIATYPE.CONFIG)
                 {
                     System.Threading.Thread.Sleep(500);
                 }
