@@ -139,8 +139,8 @@ namespace CalleVex.MainStage
                 }
 
                 // Remove the failing widget's namespace from the stage's startup widgets
-                Type type2;
-                WidgetHelper.GetWidgetType(e.Exception.Source, out type2);
+                Type failedWidgetType;
+                WidgetHelper.GetWidgetType(e.Exception.Source, out failedWidgetType);
 
                 if (mainWindow == null)
                 {
@@ -154,7 +154,7 @@ namespace CalleVex.MainStage
                 foreach (WidgetBase widget in mainWindow.ui_MainFrame._widgetBaseDictionary.Values)
                 {
                     t = widget.GetType();
-                    if (t != type2)
+                    if (t != failedWidgetType)
                     {
                         RegistryManager.AddStartupWidgetNamespacesofStage(mainWindow.ui_MainFrame._currStageIndex, t.FullName.Substring(0, t.FullName.LastIndexOf('.')));
                     }
@@ -167,7 +167,7 @@ namespace CalleVex.MainStage
                 }
                 if (removeFailedWidget)
                 {
-                    mainWindow.ui_MainFrame._widgetBaseDictionary.Remove(type2);
+                    mainWindow.ui_MainFrame._widgetBaseDictionary.Remove(failedWidgetType);
                 }
             }
             catch(Exception exp)
