@@ -83,18 +83,18 @@ namespace CalleVex.UI.Controls
             string[] strMsg = strTemp.Split('.');
             strTemp = strMsg[0] + "...";
 
-            string str2 = null;
+            string secondLine = null;
             for (int i = 1; i < strMsg.Length; i++)
             {
                 if(strMsg[i].Length > 1)
                 {
-                    str2 = strMsg[i];
+                    secondLine = strMsg[i];
                     break;
                 }
             }
 
             ui_tbkProgressText.Text = strTemp;
-            ui_tbkProgressText2.Text = str2;
+            ui_tbkProgressText2.Text = secondLine;
 
             ui_btnCancel.Click += new RoutedEventHandler(ui_btnCancel_Click);
         }
