@@ -335,7 +335,7 @@ namespace CalleVex.MainStage.DiskBrowser
         /// <summary>
         /// Inserts one combo entry for each path segment between file and the selected folder,
         /// starting at index, and returns the next free index. For example, with file "X\Y" (2
-        /// segments) and selection "X\Y\A\B", str2 is "\A\B". A is then inserted at level 2 and B
+        /// segments) and selection "X\Y\A\B", relativePath is "\A\B". A is then inserted at level 2 and B
         /// at level 3. The empty segment that comes before the first '\' is skipped. IsSelected is
         /// set as soon as the selection lies under file, so the caller expands only one branch.
         /// </summary>
@@ -347,8 +347,8 @@ namespace CalleVex.MainStage.DiskBrowser
             {
                 IsSelected = true;
 
-                string str2 = selectFolder.TreePath.Replace(file.TreePath, "");
-                string[] items = str2.Split('\\');
+                string relativePath = selectFolder.TreePath.Replace(file.TreePath, "");
+                string[] items = relativePath.Split('\\');
                 string _path = file.TreePath;
 
                 // The unary plus has no effect. The level of the first inserted segment equals the
