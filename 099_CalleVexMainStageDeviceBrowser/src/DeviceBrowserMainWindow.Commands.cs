@@ -443,8 +443,7 @@ namespace CalleVex.MainStage.DeviceBrowser
                                                 // This cast assumes the destination is a device
                                                 // folder. A local destination reaching this line
                                                 // would throw.
-                                                string str2 = GetNewName(srcFile.ParentPath, srcFile.Name, true, ((DeviceFolder_)dstFolder).Connection);
-                                                ((FileJob_)fileJob).NewName = str2;
+                                                ((FileJob_)fileJob).NewName = GetNewName(srcFile.ParentPath, srcFile.Name, true, ((DeviceFolder_)dstFolder).Connection);
                                             }
                                             srcFile.CopyTo(dstFolder, ref fileJob);
                                         }
