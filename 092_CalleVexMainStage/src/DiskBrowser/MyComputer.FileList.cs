@@ -185,11 +185,11 @@ namespace CalleVex.MainStage.DiskBrowser
             if (e.RightButton == MouseButtonState.Pressed)
             {
                 // html의 treeview에서 우측 버튼 눌렀을 때 오른쪽 마우스에서 Select 발생 방지 후처리
-                object hitObject = this.Check(this.ui_trvFolderList);
+                object hitObject = this.FindTreeItemUnderMouse(this.ui_trvFolderList);
                 if (hitObject != null)
                 {
-                    // Check is expected to return a LocalFolder_. Any other non-null type would
-                    // make this cast throw.
+                    // FindTreeItemUnderMouse is expected to return a LocalFolder_. Any other non-null
+                    // type would make this cast throw.
                     this.ui_trvFolderList.SetSelectedItem(((LocalFolder_)hitObject).TreePath);
                 }
 
@@ -659,7 +659,7 @@ namespace CalleVex.MainStage.DiskBrowser
 
         private void LsvFileList_Drop(object sender, DragEventArgs e)
         {
-            object dropTarget = this.Check2(this.ui_lsvFileList);
+            object dropTarget = this.FindListItemUnderMouse(this.ui_lsvFileList);
             if (dropTarget != null)
             {
                 // A drop on a drive or folder row goes into that target. Otherwise it goes into

@@ -67,7 +67,7 @@ namespace CalleVex.MainStage.DiskBrowser
             // The drop target is found from the mouse position and not from e.Source, so the
             // folder under the pointer gets the files even when the event comes from a child
             // element.
-            object dispRow = Check(ui_trvFolderList);
+            object dispRow = FindTreeItemUnderMouse(ui_trvFolderList);
 
             if (dispRow != null)
             {
@@ -127,8 +127,8 @@ namespace CalleVex.MainStage.DiskBrowser
 
         /// <summary>
         /// Unlike IsMousePointOver, this keeps the full subtree bounds. It decides whether the
-        /// pointer is anywhere inside an expanded item, so Check knows to search that item's
-        /// children.
+        /// pointer is anywhere inside an expanded item, so FindTreeItemUnderMouse knows to search
+        /// that item's children.
         /// </summary>
         private bool IsMousePointOverWithChild(System.Windows.Media.Visual target)
         {
@@ -156,7 +156,7 @@ namespace CalleVex.MainStage.DiskBrowser
         /// Returns the deepest tree item under the mouse, or null. If the containers of this level
         /// are not generated yet, nothing at this level can be hit, so the result is null.
         /// </summary>
-        private object Check(ItemsControl control)
+        private object FindTreeItemUnderMouse(ItemsControl control)
         {
             if (control.ItemContainerGenerator.Status == System.Windows.Controls.Primitives.GeneratorStatus.ContainersGenerated)
             {
@@ -179,7 +179,7 @@ namespace CalleVex.MainStage.DiskBrowser
                         // children, which in practice means its header.
                         if (IsMousePointOverWithChild(subControl))
                         {
-                            object secondItem = Check(subControl);
+                            object secondItem = FindTreeItemUnderMouse(subControl);
                             if (secondItem != null)
                             {
                                 return secondItem;
@@ -194,10 +194,10 @@ namespace CalleVex.MainStage.DiskBrowser
         }
 
         /// <summary>
-        /// Like Check, but for the flat file list. Containers always come from ui_lsvFileList,
-        /// whichever control is passed in.
+        /// Like FindTreeItemUnderMouse, but for the flat file list. Containers always come from
+        /// ui_lsvFileList, whichever control is passed in.
         /// </summary>
-        private object Check2(ItemsControl control)
+        private object FindListItemUnderMouse(ItemsControl control)
         {
             if (control.ItemContainerGenerator.Status == System.Windows.Controls.Primitives.GeneratorStatus.ContainersGenerated)
             {
