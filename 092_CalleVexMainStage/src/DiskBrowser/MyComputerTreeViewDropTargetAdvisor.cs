@@ -43,7 +43,7 @@ namespace CalleVex.MainStage.DiskBrowser
             // Assumes the tree has at least one item, the root.
             TreeViewItem Root = (TreeViewItem)treeView.Items[0];
 
-            object targetFolder = Check(Root);
+            object targetFolder = FindTreeItemUnderMouse(Root);
 
             if (targetFolder != null)
             {
@@ -86,7 +86,7 @@ namespace CalleVex.MainStage.DiskBrowser
         /// Walks only generated containers and returns the deepest expanded node under the mouse,
         /// or the first collapsed one hit; an expanded node with no hit child is itself the target.
         /// </summary>
-        private object Check(ItemsControl control)
+        private object FindTreeItemUnderMouse(ItemsControl control)
         {
             if (control.ItemContainerGenerator.Status == System.Windows.Controls.Primitives.GeneratorStatus.ContainersGenerated)
             {
@@ -99,7 +99,7 @@ namespace CalleVex.MainStage.DiskBrowser
                         {
                             return fobj;
                         }
-                        object taken = Check(test);
+                        object taken = FindTreeItemUnderMouse(test);
                         if (taken != null)
                         {
                             return taken;
