@@ -83,7 +83,7 @@ namespace CalleVex.MainStage.DeviceBrowser
         {
             // The row under the pointer is preferred as the drop target. Otherwise the drop goes
             // to the folder selected in the tree.
-            object target = this.Check2(this.ui_lsvFileList);
+            object target = this.FindListItemUnderMouse(this.ui_lsvFileList);
             if (target != null)
             {
                 if (target is IDrive_)
@@ -139,7 +139,7 @@ namespace CalleVex.MainStage.DeviceBrowser
             // Starts as None so the drag source sees no effect unless ProcessDrop sets one.
             e.Effects = DragDropEffects.None;
 
-            object target = this.Check(this.ui_trvFolderList);
+            object target = this.FindTreeItemUnderMouse(this.ui_trvFolderList);
             if (target != null)
             {
                 if (target is IDrive_)
@@ -187,7 +187,7 @@ namespace CalleVex.MainStage.DeviceBrowser
         /// Finds the tree item under the mouse, going into expanded items to return the deepest
         /// hit. It returns null while containers are still being generated.
         /// </summary>
-        private object Check(ItemsControl control)
+        private object FindTreeItemUnderMouse(ItemsControl control)
         {
             if (control.ItemContainerGenerator.Status == GeneratorStatus.ContainersGenerated)
             {
@@ -203,7 +203,7 @@ namespace CalleVex.MainStage.DeviceBrowser
 
                         // An expanded item's bounds include its children, so the children are
                         // checked first. The item itself is the fallback when none of them is hit.
-                        object check = this.Check(i);
+                        object check = this.FindTreeItemUnderMouse(i);
                         if (check != null)
                         {
                             return check;
@@ -221,7 +221,7 @@ namespace CalleVex.MainStage.DeviceBrowser
         /// Finds the list row under the mouse. Containers are always looked up on the file list,
         /// whatever control is passed in.
         /// </summary>
-        private object Check2(ItemsControl control)
+        private object FindListItemUnderMouse(ItemsControl control)
         {
             if (control.ItemContainerGenerator.Status == GeneratorStatus.ContainersGenerated)
             {

@@ -438,7 +438,7 @@ namespace CalleVex.MainStage.DeviceBrowser
             // untouched.
             if (e.RightButton == MouseButtonState.Pressed)
             {
-                object curItem = Check(ui_trvFolderList);
+                object curItem = FindTreeItemUnderMouse(ui_trvFolderList);
                 if (curItem != null)
                 {
                     // The hit item is cast to DeviceFolder_, and its TreePath is used to select
