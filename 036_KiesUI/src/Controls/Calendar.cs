@@ -713,7 +713,7 @@ DependencyProperty.Register("ResetCalendarNow", typeof(bool), typeof(Calendar), 
         {
             calendarItems = this.GetTemplateChild("ui_grdCalendarItems") as Grid;
 
-            for (int i = 0; i < (6 * 7); i++)
+            for (int i = 0; i < (COL * ROW); i++)
             {
                 DayButton dayButton = new DayButton();
                 dayButton.Content = i.ToString();
@@ -746,8 +746,8 @@ DependencyProperty.Register("ResetCalendarNow", typeof(bool), typeof(Calendar), 
                 {
                     dayButton.DayOfWeek = DayOfWeek.Saturday;
                 }
-                Grid.SetColumn(dayButton, (i % 7));
-                Grid.SetRow(dayButton, (i / 7));
+                Grid.SetColumn(dayButton, (i % COL));
+                Grid.SetRow(dayButton, (i / COL));
                 dayButton.Click += new RoutedEventHandler(DayButton_Click);
                 // If the template lacks the grid, buttons are made but not added, and later index
                 // access into calendarItems will fail.
@@ -797,7 +797,7 @@ DependencyProperty.Register("ResetCalendarNow", typeof(bool), typeof(Calendar), 
 
             int dayButtonIndex = 0;
 
-            for (; dayButtonIndex < 6 * 7; dayButtonIndex++)
+            for (; dayButtonIndex < COL * ROW; dayButtonIndex++)
             {
                 DayButton db = calendarItems.Children[dayButtonIndex] as DayButton;
                 if (db != null)
@@ -886,7 +886,7 @@ DependencyProperty.Register("ResetCalendarNow", typeof(bool), typeof(Calendar), 
         {
             // Fills from after the month's last cell through cell 41 so all 42 cells are accounted
             // for.
-            for (int i = dayInMonth + prevDisplay; i < 6 * 7; i++)
+            for (int i = dayInMonth + prevDisplay; i < COL * ROW; i++)
             {
                 DayButton dayButton = calendarItems.Children[dayButtonIndex++] as DayButton;
                 if (dayButton != null)
