@@ -669,7 +669,7 @@ namespace CalleVex.UI.Controls
                 prevDayLength = 7;
 
             // Clears all 42 cells so leftover numbers from a longer previous month do not remain.
-            for (int i = 0; i < 42; i++)
+            for (int i = 0; i < COL * ROW; i++)
             {
                 DayButton db = calendarItems.Children[i] as DayButton;
                 db.Content = string.Empty;
