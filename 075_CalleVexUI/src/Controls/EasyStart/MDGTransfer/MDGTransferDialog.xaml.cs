@@ -592,8 +592,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
 
                 // This flag value is passed unchanged to SBUManager. The same value is used in
                 // ui_btnSearchFile_Click.
-                uint flag = 0xFFFFF;
-                _sbuManager.FileFlag = flag;
+                _sbuManager.FileFlag = 0xFFFFF;
 
                 if (_sbuManager != null)
                 {
@@ -1666,8 +1665,7 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
 
                     SBUManager _sbuManager = new SBUManager();
                     _sbuManager.TargetFilePath = targetPath;
-                    uint flag = 0xFFFFF;
-                    _sbuManager.FileFlag = flag;
+                    _sbuManager.FileFlag = 0xFFFFF;
 
                     // The method returns on the first file that is already listed, so any later
                     // files in the selection are not processed and the automatic selection below
