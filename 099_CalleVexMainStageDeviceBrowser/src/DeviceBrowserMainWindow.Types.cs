@@ -88,7 +88,7 @@ namespace CalleVex.MainStage.DeviceBrowser
         private void ShowNotSupportBrowsingMessage()
         {
             // The device model name fills the message text and is also used as the popup title.
-            WidgetEventAgent.MessageBoxPopup((object)null, string.Format(Res.DBW_NotSupport_Browsing, DeviceConnection.ModelName), DeviceConnection.ModelName, MessageBoxOption.None);
+            WidgetEventAgent.MessageBoxPopup(null, string.Format(Res.DBW_NotSupport_Browsing, DeviceConnection.ModelName), DeviceConnection.ModelName, MessageBoxOption.None);
         }
 
         private void ShowExternalMemoryNotReadyMessage()
