@@ -23,10 +23,10 @@ namespace CalleVex.UI.Common
         /// FileSystemType 2 marks a folder, which gets no thumbnail; any other value is looked up
         /// by FileMediaType.
         /// </summary>
-        public object Convert(object value1, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
             {
-            ThumbIconCtrl gallery = value1 as ThumbIconCtrl;
-            // value1 must be a ThumbIconCtrl; anything else throws a NullReferenceException here.
+            ThumbIconCtrl gallery = value as ThumbIconCtrl;
+            // value must be a ThumbIconCtrl; anything else throws a NullReferenceException here.
             String filePath = gallery.FilePath;
             int t = gallery.FileSystemType;
             Image thumnail = null;
@@ -351,10 +351,10 @@ namespace CalleVex.UI.Common
         /// A path containing ':' is treated as a local path and cut down to its last segment; a
         /// path ending in a backslash, such as a drive root "C:\", is shown whole.
         /// </summary>
-        public object Convert(object value1, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             // A non-string value throws an InvalidCastException, and null throws at IndexOf.
-            string filePath = (string)value1;
+            string filePath = (string)value;
             string displayedPath;
 
             if (filePath.IndexOf(':') == -1)
