@@ -172,21 +172,21 @@ namespace CalleVex.UI.Dialogs
             SupportFieldDataItems syncResults = new SupportFieldDataItems();
 
             IDeviceProfile dcaProfile = deviceConnection.Parent.GetDeviceProfile("Phonebook");
-            string value1 = string.Empty;
+            string lastModifiedTimeSupport = string.Empty;
             if (dcaProfile != null)
             {
-                value1 = dcaProfile.GetPropertyValue("Phonebook/LastModifiedTime");
-                if (!string.IsNullOrEmpty(value1) && value1.ToLower() == "true")
+                lastModifiedTimeSupport = dcaProfile.GetPropertyValue("Phonebook/LastModifiedTime");
+                if (!string.IsNullOrEmpty(lastModifiedTimeSupport) && lastModifiedTimeSupport.ToLower() == "true")
                 {
                     this._bSupportLastModificationTime = true;
                 }
             }
 
-            string value2 = string.Empty;
+            string syncHistorySupport = string.Empty;
             if (dcaProfile != null)
             {
-                value2 = dcaProfile.GetPropertyValue("Phonebook/SyncHistory");
-                if (!string.IsNullOrEmpty(value2) && value2.ToLower() == "true")
+                syncHistorySupport = dcaProfile.GetPropertyValue("Phonebook/SyncHistory");
+                if (!string.IsNullOrEmpty(syncHistorySupport) && syncHistorySupport.ToLower() == "true")
                 {
                     this._bSupportSyncHistory = true;
                 }
