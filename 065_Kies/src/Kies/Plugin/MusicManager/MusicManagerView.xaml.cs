@@ -698,33 +698,33 @@ namespace Kies.Plugin.MusicManager
 			// These bindings are created only after the sort types have been loaded, so any change
 			// callback they trigger already sees valid sort state. Because they are two-way, the
 			// view can reset the view model's flags to false.
-			Binding binding = new Binding("SortType");
-			binding.Mode = BindingMode.TwoWay;
-			base.SetBinding(MusicManagerView.SortTypeProperty, binding);
-			Binding binding2 = new Binding("MusicListView");
-			binding2.Mode = BindingMode.TwoWay;
-			base.SetBinding(MusicManagerView.MusicListViewProperty, binding2);
-			Binding binding3 = new Binding("ShowDuplicated");
-			binding3.Mode = BindingMode.TwoWay;
-			base.SetBinding(MusicManagerView.ShowDuplicatedProperty, binding3);
-			Binding binding4 = new Binding("MusicGroupType");
-			binding4.Mode = BindingMode.TwoWay;
-			base.SetBinding(MusicManagerView.MusicGroupTypeProperty, binding4);
-			Binding binding5 = new Binding("MusicGroupSelectedIndex");
-			binding5.Mode = BindingMode.TwoWay;
-			base.SetBinding(MusicManagerView.MusicGroupSelectedIndexProperty, binding5);
-			Binding binding6 = new Binding("IsNeedListViewRefresh");
-			binding6.Mode = BindingMode.TwoWay;
-			base.SetBinding(MusicManagerView.IsNeedListViewRefreshProperty, binding6);
-			Binding binding7 = new Binding("Sortupdate");
-			binding7.Mode = BindingMode.TwoWay;
-			base.SetBinding(MusicManagerView.SortupdateProperty, binding7);
-			Binding binding8 = new Binding("AddFileFinished");
-			binding8.Mode = BindingMode.TwoWay;
-			base.SetBinding(MusicManagerView.MusicAddFinishProperty, binding8);
-			Binding binding9 = new Binding("CurrentPlayRow");
-			binding9.Mode = BindingMode.TwoWay;
-			base.SetBinding(MusicManagerView.CurrentPlayRowProperty, binding9);
+			Binding sortTypeBinding = new Binding("SortType");
+			sortTypeBinding.Mode = BindingMode.TwoWay;
+			base.SetBinding(MusicManagerView.SortTypeProperty, sortTypeBinding);
+			Binding musicListViewBinding = new Binding("MusicListView");
+			musicListViewBinding.Mode = BindingMode.TwoWay;
+			base.SetBinding(MusicManagerView.MusicListViewProperty, musicListViewBinding);
+			Binding showDuplicatedBinding = new Binding("ShowDuplicated");
+			showDuplicatedBinding.Mode = BindingMode.TwoWay;
+			base.SetBinding(MusicManagerView.ShowDuplicatedProperty, showDuplicatedBinding);
+			Binding musicGroupTypeBinding = new Binding("MusicGroupType");
+			musicGroupTypeBinding.Mode = BindingMode.TwoWay;
+			base.SetBinding(MusicManagerView.MusicGroupTypeProperty, musicGroupTypeBinding);
+			Binding musicGroupSelectedIndexBinding = new Binding("MusicGroupSelectedIndex");
+			musicGroupSelectedIndexBinding.Mode = BindingMode.TwoWay;
+			base.SetBinding(MusicManagerView.MusicGroupSelectedIndexProperty, musicGroupSelectedIndexBinding);
+			Binding isNeedListViewRefreshBinding = new Binding("IsNeedListViewRefresh");
+			isNeedListViewRefreshBinding.Mode = BindingMode.TwoWay;
+			base.SetBinding(MusicManagerView.IsNeedListViewRefreshProperty, isNeedListViewRefreshBinding);
+			Binding sortupdateBinding = new Binding("Sortupdate");
+			sortupdateBinding.Mode = BindingMode.TwoWay;
+			base.SetBinding(MusicManagerView.SortupdateProperty, sortupdateBinding);
+			Binding addFileFinishedBinding = new Binding("AddFileFinished");
+			addFileFinishedBinding.Mode = BindingMode.TwoWay;
+			base.SetBinding(MusicManagerView.MusicAddFinishProperty, addFileFinishedBinding);
+			Binding currentPlayRowBinding = new Binding("CurrentPlayRow");
+			currentPlayRowBinding.Mode = BindingMode.TwoWay;
+			base.SetBinding(MusicManagerView.CurrentPlayRowProperty, currentPlayRowBinding);
 			Binding binding10 = new Binding("IsRefreshed");
 			binding10.Mode = BindingMode.TwoWay;
 			base.SetBinding(MusicManagerView.IsRefreshedProperty, binding10);
@@ -1054,35 +1054,35 @@ namespace Kies.Plugin.MusicManager
 			// The key is the target position in the grid and the value is the column. Columns
 			// without a Header, such as Title (its text comes from a HeaderTemplate), keep their
 			// current index. Every headed column after them is shifted by the count of headerless
-			// columns seen so far (num).
-			Dictionary<int, object> dictionary = new Dictionary<int, object>();
-			int num = 0;
+			// columns seen so far (headerlessCount).
+			Dictionary<int, object> columnsByPosition = new Dictionary<int, object>();
+			int headerlessCount = 0;
 			foreach (SortableGridViewColumn sortableGridViewColumn in MusicManagerView.view.Columns)
 			{
-				bool flag = false;
+				bool isListed = false;
 				if (sortableGridViewColumn.Header == null)
 				{
-					int key = MusicManagerView.view.Columns.IndexOf(sortableGridViewColumn);
-					dictionary.Add(key, sortableGridViewColumn);
-					num++;
+					int columnIndex = MusicManagerView.view.Columns.IndexOf(sortableGridViewColumn);
+					columnsByPosition.Add(columnIndex, sortableGridViewColumn);
+					headerlessCount++;
 				}
 				else
 				{
 					string text = sortableGridViewColumn.Header.ToString();
 					foreach (object obj in headers)
 					{
-						string b = (string)obj;
-						if (text.Equals(b))
+						string headerName = (string)obj;
+						if (text.Equals(headerName))
 						{
-							// For example, Title (headerless) sits at index 0, so num becomes 1. A
+							// For example, Title (headerless) sits at index 0, so headerlessCount becomes 1. A
 							// column found at headers index 2 then gets key 3.
-							int key2 = headers.IndexOf(text);
-							dictionary.Add(key2 + num, sortableGridViewColumn);
-							flag = true;
+							int headerIndex = headers.IndexOf(text);
+							columnsByPosition.Add(headerIndex + headerlessCount, sortableGridViewColumn);
+							isListed = true;
 							break;
 						}
 					}
-					if (!flag)
+					if (!isListed)
 					{
 						this.columnList.Add(sortableGridViewColumn);
 					}
@@ -1092,15 +1092,15 @@ namespace Kies.Plugin.MusicManager
 			{
 				MusicManagerView.view.Columns.Remove(column);
 			}
-			int count = dictionary.Count;
+			int count = columnsByPosition.Count;
 			// The columns are cleared and re-added in key order. A key with no column is skipped,
 			// so no null column is ever added.
 			MusicManagerView.view.Columns.Clear();
 			for (int i = 0; i < count; i++)
 			{
-				if (dictionary.ContainsKey(i))
+				if (columnsByPosition.ContainsKey(i))
 				{
-					MusicManagerView.view.Columns.Add(dictionary[i] as SortableGridViewColumn);
+					MusicManagerView.view.Columns.Add(columnsByPosition[i] as SortableGridViewColumn);
 				}
 			}
 			// MusicColumnHeaderSize holds widths only for headed columns. It is kept in the grid's
@@ -1108,41 +1108,41 @@ namespace Kies.Plugin.MusicManager
 			if (Kies.Plugin.MusicManager.Properties.Settings.Default.MusicColumnHeaderSize.Count == 0)
 			{
 
-				foreach (object obj2 in MusicManagerView.view.Columns)
+				foreach (object gridColumn in MusicManagerView.view.Columns)
 				{
-					if ((obj2 as SortableGridViewColumn).Header != null)
+					if ((gridColumn as SortableGridViewColumn).Header != null)
 					{
-						Kies.Plugin.MusicManager.Properties.Settings.Default.MusicColumnHeaderSize.Add((obj2 as SortableGridViewColumn).Width);
+						Kies.Plugin.MusicManager.Properties.Settings.Default.MusicColumnHeaderSize.Add((gridColumn as SortableGridViewColumn).Width);
 					}
 				}
 			}
 			else
 			{
-				// num2 counts the headerless columns met so far. Subtracting it turns a grid index
+				// skippedCount counts the headerless columns met so far. Subtracting it turns a grid index
 				// into an index in the widths list. For example, with Title headerless at 0, the
 				// grid column at index 1 reads MusicColumnHeaderSize[0]. Columns with no saved
 				// width keep their XAML width.
-				int num2 = 0;
+				int skippedCount = 0;
 				foreach (SortableGridViewColumn sortableGridViewColumn2 in MusicManagerView.view.Columns)
 				{
 					if (sortableGridViewColumn2.Header == null)
 					{
-						num2++;
+						skippedCount++;
 					}
 					else
 					{
-						int num3 = MusicManagerView.view.Columns.IndexOf(sortableGridViewColumn2);
-						if (Kies.Plugin.MusicManager.Properties.Settings.Default.MusicColumnHeaderSize.Count <= num3 - num2)
+						int gridIndex = MusicManagerView.view.Columns.IndexOf(sortableGridViewColumn2);
+						if (Kies.Plugin.MusicManager.Properties.Settings.Default.MusicColumnHeaderSize.Count <= gridIndex - skippedCount)
 						{
-							num2++;
+							skippedCount++;
 						}
-						else if (num3 - num2 < 0)
+						else if (gridIndex - skippedCount < 0)
 						{
-							num2++;
+							skippedCount++;
 						}
 						else
 						{
-							sortableGridViewColumn2.Width = (double)Kies.Plugin.MusicManager.Properties.Settings.Default.MusicColumnHeaderSize[num3 - num2];
+							sortableGridViewColumn2.Width = (double)Kies.Plugin.MusicManager.Properties.Settings.Default.MusicColumnHeaderSize[gridIndex - skippedCount];
 						}
 					}
 				}
@@ -1548,24 +1548,24 @@ namespace Kies.Plugin.MusicManager
 			Kies.Plugin.MusicManager.Properties.Settings.Default.MusicColumnHeader.Add("Res.MNU_Genre");
 			Kies.Plugin.MusicManager.Properties.Settings.Default.MusicColumnHeader.Add("Res.MNU_Preference");
 			ArrayList headers = this.GetHeaders();
-			Dictionary<int, object> dictionary = new Dictionary<int, object>();
-			int num = 0;
+			Dictionary<int, object> columnsByPosition = new Dictionary<int, object>();
+			int headerlessCount = 0;
 			foreach (SortableGridViewColumn sortableGridViewColumn in MusicManagerView.view.Columns)
 			{
-				bool flag = false;
+				bool isListed = false;
 				if (sortableGridViewColumn.Header != null)
 				{
 					string text = sortableGridViewColumn.Header.ToString();
 					foreach (object obj in headers)
 					{
-						string a = (string)obj;
-						if (text.Equals(a))
+						string headerName = (string)obj;
+						if (text.Equals(headerName))
 						{
-							flag = true;
+							isListed = true;
 							break;
 						}
 					}
-					if (!flag)
+					if (!isListed)
 					{
 						this.columnList.Add(sortableGridViewColumn);
 					}
@@ -1574,10 +1574,10 @@ namespace Kies.Plugin.MusicManager
 			foreach (SortableGridViewColumn sortableGridViewColumn2 in this.columnList)
 			{
 				MusicManagerView.view.Columns.Remove(sortableGridViewColumn2);
-				string d = sortableGridViewColumn2.Header.ToString();
-				foreach (string a2 in headers)
+				string columnHeader = sortableGridViewColumn2.Header.ToString();
+				foreach (string listedHeader in headers)
 				{
-					if (d.Equals(a2))
+					if (columnHeader.Equals(listedHeader))
 					{
 						MusicManagerView.view.Columns.Add(sortableGridViewColumn2);
 					}
@@ -1586,42 +1586,42 @@ namespace Kies.Plugin.MusicManager
 			// Headerless columns keep their own index. Headed columns are keyed by their
 			// HeaderInfo position in the default header list, plus the count of headerless columns
 			// seen before them.
-			IEnumerator enumerator3 = MusicManagerView.view.Columns.GetEnumerator();
-			int num2;
-			int num3;
-			while (enumerator3.MoveNext())
+			IEnumerator columnEnumerator = MusicManagerView.view.Columns.GetEnumerator();
+			int columnIndex;
+			int headerIndex;
+			while (columnEnumerator.MoveNext())
 			{
-				SortableGridViewColumn sortableGridViewColumn3 = (SortableGridViewColumn)enumerator3.Current;
+				SortableGridViewColumn sortableGridViewColumn3 = (SortableGridViewColumn)columnEnumerator.Current;
 				if (sortableGridViewColumn3.Header == null)
 				{
-					num2 = MusicManagerView.view.Columns.IndexOf(sortableGridViewColumn3);
-					dictionary.Add(num2, sortableGridViewColumn3);
-					num++;
+					columnIndex = MusicManagerView.view.Columns.IndexOf(sortableGridViewColumn3);
+					columnsByPosition.Add(columnIndex, sortableGridViewColumn3);
+					headerlessCount++;
 				}
 				else
 				{
-					num3 = headers.IndexOf(sortableGridViewColumn3.HeaderInfo);
-					dictionary.Add(num3 + num, sortableGridViewColumn3);
+					headerIndex = headers.IndexOf(sortableGridViewColumn3.HeaderInfo);
+					columnsByPosition.Add(headerIndex + headerlessCount, sortableGridViewColumn3);
 				}
 			}
 			int count = MusicManagerView.view.Columns.Count;
 			MusicManagerView.view.Columns.Clear();
 			for (int i = 0; i < count; i++)
 			{
-				if (dictionary.ContainsKey(i))
+				if (columnsByPosition.ContainsKey(i))
 				{
-					MusicManagerView.view.Columns.Add(dictionary[i] as SortableGridViewColumn);
+					MusicManagerView.view.Columns.Add(columnsByPosition[i] as SortableGridViewColumn);
 				}
 			}
 			if (Kies.Plugin.MusicManager.Properties.Settings.Default.MusicColumnHeaderSize.Count == 0)
 			{
-				IEnumerator enumerator6 = MusicManagerView.view.Columns.GetEnumerator();
-				while (enumerator6.MoveNext())
+				IEnumerator widthEnumerator = MusicManagerView.view.Columns.GetEnumerator();
+				while (widthEnumerator.MoveNext())
 				{
-					object obj2 = enumerator6.Current;
-					if ((obj2 as SortableGridViewColumn).Header != null)
+					object gridColumn = widthEnumerator.Current;
+					if ((gridColumn as SortableGridViewColumn).Header != null)
 					{
-						Kies.Plugin.MusicManager.Properties.Settings.Default.MusicColumnHeaderSize.Add((obj2 as SortableGridViewColumn).Width);
+						Kies.Plugin.MusicManager.Properties.Settings.Default.MusicColumnHeaderSize.Add((gridColumn as SortableGridViewColumn).Width);
 					}
 				}
 			}
@@ -1679,19 +1679,19 @@ namespace Kies.Plugin.MusicManager
 			{
 				this.PlayButtonImageVisibility = Visibility.Collapsed;
 			}
-			double num = 0.0;
-			double num2 = 0.0;
+			double midpoint = 0.0;
+			double snapBand = 0.0;
 			Slider slider = e.Source as Slider;
 			if (slider != null)
 			{
 				// The slider snaps to its midpoint when it comes within 8% of it. For example,
 				// with Minimum 50 and Maximum 250 the midpoint is 150 and the band is 12, so any
 				// value between 138 and 162 becomes 150.
-				num = (slider.Minimum + slider.Maximum) / 2.0;
-				num2 = num * 0.080000000000000002;
-				if (e.NewValue < num + num2 && e.NewValue > num - num2)
+				midpoint = (slider.Minimum + slider.Maximum) / 2.0;
+				snapBand = midpoint * 0.080000000000000002;
+				if (e.NewValue < midpoint + snapBand && e.NewValue > midpoint - snapBand)
 				{
-					slider.Value = num;
+					slider.Value = midpoint;
 				}
 			}
 		}
