@@ -224,8 +224,7 @@ namespace Kies.Plugin.MusicManager
 				object[] array = new object[this.ui_lsvList.SelectedItems.Count];
 				this.ui_lsvList.SelectedItems.CopyTo(array, 0);
 				this.ui_lsvList.Items.Refresh();
-				object[] array2 = array;
-				foreach (DataRowView dataRowView in array2)
+				foreach (DataRowView dataRowView in array)
 				{
 					if (!this.ui_lsvList.SelectedItems.Contains(dataRowView))
 					{
