@@ -84,7 +84,7 @@ namespace Kies.TrayIcon
                     MenuItem _startKiesMenu = new MenuItem();
                     _startKiesMenu.Name = "ui_menuStartKies";
                     _startKiesMenu.Enabled = true;
-                    _startKiesMenu.Index = (int)0;
+                    _startKiesMenu.Index = 0;
                     _startKiesMenu.Text = Kies.Locale.Resources.Res.MNU_StartKies;
                     _startKiesMenu.Click += new EventHandler(StartKiesClick);
 
@@ -93,7 +93,7 @@ namespace Kies.TrayIcon
                     // Starts disabled and is enabled only when CancelAction is given a non-null
                     // value.
                     cancelBackupMenu.Enabled = false;
-                    cancelBackupMenu.Index = (int)1;
+                    cancelBackupMenu.Index = 1;
                     cancelBackupMenu.Text = Kies.Locale.Resources.Res.MNU_BackupCancel;
                     cancelBackupMenu.Click += new EventHandler(CancelBackupClick);
 
