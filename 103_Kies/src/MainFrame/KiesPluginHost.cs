@@ -807,7 +807,7 @@ namespace Kies.MainFrame
 
             // A registry value of zero or an absent value (default 0) means story album support is
             // off. Any other value turns it on.
-            if ((int)(RegistryManager.GetValue(@"", "IsSupportStoryAlbum", (int)0)) == 0)
+            if (RegistryManager.GetValue(@"", "IsSupportStoryAlbum", 0) == 0)
                 this._IsSupportStoryAlbum = false;
             else
                 this._IsSupportStoryAlbum = true;
@@ -1282,7 +1282,7 @@ namespace Kies.MainFrame
                         // loads the story album plug-in folder.
                         if (this.IsSupportStoryAlbum == false && devicePlugin.PluginInfo.DeviceServiceType == DeviceServiceEnum.STORYALBUM)
                         {
-                            RegistryManager.SetValue("", "IsSupportStoryAlbum", (int)1, RegistryValueKind.DWord);
+                            RegistryManager.SetValue("", "IsSupportStoryAlbum", 1, RegistryValueKind.DWord);
                             this.IsSupportStoryAlbum = true;
                         }
                         if (this._pluginTree != null)
