@@ -1267,7 +1267,7 @@ namespace Kies.Plugin.DeviceHost
                     // During the copy to the second phone, progress runs over the upper half, from
                     // 50 to 100. ItemsCount is read before it is incremented. Example: 6 files
                     // with 3 already done gives 50 + 3*50/6 = 75.
-                    this._SNoteTransferToDeviceProvider.Current = (int)50 + (int)ItemsCount * 50 / (int)_SNoteImportCount;
+                    this._SNoteTransferToDeviceProvider.Current = 50 + ItemsCount * 50 / _SNoteImportCount;
                 }
 
                 // ItemsCount counts finished events. The whole job completes once this count
