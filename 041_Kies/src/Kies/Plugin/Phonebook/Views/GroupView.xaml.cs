@@ -21,7 +21,7 @@ namespace Kies.Plugin.Phonebook.Views
         {
            get
             {
-                return (object)GetValue(SelectedItemProperty);
+                return GetValue(SelectedItemProperty);
             }
 
             set
