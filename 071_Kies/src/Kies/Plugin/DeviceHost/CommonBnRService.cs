@@ -632,7 +632,7 @@ namespace Kies.Plugin.DeviceHost
             // finish methods attach it again without detaching it first.
             DeviceHelper.BackupRestoreEvent += BackupEventToListing;
             DeviceHelper.bBnRReady = true;
-            DeviceHelper.BackupReady((uint)BackupReadyItems);
+            DeviceHelper.BackupReady(BackupReadyItems);
 
             Log("BackupReady(-)");
         }
@@ -675,7 +675,7 @@ namespace Kies.Plugin.DeviceHost
         {
             if (DeviceHelper != null)
             {
-                DeviceHelper.BackupReady((uint)BackupReadyItems);
+                DeviceHelper.BackupReady(BackupReadyItems);
             }
             else
             {
@@ -709,7 +709,7 @@ namespace Kies.Plugin.DeviceHost
                                     {
                                         Log("BackupEventToListing : Busy");
                                         System.Threading.Thread.Sleep(1000);
-                                        DeviceHelper.BackupReady((uint)BackupReadyItems);
+                                        DeviceHelper.BackupReady(BackupReadyItems);
                                     }));
                                 break;
 
