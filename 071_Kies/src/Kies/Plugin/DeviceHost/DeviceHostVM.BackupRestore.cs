@@ -17,7 +17,7 @@ namespace Kies.Plugin.DeviceHost
 {
     // The backup and restore page: the selection of what to back up (from the device's supported
     // kinds and the saved choice), the backup history, and the starters that run a bundle in the
-    // batch progress popup (written as BatchExportCommand_Execute_DO and
+    // batch progress popup (as BatchExportCommand_Execute_DO and
     // BatchTransferItemsCommand_Execute_DO run theirs).
     public partial class DeviceHostVM
     {

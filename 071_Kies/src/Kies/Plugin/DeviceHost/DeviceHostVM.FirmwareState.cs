@@ -1,6 +1,6 @@
 namespace Kies.Plugin.DeviceHost
 {
-    // The firmware update panel's state (written from SetFusStatus and the update check).
+    // The firmware update panel's state (set by SetFusStatus and the update check).
     public partial class DeviceHostVM
     {
         /// <summary>The update check's result code; SetFusStatus maps it to the panel (see there).</summary>

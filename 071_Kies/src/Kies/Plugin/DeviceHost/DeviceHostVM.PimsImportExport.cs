@@ -9,8 +9,8 @@ using Kies.MVVM;
 
 namespace Kies.Plugin.DeviceHost
 {
-    // The PIMS import, export and send-to-the-other-device handlers of the device page (written
-    // the way PhonebookImportCommand_Execute_Main works): each kind keeps one workspace view model,
+    // The PIMS import, export and send-to-the-other-device handlers of the device page (in the
+    // manner of PhonebookImportCommand_Execute_Main): each kind keeps one workspace view model,
     // runs its file import or export through it (or the BAT test path with the given file), and
     // marks the kind as processing on its tab until the workspace's tasks end.
     public partial class DeviceHostVM

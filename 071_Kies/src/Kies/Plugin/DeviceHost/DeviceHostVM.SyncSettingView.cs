@@ -3,7 +3,7 @@ using System.Windows;
 
 namespace Kies.Plugin.DeviceHost
 {
-    // The sync settings page's bound values that the settings load fills (written from their uses).
+    // The sync settings page's bound values that the settings load fills.
     public partial class DeviceHostVM
     {
         /// <summary>The PIMS sync section (collapsed for a device without any PIMS item).</summary>

@@ -2,7 +2,7 @@ using System.Windows;
 
 namespace Kies.Plugin.DeviceHost
 {
-    // The device page's bound visibilities and enabled flags that its code sets (written from their uses).
+    // The device page's bound visibilities and enabled flags that its code sets.
     public partial class DeviceHostVM
     {
         /// <summary>The backing values of TransferTabVisibility and ImportOtherDeviceVisibility.</summary>
