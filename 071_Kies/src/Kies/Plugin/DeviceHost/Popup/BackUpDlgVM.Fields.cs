@@ -226,7 +226,7 @@ namespace Kies.Plugin.DeviceHost.Popup
         public bool bFinishOthers;
     }
 
-    // The state the restore popup's pieces share (written from their uses).
+    // The state the restore popup's pieces share.
     public partial class RestoreDlgVM
     {
         private IDeviceHelper _deviceHelper;

@@ -11,7 +11,7 @@ using Kies.UI.Dialogs;
 
 namespace Kies.Plugin.DeviceHost.Popup
 {
-    // The restore view model's run state that its pieces share (written from their uses).
+    // The restore view model's run state that its pieces share.
     public partial class RestoreDlgVM
     {
         /// <summary>A file of the category being restored failed; the category then finishes as Failed.</summary>

@@ -15,7 +15,7 @@ using Kies.UI.Dialogs;
 
 namespace Kies.Plugin.DeviceHost.Popup
 {
-    // The restore view model's steps that its pieces call (written from their uses): the file
+    // The restore view model's steps that its pieces call: the file
     // transfer loop, the result step, cancel/complete and the release of the run.
     public partial class RestoreDlgVM
     {
