@@ -58,7 +58,7 @@ namespace Kies.Plugin.DeviceHost.Popup
         public string _memoEventMsg;
     }
 
-    // The state the backup popup's pieces share (written from their uses).
+    // The state the backup popup's pieces share.
     public partial class BackUpDlgVM
     {
         private IDeviceHost _devicehost;

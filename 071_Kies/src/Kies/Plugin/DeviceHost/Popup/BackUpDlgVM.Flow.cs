@@ -17,7 +17,7 @@ using Microsoft.Win32;
 namespace Kies.Plugin.DeviceHost.Popup
 {
     // The backup view model's steps between its pieces: the device's ready answer, the listing,
-    // the transfers and the result (written from their callers).
+    // the transfers and the result.
     public partial class BackUpDlgVM
     {
         #region Checked items

@@ -8,7 +8,7 @@ using Kies.UI.Dialogs;
 
 namespace Kies.Plugin.DeviceHost.Popup
 {
-    // The backup view model's run state that its pieces share (written from their uses).
+    // The backup view model's run state that its pieces share.
     public partial class BackUpDlgVM
     {
         /// <summary>The size of the applications that the device excluded for lack of memory (0 when none).</summary>
