@@ -14,7 +14,7 @@ using Kies.UI.Dialogs;
 
 namespace Kies.Plugin.DeviceHost.Popup.AppleMDG
 {
-    // The conversion popup's state that its pieces share (written from their uses).
+    // The conversion popup's state that its pieces share.
     public partial class MDGConversionPopupVM : ViewModelBase
     {
         /// <summary>The popup's view (released when the popup closes).</summary>

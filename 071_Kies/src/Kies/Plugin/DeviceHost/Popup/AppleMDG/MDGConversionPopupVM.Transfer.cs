@@ -11,7 +11,7 @@ using TaskResult = Kies.Plugin.DeviceHost.PimsWorkspaceViewModel.PimsTaskManager
 
 namespace Kies.Plugin.DeviceHost.Popup.AppleMDG
 {
-    // The conversion popup's write step (written from its pieces): the exported kinds are read as
+    // The conversion popup's write step: the exported kinds are read as
     // device data and written onto the device one kind after the other.
     public partial class MDGConversionPopupVM : ViewModelBase
     {
