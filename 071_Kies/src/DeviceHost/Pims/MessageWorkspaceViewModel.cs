@@ -7,7 +7,7 @@ namespace DeviceHost.Pims
 {
     /// <summary>
     /// The device's messages page (and its batch import/export twin): the PIMS workspace of the
-    /// message category. Written from its callers; the shared work is PimsWorkspaceViewModel's.
+    /// message category; the shared work is PimsWorkspaceViewModel's.
     /// </summary>
     public class MessageWorkspaceViewModel : PimsWorkspaceViewModel
     {
