@@ -6,7 +6,7 @@ namespace DeviceHost.Pims
 {
     /// <summary>
     /// The device's contacts page (and its batch import/export twin): the PIMS workspace of the
-    /// phonebook category. Written from its callers; the shared work is PimsWorkspaceViewModel's.
+    /// phonebook category; the shared work is PimsWorkspaceViewModel's.
     /// </summary>
     public class PhonebookWorkspaceViewModel : PimsWorkspaceViewModel
     {
