@@ -5,7 +5,7 @@ namespace DeviceHost.Pims
     /// <summary>
     /// The save-file dialog of the PIMS exports (calendar, memo, diary, timetable files): the
     /// file chosen, and the password the saved file is protected with (empty: not protected).
-    /// Written from its callers; it asks for no password itself, so Password stays as set.
+    /// It asks for no password itself, so Password stays as set.
     /// </summary>
     public class PimsSaveFileDialog
     {
