@@ -33,7 +33,7 @@ namespace DeviceHost.Pims
     /// Common base of the PIMS sync view models (SyncVM_Phonebook, SyncVM_Schedule): it holds the
     /// device, the plug-in host, the account and the host view model, the sync job that the batch
     /// services build around it, and the steps that each data type fills in.
-    /// Written from its callers; only the members they name.
+    /// It holds only the members its callers name.
     /// </summary>
     public abstract class SyncVM_Common
     {
