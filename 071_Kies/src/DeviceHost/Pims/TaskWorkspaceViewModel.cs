@@ -6,7 +6,7 @@ namespace DeviceHost.Pims
 {
     /// <summary>
     /// The device's to-do items page (and its batch import/export twin): the PIMS workspace of the
-    /// task category. Written from its callers; the shared work is PimsWorkspaceViewModel's.
+    /// task category; the shared work is PimsWorkspaceViewModel's.
     /// </summary>
     public class TaskWorkspaceViewModel : PimsWorkspaceViewModel
     {
