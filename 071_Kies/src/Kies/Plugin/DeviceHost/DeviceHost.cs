@@ -17,7 +17,7 @@ namespace Kies.Plugin.DeviceHost
     /// The device host plug-in: the main frame creates it (KiesPluginInfo names it) with its plug-in
     /// host, one per connected device. It holds the device's view model and view, the device plug-ins
     /// shown under it, and the backup/restore state that those plug-ins read and write.
-    /// Written from its callers (the main frame, DeviceHostVM, the batch services and the PIMS views).
+    /// Its callers are the main frame, DeviceHostVM, the batch services and the PIMS views.
     /// </summary>
     public class DeviceHost : PluginBase, IDeviceHost
     {
