@@ -11,8 +11,8 @@ namespace Kies.Plugin.DeviceHost
 {
     /// <summary>
     /// E-book sync provider: syncs the PC's e-book files (all of the PC store, or the chosen
-    /// lists) to the device's document folder. Written from its caller (DeviceHostVM's
-    /// EbookSyncStart) and its siblings MusicProvider and VideoProvider.
+    /// lists) to the device's document folder. Its caller is DeviceHostVM's
+    /// EbookSyncStart; it works as its siblings MusicProvider and VideoProvider do.
     /// </summary>
     public class EbookProvider : PCFileProvider
     {
