@@ -9,7 +9,7 @@ namespace Kies.Plugin.DeviceHost
     /// <summary>
     /// Holds the PIMS data services of one profile category for a workspace: the device's and the
     /// opened files'. PimsWorkspaceViewModel creates one and works through it.
-    /// Written from its callers. The Create* factories map a category to its local or device
+    /// The Create* factories map a category to its local or device
     /// service class of the device data service (107); a category that has no such class gives
     /// null.
     /// </summary>
