@@ -1160,47 +1160,47 @@ namespace Kies.Plugin.MusicManager
 			{
 				return;
 			}
-			bool flag = false;
+			bool isShown = false;
 			foreach (SortableGridViewColumn sortableGridViewColumn in gridView.Columns)
 			{
 				if (sortableGridViewColumn.Header != null && headerName.Equals(sortableGridViewColumn.Header.ToString()))
 				{
-					flag = true;
+					isShown = true;
 					break;
 				}
 			}
-			if (flag)
+			if (isShown)
 			{
 				return;
 			}
-			SortableGridViewColumn sortableGridViewColumn2 = null;
-			foreach (SortableGridViewColumn sortableGridViewColumn3 in this.columnList)
+			SortableGridViewColumn hiddenColumn = null;
+			foreach (SortableGridViewColumn listedColumn in this.columnList)
 			{
-				if (headerName.Equals(sortableGridViewColumn3.Header.ToString()))
+				if (headerName.Equals(listedColumn.Header.ToString()))
 				{
-					sortableGridViewColumn2 = sortableGridViewColumn3;
+					hiddenColumn = listedColumn;
 					break;
 				}
 			}
-			if (sortableGridViewColumn2 != null)
+			if (hiddenColumn != null)
 			{
 				// Reuses the width the column last had. If it never had a usable width (NaN or
 				// zero), it gets 100.
-				if (!double.IsNaN(sortableGridViewColumn2.ActualWidth) && sortableGridViewColumn2.ActualWidth > 0.0)
+				if (!double.IsNaN(hiddenColumn.ActualWidth) && hiddenColumn.ActualWidth > 0.0)
 				{
-					sortableGridViewColumn2.Width = sortableGridViewColumn2.ActualWidth;
+					hiddenColumn.Width = hiddenColumn.ActualWidth;
 				}
 				else
 				{
-					sortableGridViewColumn2.Width = 100.0;
+					hiddenColumn.Width = 100.0;
 				}
 				// currentHederindex is the position of the header that was right-clicked, set in
 				// ListViewHeader_ContextMenu_Opened. A value of 0 means the column is appended at
 				// the end.
 				if (this.currentHederindex == 0)
 				{
-					gridView.Columns.Add(sortableGridViewColumn2);
-					Kies.Plugin.MusicManager.Properties.Settings.Default.MusicColumnHeader.Add(this.GetResourceName(sortableGridViewColumn2.HeaderInfo));
+					gridView.Columns.Add(hiddenColumn);
+					Kies.Plugin.MusicManager.Properties.Settings.Default.MusicColumnHeader.Add(this.GetResourceName(hiddenColumn.HeaderInfo));
 				}
 				else
 				{
@@ -1210,22 +1210,22 @@ namespace Kies.Plugin.MusicManager
 						// written one position lower than the grid index, at i - 1.
 						if (this.currentHederindex < 2)
 						{
-							gridView.Columns.Insert(2, sortableGridViewColumn2);
-							Kies.Plugin.MusicManager.Properties.Settings.Default.MusicColumnHeader.Insert(1, this.GetResourceName(sortableGridViewColumn2.HeaderInfo));
+							gridView.Columns.Insert(2, hiddenColumn);
+							Kies.Plugin.MusicManager.Properties.Settings.Default.MusicColumnHeader.Insert(1, this.GetResourceName(hiddenColumn.HeaderInfo));
 						}
 						else
 						{
-							gridView.Columns.Insert(this.currentHederindex, sortableGridViewColumn2);
-							Kies.Plugin.MusicManager.Properties.Settings.Default.MusicColumnHeader.Insert(this.currentHederindex - 1, this.GetResourceName(sortableGridViewColumn2.HeaderInfo));
+							gridView.Columns.Insert(this.currentHederindex, hiddenColumn);
+							Kies.Plugin.MusicManager.Properties.Settings.Default.MusicColumnHeader.Insert(this.currentHederindex - 1, this.GetResourceName(hiddenColumn.HeaderInfo));
 						}
 					}
 					catch
 					{
-						gridView.Columns.Add(sortableGridViewColumn2);
-						Kies.Plugin.MusicManager.Properties.Settings.Default.MusicColumnHeader.Add(this.GetResourceName(sortableGridViewColumn2.HeaderInfo));
+						gridView.Columns.Add(hiddenColumn);
+						Kies.Plugin.MusicManager.Properties.Settings.Default.MusicColumnHeader.Add(this.GetResourceName(hiddenColumn.HeaderInfo));
 					}
 				}
-				this.columnList.Remove(sortableGridViewColumn2);
+				this.columnList.Remove(hiddenColumn);
 			}
 		}
 
@@ -1236,22 +1236,22 @@ namespace Kies.Plugin.MusicManager
 		private void RemoveListViewColumn(string headerName)
 		{
 			GridView gridView = this.ui_lsvList.View as GridView;
-			SortableGridViewColumn sortableGridViewColumn = null;
-			foreach (SortableGridViewColumn sortableGridViewColumn2 in gridView.Columns)
+			SortableGridViewColumn shownColumn = null;
+			foreach (SortableGridViewColumn gridColumn in gridView.Columns)
 			{
-				if (sortableGridViewColumn2.Header != null && headerName.Equals(sortableGridViewColumn2.Header.ToString()))
+				if (gridColumn.Header != null && headerName.Equals(gridColumn.Header.ToString()))
 				{
-					sortableGridViewColumn = sortableGridViewColumn2;
+					shownColumn = gridColumn;
 					break;
 				}
 			}
-			if (sortableGridViewColumn != null)
+			if (shownColumn != null)
 			{
-				gridView.Columns.Remove(sortableGridViewColumn);
-				if (!this.columnList.Contains(sortableGridViewColumn))
+				gridView.Columns.Remove(shownColumn);
+				if (!this.columnList.Contains(shownColumn))
 				{
-					this.columnList.Add(sortableGridViewColumn);
-					Kies.Plugin.MusicManager.Properties.Settings.Default.MusicColumnHeader.Remove(this.GetResourceName(sortableGridViewColumn.HeaderInfo));
+					this.columnList.Add(shownColumn);
+					Kies.Plugin.MusicManager.Properties.Settings.Default.MusicColumnHeader.Remove(this.GetResourceName(shownColumn.HeaderInfo));
 				}
 			}
 		}
@@ -1298,12 +1298,12 @@ namespace Kies.Plugin.MusicManager
 			{
 				return;
 			}
-			string text = menuItem.Header.ToString();
-			if (string.IsNullOrEmpty(text))
+			string headerName = menuItem.Header.ToString();
+			if (string.IsNullOrEmpty(headerName))
 			{
 				return;
 			}
-			this.AddListViewColumn(text);
+			this.AddListViewColumn(headerName);
 		}
 
 		private void ListViewHeader_ContextMenu_Unchecked(object sender, RoutedEventArgs e)
@@ -1325,12 +1325,12 @@ namespace Kies.Plugin.MusicManager
 				menuItem.IsChecked = true;
 				return;
 			}
-			string text = menuItem.Header.ToString();
-			if (string.IsNullOrEmpty(text))
+			string headerName = menuItem.Header.ToString();
+			if (string.IsNullOrEmpty(headerName))
 			{
 				return;
 			}
-			this.RemoveListViewColumn(text);
+			this.RemoveListViewColumn(headerName);
 		}
 
 		private void ListViewHeader_AllCheck_Click(object sender, RoutedEventArgs e)
