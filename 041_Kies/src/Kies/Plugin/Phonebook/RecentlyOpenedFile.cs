@@ -278,7 +278,7 @@ namespace Kies.Plugin.Phonebook
                         // Finds the lowest free suffix among same-named files from other folders.
                         // If "a.csv" and "a.csv(1)" are taken, this one shows "a.csv(2)". The
                         // suffix goes after the extension.
-                        int num = 0;
+                        int suffix = 0;
                         bool isDup = false;
                         do
                         {
@@ -286,19 +286,19 @@ namespace Kies.Plugin.Phonebook
 
                             foreach (RecentlyOpenedFile item in recentList)
                             {
-                                if (item.DisplayName == (num > 0 ? string.Format("{0}({1})", recentlyFile.DisplayName, num) : recentlyFile.DisplayName) && item.FullPath != recentlyFile.FullPath)
+                                if (item.DisplayName == (suffix > 0 ? string.Format("{0}({1})", recentlyFile.DisplayName, suffix) : recentlyFile.DisplayName) && item.FullPath != recentlyFile.FullPath)
                                 {
                                     isDup = true;
-                                    num++;
+                                    suffix++;
                                     break;
                                 }
                             }//End of for loop
 
                         } while (isDup);
 
-                        if (num > 0)
+                        if (suffix > 0)
                         {
-                            recentlyFile.ChangeDisplayName(string.Format("{0}({1})", recentlyFile.DisplayName, num));
+                            recentlyFile.ChangeDisplayName(string.Format("{0}({1})", recentlyFile.DisplayName, suffix));
                         }
 
                         recentList.Add(recentlyFile);
@@ -420,7 +420,7 @@ namespace Kies.Plugin.Phonebook
 
 
 
-                int num = 0;
+                int suffix = 0;
                 bool isDup = false;
                 do
                 {
@@ -430,19 +430,19 @@ namespace Kies.Plugin.Phonebook
                     // clashing with itself.
                     foreach (RecentlyOpenedFile obj in this)
                     {
-                        if (obj.DisplayName == (num > 0 ? string.Format("{0}({1})", item.DisplayName, num) : item.DisplayName) && obj.FullPath != item.FullPath)
+                        if (obj.DisplayName == (suffix > 0 ? string.Format("{0}({1})", item.DisplayName, suffix) : item.DisplayName) && obj.FullPath != item.FullPath)
                         {
                             isDup = true;
-                            num++;
+                            suffix++;
                             break;
                         }
                     }//End of for loop
 
                 } while (isDup);
 
-                if (num > 0)
+                if (suffix > 0)
                 {
-                    item.ChangeDisplayName(string.Format("{0}({1})", item.DisplayName, num));
+                    item.ChangeDisplayName(string.Format("{0}({1})", item.DisplayName, suffix));
                 }
             }
 
