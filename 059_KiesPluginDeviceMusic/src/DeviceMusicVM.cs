@@ -2445,9 +2445,9 @@ namespace Kies.Plugin.DeviceMusic
             int index = ListPorvider.GetIndexOf(data);
             if ((ListPorvider.FirstIndex <= index) && (index <= ListPorvider.LastIndex))
             {
-                bool flag = Player.PlayAt(index, this.DeviceMusicPlugin);
+                bool played = Player.PlayAt(index, this.DeviceMusicPlugin);
 
-                if (flag == true)
+                if (played == true)
                 {
                     // SetViewMenuCommand returns false when the plugin is disposed or has no host,
                     // and the title update is skipped then.
@@ -2502,7 +2502,7 @@ namespace Kies.Plugin.DeviceMusic
                     }
                 }
 
-                return flag;
+                return played;
             }
 
             return false;
@@ -2755,13 +2755,13 @@ namespace Kies.Plugin.DeviceMusic
             MTPShowAlbumArt(Player.Source);
 
             //Music play
-            bool flag = Player.Play(this.DeviceMusicPlugin);
+            bool played = Player.Play(this.DeviceMusicPlugin);
 
             // The plugin can be disposed while Play runs; nothing else touches it after that.
             if (Plugin.IsDispose)
                 return;
 
-            if (flag)
+            if (played)
             {
                 if (SetViewMenuCommand() == false)
                     return;
