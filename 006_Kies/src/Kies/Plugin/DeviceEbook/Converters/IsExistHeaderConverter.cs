@@ -15,8 +15,7 @@ namespace Kies.Plugin.DeviceEbook.Converters
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            bool isExist = false;
-            return isExist;
+            return false;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
