@@ -2477,20 +2477,17 @@ namespace Kies.Plugin.MDGLib
 
         public UInt16 ReadUShort(ref BinaryReader br)
         {
-            UInt16 value = br.ReadUInt16();
-            return value;
+            return br.ReadUInt16();
         }
 
         public UInt32 ReadUInt(ref BinaryReader br)
         {
-            UInt32 value = br.ReadUInt32();
-            return value;
+            return br.ReadUInt32();
         }
 
         public Int32 ReadInt(ref BinaryReader br)
         {
-            Int32 value = br.ReadInt32();
-            return value;
+            return br.ReadInt32();
         }
 
         /// <summary>
