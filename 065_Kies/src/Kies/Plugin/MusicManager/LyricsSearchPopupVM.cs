@@ -366,14 +366,12 @@ namespace Kies.Plugin.MusicManager
         /// </summary>
         private string Mid(string param, int index, int length)
         {
-            string result = param.Substring(index, length - index);
-            return result;
+            return param.Substring(index, length - index);
         }
 
         private string Left(string param, int index)
         {
-            string result = param.Substring(0, index);
-            return result;
+            return param.Substring(0, index);
         }
     }
     public class LyricsInfo
