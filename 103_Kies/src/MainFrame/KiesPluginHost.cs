@@ -2056,14 +2056,12 @@ namespace Kies.MainFrame
 
         public IFUSDeviceDownloader CallGetDownloader(string devicePlatform, IFUSUpdateDeviceInfo info, IDeviceHelper deviceHelper)
         {
-            IFUSDeviceDownloader result = DeviceDownloader.GetDeviceDownloader(devicePlatform, info, deviceHelper) as IFUSDeviceDownloader;
-            return result;
+            return DeviceDownloader.GetDeviceDownloader(devicePlatform, info, deviceHelper) as IFUSDeviceDownloader;
         }
 
         public bool CallIsFromEclairToFroyoUpdate(string ModelName, string DevicePlatform, string FirmwareVersion, string NewVersion)
         {
-            bool result = Kies.Common.DeviceServiceLib.FirmwareUpdate.Common.FirmwareUpdateInfo.IsFromEclairToFroyoUpdate(ModelName, DevicePlatform, FirmwareVersion, NewVersion);
-            return result;
+            return Kies.Common.DeviceServiceLib.FirmwareUpdate.Common.FirmwareUpdateInfo.IsFromEclairToFroyoUpdate(ModelName, DevicePlatform, FirmwareVersion, NewVersion);
         }
         /// <summary>
         /// MP3 firmware is checked through the device center and the MP3 version query delegate.
@@ -2102,13 +2100,11 @@ namespace Kies.MainFrame
         }
         public bool CallIsAdministrator()
         {
-            bool result = PCInfo.IsAdministrator();
-            return result;
+            return PCInfo.IsAdministrator();
         }
         public bool CallGetAuthorityAsAdmin()
         {
-            bool result = PCInfo.GetAuthorityAsAdmin();
-            return result;
+            return PCInfo.GetAuthorityAsAdmin();
         }
 
         public void CreateRestoreView()
@@ -2223,8 +2219,7 @@ namespace Kies.MainFrame
         }
         public bool CallNeedFirmwareUpdateRecovery()
         {
-            bool result = Kies.Common.DeviceServiceLib.FirmwareUpdate.Common.FirmwareUpdateInfo.NeedFirmwareUpdateRecovery();
-            return result;
+            return Kies.Common.DeviceServiceLib.FirmwareUpdate.Common.FirmwareUpdateInfo.NeedFirmwareUpdateRecovery();
         }
 
         /// <summary>
