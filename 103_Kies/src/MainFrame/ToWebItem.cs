@@ -89,8 +89,7 @@ namespace Kies.MainFrame
 		{
 			get
 			{
-				string filename = "";
-				return filename;
+				return "";
 			}
 		}
 		/// <summary>
