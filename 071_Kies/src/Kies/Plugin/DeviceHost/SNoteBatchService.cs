@@ -622,18 +622,18 @@ namespace Kies.Plugin.DeviceHost
                             string tmpFileName = Path.GetFileName(transferFile.DeivceFilePath);
                             // If the default folder has no "/", the device folder from the archive
                             // is used as it is.
-                            int test = _SNoteDefaultFolder.IndexOf(@"/");
-                            if (test >= 0)
+                            int slashIndex = _SNoteDefaultFolder.IndexOf(@"/");
+                            if (slashIndex >= 0)
                             {
-                                string base_def_folder = _SNoteDefaultFolder.Substring(test + 1);
-                                int test1 = tmpTargetFilePath.IndexOf(@"\");
-                                if (test1 < 0)
+                                string base_def_folder = _SNoteDefaultFolder.Substring(slashIndex + 1);
+                                int backslashIndex = tmpTargetFilePath.IndexOf(@"\");
+                                if (backslashIndex < 0)
                                 {
                                     tmpTargetFilePath = base_def_folder;
                                 }
                                 else
                                 {
-                                    tmpTargetFilePath = base_def_folder + tmpTargetFilePath.Substring(test1);
+                                    tmpTargetFilePath = base_def_folder + tmpTargetFilePath.Substring(backslashIndex);
                                 }
                             }
                             Kies.Common.Util.OBRARENLogger.Log(string.Format("[SNote] Transfer To Device FolderPath : {0} FileName : {1}", tmpTargetFilePath, Path.GetFileName(transferFile.DeivceFilePath)));
@@ -1172,18 +1172,18 @@ namespace Kies.Plugin.DeviceHost
                                 tmpFileName = _TransferToOtherNewNameList[tmpFileName];
                             }
 
-                            int test = _TargetDefaultFolder.IndexOf(@"/");
-                            if (test >= 0)
+                            int slashIndex = _TargetDefaultFolder.IndexOf(@"/");
+                            if (slashIndex >= 0)
                             {
-                                string base_def_folder = _TargetDefaultFolder.Substring(test + 1);
-                                int test1 = tmpTargetFilePath.IndexOf(@"\");
-                                if (test1 < 0)
+                                string base_def_folder = _TargetDefaultFolder.Substring(slashIndex + 1);
+                                int backslashIndex = tmpTargetFilePath.IndexOf(@"\");
+                                if (backslashIndex < 0)
                                 {
                                     tmpTargetFilePath = base_def_folder;
                                 }
                                 else
                                 {
-                                    tmpTargetFilePath = base_def_folder + tmpTargetFilePath.Substring(test1);
+                                    tmpTargetFilePath = base_def_folder + tmpTargetFilePath.Substring(backslashIndex);
                                 }
                             }
 
