@@ -1047,14 +1047,14 @@ namespace Kies.Plugin.MDGLib
                 return src;
 
             string convert_string = string.Empty;
-            string test = src.Replace("=", null).Replace(";", null);
-            test = HexString2Bytes(test);
+            string decoded = src.Replace("=", null).Replace(";", null);
+            decoded = HexString2Bytes(decoded);
 
             try
             {
-                if (test != null && test.Length > 0)
+                if (decoded != null && decoded.Length > 0)
                 {
-                    convert_string = test;
+                    convert_string = decoded;
                 }
                 else
                 {
