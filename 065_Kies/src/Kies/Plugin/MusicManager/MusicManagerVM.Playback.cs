@@ -512,13 +512,13 @@ namespace Kies.Plugin.MusicManager
             }
         }
 
-        private void PlayList_PrevItemPlayed(IPlayListControl arg1, String arg2)
+        private void PlayList_PrevItemPlayed(IPlayListControl playList, String path)
         {
             if (Player.PlayListProvider == PlayListProvider)
             {
                 if (PlayListProvider != null)
                 {
-                    DataRowView data = PlayListProvider.GetDataView(arg2) as DataRowView;
+                    DataRowView data = PlayListProvider.GetDataView(path) as DataRowView;
                     if (CheckDRMLicenseExpired(data) == false)
                     {
                         // A zero length means the file could not be opened, so the source is
@@ -542,7 +542,7 @@ namespace Kies.Plugin.MusicManager
                 // are still updated, without the length check.
                 if (Player.PlayListProvider != null && Player.PlayListProvider is MusicPlaylistProvider)
                 {
-                    DataRowView data = (Player.PlayListProvider as MusicPlaylistProvider).GetDataView(arg2) as DataRowView;
+                    DataRowView data = (Player.PlayListProvider as MusicPlaylistProvider).GetDataView(path) as DataRowView;
                     if (CheckDRMLicenseExpired(data) == false)
                     {
                         ShowDisplay(data);
@@ -553,13 +553,13 @@ namespace Kies.Plugin.MusicManager
             }
         }
 
-        private void PlayList_NextItemPlayed(IPlayListControl arg1, String arg2)
+        private void PlayList_NextItemPlayed(IPlayListControl playList, String path)
         {
             if (Player.PlayListProvider == PlayListProvider)
             {
                 if (PlayListProvider != null)
                 {
-                    DataRowView data = PlayListProvider.GetDataView(arg2) as DataRowView;
+                    DataRowView data = PlayListProvider.GetDataView(path) as DataRowView;
                     if (CheckDRMLicenseExpired(data) == false)
                     {
                         if (Player.Total > TimeSpan.FromMilliseconds(0))
@@ -579,7 +579,7 @@ namespace Kies.Plugin.MusicManager
             {
                 if (Player.PlayListProvider != null && Player.PlayListProvider is MusicPlaylistProvider)
                 {
-                    DataRowView data = (Player.PlayListProvider as MusicPlaylistProvider).GetDataView(arg2) as DataRowView;
+                    DataRowView data = (Player.PlayListProvider as MusicPlaylistProvider).GetDataView(path) as DataRowView;
                     if (CheckDRMLicenseExpired(data) == false)
                     {
                         ShowDisplay(data);
@@ -592,13 +592,13 @@ namespace Kies.Plugin.MusicManager
             this.CurrentPlayRow = PlayListProvider.GetDataView(PlayListProvider.Current);
         }
 
-        private void Player_SpecificItemPlayed(IPlayListControl arg1, Int32 arg2, String arg3)
+        private void Player_SpecificItemPlayed(IPlayListControl playList, Int32 index, String path)
         {
             if (IsThumbnailViewSelected == false)
-                SelectedIndex = arg2;
+                SelectedIndex = index;
             if (PlayListProvider != null)
             {
-                DataRowView data = PlayListProvider.GetDataView(arg3) as DataRowView;
+                DataRowView data = PlayListProvider.GetDataView(path) as DataRowView;
                 if (CheckDRMLicenseExpired(data) == false)
                 {
                     ShowDisplay(data);
