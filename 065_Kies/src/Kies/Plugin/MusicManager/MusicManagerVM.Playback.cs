@@ -403,7 +403,7 @@ namespace Kies.Plugin.MusicManager
                             Player.PlayListProvider.CurrentIndex = PlayListProvider.GetIndexOf(SelectedItem as DataRowView);
 
                         current = Player.PlayListProvider.Current;
-                        Play(PlayListProvider.GetDataView(Player.PlayListProvider.Current) as DataRowView);
+                        Play(PlayListProvider.GetDataView(Player.PlayListProvider.Current));
                     }
                     else
                     {
@@ -441,11 +441,11 @@ namespace Kies.Plugin.MusicManager
                             }
 
                             Player.PlayListProvider = PlayListProvider;
-                            Player.PlayListProvider.CurrentIndex = PlayListProvider.GetIndexOf(PlayListProvider.GetDataView(current) as DataRowView);
+                            Player.PlayListProvider.CurrentIndex = PlayListProvider.GetIndexOf(PlayListProvider.GetDataView(current));
                         }
-                        else if (Player.PlayListProvider.CurrentIndex != PlayListProvider.GetIndexOf(PlayListProvider.GetDataView(current) as DataRowView))
+                        else if (Player.PlayListProvider.CurrentIndex != PlayListProvider.GetIndexOf(PlayListProvider.GetDataView(current)))
                         {
-                            Player.PlayListProvider.CurrentIndex = PlayListProvider.GetIndexOf(PlayListProvider.GetDataView(current) as DataRowView);
+                            Player.PlayListProvider.CurrentIndex = PlayListProvider.GetIndexOf(PlayListProvider.GetDataView(current));
                         }
 
                         if (Player.OwnerPlugin != this.Plugin)
@@ -453,7 +453,7 @@ namespace Kies.Plugin.MusicManager
                             Player.OwnerPlugin = this.Plugin;
                         }
 
-                        ShowDisplay(PlayListProvider.GetDataView(current) as DataRowView);
+                        ShowDisplay(PlayListProvider.GetDataView(current));
                     }
 
                     DataRow dataRow = null;
@@ -487,7 +487,7 @@ namespace Kies.Plugin.MusicManager
             }
             else if ((Player.MediaType & EMediaType.MT_AUDIO) == EMediaType.MT_AUDIO && this.Plugin.PluginHost.AllShareCenter.CurrentSelectedDevice != null && string.IsNullOrEmpty(this.Player.DisplayMessageMain))
             {
-                ShowDisplay(PlayListProvider.GetDataView(current) as DataRowView);
+                ShowDisplay(PlayListProvider.GetDataView(current));
             }
 
             if ((Player.MediaType & EMediaType.MT_AUDIO) == EMediaType.MT_AUDIO)
@@ -518,7 +518,7 @@ namespace Kies.Plugin.MusicManager
             {
                 if (PlayListProvider != null)
                 {
-                    DataRowView data = PlayListProvider.GetDataView(path) as DataRowView;
+                    DataRowView data = PlayListProvider.GetDataView(path);
                     if (CheckDRMLicenseExpired(data) == false)
                     {
                         // A zero length means the file could not be opened, so the source is
@@ -542,7 +542,7 @@ namespace Kies.Plugin.MusicManager
                 // are still updated, without the length check.
                 if (Player.PlayListProvider != null && Player.PlayListProvider is MusicPlaylistProvider)
                 {
-                    DataRowView data = (Player.PlayListProvider as MusicPlaylistProvider).GetDataView(path) as DataRowView;
+                    DataRowView data = (Player.PlayListProvider as MusicPlaylistProvider).GetDataView(path);
                     if (CheckDRMLicenseExpired(data) == false)
                     {
                         ShowDisplay(data);
@@ -559,7 +559,7 @@ namespace Kies.Plugin.MusicManager
             {
                 if (PlayListProvider != null)
                 {
-                    DataRowView data = PlayListProvider.GetDataView(path) as DataRowView;
+                    DataRowView data = PlayListProvider.GetDataView(path);
                     if (CheckDRMLicenseExpired(data) == false)
                     {
                         if (Player.Total > TimeSpan.FromMilliseconds(0))
@@ -579,7 +579,7 @@ namespace Kies.Plugin.MusicManager
             {
                 if (Player.PlayListProvider != null && Player.PlayListProvider is MusicPlaylistProvider)
                 {
-                    DataRowView data = (Player.PlayListProvider as MusicPlaylistProvider).GetDataView(path) as DataRowView;
+                    DataRowView data = (Player.PlayListProvider as MusicPlaylistProvider).GetDataView(path);
                     if (CheckDRMLicenseExpired(data) == false)
                     {
                         ShowDisplay(data);
@@ -598,7 +598,7 @@ namespace Kies.Plugin.MusicManager
                 SelectedIndex = index;
             if (PlayListProvider != null)
             {
-                DataRowView data = PlayListProvider.GetDataView(path) as DataRowView;
+                DataRowView data = PlayListProvider.GetDataView(path);
                 if (CheckDRMLicenseExpired(data) == false)
                 {
                     ShowDisplay(data);
