@@ -1687,7 +1687,7 @@ namespace Kies.Plugin.MusicManager
 				// with Minimum 50 and Maximum 250 the midpoint is 150 and the band is 12, so any
 				// value between 138 and 162 becomes 150.
 				midpoint = (slider.Minimum + slider.Maximum) / 2.0;
-				snapBand = midpoint * 0.080000000000000002;
+				snapBand = midpoint * 0.08;
 				if (e.NewValue < midpoint + snapBand && e.NewValue > midpoint - snapBand)
 				{
 					slider.Value = midpoint;
