@@ -162,814 +162,814 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
         private static string CreateAddQueryDU(CalendarItem Item)
         {
-            string str1 = "";
-            string str2 = "";
-            string str3 = "";
+            string strSQL = "";
+            string strQueryInsert = "";
+            string strQueryValues = "";
             if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_CALENDAR)
             {
-                str2 = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
-                str3 = string.Format("VALUES('{0}','{1}','{2}','{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strQueryInsert = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
+                strQueryValues = string.Format("VALUES('{0}','{1}','{2}','{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.RecurrenceType != null && Item.RecurrenceType.Length > 0)
                 {
-                    str2 += ",RECURRENCE_TYPE";
-                    str3 += ",'" + Item.RecurrenceType + "'";
+                    strQueryInsert += ",RECURRENCE_TYPE";
+                    strQueryValues += ",'" + Item.RecurrenceType + "'";
                 }
-                str2 += ",RECURRENCE_EVERY";
-                str3 = str3 + ",'" + Item.RecurrenceEvery + "'";
-                str2 += ",RECURRENCE_FLAG";
-                str3 = str3 + ",'" + Item.RecurrenceFlag + "'";
+                strQueryInsert += ",RECURRENCE_EVERY";
+                strQueryValues = strQueryValues + ",'" + Item.RecurrenceEvery + "'";
+                strQueryInsert += ",RECURRENCE_FLAG";
+                strQueryValues = strQueryValues + ",'" + Item.RecurrenceFlag + "'";
                 if (Item.RecurrenceExpireType != null && Item.RecurrenceExpireType.Length > 0)
                 {
-                    str2 += ",RECURRENCE_EXPIRE_TYPE";
-                    str3 += ",'" + Item.RecurrenceExpireType + "'";
+                    strQueryInsert += ",RECURRENCE_EXPIRE_TYPE";
+                    strQueryValues += ",'" + Item.RecurrenceExpireType + "'";
                 }
-                str2 += ",RECURRENCE_EXPIRE_VALUE";
-                str3 = str3 + ",'" + Item.RecurrenceExpireValue + "'";
+                strQueryInsert += ",RECURRENCE_EXPIRE_VALUE";
+                strQueryValues = strQueryValues + ",'" + Item.RecurrenceExpireValue + "'";
                 if (Item.RecurrenceExpireDate != System.DateTime.MinValue)
                 {
-                    str2 += ",RECURRENCE_EXPIRE_DATE";
-                    str3 = str3 + ",'" + Item.RecurrenceExpireDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strQueryInsert += ",RECURRENCE_EXPIRE_DATE";
+                    strQueryValues = strQueryValues + ",'" + Item.RecurrenceExpireDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
                 if (Item.AlarmType != null && Item.AlarmType.Length > 0)
                 {
-                    str2 += ",ALARM_TYPE";
+                    strQueryInsert += ",ALARM_TYPE";
                     if (Item.AlarmType == "OnTime")
                     {
-                        str3 += ",'Minute'";
+                        strQueryValues += ",'Minute'";
                         Item.AlarmMinutes = 0;
                     }
                     else
-                        str3 = str3 + ",'" + Item.AlarmType + "'";
+                        strQueryValues = strQueryValues + ",'" + Item.AlarmType + "'";
                 }
 
                 if (Item.AlarmTargetDate != System.DateTime.MinValue)
                 {
-                    str2 += ",ALARM_TARGET_DATE";
-                    str3 = str3 + ",'" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strQueryInsert += ",ALARM_TARGET_DATE";
+                    strQueryValues = strQueryValues + ",'" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
                 
-                str2 += ",ALARM_VALUE";
-                str3 = str3 + ",'" + (object)Item.AlarmMinutes + "'";
-                str2 += ",ALARM_BEFORETARGET_VALUE";
-                str3 = str3 + ",'" + (object)Item.AlarmBeforeTargetValue + "'";
+                strQueryInsert += ",ALARM_VALUE";
+                strQueryValues = strQueryValues + ",'" + (object)Item.AlarmMinutes + "'";
+                strQueryInsert += ",ALARM_BEFORETARGET_VALUE";
+                strQueryValues = strQueryValues + ",'" + (object)Item.AlarmBeforeTargetValue + "'";
                 if (Item.AlarmBeforeTargetTime != System.DateTime.MinValue)
                 {
-                    str2 += ",ALARM_BEFORETARGET_TIME";
-                    str3 = str3 + ",'" + Item.AlarmBeforeTargetTime.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strQueryInsert += ",ALARM_BEFORETARGET_TIME";
+                    strQueryValues = strQueryValues + ",'" + Item.AlarmBeforeTargetTime.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
 
                 if (Item.IsHoliday != null && Item.IsHoliday.Length > 0)
                 {
-                    str2 = str2 + ",ISHOLIDAY";
-                    str3 = str3 + ",'" + Item.IsHoliday + "'";
+                    strQueryInsert = strQueryInsert + ",ISHOLIDAY";
+                    strQueryValues = strQueryValues + ",'" + Item.IsHoliday + "'";
                 }
                 if (Item.IconType != null && Item.IconType.Length > 0)
                 {
-                    str2 = str2 + ",ICON_TYPE"; 
-                    str3 = str3 + ",'" + Item.IconType + "'";
+                    strQueryInsert = strQueryInsert + ",ICON_TYPE"; 
+                    strQueryValues = strQueryValues + ",'" + Item.IconType + "'";
                 }
                 if (Item.DateType != null && Item.DateType.Length > 0)
                 {
-                    str2 += ",START_DATE_TYPE";
-                    str3 = str3 + ",'" + Item.DateType.ToUpper() + "'";
-                    str2 += ",END_DATE_TYPE";
-                    str3 = str3 + ",'" + Item.DateType.ToUpper() + "'";
+                    strQueryInsert += ",START_DATE_TYPE";
+                    strQueryValues = strQueryValues + ",'" + Item.DateType.ToUpper() + "'";
+                    strQueryInsert += ",END_DATE_TYPE";
+                    strQueryValues = strQueryValues + ",'" + Item.DateType.ToUpper() + "'";
                 }
                 if (Item.Priority == null)
                 {
-                    str2 += ",PRIORITY";
-                    str3 += ",'1'";
+                    strQueryInsert += ",PRIORITY";
+                    strQueryValues += ",'1'";
                 }
                 else
                 {
-                    str2 += ",PRIORITY";
-                    str3 = str3 + ",'" + GetPrioritySchedule(Item.PriorityType) + "'";
+                    strQueryInsert += ",PRIORITY";
+                    strQueryValues = strQueryValues + ",'" + GetPrioritySchedule(Item.PriorityType) + "'";
                 }
 
-                AddRecurrenceExceptionQuery(ref str2, ref str3, Item);
+                AddRecurrenceExceptionQuery(ref strQueryInsert, ref strQueryValues, Item);
             }
             else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
             {
-                str2 = "INSERT INTO DDAY(CONTENT";
-                str3 = string.Format("VALUES('{0}'", (object)MakeInsertableString(Item.Detail));
+                strQueryInsert = "INSERT INTO DDAY(CONTENT";
+                strQueryValues = string.Format("VALUES('{0}'", (object)MakeInsertableString(Item.Detail));
                 if (Item.StartTime != System.DateTime.MinValue)
                 {
-                    str2 += ",BASIC_DATE";
-                    str3 = str3 + ",'" + Item.BasicDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strQueryInsert += ",BASIC_DATE";
+                    strQueryValues = strQueryValues + ",'" + Item.BasicDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
                 if (Item.BasicDateType != null && Item.BasicDateType.Length > 0)
                 {
-                    str2 += ",BASIC_DATE_TYPE";
-                    str3 = str3 + ",'" + Item.BasicDateType + "'";
+                    strQueryInsert += ",BASIC_DATE_TYPE";
+                    strQueryValues = strQueryValues + ",'" + Item.BasicDateType + "'";
                 }
                 if (Item.EndTime != System.DateTime.MinValue)
                 {
-                    str2 += ",TARGET_DATE";
-                    str3 = str3 + ",'" + Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strQueryInsert += ",TARGET_DATE";
+                    strQueryValues = strQueryValues + ",'" + Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
                 if (Item.DateType != null && Item.DateType.Length > 0)
                 {
-                    str2 += ",TARGET_DATE_TYPE";
-                    str3 = str3 + ",'" + Item.DateType + "'";
+                    strQueryInsert += ",TARGET_DATE_TYPE";
+                    strQueryValues = strQueryValues + ",'" + Item.DateType + "'";
                 }
                 if (Item.AlarmBeforeTargetTime != System.DateTime.MinValue)
                 {
-                    str2 += ",ALARM_TYPE,ALARM_ALERTTYPE,ALARM_BEFORETARGET_VALUE";
-                    str3 = str3 + ",'" + Item.AlarmType + "','" + Item.AlarmAlertType + "','" + Item.AlarmBeforeTargetValue + "'";
-                    str2 += ",ALARM_BEFORETARGET_TIME";
-                    str3 = str3 + ",'" + Item.AlarmBeforeTargetTime.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strQueryInsert += ",ALARM_TYPE,ALARM_ALERTTYPE,ALARM_BEFORETARGET_VALUE";
+                    strQueryValues = strQueryValues + ",'" + Item.AlarmType + "','" + Item.AlarmAlertType + "','" + Item.AlarmBeforeTargetValue + "'";
+                    strQueryInsert += ",ALARM_BEFORETARGET_TIME";
+                    strQueryValues = strQueryValues + ",'" + Item.AlarmBeforeTargetTime.ToString("yyyy-MM-dd HH:mm:ss") + "'";
 
                 }
             }
-            str2 += ")";
-            str3 += ")";
-            str1 = str2 + str3;
-            return str1;
+            strQueryInsert += ")";
+            strQueryValues += ")";
+            strSQL = strQueryInsert + strQueryValues;
+            return strSQL;
         }
         private static string CreateAddQuerySYM(CalendarItem Item)
         {
-            string str1 = "";
-            string str2 = "";
-            string str3 = "";
+            string strSQL = "";
+            string strQueryInsert = "";
+            string strQueryValues = "";
             if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_CALENDAR)
             {
-                str2 = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
-                str3 = string.Format("VALUES('{0}','{1}','{2}','{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strQueryInsert = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
+                strQueryValues = string.Format("VALUES('{0}','{1}','{2}','{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.Detail != null && Item.Detail.Length > 0)
                 {
-                    str2 += ",DETAIL";
-                    str3 = str3 + ",'" + MakeInsertableString(Item.Detail) + "'";
+                    strQueryInsert += ",DETAIL";
+                    strQueryValues = strQueryValues + ",'" + MakeInsertableString(Item.Detail) + "'";
                 }
                 if (Item.Location != null && Item.Location.Length > 0)
                 {
-                    str2 += ",LOCATION";
-                    str3 = str3 + ",'" + MakeInsertableString(Item.Location) + "'";
+                    strQueryInsert += ",LOCATION";
+                    strQueryValues = strQueryValues + ",'" + MakeInsertableString(Item.Location) + "'";
                 }
                 if (Item.AlarmType != null && Item.AlarmType.Length > 0)
                 {
-                    str2 += ",ALARM_TYPE";
-                    str3 = str3 + ",'" + Item.AlarmType + "'";
+                    strQueryInsert += ",ALARM_TYPE";
+                    strQueryValues = strQueryValues + ",'" + Item.AlarmType + "'";
                 }
                 if (Item.RecurrenceType != null && Item.RecurrenceType.Length > 0)
                 {
-                    str2 += ",RECURRENCE_TYPE";
-                    str3 = str3 + ",'" + Item.RecurrenceType + "'";
+                    strQueryInsert += ",RECURRENCE_TYPE";
+                    strQueryValues = strQueryValues + ",'" + Item.RecurrenceType + "'";
                 }
-                str2 += ",RECURRENCE_EVERY ";
-                str3 = str3 + ",'" + Item.RecurrenceEvery + "'";
-                str2 += ",RECURRENCE_FLAG";
-                str3 = str3 + ",'" + Item.RecurrenceFlag + "'";
+                strQueryInsert += ",RECURRENCE_EVERY ";
+                strQueryValues = strQueryValues + ",'" + Item.RecurrenceEvery + "'";
+                strQueryInsert += ",RECURRENCE_FLAG";
+                strQueryValues = strQueryValues + ",'" + Item.RecurrenceFlag + "'";
                 if (Item.RecurrenceExpireType != null && Item.RecurrenceExpireType.Length > 0)
                 {
-                    str2 += ",RECURRENCE_EXPIRE_TYPE ";
-                    str3 = str3 + ",'" + Item.RecurrenceExpireType + "'";
+                    strQueryInsert += ",RECURRENCE_EXPIRE_TYPE ";
+                    strQueryValues = strQueryValues + ",'" + Item.RecurrenceExpireType + "'";
                 }
-                str2 += ",RECURRENCE_EXPIRE_VALUE";
-                str3 = str3 + ",'" + Item.RecurrenceExpireValue + "'";
+                strQueryInsert += ",RECURRENCE_EXPIRE_VALUE";
+                strQueryValues = strQueryValues + ",'" + Item.RecurrenceExpireValue + "'";
                 if (Item.RecurrenceExpireDate != System.DateTime.MinValue)
                 {
-                    str2 += ",RECURRENCE_EXPIRE_DATE";
-                    str3 = str3 + ",'" + Item.RecurrenceExpireDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strQueryInsert += ",RECURRENCE_EXPIRE_DATE";
+                    strQueryValues = strQueryValues + ",'" + Item.RecurrenceExpireDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
-                str2 += ",PRIORITY";
-                str3 += ",'1'";
-                str2 += ",DONE_STATE";
-                str3 += ",'0'";
-                str2 += ",ISALLDAY";
-                str3 = str3 + ",'" + Item.IsAllDay.ToString().ToUpper() + "'";
+                strQueryInsert += ",PRIORITY";
+                strQueryValues += ",'1'";
+                strQueryInsert += ",DONE_STATE";
+                strQueryValues += ",'0'";
+                strQueryInsert += ",ISALLDAY";
+                strQueryValues = strQueryValues + ",'" + Item.IsAllDay.ToString().ToUpper() + "'";
                 if (Item.DateType != null && Item.DateType.Length > 0)
                 {
-                    str2 += ",START_DATE_TYPE";
-                    str3 = str3 + ",'" + Item.DateType.ToUpper() + "'";
-                    str2 += ",END_DATE_TYPE";
-                    str3 = str3 + ",'" + Item.DateType.ToUpper() + "'";
+                    strQueryInsert += ",START_DATE_TYPE";
+                    strQueryValues = strQueryValues + ",'" + Item.DateType.ToUpper() + "'";
+                    strQueryInsert += ",END_DATE_TYPE";
+                    strQueryValues = strQueryValues + ",'" + Item.DateType.ToUpper() + "'";
                 }
-                str2 += ",ISHOLIDAY";
-                str3 += ",'UNSET'";
+                strQueryInsert += ",ISHOLIDAY";
+                strQueryValues += ",'UNSET'";
                 if (Item.AlarmTargetDate != System.DateTime.MinValue)
                 {
-                    str2 += ",ALARM_TARGET_DATE";
-                    str3 = str3 + ",'" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strQueryInsert += ",ALARM_TARGET_DATE";
+                    strQueryValues = strQueryValues + ",'" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
-                str2 += ",ALARM_BEFORETARGET_VALUE ";
-                str3 = str3 + ",'" + Item.AlarmBeforeTargetValue + "'";
+                strQueryInsert += ",ALARM_BEFORETARGET_VALUE ";
+                strQueryValues = strQueryValues + ",'" + Item.AlarmBeforeTargetValue + "'";
                 if (Item.AlarmBeforeTargetTime != System.DateTime.MinValue)
                 {
-                    str2 += ",ALARM_BEFORETARGET_TIME ";
-                    str3 = str3 + ",'" + Item.AlarmBeforeTargetTime.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strQueryInsert += ",ALARM_BEFORETARGET_TIME ";
+                    strQueryValues = strQueryValues + ",'" + Item.AlarmBeforeTargetTime.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
                 if (Item.RecurrenceEveryDate != System.DateTime.MinValue)
                 {
-                    str2 += ",RECURRENCE_EVERY_DATE ";
-                    str3 = str3 + ",'" + Item.RecurrenceEveryDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strQueryInsert += ",RECURRENCE_EVERY_DATE ";
+                    strQueryValues = strQueryValues + ",'" + Item.RecurrenceEveryDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
 
 
-                AddRecurrenceExceptionQuery(ref str2, ref str3, Item);
+                AddRecurrenceExceptionQuery(ref strQueryInsert, ref strQueryValues, Item);
             }
             else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
             {
-                str2 = "INSERT INTO TASK(SUBJECT,DETAIL,START_DATE,END_DATE";
-                str3 = string.Format("VALUES('{0}','{1}','{2}','{3}'", (object)MakeInsertableString(Item.Subject), (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strQueryInsert = "INSERT INTO TASK(SUBJECT,DETAIL,START_DATE,END_DATE";
+                strQueryValues = string.Format("VALUES('{0}','{1}','{2}','{3}'", (object)MakeInsertableString(Item.Subject), (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.AlarmType != null && Item.AlarmType.Length > 0)
                 {
-                    str2 += ",ALARM_TYPE";
-                    str3 = str3 + ",'" + Item.AlarmType + "'";
+                    strQueryInsert += ",ALARM_TYPE";
+                    strQueryValues = strQueryValues + ",'" + Item.AlarmType + "'";
                 }
-                str2 += ",ALARM_VALUE";
-                str3 = str3 + ",'" + (object)Item.AlarmMinutes + "'";
+                strQueryInsert += ",ALARM_VALUE";
+                strQueryValues = strQueryValues + ",'" + (object)Item.AlarmMinutes + "'";
                 if (Item.Priority != null && Item.Priority.Length > 0)
                 {
-                    str2 += ",PRIORITY";
-                    str3 = str3 + ",'" + GetPriority(Item.PriorityType) + "'";
+                    strQueryInsert += ",PRIORITY";
+                    strQueryValues = strQueryValues + ",'" + GetPriority(Item.PriorityType) + "'";
                 }
                 if (Item.DoneState != null && Item.DoneState.Length > 0)
                 {
-                    str2 += ",DONE_STATE";
-                    str3 = str3 + ",'" + Item.DoneState + "'";
+                    strQueryInsert += ",DONE_STATE";
+                    strQueryValues = strQueryValues + ",'" + Item.DoneState + "'";
                 }
                 else
                 {
-                    str2 += ",DONE_STATE";
-                    str3 += ",'Undone'";
+                    strQueryInsert += ",DONE_STATE";
+                    strQueryValues += ",'Undone'";
                 }
                 if (Item.AlarmTargetDate != System.DateTime.MinValue)
                 {
-                    str2 += ",ALARM_TIME ";
-                    str3 = str3 + ",'" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strQueryInsert += ",ALARM_TIME ";
+                    strQueryValues = strQueryValues + ",'" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
 
               
             }
-            str2 += ")";
-            str3 += ")";
-            str1 = str2 + str3;
-            return str1;
+            strQueryInsert += ")";
+            strQueryValues += ")";
+            strSQL = strQueryInsert + strQueryValues;
+            return strSQL;
         }
         private static string CreateAddQueryObex(CalendarItem Item)
         {
-            string str1 = "";
-            string str2 = "";
-            string str3 = "";
+            string strSQL = "";
+            string strQueryInsert = "";
+            string strQueryValues = "";
             if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_CALENDAR)
             {
-                str2 = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
-                str3 = string.Format("VALUES('{0}','{1}','{2}','{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strQueryInsert = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
+                strQueryValues = string.Format("VALUES('{0}','{1}','{2}','{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.Detail != null && Item.Detail.Length > 0)
                 {
-                    str2 += ",DETAIL";
-                    str3 = str3 + ",'" + MakeInsertableString(Item.Detail) + "'";
+                    strQueryInsert += ",DETAIL";
+                    strQueryValues = strQueryValues + ",'" + MakeInsertableString(Item.Detail) + "'";
                 }
                 if (Item.Location != null && Item.Location.Length > 0)
                 {
-                    str2 += ",LOCATION";
-                    str3 = str3 + ",'" + MakeInsertableString(Item.Location) + "'";
+                    strQueryInsert += ",LOCATION";
+                    strQueryValues = strQueryValues + ",'" + MakeInsertableString(Item.Location) + "'";
                 }
                 if (Item.AlarmType != null && Item.AlarmType.Length > 0)
                 {
-                    str2 += ",ALARM_TYPE";
+                    strQueryInsert += ",ALARM_TYPE";
                     if (Item.AlarmType == "OnTime")
                     {
-                        str3 += ",'Minute'";
+                        strQueryValues += ",'Minute'";
                         Item.AlarmMinutes = 0;
                     }
                     else
-                        str3 = str3 + ",'" + Item.AlarmType + "'";
+                        strQueryValues = strQueryValues + ",'" + Item.AlarmType + "'";
                 }
-                str2 += ",ALARM_VALUE";
-                str3 = str3 + ",'" + (object)Item.AlarmMinutes + "'";
+                strQueryInsert += ",ALARM_VALUE";
+                strQueryValues = strQueryValues + ",'" + (object)Item.AlarmMinutes + "'";
                 if (Item.RecurrenceType != null && Item.RecurrenceType.Length > 0)
                 {
-                    str2 += ",RECURRENCE_TYPE";
-                    str3 = str3 + ",'" + Item.RecurrenceType + "'";
+                    strQueryInsert += ",RECURRENCE_TYPE";
+                    strQueryValues = strQueryValues + ",'" + Item.RecurrenceType + "'";
                 }
-                str2 += ",RECURRENCE_EVERY ";
-                str3 = str3 + ",'" + Item.RecurrenceEvery + "'";
-                str2 += ",RECURRENCE_FLAG";
-                str3 = str3 + ",'" + Item.RecurrenceFlag + "'";
+                strQueryInsert += ",RECURRENCE_EVERY ";
+                strQueryValues = strQueryValues + ",'" + Item.RecurrenceEvery + "'";
+                strQueryInsert += ",RECURRENCE_FLAG";
+                strQueryValues = strQueryValues + ",'" + Item.RecurrenceFlag + "'";
                 if (Item.RecurrenceExpireType != null && Item.RecurrenceExpireType.Length > 0)
                 {
-                    str2 += ",RECURRENCE_EXPIRE_TYPE ";
-                    str3 = str3 + ",'" + Item.RecurrenceExpireType + "'";
+                    strQueryInsert += ",RECURRENCE_EXPIRE_TYPE ";
+                    strQueryValues = strQueryValues + ",'" + Item.RecurrenceExpireType + "'";
                 }
-                str2 += ",RECURRENCE_EXPIRE_VALUE";
-                str3 = str3 + ",'" + Item.RecurrenceExpireValue + "'";
+                strQueryInsert += ",RECURRENCE_EXPIRE_VALUE";
+                strQueryValues = strQueryValues + ",'" + Item.RecurrenceExpireValue + "'";
                 if (Item.RecurrenceExpireDate != System.DateTime.MinValue)
                 {
-                    str2 += ",RECURRENCE_EXPIRE_DATE";
-                    str3 = str3 + ",'" + Item.RecurrenceExpireDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strQueryInsert += ",RECURRENCE_EXPIRE_DATE";
+                    strQueryValues = strQueryValues + ",'" + Item.RecurrenceExpireDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
                 if (Item.Priority != null && Item.Priority.Length > 0)
                 {
-                    str2 += ",PRIORITY";
-                    str3 = str3 + ",'" + GetPrioritySchedule(Item.PriorityType) + "'";
+                    strQueryInsert += ",PRIORITY";
+                    strQueryValues = strQueryValues + ",'" + GetPrioritySchedule(Item.PriorityType) + "'";
                 }
                 if (Item.DoneState != null && Item.DoneState.Length > 0)
                 {
-                    str2 += ",DONE_STATE";
-                    str3 = str3 + ",'" + Item.DoneState + "'";
+                    strQueryInsert += ",DONE_STATE";
+                    strQueryValues = strQueryValues + ",'" + Item.DoneState + "'";
                 }
-                str2 += ",ISALLDAY";
-                str3 = str3 + ",'" + Item.IsAllDay.ToString().ToUpper() + "'";
+                strQueryInsert += ",ISALLDAY";
+                strQueryValues = strQueryValues + ",'" + Item.IsAllDay.ToString().ToUpper() + "'";
                 if (Item.AlarmTargetDate != System.DateTime.MinValue)
                 {
-                    str2 += ",ALARM_TARGET_DATE";
-                    str3 = str3 + ",'" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strQueryInsert += ",ALARM_TARGET_DATE";
+                    strQueryValues = strQueryValues + ",'" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
-                str2 += ",ALARM_BEFORETARGET_VALUE ";
-                str3 = str3 + ",'" + Item.AlarmBeforeTargetValue + "'";
+                strQueryInsert += ",ALARM_BEFORETARGET_VALUE ";
+                strQueryValues = strQueryValues + ",'" + Item.AlarmBeforeTargetValue + "'";
                 if (Item.AlarmBeforeTargetTime != System.DateTime.MinValue)
                 {
-                    str2 += ",ALARM_BEFORETARGET_TIME ";
-                    str3 = str3 + ",'" + Item.AlarmBeforeTargetTime.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strQueryInsert += ",ALARM_BEFORETARGET_TIME ";
+                    strQueryValues = strQueryValues + ",'" + Item.AlarmBeforeTargetTime.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
                 if (Item.RecurrenceEveryDate != System.DateTime.MinValue)
                 {
-                    str2 += ",RECURRENCE_EVERY_DATE ";
-                    str3 = str3 + ",'" + Item.RecurrenceEveryDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strQueryInsert += ",RECURRENCE_EVERY_DATE ";
+                    strQueryValues = strQueryValues + ",'" + Item.RecurrenceEveryDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
-                AddRecurrenceExceptionQuery(ref str2, ref str3, Item);
+                AddRecurrenceExceptionQuery(ref strQueryInsert, ref strQueryValues, Item);
             }
             else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
             {
-                str2 = "INSERT INTO TASK(SUBJECT,DETAIL,START_DATE,END_DATE";
-                str3 = string.Format("VALUES('{0}','{1}','{2}','{3}'", (object)MakeInsertableString(Item.Subject), (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strQueryInsert = "INSERT INTO TASK(SUBJECT,DETAIL,START_DATE,END_DATE";
+                strQueryValues = string.Format("VALUES('{0}','{1}','{2}','{3}'", (object)MakeInsertableString(Item.Subject), (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.AlarmType != null && Item.AlarmType.Length > 0)
                 {
-                    str2 += ",ALARM_TYPE";
-                    str3 = str3 + ",'" + Item.AlarmType + "'";
+                    strQueryInsert += ",ALARM_TYPE";
+                    strQueryValues = strQueryValues + ",'" + Item.AlarmType + "'";
                 }
-                str2 += ",ALARM_VALUE";
-                str3 = str3 + ",'" + (object)Item.AlarmMinutes + "'";
+                strQueryInsert += ",ALARM_VALUE";
+                strQueryValues = strQueryValues + ",'" + (object)Item.AlarmMinutes + "'";
                 if (Item.Priority != null && Item.Priority.Length > 0)
                 {
-                    str2 += ",PRIORITY";
-                    str3 = str3 + ",'" + GetPriority(Item.PriorityType) + "'";
+                    strQueryInsert += ",PRIORITY";
+                    strQueryValues = strQueryValues + ",'" + GetPriority(Item.PriorityType) + "'";
                 }
                 if (Item.DoneState != null && Item.DoneState.Length > 0)
                 {
-                    str2 += ",DONE_STATE";
-                    str3 = str3 + ",'" + Item.DoneState + "'";
+                    strQueryInsert += ",DONE_STATE";
+                    strQueryValues = strQueryValues + ",'" + Item.DoneState + "'";
                 }
                 else
                 {
-                    str2 += ",DONE_STATE";
-                    str3 += ",'Undone'";
+                    strQueryInsert += ",DONE_STATE";
+                    strQueryValues += ",'Undone'";
                 }
                 if (Item.AlarmTargetDate != System.DateTime.MinValue)
                 {
-                    str2 += ",ALARM_TIME ";
-                    str3 = str3 + ",'" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strQueryInsert += ",ALARM_TIME ";
+                    strQueryValues = strQueryValues + ",'" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
 
                
             }
-            str2 += ")";
-            str3 += ")";
-            str1 = str2 + str3;
-            return str1;
+            strQueryInsert += ")";
+            strQueryValues += ")";
+            strSQL = strQueryInsert + strQueryValues;
+            return strSQL;
         }
         private static string CreateAddQuery2Obex(CalendarItem Item)
         {
-            string str1 = "";
-            string str2 = "";
-            string str3 = "";
+            string strSQL = "";
+            string strQueryInsert = "";
+            string strQueryValues = "";
             if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_CALENDAR)
             {
-                str2 = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
-                str3 = string.Format("VALUES('{0}','{1}','{2}','{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strQueryInsert = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
+                strQueryValues = string.Format("VALUES('{0}','{1}','{2}','{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.Detail != null && Item.Detail.Length > 0)
                 {
-                    str2 += ",DETAIL";
-                    str3 = str3 + ",'" + MakeInsertableString(Item.Detail) + "'";
+                    strQueryInsert += ",DETAIL";
+                    strQueryValues = strQueryValues + ",'" + MakeInsertableString(Item.Detail) + "'";
                 }
                 if (Item.Location != null && Item.Location.Length > 0)
                 {
-                    str2 += ",LOCATION";
-                    str3 = str3 + ",'" + MakeInsertableString(Item.Location) + "'";
+                    strQueryInsert += ",LOCATION";
+                    strQueryValues = strQueryValues + ",'" + MakeInsertableString(Item.Location) + "'";
                 }
                 if (Item.AlarmType != null && Item.AlarmType.Length > 0)
                 {
-                    str2 += ",ALARM_TYPE";
-                    str3 = str3 + ",'" + Item.AlarmType + "'";
+                    strQueryInsert += ",ALARM_TYPE";
+                    strQueryValues = strQueryValues + ",'" + Item.AlarmType + "'";
                 }
-                str2 += ",ALARM_VALUE";
-                str3 = str3 + ",'" + (object)Item.AlarmMinutes + "'";
+                strQueryInsert += ",ALARM_VALUE";
+                strQueryValues = strQueryValues + ",'" + (object)Item.AlarmMinutes + "'";
                 if (Item.RecurrenceType != null && Item.RecurrenceType.Length > 0)
                 {
-                    str2 += ",RECURRENCE_TYPE";
-                    str3 = str3 + ",'" + Item.RecurrenceType + "'";
+                    strQueryInsert += ",RECURRENCE_TYPE";
+                    strQueryValues = strQueryValues + ",'" + Item.RecurrenceType + "'";
                 }
-                str2 += ",RECURRENCE_EVERY ";
-                str3 = str3 + ",'" + Item.RecurrenceEvery + "'";
-                str2 += ",RECURRENCE_FLAG";
-                str3 = str3 + ",'" + Item.RecurrenceFlag + "'";
+                strQueryInsert += ",RECURRENCE_EVERY ";
+                strQueryValues = strQueryValues + ",'" + Item.RecurrenceEvery + "'";
+                strQueryInsert += ",RECURRENCE_FLAG";
+                strQueryValues = strQueryValues + ",'" + Item.RecurrenceFlag + "'";
                 if (Item.RecurrenceExpireType != null && Item.RecurrenceExpireType.Length > 0)
                 {
-                    str2 += ",RECURRENCE_EXPIRE_TYPE ";
-                    str3 = str3 + ",'" + Item.RecurrenceExpireType + "'";
+                    strQueryInsert += ",RECURRENCE_EXPIRE_TYPE ";
+                    strQueryValues = strQueryValues + ",'" + Item.RecurrenceExpireType + "'";
                 }
-                str2 += ",RECURRENCE_EXPIRE_VALUE";
-                str3 = str3 + ",'" + Item.RecurrenceExpireValue + "'";
+                strQueryInsert += ",RECURRENCE_EXPIRE_VALUE";
+                strQueryValues = strQueryValues + ",'" + Item.RecurrenceExpireValue + "'";
                 if (Item.RecurrenceExpireDate != System.DateTime.MinValue)
                 {
-                    str2 += ",RECURRENCE_EXPIRE_DATE";
-                    str3 = str3 + ",'" + Item.RecurrenceExpireDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strQueryInsert += ",RECURRENCE_EXPIRE_DATE";
+                    strQueryValues = strQueryValues + ",'" + Item.RecurrenceExpireDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
                 if (Item.Priority != null && Item.Priority.Length > 0)
                 {
-                    str2 += ",PRIORITY";
-                    str3 = str3 + ",'" + GetPrioritySchedule(Item.PriorityType) + "'";
+                    strQueryInsert += ",PRIORITY";
+                    strQueryValues = strQueryValues + ",'" + GetPrioritySchedule(Item.PriorityType) + "'";
                 }
                 if (Item.DoneState != null && Item.DoneState.Length > 0)
                 {
-                    str2 += ",DONE_STATE";
-                    str3 = str3 + ",'" + Item.DoneState + "'";
+                    strQueryInsert += ",DONE_STATE";
+                    strQueryValues = strQueryValues + ",'" + Item.DoneState + "'";
                 }
 
-                AddRecurrenceExceptionQuery(ref str2, ref str3, Item);
+                AddRecurrenceExceptionQuery(ref strQueryInsert, ref strQueryValues, Item);
             }
-            str2 += ")";
-            str3 += ")";
-            str1 = str2 + str3;
-            return str1;
+            strQueryInsert += ")";
+            strQueryValues += ")";
+            strSQL = strQueryInsert + strQueryValues;
+            return strSQL;
         }
         private static string CreateAddQueryWM(CalendarItem Item)
         {
-            string str1 = "";
-            string str2 = "";
-            string str3 = "";
+            string strSQL = "";
+            string strQueryInsert = "";
+            string strQueryValues = "";
             if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_CALENDAR)
             {
-                str2 = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
-                str3 = string.Format("VALUES('{0}','{1}','{2}','{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strQueryInsert = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
+                strQueryValues = string.Format("VALUES('{0}','{1}','{2}','{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.Detail != null && Item.Detail.Length > 0)
                 {
-                    str2 += ",DETAIL";
-                    str3 = str3 + ",'" + MakeInsertableString(Item.Detail) + "'";
+                    strQueryInsert += ",DETAIL";
+                    strQueryValues = strQueryValues + ",'" + MakeInsertableString(Item.Detail) + "'";
                 }
                 if (Item.Location != null && Item.Location.Length > 0)
                 {
-                    str2 += ",LOCATION";
-                    str3 = str3 + ",'" + MakeInsertableString(Item.Location) + "'";
+                    strQueryInsert += ",LOCATION";
+                    strQueryValues = strQueryValues + ",'" + MakeInsertableString(Item.Location) + "'";
                 }
                 if (Item.AlarmType != null && Item.AlarmType.Length > 0)
                 {
-                    str2 += ",ALARM_TYPE";
-                    str3 = str3 + ",'" + Item.AlarmType + "'";
+                    strQueryInsert += ",ALARM_TYPE";
+                    strQueryValues = strQueryValues + ",'" + Item.AlarmType + "'";
                 }
-                str2 += ",ALARM_VALUE";
-                str3 = str3 + ",'" + (object)Item.AlarmMinutes + "'";
+                strQueryInsert += ",ALARM_VALUE";
+                strQueryValues = strQueryValues + ",'" + (object)Item.AlarmMinutes + "'";
                 if (Item.RecurrenceType != null && Item.RecurrenceType.Length > 0)
                 {
-                    str2 += ",RECURRENCE_TYPE";
-                    str3 = str3 + ",'" + Item.RecurrenceType + "'";
+                    strQueryInsert += ",RECURRENCE_TYPE";
+                    strQueryValues = strQueryValues + ",'" + Item.RecurrenceType + "'";
                 }
-                str2 += ",RECURRENCE_EVERY ";
-                str3 = str3 + ",'" + Item.RecurrenceEvery + "'";
-                str2 += ",RECURRENCE_FLAG";
-                str3 = str3 + ",'" + Item.RecurrenceFlag + "'";
+                strQueryInsert += ",RECURRENCE_EVERY ";
+                strQueryValues = strQueryValues + ",'" + Item.RecurrenceEvery + "'";
+                strQueryInsert += ",RECURRENCE_FLAG";
+                strQueryValues = strQueryValues + ",'" + Item.RecurrenceFlag + "'";
                 if (Item.RecurrenceExpireType != null && Item.RecurrenceExpireType.Length > 0)
                 {
-                    str2 += ",RECURRENCE_EXPIRE_TYPE ";
-                    str3 = str3 + ",'" + Item.RecurrenceExpireType + "'";
+                    strQueryInsert += ",RECURRENCE_EXPIRE_TYPE ";
+                    strQueryValues = strQueryValues + ",'" + Item.RecurrenceExpireType + "'";
                 }
-                str2 += ",RECURRENCE_EXPIRE_VALUE";
-                str3 = str3 + ",'" + Item.RecurrenceExpireValue + "'";
+                strQueryInsert += ",RECURRENCE_EXPIRE_VALUE";
+                strQueryValues = strQueryValues + ",'" + Item.RecurrenceExpireValue + "'";
                 if (Item.RecurrenceExpireDate != System.DateTime.MinValue)
                 {
-                    str2 += ",RECURRENCE_EXPIRE_DATE";
-                    str3 = str3 + ",'" + Item.RecurrenceExpireDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strQueryInsert += ",RECURRENCE_EXPIRE_DATE";
+                    strQueryValues = strQueryValues + ",'" + Item.RecurrenceExpireDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
                 if (Item.Priority != null && Item.Priority.Length > 0)
                 {
-                    str2 += ",PRIORITY";
-                    str3 = str3 + ",'" + GetPrioritySchedule(Item.PriorityType) + "'";
+                    strQueryInsert += ",PRIORITY";
+                    strQueryValues = strQueryValues + ",'" + GetPrioritySchedule(Item.PriorityType) + "'";
                 }
                 if (Item.DoneState != null && Item.DoneState.Length > 0)
                 {
-                    str2 += ",DONE_STATE";
-                    str3 = str3 + ",'" + Item.DoneState + "'";
+                    strQueryInsert += ",DONE_STATE";
+                    strQueryValues = strQueryValues + ",'" + Item.DoneState + "'";
                 }
-                str2 += ",ISALLDAY";
-                str3 = str3 + ",'" + Item.IsAllDay.ToString().ToUpper() + "'";
+                strQueryInsert += ",ISALLDAY";
+                strQueryValues = strQueryValues + ",'" + Item.IsAllDay.ToString().ToUpper() + "'";
                 if (Item.AlarmTargetDate != System.DateTime.MinValue)
                 {
-                    str2 += ",ALARM_TARGET_DATE";
-                    str3 = str3 + ",'" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strQueryInsert += ",ALARM_TARGET_DATE";
+                    strQueryValues = strQueryValues + ",'" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
-                str2 += ",ALARM_BEFORETARGET_VALUE ";
-                str3 = str3 + ",'" + Item.AlarmBeforeTargetValue + "'";
+                strQueryInsert += ",ALARM_BEFORETARGET_VALUE ";
+                strQueryValues = strQueryValues + ",'" + Item.AlarmBeforeTargetValue + "'";
                 if (Item.AlarmBeforeTargetTime != System.DateTime.MinValue)
                 {
-                    str2 += ",ALARM_BEFORETARGET_TIME ";
-                    str3 = str3 + ",'" + Item.AlarmBeforeTargetTime.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strQueryInsert += ",ALARM_BEFORETARGET_TIME ";
+                    strQueryValues = strQueryValues + ",'" + Item.AlarmBeforeTargetTime.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
                 if (Item.RecurrenceEveryDate != System.DateTime.MinValue)
                 {
-                    str2 += ",RECURRENCE_EVERY_DATE ";
-                    str3 = str3 + ",'" + Item.RecurrenceEveryDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strQueryInsert += ",RECURRENCE_EVERY_DATE ";
+                    strQueryValues = strQueryValues + ",'" + Item.RecurrenceEveryDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
                 if (Item.Status != null)
                 {
-                    str2 += ",STATUS ";
-                    str3 = str3 + ",'" + Item.Status + "'";
+                    strQueryInsert += ",STATUS ";
+                    strQueryValues = strQueryValues + ",'" + Item.Status + "'";
                 }
                 if (Item.Sensitivity != null)
                 {
-                    str2 += ",SENSITIVITY ";
-                    str3 = str3 + ",'" + Item.Sensitivity + "'";
+                    strQueryInsert += ",SENSITIVITY ";
+                    strQueryValues = strQueryValues + ",'" + Item.Sensitivity + "'";
                 }
                 if (Item.CategoryNames != null)
                 {
-                    str2 += ",CATEGORIES ";
-                    str3 = str3 + ",'" + MakeInsertableString(Item.CategoryNames) + "'";
+                    strQueryInsert += ",CATEGORIES ";
+                    strQueryValues = strQueryValues + ",'" + MakeInsertableString(Item.CategoryNames) + "'";
                 }
 
-                AddRecurrenceExceptionQuery(ref str2, ref str3, Item);
+                AddRecurrenceExceptionQuery(ref strQueryInsert, ref strQueryValues, Item);
             }
             else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
             {
-                str2 = "INSERT INTO TASK(SUBJECT,DETAIL,START_DATE,END_DATE";
-                str3 = string.Format("VALUES('{0}','{1}','{2}','{3}'", (object)MakeInsertableString(Item.Subject), (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strQueryInsert = "INSERT INTO TASK(SUBJECT,DETAIL,START_DATE,END_DATE";
+                strQueryValues = string.Format("VALUES('{0}','{1}','{2}','{3}'", (object)MakeInsertableString(Item.Subject), (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.AlarmType != null && Item.AlarmType.Length > 0)
                 {
-                    str2 += ",ALARM_TYPE";
-                    str3 = str3 + ",'" + Item.AlarmType + "'";
+                    strQueryInsert += ",ALARM_TYPE";
+                    strQueryValues = strQueryValues + ",'" + Item.AlarmType + "'";
                 }
-                str2 += ",ALARM_VALUE";
-                str3 = str3 + ",'" + (object)Item.AlarmMinutes + "'";
+                strQueryInsert += ",ALARM_VALUE";
+                strQueryValues = strQueryValues + ",'" + (object)Item.AlarmMinutes + "'";
                 if (Item.Priority != null && Item.Priority.Length > 0)
                 {
-                    str2 += ",PRIORITY";
-                    str3 = str3 + ",'" + GetPriority(Item.PriorityType) + "'";
+                    strQueryInsert += ",PRIORITY";
+                    strQueryValues = strQueryValues + ",'" + GetPriority(Item.PriorityType) + "'";
                 }
                 if (Item.DoneState != null && Item.DoneState.Length > 0)
                 {
-                    str2 += ",DONE_STATE";
-                    str3 = str3 + ",'" + Item.DoneState + "'";
+                    strQueryInsert += ",DONE_STATE";
+                    strQueryValues = strQueryValues + ",'" + Item.DoneState + "'";
                 }
                 else
                 {
-                    str2 += ",DONE_STATE";
-                    str3 += ",'Undone'";
+                    strQueryInsert += ",DONE_STATE";
+                    strQueryValues += ",'Undone'";
                 }
                 if (Item.AlarmTargetDate != System.DateTime.MinValue)
                 {
-                    str2 += ",ALARM_TIME ";
-                    str3 = str3 + ",'" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strQueryInsert += ",ALARM_TIME ";
+                    strQueryValues = strQueryValues + ",'" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
                 if (Item.RecurrenceType != null && Item.RecurrenceType.Length > 0)
                 {
-                    str2 += ",RECURRENCE_TYPE";
-                    str3 = str3 + ",'" + Item.RecurrenceType + "'";
+                    strQueryInsert += ",RECURRENCE_TYPE";
+                    strQueryValues = strQueryValues + ",'" + Item.RecurrenceType + "'";
                 }
-                str2 += ",RECURRENCE_EVERY ";
-                str3 = str3 + ",'" + Item.RecurrenceEvery + "'";
-                str2 += ",RECURRENCE_FLAG";
-                str3 = str3 + ",'" + Item.RecurrenceFlag + "'";
+                strQueryInsert += ",RECURRENCE_EVERY ";
+                strQueryValues = strQueryValues + ",'" + Item.RecurrenceEvery + "'";
+                strQueryInsert += ",RECURRENCE_FLAG";
+                strQueryValues = strQueryValues + ",'" + Item.RecurrenceFlag + "'";
                 if (Item.RecurrenceExpireType != null && Item.RecurrenceExpireType.Length > 0)
                 {
-                    str2 += ",RECURRENCE_EXPIRE_TYPE ";
-                    str3 = str3 + ",'" + Item.RecurrenceExpireType + "'";
+                    strQueryInsert += ",RECURRENCE_EXPIRE_TYPE ";
+                    strQueryValues = strQueryValues + ",'" + Item.RecurrenceExpireType + "'";
                 }
-                str2 += ",RECURRENCE_EXPIRE_VALUE";
-                str3 = str3 + ",'" + Item.RecurrenceExpireValue + "'";
+                strQueryInsert += ",RECURRENCE_EXPIRE_VALUE";
+                strQueryValues = strQueryValues + ",'" + Item.RecurrenceExpireValue + "'";
                 if (Item.RecurrenceExpireDate != System.DateTime.MinValue)
                 {
-                    str2 += ",RECURRENCE_EXPIRE_DATE";
-                    str3 = str3 + ",'" + Item.RecurrenceExpireDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strQueryInsert += ",RECURRENCE_EXPIRE_DATE";
+                    strQueryValues = strQueryValues + ",'" + Item.RecurrenceExpireDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
                 if (Item.RecurrenceEveryDate != System.DateTime.MinValue)
                 {
-                    str2 += ",RECURRENCE_EVERY_DATE ";
-                    str3 = str3 + ",'" + Item.RecurrenceEveryDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strQueryInsert += ",RECURRENCE_EVERY_DATE ";
+                    strQueryValues = strQueryValues + ",'" + Item.RecurrenceEveryDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
                 if (Item.Sensitivity != null && Item.Sensitivity.Length > 0)
                 {
-                    str2 += ",SENSITIVITY";
-                    str3 = str3 + ",'" + Item.Sensitivity + "'";
+                    strQueryInsert += ",SENSITIVITY";
+                    strQueryValues = strQueryValues + ",'" + Item.Sensitivity + "'";
                 }
                 if (Item.CategoryNames != null)
                 {
-                    str2 += ",CATEGORIES ";
-                    str3 = str3 + ",'" + MakeInsertableString(Item.CategoryNames) + "'";
+                    strQueryInsert += ",CATEGORIES ";
+                    strQueryValues = strQueryValues + ",'" + MakeInsertableString(Item.CategoryNames) + "'";
                 }
             }
-            str2 += ")";
-            str3 += ")";
-            str1 = str2 + str3;
-            return str1;
+            strQueryInsert += ")";
+            strQueryValues += ")";
+            strSQL = strQueryInsert + strQueryValues;
+            return strSQL;
         }
 
         private static string CreateAddQueryParagonAT(CalendarItem Item)
         {
-            string str1 = "";
-            string str2 = "";
-            string str3 = "";
+            string strSQL = "";
+            string strQueryInsert = "";
+            string strQueryValues = "";
             if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_CALENDAR)
             {
-                str2 = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
-                str3 = string.Format("VALUES('{0}','{1}','{2}','{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strQueryInsert = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
+                strQueryValues = string.Format("VALUES('{0}','{1}','{2}','{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.Detail != null && Item.Detail.Length > 0)
                 {
-                    str2 += ",DETAIL";
-                    str3 = str3 + ",'" + MakeInsertableString(Item.Detail) + "'";
+                    strQueryInsert += ",DETAIL";
+                    strQueryValues = strQueryValues + ",'" + MakeInsertableString(Item.Detail) + "'";
                 }
                 if (Item.Location != null && Item.Location.Length > 0)
                 {
-                    str2 += ",LOCATION";
-                    str3 = str3 + ",'" + MakeInsertableString(Item.Location) + "'";
+                    strQueryInsert += ",LOCATION";
+                    strQueryValues = strQueryValues + ",'" + MakeInsertableString(Item.Location) + "'";
                 }
                 if (Item.AlarmType != null && Item.AlarmType.Length > 0)
                 {
-                    str2 += ",ALARM_TYPE";
-                    str3 = str3 + ",'" + Item.AlarmType + "'";
+                    strQueryInsert += ",ALARM_TYPE";
+                    strQueryValues = strQueryValues + ",'" + Item.AlarmType + "'";
                 }
-                str2 += ",ALARM_VALUE";
-                str3 = str3 + ",'" + (object)Item.AlarmMinutes + "'";
+                strQueryInsert += ",ALARM_VALUE";
+                strQueryValues = strQueryValues + ",'" + (object)Item.AlarmMinutes + "'";
                 if (Item.RecurrenceType != null && Item.RecurrenceType.Length > 0)
                 {
-                    str2 += ",RECURRENCE_TYPE";
-                    str3 = str3 + ",'" + Item.RecurrenceType + "'";
+                    strQueryInsert += ",RECURRENCE_TYPE";
+                    strQueryValues = strQueryValues + ",'" + Item.RecurrenceType + "'";
                 }
-                str2 += ",RECURRENCE_EVERY ";
-                str3 = str3 + ",'" + Item.RecurrenceEvery + "'";
-                str2 += ",RECURRENCE_FLAG";
-                str3 = str3 + ",'" + Item.RecurrenceFlag + "'";
+                strQueryInsert += ",RECURRENCE_EVERY ";
+                strQueryValues = strQueryValues + ",'" + Item.RecurrenceEvery + "'";
+                strQueryInsert += ",RECURRENCE_FLAG";
+                strQueryValues = strQueryValues + ",'" + Item.RecurrenceFlag + "'";
                 if (Item.RecurrenceExpireType != null && Item.RecurrenceExpireType.Length > 0)
                 {
-                    str2 += ",RECURRENCE_EXPIRE_TYPE ";
-                    str3 = str3 + ",'" + Item.RecurrenceExpireType + "'";
+                    strQueryInsert += ",RECURRENCE_EXPIRE_TYPE ";
+                    strQueryValues = strQueryValues + ",'" + Item.RecurrenceExpireType + "'";
                 }
-                str2 += ",RECURRENCE_EXPIRE_VALUE";
-                str3 = str3 + ",'" + Item.RecurrenceExpireValue + "'";
+                strQueryInsert += ",RECURRENCE_EXPIRE_VALUE";
+                strQueryValues = strQueryValues + ",'" + Item.RecurrenceExpireValue + "'";
                 if (Item.RecurrenceExpireDate != System.DateTime.MinValue)
                 {
-                    str2 += ",RECURRENCE_EXPIRE_DATE";
-                    str3 = str3 + ",'" + Item.RecurrenceExpireDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strQueryInsert += ",RECURRENCE_EXPIRE_DATE";
+                    strQueryValues = strQueryValues + ",'" + Item.RecurrenceExpireDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
                 if (Item.Priority != null && Item.Priority.Length > 0)
                 {
-                    str2 += ",PRIORITY";
-                    str3 = str3 + ",'" + GetPrioritySchedule(Item.PriorityType) + "'";
+                    strQueryInsert += ",PRIORITY";
+                    strQueryValues = strQueryValues + ",'" + GetPrioritySchedule(Item.PriorityType) + "'";
                 }
                 if (Item.DoneState != null && Item.DoneState.Length > 0)
                 {
-                    str2 += ",DONE_STATE";
-                    str3 = str3 + ",'" + Item.DoneState + "'";
+                    strQueryInsert += ",DONE_STATE";
+                    strQueryValues = strQueryValues + ",'" + Item.DoneState + "'";
                 }
                 if (Item.AlarmTargetDate != System.DateTime.MinValue)
                 {
-                    str2 += ",ALARM_TARGET_DATE";
-                    str3 = str3 + ",'" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strQueryInsert += ",ALARM_TARGET_DATE";
+                    strQueryValues = strQueryValues + ",'" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
                
                 if (Item.IsHoliday != null && Item.IsHoliday.Length > 0)
                 {
-                    str2 = str2 + ",ISHOLIDAY";
-                    str3 = str3 + ",'" + Item.IsHoliday + "'";
+                    strQueryInsert = strQueryInsert + ",ISHOLIDAY";
+                    strQueryValues = strQueryValues + ",'" + Item.IsHoliday + "'";
                 }
 
-                AddRecurrenceExceptionQuery(ref str2, ref str3, Item);
+                AddRecurrenceExceptionQuery(ref strQueryInsert, ref strQueryValues, Item);
             }
             else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
             {
-                str2 = "INSERT INTO TASK(SUBJECT,DETAIL,START_DATE,END_DATE";
-                str3 = string.Format("VALUES('{0}','{1}','{2}','{3}'", (object)MakeInsertableString(Item.Subject), (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strQueryInsert = "INSERT INTO TASK(SUBJECT,DETAIL,START_DATE,END_DATE";
+                strQueryValues = string.Format("VALUES('{0}','{1}','{2}','{3}'", (object)MakeInsertableString(Item.Subject), (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.AlarmType != null && Item.AlarmType.Length > 0)
                 {
-                    str2 += ",ALARM_TYPE";
-                    str3 = str3 + ",'" + Item.AlarmType + "'";
+                    strQueryInsert += ",ALARM_TYPE";
+                    strQueryValues = strQueryValues + ",'" + Item.AlarmType + "'";
                 }
-                str2 += ",ALARM_VALUE";
-                str3 = str3 + ",'" + (object)Item.AlarmMinutes + "'";
+                strQueryInsert += ",ALARM_VALUE";
+                strQueryValues = strQueryValues + ",'" + (object)Item.AlarmMinutes + "'";
                 if (Item.Priority != null && Item.Priority.Length > 0)
                 {
-                    str2 += ",PRIORITY";
-                    str3 = str3 + ",'" + GetPriority(Item.PriorityType) + "'";
+                    strQueryInsert += ",PRIORITY";
+                    strQueryValues = strQueryValues + ",'" + GetPriority(Item.PriorityType) + "'";
                 }
                 if (Item.DoneState != null && Item.DoneState.Length > 0)
                 {
-                    str2 += ",DONE_STATE";
-                    str3 = str3 + ",'" + Item.DoneState + "'";
+                    strQueryInsert += ",DONE_STATE";
+                    strQueryValues = strQueryValues + ",'" + Item.DoneState + "'";
                 }
                 else
                 {
-                    str2 += ",DONE_STATE";
-                    str3 += ",'Undone'";
+                    strQueryInsert += ",DONE_STATE";
+                    strQueryValues += ",'Undone'";
                 }
                 if (Item.AlarmTargetDate != System.DateTime.MinValue)
                 {
-                    str2 += ",ALARM_TIME ";
-                    str3 = str3 + ",'" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strQueryInsert += ",ALARM_TIME ";
+                    strQueryValues = strQueryValues + ",'" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
 
                 
             }
-            str2 += ")";
-            str3 += ")";
-            str1 = str2 + str3;
-            return str1;
+            strQueryInsert += ")";
+            strQueryValues += ")";
+            strSQL = strQueryInsert + strQueryValues;
+            return strSQL;
         }
 
         private static string CreateAddQueryKoreaFenriliaObex(CalendarItem Item)
         {
-            string str1 = "";
-            string str2 = "";
-            string str3 = "";
+            string strSQL = "";
+            string strQueryInsert = "";
+            string strQueryValues = "";
             if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_CALENDAR)
             {
-                str2 = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
-                str3 = string.Format("VALUES('{0}','{1}','{2}','{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));                
+                strQueryInsert = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
+                strQueryValues = string.Format("VALUES('{0}','{1}','{2}','{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));                
                 if (Item.DateType != null && Item.DateType.Length > 0)
                 {
-                    str2 += ",START_DATE_TYPE";
-                    str3 = str3 + ",'" + Item.DateType.ToUpper() + "'";
-                    str2 += ",END_DATE_TYPE";
-                    str3 = str3 + ",'" + Item.DateType.ToUpper() + "'";
+                    strQueryInsert += ",START_DATE_TYPE";
+                    strQueryValues = strQueryValues + ",'" + Item.DateType.ToUpper() + "'";
+                    strQueryInsert += ",END_DATE_TYPE";
+                    strQueryValues = strQueryValues + ",'" + Item.DateType.ToUpper() + "'";
                 }
                 
                 if (Item.Detail != null && Item.Detail.Length > 0)
                 {
-                    str2 += ",DETAIL";
-                    str3 = str3 + ",'" + MakeInsertableString(Item.Detail) + "'";
+                    strQueryInsert += ",DETAIL";
+                    strQueryValues = strQueryValues + ",'" + MakeInsertableString(Item.Detail) + "'";
                 }
                 if (Item.Location != null && Item.Location.Length > 0)
                 {
-                    str2 += ",LOCATION";
-                    str3 = str3 + ",'" + MakeInsertableString(Item.Location) + "'";
+                    strQueryInsert += ",LOCATION";
+                    strQueryValues = strQueryValues + ",'" + MakeInsertableString(Item.Location) + "'";
                 }
                 if (Item.AlarmType != null && Item.AlarmType.Length > 0)
                 {
-                    str2 += ",ALARM_TYPE";
+                    strQueryInsert += ",ALARM_TYPE";
                     if (Item.AlarmType == "OnTime")
                     {
-                        str3 += ",'Minute'";
+                        strQueryValues += ",'Minute'";
                         Item.AlarmMinutes = 0;
                     }
                     else
-                        str3 = str3 + ",'" + Item.AlarmType + "'";
+                        strQueryValues = strQueryValues + ",'" + Item.AlarmType + "'";
                 }
-                str2 += ",ALARM_VALUE";
-                str3 = str3 + ",'" + (object)Item.AlarmMinutes + "'";
+                strQueryInsert += ",ALARM_VALUE";
+                strQueryValues = strQueryValues + ",'" + (object)Item.AlarmMinutes + "'";
                 if (Item.RecurrenceType != null && Item.RecurrenceType.Length > 0)
                 {
-                    str2 += ",RECURRENCE_TYPE";
-                    str3 = str3 + ",'" + Item.RecurrenceType + "'";
+                    strQueryInsert += ",RECURRENCE_TYPE";
+                    strQueryValues = strQueryValues + ",'" + Item.RecurrenceType + "'";
                 }
-                str2 += ",RECURRENCE_EVERY ";
-                str3 = str3 + ",'" + Item.RecurrenceEvery + "'";
-                str2 += ",RECURRENCE_FLAG";
-                str3 = str3 + ",'" + Item.RecurrenceFlag + "'";
+                strQueryInsert += ",RECURRENCE_EVERY ";
+                strQueryValues = strQueryValues + ",'" + Item.RecurrenceEvery + "'";
+                strQueryInsert += ",RECURRENCE_FLAG";
+                strQueryValues = strQueryValues + ",'" + Item.RecurrenceFlag + "'";
                 if (Item.RecurrenceExpireType != null && Item.RecurrenceExpireType.Length > 0)
                 {
-                    str2 += ",RECURRENCE_EXPIRE_TYPE ";
-                    str3 = str3 + ",'" + Item.RecurrenceExpireType + "'";
+                    strQueryInsert += ",RECURRENCE_EXPIRE_TYPE ";
+                    strQueryValues = strQueryValues + ",'" + Item.RecurrenceExpireType + "'";
                 }
-                str2 += ",RECURRENCE_EXPIRE_VALUE";
-                str3 = str3 + ",'" + Item.RecurrenceExpireValue + "'";
+                strQueryInsert += ",RECURRENCE_EXPIRE_VALUE";
+                strQueryValues = strQueryValues + ",'" + Item.RecurrenceExpireValue + "'";
                 if (Item.RecurrenceExpireDate != System.DateTime.MinValue)
                 {
-                    str2 += ",RECURRENCE_EXPIRE_DATE";
-                    str3 = str3 + ",'" + Item.RecurrenceExpireDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strQueryInsert += ",RECURRENCE_EXPIRE_DATE";
+                    strQueryValues = strQueryValues + ",'" + Item.RecurrenceExpireDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
                
                 if (Item.DoneState != null && Item.DoneState.Length > 0)
                 {
-                    str2 += ",DONE_STATE";
-                    str3 = str3 + ",'" + Item.DoneState + "'";
+                    strQueryInsert += ",DONE_STATE";
+                    strQueryValues = strQueryValues + ",'" + Item.DoneState + "'";
                 }
-                str2 += ",ISALLDAY";
-                str3 = str3 + ",'" + Item.IsAllDay.ToString().ToUpper() + "'";
+                strQueryInsert += ",ISALLDAY";
+                strQueryValues = strQueryValues + ",'" + Item.IsAllDay.ToString().ToUpper() + "'";
                 if (Item.AlarmTargetDate != System.DateTime.MinValue)
                 {
-                    str2 += ",ALARM_TARGET_DATE";
-                    str3 = str3 + ",'" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strQueryInsert += ",ALARM_TARGET_DATE";
+                    strQueryValues = strQueryValues + ",'" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
-                str2 += ",ALARM_BEFORETARGET_VALUE ";
-                str3 = str3 + ",'" + Item.AlarmBeforeTargetValue + "'";
+                strQueryInsert += ",ALARM_BEFORETARGET_VALUE ";
+                strQueryValues = strQueryValues + ",'" + Item.AlarmBeforeTargetValue + "'";
                 if (Item.AlarmBeforeTargetTime != System.DateTime.MinValue)
                 {
-                    str2 += ",ALARM_BEFORETARGET_TIME ";
-                    str3 = str3 + ",'" + Item.AlarmBeforeTargetTime.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strQueryInsert += ",ALARM_BEFORETARGET_TIME ";
+                    strQueryValues = strQueryValues + ",'" + Item.AlarmBeforeTargetTime.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
                 if (Item.SyncAccountName != null && Item.SyncAccountName.Length > 0)
                 {
-                    str2 += ",ACCOUNT";
-                    str3 = str3 + ",'" + Item.SyncAccountName + "'";
+                    strQueryInsert += ",ACCOUNT";
+                    strQueryValues = strQueryValues + ",'" + Item.SyncAccountName + "'";
                 }
 
 
-                AddRecurrenceExceptionQuery(ref str2, ref str3, Item);
+                AddRecurrenceExceptionQuery(ref strQueryInsert, ref strQueryValues, Item);
 
 
                 if (Item.S_Image != null && Item.S_Image.Count > 0)
                 {
                     for (int i = 0; i < Item.S_Image.Count; i++)
                     {
-                        str2 += ",S_IMAGE_" + i;
-                        str3 = str3 + ",'" + MakeInsertableString(Item.S_Image[i].FullImagePath.ToString()) + "'";
+                        strQueryInsert += ",S_IMAGE_" + i;
+                        strQueryValues = strQueryValues + ",'" + MakeInsertableString(Item.S_Image[i].FullImagePath.ToString()) + "'";
                     }
 
                 }
@@ -977,8 +977,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 {
                     for (int i = 0; i < Item.S_SMemo.Count; i++)
                     {
-                        str2 += ",SMEMO2_" + i;
-                        str3 = str3 + ",'" + MakeInsertableString(Item.S_SMemo[i].FullImagePath.ToString()) + "'";
+                        strQueryInsert += ",SMEMO2_" + i;
+                        strQueryValues = strQueryValues + ",'" + MakeInsertableString(Item.S_SMemo[i].FullImagePath.ToString()) + "'";
                     }
 
                 }
@@ -986,81 +986,81 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 {
                     for (int i = 0; i < Item.S_Note.Count; i++)
                     {
-                        str2 += ",S_SNOTE_" + i;
-                        str3 = str3 + ",'" + MakeInsertableString(Item.S_Note[i].FullImagePath.ToString()) + "'";
+                        strQueryInsert += ",S_SNOTE_" + i;
+                        strQueryValues = strQueryValues + ",'" + MakeInsertableString(Item.S_Note[i].FullImagePath.ToString()) + "'";
                     }
 
                 }
             }
 
-            str2 += ")";
-            str3 += ")";
-            str1 = str2 + str3;
-            return str1;
+            strQueryInsert += ")";
+            strQueryValues += ")";
+            strSQL = strQueryInsert + strQueryValues;
+            return strSQL;
         }
         private static string CreateAddQueryKoreaFenriliaObex(CalendarGroupItem Item)
         {
-            string str1 = "";
-            string str2 = "";
-            string str3 = "";
+            string strSQL = "";
+            string strQueryInsert = "";
+            string strQueryValues = "";
             
-                str2 = "INSERT INTO CALENDAR_GROUP(ACCOUNT_NAME,ACCOUNT_TYPE,NAME,CALENDAR_DISPLAYCOLOR";
-                str3 = string.Format("VALUES('{0}','{1}','{2}','{3}'",
+                strQueryInsert = "INSERT INTO CALENDAR_GROUP(ACCOUNT_NAME,ACCOUNT_TYPE,NAME,CALENDAR_DISPLAYCOLOR";
+                strQueryValues = string.Format("VALUES('{0}','{1}','{2}','{3}'",
                     (object)MakeInsertableString(Item.AccountName),
                     (object)Item.AccountType,                    
                     (object)MakeInsertableString(Item.Name),                    
                     (object)Item.CalendarDisplayColor);
 
             
-            str2 += ")";
-            str3 += ")";
-            str1 = str2 + str3;
-            return str1;
+            strQueryInsert += ")";
+            strQueryValues += ")";
+            strSQL = strQueryInsert + strQueryValues;
+            return strSQL;
         }
         private static string CreateAddQueryKoreaFenriliaObex(TodoGroupItem Item)
         {
-            string str1 = "";
-            string str2 = "";
-            string str3 = "";
+            string strSQL = "";
+            string strQueryInsert = "";
+            string strQueryValues = "";
 
-            str2 = "INSERT INTO TASK_GROUP(NAME,SELECTED,ORDERED";
-            str3 = string.Format("VALUES('{0}','{1}','{2}'",
+            strQueryInsert = "INSERT INTO TASK_GROUP(NAME,SELECTED,ORDERED";
+            strQueryValues = string.Format("VALUES('{0}','{1}','{2}'",
                 (object)MakeInsertableString(Item.Name),
                 (object)Item.Selected,
                 (object)Item.Ordered);
 
 
-            str2 += ")";
-            str3 += ")";
-            str1 = str2 + str3;
-            return str1;
+            strQueryInsert += ")";
+            strQueryValues += ")";
+            strSQL = strQueryInsert + strQueryValues;
+            return strSQL;
         }
 
         private static string UpdateQueryKoreaFenriliaObex(CalendarGroupItem Item)
         {
-            string str1 = "";
+            string strSQL = "";
 
-            str1 = string.Format("Update CALENDAR_GROUP set ACCOUNT_NAME = '{0}', ACCOUNT_TYPE = '{1}', NAME = '{2}' ,CALENDAR_DISPLAYCOLOR = '{3}'",                
+            strSQL = string.Format("Update CALENDAR_GROUP set ACCOUNT_NAME = '{0}', ACCOUNT_TYPE = '{1}', NAME = '{2}' ,CALENDAR_DISPLAYCOLOR = '{3}'",                
                 MakeInsertableString( Item.AccountName),
                     (object)Item.AccountType,                    
                     (object)MakeInsertableString(Item.Name),                    
                     (object)Item.CalendarDisplayColor);
 
-            str1 += " where ID = " + Item.RecordID.ToString();
-            return str1;
+            strSQL += " where ID = " + Item.RecordID.ToString();
+            return strSQL;
         }
 
         private static string UpdateQueryKoreaFenriliaObex(TodoGroupItem Item)
         {
-            string str1 = "";
+            string strSQL = "";
 
-            str1 = string.Format("Update TASK_GROUP set NAME = '{0}', SELECTED = '{1}', ORDERED = '{2}'",
+            strSQL = string.Format("Update TASK_GROUP set NAME = '{0}', SELECTED = '{1}', ORDERED = '{2}'",
                 MakeInsertableString(Item.Name),
                     (object)Item.Selected,
                     (object)Item.Ordered);
 
-            str1 += " where ID = " + Item.RecordID.ToString();
-            return str1;
+            strSQL += " where ID = " + Item.RecordID.ToString();
+            return strSQL;
         }
 
         public static void AddRecurrenceExceptionQuery(ref string strQueryInsert, ref string strQueryValues, CalendarItem Item)
@@ -1104,638 +1104,638 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         }
         private static string CreateUpdateQuery(CalendarItem Item)
         {
-            string str1 = "";
+            string strSQL = "";
             if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_CALENDAR)
             {
-                string str2 = string.Format("TYPE = '{0}', SUBJECT = '{1}', START_DATE = '{2}', END_DATE = '{3}', ALARM_TYPE='{4}', ALARM_VALUE='{5}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.AlarmType, (object)Item.AlarmMinutes);
-                string str3 = string.Format("RECURRENCE_TYPE = '{0}', RECURRENCE_EVERY = '{1}', RECURRENCE_FLAG='{2}', RECURRENCE_EXPIRE_TYPE='{3}'", (object)Item.RecurrenceType, (object)Item.RecurrenceEvery, (object)Item.RecurrenceFlag, (object)Item.RecurrenceExpireType);
-                string str4 = string.Format("RECURRENCE_EXPIRE_VALUE = '{0}', RECURRENCE_EXPIRE_DATE = '{1}', PRIORITY='{2}', DONE_STATE='{3}'", (object)Item.RecurrenceExpireValue, (object)Item.RecurrenceExpireDate.ToString("yyyy-MM-dd HH:mm:ss"), (object)GetPriority(Item.PriorityType), (object)Item.DoneState);
-                string str5 = string.Format("ISALLDAY = '{0}', ALARM_TARGET_DATE = '{1}', ALARM_BEFORETARGET_VALUE='{2}', ALARM_BEFORETARGET_TIME='{3}', RECURRENCE_EVERY_DATE= '{4}'", (object)Item.IsAllDay.ToString().ToUpper(), (object)Item.AlarmTargetDate, (object)Item.AlarmBeforeTargetValue, (object)Item.AlarmBeforeTargetTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.RecurrenceEveryDate.ToString("yyyy-MM-dd HH:mm:ss"));
-                str1 = string.Format("Update CALENDAR_EVENT set {0},{1},{2},{3} where id = {4}", (object)str2, (object)str3, (object)str4, (object)str5, (object)Item.RecordID);
+                string strTypeSet = string.Format("TYPE = '{0}', SUBJECT = '{1}', START_DATE = '{2}', END_DATE = '{3}', ALARM_TYPE='{4}', ALARM_VALUE='{5}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.AlarmType, (object)Item.AlarmMinutes);
+                string strRecurrenceSet = string.Format("RECURRENCE_TYPE = '{0}', RECURRENCE_EVERY = '{1}', RECURRENCE_FLAG='{2}', RECURRENCE_EXPIRE_TYPE='{3}'", (object)Item.RecurrenceType, (object)Item.RecurrenceEvery, (object)Item.RecurrenceFlag, (object)Item.RecurrenceExpireType);
+                string strExpireSet = string.Format("RECURRENCE_EXPIRE_VALUE = '{0}', RECURRENCE_EXPIRE_DATE = '{1}', PRIORITY='{2}', DONE_STATE='{3}'", (object)Item.RecurrenceExpireValue, (object)Item.RecurrenceExpireDate.ToString("yyyy-MM-dd HH:mm:ss"), (object)GetPriority(Item.PriorityType), (object)Item.DoneState);
+                string strAllDaySet = string.Format("ISALLDAY = '{0}', ALARM_TARGET_DATE = '{1}', ALARM_BEFORETARGET_VALUE='{2}', ALARM_BEFORETARGET_TIME='{3}', RECURRENCE_EVERY_DATE= '{4}'", (object)Item.IsAllDay.ToString().ToUpper(), (object)Item.AlarmTargetDate, (object)Item.AlarmBeforeTargetValue, (object)Item.AlarmBeforeTargetTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.RecurrenceEveryDate.ToString("yyyy-MM-dd HH:mm:ss"));
+                strSQL = string.Format("Update CALENDAR_EVENT set {0},{1},{2},{3} where id = {4}", (object)strTypeSet, (object)strRecurrenceSet, (object)strExpireSet, (object)strAllDaySet, (object)Item.RecordID);
             }
             else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
             {
                 if (Item.AlarmTargetDate == System.DateTime.MinValue)
-                    str1 = string.Format("Update TASK set SUBJECT = '{0}', DETAIL = '{1}', START_DATE = '{2}', END_DATE = '{3}', ALARM_TYPE ='{4}', PRIORITY = '{5}', DONE_STATE = '{6}', ALARM_TIME='{7}' where id = {8}", (object)MakeInsertableString(Item.Subject), (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.AlarmType, (object)GetPriority(Item.PriorityType), (object)Item.DoneState, (object)Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.RecordID);
+                    strSQL = string.Format("Update TASK set SUBJECT = '{0}', DETAIL = '{1}', START_DATE = '{2}', END_DATE = '{3}', ALARM_TYPE ='{4}', PRIORITY = '{5}', DONE_STATE = '{6}', ALARM_TIME='{7}' where id = {8}", (object)MakeInsertableString(Item.Subject), (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.AlarmType, (object)GetPriority(Item.PriorityType), (object)Item.DoneState, (object)Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.RecordID);
                 else
-                    str1 = string.Format("Update TASK set SUBJECT = '{0}', DETAIL = '{1}', START_DATE = '{2}', END_DATE = '{3}', ALARM_TYPE ='{4}', PRIORITY = '{5}', DONE_STATE = '{6}', ALARM_TIME='{7}' where id = {8}", (object)MakeInsertableString(Item.Subject), (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.AlarmType, (object)GetPriority(Item.PriorityType), (object)Item.DoneState, (object)Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.RecordID);
+                    strSQL = string.Format("Update TASK set SUBJECT = '{0}', DETAIL = '{1}', START_DATE = '{2}', END_DATE = '{3}', ALARM_TYPE ='{4}', PRIORITY = '{5}', DONE_STATE = '{6}', ALARM_TIME='{7}' where id = {8}", (object)MakeInsertableString(Item.Subject), (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.AlarmType, (object)GetPriority(Item.PriorityType), (object)Item.DoneState, (object)Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.RecordID);
             }
             else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
             {
-                string str2 = string.Format("CONTENT = '{0}', BASIC_DATE = '{1}', BASIC_DATE_TYPE = '{2}', TARGET_DATE = '{3}', TARGET_DATE_TYPE = '{4}'", (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.BasicDateType, (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.TargetDateType);
-                string str3 = string.Format("ALARM_TYPE = '{0}', ALARM_VALUE = '{1}', ALARM_ALERTTYPE = '{2}', ALARM_BEFORETARGET_VALUE = '{3}', ALARM_BEFORETARGET_TIME = '{4}'", (object)Item.AlarmType, (object)Item.AlarmMinutes, (object)Item.AlarmAlertType, (object)Item.AlarmBeforeTargetValue, (object)Item.AlarmBeforeTargetTime.ToString("yyyy-MM-dd HH:mm:ss"));
-                string str4 = string.Format("ALERT_TYPE = '{0}', SAVE_TIME = '{1}'", (object)Item.AlertType, (object)Item.SavedTime.ToString("yyyy-MM-dd HH:mm:ss"));
-                str1 = string.Format("Update DDAY set {0}, {1}, {2} where id = {3}", (object)str2, (object)str3, (object)str4, (object)Item.RecordID);
+                string strContentSet = string.Format("CONTENT = '{0}', BASIC_DATE = '{1}', BASIC_DATE_TYPE = '{2}', TARGET_DATE = '{3}', TARGET_DATE_TYPE = '{4}'", (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.BasicDateType, (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.TargetDateType);
+                string strAlarmSet = string.Format("ALARM_TYPE = '{0}', ALARM_VALUE = '{1}', ALARM_ALERTTYPE = '{2}', ALARM_BEFORETARGET_VALUE = '{3}', ALARM_BEFORETARGET_TIME = '{4}'", (object)Item.AlarmType, (object)Item.AlarmMinutes, (object)Item.AlarmAlertType, (object)Item.AlarmBeforeTargetValue, (object)Item.AlarmBeforeTargetTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                string strAlertSet = string.Format("ALERT_TYPE = '{0}', SAVE_TIME = '{1}'", (object)Item.AlertType, (object)Item.SavedTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strSQL = string.Format("Update DDAY set {0}, {1}, {2} where id = {3}", (object)strContentSet, (object)strAlarmSet, (object)strAlertSet, (object)Item.RecordID);
             }
-            return str1;
+            return strSQL;
         }
         private static string CreateUpdateQueryDU(CalendarItem Item)
         {
-            string str = "";
+            string strSQL = "";
             if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_CALENDAR)
             {
-                str = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strSQL = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.DateType != null && Item.DateType.Length > 0)
                 {
-                    str += ",START_DATE_TYPE = '" + Item.DateType.ToUpper() + "'";
-                    str += ",END_DATE_TYPE ='" + Item.DateType.ToUpper() + "'";
+                    strSQL += ",START_DATE_TYPE = '" + Item.DateType.ToUpper() + "'";
+                    strSQL += ",END_DATE_TYPE ='" + Item.DateType.ToUpper() + "'";
                 }
                 if (Item.RecurrenceType != null && Item.RecurrenceType.Length > 0)
                 {
-                    str = str + ",RECURRENCE_TYPE = '" + Item.RecurrenceType + "'";                
+                    strSQL = strSQL + ",RECURRENCE_TYPE = '" + Item.RecurrenceType + "'";                
                 }
-                str = str + ",RECURRENCE_EVERY='" + Item.RecurrenceEvery + "'";
-                str = str + ",RECURRENCE_FLAG='" + Item.RecurrenceFlag + "'";
+                strSQL = strSQL + ",RECURRENCE_EVERY='" + Item.RecurrenceEvery + "'";
+                strSQL = strSQL + ",RECURRENCE_FLAG='" + Item.RecurrenceFlag + "'";
                 if (Item.RecurrenceExpireType != null && Item.RecurrenceExpireType.Length > 0)
                 {
-                    str = str + ",RECURRENCE_EXPIRE_TYPE='" + Item.RecurrenceExpireType + "'";                
+                    strSQL = strSQL + ",RECURRENCE_EXPIRE_TYPE='" + Item.RecurrenceExpireType + "'";                
                 }
-                str = str + ",RECURRENCE_EXPIRE_VALUE= '" + Item.RecurrenceExpireValue + "'";
+                strSQL = strSQL + ",RECURRENCE_EXPIRE_VALUE= '" + Item.RecurrenceExpireValue + "'";
                 if (Item.RecurrenceExpireDate != System.DateTime.MinValue)
                 {
-                    str = str + ",RECURRENCE_EXPIRE_DATE='" + Item.RecurrenceExpireDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
+                    strSQL = strSQL + ",RECURRENCE_EXPIRE_DATE='" + Item.RecurrenceExpireDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
                 }
                 if (Item.AlarmType != null && Item.AlarmType.Length > 0)
                 {
                     if (Item.AlarmType == "OnTime")
                     {
-                        str += ",ALARM_TYPE = 'Minute'";                        
+                        strSQL += ",ALARM_TYPE = 'Minute'";                        
                         Item.AlarmMinutes = 0;
                     }
                     else
-                        str = str + ",ALARM_TYPE='" + Item.AlarmType + "'";
+                        strSQL = strSQL + ",ALARM_TYPE='" + Item.AlarmType + "'";
                 }
                 if (Item.AlarmTargetDate != System.DateTime.MinValue)
                 {
-                    str = str + ",ALARM_TARGET_DATE='" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
+                    strSQL = strSQL + ",ALARM_TARGET_DATE='" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
                 }
-                str = str + ",ALARM_VALUE='" + (object)Item.AlarmMinutes + "'";
-                str = str + ",ALARM_BEFORETARGET_VALUE='" + (object)Item.AlarmBeforeTargetValue + "'";
+                strSQL = strSQL + ",ALARM_VALUE='" + (object)Item.AlarmMinutes + "'";
+                strSQL = strSQL + ",ALARM_BEFORETARGET_VALUE='" + (object)Item.AlarmBeforeTargetValue + "'";
                 if (Item.AlarmBeforeTargetTime != System.DateTime.MinValue)
                 {
-                    str = str + ",ALARM_BEFORETARGET_TIME='" + Item.AlarmBeforeTargetTime.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
+                    strSQL = strSQL + ",ALARM_BEFORETARGET_TIME='" + Item.AlarmBeforeTargetTime.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
                 }
                 if (Item.IsHoliday != null && Item.IsHoliday.Length > 0)
                 {
-                    str = str + ",ISHOLIDAY='" + Item.IsHoliday + "'";
+                    strSQL = strSQL + ",ISHOLIDAY='" + Item.IsHoliday + "'";
                 }
                 if (Item.Priority != null && Item.Priority.Length > 0)
                 {
-                    str = str + ",PRIORITY='" + GetPrioritySchedule(Item.PriorityType) + "'";
+                    strSQL = strSQL + ",PRIORITY='" + GetPrioritySchedule(Item.PriorityType) + "'";
                 }
                 if ( Item.IconType != null && Item.IconType.Length > 0)
                 {
-                    str = str + ",ICON_TYPE='" + Item.IconType+"'";
+                    strSQL = strSQL + ",ICON_TYPE='" + Item.IconType+"'";
                 }
 
-                UpdateRecurrenceExceptionQuery(ref str, Item);
+                UpdateRecurrenceExceptionQuery(ref strSQL, Item);
             }
             else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
             {
-                str = string.Format("Update DDAY set CONTENT ='{0}'", (object)MakeInsertableString(Item.Detail));
+                strSQL = string.Format("Update DDAY set CONTENT ='{0}'", (object)MakeInsertableString(Item.Detail));
                 if (Item.StartTime != System.DateTime.MinValue)
                 {
-                    str = str + ",BASIC_DATE='" + Item.BasicDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
+                    strSQL = strSQL + ",BASIC_DATE='" + Item.BasicDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
                 }
                 if (Item.BasicDateType != null && Item.BasicDateType.Length > 0)
                 {
-                    str = str + ",BASIC_DATE_TYPE='" + Item.BasicDateType + "'";                
+                    strSQL = strSQL + ",BASIC_DATE_TYPE='" + Item.BasicDateType + "'";                
                 }
                 if (Item.EndTime != System.DateTime.MinValue)
                 {
-                    str = str + ",TARGET_DATE='" + Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss") + "'";               
+                    strSQL = strSQL + ",TARGET_DATE='" + Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss") + "'";               
                 }
                 if (Item.TargetDateType != null && Item.TargetDateType.Length > 0)
                 {
-                    str = str + ",TARGET_DATE_TYPE='" + Item.TargetDateType + "'";                
+                    strSQL = strSQL + ",TARGET_DATE_TYPE='" + Item.TargetDateType + "'";                
                 }
                 if (Item.AlarmBeforeTargetTime != System.DateTime.MinValue)
                 {
-                    str = str + ",ALARM_TYPE = '" + Item.AlarmType + "' ,ALARM_ALERTTYPE='" + Item.AlarmAlertType + "' ,ALARM_BEFORETARGET_VALUE='" + Item.AlarmBeforeTargetValue + "'";
-                    str = str + ",ALARM_BEFORETARGET_TIME='" + Item.AlarmBeforeTargetTime.ToString("yyyy-MM-dd HH:mm:ss") + "'";               
+                    strSQL = strSQL + ",ALARM_TYPE = '" + Item.AlarmType + "' ,ALARM_ALERTTYPE='" + Item.AlarmAlertType + "' ,ALARM_BEFORETARGET_VALUE='" + Item.AlarmBeforeTargetValue + "'";
+                    strSQL = strSQL + ",ALARM_BEFORETARGET_TIME='" + Item.AlarmBeforeTargetTime.ToString("yyyy-MM-dd HH:mm:ss") + "'";               
                 }
             }
-            str = str + " where id = " + Item.RecordID;
-            return str;
+            strSQL = strSQL + " where id = " + Item.RecordID;
+            return strSQL;
         }
         private static string CreateUpdateQueryObex(CalendarItem Item)
         {
-            string str = "";
+            string strSQL = "";
             if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_CALENDAR)
             {
-                str = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strSQL = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.Detail != null)
                 {
-                    str = str + ",DETAIL='" + MakeInsertableString(Item.Detail) + "'";
+                    strSQL = strSQL + ",DETAIL='" + MakeInsertableString(Item.Detail) + "'";
                 }
                 if (Item.Location != null)
                 {
-                    str = str + ",LOCATION='" + MakeInsertableString(Item.Location) + "'";
+                    strSQL = strSQL + ",LOCATION='" + MakeInsertableString(Item.Location) + "'";
                 }
                 if (Item.AlarmType != null && Item.AlarmType.Length > 0)
                 {
                     if (Item.AlarmType == "OnTime")
                     {
-                        str += ",ALARM_TYPE = 'Minute'";
+                        strSQL += ",ALARM_TYPE = 'Minute'";
                         Item.AlarmMinutes = 0;
                     }
                     else
-                        str = str + ",ALARM_TYPE='" + Item.AlarmType + "'";
+                        strSQL = strSQL + ",ALARM_TYPE='" + Item.AlarmType + "'";
                 }
-                str = str + ",ALARM_VALUE='" + (object)Item.AlarmMinutes + "'";
+                strSQL = strSQL + ",ALARM_VALUE='" + (object)Item.AlarmMinutes + "'";
                 if (Item.RecurrenceType != null && Item.RecurrenceType.Length > 0)
                 {
-                    str = str + ",RECURRENCE_TYPE= '" + Item.RecurrenceType + "'";                
+                    strSQL = strSQL + ",RECURRENCE_TYPE= '" + Item.RecurrenceType + "'";                
                 }
-                str = str + ",RECURRENCE_EVERY ='" + Item.RecurrenceEvery + "'";
-                str = str + ",RECURRENCE_FLAG= '" + Item.RecurrenceFlag + "'";
+                strSQL = strSQL + ",RECURRENCE_EVERY ='" + Item.RecurrenceEvery + "'";
+                strSQL = strSQL + ",RECURRENCE_FLAG= '" + Item.RecurrenceFlag + "'";
                 if (Item.RecurrenceExpireType != null && Item.RecurrenceExpireType.Length > 0)
                 {
-                    str = str + ",RECURRENCE_EXPIRE_TYPE ='" + Item.RecurrenceExpireType + "'";
+                    strSQL = strSQL + ",RECURRENCE_EXPIRE_TYPE ='" + Item.RecurrenceExpireType + "'";
                                    
                 }
-                str = str + ",RECURRENCE_EXPIRE_VALUE='" + Item.RecurrenceExpireValue + "'";
+                strSQL = strSQL + ",RECURRENCE_EXPIRE_VALUE='" + Item.RecurrenceExpireValue + "'";
                 if (Item.RecurrenceExpireDate != System.DateTime.MinValue)
                 {
-                    str = str + ",RECURRENCE_EXPIRE_DATE='" + Item.RecurrenceExpireDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
+                    strSQL = strSQL + ",RECURRENCE_EXPIRE_DATE='" + Item.RecurrenceExpireDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
                 }
                 if (Item.Priority != null && Item.Priority.Length > 0)
                 {
-                    str = str + ",PRIORITY='" + GetPrioritySchedule(Item.PriorityType) + "'";
+                    strSQL = strSQL + ",PRIORITY='" + GetPrioritySchedule(Item.PriorityType) + "'";
                 }
                 if (Item.DoneState != null && Item.DoneState.Length > 0)
                 {
-                    str = str + ",DONE_STATE='" + Item.DoneState + "'";
+                    strSQL = strSQL + ",DONE_STATE='" + Item.DoneState + "'";
                 }
-                str = str + ",ISALLDAY='" + Item.IsAllDay.ToString().ToUpper() + "'";
+                strSQL = strSQL + ",ISALLDAY='" + Item.IsAllDay.ToString().ToUpper() + "'";
                 if (Item.AlarmTargetDate != System.DateTime.MinValue)
                 {
-                    str = str + ",ALARM_TARGET_DATE='" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
+                    strSQL = strSQL + ",ALARM_TARGET_DATE='" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
                 }
-                str = str + ",ALARM_BEFORETARGET_VALUE ='" + (object)Item.AlarmBeforeTargetValue + "'";
+                strSQL = strSQL + ",ALARM_BEFORETARGET_VALUE ='" + (object)Item.AlarmBeforeTargetValue + "'";
                 if (Item.AlarmBeforeTargetTime != System.DateTime.MinValue)
                 {
-                    str = str + ",ALARM_BEFORETARGET_TIME ='" + Item.AlarmBeforeTargetTime.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
+                    strSQL = strSQL + ",ALARM_BEFORETARGET_TIME ='" + Item.AlarmBeforeTargetTime.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
                 }
                 if (Item.RecurrenceEveryDate != System.DateTime.MinValue)
                 {
-                    str = str + ",RECURRENCE_EVERY_DATE ='" + Item.RecurrenceEveryDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
+                    strSQL = strSQL + ",RECURRENCE_EVERY_DATE ='" + Item.RecurrenceEveryDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
                 }
 
-                UpdateRecurrenceExceptionQuery(ref str, Item);
+                UpdateRecurrenceExceptionQuery(ref strSQL, Item);
             }
             else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
             {
-                str = string.Format("Update TASK set SUBJECT = '{0}', DETAIL='{1}',START_DATE='{2}',END_DATE='{3}'", (object)MakeInsertableString(Item.Subject), (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strSQL = string.Format("Update TASK set SUBJECT = '{0}', DETAIL='{1}',START_DATE='{2}',END_DATE='{3}'", (object)MakeInsertableString(Item.Subject), (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.AlarmType != null && Item.AlarmType.Length > 0)
                 {
                     if (Item.AlarmTargetDate != System.DateTime.MinValue)
                     {
-                        str += ",ALARM_TYPE='Time'";
+                        strSQL += ",ALARM_TYPE='Time'";
                     }
                     else
-                        str = str + ",ALARM_TYPE='" + Item.AlarmType + "'";
+                        strSQL = strSQL + ",ALARM_TYPE='" + Item.AlarmType + "'";
                 }
-                str = str + ",ALARM_VALUE='" + (object)Item.AlarmMinutes + "'";
+                strSQL = strSQL + ",ALARM_VALUE='" + (object)Item.AlarmMinutes + "'";
                 if (Item.Priority != null && Item.Priority.Length > 0)
                 {
-                    str = str + ",PRIORITY='" + GetPriority(Item.PriorityType) + "'";
+                    strSQL = strSQL + ",PRIORITY='" + GetPriority(Item.PriorityType) + "'";
                 }
                 if (Item.DoneState != null && Item.DoneState.Length > 0)
                 {
-                    str = str + ",DONE_STATE='" + Item.DoneState + "'";
+                    strSQL = strSQL + ",DONE_STATE='" + Item.DoneState + "'";
                 }
                 if (Item.AlarmTargetDate != System.DateTime.MinValue)
                 {
-                    str = str + ",ALARM_TIME ='" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
+                    strSQL = strSQL + ",ALARM_TIME ='" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
                 }
 
                
             }
-            str = str + " where id = " + Item.RecordID;
-            return str;
+            strSQL = strSQL + " where id = " + Item.RecordID;
+            return strSQL;
         }
         private static string CreateUpdateQuery2Obex(CalendarItem Item)
         {
-            string str = "";
+            string strSQL = "";
             if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_CALENDAR)
             {
-                str = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strSQL = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.Detail != null)
                 {
-                    str = str + ",DETAIL='" + MakeInsertableString(Item.Detail) + "'";
+                    strSQL = strSQL + ",DETAIL='" + MakeInsertableString(Item.Detail) + "'";
                 }
                 if (Item.Location != null)
                 {
-                    str = str + ",LOCATION='" + MakeInsertableString(Item.Location) + "'";
+                    strSQL = strSQL + ",LOCATION='" + MakeInsertableString(Item.Location) + "'";
                 }
                 if (Item.AlarmType != null && Item.AlarmType.Length > 0)
                 {
-                    str = str + ",ALARM_TYPE='" + Item.AlarmType + "'";
+                    strSQL = strSQL + ",ALARM_TYPE='" + Item.AlarmType + "'";
                 }
-                str = str + ",ALARM_VALUE='" + (object)Item.AlarmMinutes + "'";
+                strSQL = strSQL + ",ALARM_VALUE='" + (object)Item.AlarmMinutes + "'";
                 if (Item.RecurrenceType != null && Item.RecurrenceType.Length > 0)
                 {
-                    str = str + ",RECURRENCE_TYPE= '" + Item.RecurrenceType + "'";  
+                    strSQL = strSQL + ",RECURRENCE_TYPE= '" + Item.RecurrenceType + "'";  
                     
                 }
-                str = str + ",RECURRENCE_EVERY ='" + Item.RecurrenceEvery + "'";
-                str = str + ",RECURRENCE_FLAG= '" + Item.RecurrenceFlag + "'";
+                strSQL = strSQL + ",RECURRENCE_EVERY ='" + Item.RecurrenceEvery + "'";
+                strSQL = strSQL + ",RECURRENCE_FLAG= '" + Item.RecurrenceFlag + "'";
                 if (Item.RecurrenceExpireType != null && Item.RecurrenceExpireType.Length > 0)
                 {
-                    str = str + ",RECURRENCE_EXPIRE_TYPE ='" + Item.RecurrenceExpireType + "'";
+                    strSQL = strSQL + ",RECURRENCE_EXPIRE_TYPE ='" + Item.RecurrenceExpireType + "'";
                    
                 }
-                str = str + ",RECURRENCE_EXPIRE_VALUE='" + Item.RecurrenceExpireValue + "'";
+                strSQL = strSQL + ",RECURRENCE_EXPIRE_VALUE='" + Item.RecurrenceExpireValue + "'";
                 if (Item.RecurrenceExpireDate != System.DateTime.MinValue)
                 {
-                    str = str + ",RECURRENCE_EXPIRE_DATE='" + Item.RecurrenceExpireDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strSQL = strSQL + ",RECURRENCE_EXPIRE_DATE='" + Item.RecurrenceExpireDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                    
                 }
                 if (Item.Priority != null && Item.Priority.Length > 0)
                 {
-                    str = str + ",PRIORITY='" + GetPrioritySchedule(Item.PriorityType) + "'";
+                    strSQL = strSQL + ",PRIORITY='" + GetPrioritySchedule(Item.PriorityType) + "'";
                 }
                 if (Item.DoneState != null && Item.DoneState.Length > 0)
                 {
-                    str = str + ",DONE_STATE='" + Item.DoneState + "'";
+                    strSQL = strSQL + ",DONE_STATE='" + Item.DoneState + "'";
                 }
 
-                UpdateRecurrenceExceptionQuery(ref str, Item);
+                UpdateRecurrenceExceptionQuery(ref strSQL, Item);
             }
-            str = str + " where id = " + Item.RecordID;
-            return str;
+            strSQL = strSQL + " where id = " + Item.RecordID;
+            return strSQL;
         }
         private static string CreateUpdateQueryWM(CalendarItem Item)
         {
-            string str = "";
+            string strSQL = "";
             if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_CALENDAR)
             {
-                str = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strSQL = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.Detail != null)
                 {
-                    str = str + ",DETAIL='" + MakeInsertableString(Item.Detail) + "'";
+                    strSQL = strSQL + ",DETAIL='" + MakeInsertableString(Item.Detail) + "'";
                 }
                 if (Item.Location != null)
                 {
-                    str = str + ",LOCATION='" + MakeInsertableString(Item.Location) + "'";
+                    strSQL = strSQL + ",LOCATION='" + MakeInsertableString(Item.Location) + "'";
                 }
                 if (Item.AlarmType != null && Item.AlarmType.Length > 0)
                 {
-                    str = str + ",ALARM_TYPE='" + Item.AlarmType + "'";
+                    strSQL = strSQL + ",ALARM_TYPE='" + Item.AlarmType + "'";
                 }
-                str = str + ",ALARM_VALUE='" + (object)Item.AlarmMinutes + "'";
+                strSQL = strSQL + ",ALARM_VALUE='" + (object)Item.AlarmMinutes + "'";
                 if (Item.RecurrenceType != null && Item.RecurrenceType.Length > 0)
                 {
-                    str = str + ",RECURRENCE_TYPE= '" + Item.RecurrenceType + "'";
+                    strSQL = strSQL + ",RECURRENCE_TYPE= '" + Item.RecurrenceType + "'";
                                       
                 }
-                str = str + ",RECURRENCE_EVERY ='" + Item.RecurrenceEvery + "'";
-                str = str + ",RECURRENCE_FLAG= '" + Item.RecurrenceFlag + "'";
+                strSQL = strSQL + ",RECURRENCE_EVERY ='" + Item.RecurrenceEvery + "'";
+                strSQL = strSQL + ",RECURRENCE_FLAG= '" + Item.RecurrenceFlag + "'";
                 if (Item.RecurrenceExpireType != null && Item.RecurrenceExpireType.Length > 0)
                 {
-                    str = str + ",RECURRENCE_EXPIRE_TYPE ='" + Item.RecurrenceExpireType + "'";                
+                    strSQL = strSQL + ",RECURRENCE_EXPIRE_TYPE ='" + Item.RecurrenceExpireType + "'";                
                 }
-                str = str + ",RECURRENCE_EXPIRE_VALUE='" + Item.RecurrenceExpireValue + "'";
+                strSQL = strSQL + ",RECURRENCE_EXPIRE_VALUE='" + Item.RecurrenceExpireValue + "'";
                 if (Item.RecurrenceExpireDate != System.DateTime.MinValue)
                 {
-                    str = str + ",RECURRENCE_EXPIRE_DATE='" + Item.RecurrenceExpireDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
+                    strSQL = strSQL + ",RECURRENCE_EXPIRE_DATE='" + Item.RecurrenceExpireDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
                 }
                 if (Item.Priority != null && Item.Priority.Length > 0)
                 {
-                    str = str + ",PRIORITY='" + GetPrioritySchedule(Item.PriorityType) + "'";
+                    strSQL = strSQL + ",PRIORITY='" + GetPrioritySchedule(Item.PriorityType) + "'";
                 }
                 if (Item.DoneState != null && Item.DoneState.Length > 0)
                 {
-                    str = str + ",DONE_STATE='" + Item.DoneState + "'";
+                    strSQL = strSQL + ",DONE_STATE='" + Item.DoneState + "'";
                 }
-                str = str + ",ISALLDAY='" + Item.IsAllDay.ToString().ToUpper() + "'";
+                strSQL = strSQL + ",ISALLDAY='" + Item.IsAllDay.ToString().ToUpper() + "'";
                 if (Item.AlarmTargetDate != System.DateTime.MinValue)
                 {
-                    str = str + ",ALARM_TARGET_DATE='" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
+                    strSQL = strSQL + ",ALARM_TARGET_DATE='" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
                 }
-                str = str + ",ALARM_BEFORETARGET_VALUE ='" + (object)Item.AlarmBeforeTargetValue + "'";
+                strSQL = strSQL + ",ALARM_BEFORETARGET_VALUE ='" + (object)Item.AlarmBeforeTargetValue + "'";
                 if (Item.AlarmBeforeTargetTime != System.DateTime.MinValue)
                 {
-                    str = str + ",ALARM_BEFORETARGET_TIME ='" + Item.AlarmBeforeTargetTime.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
+                    strSQL = strSQL + ",ALARM_BEFORETARGET_TIME ='" + Item.AlarmBeforeTargetTime.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
                 }
                 if (Item.RecurrenceEveryDate != System.DateTime.MinValue)
                 {
-                    str = str + ",RECURRENCE_EVERY_DATE ='" + Item.RecurrenceEveryDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
+                    strSQL = strSQL + ",RECURRENCE_EVERY_DATE ='" + Item.RecurrenceEveryDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
                 }
                 if (Item.Status != null && Item.Status.Length > 0)
                 {
-                    str = str + ",STATUS = '" + Item.Status + "'";
+                    strSQL = strSQL + ",STATUS = '" + Item.Status + "'";
                 }
                 if (Item.Sensitivity != null && Item.Sensitivity.Length > 0)
                 {
-                    str = str + ",SENSITIVITY = '" + Item.Sensitivity + "'";
+                    strSQL = strSQL + ",SENSITIVITY = '" + Item.Sensitivity + "'";
                 }
                 if (Item.CategoryNames != null)
                 {
-                    str = str + ",CATEGORIES = '" + MakeInsertableString(Item.CategoryNames) + "'";
+                    strSQL = strSQL + ",CATEGORIES = '" + MakeInsertableString(Item.CategoryNames) + "'";
                 }
 
-                UpdateRecurrenceExceptionQuery(ref str, Item);
+                UpdateRecurrenceExceptionQuery(ref strSQL, Item);
             }
             else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
             {
-                str = string.Format("Update TASK set SUBJECT = '{0}', DETAIL='{1}',START_DATE='{2}',END_DATE='{3}'", (object)MakeInsertableString(Item.Subject), (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strSQL = string.Format("Update TASK set SUBJECT = '{0}', DETAIL='{1}',START_DATE='{2}',END_DATE='{3}'", (object)MakeInsertableString(Item.Subject), (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.AlarmType != null && Item.AlarmType.Length > 0)
                 {
                     if (Item.AlarmTargetDate != System.DateTime.MinValue)
                     {
-                        str += ",ALARM_TYPE='Time'";
+                        strSQL += ",ALARM_TYPE='Time'";
                     }
                     else
-                        str = str + ",ALARM_TYPE='" + Item.AlarmType + "'";
+                        strSQL = strSQL + ",ALARM_TYPE='" + Item.AlarmType + "'";
                 }
-                str = str + ",ALARM_VALUE='" + (object)Item.AlarmMinutes + "'";
+                strSQL = strSQL + ",ALARM_VALUE='" + (object)Item.AlarmMinutes + "'";
                 if (Item.Priority != null && Item.Priority.Length > 0)
                 {
-                    str = str + ",PRIORITY='" + GetPriority(Item.PriorityType) + "'";
+                    strSQL = strSQL + ",PRIORITY='" + GetPriority(Item.PriorityType) + "'";
                 }
                 if (Item.DoneState != null && Item.DoneState.Length > 0)
                 {
-                    str = str + ",DONE_STATE='" + Item.DoneState + "'";
+                    strSQL = strSQL + ",DONE_STATE='" + Item.DoneState + "'";
                 }
                 if (Item.AlarmTargetDate != System.DateTime.MinValue)
                 {
-                    str = str + ",ALARM_TIME ='" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
+                    strSQL = strSQL + ",ALARM_TIME ='" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
                 }
                 if (Item.RecurrenceType != null && Item.RecurrenceType.Length > 0)
                 {
-                    str = str + ",RECURRENCE_TYPE= '" + Item.RecurrenceType + "'";
+                    strSQL = strSQL + ",RECURRENCE_TYPE= '" + Item.RecurrenceType + "'";
                 }
-                str = str + ",RECURRENCE_EVERY ='" + Item.RecurrenceEvery + "'";
-                str = str + ",RECURRENCE_FLAG= '" + Item.RecurrenceFlag + "'";
+                strSQL = strSQL + ",RECURRENCE_EVERY ='" + Item.RecurrenceEvery + "'";
+                strSQL = strSQL + ",RECURRENCE_FLAG= '" + Item.RecurrenceFlag + "'";
                 if (Item.RecurrenceExpireType != null && Item.RecurrenceExpireType.Length > 0)
                 {
-                    str = str + ",RECURRENCE_EXPIRE_TYPE ='" + Item.RecurrenceExpireType + "'";
+                    strSQL = strSQL + ",RECURRENCE_EXPIRE_TYPE ='" + Item.RecurrenceExpireType + "'";
                 }
-                str = str + ",RECURRENCE_EXPIRE_VALUE='" + Item.RecurrenceExpireValue + "'";
+                strSQL = strSQL + ",RECURRENCE_EXPIRE_VALUE='" + Item.RecurrenceExpireValue + "'";
                 if (Item.RecurrenceExpireDate != System.DateTime.MinValue)
                 {
-                    str = str + ",RECURRENCE_EXPIRE_DATE='" + Item.RecurrenceExpireDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strSQL = strSQL + ",RECURRENCE_EXPIRE_DATE='" + Item.RecurrenceExpireDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
                 if (Item.RecurrenceEveryDate != System.DateTime.MinValue)
                 {
-                    str = str + ",RECURRENCE_EVERY_DATE ='" + Item.RecurrenceEveryDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strSQL = strSQL + ",RECURRENCE_EVERY_DATE ='" + Item.RecurrenceEveryDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
                 if (Item.Sensitivity != null && Item.Sensitivity.Length > 0)
                 {
-                    str = str + ",SENSITIVITY = '" + Item.Sensitivity + "'";
+                    strSQL = strSQL + ",SENSITIVITY = '" + Item.Sensitivity + "'";
                 }
                 if (Item.CategoryNames != null)
                 {
-                    str = str + ",CATEGORIES = '" + MakeInsertableString(Item.CategoryNames) + "'";
+                    strSQL = strSQL + ",CATEGORIES = '" + MakeInsertableString(Item.CategoryNames) + "'";
                 }
             }
-            str = str + " where id = " + Item.RecordID;
-            return str;
+            strSQL = strSQL + " where id = " + Item.RecordID;
+            return strSQL;
         }
         private static string CreatUpdateQuerySYM(CalendarItem Item)
         {
-            string str = "";
+            string strSQL = "";
             if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_CALENDAR)
             {
-                str = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strSQL = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.Detail != null)
                 {
-                    str = str + ",DETAIL='" + MakeInsertableString(Item.Detail) + "'";
+                    strSQL = strSQL + ",DETAIL='" + MakeInsertableString(Item.Detail) + "'";
                 }
                 if (Item.Location != null)
                 {
-                    str = str + ",LOCATION='" + MakeInsertableString(Item.Location) + "'";
+                    strSQL = strSQL + ",LOCATION='" + MakeInsertableString(Item.Location) + "'";
                 }
                 if (Item.AlarmType != null && Item.AlarmType.Length > 0)
                 {
-                    str = str + ",ALARM_TYPE='" + MakeInsertableString(Item.AlarmType) + "'";
+                    strSQL = strSQL + ",ALARM_TYPE='" + MakeInsertableString(Item.AlarmType) + "'";
                 }
-                str = str + ",ALARM_VALUE='" + (object)Item.AlarmMinutes + "'";
+                strSQL = strSQL + ",ALARM_VALUE='" + (object)Item.AlarmMinutes + "'";
                 if (Item.RecurrenceType != null && Item.RecurrenceType.Length > 0)
                 {
-                    str = str + ",RECURRENCE_TYPE= '" + Item.RecurrenceType + "'";                
+                    strSQL = strSQL + ",RECURRENCE_TYPE= '" + Item.RecurrenceType + "'";                
 
                 }
-                str = str + ",RECURRENCE_EVERY ='" + Item.RecurrenceEvery + "'";
-                str = str + ",RECURRENCE_FLAG= '" + Item.RecurrenceFlag + "'";
+                strSQL = strSQL + ",RECURRENCE_EVERY ='" + Item.RecurrenceEvery + "'";
+                strSQL = strSQL + ",RECURRENCE_FLAG= '" + Item.RecurrenceFlag + "'";
                 if (Item.RecurrenceExpireType != null && Item.RecurrenceExpireType.Length > 0)
                 {
-                    str = str + ",RECURRENCE_EXPIRE_TYPE ='" + Item.RecurrenceExpireType + "'";                
+                    strSQL = strSQL + ",RECURRENCE_EXPIRE_TYPE ='" + Item.RecurrenceExpireType + "'";                
                 }
-                str = str + ",RECURRENCE_EXPIRE_VALUE='" + Item.RecurrenceExpireValue + "'";
+                strSQL = strSQL + ",RECURRENCE_EXPIRE_VALUE='" + Item.RecurrenceExpireValue + "'";
                 if (Item.RecurrenceExpireDate != System.DateTime.MinValue)
                 {
-                    str = str + ",RECURRENCE_EXPIRE_DATE='" + Item.RecurrenceExpireDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
+                    strSQL = strSQL + ",RECURRENCE_EXPIRE_DATE='" + Item.RecurrenceExpireDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
                 }
                 if (Item.Priority != null && Item.Priority.Length > 0)
                 {
-                    str = str + ",PRIORITY='" + GetPrioritySchedule(Item.PriorityType) + "'";
+                    strSQL = strSQL + ",PRIORITY='" + GetPrioritySchedule(Item.PriorityType) + "'";
                 }
                 if (Item.DoneState != null && Item.DoneState.Length > 0)
                 {
-                    str = str + ",DONE_STATE='" + Item.DoneState + "'";
+                    strSQL = strSQL + ",DONE_STATE='" + Item.DoneState + "'";
                 }
-                str = str + ",ISALLDAY='" + Item.IsAllDay.ToString().ToUpper() + "'";
+                strSQL = strSQL + ",ISALLDAY='" + Item.IsAllDay.ToString().ToUpper() + "'";
                 if (Item.AlarmTargetDate != System.DateTime.MinValue)
                 {
-                    str = str + ",ALARM_TARGET_DATE='" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
+                    strSQL = strSQL + ",ALARM_TARGET_DATE='" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
                 }
-                str = str + ",ALARM_BEFORETARGET_VALUE ='" + (object)Item.AlarmBeforeTargetValue + "'";
+                strSQL = strSQL + ",ALARM_BEFORETARGET_VALUE ='" + (object)Item.AlarmBeforeTargetValue + "'";
                 if (Item.AlarmBeforeTargetTime != System.DateTime.MinValue)
                 {
-                    str = str + ",ALARM_BEFORETARGET_TIME ='" + Item.AlarmBeforeTargetTime.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strSQL = strSQL + ",ALARM_BEFORETARGET_TIME ='" + Item.AlarmBeforeTargetTime.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
 
 
-                UpdateRecurrenceExceptionQuery(ref str, Item);
+                UpdateRecurrenceExceptionQuery(ref strSQL, Item);
             }
             else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
             {
-                str = string.Format("Update TASK set SUBJECT = '{0}', DETAIL='{1}',START_DATE='{2}',END_DATE='{3}'", (object)MakeInsertableString(Item.Subject), (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strSQL = string.Format("Update TASK set SUBJECT = '{0}', DETAIL='{1}',START_DATE='{2}',END_DATE='{3}'", (object)MakeInsertableString(Item.Subject), (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.AlarmType != null && Item.AlarmType.Length > 0)
                 {
                     if (Item.AlarmTargetDate != System.DateTime.MinValue)
                     {
-                        str += ",ALARM_TYPE='Time'";
+                        strSQL += ",ALARM_TYPE='Time'";
                     }
                     else
-                        str = str + ",ALARM_TYPE='" + Item.AlarmType + "'";
+                        strSQL = strSQL + ",ALARM_TYPE='" + Item.AlarmType + "'";
                 }
-                str = str + ",ALARM_VALUE='" + (object)Item.AlarmMinutes + "'";
+                strSQL = strSQL + ",ALARM_VALUE='" + (object)Item.AlarmMinutes + "'";
                 if (Item.Priority != null && Item.Priority.Length > 0)
                 {
-                    str = str + ",PRIORITY='" + GetPriority(Item.PriorityType) + "'";
+                    strSQL = strSQL + ",PRIORITY='" + GetPriority(Item.PriorityType) + "'";
                 }
                 if (Item.DoneState != null && Item.DoneState.Length > 0)
                 {
-                    str = str + ",DONE_STATE='" + Item.DoneState + "'";
+                    strSQL = strSQL + ",DONE_STATE='" + Item.DoneState + "'";
                 }
                 if (Item.AlarmTargetDate != System.DateTime.MinValue)
                 {
-                    str = str + ",ALARM_TIME ='" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
+                    strSQL = strSQL + ",ALARM_TIME ='" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
                 }
                 
             }
-            str = str + " where id = " + Item.RecordID;
-            return str;
+            strSQL = strSQL + " where id = " + Item.RecordID;
+            return strSQL;
         }
         private static string CreateUpdateQueryParagonAT(CalendarItem Item)
         {
-            string str = "";
+            string strSQL = "";
             if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_CALENDAR)
             {
-                str = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strSQL = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.Detail != null)
                 {
-                    str = str + ",DETAIL='" + MakeInsertableString(Item.Detail) + "'";
+                    strSQL = strSQL + ",DETAIL='" + MakeInsertableString(Item.Detail) + "'";
                 }
                 if (Item.Location != null)
                 {
-                    str = str + ",LOCATION='" + MakeInsertableString(Item.Location) + "'";
+                    strSQL = strSQL + ",LOCATION='" + MakeInsertableString(Item.Location) + "'";
                 }
                 if (Item.AlarmType != null && Item.AlarmType.Length > 0)
                 {
-                    str = str + ",ALARM_TYPE='" + Item.AlarmType + "'";
+                    strSQL = strSQL + ",ALARM_TYPE='" + Item.AlarmType + "'";
                 }
-                str = str + ",ALARM_VALUE='" + (object)Item.AlarmMinutes + "'";
+                strSQL = strSQL + ",ALARM_VALUE='" + (object)Item.AlarmMinutes + "'";
                 if (Item.RecurrenceType != null && Item.RecurrenceType.Length > 0)
                 {
-                    str = str + ",RECURRENCE_TYPE= '" + Item.RecurrenceType + "'";
+                    strSQL = strSQL + ",RECURRENCE_TYPE= '" + Item.RecurrenceType + "'";
                 }
-                str = str + ",RECURRENCE_EVERY ='" + Item.RecurrenceEvery + "'";
-                str = str + ",RECURRENCE_FLAG= '" + Item.RecurrenceFlag + "'";
+                strSQL = strSQL + ",RECURRENCE_EVERY ='" + Item.RecurrenceEvery + "'";
+                strSQL = strSQL + ",RECURRENCE_FLAG= '" + Item.RecurrenceFlag + "'";
                 if (Item.RecurrenceExpireType != null && Item.RecurrenceExpireType.Length > 0)
                 {
-                    str = str + ",RECURRENCE_EXPIRE_TYPE ='" + Item.RecurrenceExpireType + "'";
+                    strSQL = strSQL + ",RECURRENCE_EXPIRE_TYPE ='" + Item.RecurrenceExpireType + "'";
                 }
-                str = str + ",RECURRENCE_EXPIRE_VALUE='" + Item.RecurrenceExpireValue + "'";
+                strSQL = strSQL + ",RECURRENCE_EXPIRE_VALUE='" + Item.RecurrenceExpireValue + "'";
                 if (Item.RecurrenceExpireDate != System.DateTime.MinValue)
                 {
-                    str = str + ",RECURRENCE_EXPIRE_DATE='" + Item.RecurrenceExpireDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strSQL = strSQL + ",RECURRENCE_EXPIRE_DATE='" + Item.RecurrenceExpireDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
                 if (Item.Priority != null && Item.Priority.Length > 0)
                 {
-                    str = str + ",PRIORITY='" + GetPrioritySchedule(Item.PriorityType) + "'";
+                    strSQL = strSQL + ",PRIORITY='" + GetPrioritySchedule(Item.PriorityType) + "'";
                 }
                 if (Item.DoneState != null && Item.DoneState.Length > 0)
                 {
-                    str = str + ",DONE_STATE='" + Item.DoneState + "'";
+                    strSQL = strSQL + ",DONE_STATE='" + Item.DoneState + "'";
                 }
                 if (Item.AlarmTargetDate != System.DateTime.MinValue)
                 {
-                    str = str + ",ALARM_TARGET_DATE='" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strSQL = strSQL + ",ALARM_TARGET_DATE='" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
                 if (Item.IsHoliday != null && Item.IsHoliday.Length > 0)
                 {
-                    str = str + ",ISHOLIDAY ='" + Item.IsHoliday + "'";
+                    strSQL = strSQL + ",ISHOLIDAY ='" + Item.IsHoliday + "'";
                 }
 
-                UpdateRecurrenceExceptionQuery(ref str, Item);
+                UpdateRecurrenceExceptionQuery(ref strSQL, Item);
             }
             else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
             {
-                str = string.Format("Update TASK set SUBJECT = '{0}', DETAIL='{1}',START_DATE='{2}',END_DATE='{3}'", (object)MakeInsertableString(Item.Subject), (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strSQL = string.Format("Update TASK set SUBJECT = '{0}', DETAIL='{1}',START_DATE='{2}',END_DATE='{3}'", (object)MakeInsertableString(Item.Subject), (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.AlarmType != null && Item.AlarmType.Length > 0)
                 {
                     if (Item.AlarmTargetDate != System.DateTime.MinValue)
                     {
-                        str += ",ALARM_TYPE='Time'";
+                        strSQL += ",ALARM_TYPE='Time'";
                     }
                     else
-                        str = str + ",ALARM_TYPE='" + Item.AlarmType + "'";
+                        strSQL = strSQL + ",ALARM_TYPE='" + Item.AlarmType + "'";
                 }
-                str = str + ",ALARM_VALUE='" + (object)Item.AlarmMinutes + "'";
+                strSQL = strSQL + ",ALARM_VALUE='" + (object)Item.AlarmMinutes + "'";
                 if (Item.Priority != null && Item.Priority.Length > 0)
                 {
-                    str = str + ",PRIORITY='" + GetPriority(Item.PriorityType) + "'";
+                    strSQL = strSQL + ",PRIORITY='" + GetPriority(Item.PriorityType) + "'";
                 }
                 if (Item.DoneState != null && Item.DoneState.Length > 0)
                 {
-                    str = str + ",DONE_STATE='" + Item.DoneState + "'";
+                    strSQL = strSQL + ",DONE_STATE='" + Item.DoneState + "'";
                 }
                 if (Item.AlarmTargetDate != System.DateTime.MinValue)
                 {
-                    str = str + ",ALARM_TIME ='" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strSQL = strSQL + ",ALARM_TIME ='" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
             }
-            str = str + " where id = " + Item.RecordID;
-            return str;
+            strSQL = strSQL + " where id = " + Item.RecordID;
+            return strSQL;
         }
         private static string CreateUpdateQueryKoreaFenriliaObex(CalendarItem Item)
         {
-            string str = "";
+            string strSQL = "";
             if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_CALENDAR)
             {
-                str = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));                
+                strSQL = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));                
                  if (Item.DateType != null && Item.DateType.Length > 0)
                 {
-                    str += ",START_DATE_TYPE = '" + Item.DateType.ToUpper() + "'";
-                    str += ",END_DATE_TYPE ='" + Item.DateType.ToUpper() + "'";
+                    strSQL += ",START_DATE_TYPE = '" + Item.DateType.ToUpper() + "'";
+                    strSQL += ",END_DATE_TYPE ='" + Item.DateType.ToUpper() + "'";
                 }
                 
                 if (Item.Detail != null)
                 {
-                    str = str + ",DETAIL='" + MakeInsertableString(Item.Detail) + "'";
+                    strSQL = strSQL + ",DETAIL='" + MakeInsertableString(Item.Detail) + "'";
                 }
                 if (Item.Location != null)
                 {
-                    str = str + ",LOCATION='" + MakeInsertableString(Item.Location) + "'";
+                    strSQL = strSQL + ",LOCATION='" + MakeInsertableString(Item.Location) + "'";
                 }
                 if (Item.AlarmType != null && Item.AlarmType.Length > 0)
                 {
                     if (Item.AlarmType == "OnTime")
                     {
-                        str += ",ALARM_TYPE = 'Minute'";
+                        strSQL += ",ALARM_TYPE = 'Minute'";
                         Item.AlarmMinutes = 0;
                     }
                     else
-                        str = str + ",ALARM_TYPE='" + Item.AlarmType + "'";
+                        strSQL = strSQL + ",ALARM_TYPE='" + Item.AlarmType + "'";
                 }               
-                str = str + ",ALARM_VALUE='" + (object)Item.AlarmMinutes + "'";
+                strSQL = strSQL + ",ALARM_VALUE='" + (object)Item.AlarmMinutes + "'";
                 if (Item.RecurrenceType != null && Item.RecurrenceType.Length > 0)
                 {
-                    str = str + ",RECURRENCE_TYPE= '" + Item.RecurrenceType + "'";                
+                    strSQL = strSQL + ",RECURRENCE_TYPE= '" + Item.RecurrenceType + "'";                
                 }
-                str = str + ",RECURRENCE_EVERY ='" + Item.RecurrenceEvery + "'";
-                str = str + ",RECURRENCE_FLAG= '" + Item.RecurrenceFlag + "'";
+                strSQL = strSQL + ",RECURRENCE_EVERY ='" + Item.RecurrenceEvery + "'";
+                strSQL = strSQL + ",RECURRENCE_FLAG= '" + Item.RecurrenceFlag + "'";
                 if (Item.RecurrenceExpireType != null && Item.RecurrenceExpireType.Length > 0)
                 {
-                    str = str + ",RECURRENCE_EXPIRE_TYPE ='" + Item.RecurrenceExpireType + "'";
+                    strSQL = strSQL + ",RECURRENCE_EXPIRE_TYPE ='" + Item.RecurrenceExpireType + "'";
                 }
-                str = str + ",RECURRENCE_EXPIRE_VALUE='" + Item.RecurrenceExpireValue + "'";
+                strSQL = strSQL + ",RECURRENCE_EXPIRE_VALUE='" + Item.RecurrenceExpireValue + "'";
                 if (Item.RecurrenceExpireDate != System.DateTime.MinValue)
                 {
-                    str = str + ",RECURRENCE_EXPIRE_DATE='" + Item.RecurrenceExpireDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
+                    strSQL = strSQL + ",RECURRENCE_EXPIRE_DATE='" + Item.RecurrenceExpireDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
                 }
                                
                 if (Item.DoneState != null && Item.DoneState.Length > 0)
                 {
-                    str = str + ",DONE_STATE='" + Item.DoneState + "'";
+                    strSQL = strSQL + ",DONE_STATE='" + Item.DoneState + "'";
                 }
-                str = str + ",ISALLDAY='" + Item.IsAllDay.ToString().ToUpper() + "'";
+                strSQL = strSQL + ",ISALLDAY='" + Item.IsAllDay.ToString().ToUpper() + "'";
                 if (Item.AlarmTargetDate != System.DateTime.MinValue)
                 {
-                    str = str + ",ALARM_TARGET_DATE='" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strSQL = strSQL + ",ALARM_TARGET_DATE='" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
-                str = str + ",ALARM_BEFORETARGET_VALUE ='" + (object)Item.AlarmBeforeTargetValue + "'";
+                strSQL = strSQL + ",ALARM_BEFORETARGET_VALUE ='" + (object)Item.AlarmBeforeTargetValue + "'";
                 if (Item.AlarmBeforeTargetTime != System.DateTime.MinValue)
                 {
-                    str = str + ",ALARM_BEFORETARGET_TIME ='" + Item.AlarmBeforeTargetTime.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strSQL = strSQL + ",ALARM_BEFORETARGET_TIME ='" + Item.AlarmBeforeTargetTime.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
                 if (Item.RecurrenceEveryDate != System.DateTime.MinValue)
                 {
-                    str = str + ",RECURRENCE_EVERY_DATE ='" + Item.RecurrenceEveryDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                    strSQL = strSQL + ",RECURRENCE_EVERY_DATE ='" + Item.RecurrenceEveryDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
 
-                UpdateRecurrenceExceptionQuery(ref str, Item);
+                UpdateRecurrenceExceptionQuery(ref strSQL, Item);
 
                 if (Item.S_Image != null && Item.S_Image.Count > 0)
                 {
                     for (int i = 0; i < Item.S_Image.Count; i++)
                     {
-                        str += ",S_IMAGE_" + i + "='" + MakeInsertableString(Item.S_Image[i].FullImagePath.ToString()) + "'";
+                        strSQL += ",S_IMAGE_" + i + "='" + MakeInsertableString(Item.S_Image[i].FullImagePath.ToString()) + "'";
                     }
 
                 }
@@ -1743,7 +1743,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 {
                     for (int i = 0; i < Item.S_SMemo.Count; i++)
                     {
-                        str += ",SMEMO2_" + i + "='" + MakeInsertableString(Item.S_SMemo[i].FullImagePath.ToString()) + "'";
+                        strSQL += ",SMEMO2_" + i + "='" + MakeInsertableString(Item.S_SMemo[i].FullImagePath.ToString()) + "'";
                     }
 
                 }
@@ -1751,14 +1751,14 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 {
                     for (int i = 0; i < Item.S_Note.Count; i++)
                     {
-                        str += ",S_SNOTE_" + i + "='" + MakeInsertableString(Item.S_Note[i].FullImagePath.ToString()) + "'";
+                        strSQL += ",S_SNOTE_" + i + "='" + MakeInsertableString(Item.S_Note[i].FullImagePath.ToString()) + "'";
                     }
 
                 }
             }
 
-            str = str + " where id = " + Item.RecordID;
-            return str;
+            strSQL = strSQL + " where id = " + Item.RecordID;
+            return strSQL;
 
 
         } 
