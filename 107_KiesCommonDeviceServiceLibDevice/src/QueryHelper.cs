@@ -168,7 +168,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_CALENDAR)
             {
                 strQueryInsert = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
-                strQueryValues = string.Format("VALUES('{0}','{1}','{2}','{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strQueryValues = string.Format("VALUES('{0}','{1}','{2}','{3}'", Item.Type, MakeInsertableString(Item.Detail), Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.RecurrenceType != null && Item.RecurrenceType.Length > 0)
                 {
                     strQueryInsert += ",RECURRENCE_TYPE";
@@ -209,9 +209,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 }
                 
                 strQueryInsert += ",ALARM_VALUE";
-                strQueryValues = strQueryValues + ",'" + (object)Item.AlarmMinutes + "'";
+                strQueryValues = strQueryValues + ",'" + Item.AlarmMinutes + "'";
                 strQueryInsert += ",ALARM_BEFORETARGET_VALUE";
-                strQueryValues = strQueryValues + ",'" + (object)Item.AlarmBeforeTargetValue + "'";
+                strQueryValues = strQueryValues + ",'" + Item.AlarmBeforeTargetValue + "'";
                 if (Item.AlarmBeforeTargetTime != System.DateTime.MinValue)
                 {
                     strQueryInsert += ",ALARM_BEFORETARGET_TIME";
@@ -251,7 +251,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
             {
                 strQueryInsert = "INSERT INTO DDAY(CONTENT";
-                strQueryValues = string.Format("VALUES('{0}'", (object)MakeInsertableString(Item.Detail));
+                strQueryValues = string.Format("VALUES('{0}'", MakeInsertableString(Item.Detail));
                 if (Item.StartTime != System.DateTime.MinValue)
                 {
                     strQueryInsert += ",BASIC_DATE";
@@ -294,7 +294,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_CALENDAR)
             {
                 strQueryInsert = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
-                strQueryValues = string.Format("VALUES('{0}','{1}','{2}','{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strQueryValues = string.Format("VALUES('{0}','{1}','{2}','{3}'", Item.Type, MakeInsertableString(Item.Subject), Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.Detail != null && Item.Detail.Length > 0)
                 {
                     strQueryInsert += ",DETAIL";
@@ -370,14 +370,14 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
             {
                 strQueryInsert = "INSERT INTO TASK(SUBJECT,DETAIL,START_DATE,END_DATE";
-                strQueryValues = string.Format("VALUES('{0}','{1}','{2}','{3}'", (object)MakeInsertableString(Item.Subject), (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strQueryValues = string.Format("VALUES('{0}','{1}','{2}','{3}'", MakeInsertableString(Item.Subject), MakeInsertableString(Item.Detail), Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.AlarmType != null && Item.AlarmType.Length > 0)
                 {
                     strQueryInsert += ",ALARM_TYPE";
                     strQueryValues = strQueryValues + ",'" + Item.AlarmType + "'";
                 }
                 strQueryInsert += ",ALARM_VALUE";
-                strQueryValues = strQueryValues + ",'" + (object)Item.AlarmMinutes + "'";
+                strQueryValues = strQueryValues + ",'" + Item.AlarmMinutes + "'";
                 if (Item.Priority != null && Item.Priority.Length > 0)
                 {
                     strQueryInsert += ",PRIORITY";
@@ -414,7 +414,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_CALENDAR)
             {
                 strQueryInsert = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
-                strQueryValues = string.Format("VALUES('{0}','{1}','{2}','{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strQueryValues = string.Format("VALUES('{0}','{1}','{2}','{3}'", Item.Type, MakeInsertableString(Item.Subject), Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.Detail != null && Item.Detail.Length > 0)
                 {
                     strQueryInsert += ",DETAIL";
@@ -437,7 +437,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                         strQueryValues = strQueryValues + ",'" + Item.AlarmType + "'";
                 }
                 strQueryInsert += ",ALARM_VALUE";
-                strQueryValues = strQueryValues + ",'" + (object)Item.AlarmMinutes + "'";
+                strQueryValues = strQueryValues + ",'" + Item.AlarmMinutes + "'";
                 if (Item.RecurrenceType != null && Item.RecurrenceType.Length > 0)
                 {
                     strQueryInsert += ",RECURRENCE_TYPE";
@@ -493,14 +493,14 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
             {
                 strQueryInsert = "INSERT INTO TASK(SUBJECT,DETAIL,START_DATE,END_DATE";
-                strQueryValues = string.Format("VALUES('{0}','{1}','{2}','{3}'", (object)MakeInsertableString(Item.Subject), (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strQueryValues = string.Format("VALUES('{0}','{1}','{2}','{3}'", MakeInsertableString(Item.Subject), MakeInsertableString(Item.Detail), Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.AlarmType != null && Item.AlarmType.Length > 0)
                 {
                     strQueryInsert += ",ALARM_TYPE";
                     strQueryValues = strQueryValues + ",'" + Item.AlarmType + "'";
                 }
                 strQueryInsert += ",ALARM_VALUE";
-                strQueryValues = strQueryValues + ",'" + (object)Item.AlarmMinutes + "'";
+                strQueryValues = strQueryValues + ",'" + Item.AlarmMinutes + "'";
                 if (Item.Priority != null && Item.Priority.Length > 0)
                 {
                     strQueryInsert += ",PRIORITY";
@@ -537,7 +537,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_CALENDAR)
             {
                 strQueryInsert = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
-                strQueryValues = string.Format("VALUES('{0}','{1}','{2}','{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strQueryValues = string.Format("VALUES('{0}','{1}','{2}','{3}'", Item.Type, MakeInsertableString(Item.Subject), Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.Detail != null && Item.Detail.Length > 0)
                 {
                     strQueryInsert += ",DETAIL";
@@ -554,7 +554,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     strQueryValues = strQueryValues + ",'" + Item.AlarmType + "'";
                 }
                 strQueryInsert += ",ALARM_VALUE";
-                strQueryValues = strQueryValues + ",'" + (object)Item.AlarmMinutes + "'";
+                strQueryValues = strQueryValues + ",'" + Item.AlarmMinutes + "'";
                 if (Item.RecurrenceType != null && Item.RecurrenceType.Length > 0)
                 {
                     strQueryInsert += ",RECURRENCE_TYPE";
@@ -602,7 +602,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_CALENDAR)
             {
                 strQueryInsert = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
-                strQueryValues = string.Format("VALUES('{0}','{1}','{2}','{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strQueryValues = string.Format("VALUES('{0}','{1}','{2}','{3}'", Item.Type, MakeInsertableString(Item.Subject), Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.Detail != null && Item.Detail.Length > 0)
                 {
                     strQueryInsert += ",DETAIL";
@@ -619,7 +619,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     strQueryValues = strQueryValues + ",'" + Item.AlarmType + "'";
                 }
                 strQueryInsert += ",ALARM_VALUE";
-                strQueryValues = strQueryValues + ",'" + (object)Item.AlarmMinutes + "'";
+                strQueryValues = strQueryValues + ",'" + Item.AlarmMinutes + "'";
                 if (Item.RecurrenceType != null && Item.RecurrenceType.Length > 0)
                 {
                     strQueryInsert += ",RECURRENCE_TYPE";
@@ -691,14 +691,14 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
             {
                 strQueryInsert = "INSERT INTO TASK(SUBJECT,DETAIL,START_DATE,END_DATE";
-                strQueryValues = string.Format("VALUES('{0}','{1}','{2}','{3}'", (object)MakeInsertableString(Item.Subject), (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strQueryValues = string.Format("VALUES('{0}','{1}','{2}','{3}'", MakeInsertableString(Item.Subject), MakeInsertableString(Item.Detail), Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.AlarmType != null && Item.AlarmType.Length > 0)
                 {
                     strQueryInsert += ",ALARM_TYPE";
                     strQueryValues = strQueryValues + ",'" + Item.AlarmType + "'";
                 }
                 strQueryInsert += ",ALARM_VALUE";
-                strQueryValues = strQueryValues + ",'" + (object)Item.AlarmMinutes + "'";
+                strQueryValues = strQueryValues + ",'" + Item.AlarmMinutes + "'";
                 if (Item.Priority != null && Item.Priority.Length > 0)
                 {
                     strQueryInsert += ",PRIORITY";
@@ -770,7 +770,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_CALENDAR)
             {
                 strQueryInsert = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
-                strQueryValues = string.Format("VALUES('{0}','{1}','{2}','{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strQueryValues = string.Format("VALUES('{0}','{1}','{2}','{3}'", Item.Type, MakeInsertableString(Item.Subject), Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.Detail != null && Item.Detail.Length > 0)
                 {
                     strQueryInsert += ",DETAIL";
@@ -787,7 +787,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     strQueryValues = strQueryValues + ",'" + Item.AlarmType + "'";
                 }
                 strQueryInsert += ",ALARM_VALUE";
-                strQueryValues = strQueryValues + ",'" + (object)Item.AlarmMinutes + "'";
+                strQueryValues = strQueryValues + ",'" + Item.AlarmMinutes + "'";
                 if (Item.RecurrenceType != null && Item.RecurrenceType.Length > 0)
                 {
                     strQueryInsert += ",RECURRENCE_TYPE";
@@ -836,14 +836,14 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
             {
                 strQueryInsert = "INSERT INTO TASK(SUBJECT,DETAIL,START_DATE,END_DATE";
-                strQueryValues = string.Format("VALUES('{0}','{1}','{2}','{3}'", (object)MakeInsertableString(Item.Subject), (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strQueryValues = string.Format("VALUES('{0}','{1}','{2}','{3}'", MakeInsertableString(Item.Subject), MakeInsertableString(Item.Detail), Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.AlarmType != null && Item.AlarmType.Length > 0)
                 {
                     strQueryInsert += ",ALARM_TYPE";
                     strQueryValues = strQueryValues + ",'" + Item.AlarmType + "'";
                 }
                 strQueryInsert += ",ALARM_VALUE";
-                strQueryValues = strQueryValues + ",'" + (object)Item.AlarmMinutes + "'";
+                strQueryValues = strQueryValues + ",'" + Item.AlarmMinutes + "'";
                 if (Item.Priority != null && Item.Priority.Length > 0)
                 {
                     strQueryInsert += ",PRIORITY";
@@ -881,7 +881,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_CALENDAR)
             {
                 strQueryInsert = "INSERT INTO CALENDAR_EVENT(TYPE,SUBJECT,START_DATE,END_DATE";
-                strQueryValues = string.Format("VALUES('{0}','{1}','{2}','{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));                
+                strQueryValues = string.Format("VALUES('{0}','{1}','{2}','{3}'", Item.Type, MakeInsertableString(Item.Subject), Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));                
                 if (Item.DateType != null && Item.DateType.Length > 0)
                 {
                     strQueryInsert += ",START_DATE_TYPE";
@@ -912,7 +912,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                         strQueryValues = strQueryValues + ",'" + Item.AlarmType + "'";
                 }
                 strQueryInsert += ",ALARM_VALUE";
-                strQueryValues = strQueryValues + ",'" + (object)Item.AlarmMinutes + "'";
+                strQueryValues = strQueryValues + ",'" + Item.AlarmMinutes + "'";
                 if (Item.RecurrenceType != null && Item.RecurrenceType.Length > 0)
                 {
                     strQueryInsert += ",RECURRENCE_TYPE";
@@ -1006,10 +1006,10 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             
                 strQueryInsert = "INSERT INTO CALENDAR_GROUP(ACCOUNT_NAME,ACCOUNT_TYPE,NAME,CALENDAR_DISPLAYCOLOR";
                 strQueryValues = string.Format("VALUES('{0}','{1}','{2}','{3}'",
-                    (object)MakeInsertableString(Item.AccountName),
-                    (object)Item.AccountType,                    
-                    (object)MakeInsertableString(Item.Name),                    
-                    (object)Item.CalendarDisplayColor);
+                    MakeInsertableString(Item.AccountName),
+                    Item.AccountType,                    
+                    MakeInsertableString(Item.Name),                    
+                    Item.CalendarDisplayColor);
 
             
             strQueryInsert += ")";
@@ -1025,9 +1025,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
             strQueryInsert = "INSERT INTO TASK_GROUP(NAME,SELECTED,ORDERED";
             strQueryValues = string.Format("VALUES('{0}','{1}','{2}'",
-                (object)MakeInsertableString(Item.Name),
-                (object)Item.Selected,
-                (object)Item.Ordered);
+                MakeInsertableString(Item.Name),
+                Item.Selected,
+                Item.Ordered);
 
 
             strQueryInsert += ")";
@@ -1042,9 +1042,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
             strSQL = string.Format("Update CALENDAR_GROUP set ACCOUNT_NAME = '{0}', ACCOUNT_TYPE = '{1}', NAME = '{2}' ,CALENDAR_DISPLAYCOLOR = '{3}'",                
                 MakeInsertableString( Item.AccountName),
-                    (object)Item.AccountType,                    
-                    (object)MakeInsertableString(Item.Name),                    
-                    (object)Item.CalendarDisplayColor);
+                    Item.AccountType,                    
+                    MakeInsertableString(Item.Name),                    
+                    Item.CalendarDisplayColor);
 
             strSQL += " where ID = " + Item.RecordID.ToString();
             return strSQL;
@@ -1056,8 +1056,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
             strSQL = string.Format("Update TASK_GROUP set NAME = '{0}', SELECTED = '{1}', ORDERED = '{2}'",
                 MakeInsertableString(Item.Name),
-                    (object)Item.Selected,
-                    (object)Item.Ordered);
+                    Item.Selected,
+                    Item.Ordered);
 
             strSQL += " where ID = " + Item.RecordID.ToString();
             return strSQL;
@@ -1107,25 +1107,25 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             string strSQL = "";
             if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_CALENDAR)
             {
-                string strTypeSet = string.Format("TYPE = '{0}', SUBJECT = '{1}', START_DATE = '{2}', END_DATE = '{3}', ALARM_TYPE='{4}', ALARM_VALUE='{5}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.AlarmType, (object)Item.AlarmMinutes);
-                string strRecurrenceSet = string.Format("RECURRENCE_TYPE = '{0}', RECURRENCE_EVERY = '{1}', RECURRENCE_FLAG='{2}', RECURRENCE_EXPIRE_TYPE='{3}'", (object)Item.RecurrenceType, (object)Item.RecurrenceEvery, (object)Item.RecurrenceFlag, (object)Item.RecurrenceExpireType);
-                string strExpireSet = string.Format("RECURRENCE_EXPIRE_VALUE = '{0}', RECURRENCE_EXPIRE_DATE = '{1}', PRIORITY='{2}', DONE_STATE='{3}'", (object)Item.RecurrenceExpireValue, (object)Item.RecurrenceExpireDate.ToString("yyyy-MM-dd HH:mm:ss"), (object)GetPriority(Item.PriorityType), (object)Item.DoneState);
-                string strAllDaySet = string.Format("ISALLDAY = '{0}', ALARM_TARGET_DATE = '{1}', ALARM_BEFORETARGET_VALUE='{2}', ALARM_BEFORETARGET_TIME='{3}', RECURRENCE_EVERY_DATE= '{4}'", (object)Item.IsAllDay.ToString().ToUpper(), (object)Item.AlarmTargetDate, (object)Item.AlarmBeforeTargetValue, (object)Item.AlarmBeforeTargetTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.RecurrenceEveryDate.ToString("yyyy-MM-dd HH:mm:ss"));
-                strSQL = string.Format("Update CALENDAR_EVENT set {0},{1},{2},{3} where id = {4}", (object)strTypeSet, (object)strRecurrenceSet, (object)strExpireSet, (object)strAllDaySet, (object)Item.RecordID);
+                string strTypeSet = string.Format("TYPE = '{0}', SUBJECT = '{1}', START_DATE = '{2}', END_DATE = '{3}', ALARM_TYPE='{4}', ALARM_VALUE='{5}'", Item.Type, MakeInsertableString(Item.Subject), Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"), Item.AlarmType, Item.AlarmMinutes);
+                string strRecurrenceSet = string.Format("RECURRENCE_TYPE = '{0}', RECURRENCE_EVERY = '{1}', RECURRENCE_FLAG='{2}', RECURRENCE_EXPIRE_TYPE='{3}'", Item.RecurrenceType, Item.RecurrenceEvery, Item.RecurrenceFlag, Item.RecurrenceExpireType);
+                string strExpireSet = string.Format("RECURRENCE_EXPIRE_VALUE = '{0}', RECURRENCE_EXPIRE_DATE = '{1}', PRIORITY='{2}', DONE_STATE='{3}'", Item.RecurrenceExpireValue, Item.RecurrenceExpireDate.ToString("yyyy-MM-dd HH:mm:ss"), GetPriority(Item.PriorityType), Item.DoneState);
+                string strAllDaySet = string.Format("ISALLDAY = '{0}', ALARM_TARGET_DATE = '{1}', ALARM_BEFORETARGET_VALUE='{2}', ALARM_BEFORETARGET_TIME='{3}', RECURRENCE_EVERY_DATE= '{4}'", Item.IsAllDay.ToString().ToUpper(), Item.AlarmTargetDate, Item.AlarmBeforeTargetValue, Item.AlarmBeforeTargetTime.ToString("yyyy-MM-dd HH:mm:ss"), Item.RecurrenceEveryDate.ToString("yyyy-MM-dd HH:mm:ss"));
+                strSQL = string.Format("Update CALENDAR_EVENT set {0},{1},{2},{3} where id = {4}", strTypeSet, strRecurrenceSet, strExpireSet, strAllDaySet, Item.RecordID);
             }
             else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
             {
                 if (Item.AlarmTargetDate == System.DateTime.MinValue)
-                    strSQL = string.Format("Update TASK set SUBJECT = '{0}', DETAIL = '{1}', START_DATE = '{2}', END_DATE = '{3}', ALARM_TYPE ='{4}', PRIORITY = '{5}', DONE_STATE = '{6}', ALARM_TIME='{7}' where id = {8}", (object)MakeInsertableString(Item.Subject), (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.AlarmType, (object)GetPriority(Item.PriorityType), (object)Item.DoneState, (object)Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.RecordID);
+                    strSQL = string.Format("Update TASK set SUBJECT = '{0}', DETAIL = '{1}', START_DATE = '{2}', END_DATE = '{3}', ALARM_TYPE ='{4}', PRIORITY = '{5}', DONE_STATE = '{6}', ALARM_TIME='{7}' where id = {8}", MakeInsertableString(Item.Subject), MakeInsertableString(Item.Detail), Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"), Item.AlarmType, GetPriority(Item.PriorityType), Item.DoneState, Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss"), Item.RecordID);
                 else
-                    strSQL = string.Format("Update TASK set SUBJECT = '{0}', DETAIL = '{1}', START_DATE = '{2}', END_DATE = '{3}', ALARM_TYPE ='{4}', PRIORITY = '{5}', DONE_STATE = '{6}', ALARM_TIME='{7}' where id = {8}", (object)MakeInsertableString(Item.Subject), (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.AlarmType, (object)GetPriority(Item.PriorityType), (object)Item.DoneState, (object)Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.RecordID);
+                    strSQL = string.Format("Update TASK set SUBJECT = '{0}', DETAIL = '{1}', START_DATE = '{2}', END_DATE = '{3}', ALARM_TYPE ='{4}', PRIORITY = '{5}', DONE_STATE = '{6}', ALARM_TIME='{7}' where id = {8}", MakeInsertableString(Item.Subject), MakeInsertableString(Item.Detail), Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"), Item.AlarmType, GetPriority(Item.PriorityType), Item.DoneState, Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss"), Item.RecordID);
             }
             else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
             {
-                string strContentSet = string.Format("CONTENT = '{0}', BASIC_DATE = '{1}', BASIC_DATE_TYPE = '{2}', TARGET_DATE = '{3}', TARGET_DATE_TYPE = '{4}'", (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.BasicDateType, (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.TargetDateType);
-                string strAlarmSet = string.Format("ALARM_TYPE = '{0}', ALARM_VALUE = '{1}', ALARM_ALERTTYPE = '{2}', ALARM_BEFORETARGET_VALUE = '{3}', ALARM_BEFORETARGET_TIME = '{4}'", (object)Item.AlarmType, (object)Item.AlarmMinutes, (object)Item.AlarmAlertType, (object)Item.AlarmBeforeTargetValue, (object)Item.AlarmBeforeTargetTime.ToString("yyyy-MM-dd HH:mm:ss"));
-                string strAlertSet = string.Format("ALERT_TYPE = '{0}', SAVE_TIME = '{1}'", (object)Item.AlertType, (object)Item.SavedTime.ToString("yyyy-MM-dd HH:mm:ss"));
-                strSQL = string.Format("Update DDAY set {0}, {1}, {2} where id = {3}", (object)strContentSet, (object)strAlarmSet, (object)strAlertSet, (object)Item.RecordID);
+                string strContentSet = string.Format("CONTENT = '{0}', BASIC_DATE = '{1}', BASIC_DATE_TYPE = '{2}', TARGET_DATE = '{3}', TARGET_DATE_TYPE = '{4}'", MakeInsertableString(Item.Detail), Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), Item.BasicDateType, Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"), Item.TargetDateType);
+                string strAlarmSet = string.Format("ALARM_TYPE = '{0}', ALARM_VALUE = '{1}', ALARM_ALERTTYPE = '{2}', ALARM_BEFORETARGET_VALUE = '{3}', ALARM_BEFORETARGET_TIME = '{4}'", Item.AlarmType, Item.AlarmMinutes, Item.AlarmAlertType, Item.AlarmBeforeTargetValue, Item.AlarmBeforeTargetTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                string strAlertSet = string.Format("ALERT_TYPE = '{0}', SAVE_TIME = '{1}'", Item.AlertType, Item.SavedTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strSQL = string.Format("Update DDAY set {0}, {1}, {2} where id = {3}", strContentSet, strAlarmSet, strAlertSet, Item.RecordID);
             }
             return strSQL;
         }
@@ -1134,7 +1134,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             string strSQL = "";
             if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_CALENDAR)
             {
-                strSQL = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strSQL = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", Item.Type, MakeInsertableString(Item.Detail), Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.DateType != null && Item.DateType.Length > 0)
                 {
                     strSQL += ",START_DATE_TYPE = '" + Item.DateType.ToUpper() + "'";
@@ -1169,8 +1169,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 {
                     strSQL = strSQL + ",ALARM_TARGET_DATE='" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
                 }
-                strSQL = strSQL + ",ALARM_VALUE='" + (object)Item.AlarmMinutes + "'";
-                strSQL = strSQL + ",ALARM_BEFORETARGET_VALUE='" + (object)Item.AlarmBeforeTargetValue + "'";
+                strSQL = strSQL + ",ALARM_VALUE='" + Item.AlarmMinutes + "'";
+                strSQL = strSQL + ",ALARM_BEFORETARGET_VALUE='" + Item.AlarmBeforeTargetValue + "'";
                 if (Item.AlarmBeforeTargetTime != System.DateTime.MinValue)
                 {
                     strSQL = strSQL + ",ALARM_BEFORETARGET_TIME='" + Item.AlarmBeforeTargetTime.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
@@ -1192,7 +1192,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             }
             else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
             {
-                strSQL = string.Format("Update DDAY set CONTENT ='{0}'", (object)MakeInsertableString(Item.Detail));
+                strSQL = string.Format("Update DDAY set CONTENT ='{0}'", MakeInsertableString(Item.Detail));
                 if (Item.StartTime != System.DateTime.MinValue)
                 {
                     strSQL = strSQL + ",BASIC_DATE='" + Item.BasicDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
@@ -1223,7 +1223,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             string strSQL = "";
             if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_CALENDAR)
             {
-                strSQL = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strSQL = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", Item.Type, MakeInsertableString(Item.Subject), Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.Detail != null)
                 {
                     strSQL = strSQL + ",DETAIL='" + MakeInsertableString(Item.Detail) + "'";
@@ -1242,7 +1242,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     else
                         strSQL = strSQL + ",ALARM_TYPE='" + Item.AlarmType + "'";
                 }
-                strSQL = strSQL + ",ALARM_VALUE='" + (object)Item.AlarmMinutes + "'";
+                strSQL = strSQL + ",ALARM_VALUE='" + Item.AlarmMinutes + "'";
                 if (Item.RecurrenceType != null && Item.RecurrenceType.Length > 0)
                 {
                     strSQL = strSQL + ",RECURRENCE_TYPE= '" + Item.RecurrenceType + "'";                
@@ -1272,7 +1272,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 {
                     strSQL = strSQL + ",ALARM_TARGET_DATE='" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
                 }
-                strSQL = strSQL + ",ALARM_BEFORETARGET_VALUE ='" + (object)Item.AlarmBeforeTargetValue + "'";
+                strSQL = strSQL + ",ALARM_BEFORETARGET_VALUE ='" + Item.AlarmBeforeTargetValue + "'";
                 if (Item.AlarmBeforeTargetTime != System.DateTime.MinValue)
                 {
                     strSQL = strSQL + ",ALARM_BEFORETARGET_TIME ='" + Item.AlarmBeforeTargetTime.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
@@ -1286,7 +1286,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             }
             else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
             {
-                strSQL = string.Format("Update TASK set SUBJECT = '{0}', DETAIL='{1}',START_DATE='{2}',END_DATE='{3}'", (object)MakeInsertableString(Item.Subject), (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strSQL = string.Format("Update TASK set SUBJECT = '{0}', DETAIL='{1}',START_DATE='{2}',END_DATE='{3}'", MakeInsertableString(Item.Subject), MakeInsertableString(Item.Detail), Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.AlarmType != null && Item.AlarmType.Length > 0)
                 {
                     if (Item.AlarmTargetDate != System.DateTime.MinValue)
@@ -1296,7 +1296,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     else
                         strSQL = strSQL + ",ALARM_TYPE='" + Item.AlarmType + "'";
                 }
-                strSQL = strSQL + ",ALARM_VALUE='" + (object)Item.AlarmMinutes + "'";
+                strSQL = strSQL + ",ALARM_VALUE='" + Item.AlarmMinutes + "'";
                 if (Item.Priority != null && Item.Priority.Length > 0)
                 {
                     strSQL = strSQL + ",PRIORITY='" + GetPriority(Item.PriorityType) + "'";
@@ -1320,7 +1320,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             string strSQL = "";
             if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_CALENDAR)
             {
-                strSQL = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strSQL = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", Item.Type, MakeInsertableString(Item.Subject), Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.Detail != null)
                 {
                     strSQL = strSQL + ",DETAIL='" + MakeInsertableString(Item.Detail) + "'";
@@ -1333,7 +1333,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 {
                     strSQL = strSQL + ",ALARM_TYPE='" + Item.AlarmType + "'";
                 }
-                strSQL = strSQL + ",ALARM_VALUE='" + (object)Item.AlarmMinutes + "'";
+                strSQL = strSQL + ",ALARM_VALUE='" + Item.AlarmMinutes + "'";
                 if (Item.RecurrenceType != null && Item.RecurrenceType.Length > 0)
                 {
                     strSQL = strSQL + ",RECURRENCE_TYPE= '" + Item.RecurrenceType + "'";  
@@ -1371,7 +1371,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             string strSQL = "";
             if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_CALENDAR)
             {
-                strSQL = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strSQL = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", Item.Type, MakeInsertableString(Item.Subject), Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.Detail != null)
                 {
                     strSQL = strSQL + ",DETAIL='" + MakeInsertableString(Item.Detail) + "'";
@@ -1384,7 +1384,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 {
                     strSQL = strSQL + ",ALARM_TYPE='" + Item.AlarmType + "'";
                 }
-                strSQL = strSQL + ",ALARM_VALUE='" + (object)Item.AlarmMinutes + "'";
+                strSQL = strSQL + ",ALARM_VALUE='" + Item.AlarmMinutes + "'";
                 if (Item.RecurrenceType != null && Item.RecurrenceType.Length > 0)
                 {
                     strSQL = strSQL + ",RECURRENCE_TYPE= '" + Item.RecurrenceType + "'";
@@ -1414,7 +1414,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 {
                     strSQL = strSQL + ",ALARM_TARGET_DATE='" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
                 }
-                strSQL = strSQL + ",ALARM_BEFORETARGET_VALUE ='" + (object)Item.AlarmBeforeTargetValue + "'";
+                strSQL = strSQL + ",ALARM_BEFORETARGET_VALUE ='" + Item.AlarmBeforeTargetValue + "'";
                 if (Item.AlarmBeforeTargetTime != System.DateTime.MinValue)
                 {
                     strSQL = strSQL + ",ALARM_BEFORETARGET_TIME ='" + Item.AlarmBeforeTargetTime.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
@@ -1440,7 +1440,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             }
             else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
             {
-                strSQL = string.Format("Update TASK set SUBJECT = '{0}', DETAIL='{1}',START_DATE='{2}',END_DATE='{3}'", (object)MakeInsertableString(Item.Subject), (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strSQL = string.Format("Update TASK set SUBJECT = '{0}', DETAIL='{1}',START_DATE='{2}',END_DATE='{3}'", MakeInsertableString(Item.Subject), MakeInsertableString(Item.Detail), Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.AlarmType != null && Item.AlarmType.Length > 0)
                 {
                     if (Item.AlarmTargetDate != System.DateTime.MinValue)
@@ -1450,7 +1450,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     else
                         strSQL = strSQL + ",ALARM_TYPE='" + Item.AlarmType + "'";
                 }
-                strSQL = strSQL + ",ALARM_VALUE='" + (object)Item.AlarmMinutes + "'";
+                strSQL = strSQL + ",ALARM_VALUE='" + Item.AlarmMinutes + "'";
                 if (Item.Priority != null && Item.Priority.Length > 0)
                 {
                     strSQL = strSQL + ",PRIORITY='" + GetPriority(Item.PriorityType) + "'";
@@ -1499,7 +1499,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             string strSQL = "";
             if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_CALENDAR)
             {
-                strSQL = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strSQL = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", Item.Type, MakeInsertableString(Item.Subject), Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.Detail != null)
                 {
                     strSQL = strSQL + ",DETAIL='" + MakeInsertableString(Item.Detail) + "'";
@@ -1512,7 +1512,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 {
                     strSQL = strSQL + ",ALARM_TYPE='" + MakeInsertableString(Item.AlarmType) + "'";
                 }
-                strSQL = strSQL + ",ALARM_VALUE='" + (object)Item.AlarmMinutes + "'";
+                strSQL = strSQL + ",ALARM_VALUE='" + Item.AlarmMinutes + "'";
                 if (Item.RecurrenceType != null && Item.RecurrenceType.Length > 0)
                 {
                     strSQL = strSQL + ",RECURRENCE_TYPE= '" + Item.RecurrenceType + "'";                
@@ -1542,7 +1542,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 {
                     strSQL = strSQL + ",ALARM_TARGET_DATE='" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";                
                 }
-                strSQL = strSQL + ",ALARM_BEFORETARGET_VALUE ='" + (object)Item.AlarmBeforeTargetValue + "'";
+                strSQL = strSQL + ",ALARM_BEFORETARGET_VALUE ='" + Item.AlarmBeforeTargetValue + "'";
                 if (Item.AlarmBeforeTargetTime != System.DateTime.MinValue)
                 {
                     strSQL = strSQL + ",ALARM_BEFORETARGET_TIME ='" + Item.AlarmBeforeTargetTime.ToString("yyyy-MM-dd HH:mm:ss") + "'";
@@ -1553,7 +1553,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             }
             else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
             {
-                strSQL = string.Format("Update TASK set SUBJECT = '{0}', DETAIL='{1}',START_DATE='{2}',END_DATE='{3}'", (object)MakeInsertableString(Item.Subject), (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strSQL = string.Format("Update TASK set SUBJECT = '{0}', DETAIL='{1}',START_DATE='{2}',END_DATE='{3}'", MakeInsertableString(Item.Subject), MakeInsertableString(Item.Detail), Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.AlarmType != null && Item.AlarmType.Length > 0)
                 {
                     if (Item.AlarmTargetDate != System.DateTime.MinValue)
@@ -1563,7 +1563,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     else
                         strSQL = strSQL + ",ALARM_TYPE='" + Item.AlarmType + "'";
                 }
-                strSQL = strSQL + ",ALARM_VALUE='" + (object)Item.AlarmMinutes + "'";
+                strSQL = strSQL + ",ALARM_VALUE='" + Item.AlarmMinutes + "'";
                 if (Item.Priority != null && Item.Priority.Length > 0)
                 {
                     strSQL = strSQL + ",PRIORITY='" + GetPriority(Item.PriorityType) + "'";
@@ -1586,7 +1586,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             string strSQL = "";
             if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_CALENDAR)
             {
-                strSQL = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strSQL = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", Item.Type, MakeInsertableString(Item.Subject), Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.Detail != null)
                 {
                     strSQL = strSQL + ",DETAIL='" + MakeInsertableString(Item.Detail) + "'";
@@ -1599,7 +1599,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 {
                     strSQL = strSQL + ",ALARM_TYPE='" + Item.AlarmType + "'";
                 }
-                strSQL = strSQL + ",ALARM_VALUE='" + (object)Item.AlarmMinutes + "'";
+                strSQL = strSQL + ",ALARM_VALUE='" + Item.AlarmMinutes + "'";
                 if (Item.RecurrenceType != null && Item.RecurrenceType.Length > 0)
                 {
                     strSQL = strSQL + ",RECURRENCE_TYPE= '" + Item.RecurrenceType + "'";
@@ -1636,7 +1636,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             }
             else if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
             {
-                strSQL = string.Format("Update TASK set SUBJECT = '{0}', DETAIL='{1}',START_DATE='{2}',END_DATE='{3}'", (object)MakeInsertableString(Item.Subject), (object)MakeInsertableString(Item.Detail), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                strSQL = string.Format("Update TASK set SUBJECT = '{0}', DETAIL='{1}',START_DATE='{2}',END_DATE='{3}'", MakeInsertableString(Item.Subject), MakeInsertableString(Item.Detail), Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (Item.AlarmType != null && Item.AlarmType.Length > 0)
                 {
                     if (Item.AlarmTargetDate != System.DateTime.MinValue)
@@ -1646,7 +1646,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     else
                         strSQL = strSQL + ",ALARM_TYPE='" + Item.AlarmType + "'";
                 }
-                strSQL = strSQL + ",ALARM_VALUE='" + (object)Item.AlarmMinutes + "'";
+                strSQL = strSQL + ",ALARM_VALUE='" + Item.AlarmMinutes + "'";
                 if (Item.Priority != null && Item.Priority.Length > 0)
                 {
                     strSQL = strSQL + ",PRIORITY='" + GetPriority(Item.PriorityType) + "'";
@@ -1668,7 +1668,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             string strSQL = "";
             if (Item.CalendarType == CalendarEnumType.CALENDARTYPE_CALENDAR)
             {
-                strSQL = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", (object)Item.Type, (object)MakeInsertableString(Item.Subject), (object)Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), (object)Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));                
+                strSQL = string.Format("Update CALENDAR_EVENT set TYPE = '{0}', SUBJECT = '{1}', START_DATE='{2}',END_DATE='{3}'", Item.Type, MakeInsertableString(Item.Subject), Item.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), Item.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));                
                  if (Item.DateType != null && Item.DateType.Length > 0)
                 {
                     strSQL += ",START_DATE_TYPE = '" + Item.DateType.ToUpper() + "'";
@@ -1693,7 +1693,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     else
                         strSQL = strSQL + ",ALARM_TYPE='" + Item.AlarmType + "'";
                 }               
-                strSQL = strSQL + ",ALARM_VALUE='" + (object)Item.AlarmMinutes + "'";
+                strSQL = strSQL + ",ALARM_VALUE='" + Item.AlarmMinutes + "'";
                 if (Item.RecurrenceType != null && Item.RecurrenceType.Length > 0)
                 {
                     strSQL = strSQL + ",RECURRENCE_TYPE= '" + Item.RecurrenceType + "'";                
@@ -1719,7 +1719,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 {
                     strSQL = strSQL + ",ALARM_TARGET_DATE='" + Item.AlarmTargetDate.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 }
-                strSQL = strSQL + ",ALARM_BEFORETARGET_VALUE ='" + (object)Item.AlarmBeforeTargetValue + "'";
+                strSQL = strSQL + ",ALARM_BEFORETARGET_VALUE ='" + Item.AlarmBeforeTargetValue + "'";
                 if (Item.AlarmBeforeTargetTime != System.DateTime.MinValue)
                 {
                     strSQL = strSQL + ",ALARM_BEFORETARGET_TIME ='" + Item.AlarmBeforeTargetTime.ToString("yyyy-MM-dd HH:mm:ss") + "'";
