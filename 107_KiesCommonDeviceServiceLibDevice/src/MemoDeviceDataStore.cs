@@ -79,16 +79,16 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                         // Assumes every property value is a string or null. Any other type throws,
                         // which makes the whole load return false.
                         string content = (string)propertyList[i].Value;
-                        string str2 = propertyList[i].Name;
-                        if (str2 != null)
+                        string propertyName = propertyList[i].Name;
+                        if (propertyName != null)
                         {
-                            int num2;
-                            if (str2 == "ID")
+                            int recordId;
+                            if (propertyName == "ID")
                             {
                                 // An ID that cannot be parsed becomes 0.
-                                if (int.TryParse(content, out num2))
+                                if (int.TryParse(content, out recordId))
                                 {
-                                    memoItem.RecordID = num2;
+                                    memoItem.RecordID = recordId;
                                 }
                                 else
                                 {
@@ -96,17 +96,17 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                                 }
                                 continue;
                             }
-                            if (str2 == "CREATE_DATE")
+                            if (propertyName == "CREATE_DATE")
                             {
                                 memoItem.CreateDate = content;
                                 continue;
                             }
-                            if (str2 == "DETAIL")
+                            if (propertyName == "DETAIL")
                             {
                                 memoItem.Content = content;
                                 continue;
                             }
-                            if (str2 == "ATTRIBUTE")
+                            if (propertyName == "ATTRIBUTE")
                             {
                                 // The memo is locked only when ATTRIBUTE equals MemoItem.Memo_LOCK
                                 // exactly. Every other value, null included, unlocks it.
@@ -120,7 +120,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                                 }
                                 continue;
                             }
-                            if (str2 != "MEMOTYPE")
+                            if (propertyName != "MEMOTYPE")
                             {
                                 continue;
                             }
@@ -260,13 +260,13 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             if (result.updated.Count > 0)
             {
                 hSession = this._deviceDataProvider.StartSession(1, (uint)result.updated.Count, new ActionResultHandler(this.OnResponseSaveInternal));
-                foreach (Data.MemoItem item2 in result.updated)
+                foreach (Data.MemoItem updatedItem in result.updated)
                 {
                     if ((worker != null) && worker.CancellationPending)
                     {
                         throw new ApplicationException("CanceledByUser");
                     }
-                    this._deviceDataProvider.UpdateItem((uint)item2.RecordID, new ActionResultHandler(this.OnResponseSaveInternal));
+                    this._deviceDataProvider.UpdateItem((uint)updatedItem.RecordID, new ActionResultHandler(this.OnResponseSaveInternal));
                 }
                 this._deviceDataProvider.EndSession(hSession, new ActionResultHandler(this.OnResponseSaveInternal));
             }
@@ -278,13 +278,13 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             // Reset here so the file database path reads the table's last ID again on each run.
             this._lastIndex = -1;
             int i = 0;
-            int num2 = -1;
+            int lastCreatedId = -1;
             List<int> list = new List<int>();
             // The database file name is the connection ID, zero-padded to eight digits. For
             // example, ID 123 gives "00000123.dat" in the app data folder.
-            string str = string.Format("{0:D8}.dat", ((IDeviceConnectionInfo)this._connection).DeviceConnectionID);
+            string dbFileName = string.Format("{0:D8}.dat", ((IDeviceConnectionInfo)this._connection).DeviceConnectionID);
             PIMSDBHandler db = new PIMSDBHandler();
-            string path = PimsEnvironment._appDataPath + @"\" + str;
+            string path = PimsEnvironment._appDataPath + @"\" + dbFileName;
             try
             {
                 if (this.IsMemDBEnabled)
@@ -312,14 +312,14 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                         // The item counter is pre-incremented, so it runs from 1 to the list
                         // count. On the last item it equals maxcount, and that is when the batched
                         // insert runs.
-                        int num4 = this.CreateMemoItem(item, this._connection, changeLogAddedItems.Count, ++i);
+                        int createdId = this.CreateMemoItem(item, this._connection, changeLogAddedItems.Count, ++i);
                         // Only the last call returns something other than -1: the value from the
-                        // batched insert. The comparison with num2 keeps the same value from being
+                        // batched insert. The comparison with lastCreatedId keeps the same value from being
                         // added twice in a row.
-                        if ((num4 != -1) && (num2 != num4))
+                        if ((createdId != -1) && (lastCreatedId != createdId))
                         {
-                            num2 = num4;
-                            list.Add(num2);
+                            lastCreatedId = createdId;
+                            list.Add(lastCreatedId);
                         }
                     }
                 }
@@ -348,18 +348,18 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         /// </summary>
         public void ItemIDUpdate(List<Data.MemoItem> Data, List<int> CurentNumList)
         {
-            int num = 0;
-            int num2 = 0;
-            int num3 = 0;
+            int readCount = 0;
+            int listIndex = 0;
+            int recordId = 0;
             foreach (Data.MemoItem item in Data)
             {
-                if (num == 0)
+                if (readCount == 0)
                 {
-                    num3 = CurentNumList[num2++];
-                    num++;
+                    recordId = CurentNumList[listIndex++];
+                    readCount++;
                 }
-                num3++;
-                item.RecordID = num3;
+                recordId++;
+                item.RecordID = recordId;
             }
         }
 
@@ -396,24 +396,24 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             schema = schema.Replace(", ", ",");
             schema = schema.Replace("\r", null);
             schema = schema.TrimStart(new char[] { ' ' });
-            string str2 = " ";
+            string spaces = " ";
             // Each pass replaces a run of spaces with a single space, and the run length grows by
             // one each pass. Runs of the lengths covered by the loop are collapsed, so later
             // splitting on ' ' yields the name as the first token.
             for (int j = 0; j < 20; j++)
             {
-                schema = schema.Replace(str2, " ");
-                str2 += " ";
+                schema = schema.Replace(spaces, " ");
+                spaces += " ";
             }
-            string[] strArray2 = schema.Split(separator);
-            strArray = new string[strArray2.Length + 2];
+            string[] columnDefs = schema.Split(separator);
+            strArray = new string[columnDefs.Length + 2];
             int index = 0;
             strArray.SetValue("ID", index++);
             strArray.SetValue("SUID", index++);
-            foreach (string str3 in strArray2)
+            foreach (string columnDef in columnDefs)
             {
-                string[] strArray3 = str3.Trim().Split(new char[] { ' ' });
-                strArray.SetValue(strArray3[0], index++);
+                string[] columnWords = columnDef.Trim().Split(new char[] { ' ' });
+                strArray.SetValue(columnWords[0], index++);
             }
             return strArray;
         }
@@ -492,9 +492,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             if (this.IsMemDBEnabled)
             {
                 MemDBTable table = this._deviceDataProvider.GetMemDBTable(this._tableName);
-                foreach (object obj2 in changeLogUpdatedItems)
+                foreach (object entry in changeLogUpdatedItems)
                 {
-                    Data.MemoItem item = (Data.MemoItem)obj2;
+                    Data.MemoItem item = (Data.MemoItem)entry;
                     Data.MemoItem.CreateMemoQuery(item, item.SupportCreateDate, this._connection, TwoPhoneMode.NormalMode);
                     MemDBRecord record = table.NewRecord((ulong)item.RecordID, Data.MemoItem.Fields, Data.MemoItem.Values);
                     table.UpdateRecord(record);
@@ -504,17 +504,17 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             else
             {
                 PIMSDBHandler db = new PIMSDBHandler();
-                string str = string.Format("{0:D8}.dat", ((IDeviceConnectionInfo)this._connection).DeviceConnectionID);
-                string path = PimsEnvironment._appDataPath + @"\" + str;
+                string dbFileName = string.Format("{0:D8}.dat", ((IDeviceConnectionInfo)this._connection).DeviceConnectionID);
+                string path = PimsEnvironment._appDataPath + @"\" + dbFileName;
                 db.OpenDB(path);
-                foreach (object obj3 in changeLogUpdatedItems)
+                foreach (object entry in changeLogUpdatedItems)
                 {
                     if (db.CurrentDBState() == 0)
                     {
                         db.OpenDB(path);
                     }
-                    Data.MemoItem item2 = (Data.MemoItem)obj3;
-                    string query = Data.MemoItem.UpdateMemoQuery(item2, this.SupportDateTime);
+                    Data.MemoItem item = (Data.MemoItem)entry;
+                    string query = Data.MemoItem.UpdateMemoQuery(item, this.SupportDateTime);
                     db.ExecuteQuery(query);
                 }
                 db.CloseDB();
@@ -535,10 +535,10 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         {
             this.Log("");
             List<Data.MemoItem> collection = addedData;
-            List<Data.MemoItem> list2 = updatedData;
-            List<Data.MemoItem> list3 = deletedData;
-            bool flag = false;
-            int num = 0;
+            List<Data.MemoItem> updatedList = updatedData;
+            List<Data.MemoItem> deletedList = deletedData;
+            bool matched = false;
+            int matchCount = 0;
             foreach (Data.MemoItem item in oldData.Items)
             {
                 if (((item.MemoType == MemoEnumType.MEMOTYPE_TEXT) || (item.MemoType == MemoEnumType.H_MODE_CALLING_TEXT_MEMO)) || ((item.MemoType == MemoEnumType.B_MODE_CALLING_TEXT_MEMO) || (item.MemoType == 0)))
@@ -546,44 +546,44 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     deletedData.Add(item);
                 }
             }
-            foreach (Data.MemoItem item2 in newData.Items)
+            foreach (Data.MemoItem newItem in newData.Items)
             {
-                flag = false;
-                // num counts the matches found so far. Once every old item has been matched, the
+                matched = false;
+                // matchCount counts the matches found so far. Once every old item has been matched, the
                 // inner scan is skipped, and each remaining new item is treated as added.
-                if (num < oldData.Items.Count)
+                if (matchCount < oldData.Items.Count)
                 {
-                    foreach (Data.MemoItem item3 in oldData.Items)
+                    foreach (Data.MemoItem oldItem in oldData.Items)
                     {
-                        if (item2.RecordID == item3.RecordID)
+                        if (newItem.RecordID == oldItem.RecordID)
                         {
-                            if (item2.IsDataUpdate)
+                            if (newItem.IsDataUpdate)
                             {
-                                list2.Add(item2);
+                                updatedList.Add(newItem);
                             }
-                            flag = true;
-                            num++;
+                            matched = true;
+                            matchCount++;
                             break;
                         }
                     }
                 }
-                if (!flag)
+                if (!matched)
                 {
-                    collection.Add(item2);
+                    collection.Add(newItem);
                 }
             }
-            foreach (Data.MemoItem item4 in oldData.Items)
+            foreach (Data.MemoItem oldItem in oldData.Items)
             {
-                foreach (Data.MemoItem item5 in newData.Items)
+                foreach (Data.MemoItem newItem in newData.Items)
                 {
-                    if (item4.RecordID == item5.RecordID)
+                    if (oldItem.RecordID == newItem.RecordID)
                     {
-                        list3.Remove(item4);
+                        deletedList.Remove(oldItem);
                         break;
                     }
                 }
                 // Stops early once there are no delete candidates left to remove.
-                if (list3.Count == 0)
+                if (deletedList.Count == 0)
                 {
                     break;
                 }
@@ -600,10 +600,10 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         {
             this.Log("");
             List<Data.MemoItem> collection = addedData;
-            List<Data.MemoItem> list2 = updatedData;
-            List<Data.MemoItem> list3 = deletedData;
-            bool flag = false;
-            int num = 0;
+            List<Data.MemoItem> updatedList = updatedData;
+            List<Data.MemoItem> deletedList = deletedData;
+            bool matched = false;
+            int matchCount = 0;
             foreach (Data.MemoItem item in oldData.Items)
             {
                 if (((item.MemoType == MemoEnumType.MEMOTYPE_TEXT) || (item.MemoType == MemoEnumType.H_MODE_CALLING_TEXT_MEMO)) || ((item.MemoType == MemoEnumType.B_MODE_CALLING_TEXT_MEMO) || (item.MemoType == 0)))
@@ -611,38 +611,38 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     deletedData.Add(item);
                 }
             }
-            foreach (Data.MemoItem item2 in newData.Items)
+            foreach (Data.MemoItem newItem in newData.Items)
             {
-                flag = false;
-                if (num < oldData.Items.Count)
+                matched = false;
+                if (matchCount < oldData.Items.Count)
                 {
-                    foreach (Data.MemoItem item3 in oldData.Items)
+                    foreach (Data.MemoItem oldItem in oldData.Items)
                     {
-                        if (item2.Content == item3.Content)
+                        if (newItem.Content == oldItem.Content)
                         {
-                            updatedData.Add(item3);
-                            flag = true;
-                            num++;
+                            updatedData.Add(oldItem);
+                            matched = true;
+                            matchCount++;
                             break;
                         }
                     }
                 }
-                if (!flag)
+                if (!matched)
                 {
-                    collection.Add(item2);
+                    collection.Add(newItem);
                 }
             }
-            foreach (Data.MemoItem item4 in oldData.Items)
+            foreach (Data.MemoItem oldItem in oldData.Items)
             {
-                foreach (Data.MemoItem item5 in newData.Items)
+                foreach (Data.MemoItem newItem in newData.Items)
                 {
-                    if (item4.RecordID == item5.RecordID)
+                    if (oldItem.RecordID == newItem.RecordID)
                     {
-                        list3.Remove(item4);
+                        deletedList.Remove(oldItem);
                         break;
                     }
                 }
-                if (list3.Count == 0)
+                if (deletedList.Count == 0)
                 {
                     break;
                 }
@@ -768,9 +768,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     }
                     this.UpdateItems(result.updated);
                     string updatedItemIds = null;
-                    foreach (object obj2 in result.updated)
+                    foreach (object entry in result.updated)
                     {
-                        Data.MemoItem item = (Data.MemoItem)obj2;
+                        Data.MemoItem item = (Data.MemoItem)entry;
                         if (updatedItemIds == null)
                         {
                             updatedItemIds = item.RecordID.ToString();
@@ -908,9 +908,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     else
                     {
                         this.Log("[AsncObex support] = NOT Profile");
-                        string str7 = @"\DCIM\Camera";
+                        string cameraFolder = @"\DCIM\Camera";
                         this.Log("[AsncObex support AsyncObexFilePath] = " + AsyncObexFilePath);
-                        this.DeviceHelper.TransferToDevice((IDeviceConnectionInfo)this.GetDeviceConnection(this._deviceDataProvider.DeviceConnection, false), new string[] { srcFilePath }, str7, string.Empty, new ExecCallback(this.MTPTransferCallback), TransferDeviceSyncFlag.TRANSFER_DEVICE_SYNC_EVENT 
+                        this.DeviceHelper.TransferToDevice((IDeviceConnectionInfo)this.GetDeviceConnection(this._deviceDataProvider.DeviceConnection, false), new string[] { srcFilePath }, cameraFolder, string.Empty, new ExecCallback(this.MTPTransferCallback), TransferDeviceSyncFlag.TRANSFER_DEVICE_SYNC_EVENT 
                             | TransferDeviceSyncFlag.TRANSFER_DEVICE_SYNC_INSTALL
 
                         );
