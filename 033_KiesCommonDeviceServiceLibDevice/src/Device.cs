@@ -3288,37 +3288,37 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement
                 {
                     continue;
                 }
-                IProfileItem item2 = item.FirstChild;
+                IProfileItem fieldItem = item.FirstChild;
                 PhotoFormatInfo info = new PhotoFormatInfo();
-                while (item2 != null)
+                while (fieldItem != null)
                 {
                     info.formatType = item.name;
-                    string str2 = string.Format("{0}/{1}/{2}", profile.ConvProfilePath(0x00010014), item.name, item2.name);
-                    if (item2.name.ToLowerInvariant().Contains("maxfilesize"))
+                    string propertyPath = string.Format("{0}/{1}/{2}", profile.ConvProfilePath(0x00010014), item.name, fieldItem.name);
+                    if (fieldItem.name.ToLowerInvariant().Contains("maxfilesize"))
                     {
-                        str = profile.GetPropertyValue(str2);
+                        str = profile.GetPropertyValue(propertyPath);
                         if (!string.IsNullOrEmpty(str))
                         {
                             ulong.TryParse(str, out info.maxFileSize);
                         }
                     }
-                    else if (item2.name.ToLowerInvariant().Contains("maxwidth"))
+                    else if (fieldItem.name.ToLowerInvariant().Contains("maxwidth"))
                     {
-                        str = profile.GetPropertyValue(str2);
+                        str = profile.GetPropertyValue(propertyPath);
                         if (!string.IsNullOrEmpty(str))
                         {
                             int.TryParse(str, out info.width);
                         }
                     }
-                    else if (item2.name.ToLowerInvariant().Contains("maxheight"))
+                    else if (fieldItem.name.ToLowerInvariant().Contains("maxheight"))
                     {
-                        str = profile.GetPropertyValue(str2);
+                        str = profile.GetPropertyValue(propertyPath);
                         if (!string.IsNullOrEmpty(str))
                         {
                             int.TryParse(str, out info.height);
                         }
                     }
-                    item2 = item2.NextSibling;
+                    fieldItem = fieldItem.NextSibling;
                 }
                 // Contains uses the element type's equality, so a later load adds the format again
                 // unless PhotoFormatInfo defines value equality.
@@ -3358,39 +3358,39 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement
             else
             {
                 // supported
-                IProfileItem item2 = profile.GetProfileItem(0x0002000F);
-                if (item2 == null)
+                IProfileItem formatItem = profile.GetProfileItem(0x0002000F);
+                if (formatItem == null)
                     return;
-                for (item2 = item2.FirstChild; item2 != null; item2 = item2.NextSibling)
+                for (formatItem = formatItem.FirstChild; formatItem != null; formatItem = formatItem.NextSibling)
                 {
-                    string path = string.Format("{0}/{1}", profile.ConvProfilePath(0x0002000F), item2.name);
-                    IProfileItem item3 = item2.FirstChild;
-                    if (item3 != null)
+                    string path = string.Format("{0}/{1}", profile.ConvProfilePath(0x0002000F), formatItem.name);
+                    IProfileItem fieldItem = formatItem.FirstChild;
+                    if (fieldItem != null)
                     {
                         MusicFormatInfo info = new MusicFormatInfo();
-                        info.formatType = item2.name;
-                        for (item3 = item2.FirstChild; item3 != null; item3 = item3.NextSibling)
+                        info.formatType = formatItem.name;
+                        for (fieldItem = formatItem.FirstChild; fieldItem != null; fieldItem = fieldItem.NextSibling)
                         {
-                            string str2 = string.Format("{0}/{1}", path, item3.name);
-                            if (item3.name.ToLowerInvariant().Contains("maxfilesize"))
+                            string propertyPath = string.Format("{0}/{1}", path, fieldItem.name);
+                            if (fieldItem.name.ToLowerInvariant().Contains("maxfilesize"))
                             {
-                                strTemp = profile.GetPropertyValue(str2);
+                                strTemp = profile.GetPropertyValue(propertyPath);
                                 if (!string.IsNullOrEmpty(strTemp))
                                 {
                                     ulong.TryParse(strTemp, out info.maxFileSize);
                                 }
                             }
-                            else if (item3.name.ToLowerInvariant().Contains("maxbitrate"))
+                            else if (fieldItem.name.ToLowerInvariant().Contains("maxbitrate"))
                             {
-                                strTemp = profile.GetPropertyValue(str2);
+                                strTemp = profile.GetPropertyValue(propertyPath);
                                 if (!string.IsNullOrEmpty(strTemp))
                                 {
                                     int.TryParse(strTemp, out info.maxBitrate);
                                 }
                             }
-                            else if (item3.name.ToLowerInvariant().Contains("maxsamplingrate"))
+                            else if (fieldItem.name.ToLowerInvariant().Contains("maxsamplingrate"))
                             {
-                                strTemp = profile.GetPropertyValue(str2);
+                                strTemp = profile.GetPropertyValue(propertyPath);
                                 if (!string.IsNullOrEmpty(strTemp))
                                 {
                                     int.TryParse(strTemp, out info.maxSamplingRate);
@@ -3412,13 +3412,13 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement
             {
                 foreach (Kies.Interface.Device.EnumElement ksd in ksdVideoCodecs.elements)
                 {
-                    VideoCodecInfo info2 = new VideoCodecInfo();
-                    info2.videoCodec = ksd.value;
+                    VideoCodecInfo codecInfo = new VideoCodecInfo();
+                    codecInfo.videoCodec = ksd.value;
                     string strTemp = string.Empty;
                     strTemp = profile.GetPropertyValue(string.Format("{0}/Codec:{1}/AudioRestriction", itemPath, ksd.name));
                     if (!string.IsNullOrEmpty(strTemp))
                     {
-                        info2.restrictedAudio = strTemp;
+                        codecInfo.restrictedAudio = strTemp;
                     }
 
                     strTemp = string.Empty;
@@ -3427,31 +3427,31 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement
                     {
                         // int.Parse throws on a non-numeric value, and the whole codec list is
                         // lost to the caller's catch.
-                        info2.width = int.Parse(strTemp);
+                        codecInfo.width = int.Parse(strTemp);
                     }
 
                     strTemp = string.Empty;
                     strTemp = profile.GetPropertyValue(string.Format("{0}/Codec:{1}/MaxHeight", itemPath, ksd.name));
                     if (!string.IsNullOrEmpty(strTemp))
                     {
-                        info2.height = int.Parse(strTemp);
+                        codecInfo.height = int.Parse(strTemp);
                     }
 
                     strTemp = string.Empty;
                     strTemp = profile.GetPropertyValue(string.Format("{0}/Codec:{1}/MaxFrameRate", itemPath, ksd.name));
                     if (!string.IsNullOrEmpty(strTemp))
                     {
-                        info2.framerates = int.Parse(strTemp);
+                        codecInfo.framerates = int.Parse(strTemp);
                     }
 
                     strTemp = string.Empty;
                     strTemp = profile.GetPropertyValue(string.Format("{0}/Codec:{1}/MaxBitrate", itemPath, ksd.name));
                     if (!string.IsNullOrEmpty(strTemp))
                     {
-                        info2.bitrates = int.Parse(strTemp);
+                        codecInfo.bitrates = int.Parse(strTemp);
                     }
 
-                    info.Add(info2);
+                    info.Add(codecInfo);
                 }
             }
             return info;
@@ -3464,20 +3464,20 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement
             {
                 foreach (Kies.Interface.Device.EnumElement ksd in ksdAudioCodecs.elements)
                 {
-                    AudioCodecInfo info2 = new AudioCodecInfo();
-                    info2.audioCodec = ksd.value;
+                    AudioCodecInfo codecInfo = new AudioCodecInfo();
+                    codecInfo.audioCodec = ksd.value;
                     string strTemp = string.Empty;
                     strTemp = profile.GetPropertyValue(string.Format("{0}/Codec:{1}/MaxSamplingRate", itemPath, ksd.name));
                     if (!string.IsNullOrEmpty(strTemp))
                     {
-                        info2.samplingrates = int.Parse(strTemp);
+                        codecInfo.samplingrates = int.Parse(strTemp);
                     }
 
                     strTemp = string.Empty;
                     strTemp = profile.GetPropertyValue(string.Format("{0}/Codec:{1}/MaxBitrate", itemPath, ksd.name));
                     if (!string.IsNullOrEmpty(strTemp))
                     {
-                        info2.bitrates = int.Parse(strTemp);
+                        codecInfo.bitrates = int.Parse(strTemp);
                     }
 
                     strTemp = string.Empty;
@@ -3486,16 +3486,16 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement
                     {
                         // Fractional channel counts are truncated. Example: "5.1" gives 5, and
                         // unparsable text gives 0.
-                        bool isSuccess = int.TryParse(strTemp, out info2.channels);
+                        bool isSuccess = int.TryParse(strTemp, out codecInfo.channels);
                         if (isSuccess == false)
                         {
                             double doublechannel = 0;
                             double.TryParse(strTemp, out doublechannel);
-                            info2.channels = (int)doublechannel;
+                            codecInfo.channels = (int)doublechannel;
                         }
                     }
 
-                    info.Add(info2);
+                    info.Add(codecInfo);
                 }
             }
             return info;
@@ -3629,106 +3629,106 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement
                     for (item = item.FirstChild; item != null; item = item.NextSibling)
                     {
                         string path = string.Format("{0}/{1}", profile.ConvProfilePath(0x00030019), item.name);
-                        IProfileItem item2 = item.FirstChild;
-                        if (item2 != null)
+                        IProfileItem fieldItem = item.FirstChild;
+                        if (fieldItem != null)
                         {
-                            VideoFormatInfo info3 = new VideoFormatInfo();
+                            VideoFormatInfo formatInfo = new VideoFormatInfo();
                             if (this.PhoneInfoHelper.PhoneInfoElements.Count > 0 && !String.IsNullOrEmpty(strPhoneInfoFileType))
                             {
-                                info3.formatType = strPhoneInfoFileType;
+                                formatInfo.formatType = strPhoneInfoFileType;
                             }
                             else
                             {
-                                info3.formatType = item.name;
+                                formatInfo.formatType = item.name;
                             }
-                            for (; item2 != null; item2 = item2.NextSibling)
+                            for (; fieldItem != null; fieldItem = fieldItem.NextSibling)
                             {
-                                string str3 = string.Format("{0}/{1}", path, item2.name);
-                                if (item2.name.ToLowerInvariant().Contains("maxfilesize"))
+                                string propertyPath = string.Format("{0}/{1}", path, fieldItem.name);
+                                if (fieldItem.name.ToLowerInvariant().Contains("maxfilesize"))
                                 {
-                                    strTemp = profile.GetPropertyValue(str3);
+                                    strTemp = profile.GetPropertyValue(propertyPath);
                                     if (!string.IsNullOrEmpty(strTemp))
                                     {
-                                        ulong.TryParse(strTemp, out info3.maxFileSize);
+                                        ulong.TryParse(strTemp, out formatInfo.maxFileSize);
                                     }
                                 }
                                 // A bad nested audio or video value aborts only this child's
                                 // details. The format is still added.
                                 try
                                 {
-                                    if (item2.FirstChild != null)
+                                    if (fieldItem.FirstChild != null)
                                     {
-                                        for (IProfileItem item3 = item2.FirstChild; item3 != null; item3 = item3.NextSibling)
+                                        for (IProfileItem subFieldItem = fieldItem.FirstChild; subFieldItem != null; subFieldItem = subFieldItem.NextSibling)
                                         {
-                                            str3 = string.Format("{0}/{1}/{2}", path, item2.name, item3.name);
-                                            if (item2.name.ToLowerInvariant().Contains("audio"))
+                                            propertyPath = string.Format("{0}/{1}/{2}", path, fieldItem.name, subFieldItem.name);
+                                            if (fieldItem.name.ToLowerInvariant().Contains("audio"))
                                             {
-                                                if (item3.name.ToLower().Contains("maxchannel"))
+                                                if (subFieldItem.name.ToLower().Contains("maxchannel"))
                                                 {
-                                                    strTemp = profile.GetPropertyValue(str3);
+                                                    strTemp = profile.GetPropertyValue(propertyPath);
                                                     if (!string.IsNullOrEmpty(strTemp))
                                                     {
-                                                        int.TryParse(strTemp, out info3.maxChannel);
+                                                        int.TryParse(strTemp, out formatInfo.maxChannel);
                                                     }
                                                 }
-                                                else if (item3.name.ToLowerInvariant().Contains("maxbitrate"))
+                                                else if (subFieldItem.name.ToLowerInvariant().Contains("maxbitrate"))
                                                 {
-                                                    strTemp = profile.GetPropertyValue(str3);
+                                                    strTemp = profile.GetPropertyValue(propertyPath);
                                                     if (!string.IsNullOrEmpty(strTemp))
                                                     {
-                                                        int.TryParse(strTemp, out info3.maxAudioBitrate);
+                                                        int.TryParse(strTemp, out formatInfo.maxAudioBitrate);
                                                     }
                                                 }
-                                                else if (item3.name.ToLowerInvariant().Contains("maxsamplingrate"))
+                                                else if (subFieldItem.name.ToLowerInvariant().Contains("maxsamplingrate"))
                                                 {
-                                                    strTemp = profile.GetPropertyValue(str3);
+                                                    strTemp = profile.GetPropertyValue(propertyPath);
                                                     if (!string.IsNullOrEmpty(strTemp))
                                                     {
-                                                        int.TryParse(strTemp, out info3.maxSamplingRate);
+                                                        int.TryParse(strTemp, out formatInfo.maxSamplingRate);
                                                     }
                                                 }
-                                                else if (item3.name.ToLower().Contains("codecs"))
+                                                else if (subFieldItem.name.ToLower().Contains("codecs"))
                                                 {
-                                                    info3.audioCodecInfos = this.GetSupportAudioCodecs(str3, profile);
+                                                    formatInfo.audioCodecInfos = this.GetSupportAudioCodecs(propertyPath, profile);
                                                 }
                                             }
-                                            else if (item2.name.ToLowerInvariant().Contains("video"))
+                                            else if (fieldItem.name.ToLowerInvariant().Contains("video"))
                                             {
-                                                if (item3.name.ToLowerInvariant().Contains("maxwidth"))
+                                                if (subFieldItem.name.ToLowerInvariant().Contains("maxwidth"))
                                                 {
-                                                    strTemp = profile.GetPropertyValue(str3);
+                                                    strTemp = profile.GetPropertyValue(propertyPath);
                                                     if (!string.IsNullOrEmpty(strTemp))
                                                     {
-                                                        int.TryParse(strTemp, out info3.maxWidth);
+                                                        int.TryParse(strTemp, out formatInfo.maxWidth);
                                                     }
                                                 }
-                                                else if (item3.name.ToLowerInvariant().Contains("maxheight"))
+                                                else if (subFieldItem.name.ToLowerInvariant().Contains("maxheight"))
                                                 {
-                                                    strTemp = profile.GetPropertyValue(str3);
+                                                    strTemp = profile.GetPropertyValue(propertyPath);
                                                     if (!string.IsNullOrEmpty(strTemp))
                                                     {
-                                                        int.TryParse(strTemp, out info3.maxHeight);
+                                                        int.TryParse(strTemp, out formatInfo.maxHeight);
                                                     }
                                                 }
-                                                else if (item3.name.ToLower().Contains("maxframerate"))
+                                                else if (subFieldItem.name.ToLower().Contains("maxframerate"))
                                                 {
-                                                    strTemp = profile.GetPropertyValue(str3);
+                                                    strTemp = profile.GetPropertyValue(propertyPath);
                                                     if (!string.IsNullOrEmpty(strTemp))
                                                     {
-                                                        int.TryParse(strTemp, out info3.maxFrameRate);
+                                                        int.TryParse(strTemp, out formatInfo.maxFrameRate);
                                                     }
                                                 }
-                                                else if (item3.name.ToLowerInvariant().Contains("maxbitrate"))
+                                                else if (subFieldItem.name.ToLowerInvariant().Contains("maxbitrate"))
                                                 {
-                                                    strTemp = profile.GetPropertyValue(str3);
+                                                    strTemp = profile.GetPropertyValue(propertyPath);
                                                     if (!string.IsNullOrEmpty(strTemp))
                                                     {
-                                                        int.TryParse(strTemp, out info3.maxVideoBitrate);
+                                                        int.TryParse(strTemp, out formatInfo.maxVideoBitrate);
                                                     }
                                                 }
-                                                else if (item3.name.ToLower().Contains("codecs"))
+                                                else if (subFieldItem.name.ToLower().Contains("codecs"))
                                                 {
-                                                    info3.videoCodecInfos = this.GetSupportVideoCodecs(str3, profile);
+                                                    formatInfo.videoCodecInfos = this.GetSupportVideoCodecs(propertyPath, profile);
                                                 }
                                             }
                                         }
@@ -3738,9 +3738,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement
                                 {
                                 }
                             }
-                            if (!this._VideoInfo.FormatInfos.Contains(info3))
+                            if (!this._VideoInfo.FormatInfos.Contains(formatInfo))
                             {
-                                this._VideoInfo.FormatInfos.Add(info3);
+                                this._VideoInfo.FormatInfos.Add(formatInfo);
                             }
                             // In MMDA mode only the first format that has children is kept.
                             if (this.PCLinkConnectionMode == ConnectionMode.MMDA) // MMDA case only needs one format for mp4, default
@@ -3807,7 +3807,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceManagement
             {
                 return;
             }
-            IProfileItem item2 = item.FirstChild;
+            IProfileItem firstChild = item.FirstChild;
             Kies.Interface.Device.EnumInfo enumInfo = profile.GetEnumInfo(path);
             PhoneFileSystem info = new PhoneFileSystem();
             info.Name = itemType;
