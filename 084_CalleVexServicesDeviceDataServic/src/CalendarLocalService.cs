@@ -648,213 +648,213 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					}
 					if (profile.CheckItem(589858) && CheckSupportField(profile, "Appointment"))
 					{
-						SupportType supportType2 = new SupportType();
-						GetProfileByDataField(profile, "Appointment", supportType2);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Appointment, ScheduleEnumType.SCHTYPE_APPOINTMENT, supportType2));
+						SupportType supportType = new SupportType();
+						GetProfileByDataField(profile, "Appointment", supportType);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Appointment, ScheduleEnumType.SCHTYPE_APPOINTMENT, supportType));
 					}
 					if (profile.CheckItem(589856) && CheckSupportField(profile, "Miscellaneous"))
 					{
-						SupportType supportType3 = new SupportType();
-						GetProfileByDataField(profile, "Miscellaneous", supportType3);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Other, ScheduleEnumType.SCHTYPE_MISCELLANEOUS, supportType3));
+						SupportType supportType = new SupportType();
+						GetProfileByDataField(profile, "Miscellaneous", supportType);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Other, ScheduleEnumType.SCHTYPE_MISCELLANEOUS, supportType));
 					}
 					if (profile.CheckItem(589855) && CheckSupportField(profile, "Anniversary"))
 					{
-						SupportType supportType4 = new SupportType();
-						GetProfileByDataField(profile, "Anniversary", supportType4);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Anniversary, ScheduleEnumType.SCHTYPE_ANNIVERSARY, supportType4));
+						SupportType supportType = new SupportType();
+						GetProfileByDataField(profile, "Anniversary", supportType);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Anniversary, ScheduleEnumType.SCHTYPE_ANNIVERSARY, supportType));
 					}
 					if (profile.CheckItem(589859) && CheckSupportField(profile, "Business"))
 					{
-						SupportType supportType5 = new SupportType();
-						GetProfileByDataField(profile, "Business", supportType5);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Work, ScheduleEnumType.SCHTYPE_BUSINESS, supportType5));
+						SupportType supportType = new SupportType();
+						GetProfileByDataField(profile, "Business", supportType);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Work, ScheduleEnumType.SCHTYPE_BUSINESS, supportType));
 					}
 					if (profile.CheckItem(589860) && CheckSupportField(profile, "BussinessTrip"))
 					{
-						SupportType supportType6 = new SupportType();
-						GetProfileByDataField(profile, "BussinessTrip", supportType6);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_TraverlForWork, ScheduleEnumType.SCHTYPE_BUSINESSTRIP, supportType6));
+						SupportType supportType = new SupportType();
+						GetProfileByDataField(profile, "BussinessTrip", supportType);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_TraverlForWork, ScheduleEnumType.SCHTYPE_BUSINESSTRIP, supportType));
 					}
 					if (profile.CheckItem(589861) && CheckSupportField(profile, "Birthday"))
 					{
-						SupportType supportType7 = new SupportType();
-						GetProfileByDataField(profile, "Birthday", supportType7);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Birthday, ScheduleEnumType.SCHTYPE_BIRTHDAY, supportType7));
+						SupportType supportType = new SupportType();
+						GetProfileByDataField(profile, "Birthday", supportType);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Birthday, ScheduleEnumType.SCHTYPE_BIRTHDAY, supportType));
 					}
 					if (profile.CheckItem(589862) && CheckSupportField(profile, "Crammer"))
 					{
-						SupportType supportType8 = new SupportType();
-						GetProfileByDataField(profile, "Crammer", supportType8);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Arcademy, ScheduleEnumType.Cramschool, supportType8));
+						SupportType supportType = new SupportType();
+						GetProfileByDataField(profile, "Crammer", supportType);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Arcademy, ScheduleEnumType.Cramschool, supportType));
 					}
 					if (profile.CheckItem(589863) && CheckSupportField(profile, "Circle"))
 					{
-						SupportType supportType9 = new SupportType();
-						GetProfileByDataField(profile, "Circle", supportType9);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Circle, ScheduleEnumType.SCHTYPE_CIRCLE, supportType9));
+						SupportType supportType = new SupportType();
+						GetProfileByDataField(profile, "Circle", supportType);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Circle, ScheduleEnumType.SCHTYPE_CIRCLE, supportType));
 					}
 					if (profile.CheckItem(589864) && CheckSupportField(profile, "Club"))
 					{
-						SupportType supportType10 = new SupportType();
-						GetProfileByDataField(profile, "Club", supportType10);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_BigFamily, ScheduleEnumType.SCHTYPE_CLUB, supportType10));
+						SupportType supportType = new SupportType();
+						GetProfileByDataField(profile, "Club", supportType);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_BigFamily, ScheduleEnumType.SCHTYPE_CLUB, supportType));
 					}
 					if (profile.CheckItem(589865) && CheckSupportField(profile, "Drive"))
 					{
-						SupportType supportType11 = new SupportType();
-						GetProfileByDataField(profile, "Drive", supportType11);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Driver, ScheduleEnumType.DrivingTest, supportType11));
+						SupportType supportType = new SupportType();
+						GetProfileByDataField(profile, "Drive", supportType);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Driver, ScheduleEnumType.DrivingTest, supportType));
 					}
 					if (profile.CheckItem(589866) && CheckSupportField(profile, "Dinner"))
 					{
-						SupportType supportType12 = new SupportType();
-						GetProfileByDataField(profile, "Dinner", supportType12);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Dinner, ScheduleEnumType.SCHTYPE_DINNER, supportType12));
+						SupportType supportType = new SupportType();
+						GetProfileByDataField(profile, "Dinner", supportType);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Dinner, ScheduleEnumType.SCHTYPE_DINNER, supportType));
 					}
 					if (profile.CheckItem(589867) && CheckSupportField(profile, "Education"))
 					{
-						SupportType supportType13 = new SupportType();
-						GetProfileByDataField(profile, "Education", supportType13);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_School, ScheduleEnumType.Education, supportType13));
+						SupportType supportType = new SupportType();
+						GetProfileByDataField(profile, "Education", supportType);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_School, ScheduleEnumType.Education, supportType));
 					}
 					if (profile.CheckItem(589868) && CheckSupportField(profile, "Examination"))
 					{
-						SupportType supportType14 = new SupportType();
-						GetProfileByDataField(profile, "Examination", supportType14);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Test, ScheduleEnumType.Examination, supportType14));
+						SupportType supportType = new SupportType();
+						GetProfileByDataField(profile, "Examination", supportType);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Test, ScheduleEnumType.Examination, supportType));
 					}
 					if (profile.CheckItem(589869) && CheckSupportField(profile, "Feast"))
 					{
-						SupportType supportType15 = new SupportType();
-						GetProfileByDataField(profile, "Feast", supportType15);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Mess, ScheduleEnumType.Feast, supportType15));
+						SupportType supportType = new SupportType();
+						GetProfileByDataField(profile, "Feast", supportType);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Mess, ScheduleEnumType.Feast, supportType));
 					}
 					if (profile.CheckItem(589870) && CheckSupportField(profile, "Famble"))
 					{
-						SupportType supportType16 = new SupportType();
-						GetProfileByDataField(profile, "Famble", supportType16);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Bet, ScheduleEnumType.Gambling, supportType16));
+						SupportType supportType = new SupportType();
+						GetProfileByDataField(profile, "Famble", supportType);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Bet, ScheduleEnumType.Gambling, supportType));
 					}
 					if (profile.CheckItem(589857) && CheckSupportField(profile, "Holiday"))
 					{
-						SupportType supportType17 = new SupportType();
-						GetProfileByDataField(profile, "Holiday", supportType17);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Holiday, ScheduleEnumType.SCHTYPE_HOLIDAY, supportType17));
+						SupportType supportType = new SupportType();
+						GetProfileByDataField(profile, "Holiday", supportType);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Holiday, ScheduleEnumType.SCHTYPE_HOLIDAY, supportType));
 					}
 					if (profile.CheckItem(589871) && CheckSupportField(profile, "Hobby"))
 					{
-						SupportType supportType18 = new SupportType();
-						GetProfileByDataField(profile, "Hobby", supportType18);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Hobby, ScheduleEnumType.SCHTYPE_HOBBY, supportType18));
+						SupportType supportType = new SupportType();
+						GetProfileByDataField(profile, "Hobby", supportType);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Hobby, ScheduleEnumType.SCHTYPE_HOBBY, supportType));
 					}
 					if (profile.CheckItem(589872) && CheckSupportField(profile, "HairSalon"))
 					{
-						SupportType supportType19 = new SupportType();
-						GetProfileByDataField(profile, "HairSalon", supportType19);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_HairBeautyShop, ScheduleEnumType.BeautyShop, supportType19));
+						SupportType supportType = new SupportType();
+						GetProfileByDataField(profile, "HairSalon", supportType);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_HairBeautyShop, ScheduleEnumType.BeautyShop, supportType));
 					}
 					if (profile.CheckItem(589873) && CheckSupportField(profile, "Important"))
 					{
-						SupportType supportType20 = new SupportType();
-						GetProfileByDataField(profile, "Important", supportType20);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Important, ScheduleEnumType.SCHTYPE_IMPORTANT, supportType20));
+						SupportType supportType = new SupportType();
+						GetProfileByDataField(profile, "Important", supportType);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Important, ScheduleEnumType.SCHTYPE_IMPORTANT, supportType));
 					}
 					if (profile.CheckItem(589874) && CheckSupportField(profile, "Karaoke"))
 					{
-						SupportType supportType21 = new SupportType();
-						GetProfileByDataField(profile, "Karaoke", supportType21);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Song, ScheduleEnumType.SCHTYPE_KARAOKE, supportType21));
+						SupportType supportType = new SupportType();
+						GetProfileByDataField(profile, "Karaoke", supportType);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Song, ScheduleEnumType.SCHTYPE_KARAOKE, supportType));
 					}
 					if (profile.CheckItem(589875) && CheckSupportField(profile, "Lesson"))
 					{
-						SupportType supportType22 = new SupportType();
-						GetProfileByDataField(profile, "Lesson", supportType22);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Habit, ScheduleEnumType.Lesson, supportType22));
+						SupportType supportType = new SupportType();
+						GetProfileByDataField(profile, "Lesson", supportType);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Habit, ScheduleEnumType.Lesson, supportType));
 					}
 					if (profile.CheckItem(589876) && CheckSupportField(profile, "Meeting"))
 					{
-						SupportType supportType23 = new SupportType();
-						GetProfileByDataField(profile, "Meeting", supportType23);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Metting, ScheduleEnumType.SCHTYPE_MEETING, supportType23));
+						SupportType supportType = new SupportType();
+						GetProfileByDataField(profile, "Meeting", supportType);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Metting, ScheduleEnumType.SCHTYPE_MEETING, supportType));
 					}
 					if (profile.CheckItem(589877) && CheckSupportField(profile, "Personal"))
 					{
-						SupportType supportType24 = new SupportType();
-						GetProfileByDataField(profile, "Personal", supportType24);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Individual, ScheduleEnumType.Personal, supportType24));
+						SupportType supportType = new SupportType();
+						GetProfileByDataField(profile, "Personal", supportType);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Individual, ScheduleEnumType.Personal, supportType));
 					}
 					if (profile.CheckItem(589878) && CheckSupportField(profile, "Private"))
 					{
-						SupportType supportType25 = new SupportType();
-						GetProfileByDataField(profile, "Private", supportType25);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Private, ScheduleEnumType.SCHTYPE_PRIVATE, supportType25));
+						SupportType supportType = new SupportType();
+						GetProfileByDataField(profile, "Private", supportType);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Private, ScheduleEnumType.SCHTYPE_PRIVATE, supportType));
 					}
 					if (profile.CheckItem(589888) && CheckSupportField(profile, "SpecialOccasion"))
 					{
-						SupportType supportType26 = new SupportType();
-						GetProfileByDataField(profile, "SpecialOccasion", supportType26);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Special, ScheduleEnumType.SCHTYPE_SPECIALOCCASION, supportType26));
+						SupportType supportType = new SupportType();
+						GetProfileByDataField(profile, "SpecialOccasion", supportType);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Special, ScheduleEnumType.SCHTYPE_SPECIALOCCASION, supportType));
 					}
 					if (profile.CheckItem(589879) && CheckSupportField(profile, "SideJob"))
 					{
-						SupportType supportType27 = new SupportType();
-						GetProfileByDataField(profile, "SideJob", supportType27);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_, ScheduleEnumType.SpareTimeJob, supportType27));
+						SupportType supportType = new SupportType();
+						GetProfileByDataField(profile, "SideJob", supportType);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_, ScheduleEnumType.SpareTimeJob, supportType));
 					}
 					if (profile.CheckItem(589880) && CheckSupportField(profile, "Sports"))
 					{
-						SupportType supportType28 = new SupportType();
-						GetProfileByDataField(profile, "Sports", supportType28);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Sports, ScheduleEnumType.SCHTYPE_SPORTS, supportType28));
+						SupportType supportType = new SupportType();
+						GetProfileByDataField(profile, "Sports", supportType);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Sports, ScheduleEnumType.SCHTYPE_SPORTS, supportType));
 					}
 					if (profile.CheckItem(589881) && CheckSupportField(profile, "Shopping"))
 					{
-						SupportType supportType29 = new SupportType();
-						GetProfileByDataField(profile, "Shopping", supportType29);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Shopping, ScheduleEnumType.SCHTYPE_SHOPPING, supportType29));
+						SupportType supportType = new SupportType();
+						GetProfileByDataField(profile, "Shopping", supportType);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Shopping, ScheduleEnumType.SCHTYPE_SHOPPING, supportType));
 					}
 					if (profile.CheckItem(589882) && CheckSupportField(profile, "SickDay"))
 					{
-						SupportType supportType30 = new SupportType();
-						GetProfileByDataField(profile, "SickDay", supportType30);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Hospital, ScheduleEnumType.SCHTYPE_SICKDAY, supportType30));
+						SupportType supportType = new SupportType();
+						GetProfileByDataField(profile, "SickDay", supportType);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Hospital, ScheduleEnumType.SCHTYPE_SICKDAY, supportType));
 					}
 					if (profile.CheckItem(589883) && CheckSupportField(profile, "Travel"))
 					{
-						SupportType supportType31 = new SupportType();
-						GetProfileByDataField(profile, "Travel", supportType31);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Travel, ScheduleEnumType.SCHTYPE_TRAVEL, supportType31));
+						SupportType supportType = new SupportType();
+						GetProfileByDataField(profile, "Travel", supportType);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Travel, ScheduleEnumType.SCHTYPE_TRAVEL, supportType));
 					}
 					if (profile.CheckItem(589884) && CheckSupportField(profile, "Training"))
 					{
-						SupportType supportType32 = new SupportType();
-						GetProfileByDataField(profile, "Training", supportType32);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_1, ScheduleEnumType.SCHTYPE_TRAINING, supportType32));
+						SupportType supportType = new SupportType();
+						GetProfileByDataField(profile, "Training", supportType);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_1, ScheduleEnumType.SCHTYPE_TRAINING, supportType));
 					}
 					if (profile.CheckItem(589885) && CheckSupportField(profile, "Viewing"))
 					{
-						SupportType supportType33 = new SupportType();
-						GetProfileByDataField(profile, "Viewing", supportType33);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_2, ScheduleEnumType.SCHTYPE_VIEWING, supportType33));
+						SupportType supportType = new SupportType();
+						GetProfileByDataField(profile, "Viewing", supportType);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_2, ScheduleEnumType.SCHTYPE_VIEWING, supportType));
 					}
 					if (profile.CheckItem(589886) && CheckSupportField(profile, "Wedding"))
 					{
-						SupportType supportType34 = new SupportType();
-						GetProfileByDataField(profile, "Wedding", supportType34);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Wedding, ScheduleEnumType.SCHTYPE_WEDDING, supportType34));
+						SupportType supportType = new SupportType();
+						GetProfileByDataField(profile, "Wedding", supportType);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Wedding, ScheduleEnumType.SCHTYPE_WEDDING, supportType));
 					}
 					if (profile.CheckItem(589887) && CheckSupportField(profile, "Event"))
 					{
-						SupportType supportType35 = new SupportType();
-						GetProfileByDataField(profile, "Event", supportType35);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Event, ScheduleEnumType.Event, supportType35));
+						SupportType supportType = new SupportType();
+						GetProfileByDataField(profile, "Event", supportType);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.SCH_MainWnd_CalTye_Event, ScheduleEnumType.Event, supportType));
 					}
 					if (profile.CheckItem(589889) && CheckSupportField(profile, "Memo"))
 					{
-						SupportType supportType36 = new SupportType();
-						GetProfileByDataField(profile, "Memo", supportType36);
-						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.MEM_MainTitle, ScheduleEnumType.SCHTYPE_MEMO, supportType36));
+						SupportType supportType = new SupportType();
+						GetProfileByDataField(profile, "Memo", supportType);
+						_data.SupportDataFields.Add(new SupportDataFieldWrapper(Res.MEM_MainTitle, ScheduleEnumType.SCHTYPE_MEMO, supportType));
 					}
 					fieldInfo = profile.GetFieldInfo(589830);
 					if (fieldInfo != null)
@@ -903,16 +903,16 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					fieldInfo = profile.GetFieldInfo(589894);
 					if (fieldInfo != null)
 					{
-						string dataType2 = fieldInfo.dataType;
-						if (dataType2 == "Date")
+						string dataType = fieldInfo.dataType;
+						if (dataType == "Date")
 						{
 							_data.SupportTodoType.EndDate = true;
 						}
-						else if (dataType2 == "Time")
+						else if (dataType == "Time")
 						{
 							_data.SupportTodoType.EndTime = true;
 						}
-						else if (dataType2 == "DateTime")
+						else if (dataType == "DateTime")
 						{
 							_data.SupportTodoType.EndDate = true;
 							_data.SupportTodoType.EndTime = true;
@@ -922,10 +922,10 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					if (fieldInfo != null)
 					{
 						_data.SupportTodoType.Priority = true;
-						string dataType3 = fieldInfo.dataType;
-						if (dataType3 != null)
+						string dataType = fieldInfo.dataType;
+						if (dataType != null)
 						{
-							EnumInfo enumInfo = profile.GetEnumInfo(589920, dataType3);
+							EnumInfo enumInfo = profile.GetEnumInfo(589920, dataType);
 							if (enumInfo != null)
 							{
 								foreach (EnumElement element in enumInfo.elements)
@@ -950,15 +950,15 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					if (fieldInfo != null)
 					{
 						_data.SupportTodoType.Done = true;
-						string dataType4 = fieldInfo.dataType;
-						if (dataType4 != null)
+						string dataType = fieldInfo.dataType;
+						if (dataType != null)
 						{
-							EnumInfo enumInfo2 = profile.GetEnumInfo(589920, dataType4);
-							if (enumInfo2 != null)
+							EnumInfo enumInfo = profile.GetEnumInfo(589920, dataType);
+							if (enumInfo != null)
 							{
-								foreach (EnumElement element2 in enumInfo2.elements)
+								foreach (EnumElement element in enumInfo.elements)
 								{
-									switch (element2.name)
+									switch (element.name)
 									{
 									case "Done":
 										_data.SupportTodoType.DoneArray.Add(Res.SCH_MainWnd_Done);
@@ -977,13 +977,13 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					if (fieldInfo != null)
 					{
 						_data.SupportTodoType.Recurrence = true;
-						EnumInfo enumInfo3 = profile.GetEnumInfo(589919, fieldInfo.dataType);
-						foreach (EnumElement element3 in enumInfo3.elements)
+						EnumInfo enumInfo = profile.GetEnumInfo(589919, fieldInfo.dataType);
+						foreach (EnumElement element in enumInfo.elements)
 						{
-							if (element3 != null)
+							if (element != null)
 							{
 								string text = "";
-								switch (element3.name)
+								switch (element.name)
 								{
 								case "None":
 									text = Res.SCH_MainWnd_None;
@@ -1006,11 +1006,11 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 								}
 								_data.SupportTodoType.RecurrenceTypesArray.Add(text);
 								RepeatSupportType repeatSupportType = new RepeatSupportType();
-								string type = element3.type;
-								EnumInfo enumInfo4 = profile.GetEnumInfo(589919, type);
-								foreach (EnumElement element4 in enumInfo4.elements)
+								string type = element.type;
+								EnumInfo repeatOptions = profile.GetEnumInfo(589919, type);
+								foreach (EnumElement repeatOption in repeatOptions.elements)
 								{
-									switch (element4.name)
+									switch (repeatOption.name)
 									{
 									case "Every":
 										repeatSupportType.RecurrenceEvery = true;
@@ -1051,15 +1051,15 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					if (fieldInfo != null)
 					{
 						_data.SupportTodoType.Alarm = true;
-						string dataType5 = fieldInfo.dataType;
-						if (dataType5 != null)
+						string dataType = fieldInfo.dataType;
+						if (dataType != null)
 						{
-							EnumInfo enumInfo5 = profile.GetEnumInfo(589919, dataType5);
-							if (enumInfo5 != null)
+							EnumInfo enumInfo = profile.GetEnumInfo(589919, dataType);
+							if (enumInfo != null)
 							{
-								foreach (EnumElement element5 in enumInfo5.elements)
+								foreach (EnumElement element in enumInfo.elements)
 								{
-									switch (element5.name)
+									switch (element.name)
 									{
 									case "None":
 										_data.SupportTodoType.AlarmTypesArray.Add(Res.SCH_MainWnd_None);
@@ -1089,17 +1089,17 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					fieldInfo = profile.GetFieldInfo(589900);
 					if (fieldInfo != null)
 					{
-						string dataType6 = fieldInfo.dataType;
-						_data.SupportTodoType.ProfileAlarmTimeType = (EnumProfileAlarmTimeType)Enum.Parse(typeof(EnumProfileAlarmTimeType), dataType6);
+						string dataType = fieldInfo.dataType;
+						_data.SupportTodoType.ProfileAlarmTimeType = (EnumProfileAlarmTimeType)Enum.Parse(typeof(EnumProfileAlarmTimeType), dataType);
 						if (_data.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.OnBefore || _data.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.After || _data.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.BeforeOnTime || _data.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.AfterOnTime || _data.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.Integrated)
 						{
-							EnumInfo enumInfo6 = profile.GetEnumInfo(589919, dataType6);
-							foreach (EnumElement element6 in enumInfo6.elements)
+							EnumInfo enumInfo = profile.GetEnumInfo(589919, dataType);
+							foreach (EnumElement element in enumInfo.elements)
 							{
 								AlarmInfoData alarmInfoData = new AlarmInfoData();
-								alarmInfoData.Name = element6.name;
-								alarmInfoData.Value = element6.value.ToString();
-								alarmInfoData.Type = element6.type;
+								alarmInfoData.Name = element.name;
+								alarmInfoData.Value = element.value.ToString();
+								alarmInfoData.Type = element.type;
 								if (_data.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.OnBefore || _data.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.BeforeOnTime || _data.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.Integrated)
 								{
 									switch (alarmInfoData.Type)
@@ -1172,8 +1172,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 						}
 						else if (_data.SupportTodoType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.OnlyCustom)
 						{
-							AlarmInfoData alarmInfoData2 = new AlarmInfoData();
-							alarmInfoData2.IsBooleanType = true;
+							AlarmInfoData alarmInfoData = new AlarmInfoData();
+							alarmInfoData.IsBooleanType = true;
 						}
 					}
 					fieldInfo = profile.GetFieldInfo(589901);
@@ -1198,18 +1198,18 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					if (fieldInfo != null)
 					{
 						_data.SupportTodoType.Sensitivity = true;
-						string dataType7 = fieldInfo.dataType;
-						if (dataType7 != null)
+						string dataType = fieldInfo.dataType;
+						if (dataType != null)
 						{
-							EnumInfo enumInfo7 = profile.GetEnumInfo(589920, dataType7);
-							if (enumInfo7 != null)
+							EnumInfo enumInfo = profile.GetEnumInfo(589920, dataType);
+							if (enumInfo != null)
 							{
-								foreach (EnumElement element7 in enumInfo7.elements)
+								foreach (EnumElement element in enumInfo.elements)
 								{
 									DetailInfoData detailInfoData = new DetailInfoData();
-									detailInfoData.Name = element7.name;
-									detailInfoData.Value = element7.value;
-									switch (element7.name)
+									detailInfoData.Name = element.name;
+									detailInfoData.Value = element.value;
+									switch (element.name)
 									{
 									case "Normal":
 										detailInfoData.DisplayName = Res.SCH_Todo_Normal;
@@ -1257,15 +1257,15 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					if (fieldInfo != null)
 					{
 						_data.SupportDDayType.Alarm = true;
-						string dataType8 = fieldInfo.dataType;
-						if (dataType8 != null)
+						string dataType = fieldInfo.dataType;
+						if (dataType != null)
 						{
-							EnumInfo enumInfo8 = profile.GetEnumInfo(589921, dataType8);
-							if (enumInfo8 != null)
+							EnumInfo enumInfo = profile.GetEnumInfo(589921, dataType);
+							if (enumInfo != null)
 							{
-								foreach (EnumElement element8 in enumInfo8.elements)
+								foreach (EnumElement element in enumInfo.elements)
 								{
-									switch (element8.name)
+									switch (element.name)
 									{
 									case "None":
 										_data.SupportDDayType.AlarmTypesArray.Add(Res.SCH_MainWnd_None);
@@ -1295,76 +1295,76 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					fieldInfo = profile.GetFieldInfo(589909);
 					if (fieldInfo != null)
 					{
-						string dataType9 = fieldInfo.dataType;
-						_data.SupportDDayType.ProfileAlarmTimeType = (EnumProfileAlarmTimeType)Enum.Parse(typeof(EnumProfileAlarmTimeType), dataType9);
+						string dataType = fieldInfo.dataType;
+						_data.SupportDDayType.ProfileAlarmTimeType = (EnumProfileAlarmTimeType)Enum.Parse(typeof(EnumProfileAlarmTimeType), dataType);
 						if (_data.SupportDDayType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.OnBefore || _data.SupportDDayType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.After || _data.SupportDDayType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.BeforeOnTime || _data.SupportDDayType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.AfterOnTime)
 						{
-							EnumInfo enumInfo9 = profile.GetEnumInfo(589921, dataType9);
-							foreach (EnumElement element9 in enumInfo9.elements)
+							EnumInfo enumInfo = profile.GetEnumInfo(589921, dataType);
+							foreach (EnumElement element in enumInfo.elements)
 							{
-								AlarmInfoData alarmInfoData3 = new AlarmInfoData();
-								alarmInfoData3.Name = element9.name;
-								alarmInfoData3.Value = element9.value.ToString();
-								alarmInfoData3.Type = element9.type;
+								AlarmInfoData alarmInfoData = new AlarmInfoData();
+								alarmInfoData.Name = element.name;
+								alarmInfoData.Value = element.value.ToString();
+								alarmInfoData.Type = element.type;
 								if (_data.SupportDDayType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.OnBefore || _data.SupportDDayType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.BeforeOnTime)
 								{
-									switch (alarmInfoData3.Type)
+									switch (alarmInfoData.Type)
 									{
 									case "Minute":
-										alarmInfoData3.DisplayName = alarmInfoData3.Value + " " + Res.SCH_DetailWindow_Minute + " " + Res.SCH_Before;
+										alarmInfoData.DisplayName = alarmInfoData.Value + " " + Res.SCH_DetailWindow_Minute + " " + Res.SCH_Before;
 										break;
 									case "Hour":
-										alarmInfoData3.DisplayName = alarmInfoData3.Value + " " + Res.SCH_DetailWindow_Hour + " " + Res.SCH_Before;
+										alarmInfoData.DisplayName = alarmInfoData.Value + " " + Res.SCH_DetailWindow_Hour + " " + Res.SCH_Before;
 										break;
 									case "None":
-										alarmInfoData3.DisplayName = Res.SCH_MainWnd_None;
+										alarmInfoData.DisplayName = Res.SCH_MainWnd_None;
 										break;
 									case "OnTime":
 										if (_data.SupportDDayType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.BeforeOnTime)
 										{
-											alarmInfoData3.DisplayName = Res.SCH_MainWnd_AtTheTime;
+											alarmInfoData.DisplayName = Res.SCH_MainWnd_AtTheTime;
 										}
 										else
 										{
-											alarmInfoData3.DisplayName = Res.SCH_Recurrence_AtTheDay;
+											alarmInfoData.DisplayName = Res.SCH_Recurrence_AtTheDay;
 										}
 										break;
 									case "Day":
-										alarmInfoData3.DisplayName = alarmInfoData3.Value + " " + Res.SCH_DetailWindow_Day + " " + Res.SCH_Before;
+										alarmInfoData.DisplayName = alarmInfoData.Value + " " + Res.SCH_DetailWindow_Day + " " + Res.SCH_Before;
 										break;
 									}
 								}
 								else if (_data.SupportDDayType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.After || _data.SupportDDayType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.AfterOnTime)
 								{
-									switch (alarmInfoData3.Type)
+									switch (alarmInfoData.Type)
 									{
 									case "Week":
-										alarmInfoData3.DisplayName = Res.SCH_Alarm_WeekBefore;
+										alarmInfoData.DisplayName = Res.SCH_Alarm_WeekBefore;
 										break;
 									case "Day":
-										alarmInfoData3.DisplayName = Res.SCH_Alarm_DayBefore;
+										alarmInfoData.DisplayName = Res.SCH_Alarm_DayBefore;
 										break;
 									case "Minute":
-										alarmInfoData3.DisplayName = Res.SCH_Alarm_MinuteBefore;
+										alarmInfoData.DisplayName = Res.SCH_Alarm_MinuteBefore;
 										break;
 									case "Hour":
-										alarmInfoData3.DisplayName = Res.SCH_Alarm_HourBefore;
+										alarmInfoData.DisplayName = Res.SCH_Alarm_HourBefore;
 										break;
 									case "None":
-										alarmInfoData3.DisplayName = Res.SCH_MainWnd_None;
+										alarmInfoData.DisplayName = Res.SCH_MainWnd_None;
 										break;
 									case "OnTime":
-										alarmInfoData3.DisplayName = Res.SCH_MainWnd_AtTheTime;
+										alarmInfoData.DisplayName = Res.SCH_MainWnd_AtTheTime;
 										break;
 									}
 								}
-								_data.SupportDDayType.AlarmInfoDatas.Add(alarmInfoData3);
+								_data.SupportDDayType.AlarmInfoDatas.Add(alarmInfoData);
 							}
 						}
 						else if (_data.SupportDDayType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.OnlyCustom)
 						{
-							AlarmInfoData alarmInfoData4 = new AlarmInfoData();
-							alarmInfoData4.IsBooleanType = true;
+							AlarmInfoData alarmInfoData = new AlarmInfoData();
+							alarmInfoData.IsBooleanType = true;
 						}
 					}
 					fieldInfo = profile.GetFieldInfo(589910);
@@ -1430,16 +1430,16 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				fieldInfo = profile.GetFieldInfo(589833, strDataField);
 				if (fieldInfo != null)
 				{
-					string dataType2 = fieldInfo.dataType;
-					if (dataType2 == "Date")
+					string dataType = fieldInfo.dataType;
+					if (dataType == "Date")
 					{
 						supportType.EndDate = true;
 					}
-					else if (dataType2 == "Time")
+					else if (dataType == "Time")
 					{
 						supportType.EndTime = true;
 					}
-					else if (dataType2 == "DateTime")
+					else if (dataType == "DateTime")
 					{
 						supportType.EndDate = true;
 						supportType.EndTime = true;
@@ -1476,10 +1476,10 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				if (fieldInfo != null)
 				{
 					supportType.Status = true;
-					string dataType3 = fieldInfo.dataType;
-					if (dataType3 != null)
+					string dataType = fieldInfo.dataType;
+					if (dataType != null)
 					{
-						EnumInfo enumInfo = profile.GetEnumInfo(589919, dataType3);
+						EnumInfo enumInfo = profile.GetEnumInfo(589919, dataType);
 						if (enumInfo != null)
 						{
 							foreach (EnumElement element in enumInfo.elements)
@@ -1513,33 +1513,33 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				if (fieldInfo != null)
 				{
 					supportType.Sensitivity = true;
-					string dataType4 = fieldInfo.dataType;
-					if (dataType4 != null)
+					string dataType = fieldInfo.dataType;
+					if (dataType != null)
 					{
-						EnumInfo enumInfo2 = profile.GetEnumInfo(589919, dataType4);
-						if (enumInfo2 != null)
+						EnumInfo enumInfo = profile.GetEnumInfo(589919, dataType);
+						if (enumInfo != null)
 						{
-							foreach (EnumElement element2 in enumInfo2.elements)
+							foreach (EnumElement element in enumInfo.elements)
 							{
-								DetailInfoData detailInfoData2 = new DetailInfoData();
-								detailInfoData2.Name = element2.name;
-								detailInfoData2.Value = element2.value;
-								switch (element2.name)
+								DetailInfoData detailInfoData = new DetailInfoData();
+								detailInfoData.Name = element.name;
+								detailInfoData.Value = element.value;
+								switch (element.name)
 								{
 								case "Normal":
-									detailInfoData2.DisplayName = Res.SCH_Todo_Normal;
+									detailInfoData.DisplayName = Res.SCH_Todo_Normal;
 									break;
 								case "Personal":
-									detailInfoData2.DisplayName = Res.SCH_Todo_Personal;
+									detailInfoData.DisplayName = Res.SCH_Todo_Personal;
 									break;
 								case "Private":
-									detailInfoData2.DisplayName = Res.SCH_Todo_Private;
+									detailInfoData.DisplayName = Res.SCH_Todo_Private;
 									break;
 								case "Confidential":
-									detailInfoData2.DisplayName = Res.SCH_Todo_Contidential;
+									detailInfoData.DisplayName = Res.SCH_Todo_Contidential;
 									break;
 								}
-								supportType.SensitivityArray.Add(detailInfoData2);
+								supportType.SensitivityArray.Add(detailInfoData);
 							}
 						}
 					}
@@ -1565,15 +1565,15 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				if (fieldInfo != null)
 				{
 					supportType.Alarm = true;
-					string dataType5 = fieldInfo.dataType;
-					if (dataType5 != null)
+					string dataType = fieldInfo.dataType;
+					if (dataType != null)
 					{
-						EnumInfo enumInfo3 = profile.GetEnumInfo(589919, dataType5);
-						if (enumInfo3 != null)
+						EnumInfo enumInfo = profile.GetEnumInfo(589919, dataType);
+						if (enumInfo != null)
 						{
-							foreach (EnumElement element3 in enumInfo3.elements)
+							foreach (EnumElement element in enumInfo.elements)
 							{
-								switch (element3.name)
+								switch (element.name)
 								{
 								case "None":
 									supportType.AlarmTypesArray.Add(Res.SCH_MainWnd_None);
@@ -1605,18 +1605,18 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				fieldInfo = profile.GetFieldInfo(589846, strDataField);
 				if (fieldInfo != null)
 				{
-					string dataType6 = fieldInfo.dataType;
-					Trace.WriteLine("[DeviceInfoCalendar] GetProfileByDataField field : Alarm/AlarmTime ==> " + dataType6);
-					supportType.ProfileAlarmTimeType = (EnumProfileAlarmTimeType)Enum.Parse(typeof(EnumProfileAlarmTimeType), dataType6);
+					string dataType = fieldInfo.dataType;
+					Trace.WriteLine("[DeviceInfoCalendar] GetProfileByDataField field : Alarm/AlarmTime ==> " + dataType);
+					supportType.ProfileAlarmTimeType = (EnumProfileAlarmTimeType)Enum.Parse(typeof(EnumProfileAlarmTimeType), dataType);
 					if (supportType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.OnBefore || supportType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.After || supportType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.BeforeOnTime || supportType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.AfterOnTime)
 					{
-						EnumInfo enumInfo4 = profile.GetEnumInfo(589919, dataType6);
-						foreach (EnumElement element4 in enumInfo4.elements)
+						EnumInfo enumInfo = profile.GetEnumInfo(589919, dataType);
+						foreach (EnumElement element in enumInfo.elements)
 						{
 							AlarmInfoData alarmInfoData = new AlarmInfoData();
-							alarmInfoData.Name = element4.name;
-							alarmInfoData.Value = element4.value.ToString();
-							alarmInfoData.Type = element4.type;
+							alarmInfoData.Name = element.name;
+							alarmInfoData.Value = element.value.ToString();
+							alarmInfoData.Type = element.type;
 							if (supportType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.OnBefore || supportType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.BeforeOnTime)
 							{
 								switch (alarmInfoData.Type)
@@ -1682,8 +1682,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					}
 					else if (supportType.ProfileAlarmTimeType == EnumProfileAlarmTimeType.OnlyCustom)
 					{
-						AlarmInfoData alarmInfoData2 = new AlarmInfoData();
-						alarmInfoData2.IsBooleanType = true;
+						AlarmInfoData alarmInfoData = new AlarmInfoData();
+						alarmInfoData.IsBooleanType = true;
 					}
 				}
 				Trace.WriteLine("[DeviceInfoCalendar] GetProfileByDataField field : Alarm/AlarmTime");
@@ -1712,13 +1712,13 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				if (fieldInfo != null)
 				{
 					supportType.Recurrence = true;
-					EnumInfo enumInfo5 = profile.GetEnumInfo(589919, fieldInfo.dataType);
-					foreach (EnumElement element5 in enumInfo5.elements)
+					EnumInfo enumInfo = profile.GetEnumInfo(589919, fieldInfo.dataType);
+					foreach (EnumElement element in enumInfo.elements)
 					{
-						if (element5 != null)
+						if (element != null)
 						{
 							string text = "";
-							switch (element5.name)
+							switch (element.name)
 							{
 							case "None":
 								text = Res.SCH_MainWnd_None;
@@ -1751,15 +1751,15 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 							}
 							supportType.RecurrenceTypesArray.Add(text);
 							RepeatSupportType repeatSupportType = new RepeatSupportType();
-							string type = element5.type;
-							EnumInfo enumInfo6 = profile.GetEnumInfo(589919, type);
-							if (enumInfo6 == null)
+							string type = element.type;
+							EnumInfo repeatOptions = profile.GetEnumInfo(589919, type);
+							if (repeatOptions == null)
 							{
 								continue;
 							}
-							foreach (EnumElement element6 in enumInfo6.elements)
+							foreach (EnumElement repeatOption in repeatOptions.elements)
 							{
-								switch (element6.name)
+								switch (repeatOption.name)
 								{
 								case "Every":
 									repeatSupportType.RecurrenceEvery = true;
@@ -1799,16 +1799,16 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				fieldInfo = profile.GetFieldInfo(589844, strDataField);
 				if (fieldInfo != null && fieldInfo.dataType.ToUpper() != "NOTSUPPORT")
 				{
-					string dataType7 = fieldInfo.dataType;
-					if (dataType7 != null)
+					string dataType = fieldInfo.dataType;
+					if (dataType != null)
 					{
-						EnumInfo enumInfo7 = profile.GetEnumInfo(589919, dataType7);
-						if (enumInfo7 != null)
+						EnumInfo enumInfo = profile.GetEnumInfo(589919, dataType);
+						if (enumInfo != null)
 						{
 							supportType.IsSupportIconType = true;
-							foreach (EnumElement element7 in enumInfo7.elements)
+							foreach (EnumElement element in enumInfo.elements)
 							{
-								switch (element7.name.ToUpper())
+								switch (element.name.ToUpper())
 								{
 								case "CALENDAR":
 									supportType.IsSupportCalendarIcon = true;
