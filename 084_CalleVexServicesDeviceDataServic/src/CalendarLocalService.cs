@@ -135,14 +135,14 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 			}
 			else
 			{
-				FileInfo fileInfo2 = new FileInfo(base._filePath);
-				if (fileInfo2.Directory.Attributes == FileAttributes.ReadOnly)
+				FileInfo fileInfo = new FileInfo(base._filePath);
+				if (fileInfo.Directory.Attributes == FileAttributes.ReadOnly)
 				{
 					return SaveFailReason.ReadonlyCommitFail;
 				}
-				directoryInfo = new DirectoryInfo(fileInfo2.Directory.FullName);
-				DirectorySecurity accessControl2 = directoryInfo.GetAccessControl();
-				if (accessControl2.AreAccessRulesProtected)
+				directoryInfo = new DirectoryInfo(fileInfo.Directory.FullName);
+				DirectorySecurity accessControl = directoryInfo.GetAccessControl();
+				if (accessControl.AreAccessRulesProtected)
 				{
 					return SaveFailReason.SeucrityCommitFail;
 				}
@@ -238,26 +238,26 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				CalendarDBHandler calendarDBHandler = new CalendarDBHandler(null, true);
 				string sourceFileName = _filePath;
 				calendarDBHandler.OpenDB(sourceFileName);
-				string text = "Calendar";
-				string text2 = "CALENDAR_EVENT";
+				string appName = "Calendar";
+				string tableName = "CALENDAR_EVENT";
 				switch (type)
 				{
 				case CalendarEnumType.CALENDARTYPE_SCHEDULE:
-					text = "Calendar";
-					text2 = "CALENDAR_EVENT";
+					appName = "Calendar";
+					tableName = "CALENDAR_EVENT";
 					break;
 				case CalendarEnumType.CALENDARTYPE_TODO:
-					text = "TASK";
-					text2 = "TASK";
+					appName = "TASK";
+					tableName = "TASK";
 					break;
 				case CalendarEnumType.CALENDARTYPE_DDAY:
-					text = "Dday";
-					text2 = "DDAY";
+					appName = "Dday";
+					tableName = "DDAY";
 					break;
 				default:
 					return ServiceState.Failed;
 				}
-				CalendarItems value = calendarDBHandler.readCalendarDataFromTable(text, text2) as CalendarItems;
+				CalendarItems value = calendarDBHandler.readCalendarDataFromTable(appName, tableName) as CalendarItems;
 				if (value != null)
 				{
 					foreach (CalendarItem item in value.Items)
@@ -342,69 +342,69 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				supportType.IsSupportMonkey = true;
 				supportType.IsSupportBeerbottle = true;
 				supportType.IsSupportJoystick = true;
-				DetailInfoData detailInfoData = new DetailInfoData();
-				detailInfoData.Name = "Free";
-				detailInfoData.DisplayName = Res.SCH_Status_Free;
-				supportType.StatusArray.Add(detailInfoData);
-				DetailInfoData detailInfoData2 = new DetailInfoData();
-				detailInfoData2.Name = "Tentative";
-				detailInfoData2.DisplayName = Res.SCH_Status_Tentative;
-				supportType.StatusArray.Add(detailInfoData2);
-				DetailInfoData detailInfoData3 = new DetailInfoData();
-				detailInfoData3.Name = "Busy";
-				detailInfoData3.DisplayName = Res.SCH_Status_Busy;
-				supportType.StatusArray.Add(detailInfoData3);
-				DetailInfoData detailInfoData4 = new DetailInfoData();
-				detailInfoData4.Name = "OutofOffice";
-				detailInfoData4.DisplayName = Res.SCH_Status_OutOfOffice;
-				supportType.StatusArray.Add(detailInfoData4);
-				DetailInfoData detailInfoData5 = new DetailInfoData();
-				detailInfoData5.Name = "None";
-				detailInfoData5.DisplayName = Res.SCH_MainWnd_None;
-				DetailInfoData detailInfoData6 = new DetailInfoData();
-				detailInfoData6.Name = "Normal";
-				detailInfoData6.DisplayName = Res.SCH_Todo_Normal;
-				DetailInfoData detailInfoData7 = new DetailInfoData();
-				detailInfoData7.Name = "Personal";
-				detailInfoData7.DisplayName = Res.SCH_Todo_Personal;
-				DetailInfoData detailInfoData8 = new DetailInfoData();
-				detailInfoData8.Name = "Private";
-				detailInfoData8.DisplayName = Res.SCH_Todo_Private;
-				DetailInfoData detailInfoData9 = new DetailInfoData();
-				detailInfoData9.Name = "Confidential";
-				detailInfoData9.DisplayName = Res.SCH_Todo_Contidential;
-				supportType.SensitivityArray.Add(detailInfoData5);
-				supportType.SensitivityArray.Add(detailInfoData6);
-				supportType.SensitivityArray.Add(detailInfoData7);
-				supportType.SensitivityArray.Add(detailInfoData8);
-				supportType.SensitivityArray.Add(detailInfoData9);
+				DetailInfoData statusFree = new DetailInfoData();
+				statusFree.Name = "Free";
+				statusFree.DisplayName = Res.SCH_Status_Free;
+				supportType.StatusArray.Add(statusFree);
+				DetailInfoData statusTentative = new DetailInfoData();
+				statusTentative.Name = "Tentative";
+				statusTentative.DisplayName = Res.SCH_Status_Tentative;
+				supportType.StatusArray.Add(statusTentative);
+				DetailInfoData statusBusy = new DetailInfoData();
+				statusBusy.Name = "Busy";
+				statusBusy.DisplayName = Res.SCH_Status_Busy;
+				supportType.StatusArray.Add(statusBusy);
+				DetailInfoData statusOutOfOffice = new DetailInfoData();
+				statusOutOfOffice.Name = "OutofOffice";
+				statusOutOfOffice.DisplayName = Res.SCH_Status_OutOfOffice;
+				supportType.StatusArray.Add(statusOutOfOffice);
+				DetailInfoData sensitivityNone = new DetailInfoData();
+				sensitivityNone.Name = "None";
+				sensitivityNone.DisplayName = Res.SCH_MainWnd_None;
+				DetailInfoData sensitivityNormal = new DetailInfoData();
+				sensitivityNormal.Name = "Normal";
+				sensitivityNormal.DisplayName = Res.SCH_Todo_Normal;
+				DetailInfoData sensitivityPersonal = new DetailInfoData();
+				sensitivityPersonal.Name = "Personal";
+				sensitivityPersonal.DisplayName = Res.SCH_Todo_Personal;
+				DetailInfoData sensitivityPrivate = new DetailInfoData();
+				sensitivityPrivate.Name = "Private";
+				sensitivityPrivate.DisplayName = Res.SCH_Todo_Private;
+				DetailInfoData sensitivityConfidential = new DetailInfoData();
+				sensitivityConfidential.Name = "Confidential";
+				sensitivityConfidential.DisplayName = Res.SCH_Todo_Contidential;
+				supportType.SensitivityArray.Add(sensitivityNone);
+				supportType.SensitivityArray.Add(sensitivityNormal);
+				supportType.SensitivityArray.Add(sensitivityPersonal);
+				supportType.SensitivityArray.Add(sensitivityPrivate);
+				supportType.SensitivityArray.Add(sensitivityConfidential);
 				supportType.ProfileAlarmTimeType = EnumProfileAlarmTimeType.OnBefore;
-				List<AlarmInfoData> list = new List<AlarmInfoData>();
-				list.Add(ReturnAlarmInfoData(booleanType: false, "0", Res.SCH_MainWnd_None, "None", "None"));
-				list.Add(ReturnAlarmInfoData(booleanType: false, "1", Res.SCH_Recurrence_AtTheDay, "0", "OnTime"));
-				list.Add(ReturnAlarmInfoData(booleanType: false, "2", "1 " + Res.SCH_DetailWindow_Day + " " + Res.SCH_Before, "1", "Day"));
-				list.Add(ReturnAlarmInfoData(booleanType: false, "3", "3 " + Res.SCH_DetailWindow_Day + " " + Res.SCH_Before, "3", "Day"));
-				list.Add(ReturnAlarmInfoData(booleanType: false, "4", "7 " + Res.SCH_DetailWindow_Day + " " + Res.SCH_Before, "7", "Day"));
-				supportType.AlarmInfoDatas = list;
+				List<AlarmInfoData> alarmInfos = new List<AlarmInfoData>();
+				alarmInfos.Add(ReturnAlarmInfoData(booleanType: false, "0", Res.SCH_MainWnd_None, "None", "None"));
+				alarmInfos.Add(ReturnAlarmInfoData(booleanType: false, "1", Res.SCH_Recurrence_AtTheDay, "0", "OnTime"));
+				alarmInfos.Add(ReturnAlarmInfoData(booleanType: false, "2", "1 " + Res.SCH_DetailWindow_Day + " " + Res.SCH_Before, "1", "Day"));
+				alarmInfos.Add(ReturnAlarmInfoData(booleanType: false, "3", "3 " + Res.SCH_DetailWindow_Day + " " + Res.SCH_Before, "3", "Day"));
+				alarmInfos.Add(ReturnAlarmInfoData(booleanType: false, "4", "7 " + Res.SCH_DetailWindow_Day + " " + Res.SCH_Before, "7", "Day"));
+				supportType.AlarmInfoDatas = alarmInfos;
 				supportType.ProfileAlarmSupportDate = EnumProfileAlarmSupportDate.BothAll;
 				supportType.Recurrence = true;
 				supportType.RecurrenceIsPattern = true;
-				List<string> list2 = new List<string>();
-				list2.Add(Res.SCH_MainWnd_Repeat_Off);
-				list2.Add(Res.SCH_MainWnd_Repeat_EveryDay);
-				list2.Add(Res.SCH_MainWnd_Repeat_EveryWeek);
-				list2.Add(Res.SCH_MainWnd_Repeat_EveryTwoWeeks);
-				list2.Add(Res.SCH_MainWnd_Repeat_EveryMonth);
-				list2.Add(Res.SCH_EveryHundred);
-				list2.Add(Res.SCH_MainWnd_Repeat_EveryYear);
-				list2.Add(Res.SCH_PatternEdit);
-				supportType.RecurrenceTypesArray = list2;
+				List<string> recurrenceTypes = new List<string>();
+				recurrenceTypes.Add(Res.SCH_MainWnd_Repeat_Off);
+				recurrenceTypes.Add(Res.SCH_MainWnd_Repeat_EveryDay);
+				recurrenceTypes.Add(Res.SCH_MainWnd_Repeat_EveryWeek);
+				recurrenceTypes.Add(Res.SCH_MainWnd_Repeat_EveryTwoWeeks);
+				recurrenceTypes.Add(Res.SCH_MainWnd_Repeat_EveryMonth);
+				recurrenceTypes.Add(Res.SCH_EveryHundred);
+				recurrenceTypes.Add(Res.SCH_MainWnd_Repeat_EveryYear);
+				recurrenceTypes.Add(Res.SCH_PatternEdit);
+				supportType.RecurrenceTypesArray = recurrenceTypes;
 				RepeatSupportType repeatSupportType = new RepeatSupportType();
 				repeatSupportType.RecurrenceExpiryDate = true;
 				repeatSupportType.RecurrenceNoEndDate = true;
-				foreach (string item in list2)
+				foreach (string recurrenceType in recurrenceTypes)
 				{
-					supportType.repeatInfoDictionary.Add(item, repeatSupportType);
+					supportType.repeatInfoDictionary.Add(recurrenceType, repeatSupportType);
 				}
 				_data.CodePage = 1200;
 				_data.EventDiscMaxBytes = 0;
@@ -435,21 +435,21 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				_data.SupportTodoType.ProrityArray.Add(Res.VEW_QUALITY_MIDDLE);
 				_data.SupportTodoType.ProrityArray.Add(Res.SCH_MainWnd_Priority_Low);
 				_data.SupportTodoType.Sensitivity = true;
-				_data.SupportTodoType.SensitivityArray.Add(detailInfoData5);
-				_data.SupportTodoType.SensitivityArray.Add(detailInfoData6);
-				_data.SupportTodoType.SensitivityArray.Add(detailInfoData7);
-				_data.SupportTodoType.SensitivityArray.Add(detailInfoData8);
-				_data.SupportTodoType.SensitivityArray.Add(detailInfoData9);
+				_data.SupportTodoType.SensitivityArray.Add(sensitivityNone);
+				_data.SupportTodoType.SensitivityArray.Add(sensitivityNormal);
+				_data.SupportTodoType.SensitivityArray.Add(sensitivityPersonal);
+				_data.SupportTodoType.SensitivityArray.Add(sensitivityPrivate);
+				_data.SupportTodoType.SensitivityArray.Add(sensitivityConfidential);
 				_data.SupportTodoType.Alarm = true;
 				_data.SupportTodoType.AlarmValue = false;
 				_data.SupportTodoType.ProfileAlarmTimeType = EnumProfileAlarmTimeType.OnBefore;
-				_data.SupportTodoType.AlarmInfoDatas = list;
+				_data.SupportTodoType.AlarmInfoDatas = alarmInfos;
 				_data.SupportTodoType.ProfileAlarmSupportDate = EnumProfileAlarmSupportDate.BothAll;
 				_data.SupportTodoType.Recurrence = true;
-				_data.SupportTodoType.RecurrenceTypesArray = list2;
-				foreach (string item2 in list2)
+				_data.SupportTodoType.RecurrenceTypesArray = recurrenceTypes;
+				foreach (string recurrenceType in recurrenceTypes)
 				{
-					_data.SupportTodoType.repeatInfoDictionary.Add(item2, repeatSupportType);
+					_data.SupportTodoType.repeatInfoDictionary.Add(recurrenceType, repeatSupportType);
 				}
 				_data.SupportDDayType.Content = true;
 				_data.SupportDDayType.ContentMaxBytes = 0;
@@ -457,7 +457,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				_data.SupportDDayType.EndDate = true;
 				_data.SupportDDayType.Alarm = true;
 				_data.SupportDDayType.ProfileAlarmTimeType = EnumProfileAlarmTimeType.BeforeOnTime;
-				_data.SupportDDayType.AlarmInfoDatas = list;
+				_data.SupportDDayType.AlarmInfoDatas = alarmInfos;
 				_data.SupportDDayType.ProfileAlarmSupportDate = EnumProfileAlarmSupportDate.BothAll;
 			}
 		}
@@ -553,29 +553,29 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				return "";
 			}
 			string result = null;
-			string text = modelName;
-			string text2 = PROFILECATEGORY_DEVICE.PROFILECATEGORY_DEVICE_CALENDAR.ToString();
-			text = GetValidModelName(modelName);
-			string text3 = "";
+			string validModelName = modelName;
+			string categoryName = PROFILECATEGORY_DEVICE.PROFILECATEGORY_DEVICE_CALENDAR.ToString();
+			validModelName = GetValidModelName(modelName);
+			string modelFolder = "";
 			string folderPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
-			string text4 = folderPath + "\\Quavilor\\DeviceProfile\\Cache\\";
-			text4 += text;
-			text3 = text4;
-			text4 += "\\";
-			text4 += text2;
-			text4 += ".xml";
-			if (File.Exists(text4) || !doCheckExist)
+			string profilePath = folderPath + "\\Quavilor\\DeviceProfile\\Cache\\";
+			profilePath += validModelName;
+			modelFolder = profilePath;
+			profilePath += "\\";
+			profilePath += categoryName;
+			profilePath += ".xml";
+			if (File.Exists(profilePath) || !doCheckExist)
 			{
-				if (!Directory.Exists(text3))
+				if (!Directory.Exists(modelFolder))
 				{
-					text4 = text4.Replace("Cache\\", "Static\\");
+					profilePath = profilePath.Replace("Cache\\", "Static\\");
 				}
-				return text4;
+				return profilePath;
 			}
-			text4 = text4.Replace("Cache\\", "Static\\");
-			if (File.Exists(text4))
+			profilePath = profilePath.Replace("Cache\\", "Static\\");
+			if (File.Exists(profilePath))
 			{
-				result = text4;
+				result = profilePath;
 			}
 			return result;
 		}
@@ -859,7 +859,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					fieldInfo = profile.GetFieldInfo(589830);
 					if (fieldInfo != null)
 					{
-						_data.TaskMaxCount = ((!int.TryParse(fieldInfo.value, out int result2)) ? new int() : result2);
+						_data.TaskMaxCount = ((!int.TryParse(fieldInfo.value, out int taskMaxCount)) ? new int() : taskMaxCount);
 					}
 					fieldInfo = profile.GetFieldInfo(589890);
 					if (fieldInfo != null)
@@ -1177,16 +1177,16 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 						}
 					}
 					fieldInfo = profile.GetFieldInfo(589901);
-					DataFieldInfo fieldInfo2 = profile.GetFieldInfo(589902);
-					if (fieldInfo != null && fieldInfo2 != null)
+					DataFieldInfo todoAlarmTimeField = profile.GetFieldInfo(589902);
+					if (fieldInfo != null && todoAlarmTimeField != null)
 					{
 						_data.SupportTodoType.ProfileAlarmSupportDate = EnumProfileAlarmSupportDate.BothAll;
 					}
-					else if (fieldInfo != null && fieldInfo2 == null)
+					else if (fieldInfo != null && todoAlarmTimeField == null)
 					{
 						_data.SupportTodoType.ProfileAlarmSupportDate = EnumProfileAlarmSupportDate.Date;
 					}
-					else if (fieldInfo == null && fieldInfo2 != null)
+					else if (fieldInfo == null && todoAlarmTimeField != null)
 					{
 						_data.SupportTodoType.ProfileAlarmSupportDate = EnumProfileAlarmSupportDate.Time;
 					}
@@ -1237,7 +1237,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					fieldInfo = profile.GetFieldInfo(589831);
 					if (fieldInfo != null)
 					{
-						_data.DDayMaxCount = ((!int.TryParse(fieldInfo.value, out int result3)) ? new int() : result3);
+						_data.DDayMaxCount = ((!int.TryParse(fieldInfo.value, out int ddayMaxCount)) ? new int() : ddayMaxCount);
 					}
 					fieldInfo = profile.GetFieldInfo(589906);
 					if (fieldInfo != null && fieldInfo.dataType.ToUpper() != "NONE")
@@ -1368,16 +1368,16 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 						}
 					}
 					fieldInfo = profile.GetFieldInfo(589910);
-					DataFieldInfo fieldInfo3 = profile.GetFieldInfo(589911);
-					if (fieldInfo != null && fieldInfo3 != null)
+					DataFieldInfo ddayAlarmTimeField = profile.GetFieldInfo(589911);
+					if (fieldInfo != null && ddayAlarmTimeField != null)
 					{
 						_data.SupportDDayType.ProfileAlarmSupportDate = EnumProfileAlarmSupportDate.BothAll;
 					}
-					else if (fieldInfo != null && fieldInfo3 == null)
+					else if (fieldInfo != null && ddayAlarmTimeField == null)
 					{
 						_data.SupportDDayType.ProfileAlarmSupportDate = EnumProfileAlarmSupportDate.Date;
 					}
-					else if (fieldInfo == null && fieldInfo3 != null)
+					else if (fieldInfo == null && ddayAlarmTimeField != null)
 					{
 						_data.SupportDDayType.ProfileAlarmSupportDate = EnumProfileAlarmSupportDate.Time;
 					}
@@ -1687,17 +1687,17 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					}
 				}
 				Trace.WriteLine("[DeviceInfoCalendar] GetProfileByDataField field : Alarm/AlarmTime");
-				DataFieldInfo fieldInfo2 = profile.GetFieldInfo(589847, strDataField);
-				DataFieldInfo fieldInfo3 = profile.GetFieldInfo(589848, strDataField);
-				if (fieldInfo2 != null && fieldInfo3 != null && fieldInfo3.dataType.ToUpper() != "NOTSUPPORT")
+				DataFieldInfo alarmField = profile.GetFieldInfo(589847, strDataField);
+				DataFieldInfo alarmTimeField = profile.GetFieldInfo(589848, strDataField);
+				if (alarmField != null && alarmTimeField != null && alarmTimeField.dataType.ToUpper() != "NOTSUPPORT")
 				{
 					supportType.ProfileAlarmSupportDate = EnumProfileAlarmSupportDate.BothAll;
 				}
-				else if (fieldInfo2 != null && fieldInfo3 == null)
+				else if (alarmField != null && alarmTimeField == null)
 				{
 					supportType.ProfileAlarmSupportDate = EnumProfileAlarmSupportDate.Date;
 				}
-				else if (fieldInfo2 == null && fieldInfo3 != null && fieldInfo3.dataType.ToUpper() != "NOTSUPPORT")
+				else if (alarmField == null && alarmTimeField != null && alarmTimeField.dataType.ToUpper() != "NOTSUPPORT")
 				{
 					supportType.ProfileAlarmSupportDate = EnumProfileAlarmSupportDate.Time;
 				}
