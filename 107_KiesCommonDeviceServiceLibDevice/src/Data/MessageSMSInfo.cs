@@ -356,11 +356,11 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
                 {
                     case "ID":
                         {
-                            if (((object)property.Value).ToString() != "")
+                            if (property.Value.ToString() != "")
                             {
                                 // A non-numeric, non-empty value throws FormatException. Only an
                                 // empty string falls back to -1.
-                                _id = int.Parse(((object)property.Value).ToString());
+                                _id = int.Parse(property.Value.ToString());
                             }
                             else
                             {
@@ -371,9 +371,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
                     case "DEVICE_ID":
                         {
 
-                            if (((object)property.Value).ToString() != "")
+                            if (property.Value.ToString() != "")
                             {
-                                _deviceID = int.Parse(((object)property.Value).ToString());
+                                _deviceID = int.Parse(property.Value.ToString());
                             }
                             else
                             {
@@ -388,9 +388,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
                         }
                     case "SUID":
                         {
-                            if (((object)property.Value).ToString() != "")
+                            if (property.Value.ToString() != "")
                             {
-                                _suid = int.Parse(((object)property.Value).ToString());
+                                _suid = int.Parse(property.Value.ToString());
                             }
                             else
                             {
@@ -456,9 +456,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
                     case "MY_FOLDER":
                         {
 
-                            if (((object)property.Value).ToString() != "")
+                            if (property.Value.ToString() != "")
                             {
-                                _myFolder = int.Parse(((object)property.Value).ToString());
+                                _myFolder = int.Parse(property.Value.ToString());
                             }
                             else
                             {
@@ -513,7 +513,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
                         {
                             // An unparseable creation date is replaced with the current time. An
                             // unparseable reservation date below becomes MinValue.
-                            if (!DateTime.TryParse(((object)property.Value).ToString(), out this._createDate))
+                            if (!DateTime.TryParse(property.Value.ToString(), out this._createDate))
                             {
                                 _createDate = DateTime.Now;
                             }
@@ -521,7 +521,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
                         }
                     case "RESERVED_TIME":
                         {
-                            if (!DateTime.TryParse(((object)property.Value).ToString(), out this._reserveDate))
+                            if (!DateTime.TryParse(property.Value.ToString(), out this._reserveDate))
                             {
                                 this._reserveDate = DateTime.MinValue;
                             }
