@@ -869,7 +869,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService {
             _totalCount = newData.MMSList.Count;
             ObservableCollection<MessageMMSInfoSaveData> tempobCollec = new ObservableCollection<MessageMMSInfoSaveData>(tempmmsList);
             newData.MMSList = tempobCollec;
-            return (object)newData;
+            return newData;
         }
 
         internal override object MakeMTPData(EntrySaveData oldData, ref int totalcount)
@@ -882,7 +882,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService {
             // The MTP path reports a total of one, because the whole list goes to the device as a
             // single file transfer. The items are cloned so the source list is left unchanged.
             totalcount = _totalCount = 1;
-            return (object)ChangedLog;
+            return ChangedLog;
         }
 
         internal override object MakeImportMTPData(EntrySaveData oldData, EntrySaveData newData)
@@ -898,7 +898,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService {
             _totalCount = 1;
             ObservableCollection<MessageMMSInfoSaveData> tempobCollec = new ObservableCollection<MessageMMSInfoSaveData>(tempmmsList);
             newData.MMSList = tempobCollec;
-            return (object)newData;
+            return newData;
         }
 
         public override bool SaveDataByMTP(object changeLog, BackgroundWorker worker, DoWorkEventArgs ev,
