@@ -143,7 +143,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         // 이 메소드는 default implementation을 가지고 있고, 필요시 override 해 쓸 수 있다.
         public virtual object GetItems()
         {
-            return (object)_data;
+            return _data;
         }
 
         public virtual int GetOtherModeItemCount()
