@@ -46,7 +46,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Calendar
 
                 foreach (IProperty property in list)
                 {
-                    String value = (String)(object)list[list.IndexOf(property)].Value;
+                    String value = (String)list[list.IndexOf(property)].Value;
 
                     switch (list[list.IndexOf(property)].Name)
                     {
