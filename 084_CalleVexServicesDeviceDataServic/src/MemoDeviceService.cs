@@ -69,7 +69,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             }
 
             // A clone is returned so callers cannot change the service's own collection.
-            return (object)memoItemSource.Clone();
+            return memoItemSource.Clone();
         }
 
         /// <summary>
