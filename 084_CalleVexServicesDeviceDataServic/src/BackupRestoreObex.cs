@@ -496,7 +496,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             param.luid = 0;
             // Overwritten on the next line; only the path reaches the engine.
             param.@params = new object();
-            param.@params = (object)path;
+            param.@params = path;
             this._dataService.Do(param);
         }
         /// <summary>
@@ -565,7 +565,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             param.@params = new object();
             // The flag is boxed as uint; the engine's reply parameter is read back as int or
             // string by the callbacks.
-            param.@params = (object)uBackupFlag;
+            param.@params = uBackupFlag;
             this._dataService.Do(param);
         }
         /// <summary>
