@@ -723,7 +723,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 {
                     // params must be a byte array. If it is null, datas.Length below throws inside
                     // the event handler.
-                    datas = (byte[])(object)args.action.@params;
+                    datas = (byte[])args.action.@params;
 
                     // The first 12 bytes are not part of rescode. For example, a 20-byte reply
                     // gives an 8-byte rescode. With 12 bytes or fewer, rescode is only non-null if
