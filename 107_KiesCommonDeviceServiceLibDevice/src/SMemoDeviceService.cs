@@ -636,12 +636,12 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
 		private bool TransferCallback(CallbackInfo info)
 		{
-			bool flag = info.Status == CallStatus.Complete || info.Status == CallStatus.Error;
-			if (flag)
+			bool transferDone = info.Status == CallStatus.Complete || info.Status == CallStatus.Error;
+			if (transferDone)
 			{
 				this._transferTotalCount--;
-				bool flag2 = this._transferTotalCount == 0;
-				if (flag2)
+				bool allTransferred = this._transferTotalCount == 0;
+				if (allTransferred)
 				{
 					this._autoResetEvent.Set();
 				}
