@@ -732,9 +732,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 ev.Cancel = true;
                 throw exception;
             }
-            catch (Exception exception2)
+            catch (Exception exception)
             {
-                this.Log(exception2.ToString());
+                this.Log(exception.ToString());
             }
             return true;
         }
@@ -798,9 +798,9 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 ev.Cancel = true;
                 throw exception;
             }
-            catch (Exception exception2)
+            catch (Exception exception)
             {
-                this.Log(exception2.ToString());
+                this.Log(exception.ToString());
             }
             return true;
         }
@@ -844,7 +844,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 {
                     srcFilePath = base.PimsTempFileFolder + @"\MemoImport.bin";
                 }
-                bool flag = false;
+                bool hasProfilePath = false;
                 if (File.Exists(srcFilePath))
                 {
                     // The target folder comes from a field in the "Phonebook" profile. When that
@@ -854,19 +854,19 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     string AsyncObexFilePath = "";
                     if (fieldInfo == null)
                     {
-                        flag = false;
+                        hasProfilePath = false;
                     }
                     else if (string.IsNullOrEmpty(fieldInfo.value))
                     {
-                        flag = false;
+                        hasProfilePath = false;
                     }
                     else
                     {
-                        flag = true;
+                        hasProfilePath = true;
                         AsyncObexFilePath = fieldInfo.value;
                     }
-                    this.Log("[AsncObex support] = " + flag);
-                    if (flag)
+                    this.Log("[AsncObex support] = " + hasProfilePath);
+                    if (hasProfilePath)
                     {
                         if (AsyncObexFilePath == null)
                         {
@@ -921,7 +921,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 {
                     // If the bulk file is missing, the transfer is not sent and the end step never
                     // runs.
-                    this.Log("[AsncObex support xxxxxxxxxxxxxxxxxx] = " + flag);
+                    this.Log("[AsncObex support xxxxxxxxxxxxxxxxxx] = " + hasProfilePath);
                 }
             }
         }
