@@ -239,10 +239,10 @@ namespace CalleVex.Common.Util
         /// comes first, because the arguments are swapped in the EndTime comparison. Pairs where
         /// either item is not a CalendarItem compare as equal (0).
         /// </summary>
-        private int SortByDate(object item, object item0)
+        private int SortByDate(object item, object nextItem)
         {
             CalendarItem currentCalendar = item as CalendarItem;
-            CalendarItem nextCalendar = item0 as CalendarItem;
+            CalendarItem nextCalendar = nextItem as CalendarItem;
             int resultValue = 0;
 
             if (currentCalendar != null && nextCalendar != null)
@@ -685,17 +685,17 @@ namespace CalleVex.Common.Util
                         
                         #region AddAddress
                         string address = string.Empty;
-                        foreach (Addresses item2 in phbkItem.Address)
+                        foreach (Addresses addressItem in phbkItem.Address)
                         {
-                            if (item2.AddrType != NormalData.TYPE.None)
+                            if (addressItem.AddrType != NormalData.TYPE.None)
                             {
-                                if (item2.DomesticType == Addresses.DOMESTIC_TYPE.International)
+                                if (addressItem.DomesticType == Addresses.DOMESTIC_TYPE.International)
                                 {
-                                    address = string.Format(@"{0} {1} {2} {3} ", item2.AddrExt, item2.AddrStreet, item2.AddrLocality, item2.AddrCountry);
+                                    address = string.Format(@"{0} {1} {2} {3} ", addressItem.AddrExt, addressItem.AddrStreet, addressItem.AddrLocality, addressItem.AddrCountry);
                                 }
                                 else
                                 {
-                                    address = string.Format(@"{0} {1} {2} {3} ", item2.AddrCountry, item2.AddrLocality, item2.AddrStreet, item2.AddrExt);
+                                    address = string.Format(@"{0} {1} {2} {3} ", addressItem.AddrCountry, addressItem.AddrLocality, addressItem.AddrStreet, addressItem.AddrExt);
                                 }
                                 break;
                             }
@@ -760,17 +760,17 @@ namespace CalleVex.Common.Util
                         tblRowGroup.Rows[indexNumber - 1].Cells.Add(GetTableCell(item.Email[0].Value, 5, TableCellType.Item, TextAlignment.Left));
                         #region AddAddress
                         string address = string.Empty;
-                        foreach (Addresses item2 in item.Address)
+                        foreach (Addresses addressItem in item.Address)
                         {
-                            if (item2.AddrType != NormalData.TYPE.None)
+                            if (addressItem.AddrType != NormalData.TYPE.None)
                             {
-                                if (item2.DomesticType == Addresses.DOMESTIC_TYPE.International)
+                                if (addressItem.DomesticType == Addresses.DOMESTIC_TYPE.International)
                                 {
-                                    address = string.Format(@"{0} {1} {2} {3} ", item2.AddrExt, item2.AddrStreet, item2.AddrLocality, item2.AddrCountry);
+                                    address = string.Format(@"{0} {1} {2} {3} ", addressItem.AddrExt, addressItem.AddrStreet, addressItem.AddrLocality, addressItem.AddrCountry);
                                 }
                                 else
                                 {
-                                    address = string.Format(@"{0} {1} {2} {3} ", item2.AddrCountry, item2.AddrLocality, item2.AddrStreet, item2.AddrExt);
+                                    address = string.Format(@"{0} {1} {2} {3} ", addressItem.AddrCountry, addressItem.AddrLocality, addressItem.AddrStreet, addressItem.AddrExt);
                                 }
                                 break;
                             }
@@ -1258,17 +1258,17 @@ namespace CalleVex.Common.Util
                         table.RowGroups[numberOfTable - 1].Rows[numberOfRow - 1].Cells.Add(GetTableCell(item.Email[0].Value, 5, TableCellType.Item, TextAlignment.Left));
                         #region Address
                         string address = string.Empty;
-                        foreach (Addresses item2 in item.Address)
+                        foreach (Addresses addressItem in item.Address)
                         {
-                            if (item2.AddrType != NormalData.TYPE.None)
+                            if (addressItem.AddrType != NormalData.TYPE.None)
                             {
-                                if (item2.DomesticType == Addresses.DOMESTIC_TYPE.International)
+                                if (addressItem.DomesticType == Addresses.DOMESTIC_TYPE.International)
                                 {
-                                    address = string.Format(@"{0} {1} {2} {3} ", item2.AddrExt, item2.AddrStreet, item2.AddrLocality, item2.AddrCountry);
+                                    address = string.Format(@"{0} {1} {2} {3} ", addressItem.AddrExt, addressItem.AddrStreet, addressItem.AddrLocality, addressItem.AddrCountry);
                                 }
                                 else
                                 {
-                                    address = string.Format(@"{0} {1} {2} {3} ", item2.AddrCountry, item2.AddrLocality, item2.AddrStreet, item2.AddrExt);
+                                    address = string.Format(@"{0} {1} {2} {3} ", addressItem.AddrCountry, addressItem.AddrLocality, addressItem.AddrStreet, addressItem.AddrExt);
                                 }
                                 break;
                             }
