@@ -1,5 +1,5 @@
-// The device manager root (IDeviceManagement) of the Kies line: written for the gap in this part
-// from the interface, the core handler and the calls that devices make on their parent. It owns
+// The device manager root (IDeviceManagement) of the Kies line, made from the interface, the core
+// handler and the calls that devices make on their parent. It owns
 // the core event handler (CoreDeviceManagerHandler, the hidden window the native device manager
 // reports to), makes a Device for each connection the core opens, keeps the device lists and
 // passes the core's events on as ConnectionEvent / DisConnectedEvent. The device data service
