@@ -1,6 +1,6 @@
 // Bits of the "UMSLockInfo" mask that an MMDA device stores in its device database (read by
 // MmdaCompositeDevice.CheckDULock), and the profile key that DeviceConnection.SetCanbeBrowsed
-// reads: written for the gap in this part, one bit for each lock that the callers test.
+// reads: one bit for each lock that the callers test.
 using Kies.Interface.Device;
 
 namespace Kies.Common.DeviceServiceLib.DeviceManagement
