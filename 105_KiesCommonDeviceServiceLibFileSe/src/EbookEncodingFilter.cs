@@ -1,6 +1,6 @@
 // The filter step that turns a text file into the EPUB book that a device's e-book folder takes
-// (FilterMgr.MakeEbookFilter names the target "<name>.epub"): written for the gap in this part, on
-// the program's own converter (Kies.Common.Metadata.EPubConverter). The book is copied under the
+// (FilterMgr.MakeEbookFilter names the target "<name>.epub"), on the program's own converter
+// (Kies.Common.Metadata.EPubConverter). The book is copied under the
 // temp folder with the target name and handed on.
 using System;
 using System.IO;
