@@ -1,5 +1,5 @@
 // The managed copy of a file's metadata that DevFileServiceWrapper.ConvertMetaDataInfo fills from
-// the device file service: written for the gap in this part, a plain holder of IMetaDataInfo_.
+// the device file service: a plain holder of IMetaDataInfo_.
 using System;
 using Kies.Interface.Device;
 
