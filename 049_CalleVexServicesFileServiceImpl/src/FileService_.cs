@@ -2347,7 +2347,7 @@ namespace CalleVex.Services.FileServiceImpl
 		{
 			String rootPath;
 			String drviePath;
-			drviePath = GetDriveName(connection, (int)0);
+			drviePath = GetDriveName(connection, 0);
 
 			foreach (Filesystem fl in dpInfo._PhoneFileSystem._PhoneFileSystem)
 			{
@@ -2452,7 +2452,7 @@ namespace CalleVex.Services.FileServiceImpl
 			{
 				String rootPath;
 				String drviePath;
-				drviePath = GetDriveName(connection, (int)0);
+				drviePath = GetDriveName(connection, 0);
 
                 foreach (Filesystem fl in dpInfo._PhoneFileSystem._PhoneFileSystem)
 				{
@@ -2508,7 +2508,7 @@ namespace CalleVex.Services.FileServiceImpl
 		{   
 			DeviceProfileInfo dpInfo = (connection.GetDeviceProfileInfo() as DeviceProfileInfo);
             String drviePath;
-            drviePath = GetDriveName(connection, (int)0);
+            drviePath = GetDriveName(connection, 0);
 
             foreach(String file in dpInfo._PhoneFileSystem._HiddenFiles)
             {
@@ -2537,7 +2537,7 @@ namespace CalleVex.Services.FileServiceImpl
 
 			String rootPath;
 			String drviePath;
-			drviePath = GetDriveName(connection, (int)0);
+			drviePath = GetDriveName(connection, 0);
 		
 			foreach (String fl in dpInfo._PhoneFileSystem._HiddenFolders)
 			{
