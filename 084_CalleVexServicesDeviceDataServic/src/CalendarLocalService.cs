@@ -509,11 +509,11 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 			{
 				'\\'
 			};
-			string[] array = filename.Split(separator, StringSplitOptions.RemoveEmptyEntries);
+			string[] pathParts = filename.Split(separator, StringSplitOptions.RemoveEmptyEntries);
 			string result = "";
-			if (array.Length > 0)
+			if (pathParts.Length > 0)
 			{
-				result = array[array.Length - 1];
+				result = pathParts[pathParts.Length - 1];
 			}
 			return result;
 		}
@@ -982,29 +982,29 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 						{
 							if (element != null)
 							{
-								string text = "";
+								string recurrenceName = "";
 								switch (element.name)
 								{
 								case "None":
-									text = Res.SCH_MainWnd_None;
+									recurrenceName = Res.SCH_MainWnd_None;
 									break;
 								case "Daily":
-									text = Res.SCH_Recurrence_Daily;
+									recurrenceName = Res.SCH_Recurrence_Daily;
 									break;
 								case "Weekly":
-									text = Res.SCH_Recurrence_Weekly;
+									recurrenceName = Res.SCH_Recurrence_Weekly;
 									break;
 								case "ByWeekly":
-									text = Res.SCH_MainWnd_Repeat_EveryTwoWeeks;
+									recurrenceName = Res.SCH_MainWnd_Repeat_EveryTwoWeeks;
 									break;
 								case "Monthly":
-									text = Res.SCH_Recurrence_Monthly;
+									recurrenceName = Res.SCH_Recurrence_Monthly;
 									break;
 								case "Yearly":
-									text = Res.SCH_Recurrence_Yearly;
+									recurrenceName = Res.SCH_Recurrence_Yearly;
 									break;
 								}
-								_data.SupportTodoType.RecurrenceTypesArray.Add(text);
+								_data.SupportTodoType.RecurrenceTypesArray.Add(recurrenceName);
 								RepeatSupportType repeatSupportType = new RepeatSupportType();
 								string type = element.type;
 								EnumInfo repeatOptions = profile.GetEnumInfo(589919, type);
@@ -1042,7 +1042,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 										break;
 									}
 								}
-								_data.SupportTodoType.repeatInfoDictionary.Add(text, repeatSupportType);
+								_data.SupportTodoType.repeatInfoDictionary.Add(recurrenceName, repeatSupportType);
 							}
 						}
 					}
@@ -1717,39 +1717,39 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 					{
 						if (element != null)
 						{
-							string text = "";
+							string recurrenceName = "";
 							switch (element.name)
 							{
 							case "None":
-								text = Res.SCH_MainWnd_None;
+								recurrenceName = Res.SCH_MainWnd_None;
 								break;
 							case "Daily":
-								text = Res.SCH_Recurrence_Daily;
+								recurrenceName = Res.SCH_Recurrence_Daily;
 								break;
 							case "Workday":
-								text = Res.SCH_Recurrence_Daily + "(" + Res.SCH_ExceptWeekend + ")";
+								recurrenceName = Res.SCH_Recurrence_Daily + "(" + Res.SCH_ExceptWeekend + ")";
 								break;
 							case "Weekly":
-								text = Res.SCH_Recurrence_Weekly;
+								recurrenceName = Res.SCH_Recurrence_Weekly;
 								break;
 							case "Fortnightly":
 							case "ByWeekly":
-								text = Res.SCH_MainWnd_Repeat_EveryTwoWeeks;
+								recurrenceName = Res.SCH_MainWnd_Repeat_EveryTwoWeeks;
 								break;
 							case "Monthly":
-								text = Res.SCH_Recurrence_Monthly;
+								recurrenceName = Res.SCH_Recurrence_Monthly;
 								break;
 							case "MonthlyNth":
-								text = Res.SCH_Recurrence_Monthly;
+								recurrenceName = Res.SCH_Recurrence_Monthly;
 								break;
 							case "Yearly":
-								text = Res.SCH_Recurrence_Yearly;
+								recurrenceName = Res.SCH_Recurrence_Yearly;
 								break;
 							case "EveryHundred":
-								text = Res.SCH_EveryHundred;
+								recurrenceName = Res.SCH_EveryHundred;
 								break;
 							}
-							supportType.RecurrenceTypesArray.Add(text);
+							supportType.RecurrenceTypesArray.Add(recurrenceName);
 							RepeatSupportType repeatSupportType = new RepeatSupportType();
 							string type = element.type;
 							EnumInfo repeatOptions = profile.GetEnumInfo(589919, type);
@@ -1791,7 +1791,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 									break;
 								}
 							}
-							supportType.repeatInfoDictionary.Add(text, repeatSupportType);
+							supportType.repeatInfoDictionary.Add(recurrenceName, repeatSupportType);
 						}
 					}
 				}
