@@ -49,10 +49,10 @@ namespace CalleVex.Widget.Calendar.ViewModel
             }
             else
             {
-                foreach (string text2 in this._calendarItems.SupportTodoType.RecurrenceTypesArray)
+                foreach (string todoRecurrenceType in this._calendarItems.SupportTodoType.RecurrenceTypesArray)
                 {
-                    this._repeatpatternArray2.Add(text2);
-                    this._recurrencePatternArray.Add(text2);
+                    this._repeatpatternArray2.Add(todoRecurrenceType);
+                    this._recurrencePatternArray.Add(todoRecurrenceType);
                 }
 
                 if (this._calendarItems.SupportTodoType.RecurrenceIsPattern)
@@ -79,26 +79,26 @@ namespace CalleVex.Widget.Calendar.ViewModel
                 {
                     return;
                 }
-                // If the icon name matches none of the 20 entries, num stays 0 and the first icon
+                // If the icon name matches none of the 20 entries, iconIndex stays 0 and the first icon
                 // is checked.
-                int num = 0;
-                int num2;
+                int iconIndex = 0;
+                int i;
                 if (setItem.IconType != null && setItem.IconType.Length > 0)
                 {
                     // Assumes _iconArray and iconCheck hold at least 20 items.
-                    for (num2 = 0; num2 < 20; num2++)
+                    for (i = 0; i < 20; i++)
                     {
-                        if (setItem.IconType == this._iconArray[num2])
+                        if (setItem.IconType == this._iconArray[i])
                         {
-                            num = num2;
+                            iconIndex = i;
                             break;
                         }
                     }
 
-                    this.iconCheck[num] = true;
+                    this.iconCheck[iconIndex] = true;
                     // The property names "IconsChecked0" to "IconsChecked19" are built from the
                     // index, so the bound property names must follow this pattern.
-                    string propertyNmae = "IconsChecked" + num;
+                    string propertyNmae = "IconsChecked" + iconIndex;
                     OnPropertyChanged(propertyNmae);
                 }
                 else if (setItem.Type == "1")
@@ -199,7 +199,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                 {
                     this.repeatSupportType = this._calendarItems.SupportTodoType.repeatInfoDictionary.GetValue(this.RecurrenceType);
                 }
-                int num3 = 0;
+                int reminderIndex = 0;
                 this._item.Subject = setItem.Subject;
                 this._item.Detail = setItem.Detail;
                 this.isPatternAlready = false;
@@ -237,7 +237,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                 if (setItem.CalendarType == CalendarEnumType.APPLE || setItem.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
                 {
                     this._untilSunnyDate = ReturnDate(setItem.RecurrenceExpireDate);
-                    num3 = 0;
+                    reminderIndex = 0;
                     // FULL reads the date, hour and minute. YEAR reads the date only. TIME reads
                     // hour and minute only. The minute comes from AlarmBeforeTargetTime, not from
                     // AlarmTargetDate.
@@ -246,9 +246,9 @@ namespace CalleVex.Widget.Calendar.ViewModel
                         this._alarmSunnyDate = ReturnDate(setItem.AlarmTargetDate);
                         this._alarmHour = setItem.AlarmTargetDate.Hour;
                         this._alarmMinute = setItem.AlarmBeforeTargetTime.Minute;
-                        // TryParse leaves num3 at 0 when the matched alarm entry has no numeric
+                        // TryParse leaves reminderIndex at 0 when the matched alarm entry has no numeric
                         // Name.
-                        int.TryParse(this.SetCalendarAlarm(setItem).Name, out num3);
+                        int.TryParse(this.SetCalendarAlarm(setItem).Name, out reminderIndex);
                     }
                     else if (GetCurrentSupportType.ProfileAlarmSupportDate == CalleVex.Common.Data.EnumProfileAlarmSupportDate.YEAR)
                     {
@@ -278,7 +278,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                             // a side effect.
                             this.isAlarm = (int.Parse(this.SetCalendarAlarm(setItem).Name) > 0);
                         }
-                        num3 = 0;
+                        reminderIndex = 0;
                         CalleVex.Common.Data.EnumProfileAlarmTimeType profileAlarmTimeType = this._calendarItems.SupportDDayType.ProfileAlarmTimeType;
                         if (profileAlarmTimeType == CalleVex.Common.Data.EnumProfileAlarmTimeType.BEFORECOUNT)
                         {
@@ -286,10 +286,10 @@ namespace CalleVex.Widget.Calendar.ViewModel
                             string name = alarmInfoData.Name;
                             if (name != null)
                             {
-                                num3 = int.Parse(name);
+                                reminderIndex = int.Parse(name);
                                 // The parsed Name is used as an index into _reminderArray, so
                                 // alarm names must be in range of that array.
-                                this._item.AlarmType = this._reminderArray[num3];
+                                this._item.AlarmType = this._reminderArray[reminderIndex];
                             }
                         }
                         else if (profileAlarmTimeType == CalleVex.Common.Data.EnumProfileAlarmTimeType.NONE)
@@ -298,11 +298,11 @@ namespace CalleVex.Widget.Calendar.ViewModel
                             string alarmName = this.SetCalendarAlarm(setItem).Name;
                             if (alarmName != null)
                             {
-                                num3 = int.Parse(alarmName);
-                                this._isAlarmChecked = (num3 > 0);
+                                reminderIndex = int.Parse(alarmName);
+                                this._isAlarmChecked = (reminderIndex > 0);
                             }
                         }
-                        num3 = 0;
+                        reminderIndex = 0;
                         if (!this._calendarItems.IsSuperSet)
                         {
                             CalleVex.Common.Data.EnumProfileAlarmSupportDate profileAlarmSupportDate = this._calendarItems.SupportDDayType.ProfileAlarmSupportDate;
@@ -315,13 +315,13 @@ namespace CalleVex.Widget.Calendar.ViewModel
                                 // to reminder index 0 instead of aborting.
                                 try
                                 {
-                                    num3 = int.Parse(this.SetCalendarAlarm(setItem).Name);
+                                    reminderIndex = int.Parse(this.SetCalendarAlarm(setItem).Name);
                                 }
                                 catch
                                 {
-                                    num3 = 0;
+                                    reminderIndex = 0;
                                 }
-                                this._item.AlarmType = this._reminderArray[num3];
+                                this._item.AlarmType = this._reminderArray[reminderIndex];
                             }
                             else if (profileAlarmSupportDate == CalleVex.Common.Data.EnumProfileAlarmSupportDate.YEAR)
                             {
@@ -542,15 +542,15 @@ namespace CalleVex.Widget.Calendar.ViewModel
 
         /// <summary>
         /// Finds the alarm entry that matches the item's stored alarm. When nothing matches, it
-        /// returns a new empty AlarmInfoData, whose Name callers may find null. num4 tracks an
+        /// returns a new empty AlarmInfoData, whose Name callers may find null. alarmIndex tracks an
         /// index but is never returned.
         /// </summary>
         private CalleVex.Common.Data.AlarmInfoData SetCalendarAlarm(CalleVex.Common.Data.CalendarItem item)
         {
-            int num = 0;
-            int num2 = 0;
-            int num3 = 0;
-            int num4 = 0;
+            int days = 0;
+            int hours = 0;
+            int minutes = 0;
+            int alarmIndex = 0;
             CalleVex.Common.Data.AlarmInfoData alarmInfoData = new CalleVex.Common.Data.AlarmInfoData();
             if (item.CalendarType == CalleVex.Common.Data.CalendarEnumType.APPLE || item.CalendarType == CalleVex.Common.Data.CalendarEnumType.CALENDARTYPE_TODO)
             {
@@ -569,7 +569,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
                                 {
                                     alarmInfoData = this.GetCurrentSupportType.AlarmInfoDatas[0];
                                 }
-                                num4 = 0;
+                                alarmIndex = 0;
                                 return alarmInfoData;
                             }
                         }
@@ -579,40 +579,40 @@ namespace CalleVex.Widget.Calendar.ViewModel
                             // entry throws.
                             alarmInfoData = this.GetCurrentSupportType.AlarmInfoDatas[1];
                         }
-                        num4 = 1;
+                        alarmIndex = 1;
                         return alarmInfoData;
                     }
                     // For BEFORECOUNT, an empty or off alarm picks the first entry. Otherwise the
                     // entry is the one whose Value equals AlarmMinutes as text, for example Value
                     // "15" for 15 minutes.
-                    foreach (CalleVex.Common.Data.AlarmInfoData alarmInfoData2 in this.GetCurrentSupportType.AlarmInfoDatas)
+                    foreach (CalleVex.Common.Data.AlarmInfoData alarmEntry in this.GetCurrentSupportType.AlarmInfoDatas)
                     {
                         if (item.AlarmType == "0" || item.AlarmType == "None" || item.AlarmType == "")
                         {
-                            alarmInfoData = alarmInfoData2;
+                            alarmInfoData = alarmEntry;
                             break;
                         }
-                        if (alarmInfoData2.Value.CompareTo(item.AlarmMinutes.ToString()) == 0)
+                        if (alarmEntry.Value.CompareTo(item.AlarmMinutes.ToString()) == 0)
                         {
-                            alarmInfoData = alarmInfoData2;
+                            alarmInfoData = alarmEntry;
                             break;
                         }
-                        num4++;
+                        alarmIndex++;
                     }
                     return alarmInfoData;
                 }
-                foreach (CalleVex.Common.Data.AlarmInfoData alarmInfoData3 in this.GetCurrentSupportType.AlarmInfoDatas)
+                foreach (CalleVex.Common.Data.AlarmInfoData alarmEntry in this.GetCurrentSupportType.AlarmInfoDatas)
                 {
 
                     // The week types match on Name and copy AlarmMinutes into _alarmMinute as a
                     // side effect.
-                    if (alarmInfoData3.Name.CompareTo(item.AlarmType) == 0)
+                    if (alarmEntry.Name.CompareTo(item.AlarmType) == 0)
                     {
                         this._alarmMinute = item.AlarmMinutes;
-                        alarmInfoData = alarmInfoData3;
+                        alarmInfoData = alarmEntry;
                         break;
                     }
-                    num4++;
+                    alarmIndex++;
                 }
                 return alarmInfoData;
             }
@@ -625,19 +625,19 @@ namespace CalleVex.Widget.Calendar.ViewModel
                     // "BeforeTarget" select an entry.
                     if (item.AlarmType == "Week")
                     {
-                        num = item.AlarmMinutes * 7;
+                        days = item.AlarmMinutes * 7;
                     }
                     else if (item.AlarmType == "Day")
                     {
-                        num = item.AlarmMinutes;
+                        days = item.AlarmMinutes;
                     }
                     else if (item.AlarmType == "Hour")
                     {
-                        num2 = item.AlarmMinutes;
+                        hours = item.AlarmMinutes;
                     }
                     else if (item.AlarmType == "Minute")
                     {
-                        num3 = item.AlarmMinutes;
+                        minutes = item.AlarmMinutes;
                     }
                     else if (item.AlarmType == "Time" || item.AlarmType == "BeforeTarget")
                     {
@@ -646,27 +646,27 @@ namespace CalleVex.Widget.Calendar.ViewModel
                         if (item.AlarmBeforeTargetValue == 0)
                         {
                             alarmInfoData = this._calendarItems.SupportDDayType.AlarmInfoDatas[1];
-                            num4 = 1;
+                            alarmIndex = 1;
                         }
                         else if (item.AlarmBeforeTargetValue == 1)
                         {
                             alarmInfoData = this._calendarItems.SupportDDayType.AlarmInfoDatas[2];
-                            num4 = 2;
+                            alarmIndex = 2;
                         }
                         else if (item.AlarmBeforeTargetValue == 3)
                         {
                             alarmInfoData = this._calendarItems.SupportDDayType.AlarmInfoDatas[3];
-                            num4 = 3;
+                            alarmIndex = 3;
                         }
                         else if (item.AlarmBeforeTargetValue == 7)
                         {
                             alarmInfoData = this._calendarItems.SupportDDayType.AlarmInfoDatas[4];
-                            num4 = 4;
+                            alarmIndex = 4;
                         }
                     }
                 }
             }
-            new TimeSpan(num, num2, num3, 0);
+            new TimeSpan(days, hours, minutes, 0);
             return alarmInfoData;
         }
 
