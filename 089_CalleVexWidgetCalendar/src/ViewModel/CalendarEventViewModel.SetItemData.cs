@@ -680,8 +680,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
             item.RecurrenceEvery = 1;
             item.RecurrenceExpireType = "0";
             item.RecurrenceExpireValue = 1;
-            int num = index;
-            switch (num)
+            switch (index)
             {
                 case 0:
                     item.RecurrenceType = "0";
@@ -718,8 +717,7 @@ namespace CalleVex.Widget.Calendar.ViewModel
         /// </summary>
         private void SetRecurrenceItem2(CalleVex.Common.Data.CalendarItem item, int index)
         {
-            int num = index;
-            switch (num)
+            switch (index)
             {
                 case -1:
                     item.RecurrenceType = "0";
