@@ -163,19 +163,19 @@ namespace CalleVex.Widget.Calendar.ViewModel
                 // the add dialog.
                 if (!isEvent && !isDday && !isTodo)
                 {
-                    eOverFlowTypes flag1 = eOverFlowTypes.Appointment;
+                    eOverFlowTypes overflowTypes = eOverFlowTypes.Appointment;
 
                     if (this.CurrentCalendarItems.IsSupportTask)
                     {
-                        flag1 |= eOverFlowTypes.Todo;
+                        overflowTypes |= eOverFlowTypes.Todo;
                     }
 
                     if (this.CurrentCalendarItems.IsSupportDDay)
                     {
-                        flag1 |= eOverFlowTypes.DDay;
+                        overflowTypes |= eOverFlowTypes.DDay;
                     }
 
-                    var returnPopup = new OverflowPopup(CurrentService.DisplayName, flag1, CurrentService.DeviceProfileForApp, ePIMSAppType.CALENDAR);
+                    var returnPopup = new OverflowPopup(CurrentService.DisplayName, overflowTypes, CurrentService.DeviceProfileForApp, ePIMSAppType.CALENDAR);
                     SubFrame subFrame = new MessageBoxFrame(returnPopup, Res.CDB_NOTICE_TITLE);
                     returnPopup.SubFrameInstance = subFrame;
 
@@ -189,28 +189,28 @@ namespace CalleVex.Widget.Calendar.ViewModel
                 // Appointment even while other event types remain addable.
                 if (!isEvent || !isDday || !isTodo || isNotSupportDataFields.Count > 0)
                 {
-                    eOverFlowTypes flag1 = eOverFlowTypes.None;
+                    eOverFlowTypes overflowTypes = eOverFlowTypes.None;
 
                     if (!isEvent || isNotSupportDataFields.Count > 0)
                     {
-                        flag1 |= eOverFlowTypes.Appointment;
+                        overflowTypes |= eOverFlowTypes.Appointment;
                     }
 
                     if (this.CurrentCalendarItems.IsSupportTask && !isTodo)
                     {
-                        flag1 |= eOverFlowTypes.Todo;
+                        overflowTypes |= eOverFlowTypes.Todo;
                     }
 
                     if (this.CurrentCalendarItems.IsSupportDDay && !isDday)
                     {
-                        flag1 |= eOverFlowTypes.DDay;
+                        overflowTypes |= eOverFlowTypes.DDay;
                     }
 
                     // No notice is shown when the only blocked categories are ones the device
                     // doesn't support.
-                    if (flag1 != eOverFlowTypes.None)
+                    if (overflowTypes != eOverFlowTypes.None)
                     {
-                        var returnPopup = new OverflowPopup(CurrentService.DisplayName, flag1, CurrentService.DeviceProfileForApp, ePIMSAppType.CALENDAR);
+                        var returnPopup = new OverflowPopup(CurrentService.DisplayName, overflowTypes, CurrentService.DeviceProfileForApp, ePIMSAppType.CALENDAR);
                         SubFrame subFrame = new MessageBoxFrame(returnPopup, Res.CDB_NOTICE_TITLE);
                         returnPopup.SubFrameInstance = subFrame;
                         WidgetEventAgent.PopupSubFrame(CalendarWidget.MainView, subFrame, true);
@@ -655,22 +655,22 @@ namespace CalleVex.Widget.Calendar.ViewModel
                 }
                 if (isOver)
                 {
-                    eOverFlowTypes flag1 = eOverFlowTypes.None;
+                    eOverFlowTypes overflowTypes = eOverFlowTypes.None;
                     if (item.CalendarType == CalendarEnumType.CALENDARTYPE_TODO)
                     {
-                        flag1 = eOverFlowTypes.Todo;
+                        overflowTypes = eOverFlowTypes.Todo;
                     }
                     else if (item.CalendarType == CalendarEnumType.CALENDARTYPE_DDAY)
                     {
-                        flag1 = eOverFlowTypes.DDay;
+                        overflowTypes = eOverFlowTypes.DDay;
                     }
                     else
                     {
                         // Event type "1" is reported as an anniversary overflow and any other
                         // event type as an appointment overflow.
-                        flag1 = item.Type == "1" ? eOverFlowTypes.Anniversary : eOverFlowTypes.Appointment;
+                        overflowTypes = item.Type == "1" ? eOverFlowTypes.Anniversary : eOverFlowTypes.Appointment;
                     }
-                    var returnPopup = new OverflowPopup(CurrentService.DisplayName, flag1, CurrentService.DeviceProfileForApp, ePIMSAppType.CALENDAR);
+                    var returnPopup = new OverflowPopup(CurrentService.DisplayName, overflowTypes, CurrentService.DeviceProfileForApp, ePIMSAppType.CALENDAR);
                     SubFrame subFrame = new MessageBoxFrame(returnPopup, Res.CDB_NOTICE_TITLE);
                     returnPopup.SubFrameInstance = subFrame;
 
