@@ -460,9 +460,9 @@ namespace CalleVex.Widget.Calendar.ViewModel
                         supportDataFields.Add(item);
                     }
 
-                    foreach (SupportDataFieldWrapper item2 in _notSupportDataFields)
+                    foreach (SupportDataFieldWrapper unsupported in _notSupportDataFields)
                     {
-                        supportDataFields.Remove(item2);
+                        supportDataFields.Remove(unsupported);
                     }
 
                     return supportDataFields;
