@@ -631,20 +631,20 @@ namespace CalleVex.Widget.Calendar.Controls
             {
                 _copiedItems = new List<CalendarItem>();
             }
-            CalendarItem item2;
+            CalendarItem copiedItem;
             foreach (CalendarItem item in ui_calendarListView.SelectedItems)
             {
-                item2 = (CalendarItem)item.Clone();
-                item2.RecurrenceType = "0";
-                item2.RecurrenceEvery = 1;
-                item2.UniqueID = 0;
+                copiedItem = (CalendarItem)item.Clone();
+                copiedItem.RecurrenceType = "0";
+                copiedItem.RecurrenceEvery = 1;
+                copiedItem.UniqueID = 0;
                 //因為設定紀念日時，開始date跟結束date是相同的，但選擇不同年份時EndTime會跟者與StartTime相差一年，所以當兩者不同時需要重新設定為同一天
-                if (item.StartTime != item2.StartTime)
+                if (item.StartTime != copiedItem.StartTime)
                 {
-                    item2.StartTime = item.StartTime;
-                    item2.EndTime = item.EndTime;
+                    copiedItem.StartTime = item.StartTime;
+                    copiedItem.EndTime = item.EndTime;
                 }
-                _copiedItems.Add(item2);
+                _copiedItems.Add(copiedItem);
             }
         }
 
