@@ -223,10 +223,10 @@ namespace CalleVex.Widget.Timetable.ViewModel
                 {
                     if (this._editItem.AlarmType == alarmInfoData.Type)
                     {
-                        int num = 0;
-                        if (int.TryParse(alarmInfoData.Value, out num))
+                        int alarmValue = 0;
+                        if (int.TryParse(alarmInfoData.Value, out alarmValue))
                         {
-                            if (this._editItem.AlarmValue == num)
+                            if (this._editItem.AlarmValue == alarmValue)
                             {
                                 return alarmInfoData;
                             }
@@ -251,10 +251,10 @@ namespace CalleVex.Widget.Timetable.ViewModel
                     {
                         this._editItem.AlarmType = alarmInfoData.Type;
 
-                        int num = 0;
-                        if (int.TryParse(alarmInfoData.Value, out num))
+                        int alarmValue = 0;
+                        if (int.TryParse(alarmInfoData.Value, out alarmValue))
                         {
-                            this._editItem.AlarmValue = num;
+                            this._editItem.AlarmValue = alarmValue;
                         }
                         break;
                     }
@@ -359,7 +359,7 @@ namespace CalleVex.Widget.Timetable.ViewModel
 
                 WrapPanel colorPicker = VisualTreeSearch.GetDescendantByName(this.View, "ui_colorWrap") as WrapPanel;
                 Style columStyle = this.View.TryFindResource("ui_stlColorPickerTimetable") as Style;
-                int num = 0;
+                int colorCount = 0;
 
                 foreach (string hexColor in this._supportTimetableType.Color)
                 {
@@ -384,14 +384,14 @@ namespace CalleVex.Widget.Timetable.ViewModel
                         button.Visibility = Visibility.Visible;
                         // Colour buttons start at tab index 5, so they follow the text fields in
                         // tab order.
-                        button.TabIndex = (int)(num + 5);
+                        button.TabIndex = (int)(colorCount + 5);
                         button.Click += new RoutedEventHandler(color_Click);
                         button.Tag = hexColor;
                         button.Style = columStyle;
 
                         if (this.Color == null)
                         {
-                            if (num == 0)
+                            if (colorCount == 0)
                             {
                                 button.IsChecked = true;
                                 this.Color = (string)button.Tag;
@@ -409,9 +409,9 @@ namespace CalleVex.Widget.Timetable.ViewModel
                             colorPicker.Children.Add(button);
                         }
 
-                        // num counts only colours that were added, so a skipped bad entry does not
+                        // colorCount counts only colours that were added, so a skipped bad entry does not
                         // leave a gap in the tab order.
-                        num++;
+                        colorCount++;
                     }
                     catch
                     {
