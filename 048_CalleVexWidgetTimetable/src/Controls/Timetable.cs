@@ -560,10 +560,10 @@ namespace CalleVex.Widget.Timetable.Controls
                 int count = VisualTreeHelper.GetChildrenCount(dobj);
                 for (int i = 0; i < count; i++)
                 {
-                    var obj2 = FindChildElementByType(VisualTreeHelper.GetChild(dobj, i), type);
-                    if (obj2 != null)
+                    var found = FindChildElementByType(VisualTreeHelper.GetChild(dobj, i), type);
+                    if (found != null)
                     {
-                        return obj2;
+                        return found;
                     }
                 }
             }
