@@ -384,7 +384,7 @@ namespace CalleVex.Widget.Timetable.ViewModel
                         button.Visibility = Visibility.Visible;
                         // Colour buttons start at tab index 5, so they follow the text fields in
                         // tab order.
-                        button.TabIndex = (int)(colorCount + 5);
+                        button.TabIndex = colorCount + 5;
                         button.Click += new RoutedEventHandler(color_Click);
                         button.Tag = hexColor;
                         button.Style = columStyle;
