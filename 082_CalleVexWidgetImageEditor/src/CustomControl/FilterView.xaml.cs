@@ -1123,8 +1123,7 @@ namespace CalleVex.Widget.ImageEditor.CustomControl
         /// </summary>
         private int ConvertValue(int value)
         {
-            int num = value;
-            switch (num)
+            switch (value)
             {
                 case 1:
                     value = -75;
