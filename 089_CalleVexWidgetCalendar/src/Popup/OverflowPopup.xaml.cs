@@ -124,7 +124,7 @@ namespace CalleVex.Widget.Calendar.Popup
 			// A missing or non-numeric profile value shows as 0.
 			ObservableCollection<OverflowListItem> list = new ObservableCollection<OverflowListItem>();
 			DataFieldInfo info = null;
-			int num = 0;
+			int parsedMax = 0;
 			int eventMax = 0;
 			int todoMax = 0;
 			int ddayMax = 0;
@@ -136,7 +136,7 @@ namespace CalleVex.Widget.Calendar.Popup
 			// flags are set.
 			if (info != null)
 			{
-				eventMax = int.TryParse(info.value, out num) ? num : 0;
+				eventMax = int.TryParse(info.value, out parsedMax) ? parsedMax : 0;
 			}
 			else
 			{
@@ -151,20 +151,20 @@ namespace CalleVex.Widget.Calendar.Popup
 
 				if (info != null)
 				{
-					eventMax = int.TryParse(info.value, out num) ? num : 0;
+					eventMax = int.TryParse(info.value, out parsedMax) ? parsedMax : 0;
 				}
 			}
 
 			info = this._deviceProfile.GetFieldInfo(589830);
 			if (info != null)
 			{
-				todoMax = int.TryParse(info.value, out num) ? num : 0;
+				todoMax = int.TryParse(info.value, out parsedMax) ? parsedMax : 0;
 			}
 
 			info = this._deviceProfile.GetFieldInfo(589831);
 			if (info != null)
 			{
-				ddayMax = int.TryParse(info.value, out num) ? num : 0;
+				ddayMax = int.TryParse(info.value, out parsedMax) ? parsedMax : 0;
 			}
 
 			if ((this._overflowTypes & eOverFlowTypes.Appointment) == eOverFlowTypes.Appointment)
