@@ -294,13 +294,13 @@ namespace CalleVex.Widget.Calendar.ViewModel
         /// </summary>
         private int returnFlagMonth(string selItem)
         {
-            int num = 0;
+            int monthIndex = 0;
             foreach (string value in ReMonthArray)
             {
                 if (selItem == value)
-                    return num;
+                    return monthIndex;
                 else
-                    num++;
+                    monthIndex++;
             }
             return 0;
         }
