@@ -290,7 +290,7 @@ namespace CalleVex.Widget.PhoneBook.Data
                 int icondatasize = buffer.Length - 8 - 1 - structSize;
                 int oneiconsize = icondatasize / totalcount;
                 int filesize = oneiconsize;
-                int num = 0;
+                int iconNumber = 0;
                 int byte_size1 = Marshal.SizeOf(typeof(tagBITMAPFILEHEADER));
                 int byte_size2 = Marshal.SizeOf(typeof(tagBITMAPINFO));
 
@@ -353,18 +353,18 @@ namespace CalleVex.Widget.PhoneBook.Data
 
                     // Shifts index by 12 so file names match the numbering MakeIconPath expects;
                     // categories 0 and 1 swap their 12-slot ranges.
-                    num = i;
+                    iconNumber = i;
                     if (category == 0)
-                        num -= 12;
+                        iconNumber -= 12;
                     else if (category == 1)
-                        num += 12;
+                        iconNumber += 12;
 
-                    string file_name = string.Format("{0}\\{1:d2}_{2:d2}.bmp", _currentIconPath, category, num);
-                    // FileName uses the raw position i while FilePath uses the shifted num.
+                    string file_name = string.Format("{0}\\{1:d2}_{2:d2}.bmp", _currentIconPath, category, iconNumber);
+                    // FileName uses the raw position i while FilePath uses the shifted iconNumber.
                     string name = string.Format("{0:d2}_{1:d2}.bmp", category, i);
                     item.FilePath = file_name;
                     item.FileName = name;
-                    item.Index = num;
+                    item.Index = iconNumber;
 
                     try
                     {
