@@ -1620,7 +1620,7 @@ namespace CalleVex.Widget.PhonebookEditPopup
 
             string date = "";
             bool isBirth = false;
-            int flag = -1;
+            int dateType = -1;
 
             if (targetBtn.Name == "ui_btnDateData1_Korea")
             {
@@ -1637,7 +1637,7 @@ namespace CalleVex.Widget.PhonebookEditPopup
                 {
                     if (Item!= null)
                     {
-                        flag = 1;
+                        dateType = 1;
                     }
                     targetBtn.Content = Res.PHB_CSV_Lunar;
                 }
@@ -1647,7 +1647,7 @@ namespace CalleVex.Widget.PhonebookEditPopup
                     {
                         if (Item != null)
                         {
-                            flag = 2;
+                            dateType = 2;
                         }
 
                         targetBtn.Content = Res.PHB_CSV_Leaf;
@@ -1656,7 +1656,7 @@ namespace CalleVex.Widget.PhonebookEditPopup
                     {
                         if (Item != null)
                         {
-                            flag = 0;
+                            dateType = 0;
                         }
 
                         targetBtn.Content = Res.PHB_CSV_Solar;
@@ -1666,20 +1666,20 @@ namespace CalleVex.Widget.PhonebookEditPopup
                 {
                     if (Item != null)
                     {
-                        flag = 0;
+                        dateType = 0;
                     }
                     targetBtn.Content = Res.PHB_CSV_Solar;
                 }
             
-            if (flag != -1)
+            if (dateType != -1)
             {
                 if (isBirth == false)
                 {
-                    Item.AnniversaryType = flag;
+                    Item.AnniversaryType = dateType;
                 }
                 else
                 {
-                    Item.BirthdayType = flag;
+                    Item.BirthdayType = dateType;
                 }
             }
         }
