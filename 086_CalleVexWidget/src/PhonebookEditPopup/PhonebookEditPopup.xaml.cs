@@ -1007,12 +1007,12 @@ namespace CalleVex.Widget.PhonebookEditPopup
 
                         if (MatchList != null && MatchList.Count > 0)
                         {
-                            foreach (GroupMacthItem item2 in MatchList)
+                            foreach (GroupMacthItem matchItem in MatchList)
                             {
                                 // Only the first match entry for that group is removed.
-                                if (item2.GROUP_ID == _categoryList[i].RecordID)
+                                if (matchItem.GROUP_ID == _categoryList[i].RecordID)
                                 {
-                                    MatchList.Remove(item2);
+                                    MatchList.Remove(matchItem);
                                     break;
                                 }
                             }
@@ -1090,33 +1090,33 @@ namespace CalleVex.Widget.PhonebookEditPopup
 
             if (currentItem.GroupName == PhoneBookGroupItem.DefaultGroupName)
             {
-                foreach (CategoryListItem item2 in _categoryList)
+                foreach (CategoryListItem categoryItem in _categoryList)
                 {
-                    if (item2.GroupName != PhoneBookGroupItem.DefaultGroupName)
+                    if (categoryItem.GroupName != PhoneBookGroupItem.DefaultGroupName)
                     {
-                        item2.Checked = false;
+                        categoryItem.Checked = false;
                     }
                 }
             }
             else
             {
-                foreach (CategoryListItem item2 in _categoryList)
+                foreach (CategoryListItem categoryItem in _categoryList)
                 {
-                    if (item2.GroupName == PhoneBookGroupItem.DefaultGroupName)
+                    if (categoryItem.GroupName == PhoneBookGroupItem.DefaultGroupName)
                     {
-                        item2.Checked = false;
+                        categoryItem.Checked = false;
                         break;
                     }
                 }
 
-                foreach (CategoryListItem item2 in _categoryList)
+                foreach (CategoryListItem categoryItem in _categoryList)
                 {
-                    if (item2.GroupName != PhoneBookGroupItem.DefaultGroupName)
+                    if (categoryItem.GroupName != PhoneBookGroupItem.DefaultGroupName)
                     {
-                        if (item2.Checked)
+                        if (categoryItem.Checked)
                         {
                             GroupMacthItem macthItem = new GroupMacthItem();
-                            macthItem.GROUP_ID = item2.RecordID;
+                            macthItem.GROUP_ID = categoryItem.RecordID;
 
                             MatchList.Add(macthItem);
                         }
