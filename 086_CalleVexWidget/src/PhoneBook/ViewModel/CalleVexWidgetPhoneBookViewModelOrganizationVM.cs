@@ -277,11 +277,11 @@ namespace CalleVex.Widget.PhoneBook.ViewModel
             if (_item.Type == NormalData.TYPE.Custom)
             {
                 //custom(TypeString)を取得してカスタムタイプがそのタイプ名と一致するか確認
-                foreach (pbComboItem item2 in TypeList)
+                foreach (pbComboItem typeItem in TypeList)
                 {
-                    if (item2.ItemValue == (int)NormalData.TYPE.Custom)
+                    if (typeItem.ItemValue == (int)NormalData.TYPE.Custom)
                     {
-                        item2.ItemName = _item.GetTypeString().GetCustomTypeName();
+                        typeItem.ItemName = _item.GetTypeString().GetCustomTypeName();
                     }
                 }
             }
