@@ -1379,14 +1379,14 @@ namespace CalleVex.Widget.PhoneBook.View
                 cmnList.Add(obj);
             }
 
-            DependencyObject obj2 = (DependencyObject)e.OriginalSource;
+            DependencyObject element = (DependencyObject)e.OriginalSource;
 
-            while (obj2 != null && !(obj2 is ListBoxItem))
+            while (element != null && !(element is ListBoxItem))
             {
-                obj2 = System.Windows.Media.VisualTreeHelper.GetParent(obj2);
+                element = System.Windows.Media.VisualTreeHelper.GetParent(element);
             }
 
-            ListBoxItem currItem = (ListBoxItem)obj2;
+            ListBoxItem currItem = (ListBoxItem)element;
             bool canEdit = true;
             if (currItem == null)
             {
