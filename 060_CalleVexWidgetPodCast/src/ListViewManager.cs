@@ -313,31 +313,31 @@ namespace CalleVex.Widget.PodCast
                 // entries enumerating in insertion order, which equals the default positions.
                 for (int i = index; i < _defaultColumnValue.Count(); i++)
                 {
-                    var item2 = item.Value; 
+                    var columnValue = item.Value; 
                     if (((ListViewControl.View as GridView).Columns[i].Header as GridViewColumnHeader).Name == item.Key)
                     {
                         if ((ListViewControl.View as GridView).Columns[i].Header != null)
                         {
                             ((ListViewControl.View as GridView).Columns[i].Header as GridViewColumnHeader).Visibility =
                             Visibility.Visible;
-                            item2.ColumnVisible = Visibility.Visible;
+                            columnValue.ColumnVisible = Visibility.Visible;
                         }
 
                         // The column returns to its default position with its default width.
                         // MinWidth is set to that width, so the column cannot be narrowed below
                         // it.
-                        if (i != item2.DefalutPosition)
+                        if (i != columnValue.DefalutPosition)
                         {
-                            (ListViewControl.View as GridView).Columns.Move(i, item2.DefalutPosition);
-                            (ListViewControl.View as GridView).Columns[item2.DefalutPosition].Width = item2.Width;
-                            item2.ChangeWidth = item2.Width;
-                            (((ListViewControl.View as GridView).Columns[i]) as GridViewColumnControl).MinWidth = item2.Width;
+                            (ListViewControl.View as GridView).Columns.Move(i, columnValue.DefalutPosition);
+                            (ListViewControl.View as GridView).Columns[columnValue.DefalutPosition].Width = columnValue.Width;
+                            columnValue.ChangeWidth = columnValue.Width;
+                            (((ListViewControl.View as GridView).Columns[i]) as GridViewColumnControl).MinWidth = columnValue.Width;
                         }
                         else
                         {
-                            (ListViewControl.View as GridView).Columns[i].Width = item2.Width;
-                            (((ListViewControl.View as GridView).Columns[i]) as GridViewColumnControl).MinWidth = item2.Width;
-                            item2.ChangeWidth = item2.Width;
+                            (ListViewControl.View as GridView).Columns[i].Width = columnValue.Width;
+                            (((ListViewControl.View as GridView).Columns[i]) as GridViewColumnControl).MinWidth = columnValue.Width;
+                            columnValue.ChangeWidth = columnValue.Width;
                         }
                         break;
                     }
@@ -387,17 +387,17 @@ namespace CalleVex.Widget.PodCast
                 for (int i = 3; i < collColum.Count(); i++)
                 {
                     var header = collColum[i].Header as GridViewColumnHeader;
-                    var item2 = item.Value;
+                    var columnValue = item.Value;
 
-                    if (item2 != null && header.Name == (item2.Column.Header as GridViewColumnHeader).Name)
+                    if (columnValue != null && header.Name == (columnValue.Column.Header as GridViewColumnHeader).Name)
                     {
-                        if (item2.ColumnVisible == Visibility.Visible)
+                        if (columnValue.ColumnVisible == Visibility.Visible)
                         {
-                            (collColum[i] as GridViewColumnControl).MinWidth = item2.Width;
-                            collColum[i].Width = item2.ChangeWidth;
+                            (collColum[i] as GridViewColumnControl).MinWidth = columnValue.Width;
+                            collColum[i].Width = columnValue.ChangeWidth;
                             // Visible columns get their saved width and position. Hidden ones
                             // collapse to zero width.
-                            collColum.Move(i, item2.ChangePosition);
+                            collColum.Move(i, columnValue.ChangePosition);
                         }
                         else
                         {
