@@ -142,8 +142,8 @@ namespace CalleVex.Widget.PodCast.ViewModel
                                     // last.
                                     for (int i = 0; i < LibraryAreaItemList.Count; i++)
                                     {
-                                        LibraryAreaItem item1 = LibraryAreaItemList[i];
-                                        if (item1.SortOrder > channelInfo.SortOrder)
+                                        LibraryAreaItem libraryItem = LibraryAreaItemList[i];
+                                        if (libraryItem.SortOrder > channelInfo.SortOrder)
                                         {
                                             LibraryAreaItemList.Insert(i, (LibraryAreaItem)channelInfo);
                                             isChannelAddOk = true;
