@@ -2768,14 +2768,14 @@ namespace CalleVex.Widget.VideoConverter
                     }
                     else
                     {
-                        IFolder_ item2 = dragData.Data as IFolder_;
+                        IFolder_ folder = dragData.Data as IFolder_;
 
-                        if (null != item2)
+                        if (null != folder)
                         {
                             List<string> filesList = new List<string>();
-                            if (System.IO.Directory.Exists(item2.FullPath))
+                            if (System.IO.Directory.Exists(folder.FullPath))
                             {
-                                string[] subfiles = GetSubFileList(item2.FullPath);
+                                string[] subfiles = GetSubFileList(folder.FullPath);
                                 for (int i = 0; i < subfiles.Length; i++)
                                 {                                    
                                     if (IsNormalVideoType(subfiles[i]))
