@@ -640,58 +640,58 @@ namespace CalleVex.Widget
         {
             // The context menu entries reuse the toolbar button handlers. They pass null event
             // args, so those handlers must not depend on their args.
-            this.ui_btnSubfromAlbum_Click((object)sender, null);
+            this.ui_btnSubfromAlbum_Click(sender, null);
         }
 
         private void MenuItem_Click_PrevItem(object sender, RoutedEventArgs e)
         {
-            this.ui_btnImageThumbnailPrev_Click((object)sender, null);
+            this.ui_btnImageThumbnailPrev_Click(sender, null);
         }
 
         private void MenuItem_Click_NextItem(object sender, RoutedEventArgs e)
         {
-            this.ui_btnImageThumbnailNext_Click((object)sender, null);
+            this.ui_btnImageThumbnailNext_Click(sender, null);
         }
 
         private void MenuItem_Click_PlaySlideShow(object sender, RoutedEventArgs e)
         {
-            this.Show_Click((object)sender, null);
+            this.Show_Click(sender, null);
         }
 
         private void MenuItem_Click_RotateCW(object sender, RoutedEventArgs e)
         {
-            this.RotationRight_Click((object)sender, null);
+            this.RotationRight_Click(sender, null);
         }
 
         private void MenuItem_Click_RotateCCW(object sender, RoutedEventArgs e)
         {
-            this.RotationLeft_Click((object)sender, null);
+            this.RotationLeft_Click(sender, null);
         }
 
         private void MenuItem_Click_ZoomIN(object sender, RoutedEventArgs e)
         {
-            this.BtnZoomIn_Click((object)sender, null);
+            this.BtnZoomIn_Click(sender, null);
         }
 
         private void MenuItem_Click_ZoomOut(object sender, RoutedEventArgs e)
         {
-            this.BtnZoomOut_Click((object)sender, null);
+            this.BtnZoomOut_Click(sender, null);
         }
 
         private void MenuItem_Click_AutoLevel(object sender, RoutedEventArgs e)
         {
-            this.Level_Click((object)sender, null);
+            this.Level_Click(sender, null);
         }
 
 
         private void MenuItem_Click_Revert(object sender, RoutedEventArgs e)
         {
-            this.Revert_Click((object)sender, null);
+            this.Revert_Click(sender, null);
         }
 
         private void MenuItem_Click_Print(object sender, RoutedEventArgs e)
         {
-            this.ui_btnPrintImage_Click((object)sender, null);
+            this.ui_btnPrintImage_Click(sender, null);
         }
         #endregion
 
