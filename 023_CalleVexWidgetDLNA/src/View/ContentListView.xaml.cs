@@ -280,7 +280,7 @@ namespace CalleVex.Widget.DLNA.View
                     _lastHeaderClicked = header;
                     // The key is the column's Header object, so two columns that share one header
                     // object also share a direction.
-                    LastSortDrections[header.Column.Header] = (object)direction;
+                    LastSortDrections[header.Column.Header] = direction;
 
                 }
             }
