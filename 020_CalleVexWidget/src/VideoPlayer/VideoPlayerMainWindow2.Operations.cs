@@ -609,15 +609,15 @@ namespace CalleVex.Widget.VideoPlayer
                     // the active rows equal chance, e.g. 3 rows give one of 6 orders.
                     while (listIndex.Rows.Count > 0)
                     {
-                        int num = rand.Next(listIndex.Rows.Count);
+                        int pick = rand.Next(listIndex.Rows.Count);
 
-                        targetIndex[rowCount] = Convert.ToInt32(listIndex.Rows[num].ItemArray[0]);
+                        targetIndex[rowCount] = Convert.ToInt32(listIndex.Rows[pick].ItemArray[0]);
 
                         DataRow sourceRow = sourceCopy.Rows[targetIndex[rowCount]];
                         // The shuffled list keeps only column 3, the file path.
                         _RandomPlayList.Rows.Add(sourceRow.ItemArray[3]);
 
-                        listIndex.Rows.RemoveAt(num);
+                        listIndex.Rows.RemoveAt(pick);
                         rowCount++;
                     }
 
