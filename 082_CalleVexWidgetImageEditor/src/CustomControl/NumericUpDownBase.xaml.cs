@@ -261,10 +261,10 @@ namespace CalleVex.Widget.ImageEditor.CustomControl
             if (txtbox.Text == "")
                 return;
 
-            int num = 0;
+            int typedValue = 0;
             try
             {
-                num = Int32.Parse( txtbox.Text );
+                typedValue = Int32.Parse( txtbox.Text );
             }
             catch( Exception err )
             {
@@ -274,20 +274,20 @@ namespace CalleVex.Widget.ImageEditor.CustomControl
 
             // Out-of-range input is clamped and written back, e.g. Minimum 1, Maximum 100, typed
             // "250" gives text "100" and Value 100. The casts truncate fractional bounds.
-            if (num < this.Minimum)
+            if (typedValue < this.Minimum)
             {
-                num = (int)this.Minimum;
-                txtbox.Text = Convert.ToString(num);
+                typedValue = (int)this.Minimum;
+                txtbox.Text = Convert.ToString(typedValue);
             }
-            else if (num > this.Maximum)
+            else if (typedValue > this.Maximum)
             {
-                num = (int)this.Maximum;
-                txtbox.Text = Convert.ToString(num);
+                typedValue = (int)this.Maximum;
+                txtbox.Text = Convert.ToString(typedValue);
 
             }
 
             // A changed Value rewrites the text through UpdateTextBlock, e.g. "007" becomes "7".
-            Value = num;
+            Value = typedValue;
         }
     }
 }
