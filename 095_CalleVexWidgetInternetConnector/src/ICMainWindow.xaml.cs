@@ -1026,11 +1026,11 @@ namespace CalleVex.Widget.InternetConnector
             // The other connections on the phone are released before dialing. The actual dial
             // happens later in OpenStateEvent, once _mainState is TryToRASConnect and the modem
             // connection reports ready.
-            bool result2 = DisconnectDeviceConnectionRAS();
+            bool isReleased = DisconnectDeviceConnectionRAS();
 
             ui_hlSetting.IsEnabled = false;
 
-            if (result2)
+            if (isReleased)
             {
                 DisplayLogsForPreparation();
                 _currentDevice.DeviceConnection.Parent.DisconnectVia = DisconnectionOrigin.ViaInternetConnector;
