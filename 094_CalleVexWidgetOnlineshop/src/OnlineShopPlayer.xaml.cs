@@ -1519,15 +1519,15 @@ namespace CalleVex.Widget.Onlineshop
                 OBRARENLogger.Log("[GARTENIX] GetPrevRow : if (this._tableList.Count == 0)");
                 return null;
             }
-            int num = this._tableList.Rows.IndexOf(row);
-            if (num == -1)
+            int index = this._tableList.Rows.IndexOf(row);
+            if (index == -1)
             {
                 OBRARENLogger.Log("[GARTENIX] GetPrevRow : index = this._playOrderList.IndexOf(row) == -1");
                 return null;
             }
             if (this._playInfo.nRepeatType == 2)
             {
-                return this._tableList.Rows[num];
+                return this._tableList.Rows[index];
             }
             if (this._playInfo.isRandom)
             {
@@ -1536,7 +1536,7 @@ namespace CalleVex.Widget.Onlineshop
                 Random random = new Random();
                 return this._tableList.Rows[random.Next(count)];
             }
-            if (num == 0)
+            if (index == 0)
             {
                 if (this._playInfo.nRepeatType == 0)
                 {
@@ -1544,14 +1544,14 @@ namespace CalleVex.Widget.Onlineshop
                 }
                 if (this._playInfo.nRepeatType == 1)
                 {
-                    num = count - 1;
+                    index = count - 1;
                 }
             }
             else
             {
-                num--;
+                index--;
             }
-            return this._tableList.Rows[num];
+            return this._tableList.Rows[index];
         }
 
         /// <summary>
@@ -1566,22 +1566,22 @@ namespace CalleVex.Widget.Onlineshop
                 OBRARENLogger.Log("[GARTENIX] GetNextRow : if (this._playOrderList.Count == 0)");
                 return null;
             }
-            int num = this._tableList.Rows.IndexOf(row);
-            if (num == -1)
+            int index = this._tableList.Rows.IndexOf(row);
+            if (index == -1)
             {
                 OBRARENLogger.Log("[GARTENIX] GetNextRow : index = this._playOrderList.IndexOf(row) == -1");
                 return null;
             }
             if (this._playInfo.nRepeatType == 2)
             {
-                return this._tableList.Rows[num];
+                return this._tableList.Rows[index];
             }
             if (this._playInfo.isRandom)
             {
                 Random random = new Random();
                 return this._tableList.Rows[random.Next(count)];
             }
-            if (num == this._tableList.Rows.Count - 1)
+            if (index == this._tableList.Rows.Count - 1)
             {
                 if (this._playInfo.nRepeatType == 0)
                 {
@@ -1589,14 +1589,14 @@ namespace CalleVex.Widget.Onlineshop
                 }
                 if (this._playInfo.nRepeatType == 1)
                 {
-                    num = 0;
+                    index = 0;
                 }
             }
             else
             {
-                num++;
+                index++;
             }
-            return this._tableList.Rows[num];
+            return this._tableList.Rows[index];
         }
 
         private void LbxMusicList_MouseDoubleClick(object sender, MouseButtonEventArgs e)
