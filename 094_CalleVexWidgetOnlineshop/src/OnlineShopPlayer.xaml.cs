@@ -528,13 +528,13 @@ namespace CalleVex.Widget.Onlineshop
             {
                 nIDList = new long[this.ui_lbxMusicList.SelectedItems.Count];
                 fileList = new string[this.ui_lbxMusicList.SelectedItems.Count];
-                int num = 0;
+                int selectedIndex = 0;
                 foreach (DataRowView dataRowView in this.ui_lbxMusicList.SelectedItems)
                 {
                     DataRow row = dataRowView.Row;
-                    nIDList[num] = long.Parse(row["ItemID"].ToString());
-                    fileList[num] = row["Title"].ToString();
-                    num++;
+                    nIDList[selectedIndex] = long.Parse(row["ItemID"].ToString());
+                    fileList[selectedIndex] = row["Title"].ToString();
+                    selectedIndex++;
                 }
             }));
             DeleteFileWindow deleteFileWindow = new DeleteFileWindow(fileList, nIDList, true, EMediaType.Music)
