@@ -726,10 +726,10 @@ namespace CalleVex.Widget.Onlineshop
             {
                 this._dbManager.UpdateTable(DBManager._tableEnum._MUSICS_TABLE);
             }
-            long num = this._dbManager.GetNID(musicInfo.FilePath, DBManager._tableEnum._MUSICS_TABLE);
-            if (num > 0L)
+            long nid = this._dbManager.GetNID(musicInfo.FilePath, DBManager._tableEnum._MUSICS_TABLE);
+            if (nid > 0L)
             {
-                this._dbManager.AddPlayListItem(3L, num);
+                this._dbManager.AddPlayListItem(3L, nid);
                 result = true;
             }
             return result;
