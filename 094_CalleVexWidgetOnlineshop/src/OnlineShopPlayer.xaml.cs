@@ -1803,8 +1803,7 @@ namespace CalleVex.Widget.Onlineshop
             this.ui_imgSpecrum.Visibility = Visibility.Hidden;
             this.ui_txtLyrics1.Visibility = Visibility.Hidden;
             this.ui_txtLyrics2.Visibility = Visibility.Hidden;
-            int num = nTopType;
-            switch (num)
+            switch (nTopType)
             {
                 case 3:
                     this.ui_txtTitle.Visibility = Visibility.Visible;
