@@ -2236,8 +2236,7 @@ namespace CalleVex.Widget.MyDiary.ViewModel
             get
             {
                 // Uses a fixed ISO-style format regardless of culture, for example 2015-03-07.
-                string a = _currentDate.ToString("yyyy-MM-dd");
-                return a;
+                return _currentDate.ToString("yyyy-MM-dd");
             }
         }
 
