@@ -233,17 +233,17 @@ namespace CalleVex.Widget.CDBurn
 		public int Compare(object x, object y)
 		{
 			CDBurnData.FileItem item = (CDBurnData.FileItem)x;
-			CDBurnData.FileItem item2 = (CDBurnData.FileItem)y;
+			CDBurnData.FileItem other = (CDBurnData.FileItem)y;
 
 			if (_direction == ListSortDirection.Ascending)
 			{
-				if (item.IsDirectory == item2.IsDirectory)
+				if (item.IsDirectory == other.IsDirectory)
 				{
-					if (item.RealRunningSeconds > item2.RealRunningSeconds)
+					if (item.RealRunningSeconds > other.RealRunningSeconds)
 						return 1;
-					else if (item.RealRunningSeconds == item2.RealRunningSeconds)
+					else if (item.RealRunningSeconds == other.RealRunningSeconds)
 						return 0;
-					else if (item.RealRunningSeconds < item2.RealRunningSeconds)
+					else if (item.RealRunningSeconds < other.RealRunningSeconds)
 						return -1;
 				}
 				else
@@ -256,13 +256,13 @@ namespace CalleVex.Widget.CDBurn
 			}
 			else
 			{
-				if (item.IsDirectory == item2.IsDirectory)
+				if (item.IsDirectory == other.IsDirectory)
 				{
-					if (item.RealRunningSeconds < item2.RealRunningSeconds)
+					if (item.RealRunningSeconds < other.RealRunningSeconds)
 						return 1;
-					else if (item.RealRunningSeconds == item2.RealRunningSeconds)
+					else if (item.RealRunningSeconds == other.RealRunningSeconds)
 						return 0;
-					else if (item.RealRunningSeconds > item2.RealRunningSeconds)
+					else if (item.RealRunningSeconds > other.RealRunningSeconds)
 						return -1;
 				}
 				else
@@ -294,25 +294,25 @@ namespace CalleVex.Widget.CDBurn
 		public int Compare(object x, object y)
 		{
 			CDBurnData.FileItem item = (CDBurnData.FileItem)x;
-			CDBurnData.FileItem item2 = (CDBurnData.FileItem)y;
+			CDBurnData.FileItem other = (CDBurnData.FileItem)y;
 
 			if (_direction == ListSortDirection.Ascending)
 			{
 
-				if (item.TrackNum > item2.TrackNum)
+				if (item.TrackNum > other.TrackNum)
 					return 1;
-				else if (item.TrackNum == item2.TrackNum)
+				else if (item.TrackNum == other.TrackNum)
 					return 0;
-				else if (item.TrackNum < item2.TrackNum)
+				else if (item.TrackNum < other.TrackNum)
 					return -1;
 			}
 			else
 			{
-				if (item.TrackNum < item2.TrackNum)
+				if (item.TrackNum < other.TrackNum)
 					return 1;
-				else if (item.TrackNum == item2.TrackNum)
+				else if (item.TrackNum == other.TrackNum)
 					return 0;
-				else if (item.TrackNum > item2.TrackNum)
+				else if (item.TrackNum > other.TrackNum)
 					return -1;
 			}
 			return 0;
@@ -334,24 +334,24 @@ namespace CalleVex.Widget.CDBurn
 		public int Compare(object x, object y)
 		{
 			CDBurnData.FileItem item = (CDBurnData.FileItem)x;
-			CDBurnData.FileItem item2 = (CDBurnData.FileItem)y;
+			CDBurnData.FileItem other = (CDBurnData.FileItem)y;
 
 			if (_direction == ListSortDirection.Ascending)
 			{
-				if (item.IsDirectory == item2.IsDirectory)
+				if (item.IsDirectory == other.IsDirectory)
 				{
-					// The item2 check runs first, so comparing ".." with ".." returns 1 rather
+					// The check on other runs first, so comparing ".." with ".." returns 1 rather
 					// than 0.
-					if (item2.Name.Equals(".."))
+					if (other.Name.Equals(".."))
 						return 1;
 					if (item.Name.Equals(".."))
 						return -1;
 
-					if (item.Size > item2.Size)
+					if (item.Size > other.Size)
 						return 1;
-					else if (item.Size == item2.Size)
+					else if (item.Size == other.Size)
 						return 0;
-					else if (item.Size < item2.Size)
+					else if (item.Size < other.Size)
 						return -1;
 				}
 				else
@@ -364,18 +364,18 @@ namespace CalleVex.Widget.CDBurn
 			}
 			else
 			{
-				if (item.IsDirectory == item2.IsDirectory)
+				if (item.IsDirectory == other.IsDirectory)
 				{
-					if (item2.Name.Equals(".."))
+					if (other.Name.Equals(".."))
 						return 1;
 					if (item.Name.Equals(".."))
 						return -1;
 
-					if (item.Size < item2.Size)
+					if (item.Size < other.Size)
 						return 1;
-					else if (item.Size == item2.Size)
+					else if (item.Size == other.Size)
 						return 0;
-					else if ( item.Size > item2.Size)
+					else if ( item.Size > other.Size)
 						return -1;
 				}
 				else
@@ -408,12 +408,12 @@ namespace CalleVex.Widget.CDBurn
 		public int Compare(object x, object y)
 		{
 			CDBurnData.FileItem item = (CDBurnData.FileItem)x;
-			CDBurnData.FileItem item2 = (CDBurnData.FileItem)y;
+			CDBurnData.FileItem other = (CDBurnData.FileItem)y;
 
 			if (_direction == ListSortDirection.Ascending)
-				return item.TargetName.CompareTo(item2.TargetName);
+				return item.TargetName.CompareTo(other.TargetName);
 			else
-				return item2.TargetName.CompareTo(item.TargetName);
+				return other.TargetName.CompareTo(item.TargetName);
 		}
 
 
@@ -434,19 +434,19 @@ namespace CalleVex.Widget.CDBurn
 		public int Compare(object x, object y)
 		{
 			CDBurnData.FileItem item = (CDBurnData.FileItem)x;
-			CDBurnData.FileItem item2 = (CDBurnData.FileItem)y;
+			CDBurnData.FileItem other = (CDBurnData.FileItem)y;
 
-			if (item.IsDirectory == item2.IsDirectory)
+			if (item.IsDirectory == other.IsDirectory)
 			{
-				if (item2.Name.Equals(".."))
+				if (other.Name.Equals(".."))
 					return 1;
 				if (item.Name.Equals(".."))
 					return -1;
 
 				if (_direction == ListSortDirection.Ascending)
-					return item.TargetName.CompareTo(item2.TargetName);
+					return item.TargetName.CompareTo(other.TargetName);
 				else
-					return item2.TargetName.CompareTo(item.TargetName);
+					return other.TargetName.CompareTo(item.TargetName);
 			}
 			else
 			{
@@ -475,19 +475,19 @@ namespace CalleVex.Widget.CDBurn
 		public int Compare(object x, object y)
 		{
 			CDBurnData.FileItem item = (CDBurnData.FileItem)x;
-			CDBurnData.FileItem item2 = (CDBurnData.FileItem)y;
+			CDBurnData.FileItem other = (CDBurnData.FileItem)y;
 
-			if (item.IsDirectory == item2.IsDirectory)
+			if (item.IsDirectory == other.IsDirectory)
 			{
-				if (item2.Name.Equals(".."))
+				if (other.Name.Equals(".."))
 					return 1;
 				if (item.Name.Equals(".."))
 					return -1;
 
 				if (_direction == ListSortDirection.Ascending)
-					return item.TargetName.CompareTo(item2.TargetName);
+					return item.TargetName.CompareTo(other.TargetName);
 				else
-					return item2.TargetName.CompareTo(item.TargetName);
+					return other.TargetName.CompareTo(item.TargetName);
 			}
 			else
 			{
@@ -515,18 +515,18 @@ namespace CalleVex.Widget.CDBurn
 		public int Compare(object x, object y)
 		{
 			CDBurnData.FileItem item = (CDBurnData.FileItem)x;
-			CDBurnData.FileItem item2 = (CDBurnData.FileItem)y;
+			CDBurnData.FileItem other = (CDBurnData.FileItem)y;
 
 			if (_direction == ListSortDirection.Ascending)
 			{
-				if (item.IsDirectory == item2.IsDirectory)
+				if (item.IsDirectory == other.IsDirectory)
 				{
-					if (item2.Name.Equals(".."))
+					if (other.Name.Equals(".."))
 						return 1;
 					if (item.Name.Equals(".."))
 						return -1;
 
-					TimeSpan totalTime = item.TimeLastWrite.Subtract(item2.TimeLastWrite);
+					TimeSpan totalTime = item.TimeLastWrite.Subtract(other.TimeLastWrite);
 
 					if (totalTime.TotalMilliseconds > 0)
 						return 1;
@@ -546,14 +546,14 @@ namespace CalleVex.Widget.CDBurn
 			}
 			else
 			{
-				if (item.IsDirectory == item2.IsDirectory)
+				if (item.IsDirectory == other.IsDirectory)
 				{
-					if (item2.Name.Equals(".."))
+					if (other.Name.Equals(".."))
 						return 1;
 					if (item.Name.Equals(".."))
 						return -1;
 
-					TimeSpan totalTime = item.TimeLastWrite.Subtract(item2.TimeLastWrite);
+					TimeSpan totalTime = item.TimeLastWrite.Subtract(other.TimeLastWrite);
 					if (totalTime.TotalMilliseconds > 0)
 						return -1;
 					else if (totalTime.TotalMilliseconds == 0)
