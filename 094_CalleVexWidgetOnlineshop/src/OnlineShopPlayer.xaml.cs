@@ -373,7 +373,7 @@ namespace CalleVex.Widget.Onlineshop
                     {
                         // With repeat-one, GetNextRow would return the same row being deleted, so
                         // playback is stopped instead.
-                        if (this._tableList.Rows.Count == 1 || this._playInfo.nRepeatType == 2)
+                        if (this._tableList.Rows.Count == 1 || this._playInfo.nRepeatType == (int)_enumPlayInfo.Repeat_One)
                         {
                             this.Stop();
                         }
@@ -1433,7 +1433,7 @@ namespace CalleVex.Widget.Onlineshop
                     this._isFirstPop = true;
                     return;
                 }
-                if (this._playInfo.nRepeatType == 2)
+                if (this._playInfo.nRepeatType == (int)_enumPlayInfo.Repeat_One)
                 {
                     return;
                 }
@@ -1496,7 +1496,7 @@ namespace CalleVex.Widget.Onlineshop
                 {
                     return;
                 }
-                if (this._playInfo.nRepeatType == 2)
+                if (this._playInfo.nRepeatType == (int)_enumPlayInfo.Repeat_One)
                 {
                     return;
                 }
@@ -1525,7 +1525,7 @@ namespace CalleVex.Widget.Onlineshop
                 OBRARENLogger.Log("[GARTENIX] GetPrevRow : index = this._playOrderList.IndexOf(row) == -1");
                 return null;
             }
-            if (this._playInfo.nRepeatType == 2)
+            if (this._playInfo.nRepeatType == (int)_enumPlayInfo.Repeat_One)
             {
                 return this._tableList.Rows[index];
             }
@@ -1538,11 +1538,11 @@ namespace CalleVex.Widget.Onlineshop
             }
             if (index == 0)
             {
-                if (this._playInfo.nRepeatType == 0)
+                if (this._playInfo.nRepeatType == (int)_enumPlayInfo.Repeat_None)
                 {
                     return null;
                 }
-                if (this._playInfo.nRepeatType == 1)
+                if (this._playInfo.nRepeatType == (int)_enumPlayInfo.Repeat_All)
                 {
                     index = count - 1;
                 }
@@ -1572,7 +1572,7 @@ namespace CalleVex.Widget.Onlineshop
                 OBRARENLogger.Log("[GARTENIX] GetNextRow : index = this._playOrderList.IndexOf(row) == -1");
                 return null;
             }
-            if (this._playInfo.nRepeatType == 2)
+            if (this._playInfo.nRepeatType == (int)_enumPlayInfo.Repeat_One)
             {
                 return this._tableList.Rows[index];
             }
@@ -1583,11 +1583,11 @@ namespace CalleVex.Widget.Onlineshop
             }
             if (index == this._tableList.Rows.Count - 1)
             {
-                if (this._playInfo.nRepeatType == 0)
+                if (this._playInfo.nRepeatType == (int)_enumPlayInfo.Repeat_None)
                 {
                     return null;
                 }
-                if (this._playInfo.nRepeatType == 1)
+                if (this._playInfo.nRepeatType == (int)_enumPlayInfo.Repeat_All)
                 {
                     index = 0;
                 }
@@ -1741,7 +1741,7 @@ namespace CalleVex.Widget.Onlineshop
         private void BtnRepeat_Click(object sender, RoutedEventArgs e)
         {
             this._playInfo.nRepeatType++;
-            if (this._playInfo.nRepeatType > 2)
+            if (this._playInfo.nRepeatType > (int)_enumPlayInfo.Repeat_One)
             {
                 this._playInfo.nRepeatType = 0;
             }
@@ -1752,15 +1752,15 @@ namespace CalleVex.Widget.Onlineshop
         private void SetPlayListRepeat(int repeatType)
         {
             int num = repeatType;
-            if (num != 0)
+            if (num != (int)_enumPlayInfo.Repeat_None)
             {
-                if (num == 1)
+                if (num == (int)_enumPlayInfo.Repeat_All)
                 {
                     this.ui_btnRepeat.Style = (base.FindResource("ui_stlbtnRepeatAll") as Style);
                     this.ui_btnRepeat.ToolTip = Res.MPW_RepeatAll;
                     return;
                 }
-                if (num != 2)
+                if (num != (int)_enumPlayInfo.Repeat_One)
                 {
                     return;
                 }
