@@ -1153,12 +1153,12 @@ namespace CalleVex.Widget.Onlineshop
                     this._isChangeInSource = true;
                     this.ui_sldMusic.Value = this._pcubeManager.GetPosition();
                     this._isChangeInSource = false;
-                    if (this._playInfo.nVisualType == 4)
+                    if (this._playInfo.nVisualType == (int)_enumPlayInfo.Visual_Spectrum)
                     {
                         this.ui_imgSpecrum.Source = this._spectrumAnalizer.GetSpectrumImage(20, this._pcubeManager.GetSpectrumBuffer(20, 100));
                     }
 
-                    if (this._playInfo.nVisualType == 5)
+                    if (this._playInfo.nVisualType == (int)_enumPlayInfo.Visual_Lyrics)
                     {
                         if (!this._playInfo.hasLyrics)
                         {
@@ -1805,15 +1805,15 @@ namespace CalleVex.Widget.Onlineshop
             this.ui_txtLyrics2.Visibility = Visibility.Hidden;
             switch (nTopType)
             {
-                case 3:
+                case (int)_enumPlayInfo.Visual_Title:
                     this.ui_txtTitle.Visibility = Visibility.Visible;
                     this.ui_rdbTitle.IsChecked = new bool?(true);
                     break;
-                case 4:
+                case (int)_enumPlayInfo.Visual_Spectrum:
                     this.ui_imgSpecrum.Visibility = Visibility.Visible;
                     this.ui_rdbSpectrum.IsChecked = new bool?(true);
                     break;
-                case 5:
+                case (int)_enumPlayInfo.Visual_Lyrics:
                     this.ui_txtLyrics1.Visibility = Visibility.Visible;
                     this.ui_txtLyrics2.Visibility = Visibility.Visible;
                     this.ui_rdbLyrics.IsChecked = new bool?(true);
@@ -2161,19 +2161,19 @@ namespace CalleVex.Widget.Onlineshop
 
         private void ui_rdbTitle_Click(object sender, RoutedEventArgs e)
         {
-            this._playInfo.nVisualType = 3;
+            this._playInfo.nVisualType = (int)_enumPlayInfo.Visual_Title;
             this.SetTopType(this._playInfo.nVisualType);
         }
 
         private void ui_rdbSpectrum_Click(object sender, RoutedEventArgs e)
         {
-            this._playInfo.nVisualType = 4;
+            this._playInfo.nVisualType = (int)_enumPlayInfo.Visual_Spectrum;
             this.SetTopType(this._playInfo.nVisualType);
         }
 
         private void ui_rdbLyrics_Click(object sender, RoutedEventArgs e)
         {
-            this._playInfo.nVisualType = 5;
+            this._playInfo.nVisualType = (int)_enumPlayInfo.Visual_Lyrics;
             this.SetTopType(this._playInfo.nVisualType);
         }
     }
