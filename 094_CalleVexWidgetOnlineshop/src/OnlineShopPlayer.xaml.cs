@@ -828,13 +828,13 @@ namespace CalleVex.Widget.Onlineshop
             // Any preview state (paused 1, playing 2, ended 3) is torn down, and the controls that
             // preview mode disabled are re-enabled, before the stream track loads. An ended
             // preview is already stopped, so it is not stopped again.
-            if (this._mediaElementPlayState == 2 || this._mediaElementPlayState == 1 || this._mediaElementPlayState == 3)
+            if (this._mediaElementPlayState == (int)_enumMediaElementState.MEDIA_PLAYING || this._mediaElementPlayState == (int)_enumMediaElementState.MEDIA_PAUSED || this._mediaElementPlayState == (int)_enumMediaElementState.MEDIA_PLAYENDED)
             {
-                if (this._mediaElementPlayState != 3)
+                if (this._mediaElementPlayState != (int)_enumMediaElementState.MEDIA_PLAYENDED)
                 {
                     this._sliderTimer.Stop();
                     this.bellPlayer.Stop();
-                    this._mediaElementPlayState = 0;
+                    this._mediaElementPlayState = (int)_enumMediaElementState.MEDIA_STOPPED;
                 }
                 this.ui_btnRepeat.IsEnabled = true;
                 this.ui_btnShuffle.IsEnabled = true;
@@ -1222,7 +1222,7 @@ namespace CalleVex.Widget.Onlineshop
                 this._currentItem = null;
             }
             this._playInfo.hasLyrics = false;
-            if (this._mediaElementPlayState == 0)
+            if (this._mediaElementPlayState == (int)_enumMediaElementState.MEDIA_STOPPED)
             {
                 this.ui_btnPlay.Dispatcher.Invoke(DispatcherPriority.Normal, new System.Action(delegate
                 {
@@ -1240,7 +1240,7 @@ namespace CalleVex.Widget.Onlineshop
             base.Dispatcher.Invoke(DispatcherPriority.Normal, new System.Action(delegate
             {
                 this.ui_sldMusic.Value = 0.0;
-                if (this._mediaElementPlayState == 0)
+                if (this._mediaElementPlayState == (int)_enumMediaElementState.MEDIA_STOPPED)
                 {
                     this.ui_txtTitle.Text = string.Empty;
                     this.ui_txtDuration.Text = "00:00";
@@ -1293,7 +1293,7 @@ namespace CalleVex.Widget.Onlineshop
             // stream player, unless the change came from code. While stopped (_playState 1), the
             // slider snaps back to 0. During a preview, the slider value is used as milliseconds
             // for the preview position.
-            if (this._mediaElementPlayState == 0 || this._mediaElementPlayState == 3)
+            if (this._mediaElementPlayState == (int)_enumMediaElementState.MEDIA_STOPPED || this._mediaElementPlayState == (int)_enumMediaElementState.MEDIA_PLAYENDED)
             {
                 if (!this._isChangeInSource)
                 {
@@ -1324,7 +1324,7 @@ namespace CalleVex.Widget.Onlineshop
                 this.BtnMute_Click(sender, e);
                 return;
             }
-            if (this._mediaElementPlayState == 0)
+            if (this._mediaElementPlayState == (int)_enumMediaElementState.MEDIA_STOPPED)
             {
                 // The stream player gets a tenth of the slider value, so 0–2 on the slider becomes
                 // 0–0.2. The preview element gets half, so 0–2 becomes 0–1, MediaElement's full
@@ -1342,22 +1342,22 @@ namespace CalleVex.Widget.Onlineshop
                 // _mediaElementPlayState follows _enumMediaElementState order: 0 stopped, 1
                 // paused, 2 playing, 3 ended. Non-zero means a ringtone preview owns the play
                 // button.
-                if (this._mediaElementPlayState != 0)
+                if (this._mediaElementPlayState != (int)_enumMediaElementState.MEDIA_STOPPED)
                 {
-                    if (this._mediaElementPlayState == 2)
+                    if (this._mediaElementPlayState == (int)_enumMediaElementState.MEDIA_PLAYING)
                     {
                         this._sliderTimer.Stop();
                         this.bellPlayer.Pause();
-                        this._mediaElementPlayState = 1;
+                        this._mediaElementPlayState = (int)_enumMediaElementState.MEDIA_PAUSED;
                         this.ui_btnPlay.ToolTip = Res.CMN_PlayBack;
                         this.ui_btnPlay.IsChecked = new bool?(false);
                         return;
                     }
-                    if (this._mediaElementPlayState == 1 || this._mediaElementPlayState == 3)
+                    if (this._mediaElementPlayState == (int)_enumMediaElementState.MEDIA_PAUSED || this._mediaElementPlayState == (int)_enumMediaElementState.MEDIA_PLAYENDED)
                     {
                         this._sliderTimer.Start();
                         this.bellPlayer.Play();
-                        this._mediaElementPlayState = 2;
+                        this._mediaElementPlayState = (int)_enumMediaElementState.MEDIA_PLAYING;
                         this.ui_sldMusic.IsEnabled = true;
                         this.ui_btnPlay.ToolTip = Res.CMN_Pause;
                         this.ui_btnPlay.IsChecked = new bool?(true);
@@ -1635,7 +1635,7 @@ namespace CalleVex.Widget.Onlineshop
             this._playInfo.isMute = !this._playInfo.isMute;
             if (this._playInfo.isMute)
             {
-                if (this._mediaElementPlayState == 0)
+                if (this._mediaElementPlayState == (int)_enumMediaElementState.MEDIA_STOPPED)
                 {
                     this._pcubeManager.SetVolume(0.0);
                 }
@@ -1647,7 +1647,7 @@ namespace CalleVex.Widget.Onlineshop
                 return;
             }
             this._playInfo.nVolume = this.ui_sldVolume.Value;
-            if (this._mediaElementPlayState == 0)
+            if (this._mediaElementPlayState == (int)_enumMediaElementState.MEDIA_STOPPED)
             {
                 this._pcubeManager.SetVolume(this._playInfo.nVolume);
             }
@@ -1700,7 +1700,7 @@ namespace CalleVex.Widget.Onlineshop
                     this.ui_txtEmptyList.Visibility = Visibility.Hidden;
                 }));
             }
-            else if (this._mediaElementPlayState == 0)
+            else if (this._mediaElementPlayState == (int)_enumMediaElementState.MEDIA_STOPPED)
             {
                 if (count == 0)
                 {
@@ -1835,7 +1835,7 @@ namespace CalleVex.Widget.Onlineshop
             }));
             if (count == 0 && this._currentItem == null)
             {
-                if (this._mediaElementPlayState == 0)
+                if (this._mediaElementPlayState == (int)_enumMediaElementState.MEDIA_STOPPED)
                 {
                     base.Dispatcher.Invoke(DispatcherPriority.Normal, new System.Action(delegate
                     {
@@ -2009,13 +2009,13 @@ namespace CalleVex.Widget.Onlineshop
         {
             if (this._mainWindow.IsConnected())
             {
-                if (this._mediaElementPlayState != 0)
+                if (this._mediaElementPlayState != (int)_enumMediaElementState.MEDIA_STOPPED)
                 {
-                    if (this._mediaElementPlayState == 2 && !isLogout)
+                    if (this._mediaElementPlayState == (int)_enumMediaElementState.MEDIA_PLAYING && !isLogout)
                     {
                         this._sliderTimer.Stop();
                         this.bellPlayer.Pause();
-                        this._mediaElementPlayState = 1;
+                        this._mediaElementPlayState = (int)_enumMediaElementState.MEDIA_PAUSED;
                         this.ui_btnPlay.ToolTip = Res.CMN_PlayBack;
                         this.ui_btnPlay.IsChecked = new bool?(false);
                         return;
@@ -2074,7 +2074,7 @@ namespace CalleVex.Widget.Onlineshop
             // _isFirstBuffering false lets the first BufferingEnded switch the play button to
             // "pause". Later buffering only restores the title.
             this._isFirstBuffering = false;
-            this._mediaElementPlayState = 2;
+            this._mediaElementPlayState = (int)_enumMediaElementState.MEDIA_PLAYING;
             if (!this.ui_btnPlay.IsEnabled)
             {
                 this.ui_btnPlay.IsEnabled = true;
@@ -2135,7 +2135,7 @@ namespace CalleVex.Widget.Onlineshop
                 this.ui_btnPlay.ToolTip = Res.CMN_PlayBack;
                 this.ui_btnPlay.IsChecked = new bool?(false);
             }));
-            this._mediaElementPlayState = 3;
+            this._mediaElementPlayState = (int)_enumMediaElementState.MEDIA_PLAYENDED;
             this._sliderTimer.Stop();
             this.bellPlayer.Stop();
         }
