@@ -73,7 +73,7 @@ namespace CalleVex.Widget.MusicPlayer
                     // With one playable song left, or repeat type 2, there is no other song to
                     // move on to, so playback stops; otherwise the next row becomes current and
                     // the flag lets playback switch songs once the row is gone.
-                    if (GetPlayableCount() == 1 || _playInfo.nRepeatType == 2)
+                    if (GetPlayableCount() == 1 || _playInfo.nRepeatType == (int)_enumPlayInfo.Repeat_One)
                     {
                         Stop();
                     }
