@@ -1065,7 +1065,7 @@ namespace CalleVex.Widget.Onlineshop
         {
             // _playState 3 is treated as playing, and 8 or 1 as finished or stopped. Any other
             // state does nothing on this tick.
-            if (this._pcubeManager._playState == 3)
+            if (this._pcubeManager._playState == (int)PcubeManager._enumPlayState.PCUBE_PLAYING)
             {
                 // The sign-in and subscription check runs once per track, after more than 60
                 // elapsed units of play. SetPlayInfo clears _isCheckedLogin, so every newly loaded
@@ -1140,7 +1140,7 @@ namespace CalleVex.Widget.Onlineshop
                 }
                 // The state is read again because the check above may have paused or stopped the
                 // track on this same tick.
-                if (this._pcubeManager._playState == 3)
+                if (this._pcubeManager._playState == (int)PcubeManager._enumPlayState.PCUBE_PLAYING)
                 {
                     if (this._currentItem != null && this._currentItem.RowState != DataRowState.Detached && !this._currentItem.IsNull("Title"))
                     {
@@ -1198,7 +1198,7 @@ namespace CalleVex.Widget.Onlineshop
                 }
                 return;
             }
-            else if (this._pcubeManager._playState == 8 || this._pcubeManager._playState == 1)
+            else if (this._pcubeManager._playState == (int)PcubeManager._enumPlayState.PCUBE_COMPLETE || this._pcubeManager._playState == (int)PcubeManager._enumPlayState.PCUBE_STOPPED)
             {
                 this.ClearPlayInfo();
                 if (this._currentItem != null)
@@ -1297,7 +1297,7 @@ namespace CalleVex.Widget.Onlineshop
             {
                 if (!this._isChangeInSource)
                 {
-                    if (this._pcubeManager._playState == 1)
+                    if (this._pcubeManager._playState == (int)PcubeManager._enumPlayState.PCUBE_STOPPED)
                     {
                         this.ui_sldMusic.Value = 0.0;
                         return;
@@ -1366,14 +1366,14 @@ namespace CalleVex.Widget.Onlineshop
                 }
                 else
                 {
-                    if (this._pcubeManager._playState == 3)
+                    if (this._pcubeManager._playState == (int)PcubeManager._enumPlayState.PCUBE_PLAYING)
                     {
                         this._timerHandler.Stop();
                         this._pcubeManager.Pause();
                         this.ui_btnPlay.ToolTip = Res.CMN_PlayBack;
                         return;
                     }
-                    if (this._pcubeManager._playState == 2)
+                    if (this._pcubeManager._playState == (int)PcubeManager._enumPlayState.PCUBE_PAUSED)
                     {
                         this._timerHandler.Start();
                         this._pcubeManager.Play();
@@ -1693,7 +1693,7 @@ namespace CalleVex.Widget.Onlineshop
             {
                 count = this._tableList.Rows.Count;
             }));
-            if (this._pcubeManager._playState == 3 || this._pcubeManager._playState == 2)
+            if (this._pcubeManager._playState == (int)PcubeManager._enumPlayState.PCUBE_PLAYING || this._pcubeManager._playState == (int)PcubeManager._enumPlayState.PCUBE_PAUSED)
             {
                 base.Dispatcher.Invoke(DispatcherPriority.Normal, new System.Action(delegate
                 {
@@ -2021,7 +2021,7 @@ namespace CalleVex.Widget.Onlineshop
                         return;
                     }
                 }
-                else if (this._pcubeManager._playState == 3)
+                else if (this._pcubeManager._playState == (int)PcubeManager._enumPlayState.PCUBE_PLAYING)
                 {
                     this._timerHandler.Stop();
                     this.ui_btnPlay.ToolTip = Res.CMN_PlayBack;
@@ -2065,7 +2065,7 @@ namespace CalleVex.Widget.Onlineshop
         /// </summary>
         public void PhoneMusicPlay(string streamingUrl, string title)
         {
-            if (this._pcubeManager._playState == 3)
+            if (this._pcubeManager._playState == (int)PcubeManager._enumPlayState.PCUBE_PLAYING)
             {
                 this._timerHandler.Stop();
                 this._pcubeManager.Pause();
