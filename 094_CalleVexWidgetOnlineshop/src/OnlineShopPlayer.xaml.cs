@@ -937,8 +937,8 @@ namespace CalleVex.Widget.Onlineshop
 
         private bool GetIsNowPlay(DataRow row)
         {
-            bool flag;
-            return this.GetIsNowPlay(row, out flag);
+            bool isSuccess;
+            return this.GetIsNowPlay(row, out isSuccess);
         }
 
         private bool SetIsNowPlay(DataRow row, bool value)
