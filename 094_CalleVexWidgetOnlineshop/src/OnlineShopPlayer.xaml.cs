@@ -1173,16 +1173,16 @@ namespace CalleVex.Widget.Onlineshop
                         this._updateCounter++;
                         if (this._updateCounter > this._updateLyricsInterval)
                         {
-                            string text = null;
-                            string empty = null;
-                            bool flag = false;
+                            string lyricBuffer1 = null;
+                            string lyricBuffer2 = null;
+                            bool isNewLyrics = false;
 
                             if (this._currentItem != null && !this._currentItem.IsNull("LyricsURL"))
                             {
-                                if (this._lyrics.SetLyricsFromURL(this._currentItem["LyricsURL"].ToString()) && this._lyrics.GetLyricsByTime((long)this._pcubeManager.GetElapsed(), ref text, ref empty, ref flag))
+                                if (this._lyrics.SetLyricsFromURL(this._currentItem["LyricsURL"].ToString()) && this._lyrics.GetLyricsByTime((long)this._pcubeManager.GetElapsed(), ref lyricBuffer1, ref lyricBuffer2, ref isNewLyrics))
                                 {
-                                    this.ui_txtLyrics1.Text = empty;
-                                    this.ui_txtLyrics2.Text = text;
+                                    this.ui_txtLyrics1.Text = lyricBuffer2;
+                                    this.ui_txtLyrics2.Text = lyricBuffer1;
                                 }
                             }
                             else
