@@ -15,7 +15,7 @@ namespace CalleVex.Widget.MusicPlayer
             // Indexes 0 to 6 are level bars, 7 is the peak marker and 8 is the empty background.
             _EQArray = new BitmapImage[9];
             // Holds up to 20 bands; a bandCount above 20 runs past the end.
-            _prevSpectrumValue = new int[(int)20];
+            _prevSpectrumValue = new int[20];
 
             _EQArray[0] = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/CalleVex.Widget.MusicPlayer;component/images/player_eq_1.png"));
             _EQArray[1] = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/CalleVex.Widget.MusicPlayer;component/images/player_eq_2.png"));
