@@ -1200,7 +1200,7 @@ namespace CalleVex.Widget.CDRip
                     // total (folder plus file) are rejected here. The 60 characters of slack leave
                     // room for the prefix and counter that CheckTrackName may add later. Every
                     // offending name is collected, each followed by a comma.
-                    if (fullFileName.Length > (int)260 - 60)
+                    if (fullFileName.Length > 260 - 60)
                     {
                         strFiles += targetName + ",";
                         retValue = false;
