@@ -159,7 +159,7 @@ namespace CalleVex.Widget.ImageEditor.CustomControl
             if (parent == null) return;
 
             // Negative angles are stored as 0..360, e.g. -90 becomes 270.
-            if (angle < 0) angle += (double)360.0;
+            if (angle < 0) angle += 360.0;
 
             if (bonlytext == false)
             {
