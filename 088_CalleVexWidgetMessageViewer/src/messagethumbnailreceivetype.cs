@@ -461,8 +461,8 @@ namespace CalleVex.Widget.MessageViewer
         public object Convert(object value, Type targetType,
           object param, System.Globalization.CultureInfo culture)
         {
-            string flag = (string)value;
-            if (flag == "MMS")
+            string messageType = (string)value;
+            if (messageType == "MMS")
                 return Visibility.Visible;
             else
                 return Visibility.Collapsed;
