@@ -184,15 +184,15 @@ namespace com.elrotor.pc.allshare.media
 
 			// Devices are looked up by ID under the AV player type, so a viewer must be registered
 			// under that type to receive events.
-			ImageViewer imageviewer = (ImageViewer)(object)DeviceFinderImpl.findDevice(DeviceType.DEVICE_TYPE_AVPLAYER, deviceID);
+			ImageViewer imageviewer = (ImageViewer)DeviceFinderImpl.findDevice(DeviceType.DEVICE_TYPE_AVPLAYER, deviceID);
 
 			// Events for devices no longer known to the finder are dropped silently.
-			if (null == (object)imageviewer)
+			if (null == imageviewer)
 			{
 				return;
 			}
 
-			((ImageViewerImpl)(object)imageviewer).state = __get_state_response.state;
+			((ImageViewerImpl)imageviewer).state = __get_state_response.state;
 
 			// The cached state is updated before listeners are notified, so getViewerStateSync
 			// already reflects the new state inside the handler.
@@ -212,9 +212,9 @@ namespace com.elrotor.pc.allshare.media
 
 					string deviceID = Utilities.Marshal_PtrToStringUTF8(__show_response.device_id);
 
-					ImageViewer imageviewer = (ImageViewer)(object)DeviceFinderImpl.findDevice(DeviceType.DEVICE_TYPE_AVPLAYER, deviceID);
+					ImageViewer imageviewer = (ImageViewer)DeviceFinderImpl.findDevice(DeviceType.DEVICE_TYPE_AVPLAYER, deviceID);
 
-					if (null != (object)imageviewer)
+					if (null != imageviewer)
 					{
 						Content content = new Content();
 
@@ -230,7 +230,7 @@ namespace com.elrotor.pc.allshare.media
 						// failures without changing it.
 						if (ERROR.SUCCESS == err)
 						{
-							((ImageViewerImpl)(object)imageviewer).state = ImageViewerState.SHOWING;
+							((ImageViewerImpl)imageviewer).state = ImageViewerState.SHOWING;
 						}
 
 						imageviewer.OnShowResponseReceived(content, err);
@@ -243,13 +243,13 @@ namespace com.elrotor.pc.allshare.media
 
 					string deviceID = Utilities.Marshal_PtrToStringUTF8(__common_response.device_id);
 
-					ImageViewer imageviewer = (ImageViewer)(object)DeviceFinderImpl.findDevice(DeviceType.DEVICE_TYPE_AVPLAYER, deviceID);
+					ImageViewer imageviewer = (ImageViewer)DeviceFinderImpl.findDevice(DeviceType.DEVICE_TYPE_AVPLAYER, deviceID);
 
-					if (null != (object)imageviewer)
+					if (null != imageviewer)
 					{
 						if (ERROR.SUCCESS == err)
 						{
-							((ImageViewerImpl)(object)imageviewer).state = ImageViewerState.STOPPED;
+							((ImageViewerImpl)imageviewer).state = ImageViewerState.STOPPED;
 						}
 
 						imageviewer.OnStopResponseReceived(err);
@@ -262,13 +262,13 @@ namespace com.elrotor.pc.allshare.media
 
 					string deviceID = Utilities.Marshal_PtrToStringUTF8(__get_state_response.device_id);
 
-					ImageViewer imageviewer = (ImageViewer)(object)DeviceFinderImpl.findDevice(DeviceType.DEVICE_TYPE_AVPLAYER, deviceID);
+					ImageViewer imageviewer = (ImageViewer)DeviceFinderImpl.findDevice(DeviceType.DEVICE_TYPE_AVPLAYER, deviceID);
 
-					if (null != (object)imageviewer)
+					if (null != imageviewer)
 					{
 						if (ERROR.SUCCESS == err)
 						{
-							((ImageViewerImpl)(object)imageviewer).state = __get_state_response.state;
+							((ImageViewerImpl)imageviewer).state = __get_state_response.state;
 						}
 
 						imageviewer.OnDeviceChanged(__get_state_response.state, err);
@@ -281,7 +281,7 @@ namespace com.elrotor.pc.allshare.media
 
 					string deviceID = Utilities.Marshal_PtrToStringUTF8(__common_response.device_id);
 
-					ImageViewer imageviewer = (ImageViewer)(object)DeviceFinderImpl.findDevice(DeviceType.DEVICE_TYPE_AVPLAYER, deviceID);
+					ImageViewer imageviewer = (ImageViewer)DeviceFinderImpl.findDevice(DeviceType.DEVICE_TYPE_AVPLAYER, deviceID);
 
 					break;
                 }
@@ -291,7 +291,7 @@ namespace com.elrotor.pc.allshare.media
 
 					string deviceID = Utilities.Marshal_PtrToStringUTF8(__common_response.device_id);
 
-					ImageViewer imageviewer = (ImageViewer)(object)DeviceFinderImpl.findDevice(DeviceType.DEVICE_TYPE_AVPLAYER, deviceID);
+					ImageViewer imageviewer = (ImageViewer)DeviceFinderImpl.findDevice(DeviceType.DEVICE_TYPE_AVPLAYER, deviceID);
 
 					break;
                 }
