@@ -51,7 +51,7 @@ namespace com.elrotor.pc.allshare
 		/// </summary>
 		protected static void OnDeviceAdded(DeviceType deviceType, Device device)
 		{
-			if (null != (object)delDeviceAdded)
+			if (null != delDeviceAdded)
 			{
 				delDeviceAdded(deviceType, device);
 			}
@@ -59,7 +59,7 @@ namespace com.elrotor.pc.allshare
 
 		protected static void OnDeviceRemoved(DeviceType deviceType, Device device)
 		{
-			if (null != (object)delDeviceRemoved)
+			if (null != delDeviceRemoved)
 			{
 				delDeviceRemoved(deviceType, device);
 			}
