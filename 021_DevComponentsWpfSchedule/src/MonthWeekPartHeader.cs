@@ -198,7 +198,7 @@ namespace DevComponents.WpfSchedule
             // Days 1 to 7 each have four values: the label, the lunar text, visibility and the
             // cell date. The seven sets match the seven columns of a month view week and are meant
             // to be bound from the control template.
-            get { return (object)GetValue(Day1ContentProperty); }
+            get { return GetValue(Day1ContentProperty); }
             set { SetValue(Day1ContentProperty, value); }
         }
 
@@ -241,7 +241,7 @@ namespace DevComponents.WpfSchedule
         public object Day2Content
         {
             // The second day column; same four values as day 1.
-            get { return (object)GetValue(Day2ContentProperty); }
+            get { return GetValue(Day2ContentProperty); }
             set { SetValue(Day2ContentProperty, value); }
         }
 
@@ -278,7 +278,7 @@ namespace DevComponents.WpfSchedule
         public object Day3Content
         {
             // The third day column; same four values as day 1.
-            get { return (object)GetValue(Day3ContentProperty); }
+            get { return GetValue(Day3ContentProperty); }
             set { SetValue(Day3ContentProperty, value); }
         }
 
@@ -315,7 +315,7 @@ namespace DevComponents.WpfSchedule
         public object Day4Content
         {
             // The fourth day column; same four values as day 1.
-            get { return (object)GetValue(Day4ContentProperty); }
+            get { return GetValue(Day4ContentProperty); }
             set { SetValue(Day4ContentProperty, value); }
         }
 
@@ -352,7 +352,7 @@ namespace DevComponents.WpfSchedule
         public object Day5Content
         {
             // The fifth day column; same four values as day 1.
-            get { return (object)GetValue(Day5ContentProperty); }
+            get { return GetValue(Day5ContentProperty); }
             set { SetValue(Day5ContentProperty, value); }
         }
 
@@ -389,7 +389,7 @@ namespace DevComponents.WpfSchedule
         public object Day6Content
         {
             // The sixth day column; same four values as day 1.
-            get { return (object)GetValue(Day6ContentProperty); }
+            get { return GetValue(Day6ContentProperty); }
             set { SetValue(Day6ContentProperty, value); }
         }
 
@@ -427,7 +427,7 @@ namespace DevComponents.WpfSchedule
         {
             // The seventh and last day column; there is no eighth set, so a header always covers a
             // week of exactly seven days.
-            get { return (object)GetValue(Day7ContentProperty); }
+            get { return GetValue(Day7ContentProperty); }
             set { SetValue(Day7ContentProperty, value); }
         }
 
