@@ -310,12 +310,12 @@ namespace Kies.Common.MediaDB
                     }
 
                     var thumbnailImage = this.ImageHelper.LoadScaleDownImage(bmp, new Size(bmp.PixelWidth, bmp.PixelHeight), ImagingProperties.KiesDefaultThumbnailSize);
-                    FileStream stream5 = new FileStream(thumbnaiLocalPath, FileMode.Create);
+                    FileStream thumbnailStream = new FileStream(thumbnaiLocalPath, FileMode.Create);
                     JpegBitmapEncoder encoder = new JpegBitmapEncoder();
                     encoder.QualityLevel = 100;
                     encoder.Frames.Add(BitmapFrame.Create(thumbnailImage));
-                    encoder.Save(stream5);
-                    stream5.Close();
+                    encoder.Save(thumbnailStream);
+                    thumbnailStream.Close();
                     ms.Close();
 
                     ms = null;                    
