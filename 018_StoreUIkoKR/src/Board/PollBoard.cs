@@ -238,9 +238,9 @@ namespace StoreUI_ko_KR.Board
                     string reviewSeq = xml.SelectSingleNode("CprSeq").InnerText;
                     string url = string.Format("{0}/xml/poll/contentPollReview.xml?reviewAction=D&reviewSeq={1}",
                                 StoreUITemplate.XAML_DOMAIN, reviewSeq);
-                    IntPtr result2 = IntPtr.Zero;
+                    IntPtr pageData = IntPtr.Zero;
 
-                    Utils.GetPage(url, out result2);
+                    Utils.GetPage(url, out pageData);
 
                     ReviewProvider.Refresh();
                 }
