@@ -494,15 +494,15 @@ namespace DevComponents.WpfSchedule
                     }
                 case eDateNavigationType.Month:
                     {
-                        string str = "MMMM", str2 = "";
+                        string startFormat = "MMMM", endFormat = "";
                         // The year is shown when the range is a single month starting on day 1, or
                         // when it crosses a year boundary. For example, 1 Mar to 31 Mar 23:59
                         // shows "March 2024". The && binds tighter than ||.
                         if (start.Day == 1 && start.AddMonths(1) >= end || end.Year != start.Year)
-                            str = "MMMM yyyy";
-                        string result = start.ToString(str, format);
-                        if (!String.IsNullOrEmpty(str2))
-                            result += " - " + end.ToString(str2, format);
+                            startFormat = "MMMM yyyy";
+                        string result = start.ToString(startFormat, format);
+                        if (!String.IsNullOrEmpty(endFormat))
+                            result += " - " + end.ToString(endFormat, format);
                         Content = result;
                         break;
                     }
