@@ -771,21 +771,21 @@ namespace CalleVex.Media.Play
             }
             else
             {
-                bool result1 = Bass.BASS_ChannelStop(this._stream);
-                if (!result1)
+                bool stopped = Bass.BASS_ChannelStop(this._stream);
+                if (!stopped)
                 {
                     OBRARENLogger.Log("[BassManager] Stop : Bass.BASS_ChannelStop()");
                     OBRARENLogger.Log(Enum.GetName(typeof(BASSError), Bass.BASS_ErrorGetCode()));
                 }
 
-                bool result2 = Bass.BASS_StreamFree(this._stream);
-                if (!result2)
+                bool freed = Bass.BASS_StreamFree(this._stream);
+                if (!freed)
                 {
                     OBRARENLogger.Log("[BassManager] Stop : Bass.BASS_StreamFree()");
                     OBRARENLogger.Log(Enum.GetName(typeof(BASSError), Bass.BASS_ErrorGetCode()));
                 }
 
-                return result1;
+                return stopped;
             }
         }
 
@@ -814,21 +814,21 @@ namespace CalleVex.Media.Play
             }
             else
             {
-                bool result1 = Bass.BASS_ChannelStop(this._stream);
-                if (!result1)
+                bool stopped = Bass.BASS_ChannelStop(this._stream);
+                if (!stopped)
                 {
                     OBRARENLogger.Log("[BassManager] Stop : Bass.BASS_ChannelStop()");
                     OBRARENLogger.Log(Enum.GetName(typeof(BASSError), Bass.BASS_ErrorGetCode()));
                 }
 
-                bool result2 = Bass.BASS_StreamFree(this._stream);
-                if (!result2)
+                bool freed = Bass.BASS_StreamFree(this._stream);
+                if (!freed)
                 {
                     OBRARENLogger.Log("[BassManager] Stop : Bass.BASS_StreamFree()");
                     OBRARENLogger.Log(Enum.GetName(typeof(BASSError), Bass.BASS_ErrorGetCode()));
                 }
 
-                return result1;
+                return stopped;
             }
         }
 
