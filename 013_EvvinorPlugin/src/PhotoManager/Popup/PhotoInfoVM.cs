@@ -87,9 +87,9 @@ namespace Kies.Plugin.PhotoManager.Popup
             ImageMetadata metadata = null;
             // EXIF and location are filled only when metadata is found; otherwise IsExif and
             // IsLocation stay false and their strings stay null.
-            bool flag = _pluginHost.MetadataManager.GetDetailImageMetadata(filepath, out metadata);
+            bool hasMetadata = _pluginHost.MetadataManager.GetDetailImageMetadata(filepath, out metadata);
 
-            if (flag == true)
+            if (hasMetadata == true)
             {
                 ShowExifInfo(metadata);
                 ShowLocationInfo(metadata);
