@@ -81,12 +81,12 @@ namespace CalleVex.Media.MetaData
                     byte mask = (byte)(0x80 >> (k & 0x7));
                     // Bitmap must hold at least Width*Height entries in the same row-major order
                     // that Convert(Bitmap) writes, or this index runs past the end.
-                    bool flag = wbmp.Bitmap[i];
+                    bool isSet = wbmp.Bitmap[i];
                     i++;
 
                     // Every bit is written explicitly, set or cleared, so the result does not
                     // depend on what the locked buffer held beforehand.
-                    if (flag == true)
+                    if (isSet == true)
                         line[index] |= mask;
                     else
                         line[index] &= (byte)(mask ^ 0xFF);
