@@ -2052,12 +2052,12 @@ namespace Kies.Common.MediaDB
             if (findIndex > 0)
             {
                 temp = RFCString.Remove(findIndex);
-                string temp1 = RFCString.Substring(findIndex);
+                string offsetText = RFCString.Substring(findIndex);
                 // The division is done on integers, so only whole hours survive. "+0900" gives 900
                 // / 100 = 9, and "+0530" gives 5, not 5.5. That number of hours is then
                 // subtracted, so 04:00 +0900 becomes 19:00 on the previous day.
                 int offset;
-                if (!int.TryParse(temp1, out offset))
+                if (!int.TryParse(offsetText, out offset))
                 {
                     return DateTime.MinValue;
                 }
