@@ -96,9 +96,9 @@ namespace Kies.Plugin.CrashBroker
                             _deviceHelper.Delete(_conInfo, CrashBrokerForTarget_SLP.PATH_REPORT, null, null);
                             OBRARENLogger.OutputDebugString("[jordan]<Crash_SLP> Callback_Trans : " + String.Format("{0} folder deleted", CrashBrokerForTarget_SLP.PATH_REPORT));
                         }
-                        catch (Exception arg)
+                        catch (Exception ex)
                         {
-                            OBRARENLogger.OutputDebugString("[jordan]<SLP> Delete file error : " + arg.Message);
+                            OBRARENLogger.OutputDebugString("[jordan]<SLP> Delete file error : " + ex.Message);
                         }
                     }
                 }
@@ -126,14 +126,14 @@ namespace Kies.Plugin.CrashBroker
             {
                 // The leading backslash is trimmed so that the first segment is "slp_debug" and
                 // not an empty string.
-                string[] array = filePath.TrimStart(new char[]
+                string[] pathParts = filePath.TrimStart(new char[]
                 {
                     '\\'
                 }).Split(new char[]
                 {
                     '\\'
                 });
-                if (array.Length == 4 && array[0].Equals("slp_debug") && array[2].Equals("send"))
+                if (pathParts.Length == 4 && pathParts[0].Equals("slp_debug") && pathParts[2].Equals("send"))
                 {
                     result = true;
                 }
@@ -149,13 +149,13 @@ namespace Kies.Plugin.CrashBroker
                 {
                     return;
                 }
-                foreach (IDeviceConnectionInfo current in _deviceHelper.Device.DeviceConnectionList)
+                foreach (IDeviceConnectionInfo info in _deviceHelper.Device.DeviceConnectionList)
                 {
                     // The first connection whose volume is named CRASH or DATA is used, and the
                     // rest are ignored.
-                    if (current.DisplayVolumeName.Equals("CRASH") || current.DisplayVolumeName.Equals("DATA"))
+                    if (info.DisplayVolumeName.Equals("CRASH") || info.DisplayVolumeName.Equals("DATA"))
                     {
-                        _conInfo = current;
+                        _conInfo = info;
                         // The size is reset before each listing because it is summed across
                         // callbacks.
                         _transferFileSize = 0uL;
