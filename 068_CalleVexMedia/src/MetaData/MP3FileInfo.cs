@@ -842,7 +842,7 @@ namespace CalleVex.Media.MetaData
             }
 
             byte[] tagStream = ReadByteFromDRMFile((int)tagSize, 0, (int)SeekPosition.begin);
-            object callbackdata = (object)tagStream;
+            object callbackdata = tagStream;
             _mp3Lib.Parse_ID3Tag(callbackdata, tagStream.Length);
             if (_mp3Lib.Title.Length == 0)
             {
