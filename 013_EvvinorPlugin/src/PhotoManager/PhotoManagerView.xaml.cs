@@ -144,7 +144,7 @@ namespace Kies.Plugin.PhotoManager
 		/// </summary>
 		public void SortupdateBack()
 		{
-			if (((UserControl)this.ui_grdEmptyView).Visibility == Visibility.Visible)
+			if (this.ui_grdEmptyView.Visibility == Visibility.Visible)
 			{
 				this.Sortupdate = false;
 				return;
@@ -159,7 +159,7 @@ namespace Kies.Plugin.PhotoManager
 				// view.
 				System.Windows.Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Render, new System.Action(() =>
 				{
-					((SortableListView)this.ui_lsvPhotoList).Sort(this.ListSortType, this.ui_lsvPhotoList);
+					this.ui_lsvPhotoList.Sort(this.ListSortType, this.ui_lsvPhotoList);
 				}));
 			}
 			else if (this.ui_lsvPhotoList.CurrentViewType == ViewType.THUMBNAIL_VIEW)
@@ -421,7 +421,7 @@ namespace Kies.Plugin.PhotoManager
 			base.OnInitialized(e);
 
 			// The saved view type is stored as a number, hence the byte cast before the enum.
-			this.ChangeListType((ViewType)(byte)Settings.Default.PhotoListViewType);
+			this.ChangeListType((ViewType)Settings.Default.PhotoListViewType);
 
 			//화일의 종류 버튼 flicker 방지를 위해(생성 시점에 결정)
 			var vm = this.DataContext as PhotoManagerVM;
@@ -460,7 +460,7 @@ namespace Kies.Plugin.PhotoManager
 			this.ui_lsvPhotoList.PreviewMouseUp += new System.Windows.Input.MouseButtonEventHandler(ui_lsvPhotoList_PreviewMouseUp);
 			this.ui_lsvPhotoList.PreviewMouseDown += new System.Windows.Input.MouseButtonEventHandler(ui_lsvPhotoList_PreviewMouseDown);
 			this.ui_lsvPhotoList.PreviewKeyDown += new System.Windows.Input.KeyEventHandler(ui_lsvPhotoList_PreviewKeyDown);
-			((SortableListView)this.ui_lsvPhotoList).SortChangedEvent += new SortableListView.SortChanged(ui_lsvList_SortChangedEvent);
+			this.ui_lsvPhotoList.SortChangedEvent += new SortableListView.SortChanged(ui_lsvList_SortChangedEvent);
 			this.ui_lsvPhotoList.IsEnabledChanged += new DependencyPropertyChangedEventHandler(ui_lsvPhotoList_IsEnabledChanged);
 			this.ui_lsvPhotoList.SelectionChanged += new SelectionChangedEventHandler(ui_lsvPhotoList_SelectionChanged);
 			if (this.ui_grdEmptyView != null)
@@ -478,7 +478,7 @@ namespace Kies.Plugin.PhotoManager
 			this.ui_lsvPhotoList.PreviewMouseUp -= new System.Windows.Input.MouseButtonEventHandler(ui_lsvPhotoList_PreviewMouseUp);
 			this.ui_lsvPhotoList.PreviewMouseDown -= new System.Windows.Input.MouseButtonEventHandler(ui_lsvPhotoList_PreviewMouseDown);
 			this.ui_lsvPhotoList.PreviewKeyDown -= new System.Windows.Input.KeyEventHandler(ui_lsvPhotoList_PreviewKeyDown);
-			((SortableListView)this.ui_lsvPhotoList).SortChangedEvent -= new SortableListView.SortChanged(ui_lsvList_SortChangedEvent);
+			this.ui_lsvPhotoList.SortChangedEvent -= new SortableListView.SortChanged(ui_lsvList_SortChangedEvent);
 			this.ui_lsvPhotoList.IsEnabledChanged -= new DependencyPropertyChangedEventHandler(ui_lsvPhotoList_IsEnabledChanged);
 			this.ui_lsvPhotoList.SelectionChanged -= new SelectionChangedEventHandler(ui_lsvPhotoList_SelectionChanged);
 			if (this.ui_grdEmptyView != null)
@@ -538,7 +538,7 @@ namespace Kies.Plugin.PhotoManager
 				}
 
 
-				if ((ViewType)(byte)Settings.Default.PhotoListViewType == ViewType.LIST_VIEW)
+				if ((ViewType)Settings.Default.PhotoListViewType == ViewType.LIST_VIEW)
 				{
 					ui_rdb_List.IsChecked = true;
 					ChangeListType(ViewType.LIST_VIEW);
@@ -1771,7 +1771,7 @@ namespace Kies.Plugin.PhotoManager
 		/// </summary>
 		private void ChangeListType(ViewType listViewKind)
 		{
-			if (((UserControl)this.ui_grdEmptyView).Visibility == Visibility.Visible)
+			if (this.ui_grdEmptyView.Visibility == Visibility.Visible)
 				return;
 
 			ui_rdb_List.IsChecked = false;
@@ -1802,7 +1802,7 @@ namespace Kies.Plugin.PhotoManager
 				// is in place first.
 				Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Render, new System.Action(() =>
 				{
-					((SortableListView)this.ui_lsvPhotoList).Sort(ListSortType, this.ui_lsvPhotoList);
+					this.ui_lsvPhotoList.Sort(ListSortType, this.ui_lsvPhotoList);
 					ListViewOverlayVirtualizerHelper.SetUpdater(this.ui_lsvPhotoList, ItemsSourceUpdater.Instance);
 					ListViewOverlayVirtualizerHelper.SetIsOverlayVirtualization(this.ui_lsvPhotoList, true);
 					this.ui_OverLayListView.UpdatePartView();
@@ -1842,7 +1842,7 @@ namespace Kies.Plugin.PhotoManager
 		/// </summary>
 		private void ChangeGroupDescription()
 		{
-			if ((ViewType)(byte)Settings.Default.PhotoListViewType == ViewType.LIST_VIEW)
+			if ((ViewType)Settings.Default.PhotoListViewType == ViewType.LIST_VIEW)
 			{
 				return;
 			}
