@@ -131,7 +131,7 @@ namespace Kies.Plugin.PhotoManager
             // that a later load builds a fresh one.
             if (null == this.MainView)
             {
-                this.MainView = new PhotoManagerView() as UserControl;
+                this.MainView = new PhotoManagerView();
                 this.MainView.DataContext = PluginMainVM;
             }
 
@@ -379,13 +379,13 @@ namespace Kies.Plugin.PhotoManager
                 {
                     // Columns without a header are skipped in both lists, which keeps the pairing
                     // intact.
-                    if ((item as GridViewColumn).Header != null)
+                    if (item.Header != null)
                     {
                         // Header text is displayed in the current language, so it is mapped back
                         // to its resource name. That way the saved layout still matches after the
                         // language changes.
-                        Settings.Default.PhotoColumnHeader.Add(((this.MainView as PhotoManagerView).GetResourceName((item as GridViewColumn).Header.ToString())));
-                        Settings.Default.PhotoColumnHeaderSize.Add((item as GridViewColumn).Width);
+                        Settings.Default.PhotoColumnHeader.Add(((this.MainView as PhotoManagerView).GetResourceName(item.Header.ToString())));
+                        Settings.Default.PhotoColumnHeaderSize.Add(item.Width);
                     }
                 }
                 PhotoManagerView pv = this.MainView as PhotoManagerView;
