@@ -50,7 +50,7 @@ namespace Kies.Plugin.PhotoManager
         {
             // FindName on the template needs the template to be applied, which is why this lookup
             // waits for Loaded rather than the constructor.
-            ControlTemplate ct = this.SlidePhotoList.Template as ControlTemplate;
+            ControlTemplate ct = this.SlidePhotoList.Template;
             var findItem = ct.FindName("ui_sliderPoint", this.SlidePhotoList);
             ui_ListBoxScrollView = findItem as ScrollViewer;
             this.SlidePhotoList.SizeChanged += new SizeChangedEventHandler(SlidePhotoList_SizeChanged);
