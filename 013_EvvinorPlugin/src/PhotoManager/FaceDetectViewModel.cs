@@ -114,7 +114,7 @@ namespace Kies.Plugin.PhotoManager
 			faceView.lblPath.Content = "";
 			if (_ImageList.Count > _ItemIndex && _ItemIndex >= 0)
 			{
-				ImageItem item = _ImageList[_ItemIndex] as ImageItem;
+				ImageItem item = _ImageList[_ItemIndex];
                 if (File.Exists(item.path) == false)
                     return;
 
@@ -213,7 +213,7 @@ namespace Kies.Plugin.PhotoManager
                             IntPtr vectpr1 = FaceEngineInterface.Face_FtsExGetFeatureVector(ptr1, int.Parse(source.Width.ToString()), int.Parse(source.Height.ToString()), 0);
                             // The vector is copied out while the engine is still initialised,
                             // before Face_DelnitFaceEngine runs.
-                            Marshal.Copy(vectpr1, vectorFace, 0, (int)vectorLength);
+                            Marshal.Copy(vectpr1, vectorFace, 0, vectorLength);
                             Console.WriteLine();
                         }
 					}
