@@ -399,7 +399,7 @@ namespace com.elrotor.pc.allshare.media
 
                 // startingTime is cast to int. On the remote and web paths it is passed without a
                 // cast.
-                returnValue = asf_avplayer_play_local_content(device_id, filepath, (int)content.startingTime);
+                returnValue = asf_avplayer_play_local_content(device_id, filepath, content.startingTime);
                 Marshal.FreeHGlobal(filepath);
             }
             else if (content.contentType == ContentType.REMOTE_CONTENT)
