@@ -150,7 +150,7 @@ namespace StoreUI_ko_KR.Board
             {
                 // ContentSeq comes from the currently loaded review page and identifies the poll
                 // the review is posted to.
-                string seq = ((XmlDataProvider)this.ReviewProvider).Document.SelectSingleNode("/MSOnlineshop/PageInfo/ContentSeq").InnerText;
+                string seq = this.ReviewProvider.Document.SelectSingleNode("/MSOnlineshop/PageInfo/ContentSeq").InnerText;
                 string cpseq = CbxList.SelectedValue as string;
                 // The review text is URL-escaped so Korean text and characters such as & cannot
                 // break the query string.
@@ -194,14 +194,14 @@ namespace StoreUI_ko_KR.Board
 
 
                 // 평가글은 최신순으로 나오므로 1페이지의 글들을 refresh해준다. 
-                if (((XmlDataProvider)this.ReviewProvider).Document.SelectSingleNode("/MSOnlineshop/PageInfo/CurrentPage").InnerText == "1")
+                if (this.ReviewProvider.Document.SelectSingleNode("/MSOnlineshop/PageInfo/CurrentPage").InnerText == "1")
                 {
                     this.ReviewProvider.Refresh();
                 }
                 else
                 {
-                    ((XmlDataProvider)this.ReviewProvider).Source = new Uri(
-                            Regex.Replace(((XmlDataProvider)this.ReviewProvider).Source.ToString(), "currentPage=[0-9]+", "currentPage=1"));
+                    this.ReviewProvider.Source = new Uri(
+                            Regex.Replace(this.ReviewProvider.Source.ToString(), "currentPage=[0-9]+", "currentPage=1"));
                 }
 
                 // Resets the form to its placeholder state; the TextChanged triggered by this
