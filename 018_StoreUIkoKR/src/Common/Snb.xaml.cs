@@ -137,7 +137,7 @@ namespace StoreUI_ko_KR.Common
         {
             // Walks every descendant element in document order, so a Second is linked to the
             // latest First and a Third to the latest Second before it.
-            XPathNodeIterator firstIterator = firstNav.SelectDescendants(XPathNodeType.Element, false) as XPathNodeIterator;
+            XPathNodeIterator firstIterator = firstNav.SelectDescendants(XPathNodeType.Element, false);
             SnbMenuItem firstBox = null;
             SnbMenuItem SecondBox = null;
             StackPanel Box = null;
@@ -152,7 +152,7 @@ namespace StoreUI_ko_KR.Common
                     {
                         param.parent = firstBox;
                         param.node = SnbMenuItem.MenuNode.Dummy;
-                        MakeMenuItem(param, Box as StackPanel);
+                        MakeMenuItem(param, Box);
                     }
 
                     Box = new StackPanel();
@@ -167,7 +167,7 @@ namespace StoreUI_ko_KR.Common
                             param.parent = null;
                             param.node = SnbMenuItem.MenuNode.First;
                             param.menuName = firstIterator.Current.Value;
-                            firstBox = MakeMenuItem(param, Box as StackPanel);
+                            firstBox = MakeMenuItem(param, Box);
                             rootPanel.Children.Add(Box);
                         }
                     }                    
@@ -201,7 +201,7 @@ namespace StoreUI_ko_KR.Common
                     // MakeMenuItem then throws on panel.Children.Add.
                     param.parent = firstBox;
                     param.node = SnbMenuItem.MenuNode.Second;
-                    SecondBox = MakeMenuItem(param, Box as StackPanel);
+                    SecondBox = MakeMenuItem(param, Box);
                 }
                 else if (firstIterator.Current.Name == "Third")
                 {
@@ -228,7 +228,7 @@ namespace StoreUI_ko_KR.Common
                     }
                     param.parent = SecondBox;
                     param.node = SnbMenuItem.MenuNode.Third;
-                    MakeMenuItem(param, Box as StackPanel);
+                    MakeMenuItem(param, Box);
                 }
             }
 
@@ -237,7 +237,7 @@ namespace StoreUI_ko_KR.Common
             param2 = new MENU_DATA();
             param2.parent = firstBox;
             param2.node = SnbMenuItem.MenuNode.Dummy;
-            MakeMenuItem(param2, Box as StackPanel);
+            MakeMenuItem(param2, Box);
         }
 
         /// <summary>
