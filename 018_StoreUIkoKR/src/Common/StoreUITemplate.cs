@@ -534,7 +534,7 @@ namespace StoreUI_ko_KR.Common
                     // N is non-DRM savebox, U is period download, M is multimedia savebox, C is
                     // cart download and B is savebox with the non-DRM default. Any other value, or
                     // a non-string DataContext, keeps Normal/NonDrm.
-                    if (this.DataContext != null && (string)this.DataContext.GetType().ToString() == "System.String")
+                    if (this.DataContext != null && this.DataContext.GetType().ToString() == "System.String")
                     {
                         switch (this.DataContext as String)
                         {
