@@ -91,7 +91,7 @@ namespace StoreUI_ko_KR.List
 		}
 		public static readonly DependencyProperty AnimateDurationProperty =
 			DependencyProperty.Register("AnimateDuration", typeof(double), typeof(WrapPanelControl),
-				new FrameworkPropertyMetadata((double)0d));
+				new FrameworkPropertyMetadata(0d));
 
 
 		/// <summary>
@@ -105,7 +105,7 @@ namespace StoreUI_ko_KR.List
 		}
 		public static readonly DependencyProperty AnimateAccelerationProperty =
 			DependencyProperty.Register("AnimateAcceleration", typeof(double), typeof(WrapPanelControl),
-				new FrameworkPropertyMetadata((double)0d));
+				new FrameworkPropertyMetadata(0d));
 
 
 		/// <summary>
@@ -119,7 +119,7 @@ namespace StoreUI_ko_KR.List
 		}
 		public static readonly DependencyProperty AnimateDecelerationProperty =
 			DependencyProperty.Register("AnimateDeceleration", typeof(double), typeof(WrapPanelControl),
-				new FrameworkPropertyMetadata((double)0d));
+				new FrameworkPropertyMetadata(0d));
 
 		#endregion
 
