@@ -1913,7 +1913,7 @@ namespace DevComponents.WpfSchedule
                     // An owner's own colour scheme and display name replace the defaults only when
                     // the model knows that owner key. Otherwise the raw key is shown and an
                     // automatic colour is used.
-                    Owner owner = model.Owners[DisplayedOwners[index]] as Owner;
+                    Owner owner = model.Owners[DisplayedOwners[index]];
                     if (owner != null)
                     {
                         if (owner.ColorScheme != eCalendarColor.Automatic)
