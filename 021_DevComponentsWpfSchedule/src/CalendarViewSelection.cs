@@ -76,7 +76,7 @@ namespace DevComponents.WpfSchedule
                     {
                         foreach (FrameworkElement element in Selection.GetSelectedElements())
                         {
-                            UIElement container = element as UIElement;
+                            UIElement container = element;
                             if (container != null)
                             {
                                 // Hit-testing against each selected element's own render bounds,
@@ -126,7 +126,7 @@ namespace DevComponents.WpfSchedule
                     {
                         foreach (FrameworkElement element in Selection.GetSelectedElements())
                         {
-                            UIElement container = element as UIElement;
+                            UIElement container = element;
                             if (container != null)
                             {
                                 Point containerPos = e.GetPosition(container);
