@@ -431,7 +431,7 @@ namespace DevComponents.WpfSchedule
         {
             RoutedEventArgs eventArgs = new RoutedEventArgs(UserDateChangedEvent);
             eventArgs.Source = new UserChangedEventArgs(this.StartDate, EndDate);
-            OnUserDateChanged((RoutedEventArgs)eventArgs);
+            OnUserDateChanged(eventArgs);
         }
         public static readonly RoutedEvent UserDateChangedEvent;
 
