@@ -594,7 +594,7 @@ namespace DevComponents.WpfSchedule
                 // item's column count. Later items reuse the same table.
                 if (sliceInfo[s].ColumnUsed == null)
                 {
-                    sliceInfo[s].ColumnUsed = new bool[MaxSliceNumberInSpan((UIElement)elem, halfHourSliceCount)];
+                    sliceInfo[s].ColumnUsed = new bool[MaxSliceNumberInSpan(elem, halfHourSliceCount)];
                     sliceInfo[s].ColumnPositions = new double[sliceInfo[s].ColumnUsed.Length];
                     double x = defaultX;
                     // Column width is floored so columns never exceed innerWidth. Example: 300
@@ -616,7 +616,7 @@ namespace DevComponents.WpfSchedule
                     rect.X = sliceInfo[span.StartSlice].ColumnPositions[col];
                     // Width spans the spare columns too: column width * (slice columns - item's
                     // max + 1). Example: 3 columns with an item max of 2 gives 100 * 2 = 200.
-                    rect.Width = Math.Floor(innerWidth / sliceInfo[span.StartSlice].ColumnPositions.Length) * (sliceInfo[span.StartSlice].ColumnPositions.Length - MaxSliceNumberInSpan((UIElement)elem, halfHourSliceCount) + 1);
+                    rect.Width = Math.Floor(innerWidth / sliceInfo[span.StartSlice].ColumnPositions.Length) * (sliceInfo[span.StartSlice].ColumnPositions.Length - MaxSliceNumberInSpan(elem, halfHourSliceCount) + 1);
                     for (int s = span.StartSlice; s <= span.EndSlice; s++)
                     {
                         // Only columns at or right of the chosen position are marked, on every
