@@ -418,7 +418,7 @@ namespace DevComponents.WpfSchedule
                     }
 
                     if (view.Parent == null)
-                        multiDayViewPanel.Children.Add((UIElement)view);
+                        multiDayViewPanel.Children.Add(view);
                 }
             }
             return multiDayViewPanel.Children.Count;
