@@ -128,7 +128,7 @@ namespace DevComponents.WpfSchedule
             // padding gives 680.
             Size panelDesiredSize = new Size(Math.Max(0, double.IsInfinity(availableSize.Width) || double.IsNaN(availableSize.Width) || availableSize.Width == 0 ? 800 : Math.Round(availableSize.Width - Padding.Left - Padding.Right)), 0);
             // Height starts at 0 and is built up from the children below.
-            UIElementCollection children = this.InternalChildren as UIElementCollection;
+            UIElementCollection children = this.InternalChildren;
             Size childConstraint = new Size(panelDesiredSize.Width, double.PositiveInfinity);
             DateTime displayFromDate = this.DisplayFromDate;
             DateTime displayToDate = this.DisplayFromDate.AddDays(this.DisplayNumberOfDays);
