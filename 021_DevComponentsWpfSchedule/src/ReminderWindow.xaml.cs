@@ -16,7 +16,7 @@ namespace DevComponents.WpfSchedule
         {
             get
             {
-                return (ReminderControl)ReminderDisplayControl;
+                return ReminderDisplayControl;
             }
         }
     }
