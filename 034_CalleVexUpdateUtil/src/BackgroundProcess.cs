@@ -1030,7 +1030,7 @@ namespace CalleVex.Update.Util
             {
                 foreach (string ele in _regFileList)
                 {
-                    string regPath = (string)ele;
+                    string regPath = ele;
                     if (_installRunHandler != null) _installRunHandler(Path.GetFileName(regPath), false);
                     ResigtrationCom(regPath);
                 }
@@ -1038,7 +1038,7 @@ namespace CalleVex.Update.Util
                 AdminCmdAgent cmdAgent = new AdminCmdAgent();
                 foreach (string ele in _executeFileList)
                 {
-                    string regPath = (string)ele;
+                    string regPath = ele;
                     if (_installRunHandler != null) _installRunHandler(Path.GetFileName(regPath), false);
                     string exePath = regPath;
                     cmdAgent.RunAt(exePath, directoryPath);
@@ -1080,7 +1080,7 @@ namespace CalleVex.Update.Util
 
                 foreach (string ele in _usbFileList)
                 {
-                    string regPath = (string)ele;
+                    string regPath = ele;
                     if (_installRunHandler != null) _installRunHandler(Path.GetFileName(regPath), true); // 디바이스 드라이버는 Gap(true) 불 필요.
                     string exePath = regPath;
                     if (Environment.OSVersion.Version.Major == 5 && Environment.OSVersion.Version.Minor == 1
@@ -2226,7 +2226,7 @@ namespace CalleVex.Update.Util
                                         _updateFileInfoTable.Add(tmpGroupName, arrlFileInfo);
                                     }
                                     else
-                                        arrlFileInfo = (ArrayList)_updateFileInfoTable[tmpGroupName];
+                                        arrlFileInfo = _updateFileInfoTable[tmpGroupName];
 
                                     XmlNodeList tmpChildNode = node.ChildNodes;
 
