@@ -65,7 +65,7 @@ namespace Kies.Common.AllShare
 
                     if (this.CurrentSelectedDeviceChangedEvent != null)
                     {
-                        this.CurrentSelectedDeviceChangedEvent(previousDevice as IAllShareDevice, _currentSelectedDevice);
+                        this.CurrentSelectedDeviceChangedEvent(previousDevice, _currentSelectedDevice);
                     }
                 }
             }
