@@ -422,7 +422,7 @@ namespace Kies.Common.MediaDB
                             DBSchema schema;
                             LoadScheme(SchemePath, out schema);
                             DBManager.SetPrimaryKey(this.ItemsTable, schema);
-                            ((PhotoTableMigrator)(DataTableMigrator)this).PhotoDatePicturedMigrate();
+                            ((PhotoTableMigrator)this).PhotoDatePicturedMigrate();
                         }
 
                         if (str == "IsLastPlayedContinue")
@@ -430,7 +430,7 @@ namespace Kies.Common.MediaDB
                             DBSchema schema;
                             LoadScheme(SchemePath, out schema);
                             DBManager.SetPrimaryKey(this.ItemsTable, schema);
-                            ((VideoTableMigrator)(DataTableMigrator)this).LastPlayedContinueMigrate();
+                            ((VideoTableMigrator)this).LastPlayedContinueMigrate();
                         }
 
                         if (str == "ThumbnailPath" || str == "AlbumArtLocalPath")
@@ -441,15 +441,15 @@ namespace Kies.Common.MediaDB
 
                             if (this is PhotoTableMigrator)
                             {
-                                ((PhotoTableMigrator)(DataTableMigrator)this).PhotoThumbnailMigrate();
+                                ((PhotoTableMigrator)this).PhotoThumbnailMigrate();
                             }
                             else if (this is MusicTableMigrator)
                             {
-                                ((MusicTableMigrator)(DataTableMigrator)this).MusicAlbumArtMigrate();
+                                ((MusicTableMigrator)this).MusicAlbumArtMigrate();
                             }
                             else if (this is VideoTableMigrator)
                             {
-                                ((VideoTableMigrator)(DataTableMigrator)this).VideoThumbnailMigrate();
+                                ((VideoTableMigrator)this).VideoThumbnailMigrate();
                             }
                         }
                     }
