@@ -65,7 +65,7 @@ namespace Kies.Common.MediaDB
             {
                 if (_podcastChannelsTable == null)
                 {
-                    _podcastChannelsTable = _hostManager.GetTable(_podcastChannelsTableName) as DataTable;
+                    _podcastChannelsTable = _hostManager.GetTable(_podcastChannelsTableName);
                 }
                 return _podcastChannelsTable;
             }
@@ -76,7 +76,7 @@ namespace Kies.Common.MediaDB
             {
                 if (_podcastGroupsTable == null)
                 {
-                    _podcastGroupsTable = _hostManager.GetTable(_podcastGroupsTableName) as DataTable;
+                    _podcastGroupsTable = _hostManager.GetTable(_podcastGroupsTableName);
                 }
                 return _podcastGroupsTable;
             }
@@ -87,7 +87,7 @@ namespace Kies.Common.MediaDB
             {
                 if (_podcastMediasTable == null)
                 {
-                    _podcastMediasTable = _hostManager.GetTable(_podcastMediasTableName) as DataTable;
+                    _podcastMediasTable = _hostManager.GetTable(_podcastMediasTableName);
                 }
                 return _podcastMediasTable;
             }
@@ -98,7 +98,7 @@ namespace Kies.Common.MediaDB
             {
                 if (_podcastPostsTable == null)
                 {
-                    _podcastPostsTable = _hostManager.GetTable(_podcastPostsTableName) as DataTable;
+                    _podcastPostsTable = _hostManager.GetTable(_podcastPostsTableName);
                 }
                 return _podcastPostsTable;
             }
