@@ -222,7 +222,7 @@ namespace Kies.Common.MediaDB
 
                         if (childNodeName == "Configure")
                         {
-                            title = (string)iterator["Title"].InnerText;
+                            title = iterator["Title"].InnerText;
 
                             time1 = (iterator["Period"].Attributes.GetNamedItem("start")).Value.ToString();
                             time2 = (iterator["Period"].Attributes.GetNamedItem("end")).Value.ToString();
