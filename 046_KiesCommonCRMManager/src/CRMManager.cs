@@ -608,7 +608,7 @@ namespace Kies.Common.CRMManager
 					// If the stored count does not parse, it is left unchanged and not reset.
 					if (int.TryParse(row["Count"].ToString(), out _count))
 					{
-						row["Count"] = (int)(_count + 1);
+						row["Count"] = _count + 1;
 					}
 				}
 
