@@ -23,7 +23,7 @@ namespace BRANELOR.Thunder.Update
 
             if ((depObj as WaitProgress).sb != null)
             {
-                Storyboard s = (depObj as WaitProgress).sb as Storyboard;
+                Storyboard s = (depObj as WaitProgress).sb;
                 KeyTime t1 = KeyTime.FromTimeSpan(new TimeSpan(0));
                 // The half-period is truncated to whole seconds: 2 gives 1s, but 3 also gives 1s
                 // and 1 gives 0.
