@@ -12,8 +12,7 @@ namespace CalleVex.Network.ToWeb
 
 		public override string ToString()
 		{
-			string str = "ToWeb : " + Action.ToString() + " " + ErrorCode.ToString() + " " + InnerMessage;
-			return str;
+			return "ToWeb : " + Action.ToString() + " " + ErrorCode.ToString() + " " + InnerMessage;
 		}
 	}
 }
