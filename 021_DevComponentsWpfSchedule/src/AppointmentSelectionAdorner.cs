@@ -661,8 +661,7 @@ namespace DevComponents.WpfSchedule
 			if (av == null)
 				return null;
 
-			MonthWeekPart m = av.Parent as MonthWeekPart;
-			return m;
+			return av.Parent as MonthWeekPart;
 		}
 
 		/// <summary>
