@@ -396,7 +396,7 @@ namespace CalleVex.Network.ToWeb
                     fs.Close();
                     continue;
                 }
-                webRequest.Timeout = Math.Max(300 * 1000, (int)((long)(fs.Length / 1024) * 50));
+                webRequest.Timeout = Math.Max(300 * 1000, (int)((fs.Length / 1024) * 50));
                 long iTotalLen = ms.Length + fs.Length + ms2.Length;
                 webRequest.ContentLength = iTotalLen;
 
