@@ -1068,7 +1068,7 @@ namespace CalleVex.FirmwareUpdate
             TransferItem _item = new TransferItem();
             _item.filejob = job;
             _item.fileobj = fileobj;
-            _item.UploadPath = ((IFileSystemObject_)uploadTargetFolder).FullPath;
+            _item.UploadPath = uploadTargetFolder.FullPath;
             _item.FileType = (int)GetFileExtention(fileobj);
             _transferItems.Add(_item);
         }
@@ -1462,7 +1462,7 @@ namespace CalleVex.FirmwareUpdate
             string _short = fullpath.Substring(index + 1);
 
             var _upload = FileService_.CreateLocalFolderNode(_full, _short);
-            ((LocalFolder_)_upload).FileWatcherEnd();
+            _upload.FileWatcherEnd();
             return _upload;
         }
 
