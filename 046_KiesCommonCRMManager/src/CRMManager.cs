@@ -204,19 +204,19 @@ namespace Kies.Common.CRMManager
                     ms.Write(boundarybytes, 0, boundarybytes.Length);
 
                     string URL = "http://ccr.vendor.example/crashLog/upload/crashdata/usageProcessor.php";
-                    HttpWebRequest request2 = WebRequest.Create(URL) as HttpWebRequest;
+                    HttpWebRequest surveyRequest = WebRequest.Create(URL) as HttpWebRequest;
 
-                    request2.ContentType = "multipart/form-data; boundary=" + boundary;
-                    request2.Method = "POST";
-                    request2.KeepAlive = true;
-                    request2.Credentials = System.Net.CredentialCache.DefaultCredentials;
-                    request2.UserAgent = "QUAVILOR_KIES";
+                    surveyRequest.ContentType = "multipart/form-data; boundary=" + boundary;
+                    surveyRequest.Method = "POST";
+                    surveyRequest.KeepAlive = true;
+                    surveyRequest.Credentials = System.Net.CredentialCache.DefaultCredentials;
+                    surveyRequest.UserAgent = "QUAVILOR_KIES";
                     // The body is built completely in memory first so that its exact length is
                     // known before the request stream is opened.
-                    request2.ContentLength = ms.Length;
+                    surveyRequest.ContentLength = ms.Length;
 
                     // Write out the file contents
-                    Stream postStream = request2.GetRequestStream();
+                    Stream postStream = surveyRequest.GetRequestStream();
                     // The buffer is written after the memory stream was filled, so it must be
                     // rewound before it is read back.
                     ms.Position = 0;
@@ -228,7 +228,7 @@ namespace Kies.Common.CRMManager
 
                     // Send Msg
                     // Sends the HttpWebRequest and waits for a response.
-                    response = request2.GetResponse();
+                    response = surveyRequest.GetResponse();
                     Console.WriteLine(((HttpWebResponse)response).StatusDescription);
 
                     // Get the stream containing content returned by the server.
