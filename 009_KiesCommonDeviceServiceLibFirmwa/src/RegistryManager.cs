@@ -120,7 +120,7 @@ namespace Kies.Common.DeviceServiceLib.FirmwareUpdate.Common
 
         public static T GetValue<T>(string key, string item, T defaultValue)
         {
-            object value = Registry.GetValue(BuildPath(key), item, (object)defaultValue);
+            object value = Registry.GetValue(BuildPath(key), item, defaultValue);
             if (value == null)
             {
                 return defaultValue;
