@@ -314,7 +314,7 @@ namespace CalleVex.FirmwareUpdate.Common
                     // errors are only logged.
                     if (iConnection.ConnectionMode == ConnectionMode.DNSE || this.DevicePlatform.ToUpper().CompareTo("WINCE") == 0 || this.DevicePlatform.ToUpper().CompareTo("WINKR") == 0)
                     {
-                        ProfileAccessor profileAccessor = new ProfileAccessor((IDeviceConnection)iConnection);
+                        ProfileAccessor profileAccessor = new ProfileAccessor(iConnection);
                         IDeviceProfile deviceProfile = profileAccessor.GetDeviceProfile("Device");
 
                         string strModelName = deviceProfile.GetPropertyValue(0);
