@@ -29,7 +29,7 @@ namespace CalleVex.FirmwareUpdate.Downloader
         /// <summary>
         /// Holds the value read from the registry; -1 is used until a read happens.
         /// </summary>
-        private object _searchOrderConfig = (object)-1;
+        private object _searchOrderConfig = -1;
 
         // Kor 전용 Emergency Mode choise
         public EmergencyKeyType emergencyKeyType = EmergencyKeyType.UNKNOWN;
