@@ -114,27 +114,27 @@ namespace Kies.Common.MediaPlay
                 }
                 else
                 {
-                    string str3 = this.BassManager.GetLastErrorStr();
-                    OBRARENLogger.Log("[BassPlayerAdaptor] Open Error : " + str3);
-                    base.Error(new Exception("파일을 열수 없습니다. : " + str3));
+                    string lastErrorStr = this.BassManager.GetLastErrorStr();
+                    OBRARENLogger.Log("[BassPlayerAdaptor] Open Error : " + lastErrorStr);
+                    base.Error(new Exception("파일을 열수 없습니다. : " + lastErrorStr));
                 }
             }
             else
             {
-                string str4 = this.BassManager.GetLastErrorStr();
-                base.Error(new Exception("파일을 열수 없습니다. : " + str4));
+                string lastErrorStr = this.BassManager.GetLastErrorStr();
+                base.Error(new Exception("파일을 열수 없습니다. : " + lastErrorStr));
             }
             return this.IsOpen;
         }
 
         public override bool Pause()
         {
-            bool isOpen = this.BassManager.Pause();
-            if (isOpen)
+            bool isPaused = this.BassManager.Pause();
+            if (isPaused)
             {
                 base.Pause();
             }
-            return isOpen;
+            return isPaused;
         }
 
         public override bool Play()
@@ -147,8 +147,8 @@ namespace Kies.Common.MediaPlay
             }
             if (this.IsOpen)
             {
-                bool flag2 = this.BassManager.Play();
-                if (flag2)
+                bool isPlaying = this.BassManager.Play();
+                if (isPlaying)
                 {
                     // PlayStart reapplies the stored volume, so each newly opened stream starts at
                     // the user's level.
@@ -179,8 +179,8 @@ namespace Kies.Common.MediaPlay
             }
             if (this.IsOpen)
             {
-                bool flag2 = this.BassManager.Play();
-                if (flag2)
+                bool isPlaying = this.BassManager.Play();
+                if (isPlaying)
                 {
                     this.PlayStart();
                     base.Play(isInvokePlayEvent);
@@ -229,12 +229,12 @@ namespace Kies.Common.MediaPlay
         public override bool Seek(TimeSpan time)
         {
             double pos = time.TotalSeconds / this.Total.TotalSeconds;
-            bool flag = this.BassManager.SetPosition(pos);
-            if (flag)
+            bool isPositionSet = this.BassManager.SetPosition(pos);
+            if (isPositionSet)
             {
                 base.Seek(time);
             }
-            return flag;
+            return isPositionSet;
         }
 
         /// <summary>
@@ -251,12 +251,12 @@ namespace Kies.Common.MediaPlay
 
         public override bool Stop()
         {
-            bool flag = this.BassManager.Stop();
-            if (flag)
+            bool isStopped = this.BassManager.Stop();
+            if (isStopped)
             {
                 base.Stop();
             }
-            return flag;
+            return isStopped;
         }
 
         /// <summary>
