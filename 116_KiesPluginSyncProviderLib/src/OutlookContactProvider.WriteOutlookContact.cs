@@ -130,10 +130,10 @@ namespace Kies.Plugin.SyncProviderLib
 			string num;
 			string name;
 			string telniducustom;
-			foreach (TelNumber num1 in item.TelNum)
+			foreach (TelNumber telNumber in item.TelNum)
 			{
-				num = SyncHelper.AddHypenNumber(num1.Value);		
-                switch (num1.Type)
+				num = SyncHelper.AddHypenNumber(telNumber.Value);		
+                switch (telNumber.Type)
                 {
                     case TelNumber.TEL_TYPE.WORK_MOBILE:
                         name = TelNumber.TEL_TYPE.TEL_CELL.ToString();
@@ -142,12 +142,12 @@ namespace Kies.Plugin.SyncProviderLib
                         name = TelNumber.TEL_TYPE.TEL_HOME.ToString();
                         break;
                     default:
-                        name = num1.Type.ToString();
+                        name = telNumber.Type.ToString();
                         break;
                 }
 
 				//shortcut field make
-				if (num1.TelShortCut != -1)
+				if (telNumber.TelShortCut != -1)
 				{
                     // The property name is "shortcut/" plus the type name plus the digits of the
                     // number, e.g. TEL_CELL with "010-1234-5678" gives
@@ -160,9 +160,9 @@ namespace Kies.Plugin.SyncProviderLib
 					contact.UserProperties.Add(telniducustom, Microsoft.Office.Interop.Outlook.OlUserPropertyType.olText, false, "telshortcut");
 					// The property is looked up again by name to store the shortcut value. A
 					// TelShortCut of -1 means there is no shortcut.
-					contact.UserProperties.Find(telniducustom, true).Value = num1.TelShortCut;
+					contact.UserProperties.Find(telniducustom, true).Value = telNumber.TelShortCut;
 				}
-				switch (num1.Type)
+				switch (telNumber.Type)
 				{
 					case TelNumber.TEL_TYPE.TEL_CELL:
 					case TelNumber.TEL_TYPE.WORK_MOBILE:
