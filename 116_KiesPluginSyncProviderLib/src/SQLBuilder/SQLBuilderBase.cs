@@ -827,8 +827,8 @@ namespace Kies.Plugin.SyncProviderLib.SQLBuilder
 		private static void GetCalendarFromMirroDB(CalendarItem item, string value, string sFieldName, CalendarEnumType calType)
 		{
 			int result;
-			DateTime result2;
-			bool result3;
+			DateTime dateValue;
+			bool boolValue;
 			switch (sFieldName)
 			{
 			case "ID":
@@ -850,10 +850,10 @@ namespace Kies.Plugin.SyncProviderLib.SQLBuilder
 				item.Location = value;
 				break;
 			case "START_DATE":
-				item.StartTime = ((!DateTime.TryParse(value, out result2)) ? DateTime.MinValue : result2);
+				item.StartTime = ((!DateTime.TryParse(value, out dateValue)) ? DateTime.MinValue : dateValue);
 				break;
 			case "END_DATE":
-				item.EndTime = ((!DateTime.TryParse(value, out result2)) ? DateTime.MinValue : result2);
+				item.EndTime = ((!DateTime.TryParse(value, out dateValue)) ? DateTime.MinValue : dateValue);
 				break;
 			case "ALARM_TYPE":
 				item.AlarmType = value;
@@ -867,7 +867,7 @@ namespace Kies.Plugin.SyncProviderLib.SQLBuilder
 			case "ALARM_TIME":
 				if (value != null && value.Length > 0)
 				{
-					item.AlarmTargetDate = ((!DateTime.TryParse(value, out result2)) ? DateTime.MinValue : result2);
+					item.AlarmTargetDate = ((!DateTime.TryParse(value, out dateValue)) ? DateTime.MinValue : dateValue);
 				}
 				else
 				{
@@ -910,7 +910,7 @@ namespace Kies.Plugin.SyncProviderLib.SQLBuilder
 				{
 					if (value != null && value.Length > 0)
 					{
-						item.RecurrenceExpireDate = ((!DateTime.TryParse(value, out result2)) ? DateTime.MinValue : result2);
+						item.RecurrenceExpireDate = ((!DateTime.TryParse(value, out dateValue)) ? DateTime.MinValue : dateValue);
 					}
 					else
 					{
@@ -966,13 +966,13 @@ namespace Kies.Plugin.SyncProviderLib.SQLBuilder
 				{
 					// Only text that bool.TryParse accepts, such as "True" or "false", sets the
 					// flag; "1" reads as false.
-					item.IsAllDay = ((!bool.TryParse(value, out result3)) ? false : result3);
+					item.IsAllDay = ((!bool.TryParse(value, out boolValue)) ? false : boolValue);
 				}
 				break;
 			case "ALARM_TARGET_DATE":
 				if (value != null && value.Length > 0)
 				{
-					item.AlarmTargetDate = ((!DateTime.TryParse(value, out result2)) ? DateTime.MinValue : result2);
+					item.AlarmTargetDate = ((!DateTime.TryParse(value, out dateValue)) ? DateTime.MinValue : dateValue);
 				}
 				else
 				{
@@ -988,7 +988,7 @@ namespace Kies.Plugin.SyncProviderLib.SQLBuilder
 			case "ALARM_BEFORETARGET_TIME":
 				if (value != null && value.Length > 0)
 				{
-					item.AlarmBeforeTargetTime = ((!DateTime.TryParse(value, out result2)) ? DateTime.MinValue : result2);
+					item.AlarmBeforeTargetTime = ((!DateTime.TryParse(value, out dateValue)) ? DateTime.MinValue : dateValue);
 				}
 				else
 				{
@@ -998,7 +998,7 @@ namespace Kies.Plugin.SyncProviderLib.SQLBuilder
 			case "RECURRENCE_EVERY_DATE":
 				if (value != null && value.Length > 0)
 				{
-					item.RecurrenceEveryDate = ((!DateTime.TryParse(value, out result2)) ? DateTime.MinValue : result2);
+					item.RecurrenceEveryDate = ((!DateTime.TryParse(value, out dateValue)) ? DateTime.MinValue : dateValue);
 				}
 				else
 				{
@@ -1015,7 +1015,7 @@ namespace Kies.Plugin.SyncProviderLib.SQLBuilder
 				item.Status = value.ToString();
 				break;
 			case "LAST_MODIFIED":
-				item.SavedTime = ((!DateTime.TryParse(value, out result2)) ? DateTime.MinValue : result2);
+				item.SavedTime = ((!DateTime.TryParse(value, out dateValue)) ? DateTime.MinValue : dateValue);
 				item.LastModificationTime = item.SavedTime;
 				break;
 			case "ICON_TYPE":
@@ -1041,7 +1041,7 @@ namespace Kies.Plugin.SyncProviderLib.SQLBuilder
 			case "EXDATE":
 				if (value != null && value.Length > 0)
 				{
-					item.ExDate = ((!DateTime.TryParse(value, out result2)) ? DateTime.MinValue : result2);
+					item.ExDate = ((!DateTime.TryParse(value, out dateValue)) ? DateTime.MinValue : dateValue);
 				}
 				else
 				{
@@ -1122,8 +1122,8 @@ namespace Kies.Plugin.SyncProviderLib.SQLBuilder
 					value = reader.GetValue(i).ToString();
 				}
 				int result;
-				DateTime result2;
-				bool result3;
+				DateTime dateValue;
+				bool boolValue;
 				switch (reader.GetName(i))
 				{
 				case "ID":
@@ -1147,7 +1147,7 @@ namespace Kies.Plugin.SyncProviderLib.SQLBuilder
 				case "START_DATE":
 					if (value != null && value.Length > 0)
 					{
-						calendarItem.StartTime = ((!DateTime.TryParse(value, out result2)) ? DateTime.MinValue : result2);
+						calendarItem.StartTime = ((!DateTime.TryParse(value, out dateValue)) ? DateTime.MinValue : dateValue);
 					}
 					else
 					{
@@ -1157,7 +1157,7 @@ namespace Kies.Plugin.SyncProviderLib.SQLBuilder
 				case "END_DATE":
 					if (value != null && value.Length > 0)
 					{
-						calendarItem.EndTime = ((!DateTime.TryParse(value, out result2)) ? DateTime.MinValue : result2);
+						calendarItem.EndTime = ((!DateTime.TryParse(value, out dateValue)) ? DateTime.MinValue : dateValue);
 					}
 					else
 					{
@@ -1176,7 +1176,7 @@ namespace Kies.Plugin.SyncProviderLib.SQLBuilder
 				case "ALARM_TIME":
 					if (value != null && value.Length > 0)
 					{
-						calendarItem.AlarmTargetDate = ((!DateTime.TryParse(value, out result2)) ? DateTime.MinValue : result2);
+						calendarItem.AlarmTargetDate = ((!DateTime.TryParse(value, out dateValue)) ? DateTime.MinValue : dateValue);
 					}
 					else
 					{
@@ -1216,7 +1216,7 @@ namespace Kies.Plugin.SyncProviderLib.SQLBuilder
 					{
 						if (value != null && value.Length > 0)
 						{
-							calendarItem.RecurrenceExpireDate = ((!DateTime.TryParse(value, out result2)) ? DateTime.MinValue : result2);
+							calendarItem.RecurrenceExpireDate = ((!DateTime.TryParse(value, out dateValue)) ? DateTime.MinValue : dateValue);
 						}
 						else
 						{
@@ -1267,13 +1267,13 @@ namespace Kies.Plugin.SyncProviderLib.SQLBuilder
 				case "ISALLDAY":
 					if (value.Length > 0)
 					{
-						calendarItem.IsAllDay = ((!bool.TryParse(value, out result3)) ? false : result3);
+						calendarItem.IsAllDay = ((!bool.TryParse(value, out boolValue)) ? false : boolValue);
 					}
 					break;
 				case "ALARM_TARGET_DATE":
 					if (value != null && value.Length > 0)
 					{
-						calendarItem.AlarmTargetDate = ((!DateTime.TryParse(value, out result2)) ? DateTime.MinValue : result2);
+						calendarItem.AlarmTargetDate = ((!DateTime.TryParse(value, out dateValue)) ? DateTime.MinValue : dateValue);
 					}
 					else
 					{
@@ -1289,7 +1289,7 @@ namespace Kies.Plugin.SyncProviderLib.SQLBuilder
 				case "ALARM_BEFORETARGET_TIME":
 					if (value != null && value.Length > 0)
 					{
-						calendarItem.AlarmBeforeTargetTime = ((!DateTime.TryParse(value, out result2)) ? DateTime.MinValue : result2);
+						calendarItem.AlarmBeforeTargetTime = ((!DateTime.TryParse(value, out dateValue)) ? DateTime.MinValue : dateValue);
 					}
 					else
 					{
@@ -1299,7 +1299,7 @@ namespace Kies.Plugin.SyncProviderLib.SQLBuilder
 				case "RECURRENCE_EVERY_DATE":
 					if (value != null && value.Length > 0)
 					{
-						calendarItem.RecurrenceEveryDate = ((!DateTime.TryParse(value, out result2)) ? DateTime.MinValue : result2);
+						calendarItem.RecurrenceEveryDate = ((!DateTime.TryParse(value, out dateValue)) ? DateTime.MinValue : dateValue);
 					}
 					else
 					{
@@ -1316,7 +1316,7 @@ namespace Kies.Plugin.SyncProviderLib.SQLBuilder
 					calendarItem.Status = value.ToString();
 					break;
 				case "LAST_MODIFIED":
-					calendarItem.SavedTime = ((!DateTime.TryParse(value, out result2)) ? DateTime.MinValue : result2);
+					calendarItem.SavedTime = ((!DateTime.TryParse(value, out dateValue)) ? DateTime.MinValue : dateValue);
 					calendarItem.LastModificationTime = calendarItem.SavedTime;
 					break;
 				case "ICON_TYPE":
@@ -1342,7 +1342,7 @@ namespace Kies.Plugin.SyncProviderLib.SQLBuilder
 				case "EXDATE":
 					if (value != null && value.Length > 0)
 					{
-						calendarItem.ExDate = ((!DateTime.TryParse(value, out result2)) ? DateTime.MinValue : result2);
+						calendarItem.ExDate = ((!DateTime.TryParse(value, out dateValue)) ? DateTime.MinValue : dateValue);
 					}
 					else
 					{
