@@ -613,10 +613,8 @@ namespace Kies.Plugin.SyncProviderLib.SQLBuilder
 							// next line; the two calls must stay together and in this order.
 							MemoItem.CreateMemoQuery((MemoItem)data, supportCreateDate, dataProvider.DeviceConnection, TwoPhoneMode.Basic);
 							MemDBRecord memDBRecord = memDBTable.NewRecord(0uL, MemoItem.Fields, (List<object>)MemoItem.Values);
-							int result2 = 0;
 							memDBTable.InsertRecord(memDBRecord);
-							result2 = (int)memDBRecord.LUID;
-							return result2;
+							return (int)memDBRecord.LUID;
 						}
 						string sQuery2 = MemoItem.CreateMemoQuery((MemoItem)data, supportCreateDate, dataProvider.DeviceConnection, TwoPhoneMode.Basic);
 						OleDbCommand oleDbCommand = new OleDbCommand(sQuery2, conn);
@@ -725,10 +723,8 @@ namespace Kies.Plugin.SyncProviderLib.SQLBuilder
 						// below uses the flag read from the device profile.
 						MemoItem.CreateMemoQuery(memoItem, memoItem.SupportCreateDate, dataProvider.DeviceConnection, TwoPhoneMode.Basic);
 						MemDBRecord memDBRecord = memDBTable.NewRecord((ulong)memoItem.RecordID, MemoItem.Fields, (List<object>)MemoItem.Values);
-						int result = 0;
 						memDBTable.UpdateRecord(memDBRecord);
-						result = (int)memDBRecord.LUID;
-						return result;
+						return (int)memDBRecord.LUID;
 					}
 					return UpdateMemo(conn, (MemoItem)data, Uri, supportCreateDate);
 				}
