@@ -27,7 +27,7 @@ namespace Kies.Plugin.SyncProviderLib
         protected void ModifyCategoryForAllContact(string sName, string tName)
         {
             MAPIFolder folder;
-            MAPIFolder folder2;
+            MAPIFolder selectedFolder;
             if (this._bAllFolders)
             {
                 foreach (KeyValuePair<string, MAPIFolder> pair in this._listAllFolders)
@@ -38,12 +38,12 @@ namespace Kies.Plugin.SyncProviderLib
             }
             else
             {
-                foreach (KeyValuePair<string, MAPIFolder> pair2 in this._listAllFolders)
+                foreach (KeyValuePair<string, MAPIFolder> pair in this._listAllFolders)
                 {
-                    if (this._folderList.Contains(pair2.Key))
+                    if (this._folderList.Contains(pair.Key))
                     {
-                        folder2 = pair2.Value;
-                        this.ModifyCategoryForAllContact(folder2, sName, tName);
+                        selectedFolder = pair.Value;
+                        this.ModifyCategoryForAllContact(selectedFolder, sName, tName);
                     }
                 }
             }
@@ -52,11 +52,11 @@ namespace Kies.Plugin.SyncProviderLib
         private void ModifyCategoryForAllContact(MAPIFolder folder, string sName, string tName)
         {
             ContactItem item;
-            foreach (object obj2 in folder.Items)
+            foreach (object folderItem in folder.Items)
             {
-                if (obj2 is ContactItem)
+                if (folderItem is ContactItem)
                 {
-                    item = obj2 as ContactItem;
+                    item = folderItem as ContactItem;
                     // The check and the replacement use substring matching. Every occurrence of
                     // the old name inside the category string is replaced, including inside longer
                     // names.
