@@ -1951,27 +1951,27 @@ namespace Kies.Plugin.SyncProviderLib
                 OleDbDataReader reader = cmd.ExecuteReader();
                 if (reader.Read())
                 {
-                    PhonebookItem item2 = _sqlBuilder.GetContact(reader);
-                    if (item2 == null)
+                    PhonebookItem phoneContact = _sqlBuilder.GetContact(reader);
+                    if (phoneContact == null)
                     {
                         return null;
                     }
                     //Group
                     if (SupportGroup)
                     {
-                        object retobj = FindGroupList(item2.RecordID);
+                        object retobj = FindGroupList(phoneContact.RecordID);
                         if (retobj != null)
                         {
                             List<PhoneBookGroupItem> grouplist = retobj as List<PhoneBookGroupItem>;
-                            if (item2.Groups == null)
+                            if (phoneContact.Groups == null)
                             {
-                                item2.Groups = new List<PhoneBookGroupItem>();
+                                phoneContact.Groups = new List<PhoneBookGroupItem>();
                             }
-                            item2.Groups = grouplist;
+                            phoneContact.Groups = grouplist;
                         }
                     }
 
-                    tm = new TransferContactMechanism(item2, outlookItem.Uri, outlookItem.MobileNumberUri, outlookItem.EmailAddressUri, outlookItem.MessengerAddressUri);
+                    tm = new TransferContactMechanism(phoneContact, outlookItem.Uri, outlookItem.MobileNumberUri, outlookItem.EmailAddressUri, outlookItem.MessengerAddressUri);
                     tm.OldContact = outlookItem.ItemOldData;
                 }
                 reader.Close();
@@ -3056,10 +3056,10 @@ namespace Kies.Plugin.SyncProviderLib
                 PhoneBookGroupItem grp = FindGroupItemByName(item.GroupName);
                 if (grp != null)
                 {
-                    PhoneBookGroupItem item2 = (PhoneBookGroupItem)(grp).Clone();
-                    newgrouplist.Add(item2);
+                    PhoneBookGroupItem groupCopy = (PhoneBookGroupItem)(grp).Clone();
+                    newgrouplist.Add(groupCopy);
                     count++;
-                    debugMessage += "'" + item2.GroupName + "', ";
+                    debugMessage += "'" + groupCopy.GroupName + "', ";
                     if (!multi || count == _groupInfo.MultiGroupMaxCount)
                     {
                         break;
@@ -3105,8 +3105,8 @@ namespace Kies.Plugin.SyncProviderLib
                     {
                         lstRetGroup = new List<PhoneBookGroupItem>();
                     }
-                    PhoneBookGroupItem item2 = (PhoneBookGroupItem)(group).Clone();
-                    lstRetGroup.Add(item2);
+                    PhoneBookGroupItem groupCopy = (PhoneBookGroupItem)(group).Clone();
+                    lstRetGroup.Add(groupCopy);
                 }
             }
             return lstRetGroup;
