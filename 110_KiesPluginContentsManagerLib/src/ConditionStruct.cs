@@ -245,7 +245,7 @@ namespace Kies.Plugin.ContentsManagerLib
         /// <summary>
         /// Boxed placeholder that every constructor replaces with a genre name.
         /// </summary>
-        private object _GenreSelectedItem = (object)0;
+        private object _GenreSelectedItem = 0;
         public object GenreSelectedItem
         {
             get
@@ -262,7 +262,7 @@ namespace Kies.Plugin.ContentsManagerLib
             }
         }
 
-        private object _BitrateSelectedItem1 = (object)0;
+        private object _BitrateSelectedItem1 = 0;
         public object BitrateSelectedItem1
         {
             get
@@ -279,7 +279,7 @@ namespace Kies.Plugin.ContentsManagerLib
             }
         }
 
-        private object _BitrateSelectedItem2 = (object)0;
+        private object _BitrateSelectedItem2 = 0;
         public object BitrateSelectedItem2
         {
             get
