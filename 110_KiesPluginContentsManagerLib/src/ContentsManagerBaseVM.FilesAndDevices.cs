@@ -737,13 +737,13 @@ namespace Kies.Plugin.ContentsManagerLib
                                 // 0, and the mask test below matches every file.
                                 EMediaType currentAddMediaType = (EMediaType)0;
 
-                                if (((object)this.Plugin).ToString() == "Kies.Plugin.PhotoManager.PhotoManager")
+                                if (this.Plugin.ToString() == "Kies.Plugin.PhotoManager.PhotoManager")
                                     currentAddMediaType = EMediaType.MT_PHOTO;
-                                else if (((object)Plugin).ToString() == "Kies.Plugin.VideoManager.VideoManager")
+                                else if (Plugin.ToString() == "Kies.Plugin.VideoManager.VideoManager")
                                     currentAddMediaType = EMediaType.MT_VIDEO;
-                                else if (((object)Plugin).ToString() == "Kies.Plugin.MusicManager.MusicManager")
+                                else if (Plugin.ToString() == "Kies.Plugin.MusicManager.MusicManager")
                                     currentAddMediaType = EMediaType.MT_AUDIO;
-                                else if (((object)this.Plugin).ToString() == "Kies.Plugin.EBookManager.EBookManager")
+                                else if (this.Plugin.ToString() == "Kies.Plugin.EBookManager.EBookManager")
                                     currentAddMediaType = EMediaType.MT_EBOOK;
 
                                 if (currentAddMediaType == (currentAddMediaType & mediaType))
