@@ -601,10 +601,10 @@ namespace CalleVex.Sync
                 throw new InvalidOperationException("Cannot load change data for a deleted item.");
             }
             TransferScheduleMechanism data = null;
-            object j = (object)oNS.GetItemFromID(item.Suid, oFolder.StoreID);
+            object j = oNS.GetItemFromID(item.Suid, oFolder.StoreID);
             // The id is tried first in the calendar store and then in the task store.
             if (j == null)
-                j = (object)oNS.GetItemFromID(item.Suid, oTaskFolder.StoreID);
+                j = oNS.GetItemFromID(item.Suid, oTaskFolder.StoreID);
                 
             if (j != null)
             {
