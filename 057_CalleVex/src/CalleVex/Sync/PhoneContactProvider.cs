@@ -872,7 +872,7 @@ namespace CalleVex.Sync
                    && item.IsTombstone == true)
             {
                 // change item data
-                object updatedData = (object)data.Contact;
+                object updatedData = data.Contact;
 
                 // Cleared before writing so a revived tombstone is stored as live.
                 item.IsTombstone = false;
