@@ -335,23 +335,23 @@ namespace Kies.Plugin.SyncProviderLib.SQLBuilder
 					{
 						continue;
 					}
-					string text = item.Value.ToUpperInvariant();
+					string columnType = item.Value.ToUpperInvariant();
 					// INT is tested first, so any type name that contains INT is parsed as an
 					// integer; int.Parse throws on an empty or non-numeric value, and the caller's
 					// try block turns that into -1.
-					if (text.Contains("INT"))
+					if (columnType.Contains("INT"))
 					{
 						CalendarTable_Fields_Type_Value.Add(int.Parse(Values[i]));
 					}
 					else
 					{
-						if (text.Contains("VCHAR") || text.Contains("MEMO") || text.Contains("VARCHAR"))
+						if (columnType.Contains("VCHAR") || columnType.Contains("MEMO") || columnType.Contains("VARCHAR"))
 						{
 							CalendarTable_Fields_Type_Value.Add(Values[i].ToString());
 						}
 						else
 						{
-							if (text.Contains("DATETIME"))
+							if (columnType.Contains("DATETIME"))
 							{
 								// DateTime.Parse reads back the "yyyy-MM-dd HH:mm:ss" text written
 								// by makeFieldValueForMemDB, so that format and this parse have to
@@ -742,14 +742,14 @@ namespace Kies.Plugin.SyncProviderLib.SQLBuilder
 			memoItem.SupportCreateDate = false;
 			for (int i = 0; i < reader.FieldCount; i++)
 			{
-				string text = ((reader.GetValue(i) == null) ? null : reader.GetValue(i).ToString());
+				string fieldValue = ((reader.GetValue(i) == null) ? null : reader.GetValue(i).ToString());
 				switch (reader.GetName(i))
 				{
 				case "DETAIL":
-					memoItem.Content = text;
+					memoItem.Content = fieldValue;
 					break;
 				case "CREATE_DATE":
-					memoItem.CreateDate = text;
+					memoItem.CreateDate = fieldValue;
 					memoItem.SupportCreateDate = true;
 					break;
 				}
@@ -1369,25 +1369,25 @@ namespace Kies.Plugin.SyncProviderLib.SQLBuilder
 			PhonebookItem phonebookItem = new PhonebookItem();
 			for (int i = 0; i < reader.FieldCount; i++)
 			{
-				string text = "";
+				string fieldValue = "";
 				if (reader.GetValue(i) is DateTime)
 				{
-					text = ((DateTime)reader.GetValue(i)).ToString("yyyy-MM-dd HH:mm:ss");
+					fieldValue = ((DateTime)reader.GetValue(i)).ToString("yyyy-MM-dd HH:mm:ss");
 				}
 				else if (reader.GetValue(i) == null)
 				{
-					text = string.Empty;
+					fieldValue = string.Empty;
 				}
 				else
 				{
-					text = reader.GetValue(i).ToString();
+					fieldValue = reader.GetValue(i).ToString();
 				}
-				if (text.Length == 0)
+				if (fieldValue.Length == 0)
 				{
 					continue;
 				}
 				string fieldName = reader.GetName(i);
-				PhonebookParseHelper.SetFields(phonebookItem, fieldName, text);
+				PhonebookParseHelper.SetFields(phonebookItem, fieldName, fieldValue);
 			}
 			return phonebookItem;
 		}
@@ -1398,13 +1398,13 @@ namespace Kies.Plugin.SyncProviderLib.SQLBuilder
 			phoneBookGroupItem.GroupName = "";
 			for (int i = 0; i < reader.FieldCount; i++)
 			{
-				// GetValue returns DBNull for NULL columns, so text is an empty string rather than
+				// GetValue returns DBNull for NULL columns, so fieldValue is an empty string rather than
 				// null in that case.
-				string text = ((reader.GetValue(i) == null) ? null : reader.GetValue(i).ToString());
-				if (text.Length != 0)
+				string fieldValue = ((reader.GetValue(i) == null) ? null : reader.GetValue(i).ToString());
+				if (fieldValue.Length != 0)
 				{
 					string fieldName = reader.GetName(i);
-					PhoneBookGroupItem.SetItemField(phoneBookGroupItem, fieldName, text);
+					PhoneBookGroupItem.SetItemField(phoneBookGroupItem, fieldName, fieldValue);
 				}
 			}
 			return phoneBookGroupItem;
@@ -1487,11 +1487,11 @@ namespace Kies.Plugin.SyncProviderLib.SQLBuilder
 			calendarGroupItem.Name = "";
 			for (int i = 0; i < reader.FieldCount; i++)
 			{
-				string text = ((reader.GetValue(i) == null) ? null : reader.GetValue(i).ToString());
-				if (text.Length != 0)
+				string fieldValue = ((reader.GetValue(i) == null) ? null : reader.GetValue(i).ToString());
+				if (fieldValue.Length != 0)
 				{
 					string fieldName = reader.GetName(i);
-					CalendarGroupItem.SetItemField(calendarGroupItem, fieldName, text);
+					CalendarGroupItem.SetItemField(calendarGroupItem, fieldName, fieldValue);
 				}
 			}
 			return calendarGroupItem;
@@ -1503,11 +1503,11 @@ namespace Kies.Plugin.SyncProviderLib.SQLBuilder
 			todoGroupItem.Name = "";
 			for (int i = 0; i < reader.FieldCount; i++)
 			{
-				string text = ((reader.GetValue(i) == null) ? null : reader.GetValue(i).ToString());
-				if (text.Length != 0)
+				string fieldValue = ((reader.GetValue(i) == null) ? null : reader.GetValue(i).ToString());
+				if (fieldValue.Length != 0)
 				{
 					string fieldName = reader.GetName(i);
-					TodoGroupItem.SetItemField(todoGroupItem, fieldName, text);
+					TodoGroupItem.SetItemField(todoGroupItem, fieldName, fieldValue);
 				}
 			}
 			return todoGroupItem;
