@@ -512,7 +512,7 @@ namespace CalleVex.Widget.ContentsManager
     {
       string filePath = dataRow["FilePath"].ToString();
 
-      bool flag = true;
+      bool isEditable = true;
 
       // For read-only files the user is told why the edit fails, with a DRM-specific message when
       // the file is DRM protected. The file's metadata is then left unchanged.
@@ -528,7 +528,7 @@ namespace CalleVex.Widget.ContentsManager
         {
           WidgetEventAgent.MessageBoxPopup(this, Res.CTM_Warn_CantSetMusicInfo);
         }
-        flag = false;
+        isEditable = false;
 
 
       }
@@ -539,7 +539,7 @@ namespace CalleVex.Widget.ContentsManager
       _FileManager.GetMusicInfo(ref musicInfo);
 
       // Set MusicInfo
-      if (flag)
+      if (isEditable)
       {
         if (whichField == "Title")
           musicInfo.Title = newValue;
@@ -554,7 +554,7 @@ namespace CalleVex.Widget.ContentsManager
       }
 
       // Write Metadata
-      if (flag)
+      if (isEditable)
       {
         // Metadata is written to the file only when it is editable, while the database entry is
         // refreshed in every case.
