@@ -368,7 +368,7 @@ namespace Kies.Common.Metadata
                 return null;
             int length = BitConverter.ToInt32(picture, 1);
             int pos = 5;
-            for (int text = 0; text < 2; text++)
+            for (int skipped = 0; skipped < 2; skipped++)
             {
                 while (pos + 1 < picture.Length && (picture[pos] != 0 || picture[pos + 1] != 0))
                     pos += 2;
