@@ -1604,8 +1604,8 @@ namespace Kies.Plugin.SyncProviderLib.SQLBuilder
 			{
 				return null;
 			}
-			int num = strString.IndexOf("'");
-			if (num == -1)
+			int quoteIndex = strString.IndexOf("'");
+			if (quoteIndex == -1)
 			{
 				return strString;
 			}
