@@ -810,7 +810,7 @@ namespace CalleVex.Sync
             {
                 ScheduleEnumType ctype = (ScheduleEnumType)num;
 
-                string tmp = ((ScheduleEnumType)ctype).ToString().ToUpper();
+                string tmp = ctype.ToString().ToUpper();
                 // Takes the upper-cased enum name from just after its first underscore, so a name
                 // shaped "X_Y" yields "Y". This matches the upper-cased category keys that
                 // GetAlarmTypeDictionary stores. With no underscore, IndexOf returns -1 and the
