@@ -547,7 +547,7 @@ namespace Kies.Common.DeviceService
 
         /// <summary>
         /// Reports each created playlist item. When no callback delegate is stored under
-        /// "callback", the item is raised through dq instead.
+        /// "callback", the item is raised through CreatePlayListEvent instead.
         /// </summary>
         private void CreatePlaylist_Created(object sender, Kies.Common.DeviceServiceLib.Interface.FileService.FileEventArgs e)
         {
@@ -574,7 +574,7 @@ namespace Kies.Common.DeviceService
                 else
                 {
                     PlayListEventArgs args = new PlayListEventArgs(e.File.Name, e.File.FullName, e.File.ObjectID, e.File.PUOID);
-                    dq(this, args);
+                    CreatePlayListEvent(this, args);
                 }
             }
         }

@@ -719,7 +719,7 @@ namespace Kies.Common.DeviceService
 
         /// <summary>
         /// Per-file delete event. The caller gets a Progress callback. Only on success are the
-        /// caches updated and the dv listeners told.
+        /// caches updated and the FileEvent listeners told.
         /// </summary>
         private void fileJob_Deleted(object sender, Kies.Common.DeviceServiceLib.Interface.FileService.FileEventArgs e)
         {
@@ -750,9 +750,9 @@ namespace Kies.Common.DeviceService
                 } else
                     DeleteCacheFile(fileInfo, EMediaType._NONE, CompareDuplicateCache.Path);
 
-                if (dv != null)
+                if (FileEvent != null)
                 {
-                    dv(this, new FileServiceEventArgs(EventMode.EVENTMODE_DELETE, fileInfo));
+                    FileEvent(this, new FileServiceEventArgs(EventMode.EVENTMODE_DELETE, fileInfo));
                 }
             }
         }

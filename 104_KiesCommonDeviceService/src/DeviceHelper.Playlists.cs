@@ -333,9 +333,9 @@ namespace Kies.Common.DeviceService
                             if (e.JobInfo.Error == DeviceJobError.NoError)
                             {
                                 PlayListItemEventArgs args = new PlayListItemEventArgs(playlistName, itemPath);
-                                // dr is invoked directly, so a null dr would throw inside the
+                                // InsertPlayListItemEvent is invoked directly, so a null event would throw inside the
                                 // job's event raise rather than in this method's try block.
-                                dr(this, args);
+                                InsertPlayListItemEvent(this, args);
                             }
                         };
                         fileJob_.Begin();

@@ -70,12 +70,6 @@ namespace Kies.Common.DeviceService
             public string desPath;
         }
 
-        // The helper's events under the names that the other pieces raise them by.
-        private EventHandler<PlayListEventArgs> dq { get { return CreatePlayListEvent; } }
-        private EventHandler<PlayListItemEventArgs> dr { get { return InsertPlayListItemEvent; } }
-        private DeviceEventHandler du { get { return OnDeviceUnlocked; } }
-        private EventHandler<FileServiceEventArgs> dv { get { return FileEvent; } }
-
         private IMetadataManager MetadataManager
         {
             get

@@ -473,11 +473,11 @@ namespace Kies.Common.DeviceService
                     return LockInfoRet.CANCELED;
                 case LockResponseInfo.ERROR:
                 // Any response other than OK, INVALID_PASSWORD or CANCELED is reported as ERROR.
-                // When du is set, it is also notified with this helper.
+                // When OnDeviceUnlocked is set, it is also notified with this helper.
                 default:
-                    if (du != null)
+                    if (OnDeviceUnlocked != null)
                     {
-                        du(this);
+                        OnDeviceUnlocked(this);
                     }
                     return LockInfoRet.ERROR;
             }

@@ -132,9 +132,9 @@ namespace Kies.Common.DeviceService
                                 }
                             }
 
-                            if (dv != null)
+                            if (FileEvent != null)
                             {
-                                dv(this, new FileServiceEventArgs(EventMode.CANCEL, (FileInfo_)null));
+                                FileEvent(this, new FileServiceEventArgs(EventMode.CANCEL, (FileInfo_)null));
                             }
                         }
 
@@ -455,10 +455,10 @@ namespace Kies.Common.DeviceService
         /// </summary>
         public void FileEventFromOutSide(object sender, FileServiceEventArgs arg)
         {
-            if (dv != null)
+            if (FileEvent != null)
             {
                 AddCacheFile(arg.FileInfo);
-                dv(sender, arg);
+                FileEvent(sender, arg);
             }
         }
 
@@ -552,16 +552,16 @@ namespace Kies.Common.DeviceService
                 else
                 {
                     AddCacheFile(fileInfo);
-                    if (dv != null && fileJob.FileVisibility)
+                    if (FileEvent != null && fileJob.FileVisibility)
                     {
                         // During a BnR job the view is told to rebuild rather than add a single
                         // item, and no ADD event is sent.
                         if ((fileJob.IsBnRCalled))
                         {
-                            dv(this, new FileServiceEventArgs(EventMode.REBUILD, fileInfo));
+                            FileEvent(this, new FileServiceEventArgs(EventMode.REBUILD, fileInfo));
                             return;
                         }
-                        dv(this, new FileServiceEventArgs(e.JobInfo.State == DeviceJobState.ROLLBACK ? EventMode.CANCEL : EventMode.ADD, fileInfo));
+                        FileEvent(this, new FileServiceEventArgs(e.JobInfo.State == DeviceJobState.ROLLBACK ? EventMode.CANCEL : EventMode.ADD, fileInfo));
                     }
                 }
             }

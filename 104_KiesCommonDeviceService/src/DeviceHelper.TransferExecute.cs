@@ -247,9 +247,9 @@ namespace Kies.Common.DeviceService
         private void PlaylistUpdateEvent(TransferToDeviceInfo info)
         {
 
-            if (dv != null)
+            if (FileEvent != null)
             {
-                dv.Invoke(this, new FileServiceEventArgs(EventMode.TransferNotInPCFile, new FileInfo_(info.conInfo, info.playlistName, string.Empty, string.Empty, 0, DateTime.Now, DateTime.Now, false)));
+                FileEvent.Invoke(this, new FileServiceEventArgs(EventMode.TransferNotInPCFile, new FileInfo_(info.conInfo, info.playlistName, string.Empty, string.Empty, 0, DateTime.Now, DateTime.Now, false)));
             }
         }
 

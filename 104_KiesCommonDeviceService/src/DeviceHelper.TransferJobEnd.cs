@@ -165,9 +165,9 @@ namespace Kies.Common.DeviceService
                 return false;
             }
 
-            if (dv != null && fileJob.FileVisibility)
+            if (FileEvent != null && fileJob.FileVisibility)
             {
-                dv(this, new FileServiceEventArgs(EventMode.ListingFinished, fileInfo));
+                FileEvent(this, new FileServiceEventArgs(EventMode.ListingFinished, fileInfo));
             }
 
             if (!fileJob.IsBnRCalled && !fileJob.DisableCRMLog)
