@@ -32,8 +32,8 @@ namespace Kies.Common.Metadata.Manager
         public override Kies.Interface.Multimedia.Metadata.MetadataBase Read(string path, bool bThumbnail)
         {
             MusicInfo t = new MusicInfo(path);
-            bool flag = this.FileInfoLib.GetFileInfo(ref t);
-            if (!flag)
+            bool isRead = this.FileInfoLib.GetFileInfo(ref t);
+            if (!isRead)
             {
                 return null;
             }
