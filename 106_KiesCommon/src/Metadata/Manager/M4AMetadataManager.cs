@@ -44,8 +44,8 @@ namespace Kies.Common.Metadata.Manager
                 return null;
             }
             MusicInfo t = new MusicInfo(path);
-            bool flag = this.FileInfoLib.GetFileInfo(ref t);
-            if (!flag)
+            bool isRead = this.FileInfoLib.GetFileInfo(ref t);
+            if (!isRead)
             {
                 return null;
             }
