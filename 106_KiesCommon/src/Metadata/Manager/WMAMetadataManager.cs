@@ -61,9 +61,9 @@ namespace Kies.Common.Metadata.Manager
             WMAFileInfo fileInfoLib = FileInfoLib; 
 
             MusicInfo t = new MusicInfo(path);
-            bool flag = fileInfoLib.GetFileInfo(ref t);
+            bool isRead = fileInfoLib.GetFileInfo(ref t);
 
-            if (flag)
+            if (isRead)
             {
                 AudioMetadata meta = base.Read(path, bThumbnail) as AudioMetadata;
                 meta.FileName = t.FileName;
