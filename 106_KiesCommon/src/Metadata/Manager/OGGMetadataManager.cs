@@ -28,14 +28,14 @@ namespace Kies.Common.Metadata.Manager
                 AudioMetadata meta = base.Read(path, bThumbnail) as AudioMetadata;
 
                 MusicInfo t = new MusicInfo(path);
-                bool flag = false;
+                bool isRead = false;
 
                 using (OGGFileInfo oggInfoLib = new OGGFileInfo())
                 {
-                    flag = oggInfoLib.GetFileInfo(ref t);
+                    isRead = oggInfoLib.GetFileInfo(ref t);
                 }
 
-                if (flag)
+                if (isRead)
                 {
                     meta.Duration = t.PlayLength;
                     meta.Title = t.Title;
