@@ -38,7 +38,7 @@ namespace Kies.Common.Util
 			// A message is written only when its level is at or above the configured level.
 			if (OBRARENLogger._logLevel <= logLevel)
 			{
-				string str = null;
+				string logLine = null;
 				StackTrace stackTrace = new StackTrace(true);
 				// Frame 0 is this method and frame 1 its caller, so the default depth of 2 from
 				// the overloads tags the method that called one of them.
@@ -48,18 +48,18 @@ namespace Kies.Common.Util
 					if (frame != null)
 					{
 						string fileName = Path.GetFileName(frame.GetFileName());
-						str = string.Concat(new object[] { "[KIES] ", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), " ", logMessage, " <----- ", frame.GetMethod().Name, "() Line:", frame.GetFileLineNumber(), " ", fileName });
+						logLine = string.Concat(new object[] { "[KIES] ", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), " ", logMessage, " <----- ", frame.GetMethod().Name, "() Line:", frame.GetFileLineNumber(), " ", fileName });
 					}
 					else
 					{
-						str = logMessage;
+						logLine = logMessage;
 					}
 				}
 				catch
 				{
 				}
-				// If building the text throws, str stays null and null is passed out.
-				OBRARENLogger.OutputDebugString(str);
+				// If building the text throws, logLine stays null and null is passed out.
+				OBRARENLogger.OutputDebugString(logLine);
 			}
 		}
 
@@ -79,11 +79,11 @@ namespace Kies.Common.Util
 		{
 			// The path is taken relative to the program folder, and the file is appended to,
 			// created if absent.
-			string str = Application.StartupPath + "\\" + logFilePath;
-			new FileInfo(str);
+			string logPath = Application.StartupPath + "\\" + logFilePath;
+			new FileInfo(logPath);
 			try
 			{
-				FileStream stream = File.Open(str, FileMode.Append);
+				FileStream stream = File.Open(logPath, FileMode.Append);
 				StreamWriter writer = new StreamWriter(stream);
 				writer.WriteLine(logstring);
 				writer.Close();
