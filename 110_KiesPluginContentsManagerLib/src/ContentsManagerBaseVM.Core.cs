@@ -61,9 +61,9 @@ namespace Kies.Plugin.ContentsManagerLib
         private IMetaFileCreater _metafileCreater;
         private bool _IsTimerTicked;
 
-        private ScrollToViewEventHandler af;
-        private SelectAllEventHandler ag;
-        private UnSelectAllEventHandler ah;
+        private ScrollToViewEventHandler _scrollToView;
+        private SelectAllEventHandler _selectAll;
+        private UnSelectAllEventHandler _unSelectAll;
 
         #endregion
 

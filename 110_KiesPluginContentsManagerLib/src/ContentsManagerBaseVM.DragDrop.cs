@@ -315,7 +315,7 @@ namespace Kies.Plugin.ContentsManagerLib
         {
             if (null != SelectedItems && SelectedItems.Count > 0)
             {
-                af(this, SelectedItems[0]);
+                _scrollToView(this, SelectedItems[0]);
             }
         }
 
@@ -696,20 +696,20 @@ namespace Kies.Plugin.ContentsManagerLib
         
         public event ScrollToViewEventHandler ScrollToView
         {
-            add { af += value; }
-            remove { af -= value; }
+            add { _scrollToView += value; }
+            remove { _scrollToView -= value; }
         }
 
         public event SelectAllEventHandler SelectAll
         {
-            add { ag += value; }
-            remove { ag -= value; }
+            add { _selectAll += value; }
+            remove { _selectAll -= value; }
         }
 
         public event UnSelectAllEventHandler UnSelectAll
         {
-            add { ah += value; }
-            remove { ah -= value; }
+            add { _unSelectAll += value; }
+            remove { _unSelectAll -= value; }
         }
         
         protected virtual byte[] GetThumbnail(DataRowView row)
