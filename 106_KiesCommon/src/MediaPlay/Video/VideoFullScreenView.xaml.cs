@@ -82,24 +82,24 @@ namespace Kies.Common.MediaPlay.Video
 			add
 			{
 				Action<IVideoPlayerUI> action = this.OnUIClosedAction;
-				Action<IVideoPlayerUI> action2;
+				Action<IVideoPlayerUI> previousAction;
 				do
 				{
-					action2 = action;
-					action = Interlocked.CompareExchange<Action<IVideoPlayerUI>>(ref this.OnUIClosedAction, (Action<IVideoPlayerUI>)Delegate.Combine(action2, value), action);
+					previousAction = action;
+					action = Interlocked.CompareExchange<Action<IVideoPlayerUI>>(ref this.OnUIClosedAction, (Action<IVideoPlayerUI>)Delegate.Combine(previousAction, value), action);
 				}
-				while (action != action2);
+				while (action != previousAction);
 			}
 			remove
 			{
 				Action<IVideoPlayerUI> action = this.OnUIClosedAction;
-				Action<IVideoPlayerUI> action2;
+				Action<IVideoPlayerUI> previousAction;
 				do
 				{
-					action2 = action;
-					action = Interlocked.CompareExchange<Action<IVideoPlayerUI>>(ref this.OnUIClosedAction, (Action<IVideoPlayerUI>)Delegate.Remove(action2, value), action);
+					previousAction = action;
+					action = Interlocked.CompareExchange<Action<IVideoPlayerUI>>(ref this.OnUIClosedAction, (Action<IVideoPlayerUI>)Delegate.Remove(previousAction, value), action);
 				}
-				while (action != action2);
+				while (action != previousAction);
 			}
 		}
 
@@ -108,24 +108,24 @@ namespace Kies.Common.MediaPlay.Video
 			add
 			{
 				Action action = this.OnFullScreenOpenedAction;
-				Action action2;
+				Action previousAction;
 				do
 				{
-					action2 = action;
-					action = Interlocked.CompareExchange<Action>(ref this.OnFullScreenOpenedAction, (Action)Delegate.Combine(action2, value), action);
+					previousAction = action;
+					action = Interlocked.CompareExchange<Action>(ref this.OnFullScreenOpenedAction, (Action)Delegate.Combine(previousAction, value), action);
 				}
-				while (action != action2);
+				while (action != previousAction);
 			}
 			remove
 			{
 				Action action = this.OnFullScreenOpenedAction;
-				Action action2;
+				Action previousAction;
 				do
 				{
-					action2 = action;
-					action = Interlocked.CompareExchange<Action>(ref this.OnFullScreenOpenedAction, (Action)Delegate.Remove(action2, value), action);
+					previousAction = action;
+					action = Interlocked.CompareExchange<Action>(ref this.OnFullScreenOpenedAction, (Action)Delegate.Remove(previousAction, value), action);
 				}
-				while (action != action2);
+				while (action != previousAction);
 			}
 		}
 
@@ -134,24 +134,24 @@ namespace Kies.Common.MediaPlay.Video
 			add
 			{
 				Action action = this.OnFullScreenClosedAction;
-				Action action2;
+				Action previousAction;
 				do
 				{
-					action2 = action;
-					action = Interlocked.CompareExchange<Action>(ref this.OnFullScreenClosedAction, (Action)Delegate.Combine(action2, value), action);
+					previousAction = action;
+					action = Interlocked.CompareExchange<Action>(ref this.OnFullScreenClosedAction, (Action)Delegate.Combine(previousAction, value), action);
 				}
-				while (action != action2);
+				while (action != previousAction);
 			}
 			remove
 			{
 				Action action = this.OnFullScreenClosedAction;
-				Action action2;
+				Action previousAction;
 				do
 				{
-					action2 = action;
-					action = Interlocked.CompareExchange<Action>(ref this.OnFullScreenClosedAction, (Action)Delegate.Remove(action2, value), action);
+					previousAction = action;
+					action = Interlocked.CompareExchange<Action>(ref this.OnFullScreenClosedAction, (Action)Delegate.Remove(previousAction, value), action);
 				}
-				while (action != action2);
+				while (action != previousAction);
 			}
 		}
 
