@@ -403,7 +403,7 @@ namespace Kies.Plugin.MusicManager
                             Player.PlayListProvider.CurrentIndex = PlayListProvider.GetIndexOf(SelectedItem as DataRowView);
 
                         current = Player.PlayListProvider.Current;
-                        Play(PlayListProvider.GetDataView(Player.PlayListProvider.Current));
+                        Play(PlayListProvider.GetDataView(Player.PlayListProvider.Current) as DataRowView);
                     }
                     else
                     {
@@ -512,13 +512,13 @@ namespace Kies.Plugin.MusicManager
             }
         }
 
-        private void PlayList_PrevItemPlayed(IPlayListControl playList, String path)
+        private void PlayList_PrevItemPlayed(IPlayListControl arg1, String arg2)
         {
             if (Player.PlayListProvider == PlayListProvider)
             {
                 if (PlayListProvider != null)
                 {
-                    DataRowView data = PlayListProvider.GetDataView(path);
+                    DataRowView data = PlayListProvider.GetDataView(arg2) as DataRowView;
                     if (CheckDRMLicenseExpired(data) == false)
                     {
                         // A zero length means the file could not be opened, so the source is
@@ -542,7 +542,7 @@ namespace Kies.Plugin.MusicManager
                 // are still updated, without the length check.
                 if (Player.PlayListProvider != null && Player.PlayListProvider is MusicPlaylistProvider)
                 {
-                    DataRowView data = (Player.PlayListProvider as MusicPlaylistProvider).GetDataView(path);
+                    DataRowView data = (Player.PlayListProvider as MusicPlaylistProvider).GetDataView(arg2) as DataRowView;
                     if (CheckDRMLicenseExpired(data) == false)
                     {
                         ShowDisplay(data);
@@ -553,13 +553,13 @@ namespace Kies.Plugin.MusicManager
             }
         }
 
-        private void PlayList_NextItemPlayed(IPlayListControl playList, String path)
+        private void PlayList_NextItemPlayed(IPlayListControl arg1, String arg2)
         {
             if (Player.PlayListProvider == PlayListProvider)
             {
                 if (PlayListProvider != null)
                 {
-                    DataRowView data = PlayListProvider.GetDataView(path);
+                    DataRowView data = PlayListProvider.GetDataView(arg2) as DataRowView;
                     if (CheckDRMLicenseExpired(data) == false)
                     {
                         if (Player.Total > TimeSpan.FromMilliseconds(0))
@@ -579,7 +579,7 @@ namespace Kies.Plugin.MusicManager
             {
                 if (Player.PlayListProvider != null && Player.PlayListProvider is MusicPlaylistProvider)
                 {
-                    DataRowView data = (Player.PlayListProvider as MusicPlaylistProvider).GetDataView(path);
+                    DataRowView data = (Player.PlayListProvider as MusicPlaylistProvider).GetDataView(arg2) as DataRowView;
                     if (CheckDRMLicenseExpired(data) == false)
                     {
                         ShowDisplay(data);
@@ -592,13 +592,13 @@ namespace Kies.Plugin.MusicManager
             this.CurrentPlayRow = PlayListProvider.GetDataView(PlayListProvider.Current);
         }
 
-        private void Player_SpecificItemPlayed(IPlayListControl playList, Int32 index, String path)
+        private void Player_SpecificItemPlayed(IPlayListControl arg1, Int32 arg2, String arg3)
         {
             if (IsThumbnailViewSelected == false)
-                SelectedIndex = index;
+                SelectedIndex = arg2;
             if (PlayListProvider != null)
             {
-                DataRowView data = PlayListProvider.GetDataView(path);
+                DataRowView data = PlayListProvider.GetDataView(arg3) as DataRowView;
                 if (CheckDRMLicenseExpired(data) == false)
                 {
                     ShowDisplay(data);
