@@ -608,7 +608,7 @@ namespace Kies.Plugin.AStore.Controllers.Engines
                 AStoreLogger.Warning(string.Format("[AStoreWebDataEngine] Request {0} [{1}] : (waiting count +1 = {2})", RequestProtocolParsing(uri), waitingNumber.ToString(), _requestDic.Count.ToString()));
 
                 AStoreLogger.Information(String.Format("[AStoreWebDataEngine] DRM Asynchronous start.\n{0}", uriBody));
-                webRequest.BeginGetRequestStream(new AsyncCallback(RequestDrm_Callback), item);
+                webRequest.BeginGetRequestStream(new AsyncCallback(RequestDrm_Callback), (object)item);
 
             }
             catch (Exception ex)
