@@ -724,9 +724,9 @@ namespace Kies.Plugin.MusicManager
 			Binding currentPlayRowBinding = new Binding("CurrentPlayRow");
 			currentPlayRowBinding.Mode = BindingMode.TwoWay;
 			base.SetBinding(MusicManagerView.CurrentPlayRowProperty, currentPlayRowBinding);
-			Binding binding10 = new Binding("IsRefreshed");
-			binding10.Mode = BindingMode.TwoWay;
-			base.SetBinding(MusicManagerView.IsRefreshedProperty, binding10);
+			Binding isRefreshedBinding = new Binding("IsRefreshed");
+			isRefreshedBinding.Mode = BindingMode.TwoWay;
+			base.SetBinding(MusicManagerView.IsRefreshedProperty, isRefreshedBinding);
 			// This call is explicit because the binding does not fire the change callback when the
 			// bound value equals the default List.
 			this.ChangeListType(musicListView);
