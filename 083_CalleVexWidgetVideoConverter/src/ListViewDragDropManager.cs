@@ -1,4 +1,4 @@
-// Written from its callers in ConverterWindow: reorders the rows of a ListView by dragging,
+// Used by ConverterWindow: reorders the rows of a ListView by dragging,
 // raising ProcessDrop (or moving the row itself when nobody handles it).
 using System;
 using System.Collections.ObjectModel;

@@ -1,5 +1,5 @@
 // Encrypts the device ids (IMEI) that the Kies line keeps in the registry and in backup bundles:
-// written for the gap in Kies.Common.Util, with the members its callers use (033 reads binary
+// with the members its callers use (033 reads binary
 // registry values with Decrypt(byte[]); 071 turns ids into text with Encrypt and back with
 // Decrypt(string)). AES-256-CBC over UTF-8; text form is Base64.
 using System;

@@ -11,7 +11,7 @@ namespace Kies.Plugin.SyncProviderLib
     /// <summary>
     /// Music sync between the PC's music library and the device (the device host's music sync
     /// page): the whole store, chosen playlists or chosen folders, through PCFileProvider's steps.
-    /// Written from its caller (DeviceHostVM) and its siblings PhotoProvider and PodcastProvider.
+    /// Its caller is DeviceHostVM; it works as its siblings PhotoProvider and PodcastProvider do.
     /// </summary>
     public class MusicProvider : PCFileProvider
     {
