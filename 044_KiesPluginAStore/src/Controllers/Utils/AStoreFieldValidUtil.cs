@@ -122,9 +122,9 @@ namespace Kies.Plugin.AStore.Controllers.Utils
             String[] emailParts = email.Split('@');
 
 
-            // The bound 5 is the length of reservedWords. Contains is ordinal, so the match is
-            // case-sensitive and applies only to the part before the first '@'.
-            for (int i = 0; i < 5; i++) 
+            // Contains is ordinal, so the match is case-sensitive and applies only to the part
+            // before the first '@'.
+            for (int i = 0; i < reservedWords.Length; i++) 
             {
                 if (emailParts[0].Contains(reservedWords[i]))
                     return false;
