@@ -279,7 +279,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             this._lastIndex = -1;
             int i = 0;
             int lastCreatedId = -1;
-            List<int> list = new List<int>();
+            List<int> createdIds = new List<int>();
             // The database file name is the connection ID, zero-padded to eight digits. For
             // example, ID 123 gives "00000123.dat" in the app data folder.
             string dbFileName = string.Format("{0:D8}.dat", ((IDeviceConnectionInfo)this._connection).DeviceConnectionID);
@@ -319,13 +319,13 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                         if ((createdId != -1) && (lastCreatedId != createdId))
                         {
                             lastCreatedId = createdId;
-                            list.Add(lastCreatedId);
+                            createdIds.Add(lastCreatedId);
                         }
                     }
                 }
                 if (this.IsMemDBEnabled)
                 {
-                    this.ItemIDUpdate(changeLogAddedItems, list);
+                    this.ItemIDUpdate(changeLogAddedItems, createdIds);
                 }
                 else
                 {
@@ -384,7 +384,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             {
                 return null;
             }
-            string[] strArray = null;
+            string[] schemaArray = null;
             char[] separator = new char[] { ',' };
             schema = schema.Replace(",\r\n", ",");
             schema = schema.Replace(", \r\n", ",");
@@ -406,16 +406,16 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 spaces += " ";
             }
             string[] columnDefs = schema.Split(separator);
-            strArray = new string[columnDefs.Length + 2];
+            schemaArray = new string[columnDefs.Length + 2];
             int index = 0;
-            strArray.SetValue("ID", index++);
-            strArray.SetValue("SUID", index++);
+            schemaArray.SetValue("ID", index++);
+            schemaArray.SetValue("SUID", index++);
             foreach (string columnDef in columnDefs)
             {
                 string[] columnWords = columnDef.Trim().Split(new char[] { ' ' });
-                strArray.SetValue(columnWords[0], index++);
+                schemaArray.SetValue(columnWords[0], index++);
             }
-            return strArray;
+            return schemaArray;
         }
 
         /// <summary>
@@ -492,9 +492,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             if (this.IsMemDBEnabled)
             {
                 MemDBTable table = this._deviceDataProvider.GetMemDBTable(this._tableName);
-                foreach (object entry in changeLogUpdatedItems)
+                foreach (Data.MemoItem item in changeLogUpdatedItems)
                 {
-                    Data.MemoItem item = (Data.MemoItem)entry;
                     Data.MemoItem.CreateMemoQuery(item, item.SupportCreateDate, this._connection, TwoPhoneMode.NormalMode);
                     MemDBRecord record = table.NewRecord((ulong)item.RecordID, Data.MemoItem.Fields, Data.MemoItem.Values);
                     table.UpdateRecord(record);
@@ -507,13 +506,12 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 string dbFileName = string.Format("{0:D8}.dat", ((IDeviceConnectionInfo)this._connection).DeviceConnectionID);
                 string path = PimsEnvironment._appDataPath + @"\" + dbFileName;
                 db.OpenDB(path);
-                foreach (object entry in changeLogUpdatedItems)
+                foreach (Data.MemoItem item in changeLogUpdatedItems)
                 {
                     if (db.CurrentDBState() == 0)
                     {
                         db.OpenDB(path);
                     }
-                    Data.MemoItem item = (Data.MemoItem)entry;
                     string query = Data.MemoItem.UpdateMemoQuery(item, this.SupportDateTime);
                     db.ExecuteQuery(query);
                 }
@@ -534,9 +532,6 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         private bool MakeDeltaData(Data.MemoItems oldData, Data.MemoItems newData, List<Data.MemoItem> addedData, List<Data.MemoItem> updatedData, List<Data.MemoItem> deletedData)
         {
             this.Log("");
-            List<Data.MemoItem> collection = addedData;
-            List<Data.MemoItem> updatedList = updatedData;
-            List<Data.MemoItem> deletedList = deletedData;
             bool matched = false;
             int matchCount = 0;
             foreach (Data.MemoItem item in oldData.Items)
@@ -559,7 +554,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                         {
                             if (newItem.IsDataUpdate)
                             {
-                                updatedList.Add(newItem);
+                                updatedData.Add(newItem);
                             }
                             matched = true;
                             matchCount++;
@@ -569,7 +564,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 }
                 if (!matched)
                 {
-                    collection.Add(newItem);
+                    addedData.Add(newItem);
                 }
             }
             foreach (Data.MemoItem oldItem in oldData.Items)
@@ -578,12 +573,12 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 {
                     if (oldItem.RecordID == newItem.RecordID)
                     {
-                        deletedList.Remove(oldItem);
+                        deletedData.Remove(oldItem);
                         break;
                     }
                 }
                 // Stops early once there are no delete candidates left to remove.
-                if (deletedList.Count == 0)
+                if (deletedData.Count == 0)
                 {
                     break;
                 }
@@ -599,9 +594,6 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         private bool MakeImportDeltaData(Data.MemoItems oldData, Data.MemoItems newData, List<Data.MemoItem> addedData, List<Data.MemoItem> updatedData, List<Data.MemoItem> deletedData)
         {
             this.Log("");
-            List<Data.MemoItem> collection = addedData;
-            List<Data.MemoItem> updatedList = updatedData;
-            List<Data.MemoItem> deletedList = deletedData;
             bool matched = false;
             int matchCount = 0;
             foreach (Data.MemoItem item in oldData.Items)
@@ -629,7 +621,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 }
                 if (!matched)
                 {
-                    collection.Add(newItem);
+                    addedData.Add(newItem);
                 }
             }
             foreach (Data.MemoItem oldItem in oldData.Items)
@@ -638,11 +630,11 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 {
                     if (oldItem.RecordID == newItem.RecordID)
                     {
-                        deletedList.Remove(oldItem);
+                        deletedData.Remove(oldItem);
                         break;
                     }
                 }
-                if (deletedList.Count == 0)
+                if (deletedData.Count == 0)
                 {
                     break;
                 }
@@ -690,8 +682,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         /// Bulk path. Only added items are handled: they are written to the store, which gives them
         /// record IDs, and then one batch starting at the first added ID is sent. AddItems must run
         /// before SaveBatchItemInDeviceByMTP, because the batch reads result.added[0].RecordID.
-        /// Cancelling rethrows with ev.Cancel set. Other errors are only logged, and the method
-        /// still returns true.
+        /// Cancelling rethrows with ev.Cancel set. A failed store write returns false before the
+        /// batch is sent; other errors are only logged, and the method still returns true.
         /// </summary>
         public override bool SaveDataByMTP(object changeLog, BackgroundWorker worker, DoWorkEventArgs ev, ActionResultHandler onResponseSave, PimsDeviceDataStoreBase<Data.MemoItems>.NotifyProgressHandler onNotifyProgress)
         {
@@ -768,9 +760,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                     }
                     this.UpdateItems(result.updated);
                     string updatedItemIds = null;
-                    foreach (object entry in result.updated)
+                    foreach (Data.MemoItem item in result.updated)
                     {
-                        Data.MemoItem item = (Data.MemoItem)entry;
                         if (updatedItemIds == null)
                         {
                             updatedItemIds = item.RecordID.ToString();
