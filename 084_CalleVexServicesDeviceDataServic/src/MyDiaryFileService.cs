@@ -20,7 +20,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         /// <summary>
         /// Field
         /// </summary>
-        private DiaryLoadedHandler q;
+        private DiaryLoadedHandler mHndDiaryLoaded;
 
         /// <summary>
         /// Event
@@ -30,17 +30,17 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             add
             {
                 // Adding and removing handlers takes a lock on this instance. Raising the event
-                // does not take the lock and reads q directly.
+                // does not take the lock and reads mHndDiaryLoaded directly.
                 lock (this)
                 {
-                    this.q += value;
+                    this.mHndDiaryLoaded += value;
                 }
             }
             remove
             {
                 lock (this)
                 {
-                    this.q -= value;
+                    this.mHndDiaryLoaded -= value;
                 }
             }
         }
@@ -249,8 +249,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             catch (Exception e)
             {
                 WriteError(e);
-                if (this.q != null)
-                    this.q(new DiaryLoadedEventArgs(_diaryData));
+                if (this.mHndDiaryLoaded != null)
+                    this.mHndDiaryLoaded(new DiaryLoadedEventArgs(_diaryData));
             }
         }
 
@@ -307,8 +307,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             catch (Exception e)
             {
                 WriteError(e);
-                if (this.q != null)
-                    this.q(new DiaryLoadedEventArgs(_diaryData));
+                if (this.mHndDiaryLoaded != null)
+                    this.mHndDiaryLoaded(new DiaryLoadedEventArgs(_diaryData));
             }
         }
 
@@ -571,14 +571,14 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 }
                 // Listeners receive the same MyDiaryData instance that was passed to the
                 // constructor, filled in place.
-                if (this.q != null)
-                    this.q(new DiaryLoadedEventArgs(_diaryData));
+                if (this.mHndDiaryLoaded != null)
+                    this.mHndDiaryLoaded(new DiaryLoadedEventArgs(_diaryData));
             }
             catch (Exception e)
             {
                 WriteError(e);
-                if (this.q != null)
-                    this.q(new DiaryLoadedEventArgs(_diaryData));
+                if (this.mHndDiaryLoaded != null)
+                    this.mHndDiaryLoaded(new DiaryLoadedEventArgs(_diaryData));
             }
         }
 
