@@ -710,7 +710,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
             // This throws InvalidCastException if the event carries any other RoutedEventArgs
             // type.
-            DataServiceMessageArgs args = (DataServiceMessageArgs)(object)e;
+            DataServiceMessageArgs args = (DataServiceMessageArgs)e;
 
             if (args.action.actionFlag == DDS.tagACTIONFLAG.ACTION_FLAG_DIRECTTRANSPORT || args.action.actionFlag == DDS.tagACTIONFLAG.ACTION_FLAG_LOADING_PROFILE)
             {
