@@ -18,8 +18,8 @@ namespace Kies.Common.DeviceServiceLib.FileService.Tests
             }
         }
 
-        // A listing that the phone's file service refuses ends the job as failed, so the caller
-        // waiting for its end goes on.
+        // A listing for which the pool hands out no file service, as when the phone goes away,
+        // ends the job as failed, so the caller waiting for its end goes on.
         [Fact]
         public void RefusedListingEndsTheJobAsFailed()
         {
