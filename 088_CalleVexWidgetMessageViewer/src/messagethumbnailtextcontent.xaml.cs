@@ -267,7 +267,7 @@ namespace CalleVex.Widget.MessageViewer
 
             //Only one Contact Item, IsEnabled = false, can't show list box;
             // The toggle button is found in the template at run time; if the template has not
-            // been applied yet it is null and nothing is disabled.
+            // been applied yet it is null and nothing changes.
             ToggleButton tb = VisualTreeSearch.GetDescendantByType(ui_expContectFiled, typeof(ToggleButton)) as ToggleButton;
             if (tb != null) tb.IsEnabled = ContactData.ListData != null && ContactData.ListData.Count > 0;
         }

@@ -397,8 +397,6 @@ namespace com.elrotor.pc.allshare.media
             {
                 IntPtr filepath = Utilities.Marshal_StringToHGlobalUTF8(content.filepath);
 
-                // startingTime is cast to int. On the remote and web paths it is passed without a
-                // cast.
                 returnValue = asf_avplayer_play_local_content(device_id, filepath, content.startingTime);
                 Marshal.FreeHGlobal(filepath);
             }

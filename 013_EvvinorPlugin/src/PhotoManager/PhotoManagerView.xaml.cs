@@ -420,7 +420,7 @@ namespace Kies.Plugin.PhotoManager
 
 			base.OnInitialized(e);
 
-			// The saved view type is stored as a number, hence the byte cast before the enum.
+			// The saved view type is stored as a byte and cast to the enum.
 			this.ChangeListType((ViewType)Settings.Default.PhotoListViewType);
 
 			//화일의 종류 버튼 flicker 방지를 위해(생성 시점에 결정)

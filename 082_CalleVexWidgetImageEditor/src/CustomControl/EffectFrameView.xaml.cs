@@ -36,8 +36,8 @@ namespace CalleVex.Widget.ImageEditor.CustomControl
             // frames.
             ThumbnailData[] thdata = new ThumbnailData[21];   //개별 Frame을 보여주기 위한 변수.
 
-            // Ten placeholder items are added first; the loop further down overwrites these and
-            // appends the remaining entries.
+            // Ten placeholders follow the eleven thumbnails MenuOneItemView inserts; the loop
+            // further down overwrites all 21.
             for (int i = 0; i < 10; i++)    //thumblist의 초기화.
             {
                 ThumbnailData tdfake = new ThumbnailData();

@@ -1610,7 +1610,7 @@ namespace CalleVex.Widget.PhonebookEditPopup
 
         /// <summary>
         /// The three-state button cycles Solar → Lunar → Leaf → Solar. Lunar moves to Leaf only
-        /// when ValidateDateTypeChange accepts the date; otherwise it goes back to Solar. flag uses
+        /// when ValidateDateTypeChange accepts the date; otherwise it goes back to Solar. dateType uses
         /// the same 0/1/2 codes as AnniversaryType and BirthdayType. With no Item, only the caption
         /// changes, and OK reads the caption instead.
         /// </summary>
