@@ -100,7 +100,7 @@ namespace CalleVex.UI.Controls
             {
                 //TID 인증페이지로 넘기고 TID 인증 성공시 TokenData를 가지고 돌아온다.
                 string url = "http://auth.example/siteminderagent/forms/sso.fcc";
-                string postParam = string.Format("target=http://auth.example/redirect.jsp?TARGET=http://member.example/login/anypathLoginDo.do?where=renlenix&smauthreason=0&user={0}&password={1}&siteID=X", id, password);
+                string postParam = string.Format("target=http://auth.example/redirect.jsp?TARGET=http://member.example/login/anypathLoginDo.do?where=renlenix&smauthreason=0&user={0}&password={1}&siteID=X", System.Web.HttpUtility.UrlEncode(id), System.Web.HttpUtility.UrlEncode(password));
 
                 byte[] postData;
                 System.Text.ASCIIEncoding encoding = new System.Text.ASCIIEncoding();
@@ -138,7 +138,7 @@ namespace CalleVex.UI.Controls
             else if (encResult.Contains("ReNavigate"))
             {
                 string url = "http://auth.example/siteminderagent/forms/sso.fcc";
-                string postParam = string.Format("target=http://auth.example/redirect.jsp?TARGET=http://member.example/login/anypathLoginDo.do?where=renlenix&smauthreason=0&user={0}&password={1}&siteID=X", ui_tbxID.Text, ui_pbxPassword.Password);
+                string postParam = string.Format("target=http://auth.example/redirect.jsp?TARGET=http://member.example/login/anypathLoginDo.do?where=renlenix&smauthreason=0&user={0}&password={1}&siteID=X", System.Web.HttpUtility.UrlEncode(ui_tbxID.Text), System.Web.HttpUtility.UrlEncode(ui_pbxPassword.Password));
 
                 byte[] postData;
                 System.Text.ASCIIEncoding encoding = new System.Text.ASCIIEncoding();
