@@ -354,9 +354,9 @@ namespace Kies.Plugin.AStore.Views.Dialogs
             _manager.WebDataEngine.Request(AStoreServiceRequest.nameAuthSetting,
                 new Action<int, XDocument>(SsnCheckCallback),
                 string.Format("?{0}={1}&{2}={3}&{4}={5}",
-                                            "firstName", firstName.Trim(),
-                                            "lastName", lastName.Trim(),
-                                            "ssn", String.Format("{0}{1}", full_ssn, back_ssn)
+                                            "firstName", Uri.EscapeDataString(firstName.Trim()),
+                                            "lastName", Uri.EscapeDataString(lastName.Trim()),
+                                            "ssn", Uri.EscapeDataString(String.Format("{0}{1}", full_ssn, back_ssn))
                               ));
         }
 
