@@ -88,8 +88,8 @@ namespace Kies.Plugin.AStore.Views.Dialogs
 								_manager.WebDataEngine.Request(
 									AStoreServiceRequest.login,
 									new Action<int, XDocument, object>(this.CallbackReSignIn),
-									"?Id=" + _args.EmailID +
-									"&password=" + _args.Password +
+									"?Id=" + Uri.EscapeDataString(_args.EmailID ?? string.Empty) +
+									"&password=" + Uri.EscapeDataString(_args.Password ?? string.Empty) +
 									"&galsaren=" + _manager.CurrentGALSAREN);
 							}
 							else
