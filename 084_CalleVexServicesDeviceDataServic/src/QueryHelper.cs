@@ -1147,7 +1147,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 				if( (Item.SyncAccountName != null) && (Item.SyncAccountName.Length != 0) )
 				{
 					strInsertColume +=",ACCOUNT";
-					strInsertValue +=",'" + Item.SyncAccountName + "'"; 
+					strInsertValue +=",'" + QueryHelper.MakeInsertableString(Item.SyncAccountName) + "'"; 
 				}
 			}
 

@@ -957,7 +957,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 if (Item.SyncAccountName != null && Item.SyncAccountName.Length > 0)
                 {
                     strQueryInsert += ",ACCOUNT";
-                    strQueryValues = strQueryValues + ",'" + Item.SyncAccountName + "'";
+                    strQueryValues = strQueryValues + ",'" + MakeInsertableString(Item.SyncAccountName) + "'";
                 }
 
 

@@ -30,5 +30,22 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Tests
                 QueryHelper.dcaTypeString = previous;
             }
         }
+
+        // The account name is free text: its apostrophe is escaped as the subject's is.
+        [Fact]
+        public void AnAccountNameWithAnApostropheIsEscaped()
+        {
+            string previous = QueryHelper.dcaTypeString;
+            try
+            {
+                QueryHelper.dcaTypeString = "Quavilor.DeviceService.DCA.DeviceDataKoreaFenriliaObex";
+                CalendarItem item = new CalendarItem { CalendarType = CalendarEnumType.CALENDARTYPE_CALENDAR, Subject = "Lunch", SyncAccountName = "kim's" };
+                Assert.EndsWith(",'kim'+\"'\"+'s')", QueryHelper.GetInsertQuery(item));
+            }
+            finally
+            {
+                QueryHelper.dcaTypeString = previous;
+            }
+        }
     }
 }
