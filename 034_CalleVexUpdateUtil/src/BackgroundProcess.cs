@@ -891,7 +891,8 @@ namespace CalleVex.Update.Util
                         }
                       
                         _log.WriteLog("insert InstallCopyFile");
-                        InstallCopyFile();
+                        if (!InstallCopyFile())
+                            throw new Exception();
 
                         //-- run files
                         if (_IsThreadStop)
@@ -911,6 +912,7 @@ namespace CalleVex.Update.Util
                     }
                     catch (Exception)
                     {
+                        if (_completeHandler != null) _completeHandler((uint)UPDATE_RESULT.FAIL, "", "");
                     }
                     finally
                     {

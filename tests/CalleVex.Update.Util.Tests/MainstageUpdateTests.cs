@@ -121,5 +121,21 @@ namespace CalleVex.Update.Util.Tests
             Assert.Equal(new[] { "done " }, steps);
             Assert.False(Directory.Exists(Path.Combine(_installDir, "Widget")));
         }
+        [Fact]
+        public void BrokenCabEndsWithTheFailureResult()
+        {
+            Serve(_url + "/files", new Dictionary<string, byte[]>
+            {
+                { "/files/MS_Update_Main.xml", Encoding.UTF8.GetBytes(
+                    "<MS_UPDATE><HEAD><MSVERSION>1.1.0.0</MSVERSION></HEAD><BODY><GROUP NAME='/Kies\\Widget'>" +
+                    "<ITEM NAME='CalleVex.Widget.Memo.dll.cab' REALNAME='CalleVex.Widget.Memo.dll'><PATH>Widget</PATH>" +
+                    "<ATTRIBUTE>0381</ATTRIBUTE><REALSIZE>11</REALSIZE><CABSIZE>6</CABSIZE><CRC>0</CRC></ITEM>" +
+                    "</GROUP></BODY></MS_UPDATE>") },
+                { "/files/Widget/CalleVex.Widget.Memo.dll.cab", Encoding.UTF8.GetBytes("broken") },
+            });
+
+            Assert.Equal((uint)UPDATE_RESULT.FAIL, Run(new List<string>()));
+            Assert.False(File.Exists(Path.Combine(_installDir, "Widget", "CalleVex.Widget.Memo.dll")));
+        }
     }
 }
