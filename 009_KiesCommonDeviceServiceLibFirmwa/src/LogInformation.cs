@@ -129,6 +129,7 @@ namespace Kies.Common.DeviceServiceLib.FirmwareUpdate.Common
             this.WebDownloadTime = "";
             this.UpgradeTime = "";
             this.Startdt = DateTime.UtcNow.ToLocalTime();
+            this.StartdtForUpgarde = this.Startdt;
             this.UpdateVersion = "";
             this.UpdateMode = "";
             this.LogString = "";
@@ -188,8 +189,7 @@ namespace Kies.Common.DeviceServiceLib.FirmwareUpdate.Common
             this._sendItems.Add("LOG_CLASSIFICATION_CODE", new Item("LOG_CLASSIFICATION_CODE", null, null, this.ClassificationCode));
             this._sendItems.Add("LOG_WEB_DOWNLOAD_TIME", new Item("LOG_WEB_DOWNLOAD_TIME", null, null, this.WebDownloadTime));
 
-            // If SetStartUpgradeTime was never called, StartdtForUpgarde is DateTime.MinValue and
-            // this span is huge; Convert.ToInt32 then throws OverflowException.
+            // If SetStartUpgradeTime was never called, StartdtForUpgarde is still the Reset time.
             TimeSpan ts = DateTime.UtcNow.ToLocalTime() - StartdtForUpgarde;
             // Seconds are rounded to the nearest whole number, e.g. 92.6 s gives "93sec".
             UpgradeTime = Convert.ToInt32(ts.TotalSeconds).ToString() + "sec";

@@ -35,8 +35,8 @@ namespace CalleVex.FirmwareUpdate.Common {
 
         /// <summary>
         /// This must run before a second Set. Set refuses to run while bExcuteLog is true, and
-        /// Dictionary.Add would throw on keys that are already present. StartdtForUpgarde is not
-        /// reset here.
+        /// Dictionary.Add would throw on keys that are already present. StartdtForUpgarde starts
+        /// with Startdt, so a report sent before the upgrade starts measures from here.
         /// </summary>
         public void Reset() {
             this.bExcuteLog = false;
@@ -53,6 +53,7 @@ namespace CalleVex.FirmwareUpdate.Common {
             this.WebDownloadTime = "";
             this.UpgradeTime = "";
             this.Startdt = DateTime.UtcNow.ToLocalTime();
+            this.StartdtForUpgarde = this.Startdt;
             this.UpdateVersion = "";
             this.UpdateMode = "";
             this.LogString = "";

@@ -109,5 +109,18 @@ namespace CalleVex.FirmwareUpdate.Common.Tests
                 Assert.Contains("<LOG_PHONE_NO><Data>0101234567</Data></LOG_PHONE_NO>", server.Requests[1].Value);
             }
         }
+        // A download that fails before the upgrade starts is reported as a failure.
+        [Fact]
+        public void FailureBeforeTheUpgradeIsReported()
+        {
+            using (var server = new FusServer(body => "OK"))
+            {
+                var log = new Log();
+                log.Prepare(Phone(), false);
+                log.SendFail();
+
+                Assert.Contains("<LOG_REPORT><Data>2</Data></LOG_REPORT>", server.Requests.Single().Value);
+            }
+        }
     }
 }
