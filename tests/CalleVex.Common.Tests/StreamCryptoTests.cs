@@ -40,5 +40,30 @@ namespace CalleVex.Common.Tests
                 File.Delete(path);
             }
         }
+
+        // The header ends where a block ends in padding; an indent of the header's own XML that
+        // falls on a block's end (a diary saved with a password of some lengths) does not end it.
+        [Fact]
+        public void HeaderOfAnyPasswordLengthIsReadBack()
+        {
+            string path = Path.GetTempFileName();
+            try
+            {
+                for (int length = 0; length < 64; length++)
+                {
+                    string password = new string('p', length);
+                    Assert.True(new StreamCrypto(path).SaveToFileStream(new HeaderData("1.15", password, "Kies", null), new MemoryStream(Encoding.ASCII.GetBytes("diary"))));
+
+                    StreamCrypto reader = new StreamCrypto(path);
+                    reader.Initialize();
+                    Assert.Equal(password, reader.GetHeaderData().password);
+                    Assert.Equal("diary", Encoding.ASCII.GetString(reader.LoadStream().ToArray()));
+                }
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
     }
 }

@@ -87,7 +87,7 @@ namespace CalleVex.Common.Util
 
                     msPlainStream.Write(arrPlain, 0, arrPlain.Length);
 
-                    if (arrPlain[255] == ' ' && arrPlain[254] == ' ')
+                    if (arrPlain[255] == ' ' && arrPlain[254] == ' ' && System.Text.Encoding.UTF8.GetString(msPlainStream.ToArray()).IndexOf("</HeaderData>") != -1)
                     {
                         break;
                     }
@@ -307,11 +307,13 @@ namespace CalleVex.Common.Util
                 // header part잘라내기
                 fs = File.OpenRead(_filePath);
                 int readBytes = fs.Read(arrBuffer, 0, 272);
+                string decryptString = string.Empty;
 
                 while (readBytes == 272)
                 {
                     arrPlain = Decrypt(arrBuffer, System.Text.Encoding.ASCII.GetBytes(_rgbKey), System.Text.Encoding.ASCII.GetBytes(_rgbIV));
-                    if (arrPlain[255] == ' ' && arrPlain[254] == ' ')
+                    decryptString += System.Text.Encoding.UTF8.GetString(arrPlain);
+                    if (arrPlain[255] == ' ' && arrPlain[254] == ' ' && decryptString.IndexOf("</HeaderData>") != -1)
                         break;
 
                     readBytes = fs.Read(arrBuffer, 0, 272);
@@ -371,11 +373,13 @@ namespace CalleVex.Common.Util
                 // header part잘라내기
                 fs = File.OpenRead(_filePath);
                 int readBytes = fs.Read(arrBuffer, 0, 272);
+                string decryptString = string.Empty;
 
                 while (readBytes == 272)
                 {
                     arrPlain = Decrypt(arrBuffer, System.Text.Encoding.ASCII.GetBytes(_rgbKey), System.Text.Encoding.ASCII.GetBytes(_rgbIV));
-                    if (arrPlain[255] == ' ' && arrPlain[254] == ' ')
+                    decryptString += System.Text.Encoding.UTF8.GetString(arrPlain);
+                    if (arrPlain[255] == ' ' && arrPlain[254] == ' ' && decryptString.IndexOf("</HeaderData>") != -1)
                         break;
 
                     readBytes = fs.Read(arrBuffer, 0, 272);
