@@ -284,7 +284,13 @@ namespace CalleVex.Common.Data
                 }
                 if (csDecrypt != null)
                 {
-                    csDecrypt.Close();
+                    try
+                    {
+                        csDecrypt.Close();
+                    }
+                    catch (CryptographicException)
+                    {
+                    }
                 }
             }
 
@@ -397,7 +403,13 @@ namespace CalleVex.Common.Data
             {
                 if (encStreamReader != null)
                 {
-                    encStreamReader.Close();
+                    try
+                    {
+                        encStreamReader.Close();
+                    }
+                    catch (CryptographicException)
+                    {
+                    }
                 }
                 if (inStreamReader != null)
                 {
@@ -504,7 +516,7 @@ namespace CalleVex.Common.Data
             msDecrypt.Close();
             decStreamReader.Close();
 
-            string originalString = Encoding.UTF8.GetString(rawBytes, 0, byteReadCount);
+            string originalString = Encoding.UTF8.GetString(rawBytes, 16, byteReadCount - 16);
             return originalString;
         }
     }
