@@ -3312,7 +3312,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         private void SaveSSCFileByFileStream()
         {
             SaveZipAndEncryptFile("CALENDAR");
-            // The shared zip/encryption writer reports problems through its own flag. That flag is
+            // The shared zip/encryption writer also records a failure in its own flag. That flag is
             // copied here so the calendar-specific flag also records the error.
             if (IsZipEncryptFileComputerErrorSave)
             {

@@ -611,6 +611,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
             {
                 Log(String.Format("메모리 정리 및 TempFile삭제하다 예외발생 : {0}", ex.ToString()));
                 IsZipEncryptFileComputerErrorSave = true;
+                throw;
             }
         }
 

@@ -52,5 +52,32 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Tests
                 File.Delete(outPath);
             }
         }
+
+        // An S Planner calendar is saved zipped and encrypted; a file that can't be written fails
+        // the save instead of passing for saved.
+        [Fact]
+        public void CalendarFileIsSavedOrItsSaveFails()
+        {
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            string previousTemp = PimsEnvironment._defaultTempFolderPath;
+            string previousCalendar = CalendarLocalService._pimsTempFileFolderCalendar;
+            try
+            {
+                PimsEnvironment._defaultTempFolderPath = folder;
+                CalendarLocalService._pimsTempFileFolderCalendar = Path.Combine(folder, "calendar");
+                string saved = Path.Combine(folder, "plan.ssc");
+                new CalendarLocalService(saved, null, null).SaveZipAndEncryptFile("CALENDAR");
+                Assert.True(new FileInfo(saved).Length > 0);
+
+                CalendarLocalService unwritable = new CalendarLocalService(Path.Combine(folder, "missing", "plan.ssc"), null, null);
+                Assert.Throws<InvalidDataException>(() => unwritable.SaveZipAndEncryptFile("CALENDAR"));
+            }
+            finally
+            {
+                PimsEnvironment._defaultTempFolderPath = previousTemp;
+                CalendarLocalService._pimsTempFileFolderCalendar = previousCalendar;
+                Directory.Delete(folder, true);
+            }
+        }
     }
 }
