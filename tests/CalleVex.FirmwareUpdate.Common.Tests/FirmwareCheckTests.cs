@@ -109,6 +109,7 @@ namespace CalleVex.FirmwareUpdate.Common.Tests
                 Assert.Contains("<LOG_PHONE_NO><Data>0101234567</Data></LOG_PHONE_NO>", server.Requests[1].Value);
             }
         }
+
         // A download that fails before the upgrade starts is reported as a failure.
         [Fact]
         public void FailureBeforeTheUpgradeIsReported()

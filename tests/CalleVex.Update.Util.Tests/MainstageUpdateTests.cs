@@ -91,16 +91,22 @@ namespace CalleVex.Update.Util.Tests
             return result;
         }
 
+        // The update list names one file, the memo widget's cab of cabSize bytes.
+        private static byte[] MemoWidgetList(int cabSize)
+        {
+            return Encoding.UTF8.GetBytes(
+                "<MS_UPDATE><HEAD><MSVERSION>1.1.0.0</MSVERSION></HEAD><BODY><GROUP NAME='/Kies\\Widget'>" +
+                "<ITEM NAME='CalleVex.Widget.Memo.dll.cab' REALNAME='CalleVex.Widget.Memo.dll'><PATH>Widget</PATH>" +
+                "<ATTRIBUTE>0381</ATTRIBUTE><REALSIZE>11</REALSIZE><CABSIZE>" + cabSize + "</CABSIZE><CRC>0</CRC></ITEM>" +
+                "</GROUP></BODY></MS_UPDATE>");
+        }
+
         [Fact]
         public void UpdateDownloadsExtractsAndInstallsTheListedFile()
         {
             Serve(_url + "/files", new Dictionary<string, byte[]>
             {
-                { "/files/MS_Update_Main.xml", Encoding.UTF8.GetBytes(
-                    "<MS_UPDATE><HEAD><MSVERSION>1.1.0.0</MSVERSION></HEAD><BODY><GROUP NAME='/Kies\\Widget'>" +
-                    "<ITEM NAME='CalleVex.Widget.Memo.dll.cab' REALNAME='CalleVex.Widget.Memo.dll'><PATH>Widget</PATH>" +
-                    "<ATTRIBUTE>0381</ATTRIBUTE><REALSIZE>11</REALSIZE><CABSIZE>108</CABSIZE><CRC>0</CRC></ITEM>" +
-                    "</GROUP></BODY></MS_UPDATE>") },
+                { "/files/MS_Update_Main.xml", MemoWidgetList(108) },
                 { "/files/Widget/CalleVex.Widget.Memo.dll.cab", File.ReadAllBytes(Path.Combine("Data", "CalleVex.Widget.Memo.dll.cab")) },
             });
             var steps = new List<string>();
@@ -121,16 +127,13 @@ namespace CalleVex.Update.Util.Tests
             Assert.Equal(new[] { "done " }, steps);
             Assert.False(Directory.Exists(Path.Combine(_installDir, "Widget")));
         }
+
         [Fact]
         public void BrokenCabEndsWithTheFailureResult()
         {
             Serve(_url + "/files", new Dictionary<string, byte[]>
             {
-                { "/files/MS_Update_Main.xml", Encoding.UTF8.GetBytes(
-                    "<MS_UPDATE><HEAD><MSVERSION>1.1.0.0</MSVERSION></HEAD><BODY><GROUP NAME='/Kies\\Widget'>" +
-                    "<ITEM NAME='CalleVex.Widget.Memo.dll.cab' REALNAME='CalleVex.Widget.Memo.dll'><PATH>Widget</PATH>" +
-                    "<ATTRIBUTE>0381</ATTRIBUTE><REALSIZE>11</REALSIZE><CABSIZE>6</CABSIZE><CRC>0</CRC></ITEM>" +
-                    "</GROUP></BODY></MS_UPDATE>") },
+                { "/files/MS_Update_Main.xml", MemoWidgetList(6) },
                 { "/files/Widget/CalleVex.Widget.Memo.dll.cab", Encoding.UTF8.GetBytes("broken") },
             });
 
