@@ -3312,8 +3312,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
         private void SaveSSCFileByFileStream()
         {
             SaveZipAndEncryptFile("CALENDAR");
-            // The shared zip/encryption writer also records a failure in its own flag. That flag is
-            // copied here so the calendar-specific flag also records the error.
+            // A failed write throws, and DoSavingWork's catch sets the calendar flag. The shared
+            // writer's own flag, which no save clears, is copied here too.
             if (IsZipEncryptFileComputerErrorSave)
             {
                 IsCalendarComputerErrorSave = true;
