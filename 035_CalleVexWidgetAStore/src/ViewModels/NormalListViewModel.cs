@@ -255,6 +255,8 @@ namespace CalleVex.Widget.AStore.ViewModels
 
             AStoreSeeAllListRequestArgs args = (AStoreSeeAllListRequestArgs)_currentArgument;
             args.Status = _currentFilteringType;
+            // Runs before LoadModel, so the reload starts from page 1.
+            this.CurrentPageNumber = args.PageNo = "1";
             if (IsGlobalFreeStore && value.Equals("03"))
             {
                 GlobalFreeNotify = Visibility.Visible;
@@ -264,9 +266,6 @@ namespace CalleVex.Widget.AStore.ViewModels
                 GlobalFreeNotify = Visibility.Collapsed;
                 LoadModel();
             }
-            // Runs after LoadModel, so the request already sent keeps the old page number. The
-            // next request starts from page 1.
-            this.CurrentPageNumber = args.PageNo = "1";
         }
 
         private void OnListDisplayModeChanged(object param)
