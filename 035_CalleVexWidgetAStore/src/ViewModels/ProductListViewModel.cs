@@ -354,10 +354,11 @@ namespace CalleVex.Widget.AStore.ViewModels
 
                 AStoreCategoryProductListRequestArgs arg = _currentArgument as AStoreCategoryProductListRequestArgs;
                 arg.Status = _currentFilteringType;
+                CurrentPageNumber = arg.PageNo = "1";
 
                 // Filter "03" in the global free store only shows a notice and does not reload. In
                 // every case the page resets to "1", written to both the property and the args,
-                // after any reload has been started.
+                // before any reload is started.
                 if (IsGlobalFreeStore && currentFilteringType.Equals("03"))
                 {
                     GlobalFreeNotify = Visibility.Visible;
@@ -367,8 +368,6 @@ namespace CalleVex.Widget.AStore.ViewModels
                     GlobalFreeNotify = Visibility.Collapsed;
                     base.LoadModel();
                 }
-
-                CurrentPageNumber = arg.PageNo = "1";
             }
 
             Application.Current.Dispatcher.BeginInvoke(new Action(() => { }));
