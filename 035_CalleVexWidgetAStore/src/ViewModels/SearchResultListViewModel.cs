@@ -285,6 +285,9 @@ namespace CalleVex.Widget.AStore.ViewModels
                 _currentFilteringType = filteringType;
                 AStoreSearchResultListRequestArgs _args = (AStoreSearchResultListRequestArgs)_currentArgument;
                 _args.Status = _currentFilteringType;
+                // Any filter change resets to page 1, before LoadModel is called, so that load
+                // uses page 1.
+                CurrentPageNumber = _args.PageNo = "1";
                 // Filter code "03" in the global free store shows a notice instead of reloading
                 // the list.
                 if (IsGlobalFreeStore && filteringType.Equals("03"))
@@ -296,9 +299,6 @@ namespace CalleVex.Widget.AStore.ViewModels
                     GlobalFreeNotify = Visibility.Collapsed;
                     LoadModel();
                 }
-                // Any filter change resets to page 1, but this happens after LoadModel has been
-                // called, so that load still uses the previous page number.
-                CurrentPageNumber = _args.PageNo = "1";
                  
             }
         }
