@@ -271,6 +271,8 @@ namespace CalleVex.Widget.AStore.ViewModels
                 _currentFilteringType = filteringType;
                 AStoreSubCategoryProductListRequestArgs requestParameter = (AStoreSubCategoryProductListRequestArgs)_currentArgument;
                 requestParameter.Status = _currentFilteringType;
+                // The page is reset to "1" before LoadModel is called, so the reload carries it.
+                CurrentPageNumber = requestParameter.PageNo = "1";
                 // In the global free store, filter "03" shows a notice instead of reloading. Every
                 // other filter hides the notice and reloads.
                 if (IsGlobalFreeStore && filteringType.Equals("03"))
@@ -280,10 +282,6 @@ namespace CalleVex.Widget.AStore.ViewModels
                     GlobalFreeNotify = Visibility.Collapsed;
                     base.LoadModel();
                 }
-                // The page is reset to "1" only after LoadModel has been called, so the reload
-                // just issued still carries the old page number. The reset applies to the next
-                // request.
-                CurrentPageNumber = requestParameter.PageNo = "1";
             }
         }
 
