@@ -122,7 +122,7 @@ namespace Kies.Plugin.AStore.ViewModels
 
         private void OnCloseComment(object param)
         {
-
+            this.AddCommentButtonVisible = Visibility.Visible;
             this.IsCommentVisible = Visibility.Collapsed;
         }
 
