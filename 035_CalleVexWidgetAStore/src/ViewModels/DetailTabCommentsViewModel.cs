@@ -446,6 +446,7 @@ namespace CalleVex.Widget.AStore.ViewModels
         // Invoked when OnCloseCommen is fired.
         private void OnCloseComment(object param)
         {
+            AddCommentButtonVisible = Visibility.Visible;
             IsCommentVisible = Visibility.Collapsed;
         }
 
