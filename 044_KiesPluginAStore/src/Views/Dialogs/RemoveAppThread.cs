@@ -55,11 +55,9 @@ namespace Kies.Plugin.AStore.Views.Dialogs
                 idx++;
             }
 
-            _appList.Clear();
-
-            // Invoke waits until the popup has closed, after every queued BeginInvoke at the same
-            // priority has run.
-            _progressWindow.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => {_progressWindow.ClosePopupFromThread();}));
+            // Invoke waits until the list is cleared and the popup has closed, after every queued
+            // BeginInvoke at the same priority has run, so none of them sees an empty list.
+            _progressWindow.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => {_appList.Clear(); _progressWindow.ClosePopupFromThread();}));
         }
     }
 }
