@@ -119,8 +119,12 @@ namespace StoreUI_ko_KR.Board
         {
             TextBlock textblock = sender as TextBlock;
             this.txtSearch.Text = textblock.Text.Trim();
-            // Unlike the button path, nothing checks for a selected category here.
-            SerchFaqList(comboKeyword.SelectedValue.ToString(), textblock.Text.Trim());
+            // As on the button path, no selected category means SelectedValue is null.
+            if (comboKeyword.SelectedIndex == -1)
+                Utils.MessageBox(sender, "선택된 검색메뉴가 없습니다. 새로고침을 클릭해 주십시오.",
+                    "고객센터", MessageType.Warning, MessageBoxOption.OK);
+            else
+                SerchFaqList(comboKeyword.SelectedValue.ToString(), textblock.Text.Trim());
         }
 
         private void txtSearch_PreviewKeyDown(object sender, KeyEventArgs e)
