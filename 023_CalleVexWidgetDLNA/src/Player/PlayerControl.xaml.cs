@@ -58,9 +58,9 @@ namespace CalleVex.Widget.DLNA.Player
             // drives seeking.
             Slider slider = (VisualTreeSearch.GetDescendantByName(sl_playerBar, "ui_sldEventPlayer") as Slider);
            
-            slider.Value = 0;
             if (slider != null)
             {
+                slider.Value = 0;
                 slider.ValueChanged += new RoutedPropertyChangedEventHandler<double>(sl_playerBar_ValueChanged);
             }
         }
