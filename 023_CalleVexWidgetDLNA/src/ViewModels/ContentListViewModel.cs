@@ -657,12 +657,12 @@ namespace CalleVex.Widget.DLNA.ViewModels
                 {
                     if (File.Exists(me.ItemPath))
                     {
-                        me.FileExist = false;
+                        me.FileExist = true;
                         bRet = true;
                     }
                     else
                     {
-                        me.FileExist = true;
+                        me.FileExist = false;
                         bRet = false;
                         if (bShowMsg)
                         {
