@@ -1561,12 +1561,12 @@ namespace CalleVex.Widget.DLNA.ViewModels
                 {
                     if (System.IO.File.Exists(me.ItemPath))
                     {
-                        me.FileExist = false;
+                        me.FileExist = true;
                         bResult = true;
                     }
                     else
                     {
-                        me.FileExist = true;
+                        me.FileExist = false;
                         bResult = false;
                         // The warning is shown directly, with no dispatcher hop, so callers
                         // passing true must be on the UI thread.
