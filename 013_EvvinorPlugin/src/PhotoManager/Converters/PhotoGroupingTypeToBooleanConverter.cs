@@ -26,11 +26,13 @@ namespace Kies.Plugin.PhotoManager.Converters
         }
 
         /// <summary>
-        /// The bound bool is never read. Any call maps back to the parameter's kind, or to None
-        /// when the parameter is not a boxed PhotoGroupingKind.
+        /// An option that turns false writes nothing back. True maps back to the parameter's kind,
+        /// or to None when the parameter is not a boxed PhotoGroupingKind.
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
+            if (!(value is Boolean) || !(Boolean)value)
+                return Binding.DoNothing;
             PhotoGroupingKind convert = PhotoGroupingKind.None;
             try
             {
