@@ -25,19 +25,20 @@ namespace Kies.Common.MainUI.Converter
                 {
                     foreach (var item in itemList)
                     {
-                        // This writes to the bound items themselves, so after one pass WaitingSkip
-                        // and Skip items stay Complete for every later reader.
-                        if (item.WifiBackupStatus == ItemStatus.WaitingSkip)
-                            item.WifiBackupStatus = ItemStatus.Complete;
-                        if (item.WifiBackupStatus == ItemStatus.Skip)
-                            item.WifiBackupStatus = ItemStatus.Complete;
-                        if (item.WifiBackupStatus == ItemStatus.Complete)
-                            item.WifiBackupStatus = ItemStatus.Complete;
+                        // WaitingSkip and Skip items count as Complete here; the bound items keep
+                        // their own status.
+                        var itemStatus = item.WifiBackupStatus;
+                        if (itemStatus == ItemStatus.WaitingSkip)
+                            itemStatus = ItemStatus.Complete;
+                        if (itemStatus == ItemStatus.Skip)
+                            itemStatus = ItemStatus.Complete;
+                        if (itemStatus == ItemStatus.Complete)
+                            itemStatus = ItemStatus.Complete;
 
                         // Visible only when one item matches both the resource name and the
                         // requested status; Skip or WaitingSkip as the parameter can then never
                         // match.
-                        if (item.ItemResource.ToString().Equals(name.ToString()) && item.WifiBackupStatus.ToString().Equals(status.ToString()))
+                        if (item.ItemResource.ToString().Equals(name.ToString()) && itemStatus.ToString().Equals(status.ToString()))
                         {
                             return Visibility.Visible;
                         }
