@@ -9,8 +9,8 @@ using System.Windows.Input;
 namespace Kies.UI.Controls
 {
     /// <summary>
-    /// Adds optional protection for the leading columns of a GridView. Pressing a header toggles
-    /// reordering, and any column move into the protected range is undone.
+    /// Adds optional protection for the leading columns of a GridView. When it is on, pressing a
+    /// header toggles reordering, and any column move into the protected range is undone.
     /// </summary>
     public class FixedColumnSupportedListView : KeepFocusStyleRegardlessContextMenuListView
     {
@@ -25,8 +25,8 @@ namespace Kies.UI.Controls
         #region Dependency Property
 
         /// <summary>
-        /// The protection only applies when this is true. Moves into the protected range are undone
-        /// whatever its value.
+        /// The protection only applies when this is true; only then are moves into the protected
+        /// range undone.
         /// </summary>
         public static readonly DependencyProperty IsFirstColumnAlwaysFixedProperty =
           DependencyProperty.Register("IsFirstColumnAlwaysFixed", typeof(bool), typeof(FixedColumnSupportedListView), new PropertyMetadata(false));
@@ -144,10 +144,10 @@ namespace Kies.UI.Controls
                 case NotifyCollectionChangedAction.Reset:
                     break;
                 case NotifyCollectionChangedAction.Move:
-                    // A move that lands inside the protected range is undone by moving the column
-                    // back. Moves that start inside the range and land outside it are not undone
-                    // here.
-                    if (e.OldStartingIndex != e.NewStartingIndex && e.NewStartingIndex < NumberOfFirstColumnsToFix)
+                    // With protection on, a move that lands inside the protected range is undone by
+                    // moving the column back. Moves that start inside the range and land outside
+                    // it are not undone here.
+                    if (IsFirstColumnAlwaysFixed && e.OldStartingIndex != e.NewStartingIndex && e.NewStartingIndex < NumberOfFirstColumnsToFix)
                     {
                         try
                         {
