@@ -293,7 +293,8 @@ namespace Evvinor.UI.Controls
 
                 // Entering edit mode defaults Reason to LOSTFOCUS, so a session that ends without
                 // Enter or Escape reports focus loss. The snapshot is taken only if none exists,
-                // so re-entering keeps the earliest text until OnTextBoxLostFocus clears it.
+                // so re-entering keeps the earliest text until Enter, Escape or OnTextBoxLostFocus
+                // clears it.
                 if (value)
                 {
                     Reason = TextChangedResultReason.LOSTFOCUS;
@@ -423,6 +424,7 @@ namespace Evvinor.UI.Controls
                 Reason = TextChangedResultReason.ENTER;
                 this.Text = txt.Text;
                 this.IsInEditMode = false;
+                _oldText = null;
                 // Marking the key handled keeps Enter and Escape from reaching parent elements.
                 e.Handled = true;
             }
@@ -435,6 +437,7 @@ namespace Evvinor.UI.Controls
                 Reason = TextChangedResultReason.ESC;
                 this.IsInEditMode = false;
                 this.Text = _oldText.ToString();
+                _oldText = null;
                 e.Handled = true;
             }
             else
