@@ -97,8 +97,7 @@ namespace Kies.UI.Util
     }
 
     /// <summary>
-    /// Same rule as NoMusicViewVisibilityConverter, but it reads only three values and never sets
-    /// the search flag.
+    /// Same rule as NoMusicViewVisibilityConverter.
     /// </summary>
     public class NoSearchViewDeviceThumbnailVisibilityConverter : IMultiValueConverter
     {
@@ -128,8 +127,11 @@ namespace Kies.UI.Util
                     fullScreenContentVisibility = (Visibility)values[2];
                 }
 
-                // isUseForcedSearchMode stays false here, so this returns Collapsed whenever no
-                // exception occurs.
+                if (values[3] is bool)
+                {
+                    isUseForcedSearchMode = (bool)values[3];
+                }
+
                 if (count == 0 && videoSliderVisibility == Visibility.Collapsed && fullScreenContentVisibility == Visibility.Collapsed && isUseForcedSearchMode)
                 {
                     return Visibility.Visible;
