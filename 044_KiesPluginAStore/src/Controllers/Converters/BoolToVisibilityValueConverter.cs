@@ -25,9 +25,9 @@ namespace Kies.Plugin.AStore.Controllers.Converters
 
             UIElement btnElement = (UIElement)values[0];
             
-            // Visibility depends on whether values[1] parses as a bool, not on its value. Both
-            // "True" and "False" show the element, while any other text hides it.
-            if (bool.TryParse(values[1].ToString(), out bResult))            
+            // Only a values[1] that parses as true shows the element; "False" or any other text
+            // hides it.
+            if (bool.TryParse(values[1].ToString(), out bResult) && bResult)            
             {
                 btnElement.Visibility = System.Windows.Visibility.Visible;
             }
