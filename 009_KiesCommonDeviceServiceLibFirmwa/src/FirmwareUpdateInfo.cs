@@ -651,10 +651,6 @@ namespace Kies.Common.DeviceServiceLib.FirmwareUpdate.Common
 
         public static bool GetUpdateInformation(ref UpdateDeviceInfo info, ref FirmwareUpdateInfo.FirmwareException firmwareException)
         {
-            // for test
-            if (info.DevicePlatform.ToUpperInvariant().CompareTo("MP3") != 0)
-                return false;
-
             if (info.DevicePlatform == null)
                 return false;
 

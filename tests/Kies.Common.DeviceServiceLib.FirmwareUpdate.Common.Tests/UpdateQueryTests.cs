@@ -12,8 +12,8 @@ using Xunit;
 namespace Kies.Common.DeviceServiceLib.FirmwareUpdate.Common.Tests
 {
     /// <summary>
-    /// The update query of an MP3 player against a local update server (the FUS KiesServer
-    /// setting points it at 127.0.0.1).
+    /// The update query of an MP3 player or a phone against a local update server (the FUS
+    /// KiesServer setting points it at 127.0.0.1).
     /// </summary>
     public class UpdateQueryTests
     {
@@ -31,10 +31,11 @@ namespace Kies.Common.DeviceServiceLib.FirmwareUpdate.Common.Tests
         }
 
         /// <summary>
-        /// Queries once for a player at firmware YP-R1_1.05 while the server answers with the given
-        /// document; returns the request the server got.
+        /// Queries once for a player at firmware YP-R1_1.05 (or the given device) while the server
+        /// answers with the given document; returns the request the server got.
         /// </summary>
-        static string Query(string answer, out bool result, out UpdateDeviceInfo info, out FirmwareUpdateInfo.FirmwareException error)
+        static string Query(string answer, out bool result, out UpdateDeviceInfo info, out FirmwareUpdateInfo.FirmwareException error,
+            string platform = "MP3", string model = "YP-R1", string firmware = "YP-R1_1.05")
         {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -48,22 +49,29 @@ namespace Kies.Common.DeviceServiceLib.FirmwareUpdate.Common.Tests
             string request = null;
             Thread server = new Thread(() =>
             {
-                HttpListenerContext context = listener.GetContext();
-                using (StreamReader reader = new StreamReader(context.Request.InputStream))
-                    request = context.Request.Url.AbsolutePath + " " + reader.ReadToEnd();
-                byte[] body = Encoding.UTF8.GetBytes(answer);
-                context.Response.OutputStream.Write(body, 0, body.Length);
-                context.Response.Close();
+                try
+                {
+                    HttpListenerContext context = listener.GetContext();
+                    using (StreamReader reader = new StreamReader(context.Request.InputStream))
+                        request = context.Request.Url.AbsolutePath + " " + reader.ReadToEnd();
+                    byte[] body = Encoding.UTF8.GetBytes(answer);
+                    context.Response.OutputStream.Write(body, 0, body.Length);
+                    context.Response.Close();
+                }
+                catch (HttpListenerException)
+                {
+                    // No query came before the listener was closed.
+                }
             });
             server.Start();
             Registry.SetValue(FusKey, "KiesServer", url);
             try
             {
                 info = new UpdateDeviceInfo();
-                info.DevicePlatform = "MP3";
-                info.TypeOfDevice = DeviceType.MP3;
-                info.ModelName = "YP-R1";
-                info.FirmwareVersion = "YP-R1_1.05";
+                info.DevicePlatform = platform;
+                info.TypeOfDevice = platform == "MP3" ? DeviceType.MP3 : DeviceType.Phone;
+                info.ModelName = model;
+                info.FirmwareVersion = firmware;
                 error = new FirmwareUpdateInfo.FirmwareException(ErrorType.GeneralError, "");
                 result = FirmwareUpdateInfo.GetUpdateInformation(ref info, ref error);
                 server.Join(5000);
@@ -92,6 +100,18 @@ namespace Kies.Common.DeviceServiceLib.FirmwareUpdate.Common.Tests
             Assert.Equal("1.10", info.DisplayNewVersion);
             Assert.Equal("fixes", info.Description);
             Assert.Equal("<Info/>", info.UpdateInfo);
+        }
+
+        [Fact]
+        public void NewerFirmwareIsOfferedToAPhone()
+        {
+            bool result;
+            UpdateDeviceInfo info;
+            FirmwareUpdateInfo.FirmwareException error;
+            Query(Answer("200", Item("LATEST_FW_VERSION", "I9000XXJP2")), out result, out info, out error, "ADGSM", "GT-I9000", "I9000XXJF3");
+
+            Assert.True(result);
+            Assert.Equal("I9000XXJP2", info.NewVersion);
         }
 
         [Fact]
