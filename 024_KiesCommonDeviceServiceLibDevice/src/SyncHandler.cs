@@ -375,7 +375,8 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
 
         /// <summary>
         /// Starts the target after the current one, or finishes once every report has been visited
-        /// and checkEnd agrees.
+        /// and checkEnd agrees; while checkEnd still sees pending changes, starts again at the
+        /// first target.
         /// </summary>
         private void SyncNextTarget(nuint wParam, nuint lParam)
         {
@@ -393,6 +394,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                         this.EndProgress();
                         return;
                     }
+                    this._syncedTargetCount = 0;
                 }
                 // Each target restarts progress at 0 elapsed and 1 left. A real left count then
                 // raises this baseline through SetProgressLeftCount.

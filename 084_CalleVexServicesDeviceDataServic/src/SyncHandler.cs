@@ -407,8 +407,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 			try
 			{
 				// Once the last target has run, checkEnd decides whether the session ends. If it
-				// returns false, the counter still goes past _results.Count, and the indexing
-				// below throws.
+				// returns false, the session starts again at the first target.
 				if (_syncedTargetCount >= (_results.Count))
 				{
 					bool bEnd = false;
@@ -420,6 +419,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 						EndProgress();
 						return;
 					}
+					_syncedTargetCount = 0;
 				}
 
 				_syncedTargetCount++;
