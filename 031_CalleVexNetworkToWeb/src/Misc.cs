@@ -211,14 +211,14 @@ namespace CalleVex.Network.ToWeb
 
         private void fileJob_JobEnd(object sender, JobEndEventArgs e)
         {
-            this._isUploadReady = e.JobInfo.Error != JobError.Cancel;
+            this._isUploadReady = e.JobInfo.Error == JobError.None || e.JobInfo.Error == JobError.Success;
             this._isCopyWait = false;
 
             if (_copyToLocalProgress != null)
             {
                 CopyToLocalProgressArgs arg = new CopyToLocalProgressArgs();
                 arg.Complete = true;
-                if (e.JobInfo.Error == JobError.Cancel)
+                if (!this._isUploadReady)
                 {
                     arg.IsSuccess = false;
                 }
