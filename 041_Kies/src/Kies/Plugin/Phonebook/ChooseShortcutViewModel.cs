@@ -50,8 +50,8 @@ namespace Kies.Plugin.Phonebook
 
 		private ShortcutItem				_targetItem = null;
         /// <summary>
-        /// Index into ShortcutDataList of the slot the target number held before this dialog, or
-        /// the raw old value when no slot matches.
+        /// Index into ShortcutDataList of the slot the target number held before this dialog, or -1
+        /// when no slot matches.
         /// </summary>
         private Int32       _oldId;
 
@@ -447,10 +447,8 @@ namespace Kies.Plugin.Phonebook
             }
 
             // oldID is a speed-dial number. It is turned into a slot index when some slot holds
-            // that number, and otherwise kept as it is.
+            // that number, and otherwise into -1.
             OldId = FindShortcutIndex(oldID);
-            if (OldId == -1)
-                OldId = oldID;
 
             _targetItem = null;
 
