@@ -617,11 +617,10 @@ namespace Phonebook.ViewModels
                     DuplicatedData[displayIndex].SelectedShortcut = DuplicatedData[displayIndex].ShortcutList[0];
                 }
                 // Once a loss is found it is never cleared. CheckDataLoss also copies fields into
-                // the preview, but it is skipped once loss is already set, so members after that
-                // add no further fields.
-                if (DuplicatedData[displayIndex].IsDataLoss == false)
+                // the preview, so it runs for every member.
+                if (CheckDataLoss(displayIndex, vms[i].Item))
                 {
-                    DuplicatedData[displayIndex].IsDataLoss = CheckDataLoss(displayIndex, vms[i].Item);
+                    DuplicatedData[displayIndex].IsDataLoss = true;
                 }
             }
 
