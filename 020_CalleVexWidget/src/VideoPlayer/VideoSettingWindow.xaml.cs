@@ -247,8 +247,6 @@ namespace CalleVex.Widget.VideoPlayer
 
         private void SelectRecommendedColor_Click(object sender, MouseEventArgs e)
         {
-            // ResetCustomColor also repaints every custom fill white, so picking a preset swatch
-            // empties the custom palette shown on screen.
             ResetCustomColor();
             ResetRecommendedColor();
             Rectangle rtgColor = sender as Rectangle;
@@ -457,7 +455,7 @@ namespace CalleVex.Widget.VideoPlayer
         }
 
         /// <summary>
-        /// Clears the custom selection highlight and also resets every custom fill to white.
+        /// Clears the custom selection highlight; the custom fills are kept.
         /// </summary>
         private void ResetCustomColor()
         {
@@ -484,17 +482,6 @@ namespace CalleVex.Widget.VideoPlayer
             ui_rtgCustomColor10.StrokeThickness = 1;
             ui_rtgCustomColor11.Stroke = borderBackColor;
             ui_rtgCustomColor11.StrokeThickness = 1;
-            ui_rtgCustomColor1.Fill = Brushes.White;
-            ui_rtgCustomColor2.Fill = Brushes.White;
-            ui_rtgCustomColor3.Fill = Brushes.White;
-            ui_rtgCustomColor4.Fill = Brushes.White;
-            ui_rtgCustomColor5.Fill = Brushes.White;
-            ui_rtgCustomColor6.Fill = Brushes.White;
-            ui_rtgCustomColor7.Fill = Brushes.White;
-            ui_rtgCustomColor8.Fill = Brushes.White;
-            ui_rtgCustomColor9.Fill = Brushes.White;
-            ui_rtgCustomColor10.Fill = Brushes.White;
-            ui_rtgCustomColor11.Fill = Brushes.White;
             
         }
 
