@@ -225,11 +225,11 @@ namespace CalleVex.Widget.DLNA
                 // the library may go on reading it after dmr_init.
                 rs.chs = Marshal.AllocCoTaskMem(Marshal.SizeOf(tmp[0]) * 3);
 
-                // The 0, 8 and 16 offsets assume an 8-byte dmr_ch_state_t, so 3 × 8 = 24 bytes
-                // fill the block.
+                // Each entry starts one marshalled dmr_ch_state_t after the last, so the three
+                // entries fill the block.
                 Marshal.StructureToPtr(tmp[0], new IntPtr(((IntPtr)rs.chs).ToInt64() + 0), false);
-                Marshal.StructureToPtr(tmp[1], new IntPtr(((IntPtr)rs.chs).ToInt64() + 8), false);
-                Marshal.StructureToPtr(tmp[2], new IntPtr(((IntPtr)rs.chs).ToInt64() + 16), false);
+                Marshal.StructureToPtr(tmp[1], new IntPtr(((IntPtr)rs.chs).ToInt64() + Marshal.SizeOf(tmp[0])), false);
+                Marshal.StructureToPtr(tmp[2], new IntPtr(((IntPtr)rs.chs).ToInt64() + 2 * Marshal.SizeOf(tmp[0])), false);
 
                 err = dmr_init(ref rs, protocol_info, "Kies AllShare v1003");
 
