@@ -812,14 +812,13 @@ namespace CalleVex.Services.FileServiceImpl
                         string target_path = "";
                         if (fileJob.NewName != "")
                         {
-                            // Unlike MoveTo, the target path is not trimmed of a trailing
-                            // backslash here, so a drive root such as "C:\" yields a doubled
-                            // separator.
-                            target_path = target.FullPath + "\\" + fileJob.NewName;
+                            // As in MoveTo, a trailing backslash is trimmed first, so a drive
+                            // root such as "C:\" yields no doubled separator.
+                            target_path = target.FullPath.TrimEnd(new Char[] { '\\' }) + "\\" + fileJob.NewName;
                         }
                         else
                         {
-                            target_path = target.FullPath + "\\" + this.Name;
+                            target_path = target.FullPath.TrimEnd(new Char[] { '\\' }) + "\\" + this.Name;
                         }
 
                         // Copying onto itself compares paths case-insensitively and ends as a name
