@@ -425,6 +425,7 @@ namespace CalleVex.Widget.EasyStart.MTPSync
             if (newItems.Count == 0)
             {
                 Sync();
+                return;
             }
 
             int current = 0;
