@@ -173,9 +173,8 @@ namespace CalleVex.Widget.EasyStart.MTPSync
                 TypedMessagePanel.MessageType.WARNING,
                 "동기화가 진행 중입니다.\r\n정말로 취소하시겠습니까?",
                 "동기화 취소",
-                MessageBoxOption.OKCANCEL) == MessageBoxResult.Yes)
+                MessageBoxOption.OKCANCEL) == MessageBoxResult.OK)
             {
-                // Compared with MessageBoxResult.Yes although the box offers OK and Cancel.
                 ui_txFilename.Visibility = Visibility.Collapsed;
                 _syncEngine.Cancel();
             }
