@@ -1058,6 +1058,7 @@ namespace CalleVex.Widget.EasyStart.MTPSync
 
                 FileJob_ pFileJob = sender as FileJob_;
                 MTPSyncDB.SyncContentType contentType = (MTPSyncDB.SyncContentType)pFileJob.ParameterList[0];
+                fileJob.ParameterList.Add(contentType);
                 ContentType type = (contentType == MTPSyncDB.SyncContentType.Music) ? ContentType.Content_Music : ContentType.Content_Photo;
 
                 FileService_.RequestSyncUpdatedList((pFileJob).SrcConnection, fileJob, type);

@@ -816,6 +816,7 @@ namespace CalleVex.UI.Controls
           // 메타정보 변경에 대한 정보
           FileJob_ parentFileJob = sender as FileJob_;
           MTPSyncDB.SyncContentType contentType = (MTPSyncDB.SyncContentType)parentFileJob.ParameterList[0];
+          fileJob.ParameterList.Add(contentType);
           DevFileServiceLib.ContentType chContentType = (contentType == MTPSyncDB.SyncContentType.Music) ? DevFileServiceLib.ContentType.Content_Music : DevFileServiceLib.ContentType.Content_Photo;
           FileService_.RequestSyncUpdatedList(parentFileJob.SrcConnection, fileJob, chContentType);
         }
