@@ -1080,7 +1080,7 @@ namespace CalleVex.UI.Controls.EasyStart.BackupRestore
                     totalCount = calendatrdata.Items.Count;
                 }
 
-                if (totalCount >= this.MaxItemCount)
+                if (this.MaxItemCount > 0 && totalCount >= this.MaxItemCount)
                 {
                     State = RestoreState.ItemOverFlow;
                 }

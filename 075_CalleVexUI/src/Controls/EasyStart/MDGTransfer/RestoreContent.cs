@@ -1213,8 +1213,8 @@ namespace CalleVex.UI.Controls.EasyStart.MDGTransfer
 
                 // The Error branch uses ">=" while the branch for any other state uses ">". A
                 // count exactly at the limit is therefore overflow after Error but Failed
-                // otherwise.
-                if (totalCount >= MaxItemCount)
+                // otherwise. With no limit read (MaxItemCount 0) an error is Failed.
+                if (MaxItemCount > 0 && totalCount >= MaxItemCount)
                 {
                     State = RestoreState.ItemOverFlow;
                 }
