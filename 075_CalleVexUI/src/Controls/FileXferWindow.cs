@@ -1356,6 +1356,7 @@ namespace CalleVex.UI.Controls{
                 {
                     _errCount++;
                 }
+                txItem = _TransferItemList.FirstOrDefault(item => item.FileJob == (IFileJob_)sender);
             }
             // All three branches fall through to here. A copy error still uses one of the _total
             // slots.
@@ -1409,8 +1410,6 @@ namespace CalleVex.UI.Controls{
                 ui_pbXferTotal.Value = (_count * 100) + (_convertCnt * 100);
                 if (e.JobInfo.State != JobState.Canceled)
                 {
-                    // txItem stays null when the job failed. Remove(null) then leaves the failed
-                    // item in the list, and Start begins with it again.
                     _TransferItemList.Remove(txItem);
                     _currnetItem = null;
                     DispatcherDelegateEx queueUpdateDisplayEx = Start;
