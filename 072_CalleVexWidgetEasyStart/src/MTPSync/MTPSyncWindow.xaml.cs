@@ -70,8 +70,8 @@ namespace CalleVex.Widget.EasyStart.MTPSync
             ui_txtNewPhotoFiles.Text = e.NewPhotoCount.ToString();
             ui_txtModifiedTagFiles.Text = e.ModifiedTagCount.ToString();
 
-            // OK stays disabled once counts arrive; nothing shown here enables it again.
-            ui_btnOK.IsEnabled = false;
+            // The change log is ready once counts arrive, so OK is enabled here.
+            ui_btnOK.IsEnabled = true;
         }
 
         public void InitPlayList()
