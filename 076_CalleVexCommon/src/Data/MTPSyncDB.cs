@@ -310,6 +310,9 @@ namespace CalleVex.Common.Data
                     if (devID == null && filePath != "")
                     {
                         devID = copyToDevice(new LocalItem { FilePath = filePath, Current = i + 1, Total = changes.Count });
+                        // A cancelled copy answers "CANCEL": the rest of the log stays for the next sync.
+                        if (devID == "CANCEL")
+                            return;
                         AddMap(partnershipName, contentType, filePath, devID);
                     }
                     if (onDevice)
