@@ -45,8 +45,8 @@ namespace Kies.Plugin.DeviceHost.Popup
         {
             get
             {
-                // Yields 0 whenever the current service's items are not MemoItems.
-                var items = CurrentService.GetItems() as MemoItems;
+                // Yields 0 whenever the current service's items are not EntrySaveData.
+                var items = CurrentService.GetItems() as EntrySaveData;
                 if (items != null)
                     return items.ItemsCount;
                 return 0;
