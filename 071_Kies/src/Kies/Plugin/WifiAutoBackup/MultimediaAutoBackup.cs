@@ -528,6 +528,9 @@ namespace Kies.Plugin.WifiAutoBackup
                 long _fileSize = GetFilesSize(fileName);
                 if ((_fileSize > 0) && (_fileSize == (long)fileInfo.Size))
                     return;
+                // The transfer skips files that already exist, so the damaged copy goes here and
+                // the queued file is copied anew.
+                File.Delete(fileName);
             }
             // This count must rise for every queued file. FileTransfer_Callback reads a count of
             // zero or less as "nothing to back up" for this category.
@@ -600,8 +603,8 @@ namespace Kies.Plugin.WifiAutoBackup
                                 backupFunc = new ExecCallback(VideoTransfer_Callback);
                                 break;
                         }
-                        // Existing PC files are skipped rather than overwritten. This matches the
-                        // size check already done while listing.
+                        // Existing PC files are skipped rather than overwritten. Listing has
+                        // already deleted the damaged copies, so only good copies are skipped.
                         TransferPCFlag oldFlag = TransferPCFlag.SkipFileOnOverwrite | TransferPCFlag.IgnoreToMakeERROREND;
 
                         // Only the byte total decides whether a transfer starts. A list holding
