@@ -49,16 +49,14 @@ namespace CalleVex.UI.Common
             DragDropStatus = DragDropStausType.NoDragging;
         }
 
-        public static void SetDragSource(DependencyObject depObj, bool isSet)
+        public static void SetDragSource(DependencyObject depObj, DragSourceAdvisorBase advisor)
         {
-            // The value stored is a bool, not an advisor. GetDragSource then returns null and the
-            // changed callback wires the handlers but sets no SourceUI.
-            depObj.SetValue(DragSourceProperty, isSet);
+            depObj.SetValue(DragSourceProperty, advisor);
         }
 
-        public static void SetDropTarget(DependencyObject depObj, bool isSet)
+        public static void SetDropTarget(DependencyObject depObj, DropTargetAdvisorBase advisor)
         {
-            depObj.SetValue(DropTargetProperty, isSet);
+            depObj.SetValue(DropTargetProperty, advisor);
         }
 
         public static DragSourceAdvisorBase GetDragSource(DependencyObject depObj)
