@@ -29,10 +29,6 @@ namespace CalleVex.UI.Common
 
         #region Dependency Properties
 
-        /// <summary>
-        /// The value is a DragSourceAdvisorBase2, yet SetDragSource stores a bool. GetDragSource
-        /// then returns null for such a value because of the "as" cast.
-        /// </summary>
         public static DependencyProperty DragSourceProperty = DependencyProperty.RegisterAttached(
             "DragSource", typeof(DragSourceAdvisorBase2), typeof(DragDropManager2),
             new FrameworkPropertyMetadata(new PropertyChangedCallback(OnDragSourceChanged)));
@@ -42,16 +38,16 @@ namespace CalleVex.UI.Common
         #endregion
 
         #region Dependency Property Helper
-        // Sets a value that indicate whether the UIElement can be drag source of drag and drop operation
-        public static void SetDragSource(DependencyObject depObj, bool isSet)
+        // Sets the advisor that makes the UIElement a drag source of drag and drop operation
+        public static void SetDragSource(DependencyObject depObj, DragSourceAdvisorBase2 advisor)
         {
-            depObj.SetValue(DragSourceProperty, isSet);
+            depObj.SetValue(DragSourceProperty, advisor);
         }
 
-        // Sets a value that indicate whether the UIElement can be drop target of drag and drop operation
-        public static void SetDropTarget(DependencyObject depObj, bool isSet)
+        // Sets the advisor that makes the UIElement a drop target of drag and drop operation
+        public static void SetDropTarget(DependencyObject depObj, DropTargetAdvisorBase2 advisor)
         {
-            depObj.SetValue(DropTargetProperty, isSet);
+            depObj.SetValue(DropTargetProperty, advisor);
         }
 
         public static DragSourceAdvisorBase2 GetDragSource(DependencyObject depObj)
