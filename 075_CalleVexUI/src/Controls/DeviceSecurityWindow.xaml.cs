@@ -371,11 +371,7 @@ namespace CalleVex.UI.Controls
                     }
                     else
                     {
-                        // The same password is sent twice, so the result handler can fire twice.
-                        for (int i = 0; i < 2; i++)
-                        {
-                            _privacyLock.ConfirmPrivacyLock(password, _ActionPrivacyResultHandler);
-                        }
+                        _privacyLock.ConfirmPrivacyLock(password, _ActionPrivacyResultHandler);
                         return;
                     }
                 }
