@@ -141,14 +141,14 @@ namespace Kies.Plugin.AStore.Views.Dialogs
 				{
 					case "0":
 						{
+							email = _args.EmailID;
+							password = _args.Password;
 							if (!string.IsNullOrEmpty(_manager.UserEmail))
 							{
-								email = _args.EmailID;
 								_manager.UserEmail = email;
 							}
 							if (!string.IsNullOrEmpty(_manager.UserPassword))
 							{
-								password = _args.Password;
 								_manager.UserPassword = password;
 							}
 							string userID = AStoreXmlUtil.GetElementValue(xDoc.Root, "userId");

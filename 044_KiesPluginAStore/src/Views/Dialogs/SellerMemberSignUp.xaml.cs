@@ -429,16 +429,15 @@ namespace Kies.Plugin.AStore.Views.Dialogs
                 switch (resultCode)
                 {
                     case "0":
+                        // The login args always carry the credentials just signed up with.
                         // Cached credentials are replaced only when a value is already cached.
-                        // Otherwise email and password stay empty and go into the login args that
-                        // way.
+                        email = _args.EmailID;
+                        password = _args.Password;
                         if(!string.IsNullOrEmpty(_manager.CachedUserEmail)){
-                            email = _args.EmailID;
                             _manager.CachedUserEmail = email;
                         }
                         if (!string.IsNullOrEmpty(_manager.CachedUserPassword))
                         {
-                            password = _args.Password;
                             _manager.CachedUserPassword = password;
                         }
                         
