@@ -357,8 +357,8 @@ namespace Kies.Plugin.AStore.Views.Dialogs
 
         #region CALLBACK FROM WEBDATAENGINE
         /// <summary>
-        /// Handles the updateProfile reply. Only resultCode "0" counts as success; any other code
-        /// is logged and shown to the user together with the code.
+        /// Handles the updateProfile (ODC) or ospSignUp (OSP, Seller) reply. Only resultCode "0"
+        /// counts as success; any other code is logged and shown to the user together with the code.
         /// </summary>
         private void CallbackSignUp(int requestID, XDocument xDoc, Object obj)
         {
@@ -929,9 +929,10 @@ namespace Kies.Plugin.AStore.Views.Dialogs
                         CallbackSignUp, string.Format("?firstName={0}&lastName={1}&genderCode={2}&birthYear={3}&birthMonth={4}&birthDate={5}&emailAgreement={6}",
                         Uri.EscapeDataString(firstName), Uri.EscapeDataString(lastName), sex, Uri.EscapeDataString(year), month, Uri.EscapeDataString(day), emailAgreement));
                 else
-                    this._manager.WebDataEngine.Request(AStoreServiceRequest.updateProfile,
-                        CallbackSignUp, string.Format("?firstName={0}&lastName={1}&genderCode={2}&birthYear={3}&birthMonth={4}&birthDate={5}&emailAgreement={6}",
-                        Uri.EscapeDataString(firstName), Uri.EscapeDataString(lastName), sex, Uri.EscapeDataString(year), month, Uri.EscapeDataString(day), emailAgreement));
+                    this._manager.WebDataEngine.Request(AStoreServiceRequest.ospSignUp,
+                        CallbackSignUp, string.Format("?Id={7}&password={8}&repassword={8}&firstName={0}&lastName={1}&genderCode={2}&birthYear={3}&birthMonth={4}&birthDate={5}&emailAgreement={6}&userId={9}&code={10}",
+                        Uri.EscapeDataString(firstName), Uri.EscapeDataString(lastName), sex, Uri.EscapeDataString(year), month, Uri.EscapeDataString(day), emailAgreement,
+                        Uri.EscapeDataString(_args.EmailID ?? string.Empty), Uri.EscapeDataString(_args.Password ?? string.Empty), Uri.EscapeDataString(_args.UserID ?? string.Empty), channelType == AStoreOtherChannel.OSP ? "01" : "02"));
             }
             else
             {
