@@ -109,5 +109,13 @@ namespace AStorePlugin.Tests
 
             Assert.Equal("?newPassword=new%2Bpass2&currentPassword=old%23pass1", args.GetArgumentStrings);
         }
+
+        [Fact]
+        public void SearchQueryKeepsTheKeywordWhole()
+        {
+            var args = new AStoreSearchResultListRequestArgs("R&B=50%+", "C1", "1", "02", "08");
+
+            Assert.StartsWith("?keyword=R%26B%3D50%25%2B&categoryId=C1&", args.GetArgumentStrings);
+        }
     }
 }

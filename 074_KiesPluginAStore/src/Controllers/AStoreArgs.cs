@@ -168,11 +168,11 @@ namespace Kies.Plugin.AStore.Controllers
             // appended afterwards by the base class.
             if (string.IsNullOrEmpty(_categoryId))
             {
-                argument = string.Format("{0}&{1}={2}", args, "keyword", _searchKeyword);
+                argument = string.Format("{0}&{1}={2}", args, "keyword", System.Uri.EscapeDataString(_searchKeyword ?? string.Empty));
             }
             else
             {
-                argument = string.Format("{0}&{1}={2}&{3}={4}", args, "keyword", _searchKeyword,
+                argument = string.Format("{0}&{1}={2}&{3}={4}", args, "keyword", System.Uri.EscapeDataString(_searchKeyword ?? string.Empty),
                                                                 "categoryId", _categoryId);
             }
 

@@ -18,8 +18,8 @@ namespace Evvinor.Plugin.AStore.Controllers
         protected override string GenerateArgumentStrings(string args)
         {
             // The query key is "keyword" even though the property is named SearchKeyword. The text
-            // is inserted without URL encoding.
-            string append = string.Format("{0}&{1}={2}", args, "keyword", _searchKeyword);
+            // is URL encoded.
+            string append = string.Format("{0}&{1}={2}", args, "keyword", System.Uri.EscapeDataString(_searchKeyword ?? string.Empty));
             return base.GenerateArgumentStrings(append);
         }
     }
