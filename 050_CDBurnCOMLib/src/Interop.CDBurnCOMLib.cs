@@ -79,8 +79,9 @@ namespace CDBurnCOMLib
 	}
 
 	/// <summary>
-	/// Dual, non-extensible interface. Calls bind by DispId, so members may be reordered, but no
-	/// DispId may be changed or reused.
+	/// Dual, non-extensible interface. Managed calls go through the vtable in declaration order,
+	/// which follows the DispIds, so members may not be reordered and no DispId may be changed or
+	/// reused.
 	/// </summary>
 	[ComImport]
 	[TypeLibType(TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDual | TypeLibTypeFlags.FDispatchable)]
@@ -94,16 +95,6 @@ namespace CDBurnCOMLib
 		[DispId(2)]
 		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
 		int Burn();
-
-		
-		/// <summary>
-		/// DispId 31 sits out of numeric order among the other ids. Because matching is by id, this
-		/// is allowed, but the number itself must not be renumbered into sequence.
-		/// </summary>
-		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
-		[DispId(31)]
-		int GetDevice([Out][MarshalAs(UnmanagedType.BStr)] out
-		string strErrors);
 
 		[DispId(3)]
 		
@@ -262,6 +253,11 @@ namespace CDBurnCOMLib
 		[DispId(30)]
 		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
 		int IsAdmin();
+
+		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+		[DispId(31)]
+		int GetDevice([Out][MarshalAs(UnmanagedType.BStr)] out
+		string strErrors);
 
 		/// <summary>
 		/// The current speed comes back as a 4-byte int through the out parameter. The int return
