@@ -19,9 +19,9 @@ namespace CalleVex.FirmwareUpdate
             _state = state;
             ui_tbkTitle.Text = strTitle;
             btnConfirm.Click += new RoutedEventHandler(btnConfirm_Click);
-            // OK shows both buttons with their default captions; YesOrNo also swaps the captions;
-            // any other state leaves cancel collapsed and unwired.
-            if (state == ButtonState.Confirm)
+            // OK and ConfirmAndCancel show both buttons with their default captions; YesOrNo also
+            // swaps the captions.
+            if (state == ButtonState.Confirm || state == ButtonState.ConfirmAndCancel)
             {
                 btnCancel.Visibility = Visibility.Visible;
                 btnCancel.Click += new RoutedEventHandler(btnCancel_Click);
@@ -43,9 +43,9 @@ namespace CalleVex.FirmwareUpdate
         public void CleanUpEvent()
         {
             btnConfirm.Click -= new RoutedEventHandler(btnConfirm_Click);
-            // Only the OK branch is unhooked here, so a YesOrNo popup keeps its cancel handler
-            // attached.
-            if (_state == ButtonState.Confirm)
+            // Only the OK and ConfirmAndCancel branch is unhooked here, so a YesOrNo popup keeps
+            // its cancel handler attached.
+            if (_state == ButtonState.Confirm || _state == ButtonState.ConfirmAndCancel)
             {
                 btnCancel.Click -= new RoutedEventHandler(btnCancel_Click);
             }
