@@ -263,9 +263,9 @@ namespace CalleVex.Sync
             _deviceConnection = connection;
 
             _dicAlarmProfile = new Dictionary<string, EnumProfileAlarmTimeType>();
+            GetMaxItemCount();
             if (_syncType == SyncDataType.Appointment)
                 GetAlarmType();
-            GetMaxItemCount();
 
             string category = string.Empty;
             if( _syncType == SyncDataType.Contact )
