@@ -77,8 +77,9 @@ namespace Kies.Plugin.MusicManager
 
         public void EditCommand_Execute(object sender)
         {
-            // IsViewMode raises no change notice, so a bound view keeps showing the old mode.
+            // IsViewMode has no notice of its own, so the bound view is told here that it changed.
             IsViewMode = false;
+            OnPropertyChanged("IsViewMode");
         }
         public ICommand CloseCommand
         {
