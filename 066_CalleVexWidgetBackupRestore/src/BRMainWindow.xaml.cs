@@ -183,7 +183,7 @@ namespace CalleVex.Widget.BackupRestore
             m_nFileCnt = nFileCnt;
             if (m_eMobileType == BackupRestoreLib._MOBILE_TYPE.SYMBIAN)
             {
-                m_nCurFileCnt = 1;      // SYM의 경우 1부터 Count하므로 초기화 1
+                m_nCurFileCnt = 0;      // SYM also counts finished items, so it starts at 0
             }
             else
             {
@@ -191,8 +191,7 @@ namespace CalleVex.Widget.BackupRestore
             }
 
             string nPercent = "0 %";
-            // Integer percent of items done; with SYM counting from 1 and 4 items this starts at 1
-            // * 100 / 4 = 25 %, with WM counting from 0 it starts at 0 %.
+            // Integer percent of items done; it starts at 0 % for SYM and WM alike.
             nPercent = (m_nCurFileCnt * 100 / m_nFileCnt).ToString() + " %";
 
             if (ui_tabControl.SelectedIndex == 0)
@@ -221,9 +220,8 @@ namespace CalleVex.Widget.BackupRestore
             if (m_eMobileType == BackupRestoreLib._MOBILE_TYPE.SYMBIAN)
             {
                 m_nCurFileCnt++;
-                // For SYM, with 4 items the counter runs 1, 2, 3, 4, 5, so it ends one past
-                // m_nFileCnt and the equality test below never matches for that case, while for WM
-                // it runs 1..4 and matches on the last item.
+                // With 4 items the counter runs 1..4, so the equality test below matches on the
+                // last item.
                 int nCnt = (m_nCurFileCnt * 100) / m_nFileCnt;
                 nPercent = nCnt.ToString() + " %";
             }
