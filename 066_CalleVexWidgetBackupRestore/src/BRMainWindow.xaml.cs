@@ -34,7 +34,7 @@ namespace CalleVex.Widget.BackupRestore
 
         public List<string> _backupList;
 
-        BackupRestoreLib.BackupRestoreClass BRInstance;
+        BackupRestoreLib.BackupRestoreClass BRInstance = new BackupRestoreLib.BackupRestoreClass();
         
         BackupRestoreLib._MOBILE_TYPE m_eMobileType = unchecked((BackupRestoreLib._MOBILE_TYPE)0xffffffff);
         BackupRestoreLib._MODE_TASK m_eModeType = unchecked((BackupRestoreLib._MODE_TASK)0xffffffff);
@@ -441,6 +441,11 @@ namespace CalleVex.Widget.BackupRestore
             ui_btnOk.Click += this.ui_btnOK_Clicked;
             ui_tabControl.SelectionChanged += OnSelChanged_TabControl;
             ui_tabControl.PreviewMouseLeftButtonDown += OnPreviewLbuttonDown;
+
+            // The library reports a run's progress through these events.
+            BRInstance.ProgressInitEvent += BackupRestoreEvent_ProgressInitEvent;
+            BRInstance.ProgressEvent += BackupRestoreEvent_ProgressEvent;
+            BRInstance.ProgressEndEvent += BackupRestoreEvent_ProgressEndEvent;
         }
 
         /// <summary>
