@@ -1551,11 +1551,12 @@ namespace Kies.Plugin.DeviceHost.Popup
                 try
                 {
 
-                    // A flag is written back as "TRUE" only when some non-"FALSE" value already
-                    // exists; a new key therefore never gets MyDoc or PIMS set here, and
-                    // RestoreFileListUp lists it with no content.
+                    // A file with no entry yet gets both flags, since its contents are not known
+                    // here, so RestoreFileListUp lists it with both contents; a known entry keeps
+                    // its flags.
+                    bool isNewFile = Registry.GetValue(subKeyName, "FullPath", null) == null;
                     string checkResult = RegistryManager.GetValue(subKeyName, "MyDoc", "FALSE");
-                    if (checkResult != "FALSE")
+                    if (isNewFile || checkResult != "FALSE")
                     {
                         Registry.SetValue(subKeyName, "MyDoc", "TRUE");
                     }
@@ -1563,7 +1564,7 @@ namespace Kies.Plugin.DeviceHost.Popup
 
 
                     checkResult = RegistryManager.GetValue(subKeyName, "PIMS", "FALSE");
-                    if (checkResult != "FALSE")
+                    if (isNewFile || checkResult != "FALSE")
                     {
                         Registry.SetValue(subKeyName, "PIMS", "TRUE");
                     }
