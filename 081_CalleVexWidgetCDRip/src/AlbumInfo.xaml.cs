@@ -990,12 +990,12 @@ namespace CalleVex.Widget.CDRip
             }
 
 
-            // The album box's text is written to the Title of the selected tracks only.
+            // The album box's text is written to the AlbumTitle of the selected tracks only.
             foreach (RippingItem item in _rippingItems)
             {
                 if (item.IsSelected)
                 {
-                    item.Title = ui_txtAlbum.Text;
+                    item.AlbumTitle = ui_txtAlbum.Text;
                 }
             }
         }
