@@ -680,8 +680,10 @@ namespace CalleVex.Widget.CDRip
                 item.AlbumArt.Source = ViewModel.AlbumArt;
                 item.Artist = ViewModel.Artist;
                 item.AlbumTitle = ViewModel.AlbumTitle;
-                // int.Parse throws on an empty or non-numeric disc number.
-                item.CDNumber = int.Parse(ViewModel.CDNumber);
+                // An empty or non-numeric disc number gives 0.
+                int cdNumber;
+                int.TryParse(ViewModel.CDNumber, out cdNumber);
+                item.CDNumber = cdNumber;
 
                 // The issue date gets a "0:0" time appended before parsing; if parsing fails the
                 // track gets DateTime's default value.

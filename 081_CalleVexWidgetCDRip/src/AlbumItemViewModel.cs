@@ -296,8 +296,8 @@ namespace CalleVex.Widget.CDRip
         }
 
         /// <summary>
-        /// Copies the album fields onto every track. int.Parse throws on an empty or non-numeric
-        /// CDNumber, and an unmatched genre makes Genre.Description throw.
+        /// Copies the album fields onto every track. An empty or non-numeric CDNumber gives 0, and
+        /// an unmatched genre makes Genre.Description throw.
         /// </summary>
         public void SaveAlbumInfo()
         {
@@ -305,7 +305,9 @@ namespace CalleVex.Widget.CDRip
             {
                 item.Artist = Artist;
                 item.AlbumTitle = AlbumTitle;
-                item.CDNumber = int.Parse(CDNumber);
+                int cdNumber;
+                int.TryParse(CDNumber, out cdNumber);
+                item.CDNumber = cdNumber;
                 item.IssueDate = ReturnDateTime(IssueDate, 0, 0);
                 item.Genre = Genre.Description;
                 item.Description = Description;

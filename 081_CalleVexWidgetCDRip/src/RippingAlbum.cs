@@ -264,7 +264,7 @@ namespace CalleVex.Widget.CDRip
             this.Description = album.Description;
             
             // Assumes the source album has at least as many tracks as this one, because Title is
-            // copied by index. Parsing CDNumber throws on non-numeric text, and a null Genre makes
+            // copied by index. A non-numeric CDNumber gives 0, and a null Genre makes
             // Genre.Description throw.
             for (int i = 0; i < this.List.Count;i++ )
             {
@@ -274,7 +274,9 @@ namespace CalleVex.Widget.CDRip
                 item.AlbumArt.Source = this.AlbumArt;
                 item.Artist = this.Artist;
                 item.AlbumTitle = this.AlbumTitle;
-                item.CDNumber = int.Parse(this.CDNumber);
+                int cdNumber;
+                int.TryParse(this.CDNumber, out cdNumber);
+                item.CDNumber = cdNumber;
                 item.IssueDate = this.ReturnDateTime(this.IssueDate, 0, 0);
                 item.Genre = this.Genre.Description;
                 item.Description = this.Description;
