@@ -183,7 +183,7 @@ namespace CalleVex.Widget.CDRip
             // gives "2001".
             this.AlbumInfo = album;
             Artist = album.Artist.Name;
-            AlbumTitle = album.TitleYomi;
+            AlbumTitle = album.Title;
             TotalDiscNumber = album.DiscCount.ToString();
             CDNumber = "1";
             IssueDate = album.Date;
