@@ -71,12 +71,12 @@ namespace CalleVex.Widget.CDRip
         }
 
         /// <summary>
-        /// The art is loaded only once the control is in the visual tree; the URI must be absolute,
-        /// since the Uri constructor throws on a relative path.
+        /// The art is loaded only once the control is in the visual tree; an empty URI shows the
+        /// default icon, and a relative one makes the Uri constructor throw.
         /// </summary>
         private void AlbumInfo_Loaded(object sender, RoutedEventArgs e)
         {
-            ui_imgAlbumArt.Source = new BitmapImage(new Uri(ViewModel.AlbumArtURI));
+            ui_imgAlbumArt.Source = ViewModel.AlbumArt;
         }
 
         #region "CD RIP Control 공통 "
