@@ -264,8 +264,8 @@ namespace CalleVex.Widget.CDRip
             this.Description = album.Description;
             
             // Assumes the source album has at least as many tracks as this one, because Title is
-            // copied by index. A non-numeric CDNumber gives 0, and a null Genre makes
-            // Genre.Description throw.
+            // copied by index. A non-numeric CDNumber gives 0, and a null Genre leaves each
+            // track's genre as it is.
             for (int i = 0; i < this.List.Count;i++ )
             {
                 RippingItem item = this.List[i];
@@ -278,7 +278,10 @@ namespace CalleVex.Widget.CDRip
                 int.TryParse(this.CDNumber, out cdNumber);
                 item.CDNumber = cdNumber;
                 item.IssueDate = this.ReturnDateTime(this.IssueDate, 0, 0);
-                item.Genre = this.Genre.Description;
+                if (this.Genre != null)
+                {
+                    item.Genre = this.Genre.Description;
+                }
                 item.Description = this.Description;
                 item.Title = album.List[i].Title;
 
