@@ -178,16 +178,19 @@ namespace CalleVex.Widget.CDRip
         /// <param name="_ImageUriPrefix">prefix of the album art uri</param>
         public void SetAlbumInfo(AMG.Lasso.Album album, string _ImageUriPrefix)
         {
-            // Writes the issueYear field directly, so no IssueYear change notice is raised.
-            // Substring throws when Date is null or shorter than 4 characters, e.g. "2001-05-03"
-            // gives "2001".
+            // Writes the issueYear field directly, so no IssueYear change notice is raised. A null
+            // Date leaves the year as it is; Substring throws when Date is shorter than 4
+            // characters, e.g. "2001-05-03" gives "2001".
             this.AlbumInfo = album;
             Artist = album.Artist.Name;
             AlbumTitle = album.Title;
             TotalDiscNumber = album.DiscCount.ToString();
             CDNumber = "1";
             IssueDate = album.Date;
-            issueYear = album.Date.Substring(0, 4);
+            if (album.Date != null)
+            {
+                issueYear = album.Date.Substring(0, 4);
+            }
             Genre = album.Genre;
             // The image URI is the prefix concatenated with no separator, so the prefix must
             // already end with any needed slash.
