@@ -1331,13 +1331,11 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
             saveData.TotalSize = this.TotalSize;
             saveData.BodySize = this.BodySize;
             saveData.ReadStatus = this.ReadStatus;
-            // Writes true as 1 and false as 0, which is a direct mapping. It is not the inverted
-            // mapping the load paths apply, so a value written here and loaded again comes back
-            // flipped.
-            saveData.ReadReport = this.ReadReport ? 1 : 0;
-            // Uses the same direct mapping as ReadReport above (true as 1, false as 0), while
-            // loading uses the inverted one.
-            saveData.DeliveryReport = this.DeliveryReport ? 1 : 0;
+            // Writes the phone DB's inverted value (true as 0, false as 1), which the load paths
+            // read back.
+            saveData.ReadReport = this.ReadReport ? 0 : 1;
+            // Uses the same inverted mapping as ReadReport above.
+            saveData.DeliveryReport = this.DeliveryReport ? 0 : 1;
             saveData.MessageClass = this.MessageClass;
             saveData.Completed = this.Completed ? 1 : 0;
             saveData.Priority = this.Priority;
