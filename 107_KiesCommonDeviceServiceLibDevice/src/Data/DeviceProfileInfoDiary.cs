@@ -483,6 +483,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 						// do not carry into another.
 						SupportType scheduleProfile = new SupportType();
 						GetProfileByDataField(profile, DataFields.SCHEDULE, scheduleProfile);
+						SupportDataFields.Add(new SupportDataFieldWrapper(CategoryItem.GetCategoryString(ScheduleEnumType.SCHTYPE_SCHEDULE), ScheduleEnumType.SCHTYPE_SCHEDULE, scheduleProfile));
 					}
 				}
 
@@ -492,6 +493,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 					{
 						SupportType entryProfile = new SupportType();
 						GetProfileByDataField(profile, DataFields.APPOINTMENT, entryProfile);
+						SupportDataFields.Add(new SupportDataFieldWrapper(CategoryItem.GetCategoryString(ScheduleEnumType.SCHTYPE_APPOINTMENT), ScheduleEnumType.SCHTYPE_APPOINTMENT, entryProfile));
 					}
 				}
 
@@ -501,6 +503,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 					{ 
 					       SupportType profileMemo = new SupportType();
 					       GetProfileByDataField(profile, DataFields.MISCELLANIOUS, profileMemo);
+					       SupportDataFields.Add(new SupportDataFieldWrapper(CategoryItem.GetCategoryString(ScheduleEnumType.SCHTYPE_MISCELLANEOUS), ScheduleEnumType.SCHTYPE_MISCELLANEOUS, profileMemo));
 					}
 				}
 
@@ -510,6 +513,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 					{
 						SupportType aniversalProfile = new SupportType();
 						GetProfileByDataField(profile, DataFields.ANNIVERSARY, aniversalProfile);
+						SupportDataFields.Add(new SupportDataFieldWrapper(CategoryItem.GetCategoryString(ScheduleEnumType.SCHTYPE_ANNIVERSARY), ScheduleEnumType.SCHTYPE_ANNIVERSARY, aniversalProfile));
 					}
 				}
 
@@ -519,6 +523,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 					{
 						SupportType businessProfile = new SupportType();
 						GetProfileByDataField(profile, DataFields.BUSINESS, businessProfile);
+						SupportDataFields.Add(new SupportDataFieldWrapper(CategoryItem.GetCategoryString(ScheduleEnumType.SCHTYPE_BUSINESS), ScheduleEnumType.SCHTYPE_BUSINESS, businessProfile));
 					}
 				}
 
@@ -528,6 +533,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 					{
 						SupportType tripProfile = new SupportType();
 						GetProfileByDataField(profile, DataFields.BUSSINESSTRIP, tripProfile);
+						SupportDataFields.Add(new SupportDataFieldWrapper(CategoryItem.GetCategoryString(ScheduleEnumType.SCHTYPE_BUSINESSTRIP), ScheduleEnumType.SCHTYPE_BUSINESSTRIP, tripProfile));
 					}
 				}
 
@@ -537,6 +543,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 					{
 						SupportType birthdayProfile = new SupportType();
 						GetProfileByDataField(profile, DataFields.BIRTHDAY, birthdayProfile);
+						SupportDataFields.Add(new SupportDataFieldWrapper(CategoryItem.GetCategoryString(ScheduleEnumType.SCHTYPE_BIRTHDAY), ScheduleEnumType.SCHTYPE_BIRTHDAY, birthdayProfile));
 					}
 				}
 
@@ -546,6 +553,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 					{
 						SupportType crammerProfile = new SupportType();
 						GetProfileByDataField(profile, DataFields.CRAMMER, crammerProfile);
+						SupportDataFields.Add(new SupportDataFieldWrapper(CategoryItem.GetCategoryString(ScheduleEnumType.SCHTYPE_CRAMMER), ScheduleEnumType.SCHTYPE_CRAMMER, crammerProfile));
 					}
 				}
 
@@ -555,6 +563,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 					{
 						SupportType circleProfile = new SupportType();
 						GetProfileByDataField(profile, DataFields.CIRCLE, circleProfile);
+						SupportDataFields.Add(new SupportDataFieldWrapper(CategoryItem.GetCategoryString(ScheduleEnumType.SCHTYPE_CIRCLE), ScheduleEnumType.SCHTYPE_CIRCLE, circleProfile));
 					}
 				}
 
@@ -564,6 +573,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 					{
 						SupportType clubProfile = new SupportType();
 						GetProfileByDataField(profile, DataFields.CLUB, clubProfile);
+						SupportDataFields.Add(new SupportDataFieldWrapper(CategoryItem.GetCategoryString(ScheduleEnumType.SCHTYPE_CLUB), ScheduleEnumType.SCHTYPE_CLUB, clubProfile));
 					}
 				}
 
@@ -573,6 +583,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 					{
 						SupportType driveProfile = new SupportType();
 						GetProfileByDataField(profile, DataFields.DRIVE, driveProfile);
+						SupportDataFields.Add(new SupportDataFieldWrapper(CategoryItem.GetCategoryString(ScheduleEnumType.SCHTYPE_DRIVE), ScheduleEnumType.SCHTYPE_DRIVE, driveProfile));
 					}
 				}
 
@@ -582,6 +593,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 					{
 						SupportType dinnerProfile = new SupportType();
 						GetProfileByDataField(profile, DataFields.DINNER, dinnerProfile);
+						SupportDataFields.Add(new SupportDataFieldWrapper(CategoryItem.GetCategoryString(ScheduleEnumType.SCHTYPE_DINNER), ScheduleEnumType.SCHTYPE_DINNER, dinnerProfile));
 					}
 				}
 
@@ -591,6 +603,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 					{
 						SupportType educationProfile = new SupportType();
 						GetProfileByDataField(profile, DataFields.EDUCATION, educationProfile);
+						SupportDataFields.Add(new SupportDataFieldWrapper(CategoryItem.GetCategoryString(ScheduleEnumType.SCHTYPE_EDUCATION), ScheduleEnumType.SCHTYPE_EDUCATION, educationProfile));
 					}
 				}
 
@@ -600,6 +613,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 					{
 						SupportType examinationProfile = new SupportType();
 						GetProfileByDataField(profile, DataFields.EXAMINATION, examinationProfile);
+						SupportDataFields.Add(new SupportDataFieldWrapper(CategoryItem.GetCategoryString(ScheduleEnumType.SCHTYPE_EXAMINATION), ScheduleEnumType.SCHTYPE_EXAMINATION, examinationProfile));
 					}
 				}
 
@@ -609,6 +623,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 					{
 						SupportType feastProfile = new SupportType();
 						GetProfileByDataField(profile, DataFields.FEAST, feastProfile);
+						SupportDataFields.Add(new SupportDataFieldWrapper(CategoryItem.GetCategoryString(ScheduleEnumType.SCHTYPE_FEST), ScheduleEnumType.SCHTYPE_FEST, feastProfile));
 					}
 				}
 
@@ -618,6 +633,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 					{
 						SupportType famlyProfile = new SupportType();
 						GetProfileByDataField(profile, DataFields.FAMBLE, famlyProfile);
+						SupportDataFields.Add(new SupportDataFieldWrapper(CategoryItem.GetCategoryString(ScheduleEnumType.SCHTYPE_FAMBLE), ScheduleEnumType.SCHTYPE_FAMBLE, famlyProfile));
 					}
 				}
 
@@ -629,6 +645,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 					{
 						SupportType holidayProfile = new SupportType();
 						GetProfileByDataField(profile, DataFields.HOLIDAY, holidayProfile);
+						SupportDataFields.Add(new SupportDataFieldWrapper(CategoryItem.GetCategoryString(ScheduleEnumType.SCHTYPE_HOLIDAY), ScheduleEnumType.SCHTYPE_HOLIDAY, holidayProfile));
 					}
 				}
 
@@ -638,6 +655,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 					{
 						SupportType hobbyProfile = new SupportType();
 						GetProfileByDataField(profile, DataFields.HOBBY, hobbyProfile);
+						SupportDataFields.Add(new SupportDataFieldWrapper(CategoryItem.GetCategoryString(ScheduleEnumType.SCHTYPE_HOBBY), ScheduleEnumType.SCHTYPE_HOBBY, hobbyProfile));
 					}
 				}
 
@@ -647,6 +665,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 					{
 						SupportType hairSalonProfile = new SupportType();
 						GetProfileByDataField(profile, DataFields.HAIRSALON, hairSalonProfile);
+						SupportDataFields.Add(new SupportDataFieldWrapper(CategoryItem.GetCategoryString(ScheduleEnumType.SCHTYPE_HAIRSALON), ScheduleEnumType.SCHTYPE_HAIRSALON, hairSalonProfile));
 					}
 				}
 
@@ -656,6 +675,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 					{
 						SupportType importantProfile = new SupportType();
 						GetProfileByDataField(profile, DataFields.IMPORTANT, importantProfile);
+						SupportDataFields.Add(new SupportDataFieldWrapper(CategoryItem.GetCategoryString(ScheduleEnumType.SCHTYPE_IMPORTANT), ScheduleEnumType.SCHTYPE_IMPORTANT, importantProfile));
 					}
 				}
 
@@ -665,6 +685,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 					{
 						SupportType karaokeProfile = new SupportType();
 						GetProfileByDataField(profile, DataFields.KARAOKE, karaokeProfile);
+						SupportDataFields.Add(new SupportDataFieldWrapper(CategoryItem.GetCategoryString(ScheduleEnumType.SCHTYPE_KARAOKE), ScheduleEnumType.SCHTYPE_KARAOKE, karaokeProfile));
 					}
 				}
 
@@ -674,6 +695,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 					{
 						SupportType lessonProfile = new SupportType();
 						GetProfileByDataField(profile, DataFields.LESSON, lessonProfile);
+						SupportDataFields.Add(new SupportDataFieldWrapper(Locale.Resources.Res.MNU_CalType_Habit, ScheduleEnumType.SCHTYPE_ROUTINES, lessonProfile));
 					}
 				}
 
@@ -683,6 +705,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 					{
 						SupportType meetingProfile = new SupportType();
 						GetProfileByDataField(profile, DataFields.MEETING, meetingProfile);
+						SupportDataFields.Add(new SupportDataFieldWrapper(CategoryItem.GetCategoryString(ScheduleEnumType.SCHTYPE_MEETING), ScheduleEnumType.SCHTYPE_MEETING, meetingProfile));
 					}
 				}
 
@@ -692,6 +715,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 					{
 						SupportType personalProfile = new SupportType();
 						GetProfileByDataField(profile, DataFields.PERSONAL, personalProfile);
+						SupportDataFields.Add(new SupportDataFieldWrapper(CategoryItem.GetCategoryString(ScheduleEnumType.SCHTYPE_PERSONALSCHEDULE), ScheduleEnumType.SCHTYPE_PERSONALSCHEDULE, personalProfile));
 					}
 				}
 
@@ -701,6 +725,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 					{
 						SupportType privateProfile = new SupportType();
 						GetProfileByDataField(profile, DataFields.PRIVATE, privateProfile);
+						SupportDataFields.Add(new SupportDataFieldWrapper(CategoryItem.GetCategoryString(ScheduleEnumType.SCHTYPE_PRIVATE), ScheduleEnumType.SCHTYPE_PRIVATE, privateProfile));
 					}
 				}
 				
@@ -710,6 +735,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 					{
 						SupportType specialProfile = new SupportType();
 						GetProfileByDataField(profile, DataFields.SPECIALOCCASION, specialProfile);
+						SupportDataFields.Add(new SupportDataFieldWrapper(CategoryItem.GetCategoryString(ScheduleEnumType.SCHTYPE_SPECIALOCCASION), ScheduleEnumType.SCHTYPE_SPECIALOCCASION, specialProfile));
 					}
 				}
 
@@ -719,6 +745,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 					{
 						SupportType sideJobProfile = new SupportType();
 						GetProfileByDataField(profile, DataFields.SIDEJOB, sideJobProfile);
+						SupportDataFields.Add(new SupportDataFieldWrapper(CategoryItem.GetCategoryString(ScheduleEnumType.SCHTYPE_SIDEJOB), ScheduleEnumType.SCHTYPE_SIDEJOB, sideJobProfile));
 					}
 				}
 
@@ -728,6 +755,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 					{
 						SupportType sportProfile = new SupportType();
 						GetProfileByDataField(profile, DataFields.SPORTS, sportProfile);
+						SupportDataFields.Add(new SupportDataFieldWrapper(CategoryItem.GetCategoryString(ScheduleEnumType.SCHTYPE_SPORTS), ScheduleEnumType.SCHTYPE_SPORTS, sportProfile));
 					}
 				}
 
@@ -737,6 +765,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 					{
 						SupportType shopProfile = new SupportType();
 						GetProfileByDataField(profile, DataFields.SHOPPING, shopProfile);
+						SupportDataFields.Add(new SupportDataFieldWrapper(CategoryItem.GetCategoryString(ScheduleEnumType.SCHTYPE_SHOPPING), ScheduleEnumType.SCHTYPE_SHOPPING, shopProfile));
 					}
 				}
 
@@ -746,6 +775,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 					{
 						SupportType sickProfile = new SupportType();
 						GetProfileByDataField(profile, DataFields.SICK_DAY, sickProfile);
+						SupportDataFields.Add(new SupportDataFieldWrapper(CategoryItem.GetCategoryString(ScheduleEnumType.SCHTYPE_SICKDAY), ScheduleEnumType.SCHTYPE_SICKDAY, sickProfile));
 					}
 				}
 
@@ -755,6 +785,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 					{
 						SupportType travelProfile = new SupportType();
 						GetProfileByDataField(profile, DataFields.TRAVEL, travelProfile);
+						SupportDataFields.Add(new SupportDataFieldWrapper(CategoryItem.GetCategoryString(ScheduleEnumType.SCHTYPE_TRAVEL), ScheduleEnumType.SCHTYPE_TRAVEL, travelProfile));
 					}
 				}
 
@@ -764,6 +795,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 					{
 						SupportType trainingProfile = new SupportType();
 						GetProfileByDataField(profile, DataFields.TRAINING, trainingProfile);
+						SupportDataFields.Add(new SupportDataFieldWrapper(CategoryItem.GetCategoryString(ScheduleEnumType.SCHTYPE_TRAINING), ScheduleEnumType.SCHTYPE_TRAINING, trainingProfile));
 					}
 				}
 
@@ -773,6 +805,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 					{
 						SupportType viewingProfile = new SupportType();
 						GetProfileByDataField(profile, DataFields.VIEWING, viewingProfile);
+						SupportDataFields.Add(new SupportDataFieldWrapper(CategoryItem.GetCategoryString(ScheduleEnumType.SCHTYPE_VIEWING), ScheduleEnumType.SCHTYPE_VIEWING, viewingProfile));
 					}
 				}
 
@@ -782,6 +815,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 					{
 						SupportType weddingProfile = new SupportType();
 						GetProfileByDataField(profile, DataFields.WEDDING, weddingProfile);
+						SupportDataFields.Add(new SupportDataFieldWrapper(CategoryItem.GetCategoryString(ScheduleEnumType.SCHTYPE_WEDDING), ScheduleEnumType.SCHTYPE_WEDDING, weddingProfile));
 					}
 				}
 
@@ -791,6 +825,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 					{
 						SupportType profileEvent = new SupportType();
 						GetProfileByDataField(profile, DataFields.EVENT, profileEvent);
+						SupportDataFields.Add(new SupportDataFieldWrapper(CategoryItem.GetCategoryString(ScheduleEnumType.SCHTYPE_EVENT), ScheduleEnumType.SCHTYPE_EVENT, profileEvent));
 					}
 				}
 
@@ -800,6 +835,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Data
 					{
 						SupportType memoProfile = new SupportType();
 						GetProfileByDataField(profile, DataFields.MEMO, memoProfile);
+						SupportDataFields.Add(new SupportDataFieldWrapper(Locale.Resources.Res.MNU_Memo, ScheduleEnumType.SCHTYPE_MEMO, memoProfile));
 					}
 				}
 			}
