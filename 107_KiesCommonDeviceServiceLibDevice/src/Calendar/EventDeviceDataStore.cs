@@ -1431,7 +1431,12 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Calendar
 
                     // Save
                     Log("SaveItemInDevice s");
-                    AddCalendarItemBatchForMTP(idList[0] + 1, idList[1], new ActionResultHandler(OnResponseSaveInternalForMTP));
+                    // Without the memory database, AddItem has given each added item its record ID
+                    // in the file database, so the batch starts at the first of them.
+                    if (idList.Count == 0)
+                        AddCalendarItemBatchForMTP(result.added[0].RecordID, result.added.Count, new ActionResultHandler(OnResponseSaveInternalForMTP));
+                    else
+                        AddCalendarItemBatchForMTP(idList[0] + 1, idList[1], new ActionResultHandler(OnResponseSaveInternalForMTP));
                     Log("SaveItemInDevice e");
                 }
                 else
@@ -1447,7 +1452,11 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Calendar
             }
             catch (Exception e)
             {
+                // Passed on, so a failed write (a bulk insert that returned -1 leaves idList
+                // with the count alone) ends the save with an error instead of leaving it
+                // waiting for a batch that was never sent.
                 this.Log(e.Message);
+                throw;
             }
 
             return true;
