@@ -1759,7 +1759,10 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService.Phonebook
             }
             catch (Exception ex)
             {
+                // Passed on, so a failed bulk insert (no ID recorded) ends the save with an
+                // error instead of leaving it waiting for a batch that was never sent.
                 this.Log(ex.ToString());
+                throw;
             }
             return true;
         }
