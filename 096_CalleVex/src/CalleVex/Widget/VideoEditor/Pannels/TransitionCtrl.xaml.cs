@@ -188,12 +188,12 @@ namespace CalleVex.Widget.VideoEditor.Pannels
                 int nIndex = 0;
                 foreach (KategoriData item in KategoriList.Items)
                 {
-                    nIndex++;
                     if (item.nID == m_nAcceptID)
                     {
                         KategoriList.SelectedIndex = nIndex;
                         break;
                     }
+                    nIndex++;
                 }
             }
             else
