@@ -281,7 +281,7 @@ namespace CalleVex.Widget.CDBurn
             {
                 foreach (FileItem item in _FileSystemForAudio.FileList)
                 {
-                    _FileSystemForAudio.FileList.Add(item);
+                    m_audioBurnerHelper.AddTrack(item);
                 }
             }
         }
