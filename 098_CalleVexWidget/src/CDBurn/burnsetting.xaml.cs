@@ -136,7 +136,7 @@ namespace CalleVex.Widget.CDBurn
 		private void SetCurrentSpeed()
 		{
 			// 출력속도 Drive 정보 Idx 변수
-			int iIndex = -1;
+			int iIndex = 0;
 
 			// 출력속도 정보
 			DriveSpeed ds = _MainWindow.GetBurnSpeed();
@@ -144,7 +144,7 @@ namespace CalleVex.Widget.CDBurn
 			if (ds != null)
 			{
 				// The lookup uses DriveSpeed.Equals against the main window's list. If there is no
-				// match, iIndex stays -1 and the box shows no selection.
+				// match, or no speed is set, entry 0 is selected, the speed SetDrive takes for a disc.
 				for (int i = 0; i < _MainWindow.m_driveSpeeds.Count; i++)
 				{
 					DriveSpeed searchSpeed = _MainWindow.m_driveSpeeds[i];
@@ -155,9 +155,9 @@ namespace CalleVex.Widget.CDBurn
 						break;
 					}
 				}
-
-				ui_cbxBurnSpeed.SelectedIndex = iIndex;
 			}
+
+			ui_cbxBurnSpeed.SelectedIndex = iIndex;
 		}
 		#endregion
 		/* FILE: BurnSetting.cs
@@ -223,8 +223,8 @@ namespace CalleVex.Widget.CDBurn
 			// 출력속도 설정
 			if (m_driveSpeed.Count > 0)
 			{
-				// Relies on m_driveSpeed and the combo items sharing one order. A SelectedIndex of
-				// -1 would throw here.
+				// Relies on m_driveSpeed and the combo items sharing one order. SetCurrentSpeed
+				// always leaves an entry selected.
 				DriveSpeed speed = m_driveSpeed[ui_cbxBurnSpeed.SelectedIndex];
 				ComboBoxItem cbItem = ui_cbxBurnSpeed.SelectedItem as ComboBoxItem;
 				_MainWindow.SetBurnSpeed(speed, cbItem.Content as string);
