@@ -228,9 +228,10 @@ namespace Kies.Common.MediaPlay.Music
             // 예외가 발생하면 MediaPlayStrategy의 Close 메소드가 호출 안되어 warning 및 critical error 발생을 방지
             if ( System.Windows.Application.Current != null )
             {
-                // When stopped, teardown is queued with BeginInvoke so this call never waits on
-                // the UI thread.
-                if ( playState == PlayStates.Stop )
+                // When stopped and called off the UI thread, teardown is queued with BeginInvoke so
+                // this call never waits on the UI thread. On the UI thread it runs at once below, so
+                // a Play that follows opens the next track after it, not before.
+                if ( playState == PlayStates.Stop && !System.Windows.Application.Current.Dispatcher.CheckAccess() )
                 {
                     System.Windows.Application.Current.Dispatcher.BeginInvoke((System.Action)(() =>
                     {
@@ -244,9 +245,9 @@ namespace Kies.Common.MediaPlay.Music
                 }
                 else
                 {
-                    // When playing or paused, the call waits for the UI thread to stop and close
-                    // the decoder, plus a 300 ms pause; any exception, such as one thrown during
-                    // shutdown, is swallowed so base.Close still runs.
+                    // When playing or paused, or on the UI thread, the call waits for the UI thread to
+                    // stop and close the decoder, plus a 300 ms pause; any exception, such as one thrown
+                    // during shutdown, is swallowed so base.Close still runs.
                     try
                     {
                         System.Windows.Application.Current.Dispatcher.Invoke((System.Action)(() =>
