@@ -414,6 +414,45 @@ namespace Kies.Common.Multimedia.Tests
         }
 
         /// <summary>
+        /// A book with a date, read and saved with a new title: the date it had is written back.
+        /// </summary>
+        [Fact]
+        public void EPubDateIsKeptWhenTheDetailsAreSaved()
+        {
+            string name = "book" + Guid.NewGuid().ToString("N");
+            string root = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "quavilor");
+            bool hadRoot = Directory.Exists(root);
+            string path = Path.Combine(_folder, name + ".epub");
+            using (var zip = System.IO.Compression.ZipFile.Open(path, System.IO.Compression.ZipArchiveMode.Create))
+            {
+                using (var w = new StreamWriter(zip.CreateEntry("META-INF/container.xml").Open()))
+                    w.Write("<container><rootfiles><rootfile full-path=\"OEBPS/content.opf\"/></rootfiles></container>");
+                using (var w = new StreamWriter(zip.CreateEntry("OEBPS/content.opf").Open()))
+                    w.Write("<package version=\"2.0\"><metadata xmlns:dc=\"http://purl.org/dc/elements/1.1/\"><dc:title>Night Train</dc:title><dc:date>2013-04-05</dc:date></metadata>" +
+                            "<manifest><item id=\"ncx\" href=\"toc.ncx\" media-type=\"application/x-dtbncx+xml\"/></manifest><spine/></package>");
+            }
+            try
+            {
+                var facade = new MetadataManagerFacade();
+                EBookMetadata book;
+                Assert.True(facade.GetEBookMetadata(path, out book));
+                Assert.Equal(new DateTime(2013, 4, 5), book.Date);
+
+                book.Title = "Day Train";
+                Assert.True(facade.SetMetadata(path, book));
+                Assert.True(facade.GetEBookMetadata(path, out book));
+                Assert.Equal("Day Train", book.Title);
+                Assert.Equal(new DateTime(2013, 4, 5), book.Date);
+            }
+            finally
+            {
+                string extracted = hadRoot ? Path.Combine(root, "Kies", "EBook", "metadatas", name) : root;
+                if (Directory.Exists(extracted))
+                    Directory.Delete(extracted, true);
+            }
+        }
+
+        /// <summary>
         /// Album details kept as XML, as disc ripping reads them back: the artist's name and a
         /// disc track's title come back as written, ampersand included.
         /// </summary>

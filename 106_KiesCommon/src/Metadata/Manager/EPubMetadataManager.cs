@@ -96,7 +96,11 @@ namespace Kies.Common.Metadata.Manager
                     eBookInfo.Date = eMetaData.Date;
                     eBookInfo.Author = eMetaData.Author;
                     eBookInfo.Publisher = eMetaData.Publisher;
-                    eBookInfo.Date = eMetaData.PublishedDate;
+                    // The book holds one date: a published date stands in only where no date is set.
+                    if (eMetaData.Date == System.DateTime.MinValue)
+                    {
+                        eBookInfo.Date = eMetaData.PublishedDate;
+                    }
                     eBookInfo.ISBN = eMetaData.ISBN;                    
                     eBookInfo.BookCover = eMetaData.BookCover;
                     eBookInfo.BookCoverPath = eMetaData.BookCoverPath;
