@@ -360,8 +360,9 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                     var supportFileInfo = GetSupportData(resultItems.SupportDataFields, GetScheduleType(int.Parse(ci.Type)));
 
                     // Only items of CalendarType Calendar are checked against the handset's
-                    // support data; other items are added as they are.
-                    if (ci.CalendarType != CalendarEnumType.CALENDARTYPE_SCHEDULE || ValidationCalendarItem(supportFileInfo, ci))
+                    // support data, and only when it lists their schedule type; other items are
+                    // added as they are.
+                    if (ci.CalendarType != CalendarEnumType.CALENDARTYPE_SCHEDULE || supportFileInfo == null || ValidationCalendarItem(supportFileInfo, ci))
                     {
                         resultItems.Items.Add(ci);
                     }
