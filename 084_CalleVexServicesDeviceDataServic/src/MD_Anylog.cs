@@ -11,7 +11,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 {
   /// <summary>
   /// Mirrors one device's activity-log store. It follows the same pending-count scheme as
-  /// TimeTable, but it has no settings list and does not check the success flag.
+  /// TimeTable, but it has no settings list.
   /// </summary>
   public class MD_Anylog : IMD_Anylog, IDataContainer, IDisposable
   {
@@ -93,8 +93,8 @@ namespace CalleVex.Services.DeviceDataServiceImpl
         DataServiceMessageArgs arg = e as DataServiceMessageArgs;
         Trace.WriteLine(string.Format("[MYDIARY_ANYLOG] current aciton flag({0}) aciton flag({1}), poped({2}), overflown({3}, response({4}))", _currentActionFlag, arg.action.actionFlag, arg.poped, arg.isOverflown, arg.action.response));
 
-        // The success flag is not consulted here. A failed create, delete, update or count reply
-        // still counts as done, and the caller receives true.
+        // A failed create, delete, update or count reply still counts as done, and the caller
+        // receives the success flag of the last reply.
         if (arg.action.actionFlag == tagACTIONFLAG.ACTIONFLAG_GETCOUNT ||
           arg.action.actionFlag == tagACTIONFLAG.ACTIONFLAG_CREATE ||
           arg.action.actionFlag == tagACTIONFLAG.ACTIONFLAG_DELETE ||
@@ -109,7 +109,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
             List();
 
             if (ResultOfSync != null)
-              ResultOfSync(true);
+              ResultOfSync(arg.isSuccessed);
           }
         }
         else if (arg.isOverflown == -1 &&
