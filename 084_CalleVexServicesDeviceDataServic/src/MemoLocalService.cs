@@ -492,7 +492,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
                 serializer.Serialize(stream, tmpData);
 
                 StreamCrypto crypto = new StreamCrypto(_filePath);
-                HeaderData tmpHeader = new HeaderData(_currentDBVersion, this.InputPassword, _superKey, null);
+                HeaderData tmpHeader = new HeaderData(_currentDBVersion, this.InputPassword ?? _header.password, _superKey, null);
                 if (!crypto.SaveToFileStream(tmpHeader, stream))
                 {
                     crypto.Close();

@@ -539,7 +539,7 @@ namespace Kies.Common.DeviceServiceLib.DeviceDataService
                 memoSerializer.Serialize(stream, _data);
 
                 StreamCrypto memoHandler = new StreamCrypto(_filePath);
-                HeaderData hdrData = new HeaderData(_currentDBVersion, InputPassword, _superKey, null);
+                HeaderData hdrData = new HeaderData(_currentDBVersion, InputPassword ?? _header.password, _superKey, null);
                 if (memoHandler.SaveToFileStream(hdrData, stream) == false)
                 {
                     memoHandler.Close();
