@@ -644,7 +644,7 @@ namespace CalleVex.Services.DeviceDataServiceImpl
 
         public static string GetDeviceProfileFilePath(string modelName)
         {
-            return GetDeviceProfileFilePath(modelName);
+            return new ProfileAccessor().GetDeviceProfilePathByModelName(modelName, "Phonebook", true);
         }
 
         public static IDeviceProfile GetDeviceProfileFromFile(string filePath)
