@@ -483,18 +483,12 @@ namespace CalleVex.Services.DeviceManagementImpl
             else if (curTwoPhoneMode.Contains("2"))
                 _currentTwoPhoneMode = TwoPhoneMode.Business;
 
-            // For every mode other than BLUETOOTH and WM, this loop re-reads USBHARDWAREID and
-            // keeps going until the value is non-empty. The constructor does not return before
-            // that happens.
-            do
+            // For every mode other than BLUETOOTH and WM, USBHARDWAREID is read once. An absent
+            // or empty value leaves it empty.
+            if (!((ConnectionMode == ConnectionMode.BLUETOOTH) || (ConnectionMode == ConnectionMode.WINDOWS_MOBILE)))
             {
-                if ((ConnectionMode == ConnectionMode.BLUETOOTH) || (ConnectionMode == ConnectionMode.WINDOWS_MOBILE))
-                {
-                    break;
-                }
-
                 _usbhwid = (String)Microsoft.Win32.Registry.GetValue(DeviceDB, "USBHARDWAREID", "");
-            } while (_usbhwid == "");
+            }
 
             // DeviceType is optional. Any failure reading the model property leaves it unset. The
             // setter also writes the value back to the registry.
