@@ -1322,9 +1322,9 @@ namespace CalleVex.Widget.ContentsManager
 
 				if (srcArtist.ImageUri != null && srcArtist.ImageUri != "")
 				{
-					// A non-empty image URI is reduced to an empty string, so ImageUrl is never
-					// set to the server URI here.
-					destArtistInfo.ImageUrl = "";
+					// The server prefix is prepended, as for the album artwork, so ImageUrl is
+					// the full address that GetImgLoad downloads.
+					destArtistInfo.ImageUrl = _amgArtwrokServerUri + srcArtist.ImageUri;
 				} 
 				if (srcArtist.Members != null && srcArtist.Members.Count > 0)
 				{
