@@ -155,7 +155,7 @@ namespace CalleVex.Widget.ContentsManager
 					if (isGroupmembersShow == true)
 						Birth = Res.CTM_GroupFormed + " " + info.Birth;
 					else
-						Birth = Res.CTM_ActiveYear + " " + info.Birth;
+						Birth = Res.CTM_BirthDate + " " + info.Birth;
 					isBirthShow = true;
 				}
 
