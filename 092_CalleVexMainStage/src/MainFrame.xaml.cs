@@ -333,7 +333,7 @@ namespace CalleVex.MainStage
 
                 if (fillType == RegistryManager.SettingImageFillType.Center)
                 {
-                    vb.Stretch = Stretch.Fill;
+                    vb.Stretch = Stretch.None;
                 }
                 else if (fillType == RegistryManager.SettingImageFillType.Tile)
                 {
@@ -350,7 +350,7 @@ namespace CalleVex.MainStage
                 }
                 else if (fillType == RegistryManager.SettingImageFillType.Fill)
                 {
-                    vb.Stretch = Stretch.None;
+                    vb.Stretch = Stretch.Fill;
                 }
 
                 ui_bdtBackground.Background = vb;
