@@ -1042,6 +1042,14 @@ namespace CalleVex.Widget.ContentsManager
         {
             int nIndex = (sender as TabControl).SelectedIndex;
 
+            // Until InitThread has read the row there is nothing to load with. No tab stays
+            // selected, so InitThread's own tab selection starts the load.
+            if (_currentMusicInfo == null)
+            {
+                ui_tblMusicInfo.SelectedIndex = -1;
+                return;
+            }
+
             switch (nIndex)
             {
                 case 0:
@@ -1246,7 +1254,7 @@ namespace CalleVex.Widget.ContentsManager
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
             // Checking the album button selects the album tab. Through SelectionChanged, this
-            // starts the MusicBase load when it has not run yet.
+            // starts the MusicBase load when it has not run yet and the row has been read.
             ui_rdbTabAlbum.IsChecked = true;
         }
     }
